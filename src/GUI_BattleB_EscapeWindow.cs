@@ -1,0 +1,51 @@
+using UnityEngine;
+
+public class GUI_BattleB_EscapeWindow : GUI_BattleB_BaseWindow
+{
+	[SerializeField]
+	private UILabel label;
+
+	protected override void Awake()
+	{
+		base.Awake();
+		// The back key clicks NoButton, so it behaves exactly like tapping No.
+		OnBackKeyAction = delegate
+		{
+			base.transform.FindChild("NoButton").SendMessage("OnClick");
+		};
+	}
+
+	protected override void OnEnable()
+	{
+		base.OnEnable();
+		// The message is chosen on every enable. PvP modes are checked first, then raid B modes or
+		// the tutorial, and all other stages get the third text.
+		if (parent.CurrentMode == GUI_BattleB_Properties.LAYOUT_MODE.PvP_READY || parent.CurrentMode == GUI_BattleB_Properties.LAYOUT_MODE.PvP_BATTLE || parent.CurrentMode == GUI_BattleB_Properties.LAYOUT_MODE.PvP_SCOUT)
+		{
+			label.text = "[504020]あきらめて退却すると\n[FF0000]敗北してしまいます。[-]\n本当によろしいですか？[-]";
+		}
+		else if (parent.CurrentMode == GUI_BattleB_Properties.LAYOUT_MODE.RAID_B_READY || parent.CurrentMode == GUI_BattleB_Properties.LAYOUT_MODE.RAID_B_BATTLE || parent.isTutorial)
+		{
+			label.text = "[504020]あきらめて退却すると\n[FF0000]バトル結果は記録されません。[-]\n本当によろしいですか？[-]";
+		}
+		else
+		{
+			label.text = "[504020]あきらめて退却すると\n[FF0000]このステージで獲得したゴールド、宝箱は\n失われてしまいます。[-]\n本当によろしいですか？[-]";
+		}
+	}
+
+	public void OnClickYesButton()
+	{
+		ShareAction.Instance.GameAction(Share.ACTION.TAP);
+		parent.isBackKeyActive = false;
+		EventDelegate.Execute(parent.onClickEscapeYesEvent);
+	}
+
+	public void OnClickNoButton()
+	{
+		ShareAction.Instance.GameAction(Share.ACTION.TAP);
+		parent.isBackKeyActive = false;
+		// No does not re-enable the back key directly; it only reserves reactivation.
+		parent.isActivateBackKeyActionReserved = true;
+	}
+}

@@ -1,0 +1,27 @@
+using UnityEngine;
+
+public class GUI_BattleB_GiveupWindow : GUI_BattleB_BaseWindow
+{
+	protected override void Awake()
+	{
+		base.Awake();
+		// The back key acts as tapping No. Unlike the escape window, neither handler sends a TAP
+		// action.
+		OnBackKeyAction = delegate
+		{
+			base.transform.FindChild("NoButton").SendMessage("OnClick");
+		};
+	}
+
+	public void OnClickYesButton()
+	{
+		parent.isBackKeyActive = false;
+		EventDelegate.Execute(parent.onClickGiveupYesEvent);
+	}
+
+	public void OnClickNoButton()
+	{
+		parent.isBackKeyActive = false;
+		parent.isActivateBackKeyActionReserved = true;
+	}
+}

@@ -1,0 +1,60 @@
+using UnityEngine;
+
+public class GUI_BattleB_PreviewProtectionInfo : GUI_WorldToScreenPointObject
+{
+	[SerializeField]
+	private UILabel TextTroopCT;
+
+	[SerializeField]
+	private UISprite SpriteIcon;
+
+	[SerializeField]
+	private UISprite SpriteRarity;
+
+	[SerializeField]
+	private UISprite SpriteAttack;
+
+	[SerializeField]
+	private UISprite SpriteAttribute;
+
+	[SerializeField]
+	private UILabel TextLevel;
+
+	protected override void Awake()
+	{
+		base.Awake();
+	}
+
+	/// <summary>
+	/// Write-only; the value and its Unit must be non-null, and all sprites and the level label are
+	/// refreshed together.
+	/// </summary>
+	public Share.TroopsData SetData
+	{
+		set
+		{
+			SpriteIcon.setTroopsIcon(value.Icon);
+			SpriteRarity.spriteName = GUI_SpriteName.inst.GetUnitRarityNumber(value.Unit.Rarity);
+			SpriteAttack.spriteName = GUI_SpriteName.inst.GetAttackType(value.Unit.AttackType);
+			SpriteAttribute.spriteName = GUI_SpriteName.inst.GetElementType(value.Unit.Element);
+			// For example, level 5 shows as "Lv.5".
+			TextLevel.text = "Lv." + value.Level;
+		}
+	}
+
+	/// <summary>
+	/// Shows the raw integer with no formatting.
+	/// </summary>
+	public int SetCT
+	{
+		set
+		{
+			TextTroopCT.text = value.ToString();
+		}
+	}
+
+	public void Hide()
+	{
+		gameObject.SetActive(false);
+	}
+}

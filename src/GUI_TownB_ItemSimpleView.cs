@@ -1,0 +1,171 @@
+using UnityEngine;
+using System.Text;
+
+public class GUI_TownB_ItemSimpleView : GUI_TownB_SimpleView {
+	
+	[SerializeField] kgConvertWordWrap wrap_Text; //=アイテム名のポジション調整用
+	
+	[SerializeField] UIWidget widget_Condition;
+	[SerializeField] UILabel label_InfoText;
+	[SerializeField] UILabel[] label_Condition;
+	
+	[SerializeField] GUI_TownB_ItemInfoViewS obj_ItemInfoViewS;
+	
+	bool isSelected = false;
+	public bool isSelect {
+		get{ return isSelected;}
+		set{
+			isSelected = value;
+			// Kept in step with the row's own selection so both show the same state; reads
+			// iconSelectProp, so obj_ItemInfoViewS must be assigned before this is set.
+			obj_ItemInfoViewS.isSelect = isSelected;
+			sprite_Button.color = isSelected ? obj_ItemInfoViewS.iconSelectProp.selectColor : obj_ItemInfoViewS.iconSelectProp.onceColor;
+            wrap_Text.color = isSelected ? Color.white : Color.gray;
+		}
+	}
+	
+	public int count 
+	{
+		get{ return obj_ItemInfoViewS.num;}
+	}
+	
+	// 武器
+	public void setWeapon( Share.WeaponParameterInformation obj, Share.SUCCESS_GRADE eGrade, int nNum, bool isMissingWeapon=true )
+	{
+		// m_ItemInfo is set first in every setter so the row always refers to the item last shown.
+		m_ItemInfo = obj;
+		obj_ItemInfoViewS.setWeapon( obj, eGrade,nNum,isMissingWeapon );
+		wrap_Text.txt = obj.str_Name;
+		
+		setCondition(obj);
+	}
+	
+	// クリスタル
+	public void setCrystal( Share.CrystalParameterInformation obj )
+	{
+		m_ItemInfo = obj;
+		wrap_Text.txt = obj.str_Name;
+		obj_ItemInfoViewS.setCrystal( obj );
+		// Only weapons and recipes have equip conditions, so the condition block is hidden for
+		// crystals, materials and tickets.
+		widget_Condition.gameObject.SetActive(false);
+	}
+	
+	// 素材
+	public void setItemMaterial( Share.ItemMaterialParameterInformation obj,int count )
+	{
+		m_ItemInfo = obj;
+		wrap_Text.txt = obj.str_Name;
+		obj_ItemInfoViewS.setItemMaterial( obj, count );
+		widget_Condition.gameObject.SetActive(false);
+	}
+	
+	// チケット
+	public void setItemTicket( Share.TicketInformation obj, int count)
+	{
+		m_ItemInfo = obj;
+		wrap_Text.txt = obj.str_Name;
+		obj_ItemInfoViewS.setItemTicket( obj, count );
+		widget_Condition.gameObject.SetActive(false);
+	}
+	
+	// レシピ
+	public void setRecipe( Share.WeaponRecipeParameterInformation obj_recipe, bool isNeedMaterial )
+	{
+		m_ItemInfo = obj_recipe;
+		obj_ItemInfoViewS.setRecipe(obj_recipe, isNeedMaterial);
+		// A recipe row is named after and conditioned by the weapon it makes, not the recipe
+		// itself.
+		wrap_Text.txt = obj_recipe.weapon_info.str_Name;
+		setCondition(obj_recipe.weapon_info);
+	}
+	
+	/// <summary>
+	/// Shows up to two equip conditions; label_Condition and condition_list must each hold at least
+	/// two entries. With no conditions, one label reads "none" and the second is hidden.
+	/// </summary>
+	public void setCondition(Share.WeaponParameterInformation obj)
+	{
+		widget_Condition.gameObject.SetActive(true);
+		if (obj.isNoCondition()) {
+			var condition = label_Condition[0];
+			condition.gameObject.SetActive(true);
+			condition.text = "装備条件：無し";
+			var condition2 = label_Condition[1];
+			condition2.gameObject.SetActive(false);
+			return;
+		}
+		for (int i = 0; i < 2; i++) {
+			var c = obj.condition_list[i];
+			var l = label_Condition[i];
+			// A NONE slot hides its label, so a single condition in slot 1 leaves slot 0 hidden
+			// while slot 1 still reads "condition 2".
+			if (c.a_condition == Share.WEAPON_CONDITION_TYPE.NONE) {
+				l.gameObject.SetActive(false);
+				continue;
+			}
+			l.gameObject.SetActive (true);
+			
+			var stringBuilder = new System.Text.StringBuilder ();
+			
+			// Numbered from 1, e.g. slot 0 shows as condition 1.
+			stringBuilder.AppendFormat ("装備条件{0}：", i + 1);
+			
+			var troopsDB = ShareTroopsDB.instance;
+			switch (c.a_condition) {
+				//属性
+			case Share.WEAPON_CONDITION_TYPE.ELEMENT :
+				stringBuilder.Append (troopsDB.ElementStr ((Share.ELEMENT_TYPE)c.ncondition_type));
+				break;
+				//攻撃タイプ
+			case Share.WEAPON_CONDITION_TYPE.ATTACK_TYPE :
+				stringBuilder.Append (troopsDB.AttackIconStr ((Share.ATTACK_ICON_TYPE)c.ncondition_type));
+				break;
+				//職種
+			case Share.WEAPON_CONDITION_TYPE.TROOPS_TYPE :
+				stringBuilder.Append (troopsDB.TroopsTypeStr ((Share.TROOPS_TYPE)c.ncondition_type));
+				break;
+			}
+			
+			l.text = stringBuilder.ToString ();
+		}
+	}
+	
+	public void setInfoText(string text)
+	{
+		// Null or empty text hides the label rather than showing a blank line.
+		if(string.IsNullOrEmpty(text))
+		{
+			label_InfoText.gameObject.SetActive(false);
+			return;
+		}
+		
+		label_InfoText.gameObject.SetActive(true);
+		label_InfoText.text = text;
+	}
+	
+	public override void setDepth( int nDepth )
+	{
+		base.setDepth( nDepth );
+		// The inner view sits one layer above this row so its icon draws over the button.
+		obj_ItemInfoViewS.setDepth( nDepth+1 );
+	}
+	
+	public override void addDepth( int nDepth )
+	{
+		base.addDepth( nDepth );
+		// Re-derived from the button's new depth instead of adding nDepth again, keeping the inner
+		// view exactly one above it.
+		obj_ItemInfoViewS.setDepth( sprite_Button.depth + 1);
+	}
+	
+	public void addDepthWithFont( int nDepth )
+	{
+		base.addDepth( nDepth );
+		// Unlike addDepth, this also moves the name text and the inner view's fonts by the same
+		// amount.
+		wrap_Text.addDepth += nDepth;
+		obj_ItemInfoViewS.addDepthWithFont( nDepth );
+	}
+
+}

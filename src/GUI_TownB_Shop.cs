@@ -1,0 +1,50 @@
+using Gui;
+using Share;
+using UnityEngine;
+
+[GUI_TownB_Contents("GUI/Contents/Shop")]
+public class GUI_TownB_Shop : GUI_TownB_Contents {
+    [SerializeField] ShopCategory _jewel;
+    [SerializeField] ShopCategory _stamina;
+    [SerializeField] ShopCategory _vs;
+    [SerializeField] ShopCategory _frame;
+
+    [SerializeField] UILabel _timeLabel;
+
+    public override void setupLayout(GUI_TownB_ContentsLayout layout, UIPanel panel) {
+        var widget = GetComponent<UIWidget>();
+        widget.leftAnchor.target = layout.areaBack;
+        widget.rightAnchor.target = layout.areaBack;
+        widget.bottomAnchor.target = layout.areaBack;
+        widget.topAnchor.target = layout.areaBack;
+    }
+
+    private void Awake() {
+        btClickListener(_jewel, Share.SHOP_TYPE.JEWEL);
+        btClickListener(_stamina, Share.SHOP_TYPE.STAMINA);
+        btClickListener(_vs, Share.SHOP_TYPE.VS_MEDAL);
+        btClickListener(_frame, Share.SHOP_TYPE.EXPANSION_STORE_FRAME);
+    }
+
+    /// <summary>
+    /// Each click opens the shop section passed in for that button.
+    /// </summary>
+    private void btClickListener(ShopCategory obj, SHOP_TYPE shopType) {
+        UIEventListener.Get(obj.gameObject).onClick += (go) => {
+            main.OpenShop(shopType);
+        };
+    }
+
+    /// <summary>
+    /// Moves the side player info to y 0 while the shop is shown, and OnDisable restores it.
+    /// </summary>
+    private void OnEnable() {
+        _menu.setY(_menu.sidePlayerDataInfo, 0f);
+        _menu.sidePlayerDataInfo.showItems(GUI_TownB_SidePlayerDataInfo.DataType.shop);
+    }
+
+    private void OnDisable() {
+        _menu.restoreY(_menu.sidePlayerDataInfo);
+        _menu.hide();
+    }
+}

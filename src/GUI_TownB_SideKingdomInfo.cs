@@ -1,0 +1,36 @@
+using UnityEngine;
+
+[GUI_TownB_SideContensAttribute("GUI/SideContents/KingdomInfo", 0f, -72f)]
+public class GUI_TownB_SideKingdomInfo : GUI_TownB_SideContents
+{
+	[SerializeField]
+	private UILabel rankLabel;
+
+	private void OnEnable()
+	{
+		Share.CastleData castleData = ShareFactoryDB.ࡨ.GetCastleData();
+		int rank = castleData.ࣉ;
+		this.rankLabel.oog = rank.ToString();
+		UILabel label = this.rankLabel;
+		Color color;
+		// Rank turns red once it reaches the max castle rank, and stays white below it.
+		if (rank < ShareFactoryDB.ࡨ.GetMaxCastleRank())
+		{
+			color = Color.white;
+		}
+		else
+		{
+			color = Color.red;
+		}
+		label.ࢫ = color;
+	}
+
+	public override void setupLayout(GUI_TownB_ContentsLayout layout)
+	{
+		UIWidget component = base.GetComponent<UIWidget>();
+		component.leftAnchor.target = layout.qou;
+		component.rightAnchor.target = layout.qou;
+		component.bottomAnchor.target = layout.qou;
+		component.topAnchor.target = layout.qou;
+	}
+}

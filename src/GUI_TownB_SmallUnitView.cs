@@ -1,0 +1,66 @@
+using UnityEngine;
+using Share;
+
+public class GUI_TownB_SmallUnitView : MonoBehaviour {
+
+	//! @note Inspectorでアタッチしてもらうやーつら
+	[SerializeField] UISprite m_troopIcon;		//< 家臣のアイコン
+	[SerializeField] UISprite m_rarity;			//< レアリティ
+	[SerializeField] UISprite m_attackType;		//< どんな攻撃かっていう属性デスね
+	[SerializeField] UISprite m_elementType;	//< どんな属性かってデスね
+
+	//@基本情報の割り当て
+	public void setData(TroopsData data)
+	{
+		GUI_SpriteName name = GUI_SpriteName.instance;
+		
+		// A null unit shows the "none" sprite in all four slots instead of leaving old icons
+		// behind.
+		if (data != null) {
+			GUI_UISpriteExtension.setTroopsIcon (m_troopIcon, data.troopsId);
+			m_rarity.spriteName = name.GetUnitRarityNumber(data.masterInfo.rarity);
+			m_attackType.spriteName = name.GetAttackType(data.masterInfo.type);
+			m_elementType.spriteName = name.GetElementType(data.masterInfo.element);
+		}
+		else
+		{
+			m_troopIcon.spriteName = "none";
+			m_rarity.spriteName = "none";
+			m_attackType.spriteName = "none";
+			m_elementType.spriteName = "none";
+		}
+		
+	}
+	public void setData(TroopsInformation data)
+	{
+		GUI_SpriteName name = GUI_SpriteName.instance;
+		
+		if (data != null) {
+			// This overload reads the ids through data.troopsInfo rather than masterInfo.
+			GUI_UISpriteExtension.setTroopsIcon (m_troopIcon, data.troopsInfo.troopsId);
+			m_rarity.spriteName = name.GetUnitRarityNumber(data.troopsInfo.rarity);
+			m_attackType.spriteName = name.GetAttackType(data.troopsInfo.type);
+			m_elementType.spriteName = name.GetElementType(data.troopsInfo.element);
+		}
+		else
+		{
+			m_troopIcon.spriteName = "none";
+			m_rarity.spriteName = "none";
+			m_attackType.spriteName = "none";
+			m_elementType.spriteName = "none";
+		}
+		
+	}
+
+	//@起動時
+	void Start ()
+	{
+		 
+	}
+	
+	//@更新
+	void Update ()
+	{
+		 
+	}
+}

@@ -1,0 +1,1087 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using Ionic.Zlib;
+using UnityEngine;
+
+public partial class GameDataHolder
+{
+	/// <summary>
+	/// Built lazily from CommonData.otk and cached; a missing param caches an empty array, so the
+	/// value is never null after the first read.
+	/// </summary>
+	public int[] ࢴ {
+		get {
+			if (ࠓ == null) {
+				CommonData.TroopsPartyParam	partyParam = CommonData.otk;
+	
+				this.ࠓ = (partyParam != null) ? partyParam.TroopsNos : new int[0];
+			}
+			return ࠓ;
+		}
+	}
+
+	/// <summary>
+	/// Loads the tutorial asset on every read and returns an empty array when it is missing, so
+	/// callers can enumerate the result without a null check.
+	/// </summary>
+	public int[] ovf {
+		get {
+			TutorialData	tutorialData = TutorialData.LoadAsset();
+			return (tutorialData != null)
+				? tutorialData.gxp
+				: new int[0];
+		}
+	}
+
+	//--------------------------------------------------------------------------------
+	/// <summary>
+	/// 新規ゲーム開始時のデータをセットする
+	/// </summary>
+	/// <param name="step">ニューゲームのステップ</param>
+	//--------------------------------------------------------------------------------
+	private void SetupNewGameDataByStep(int step, bool isSkipped = false) {
+		long	totalFame = 0;		//	総獲得名声値の初期値
+		int		gold = 0;		//	ゴールドの初期値
+		int		bondPoint = 0;
+		int		freeJewel = 0;
+
+		// Step 0 starts with no gold or free jewels; later steps start from the CommonData values,
+		// with negative values clamped to 0.
+		if (step > 0) {
+			gold = CommonData.oth;
+			if (gold < 0) {
+				gold = 0;
+			}
+			freeJewel = CommonData.otl;
+			if (freeJewel < 0) {
+				freeJewel = 0;
+			}
+		}
+
+		Dictionary<int, int> stageResults = this.GetStageListResultByStep(step);
+
+		// Stage data has to be updated before ChangeWorldMap and before the loop below, which
+		// reads the stage info by number.
+		ࢨ.UpdateStageDataSetByQuestListResult(stageResults);
+		
+		ChangeWorldMap();
+
+		int	lastStageNo = 0;
+		foreach (KeyValuePair<int, int> stageResult in stageResults) {
+			// A value of 2 means cleared and 1 means only reached (see GetStageListResultByStep).
+			// Only cleared stages add fame, gold and free jewels.
+			if(stageResult.Value == 2) {	//	クリア済み
+				Share.StageInformation	stageInfo = ShareQuestDB.pyc.GetStageInfoByNo(stageResult.Key);
+
+				if(stageInfo == null) {
+					continue;
+				}
+
+				//	報酬の取得
+				Share.StageClearReward	reward = stageInfo.ClearReward;
+				//	名声値
+				totalFame += reward.ࣅ;
+				//	ゴールド
+				gold += reward.ࡡ;
+				//	絆値
+				if(stageResult.Key != 1)
+				{
+					bondPoint += reward.pyo;
+				}
+				//	獲得無料ジュエル
+				freeJewel += CommonData.otn;
+			}
+
+			// && binds tighter than ||, so this reads (isSkipped && Value >= 1) || Value >= 2: a
+			// skipped step also counts reached-only stages when choosing the stage to select,
+			// while a normal step counts only cleared ones.
+			if(isSkipped && stageResult.Value >= 1 || stageResult.Value >= 2) {
+				if(lastStageNo < stageResult.Key) {
+					lastStageNo = stageResult.Key;
+				}
+			}
+		}
+
+		int		rank = 1;
+		// A negative step stands for the PvP step. Rank is forced to the rank where PvP appears,
+		// fame becomes the total for that rank, and gold and jewels keep their current stored
+		// values instead of the sums above.
+		if(step < 0)
+		{	//	PVPステップ
+			rank = SharePvp.GetAvailablePvpRank();	//	PVPの出現するランク
+
+			totalFame = CalcTotalNextExp(rank);
+			gold = ouj;
+			freeJewel = ouo;
+		}
+		else
+		{	//	フリーモードステップ
+			int		restFame = 0;
+			// Rank comes from the fame summed above; steps 9 and later then override it with the
+			// PvP rank.
+			rank = CheckRankFromTotalFame(totalFame, out restFame);
+			if(step >= 9) {
+				//	PVP有り
+				rank = SharePvp.GetAvailablePvpRank();	//	PVPの出現するランク
+				totalFame = CalcTotalNextExp(rank);
+			}
+
+			if(lastStageNo > 0) {
+				// The select index is zero-based, so stage number N is passed as N - 1; when
+				// lastStageNo is 0 nothing is selected.
+				SetSelectStage(Share.QUEST_TYPE.NORMAL, 0, lastStageNo - 1, true);
+			}
+		}
+
+		ChangeRank(rank);
+		ࢍ = totalFame;
+		ouj = gold;
+		ouo = freeJewel;
+
+		bool	isPlantUpgraded = false;
+		bool	isCrystalObtained = false;
+		if(step < 0) {
+			isPlantUpgraded = true;
+		}
+		else if(step == 7 && isSkipped || step > 7) {
+			isPlantUpgraded = true;
+			isCrystalObtained = true;
+		}
+		//	1進化までの工場
+		ࢧ = 1;
+		ࢭ = 1;
+		// Only the plant level rises to 2; the barracks and defense factories stay at level 1.
+		ࢫ = (isPlantUpgraded == true) ? 2 : 1;
+
+		SetupTroopsAndDefenseByStep(step, isSkipped, bondPoint);
+
+		ClearShareItemStoreDataList();
+
+		if (isCrystalObtained) {
+			//	クリスタル取得クエストでの報酬を取得しておく、及び報酬獲得
+			int			crystalNo = TutorialData.GetTutorialGetCrystalNo();
+			// The tutorial crystal is always created at grade 2.
+			int			crystalGrade = 2;
+			Share.CrystalParameterInformation	crystalInfo = ࡾ.CreateNewCrystalStoreInfo((int)Share.QUEST_TYPE.NORMAL, crystalNo, crystalGrade);
+			CrystalData.WeaponMaterialSelectCountParam	countParam = CrystalData.SafeGetWeaponMaterialCountParam(crystalInfo.ࣆ);
+
+			if(countParam != null) {
+				int[]		materialNos = ࡾ.GetWeaponMaterialNosInRateParamList(crystalInfo.ࡥ, crystalInfo.ࣆ, countParam.Count, false);
+				// Each material number is added to the item store once, even if the same number
+				// appears more than once in the list.
+				foreach (int materialNo in materialNos) {
+					Share.ItemMaterialParameterInformation	materialInfo = ShareItemDB.ࡍ.GetWeaponMaterialInfoByNo(materialNo);
+					ࡾ.IncrementItemMaterialStore(materialInfo, 1);
+				}
+			}
+
+			int		weaponNo;
+			TutorialData.GetTutorialWeaponNo(out weaponNo);
+			// Runs after the materials are added, so the recipe consumes the items granted just
+			// above.
+			ࡾ.useWeaponMaterialOfRecipe(weaponNo);
+		}
+	}
+
+	//--------------------------------------------------------------------------------
+	//	ステップに応じたステージのクリア状況（1=到達済み、2=クリア済み）を取得する
+	//--------------------------------------------------------------------------------
+	private Dictionary<int, int> GetStageListResultByStep(int step = 1) {
+		var	result = new Dictionary<int, int>();
+		var	reachedStageNos = new List<int>();
+		var	clearedStageNos = new List<int>();
+
+		// A negative (PvP) step is handled like step 9, which clears stages 1 to 3.
+		if(step < 0) {
+			step = 9;
+		}
+		// Stages are cleared at thresholds: step 3 clears stage 1, step 5 clears stage 2, and step
+		// 7 clears stage 3. For example, step 6 clears stages 1 and 2.
+		if(step >= 3) {
+			clearedStageNos.Add(1);
+		}
+		if(step >= 5) {
+			clearedStageNos.Add(2);
+		}
+		if(step >= 7) {
+			clearedStageNos.Add(3);
+		}
+		if(clearedStageNos.Count > 0) {
+			int	maxClearNo = 0;
+			foreach(int clearNo in clearedStageNos) {
+				if(maxClearNo < clearNo) {
+					maxClearNo = clearNo;
+				}
+			}
+			if(maxClearNo > 0) {
+				int[]	stageNos = GetNormalStageNosByClearStageNo(maxClearNo);
+				reachedStageNos.AddRange(stageNos);
+			}
+		}
+
+		foreach(int stageNo in reachedStageNos) {
+			result[stageNo] = 1;
+		}
+		// Cleared entries are written last, so a stage found in both lists ends up as 2 (cleared)
+		// rather than 1.
+		foreach(int stageNo in clearedStageNos) {
+			result[stageNo] = 2;
+		}
+
+		return result;
+	}
+
+	//--------------------------------------------------------------------------------
+	//	初期部隊をセットする
+	//--------------------------------------------------------------------------------
+	private void SetDefaultTroopsParty(bool useGachaTroops) {
+		Share.TroopsData[]	troopsDataSet;
+		int		gachaTroopsNo = 0;
+		if(useGachaTroops) {
+			Share.NewGameTutorialData	tutorialData = ShareTutorial.ࠅ.GetNewGameTutorialData();
+			gachaTroopsNo = tutorialData.qea;
+		}
+
+		// A gacha troop number of 0 means no gacha pick, so the default set is used. Otherwise the
+		// gacha troop replaces the first entry of ࢴ and the rest follow in order, all at level 1.
+		if(gachaTroopsNo == 0) {
+			troopsDataSet = GetDefaultTroopsDataSet();
+		}
+		else {
+			var	troopsNos = new List<int>();
+			troopsNos.Add(gachaTroopsNo);
+			troopsNos.AddRange(ࢴ.Skip(1).ToArray());
+			troopsDataSet = GenTroopsDataSetByNos(troopsNos.ToArray(), 1);
+		}
+		ouc.ࠅ = troopsDataSet;
+		SetupDefaultParty(false);
+	}
+
+	//--------------------------------------------------------------------------------
+	//	レンタル部隊をセットする
+	//--------------------------------------------------------------------------------
+	private void SetRentalTroopsParty(bool setupAllParties) {
+		int[]	troopsNos = null;
+		// A level of -1 is passed through to GenTroopsDataSetByNos without change.
+		int		level = -1;
+		TutorialData	tutorialData = TutorialData.LoadAsset();
+		CommonData.TroopsPartyParam	partyParam = (tutorialData != null)
+			? tutorialData.ࢫ
+			: null;
+		if(partyParam != null) {
+			troopsNos = partyParam.TroopsNos;
+		}
+		ouc.ࠅ = GenTroopsDataSetByNos(troopsNos, level);
+		SetupDefaultParty(setupAllParties);
+	}
+
+	//--------------------------------------------------------------------------------
+	//	所持キャラの並び順でパーティを組む
+	//--------------------------------------------------------------------------------
+	private void SetupDefaultParty(bool setupAllParties) {
+		Share.TroopsData[]	troopsDataSet = ouc.GetDataSet();
+		ResetTroopsPartyInfos();
+
+		// Every party gets the first troop as leader. Sub troops fill at most 4 slots, and only
+		// party 0 gets them unless setupAllParties is set. A uid of 0 leaves a slot empty.
+		for(int partyIndex = 0; partyIndex < ouq; partyIndex++) {
+			var	partyInfo = new Share.TroopsPartyInformation(partyIndex);
+
+			int	leaderUid = 0;
+			if(troopsDataSet.Length > 0) {
+				leaderUid = troopsDataSet[0].qbs;
+				if(leaderUid != 0) {
+					partyInfo.SetLeaderTroopsUid(leaderUid);
+				}
+			}
+
+			if(partyIndex == 0 || setupAllParties) {
+				int[]	subUids = troopsDataSet.Skip(1).Select(_ => _.qbs).ToArray();
+				for(int subIndex = 0; subIndex < 4; subIndex++) {
+					if(subIndex < subUids.Length) {
+						int	subUid = subUids[subIndex];
+						if(subUid != 0) {
+							partyInfo.SetSubTroopsUid(subIndex, subUid);
+						}
+					}
+				}
+			}
+
+			ExchangeTroopsPartyInfo(partyInfo, -1);
+		}
+	}
+
+	//--------------------------------------------------------------------------------
+	/// <summary>
+	/// 初期キャラの初期レベルを段階的に決定する
+	/// </summary>
+	/// <param name="step">ニューゲームのステップ</param>
+	//--------------------------------------------------------------------------------
+	private void SetupTroopsAndDefenseByStep(int step, bool isSkipped, long baseTotalExp = 0) {
+		Share.NewGameTutorialData	tutorialData = ShareTutorial.ࠅ.GetNewGameTutorialData();
+
+		// A negative (PvP) step is handled like step 11, so the tutorial guardian is granted
+		// below.
+		if(step < 0) {
+			step = 11;
+		}
+
+		bool	isSubTroopsEnabled = true;
+		// Parsed as step < 3 || (step == 3 && !isSkipped): the fourth sub slot of party 0 stays
+		// empty until step 3 is skipped or passed.
+		if(step < 3 || step == 3 && isSkipped == false) {	//	ステップ３かつスキップしてない
+			isSubTroopsEnabled = false;
+		}
+		// The default party has to be built before GetTroopsDataInParty reads party 0.
+		SetDefaultTroopsParty(true);
+		ࡊ = GetToturialHelper();
+
+		var troopsList = new List<Share.TroopsData>();
+
+		int	partyIndex = 0;
+		Share.TroopsData	leader;
+		Share.TroopsData[]	subTroops;
+		ouc.GetTroopsDataInParty(partyIndex, out leader, out subTroops);
+
+		tutorialData.ࠆ = leader.qbs;
+		// Resets the four quest-get uids to 0; CheckTutorialQuestGetTroopUids later treats a 0 in
+		// slot 0 as not yet recorded.
+		tutorialData.ࠏ = Enumerable.Range(0, 4).Select(_ => 0).ToArray();
+
+		if(isSubTroopsEnabled == false && subTroops != null && 3 < subTroops.Length) {
+			ouc.GetPartyByIndex(partyIndex).SetSubTroopsUid(3, 0);
+		}
+
+		int		leaderUid = tutorialData.ࠆ;	//	初期キャラのUidを取得
+		troopsList.Add(leader);
+		// If subTroops is null, AddRange throws; null entries inside it are filtered out by the
+		// Where below.
+		troopsList.AddRange(subTroops);
+		//	部隊全員の経験値を累計獲得経験値から計算して取得する
+		foreach (Share.TroopsData troops in troopsList.Where(_ => _ != null)) {
+			long	totalExp = baseTotalExp;
+
+			if(leaderUid != 0 && leaderUid == troops.qbs) {	//	リーダー
+				// Parsed as (step == 5 && isSkipped) || step > 5: the leader gains the combine
+				// experience of the tutorial material troops only after step 5 is skipped or
+				// passed.
+				if(step == 5 && isSkipped || step > 5) {
+					//	ステップ5をスキップ済み、もしくはそれ以降
+					int[]	materialNos = ovf;
+					var		usedUids = new List<int>();
+					Share.TroopsInformation[]	materialInfos = materialNos.Select(no => ouc.GetTroopsInfoByNo(no)).ToArray();
+					Share.TroopsData[]			materials = GenTroopsDataSetByLevel(materialInfos, new int[]{1}, usedUids, true);
+
+					foreach (Share.TroopsData material in materials) {
+						if(material != null) {
+							//	進化素材で経験値％は無いのでここではSUCCESS_GRADEは常にNORMALを渡す
+							int	exp;
+							int	cost;
+							ShareCombine.ࣈ.GetCombineInfo(troops, material, out exp, out cost, Share.SUCCESS_GRADE.NORMAL);
+							totalExp += exp;
+						}
+					}
+				}
+
+				// Parsed as (step == 7 && isSkipped) || step > 7, matching the crystal rule in
+				// SetupNewGameDataByStep, so the tutorial weapon is equipped only when the crystal
+				// has been granted.
+				if(step == 7 && isSkipped || step > 7) {
+					//	ステップ7をスキップ済み、もしくはそれ以降
+					int		weaponIndex;
+					int		weaponNo = TutorialData.GetTutorialWeaponNo(out weaponIndex);
+
+					troops.EquipWeapon(weaponNo);
+				}
+			}
+			// Every party member, the leader included, starts from the bond-point total, and the
+			// leader adds material experience on top of it.
+			ChangeTroopsLevelByTotalExp(troops, totalExp);
+		}
+
+		//--------------------------------------------------
+		//	ガーディアンのセットアップ
+		List<Share.GuardianData> guardians = new List<Share.GuardianData>();
+
+		// Guardians are cleared before the default defense is built; for step 11 and later,
+		// AddTutorialGetGaurdian then finds the list empty and fills it.
+		ࢲ.ࣁ = guardians.ToArray();
+
+		//	防衛設定のセットアップ
+		ࢲ.ࡃ = GetDefaultDefenseInformation();
+
+		//	11以上の場合、チュートリアルガーディアン取得クエストをクリアしたことにする
+		if (step >= 11) {
+			AddTutorialGetGaurdian();
+		}
+	}
+
+	//--------------------------------------------------------------------------------
+	//	ガーディアンが居なければ初期ガーディアンをセットする
+	//--------------------------------------------------------------------------------
+	public bool AddTutorialGetGaurdian() {
+		var	guardians = new List<Share.GuardianData>(ࢲ.GetGuardianDataSet());
+		// Returns true only when a guardian set was added; an existing set is left untouched.
+		if(guardians.Count == 0) {
+			ࢲ.ࣁ = GetDefaultGuardianDataSet(true);
+			ࢲ.ࡃ = GetDefaultDefenseInformation();
+			return true;
+		}
+		return false;
+	}
+
+	//--------------------------------------------------------------------------------
+	private Share.GuardianData MakeTutorialGetGaurdian(int troopsUid = 0) {
+		if(troopsUid == 0) {
+			var	usedUids = new List<int>();
+			troopsUid = GEN_DUMMY_TROOPS_UID(ref usedUids);
+		}
+
+		TutorialData	tutorialData = TutorialData.LoadAsset();
+		int		guardianNo = (tutorialData != null)
+			? tutorialData.gxq
+			: 0;
+		Share.GuardianInformation	guardianInfo = ࢲ.GetGuardianInfoByNo(guardianNo);
+
+		// An unknown guardian number falls back to the first guardian info, which has to exist or
+		// this throws.
+		if(guardianInfo == null) {
+			guardianInfo = ࢲ.GetGuardianInfos()[0];
+			guardianNo = guardianInfo.ࠇ;
+		}
+
+		return MakeGuardianData(troopsUid, guardianNo, 0, 0, 0.0f, new int[0]);
+	}
+
+	//--------------------------------------------------------------------------------
+	//	チュートリアル用の助っ人リストを取得する
+	//--------------------------------------------------------------------------------
+	private Share.HelperTroopsData[] GetToturialHelpers(bool isHead = false) {
+		var	helpers = new List<Share.HelperTroopsData>() {
+			GetToturialHelper(isHead)
+		};
+		return helpers.ToArray();
+	}
+	//--------------------------------------------------------------------------------
+	//	チュートリアル用の助っ人を取得する
+	//--------------------------------------------------------------------------------
+	private Share.HelperTroopsData GetToturialHelper(bool useTutorialData = false) {
+		int		troopsNo = 2005;
+		int		plusValue = 0;
+		int		troopsLevel = 1;
+		int		skillType = 0;
+		bool	isFriend = true;
+		string	lfName = CommonData.otg;
+		int		lࢧ = 1;
+
+		int		bonusValue = 0;
+		CommonData.TroopsPartyParam	lPP = CommonData.otk;
+		if(useTutorialData) {
+			TutorialData	lDT = TutorialData.LoadAsset();
+			if(lDT) {
+				lPP = lDT.ࢫ;
+			}
+		}
+		if(lPP != null) {
+			troopsNo = lPP.FriendTroopsNo;
+			if(!string.IsNullOrEmpty(lPP.FriendName)) {
+				lfName = lPP.FriendName;
+			}
+			lࢧ = lPP.FriendRank;
+			// A friend rank below 1 falls back to the player's current rank.
+			if(lࢧ < 1) {
+				lࢧ = ࡺ;
+			}
+		}
+		//	部隊から取得する
+		var		troopsInfo = ouc.GetTroopsInfoByNo(troopsNo);
+		if(useTutorialData && troopsInfo != null) {
+			troopsLevel = troopsInfo.qcg.ࡈ;
+		}
+		Share.SpecialAttackParameterInfomation	specialAttack = (troopsInfo != null && 0 < troopsInfo.qch) ? troopsInfo.ࡓ : null;
+		if(specialAttack != null && 0 < specialAttack.qbh) {
+			skillType = 1;	//	スキル2
+		}
+		else {
+			skillType = 0;	//	スキル1
+		}
+		// isFriend is always true here, so the bonus is always CommonData.otn.
+		bonusValue = (isFriend == true) ? CommonData.otn : CommonData.otm;
+
+		// Both timestamps sit five minutes before the current share time.
+		DateTime	lࢲ = ShareTime.qbn.AddMinutes(-5);	//	５分前
+		DateTime	lࠍ = ShareTime.qbn.AddMinutes(-5);	//	５分前
+		return new Share.HelperTroopsData(0, 0, troopsNo, troopsLevel, plusValue, skillType, 0, isFriend, lfName, lࢧ, bonusValue, lࢲ) {
+			ࡓ = lࠍ
+		};
+	}
+
+	//--------------------------------------------------
+	//	タイトル画面で読み込んだTutorialDataのパラメータに依存する方式を作った（強制進化を併用）
+	//--------------------------------------------------
+	public bool CheckTutorialDebugSetting(ref int step) {
+		// Runs at most once, because cks is set on success.
+		if(cks) {
+			return false;
+		}
+
+		TutorialData	tutorialData = TutorialData.LoadAsset();
+		if(tutorialData != null && tutorialData.ࡲ > 0) {
+			ShareTutorial	shareTutorial = ShareTutorial.ࠅ;
+			Share.NewGameTutorialData	newGameData = shareTutorial.GetNewGameTutorialData();
+			Share.PvpTutorialData		pvpData = shareTutorial.GetPvpTutorialData();
+
+			step = tutorialData.ࡲ;
+			// Steps 3 to 7 force evolution at that step; any other step turns it off.
+			if(3 <= step && step <= 7) {
+				newGameData.ࣄ = step;	//	強制進化
+			}
+			else {
+				newGameData.ࣄ = 0;	//	進化しない
+			}
+			newGameData.qdy = tutorialData.qel.qdy;
+			newGameData.SetGachaTroopsNo(tutorialData.qel.qea);
+			pvpData.qec = tutorialData.ࡅ.qec;
+			pvpData.qed = tutorialData.ࡅ.qed;
+			pvpData.qeb = tutorialData.ࡅ.qeb;
+
+			SetupNewGameDataByStep(step, false);
+
+			if(step == 3) {
+				//	レンタルキャラを紹介する
+				SetRentalTroopsData(false);
+			}
+			if(step == 5) {
+				//	クエスト報酬のキャラを追加する
+				AddTutorialQuestGetTroops();
+			}
+			// When the new-game tutorial is done but PvP is not, the rank is set to 9 and fame one
+			// point below the rank-10 total (never below 0), so the player stays just short of
+			// rank 10.
+			if(step == 9 && tutorialData.qel.qdy && tutorialData.ࡅ.qec == false) {
+				//	ランクを9にしてステージのクリア状況を更新する
+				int		rank = 9;
+				long	totalFame = CalcTotalNextExp(rank + 1);
+				if(totalFame > 0) {
+					totalFame--;
+				}
+				ChangeRank(rank);
+				ࢍ = totalFame;
+
+				var	stageResults = new Dictionary<int, int>();
+				var	clearedStageNos = new List<int>();
+				var	reachedStageNos = new List<int>();
+				var	nextStageNos = new List<int>();
+				int	clearStageNo = 5;
+				Share.StageInformation[]	stageInfos = ࢨ.GetStageInfos().Where(_ => _.ClearStageNo == clearStageNo).ToArray();
+
+				clearedStageNos.AddRange(stageInfos.Select(_ => _.StageNo).ToArray());
+				nextStageNos.AddRange(stageInfos.Select(m => m.NextStageNo).ToArray());
+
+				foreach (int stageNo in nextStageNos) {
+					// Stages that come next get 0, which leaves them present but not yet reached.
+					// reachedStageNos stays empty here, so only 0 and 2 are written, and a stage
+					// that is both next and cleared ends up as 2.
+					stageResults[stageNo] = 0;
+				}
+				foreach (int stageNo in reachedStageNos) {
+					stageResults[stageNo] = 1;
+				}
+				foreach (int stageNo in clearedStageNos) {
+					stageResults[stageNo] = 2;
+				}
+				ࢨ.UpdateStageDataSetByQuestListResult(stageResults);
+
+				ChangeWorldMap();
+			}
+
+			cks = true;
+			return true;
+		}
+		return false;
+	}
+
+	//--------------------------------------------------------------------------------
+	//	体験パーティのキャラをクリア報酬として１体ずつ入手する
+	//--------------------------------------------------------------------------------
+	public void AddTutorialQuestGetTroops() {
+		var	troopsDataSet = ouc.GetDataSet();
+		var	troopsList = new List<Share.TroopsData>(troopsDataSet);
+		int[]	troopsNos = ovf;
+		// Uids already in use are passed so the new troops get different uids.
+		var			usedUids = troopsDataSet.Select(_ => _.qbs).ToList();
+		//	演習キャラクターを上記テーブルから取得する
+		Share.TroopsInformation[]	troopsInfos = troopsNos.Select(no => ouc.GetTroopsInfoByNo(no)).ToArray();
+		Share.TroopsData[]			newTroops = GenTroopsDataSetByLevel(troopsInfos, new int[]{1}, usedUids, true);
+		troopsList.AddRange(newTroops);
+		ouc.ࠅ = troopsList.ToArray();
+	}
+
+	//--------------------------------------------------------------------------------
+	//	クエストクリア報酬で貰ったキャラの識別番号を教えます。
+	//--------------------------------------------------------------------------------
+	public void CheckTutorialQuestGetTroopUids() {
+		int[]	troopsNos = ovf;
+		Share.NewGameTutorialData	tutorialData = ShareTutorial.ࠅ.GetNewGameTutorialData();
+
+		if(tutorialData.QuestGetTroopsUid(0) == 0) {
+			{
+				var	partyUids = ouc.GetPartyByIndex(0).GetTroopsUids();
+				var	questTroops = ouc.GetDataSet().Where(_ => partyUids.Contains(_.qbs) == false).ToArray();
+
+				// If no quest troops exist, or their count differs from the table, they are
+				// generated again before the uids are recorded.
+				if(questTroops.Length == 0 || questTroops.Length != troopsNos.Length) {
+					//	該当するキャラがいない場合はクエスト報酬で貰ったキャラがない可能性が有るので再度リストアップする
+					AddTutorialQuestGetTroops();
+					questTroops = ouc.GetDataSet().Where(_ => partyUids.Contains(_.qbs) == false).ToArray();
+				}
+
+				// Uids are taken from each table number's troop info, not from questTroops; a
+				// number with no troop info throws.
+				IEnumerable<Share.TroopsData>	getTroops = troopsNos.Select(no => ouc.GetTroopsInfoByNo(no).ࠉ);
+				tutorialData.ࡢ = getTroops.Select(_ => _.qbs).ToArray();
+			}
+		}
+	}
+
+	//--------------------------------------------------
+	//	プレイヤーデータ等のロード関連
+	//--------------------------------------------------
+	//--------------------------------------------------------------------------------
+	/// <summary>
+	/// プレイヤーデータやゲームデータのロード
+	/// </summary>
+	private void LoadDataAll()
+	{
+		LoadPlayerData();
+		LoadGameData();
+		LoadBossData();
+	}
+
+	//--------------------------------------------------------------------------------
+	//	項目	：	データのプレハブをロードする
+	//	引数	：	型				：	型
+	//			>	prefabData		:	ロードした値を代入する変数
+	//			>	resourseName	:	ロードするプレハブのパス
+	//			>	parameter		:	パラメータ
+	//	戻り値	：	ロードしたデータ
+	//--------------------------------------------------------------------------------
+	private T LoadDataPrefab<T>(T prefabData, string resourseName, string parameter = "") where T : MonoBehaviour {
+		// Reuses a given or existing instance before loading the bundle, so repeated calls do not
+		// create duplicates. The loaded object is parented under ࠨ and kept across scene loads.
+		if(prefabData == null) {
+			prefabData = Component.FindObjectOfType(typeof(T)) as T;
+			if(prefabData == null) {
+				GameObject	lPrefab;
+				// An empty parameter selects the one-argument bundle load.
+				if(parameter == string.Empty) {
+					lPrefab = UnityEngine.Object.Instantiate(TelretiaAssetBundle.Load(resourseName)) as GameObject;
+				}
+				else {
+					lPrefab = UnityEngine.Object.Instantiate(TelretiaAssetBundle.Load(resourseName, parameter)) as GameObject;
+				}
+
+				if(lPrefab != null) {
+					prefabData = lPrefab.GetComponent<T>();
+					lPrefab.transform.parent = ࠨ.transform;
+					UnityEngine.Object.DontDestroyOnLoad(lPrefab);
+				}
+				else {
+					// On a failed load the error is logged and null is returned.
+					Debug.Log(typeof(T) + " Load Error:" + resourseName);
+				}
+			}
+		}
+
+		return prefabData;
+	}
+
+	//--------------------------------------------------------------------------------
+	//	項目	：	プレイヤーデータのプレハブをロードする
+	//	引数	：	なし
+	//	戻り値	：	なし
+	//--------------------------------------------------------------------------------
+	private void LoadPlayerData()
+	{
+		ࡗ = LoadDataPrefab(ࡗ, GameDataHolder.ࢁ);
+	}
+
+	//--------------------------------------------------------------------------------
+	//	項目	：	ゲームデータのプレハブをロードする
+	//	引数	：	なし
+	//	戻り値	：	なし
+	//--------------------------------------------------------------------------------
+	private void LoadGameData()
+	{
+		oua = LoadDataPrefab(oua, ࡉ, ࡒ);
+	}
+
+	//--------------------------------------------------------------------------------
+	//	項目	：	ボスデータのプレハブをロードする
+	//	引数	：	なし
+	//	戻り値	：	なし
+	//--------------------------------------------------------------------------------
+	private void LoadBossData()
+	{
+		oub = LoadDataPrefab(oub, "GameData/BossDataPrefab", ࡒ);
+	}
+	//--------------------------------------------------
+
+	//--------------------------------------------------
+	//	ShareData変更関連
+	//--------------------------------------------------
+	//--------------------------------------------------------------------------------
+	/// <summary>
+	/// 各ShareDataのアップデート
+	/// </summary>
+	private void InitShareData() {
+		if(ࡕ)
+		{
+			return ;		
+		}
+		UpdataShareData(false);
+	}
+
+	//--------------------------------------------------------------------------------
+	//	マスターデータから各ShareDataを更新する
+	//--------------------------------------------------------------------------------
+	public void UpdataShareData(bool isLoad = true) {
+		if(!ࡇ)
+		{
+			return ;		
+		}
+		// Master data is applied either on a non-load call or on the first call; once ࡕ is set, a
+		// load call skips it.
+		if(isLoad==false||ࡕ==false)
+		{
+			UpdateShareShopData();
+			UpdateShareSkillDB();
+			UpdateShareDefenceDBFromMasterData();
+			UpdateShareItemDBFromMasterData();
+			UpdateShareTroopsDBFromMasterData();
+			// Quest data goes last so it can read the StageData already refreshed above.
+			UpdateShareQuestDBFromMasterData();		//アップデート後に既存のStageDataを参照したい為、一番最後に移動
+
+		}
+
+		if(ࡕ==false)
+		{
+			ࡕ=true;		
+		}
+	}
+
+	//--------------------------------------------------
+	//	ShareData新規作成関連
+	//--------------------------------------------------
+
+	//--------------------------------------------------------------------------------
+	/// <summary>
+	/// 単独起動のShareDataをセットアップする
+	/// </summary>
+	public void SetupStandaloneShareData()
+	{
+		// Runs only once, guarded by ࣂ; a new game is set up at step 1 only when otz is false.
+		if(ࣂ==false)
+		{
+			SetupSharePlayerData();
+
+			if(otz==false)
+			{
+				SetupNewGameData(true, 1);
+			}
+
+			ࣂ = true;
+		}
+	}
+
+	//-----------------------------------------------------------------
+	//	プレイヤーデータの初期化
+	//-----------------------------------------------------------------
+	private void SetupSharePlayerData()
+	{
+		//--------------------------------------------------
+		// 基本ステータス
+		//--------------------------------------------------
+
+		bool isResaveBasicParameters = true;
+
+		PlayerData.PlayerBasicProperties playerProperties;
+		if(isResaveBasicParameters)
+		{
+			playerProperties = ࡗ.PlayerProperties;
+		}
+		else playerProperties = null;
+		
+		
+		if(playerProperties == null)
+		{
+			playerProperties = ࡗ.DefaultSetting.PlayerBasic;
+		}
+		
+		// When otz is false, the capacity and friend-point fields are taken from the default
+		// settings, which overwrite the saved values.
+		if(otz == false)
+		{
+			//Resave.
+			PlayerData.PlayerBasicProperties setting =  ࡗ.DefaultSetting.PlayerBasic;
+			playerProperties.FriendPoint   = setting.FriendPoint;
+			playerProperties.MaxTroopsNum  = setting.MaxTroopsNum;
+			playerProperties.MaxItemyStoreNum  = setting.MaxItemyStoreNum;
+			playerProperties.MaxGuardianNum       = setting.MaxGuardianNum;
+		}
+		//--------------------------------------------------
+		// 施設（兵舎・防衛施設）情報
+		//--------------------------------------------------
+		PlayerData.PlayerBarracksProperties barracks = ࡗ.BarracksProperties;
+		ࢧ = barracks.FactoryBasic.Level;
+
+		PlayerData.PlayerDefenseProperties defense= ࡗ.DefenseProperties;
+		ࢭ = defense.FactoryBasic.Level;
+
+		PlayerData.PlayerPlantProperties plant = ࡗ.PlantProperties;
+		ࢫ = plant.FactoryBasic.Level;
+
+		//--------------------------------------------------
+		// 城情報
+		//--------------------------------------------------
+
+		string comment = playerProperties.Comment;
+
+		int settingIndex = ShareUtils.ClampIndex(ࡗ.ࡆ, CommonData.ࠈ);
+		Share.CastleData castleData = new Share.CastleData((int)Share.CASTLE.NORMAL,0,CommonData.ࠈ,settingIndex,oud,comment,playerProperties.HomeTownArea,playerProperties.LivingArea);
+		ࡿ.pqc = castleData;
+
+		ChangeRank(playerProperties.KingdomRank);
+		// A negative saved FameExp is subtracted from the rank's total, so fame lands below the
+		// next threshold. A zero or positive value is ignored.
+		long totaonew = CalcTotalNextExp(ࡺ);
+		if(playerProperties.FameExp < 0L)
+		{
+			totaonew += playerProperties.FameExp;
+		}
+		AddFameExp(totaonew);
+
+		//--------------------------------------------------
+		// プレイヤー情報
+		//--------------------------------------------------
+		ࡘ = playerProperties.PlayerName;
+
+		int jewel = playerProperties.NonFreeJewel;
+		// Only a positive free jewel count is added to the non-free count.
+		if(playerProperties.FreeJewel > 0)
+		{
+			jewel += playerProperties.FreeJewel;
+		}
+		int friendpoint = playerProperties.FriendPoint;
+		bool registedBirth = playerProperties.IsRegistedBirth;
+		int year = -1;
+		int month = -1;
+		int purchasedAmount = 0;
+		if(registedBirth)
+		{
+			year = playerProperties.Year;
+			month = playerProperties.Month;
+			purchasedAmount = playerProperties.PurchasedAmount;
+		}
+
+		Share.SharePlayerData shareplayerdata = new Share.SharePlayerData(playerProperties.Uid, 0, jewel, 0, playerProperties.MaxTroopsNum, playerProperties.MaxItemyStoreNum, playerProperties.MaxGuardianNum, friendpoint, registedBirth, year, month, purchasedAmount,castleData.pqh);
+		ࢎ.pvg = shareplayerdata;
+
+		ouj = playerProperties.Gold;
+		
+		oul=playerProperties.VsMedalNum;
+
+		ࢎ.GetPlayerData().ࡕ = ovh;
+
+		if(oun == false)
+		{
+			ࢎ.GetPlayerData().UpdateRecoverDate();
+		}
+
+		SetupShareItemStoreDataList();
+		SetupShareTroopsDBFromSaveData();
+		SetupShareDefenceDBFromSaveData();
+		SetupShareQuestDBFromSaveData();
+	}
+
+	//--------------------------------------------------------------------------------
+	//	サーバ情報をShareDataに反映する
+	//--------------------------------------------------------------------------------
+	public void SetupSharePlayerDataFromServer()
+	{
+		SetupBasicPropertiesFromServer();
+		SetupShareItemStoreDataListFromServer();
+		SetupShareTroopsDBFromFromServer();
+		SetupSharePartyDBFromSaveDataFromServer();
+		SetupShareDefenceDBFromSaveDataFromServer();
+		SetupShareExplorePartyFromServer();
+		SetupShareHomeBannerFromServer();
+		UpdateLevelup();
+	}
+
+	//--------------------------------------------------------------------------------
+	//	名前	：	基本情報をサーバからセットする
+	//	引数	：	無し
+	//	戻り値	：	無し
+	//--------------------------------------------------------------------------------
+	public void SetupBasicPropertiesFromServer()
+	{
+		//--------------------------------------------------
+		// 施設（兵舎・防衛施設）情報
+		//--------------------------------------------------
+		ࢧ = SELDANOR.Generic.pda.pad;
+
+		ࢭ = SELDANOR.Generic.pda.ࠀ;
+
+		ࢫ = SELDANOR.Generic.pda.ࢂ;
+
+		//--------------------------------------------------
+		// 城情報
+		//--------------------------------------------------
+
+		string comment = string.Empty;	//	まだ使用する機会がない
+		// The server index is one-based; 0 or below maps to the first entry.
+		int index = SELDANOR.Generic.pdk.ࢰ - 1;
+		if(index < 0) {
+			index = 0;
+		}
+		Share.CastleData castleData = new Share.CastleData(SELDANOR.Generic.pda.ࡓ, 0, SELDANOR.Generic.pdl.pck, index, SELDANOR.Generic.pdi.ࢋ, comment, (Share.AREA)SELDANOR.Generic.pdi.pbv, (Share.AREA)SELDANOR.Generic.pdi.pbw);
+		ࡿ.pqc = castleData;
+
+		// Fame is reset before the server total is added, so it is not counted twice.
+		ࢍ = 0L;
+		AddFameExp(SELDANOR.Generic.pda.ࢦ);
+
+		//--------------------------------------------------
+		// プレイヤー情報
+		//--------------------------------------------------
+		ࡘ = SELDANOR.Generic.pdi.ࢋ;
+
+
+		int				jewel = SELDANOR.Generic.ࣀ.pao;
+		int				friendPoint = SELDANOR.Generic.pda.pac;
+		int				year = -1;
+		int				month = -1;
+		int				purchasedAmount = 0;
+		if(TelretiaOnlineProc.eeb)
+		{
+			year	= TelretiaOnlineProc.ࡼ;
+			month	= TelretiaOnlineProc.eec;
+			purchasedAmount	= TelretiaOnlineProc.ࠆ;
+		}
+
+		ouj=SELDANOR.Generic.pda.ࠉ;
+		oul=SELDANOR.Generic.pda.pab;
+		ࢂ = SELDANOR.Generic.pda.paj;
+		Share.SharePlayerData	sharePlayerData = new Share.SharePlayerData(SELDANOR.Generic.pdi.ࠋ, ouj, jewel, oul, SELDANOR.Generic.pdl.pci, SELDANOR.Generic.pdl.ࠏ, SELDANOR.Generic.pdl.pcj, friendPoint, TelretiaOnlineProc.eeb, year, month, purchasedAmount, ࢂ);
+		ࢎ.pvg=sharePlayerData;
+
+		ࢎ.GetPlayerData().ࡕ = ovh;
+
+		ࢎ.GetPlayerData().pvj = TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.pda.ࢼ);
+
+		ࢎ.GetPlayerData().ࢬ = ࡓ;
+
+		ࢎ.GetPlayerData().ࡓ = TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.pda.ࢡ);
+	}
+
+	//--------------------------------------------------------------------------------
+	//	名前	：	基本施設情報をサーバからセットする
+	//	引数	：	無し
+	//	戻り値	：	無し
+	//--------------------------------------------------------------------------------
+	public void SetupBasicPlantPropertiesFromServer()
+	{
+		ࢧ = SELDANOR.Generic.pda.pad;
+
+		ࢭ = SELDANOR.Generic.pda.ࠀ;
+
+		ࢫ = SELDANOR.Generic.pda.ࢂ;
+	}
+
+	//--------------------------------------------------
+	//	チュートリアル関連
+	//--------------------------------------------------
+	/// <summary>
+	/// チュートリアルのステータスセットアップ
+	/// </summary>
+	//--------------------------------------------------------------------------------
+	//	名前	：	SetupTutorialStatus
+	//	引数	：	無し
+	//	戻り値	：	無し
+	//--------------------------------------------------------------------------------
+	public void SetupTutorialStatus()
+	{
+		if(TelretiaOnlineProc.ࡧ)
+		{
+			//	ニューゲームチュートリアル自体は終了した
+			ShareTutorial.ࠅ.GetNewGameTutorialData().qdy = true;
+			SingletonMonoBehaviour<TelretiaStayProc>.ࠍ.plh = false;
+			//	PvPのチュートリアルのスキップ系を設定
+			SetupPvPTutorialStatus();
+		}
+		else
+		{
+			//	ニューゲームチュートリアル自体を更に表示する必要がある
+			ShareTutorial.ࠅ.GetNewGameTutorialData().qdy = false;
+			SingletonMonoBehaviour<TelretiaStayProc>.ࠍ.plh = true;
+
+			if(TelretiaOnlineProc.eem) {
+				ࡘ = TelretiaOnlineProc.ࡢ;
+			}
+			if(TelretiaOnlineProc.een) {
+				ShareTutorial.ࠅ.GetNewGameTutorialData().SetGachaTroopsNo(TelretiaOnlineProc.eeq);
+			}
+		}
+	}
+
+	public void SetupPvPTutorialStatus ()
+	{
+		// A nonzero server value marks PvP as finished: the flags are set, and pli is raised to at
+		// least 11.
+		if(SELDANOR.Generic.ࢼ.ࠌ != 0)
+		{
+			ShareTutorial.ࠅ.GetPvpTutorialData().qeb = true;
+			ShareTutorial.ࠅ.GetPvpTutorialData().qec = true;
+			ShareTutorial.ࠅ.GetPvpTutorialData().qed = false;
+			if(SingletonMonoBehaviour<TelretiaStayProc>.ࠍ.pli < 11) {
+				SingletonMonoBehaviour<TelretiaStayProc>.ࠍ.pli = 11;
+			}
+		}
+		else if(ࡺ >= SharePvp.GetAvailablePvpRank())
+		{
+			ShareTutorial.ࠅ.GetPvpTutorialData().qeb = true;
+			ShareTutorial.ࠅ.GetPvpTutorialData().qec = false;
+			ShareTutorial.ࠅ.GetPvpTutorialData().qed = PlayerPrefs.HasKey("PvPTutorialCanceled");
+		}
+		else
+		{
+			ShareTutorial.ࠅ.GetPvpTutorialData().qeb = false;
+			ShareTutorial.ࠅ.GetPvpTutorialData().qec = false;
+			ShareTutorial.ࠅ.GetPvpTutorialData().qed = false;
+			//	キャンセル済みの記録を消す
+			if(PlayerPrefs.HasKey("PvPTutorialCanceled")){
+				PlayerPrefs.DeleteKey("PvPTutorialCanceled");
+				PlayerPrefs.Save();
+			}
+
+		}
+	}
+
+	//--------------------------------------------------------------------------------
+	//	名前	：	PvPチュートリアルがキャンセルされた時に保存される
+	//	引数	：	無し
+	//	戻り値	：	無し
+	//--------------------------------------------------------------------------------
+	public void PvpTutorialCanceled()
+	{
+		ShareTutorial.ࠅ.GetPvpTutorialData().qed = true;
+		// Stored in PlayerPrefs so SetupPvPTutorialStatus can restore the cancel flag after a
+		// restart.
+		PlayerPrefs.SetInt("PvPTutorialCanceled", 1);
+		PlayerPrefs.Save();
+	}
+}

@@ -1,0 +1,993 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System;
+using GameData;
+using Share;
+
+
+public partial class GameDataHolder
+{
+	/// <summary>
+	/// 1つ以上LevelUpが開始時刻を迎えてたら、遅延処理
+	/// </summary>
+	public void UpdateLevelup()
+	// 建物のレベルアップ処理
+	// (backendに返信がスルーしている状態をみつけたら、実状態を元に強制設定する)
+	{
+		// Each flag equal to 1 starts the matching level-up at the server's start time, converted
+		// from Unix time.
+		if (SELDANOR.Generic.pda.ࢊ == 1) {
+				//開始
+			Share.BarracksData bdat = ShareFactoryDB.ࡨ.GetBarracksData();
+			DateTime levelup_starttime = TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.pda.pae);
+			bdat.StartLevelUp(levelup_starttime);
+			ShareFactoryDB.ࡨ.NotifyStartBarracksLevelUp();
+		}
+		if (SELDANOR.Generic.pda.paf == 1) {
+				//開始
+			Share.PlantData bdat = ShareFactoryDB.ࡨ.GetPlantData();
+			DateTime levelup_starttime = TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.pda.ࠅ);
+			bdat.StartLevelUp(levelup_starttime);
+			ShareFactoryDB.ࡨ.NotifyStartPlantLevelUp();
+		}
+		if (SELDANOR.Generic.pda.pag == 1) {
+				//開始
+			Share.DefenseData bdat = ShareFactoryDB.ࡨ.GetDefenseData();
+			DateTime levelup_starttime = TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.pda.ࢮ);
+			bdat.StartLevelUp(levelup_starttime);
+			ShareFactoryDB.ࡨ.NotifyStartDefenseLevelUp();
+		}
+		if (SELDANOR.Generic.pda.pak == 1) {
+			// 開始
+			Share.PlantData bdat = ShareFactoryDB.ࡨ.GetPlantData();
+			DateTime bd_start_time;
+			// The start time saved on this device is used if present; otherwise the shared base
+			// time is used, so the duration is measured from that base time.
+			if (SELDANOR.Save.chkKV("PlanProductGdnStartTime"))
+				bd_start_time = DateTime.FromBinary(Convert.ToInt64(SELDANOR.Save.getKV("PlanProductGdnStartTime")));
+			else
+				bd_start_time = ShareTime.qbn;
+			bdat.GetProductInfo(true).Set(	SELDANOR.Generic.pda.ࢌ,
+											SELDANOR.Generic.pda.ࡁ,
+											TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.pda.pal) - bd_start_time,		//	開始から終了までの経過時間
+											TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.pda.pal),						//	バックエンドから受け取った終了時刻
+											(Share.PlantData.ProductionState)SELDANOR.Generic.pda.pak);							//	プラントの研究状態(進行中の完了状態とか)
+			ShareFactoryDB.ࡨ.NotifyStartPlantResearch(true);
+		}
+		else if (SELDANOR.Generic.pda.pak == 2) {
+			// バックエンドでは完了してるものを、フロントエンドでも完了扱い(終了にしておく)
+			Share.PlantData bdat = ShareFactoryDB.ࡨ.GetPlantData();
+			// A state of 2 is recorded with the server end time and then completed immediately, so
+			// the client agrees with a backend that already finished the job.
+			bdat.GetProductInfo(true).Set(	SELDANOR.Generic.pda.ࢌ,
+											SELDANOR.Generic.pda.ࡁ,
+											TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.pda.pal) - ShareTime.qbn,		//	開始から終了までの経過時間
+											TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.pda.pal),						//	バックエンドから受け取った終了時刻
+											(Share.PlantData.ProductionState)SELDANOR.Generic.pda.pak);							//	プラントの研究状態(進行中の完了状態とか)
+			// Complete must come after Set, or the freshly set info would overwrite the completed
+			// state.
+			bdat.GetProductInfo(true).Complete();
+		}
+		if (SELDANOR.Generic.pda.ࣄ == 1) {
+			// 開始
+			Share.PlantData bdat = ShareFactoryDB.ࡨ.GetPlantData();
+			DateTime bd_start_time;
+			if (SELDANOR.Save.chkKV("PlanProductMtrlStartTime"))
+				bd_start_time = DateTime.FromBinary(Convert.ToInt64(SELDANOR.Save.getKV("PlanProductMtrlStartTime")));
+			else
+				bd_start_time = ShareTime.qbn;
+			bdat.GetProductInfo(false).Set(	SELDANOR.Generic.pda.pam,
+											SELDANOR.Generic.pda.pan,
+											TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.pda.ࠆ) - bd_start_time,		//	開始から終了までの経過時間
+											TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.pda.ࠆ),						//	バックエンドから受け取った終了時刻
+											(Share.PlantData.ProductionState)SELDANOR.Generic.pda.ࣄ);							//	プラントの研究状態(進行中の完了状態とか)
+			ShareFactoryDB.ࡨ.NotifyStartPlantResearch(false);
+		}
+		else if (SELDANOR.Generic.pda.ࣄ == 2) {
+			// バックエンドでは完了してるものを、フロントエンドでも完了扱い(終了にしておく)
+			Share.PlantData bdat = ShareFactoryDB.ࡨ.GetPlantData();
+			bdat.GetProductInfo(false).Set(	SELDANOR.Generic.pda.pam,
+											SELDANOR.Generic.pda.pan,
+											TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.pda.ࠆ) - ShareTime.qbn,		//	開始から終了までの経過時間
+											TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.pda.ࠆ),						//	バックエンドから受け取った終了時刻
+											(Share.PlantData.ProductionState)SELDANOR.Generic.pda.ࣄ);							//	プラントの研究状態(進行中の完了状態とか)
+			bdat.GetProductInfo(false).Complete();
+		}
+	}
+
+	[Obsolete("Don't Use")]
+	public void NextRank()
+	{
+		if (ࡺ < ࢩ)
+		{
+			ࡺ ++;
+		}
+	}
+	
+	private void ChangeRank(int rank)
+	{
+		// In develop mode, ranks take their values from the develop settings.
+		if (ࢳ.ovi)
+		{
+			ChangeRankByDevelopValues(rank);
+			return;
+		}
+		
+		Share.CastleData castle_data = ࡿ.GetCastleData();
+		castle_data.ChangeRank(rank);
+	}
+	/// <summary>
+	/// ランクを上げて、ステータスを任意の場所へ
+	/// </summary>
+	private void ChangeRankByDevelopValues(int rank)
+	{
+		Share.CastleData castle_data = ࡿ.GetCastleData();
+		
+		// Develop values are used only when they are positive; otherwise the normal rank data
+		// stays.
+		if( ࢳ.ࡵ > 0)
+		{
+			Share.CastleRankInformation info = ࡿ.GetCastleRankInfoByRank(rank);
+			Share.CastleRankInformation new_info = new Share.CastleRankInformation(info.ࠍ, info.pqr, info.ࢌ, info.ࡊ, info.ࠐ, info.ࢴ, info.pqt, info.ࢲ, info.pqu);
+			castle_data.ChangeRank(rank, new_info);
+		}
+		else
+		{
+			castle_data.ChangeRank(rank);
+		}
+		
+		if( ࢳ.cok > 0 )
+		{
+			castle_data.pqk = ࢳ.cok;
+		}
+		if( ࢳ.ࢍ > 0 )
+		{
+			castle_data.pqm = ࢳ.ࢍ;
+		}
+	}
+	/// <summary>
+	/// ランクを上げて、ステータスを任意の場所へ
+	/// </summary>
+	private void ChangeRank(int rank, Share.CastleRankInformation rank_info)
+	{
+		Share.CastleData castle_data = ࡿ.GetCastleData();
+		castle_data.ChangeRank(rank, rank_info);
+	}
+	/// <summary>
+	/// ランクアップ時の名声UPカウントの最大値変換
+	/// </summary>
+	/// <returns>ランクアップ時の名声UPカウント</returns>
+	public static int ClampMaxFameNextRankUp(int value)
+	{
+		return Mathf.Clamp(value, 0, 999999999);
+	}
+	/// <summary>
+	/// 最大COST数の最大値変換
+	/// </summary>
+	public static int ClampMaxCost(int value)
+	{
+		return Mathf.Clamp(value, 0, 999);
+	}
+
+	private void UpdateShareTroopsDBFromMasterData()
+	{
+		ouc.ࢎ = GetTroopsInfosFromMasterData();
+		ouc.ࠄ = GetTroopsLevelInfosMasterData();
+		ouc.ࢁ = GenTroopsDataSetByLevel(ouc.GetInfos(), null, null, false);
+	}
+	private void SetupShareTroopsDBFromSaveData()
+	{
+		ouc.ࠅ = GetTroopsDataSet();
+		ResetTroopsPartyInfos();
+		
+		// Saved parties are applied only when save data is present; otherwise the reset defaults
+		// stay.
+		if( otz ) 
+		{
+			ResetTroopsPartyInfos();
+			ExchangeTroopsPartyInfos( ࡗ.ࢿ );
+		}
+		UpdateShareHelpers();
+	}
+	public void SetupShareTroopsDBFromFromServer()
+	{
+		// 所持兵士
+		List<Share.TroopsData> res = new List<Share.TroopsData>();
+
+		for (int i = 0; i < SELDANOR.Generic.ࡂ.par; i++)
+		{
+			PlayerData.TroopsDataMini mini = new PlayerData.TroopsDataMini();
+
+			mini.TroopsNo = SELDANOR.Generic.ࡂ.list(i).ࡶ;
+			mini.Level = SELDANOR.Generic.ࡂ.list(i).ࢩ;
+			mini.SpecialAttackLevel = SELDANOR.Generic.ࡂ.list(i).ࣆ;
+			mini.WeaponNo = SELDANOR.Generic.ࡂ.list(i).pas;
+			mini.LimitExceedCount = SELDANOR.Generic.ࡂ.list(i).pav;
+			// The growth bonus fields are zeroed because the server list does not carry them here.
+			mini.BasePopulation = 0;
+			mini.AttackUp = 0;
+			mini.UsePopulationUp = 0;
+			mini.SortieGaugeUp = 0;
+			mini.BasePopulationUp = 0;
+			mini.ComboUp = 0;
+			// Server ids are mapped to local troop uids before conversion, and party data later
+			// refers to these same uids.
+			int uid = TelretiaOnlineProc.GetRefIndex(SELDANOR.Generic.ࡂ.list(i).ࠈ, TelretiaOnlineProc.uIdxType.TROOPS);
+			Share.TroopsData TroopsDataFromServer = ConvertTroopsData(mini, uid, false);
+			TroopsDataFromServer.ࠚ = TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.ࡂ.list(i).pau);
+			TroopsDataFromServer.ࡇ = SELDANOR.Generic.ࡂ.list(i).pat != 0 ? true : false;
+			// The stored value is the experience still needed for the next level: the total
+			// required up to level plus one minus the server's current experience, floored at 0.
+			// Example: 1200 required and 1350 held gives 0.
+			TroopsDataFromServer.ࣉ = (int)ouc.SumTotalExpRequireLevelUp(TroopsDataFromServer.qbt, TroopsDataFromServer.ࠋ, TroopsDataFromServer.ࣇ + 1, 1) - SELDANOR.Generic.ࡂ.list(i).ࡰ;
+			if (TroopsDataFromServer.ࣉ < 0)
+				TroopsDataFromServer.ࣉ = 0;
+			res.Add(TroopsDataFromServer);
+		}
+
+		// This replaces the whole owned list, so party line-ups should be rebuilt afterwards.
+		ouc.ࠅ = res.ToArray();
+	}
+
+	/// <summary>
+	/// バックエンドからで戦闘チーム構築時のデータ
+	/// </summary>
+	public void SetupSharePartyDBFromSaveDataFromServer()
+	{
+		// Parties are cleared first so a party missing from the server reply does not keep old
+		// members.
+		ResetTroopsPartyInfos();
+
+		List<Share.TroopsPartyInformation> temp = new List<TroopsPartyInformation>();
+
+		for (int i=0; i<SELDANOR.Generic.pdk.pca; i++)
+		{
+			Share.TroopsPartyInformation party = new Share.TroopsPartyInformation(i);
+			party.SetLeaderTroopsUid  (TelretiaOnlineProc.GetRefIndex(SELDANOR.Generic.pdk.list(i).ࢋ, TelretiaOnlineProc.uIdxType.TROOPS));
+			party.SetSubTroopsUid(0, TelretiaOnlineProc.GetRefIndex(SELDANOR.Generic.pdk.list(i).ࣁ, TelretiaOnlineProc.uIdxType.TROOPS));
+			party.SetSubTroopsUid(1, TelretiaOnlineProc.GetRefIndex(SELDANOR.Generic.pdk.list(i).pcb, TelretiaOnlineProc.uIdxType.TROOPS));
+			party.SetSubTroopsUid(2, TelretiaOnlineProc.GetRefIndex(SELDANOR.Generic.pdk.list(i).pcc, TelretiaOnlineProc.uIdxType.TROOPS));
+			party.SetSubTroopsUid(3, TelretiaOnlineProc.GetRefIndex(SELDANOR.Generic.pdk.list(i).pcd, TelretiaOnlineProc.uIdxType.TROOPS));
+
+			temp.Add(party);
+		}
+
+		ExchangeTroopsPartyInfos(temp.ToArray());
+	}
+	
+	/// <summary>
+	/// バックエンドから冒険チーム情報を受けとる
+	/// </summary>
+	public void SetupShareExplorePartyFromServer()
+	{
+		ResetTroopsExplorePartyInfos();
+
+		List<Share.ExploreTroopsPartyInformation> temp = new List<ExploreTroopsPartyInformation>();
+
+		int ExploreID = 0;
+		for (int i=0; i<SELDANOR.Generic.ࣇ.ࡦ; i++)
+		{
+			Share.ExploreTroopsPartyInformation party = new Share.ExploreTroopsPartyInformation(i);
+			party.SetLeaderTroopsUid(TelretiaOnlineProc.GetRefIndex(SELDANOR.Generic.ࣇ.list(i).ࡗ, TelretiaOnlineProc.uIdxType.TROOPS));
+			party.SetSubTroopsUid(0, TelretiaOnlineProc.GetRefIndex(SELDANOR.Generic.ࣇ.list(i).pco, TelretiaOnlineProc.uIdxType.TROOPS));
+			party.SetSubTroopsUid(1, TelretiaOnlineProc.GetRefIndex(SELDANOR.Generic.ࣇ.list(i).pcp, TelretiaOnlineProc.uIdxType.TROOPS));
+			party.SetSubTroopsUid(2, TelretiaOnlineProc.GetRefIndex(SELDANOR.Generic.ࣇ.list(i).ࡅ, TelretiaOnlineProc.uIdxType.TROOPS));
+			party.SetSubTroopsUid(3, TelretiaOnlineProc.GetRefIndex(SELDANOR.Generic.ࣇ.list(i).ࡈ, TelretiaOnlineProc.uIdxType.TROOPS));
+			party.ࡉ = (Share.EXPLORE_STATUS)SELDANOR.Generic.ࣇ.list(i).ࢍ;
+			party.ࡅ = (SELDANOR.Generic.ࣇ.list(i).ࡀ == 1) ? true : false;
+			party.fvb = (SELDANOR.Generic.ࣇ.list(i).ࡖ == 1) ? true : false;
+			party.fvc = TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.ࣇ.list(i).pcq);
+		
+			// If several parties are flagged, the last flagged index wins; with none flagged the
+			// index stays 0.
+			if (party.fvb)
+			{
+				// 常に1つしかないはずだか、とりあえず通過した数字を利用しておく
+				ExploreID = i;
+			}
+			
+			temp.Add(party);
+		}
+
+		ExchangeTroopsExplorePartyInfos(temp.ToArray());
+		// The index is set after the parties are exchanged so it refers to the new list.
+		ShareExploreDB.pos.pov = ExploreID;
+	}
+
+	/// <summary>
+	/// バックファンドからの最新のバナー情報を保存する
+	/// </summary>
+	public void SetupShareHomeBannerFromServer()
+	{
+		List<Share.HomeBannerInformation> lret = new List<HomeBannerInformation>();
+		
+		for(int i=0; i<SELDANOR.Generic.pdp.pcr; i++) {
+			
+			SELDANOR.GenericBannerItem itm = SELDANOR.Generic.pdp.list(i);
+			
+			Share.HomeBannerInformation shItm = new Share.HomeBannerInformation (
+			    itm.pcs,
+			    (Share.HomeBannerType)itm.ࠑ,
+			    TelretiaOnlineProc.UnixTimeToSystemDate (itm.ࡗ),
+			    TelretiaOnlineProc.UnixTimeToSystemDate (itm.ࡧ),
+			    itm.pct,
+			    TelretiaOnlineProc.plg,
+			    itm.pcu );
+			lret.Add(shItm);
+		}
+		ShareHome.pso.ࢬ = lret.ToArray();
+	}
+	
+	
+	
+	public Share.TroopsInformation[] GetTroopsInfosFromMasterData()
+	{
+		return CreateTroopsInfos( oua.GeneralParameters );
+	}
+
+	/// <summary>
+	/// 配列内容から静的兵士パラメータインスタンスを生成する
+	/// </summary>
+	public Share.TroopsInformation[] CreateTroopsInfos(GeneralParameter[] general_params)
+	{
+		// Without master data, generated dummy infos are returned so later lookups still have
+		// entries.
+		if (general_params == null || general_params.Length == 0)
+		{
+			return ShareDummyData.GenDummyTroopsInfos(null);
+		}
+				
+		return general_params.Select(
+			param => {
+				// ShareTroopsDB
+				Share.TroopsInformation troops_info = new Share.TroopsInformation();
+				// TroopsParameterInformation 静的パラメータ
+				Share.TroopsParameterInformation static_info = troops_info.qcg;
+				static_info.ࢂ       = param.GeneralNo;
+				static_info.qcl  = param.GeneralNo;
+				static_info.qcm     = param.Rarity;
+				static_info.ࢉ    = param.SortieGauge;
+				static_info.qcn = (int)param.UsePopulation;
+				static_info.qco        = (int)param.Attack;
+				static_info.ࢳ   = (int)param.RangeAttack;
+				static_info.ࠊ = ToAttackIconType(param.UnitType);
+				static_info.qcq     = param.UnitType;
+				static_info.qcp   = param.ElementType;
+				static_info.ࢋ      = param.Cost;
+
+				// 静的パラメータ上にMAXレベルを計算して設定
+				Share.LEVEL_TYPE _LV_TYPE = param.LevelType;
+				static_info.ࢤ = _LV_TYPE;
+				int nLvTypeSubIndex = static_info.qcr = param.LvTypeSubIndex;
+				int max_level = 0;
+				int level_parameter_num = 1;
+				GeneralLevelParameter ps = new GeneralLevelParameter();
+				oua.GetGeneralLevelParameter(_LV_TYPE, level_parameter_num, out ps, false, nLvTypeSubIndex);
+				// The max level is the highest Level seen while walking level entries from 1
+				// upward until a lookup fails, so a gap in numbering ends the scan early.
+				while (ps != null)
+				{
+					if (max_level < ps.Level)
+						max_level = ps.Level;
+					level_parameter_num++;
+
+					// 終端
+					if (!oua.GetGeneralLevelParameter(_LV_TYPE, level_parameter_num, out ps, false, nLvTypeSubIndex))
+						break;
+				}
+
+				// UR troops get a max level lowered by twice the reduction value, which is then
+				// kept as the limit-exceed headroom. Example: table max 80 gives 60 with headroom
+				// 10; if the result would fall below 1, the table max is kept and the headroom is
+				// 0.
+				int nDownMaxLevelValue = 0;
+				if (static_info.qcm == Share.RARITY.UR) {
+					nDownMaxLevelValue = 10;
+				}
+
+				if (nDownMaxLevelValue > 0) {
+					int nDestMaxLevelValue = max_level;
+					nDestMaxLevelValue -= (nDownMaxLevelValue * 2);
+
+					if (nDestMaxLevelValue < 1) {
+						nDownMaxLevelValue = 0;
+					} else {
+						max_level = nDestMaxLevelValue;
+					}
+				}
+
+				static_info.ࡈ = max_level;
+				static_info.qcs = nDownMaxLevelValue;
+
+
+
+
+
+				static_info.qct = param.isTrainingGeneral ? 1 : 0;
+
+				static_info.qcu =
+					 param.BasePopulation;
+
+				// TroopsDetailParameterInformation 静的パラメータ(詳細)
+				Share.TroopsDetailParameterInformation static_info_detail = troops_info.ࢢ;
+				static_info_detail.qcv = param.GeneralName;
+				static_info_detail.ࣃ  = param.NickName;
+				static_info_detail.ࢋ      = param.Type;
+				// 進化素材を6個まで静的に決定する場合
+				static_info_detail.ࢡ = param.EvolutionGeneralNo;
+				List<int> temp = new List<int> {
+					param.EvolutionMaterial1,
+					param.EvolutionMaterial2,
+					param.EvolutionMaterial3,
+					param.EvolutionMaterial4,
+					param.EvolutionMaterial5,
+					param.EvolutionMaterial6};
+				// Material numbers of 0 or below are dropped, so the array holds only real
+				// materials and may be empty.
+				static_info_detail.ࢃ =
+					 temp.Where( material_no => material_no > 0 ).
+					ToArray();
+				static_info_detail.qcy = param.EvolutionCost;
+				static_info_detail.ࢼ       = param.Sell;
+				static_info_detail.qcw = param.NoRecording;
+				Share.SpecialAttackParameterInfomation specialParam = ࡵ.GetSpecialParamInfoByNo(param.SpecialAttackNo);
+				static_info_detail.qcx = specialParam != null ? specialParam.qbd : 0;
+				Share.OffenseSkillParameterInfomation offenseSkillParam = ࡵ.GetOffenseParamInfoByNo(param.OffenseSkillNo);
+				static_info_detail.ࡨ = offenseSkillParam != null ? offenseSkillParam.qbi : 0;
+				Share.DefenseSkillParameterInfomation defenseSkillParam = ࡵ.GetDefenseParamInfoByNo(param.DefenseSkillNo);
+				static_info_detail.ࡘ = defenseSkillParam != null ? defenseSkillParam.ࢌ : 0;
+				
+				int text_no = param.GeneralTextNo;
+				GeneralTextData.GeneralTextParam text_param = (text_no > 0) ? GeneralTextData.GetGeneralTextParamByNo(text_no) : null;
+				static_info_detail.qcz = text_param != null ? text_param.Message : string.Empty;
+
+				// PVP用のメッセージ内容を格納する
+				if (text_param != null && text_param.PvPMessage != null)
+				{
+					List<string> pvpMessages = new List<string>();
+					// Null and empty PvP lines are filtered out so only displayable messages are
+					// stored.
+					foreach (string m in text_param.PvPMessage)
+					{
+						if (!string.IsNullOrEmpty(m))
+						{
+							pvpMessages.Add(m);
+						}
+					}
+
+					static_info_detail.SetVSMessages(pvpMessages.ToArray());
+				}
+
+				return troops_info;
+			})
+			.ToArray ();
+	}
+	
+	Share.ATTACK_ICON_TYPE ToAttackIconType(Share.UNIT_TYPE unit_type)
+	{
+		// Unit Type -> Attack Icon Type
+		Share.ATTACK_ICON_TYPE attack_icon_type = Share.ATTACK_ICON_TYPE.SWORD;
+		switch(unit_type)
+		{
+		case Share.UNIT_TYPE.KNIGHT:             attack_icon_type = Share.ATTACK_ICON_TYPE.SWORD;                  break;
+		case Share.UNIT_TYPE.CAVALRY:           attack_icon_type = Share.ATTACK_ICON_TYPE.CAVALRY;                break;
+		case Share.UNIT_TYPE.ARCHER:            attack_icon_type = Share.ATTACK_ICON_TYPE.BOW;                    break;
+		case Share.UNIT_TYPE.GUNNER:            attack_icon_type = Share.ATTACK_ICON_TYPE.GUN;                    break;
+		case Share.UNIT_TYPE.WIZARD:            attack_icon_type = Share.ATTACK_ICON_TYPE.MAGIC;                  break;
+		case Share.UNIT_TYPE.BOMBER:            attack_icon_type = Share.ATTACK_ICON_TYPE.BOMB;                   break;
+		case Share.UNIT_TYPE.FLYING:            attack_icon_type = Share.ATTACK_ICON_TYPE.FLYING;                 break;
+		default:                                attack_icon_type = Share.ATTACK_ICON_TYPE.ARMS;                   break;
+		}
+		return attack_icon_type;
+	}
+	
+	/// <summary>
+	/// 兵士レベルで加算する動的パラメータ情報取得（配列で扱うもの）   (backendで基準値を用意できない場合はクライアントで行う)
+	/// </summary>
+	/// <returns>兵士レベルで加算する動的パラメータ情報（配列）</returns>
+	Share.TroopsLevelParameterInformation[] GetTroopsLevelInfosMasterData()
+	{
+		// When the flag is off, 100 dummy level entries stand in for the master table.
+		if (!ࡇ)
+		{
+			return ShareDummyData.GenDummyTroopsLevelParameterInfos(100);
+		}
+
+		// ゲームデータから取得
+		GeneralLevelParameter[] lvinfos = oua.GeneralLevelParameters;
+
+		return lvinfos.Select(
+			level_info =>
+			{
+				Share.TroopsLevelParameterInformation ret = new Share.TroopsLevelParameterInformation();
+				ret.qdb = level_info.LevelType;
+				ret.ࡳ = level_info.LvTypeSubIndex;
+				ret.qdc = level_info.Level;
+				ret.qdd = level_info.Exp;
+				GeneralLevelParameter lparam;				
+				if(oua.GetGeneralLevelParameter(ret.qdb, ret.qdc, out lparam, true, ret.ࡳ))
+				{
+					ret.qde = lparam.UsePopulationAdd;			// 使用人口+値
+					ret.qdf = lparam.SortieGaugeAdd;			// 出撃+値
+					ret.qdg = (int)lparam.AttackAdd;			// 攻撃力+値
+					ret.qdh = (int)lparam.RangeAttackAdd;		// 遠距離攻撃力+値
+					ret.qdi = (int)lparam.MaxVitalityAdd;		// 最大HP+値
+					ret.qdj =
+						 lparam.BasePopulationAdd;				// 人口+値
+				}	
+				
+				Share.TroopsLevelParameterInformation ps = ret;
+				return ps;
+			})
+			.ToArray ();
+	}
+
+	/// <summary>
+	/// 現在の兵士DB情報を取得
+	/// </summary>/// <returns>兵士DB情報（配列）</returns>
+	private Share.TroopsData[] GetTroopsDataSet()
+	{
+		PlayerData.TroopsDataMini[] m_tro_datas;
+		if( otz ) {
+			m_tro_datas = ࡗ.ovq;
+		}else{
+			m_tro_datas = null;
+		}
+		
+		if (m_tro_datas != null && m_tro_datas.Length > 0)
+		{
+			return ConvertTroopsDataSet(m_tro_datas,true);
+		}
+		
+		return GetDefaultTroopsDataSet();
+	}
+
+	/// <summary>
+	/// デフォルト兵士DB情報を取得
+	/// </summary>
+	/// <returns>デフォルト兵士DB情報（配列）</returns>
+	private Share.TroopsData[] GetDefaultTroopsDataSet()
+	{
+		return GenTroopsDataSetByNos(ࢴ);
+	}
+
+	/// <summary>
+	/// 兵士IDからのDB情報の生成
+	/// </summary>
+	/// <param name="troops_nos">ID>No群</param>
+	/// <param name="default_level">兵士のレベル指定</param>
+	/// <returns>兵士DB情報（配列）</returns>
+	private Share.TroopsData[] GenTroopsDataSetByNos(int[] troops_nos, int default_level = 1)
+	{
+		List<int> invokes = new List<int>(troops_nos);
+		List<int> ignores = new List<int>();
+		Share.TroopsInformation[] temp_troops_info_set = invokes.Select(
+			no =>
+			{
+				return ouc.GetTroopsInfoByNo(no);
+			})
+			.ToArray ();
+		
+		// Any level below 1 becomes -1, which GenTroopsDataSetByLevel reads as "use the max
+		// level".
+		if (default_level < 1)
+		{
+			default_level = -1;
+		}
+		
+		return GenTroopsDataSetByLevel(temp_troops_info_set, new int[]{default_level}, ignores, true );
+	}
+	
+	/// <summary>
+	/// 引数の兵士パラメータ群とレベル群より、兵士DB情報の生成
+	/// </summary>
+	/// <param name="infos">兵士パラメータ群</param>
+	/// <param name="levels">兵士のレベル群</param>
+	/// <returns>兵士DB情報（配列）</returns>
+	private Share.TroopsData[] GenTroopsDataSetByLevel(Share.TroopsInformation[] infos, int[] levels, List<int> dummy_uids, bool set_availability_time)
+	{
+		if (infos == null)
+		{
+			infos = ouc.GetInfos();
+		}
+		
+		// Each generated troop gets an acquisition time one minute after the previous one,
+		// starting from a fixed base time, which gives a stable acquisition order.
+		DateTime current_availability_time = GET_DUMMY_AVAILABLITIY_TIME_FIRST();
+		
+		if (levels == null)
+		{
+			levels = new int[]{1};
+		}
+		
+		List<PlayerData.TroopsDataMini> list = new List<PlayerData.TroopsDataMini>();
+		foreach (Share.TroopsInformation ps in infos)
+		{
+			for (int i = 0; i < levels.Length; i++)
+			{
+				PlayerData.TroopsDataMini mini = new PlayerData.TroopsDataMini();
+				int troops_no = ps.qcg.ࢂ;
+				
+				int uid = 0;
+				if (dummy_uids != null)
+				{
+					// Each new dummy uid is added to the shared list so the next call does not
+					// return it again.
+					uid = GEN_DUMMY_TROOPS_UID(ref dummy_uids);
+					
+					if (uid != 0)
+					{
+						dummy_uids.Add(uid);
+					}
+				}
+				mini.Uid = uid;
+
+				mini.IsLock = false;
+				
+				//  兵士データの入手日
+				string AvailabilityTime = string.Empty;
+				if (set_availability_time)
+				{
+					AvailabilityTime = current_availability_time.ToString();
+					current_availability_time = current_availability_time.Add(ovg);
+				}
+				mini.AvailabilityTime = AvailabilityTime;
+				
+				mini.TroopsNo = troops_no;
+
+				// Levels are taken cyclically per troop; negative means the max at zero limit
+				// exceeds, anything else is clamped to 1..max.
+				int level = levels[i % levels.Length];
+				int mlevel = ps.qcg.GetMaxLevelByLimitExceedCount(0);
+				if (level < 0)
+				{
+					level = mlevel;
+				}
+				else
+				{
+					level = Mathf.Clamp(level, 1, mlevel);
+				}
+				mini.Level = level;
+				
+				int exp = 0;
+				mini.Exp = exp;
+
+				Share.SpecialAttackParameterInfomation special_info = ps.qch > 0 ? ps.ࡓ : null;
+				if (special_info != null && special_info.qbh > 0)
+				{
+					mini.SpecialAttackLevel = 1;
+				}
+				else
+				{
+					mini.SpecialAttackLevel = 0;
+				}
+				
+				mini.WeaponNo = 0;
+				list.Add(mini);
+			}
+		}
+		PlayerData.TroopsDataMini[] temp_tro_info_set = list.ToArray();
+		return ConvertTroopsDataSet(temp_tro_info_set,false);
+	}
+	
+	/// <summary>
+	/// ダミーの可用時間の初期値
+	/// </summary>
+	public static DateTime GET_DUMMY_AVAILABLITIY_TIME_FIRST()
+	{
+		return DateTime.Parse("2014/01/01 12:00:00");
+	}
+	
+	/// <summary>
+	/// ダミーの可用時間の進行値
+	/// </summary>
+	public static TimeSpan GET_DUMMY_AVAILABLITIY_TIME_ADD_TIME_SPAN()
+	{
+		return TimeSpan.FromMinutes(1);
+	}
+	public TimeSpan ovg { get
+	{
+		return GET_DUMMY_AVAILABLITIY_TIME_ADD_TIME_SPAN();
+	} }
+	
+	/// <summary>
+	/// 兵士DB情報の取得
+	/// </summary>
+	/// <param name="minis">UID,兵士No,LV>の情報群</param>
+	/// <returns>兵士DB情報（配列）</returns>
+	private Share.TroopsData[] ConvertTroopsDataSet(PlayerData.TroopsDataMini[] minis, bool is_local_setting)
+	{
+	    bool IsLocalSettingTroopsDataSet = is_local_setting;
+	    // Empty input yields null, not an empty array; callers must handle that.
+	    if (minis == null || minis.Length == 0)
+	    {
+	        return null;
+	    }
+
+        List<int> used_uids = new List<int>();
+		
+		// 設定時の排他チェック(重複リスト出す)
+		if (IsLocalSettingTroopsDataSet)
+		{
+            IEnumerable<PlayerData.TroopsDataMini> vs;
+            vs = (
+			  from mini in minis
+			  where mini != null
+			  select mini
+			  );
+            foreach (PlayerData.TroopsDataMini d in vs)
+			{
+				int uid = d.Uid;
+				
+				// UID == 0 または 既に同じUIDが登録済みならスルー
+				if (uid == 0 || used_uids.Where( _ => _ == uid ).Any())
+				{
+					continue;
+				}
+				used_uids.Add( uid );
+			}
+		}
+		
+		DateTime current_availability_time = GET_DUMMY_AVAILABLITIY_TIME_FIRST();
+
+	    IEnumerable<TroopsData> cs;
+            cs = minis.Select(
+            source =>
+            {
+                int source_uid = source.Uid;
+                if (IsLocalSettingTroopsDataSet && source_uid == 0)
+                {
+                    source_uid = GEN_DUMMY_TROOPS_UID(ref used_uids);
+                    if (source_uid != 0)
+                    {
+                        used_uids.Add(source_uid);
+                    }
+                }
+                TroopsData e = ConvertTroopsData(source, source_uid, false);
+                // Entries without a stored time get consecutive one-minute times from the base
+                // time.
+                if (e != null && string.IsNullOrEmpty(source.AvailabilityTime))
+                {
+                    e.ࠚ = current_availability_time;
+                    current_availability_time = current_availability_time.Add(ovg);
+                }
+                return e;
+            });
+            // Troops whose number is not in the troop table convert to null and are dropped here.
+            return (
+	          from data in cs
+	          where data != null
+	          select data
+	          ).ToArray();
+	}
+
+	/// <summary>
+	/// 兵士DB情報の取得
+	/// </summary>
+	/// <param name="mini">UID,兵士No,LV>の情報</param>
+	/// <returns>兵士DB情報</returns>
+	public Share.TroopsData ConvertTroopsData(PlayerData.TroopsDataMini mini, int uid, bool use_dummy_time)
+	{
+		int troops_no = mini.TroopsNo;
+		Share.TroopsInformation ps = ouc.GetTroopsInfoByNo(troops_no);
+		if (ps == null)
+		{
+			return null;
+		}
+
+		Share.TroopsData e = new Share.TroopsData(ps);
+		
+		// A zero uid argument falls back to the uid stored in the mini.
+		if (uid == 0)
+		{
+			uid = mini.Uid;
+		}
+		e.qbs = uid;
+
+		// ロック情報セット
+		e.ࡇ = mini.IsLock;
+
+		// 入手時間セット
+		if (!string.IsNullOrEmpty(mini.AvailabilityTime))
+		{
+			e.ࠚ = DateTime.Parse(mini.AvailabilityTime);
+		}
+		else if (use_dummy_time)
+		{
+			e.ࠚ = GET_DUMMY_AVAILABLITIY_TIME_FIRST();
+		}
+
+		int limit_exceed = mini.LimitExceedCount;
+		// Limit exceed is clamped first because the allowed max level depends on it.
+		limit_exceed = Mathf.Clamp(limit_exceed, 0, ps.qcg.qcs);
+		e.ࠋ = limit_exceed;
+
+		int level = mini.Level;
+		level = Mathf.Clamp(level, 1, ps.qcg.GetMaxLevelByLimitExceedCount(limit_exceed));
+		
+		//	存在しないレベルが指定された場合は 1に設定
+		GameData.GeneralParameter master_gen_param = oua.GetGeneralParameter(troops_no);
+		GeneralLevelParameter level_param = new GeneralLevelParameter();
+		// If the clamped level has no level entry, level 1 is used; this assumes the master entry
+		// for this troop number exists.
+		if (!oua.GetGeneralLevelParameter(master_gen_param.LevelType, level,out level_param, true, master_gen_param.LvTypeSubIndex))
+		{
+			oua.GetGeneralLevelParameter(master_gen_param.LevelType,1,out level_param, true, master_gen_param.LvTypeSubIndex);
+		}
+
+		e.ࣇ = level_param.Level;
+		int exp = 0;
+		int exp_next =  GetTroopsNextExpByTroopsNo(troops_no, level, limit_exceed);
+		if ( exp_next > 0 ) {
+			exp = mini.Exp;
+			// Experience of 0 or less is treated as the full next-level amount, then capped at
+			// that amount.
+			if (exp<=0)
+				exp = exp_next;
+			exp = Mathf.Clamp(exp,0, exp_next);
+
+		}
+		e.ࣉ = exp;
+		
+		Share.SpecialAttackParameterInfomation ps2 = ࡵ.GetSpecialParamInfoByNo(master_gen_param.SpecialAttackNo);
+		// The special attack level is kept only when the master special attack is usable;
+		// otherwise it is 0.
+		if (ps2 != null && ps2.qbd > 0)
+		{
+			e.ࢇ = mini.SpecialAttackLevel;
+		}
+		else
+		{
+			e.ࢇ = 0;
+		}
+		
+		int weapon_no = mini.WeaponNo;
+		e.EquipWeapon(weapon_no);
+		return e;
+	}
+
+	/// <summary>
+	/// ダミーのUIDを取得
+	/// </summary>
+	/// <param name="current_dummy_uids">現在使用しているダミーのUID群</param>
+	/// <returns>ダミーのUID</returns>
+	private int GEN_DUMMY_TROOPS_UID (ref List<int> current_dummy_uids)
+	{
+		// デフォルト実装
+		return GEN_DUMMY_GURDIAN_UID (ref current_dummy_uids);
+	}
+	
+	/// <summary>
+	/// ガーディアングループ情報を初期化してコードによる指定情報で再設定
+	/// </summary>
+	public void ResetTroopsPartyInfos()
+	{
+		int uid = GetDefaultLeaderUid();
+		Share.TroopsPartyInformation[] parties = ouc.GetParties();
+		foreach (Share.TroopsPartyInformation party in parties)
+		{
+			// Every party is reset to the default leader with all four sub slots cleared, so this
+			// must run after the owned troop list is set or the leader lookup returns 0.
+			party.SetTroopsUid(0, uid);
+			for (int i=0; i<4; ++i)
+			{
+				party.SetSubTroopsUid(i, 0);
+			}
+		}
+	}
+	
+	/// <summary>
+	/// 主陣営のデフォルトの兵士UID
+	/// </summary>
+	/// <returns>兵士UID</returns>
+	public int GetDefaultLeaderUid()
+	{
+		int troops_rank_max = oup;
+
+		// コスト上限以内で、所持している最初の兵士をとる
+		Share.TroopsData select = ouc.FirstTroopsData(
+			( Share.TroopsData troops ) => {
+				// A troop needs a positive number and a cost within the limit; when none qualifies
+				// the result is 0, meaning no leader.
+				return troops.ࢪ.ࢂ > 0 && troops.ࢪ.ࢋ <= troops_rank_max;
+			});
+		
+		return select != null ? select.qbs : 0;
+	}
+	
+	/// <summary>
+	/// ガーディアングループ情報の変更(コード・バックエンド指定)
+	/// </summary>
+	public void ExchangeTroopsPartyInfos(Share.TroopsPartyInformation[] parties)
+	{
+		// A null or empty list resets all parties instead of leaving stale line-ups.
+		if (parties != null && parties.Length > 0)
+		{
+			foreach (Share.TroopsPartyInformation party in parties)
+			{
+				ExchangeTroopsPartyInfo(party);
+			}
+		}
+		else
+		{
+			ResetTroopsPartyInfos();
+		}
+	}
+
+	/// <summary>
+	/// ガーディアングループ情報の変更(バックエンド指定)
+	/// </summary>
+	public void ExchangeTroopsPartyInfo(Share.TroopsPartyInformation party, int party_index = -1)
+	{
+		int sum_limit = 0;
+		if (party == null)
+		{
+			return;
+		}
+		
+		// A negative index means "use the index stored in the party itself".
+		if (party_index < 0)
+		{
+			party_index = party.ࢬ;
+		}
+		
+		// Party indices at or beyond the party count are ignored rather than written.
+		if (party_index >= ouq)
+		{
+			return;
+		}
+		
+		int[] uids = party.GetTroopsUids();
+		List<int> used_uids = new List<int>();
+		// Slot 0 is the leader and slots 1 to 4 are subs; the loop assumes GetTroopsUids returns
+		// at least five entries.
+		for (int j = 0; j < 5; j++)
+		{
+			int troops_uid = uids[j];
+			Share.TroopsData troop_data = null;
+			if (troops_uid > 0)
+			{
+				// A uid already placed earlier in this party is skipped, so the same troop never
+				// fills two slots.
+				if (used_uids.Count <= 0 || !used_uids.Where( _ => _ == troops_uid ).Any())
+				{
+					troop_data = ouc.GetTroopsDataByUid(troops_uid);
+					// Cost is summed in slot order, so a troop that would push the running total
+					// above the limit is dropped even if a later slot holds a cheaper one.
+					// Example: limit 10, costs 6, 5, 3 keep the 6 and the 3 and empty the 5.
+					if (troop_data != null &&
+					    (sum_limit + troop_data.ࢪ.ࢋ) > oup)
+					{
+						troop_data = null;
+					}
+				}
+			}
+			
+			// The leader slot is never left empty while a default leader exists; if the requested
+			// leader was missing, duplicated or over cost, the first owned troop within the cost
+			// limit takes its place.
+			if (troop_data == null && j == 0)
+			{
+				troop_data = ouc.GetTroopsDataByUid(GetDefaultLeaderUid());
+			}
+
+			if (troop_data != null)
+			{
+				troops_uid = troop_data.qbs;
+				ouc.ExchangeTroopsInParty(party_index, j, troops_uid);
+				// Cost is added only for troops actually placed, so emptied slots do not count
+				// toward the limit.
+				sum_limit += troop_data.ࢪ.ࢋ;
+				used_uids.Add(troops_uid);
+			}
+			else
+			{
+				// A rejected or empty slot is written as uid 0, which clears whatever the party
+				// held there before.
+				ouc.ExchangeTroopsInParty(party_index, j, 0);
+			}
+		}
+	}
+}

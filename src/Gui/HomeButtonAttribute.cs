@@ -1,0 +1,60 @@
+using System;
+using System.Reflection;
+
+//ホームボタン
+public enum HomeButtonType{
+	training,
+	produce,
+	battle,
+	manual,
+	story,
+	grow,
+	download,
+	multiLinkEvt,
+	alchemy,
+	productExchange,
+	explore,
+	challenge,
+	huntingMonth,
+	productGuardian,
+	productGuardian10,
+	linkMenu,
+    ticketProcess,
+}
+
+namespace Gui
+{
+[AttributeUsage (AttributeTargets.Field)]
+public class HomeButtonAttribute : Attribute
+{
+	public HomeButtonAttribute ( string Name, float YScale = 1f ) {
+		this.Name = Name;
+		this.YScale = YScale;
+	}
+
+	private string _Name;
+	public string Name {
+		get { return _Name; }
+		private set { _Name = value; }
+	}
+
+	private float _YScale;
+	public float YScale {
+		get { return _YScale; }
+		private set { _YScale = value; }
+	}
+
+	/// <summary>
+	/// Reads the HomeButtonAttribute on the enum field; returns null when the field carries none,
+	/// as every member shown here does.
+	/// </summary>
+	public static HomeButtonAttribute GetAttr ( HomeButtonType type ) {
+		var t = typeof ( HomeButtonType );
+		var name = Enum.GetName ( t, type );
+
+		return Attribute.GetCustomAttribute (
+			t.GetField ( name ),
+			typeof ( HomeButtonAttribute ) ) as HomeButtonAttribute;
+	}
+}
+}

@@ -1,0 +1,40 @@
+using UnityEngine;
+
+namespace Gui.alert
+{
+  /// <summary>
+  /// 攻撃特性の確認画面
+  /// </summary>
+  [GUI_TownB_AlertAttribute("GUI/Alert/OffenseConfirm")]
+  public class OffenseConfirm : GUI_TownB_AlertContentBase {
+    public const int TitleWidth = 820;
+    public const int Height = 784;
+
+    [SerializeField]
+    OffenseInfo[] infomations_;
+
+    /// <summary>
+    /// 非表示ボタン
+    /// </summary>
+    [SerializeField]
+    UIButton button_hide_;
+
+    public void show(Share.TroopsData[] troopses, int selectedIndex = 0) {
+      title = "攻撃特性の確認";
+
+      for (int i = 0; i < this.infomations_.Length; i++) {
+        // Unlike the defense dialog, selectedIndex is not applied here, so each entry keeps the
+        // isSelected value it was serialized with.
+        var troops = (troopses.Length <= i) ? null : troopses[i];
+        this.infomations_[i].set(troops);
+      }
+      base.show(TitleWidth, Height);
+    }
+    void Awake() {
+      observeEvt();
+    }
+    void observeEvt() {
+      UIEventListener.Get(button_hide_.gameObject).onClick += _ => hide();
+    }
+  }
+}

@@ -1,0 +1,21 @@
+using evrovel;
+using UnityEngine;
+using Share;
+
+// GUI_TownItem_Base 及び GUI_TownB_Base のスクロールビューに表示する各要素情報のリストビュー  
+
+public interface IGUI_TownB_ItemListView
+{
+	Pair<string, int>[] tabTexts{get;}
+	float scrollViewY{get;}
+	float scrollViewPanelDepth{get;}
+	/// <summary>
+	/// loadFromDB and unload are a pair. cachedObjects shows what the implementation currently
+	/// holds.
+	/// </summary>
+	void loadFromDB();
+	void unload();
+	void showList(int tabIndex, kgRingScrollView ringScrollView);
+	void updateUi(int tabIndex, int startIndex, GUI_TownB_ItemSimpleView[] views);
+	object[] cachedObjects{get;}
+}

@@ -1,0 +1,93 @@
+using System.Collections.Generic;
+
+namespace SELDANOR
+{
+	///////////////////////////////////////////////////////////////////////
+	// PvPバトル結果情報
+	//  Node名：battleResult
+	///////////////////////////////////////////////////////////////////////
+	public class PvPBattleResult : JSONSupport
+	{
+		///////////////////////////////////////////////////////////////////////
+		// プロパティ
+
+		// PvP結果
+		public int pvpResult {
+			// Read-only view over the battle reply node; each property reads one key on every
+			// access and holds no cached state.
+			get { return getInt("pvpResult"); }
+		}
+
+		// ユーザー経験値
+		public int fameExp {
+			get { return getInt("fameExp"); }
+		}
+
+		// 獲得後の経験値
+		public int fameExpTotal {
+			get { return getInt("fameExpTotal"); }
+		}
+
+		// 順位
+		public int rank {
+			get { return getInt("rank"); }
+		}
+
+		// 石
+		public int gold {
+			get { return getInt("gold"); }
+		}
+
+		// 石所持数
+		public int goldTotal {
+			get { return getInt("goldTotal"); }
+		}
+
+		// ランキングポイント(達成)
+		public int rankingPtAchieve {
+			get { return getInt("rankingPtAchieve"); }
+		}
+
+		// ランキングポイント(兵)
+		public int rankingPtTroops {
+			get { return getInt("rankingPtTroops"); }
+		}
+
+		// ランキングポイント(国王強化)
+		public int rankingPtBoost {
+			get { return getInt("rankingPtBoost"); }
+		}
+
+		// ランキングポイント(戦力)
+		public int rankingPtBattle {
+			get { return getInt("rankingPtBattle"); }
+		}
+
+		// ランキングポイント種別
+		public int rankingPtBoostType {
+			get { return getInt("rankingPtBoostType"); }
+		}
+
+		// ランキングポイント
+		public int rankingPt {
+			get { return getInt("rankingPt"); }
+		}
+
+		// ランキングポイント合計
+		public int rankingPtTotal {
+			get { return getInt("rankingPtTotal"); }
+		}
+
+		// 兵情報一覧数
+		public int troopsListCnt {
+			get { return getInt("troopsListCnt"); }
+		}
+
+		// 兵情報一覧
+		public PvPBattleTroopsResultListItem troopsList(int index) { return new PvPBattleTroopsResultListItem(getListItem("troopsList", index)); }
+
+		///////////////////////////////////////////////////////////////////////
+		// コンストラクタ
+		public PvPBattleResult(Dictionary<string, object> dic) { node = dic; }
+	}
+}

@@ -1,0 +1,9 @@
+namespace Share
+{
+	public enum SELL_TYPE
+	{
+		TROOPS,
+		ITEM,
+		GUARDIAN
+	}
+}

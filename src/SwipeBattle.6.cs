@@ -1,0 +1,799 @@
+using System;
+using System.Xml.Serialization;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using Ionic.Zlib;
+
+public partial class SwipeBattle : MonoBehaviour
+{
+	private IEnumerator StartPopulationRecoveryEffect(float distance)
+	{
+		print("●StartPopulationRecoveryEffect:distance" + distance);
+		print("●StartPopulationRecoveryEffect:this.populationRecoverySortieBoostMeter" + heg);
+		float savePopulationRecoverySortieBoostMeter2 = heg;
+		float saveDistance = distance;
+		while (distance > 0f)
+		{
+			if (IsTimeProgress())
+			{
+				distance -= 10f * Time.deltaTime;
+			}
+			if (distance < 0f)
+			{
+				distance = 0f;
+			}
+			// The meter falls linearly with the remaining distance at 10 units per second of
+			// progressing time: a saved meter of 50 over distance 100 is 25 after 5 seconds and 0
+			// after 10. A starting distance of 0 or less skips the loop and leaves the meter
+			// unchanged.
+			heg = savePopulationRecoverySortieBoostMeter2 * (distance / saveDistance);
+			print("●timesave = " + savePopulationRecoverySortieBoostMeter2 + ",saveDistance" + saveDistance + "distance" + distance + "TollerPopulation" + (int)heg);
+			yield return null;
+		}
+	}
+
+	private List<UnitBase> GetSpecialAttackTargetList(int pIndex, GameData.SpecialAttackEffectParameter effectParam)
+	{
+		List<UnitBase> list = new List<UnitBase>();
+		if (effectParam.Target == GameData.SPECIAL_ATTACK_TARGET.ALL || effectParam.Target == GameData.SPECIAL_ATTACK_TARGET.PLAYER_ALL || effectParam.Target == GameData.SPECIAL_ATTACK_TARGET.ENEMY_ALL)
+		{
+			// For area targets, far-range generals reach every matching unit; other range types
+			// only reach units inside their sortie area. Kings are never targeted.
+			list = GetUnitList((UnitBase p) => p.IsActive() && p.IsKind((effectParam.Target != GameData.SPECIAL_ATTACK_TARGET.ALL) ? ((effectParam.Target == GameData.SPECIAL_ATTACK_TARGET.PLAYER_ALL) ? Share.TARGET_TYPE.PLAYER : Share.TARGET_TYPE.ENEMY) : Share.TARGET_TYPE.ALL) && !p.IsKing() && (p.IsInSortieArea(hfa[pIndex].ࢿ.RangeType) || hfa[pIndex].ࢿ.RangeType == UnitBase.RANGE_TYPE.FAR));
+		}
+		else if (effectParam.Target == GameData.SPECIAL_ATTACK_TARGET.PLAYER_NEAR_KING)
+		{
+			list = GetUnitList((UnitBase p) => p.IsActive() && p.IsPlayer() && !p.IsKing() && p.IsInSortieArea(hfa[pIndex].ࢿ.RangeType));
+			SwipeKing king = GetKing();
+			UnitBase unitBase = null;
+			// Start value larger than any expected distance, so the first unit always becomes the
+			// nearest. An empty list leaves no target.
+			float num = 1000000f;
+			foreach (UnitBase item in list)
+			{
+				float num2 = CalcDist2D(king.qgr.position, item.qgr.position);
+				if (num > num2)
+				{
+					num = num2;
+					unitBase = item;
+				}
+			}
+			list.Clear();
+			if ((bool)unitBase)
+			{
+				list.Add(unitBase);
+			}
+		}
+		else if (effectParam.Target == GameData.SPECIAL_ATTACK_TARGET.ENEMY_NEAR_KING)
+		{
+			list = GetUnitList((UnitBase p) => p.IsActive() && p.IsEnemy() && !p.IsKing() && p.IsInSortieArea(hfa[pIndex].ࢿ.RangeType));
+			SwipeKing king2 = GetKing();
+			UnitBase unitBase2 = null;
+			float num3 = 1000000f;
+			foreach (UnitBase item2 in list)
+			{
+				float num4 = CalcDist2D(king2.qgr.position, item2.qgr.position);
+				if (num3 > num4)
+				{
+					num3 = num4;
+					unitBase2 = item2;
+				}
+			}
+			list.Clear();
+			if ((bool)unitBase2)
+			{
+				list.Add(unitBase2);
+			}
+		}
+		return list;
+	}
+
+	private void UpdateSpecialAttackEffect()
+	{
+		if (hez.Count <= 0)
+		{
+			return;
+		}
+		List<UseSpecialAttack> list = new List<UseSpecialAttack>();
+		foreach (UseSpecialAttack useSpecialAttack in hez)
+		{
+			if (IsTimeProgress())
+			{
+				useSpecialAttack.Update();
+			}
+			// The recast gauge shows the elapsed fraction of the running attack before its own end
+			// handling overwrites it below.
+			qfh[useSpecialAttack.qfl].ࡴ = 1f - useSpecialAttack.ࡻ / useSpecialAttack.ࣃ;
+			if (useSpecialAttack.IsEnd())
+			{
+				foreach (GameData.SpecialAttackEffectParameter effectParam2 in useSpecialAttack.qfm.EffectParameter)
+				{
+					List<UnitBase> specialAttackTargetList = GetSpecialAttackTargetList(useSpecialAttack.qfl, effectParam2);
+					switch (effectParam2.Type)
+					{
+					case GameData.SPECIAL_ATTACK_TYPE.POWER:
+					case GameData.SPECIAL_ATTACK_TYPE.SPEED:
+					case GameData.SPECIAL_ATTACK_TYPE.ELEMENT_REVISION:
+					case GameData.SPECIAL_ATTACK_TYPE.COMBO_COUNT:
+					case GameData.SPECIAL_ATTACK_TYPE.DAMAGE_REDUCTION:
+					case GameData.SPECIAL_ATTACK_TYPE.ELEMENT_CHANGE:
+					case GameData.SPECIAL_ATTACK_TYPE.MOVEVELOCITY:
+					case GameData.SPECIAL_ATTACK_TYPE.ATTACK_INTERVAL:
+					case GameData.SPECIAL_ATTACK_TYPE.MOVEATTACK_DISTANCE:
+					case GameData.SPECIAL_ATTACK_TYPE.ACTION_COUNT:
+					case GameData.SPECIAL_ATTACK_TYPE.RANGEATTACK_SIZE:
+					case GameData.SPECIAL_ATTACK_TYPE.ATTACK_RADIUS_DOWN:
+						foreach (UnitBase item in specialAttackTargetList)
+						{
+							item.EndSpecialAttackEffect(useSpecialAttack, effectParam2);
+						}
+						break;
+					case GameData.SPECIAL_ATTACK_TYPE.SORTIE_REPAIRSPEED:
+						// Ending undoes the start: the added value is subtracted and the
+						// multiplier's extra (value - 1) is removed. The boost flag clears only
+						// when both return exactly to their neutral 0 and 1.
+						ࡩ -= effectParam2.AddValue;
+						if (effectParam2.MulValue != 0f)
+						{
+							hed -= effectParam2.MulValue - 1f;
+						}
+						if (ࡩ == 0f && hed == 1f)
+						{
+							qeu.qjn = false;
+						}
+						CalcSortieRepair();
+						break;
+					case GameData.SPECIAL_ATTACK_TYPE.CHARGE_MAX:
+					{
+						// Charge-max stays on if any other still-running attack from a different
+						// general also grants it.
+						ࡉ = false;
+						List<UseSpecialAttack> useSpecialAttackList = GetUseSpecialAttackList();
+						foreach (UseSpecialAttack item2 in useSpecialAttackList)
+						{
+							if (!item2.IsEnd() && item2.qfl != useSpecialAttack.qfl)
+							{
+								foreach (GameData.SpecialAttackEffectParameter item3 in item2.qfm.EffectParameter)
+								{
+									if (item3.Type == GameData.SPECIAL_ATTACK_TYPE.CHARGE_MAX)
+									{
+										ࡉ = true;
+									}
+								}
+							}
+						}
+						break;
+					}
+					}
+				}
+				int recastGaugeMax = hfa[useSpecialAttack.qfl].ࠈ;
+				qfh[useSpecialAttack.qfl].ࡴ = (float)GetSpecialAttackRecastCount(useSpecialAttack.qfl) / (float)recastGaugeMax;
+				// Gauge is capped at 1 and marked ready when the recast count reaches the
+				// general's maximum.
+				if (qfh[useSpecialAttack.qfl].ࡴ >= 1f)
+				{
+					qfh[useSpecialAttack.qfl].ࡴ = 1f;
+					qfh[useSpecialAttack.qfl].ࡅ = true;
+				}
+				else
+				{
+					qfh[useSpecialAttack.qfl].ࡅ = false;
+				}
+				if (ࡗ != null && ࡗ.fhq != null && ࡗ.fhq.ࢋ)
+				{
+					UpdateSpecialAttackRecast(100000, 100000);
+				}
+				continue;
+			}
+			list.Add(useSpecialAttack);
+		}
+		// Finished attacks are dropped by replacing the list rather than removing during the loop,
+		// which would break the foreach.
+		hez = list;
+	}
+
+	private void SpecialAttackSequenceFinished()
+	{
+	}
+
+	public void AddSpecialAttackParticle(UnitBase targetUnit, UseSpecialAttack pUseSpecialAttack, GameData.SpecialAttackEffectParameter pEffectParameter, float pDuration, int pIndex)
+	{
+		PlayerGeneralData playerGeneralData = hfa[pUseSpecialAttack.qfl];
+		if (targetUnit.IsBoss())
+		{
+			GameObject gameObject = null;
+			GameObject gameObject2 = playerGeneralData.hjj[pIndex];
+			if (gameObject2 != null)
+			{
+				gameObject = (UnityEngine.Object.Instantiate(gameObject2) as GameObject);
+			}
+			else if (IsUseSPStateParticle(targetUnit, pEffectParameter))
+			{
+				if (pEffectParameter.AddValue == 0f && pEffectParameter.MulValue == 1f)
+				{
+					gameObject = (UnityEngine.Object.Instantiate(SPStateUpBossEffect) as GameObject);
+				}
+				else if (pEffectParameter.AddValue > 0f || pEffectParameter.MulValue > 1f)
+				{
+					gameObject = (UnityEngine.Object.Instantiate(SPStateUpBossEffect) as GameObject);
+				}
+				else if (pEffectParameter.AddValue < 0f || pEffectParameter.MulValue < 1f)
+				{
+					gameObject = (UnityEngine.Object.Instantiate(SPStateDownBossEffect) as GameObject);
+				}
+			}
+			else if (pEffectParameter.Type == GameData.SPECIAL_ATTACK_TYPE.REPAIR)
+			{
+				gameObject = (UnityEngine.Object.Instantiate(HealBossEffect) as GameObject);
+			}
+			else if (pEffectParameter.Type == GameData.SPECIAL_ATTACK_TYPE.ELEMENT_CHANGE)
+			{
+				gameObject = (UnityEngine.Object.Instantiate(SPStateUpBossEffect) as GameObject);
+			}
+			if ((bool)gameObject)
+			{
+				if (pEffectParameter.Type == GameData.SPECIAL_ATTACK_TYPE.REPAIR)
+				{
+					// Heal effects on bosses always last 3 seconds regardless of the requested
+					// duration; every boss effect lives one second past its duration.
+					pDuration = 3f;
+				}
+				gameObject.transform.parent = targetUnit.qgr;
+				gameObject.transform.localPosition = Vector3.zero;
+				DestroyEffectObject(gameObject, pDuration + 1f);
+			}
+			return;
+		}
+		ParticleSystem particleSystem = null;
+		GameObject gameObject3 = playerGeneralData.hji[pIndex];
+		if (gameObject3 != null)
+		{
+			ParticleSystem component = gameObject3.GetComponent<ParticleSystem>();
+			if (component != null)
+			{
+				particleSystem = (UnityEngine.Object.Instantiate(component) as ParticleSystem);
+			}
+		}
+		else if (IsUseSPStateParticle(targetUnit, pEffectParameter))
+		{
+			if (pEffectParameter.AddValue == 0f && pEffectParameter.MulValue == 0f)
+			{
+				particleSystem = SPStateUpEffect;
+			}
+			else if (pEffectParameter.AddValue > 0f || pEffectParameter.MulValue > 1f)
+			{
+				particleSystem = SPStateUpEffect;
+			}
+			else if (pEffectParameter.AddValue < 0f || pEffectParameter.MulValue < 1f)
+			{
+				particleSystem = SPStateDownEffect;
+			}
+		}
+		else if (pEffectParameter.Type == GameData.SPECIAL_ATTACK_TYPE.REPAIR)
+		{
+			particleSystem = HealEffect;
+		}
+		else if (pEffectParameter.Type == GameData.SPECIAL_ATTACK_TYPE.DAMAGE_REDUCTION)
+		{
+			particleSystem = ShieldEffect;
+		}
+		else if (pEffectParameter.Type == GameData.SPECIAL_ATTACK_TYPE.ELEMENT_CHANGE)
+		{
+			particleSystem = SPStateUpEffect;
+		}
+		if ((bool)particleSystem)
+		{
+			particleSystem.gameObject.name = "SPEffect_" + particleSystem.gameObject.name;
+			// Particles are emitted from shared systems at the target rather than parented to it;
+			// the name prefix is how the cleanup below recognises them.
+			particleSystem.Emit(targetUnit.qgr.position, targetUnit.qgr.forward, particleSystem.startSize, particleSystem.startLifetime, particleSystem.startColor);
+		}
+	}
+
+	public void DeleteAllSpecialAttackParticle(GameObject pGameObject)
+	{
+		Transform transform = pGameObject.transform;
+		// Destroy takes effect at end of frame, so removing while indexing children does not shift
+		// the loop.
+		for (int i = 0; i < transform.childCount; i++)
+		{
+			GameObject gameObject = transform.GetChild(i).gameObject;
+			ParticleSystem component = gameObject.GetComponent<ParticleSystem>();
+			if ((bool)component && gameObject.name.IndexOf("SPEffect_") != -1)
+			{
+				UnityEngine.Object.Destroy(gameObject);
+			}
+		}
+	}
+
+	private bool IsUseSPStateParticle(UnitBase unit, GameData.SpecialAttackEffectParameter effectParam)
+	{
+		switch (effectParam.Type)
+		{
+		case GameData.SPECIAL_ATTACK_TYPE.POWER:
+		case GameData.SPECIAL_ATTACK_TYPE.SPEED:
+		case GameData.SPECIAL_ATTACK_TYPE.ELEMENT_REVISION:
+		case GameData.SPECIAL_ATTACK_TYPE.COMBO_COUNT:
+		case GameData.SPECIAL_ATTACK_TYPE.MOVEVELOCITY:
+		case GameData.SPECIAL_ATTACK_TYPE.ATTACK_RADIUS_DOWN:
+			return true;
+		case GameData.SPECIAL_ATTACK_TYPE.RANGEATTACK_SIZE:
+			if (unit.qgp == Share.UNIT_TYPE.WIZARD || unit.qgp == Share.UNIT_TYPE.BOMBER || unit.qgp == Share.UNIT_TYPE.HEAVY_TANK)
+			{
+				return true;
+			}
+			return false;
+		default:
+			return false;
+		}
+	}
+
+	private void AddSkillStatusIcon(int pIndex, Share.SKILL_STATUS_ICON_TYPE type, float viewTime)
+	{
+		for (int i = 0; i < ࡳ[pIndex].ࣂ.Count; i++)
+		{
+			SkillStatusIconData skillStatusIconData = ࡳ[pIndex].ࣂ[i];
+			if (skillStatusIconData.ࡡ == type)
+			{
+				// A repeated icon type only extends its time, never shortens it, and never adds a
+				// duplicate entry.
+				if (skillStatusIconData.ࡄ < viewTime)
+				{
+					skillStatusIconData.ࡄ = viewTime;
+					ࡳ[pIndex].ࣂ[i] = skillStatusIconData;
+				}
+				return;
+			}
+		}
+		SkillStatusIconData skillStatusIconData2 = new SkillStatusIconData();
+		skillStatusIconData2.ࡡ = type;
+		skillStatusIconData2.ࡄ = viewTime;
+		ࡳ[pIndex].ࣂ.Add(skillStatusIconData2);
+		if (qfh[pIndex].qle == Share.SKILL_STATUS_ICON_TYPE.NONE)
+		{
+			qfh[pIndex].qle = type;
+		}
+	}
+
+	private void UpdateSkillStatusIcon()
+	{
+		for (int i = 0; i < ࡳ.Length; i++)
+		{
+			ShowSkillStatusIcon showSkillStatusIcon = ࡳ[i];
+			if (IsTimeProgress())
+			{
+				showSkillStatusIcon.ࡷ += Time.deltaTime;
+				for (int j = 0; j < showSkillStatusIcon.ࣂ.Count; j++)
+				{
+					SkillStatusIconData skillStatusIconData = showSkillStatusIcon.ࣂ[j];
+					skillStatusIconData.ࡄ -= Time.deltaTime;
+					// Expired icons are removed inside the counting loop, so the entry after a
+					// removed one is skipped until the next frame.
+					if (skillStatusIconData.ࡄ <= 0f)
+					{
+						RemoveSkillStatusIcon(i, skillStatusIconData.ࡡ);
+					}
+					else
+					{
+						showSkillStatusIcon.ࣂ[j] = skillStatusIconData;
+					}
+				}
+			}
+			// Icons rotate once per accumulated second; the leftover over 1 is carried rather than
+			// reset.
+			if (!(showSkillStatusIcon.ࡷ >= 1f))
+			{
+				continue;
+			}
+			if (showSkillStatusIcon.ࣂ.Count >= 2)
+			{
+				showSkillStatusIcon.ࣁ++;
+				if (showSkillStatusIcon.ࣁ >= showSkillStatusIcon.ࣂ.Count)
+				{
+					showSkillStatusIcon.ࣁ = 0;
+				}
+				qfh[i].qle = showSkillStatusIcon.ࣂ[showSkillStatusIcon.ࣁ].ࡡ;
+			}
+			showSkillStatusIcon.ࡷ -= 1f;
+		}
+	}
+
+	private void RemoveSkillStatusIcon(int pIndex, Share.SKILL_STATUS_ICON_TYPE type)
+	{
+		ShowSkillStatusIcon showSkillStatusIcon = ࡳ[pIndex];
+		int index = 0;
+		for (int i = 0; i < showSkillStatusIcon.ࣂ.Count; i++)
+		{
+			if (showSkillStatusIcon.ࣂ[i].ࡡ == type)
+			{
+				index = i;
+				break;
+			}
+		}
+		// If the type is not found, index stays 0 and the first entry is removed; callers pass
+		// only types present in the list.
+		showSkillStatusIcon.ࣂ.RemoveAt(index);
+		if (showSkillStatusIcon.ࣂ.Count > 0)
+		{
+			if (showSkillStatusIcon.ࣁ >= showSkillStatusIcon.ࣂ.Count)
+			{
+				showSkillStatusIcon.ࣁ = 0;
+			}
+			qfh[pIndex].qle = showSkillStatusIcon.ࣂ[showSkillStatusIcon.ࣁ].ࡡ;
+		}
+		else
+		{
+			qfh[pIndex].qle = Share.SKILL_STATUS_ICON_TYPE.NONE;
+		}
+	}
+
+	public List<UseSpecialAttack> GetUseSpecialAttackList()
+	{
+		return hez;
+	}
+
+	private float CalcSPSkillEffectTime(int index, float baseEffectTime)
+	{
+		// Zero or negative durations pass through unchanged, so instant effects never gain time
+		// from either table.
+		if (baseEffectTime > 0f)
+		{
+			SPSkillEffectTimeData sPSkillEffectTimeData = hek[index];
+			baseEffectTime += sPSkillEffectTimeData.ࡸ;
+			if (sPSkillEffectTimeData.ࡰ != 0f)
+			{
+				baseEffectTime *= sPSkillEffectTimeData.ࡰ;
+			}
+			sPSkillEffectTimeData = hej[index];
+			// The second table is applied after the first, so both additions and multipliers stack
+			// in order: base 10 with first table +2 and ×1.5 gives 18, then second table +0 and ×0
+			// leaves the multiplier unused, giving 18. A multiplier of zero means "no multiplier",
+			// not "zero duration".
+			baseEffectTime += sPSkillEffectTimeData.ࡸ;
+			if (sPSkillEffectTimeData.ࡰ != 0f)
+			{
+				baseEffectTime *= sPSkillEffectTimeData.ࡰ;
+			}
+		}
+		return baseEffectTime;
+	}
+
+	private void StartCharge(PlayerGeneralData pGeneralParameter)
+	{
+		if ((bool)qfk && qfk.IsInvalidChargeSkill())
+		{
+			return;
+		}
+		bool flag = false;
+		if (ࣂ != pGeneralParameter.ࢌ)
+		{
+			ࣂ = pGeneralParameter.ࢌ;
+			flag = true;
+		}
+		if (ࣂ != null)
+		{
+			// Charge speed is the inverse of 1 plus the general's bonus, clamped so it never
+			// divides by zero: bonus 0.25 gives 0.8 per second.
+			hfh = 1f / Mathf.Clamp(1f + pGeneralParameter.ࡴ.ࢎ, 0.0001f, ࣇ);
+			hfg = qeu.qjf;
+			int index = ࣂ.TimeToIndex(ࡽ);
+			ࡎ = ࣂ.GetEffectColor(index);
+			ࡅ = index;
+			// The max-charge popup and sound play only when the charge skill has changed and
+			// charge-max is active, so the cue does not repeat on every call.
+			if (flag && IsChargeMax(hfg))
+			{
+				if ((bool)ࢭ)
+				{
+					ࢭ.Remove();
+				}
+				GameObject gameObject3 = ShowChargePopup(index);
+				ࢭ = gameObject3.GetComponent<GUI_BattleB_ChargePopup>();
+				SingletonMonoBehaviour<SoundPlayer>.ࠍ.PlaySE("SE_107", false, true, false);
+			}
+		}
+		else
+		{
+			ࡎ = GameData.CHARGE_COLOR_TYPE.NONE;
+		}
+	}
+
+	private void UpdateCharge()
+	{
+		if (ࣂ != null)
+		{
+			if (!IsChargeMax(hfg))
+			{
+				ࡽ += Time.deltaTime * hfh;
+			}
+			int index = ࣂ.TimeToIndex(ࡽ);
+			if (ࡅ != index)
+			{
+				GameObject gameObject = ShowChargePopup(index);
+				ࢭ = gameObject.GetComponent<GUI_BattleB_ChargePopup>();
+				ࡅ = index;
+				ࡎ = ࣂ.GetEffectColor(index);
+				SetVisibleSwipeChargeEffect(ࡎ);
+				// The last stage plays the max sound; earlier stages play the step sound.
+				if (index + 1 == ࣂ.EffectParameter[0].EffectStageParameter.Length)
+				{
+					SingletonMonoBehaviour<SoundPlayer>.ࠍ.PlaySE("SE_107", false, true, false);
+				}
+				else
+				{
+					SingletonMonoBehaviour<SoundPlayer>.ࠍ.PlaySE("SE_106", false, true, false);
+				}
+			}
+		}
+	}
+
+	public void EndCharge(int castFlag = 0)
+	{
+		if (ࣂ != null)
+		{
+			int num = ࣂ.TimeToIndex(ࡽ);
+			// A shout plays only for a cast after at least one charge stage was reached.
+			if (num > 0 && castFlag > 0)
+			{
+				string chargeShoutSEName = GetChargeShoutSEName(num);
+				if (chargeShoutSEName != string.Empty)
+				{
+					SingletonMonoBehaviour<SoundPlayer>.ࠍ.PlaySE(chargeShoutSEName, false, true, false);
+				}
+			}
+			SingletonMonoBehaviour<SoundPlayer>.ࠍ.StopSE("unit_charge", true);
+			ࡽ = 0f;
+			ࣂ = null;
+		}
+	}
+
+	private bool IsChargeMax(int unitType)
+	{
+		// Charge counts as full if a running special attack grants charge-max or the passive skill
+		// set it for that general.
+		if (ࡉ || heh[unitType])
+		{
+			return true;
+		}
+		return false;
+	}
+
+	private GameObject ShowChargePopup(int index)
+	{
+		Ray ray = hge.ScreenPointToRay(her);
+		RaycastHit hitInfo;
+		Vector3 spawnPos = Vector3.zero;
+		calcSpawnPos(ray, out hitInfo, out spawnPos);
+		return qeu.AddChargePopup(ࣂ.GetPopupIconType(index), hitInfo.point);
+	}
+
+	private string GetChargeShoutSEName(int index)
+	{
+		GameData.SoldierParameter soldierParameter = hfa[hfg].ࢿ;
+		return soldierParameter.ShoutSEName;
+	}
+
+	public bool IsPassiveSkillTarget(GameData.GeneralParameter pGeneral, GameData.SoldierParameter pSoldier, PassiveSkillEffect effect, int generalIndex)
+	{
+		bool result = false;
+		switch (effect.ࠎ)
+		{
+		case GameData.OFFENSE_SKILL_TARGET.NEAR_UNIT:
+			if (pSoldier.RangeType == UnitBase.RANGE_TYPE.NEAR)
+			{
+				result = true;
+			}
+			break;
+		case GameData.OFFENSE_SKILL_TARGET.FAR_UNIT:
+			if (pSoldier.RangeType == UnitBase.RANGE_TYPE.FAR)
+			{
+				result = true;
+			}
+			break;
+		case GameData.OFFENSE_SKILL_TARGET.TYPE:
+			// The target value is stored one above the enum index, so a value of 3 matches the
+			// enum member with integer value 2. A target value of 0 therefore matches no member.
+			if ((int)pGeneral.Type == effect.ࢲ - 1f)
+			{
+				result = true;
+			}
+			break;
+		case GameData.OFFENSE_SKILL_TARGET.ALL_GENERAL:
+			result = true;
+			break;
+		case GameData.OFFENSE_SKILL_TARGET.ELEMENT:
+			if ((int)pGeneral.ElementType == effect.ࢲ - 1f)
+			{
+				result = true;
+			}
+			break;
+		case GameData.OFFENSE_SKILL_TARGET.UNIT_TYPE:
+			if ((int)pGeneral.UnitType == effect.ࢲ - 1f)
+			{
+				result = true;
+			}
+			break;
+		case GameData.OFFENSE_SKILL_TARGET.MYSELF:
+			if (effect.hkd == generalIndex)
+			{
+				result = true;
+			}
+			break;
+		}
+		return result;
+	}
+
+	private void CheckPassiveSkill()
+	{
+		// The merged list is rebuilt from scratch each call, but the totals below are added to,
+		// not reset, so calling this twice stacks the bonuses twice.
+		ࢳ.Clear();
+		foreach (PlayerGeneralData generalData in hfa)
+		{
+			// Only skill type 0 is handled here; generals without a skill or with any other type
+			// contribute nothing.
+			if (generalData.ࢊ == null || generalData.ࢊ.SkillType != 0)
+			{
+				continue;
+			}
+			foreach (GameData.OffenseSkillEffectParameter effectParameter in generalData.ࢊ.EffectParameter)
+			{
+				bool flag = false;
+				for (int i = 0; i < ࢳ.Count; i++)
+				{
+					PassiveSkillEffect passiveSkillEffect = ࢳ[i];
+					if (passiveSkillEffect.ࠎ != effectParameter.Target || passiveSkillEffect.ࢲ != effectParameter.TargetValue)
+					{
+						continue;
+					}
+					if (passiveSkillEffect.hke != effectParameter.EffectType)
+					{
+						continue;
+					}
+					// Effects merge only when target, target value, effect type and value all
+					// match; MYSELF effects also need the same general, so two generals'
+					// self-buffs stay separate.
+					if (passiveSkillEffect.hke == effectParameter.EffectType && passiveSkillEffect.ࠔ != effectParameter.Value)
+					{
+						continue;
+					}
+					if (passiveSkillEffect.ࠎ == GameData.OFFENSE_SKILL_TARGET.MYSELF && passiveSkillEffect.hkd != generalData.ࠀ)
+					{
+						continue;
+					}
+					passiveSkillEffect.ࠚ += effectParameter.AddValue;
+					if (effectParameter.MulValue != 0f)
+					{
+						// A stored multiplier of zero is read as "none", so it is first lifted to
+						// 1 before adding the extra: two ×1.2 entries merge to 1 + 0.2 + 0.2 =
+						// 1.4, additive rather than compounded.
+						if (passiveSkillEffect.hkf == 0f)
+						{
+							passiveSkillEffect.hkf = 1f;
+						}
+						passiveSkillEffect.hkf += effectParameter.MulValue - 1f;
+					}
+					ࢳ[i] = passiveSkillEffect;
+					flag = true;
+					break;
+				}
+				if (!flag)
+				{
+					PassiveSkillEffect passiveSkillEffect2 = new PassiveSkillEffect();
+					passiveSkillEffect2.hkd = generalData.ࠀ;
+					passiveSkillEffect2.ࠎ = effectParameter.Target;
+					passiveSkillEffect2.ࢲ = effectParameter.TargetValue;
+					passiveSkillEffect2.hke = effectParameter.EffectType;
+					passiveSkillEffect2.ࠚ = effectParameter.AddValue;
+					passiveSkillEffect2.hkf = effectParameter.MulValue;
+					passiveSkillEffect2.ࠔ = effectParameter.Value;
+					ࢳ.Add(passiveSkillEffect2);
+				}
+			}
+		}
+		foreach (PassiveSkillEffect item in ࢳ)
+		{
+			if (item.hke == GameData.OFFENSE_SKILL_EFFECT_TYPE.SORTIE_GAUGE_MAX)
+			{
+				hdz += item.ࠚ;
+				if (item.hkf != 0f)
+				{
+					hea += item.hkf - 1f;
+				}
+				CalcMaxSortie();
+				CalcSortieRepair();
+				continue;
+			}
+			if (item.hke == GameData.OFFENSE_SKILL_EFFECT_TYPE.SORTIE_GAUGE_REPAIRSPEED)
+			{
+				hee += item.ࠚ;
+				if (item.hkf != 0f)
+				{
+					hef += item.hkf - 1f;
+				}
+				CalcSortieRepair();
+				continue;
+			}
+			if (item.hke == GameData.OFFENSE_SKILL_EFFECT_TYPE.BASE_POPULATION)
+			{
+				heg += item.ࠚ;
+				if (item.hkf != 0f)
+				{
+					ࢡ += item.hkf - 1f;
+				}
+				continue;
+			}
+			if (item.hke == GameData.OFFENSE_SKILL_EFFECT_TYPE.CHARGE_SKILL_CHANGE)
+			{
+				PlayerGeneralData value = hfa[item.hkd];
+				value.ࢌ = ࣆ.GetChargeSkillParameter((int)item.ࠔ);
+				hfa[item.hkd] = value;
+				continue;
+			}
+			if (item.hke == GameData.OFFENSE_SKILL_EFFECT_TYPE.SPGAUGE)
+			{
+				int num = (int)item.ࠚ;
+				if (item.hkf != 0f)
+				{
+					// A multiplier converts to whole recast points against that general's gauge
+					// maximum: max 200 and ×1.25 adds 50, truncated toward zero.
+					num += (int)((float)hfa[item.hkd].ࠈ * (item.hkf - 1f));
+				}
+				UpdateSpecialAttackRecast(num, num);
+				continue;
+			}
+			if (item.hke == GameData.OFFENSE_SKILL_EFFECT_TYPE.KING_REPAIR)
+			{
+				// Only the part of the multiplier above 1 is passed on, never below zero, so ×0.8
+				// contributes nothing.
+				AddKingRepairList(ref hei, new KingRepairData(item.ࠔ, item.ࠚ, Mathf.Max(0f, item.hkf - 1f)));
+				continue;
+			}
+			if (item.hke == GameData.OFFENSE_SKILL_EFFECT_TYPE.SPSKILL_EFFECT_TIME)
+			{
+				for (int j = 0; j < hfa.Count; j++)
+				{
+					GameData.GeneralParameter generalParameter = hfa[j].hjg;
+					if (generalParameter != null)
+					{
+						GameData.SoldierParameter pSoldier = ࣆ.GetSoldierParameter(generalParameter.UnitType, 0, false, generalParameter.ModelType, generalParameter.SoldierParamSubIndex);
+						if (IsPassiveSkillTarget(generalParameter, pSoldier, item, j))
+						{
+							hej[j].ࡸ += item.ࠚ;
+							if (item.hkf != 0f)
+							{
+								hej[j].ࡰ += item.hkf - 1f;
+							}
+						}
+					}
+				}
+			}
+			else
+			{
+				// Effect types not listed in this chain are ignored.
+				if (item.hke != GameData.OFFENSE_SKILL_EFFECT_TYPE.CHARGE_MAX)
+				{
+					continue;
+				}
+				for (int k = 0; k < hfa.Count; k++)
+				{
+					GameData.GeneralParameter generalParameter2 = hfa[k].hjg;
+					if (generalParameter2 != null)
+					{
+						GameData.SoldierParameter pSoldier2 = ࣆ.GetSoldierParameter(generalParameter2.UnitType, 0, false, generalParameter2.ModelType, generalParameter2.SoldierParamSubIndex);
+						if (IsPassiveSkillTarget(generalParameter2, pSoldier2, item, k))
+						{
+							heh[k] = true;
+						}
+					}
+				}
+			}
+		}
+	}
+
+	public List<PassiveSkillEffect> GetPassiveSkillEffectList()
+	{
+		return ࢳ;
+	}
+}

@@ -1,0 +1,995 @@
+using UnityEngine;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+public partial class SwipeBattle : MonoBehaviour
+{
+	static Predicate<UnitBase> cachedUnitFilter;
+	static Predicate<UnitBase> livingPlayerSoldierFilter;
+
+	/// <summary>
+	/// Advances past the front rampart. hgh is kept in order with the current wall at index 0; hgi
+	/// keeps the number of the wall just passed so EndMovingToNextRampart can destroy the units
+	/// stationed on it.
+	/// </summary>
+	void NextRampart()
+	{
+		if (this.hgh.Count > 0)
+		{
+			SwipeRampart passedRampart = this.hgh[0];
+			this.hgi = passedRampart.RampartNo;
+			this.hgh.RemoveAt(0);
+			if (this.hgh.Count > 0)
+			{
+				this.nextRampartNo = this.hgh[0].RampartNo;
+				// The battle type and boss are switched before the king starts moving, so the next
+				// wall's state is already active during the move.
+				this.ChangeInvasionBattleType(this.hgh[0].BattleType, false);
+				if (this.IsBossBattle())
+				{
+					// ࣈ is cleared before InitBoss so the boss for the new rampart is set up from
+					// scratch and not from the previous one.
+					this.ࣈ = null;
+					this.InitBoss(this.heu.FirstOrDefault((SwipeBossBase item) => item.RampartNo == this.nextRampartNo), 0);
+				}
+				this.StartMovingToNextRampart();
+			}
+			// The forbidden area and outside units are updated for the passed wall even when it
+			// was the last one, so BattleEndCheck sees the final state.
+			this.BossObjTacker.ChangeForbiddenPosition(this.BossObjTacker.CachedTransform.position, passedRampart, true);
+			this.MoveOutsideUnit(passedRampart, 0f);
+			this.BattleEndCheck();
+		}
+	}
+
+	/// <summary>
+	/// Called when an invasion boss falls. The wave BGM is restored only outside PvP and before the
+	/// last wave, so the final wave keeps its own music.
+	/// </summary>
+	public void DefeatInvasionBoss(SwipeCharBase CheckTeam)
+	{
+		this.CheckRemoveAllTarget(CheckTeam);
+		this.gScreen.comboColor = Share.COMBO_COLOR.BLUE;
+		if (!this.IsPvP() && !this.IsLastWave())
+		{
+			this.ࣀ = GetBattleBGMName(false);
+			SingletonMonoBehaviour<SoundPlayer>.Instance.ChangeBGM(this.ࣀ);
+		}
+		// The wall is advanced only when the front rampart is also dead; otherwise the camera
+		// refocuses and the wall's HP gauge is shown again.
+		if (this.hgh[0].IsDead())
+		{
+			this.NextRampart();
+		}
+		else
+		{
+			this.StartAutoCamera(0);
+			this.hgh[0].SetHPGauge();
+		}
+	}
+
+	/// <summary>
+	/// True once the given position's z is at or behind the front rampart's z, meaning units move
+	/// toward smaller z. With no ramparts left this is always false.
+	/// </summary>
+	bool RampartPassedCheck(Vector3 currentPos)
+	{
+		if (this.hgh.Count > 0)
+		{
+			if (currentPos.z <= this.hgh[0].CachedTransform.position.z)
+			{
+				return true;
+			}
+		}
+		return false;
+	}
+
+	public List<SwipeRampart> GetRampartList()
+	{
+		return this.hgh;
+	}
+
+	public WaveManager GetEnableWaveManager()
+	{
+		return this.hew;
+	}
+
+	public bool IsLastWave()
+	{
+		// skipWaveResultCount holds the wave number last passed to ChangeWave, so this is true
+		// once the last wave (equal to hev.Length) has started.
+		return this.skipWaveResultCount == this.hev.Length;
+	}
+
+	public bool IsLastWave(int count)
+	{
+		return count == this.hev.Length;
+	}
+
+	/// <summary>
+	/// Looks up by WaveNo, not by array index; an unknown wave number counts as not a boss wave.
+	/// </summary>
+	public bool IsWaveBossBattle(int wave)
+	{
+		WaveManager[] wmList = this.hev;
+		for (int i = 0; i < wmList.Length; i++)
+		{
+			WaveManager waveManager = wmList[i];
+			if (waveManager.WaveNo == wave)
+			{
+				return waveManager.IsBossWave;
+			}
+		}
+		return false;
+	}
+
+	/// <summary>
+	/// Activates the WaveManager whose WaveNo matches and deactivates all others, so only one wave
+	/// runs at a time. A waveNo above hev.Length is ignored and changes nothing.
+	/// </summary>
+	public void ChangeWave(int waveNo, bool skipStart = false)
+	{
+		if (waveNo > this.hev.Length)
+		{
+			return;
+		}
+		WaveManager[] wmList = this.hev;
+		for (int i = 0; i < wmList.Length; i++)
+		{
+			WaveManager waveManager = wmList[i];
+			if (waveManager.WaveNo == waveNo)
+			{
+				waveManager.enabled = true;
+				waveManager.gameObject.SetActive(true);
+				this.hew = waveManager;
+			}
+			else
+			{
+				waveManager.enabled = false;
+				waveManager.gameObject.SetActive(false);
+			}
+		}
+		// Boss waves are mapped to DRAGON here, not BOSS, so SetBattleType does not run its boss
+		// setup for them.
+		if (this.GetEnableWaveManager().IsBossWave)
+		{
+			this.SetBattleType(SwipeBattle.BATTLE_TYPE.DRAGON, waveNo);
+		}
+		else
+		{
+			this.SetBattleType(SwipeBattle.BATTLE_TYPE.TEAM, waveNo);
+		}
+		bool doNextWaveStart = false;
+		// Wave 1 is the battle start and gets no banner, wave effect or troop line update; these
+		// run from wave 2 on.
+		if (waveNo >= 2)
+		{
+			// Only a forward change (new wave above the last recorded one) starts the wave and the
+			// move; a repeated call for the same wave skips this.
+			if (this.skipWaveResultCount < waveNo)
+			{
+				if (!this.hew.IsWaveEnd())
+				{
+					this.DestroyOldWaveCheck(waveNo);
+					this.hew.NextWaveStart();
+					doNextWaveStart = true;
+				}
+				this.SetWaveChangeMove(true);
+			}
+			if (this.GetEnableWaveManager().IsBossWave && !this.IsPvP())
+			{
+				this.gScreen.StartBossBattle();
+				this.ࣀ = GetBattleBGMName(true);
+				SingletonMonoBehaviour<SoundPlayer>.Instance.ChangeBGM(this.ࣀ);
+				if (!this.IsInvasionBattle())
+				{
+					this.StartAutoCamera(0);
+				}
+			}
+			else if (waveNo == this.hev.Length && this.IsInvasionBattle())
+			{
+				this.gScreen.StartFinalBattle();
+			}
+			else
+			{
+				string text = string.Empty;
+				if (this.IsInvasionBattle())
+				{
+					// Invasion banner names the defence line just broken: entering wave 3 shows
+					// line 2.
+					text = "第" + (waveNo - 1) + "防衛ライン突破！";
+				}
+				this.gScreen.StartNextBattle(waveNo, this.hev.Length, text);
+			}
+			if (this.enemyWaveEffectCenter != null)
+			{
+				this.enemyWaveEffectCenter.StartCheck_WaveEnd(waveNo - 1);
+			}
+		}
+		// Remembered before skipWaveResultCount is overwritten; units retarget only when a new
+		// wave was actually started.
+		bool flag = doNextWaveStart;
+		if (this.IsPvP())
+		{
+			// Results are written into the slot of the wave just finished (index
+			// skipWaveResultCount - 1), so nothing is recorded on the first call when the count is
+			// still 0.
+			if (this.skipWaveResultCount > 0)
+			{
+				for (int i = 0; i < this.hfa.Count; i++)
+				{
+					if (this.hfa[i].Id != null)
+					{
+						// remainF stores the group ID of the general in each slot, or 0 for an
+						// empty slot.
+						this.ࠌ.waveData[this.skipWaveResultCount - 1].playerData[i].remainF = this.hfa[i].Id.generalGroupID;
+					}
+					else
+					{
+						this.ࠌ.waveData[this.skipWaveResultCount - 1].playerData[i].remainF = 0;
+					}
+				}
+				// Boss damage for the wave is the vitality at the last wave change (ࡑ) minus the
+				// current vitality. ࡑ is then reset so the next wave measures from here, e.g. 5000
+				// then 3200 records 1800.
+				this.ࠌ.waveData[this.skipWaveResultCount - 1].bossDamage = this.ࡑ - (int)this.het.GetVitality();
+				this.ࡑ = (int)this.het.GetVitality();
+				// Times are kept in milliseconds. hgs is the remaining time at the last wave
+				// change, so the stored value is the time used in this wave: 90.0 s down to 72.5 s
+				// gives 90000 - 72500 = 17500.
+				this.ࠌ.waveData[this.skipWaveResultCount - 1].remainTime = this.hgs - (int)(this.remainingTime * 1000.0);
+				this.ࠌ.waveData[this.skipWaveResultCount - 1].remainHP = 1;
+				this.hgs = (int)(this.remainingTime * 1000.0);
+				this.ࠌ.waveData[this.skipWaveResultCount - 1].wallVitality = this.GetRampartVitality(this.skipWaveResultCount);
+				if (!skipStart)
+				{
+					// skipStart marks a change that is not a real break, so BossBreakCount is not
+					// raised for it.
+					this.ࠌ.BossBreakCount++;
+				}
+			}
+		}
+		else if (this.skipWaveResultCount != waveNo)
+		{
+			this.hgt.AddWave(this.skipWaveResultCount + 1);
+			if (this.skipWaveResultCount > 0)
+			{
+				for (int j = 0; j < this.hfa.Count; j++)
+				{
+					int num = 0;
+					if (this.hfa[j].Id != null)
+					{
+						// The last slot is the helper slot; for it the helper's combat power is
+						// stored in place of a group ID, or 0 when there is no helper.
+						if (j == this.hfa.Count - 1)
+						{
+							if (this.hfa[j].Helper != null)
+							{
+								num = this.hfa[j].Helper.CombatPower;
+							}
+							else
+							{
+								num = 0;
+							}
+						}
+						else
+						{
+							num = this.hfa[j].Id.generalGroupID;
+						}
+					}
+					else
+					{
+						num = 0;
+					}
+					this.hgt.WaveData[this.skipWaveResultCount - 1].playerData[j].remainF = num;
+				}
+				this.hgt.WaveData[this.skipWaveResultCount - 1].bossTotalDamage = this.ࡑ - (int)this.het.GetVitality();
+				this.ࡑ = (int)this.het.GetVitality();
+				this.hgt.WaveData[this.skipWaveResultCount - 1].remainTime = this.hgs - (int)(this.remainingTime * 1000.0);
+				this.hgs = (int)(this.remainingTime * 1000.0);
+			}
+		}
+		// Must be set after the result recording above, which relies on the previous wave number.
+		this.skipWaveResultCount = waveNo;
+		if (flag)
+		{
+			// Filter is created once and cached in a static field so later wave changes do not
+			// allocate a new delegate.
+			if (SwipeBattle.livingPlayerSoldierFilter == null)
+			{
+				SwipeBattle.livingPlayerSoldierFilter = new Predicate<UnitBase>(delegate(UnitBase b)
+				{
+					return b.PlayerNumber == 0 && !b.IsDead() && b.IsSoldier();
+				});
+			}
+			List<UnitBase> unitList = this.GetUnitList(SwipeBattle.livingPlayerSoldierFilter);
+			using (List<UnitBase>.Enumerator enumerator = unitList.GetEnumerator())
+			{
+				while (enumerator.MoveNext())
+				{
+					UnitBase current = enumerator.Current;
+					((SwipeTeam)current).SearchTargetChangeWave();
+				}
+			}
+		}
+		// Troop line data is set last, after the wave manager and the battle type are switched.
+		if (waveNo >= 2)
+		{
+			this.SetLineTroopsData(waveNo);
+		}
+	}
+
+	/// <summary>
+	/// ࢁ marks that unit speeds need recalculating. Speeds are recomputed only when the wave-change
+	/// move ends (set to false), using the camera speeds at that time.
+	/// </summary>
+	void SetWaveChangeMove(bool set)
+	{
+		if (this.ࢀ == set)
+		{
+			return;
+		}
+		this.ࢀ = set;
+		this.ࢁ = true;
+		if (!set)
+		{
+			this.CalcWaveChangeMoveUnitSpeed();
+			if (this.BossObjTacker)
+			{
+				this.BossObjTacker.ChangeForbiddenPosition(this.BossObjTacker.CachedTransform.position, null, true);
+			}
+		}
+	}
+
+	void CalcWaveChangeMoveUnitSpeed()
+	{
+		if (this.ࢁ)
+		{
+			// Move speed is a third of the camera speed scaled by (ࡹ - AutoCameraAddMoveSpeed);
+			// for example 30 * (2 - 0.5) * 0.33 gives about 14.85.
+			this.waveChangeMoveSpeed = this.AutoCameraMoveSpeed * (this.ࡹ - this.AutoCameraAddMoveSpeed) * 0.33f;
+			List<UnitBase> unitList = this.GetUnitList((UnitBase ban) => ban.PlayerNumber == 0 && ban.IsSoldier());
+			using (List<UnitBase>.Enumerator enumerator = unitList.GetEnumerator())
+			{
+				while (enumerator.MoveNext())
+				{
+					UnitBase current = enumerator.Current;
+					SwipeTeam swipeTeam = current as SwipeTeam;
+					if ((UnityEngine.Object)swipeTeam != (UnityEngine.Object)null)
+					{
+						swipeTeam.CalcMaxMoveSpeed();
+						swipeTeam.CalcMoveSpeed();
+					}
+				}
+			}
+			// Cleared so repeated calls apply the speed recalculation only once per move.
+			this.ࢁ = false;
+		}
+	}
+
+	/// <summary>
+	/// Order matters: the rampart object is enabled and the wave switched before hgh[0] is used,
+	/// and the battle type set here overrides the one ChangeWave set.
+	/// </summary>
+	void ChangeInvasionBattleType(SwipeBattle.BATTLE_TYPE battleTyoe, bool skipStart = false)
+	{
+		this.SetRampartObjEnable(this.nextRampartNo, true);
+		this.ChangeWave(this.nextRampartNo, skipStart);
+		this.hgh[0].SetStationUnitEnable(true);
+		this.SetBattleType(battleTyoe, this.nextRampartNo);
+		if (this.BattleType == SwipeBattle.BATTLE_TYPE.BOSS)
+		{
+			SwipeCharBase swipeCharBase = this.GetBoss(1, true);
+			swipeCharBase.SetEnable(true);
+			swipeCharBase.SetHPGauge();
+			swipeCharBase.CachedTransform.position = this.hgh[0].transform.position;
+			// The boss is placed 30 units past the front rampart on z, on the far side from the
+			// approaching troops.
+			swipeCharBase.CachedTransform.position += new Vector3(0f, 0f, 30f);
+			swipeCharBase.InvasionBossActionStart();
+		}
+		else
+		{
+			SwipeCharBase boss = this.GetBoss(1, false);
+			if ((UnityEngine.Object)boss != (UnityEngine.Object)null)
+			{
+				boss.SetEnable(false);
+			}
+			this.hgh[0].SetHPGauge();
+		}
+	}
+
+	/// <summary>
+	/// Picks the forbidden area object hgo: the shared hgp area for non-boss battles and big-boss
+	/// mode, or the boss's own area otherwise.
+	/// </summary>
+	void SetBattleType(SwipeBattle.BATTLE_TYPE battleType, int wave = 0)
+	{
+		int currentWave = wave;
+		this.BattleType = battleType;
+		if (battleType == SwipeBattle.BATTLE_TYPE.BOSS)
+		{
+			SwipeCharBase swipeCharBase = null;
+			if (this.heu.Count > 0)
+			{
+				this.ࣈ = null;
+				// Lambda captures the local copy of the wave, not the parameter, which keeps the
+				// value fixed for the FirstOrDefault search.
+				this.InitBoss(this.heu.FirstOrDefault((SwipeBossBase item) => item.RampartNo == currentWave), 0);
+			}
+			// GetBoss with true is dereferenced at once, so a boss must exist once BOSS is set.
+			swipeCharBase = this.GetBoss(1, true);
+			this.ࠃ = swipeCharBase.CachedTransform.position;
+			if (this.isBigBossMode)
+			{
+				this.hgo = this.hgp;
+				this.hgp.SetActive(true);
+				this.BossObjTacker.ChangeBigBossDefault();
+			}
+			else
+			{
+				this.hgo = swipeCharBase.GetForbiddenObj();
+				this.hgp.SetActive(false);
+			}
+		}
+		else
+		{
+			this.hgo = this.hgp;
+			this.hgp.SetActive(true);
+		}
+	}
+
+	void StartMovingToNextRampart()
+	{
+		// ࢩ guards against starting the king's move twice; EndMovingToNextRampart clears it.
+		if (!this.ࢩ)
+		{
+			this.GetKing().StartMovePosition();
+			this.ࢩ = true;
+		}
+	}
+
+	void EndMovingToNextRampart()
+	{
+		if (this.ࢩ)
+		{
+			// Units still belonging to the wall just passed (hgi) are removed once the move ends.
+			// Their targets are cleared first so nothing keeps pointing at destroyed units.
+			List<UnitBase> unitList = this.GetUnitList((UnitBase ba) => ba.RampartNo == this.hgi);
+			using (List<UnitBase>.Enumerator enumerator = unitList.GetEnumerator())
+			{
+				while (enumerator.MoveNext())
+				{
+					UnitBase current = enumerator.Current;
+					this.CheckRemoveAllTarget(current);
+					if (current.IsSoldier())
+					{
+						this.DestroyTeam(current, false);
+					}
+					else
+					{
+						this.DestroyUnit(current);
+					}
+				}
+			}
+			this.ࢩ = false;
+			if (SwipeBattle.ࠇࡁ == null)
+			{
+				SwipeBattle.ࠇࡁ = new Predicate<UnitBase>(delegate(UnitBase bye)
+				{
+					return bye.PlayerNumber == 0 && bye.IsSoldier() && !bye.IsDead() && !bye.IsEffectUnit();
+				});
+			}
+			List<UnitBase> unitList2 = this.GetUnitList(SwipeBattle.ࠇࡁ);
+			using (List<UnitBase>.Enumerator enumerator2 = unitList2.GetEnumerator())
+			{
+				while (enumerator2.MoveNext())
+				{
+					SwipeTeam swipeTeam = enumerator2.Current as SwipeTeam;
+					// Trap slowdowns and marsh poison from the old area are reset on surviving
+					// player soldiers.
+					swipeTeam.SetTrapMulSpeed(1f);
+					swipeTeam.EndMarshyPoison();
+				}
+			}
+		}
+	}
+
+	/// <summary>
+	/// Returns the current vitality of the rampart with that number, or 0 when none is found (for
+	/// example when it has already been removed from the list).
+	/// </summary>
+	int GetRampartVitality(int no)
+	{
+		int rampartNo = no;
+		List<SwipeRampart> rampartList = this.GetRampartList();
+		SwipeRampart swipeRampart = rampartList.Find((SwipeRampart waw) => waw.RampartNo == rampartNo);
+		if (swipeRampart)
+		{
+			return (int)swipeRampart.GetVitality();
+		}
+		return 0;
+	}
+
+	public bool IsBossBattle()
+	{
+		return this.BattleType == SwipeBattle.BATTLE_TYPE.BOSS;
+	}
+
+	public bool IsTeamBattle()
+	{
+		return this.BattleType == SwipeBattle.BATTLE_TYPE.TEAM;
+	}
+
+	public bool IsInvasionBattle()
+	{
+		return this.isInvasion;
+	}
+
+	public bool IsPvP()
+	{
+		return this.stayProc != null && this.stayProc.GetBattleMode() == TelretiaStayProc.TelretiaBattleMode.PvP;
+	}
+
+	public bool IsRaid()
+	{
+		return this.stayProc != null && this.stayProc.GetBattleMode() == TelretiaStayProc.TelretiaBattleMode.Quest_Boss;
+	}
+
+	public Color GetHPGaugeColor(int diff, Share.ELEMENT_TYPE elm)
+	{
+		// A non-zero diff uses the element colour. Entry 5 is the fallback for element NONE, and
+		// diff 0 always shows yellow.
+		if (diff != 0 && elm != Share.ELEMENT_TYPE.NONE)
+		{
+			return this.HPGaugeColor[(int)elm];
+		}
+		Color result;
+		if (diff == 0)
+		{
+			result = new Color(1f, 1f, 0f, 1f);
+		}
+		else
+		{
+			result = this.HPGaugeColor[5];
+		}
+		return result;
+	}
+
+	/// <summary>
+	/// Both branches call ShowLifeGauge with false. When showing while the gauge was not already
+	/// shown, only the callback runs. ࠉ records the requested state.
+	/// </summary>
+	public void ShowBossLifeGauge(bool show, System.Action callBack)
+	{
+		if (show)
+		{
+			if (this.ࠉ)
+			{
+				this.gScreen.ShowLifeGauge(false, callBack);
+			}
+			else
+			{
+				callBack();
+			}
+		}
+		else
+		{
+			this.gScreen.ShowLifeGauge(false, callBack);
+		}
+		this.ࠉ = show;
+	}
+
+	void AddGroundCollision()
+	{
+		GameObject gameObject = GameObject.Find("GroundCollision");
+		if (gameObject == null)
+		{
+			gameObject = new GameObject("GroundCollision");
+			gameObject.layer = LayerMask.NameToLayer("Ground");
+			BoxCollider boxCollider = (gameObject.AddComponent("BoxCollider") as BoxCollider);
+			// Ground spans (waves + 2) * 100 + 100 on z. With 3 waves that is 600 long, centred at
+			// -(4 * 100) / 2 + 100 = -100, so it runs from -400 to 200.
+			boxCollider.size = new Vector3(170f, 0f, (float)((this.hev.Length + 2) * 100) + 100f);
+			gameObject.transform.position = new Vector3(0f, 0f, (float)(-(float)(this.hev.Length + 1) * 100) * 0.5f + 100f);
+		}
+	}
+
+	void RefShieldEffect()
+	{
+		float num = 1f;
+		float d = 0f;
+		// buffResistor is a percentage: 20 scales each rampart's max vitality by 1.2. buffRecover
+		// is subtracted from the time limit in seconds.
+		num = 1f + (float)GameDataHolder.所持データ備品設定.buffResistor * 0.01f;
+		d = (float)GameDataHolder.所持データ備品設定.buffRecover;
+		List<SwipeRampart> rampartList = this.GetRampartList();
+		foreach (SwipeRampart swipeRampart in rampartList)
+		{
+			swipeRampart.InitVitality(swipeRampart.GetMaxVitality() * num);
+		}
+		this.TimeLimit -= (double)d;
+		this.remainingTime = this.TimeLimit;
+		// hgs is reset to the new limit in milliseconds so the first wave's time used is measured
+		// from the adjusted limit.
+		this.hgs = (int)(this.TimeLimit * 1000.0);
+		this.gScreen.leftTimeLimit = (float)this.remainingTime;
+		this.gScreen.leftTimeColor = this.GetTimeLimitColor((float)this.remainingTime);
+		this.UpdateRaidTime();
+	}
+
+	bool IsEnableShield()
+	{
+		return GameDataHolder.所持データ備品設定.isBuffShield || this.hgq;
+	}
+
+	string GetStageFilePath()
+	{
+		string text = string.Empty;
+		int stageNo = this.stayProc.StageNo;
+		// A positive stage number takes priority over the PvP and raid stage files; if none match,
+		// an empty path is returned.
+		if (stageNo > 0)
+		{
+			text = StageManager.GetFilePath() + StageManager.ToFileName(stageNo);
+		}
+		else if (this.IsPvP())
+		{
+			text = StageManager.GetFilePath() + StageManager.GetPvPStageFileName();
+		}
+		else if (this.stayProc.GetBattleMode() == TelretiaStayProc.TelretiaBattleMode.Quest_Boss)
+		{
+			text = StageManager.GetFilePath() + StageManager.GetRaidStageFileName();
+		}
+		return text;
+	}
+
+	public void SetGuardianSkillSortieLimit(float limit)
+	{
+		// Stores the remainder of the limit, so a limit of 0.25 stores 0.75.
+		this.ࡌ = 1f - limit;
+	}
+
+	public List<UnitBase> GetTeamInBossForbiddenArea(int playerNumber)
+	{
+		int pNum = playerNumber;
+		List<UnitBase> unitList = this.GetUnitList((UnitBase wer) => wer.IsSoldier() && !wer.IsDead() && wer.PlayerNumber == pNum && this.CheckBossForbidden(wer.transform.position));
+		return unitList;
+	}
+
+	/// <summary>
+	/// Slot 0 is always the party center and the party's other members follow in order; empty
+	/// members still take up a slot. The slot after them is reserved for the helper, and
+	/// helperIndex stays -1 when none is used.
+	/// </summary>
+	void SetupGeneralButtons(out Share.TroopsData[] troops, out int helperIndex)
+	{
+		troops = new Share.TroopsData[this.ButtonParameters.Length];
+		helperIndex = -1;
+		if (this.stayProc != null)
+		{
+			int selectPartyNo = GameDataHolder.所持データ備品設定.selectPartyNo;
+			Share.TroopsData partyCenter;
+			Share.TroopsData[] partyNotCenter;
+			ShareTroopsDB.Instance.GetTroopsDataInParty(selectPartyNo, out partyCenter, out partyNotCenter);
+			int num = 0;
+			this.ButtonParameters[0].GeneralNo = partyCenter.generalParam.GeneralNo;
+			this.ButtonParameters[0].Level = partyCenter.characterLevel;
+			this.ButtonParameters[0].SPSkillLv = partyCenter.characterSPSkillLevel;
+			this.ButtonParameters[0].LimitExceedCount = partyCenter.limitExceedCount;
+			if (partyCenter.weaponData != null)
+			{
+				this.ButtonParameters[0].WeaponNo = partyCenter.weaponData.WeaponNo;
+			}
+			else
+			{
+				this.ButtonParameters[0].WeaponNo = 0;
+			}
+			troops[0] = partyCenter;
+			num++;
+			Share.TroopsData[] array = partyNotCenter;
+			for (int i = 0; i < array.Length; i++)
+			{
+				Share.TroopsData troopsData = array[i];
+				if (troopsData != null && troopsData.generalGroupID > 0)
+				{
+					this.ButtonParameters[num].GeneralNo = troopsData.generalParam.GeneralNo;
+					this.ButtonParameters[num].Level = troopsData.characterLevel;
+					this.ButtonParameters[num].SPSkillLv = troopsData.characterSPSkillLevel;
+					this.ButtonParameters[num].LimitExceedCount = troopsData.limitExceedCount;
+					if (troopsData.weaponData != null)
+					{
+						this.ButtonParameters[num].WeaponNo = troopsData.weaponData.WeaponNo;
+					}
+					else
+					{
+						this.ButtonParameters[num].WeaponNo = 0;
+					}
+					troops[num] = troopsData;
+				}
+				else
+				{
+					this.ButtonParameters[num].GeneralNo = 0;
+					this.ButtonParameters[num].Level = 0;
+					this.ButtonParameters[num].WeaponNo = 0;
+					this.ButtonParameters[num].SPSkillLv = 0;
+					this.ButtonParameters[num].LimitExceedCount = 0;
+					troops[num] = null;
+				}
+				num++;
+			}
+			// The helper slot is cleared first so it stays empty when there is no helper or the
+			// helper has no troops.
+			this.ButtonParameters[num].GeneralNo = 0;
+			this.ButtonParameters[num].Level = 0;
+			this.ButtonParameters[num].WeaponNo = 0;
+			this.ButtonParameters[num].SPSkillLv = 0;
+			Share.HelperTroopsData selectHelperData = null;
+			if (!this.IsPvP() && !this.IsRaid())
+			{
+				selectHelperData = GameDataHolder.所持データ備品設定.GetSelectedHelper();
+			}
+			if (selectHelperData != null)
+			{
+				Share.TroopsData helperTroops = selectHelperData.HelperTroops;
+				if (helperTroops != null)
+				{
+					this.ButtonParameters[num].GeneralNo = selectHelperData.GeneralNo;
+					this.ButtonParameters[num].Level = selectHelperData.Level;
+					this.ButtonParameters[num].SPSkillLv = selectHelperData.SPSkill;
+					this.ButtonParameters[num].LimitExceedCount = selectHelperData.LimitExceed;
+					if (helperTroops.weaponData != null)
+					{
+						this.ButtonParameters[num].WeaponNo = helperTroops.weaponData.WeaponNo;
+					}
+					else
+					{
+						this.ButtonParameters[num].WeaponNo = 0;
+					}
+					troops[num] = helperTroops;
+					helperIndex = num;
+				}
+			}
+		}
+		else
+		{
+			for (int j = 0; j < this.ButtonParameters.Length; j++)
+			{
+				troops[j] = this.ButtonParameters[j].ConvertTroopsData();
+				if (troops[j] == null)
+				{
+					this.ButtonParameters[j].GeneralNo = 0;
+					this.ButtonParameters[j].Level = 0;
+					this.ButtonParameters[j].LimitExceedCount = 0;
+				}
+			}
+		}
+		// PvP and raids never use a helper, so the last button is always cleared there.
+		if (this.IsPvP() || this.IsRaid())
+		{
+			int num2 = this.ButtonParameters.Length - 1;
+			this.ButtonParameters[num2].GeneralNo = 0;
+			this.ButtonParameters[num2].Level = 0;
+			this.ButtonParameters[num2].LimitExceedCount = 0;
+			troops[num2] = null;
+			helperIndex = -1;
+		}
+	}
+
+	void InitParty()
+	{
+		Share.TroopsData[] array;
+		int helperAfterNo;
+		this.SetupGeneralButtons(out array, out helperAfterNo);
+		bool isSelectHelper = false;
+		int num = this.ButtonParameters.Length;
+		// An empty last slot (no helper) is left out of the GUI slot array, but hfa still gets an
+		// entry for every button so indices match ButtonParameters.
+		if (this.ButtonParameters[this.ButtonParameters.Length - 1].GeneralNo == 0)
+		{
+			num--;
+		}
+		GUI_BattleB_Properties.TroopsSetData[] array2 = new GUI_BattleB_Properties.TroopsSetData[num];
+		// hdw starts high and ends as the smallest UsePopulation among the generals.
+		this.hdw = 100000f;
+		this.hfa.Clear();
+		for (int i = 0; i < this.ButtonParameters.Length; i++)
+		{
+			// Slots 0 and 5 are treated as special in the skill lookups; index 5 also feeds hfd
+			// while the other slots feed hfc as a maximum.
+			bool flag = (i == 0 || i == 5) && true;
+			if (i < num)
+			{
+				array2[i] = new GUI_BattleB_Properties.TroopsSetData(array[i], Share.SKILL_STATUS_ICON_TYPE.NONE);
+			}
+			SwipeBattle.PlayerGeneralData playerGeneralData = new SwipeBattle.PlayerGeneralData();
+			playerGeneralData.ButtonNo = i;
+			int generalNum = this.ButtonParameters[i].GeneralNo;
+			int lv = this.ButtonParameters[i].Level;
+			GameData.GeneralParameter generalParameter = this.gameData.GetGeneralParameter(generalNum);
+			if (generalParameter == null)
+			{
+				// A slot with no general gets a bare entry with a null Parameter; later loops skip
+				// entries with a null Parameter.
+				this.hfa.Add(playerGeneralData);
+			}
+			else
+			{
+				GameData.GeneralLevelParameter parameter2 = default(GameData.GeneralLevelParameter);
+				this.gameData.GetGeneralLevelParameter(generalParameter.LevelType, lv, out parameter2, true, generalParameter.LvTypeSubIndex);
+				GameData.SoldierParameter soldierParameter = this.gameData.GetSoldierParameter(generalParameter.UnitType, 0, false, generalParameter.ModelType, generalParameter.SoldierParamSubIndex);
+				playerGeneralData.Parameter = generalParameter;
+				playerGeneralData.LvParameter = parameter2;
+				playerGeneralData.unitParameter = soldierParameter;
+				playerGeneralData.chargeParameter = this.gameData.GetChargeSkillParameter(soldierParameter.ChargeSkillNo);
+				playerGeneralData.OffenseSkillParameter = this.gameData.GetOffenseSkillParameter(generalParameter.OffenseSkillNo, flag);
+				playerGeneralData.DefenseSkillParameter = this.gameData.GetDefenseSkillParameter(generalParameter.DefenseSkillNo, flag);
+				playerGeneralData.weaponData = ItemData.GetWeaponParam(this.ButtonParameters[i].WeaponNo);
+				playerGeneralData.Id = array[i];
+				if (i == helperAfterNo && !this.IsPvP() && !this.IsRaid())
+				{
+					playerGeneralData.Helper = GameDataHolder.所持データ備品設定.GetSelectedHelper();
+					isSelectHelper = playerGeneralData.Helper.SelectedHelper;
+				}
+				else
+				{
+					playerGeneralData.Helper = null;
+				}
+				SwipeBattle.WeaponCalcedParameter weaponCalcedParameter = new SwipeBattle.WeaponCalcedParameter();
+				weaponCalcedParameter.Attack = (float)(generalParameter.Attack + parameter2.AttackAdd);
+				weaponCalcedParameter.RangeAttack = (float)(generalParameter.RangeAttack + parameter2.RangeAttackAdd);
+				weaponCalcedParameter.SortieGauge = (float)(generalParameter.SortieGauge + parameter2.SortieGaugeAdd);
+				weaponCalcedParameter.MaxMoveSpeed = soldierParameter.MaxMoveSpeed;
+				weaponCalcedParameter.MoveVelocity = soldierParameter.MoveVelocity;
+				weaponCalcedParameter.UsePopulation = generalParameter.UsePopulation + parameter2.UsePopulationAdd;
+				weaponCalcedParameter.ActionCount = soldierParameter.ActionCount;
+				weaponCalcedParameter.SoldierCount = parameter2.SoldierCount;
+				weaponCalcedParameter.AttackRadius = soldierParameter.AttackRadius;
+				weaponCalcedParameter.RangeAttackRadius = soldierParameter.RangeAttackRadius;
+				weaponCalcedParameter.BasePopulation = (float)(generalParameter.BasePopulation + parameter2.BasePopulationAdd);
+				weaponCalcedParameter.MaxStamina = (float)(generalParameter.MaxVitality + parameter2.MaxVitalityAdd);
+				weaponCalcedParameter.AttackDuration = soldierParameter.AttackDuration;
+				weaponCalcedParameter.ElementParam = new SwipeBattle.WeaponElementParameter[5];
+				for (int j = 0; j < weaponCalcedParameter.ElementParam.Length; j++)
+				{
+					weaponCalcedParameter.ElementParam[j].Clear();
+				}
+				weaponCalcedParameter.BossDamageRatio = 1f;
+				weaponCalcedParameter.StaminaRecoverPlusValue = 0f;
+				weaponCalcedParameter.Efficacious = new List<SwipeTeam.EfficaciousPower>();
+				weaponCalcedParameter.HealArea = new List<AttackEffect>();
+				this.CalcWeaponParam(i, ref weaponCalcedParameter, playerGeneralData.weaponData);
+				// Attack values are rounded up after the weapon bonuses, so 12.1 becomes 13.
+				weaponCalcedParameter.Attack = Mathf.Ceil(weaponCalcedParameter.Attack);
+				weaponCalcedParameter.RangeAttack = Mathf.Ceil(weaponCalcedParameter.RangeAttack);
+				playerGeneralData.cParam = weaponCalcedParameter;
+				if (playerGeneralData.weaponData != null)
+				{
+					playerGeneralData.cParam.EfficaciousPower = playerGeneralData.weaponData.EfficaciousParam;
+				}
+				if (this.hdw > playerGeneralData.cParam.UsePopulation)
+				{
+					this.hdw = playerGeneralData.cParam.UsePopulation;
+				}
+				playerGeneralData.SpecialAttackParameter = this.gameData.GetSpecialAttackParameter(generalParameter.SpecialAttackNo);
+				if (playerGeneralData.Id != null)
+				{
+					playerGeneralData.UseSPSkillLv = playerGeneralData.Id.useSPSkillLevel;
+					if (i != 5 && this.hfc < playerGeneralData.UseSPSkillLv)
+					{
+						this.hfc = playerGeneralData.UseSPSkillLv;
+					}
+					else if (i == 5)
+					{
+						this.hfd = playerGeneralData.UseSPSkillLv;
+					}
+				}
+				if (playerGeneralData.SpecialAttackParameter != null)
+				{
+					playerGeneralData.SpecialAttackEffect = new GameObject[playerGeneralData.SpecialAttackParameter.EffectParameter.Length];
+					playerGeneralData.SPAttackBossEffect = new GameObject[playerGeneralData.SpecialAttackParameter.EffectParameter.Length];
+					for (int num3 = 0; num3 < playerGeneralData.SpecialAttackParameter.EffectParameter.Length; num3++)
+					{
+						GameData.SpecialAttackEffectParameter specialAttackEffectParameter = playerGeneralData.SpecialAttackParameter.EffectParameter[num3];
+						if (specialAttackEffectParameter.UnitEffectResourse != string.Empty)
+						{
+							playerGeneralData.SpecialAttackEffect[num3] = (UnityEngine.Object.Instantiate(TelretiaAssetBundle.Load("Effects/State/" + specialAttackEffectParameter.UnitEffectResourse)) as GameObject);
+						}
+						else
+						{
+							playerGeneralData.SpecialAttackEffect[num3] = null;
+						}
+						if (specialAttackEffectParameter.BossEffectResourse != string.Empty)
+						{
+							playerGeneralData.SPAttackBossEffect[num3] = (UnityEngine.Object.Instantiate(TelretiaAssetBundle.Load("Effects/State/" + specialAttackEffectParameter.BossEffectResourse)) as GameObject);
+						}
+						else
+						{
+							playerGeneralData.SPAttackBossEffect[num3] = null;
+						}
+					}
+				}
+				if (i < num)
+				{
+					array2[i].generalNo = generalParameter.GeneralNo;
+					array2[i].element = generalParameter.ElementType;
+					array2[i].goStatus = Share.SKILL_STATUS_ICON_TYPE.NONE;
+					array2[i].goAttackStatus = soldierParameter.GetAttackIconType();
+				}
+				this.hfa.Add(playerGeneralData);
+			}
+		}
+		// If the selected character slot is empty, the selection falls back to slot 0.
+		if (this.hfa[this.gScreen.targetCharacterIndex].Parameter == null)
+		{
+			this.gScreen.targetCharacterIndex = 0;
+		}
+		this.generalSlots = this.gScreen.SetTroopsData(array2, isSelectHelper);
+		GUI_BattleB_UnitSlot[] slots = this.generalSlots;
+		for (int k = 0; k < slots.Length; k++)
+		{
+			GUI_BattleB_UnitSlot gUI_BattleB_UnitSlot = slots[k];
+			gUI_BattleB_UnitSlot.BmmSkillReuse = 0f;
+			gUI_BattleB_UnitSlot.setCombatPowerEndBattle = false;
+			gUI_BattleB_UnitSlot.SetBattleStart();
+		}
+		this.SetSpecialAttackRecastCount(0, 0);
+		this.SetSpecialAttackRecastCount(5, 0);
+		if (this.ࡳ == null)
+		{
+			this.ࡳ = new SwipeBattle.ShowSkillStatusIcon[this.generalSlots.Length];
+		}
+		for (int l = 0; l < this.generalSlots.Length; l++)
+		{
+			this.ࡳ[l] = new SwipeBattle.ShowSkillStatusIcon();
+			if (GameDataHolder.所持データ備品設定.isBuffAllUp && this.hfa[l].Parameter != null)
+			{
+				this.AddSkillStatusIcon(l, Share.SKILL_STATUS_ICON_TYPE.UP, 1000f);
+			}
+		}
+		this.MaxSortie = 0f;
+		using (List<SwipeBattle.PlayerGeneralData>.Enumerator enumerator = this.hfa.GetEnumerator())
+		{
+			while (enumerator.MoveNext())
+			{
+				SwipeBattle.PlayerGeneralData current = enumerator.Current;
+				if (current.Parameter == null)
+				{
+					continue;
+				}
+				if (current.Helper != null)
+				{
+					continue;
+				}
+				// The helper's sortie gauge does not add to MaxSortie.
+				this.MaxSortie += current.cParam.SortieGauge;
+			}
+		}
+		this.hdy = this.MaxSortie;
+		this.hdz = 0f;
+		this.hea = 1f;
+		this.CalcMaxSortie();
+		this.hee = 0f;
+		this.hef = 1f;
+		this.CalcSortieRepair();
+		using (List<SwipeBattle.PlayerGeneralData>.Enumerator enumerator2 = this.hfa.GetEnumerator())
+		{
+			while (enumerator2.MoveNext())
+			{
+				SwipeBattle.PlayerGeneralData current2 = enumerator2.Current;
+				int num4 = (int)current2.cParam.ReuseSkillTime;
+				if (current2.cParam.BossDamageRatio != 0f)
+				{
+					// Recast time is adjusted by the SP skill level times the boss damage ratio
+					// above 1; with level 10 and ratio 1.5 it adds 5.
+					num4 += (int)((float)current2.UseSPSkillLv * (current2.cParam.BossDamageRatio - 1f));
+				}
+				this.UpdateSpecialAttackRecast(num4, num4);
+			}
+		}
+		this.CheckPassiveSkill();
+		this.UpdateGeneralButton();
+		this.SetEnableSPCharge(GameDataHolder.所持データ備品設定.isBuffSPAll);
+	}
+}

@@ -1,0 +1,194 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Boss whose attacks 4, 11 and 12 grant a 5-second buff: 4 halves damage taken, 11 raises speed
+/// 1.5 times, and 12 does both.
+/// </summary>
+public class SwipeBossMinotaur : SwipeBossBase
+{
+  private bool damageReduced;
+  private bool speedUp;
+  private float buffTimer;
+  private const float DamageReduceRate = 0.5f;
+  private const float BuffDuration = 5f;
+  private const float SpeedUpRate = 1.5f;
+
+  protected override void UpdateInhert()
+  {
+    if (!this.damageReduced && !this.speedUp)
+      return;
+    this.buffTimer -= Time.deltaTime;
+    if ((double) this.buffTimer > 0.0)
+      return;
+    this.damageReduced = false;
+    this.speedUp = false;
+    // Speed is recalculated when the buff ends, so the 1.5 factor is dropped.
+    this.CalcMaxMoveSpeed();
+  }
+
+  protected override void CheckHitEnabled()
+  {
+    if ((double) this.ࠃ.AttackTime - (double) this.hri >= (double) this.ࠃ.HitEndTime)
+    {
+      if (!this.ࡢ)
+        return;
+      if ((UnityEngine.Object) this.hqz != (UnityEngine.Object) null)
+      {
+        this.hqz.SetAttackEnabled(false);
+        this.AttackEffectSet(SwipeBossBase.EffectTimingType.HitEnd, true);
+        this.AttackEffectSet(SwipeBossBase.EffectTimingType.HitEnd, false);
+      }
+      this.ࡢ = false;
+      this.hsm = false;
+    }
+    else if ((double) this.ࠃ.AttackTime - (double) this.hri >= (double) this.ࠃ.HitStartTime)
+    {
+      if (this.ࡢ)
+        return;
+      if ((UnityEngine.Object) this.hqz != (UnityEngine.Object) null)
+      {
+        this.hqz.SetAttackEnabled(true);
+        this.AttackEffectSet(SwipeBossBase.EffectTimingType.HitStart, true);
+        this.AttackEffectSet(SwipeBossBase.EffectTimingType.HitStart, false);
+      }
+      this.ࡢ = true;
+      if (this.hre != 4 && this.hre != 11 && this.hre != 12)
+        return;
+      if (this.hre == 4 || this.hre == 12)
+        this.damageReduced = true;
+      if (this.hre == 11 || this.hre == 12)
+      {
+        this.speedUp = true;
+        this.CalcMaxMoveSpeed();
+      }
+      // Starting a new buff resets the shared 5-second timer, and it does not add to the time
+      // left.
+      this.buffTimer = 5f;
+    }
+    else
+    {
+      if (!this.ࠃ.UseFire || (double) this.ࠃ.AttackTime - (double) this.hri < (double) this.ࠃ.FireShotTime || this.hsm || !((UnityEngine.Object) this.hqz != (UnityEngine.Object) null))
+        return;
+      this.hsm = true;
+      (this.hqz as SwipeBossFire).ShotToTarget(this.GetTarget().qgr.position, this.ࠃ.HitStartTime - this.ࠃ.FireShotTime);
+      this.AttackEffectSet(SwipeBossBase.EffectTimingType.ShotFire, true);
+      this.AttackEffectSet(SwipeBossBase.EffectTimingType.ShotFire, false);
+    }
+  }
+
+  /// <summary>
+  /// Damage path: guardian-skill reduction, then defence and rate (skipped in chance time), then
+  /// the buff halving, then rounding up. Returns the vitality left.
+  /// </summary>
+  public override float AddDamage(UnitBase.DamageData damage)
+  {
+    if (this.qgn.IsBattleEnded())
+      return this.GetVitality();
+    if (!this.IsActiveRampartNo(this.qgn.qfj))
+      return 0.0f;
+    UnitBase.DamageData damageData = damage;
+    damageData.ikt = this.CalcGuardianSkillReducedDamage(damageData.ikt);
+    if (!this.IsChanceTime())
+    {
+      // Subtracting before multiplying: 20 damage with qfv 5 and qfw 0.8 gives 12, and the buff
+      // makes it 6.
+      damageData.ikt -= this.qfv;
+      damageData.ikt *= this.qfw;
+    }
+    if (this.damageReduced)
+      damageData.ikt *= 0.5f;
+    if (damageData.ikw && !this.bWeakCharging)
+    {
+      if (this.qgn.qex == 0)
+      {
+        this.ࡰ = 0.0f;
+        this.ࢯ = 0;
+      }
+      this.ࡰ += damageData.ikt;
+    }
+    // Damage is rounded up only after every modifier, so any fraction left still costs at least 1.
+    damageData.ikt = Mathf.Ceil(damageData.ikt);
+    if (this.bWeakCharging)
+      return this.WeakAddDamage(damageData);
+    int comboBefore = this.qgn.qex;
+    float vitality = this.GetVitality();
+    float remaining = this.MinotaurAddDamage(damageData);
+    if (this.qgn.IsRaid())
+      this.qgn.SetUnitDamage(0, (int) ((double) vitality - (double) remaining));
+    this.RoutineDamaged += (int) ((double) vitality - (double) remaining);
+    if (damageData.ikw && !this.bWeakCharging && ((double) remaining > 0.0 && this.DStat != SwipeBossBase.BossStat.Down))
+    {
+      if (this.DStat != SwipeBossBase.BossStat.ChanceTime)
+      {
+        // The stun counter grows by the combo gained from this hit, and a stun starts once it
+        // reaches StunComboCount.
+        this.ࢯ += this.qgn.qex - comboBefore;
+        if (this.ࢯ >= this.StunComboCount)
+          this.StartStun(hro.ChanceTime);
+      }
+      else
+        this.ࢯ = 0;
+    }
+    if (this.DStat != SwipeBossBase.BossStat.Down)
+    {
+      if (this.IsSleeping())
+        this.EndSleep(true);
+      if ((double) remaining > 0.0)
+      {
+        if ((UnityEngine.Object) damageData.ࣃ != (UnityEngine.Object) null)
+          damageData.ࣃ.ClrHate();
+        if (damageData.ࡼ != null)
+        {
+          foreach (AttackEffect attackEffect in damageData.ࡼ)
+            attackEffect.Check((UnitBase) this);
+        }
+      }
+      else
+        this.BossDown();
+    }
+    return remaining;
+  }
+
+  /// <summary>
+  /// Subtracts damage from ike, floors it at 0 and knocks the boss down at 0. Returns 0 without
+  /// applying damage when the boss is already down, dead, or on an inactive rampart.
+  /// </summary>
+  private float MinotaurAddDamage(UnitBase.DamageData damage)
+  {
+    if (this.GetStat() == SwipeCharAnim.CharStat.Down || !this.IsActiveRampartNo(this.qgn.qfj) || this.IsDead())
+      return 0.0f;
+    float vitality = this.GetVitality();
+    if (this.PlayerNumber == 1 && damage.ikw)
+      this.qgn.AddCombo((UnitBase) this, vitality, (double) this.ike <= 0.0, damage.ࣃ);
+    if ((double) this.ike > 0.0)
+    {
+      if (damage.ikx)
+        this.AddDamagePop(damage, false);
+      this.ike -= damage.ikt;
+      if ((double) this.ike <= 0.0)
+      {
+        this.ike = 0.0f;
+        this.ChangeStat(SwipeCharAnim.CharStat.Down, 0, 0.0f);
+        this.EndStun(true);
+      }
+      else if (this.IsDragon() && (UnityEngine.Object) damage.ࣃ != (UnityEngine.Object) null)
+        this.CalcMoveSpeedPenalty(damage.ࣃ.MoveSpeedPenalty);
+    }
+    return this.ike;
+  }
+
+  protected override void CalcMaxMoveSpeed()
+  {
+    float baseSpeed = this.hyo;
+    float addedSpeed = baseSpeed + this.ࡐ;
+    float speed = addedSpeed * this.ࡋ;
+    if ((double) speed < 0.0)
+      speed = 0.0f;
+    if (this.speedUp)
+      speed *= 1.5f;
+    this.hyp = speed;
+    // The current speed is clamped so it is never above the new maximum after the buff ends.
+    this.hyn = Mathf.Clamp(this.hyn, 0.0f, this.hyp);
+  }
+}

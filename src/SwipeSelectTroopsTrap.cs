@@ -1,0 +1,208 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// スワイプ爆弾の実体
+/// </summary>
+public class SwipeSelectTroopsTrap : SwipeCharBase
+{
+	public const string PATH_SELECT_TROOPS             = "GamePrefab/Trap/SwipeSelectTroopsTrap_Obj";    // スワイプ爆弾のファイルパス	
+	public const string PATH_TRAPBOMB           = "Effects/Misc/E_TrapBomb01";  // 設置時の爆発エフェクトファイル
+
+	/// <summary>
+	/// Seconds that hit players cannot select troops.
+	/// </summary>
+	public float mDurationTime        = 5f;   // 選兵不可の効果時間
+	public float mEffectArea          = 10f;  // 範囲
+	/// <summary>
+	/// Zero means the trap re-arms on the frame after it explodes.
+	/// </summary>
+	public float mDispTime;                   // 再設置までの時間
+
+	// スワイプ爆弾の爆発エフェクト関連
+	GameObject mTrapBomb = null;			// 爆弾リソース
+	float mExplosionTime;		// 爆発までの遅延時間
+
+	float mBombStart;	// 再設置までのカウントダウン
+	public float mRecastPrepareTime = 1.0f;			// 再設置開始までにタメが有る時間
+
+	// 再設置が可能かどうか
+	bool mIsReboot = false;
+	public bool IsReboot{
+		get { return mIsReboot; }
+		private set { mIsReboot = value; }
+	}
+	
+	// Use this for initialization
+	protected override void ChildAwake ()
+	{
+		base.ChildAwake ();
+
+		// 再設置を有効にしておく
+		IsReboot = false;
+		
+		this.unitType = Share.UNIT_TYPE.SELECT_TROOPS_TRAP;
+	}
+	protected override void StartAfter ()
+	{
+		CharStart();
+	}
+	
+	// Update is called once per frame
+	void Update ()
+	{
+		CharUpdate();
+		UpdateExplosion();
+		UpdateReboot();
+	}
+	
+	/// <summary>
+	/// 爆発処理の開始
+	/// </summary>
+	void StartExplosion()
+	{
+		// ちょっとタメをつくる
+		mExplosionTime = mRecastPrepareTime;
+	}
+	
+	/// <summary>
+	/// 爆発の更新
+	/// </summary>
+	void UpdateExplosion()
+	{
+		// 操作中は更新しない
+		if( this.SwipeManager.IsTimeProgress() == false ) return;
+
+		if(mExplosionTime > 0.0f)
+		{
+			//--- 爆発生成 ---
+			if(mTrapBomb == null)
+			{
+				// 爆発生成
+				mTrapBomb = Instantiate( TelretiaAssetBundle.Load( PATH_TRAPBOMB ) ) as GameObject;
+				mTrapBomb.transform.position = this.transform.position;
+			}
+
+			// 爆発開始
+			mExplosionTime -= Time.deltaTime;
+			if( mExplosionTime <= 0.0f )
+			{
+				float mRange = mEffectArea;
+				float mSqrRange = mRange * mRange;
+
+				// 選択不可にする
+				List<UnitBase> unitBaseList = SwipeManager.GetUnitList((UnitBase u) => u.IsAliveEnemy( PlayerNumber ) && u.IsSoldier() && (SwipeManager.isFlyingBombedTrap || !u.IsIgnoreBombTrap()));
+
+				// 選択不可にする対象
+				List<int> addUnable = new List<int>();
+
+				foreach (UnitBase u in unitBaseList)
+				{
+					bool mIsAttackSuccess = false;
+					if(u.IsBoxCollider())
+					{
+						mIsAttackSuccess = u.BoxHitCheck(this.transform.position, mSqrRange);
+					}
+					else
+					{
+						mIsAttackSuccess = u.CheckRangeAttackArea(this.transform.position, mSqrRange, u);
+					}
+
+					if (mIsAttackSuccess)
+					{
+						// Each player is listed once, however many of its units are in range.
+						if (!addUnable.Exists(x => x == u.PlayerID))
+						{
+							addUnable.Add(u.PlayerID);
+						}
+					}
+				}
+
+				// 選択不可に
+				if (addUnable.Count > 0)
+				{
+					SwipeManager.StartCantSelectTroops(mDurationTime, addUnable);
+				}
+				
+				// Particleの設定
+				ParticleSystem particle = SwipeManager.Explosion01Effect;
+				particle.Emit(this.transform.position, Vector3.zero, particle.startSize, particle.startLifetime, particle.startColor);
+				
+				// 爆発削除
+                Destroy(mTrapBomb);
+				mTrapBomb = null;
+				mExplosionTime = 0.0f;
+
+				SingletonMonoBehaviour<SoundPlayer>.Instance.PlaySE("SE_156", false, true, false);
+				
+				//　爆破終了。再設置へのカウントダウンを開始する
+				mBombStart = mDispTime;
+			}
+		}
+	}
+	
+	/// <summary>
+	/// 再設置のカウントダウンを進めて、0になったら再設置
+	/// </summary>
+	void UpdateReboot()
+	{
+		if( mBombStart <= 0f ) return;
+		
+		mBombStart -= Time.deltaTime;
+		
+		if( mBombStart <= 0f )
+		{
+			IsReboot = false;
+			
+			// カウントダウンを0にする
+			mBombStart = 0f;
+		}
+	}
+	
+	/// <summary>
+	/// 固定位置かどうか
+	/// </summary>
+	public override bool IsFixPosition()
+	{
+		return true;
+	}
+	
+	/// <summary>
+	/// 設置場所が障害物の上で有効じゃない場合に呼ばれる
+	/// 自然消滅
+	/// </summary>
+	public override void StartObstacleInvalid ()
+	{
+		mDispTime = 0f;
+		mBombStart = 0f;
+		
+		// An exploded trap is not destroyed here; with both timers zeroed it stays disarmed.
+		if (!this.IsReboot) {
+			SwipeManager.DestroyUnit (this);
+		}
+	}
+
+	public override void HitTeamTriggerEnter(SwipeTeam team)
+	{
+		// Only enemy teams that do not ignore bomb traps set it off, and only while armed.
+		if( !IsReboot && PlayerNumber != team.PlayerNumber && team.IsIgnoreBombTrap() == false )
+		{
+			StartExplosion();
+			
+			// 爆発したら再設置できない状態にする
+			IsReboot = true;
+		}
+	}
+	
+	/// <summary>
+	/// 削除
+	/// </summary>
+	private void OnDestroy()
+	{
+		// Removes the fuse effect if the trap goes away mid-fuse.
+		if ( mTrapBomb != null ) {
+			Destroy( mTrapBomb );
+			mTrapBomb = null;
+		}
+	}
+}
