@@ -1,0 +1,4 @@
+using Xunit;
+
+// The engine stand-in is one static world (objects, time, the player loop): tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
