@@ -1,7 +1,6 @@
 using LitJson;
 
 using UnityEngine;
-using UnityExtension;
 
 using SmartLocalization;
 

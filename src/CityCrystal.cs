@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Gui;
-using Gui.Loader;
 
 /// <summary>
 /// 街に表示する水晶を表現するコンポーネントです。

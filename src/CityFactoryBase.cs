@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Modules.Sound;
 using Gui;
 
 public class CityFactoryBase : CityCharButton

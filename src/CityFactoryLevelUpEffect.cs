@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Linq;
-using Modules.Sound;
 
 public class CityFactoryLevelUpEffect : MonoBehaviour
 {

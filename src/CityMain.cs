@@ -475,7 +475,7 @@ public class CityMain : MonoBehaviour
 
         if (NetworkResultCode != Share.SERVER_CODE.OK)
         {
-            GUI_TownB_AlertBasic alert = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.mAlerts.alertBasic;
+            GUI_TownB_AlertBasic alert = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasic;
             alert.showServerCommonError((int)NetworkResultCode, NetworkResultCode, OnPushNetworkLoadQuestErrDialog);
         }
 
@@ -790,7 +790,7 @@ public class CityMain : MonoBehaviour
                 );
 
                 // ログインボーナス表示
-                GUI_TownB_AlertLoginBonus mGui = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.mAlerts.alertLoginBonus;
+                GUI_TownB_AlertLoginBonus mGui = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertLoginBonus;
                 mGui.show(data, InfoCallback);
 
                 while (mIsWaitingInfo)
@@ -833,7 +833,7 @@ public class CityMain : MonoBehaviour
 				{
 					builder.AppendLine("秘境発見率が上昇しました。");
 				}
-				GUI_TownB_AlertBasic alert = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.mAlerts.alertBasic;
+				GUI_TownB_AlertBasic alert = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasic;
 				alert.show("探索の協力報告", builder.ToString(), InfoCallback);
 
 				while (mIsWaitingInfo)
@@ -1186,7 +1186,7 @@ public class CityMain : MonoBehaviour
             var back = new BackNotifier(() =>
             {
                 if ((mTutorial != null) && (mTutorial.IsShowTutorial)) return;
-                GUI_TownB_AlertConfirmBasic w = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.mAlerts.alertConfirmBasic;
+                GUI_TownB_AlertConfirmBasic w = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertConfirmBasic;
                 w.show("アプリ終了の確認", "アプリを終了します。\nよろしいですか？", () => Application.Quit(), null);
             }, false, 0.5f);
             BackObserver.Instance.Push(back);
@@ -1731,7 +1731,7 @@ public class CityMain : MonoBehaviour
             Gui.SingletonBase<GUI_ServerCommunicate>.Instance.OnCloseProc = false;
             if (server_battle_code == Share.SERVER_BATTLE_CODE.MATCH_PVP_NONE)
             {
-                GUI_TownB_AlertBasic mGui = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.mAlerts.alertBasic;
+                GUI_TownB_AlertBasic mGui = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasic;
                 mGui.show("対戦相手が見つかりませんでした", "対戦相手が見つかりませんでした。\nしばらく時間をあけてから再度お試しください。", OnPushPvPNone);
                 // Stopping the coroutine keeps StartBattle(-1) from running. The state returns to
                 // Start only when the alert is closed.
@@ -1740,7 +1740,7 @@ public class CityMain : MonoBehaviour
             else
             {
                 // フェードアウトの通知
-                Gui.SingletonBase<GUI_TownB_MainContentController>.Instance.versusPartyContent.fadeout(0.1f, null);
+                Gui.SingletonBase<GUI_TownB_MainContentController>.Instance.fade.fadeout(0.1f, null);
             }
         }
     }
@@ -2469,7 +2469,7 @@ public class CityMain : MonoBehaviour
 
         if (code != Share.SERVER_CODE.OK)
         {
-            GUI_TownB_AlertBasic mGui = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.mAlerts.alertBasic;
+            GUI_TownB_AlertBasic mGui = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasic;
             mGui.showServerCommonError((int)bc, code, OnPushNetworkErrDialog);
             mTownGui.IsTouchEnable = true;
         }
@@ -3321,7 +3321,7 @@ public class CityMain : MonoBehaviour
 
             // 購入ダイアログ(ジェム不足時)表示
             case TownTutorial.TARGET_LIST.ALEART_BASIC_OK_BUTTON:
-                return Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.mAlerts.alertBasic.okButton.gameObject;
+                return Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasic.okButton.gameObject;
 
             // ショップ画面を開くボタン
             case TownTutorial.TARGET_LIST.SHOP_MENU:

@@ -29,7 +29,7 @@ public class CityPlant : CityFactoryBase
     [DebuggerHidden]
     public override IEnumerator FactoryInit(string[] args = null)
     {
-        this.mType = FACTORY_TYPE.PLANT;
+        this.CityFactoryType = FACTORY_TYPE.PLANT;
 
         yield break;
     }

@@ -20,7 +20,7 @@ public class GUI_AssetBundle {
 	
 	[System.Obsolete("Don't Use")]
 	public IEnumerator UpdateTroopsIconAtlas(UIAtlas atlas, System.Action onUpdateComplete, System.Action<string> onError, bool clickable = false) {
-		string path = SharePathManager.instance.GetTroopsIconPath();
+		string path = SharePathManager.Instance.GetTroopsIconPath();
 		// Bundles are numbered from 00, e.g. TroopsIcon_00.unity3d and TroopsIcon_01.unity3d.
 		int TroopsIconFileCount = 2;
 		WWW[] wwws = new WWW[ TroopsIconFileCount ];
@@ -77,7 +77,7 @@ public class GUI_AssetBundle {
 	/// </summary>
 	public IEnumerator LoadTroopsIconSet(UIAtlas[] atlas, System.Action onUpdateComplete)
 	{
-		string path = SharePathManager.instance.GetTroopsIconPath();
+		string path = SharePathManager.Instance.GetTroopsIconPath();
 		int TroopsIconFileCount = 2;
 		WWW[] wwws = new WWW[ TroopsIconFileCount ];
 		for (int i=0; i<TroopsIconFileCount; i++) {
@@ -128,7 +128,7 @@ public class GUI_AssetBundle {
 
 	[System.Obsolete("Use TroopsImageLoader.loadImage instead.")]
 	public IEnumerator GetTroopsImg(int indexOfAtlas, System.Action<Texture2D, Texture2D> onUpdateComplete, System.Action<string> onError){
-		string path = SharePathManager.instance.GetTroopsIconPath();
+		string path = SharePathManager.Instance.GetTroopsIconPath();
 		
 		int fileIndex = indexOfAtlas;
 		string fn = string.Format("{0}TroopsIcon_{1:D2}.unity3d", path, fileIndex);

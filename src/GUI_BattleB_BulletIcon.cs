@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class GUI_BattleB_BulletIcon : MonoBehaviour
+public partial class GUI_BattleB_BulletIcon : MonoBehaviour
 {
 	[SerializeField]
 	private UISprite[] bulletIcons;

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 using Share;
 using Gui;
 
-public class GUI_BattleB_Properties : SingletonMonoBehaviour<GUI_BattleB_Properties>
+public partial class GUI_BattleB_Properties : SingletonMonoBehaviour<GUI_BattleB_Properties>
 {
 	////////////////////////////////////////
 	//        YOU DON't HAVE TOUCH!       //

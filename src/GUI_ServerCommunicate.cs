@@ -33,7 +33,7 @@ public class GUI_ServerCommunicate : Gui.SingletonBase<GUI_ServerCommunicate> {
 	public GUI_UserActionEventSetting isActiveUserActionEventSetting {
 		get {
 			if (this.userActionEventSetting == null) {
-				this.userActionEventSetting = Gui.Root.instance.syncWaitSetTop;
+				this.userActionEventSetting = Gui.Root.instance.userActionEventSetting;
 			}
 			return this.userActionEventSetting;
 		}

@@ -9,14 +9,17 @@ public class GUI_SpriteName
 	public static GUI_SpriteName Instance
 	{
 		get {
-			if (instance == null) {
-				instance = new GUI_SpriteName();
+			if (_instance == null) {
+				_instance = new GUI_SpriteName();
 			}
-			return instance;
+			return _instance;
 		}
 	}
 
-	static GUI_SpriteName instance = null;
+	// The same instance under the name most callers use.
+	public static GUI_SpriteName instance { get { return Instance; } }
+
+	static GUI_SpriteName _instance = null;
 	GUI_SpriteName()
 	{
 	}

@@ -2,7 +2,6 @@ using System;
 using System.Text;
 using UnityEngine;
 using Share;
-using kg.bui;
 using evrovel.unity;
 
 /// <summary>
@@ -604,7 +603,7 @@ public class GUI_TownB_AlertConfirmBuy : GUI_TownB_AlertContentBase
             GUI_TownB_MainContentController basic = GUI_TownB_MainContentController.Instance;
             basic.OpenShop(SHOP_TYPE.JEWEL);
             // The window closes and resets only once the main screen fades out into the shop.
-            basic.main_top.fadeoutEvtAtOnce += () => {
+            basic.fade.fadeoutEvtAtOnce += () => {
                 hide();
                 reset();
             };

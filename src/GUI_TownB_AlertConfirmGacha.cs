@@ -2,7 +2,6 @@ using System;
 using System.Text;
 using UnityEngine;
 using Share;
-using kg.bui;
 using evrovel.unity;
 
 
@@ -187,7 +186,7 @@ public class GUI_TownB_AlertConfirmGacha : GUI_TownB_AlertContentBase
             ShareAction.Instance.GameAction( ACTION.OK, null );
             GUI_TownB_MainContentController basic = GUI_TownB_MainContentController.Instance;
             basic.OpenShop(SHOP_TYPE.JEWEL);
-            basic.main_top.fadeoutEvtAtOnce += () => { hide(); };
+            basic.fade.fadeoutEvtAtOnce += () => { hide(); };
         };
 
         UIEventListener.Get( noButton.gameObject).onClick += delegate (GameObject Object) {

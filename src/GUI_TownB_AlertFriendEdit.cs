@@ -68,7 +68,7 @@ public class GUI_TownB_AlertFriendEdit : GUI_TownB_AlertContentBase
                             );
 
         // The friend widget's level button only displays here and does not react to taps.
-        m_tiFisiWidget.levelButtonImg.removeButtionComponent();
+        m_tiFisiWidget.UnitSimpleView.removeButtionComponent();
     }
 
     #endregion

@@ -1,5 +1,4 @@
 using Gui;
-using Gui.animation;
 
 using Share;
 using evrovel;

@@ -3,9 +3,6 @@ using UnityEngine;
 using System;
 
 using Share;
-using Gui.Model;
-using Gui.Command;
-using Gui.Animation;
 
 /// <summary>
 /// ガーディアン所持枠超過アラート
@@ -94,7 +91,7 @@ public class GUI_TownB_AlertGuardianDataOver : GUI_TownB_AlertContentBase {
         var instance = GUI_TownB_MainContentController.Instance;
         // The hide waits for the main canvas's next fade-out, so the alert stays visible during
         // the transition. The handler fires once.
-        instance.mainCanvas.fadeoutEvtAtOnce += () => {
+        instance.fade.fadeoutEvtAtOnce += () => {
             hide();
         };
     }

@@ -3,9 +3,6 @@ using UnityEngine;
 using System;
 
 using Share;
-using Gui.Model;
-using Gui.Command;
-using Gui.Animation;
 
 /// <summary>
 /// アイテム所持枠超過アラート
@@ -94,7 +91,7 @@ public class GUI_TownB_AlertItemDataOver : GUI_TownB_AlertContentBase {
         var instance = GUI_TownB_MainContentController.Instance;
         // The hide waits for the main canvas's next fade-out, so the alert stays up while the next
         // screen opens.
-        instance.mainCanvas.fadeoutEvtAtOnce += () => {
+        instance.fade.fadeoutEvtAtOnce += () => {
             hide();
         };
     }

@@ -59,7 +59,7 @@ public class GUI_TownB_AlertLackJewel : GUI_TownB_AlertContentBase
             var mainContentController = GUI_TownB_MainContentController.Instance;
             // Subscribed before OpenShop, so the fade that opening the shop starts is the one that
             // hides this alert.
-            mainContentController.mainCanvas.fadeoutEvtAtOnce += () =>
+            mainContentController.fade.fadeoutEvtAtOnce += () =>
             {
                 this.hide();
             };

@@ -102,7 +102,7 @@ public class GUI_TownB_AlertTroopsDataOver : GUI_TownB_AlertContentBase
 			var control = subRoot.getContents<GUI_TownB_TroopsList>();
 			// The list state is set before Open, so the list opens directly in power-up source
 			// selection mode.
-			control.state = GUI_TownB_TroopsList.ListType.powerUpSrcSelect;
+			control._mType2 = GUI_TownB_TroopsList.ListType.powerUpSrcSelect;
 			//武将管理画面へ
 			subRoot.Open<GUI_TownB_TroopsList>();
 			willHide();
@@ -138,7 +138,7 @@ public class GUI_TownB_AlertTroopsDataOver : GUI_TownB_AlertContentBase
 	{
 		GUI_TownB_MainContentController subRoot = GUI_TownB_MainContentController.instance;
 		// fadeoutEvtAtOnce implies a one-shot event, so each press schedules its own hide.
-		subRoot.fader.fadeoutEvtAtOnce += () => { hide(); };
+		subRoot.fade.fadeoutEvtAtOnce += () => { hide(); };
 	}
 
 	/// <summary>

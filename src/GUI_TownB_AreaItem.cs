@@ -1,6 +1,5 @@
 using UnityEngine;
 using evrovel.unity;
-using evrovel.unity.sequencer;
 public class GUI_TownB_AreaItem : MonoBehaviour
 {
 	[SerializeField]

@@ -104,7 +104,7 @@ public class GUI_TownB_AreaSelection : MonoBehaviour
 				// Widget i shows area i + spindex, so with spindex 3 the third widget (i = 2)
 				// shows area 5.
 				int index = i + spindex;
-				item.NameLabel.text	= m_AreaNames [index];
+				item.titleLabel.text	= m_AreaNames [index];
 				bool isCurrentArea = (index == (int)CurrentArea);
 				item.showIcon(isCurrentArea);
 				

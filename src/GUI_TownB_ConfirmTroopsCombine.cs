@@ -303,7 +303,7 @@ public class GUI_TownB_ConfirmTroopsCombine : GUI_TownB_Contents
 			instant.name = _troopsSetup._prefab.name + (i+1).ToString();
 			instant.addDepth(5);
 			instant.addButtonComponent();
-			instant.unitSimpleType = UnitSimpleViewType.withWeapon;
+			instant.Type = UnitSimpleViewType.withWeapon;
 			_views[i] = instant;
 		}
 		_troopsSetup._troopsGrid.Reposition();
@@ -334,7 +334,7 @@ public class GUI_TownB_ConfirmTroopsCombine : GUI_TownB_Contents
 			toSelectCombineTroops(null);
 		};
 		UIEventListener.Get(_tabWeapon.gameObject).onClick += (go) => {
-			GUI_TownB_AlertWindowEx.Contents alert = GUI_TownB_AlertWindowEx.singleton.content;
+			GUI_TownB_AlertWindowEx.Contents alert = GUI_TownB_AlertWindowEx.singleton.realContents;
 			List<Share.TroopsData> combineDataList = ShareCombine.Instance.list;
 			if(0 == combineDataList.Count){
 				ShareAction.Instance.GameAction(Share.ACTION.TAP);
@@ -363,7 +363,7 @@ public class GUI_TownB_ConfirmTroopsCombine : GUI_TownB_Contents
 		// the selection changes.
 		if(playerData.rGOLD < _requestGold){
 			ShareAction.Instance.GameAction(Share.ACTION.TAP);
-			GUI_TownB_AlertBasic alertBasic = GUI_TownB_AlertWindowEx.singleton.content.alertBasic;
+			GUI_TownB_AlertBasic alertBasic = GUI_TownB_AlertWindowEx.singleton.realContents.alertBasic;
 			alertBasic.showLackGold("強化合成", "合成を開始することができません。");
 			return;
 		}

@@ -240,12 +240,12 @@ public class GUI_TownB_ConfirmTroopsEvolutionMaterial : GUI_TownB_Contents
         // The status content must already be resolvable through the controller when Awake runs.
         GUI_TownB_TroopsStatus ts = controller.getContents<GUI_TownB_TroopsStatus>();
 
-        _leftUnit._root.onLongPressed += _ =>
+        _leftUnit.unitView.onLongPressed += _ =>
         {
             action.GameAction(Share.ACTION.LONG_PRESS);
             ts.Show(_.sharedData as Share.TroopsData, true, GUI_TownB_TroopsStatus.LeaderEffect.none);
         };
-        _rightUnit._root.onLongPressed += _ =>
+        _rightUnit.unitView.onLongPressed += _ =>
         {
             // 重複してステータス画面表示が起こるバグを修正
             if (_rightUnit._effectPlayed == true) return;
@@ -284,7 +284,7 @@ public class GUI_TownB_ConfirmTroopsEvolutionMaterial : GUI_TownB_Contents
                             context.basic.show("レベルが足りません", messageBuilder.ToString());
                             break;
                         case Share.EVOLUTION_TROOPS_STATE.LACK_GOLD:
-                            context.basic.showLackGold("進化合成", "進化させることができません。");
+                            context.alertBasicC.showLackGold("進化合成", "進化させることができません。");
                             break;
                     }
                     break;
@@ -397,8 +397,8 @@ public class GUI_TownB_ConfirmTroopsEvolutionMaterial : GUI_TownB_Contents
         navi._backBt.collider.enabled = valid;
 
         // 左と右の武将
-        _leftUnit._root.collider.enabled = valid;
-        _rightUnit._root.collider.enabled = valid;
+        _leftUnit.unitView.collider.enabled = valid;
+        _rightUnit.unitView.collider.enabled = valid;
     }
 
     public override void setupLayout(GUI_TownB_ContentsLayout layout, UIPanel panel)

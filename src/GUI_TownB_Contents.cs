@@ -38,7 +38,7 @@ public class GUI_TownB_Contents : MonoBehaviour
     /// <summary>
     /// 側情報を取得
     /// </summary>
-    public GUI_TownB_MainContentSide _side { get { return controller._side; } }
+    public GUI_TownB_MainContentSide _side { get { return controller.mainContentSide; } }
 
     /// <summary>
     /// 次の表示の際にリフレッシュする

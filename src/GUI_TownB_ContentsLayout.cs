@@ -5,7 +5,7 @@ using Gui;
 /// GUIのレイアウト
 /// </summary>
 [PrefabPath("GUI/Contents/Common/Layout")]
-public class GUI_TownB_ContentsLayout : MonoBehaviour
+public partial class GUI_TownB_ContentsLayout : MonoBehaviour
 {
     [SerializeField]
     private UIWidget _sidemenu;

@@ -132,7 +132,7 @@ public class GUI_TownB_DetailTroopsView : MonoBehaviour
 		m_simpleView.name = m_setup.prefab.name;
 		m_simpleView.addDepth (5);
 		m_simpleView.addButtonComponent ();
-		m_simpleView.type = GUIEnum.UnitSimpleViewType.withWeapon;
+		m_simpleView.Type = GUIEnum.UnitSimpleViewType.withWeapon;
 
 		observeEvt ();
 	}

@@ -139,8 +139,8 @@ public class GUI_TownB_EditDefense : GUI_TownB_Contents
 	//--------------------------------------
 	public Buttons	buttons { get { return this._buttons; } }
 
-	public GUI_TownB_EditDefenseProperties	property	{ get { return this._viewCtrls[ this._index ].view; } }
-	public GUI_TownB_EditDefenseProperties	propertyPrevious	{ get { return this._viewCtrls[ this._indexCached ].view; } }
+	public GUI_TownB_EditDefenseProperties	property	{ get { return this._viewCtrls[ this._index ].editView; } }
+	public GUI_TownB_EditDefenseProperties	propertyPrevious	{ get { return this._viewCtrls[ this._indexCached ].editView; } }
 
 	/// <summary>
 	/// Page numbers are 1-based while wall indices are 0-based; page 3 maps to wall index 2.
@@ -155,7 +155,7 @@ public class GUI_TownB_EditDefense : GUI_TownB_Contents
 		// Stored here and applied in showing(), because the page indicator is only set when the
 		// window opens.
 		this._showIndex = index_;
-		this.modalWindow.Open< GUI_TownB_EditDefense >();
+		this.controller.Open< GUI_TownB_EditDefense >();
 		// Cleared on open so that only edits made in this session mark the DB for refresh.
 		ShareDefenseDB.instance.needsRefresh = false;
 	}
@@ -422,7 +422,7 @@ public class GUI_TownB_EditDefense : GUI_TownB_Contents
 				// shown one by flipping _index.
 				this.propertyPrevious.setDefenseIndex( this.wallIndex );
 				// Moving to a higher page slides left and moving lower slides right.
-				GUI_TownB_EditView.Direction dir = (prev<current) ?GUI_TownB_EditView.Direction.LEFT :GUI_TownB_EditView.Direction.RIGHT;
+				GUI_TownB_EditView.Direction dir = (prev<current) ?GUI_TownB_EditView.Direction.left :GUI_TownB_EditView.Direction.right;
 				GUI_TownB_EditView.Swap( this._viewCtrls[ this._index ], this._viewCtrls[ this._indexCached ], dir );
 				this._index ++;
 			}

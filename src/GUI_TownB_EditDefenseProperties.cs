@@ -239,7 +239,7 @@ public class GUI_TownB_EditDefenseProperties : MonoBehaviour
 				ShareAction.instance.GameAction( ACTION.LONG_PRESS );
 
 				// Only the leader slot's status screen shows the leader effect.
-				GUI_TownB_TroopsStatus.LeaderEffect effect = (this.wallinfo.leader == locIndex) ?GUI_TownB_TroopsStatus.LeaderEffect.City :GUI_TownB_TroopsStatus.LeaderEffect.None;
+				GUI_TownB_TroopsStatus.LeaderEffect effect = (this.wallinfo.leader == locIndex) ?GUI_TownB_TroopsStatus.LeaderEffect.City :GUI_TownB_TroopsStatus.LeaderEffect.none;
 				this.editDefense.modalWindow.getContents<GUI_TownB_TroopsStatus>().Show( view_.dataSource as Share.TroopsData ,true, effect );
 			};
 		}
@@ -357,7 +357,7 @@ public class GUI_TownB_EditDefenseProperties : MonoBehaviour
 			GUI_TownB_UnitSimpleView	unitSimpleView = instance.GetComponent<GUI_TownB_UnitSimpleView>();
 			unitSimpleView.addButtonComponent();
 			unitSimpleView.addDepth( this.m.addDepth, true );
-			unitSimpleView.viewType = GUIEnum.UnitSimpleViewType.defense;	//the defense frame looks different.
+			unitSimpleView.Type = GUIEnum.UnitSimpleViewType.defense;	//the defense frame looks different.
 
 			// no drag scrolling inside this view
 			UIDragScrollView	dragScroll = instance.GetComponent<UIDragScrollView>();

@@ -96,7 +96,7 @@ public class GUI_TownB_EditParty : GUI_TownB_Contents
 	/// <value>The current.</value>
 	public	GUI_TownB_EditPartyProperties	current
 	{
-		get { return _editViewList[hideListIndex].view; }
+		get { return _editViewList[hideListIndex].editView; }
 	}
 
 	/// <summary>
@@ -105,7 +105,7 @@ public class GUI_TownB_EditParty : GUI_TownB_Contents
 	/// <value>The next.</value>
 	public GUI_TownB_EditPartyProperties	next
 	{
-		get	{ return _editViewList[showListIndex].view; }
+		get	{ return _editViewList[showListIndex].editView; }
 	}
 
 	// スワップ中かどうか

@@ -4,7 +4,6 @@ using UnityEngine;
 using evrovel.unity;
 using Share;
 
-using Gui.pvp;
 using Gui.pvp.detail;
 
 using Gui;
@@ -393,7 +392,7 @@ public	class	GUI_TownB_EditPartyProperties : MonoBehaviour
 			// 大将
 			var		mainUnitProperaty	=	instantiateSimpleView( _setUp.leaderSprite.transform);
 			mainUnitProperaty.unitSlotType	=	Share.UNIT_SLOT_TYPE.LEADER;
-			mainUnitProperaty.viewType		=	GUIEnum.UnitSimpleViewType.party;
+			mainUnitProperaty.Type		=	GUIEnum.UnitSimpleViewType.party;
 			mainUnitProperaty.addDepth( 15);
 			main							=	mainUnitProperaty;
 		}
@@ -405,7 +404,7 @@ public	class	GUI_TownB_EditPartyProperties : MonoBehaviour
 		{
 			// サブ
 			var		subUnitSimpleView	=	instantiateSimpleView( _setUp.subGrid.transform);
-			subUnitSimpleView.viewType		=	GUIEnum.UnitSimpleViewType.party;
+			subUnitSimpleView.Type		=	GUIEnum.UnitSimpleViewType.party;
 			subUnitSimpleView.unitSlotType	=	UNIT_SLOT_TYPE.SUB;
 			subUnitSimpleView.addDepth( 15);
 			subUnitSimpleView.name			=	subUnitSimpleView.name + " " + i;

@@ -245,7 +245,7 @@ public class GUI_TownB_EquipmentWeapon : GUI_TownB_Contents
         if (Troops.m_Weapon == null)
         {
             //装備できない    
-            GUI_TownB_AlertBasic alertWindow = contents.AlertChange;
+            GUI_TownB_AlertBasic alertWindow = contents.alertBasicC;
             alertWindow.show("武具を装備していません", "武具を装備していないため\nはずすことはできません。");
             return;
         }
@@ -253,7 +253,7 @@ public class GUI_TownB_EquipmentWeapon : GUI_TownB_Contents
         // 持ち物溢れのチェック
         if (ShareItemDB.ItemDB.IsStoreOverItemData())
         {
-            GUI_TownB_AlertItemDataOver alertWindow = contents.AlertItemDataOver;
+            GUI_TownB_AlertItemDataOver alertWindow = contents.alertItemDataOver;
             alertWindow.showAlert(true);
             return;
         }
@@ -343,7 +343,7 @@ public class GUI_TownB_EquipmentWeapon : GUI_TownB_Contents
             // 持ち物溢れのチェック
             if (ShareItemDB.ItemDB.IsStoreOverItemData())
             {
-                GUI_TownB_AlertItemDataOver alertWindow = contents.AlertItemDataOver;
+                GUI_TownB_AlertItemDataOver alertWindow = contents.alertItemDataOver;
                 alertWindow.showAlert(true);
                 return;
             }

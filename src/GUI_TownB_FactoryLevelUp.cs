@@ -135,7 +135,7 @@ public class GUI_TownB_FactoryLevelUp : GUI_TownB_Contents
     {
         this.FacType = type;
     
-        this.autoNotify.Open<GUI_TownB_FactoryLevelUp>();
+        this.controller.Open<GUI_TownB_FactoryLevelUp>();
     }
 
     public override void setupLayout(GUI_TownB_ContentsLayout layout, UIPanel scrollView) 

@@ -534,10 +534,10 @@ public class GUI_TownB_Friend : GUI_TownB_Contents
 			switch( nowType )
 			{
 			case ShowType.acception:
-				view._infoViewType = GUI_TownB_FriendInfoView.FrinedInfoViewType.APPROVAL;
+				view.FrinedInfoView = GUI_TownB_FriendInfoView.FrinedInfoViewType.APPROVAL;
 				break;
 			case ShowType.view:
-				view._infoViewType = GUI_TownB_FriendInfoView.FrinedInfoViewType.DELETE;
+				view.FrinedInfoView = GUI_TownB_FriendInfoView.FrinedInfoViewType.DELETE;
 				break;
 			}
 
@@ -548,7 +548,7 @@ public class GUI_TownB_Friend : GUI_TownB_Contents
 			
 			// 削除
 			view.setOnDelete( () => {
-				GUI_TownB_AlertFriendEdit alert = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.instance.winEx.alertFriendEdit;
+				GUI_TownB_AlertFriendEdit alert = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertFriendEdit;
 				switch( nowType )
 				{
 				case ShowType.acception: alert.ShowFriendApprovalDelete( view._friendData, () => { AcceptApprovalDelete( view._friendData ); } ); break;
@@ -566,7 +566,7 @@ public class GUI_TownB_Friend : GUI_TownB_Contents
 					alert.show("フレンドがいっぱいです","フレンド人数が上限に達しているため\nこれ以上フレンド登録することはできません。",null);
 					return;
 				}
-				GUI_TownB_AlertFriendEdit friendEdit = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.instance.winEx.alertFriendEdit;
+				GUI_TownB_AlertFriendEdit friendEdit = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertFriendEdit;
 				friendEdit.ShowFriendApproval( view._friendData, () => { AcceptApproval( view._friendData ); } );
 			});
 		}

@@ -138,7 +138,7 @@ public class GUI_TownB_FriendInfoViewBase : MonoBehaviour
             unitViewOrigin.GetComponent<GUI_TownB_UnitSimpleView>();
         this.unitSimpleView.addDepth(5);
         this.unitSimpleView.addButtonComponent();
-        this.unitSimpleView.ViewType =
+        this.unitSimpleView.Type =
             GUIEnum.UnitSimpleViewType.helper;
         UIDragScrollView drag =
             this.unitSimpleView.gameObject.AddComponent
@@ -176,7 +176,7 @@ public class GUI_TownB_FriendInfoViewBase : MonoBehaviour
     // 助っ人用.
     public virtual void SetHelperData(HelperTroopsData helper)
     {
-        this.UnitSimpleView.ViewType = GUIEnum.UnitSimpleViewType.helper;
+        this.UnitSimpleView.Type = GUIEnum.UnitSimpleViewType.helper;
         this.dataHelper = helper;
         this.PlayerName = helper.HelperTroopsPlayerName;
         // For a helper the time is counted from the logout time, not the login time.

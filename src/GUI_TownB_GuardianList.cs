@@ -7,7 +7,6 @@ using UnityEngine;
 using evrovel.unity;
 using evrovel.unity.linq;
 using Gui;
-using Gui.Scroller;
 using Share;
 
 [GUI_TownB_Contents("GUI/Contents/GuardianList")]
@@ -442,7 +441,7 @@ public class GUI_TownB_GuardianList:GUI_TownB_Contents
 			{
 				var applyAction = ShareAction.Instance ;
 				applyAction.GameAction( ACTION.TAP, null );
-				var alertBasic = GUI_TownB_AlertWindowEx.Instance.alerts.alertBasic ;
+				var alertBasic = GUI_TownB_AlertWindowEx.Instance.realContents.alertBasic ;
 				alertBasic.showServerCommonError((int)castleRes,result,null);
 			} else {
 				var applyAction = ShareAction.Instance ;
@@ -555,7 +554,7 @@ public class GUI_TownB_GuardianList:GUI_TownB_Contents
 			{
 				var instance = (NGUITools.AddChild(panel.gameObject,srcDataView.gameObject)).GetComponent<GUI_TownB_GuardianMinView>();
 				instance.name = srcDataView.name + (i+1) ;
-				instance.depth = 5 ;
+				instance.Depth = 5 ;
 				var trans = instance.transform ;
 				var pos = trans.localPosition ;
 				var xindex = i%X_COUNT ;

@@ -3,7 +3,6 @@ using UnityEngine;
 using System.Collections;
 using System;
 using Gui;
-using Galvitia;
 using Share;
 using evrovel.unity;
 using evrovel.unity.linq;

@@ -1,7 +1,6 @@
 using UnityEngine;
 
 
-using Galvitia;
 using Share;
 
 // 領主ランク

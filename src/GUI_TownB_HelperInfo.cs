@@ -62,7 +62,7 @@ public class GUI_TownB_HelperInfo : GUI_TownB_FriendInfoViewBase {
 	void Awake()
 	{
 		// A long press on the HP display opens the troop status of this helper's combo.
-		this.m_HpDisplay.onLongPressed += (GUI_TownB_SimpleView _view) =>
+		this.UnitSimpleView.onLongPressed += (GUI_TownB_SimpleView _view) =>
 		                               {
 			ShareAction.instance.GameAction( Share.ACTION.LONG_PRESS , null );
 			Gui.SingletonBase<GUI_TownB_MainContentController>.instance.getContents<GUI_TownB_TroopsStatus>().Show( contentsDatas.m_SpCombo, false, GUI_TownB_TroopsStatus.LeaderEffect.helper);

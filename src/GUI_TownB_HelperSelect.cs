@@ -89,7 +89,7 @@ public class GUI_TownB_HelperSelect : MonoBehaviour {
                 var infoObj = widgets[i].GetComponent<GUI_TownB_HelperInfo>();
                 var troopsData = list[index];
 
-                infoObj.scrollView = this;
+                infoObj.m_HelperSelect = this;
                 infoObj.index = index;
                 infoObj.SetHelperData(troopsData);
                 infoObj.uid = troopsData.uid;
@@ -99,15 +99,15 @@ public class GUI_TownB_HelperSelect : MonoBehaviour {
                 // for those sorts, rarity for every other sort.
                 if (sortTypes[sortIndex] == SORT_TYPE.TROOPS_TYPE)
                 {
-                    infoObj.troopsInfo.showParameter(TroopsType.TroopsTypeStr(troopsData.unit.def.troopsType));
+                    infoObj.UnitSimpleView.showParameter(TroopsType.TroopsTypeStr(troopsData.unit.def.troopsType));
                 }
                 else if (sortTypes[sortIndex] == SORT_TYPE.ATTACK)
                 {
-                    infoObj.troopsInfo.showParameter(troopsData.member.AT);
+                    infoObj.UnitSimpleView.showParameter(troopsData.member.AT);
                 }
                 else
                 {
-                    infoObj.troopsInfo.showRarity();
+                    infoObj.UnitSimpleView.showRarity();
                 }
             }
         };

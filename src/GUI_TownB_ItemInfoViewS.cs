@@ -334,13 +334,13 @@ public class GUI_TownB_ItemListView : IGUI_TownB_ItemListView {
     object [] ___m_dataToMsgShow;
 
 
-    public evrovel.Pair<string, int>[] headerDatas { get { return this.___m_headerDatas; } }
+    public evrovel.Pair<string, int>[] tabs { get { return this.___m_headerDatas; } }
     /// <summary>
     /// Fixed layout offsets.
     /// </summary>
-    public float offset_tate { get { return 25f; } }
-    public float offset_yoko { get { return 19f; } }
-    public object[] dataToMsgShow { get { return this.___m_dataToMsgShow; } protected set { this.___m_dataToMsgShow = value; } }
+    public float itemWidth { get { return 25f; } }
+    public float itemHeight { get { return 19f; } }
+    public object[] cachedObjects { get { return this.___m_dataToMsgShow; } protected set { this.___m_dataToMsgShow = value; } }
     public virtual void loadFromDB() {
         var db = ShareItemDB.Instance;
         this.___m_WeaponStorePairs = db.ConvertItemLimitedInFrame<Share.WeaponParameterInformation>(db.GetWeaponStorePairs());
@@ -458,7 +458,7 @@ public class GUI_TownB_ItemListViewWithTicket : GUI_TownB_ItemListView {
     public override void updateUi(int funcType, int offsetIndex, GUI_TownB_ItemSimpleView[] viewArr)
     {
         if( funcType == 4 ) {
-            this.dataToMsgShow = this.___m_TicketStorePairs;
+            this.cachedObjects = this.___m_TicketStorePairs;
             this.setData( offsetIndex, viewArr, this.___m_TicketStorePairs, ( z, data, inf ) => { z.setItemTicket( data, inf._itemHaveNum ); } );
         }
         else {

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Gui.Scene;
-using Gui.World;
 
 [GUI_TownB_ContentsAttribute("GUI/Contents/KingdomInfo")]
 public class GUI_TownB_KingdomInfo : GUI_TownB_Contents {
@@ -183,14 +181,14 @@ public class GUI_TownB_KingdomInfo : GUI_TownB_Contents {
 		UIEventListener.Get( copy_button.gameObject ).onClick += (go) =>{
 			ClipBoard.Copy( id_label.text );
 			
-			var errorWindow = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.instance.window.alertBasic;
+			var errorWindow = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertBasic;
 			errorWindow.show("コピー完了","ユーザーIDをコピーしました。");
 		};
 	}
 	
 	void showChangeAreaAlert()
 	{		
-		var errorWindow = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.instance.window.alertBasic;
+		var errorWindow = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertBasic;
 		errorWindow.show("地域の設定を変更しました","地域の設定は\n次回ランキング開始時に有効になります。");
 	}
 	

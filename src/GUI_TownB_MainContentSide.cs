@@ -152,7 +152,7 @@ public class GUI_TownB_MainContentSide : MonoBehaviour
 		if( attr != null ){
 			// Passing -position.y cancels the negation in setY, so the result is exactly
 			// position.y.
-			this.setY( s, -attr.position.y );
+			this.setY( s, -attr.Offset.y );
 			return;
 		}
 		
@@ -222,7 +222,7 @@ public class GUI_TownB_MainContentSide : MonoBehaviour
 				// Newly loaded panels get their layout from the controller singleton, not from
 				// mController, which setupLayout uses.
 				ret.setupLayout( Gui.SingletonBase<GUI_TownB_MainContentController>.instance.layout );
-				ret.transform.localPosition = attr.position;
+				ret.transform.localPosition = attr.Offset;
 				this.mContentsDic[ type ] = ret;
 			}
 		}

@@ -202,7 +202,7 @@ public class GUI_TownB_Peddler : MonoBehaviour
 				return;
 			}
 			GUI_TownB_AlertConfirmBuy confirmBuy = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.contents.confirmBuy;
-			confirmBuy.callbackEvt.onClose += restoreColor;
+			confirmBuy.basicWindow.onClose += restoreColor;
 			confirmBuy.show(m_evolutionInfo, m_buyingNum, m_priceValue, delegate
 			{
 				Share.SharePlayerData playerData = SharePlayerDB.instance.GetPlayerData();
@@ -211,7 +211,7 @@ public class GUI_TownB_Peddler : MonoBehaviour
 				{
 					shareAction.GameAction(Share.ACTION.TAP);
 					GUI_TownB_AlertLackJewel lackJewel = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.contents.lackJewel;
-					lackJewel.callbackEvt.onClose += restoreColor;
+					lackJewel.basicWindow.onClose += restoreColor;
 					lackJewel.show(restoreColor, restoreColor);
 					return;
 				}
@@ -244,8 +244,8 @@ public class GUI_TownB_Peddler : MonoBehaviour
 		GUI_TownB_AlertWindowEx.Contents contents = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.contents;
 		contents.confirmBuy.hide();
 		hide();
-		GUI_TownB_AlertBasic alert = contents.alert;
-		alert.callbackEvt.onClose += m_timeUpEvt;
+		GUI_TownB_AlertBasic alert = contents.alertBasicC;
+		alert.basicWindow.onClose += m_timeUpEvt;
 		alert.show("セール終了", "今回のスペシャルセールは終了しました。", m_timeUpEvt);
 	}
 }

@@ -26,27 +26,27 @@ public class GUI_TownB_PlantCrystalView : IGUI_TownB_ItemListView
     /// <summary>
     /// SEGMENTCONTROL
     /// </summary>
-	public Pair< string, int >[] items
+	public Pair< string, int >[] tabs
     {
         get{ return segmentItems; }
     }
     /// <summary>
     /// リスト間水平マージン
     /// </summary>
-    public float HorizontalMargin
+    public float itemWidth
     {
         get { return 25.0f; }
     }
     /// <summary>
     /// リスト間垂直マージン
     /// </summary>
-    public float VerticalMargin
+    public float itemHeight
     {
         get { return 19.0f; }
     }
 
     private object[] datas;
-    public object[] Datas
+    public object[] cachedObjects
     {
         get
         {
@@ -69,7 +69,7 @@ public class GUI_TownB_PlantCrystalView : IGUI_TownB_ItemListView
 
         // Datas and crystals are the same array, so Datas[index] matches the crystal drawn at that
         // index.
-        Datas = crystals;
+        cachedObjects = crystals;
         segmentItems = new evrovel.Pair<string, int>[] {
 			evrovel.Pair.New("結晶", crystals.Length),
 		};

@@ -194,7 +194,7 @@ public class GUI_TownB_ProductWeapon : GUI_TownB_Contents
     /// </summary>
     void observeEvt()
     {
-        GUI_TownB_AlertWindowEx.Contents AlertWindow = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.mAlertContents;
+        GUI_TownB_AlertWindowEx.Contents AlertWindow = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents;
         UIEventListener.Get(btProduce.gameObject).onClick += delegate(GameObject go) 
         {
             int alertType;
@@ -209,7 +209,7 @@ public class GUI_TownB_ProductWeapon : GUI_TownB_Contents
                     break;
                 case Share.SERVER_BARRACKS_CODE.GEN_WEAPON_LACK_GOLD:
                     ShareAction.Instance.GameAction(Share.ACTION.TAP);
-                    AlertWindow.mAlertBasic.showLackGold("この武具の生産", "生産することができません。");
+                    AlertWindow.alertBasicC.showLackGold("この武具の生産", "生産することができません。");
                     break;
             	case Share.SERVER_BARRACKS_CODE.OK:
                     produce();

@@ -263,13 +263,13 @@ public class GUI_TownB_Properties : SingletonMonoBehaviour<GUI_TownB_Properties>
     /// <summary>援軍選択.</summary>
     public GUI_TownB_HelperSelect helperSelect
     {
-        get { return worldMap.mapHelperSelect; }
+        get { return worldMap.ࡲ; }
     }
 
     /// <summary>出撃確認.</summary>
     public GUI_TownB_SortieConfirm sortieConfirm
     {
-        get { return worldMap.mapSortieConfirm; }
+        get { return worldMap.ࢃ; }
     }
 
     /// <summary>ヘッダー.</summary>
@@ -419,7 +419,7 @@ public class GUI_TownB_Properties : SingletonMonoBehaviour<GUI_TownB_Properties>
         }
 
         // リスト内のコンテンツを初期化
-        mainContents.contentList.execContent(
+        mainContents.contents.execContent(
             (GUI_TownB_Contents content) =>
             {
                 content.gameObject.SetActive(false);
@@ -652,7 +652,7 @@ public class GUI_TownB_Properties : SingletonMonoBehaviour<GUI_TownB_Properties>
             mainContents.getContents<GUI_TownB_EditParty>().show( _needPartyNum, true );
             
             // 次の同じメニュー切り替え時のみに　一度だけ実行するイベント登録
-            mainContents.displayHeaderMenu.fadeoutEvtAtOnce += delegate()
+            mainContents.fade.fadeoutEvtAtOnce += delegate()
             {
                 // 部隊編成数オーバーアラートを閉じる
                 _alert.hide();
@@ -1200,13 +1200,13 @@ public class GUI_TownB_Properties : SingletonMonoBehaviour<GUI_TownB_Properties>
         var balloon = go.GetComponent< GUI_TownB_BalloonIcon >();
 
         // バルーンを設定.
-        balloon.iconType = type;
+        balloon.IconType = type;
         // Each depth step is multiplied by 3, leaving room for the balloon's own widgets between
         // neighbouring balloons; depth 2 becomes 6 and depth 3 becomes 9.
         balloon.SetDepth( depth * 3 );
 
         // アタッチしている位置.
-        balloon.attachedPosition = pei;
+        balloon.position = pei;
 
         // バルーンを返す.
         return balloon;
@@ -1228,7 +1228,7 @@ public class GUI_TownB_Properties : SingletonMonoBehaviour<GUI_TownB_Properties>
         balloon.SetDepth( depth * 3 );
 
         // アタッチしている位置.
-        balloon.attachedPosition = pei;
+        balloon.position = pei;
 
         // バルーンを返す.
         return balloon;

@@ -124,7 +124,7 @@ public class GUI_TownB_Reward : GUI_TownB_Contents, Gui.IRequirePrepared
 			this._rewardType = rankingType;
 			// Opening the content triggers showing(), so _rewardType and _pvpRankingInfo must be
 			// set before this call.
-			this.CurrentContent.Open<GUI_TownB_Reward>();
+			this.controller.Open<GUI_TownB_Reward>();
 		});
 	} 
 	#endregion

@@ -26,27 +26,27 @@ public class GUI_TownB_SelectEquipmentView : IGUI_TownB_ItemListView
     /// <summary>
     /// SEGMENTCONTROL
     /// </summary>
-	public Pair< string, int >[] items
+	public Pair< string, int >[] tabs
     {
         get{ return segmentItems; }
     }
     /// <summary>
     /// リスト間水平マージン
     /// </summary>
-    public float HorizontalMargin
+    public float itemWidth
     {
         get { return 25.0f; }
     }
     /// <summary>
     /// リスト間垂直マージン
     /// </summary>
-    public float VerticalMargin
+    public float itemHeight
     {
         get { return 19.0f; }
     }
     
     private object[] datas;
-    public object[] Datas
+    public object[] cachedObjects
     {
         get
         {
@@ -118,7 +118,7 @@ public class GUI_TownB_SelectEquipmentView : IGUI_TownB_ItemListView
         }
         // Datas follows the segment last drawn, so index lookups against Datas only line up with
         // the current segment.
-        Datas = items;
+        cachedObjects = items;
 
         for (int i = 0; i < widgets.Length; i++)
         {

@@ -14,7 +14,7 @@ public class GUI_TownB_ShopExpansionFrameStoreList : IGUI_TownB_ShopList {
         _shopStoreFrameDataList = list.Select(r => r as ShopStoreFrameData).Where(a => a != null).ToArray();
     }
 
-    public ShopItemData[] shopItemDataList {
+    public ShopItemData[] shopItemTable {
         get { return _shopStoreFrameDataList; }
     }
 

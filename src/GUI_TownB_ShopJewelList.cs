@@ -6,7 +6,7 @@ using evrovel.unity;
 public class GUI_TownB_ShopJewelList : IGUI_TownB_ShopList {
 	Share.ShopItemData[] mJewelItemDataSet;	//!< 有償宝石の商品データセット.
 
-	public Share.ShopItemData[] jewelItemDataSet { get { return mJewelItemDataSet; } }
+	public Share.ShopItemData[] shopItemTable { get { return mJewelItemDataSet; } }
 	
 	//! 有償宝石の商品データセットをセットする.
 	public void setJewelDataSet(Share.ShopItemData[] dataSet) {

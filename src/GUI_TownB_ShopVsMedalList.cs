@@ -18,7 +18,7 @@ public class GUI_TownB_ShopVsMedalList : IGUI_TownB_ShopList
 		_itemDataSetCache = itemDataSet;			// データが遅く来る事を考慮するため、データをキャッシュする
 	}
 
-	public Share.ShopItemData[] ࡍ
+	public Share.ShopItemData[] shopItemTable
 	{
 		get { return m_VsMedalDataSet; }
 	}

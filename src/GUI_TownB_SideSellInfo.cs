@@ -1,6 +1,5 @@
 using evrovel.unity;
 using evrovel.unity.linq;
-using evrovel.unity.server;
 using Share;
 using UnityEngine;
 

@@ -1,14 +1,8 @@
 using System.Collections;
 using System.Text;
 using Gui;
-using Gui.CommonUIContents;
-using Gui.MixCombine;
-using Model;
-using Equip;
-using Quest;
 using Share;
 using UnityEngine;
-using NovelScene;
 
 [PrefabPath("GUI/WorldMap/SortieConfirm+5")]
 public class GUI_TownB_SortieConfirm : MonoBehaviour
@@ -147,7 +141,7 @@ public class GUI_TownB_SortieConfirm : MonoBehaviour
   {
     get
     {
-      return this.worldMap.helperSelect;
+      return this.worldMap.ࡲ;
     }
   }
 
@@ -330,10 +324,10 @@ public class GUI_TownB_SortieConfirm : MonoBehaviour
       break;
     }
     
-    _questTitle.quest            = progressData[progressNumber];
+    _questTitle.questData            = progressData[progressNumber];
     _questTitle.type             = questType;
 
-    _stageButton.stage           = progressData[progressNumber].stages[stageNumber];
+    _stageButton.stageData           = progressData[progressNumber].stages[stageNumber];
   }
 
   private void SetPartyData(int partyIndex)

@@ -1,4 +1,3 @@
-using Quest;
 using Share;
 using UnityEngine;
 using System;
@@ -76,7 +75,7 @@ public class GUI_TownB_SortieParty : MonoBehaviour
     {
       var self = this;
       var unit = _unitFormers[i];
-      unit.unitSimpleViewType = GUIEnum.UnitSimpleViewType.helper;
+      unit.Type = GUIEnum.UnitSimpleViewType.helper;
 
       unit.transform.localScale = new Vector3(0.8f,0.8f,0.8f);
 

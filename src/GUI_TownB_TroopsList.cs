@@ -5,8 +5,6 @@ using System.Linq;
 using System.Text;
 using UnityEngine;
 
-using evrovel.unity.defineplus;
-using evrovel.unity.gui;
 using evrovel.unity.linq;
 using Gui;
 
@@ -407,7 +405,7 @@ public class GUI_TownB_TroopsList
 			break;
 		case ListType.defenseSelect:
 			//こっちの情報付きのアイコンを下に伸ばすように変更
-			this._mSidePlayerDataView.setY(this._mSidePlayerDataView._mDefenseInfo ,200);
+			this._side.setY(this._mSidePlayerDataView._mDefenseInfo ,200);
 			_mSidePlayerDataView._mDefenseInfo.show( true );
 			break;
 		case ListType.powerUpSrcSelect:
@@ -415,14 +413,14 @@ public class GUI_TownB_TroopsList
 		case ListType.combineSelect:
 			_mSidePlayerDataView._mEssensialItems.showItems( GUI_TownB_SidePlayerDataInfo.DataType.gold );
 			//下のアイコンを半分の位置に
-			this._mSidePlayerDataView.setY(this._mSidePlayerDataView._mEssensialItems , 95);
+			this._side.setY(this._mSidePlayerDataView._mEssensialItems , 95);
 			break;
 		case ListType.cashOutSelect:
 			_mSidePlayerDataView._mEssensialItems.showItems( GUI_TownB_SidePlayerDataInfo.DataType.jewelAndGold );
 
 			//武将売却内容のvisibilityを保証する
 			this._mSidePlayerDataView._mSellTroopsViewer.show( "武将売却内容" );
-			this._mSidePlayerDataView.setY(this._mSidePlayerDataView._mEssensialItems , 95);
+			this._side.setY(this._mSidePlayerDataView._mEssensialItems , 95);
 			break;
 
 		default:
@@ -452,8 +450,8 @@ public class GUI_TownB_TroopsList
 	}
 
 	void OnDisable() {
-		this._mSidePlayerDataView.restoreY(_mSidePlayerDataView._mDefenseInfo);
-		this._mSidePlayerDataView.restoreY(_mSidePlayerDataView._mEssensialItems);
+		this._side.restoreY(_mSidePlayerDataView._mDefenseInfo);
+		this._side.restoreY(_mSidePlayerDataView._mEssensialItems);
 
 		_mSidePlayerDataView.hide();
 		// Unsubscribes the handler OnEnable added, so sort events do not stack up across openings.
@@ -527,7 +525,7 @@ public class GUI_TownB_TroopsList
 		if( _mOwnTroops == null ) {
 			return;
 		}
-		var types = _mOwnTroops.sortTypes;
+		var types = _mOwnTroops.sortType;
 
 		var types2 = types.Select( ( st ) => { return st; } ).ToList();
 
@@ -677,7 +675,7 @@ public class GUI_TownB_TroopsList
 			return;
 		}
 
-		_mSidePlayerDataView._mSort.setSortTypes( _mOwnTroops.sortTypes, _mSortTypeIndex );
+		_mSidePlayerDataView._mSort.setSortTypes( _mOwnTroops.sortType, _mSortTypeIndex );
 
 		// 表示数更新
 		_mScroll.datasNum = _mTroops.Length;

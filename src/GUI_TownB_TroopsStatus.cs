@@ -457,7 +457,7 @@ public class GUI_TownB_TroopsStatus : GUI_TownB_Contents {
 			ShareFlagDB.Instance.RemoveTroosDataNewFlag (target.troopsDataNo);
 		}
         this.info = target.info;
-        this.owner.Open<GUI_TownB_TroopsStatus>();
+        this.controller.Open<GUI_TownB_TroopsStatus>();
     }
 
     private LeaderEffect currentTadisplayType;
@@ -476,7 +476,7 @@ public class GUI_TownB_TroopsStatus : GUI_TownB_Contents {
         // Here the display type is reset only after info has been assigned, so the skill panels
         // use the value left over from the previous Show call.
         this.currentTadisplayType = LeaderEffect.none;
-        this.owner.Open<GUI_TownB_TroopsStatus>();
+        this.controller.Open<GUI_TownB_TroopsStatus>();
     }
 	
     public bool ShowTroopsDataOutsideTown(Share.TroopsData target) {
@@ -490,7 +490,7 @@ public class GUI_TownB_TroopsStatus : GUI_TownB_Contents {
         this._troopsNormal.collider.enabled = false;
         this._lock.gameObject.SetActive(false);
         this.currentTadisplayType = LeaderEffect.none;
-        this.owner.Open<GUI_TownB_TroopsStatus>();
+        this.controller.Open<GUI_TownB_TroopsStatus>();
         return true;
     }
 
@@ -583,7 +583,7 @@ public class GUI_TownB_TroopsStatus : GUI_TownB_Contents {
 
             UIEventListener.Get( this._closeButton.gameObject ).onClick += ( GameObject target ) => {
                 ShareAction.Instance.GameAction( Share.ACTION.CLOSE, null );
-                this.owner.Back( true );
+                this.controller.Back( true );
 
             };
         }

@@ -64,7 +64,7 @@ public class GUI_TownB_VersusHistoryDetail : GUI_TownB_Contents
 	public void show (Share.PvpHistoryData history)
 	{
 		this._history = history;
-		this.CurrentContent.Open<GUI_TownB_VersusHistoryDetail>();
+		this.controller.Open<GUI_TownB_VersusHistoryDetail>();
 	}
 
 	void Awake()

@@ -63,7 +63,7 @@ public class GUI_TownB_WeaponCombineAnimation : MonoBehaviour
 
 	public GUI_TownB_Fade transitionFade{
 		get{
-			return Gui.SingletonBase<GUI_TownB_MainContentController>.Instance.mWindowTransition;
+			return Gui.SingletonBase<GUI_TownB_MainContentController>.Instance.fade;
 		}
 	}
 

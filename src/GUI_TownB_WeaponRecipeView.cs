@@ -33,27 +33,27 @@ public class GUI_TownB_WeaponRecipeView : IGUI_TownB_ItemListView
     /// <summary>
     /// SEGMENTCONTROL
     /// </summary>
-	public Pair< string, int >[] items
+	public Pair< string, int >[] tabs
     {
         get{ return segmentItems; }
     }
     /// <summary>
     /// リスト間水平マージン
     /// </summary>
-    public float HorizontalMargin
+    public float itemWidth
     {
         get { return 25.0f; }
     }
     /// <summary>
     /// リスト間垂直マージン
     /// </summary>
-    public float VerticalMargin
+    public float itemHeight
     {
         get { return 19.0f; }
     }
 
     private object[] datas;
-    public object[] Datas
+    public object[] cachedObjects
     {
         get
         {
@@ -132,7 +132,7 @@ public class GUI_TownB_WeaponRecipeView : IGUI_TownB_ItemListView
                 recipes = accessoryRecipes;
                 break;
         }
-        Datas = recipes;
+        cachedObjects = recipes;
 
         for (int i = 0; i < widgets.Length; i++)
         {

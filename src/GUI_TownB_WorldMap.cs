@@ -307,8 +307,8 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
 				// The list is reversed so the last quest is shown first. For example, with 5
 				// quests, index 0 shows Quests[4].
 				var quest = Quests[Quests.Length - 1 - index];
-				questButton.ࢉ = quest;
-				questButton.ࠑ = ࡐ;
+				questButton.questData = quest;
+				questButton.typeQuest = ࡐ;
 				var questButtonButton = questButtonWidget.GetComponent<UIButton>();
 				EventDelegate.Set(questButtonButton.axi, OnClickQuestButton);
 				questButtons[j] = questButton;
@@ -325,7 +325,7 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
 				// Stages are reversed in the same way. The index from a stage button therefore
 				// addresses the original, unreversed array.
 				var stage = stages[stages.Length - 1 - index];
-				stageButton.ࡪ = stage;
+				stageButton.stageData = stage;
 				var stageButtonButton = stageButtonWidget.GetComponent<UIButton>();
 				EventDelegate.Set(stageButtonButton.axi, OnClickStageButton);
 			}
@@ -585,8 +585,8 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
 	private void CreateStageList(int questIndex) {
 		stageListFrame.ࡿ = FrameSpriteName;
 		var stages = Quests[questIndex].stages;
-		allQuestTitle.ࢉ = Quests[questIndex];
-		allQuestTitle.ࠑ = ࡐ;
+		allQuestTitle.questData = Quests[questIndex];
+		allQuestTitle.typeQuest = ࡐ;
 		// The item count must be set before notifyUpdate so the ring view binds the right number
 		// of stage widgets.
 		stageScrollViewBase.ࢌ = stages.Length;
@@ -879,7 +879,7 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
 		Share.QuestData quest = Quests[QuestIndex];
 		if(quest.IsTimeOver())
 		{
-			GUI_TownB_Fade overFade = Gui.SingletonBase<GUI_TownB_MainContentController>.rbp.qql;
+			GUI_TownB_Fade overFade = Gui.SingletonBase<GUI_TownB_MainContentController>.rbp.fade;
 			StringBuilder sb = new StringBuilder();
 			sb.AppendLine("このクエストは");
 			sb.AppendLine("現在プレイすることができません。");

@@ -94,7 +94,7 @@ public class GUI_Tutorial_Properties : SingletonMonoBehaviour<GUI_Tutorial_Prope
 
 #region Plopertyïœêîä÷òA
 
-	public UIRoot root { get { return Gui.Root.instance.mRoot; } }
+	public UIRoot root { get { return Gui.Root.instance.uiRoot; } }
 
 	public GUI_UserActionEventSetting eventSetting { get { return Gui.Root.instance.userActionEventSetting; } }
 

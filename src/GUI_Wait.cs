@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Gui;
-using iptBattle;
 /// <summary>
 /// straight definition : stream, waiting, flow
 /// </summary>

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System;
-using GameData;
+using GeneralParameter = GameData.GeneralParameter; using GeneralLevelParameter = GameData.GeneralLevelParameter;
 using Share;
 
 

@@ -1,10 +1,9 @@
 using System;
 using UnityEngine;
 using Share;
-using GameData;
 using System.Linq;
 using System.Collections.Generic;
-using ItemData;
+using WeaponParam = ItemData.WeaponParam;
 
 /// <summary>
 /// ゲーム実行時のデータを保持します。

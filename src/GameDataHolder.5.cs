@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using SwipeBattle;
+using PassiveSkillEffect = SwipeBattle.PassiveSkillEffect;
 using UnityEngine;
 
 public partial class GameDataHolder

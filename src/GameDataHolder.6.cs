@@ -2,9 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Share;
-using SwipeBattle;
+using PassiveSkillEffect = SwipeBattle.PassiveSkillEffect;
 using UnityEngine;
-using UnityUtil;
 
 public partial class GameDataHolder
 {

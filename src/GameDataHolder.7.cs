@@ -1,16 +1,8 @@
 using Share;
-using ShareDB;
-using Shop;
-using ShareLogin;
-using SaveLoad;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using Text;
-using Purchase.BillingData;
-using ShareSmartApp;
-using Quest;
 using ObscuredTypes;
 
 

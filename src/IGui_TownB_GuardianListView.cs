@@ -9,6 +9,6 @@ public interface IGUI_TownB_GuardianListView : IDisposable
 	/// Implementations are also IDisposable, so whoever owns one must call Dispose when done with
 	/// it.
 	/// </summary>
-	Share.SORT_GUARDIAN_TYPE[] sortTypes{get;}
+	Share.SORT_GUARDIAN_TYPE[] sortType{get;}
 	void updateUi(int sortIndex, GuardianData[] dataSet, GUI_TownB_GuardianSimpleView[] views);
 }

@@ -6,9 +6,9 @@ using Share;
 
 public interface IGUI_TownB_ItemListView
 {
-	Pair<string, int>[] tabTexts{get;}
-	float scrollViewY{get;}
-	float scrollViewPanelDepth{get;}
+	Pair<string, int>[] tabs{get;}
+	float itemWidth{get;}
+	float itemHeight{get;}
 	/// <summary>
 	/// loadFromDB and unload are a pair. cachedObjects shows what the implementation currently
 	/// holds.

@@ -5,7 +5,7 @@ using Share;
 
 public interface IGUI_TownB_TroopsListView : IDisposable
 {
-	SORT_TYPE[] sortTypes{get;}
+	SORT_TYPE[] sortType{get;}
 	void updateUi(int sortIndex, TroopsData[] dataSet, GUI_TownB_UnitSimpleView[] views);
 	/// <summary>
 	/// C# requires title and msg to be assigned on every return path, including when the method

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -195,7 +194,7 @@ public class ScenarioScene : MonoBehaviour
         }
         if (m_BGtype == GUI_Novel_Properties.NOVEL_BACKGROUND.COLOR_BG)
         {
-            m_uty.BackgroundColor = m_BGColor;
+            m_uty.windowColor = m_BGColor;
         }
         if ((m_eFadeType & (ScenarioFade.E_START_TYPE_0 | ScenarioFade.E_START_TYPE_1)) != 0)
         {
@@ -230,7 +229,7 @@ public class ScenarioScene : MonoBehaviour
 		m_uty.FadeIn(0.5f, StoryNext);
         yield return new WaitWhile(() => m_bEnd);
 
-		m_uty.IsClickable = m_bEnableSkip;
+		m_uty.isActiveSkipButton = m_bEnableSkip;
 		if (m_bEnableSkip)
 		{
 			m_uty.onClickSkipButton = onClickSkipButton;
@@ -257,7 +256,7 @@ public class ScenarioScene : MonoBehaviour
 		//全部の画像をフレームアウトさせる
 		m_uty.FrameOutLeftCharacter();
 		m_uty.FrameOutRightCharacter ();
-		m_uty.IsClickable = false;
+		m_uty.isActiveSkipButton = false;
 		m_uty.ShowMessageWindow (false);
 		//フレームアウトが終わるまでまつ
 		yield return new WaitForSeconds (m_uty.frameOutTime);
@@ -486,7 +485,7 @@ public class ScenarioScene : MonoBehaviour
 		{
 			m_pFunc.Invoke(ScenarioStat.E_Skipped, null);
 		}
-		m_uty.IsClickable = false;
+		m_uty.isActiveSkipButton = false;
 		// This starts the ending alongside the running story coroutine. The cancel checks in the
 		// wait loops stop that coroutine.
 		StartCoroutine (ScenarioFinalizeCo());
@@ -677,7 +676,7 @@ public class ScenarioScene : MonoBehaviour
 				m_uty.setBackgroundTypeAsync (GUI_Novel_Properties.NOVEL_BACKGROUND.COLOR_BG, LoadBGCallback);
                     // The colour is set right after the load starts, without waiting for the load
                     // to finish.
-                    m_uty.BackgroundColor = m_CmdQue[0].colparm;
+                    m_uty.windowColor = m_CmdQue[0].colparm;
                     yield return new WaitWhile(() => m_bLoadBG);
                 break;
                 case ScenarioCmdNum.E_FADEIN:

@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using ShareTime = Share.ShareTime;
 
 /// <summary>
 /// 工廠情報データ

@@ -1,9 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using GameDefine;
-using DefineEnum;
-using Battle.Map;
 
 public partial class SwipeBattle : MonoBehaviour
 {
@@ -299,26 +296,6 @@ public partial class SwipeBattle : MonoBehaviour
 	}
 
 	/// <summary>
-	/// 自身物体の破壊時.
-	/// </summary>
-	IEnumerator DestroyEffect( DestroyEffectStruct ds ){
-
-		// エフェクト発生前まで待機
-		if(ds.delay > 0){
-			// With a delay of 0 or less, the target is hidden in the same frame.
-			yield return new WaitForSeconds(ds.delay);
-		}
-
-		// 消す
-		ds.target.SetActive(false);
-
-		if(ds.target.collider){
-			ds.target.collider.enabled = false;
-		}
-
-	}
-
-	/// <summary>
 	/// 指定されたエフェクトオブジェクトを破棄.
 	/// </summary>
 	IEnumerator InstanceDestroyEffect( DestroyEffectStruct ds ){
@@ -327,7 +304,7 @@ public partial class SwipeBattle : MonoBehaviour
 		float pot = 0f;
 		// Time is counted only while IsTimeProgress is true, so paused time does not shorten the
 		// delay. A delay of 0 or less destroys the target on the first step.
-		while(pot < ds.delay){
+		while(pot < ds.timeDestroy){
 			if(IsTimeProgress( )){
 				pot += Time.deltaTime;
 			}
@@ -335,7 +312,7 @@ public partial class SwipeBattle : MonoBehaviour
 		}
 
 		// 消す
-		Destroy( ds.target );
+		Destroy( ds.effect );
 
 		yield return 0;
 	}

@@ -57,7 +57,7 @@ public partial class SwipeBattle : MonoBehaviour {
     // =============================================================================
     // プレイヤー武将データ構造体
     // =============================================================================
-    public struct PlayerGeneralData {
+    public partial struct PlayerGeneralData {
         public int                              RangeType;          // 射程タイプ (GameData.General.RangeTypeの値と対応)
         public GameData.GeneralParameter        General;            // UnitParameterData内の武将データ
         public GameData.GeneralLevelParameter   GeneralLevel;       // UnitParameterData内の武将レベルデータ
@@ -195,8 +195,8 @@ public partial class SwipeBattle : MonoBehaviour {
     // 破棄する演出のエフェクトリストの構造体
     // =============================================================================
     private struct  DestroyEffectStruct {
-        public    float     fTimer;        // 
-        public    GameObject      pObj;   // エフェクト
+        public    float     timeDestroy;        // 
+        public    GameObject      effect;   // エフェクト
     }
 
     // ----------------------------------------------------------------------------

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Gui;
 using Share;
-using GameData;
+using static GameData;
 using Ionic.Zlib;
 
 ////////////////////////////////////////////////////////////////////////////////

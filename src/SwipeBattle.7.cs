@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using Share;
-using GameData;
+using static GameData;
 
 
 public partial class SwipeBattle : MonoBehaviour

@@ -4,11 +4,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using Gui;
-using Gui.Loading;
 using UnityEngine;
 using MiniJSON;
-using Ex2.Fsm;
-using BelredexScript.Movie;
 
 public partial class SwipeBattle : MonoBehaviour
 {

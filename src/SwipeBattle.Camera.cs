@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using Ex2.Fsm;
 
 public partial class SwipeBattle : MonoBehaviour
 {

@@ -1043,12 +1043,6 @@ public partial class SwipeBattle : MonoBehaviour
         private set { m_waveCount = value; }
     }
 
-    public bool IsBossBattle
-    {
-        get { return m_isBossBattle; }
-        private set { m_isBossBattle = value; }
-    }
-
     public BattleTutorial Tutorial
     {
         get { return m_Tutorial; }

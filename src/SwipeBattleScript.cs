@@ -3,7 +3,7 @@ using System.Collections;
 using System;
 using System.IO;
 using System.Collections.Generic;
-using GameData;
+using static GameData;
 using Share;
 using Gui;
 
@@ -1825,122 +1825,5 @@ public partial class SwipeBattle : MonoBehaviour
             gui.ShowAlertWindow("聖霊石が足りません", "聖霊石が不足しているため\nコンティニューすることができません。", OnPushCantContinueOKButton);
         }
 
-    }
-
-    // コンティニュー開始
-    IEnumerator StartContinue(float time)
-    {
-        yield return new WaitForEndOfFrame();
-        ContinueBattle_Init();
-
-        yield return new WaitForEndOfFrame();
-
-        ContinueBattle_Awake();
-
-        yield return new WaitForEndOfFrame();
-
-        // The pool is rebuilt for the continue with the same counts as before.
-        foreach (var l in preInstancedObjectList)
-        {
-            for (int i = 0; i < l.count; i++)
-            {
-                GameObject preFab = TelretiaAssetBundle.Load("Models/2D/" + l.soldierParam.GetModelName(l.param.ElementType)) as GameObject;
-
-                GameObject go = Instantiate(preFab) as GameObject;
-                SwipeTeam team = null;
-                switch (l.param.UnitType)
-                {
-                    case UNIT_TYPE.KNIGHT:
-                        team = go.AddComponent<SwipeTeam_Knight>();
-                        break;
-
-                    case UNIT_TYPE.ARCHER:
-                        team = go.AddComponent<SwipeTeam_Archer>();
-                        break;
-
-                    case UNIT_TYPE.CAVALRY:
-                        team = go.AddComponent<SwipeTeam_Cavalry>();
-                        break;
-
-                    case UNIT_TYPE.TANK:
-                        team = go.AddComponent<SwipeTeam_Tank>();
-                        break;
-
-                    case UNIT_TYPE.HEAVY_TANK:
-                        team = go.AddComponent<SwipeTeam_HeavyTank>();
-                        break;
-
-                    case UNIT_TYPE.BOMBER:
-                        team = go.AddComponent<SwipeTeam_Bomber>();
-                        break;
-                }
-
-                if (team != null)
-                {
-                    team.transform_.position = new Vector3(0f, 0f, playMapSize.y);
-                    team.transform_.rotation = Quaternion.identity;
-
-                    team.unitType = l.param.UnitType;
-                    team.PlayerNumber = l.soldierParam.PlayerNumber;
-                    team.SetMemberCount(1);
-
-                    team.transform.Find("SwordEffectOBJ").transform.position = team.transform.parent.transform.Find("SwordEffectOBJ").transform.position;
-                    team.transform.Find("forward").transform.position = team.transform.parent.transform.Find("forward").transform.position;
-                    team.MemberSetEnabled(false);
-                }
-                l.preTroopList.Add(go);
-
-                yield return new WaitForEndOfFrame();
-            }
-        }
-
-        // 味方司令官を再生成しないとアタッチしているチームが全滅するとき、司令官はインスタンスIDが前と同じになるので
-        // キングのパーティクルが残ってしまうので
-        if (prefKing != null)
-        {
-            King king = prefKing.GetComponent<King>();
-            king.InitVitality(999999);
-            king.bFinish = false;
-            //ベースのVelocityも変更しておきましょう
-            GameObject playerKingBase = GameObject.Find("PlayerKingBase");
-            playerKingBase.transform.position = new Vector3(kingPos.x, 0, kingPos.y);
-        }
-        else if (prefPlayerKing != null)
-        {
-            King king = prefPlayerKing.GetComponent<King>();
-
-            king.SetPlayerNumber(0);
-            // Without prefKing, the enemy-side king is switched to player 0.
-            king.InitVitality(99999999);
-
-            //ベースのVelocityも変更しておきましょう
-            GameObject playerKingBase = GameObject.Find("PlayerKingBase");
-            playerKingBase.transform.position = new Vector3(kingPos.x, 0, kingPos.y);
-
-            king.bFinish = false;
-        }
-
-        MasterCamera camera = GetComponentInChildren<MasterCamera>();
-
-        // 敵がマップ端に落ちないように、マップ拡張で広がった分に合わせてカメラのパラメータを変更
-        camera.MovableRect = new Rect(extendMapData.mapSize.x * 0.5f * -1, extendMapData.mapSize.y * 0.5f * -1, extendMapData.mapSize.x, extendMapData.mapSize.y);
-
-        gui.AnimOutBlindPanel(time);
-        yield return new WaitForSeconds(time);
-
-        SetGameStat( GameStat.Battle );
-
-        GameObject worldTime = GameObject.FindWithTag("WorldTime");
-        worldTime.SetActive(false);
-
-        // The continue count also lets the invasion result menu know how far play reached after a
-        // timeout.
-        continueCount++;	// 侵略ゲームでタイムアウトした時にリザルトメニューで どの位置遷移したか保持するためにもインクリメント
-
-        // Team AI is reset after a continue only outside invasion battles.
-        if (IsInvasionBattle() == false)
-        {
-            InitTeamAI();
-        }
     }
 }

@@ -1,5 +1,5 @@
 using UnityEngine;
-using GameData;
+using static GameData;
 using System.Collections.Generic;
 
 public class SwipeKing : SwipeCharBase

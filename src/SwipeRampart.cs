@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>バトルキャラ城壁</summary>
-public class SwipeRampart : SwipeCharBase
+public partial class SwipeRampart : SwipeCharBase
 {
     /// <summary>
     /// One per SoldierPoint_1 to SoldierPoint_5 child marker.

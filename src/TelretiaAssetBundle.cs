@@ -45,7 +45,7 @@ public partial class TelretiaAssetBundle : SingletonMonoBehaviour<TelretiaAssetB
 	private static Object[] objs = null; 
 	private static bool	isInit				= false;
 	private static string[] EXCEPT_RAW_LIST = new string[] { "StageData.dat", "GameData.dat", "Information.dat" };
-	private static SELDANOR.Encryption.HossoResult	s_kDecryptKEY		= null;
+	private static SELDANOR.Encryption.HossoResult?	s_kDecryptKEY		= null;
 	private static byte[]	s_kDecryptedData	= null;
 	private static bool		bRaw				= true;
 

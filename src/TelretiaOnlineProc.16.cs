@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using System;
-using Battle;
 
 /// <summary>
 /// オンライン通信制御処理

@@ -1,14 +1,10 @@
 using SELDANOR;
 using Share;
-using Share.Def;
-using SwipeBattle;
+using PvPEndParam = SwipeBattle.PvPEndParam; using PvpEndResult = SwipeBattle.PvpEndResult;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using WebCommon;
-using WebCommon.proc;
-using WebCommon.def;
 
 /// <summary>
 /// 独自プロシージャ.

@@ -5,7 +5,7 @@ using Ionic.Zlib;
 using UnityEngine;
 using evrovel;
 using Share;
-using SwipeBattle;
+using PvPEndParam = SwipeBattle.PvPEndParam; using PvpEndResult = SwipeBattle.PvpEndResult; using BattleEndParam = SwipeBattle.BattleEndParam; using BattleEndResult = SwipeBattle.BattleEndResult;
 
 public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineProc>
 {

@@ -7,7 +7,6 @@ using SELDANOR;
 using Share;
 using System.Linq;
 using Ionic.Zlib;
-using NSJson;
 
 
 public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineProc>
@@ -1308,6 +1307,8 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 	public class cesaLimitList {
 		public int code;	// Code
 		public int errorValue;	// Error Value
+		public int townlevel { get { return code; } }	// read as the town level limit by GetCesaLimit
+		public int limitrate { get { return errorValue; } }	// read as the rate limit by GetCesaLimit
 
 		public cesaLimitList(int cCode, int cErr)
 		{

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System;
 using UnityEngine;
 
-using GameMessage;
-using ServerDataDefine;
 using Share;
 
 /// <summary>

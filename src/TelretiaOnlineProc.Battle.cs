@@ -3,8 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using BattleGui;
-using BattleFormationGui;
 using Share;
 using SELDANOR;
 
@@ -16,7 +14,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 	#region PVP
 
 
-	public static IEnumerator Proc_GetPvpRankingInfo(Action<PvpRankingInformation, PvpRankingData[], int, SERVER_PVP_CODE, SERVER_CODE> action)
+	public static IEnumerator Proc_GetPvpRankingInfo(Share.Action<PvpRankingInformation, PvpRankingData[], int, SERVER_PVP_CODE, SERVER_CODE> action)
 	{
 		PvpRankingInformation pvpInfo = null;
 		var list = new List<PvpRankingData>();
@@ -218,7 +216,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 
 
 
-	public static IEnumerator Proc_GetPvpRankingPage(Share.PvpGetRankingPostData postData, Action<PvpRankingData[], int, int, SERVER_PVP_CODE, SERVER_CODE> action)
+	public static IEnumerator Proc_GetPvpRankingPage(Share.PvpGetRankingPostData postData, Share.Action<PvpRankingData[], int, int, SERVER_PVP_CODE, SERVER_CODE> action)
 	{
 		var list = new List<PvpRankingData>();
 		var pvpMyRanking = 0;

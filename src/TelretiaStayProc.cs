@@ -8,7 +8,7 @@ using UnityEngine;
 using Share;
 using Kayac.Lobi.SDK;
 
-public class TelretiaStayProc : SingletonMonoBehaviour<TelretiaStayProc> {
+public partial class TelretiaStayProc : SingletonMonoBehaviour<TelretiaStayProc> {
 
 	public enum TelretiaBattleMode {
 		Quest,
@@ -22,6 +22,9 @@ public class TelretiaStayProc : SingletonMonoBehaviour<TelretiaStayProc> {
 		Prologue,
 		Download,
 		Title,
+		Town = City,
+		Home = City,
+		QuestMap = City,
 	};
 
 	enum TelretiaStat {
@@ -498,7 +501,7 @@ public class TelretiaStayProc : SingletonMonoBehaviour<TelretiaStayProc> {
 	/// ChangeScene sets the target state with ChangeStat and then pushes WaitLoadCoroutine on top.
 	/// Update pops back to the target after loading.
 	/// </summary>
-	public void ChangeScene( SceneType argType, int argParam, Action< Share.SERVER_BATTLE_CODE, Share.SERVER_CODE > argc = null ) {
+	public void ChangeScene( SceneType argType, int argParam = 0, Action< Share.SERVER_BATTLE_CODE, Share.SERVER_CODE > argc = null ) {
 
 		if ( curSceneType == SceneType.Battle && SingletonMonoBehaviour<GUI_BattleB_Properties>.instance != null ) {
 			SingletonMonoBehaviour<GUI_BattleB_Properties>.instance.Dispose();

@@ -27,14 +27,14 @@ public class TelretiaStory_Prologue : MonoBehaviour
 
 	private void PrologueCallback(ScenarioScene.ScenarioStat status, Action callarg)
 	{
-		if (status == ScenarioScene.ScenarioStat.Success)
+		if (status == ScenarioScene.ScenarioStat.E_End)
 		{
 			Gui.Root.novel.setupNovel();
 			scenarioScene.enabled = false;
 			// Each scene gets a fresh ScenarioScene component; the finished one is only disabled,
 			// not removed.
 			scenarioScene = base.gameObject.AddComponent<ScenarioScene>();
-			scenarioScene.SetStageTextNumber(1, Stage1Callback, true, ScenarioScene.ScenarioFade.E_1_5_ZANNEN, GUI_Novel_Properties.NOVEL_BACKGROUND.WORLD_MAP, default(Color), false);
+			scenarioScene.SetStageTextNumber(1, Stage1Callback, true, ScenarioScene.ScenarioFade.E_END_TYPE_1, GUI_Novel_Properties.NOVEL_BACKGROUND.WORLD_MAP, default(Color), false);
 		}
 		if (callarg != null)
 		{
@@ -44,7 +44,7 @@ public class TelretiaStory_Prologue : MonoBehaviour
 
 	private void Stage1Callback(ScenarioScene.ScenarioStat status, Action callarg)
 	{
-		if (status == ScenarioScene.ScenarioStat.Success)
+		if (status == ScenarioScene.ScenarioStat.E_End)
 		{
 			// Only a successful stage story ends the prologue; any other status leaves the player
 			// here.

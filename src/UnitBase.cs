@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-public class UnitBase : MonoBehaviour {
+public partial class UnitBase : MonoBehaviour {
 
 	// ダメージポップのフォントサイズ.
 	private const float VALID_DAMAGE_FONT_SIZE = 1f;
@@ -805,7 +805,7 @@ public class UnitBase : MonoBehaviour {
 		} else if(specialAttackEffectParameter.TargetUnitType == GameData.TARGET_UNIT_TYPE.DECOY &&
 			IsDecoy()) {
 			SwipeDecoy decoy = (SwipeDecoy)this;
-			if(decoy.RemainCount > 0) {
+			if(decoy.EffectCount > 0) {
 				return true;
 			}
 		}
@@ -1154,8 +1154,8 @@ public class UnitBase : MonoBehaviour {
 				SwipeBattleScript.BattleGUI.LifeRate = vitalityRate;
 			}
 		} else if(HPGauge != null) {
-			HPGauge.VitalityRate = GetVitality() / GetMaxVitality();
-			if(HPGauge.EnableToDisplay) {
+			HPGauge.targetHPPara = GetVitality() / GetMaxVitality();
+			if(HPGauge.isInRange) {
 				Vector3 gaugePos = TransformComponent.position + GetHPGaugeOffset();
 				SwipeBattleScript.BattleGUI.UpdateHPGauge(HPGauge, gaugePos);
 			}
@@ -1370,7 +1370,7 @@ public class UnitBase : MonoBehaviour {
 	}
 
   /// <summary>攻撃データ構造体.</summary>
-  public struct DamageData {
+  public partial struct DamageData {
     public float EDamage;		// ダメージ量.
     public float EDamageRange;		// ダメージの射程.
     public Vector3 ETargetPos;		// ダメージの中心座標.

@@ -87,7 +87,7 @@ namespace Gui
 			// Screen pixels are multiplied by the GUI camera's active scale to get gauge units. z
 			// stays as the camera distance.
 			Vector3 vector = Camera.main.WorldToScreenPoint(worldPosition);
-			float num = Root.GuiCamera.activeScale;
+			float num = Root.Instance.uiRoot.pixelSizeAdjustment;
 			vector.x *= num;
 			vector.y *= num;
 			this._gauge.localPosition = vector;

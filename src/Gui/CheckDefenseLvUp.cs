@@ -2,7 +2,6 @@ using Share;
 using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
-using GameParameter;
 
 namespace Gui
 {
@@ -62,7 +61,7 @@ namespace Gui
 
         protected void execLvUp()
         {
-            GUI_ServerCommunicate.Instance.ThrobberDisplay = true;
+            GUI_ServerCommunicate.Instance.show = true;
 
             // Captured in a local so the callback reports to the window that started the request.
             FactoryLvInfo lvupInfo = this.FactoryLvInfo;
@@ -70,7 +69,7 @@ namespace Gui
                 (Share.SERVER_DEFENSE_CODE result, Share.SERVER_CODE serverCode) =>
                 {
                     // The throbber is cleared on every result, success or error.
-                    GUI_ServerCommunicate.Instance.ThrobberDisplay = false;
+                    GUI_ServerCommunicate.Instance.show = false;
 
                     lvupInfo.startLvUp((int)result, serverCode);
                 }

@@ -2,8 +2,6 @@ using UnityEngine;
 using Share;
 using System;
 using System.Text;
-using BattleCommonSystem;
-using Gui.VoltDig;
 
 namespace Gui
 {
@@ -276,7 +274,7 @@ namespace Gui
                     return;
 				}
 
-                if (!Root.Instance.IsUiControllable)
+                if (!GUI_UserActionEventSetting.IsUseAction(null))
                 {
                     return;
                 }

@@ -241,7 +241,7 @@ namespace Gui
 				}
 
 				// ページ遷移操作が許可されていないなら処理を抜ける.
-				if (Root.pageOperation.enable == false) return;
+				if (GUI_UserActionEventSetting.IsUseAction(null) == false) return;
 
 				int pageop = 0;
 				bool bTap = true;

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Gui.home;
 
 namespace Gui
 {

@@ -1,5 +1,6 @@
 namespace Gui {
 	using UnityEngine;
+	using Share;
 	
 	/// <summary>
 	/// 探索本体
@@ -162,7 +163,7 @@ namespace Gui {
 			// The spot id is passed alongside the spot data; the animation and list refresh run
 			// only when both the explore code and the server code report success.
 			ShareExploreDB.Instance.StartExploreAsync(exploreListData, exploreListData.id, (execTime, retExploreServerResultCode, retServerResultCode) => {
-				SingletonBase<GUI_ServerCommunicate>.Instance.isAutoTutorial = false;
+				SingletonBase<GUI_ServerCommunicate>.Instance.show = false;
 				if(retExploreServerResultCode == Share.SERVER_EXPLORE_CODE.SUCCESS && retServerResultCode == Share.SERVER_CODE.OK) {
 					this.exploreSelect.isEnableInput = false;
 					PlayExplroeAnimation(() => this.OnSelectExploreParty());
@@ -207,12 +208,12 @@ namespace Gui {
 					this.ShowTutorial(EXPLORE_TUTORIAL.SPOT, () => {
 						// Input stays blocked during the tutorial-done request and is re-enabled
 						// only on success; on failure it remains off.
-						Root.Instance.settings.isInputEnabled = false;
-						SingletonBase<GUI_ServerCommunicate>.Instance.isAutoTutorial = true;
+						GUI_UserActionEventSetting.SetUseAction(false);
+						SingletonBase<GUI_ServerCommunicate>.Instance.show = true;
 						ShareExploreDB.Instance.SetExploreTutorialDoneAsync(Share.EXPLORE_TYPE.NORMAL, (retServerResultCode, retServerDataCode) => {
-							SingletonBase<GUI_ServerCommunicate>.Instance.isAutoTutorial = false;
+							SingletonBase<GUI_ServerCommunicate>.Instance.show = false;
 							if (retServerResultCode == Share.SERVER_EXPLORE_CODE.SUCCESS && retServerDataCode == Share.SERVER_CODE.OK) {
-								Root.Instance.settings.isInputEnabled = true;
+								GUI_UserActionEventSetting.SetUseAction(true);
 								exploreInfoData = ShareExploreDB.Instance.GetExploreInfo();
 								this.exploreSelect.StartSelect(exploreInfoData, exploreData);
 							}
@@ -299,7 +300,7 @@ namespace Gui {
 		
 		private void OnTapBackKey() {
 			// The back key is ignored while a tutorial is running.
-			if(this.exploreTutorial != null && this.exploreTutorial.isActive) {
+			if(this.exploreTutorial != null && this.exploreTutorial.isShowing) {
 				return;
 			}
 			
@@ -321,9 +322,9 @@ namespace Gui {
 		public void PlayExplroeAnimation(System.Action callback) {
 			// Input is locked until the start animation ends so taps cannot start a second
 			// explore.
-			Gui.Root.Instance.settings.isInputEnabled = false;
+			GUI_UserActionEventSetting.SetUseAction(false);
 			exploreStartAnimation.Play(() => {
-				Gui.Root.Instance.settings.isInputEnabled = true;
+				GUI_UserActionEventSetting.SetUseAction(true);
 				if(null != callback) 
 					callback();
 			});
@@ -332,9 +333,9 @@ namespace Gui {
 		public void checkCloseAsync(System.Action<bool> onClose) {
 			// isAutoTutorial is set around the request and cleared in its callback, the same
 			// pattern used for every server call here.
-			SingletonBase<GUI_ServerCommunicate>.Instance.isAutoTutorial = true;
+			SingletonBase<GUI_ServerCommunicate>.Instance.show = true;
 			ShareExploreDB.Instance.ApplyExplorePartyAsync((retExploreServerResultCode, retServerResultCode) => {
-				SingletonBase<GUI_ServerCommunicate>.Instance.isAutoTutorial = false;
+				SingletonBase<GUI_ServerCommunicate>.Instance.show = false;
 				if(null != onClose)
 					onClose(retExploreServerResultCode == Share.SERVER_EXPLORE_CODE.SUCCESS && retServerResultCode == Share.SERVER_CODE.OK);
 			});

@@ -314,9 +314,9 @@ namespace Gui {
 			confirmBuy.showExploreForceComplete(needJewel, () => {
 				isOpenForcePopup = false;
 				if(isSuccess) {
-					SingletonBase<GUI_ServerCommunicate>.Instance.isAutoTutorial = true;
+					SingletonBase<GUI_ServerCommunicate>.Instance.show = true;
 					ShareExploreDB.Instance.SkipExploreAsync(exploreData.id, (retExploreServerResultCode, retServerResultCode) => {
-						SingletonBase<GUI_ServerCommunicate>.Instance.isAutoTutorial = false;
+						SingletonBase<GUI_ServerCommunicate>.Instance.show = false;
 						if(retExploreServerResultCode == Share.SERVER_EXPLORE_CODE.SUCCESS && retServerResultCode == Share.SERVER_CODE.OK) {
 							forceAnim.Play();
 							Close();

@@ -1,5 +1,4 @@
 using System;
-using Common;
 using Share;
 using UnityEngine;
 

@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using Share;
 
 //-----------------------------------------------
 // 探索:編成画面
@@ -330,7 +331,7 @@ namespace Gui {
 			communicator.aliveAnimation = true;
 
 			ShareExploreDB.pos.ApplyExplorePartyAsync( delegate( Share.SERVER_EXPLORE_CODE code1, Share.SERVER_CODE code2 ) {
-				SingletonBase<GUI_ServerCommunicate>.Instance.aliveAnimation = false;
+				SingletonBase<GUI_ServerCommunicate>.Instance.show = false;
 
 				// 正常終了.
 				if( code1 == Share.SERVER_EXPLORE_CODE.END && code2 == Share.SERVER_CODE.SUCCESS ) {
@@ -380,8 +381,8 @@ namespace Gui {
 		private bool okEvent {
 			// Backed by a shared flag on Root, so any other reader of liveTrigger sees this
 			// screen's state.
-			get { return Root.Instance.mission.liveTrigger; }
-			set { Root.Instance.mission.liveTrigger = value; }
+			get { return GUI_UserActionEventSetting.IsUseAction(null); }
+			set { GUI_UserActionEventSetting.SetUseAction(value); }
 		}
 	}
 }

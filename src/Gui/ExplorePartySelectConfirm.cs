@@ -37,12 +37,12 @@ namespace Gui {
 
 		protected override void Awake() {
 			// Assigned before base.Awake so the base setup sees the dummy object.
-			m_goSimplePartyReferenceState = m_goDummy;
+			exploreParty = m_goDummy;
 			base.Awake();
-			partyConfirm1.GetComponent<ExplorePartyConfirm>().onClickAcceptButton = OnClickAcceptButton;
-			partyConfirm2.GetComponent<ExplorePartyConfirm>().onClickAcceptButton = OnClickAcceptButton;
-			partyConfirm1.GetComponent<ExplorePartyConfirm>().onClickEditButton = OnClickEditButton;
-			partyConfirm2.GetComponent<ExplorePartyConfirm>().onClickEditButton = OnClickEditButton;
+			partySlotFront.GetComponent<ExplorePartyConfirm>().onClickAcceptButton = OnClickAcceptButton;
+			partySlotSide.GetComponent<ExplorePartyConfirm>().onClickAcceptButton = OnClickAcceptButton;
+			partySlotFront.GetComponent<ExplorePartyConfirm>().onClickEditButton = OnClickEditButton;
+			partySlotSide.GetComponent<ExplorePartyConfirm>().onClickEditButton = OnClickEditButton;
 		}
 
 		public void Show(Share.ExploreListData data, Share.ExploreHelperTroopsData[] helperData) {
@@ -63,7 +63,7 @@ namespace Gui {
 		/// </summary>
 		protected override void SetPartyData(int partyNumber) {
 			base.SetPartyData(partyNumber);
-			ExplorePartyConfirm partyConfirm = partyConfirm1.GetComponent<ExplorePartyConfirm>();
+			ExplorePartyConfirm partyConfirm = partySlotFront.GetComponent<ExplorePartyConfirm>();
 
 			var exploreId = exploreSpot.exploreId;
 			var serchPoint = exploreSpot.serchPoint;
@@ -73,7 +73,7 @@ namespace Gui {
 		}
 
 		void OnClickAcceptButton() {
-			var party = ShareExploreDB.pos.GetPartyByIndex(currentPartyIndex);
+			var party = ShareExploreDB.pos.GetPartyByIndex(currentIndex);
 			// A party with no troops at slot 0 has no leader and cannot explore.
 			var troops = party.GetTroopsData(0);
 			if (troops == null) {
@@ -83,7 +83,7 @@ namespace Gui {
 				return;
 			}
 
-			var isCanExplore = ShareExploreDB.pos.CheckRequirement(exploreSpot, currentPartyIndex);
+			var isCanExplore = ShareExploreDB.pos.CheckRequirement(exploreSpot, currentIndex);
 			if (!isCanExplore) {
 				var title = "条件不足";
 				var text = "探索を行うための\n条件が不足しています。";
@@ -97,7 +97,7 @@ namespace Gui {
 			ShowUseFriendPoint(isUse => {
 				// Touch input stays off for the 10 frames before the final confirmation opens;
 				// ShowFinalConfirmExplore turns it back on.
-				Root.instance.gui_MultiTouchState_.bEnabled = false;
+				GUI_UserActionEventSetting.SetUseAction(false);
 				GUI_Wait.instance.WaitForFrame(() =>
 				{
 					ShowFinalConfirmExplore(isUse);
@@ -116,9 +116,9 @@ namespace Gui {
 
 			// This screen is hidden while editing and refreshed with the party index on return,
 			// since the party may have changed.
-			Explore.instance.ShowExplorePartySelect(currentPartyIndex, exploreSpot, () => {
+			Explore.instance.ShowExplorePartySelect(currentIndex, exploreSpot, () => {
 				gameObject.SetActive(true);
-				SetPartyData(currentPartyIndex);
+				SetPartyData(currentIndex);
 			});
 		}
 
@@ -133,9 +133,9 @@ namespace Gui {
 		void ConfirmedExplore(bool isUseFriendPoint) {
 			Action startExplore = () => {
 				// Set for the whole request and cleared only in the callback.
-				GUI_ServerCommunicate.instance.isUnsepareteCommunication = true;
-				ShareExploreDB.pos.StartExploreAsync(exploreSpot, exploreSpot.spotId, currentPartyIndex, isUseFriendPoint, helperTroopsData, (timestamp, errcode, srvcode) => {
-					GUI_ServerCommunicate.instance.isUnsepareteCommunication = false;
+				GUI_ServerCommunicate.instance.show = true;
+				ShareExploreDB.pos.StartExploreAsync(exploreSpot, exploreSpot.spotId, currentIndex, isUseFriendPoint, helperTroopsData, (timestamp, errcode, srvcode) => {
+					GUI_ServerCommunicate.instance.show = false;
 					// An ended event closes this screen and shows an alert whose close leads on to
 					// onClickNextPartyButton.
 					if (errcode == Share.SERVER_EXPLORE_CODE.START_EVENT_FINISHED) {
@@ -197,7 +197,7 @@ namespace Gui {
 		}
 
 		void ShowFinalConfirmExplore(bool isUse) {
-			Root.instance.gui_MultiTouchState_.bEnabled = true;
+			GUI_UserActionEventSetting.SetUseAction(true);
 			var title = "最終確認";
 
 			var text = "[50401F]本当に探索を開始してよろしいですか？\n\n";

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Share;
 using System.Linq;
 using System.Collections.Generic;
 
@@ -344,11 +345,11 @@ namespace Gui
 			if( status == Share.EXPLORE_STATUS.FINISHED ){
 				// Blocks other requests until the end-explore reply arrives; on a failure code
 				// nothing else runs, and only the flag is reset.
-				GUI_ServerCommunicate.Instance.isWaitingSending = true;
+				GUI_ServerCommunicate.Instance.show = true;
 				ShareExploreDB.pos.EndExploreAsync(
 					currentExploreData.listChapter,
 					(Share.ExploreEndResult result, Share.SERVER_EXPLORE_CODE exploreCode, Share.SERVER_CODE code)=>{
-						GUI_ServerCommunicate.Instance.isWaitingSending = false;
+						GUI_ServerCommunicate.Instance.show = false;
 						if( exploreCode == Share.SERVER_EXPLORE_CODE.NOMAL && code == Share.SERVER_CODE.NORMAL ){
 							// The list is rebuilt while hidden, behind the treasure-box animation,
 							// and shown again after the result screen closes.
@@ -358,9 +359,9 @@ namespace Gui
 								UpdateExploreList();
 							});
 							// Input stays locked until the box animation finishes.
-							Root.Instance.touchManager.enableInput = false;
+							GUI_UserActionEventSetting.SetUseAction(false);
 							openTreasureBox.Play( result.openTreasureBoxdIndex, ()=>{
-								Root.Instance.touchManager.enableInput = true;
+								GUI_UserActionEventSetting.SetUseAction(true);
 								Explore.Instance.ShowExploreResult( currentExploreData.Difficulty, result, ShowList );
 							});
 						}
@@ -465,16 +466,16 @@ namespace Gui
 					Explore.Instance.ShowTutorial(
 						EXPLORE_TUTORIAL.SECRET,
 						()=>{
-							GUI_ServerCommunicate.Instance.isWaitingSending = true;
-							Root.Instance.touchManager.enableInput = false;
+							GUI_ServerCommunicate.Instance.show = true;
+							GUI_UserActionEventSetting.SetUseAction(false);
 							ShareExploreDB db = ShareExploreDB.pos;
 							int CategoryIndex = (int)Share.EXPLORE_TYPE.SECRET;
 							System.Action<Share.SERVER_EXPLORE_CODE, Share.SERVER_CODE> secretTutorialCallback = ( Share.SERVER_EXPLORE_CODE exploreCode, Share.SERVER_CODE code )=>{
-								GUI_ServerCommunicate.Instance.isWaitingSending = false;
+								GUI_ServerCommunicate.Instance.show = false;
 								if( exploreCode == Share.SERVER_EXPLORE_CODE.NOMAL && code == Share.SERVER_CODE.NORMAL ){
 									// Input is unlocked only on success; on a failure code it
 									// stays locked.
-									Root.Instance.touchManager.enableInput = true;
+									GUI_UserActionEventSetting.SetUseAction(true);
 								}
 							};
 							db.SetExploreTutorialDoneAsync(  (Share.EXPLORE_TYPE)CategoryIndex, secretTutorialCallback );

@@ -52,7 +52,7 @@ namespace Gui
 		{
 			effectParent.SetActive( false );
 			// Read before Init, which uses it for positions.
-			particleSide = Root.Instance.gameData.exploreType;
+			particleSide = 1f;
 			// Waits until the object has been enabled at least once.
 			while( playable == false ){ yield return null; }
 

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Share;
 
 namespace Gui {
 	/// <summary>
@@ -31,7 +32,7 @@ namespace Gui {
 			_onClickOk = okCallback;
 			// Input is unlocked while the slide plays and locked again in the tween's finish
 			// callback.
-			Root.instance.lockController.isLocked = false;
+			GUI_UserActionEventSetting.SetUseAction(false);
 
 			_background.gameObject.SetActive (true);
 
@@ -56,7 +57,7 @@ namespace Gui {
 			tp.method = UITweener.Method.EaseOutCubic;
 			tp.SetOnFinished (
 				delegate{
-					Root.instance.lockController.isLocked = true;
+					GUI_UserActionEventSetting.SetUseAction(true);
 				}
 			);
 		}
@@ -82,7 +83,7 @@ namespace Gui {
 		
 		
 		public void OnClickAcceptButton(){
-			Root.instance.lockController.isLocked = false;
+			GUI_UserActionEventSetting.SetUseAction(false);
 
 			TweenAlpha.Begin (
 				_background.gameObject,
@@ -103,7 +104,7 @@ namespace Gui {
 			tp.SetOnFinished (
 				delegate{
 					_background.gameObject.SetActive( false );
-					Root.instance.lockController.isLocked = true;
+					GUI_UserActionEventSetting.SetUseAction(true);
 
 
 

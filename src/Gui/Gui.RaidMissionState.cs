@@ -1,4 +1,3 @@
-using Sead;
 using UnityEngine;
 using System.Collections;
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using Sead;
 using UnityEngine;
 
 namespace Gui
@@ -131,10 +130,10 @@ namespace Gui
 
 			// Input is blocked for the duration of the request; every reply path below clears the
 			// block first.
-			GUI_ServerCommunicate.Instance.isBlocked = true;
+			GUI_ServerCommunicate.Instance.show = true;
 			ShareRaid.APIInstance.GetRaidRewardInfoAsync(info.uid, info.baseId, (data, ret_code, ret) =>
 			{
-				GUI_ServerCommunicate.Instance.isBlocked = false;
+				GUI_ServerCommunicate.Instance.show = false;
 
 				if (ret_code == Share.SERVER_RAID_CODE.REWARD_NOT_FOUND)
 				{

@@ -1,5 +1,4 @@
 using System;
-using Sead;
 using UnityEngine;
 
 namespace Gui

@@ -92,9 +92,9 @@ namespace Gui
 
 			// The communication indicator stays on until the helper list arrives, and every path
 			// through the callback switches it off again before anything else happens.
-			SingletonBase<GUI_ServerCommunicate>.instance.isForever = true;
+			SingletonBase<GUI_ServerCommunicate>.instance.show = true;
 			ShareQuestDB.Inst.GetHelperAsync((Share.HelperTroopsData[] result, SERVER_CODE code) => {
-				SingletonBase<GUI_ServerCommunicate>.instance.isForever = false;
+				SingletonBase<GUI_ServerCommunicate>.instance.show = false;
 				if (code != SERVER_CODE.SUCCESS)
 				{
 					GUI_TownB_AlertBasic basicAlert = SingletonBase<GUI_TownB_AlertWindowEx>.instance.spawnController.WindowBasic;
@@ -113,9 +113,9 @@ namespace Gui
 		/// </summary>
 		public void showExplore()
 		{
-			SingletonBase<GUI_ServerCommunicate>.instance.isForever = true;
+			SingletonBase<GUI_ServerCommunicate>.instance.show = true;
 			ShareExploreDB.Inst.GetExloreListAsync((ExploreInfoData result,SERVER_EXPLORE_CODE codeExplore, SERVER_CODE code) => {
-				SingletonBase<GUI_ServerCommunicate>.instance.isForever = false;
+				SingletonBase<GUI_ServerCommunicate>.instance.show = false;
 				// Both the explore-specific code and the general server code must report success.
 				// The explore code is passed on so the alert can show it.
 				if (codeExplore != SERVER_EXPLORE_CODE.GET || code != SERVER_CODE.SUCCESS)
@@ -156,10 +156,10 @@ namespace Gui
 
 		public bool isMainScreenInputable {
 			get {
-				return Root.instance.root3dGameManager.isMainScreenInputable;
+				return GUI_UserActionEventSetting.IsUseAction(null);
 			}
 			set {
-				Root.instance.root3dGameManager.isMainScreenInputable = value;
+				GUI_UserActionEventSetting.SetUseAction(value);
 			}
 		}
 		public string country{
@@ -509,9 +509,9 @@ namespace Gui
 				if( SingletonBase<Load>.instance == null || ! SingletonBase<Load>.instance.isCheckStoreOverTroopsData ){
 					troopsOverAlert.showAlert( true, setDefaultSubMenuEmptyAreaColor );
 				}else{
-					Root.instance.root3dGameManager.isMainScreenInputable = false;
+					GUI_UserActionEventSetting.SetUseAction(false);
 					SingletonBase<GUI_Wait>.instance.WaitForCondition( () => {
-						Root.instance.root3dGameManager.isMainScreenInputable = true;
+						GUI_UserActionEventSetting.SetUseAction(true);
 						troopsOverAlert.showAlert( true, setDefaultSubMenuEmptyAreaColor );
 						}, () => {
 						// This condition reads Load.instance without a null test. It relies on the
@@ -533,9 +533,9 @@ namespace Gui
 				if( SingletonBase<Load>.instance == null || ! SingletonBase<Load>.instance.isCheckStoreOverTroopsData ){
 					itemOverAlert.showAlert( true, setDefaultSubMenuEmptyAreaColor );
 				}else{
-					Root.instance.root3dGameManager.isMainScreenInputable = false;
+					GUI_UserActionEventSetting.SetUseAction(false);
 					SingletonBase<GUI_Wait>.instance.WaitForCondition( () => {
-						Root.instance.root3dGameManager.isMainScreenInputable = true;
+						GUI_UserActionEventSetting.SetUseAction(true);
 						itemOverAlert.showAlert( true, setDefaultSubMenuEmptyAreaColor );
 					}, () => {
 						return SingletonBase<Load>.instance.isCheckStoreOverTroopsData == false;
@@ -610,9 +610,9 @@ namespace Gui
 				raid._RaidInfoData = _RaidInfoData;
 				StartCoroutine( openRaid( _afterWhiteout, callback ) );
 			}else{
-				SingletonBase<GUI_ServerCommunicate>.instance.isForever = true;
+				SingletonBase<GUI_ServerCommunicate>.instance.show = true;
 				ShareRaid.Instance.GetRaidInfoAsync((Share.RaidInfoData result,Share.SERVER_RAID_CODE  rawCodef, SERVER_CODE serverCode) => {
-					SingletonBase<GUI_ServerCommunicate>.instance.isForever = false;
+					SingletonBase<GUI_ServerCommunicate>.instance.show = false;
 					// A missing boss means the event period has ended. The callback gets false,
 					// and dismissing the alert hides the raid entry on the home screen.
 					if(rawCodef == Share.SERVER_RAID_CODE.BOSSINFO_NOT_FOUND){

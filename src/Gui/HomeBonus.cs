@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Master;
 using Gui;
 using System;
 using Share;

@@ -26,7 +26,7 @@ namespace Gui
 		/// <summary>
 		/// The base button has no countdown, so this is always false.
 		/// </summary>
-		public bool IsRemaining24 {
+		public bool isShowTimeLeft {
 			get {
 				return false;
 			}

@@ -45,7 +45,7 @@ namespace Gui
         {
             get
             {
-                return this.Data.RemainTime_BaseDate;
+                return this.Data.LevelUpEndTime;
             }
         }
 
@@ -53,7 +53,7 @@ namespace Gui
         {
             get
             {
-                return this.Data.LevelUpTime_Total;
+                return this.Data.DefaultTime;
             }
         }
 
@@ -61,7 +61,7 @@ namespace Gui
         {
             get
             {
-                return this.Data.RemainTime_Left;
+                return this.Data.RemainTime;
             }
         }
 
@@ -93,9 +93,9 @@ namespace Gui
         {
             // isConnecting stays true until the server callback fires, and the callback is the
             // only place that clears it.
-            SingletonBase<GUI_ServerCommunicate>.Instance.isConnecting = true;
+            SingletonBase<GUI_ServerCommunicate>.Instance.show = true;
             ShareFactoryDB.Instance.LevelUpBaracksUsingJewelAsync((code, result) => {
-                SingletonBase<GUI_ServerCommunicate>.Instance.isConnecting = false;
+                SingletonBase<GUI_ServerCommunicate>.Instance.show = false;
                 // The confirm window is hidden whether or not the call succeeded; checkServerCode
                 // reports any error afterwards.
                 alertWindos.hide();

@@ -21,7 +21,7 @@ namespace Gui
             }
         }
 
-        override public Share.FactoryBaseData Data
+        override public Share.FactoryBaseData FactoryData
         {
             get
             {
@@ -36,11 +36,11 @@ namespace Gui
             }
         }
 
-        override public DateTime StartTime
+        override public DateTime BaseDate
         {
             get
             {
-                return data.start_time;
+                return data.LevelUpEndTime;
             }
         }
 
@@ -48,18 +48,18 @@ namespace Gui
         {
             get
             {
-                return data.total_time;
+                return data.DefaultTime;
             }
         }
-        override public TimeSpan CurrentTime
+        override public TimeSpan TimeLeft
         {
             get
             {
-                return data.current_time;
+                return data.RemainTime;
             }
         }
 
-        override public GUI_TownB_ProgressButton.ProgressType Type
+        override public GUI_TownB_ProgressButton.ProgressType ButtonProgressType
         {
             get
             {
@@ -85,11 +85,11 @@ namespace Gui
         {
             // The wait state and the confirm dialog are both closed in the callback before the
             // codes are checked, whatever the result.
-            SingletonBase<GUI_ServerCommunicate>.Instance.WaitRequestResponse = true;
+            SingletonBase<GUI_ServerCommunicate>.Instance.show = true;
             ShareFactoryDB.Instance.LevelUpDefenseUsingJewelAsync(
                 delegate(SERVER_DEFENSE_CODE e_code, SERVER_CODE s_code)
                 {
-                    SingletonBase<GUI_ServerCommunicate>.Instance.WaitRequestResponse = false;
+                    SingletonBase<GUI_ServerCommunicate>.Instance.show = false;
                     ac.hide();
 
                     checkServerCode((int)e_code, s_code);

@@ -212,7 +212,7 @@ namespace Gui
 
         protected virtual void Start()
         {
-            if (this.FactoryData.IsLevelUpProcessing)
+            if (this.FactoryData.IsLevelUp)
             {
                 this.Button.btState = HomeBtSubWithTimeProc.State.processing;
                 if (this.timeCoroutine == null)

@@ -44,7 +44,7 @@ namespace Gui
         {
             get
             {
-                return this.Data.RemainTime_BaseDate;
+                return this.Data.LevelUpEndTime;
             }
         }
 
@@ -52,7 +52,7 @@ namespace Gui
         {
             get
             {
-                return this.Data.LevelUpTime_Total;
+                return this.Data.DefaultTime;
             }
         }
 
@@ -60,7 +60,7 @@ namespace Gui
         {
             get
             {
-                return this.Data.RemainTime_Left;
+                return this.Data.RemainTime;
             }
         }
 
@@ -90,9 +90,9 @@ namespace Gui
         {
             // Blocks further input until the server replies. The callback clears the flag whatever
             // the result.
-            SingletonBase<GUI_ServerCommunicate>.Instance.isConnecting = true;
+            SingletonBase<GUI_ServerCommunicate>.Instance.show = true;
             ShareFactoryDB.Instance.LevelUpPlantUsingJewelAsync((code, result) => {
-                SingletonBase<GUI_ServerCommunicate>.Instance.isConnecting = false;
+                SingletonBase<GUI_ServerCommunicate>.Instance.show = false;
                 // The confirm window closes before any error alert appears.
                 alertWindos.hide();
                 this.checkServerCode((int) code, result);

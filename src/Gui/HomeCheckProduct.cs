@@ -39,7 +39,7 @@ namespace Gui
         /// </summary>
         private bool checkResponse(SERVER_PLANT_CODE errorcode, SERVER_CODE result)
         {
-            SingletonBase<GUI_ServerCommunicate>.Instance.isConnecting = false;
+            SingletonBase<GUI_ServerCommunicate>.Instance.show = false;
             if ((errorcode == SERVER_PLANT_CODE.SUCCESS) && (result == SERVER_CODE.SUCCESS))
             {
                 return true;
@@ -51,11 +51,11 @@ namespace Gui
         protected override void completeWithJewel(GUI_TownB_AlertConfirmBuy alert)
         {
             GUI_TownB_AlertConfirmBuy alertWindos = alert;
-            SingletonBase<GUI_ServerCommunicate>.Instance.isConnecting = true;
+            SingletonBase<GUI_ServerCommunicate>.Instance.show = true;
             // The bool argument picks the guardian line when true and the weapon-material line
             // otherwise.
             ShareProduction.Instance.PlantEndUsingJewelAsync(this.ProductType == Share.ProductType.GURDIAN, (code, result) => {
-                SingletonBase<GUI_ServerCommunicate>.Instance.isConnecting = false;
+                SingletonBase<GUI_ServerCommunicate>.Instance.show = false;
                 alertWindos.hide();
                 this.checkServerCode((int) code, result);
             });
@@ -64,7 +64,7 @@ namespace Gui
         private void getProductedItem()
         {
             GUI_TownB_GetItem alertWindow = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.alerts.getItem;
-            SingletonBase<GUI_ServerCommunicate>.Instance.isConnecting = true;
+            SingletonBase<GUI_ServerCommunicate>.Instance.show = true;
             string title = "錬成結果";
             if (this.ProductType == Share.ProductType.GURDIAN)
             {

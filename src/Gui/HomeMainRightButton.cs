@@ -132,5 +132,7 @@ namespace Gui
             labelLimit.gameObject.SetActive( true );
             labelLimitTime.text = ShareUtils.ToTimeString( timeLeft, LIMIT_STR );
         }
+
+        public bool isShowTimeLeft { get { return true; } }
     }
 }

@@ -212,8 +212,8 @@ namespace Gui
 					Application.OpenURL(url);
 					// Play updates are paused while the browser opens and turned back on after 0.2
 					// seconds.
-					Root.instance.observableEvents.playUpdateEnabled = false;
-					SingletonBase<GUI_Wait>.instance.WaitForSeconds(() => Root.instance.observableEvents.playUpdateEnabled = true, 0.2f);
+					GUI_UserActionEventSetting.SetUseAction(false);
+					SingletonBase<GUI_Wait>.instance.WaitForSeconds(() => GUI_UserActionEventSetting.SetUseAction(true), 0.2f);
 				}
 			}, null);
 		}

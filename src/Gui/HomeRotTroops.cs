@@ -106,7 +106,7 @@ namespace Gui
 			if (!Root.current.isInitFinish) {
 				return true;
 			}
-			Camera uiCam = Root.instance.guiRoot.camera;
+			Camera uiCam = Root.instance.cameraForUi.GetComponent<Camera>();
 			Ray ray = uiCam.ScreenPointToRay(Input.mousePosition);
 			return Physics.Raycast(ray, 100, layerFront);
 		}

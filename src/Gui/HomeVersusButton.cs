@@ -39,6 +39,8 @@ namespace Gui
 		public void setTimeLeft(TimeSpan remainingTime)
 		{
 		}
+
+		public bool isShowTimeLeft { get { return false; } }
 		#endregion
 
 		#region アクティブ状態

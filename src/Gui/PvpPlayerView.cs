@@ -1,7 +1,6 @@
 using UnityEngine;
 using Share;
 using System;
-using Singleton;
 
 
 namespace Gui

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Text;
-using Common;
 using UnityEngine;
 
 namespace Gui
@@ -250,10 +249,10 @@ namespace Gui
             }
 
             // 開催できるかどうかチェックをして、次の遷移を決める
-            GUI_ServerCommunicate._Sgl.isShow = true;
+            GUI_ServerCommunicate._Sgl.show = true;
             ShareRaid._Sgl.GetRaidInfoAsync( (raidInfoData, serverRaidCode, serverCode) =>
             {
-                GUI_ServerCommunicate._Sgl.isShow = false;
+                GUI_ServerCommunicate._Sgl.show = false;
 
                 // 指定の開催期間外
                 if ( serverRaidCode == Share.SERVER_RAID_CODE.BOSSINFO_NOT_FOUND )

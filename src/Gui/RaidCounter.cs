@@ -35,6 +35,8 @@ namespace Gui
 
         public int numberOfLength;
 
+        public int count { get { return numberOfLength; } set { numberOfLength = value; } }
+
         [SerializeField]
         int m_depth;
 

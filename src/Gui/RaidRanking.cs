@@ -21,7 +21,7 @@ namespace Gui
 		public void showRanking (Share.RaidInfoData info) {
 			// Marks a request in flight; every path of the callback clears it before anything
 			// else.
-			SingletonBase<GUI_ServerCommunicate>.Instance.pendingState = true;
+			SingletonBase<GUI_ServerCommunicate>.Instance.show = true;
 
 			this._raidInfo = info;
 
@@ -30,7 +30,7 @@ namespace Gui
 			this._requestOption.ch = info.ch;
 
 			ShareRaid.API.GetRaidRankingInfoAsync (this._requestOption, (Share.RaidRankingData ranking, Share.SERVER_RAID_CODE raid_code, Share.SERVER_CODE code) => {
-				SingletonBase<GUI_ServerCommunicate>.Instance.pendingState = false;
+				SingletonBase<GUI_ServerCommunicate>.Instance.show = false;
 
 				// A missing ranking sends the player home instead of showing an error.
 				if (raid_code == Share.SERVER_RAID_CODE.RANKING_NOT_FOUND) {
@@ -213,9 +213,9 @@ namespace Gui
 			// is shown.
 			option.cl = this._rankingData.param;
 
-			SingletonBase<GUI_ServerCommunicate>.Instance.pendingState = true;
+			SingletonBase<GUI_ServerCommunicate>.Instance.show = true;
 			ShareRaid.API.GetRaidRankingInfoAsync (option, (Share.RaidRankingData ranking, Share.SERVER_RAID_CODE raid_code, Share.SERVER_CODE code) => {
-				SingletonBase<GUI_ServerCommunicate>.Instance.pendingState = false;
+				SingletonBase<GUI_ServerCommunicate>.Instance.show = false;
 
 				if (raid_code != Share.SERVER_RAID_CODE.DEFAULT || code != Share.SERVER_CODE.DEFAULT) {
 					ShareAction.API.GameAction (Share.ACTION.TAP);

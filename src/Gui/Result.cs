@@ -297,7 +297,7 @@ namespace Gui
 		private void StartResult( ShareBattleResult shareBattleResult, string[] cloudIDs = null, System.Action actionAfterFinish = null)
 		{
 			// Input is turned off until ten frames after the opening tweens start.
-			Root.NetworkAccepter.desableAccepter = false;
+			GUI_UserActionEventSetting.SetUseAction(false);
 			_window.gameObject.SetActive(true);
 			_actionAfterFinish = actionAfterFinish;
 			TweenAlpha backTween = TweenAlpha.Begin(_backColor.gameObject, 0.5f, 0.5f);
@@ -366,7 +366,7 @@ namespace Gui
 				_complete_alpha.PlayForward();
 
 				SingletonBase<GUI_Wait>.instance.WaitForFrame(() => {
-						Root.NetworkAccepter.desableAccepter = true;
+						GUI_UserActionEventSetting.SetUseAction(true);
 					}, 10);
 			}, true);
 		}

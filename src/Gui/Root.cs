@@ -213,6 +213,19 @@ namespace Gui
 			}
 		}
 
+		// The same root under the other names the callers use.
+		public static Root instance { get { return Instance; } }
+		public static Root Current { get { return Instance; } }
+		public static Root current { get { return Instance; } }
+		public static Root GetInstance { get { return Instance; } }
+		public static Root rbj { get { return Instance; } }
+		public static Root _Sgl { get { return Instance; } }
+		public static Root novel { get { return Instance; } }
+		public static Root battle { get { return Instance; } }
+		public static Root tutorialRoot { get { return Instance; } }
+		public static Root screen { get { return Instance; } }
+		public static Root canvas { get { return Instance; } }
+
 		public UIRoot uiRoot { get { return _uiRoot; } }
 
 		public UICamera cameraForUi { get { return _cameraForUi; } }
@@ -233,6 +246,12 @@ namespace Gui
 				return result;
 			}
 		}
+
+		// The same home under the other names the callers use.
+		public static IHome CurrentHome { get { return home; } }
+		public static IHome HomeInstance { get { return home; } }
+		public static IHome MainGui { get { return home; } }
+		public static IHome homeParam { get { return home; } }
 
 		#endregion
 
@@ -585,7 +604,14 @@ namespace Gui
 			setupPrefab<GUI_TownB_SearchWaitWindow> ();
 
 			setupPrefab<TapEffect> ();
+
+			isInitFinish = true;
 		}
+
+		/// <summary>
+		/// True once Awake has set up the common overlays.
+		/// </summary>
+		public bool isInitFinish { get; private set; }
 
 
 

@@ -108,10 +108,10 @@ namespace Gui
 				() => {
 					// The communicating flag is held for the length of the cancel request and
 					// cleared before handling the result.
-					SingletonBase<GUI_ServerCommunicate>.instance.isCommunicating = true;
+					SingletonBase<GUI_ServerCommunicate>.instance.show = true;
 					SharePvp.PvpInstance.CancelPvpBattleAsync(
 						( battleCode, serverCode ) => {
-							SingletonBase<GUI_ServerCommunicate>.instance.isCommunicating = false;
+							SingletonBase<GUI_ServerCommunicate>.instance.show = false;
 							if ( battleCode != Share.SERVER_BATTLE_CODE.NONE ||	serverCode != Share.SERVER_CODE.NONE ) {
 								act.Invoke( false );
 								alert.hide();

@@ -57,6 +57,8 @@ namespace Gui
 		/// </summary>
 		public void setTimeLeft(System.TimeSpan timeLeft){}
 
+		public bool isShowTimeLeft { get { return false; } }
+
 		#endregion
 	}
 }

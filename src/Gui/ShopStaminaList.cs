@@ -27,7 +27,7 @@ namespace Gui
 			_itemDataSetCache = itemDataSet;
 		}
 
-		public Share.ShopItemData[] ࡍ
+		public Share.ShopItemData[] shopItemTable
 		{
 			get { return m_StaminaDataSet; }
 		}
@@ -85,10 +85,10 @@ namespace Gui
 			GUI_TownB_AlertConfirmBuy confirm = SingletonBase<GUI_TownB_AlertWindowEx>.rbp.qmi.ࢦ;
 			confirm.show(staminaData, Share.SHOP_TYPE.STAMINA, () =>
 			{
-				SingletonBase<GUI_ServerCommunicate>.rbp.ࠑ = true;
+				SingletonBase<GUI_ServerCommunicate>.rbp.show = true;
 				ShareShop.qaj.BuyStaminaAsync(staminaData, (shopCode, serverCode) =>
 				{
-					SingletonBase<GUI_ServerCommunicate>.rbp.ࠑ = false;
+					SingletonBase<GUI_ServerCommunicate>.rbp.show = false;
 
 					// エラーがあったら表示
 					if (shopCode != Share.SERVER_SHOP_CODE.NONE || serverCode != Share.SERVER_CODE.NONE) {

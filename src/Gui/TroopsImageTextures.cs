@@ -29,11 +29,28 @@ namespace Gui
 			this.sleeve = sleeve;
 		}
 
+		// The loader fills a new one in as it decodes the image.
+		public TroopsImageTextures ()
+		{
+		}
+
 		#endregion
 
 
 
 		#region INSTANCE PROPERTIES
+
+		// The main (colour) texture and the alpha texture under the names the callers use.
+		public Texture2D texture {
+			get { return tex; }
+			set { tex = value; }
+		}
+
+		public Texture2D mainTexture { get { return tex; } }
+
+		public Texture2D alphaTexture { get { return sleeve; } }
+
+		public Sprite sprite { get; set; }
 
 		public Texture2D tex {
 			get { return _tex; }
@@ -57,7 +74,9 @@ namespace Gui
 		{
 			// Passing true also unloads objects loaded from the bundle, which leaves tex and
 			// sleeve unusable afterwards.
-			assetBundle.Unload (true);
+			// One filled in by the loader holds no bundle: the loader has already unloaded it.
+			if (assetBundle != null)
+				assetBundle.Unload (true);
 		}
 
 		#endregion

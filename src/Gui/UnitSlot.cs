@@ -1,7 +1,4 @@
-using GameDefine;
-using Message;
 using Share;
-using Shared.Definition;
 using UnityEngine;
 
 namespace Gui

@@ -14,7 +14,7 @@ namespace Gui
 
 		private void Awake()
 		{
-			setting = Root.Instance.UserActionEvent;
+			setting = Root.Instance.userActionEventSetting;
 		}
 
 		private void Update()

@@ -164,7 +164,7 @@ namespace Gui.home
 					return;
 				}
 
-				var direction = (prev < value)? GUI_TownB_EditView.Direction.Left : GUI_TownB_EditView.Direction.Right;
+				var direction = (prev < value)? GUI_TownB_EditView.Direction.left : GUI_TownB_EditView.Direction.right;
 				swap(direction);
 			}
 		}

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using Gui;
 using evrovel.unity;
-using iptCommon;
 using Share;
 
 namespace Gui.home

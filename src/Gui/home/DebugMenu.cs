@@ -106,7 +106,7 @@ namespace Gui.home
 			// menu is gone.
 			if( cmdMap[Command.showLoginBonus].isToggled ){
 				cmdMap[Command.showLoginBonus].isToggled = false;
-				SingletonBase<GUI_TownB_AlertWindowEx>.instance.alertWindows.alertLoginBonus.show(
+				SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertLoginBonus.show(
 					SingletonBase<HomeSampleScript>.instance.dummyData.loginBonusInfo,
 					onCloseButtonClick : () => {
 						Debug.Log("Close");

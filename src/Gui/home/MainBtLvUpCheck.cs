@@ -8,9 +8,9 @@ namespace Gui.home
   /// </summary>
   public abstract class MainBtLvUpCheck : MonoBehaviour
   {
-    public abstract FactoryBaseData factoryData { get; }
+    public abstract FactoryBaseData FactoryData { get; }
 
-    public abstract IHasLvUpIcon lvUpIcon { get; }
+    public abstract IHasLvUpIcon LvUpIcon { get; }
 
     protected abstract void registEvt();
 
@@ -24,7 +24,7 @@ namespace Gui.home
 
     protected void OnEnable()
     {
-      this.lvUpIcon.showLvUpIcon(this.factoryData.canLvUp);
+      this.LvUpIcon.showLvUpIcon(this.FactoryData.canLvUp);
     }
 
     private void OnDestroy()

@@ -11,7 +11,7 @@ namespace Gui.pvp.detail {
 
         [Range(-100, 0), SerializeField] float _padding = -20;
 
-        public override PVP_TYPE type {
+        public override PVP_TYPE OwnerPVP_Type {
             get { return PVP_TYPE.DEFENSE; }
         }
 

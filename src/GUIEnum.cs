@@ -1,0 +1,46 @@
+// Enumerations shared by the GUI scripts (button look, main contents, unit cell layout).
+// Written from their callers: GUI_SpriteName.GetButtonIcon, GUI_TownB_AlertConfirmBasic,
+// GUI_TownB_Properties / GUI_TownB_OtherMenuInfo and GUI_TownB_UnitSimpleView.
+namespace GUIEnum
+{
+	/// <summary>ボタンの色.</summary>
+	public enum ButtonColor
+	{
+		blue,
+		red,
+		yellow,
+		green,
+		deepRed,
+	}
+
+	/// <summary>ボタンの大きさ.</summary>
+	public enum ButtonSize
+	{
+		L,
+		M,
+		S,
+	}
+
+	/// <summary>メインコンテンツ.</summary>
+	public enum MainContents
+	{
+		None,
+		Option,
+		JewelCheck,
+		Inbox,
+	}
+
+	/// <summary>部隊アイコンの表示タイプ.</summary>
+	public enum UnitSimpleViewType
+	{
+		NONE,
+		normal,
+		lvOnly,
+		helper,
+		withWeapon,
+		party,
+		defense,
+		pvpAttack,
+		pvpDefense,
+	}
+}

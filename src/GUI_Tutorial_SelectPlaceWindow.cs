@@ -1,0 +1,17 @@
+using UnityEngine;
+
+/// <summary>
+/// Tutorial window that asks for an area (birthplace or where the player lives) with the area
+/// picker under it; OK hands the picked area to callback.
+/// </summary>
+public class GUI_Tutorial_SelectPlaceWindow : GUI_Tutorial_BaseWindow
+{
+	public System.Action<Share.AREA> callback;
+
+	public void OnClickAccept()
+	{
+		var selection = Gui.Root.FindComponentInChildren<GUI_TownB_AreaSelection>(transform);
+		if (callback != null)
+			callback(selection.CurrentArea);
+	}
+}

@@ -1,0 +1,47 @@
+using System;
+
+/// <summary>
+/// The small holders that GameDataHolder.cs keeps in its fields and that no file declares,
+/// written from how GameDataHolder uses them.
+/// </summary>
+public partial class GameDataHolder
+{
+	/// <summary>The PvP shield: how much vitality it adds and how much time it cuts.</summary>
+	[Serializable]
+	public class ShieldParameter
+	{
+		public int VitalityUp;
+		public int CutTime;
+	}
+
+	/// <summary>Values the player data has changed to since the data was set up.</summary>
+	public class ChangedValuesStatus
+	{
+	}
+
+	/// <summary>The player values GameDataHolder keeps itself (experience). A struct: nothing makes one.</summary>
+	struct DummyPlayerDB
+	{
+		public long Exp;
+	}
+
+	/// <summary>Development-mode overrides; 0 or less means none. A struct: nothing makes one.</summary>
+	struct DevelopValuesStatus
+	{
+		public int BarracksMaxSpace;
+		public int DefenseMaxSpace;
+	}
+
+	/// <summary>The player's own troops and parties, kept while rental troops stand in for them.</summary>
+	class BackupTroopsPropeties
+	{
+		public Share.TroopsData[] m_Propeties;
+		public Share.TroopsPartyInformation[] m_Parties;
+
+		public BackupTroopsPropeties(Share.TroopsData[] propeties, Share.TroopsPartyInformation[] parties)
+		{
+			m_Propeties = propeties;
+			m_Parties = parties;
+		}
+	}
+}

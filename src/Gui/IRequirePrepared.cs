@@ -1,0 +1,13 @@
+using System.Collections;
+
+namespace Gui
+{
+	/// <summary>
+	/// A content screen that needs a preparing coroutine run before it is shown
+	/// (GUI_TownB_MainContentController waits on it before opening the screen).
+	/// </summary>
+	public interface IRequirePrepared
+	{
+		IEnumerator prepare ();
+	}
+}

@@ -1,0 +1,42 @@
+using System;
+
+namespace Gui
+{
+	/// <summary>
+	/// The home screen that the town, world map and battle screens talk to. Gui.Root.home hands
+	/// out Gui.Home, or GUI_TownB_Properties when no Home is present; both implement it.
+	/// Written from its callers, with the members both implementers hold.
+	/// </summary>
+	public interface IHome
+	{
+		GUI_TownB_WorldMap worldMap { get; }
+
+		void ShowWorldMap(bool isOpenQuest, Share.HelperTroopsData[] helpers, Action<bool> callOnComplete = null, bool bCheckStoreOver = true);
+
+		void HideWorldMap();
+
+		void ShowDefenseContent(int factoryIndex);
+
+		void ShowPartyCostOverAlert(int needPartyNum);
+
+		void ShowHelperInfo(int members, int leaders, int plusFriendPoint, Action onClose);
+
+		void ShowDefenseInfo(int attackCount, int plusScore, Action onClose);
+
+		void ShowMessageInfo(int count, Action onClose);
+
+		void HideBasicAlert();
+
+		void showFullHtmlWindow(string titleString, string url, Action onClose = null);
+
+		void hideFullHtmlWindow();
+
+		void updateCastleInfoUI();
+
+		void BackHome(bool isClose = true);
+
+		void invisibleSubMenuEmptyArea();
+
+		void setDefaultSubMenuEmptyAreaColor();
+	}
+}

@@ -1,0 +1,17 @@
+using System;
+
+namespace Gui.home
+{
+	/// <summary>
+	/// A home button that shows event information (written from CheckHomeInfo, which feeds it the
+	/// info text and, when isShowTimeLeft, the remaining time).
+	/// </summary>
+	public interface IHomeInformation
+	{
+		bool isShowTimeLeft { get; }
+
+		void setInfoLabel(string text);
+
+		void setTimeLeft(TimeSpan timeLeft);
+	}
+}

@@ -1,0 +1,10 @@
+namespace Share
+{
+	public enum BALLOON_ICON_TYPE
+	{
+		EXCLAMATION,
+		TREASURE_BOX,
+		JEWEL,
+		CRACKER
+	}
+}

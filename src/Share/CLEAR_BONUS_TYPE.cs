@@ -1,0 +1,9 @@
+namespace Share
+{
+	public enum CLEAR_BONUS_TYPE
+	{
+		GENERAL,
+		WEAPON,
+		JEWEL
+	}
+}

@@ -1,0 +1,11 @@
+namespace Share
+{
+	public enum COMBO_COLOR
+	{
+		BLUE,
+		GREEN,
+		YELLOW,
+		ORANGE,
+		RED
+	}
+}

@@ -1,0 +1,10 @@
+namespace Share
+{
+	public enum EDIT_TYPE
+	{
+		NONE,
+		PARTY,
+		DEFENSE,
+		EXPLORE
+	}
+}

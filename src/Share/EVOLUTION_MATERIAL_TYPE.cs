@@ -1,0 +1,9 @@
+namespace Share
+{
+	public enum EVOLUTION_MATERIAL_TYPE
+	{
+		BODY,
+		SPIRIT,
+		TECHNICAL
+	}
+}

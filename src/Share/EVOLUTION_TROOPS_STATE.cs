@@ -1,0 +1,11 @@
+namespace Share
+{
+	public enum EVOLUTION_TROOPS_STATE
+	{
+		EVOLUTION,
+		NO_EVOLUTION,
+		LACK_LEVEL,
+		LACK_MATERIAL,
+		LACK_GOLD
+	}
+}

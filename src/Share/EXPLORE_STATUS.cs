@@ -1,0 +1,9 @@
+namespace Share
+{
+	public enum EXPLORE_STATUS
+	{
+		NONE,
+		EXPLORING,
+		FINISHED
+	}
+}

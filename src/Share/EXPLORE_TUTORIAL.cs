@@ -1,0 +1,10 @@
+namespace Share
+{
+	public enum EXPLORE_TUTORIAL
+	{
+		SPOT,
+		PARTY,
+		EXPLORE,
+		SECRET
+	}
+}

@@ -1,0 +1,6 @@
+namespace Share
+{
+	public class PvpTutorialData
+	{
+	}
+}

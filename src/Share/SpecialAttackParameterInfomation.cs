@@ -1,0 +1,47 @@
+using System;
+
+namespace Share
+{
+	/// <summary>
+	/// What the screens show of a special attack (master data; GameData.SpecialAttackParameter.Info).
+	/// Its number is read as no, SpecialAttackNo, SpecialAttackID, specialAttackParameterId
+	/// and qbd; its max skill level as SkillMaxLevel and qbh.
+	/// </summary>
+	[Serializable]
+	public class SpecialAttackParameterInfomation
+	{
+		public int no;
+		public string name;
+		public int iconIndex;
+		public float attackTime;
+		public int consumeCount;
+		public GameData.SPECIAL_ATTACK_TYPE type;
+		public int levelUpID;
+		public int SkillMaxLevel;
+		public string ExplainText = string.Empty;
+
+		public SpecialAttackParameterInfomation()
+		{
+		}
+
+		public SpecialAttackParameterInfomation(int no, string name, int iconIndex, float attackTime, int consumeCount, GameData.SPECIAL_ATTACK_TYPE type, int levelUpID)
+		{
+			this.no = no;
+			this.name = name;
+			this.iconIndex = iconIndex;
+			this.attackTime = attackTime;
+			this.consumeCount = consumeCount;
+			this.type = type;
+			this.levelUpID = levelUpID;
+		}
+
+		public int SpecialAttackNo { get { return no; } }
+		public int SpecialAttackID { get { return no; } }
+		public int SpecialAttackParamID { get { return no; } }
+		public int specialAttackParameterId { get { return no; } }
+		public int qbd { get { return no; } }
+		public int qbh { get { return SkillMaxLevel; } }
+		public string Name { get { return name; } }
+		public string effectText { get { return ExplainText; } }
+	}
+}

@@ -1,0 +1,62 @@
+using System;
+
+namespace Share
+{
+	/// <summary>
+	/// A troop kind's master data: its fixed parameters (qcg, also PLVMaster / Status), its
+	/// descriptive data (ࢢ, also TroopsData) and its special attack (ࡓ). One per troop number,
+	/// built by GameDataHolder.CreateTroopsInfos; TroopsData extends it with one owned troop.
+	/// </summary>
+	[Serializable]
+	public class TroopsInformation
+	{
+		[UnityEngine.SerializeField]
+		TroopsParameterInformation m_parameter = new TroopsParameterInformation();
+
+		[UnityEngine.SerializeField]
+		TroopsDetailParameterInformation m_detail = new TroopsDetailParameterInformation();
+
+		[UnityEngine.SerializeField]
+		SpecialAttackParameterInfomation m_specialAttack;
+
+		public TroopsInformation()
+		{
+		}
+
+		/// <summary>Shares info's master data (not a copy); a null info gives blank data.</summary>
+		public TroopsInformation(TroopsInformation info)
+		{
+			if (info != null)
+			{
+				m_parameter = info.m_parameter;
+				m_detail = info.m_detail;
+				m_specialAttack = info.m_specialAttack;
+			}
+		}
+
+		public TroopsParameterInformation qcg { get { return m_parameter; } set { m_parameter = value; } }
+		public TroopsParameterInformation PLVMaster { get { return m_parameter; } set { m_parameter = value; } }
+		public TroopsParameterInformation Status { get { return m_parameter; } }
+		public TroopsParameterInformation ࢪ { get { return m_parameter; } }
+
+		public TroopsDetailParameterInformation ࢢ { get { return m_detail; } set { m_detail = value; } }
+		public TroopsDetailParameterInformation TroopsData { get { return m_detail; } }
+
+		/// <summary>the troop's special attack, when it has one</summary>
+		public SpecialAttackParameterInfomation ࡓ { get { return m_specialAttack; } set { m_specialAttack = value; } }
+		public SpecialAttackParameterInfomation SpecialAttackParam { get { return m_specialAttack; } set { m_specialAttack = value; } }
+
+		/// <summary>the special attack's number (0: none)</summary>
+		public int qch { get { return m_detail.SpecialAttackNo; } }
+
+		public int TroopsNo { get { return m_parameter.TroopsID; } }
+
+		/// <summary>A new owned troop of this kind at level 1.</summary>
+		public TroopsData GetTroopsLevel1Data()
+		{
+			TroopsData data = new TroopsData(this);
+			data.Level = 1;
+			return data;
+		}
+	}
+}

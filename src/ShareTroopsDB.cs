@@ -1,0 +1,194 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Share;
+
+/// <summary>
+/// The troops data base: the master data of every troop kind (ࢎ) and of the level table (ࠄ),
+/// the player's troops (ࠅ), the offense parties and the helpers offered for a quest.
+/// GameDataHolder fills it from the master data and the server's answers.
+/// </summary>
+public class ShareTroopsDB
+{
+	/// <summary>how many offense parties the player has</summary>
+	public const int PARTY_NUM = 5;
+
+	static ShareTroopsDB s_instance;
+
+	public static ShareTroopsDB Instance { get { if (s_instance == null) { s_instance = new ShareTroopsDB(); } return s_instance; } }
+	public static ShareTroopsDB instance { get { return Instance; } }
+	public static ShareTroopsDB Inst { get { return Instance; } }
+	public static ShareTroopsDB TroopsDB { get { return Instance; } }
+	public static ShareTroopsDB current { get { return Instance; } }
+	public static ShareTroopsDB getInstance { get { return Instance; } }
+	public static ShareTroopsDB pos { get { return Instance; } }
+	public static ShareTroopsDB ࡉ { get { return Instance; } }
+	public static ShareTroopsDB GetDB() { return Instance; }
+	public static ShareTroopsDB GetInstance() { return Instance; }
+
+	/// <summary>Drops the data base; the next Instance starts empty.</summary>
+	public static void RemoveInstance() { s_instance = null; }
+
+	TroopsInformation[] m_infos = new TroopsInformation[0];
+	TroopsLevelParameterInformation[] m_levelInfos = new TroopsLevelParameterInformation[0];
+	TroopsData[] m_dataSet = new TroopsData[0];
+	TroopsPartyInformation[] m_parties;
+	HelperTroopsData[] m_helpers = new HelperTroopsData[0];
+
+	ShareTroopsDB()
+	{
+		m_parties = Enumerable.Range(0, PARTY_NUM).Select(i => new TroopsPartyInformation(i)).ToArray();
+	}
+
+	/// <summary>every troop kind's master data</summary>
+	public TroopsInformation[] ࢎ { get { return m_infos; } set { m_infos = value ?? new TroopsInformation[0]; } }
+
+	/// <summary>the level table</summary>
+	public TroopsLevelParameterInformation[] ࠄ { get { return m_levelInfos; } set { m_levelInfos = value ?? new TroopsLevelParameterInformation[0]; } }
+
+	/// <summary>the player's troops</summary>
+	public TroopsData[] ࠅ { get { return m_dataSet; } set { m_dataSet = value ?? new TroopsData[0]; } }
+
+	public TroopsInformation[] GetInfos() { return m_infos; }
+	public TroopsData[] GetDataSet() { return m_dataSet; }
+	public int GetDataSetNum() { return m_dataSet.Length; }
+
+	public TroopsInformation GetTroopsInfoByNo(int troopsNo)
+	{
+		return m_infos.FirstOrDefault(info => info != null && info.PLVMaster.TroopsID == troopsNo);
+	}
+
+	public TroopsData GetTroopsDataByUid(int uid)
+	{
+		return m_dataSet.FirstOrDefault(data => data != null && data.UID == uid);
+	}
+
+	public TroopsData FirstTroopsData(Func<TroopsData, bool> predicate)
+	{
+		return m_dataSet.FirstOrDefault(data => data != null && predicate(data));
+	}
+
+	/// <summary>a new level-1 troop of the kind troopsNo, or null for an unknown kind</summary>
+	public TroopsData GetTroopsLevel1DataByNo(int troopsNo)
+	{
+		TroopsInformation info = GetTroopsInfoByNo(troopsNo);
+		return (info != null) ? info.GetTroopsLevel1Data() : null;
+	}
+
+	/// <summary>how many troops of the kind troopsNo the player has</summary>
+	public int GetStoreNumOfTroops(int troopsNo)
+	{
+		return m_dataSet.Count(data => data != null && data.TroopsNo == troopsNo);
+	}
+
+	/// <summary>the troop numbers of the kinds that pass filter (all kinds for a null filter)</summary>
+	public int[] GetExistTroopsNos(Func<TroopsInformation, bool> filter)
+	{
+		return m_infos.Where(info => info != null && (filter == null || filter(info))).Select(info => info.PLVMaster.TroopsID).ToArray();
+	}
+
+	/// <summary>Takes the troop uid out of the player's troops and out of every party.</summary>
+	public void DeleteTroopsData(int uid)
+	{
+		m_dataSet = m_dataSet.Where(data => data == null || data.UID != uid).ToArray();
+		foreach (TroopsPartyInformation party in m_parties)
+		{
+			int slot = party.FindSlotIndex(uid);
+			if (slot >= 0)
+			{
+				party.SetTroopsUid(slot, 0);
+			}
+		}
+	}
+
+	public void DeleteTroopsData(TroopsData[] troops)
+	{
+		if (troops == null)
+		{
+			return;
+		}
+		foreach (TroopsData data in troops)
+		{
+			if (data != null)
+			{
+				DeleteTroopsData(data.UID);
+			}
+		}
+	}
+
+	/// <summary>
+	/// The exp needed to go from level fromLevel to level toLevel: the Exp of each level row
+	/// above fromLevel up to toLevel of the troop kind's level type. The limit exceeds done
+	/// do not change the table.
+	/// </summary>
+	public long SumTotalExpRequireLevelUp(TroopsInformation info, int limitExceedCount, int toLevel, int fromLevel)
+	{
+		if (info == null)
+		{
+			return 0;
+		}
+		TroopsParameterInformation param = info.PLVMaster;
+		return m_levelInfos
+			.Where(row => row != null && row.LevelType == param.LevelType && row.LvTypeSubIndex == param.LvTypeSubIndex && fromLevel < row.Level && row.Level <= toLevel)
+			.Sum(row => (long)row.Exp);
+	}
+
+	public long SumTotalExpRequireLevelUp(int troopsNo, int limitExceedCount, int toLevel, int fromLevel)
+	{
+		return SumTotalExpRequireLevelUp(GetTroopsInfoByNo(troopsNo), limitExceedCount, toLevel, fromLevel);
+	}
+
+	// parties
+
+	public TroopsPartyInformation[] GetParties() { return m_parties; }
+
+	public TroopsPartyInformation GetPartyByIndex(int partyIndex)
+	{
+		return (0 <= partyIndex && partyIndex < m_parties.Length) ? m_parties[partyIndex] : null;
+	}
+
+	/// <summary>Puts uid into slot of the party partyIndex (slot 0: leader).</summary>
+	public void ExchangeTroopsInParty(int partyIndex, int slot, int uid)
+	{
+		TroopsPartyInformation party = GetPartyByIndex(partyIndex);
+		if (party != null)
+		{
+			party.SetTroopsUid(slot, uid);
+		}
+	}
+
+	/// <summary>The party's leader and its four sub troops (null for empty slots).</summary>
+	public void GetTroopsDataInParty(int partyIndex, out TroopsData leader, out TroopsData[] subTroops)
+	{
+		TroopsPartyInformation party = GetPartyByIndex(partyIndex);
+		if (party == null)
+		{
+			leader = null;
+			subTroops = new TroopsData[TroopsPartyInformation.SUB_TROOPS_NUM];
+			return;
+		}
+		TroopsData[] set = party.GetTroopsDataSet();
+		leader = set[0];
+		subTroops = set.Skip(1).ToArray();
+	}
+
+	/// <summary>true when the party holds a troop whose battles are not recorded</summary>
+	public bool CheckNoRecordingTroopsInParty(int partyIndex)
+	{
+		TroopsPartyInformation party = GetPartyByIndex(partyIndex);
+		return party != null && party.GetTroopsDataSet().Any(data => data != null && data.ࢢ.NoRecording);
+	}
+
+	// helpers
+
+	public HelperTroopsData[] Helpers { get { return m_helpers; } set { m_helpers = value ?? new HelperTroopsData[0]; } }
+	public HelperTroopsData[] HelperInfo { get { return Helpers; } set { Helpers = value; } }
+
+	public HelperTroopsData[] GetHelpers() { return m_helpers; }
+
+	/// <summary>up to count helpers picked at random, each at most once</summary>
+	public HelperTroopsData[] GetAnyHelpers(int count)
+	{
+		return ShareUtils.GetAnyRandom(m_helpers, count, false).ToArray();
+	}
+}

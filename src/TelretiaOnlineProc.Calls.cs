@@ -1,0 +1,997 @@
+// The online calls of TelretiaOnlineProc.cs that no other file holds (see TelretiaOnlineProc.Base.cs);
+// they go through the WebAPI calls that take a callback. ratingCesaLimitList moved here from the fields
+// there, as its class (cesaLimitList) is declared in TelretiaOnlineProc.3.cs.
+using UnityEngine;
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using SELDANOR.SelvaTec;
+using Share;
+using SELDANOR;
+
+public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineProc>
+{
+    public static cesaLimitList[] ratingCesaLimitList = new cesaLimitList[0];
+    ///------------------------------------------------------------------------------
+    /// local
+    /// surfix LC
+    /// アクセス時に uId がわからないものは rId だけで記述する
+    /// rId とは、ローカルの id のこと uId と 参照テーブルが異なる
+    ///------------------------------------------------------------------------------
+    /// <summary>
+    /// ゲーム起動時の処理
+    /// </summary>
+    public static IEnumerator CheckGeneric(string _uuid, int _storeMatter = 0, Action<Share.SERVER_TITLE_CODE, Share.SERVER_CODE> cb = null)
+    {
+        string platform = "android";
+#if (UNITY_IOS)
+        {
+            platform = "ios";
+        }
+#endif // #if (UNITY_IOS)
+        SavePref.Save();
+#if !UNITY_EDITOR
+        Telretia.LBDK.BackupManager.backupIfTimePassed ();
+#endif
+
+        ///------------------------------------------------------------------------------
+        /// ゲームバージョン情報取得処理
+        ///------------------------------------------------------------------------------
+        bool isCalled = false;
+        WebAPI.GenericCheckVersion(Application.version, platform, ( Share.SERVER_CODE _ServerCode ) =>
+        {
+            if(cb != null)
+            {
+                cb(Share.SERVER_TITLE_CODE.VERSION, _ServerCode);
+            }
+            isCalled = true;
+        });
+        while (isCalled == false)
+            yield return 0;
+        if (TelretiaOnlineProc.checkOnlineError() == true)
+            yield break;
+
+        ///------------------------------------------------------------------------------
+        /// ゲーム整合性チェック処理
+        ///------------------------------------------------------------------------------
+        isCalled = false;
+        WebAPI.GenericCheckMaster(_storeMatter, (Share.SERVER_CODE ServerCode) =>
+        {
+            if (cb != null)
+            {
+                cb(Share.SERVER_TITLE_CODE.MASTER, ServerCode);
+            }
+            isCalled = true;
+        });
+        while (isCalled == false)
+            yield return 0;
+        if (TelretiaOnlineProc.checkOnlineError() == true)
+            yield break;
+
+        ///------------------------------------------------------------------------------
+        /// 規約取得処理
+        ///------------------------------------------------------------------------------
+        isCalled = false;
+        WebAPI.RiyaCheckKiyaku((Share.SERVER_CODE ServerCode) =>
+        {
+            if (cb != null)
+            {
+                cb(Share.SERVER_TITLE_CODE.RIYA, ServerCode);
+            }
+            isCalled = true;
+        });
+        while (isCalled == false)
+            yield return 0;
+        if (TelretiaOnlineProc.checkOnlineError() == true)
+            yield break;
+
+        yield return 0;
+    }
+
+    /// <summary>
+    /// サーバータイムをセットする
+    /// </summary>
+    private static void SetTimeDifference(long nowSvTimestamp)
+    {
+        ShareTime.SetSvTimeSpan(UnixTimeToSystemDate(nowSvTimestamp));
+    }
+
+    /// <summary>
+    /// アプリのレーテリング購入情報を設定する（コールバック書いておく）
+    /// </summary>
+    /// <param name="isRatingPurchase">レーテリング購入を全て行ったか</param>
+    public static void SetRatingInfo(bool isRatingPurchase)
+    {
+        isRatingInfoSet = true;
+
+        ratingPurchase = isRatingPurchase;
+        if (ratingPurchase)
+        {
+            ratingStamina           = SELDANOR.Shop.getProductListResult().ratingStamina;
+            ratingVsMedal           = SELDANOR.Shop.getProductListResult().ratingVsMedal;
+            expansionStoreFrame     = SELDANOR.Shop.getProductListResult().expansionStoreFrame;
+        }
+        else
+        {
+            ratingPurchase = false;
+            ratingStamina = 0;
+            ratingVsMedal = 0;
+            expansionStoreFrame = 0;
+        }
+
+        if (SELDANOR.Shop.getProductListResult().cesaLimitListSize > 0)
+        {
+            ratingCesaLimitList = new cesaLimitList[SELDANOR.Shop.getProductListResult().cesaLimitListSize];
+            for (int i = 0; i < SELDANOR.Shop.getProductListResult().cesaLimitListSize; ++i)
+            {
+                ratingCesaLimitList[i] = new cesaLimitList(SELDANOR.Shop.getProductListResult().cesaLimitList(i).itemid, SELDANOR.Shop.getProductListResult().cesaLimitList(i).limitRaingspercent);
+            }
+        }
+    }
+
+    public static int GetCesaLimit(int limittown)
+    {
+        for( int i=0 ; i < ratingCesaLimitList.Length ; ++i )
+        {
+            if( limittown < ratingCesaLimitList[i].townlevel )
+            {
+                return ratingCesaLimitList[i].limitrate;
+            }
+        }
+        return -1;
+    }
+
+    ///------------------------------------------------------------------------------
+    /// プレイヤー情報を取得する（ログイン時、Titleで実施）
+    ///------------------------------------------------------------------------------
+    public static IEnumerator SetupPlayerProperties(Action<Share.SERVER_CODE> cb = null)
+    {
+        _InitNeedCheckPlayerProperties();
+
+        ///------------------------------------------------------------------------------
+        /// プレイヤー情報取得＆ヘルプページ
+        ///------------------------------------------------------------------------------
+        bool isCalled = false;
+        Share.SERVER_CODE current_SERVER_CODE = Share.SERVER_CODE.OK;
+        WebAPI.GenericPlayerGetSetting(( Share.SERVER_CODE ServerCode ) =>
+        {
+            if (cb != null)
+            {
+                cb(ServerCode);
+            }
+            isCalled = true;
+            current_SERVER_CODE = ServerCode;
+        });
+        while (isCalled == false)
+            yield return 0;
+        if (checkOnlineError() == true)
+            yield break;
+
+        ///------------------------------------------------------------------------------
+        /// 外部リンク処理（バナー情報など）
+        ///------------------------------------------------------------------------------
+        yield return OnlineUtilty.StartCoroutineMultipul
+            (new IEnumerator[] {
+				GetInfoURL((code)=>{current_SERVER_CODE=code;}),
+                Option_SetLobiRec(ManagerLobiRecAPI.isEnable(), ( Share.SERVER_CODE code ) => { }),
+			});
+        if (checkOnlineError() == true)
+            yield break;
+        yield return OnlineUtilty.StartCoroutineMultipul
+            (new IEnumerator[] {
+				LobiRec_Status(ManagerLobiRecAPI.isEnable() ? 0 : LobiRecNotificationManager.createDialogTimer(), ( Share.SERVER_CODE code ) => { current_SERVER_CODE = code; }),
+			});
+        if (checkOnlineError() == true)
+            yield break;
+
+        yield return 0;
+    }
+
+    ///------------------------------------------------------------------------------
+    ///  外部リンク処理（バナー情報など）
+    ///------------------------------------------------------------------------------
+    public static IEnumerator GetInfoURL(Action<Share.SERVER_CODE> cb = null)
+    {
+        if (Money.IsEnableLanriTix)
+        {
+            bool isCalledHomeBanner = false;
+            bool isCalledGetHomeInfo = false;
+            bool isCalledGetSaleInfo = false;
+            yield return OnlineUtilty.StartCoroutineMultipul
+                (new IEnumerator[] {
+				    Banner_GetBannerInfo( (int)Share.BANNER_TYPE.HOME, ( int _bannerType, Share.SERVER_CODE code ) => { isCalledHomeBanner = true; } ),
+				});
+            yield return OnlineUtilty.StartCoroutineMultipul
+                (new IEnumerator[] {
+				    Home_GetHomeInfo( (Share.HomeInfoType)((int) SELDANOR.Generic.HOME_INFO_TYPE.INFORMATION), ( int _salesType, Share.SERVER_CODE code ) => { if (cb != null) cb(code); isCalledGetHomeInfo = true; } ),
+                    Home_GetHomeInfo( (Share.HomeInfoType)((int) SELDANOR.Generic.HOME_INFO_TYPE.NEWS), ( int _salesType, Share.SERVER_CODE code ) => { if (cb != null) cb(code); isCalledGetHomeInfo = true; } ),
+                    Home_GetHomeInfo( (Share.HomeInfoType)((int) SELDANOR.Generic.HOME_INFO_TYPE.ITEM), ( int _salesType, Share.SERVER_CODE code ) => { if (cb != null) cb(code); isCalledGetHomeInfo = true; } ),
+                    Explore_UpdateExplore( ( Share.SERVER_CODE code ) => { if (cb != null) cb(code); isCalledGetHomeInfo = true; } ),
+				});
+            yield return OnlineUtilty.StartCoroutineMultipul
+                (new IEnumerator[] {
+				    Home_GetSaleInfo( (Share.HomeInfoType)((int) SELDANOR.Generic.HOME_SALE_INFO_TYPE.LAYER_7_DAYS_INFO), ( int _salesType, Share.SERVER_CODE code ) => { if (cb != null) cb(code); isCalledGetSaleInfo = true; } ),
+				});
+            while (isCalledHomeBanner == false || isCalledGetHomeInfo == false || isCalledGetSaleInfo == false)
+                yield return 0;
+        }
+        yield return 0;
+    }
+
+    /// <summary>
+    /// ロビー通知のオン・オフ状態を設定する
+    /// </summary>
+    public static IEnumerator Option_SetLobiRec(bool enable, Action<Share.SERVER_CODE> cb = null)
+    {
+        ///------------------------------------------------------------------------------
+        /// ロビーレックオプション設定
+        ///------------------------------------------------------------------------------
+        _NotifyLobby(enable, cb);
+
+        yield return 0;
+    }
+
+    /// <summary>
+    /// ロビー通知の状態を通知する
+    /// </summary>
+    public static IEnumerator LobiRec_Status(int status, Action<Share.SERVER_CODE> cb = null)
+    {
+        ///------------------------------------------------------------------------------
+        /// ロビーレックオプション設定
+        ///------------------------------------------------------------------------------
+        yield return OnlineUtilty.StartCoroutineMultipul
+            (new IEnumerator[] {
+				_StatusLobby(status, cb),
+			});
+
+        yield return 0;
+    }
+
+    /// <summary>
+    /// 外部リンク処理（バナー情報など）
+    /// </summary>
+    public static IEnumerator Banner_GetBannerInfo(int bannerType, Action<int, Share.SERVER_CODE> cb = null)
+    {
+        ///------------------------------------------------------------------------------
+        /// バナー処理＆ゲームバージョン情報表示
+        ///------------------------------------------------------------------------------
+        bool isCalled = false;
+        WebAPI.BannerGetBannerInfo(bannerType, (Share.SERVER_CODE ServerCode) =>
+        {
+            if (cb != null)
+            {
+                cb(bannerType, ServerCode);
+            }
+            isCalled = true;
+        });
+        while (isCalled == false)
+            yield return 0;
+    }
+
+    /// <summary>
+    /// ホームインフォメーション情報を取得する
+    /// </summary>
+    public static Share.HomeInformation Home_GetHomeInfo( Share.HomeInfoType infoType )
+    {
+        int count = SELDANOR.Generic.homeInfoData.listNum;
+        for (int i = 0; i < count; ++i)
+        {
+            SELDANOR.GenericHomeInfoItem item = SELDANOR.Generic.homeInfoData.list(i);
+            if (item.infoType == (int)infoType)
+            {
+                Share.HomeInformation info = new Share.HomeInformation(infoType, item.message, TelretiaOnlineProc.UnixTimeToSystemDate(item.openDate), TelretiaOnlineProc.UnixTimeToSystemDate(item.closeDate));
+                return info;
+            }
+        }
+        return null;
+    }
+
+    /// <summary>
+    /// ホームインフォメーション" セールスタイプし "情報を取得する
+    /// </summary>
+    public static Share.HomeInformation Home_GetSaleInfo(Share.HomeInfoType infoType)
+    {
+        int count = SELDANOR.Generic.homeSaleInfoData.eventNum;
+        for (int i = 0; i < count; ++i)
+        {
+            SELDANOR.GenericSaleItem item = SELDANOR.Generic.homeSaleInfoData.list(i);
+            if (item.eventType == (int)infoType)
+            {
+                Share.HomeInformation info = new Share.HomeInformation(infoType, item.message, TelretiaOnlineProc.UnixTimeToSystemDate(item.gachaOpenDate), TelretiaOnlineProc.UnixTimeToSystemDate(item.eOpenDate));
+                return info;
+            }
+        }
+        return null;
+    }
+
+    /// <summary>
+    /// ユグドラシル遠征 - 概要情報を取得する
+    /// </summary>
+    public static Share.RaidHomeInformation Raid_GetHomeInfo()
+    {
+        Share.RaidHomeInformation info = new Share.RaidHomeInformation(TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.raidInfoData.period),
+                                                                  TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.raidInfoData.ratingEndTime),
+                                                                  TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.raidInfoData.clearEndTime));
+        return info;
+    }
+
+    /// <summary>
+    /// ユグドラシル遠征 - バトルを開始する
+    /// </summary>
+    /// <param name="ratingId">別ミッションID</param>
+    /// <param name="chapterId">該当チャプターID</param>
+    /// <param name="missionSerialNum">何回目の挑戦か</param>
+    public static IEnumerator Raid_StartBattle(int ratingId, int chapterId, int missionSerialNum,
+                                                                       Action<Share.RaidInfoData, Share.SERVER_RAID_CODE, Share.SERVER_CODE> showCbInfoCallBack, Action<int> raidResult )
+    {
+        bool isCalled = false;
+        Share.SERVER_CODE current_SERVER_CODE = Share.SERVER_CODE.OK;
+        WebAPI.GenericRaidStartBattle(ratingId, chapterId, missionSerialNum, (Share.RaidInfoData raidInfoData, Share.SERVER_RAID_CODE result, Share.SERVER_CODE ServerCode) =>
+        {
+            if (showCbInfoCallBack != null)
+            {
+                showCbInfoCallBack(raidInfoData, result, ServerCode);
+            }
+            if (raidResult != null)
+            {
+                raidResult((int)result);
+            }
+            isCalled = true;
+            current_SERVER_CODE = ServerCode;
+        });
+        while (isCalled == false)
+            yield return 0;
+        if (checkOnlineError() == true)
+            yield break;
+
+        yield return 0;
+    }
+
+    /// <summary>
+    /// ユグドラシル遠征 - 情報内コールバック関数
+    /// </summary>
+    private static void getinfocb( Share.RaidInfoData dt, Share.SERVER_RAID_CODE t, Share.SERVER_CODE serverCode )
+    {
+        RaidInfoResultCode = t;
+    }
+
+    /// <summary>
+    /// ユグドラシル遠征 - バトルを終了する
+    /// </summary>
+    public static IEnumerator Raid_EndBattle(SwipeBattle.BattleEndParam battleEndParam, Action<SwipeBattle.BattleEndResult, Share.SERVER_RAID_CODE, Share.SERVER_CODE> cb)
+    {
+        bool isCalled = false;
+        Share.SERVER_CODE current_SERVER_CODE = Share.SERVER_CODE.OK;
+        WebAPI.GenericRaidBattleEnd(battleEndParam, (SwipeBattle.BattleEndResult endGrade, Share.SERVER_RAID_CODE result, Share.SERVER_CODE ServerCode) =>
+        {
+            if (cb != null)
+            {
+                cb(endGrade, result, ServerCode);
+            }
+            isCalled = true;
+            current_SERVER_CODE = ServerCode;
+        });
+        while (isCalled == false)
+            yield return 0;
+        if (checkOnlineError() == true)
+            yield break;
+
+        yield return 0;
+    }
+
+    /// <summary>
+    /// ユグドラシル遠征 - 報酬の情報を取得する
+    /// </summary>
+    public static IEnumerator Raid_GetRewardInfo(int kind, int donateAmount, Action<Share.RaidRewardData, Share.SERVER_RAID_CODE, Share.SERVER_CODE> cb)
+    {
+        bool isCalled = false;
+        Share.SERVER_CODE current_SERVER_CODE = Share.SERVER_CODE.OK;
+        WebAPI.GenericRaidReceiveReward(kind, donateAmount, (Share.RaidRewardData info, Share.SERVER_RAID_CODE result, Share.SERVER_CODE ServerCode) =>
+        {
+            if (cb != null)
+            {
+                cb(info, result, ServerCode);
+            }
+            isCalled = true;
+            current_SERVER_CODE = ServerCode;
+        });
+        while (isCalled == false)
+            yield return 0;
+        if (checkOnlineError() == true)
+            yield break;
+
+        yield return 0;
+    }
+
+    /// <summary>
+    /// ユグドラシル遠征 - ランキング情報を取得する
+    /// </summary>
+    public static IEnumerator Raid_GetRankingInfo(Share.RaidGetRankingPostData postData, Action<Share.RaidRankingData, Share.SERVER_RAID_CODE, Share.SERVER_CODE> cb)
+    {
+        bool isCalled = false;
+        Share.SERVER_CODE current_SERVER_CODE = Share.SERVER_CODE.OK;
+        WebAPI.GenericRaidInqRankingInfo(postData, (Share.RaidRankingData VersusList, Share.SERVER_RAID_CODE result, Share.SERVER_CODE ServerCode) =>
+        {
+            if (cb != null)
+            {
+                cb(VersusList, result, ServerCode);
+            }
+            isCalled = true;
+            current_SERVER_CODE = ServerCode;
+        });
+        while (isCalled == false)
+            yield return 0;
+        if (checkOnlineError() == true)
+            yield break;
+
+        yield return 0;
+    }
+
+    /// <summary>
+    /// ユグドラシル遠征 -  EXPLORE 情報取得
+    /// </summary>
+    public static IEnumerator Explore_UpdateExplore(Action<Share.SERVER_CODE> cb = null)
+    {
+        bool isCalled = false;
+        Share.SERVER_CODE current_SERVER_CODE = Share.SERVER_CODE.OK;
+        WebAPI.ExploreUpdateExplore((Share.SERVER_CODE ServerCode) =>
+        {
+            if (cb != null)
+            {
+                cb(ServerCode);
+            }
+            isCalled = true;
+            current_SERVER_CODE = ServerCode;
+        });
+        while (isCalled == false)
+            yield return 0;
+        if (checkOnlineError() == true)
+            yield break;
+
+        yield return 0;
+    }
+
+    /// <summary>
+    /// ユグドラシル遠征 - 潜入先リストを取得する
+    /// </summary>
+    public static IEnumerator Explore_getList(Action<Share.ExploreInfoData, Share.SERVER_EXPLORE_CODE, Share.SERVER_CODE> cb = null)
+    {
+        bool isCalled = false;
+        Share.SERVER_CODE current_SERVER_CODE = Share.SERVER_CODE.OK;
+        WebAPI.ExploreGetList((Share.ExploreInfoData _ExploreInfoData, Share.SERVER_EXPLORE_CODE _result, Share.SERVER_CODE ServerCode) =>
+        {
+            if( cb != null )
+            {
+                cb( _ExploreInfoData, _result, ServerCode );
+            }
+            isCalled = true;
+            current_SERVER_CODE = ServerCode;
+        });
+        while (isCalled == false)
+            yield return 0;
+        if (checkOnlineError() == true)
+            yield break;
+
+        yield return 0;
+    }
+
+    /// <summary>
+    /// ユグドラシル遠征 - パーティを申請する
+    /// </summary>
+    public static IEnumerator Explore_ApplyParty(Action<Share.SERVER_EXPLORE_CODE, Share.SERVER_CODE> cb = null)
+    {
+        bool isCalled = false;
+        Share.SERVER_CODE current_SERVER_CODE = Share.SERVER_CODE.OK;
+        WebAPI.ExploreApplyParty((Share.SERVER_EXPLORE_CODE _result, Share.SERVER_CODE ServerCode) =>
+        {
+            if (cb != null)
+            {
+                cb( _result, ServerCode );
+            }
+            isCalled = true;
+            current_SERVER_CODE = ServerCode;
+        });
+        while (isCalled == false)
+            yield return 0;
+        if (checkOnlineError() == true)
+            yield break;
+
+        yield return 0;
+    }
+
+    /// <summary>
+    /// ユグドラシル遠征 - 探索を開始する
+    /// </summary>
+    public static IEnumerator Explore_Start(Share.ExploreListData _ExploreListData, long useCrystalNums, int helperTroopsId, bool isHighFive, Share.HelperTroopsData[] _HelperTroopsData, Action<long, Share.SERVER_EXPLORE_CODE, Share.SERVER_CODE> cb = null )
+    {
+        bool isCalled = false;
+        Share.SERVER_CODE current_SERVER_CODE = Share.SERVER_CODE.OK;
+        WebAPI.ExploreStart(_ExploreListData, useCrystalNums, helperTroopsId, isHighFive, _HelperTroopsData, (long addPoint, Share.SERVER_EXPLORE_CODE _result, Share.SERVER_CODE ServerCode) =>
+        {
+            if (cb != null)
+            {
+                cb( addPoint, _result, ServerCode );
+            }
+            isCalled = true;
+            current_SERVER_CODE = ServerCode;
+        });
+        while (isCalled == false)
+            yield return 0;
+        if (checkOnlineError() == true)
+            yield break;
+
+        yield return 0;
+    }
+
+    /// <summary>
+    /// ユグドラシル遠征 - バトルを終了する
+    /// </summary>
+    public static IEnumerator Explore_End(long battleEndSeqMasterId, Action<Share.ExploreEndResult, Share.SERVER_EXPLORE_CODE, Share.SERVER_CODE> cb = null )
+    {
+        bool isCalled = false;
+        Share.SERVER_CODE current_SERVER_CODE = Share.SERVER_CODE.OK;
+        WebAPI.ExploreEnd(battleEndSeqMasterId, (Share.ExploreEndResult _ExploreEndResult, Share.SERVER_EXPLORE_CODE _result, Share.SERVER_CODE ServerCode) =>
+        {
+            if (cb != null)
+            {
+                cb(_ExploreEndResult, _result, ServerCode);
+            }
+            isCalled = true;
+            current_SERVER_CODE = ServerCode;
+        });
+        while (isCalled == false)
+            yield return 0;
+        if (checkOnlineError() == true)
+            yield break;
+
+        yield return 0;
+    }
+
+    /// <summary>
+    /// ユグドラシル遠征 - 潜入中のユグドラシル遠征の時間を短縮する
+    /// </summary>
+    public static IEnumerator Explore_Skip(long exploreUserinquiryId, Action<Share.SERVER_EXPLORE_CODE, Share.SERVER_CODE> cb = null)
+    {
+        bool isCalled = false;
+        Share.SERVER_CODE current_SERVER_CODE = Share.SERVER_CODE.OK;
+        WebAPI.ExploreSkip(exploreUserinquiryId, (Share.SERVER_EXPLORE_CODE _result, Share.SERVER_CODE ServerCode) =>
+        {
+            if (cb != null)
+            {
+                cb( _result, ServerCode );
+            }
+            isCalled = true;
+            current_SERVER_CODE = ServerCode;
+        });
+        while (isCalled == false)
+            yield return 0;
+        if (checkOnlineError() == true)
+            yield break;
+
+        yield return 0;
+    }
+
+    /// <summary>
+    /// ユグドラシル遠征 - ヘルパー部隊を取得する
+    /// </summary>
+    public static IEnumerator Explore_GetHelperList(Action<Share.ExploreHelperTroopsData[], Share.SERVER_EXPLORE_CODE, Share.SERVER_CODE> cb = null )
+    {
+        bool isCalled = false;
+        Share.SERVER_CODE current_SERVER_CODE = Share.SERVER_CODE.OK;
+        WebAPI.ExploreGetHelperList((Share.ExploreHelperTroopsData[] _ExploreHelperTroopsData, Share.SERVER_EXPLORE_CODE _result, Share.SERVER_CODE ServerCode) =>
+        {
+            if (cb != null)
+            {
+                cb( _ExploreHelperTroopsData, _result, ServerCode );
+            }
+            isCalled = true;
+            current_SERVER_CODE = ServerCode;
+        });
+        while (isCalled == false)
+            yield return 0;
+        if (checkOnlineError() == true)
+            yield break;
+
+        yield return 0;
+    }
+
+    /// <summary>
+    /// ユグドラシル遠征 - テュートリアル終了を設定
+    /// </summary>
+    public static IEnumerator Explore_SetTutorialDone(EXPLORE_TYPE exploreType, Action<Share.SERVER_EXPLORE_CODE, Share.SERVER_CODE> cb = null)
+    {
+        bool isCalled = false;
+        Share.SERVER_CODE current_SERVER_CODE = Share.SERVER_CODE.OK;
+        WebAPI.ExploreTutorialDone(exploreType, (Share.SERVER_EXPLORE_CODE _result, Share.SERVER_CODE ServerCode) =>
+        {
+            if (cb != null)
+            {
+                cb( _result, ServerCode );
+            }
+            isCalled = true;
+            current_SERVER_CODE = ServerCode;
+        });
+        while (isCalled == false)
+            yield return 0;
+        if (checkOnlineError() == true)
+            yield break;
+
+        yield return 0;
+    }
+
+    ///------------------------------------------------------------------------------
+    ///  城レベル確認
+    ///------------------------------------------------------------------------------
+    public static IEnumerator CheckTownLevelUp(Action<Share.SERVER_CODE> cb = null)
+    {
+        bool isCalled = false;
+        Share.SERVER_CODE current_SERVER_CODE = Share.SERVER_CODE.OK;
+        WebAPI.GenericPlayerCheckLevelUp((Share.SERVER_CODE ServerCode) =>
+        {
+            if (cb != null)
+            {
+                cb(ServerCode);
+            }
+            isCalled = true;
+            current_SERVER_CODE = ServerCode;
+        });
+        while (isCalled == false)
+            yield return 0;
+        if (checkOnlineError() == true)
+            yield break;
+    }
+
+    /// <summary>
+    /// 部隊情報取得
+    /// </summary>
+    public static IEnumerator UpdateTroops(Action<Share.SERVER_CODE> cb = null)
+    {
+        bool isCalled = false;
+        Share.SERVER_CODE current_SERVER_CODE = Share.SERVER_CODE.OK;
+        WebAPI.Troop_GetHaving((Share.SERVER_CODE ServerCode) =>
+        {
+            if (cb != null)
+            {
+                cb(ServerCode);
+            }
+            isCalled = true;
+            current_SERVER_CODE = ServerCode;
+        });
+        while (isCalled == false)
+            yield return 0;
+        if (checkOnlineError() == true)
+            yield break;
+    }
+
+    /// <summary>
+    /// 進化素材情報取得
+    /// </summary>
+    public static IEnumerator UpdateEvolutionMaterials(Action<Share.SERVER_CODE> cb = null)
+    {
+        bool isCalled = false;
+        Share.SERVER_CODE current_SERVER_CODE = Share.SERVER_CODE.OK;
+        WebAPI.Troop_GetHavingEvolutionMaterial((Share.SERVER_CODE ServerCode) =>
+        {
+            if (cb != null)
+            {
+                cb(ServerCode);
+            }
+            isCalled = true;
+            current_SERVER_CODE = ServerCode;
+        });
+        while (isCalled == false)
+            yield return 0;
+        if (checkOnlineError() == true)
+            yield break;
+    }
+
+    /// <summary>
+    /// 守護獣情報取得
+    /// </summary>
+    public static IEnumerator UpdateGuardians(Action<Share.SERVER_CODE> cb = null, float addCallbackWaitSecond = 0f)
+    {
+        bool isCalled = false;
+        Share.SERVER_CODE current_SERVER_CODE = Share.SERVER_CODE.OK;
+        WebAPI.Guardian_GetHaving((Share.SERVER_CODE ServerCode) =>
+        {
+            Action nextTask = () =>
+            {
+                if (cb != null)
+                    cb(ServerCode);
+                isCalled = true;
+                current_SERVER_CODE = ServerCode;
+            };
+
+            // HACK: サーバーから結果を取得後、守護獣ステータスが適応されるまで待p
+            if (addCallbackWaitSecond <= 0f)
+                nextTask();
+            else
+                Instance.StartCoroutine(_GuardianCallbackWait_HACK(addCallbackWaitSecond, nextTask));
+        });
+        while (isCalled == false)
+            yield return 0;
+        if (checkOnlineError() == true)
+            yield break;
+    }
+
+    /// <summary>
+    /// 結晶情報取得
+    /// </summary>
+    public static IEnumerator UpdateCrystals(Action<Share.SERVER_CODE> cb = null, bool updateNum = true)
+    {
+        bool isCalled = false;
+        Share.SERVER_CODE current_SERVER_CODE = Share.SERVER_CODE.OK;
+        WebAPI.Crystal_GetHaving(updateNum, (Share.SERVER_CODE ServerCode) =>
+        {
+            if (cb != null)
+            {
+                cb(ServerCode);
+            }
+            isCalled = true;
+            current_SERVER_CODE = ServerCode;
+        });
+        while (isCalled == false)
+            yield return 0;
+        if (checkOnlineError() == true)
+            yield break;
+    }
+
+    /// <summary>
+    /// 武器情報取得
+    /// </summary>
+    public static IEnumerator UpdateWeapons(Action<Share.SERVER_CODE> cb = null)
+    {
+        bool isCalled = false;
+        Share.SERVER_CODE current_SERVER_CODE = Share.SERVER_CODE.OK;
+        WebAPI.Weapon_GetHaving((Share.SERVER_CODE ServerCode) =>
+        {
+            if (cb != null)
+            {
+                cb(ServerCode);
+            }
+            isCalled = true;
+            current_SERVER_CODE = ServerCode;
+        });
+        while (isCalled == false)
+            yield return 0;
+        if (checkOnlineError() == true)
+            yield break;
+    }
+
+    /// <summary>
+    /// 武器素材情報取得
+    /// </summary>
+    public static IEnumerator UpdateWeaponMaterials(Action<Share.SERVER_CODE> cb = null)
+    {
+        bool isCalled = false;
+        Share.SERVER_CODE current_SERVER_CODE = Share.SERVER_CODE.OK;
+        WebAPI.Weapon_GetHavingWeaponMaterial((Share.SERVER_CODE ServerCode) =>
+        {
+            if (cb != null)
+            {
+                cb(ServerCode);
+            }
+            isCalled = true;
+            current_SERVER_CODE = ServerCode;
+        });
+        while (isCalled == false)
+            yield return 0;
+        if (checkOnlineError() == true)
+            yield break;
+    }
+
+    /// <summary>
+    /// 城内チケット情報取得
+    /// </summary>
+    public static IEnumerator UpdateTickets(Action<Share.SERVER_CODE> cb = null)
+    {
+        bool isCalled = false;
+        Share.SERVER_CODE current_SERVER_CODE = Share.SERVER_CODE.OK;
+        WebAPI.TownGetItemInfo((Share.SERVER_CODE ServerCode) =>
+        {
+            if (cb != null)
+            {
+                cb(ServerCode);
+            }
+            isCalled = true;
+            current_SERVER_CODE = ServerCode;
+        });
+        while (isCalled == false)
+            yield return 0;
+        if (checkOnlineError() == true)
+            yield break;
+    }
+
+    /// <summary>
+    /// 出撃パーティ情報取得
+    /// </summary>
+    public static IEnumerator UpdateOffenseParty(Action<Share.SERVER_CODE> cb = null)
+    {
+        bool isCalled = false;
+        Share.SERVER_CODE current_SERVER_CODE = Share.SERVER_CODE.OK;
+        WebAPI.Troop_GetOffenseParty((Share.SERVER_CODE ServerCode) =>
+        {
+            if (cb != null)
+            {
+                cb(ServerCode);
+            }
+            isCalled = true;
+            current_SERVER_CODE = ServerCode;
+        });
+        while (isCalled == false)
+            yield return 0;
+        if (checkOnlineError() == true)
+            yield break;
+    }
+
+    /// <summary>
+    /// 防衛パーティ情報取得
+    /// </summary>
+    public static IEnumerator UpdateDefenseParty(Action<Share.SERVER_CODE> cb = null, float addCallbackWaitSecond = 0f)
+    {
+        bool isCalled = false;
+        Share.SERVER_CODE current_SERVER_CODE = Share.SERVER_CODE.OK;
+        WebAPI.Troop_GetOppositionParty((Share.SERVER_CODE ServerCode) =>
+        {
+            Action nextTask = () =>
+            {
+                if (cb != null)
+                    cb(ServerCode);
+                isCalled = true;
+                current_SERVER_CODE = ServerCode;
+            };
+
+                // HACK: サーバーから結果を取得後、部隊ステータスが適応されるまで待p
+                if (addCallbackWaitSecond <= 0f)
+                nextTask();
+            else
+                Instance.StartCoroutine(_UpdateDefensePartyWait_HACK(addCallbackWaitSecond, nextTask));
+        });
+        while (isCalled == false)
+            yield return 0;
+        if (checkOnlineError() == true)
+            yield break;
+    }
+
+    /// <summary>
+    /// 所有している物のローカルIDを再カウント
+    /// </summary>
+    public static IEnumerator UpdateInventories(Action<Share.SERVER_CODE> cb = null)
+    {
+        bool isCalled = false;
+        Share.SERVER_CODE current_SERVER_CODE = Share.SERVER_CODE.OK;
+        WebAPI.Inventory_GetHaving((Share.SERVER_CODE ServerCode) =>
+        {
+            if (cb != null)
+            {
+                cb(ServerCode);
+            }
+            isCalled = true;
+            current_SERVER_CODE = ServerCode;
+        });
+        while (isCalled == false)
+            yield return 0;
+        if (checkOnlineError() == true)
+            yield break;
+    }
+
+    /// <summary>
+    /// 編成
+    /// </summary>
+    public static IEnumerator Troops_ApplyParty(Action<Share.SERVER_BARRACKS_CODE, Share.SERVER_CODE> cb)
+    {
+        bool isCalled = false;
+        Share.SERVER_CODE current_SERVER_CODE = Share.SERVER_CODE.OK;
+        WebAPI.BarracksApplyParty((Share.SERVER_BARRACKS_CODE result, Share.SERVER_CODE ServerCode) =>
+        {
+            cb(result, ServerCode);
+            isCalled = true;
+            current_SERVER_CODE = ServerCode;
+        });
+        while (isCalled == false)
+            yield return 0;
+        if (checkOnlineError() == true)
+            yield break;
+    }
+
+    /// <summary>
+    /// 部隊強化
+    /// </summary>
+    public static IEnumerator Troops_PowerUp(Share.TroopsData baseTroops, List<Share.TroopsData> materialTroopsList, Share.Action<Share.TroopsData[], SUCCESS_GRADE, int, GUI_TownB_TroopsCombineResult.TroopsLevelUpData[], int, Share.SERVER_BARRACKS_CODE, Share.SERVER_CODE> cb)
+    {
+        bool isCalled = false;
+        Share.SERVER_CODE current_SERVER_CODE = Share.SERVER_CODE.OK;
+        WebAPI.BarracksGrowExe(materialTroopsList, baseTroops, (Share.TroopsData[] _troopsListAry, SUCCESS_GRADE _success, int _resLevel, GUI_TownB_TroopsCombineResult.TroopsLevelUpData[] _levelupData, int retexpValue, Share.SERVER_BARRACKS_CODE result, Share.SERVER_CODE ServerCode) =>
+        {
+            cb(_troopsListAry, _success, _resLevel, _levelupData, retexpValue, result, ServerCode);
+            isCalled = true;
+            current_SERVER_CODE = ServerCode;
+        });
+        while (isCalled == false)
+            yield return 0;
+        if (checkOnlineError() == true)
+            yield break;
+    }
+
+    /// <summary>
+    /// 部隊進化
+    /// </summary>
+    public static IEnumerator Troops_Evolution(Share.TroopsData baseData, Share.TroopsInformation resultData, System.Action<Share.TroopsData, Share.SERVER_BARRACKS_CODE, Share.SERVER_CODE> cb)
+    {
+        bool isCalled = false;
+        Share.SERVER_CODE current_SERVER_CODE = Share.SERVER_CODE.OK;
+        WebAPI.BarracksReinforce(resultData, baseData, (Share.TroopsData _troopsAry, Share.SERVER_BARRACKS_CODE result, Share.SERVER_CODE ServerCode) =>
+        {
+            cb(_troopsAry, result, ServerCode);
+            isCalled = true;
+            current_SERVER_CODE = ServerCode;
+        });
+        while (isCalled == false)
+            yield return 0;
+        if (checkOnlineError() == true)
+            yield break;
+    }
+
+    /// <summary>
+    /// 武装装備
+    /// </summary>
+    public static IEnumerator Troops_Equip(Share.TroopsData haveData, Share.WeaponParameterInformation data, Action<Share.SERVER_BARRACKS_CODE, Share.SERVER_CODE> cb)
+    {
+        bool isCalled = false;
+        Share.SERVER_CODE current_SERVER_CODE = Share.SERVER_CODE.OK;
+        WebAPI.BarracksEquipmentReq(haveData, data, (Share.SERVER_BARRACKS_CODE result, Share.SERVER_CODE ServerCode) =>
+        {
+            cb(result, ServerCode);
+            isCalled = true;
+            current_SERVER_CODE = ServerCode;
+        });
+        while (isCalled == false)
+            yield return 0;
+        if (checkOnlineError() == true)
+            yield break;
+    }
+
+    /// <summary>
+    /// 武装はずし
+    /// </summary>
+    public static IEnumerator Troops_UnEquip(Share.TroopsData data, Action<Share.SERVER_BARRACKS_CODE, Share.SERVER_CODE> cb)
+    {
+        bool isCalled = false;
+        Share.SERVER_CODE current_SERVER_CODE = Share.SERVER_CODE.OK;
+        WebAPI.BarracksDeEquipmentReq(data, (Share.SERVER_BARRACKS_CODE result, Share.SERVER_CODE ServerCode) =>
+        {
+            cb(result, ServerCode);
+            isCalled = true;
+            current_SERVER_CODE = ServerCode;
+        });
+        while (isCalled == false)
+            yield return 0;
+        if (checkOnlineError() == true)
+            yield break;
+    }
+
+    /// <summary>
+    /// 防衛パーティ申請
+    /// </summary>
+    public static IEnumerator Defense_ApplyDefense(Action<Share.SERVER_DEFENSE_CODE, Share.SERVER_CODE> cb = null, long pre_uId = 0)
+    {
+        bool isCalled = false;
+        Share.SERVER_CODE current_SERVER_CODE = Share.SERVER_CODE.OK;
+        WebAPI.DefenceApplyParty(pre_uId, (Share.SERVER_DEFENSE_CODE _result, SERVER_CODE ServerCode) =>
+        {
+            if (cb != null)
+            {
+                cb(_result, ServerCode);
+            }
+            isCalled = true;
+            current_SERVER_CODE = ServerCode;
+        });
+        while (isCalled == false)
+            yield return 0;
+        if (checkOnlineError() == true)
+            yield break;
+        yield return 0;
+    }
+
+}

@@ -1,0 +1,172 @@
+using System;
+using System.Collections.Generic;
+
+/// <summary>
+/// The state that the TelretiaOnlineProc files share and that none of them declares: the
+/// one-request-at-a-time flag, the error-dialog state, the new-item and friend counters, and the
+/// login flags that the title reads. Written from the callers.
+/// </summary>
+public partial class TelretiaOnlineProc
+{
+	//------------------------------------------------------------------
+	// One request at a time
+	//------------------------------------------------------------------
+
+	/// <summary>
+	/// Raised while a request is out to the server. Every request coroutine waits until it is
+	/// down, raises it, sends, and lowers it when the answer is in, so only one request runs at a
+	/// time. The files name this one flag in several ways; the names below all stand for it.
+	/// </summary>
+	public static bool isConnecting = false;
+
+	static bool eer { get { return isConnecting; } set { isConnecting = value; } }
+	static bool is_connecting { get { return isConnecting; } set { isConnecting = value; } }
+	static bool isServerAccessing { get { return isConnecting; } set { isConnecting = value; } }
+	static bool isRequest { get { return isConnecting; } set { isConnecting = value; } }
+	static bool eventLock { get { return isConnecting; } set { isConnecting = value; } }
+	static bool _is_web_request { get { return isConnecting; } set { isConnecting = value; } }
+	static bool isXfsBusy { get { return isConnecting; } set { isConnecting = value; } }
+	static bool isAPIExecuting { get { return isConnecting; } set { isConnecting = value; } }
+	static bool proc_flag { get { return isConnecting; } set { isConnecting = value; } }
+	static bool isStartProc { get { return isConnecting; } set { isConnecting = value; } }
+	static bool bRunning_ { get { return isConnecting; } set { isConnecting = value; } }
+
+	/// <summary>On while the explore list reload runs; a second reload meanwhile is dropped.</summary>
+	static bool isLoadingCheck = false;
+
+	/// <summary>Cleared after each friend request.</summary>
+	public static bool isRequestMenteInProc = false;
+
+	//------------------------------------------------------------------
+	// Error dialog
+	//------------------------------------------------------------------
+
+	/// <summary>What ShareErrorDialog does after the dialog (its retry argument).</summary>
+	public static class ConnectType
+	{
+		public const int BLANK = TelretiaOnline.RETRY_OFF;
+		public const int CONNECT = TelretiaOnline.RETRY_USER;
+	}
+
+	public static class ErrorType
+	{
+		public const int Ok = TelretiaOnline.RETRY_OFF;
+		public const int Retry = TelretiaOnline.RETRY_USER;
+	}
+
+	public static class ErrorTitleType
+	{
+		public const int Common = TelretiaOnline.RETRY_OFF;
+		public const int Battle = TelretiaOnline.RETRY_USER;
+	}
+
+	/// <summary>Set when a fatal error (or the day change check) sends the game back to the title.</summary>
+	static bool ࢩ = false;
+	/// <summary>On while an error dialog is up; the dialog's buttons clear it.</summary>
+	static bool efd = false;
+	/// <summary>Set when the player is sent to the store from an error dialog.</summary>
+	static bool efe = false;
+	/// <summary>Error code and server code of the error being handled.</summary>
+	static int ࢽ = 0;
+	static int ࠑ = 0;
+	/// <summary>The page that was open when the error dialog came up.</summary>
+	static string ࡇ = string.Empty;
+	/// <summary>The terms page that an error dialog can open; CreateUrlForTerms sets it.</summary>
+	static string ࢦ = string.Empty;
+	/// <summary>Stage shown in the error dialog.</summary>
+	static int stageID = 0;
+
+	//------------------------------------------------------------------
+	// New marks (PreUpdateNewAll / PostUpdateNewAll)
+	//------------------------------------------------------------------
+
+	public enum updateFlag
+	{
+		TROOPS,
+		GUARDIAN,
+		CRYSTAL,
+		WEAPON,
+		WEAPON_MATERIAL,
+		EVOLUTION_MATERIAL,
+		TICKET,
+	}
+
+	/// <summary>On between PreUpdateNewAll and PostUpdateNewAll.</summary>
+	static bool ࠓ = false;
+	/// <summary>What was held before the update, per kind, to find what is new after it (the item lists are in TelretiaOnlineProc.State.Data.cs).</summary>
+	static List<long> ࢷ;
+	static List<long> ࢵ;
+	static List<long> ࡰ;
+	/// <summary>Gacha id to its new mark (1 new, 0 not).</summary>
+	static Dictionary<long, int> ࡌ = new Dictionary<long, int>();
+
+	//------------------------------------------------------------------
+	// Friends and messages
+	//------------------------------------------------------------------
+
+	public static int friendRequestCount = 0;
+	public static int friendRequestCountWork = 0;
+	public static int newFriendCount = 0;
+	public static int newFriendCountWork = 0;
+	static int approveRequestCount = 0;
+	public static List<long> friendIdList = new List<long>();
+	public static bool isFriendDirty = false;
+	static int _unread_message_count = 0;
+
+	//------------------------------------------------------------------
+	// Title and login
+	//------------------------------------------------------------------
+
+	public static bool bLoginBridge = false;
+	public static bool bSetUserName = false;
+	public static bool bTurnGacha = false;
+	public static int Gacha_SelectNo = 0;
+	public static bool bSetHomeTown = false;
+	public static bool bSetLivingArea = false;
+	public static bool bMakeUserInit = false;
+	public static bool isUserExist = false;
+	public static bool isUserTransfer = false;
+	public static bool isMakeUserSuccess = false;
+	public static int firstCheckGeneric = 0;
+	/// <summary>Set when the user has been made; the download scene reads it as isUserExist.</summary>
+	public static bool _is_user_created { get { return isUserExist; } set { isUserExist = value; } }
+	static bool isSelectedArea = false;
+	static bool isSelectedAreaBattleModel = false;
+	static bool isProfileSetted = false;
+	static bool isLivingAreaSet = false;
+	static string globalizedGameCode = string.Empty;
+	static string supportUrl = string.Empty;
+	static bool birthday_completed = false;
+	static int birthMonth = 0;
+	static int birthDay = 0;
+	static int charge_total = 0;
+
+	/// <summary>Set by the tutorial gacha: whether it was turned and the troop it gave.</summary>
+	public static bool een = false;
+	public static int eeq = 0;
+
+	//------------------------------------------------------------------
+	// Battle, PvP, raid
+	//------------------------------------------------------------------
+
+	static int stageRing = 0;
+	static bool isQuestInfoErrorShown = false;
+	static bool isHelperCached = false;
+	static DateTime helperCacheExpire = DateTime.MinValue;
+	static DateTime pvpEndDate_;
+	static int pvp_event_no = 0;
+	static int eeg = 0;
+	static bool __retired = false;
+
+	/// <summary>Names of the image list assets that Download_Data expands; none is named here.</summary>
+	static string[] eez = new string[0];
+}
+
+/// <summary>The retry modes of TelretiaOnlineProc.ShareErrorDialog.</summary>
+public static class TelretiaOnline
+{
+	public const int RETRY_OFF = 0;
+	public const int RETRY_AUTO = 1;
+	public const int RETRY_USER = 2;
+	public const int RETRY_TITLE = 3;
+}

@@ -1,0 +1,64 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// The state that the other scripts read from TelretiaStayProc and that TelretiaStayProc.cs does
+/// not declare: the title and download flow numbers, the tutorial state and the mode flags.
+/// Written from the callers.
+/// </summary>
+public partial class TelretiaStayProc
+{
+	/// <summary>The scene the game is in, as ChangeScene last set it.</summary>
+	public SceneType sceneType { get { return curSceneType; } }
+
+	/// <summary>On when the title scene must be set up again before it runs.</summary>
+	public static bool needSceneInit = false;
+
+	// Title and download flow
+	/// <summary>The title's game state, handed to the download scene (0 first start, 8 and up after the tutorial).</summary>
+	public int nGameStateTemp = 0;
+	/// <summary>The phase the download scene goes on to (0 first start, 8 download then town).</summary>
+	public int iNextPhase = 0;
+	public bool isNewVersion = false;
+	public bool isNewGame = false;
+	public bool bStartDownload = false;
+	public bool bDlLv2 = false;
+	public bool bHoldProgress = false;
+	public bool isEventAvailableMoveScene = false;
+
+	// Tutorial
+	/// <summary>The tutorial step; the tutorial is over from 9 on.</summary>
+	public int TutorialProcess { get { return TutorialStep; } }
+	public int TutorialProcNo { get { return TutorialStep; } }
+	/// <summary>On while the tutorial is being played; the names below all stand for it.</summary>
+	public bool IsPlayingTutorial = false;
+	public bool isTutorial { get { return IsPlayingTutorial; } set { IsPlayingTutorial = value; } }
+	public bool IsTutorial { get { return IsPlayingTutorial; } set { IsPlayingTutorial = value; } }
+	/// <summary>How far the prologue has gone.</summary>
+	public int m_nTlNextIndex = 0;
+	public bool playFromFirst = false;
+
+	// Modes
+	public bool isOffline = false;
+	public bool isLoginProc = false;
+	public bool isReplayMode = false;
+	public bool breadGoTelretia = false;
+	public bool isManyUserWaitDialog = false;
+	public bool IsStaying = false;
+	public bool IsConnected = false;
+	public bool CalledFromOtherApplication = false;
+	public bool isRecEnabled = false;
+
+	/// <summary>On while a list cached by an earlier call may be shown again.</summary>
+	public bool plh = false;
+	public int pli = 0;
+	public bool plk = false;
+	/// <summary>An object hidden while an error dialog is up.</summary>
+	public GameObject fhh = null;
+
+	/// <summary>ChangeScene as the error handling calls it, with one more flag that changes nothing here.</summary>
+	public void ChangeScene(SceneType argType, int argParam, Action<Share.SERVER_BATTLE_CODE, Share.SERVER_CODE> argc, bool force)
+	{
+		ChangeScene(argType, argParam, argc);
+	}
+}

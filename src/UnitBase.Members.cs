@@ -1,0 +1,54 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// The other names under which the unit files read UnitBase's transform, vitality and damage data.
+/// Each one is the same value as the member it forwards to.
+/// </summary>
+public partial class UnitBase : MonoBehaviour {
+
+	/// <summary>キャッシュしたTransform(TransformComponent).</summary>
+	public Transform CachedTransform { get { return TransformComponent; } }
+	public Transform myTrans { get { return TransformComponent; } }
+	public Transform _Transform { get { return TransformComponent; } }
+	public Transform HomePart { get { return TransformComponent; } }
+	public Transform charRoot { get { return TransformComponent; } }
+	public Transform m_transform { get { return TransformComponent; } }
+	public Transform mTransform { get { return TransformComponent; } }
+	public Transform myTransform { get { return TransformComponent; } }
+	public Transform thisTransform { get { return TransformComponent; } }
+
+	/// <summary>現在の位置.</summary>
+	public Vector3 Position { get { return TransformComponent.position; } }
+
+	/// <summary>現在の体力(vitality).</summary>
+	public float Vitality { get { return vitality; } set { vitality = value; } }
+
+	public partial struct DamageData {
+		/// <summary>ダメージ量(EDamage).</summary>
+		public float power { get { return EDamage; } set { EDamage = value; } }
+		public float BattlePower { get { return EDamage; } set { EDamage = value; } }
+		public float AttackPower { get { return EDamage; } set { EDamage = value; } }
+		public float IsCrash { get { return EDamage; } set { EDamage = value; } }
+		public float ikt { get { return EDamage; } set { EDamage = value; } }
+		/// <summary>攻撃したユニット(EAttacker).</summary>
+		public UnitBase TeamScript { get { return EAttacker; } set { EAttacker = value; } }
+		public UnitBase UnitBase { get { return EAttacker; } set { EAttacker = value; } }
+		public UnitBase Owner { get { return EAttacker; } set { EAttacker = value; } }
+		public UnitBase ࣃ { get { return EAttacker; } set { EAttacker = value; } }
+		/// <summary>攻撃属性(EAttackElement).</summary>
+		public Share.ELEMENT_TYPE ElementType { get { return EAttackElement; } set { EAttackElement = value; } }
+		public Share.ELEMENT_TYPE Element { get { return EAttackElement; } set { EAttackElement = value; } }
+		/// <summary>ひるむか(EStartImpact).</summary>
+		public bool bStunChk { get { return EStartImpact; } set { EStartImpact = value; } }
+		public bool ikw { get { return EStartImpact; } set { EStartImpact = value; } }
+		/// <summary>ダメージポップを表示するか(EShowDamagePop).</summary>
+		public bool isShowDamagePop { get { return EShowDamagePop; } set { EShowDamagePop = value; } }
+		public bool ikx { get { return EShowDamagePop; } set { EShowDamagePop = value; } }
+		/// <summary>攻撃エフェクトデータリスト(EAttackEffectList).</summary>
+		public List<AttackEffect> AttackEffectList { get { return EAttackEffectList; } set { EAttackEffectList = value; } }
+		public List<AttackEffect> ࡼ { get { return EAttackEffectList; } set { EAttackEffectList = value; } }
+		/// <summary>ダメージポップの位置(ETransform).</summary>
+		public Transform ࢼ { get { return ETransform; } set { ETransform = value; } }
+	}
+}

@@ -1,0 +1,28 @@
+namespace evrovel
+{
+	/// <summary>
+	/// Two values kept together; first/second are also read as _1/_2.
+	/// </summary>
+	public class Pair<T1, T2>
+	{
+		public T1 first;
+		public T2 second;
+
+		public Pair(T1 first, T2 second)
+		{
+			this.first = first;
+			this.second = second;
+		}
+
+		public T1 _1 { get { return first; } set { first = value; } }
+		public T2 _2 { get { return second; } set { second = value; } }
+	}
+
+	public static class Pair
+	{
+		public static Pair<T1, T2> New<T1, T2>(T1 first, T2 second)
+		{
+			return new Pair<T1, T2>(first, second);
+		}
+	}
+}

@@ -1,0 +1,87 @@
+// Stand-in for NGUI's UIWidget (the NGUI plug-in): a rectangle on screen holding its colour, alpha, size, depth
+// and pivot, so a test can read what a screen would show. Nothing is drawn.
+using UnityEngine;
+
+public class UIWidget : UIRect
+{
+	public enum Pivot
+	{
+		TopLeft,
+		Top,
+		TopRight,
+		Left,
+		Center,
+		Right,
+		BottomLeft,
+		Bottom,
+		BottomRight,
+	}
+
+	protected Color mColor = Color.white;
+	protected Pivot mPivot = Pivot.Center;
+	protected int mWidth = 100;
+	protected int mHeight = 100;
+	protected int mDepth = 0;
+
+	public Color color
+	{
+		get { return mColor; }
+		set { if (mColor != value) { mColor = value; MarkAsChanged(); } }
+	}
+
+	public override float alpha
+	{
+		get { return mColor.a; }
+		set { if (mColor.a != value) { mColor.a = value; MarkAsChanged(); } }
+	}
+
+	public bool isVisible { get { return enabled && gameObject.activeInHierarchy && mColor.a > 0.001f; } }
+
+	public int width
+	{
+		get { return mWidth; }
+		set { if (value < 2) value = 2; if (mWidth != value) { mWidth = value; MarkAsChanged(); } }
+	}
+
+	public int height
+	{
+		get { return mHeight; }
+		set { if (value < 2) value = 2; if (mHeight != value) { mHeight = value; MarkAsChanged(); } }
+	}
+
+	public int depth
+	{
+		get { return mDepth; }
+		set { mDepth = value; }
+	}
+
+	public Pivot pivot
+	{
+		get { return mPivot; }
+		set { mPivot = value; }
+	}
+
+	internal Vector2 pivotOffset { get { return NGUIMath.GetPivotOffset(mPivot); } }
+
+	public GameObject dependentAnchor;
+
+	protected Material mMaterial;
+
+	public virtual Material material
+	{
+		get { return mMaterial; }
+		set { mMaterial = value; MarkAsChanged(); }
+	}
+
+	public UIPanel panel { get { return NGUITools.FindInParents<UIPanel>(gameObject); } }
+
+	public void SetDimensions(int w, int h)
+	{
+		width = w;
+		height = h;
+	}
+
+	public virtual void MakePixelPerfect() { }
+
+	public virtual void MarkAsChanged() { }
+}

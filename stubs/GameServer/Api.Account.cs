@@ -1,0 +1,267 @@
+// Stand-in for the game server: the account calls of the title and the tutorial (getUUID, getNativeToken, the
+// native session, makeUserAcnt, getAccessToken, chkGeneric, getResListFileURL, setUserProfile, chkNGWord,
+// makeUserInit, setTutorialStep, the transfer and bridge URLs, the support URL, the Lobi settings), each answer
+// computed from the request and the World.
+using System;
+using System.Collections.Generic;
+
+namespace GameServer
+{
+	public sealed partial class Server
+	{
+		private void RegisterAccount()
+		{
+			m_Api["getUUID"] = GetUuid;
+			m_Api["getNativeToken"] = GetNativeToken;
+			m_Api["gateway.native.session.create"] = CreateNativeSession;
+			m_Api["makeUserAcnt"] = MakeUserAcnt;
+			m_Api["getAccessToken"] = GetAccessToken;
+			m_Api["chkGeneric"] = ChkGeneric;
+			m_Api["getResListFileURL"] = GetResListFileUrl;
+			m_Api["setUserProfile"] = SetUserProfile;
+			m_Api["chkNGWord"] = ChkNgWord;
+			m_Api["makeUserInit"] = MakeUserInit;
+			m_Api["setTutorialStep"] = SetTutorialStep;
+			m_Api["getTransferInfo"] = c => Url(c, "transfer");
+			m_Api["getBridgeRegInfo"] = c => Url(c, "bridge/" + c.NeedPlayer().PublicUserId);
+			m_Api["getSupportInfo"] = c => new Dictionary<string, object> { { "supportUrl", c.ApiBase + "support/" + c.NeedPlayer().PublicUserId } };
+			m_Api["setLobirecStatus"] = SetLobirecStatus;
+		}
+
+		private Dictionary<string, object> GetUuid(Call c)
+		{
+			string uuid = Guid.NewGuid().ToString();
+			World.Uuids.Add(uuid);
+			return new Dictionary<string, object> { { "UUID", uuid } };
+		}
+
+		private Dictionary<string, object> GetNativeToken(Call c)
+		{
+			string psession = c.Header("X-MUGENAI-psession");
+			if (psession.Length == 0)
+			{
+				throw new ApiError(990102, "no psession");
+			}
+			string token = Guid.NewGuid().ToString("N");
+			World.NativeTokens[token] = psession;
+			return new Dictionary<string, object> { { "nativeToken", token } };
+		}
+
+		private Dictionary<string, object> CreateNativeSession(Call c)
+		{
+			string uuid = c.Str("UUID");
+			string token = c.Str("nativeToken");
+			if (!World.Uuids.Contains(uuid) || !World.NativeTokens.ContainsKey(token))
+			{
+				throw new ApiError(990102, "unknown UUID or native token");
+			}
+			string id = Guid.NewGuid().ToString("N");
+			World.Sessions[id] = new NativeSession { Uuid = uuid, NativeToken = token };
+			return new Dictionary<string, object> { { "nativeSessionId", id } };
+		}
+
+		private Dictionary<string, object> MakeUserAcnt(Call c)
+		{
+			NativeSession session;
+			if (!World.Sessions.TryGetValue(c.Str("nativeSessionId"), out session))
+			{
+				throw new ApiError(110401, "unknown native session");
+			}
+			if (World.PlayersByUuid.ContainsKey(session.Uuid))
+			{
+				throw new ApiError(110403, "a user exists for this UUID");
+			}
+			PlayerData p = new PlayerData { PublicUserId = World.NextPublicUserId++, Uuid = session.Uuid, PushToken = c.Str("pushToken") };
+			World.PlayersByUuid[p.Uuid] = p;
+			return new Dictionary<string, object> { { "publicUserId", p.PublicUserId } };
+		}
+
+		private Dictionary<string, object> GetAccessToken(Call c)
+		{
+			NativeSession session;
+			if (!World.Sessions.TryGetValue(c.Str("nativeSessionId"), out session))
+			{
+				throw new ApiError(110501, "unknown native session");
+			}
+			PlayerData p;
+			if (!World.PlayersByUuid.TryGetValue(session.Uuid, out p))
+			{
+				throw new ApiError(110502, "no user for this UUID");
+			}
+			World.PlayersByToken.Remove(p.AccessToken);
+			p.AccessToken = Guid.NewGuid().ToString("N");
+			p.NativeToken = session.NativeToken;
+			p.PushToken = c.Str("pushToken");
+			World.PlayersByToken[p.AccessToken] = p;
+			return new Dictionary<string, object> { { "accessToken", p.AccessToken }, { "user", p.UserJson() } };
+		}
+
+		/// <summary>The generic sections (SELDANOR.Generic): "all" or the sections named, comma separated.</summary>
+		private Dictionary<string, object> ChkGeneric(Call c)
+		{
+			PlayerData p = c.NeedPlayer();
+			Dictionary<string, Func<PlayerData, Dictionary<string, object>>> sections = new Dictionary<string, Func<PlayerData, Dictionary<string, object>>>
+			{
+				{ "basic", Basic },
+				{ "profile", Profile }
+			};
+			Dictionary<string, object> answer = new Dictionary<string, object>();
+			string commands = c.Str("commands");
+			foreach (string name in commands.Split(','))
+			{
+				string key = name.Trim();
+				if (key == "all")
+				{
+					foreach (KeyValuePair<string, Func<PlayerData, Dictionary<string, object>>> s in sections)
+					{
+						answer[s.Key] = s.Value(p);
+					}
+				}
+				else if (sections.ContainsKey(key))
+				{
+					answer[key] = sections[key](p);
+				}
+			}
+			return answer;
+		}
+
+		private static Dictionary<string, object> Basic(PlayerData p)
+		{
+			long now = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+			return new Dictionary<string, object>
+			{
+				{ "rank", p.Rank },
+				{ "population", p.Population },
+				{ "vsMedal", p.VsMedal },
+				{ "gold", p.Gold },
+				{ "fameExp", p.FameExp },
+				{ "friendPt", p.FriendPt },
+				{ "barracksLvl", p.BarracksLvl },
+				{ "plantLvl", p.PlantLvl },
+				{ "defenseLvl", p.DefenseLvl },
+				{ "stamina", p.Stamina },
+				{ "svTime", now }
+			};
+		}
+
+		private static Dictionary<string, object> Profile(PlayerData p)
+		{
+			return new Dictionary<string, object>
+			{
+				{ "publicUserId", p.PublicUserId },
+				{ "userName", p.UserName },
+				{ "homeTownArea", p.HomeTownAreaNo },
+				{ "livingArea", p.LivingAreaNo }
+			};
+		}
+
+		private Dictionary<string, object> GetResListFileUrl(Call c)
+		{
+			return new Dictionary<string, object> { { "resListFileURL", c.ApiBase + "resList/" + World.ResVersion + "/bundle.lst" } };
+		}
+
+		/// <summary>registType 1: the user name; 2: home town and living area; 3: the whole profile.</summary>
+		private Dictionary<string, object> SetUserProfile(Call c)
+		{
+			PlayerData p = c.NeedPlayer();
+			int registType = c.Int("registType");
+			string userName = c.Str("userName");
+			int homeTown = c.Int("homeTownAreaNo");
+			int living = c.Int("livingAreaNo");
+			if (registType == 1 || registType == 3)
+			{
+				if (userName.Length == 0)
+				{
+					throw new ApiError(110701, "user name not entered");
+				}
+				if (World.HasNgLetter(userName))
+				{
+					throw new ApiError(110704, "user name holds a forbidden letter");
+				}
+				if (World.HasNgWord(userName))
+				{
+					throw new ApiError(110705, "user name holds an NG word");
+				}
+			}
+			if (registType == 2 || registType == 3)
+			{
+				if (homeTown == 0)
+				{
+					throw new ApiError(110702, "home town not entered");
+				}
+				if (living == 0)
+				{
+					throw new ApiError(110703, "living area not entered");
+				}
+				if (homeTown < 0 || homeTown > World.AreaCount)
+				{
+					throw new ApiError(110706, "no such home town");
+				}
+				if (living < 0 || living > World.AreaCount)
+				{
+					throw new ApiError(110707, "no such living area");
+				}
+			}
+			if (registType < 1 || registType > 3)
+			{
+				throw new ApiError(990102, "registType");
+			}
+			if (registType != 2)
+			{
+				p.UserName = userName;
+				p.IsNgRecUserName = c.Int("isNgRecUserName");
+			}
+			if (registType != 1)
+			{
+				p.HomeTownAreaNo = homeTown;
+				p.LivingAreaNo = living;
+			}
+			return new Dictionary<string, object> { { "user", p.UserJson() } };
+		}
+
+		private Dictionary<string, object> ChkNgWord(Call c)
+		{
+			c.NeedPlayer();
+			string word = c.Str("chkWord");
+			if (World.HasNgWord(word))
+			{
+				throw new ApiError(111001, "NG word");
+			}
+			if (World.HasNgLetter(word))
+			{
+				throw new ApiError(111002, "forbidden letter");
+			}
+			return new Dictionary<string, object>();
+		}
+
+		/// <summary>The first setup of a user once the profile is in: refused (110901) before it is.</summary>
+		private Dictionary<string, object> MakeUserInit(Call c)
+		{
+			PlayerData p = c.NeedPlayer();
+			if (p.UserName.Length == 0 || p.HomeTownAreaNo == 0 || p.LivingAreaNo == 0)
+			{
+				throw new ApiError(110901, "profile not set");
+			}
+			p.IsMakeUserInit = 1;
+			return new Dictionary<string, object> { { "user", p.UserJson() } };
+		}
+
+		private Dictionary<string, object> SetTutorialStep(Call c)
+		{
+			PlayerData p = c.NeedPlayer();
+			p.TutorialStepNo = c.Int("tutorialStepNo");
+			return new Dictionary<string, object> { { "user", p.UserJson() } };
+		}
+
+		private Dictionary<string, object> SetLobirecStatus(Call c)
+		{
+			c.NeedPlayer().LobirecStatus = c.Int("recType");
+			return new Dictionary<string, object>();
+		}
+
+		private Dictionary<string, object> Url(Call c, string page)
+		{
+			return new Dictionary<string, object> { { "url", c.ApiBase + page + "?psession=" + Uri.EscapeDataString(c.Header("X-MUGENAI-psession")) } };
+		}
+	}
+}

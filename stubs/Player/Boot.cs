@@ -1,0 +1,205 @@
+// Stand-in for the Unity player: the scenes the code says it loads, built from the objects the code reaches (the
+// game's own components, found by name in Assembly-CSharp so that a class not yet in the build is only left out),
+// and the frame loop with its stop rules.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+
+namespace Player
+{
+	public sealed class Boot
+	{
+		public const int DefaultFrames = 3000;
+
+		/// <summary>Frames with no log line and no request in flight after which the game is taken to wait for a person.</summary>
+		public const int IdleFrames = 300;
+
+		/// <summary>Scene names by build index: the boot scene first, then the title; the rest are the names the code loads.</summary>
+		public static readonly string[] Scenes = { "Default", "Title", "DummyScene", "DataDownload", "Prologue", "City_RS", "BattleBase" };
+
+		private readonly TextWriter m_Out;
+		private readonly Assembly m_Game;
+		private int m_Frame;
+		private int m_LastActivity;
+		private string m_LastMissing;
+		private string m_Exception;
+
+		/// <summary>Why the run stopped, once Run has returned.</summary>
+		public string StopReason { get; private set; }
+
+		/// <summary>The asset whose absence stopped the run (null when none did).</summary>
+		public string MissingAsset { get; private set; }
+
+		public Boot(TextWriter output)
+		{
+			m_Out = output;
+			m_Game = Assembly.Load("Assembly-CSharp");
+		}
+
+		public void Run(int maxFrames)
+		{
+			StandIn.Log = OnLog;
+			StandIn.SceneNames.Clear();
+			StandIn.SceneNames.AddRange(Scenes);
+			StandIn.SceneBuilders["Default"] = BuildDefault;
+			StandIn.SceneBuilders["Title"] = BuildTitle;
+			StandIn.SceneBuilders["DummyScene"] = BuildDummyScene;
+			Say("loading scene 0 (" + Scenes[0] + ")");
+			Application.LoadLevel(0);
+			for (m_Frame = 1; m_Frame <= maxFrames; m_Frame++)
+			{
+				StandIn.Frame();
+				if (m_Exception != null)
+				{
+					StopReason = "stopped on an error at frame " + m_Frame + ": " + m_Exception;
+					if (m_LastMissing != null)
+					{
+						MissingAsset = m_LastMissing;
+						StopReason += "\nPlayer: the run stops for an engine asset that is not written: " + m_LastMissing;
+					}
+					break;
+				}
+				if (StandIn.QuitRequested)
+				{
+					StopReason = "the game quit at frame " + m_Frame;
+					break;
+				}
+				if (m_Frame - m_LastActivity >= IdleFrames)
+				{
+					StopReason = "the game waits for a person: nothing happened for " + IdleFrames + " frames (frame " + m_Frame + ", scene " + Application.loadedLevelName + ")";
+					break;
+				}
+			}
+			if (StopReason == null)
+			{
+				StopReason = "the frame limit (" + maxFrames + ") passed, scene " + Application.loadedLevelName;
+			}
+			Say(StopReason);
+		}
+
+		private void OnLog(string text)
+		{
+			m_LastActivity = m_Frame;
+			m_Out.WriteLine("[" + m_Frame + "] " + text);
+			if (text.IndexOf(": not in the stand-in: ", StringComparison.Ordinal) >= 0)
+			{
+				m_LastMissing = text;
+			}
+			else if (text.StartsWith("Exception: ", StringComparison.Ordinal) && m_Exception == null)
+			{
+				int end = text.IndexOf('\n');
+				m_Exception = (end < 0 ? text : text.Substring(0, end)).Substring("Exception: ".Length).Trim();
+			}
+		}
+
+		private void Say(string text)
+		{
+			m_LastActivity = m_Frame;
+			m_Out.WriteLine("Player: " + text);
+		}
+
+		/// <summary>The boot scene: the main camera with its Fade, the GUI root with the parents its prefabs go
+		/// under, TelretiaStayProc with TelretiaDataHolder (its GetComponent), and DummyScene, which loads scene 1.</summary>
+		private void BuildDefault()
+		{
+			Say("building scene Default: Main Camera (Camera, Fade), Root (Gui.Root), TelretiaStayProc (TelretiaStayProc, TelretiaDataHolder), DummyScene");
+			GameObject camera = new GameObject("Main Camera");
+			camera.tag = "MainCamera";
+			camera.AddComponent<Camera>();
+			Add(camera, "Fade");
+
+			GameObject root = new GameObject("Root");
+			root.SetActive(false);
+			Component gui = Add(root, "Gui.Root");
+			if (gui != null)
+			{
+				Wire(gui, root.transform);
+			}
+			root.SetActive(true);
+
+			Make("TelretiaStayProc", "TelretiaStayProc", "TelretiaDataHolder");
+			Make("DummyScene", "DummyScene");
+		}
+
+		/// <summary>The title scene: GameTitle.</summary>
+		private void BuildTitle()
+		{
+			Say("building scene Title: GameTitle");
+			Make("GameTitle", "GameTitle");
+		}
+
+		/// <summary>The scene TelretiaSceneLoader passes through between scenes: DummySceneLauncher.</summary>
+		private void BuildDummyScene()
+		{
+			Say("building scene DummyScene: DummySceneLauncher");
+			Make("DummySceneLauncher", "DummySceneLauncher");
+		}
+
+		private void Make(string name, params string[] components)
+		{
+			GameObject go = new GameObject(name);
+			go.SetActive(false);
+			foreach (string type in components)
+			{
+				Add(go, type);
+			}
+			go.SetActive(true);
+		}
+
+		private Component Add(GameObject go, string typeName)
+		{
+			Type type = m_Game.GetType(typeName);
+			if (type == null)
+			{
+				Say("class " + typeName + " is not in the build (src/NotBuilt.props): left out of " + go.name);
+				return null;
+			}
+			return go.AddComponent(type);
+		}
+
+		/// <summary>What a scene file fills in before Awake: each serialized plain-class field gets an instance, and
+		/// each serialized Transform or component field in it a child object of that name.</summary>
+		private static void Wire(object target, Transform parent)
+		{
+			const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+			for (Type t = target.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
+			{
+				foreach (FieldInfo field in t.GetFields(flags | BindingFlags.DeclaredOnly))
+				{
+					if (!field.IsPublic && field.GetCustomAttribute<SerializeField>() == null)
+					{
+						continue;
+					}
+					if (field.GetValue(target) != null)
+					{
+						continue;
+					}
+					Type ft = field.FieldType;
+					string name = field.Name.TrimStart('_');
+					if (ft == typeof(Transform))
+					{
+						GameObject child = new GameObject(name);
+						child.transform.parent = parent;
+						field.SetValue(target, child.transform);
+					}
+					else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract)
+					{
+						GameObject child = new GameObject(name);
+						child.transform.parent = parent;
+						field.SetValue(target, child.AddComponent(ft));
+					}
+					else if (ft.IsClass && ft.GetCustomAttribute<SerializableAttribute>() != null && ft.GetConstructor(Type.EmptyTypes) != null)
+					{
+						object value = Activator.CreateInstance(ft);
+						GameObject child = new GameObject(name);
+						child.transform.parent = parent;
+						Wire(value, child.transform);
+						field.SetValue(target, value);
+					}
+				}
+			}
+		}
+	}
+}

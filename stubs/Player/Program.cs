@@ -1,0 +1,75 @@
+// Stand-in for the Unity player: the program's start (Unity starts the game by loading its first scene; the scene
+// files are not here). Registers builders for the scenes whose objects the code names (the boot scene "Default",
+// "Title", "DummyScene"), starts the game-server stand-in when none runs, loads scene 0 and steps frames on the
+// engine stand-in's loop until the game waits for a person, stops on an error, or the frame limit passes.
+// Usage: dotnet run --project stubs/Player [-- FRAMES]   (Debug.Log goes to stdout)
+using System;
+using System.IO;
+using System.Net.Sockets;
+using UnityEngine;
+
+namespace Player
+{
+	public static class Program
+	{
+		public static int Main(string[] args)
+		{
+			int frames = args.Length > 0 ? int.Parse(args[0]) : Boot.DefaultFrames;
+			GameServer.Server server = null;
+			string folder = null;
+			string url = Environment.GetEnvironmentVariable("UNITY_STANDIN_SERVER");
+			if (string.IsNullOrEmpty(url) || !Reachable(url))
+			{
+				server = GameServer.Server.Start();
+				server.Log = s => Console.Out.WriteLine("    " + s);
+				StandIn.ServerUrl = server.BaseUrl;
+				// A new server knows no device yet: the run starts as a new device too.
+				if (Environment.GetEnvironmentVariable("UNITY_STANDIN_PREFS") == null && Environment.GetEnvironmentVariable("UNITY_STANDIN_DATA") == null)
+				{
+					folder = Path.Combine(Path.GetTempPath(), "unity-standin-" + Environment.ProcessId);
+					StandIn.DataFolder = folder;
+					StandIn.PlayerPrefsFolder = Path.Combine(folder, "prefs");
+				}
+				Console.Out.WriteLine("Player: started the game-server stand-in on " + server.BaseUrl);
+			}
+			else
+			{
+				StandIn.ServerUrl = url;
+				Console.Out.WriteLine("Player: using the game server at " + url);
+			}
+			try
+			{
+				Boot boot = new Boot(Console.Out);
+				boot.Run(frames);
+				return 0;
+			}
+			finally
+			{
+				if (server != null)
+				{
+					server.Dispose();
+				}
+				if (folder != null && Directory.Exists(folder))
+				{
+					Directory.Delete(folder, true);
+				}
+			}
+		}
+
+		private static bool Reachable(string url)
+		{
+			try
+			{
+				Uri uri = new Uri(url);
+				using (TcpClient client = new TcpClient())
+				{
+					return client.ConnectAsync(uri.Host, uri.Port).Wait(1000) && client.Connected;
+				}
+			}
+			catch (Exception)
+			{
+				return false;
+			}
+		}
+	}
+}

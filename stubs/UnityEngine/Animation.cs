@@ -1,0 +1,257 @@
+// Stand-in for the Unity engine: Animator, the legacy Animation with its states and clips, and ParticleSystem.
+// Nothing moves; each member holds its value, and a playing clip or particle system counts as playing for its
+// length in game time (a clip that is not here has length 0).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public enum WrapMode
+	{
+		Once = 1,
+		Loop = 2,
+		PingPong = 4,
+		Default = 0,
+		ClampForever = 8,
+		Clamp = 1
+	}
+
+	public enum PlayMode
+	{
+		StopSameLayer = 0,
+		StopAll = 4
+	}
+
+	public sealed class AnimationClip : Object
+	{
+		public float length { get; set; }
+		public float frameRate { get; set; } = 60f;
+		public WrapMode wrapMode { get; set; }
+	}
+
+	public sealed class AnimationState
+	{
+		internal float m_Start = -1f;
+		public string name { get; set; }
+		public AnimationClip clip { get; internal set; }
+		public bool enabled { get; set; }
+		public float weight { get; set; } = 1f;
+		public float speed { get; set; } = 1f;
+		public WrapMode wrapMode { get; set; }
+		public float length { get { return (object)clip == null ? 0f : clip.length; } }
+		public float time
+		{
+			get { return m_Start < 0f ? 0f : (Time.time - m_Start) * speed; }
+			set { m_Start = Time.time - (speed == 0f ? 0f : value / speed); }
+		}
+		public float normalizedTime { get { return length == 0f ? 1f : time / length; } set { time = value * length; } }
+		internal bool Playing
+		{
+			get
+			{
+				if (!enabled || m_Start < 0f) return false;
+				if (wrapMode == WrapMode.Loop || wrapMode == WrapMode.PingPong || wrapMode == WrapMode.ClampForever) return true;
+				return time < length;
+			}
+		}
+	}
+
+	public sealed class Animation : Behaviour, IEnumerable
+	{
+		private List<AnimationState> m_States = new List<AnimationState>();
+
+		internal override void AfterClone()
+		{
+			List<AnimationState> states = new List<AnimationState>();
+			foreach (AnimationState s in m_States) states.Add(new AnimationState { name = s.name, clip = s.clip, enabled = s.enabled, weight = s.weight, speed = s.speed, wrapMode = s.wrapMode, m_Start = s.m_Start });
+			m_States = states;
+		}
+		public AnimationClip clip { get; set; }
+		public bool playAutomatically { get; set; } = true;
+		public WrapMode wrapMode { get; set; }
+
+		public AnimationState this[string name]
+		{
+			get { foreach (AnimationState s in m_States) if (s.name == name) return s; return null; }
+		}
+		private AnimationState State(string name)
+		{
+			AnimationState s = this[name];
+			if (s == null) { s = new AnimationState { name = name, wrapMode = wrapMode }; m_States.Add(s); }
+			return s;
+		}
+
+		public void AddClip(AnimationClip clip, string newName)
+		{
+			AnimationState s = State(newName);
+			s.clip = clip;
+		}
+		public void RemoveClip(string clipName) { m_States.RemoveAll(s => s.name == clipName); }
+		public AnimationClip GetClip(string name) { AnimationState s = this[name]; return s == null ? null : s.clip; }
+		public int GetClipCount() { return m_States.Count; }
+
+		public bool isPlaying { get { foreach (AnimationState s in m_States) if (s.Playing) return true; return false; } }
+		public bool IsPlaying(string name) { AnimationState s = this[name]; return s != null && s.Playing; }
+
+		public bool Play() { return (object)clip != null && Play(clip.name); }
+		public bool Play(PlayMode mode) { return Play(); }
+		public bool Play(string animation) { return Play(animation, PlayMode.StopSameLayer); }
+		public bool Play(string animation, PlayMode mode)
+		{
+			AnimationState s = this[animation];
+			if (s == null) { Debug.Log("Animation.Play: the animation state " + animation + " is not here"); return false; }
+			foreach (AnimationState other in m_States) if (other != s) other.enabled = false;
+			s.enabled = true;
+			s.m_Start = Time.time;
+			return true;
+		}
+		public void CrossFade(string animation) { Play(animation); }
+		public void CrossFade(string animation, float fadeLength) { Play(animation); }
+		public void CrossFade(string animation, float fadeLength, PlayMode mode) { Play(animation); }
+		public AnimationState PlayQueued(string animation) { Play(animation); return this[animation]; }
+		public AnimationState CrossFadeQueued(string animation) { Play(animation); return this[animation]; }
+		public void Blend(string animation) { }
+		public void Blend(string animation, float targetWeight) { }
+		public void Blend(string animation, float targetWeight, float fadeLength) { }
+		public void Stop() { foreach (AnimationState s in m_States) { s.enabled = false; s.m_Start = -1f; } }
+		public void Stop(string name) { AnimationState s = this[name]; if (s != null) { s.enabled = false; s.m_Start = -1f; } }
+		public void Rewind() { foreach (AnimationState s in m_States) if (s.m_Start >= 0f) s.m_Start = Time.time; }
+		public void Rewind(string name) { AnimationState s = this[name]; if (s != null && s.m_Start >= 0f) s.m_Start = Time.time; }
+		public void Sample() { }
+		public IEnumerator GetEnumerator() { return m_States.ToArray().GetEnumerator(); }
+	}
+
+	public class RuntimeAnimatorController : Object { }
+
+	public struct AnimatorStateInfo
+	{
+		internal int m_Name;
+		internal float m_NormalizedTime;
+		public bool IsName(string name) { return Animator.StringToHash(name) == m_Name; }
+		public int nameHash { get { return m_Name; } }
+		public int fullPathHash { get { return m_Name; } }
+		public int shortNameHash { get { return m_Name; } }
+		public float normalizedTime { get { return m_NormalizedTime; } }
+		public float length { get { return 0f; } }
+		public bool loop { get { return false; } }
+		public bool IsTag(string tag) { return false; }
+	}
+
+	/// <summary>An animator without a controller: it keeps its parameters and the last state played,
+	/// which counts as finished at once (normalizedTime 1).</summary>
+	public sealed class Animator : Behaviour
+	{
+		private Dictionary<string, object> m_Parameters = new Dictionary<string, object>();
+
+		internal override void AfterClone() { m_Parameters = new Dictionary<string, object>(m_Parameters); }
+		private int m_State;
+		public float speed { get; set; } = 1f;
+		public RuntimeAnimatorController runtimeAnimatorController { get; set; }
+		public bool applyRootMotion { get; set; }
+
+		public static int StringToHash(string name)
+		{
+			unchecked
+			{
+				int h = (int)2166136261;
+				foreach (char c in name ?? string.Empty) h = (h ^ c) * 16777619;
+				return h;
+			}
+		}
+
+		public void Play(string stateName) { m_State = StringToHash(stateName); }
+		public void Play(string stateName, int layer) { Play(stateName); }
+		public void Play(string stateName, int layer, float normalizedTime) { Play(stateName); }
+		public void Play(int stateNameHash) { m_State = stateNameHash; }
+		public void Play(int stateNameHash, int layer) { m_State = stateNameHash; }
+		public void Play(int stateNameHash, int layer, float normalizedTime) { m_State = stateNameHash; }
+		public void CrossFade(string stateName, float transitionDuration) { Play(stateName); }
+		public void CrossFade(string stateName, float transitionDuration, int layer) { Play(stateName); }
+		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo { m_Name = m_State, m_NormalizedTime = 1f }; }
+		public bool IsInTransition(int layerIndex) { return false; }
+		public void Rebind() { }
+		public void Update(float deltaTime) { }
+
+		private T Get<T>(string name) { object v; return m_Parameters.TryGetValue(name, out v) && v is T ? (T)v : default(T); }
+		public void SetTrigger(string name) { m_Parameters[name] = true; }
+		public void ResetTrigger(string name) { m_Parameters[name] = false; }
+		public void SetBool(string name, bool value) { m_Parameters[name] = value; }
+		public bool GetBool(string name) { return Get<bool>(name); }
+		public void SetInteger(string name, int value) { m_Parameters[name] = value; }
+		public int GetInteger(string name) { return Get<int>(name); }
+		public void SetFloat(string name, float value) { m_Parameters[name] = value; }
+		public float GetFloat(string name) { return Get<float>(name); }
+	}
+
+	public enum ParticleSystemSimulationSpace
+	{
+		Local,
+		World
+	}
+
+	public sealed class ParticleSystem : Component
+	{
+		public struct Particle
+		{
+			public Vector3 position { get; set; }
+			public Vector3 velocity { get; set; }
+			public float lifetime { get; set; }
+			public float startLifetime { get; set; }
+			public float size { get; set; }
+			public float rotation { get; set; }
+			public Color32 color { get; set; }
+		}
+
+		private float m_PlayStart = -1f;
+		private bool m_Paused;
+		private int m_Emitted;
+
+		public float duration { get; set; }
+		public bool loop { get; set; }
+		public bool playOnAwake { get; set; } = true;
+		public float startDelay { get; set; }
+		public float startLifetime { get; set; }
+		public float startSpeed { get; set; }
+		public float startSize { get; set; } = 1f;
+		public float startRotation { get; set; }
+		public Color startColor { get; set; } = Color.white;
+		public float gravityModifier { get; set; }
+		public float playbackSpeed { get; set; } = 1f;
+		public float emissionRate { get; set; }
+		public bool enableEmission { get; set; } = true;
+		public int maxParticles { get; set; } = 1000;
+		public ParticleSystemSimulationSpace simulationSpace { get; set; }
+		public float time { get { return m_PlayStart < 0f ? 0f : Time.time - m_PlayStart; } set { m_PlayStart = Time.time - value; } }
+		public int particleCount { get { return IsAlive() ? m_Emitted : 0; } }
+
+		private IEnumerable<ParticleSystem> Tree(bool withChildren)
+		{
+			yield return this;
+			if (!withChildren) yield break;
+			foreach (ParticleSystem p in GetComponentsInChildren<ParticleSystem>(true)) if (p != this) yield return p;
+		}
+
+		private bool Running { get { return m_PlayStart >= 0f && !m_Paused && (loop || time < duration + startDelay + startLifetime); } }
+		public bool isPlaying { get { return Running; } }
+		public bool isPaused { get { return m_Paused; } }
+		public bool isStopped { get { return !Running && !m_Paused; } }
+		public bool IsAlive() { return IsAlive(true); }
+		public bool IsAlive(bool withChildren) { foreach (ParticleSystem p in Tree(withChildren)) if (p.Running) return true; return false; }
+		public void Play() { Play(true); }
+		public void Play(bool withChildren) { foreach (ParticleSystem p in Tree(withChildren)) { p.m_PlayStart = Time.time; p.m_Paused = false; } }
+		public void Stop() { Stop(true); }
+		public void Stop(bool withChildren) { foreach (ParticleSystem p in Tree(withChildren)) { p.m_PlayStart = -1f; p.m_Paused = false; } }
+		public void Pause() { Pause(true); }
+		public void Pause(bool withChildren) { foreach (ParticleSystem p in Tree(withChildren)) p.m_Paused = true; }
+		public void Clear() { Clear(true); }
+		public void Clear(bool withChildren) { foreach (ParticleSystem p in Tree(withChildren)) p.m_Emitted = 0; }
+		public void Simulate(float t) { }
+		public void Simulate(float t, bool withChildren) { }
+		public void Simulate(float t, bool withChildren, bool restart) { }
+		public void Emit(int count) { m_Emitted += count; }
+		public void Emit(Vector3 position, Vector3 velocity, float size, float lifetime, Color32 color) { m_Emitted++; }
+		public int GetParticles(Particle[] particles) { return 0; }
+		public void SetParticles(Particle[] particles, int size) { }
+	}
+}

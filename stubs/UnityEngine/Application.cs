@@ -1,0 +1,172 @@
+// Stand-in for the Unity engine: Application (scene loading through StandIn.SceneBuilders, folders under
+// StandIn.DataFolder, the platform of the Android player), Screen, Input (no touches, no keys), SystemInfo.
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+namespace UnityEngine
+{
+	public enum RuntimePlatform
+	{
+		OSXEditor = 0,
+		OSXPlayer = 1,
+		WindowsPlayer = 2,
+		WindowsEditor = 7,
+		IPhonePlayer = 8,
+		Android = 11,
+		LinuxPlayer = 13,
+		LinuxEditor = 16
+	}
+
+	public enum SystemLanguage
+	{
+		English = 10,
+		Japanese = 22,
+		Unknown = 42
+	}
+
+	public enum NetworkReachability
+	{
+		NotReachable,
+		ReachableViaCarrierDataNetwork,
+		ReachableViaLocalAreaNetwork
+	}
+
+	public static class Application
+	{
+		/// <summary>The platform the stand-in reports (the game is built for Android).</summary>
+		public static RuntimePlatform platform { get { return StandIn.Platform; } }
+		public static bool isPlaying { get { return true; } }
+		public static bool isEditor { get { return false; } }
+		public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; } }
+		public static string version { get { return StandIn.Version; } }
+		public static SystemLanguage systemLanguage { get { return SystemLanguage.Japanese; } }
+		public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
+		public static int targetFrameRate { get; set; } = -1;
+		public static bool runInBackground { get; set; }
+
+		private static string Folder(string name)
+		{
+			string path = Path.Combine(StandIn.DataFolder, name);
+			Directory.CreateDirectory(path);
+			return path;
+		}
+		public static string persistentDataPath { get { return Folder("persistent"); } }
+		public static string temporaryCachePath { get { return Folder("cache"); } }
+		public static string dataPath { get { return Folder("data"); } }
+		public static string streamingAssetsPath { get { return Folder("StreamingAssets"); } }
+
+		public static void OpenURL(string url) { Debug.Log("Application.OpenURL: " + url); }
+		public static void Quit()
+		{
+			StandIn.QuitRequested = true;
+			Scene.SendToAll("OnApplicationQuit", null);
+		}
+
+		public static string loadedLevelName { get { return Scene.s_LoadedLevelName; } }
+		public static int loadedLevel { get { return Scene.s_LoadedLevel; } }
+		public static bool isLoadingLevel { get { return Scene.IsLoading; } }
+		public static int levelCount { get { return StandIn.SceneNames.Count; } }
+		public static void LoadLevel(string name) { Scene.QueueLoad(name, -1, false); }
+		public static void LoadLevel(int index) { Scene.QueueLoad(null, index, false); }
+		public static AsyncOperation LoadLevelAsync(string levelName) { return Scene.QueueLoad(levelName, -1, false); }
+		public static AsyncOperation LoadLevelAsync(int index) { return Scene.QueueLoad(null, index, false); }
+		public static void LoadLevelAdditive(string name) { Scene.QueueLoad(name, -1, true); }
+		public static void LoadLevelAdditive(int index) { Scene.QueueLoad(null, index, true); }
+		public static AsyncOperation LoadLevelAdditiveAsync(string levelName) { return Scene.QueueLoad(levelName, -1, true); }
+		public static AsyncOperation LoadLevelAdditiveAsync(int index) { return Scene.QueueLoad(null, index, true); }
+	}
+
+	public enum ScreenOrientation
+	{
+		Unknown = 0,
+		Portrait = 1,
+		PortraitUpsideDown = 2,
+		LandscapeLeft = 3,
+		LandscapeRight = 4,
+		AutoRotation = 5,
+		Landscape = 3
+	}
+
+	public static class SleepTimeout
+	{
+		public const int NeverSleep = -1;
+		public const int SystemSetting = -2;
+	}
+
+	public static class Screen
+	{
+		public static int width { get { return StandIn.ScreenWidth; } }
+		public static int height { get { return StandIn.ScreenHeight; } }
+		public static float dpi { get { return 320f; } }
+		public static bool fullScreen { get; set; } = true;
+		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
+		public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
+		public static void SetResolution(int width, int height, bool fullscreen)
+		{
+			StandIn.ScreenWidth = width;
+			StandIn.ScreenHeight = height;
+			fullScreen = fullscreen;
+		}
+	}
+
+	public enum TouchPhase
+	{
+		Began,
+		Moved,
+		Stationary,
+		Ended,
+		Canceled
+	}
+
+	public struct Touch
+	{
+		public int fingerId { get; set; }
+		public Vector2 position { get; set; }
+		public Vector2 deltaPosition { get; set; }
+		public float deltaTime { get; set; }
+		public int tapCount { get; set; }
+		public TouchPhase phase { get; set; }
+	}
+
+	public enum KeyCode
+	{
+		None = 0,
+		Backspace = 8,
+		Tab = 9,
+		Return = 13,
+		Escape = 27,
+		Space = 32
+	}
+
+	/// <summary>No person touches the stand-in: no touches, no buttons, no keys; the mouse rests at the origin.</summary>
+	public static class Input
+	{
+		public static Vector3 mousePosition { get { return Vector3.zero; } }
+		public static int touchCount { get { return 0; } }
+		public static Touch[] touches { get { return new Touch[0]; } }
+		public static Touch GetTouch(int index) { throw new ArgumentException("Index out of bounds."); }
+		public static bool multiTouchEnabled { get; set; } = true;
+		public static Vector3 acceleration { get { return Vector3.zero; } }
+		public static bool GetMouseButton(int button) { return false; }
+		public static bool GetMouseButtonDown(int button) { return false; }
+		public static bool GetMouseButtonUp(int button) { return false; }
+		public static bool GetButton(string buttonName) { return false; }
+		public static bool GetButtonDown(string buttonName) { return false; }
+		public static bool GetButtonUp(string buttonName) { return false; }
+		public static bool GetKey(KeyCode key) { return false; }
+		public static bool GetKeyDown(KeyCode key) { return false; }
+		public static bool GetKeyUp(KeyCode key) { return false; }
+		public static bool GetKeyDown(string name) { return false; }
+		public static bool GetKeyUp(string name) { return false; }
+	}
+
+	public static class SystemInfo
+	{
+		public static string operatingSystem { get { return "Android OS (stand-in)"; } }
+		public static string deviceModel { get { return "Stand-in device"; } }
+		public static string deviceUniqueIdentifier { get { return "standin-device"; } }
+		public static string deviceName { get { return "standin"; } }
+		public static int systemMemorySize { get { return 2048; } }
+	}
+}

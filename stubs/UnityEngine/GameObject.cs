@@ -1,0 +1,356 @@
+// Stand-in for the Unity engine (UnityEngine.GameObject): a named object with a Transform and components,
+// active state driving OnEnable/OnDisable, tags and layers, component lookup, Find, SendMessage/BroadcastMessage.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public enum SendMessageOptions
+	{
+		RequireReceiver,
+		DontRequireReceiver
+	}
+
+	public sealed class GameObject : Object
+	{
+		internal readonly List<Component> m_Components = new List<Component>();
+		internal Transform m_Transform;
+		internal bool m_ActiveSelf = true;
+		internal bool m_DontDestroyOnLoad;
+		internal bool m_IsAsset;
+		private int m_Layer;
+		private string m_Tag = "Untagged";
+
+		public GameObject() : this("New Game Object") { }
+		public GameObject(string name)
+		{
+			this.name = name;
+			m_Transform = new Transform();
+			m_Transform.m_GameObject = this;
+			m_Components.Add(m_Transform);
+			if (Scene.s_BuildingAssets > 0) m_IsAsset = true;
+			else Scene.Register(this);
+		}
+		public GameObject(string name, params Type[] components) : this(name)
+		{
+			foreach (Type t in components) AddComponent(t);
+		}
+		// for Instantiate: no Transform yet, not registered
+		private GameObject(bool raw) { }
+
+		public Transform transform { get { return m_Transform; } }
+		public GameObject gameObject { get { return this; } }
+		public bool activeSelf { get { return m_ActiveSelf; } }
+		public bool activeInHierarchy
+		{
+			get
+			{
+				if (m_Destroyed || !m_ActiveSelf || m_IsAsset) return false;
+				Transform p = m_Transform != null ? m_Transform.m_Parent : null;
+				return (object)p == null || p.gameObject.activeInHierarchy;
+			}
+		}
+		[Obsolete("GameObject.active is obsolete. Use GameObject.SetActive(), GameObject.activeSelf or GameObject.activeInHierarchy.")]
+		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
+		public int layer
+		{
+			get { return m_Layer; }
+			set { if (value < 0 || value > 31) Debug.LogError("A game object can only be in one layer. The layer needs to be in the range [0...31]"); else m_Layer = value; }
+		}
+		public string tag { get { return m_Tag; } set { m_Tag = value ?? "Untagged"; } }
+		public Collider collider { get { return GetComponent<Collider>(); } }
+		public Renderer renderer { get { return GetComponent<Renderer>(); } }
+		public Animation animation { get { return GetComponent<Animation>(); } }
+		public bool CompareTag(string tag) { return m_Tag == tag; }
+
+		public void SetActive(bool value)
+		{
+			if (m_ActiveSelf == value) return;
+			bool was = activeInHierarchy;
+			m_ActiveSelf = value;
+			bool now = activeInHierarchy;
+			if (was == now) return;
+			if (now) ActivateTree(); else DeactivateTree();
+		}
+
+		internal void ActivateTree()
+		{
+			if (!activeInHierarchy) return;
+			foreach (Component c in m_Components.ToArray())
+			{
+				MonoBehaviour mb = c as MonoBehaviour;
+				if ((object)mb != null && !mb.m_Destroyed && activeInHierarchy) mb.Activate();
+			}
+			foreach (Transform child in m_Transform.m_Children.ToArray())
+			{
+				if (!child.m_Destroyed) child.gameObject.ActivateTree();
+			}
+		}
+
+		internal void DeactivateTree()
+		{
+			foreach (Component c in m_Components.ToArray())
+			{
+				MonoBehaviour mb = c as MonoBehaviour;
+				if ((object)mb != null && !mb.m_Destroyed) mb.Deactivate();
+			}
+			foreach (Transform child in m_Transform.m_Children.ToArray())
+			{
+				if (!child.m_Destroyed && child.gameObject.m_ActiveSelf) child.gameObject.DeactivateTree();
+			}
+		}
+
+		internal GameObject CloneTree(Dictionary<Object, Object> map)
+		{
+			GameObject go = new GameObject(true);
+			go.name = name;
+			go.m_Layer = m_Layer;
+			go.m_Tag = m_Tag;
+			go.m_ActiveSelf = m_ActiveSelf;
+			go.hideFlags = hideFlags;
+			map[this] = go;
+			foreach (Component c in m_Components)
+			{
+				if (c.m_Destroyed) continue;
+				Component copy;
+				if (c is Transform)
+				{
+					Transform t = new Transform();
+					t.localPosition = m_Transform.localPosition;
+					t.localRotation = m_Transform.localRotation;
+					t.localScale = m_Transform.localScale;
+					go.m_Transform = t;
+					copy = t;
+				}
+				else
+				{
+					copy = c.CloneComponent();
+				}
+				copy.m_GameObject = go;
+				go.m_Components.Add(copy);
+				map[c] = copy;
+			}
+			Scene.Register(go);
+			foreach (Component copy in go.m_Components) Scene.RegisterComponent(copy);
+			foreach (Transform child in m_Transform.m_Children)
+			{
+				if (child.m_Destroyed) continue;
+				GameObject childCopy = child.gameObject.CloneTree(map);
+				childCopy.m_Transform.m_Parent = go.m_Transform;
+				go.m_Transform.m_Children.Add(childCopy.m_Transform);
+			}
+			return go;
+		}
+
+		// ---- components ----
+
+		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
+		public Component AddComponent(Type componentType)
+		{
+			if (componentType == typeof(Transform)) return m_Transform;
+			foreach (RequireComponent rc in componentType.GetCustomAttributes(typeof(RequireComponent), true))
+			{
+				foreach (Type req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
+				{
+					if (req != null && GetComponent(req) == null && !req.IsAbstract) AddComponent(req);
+				}
+			}
+			Component c = (Component)Activator.CreateInstance(componentType, true);
+			c.m_GameObject = this;
+			m_Components.Add(c);
+			if (!m_IsAsset) Scene.RegisterComponent(c);
+			MonoBehaviour mb = c as MonoBehaviour;
+			if ((object)mb != null && activeInHierarchy) mb.Activate();
+			return c;
+		}
+
+		public Component GetComponent(Type type)
+		{
+			foreach (Component c in m_Components)
+			{
+				if (!c.m_Destroyed && type.IsInstanceOfType(c)) return c;
+			}
+			return null;
+		}
+		public T GetComponent<T>()
+		{
+			Component c = GetComponent(typeof(T));
+			return (object)c == null ? default(T) : (T)(object)c;
+		}
+		public Component GetComponent(string type)
+		{
+			foreach (Component c in m_Components)
+			{
+				if (!c.m_Destroyed && (c.GetType().Name == type || c.GetType().FullName == type)) return c;
+			}
+			return null;
+		}
+		public Component[] GetComponents(Type type)
+		{
+			List<Component> list = new List<Component>();
+			foreach (Component c in m_Components) if (!c.m_Destroyed && type.IsInstanceOfType(c)) list.Add(c);
+			return list.ToArray();
+		}
+		public T[] GetComponents<T>()
+		{
+			List<T> list = new List<T>();
+			foreach (Component c in m_Components) if (!c.m_Destroyed && c is T) list.Add((T)(object)c);
+			return list.ToArray();
+		}
+		public void GetComponents<T>(List<T> results)
+		{
+			results.Clear();
+			results.AddRange(GetComponents<T>());
+		}
+
+		internal void CollectInChildren(Type type, bool includeInactive, List<Component> list, bool firstOnly)
+		{
+			if (!includeInactive && !activeInHierarchy) return;
+			foreach (Component c in m_Components)
+			{
+				if (!c.m_Destroyed && type.IsInstanceOfType(c)) { list.Add(c); if (firstOnly) return; }
+			}
+			foreach (Transform child in m_Transform.m_Children)
+			{
+				if (child.m_Destroyed) continue;
+				child.gameObject.CollectInChildren(type, includeInactive, list, firstOnly);
+				if (firstOnly && list.Count > 0) return;
+			}
+		}
+
+		public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
+		public Component GetComponentInChildren(Type type, bool includeInactive)
+		{
+			List<Component> list = new List<Component>();
+			CollectInChildren(type, includeInactive, list, true);
+			return list.Count > 0 ? list[0] : null;
+		}
+		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
+		public T GetComponentInChildren<T>(bool includeInactive)
+		{
+			Component c = GetComponentInChildren(typeof(T), includeInactive);
+			return (object)c == null ? default(T) : (T)(object)c;
+		}
+		public Component[] GetComponentsInChildren(Type type) { return GetComponentsInChildren(type, false); }
+		public Component[] GetComponentsInChildren(Type type, bool includeInactive)
+		{
+			List<Component> list = new List<Component>();
+			CollectInChildren(type, includeInactive, list, false);
+			return list.ToArray();
+		}
+		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
+		public T[] GetComponentsInChildren<T>(bool includeInactive)
+		{
+			List<Component> list = new List<Component>();
+			CollectInChildren(typeof(T), includeInactive, list, false);
+			T[] result = new T[list.Count];
+			for (int i = 0; i < list.Count; i++) result[i] = (T)(object)list[i];
+			return result;
+		}
+		public void GetComponentsInChildren<T>(bool includeInactive, List<T> result)
+		{
+			result.Clear();
+			result.AddRange(GetComponentsInChildren<T>(includeInactive));
+		}
+		public void GetComponentsInChildren<T>(List<T> result) { GetComponentsInChildren<T>(false, result); }
+
+		public Component GetComponentInParent(Type type)
+		{
+			for (Transform t = m_Transform; (object)t != null; t = t.m_Parent)
+			{
+				if (!t.gameObject.activeInHierarchy) continue;
+				Component c = t.gameObject.GetComponent(type);
+				if ((object)c != null) return c;
+			}
+			return null;
+		}
+		public T GetComponentInParent<T>()
+		{
+			Component c = GetComponentInParent(typeof(T));
+			return (object)c == null ? default(T) : (T)(object)c;
+		}
+		public T[] GetComponentsInParent<T>() { return GetComponentsInParent<T>(false); }
+		public T[] GetComponentsInParent<T>(bool includeInactive)
+		{
+			List<T> list = new List<T>();
+			for (Transform t = m_Transform; (object)t != null; t = t.m_Parent)
+			{
+				if (!includeInactive && !t.gameObject.activeInHierarchy) continue;
+				list.AddRange(t.gameObject.GetComponents<T>());
+			}
+			return list.ToArray();
+		}
+
+		// ---- messages ----
+
+		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
+		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
+		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
+		public void SendMessage(string methodName, object value, SendMessageOptions options)
+		{
+			if (!Scene.SendMessageTo(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
+				Debug.LogError("SendMessage " + methodName + " has no receiver!");
+		}
+		public void SendMessageUpwards(string methodName) { SendMessageUpwards(methodName, null, SendMessageOptions.RequireReceiver); }
+		public void SendMessageUpwards(string methodName, object value) { SendMessageUpwards(methodName, value, SendMessageOptions.RequireReceiver); }
+		public void SendMessageUpwards(string methodName, SendMessageOptions options) { SendMessageUpwards(methodName, null, options); }
+		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
+		{
+			bool any = false;
+			for (Transform t = m_Transform; (object)t != null; t = t.m_Parent) any |= Scene.SendMessageTo(t.gameObject, methodName, value);
+			if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver!");
+		}
+		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
+		public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
+		public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
+		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
+		{
+			if (!Broadcast(methodName, parameter) && options == SendMessageOptions.RequireReceiver)
+				Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
+		}
+		private bool Broadcast(string methodName, object parameter)
+		{
+			bool any = Scene.SendMessageTo(this, methodName, parameter);
+			foreach (Transform child in m_Transform.m_Children.ToArray())
+			{
+				if (!child.m_Destroyed) any |= child.gameObject.Broadcast(methodName, parameter);
+			}
+			return any;
+		}
+
+		// ---- find ----
+
+		public static GameObject Find(string name)
+		{
+			if (string.IsNullOrEmpty(name)) return null;
+			bool rooted = name[0] == '/';
+			string[] parts = name.Trim('/').Split('/');
+			foreach (GameObject go in Scene.AllGameObjects())
+			{
+				if (!go.activeInHierarchy || go.name != parts[parts.Length - 1]) continue;
+				Transform t = go.m_Transform;
+				bool ok = true;
+				for (int i = parts.Length - 2; i >= 0 && ok; i--)
+				{
+					t = t.m_Parent;
+					ok = (object)t != null && t.name == parts[i];
+				}
+				if (ok && rooted && (object)t.m_Parent != null) ok = false;
+				if (ok) return go;
+			}
+			return null;
+		}
+		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
+		public static GameObject FindGameObjectWithTag(string tag)
+		{
+			foreach (GameObject go in Scene.AllGameObjects()) if (go.activeInHierarchy && go.m_Tag == tag) return go;
+			return null;
+		}
+		public static GameObject[] FindGameObjectsWithTag(string tag)
+		{
+			List<GameObject> list = new List<GameObject>();
+			foreach (GameObject go in Scene.AllGameObjects()) if (go.activeInHierarchy && go.m_Tag == tag) list.Add(go);
+			return list.ToArray();
+		}
+	}
+}

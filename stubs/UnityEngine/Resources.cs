@@ -1,0 +1,113 @@
+// Stand-in for the Unity engine (UnityEngine.Resources, AssetBundle and their requests): the game's assets are not here.
+// Every load logs the path and answers as for a missing asset: null, an empty array, or an empty bundle.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	/// <summary>There is no download cache here: nothing to clean.</summary>
+	public static class Caching
+	{
+		public static bool CleanCache() { return true; }
+	}
+
+	public class ResourceRequest : AsyncOperation
+	{
+		internal Object m_Asset;
+		public Object asset { get { return m_Asset; } }
+	}
+
+	public static class Resources
+	{
+		private static void Missing(string what, string path) { Debug.Log("Resources." + what + ": not in the stand-in: " + path); }
+
+		private static readonly Dictionary<string, Object> s_Built = new Dictionary<string, Object>();
+
+		internal static void Forget() { s_Built.Clear(); }
+
+		/// <summary>The asset a builder in StandIn.ResourceBuilders makes for the path (built once; GameObjects
+		/// built there are prefabs, outside the scene), or null (logged) when nothing is written for it.</summary>
+		private static Object Find(string path, Type type, string what)
+		{
+			Object asset;
+			if (!s_Built.TryGetValue(path, out asset) || asset == null)
+			{
+				Func<Object> builder;
+				if (!StandIn.ResourceBuilders.TryGetValue(path, out builder)) { Missing(what, path); return null; }
+				Scene.s_BuildingAssets++;
+				try { asset = builder(); }
+				finally { Scene.s_BuildingAssets--; }
+				s_Built[path] = asset;
+			}
+			if (type == null || type.IsInstanceOfType(asset)) return asset;
+			GameObject go = asset as GameObject;
+			if ((object)go != null && typeof(Component).IsAssignableFrom(type)) return go.GetComponent(type);
+			return null;
+		}
+
+		public static Object Load(string path) { return Find(path, null, "Load"); }
+		public static Object Load(string path, Type systemTypeInstance) { return Find(path, systemTypeInstance, "Load"); }
+		public static T Load<T>(string path) where T : Object { return Find(path, typeof(T), "Load") as T; }
+		public static ResourceRequest LoadAsync(string path) { return new ResourceRequest { m_IsDone = true, m_Asset = Find(path, null, "LoadAsync") }; }
+		public static ResourceRequest LoadAsync(string path, Type type) { return new ResourceRequest { m_IsDone = true, m_Asset = Find(path, type, "LoadAsync") }; }
+		public static ResourceRequest LoadAsync<T>(string path) where T : Object { return new ResourceRequest { m_IsDone = true, m_Asset = Find(path, typeof(T), "LoadAsync") }; }
+		public static Object[] LoadAll(string path) { Missing("LoadAll", path); return new Object[0]; }
+		public static Object[] LoadAll(string path, Type systemTypeInstance) { Missing("LoadAll", path); return new Object[0]; }
+		public static T[] LoadAll<T>(string path) where T : Object { Missing("LoadAll", path); return new T[0]; }
+		public static void UnloadAsset(Object assetToUnload) { }
+		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { m_IsDone = true }; }
+	}
+
+	public class AssetBundleRequest : AsyncOperation
+	{
+		public Object asset { get { return null; } }
+		public Object[] allAssets { get { return new Object[0]; } }
+		public string error { get { return null; } }
+	}
+
+	public class AssetBundleCreateRequest : AsyncOperation
+	{
+		internal AssetBundle m_Bundle;
+		public AssetBundle assetBundle { get { return m_Bundle; } }
+	}
+
+	/// <summary>The stand-in reads no asset bundle: opening one from a file or from bytes logs it and gives null,
+	/// as Unity does for bytes that are not a bundle (callers then fall back to Resources).</summary>
+	public sealed class AssetBundle : Object
+	{
+		private AssetBundle() { }
+
+		private static void Log(string what, string path) { Debug.Log("AssetBundle." + what + ": not in the stand-in: " + path); }
+
+		public static AssetBundle CreateFromFile(string path) { Log("CreateFromFile", path); return null; }
+		public static AssetBundle LoadFromFile(string path) { Log("LoadFromFile", path); return null; }
+		public static AssetBundleCreateRequest CreateFromMemory(byte[] binary)
+		{
+			Log("CreateFromMemory", (binary == null ? 0 : binary.Length) + " bytes");
+			return new AssetBundleCreateRequest { m_IsDone = true };
+		}
+		public static AssetBundle CreateFromMemoryImmediate(byte[] binary)
+		{
+			Log("CreateFromMemoryImmediate", (binary == null ? 0 : binary.Length) + " bytes");
+			return null;
+		}
+		public static AssetBundle LoadFromMemory(byte[] binary) { return CreateFromMemoryImmediate(binary); }
+
+		public Object mainAsset { get { return null; } }
+		public bool isStreamedSceneAssetBundle { get { return false; } }
+		public bool Contains(string name) { return false; }
+		public Object Load(string name) { Log("Load", name); return null; }
+		public Object Load(string name, Type type) { Log("Load", name); return null; }
+		public Object LoadAsset(string name) { Log("LoadAsset", name); return null; }
+		public Object LoadAsset(string name, Type type) { Log("LoadAsset", name); return null; }
+		public T LoadAsset<T>(string name) where T : Object { Log("LoadAsset", name); return null; }
+		public AssetBundleRequest LoadAsync(string name, Type type) { Log("LoadAsync", name); return new AssetBundleRequest { m_IsDone = true }; }
+		public AssetBundleRequest LoadAssetAsync(string name) { Log("LoadAssetAsync", name); return new AssetBundleRequest { m_IsDone = true }; }
+		public AssetBundleRequest LoadAssetAsync(string name, Type type) { Log("LoadAssetAsync", name); return new AssetBundleRequest { m_IsDone = true }; }
+		public Object[] LoadAll() { return new Object[0]; }
+		public Object[] LoadAll(Type type) { return new Object[0]; }
+		public Object[] LoadAllAssets() { return new Object[0]; }
+		public string[] GetAllAssetNames() { return new string[0]; }
+		public void Unload(bool unloadAllLoadedObjects) { m_Destroyed = true; }
+	}
+}
