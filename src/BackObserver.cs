@@ -107,7 +107,7 @@ public class BackObserver : MonoBehaviour {
 		}
 		
 		//続きから読み込み中は無効
-		if(TelretiaStayProc.ins.IsShowLoadingProgress()) {
+		if(TelretiaStayProc.Instance.IsShowLoadingProgress()) {
 			return false;
 		}
 		
@@ -128,7 +128,7 @@ public class BackObserver : MonoBehaviour {
 		}
 
 		//チュートリアル中に、チュートリアルを必要としない動作なら無効
-		if(ShareTutorial.ins.IsTutorialMode() && !backNotifier.isNeedTutorial) {
+		if(ShareTutorial.Instance.IsTutorialMode() && !backNotifier.isNeedTutorial) {
 			return;
 		}
 		

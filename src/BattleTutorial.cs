@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-public class BattleTutorial : MonoBehaviour
+public partial class BattleTutorial : MonoBehaviour
 {
 	//説明イベントの再生の最大値
 	private const int		MAX_TUTORIAL_EVENT			= 2;
@@ -533,7 +533,7 @@ public class BattleTutorial : MonoBehaviour
 	#endregion
 	
 	#region ギミック・スポーンを取得する
-	public struct TutorialDropItem {
+	public partial struct TutorialDropItem {
 		public int evtNo;		//説明イベント番号
 		public int numS;		//再生可能なステータスのスポーンポイントを入れる
 		public int numE;		//再生可能なエンドのスポーンポイントを入れる

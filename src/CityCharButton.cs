@@ -16,7 +16,7 @@ public class CityCharButton: CityCharGroup
         public Collider[] Colliders;
 
 
-        public ButtonProperties(GameObject obj, int no)
+        public ButtonProperties(GameObject obj, int no = 0)
         {
             Obj = obj;
             No = no;
@@ -155,9 +155,9 @@ public class CityCharButton: CityCharGroup
 	{
         // Buttons are numbered from 1; null entries in ButtonLists are skipped, so numbers can
         // have gaps.
-        for (int i = 0; i < ButtonNo; i++)
+        for (int i = 0; i < Length; i++)
         {
-            this.AddButtonList(ButtonLists[i], i + 1);
+            this.AddButtonList(ChildModel[i], i + 1);
         }
 	}
 

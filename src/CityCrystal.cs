@@ -332,7 +332,7 @@ public class CityCrystal : CityCharGroup
 	{
 		if (FactoryPivot.Count > 0)
 		{
-			foreach (var factory in FactoryPivot.FindAll(f => f.isTouchable))
+			foreach (var factory in FactoryPivot.FindAll(f => f.Active))
 			{
 				factory.OnPress(state);
 			}

@@ -12,7 +12,7 @@ public class CityDefense : CityFactoryBase
 	public override IEnumerator FactoryInit(string[] paths = null)
 	{
 		// The facility type is set before base initialisation, which runs with that type in place.
-		FacilityType = Share.FACTORY_TYPE.DEFENSE;
+		CityFactoryType = Share.FACTORY_TYPE.DEFENSE;
 
 		// Paths passed to this method are not forwarded to the base.
 		yield return TelretiaAssetBundle.Instance.StartCoroutine( base.FactoryInit() );
@@ -22,7 +22,7 @@ public class CityDefense : CityFactoryBase
 	public void ChangeStandbyMode(bool standby)
 	{
 		if (standby)
-			mReservedLevelUp = true;
+			IsStandbyOrFirstTime = true;
 
 		// 待機モードの解除をする場合は、フラグだけではダメ！
 		else
@@ -32,7 +32,7 @@ public class CityDefense : CityFactoryBase
 	public override void OnPress(bool state)
 	{
 		// 待機モード中は、指をはなさないと設置モードに入らない
-		if (mReservedLevelUp && !mIsPressed) return;
+		if (IsStandbyOrFirstTime && !mIsPressed) return;
 
 		base.OnPress(state);
 	}
@@ -40,7 +40,7 @@ public class CityDefense : CityFactoryBase
 	public override bool LongTouchedClick()
 	{
 		// 待機モード中は、指をはなさないと設置モードに入らない
-		if (mReservedLevelUp && !mIsPressed) return true;
+		if (IsStandbyOrFirstTime && !mIsPressed) return true;
 
 		return base.LongTouchedClick();
 	}
@@ -48,7 +48,7 @@ public class CityDefense : CityFactoryBase
 	public override bool ShortTouchedClick()
 	{
 		// Reports the click as handled in standby, so the base short-touch action does not run.
-		if (mReservedLevelUp && !mIsPressed) return true;
+		if (IsStandbyOrFirstTime && !mIsPressed) return true;
 
 		return base.ShortTouchedClick();
 	}

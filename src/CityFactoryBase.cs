@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Gui;
 
-public class CityFactoryBase : CityCharButton
+public partial class CityFactoryBase : CityCharButton
 {
 	#region 固有メソッド
 
@@ -837,9 +837,9 @@ public class CityFactoryBase : CityCharButton
 		ChangeLevelUpingVisible(false);
 
 		// Exactly one grade model is shown; model 0 is handled by ChangeLevelUpingVisible.
-		foreach(var obj in buttonColliders.FindAll(e => e.No > BASE_PREFAB_NO))
+		foreach(var obj in ButtonObjList.FindAll(e => e.No > BASE_PREFAB_NO))
 		{
-			obj.IsVisible = obj.No == UpGrade;
+			obj.Active = obj.No == UpGrade;
 		}
 
 		if(playEffect && effectLevelUp != null)
@@ -850,9 +850,9 @@ public class CityFactoryBase : CityCharButton
 
 	public void ChangeLevelUpingVisible(bool isOn)
 	{
-		foreach(var obj in buttonColliders.FindAll(e => e.No == BASE_PREFAB_NO))
+		foreach(var obj in ButtonObjList.FindAll(e => e.No == BASE_PREFAB_NO))
 		{
-			obj.IsVisible = isOn;
+			obj.Active = isOn;
 		}
 	}
 

@@ -373,7 +373,7 @@ public class CityMain : MonoBehaviour
             bool isTutorial = SingletonMonoBehaviour<TelretiaStayProc>.Instance.TutorialProcess >= 9;
             tutData.isInProgress = !isTutorial;
             pvpData.isStart = isTutorial;
-            Gui.SingletonBase<Gui.Home>.Instance.IsTouchEnable = false;
+            Gui.SingletonBase<Gui.Home>.Instance.isMainScreenInputable = false;
             fIsNewGameTutorial = true;
         }
         CheckTutorialMode();
@@ -475,7 +475,7 @@ public class CityMain : MonoBehaviour
 
         if (NetworkResultCode != Share.SERVER_CODE.OK)
         {
-            GUI_TownB_AlertBasic alert = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasic;
+            GUI_TownB_AlertBasic alert = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC;
             alert.showServerCommonError((int)NetworkResultCode, NetworkResultCode, OnPushNetworkLoadQuestErrDialog);
         }
 
@@ -483,7 +483,7 @@ public class CityMain : MonoBehaviour
         {
             if (SELDANOR.Generic.dialogList.count > 0)
             {
-                mTownGui.IsTouchEnable = false;
+                mTownGui.isMainScreenInputable = false;
             }
             TelretiaOnlineProc.UpdateTownCountProperties();
             UpdateCastleFriendEventCount(TelretiaOnlineProc.FriendRequestCount + TelretiaOnlineProc.FriendCallCount);
@@ -526,7 +526,7 @@ public class CityMain : MonoBehaviour
 
         if (mTownGui != null)
         {
-            mTownGui.IsTouchEnable = true;
+            mTownGui.isMainScreenInputable = true;
         }
     }
 
@@ -587,7 +587,7 @@ public class CityMain : MonoBehaviour
         // The one-second pause lets the town finish appearing before any notice opens.
         yield return new WaitForSeconds(1.0f);
 
-        mTownGui.IsTouchEnable = true;
+        mTownGui.isMainScreenInputable = true;
 
         // 編成コストオーバーのパーティを探す
         int costOverIndex = -1;
@@ -650,7 +650,7 @@ public class CityMain : MonoBehaviour
             }
 
             Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.isAutoClose = false;
-            Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.mAlerts.alertInformation.show(DIs, InfoCallback);
+            Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC.show(DIs, InfoCallback);
             // InfoCallback clears the flag when the dialog closes. Each notice below repeats this
             // wait, so they show one at a time.
             while (mIsWaitingInfo)
@@ -661,7 +661,7 @@ public class CityMain : MonoBehaviour
         if (Kayac.Lobi.SDK.LobiRecBridge.IsSupported() && !OptionData.IsLobiTermsShow())
         {
             bool shownAlert = true;
-            Gui.AlertConfirmLobiRecPermission lobiAlert = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.mAlerts.alertLobiRecPermission;
+            Gui.AlertConfirmLobiRecPermission lobiAlert = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertConfirmPermissionForLobiRec;
             // The terms prompt is shown once. Its answer sets recording on or off and marks the
             // prompt as shown.
             lobiAlert.show(TelretiaOnlineProc.URL_TERMS, (isOn) =>
@@ -718,7 +718,7 @@ public class CityMain : MonoBehaviour
                     (mTownGui.IsTownTutorialView || !IsScenarioSceneStandby || _stat == CityStat.PlayingStory))
                     yield return null;
                 if (mTownGui == null) yield break;
-                mTownGui.IsTouchEnable = false;
+                mTownGui.isMainScreenInputable = false;
             }
 
             // 保存したURLと時刻があれば、その時刻から24時間経過するまではお知らせ強制表示しない
@@ -746,14 +746,14 @@ public class CityMain : MonoBehaviour
                 }
             }
 
-            mTownGui.IsTouchEnable = true;
+            mTownGui.isMainScreenInputable = true;
             if (forceViewMessageBox)
             {
-                mTownGui.IsTouchEnable = false;
+                mTownGui.isMainScreenInputable = false;
                 mIsWaitingInfo = true;
                 yield return new WaitForSeconds(1.0f);
 
-                mTownGui.IsTouchEnable = true;
+                mTownGui.isMainScreenInputable = true;
                 mTownGui.showFullHtmlWindow("おしらせ", TelretiaOnlineProc.URL_HOWTO_NEWS, InfoCallback);
                 SELDANOR.Save.setKV("InfoURL", TelretiaOnlineProc.URL_HOWTO_NEWS);
                 // The time is saved as ToBinary text so the check above can rebuild the exact
@@ -833,7 +833,7 @@ public class CityMain : MonoBehaviour
 				{
 					builder.AppendLine("秘境発見率が上昇しました。");
 				}
-				GUI_TownB_AlertBasic alert = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasic;
+				GUI_TownB_AlertBasic alert = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC;
 				alert.show("探索の協力報告", builder.ToString(), InfoCallback);
 
 				while (mIsWaitingInfo)
@@ -1041,7 +1041,7 @@ public class CityMain : MonoBehaviour
                 CityFactoryBase targetFactory;
                 // The release counts as a tap only when it lands on the same facility type that
                 // was pressed. Sliding off to another building does nothing.
-                if (obj.layer == mLayerFactory && PressFactory != null && CheckToutchFactory(obj, out targetFactory) && targetFactory.factoryType == PressFactory.factoryType) {
+                if (obj.layer == mLayerFactory && PressFactory != null && CheckToutchFactory(obj, out targetFactory) && targetFactory.CityFactoryType == PressFactory.CityFactoryType) {
                     ShareAction.Instance.GameAction(Share.ACTION.TAP, null);
                     targetFactory.Click(IsLongTouch);
                 }
@@ -1069,7 +1069,7 @@ public class CityMain : MonoBehaviour
     {
         // Disabled touch or a playing notice is reported as a GUI hit, so the town ignores the
         // tap.
-        if (!mTownGui.IsTouchEnable || mIsPlayingScenario) return true;
+        if (!mTownGui.isMainScreenInputable || mIsPlayingScenario) return true;
         if (TownGuiCamera == null) return false;
         Ray ray = TownGuiCamera.ScreenPointToRay(hitpos);
         // The GUI ray is limited to 100 units from the GUI camera.
@@ -1276,7 +1276,7 @@ public class CityMain : MonoBehaviour
     {
         // The parameter is copied into a local before the lambda captures it.
         FACTORY_TYPE type_buf = type;
-        return _factoryList.Where(factory => factory.factoryType == type_buf).FirstOrDefault();
+        return _factoryList.Where(factory => factory.CityFactoryType == type_buf).FirstOrDefault();
     }
 
     /// <summary>
@@ -1300,7 +1300,7 @@ public class CityMain : MonoBehaviour
                     // Types without a dedicated class get the base component, with their type set
                     // by hand.
                     CityFactoryBase cfb = obj.AddComponent<CityFactoryBase>();
-                    cfb.factoryType = t;
+                    cfb.CityFactoryType = t;
                     return cfb;
             }
         }
@@ -1569,10 +1569,10 @@ public class CityMain : MonoBehaviour
         }
 
         GameDataHolder instanceHolder = GameDataHolder.Instanse;
-        instanceHolder.SetSelectStage(mTownGui.selectQuestType, mTownGui.questIndex, mTownGui.stageIndex, true);
+        instanceHolder.SetSelectStage(mTownGui.challengeQuestType, mTownGui.questIndex, mTownGui.stageIndex, true);
         instanceHolder.selectedPartyNo = mTownGui.selectPartyNo;
 
-        Share.HelperTroopsData selectedHelper = mTownGui.selectedHelperTroopsData;
+        Share.HelperTroopsData selectedHelper = mTownGui.helperTroopsData;
         if (selectedHelper == null) { selectedHelper = instanceHolder.GetSelectedHelper(); }
         instanceHolder.SelectedHelper = selectedHelper;
 
@@ -1643,7 +1643,7 @@ public class CityMain : MonoBehaviour
         // ダイヤの消費を行わない場合があるので、チェックしてから実行
         if (ShareDefenseDB.RankingInfo.isEnableToApply && TelretiaOnlineProc.IsEnabled())
         {
-            mTownGui.IsTouchEnable = false;
+            mTownGui.isMainScreenInputable = false;
             StartCoroutine(PreviewApplyCo());
         }
         else
@@ -1679,7 +1679,7 @@ public class CityMain : MonoBehaviour
             return;
         }
 
-        mTownGui.IsTouchEnable = false;
+        mTownGui.isMainScreenInputable = false;
         // プレビュー開始
         StartBattle(-2);
     }
@@ -1709,7 +1709,7 @@ public class CityMain : MonoBehaviour
 
         // マッチングサーバ通信ダイアログを閉じる
         Gui.SingletonBase<GUI_ServerCommunicate>.Instance.OnCloseProc = false;
-        mTownGui.IsTouchEnable = false;
+        mTownGui.isMainScreenInputable = false;
         yield return new WaitForSeconds(0.2f);
 
         // 対戦開始
@@ -1731,7 +1731,7 @@ public class CityMain : MonoBehaviour
             Gui.SingletonBase<GUI_ServerCommunicate>.Instance.OnCloseProc = false;
             if (server_battle_code == Share.SERVER_BATTLE_CODE.MATCH_PVP_NONE)
             {
-                GUI_TownB_AlertBasic mGui = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasic;
+                GUI_TownB_AlertBasic mGui = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC;
                 mGui.show("対戦相手が見つかりませんでした", "対戦相手が見つかりませんでした。\nしばらく時間をあけてから再度お試しください。", OnPushPvPNone);
                 // Stopping the coroutine keeps StartBattle(-1) from running. The state returns to
                 // Start only when the alert is closed.
@@ -1870,7 +1870,7 @@ public class CityMain : MonoBehaviour
                 TutorialProcess += 1;
             }
 
-            mTownGui.IsTouchEnable = false;
+            mTownGui.isMainScreenInputable = false;
             // Only the tutorial code gives a stage type of 0 or less (-1). It loads through the
             // Download scene with no network callback.
             if (stageTypeID > 0)
@@ -2369,7 +2369,7 @@ public class CityMain : MonoBehaviour
                 mTutorial.SetTownTutorialMode(true, mTutorial.isTapable);
                 // Town touch stays off after the scenario, so only the tutorial's own tap handling
                 // is active.
-                mTownGui.IsTouchEnable = false;
+                mTownGui.isMainScreenInputable = false;
                 // ユーザ操作ブロック消す
                 GUI_UserActionEventSetting.SetUseAction(false, null);
             }
@@ -2464,14 +2464,14 @@ public class CityMain : MonoBehaviour
         if (Gui.SingletonBase<GUI_ServerCommunicate>.Instance != null)
         {
             Gui.SingletonBase<GUI_ServerCommunicate>.Instance.OnCloseProc = false;
-            mTownGui.IsTouchEnable = false;
+            mTownGui.isMainScreenInputable = false;
         }
 
         if (code != Share.SERVER_CODE.OK)
         {
-            GUI_TownB_AlertBasic mGui = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasic;
+            GUI_TownB_AlertBasic mGui = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC;
             mGui.showServerCommonError((int)bc, code, OnPushNetworkErrDialog);
-            mTownGui.IsTouchEnable = true;
+            mTownGui.isMainScreenInputable = true;
         }
     }
 
@@ -2518,9 +2518,9 @@ public class CityMain : MonoBehaviour
                 // never opens empty.
                 qtype = Share.QUEST_TYPE.NORMAL;
             }
-            mTownGui.selectQuestType = qtype;
+            mTownGui.challengeQuestType = qtype;
         }
-        Share.QuestData[] targetqd = wmd.GetQuests(mTownGui.selectQuestType);
+        Share.QuestData[] targetqd = wmd.GetQuests(mTownGui.challengeQuestType);
         int questindex = 0;
         if (targetqd != null && targetqd.Length > 0)
         {
@@ -2788,7 +2788,7 @@ public class CityMain : MonoBehaviour
         else if (isDoingTutorial)
         {
             mTutorial.SetTownTutorialMode(true, mTutorial.isTapable);
-            mTownGui.IsTouchEnable = false;
+            mTownGui.isMainScreenInputable = false;
         }
         #endregion identify
     }
@@ -3321,7 +3321,7 @@ public class CityMain : MonoBehaviour
 
             // 購入ダイアログ(ジェム不足時)表示
             case TownTutorial.TARGET_LIST.ALEART_BASIC_OK_BUTTON:
-                return Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasic.okButton.gameObject;
+                return Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC.okButton.gameObject;
 
             // ショップ画面を開くボタン
             case TownTutorial.TARGET_LIST.SHOP_MENU:
@@ -3347,7 +3347,7 @@ public class CityMain : MonoBehaviour
             // ガチャを開くボタン
             case TownTutorial.TARGET_LIST.GACHA_OK_BUTTON:
                 // ガチャ開く前の確認ダイアログのOKボタン
-                return Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.mAlerts.singleGachaDialog.mOkBtn.gameObject;
+                return Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertConfirmGacha.mOkBtn.gameObject;
 
             // パーティ編成画面を開く
             case TownTutorial.TARGET_LIST.EDIT_PARTY_BUTTON:
@@ -3465,7 +3465,7 @@ public class CityMain : MonoBehaviour
 
             // 加速の確認ダイアログの「加速」ボタン
             case TownTutorial.TARGET_LIST.BUY_WINDOW_BUY_BUTTON:
-                return Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.mAlerts.alertConfirm.execButton.gameObject;
+                return Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertConfirmBasic.execButton.gameObject;
 
             // 武器製造タブを開く
             case TownTutorial.TARGET_LIST.DISMANTLE_MENU:
@@ -3504,7 +3504,7 @@ public class CityMain : MonoBehaviour
 
             // 「入手アイテム」ダイアログの「OK」ボタン
             case TownTutorial.TARGET_LIST.GET_ITEM_WINDOW_OK_BUTTON:
-                return Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.mAlerts.getItemAlert.okButton.gameObject;
+                return Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertGatItem.okButton.gameObject;
 
             // 施設系の状態表示ダイアログの閉じるボタン
             case TownTutorial.TARGET_LIST.FACTORY_SUB_MENU_CLOSE_BUTTON:
@@ -3776,7 +3776,7 @@ public class CityMain : MonoBehaviour
                                 if (findWidget == null) return false;
 
                                 var findTroops = findWidget.GetComponent<GUI_TownB_UnitSimpleView>();
-                                Share.TroopsData t_data = findTroops.data as Share.TroopsData;
+                                Share.TroopsData t_data = findTroops.userdata as Share.TroopsData;
                                 if (t_data != null)
                                 {
                                     // A list-top target must match the exact widget. Otherwise a
@@ -3828,7 +3828,7 @@ public class CityMain : MonoBehaviour
                                     if (g_index != 0) return false;
                                     // Only the first item in the list, index 0, is accepted as the
                                     // crystal target.
-                                    Share.CrystalParameterInformation t_data = findItemView.data as Share.CrystalParameterInformation;
+                                    Share.CrystalParameterInformation t_data = findItemView.userdata as Share.CrystalParameterInformation;
                                     if (t_data != null)
                                     {
                                         gGTILs.selectItem(findItemView);
@@ -3837,7 +3837,7 @@ public class CityMain : MonoBehaviour
                                 }
                                 else if (param.TapTarget == TownTutorial.TARGET_LIST.WEAPON_RECIPE_TOP)
                                 {
-                                    Share.WeaponRecipeParameterInformation t_data = findItemView.data as Share.WeaponRecipeParameterInformation;
+                                    Share.WeaponRecipeParameterInformation t_data = findItemView.userdata as Share.WeaponRecipeParameterInformation;
                                     if (t_data != null)
                                     {
                                         // 最初のレシピだけ捕まえる
@@ -3848,7 +3848,7 @@ public class CityMain : MonoBehaviour
                                 }
                                 else if (param.TapTarget == TownTutorial.TARGET_LIST.WEAPON_LIST_TOP)
                                 {
-                                    Share.WeaponParameterInformation t_data = findItemView.data as Share.WeaponParameterInformation;
+                                    Share.WeaponParameterInformation t_data = findItemView.userdata as Share.WeaponParameterInformation;
                                     if (t_data != null)
                                     {
                                         // 最初の武器だけ捕まえる

@@ -11,6 +11,109 @@ public partial class GUI_BattleB_Properties
 	public LifeGaugeType GaugeType { get { return bossGaugeType; } set { bossGaugeType = value; } }
 	public string BossName { get { return bossName; } set { bossName = value; } }
 	public Share.ELEMENT_TYPE Element { get { return bossElement; } set { bossElement = value; } }
+
+	// Values that the battle sets on its GUI and reads back, under the names it uses; the screen
+	// keeps them so that what it shows can be read.
+	public INTERFACE_MODE InterfaceMode { get { return interfaceMode; } set { interfaceMode = value; } }
+	public LAYOUT_MODE LayoutMode { get { return layoutMode; } set { layoutMode = value; } }
+	public float _selectedUnitProtection;
+	public float scaleUpDegree;
+	public bool is_resume_enable;
+	public Share.COMBO_COLOR comboColor;
+	public float comboGauge;
+	public bool isPause;
+	public bool isActiveMenu;
+	public LAYOUT_MODE currentLayoutMode { get { return layoutMode; } set { layoutMode = value; } }
+	public bool isDragged;
+	public bool escape_window;
+	public bool isVisibleBattleUI;
+	public float remainTime;
+	public bool isGameOverCount;
+	public bool TouchEnabled;
+	public bool bSortieRecoveryEffect;
+	public bool isLastAnimation;
+	public bool continueWindowOpen;
+	public bool is_preview_run;
+	public bool is_preview_run_pause;
+	public bool showTacticsButton;
+	public bool showSpecialButton;
+	public bool showHitWave;
+	public int targetCharacterIndex;
+	public Color timeColor;
+	public int comboCount;
+	public float satisfactionRate;
+	public int slotIndex;
+	public float GaugeValue;
+	public bool RecoverLife;
+	public bool isMenuShown;
+	public long Population;
+	public bool battleBGMEnd;
+	public bool touchPartsEnable;
+	public string enemyUserName;
+	public int enemyRank;
+	public int enemyRanking;
+	public bool bLastPopulation;
+	public float _wallProtection;
+	public bool _isTacticsAllSample;
+	public bool _isTacticsScoutSample;
+	public bool _isTacticsPowerUpSample;
+	public bool _isTacticsSPChargeSample;
+	public bool isBattleGiveUp;
+	public bool bAlertShown;
+	public bool isActiveScouting;
+	public bool isActiveMapScouting;
+	public bool isActiveAdvantage;
+	public bool isActiveCharge;
+	public bool showScoutGauge;
+	public bool showBaseInfo;
+	public bool showBattleUI;
+	public bool showLoading;
+	public float timeLimit;
+	public Color timeLimitColor;
+	public long usedCost;
+	public bool isContinueScoreDirty;
+	public int continueScore;
+	public float chargeGaugeRate;
+	public bool isHitStop;
+	public bool isOpenContinue;
+	public float leftTimeLimit;
+	public Color leftTimeColor;
+	public bool isVisibleReady;
+	public bool isVisibleVersus;
+	public bool isVisibleStartCount;
+	public bool isVisibleCountdown;
+	public int countdown;
+	public int gameOverCount;
+	public bool isVisibleWinAnim;
+	public bool isVisibleLoseAnim;
+	public bool isVisibleResult;
+	public bool isVisibleContinue;
+	public bool isPlaybackEnd;
+	public long satisfaction;
+	public float ChargeGaugeValue;
+	public bool bShowBossWindow;
+	public string GaugeName;
+	public Share.ELEMENT_TYPE GaugeElement;
+	public int StartCount;
+	public bool UseShield;
+	public bool DownSEEnd;
+	public bool diedSEEnd;
+	public bool TacticMultiple;
+	public int displayScore;
+	public bool isComboVisible;
+	public bool isPlayerRankUp;
+	public bool isEnemyRankUp;
+	public bool isRankMatch;
+	public bool isPlayerWin;
+	public bool isEnemyWin;
+	public bool isReady;
+	public bool isInvasionStart;
+	public long bundleDamage;
+	public float continueDamage;
+	public long remainingKingHPBefore;
+	public float fSortie;
+	public long nPopulation;
+	public int nLastPopulatio;
 }
 
 public partial class GUI_BattleB_BulletIcon

@@ -59,7 +59,7 @@ public class GUI_KingCastleProperties{
             this.kingCastleLevel = value;
             if (kingCastleCount != null)
             {
-                kingCastleCount.currentNum = value;
+                kingCastleCount.value = value;
             }
         }
     }
@@ -72,7 +72,7 @@ public class GUI_KingCastleProperties{
             this.maxRecruitPoint = value;
             if (recuritCount != null)
             {
-                recuritCount.currentNum = value;
+                recuritCount.value = value;
             }
         }
     }
@@ -85,7 +85,7 @@ public class GUI_KingCastleProperties{
             this.maxEnemyCorpsNum = value;
             if (battleCount != null)
             {
-                battleCount.currentNum = value;
+                battleCount.value = value;
             }
         }
     }
@@ -98,7 +98,7 @@ public class GUI_KingCastleProperties{
             this.unitMaxNum = value;
             if (unitCount != null)
             {
-                unitCount.currentNum = value;
+                unitCount.value = value;
             }
         }
     }
@@ -123,7 +123,7 @@ public class GUI_BarracksProperties{
             this.maxRecuritPoint = value;
             if (barracksCount != null)
             {
-                barracksCount.currentNum = value;
+                barracksCount.value = value;
             }
         }
     }
@@ -148,7 +148,7 @@ public class GUI_PlantProperties{
             this.maxPlantEventNum = value;
             if (plantCount != null)
             {
-                plantCount.currentNum = value;
+                plantCount.value = value;
             }
         }
     }

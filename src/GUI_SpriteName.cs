@@ -49,8 +49,8 @@ public class GUI_SpriteName
 		// Numbers of zero or below skip the database. Missing info, a DIR_ID of 0 or an empty name
 		// all fall back to "Dummy_0001".
 		Share.GuardianInformation info = ( 0 < number ) ? db.GetGuardianInfoByNo( number ) : null;
-		if ( info != null && info.DIR_ID != 0 ) {
-			string name = GetGuardianSlotImage( info.TYPE , info.ELEMENT_TYPE , info.lv );
+		if ( info != null && info.No != 0 ) {
+			string name = GetGuardianSlotImage( info.GuardianType , info.ElementType , 0 );
 			if ( !String.IsNullOrEmpty( name ) )
 			{
 				return name;
@@ -411,10 +411,7 @@ public class GUI_SpriteName
 				return "UnitSimpleViewBackground_Leader_01";
 			case Share.UNIT_SLOT_TYPE.FRIEND:
 				return "UnitSimpleViewBackground_Leader_01";
-			case Share.UNIT_SLOT_TYPE.SUB1:
-			case Share.UNIT_SLOT_TYPE.SUB2:
-			case Share.UNIT_SLOT_TYPE.SUB3:
-			case Share.UNIT_SLOT_TYPE.SUB4:
+			case Share.UNIT_SLOT_TYPE.SUB:
 			default:
 				return "UnitSimpleViewBackground_Sub_01";
 		}
@@ -482,8 +479,8 @@ public class GUI_SpriteName
 			= ShareItemDB.GetInstance.GetWeaponMaterialInfoByNo( id );
 		// アイテム強化素材の表示名があれば、そちらを優先して使用する
 		if ( materialInfo != null ) {
-			if ( !String.IsNullOrEmpty( materialInfo.LABEL ) ) {
-				return materialInfo.LABEL;
+			if ( !String.IsNullOrEmpty( materialInfo.Name ) ) {
+				return materialInfo.Name;
 			}
 		}
 

@@ -45,7 +45,7 @@ public class GUI_TownB_AgreementCredit : GUI_TownB_Contents
 
     void OnDisable()
     {
-        this.Layout.hide();
+        this._side.hide();
     }
 
     private void showContent(Type_e type)
@@ -94,15 +94,15 @@ public class GUI_TownB_AgreementCredit : GUI_TownB_Contents
     {
         // The handler is added again on every refresh and never removed, so each re-enable adds
         // another subscription.
-        this.Layout.Tab.onSelected += onSelected;
+        this._side.tabInfo.onSelected += onSelected;
         var tabs = new string[]
         {
             type2Jp(Type_e.agreement),
             type2Jp(Type_e.credit),
         };
-        Layout.Tab.setTabText(tabs, (int)currentType);
-        Layout.Tab.show(true);
-        Layout.Tab.setActive((int)currentType);
+        _side.tabInfo.setTabText(tabs, (int)currentType);
+        _side.tabInfo.show(true);
+        _side.tabInfo.setActive((int)currentType);
         onSelected((int)currentType);
     }
 }

@@ -54,7 +54,7 @@ public class GUI_TownB_AlertBasic : GUI_TownB_AlertContentBase
 		// プレハブを開きっぱなしの時、UIButtonが動かなくなることがあるので、
 		// 値を一瞬変えて再描画を強制的に発生させる。これで治る。良い採用方法とはいえませんが。
 		UISprite bg =_bt.GetComponent<UISprite>() as UISprite;
-		frame.onShow += ()=>{
+		basicWindow.onShow += ()=>{
 			float d = bg.alpha;
 			bg.alpha = d-0.01f;
 			bg.alpha = d;
@@ -71,7 +71,7 @@ public class GUI_TownB_AlertBasic : GUI_TownB_AlertContentBase
 	}
 	public void show( string aTitle, string aBody, Action aOnOk=null )
 	{
-		title = aTitle;
+		Title = aTitle;
 		_body.text = aBody;
 		onOk  = aOnOk;
 
@@ -124,7 +124,7 @@ public class GUI_TownB_AlertBasic : GUI_TownB_AlertContentBase
 		case SERVER_SHOP_CODE.BUY_VS_MEDAL_OVER:
 		case SERVER_SHOP_CODE.BUY_GOLD_OVER:
 		case SERVER_SHOP_CODE.BUY_STAMINA_OVER:
-			title = "所持数が限界です";
+			Title = "所持数が限界です";
 			genStoreOverErrorMsg(aErrorCode,builder);
 			break;
 
@@ -133,14 +133,14 @@ public class GUI_TownB_AlertBasic : GUI_TownB_AlertContentBase
 		case SERVER_SHOP_CODE.BUY_GOLD_LACK_JEWEL:
 		case SERVER_SHOP_CODE.BUY_STAMINA_LACK_JEWEL:
 		case SERVER_SHOP_CODE.BUY_BOX_LACK_JEWEL:
-			title = "聖霊石が足りません";
+			Title = "聖霊石が足りません";
 			builder.AppendLine(  "購入に必要な聖霊石が不足しています。");
 			builder.Append( "先に聖霊石を購入してください。" );
 			break;
 			
 	        case SERVER_SHOP_CODE.BUY_POPULATION_LACK_TICKET:
         	case SERVER_SHOP_CODE.BUY_VS_MEDAL_LACK_TICKET:
-			title = "チケットが足りません";
+			Title = "チケットが足りません";
 			builder.AppendLine(  "購入に必要なチケットが不足しています。");
 			builder.Append( "チケットを入手してから購入してください。" ); 
 			break;
@@ -148,7 +148,7 @@ public class GUI_TownB_AlertBasic : GUI_TownB_AlertContentBase
 		default:
 			break;
 		}
-		show( title, builder.ToString() );
+		show( Title, builder.ToString() );
 	}
 
 	public void showShopError( Share.SERVER_SHOP_CODE aErrorCode, Share.ShopStoreFrameData.FRAME_TYPE aFrameType )
@@ -157,7 +157,7 @@ public class GUI_TownB_AlertBasic : GUI_TownB_AlertContentBase
 		switch( aErrorCode )
 		{
 		case SERVER_SHOP_CODE.BUY_BOX_OVER:
-			title = "所持枠は最大です";
+			Title = "所持枠は最大です";
 			builder.AppendFormat( "{0}の所持枠は最大です。\n", getStoreFrameName(aFrameType) );
 			builder.Append( "これ以上拡張することはできません。" );
 			break;
@@ -165,7 +165,7 @@ public class GUI_TownB_AlertBasic : GUI_TownB_AlertContentBase
 			break;
 		}
 		
-		show( title, builder.ToString() );
+		show( Title, builder.ToString() );
 	}
 
 	//----------------------------------------------------------------

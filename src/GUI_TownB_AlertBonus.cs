@@ -41,7 +41,7 @@ public class GUI_TownB_AlertBonus : GUI_TownB_AlertContentBase
     {
         base.show(WIN_WIDTH, WIN_HEIGHT);
 
-        テキストヘッダ = "ボーナス獲得";
+        Title = "ボーナス獲得";
     }
 
     public override void closing()

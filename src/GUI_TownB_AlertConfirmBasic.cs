@@ -98,7 +98,7 @@ public class GUI_TownB_AlertConfirmBasic : GUI_TownB_AlertContentBase
     /// </summary>
     public void show(string title, string msg, string labelOk, string labelNg, System.Action ok = null, System.Action ng = null)
     {
-        テキストヘッダ = title;
+        Title = title;
 		labelMessage.text = msg;
         labelLeft.text = labelNg;
         // Spacing is set after the text because it depends on the new text's length.

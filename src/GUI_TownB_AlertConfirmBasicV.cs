@@ -21,13 +21,13 @@ public class GUI_TownB_AlertConfirmBasicV : GUI_TownB_AlertConfirmBasic
         IS_ATTENTIONLABEL = false;
         // Both close flags are set to false so the dialog stays open after a press; the caller
         // decides when to close it.
-        AlertFrame.IsCloseWhenButtonDown = false;
-        AlertFrame.IsCloseWhenRightButtonDown = false;
+        this.IsCloseWhenButtonDown = false;
+        this.IsCloseWhenRightButtonDown = false;
         TYPE_RIGHTBUTTON = GUIEnum.ButtonColor.green;
-        テキストヘッダ = "プレイ動画投稿の確認";
+        Title = "プレイ動画投稿の確認";
         // completion receives true for the right button and false for the left one, or false when
         // the dialog is disabled with the "no" callback still pending.
-        show(テキストヘッダ, "今回撮影したプレイ動画を投稿しますか？", "プレイ動画を投稿する", "今回は投稿しない", () =>
+        show(Title, "今回撮影したプレイ動画を投稿しますか？", "プレイ動画を投稿する", "今回は投稿しない", () =>
              {
                  if (action != null)
                      action(true);
@@ -45,13 +45,13 @@ public class GUI_TownB_AlertConfirmBasicV : GUI_TownB_AlertConfirmBasic
         var action = completion;
 
         IS_ATTENTIONLABEL = true;
-        AlertFrame.IsCloseWhenButtonDown = false;
-        AlertFrame.IsCloseWhenRightButtonDown = false;
+        this.IsCloseWhenButtonDown = false;
+        this.IsCloseWhenRightButtonDown = false;
         // Only the button colour and the attention label set this dialog apart from the post
         // dialog.
         TYPE_RIGHTBUTTON = GUIEnum.ButtonColor.blue;
-        テキストヘッダ = "みんなのプレイ動画";
-        show(テキストヘッダ, "プレイ動画を見て攻略のヒントにしよう！", "プレイ動画を見る", "今回は見ない", () =>
+        Title = "みんなのプレイ動画";
+        show(Title, "プレイ動画を見て攻略のヒントにしよう！", "プレイ動画を見る", "今回は見ない", () =>
              {
                  if (action != null)
                      action (true);

@@ -452,7 +452,7 @@ public class GUI_TownB_AlertConfirmBuy : GUI_TownB_AlertContentBase
                     ShareAction.Instance.GameAction( ACTION.TAP, null );
                     // Clears any callback left from this dialog before the error alert takes over.
                     HidedCallback = null;
-                    GUI_TownB_AlertBasic alert = basicWindow.contents.basicAlert;
+                    GUI_TownB_AlertBasic alert = basicWindow.realContents.alertBasicC;
                     alert.showServerCommonError( (int)shopCode, serverCode, null );
                     return;
                 }
@@ -506,7 +506,7 @@ public class GUI_TownB_AlertConfirmBuy : GUI_TownB_AlertContentBase
                     GUI_ServerCommunicate.Instance.NotAllResetCommunicate = false;
                     // ショップ通信中にエラー発生
                     if (shopCode != SERVER_SHOP_CODE.SUCCESS || serverCode != SERVER_CODE.SUCCESS) {
-                        GUI_TownB_AlertBasic alert = GUI_TownB_AlertWindowEx.Instance.contents.basicAlert;
+                        GUI_TownB_AlertBasic alert = GUI_TownB_AlertWindowEx.Instance.realContents.alertBasicC;
                         alert.showServerCommonError((int)shopCode, serverCode, null);
                         return;
                     }

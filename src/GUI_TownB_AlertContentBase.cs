@@ -32,7 +32,7 @@ public abstract class GUI_TownB_AlertContentBase : MonoBehaviour
     /// </summary>
     public int ALERT_LAYER {
         get {
-            return handler.LAYER;
+            return handler.listDepth;
         }
     }
 
@@ -67,7 +67,7 @@ public abstract class GUI_TownB_AlertContentBase : MonoBehaviour
     /// position.
     /// </summary>
     protected virtual void show(int w, int h) {
-        var frame   = basicWindow.Frame;
+        var frame   = basicWindow.backgorundPosSize;
         frame.width = w;
         frame.height= h;
         handler.show( this, frame );

@@ -86,7 +86,7 @@ public class GUI_TownB_AlertFriendEdit : GUI_TownB_AlertContentBase
         // it to yellow.
         m_onYesEvtCallback = cbYes;
 
-        m_titleLabel.text = "承認の確認";
+        Title = "承認の確認";
         m_cancelLabel.text = "やめる";
         m_acceptLabel.text = "承認する";
 
@@ -111,7 +111,7 @@ public class GUI_TownB_AlertFriendEdit : GUI_TownB_AlertContentBase
     {
         m_onYesEvtCallback = cbYes;
 
-        m_titleLabel.text =     "削除の確認";
+        Title =     "削除の確認";
         m_cancelLabel.text =    "やめる";
         m_acceptLabel.text =    "削除する";
         // Deep red marks a delete that cannot be undone. closing() puts the yellow sprite back so
@@ -141,7 +141,7 @@ public class GUI_TownB_AlertFriendEdit : GUI_TownB_AlertContentBase
     {
         m_onYesEvtCallback = cbYes;
 
-        m_titleLabel.text =     "削除の確認";
+        Title =     "削除の確認";
         m_cancelLabel.text =    "やめる";
         m_acceptLabel.text =    "削除する";
         // Same recolouring as the approval-delete prompt, which closing() also reverts.
@@ -171,7 +171,7 @@ public class GUI_TownB_AlertFriendEdit : GUI_TownB_AlertContentBase
         // Like the approval prompt, this keeps whichever accept sprite closing() left in place.
         m_onYesEvtCallback = cbYes;
 
-        m_titleLabel.text       = "フレンド申請の確認";
+        Title       = "フレンド申請の確認";
         m_cancelLabel.text      = "やめる";
         m_acceptLabel.text      = "申請する";
 

@@ -43,7 +43,7 @@ public class GUI_TownB_AlertGetGuardian : GUI_TownB_AlertContentBase {
     /// </summary>
     public void show( GuardianData guardianData, System.Action eventEachClose )
     {
-        m_titleLabel.text       = "研究結果";
+        Title       = "研究結果";
         m_nameLabel.text        = "を獲得しました。";
 
         m_guardianView.setDataFromGuardianData( guardianData );

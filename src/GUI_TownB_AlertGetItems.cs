@@ -74,7 +74,7 @@ public class GUI_TownB_AlertGetItems : GUI_TownB_AlertContentBase {
         skipEvt = false;
 
         // 画面内の表示更新
-        titleLabel.text = "研究結果";
+        Title = "研究結果";
         lbNameLabel.text = "を獲得しました。";
 
         this.closedEvt = closedEvt;

@@ -28,7 +28,7 @@ public class GUI_TownB_AlertGuardianDataOver : GUI_TownB_AlertContentBase {
     public void showAlert( bool flashing = false, System.Action onClosed = null ) {
         m_onClosed = onClosed;
 
-        titleLabel.text = "ガーディアンの所持枠がいっぱいです";
+        Title = "ガーディアンの所持枠がいっぱいです";
 
         contentArg.soundEffect = flashing;
         contentArg.flashEffect = flashing;

@@ -28,7 +28,7 @@ public class GUI_TownB_AlertItemDataOver : GUI_TownB_AlertContentBase {
     public void showAlert( bool flashing = false, System.Action onClosed = null ) {
         m_onClosed = onClosed;
 
-        titleLabel.text = "アイテムの所持枠がいっぱいです";
+        Title = "アイテムの所持枠がいっぱいです";
 
         contentArg.soundEffect = flashing;
         contentArg.flashEffect = flashing;

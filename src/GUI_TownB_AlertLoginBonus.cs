@@ -46,7 +46,7 @@ public class GUI_TownB_AlertLoginBonus : GUI_TownB_AlertContentBase {
     #region - Public -
 
     public void show( LoginBonusInformation bonusInfo, System.Action onClosed = null) {
-        titleLabel.text = "ログインボーナス";
+        Title = "ログインボーナス";
         this.onClosed = onClosed;
 
         var exists = false;

@@ -37,11 +37,11 @@ public class GUI_TownB_AlertTroopsDataOver : GUI_TownB_AlertContentBase
 		// Held until closing(), where it is invoked once the panel closes by any route (button,
 		// mask or back), not only after a Yes.
 		callback = _callback;
-		titleLabel = "武将の所持枠がいっぱいです";
+		Title = "武将の所持枠がいっぱいです";
 		// When false, taps on the mask are ignored and the back button is hidden, so the alert
 		// closes only through its own buttons.
-		parent.enableInput = IsDrawBackground;
-		parent.isActiveBackButton = IsDrawBackground;
+		basicWindow.enableInput = IsDrawBackground;
+		basicWindow.isActiveBackButton = IsDrawBackground;
 		// Set the title and the parent flags before show(), so the panel appears already in its
 		// final state.
 		show();

@@ -111,10 +111,10 @@ public class GUI_TownB_AlertWebView : GUI_TownB_AlertContentBase
     {
         // The parent's input flag is captured here, so every page in the sequence reapplies the
         // same value in show().
-        enableInput = parent.enableInput;
+        enableInput = basicWindow.enableInput;
         // showNext is subscribed once per sequence and removed in closing() after the last page.
         // Calling this overload again before that would subscribe it twice.
-        parent.onShow += showNext;
+        basicWindow.onShow += showNext;
         this.messages = messages;
         // An empty array leaves total at 0, and show() then indexes messages[0] out of range.
         total = messages.Length;
@@ -152,12 +152,12 @@ public class GUI_TownB_AlertWebView : GUI_TownB_AlertContentBase
 		Gui.Root.instance.imageContainer.enableInput = false;
 
 		Share.DialogInformation information = messages[index];
-		titleLabel = information.title;
-		parent.enableInput = enableInput;
+		Title = information.title;
+		basicWindow.enableInput = enableInput;
 		base.show();
 		// setSize runs after base.show() because the parent's show resets the background to its
 		// default rect.
-		parent.setSize(width, height);
+		basicWindow.setSize(width, height);
 	}
 
 	/// <summary>
@@ -176,7 +176,7 @@ public class GUI_TownB_AlertWebView : GUI_TownB_AlertContentBase
 			show();
 			return ;
 		}
-		parent.onShow -= showNext;
+		basicWindow.onShow -= showNext;
 		if (callWillClose != null)
 		{
 			callWillClose();
@@ -234,7 +234,7 @@ public class GUI_TownB_AlertWebView : GUI_TownB_AlertContentBase
 		base.setup(alertWindow);
 		// Anchors are retargeted at runtime because this content is instantiated from a prefab and
 		// cannot reference the parent's background sprite in the editor.
-		Transform anchor = parent.backgroundSprite.transform;
+		Transform anchor = basicWindow.backgroundSprite.transform;
 		_btOk.leftAnchor.target = anchor;
 		_btOk.rightAnchor.target = anchor;
 		_btOk.bottomAnchor.target = anchor;

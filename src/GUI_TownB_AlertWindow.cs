@@ -24,7 +24,7 @@ public class GUI_TownB_AlertWindow : GUI_TownB_BaseWindow
         string text,
         List<EventDelegate> callback = null)
     {
-        this.Title.text = title;
+        this.m_TitleLabel.text = title;
         BoxText.text = text;
         
         this.gameObject.SetActive(true);

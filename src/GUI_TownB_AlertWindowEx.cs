@@ -12,7 +12,7 @@ using Gui.alert;
 /// Contents, and the window registers with the back-button stack while it is active.
 /// </summary>
 [Gui.PrefabPath("GUI/Alert/AlertWindowEx")]
-public class GUI_TownB_AlertWindowEx : Gui.SingletonBase<GUI_TownB_AlertWindowEx>
+public partial class GUI_TownB_AlertWindowEx : Gui.SingletonBase<GUI_TownB_AlertWindowEx>
 	, Gui.IInitialize
 {
 	/// <summary>
@@ -908,7 +908,7 @@ public class GUI_TownB_AlertWindowEx : Gui.SingletonBase<GUI_TownB_AlertWindowEx
 				// Without the attribute, null is returned and nothing is loaded.
 				if (att != null)
 				{
-					MonoBehaviour obj = Resources.Load(att.path, alertName) as MonoBehaviour;
+					MonoBehaviour obj = Resources.Load(att.ResourcePath, alertName) as MonoBehaviour;
 					GUI_TownB_AlertWindowEx parent = GUI_TownB_AlertWindowEx.instance;
 					
 					//インスタンスを生成

@@ -11,6 +11,8 @@ public class GUI_TownB_BaseWindow : MonoBehaviour {
 	[SerializeField]
 	private		UISprite		m_WindowSprite;					// ウィンドウスプライト.
 	[SerializeField]
+	protected	UILabel			m_TitleLabel;					// タイトル表示ラベル.
+	[SerializeField]
 	protected	UILabel			m_MessageLabel; 				// メッセージ表示ラベル.
 	[SerializeField]
 	protected	UIEventTrigger	m_CloseBoxTrigger;				// 枠外用EventTtigger.

@@ -16,17 +16,17 @@ public class GUI_TownB_CashOut : GUI_TownB_Contents {
 	void Awake() {
 		// Each button opens its list in cash-out selection mode.
 		UIEventListener.Get(m_UnitCashOutButton.gameObject).onClick += (GameObject x) => {
-			var contents		= m_WindowManager.getContents<GUI_TownB_TroopsList>();
+			var contents		= controller.getContents<GUI_TownB_TroopsList>();
 			contents.showSelectCashOut();
 		};
 
 		UIEventListener.Get(m_ItemCashOutButton.gameObject).onClick += (GameObject x) => {
-			var contents		= m_WindowManager.getContents<GUI_TownB_ItemList>();
+			var contents		= controller.getContents<GUI_TownB_ItemList>();
 			contents.showSelectCashOut();
 		};
 
 		UIEventListener.Get(m_GuardianCashOutButton.gameObject).onClick += (GameObject x) => {
-			var contents		= m_WindowManager.getContents<GUI_TownB_GuardianList>();
+			var contents		= controller.getContents<GUI_TownB_GuardianList>();
 			contents.showSelectCashOut();
 		};
 	}

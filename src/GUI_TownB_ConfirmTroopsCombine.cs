@@ -163,7 +163,7 @@ public class GUI_TownB_ConfirmTroopsCombine : GUI_TownB_Contents
 	public void show(Share.TroopsData troopsData)
 	{
 		_mainTroopsData = troopsData;
-		_contentsStack.Open<GUI_TownB_ConfirmTroopsCombine>();
+		controller.Open<GUI_TownB_ConfirmTroopsCombine>();
 	}
 
 	public override void setupLayout(GUI_TownB_ContentsLayout contentsLayout, UIPanel mainPanel)
@@ -197,7 +197,7 @@ public class GUI_TownB_ConfirmTroopsCombine : GUI_TownB_Contents
 		// Shrinks the screen uniformly when it is wider than the body area. After one frame the
 		// anchors are dropped so they do not undo the scale. A screen that already fits keeps its
 		// anchors.
-		int preferdWidth = _contentsStack.contentsLayout._bgBody.width;
+		int preferdWidth = controller.layout.background.width;
 		UIWidget thisWidget = GetComponent<UIWidget>();
 		if(thisWidget.width < preferdWidth){
 			yield break;
@@ -275,15 +275,15 @@ public class GUI_TownB_ConfirmTroopsCombine : GUI_TownB_Contents
 			}
 		}
 
-		_sideArea._playerDataInfo.showItems(GUI_TownB_SidePlayerDataInfo.DataType.gold);
-		_sideArea.setY(_sideArea._playerDataInfo, 0.0f);
+		_side.playerDataInfo.showItems(GUI_TownB_SidePlayerDataInfo.DataType.gold);
+		_side.setY(_side.playerDataInfo, 0.0f);
 		updateCombinInfo();
 	}
 
 	void OnDisable()
 	{
-		_sideArea.hide();
-		_sideArea.restoreY(_sideArea._playerDataInfo);
+		_side.hide();
+		_side.restoreY(_side.playerDataInfo);
 	}
 
 	protected override void showing()
@@ -312,7 +312,7 @@ public class GUI_TownB_ConfirmTroopsCombine : GUI_TownB_Contents
 
 	void observeEvt()
 	{
-		GUI_TownB_TroopsStatus status = _contentsStack.getContents<GUI_TownB_TroopsStatus>();
+		GUI_TownB_TroopsStatus status = controller.getContents<GUI_TownB_TroopsStatus>();
 		ShareAction appAction = ShareAction.Instance;
 		_detailTroopsView.longPressedEvt += (troopsData) => {			
 			appAction.GameAction(Share.ACTION.LONG_PRESS);
@@ -321,12 +321,12 @@ public class GUI_TownB_ConfirmTroopsCombine : GUI_TownB_Contents
 		foreach(GUI_TownB_UnitSimpleView view in _views){
 			view.onClick += (go) => {
 				appAction.GameAction(Share.ACTION.SELECT);
-				toSelectCombineTroops(go.data as Share.TroopsData);
+				toSelectCombineTroops(go.userdata as Share.TroopsData);
 			};
 			view.onLongPressed += (go) => {
-				if(null != go.data){
+				if(null != go.userdata){
 					appAction.GameAction(Share.ACTION.LONG_PRESS);
-					status.Show(go.data as Share.TroopsData, false);
+					status.Show(go.userdata as Share.TroopsData, false);
 				}
 			};
 		}
@@ -338,7 +338,7 @@ public class GUI_TownB_ConfirmTroopsCombine : GUI_TownB_Contents
 			List<Share.TroopsData> combineDataList = ShareCombine.Instance.list;
 			if(0 == combineDataList.Count){
 				ShareAction.Instance.GameAction(Share.ACTION.TAP);
-				alert.alertBasic.show("合成する武将が選択されていません", "合成する武将を選択してから\n「合成開始」をタップしてください。", null);
+				alert.alertBasicC.show("合成する武将が選択されていません", "合成する武将を選択してから\n「合成開始」をタップしてください。", null);
 				return;
 			}
 
@@ -363,7 +363,7 @@ public class GUI_TownB_ConfirmTroopsCombine : GUI_TownB_Contents
 		// the selection changes.
 		if(playerData.rGOLD < _requestGold){
 			ShareAction.Instance.GameAction(Share.ACTION.TAP);
-			GUI_TownB_AlertBasic alertBasic = GUI_TownB_AlertWindowEx.singleton.realContents.alertBasic;
+			GUI_TownB_AlertBasic alertBasic = GUI_TownB_AlertWindowEx.singleton.realContents.alertBasicC;
 			alertBasic.showLackGold("強化合成", "合成を開始することができません。");
 			return;
 		}
@@ -405,7 +405,7 @@ public class GUI_TownB_ConfirmTroopsCombine : GUI_TownB_Contents
 		// Back input is disabled while the result plays and enabled again in its completion
 		// callback.
 		BackObserver.Instance.enabled = false;
-		_contentsStack._combineResult.PlayTroopsCombine(combinedTroopsDataArray, _mainTroopsData, pGrade, playerLv, troopsLevelUpData, playerLvExp, () => {
+		controller.createAnimation.PlayTroopsCombine(combinedTroopsDataArray, _mainTroopsData, pGrade, playerLv, troopsLevelUpData, playerLvExp, () => {
 			GUI_TownB_Proxy.singleton.notifyTroopsCombineComplete();
 			_detailTroopsView.setTroopsData(_mainTroopsData);
 			resetSelectedTroops();
@@ -414,7 +414,7 @@ public class GUI_TownB_ConfirmTroopsCombine : GUI_TownB_Contents
 			// When the main unit can no longer be powered up, leaves this screen; otherwise opens
 			// selection again for the next merge.
 			if(false == _mainTroopsData.CanPowerUp()){
-				_contentsStack.Back();
+				controller.Back();
 				return;
 			}
 			_contentsStack._troopsSelectCombine.fadeIn();
@@ -423,7 +423,7 @@ public class GUI_TownB_ConfirmTroopsCombine : GUI_TownB_Contents
 
 	void toSelectCombineTroops(Share.TroopsData combinedTroopsData)
 	{
-		GUI_TownB_TroopsList troopsList = _contentsStack.getContents<GUI_TownB_TroopsList>();
+		GUI_TownB_TroopsList troopsList = controller.getContents<GUI_TownB_TroopsList>();
 		troopsList.showSelectCombine(_mainTroopsData, combinedTroopsData);
 	}
 

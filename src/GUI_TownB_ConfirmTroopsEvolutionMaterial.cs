@@ -79,7 +79,7 @@ public class GUI_TownB_ConfirmTroopsEvolutionMaterial : GUI_TownB_Contents
     void OnEnable()
     {
         // 所持金表示
-        _side.sidePlayerDataInfo.showItems(GUI_TownB_SidePlayerDataInfo.DataType.gold);
+        _side.playerDataInfo.showItems(GUI_TownB_SidePlayerDataInfo.DataType.gold);
     }
 
     void OnDisable()
@@ -243,7 +243,7 @@ public class GUI_TownB_ConfirmTroopsEvolutionMaterial : GUI_TownB_Contents
         _leftUnit.unitView.onLongPressed += _ =>
         {
             action.GameAction(Share.ACTION.LONG_PRESS);
-            ts.Show(_.sharedData as Share.TroopsData, true, GUI_TownB_TroopsStatus.LeaderEffect.none);
+            ts.Show(_.userdata as Share.TroopsData, true, GUI_TownB_TroopsStatus.LeaderEffect.none);
         };
         _rightUnit.unitView.onLongPressed += _ =>
         {
@@ -251,7 +251,7 @@ public class GUI_TownB_ConfirmTroopsEvolutionMaterial : GUI_TownB_Contents
             if (_rightUnit._effectPlayed == true) return;
             
             action.GameAction(Share.ACTION.LONG_PRESS);
-            ts.Show(_.sharedData as Share.TroopsData, true, GUI_TownB_TroopsStatus.LeaderEffect.none);
+            ts.Show(_.userdata as Share.TroopsData, true, GUI_TownB_TroopsStatus.LeaderEffect.none);
         };
 
         UIEventListener.Get(_motteYukuBtn.gameObject).onClick += _ =>
@@ -265,7 +265,7 @@ public class GUI_TownB_ConfirmTroopsEvolutionMaterial : GUI_TownB_Contents
                 default:
                     ShareAction.Instance.GameAction(Share.ACTION.TAP);
 
-                    GUI_TownB_AlertWindowEx.Contents context = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.contents;
+                    GUI_TownB_AlertWindowEx.Contents context = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents;
                     var messageBuilder = new StringBuilder();
 
                     switch (_canEvo)
@@ -275,13 +275,13 @@ public class GUI_TownB_ConfirmTroopsEvolutionMaterial : GUI_TownB_Contents
                             messageBuilder.AppendLine("素材が不足しているため");
                             messageBuilder.Append("進化させることができません。");
 
-                            context.basic.show("素材が足りません", messageBuilder.ToString());
+                            context.alertBasicC.show("素材が足りません", messageBuilder.ToString());
                             break;
                         case Share.EVOLUTION_TROOPS_STATE.LACK_LEVEL:
                             messageBuilder.AppendLine("武将を進化させるためには");
                             messageBuilder.Append("レベルを最大にする必要があります。");
 
-                            context.basic.show("レベルが足りません", messageBuilder.ToString());
+                            context.alertBasicC.show("レベルが足りません", messageBuilder.ToString());
                             break;
                         case Share.EVOLUTION_TROOPS_STATE.LACK_GOLD:
                             context.alertBasicC.showLackGold("進化合成", "進化させることができません。");
@@ -389,7 +389,7 @@ public class GUI_TownB_ConfirmTroopsEvolutionMaterial : GUI_TownB_Contents
         _motteYukuBtn.collider.enabled = valid;
 
         // ナビゲーションの有効
-        GUI_TownB_Navigate navi = controller._navigate;
+        GUI_TownB_Navigate navi = controller.navigatContents;
 
         // These are the shared navigation buttons, so their colliders affect every content screen
         // until re-enabled.

@@ -62,7 +62,7 @@ public class GUI_TownB_Contents : MonoBehaviour
     /// This reads the field directly, so it needs setup or the controller property to have run
     /// first.
     /// </summary>
-    public int sortingOrder{get{ return _controller.mainPanel.depth; }}
+    public int sortingOrder{get{ return _controller.panel.depth; }}
 
     /// <summary>
     /// 表示したことがあるか
@@ -158,7 +158,7 @@ public class GUI_TownB_Contents : MonoBehaviour
     public void setup(GUI_TownB_MainContentController contentController)
     {
         _controller = contentController;
-        setupLayout(contentController.layout, contentController.mainPanel);
+        setupLayout(contentController.layout, contentController.panel);
         // Setting dirty here makes the first preShow call reset.
         dirty = true;
     }

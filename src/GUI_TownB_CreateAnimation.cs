@@ -145,7 +145,7 @@ public class GUI_TownB_CreateAnimation : SingletonBase<GUI_TownB_CreateAnimation
 
         // The panel is drawn 10 depth above the main content panel, so the main controller
         // singleton must exist before this Awake.
-        _panel.depth = SingletonBase<GUI_TownB_MainContentController>.Instance.mainPanel.depth + 10;
+        _panel.depth = SingletonBase<GUI_TownB_MainContentController>.Instance.panel.depth + 10;
     }
 
     /// <summary>

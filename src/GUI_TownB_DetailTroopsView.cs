@@ -143,7 +143,7 @@ public class GUI_TownB_DetailTroopsView : MonoBehaviour
 	private void observeEvt()
 	{
 		// The handler forwards the long-pressed unit's data to longPressedEvt listeners.
-		m_simpleView.onLongPressed += (ui) => { longPressedEvt(ui.showData as TroopsData); };
+		m_simpleView.onLongPressed += (ui) => { longPressedEvt(ui.userdata as TroopsData); };
 	}
 
 	/// <summary>

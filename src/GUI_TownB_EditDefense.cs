@@ -145,8 +145,8 @@ public class GUI_TownB_EditDefense : GUI_TownB_Contents
 	/// <summary>
 	/// Page numbers are 1-based while wall indices are 0-based; page 3 maps to wall index 2.
 	/// </summary>
-	public int	wallIndex		{ get { return this._pageIndicator.currentPage-1; } }
-	public int	wallNumber	{ get { return this._pageIndicator.currentPage; } }
+	public int	wallIndex		{ get { return this._pageIndicator.currentIndex-1; } }
+	public int	wallNumber	{ get { return this._pageIndicator.currentIndex; } }
 
 	//--------------------------------------
 	// when called first
@@ -201,12 +201,12 @@ public class GUI_TownB_EditDefense : GUI_TownB_Contents
 		observeEvt();
 	}
 	void OnEnable(){
-		GUI_TownB_DefenseValue.instance.show(true);
-		GUI_TownB_DefenseValue.instance.updateUi(-1,-1);//自分の値としてキャッシュから更新する
+		_side.wallCostInfo.show(true);
+		_side.wallCostInfo.updateUi(-1,-1);//自分の値としてキャッシュから更新する
 	}
 
 	void OnDisable(){
-		GUI_TownB_DefenseValue.hide();
+		_side.wallCostInfo.hide();
 	}
 
 	//--------------------------------------
@@ -217,7 +217,7 @@ public class GUI_TownB_EditDefense : GUI_TownB_Contents
 		// with no slide animation.
 		this._isShowed = false;//ページを跨いだらビューを合わせる
 
-		this._pageIndicator.currentPage	= this._showIndex + 1;
+		this._pageIndicator.currentIndex	= this._showIndex + 1;
 
 		// Leaves the title, leader arrow and nav buttons in their normal state each time the
 		// window opens.
@@ -231,7 +231,7 @@ public class GUI_TownB_EditDefense : GUI_TownB_Contents
 		base.onShow();
 		// Fills the shown view again once the open animation ends, so it matches the current wall.
 		this.property.setDefenseIndex( this.wallIndex );
-		GUI_TownB_DefenseValue.instance.showUnderLine( this.wallIndex );
+		_side.wallCostInfo.showUnderLine( this.wallIndex );
 	}
 
 	public override bool	checkClose( out string title, out string message )
@@ -240,7 +240,7 @@ public class GUI_TownB_EditDefense : GUI_TownB_Contents
 		message = string.Empty;
 
 		//if the cost exceeds the cap, we cannot close modal
-		if(GUI_TownB_DefenseValue.instance.fOver){
+		if(_side.wallCostInfo.isOver){
 			title = "コストオーバーです";
 			//防衛コストが上限コスト以下になるように武将を入れ替えてください。
 			message = "防衛コストが上限コスト以下になるように\n武将を入れ替えてください。";
@@ -358,29 +358,29 @@ public class GUI_TownB_EditDefense : GUI_TownB_Contents
 		this._buttons.btConfirm.onClick.Add( new EventDelegate( delegate()
 		{
 			CastleWallInformation info = ShareDefenseDB.instance.GetDefenseInfo().GetCastelWallInfo( this.wallIndex );
-			DefenseConfirm confirm = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.instance.detailAlert.confirm;
+			DefenseConfirm confirm = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertDefense;
 			confirm.show( info.GetTroops(), info.leader );
 			
 		}));
 		this._buttons.btPrevious.onClick.Add( new EventDelegate( delegate() {
 			if(!this.editModeLeaderSetting){
-				this._pageIndicator.currentPage--;
+				this._pageIndicator.currentIndex--;
 			}else{
 				DefenseInformation defenseInfo = ShareDefenseDB.instance.GetDefenseInfo();
 				int guardianIndex = defenseInfo.GetGuardianWallIndex();
 				// In leader mode the guardian wall has no leader to set, so when the previous wall
 				// is the guardian it is skipped, moving two pages.
-				this._pageIndicator.currentPage -= (this.wallIndex-1==guardianIndex)?2:1;//特別対応
+				this._pageIndicator.currentIndex -= (this.wallIndex-1==guardianIndex)?2:1;//特別対応
 			}
 		}));
 		this._buttons.btNext.onClick.Add( new EventDelegate( delegate() {
 			if(!this.editModeLeaderSetting){
-				this._pageIndicator.currentPage++;
+				this._pageIndicator.currentIndex++;
 			}else{
 				DefenseInformation defenseInfo = ShareDefenseDB.instance.GetDefenseInfo();
 				int guardianIndex = defenseInfo.GetGuardianWallIndex();
 				// Same skip forward: when the next wall is the guardian wall, move two pages.
-				this._pageIndicator.currentPage += (this.wallIndex+1==guardianIndex)?2:1;//特別対応
+				this._pageIndicator.currentIndex += (this.wallIndex+1==guardianIndex)?2:1;//特別対応
 			}
 		}));
 		this._buttons.btSwapPrev.onClick.Add( new EventDelegate( delegate() {
@@ -403,7 +403,7 @@ public class GUI_TownB_EditDefense : GUI_TownB_Contents
 			this._minimapViews[ this.wallIndex ].selected = true;
 
 			// selected wall information switch
-			GUI_TownB_DefenseValue.instance.showUnderLine( this.wallIndex );
+			_side.wallCostInfo.showUnderLine( this.wallIndex );
 
 			// Page switching button hiding control	(processing of moving to previous page / next page)
 			this.updateBtNaviVisible();
@@ -466,7 +466,7 @@ public class GUI_TownB_EditDefense : GUI_TownB_Contents
 			UIEventListener listner = UIEventListener.Get( locminimap.gameObject );
 			listner.onClick += delegate( GameObject go ) {
 				ShareAction.instance.GameAction(ACTION.SELECT);
-				this._pageIndicator.currentPage = locViewIndex + 1;
+				this._pageIndicator.currentIndex = locViewIndex + 1;
 			};
 			listner.onPress += delegate( GameObject go , bool press) {
 				if (press) {
@@ -490,7 +490,7 @@ public class GUI_TownB_EditDefense : GUI_TownB_Contents
 			ShareDefenseDB.instance.RandomEditDefenseInfo();						// 編成設定
 			this.property.setDefenseIndex(this.wallIndex);		// 編集領域更新
 			refreshMinMap();													// ミニマップ更新
-			GUI_TownB_DefenseValue.instance.updateUi(-1 ,-1);
+			_side.wallCostInfo.updateUi(-1 ,-1);
 
 			//DB refresh flag
 			ShareDefenseDB.instance.needsRefresh = true;
@@ -501,7 +501,7 @@ public class GUI_TownB_EditDefense : GUI_TownB_Contents
 			string title, message;
 			if ( !this.checkClose( out title, out message ) )
 			{
-				GUI_TownB_AlertBasic alert = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.instance.detailAlert.alert;
+				GUI_TownB_AlertBasic alert = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertBasicC;
 				alert.show( title, message,null );
 			} else {
 				Gui.SingletonBase <GUI_TownB_Proxy>.instance.notifyDefensePreviewEvt();
@@ -510,17 +510,17 @@ public class GUI_TownB_EditDefense : GUI_TownB_Contents
 	}
 	void	updateBtNaviVisible()
 	{
-		this.buttons.btPrevious.gameObject.SetActive( 1 < this._pageIndicator.currentPage );
-		this.buttons.btNext	.gameObject.SetActive( this._pageIndicator.currentPage < this._pageIndicator.pageCount );
+		this.buttons.btPrevious.gameObject.SetActive( 1 < this._pageIndicator.currentIndex );
+		this.buttons.btNext	.gameObject.SetActive( this._pageIndicator.currentIndex < this._pageIndicator.length );
 
 		if ( this.isLeaderSettingMode )
 		{
 			int guardianIndex = ShareDefenseDB.instance.GetDefenseInfo().GetGuardianWallIndex();
-			if ( this._pageIndicator.currentPage==2 && guardianIndex==0 )
+			if ( this._pageIndicator.currentIndex==2 && guardianIndex==0 )
 				this.buttons.btPrevious.gameObject.SetActive(false);
 			// In leader mode, when the only wall on that side is the guardian wall, the arrow is
 			// hidden because its page would be skipped.
-			if ( this._pageIndicator.currentPage==this._pageIndicator.pageCount-1 && guardianIndex==this._pageIndicator.pageCount-1 )
+			if ( this._pageIndicator.currentIndex==this._pageIndicator.length-1 && guardianIndex==this._pageIndicator.length-1 )
 				this.buttons.btNext.gameObject.SetActive(false);
 		}
 	}
@@ -541,8 +541,8 @@ public class GUI_TownB_EditDefense : GUI_TownB_Contents
 		this._minimapViews[ index0_ ].refresh();
 		this._minimapViews[ index1_ ].refresh();
 
-		GUI_TownB_DefenseValue.instance.updateUi(-1 ,-1);
-		GUI_TownB_DefenseValue.instance.showUnderLine( this.wallIndex );
+		_side.wallCostInfo.updateUi(-1 ,-1);
+		_side.wallCostInfo.showUnderLine( this.wallIndex );
 
 		//DB refresh flag
 		ShareDefenseDB.instance.needsRefresh = true;

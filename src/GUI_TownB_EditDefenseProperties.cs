@@ -151,12 +151,12 @@ public class GUI_TownB_EditDefenseProperties : MonoBehaviour
 		// Set to leader display
 		if ( slotIndex_ == this.wallinfo.leader )
 		{
-			view.unitSlotType = UNIT_SLOT_TYPE.LEADER;
+			view.AddDispOfficerIcon = UNIT_SLOT_TYPE.LEADER;
 		}
 		// switch to secondary display
 		else
 		{
-			view.unitSlotType = UNIT_SLOT_TYPE.SUB;
+			view.AddDispOfficerIcon = UNIT_SLOT_TYPE.SUB;
 		}
 	}
 
@@ -186,11 +186,11 @@ public class GUI_TownB_EditDefenseProperties : MonoBehaviour
 		};
 		this._guardianSimpleView.onLongPressed += delegate( GUI_TownB_SimpleView target_ )
 		{
-			if(target_.dataSource==null){
+			if(target_.userdata==null){
 				return;
 			}
 			ShareAction.instance.GameAction( ACTION.LONG_PRESS );
-			this.editDefense.modalWindow.getContents<GUI_TownB_GuardianStatus>().show( this._guardianSimpleView.dataSource as GuardianData, true );
+			this.editDefense.controller.getContents<GUI_TownB_GuardianStatus>().show( this._guardianSimpleView.userdata as GuardianData, true );
 		};
 
 		// troop slots
@@ -205,7 +205,7 @@ public class GUI_TownB_EditDefenseProperties : MonoBehaviour
 				if ( !this.editDefense.isLeaderSettingMode )
 				{
 					this._showTroopsIndex	= locIndex;
-					this.editDefense.modalWindow.getContents<GUI_TownB_TroopsList>().showSelectDefense( this.wallinfo.wallIndex, this._showTroopsIndex );
+					this.editDefense.controller.getContents<GUI_TownB_TroopsList>().showSelectDefense( this.wallinfo.wallIndex, this._showTroopsIndex );
 				}
 				else
 				{
@@ -215,7 +215,7 @@ public class GUI_TownB_EditDefenseProperties : MonoBehaviour
 
 					DefenseInformation defenseInfo = ShareDefenseDB.instance.GetDefenseInfo();
 
-					if ( null == this._unitSimpleViews[ locIndex ].dataSource )
+					if ( null == this._unitSimpleViews[ locIndex ].userdata )
 					{
 						//nothing
 						defenseInfo.SetLeader( -1, -1 );
@@ -233,14 +233,14 @@ public class GUI_TownB_EditDefenseProperties : MonoBehaviour
 			};
 			this._unitSimpleViews[ i ].onLongPressed += delegate( GUI_TownB_SimpleView view_ )
 			{
-				if(view_.dataSource==null){
+				if(view_.userdata==null){
 					return;
 				}
 				ShareAction.instance.GameAction( ACTION.LONG_PRESS );
 
 				// Only the leader slot's status screen shows the leader effect.
 				GUI_TownB_TroopsStatus.LeaderEffect effect = (this.wallinfo.leader == locIndex) ?GUI_TownB_TroopsStatus.LeaderEffect.City :GUI_TownB_TroopsStatus.LeaderEffect.none;
-				this.editDefense.modalWindow.getContents<GUI_TownB_TroopsStatus>().Show( view_.dataSource as Share.TroopsData ,true, effect );
+				this.editDefense.controller.getContents<GUI_TownB_TroopsStatus>().Show( view_.userdata as Share.TroopsData ,true, effect );
 			};
 		}
 
@@ -274,16 +274,16 @@ public class GUI_TownB_EditDefenseProperties : MonoBehaviour
 			for (int i = 0 ; i < this._unitSimpleViews.Length ; ++i)
 			{
 				//leader
-				if ( i == this.wallinfo.leader && null != this._unitSimpleViews[ i ].dataSource )
+				if ( i == this.wallinfo.leader && null != this._unitSimpleViews[ i ].userdata )
 				{
-					this._unitSimpleViews[ i ].selected = true;
-					this._unitSimpleViews[ i ].unitSlotType = Share.UNIT_SLOT_TYPE.LEADER;
+					this._unitSimpleViews[ i ]._Selected = true;
+					this._unitSimpleViews[ i ].AddDispOfficerIcon = Share.UNIT_SLOT_TYPE.LEADER;
 				}
 				//sub
 				else
 				{
-					this._unitSimpleViews[ i ].selected = false;
-					this._unitSimpleViews[ i ].unitSlotType = Share.UNIT_SLOT_TYPE.SUB;
+					this._unitSimpleViews[ i ]._Selected = false;
+					this._unitSimpleViews[ i ].AddDispOfficerIcon = Share.UNIT_SLOT_TYPE.SUB;
 				}
 			}
 		}

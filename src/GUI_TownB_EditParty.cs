@@ -75,7 +75,7 @@ public class GUI_TownB_EditParty : GUI_TownB_Contents
 	/// <summary>
 	/// Pages are 1-based, so page 1 maps to party index 0.
 	/// </summary>
-	public	int			partyIndex	{ get { return _pageTgl.currentPageNo - 1; } }		// 現在編集中のパーティーインデックス
+	public	int			partyIndex	{ get { return _pageTgl.currentIndex - 1; } }		// 現在編集中のパーティーインデックス
 
 	private	int	hideListIndex
 	{
@@ -129,7 +129,7 @@ public class GUI_TownB_EditParty : GUI_TownB_Contents
 	{
 		// Stored so setupPartyInfoPairList starts on this party. It is reset to -1 once used.
 		firstPartyNo	=	partyNo;
-		manager.Open< GUI_TownB_EditParty>();
+		controller.Open< GUI_TownB_EditParty>();
 
 		if ( random == true)
 		{
@@ -325,21 +325,21 @@ public class GUI_TownB_EditParty : GUI_TownB_Contents
 					Share.CastleData	castle	=	ShareFactoryDB.GetInstance().GetCastleData();
 					// The tap action plays only when a next page exists. The page number is still
 					// incremented either way.
-					if ( _pageTgl.currentPageNo < castle.maxPartyNum)
+					if ( _pageTgl.currentIndex < castle.maxPartyNum)
 					{
 						act.GameAction(Share.ACTION.TAP, null);
 					}
 
-					_pageTgl.currentPageNo++;
+					_pageTgl.currentIndex++;
 				}
 				else if ( dir == kgGesture.Direction.right)
 				{
-					if ( 1 < _pageTgl.currentPageNo)
+					if ( 1 < _pageTgl.currentIndex)
 					{
 						act.GameAction(Share.ACTION.TAP, null);
 					}
 
-					_pageTgl.currentPageNo--;
+					_pageTgl.currentIndex--;
 				}
 			};
 		}
@@ -348,13 +348,13 @@ public class GUI_TownB_EditParty : GUI_TownB_Contents
 		UIEventListener.Get( _ui.btNext.gameObject).onClick	+=
 		(	go)	=>
 		{
-			_pageTgl.currentPageNo++;
+			_pageTgl.currentIndex++;
 		};
 
 		UIEventListener.Get( _ui.btPrevious.gameObject).onClick	+=
 		(	go)	=>
 		{
-			_pageTgl.currentPageNo--;
+			_pageTgl.currentIndex--;
 		};
 
 		UIEventListener.Get( _randumBtn.gameObject).onClick	+= ( go) =>
@@ -370,7 +370,7 @@ public class GUI_TownB_EditParty : GUI_TownB_Contents
 		UIEventListener.Get( _statusBtn.gameObject).onClick	+=
 		(	go)	=>
 		{
-			var	spConfirm	=	GUI_TownB_AlertWindowEx.instance.app.spConfirm;
+			var	spConfirm	=	GUI_TownB_AlertWindowEx.instance.realContents.spAlert;
 
 			var	party	=	ShareTroopsDB.GetInstance().GetPartyByIndex( partyIndex);
 
@@ -380,7 +380,7 @@ public class GUI_TownB_EditParty : GUI_TownB_Contents
 		UIEventListener.Get( _offenseListBtn.gameObject).onClick	+=
 		(	go)	=>
 		{
-			OffenseConfirm	offenseConfirm	=	GUI_TownB_AlertWindowEx.instance.app.offenseConfirm;
+			OffenseConfirm	offenseConfirm	=	GUI_TownB_AlertWindowEx.instance.realContents.alertOffense;
 
 			var				party			=	ShareTroopsDB.GetInstance().GetPartyByIndex( partyIndex);
 
@@ -392,7 +392,7 @@ public class GUI_TownB_EditParty : GUI_TownB_Contents
 		(	prev, curr)	=>
 		{
 			_ui.btPrevious.gameObject.SetActive( (curr > 1));
-			_ui.btNext.gameObject.SetActive( (curr < _pageTgl.pageMaxCount));
+			_ui.btNext.gameObject.SetActive( (curr < _pageTgl.length));
 
 			// The first page event after showing fills current directly. Later events slide the
 			// other view in.
@@ -443,7 +443,7 @@ public class GUI_TownB_EditParty : GUI_TownB_Contents
 
 	private	void	updateEditView( int partyIndex, int listIndex)
 	{
-		var	view	=	_editViewList[ listIndex].view;
+		var	view	=	_editViewList[ listIndex].editView;
 
 		view.setPartyIndex( partyIndex);
 
@@ -493,12 +493,12 @@ public class GUI_TownB_EditParty : GUI_TownB_Contents
 
 	private	void	alignCenterPageToggles()
 	{
-		var	grid	=	_pageTgl.pageToggleGrid;
+		var	grid	=	_pageTgl.mContent;
 		var	widget	=	grid.GetComponent< UIWidget>();
 
 		// Offsets the grid so the toggles are centred. Example: cellWidth 40 and 5 pages give 200,
 		// then -100, then -100 + 20 = -80.
-		float	anchorAbsoluteFloat	=	grid.cellWidth * _pageTgl.pageMaxCount;
+		float	anchorAbsoluteFloat	=	grid.cellWidth * _pageTgl.length;
 		int		anchorAbsolute		=	(int)(-anchorAbsoluteFloat / 2.0f);
 
 		widget.leftAnchor.absolute	=	anchorAbsolute + (int)(grid.cellWidth / 2.0f);
@@ -514,7 +514,7 @@ public class GUI_TownB_EditParty : GUI_TownB_Contents
 
 		Gui.Root.sideMenu.isAction	=	false;
 
-		manager.touchEnable	=	false;
+		controller.naviInteractable	=	false;
 
 		var	hideView	=	_editViewList[ hideListIndex];
 		hideView.fadeout( direction, null);
@@ -522,7 +522,7 @@ public class GUI_TownB_EditParty : GUI_TownB_Contents
 		var	showView	=	_editViewList[ showListIndex];
 		showView.fadein( direction, () =>
 		{
-			manager.touchEnable	=	true;
+			controller.naviInteractable	=	true;
 
 			Gui.Root.sideMenu.isAction	=	true;
 

@@ -247,7 +247,7 @@ public	class	GUI_TownB_EditPartyProperties : MonoBehaviour
 			mainData	=	troopsData;
 
 			main.setDataFromTroopsInfo( troopsData, true);
-			main.unitSlotType	=	Share.UNIT_SLOT_TYPE.LEADER;
+			main.AddDispOfficerIcon	=	Share.UNIT_SLOT_TYPE.LEADER;
 		}
 		else
 		{
@@ -257,7 +257,7 @@ public	class	GUI_TownB_EditPartyProperties : MonoBehaviour
 			// A null general leaves the previous slot type in place.
 			if ( troopsData != null)
 			{
-				subs[ slotIndex-1].unitSlotType	=	UNIT_SLOT_TYPE.SUB;
+				subs[ slotIndex-1].AddDispOfficerIcon	=	UNIT_SLOT_TYPE.SUB;
 			}
 		}
 	}
@@ -332,7 +332,7 @@ public	class	GUI_TownB_EditPartyProperties : MonoBehaviour
 
 			partySlotIndex				=	0;
 			// partySlotIndex is remembered so that owner.exchangeTroops knows which slot to fill.
-			_owner.manager.getContents< GUI_TownB_TroopsList>().showSelectParty( _partyInfo, 0);
+			_owner.controller.getContents< GUI_TownB_TroopsList>().showSelectParty( _partyInfo, 0);
 		};
 		// 大将アイコン長押し
 		main.onLongPressed +=
@@ -346,7 +346,7 @@ public	class	GUI_TownB_EditPartyProperties : MonoBehaviour
 
 			action.GameAction(Share.ACTION.LONG_PRESS, null);
 
-			_owner.manager.getContents< GUI_TownB_TroopsStatus>().Show( mainData, true, GUI_TownB_TroopsStatus.LeaderEffect.offense);
+			_owner.controller.getContents< GUI_TownB_TroopsStatus>().Show( mainData, true, GUI_TownB_TroopsStatus.LeaderEffect.offense);
 		};
 	
 		for ( int i = 0; i < subs.Length; i++)
@@ -363,7 +363,7 @@ public	class	GUI_TownB_EditPartyProperties : MonoBehaviour
 			{
 				action.GameAction(Share.ACTION.TAP, null);
 				partySlotIndex = sub_index+1;
-				_owner.manager.getContents< GUI_TownB_TroopsList>().showSelectParty( _partyInfo, partySlotIndex);
+				_owner.controller.getContents< GUI_TownB_TroopsList>().showSelectParty( _partyInfo, partySlotIndex);
 			};
 
 			// 副将アイコン長押し時
@@ -376,7 +376,7 @@ public	class	GUI_TownB_EditPartyProperties : MonoBehaviour
 				}
 
 				action.GameAction(Share.ACTION.LONG_PRESS, null);
-				_owner.manager.getContents< GUI_TownB_TroopsStatus>().Show( _enableSubs[sub_index], 
+				_owner.controller.getContents< GUI_TownB_TroopsStatus>().Show( _enableSubs[sub_index], 
 					true,
 					GUI_TownB_TroopsStatus.LeaderEffect.none
 					);
@@ -391,7 +391,7 @@ public	class	GUI_TownB_EditPartyProperties : MonoBehaviour
 		{
 			// 大将
 			var		mainUnitProperaty	=	instantiateSimpleView( _setUp.leaderSprite.transform);
-			mainUnitProperaty.unitSlotType	=	Share.UNIT_SLOT_TYPE.LEADER;
+			mainUnitProperaty.AddDispOfficerIcon	=	Share.UNIT_SLOT_TYPE.LEADER;
 			mainUnitProperaty.Type		=	GUIEnum.UnitSimpleViewType.party;
 			mainUnitProperaty.addDepth( 15);
 			main							=	mainUnitProperaty;
@@ -405,7 +405,7 @@ public	class	GUI_TownB_EditPartyProperties : MonoBehaviour
 			// サブ
 			var		subUnitSimpleView	=	instantiateSimpleView( _setUp.subGrid.transform);
 			subUnitSimpleView.Type		=	GUIEnum.UnitSimpleViewType.party;
-			subUnitSimpleView.unitSlotType	=	UNIT_SLOT_TYPE.SUB;
+			subUnitSimpleView.AddDispOfficerIcon	=	UNIT_SLOT_TYPE.SUB;
 			subUnitSimpleView.addDepth( 15);
 			subUnitSimpleView.name			=	subUnitSimpleView.name + " " + i;
 			subs[i]							=	subUnitSimpleView;

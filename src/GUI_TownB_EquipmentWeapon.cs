@@ -61,7 +61,7 @@ public class GUI_TownB_EquipmentWeapon : GUI_TownB_Contents
     public void show(TroopsData Troops)
     {
         this.Troops = Troops;
-        qos.Open<GUI_TownB_EquipmentWeapon>();
+        controller.Open<GUI_TownB_EquipmentWeapon>();
     }
 
     /// <summary>
@@ -81,7 +81,7 @@ public class GUI_TownB_EquipmentWeapon : GUI_TownB_Contents
         }
         else
         {
-            _equipWeaponView.Data = null;
+            _equipWeaponView.userdata = null;
             _equipWeaponView.hide();
 
             NoWeaponLabel.gameObject.SetActive(true);
@@ -89,7 +89,7 @@ public class GUI_TownB_EquipmentWeapon : GUI_TownB_Contents
 
         _detailTroopsView.setTroopsData(Troops, weapon);
         // Closes the item list that called this and returns to this screen.
-        qos.Back(false);
+        controller.Back(false);
     }
 
     public override void setupLayout(GUI_TownB_ContentsLayout layout, UIPanel owner)
@@ -115,7 +115,7 @@ public class GUI_TownB_EquipmentWeapon : GUI_TownB_Contents
     /// </summary>
     IEnumerator Start()
     {
-        int screenSize = qos.ContentsLayout.panelWindow.width;
+        int screenSize = controller.layout.panelWindow.width;
 
         UIWidget widget = this.GetComponent<UIWidget>();
         // Shrinks uniformly when the widget is at least as wide as the window, e.g. 1200 in a 960
@@ -171,7 +171,7 @@ public class GUI_TownB_EquipmentWeapon : GUI_TownB_Contents
 
         // Each opening starts with no pending weapon, so Equip is rejected until one is chosen
         // again.
-        _equipWeaponView.Data = null;
+        _equipWeaponView.userdata = null;
         _equipWeaponView.hide();
     }
 
@@ -206,7 +206,7 @@ public class GUI_TownB_EquipmentWeapon : GUI_TownB_Contents
         _detailTroopsView.longPressedEvt += (troops) =>
         {
             action.GameAction(ACTION.LONG_PRESS);
-            qos.getContents<GUI_TownB_TroopsStatus>().Show(troops, true, GUI_TownB_TroopsStatus.LeaderEffect.none);
+            controller.getContents<GUI_TownB_TroopsStatus>().Show(troops, true, GUI_TownB_TroopsStatus.LeaderEffect.none);
         };
 
         #region 武具の変更ボタンのイベント
@@ -215,7 +215,7 @@ public class GUI_TownB_EquipmentWeapon : GUI_TownB_Contents
         UIEventListener.Get(EquipWeaponRoot.gameObject).onClick += (go) =>
         {
             action.GameAction(ACTION.TAP);
-            var window = qos.getContents<GUI_TownB_ItemList>();
+            var window = controller.getContents<GUI_TownB_ItemList>();
             window.showSelectEquipment(Troops);
         };
 
@@ -259,7 +259,7 @@ public class GUI_TownB_EquipmentWeapon : GUI_TownB_Contents
         }
 
         // 確認ウィンドウの表示
-        GUI_TownB_AlertConfirmBasic alert = contents.AlertConfirm;
+        GUI_TownB_AlertConfirmBasic alert = contents.alertConfirmBasic;
         // Back-press on the confirm dialog does nothing instead of acting as a choice.
         alert.IsNoActionAtBack = true;
         alert.show("装備解除の確認",
@@ -326,7 +326,7 @@ public class GUI_TownB_EquipmentWeapon : GUI_TownB_Contents
         //装備する武具が選択されているかチェック
         GUI_TownB_AlertWindowEx.Contents contents = GUI_TownB_AlertWindowEx.Instance.Contents;
 
-        if (_equipWeaponView.Data == null)
+        if (_equipWeaponView.userdata == null)
         {
             //装備する武具が選択されていない
             ShareAction.Action.GameAction(ACTION.TAP);
@@ -358,8 +358,8 @@ public class GUI_TownB_EquipmentWeapon : GUI_TownB_Contents
             sb.Append("はずした武具はアイテム一覧に戻ります。");
             string ok = "装備する";
             string cancel = "やめる";
-            contents.AlertConfirm.IsNoActionAtBack = true;
-            contents.AlertConfirm.show(title, sb.ToString(), ok, cancel, () => onEquipWeapon());
+            contents.alertConfirmBasic.IsNoActionAtBack = true;
+            contents.alertConfirmBasic.show(title, sb.ToString(), ok, cancel, () => onEquipWeapon());
         }
         else
         {
@@ -372,7 +372,7 @@ public class GUI_TownB_EquipmentWeapon : GUI_TownB_Contents
         //通信開始
         GUI_ServerCommunicate.Instance.OpenWindow = true;
         //装備するwindow上で選択されている武具データ
-        var weapon = _equipWeaponView.Data as WeaponParameterInformation;
+        var weapon = _equipWeaponView.userdata as WeaponParameterInformation;
 
         ShareCombine.Combine.EquipWeaponAsync(Troops, weapon, (serverBarracksCode, serverCode) => {
             //通信終了
@@ -434,7 +434,7 @@ public class GUI_TownB_EquipmentWeapon : GUI_TownB_Contents
                 _equipWeaponView.gameObject.SetActive(false);
                 _equipWeaponView.transform.parent = _toEquipWeaponRoot.transform;
                 _equipWeaponView.transform.localPosition = Vector3.zero;
-                _equipWeaponView.Data = null;
+                _equipWeaponView.userdata = null;
 
                 Gui.Root.PanelCollider.enabled = true;
                 _unEquipIndicator.gameObject.SetActive(false);

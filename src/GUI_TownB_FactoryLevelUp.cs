@@ -94,16 +94,16 @@ public class GUI_TownB_FactoryLevelUp : GUI_TownB_Contents
             switch (this.facType)
             {
                 case FACTORY_TYPE.BARRACKS:
-                    this.title = "兵舎レベルアップ";
-                    this.titleId = "levelUpBarracks";
+                    this.contentsTitle = "兵舎レベルアップ";
+                    this.topicID = "levelUpBarracks";
                     break;
                 case FACTORY_TYPE.DEFENSE:
-                    this.title = "防衛施設レベルアップ";
-                    this.titleId = "levelUpDefense";
+                    this.contentsTitle = "防衛施設レベルアップ";
+                    this.topicID = "levelUpDefense";
                     break;
                 case FACTORY_TYPE.PLANT:
-                    this.title = "研究所レベルアップ";
-                    this.titleId = "levelUpPlant";
+                    this.contentsTitle = "研究所レベルアップ";
+                    this.topicID = "levelUpPlant";
                     break;
             }
             // 設定
@@ -152,7 +152,7 @@ public class GUI_TownB_FactoryLevelUp : GUI_TownB_Contents
     void Awake()
     {
         // ListViewの位置調整.
-        objRingScrollView.itemCache.Depth = this.depth + 1;
+        objRingScrollView.itemCache.Depth = this.sortingOrder + 1;
 
         // The button's original colours are kept here so enableBtLevelUp can put them back after
         // it has swapped in the disabled colour.
@@ -176,15 +176,15 @@ public class GUI_TownB_FactoryLevelUp : GUI_TownB_Contents
 
     void OnEnable()
     {
-        sideBarDataInfo.btnCloser.show(true);
-        sideBarDataInfo.setY(sideBarDataInfo.sideBarPlayerInfoView, 120);
-        sideBarDataInfo.sideBarPlayerInfoView.showItems(GUI_TownB_SidePlayerDataInfo.DataType.gold);
+        _side.btnCloser.show(true);
+        _side.setY(_side.playerDataInfo, 120);
+        _side.playerDataInfo.showItems(GUI_TownB_SidePlayerDataInfo.DataType.gold);
     }
 
     void OnDisable()
     {
-        sideBarDataInfo.restoreY(sideBarDataInfo.sideBarPlayerInfoView);
-        sideBarDataInfo.hide();
+        _side.restoreY(_side.playerDataInfo);
+        _side.hide();
         objNewWeaponLabelDragontrol.gameObject.SetActive(false);
         obBarracksView.gameObject.SetActive(false);
     }
@@ -218,7 +218,7 @@ public class GUI_TownB_FactoryLevelUp : GUI_TownB_Contents
                     Share.ACTION.TAP
                 );
 
-                var genericAlert = GUI_TownB_AlertWindowEx.Instance.Windows.genericAlert;
+                var genericAlert = GUI_TownB_AlertWindowEx.Instance.realContents.alertBasicC;
                 var title = "国家ランクが足りません";
                 var sb = new StringBuilder();
                 sb.AppendLine("まだレベルアップできる");
@@ -233,7 +233,7 @@ public class GUI_TownB_FactoryLevelUp : GUI_TownB_Contents
                     Share.ACTION.TAP
                 );
 
-                var genericAlert = GUI_TownB_AlertWindowEx.Instance.Windows.genericAlert;
+                var genericAlert = GUI_TownB_AlertWindowEx.Instance.realContents.alertBasicC;
                 genericAlert.showLackGold(
                     this.FacName + "のレベルアップ",
                     "レベルアップすることができません。"
@@ -264,7 +264,7 @@ public class GUI_TownB_FactoryLevelUp : GUI_TownB_Contents
                     Share.ACTION.TAP
                 );
 
-                var genericAlert = GUI_TownB_AlertWindowEx.Instance.Windows.genericAlert;
+                var genericAlert = GUI_TownB_AlertWindowEx.Instance.realContents.alertBasicC;
                 genericAlert.showServerCommonError(responceNum, code, null);
                 return;
             }

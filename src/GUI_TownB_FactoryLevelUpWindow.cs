@@ -32,7 +32,7 @@ public class GUI_TownB_FactoryLevelUpWindow : GUI_TownB_BaseWindow {
                 break;
         }
 
-        _Title.text = txt;
+        m_TitleLabel.text = txt;
 
         this.gameObject.SetActive(true);
     }

@@ -93,7 +93,7 @@ public class GUI_TownB_Friend : GUI_TownB_Contents
 			_friendNum = value;
 			Share.CastleRankInformation rankInfo = ShareFactoryDB.ShareCastleDB.GetCastleData().GetRankingInfo();
 			// When ranking info is missing, 100 is shown as the friend limit.
-			_staminaInfo._storeInfo.set( "フレンド人数", _friendNum, rankInfo != null ? rankInfo.maxFriend : 100);
+			_side.storeInfo.set( "フレンド人数", _friendNum, rankInfo != null ? rankInfo.maxFriend : 100);
 		}
 	}
 
@@ -251,14 +251,14 @@ public class GUI_TownB_Friend : GUI_TownB_Contents
 		// 1フレーム待つ
 		yield return null;
 
-		int clanSpriteWidth = owner.LayoutInfo._clanSprite.width;
+		int clanSpriteWidth = controller.layout.background.width;
 		UIWidget obiWidget = _obiClani.GetComponent<UIWidget>();
 		// Scales the band so its width matches the clan sprite. The y scale uses the same ratio to
 		// keep the aspect ratio.
 		float clanSpriteRetio = (float)clanSpriteWidth / (float)obiWidget.width;
 		obiWidget.transform.localScale = new Vector3(clanSpriteRetio,clanSpriteRetio,1f);
 
-		int liClanModalP = owner.LayoutInfo._leftPanel.width;
+		int liClanModalP = controller.layout.sideMenu.width;
 		float liClanModalPRetio = (float)liClanModalP / (float)_obiClanModal.width;
 		_obiClanModal.transform.localScale = new Vector3(liClanModalPRetio,1f,1f);
 
@@ -283,10 +283,10 @@ public class GUI_TownB_Friend : GUI_TownB_Contents
 	/// </summary>
 	void OnEnable()
 	{
-		_staminaInfo._storeInfo.show(true);
-		_staminaInfo._simpleSortFilter.show(true);
+		_side.storeInfo.show(true);
+		_side.sortInfo.show(true);
 		// Subscribed here and removed in OnDisable, so each enable adds exactly one handler.
-		_staminaInfo._simpleSortFilter.onSelected += onSelectedSort;
+		_side.sortInfo.onSelected += onSelectedSort;
 	}
 
 
@@ -299,8 +299,8 @@ public class GUI_TownB_Friend : GUI_TownB_Contents
 		// _isNew.
 		mLabelNewFriendNum = 0;
 
-		_staminaInfo._simpleSortFilter.onSelected -= onSelectedSort;
-		_staminaInfo.hide();
+		_side.sortInfo.onSelected -= onSelectedSort;
+		_side.hide();
 	}
 
 
@@ -328,7 +328,7 @@ public class GUI_TownB_Friend : GUI_TownB_Contents
 	protected override void showing()
 	{
         //フィルター設定
-        _staminaInfo._simpleSortFilter.setSortTypes(_typeList, 0);
+        _side.sortInfo.setSortTypes(_typeList, 0);
 	}
 
 	/// <summary>
@@ -361,7 +361,7 @@ public class GUI_TownB_Friend : GUI_TownB_Contents
 		// 現在のスクロールポジション登録
 		_scrollPositions[ShowType.view] = kgVerticalRingScrollView_View.currentValue;
 
-		owner.setNaviTitle("フレンド承認");
+		controller.setNaviTitle("フレンド承認");
 		_leftMenuButtons.showDelete();
 		_rightAcceptFriend.gameObject.SetActive( true );
 		_rightSearchFriend.gameObject.SetActive( false );
@@ -377,7 +377,7 @@ public class GUI_TownB_Friend : GUI_TownB_Contents
 
 		mCount = _listFriendApplications.Count;
 
-		_staminaInfo._simpleSortFilter.show(true);
+		_side.sortInfo.show(true);
 	}
 
 	/// <summary>
@@ -404,7 +404,7 @@ public class GUI_TownB_Friend : GUI_TownB_Contents
 		// 現在のスクロールポジション登録
 		_scrollPositions[ShowType.acception] = kgVerticalRingScrollView_View.currentValue;
 		
-		owner.setNaviTitle("フレンド一覧");
+		controller.setNaviTitle("フレンド一覧");
 		_leftMenuButtons.hideDelete();
 		_rightAcceptFriend.gameObject.SetActive( true );
 		_rightSearchFriend.gameObject.SetActive( false );
@@ -416,7 +416,7 @@ public class GUI_TownB_Friend : GUI_TownB_Contents
 		
 		ToggleButtons(_leftMenuButtons._view);
 
-		_staminaInfo._simpleSortFilter.show(true);
+		_side.sortInfo.show(true);
 	}
 
 	/// <summary>
@@ -428,7 +428,7 @@ public class GUI_TownB_Friend : GUI_TownB_Contents
 
 		nowType = ShowType.search;
 
-		owner.setNaviTitle("フレンド検索");
+		controller.setNaviTitle("フレンド検索");
 		_leftMenuButtons.hideDelete();
 		_rightAcceptFriend.gameObject.SetActive( false );
 		_rightSearchFriend.gameObject.SetActive( true );
@@ -437,7 +437,7 @@ public class GUI_TownB_Friend : GUI_TownB_Contents
 		
 		ToggleButtons(_leftMenuButtons._search);
 
-		_staminaInfo._simpleSortFilter.hide();
+		_side.sortInfo.hide();
         _searchFriendIDBox.value = string.Empty;
 	}
 
@@ -457,7 +457,7 @@ public class GUI_TownB_Friend : GUI_TownB_Contents
 			case ShowType.search: dataKey = "friendSearch"; break;
 		}
 		infoWindowType = dataKey;
-		owner._infoController._infoTextSet = ShareInfoTextSet.infoTextSetList[dataKey];
+		controller._infoController._infoTextSet = ShareInfoTextSet.infoTextSetList[dataKey];
 	}
 
 	/// <summary>
@@ -543,7 +543,7 @@ public class GUI_TownB_Friend : GUI_TownB_Contents
 
 			// 長押し
 			view.setOnLongPressView( () => {
-				owner.getContents<GUI_TownB_TroopsStatus>().Show( data._presetTroopsData, false, GUI_TownB_TroopsStatus.LeaderEffect.none );
+				controller.getContents<GUI_TownB_TroopsStatus>().Show( data._presetTroopsData, false, GUI_TownB_TroopsStatus.LeaderEffect.none );
 			});
 			
 			// 削除
@@ -562,7 +562,7 @@ public class GUI_TownB_Friend : GUI_TownB_Contents
 				// can still return ACCEPT_OVER_LIMIT, which AcceptApproval handles separately.
 				if( IsNewFriend )
 				{
-					GUI_TownB_AlertBasic alert = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.instance.winEx.alert;
+					GUI_TownB_AlertBasic alert = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertBasicC;
 					alert.show("フレンドがいっぱいです","フレンド人数が上限に達しているため\nこれ以上フレンド登録することはできません。",null);
 					return;
 				}
@@ -646,7 +646,7 @@ public class GUI_TownB_Friend : GUI_TownB_Contents
 
 	private void showServerErrorAlert( Share.SERVER_CODE code )
 	{
-		GUI_TownB_AlertBasic alert = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.instance.winEx.alert;
+		GUI_TownB_AlertBasic alert = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertBasicC;
 		alert.showServerCommonError( 0, code, null );
 	}
 
@@ -699,7 +699,7 @@ public class GUI_TownB_Friend : GUI_TownB_Contents
 	/// </summary>
 	public void OnClickAllDeleteButton()
 	{
-		GUI_TownB_AlertConfirmBasic alertConfirm = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.instance.winEx.alertConfirm;
+		GUI_TownB_AlertConfirmBasic alertConfirm = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertConfirmBasic;
 		alertConfirm.buttonColor = GUIEnum.ButtonColor.deepRed;
         alertConfirm.IsHideCloseButton = false;
         alertConfirm.show("まとめて削除の確認", 
@@ -729,7 +729,7 @@ public class GUI_TownB_Friend : GUI_TownB_Contents
 	/// </summary>
 	public void OnClickSearchButton()
 	{
-		GUI_TownB_AlertBasic alert = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.instance.winEx.alert;
+		GUI_TownB_AlertBasic alert = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertBasicC;
 		
 		if( _searchFriendIDBox.value == string.Empty )
 		{
@@ -772,7 +772,7 @@ public class GUI_TownB_Friend : GUI_TownB_Contents
 	{
 		ClipBoard.Copy(_myFriendID.text);
 
-		GUI_TownB_AlertBasic alert = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.instance.winEx.alert;
+		GUI_TownB_AlertBasic alert = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertBasicC;
 		alert.show("コピー完了","ユーザーIDをコピーしました。",null);
 	}
 	
@@ -924,7 +924,7 @@ public class GUI_TownB_Friend : GUI_TownB_Contents
 			return false;
 		
 		ShareAction.Instance.GameAction( Share.ACTION.TAP, null );
-		GUI_TownB_AlertBasic alert = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.instance.winEx.alert;
+		GUI_TownB_AlertBasic alert = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertBasicC;
 		alert.showServerCommonError( (int)result, returnRes, null );
 		return true;
 	}

@@ -198,12 +198,12 @@ public class GUI_TownB_Gacha : GUI_TownB_Contents
             {
                 // bottomAnchor
                 gachaListWidget.bottomAnchor.absolute = -432;
-                playerDataInfo.setY(playerDataInfo.Anchor, 420);
+                _side.setY(_side.Anchor, 420);
             }
             else
             {
                 gachaListWidget.bottomAnchor.absolute = -338;
-                playerDataInfo.setY(playerDataInfo.Anchor, 326);
+                _side.setY(_side.Anchor, 326);
             }
             gachaListWidget.UpdateAnchors();
         }
@@ -214,7 +214,7 @@ public class GUI_TownB_Gacha : GUI_TownB_Contents
         // 機能制限のプレイヤー状態ならアラートを表示させて終了
         if (ShareTroopsDB.Instance.IsStoreOverTroopsData())
         {
-            GUI_TownB_AlertTroopsDataOver alert = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.Alerts.troopsDataOver;
+            GUI_TownB_AlertTroopsDataOver alert = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertTroopsDataOver;
             alert.showAlert(true, null);
             return;
         }
@@ -225,7 +225,7 @@ public class GUI_TownB_Gacha : GUI_TownB_Contents
             CityMain.setExitEvent(disposeBanner);
             SingletonBase<GUI_TownB_Proxy>.Instance.notifyGachaOpen();
 
-            uiContents.Open<GUI_TownB_Gacha>();
+            controller.Open<GUI_TownB_Gacha>();
         });
     }
     void updateGachaData(Action a)
@@ -242,7 +242,7 @@ public class GUI_TownB_Gacha : GUI_TownB_Contents
             SingletonBase<GUI_ServerCommunicate>.Instance.isProcessing = false;
             if (code != SERVER_CODE.OK || gachaSet == null)
             {
-                GUI_TownB_AlertBasic common = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.Alerts.commonAlert;
+                GUI_TownB_AlertBasic common = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC;
                 common.showServerCommonError((int)SERVER_CASTLE_CODE.OK, code, null);
                 return;
             }
@@ -312,8 +312,8 @@ public class GUI_TownB_Gacha : GUI_TownB_Contents
 
     void Awake()
     {
-        gachaListRingView.GetComponent<UIPanel>().depth = renderDepth + 1;
-        provideProportionWindow.GetComponent<UIPanel>().depth = renderDepth + 50;
+        gachaListRingView.GetComponent<UIPanel>().depth = sortingOrder + 1;
+        provideProportionWindow.GetComponent<UIPanel>().depth = sortingOrder + 50;
         ObserveEvt();
     }
 
@@ -347,13 +347,13 @@ public class GUI_TownB_Gacha : GUI_TownB_Contents
     /// </summary>
     void OnEnable()
     {
-        if (uiContents.GachaResult.checkDataCreated)
+        if (controller.GachaResult.checkDataCreated)
         {
             BackObserver.Instance.enabled = false;
-            uiContents.GachaResult.ContinueGachaResult();
+            controller.createAnimation.ContinueGachaResult();
         }
 
-        playerDataInfo.Anchor.showItems(GUI_TownB_SidePlayerDataInfo.DataType.gacha);
+        _side.playerDataInfo.showItems(GUI_TownB_SidePlayerDataInfo.DataType.gacha);
 
         // ステップアップガチャの表示状態を反映させておく
         IsStepupMode = isStepupMode;
@@ -364,8 +364,8 @@ public class GUI_TownB_Gacha : GUI_TownB_Contents
     }
     void OnDisable()
     {
-        playerDataInfo.restoreY(playerDataInfo.Anchor);
-        playerDataInfo.hide();
+        _side.restoreY(_side.Anchor);
+        _side.hide();
     }
     /// <summary>
     /// currentGachaType is set to NONE first because onChangedTab ignores the tab that is already
@@ -405,7 +405,7 @@ public class GUI_TownB_Gacha : GUI_TownB_Contents
     {
         int turn = useTurn; GUI_TownB_GachaView gachaView_ = gachaView; GachaData gachaData = gachaView_.gachaData;
         
-        GUI_TownB_AlertConfirmGacha confirm = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.Alerts.confirmGacha;
+        GUI_TownB_AlertConfirmGacha confirm = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertConfirmGacha;
         confirm.showConfirmGacha(gachaData, turn, () =>
         {
             // The bonus can expire while the confirm dialog is open, so the deadline for the
@@ -439,7 +439,7 @@ public class GUI_TownB_Gacha : GUI_TownB_Contents
 
                     confirm.hide();
                     ShareAction.Instance.GameAction(ACTION.TAP, null);
-                    GUI_TownB_AlertBasic basic = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.Alerts.commonAlert;
+                    GUI_TownB_AlertBasic basic = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC;
                     // A step-up reset from the server is shown as the reset alert, which refetches
                     // the list, instead of the generic server error.
                     if (castleCode != SERVER_CASTLE_CODE.GACHA_STEPUP_RESET)
@@ -481,7 +481,7 @@ public class GUI_TownB_Gacha : GUI_TownB_Contents
     void EndGacha()
     {
         Root.QueueValidator.isValidate = true;
-        uiContents.GachaResult.PlayGachaResult(currentGachaType, turnGachaDataSet, receiveItemSet);
+        controller.createAnimation.PlayGachaResult(currentGachaType, turnGachaDataSet, receiveItemSet);
     }
 
     void ObserveEvt()
@@ -490,8 +490,8 @@ public class GUI_TownB_Gacha : GUI_TownB_Contents
         {
             if(ShareTroopsDB.Instance.IsStoreOverTroopsData())
             {
-                uiContents.Close(false);
-                GUI_TownB_AlertTroopsDataOver alert = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.Alerts.troopsDataOver;
+                controller.Close(false);
+                GUI_TownB_AlertTroopsDataOver alert = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertTroopsDataOver;
                 alert.showAlert(true, null);
                 return;
             }
@@ -507,7 +507,7 @@ public class GUI_TownB_Gacha : GUI_TownB_Contents
         UIEventListener.Get(tabRareGacha.Button.gameObject).onClick += (go) => onChangedTab(GACHA_TYPE.RARE);
         UIEventListener.Get(tabTicketGacha.Button.gameObject).onClick += (go) => onChangedTab(GACHA_TYPE.TICKET);
         UIEventListener.Get(tabFriendGacha.Button.gameObject).onClick += (go) => onChangedTab(GACHA_TYPE.FRIEND);
-        UIEventListener.Get(resetButton.gameObject).onClick += (go) => uiContents.OpenShop(SHOP_TYPE.JEWEL);
+        UIEventListener.Get(resetButton.gameObject).onClick += (go) => controller.OpenShop(SHOP_TYPE.JEWEL);
 
         var pickupGachaViews = new List<GUI_TownB_GachaView>();
         // The ring view reuses a few widgets, so each callback binds widget i to the item at
@@ -649,7 +649,7 @@ public class GUI_TownB_Gacha : GUI_TownB_Contents
 
     void showResetTimeOverAlert()
     {
-        GUI_TownB_AlertBasic common = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.Alerts.commonAlert;
+        GUI_TownB_AlertBasic common = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC;
         common.show("特典の内容がリセットされました", "特典の内容がリセットされています。\nガチャを中止して\n新しい特典の内容を表示します。",
             () =>
             {

@@ -216,7 +216,7 @@ public class GUI_TownB_GachaResult : MonoBehaviour
         
         _transform.gameObject.SetActive(false);
         
-        this.contents.isArrowButtonDisplayed = false;
+        this.contents.naviInteractable = false;
         
         BackObserver.Instance.enabled = true; 
         
@@ -250,7 +250,7 @@ public class GUI_TownB_GachaResult : MonoBehaviour
         
         BackObserver.Instance.enabled = true; 
 
-        GUI_TownB_GetItem getItemWindowContents = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.instance.getItemWindow.getItemWindow;
+        GUI_TownB_GetItem getItemWindowContents = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertGatItem;
 
         getItemWindowContents.show(Share.RECEIVED_ITEM_VIEW_TYPE.GACHA, "おまけ獲得", this.gachaReceivedItems, ()=>{           
             Close();
@@ -260,7 +260,7 @@ public class GUI_TownB_GachaResult : MonoBehaviour
     private void Close()
     {
         BackObserver.Instance.enabled = true; 
-        this.contents.isArrowButtonDisplayed = true; 
+        this.contents.naviInteractable = true; 
 
         // The proxy is notified and the screen hidden while faded out, then the fade comes back
         // in.

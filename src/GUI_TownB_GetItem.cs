@@ -161,7 +161,7 @@ public class GUI_TownB_GetItem : GUI_TownB_AlertContentBase {
 	/// they follow its size.
 	/// </summary>
 	void Awake () {
-		var grid_trans = _parent.background.transform;
+		var grid_trans = basicWindow.background.transform;
 
 		_multiItemWindow.topAnchor.target = grid_trans;
 		_multiItemWindow.topAnchor.relative = 1.0f;
@@ -216,7 +216,7 @@ public class GUI_TownB_GetItem : GUI_TownB_AlertContentBase {
 	public void show (string _text, Pair<ItemMaterialParameterInformation, int>[] researceResults, Action posEvt = null) {
 		_onCloseEvt = posEvt;
 
-		title = _text;
+		Title = _text;
 		var itemScrollView = _UIDragScrollView.gameObject;
 		_selectedObj = itemScrollView;
 		itemScrollView.SetActive(true);
@@ -243,7 +243,7 @@ public class GUI_TownB_GetItem : GUI_TownB_AlertContentBase {
 		anchorTarget.bottomAnchor.absolute = 150;
 
 		var panel = _researceResultScrollView.GetComponent<UIPanel>();
-		panel.depth = _popupedDepth + 1;
+		panel.depth = basicWindow.listDepth + 1;
 
 		show(720, windowH);
 
@@ -441,7 +441,7 @@ public class GUI_TownB_GetItem : GUI_TownB_AlertContentBase {
 	/// it skip the "×" label and use the icon text formats.
 	/// </summary>
 	void show (string _text, int num, ItemIconType type, Action posEvt = null) {
-		title = _text;
+		Title = _text;
 		_onCloseEvt = posEvt;
 		_itemIconType = type;
 
@@ -501,7 +501,7 @@ public class GUI_TownB_GetItem : GUI_TownB_AlertContentBase {
 	/// </summary>
 	void showGetItemList (string _text, ReceivedItemInformation[] receivedItems, Action posEvt = null) {
 		_onCloseEvt = posEvt;
-		title = _text;
+		Title = _text;
 
 		switch (_receivedItemViewType) {
 		case RECEIVED_ITEM_VIEW_TYPE.INBOX_ALL_ITEMS:
@@ -526,7 +526,7 @@ public class GUI_TownB_GetItem : GUI_TownB_AlertContentBase {
 		obj.SetActive(true);
 
 		var panel = _scrollView.GetComponent<UIPanel>();
-		panel.depth = _popupedDepth + 1;
+		panel.depth = basicWindow.listDepth + 1;
 
 		int num = receivedItems.Length;
 		_itemScrollBar.gameObject.SetActive(num > _showNum);
@@ -680,7 +680,7 @@ public class GUI_TownB_GetItem : GUI_TownB_AlertContentBase {
 			}
 		};
 
-		_parent.onShow += onShow;
+		basicWindow.onShow += onShow;
 	}
 
 	/// <summary>
@@ -704,7 +704,7 @@ public class GUI_TownB_GetItem : GUI_TownB_AlertContentBase {
 	/// e.g. two newlines at size 30 add 60.
 	/// </summary>
 	void updateView (string _text, string _titleText, int num, string numSuffix, LayoutInfo layout, GameObject _descSprite, int baseSpriteW, ref int _viewX) {
-		title = _text;
+		Title = _text;
 		bool moreOne = num > 1;
 		if (_itemIconType == ItemIconType.none) {
 			_currencyGetLabel.gameObject.SetActive(moreOne);
@@ -810,7 +810,7 @@ public class GUI_TownB_GetItem : GUI_TownB_AlertContentBase {
 		//アラート対存の場合はポリゴンアンカーの設定が必要
 		var widget = _okBtn.GetComponent<UIWidget>();
 
-		var transform = _parent.background.transform;
+		var transform = basicWindow.background.transform;
 		widget.topAnchor.target = transform;
 		widget.rightAnchor.target = transform;
 		widget.bottomAnchor.target = transform;

@@ -61,7 +61,7 @@ public class GUI_TownB_GuardianList:GUI_TownB_Contents
 			var plData = SharePlayerDB.Instance.GetPlayerData();
 			// Every change of the count updates the title to show owned against the player's
 			// maxGuardian.
-			body.titleInfo.set("所持数",_gCount,plData.maxGuardian);
+			_side.storeInfo.set("所持数",_gCount,plData.maxGuardian);
 		}
 	}
 
@@ -74,16 +74,16 @@ public class GUI_TownB_GuardianList:GUI_TownB_Contents
 			switch(_listType)
 			{
 			case ListType.view:
-				titleName = "ガーディアン一覧" ;
-				helpCode = "guardianView" ;
+				contentsTitle = "ガーディアン一覧" ;
+				topicID = "guardianView" ;
 				break ;
 			case ListType.defenseSelect:
-				titleName = "ガーディアン選択" ;
-				helpCode = "guardianSelect" ;
+				contentsTitle = "ガーディアン選択" ;
+				topicID = "guardianSelect" ;
 				break ;
 			case ListType.selectCashout:
-				titleName = "ガーディアン売却" ;
-				helpCode = "sellGuardian" ;
+				contentsTitle = "ガーディアン売却" ;
+				topicID = "sellGuardian" ;
 				break ;
 			}
 		}
@@ -98,7 +98,7 @@ public class GUI_TownB_GuardianList:GUI_TownB_Contents
 	public void showView()
 	{
 		this.listType = ListType.view ;
-		manager.Open<GUI_TownB_GuardianList>();
+		controller.Open<GUI_TownB_GuardianList>();
 	}
 
 	public void showSelectDefense(int castleNo)
@@ -106,13 +106,13 @@ public class GUI_TownB_GuardianList:GUI_TownB_Contents
 		var defInfo = ShareDefenseDB.Instance.GetDefenseInfo();
 		selDefInfo.set(defInfo,castleNo);
 		this.listType = ListType.defenseSelect ;
-		manager.Open<GUI_TownB_GuardianList>();
+		controller.Open<GUI_TownB_GuardianList>();
 	}
 
 	public void showSelectCashOut()
 	{
 		this.listType = ListType.selectCashout ;
-		manager.Open<GUI_TownB_GuardianList>();
+		controller.Open<GUI_TownB_GuardianList>();
 	}
 
 	public override void setupLayout (GUI_TownB_ContentsLayout layout, UIPanel bodyLayer)
@@ -128,8 +128,8 @@ public class GUI_TownB_GuardianList:GUI_TownB_Contents
 	{
 		// The scroll panel sits one level above this content, and the sell confirmation sits one
 		// level above the scroll panel.
-		scrollView.parameter.topPanelDepth = thisDepth+1 ;
-		confirmSell.depth = thisDepth+2 ;
+		scrollView.parameter.topPanelDepth = sortingOrder+1 ;
+		confirmSell.depth = sortingOrder+2 ;
 		observeEvt();
 	}
 
@@ -141,7 +141,7 @@ public class GUI_TownB_GuardianList:GUI_TownB_Contents
 		// The background is stretched vertically to the body height, and the rows are scaled by
 		// the same ratio. Example: a body of 1200 over a background of 800 gives a ratio of 1.5.
 		// The scroll panel's anchors are dropped one frame after this so its layout stays fixed.
-		var bgPanelHeight = manager.layout.bodyWidget.height ;
+		var bgPanelHeight = controller.layout.background.height ;
 		var ratio = (float)bgPanelHeight / (float)background.height ;
 		background.transform.localScale = new Vector3( 1, ratio, 1);
 		scrollView.itemScale = new Vector3( ratio, ratio,1);
@@ -156,30 +156,30 @@ public class GUI_TownB_GuardianList:GUI_TownB_Contents
 
 	void OnEnable()
 	{
-		body.titleInfo.show(true);
-		body.sortInfo.show(true);
+		_side.storeInfo.show(true);
+		_side.sortInfo.show(true);
 
 		switch(listType){
 		case ListType.defenseSelect:
 			// A panel that is moved here is put back by restoreY in OnDisable.
-			body.setY(body.selectDefenseInfo,200f);
-			body.selectDefenseInfo.show(true);
+			_side.setY(_side.wallCostInfo,200f);
+			_side.wallCostInfo.show(true);
 			break ;
 		case ListType.selectCashout:
-			body.sidePlayerDataInfo.showItems(GUI_TownB_SidePlayerDataInfo.DataType.jewelAndGold);
-			body.setY(body.sidePlayerDataInfo,95f);
-			body.sideSellDataInfo.show("ガーディアン売却内容");
+			_side.playerDataInfo.showItems(GUI_TownB_SidePlayerDataInfo.DataType.jewelAndGold);
+			_side.setY(_side.playerDataInfo,95f);
+			_side.sellInfo.show("ガーディアン売却内容");
 			break ;
 		}
-		body.sortInfo.onSelected += onSelected ;
+		_side.sortInfo.onSelected += onSelected ;
 	}
 
 	void OnDisable()
 	{
-		body.restoreY(body.selectDefenseInfo);
-		body.restoreY(body.sidePlayerDataInfo);
-		body.hide();
-		body.sortInfo.onSelected -= onSelected ;
+		_side.restoreY(_side.wallCostInfo);
+		_side.restoreY(_side.playerDataInfo);
+		_side.hide();
+		_side.sortInfo.onSelected -= onSelected ;
 	}
 
 	void onSelected(int index)
@@ -215,16 +215,16 @@ public class GUI_TownB_GuardianList:GUI_TownB_Contents
 		case ListType.defenseSelect:
 			listView = new GUI_TownB_SelectDefenseGuardianListView(selDefInfo);
 			// Opens the side panel on the castle wall picked in showSelectDefense.
-			body.selectDefenseInfo.updateUi(selDefInfo.selectIndex,0);
+			_side.wallCostInfo.updateUi(selDefInfo.selectIndex,0);
 			break ;
 		case ListType.selectCashout:
 			selectedItemDataList = new List<GuardianData>();
 			listView = new GUI_TownB_SelectSellGuardianListView(selectedItemDataList);
-			body.sideSellDataInfo.setSellGaurdians(null);
+			_side.sellInfo.setSellGaurdians(null);
 			break ;
 		}
-		var titles = listView.enableSort.Select( a=>sortName(a)).ToArray();
-		body.sortInfo.setSortText(titles,sortIndex);
+		var titles = listView.sortType.Select( a=>sortName(a)).ToArray();
+		_side.sortInfo.setSortText(titles,sortIndex);
 
 		scrollView.itemCount = gCount ;
 		int topIndex; GUI_TownB_GuardianSimpleView[] views ;
@@ -257,12 +257,12 @@ public class GUI_TownB_GuardianList:GUI_TownB_Contents
 		{
 			// These handlers are added on every onShow in sell mode and are never removed here, so
 			// each opening adds another handler.
-			UIEventListener.Get(body.sideSellDataInfo.clearButton.gameObject).onClick += (_)=>{
+			UIEventListener.Get(_side.sellInfo.clearButton.gameObject).onClick += (_)=>{
 				body.sideSellDataInfo.setSellGaurdians(null);
 				selectedItemDataList.Clear();
 				scrollView.notifyUpdate();
 			};
-			UIEventListener.Get(body.sideSellDataInfo.confirmButton.gameObject).onClick += (_)=>{
+			UIEventListener.Get(_side.sellInfo.confirmButton.gameObject).onClick += (_)=>{
 				confirmSell.setupView(selectedItemDataList.ToArray(),body.sideSellDataInfo.sellPrice);
 			} ;
 		}
@@ -316,7 +316,7 @@ public class GUI_TownB_GuardianList:GUI_TownB_Contents
 		if( listView == null )
 			return ;
 
-		var sortTypes = listView.enableSort.ToList() ;
+		var sortTypes = listView.sortType.ToList() ;
 		// sortIndex indexes listView.enableSort; it must stay below that list's length, since
 		// reset and showing keep it but a new list view may offer fewer sort keys.
 		var selInx = sortTypes[sortIndex];
@@ -364,12 +364,12 @@ public class GUI_TownB_GuardianList:GUI_TownB_Contents
 			var gData = gDataSet[index];
 			// The row's select flag is cleared once when the fader fades out, after the status
 			// screen opened below has been used.
-			manager.fader.fadeoutEvtAtOnce += ()=>{wid.GetComponent<GUI_TownB_GuardianSimpleView>().select=false;};
+			controller.fade.fadeoutEvtAtOnce += ()=>{wid.GetComponent<GUI_TownB_GuardianSimpleView>().select=false;};
 			bool isEnableCashButton = true;
 			if( listType == ListType.selectCashout )
 				isEnableCashButton = !selectedItemDataList.Any( a=>a.uniqId == gData.uniqId);
 			action.GameAction( ACTION.LONG_PRESS, null );
-			manager.getContents<GUI_TownB_GuardianStatus>().show(gData,isEnableCashButton);
+			controller.getContents<GUI_TownB_GuardianStatus>().show(gData,isEnableCashButton);
 		} ;
 
 		scrollView.onClickEvt += (int index,UIWidget welem)=>{
@@ -379,8 +379,8 @@ public class GUI_TownB_GuardianList:GUI_TownB_Contents
 			switch(listType)
 			{
 			case ListType.defenseSelect :
-				manager.getContents<GUI_TownB_EditDefense>().exhangeGuardian(gDataSet[index]);
-				manager.Back(false);
+				controller.getContents<GUI_TownB_EditDefense>().exhangeGuardian(gDataSet[index]);
+				controller.Back(false);
 				break ;
 			case ListType.selectCashout :
 				var view = welem.GetComponent<GUI_TownB_GuardianSimpleView>();
@@ -390,7 +390,7 @@ public class GUI_TownB_GuardianList:GUI_TownB_Contents
 				{
 					var sellListView = (listView as GUI_TownB_SelectSellGuardianListView);
 					sellListView.selectGuardian(gDataSet[index],view);
-					body.sideSellDataInfo.setSellGaurdians(selectedItemDataList.ToArray());
+					_side.sellInfo.setSellGaurdians(selectedItemDataList.ToArray());
 				}
 				break ;
 			}
@@ -402,7 +402,7 @@ public class GUI_TownB_GuardianList:GUI_TownB_Contents
 			// If adding the sale price to current gold would go above this amount, the player is
 			// asked to confirm before the sale is sent.
 			var HAS_GOLD = 999999999 ;
-			if( HAS_GOLD < body.sideSellDataInfo.sellPrice+pl.gold )
+			if( HAS_GOLD < _side.sellInfo.sellPrice+pl.gold )
 			{
 				applyAction.GameAction( ACTION.TAP, null );
 				// The sell button is dimmed while the alert is open. cler restores its colour from
@@ -411,8 +411,8 @@ public class GUI_TownB_GuardianList:GUI_TownB_Contents
 				Action cler = ()=>{
 					confirmSell.sellButtonBackground = confirmSell.srcSellButtonColor;
 				};
-				var window = GUI_TownB_AlertWindowEx.Instance.alerts.alertConfirm ;
-				window.window.onClose += cler ;
+				var window = GUI_TownB_AlertWindowEx.Instance.realContents.alertConfirmBasic ;
+				window.basicWindow.onClose += cler ;
 				window.showGoldOverConfirmWhenSell(()=>{
 					sellProc();
 					cler();
@@ -441,7 +441,7 @@ public class GUI_TownB_GuardianList:GUI_TownB_Contents
 			{
 				var applyAction = ShareAction.Instance ;
 				applyAction.GameAction( ACTION.TAP, null );
-				var alertBasic = GUI_TownB_AlertWindowEx.Instance.realContents.alertBasic ;
+				var alertBasic = GUI_TownB_AlertWindowEx.Instance.realContents.alertBasicC ;
 				alertBasic.showServerCommonError((int)castleRes,result,null);
 			} else {
 				var applyAction = ShareAction.Instance ;

@@ -85,9 +85,9 @@ public class GUI_TownB_SelectDefenseGuardianListView : GUI_TownB_GuardianListVie
             // unlocked and its label hidden, so recycled views do not keep an old mark.
             if( this.___m_usingId == data.id ) {
                 view.showInfoLabelWithFrame( "使用中", Color.red, 120 );
-                view.isLocked = true;
+                view.isNoNamed = true;
             } else {
-                view.isLocked = false;
+                view.isNoNamed = false;
                 view.hideInfoLabel();
             }
         }
@@ -139,14 +139,14 @@ public class GUI_TownB_SelectSellGuardianListView : GUI_TownB_GuardianListView {
         } else {
             // The removed entry is redrawn, which unlocks it again unless it is in use or
             // protected.
-            view.isLocked = true;
+            view.isNoNamed = true;
             _selectedDatas.RemoveAt( index );
             updateUi( new [] { data }, new [] { view } );
             // Entries after the removed one move down by one, so their numbers are redrawn. E.g.
             // removing the 2nd of 4 makes the old 3rd and 4th show 2 and 3.
             for( int i = index; i < this._selectedDatas.Count; i++ ) {
                 GuardianData d = this._selectedDatas[ i ];
-                var v = this._selectedViews.FirstOrDefault( ( x ) => x != null && x.guardainDate == d );
+                var v = this._selectedViews.FirstOrDefault( ( x ) => x != null && x.userdata == d );
                 if( d != null && v != null ) {
                     updateUi( new []{ d }, new []{ v } );
                 }
@@ -160,8 +160,8 @@ public class GUI_TownB_SelectSellGuardianListView : GUI_TownB_GuardianListView {
             int index = this._selectedDatas.IndexOf( data );
             if( 0 <= index ) {
                 view.showInfoLabelWithFrame( "" + ( index + 1 ), 46 );
-                view.isLocked = true;
-                view.selectError = SELECT_ERROR.NONE;
+                view.isNoNamed = true;
+                view.CannotReason = SELECT_ERROR.NONE;
                 // This slot may still hold a view whose entry moved; the renumbering loop writes
                 // each moved view into its new slot.
                 this._selectedViews[ index ] = view;
@@ -173,18 +173,18 @@ public class GUI_TownB_SelectSellGuardianListView : GUI_TownB_GuardianListView {
                     this._selectedViews[ ii ] = null;
                 }
                 view.hideInfoLabel();
-                view.selectError = SELECT_ERROR.NONE;
-                view.isLocked = false;
+                view.CannotReason = SELECT_ERROR.NONE;
+                view.isNoNamed = false;
                 // In-use is checked before protected, so a guardian that is both shows the in-use
                 // label and error.
                 if( this._useGuardianUid == data.id ) {
-                    view.isLocked = true;
+                    view.isNoNamed = true;
                     view.showInfoLabelWithFrame( "使用中", Color.red, 92 );
-                    view.selectError = SELECT_ERROR.USED;
+                    view.CannotReason = SELECT_ERROR.USED;
                 } else if( data.property.isLock ) {
-                    view.isLocked = true;
+                    view.isNoNamed = true;
                     view.showInfoLabel( "保護" );
-                    view.selectError = SELECT_ERROR.LOCKED;
+                    view.CannotReason = SELECT_ERROR.LOCKED;
                 }
             }
         }

@@ -57,7 +57,7 @@ public class GUI_TownB_GuardianSimpleView : GUI_TownB_SimpleView
 			{
 				col = Color.gray;
 			}
-			base.m_FrameImg.color  = col;
+			base.treeView.color  = col;
 			m_GuardianImg.color    = col;
 			m_TypeImg.color        = col;
 			// Inactive children are included so labels hidden at this moment still get the tint.
@@ -105,7 +105,7 @@ public class GUI_TownB_GuardianSimpleView : GUI_TownB_SimpleView
 		// Undoes the crystal layout that setCrystal may have left on this reused card.
 		m_CrystalLabel.gameObject.SetActive(false);
 		m_Labels._root.gameObject.SetActive(true);
-		m_Data = _guardianData;
+		userdata = _guardianData;
 		if(_guardianData == null)
 		{
 			showInImage( false );

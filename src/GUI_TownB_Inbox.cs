@@ -61,7 +61,7 @@ public class GUI_TownB_Inbox : GUI_TownB_Contents
 			// server layer returned.
 			this.messageList = new List<MessageData>(result);
 			// 画面表示
-			this.commonWindow.Open<GUI_TownB_Inbox>();
+			this.controller.Open<GUI_TownB_Inbox>();
 
 		});
 	}
@@ -77,9 +77,9 @@ public class GUI_TownB_Inbox : GUI_TownB_Contents
 		this.checkReadMessageIds = new List<int>();
 		
 		// bodyのパネルDepth//
-		this.ringScroll.GetComponent<UIPanel>().depth = this.panelDepth + 1;
+		this.ringScroll.GetComponent<UIPanel>().depth = this.sortingOrder + 1;
 		// msgBodyのパネルDepth//
-		this.messageBody.GetComponent<UIPanel>().depth = this.panelDepth + 2;
+		this.messageBody.GetComponent<UIPanel>().depth = this.sortingOrder + 2;
 		
 		// イベント登録//
 		this.observeEvt();

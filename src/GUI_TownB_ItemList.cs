@@ -143,28 +143,28 @@ public class GUI_TownB_ItemList : GUI_TownB_Contents
             {
             default:
             case ListType.view:
-                _contentsWindowTitle = "アイテム一覧";
-                _viewName = "itemView";
+                contentsTitle = "アイテム一覧";
+                topicID = "itemView";
                 break;
             case ListType.selectEquipment:
-                _contentsWindowTitle = "装備する武具選択";
-                _viewName = "equipWeaponSelect";
+                contentsTitle = "装備する武具選択";
+                topicID = "equipWeaponSelect";
                 break;
             case ListType.selectRecipe:
-                _contentsWindowTitle = "生産する武具選択";
-                _viewName = "recipeSelect";
+                contentsTitle = "生産する武具選択";
+                topicID = "recipeSelect";
                 break;
             case ListType.selectCrystalForGuardian:
-                _contentsWindowTitle = "結晶選択";
-                _viewName = "crystalSelectG";
+                contentsTitle = "結晶選択";
+                topicID = "crystalSelectG";
                 break;
             case ListType.selectCrystalForWeaponMaterial:
-                _contentsWindowTitle = "結晶選択";
-                _viewName = "crystalSelectW";
+                contentsTitle = "結晶選択";
+                topicID = "crystalSelectW";
                 break;
             case ListType.selectCashOut:
-                _contentsWindowTitle = "アイテム売却";
-                _viewName = "sellItem";
+                contentsTitle = "アイテム売却";
+                topicID = "sellItem";
                 break;
             }
         }
@@ -194,7 +194,7 @@ public class GUI_TownB_ItemList : GUI_TownB_Contents
     public void showItemView()
     {
         listType = ListType.view;
-        igui.Open<GUI_TownB_ItemList>();
+        controller.Open<GUI_TownB_ItemList>();
     }
 
     /// <summary>
@@ -204,7 +204,7 @@ public class GUI_TownB_ItemList : GUI_TownB_Contents
     {
         _troopsData = troopsData;
         listType = ListType.selectEquipment;
-        igui.Open<GUI_TownB_ItemList>();
+        controller.Open<GUI_TownB_ItemList>();
         _emptyMessageLabel.text = "武具を所持していません。";
     }
 
@@ -223,7 +223,7 @@ public class GUI_TownB_ItemList : GUI_TownB_Contents
         }
         
         listType = ListType.selectRecipe;
-        igui.Open<GUI_TownB_ItemList>();
+        controller.Open<GUI_TownB_ItemList>();
     }
 	
     /// <summary>
@@ -268,7 +268,7 @@ public class GUI_TownB_ItemList : GUI_TownB_Contents
         // view name that are used when the window opens.
         int listTypeIndex = isGuardian ? (int)ListType.selectCrystalForGuardian : (int)ListType.selectCrystalForWeaponMaterial;
         this.listType = (ListType)listTypeIndex;
-        igui.Open<GUI_TownB_ItemList>();
+        controller.Open<GUI_TownB_ItemList>();
 		// This runs after Open so it replaces the text reset to EmptyMessage in OnDisable.
 		// selectEquipment does the same thing.
 		_emptyMessageLabel.text = "結晶を所持していません。";
@@ -280,7 +280,7 @@ public class GUI_TownB_ItemList : GUI_TownB_Contents
     public void showSelectCashOut()
     {
         listType = ListType.selectCashOut;
-        igui.Open<GUI_TownB_ItemList>();
+        controller.Open<GUI_TownB_ItemList>();
     }
     
     /// <summary>
@@ -323,23 +323,23 @@ public class GUI_TownB_ItemList : GUI_TownB_Contents
                 // screen.
                 if (_selectedItem.selectError == Share.SELECT_ERROR.LACK_PLANT_LV)
                 {
-                    GUI_TownB_AlertBasic alert = GUI_TownB_AlertWindowEx.instance.realContents.alertBasic;
+                    GUI_TownB_AlertBasic alert = GUI_TownB_AlertWindowEx.instance.realContents.alertBasicC;
                     alert.show("研究レベルが足りません", 
                                string.Format("現在の研究レベルでは\nまだこの結晶を錬成できません。\n研究レベルを上げてください。"),
                                null);
                     break;
                 }
                 Share.CrystalParameterInformation crystalParam
-                    = _selectedItem.parameter as Share.CrystalParameterInformation;
+                    = _selectedItem.userdata as Share.CrystalParameterInformation;
                 
                 GUI_TownB_PlantProductBase productContents;
                 
                 if(listType == ListType.selectCrystalForGuardian) {
-                    productContents = igui.getContents<GUI_TownB_ProductGuardian>();
+                    productContents = controller.getContents<GUI_TownB_ProductGuardian>();
 
                 }
                 else {
-                    productContents = igui.getContents<GUI_TownB_ProductWeaponMaterial>();
+                    productContents = controller.getContents<GUI_TownB_ProductWeaponMaterial>();
                 }
                 productContents.show(crystalParam);
             }
@@ -348,19 +348,19 @@ public class GUI_TownB_ItemList : GUI_TownB_Contents
             {
                 if (_selectedItem.selectError == Share.SELECT_ERROR.CANT_EQUIP)
                 {
-                    GUI_TownB_AlertBasic alert = GUI_TownB_AlertWindowEx.instance.realContents.alertBasic;
+                    GUI_TownB_AlertBasic alert = GUI_TownB_AlertWindowEx.instance.realContents.alertBasicC;
                     alert.show("装備できません",
                                string.Format("この武具を装備する条件を\n満たしていません。"),
                                null);
                     break;
                 }
-                Share.WeaponParameterInformation weaponParam = _selectedItem.parameter as Share.WeaponParameterInformation;
-                GUI_TownB_EquipmentWeapon equipWeaponContents = igui.getContents<GUI_TownB_EquipmentWeapon>();
+                Share.WeaponParameterInformation weaponParam = _selectedItem.userdata as Share.WeaponParameterInformation;
+                GUI_TownB_EquipmentWeapon equipWeaponContents = controller.getContents<GUI_TownB_EquipmentWeapon>();
                 equipWeaponContents.selectWeapon(weaponParam);
             }
             break;
         case ListType.selectCashOut:
-            _selectSellNum.setSellItem(_selectedItem.parameter, _selectedItem.count);
+            _selectSellNum.setSellItem(_selectedItem.userdata, _selectedItem.count);
             break;
         }
     }
@@ -387,11 +387,11 @@ public class GUI_TownB_ItemList : GUI_TownB_Contents
             _backSize.y = _itemListBase.height;
         }
         // スクロールビューの下にアイテム情報を表示する　奥に配置
-        _ringScrollView.GetComponent<UIPanel>().depth = baseDepth + 1;
+        _ringScrollView.GetComponent<UIPanel>().depth = sortingOrder + 1;
         // 確認ダイアログを前にする
-        _selectSellNum.depth = baseDepth + 2;
+        _selectSellNum.depth = sortingOrder + 2;
         // 確認ダイアログを前にする
-        _confirmSell.depth = baseDepth + 3;
+        _confirmSell.depth = sortingOrder + 3;
     }
     
     /// <summary>
@@ -411,23 +411,23 @@ public class GUI_TownB_ItemList : GUI_TownB_Contents
     /// </summary>
     void OnEnable()
     {
-        sidePanel.sideDataInfo.show(true);
-        sidePanel.tabInfo.show(true);
+        _side.playerDataInfo.show(true);
+        _side.tabInfo.show(true);
         switch(listType)
         {
         case ListType.selectRecipe:
-            sidePanel.sidePlayerDataInfo.showItems(GUI_TownB_SidePlayerDataInfo.DataType.gold);
-            sidePanel.setY(sidePanel.sidePlayerDataInfo, 460f);
+            _side.playerDataInfo.showItems(GUI_TownB_SidePlayerDataInfo.DataType.gold);
+            _side.setY(_side.playerDataInfo, 460f);
             break;
         case ListType.selectCashOut:
-            sidePanel.sidePlayerDataInfo.showItems(GUI_TownB_SidePlayerDataInfo.DataType.jewelAndGold);
-            sidePanel.setY(sidePanel.sidePlayerDataInfo, 460f);
+            _side.playerDataInfo.showItems(GUI_TownB_SidePlayerDataInfo.DataType.jewelAndGold);
+            _side.setY(_side.playerDataInfo, 460f);
             break;
         }
         
         // This subscription is paired with the removal in OnDisable, so each time the screen is
         // enabled only one handler is attached.
-        sidePanel.tabInfo.onSelected += onSelectedTab;
+        _side.tabInfo.onSelected += onSelectedTab;
     }
     
     /// <summary>
@@ -435,11 +435,11 @@ public class GUI_TownB_ItemList : GUI_TownB_Contents
     /// </summary>
     void OnDisable()
     {
-        sidePanel.tabInfo.onSelected -= onSelectedTab;
-        sidePanel.restoreY(sidePanel.sidePlayerDataInfo);
+        _side.tabInfo.onSelected -= onSelectedTab;
+        _side.restoreY(_side.playerDataInfo);
         // On disable the side panel position is restored and the empty message is reset for the
         // next list type.
-        sidePanel.hide();
+        _side.hide();
         
 		_emptyMessageLabel.text = EmptyMessage;
     }
@@ -561,7 +561,7 @@ public class GUI_TownB_ItemList : GUI_TownB_Contents
         // header height / new height, so a 100 px header over a 400 px background gives a scale of
         // 0.25.
         _itemListBase.height = (int)(_backSize.y + itemListView.itemHeight);
-        var headerH = igui.rootGUI.header.height;
+        var headerH = controller.rootGUI.header.height;
         var r = (float)(headerH) / (float)(_itemListBase.height);
         _itemListBase.transform.localScale = new Vector3(1f, r, 1f);
         
@@ -587,7 +587,7 @@ public class GUI_TownB_ItemList : GUI_TownB_Contents
     {
         itemListView.loadFromDB();
         
-        sidePanel.tabInfo.setTabText(itemListView.tabs.Select(w => w.key).ToArray(),
+        _side.tabInfo.setTabText(itemListView.tabs.Select(w => w.key).ToArray(),
                                      itemListView.tabs.Select(w => w.value.ToString()).ToArray(), 
                                      _selectedTabIndex);
 		
@@ -599,7 +599,7 @@ public class GUI_TownB_ItemList : GUI_TownB_Contents
 		}
 
         SharePlayerData playerData = SharePlayerDB.instance.GetPlayerData();
-        sidePanel.sideDataInfo.set("所持数", ShareItemDB.instance.GetAllStoresFrameNum(), playerData.maxItemFrameNum);
+        _side.sideDataInfo.set("所持数", ShareItemDB.instance.GetAllStoresFrameNum(), playerData.maxItemFrameNum);
         
         // タブとスクロールビューの復元
         onSelectedTab(_selectedTabIndex);
@@ -686,9 +686,9 @@ public class GUI_TownB_ItemList : GUI_TownB_Contents
     private void showWeaponProductPage(GUI_TownB_ItemSimpleView widget)
     {
         GUI_TownB_ItemSimpleView _recipeWidget = widget;
-        WeaponRecipeParameterInformation _recipeParam = _recipeWidget.parameter as WeaponRecipeParameterInformation;
+        WeaponRecipeParameterInformation _recipeParam = _recipeWidget.userdata as WeaponRecipeParameterInformation;
         
-        GUI_TownB_ProductWeapon productWeaponContent = igui.getContents<GUI_TownB_ProductWeapon>();
+        GUI_TownB_ProductWeapon productWeaponContent = controller.getContents<GUI_TownB_ProductWeapon>();
         productWeaponContent.show(_recipeParam.weaponRecipeId);
         
         // Once the product screen hides, the recipe widget is refreshed so it shows the recipe's
@@ -748,7 +748,7 @@ public class GUI_TownB_ItemList : GUI_TownB_Contents
         {
             // 失敗
             ShareAction.instance.GameAction(Share.ACTION.TAP, null);
-            GUI_TownB_AlertBasic alert = GUI_TownB_AlertWindowEx.instance.realContents.alertBasic;
+            GUI_TownB_AlertBasic alert = GUI_TownB_AlertWindowEx.instance.realContents.alertBasicC;
             alert.showServerCommonError((int)castleRet, ret, null);
             return;
         }

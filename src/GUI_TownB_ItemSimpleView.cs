@@ -19,7 +19,7 @@ public class GUI_TownB_ItemSimpleView : GUI_TownB_SimpleView {
 			// Kept in step with the row's own selection so both show the same state; reads
 			// iconSelectProp, so obj_ItemInfoViewS must be assigned before this is set.
 			obj_ItemInfoViewS.isSelect = isSelected;
-			sprite_Button.color = isSelected ? obj_ItemInfoViewS.iconSelectProp.selectColor : obj_ItemInfoViewS.iconSelectProp.onceColor;
+			treeView.color = isSelected ? obj_ItemInfoViewS.iconSelectProp.selectColor : obj_ItemInfoViewS.iconSelectProp.onceColor;
             wrap_Text.color = isSelected ? Color.white : Color.gray;
 		}
 	}
@@ -33,7 +33,7 @@ public class GUI_TownB_ItemSimpleView : GUI_TownB_SimpleView {
 	public void setWeapon( Share.WeaponParameterInformation obj, Share.SUCCESS_GRADE eGrade, int nNum, bool isMissingWeapon=true )
 	{
 		// m_ItemInfo is set first in every setter so the row always refers to the item last shown.
-		m_ItemInfo = obj;
+		userdata = obj;
 		obj_ItemInfoViewS.setWeapon( obj, eGrade,nNum,isMissingWeapon );
 		wrap_Text.txt = obj.str_Name;
 		
@@ -43,7 +43,7 @@ public class GUI_TownB_ItemSimpleView : GUI_TownB_SimpleView {
 	// クリスタル
 	public void setCrystal( Share.CrystalParameterInformation obj )
 	{
-		m_ItemInfo = obj;
+		userdata = obj;
 		wrap_Text.txt = obj.str_Name;
 		obj_ItemInfoViewS.setCrystal( obj );
 		// Only weapons and recipes have equip conditions, so the condition block is hidden for
@@ -54,7 +54,7 @@ public class GUI_TownB_ItemSimpleView : GUI_TownB_SimpleView {
 	// 素材
 	public void setItemMaterial( Share.ItemMaterialParameterInformation obj,int count )
 	{
-		m_ItemInfo = obj;
+		userdata = obj;
 		wrap_Text.txt = obj.str_Name;
 		obj_ItemInfoViewS.setItemMaterial( obj, count );
 		widget_Condition.gameObject.SetActive(false);
@@ -63,7 +63,7 @@ public class GUI_TownB_ItemSimpleView : GUI_TownB_SimpleView {
 	// チケット
 	public void setItemTicket( Share.TicketInformation obj, int count)
 	{
-		m_ItemInfo = obj;
+		userdata = obj;
 		wrap_Text.txt = obj.str_Name;
 		obj_ItemInfoViewS.setItemTicket( obj, count );
 		widget_Condition.gameObject.SetActive(false);
@@ -72,7 +72,7 @@ public class GUI_TownB_ItemSimpleView : GUI_TownB_SimpleView {
 	// レシピ
 	public void setRecipe( Share.WeaponRecipeParameterInformation obj_recipe, bool isNeedMaterial )
 	{
-		m_ItemInfo = obj_recipe;
+		userdata = obj_recipe;
 		obj_ItemInfoViewS.setRecipe(obj_recipe, isNeedMaterial);
 		// A recipe row is named after and conditioned by the weapon it makes, not the recipe
 		// itself.
@@ -156,7 +156,7 @@ public class GUI_TownB_ItemSimpleView : GUI_TownB_SimpleView {
 		base.addDepth( nDepth );
 		// Re-derived from the button's new depth instead of adding nDepth again, keeping the inner
 		// view exactly one above it.
-		obj_ItemInfoViewS.setDepth( sprite_Button.depth + 1);
+		obj_ItemInfoViewS.setDepth( treeView.depth + 1);
 	}
 	
 	public void addDepthWithFont( int nDepth )

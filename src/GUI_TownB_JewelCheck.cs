@@ -68,7 +68,7 @@ public class GUI_TownB_JewelCheck : GUI_TownB_Contents
 				}
 				else
 				{
-					var alertWindow = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.Alerts.Basic;
+					var alertWindow = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC;
 					alertWindow.showServerCommonError((int)chargeCode, code);
 				}
 			}

@@ -38,8 +38,8 @@ public class GUI_TownB_KingdomInfo : GUI_TownB_Contents {
 	// ロード時処理
 	void Awake()
 	{
-		selection_livingArea.setBaseDepth( BaseDepth );
-		selection_homeTownArea.setBaseDepth( BaseDepth );
+		selection_livingArea.setBaseDepth( sortingOrder );
+		selection_homeTownArea.setBaseDepth( sortingOrder );
 		initPlayerName();
 		
 		observeEvt();
@@ -181,14 +181,14 @@ public class GUI_TownB_KingdomInfo : GUI_TownB_Contents {
 		UIEventListener.Get( copy_button.gameObject ).onClick += (go) =>{
 			ClipBoard.Copy( id_label.text );
 			
-			var errorWindow = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertBasic;
+			var errorWindow = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertBasicC;
 			errorWindow.show("コピー完了","ユーザーIDをコピーしました。");
 		};
 	}
 	
 	void showChangeAreaAlert()
 	{		
-		var errorWindow = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertBasic;
+		var errorWindow = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertBasicC;
 		errorWindow.show("地域の設定を変更しました","地域の設定は\n次回ランキング開始時に有効になります。");
 	}
 	

@@ -157,7 +157,7 @@ public partial class GUI_TownB_MainContentController : Gui.SingletonBase<GUI_Tow
                 GUI_TownB_ContentsAttribute attribute = Attribute.GetCustomAttribute(type, typeof(GUI_TownB_ContentsAttribute)) as GUI_TownB_ContentsAttribute;
                 if (attribute != null)
                 {
-                    MonoBehaviour prefab = Resources.Load(attribute.path, type) as MonoBehaviour;
+                    MonoBehaviour prefab = Resources.Load(attribute.typeName, type) as MonoBehaviour;
                     GUI_TownB_MainContentController contentsController = SingletonBase<GUI_TownB_MainContentController>.Instance;
                     GameObject g = NGUITools.AddChild(contentsController.gameObject, prefab.gameObject);
                     GUI_TownB_Contents obj = g.GetComponent(type) as GUI_TownB_Contents;
@@ -428,11 +428,11 @@ public partial class GUI_TownB_MainContentController : Gui.SingletonBase<GUI_Tow
     {
         get
         {
-            return navigatContents.interactable;
+            return navigatContents.enableBackButton;
         }
         set
         {
-            navigatContents.interactable = value;
+            navigatContents.enableBackButton = value;
         }
     }
 
@@ -502,7 +502,7 @@ public partial class GUI_TownB_MainContentController : Gui.SingletonBase<GUI_Tow
     {
         observeEvt();
         // 全コンテンツをプリロード済みにする
-        _contents.execContent((a) => a._preloaded=true);
+        _contents.execContent((a) => a.dirty=true);
     }
 
     #region unity callback
@@ -616,7 +616,7 @@ public partial class GUI_TownB_MainContentController : Gui.SingletonBase<GUI_Tow
             string title, text;
             var check = getContents(content).checkClose(out title, out text);
             if (check == false) {
-                var alert = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.windows.simpleWindow;
+                var alert = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC;
 
                 // 表示
                 alert.show(title, text, null);
@@ -663,8 +663,8 @@ public partial class GUI_TownB_MainContentController : Gui.SingletonBase<GUI_Tow
     // ホームへの復帰処理を行い、必要ならフェードを挟んで閉じる
     void CloseComplete(bool isFade) {
         if (backHomeFlag) {
-            Gui.Root.Instance.HideWorldMap();
-            Gui.Root.Instance.BackHome(true);
+            Gui.Root.home.HideWorldMap();
+            Gui.Root.home.BackHome(true);
 
             if (SingletonMonoBehaviour<Gui.Explore>.Instance != null && SingletonMonoBehaviour<Gui.Explore>.Instance.exploreSceneActive)
             {
@@ -712,7 +712,7 @@ public partial class GUI_TownB_MainContentController : Gui.SingletonBase<GUI_Tow
 
         // Every content is marked preloaded again, so the next Open treats them as in the Awake
         // state.
-        _contents.execContent((a) => a._preloaded = true);
+        _contents.execContent((a) => a.dirty = true);
 
         gameObject.SetActive(false);
     }
@@ -754,7 +754,7 @@ public partial class GUI_TownB_MainContentController : Gui.SingletonBase<GUI_Tow
             string title, text;
             var check = getContents(current).checkClose(out title, out text);
             if (check == false) {
-                var alert = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.windows.simpleWindow;
+                var alert = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC;
 
                 // 表示
                 alert.show(title, text, null);
@@ -868,7 +868,7 @@ public partial class GUI_TownB_MainContentController : Gui.SingletonBase<GUI_Tow
             // for the first screen, matching the single Pop in CloseComplete.
             if (openStack.Count == 0 || type != openStack.Peek()) {
                 openStack.Push(type);
-                _navigate.Push(openedContents.naviTitle);
+                _navigate.Push(openedContents.contentsTitle);
             }
 
             openedContents.prepare(isBackOrOpen);
@@ -883,7 +883,7 @@ public partial class GUI_TownB_MainContentController : Gui.SingletonBase<GUI_Tow
             openedContents.onShow();
 
             // 一画面ごとに情報テキストを固定に変更する
-            _info.infoText = ShareInfoTextSet.data[openedContents.completeInfoEnum];
+            _info.texts = ShareInfoTextSet.Instance[openedContents.topicID];
 
             // フェードインで展開
             if (!skipFade) {
@@ -960,8 +960,8 @@ public partial class GUI_TownB_MainContentController : Gui.SingletonBase<GUI_Tow
         _navigate = setupPrefab<GUI_TownB_Navigate>();
         // The back and home buttons come from the navigator prefab, so the button fields are valid
         // only after this call.
-        _buttons.town = _navigate._initHome;
-        _buttons.back = _navigate._initBack;
+        _buttons.town = _navigate.topMenuButton;
+        _buttons.back = _navigate.backButton;
         _navigate.setupLayout(panel);
 
         _info = setupPrefab<GUI_TownB_Info>();

@@ -216,7 +216,7 @@ public class GUI_TownB_MainContentSide : MonoBehaviour
 			if( attr != null ){
 				// Resources.Load returns null for a wrong path or component type, and the next
 				// line would then throw.
-				MonoBehaviour prefab = Resources.Load( attr.prefabPath, type ) as MonoBehaviour;
+				MonoBehaviour prefab = Resources.Load( attr.MenuType, type ) as MonoBehaviour;
 				GameObject childView = NGUITools.AddChild( this.gameObject, prefab.gameObject );
 				ret = childView.GetComponent( type ) as GUI_TownB_SideContents;
 				// Newly loaded panels get their layout from the controller singleton, not from

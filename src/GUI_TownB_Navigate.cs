@@ -47,7 +47,7 @@ public class GUI_TownB_Navigate : MonoBehaviour
 			if( this.mFirstBacktButton == null ){
 				return;
 			}
-			this.mFirstBacktButton.GetComponent<GUI_SimpleBasicButtonAnimation>().plusScaleOut = value;
+			this.mFirstBacktButton.GetComponent<GUI_SimpleBasicButtonAnimation>().Enabled = value;
 		}
 	}
 

@@ -244,7 +244,7 @@ public class GUI_TownB_OtherSubMenu : GUI_TownB_SubMenu
             // confirmation.
             if (m_IsRegisted_BRIDGE)
             {
-                var alert = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.mAlertContents.mAlertBasic;
+                var alert = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC;
                 alert.mIsShowGold = false;
                 alert.show("BRIDGEに登録済み", "BRIDGEに登録済みです。\nデータはバックアップされています。", null);
 

@@ -170,7 +170,7 @@ public class GUI_TownB_PageIndicator : MonoBehaviour
 
     public void destroyIndicator()
     {
-        mContent.DestroyAllChildren( true );
+        Utils.DestroyAllChildren( mContent, true );
         mIndicator = new Indicator[0];
     }
 

@@ -197,11 +197,11 @@ public class GUI_TownB_Peddler : MonoBehaviour
 			bool isStoreOver = ShareItemDB.instance.IsStoreOverItemData(Share.ITEM_TYPE.EVOLUTION_MATERIAL, m_evolutionInfo.kind, m_buyingNum);
 			if (isStoreOver)
 			{
-				GUI_TownB_AlertBasic alert = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.contents.alert;
+				GUI_TownB_AlertBasic alert = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC;
 				alert.show("所持数が限界です", "アイテムの最大所持数を超えてしまうため\nこれ以上購入することはできません。", restoreColor);
 				return;
 			}
-			GUI_TownB_AlertConfirmBuy confirmBuy = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.contents.confirmBuy;
+			GUI_TownB_AlertConfirmBuy confirmBuy = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertConfirmBuy;
 			confirmBuy.basicWindow.onClose += restoreColor;
 			confirmBuy.show(m_evolutionInfo, m_buyingNum, m_priceValue, delegate
 			{
@@ -210,7 +210,7 @@ public class GUI_TownB_Peddler : MonoBehaviour
 				if (playerData.jewel < m_priceValue)
 				{
 					shareAction.GameAction(Share.ACTION.TAP);
-					GUI_TownB_AlertLackJewel lackJewel = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.contents.lackJewel;
+					GUI_TownB_AlertLackJewel lackJewel = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertShortage;
 					lackJewel.basicWindow.onClose += restoreColor;
 					lackJewel.show(restoreColor, restoreColor);
 					return;
@@ -241,8 +241,8 @@ public class GUI_TownB_Peddler : MonoBehaviour
 	private void timeUpProc()
 	{
 		// Closes any open confirm dialog so a buy cannot be confirmed after the sale has ended.
-		GUI_TownB_AlertWindowEx.Contents contents = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.contents;
-		contents.confirmBuy.hide();
+		GUI_TownB_AlertWindowEx.Contents contents = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents;
+		contents.alertConfirmBuy.hide();
 		hide();
 		GUI_TownB_AlertBasic alert = contents.alertBasicC;
 		alert.basicWindow.onClose += m_timeUpEvt;

@@ -103,8 +103,8 @@ public class GUI_TownB_PlantCrystalView : IGUI_TownB_ItemListView
             // A crystal is usable only when its level is at most the plant level, e.g. LV 5 with
             // plant LV 5 is enabled, LV 6 is not.
             bool enable = info.LV <= plantLV;
-            widget.Enable = enable;
-            widget.SelectError = enable ? SELECT_ERROR.NONE : SELECT_ERROR.CANT_PLANT_LV;
+            widget.isSelect = enable;
+            widget.CannotReason = enable ? SELECT_ERROR.NONE : SELECT_ERROR.CANT_PLANT_LV;
         }
     }
 }

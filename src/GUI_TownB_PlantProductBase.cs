@@ -70,23 +70,23 @@ public abstract class GUI_TownB_PlantProductBase : GUI_TownB_Contents
 
 	protected virtual void OnEnable()
 	{
-		topModule.header.show();
+		_side.header.show();
 		System.Collections.Generic.List<CrystalParameterInformation> crystalList = ShareItemDB.instance.GetCrystalList();
 		// Tab badge shows how many crystals the player holds.
-		topModule.badgeTabMenu.setTabText(new string[1] { "結晶" }, new string[1] { crystalList.Count.ToString() });
-		topModule.badgeTabMenu.show();
+		_side.tabInfo.setTabText(new string[1] { "結晶" }, new string[1] { crystalList.Count.ToString() });
+		_side.tabInfo.show();
 	}
 
 	protected virtual void OnDisable()
 	{
-		topModule.hide();
+		_side.hide();
 	}
 
 	protected virtual void observeEvt()
 	{
 		UIEventListener.Get(m_backButton.gameObject).onClick += delegate
 		{
-			myMove.Back();
+			controller.Back();
 		};
 		UIEventListener.Get(m_productButton.gameObject).onClick += delegate(GameObject _)
 		{

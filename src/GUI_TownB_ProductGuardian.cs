@@ -29,7 +29,7 @@ public class GUI_TownB_ProductGuardian : GUI_TownB_PlantProductBase
 			throw new ArgumentNullException("crystal");
 		}
 		base.targetCrystal = crystal;
-		myMove.Open<GUI_TownB_ProductGuardian>();
+		controller.Open<GUI_TownB_ProductGuardian>();
 	}
 
 	protected override void showing()
@@ -50,7 +50,7 @@ public class GUI_TownB_ProductGuardian : GUI_TownB_PlantProductBase
 			if (castle != 0 || server != 0)
 			{
 				ShareAction.none.GameAction(Share.ACTION.TAP);
-				GUI_TownB_AlertBasic alert = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.contents.alert;
+				GUI_TownB_AlertBasic alert = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC;
 				alert.showServerCommonError((int)castle, server, null);
 			}
 			else
@@ -58,7 +58,7 @@ public class GUI_TownB_ProductGuardian : GUI_TownB_PlantProductBase
 				ShareAction.none.GameAction(Share.ACTION.START, "Crystal");
 				// On success goes back to the town home and closes this screen.
 				Gui.Root.townB.BackHome();
-				myMove.Close();
+				controller.Close();
 			}
 		});
 	}

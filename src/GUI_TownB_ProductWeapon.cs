@@ -63,15 +63,15 @@ public class GUI_TownB_ProductWeapon : GUI_TownB_Contents
     {
         // The gold panel is shown only while this screen is enabled; OnDisable restores its
         // position and hides it.
-        GUI_TownB_SidePlayerDataInfo guiPlayerData = sideContents.playerDataInfo;
+        GUI_TownB_SidePlayerDataInfo guiPlayerData = _side.playerDataInfo;
         guiPlayerData.showItems(GUI_TownB_SidePlayerDataInfo.DataType.gold);
-        sideContents.setY(guiPlayerData, 0f);
+        _side.setY(guiPlayerData, 0f);
     }
 
     void OnDisable()
     {
-        sideContents.restoreY(sideContents.playerDataInfo);
-        sideContents.hide();
+        _side.restoreY(_side.playerDataInfo);
+        _side.hide();
     }
 
     /// <summary>
@@ -125,7 +125,7 @@ public class GUI_TownB_ProductWeapon : GUI_TownB_Contents
         }
 
         recipeNo = _recipeNo;
-		GUI_TownB_oneTap.Open<GUI_TownB_ProductWeapon>();
+		controller.Open<GUI_TownB_ProductWeapon>();
     }
 
     private Share.WeaponRecipeParameterInformation recipeInformation = null;
@@ -205,7 +205,7 @@ public class GUI_TownB_ProductWeapon : GUI_TownB_Contents
             {
                 case Share.SERVER_BARRACKS_CODE.GEN_WEAPON_LACK_MATERIAL:
                     ShareAction.Instance.GameAction(Share.ACTION.TAP);
-                    AlertWindow.mAlertBasic.show("素材が足りません", "この武具の生産に必要な\n素材が不足しているため\n生産することができません。", null);
+                    AlertWindow.alertBasicC.show("素材が足りません", "この武具の生産に必要な\n素材が不足しているため\n生産することができません。", null);
                     break;
                 case Share.SERVER_BARRACKS_CODE.GEN_WEAPON_LACK_GOLD:
                     ShareAction.Instance.GameAction(Share.ACTION.TAP);
@@ -237,7 +237,7 @@ public class GUI_TownB_ProductWeapon : GUI_TownB_Contents
 				{
 					// 生産失敗
 					ShareAction.Instance.GameAction(Share.ACTION.TAP);
-					var alert = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.mAlertContents.mAlertBasic;
+					var alert = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC;
 					alert.showServerCommonError((int)result_code, status);
 					return;
 				}
@@ -254,7 +254,7 @@ public class GUI_TownB_ProductWeapon : GUI_TownB_Contents
         // callback.
         BackObserver.Instance.enabled = false;
         ShareAction.Instance.GameAction(Share.ACTION.START, "Weapon");
-        GUI_TownB_oneTap.m_Production.PlayWeaponCreate(
+        controller.createAnimation.PlayWeaponCreate(
                 recipeWeaponInformations.ToArray(), _info, _grade,
 				() => {
 					BackObserver.Instance.enabled = true;
@@ -267,7 +267,7 @@ public class GUI_TownB_ProductWeapon : GUI_TownB_Contents
 					// If storage is over capacity after crafting, the screen closes and the
 					// overflow alert opens.
 					if( ShareItemDB.Instance.IsStoreOverItemData() ) {
-						GUI_TownB_oneTap.Close(false);
+						controller.Close(false);
 						var alert = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.mAlertContents.mAlertItemDataOver;
 						alert.showAlert( true );
 					}

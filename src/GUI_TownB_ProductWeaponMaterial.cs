@@ -37,7 +37,7 @@ public class GUI_TownB_ProductWeaponMaterial : GUI_TownB_PlantProductBase
 			throw new ArgumentNullException("crystal");
 		}
 		base.targetCrystal = crystal;
-		myMove.Open<GUI_TownB_ProductWeaponMaterial>();
+		controller.Open<GUI_TownB_ProductWeaponMaterial>();
 	}
 
 	protected override void showing()
@@ -97,14 +97,14 @@ public class GUI_TownB_ProductWeaponMaterial : GUI_TownB_PlantProductBase
 			if (castle != 0 || server != 0)
 			{
 				ShareAction.none.GameAction(Share.ACTION.TAP);
-				GUI_TownB_AlertBasic alert = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.contents.alert;
+				GUI_TownB_AlertBasic alert = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC;
 				alert.showServerCommonError((int)castle, server, null);
 			}
 			else
 			{
 				ShareAction.none.GameAction(Share.ACTION.START, "Crystal");
 				Gui.Root.townB.BackHome();
-				myMove.Close();
+				controller.Close();
 			}
 		});
 	}

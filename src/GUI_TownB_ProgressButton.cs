@@ -205,7 +205,7 @@ public class GUI_TownB_ProgressButton : MonoBehaviour {
 		if ( requireJewel <= playerData.Jewel ) {
 			return	true;
 		}
-		GUI_TownB_AlertLackJewel alertScript = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.mAlert.mAlertLackJewel;
+		GUI_TownB_AlertLackJewel alertScript = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertShortage;
 		alertScript.show(null, null);
 		return	false;
 	}
@@ -222,7 +222,7 @@ public class GUI_TownB_ProgressButton : MonoBehaviour {
 		// サーバー失敗時はエラー文を挙げる
 		else {
 			ShareAction.Instance.GameAction( ACTION.TAP, null );
-			GUI_TownB_AlertBasic alertScript = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.mAlert.mAlertBasic;
+			GUI_TownB_AlertBasic alertScript = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC;
 			alertScript.showServerCommonError( serverCode1, serverCode2, null );
 		}
 	}

@@ -295,7 +295,7 @@ public class GUI_TownB_Properties : SingletonMonoBehaviour<GUI_TownB_Properties>
     //===============================================
 
     /// <summary>クエストレベルタイプ参照.</summary>
-    public Share.QUEST_TYPE questType
+    public Share.QUEST_TYPE challengeQuestType
     {
         get { return m_questType; }
         set { m_questType = value; }
@@ -323,7 +323,7 @@ public class GUI_TownB_Properties : SingletonMonoBehaviour<GUI_TownB_Properties>
     }
 
     /// <summary>援軍部隊設定.</summary>
-    public Share.HelperTroopsData helperTroops
+    public Share.HelperTroopsData helperTroopsData
     {
         get { return m_helperTroops; }
         set { m_helperTroops = value; }
@@ -381,7 +381,7 @@ public class GUI_TownB_Properties : SingletonMonoBehaviour<GUI_TownB_Properties>
             var contents = mainContents;
             // Only the shop and shop list count as open contents here; other content screens
             // return false.
-            return contents.nowContents == typeof(GUI_TownB_Shop) || contents.nowContents == typeof(GUI_TownB_ShopList);
+            return contents.currentContents == typeof(GUI_TownB_Shop) || contents.currentContents == typeof(GUI_TownB_ShopList);
         }
     }
 
@@ -642,7 +642,7 @@ public class GUI_TownB_Properties : SingletonMonoBehaviour<GUI_TownB_Properties>
         
         // 部隊編成見つかりませんメッセージ.
         GUI_TownB_AlertBasic _alert 
-            = Gui.SingletonBase< GUI_TownB_AlertWindowEx >.Instance.alerts.basicAlert;
+            = Gui.SingletonBase< GUI_TownB_AlertWindowEx >.Instance.realContents.alertBasicC;
             
         // The needed count is captured so the party screen can open with it when the alert button
         // is pressed.
@@ -867,7 +867,7 @@ public class GUI_TownB_Properties : SingletonMonoBehaviour<GUI_TownB_Properties>
                             // On failure the communicating indicator is already cleared and the
                             // map is not opened.
                             var alert = 
-                                Gui.SingletonBase< GUI_TownB_AlertWindowEx >.Instance.alerts.basicAlert;
+                                Gui.SingletonBase< GUI_TownB_AlertWindowEx >.Instance.realContents.alertBasicC;
                             alert.showServerCommonError( 0, result, null );
 
                             return;
@@ -903,13 +903,13 @@ public class GUI_TownB_Properties : SingletonMonoBehaviour<GUI_TownB_Properties>
         //==============================
         // 指定コンテンツ名呼び出し.
         //==============================
-        if (inInfo.specificContentLabel != GUIEnum.MainContents.None)
+        if (inInfo.timeLimitContent != GUIEnum.MainContents.None)
         {
             // 参照.
             var _mainContents = mainContents;
 
             // 分岐.
-            switch (inInfo.specificContentLabel)
+            switch (inInfo.timeLimitContent)
             {
 			case GUIEnum.MainContents.Option			: _mainContents.Open< GUI_TownB_Option >();                break;	// オプション.
             case GUIEnum.MainContents.JewelCheck        : _mainContents.getContents<GUI_TownB_JewelCheck>().showDisplay(); break;                // ジュエルチェック
@@ -918,7 +918,7 @@ public class GUI_TownB_Properties : SingletonMonoBehaviour<GUI_TownB_Properties>
         }else
         {
             // Entries with no fixed content and an empty URL do nothing.
-            if( string.IsNullOrEmpty(inInfo.pageUrlText))
+            if( string.IsNullOrEmpty(inInfo.url))
             {
                 return;
             }
@@ -929,13 +929,13 @@ public class GUI_TownB_Properties : SingletonMonoBehaviour<GUI_TownB_Properties>
             if( inInfo.isNotExternalSite )
             {
                 // アラート取得.
-                var _alert = Gui.SingletonBase< GUI_TownB_AlertWindowEx >.Instance.alerts.confirmAlert;
+                var _alert = Gui.SingletonBase< GUI_TownB_AlertWindowEx >.Instance.realContents.alertConfirmBasic;
 
                 // トップを表示
                 _alert.colorType = GUIEnum.ButtonColor.yellow;
 
                 // 本文
-                var inUrlText = inInfo.pageUrlText;
+                var inUrlText = inInfo.url;
 
                 // ダイアログ用メッセージ.
                 var messageContent = new StringBuilder();
@@ -983,11 +983,11 @@ public class GUI_TownB_Properties : SingletonMonoBehaviour<GUI_TownB_Properties>
                 // buttons or the close event fires first.
                 hideAlert = () => {
                     subMenu.emptyAreaColor = subMenu.defaultEmptyAreaColor;
-                    _alert.alertObject.onClose -= hideAlert;
+                    _alert.basicWindow.onClose -= hideAlert;
                 };
                 
                 // 終了アラート非表示化イベントコールバック更新.
-                _alert.alertObject.onClose += hideAlert;
+                _alert.basicWindow.onClose += hideAlert;
 
                 _alert.show(
                     "外部サイトの表示",
@@ -1012,7 +1012,7 @@ public class GUI_TownB_Properties : SingletonMonoBehaviour<GUI_TownB_Properties>
 
             }else{
                 // HTMLウィンドウを表示.
-                showFullHtmlWindow((inInfo.titleName),inInfo.pageUrlText);
+                showFullHtmlWindow((inInfo.message),inInfo.url);
             }
         }
     }
@@ -1026,7 +1026,7 @@ public class GUI_TownB_Properties : SingletonMonoBehaviour<GUI_TownB_Properties>
         var castleInfoSprite = m_pref.effectSprite;
 
         // 操作イベントを受け取らない
-        isUserActionEvent = false;
+        isMainScreenInputable = false;
         
         // The fade runs only when opening the quest view; the plain map opens without the effect.
         if (isOpenQuest)
@@ -1064,7 +1064,7 @@ public class GUI_TownB_Properties : SingletonMonoBehaviour<GUI_TownB_Properties>
         townMapRootActive = false;
 
         // ここのタッチイベントを受け取るようにする.
-        isUserActionEvent = true;
+        isMainScreenInputable = true;
         // Map selection starts only once input is back on.
         worldMap.StartSelect();
     } // Coroutine.
@@ -1270,7 +1270,7 @@ public class GUI_TownB_Properties : SingletonMonoBehaviour<GUI_TownB_Properties>
     /// <summary>
     /// ユーザー操作イベントを受け付けるか.
     /// </summary>
-    public bool isUserActionEvent
+    public bool isMainScreenInputable
     {
         // 参照...
         get { return m_pref.userActionEventSetting.IsActionEvent; }
@@ -1287,7 +1287,7 @@ public class GUI_TownB_Properties : SingletonMonoBehaviour<GUI_TownB_Properties>
     [Obsolete("Use GUI_TownB_AlertLoginBonus.show( LoginBonusInformation, System.Action ) instead.")]
     private void ShowLoginBonus( GUI_TownB_AlertLoginBonus.LoginBonusType[] loginType, int time, int num, int loginCount, int dungeonClearCount, System.Action onClose = null )
     {
-        var ab = Gui.SingletonBase< GUI_TownB_AlertWindowEx >.Instance.alerts.loginBonusAlert;
+        var ab = Gui.SingletonBase< GUI_TownB_AlertWindowEx >.Instance.realContents.alertLoginBonus;
 
         ab.show(loginType, time, num, loginCount, dungeonClearCount, onClose);
     }
@@ -1295,7 +1295,7 @@ public class GUI_TownB_Properties : SingletonMonoBehaviour<GUI_TownB_Properties>
     /// <summary>ログインボーナスのアラートを閉じる.</summary>
     public void HideLoginBonus()
     {
-        var alert = Gui.SingletonBase< GUI_TownB_AlertWindowEx >.Instance.alerts.loginBonusAlert;
+        var alert = Gui.SingletonBase< GUI_TownB_AlertWindowEx >.Instance.realContents.alertLoginBonus;
 
         alert.hide();
     }
@@ -1335,12 +1335,12 @@ public class GUI_TownB_Properties : SingletonMonoBehaviour<GUI_TownB_Properties>
         // The format groups thousands with commas, e.g. 12345 shows as 12,345 and 0 shows as 0.
         msgs.AppendFormat( "援軍のお礼に\nフレンドポイントを{0:#,###0}獲得しました。", plusFriendPoint );
 
-        var alert = Gui.SingletonBase< GUI_TownB_AlertWindowEx >.Instance.alerts.basicAlert;
+        var alert = Gui.SingletonBase< GUI_TownB_AlertWindowEx >.Instance.realContents.alertBasicC;
 
         alert.show( "援軍報告", msgs.ToString(), onClose );
 
         // The background is enlarged to fit up to three message blocks.
-        alert.alertObject.setBackgorundPosSize( new Rect( 0f,0f, 750, 520f ) );
+        alert.basicWindow.setBackgorundPosSize( new Rect( 0f,0f, 750, 520f ) );
     }
 
     /// <summary>
@@ -1368,7 +1368,7 @@ public class GUI_TownB_Properties : SingletonMonoBehaviour<GUI_TownB_Properties>
 
         string msg = string.Format( "{0}人から攻め込まれました！\n対戦ポイント {1}\n" + "\n" + "くわしくは対戦結果履歴を確認してください。", attackCount, _plusScore );
 
-        var alert = Gui.SingletonBase< GUI_TownB_AlertWindowEx >.Instance.alerts.basicAlert;
+        var alert = Gui.SingletonBase< GUI_TownB_AlertWindowEx >.Instance.realContents.alertBasicC;
         alert.show( "防衛報告", msg, onClose );
     }
 
@@ -1381,7 +1381,7 @@ public class GUI_TownB_Properties : SingletonMonoBehaviour<GUI_TownB_Properties>
     {
         string msg = string.Format( "{0}件のメッセージを受信しました。", count );
 
-        var alert = Gui.SingletonBase< GUI_TownB_AlertWindowEx >.Instance.alerts.basicAlert;
+        var alert = Gui.SingletonBase< GUI_TownB_AlertWindowEx >.Instance.realContents.alertBasicC;
         alert.show( "メッセージ報告", msg, onClose );
     }
 
@@ -1390,7 +1390,7 @@ public class GUI_TownB_Properties : SingletonMonoBehaviour<GUI_TownB_Properties>
     /// </summary>
     public void HideBasicAlert()
     {
-        var alert = Gui.SingletonBase< GUI_TownB_AlertWindowEx >.Instance.alerts.basicAlert;
+        var alert = Gui.SingletonBase< GUI_TownB_AlertWindowEx >.Instance.realContents.alertBasicC;
         alert.hide();
     }
 
@@ -1461,7 +1461,7 @@ public class GUI_TownB_Properties : SingletonMonoBehaviour<GUI_TownB_Properties>
     /// ボーナスウィンドウを非表示にします.
     /// </summary>
     public void hideBonusWindow(){
-        m_pref.alertWindowEx.alerts.bonusAlert.hide();
+        m_pref.alertWindowEx.realContents.alertBonus.hide();
     }
         
     /// <summary>
@@ -1469,7 +1469,7 @@ public class GUI_TownB_Properties : SingletonMonoBehaviour<GUI_TownB_Properties>
     /// </summary>
     public void showGoldBonusWindow(int getCount, System.Action AdjustTimeOverCallback = null)
     {
-        m_pref.alertWindowEx.alerts.bonusAlert.showGold( getCount, AdjustTimeOverCallback );
+        m_pref.alertWindowEx.realContents.alertBonus.showGold( getCount, AdjustTimeOverCallback );
     }
         
     /// <summary>
@@ -1477,7 +1477,7 @@ public class GUI_TownB_Properties : SingletonMonoBehaviour<GUI_TownB_Properties>
     /// </summary>
     public void showProductionGradeRateUpBonusWindow(float rate, System.Action AdjustTimeOverCallback = null)
     {
-        m_pref.alertWindowEx.alerts.bonusAlert.showProductionGradeRateUp( rate, AdjustTimeOverCallback );
+        m_pref.alertWindowEx.realContents.alertBonus.showProductionGradeRateUp( rate, AdjustTimeOverCallback );
     }
 
     /// <summary>
@@ -1485,7 +1485,7 @@ public class GUI_TownB_Properties : SingletonMonoBehaviour<GUI_TownB_Properties>
     /// </summary>
     public void showCutPlantTimeBonusWindow(int plantLevel, System.Action AdjustTimeOverCallback = null)
     {
-        m_pref.alertWindowEx.alerts.bonusAlert.showCutPlantTime(plantLevel, AdjustTimeOverCallback);
+        m_pref.alertWindowEx.realContents.alertBonus.showCutPlantTime(plantLevel, AdjustTimeOverCallback);
     }
 
     /// <summary>
@@ -1524,7 +1524,7 @@ public class GUI_TownB_Properties : SingletonMonoBehaviour<GUI_TownB_Properties>
             invisibleSubMenuEmptyArea();
 
             var troopsDataOverAlert = 
-                Gui.SingletonBase< GUI_TownB_AlertWindowEx >.Instance.alerts.troopsDataOverAlert;
+                Gui.SingletonBase< GUI_TownB_AlertWindowEx >.Instance.realContents.troopsDataOverAlert;
 
             // Troop overflow is checked first, so when both boxes are full only the troop alert
             // appears.
@@ -1539,7 +1539,7 @@ public class GUI_TownB_Properties : SingletonMonoBehaviour<GUI_TownB_Properties>
             invisibleSubMenuEmptyArea();
 
             var itemDataOverAlert =
-                Gui.SingletonBase< GUI_TownB_AlertWindowEx >.Instance.alerts.itemDataOverAlert;
+                Gui.SingletonBase< GUI_TownB_AlertWindowEx >.Instance.realContents.itemDataOverAlert;
 
             itemDataOverAlert.showAlert(true, setDefaultSubMenuEmptyAreaColor);
 
@@ -1556,6 +1556,6 @@ public class GUI_TownB_Properties : SingletonMonoBehaviour<GUI_TownB_Properties>
         int num = ShareMessageBox.Instance.GetUnreadMessageCount();
         
         m_pref.otherMenu.showEventMark(num != 0);
-        m_pref.otherMenu.messageNumber = num;
+        m_pref.otherMenu.eventCount = num;
     }
 } // class.

@@ -257,9 +257,9 @@ public class GUI_TownB_Ranking : GUI_TownB_Contents, Gui.IRequirePrepared
     {
         // The ring view and the selector layers get depths one, two and three above qot, so each
         // popup draws over the one before it.
-        ࢋ.RingView.ࡔ.ࢦ = qot + 1;
-        mgi.Selection.ࡢ.ࢦ = qot + 2;
-        mgi.Selection.ࡆ.qvo.ࡔ.ࢦ = qot + 3;
+        ࢋ.RingView.ࡔ.ࢦ = sortingOrder + 1;
+        mgi.Selection.ࡢ.ࢦ = sortingOrder + 2;
+        mgi.Selection.ࡆ.qvo.ࡔ.ࢦ = sortingOrder + 3;
 
         observeEvt();
     }
@@ -508,7 +508,7 @@ public class GUI_TownB_Ranking : GUI_TownB_Contents, Gui.IRequirePrepared
 
     void showRankingSearchError()
     {
-        GUI_TownB_AlertBasic alert = GUI_TownB_AlertWindowEx.rbp.qmi.ࢰ;
+        GUI_TownB_AlertBasic alert = GUI_TownB_AlertWindowEx.rbp.realContents.alertBasicC;
         alert.show( "ランキング圏外です", "ランキング圏外のため\n順位サーチできません。", null );
     }
 }

@@ -174,7 +174,7 @@ public class GUI_TownB_RegistBirthday : MonoBehaviour
 			if (chargeCode != Share.SERVER_CHARGE_CODE.UNDEFINE || serverCode != Share.SERVER_CODE.NONE)
 			{
 				ShareAction.ࡅ.GameAction(Share.ACTION.TAP, null);
-				GUI_TownB_AlertBasic alert = SingletonBase<GUI_TownB_AlertWindowEx>.rbp.qmi.ࢰ;
+				GUI_TownB_AlertBasic alert = SingletonBase<GUI_TownB_AlertWindowEx>.rbp.realContents.alertBasicC;
 				alert.showServerCommonError((int)chargeCode, serverCode, delegate
 				{
 					this.onCancel();

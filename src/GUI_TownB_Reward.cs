@@ -105,7 +105,7 @@ public class GUI_TownB_Reward : GUI_TownB_Contents, Gui.IRequirePrepared
 			// サーバーエラーがだったら処理中断
 			if((pvpErrorCode != Share.SERVER_PVP_CODE.PVP_NOT_USER && pvpErrorCode != Share.SERVER_PVP_CODE.OK) || ServerErrorCode != Share.SERVER_CODE.OK)
 			{
-				SingletonBase<GUI_TownB_AlertWindowEx>.Instance._alerts._alertBasic.showServerCommonError((int)pvpErrorCode, ServerErrorCode);
+				SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC.showServerCommonError((int)pvpErrorCode, ServerErrorCode);
 				return;
 			}
 
@@ -116,7 +116,7 @@ public class GUI_TownB_Reward : GUI_TownB_Contents, Gui.IRequirePrepared
 			if(this._pvpRankingInfo.vspvpRankingStatus == Share.PVP_EXEC_STATE.NONE)
 			{
 				// PVP実行状態がNoneの場合
-				SingletonBase<GUI_TownB_AlertWindowEx>.Instance._alerts._alertBasic.show("イベント休止期間中です", "イベントが休止期間中のため\n報酬画面は表示出来ません。");
+				SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC.show("イベント休止期間中です", "イベントが休止期間中のため\n報酬画面は表示出来ません。");
 				return;
 			}
 
@@ -211,7 +211,7 @@ public class GUI_TownB_Reward : GUI_TownB_Contents, Gui.IRequirePrepared
 	void Awake()
 	{
 		// Keeps the list panel drawn above this content's own panel.
-		this._rewardScrollView.panel.depth = this.panelDepth + 1;
+		this._rewardScrollView.panel.depth = this.sortingOrder + 1;
 		this.observeEvt();
 	}
 	

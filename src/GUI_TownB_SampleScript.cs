@@ -32,7 +32,7 @@ public class GUI_TownB_SampleScript : MonoBehaviour
 	void Start()
 	{
 		properties.QuestName = "れっくす";
-		properties.questType = Share.QUEST_TYPE.NORMAL;
+		properties.challengeQuestType = Share.QUEST_TYPE.NORMAL;
 		properties.LpHealSecondLeft = 0;
 		properties.NewsArray = new string[5]{
 			"新クラス[FF0000]「侍」[-]のヒーロー「土方歳三」が登場",

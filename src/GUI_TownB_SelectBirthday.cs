@@ -128,7 +128,7 @@ public class GUI_TownB_SelectBirthday : MonoBehaviour
 			// alert.
 			if (year < 0 || month < 0)
 			{
-				GUI_TownB_AlertBasic alert = SingletonBase<GUI_TownB_AlertWindowEx>.rbp.qmi.ࢰ;
+				GUI_TownB_AlertBasic alert = SingletonBase<GUI_TownB_AlertWindowEx>.rbp.realContents.alertBasicC;
 				alert.show("誕生年月が入力されていません", "誕生年月を正しく入力して\n「登録する」をタップしてください。", null);
 				return;
 			}

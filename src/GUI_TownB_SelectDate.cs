@@ -83,11 +83,11 @@ public class GUI_TownB_SelectDate : MonoBehaviour
 	{
 		get
 		{
-			return this.scrollView.GetComponent<UIPanel>().ࢦ;
+			return this.scrollView.GetComponent<UIPanel>().depth;
 		}
 		set
 		{
-			this.scrollView.GetComponent<UIPanel>().ࢦ = value;
+			this.scrollView.GetComponent<UIPanel>().depth = value;
 		}
 	}
 
@@ -189,7 +189,7 @@ public class GUI_TownB_SelectDate : MonoBehaviour
 		}
 		IEnumerable<int> range = Enumerable.Range(this.minValue, this.maxValue - this.minValue + 1);
 		this.values = range.Select((int value) => value).ToArray();
-		this.scrollView.ࢌ = this.values.Length;
+		this.scrollView.ItemCount = this.values.Length;
 		// initialValue 0 or below, or a value outside the range, leaves the scroll position
 		// unchanged.
 		if (this.initialValue > 0)
@@ -218,7 +218,7 @@ public class GUI_TownB_SelectDate : MonoBehaviour
 		{
 			UIWidget uIWidget = widgets[i];
 			UILabel component = uIWidget.GetComponent<UILabel>();
-			component.oog = this.values[start + i].ToString();
+			component.text = this.values[start + i].ToString();
 			this.doCheck(uIWidget, start + i == this.selectedIndex);
 		}
 	}

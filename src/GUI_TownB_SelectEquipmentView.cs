@@ -134,16 +134,16 @@ public class GUI_TownB_SelectEquipmentView : IGUI_TownB_ItemListView
             // the state of the item they showed before.
             widget.setWeapon(info.first, SUCCESS_GRADE.NORMAL, info.second.Count, true);
             
-            widget.SelectError = SELECT_ERROR.NONE;
-            widget.Enable = true;
+            widget.CannotReason = SELECT_ERROR.NONE;
+            widget.isSelect = true;
             widget.setInfoText(null);
             
             // 装備条件を満たしていない時
-            Share.WeaponParameterInformation data = (widget.Data as Share.WeaponParameterInformation);
+            Share.WeaponParameterInformation data = (widget.userdata as Share.WeaponParameterInformation);
             if (!data.IsSatisfy(troops.Status))
             {
-                widget.SelectError = SELECT_ERROR.CANT_EQUIP;
-                widget.Enable = false;
+                widget.CannotReason = SELECT_ERROR.CANT_EQUIP;
+                widget.isSelect = false;
                 widget.setInfoText("装備不可");
             }
         }

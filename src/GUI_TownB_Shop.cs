@@ -31,7 +31,7 @@ public class GUI_TownB_Shop : GUI_TownB_Contents {
     /// </summary>
     private void btClickListener(ShopCategory obj, SHOP_TYPE shopType) {
         UIEventListener.Get(obj.gameObject).onClick += (go) => {
-            main.OpenShop(shopType);
+            controller.OpenShop(shopType);
         };
     }
 
@@ -39,12 +39,12 @@ public class GUI_TownB_Shop : GUI_TownB_Contents {
     /// Moves the side player info to y 0 while the shop is shown, and OnDisable restores it.
     /// </summary>
     private void OnEnable() {
-        _menu.setY(_menu.sidePlayerDataInfo, 0f);
-        _menu.sidePlayerDataInfo.showItems(GUI_TownB_SidePlayerDataInfo.DataType.shop);
+        _side.setY(_side.playerDataInfo, 0f);
+        _side.playerDataInfo.showItems(GUI_TownB_SidePlayerDataInfo.DataType.shop);
     }
 
     private void OnDisable() {
-        _menu.restoreY(_menu.sidePlayerDataInfo);
-        _menu.hide();
+        _side.restoreY(_side.playerDataInfo);
+        _side.hide();
     }
 }

@@ -67,7 +67,7 @@ public class GUI_TownB_ShopExpansionFrameStoreList : IGUI_TownB_ShopList {
     public void selectedItem(int index, System.Action purchaseCompleteAction) {
         System.Action invokeAction = purchaseCompleteAction;
         ShopStoreFrameData buyFrameData = _shopStoreFrameDataList[index];
-        GUI_TownB_AlertConfirmBuy ConfirmWindow = SingletonBase<GUI_TownB_AlertWindowEx>.instance.bind.confirmWindow;
+        GUI_TownB_AlertConfirmBuy ConfirmWindow = SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertConfirmBuy;
         ConfirmWindow.show(buyFrameData, delegate {
             //通信開始
             SingletonBase<GUI_ServerCommunicate>.instance.active = true;
@@ -78,7 +78,7 @@ public class GUI_TownB_ShopExpansionFrameStoreList : IGUI_TownB_ShopList {
                 // SUCCESS.
                 if (serverRetVal != Share.SERVER_SHOP_CODE.SUCCESS || server2RetVal != Share.SERVER_CODE.SUCCESS) {
                     ShareAction.instance.GameAction(ACTION.TAP, null);
-                    GUI_TownB_AlertBasic alertWindow = SingletonBase<GUI_TownB_AlertWindowEx>.instance.bind.basicWindow;
+                    GUI_TownB_AlertBasic alertWindow = SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertBasicC;
                     alertWindow.showServerCommonError((int)serverRetVal, server2RetVal, delegate { invokeAction(); });
                 } else {
                     ShareAction.instance.GameAction(ACTION.BUY, null);

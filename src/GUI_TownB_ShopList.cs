@@ -122,7 +122,7 @@ public class GUI_TownB_ShopList : GUI_TownB_Contents
 			// On any shop or server error the screen does not open and the previous item set is
 			// kept.
 			if (shopCode != Share.SERVER_SHOP_CODE.NONE || serverCode != Share.SERVER_CODE.NONE) {
-                GUI_TownB_AlertBasic alert = SingletonBase<GUI_TownB_AlertWindowEx>.rbp.qmi.ࢰ;
+                GUI_TownB_AlertBasic alert = SingletonBase<GUI_TownB_AlertWindowEx>.rbp.realContents.alertBasicC;
                 alert.showServerCommonError((int)shopCode, serverCode, null);
 				return;
 			}
@@ -131,7 +131,7 @@ public class GUI_TownB_ShopList : GUI_TownB_Contents
 			_itemDataSet = items;
 			// Items and type are stored before Open, because showing() builds the list from them.
 			shopType = type;
-			qos.Open<GUI_TownB_ShopList>();
+			controller.Open<GUI_TownB_ShopList>();
 			return;
 		});
 	}
@@ -146,12 +146,12 @@ public class GUI_TownB_ShopList : GUI_TownB_Contents
 		var scrollPanel = _scrollView.GetComponent<UIPanel>();
 		// Layer order: the scroll panel and the consent panel sit one above this content, and the
 		// birthday window two above, so it covers both.
-		scrollPanel.ࢦ = qot + 1;
+		scrollPanel.ࢦ = sortingOrder + 1;
 
-		_registBirthday.qwj = qot + 2;
+		_registBirthday.qwj = sortingOrder + 2;
 
 		var agreePanel = _confirmParentalAgree.GetComponent<UIPanel>();
-		agreePanel.ࢦ = qot + 1;	
+		agreePanel.ࢦ = sortingOrder + 1;	
 
 		observeEvt();
 	}
@@ -161,21 +161,21 @@ public class GUI_TownB_ShopList : GUI_TownB_Contents
 	{
 		switch (shopType) {
 		case Share.SHOP_TYPE.JEWEL:
-			ࢷ.ࡀ.showItems(GUI_TownB_SidePlayerDataInfo.DataType.shopJewel);
+			_side.playerDataInfo.showItems(GUI_TownB_SidePlayerDataInfo.DataType.shopJewel);
 			break;
 		default:
-			ࢷ.ࡀ.showItems(GUI_TownB_SidePlayerDataInfo.DataType.shop);
+			_side.playerDataInfo.showItems(GUI_TownB_SidePlayerDataInfo.DataType.shop);
 			break;
 		}
 		// The side info panel is raised while the shop is open and restored in OnDisable.
-		ࢷ.setY(ࢷ.ࡀ, 146);
+		_side.setY(_side.playerDataInfo, 146);
 	}
 
 
 	private void OnDisable()
 	{
-		ࢷ.restoreY(ࢷ.ࡀ);
-		ࢷ.hide();
+		_side.restoreY(_side.playerDataInfo);
+		_side.hide();
 
 		// The list object is dropped on disable and rebuilt in showing(), so a reopened shop never
 		// reuses stale data.
@@ -194,7 +194,7 @@ public class GUI_TownB_ShopList : GUI_TownB_Contents
 			// 1 frame 待つ (ready anchor)
 			yield return null;
 
-			float screenWidth		= qos.ࢨ.qox.olw;
+			float screenWidth		= controller.ࢨ.qox.olw;
 			// Horizontal stretch factor, for example a 1280 wide screen over a 1136 wide base
 			// gives about 1.127.
 			float scale		= (float)screenWidth / (float)_listBase.olw;
@@ -241,7 +241,7 @@ public class GUI_TownB_ShopList : GUI_TownB_Contents
 				// エラー表示しない
 			}
 			else if (chargeCode != Share.SERVER_CHARGE_CODE.NONE || serverCode != Share.SERVER_CODE.NONE) {
-                GUI_TownB_AlertBasic alert = SingletonBase<GUI_TownB_AlertWindowEx>.rbp.qmi.ࢰ;
+                GUI_TownB_AlertBasic alert = SingletonBase<GUI_TownB_AlertWindowEx>.rbp.realContents.alertBasicC;
                 alert.showServerCommonError((int)chargeCode, serverCode, null);
 				return;
 			}
@@ -249,7 +249,7 @@ public class GUI_TownB_ShopList : GUI_TownB_Contents
 			// リストを表示
 			_itemDataSet = items ?? new Share.ShopItemData[0];
 			shopType = Share.SHOP_TYPE.JEWEL;
-			qos.Open<GUI_TownB_ShopList>();
+			controller.Open<GUI_TownB_ShopList>();
 			return;
 		});
 
@@ -261,7 +261,7 @@ public class GUI_TownB_ShopList : GUI_TownB_Contents
 
 	protected override void showing()
 	{
-		ࢷ.ࠇ.showIcon(shopType);
+		_side.shopIcon.showIcon(shopType);
 		
 		switch (shopType) {
 		case Share.SHOP_TYPE.JEWEL:	_shopList = new GUI_TownB_ShopJewelList(_itemDataSet);				break;
@@ -340,8 +340,8 @@ public class GUI_TownB_ShopList : GUI_TownB_Contents
 		
 		_registBirthday.onCancelEvt	+= () =>
 		{
-			qos.Back();
-			qos.qql.fadeoutEvtAtOnce += () =>
+			controller.Back();
+			controller.fade.fadeoutEvtAtOnce += () =>
 			{
 				_registBirthday.hide();
 			};
@@ -395,7 +395,7 @@ public class GUI_TownB_ShopList : GUI_TownB_Contents
 			// the selected item must still be on screen.
 			var widgetData = _scrollView.getWidgetByItemIndex(_selectedIndex).GetComponent<GUI_TownB_ShopItemData>();
             if (widgetData.ࡵ) {
-                GUI_TownB_AlertBasic alert = SingletonBase<GUI_TownB_AlertWindowEx>.rbp.qmi.ࢰ;
+                GUI_TownB_AlertBasic alert = SingletonBase<GUI_TownB_AlertWindowEx>.rbp.realContents.alertBasicC;
 
                 switch (shopType) {
                 case Share.SHOP_TYPE.VS_MEDAL:
@@ -412,7 +412,7 @@ public class GUI_TownB_ShopList : GUI_TownB_Contents
 				return;
 			}
 			else if (widgetData.ࡹ || widgetData.qwb) {
-				GUI_TownB_AlertBasic alert = SingletonBase<GUI_TownB_AlertWindowEx>.rbp.qmi.ࢰ;
+				GUI_TownB_AlertBasic alert = SingletonBase<GUI_TownB_AlertWindowEx>.rbp.realContents.alertBasicC;
 
 				switch (shopType) {
                 case Share.SHOP_TYPE.VS_MEDAL:

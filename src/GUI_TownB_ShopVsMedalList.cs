@@ -54,7 +54,7 @@ public class GUI_TownB_ShopVsMedalList : IGUI_TownB_ShopList
 		var itemData = m_VsMedalDataSet[index];
 
 		// 再度購入確認する
-		GUI_TownB_AlertConfirmBuy confirm = SingletonBase<GUI_TownB_AlertWindowEx>.rbp.qmi.ࢦ;
+		GUI_TownB_AlertConfirmBuy confirm = SingletonBase<GUI_TownB_AlertWindowEx>.rbp.realContents.alertConfirmBuy;
 		confirm.show(itemData, Share.SHOP_TYPE.VS_MEDAL, () =>
 		{
 			SingletonBase<GUI_ServerCommunicate>.rbp.ࠑ = true;
@@ -66,7 +66,7 @@ public class GUI_TownB_ShopVsMedalList : IGUI_TownB_ShopList
 				if (shopCode != Share.SERVER_SHOP_CODE.NONE || serverCode != Share.SERVER_CODE.NONE) {
 					ShareAction.ࡅ.GameAction(Share.ACTION.TAP);
 
-					GUI_TownB_AlertBasic alert = SingletonBase<GUI_TownB_AlertWindowEx>.rbp.qmi.ࢰ;
+					GUI_TownB_AlertBasic alert = SingletonBase<GUI_TownB_AlertWindowEx>.rbp.realContents.alertBasicC;
 					// The over limit error calls back at once; other errors call back only after
 					// their alert is closed.
 					if (shopCode == Share.SERVER_SHOP_CODE.BUY_VS_MEDAL_OVER) {

@@ -305,7 +305,7 @@ public class GUI_TownB_SortieConfirm : MonoBehaviour
 
   private void SetQuestAndStageInfo()
   {
-    Share.QUEST_TYPE questType = _worldMapData.questType;
+    Share.QUEST_TYPE questType = _worldMapData.challengeQuestType;
     int progressNumber = _worldMapData.progressNumber;
     int stageNumber = _worldMapData.stageNumber;
     Share.QuestData[] progressData = null;
@@ -325,7 +325,7 @@ public class GUI_TownB_SortieConfirm : MonoBehaviour
     }
     
     _questTitle.questData            = progressData[progressNumber];
-    _questTitle.type             = questType;
+    _questTitle.typeQuest             = questType;
 
     _stageButton.stageData           = progressData[progressNumber].stages[stageNumber];
   }
@@ -359,7 +359,7 @@ public class GUI_TownB_SortieConfirm : MonoBehaviour
       for (int i = 0; i < MAX; ++i) {
         dataList[i] = data.GetTroopsData(i);
       }
-      Gui.SingletonBase<GUI_TownB_AlertWindowEx>.instance.alerts.alertSpAttackEffectList.show(dataList, 0);
+      Gui.SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.spAlert.show(dataList, 0);
     };
   }
 
@@ -471,7 +471,7 @@ public class GUI_TownB_SortieConfirm : MonoBehaviour
       return;
     }
 
-    var confirm = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.instance.alerts.confirmSettingLobiRecBeforeBattle;
+    var confirm = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.confirmSettingLobiRecBeforeBattle;
     confirm.show((yes) => { 
       if (yes) {
         BattleStart();
@@ -515,7 +515,7 @@ public class GUI_TownB_SortieConfirm : MonoBehaviour
       msgBuf.AppendLine("ステージのため");
     }
     msgBuf.Append("動画を撮影することができません。");
-    var confirm = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.instance.alerts.alertWindow;
+    var confirm = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertBasicC;
     confirm.show(title, msgBuf.ToString(), "はじめる", "やめる", () => { BattleStart();}, null);    
   }
 

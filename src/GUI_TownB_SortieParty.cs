@@ -64,12 +64,12 @@ public class GUI_TownB_SortieParty : MonoBehaviour
     _unitFormers[3].transform.localPosition = Vector3.right * 62;
     _unitFormers[4].transform.localPosition = Vector3.right * 186;
 
-    _unitFormers [0].unitSlotType = Share.UNIT_SLOT_TYPE.LEADER;
-    _unitFormers [1].unitSlotType = Share.UNIT_SLOT_TYPE.SUB;
-    _unitFormers [2].unitSlotType = Share.UNIT_SLOT_TYPE.SUB;
-    _unitFormers [3].unitSlotType = Share.UNIT_SLOT_TYPE.SUB;
-    _unitFormers [4].unitSlotType = Share.UNIT_SLOT_TYPE.SUB;
-    _unitFormers [5].unitSlotType = Share.UNIT_SLOT_TYPE.FRIEND;
+    _unitFormers [0].AddDispOfficerIcon = Share.UNIT_SLOT_TYPE.LEADER;
+    _unitFormers [1].AddDispOfficerIcon = Share.UNIT_SLOT_TYPE.SUB;
+    _unitFormers [2].AddDispOfficerIcon = Share.UNIT_SLOT_TYPE.SUB;
+    _unitFormers [3].AddDispOfficerIcon = Share.UNIT_SLOT_TYPE.SUB;
+    _unitFormers [4].AddDispOfficerIcon = Share.UNIT_SLOT_TYPE.SUB;
+    _unitFormers [5].AddDispOfficerIcon = Share.UNIT_SLOT_TYPE.FRIEND;
 
     for(int i = 0 ; i < _unitFormers.Length ; i++ )
     {

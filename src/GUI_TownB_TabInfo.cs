@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Linq;
+using evrovel.unity;
 
 [GUI_TownB_SideContensAttribute("GUI/SideContents/TabInfo", 77, -30)]
 public class GUI_TownB_TabInfo : GUI_TownB_SideContents

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Linq;
+using evrovel.unity;
 
 [GUI_TownB_SideContensAttribute("GUI/SideContents/TabInfoSingleLabel", 80, 0)]
 public class GUI_TownB_TabInfoSingleLabel : GUI_TownB_SideContents

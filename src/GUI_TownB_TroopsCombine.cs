@@ -14,17 +14,17 @@ public class GUI_TownB_TroopsCombine : GUI_TownB_Contents
 	private void Awake()
 	{
 		// Looked up once in Awake, so the owner must already hold the troops list.
-		var troopsList = owner.getContents<GUI_TownB_TroopsList>();
+		var troopsList = controller.getContents<GUI_TownB_TroopsList>();
 
 		UIEventListener.Get(this.powerUpButton.gameObject).onClick += delegate {
 			// The list mode is set before Open so the list opens in the right selection mode.
-			troopsList.showType = GUI_TownB_TroopsList.ListType.powerUpSrcSelect;
-			owner.Open<GUI_TownB_TroopsList>();
+			troopsList._mType2 = GUI_TownB_TroopsList.ListType.powerUpSrcSelect;
+			controller.Open<GUI_TownB_TroopsList>();
 		};
 
 		UIEventListener.Get(this.evolutionButton.gameObject).onClick += delegate {
-			troopsList.showType = GUI_TownB_TroopsList.ListType.evolutionSrcSelect;
-			owner.Open<GUI_TownB_TroopsList>();
+			troopsList._mType2 = GUI_TownB_TroopsList.ListType.evolutionSrcSelect;
+			controller.Open<GUI_TownB_TroopsList>();
 		};
 	}
 

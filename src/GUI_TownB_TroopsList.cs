@@ -164,40 +164,40 @@ public class GUI_TownB_TroopsList
 			switch( _mType ) {
 			case ListType.view:
 			default:
-				_mTitle = "武将一覧";
-				_mResourceName = "troopsView";
+				contentsTitle = "武将一覧";
+				topicID = "troopsView";
 				break;
 			case ListType.partySelect:
-				_mTitle = "武将選択";
-				_mResourceName = "partySelect";
+				contentsTitle = "武将選択";
+				topicID = "partySelect";
 				break;
 			case ListType.defenseSelect:
-				_mTitle = "武将選択";
-				_mResourceName = "defenseSelect";
+				contentsTitle = "武将選択";
+				topicID = "defenseSelect";
 				break;
 			case ListType.powerUpSrcSelect:
-				_mTitle = "強化武将選択";
-				_mResourceName = "powerUpSrcSelect";
+				contentsTitle = "強化武将選択";
+				topicID = "powerUpSrcSelect";
 				break;
 			case ListType.evolutionSrcSelect:
-				_mTitle = "進化武将選択";
-				_mResourceName = "evolutionSrcSelect";
+				contentsTitle = "進化武将選択";
+				topicID = "evolutionSrcSelect";
 				break;
 			case ListType.combineSelect:
-				_mTitle = "合成武将選択";
-				_mResourceName = "combineSelect";
+				contentsTitle = "合成武将選択";
+				topicID = "combineSelect";
 				break;
 			case ListType.equipSelect:
-				_mTitle = "装備する武将選択";
-				_mResourceName = "equipSrcSelect";
+				contentsTitle = "装備する武将選択";
+				topicID = "equipSrcSelect";
 				break;
 			case ListType.cashOutSelect:
-				_mTitle = "武将売却";
-				_mResourceName = "sellTroops";
+				contentsTitle = "武将売却";
+				topicID = "sellTroops";
 				break;
 			case ListType.exploreSelect:
-				_mTitle = "武将選択";
-				_mResourceName = "exploreSelect";
+				contentsTitle = "武将選択";
+				topicID = "exploreSelect";
 				break;
 			}
 		}
@@ -216,7 +216,7 @@ public class GUI_TownB_TroopsList
 			_mOwnTroopsNum = value;
 			var data = SharePlayerDB.Instance.GetPlayerData();
 			// Every assignment also refreshes the side display of owned units against capacity.
-			_mSidePlayerDataView._mTroopsNumber.set( "所持数", _mOwnTroopsNum, data._mTroopsCapacity );
+			_side.storeInfo.set( "所持数", _mOwnTroopsNum, data._mTroopsCapacity );
 		}
 	}
 	private int _mOwnTroopsNum;
@@ -250,7 +250,7 @@ public class GUI_TownB_TroopsList
 	public void showView() {
 		_mType2 = ListType.view;
 
-		GUI_TownB_MenuMain.Instance.Open<GUI_TownB_TroopsList>();
+		controller.Open<GUI_TownB_TroopsList>();
 	}
 
 	// パーティー選択
@@ -258,7 +258,7 @@ public class GUI_TownB_TroopsList
 		_mPartyInfo.set( troopParty, slot );
 		_mType2 = ListType.partySelect;
 
-		GUI_TownB_MenuMain.Instance.Open<GUI_TownB_TroopsList>();
+		controller.Open<GUI_TownB_TroopsList>();
 	}
 
 	//探索パーティー選択
@@ -270,7 +270,7 @@ public class GUI_TownB_TroopsList
 
 		_mType2 = ListType.exploreSelect;
 
-		GUI_TownB_MenuMain.Instance.Open<GUI_TownB_TroopsList>();
+		controller.Open<GUI_TownB_TroopsList>();
 	}
 
 	// 防衛パーティー選択
@@ -278,7 +278,7 @@ public class GUI_TownB_TroopsList
 		Share.DefenseInformation defenseParty = ShareDefenseDB.Instance.GetDefenseInfo();
 		_mDefenseInfo.set( defenseParty, castleWallNo, chara );
 		_mType2 = ListType.defenseSelect;
-		GUI_TownB_MenuMain.Instance.Open<GUI_TownB_TroopsList>();
+		controller.Open<GUI_TownB_TroopsList>();
 	}
 
 	// 武将選択（合成武将）
@@ -294,21 +294,21 @@ public class GUI_TownB_TroopsList
 
 		_mType2 = ListType.combineSelect;
 
-		GUI_TownB_MenuMain.Instance.Open<GUI_TownB_TroopsList>();
+		controller.Open<GUI_TownB_TroopsList>();
 	}
 
 	//装備する武将選択
 	public void showEquipmentSelect() {
 		_mType2 = ListType.equipSelect;
 
-		GUI_TownB_MenuMain.Instance.Open<GUI_TownB_TroopsList>();
+		controller.Open<GUI_TownB_TroopsList>();
 	}
 
 	//武将（素材）売却
 	public void showSelectCashOut() {
 		_mType2 = ListType.cashOutSelect;
 
-		GUI_TownB_MenuMain.Instance.Open<GUI_TownB_TroopsList>();
+		controller.Open<GUI_TownB_TroopsList>();
 	}
 
 
@@ -354,7 +354,7 @@ public class GUI_TownB_TroopsList
 			yield return null;
 		}
 
-		var height = GUI_TownB_MenuMain.Instance._contentsLayout._mScreen.height;
+		var height = controller.layout.background.height;
 		// Stretches the background vertically to fill the screen height. For example, a screen
 		// height of 1280 and a background height of 640 give a scale of 2. The same ratio scales
 		// the ring scroll.
@@ -384,43 +384,43 @@ public class GUI_TownB_TroopsList
 	void Awake() {
 		// The scroll panel sits one layer above this content and the sell dialog two layers above,
 		// so the dialog draws over the list.
-		_mScroll._mPanel.depth = _mDepth + 1 ;
+		_mScroll._mPanel.depth = sortingOrder + 1 ;
 
 		//資料売りのConfirmSell用widget
-		_mConfirmSell._mdepth = _mDepth +2;
+		_mConfirmSell._mdepth = sortingOrder +2;
 
 		observeEvt();
 	}
 
 	//----------------------------------------------------
 	void OnEnable() {
-		this._mSidePlayerDataView._mTroopsNumber .show( true );
-		this._mSidePlayerDataView._mSort.show( true );
-		_mSidePlayerDataView._mSort.onSelected += onSelected;
+		this._side._mTroopsNumber .show( true );
+		this._side.sortInfo.show( true );
+		_side.sortInfo.onSelected += onSelected;
 
 		switch( _mType2 ) {
 		case ListType.partySelect:
 		case ListType.exploreSelect:
-			_mSidePlayerDataView._mPartyInfo.show( true );
+			_side.partyCostInfo.show( true );
 			break;
 		case ListType.defenseSelect:
 			//こっちの情報付きのアイコンを下に伸ばすように変更
-			this._side.setY(this._mSidePlayerDataView._mDefenseInfo ,200);
-			_mSidePlayerDataView._mDefenseInfo.show( true );
+			this._side.setY(this._side._mDefenseInfo ,200);
+			_side.wallCostInfo.show( true );
 			break;
 		case ListType.powerUpSrcSelect:
 		case ListType.evolutionSrcSelect:
 		case ListType.combineSelect:
-			_mSidePlayerDataView._mEssensialItems.showItems( GUI_TownB_SidePlayerDataInfo.DataType.gold );
+			_side.playerDataInfo.showItems( GUI_TownB_SidePlayerDataInfo.DataType.gold );
 			//下のアイコンを半分の位置に
-			this._side.setY(this._mSidePlayerDataView._mEssensialItems , 95);
+			this._side.setY(this._side._mEssensialItems , 95);
 			break;
 		case ListType.cashOutSelect:
-			_mSidePlayerDataView._mEssensialItems.showItems( GUI_TownB_SidePlayerDataInfo.DataType.jewelAndGold );
+			_side.playerDataInfo.showItems( GUI_TownB_SidePlayerDataInfo.DataType.jewelAndGold );
 
 			//武将売却内容のvisibilityを保証する
-			this._mSidePlayerDataView._mSellTroopsViewer.show( "武将売却内容" );
-			this._side.setY(this._mSidePlayerDataView._mEssensialItems , 95);
+			this._side.sellInfo.show( "武将売却内容" );
+			this._side.setY(this._side._mEssensialItems , 95);
 			break;
 
 		default:
@@ -428,8 +428,8 @@ public class GUI_TownB_TroopsList
 		}
 
 		if ( _mType2 == ListType.combineSelect ) {
-			_mSidePlayerDataView._mSynthesisInfo._mMain = _mSrcTroops;
-			_mSidePlayerDataView._mSynthesisInfo.show( true );
+			_side.combineInfo.troops = _mSrcTroops;
+			_side.combineInfo.show( true );
 		}
 
 		// 再選択時
@@ -450,12 +450,12 @@ public class GUI_TownB_TroopsList
 	}
 
 	void OnDisable() {
-		this._side.restoreY(_mSidePlayerDataView._mDefenseInfo);
-		this._side.restoreY(_mSidePlayerDataView._mEssensialItems);
+		this._side.restoreY(_side.wallCostInfo);
+		this._side.restoreY(_side.playerDataInfo);
 
-		_mSidePlayerDataView.hide();
+		_side.hide();
 		// Unsubscribes the handler OnEnable added, so sort events do not stack up across openings.
-		_mSidePlayerDataView._mSort.onSelected -= onSelected;
+		_side.sortInfo.onSelected -= onSelected;
 	}
 
 	void onSelected( int sortTypeIndex ) {
@@ -563,7 +563,7 @@ public class GUI_TownB_TroopsList
 				return false;
 			}
 
-			GUI_TownB_AlertBasic alert = GUI_TownB_AlertWindowEx.Instance._mDefaultNextAlert._mAlert ;
+			GUI_TownB_AlertBasic alert = GUI_TownB_AlertWindowEx.Instance.realContents.alertBasicC ;
 			alert.show( error, message, null );
 
 			return false;
@@ -623,12 +623,12 @@ public class GUI_TownB_TroopsList
 			break;
 		case ListType.partySelect:
 			var partySelectView = new Gui.SelectPartyTroopsListView( _mPartyInfo );
-			_mSidePlayerDataView._mPartyInfo.set( _mPartyInfo._mTroopParty2._mPartyData, partySelectView._mPowerLimitDataInfo, partySelectView._mCostLimitDataInfo );
+			_side.partyCostInfo.set( _mPartyInfo._mTroopParty2._mPartyData, partySelectView._mPowerLimitDataInfo, partySelectView._mCostLimitDataInfo );
 			_mOwnTroops = partySelectView;
 			break;
 		case ListType.defenseSelect:
 			var defenseSelectView = new Gui.SelectDefenseTroopsListView( _mDefenseInfo );
-			_mSidePlayerDataView._mDefenseInfo.updateUi( _mDefenseInfo.wallIndex, _mDefenseInfo.chara );
+			_side.wallCostInfo.updateUi( _mDefenseInfo.wallIndex, _mDefenseInfo.chara );
 			_mOwnTroops = defenseSelectView;
 			break;
 		case ListType.powerUpSrcSelect:
@@ -651,11 +651,11 @@ public class GUI_TownB_TroopsList
 		case ListType.cashOutSelect:
 			_mSellTroops = new List<Share.TroopsData>();
 			_mOwnTroops = new SelectSellTroopsListView(_mSellTroops);
-			_mSidePlayerDataView._mSellTroopsViewer.setSellTroops(null);
+			_side.sellInfo.setSellTroops(null);
 			break;
 		case ListType.exploreSelect:
 			var explaryViewInfo = new Gui.SelectExplorePartyTroopsListView( _mPartyInfo, _mExploreData );
-			_mSidePlayerDataView._mPartyInfo.set (_mPartyInfo._mTroopParty2._mPartyData, explaryViewInfo._mPowerLimitDataInfo, explaryViewInfo._mCostLimitDataInfo );
+			_side.partyCostInfo.set (_mPartyInfo._mTroopParty2._mPartyData, explaryViewInfo._mPowerLimitDataInfo, explaryViewInfo._mCostLimitDataInfo );
 			_mOwnTroops = explaryViewInfo;
 			break;
 		}
@@ -675,7 +675,7 @@ public class GUI_TownB_TroopsList
 			return;
 		}
 
-		_mSidePlayerDataView._mSort.setSortTypes( _mOwnTroops.sortType, _mSortTypeIndex );
+		_side.sortInfo.setSortTypes( _mOwnTroops.sortType, _mSortTypeIndex );
 
 		// 表示数更新
 		_mScroll.datasNum = _mTroops.Length;
@@ -689,7 +689,7 @@ public class GUI_TownB_TroopsList
 		for( var i = 0; actives.Length > i; ++i ) {
 			var unit = actives[i];
 			unit._mMode = 0;
-			unit._mError = Share.SELECT_ERROR.NONE;
+			unit.CannotReason = Share.SELECT_ERROR.NONE;
 			unit._mIsDoubled = false;
 			unit.hideInfoLabel();
 			unit.removeButtionComponent();
@@ -739,13 +739,13 @@ public class GUI_TownB_TroopsList
 		// 売却武将一覧表示時
 		if ( _mType2 == ListType.cashOutSelect ) {
 
-		    UIEventListener.Get( _mSidePlayerDataView._mSellTroopsViewer._mClear.gameObject ).onClick += ( go ) =>
+		    UIEventListener.Get( _side.sellInfo._mClear.gameObject ).onClick += ( go ) =>
 		    {
 				_mSidePlayerDataView._mSellTroopsViewer.setSellTroops(null);
 				_mSellTroops.Clear();
 				_mScroll.notifyUpdate();
 		    };
-		    UIEventListener.Get( _mSidePlayerDataView._mSellTroopsViewer._mCheck.gameObject ).onClick += ( go ) =>
+		    UIEventListener.Get( _side.sellInfo._mCheck.gameObject ).onClick += ( go ) =>
 		    {
 				_mConfirmSell.setupView( _mSellTroops.ToArray(), _mSidePlayerDataView._mSellTroopsViewer._goldValue );
 		    };
@@ -799,7 +799,7 @@ public class GUI_TownB_TroopsList
 			// scroll widgets.
 			var data = _mTroops[itemIndex];
 
-			GUI_TownB_MenuMain.Instance._mContentsManager.fadeoutEvtAtOnce += () => {
+			controller.fade.fadeoutEvtAtOnce += () => {
 				var unit = w.GetComponent<GUI_TownB_UnitSimpleView>();
 				unit._mCombineWithEnable = false;
 			};
@@ -832,7 +832,7 @@ public class GUI_TownB_TroopsList
 
 			ShareAction.Instance.GameAction(Share.ACTION.LONG_PRESS);
 
-			GUI_TownB_MenuMain.Instance.getContents<GUI_TownB_TroopsStatus>().Show( data, notSelect, leaderEffect );
+			controller.getContents<GUI_TownB_TroopsStatus>().Show( data, notSelect, leaderEffect );
 		};
 
 		_mScroll.onClickEvt += ( itemIndex, widget ) =>
@@ -862,7 +862,7 @@ public class GUI_TownB_TroopsList
 			var playerData = SharePlayerDB.Instance.GetPlayerData ();
 			// If gold after the sale would exceed 999999999, a confirmation appears before
 			// selling. At or below that value, the sale goes ahead at once.
-			if( 999999999 < _mSidePlayerDataView._mSellTroopsViewer._goldValue + playerData._mGold ) {
+			if( 999999999 < _side.sellInfo._goldValue + playerData._mGold ) {
 			    ShareAction.Instance.GameAction(Share.ACTION.TAP);
 
 				//資料に-0がある表示があるので、解消するようにする
@@ -871,10 +871,10 @@ public class GUI_TownB_TroopsList
 				System.Action restoreColor = ()=>{
 					_mConfirmSell._mMessageLabel_backColor = _mConfirmSell._mMessageLabel_backBakColor;
 				};
-				var alert = GUI_TownB_AlertWindowEx.Instance._mDefaultNextAlert._mAlertWithConfirm;
+				var alert = GUI_TownB_AlertWindowEx.Instance.realContents.alertConfirmBasic;
 				// restoreColor is attached to close as well as to both answers, so the background
 				// colour is put back however the dialog ends.
-				alert._mConfirm.onClose += restoreColor;
+				alert.basicWindow.onClose += restoreColor;
 				alert.showGoldOverConfirmWhenSell(()=>{this.sellProc();restoreColor();}
 				,()=>{restoreColor();}
 				);
@@ -896,28 +896,28 @@ public class GUI_TownB_TroopsList
 		switch( _mType2 ) {
 		case ListType.partySelect:
 			if( checkSelectedTroops(data) ) {
-				GUI_TownB_MenuMain.Instance.getContents<GUI_TownB_EditParty>().exchangeTroops( data );
-				GUI_TownB_MenuMain.Instance.Back(false);
+				controller.getContents<GUI_TownB_EditParty>().exchangeTroops( data );
+				controller.Back(false);
 			}
 			break;
 
 		case ListType.defenseSelect:
 			if( checkSelectedTroops(data) ) {
-				GUI_TownB_MenuMain.Instance.getContents<GUI_TownB_EditDefense>().exchangeTroops( data );
-				GUI_TownB_MenuMain.Instance.Back(false);
+				controller.getContents<GUI_TownB_EditDefense>().exchangeTroops( data );
+				controller.Back(false);
 			}
 			break;
 
 		case ListType.powerUpSrcSelect:
 			if( checkSelectedTroops(data) ) {
-				var combine = GUI_TownB_MenuMain.Instance.getContents<GUI_TownB_ConfirmTroopsCombine>();
+				var combine = controller.getContents<GUI_TownB_ConfirmTroopsCombine>();
 				combine.show( data );
 			}
 			break;
 
 		case ListType.evolutionSrcSelect:
 			if( checkSelectedTroops(data) ) {
-				var material = GUI_TownB_MenuMain.Instance.getContents<GUI_TownB_ConfirmTroopsEvolutionMaterial>();
+				var material = controller.getContents<GUI_TownB_ConfirmTroopsEvolutionMaterial>();
 				material.show( data );
 			}
 			break;
@@ -925,29 +925,29 @@ public class GUI_TownB_TroopsList
 		case ListType.combineSelect:
 			// Combine, equip and sell use the error already set on the widget instead of
 			// checkSelectedTroops. For these types, w must not be null.
-			if( w._mError == Share.SELECT_ERROR.NONE ) {
+			if( w.CannotReason == Share.SELECT_ERROR.NONE ) {
 				var parts = _mOwnTroops as Gui.SelectCombineTroopsListView;
 				parts.selectTroopsUid( data, w );
 
-				_mSidePlayerDataView._mSynthesisInfo.refresh();
+				_side.combineInfo.refresh();
 			}
 			break;
 		case ListType.equipSelect:	//装備する武将選択
-			if( w._mError == Share.SELECT_ERROR.NONE ) {
-				GUI_TownB_MenuMain.Instance.getContents<GUI_TownB_EquipmentWeapon>().show( data );
+			if( w.CannotReason == Share.SELECT_ERROR.NONE ) {
+				controller.getContents<GUI_TownB_EquipmentWeapon>().show( data );
 			}
 			break;
 		case ListType.cashOutSelect:
-			if( w._mError == Share.SELECT_ERROR.NONE ) {
+			if( w.CannotReason == Share.SELECT_ERROR.NONE ) {
 				var viewer = _mOwnTroops as SelectSellTroopsListView;
 				viewer.selectTroops( data, w );
-				_mSidePlayerDataView._mSellTroopsViewer.setSellTroops (_mSellTroops.ToArray ());
+				_side.sellInfo.setSellTroops (_mSellTroops.ToArray ());
 			}
 			break;
 		case ListType.exploreSelect:
 			if( checkSelectedTroops(data) ) {
 				_exploreCallBack( data );
-				GUI_TownB_MenuMain.Instance.Back(false);
+				controller.Back(false);
 			}
 			break;
 		}
@@ -963,7 +963,7 @@ public class GUI_TownB_TroopsList
 				if( result != Share.SERVER_CASTLE_CODE.OK || error != Share.SERVER_CODE.OK ) {
 					ShareAction.Instance.GameAction(Share.ACTION.TAP);
 
-					GUI_TownB_AlertBasic alert = GUI_TownB_AlertWindowEx.Instance._mDefaultNextAlert._mAlert ;
+					GUI_TownB_AlertBasic alert = GUI_TownB_AlertWindowEx.Instance.realContents.alertBasicC ;
 
 					alert.showServerCommonError( (int)result, error );
 
@@ -1009,12 +1009,12 @@ public class GUI_TownB_TroopsList
 
 	private void showPartyCostOver( int overGold ) {
 
-		GUI_TownB_AlertBasic alert = GUI_TownB_AlertWindowEx.Instance._mDefaultNextAlert._mAlert;
+		GUI_TownB_AlertBasic alert = GUI_TownB_AlertWindowEx.Instance.realContents.alertBasicC;
 		alert.showPartyCostOver(
 			() => {
 				pushState();
-				GUI_TownB_MenuMain.Instance.getContents<GUI_TownB_EditParty>().show( overGold, true );
-				GUI_TownB_MenuMain.Instance._mContentsManager.fadeoutEvtAtOnce += () => {
+				controller.getContents<GUI_TownB_EditParty>().show( overGold, true );
+				controller.fade.fadeoutEvtAtOnce += () => {
 					alert.hide();
 				};
 			}
@@ -1024,7 +1024,7 @@ public class GUI_TownB_TroopsList
 	private void showDefenseCostOver( Action action = null ) {
 		Action retImplAction = action;
 
-		GUI_TownB_AlertBasic alert = GUI_TownB_AlertWindowEx.Instance._mDefaultNextAlert._mAlert;
+		GUI_TownB_AlertBasic alert = GUI_TownB_AlertWindowEx.Instance.realContents.alertBasicC;
 		// The warning flag is cleared as soon as the alert is shown. Sound and cancel blocking are
 		// turned off for this alert.
 		ShareCombine.Instance._mDefenseOverBell = false;
@@ -1049,7 +1049,7 @@ public class GUI_TownB_TroopsList
 
 	private void showExploreCostOver() {
 
-		GUI_TownB_AlertBasic alert = GUI_TownB_AlertWindowEx.Instance._mDefaultNextAlert._mAlert;
+		GUI_TownB_AlertBasic alert = GUI_TownB_AlertWindowEx.Instance.realContents.alertBasicC;
 		// The explore warning flag is cleared when this alert is shown.
 		ShareCombine.Instance._mExploreOverBell = false;
 

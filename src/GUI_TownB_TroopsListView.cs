@@ -93,7 +93,7 @@ GUI_TownB_TroopsListView : System.IDisposable ,IGUI_TownB_TroopsListView
                 for (int i = 0, max = System.Math.Min(troopsList.Length, viewItems.Length); i < max; i++)
                 {
                         var item = viewItems[i];
-                        item.m_simpleViewtype = m_unitSimpleViewType;
+                        item.Type = m_unitSimpleViewType;
                         var troops = troopsList[i];
                         item.setDataFromTroopsInfo(troops, false);
                         item.isNew = ShareFlagDB.Instance.IsNewTroopsData(troops.troops_uid);
@@ -124,14 +124,14 @@ GUI_TownB_TroopsListView : System.IDisposable ,IGUI_TownB_TroopsListView
                                 item.isProtected = troops.Protect;
                         }
                         if (m_unitSimpleViewType == GUIEnum.UnitSimpleViewType.withWeapon) {
-                                item.isSelectable = 0;
-                                item.m_selectError = Share.SELECT_ERROR.NONE;
+                                item.DispLayer_ = 0;
+                                item.CannotReason = Share.SELECT_ERROR.NONE;
                                 // Exploring is checked before used, so a unit in both lists shows
                                 // as exploring.
                                 if (exploringUids.Any(a => a == troops.troops_uid)) {//探索中
-                                        item.isSelectable = 1;
+                                        item.DispLayer_ = 1;
                                         item.showInfoLabel("探索中");
-                                        item.m_selectError = Share.SELECT_ERROR.EXPLORING;
+                                        item.CannotReason = Share.SELECT_ERROR.EXPLORING;
                                 } else if (usedUids.Any(a => a == troops.troops_uid)) {
                                         item.showInfoLabelWithFrame ("使用中", Color.red, 92);
                                 } else {

@@ -11,7 +11,7 @@ using GUIUnit = Share.TroopsData;
 /// Thumbnail cell for one troop: sprites for frame, element, attack type and rarity, plus a label
 /// holding level with cost, equipment or skill text depending on Type.
 /// </summary>
-public class GUI_TownB_UnitSimpleView : GUI_TownB_SimpleView
+public partial class GUI_TownB_UnitSimpleView : GUI_TownB_SimpleView
 {
 	#region - インスペクタ -
 	[SerializeField]
@@ -100,7 +100,7 @@ public class GUI_TownB_UnitSimpleView : GUI_TownB_SimpleView
 				default: color = Color.white; break;	// 通常
 			}
 
-			uiSprite.color = color;
+			treeView.color = color;
 			mark.color = color;
 			param.color = color;
 			element.color = color;
@@ -175,7 +175,7 @@ public class GUI_TownB_UnitSimpleView : GUI_TownB_SimpleView
 		// the data is assigned.
 		_handl = isNull;
 
-		_data = a_data;
+		userdata = a_data;
 
 		// A null slot hides every inner sprite and the leader icon and returns before any member
 		// of a_data is read.
@@ -299,13 +299,13 @@ public class GUI_TownB_UnitSimpleView : GUI_TownB_SimpleView
 	{
 		// Turns an absolute depth into an offset from the base sprite, so every child keeps its
 		// relative order. Example: base 10, target 15 adds 5 to all.
-		int add = depth - uiSprite.depth;
+		int add = depth - treeView.depth;
 		addDepth(add);
 	}
 
 	public void setDepth(int depth, bool isLabel)
 	{
-		int add = depth - uiSprite.depth;
+		int add = depth - treeView.depth;
 		addDepth(add, isLabel);
 	}
 
@@ -408,7 +408,7 @@ public class GUI_TownB_UnitSimpleView : GUI_TownB_SimpleView
 	{
 		// Does nothing until TroopsData and the cost label are both present, so Type and Handle
 		// may be set before data arrives.
-		var data = _data as Share.TroopsData;
+		var data = userdata as Share.TroopsData;
 		if (cost == null || data == null) { return; }
 
 		#region - レベル -

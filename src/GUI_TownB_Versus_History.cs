@@ -52,7 +52,7 @@ public class GUI_TownB_Versus_History : GUI_TownB_Contents
             // opened.
             if (code != SERVER_CODE.SUCCESS)
             {
-                GUI_TownB_AlertBasic alert = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.Alerts.Basic;
+                GUI_TownB_AlertBasic alert = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC;
                 alert.showServerCommonError(0, code, null);
                 return;
             }
@@ -62,7 +62,7 @@ public class GUI_TownB_Versus_History : GUI_TownB_Contents
 
             // Open is called only after both arrays are assigned, because showing() reads their
             // Length and would throw on null.
-            Controller.Open<GUI_TownB_Versus_History>();
+            controller.Open<GUI_TownB_Versus_History>();
         });
     }
 
@@ -107,7 +107,7 @@ public class GUI_TownB_Versus_History : GUI_TownB_Contents
         mTabIcon.transform.localPosition = new Vector3(icon_lp.x, tab_pos.y, tab_pos.z);
 
         //mTabIconのスケールを移動ウィンドウのサイズに合わせる
-        var movewindow_size = Controller.m_main_left.left.width;
+        var movewindow_size = controller.m_main_left.left.width;
         // Example: a window 600 wide over a background 800 wide gives a scale of 0.75, applied to
         // the background, the scroll contents and the tab icon alike.
         var scale = (float)movewindow_size / (float)mBackGround.width;
@@ -225,7 +225,7 @@ public class GUI_TownB_Versus_History : GUI_TownB_Contents
             GUI_TownB_PvpHistorySimpleView simleView = clickWidget.GetComponent<GUI_TownB_PvpHistorySimpleView>();
             // The history shown in the details is the one stored on the tapped row, not a lookup
             // by index.
-            Controller.getContents<GUI_TownB_VersusHistoryDetail>().show(simleView.historyData);
+            controller.getContents<GUI_TownB_VersusHistoryDetail>().show(simleView.historyData);
         };
     }
 

@@ -38,14 +38,14 @@ public class GUI_TownB_WeaponCombine : GUI_TownB_Contents
 		UIEventListener.Get(development.gameObject).onClick +=
 			delegate(GameObject obj)
 			{
-				var manager = contentsController.getContents<GUI_TownB_TroopsList>();
+				var manager = controller.getContents<GUI_TownB_TroopsList>();
 				manager.showEquipmentSelect();
 			};
 
 		UIEventListener.Get(listBtn.gameObject).onClick +=
 			delegate(GameObject obj)
 			{
-				var manager = contentsController.getContents<GUI_TownB_ItemList>();
+				var manager = controller.getContents<GUI_TownB_ItemList>();
 				manager.showSelectRecipe();
 			};
 	}

@@ -149,11 +149,11 @@ public class GUI_TownB_WeaponRecipeView : IGUI_TownB_ItemListView
             var isNew = ShareFlagDB.Instance.IsNewRecipe(info.ID);
             widget.setRecipe(info, isNew);
             bool enable = false;
-            var recipe = widget.Data as Share.WeaponRecipeParameterInformation;
+            var recipe = widget.userdata as Share.WeaponRecipeParameterInformation;
             // TryGetValue leaves enable false for an ID missing from the dictionary, so an
             // unchecked recipe is shown as disabled.
             productionAvailable.TryGetValue(recipe.ID, out enable);
-            widget.Enable = enable;
+            widget.isSelect = enable;
         }
     }
 }

@@ -191,10 +191,10 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
     }
     public Share.QUEST_TYPE ࡐ {
 		get {
-			return CurrentHome.ࠊ;
+			return CurrentHome.challengeQuestType;
 		}
 		set {
-			CurrentHome.ࠊ = value;
+			CurrentHome.challengeQuestType = value;
 		}
 	}
     private int QuestIndex {
@@ -487,7 +487,7 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
     /// ࢳ on the home is cleared for the 0.6 s that both 0.3 s tweens run, then set again.
     /// </summary>
     private IEnumerator ShowStageSelectCoroutine() {
-        CurrentHome.ࢳ = false;
+        CurrentHome.isMainScreenInputable = false;
 
         // 地図の縮小
         iTween.MoveTo(mapImageRoot.gameObject, iTween.Hash(
@@ -506,7 +506,7 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
             , "delay", 0.3f
             ));
         yield return new WaitForSeconds(0.6f);
-        CurrentHome.ࢳ = true;
+        CurrentHome.isMainScreenInputable = true;
     }
 
 	//クエストのリストを作る
@@ -608,7 +608,7 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
 
     private IEnumerator ChangeQuestTypeCoroutine() {
         // クエストのリストを表示してるのがおかしいので一旦隠す
-        CurrentHome.ࢳ = false;
+        CurrentHome.isMainScreenInputable = false;
 
         // 地図の縮小
         iTween.MoveTo(mapImageRoot.gameObject, iTween.Hash(
@@ -633,7 +633,7 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
         yield return new WaitForSeconds(0.6f);
 
         // 再表示
-        CurrentHome.ࢳ = true;
+        CurrentHome.isMainScreenInputable = true;
     }
 
 	private IEnumerator ChangeMap() {
@@ -772,7 +772,7 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
 	}
 
 	private IEnumerator OnClickBackQuestButtonCoroutine() {
-		CurrentHome.ࢳ = false;
+		CurrentHome.isMainScreenInputable = false;
 
 		// スクロールビューの縮小
 		iTween.MoveTo(stageScrollView.gameObject, iTween.Hash(
@@ -792,7 +792,7 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
 			));
 		yield return new WaitForSeconds(0.6f);
 
-		CurrentHome.ࢳ = true;
+		CurrentHome.isMainScreenInputable = true;
 	}
 
 	public void OnClickStageButton() {
@@ -805,7 +805,7 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
 			sb.AppendLine("ノーマルクエストで");
 			sb.AppendLine("テクニカルクエスト解放条件を満たせば");
 			sb.AppendLine("プレイすることができるようになります。");
-			GUI_TownB_AlertBasic alert = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.rbp.qmi.ࢰ;
+			GUI_TownB_AlertBasic alert = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.rbp.realContents.alertBasicC;
 			alert.show("まだ解放されていません", sb.ToString(), null);
 			return;
 		}
@@ -820,7 +820,7 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
 			if(stage.stamina <= playerData.ࡴ) {
 				ShowHelperSelect();
 			} else {
-				var confirm = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.rbp.qmi.ࢦ;
+				var confirm = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.rbp.realContents.alertConfirmBuy;
 				confirm.showRecoverStamina(() => { ShowHelperSelect(); });
 			}
 		});
@@ -883,7 +883,7 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
 			StringBuilder sb = new StringBuilder();
 			sb.AppendLine("このクエストは");
 			sb.AppendLine("現在プレイすることができません。");
-			GUI_TownB_AlertBasic overAlert = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.rbp.qmi.ࢰ;
+			GUI_TownB_AlertBasic overAlert = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.rbp.realContents.alertBasicC;
 			overAlert.show("開催期間外です", sb.ToString(),
 				delegate {
 					Gui.SingletonBase<GUI_ServerCommunicate>.rbp.ࠑ = true;

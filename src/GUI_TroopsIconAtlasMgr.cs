@@ -81,7 +81,7 @@ public class GUI_TroopsIconAtlasMgr : Gui.SingletonBase<GUI_TroopsIconAtlasMgr>
 			atlas.spriteMaterial = new Material( maskClipShader );
 		}
 		
-		StartCoroutine( GUI_AssetBundle.Instance.LoadTroopsIconSet(atlas_list, delegate{
+		StartCoroutine( GUI_AssetBundle.instance.LoadTroopsIconSet(atlas_list, delegate{
 			isTextureReady = true;
 			if( callback != null ) callback();
 		}));

@@ -742,7 +742,7 @@ public partial class GameDataHolder
 				tmp = "武具" + i.WeaponNo + "の説明";
 			}
 
-				int rarity = i.Rarity;
+				int rarity = (int)i.Rarity;
 				if (!rarityCount.ContainsKey(rarity))
 				{
 					rarityCount.Add(rarity, 0);

@@ -2,10 +2,17 @@ using System;
 
 /// <summary>
 /// The small holders that GameDataHolder.cs keeps in its fields and that no file declares,
-/// written from how GameDataHolder uses them.
+/// written from how GameDataHolder uses them, and the other names its callers use for Instance, GameData and BossData.
 /// </summary>
 public partial class GameDataHolder
 {
+	/// <summary>The callers also write Instance as instance.</summary>
+	public static GameDataHolder instance { get { return Instance; } }
+
+	/// <summary>TelretiaStayProc reads GameData and BossData under these names.</summary>
+	public GameData gameData { get { return GameData; } }
+	public BossData bossData { get { return BossData; } }
+
 	/// <summary>The PvP shield: how much vitality it adds and how much time it cuts.</summary>
 	[Serializable]
 	public class ShieldParameter

@@ -727,7 +727,7 @@ public class GameTitle : MonoBehaviour
         {
             // With no error code and no server error, but some other network error text present,
             // the code is replaced with 2 before the window is chosen.
-            if (WebAPI.getErrorCode() == 0 && WebAPI.isError() && WebAPI.ApiServerError == null && WebAPI.ApiNetworkErrorCodeOther != string.Empty)
+            if (WebAPI.getErrorCode() == 0 && WebAPI.isError() && WebAPI.ErrorDetail == null && WebAPI.ResponseMessage != string.Empty)
             {
                 errCode = 2;
             }

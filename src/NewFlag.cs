@@ -98,10 +98,10 @@ public class NewFlag
 	public void Save()
 	{
 		XmlSerializer xmlSerializer = new XmlSerializer(typeof(NewFlag));
-		Debug.Log("save path : " + SharePathManager.instance.SavePath.Replace("file://", string.Empty) + "newflag.xml");
+		Debug.Log("save path : " + SharePathManager.Instance.SavePath.Replace("file://", string.Empty) + "newflag.xml");
 		// UTF8Encoding(false) writes no byte-order mark; false for append overwrites the whole
 		// file each time.
-		using (StreamWriter streamWriter = new StreamWriter(SharePathManager.instance.SavePath.Replace("file://", string.Empty) + "newflag.xml", false, new UTF8Encoding(false)))
+		using (StreamWriter streamWriter = new StreamWriter(SharePathManager.Instance.SavePath.Replace("file://", string.Empty) + "newflag.xml", false, new UTF8Encoding(false)))
 		{
 			xmlSerializer.Serialize(streamWriter, this);
 			streamWriter.Close();
@@ -116,7 +116,7 @@ public class NewFlag
 	{
 		XmlSerializer xmlSerializer = new XmlSerializer(typeof(NewFlag));
 		NewFlag result = null;
-		string text = SharePathManager.instance.SavePath.Replace("file://", string.Empty) + "newflag.xml";
+		string text = SharePathManager.Instance.SavePath.Replace("file://", string.Empty) + "newflag.xml";
 		if (File.Exists(text))
 		{
 			using (StreamReader streamReader = new StreamReader(text, new UTF8Encoding(false)))
@@ -139,7 +139,7 @@ public class NewFlag
 
 	public static void Remove()
 	{
-		string text = SharePathManager.instance.SavePath.Replace("file://", string.Empty) + "newflag.xml";
+		string text = SharePathManager.Instance.SavePath.Replace("file://", string.Empty) + "newflag.xml";
 		if (File.Exists(text))
 		{
 			File.Delete(text);

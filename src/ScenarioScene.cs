@@ -541,7 +541,7 @@ public class ScenarioScene : MonoBehaviour
 						break;
                     case ScenarioCmdNum.E_NAME:
                         //プレイヤー名を出す
-						var name = GameDataHolder.Instance.PlayerName;
+						var name = GameDataHolder.Instance.GameName;
                         str = str.Remove(bb, aa - bb + 1);
                         // The player name replaces the tag in place and nothing is queued. E_NAME
                         // therefore never reaches ExecCommand from here.

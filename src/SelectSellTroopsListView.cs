@@ -51,7 +51,7 @@ public class SelectSellTroopsListView : GUI_TownB_TroopsListView
 		}//引数にある場合は削除に挑戦してみる
 		else
 		{
-			display.qsx = 0;
+			display.DispLayer_ = 0;
 			// Removing shifts the later entries down by one, so their views are redrawn from the
 			// removed index onward to renumber their labels.
 			sellTroops.RemoveAt(troopsIndex);
@@ -62,7 +62,7 @@ public class SelectSellTroopsListView : GUI_TownB_TroopsListView
 				TroopsData nextTroops = sellTroops[i];
 				// A later entry is redrawn only when a view still shows it; off-page troops are
 				// renumbered on their next updateUi.
-				GUI_TownB_UnitSimpleView nextView = selectedViews.FirstOrDefault(g => g != null && g.ࢲ != null && g.ࢲ == nextTroops);
+				GUI_TownB_UnitSimpleView nextView = selectedViews.FirstOrDefault(g => g != null && g.userdata != null && g.userdata == nextTroops);
 				if (nextTroops != null && nextView != null)
 				{
 					updateUi(new TroopsData[] { nextTroops }, new GUI_TownB_UnitSimpleView[] { nextView });
@@ -87,8 +87,8 @@ public class SelectSellTroopsListView : GUI_TownB_TroopsListView
 			{
 				//一旦表示しちゃう
 				display.showInfoLabelWithFrame((troopsIndex + 1).ToString(), 46);
-				display.qsx = 1;
-				display.qsc = SELECT_ERROR.NONE;
+				display.DispLayer_ = 1;
+				display.CannotReason = SELECT_ERROR.NONE;
 
 				selectedViews[troopsIndex] = display;
 			}
@@ -99,7 +99,7 @@ public class SelectSellTroopsListView : GUI_TownB_TroopsListView
 				int removeIndex = selectedViews.kgIndexOf(view => view == display);
 				if (0 <= removeIndex)
 				{
-					display.qsx = 0;
+					display.DispLayer_ = 0;
 					display.hideInfoLabel();
 
 					selectedViews[removeIndex] = null;
@@ -108,29 +108,29 @@ public class SelectSellTroopsListView : GUI_TownB_TroopsListView
 				//不変関係のチェック
 
 				display.hideInfoLabel();
-				display.qsc = SELECT_ERROR.NONE;
-				display.qsx = 0;
+				display.CannotReason = SELECT_ERROR.NONE;
+				display.DispLayer_ = 0;
 
 				//探索で使用されているので不許可
 				if (ࡀ.Any(uid => uid == willCheckTroops.qbs))
 				{
-					display.qsx = 1;
+					display.DispLayer_ = 1;
 					display.showInfoLabelWithFrame("探索中", Color.red, 92);
-					display.qsc = SELECT_ERROR.EXPLORING;
+					display.CannotReason = SELECT_ERROR.EXPLORING;
 				}
 				//拠点でしようされちゃってるので不許可
 				else if (ࡽ.Any(uid => uid == willCheckTroops.qbs))
 				{
-					display.qsx = 1;
+					display.DispLayer_ = 1;
 					display.showInfoLabelWithFrame("使用中", Color.red, 92);
-					display.qsc = SELECT_ERROR.USED;
+					display.CannotReason = SELECT_ERROR.USED;
 				}
 				//売却をロックされてるので不許可
 				else if (willCheckTroops.ࡇ)
 				{
-					display.qsx = 1;
+					display.DispLayer_ = 1;
 					display.showInfoLabel("保護");
-					display.qsc = SELECT_ERROR.LOCKED;
+					display.CannotReason = SELECT_ERROR.LOCKED;
 				}
 			}
 		}

@@ -10,6 +10,16 @@ using Share;
 /// </summary>
 public class ShareDefenseDB
 {
+	// The callers reach the one instance under these names too.
+	public static ShareDefenseDB DefenseDB { get { return Instance; } }
+	public static ShareDefenseDB DefenseGetPvp { get { return Instance; } }
+	public static ShareDefenseDB GetDB() { return Instance; }
+	public static ShareDefenseDB GetInstance() { return Instance; }
+	public static ShareDefenseDB Master { get { return Instance; } }
+	public static ShareDefenseDB ShareDefenseDb { get { return Instance; } }
+	public static ShareDefenseDB current { get { return Instance; } }
+	public static ShareDefenseDB mInstance { get { return Instance; } }
+
 	/// <summary>
 	/// Lazily created by Instance and cleared by RemoveInstance, so every cached array below lives
 	/// only until the next RemoveInstance call.

@@ -8,6 +8,14 @@ using UnityEngine;
 */
 public class ShareExploreDB
 {
+	// The callers reach the one instance under these names too.
+	public static ShareExploreDB Inst { get { return pos; } }
+	public static ShareExploreDB Instance { get { return pos; } }
+	public static ShareExploreDB Notice { get { return pos; } }
+	public static ShareExploreDB current { get { return pos; } }
+	public static ShareExploreDB getInstance() { return pos; }
+	public static ShareExploreDB instance { get { return pos; } }
+
     const int INIT_MAX_PARTY = 3;
     const int LVMAX_LEVEL = 100;
     const int MESSAGENUM_SECRET = 100;

@@ -7,6 +7,17 @@ using ShareTime = Share.ShareTime;
 /// </summary>
 public class ShareFactoryDB
 {
+	// The callers reach the one instance under these names too.
+	public static ShareFactoryDB FactoryDB { get { return INSTANCE; } }
+	public static ShareFactoryDB GetDB() { return INSTANCE; }
+	public static ShareFactoryDB GetInstance() { return INSTANCE; }
+	public static ShareFactoryDB Instance { get { return INSTANCE; } }
+	public static ShareFactoryDB ShareCastleDB { get { return INSTANCE; } }
+	public static ShareFactoryDB ShareFactoryDb { get { return INSTANCE; } }
+	public static ShareFactoryDB current { get { return INSTANCE; } }
+	public static ShareFactoryDB mastersettings { get { return INSTANCE; } }
+	public static ShareFactoryDB pos { get { return INSTANCE; } }
+
     #region singleton
     // singleton
     private static ShareFactoryDB instance;

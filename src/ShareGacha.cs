@@ -6,6 +6,10 @@ using Share;
 //ガチャのデータを管理するクラス
 public class ShareGacha
 {
+	// The callers reach the one instance under these names too.
+	public static ShareGacha Instance { get { return instance; } }
+	public static ShareGacha current { get { return instance; } }
+
 
     /// <summary>
     /// インスタンス

@@ -10,6 +10,18 @@ using Share;
 // Itemのデータ構造は、ShareDummyDataでも利用するので、ShareDummyDataにInstanceを持つ
 public class ShareItemDB
 {
+	// The callers reach the one instance under these names too.
+	public static ShareItemDB GetDB() { return Instance; }
+	public static ShareItemDB GetInstance { get { return Instance; } }
+	public static ShareItemDB Inst { get { return Instance; } }
+	public static ShareItemDB ItemDB { get { return Instance; } }
+	public static ShareItemDB ShareItemDb { get { return Instance; } }
+	public static ShareItemDB _Sgl { get { return Instance; } }
+	public static ShareItemDB current { get { return Instance; } }
+	public static ShareItemDB getInstance { get { return Instance; } }
+	public static ShareItemDB instance { get { return Instance; } }
+	public static ShareItemDB mInstance { get { return Instance; } }
+
 	public const int MAX_STORE_FRAME_NUM = 999;			// Itemの保存数の最大値
 	public const int INIT_ITEM_STORE_FRAME_NUM = 3;		// Itemの保存数の初期値
 	static ShareItemDB _instance = null;

@@ -5,6 +5,12 @@ using UnityEngine;
 /// <summary>パス管理クラス（シングルトン）</summary>
 public class SharePathManager
 {
+	// The callers reach the one instance under these names too.
+	public static SharePathManager PvpInstance { get { return Instance; } }
+	public static SharePathManager home { get { return Instance; } }
+	public static SharePathManager pvd { get { return Instance; } }
+	public static SharePathManager singleton { get { return Instance; } }
+
     #region インスタンス化
 
     /// <summary>インスタンス化</summary>

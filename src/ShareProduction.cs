@@ -7,6 +7,10 @@ using UnityEngine;
 
 public class ShareProduction
 {
+	// The callers reach the one instance under these names too.
+	public static ShareProduction Instance { get { return ShareHatchery; } }
+	public static ShareProduction instance { get { return ShareHatchery; } }
+
     private static ShareProduction s_instance;
 
     private ShareProduction()

@@ -14,6 +14,10 @@ using Random = UnityEngine.Random;
 /// </summary>
 public class SharePvp
 {
+	// The callers reach the one instance under these names too.
+	public static SharePvp PvpInstance { get { return Instance; } }
+	public static SharePvp current { get { return Instance; } }
+
 	private static SharePvp instance = null;
 	private ShareDummyData dummyData = null;
 

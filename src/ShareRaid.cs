@@ -8,6 +8,16 @@ using Share;
 /// </summary>
 public class ShareRaid
 {
+	// The callers reach the one instance under these names too.
+	public static ShareRaid API { get { return Instance; } }
+	public static ShareRaid APIInstance { get { return Instance; } }
+	public static ShareRaid _Sgl { get { return Instance; } }
+	public static ShareRaid current { get { return Instance; } }
+	public static ShareRaid raidBattleManager { get { return Instance; } }
+	public static ShareRaid raidData { get { return Instance; } }
+	public static ShareRaid setupper { get { return Instance; } }
+	public static ShareRaid squestMst { get { return Instance; } }
+
 	#region private variables
 
 	/// <summary>

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class SwipeAmbush : SwipeCharBase {
+public partial class SwipeAmbush : SwipeCharBase {
 
     /// <summary>
     /// 伏兵スポーンポイント

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-public class SwipeBarbedObstacle : SwipeCharBase
+public partial class SwipeBarbedObstacle : SwipeCharBase
 {
 
     /// <summary>

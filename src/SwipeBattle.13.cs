@@ -49,7 +49,7 @@ public partial class SwipeBattle : MonoBehaviour {
     };
 
     // 表示するスキルのデータ構造体
-    public struct SkillStatusIconData {
+    public partial struct SkillStatusIconData {
         public Share.SKILL_STATUS_ICON_TYPE     status;     // スキルエフェクト状態
         public float                            time;       // 表示時間
     };

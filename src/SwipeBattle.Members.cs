@@ -20,6 +20,9 @@ public partial class SwipeBattle : MonoBehaviour
 	/// <summary>初心者チュートリアルの進行(チュートリアル外ではnull).</summary>
 	public ShortcutController BattleShortcutController { get; set; }
 
+	/// <summary>戦況突入前か(出現した敵は待機する).</summary>
+	public bool isBeforeCombat;
+
 	/// <summary>一撃バトルか(敵のHPゲージを出さない).</summary>
 	public bool IsOneHitBattle;
 
@@ -38,11 +41,50 @@ public partial class SwipeBattle : MonoBehaviour
 	public int mRampartNo { get { return m_rampartIndex; } }
 	public int InvasionPartNo { get { return m_rampartIndex; } }
 	/// <summary>次に戦う防壁の番号: 移動を始めた時から今の防壁になる.</summary>
-	private int nextRampartNo { get { return m_rampartIndex; } set { m_rampartIndex = value; } }
+	public int nextRampartNo { get { return m_rampartIndex; } set { m_rampartIndex = value; } }
 
 	public partial struct PlayerGeneralData {
 		/// <summary>この武将だけの属性補正(0は未設定で全体の値を使う).</summary>
 		public BattleCorrectionData BattleCorrection;
+		/// <summary>武将データ(General).</summary>
+		public GameData.GeneralParameter generalParameter { get { return General; } set { General = value; } }
+		public GameData.GeneralParameter generalParam { get { return General; } set { General = value; } }
+		/// <summary>武将レベルデータ(GeneralLevel).</summary>
+		public GameData.GeneralLevelParameter levelParameter { get { return GeneralLevel; } set { GeneralLevel = value; } }
+		public GameData.GeneralLevelParameter playerGeneralLvData { get { return GeneralLevel; } set { GeneralLevel = value; } }
+		public GameData.GeneralParameter Parameter { get { return General; } set { General = value; } }
+		public GameData.GeneralLevelParameter LvParameter { get { return GeneralLevel; } set { GeneralLevel = value; } }
+		/// <summary>兵士データ(Soldier).</summary>
+		public GameData.SoldierParameter unitParameter { get { return Soldier; } set { Soldier = value; } }
+		/// <summary>スキルデータ(chargeSkill, OffenseSkill, DefenseSkill, SpecialAttack).</summary>
+		public GameData.ChargeSkillParameter chargeParameter { get { return chargeSkill; } set { chargeSkill = value; } }
+		public GameData.OffenseSkillParameter OffenseSkillParameter { get { return OffenseSkill; } set { OffenseSkill = value; } }
+		public GameData.DefenseSkillParameter DefenseSkillParameter { get { return DefenseSkill; } set { DefenseSkill = value; } }
+		public GameData.SpecialAttackParameter SpecialAttackParameter { get { return SpecialAttack; } set { SpecialAttack = value; } }
+		public GameData.SpecialAttackParameter statusEffect { get { return SpecialAttack; } set { SpecialAttack = value; } }
+		/// <summary>強化武器の計算済みパラメータ(calbedWeaponPram).</summary>
+		public WeaponCalcedParameter cParam { get { return calbedWeaponPram; } set { calbedWeaponPram = value; } }
+		/// <summary>参加武将データ(i_troopsData).</summary>
+		public Share.TroopsData Id { get { return i_troopsData; } set { i_troopsData = value; } }
+		public Share.TroopsData troopsData { get { return i_troopsData; } set { i_troopsData = value; } }
+		/// <summary>助っ人武将データ(i_helperData).</summary>
+		public Share.HelperTroopsData Helper { get { return i_helperData; } set { i_helperData = value; } }
+		public Share.HelperTroopsData helperData { get { return i_helperData; } set { i_helperData = value; } }
+		/// <summary>装備している強化武器(enchantWeaponParam).</summary>
+		public ItemData.WeaponParam weaponData { get { return enchantWeaponParam; } set { enchantWeaponParam = value; } }
+		/// <summary>必殺スキルエフェクト(chargeSkillList, strikeEffectList).</summary>
+		public GameObject[] SpecialAttackEffect { get { return chargeSkillList; } set { chargeSkillList = value; } }
+		public GameObject[] SPAttackBossEffect { get { return strikeEffectList; } set { strikeEffectList = value; } }
+		/// <summary>ボタンの番号(order).</summary>
+		public int ButtonNo { get { return order; } set { order = value; } }
+	}
+
+	public partial struct SkillStatusIconData {
+		/// <summary>スキルエフェクト状態(status).</summary>
+		public Share.SKILL_STATUS_ICON_TYPE ࡡ { get { return status; } set { status = value; } }
+		public Share.SKILL_STATUS_ICON_TYPE skillId { get { return status; } set { status = value; } }
+		/// <summary>表示時間(time).</summary>
+		public float ࡄ { get { return time; } set { time = value; } }
 	}
 
 	/// <summary>武将ごとの属性補正.</summary>
@@ -53,104 +95,104 @@ public partial class SwipeBattle : MonoBehaviour
 
 	/// <summary>戦場にいる全ユニット(GetUnitList/AddUnitが使う).</summary>
 	private List<UnitBase> mUnitList = new List<UnitBase>();
-	private List<UnitBase> _unitList { get { return mUnitList; } }
+	public List<UnitBase> _unitList { get { return mUnitList; } }
 
 	/// <summary>出撃する武将の一覧(スロット順).</summary>
 	private List<PlayerGeneralData> mGeneralDataList = new List<PlayerGeneralData>();
-	private List<PlayerGeneralData> hfa { get { return mGeneralDataList; } }
-	private List<PlayerGeneralData> swipeTroops { get { return mGeneralDataList; } }
-	private List<PlayerGeneralData> _playerGeneralDataList { get { return mGeneralDataList; } }
-	private List<PlayerGeneralData> playerGeneralDatas { get { return mGeneralDataList; } }
+	public List<PlayerGeneralData> hfa { get { return mGeneralDataList; } }
+	public List<PlayerGeneralData> swipeTroops { get { return mGeneralDataList; } }
+	public List<PlayerGeneralData> _playerGeneralDataList { get { return mGeneralDataList; } }
+	public List<PlayerGeneralData> playerGeneralDatas { get { return mGeneralDataList; } }
 
 	/// <summary>バトルGUI(m_battle_properties).</summary>
-	private GUI_BattleB_Properties battleGui { get { return m_battle_properties; } }
-	private GUI_BattleB_Properties gui { get { return m_battle_properties; } }
-	private GUI_BattleB_Properties guiBattle { get { return m_battle_properties; } }
-	private GUI_BattleB_Properties swipeUI { get { return m_battle_properties; } }
-	private GUI_BattleB_Properties battleUI { get { return m_battle_properties; } }
-	private GUI_BattleB_Properties mBattleUI { get { return m_battle_properties; } }
-	private GUI_BattleB_Properties m_GUI_BattleB { get { return m_battle_properties; } }
-	private GUI_BattleB_Properties battleBase { get { return m_battle_properties; } }
+	public GUI_BattleB_Properties battleGui { get { return m_battle_properties; } }
+	public GUI_BattleB_Properties gui { get { return m_battle_properties; } }
+	public GUI_BattleB_Properties guiBattle { get { return m_battle_properties; } }
+	public GUI_BattleB_Properties swipeUI { get { return m_battle_properties; } }
+	public GUI_BattleB_Properties battleUI { get { return m_battle_properties; } }
+	public GUI_BattleB_Properties mBattleUI { get { return m_battle_properties; } }
+	public GUI_BattleB_Properties m_GUI_BattleB { get { return m_battle_properties; } }
+	public GUI_BattleB_Properties battleBase { get { return m_battle_properties; } }
 	public GUI_BattleB_Properties battleB_properties { get { return m_battle_properties; } }
 	public GUI_BattleB_Properties SwipeBattleUIScript { get { return m_battle_properties; } }
 
 	/// <summary>ゲームデータ(m_GameData).</summary>
-	private GameData gameData { get { return m_GameData; } set { m_GameData = value; } }
-	private GameData generalData { get { return m_GameData; } set { m_GameData = value; } }
-	private GameData GameDataTable { get { return m_GameData; } }
-	private GameData mGameData { get { return m_GameData; } }
+	public GameData gameData { get { return m_GameData; } set { m_GameData = value; } }
+	public GameData generalData { get { return m_GameData; } set { m_GameData = value; } }
+	public GameData GameDataTable { get { return m_GameData; } }
+	public GameData mGameData { get { return m_GameData; } }
 
 	/// <summary>ウェーブ(m_WaveManagers, m_CurrentWaveManager).</summary>
-	private WaveManager[] hev { get { return m_WaveManagers; } set { m_WaveManagers = value; } }
-	private WaveManager[] waveManagers { get { return m_WaveManagers; } set { m_WaveManagers = value; } }
-	private WaveManager hew { get { return m_CurrentWaveManager; } set { m_CurrentWaveManager = value; } }
-	private WaveManager mCurrentWave { get { return m_CurrentWaveManager; } set { m_CurrentWaveManager = value; } }
+	public WaveManager[] hev { get { return m_WaveManagers; } set { m_WaveManagers = value; } }
+	public WaveManager[] waveManagers { get { return m_WaveManagers; } set { m_WaveManagers = value; } }
+	public WaveManager hew { get { return m_CurrentWaveManager; } set { m_CurrentWaveManager = value; } }
+	public int mCurrentWave { get { return CurrentWaveNo; } }
 	/// <summary>今のウェーブ番号(有効なウェーブが無ければ0).</summary>
 	public int CurrentWaveNo { get { return (m_CurrentWaveManager != null) ? m_CurrentWaveManager.WaveNo : 0; } }
 
 	/// <summary>進入禁止エリア(m_ForbiddenArea).</summary>
-	private Forbidden forbiddenArea { get { return m_ForbiddenArea; } set { m_ForbiddenArea = value; } }
-	private Forbidden BossFForbidden { get { return m_ForbiddenArea; } set { m_ForbiddenArea = value; } }
-	private Forbidden BossObjTacker { get { return m_ForbiddenArea; } }
+	public Forbidden forbiddenArea { get { return m_ForbiddenArea; } set { m_ForbiddenArea = value; } }
+	public Forbidden BossFForbidden { get { return m_ForbiddenArea; } set { m_ForbiddenArea = value; } }
+	public Forbidden BossObjTacker { get { return m_ForbiddenArea; } }
 	public Forbidden NextWaveDirector { get { return m_ForbiddenArea; } }
 	public Forbidden mForbiddenField { get { return m_ForbiddenArea; } }
 
 	/// <summary>ステイプロセス(m_StayProc).</summary>
-	private TelretiaStayProc stayProc { get { return m_StayProc; } set { m_StayProc = value; } }
+	public TelretiaStayProc stayProc { get { return m_StayProc; } set { m_StayProc = value; } }
 	/// <summary>チュートリアル(m_Tutorial).</summary>
-	private BattleTutorial tutorial { get { return m_Tutorial; } set { m_Tutorial = value; } }
-	private BattleTutorial mTutorial { get { return m_Tutorial; } set { m_Tutorial = value; } }
+	public BattleTutorial tutorial { get { return m_Tutorial; } set { m_Tutorial = value; } }
+	public BattleTutorial mTutorial { get { return m_Tutorial; } set { m_Tutorial = value; } }
 	/// <summary>王(m_King).</summary>
-	private SwipeKing king { get { return m_King; } set { m_King = value; } }
-	private SwipeKing kingScript { get { return m_King; } set { m_King = value; } }
+	public SwipeKing king { get { return m_King; } set { m_King = value; } }
+	public SwipeKing kingScript { get { return m_King; } set { m_King = value; } }
 	/// <summary>今のボス(m_CurrentBoss).</summary>
-	private SwipeBossBase mBoss { get { return m_CurrentBoss; } set { m_CurrentBoss = value; } }
-	private SwipeBossBase bossUnit { get { return m_CurrentBoss; } set { m_CurrentBoss = value; } }
+	public SwipeBossBase mBoss { get { return m_CurrentBoss; } set { m_CurrentBoss = value; } }
+	public SwipeBossBase bossUnit { get { return m_CurrentBoss; } set { m_CurrentBoss = value; } }
 
 	/// <summary>終了リクエストに渡す結果(m_BattleEndParam, m_EndTimeWork).</summary>
-	private BattleEndParam battleEndParam { get { return m_BattleEndParam; } set { m_BattleEndParam = value; } }
-	private PvPEndParam pvPEndParam { get { return m_EndTimeWork; } set { m_EndTimeWork = value; } }
-	private PvPEndParam pvpEndParam { get { return m_EndTimeWork; } set { m_EndTimeWork = value; } }
+	public BattleEndParam battleEndParam { get { return m_BattleEndParam; } set { m_BattleEndParam = value; } }
+	public PvPEndParam pvPEndParam { get { return m_EndTimeWork; } set { m_EndTimeWork = value; } }
+	public PvPEndParam pvpEndParam { get { return m_EndTimeWork; } set { m_EndTimeWork = value; } }
 
 	/// <summary>ゲームの状態(m_GameStat, m_prevGameStat).</summary>
-	private GameStat gameState { get { return m_GameStat; } set { m_GameStat = value; } }
-	private GameStat gameStat { get { return m_GameStat; } set { m_GameStat = value; } }
-	private GameStat _gameStat { get { return m_GameStat; } set { m_GameStat = value; } }
-	private GameStat lastgamestate { get { return m_prevGameStat; } set { m_prevGameStat = value; } }
-	private GameStat _preGameStat { get { return m_prevGameStat; } set { m_prevGameStat = value; } }
+	public GameStat gameState { get { return m_GameStat; } set { m_GameStat = value; } }
+	public GameStat gameStat { get { return m_GameStat; } set { m_GameStat = value; } }
+	public GameStat _gameStat { get { return m_GameStat; } set { m_GameStat = value; } }
+	public GameStat lastgamestate { get { return m_prevGameStat; } set { m_prevGameStat = value; } }
+	public GameStat _preGameStat { get { return m_prevGameStat; } set { m_prevGameStat = value; } }
 	/// <summary>一時停止の前の状態.</summary>
 	private GameStat savedGameStat;
 
 	/// <summary>バトルの残り時間(秒).</summary>
 	private double remainTime;
-	private double remainingTime { get { return remainTime; } set { remainTime = value; } }
-	private double TotalTime { get { return remainTime; } set { remainTime = value; } }
-	private double mLeftTime { get { return remainTime; } set { remainTime = value; } }
+	public double remainingTime { get { return remainTime; } set { remainTime = value; } }
+	public double TotalTime { get { return remainTime; } set { remainTime = value; } }
+	public double mLeftTime { get { return remainTime; } set { remainTime = value; } }
 	/// <summary>バトルの経過時間(秒).</summary>
 	private float elapsedTime;
 	/// <summary>時間が進んでいるか.</summary>
 	public bool InTimeProgress;
 
 	/// <summary>PvP: 倒した敵部隊の消滅アニメ待ち(KillAnimList).</summary>
-	private List<KillAnimData> _killAnimData { get { return KillAnimList; } }
+	public List<KillAnimData> _killAnimData { get { return KillAnimList; } }
 	/// <summary>武将ごとのスキル状態アイコン(m_ShowSkillStatusIcons).</summary>
-	private ShowSkillStatusIcon[] ࡳ { get { return m_ShowSkillStatusIcons; } set { m_ShowSkillStatusIcons = value; } }
-	private ShowSkillStatusIcon[] skillStatusIcons { get { return m_ShowSkillStatusIcons; } set { m_ShowSkillStatusIcons = value; } }
+	public ShowSkillStatusIcon[] ࡳ { get { return m_ShowSkillStatusIcons; } set { m_ShowSkillStatusIcons = value; } }
+	public ShowSkillStatusIcon[] skillStatusIcons { get { return m_ShowSkillStatusIcons; } set { m_ShowSkillStatusIcons = value; } }
 	/// <summary>ヒットエフェクト(m_HitEffectLists).</summary>
 	private List<HitEffectList> _hitEffectList { get { return m_HitEffectLists; } set { m_HitEffectLists = value; } }
 	private List<HitEffectList> BaseHitEffectList { get { return m_HitEffectLists; } set { m_HitEffectLists = value; } }
 
 	/// <summary>使用中の必殺技.</summary>
 	private List<UseSpecialAttack> mUseSpecialAttackList = new List<UseSpecialAttack>();
-	private List<UseSpecialAttack> useSpecialAttackList { get { return mUseSpecialAttackList; } set { mUseSpecialAttackList = value; } }
-	private List<UseSpecialAttack> hez { get { return mUseSpecialAttackList; } set { mUseSpecialAttackList = value; } }
-	private List<UseSpecialAttack> specialAttackEffectArray { get { return mUseSpecialAttackList; } }
+	public List<UseSpecialAttack> useSpecialAttackList { get { return mUseSpecialAttackList; } set { mUseSpecialAttackList = value; } }
+	public List<UseSpecialAttack> hez { get { return mUseSpecialAttackList; } set { mUseSpecialAttackList = value; } }
+	public List<UseSpecialAttack> specialAttackEffectArray { get { return mUseSpecialAttackList; } }
 	/// <summary>一定時間選べない部隊.</summary>
 	private List<CantSelectTroopsData> cantSelectTroopsList = new List<CantSelectTroopsData>();
-	private List<CantSelectTroopsData> cantSelectTroopeDataList { get { return cantSelectTroopsList; } }
+	public List<CantSelectTroopsData> cantSelectTroopeDataList { get { return cantSelectTroopsList; } }
 	/// <summary>事前に生成しておく部隊.</summary>
 	private List<PreInstancedObjectList> preInstancedObjectList = new List<PreInstancedObjectList>();
-	private List<PreInstancedObjectList> preInstancedObjects { get { return preInstancedObjectList; } set { preInstancedObjectList = value; } }
+	public List<PreInstancedObjectList> preInstancedObjects { get { return preInstancedObjectList; } set { preInstancedObjectList = value; } }
 	/// <summary>表示待ちのドロップ.</summary>
 	private List<Share.DropItemData> _dropItemData = new List<Share.DropItemData>();
 

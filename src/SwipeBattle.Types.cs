@@ -202,6 +202,17 @@ public partial class SwipeBattle : MonoBehaviour
 		public int TotalTurnCount;		// レイド: 総ターン数.
 		public List<RaidWave> WaveList = new List<RaidWave>();
 		public MemberInfo[] MyMemberList = new MemberInfo[0];
+
+		/// <summary>終了の種類(m_nWinOrLose: 1が勝ち).</summary>
+		public int result { get { return m_nWinOrLose; } set { m_nWinOrLose = value; } }
+		/// <summary>助っ人(m_nHelperIndex).</summary>
+		public int helperId { get { return m_nHelperIndex; } set { m_nHelperIndex = value; } }
+		public int battleTime;		// 残り時間(ミリ秒).
+		public int totalDamage;		// 与えたダメージの合計.
+		public int helperLevel;		// 助っ人のレベル(-1は不明).
+		public int generalTagCategoryID;		// 助っ人のタグカテゴリ.
+		public int janken;		// 助っ人のじゃんけんID.
+		public int cost;		// 助っ人の消費DP.
 	}
 
 	/// <summary>

@@ -5,7 +5,7 @@ using UnityEngine;
 /// <summary>
 /// ボス基底
 /// </summary>
-public class SwipeBossBase : SwipeCharBase
+public partial class SwipeBossBase : SwipeCharBase
 {
 	//以下エディタから設定するデータ-------------------------------------
 

@@ -3,7 +3,7 @@ using UnityEngine;
 //
 //  仕掛けトラップ
 //
-public class SwipeCapture : SwipeCharBase
+public partial class SwipeCapture : SwipeCharBase
 {
 	public const string		ASSET_PATH			= "GamePrefab/Trap/SwipeCapture_Obj";
 	public const string		ASSET_EXPLOSION		= "Effects/Misc/E_TrapStun01";

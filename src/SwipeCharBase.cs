@@ -18,17 +18,13 @@ public abstract class SwipeCharBase : UnitBase {
 	public enum TARGET_TYPE {
 		NEAR,		// 自分に近い敵.
 		FAR,		// 自分から遠い敵.
-		ALL,
-		ENEMY,
-		PLAYER,
 	}
 
 	public TARGET_TYPE TargetType = TARGET_TYPE.NEAR;		// 狙う相手のタイプ.
-	public int spawnTiming;		// 出現タイミング.
 	public int RampartIndex;		// 防壁インデックス.
 	public int troopsCost;		// 部隊コスト.
 	public Share.TroopsData troopsData;		// 部隊データ.
-	public Share.DropItemData ItemId;		// 破壊時のドロップ.
+	public Share.DropItemData ItemId { get { return dropItemData; } set { dropItemData = value; } }		// 破壊時のドロップ.
 
 	public float AttackPower;		// 攻撃力.
 	public float baseAttackPower;		// 基礎攻撃力.
@@ -62,6 +58,12 @@ public abstract class SwipeCharBase : UnitBase {
 	public SwipeBattle GameScript { get { return SwipeBattleScript; } }
 	public SwipeBattle mBattleMaster { get { return SwipeBattleScript; } }
 	public SwipeBattle SC { get { return SwipeBattleScript; } }
+	public SwipeBattle parentMgr { get { return SwipeBattleScript; } }
+
+	/// <summary>ユニットタイプ(UnitType).</summary>
+	public Share.UNIT_TYPE unit_type { get { return UnitType; } set { UnitType = value; } }
+	/// <summary>罠の索敵範囲.</summary>
+	public float UnitShieldElement;
 
 	/// <summary>アニメーションの制御(同じオブジェクトのSwipeCharAnim).</summary>
 	public SwipeCharAnim AnimScript {
@@ -292,7 +294,7 @@ public abstract class SwipeCharBase : UnitBase {
 			damageData.EDamage = 0f;
 		}
 		vitality = Mathf.Max(vitality - damage, 0f);
-		if(damageData.EShowDamagePop && SwipeBattleScript != null) {
+		if(damageData.EShowDamagePop && SwipeBattleScript != null && SwipeBattleScript.BattleGUI != null) {
 			AddDamagePop(damageData);
 		}
 		if(vitality <= 0f) {

@@ -6,7 +6,7 @@ using static GameData;
 /// <summary>
 /// デコイクラス
 /// </summary>
-public class SwipeDecoy : SwipeCharBase
+public partial class SwipeDecoy : SwipeCharBase
 {
 	// 脅威値
 	public enum DECOY_TYPE {

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 /// <summary>
 /// 沼の表示要
 /// </summary>
-public class SwipeMarshy : SwipeCharBase
+public partial class SwipeMarshy : SwipeCharBase
 {
 	// 検索名
 	public const string SEARCH_NAME = "GamePrefab/E_Numa01_Obj";

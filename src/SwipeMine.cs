@@ -5,7 +5,7 @@ using System.Collections.Generic;
 /// Placed trap that waits for an enemy team to touch it, then explodes after MineAttackInterval
 /// seconds and stays inert until the re-arm timer runs out.
 /// </summary>
-public class SwipeMine : SwipeCharBase
+public partial class SwipeMine : SwipeCharBase
 {
     public const string PrefabPath = "GamePrefab/Trap/SwipeMine_Obj";
     public const string EffectPathMine = "Effects/Misc/E_TrapBomb01";

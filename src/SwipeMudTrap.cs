@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>バトルキャラ沼トラップ</summary>
-public class SwipeMudTrap : SwipeCharBase
+public partial class SwipeMudTrap : SwipeCharBase
 {
     /// <summary>モデルのPrefabファイルへのパス。相対パスでResource以下</summary>
     public const string         PrefabPath = "GamePrefab/Trap/SwipeMudTrap_Obj";

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class SwipeObstacle : SwipeCharBase
+public partial class SwipeObstacle : SwipeCharBase
 {
     public const string PrefabPath = "GamePrefab/E_Fence01_Obj";
 

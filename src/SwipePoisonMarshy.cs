@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-public class SwipePoisonMarshy : SwipeCharBase
+public partial class SwipePoisonMarshy : SwipeCharBase
 {
     public const string PrefabPath = "GamePrefab/E_Numa02_Obj";
 

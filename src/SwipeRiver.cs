@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-public class SwipeRiver : SwipeCharBase
+public partial class SwipeRiver : SwipeCharBase
 {
     public const string PrefabPath1 = "GamePrefab/E_Bridge01_Obj";
     public const string PrefabPath2 = "GamePrefab/E_Bridge02_Obj";

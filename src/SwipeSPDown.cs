@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// スワイプ爆弾の実体
 /// </summary>
-public class SwipeSPDown : SwipeCharBase
+public partial class SwipeSPDown : SwipeCharBase
 {
 	public const string PATH_SWIPE_SPDOWN	= "GamePrefab/Trap/SwipeSPDown_Obj";		// スワイプ爆弾のファイルパス	
 	public const string PATH_TRAPBOMB		= "Effects/Misc/E_TrapBomb01";	// 設置時の爆発エフェクトファイル

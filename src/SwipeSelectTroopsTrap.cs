@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// スワイプ爆弾の実体
 /// </summary>
-public class SwipeSelectTroopsTrap : SwipeCharBase
+public partial class SwipeSelectTroopsTrap : SwipeCharBase
 {
 	public const string PATH_SELECT_TROOPS             = "GamePrefab/Trap/SwipeSelectTroopsTrap_Obj";    // スワイプ爆弾のファイルパス	
 	public const string PATH_TRAPBOMB           = "Effects/Misc/E_TrapBomb01";  // 設置時の爆発エフェクトファイル

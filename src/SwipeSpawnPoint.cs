@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using static GameData;
 
-public class SwipeSpawnPoint : MonoBehaviour {
+public partial class SwipeSpawnPoint : MonoBehaviour {
 
 	public enum STATE {
 		STANDBY,					//待機状態
@@ -601,7 +601,7 @@ this.nowParameterIndex									= i;
 		SwipeBattle.PlayerGeneralData	playerData	= new SwipeBattle.PlayerGeneralData();
 
 		playerData.generalParameter	= this.battle.gdManager.GetGeneralParameter( Parameter.ParameterNo );
-		this.battle.gdManager.GetGeneralLevelParameter( playerData.generalParameter.LevelType, Parameter.Level, out playerData.levelParameter, true, playerData.generalParameter.LvTypeSubIndex );
+		this.battle.gdManager.GetGeneralLevelParameter( playerData.generalParameter.LevelType, Parameter.Level, out playerData.GeneralLevel, true, playerData.generalParameter.LvTypeSubIndex );
 
 		// The team is created for player 1 at this point's position. Change is passed through as
 		// the troop number or boost level.

@@ -91,7 +91,6 @@ public abstract class SwipeTeam : SwipeCharBase {
 	public int GeneralLevel;		// 武将レベル.
 	public int SoldierCount = 1;		// 兵士数.
 	public int spawnNum;		// スポーン番号.
-	public int PlayerEntryIndex;		// 出撃したプレイヤーの番号.
 	public int originalId;		// 事前生成の元ID.
 	public bool isBoss;		// ボスとして出ているか.
 	public bool hasMiner;		// 工兵を持つか.
@@ -311,15 +310,11 @@ public abstract class SwipeTeam : SwipeCharBase {
 		return Stat == TeamStat.Attack;
 	}
 
-	/// <summary>アニメーション切り替わり時: 攻撃アニメなら近接攻撃を当てる.</summary>
+	/// <summary>
+	/// アニメーション切り替わり時(攻撃アニメの攻撃フレーム). 弾を撃つ兵はここで撃つ;
+	/// 近接兵(騎士・騎兵・戦車)はタイマーでダメージを与えるので、ここでは何もしない.
+	/// </summary>
 	public virtual void AnimChangedAttack(Vector3 pos, float time, string animName) {
-		if(animName.IndexOf("Attack") == -1 || TargetScript == null) {
-			return;
-		}
-		Vector3 toTarget = TargetScript.TransformComponent.position - TransformComponent.position;
-		if(TargetHitCheck(toTarget)) {
-			TargetAddDamage(GetAttackPower(), true, false);
-		}
 	}
 
 	/// <summary>ターゲットが攻撃の届く範囲か(ターゲットの大きさを含む).</summary>
@@ -328,8 +323,7 @@ public abstract class SwipeTeam : SwipeCharBase {
 			return false;
 		}
 		toTarget.y = 0f;
-		float reach = AttackRadius + TargetScript.UnitRadius + UnitRadius;
-		return toTarget.sqrMagnitude <= reach * reach;
+		return IsInAttackRadius(toTarget.sqrMagnitude, TargetScript.UnitRadius);
 	}
 
 	/// <summary>攻撃ごとにターゲットを探し直すか(遠い敵を狙う時).</summary>
@@ -415,6 +409,25 @@ public abstract class SwipeTeam : SwipeCharBase {
 			}
 		}
 		SwipeBattleScript.ViewHitEffect(pos, 0f, EXPLOSION_HIT_EFFECT);
+	}
+
+	/// <summary>移動速度・最大速度・加速度の計算(出現時の補正の後に呼ばれる).</summary>
+	public new void CalcMoveSpeed() {
+		base.CalcMoveSpeed();
+	}
+	public new void CalcMaxMoveSpeed() {
+		base.CalcMaxMoveSpeed();
+	}
+	public new void CalcMoveVelocity() {
+		base.CalcMoveVelocity();
+	}
+
+	/// <summary>倒された: 状態異常を解き、少し待ってから戦場から外す(SwipeBattle.DestroyTeam).</summary>
+	protected override void Dead() {
+		base.Dead();
+		MoveSpeed = 0f;
+		ChangeStat(TeamStat.Vanish, false);
+		SetActionCountDestroy(true);
 	}
 
 	/// <summary>ウェーブが変わった時のターゲットの探し直し.</summary>

@@ -4,7 +4,7 @@ using UnityEngine;
 /// Wall that blocks the lane, reduces damage by attacker unit or element type, and shatters with a
 /// drop when destroyed.
 /// </summary>
-public class SwipeWall : SwipeCharBase
+public partial class SwipeWall : SwipeCharBase
 {
     public enum RESOURCE_TYPE
     {

@@ -723,7 +723,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				// requests carry it.
 				resVer = SELDANOR.Resource.GetVersion();
 				SELDANOR.Save.setResVer(resVer);
-				SELDANOR.SelvaTec.WebAPI.ࢾ = resVer;
+				SELDANOR.SelvaTec.WebAPI.resVersion = resVer;
 
 				if (expandCount > 0)
 				{

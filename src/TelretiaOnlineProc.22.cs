@@ -141,7 +141,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 		if (webResult == WEB_RESULT_MAINTENANCE)
 		{
 			// failed at maintenance.
-			string contentText = SELDANOR.SelvaTec.WebAPI.ple;
+			string contentText = SELDANOR.SelvaTec.WebAPI.ResponseMessage;
 			// Empty or missing server text falls back to the built-in message, so the html file
 			// written next always has content.
 			if (contentText == null || contentText == string.Empty)

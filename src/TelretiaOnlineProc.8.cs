@@ -365,7 +365,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour< TelretiaOnline
 					serverResult = ( Share.SERVER_CODE )SELDANOR.Generic.getErrorCode();
 				}
 
-				yield return instance.StartCoroutine( ShareErrorDialog( (int)serverResult, serverResult, fWaitTime: fWaitForNotifyErrorDialog ) );
+				yield return instance.StartCoroutine( ShareErrorDialog( (int)serverResult, serverResult, odokitime: fWaitForNotifyErrorDialog ) );
 
 				if ( serverResult == Share.SERVER_CODE.CANT_CONNECTION || serverResult == Share.SERVER_CODE.TIME_OUT )
 				{

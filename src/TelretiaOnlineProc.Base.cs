@@ -1,8 +1,9 @@
-// The members of TelretiaOnlineProc.cs that no other file holds, first part: its state, the uId tables
-// and the error checks (its online calls are in TelretiaOnlineProc.Calls.cs). TelretiaOnlineProc.cs also
-// holds thinner copies of uIdxType (TelretiaOnlineProc.22.cs), Raid_GetInfo (.4), Explore_SetSupport (.6),
-// Explore_Cancel (.7) and the four Shop_Update*Infos (.10); those files keep the fuller copies, so
-// TelretiaOnlineProc.cs stays out of the build as their repeat and the rest of it stands here.
+// The members of TelretiaOnlineProc.cs that no other file holds, first part: its state, the uIdxType
+// enum and uId tables, and the error checks (its online calls are in TelretiaOnlineProc.Calls.cs).
+// TelretiaOnlineProc.cs also holds thinner copies of Raid_GetInfo (TelretiaOnlineProc.4.cs),
+// Explore_SetSupport (.6), Explore_Cancel (.7) and the four Shop_Update*Infos (.10); those files keep the
+// fuller copies, so TelretiaOnlineProc.cs stays out of the build and the rest of it stands here. uIdxType
+// stands the same in TelretiaOnlineProc.22.cs, which is left out for it (see TelretiaOnlineProc.22.Rest.cs).
 using UnityEngine;
 using System;
 using System.Collections;
@@ -53,7 +54,6 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
     private static int expLevelUpWeaponNum = 0;
     private static string iosCountry = null;
 
-    public static string platform { get { return CommonData.platform; } }
     public static string iosAppCountry { get { return iosCountry; } private set { iosCountry = value; } }
 
     ///------------------------------------------------------------------------------
@@ -152,7 +152,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
     /// <returns>エラーが有れば true</returns>
     private static bool IsWebError()
     {
-        if (WebAPI.getErrorCode() == 0 && WebAPI.isError() && WebAPI.error == null && WebAPI.errorInfo != string.Empty)
+        if (WebAPI.getErrorCode() == 0 && WebAPI.isError() && WebAPI.ErrorDetail == null && WebAPI.ResponseMessage != string.Empty)
         {
             return true;
         }
@@ -166,7 +166,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
     /// <returns>エラーが有れば true</returns>
     private static bool IsServerError()
     {
-        if (WebAPI.getResult() != 0 || WebAPI.isError() && WebAPI.error == null && WebAPI.errorInfo != string.Empty)
+        if (WebAPI.getResult() != 0 || WebAPI.isError() && WebAPI.ErrorDetail == null && WebAPI.ResponseMessage != string.Empty)
         {
             return true;
         }
@@ -196,6 +196,16 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
     ///------------------------------------------------------------------------------
     /// 　ユニークID（uId)からローカルIDを取得する関連の処理
     ///------------------------------------------------------------------------------
+    /// <summary>
+    /// uIdxType・・・参照データ名
+    /// </summary>
+    public enum uIdxType
+    {
+        TROOPS,
+        GUARDIAN,
+        ITEM,
+        MESSAGE
+    }
     //--------- EVENT
     private static int eventJoinCount = 0;
     private static List<Share.PvpPlayer> pvpPlayerList = new List<Share.PvpPlayer>();

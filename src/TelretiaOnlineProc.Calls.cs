@@ -1,6 +1,6 @@
 // The online calls of TelretiaOnlineProc.cs that no other file holds (see TelretiaOnlineProc.Base.cs);
-// they go through the WebAPI calls that take a callback. ratingCesaLimitList moved here from the fields
-// there, as its class (cesaLimitList) is declared in TelretiaOnlineProc.3.cs.
+// they go through the WebAPI calls that take a callback. ratingCesaLimitList and platform moved here from
+// the fields there, as they rest on TelretiaOnlineProc.3.cs (cesaLimitList) and CommonData.
 using UnityEngine;
 using System;
 using System.Collections;
@@ -13,6 +13,7 @@ using SELDANOR;
 public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineProc>
 {
     public static cesaLimitList[] ratingCesaLimitList = new cesaLimitList[0];
+    public static string platform { get { return CommonData.platform; } }
     ///------------------------------------------------------------------------------
     /// local
     /// surfix LC

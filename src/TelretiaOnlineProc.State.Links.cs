@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using SELDANOR.SelvaTec;
 
@@ -32,7 +33,7 @@ public partial class TelretiaOnlineProc
 			return false;
 		}
 		lastErrorCode = (WebAPI.getResult() != 0) ? WebAPI.getResult() : WebAPI.getErrorCode();
-		lastErrorMessage = WebAPI.errorInfo;
+		lastErrorMessage = WebAPI.ResponseMessage;
 		return true;
 	}
 
@@ -66,4 +67,75 @@ public partial class TelretiaOnlineProc
 
 	/// <summary>The PvP ranking information last received.</summary>
 	static Share.PvpRankingInformation pvpInfo { get { return pvpRankingInformation_; } }
+
+	/// <summary>Number of gachas in the last gacha list.</summary>
+	static int ࠍ = 0;
+
+	/// <summary>On while the new store service answered; any failure of the store list clears it.</summary>
+	static bool ISNEWSERVICE = false;
+
+	/// <summary>No error code is known to stand for the all-gacha error, so none is replaced.</summary>
+	static bool IsAllGacha(int errcode)
+	{
+		return false;
+	}
+
+	/// <summary>Before the player's settings are fetched again, the rating information counts as not set.</summary>
+	static void _InitNeedCheckPlayerProperties()
+	{
+		isRatingInfoSet = false;
+	}
+
+	/// <summary>Sends the Lobi recording setting; cb gets the result when the answer is in.</summary>
+	static void _NotifyLobby(bool enable, Action<Share.SERVER_CODE> cb)
+	{
+		Instance.StartCoroutine(UserRequest(() => SELDANOR.User.setLobiRec(Instance, enable ? 0 : 1), cb));
+	}
+
+	/// <summary>Sends the Lobi recording status.</summary>
+	static IEnumerator _StatusLobby(int status, Action<Share.SERVER_CODE> cb)
+	{
+		yield return Instance.StartCoroutine(UserRequest(() => SELDANOR.User.setLobirecStatus(Instance, status), cb));
+	}
+
+	/// <summary>Logs in again (after a maintenance message on the title).</summary>
+	public static IEnumerator Title_WriteUserAuthentication(Action<Share.SERVER_CODE> onFinish, Action<Share.SERVER_CODE> onError)
+	{
+		Share.SERVER_CODE code = Share.SERVER_CODE.OK;
+		yield return Instance.StartCoroutine(UserRequest(() => SELDANOR.User.Login(Instance), c => code = c));
+		if (code == Share.SERVER_CODE.OK) {
+			if (onFinish != null) onFinish(code);
+		} else if (onError != null) {
+			onError(code);
+		}
+	}
+
+	/// <summary>One request on SELDANOR.User, one at a time, as the Title_ calls make them.</summary>
+	static IEnumerator UserRequest(Action send, Action<Share.SERVER_CODE> cb)
+	{
+		while (isConnecting == true)
+		{
+			yield return 0;
+		}
+		isConnecting = true;
+		send();
+		while (SELDANOR.ManagerBase<SELDANOR.User>.isDone() == false)
+		{
+			yield return 0;
+		}
+		isConnecting = false;
+
+		Share.SERVER_CODE code = Share.SERVER_CODE.OK;
+		if (SELDANOR.ManagerBase<SELDANOR.User>.isError() == true || IsServerError() == true)
+		{
+			if (!IsServerResultError(out code))
+			{
+				code = IsWebError() ? Share.SERVER_CODE.CANT_CONNECTION : Share.SERVER_CODE.PROC_ERROR;
+			}
+		}
+		if (cb != null)
+		{
+			cb(code);
+		}
+	}
 }

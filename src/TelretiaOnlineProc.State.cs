@@ -6,7 +6,7 @@ using System.Collections.Generic;
 /// one-request-at-a-time flag, the error-dialog state, the new-item and friend counters, and the
 /// login flags that the title reads. Written from the callers.
 /// </summary>
-public partial class TelretiaOnlineProc
+public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineProc>
 {
 	//------------------------------------------------------------------
 	// One request at a time

@@ -63,7 +63,7 @@ public class TelretiaStory_Prologue : MonoBehaviour
 		// Advancing the index makes a later run of Start skip the story scenes.
 		SingletonMonoBehaviour<TelretiaStayProc>.Instance.m_nTlNextIndex++;
 		SingletonMonoBehaviour<TelretiaStayProc>.Instance.ChangeScene(TelretiaStayProc.SceneType.Battle, 1, null);
-		TelretiaOnlineProc.SendTutorialCheckPoint(TelretiaOnlineProc.TutorialCheckPoint.PrologueEnd);
+		TelretiaOnlineProc.SendTutorialCheckPoint(101);	// end of the prologue (tutorial 1)
 	}
 
 	private ScenarioScene scenarioScene;

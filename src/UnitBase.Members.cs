@@ -18,6 +18,33 @@ public partial class UnitBase : MonoBehaviour {
 	public Transform myTransform { get { return TransformComponent; } }
 	public Transform thisTransform { get { return TransformComponent; } }
 
+	public Transform qgr { get { return TransformComponent; } }
+
+	/// <summary>出現したウェーブの番号.</summary>
+	public int WaveNo;
+	public int nWave { get { return WaveNo; } set { WaveNo = value; } }
+	/// <summary>出現タイミング(ウェーブの中の出現の順番).</summary>
+	public int spawnTiming;
+	public int SpawnTiming { get { return spawnTiming; } set { spawnTiming = value; } }
+	/// <summary>倒された時に落とすアイテム.</summary>
+	public Share.DropItemData dropItemData;
+	/// <summary>出撃した部隊の番号(PvPの敵は部隊ごとに数える).</summary>
+	public int PlayerEntryIndex;
+	public int nTroopIndex { get { return PlayerEntryIndex; } set { PlayerEntryIndex = value; } }
+
+	/// <summary>プレイヤー側(PlayerNumber 0)か.</summary>
+	public bool IsPlayer() {
+		return PlayerNumber == 0;
+	}
+	/// <summary>敵側(PlayerNumber 1)か.</summary>
+	public bool IsEnemy() {
+		return PlayerNumber == 1;
+	}
+	/// <summary>戦場で動いているか(有効で生きている).</summary>
+	public bool IsActive() {
+		return enabled && gameObject.activeInHierarchy && IsDead() == false;
+	}
+
 	/// <summary>現在の位置.</summary>
 	public Vector3 Position { get { return TransformComponent.position; } }
 

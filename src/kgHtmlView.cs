@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using evrovel.unity;
 
 /// <summary>
 /// HTMLViewラッパークラス。
@@ -114,7 +115,7 @@ public class kgHtmlView : MonoBehaviour
 			}
 			
 			messageLabel.gameObject.SetActive(true);
-			messageLabel.oog = string.Format ("URL : {0}", URL);
+			messageLabel.text = string.Format ("URL : {0}", URL);
 			
 			// 成功用のメソッドが入ってたら動作させとく
 			if(finishAtHtmlHook != null)
@@ -168,7 +169,7 @@ public class kgHtmlView : MonoBehaviour
 	private Rect getScreenRect(UIWidget widget)
 	{
 		Transform widgetTransform = widget.transform;
-		Camera daddyCamera = UICamera.ࡰ;
+		Camera daddyCamera = UICamera.mainCamera;
 		
 		// ↖座標
 		Vector3 topScreenPoint = daddyCamera.WorldToScreenPoint(widgetTransform.position);
@@ -177,7 +178,7 @@ public class kgHtmlView : MonoBehaviour
 		float y = Screen.height - topScreenPoint.y;
 		
 		// ↘座標
-		Vector3 bottomPosition = new Vector3(widget.olw, widget.olx, 0);
+		Vector3 bottomPosition = new Vector3(widget.width, widget.height, 0);
 		Vector3 bottomScreenPoint = daddyCamera.WorldToScreenPoint(widgetTransform.TransformPoint(bottomPosition));
 		
 		// 可変で高さと横幅を出す

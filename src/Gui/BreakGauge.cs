@@ -26,7 +26,7 @@ namespace Gui
 		{
 			set
 			{
-				this._attackType.spriteName = GUI_SpriteName.Attack.GetAttackType(value);
+				this._attackType.spriteName = GUI_SpriteName.Instance.GetAttackType(value);
 			}
 		}
 
@@ -34,7 +34,7 @@ namespace Gui
 		{
 			set
 			{
-				this._attackType2.spriteName = GUI_SpriteName.Attack.GetAttackType(value);
+				this._attackType2.spriteName = GUI_SpriteName.Instance.GetAttackType(value);
 			}
 		}
 

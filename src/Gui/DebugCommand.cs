@@ -32,8 +32,8 @@ namespace Gui
 		/// </summary>
 		public void set(DebugMenu.CommandAttribute attribTag, DebugMenu.Command command)
 		{
-			mCommandClassLabel.text = attribTag.name;
-			mType = attribTag.type;
+			mCommandClassLabel.text = attribTag.title;
+			mType = attribTag.command;
 			mCommand = command;
 		}
 

@@ -111,8 +111,8 @@ namespace Gui {
 			// happens behind the faded screen.
 			townBFade.fadeout(0.2f, () => {
 				// ホームのUIを非表示
-				SingletonBase<Home>.Instance.m_town.homeMainContentsController.gameObject.SetActive(false);
-				SingletonBase<Home>.Instance.m_menu.menuPanel.gameObject.SetActive(false);
+				SingletonBase<Home>.Instance.homeMainUI.gameObject.SetActive(false);
+				SingletonBase<Home>.Instance.homeSubMenu.gameObject.SetActive(false);
 				
 				this.exploreSelect.StartSelect(this.exploreInfoData, exploreData);
 				
@@ -131,8 +131,8 @@ namespace Gui {
 		/// </summary>
 		public void Hide() {
 			// ホームのUIを表示
-			SingletonBase<Home>.Instance.m_town.homeMainContentsController.gameObject.SetActive(true);
-			SingletonBase<Home>.Instance.m_menu.menuPanel.gameObject.SetActive(true);
+			SingletonBase<Home>.Instance.homeMainUI.gameObject.SetActive(true);
+			SingletonBase<Home>.Instance.homeSubMenu.gameObject.SetActive(true);
 			
 			BackObserver.Instance.Pop();
 			

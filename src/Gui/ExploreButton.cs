@@ -83,6 +83,44 @@ namespace Gui {
 		[SerializeField]
 		private Transform helpCover;
 		
+		[SerializeField]
+		private UISprite backgroundSprite;
+		
+		[SerializeField]
+		private UISprite baseSprite;
+		
+		[SerializeField]
+		private UIWidget infoBg;
+		
+		[SerializeField]
+		private UIWidget[] infoBgRenderers;
+		
+		[SerializeField]
+		private UILabel descriptionLabel;
+		
+		[SerializeField]
+		private UILabel descriptionShadowLabel;
+		
+		[SerializeField]
+		private UILabel exploreNameLabel;
+		
+		[SerializeField]
+		private UILabel exploreInfoLabel;
+		
+		/// <summary>
+		/// The spot this button shows (the one last given to Set).
+		/// </summary>
+		public Share.ExploreListData exploreData {
+			get { return this.CurrentInfo; }
+		}
+		
+		/// <summary>
+		/// The whole exploring time of the spot, against which the progress bar is drawn.
+		/// </summary>
+		private System.TimeSpan dispExploreTime {
+			get { return this.ConsumeTimeSpan; }
+		}
+		
 		private System.Action infoWillHideCallback;
 		
 		private System.Action infoDidHideCallback;

@@ -88,6 +88,15 @@ namespace Gui {
 		}
 		
 		/// <summary>
+		/// The category now shown: its button cannot be pressed again until another is chosen.
+		/// </summary>
+		public bool Selected {
+			set {
+				this.baseButton.isEnabled = !value;
+			}
+		}
+		
+		/// <summary>
 		/// ボタンを押したとき
 		/// </summary>
 		public void OnClickExploreCategoryButton() {

@@ -20,7 +20,7 @@ namespace Gui {
 		private System.Action onCompleteCallback;
 		
 		private void Awake() {
-			this.backNotifier = new BackNotifier(OnTapBackKey);
+			this.backNotifier = new BackNotifier(OnTapBackKey, false);
 			EventDelegate.Set(acceptButton.onClick, new EventDelegate.Callback(this.OnClickAcceptButton));
 		}
 		

@@ -114,7 +114,7 @@ namespace Gui
 					if (err != Share.SERVER_EXPLORE_CODE.Success || code != Share.SERVER_CODE.SUCCESS) return;		// ← 通信エラーは何にもしない
 					this.helperTroopsData = hirBefList ?? new Share.ExploreHelperTroopsData[0];
 
-					this._ScrollView._MaxObjCount = this.helperTroopsData.Length;
+					this._ScrollView.ItemCount = this.helperTroopsData.Length;
 					this._ScrollView.notifyUpdate();
 
 					if (hirBefList == null || hirBefList.Length == 0)		// ← フレンドがいなければ条件不足でダメっていう処理をやる
@@ -253,7 +253,7 @@ namespace Gui
 			this.helperTroopsData = this.helperTroopsData
 				.OrdersBy(oInfo).ToArray();
 			
-			this._ScrollView._MaxObjCount = this.helperTroopsData.Length;
+			this._ScrollView.ItemCount = this.helperTroopsData.Length;
 			this._ScrollView.notifyUpdate();
 
 			this._kgScrollView.UpdatePosition();

@@ -328,7 +328,7 @@ namespace Gui {
 			var communicator = SingletonBase<GUI_ServerCommunicate>.Instance;
 			// Cleared in the callback whatever the result. The screen hides and calls back only on
 			// END plus SUCCESS, otherwise it stays open.
-			communicator.aliveAnimation = true;
+			communicator.show = true;
 
 			ShareExploreDB.pos.ApplyExplorePartyAsync( delegate( Share.SERVER_EXPLORE_CODE code1, Share.SERVER_CODE code2 ) {
 				SingletonBase<GUI_ServerCommunicate>.Instance.show = false;

@@ -39,10 +39,10 @@ namespace Gui {
 			// Assigned before base.Awake so the base setup sees the dummy object.
 			exploreParty = m_goDummy;
 			base.Awake();
-			partySlotFront.GetComponent<ExplorePartyConfirm>().onClickAcceptButton = OnClickAcceptButton;
-			partySlotSide.GetComponent<ExplorePartyConfirm>().onClickAcceptButton = OnClickAcceptButton;
-			partySlotFront.GetComponent<ExplorePartyConfirm>().onClickEditButton = OnClickEditButton;
-			partySlotSide.GetComponent<ExplorePartyConfirm>().onClickEditButton = OnClickEditButton;
+			partySlotFront.GetComponent<ExplorePartyConfirm>().OnClickAccept = OnClickAcceptButton;
+			partySlotSide.GetComponent<ExplorePartyConfirm>().OnClickAccept = OnClickAcceptButton;
+			partySlotFront.GetComponent<ExplorePartyConfirm>().OnClickEdit = OnClickEditButton;
+			partySlotSide.GetComponent<ExplorePartyConfirm>().OnClickEdit = OnClickEditButton;
 		}
 
 		public void Show(Share.ExploreListData data, Share.ExploreHelperTroopsData[] helperData) {

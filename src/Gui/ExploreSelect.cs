@@ -185,19 +185,19 @@ namespace Gui
 
 				ExploreCategoryButton button = exploreCategoryButtonList[i];
 				if( isNormal ){
-					button.categoryType = Share.EXPLORE_TYPE.NORMAL;
+					button.cateType = Share.EXPLORE_TYPE.NORMAL;
 				}
 				else if( i == eventCategoryIndex ){
-					button.categoryType = Share.EXPLORE_TYPE.SECRET;
+					button.cateType = Share.EXPLORE_TYPE.SECRET;
 				}
 				else if( i == supportCategoryIndex ){
-					button.categoryType = Share.EXPLORE_TYPE.HELP;
+					button.cateType = Share.EXPLORE_TYPE.HELP;
 				}
 				// One-based number for display; exploreListIndex keeps the zero-based position.
-				button.placeOfExploreIndex = i+1;
+				button.priority = i+1;
 				button.exploreListIndex = i;
-				button.isIncludeFinishedExplore = IsIncludeFinishedCategoryList( exploreList[i] );
-				button.isIncludeEvent = IsIncludeEventCategoryList( exploreList[i] );
+				button.isUnreadIconActive = IsIncludeFinishedCategoryList( exploreList[i] );
+				button.isUpdateIconActive = IsIncludeEventCategoryList( exploreList[i] );
 				button.gameObject.SetActive( true );
 			}
 
@@ -219,8 +219,8 @@ namespace Gui
 
 			// Assumes exploreList is not empty; with no explores at all, index 0 is out of range.
 			int exploreCount = exploreList[selectedCategoryIndex].Length;
-			if( exploreCount != scrollView.itemCount ){
-				scrollView.itemCount = exploreCount;
+			if( exploreCount != scrollView.ItemCount ){
+				scrollView.ItemCount = exploreCount;
 			}
 			scrollView.notifyUpdate();
 		}
@@ -337,7 +337,7 @@ namespace Gui
 		{
 			UIPanel panel = NGUITools.FindInParents<UIPanel>( widget.transform );
 			// Scrolls the panel so the tapped item, i rows down, comes to the top.
-			Vector3 moveDistance = Vector3.up * scrollView.itemSize.y * i;
+			Vector3 moveDistance = Vector3.up * scrollView.WidgetSize.y * i;
 
 			ExploreButton button = widget.GetComponent<ExploreButton>();
 			Share.ExploreListData currentExploreData = button.exploreData;
@@ -377,7 +377,7 @@ namespace Gui
 			}
 
 			// Scrolling stays off until the open button closes again.
-			scrollView.scrollRect.enabled = false;
+			scrollView.TouchEnabled = false;
 			SpringPanel.Begin( panel.gameObject, moveDistance, 16f );
 			FrameRate.Set(FPS.BEST);
 			OpenExploreButton( button );
@@ -402,7 +402,7 @@ namespace Gui
 					// 閉じた
 					FrameRate.Set(FPS.BASIC);
 					isScrolling = false;
-					scrollView.scrollRect.enabled = true;
+					scrollView.TouchEnabled = true;
 					_button.SetDepth(0);
 				}
 			);
@@ -436,7 +436,7 @@ namespace Gui
 			if( isScrolling ){
 				exploreButtonScrollView.UpdatePosition();
 
-				if( exploreButtonScrollView.isMovable == false ){
+				if( exploreButtonScrollView.shouldMoveVertically == false ){
 					exploreButtonScrollView.verticalScrollBar.value = 0;
 					exploreButtonScrollView.verticalScrollBar.ForceUpdate();
 					UpdateScroll();
@@ -498,8 +498,8 @@ namespace Gui
 			}
 
 			int exploreCount = exploreList[selectedCategoryIndex].Length;
-			if( exploreCount != scrollView.itemCount ){
-				scrollView.itemCount = exploreCount;
+			if( exploreCount != scrollView.ItemCount ){
+				scrollView.ItemCount = exploreCount;
 			}
 			scrollView.notifyUpdate();
 
@@ -507,7 +507,7 @@ namespace Gui
 
 			if( exploreType == Share.EXPLORE_TYPE.NORMAL ){
 				// One 49-unit star per difficulty level, e.g. difficulty 3 gives 147.
-				searchDiffSprite.spriteWidth = 49 * exploreData.categoryDataList[selectedCategoryIndex].Difficulty;
+				searchDiffSprite.width = 49 * exploreData.ExploreLists[selectedCategoryIndex].Difficulty;
 			}
 
 			bool isDifficulty = exploreType == Share.EXPLORE_TYPE.NORMAL;

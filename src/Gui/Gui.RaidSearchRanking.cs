@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using evrovel.unity;
 
 namespace Gui
 {
@@ -85,7 +86,7 @@ namespace Gui
 		/// </summary>
 		public float selectionPercent
 		{
-			get { return scrollRanking.value; }
+			get { return scrollRanking.ScrollValue; }
 		}
 
 		public void set(Share.RaidRankingFilter[] select, float scrollPer)
@@ -94,7 +95,7 @@ namespace Gui
 
 			// itemCount must match content length, since the widget callback indexes content
 			// directly.
-			scrollRanking.itemCount = select.Length;
+			scrollRanking.ItemCount = select.Length;
 			// The stored position is applied only when the picker opens, not here.
 			selectionScrollPoint = scrollPer;
 		}

@@ -30,8 +30,8 @@ namespace Gui
 				troopsDataSet_ = value;
 				// Reads one entry per lamp part, so the array must hold at least as many entries
 				// as there are lamp parts.
-				foreach ( var i in Enumerable.Range ( 0, rotTroops.HomeLampPart.Length ) ) {
-					rotTroops.HomeLampPart[i].updateImg ( TroopsDataSet[i] );
+				foreach ( var i in Enumerable.Range ( 0, rotTroops.images.Length ) ) {
+					rotTroops.images[i].updateImg ( TroopsDataSet[i] );
 				}
 				rotTroops.updateCenterTroops ( true );
 			}
@@ -43,7 +43,7 @@ namespace Gui
 		}
 
 		public void updateTroopsDataSet () {
-			TroopsDataSet = ShareTroopsDB.getInstance ().GetHomeBackTroops();
+			TroopsDataSet = ShareTroopsDB.Instance.GetHomeBackTroops();
 		}
 
 		protected override void Awake () {
@@ -54,13 +54,13 @@ namespace Gui
 		IEnumerator Start(){
 
 			// Waits for the icon atlas, because the troop images drawn by the setter depend on it.
-			while ( SingletonBase<GUI_TroopsIconAtlasMgr>.getInstance().bInitialized == false ) {
+			while ( SingletonBase<GUI_TroopsIconAtlasMgr>.getInstance().isTextureReady == false ) {
 				yield return null;
 			}
 
 			updateTroopsDataSet ();
 			
-			rotTroops.nowPosCnt = ShareHome.LoadTroopsPosition ();
+			rotTroops.activeTroopsIndex = ShareHome.LoadTroopsPosition ();
 		}
 
 		void OnDestroy () {

@@ -183,10 +183,10 @@ public class HomeBonus : MonoBehaviour {
 
 			// Suppresses the communication overlay for this request and restores it in the
 			// callback.
-			GUI_ServerCommunicate.getInstance ().isSkipAll = true;
+			GUI_ServerCommunicate.getInstance ().show = true;
 			
 			ShareHome.shareService.ExecBonusAsync ( bw => {
-				GUI_ServerCommunicate.getInstance ().isSkipAll = false;
+				GUI_ServerCommunicate.getInstance ().show = false;
 				button.gameObject.SetActive ( false );
 				setBonusData ( bw );
 			});
@@ -222,12 +222,12 @@ public class HomeBonus : MonoBehaviour {
 
 		while ( true ) {
 
-			if ( bonus.stopTime < ShareTime.Now () ) {
+			if ( bonus.stopTime < ShareTime.Now ) {
 				timeOut ();
 				break;
 			}
 
-			var left = bonus.stopTime - ShareTime.Now ();
+			var left = bonus.stopTime - ShareTime.Now;
 			// Days are not counted, so a remainder of a day or more shows only its hours part.
 			var min = left.Hours * 60 + left.Minutes;
 			var sec = left.Seconds;

@@ -32,10 +32,10 @@ public class HomeBtSub : MonoBehaviour {
 
 	public bool IsButtonLocked {
 		get {
-			return this.GetComponent <GUI_BasicButtonAnimation>().IsButtonLocked;
+			return !this.GetComponent <GUI_BasicButtonAnimation>().isEnabled;
 		}
 		set {
-			this.GetComponent <GUI_BasicButtonAnimation>().IsButtonLocked = value;
+			this.GetComponent <GUI_BasicButtonAnimation>().isEnabled = !value;
 		}
 	}
 

@@ -133,7 +133,7 @@ public class HomeBtSubWithTimeProc : HomeBtSub {
 
 	public void setTimeInfo ( DateTime CompTime, TimeSpan ProcTime ) {
 		
-		var nowTime = ShareTime.Now();
+		var nowTime = ShareTime.Now;
 		var wholeTimeLeft = CompTime - nowTime;
 		// Remaining time is floored at zero so the label never goes negative.
 		if ( wholeTimeLeft < TimeSpan.Zero ) {

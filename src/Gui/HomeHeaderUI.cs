@@ -106,11 +106,11 @@ namespace Gui
             labelMedal.color = player.medal < 999999 ? Color.white : Color.red;
 
             // Points above the castle maximum are allowed and shown in cyan instead of white.
-            Color colorPoint = player.castlePoint <= castle.maxPoint ? Color.white : Color.cyan;
-            labelCastlePoint.text = string.Format( "{0}{1}[-]/{2}", Utils.UILabelColorText( colorPoint ), player.castlePoint, castle.maxPoint );
+            Color colorPoint = player.castlePoint <= castle.MaxWspirit ? Color.white : Color.cyan;
+            labelCastlePoint.text = string.Format( "{0}{1}[-]/{2}", Utils.UILabelColorText( colorPoint ), player.castlePoint, castle.MaxWspirit );
             // The fill is clamped because points can exceed the maximum, e.g. 150/100 still shows
             // a full bar. A zero maxPoint gives infinity or NaN here before clamping.
-            progressBarCastlePoint.value = Mathf.Clamp( (float)player.castlePoint / castle.maxPoint, 0.0f, 1.0f );
+            progressBarCastlePoint.value = Mathf.Clamp( (float)player.castlePoint / castle.MaxWspirit, 0.0f, 1.0f );
         }
 
         void observeEvt()
@@ -155,15 +155,15 @@ namespace Gui
                 CastleData castle = ShareFactoryDB.Instance.GetCastleData();
                 // Once the castle reaches the top rank, the fill is forced full and the label
                 // turns red, because there is no next threshold left to show.
-                bool isMaxLevel = ShareFactoryDB.Instance.GetMaxCastleRank() <= castle.rank;
+                bool isMaxLevel = ShareFactoryDB.Instance.GetMaxCastleRank() <= castle.Rank;
 
-                label.text  = castle.rank.ToString();
+                label.text  = castle.Rank.ToString();
                 label.color = isMaxLevel ? Color.red : Color.white;
-                frame.fillAmount = isMaxLevel ? 1.0f : castle.percent;
+                frame.fillAmount = isMaxLevel ? 1.0f : castle.FameRate;
 
                 if ( isMaxLevel == false )
                 {
-                    nextInfo.text = string.Format( "{0:#,###0}/{1:#,###0}", castle.popularity, castle.nextPopularity );
+                    nextInfo.text = string.Format( "{0:#,###0}/{1:#,###0}", castle.Fame, castle.NextFame );
                 }
                 else
                 {

@@ -113,7 +113,7 @@ namespace Gui
         /// </summary>
         public void setInfoLabel( string balloonInfo )
         {
-            balloon.infoText = balloonInfo;
+            balloon.text = balloonInfo;
         }
 
         /// <summary>

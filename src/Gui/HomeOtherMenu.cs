@@ -38,7 +38,7 @@ namespace Gui
 			// Built lazily on first lookup because Awake calls this before any other setup.
 			// ToDictionary throws if two buttons share a fieldName.
 			if (keyToButtons == null) {
-				keyToButtons = grid.GetComponentsInChildren<HomeBtSub>(true).ToDictionary(a => a.fieldName, a => a);
+				keyToButtons = grid.GetComponentsInChildren<HomeBtSub>(true).ToDictionary(a => a.HomeButtonType, a => a);
 			}
 			HomeBtSub btsub;
 			// Returns null for a type with no button in the grid, so callers must check for null.
@@ -50,7 +50,7 @@ namespace Gui
 		{
 			HomeBtSub button = getButton(key);
 			if (button != null) {
-				button.batch = value;
+				button.ReceivedNum = value;
 			}
 		}
 
@@ -142,7 +142,7 @@ namespace Gui
 		{
 			GUI_TownB_MainContentController contetnCtrl = SingletonBase<GUI_TownB_MainContentController>.instance;
 			GUI_TownB_AlertBasic basicAlert = SingletonBase<GUI_TownB_AlertWindowEx> .instance.alerts.basic;
-			switch (sender.fieldName) {
+			switch (sender.HomeButtonType) {
 			// Any button type without its own case gets a not-implemented notice.
 			default:
 				basicAlert.show("未実装", "まだ実装されていない機能です。", null);
@@ -162,14 +162,14 @@ namespace Gui
 			case HomeButtonType.copyright:
 			case HomeButtonType.credit:
 			case HomeButtonType.help:
-				HomeButtonAttribute attr = HomeButtonAttribute.GetAttr(sender.fieldName);
-				string url = SingletonBase<Home>.instance.GetUrl(sender.fieldName);
-				SingletonBase<GUI_TownB_FullHtmlWindow> .instance.show(attr.title, url, null);
+				HomeButtonAttribute attr = HomeButtonAttribute.GetAttr(sender.HomeButtonType);
+				string url = SingletonBase<Home>.instance.GetUrl(sender.HomeButtonType);
+				SingletonBase<GUI_TownB_FullHtmlWindow> .instance.show(attr.Name, url, null);
 				break;
 			case HomeButtonType.terms:
 			case HomeButtonType.contact:
 			case HomeButtonType.recommend:
-				externalBrowser(sender.fieldName);
+				externalBrowser(sender.HomeButtonType);
 				break;
 			case HomeButtonType.achievement:
 				// Initialises synchronously on first use before the UI is shown.

@@ -61,7 +61,7 @@ namespace Gui
 				troopsAngle = value * 360 / TROOP_NUM;
 				rotTroop();
 				Share.TroopsData trData = troopsImg[centerTroopsIndex].troops;
-				SingletonBase<Home>.instance.uiData.formCtrl.setData(trData);
+				SingletonBase<Home>.instance.homeMainUI.baTroopsInfo.setData(trData);
 
 				for (int i = 0; i < troopsImg.Length; ++i) {
 					troopsImg[i].showEffect(i == centerTroopsIndex);
@@ -125,7 +125,7 @@ namespace Gui
 			}
 			centerTroopsIndex = curDiv;
 			Share.TroopsData trData = troopsImg[centerTroopsIndex].troops;
-			SingletonBase<Home>.instance.uiData.formCtrl.setData(trData);
+			SingletonBase<Home>.instance.homeMainUI.baTroopsInfo.setData(trData);
 		}
 
 		#region MonoBehaviour method

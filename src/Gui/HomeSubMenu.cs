@@ -45,7 +45,7 @@ namespace Gui
 						CrystalGrid.GetComponentsInChildren<HomeBtSub>(true)
 						)
 						.Distinct()
-						.GroupBy(sub => sub.ࢮ)
+						.GroupBy(sub => sub.HomeButtonType)
 						.ToDictionary(
 							group => group.Key,
 							group => group.ToArray()
@@ -59,7 +59,7 @@ namespace Gui
 		{
 			// The same field takes stdWidth (500) here and crystalHeight (350) in
 			// showCrystalPlant, so each grid gets its own background size.
-			bgParts.olx = stdWidth;
+			bgParts.height = stdWidth;
 			gameObject.SetActive(true);
 
 			TroopsGrid.gameObject.SetActive(true);
@@ -68,7 +68,7 @@ namespace Gui
 
 		public void showCrystalPlant()
 		{
-			bgParts.olx = crystalHeight;
+			bgParts.height = crystalHeight;
 			gameObject.SetActive(true);
 
 			CrystalGrid.gameObject.SetActive(true);
@@ -104,7 +104,7 @@ namespace Gui
 
 			foreach (var item in target)
 			{
-				item.qyo = value;
+				item.ReceivedNum = value;
 			}
 		}
 
@@ -140,7 +140,7 @@ namespace Gui
 			// and then hide.
 			_backNtf = new BackNotifier(() =>
 			{
-				ShareAction.ࡅ.GameAction(Share.ACTION.CLOSE, null);
+				ShareAction.Instance.GameAction(Share.ACTION.CLOSE, null);
 				hide();
 			},
 			false,
@@ -148,13 +148,13 @@ namespace Gui
 
 			UIEventListener.Get(closeButton.gameObject).onClick += (go) =>
 			{
-				ShareAction.ࡅ.GameAction(Share.ACTION.CLOSE, null);
+				ShareAction.Instance.GameAction(Share.ACTION.CLOSE, null);
 				hide();
 			};
 
 			UIEventListener.Get(bgButton.gameObject).onClick += (go) =>
 			{
-				ShareAction.ࡅ.GameAction(Share.ACTION.CLOSE, null);
+				ShareAction.Instance.GameAction(Share.ACTION.CLOSE, null);
 				hide();
 			};
 
@@ -177,12 +177,12 @@ namespace Gui
 		{
 			var sub = go.GetComponent<HomeBtSub>();
 			var mainCtrl = SingletonBase<GUI_TownB_MainContentController>.rbp;
-			switch (sub.ࢮ)
+			switch (sub.HomeButtonType)
 			{
 				case HomeButtonType.editParty:
 					{
 						var editParty = mainCtrl.getContents<GUI_TownB_EditParty>();
-						editParty.show(ShareFactoryDB.ࡨ.GetCastleData().pqj, false);
+						editParty.show(ShareFactoryDB.Instance.GetCastleData().pqj, false);
 					}
 					break;
 

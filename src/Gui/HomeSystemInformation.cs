@@ -38,10 +38,10 @@ namespace Gui
 			private set
 			{
 				_connectType = value;
-				tNetworkIcon.ࡿ = GUI_SpriteName.ࢼ.GetNetworkIcon(value);
+				tNetworkIcon.spriteName = GUI_SpriteName.Instance.GetNetworkIcon(value);
 				// A network type of 0 is shown in the out-of-area colour; any other value uses the
 				// normal network colour.
-				tNetworkIcon.ࢫ = value == 0 ? colorInfo.outOfArea : colorInfo.network;
+				tNetworkIcon.color = value == 0 ? colorInfo.outOfArea : colorInfo.network;
 			}
 		}
 
@@ -52,12 +52,12 @@ namespace Gui
 		public int qzj
 		{
 			// Rounds down, so a stored fill of 0.456 reads back as 45.
-			get { return (int)(gBatteryGage.ࢹ * 100f); }
+			get { return (int)(gBatteryGage.fillAmount * 100f); }
 			private set
 			{
 				// The level is clamped to 0..100 and stored as a 0..1 fill, so 45 becomes 0.45.
 				value = Mathf.Clamp(value, 0, 100);
-				gBatteryGage.ࢹ = value / 100f;
+				gBatteryGage.fillAmount = value / 100f;
 
 				var c = Color.white;
 				// With the defaults, 0..10 uses battery3, 11..30 uses battery2 and 31..100 uses
@@ -76,10 +76,10 @@ namespace Gui
 					c = colorInfo.battery1;
 				}
 
-				gBatteryGage.ࢫ = c;
+				gBatteryGage.color = c;
 				// The parent sprite is tinted the same colour, so the gauge needs a UISprite on
 				// its parent.
-				gBatteryGage.transform.parent.GetComponent<UISprite>().ࢫ = c;
+				gBatteryGage.transform.parent.GetComponent<UISprite>().color = c;
 			}
 		}
 
@@ -97,7 +97,7 @@ namespace Gui
 			while (true)
 			{
 				var now = DateTime.Now;
-				timeText.oog = string.Format("{0:D2}:{1:D2}", now.Hour, now.Minute);
+				timeText.text = string.Format("{0:D2}:{1:D2}", now.Hour, now.Minute);
 
 				ࢮ = SELDANOR.Common.GetNetworkType();
 

@@ -37,10 +37,10 @@ namespace Gui
 		}
 
 		private Share.TroopsData _troopsData;
-		public Share.TroopsData ࡓ { get { return _troopsData; } private set { _troopsData = value; } }
+		public Share.TroopsData troops { get { return _troopsData; } private set { _troopsData = value; } }
 
 		private bool _onTouched;
-		public bool ࢺ
+		public bool pressed
 		{
 			get
 			{
@@ -50,7 +50,7 @@ namespace Gui
 			{
 				// With no unit data, touching is always reported as false and there is no scale
 				// effect.
-				if (ࡓ == null)
+				if (troops == null)
 				{
 					_onTouched = false;
 					return;
@@ -100,7 +100,7 @@ namespace Gui
 
 		public void updateImg(Share.TroopsData data)
 		{
-			ࡓ = data;
+			troops = data;
 			// Null data maps to id 0, which clears the picture.
 			updateImg(data == null ? 0 : data.ࢪ.ࢂ);
 		}

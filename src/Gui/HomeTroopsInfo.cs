@@ -70,7 +70,7 @@ namespace Gui
 					color = Pallet.rae;
 				}
 
-				levelText.oog = string.Format(
+				levelText.text = string.Format(
 					"Lv.{0}{1}[-]",
 					evrovel.unity.Utils.UILabelColorText(color),
 					levelStr
@@ -80,8 +80,8 @@ namespace Gui
 				attributeIcon.ࡿ = GUI_SpriteName.ࢼ.GetAttackType(info.qcg.ࠊ);
 				elementIcon.ࡿ = GUI_SpriteName.ࢼ.GetElementType(info.qcg.qcp);
 
-				nameText.oog = info.ࢢ.qcv;
-				costText.oog = info.ࢢ.ࣃ;
+				nameText.text = info.ࢢ.qcv;
+				costText.text = info.ࢢ.ࣃ;
 
 				nameText.UpdateAnchors();
 
@@ -90,9 +90,9 @@ namespace Gui
 				var rarity = info.qcg.qcm;
 				// The gauge is one sprite width per rarity step: rarity 2 on a 20px sprite gives
 				// 60px.
-				rarityGage.olw = ((int)rarity + 1) * width;
+				rarityGage.width = ((int)rarity + 1) * width;
 
-				var growth = ShareTroopsDB.ࡉ.GetEvolutionTroopsFinalRarity(info.qcg.ࢂ);
+				var growth = ShareTroopsDB.Instance.GetEvolutionTroopsFinalRarity(info.qcg.ࢂ);
 				// The ceiling gauge extends by the steps left to the final evolution rarity, or
 				// zero at the final rarity.
 				ceilingGage.rightAnchor.absolute = ((int)growth - (int)rarity) * width;
@@ -375,7 +375,7 @@ namespace Gui
 			defParam.reset();
 			athParam.reset();
 			speParam.reset();
-			speAttackParam.oog = "--";
+			speAttackParam.text = "--";
 		}
 
 		private void updateParameter()
@@ -391,13 +391,13 @@ namespace Gui
 			// A special attack with a zero field or no info is shown as "--".
 			if (sInfo == null || sInfo.qbd == 0)
 			{
-				speAttackParam.oog = "--";
+				speAttackParam.text = "--";
 			}
 			else
 			{
 				var color = qzn.qcc ? Pallet.ࡇ : Color.white;
 				var ativeColor = evrovel.unity.Utils.UILabelColorText(color);
-				speAttackParam.oog = string.Format("{0}{1}[-]({2})", ativeColor, qzn.ࢇ, qzn.ࠁ);
+				speAttackParam.text = string.Format("{0}{1}[-]({2})", ativeColor, qzn.ࢇ, qzn.ࠁ);
 			}
 		}
 

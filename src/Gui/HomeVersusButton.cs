@@ -44,10 +44,13 @@ namespace Gui
 		#endregion
 
 		#region アクティブ状態
-		public override bool isActive {
-			get { return base.isActive; }
+		// The base medal counter has no active state, so the button keeps its own.
+		private bool m_isActive;
+		public bool isLocalLocked;
+		public bool isActive {
+			get { return m_isActive; }
 			protected set {
-				base.isActive = value;
+				m_isActive = value;
 				// Inactive lowers the body by 34 local units; the move is instant unless
 				// isLocalLocked.
 				var y = (value)? 0 : 34;

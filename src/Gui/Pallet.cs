@@ -7,6 +7,18 @@ namespace Gui
 		/// <summary>
 		/// Same colour as MasterNameColorFor.
 		/// </summary>
+		// Plain colours for the texts and icons that the screens tint by state.
+		public static Color white { get { return Color.white; } }
+		public static Color whiteWithAplha { get { return new Color(1f, 1f, 1f, 0.5f); } }
+		public static Color greenL55 { get { return new Color32(26, 255, 26, 255); } }
+		public static Color COLOR_DEFAULT { get { return Color.white; } }
+		public static Color COLOR_DISABLE { get { return Color.gray; } }
+		public static Color OpenedSkill { get { return Color.white; } }
+		public static Color NotOpenedSkillBackground { get { return Color.gray; } }
+		public static Color コンフィグ用ON { get { return Color.white; } }
+		public static Color コンフィグ用OFF { get { return Color.gray; } }
+		public static Color ソートグラフ表示用時に上に表示する界王星左肩のマーク { get { return Color.yellow; } }
+
 		public static Color MasterNameColor
 		{
 			get { return MasterNameColorFor; }

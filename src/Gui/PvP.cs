@@ -61,7 +61,7 @@ namespace Gui
 		/// </summary>
 		public HomeBtSub getButton(HomeButtonType type)
 		{
-			return homeBtSubs.FirstOrDefault(ba=>ba.type == type);
+			return homeBtSubs.FirstOrDefault(ba=>ba.HomeButtonType == type);
 		}
 
 		/// <summary>
@@ -227,7 +227,7 @@ namespace Gui
 				var root = SingletonBase<GUI_TownB_MainContentController>.I;
 				UIEventListener.Get(btn.gameObject).onClick += delegate (GameObject go) 
 				{
-					switch(btn.type)
+					switch(btn.HomeButtonType)
 					{
 					case HomeButtonType.pvpHistory://対戦履歴
 						root.getContents<GUI_TownB_Versus_History>().showHistory();

@@ -40,7 +40,7 @@ namespace Gui
 			selectInfo = info;
 			_partyTroopsUids = info.ࡡ.GetTroopsUids();
 			_placedViews = new GUI_TownB_UnitSimpleView[_partyTroopsUids.Length];
-			CastleData castleData = ShareFactoryDB.ࡨ.GetCastleData();
+			CastleData castleData = ShareFactoryDB.Instance.GetCastleData();
 			MaxCost = castleData.pqk;
 			UsedCost = info.ࡡ.GetCost(info.ࡦ);
 			// A leader uid of 0 means the party has no leader yet, which makes slot 0 unremovable

@@ -21,19 +21,19 @@ namespace Gui
 		#region property
 		public string iconSpriteName{
 			get {
-				return _icon.ࡿ;
+				return _icon.spriteName;
 			}
 			set {
-				_icon.ࡿ = value;
+				_icon.spriteName = value;
 			}
 		}
 
 		public string topText{
 			get {
-				return _topLabel.oog;
+				return _topLabel.text;
 			}
 			set {
-				_topLabel.oog = value;
+				_topLabel.text = value;
 			}
 		}
 
@@ -47,7 +47,7 @@ namespace Gui
 		#region IHomeInformation
 		public void setInfoLabel(string text)
 		{			
-			_bottomLabel.oog = text;
+			_bottomLabel.text = text;
 			// The label background shows only when there is text; null or empty hides it.
 			_bottomBg.gameObject.SetActive(!string.IsNullOrEmpty(text));
 		}

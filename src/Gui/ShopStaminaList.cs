@@ -37,7 +37,7 @@ namespace Gui
 			// 変換アイテムを作る
 			var ticketItems = _itemDataSetCache
 				// チケットNoアイテムを持っているか確認
-				.Where(item => ((item.qam != -1) && ShareItemDB.ࡍ.HasTicketByTicketNo(item.qam)))
+				.Where(item => ((item.qam != -1) && ShareItemDB.Instance.HasTicketByTicketNo(item.qam)))
 				// チケット変換後のクローン作成
 				.Select(item => item.clone(Share.BUY_TYPE.TICKET));
 
@@ -45,7 +45,7 @@ namespace Gui
 			m_StaminaDataSet = ticketItems.Concat(_itemDataSetCache).ToArray();
 
 			// スタミナ数
-			SharePlayerData playerData = SharePlayerDB.ࠄ.GetPlayerData();
+			SharePlayerData playerData = SharePlayerDB.Instance.GetPlayerData();
 			// The cap of 999 is the same as the pre check in selectedItem.
 			m_Stamina		= playerData.ࡴ;
 			m_StaminaMax	= 999;
@@ -67,14 +67,14 @@ namespace Gui
 		{
 			var staminaData = m_StaminaDataSet[index];
 
-			SharePlayerData playerData = SharePlayerDB.ࠄ.GetPlayerData();
-			int rateStamina = ShareShop.qaj.GetStaminaNumByRate(staminaData.ࡡ);
+			SharePlayerData playerData = SharePlayerDB.Instance.GetPlayerData();
+			int rateStamina = ShareShop.Instance.GetStaminaNumByRate(staminaData.ࡡ);
 			// Checked on the client before confirming, for example 990 owned plus a 20 stamina
 			// item gives 1010, over 999, so the over limit alert is shown without asking the
 			// server.
 			if (999 < (playerData.ࡴ + rateStamina)) {
 				// スタミナ最大値を超えた場合
-				GUI_TownB_AlertBasic alert = SingletonBase<GUI_TownB_AlertWindowEx>.rbp.qmi.ࢰ;
+				GUI_TownB_AlertBasic alert = SingletonBase<GUI_TownB_AlertWindowEx>.rbp.alerts.basic;
 				alert.showShopError(Share.SERVER_SHOP_CODE.BUY_STAMINA_OVER);
 				// The list still refreshes after the alert so rows show current stamina.
 				onComplete.Invoke();
@@ -82,19 +82,19 @@ namespace Gui
 			}
 
 			// 再度購入確認する
-			GUI_TownB_AlertConfirmBuy confirm = SingletonBase<GUI_TownB_AlertWindowEx>.rbp.qmi.ࢦ;
+			GUI_TownB_AlertConfirmBuy confirm = SingletonBase<GUI_TownB_AlertWindowEx>.rbp.alerts.confirmBuy;
 			confirm.show(staminaData, Share.SHOP_TYPE.STAMINA, () =>
 			{
 				SingletonBase<GUI_ServerCommunicate>.rbp.show = true;
-				ShareShop.qaj.BuyStaminaAsync(staminaData, (shopCode, serverCode) =>
+				ShareShop.Instance.BuyStaminaAsync(staminaData, (shopCode, serverCode) =>
 				{
 					SingletonBase<GUI_ServerCommunicate>.rbp.show = false;
 
 					// エラーがあったら表示
 					if (shopCode != Share.SERVER_SHOP_CODE.NONE || serverCode != Share.SERVER_CODE.NONE) {
-						ShareAction.ࡅ.GameAction(Share.ACTION.TAP);
+						ShareAction.Instance.GameAction(Share.ACTION.TAP);
 
-						GUI_TownB_AlertBasic alert = SingletonBase<GUI_TownB_AlertWindowEx>.rbp.qmi.ࢰ;
+						GUI_TownB_AlertBasic alert = SingletonBase<GUI_TownB_AlertWindowEx>.rbp.alerts.basic;
 						// The server can still reject as over limit; that alert refreshes at once,
 						// other errors refresh when closed.
 						if (shopCode == Share.SERVER_SHOP_CODE.BUY_STAMINA_OVER) {
@@ -110,7 +110,7 @@ namespace Gui
 						return;
 					}
 
-					ShareAction.ࡅ.GameAction(Share.ACTION.BUY);
+					ShareAction.Instance.GameAction(Share.ACTION.BUY);
 
 					// アイテム購入後、サーバとのやり取りで、リストの表示更新
 					onComplete.Invoke();

@@ -8,7 +8,7 @@ namespace SELDANOR
 	/// Base of the server-answer wrappers: holds one decoded JSON object (a Dictionary of
 	/// string to object, numbers as long or double, arrays as List of object) and reads typed
 	/// values from it. The subclasses name the held dictionary dvd, dictionary, _dictionary,
-	/// hash, dic or node: all of them are this one object.
+	/// hash, dic, node or plainDictionary: all of them are this one object.
 	/// A missing key or a null value reads as 0, false, null or an empty string's null.
 	/// The static readers take a path: keys joined by '/' walk into nested objects.
 	/// </summary>
@@ -31,6 +31,7 @@ namespace SELDANOR
 		protected Dictionary<string, object> hash { get { return m_dictionary; } set { m_dictionary = value; } }
 		protected Dictionary<string, object> dic { get { return m_dictionary; } set { m_dictionary = value; } }
 		protected Dictionary<string, object> node { get { return m_dictionary; } set { m_dictionary = value; } }
+		protected Dictionary<string, object> plainDictionary { get { return m_dictionary; } set { m_dictionary = value; } }
 
 		public Dictionary<string, object> getDictionary()
 		{

@@ -27,7 +27,7 @@ namespace SELDANOR
 			// reads numbers.
 			this.dictionary = new Dictionary<string, object>
 			{
-				{"waveListCnt", (long)data.waveNum},
+				{"waveListCnt", (long)data.listCnt},
 				{"waveList", getList(data.getDictionary (),"list")}
 			};
 			//DBから取得のデータでwaveListCntが3以外の時は3を設定し、リスト型の値がnullのモデルデータを代入する

@@ -45,10 +45,10 @@ namespace Share
 		private string	m_FriendCode	= null;
 
 		[SerializeField]
-		private AREA	m_CastleSize	= null;
+		private AREA	m_CastleSize	= AREA.NONE;
 
 		[SerializeField]
-		private AREA	m_ShopSize 		= null;
+		private AREA	m_ShopSize 		= AREA.NONE;
 
 		private long	m_CrystalMax		= 0;
 

@@ -39,6 +39,9 @@ namespace Share
 		public int	No				{ get { return m_castleWallNo; } }
 		public int	VisibleNo		{ get { return m_castleWallNo + 1; } }
 		public int	GuardianNo		{ get { return m_guardianNo; } set { m_guardianNo = value; } }
+		// The callers read the wall's index, guardian and leader slot under these names too.
+		public int	WallIndex		{ get { return m_castleWallNo; } }
+		public int	GuardianUid		{ get { return m_guardianNo; } set { m_guardianNo = value; } }
 		/// <summary>
 		/// Only a positive number makes this a guardian wall. The troop accessors then return null,
 		/// 0 or -1 instead of slot contents.
@@ -71,6 +74,7 @@ namespace Share
 				m_slotLeaderIndex = value;
 			}
 		}
+		public int	LeaderIndex		{ get { return SlotLeaderIndex; } set { SlotLeaderIndex = value; } }
 		[System.Obsolete( "Use DefenseInformation.GetCastleWallAdditionHp instead." )]
 		public int	HpLevelUpNum	{ get { return m_hpLevelUpNum; } }
 

@@ -1,6 +1,64 @@
+using System;
+
 namespace Share
 {
+	/// <summary>A friend (or a friend request): the player, last login and the leader troop shown for them.</summary>
+	[Serializable]
 	public class FriendData
 	{
+		[UnityEngine.SerializeField] int m_userId;
+		[UnityEngine.SerializeField] string m_name;
+		[UnityEngine.SerializeField] int m_level;
+		[UnityEngine.SerializeField] long m_loginTimeTicks;
+		[UnityEngine.SerializeField] int m_troopsId;
+		[UnityEngine.SerializeField] int m_troopsLevel;
+		[UnityEngine.SerializeField] int m_skillLevel;
+		[UnityEngine.SerializeField] int m_costumeId;
+		[UnityEngine.SerializeField] bool m_isNew;
+		[UnityEngine.SerializeField] int m_weaponId;
+
+		public FriendData(int userId, string name, int level, DateTime loginTime, int troopsId, int troopsLevel, int skillLevel, int costumeId, bool isNew, int weaponId)
+		{
+			m_userId = userId;
+			m_name = name;
+			m_level = level;
+			m_loginTimeTicks = loginTime.Ticks;
+			m_troopsId = troopsId;
+			m_troopsLevel = troopsLevel;
+			m_skillLevel = skillLevel;
+			m_costumeId = costumeId;
+			m_isNew = isNew;
+			m_weaponId = weaponId;
+		}
+
+		public int userId { get { return m_userId; } }
+		public int UserID { get { return m_userId; } }
+		public int _fid { get { return m_userId; } }
+		public string Name { get { return m_name; } }
+		public int Level { get { return m_level; } }
+		public DateTime LogInTime { get { return new DateTime(m_loginTimeTicks); } }
+		public DateTime _lastDate { get { return LogInTime; } }
+		public int TroopsId { get { return m_troopsId; } }
+		public int TroopsLevel { get { return m_troopsLevel; } }
+		public int SkillLevel { get { return m_skillLevel; } }
+		public int CostumeId { get { return m_costumeId; } }
+		public bool IsNew { get { return m_isNew; } }
+		public int WeaponId { get { return m_weaponId; } }
+
+		/// <summary>the friend's leader troop (null for an unknown kind)</summary>
+		public TroopsData FriendTroops
+		{
+			get
+			{
+				TroopsData data = ShareTroopsDB.Instance.GetTroopsLevel1DataByNo(m_troopsId);
+				if (data != null)
+				{
+					data.Level = m_troopsLevel;
+					data.SkillLevel = m_skillLevel;
+					data.EquipWeapon(m_weaponId);
+				}
+				return data;
+			}
+		}
 	}
 }

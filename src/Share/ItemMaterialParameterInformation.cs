@@ -75,6 +75,16 @@ namespace Share
 		/// <summary>アイテムタイプ</summary>
 		public ITEM_TYPE ItemType { get { return this._itemType; } }
 		public EVOLUTION_MATERIAL_TYPE EvolutionType { get { return this._evolutionType; } }
+		// The callers read the material's number, rarity, name and type under these names too.
+		public int materialNo { get { return this._noMaterial; } }
+		public int MaterialNo { get { return this._noMaterial; } }
+		public int MaterialID { get { return this._noMaterial; } }
+		public int No { get { return this._noMaterial; } }
+		public int no { get { return this._noMaterial; } }
+		public RARITY rarity { get { return this._rarity; } }
+		public string name { get { return this._name; } }
+		public string itemName { get { return this._name; } }
+		public ITEM_TYPE itemType { get { return this._itemType; } }
 		public string BonusDesc { get { return this._BonusDesc; } }
 	}
 }

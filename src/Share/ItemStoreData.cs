@@ -19,8 +19,7 @@ namespace Share
 		private int amount;
 		[SerializeField]
 		private ITEM_TYPE itemType;
-		[SerializeField]
-		private int itemNo;
+		public int itemNo { get { return this.noItemStore; } }
 		[SerializeField]
 		private int crystalNo;
 
@@ -54,6 +53,11 @@ namespace Share
 		public int NoItemStore { get { return this.noItemStore; } }
 		public int Amount { get { return this.amount; } }
 		public ITEM_TYPE ItemType { get { return this.itemType; } }
+		// The callers read the item's number and amount under these names too.
+		public int ItemNo { get { return this.noItemStore; } }
+		public int num { get { return this.amount; } }
+		public int count { get { return this.amount; } }
+		public int Count { get { return this.amount; } }
 
 		public SUCCESS_GRADE Grade
 		{

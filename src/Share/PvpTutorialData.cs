@@ -1,6 +1,29 @@
+using System;
+
 namespace Share
 {
+	/// <summary>
+	/// Where the player stands in the PvP tutorial; the tutorial code and the home screen set
+	/// and read these flags (qeb, qec, qed are the saved tutorial steps).
+	/// </summary>
+	[Serializable]
 	public class PvpTutorialData
 	{
+		public bool IsPractice;
+		public bool isStart;
+		public bool isStarted;
+		public bool isAllClear;
+		public bool isClear;
+		public bool isOpen;
+		public bool isLocked;
+		public bool endTutorialFirstBattle;
+		public bool first_enemy_is_npc;
+		public bool _townTutorialMode;
+		public bool qeb;
+		public bool qec;
+		public bool qed;
+		public bool IsClear;
+		public bool IsClearFirst;
+		public bool isTutorialEnd;
 	}
 }

@@ -7,6 +7,11 @@ using System.Linq;
 /// <summary>メッセージボックス</summary>
 public class ShareMessageBox
 {
+	// The callers reach the one instance under these names too.
+	public static ShareMessageBox current { get { return Instance; } }
+	public static ShareMessageBox getInstance { get { return Instance; } }
+	public static ShareMessageBox msgBox { get { return Instance; } }
+
     #region インスタンス化
 
 

@@ -6,6 +6,14 @@ using UnityEngine;
 /// <summary>プレイヤーデータベース</summary>
 public class SharePlayerDB
 {
+	// The callers reach the one instance under these names too.
+	public static SharePlayerDB INSTANCE { get { return Instance; } }
+	public static SharePlayerDB ShareUserDB { get { return Instance; } }
+	public static SharePlayerDB _Sgl { get { return Instance; } }
+	public static SharePlayerDB current { get { return Instance; } }
+	public static SharePlayerDB mInstance { get { return Instance; } }
+	public static SharePlayerDB pos { get { return Instance; } }
+
     #region インスタンス化
 
     /// <summary>インスタンス化</summary>

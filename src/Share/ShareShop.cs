@@ -7,6 +7,14 @@ using UnityEngine;
 
 public class ShareShop
 {
+	// The callers reach the one instance under these names too.
+	public static ShareShop INSTANCE { get { return Instance; } }
+	public static ShareShop ShareShopDB { get { return Instance; } }
+	public static ShareShop current { get { return Instance; } }
+	public static ShareShop getInstance { get { return Instance; } }
+	public static ShareShop instance { get { return Instance; } }
+	public static ShareShop qaj { get { return Instance; } }
+
 	/**
 	 * @brief	購入できる最大ジュエル値
 	 */

@@ -333,7 +333,8 @@ namespace Share
 	public enum RANKING_FETCH_TYPE
 	{
 		SELF,
-		FREE
+		FREE,
+		RANK_TOP
 	}
 	public enum SOLDIER_MODEL_TYPE
 	{

@@ -15,7 +15,9 @@ namespace Share
 		public int iconIndex;
 		public float attackTime;
 		public int consumeCount;
-		public GameData.SPECIAL_ATTACK_TYPE type;
+		/// <summary>the first effect's type, a GameData.SPECIAL_ATTACK_TYPE (kept as Enum so this
+		/// class does not need the battle's master data types)</summary>
+		public Enum type;
 		public int levelUpID;
 		public int SkillMaxLevel;
 		public string ExplainText = string.Empty;
@@ -24,7 +26,7 @@ namespace Share
 		{
 		}
 
-		public SpecialAttackParameterInfomation(int no, string name, int iconIndex, float attackTime, int consumeCount, GameData.SPECIAL_ATTACK_TYPE type, int levelUpID)
+		public SpecialAttackParameterInfomation(int no, string name, int iconIndex, float attackTime, int consumeCount, Enum type, int levelUpID)
 		{
 			this.no = no;
 			this.name = name;

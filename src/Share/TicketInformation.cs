@@ -57,6 +57,12 @@ namespace Share
 		public string Description { get { return this._Description; } }
 		public RARITY Rarity { get { return this._rarity; } }
 		public TICKET_TYPE TicketType { get { return this._ticketType; } }
+		// The callers read the ticket's number, icon, type and name under these names too.
+		public int ticketNo { get { return this._noTicket; } }
+		public int TicketId { get { return this._noTicket; } }
+		public int ticketIconId { get { return this._iconNo; } }
+		public TICKET_TYPE ticketType { get { return this._ticketType; } }
+		public string ticketName { get { return this._name; } }
 		public int Bonus { get { return this._bonus; } }
 	}
 }

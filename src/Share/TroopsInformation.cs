@@ -38,6 +38,8 @@ namespace Share
 		public TroopsParameterInformation PLVMaster { get { return m_parameter; } set { m_parameter = value; } }
 		public TroopsParameterInformation Status { get { return m_parameter; } }
 		public TroopsParameterInformation ࢪ { get { return m_parameter; } }
+		public TroopsParameterInformation mParameter { get { return m_parameter; } }
+		public TroopsParameterInformation param { get { return m_parameter; } }
 
 		public TroopsDetailParameterInformation ࢢ { get { return m_detail; } set { m_detail = value; } }
 		public TroopsDetailParameterInformation TroopsData { get { return m_detail; } }

@@ -62,10 +62,14 @@ namespace Share
 		public int ࢳ { get { return RangeAttack; } set { RangeAttack = value; } }
 		public ATTACK_ICON_TYPE ࠊ { get { return AttackType; } set { AttackType = value; } }
 		public ATTACK_ICON_TYPE attackType { get { return AttackType; } }
+		public ATTACK_ICON_TYPE AttackIconType { get { return AttackType; } }
 		public UNIT_TYPE qcq { get { return UnitType; } set { UnitType = value; } }
 		public ELEMENT_TYPE qcp { get { return ElementType; } set { ElementType = value; } }
 		public ELEMENT_TYPE elementType { get { return ElementType; } }
 		public int ࢋ { get { return Cost; } set { Cost = value; } }
+		public int cost { get { return Cost; } }
+		public int BaseCost { get { return Cost; } }
+		public int DispNo { get { return TroopsID; } }
 		public LEVEL_TYPE ࢤ { get { return LevelType; } set { LevelType = value; } }
 		public int qcr { get { return LvTypeSubIndex; } set { LvTypeSubIndex = value; } }
 		public int ࡈ { get { return MaxLevel; } set { MaxLevel = value; } }

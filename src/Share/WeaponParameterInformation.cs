@@ -101,6 +101,10 @@ namespace Share
 
 		/// <summary>武器固有ID</summary>
 		public int NoWeapon { get { return this._noWeapon; } }
+		// The callers read the weapon's number under these names too.
+		public int WeaponNo { get { return this._noWeapon; } }
+		public int weaponNo { get { return this._noWeapon; } }
+		public int WeaponId { get { return this._noWeapon; } }
 		/// <summary>名前</summary>
 		public string Name { get { return this.name; } }
 		/// <summary>短い名前</summary>

@@ -26,6 +26,12 @@ namespace GameServer
 			m_Api["getBridgeRegInfo"] = c => Url(c, "bridge/" + c.NeedPlayer().PublicUserId);
 			m_Api["getSupportInfo"] = c => new Dictionary<string, object> { { "supportUrl", c.ApiBase + "support/" + c.NeedPlayer().PublicUserId } };
 			m_Api["setLobirecStatus"] = SetLobirecStatus;
+			RegisterFriend();
+			RegisterMessage();
+			RegisterGacha();
+			RegisterFacility();
+			RegisterQuest();
+			RegisterTroops();
 		}
 
 		private Dictionary<string, object> GetUuid(Call c)
@@ -73,6 +79,7 @@ namespace GameServer
 			}
 			PlayerData p = new PlayerData { PublicUserId = World.NextPublicUserId++, Uuid = session.Uuid, PushToken = c.Str("pushToken") };
 			World.PlayersByUuid[p.Uuid] = p;
+			World.PlayersById[p.PublicUserId] = p;
 			return new Dictionary<string, object> { { "publicUserId", p.PublicUserId } };
 		}
 
@@ -103,7 +110,11 @@ namespace GameServer
 			Dictionary<string, Func<PlayerData, Dictionary<string, object>>> sections = new Dictionary<string, Func<PlayerData, Dictionary<string, object>>>
 			{
 				{ "basic", Basic },
-				{ "profile", Profile }
+				{ "profile", Profile },
+				{ "jewel", q => new Dictionary<string, object> { { "leftOverJewel", q.Jewel } } },
+				{ "friend", q => new Dictionary<string, object> { { "requestCnt", q.Applying.Count }, { "acceptCnt", q.Requests.Count } } },
+				{ "troops", TroopsSection },
+				{ "offenseParty", OffensePartySection }
 			};
 			Dictionary<string, object> answer = new Dictionary<string, object>();
 			string commands = c.Str("commands");
@@ -125,11 +136,17 @@ namespace GameServer
 			return answer;
 		}
 
-		private static Dictionary<string, object> Basic(PlayerData p)
+		private Dictionary<string, object> Basic(PlayerData p)
 		{
 			long now = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
 			return new Dictionary<string, object>
 			{
+				{ "isBarracksLvlUp", LvlUpUnderWay(p, "barracks") ? 1 : 0 },
+				{ "barracksCompTime", CompTime(p, "barracks") },
+				{ "isPlantLvlUp", LvlUpUnderWay(p, "plant") ? 1 : 0 },
+				{ "plantCompTime", CompTime(p, "plant") },
+				{ "isDefenseLvlUp", LvlUpUnderWay(p, "defense") ? 1 : 0 },
+				{ "defenseCompTime", CompTime(p, "defense") },
 				{ "rank", p.Rank },
 				{ "population", p.Population },
 				{ "vsMedal", p.VsMedal },
@@ -142,6 +159,12 @@ namespace GameServer
 				{ "stamina", p.Stamina },
 				{ "svTime", now }
 			};
+		}
+
+		private static long CompTime(PlayerData p, string facility)
+		{
+			long t;
+			return p.LvlUpCompTime.TryGetValue(facility, out t) ? t : 0;
 		}
 
 		private static Dictionary<string, object> Profile(PlayerData p)
@@ -243,6 +266,16 @@ namespace GameServer
 				throw new ApiError(110901, "profile not set");
 			}
 			p.IsMakeUserInit = 1;
+			p.Messages.Add(new MessageData
+			{
+				MessageNo = World.NextMessageNo++,
+				Title = "Welcome",
+				TextBody = "A gift for the start of your reign.",
+				ReceiveDate = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(),
+				MessageType = 1,
+				AppendDataType = World.AppendGold,
+				AppendDataCnt = 1000
+			});
 			return new Dictionary<string, object> { { "user", p.UserJson() } };
 		}
 

@@ -294,6 +294,10 @@ namespace GameServer
 				throw new ApiError(990106, "session expired");
 			}
 			call.Player = player;
+			if (player != null)
+			{
+				player.LastPlayDate = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+			}
 			string[] status;
 			if (!World.LastStatus.TryGetValue(call.Header("X-MUGENAI-psession"), out status))
 			{

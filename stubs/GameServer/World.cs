@@ -42,8 +42,27 @@ namespace GameServer
 		public int BarracksLvl = 1;
 		public int PlantLvl = 1;
 		public int DefenseLvl = 1;
+		/// <summary>When the level-up under way ends (unix seconds), by facility ("barracks", "plant", "defense"); absent when none is.</summary>
+		public readonly Dictionary<string, long> LvlUpCompTime = new Dictionary<string, long>();
 		public int Stamina = 10;
 		public int Jewel;
+		public long LastPlayDate;
+		public int FriendStatus;
+		public readonly HashSet<int> Friends = new HashSet<int>();
+		/// <summary>Players this one asked to be friends, not yet answered.</summary>
+		public readonly HashSet<int> Applying = new HashSet<int>();
+		/// <summary>Players who asked this one, by id: true while the request is new to it.</summary>
+		public readonly Dictionary<int, bool> Requests = new Dictionary<int, bool>();
+		public readonly List<MessageData> Messages = new List<MessageData>();
+		public readonly List<TroopsData> Troops = new List<TroopsData>();
+		/// <summary>Cleared quest stages, as questNo * 1000 + stageNo.</summary>
+		public readonly HashSet<int> ClearedStages = new HashSet<int>();
+		/// <summary>The quest battle under way (null when none).</summary>
+		public QuestBattle Battle;
+		/// <summary>The offense parties by partyId: leader, then the four subs (0: empty).</summary>
+		public readonly SortedDictionary<int, long[]> Parties = new SortedDictionary<int, long[]>();
+		public int MainPartyNo = 1;
+		public int Ticket;
 
 		/// <summary>The "user" object of the account answers (read by SELDANOR.User).</summary>
 		public Dictionary<string, object> UserJson()
@@ -61,6 +80,68 @@ namespace GameServer
 				{ "tutorialStepNo", TutorialStepNo }
 			};
 		}
+	}
+
+	/// <summary>A message of a player's inbox, with its one attachment (none when AppendDataType is 0).</summary>
+	public sealed class MessageData
+	{
+		public long MessageNo;
+		public string Title;
+		public string TextBody;
+		public int IsNew = 1;
+		public int IsRead;
+		public long ReceiveDate;
+		public int MessageType;
+		public int AppendDataType;
+		public int AppendDataValue1;
+		public int AppendDataValue2;
+		public int AppendDataCnt;
+		public bool Received;
+	}
+
+	/// <summary>A troops unit a player holds.</summary>
+	public sealed class TroopsData
+	{
+		public long UTroopsIdx;
+		public int TroopsNo;
+		public int Rarity;
+		public int Lvl = 1;
+		public int Exp;
+		public int WeaponNo;
+		public int IsProtect;
+		public long Date;
+		/// <summary>Drawn by the tutorial gacha (replaced when that gacha is turned again).</summary>
+		public bool Tutorial;
+	}
+
+	/// <summary>A quest battle under way.</summary>
+	public sealed class QuestBattle
+	{
+		public int QuestNo;
+		public int StageNo;
+		public int HelperPublicUserId;
+		public int Continued;
+	}
+
+	/// <summary>Master data: a quest (QuestType 0 normal, 1 special, 2 technical) and its stages.</summary>
+	public sealed class QuestMaster
+	{
+		public int QuestType;
+		public int QuestNo;
+		public int StageCnt;
+		/// <summary>The quest that must be cleared first (0: none).</summary>
+		public int AfterQuestNo;
+	}
+
+	/// <summary>Master data: a gacha (GACHA_TYPE, GACHA_CONSUME_PT_TYPE) and the troops it gives.</summary>
+	public sealed class GachaMaster
+	{
+		public int GachaNo;
+		public int GachaType;
+		public int ConsumePtType;
+		public int Turn1Cost;
+		public int Turn11Cost;
+		public int[][] Troops;
 	}
 
 	/// <summary>A native session: the device UUID and the native token it was opened with.</summary>
@@ -86,12 +167,61 @@ namespace GameServer
 		public readonly Dictionary<string, NativeSession> Sessions = new Dictionary<string, NativeSession>();
 		public readonly Dictionary<string, PlayerData> PlayersByUuid = new Dictionary<string, PlayerData>();
 		public readonly Dictionary<string, PlayerData> PlayersByToken = new Dictionary<string, PlayerData>();
+		public readonly Dictionary<int, PlayerData> PlayersById = new Dictionary<int, PlayerData>();
+
+		/// <summary>Master data: how many friends a player may have.</summary>
+		public int FriendLimit = 30;
 
 		/// <summary>The appVerStatus and resVerStatus last answered to a device (by its psession), which its next
 		/// TYPE1 hash carries.</summary>
 		public readonly Dictionary<string, string[]> LastStatus = new Dictionary<string, string[]>();
 
 		public int NextPublicUserId = 100001;
+		public long NextMessageNo = 1;
+		public long NextUTroopsIdx = 1;
+
+		/// <summary>Draws of the gachas: seeded, so a run draws the same troops each time.</summary>
+		public readonly Random Random = new Random(20141);
+
+		/// <summary>Master data of the facility level-ups: highest level; level L to L+1 needs rank L, costs
+		/// L * LvlUpGold gold and takes L * LvlUpSeconds; a skip costs one jewel a started minute left.</summary>
+		public int FacilityMaxLvl = 10;
+		public int LvlUpGold = 500;
+		public int LvlUpSeconds = 60;
+
+		/// <summary>Master data of the quests: stamina a stage takes, waves, population, rewards of a won battle
+		/// (gold, fame, friend points, troops exp), jewels a continue costs.</summary>
+		public readonly List<QuestMaster> Quests = new List<QuestMaster>
+		{
+			new QuestMaster { QuestType = 0, QuestNo = 1, StageCnt = 3 },
+			new QuestMaster { QuestType = 0, QuestNo = 2, StageCnt = 3, AfterQuestNo = 1 },
+			new QuestMaster { QuestType = 1, QuestNo = 101, StageCnt = 1, AfterQuestNo = 1 }
+		};
+		public int StageStamina = 2;
+		public int StageWaves = 3;
+		public long StagePopulation = 100;
+		public int WinGold = 200;
+		public int WinFame = 10;
+		public int WinFriendPt = 5;
+		public int WinTroopsExp = 50;
+		public int TroopsExpPerLvl = 100;
+		public int ContinueJewel = 5;
+
+		/// <summary>Master data: how many offense parties a player may set (partyId 1..this).</summary>
+		public int PartyLimit = 5;
+
+		/// <summary>Master data: how many troops a player may hold.</summary>
+		public int TroopsLimit = 100;
+
+		/// <summary>Master data: the gachas (troops as {troopsNo, rarity}); 1003 is the rare gacha the tutorial turns.</summary>
+		public readonly List<GachaMaster> Gachas = new List<GachaMaster>
+		{
+			new GachaMaster { GachaNo = 1001, GachaType = 0, ConsumePtType = 0, Turn1Cost = 200, Turn11Cost = 2000, Troops = new[] { new[] { 1, 0 }, new[] { 2, 0 }, new[] { 3, 1 }, new[] { 4, 2 } } },
+			new GachaMaster { GachaNo = 1003, GachaType = 1, ConsumePtType = 1, Turn1Cost = 50, Turn11Cost = 500, Troops = new[] { new[] { 11, 2 }, new[] { 12, 2 }, new[] { 13, 3 }, new[] { 14, 4 } } }
+		};
+
+		/// <summary>Master data: attachment type 1 is gold (AppendDataCnt of it).</summary>
+		public const int AppendGold = 1;
 
 		/// <summary>Master data: the area numbers that exist (home town and living area).</summary>
 		public int AreaCount = 47;

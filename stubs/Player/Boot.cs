@@ -23,14 +23,18 @@ namespace Player
 		private readonly Assembly m_Game;
 		private int m_Frame;
 		private int m_LastActivity;
-		private string m_LastMissing;
+		private readonly List<string> m_Missing = new List<string>();
+		private readonly List<string> m_LeftOut = new List<string>();
 		private string m_Exception;
 
 		/// <summary>Why the run stopped, once Run has returned.</summary>
 		public string StopReason { get; private set; }
 
-		/// <summary>The asset whose absence stopped the run (null when none did).</summary>
-		public string MissingAsset { get; private set; }
+		/// <summary>The assets found missing in the frame that stopped on an error (empty when none).</summary>
+		public readonly List<string> MissingAssets = new List<string>();
+
+		/// <summary>The boot classes that are not in the build (left out of their objects).</summary>
+		public IList<string> LeftOut { get { return m_LeftOut; } }
 
 		public Boot(TextWriter output)
 		{
@@ -50,14 +54,15 @@ namespace Player
 			Application.LoadLevel(0);
 			for (m_Frame = 1; m_Frame <= maxFrames; m_Frame++)
 			{
+				m_Missing.Clear();
 				StandIn.Frame();
 				if (m_Exception != null)
 				{
 					StopReason = "stopped on an error at frame " + m_Frame + ": " + m_Exception;
-					if (m_LastMissing != null)
+					MissingAssets.AddRange(m_Missing);
+					foreach (string asset in m_Missing)
 					{
-						MissingAsset = m_LastMissing;
-						StopReason += "\nPlayer: the run stops for an engine asset that is not written: " + m_LastMissing;
+						StopReason += "\nPlayer: the run stops for an engine asset that is not written: " + asset;
 					}
 					break;
 				}
@@ -76,6 +81,10 @@ namespace Player
 			{
 				StopReason = "the frame limit (" + maxFrames + ") passed, scene " + Application.loadedLevelName;
 			}
+			if (m_LeftOut.Count > 0)
+			{
+				StopReason += "\nPlayer: boot classes not in the build, left out: " + string.Join(", ", m_LeftOut);
+			}
 			Say(StopReason);
 		}
 
@@ -83,9 +92,10 @@ namespace Player
 		{
 			m_LastActivity = m_Frame;
 			m_Out.WriteLine("[" + m_Frame + "] " + text);
-			if (text.IndexOf(": not in the stand-in: ", StringComparison.Ordinal) >= 0)
+			int missing = text.IndexOf(": not in the stand-in: ", StringComparison.Ordinal);
+			if (missing >= 0)
 			{
-				m_LastMissing = text;
+				m_Missing.Add(text.Substring(missing + ": not in the stand-in: ".Length) + " (" + text.Substring(0, missing) + ")");
 			}
 			else if (text.StartsWith("Exception: ", StringComparison.Ordinal) && m_Exception == null)
 			{
@@ -154,6 +164,7 @@ namespace Player
 			if (type == null)
 			{
 				Say("class " + typeName + " is not in the build (src/NotBuilt.props): left out of " + go.name);
+				m_LeftOut.Add(typeName);
 				return null;
 			}
 			return go.AddComponent(type);

@@ -139,9 +139,20 @@ namespace UnityEngine
 		Space = 32
 	}
 
-	/// <summary>No person touches the stand-in: no touches, no buttons, no keys; the mouse rests at the origin.</summary>
+	/// <summary>No person touches the stand-in: no touches, no buttons; the mouse rests at the origin. A key is down
+	/// (pressed and released) only in the frame after StandIn.PressKey.</summary>
 	public static class Input
 	{
+		internal static readonly HashSet<KeyCode> s_Pressed = new HashSet<KeyCode>();
+		internal static readonly HashSet<KeyCode> s_ThisFrame = new HashSet<KeyCode>();
+
+		internal static void BeginFrame()
+		{
+			s_ThisFrame.Clear();
+			s_ThisFrame.UnionWith(s_Pressed);
+			s_Pressed.Clear();
+		}
+
 		public static Vector3 mousePosition { get { return Vector3.zero; } }
 		public static int touchCount { get { return 0; } }
 		public static Touch[] touches { get { return new Touch[0]; } }
@@ -154,9 +165,9 @@ namespace UnityEngine
 		public static bool GetButton(string buttonName) { return false; }
 		public static bool GetButtonDown(string buttonName) { return false; }
 		public static bool GetButtonUp(string buttonName) { return false; }
-		public static bool GetKey(KeyCode key) { return false; }
-		public static bool GetKeyDown(KeyCode key) { return false; }
-		public static bool GetKeyUp(KeyCode key) { return false; }
+		public static bool GetKey(KeyCode key) { return s_ThisFrame.Contains(key); }
+		public static bool GetKeyDown(KeyCode key) { return s_ThisFrame.Contains(key); }
+		public static bool GetKeyUp(KeyCode key) { return s_ThisFrame.Contains(key); }
 		public static bool GetKeyDown(string name) { return false; }
 		public static bool GetKeyUp(string name) { return false; }
 	}

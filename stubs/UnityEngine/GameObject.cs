@@ -50,6 +50,17 @@ namespace UnityEngine
 				return (object)p == null || p.gameObject.activeInHierarchy;
 			}
 		}
+		// active along its parents, also for a prefab built by StandIn.ResourceBuilders (component lookups in a prefab
+		// see its active parts, as in Unity)
+		internal bool ActiveInTree
+		{
+			get
+			{
+				if (!m_ActiveSelf) return false;
+				Transform p = m_Transform != null ? m_Transform.m_Parent : null;
+				return (object)p == null || p.gameObject.ActiveInTree;
+			}
+		}
 		[Obsolete("GameObject.active is obsolete. Use GameObject.SetActive(), GameObject.activeSelf or GameObject.activeInHierarchy.")]
 		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 		public int layer
@@ -205,7 +216,7 @@ namespace UnityEngine
 
 		internal void CollectInChildren(Type type, bool includeInactive, List<Component> list, bool firstOnly)
 		{
-			if (!includeInactive && !activeInHierarchy) return;
+			if (!includeInactive && !ActiveInTree) return;
 			foreach (Component c in m_Components)
 			{
 				if (!c.m_Destroyed && type.IsInstanceOfType(c)) { list.Add(c); if (firstOnly) return; }
@@ -258,7 +269,7 @@ namespace UnityEngine
 		{
 			for (Transform t = m_Transform; (object)t != null; t = t.m_Parent)
 			{
-				if (!t.gameObject.activeInHierarchy) continue;
+				if (!t.gameObject.ActiveInTree) continue;
 				Component c = t.gameObject.GetComponent(type);
 				if ((object)c != null) return c;
 			}
@@ -275,7 +286,7 @@ namespace UnityEngine
 			List<T> list = new List<T>();
 			for (Transform t = m_Transform; (object)t != null; t = t.m_Parent)
 			{
-				if (!includeInactive && !t.gameObject.activeInHierarchy) continue;
+				if (!includeInactive && !t.gameObject.ActiveInTree) continue;
 				list.AddRange(t.gameObject.GetComponents<T>());
 			}
 			return list.ToArray();

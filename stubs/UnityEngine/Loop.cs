@@ -74,6 +74,10 @@ namespace UnityEngine
 		/// <summary>Destroys every object and clears scene state, time, Invoke and coroutine queues.</summary>
 		public static void Reset() { Scene.Reset(); }
 
+		/// <summary>Presses and releases a key (the Android back key is KeyCode.Escape): Input.GetKeyDown and GetKeyUp
+		/// report it during the next frame only.</summary>
+		public static void PressKey(KeyCode key) { Input.s_Pressed.Add(key); }
+
 		/// <summary>Sends OnApplicationPause(paused) to every live script, as the device does when the app goes to the background.</summary>
 		public static void ApplicationPause(bool paused) { Scene.SendToAll("OnApplicationPause", paused); }
 	}
@@ -537,6 +541,7 @@ namespace UnityEngine
 				Time.deltaTime = dt * Time.timeScale;
 				Time.time += Time.deltaTime;
 				Time.frameCount++;
+				Input.BeginFrame();
 
 				RunStarts();
 				MonoBehaviour[] all = s_Behaviours.ToArray();
@@ -551,7 +556,7 @@ namespace UnityEngine
 				RunCoroutines(c => c.m_Kind == Coroutine.Kind.EndOfFrame);
 				RunDestroys();
 			}
-			finally { s_InFrame = false; }
+			finally { s_InFrame = false; Input.s_ThisFrame.Clear(); }
 		}
 
 		private static bool Updatable(MonoBehaviour mb)
@@ -592,6 +597,7 @@ namespace UnityEngine
 			s_Destroys.Clear();
 			s_Loads.Clear();
 			s_LevelLoadTime = 0f;
+			s_BuildingAssets = 0;
 			s_LoadedLevelName = string.Empty;
 			s_LoadedLevel = -1;
 			Time.deltaTime = 0f;
@@ -601,6 +607,8 @@ namespace UnityEngine
 			Time.realtimeSinceStartup = 0f;
 			Time.frameCount = 0;
 			Time.timeScale = 1f;
+			Input.s_Pressed.Clear();
+			Input.s_ThisFrame.Clear();
 			StandIn.QuitRequested = false;
 			PlayerPrefs.Forget();
 			Resources.Forget();

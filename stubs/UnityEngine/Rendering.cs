@@ -270,6 +270,13 @@ namespace UnityEngine
 		public override string ToString() { return text; }
 	}
 
+	public static class ImageConversion
+	{
+		/// <summary>Sizes the texture from the PNG or JPEG header (pixels stay blank); false when the bytes are not such an image.</summary>
+		public static bool LoadImage(Texture2D tex, byte[] data) { return tex.LoadImage(data); }
+		public static bool LoadImage(Texture2D tex, byte[] data, bool markNonReadable) { return tex.LoadImage(data); }
+	}
+
 	public sealed class RenderTexture : Texture
 	{
 		public RenderTexture(int width, int height, int depth) { m_Width = width; m_Height = height; }

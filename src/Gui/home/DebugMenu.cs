@@ -116,21 +116,21 @@ namespace Gui.home
 			// Only one video dialog opens per close, checked in this order: recording permission,
 			// then post, then view.
 			if( cmdMap[Command.showConfirmLobiRecPremission].isToggled ){
-				SingletonBase<GUI_TownB_AlertWindowEx>.instance.alertWindows.alertConfirmLobiRecPermission.show(
+				SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertConfirmPermissionForLobiRec.show(
 					onCloseButtonClick : (a) => {
 						Debug.Log("isOn is " + a);
 					}
 				);
 			}
 			else if( cmdMap[Command.showConfirmPostMovie].isToggled ){
-				SingletonBase<GUI_TownB_AlertWindowEx>.instance.alertWindows.alertConfirmBasicV.postPlayMovie(
+				SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertConfirmMini.postPlayMovie(
 					onCloseButtonClick : (isPost) => {
 						Debug.Log("isPost is " + isPost);
 					}
 				);
 			}
 			else if( cmdMap[Command.showConfirmViewMoviews].isToggled ){
-				SingletonBase<GUI_TownB_AlertWindowEx>.instance.alertWindows.alertConfirmBasicV.showPlayMovies(
+				SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertConfirmMini.showPlayMovies(
 					onCloseButtonClick : (isView) => {
 						Debug.Log("isView is " + isView);
 					}

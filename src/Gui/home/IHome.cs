@@ -9,6 +9,15 @@ namespace Gui
 	/// </summary>
 	public interface IHome
 	{
+		/// <summary>Whether the main screen takes the player's input.</summary>
+		bool isMainScreenInputable { get; set; }
+
+		/// <summary>The quest type chosen on the world map.</summary>
+		Share.QUEST_TYPE challengeQuestType { get; set; }
+
+		/// <summary>The helper chosen for the next sortie.</summary>
+		Share.HelperTroopsData helperTroopsData { get; set; }
+
 		GUI_TownB_WorldMap worldMap { get; }
 
 		void ShowWorldMap(bool isOpenQuest, Share.HelperTroopsData[] helpers, Action<bool> callOnComplete = null, bool bCheckStoreOver = true);

@@ -61,7 +61,8 @@ public class UIButton : UIButtonColor
 
 	protected virtual void OnClick()
 	{
-		if (current != null || !isEnabled) return;
+		if (!isEnabled) return;
+		UIButton before = current;
 		current = this;
 		try
 		{
@@ -70,7 +71,7 @@ public class UIButton : UIButtonColor
 		}
 		finally
 		{
-			current = null;
+			current = before;
 		}
 	}
 }

@@ -16,10 +16,10 @@ public class UIEventTrigger : MonoBehaviour
 
 	private void Fire(List<EventDelegate> list)
 	{
-		if (current != null) return;
+		UIEventTrigger before = current;
 		current = this;
 		try { EventDelegate.Execute(list); }
-		finally { current = null; }
+		finally { current = before; }
 	}
 
 	void OnPress(bool pressed) { Fire(pressed ? onPress : onRelease); }

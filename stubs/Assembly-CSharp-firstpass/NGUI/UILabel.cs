@@ -71,6 +71,8 @@ public class UILabel : UIWidget
 		height = Mathf.RoundToInt(size.y);
 	}
 
+	public override void MakePixelPerfect() { AssumeNaturalSize(); }
+
 	public Overflow overflowMethod
 	{
 		get { return mOverflow; }

@@ -14,10 +14,18 @@ public class UIScrollView : MonoBehaviour
 	public delegate void OnDragNotification();
 
 	public Movement movement = Movement.Horizontal;
-	public bool isMovable = true;
 
-	// Whether a person is dragging the content: nobody drags here.
-	public bool isDragging { get { return false; } }
+	// Whether the content (the widgets under the scroll view) is taller than the panel that shows it.
+	public bool shouldMoveVertically
+	{
+		get
+		{
+			UIPanel panel = GetComponent<UIPanel>();
+			if (panel == null) return false;
+			Bounds b = NGUIMath.CalculateRelativeWidgetBounds(transform, transform);
+			return b.size.y > panel.height;
+		}
+	}
 
 	public OnDragNotification onDragStarted;
 	public OnDragNotification onDragFinished;

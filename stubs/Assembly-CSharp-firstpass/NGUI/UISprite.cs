@@ -6,7 +6,6 @@ public class UISprite : UIWidget
 	private UIAtlas mAtlas;
 	private string mSpriteName;
 
-	public int spriteWidth = 0;
 	public int spriteOffsetX = 0;
 
 	public override Material material
@@ -18,6 +17,14 @@ public class UISprite : UIWidget
 	public UISpriteData GetAtlasSprite()
 	{
 		return mAtlas != null ? mAtlas.GetSprite(mSpriteName) : null;
+	}
+
+	public override void MakePixelPerfect()
+	{
+		UISpriteData sd = GetAtlasSprite();
+		if (sd == null) return;
+		width = sd.width + sd.paddingLeft + sd.paddingRight;
+		height = sd.height + sd.paddingTop + sd.paddingBottom;
 	}
 
 	// Fits a BoxCollider on the object to the sprite's rectangle.

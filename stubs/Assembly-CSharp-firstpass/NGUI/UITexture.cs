@@ -23,6 +23,13 @@ public class UITexture : UIWidget
 		}
 	}
 
+	public override void MakePixelPerfect()
+	{
+		if (mTexture == null) return;
+		width = mTexture.width;
+		height = mTexture.height;
+	}
+
 	// The draw call that renders this texture: nothing is rendered here, so there never is one.
 	public UIDrawCall drawCall { get { return null; } }
 

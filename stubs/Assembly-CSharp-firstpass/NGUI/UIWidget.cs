@@ -35,18 +35,16 @@ public class UIWidget : UIRect
 		set { if (mColor.a != value) { mColor.a = value; MarkAsChanged(); } }
 	}
 
-	public bool isVisible { get { return enabled && gameObject.activeInHierarchy && mColor.a > 0.001f; } }
-
 	public int width
 	{
 		get { return mWidth; }
-		set { if (value < 2) value = 2; if (mWidth != value) { mWidth = value; MarkAsChanged(); } }
+		set { if (mWidth != value) { mWidth = value; MarkAsChanged(); } }
 	}
 
 	public int height
 	{
 		get { return mHeight; }
-		set { if (value < 2) value = 2; if (mHeight != value) { mHeight = value; MarkAsChanged(); } }
+		set { if (mHeight != value) { mHeight = value; MarkAsChanged(); } }
 	}
 
 	public int depth
@@ -81,6 +79,7 @@ public class UIWidget : UIRect
 		height = h;
 	}
 
+	// Gives the widget the size of what it shows.
 	public virtual void MakePixelPerfect() { }
 
 	public virtual void MarkAsChanged() { }

@@ -2,7 +2,8 @@
 // the object that moves its transform (or a value) from where it is to the arguments' target over "time" seconds
 // of Time.deltaTime after "delay", eased by "easetype", looping by "looptype". "onstart", "onupdate" and
 // "oncomplete" name methods sent to the object (or to "...target") with "...params" (onupdate gets the value);
-// "oncomplete" may also be a delegate. Argument names are read without regard to case.
+// "oncomplete" may also be a delegate. Argument names are read without regard to case. A move, scale,
+// rotate or shake that starts stops the running ones of the same kind on the object.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -182,6 +183,14 @@ public class iTween : MonoBehaviour
 	private void Begin()
 	{
 		mStarted = true;
+		// A tween of the transform that starts takes over from the running ones of the same kind on the object.
+		if (mKind != Kind.Value)
+		{
+			foreach (iTween other in GetComponents<iTween>())
+			{
+				if (other != this && other.mStarted && other.mArgs != null && other.mKind == mKind) other.Dispose();
+			}
+		}
 		Transform t = transform;
 		switch (mKind)
 		{

@@ -1,0 +1,20 @@
+/// <summary>
+/// The window members that GUI_TownB_AlertContentBase reads and the first commit does not declare:
+/// whether the mask behind the alert and the alert's own background are drawn.
+/// </summary>
+public partial class GUI_TownB_AlertWindowEx
+{
+	/// <summary>アラートの後ろのマスクを表示するか.</summary>
+	public bool whiteBGEnable
+	{
+		get { return alertMask.enabled; }
+		set { alertMask.enabled = value; }
+	}
+
+	/// <summary>アラートの背景を表示するか.</summary>
+	public bool globalColorEnable
+	{
+		get { return bgSprite.enabled; }
+		set { bgSprite.enabled = value; }
+	}
+}

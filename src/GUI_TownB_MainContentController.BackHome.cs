@@ -1,0 +1,33 @@
+using System.Collections;
+
+/// <summary>
+/// The home button's confirmation (its caller is observeEvt). Written from that caller and from
+/// checkCloseCoroutine beside it: each registered check is asked in turn and answers through its
+/// callback, at once or later; the first refusal stops here, and when all agree the screens close
+/// and the player goes back home.
+/// </summary>
+public partial class GUI_TownB_MainContentController
+{
+    IEnumerator checkBackHomeCoroutine()
+    {
+        foreach (var check in backHomeChecks.ToArray()) {
+            var answered = false;
+            var agreed = false;
+            check((b) => {
+                agreed = b;
+                answered = true;
+            });
+
+            while (!answered) {
+                yield return null;
+            }
+
+            if (!agreed) {
+                yield break;
+            }
+        }
+
+        backHomeFlag = true;
+        Close();
+    }
+}

@@ -1,0 +1,8 @@
+namespace Share
+{
+	public enum BONUS_NPC_TYPE
+	{
+		NONE,
+		PEDDLER
+	}
+}

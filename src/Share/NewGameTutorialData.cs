@@ -1,0 +1,63 @@
+using System;
+
+namespace Share
+{
+	/// <summary>
+	/// Where the player stands in the new-game tutorial. Its end is read under several names
+	/// (IsFinished, IsCompleted, isCleared, COMPLETE_LESSON_STAY_FINISH...): one flag. The
+	/// uids of the troops the tutorial quest gives are reset as ࠏ, filled as ࡢ and read with
+	/// QuestGetTroopsUid: one array.
+	/// </summary>
+	[Serializable]
+	public class NewGameTutorialData
+	{
+		public const int QUEST_GET_TROOPS_NUM = 4;
+
+		[UnityEngine.SerializeField] bool m_isFinished;
+		[UnityEngine.SerializeField] int m_step;
+		[UnityEngine.SerializeField] int m_gachaTroopsNo;
+		[UnityEngine.SerializeField] int m_leaderUid;
+		[UnityEngine.SerializeField] int[] m_questGetTroopsUids = new int[QUEST_GET_TROOPS_NUM];
+
+		public bool qdy;
+		public bool battleTutorialComplete;
+		public bool IsTakeGetFirstWeapon;
+		public int isGetPresetTroops;
+		public bool isInProgress;
+		public int tutCode;
+		public bool _townTutorialMode;
+		public int _adward_unit_index;
+		public bool m_isNewGameEndMessageRead;
+		public bool oldTutorial;
+		public int TutorialQuestGetTroops;
+
+		public bool IsFinished { get { return m_isFinished; } set { m_isFinished = value; } }
+		public bool IsCompleted { get { return m_isFinished; } set { m_isFinished = value; } }
+		public bool isCompleted { get { return m_isFinished; } set { m_isFinished = value; } }
+		public bool IsClear { get { return m_isFinished; } set { m_isFinished = value; } }
+		public bool isClear { get { return m_isFinished; } set { m_isFinished = value; } }
+		public bool isCleared { get { return m_isFinished; } set { m_isFinished = value; } }
+		public bool COMPLETE_LESSON_STAY_FINISH { get { return m_isFinished; } }
+
+		/// <summary>the tutorial step reached</summary>
+		public int StepFirstNo { get { return m_step; } set { m_step = value; } }
+		public int ࣄ { get { return m_step; } set { m_step = value; } }
+
+		/// <summary>the troop number the tutorial gacha gives</summary>
+		public int qea { get { return m_gachaTroopsNo; } set { m_gachaTroopsNo = value; } }
+		public void SetGachaTroopsNo(int troopsNo) { m_gachaTroopsNo = troopsNo; }
+
+		/// <summary>the uid of the party leader the tutorial uses</summary>
+		public int ࠆ { get { return m_leaderUid; } set { m_leaderUid = value; } }
+		public int Uid { get { return m_leaderUid; } }
+
+		public int[] ࠏ { get { return m_questGetTroopsUids; } set { m_questGetTroopsUids = value ?? new int[0]; } }
+		public int[] ࡢ { get { return m_questGetTroopsUids; } set { m_questGetTroopsUids = value ?? new int[0]; } }
+
+		/// <summary>the uid of the index-th troop the tutorial quest gave (0: none yet)</summary>
+		public int QuestGetTroopsUid(int index)
+		{
+			return (0 <= index && index < m_questGetTroopsUids.Length) ? m_questGetTroopsUids[index] : 0;
+		}
+	}
+}

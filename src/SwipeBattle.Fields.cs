@@ -1,0 +1,298 @@
+using UnityEngine;
+using System;
+using System.Collections.Generic;
+
+/// <summary>
+/// Battle state that the SwipeBattle partial files set and read under these names but that no
+/// file declared (timers, flags, counters of the battle flow, the camera and the GUI links).
+/// </summary>
+public partial class SwipeBattle : MonoBehaviour
+{
+	public int skipWaveResultCount;
+	public bool goodWin;
+	public GameObject m_sequencePrefab;
+	public float nSortie;
+	public float m_clampScrollFront;
+	public GUI_BattleB_PreviewWallInfo previewWallInfo;
+	public int spawnCost;
+	public SwipeRampart currentRamprt { get { return m_SelectedRampart; } set { m_SelectedRampart = value; } }
+	public Transform ct_Bone;
+	public float BattleStartCount;
+	public bool stateTouch;
+	private AUTO_CAMERA_PHASE m_AutoCameraPhase { get { return m_autoCameraPhase; } set { m_autoCameraPhase = value; } }
+	public float comboRemainTime;
+	public float waitTime;
+	public GameObject mainCameraObj;
+	public Transform mt_Bone;
+	public GUI_Tutorial_Properties tutorialWindow;
+	private SwipeBossBase.CameraShakeParamData cameraShakeParam { get { return m_CameraShakeParam; } set { m_CameraShakeParam = value; } }
+	public int rhythmCount;
+	public float raidBattleStartWait;
+	public float m_rampartRate;
+	public float heg;
+	public float ࡽ;
+	public int rampartDamage;
+	public int hgs;
+	public float[] m_EffectTime;
+	public float m_TrapTargetTime;
+	public bool isTimeCountStarted;
+	public bool charge;
+	public bool scouting;
+	private float touchTime { get { return m_touchTime; } set { m_touchTime = value; } }
+	private float AUTO_CAMERA_STANDBY_Time { get { return AutoCameraStandbyTime; } set { AutoCameraStandbyTime = value; } }
+	public int m_FadeState;
+	public bool _escapeWindowWait;
+	public bool isSortieLimit;
+	public GameData.CHARGE_COLOR_TYPE ࡎ;
+	public GUI_BattleB_ChargePopup ࢭ;
+	public int deathPoint;
+	public bool isSendServerReportFinish;
+	public string ࣀ;
+	public int ࡑ;
+	public bool ࢩ;
+	public float[] m_EffectTime_Mul;
+	public int human;
+	public bool isEscaped;
+	public bool swipeEffectSwichOn;
+	public Vector3 DefaultCameraTargetPos;
+	public int mCombo { get { return m_comboCount; } set { m_comboCount = value; } }
+	public int mBossRecastCount;
+	public int mGeneralRecastCount;
+	public GameObject _swipeEffect;
+	public GameObject _swipeImpossibleEffect;
+	public bool _isApplicationPaused;
+	public bool ࡉ;
+	public int ࡅ;
+	public bool ࢁ;
+	public float hdw;
+	public bool isTouchCanceled;
+	public Vector3 oldPoint;
+	public int standbySpawnedFlag;
+	public bool flagNoTouch;
+	public Vector3 v3T;
+	public Vector3 StartProductionCameraPosition;
+	public bool mIsSortieCapped;
+	public Vector3 m_cameraBossFollowPos;
+	public float m_mapNearSide;
+	public bool isExitGuide;
+	public Share.VersusDefenseTeamData onlineDefenseTeamData;
+	public bool isPvPEnemyNpc;
+	public bool _isEnableEffectCharge;
+	public bool _isLockTeamControl;
+	public bool isBattleStartCounted;
+	public bool isPause { get { return m_isPaused; } set { m_isPaused = value; } }
+	public int continueScore;
+	public float hdz;
+	public float hea;
+	public float hee;
+	public float hef;
+	public bool isPauseByGUI;
+	public bool IsBattleStarted;
+	public bool debugViewMode;
+	public bool hLobiRecOut;
+	public bool hLobiRecPostFlg;
+	public int hgi;
+	public bool ࢀ;
+	public bool ࠉ;
+	public float m_SortieRepairRate;
+	public bool isOpenDamageEffect;
+	public int comboCount { get { return m_comboCount; } set { m_comboCount = value; } }
+	public bool specialAttack;
+	public int comboHit;
+	public bool cameraControlLock;
+	public bool gameStartFlg;
+	public float winTime;
+	public Vector3 v3TEnd;
+	public bool shieldDrag;
+	public int nStatTouch;
+	public Vector3 cameraPos;
+	public float cameraZMax;
+	public float cameraZMin;
+	public bool scoutEnabled;
+	public Share.StageInformation stageInfo;
+	public float StartProductionTimeCount;
+	public string BattleBGMName;
+	public float mComboTimer;
+	public float mLastPopulation;
+	public bool mIsAttackControl;
+	public bool inMenu;
+	public bool inLoupe;
+	public bool isPreInstancing;
+	public bool isPlanTroopsCantSelect;
+	public bool _isTimeUp;
+	public bool isCreatingTroops;
+	public int elapsedFrame;
+	public bool isGameOver;
+	public bool isTimeUp;
+	public bool canOperate;
+	public float chargeGaugeRate;
+	private int chargeLevel { get { return m_chargeLevel; } set { m_chargeLevel = value; } }
+	private bool isCharging { get { return m_isCharging; } set { m_isCharging = value; } }
+	public int chargeTime;
+	public int healScroolNum;
+	public bool lobiPostMovieFinish;
+	public Vector3 ࠃ;
+	public float ࡌ;
+	public float hdy;
+	public bool cantDepart;
+	public bool partyChanging;
+	public bool repop;
+	public int ReviveTimeCounter;
+	public int FrameTime;
+	public int BattleScore;
+	public int DefeatCharacterID;
+	public System.Collections.Generic.List<SwipeBossBase> FallDownObjectList;
+	public int CheckGroundLayer;
+	public int CheckGUILayer;
+	public int CheckForbiddenLayer;
+	public int CheckPartsTouchLayer;
+	public int RampartBarrierCount;
+	public float PlayerDamage;
+	public float PlayerDamageTime;
+	public float EnemyDamageTime;
+	public float EnemyDamage;
+	public float SkillBoost;
+	public float SupportSPChargeRate;
+	public float SupportSPChargeTime;
+	public float EnemyAddGageRate;
+	public bool EnemyAddGageEnable;
+	public bool IsFronted;
+	public bool IsSkipStart;
+	public bool IsSkipEnd;
+	public bool IsTouchDown;
+	public bool IsDragging;
+	public bool IsSkillTouch;
+	public bool IsGameEnd;
+	public bool IsInitialized;
+	public bool BattleStartReady;
+	public double BattleTimeLimit;
+	public int mBattleTimeForSporadicEvent;
+	public bool lockTimeUp;
+	public int RemainingVitality;
+	public double curDistance;
+	public double StayTotalTime;
+	public float StayDamageTimeCount;
+	public float SqrSortieDistance;
+	public int SortieChangeCount;
+	public bool unloadProcessed;
+	public int pauseWaitWave;
+	public int pauseWaitType;
+	public bool pausePassed;
+	public float CameraModeTimeCount;
+	public float CameraUpdateMode;
+	private AUTO_CAMERA_PHASE AutoCameraPhase { get { return m_autoCameraPhase; } set { m_autoCameraPhase = value; } }
+	public bool IsBossCameraModeSkip;
+	public float PartSyncRate;
+	public bool needReloadPreInstanced;
+	public SwipeBossBase mBossBase;
+	public GameObject mForbiddenObj;
+	public bool mChargeMax;
+	public GameObject _swipeEffectPtr;
+	public Camera m_l3dCamera_Bone;
+	public Transform cameraTransform;
+	public float cameraShakeDelay;
+	public int LimitPopulationMax;
+	public Vector3 defaultCameraPosition;
+	public float bone_near;
+	public float bone_far;
+	public float bone_fielfOfView;
+	public Camera cameraComponent;
+	public Camera foregroundCamera;
+	public Vector3 defaultCameraLocalPosition;
+	public GUI_BattleB_Properties gScreen { get { return m_battle_properties; } }
+	/// <summary>プレイヤーの城(王, m_King).</summary>
+	public SwipeKing playerCastle { get { return m_King; } set { m_King = value; } }
+	public GUI_BattleB_PreviewProtectionInfo[] previewProtectionInfos;
+	public GUI_BattleB_ScoutParamView[] scoutParamViews;
+	/// <summary>PvPの何戦目か(1から).</summary>
+	public int PvP_battleIndex = 1;
+	public float m_sequenceSpeed;
+	public float m_sequenceSetSpeed;
+	public float m_sequenceEndSpeed;
+	public List<SwipeRampart> hRamparts = new List<SwipeRampart>();
+	public GUI_BattleB_UnitSlot[] generalSlots;
+	public int m_battleFrontNo;
+	public int m_warnningStateCounter;
+	public Transform mh_Camera;
+	public float nPopulation;
+	public Camera m_commonCamera;
+	public GameStat m_stateGame { get { return m_GameStat; } set { m_GameStat = value; } }
+	public float UpdateGameOverTime;
+	public int Combo { get { return m_comboCount; } set { m_comboCount = value; } }
+	public bool isSuccess;
+	public bool isSequenceReady;
+	public bool isBattleStart;
+	public int _slowTime;
+	public int PartyTargetTime;
+	public int mLastRampartNo;
+	public bool isBigBossNormalMode;
+	public bool isPossibleBossStart;
+	public bool isInitialized;
+	public float sortieCount;
+	public float ࡩ;
+	public float hed;
+	public long m_EnemyPopulationNum;
+	public bool isMapDrag;
+	public bool isInputLocked;
+	public bool isPlacementting;
+	public float SortieNum;
+	public bool IsConstructEnd;
+	public bool SoundEnable;
+	public float fRatioMax;
+	public bool mIsBattleStart;
+	public GameObject pauseBackPointer;
+	public GameObject CardButton;
+	public int lastRampID;
+	public bool isEnemySkillExplaining;
+	public int SwipeCount;
+	public bool IsLostPopulationEnd;
+	public float SEQ_START_Time;
+	public float SEQ_END_Time;
+	public float m_mapRight;
+	public float m_mapLeft;
+	public float m_mapBack;
+	public bool isBattleStarted;
+	public int combo { get { return m_comboCount; } set { m_comboCount = value; } }
+	public bool IsHighDifficulty;
+	public int planTroopsRemain;
+	public Vector3 cameraDefaultLocalPosition;
+	public bool _TutorialIsForceScout;
+	public bool _reservedMenuTransition;
+	public bool isPlayerEditing;
+	public bool isSkipBattleUIShow;
+	public int raidBossHP;
+	public bool isReturnToCityDecided;
+	public bool bStart;
+	public bool isVictory;
+	public bool m_autoCamera;
+	public bool m_waveStarted;
+	public bool hgq;
+	public float PartyTargetTime_Decimal_SE_Timing;
+	public bool isComboTimeMax;
+	public bool isComboLocked;
+	public float ViewSperectionRang;
+	public int stageNum;
+	public int BossCount;
+	public bool useMode;
+	public float RaidBossCnt;
+	public int subStageNo;
+	public bool touchTimeDisabled;
+	public bool isTacticsTutorial;
+	public bool isCommunicateEnd;
+	public bool isUnloadingAsset;
+	public float mTimeLimitAlert;
+	public SwipeBattle.GameStat mGameStat;
+	public bool IsBattle;
+	public float orginal_near;
+	public float orginal_far;
+	public float orginal_fielfOfView;
+	public Vector3 trans;
+	public Quaternion orginalRot;
+	public float nPopulationDefault;
+	/// <summary>ボスデータ(m_BossData).</summary>
+	public BossData bossData { get { return m_BossData; } set { m_BossData = value; } }
+	/// <summary>防衛スキルの効果(防衛隊ごと).</summary>
+	private SPSkillEffectTimeData[] DefenseSPChargeRateData = new SPSkillEffectTimeData[DEFENSE_MAX_NUM];
+	private SPSkillEffectTimeData[] DefenseWeaponEffectRateData = new SPSkillEffectTimeData[DEFENSE_MAX_NUM];
+	private bool[] DefenseWeaponEffectRateUpdated = new bool[DEFENSE_MAX_NUM];
+}

@@ -1,0 +1,146 @@
+// Stand-in for the game server: the inbox calls (getMessage, setMessageRead, getMessageAppendData,
+// getAllMessageAppendData, deleteMessage) on the player's messages, refused with the client's 1205xx codes.
+using System;
+using System.Collections.Generic;
+
+namespace GameServer
+{
+	public sealed partial class Server
+	{
+		private void RegisterMessage()
+		{
+			m_Api["getMessage"] = GetMessage;
+			m_Api["setMessageRead"] = SetMessageRead;
+			m_Api["getMessageAppendData"] = c => TakeAppendData(c, new List<object> { c.Long("messageNo") });
+			m_Api["getAllMessageAppendData"] = c => TakeAppendData(c, List(c, "messageNoList"));
+			m_Api["deleteMessage"] = DeleteMessage;
+		}
+
+		private static List<object> List(Call c, string key)
+		{
+			object value;
+			List<object> list = c.Data.TryGetValue(key, out value) ? value as List<object> : null;
+			if (list == null)
+			{
+				throw new ApiError(990102, key);
+			}
+			return list;
+		}
+
+		private static MessageData Find(PlayerData p, long no)
+		{
+			return p.Messages.Find(m => m.MessageNo == no);
+		}
+
+		/// <summary>The inbox as SELDANOR.MessageList reads it.</summary>
+		private Dictionary<string, object> GetMessage(Call c)
+		{
+			PlayerData p = c.NeedPlayer();
+			List<object> list = new List<object>();
+			foreach (MessageData m in p.Messages)
+			{
+				list.Add(new Dictionary<string, object>
+				{
+					{ "messageNo", m.MessageNo },
+					{ "title", m.Title },
+					{ "textBody", m.TextBody },
+					{ "isNew", m.IsNew },
+					{ "isRead", m.IsRead },
+					{ "receiveDate", m.ReceiveDate },
+					{ "messageType", m.MessageType },
+					{ "appendDataType", m.Received ? 0 : m.AppendDataType },
+					{ "appendDataValue1", m.AppendDataValue1 },
+					{ "appendDataValue2", m.AppendDataValue2 },
+					{ "appendDataCnt", m.Received ? 0 : m.AppendDataCnt }
+				});
+			}
+			return new Dictionary<string, object> { { "messageListCnt", list.Count }, { "messageList", list } };
+		}
+
+		private Dictionary<string, object> SetMessageRead(Call c)
+		{
+			PlayerData p = c.NeedPlayer();
+			foreach (object no in List(c, "messageReadNoList"))
+			{
+				MessageData m = Find(p, Convert.ToInt64(no));
+				if (m != null)
+				{
+					m.IsRead = 1;
+					m.IsNew = 0;
+				}
+			}
+			foreach (object no in List(c, "messageNewNoList"))
+			{
+				MessageData m = Find(p, Convert.ToInt64(no));
+				if (m != null)
+				{
+					m.IsNew = 0;
+				}
+			}
+			return new Dictionary<string, object>();
+		}
+
+		/// <summary>Hands the attachments of the messages over (as SELDANOR.AppendDataList reads them).</summary>
+		private Dictionary<string, object> TakeAppendData(Call c, List<object> numbers)
+		{
+			PlayerData p = c.NeedPlayer();
+			List<MessageData> messages = new List<MessageData>();
+			foreach (object no in numbers)
+			{
+				MessageData m = Find(p, Convert.ToInt64(no));
+				if (m == null)
+				{
+					throw new ApiError(120501, "no such message");
+				}
+				if (m.AppendDataType == 0)
+				{
+					throw new ApiError(120502, "no attachment");
+				}
+				if (m.Received)
+				{
+					throw new ApiError(120506, "already received");
+				}
+				messages.Add(m);
+			}
+			List<object> list = new List<object>();
+			foreach (MessageData m in messages)
+			{
+				if (m.AppendDataType == World.AppendGold)
+				{
+					p.Gold += m.AppendDataCnt;
+				}
+				m.Received = true;
+				m.IsRead = 1;
+				m.IsNew = 0;
+				list.Add(new Dictionary<string, object>
+				{
+					{ "appendDataType", m.AppendDataType },
+					{ "appendDataValue1", m.AppendDataValue1 },
+					{ "appendDataValue2", m.AppendDataValue2 },
+					{ "appendDataCnt", m.AppendDataCnt }
+				});
+			}
+			return new Dictionary<string, object> { { "appendDataListCnt", list.Count }, { "appendDataList", list }, { "getStatus", 1 } };
+		}
+
+		private Dictionary<string, object> DeleteMessage(Call c)
+		{
+			PlayerData p = c.NeedPlayer();
+			List<MessageData> messages = new List<MessageData>();
+			foreach (object no in List(c, "messageNoList"))
+			{
+				MessageData m = Find(p, Convert.ToInt64(no));
+				if (m == null)
+				{
+					throw new ApiError(120501, "no such message");
+				}
+				messages.Add(m);
+			}
+			foreach (MessageData m in messages)
+			{
+				p.Messages.Remove(m);
+			}
+			return new Dictionary<string, object>();
+		}
+	}
+}

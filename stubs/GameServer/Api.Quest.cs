@@ -1,0 +1,240 @@
+// Stand-in for the game server: the quest calls (getQuestList, getHelperList, startBattle, endBattle,
+// continueBattle) from the World's quest master and the player's cleared stages, refused with the client's
+// 1604xx, 1605xx and 1607xx codes. endType 1 is a won battle: the stage is cleared and the rewards given.
+using System;
+using System.Collections.Generic;
+
+namespace GameServer
+{
+	public sealed partial class Server
+	{
+		private void RegisterQuest()
+		{
+			m_Api["getQuestList"] = GetQuestList;
+			m_Api["getHelperList"] = GetHelperList;
+			m_Api["startBattle"] = StartBattle;
+			m_Api["endBattle"] = EndBattle;
+			m_Api["continueBattle"] = ContinueBattle;
+		}
+
+		private bool QuestOpen(PlayerData p, QuestMaster q)
+		{
+			if (q.AfterQuestNo == 0)
+			{
+				return true;
+			}
+			QuestMaster before = World.Quests.Find(x => x.QuestNo == q.AfterQuestNo);
+			return before != null && p.ClearedStages.Contains(before.QuestNo * 1000 + before.StageCnt);
+		}
+
+		private static bool StageOpen(PlayerData p, QuestMaster q, int stageNo)
+		{
+			return stageNo == 1 || p.ClearedStages.Contains(q.QuestNo * 1000 + stageNo - 1);
+		}
+
+		/// <summary>The quests open to the player, as SELDANOR.QuestList reads them.</summary>
+		private Dictionary<string, object> GetQuestList(Call c)
+		{
+			PlayerData p = c.NeedPlayer();
+			List<object>[] lists = { new List<object>(), new List<object>(), new List<object>() };
+			foreach (QuestMaster q in World.Quests)
+			{
+				if (!QuestOpen(p, q))
+				{
+					continue;
+				}
+				List<object> stages = new List<object>();
+				for (int s = 1; s <= q.StageCnt; s++)
+				{
+					bool clear = p.ClearedStages.Contains(q.QuestNo * 1000 + s);
+					stages.Add(new Dictionary<string, object>
+					{
+						{ "chapter", q.QuestNo },
+						{ "stageNo", s },
+						{ "isClear", clear ? 1 : 0 },
+						{ "isNew", !clear && StageOpen(p, q, s) ? 1 : 0 },
+						{ "waveCnt", World.StageWaves },
+						{ "population", World.StagePopulation },
+						{ "restrictPopulation", 0 },
+						{ "restrictTimeLimit", 0 },
+						{ "isOpen", StageOpen(p, q, s) ? 1 : 0 },
+						{ "stamina", World.StageStamina }
+					});
+				}
+				bool questClear = p.ClearedStages.Contains(q.QuestNo * 1000 + q.StageCnt);
+				lists[q.QuestType].Add(new Dictionary<string, object>
+				{
+					{ "questNo", q.QuestNo },
+					{ "isClear", questClear ? 1 : 0 },
+					{ "isNew", p.ClearedStages.Contains(q.QuestNo * 1000 + 1) ? 0 : 1 },
+					{ "isBonus", 0 },
+					{ "bonusType", 0 },
+					{ "questEndDate", 0 },
+					{ "bonusRate", 1.0 },
+					{ "bonusEndDate", 0 },
+					{ "stageListCnt", stages.Count },
+					{ "stageList", stages }
+				});
+			}
+			return new Dictionary<string, object>
+			{
+				{ "normalQuestListCnt", lists[0].Count },
+				{ "normalQuestList", lists[0] },
+				{ "specialQuestListCnt", lists[1].Count },
+				{ "specialQuestList", lists[1] },
+				{ "technicalQuestListCnt", lists[2].Count },
+				{ "technicalQuestList", lists[2] }
+			};
+		}
+
+		/// <summary>The other players with troops, friends first, as SELDANOR.HelperList reads them.</summary>
+		private Dictionary<string, object> GetHelperList(Call c)
+		{
+			PlayerData me = c.NeedPlayer();
+			List<PlayerData> helpers = new List<PlayerData>();
+			foreach (PlayerData p in World.PlayersById.Values)
+			{
+				if (p != me && p.Troops.Count > 0)
+				{
+					helpers.Add(p);
+				}
+			}
+			helpers.Sort((a, b) => (me.Friends.Contains(b.PublicUserId) ? 1 : 0) - (me.Friends.Contains(a.PublicUserId) ? 1 : 0));
+			List<object> list = new List<object>();
+			foreach (PlayerData p in helpers)
+			{
+				TroopsData t = p.Troops[0];
+				list.Add(new Dictionary<string, object>
+				{
+					{ "publicUserId", p.PublicUserId },
+					{ "uTroopsIdx", t.UTroopsIdx },
+					{ "troopsNo", t.TroopsNo },
+					{ "troopsLvl", t.Lvl },
+					{ "troopsSpSkillLvl", 1 },
+					{ "troopsWeaponNo", 0 },
+					{ "limitBreakCnt", 0 },
+					{ "isFriend", me.Friends.Contains(p.PublicUserId) ? 1 : 0 },
+					{ "userName", p.UserName },
+					{ "nationRank", p.Rank },
+					{ "friendPt", me.Friends.Contains(p.PublicUserId) ? 10 : 5 },
+					{ "isUsedHelper", 0 },
+					{ "lastPlayDate", p.LastPlayDate }
+				});
+			}
+			return new Dictionary<string, object> { { "helperListCnt", list.Count }, { "helperList", list } };
+		}
+
+		private Dictionary<string, object> StartBattle(Call c)
+		{
+			PlayerData p = c.NeedPlayer();
+			QuestMaster q = World.Quests.Find(x => x.QuestNo == c.Int("questNo"));
+			int stageNo = c.Int("stageNo");
+			if (q == null || stageNo < 1 || stageNo > q.StageCnt)
+			{
+				throw new ApiError(160403, "no such quest stage");
+			}
+			if (!QuestOpen(p, q))
+			{
+				throw new ApiError(160405, "quest not open");
+			}
+			if (!StageOpen(p, q, stageNo))
+			{
+				throw new ApiError(160404, "stage not open");
+			}
+			int helper = c.Int("helperPublicUserId");
+			if (helper != 0 && !World.PlayersById.ContainsKey(helper))
+			{
+				throw new ApiError(160409, "no such helper");
+			}
+			if (p.Stamina < World.StageStamina)
+			{
+				throw new ApiError(160411, "stamina short");
+			}
+			p.Stamina -= World.StageStamina;
+			p.Battle = new QuestBattle { QuestNo = q.QuestNo, StageNo = stageNo, HelperPublicUserId = helper };
+			return new Dictionary<string, object> { { "stamina", p.Stamina } };
+		}
+
+		/// <summary>The end of the battle under way, as SELDANOR.BattleResult reads it.</summary>
+		private Dictionary<string, object> EndBattle(Call c)
+		{
+			PlayerData p = c.NeedPlayer();
+			QuestBattle b = p.Battle;
+			if (b == null)
+			{
+				throw new ApiError(160502, "no battle under way");
+			}
+			p.Battle = null;
+			bool won = c.Int("endType") == 1;
+			int gold = won ? World.WinGold : 0;
+			int fame = won ? World.WinFame : 0;
+			int friendPt = won && b.HelperPublicUserId != 0 ? World.WinFriendPt : 0;
+			p.Gold += gold;
+			p.FameExp += fame;
+			p.FriendPt += friendPt;
+			if (won)
+			{
+				p.ClearedStages.Add(b.QuestNo * 1000 + b.StageNo);
+			}
+			List<object> troops = new List<object>();
+			object value;
+			List<object> sent = c.Data.TryGetValue("troopsList", out value) ? value as List<object> : null;
+			foreach (object o in sent ?? new List<object>())
+			{
+				Dictionary<string, object> item = o as Dictionary<string, object>;
+				object idx;
+				if (item == null || !item.TryGetValue("uTroopsIdx", out idx))
+				{
+					continue;
+				}
+				TroopsData t = p.Troops.Find(x => x.UTroopsIdx == Convert.ToInt64(idx));
+				if (t == null)
+				{
+					throw new ApiError(160501, "troops not held");
+				}
+				int exp = won ? World.WinTroopsExp : 0;
+				t.Exp += exp;
+				t.Lvl = 1 + t.Exp / World.TroopsExpPerLvl;
+				troops.Add(new Dictionary<string, object>
+				{
+					{ "uTroopsIdx", t.UTroopsIdx },
+					{ "troopsNo", t.TroopsNo },
+					{ "exp", exp },
+					{ "expTotal", t.Exp },
+					{ "lvl", t.Lvl }
+				});
+			}
+			return new Dictionary<string, object>
+			{
+				{ "friendPt", friendPt },
+				{ "fameExp", fame },
+				{ "fameExpTotal", p.FameExp },
+				{ "rank", p.Rank },
+				{ "gold", gold },
+				{ "goldTotal", p.Gold },
+				{ "troopsListCnt", troops.Count },
+				{ "troopsList", troops }
+			};
+		}
+
+		private Dictionary<string, object> ContinueBattle(Call c)
+		{
+			PlayerData p = c.NeedPlayer();
+			if (p.Battle == null)
+			{
+				throw new ApiError(160702, "no battle under way");
+			}
+			if (c.Int("continueNum") <= p.Battle.Continued)
+			{
+				throw new ApiError(160704, "already continued");
+			}
+			if (p.Jewel < World.ContinueJewel)
+			{
+				throw new ApiError(160701, "jewel short");
+			}
+			p.Jewel -= World.ContinueJewel;
+			p.Battle.Continued = c.Int("continueNum");
+			return new Dictionary<string, object> { { "jewel", p.Jewel } };
+		}
+	}
+}

@@ -1,0 +1,121 @@
+// Stand-in for the game server: the player's troops and offense parties (the "troops" and "offenseParty" sections
+// of chkGeneric, setOffenseParty refused with the client's 1303xx codes).
+using System;
+using System.Collections.Generic;
+
+namespace GameServer
+{
+	public sealed partial class Server
+	{
+		private void RegisterTroops()
+		{
+			m_Api["setOffenseParty"] = SetOffenseParty;
+		}
+
+		/// <summary>As SELDANOR.GenericTroops reads it.</summary>
+		private static Dictionary<string, object> TroopsSection(PlayerData p)
+		{
+			List<object> list = new List<object>();
+			foreach (TroopsData t in p.Troops)
+			{
+				list.Add(new Dictionary<string, object>
+				{
+					{ "uIdx", t.UTroopsIdx },
+					{ "no", t.TroopsNo },
+					{ "lvl", t.Lvl },
+					{ "spAttackLvl", 1 },
+					{ "weaponNo", t.WeaponNo },
+					{ "isProtect", t.IsProtect },
+					{ "exp", t.Exp },
+					{ "date", t.Date },
+					{ "limitBreakCnt", 0 }
+				});
+			}
+			return new Dictionary<string, object> { { "listCnt", list.Count }, { "list", list } };
+		}
+
+		/// <summary>As SELDANOR.GenericOffenseParty reads it.</summary>
+		private static Dictionary<string, object> OffensePartySection(PlayerData p)
+		{
+			List<object> list = new List<object>();
+			foreach (KeyValuePair<int, long[]> party in p.Parties)
+			{
+				list.Add(new Dictionary<string, object>
+				{
+					{ "partyId", party.Key },
+					{ "leaderUTroopsIdx", party.Value[0] },
+					{ "subUTroopsIdx1", party.Value[1] },
+					{ "subUTroopsIdx2", party.Value[2] },
+					{ "subUTroopsIdx3", party.Value[3] },
+					{ "subUTroopsIdx4", party.Value[4] },
+					{ "isCostOver", 0 }
+				});
+			}
+			return new Dictionary<string, object> { { "mainPartyNo", p.MainPartyNo }, { "listCnt", list.Count }, { "list", list } };
+		}
+
+		private static long Idx(Dictionary<string, object> item, string key)
+		{
+			object v;
+			return item.TryGetValue(key, out v) && v != null ? Convert.ToInt64(v) : 0;
+		}
+
+		private Dictionary<string, object> SetOffenseParty(Call c)
+		{
+			PlayerData p = c.NeedPlayer();
+			List<object> sent = List(c, "partyList");
+			if (sent.Count > World.PartyLimit)
+			{
+				throw new ApiError(130304, "too many parties");
+			}
+			Dictionary<int, long[]> parties = new Dictionary<int, long[]>();
+			foreach (object o in sent)
+			{
+				Dictionary<string, object> item = o as Dictionary<string, object>;
+				if (item == null)
+				{
+					throw new ApiError(990102, "partyList");
+				}
+				int id = (int)Idx(item, "partyId");
+				if (id < 1 || id > World.PartyLimit || parties.ContainsKey(id))
+				{
+					throw new ApiError(130306, "party id");
+				}
+				long[] members = { Idx(item, "leaderUTroopsIdx"), Idx(item, "subUTroopsIdx1"), Idx(item, "subUTroopsIdx2"), Idx(item, "subUTroopsIdx3"), Idx(item, "subUTroopsIdx4") };
+				if (members[0] == 0)
+				{
+					throw new ApiError(130303, "no leader");
+				}
+				HashSet<long> seen = new HashSet<long>();
+				foreach (long m in members)
+				{
+					if (m == 0)
+					{
+						continue;
+					}
+					if (!p.Troops.Exists(t => t.UTroopsIdx == m))
+					{
+						throw new ApiError(130305, "troops not held");
+					}
+					if (!seen.Add(m))
+					{
+						throw new ApiError(130302, "troops twice in a party");
+					}
+				}
+				parties[id] = members;
+			}
+			int main = c.Int("mainPartyNo");
+			if (!parties.ContainsKey(main))
+			{
+				throw new ApiError(130306, "main party");
+			}
+			p.Parties.Clear();
+			foreach (KeyValuePair<int, long[]> party in parties)
+			{
+				p.Parties[party.Key] = party.Value;
+			}
+			p.MainPartyNo = main;
+			return new Dictionary<string, object>();
+		}
+	}
+}

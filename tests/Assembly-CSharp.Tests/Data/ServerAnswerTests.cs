@@ -1,0 +1,86 @@
+using System.Collections.Generic;
+using MiniJSON;
+using SELDANOR;
+using Xunit;
+
+namespace Data
+{
+	public class ServerAnswerTests
+	{
+		static Dictionary<string, object> Answer(string json)
+		{
+			return (Dictionary<string, object>)Json.Deserialize(json);
+		}
+
+		[Fact]
+		public void QuestListReadsTheDecodedAnswerWhateverTheNumberForm()
+		{
+			QuestList list = new QuestList(Answer(
+				"{\"normalQuestListCnt\":2,\"specialQuestListCnt\":\"1\",\"normalQuestList\":[" +
+				"{\"questNo\":101,\"isClear\":1,\"bonusRate\":1.5,\"questEndDate\":1500000000000}," +
+				"{\"questNo\":102.0,\"bonusRate\":2}]}"));
+
+			Assert.Equal(2, list.normalQuestListCnt);
+			Assert.Equal(1, list.specialQuestListCnt);
+			Assert.Equal(0, list.technicalQuestListCnt);
+			Assert.Equal(101, list.normalQuestList(0).questNo);
+			Assert.Equal(1, list.normalQuestList(0).isClear);
+			Assert.Equal(1.5, list.normalQuestList(0).bonusRate);
+			Assert.Equal(1500000000000L, list.normalQuestList(0).questEndDate);
+			Assert.Equal(102, list.normalQuestList(1).questNo);
+			Assert.Equal(0, list.normalQuestList(1).isClear);
+			Assert.Equal(2.0, list.normalQuestList(1).bonusRate);
+		}
+
+		[Fact]
+		public void DefensePartyFromTheDataBaseBecomesThreeEmptyWavesUnlessItHasThree()
+		{
+			GenericDefenseParty party = new GenericDefenseParty(Answer(
+				"{\"listCnt\":1,\"list\":[{\"type\":2,\"uIdx1\":5,\"uIdx2\":6,\"leaderPos\":1}]}"));
+
+			WaveList waves = new WaveList(party);
+
+			Assert.Equal(3, waves.waveListCnt);
+			Assert.Equal(3, waves.getList().Count);
+			Assert.Equal(0, waves.waveList(2).type);
+			Assert.Equal(0L, waves.waveList(2).uIdx1);
+
+			WaveListItem wave = waves.waveList(0);
+			wave.uIdx1 = 7;
+			wave.uIdx2 = 0;
+			Assert.Equal(7L, wave.uIdx1);
+			Assert.Null(wave.getDictionary()["uIdx2"]);
+		}
+
+		[Fact]
+		public void ThreeWavePartyKeepsItsWaves()
+		{
+			GenericDefenseParty party = new GenericDefenseParty(Answer(
+				"{\"listCnt\":3,\"list\":[{\"type\":1,\"uIdx1\":5},{\"type\":2},{\"type\":3}]}"));
+
+			WaveList waves = new WaveList(party);
+
+			Assert.Equal(3, waves.waveListCnt);
+			Assert.Equal(1, waves.waveList(0).type);
+			Assert.Equal(5L, waves.waveList(0).uIdx1);
+			Assert.Equal(3, waves.waveList(2).type);
+		}
+
+		[Fact]
+		public void ExploreHelperListMakesItsListOnTheFirstAddAndSendsPlainDictionaries()
+		{
+			ExploreHelperListParam param = new ExploreHelperListParam(new Dictionary<string, object>());
+			Assert.Null(param.getHelperList());
+
+			param.addHelper(new ExploreHelperListParamItem(11, 22L, 3, 40, 5, 6, 1, "a", 9));
+			param.addHelper(new ExploreHelperListParamItem(12, 23L, 4, 41, 5, 6, 0, "b", 9));
+			param.deleteHelper(0);
+
+			Assert.Single(param.getHelperList());
+			Assert.IsType<Dictionary<string, object>>(param.getHelperList()[0]);
+			Assert.Equal(12, param.helperList(0).publicUserId);
+			Assert.Equal(23L, param.helperList(0).uTroopsIdx);
+			Assert.Equal("b", param.helperList(0).userName);
+		}
+	}
+}
