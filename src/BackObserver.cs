@@ -22,8 +22,6 @@ public class BackObserver : MonoBehaviour {
 	public static BackObserver stack { get { return config; } }
 	public static BackObserver otd { get { return config; } }
 	public static BackObserver scPoll { get { return config; } }
-	public static BackObserver rootObserver { get { return config; } }
-	public static BackObserver onBackKey { get { return config; } }
 	public static BackObserver contextList { get { return config; } }
 	public static BackObserver BackHandlerStack { get { return config; } }
 	

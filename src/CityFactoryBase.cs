@@ -128,7 +128,7 @@ public partial class CityFactoryBase : CityCharButton
 
 				case Share.FACTORY_TYPE.KING_CASTLE :
 				default :
-					return hold.castleRank;
+					return hold.CastleRank;
 			}
 		}
 	}
@@ -765,15 +765,15 @@ public partial class CityFactoryBase : CityCharButton
 		switch(CityFactoryType)
 		{
 			case Share.FACTORY_TYPE.BARRACKS:
-				endTime = db.GetBarracksData().levelUpEndTime;
+				endTime = db.GetBarracksData().LevelUpEndTime;
 				return true;
 
 			case Share.FACTORY_TYPE.PLANT:
-				endTime = db.GetPlantData().levelUpEndTime;
+				endTime = db.GetPlantData().LevelUpEndTime;
 				return true;
 
 			case Share.FACTORY_TYPE.DEFENSE:
-				endTime = db.GetDefenseData().levelUpEndTime;
+				endTime = db.GetDefenseData().LevelUpEndTime;
 				return true;
 
 			default :

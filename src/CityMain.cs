@@ -272,10 +272,10 @@ public class CityMain : MonoBehaviour
     // ロングタッチかどうか
     private bool IsLongTouch { get { return mIsPress && mPressTime >= LongTouchTime; } }
 
-    RestartPoints  restartPoint          { get { return GameDataHolder.Instanse.restartPoint; } }    // 復帰後に再開すべきシーンの選択
+    RestartPoints  restartPoint          { get { return GameDataHolder.Instance.restartPoint; } }    // 復帰後に再開すべきシーンの選択
     public CityStat GetStat()               { return this._stat; }
-    public DEVELOP_TOWN_MODE      developMode           { get { return GameDataHolder.Instanse.developMode; } set { GameDataHolder.Instanse.developMode = value; } }     //開発版街設定(街でパーティ編集とか実装見合わせるとか)
-    public bool           isDevelopTown         { get { return GameDataHolder.Instanse.isDevelopTown; } }//開発版街設定(街でパーティ編集とか実装見合わせるとか)
+    public DEVELOP_TOWN_MODE      developMode           { get { return GameDataHolder.Instance.developMode; } set { GameDataHolder.Instance.developMode = value; } }     //開発版街設定(街でパーティ編集とか実装見合わせるとか)
+    public bool           isDevelopTown         { get { return GameDataHolder.Instance.isDevelopTown; } }//開発版街設定(街でパーティ編集とか実装見合わせるとか)
     public bool IsScenarioSceneStandby    { get { return fScenarioSceneStandby; } private set { fScenarioSceneStandby = value; } }//演出ロード終わった判定
 
     public static void setExitEvent(Action a)
@@ -378,7 +378,7 @@ public class CityMain : MonoBehaviour
         }
         CheckTutorialMode();
 
-        GameDataHolder instanceHolder = GameDataHolder.Instanse;
+        GameDataHolder instanceHolder = GameDataHolder.Instance;
         instanceHolder.Init();
         // 復帰後の再開モードをチェック
         if (!mStayProc)
@@ -463,7 +463,7 @@ public class CityMain : MonoBehaviour
         {
             SingletonMonoBehaviour<SoundPlayer>.Instance.PlayBGM("BGM_002", true);
             _stat = CityStat.Start;
-            GameDataHolder.Instanse.IsResetting = false;
+            GameDataHolder.Instance.IsResetting = false;
         }
 
         SetLobiHomeButton();
@@ -486,7 +486,7 @@ public class CityMain : MonoBehaviour
                 mTownGui.isMainScreenInputable = false;
             }
             TelretiaOnlineProc.UpdateTownCountProperties();
-            UpdateCastleFriendEventCount(TelretiaOnlineProc.FriendRequestCount + TelretiaOnlineProc.FriendCallCount);
+            UpdateCastleFriendEventCount(TelretiaOnlineProc.friendRequestCount + TelretiaOnlineProc.FriendCallCount);
             UpdateCastleBalloonAlert();
             UpdateIconBatch();
 
@@ -892,7 +892,7 @@ public class CityMain : MonoBehaviour
                 SingletonMonoBehaviour<SoundPlayer>.Instance.PlayBGM("BGM_002", true);
             }
             // ロード終了
-            GameDataHolder.Instanse.IsResetting = false;
+            GameDataHolder.Instance.IsResetting = false;
             bool isEvent = false;
             // QuestListから始まる用のイベント
             if (restartPoint == RestartPoints.QuestList)
@@ -1311,7 +1311,7 @@ public class CityMain : MonoBehaviour
     {
         if (mTownGui == null) return;
 
-        GameDataHolder instanceHolder = GameDataHolder.Instanse;
+        GameDataHolder instanceHolder = GameDataHolder.Instance;
 
         GUI_TownB_Proxy guiInstance = Gui.SingletonBase<GUI_TownB_Proxy>.Instance;
         // The proxy's handlers are removed on exit, through the static exit event.
@@ -1483,7 +1483,7 @@ public class CityMain : MonoBehaviour
         while (mTownGui != null)
         {
             // 通知数合計
-            var cnt = TelretiaOnlineProc.FriendRequestCount + TelretiaOnlineProc.FriendCallCount +
+            var cnt = TelretiaOnlineProc.friendRequestCount + TelretiaOnlineProc.FriendCallCount +
                 flgDB.GetTroopsNewCount() + flgDB.GetCrystalNewCount() + flgDB.GetEvolutionMaterialNewCount() + flgDB.GetWeaponNewCount() +
                 flgDB.GetGuardianNewCount() + flgDB.GetNewTicketCount() + TelretiaOnlineProc.GetUnReadMessages();
             // The badges are redrawn only when the summed notice count changes, with a check every
@@ -1503,7 +1503,7 @@ public class CityMain : MonoBehaviour
         if (tp != null)
         {
             var flgDB = ShareFlagDB.Instance;
-            var cnt = TelretiaOnlineProc.FriendRequestCount + TelretiaOnlineProc.FriendCallCount;
+            var cnt = TelretiaOnlineProc.friendRequestCount + TelretiaOnlineProc.FriendCallCount;
             tp.setIconBatch(HomeButtonType.friend, cnt);
             tp.setIconBatch(HomeButtonType.other, cnt);
             tp.setIconBatch(HomeButtonType.troopsView, flgDB.GetTroopsNewCount());
@@ -1543,7 +1543,7 @@ public class CityMain : MonoBehaviour
         if (mTownGui == null) return;
         if (mTownGui.IsUpdateLock) return;
 
-        GameDataHolder instanceHolder = GameDataHolder.Instanse;
+        GameDataHolder instanceHolder = GameDataHolder.Instance;
         Share.SharePlayerData player = SharePlayerDB.Instance.GetPlayerData();
         // Recovery is applied once its scheduled time has passed, unless it has been paused
         // globally.
@@ -1568,7 +1568,7 @@ public class CityMain : MonoBehaviour
             return;
         }
 
-        GameDataHolder instanceHolder = GameDataHolder.Instanse;
+        GameDataHolder instanceHolder = GameDataHolder.Instance;
         instanceHolder.SetSelectStage(mTownGui.challengeQuestType, mTownGui.questIndex, mTownGui.stageIndex, true);
         instanceHolder.selectedPartyNo = mTownGui.selectPartyNo;
 
@@ -1587,7 +1587,7 @@ public class CityMain : MonoBehaviour
 
     private int SelectStageNo
     {
-        get { return GameDataHolder.Instanse.questStageNo; }
+        get { return GameDataHolder.Instance.questStageNo; }
     }
 
     /// <summary>
@@ -1600,7 +1600,7 @@ public class CityMain : MonoBehaviour
             return;
         }
 
-        GameDataHolder instanceHolder = GameDataHolder.Instanse;
+        GameDataHolder instanceHolder = GameDataHolder.Instance;
         instanceHolder.InitSelectStage(false);
         instanceHolder.selectedPartyNo = partyNo;
         instanceHolder.SelectedHelper = null;
@@ -1633,9 +1633,9 @@ public class CityMain : MonoBehaviour
             return;
         }
 
-        GameDataHolder instanceHolder = GameDataHolder.Instanse;
+        GameDataHolder instanceHolder = GameDataHolder.Instance;
         instanceHolder.InitSelectStage(false);
-        instanceHolder.selectedPartyNo = GameDataHolder.Instanse.previewPartyNo;
+        instanceHolder.selectedPartyNo = GameDataHolder.Instance.previewPartyNo;
         instanceHolder.SelectedHelper = null;
         // The preview path runs only from Start, unlike the other battle starts, which only reject
         // End.
@@ -1761,7 +1761,7 @@ public class CityMain : MonoBehaviour
             return;
         }
 
-        GameDataHolder instanceHolder = GameDataHolder.Instanse;
+        GameDataHolder instanceHolder = GameDataHolder.Instance;
         instanceHolder.InitSelectStage(false);
         instanceHolder.selectedPartyNo = partyNo;
         instanceHolder.SelectedHelper = null;
@@ -1782,7 +1782,7 @@ public class CityMain : MonoBehaviour
         // while the scene change is pending.
         _stat = CityStat.End;
 
-        GameDataHolder.Instanse.IsResetting = true;
+        GameDataHolder.Instance.IsResetting = true;
 
         if (mStayProc && !mStayProc.IsDevelopmentMode())
         {
@@ -1802,7 +1802,7 @@ public class CityMain : MonoBehaviour
                     restartPoint = RestartPoints.Raid;
                     btlType = TelretiaStayProc.TelretiaBattleMode.Quest_Boss;
                     int raid_boss_no = ShareRaid.Instance.GetRaidInfo().bossNo;
-                    BossData.BossParam bossParam = GameDataHolder.Instanse.bossData.GetBossParam(raid_boss_no);
+                    BossData.BossParam bossParam = GameDataHolder.Instance.bossData.GetBossParam(raid_boss_no);
                     if (bossParam.BossSize == BossData.BossParam.BOSS_SIZE.XL) stageTypeID = 9997;
                     else stageTypeID = 3;
                 }
@@ -1816,10 +1816,10 @@ public class CityMain : MonoBehaviour
                         restartPoint = RestartPoints.Defense;
                         GUI_TownB_MainContentController mcc = Gui.SingletonBase<GUI_TownB_MainContentController>.Instance;
                         GUI_TownB_EditDefense target = mcc.getContents<GUI_TownB_EditDefense>();
-                        GameDataHolder.Instanse.DefenseHelperNum = target.mHelperNum;
+                        GameDataHolder.Instance.DefenseHelperNum = target.mHelperNum;
                     }
                     stageTypeID = 3;
-                    GameDataHolder.Instanse.battleStageIndex = 0;
+                    GameDataHolder.Instance.battleStageIndex = 0;
                 }
             }
             else if (request_code == 0)
@@ -1834,7 +1834,7 @@ public class CityMain : MonoBehaviour
                 // type 1, so a quest never takes the Download path below.
                 stageTypeID = info != null ? info.StageDataNo : 1;
                 if (stageTypeID < 1) stageTypeID = 1;
-                GameDataHolder.Instanse.ClearNewStageNo(request_code);
+                GameDataHolder.Instance.ClearNewStageNo(request_code);
                 apCost = info != null ? info.Stamina : 0;
             }
 
@@ -1875,8 +1875,8 @@ public class CityMain : MonoBehaviour
             // Download scene with no network callback.
             if (stageTypeID > 0)
             {
-                GameDataHolder.Instanse.isBattleRetry = false;
-                GameDataHolder.Instanse.isBattleContinue = false;
+                GameDataHolder.Instance.isBattleRetry = false;
+                GameDataHolder.Instance.isBattleContinue = false;
                 mStayProc.ChangeScene(TelretiaStayProc.SceneType.Battle, stageTypeID, NetworkCommCallback);
             }
             else
@@ -1885,25 +1885,25 @@ public class CityMain : MonoBehaviour
             }
 
             // バトルに遷移する時に街の復帰ポイントを登録する
-            GameDataHolder.Instanse.SetCityRestart(restartPoint);
+            GameDataHolder.Instance.SetCityRestart(restartPoint);
             // APを消費する
             SharePlayerDB.Instance.GetPlayerData().UseStamina(apCost);
         }
         else
         {
             _stat = CityStat.Start;
-            GameDataHolder.Instanse.IsResetting = false;
+            GameDataHolder.Instance.IsResetting = false;
 
             // 開発街から復帰した時にシナリオが見れるように
             if (!fFirstGameTutorialEnd && request_code > 0)
             {
-                bool isNew = GameDataHolder.Instanse.SetClearStageNo(request_code);
-                int[] isReleaseNormalStages = GameDataHolder.Instanse.GetNormalStageNosByClearStageNo(request_code);
+                bool isNew = GameDataHolder.Instance.SetClearStageNo(request_code);
+                int[] isReleaseNormalStages = GameDataHolder.Instance.GetNormalStageNosByClearStageNo(request_code);
                 if (isReleaseNormalStages.Length > 0 || isNew)
                 {
                     if (isReleaseNormalStages.Length > 0)
                     {
-                        GameDataHolder.Instanse.SetOpenStageNos(isReleaseNormalStages);
+                        GameDataHolder.Instance.SetOpenStageNos(isReleaseNormalStages);
                     }
                     UpdateWorldMap(false);
                 }
@@ -1933,7 +1933,7 @@ public class CityMain : MonoBehaviour
             if (scenario != null)
             {
                 if (isDevelopTown ||
-                    !GameDataHolder.Instanse.IsClearStage(SelectStageNo))
+                    !GameDataHolder.Instance.IsClearStage(SelectStageNo))
                 {
                     retNo = scenario.GetStegeTextNo(false);
                 }
@@ -2009,8 +2009,8 @@ public class CityMain : MonoBehaviour
             // A stage cleared during the tutorial never counts as a first clear, so its clear text
             // and scenario are suppressed.
             if (mTutorial != null && mTutorial.IsTutorial) return false;
-            return GameDataHolder.Instanse.IsClearStage(SelectStageNo) &&
-                   !GameDataHolder.Instanse.isAlreadyCleared;
+            return GameDataHolder.Instance.IsClearStage(SelectStageNo) &&
+                   !GameDataHolder.Instance.isAlreadyCleared;
         }
     }
 
@@ -2132,7 +2132,7 @@ public class CityMain : MonoBehaviour
                 }
 
                 // ヘルパーキャラいるかチェック
-                Share.HelperTroopsData helperTroops = GameDataHolder.Instanse.GetSelectedHelper();
+                Share.HelperTroopsData helperTroops = GameDataHolder.Instance.GetSelectedHelper();
                 if (helperTroops != null && helperTroops.data.param.isBossType)
                 {
                     isLobirec = false;
@@ -2140,7 +2140,7 @@ public class CityMain : MonoBehaviour
             }
 
             // メンバーキャラ判定
-            if (ShareTroopsDB.Instance.CheckNoRecordingTroopsInParty(GameDataHolder.Instanse.selectedPartyNo))
+            if (ShareTroopsDB.Instance.CheckNoRecordingTroopsInParty(GameDataHolder.Instance.selectedPartyNo))
             {
                 isLobirec = false;
             }
@@ -2509,7 +2509,7 @@ public class CityMain : MonoBehaviour
         if (forceJump)
         {
             // 強制移動するときはクエストがなければノーマルへ移動
-            Share.QUEST_TYPE qtype = GameDataHolder.Instanse.unForceWorldMapQuestType;
+            Share.QUEST_TYPE qtype = GameDataHolder.Instance.unForceWorldMapQuestType;
             Share.QuestData[] qd = wmd.GetQuests(qtype);
             // 該当クエストがない -> ノーマルに移動させる
             if (qd == null || qd.Length == 0)
@@ -2538,7 +2538,7 @@ public class CityMain : MonoBehaviour
     void ShowAfterPreviewDefenense()
     {
         // 編成中に受け取ったヘルパー番号
-        int helperNumber = GameDataHolder.Instanse.HelperNo;
+        int helperNumber = GameDataHolder.Instance.HelperNo;
         mTownGui.ShowDefenseContent(helperNumber);
     }
 
@@ -2657,7 +2657,7 @@ public class CityMain : MonoBehaviour
     
     void CheckTutorialMode()
     {
-        GameDataHolder instanceHolder = GameDataHolder.Instanse;
+        GameDataHolder instanceHolder = GameDataHolder.Instance;
         #region debug
         if (!TelretiaOnlineProc.IsEnabled() && TutorialProcess > 0)
         {
@@ -2795,7 +2795,7 @@ public class CityMain : MonoBehaviour
 
     void UpdatePlayteDataInTutorial()
     {
-        GameDataHolder instanceHolder = GameDataHolder.Instanse;
+        GameDataHolder instanceHolder = GameDataHolder.Instance;
         Share.NewGameTutorialData tutData = ShareTutorial.Instance.GetNewGameTutorialData();
         int jewel = 0;
         switch (TutorialProcess)
@@ -2854,7 +2854,7 @@ public class CityMain : MonoBehaviour
                 Share.PlantLevelInformation plantLevel = ShareFactoryDB.Instance.GetPlantLevelInfoByLevel(2);
                 instanceHolder.tutorialCost += plantLevel.GoldReqToNextLv;
 
-                System.TimeSpan req_time = plantLevel.TimeReqToNextLv.ToTimeSpan();
+                System.TimeSpan req_time = plantLevel.NeedTime.ToTimeSpan();
                 jewel += jewelConvertDB.GetFactoryLevelUpRequireJewel(req_time);
 
                 //!!武器製造完了(レシピの武器をこれでつくる)
@@ -2980,7 +2980,7 @@ public class CityMain : MonoBehaviour
                 // 終わったチュートリアルの進行状態を更新する
                 if (0 < doneTutorial && doneTutorial < 11)
                 {
-                    GameDataHolder.Instanse.SetupTownTutorialEnd(doneTutorial);
+                    GameDataHolder.Instance.SetupTownTutorialEnd(doneTutorial);
                 }
                 break;
         }
@@ -2997,7 +2997,7 @@ public class CityMain : MonoBehaviour
         if (!lock_PvpTutorial)
         {
             lock_PvpTutorial = true;
-            GameDataHolder.Instanse.PvpTutorialCanceled();
+            GameDataHolder.Instance.PvpTutorialCanceled();
         }
 
         this.isDoingTutorial = false;
@@ -3066,7 +3066,7 @@ public class CityMain : MonoBehaviour
             {
                 case TownTutorial.TARGET_LIST.SELECT_GAHA_MENU:
                     // 中央のSゲットさん
-                    return mTownGui.mGuiBaseMultipleRoot.getContents<GUI_TownB_Gacha>().mBtnSingle.gameObject;
+                    return mTownGui.mainContentController.getContents<GUI_TownB_Gacha>().mBtnSingle.gameObject;
                     
                 case TownTutorial.TARGET_LIST.BARRACKS:
                     // Home画面の兵士管理ボタン
@@ -3118,16 +3118,16 @@ public class CityMain : MonoBehaviour
                     break;
 
                 case TownTutorial.TARGET_LIST.PARTY_COST:
-                    return mTownGui.mGuiBaseMultipleRoot.getContents<GUI_TownB_EditParty>().mGameBaseProp.costLabel.gameObject;
+                    return mTownGui.mainContentController.getContents<GUI_TownB_EditParty>().mGameBaseProp.costLabel.gameObject;
 
                 case TownTutorial.TARGET_LIST.SORTIE_GAUGE:
-                    return mTownGui.mGuiBaseMultipleRoot.getContents<GUI_TownB_EditParty>().mGameBaseProp.costSpriteGauge.gameObject;
+                    return mTownGui.mainContentController.getContents<GUI_TownB_EditParty>().mGameBaseProp.costSpriteGauge.gameObject;
 
                 case TownTutorial.TARGET_LIST.BASE_POPULATION:
-                    return mTownGui.mGuiBaseMultipleRoot.getContents<GUI_TownB_EditParty>().mGameBaseProp.maxPopulationSprite.gameObject;
+                    return mTownGui.mainContentController.getContents<GUI_TownB_EditParty>().mGameBaseProp.maxPopulationSprite.gameObject;
 
                 case TownTutorial.TARGET_LIST.SP_SKILL:
-                    return mTownGui.mGuiBaseMultipleRoot.getContents<GUI_TownB_EditParty>().mGameBaseProp.skillDisplayObj.gameObject;
+                    return mTownGui.mainContentController.getContents<GUI_TownB_EditParty>().mGameBaseProp.skillDisplayObj.gameObject;
 
                 case TownTutorial.TARGET_LIST.DEFAULT_TROOPS4:
                 case TownTutorial.TARGET_LIST.GACHA_GET_TROOPS:
@@ -3200,17 +3200,17 @@ public class CityMain : MonoBehaviour
                     return null;
 
                 case TownTutorial.TARGET_LIST.PLANT_LEVEL_UP_REQUIRE_RANK:
-                    return mTownGui.mGuiBaseMultipleRoot.getContents<Gui.FactoryLvInfo>().requiredAcademyLvSprite.gameObject;
+                    return mTownGui.mainContentController.getContents<Gui.FactoryLvInfo>().requiredAcademyLvSprite.gameObject;
 
                 case TownTutorial.TARGET_LIST.PLANT_LEVEL_UP_REQUIRE_GOLD:
-                    return mTownGui.mGuiBaseMultipleRoot.getContents<Gui.FactoryLvInfo>().requiredGoldLabel.gameObject;
+                    return mTownGui.mainContentController.getContents<Gui.FactoryLvInfo>().requiredGoldLabel.gameObject;
 
                 case TownTutorial.TARGET_LIST.PLANT_NEXT_LEVEL_EFFECT:
                     // 次のレベルのアップ情報をまとめている部分を見つける方法がない
                     return null;
 
                 case TownTutorial.TARGET_LIST.PLANT_LEVEL_UP_REQUIRE_TIME:
-                    return mTownGui.mGuiBaseMultipleRoot.getContents<Gui.FactoryLvInfo>().requiredTimeLabel.gameObject;
+                    return mTownGui.mainContentController.getContents<Gui.FactoryLvInfo>().requiredTimeLabel.gameObject;
 
                 case TownTutorial.TARGET_LIST.CRYSTAL_LIST_TOP:  //クリスタスロット
                 case TownTutorial.TARGET_LIST.WEAPON_RECIPE_TOP: //武器レシピ欄
@@ -3233,10 +3233,10 @@ public class CityMain : MonoBehaviour
                     break;
 
                 case TownTutorial.TARGET_LIST.PRODUCT_TIME:
-                    return mTownGui.mGuiBaseMultipleRoot.getContents<GUI_TownB_ProductWeaponMaterial>().mTimer.gameObject;
+                    return mTownGui.mainContentController.getContents<GUI_TownB_ProductWeaponMaterial>().mTimer.gameObject;
 
                 case TownTutorial.TARGET_LIST.GET_MATERIALS:
-                    return mTownGui.mGuiBaseMultipleRoot.getContents<GUI_TownB_ProductWeaponMaterial>().mMaterialList.gameObject;
+                    return mTownGui.mainContentController.getContents<GUI_TownB_ProductWeaponMaterial>().mMaterialList.gameObject;
 
                 // 対戦メダル
                 case TownTutorial.TARGET_LIST.VS_MEDAL:
@@ -3256,9 +3256,9 @@ public class CityMain : MonoBehaviour
                     }
                     break;
                 case TownTutorial.TARGET_LIST.CASTLE_WALL_COST:
-                    return mTownGui.mGuiBaseMultipleRoot.mTabProp.mengekiCostLabel.gameObject;
+                    return mTownGui.mainContentController.mTabProp.mengekiCostLabel.gameObject;
                 case TownTutorial.TARGET_LIST.DEFENSE_LEADER:
-                    return mTownGui.mGuiBaseMultipleRoot.getContents<GUI_TownB_EditDefense>().mDefenseBase.leader.gameObject;
+                    return mTownGui.mainContentController.getContents<GUI_TownB_EditDefense>().mDefenseBase.leader.gameObject;
             }
         }
 
@@ -3298,10 +3298,10 @@ public class CityMain : MonoBehaviour
             // 戻るボタン
             case TownTutorial.TARGET_LIST.BACK_BUTTON:
                 // The back and back-to-town buttons come from the shared confirm dialog.
-                return mTownGui.mGuiBaseMultipleRoot.mConfirmDialogProp.backButton.gameObject;
+                return mTownGui.mainContentController.navigatContents.backButton.gameObject;
             // 街に戻るボタン
             case TownTutorial.TARGET_LIST.TOWN_BUTTON:
-                return mTownGui.mGuiBaseMultipleRoot.mConfirmDialogProp.backTownButton.gameObject;
+                return mTownGui.mainContentController.mConfirmDialogProp.backTownButton.gameObject;
 
             case TownTutorial.TARGET_LIST.HEADER_RANK://ヘッダータブ - ランク
                 return mCasted_TownGui.mHeaderTab.mRankInfo.mRank.gameObject;
@@ -3342,7 +3342,7 @@ public class CityMain : MonoBehaviour
             // Sガチャを開くボタン
             case TownTutorial.TARGET_LIST.SINGLE_GAHA_BUTTON:
                 // ガチャの最初のSガチャさん
-                return mTownGui.mGuiBaseMultipleRoot.getContents<GUI_TownB_Gacha>().mGachaTimer[0].mBtnGetSingle.gameObject;
+                return mTownGui.mainContentController.getContents<GUI_TownB_Gacha>().mGachaTimer[0].mBtnGetSingle.gameObject;
 
             // ガチャを開くボタン
             case TownTutorial.TARGET_LIST.GACHA_OK_BUTTON:
@@ -3352,7 +3352,7 @@ public class CityMain : MonoBehaviour
             // パーティ編成画面を開く
             case TownTutorial.TARGET_LIST.EDIT_PARTY_BUTTON:
                 // パーティ編成ボタン
-                return mCasted_TownGui.mSubMenu.getButtons(Gui.HomeButtonType.editParty)[0].gameObject;
+                return mCasted_TownGui.homeSubMenu.getButtons(Gui.HomeButtonType.editParty)[0].gameObject;
 
             // パーティ編成画面内のパーティコスト
             case TownTutorial.TARGET_LIST.PARTY_COST:
@@ -3386,11 +3386,11 @@ public class CityMain : MonoBehaviour
             // クエストワールドマップの先頭クエストを選択する
             case TownTutorial.TARGET_LIST.QUEST_LIST_TOP:
                 // The first quest button is used as the tutorial target.
-                return mTownGui.mWorldMapView.GetQuestButton(0);
+                return mTownGui.worldMap.GetQuestButton(0);
 
             // 最上位のステージ部分（チュートリアルでは1-1)
             case TownTutorial.TARGET_LIST.STAGE_LIST_TOP:
-                return mTownGui.mWorldMapView.GetStageButton(0);
+                return mTownGui.worldMap.GetStageButton(0);
 
             // 助っ人一覧
             case TownTutorial.TARGET_LIST.HELPER_LIST_TOP:
@@ -3402,7 +3402,7 @@ public class CityMain : MonoBehaviour
 
             // 兵士強化のタブを開く
             case TownTutorial.TARGET_LIST.TROOPS_COMBLINE_MENU:
-                return mCasted_TownGui.mSubMenu.getButtons(Gui.HomeButtonType.troopsCombine)[0].gameObject;
+                return mCasted_TownGui.homeSubMenu.getButtons(Gui.HomeButtonType.troopsCombine)[0].gameObject;
 
             // 兵士強化の UnitSimpleView
             case TownTutorial.TARGET_LIST.COMBLINE_TROOPS_UNIT_SINPLE_VIEW1:
@@ -3411,13 +3411,13 @@ public class CityMain : MonoBehaviour
 
             // 兵士強化ボタン　兵士強化タブの「強化」ボタン
             case TownTutorial.TARGET_LIST.TROOPS_COMBLINE_POWERUP_BUTTON:
-                return mTownGui.mGuiBaseMultipleRoot.getContents<GUI_TownB_TroopsCombine>().mPowerUpBtn.gameObject;
+                return mTownGui.mainContentController.getContents<GUI_TownB_TroopsCombine>().mPowerUpBtn.gameObject;
 
             case TownTutorial.TARGET_LIST.GACHA_GET_TROOPS:
                 return null;
 
             case TownTutorial.TARGET_LIST.COMBLINE_TROOPS_SELECT_BUTTON:
-                return mTownGui.mGuiBaseMultipleRoot.getContents<GUI_TownB_ConfirmTroopsCombine>().mSelectMaterialTroopButton.gameObject;
+                return mTownGui.mainContentController.getContents<GUI_TownB_ConfirmTroopsCombine>().mSelectMaterialTroopButton.gameObject;
 
             case TownTutorial.TARGET_LIST.QUEST_GET_TROOPS_1:
             case TownTutorial.TARGET_LIST.QUEST_GET_TROOPS_2:
@@ -3428,19 +3428,19 @@ public class CityMain : MonoBehaviour
 
             // 兵士強化説明の「次へ」ボタン
             case TownTutorial.TARGET_LIST.COMBLINE_INFO_OK_BUTTON:
-                return mTownGui.mGuiBaseMultipleRoot.mTabProp.mConfirmation_1.okBtn.gameObject;
+                return mTownGui.mainContentController.mTabProp.mConfirmation_1.okBtn.gameObject;
 
             // 「合成 次へ」ボタン
             case TownTutorial.TARGET_LIST.START_COMBLINE_BUTTON:
-                return mTownGui.mGuiBaseMultipleRoot.getContents<GUI_TownB_ConfirmTroopsCombine>().mConfirmBtn.gameObject;
+                return mTownGui.mainContentController.getContents<GUI_TownB_ConfirmTroopsCombine>().mConfirmBtn.gameObject;
 
             // 兵士合成確認画面のOKボタン
             case TownTutorial.TARGET_LIST.COMBLINE_CONFIRM_OK_BUTTON:
-                return mTownGui.mGuiBaseMultipleRoot.getContents<GUI_TownB_ConfirmTroopsCombine>().mConfirmOkBtn.gameObject;
+                return mTownGui.mainContentController.getContents<GUI_TownB_ConfirmTroopsCombine>().mConfirmOkBtn.gameObject;
 
             // 工房のレベルアップ状況確認を開く
             case TownTutorial.TARGET_LIST.PLANT_LEVEL_UP_MENU:
-                return mCasted_TownGui.mSubMenu.getButtons(Gui.HomeButtonType.plantInfo)[0].gameObject;
+                return mCasted_TownGui.homeSubMenu.getButtons(Gui.HomeButtonType.plantInfo)[0].gameObject;
 
             // レベルアップに必要な研究レベルの表示
             case TownTutorial.TARGET_LIST.PLANT_LEVEL_UP_REQUIRE_RANK:
@@ -3454,12 +3454,12 @@ public class CityMain : MonoBehaviour
 
             // レベルアップボタン
             case TownTutorial.TARGET_LIST.LEVEL_UP_WINDOW_LEVEL_UP_BUTTON:
-                return mTownGui.mGuiBaseMultipleRoot.getContents<Gui.FactoryLvInfo>().levelUpBtn.gameObject;
+                return mTownGui.mainContentController.getContents<Gui.FactoryLvInfo>().levelUpBtn.gameObject;
 
             // レベルアップを加速ボタン
             case TownTutorial.TARGET_LIST.PLANT_LEVEL_UPPING_BUY_BUTTON:
                 {
-                    Gui.HomeBtSub bt = mCasted_TownGui.mSubMenu.getButtons(Gui.HomeButtonType.plantInfo)[0];
+                    Gui.HomeBtSub bt = mCasted_TownGui.homeSubMenu.getButtons(Gui.HomeButtonType.plantInfo)[0];
                     return (bt as Gui.HomeBtSubWithTimeProc).mBuyButton.gameObject;
                 }
 
@@ -3473,7 +3473,7 @@ public class CityMain : MonoBehaviour
 
             // 素材を作るボタンを押す
             case TownTutorial.TARGET_LIST.DISMANTLE_PRODUCT_MATERIALS_BUTTON:
-                return mCasted_TownGui.mSubMenu.getButtons(Gui.HomeButtonType.productWeaponMaterial)[0].gameObject;
+                return mCasted_TownGui.homeSubMenu.getButtons(Gui.HomeButtonType.productWeaponMaterial)[0].gameObject;
 
             // クリスタスロット
             case TownTutorial.TARGET_LIST.CRYSTAL_LIST_TOP:
@@ -3489,18 +3489,18 @@ public class CityMain : MonoBehaviour
 
             // 素材を作る確認画面の製造ボタン
             case TownTutorial.TARGET_LIST.PRODUCT_MATERIALS_PRODUCT_BUTTON:
-                return mTownGui.mGuiBaseMultipleRoot.getContents<GUI_TownB_ProductWeaponMaterial>().mProductBtn.gameObject;
+                return mTownGui.mainContentController.getContents<GUI_TownB_ProductWeaponMaterial>().mProductBtn.gameObject;
 
             // 製造を加速させるボタン
             case TownTutorial.TARGET_LIST.DISMANTLING_BUY_BUTTON:
                 {
-                    Gui.HomeBtSub bt = mCasted_TownGui.mSubMenu.getButtons(Gui.HomeButtonType.productWeaponMaterial)[0];
+                    Gui.HomeBtSub bt = mCasted_TownGui.homeSubMenu.getButtons(Gui.HomeButtonType.productWeaponMaterial)[0];
                     return (bt as Gui.HomeBtSubWithTimeProc).mBuyButton.gameObject;
                 }
 
             // 武器製造の完了ボタン
             case TownTutorial.TARGET_LIST.DISMANTLE_COMPLETION_MENU:
-                return mCasted_TownGui.mSubMenu.getButtons(Gui.HomeButtonType.productWeaponMaterial)[0].gameObject;
+                return mCasted_TownGui.homeSubMenu.getButtons(Gui.HomeButtonType.productWeaponMaterial)[0].gameObject;
 
             // 「入手アイテム」ダイアログの「OK」ボタン
             case TownTutorial.TARGET_LIST.GET_ITEM_WINDOW_OK_BUTTON:
@@ -3512,11 +3512,11 @@ public class CityMain : MonoBehaviour
 
             // 武器合成を開く
             case TownTutorial.TARGET_LIST.WEAPON_COMBLINE_MENU:
-                return mCasted_TownGui.mSubMenu.getButtons(Gui.HomeButtonType.weaponCombine)[0].gameObject;
+                return mCasted_TownGui.homeSubMenu.getButtons(Gui.HomeButtonType.weaponCombine)[0].gameObject;
 
             // 武器を合成ボタン
             case TownTutorial.TARGET_LIST.WEAPON_COMBLINE_PRODUCTION_BUTTON:
-                return mTownGui.mGuiBaseMultipleRoot.getContents<GUI_TownB_WeaponCombine>().mCombineButton.gameObject;
+                return mTownGui.mainContentController.getContents<GUI_TownB_WeaponCombine>().mCombineButton.gameObject;
 
             // レシピ欄部分
             case TownTutorial.TARGET_LIST.WEAPON_RECIPE_TOP:
@@ -3524,19 +3524,19 @@ public class CityMain : MonoBehaviour
 
             // レシピ確認ダイアログの「製造」ボタン
             case TownTutorial.TARGET_LIST.PRODUCT_WEAPON_PRODUCTION_BUTTON:
-                return mTownGui.mGuiBaseMultipleRoot.getContents<GUI_TownB_ProductWeapon>().mProductBtn.gameObject;
+                return mTownGui.mainContentController.getContents<GUI_TownB_ProductWeapon>().mProductBtn.gameObject;
 
             //チュートリアル時カプセル背景
             case TownTutorial.TARGET_LIST.ANIMAITON_BACKGROUND:
-                return mTownGui.mGuiBaseMultipleRoot.mNewSquare.mBack.gameObject;
+                return mTownGui.mainContentController.mNewSquare.mBack.gameObject;
 
             // 武器の装備ボタン
             case TownTutorial.TARGET_LIST.WEAPON_COMBLINE_EQUIPMENT_BUTTON:
-                return mTownGui.mGuiBaseMultipleRoot.getContents<GUI_TownB_WeaponCombine>().mEquipmentBtn.gameObject;
+                return mTownGui.mainContentController.getContents<GUI_TownB_WeaponCombine>().mEquipmentBtn.gameObject;
 
             // 装備中武器部分
             case TownTutorial.TARGET_LIST.EQUIPMENT_WEAPON_PANEL:
-                return mTownGui.mGuiBaseMultipleRoot.getContents<GUI_TownB_EquipmentWeapon>().mInformationPanel.gameObject;
+                return mTownGui.mainContentController.getContents<GUI_TownB_EquipmentWeapon>().mInformationPanel.gameObject;
 
             // 武器一覧部分
             case TownTutorial.TARGET_LIST.WEAPON_LIST_TOP:
@@ -3544,7 +3544,7 @@ public class CityMain : MonoBehaviour
 
             // 武器の装備決定ダイアログの「装備」ボタン
             case TownTutorial.TARGET_LIST.EQUIPMENT_WEAPON_EQUIPMENT_BUTTON:
-                return mTownGui.mGuiBaseMultipleRoot.getContents<GUI_TownB_EquipmentWeapon>().mEquipmentBtn.gameObject;
+                return mTownGui.mainContentController.getContents<GUI_TownB_EquipmentWeapon>().mEquipmentBtn.gameObject;
 
             // 対戦画面を開く
             case TownTutorial.TARGET_LIST.VERSUS_MENU:
@@ -3569,14 +3569,14 @@ public class CityMain : MonoBehaviour
             // 対戦リスト最上段
             case TownTutorial.TARGET_LIST.MEMBER_LIST_TOP:
                 {
-                    Gui.SelectPvpPlayer target1 = mCasted_TownGui.mContentRoot.getContents<Gui.SelectPvpPlayer>();
+                    Gui.SelectPvpPlayer target1 = mCasted_TownGui.mainContentController.getContents<Gui.SelectPvpPlayer>();
                     kgRingScrollView rScrolView = target1.GetComponentInChildren<kgRingScrollView>();
                     return rScrolView.getWidgetByItemIndex(0).GetComponent<Gui.PvpPlayerView>().mConfirmBtn.gameObject;
                 }
 
             // 対戦確認画面の「対戦する」
             case TownTutorial.TARGET_LIST.VS_START_BUTTON:
-                return mTownGui.mGuiBaseMultipleRoot.getContents<Gui.ConfirmPvp>().mEntryButton.gameObject;
+                return mTownGui.mainContentController.getContents<Gui.ConfirmPvp>().mEntryButton.gameObject;
 
             // 編成画面を開く
             case TownTutorial.TARGET_LIST.EDIT_DEFENSE:
@@ -3588,15 +3588,15 @@ public class CityMain : MonoBehaviour
 
             // 城壁1
             case TownTutorial.TARGET_LIST.CATLE_WALL1:
-                return mTownGui.mGuiBaseMultipleRoot.getContents<GUI_TownB_EditDefense>().getMinMapView(0).gameObject;
+                return mTownGui.mainContentController.getContents<GUI_TownB_EditDefense>().getMinMapView(0).gameObject;
 
             // 城壁2
             case TownTutorial.TARGET_LIST.CATLE_WALL2:
-                return mTownGui.mGuiBaseMultipleRoot.getContents<GUI_TownB_EditDefense>().getMinMapView(1).gameObject;
+                return mTownGui.mainContentController.getContents<GUI_TownB_EditDefense>().getMinMapView(1).gameObject;
 
             // 城壁3
             case TownTutorial.TARGET_LIST.CATLE_WALL3:
-                return mTownGui.mGuiBaseMultipleRoot.getContents<GUI_TownB_EditDefense>().getMinMapView(2).gameObject;
+                return mTownGui.mainContentController.getContents<GUI_TownB_EditDefense>().getMinMapView(2).gameObject;
 
             // 防衛施設ガーディアン部隊タブ
             case TownTutorial.TARGET_LIST.GAURDIAN_SLOT:
@@ -3605,7 +3605,7 @@ public class CityMain : MonoBehaviour
 
             // 次の城壁へ矢印ボタン
             case TownTutorial.TARGET_LIST.NEXT_WALL_NAVI:
-                return mTownGui.mGuiBaseMultipleRoot.getContents<GUI_TownB_EditDefense>().mGuiBase.mNaviNextCastle.gameObject;
+                return mTownGui.mainContentController.getContents<GUI_TownB_EditDefense>().mGuiBase.mNaviNextCastle.gameObject;
 
             // 防衛施設の兵士部門
             case TownTutorial.TARGET_LIST.TROOPS1_SLOT_IN_WALL:
@@ -3618,15 +3618,15 @@ public class CityMain : MonoBehaviour
 
             // 城壁編成パーティ編成の自動編成ボタン
             case TownTutorial.TARGET_LIST.EDIT_DEFENSE_AUTOSETTING_BUTTON:
-                return mTownGui.mGuiBaseMultipleRoot.getContents<GUI_TownB_EditDefense>().mGuiBase.mAutoPositioning.gameObject;
+                return mTownGui.mainContentController.getContents<GUI_TownB_EditDefense>().mGuiBase.mAutoPositioning.gameObject;
 
             // 城壁1の切替ボタン
             case TownTutorial.TARGET_LIST.EXCHANGE_CATLE_WALL_BUTTON1:
-                return mTownGui.mGuiBaseMultipleRoot.getContents<GUI_TownB_EditDefense>().mGuiBase.mMapChangeBtn.gameObject;
+                return mTownGui.mainContentController.getContents<GUI_TownB_EditDefense>().mGuiBase.mMapChangeBtn.gameObject;
 
             // プレビューボタン
             case TownTutorial.TARGET_LIST.PREVIEW_BUTTON:
-                return mTownGui.mGuiBaseMultipleRoot.getContents<GUI_TownB_EditDefense>().mGuiBase.mPreviewBtn.gameObject;
+                return mTownGui.mainContentController.getContents<GUI_TownB_EditDefense>().mGuiBase.mPreviewBtn.gameObject;
 
             default:
                 return null;

@@ -99,9 +99,9 @@ public class GUI_LoadB : MonoBehaviour
 	[System.Obsolete("Don't use.")]
 	public void DisableUserAction()
 	{
-		if (SingletonBase<Load>.rbp != null)
+		if (SingletonBase<Load>.Instance != null)
 		{
-			SingletonBase<Load>.rbp.DisableUserAction();
+			SingletonBase<Load>.Instance.DisableUserAction();
 		}
 		else
 		{
@@ -117,14 +117,14 @@ public class GUI_LoadB : MonoBehaviour
 	[System.Obsolete("Don't use.")]
 	public void showBasic(string title, string[] texts, string[] tips = null)
 	{
-		if (SingletonBase<Load>.rbp != null)
+		if (SingletonBase<Load>.Instance != null)
 		{
 			LOAD_TYPE loadType = LOAD_TYPE.LOADING;
 			if (title.Contains("LOGIN"))
 			{
 				loadType = LOAD_TYPE.LOGIN;
 			}
-			SingletonBase<Load>.rbp.show(loadType, null, -1, 0);
+			SingletonBase<Load>.Instance.show(loadType, null, -1, 0);
 		}
 		else
 		{
@@ -138,9 +138,9 @@ public class GUI_LoadB : MonoBehaviour
 	[System.Obsolete("Don't use.")]
 	public void hideBasic()
 	{
-		if (SingletonBase<Load>.rbp != null)
+		if (SingletonBase<Load>.Instance != null)
 		{
-			SingletonBase<Load>.rbp.hide(null);
+			SingletonBase<Load>.Instance.hide(null);
 		}
 		else
 		{
@@ -151,9 +151,9 @@ public class GUI_LoadB : MonoBehaviour
 	[System.Obsolete("Don't use.")]
 	public void showProgress(string title, string[] texts, int max, string[] tips = null)
 	{
-		if (SingletonBase<Load>.rbp != null)
+		if (SingletonBase<Load>.Instance != null)
 		{
-			SingletonBase<Load>.rbp.show(LOAD_TYPE.DOWNLOAD, null, -1, max);
+			SingletonBase<Load>.Instance.show(LOAD_TYPE.DOWNLOAD, null, -1, max);
 		}
 		else
 		{
@@ -180,9 +180,9 @@ public class GUI_LoadB : MonoBehaviour
 	[System.Obsolete("Don't use.")]
 	public void hideProgress()
 	{
-		if (SingletonBase<Load>.rbp != null)
+		if (SingletonBase<Load>.Instance != null)
 		{
-			SingletonBase<Load>.rbp.hide(null);
+			SingletonBase<Load>.Instance.hide(null);
 		}
 		else
 		{
@@ -193,9 +193,9 @@ public class GUI_LoadB : MonoBehaviour
 	[System.Obsolete("Don't use.")]
 	public void updateProgress(int current)
 	{
-		if (SingletonBase<Load>.rbp != null)
+		if (SingletonBase<Load>.Instance != null)
 		{
-			SingletonBase<Load>.rbp.updateProgress(current);
+			SingletonBase<Load>.Instance.updateProgress(current);
 		}
 		else
 		{

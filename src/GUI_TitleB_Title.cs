@@ -90,7 +90,7 @@ public class GUI_TitleB_Title : GUI_TitleB_ContentBase
 			_dataRepairConfirmWindow.show();
 			// The back key is routed to this window only while it is shown. Each push must be
 			// matched by the Pop in cancel.
-			BackObserver.onBackKey.Push( _backNotifier );
+			BackObserver.config.Push( _backNotifier );
 		});
 
 		// データ復元キャンセルボタン
@@ -98,7 +98,7 @@ public class GUI_TitleB_Title : GUI_TitleB_ContentBase
 			_dataRepairConfirmWindow.hide();
 			// Balances the Push above. Closing the window in another way leaves the notifier on
 			// the stack.
-			BackObserver.onBackKey.Pop();
+			BackObserver.config.Pop();
 		});
 
 		// データ復元ボタン

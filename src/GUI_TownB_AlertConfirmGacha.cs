@@ -53,7 +53,7 @@ public class GUI_TownB_AlertConfirmGacha : GUI_TownB_AlertContentBase
         var lackMsgBuilder = new System.Text.StringBuilder();
         bool isLack   = false;
         string r_color = Utils.UILabelColorText((Color32)Color.red);
-        string word = getWord(data.GachaType);
+        string word = getWord(data.gachaType);
         // gacha_type is the number of draws: 1 uses OnceCost, any other value uses TenfoldCost.
         if( gacha_type == 1 ) {
             Title = string.Format( "{0}の確認", word );

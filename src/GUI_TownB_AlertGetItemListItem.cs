@@ -125,37 +125,37 @@ public class GUI_TownB_AlertGetItemListItem : MonoBehaviour {
 
         switch( itemInfo.itemType ) {
             case RECEIVED_ITEM_TYPE.TROOPS :
-                TroopsInformation troopsInfo = ShareTroopsDB.Instance.GetTroopsInfoByNo( itemInfo.itemNo );
+                TroopsInformation troopsInfo = ShareTroopsDB.Instance.GetTroopsInfoByNo( itemInfo.ItemNo );
                 itemName = troopsInfo.troopsParameter.troopsName;
                 setTroops( troopsInfo );
                 break;
 
             case RECEIVED_ITEM_TYPE.TICKET :
-                TicketInformation ticketInfo = ShareItemDB.Instance.GetTicketInfoByNo( itemInfo.itemNo );
+                TicketInformation ticketInfo = ShareItemDB.Instance.GetTicketInfoByNo( itemInfo.ItemNo );
                 itemName = ticketInfo.ticketName;
                 setTicket( ticketInfo );
                 break;
 
             case RECEIVED_ITEM_TYPE.WEAPON :
-                WeaponParameterInformation weaponParamInfo = ShareItemDB.Instance.GetWeaponParamInfoByNo( itemInfo.itemNo );
+                WeaponParameterInformation weaponParamInfo = ShareItemDB.Instance.GetWeaponParamInfoByNo( itemInfo.ItemNo );
                 itemName = weaponParamInfo.weaponName;
                 setWeapon( weaponParamInfo );
                 break;
 
             case RECEIVED_ITEM_TYPE.CRYSTAL :
-                GuardianInformation guardianInfo = ShareDefenseDB.Instance.GetGuardianInfoByNo( itemInfo.itemNo );
+                GuardianInformation guardianInfo = ShareDefenseDB.Instance.GetGuardianInfoByNo( itemInfo.ItemNo );
                 itemName = String.Format( "{0}の結晶", guardianInfo.guardianName );
                 setCrystal( guardianInfo, itemInfo.guardianLevel );
                 break;
 
             case RECEIVED_ITEM_TYPE.WEAPON_MATERIAL :
-                ItemMaterialParameterInformation weaponMatiInfo = ShareItemDB.Instance.GetWeaponMaterialInfoByNo( itemInfo.itemNo );
+                ItemMaterialParameterInformation weaponMatiInfo = ShareItemDB.Instance.GetWeaponMaterialInfoByNo( itemInfo.ItemNo );
                 itemName = weaponMatiInfo.itemName;
                 setWeaponMaterial( weaponMatiInfo );
                 break;
 
             case RECEIVED_ITEM_TYPE.EVOLUTION_MATERIAL :
-                ItemMaterialParameterInformation evoMatiInfo = ShareItemDB.Instance.GetEvolutionMaterialInfoByNo( itemInfo.itemNo );
+                ItemMaterialParameterInformation evoMatiInfo = ShareItemDB.Instance.GetEvolutionMaterialInfoByNo( itemInfo.ItemNo );
                 itemName = evoMatiInfo.itemName;
                 setEvolutionMaterial( evoMatiInfo );
                 break;
@@ -255,7 +255,7 @@ public class GUI_TownB_AlertGetItemListItem : MonoBehaviour {
         sprIcon.spriteName = GUI_SpriteName.Instance.GetWeaponIcon( weaponParamInfo.weaponType, weaponParamInfo.iconImageNo );
         lbLevel.gameObject.SetActive( false );
 
-        setRarity( weaponParamInfo.rarity );
+        setRarity( weaponParamInfo.Rarity );
     }
 
     /// <summary>

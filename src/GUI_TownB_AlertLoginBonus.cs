@@ -62,7 +62,7 @@ public class GUI_TownB_AlertLoginBonus : GUI_TownB_AlertContentBase {
         for( var i = 0; i < bonusItems.Length; ++i ) {
             var item = bonusItems[ i ];
             // Slots beyond the supplied bonus list are hidden.
-            if( bonusInfo.bonusItemInfo.Length <= i ) {
+            if( bonusInfo.Items.Length <= i ) {
                 item.gameObject.SetActive( false );
                 continue;
             }
@@ -157,28 +157,28 @@ public class GUI_TownB_AlertLoginBonus : GUI_TownB_AlertContentBase {
     private string GetBonusLabel( LoginBonusItemInformation item ) {
         switch( item.itemType ) {
             case RECEIVED_ITEM_TYPE.TROOPS:
-                var troopsInfo = ShareTroopsDB.Instance.GetTroopsInfoByNo( item.itemNo );
+                var troopsInfo = ShareTroopsDB.Instance.GetTroopsInfoByNo( item.ItemNo );
                 return string.Format( "{0} {1:#,###0}体", troopsInfo.troopsParameter.troopsName, item.num );
 
             case RECEIVED_ITEM_TYPE.TICKET:
-                var ticketInfo = ShareItemDB.Instance.GetTicketInfoByNo( item.itemNo );
+                var ticketInfo = ShareItemDB.Instance.GetTicketInfoByNo( item.ItemNo );
                 return string.Format( "{0} {1:#,###0}枚", ticketInfo.ticketName, item.num );
 
             case RECEIVED_ITEM_TYPE.WEAPON:
-                var weaponParameterInfo = ShareItemDB.Instance.GetWeaponParamInfoByNo( item.itemNo );
+                var weaponParameterInfo = ShareItemDB.Instance.GetWeaponParamInfoByNo( item.ItemNo );
                 return string.Format( "{0} {1:#,###0}個", weaponParameterInfo.weaponName, item.num );
 
             case RECEIVED_ITEM_TYPE.CRYSTAL:
-                var guardianInfo = ShareDefenseDB.Instance.GetGuardianInfoByNo( item.itemNo );
+                var guardianInfo = ShareDefenseDB.Instance.GetGuardianInfoByNo( item.ItemNo );
                 // A level of 3 with 1 unit gives "name Lv.3 1体".
                 return string.Format( "{0} Lv.{1} {2:#,###0}体", guardianInfo.guardianName, item.guardianLevel, item.num );
 
             case RECEIVED_ITEM_TYPE.WEAPON_MATERIAL:
-                var weaponMatiInfo = ShareItemDB.Instance.GetWeaponMaterialInfoByNo( item.itemNo );
+                var weaponMatiInfo = ShareItemDB.Instance.GetWeaponMaterialInfoByNo( item.ItemNo );
                 return string.Format( "{0} {1:#,###0}個", weaponMatiInfo.itemName, item.num );
 
             case RECEIVED_ITEM_TYPE.EVOLUTION_MATERIAL:
-                var evoMatiInfo = ShareItemDB.Instance.GetEvolutionMaterialInfoByNo( item.itemNo );
+                var evoMatiInfo = ShareItemDB.Instance.GetEvolutionMaterialInfoByNo( item.ItemNo );
                 return string.Format( "{0} {1:#,###0}個", evoMatiInfo.itemName, item.num );
 
             case RECEIVED_ITEM_TYPE.JEWEL:

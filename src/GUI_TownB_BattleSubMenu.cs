@@ -25,8 +25,8 @@ public class GUI_TownB_BattleSubMenu : GUI_TownB_SubMenu {
 	{
 		base.OnEnable ();
 		bool isPvpTutorialEnd = ShareTutorial.Instance.GetPvpTutorialData ().isTutorialEnd;
-		m_Arena.IsEnabled	= isPvpTutorialEnd;
-		m_Pvp.IsEnabled	= isPvpTutorialEnd;
+		m_Arena.isEnabled	= isPvpTutorialEnd;
+		m_Pvp.isEnabled	= isPvpTutorialEnd;
 		// ウィジェットの描画色を変更
 		foreach(UIWidget w in widgets)
 		{

@@ -311,7 +311,7 @@ public class GUI_TownB_EditDefense : GUI_TownB_Contents
 	{
 		DefenseInformation	defenseInfo = ShareDefenseDB.instance.GetDefenseInfo();
 		CastleWallInformation castleWallInformation = defenseInfo.GetCastelWallInfo( this.wallIndex );
-		castleWallInformation.guardianUid = data_.uid;
+		castleWallInformation.GuardianUid = data_.Uid;
 		this.property.updateGuardian();
 
 		// also apply wall HP additional value

@@ -182,7 +182,7 @@ public class GUI_TownB_EditDefenseProperties : MonoBehaviour
 		{
 			ShareAction.instance.GameAction( ACTION.TAP );
 
-			mainContents.getContents<GUI_TownB_GuardianList>().showSelectDefense( this.wallinfo.wallIndex );
+			mainContents.getContents<GUI_TownB_GuardianList>().showSelectDefense( this.wallinfo.WallIndex );
 		};
 		this._guardianSimpleView.onLongPressed += delegate( GUI_TownB_SimpleView target_ )
 		{
@@ -205,7 +205,7 @@ public class GUI_TownB_EditDefenseProperties : MonoBehaviour
 				if ( !this.editDefense.isLeaderSettingMode )
 				{
 					this._showTroopsIndex	= locIndex;
-					this.editDefense.controller.getContents<GUI_TownB_TroopsList>().showSelectDefense( this.wallinfo.wallIndex, this._showTroopsIndex );
+					this.editDefense.controller.getContents<GUI_TownB_TroopsList>().showSelectDefense( this.wallinfo.WallIndex, this._showTroopsIndex );
 				}
 				else
 				{
@@ -222,7 +222,7 @@ public class GUI_TownB_EditDefenseProperties : MonoBehaviour
 					}
 					else
 					{
-						defenseInfo.SetLeader( this.wallinfo.wallIndex, locIndex );
+						defenseInfo.SetLeader( this.wallinfo.WallIndex, locIndex );
 					}
 					//Update leader mark
 					this.refreshLeaderMark();
@@ -269,7 +269,7 @@ public class GUI_TownB_EditDefenseProperties : MonoBehaviour
 		this.editDefense.refreshMinMapLeader();
 
 		//leader index update
-		if ( !this.wallinfo.isGuardian )
+		if ( !this.wallinfo.IsGuardian )
 		{
 			for (int i = 0 ; i < this._unitSimpleViews.Length ; ++i)
 			{
@@ -314,7 +314,7 @@ public class GUI_TownB_EditDefenseProperties : MonoBehaviour
 				this.taimageEditor.gameObject.SetActive(false);			// Make leader non-display
 				return ;
 			}
-			if(this.wallinfo.isGuardian){
+			if(this.wallinfo.IsGuardian){
 				this.taimageEditor.gameObject.SetActive(false);			// Make leader non-display
 				return ;
 			}
@@ -410,14 +410,14 @@ public class GUI_TownB_EditDefenseProperties : MonoBehaviour
 		this.wallNumber			= info_.wallNumber;
 
 		// Update view
-		this.m.troopsGrid.gameObject.SetActive( !info_.isGuardian );
-		this._guardianSimpleView.show( info_.isGuardian );
+		this.m.troopsGrid.gameObject.SetActive( !info_.IsGuardian );
+		this._guardianSimpleView.show( info_.IsGuardian );
 
 		refreshLeaderMark();
 
-		this.buttonLeaderSetting.gameObject.SetActive( !info_.isGuardian );//guardian is invalid
+		this.buttonLeaderSetting.gameObject.SetActive( !info_.IsGuardian );//guardian is invalid
 
-		if ( info_.isGuardian )
+		if ( info_.IsGuardian )
 		{
 			GuardianData data = info_.getGuardianData();
 			this._guardianSimpleView.setDataFromGuardianData( data );
@@ -432,7 +432,7 @@ public class GUI_TownB_EditDefenseProperties : MonoBehaviour
 		}
 
 		DefenseInformation defenseInfo = ShareDefenseDB.instance.GetDefenseInfo();
-		int			wallAdditionHp	= defenseInfo.GetCastleWallAdditionHp( info_.wallIndex );
+		int			wallAdditionHp	= defenseInfo.GetCastleWallAdditionHp( info_.WallIndex );
 		setHp(defenseInfo.hp, wallAdditionHp );
 
 

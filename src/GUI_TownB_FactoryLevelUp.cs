@@ -363,14 +363,14 @@ public class GUI_TownB_FactoryLevelUp : GUI_TownB_Contents
                 "レベル{1} " +
                 "にしますか？",
                 this.FacName,
-                this.factoryBaseData.Level + 1
+                this.factoryBaseData.level + 1
             );
         this.spFactoryIcon.spriteName =
             GUI_SpriteName.Instance.GetFactoryIcon(
                 this.FacType,
-                this.factoryBaseData.Level);
+                this.factoryBaseData.level);
         this.lbCurrentLevel.text =
-            "レベル:" + this.factoryBaseData.Level;
+            "レベル:" + this.factoryBaseData.level;
         this.lbRankExists.text =
             this.factoryBaseData.NeedPp.ToString();
         this.lbGoldExists.text =
@@ -396,9 +396,9 @@ public class GUI_TownB_FactoryLevelUp : GUI_TownB_Contents
             var barracksData = this.factoryBaseData as BarracksData;
 
             // 作業場リストが０だったら階層チェックしない.
-            if (barracksData.WorkshopList.Length == 0)
+            if (barracksData.WeaponRecipeInfos.Length == 0)
             {
-                this.objRingScrollView.itemCount = 0;
+                this.objRingScrollView.ItemCount = 0;
                 return;
             }
 
@@ -407,7 +407,7 @@ public class GUI_TownB_FactoryLevelUp : GUI_TownB_Contents
             var workshopList = barracksData.WorkshopList
                 .OrderByDescending(x => x.RecipeCore.Rarity)
                 .ToArray();
-            this.objRingScrollView.itemCount =
+            this.objRingScrollView.ItemCount =
                 workshopList.Length;
 
             var currentVisibleItemIndex = 0;

@@ -220,7 +220,7 @@ public class GUI_TownB_FactorySubMenu : GUI_TownB_SubMenu {
             case FACTORY_TYPE.KING_CASTLE: {
                     var d = db.GetCastleData();
                     name = "王城";
-                    level = d.level;
+                    level = d.Level;
                 }
                 break;
             case FACTORY_TYPE.BARRACKS: {

@@ -197,7 +197,7 @@ public class GUI_TownB_FriendInfoViewBase : MonoBehaviour
         this.CommentText = text1;
 
         this.UnitSimpleView.setDataFromTroopsInfo(
-            helper.HelperTroopsData);
+            helper.helperTroopsData);
     }
 
     /// <summary>

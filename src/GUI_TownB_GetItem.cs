@@ -204,7 +204,7 @@ public class GUI_TownB_GetItem : GUI_TownB_AlertContentBase {
 
 		var crsWidget = _GUI_TownB_GuardianMinView.GetComponent<UIWidget>();
 		int windowH = _guardianCys.windowH;
-		updateView(_text, _guardianInfo == null ? string.Empty : _guardianInfo.name, num, "体", _guardianCys, crs, crsWidget.width, ref windowH);
+		updateView(_text, _guardianInfo == null ? string.Empty : _guardianInfo.Name, num, "体", _guardianCys, crs, crsWidget.width, ref windowH);
 
 		show(720, windowH);
 	}
@@ -333,7 +333,7 @@ public class GUI_TownB_GetItem : GUI_TownB_AlertContentBase {
 
 		// Fills only the widgets currently available; later ones are filled by updateWidgetsEvt as
 		// the view scrolls.
-		_researceResultScrollView.itemCount = _researceResults.Length;
+		_researceResultScrollView.ItemCount = _researceResults.Length;
 		_researceResultScrollView.updatePosition(0);
 
 		UIWidget[] widgets;
@@ -380,7 +380,7 @@ public class GUI_TownB_GetItem : GUI_TownB_AlertContentBase {
 		itemInfoView.setItemTicket(_ticket);
 		UIWidget widget = itemInfoView.GetComponent<UIWidget>();
 		int windowH = _itemDefault.windowH;
-		updateView(_text, _ticket.name, num , "枚", _itemDefault, _itemInfo, widget.width, ref windowH);
+		updateView(_text, _ticket.Name, num , "枚", _itemDefault, _itemInfo, widget.width, ref windowH);
 
 		show(720, windowH);
 	}
@@ -411,7 +411,7 @@ public class GUI_TownB_GetItem : GUI_TownB_AlertContentBase {
 		var itemInfoView = addItemInfoView(_itemInfo);
 		itemInfoView.setCrystal(guardianNo, raceLevel,-1);
 		GuardianInformation guardian = ShareDefenseDB.instance.GetGuardianInfoByNo(guardianNo);
-		string itemName = string.Format("{0}の結晶", guardian.name);
+		string itemName = string.Format("{0}の結晶", guardian.Name);
 
 		UIWidget widget = itemInfoView.GetComponent<UIWidget>();
 		int windowH = _itemDefault.windowH;

@@ -226,7 +226,7 @@ public class GUI_TownB_GuardianList:GUI_TownB_Contents
 		var titles = listView.sortType.Select( a=>sortName(a)).ToArray();
 		_side.sortInfo.setSortText(titles,sortIndex);
 
-		scrollView.itemCount = gCount ;
+		scrollView.ItemCount = gCount ;
 		int topIndex; GUI_TownB_GuardianSimpleView[] views ;
 		scrollView.getAvailableWidget<GUI_TownB_GuardianSimpleView>(out topIndex,out views);
 		foreach(var view in views)

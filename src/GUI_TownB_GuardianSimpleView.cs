@@ -115,7 +115,7 @@ public class GUI_TownB_GuardianSimpleView : GUI_TownB_SimpleView
 			showInImage( true );
 			m_GuardianImg.spriteName = GUI_SpriteName.instance.GetGuardianSlotImage(_guardianData.m_ID);
 			m_TypeImg.spriteName= GUI_SpriteName.instance.GetElementType(_guardianData.m_GuardianParameter.m_ElementType);
-			Share.GuardianParameterInformation param = _guardianData.m_GuardianParameter;
+			Share.GuardianParameterInformation param = _guardianData.Param;
 			setHpAndAttack( param.m_Hp , param.m_Attack );
 			setSpeedAndCargeEffect( param.m_Speed , _guardianData.m_GuardianInfo.m_GuardianPermanence.m_PowerUpType!= Share.GuardianWeakData.POWERUP_TYPE.NONE);
 		}
@@ -130,7 +130,7 @@ public class GUI_TownB_GuardianSimpleView : GUI_TownB_SimpleView
 		m_Labels._root.gameObject.SetActive(false);
 		m_GuardianImg.spriteName = GUI_SpriteName.instance.GetGuardianSlotImage(_crystalInfo.m_ID);
 		m_TypeImg.spriteName= GUI_SpriteName.instance.GetElementType(_crystalInfo.m_GuardianInfo.m_ElementType);
-		Share.GuardianInformation info = _crystalInfo.m_GuardianInfo;
+		Share.GuardianInformation info = _crystalInfo.DefenseGuardianInfo;
 		m_CrystalLabel.text = string.Format("{0}", info.m_Name);
 	}
 

@@ -52,7 +52,7 @@ public class GUI_TownB_GuardianStatus
 			m_Title.setInfo(m_GuardianInfo);
 			m_GuardianNum.text = string.Format( "{0}体所持", ShareDefenseDB.instance.GetStoreNumOfGuardian(m_GuardianInfo.m_ID) );
 			
-			m_Lock.isLock = guardianInfo.m_GuardianData.m_GuardianParameter.m_IsLock;
+			m_Lock.state = guardianInfo.m_GuardianData.m_GuardianParameter.m_IsLock;
 
 			m_Status.setInfo( m_GuardianInfo );
 

@@ -116,7 +116,7 @@ public class GUI_TownB_ItemInfoViewS: MonoBehaviour {
         this._position.text = info.weaponName;
         // Setting the count turns the new mark off, so the new mark is set after it.
         _storeNum = num;
-        setRarity( info.rarity );
+        setRarity( info.Rarity );
         setItemType( ITEM_TYPE.WEAPON );
         setIcon( GUI_SpriteName.Instance.GetWeaponIcon( info.weaponType, info.weaponElement ) );
         // The mark shows only when the caller allows it and the flag DB reports this weapon number
@@ -129,7 +129,7 @@ public class GUI_TownB_ItemInfoViewS: MonoBehaviour {
     {
         Share.GuardianInformation info = data.guardianInformation;
         uid = info.id;
-        this._position.text = info.name + "の結晶";
+        this._position.text = info.Name + "の結晶";
         _storeNum = data.length;
         this._lvLabel.text = "Lv:" + data.level;
         setItemType( ITEM_TYPE.CRYSTAL );
@@ -142,7 +142,7 @@ public class GUI_TownB_ItemInfoViewS: MonoBehaviour {
     {
         Share.GuardianInformation info = data.status;
         uid = info.id;
-        this._position.text = info.name + "の結晶";
+        this._position.text = info.Name + "の結晶";
         if( is_store_num ) {
             // The count is either 1 or hidden; -1 goes through setStoreNum to hide the count box,
             // but the stored count is left as before.
@@ -165,7 +165,7 @@ public class GUI_TownB_ItemInfoViewS: MonoBehaviour {
     {
         GuardianInformation info = ShareDefenseDB.Instance.GetGuardianInfoByNo( crystalNo );
         uid = info.id;
-        this._position.text = info.name + "の結晶";
+        this._position.text = info.Name + "の結晶";
         _storeNum = num;
         this._lvLabel.text = "Lv" + level;
         setItemType( ITEM_TYPE.CRYSTAL );
@@ -215,7 +215,7 @@ public class GUI_TownB_ItemInfoViewS: MonoBehaviour {
         this._position.text = data.materialName;
         _storeNum = num;
         setItemType( ITEM_TYPE.TICKET );
-        setRarity( data.rarity );
+        setRarity( data.Rarity );
         setIcon( GUI_SpriteName.Instance.GetTicketIcon( data.frameName ) );
         this._new.gameObject.SetActive( new_on && ShareFlagDB.Instance.IsNewTicket( uid ) );
     }
@@ -227,7 +227,7 @@ public class GUI_TownB_ItemInfoViewS: MonoBehaviour {
         _storeNum = -1;
         _labelForNum.transform.parent.gameObject.SetActive( false );
         setItemType( ITEM_TYPE.TICKET );
-        setRarity( data.rarity );
+        setRarity( data.Rarity );
         setIcon( GUI_SpriteName.Instance.GetTicketIcon( data.frameName ) );
         this._new.gameObject.SetActive( false );
     }

@@ -453,13 +453,13 @@ public class GUI_TownB_ItemList : GUI_TownB_Contents
             _selectedTabIndex = index;
             // itemCount must be set before updatePosition and showList so the ring view lays out
             // the right number of rows for the new tab.
-            _ringScrollView.itemCount = itemListView.tabs[_selectedTabIndex].value;
+            _ringScrollView.ItemCount = itemListView.tabs[_selectedTabIndex].value;
             float prevPosY = 0f;
             _notSelectedTabVerticalScroll.TryGetValue(_selectedTabIndex, out prevPosY);
             _ringScrollView.updatePosition(prevPosY);            
             itemListView.showList(_selectedTabIndex, _ringScrollView);
             // The empty message is shown only when the selected tab has no items.
-            _emptyMessageLabel.gameObject.SetActive(_ringScrollView.itemCount == 0);
+            _emptyMessageLabel.gameObject.SetActive(_ringScrollView.ItemCount == 0);
         }
     }
 
@@ -1169,7 +1169,7 @@ public class GUI_TownB_ItemList : GUI_TownB_Contents
             hasCount = 1;
 
             Share.GuardianInformation guardianInfo = ShareDefenseDB.instance.GetGuardianInfoByNo(crystalParam.guardianId);
-            _name = string.Format("{0}の結晶（Lv{1}）", guardianInfo.name, crystalParam.level);
+            _name = string.Format("{0}の結晶（Lv{1}）", guardianInfo.Name, crystalParam.level);
             _isRare = false;
         }
         /// <summary>

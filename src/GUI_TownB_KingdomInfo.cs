@@ -56,7 +56,7 @@ public class GUI_TownB_KingdomInfo : GUI_TownB_Contents {
 		livingArea = m_CastleData.NativePlace;
 		homeTownArea = m_CastleData.HomeTown;
 		
-		level_label.text = ""+m_CastleData.level;
+		level_label.text = ""+m_CastleData.Level;
 		ap_label.text = ""+m_CastleData.max_ap;
 		money_label.text = ""+m_CastleData.haveMoney.ToString("#,###0");
 		exp_label.text = string.Format(
@@ -67,8 +67,8 @@ public class GUI_TownB_KingdomInfo : GUI_TownB_Contents {
 		
 		input_playerName.text = m_CastleData.str_CastleName;
 		
-		selection_livingArea.areaSelected_now = m_CastleData.NativePlace;
-		selection_homeTownArea.areaSelected_now = m_CastleData.HomeTown;
+		selection_livingArea.CurrentArea = m_CastleData.NativePlace;
+		selection_homeTownArea.CurrentArea = m_CastleData.HomeTown;
 		
 		// -----------------------------------------------------
 		// ユーザーコード更新

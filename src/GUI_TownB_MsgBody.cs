@@ -275,7 +275,7 @@ public class GUI_TownB_MsgBody : MonoBehaviour
 	{
 		string strTypeName = string.Empty;
 
-		switch (item.itemType)
+		switch (item.ItemType)
 		{
 		case RECEIVED_ITEM_TYPE.TROOPS:
 			// Each case returns true, meaning the gift can be received, when adding it stays

@@ -57,7 +57,7 @@ public class GUI_TownB_ProductGuardian : GUI_TownB_PlantProductBase
 			{
 				ShareAction.none.GameAction(Share.ACTION.START, "Crystal");
 				// On success goes back to the town home and closes this screen.
-				Gui.Root.townB.BackHome();
+				Gui.Root.home.BackHome();
 				controller.Close();
 			}
 		});

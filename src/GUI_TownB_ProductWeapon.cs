@@ -137,7 +137,7 @@ public class GUI_TownB_ProductWeapon : GUI_TownB_Contents
     {
         ShareItemDB itemDB = ShareItemDB.Instance;
 
-        int[] materials = recipeInformation.materials;
+        int[] materials = recipeInformation.NoItemMaterials;
 
         var infos = materials.Select( i => itemDB.GetWeaponMaterialInfoByNo( i ) );
         var informations = infos.Where( i => i != null ).ToArray();
@@ -268,7 +268,7 @@ public class GUI_TownB_ProductWeapon : GUI_TownB_Contents
 					// overflow alert opens.
 					if( ShareItemDB.Instance.IsStoreOverItemData() ) {
 						controller.Close(false);
-						var alert = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.mAlertContents.mAlertItemDataOver;
+						var alert = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertItemDataOver;
 						alert.showAlert( true );
 					}
 				});
@@ -306,7 +306,7 @@ public class GUI_TownB_ProductWeapon : GUI_TownB_Contents
             return;
         }
 
-        this.transrorm.materials.DestroyAllChildren();	//!< アイテム表示の場所をDestroy
+        Utils.DestroyAllChildren(this.transrorm.materials);	//!< アイテム表示の場所をDestroy
 
         mItemInfoSimpleView = new GUI_TownB_ItemInfoViewS[_length];
 

@@ -103,7 +103,7 @@ public class GUI_TownB_ProductWeaponMaterial : GUI_TownB_PlantProductBase
 			else
 			{
 				ShareAction.none.GameAction(Share.ACTION.START, "Crystal");
-				Gui.Root.townB.BackHome();
+				Gui.Root.home.BackHome();
 				controller.Close();
 			}
 		});

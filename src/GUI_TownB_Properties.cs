@@ -235,7 +235,7 @@ public class GUI_TownB_Properties : SingletonMonoBehaviour<GUI_TownB_Properties>
     }
 
     /// <summary>メインコンテンツ.</summary>
-    public GUI_TownB_MainContentController mainContents
+    public GUI_TownB_MainContentController mainContentController
     {
         get { return m_mainContents; }
     }
@@ -378,7 +378,7 @@ public class GUI_TownB_Properties : SingletonMonoBehaviour<GUI_TownB_Properties>
     {
         get
         {
-            var contents = mainContents;
+            var contents = mainContentController;
             // Only the shop and shop list count as open contents here; other content screens
             // return false.
             return contents.currentContents == typeof(GUI_TownB_Shop) || contents.currentContents == typeof(GUI_TownB_ShopList);
@@ -392,7 +392,7 @@ public class GUI_TownB_Properties : SingletonMonoBehaviour<GUI_TownB_Properties>
         {
             // This also touches worldMap, so checking it before the map has been opened loads and
             // instantiates the map as a side effect.
-            return mainContents.gameObject.activeSelf
+            return mainContentController.gameObject.activeSelf
                 || m_pref.factorySubMenu.gameObject.activeSelf
                 || m_pref.otherMenu.gameObject.activeSelf
                 || m_pref.battleMenu.gameObject.activeSelf
@@ -419,7 +419,7 @@ public class GUI_TownB_Properties : SingletonMonoBehaviour<GUI_TownB_Properties>
         }
 
         // リスト内のコンテンツを初期化
-        mainContents.contents.execContent(
+        mainContentController.contents.execContent(
             (GUI_TownB_Contents content) =>
             {
                 content.gameObject.SetActive(false);
@@ -442,10 +442,10 @@ public class GUI_TownB_Properties : SingletonMonoBehaviour<GUI_TownB_Properties>
         //--------------------
         // コンテンツを生成
         //--------------------
-        mainContents.init();
+        mainContentController.init();
         // showTown runs whenever main contents or the world map are disabled, keeping the unread
         // badge current on return to town.
-        mainContents.onDisableEvt += this.showTown;
+        mainContentController.onDisableEvt += this.showTown;
 
         // ワールドマップ非活性時イベント
         Gui.SingletonBase< GUI_TownB_Proxy >.Instance.worldMapDisableEvt += this.showTown;
@@ -485,7 +485,7 @@ public class GUI_TownB_Properties : SingletonMonoBehaviour<GUI_TownB_Properties>
     public void initShareCache()
     {
         // 防衛SDB
-        ShareDefenseDB.Instance.dummyData = m_shareCache;
+        ShareDefenseDB.Instance.DummyData = m_shareCache;
 
         // 武器SDB
         ShareItemDB.Instance.dummyData = m_shareCache;
@@ -607,7 +607,7 @@ public class GUI_TownB_Properties : SingletonMonoBehaviour<GUI_TownB_Properties>
         OnClickBackground3D( Share.FACTORY_TYPE.DEFENSE );
 
         // 防衛施設メニューを表示
-        var gui = this.mainContents.getContents<GUI_TownB_EditDefense>();
+        var gui = this.mainContentController.getContents<GUI_TownB_EditDefense>();
         gui.show( factoryIndex );
     } // func.
 
@@ -649,10 +649,10 @@ public class GUI_TownB_Properties : SingletonMonoBehaviour<GUI_TownB_Properties>
         _alert.showPartyCostOver(delegate()
         {
             // 部隊画面を開く
-            mainContents.getContents<GUI_TownB_EditParty>().show( _needPartyNum, true );
+            mainContentController.getContents<GUI_TownB_EditParty>().show( _needPartyNum, true );
             
             // 次の同じメニュー切り替え時のみに　一度だけ実行するイベント登録
-            mainContents.fade.fadeoutEvtAtOnce += delegate()
+            mainContentController.fade.fadeoutEvtAtOnce += delegate()
             {
                 // 部隊編成数オーバーアラートを閉じる
                 _alert.hide();
@@ -762,7 +762,7 @@ public class GUI_TownB_Properties : SingletonMonoBehaviour<GUI_TownB_Properties>
             return;
         }
 
-        GUI_TownB_MainContentController _mainContents = mainContents;
+        GUI_TownB_MainContentController _mainContents = mainContentController;
 
         // Names that match no case do nothing.
         switch ( self.name )
@@ -906,7 +906,7 @@ public class GUI_TownB_Properties : SingletonMonoBehaviour<GUI_TownB_Properties>
         if (inInfo.timeLimitContent != GUIEnum.MainContents.None)
         {
             // 参照.
-            var _mainContents = mainContents;
+            var _mainContents = mainContentController;
 
             // 分岐.
             switch (inInfo.timeLimitContent)

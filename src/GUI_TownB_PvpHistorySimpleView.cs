@@ -21,7 +21,7 @@ public class GUI_TownB_PvpHistorySimpleView : MonoBehaviour
 	public void set(Share.PvpHistoryData info) {
 		historyData		= info;
 		// The background only shows for entries whose rank flag is set.
-		_bg.gameObject.SetActive(info.rank);
+		_bg.gameObject.SetActive(info.Rank);
 		history			= info.isPvp;
 		_rankLabel.text	= info.AttackedName;
 
@@ -29,7 +29,7 @@ public class GUI_TownB_PvpHistorySimpleView : MonoBehaviour
 		string plus		= ((0 <= info.RatingDiff) ? ("+") : (string.Empty));
 		// Zero and positive diffs get a "+", so 1234 shows as "+1,234" and -50 as "-50".
 		_ratingLabel.text	= plus + info.RatingDiff.ToString("#,###0");
-		DateTime d		= info.battleTime;
+		DateTime d		= info.PlayDate;
 		// Shows month/day and 24-hour time, zero padded, e.g. "03/07 09:05".
 		_timeLabel.text	= string.Format("{0:D2}/{1:D2} {2:D2}：{3:D2}", d.Month, d.Day, d.Hour, d.Minute);
 

@@ -37,7 +37,7 @@ public class GUI_TownB_PvpSelectionFilter : MonoBehaviour
 	//=====================================================================================
 	//public
 	//=====================================================================================
-	public float rankingScrollValue		{ get { return _scrollView.scrollValue; } }
+	public float rankingScrollValue		{ get { return _scrollView.ScrollValue; } }
 
 	//=====================================================================================
 	//func

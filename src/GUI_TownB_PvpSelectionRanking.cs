@@ -26,7 +26,7 @@ public class GUI_TownB_PvpSelectionRanking : MonoBehaviour
 	/// The index must lie within the current rankingFilters, so set() has to come first.
 	/// </summary>
 	public int rankingIndex						{ get { return m_RankingIndex; } set { m_RankingIndex = value; _rankingLabel.text = rankingFilters[m_RankingIndex].text; } }
-	public float getRankingScrollValue			{ get { return _scrollView.scrollValue; } }
+	public float getRankingScrollValue			{ get { return _scrollView.ScrollValue; } }
 
 	//=====================================================================================
 	//delegate

@@ -443,7 +443,7 @@ public class GUI_TownB_Ranking : GUI_TownB_Contents, Gui.IRequirePrepared
         UIEventListener.Get( mgi._btPrevResult.gameObject ).onClick +=
             ( GameObject go ) =>
             {
-                Gui.Root.ࡏ.showFullHtmlWindow( "前回のランキング結果", this._info.ࢥ, null );
+                Gui.Root.home.showFullHtmlWindow( "前回のランキング結果", this._info.ࢥ, null );
             };
 
         UIEventListener.Get( mgi._btReward.gameObject ).onClick +=

@@ -211,7 +211,7 @@ public class GUI_TownB_Reward : GUI_TownB_Contents, Gui.IRequirePrepared
 	void Awake()
 	{
 		// Keeps the list panel drawn above this content's own panel.
-		this._rewardScrollView.panel.depth = this.sortingOrder + 1;
+		this._rewardScrollView.Panel.depth = this.sortingOrder + 1;
 		this.observeEvt();
 	}
 	

@@ -165,7 +165,7 @@ public class GUI_TownB_RewardItem : MonoBehaviour {
 
 		this._level.gameObject.SetActive(false);
 		
-		setRarity(weaponInfo.rarity);
+		setRarity(weaponInfo.Rarity);
 
 		setNum(number);
 	}
@@ -187,7 +187,7 @@ public class GUI_TownB_RewardItem : MonoBehaviour {
 		this._level.gameObject.SetActive(true);
 		this._level.text = "Lv" + level;
 
-		setRarity(guardianInfo.rarity);
+		setRarity(guardianInfo.Rarity);
 
 		setNum(number);
 	}

@@ -120,7 +120,7 @@ public class
                 // Cost never changes with a weapon, so its offset is 0 and it always shows in the
                 // normal color.
                 setParameter (cost_,
-                              data.cost,
+                              data.Cost,
                               0
                 );
 

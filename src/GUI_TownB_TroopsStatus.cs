@@ -424,7 +424,7 @@ public class GUI_TownB_TroopsStatus : GUI_TownB_Contents {
                     CityMain.setExitEvent( new Action( this.disposeTroopsImageTexture ) );
                     this._nowLoading.gameObject.SetActive( false );
                     this._troopsImage.material.SetTexture( "_MainTex", textures.ImageTexture );
-                    this._troopsImage.material.SetTexture( "_AlphaTex", textures.AlphaTexture );
+                    this._troopsImage.material.SetTexture( "_AlphaTex", textures.alphaTexture );
                     this._troopsImage.gameObject.SetActive( true );
                 },
                 (string alertMessage)=> {
@@ -723,7 +723,7 @@ public class GUI_TownB_TroopsStatus : GUI_TownB_Contents {
                 Gui.Root.textureData.isUpdateRealWorldTexture = true;
                 this._nowLoading.gameObject.SetActive( false );
                 this._troopsImage.material.SetTexture( "_MainTex", textures.ImageTexture );
-                this._troopsImage.material.SetTexture( "_AlphaTex", textures.AlphaTexture );
+                this._troopsImage.material.SetTexture( "_AlphaTex", textures.alphaTexture );
             },
             ( string alertMessage ) => {
                 Gui.Root.textureData.isUpdateRealWorldTexture = true;

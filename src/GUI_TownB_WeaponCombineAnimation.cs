@@ -115,7 +115,7 @@ public class GUI_TownB_WeaponCombineAnimation : MonoBehaviour
 			for (int i = 0; i < mItemMaterialParams.Length; i++)
 			{
 				mMaterialIcon[i].gameObject.SetActive(true);
-				mMaterialIcon[i].spriteName = GUI_SpriteName.instance.GetWeaponMaterialIcon(mItemMaterialParams[i].materialId);
+				mMaterialIcon[i].spriteName = GUI_SpriteName.instance.GetWeaponMaterialIcon(mItemMaterialParams[i].MaterialID);
 				mMaterialIcon[i].MakePixelPerfect();
 				mIconArray[i] = mMaterialIcon[i].transform;
 			}

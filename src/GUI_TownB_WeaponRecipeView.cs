@@ -25,7 +25,7 @@ public class GUI_TownB_WeaponRecipeView : IGUI_TownB_ItemListView
         orders = new ShareUtils.OrderInfo<WeaponRecipeParameterInformation>[]
         {
             new ShareUtils.OrderInfo<WeaponRecipeParameterInformation>((a) => a.Weapon.EquipType, true),
-            new ShareUtils.OrderInfo<WeaponRecipeParameterInformation>((a) => a.Weapon.Name, false),
+            new ShareUtils.OrderInfo<WeaponRecipeParameterInformation>((a) => a.WeaponInfo.Name, false),
             new ShareUtils.OrderInfo<WeaponRecipeParameterInformation>((a) => a.Weapon.LV, false),
         };
     }

@@ -111,7 +111,7 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
 	/// home object, not on this component, so they outlive disabling this screen.
 	/// </summary>
 	private Gui.IHome CurrentHome {
-		get { return Gui.Root.ࡏ; }
+		get { return Gui.Root.home; }
 	}
 	/// <summary>
 	/// Cached after the first lookup. It comes from Gui.Root.rbj when that is set, otherwise from
@@ -122,7 +122,7 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
 			if(uiRoot == null) {
 				var parent = Gui.Root.rbj;
 				if(parent != null) {
-					uiRoot = parent.rbk;
+					uiRoot = parent.uiRoot;
 				} else {
 					uiRoot = (CurrentHome as GUI_TownB_Properties).GetComponent<UIRoot>();
 				}

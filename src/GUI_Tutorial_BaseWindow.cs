@@ -20,7 +20,7 @@ public class GUI_Tutorial_BaseWindow : MonoBehaviour {
 		}
 		// Every enable pushes the same notifier, and OnDisable pops one entry, so enables and
 		// disables must stay paired.
-		BackObserver.otd.Push(backNotifier);
+		BackObserver.config.Push(backNotifier);
 
 		// Start at 90% and grow to full local scale over 0.2 seconds.
 		trans.localScale = Vector3.one * 0.9f;
@@ -31,7 +31,7 @@ public class GUI_Tutorial_BaseWindow : MonoBehaviour {
 			"easetype", iTween.EaseType.easeOutCubic));
 	}
 	protected virtual void OnDisable() {
-		BackObserver.otd.Pop();
+		BackObserver.config.Pop();
 	}
 	public void Show() {
 		this.gameObject.SetActive(true);

@@ -2711,7 +2711,7 @@ public class ShareDummyData : ScriptableObject {
             this.score = score.ToString();
         }
 
-        public override long Score
+        public new long Score
         {
             // Unlike the other parsers here, this one does not strip commas, so the stored score
             // must be plain digits.

@@ -75,6 +75,41 @@ public class ShareTroopsDB
 		return (info != null) ? info.GetTroopsLevel1Data() : null;
 	}
 
+	/// <summary>a random troop kind of rarity minRarity to maxRarity (null when there is none)</summary>
+	public TroopsInformation GetAnyRareTroopsInfo(RARITY minRarity, RARITY maxRarity)
+	{
+		return ShareUtils.GetAny(m_infos.Where(info => info != null && minRarity <= info.PLVMaster.Rarity && info.PLVMaster.Rarity <= maxRarity));
+	}
+
+	/// <summary>the kind the kind troopsNo evolves into (null when it does not evolve)</summary>
+	public TroopsInformation GetEvolutionTroopsInfo(int troopsNo)
+	{
+		TroopsInformation info = GetTroopsInfoByNo(troopsNo);
+		return (info != null && info.ࢢ.EvolutionTroopsNo > 0) ? GetTroopsInfoByNo(info.ࢢ.EvolutionTroopsNo) : null;
+	}
+
+	/// <summary>the rarity of the last kind in the evolution line of the kind troopsNo</summary>
+	public RARITY GetEvolutionTroopsFinalRarity(int troopsNo)
+	{
+		TroopsInformation info = GetTroopsInfoByNo(troopsNo);
+		if (info == null)
+		{
+			return default(RARITY);
+		}
+		List<int> seen = new List<int> { troopsNo };
+		TroopsInformation next = GetEvolutionTroopsInfo(troopsNo);
+		while (next != null && !seen.Contains(next.TroopsNo))
+		{
+			info = next;
+			seen.Add(info.TroopsNo);
+			next = GetEvolutionTroopsInfo(info.TroopsNo);
+		}
+		return info.PLVMaster.Rarity;
+	}
+
+	/// <summary>set by the party screen when a random line-up may be offered</summary>
+	public bool enableRandomFormation;
+
 	/// <summary>how many troops of the kind troopsNo the player has</summary>
 	public int GetStoreNumOfTroops(int troopsNo)
 	{

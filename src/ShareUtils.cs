@@ -90,7 +90,7 @@ public static class ShareUtils
 	/// count random elements of items: with allowDuplicate an element may come more than once,
 	/// without it each comes at most once (so at most items' count come back).
 	/// </summary>
-	public static IEnumerable<T> GetAnyRandom<T>(IEnumerable<T> items, int count, bool allowDuplicate)
+	public static T[] GetAnyRandom<T>(IEnumerable<T> items, int count, bool allowDuplicate)
 	{
 		List<T> pool = (items != null) ? items.ToList() : new List<T>();
 		List<T> result = new List<T>();
@@ -103,7 +103,7 @@ public static class ShareUtils
 				pool.RemoveAt(index);
 			}
 		}
-		return result;
+		return result.ToArray();
 	}
 
 	/// <summary>Every value of the enum T, in declaration order.</summary>

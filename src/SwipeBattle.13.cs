@@ -18,7 +18,7 @@ public partial class SwipeBattle : MonoBehaviour {
     // =============================================================================
     // 被登録エフェクトリスト構造体
     // =============================================================================
-    struct HitEffectList {
+    partial struct HitEffectList {
         public Vector3 position;
         public float seconds;
         public int count;
@@ -27,7 +27,7 @@ public partial class SwipeBattle : MonoBehaviour {
     // =============================================================================
     // 防御スキル効果構造体
     // =============================================================================
-    public struct DefenseSkillEffect {
+    public partial struct DefenseSkillEffect {
         public GameData.DEFENSE_SKILL_TARGET            Target;                 // 対象
         public GameData.DEFENSE_SKILL_EFFECT_TYPE       EffectType;             // 効果タイプ
         public float                                    Value;                  // 効果値
@@ -80,7 +80,7 @@ public partial class SwipeBattle : MonoBehaviour {
     // =============================================================================
     // 強化武器の計算済みパラメータ
     // =============================================================================
-    public struct  WeaponCalcedParameter {
+    public partial struct  WeaponCalcedParameter {
         public float                                                power;              // 個体差考慮後の基礎攻撃力
         public float                                                ac;                 // 有効攻撃
         public float                                                am;                 // 軍備
@@ -133,6 +133,8 @@ public partial class SwipeBattle : MonoBehaviour {
     public enum BATTLE_TYPE {
         DRAGON = 0,     // ドラゴンモード
         TEAM,           // チームモード
+        BOSS,           // ボスモード
+        MULTI,          // マルチモード
     }
 
     // =============================================================================
@@ -171,6 +173,7 @@ public partial class SwipeBattle : MonoBehaviour {
 
         Pause,                  //レックス演習用のポーズ
         WaitLoading,            //ロードシーンに切り替わっている最中
+        BattleWait,             //バトル開始待ち
     };
 
     // =============================================================================

@@ -43,8 +43,8 @@ public partial class SwipeBattle : MonoBehaviour
 	public int m_FadeState;
 	public bool _escapeWindowWait;
 	public bool isSortieLimit;
-	public GameData.CHARGE_COLOR_TYPE ࡎ;
-	public GUI_BattleB_ChargePopup ࢭ;
+	public GameData.CHARGE_COLOR_TYPE ࡎ { get { return m_ChargeColorType; } set { m_ChargeColorType = value; } }
+	public GUI_BattleB_ChargePopup ࢭ { get { return m_ChargePopup; } set { m_ChargePopup = value; } }
 	public int deathPoint;
 	public bool isSendServerReportFinish;
 	public string ࣀ;
@@ -295,4 +295,34 @@ public partial class SwipeBattle : MonoBehaviour
 	private SPSkillEffectTimeData[] DefenseSPChargeRateData = new SPSkillEffectTimeData[DEFENSE_MAX_NUM];
 	private SPSkillEffectTimeData[] DefenseWeaponEffectRateData = new SPSkillEffectTimeData[DEFENSE_MAX_NUM];
 	private bool[] DefenseWeaponEffectRateUpdated = new bool[DEFENSE_MAX_NUM];
+	/// <summary>防壁ごとの防御スキル効果.</summary>
+	public List<DefenseSkillEffect>[] m_DefenseSkillEffect = new List<DefenseSkillEffect>[MAX_WAVE + 1];
+	/// <summary>パッシブスキル効果.</summary>
+	public List<PassiveSkillEffect> ࢳ = new List<PassiveSkillEffect>();
+	/// <summary>カメラの基準位置.</summary>
+	public Vector3 m_posHome;
+	public Vector3 hTeamFrontPos;
+	/// <summary>開放したステージ.</summary>
+	public List<int> m_OpenList = new List<int>();
+	/// <summary>PvPの敵の部隊ごとのユニット.</summary>
+	public List<UnitBase>[] mEnemyTroops = new List<UnitBase>[DEFENSE_MAX_NUM];
+	/// <summary>コスト(コンティニュー用の控えつき).</summary>
+	public double cost;
+	public double backupCost;
+	public double debugTimeLimit;
+	public float nSortieRepairAdd;
+	public float nSortieRepairMul;
+	/// <summary>マップの大きさ.</summary>
+	public Vector2 playMapSize;
+
+	/// <summary>必殺技ゲージ(武将ごと).</summary>
+	public class SpecialAttackGauge {
+		public bool enable;		// 使えるか.
+		public float rate;		// たまり具合(0〜1).
+		public Share.SKILL_STATUS_ICON_TYPE qle;		// 表示中のスキル状態アイコン.
+		public float ࡴ { get { return rate; } set { rate = value; } }
+		public bool ࡅ { get { return enable; } set { enable = value; } }
+	}
+	public SpecialAttackGauge[] mSpecialAttackGauge = new SpecialAttackGauge[0];
+	public SpecialAttackGauge[] qfh { get { return mSpecialAttackGauge; } set { mSpecialAttackGauge = value; } }
 }

@@ -64,6 +64,7 @@ public partial class SwipeBattle : MonoBehaviour
 		public GameData.SpecialAttackParameter statusEffect { get { return SpecialAttack; } set { SpecialAttack = value; } }
 		/// <summary>強化武器の計算済みパラメータ(calbedWeaponPram).</summary>
 		public WeaponCalcedParameter cParam { get { return calbedWeaponPram; } set { calbedWeaponPram = value; } }
+		public WeaponCalcedParameter playerGeneralData { get { return calbedWeaponPram; } set { calbedWeaponPram = value; } }
 		/// <summary>参加武将データ(i_troopsData).</summary>
 		public Share.TroopsData Id { get { return i_troopsData; } set { i_troopsData = value; } }
 		public Share.TroopsData troopsData { get { return i_troopsData; } set { i_troopsData = value; } }
@@ -77,6 +78,79 @@ public partial class SwipeBattle : MonoBehaviour
 		public GameObject[] SPAttackBossEffect { get { return strikeEffectList; } set { strikeEffectList = value; } }
 		/// <summary>ボタンの番号(order).</summary>
 		public int ButtonNo { get { return order; } set { order = value; } }
+	}
+
+	/// <summary>
+	/// The general's battle values after level and weapon (filled in SwipeBattle.9 when the party is
+	/// set up, read when a team is created): the fields are the ones the set-up writes, the
+	/// properties the names the team creation reads them under.
+	/// </summary>
+	public partial struct WeaponCalcedParameter {
+		public float Attack;		// 攻撃力.
+		public float RangeAttack;		// 範囲攻撃力.
+		public float MaxMoveSpeed;		// 最大移動速度.
+		public float MoveVelocity;		// 加速度.
+		public int ActionCount;		// 行動回数.
+		public int SoldierCount;		// 兵士数.
+		public float AttackRadius;		// 攻撃範囲.
+		public float RangeAttackRadius;		// 範囲攻撃の範囲.
+		public float AttackDuration;		// 攻撃間隔.
+		public float MoveInertiaDist;		// 惰性の距離.
+		public float UsePopulation;		// 消費人口.
+		public float BasePopulation;		// 基本人口.
+		public float SortieGauge;		// 出撃ゲージ.
+		public float MaxStamina;
+		public float StaminaRecoverPlusValue;
+		public float BossDamageRatio;		// ボスへのダメージ倍率.
+		public float CoolTime;		// 再出撃までの時間.
+		public float elementRevisionGood;		// 有利属性の補正.
+		public float elementRevisionBad;		// 不利属性の補正.
+		public float damageElementGood;		// 有利属性へのダメージ補正.
+		public float damageElementBad;		// 不利属性へのダメージ補正.
+		public float landEffectReduction;		// 地形効果の軽減.
+		public float expRate;		// 経験値倍率.
+		public int comboCount;
+		public int basePopulation;
+
+		public WeaponElementParameter[] ElementParam { get { return elements; } set { elements = value; } }
+		public WeaponElementParameter[] elementParams { get { return elements; } set { elements = value; } }
+		public WeaponElementParameter[] WeaponElementParams { get { return elements; } set { elements = value; } }
+		public List<SwipeTeam.EfficaciousPower> Efficacious { get { return EfficaciousPowerList; } set { EfficaciousPowerList = value; } }
+		public List<SwipeTeam.EfficaciousPower> efficaciousPowers { get { return EfficaciousPowerList; } set { EfficaciousPowerList = value; } }
+		public List<SwipeTeam.EfficaciousPower> WeaponEfficaciousPowerList { get { return EfficaciousPowerList; } set { EfficaciousPowerList = value; } }
+		public List<AttackEffect> AttackEffectList { get { return refAttackEffects; } set { refAttackEffects = value; } }
+		public List<AttackEffect> attackEffects { get { return refAttackEffects; } set { refAttackEffects = value; } }
+		public float RangeAttackAdd { get { return RangeAttack; } set { RangeAttack = value; } }
+		public float rangeAttack { get { return RangeAttack; } set { RangeAttack = value; } }
+		public float MoveSpeed { get { return MaxMoveSpeed; } set { MaxMoveSpeed = value; } }
+		public float speed { get { return MaxMoveSpeed; } set { MaxMoveSpeed = value; } }
+		public float moveVelocity { get { return MoveVelocity; } set { MoveVelocity = value; } }
+		public int actionCount { get { return ActionCount; } set { ActionCount = value; } }
+		public float attackRange { get { return AttackRadius; } set { AttackRadius = value; } }
+		public float rangeAttackRange { get { return RangeAttackRadius; } set { RangeAttackRadius = value; } }
+		public float attackInterval { get { return AttackDuration; } set { AttackDuration = value; } }
+		public float usePopulation { get { return UsePopulation; } set { UsePopulation = value; } }
+		public float sortieGauge { get { return SortieGauge; } set { SortieGauge = value; } }
+		/// <summary>体力(maxhp).</summary>
+		public float Vitality { get { return maxhp; } set { maxhp = value; } }
+		public float vitality { get { return maxhp; } set { maxhp = value; } }
+		public float WeaponElementRevisionGood { get { return elementRevisionGood; } set { elementRevisionGood = value; } }
+		public float WeaponElementRevisionBad { get { return elementRevisionBad; } set { elementRevisionBad = value; } }
+		public float WeaponDamageElementGood { get { return damageElementGood; } set { damageElementGood = value; } }
+		public float WeaponDamageElementBad { get { return damageElementBad; } set { damageElementBad = value; } }
+		public float WeaponMulLandEffectReduction { get { return landEffectReduction; } set { landEffectReduction = value; } }
+	}
+
+	partial struct HitEffectList {
+		/// <summary>位置(position), 表示時間(seconds), エフェクト番号(count).</summary>
+		public Vector3 _vPos { get { return position; } set { position = value; } }
+		public float _viewTime { get { return seconds; } set { seconds = value; } }
+		public int _emitNo { get { return count; } set { count = value; } }
+	}
+
+	public partial struct DefenseSkillEffect {
+		/// <summary>効果タイプ(EffectType).</summary>
+		public GameData.DEFENSE_SKILL_EFFECT_TYPE m_EffectType { get { return EffectType; } set { EffectType = value; } }
 	}
 
 	public partial struct SkillStatusIconData {

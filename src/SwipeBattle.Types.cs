@@ -411,4 +411,12 @@ public partial class SwipeBattle : MonoBehaviour
 			Revision = 0f;
 		}
 	}
+
+	/// <summary>部隊のスロット. 名前はIsSpecialAttackTargetUnitの引数だけが使い、値を決めるファイルはない.</summary>
+	public enum TroopsSlot {
+	}
+
+	/// <summary>マップの区画. 名前はIsSpecialAttackTargetUnitの引数だけが使い(使われない引数)、値を決めるファイルはない.</summary>
+	public enum MAP_PARTS {
+	}
 }

@@ -11,33 +11,19 @@ public partial class SwipeBossBase : SwipeCharBase
 	protected int patternNo;		// SwipeBossSachiko.cs
 	protected int CurrentAttackIndex;		// SwipeBossDragon.cs,SwipeBossDragon2.cs
 	protected int m_boss_action_no;		// SwipeBossWyvern.cs
-	protected int hre;		// SwipeBossOctpus.cs,SwipeBossMinotaur.cs,SwipeBossKraken.cs
 	protected bool IsHitEnabled;		// SwipeBossDragon.cs,SwipeBossDragon2.cs,SwipeBossSachiko.cs
-	protected bool ࡢ;		// SwipeBossOctpus.cs,SwipeBossMinotaur.cs,SwipeBossKraken.cs
-	protected bool hsm;		// SwipeBossOctpus.cs,SwipeBossMinotaur.cs,SwipeBossKraken.cs
-	protected int hrg;		// SwipeBossOctpus.cs,SwipeBossKraken.cs
-	protected EAttackStat ࡺ;		// SwipeBossOctpus.cs,SwipeBossKraken.cs
 	protected bool IsFireOn;		// SwipeBossDragon.cs,SwipeBossDragon2.cs
-	protected float ike;		// SwipeBossParts.cs,SwipeBossMinotaur.cs
 	protected bool m_IsAtkEnable;		// SwipeBossWyvern.cs
 	protected float hitElapsedTime;		// SwipeBossSachiko.cs
 	protected EAttackStat SelfCurrentState;		// SwipeBossDragon.cs,SwipeBossDragon2.cs
 	protected bool isShotEffectReq;		// SwipeBossSachiko.cs
 	protected bool isTimeStopped;		// SwipeBossSachiko.cs
-	protected int ࢯ;		// SwipeBossMinotaur.cs
 	protected bool m_bIsFireInit;		// SwipeBossWyvern.cs
 	protected int m_atkEnemyNo;		// SwipeBossWyvern.cs
 	protected int CurrentAttackSeqIndex;		// SwipeBossDragon.cs
-	protected float hyo;		// SwipeBossParts.cs,SwipeBossMinotaur.cs
-	protected float qgq;		// SwipeBossParts.cs
 	protected Share.UNIT_TYPE UnitClassType;		// SwipeBossBase.cs
 	protected float sqrUnitRadius;		// SwipeBossBase.cs
 	protected float MaximumMoveSpeed;		// SwipeBossBase.cs
-	protected float ࡰ;		// SwipeBossMinotaur.cs
-	protected float hyp;		// SwipeBossMinotaur.cs
-	protected Share.UNIT_TYPE qgp;		// SwipeBossParts.cs
-	protected float ࢾ;		// SwipeBossParts.cs
-	protected float hyq;		// SwipeBossParts.cs
 	protected int AttackTimingAttackStarted;		// SwipeBossDragon2.cs
 	protected int AttackTimingSkillIn;		// SwipeBossDragon2.cs
 	protected int AttackTimingChargeOver;		// SwipeBossDragon2.cs
@@ -63,12 +49,4 @@ public partial class SwipeBossBase : SwipeCharBase
 	protected int tubeAttackEndTime2;		// SwipeBossWyvern.cs
 	protected int fireAttackStartTime;		// SwipeBossWyvern.cs
 	protected int fireAttackEndTime;		// SwipeBossWyvern.cs
-	protected int hsb;		// SwipeBossKraken.cs
-	protected int hsc;		// SwipeBossKraken.cs
-	protected int hsd;		// SwipeBossKraken.cs
-	protected int hse;		// SwipeBossKraken.cs
-	protected int ࡽ;		// SwipeBossKraken.cs
-	protected int hsf;		// SwipeBossKraken.cs
-	protected int hsg;		// SwipeBossKraken.cs
-	protected int hsh;		// SwipeBossKraken.cs
 }

@@ -1,5 +1,5 @@
 // What TelretiaOnlineProc.22.cs holds besides the uIdxType enum, which stands (the same) in
-// TelretiaOnlineProc.Base.cs beside the uId tables that use it; TelretiaOnlineProc.22.cs stays out of the
+// TelretiaOnlineProc.0Uid.cs beside the uId tables that use it; TelretiaOnlineProc.22.cs stays out of the
 // build and the rest of it stands here.
 using UnityEngine;
 using System;

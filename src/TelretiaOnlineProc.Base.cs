@@ -1,9 +1,8 @@
-// The members of TelretiaOnlineProc.cs that no other file holds, first part: its state, the uIdxType
-// enum and uId tables, and the error checks (its online calls are in TelretiaOnlineProc.Calls.cs).
+// The members of TelretiaOnlineProc.cs that no other file holds, first part: its state and the error
+// checks (its uId tables are in TelretiaOnlineProc.0Uid.cs, its online calls in TelretiaOnlineProc.Calls.cs).
 // TelretiaOnlineProc.cs also holds thinner copies of Raid_GetInfo (TelretiaOnlineProc.4.cs),
 // Explore_SetSupport (.6), Explore_Cancel (.7) and the four Shop_Update*Infos (.10); those files keep the
-// fuller copies, so TelretiaOnlineProc.cs stays out of the build and the rest of it stands here. uIdxType
-// stands the same in TelretiaOnlineProc.22.cs, which is left out for it (see TelretiaOnlineProc.22.Rest.cs).
+// fuller copies, so TelretiaOnlineProc.cs stays out of the build and the rest of it stands here.
 using UnityEngine;
 using System;
 using System.Collections;
@@ -193,35 +192,9 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
     }
 
 
-    ///------------------------------------------------------------------------------
-    /// 　ユニークID（uId)からローカルIDを取得する関連の処理
-    ///------------------------------------------------------------------------------
-    /// <summary>
-    /// uIdxType・・・参照データ名
-    /// </summary>
-    public enum uIdxType
-    {
-        TROOPS,
-        GUARDIAN,
-        ITEM,
-        MESSAGE
-    }
     //--------- EVENT
     private static int eventJoinCount = 0;
     private static List<Share.PvpPlayer> pvpPlayerList = new List<Share.PvpPlayer>();
-    //--------- UID_TABLE
-    /// <summary>
-    /// ローカルIDと、ユニークIDのテーブル（key(ローカル) = uId、Value(ユニーク) =  localId)
-    /// </summary>
-    private static Dictionary<long, int> troopsTable = new Dictionary<long, int>();
-    private static Dictionary<long, int> guardianTable = new Dictionary<long, int>();
-    private static Dictionary<long, int> itemTable = new Dictionary<long, int>();
-    private static Dictionary<long, int> messageTable = new Dictionary<long, int>();
-
-    /// <summary>
-    /// Table情報保持の為に使用するローカルIndex番号
-    /// </summary>
-    private static int tableRefIndex = 0;
 
     private static Share.SERVER_RAID_CODE RaidInfoResultCode = Share.SERVER_RAID_CODE.OK;
 
@@ -232,111 +205,5 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
     private static bool isPvPRank1RetestMustClose = false;
     private static bool isBackup = false;
 
-    /// <summary>
-    /// ローカルIDが使用済みか
-    /// </summary>
-    private static bool FindLocalIndex(int localIndex, uIdxType type)
-    {
-        switch (type)
-        {
-            case uIdxType.TROOPS:
-                if (troopsTable.ContainsValue(localIndex))
-                    return true;
-                break;
-            case uIdxType.GUARDIAN:
-                if (guardianTable.ContainsValue(localIndex))
-                    return true;
-                break;
-            case uIdxType.ITEM:
-                if (itemTable.ContainsValue(localIndex))
-                    return true;
-                break;
-            case uIdxType.MESSAGE:
-                if (messageTable.ContainsValue(localIndex))
-                    return true;
-                break;
-        }
-        return false;
-    }
-
-    /// <summary>
-    /// ユニークIDからローカルIDを取得する
-    /// </summary>
-    public static bool GetLocalIndex(long uId, out int localIndex, uIdxType type)
-    {
-        localIndex = 0;
-        switch (type)
-        {
-            case uIdxType.TROOPS:
-                return troopsTable.TryGetValue(uId, out localIndex);
-            case uIdxType.GUARDIAN:
-                return guardianTable.TryGetValue(uId, out localIndex);
-            case uIdxType.ITEM:
-                return itemTable.TryGetValue(uId, out localIndex);
-            case uIdxType.MESSAGE:
-                return messageTable.TryGetValue(uId, out localIndex);
-            default:
-                return false;
-        }
-    }
-
-    /// <summary>
-    /// ローカルIDからユニークIDを取得する
-    /// </summary>
-    public static long GetuIdx(int localIndex, uIdxType type)
-    {
-        switch (type)
-        {
-            case uIdxType.TROOPS:
-                return troopsTable.FirstOrDefault(pair => pair.Value == localIndex).Key;
-            case uIdxType.GUARDIAN:
-                return guardianTable.FirstOrDefault(pair => pair.Value == localIndex).Key;
-            case uIdxType.ITEM:
-                return itemTable.FirstOrDefault(pair => pair.Value == localIndex).Key;
-            case uIdxType.MESSAGE:
-                return messageTable.FirstOrDefault(pair => pair.Value == localIndex).Key;
-            default:
-                return 0;
-        }
-    }
-
-    /// <summary>
-    /// 未使用のローカルIDまで進める
-    /// </summary>
-    private static void NextLocalIndex(uIdxType type)
-    {
-        while (tableRefIndex == 0 || FindLocalIndex(tableRefIndex, type))
-        {
-            tableRefIndex++;
-        }
-    }
-
-    /// <summary>
-    /// ユニークIDに対応するローカルIDを取得する（無ければ登録する）
-    /// </summary>
-    public static int GetRefIndex(long uId, uIdxType type)
-    {
-        int localIndex = 0;
-        if (GetLocalIndex(uId, out localIndex, type))
-            return localIndex;
-
-        NextLocalIndex(type);
-        switch (type)
-        {
-            case uIdxType.TROOPS:
-                troopsTable.Add(uId, tableRefIndex);
-                break;
-            case uIdxType.GUARDIAN:
-                guardianTable.Add(uId, tableRefIndex);
-                break;
-            case uIdxType.ITEM:
-                itemTable.Add(uId, tableRefIndex);
-                break;
-            case uIdxType.MESSAGE:
-                messageTable.Add(uId, tableRefIndex);
-                break;
-        }
-        return tableRefIndex;
-    }
 
 }

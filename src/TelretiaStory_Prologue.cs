@@ -15,7 +15,7 @@ public class TelretiaStory_Prologue : MonoBehaviour
 		if (SingletonMonoBehaviour<TelretiaStayProc>.Instance.m_nTlNextIndex < 2)
 		{
 			GameDataHolder.Instance.SetupNewGameData(false, 1);
-			Gui.Root.novel.setupNovel();
+			Gui.Root.Instance.setupNovel();
 			scenarioScene = base.gameObject.AddComponent<ScenarioScene>();
 			scenarioScene.SetScenarioNumber(1, PrologueCallback, true, ScenarioScene.ScenarioFade.E_END_TYPE_1, GUI_Novel_Properties.NOVEL_BACKGROUND.GACHA_HOLE, default(Color));
 		}
@@ -29,7 +29,7 @@ public class TelretiaStory_Prologue : MonoBehaviour
 	{
 		if (status == ScenarioScene.ScenarioStat.E_End)
 		{
-			Gui.Root.novel.setupNovel();
+			Gui.Root.Instance.setupNovel();
 			scenarioScene.enabled = false;
 			// Each scene gets a fresh ScenarioScene component; the finished one is only disabled,
 			// not removed.
@@ -58,7 +58,7 @@ public class TelretiaStory_Prologue : MonoBehaviour
 
 	private void PrologueEnd()
 	{
-		Gui.Root.novel.destroyNovel();
+		Gui.Root.Instance.destroyNovel();
 		SingletonMonoBehaviour<TelretiaStayProc>.Instance.SetBattleMode(TelretiaStayProc.TelretiaBattleMode.Quest);
 		// Advancing the index makes a later run of Start skip the story scenes.
 		SingletonMonoBehaviour<TelretiaStayProc>.Instance.m_nTlNextIndex++;

@@ -1303,7 +1303,7 @@ public class TownTutorial : MonoBehaviour
 			{
 				if( GetTapTarget( m_iTapPointer ) == TARGET_LIST.TROOPS1_SLOT_IN_WALL )
 				{
-					GUI_TownB_EditDefense defense = Gui.SingletonBase<Gui.Home>.Instance.townGui.getContents<GUI_TownB_EditDefense>();
+					GUI_TownB_EditDefense defense = Gui.SingletonBase<Gui.Home>.Instance.mainContentController.getContents<GUI_TownB_EditDefense>();
 
 					// Makes the unit just chosen in the wall slot the defense leader. The 0 is
 					// passed as given to SetLeader.

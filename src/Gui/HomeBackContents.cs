@@ -54,7 +54,7 @@ namespace Gui
 		IEnumerator Start(){
 
 			// Waits for the icon atlas, because the troop images drawn by the setter depend on it.
-			while ( SingletonBase<GUI_TroopsIconAtlasMgr>.getInstance().isTextureReady == false ) {
+			while ( SingletonBase<GUI_TroopsIconAtlasMgr>.Instance.isTextureReady == false ) {
 				yield return null;
 			}
 

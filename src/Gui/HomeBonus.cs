@@ -100,7 +100,7 @@ public class HomeBonus : MonoBehaviour {
 		// repeated calls skip the window.
 		if ( bonus.status == BONUS_STATUS.NONE ) {
 
-			GUI_TownB_AlertBonus b = SingletonBase<GUI_TownB_AlertWindowEx>.getInstance ().content.bonus;
+			GUI_TownB_AlertBonus b = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.content.bonus;
 			b.showBonusInfo ( bonus, onCompOpen );
 		}
 

@@ -186,7 +186,7 @@ public class HomeBtSubWithTimeProc : HomeBtSub {
 				IsButtonLocked = ShareTutorial.getInstance ().GetPvpTutorialData ().daihyo;
 			};
 
-			SingletonBase<GUI_Wait>.getInstance ().WaitForSeconds ( setTutorial , 0f);
+			SingletonBase<GUI_Wait>.Instance.WaitForSeconds ( setTutorial , 0f);
 		}
 	}
 }

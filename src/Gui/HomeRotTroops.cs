@@ -103,7 +103,7 @@ namespace Gui
 		{
 			// Until initialisation finishes every touch counts as a GUI touch, so dragging is
 			// blocked.
-			if (!Root.current.isInitFinish) {
+			if (!Root.Instance.isInitFinish) {
 				return true;
 			}
 			Camera uiCam = Root.instance.cameraForUi.GetComponent<Camera>();

@@ -103,7 +103,7 @@ namespace Gui {
 			ShareFactoryDB.current.GetCastleData().workGuildMaxStock = 200;
 			ShareFactoryDB.current.GetCastleData().colosseumMaxStock = 400;
 
-			Root.current.setupHome();
+			Root.Instance.setupHome();
 			home = SingletonBase<Home>.instance;
 
 			// Only when requested, a script meant for another screen is created early so it runs
@@ -132,7 +132,7 @@ namespace Gui {
 				);
 			// Registered as the bottom back handler, which asks before quitting. It is popped in
 			// OnDestroy.
-			BackObserver.current.Push(backNotifier);
+			BackObserver.config.Push(backNotifier);
 
 			yield return new WaitForSeconds(1.0f);
 			// 設定（BGM,SE)の読み込みと反映
@@ -147,7 +147,7 @@ namespace Gui {
 			this.gameObject.AddComponent<HomeBonusSampleScript>();
 
 			// ミニゲーム報酬取得のためRootを直接参照
-			IHome home = Root.homeParam;
+			IHome home = Root.home;
 			home.userName = "レックス";
 
 			// プロキシをモックに置き換え
@@ -165,7 +165,7 @@ namespace Gui {
 		private void OnDestroy() {
 			// Balances the Push made in Start. If the object is destroyed before that Push runs,
 			// this Pop removes a handler it does not own.
-			BackObserver.current.Pop();
+			BackObserver.config.Pop();
 		}
 
 		// デバッグメニューをセットアップ

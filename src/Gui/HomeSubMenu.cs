@@ -111,7 +111,7 @@ namespace Gui
 		private void Awake()
 		{
 			// Cached here because Update reads it every frame.
-			alertWindowObj = SingletonBase<GUI_TownB_AlertWindowEx>.rbp.gameObject;
+			alertWindowObj = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.gameObject;
 			observeEvt();
 		}
 
@@ -126,12 +126,12 @@ namespace Gui
 		{
 			// Each enable pushes the notifier and each disable pops one, so the back-key stack
 			// stays balanced only while these two stay paired.
-			BackObserver.otd.Push(_backNtf);
+			BackObserver.config.Push(_backNtf);
 		}
 
 		private void OnDisable()
 		{
-			BackObserver.otd.Pop();
+			BackObserver.config.Pop();
 		}
 
 		private void observeEvt()
@@ -176,7 +176,7 @@ namespace Gui
 		private void onBtClick(GameObject go)
 		{
 			var sub = go.GetComponent<HomeBtSub>();
-			var mainCtrl = SingletonBase<GUI_TownB_MainContentController>.rbp;
+			var mainCtrl = SingletonBase<GUI_TownB_MainContentController>.Instance;
 			switch (sub.HomeButtonType)
 			{
 				case HomeButtonType.editParty:

@@ -110,7 +110,7 @@ namespace Gui
 			int troopsId = id;
 			_troopsId = troopsId;
 
-			var loader = Root.rbj.GetComponent<TroopsImageLoader>();
+			var loader = Root.Instance.GetComponent<TroopsImageLoader>();
 
 			// The previous loaded image is released before the new load starts.
 			if (loadingTroopsId != 0)
@@ -225,7 +225,7 @@ namespace Gui
 		{
 			if (loadingTroopsId != 0)
 			{
-				var loader = Root.rbj.GetComponent<TroopsImageLoader>();
+				var loader = Root.Instance.GetComponent<TroopsImageLoader>();
 				loader.releaseImage(loadingTroopsId);
 			}
 		}

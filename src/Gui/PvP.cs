@@ -37,13 +37,13 @@ namespace Gui
 		{
 			this.gameObject.SetActive(isShow);
 
-			var header = SingletonBase<Home>.I.HeaderUI;
+			var header = SingletonBase<Home>.Instance.HeaderUI;
 			header.headerBg.show(isShow);
 			// The home menu button and child panel are shown only while this screen is hidden, and
 			// hidden while it is shown.
 			header.menuButtonObj.gameObject.SetActive(!isShow);
 
-			SingletonBase<Home>.I.displayRect.ChildPanel.gameObject.SetActive(!isShow);
+			SingletonBase<Home>.Instance.displayRect.ChildPanel.gameObject.SetActive(!isShow);
 
 			if(isShow)
 			{
@@ -166,7 +166,7 @@ namespace Gui
 			//告知
 			UIEventListener.Get(bannerSp.gameObject).onClick += delegate(GameObject go)
 			{
-				SingletonBase<GUI_TownB_FullHtmlWindow>.I.show("イベント情報", bannerInfo.htmlBody, null);
+				SingletonBase<GUI_TownB_FullHtmlWindow>.Instance.show("イベント情報", bannerInfo.htmlBody, null);
 			};
 			
 			//閉じる
@@ -178,7 +178,7 @@ namespace Gui
 			//ディフェンスパーティ編成
 			UIEventListener.Get(defenseBt.gameObject).onClick += delegate (GameObject go)
 			{
-				var root = SingletonBase<GUI_TownB_MainContentController>.I;
+				var root = SingletonBase<GUI_TownB_MainContentController>.Instance;
 				var svData = SharePlayerDB.Instance.GetPlayerData();
 				// A medal count of zero or less takes the purchase or ticket route before
 				// matchmaking.
@@ -189,7 +189,7 @@ namespace Gui
 					// shop is offered instead.
 					if(vsTicket.count == 0)//見つからない
 					{
-						var alert = SingletonBase<GUI_TownB_AlertWindowEx>.I.Contents.ConfirmBasic;
+						var alert = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.Contents.ConfirmBasic;
 						// With autoClose off, the alert stays open until a button closes it or the
 						// shop fades out.
 						alert.autoClose = false;
@@ -206,7 +206,7 @@ namespace Gui
 					else
 					{
 						var ticketInfo = ShareItemDB.Instance.GetTicketInfoByNo(vsTicket.ticketNo);
-						var alert = SingletonBase<GUI_TownB_AlertWindowEx>.I.Contents.ConfirmBuy;
+						var alert = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.Contents.ConfirmBuy;
 						alert.showRecoverVsMedal(ticketInfo, () => {
 							root.getContents<SelectPvpPlayer>().showPvpPlayer();
 						});
@@ -224,7 +224,7 @@ namespace Gui
 				// Each handler must capture its own button; the switch reads btn.type when
 				// clicked, not when registered.
 				var btn = ho;
-				var root = SingletonBase<GUI_TownB_MainContentController>.I;
+				var root = SingletonBase<GUI_TownB_MainContentController>.Instance;
 				UIEventListener.Get(btn.gameObject).onClick += delegate (GameObject go) 
 				{
 					switch(btn.HomeButtonType)

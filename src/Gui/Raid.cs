@@ -147,7 +147,7 @@ namespace Gui
                     var inst = ConfirmSortieRaid._Sgl;
                     if (inst == null)
                     {
-                        inst = Root._Sgl.setupPrefab<ConfirmSortieRaid>();
+                        inst = Root.Instance.setupPrefab<ConfirmSortieRaid>();
                     }
 
                     _confirmSortieRaid = inst;
@@ -173,8 +173,8 @@ namespace Gui
         public void show( bool flag = true)
         {
             // ロビー退避
-            SingletonBase<Home>._Sgl.footerView.menuView.gameObject.SetActive( !flag);
-            SingletonBase<Home>._Sgl.topBarView.ctaView.gameObject.SetActive( !flag);
+            SingletonBase<Home>.Instance.footerView.menuView.gameObject.SetActive( !flag);
+            SingletonBase<Home>.Instance.topBarView.ctaView.gameObject.SetActive( !flag);
 
             // 表示
             gameObject.SetActive( flag);
@@ -199,7 +199,7 @@ namespace Gui
 
             var sb = new StringBuilder();
 
-            SingletonBase<Home>._Sgl.topBarView.menuView.iconMenu.hide();
+            SingletonBase<Home>.Instance.topBarView.menuView.iconMenu.hide();
 
             sb.AppendLine("討伐イベントは終了しました。");
             sb.AppendLine("たくさんのご参加ありがとうございました！");
@@ -368,15 +368,15 @@ namespace Gui
                                     });
 
             // ホームを退避
-            SingletonBase<Home>._Sgl.footerView.interruptEvt((g) =>
+            SingletonBase<Home>.Instance.footerView.interruptEvt((g) =>
             {
                 checkTermEvent(() =>
                 {
-                    var contentMgr = SingletonBase<GUI_TownB_MainContentController>._Sgl;
+                    var contentMgr = SingletonBase<GUI_TownB_MainContentController>.Instance;
                     contentMgr.OpenShop(Share.SHOP_TYPE.JEWEL);
                 }, () =>
                 {
-                    var contentMgr = SingletonBase<GUI_TownB_MainContentController>._Sgl;
+                    var contentMgr = SingletonBase<GUI_TownB_MainContentController>.Instance;
                     contentMgr.OpenShop(Share.SHOP_TYPE.JEWEL);
                 }, null);
             }, (g) =>
@@ -385,11 +385,11 @@ namespace Gui
                 // その時点で、raidが討伐終了している現象回避
                 checkTermEvent(() =>
                 {
-                    var contentMgr = SingletonBase<GUI_TownB_MainContentController>._Sgl;
+                    var contentMgr = SingletonBase<GUI_TownB_MainContentController>.Instance;
                     contentMgr.OpenShop(Share.SHOP_TYPE.STAMINA);
                 }, () =>
                 {
-                    var contentMgr = SingletonBase<GUI_TownB_MainContentController>._Sgl;
+                    var contentMgr = SingletonBase<GUI_TownB_MainContentController>.Instance;
                     contentMgr.OpenShop(Share.SHOP_TYPE.STAMINA);
                 }, null);
             });
@@ -401,7 +401,7 @@ namespace Gui
             BackObserver.instance.Pop();
 
             // ホーム情報を復帰
-            SingletonBase<Home>._Sgl.footerView.restoreEvt();
+            SingletonBase<Home>.Instance.footerView.restoreEvt();
         }
         //--------------------------------------------------------
         void OnDestroy()
@@ -445,7 +445,7 @@ namespace Gui
             UIEventListener.Get(_raidRewordButton.gameObject).onClick
                 += (g) =>
                 {
-                    SingletonBase<GUI_TownB_MainContentController>._Sgl
+                    SingletonBase<GUI_TownB_MainContentController>.Instance
                                                                 .getContents<RaidReward>
                                                                 ()
                                                                 .
@@ -459,7 +459,7 @@ namespace Gui
             UIEventListener.Get(_raidRankingButton.gameObject).onClick
                 += (g) =>
                 {
-                    SingletonBase<GUI_TownB_MainContentController>._Sgl.getContents<RaidRanking>().showRanking( raidInfoData);
+                    SingletonBase<GUI_TownB_MainContentController>.Instance.getContents<RaidRanking>().showRanking( raidInfoData);
                 };
 
             // 討伐挑戦
@@ -468,11 +468,11 @@ namespace Gui
                 {
                     checkTermEvent(() =>
                     {
-                        var contents = SingletonBase<GUI_TownB_MainContentController>._Sgl;
+                        var contents = SingletonBase<GUI_TownB_MainContentController>.Instance;
                         contents.Open<GUI_TownB_EditParty>();
                     }, () =>
                     {
-                        var contents = SingletonBase<GUI_TownB_MainContentController>._Sgl;
+                        var contents = SingletonBase<GUI_TownB_MainContentController>.Instance;
                         contents.Open<GUI_TownB_EditParty>();
                     }, null);
                 };
@@ -497,7 +497,7 @@ namespace Gui
                     termAlert.show("開催期間外です", sb.ToString(), () =>
                     {
                         // 再処理をしてあげる
-                        SingletonBase<Raid>._Sgl.notifyActiveView();
+                        SingletonBase<Raid>.Instance.notifyActiveView();
                     });
                 }, null);
             };
@@ -528,7 +528,7 @@ namespace Gui
                     confirm.autoClose = false;
                     confirm.show("VSメダルが足りません", "討伐を行うにはVSメダルが必要です。\nVSメダルを購入しますか？", "ショップで購入", "やめる", () =>
                     {
-                        var contents = SingletonBase<GUI_TownB_MainContentController>._Sgl;
+                        var contents = SingletonBase<GUI_TownB_MainContentController>.Instance;
                         contents.OpenShop(Share.SHOP_TYPE.VS_MEDAL);
                         contents.dialogQueue.fadeoutEvtAtOnce += () =>
                         {

@@ -514,9 +514,9 @@ namespace Gui
 				} else if (_isExplore && _IsExploreResult) {
 					// The back observer is on only while the hidden-area alert is open; the
 					// alert's callback moves on itself.
-					BackObserver.rootObserver.enabled = true;
+					BackObserver.config.enabled = true;
 					SingletonBase<GUI_TownB_AlertWindowEx>.instance.window.windowController.show("秘境出現！", "秘境が出現しました！", () => {
-						BackObserver.rootObserver.enabled = false;
+						BackObserver.config.enabled = false;
 						_step = 6;
 						Next();
 					});

@@ -219,8 +219,6 @@ namespace Gui
 		public static Root current { get { return Instance; } }
 		public static Root GetInstance { get { return Instance; } }
 		public static Root rbj { get { return Instance; } }
-		public static Root _Sgl { get { return Instance; } }
-		public static Root novel { get { return Instance; } }
 		public static Root battle { get { return Instance; } }
 		public static Root tutorialRoot { get { return Instance; } }
 		public static Root screen { get { return Instance; } }
@@ -251,7 +249,6 @@ namespace Gui
 		public static IHome CurrentHome { get { return home; } }
 		public static IHome HomeInstance { get { return home; } }
 		public static IHome MainGui { get { return home; } }
-		public static IHome homeParam { get { return home; } }
 
 		#endregion
 

@@ -74,7 +74,7 @@ namespace Gui
 			// server.
 			if (999 < (playerData.ࡴ + rateStamina)) {
 				// スタミナ最大値を超えた場合
-				GUI_TownB_AlertBasic alert = SingletonBase<GUI_TownB_AlertWindowEx>.rbp.alerts.basic;
+				GUI_TownB_AlertBasic alert = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.alerts.basic;
 				alert.showShopError(Share.SERVER_SHOP_CODE.BUY_STAMINA_OVER);
 				// The list still refreshes after the alert so rows show current stamina.
 				onComplete.Invoke();
@@ -82,19 +82,19 @@ namespace Gui
 			}
 
 			// 再度購入確認する
-			GUI_TownB_AlertConfirmBuy confirm = SingletonBase<GUI_TownB_AlertWindowEx>.rbp.alerts.confirmBuy;
+			GUI_TownB_AlertConfirmBuy confirm = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.alerts.confirmBuy;
 			confirm.show(staminaData, Share.SHOP_TYPE.STAMINA, () =>
 			{
-				SingletonBase<GUI_ServerCommunicate>.rbp.show = true;
+				SingletonBase<GUI_ServerCommunicate>.Instance.show = true;
 				ShareShop.Instance.BuyStaminaAsync(staminaData, (shopCode, serverCode) =>
 				{
-					SingletonBase<GUI_ServerCommunicate>.rbp.show = false;
+					SingletonBase<GUI_ServerCommunicate>.Instance.show = false;
 
 					// エラーがあったら表示
 					if (shopCode != Share.SERVER_SHOP_CODE.NONE || serverCode != Share.SERVER_CODE.NONE) {
 						ShareAction.Instance.GameAction(Share.ACTION.TAP);
 
-						GUI_TownB_AlertBasic alert = SingletonBase<GUI_TownB_AlertWindowEx>.rbp.alerts.basic;
+						GUI_TownB_AlertBasic alert = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.alerts.basic;
 						// The server can still reject as over limit; that alert refreshes at once,
 						// other errors refresh when closed.
 						if (shopCode == Share.SERVER_SHOP_CODE.BUY_STAMINA_OVER) {

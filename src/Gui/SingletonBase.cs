@@ -38,11 +38,8 @@ namespace Gui
 
 		// The same instance under the other names the callers use.
 		public static T instance { get { return Instance; } }
-		public static T I { get { return Instance; } }
-		public static T _Sgl { get { return Instance; } }
 		public static T rbp { get { return Instance; } }
 		public static T singleton { get { return Instance; } }
-		public static T getInstance () { return Instance; }
 
 		#endregion
 

@@ -358,6 +358,7 @@ namespace Share
 		{
 			get { return m_Rank;  }
 		}
+		public int rank { get { return m_Rank; } }
 
 		/// <summary>
 		/// マスターレベル
@@ -401,6 +402,7 @@ namespace Share
 		{
 			get { return m_Fame;  }
 		}
+		public int needFame { get { return m_Fame; } }
 
 		public int NumberOfDojo
 		{

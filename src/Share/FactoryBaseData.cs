@@ -81,6 +81,7 @@ namespace Share
 		{
 			get { return m_CurrentLevel; }
 		}
+		public int level { get { return m_CurrentLevel; } }
 
 		/// <summary>
 		/// 工場のレベルアップに必要な名声値

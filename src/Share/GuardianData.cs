@@ -31,6 +31,16 @@ namespace Share
 		}
 		public int						No		{ get { return m_no; } }
 		public GuardianParameterInformation	Param	{ get { return m_params; } }
+		// The callers read the uid, number and parameters under these names too.
+		public int						UID		{ get { return m_uid; } }
+		public int						uid		{ get { return m_uid; } }
+		public int						uId		{ get { return m_uid; } }
+		public int						uIdx	{ get { return m_uid; } }
+		public int						dataNo	{ get { return m_uid; } }
+		public int						RefIndex	{ get { return m_uid; } }
+		public int						GuardianNo	{ get { return m_no; } }
+		public int						guardianNo	{ get { return m_no; } }
+		public GuardianParameterInformation	GuardianParameter	{ get { return m_params; } }
 
 		/// <summary>守護神データ情報の守護神番号のから守護神db上のデータの取得</summary>
 		public GuardianInformation GuardianDBData{

@@ -46,6 +46,7 @@ namespace Share
 		}
 
 		public int					No					{ get { return m_no; } }
+		public int					GuardianID			{ get { return m_no; } }
 		public string				Name				{ get { return m_name; } }
 		public GUARDIAN_TYPE		GuardianType		{ get { return m_guardianType; } }
 		public ELEMENT_TYPE			ElementType			{ get { return m_elementType; } }

@@ -38,6 +38,7 @@ namespace Share
 
 
 		public RECEIVED_ITEM_TYPE Kind { get { return this._kind; } }
+		public RECEIVED_ITEM_TYPE Type { get { return this._kind; } }
 		public int ItemNo { get { return this._itemNo; } }
 		public int ItemCnt { get { return this._itemCnt; } }
 		public int TotalItemCnt { get { return this._totalItemCnt; } }

@@ -728,10 +728,10 @@ public class SharePlayerData
     [SerializeField] private int playerId;
 
     /// <summary>ゴールドの所持量</summary>
-    [SerializeField] private int gold;
+    [SerializeField] public int gold;
 
     /// <summary>ジェムの所持量</summary>
-    [SerializeField] private int jewel;
+    [SerializeField] public int jewel;
 
     /// <summary>VS勲章の所持数</summary>
     [SerializeField] private int vsMedal;

@@ -153,6 +153,11 @@ namespace Share
 		/// Equips the weapon numbered weaponNo (0 or less: none). The weapon's data is
 		/// kept when it is the one already held, else cleared until set through WeaponPara.
 		/// </summary>
+		public void EquipWeapon(WeaponParameterInformation weapon)
+		{
+			WeaponPara = weapon;
+		}
+
 		public void EquipWeapon(int weaponNo)
 		{
 			if (weaponNo <= 0)

@@ -20,6 +20,9 @@ namespace Gui
 
 		GUI_TownB_WorldMap worldMap { get; }
 
+		/// <summary>The controller of the town's content screens.</summary>
+		GUI_TownB_MainContentController mainContentController { get; }
+
 		void ShowWorldMap(bool isOpenQuest, Share.HelperTroopsData[] helpers, Action<bool> callOnComplete = null, bool bCheckStoreOver = true);
 
 		void HideWorldMap();

@@ -1,0 +1,13 @@
+namespace Share
+{
+	/// <summary>
+	/// A stage's status as the server gives it; a negative status hides the stage. NORMAL and
+	/// CLEAR sit below NOT_CLEAR, as ShareQuestDB's "0 up to NOT_CLEAR" check reads them.
+	/// </summary>
+	public enum STAGE_STATUS
+	{
+		NORMAL,
+		CLEAR,
+		NOT_CLEAR
+	}
+}
