@@ -4,8 +4,9 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Gui;
+using ShareTime = Share.ShareTime;
 
-public partial class CityFactoryBase : CityCharButton
+public class CityFactoryBase : CityCharButton
 {
 	#region 固有メソッド
 
@@ -22,6 +23,8 @@ public partial class CityFactoryBase : CityCharButton
 	#region 定数
 	public const string LEVEL_UP_EFFECT_NAME = "LevelUp";
 	public const int BASE_PREFAB_NO = 0;
+	// 施設モデルのパス (アセットバンドル "Maps" の中の名前の前に付く)。
+	public const string PREFAB_BASE_PATH = "Maps/";
 	#endregion
 
 	#region Serializeフィールド
@@ -43,6 +46,11 @@ public partial class CityFactoryBase : CityCharButton
 	private FactoryState state = FactoryState.None;
 	private int startLevel = 0;
 	private bool m_IsNovelProcessing = false;
+	// 開発版の街のセットアップとモード、防衛施設の押下状態。The develop-town setup that would set
+	// them is not in this commit, so a facility stays on the normal path.
+	protected bool isSetupped = false;
+	protected CityMain.DEVELOP_TOWN_MODE dev_Town_Mode = CityMain.DEVELOP_TOWN_MODE.NONE;
+	protected bool mIsPressed = false;
 
 	#region プロパティ
 	#endregion

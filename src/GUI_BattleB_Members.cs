@@ -122,3 +122,19 @@ public partial class GUI_BattleB_BulletIcon
 	public int type { get { return bulletCount; } set { bulletCount = value; } }
 	public int IconIndex { get { return bulletCount; } set { bulletCount = value; } }
 }
+
+public partial class GUI_BattleB_UnitSlot
+{
+	/// <summary>部隊データ(troopData).</summary>
+	public Share.TroopsData troopsData { get { return troopData; } set { troopData = value; } }
+	/// <summary>スロットの種類(設定するとtypeSpriteのアイコンも変わる).</summary>
+	public Share.UNIT_SLOT_TYPE troopsSlotType { get { return slotType; } set { slotType = value; typeSprite = value; } }
+	private Share.UNIT_SLOT_TYPE slotType;
+	/// <summary>登場エフェクトの進み具合(0〜1).</summary>
+	public float effectAlpha;
+	/// <summary>表示されているか.</summary>
+	public bool visibled;
+	/// <summary>登場演出の進み具合(0〜1)と、登場し終わったか.</summary>
+	public float appeared;
+	public bool isAppeared;
+}

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 
-public class GUI_BattleB_UnitSlot : MonoBehaviour
+public partial class GUI_BattleB_UnitSlot : MonoBehaviour
 {
 	//==============================
 	// パラメーター

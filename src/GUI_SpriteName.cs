@@ -45,7 +45,7 @@ public class GUI_SpriteName
 
 	public string GetGuardianSlotImage( int number )
 	{
-		ShareDefenseDB db = ShareDefenseDB.GetInstance;
+		ShareDefenseDB db = ShareDefenseDB.GetInstance();
 		// Numbers of zero or below skip the database. Missing info, a DIR_ID of 0 or an empty name
 		// all fall back to "Dummy_0001".
 		Share.GuardianInformation info = ( 0 < number ) ? db.GetGuardianInfoByNo( number ) : null;

@@ -11,7 +11,7 @@ using GUIUnit = Share.TroopsData;
 /// Thumbnail cell for one troop: sprites for frame, element, attack type and rarity, plus a label
 /// holding level with cost, equipment or skill text depending on Type.
 /// </summary>
-public partial class GUI_TownB_UnitSimpleView : GUI_TownB_SimpleView
+public class GUI_TownB_UnitSimpleView : GUI_TownB_SimpleView
 {
 	#region - インスペクタ -
 	[SerializeField]
@@ -160,6 +160,34 @@ public partial class GUI_TownB_UnitSimpleView : GUI_TownB_SimpleView
 		get
 		{
 			return info._label;
+		}
+	}
+
+	// NEW と保護のマーク (GUI_TownB_TroopsListView が設定する). A cell without the mark keeps only the value.
+	[SerializeField]
+	private UISprite newMark;
+	[SerializeField]
+	private UISprite protectMark;
+	private bool _isNew;
+	private bool _isProtected;
+
+	public bool isNew
+	{
+		get { return _isNew; }
+		set
+		{
+			_isNew = value;
+			if (newMark != null) { newMark.gameObject.SetActive(value); }
+		}
+	}
+
+	public bool isProtected
+	{
+		get { return _isProtected; }
+		set
+		{
+			_isProtected = value;
+			if (protectMark != null) { protectMark.gameObject.SetActive(value); }
 		}
 	}
 

@@ -13,6 +13,16 @@ public partial class GameDataHolder
 	public GameData gameData { get { return GameData; } }
 	public BossData bossData { get { return BossData; } }
 
+	/// <summary>TelretiaStayProc asks these before it sets the recovery reminders: stamina is full
+	/// (IsStaminaFull), and VS medals are full, at 3 as GetMaxMedalNumRemainingTime counts them.</summary>
+	public bool isMaxStamina { get { return IsStaminaFull; } }
+	public bool isMaxMedalNum { get { return VsMedal >= 3; } }
+
+	/// <summary>The other GameDataHolder files name the shared DBs of GameDataHolder.cs's CommonData_* so.</summary>
+	ShareTroopsDB troopsDB { get { return CommonData_Troops; } }
+	ShareItemDB ItemDB { get { return CommonData_Item; } }
+	ShareQuestDB shareQuestDB { get { return CommonData_Quest; } }
+
 	/// <summary>The PvP shield: how much vitality it adds and how much time it cuts.</summary>
 	[Serializable]
 	public class ShieldParameter

@@ -147,6 +147,21 @@ public class ShareDummyData : ScriptableObject {
     private Share.PvpTutorialData pvpTutorialData;
     public Share.PvpTutorialData PvpTutorialData { get { return this.pvpTutorialData; } }
 
+    // The callers read the dummy tables under these names too.
+    public Share.TroopsData[] dataArray { get { return this.troopsDataSet; } }
+    public Share.TroopsData[] troops { get { return this.troopsDataSet; } }
+    public Share.BonusNpcData bonusNpc { get { return this.BonusNpcData; } }
+    public ItemStoreInfo StoreInfo { get { return this.itemStoreInfo; } }
+    public ItemStoreInfo itemStore { get { return this.itemStoreInfo; } }
+    public ItemInfo DB { get { return this.itemInfo; } }
+    public Factory serverDummyData { get { return this.factory; } }
+    public Share.SharePlayerData ࠃ { get { return this.playerData; } }
+    public Share.MessageData[] poc { get { return this.messageDataSet; } }
+    public Share.PvpRankingData[] DbRankingDatas { get { return this.pvpRankingDataSet; } }
+    public Share.PvpRankingInformation RankingInformation { get { return this.pvpRankingInfo; } }
+    public Share.HomeBannerInformation[] homeBannerInfoArray { get { return this.homeBannerInfos; } }
+    public Share.HomeInformation[] homeInfoArray { get { return this.homeInfos; } }
+
     [SerializeField]
     private PvpData pvpData;
     public PvpData PvpInformation { get { return this.pvpData; } }
@@ -191,7 +206,7 @@ public class ShareDummyData : ScriptableObject {
     }
 
     [SerializeField]
-    private Share.RAID_MODE raidMode;
+    public Share.RAID_MODE raidMode;
     public Share.RAID_MODE RaidMode { get { return this.raidMode; } }
 
     [SerializeField]
@@ -2475,6 +2490,7 @@ public class ShareDummyData : ScriptableObject {
         [SerializeField]
         private Share.WeaponParameterInformation[] weaponInfos;
         public Share.WeaponParameterInformation[] WeaponInfos { get { return this.weaponInfos; } set { this.weaponInfos = value; } }
+        public Share.WeaponParameterInformation[] WeaponParamInfos { get { return this.weaponInfos; } }
 
         [SerializeField]
         private Share.ItemMaterialParameterInformation[] weaponMaterialInfos;
@@ -2521,7 +2537,7 @@ public class ShareDummyData : ScriptableObject {
     public class Factory
     {
         [SerializeField]
-        private Share.CastleData castleData;
+        public Share.CastleData castleData;
         public Share.CastleData CastleData { get { return this.castleData; } }
 
         [SerializeField]

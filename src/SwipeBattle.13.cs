@@ -38,7 +38,7 @@ public partial class SwipeBattle : MonoBehaviour {
     // =============================================================================
     // 防御スキル被撃効果構造体
     // =============================================================================
-    public struct PassiveSkillEffect {
+    public partial struct PassiveSkillEffect {
         public int                                      SkillNo;                // パッシブスキルNo
         public GameData.OFFENSE_SKILL_TARGET            Target;                 // 対象
         public float                                    BreakPer;               // 自身の隙ゲージ上昇値

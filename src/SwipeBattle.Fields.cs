@@ -209,7 +209,9 @@ public partial class SwipeBattle : MonoBehaviour
 	public float m_sequenceSpeed;
 	public float m_sequenceSetSpeed;
 	public float m_sequenceEndSpeed;
-	public List<SwipeRampart> hRamparts = new List<SwipeRampart>();
+	/// <summary>残っている防壁(今の防壁が先頭).</summary>
+	private List<SwipeRampart> hgh = new List<SwipeRampart>();
+	public List<SwipeRampart> hRamparts { get { return hgh; } }
 	public GUI_BattleB_UnitSlot[] generalSlots;
 	public int m_battleFrontNo;
 	public int m_warnningStateCounter;

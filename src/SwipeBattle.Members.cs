@@ -68,9 +68,11 @@ public partial class SwipeBattle : MonoBehaviour
 		/// <summary>参加武将データ(i_troopsData).</summary>
 		public Share.TroopsData Id { get { return i_troopsData; } set { i_troopsData = value; } }
 		public Share.TroopsData troopsData { get { return i_troopsData; } set { i_troopsData = value; } }
+		public Share.TroopsData sortieUnitInfo { get { return i_troopsData; } set { i_troopsData = value; } }
 		/// <summary>助っ人武将データ(i_helperData).</summary>
 		public Share.HelperTroopsData Helper { get { return i_helperData; } set { i_helperData = value; } }
 		public Share.HelperTroopsData helperData { get { return i_helperData; } set { i_helperData = value; } }
+		public Share.HelperTroopsData helperParam { get { return i_helperData; } set { i_helperData = value; } }
 		/// <summary>装備している強化武器(enchantWeaponParam).</summary>
 		public ItemData.WeaponParam weaponData { get { return enchantWeaponParam; } set { enchantWeaponParam = value; } }
 		/// <summary>必殺スキルエフェクト(chargeSkillList, strikeEffectList).</summary>
@@ -146,6 +148,21 @@ public partial class SwipeBattle : MonoBehaviour
 		public Vector3 _vPos { get { return position; } set { position = value; } }
 		public float _viewTime { get { return seconds; } set { seconds = value; } }
 		public int _emitNo { get { return count; } set { count = value; } }
+	}
+
+	public partial struct PassiveSkillEffect {
+		public int SkillParamIndex;		// 持っている武将の番号.
+		public float EffectTargetValue;		// 対象の値(属性・兵種などの番号+1).
+		public float SkillAddValue;		// 効果の加算値.
+		public float SkillMultipleValue;		// 効果の倍率.
+		public GameData.OFFENSE_SKILL_TARGET EffectTarget { get { return Target; } set { Target = value; } }
+		public int hkd { get { return SkillParamIndex; } set { SkillParamIndex = value; } }
+		public GameData.OFFENSE_SKILL_TARGET ࠎ { get { return Target; } set { Target = value; } }
+		public float ࢲ { get { return EffectTargetValue; } set { EffectTargetValue = value; } }
+		public GameData.OFFENSE_SKILL_EFFECT_TYPE hke { get { return EffectType; } set { EffectType = value; } }
+		public float ࠚ { get { return SkillAddValue; } set { SkillAddValue = value; } }
+		public float hkf { get { return SkillMultipleValue; } set { SkillMultipleValue = value; } }
+		public float ࠔ { get { return Value; } set { Value = value; } }
 	}
 
 	public partial struct DefenseSkillEffect {

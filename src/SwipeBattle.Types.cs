@@ -402,13 +402,18 @@ public partial class SwipeBattle : MonoBehaviour
 		public List<GameObject> objectList { get { return preTroopList; } }
 	}
 
-	/// <summary>強化武器の属性ごとの補正.</summary>
+	/// <summary>強化武器の属性ごとの補正: 攻撃力の加算と倍率、被ダメージの軽減の加算と倍率.</summary>
 	public struct WeaponElementParameter {
-		public Share.ELEMENT_TYPE Element;
-		public float Revision;
+		public float attackAdd;		// 攻撃力の加算.
+		public float attackRate;		// 攻撃力の倍率.
+		public float damageCutAdd;		// 被ダメージ軽減の加算.
+		public float damageCutRate;		// 被ダメージ軽減の倍率.
+		/// <summary>補正なしに戻す(倍率は1).</summary>
 		public void Clear() {
-			Element = Share.ELEMENT_TYPE.NONE;
-			Revision = 0f;
+			attackAdd = 0f;
+			attackRate = 1f;
+			damageCutAdd = 0f;
+			damageCutRate = 1f;
 		}
 	}
 

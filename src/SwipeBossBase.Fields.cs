@@ -8,22 +8,22 @@ using System.Collections.Generic;
 /// </summary>
 public partial class SwipeBossBase : SwipeCharBase
 {
-	protected int patternNo;		// SwipeBossSachiko.cs
-	protected int CurrentAttackIndex;		// SwipeBossDragon.cs,SwipeBossDragon2.cs
-	protected int m_boss_action_no;		// SwipeBossWyvern.cs
+	protected int patternNo { get { return BossAttackID; } set { BossAttackID = value; } }		// SwipeBossSachiko.cs: 今の攻撃の種類(BossAttackID)
+	protected int CurrentAttackIndex { get { return BossAttackID; } set { BossAttackID = value; } }		// SwipeBossDragon.cs,SwipeBossDragon2.cs: 今の攻撃の種類(BossAttackID)
+	protected int m_boss_action_no { get { return BossAttackID; } set { BossAttackID = value; } }		// SwipeBossWyvern.cs: 今の攻撃の種類(BossAttackID)
 	protected bool IsHitEnabled;		// SwipeBossDragon.cs,SwipeBossDragon2.cs,SwipeBossSachiko.cs
 	protected bool IsFireOn;		// SwipeBossDragon.cs,SwipeBossDragon2.cs
 	protected bool m_IsAtkEnable;		// SwipeBossWyvern.cs
 	protected float hitElapsedTime;		// SwipeBossSachiko.cs
-	protected EAttackStat SelfCurrentState;		// SwipeBossDragon.cs,SwipeBossDragon2.cs
+	protected EAttackStat SelfCurrentState { get { return AttackStep; } set { AttackStep = value; } }		// SwipeBossDragon.cs,SwipeBossDragon2.cs: 攻撃の段階(AttackStep)
 	protected bool isShotEffectReq;		// SwipeBossSachiko.cs
 	protected bool isTimeStopped;		// SwipeBossSachiko.cs
 	protected bool m_bIsFireInit;		// SwipeBossWyvern.cs
 	protected int m_atkEnemyNo;		// SwipeBossWyvern.cs
 	protected int CurrentAttackSeqIndex;		// SwipeBossDragon.cs
-	protected Share.UNIT_TYPE UnitClassType;		// SwipeBossBase.cs
-	protected float sqrUnitRadius;		// SwipeBossBase.cs
-	protected float MaximumMoveSpeed;		// SwipeBossBase.cs
+
+	protected float sqrUnitRadius { get { return UnitRadiusSqr; } set { UnitRadiusSqr = value; } }
+	protected float MaximumMoveSpeed { get { return MaxMoveSpeed; } set { MaxMoveSpeed = value; } }
 	protected int AttackTimingAttackStarted;		// SwipeBossDragon2.cs
 	protected int AttackTimingSkillIn;		// SwipeBossDragon2.cs
 	protected int AttackTimingChargeOver;		// SwipeBossDragon2.cs
@@ -49,4 +49,25 @@ public partial class SwipeBossBase : SwipeCharBase
 	protected int tubeAttackEndTime2;		// SwipeBossWyvern.cs
 	protected int fireAttackStartTime;		// SwipeBossWyvern.cs
 	protected int fireAttackEndTime;		// SwipeBossWyvern.cs
+	/// <summary>今の攻撃の基本パラメータ(BossAttackParam).</summary>
+	protected BossData.BossParam.AttackBaseParamStruct BossParameter { get { return BossAttackParam; } set { BossAttackParam = value; } }
+	protected BossData.BossParam.AttackBaseParamStruct ࠃ { get { return BossAttackParam; } set { BossAttackParam = value; } }
+	/// <summary>今の攻撃のパラメータ(CurrentAttackParam).</summary>
+	protected BossData.BossParam.AttackParamStruct CurrentAttackData { get { return CurrentAttackParam; } set { CurrentAttackParam = value; } }
+	/// <summary>攻撃の当たり判定(AttackCollisionHit).</summary>
+	protected SwipeBossHit hqz { get { return AttackCollisionHit; } set { AttackCollisionHit = value; } }
+	/// <summary>今の攻撃パラメータ(CurrentAttackParam).</summary>
+	protected BossData.BossParam.AttackParamStruct hrd { get { return CurrentAttackParam; } set { CurrentAttackParam = value; } }
+	/// <summary>攻撃の残り時間(AttackTimer).</summary>
+	protected float hri { get { return AttackTimer; } set { AttackTimer = value; } }
+	/// <summary>今の攻撃の中の段(BossAttackIndex).</summary>
+	protected int hrg { get { return BossAttackIndex; } set { BossAttackIndex = value; } }
+	/// <summary>今の攻撃の種類(BossAttackID).</summary>
+	protected int hre { get { return BossAttackID; } set { BossAttackID = value; } }
+	/// <summary>当たり判定が有効か(IsHitEnabled).</summary>
+	protected bool ࡢ { get { return IsHitEnabled; } set { IsHitEnabled = value; } }
+	/// <summary>火を撃ったか(IsFireOn).</summary>
+	protected bool hsm { get { return IsFireOn; } set { IsFireOn = value; } }
+	/// <summary>攻撃の状態(SelfCurrentState).</summary>
+	protected EAttackStat ࡺ { get { return AttackStep; } set { AttackStep = value; } }
 }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 /// <summary>
 /// Values of the field objects that the troops read under other names.
@@ -145,4 +146,34 @@ public partial class BattleTutorial : MonoBehaviour
 		public int DropId { get { return itemNo; } }
 		public int DropNum { get { return 1; } }
 	}
+}
+
+public partial class WaveManager : MonoBehaviour
+{
+	/// <summary>ボスが出るウェーブか(どれかのスポーン地点がボスを出す).</summary>
+	public bool IsBossWave {
+		get {
+			if(spawnPointLists == null) {
+				return false;
+			}
+			foreach(List<SwipeSpawnPoint> list in spawnPointLists) {
+				if(list == null) {
+					continue;
+				}
+				foreach(SwipeSpawnPoint point in list) {
+					if(point != null && point.SpawnParameters != null && System.Array.Exists(point.SpawnParameters, p => p != null && p.UnitType == SwipeSpawnPoint.SPAWN_UNIT_TYPE.BOSS)) {
+						return true;
+					}
+				}
+			}
+			return false;
+		}
+	}
+	public bool isWaveKing { get { return IsBossWave; } }
+}
+
+public partial class SwipeDecoy : SwipeCharBase
+{
+	/// <summary>囮が残り何回効果を受けるか(EffectCount).</summary>
+	public int nDecoyLife { get { return EffectCount; } set { EffectCount = value; } }
 }

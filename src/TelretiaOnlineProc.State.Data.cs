@@ -16,4 +16,7 @@ public partial class TelretiaOnlineProc
 	static Share.PvpRankingInformation pvpRankingInformation_;
 	static List<Share.PvpPlayer> pvp_opponent_list = new List<Share.PvpPlayer>();
 	static Share.SERVER_RAID_CODE __error_code = Share.SERVER_RAID_CODE.OK;
+
+	/// <summary>The gacha list kept for the tutorial replay (see Get_TurnGachaList).</summary>
+	public static List<Share.GachaData> eey;
 }

@@ -12,6 +12,8 @@ public partial class TelretiaOnlineProc
 	/// <summary>Server and error pairs that show no dialog.</summary>
 	static cesaLimitList[] errorLimitList = null;
 	public static string StoreUrl { get { return storeUrl; } }
+	/// <summary>The player's name, as the title sets it after login.</summary>
+	public static string UserName { get { return myName; } set { myName = value; } }
 	static Share.PvpMatchingData pvp_matching_data { get { return pvpMatchingData; } set { pvpMatchingData = value; } }
 	static List<Share.PvpPlayer> eeu { get { return pvpPlayerList; } set { pvpPlayerList = value; } }
 

@@ -141,6 +141,16 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 	static int birthDay = 0;
 	static int charge_total = 0;
 
+	/// <summary>On when the terms were updated since the player agreed to them.</summary>
+	public static bool bTermsUpdated = false;
+	/// <summary>Login state that GameDataHolder reads: the new-game tutorial is over (ࡧ), a
+	/// first-purchase date and amount are known (eeb, ࡼ year, eec month, ࠆ amount), and eem.</summary>
+	public static bool ࡧ = false;
+	public static bool eem = false;
+	public static bool eeb = false;
+	public static int ࡼ = -1;
+	public static int eec = -1;
+	public static int ࠆ = 0;
 	/// <summary>Set by the tutorial gacha: whether it was turned and the troop it gave.</summary>
 	public static bool een = false;
 	public static int eeq = 0;

@@ -17,12 +17,15 @@ public partial class UnitBase : MonoBehaviour {
 	public Transform mTransform { get { return TransformComponent; } }
 	public Transform myTransform { get { return TransformComponent; } }
 	public Transform thisTransform { get { return TransformComponent; } }
+	public Transform _transform { get { return TransformComponent; } }
 
 	public Transform qgr { get { return TransformComponent; } }
 	/// <summary>バトルシーンのスクリプト(SwipeBattleScript).</summary>
 	public SwipeBattle qgn { get { return SwipeBattleScript; } }
 	/// <summary>ユニットタイプ(UnitType).</summary>
 	public Share.UNIT_TYPE qgp { get { return UnitType; } set { UnitType = value; } }
+	/// <summary>ユニットタイプ(UnitType).</summary>
+	public Share.UNIT_TYPE UnitClassType { get { return UnitType; } set { UnitType = value; } }
 	/// <summary>衝突半径の二乗(UnitRadiusSqr).</summary>
 	public float qgq { get { return UnitRadiusSqr; } set { UnitRadiusSqr = value; } }
 	/// <summary>体力(vitality).</summary>

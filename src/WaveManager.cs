@@ -8,7 +8,7 @@ using Share;
 /// Runs the spawn waves of one WaveNo: each WaveParameter goes STANDBY, then START, then END, and
 /// switches on the spawn points of its SpawnTiming.
 /// </summary>
-public class WaveManager : MonoBehaviour
+public partial class WaveManager : MonoBehaviour
 {
     //ウェーブ管理オブジェクトのプレハブパス
     public const string ObjectPath = "GamePrefab/System/WaveManager_Obj";

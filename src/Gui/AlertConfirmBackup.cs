@@ -27,7 +27,7 @@ namespace Gui
 		//------------------------------------------
 		public void show( Action<bool> onClosing )
 		{
-			title		= "データバックアップの確認";
+			Title		= "データバックアップの確認";
 			// Overwritten on every show, so only the latest caller is notified.
 			_onClosing	= onClosing;
 			base.show( W, H );

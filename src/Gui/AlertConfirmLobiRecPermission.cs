@@ -44,7 +44,7 @@ namespace Gui
     /// </summary>
     private void showAgain() {
       // タイトルの変更
-      title = "動画撮影について";
+      Title = "動画撮影について";
 
       // Rect is a struct, so this edits a local copy; the presenter only sees the height through
       // the rect passed to show.

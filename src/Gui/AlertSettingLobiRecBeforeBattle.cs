@@ -107,10 +107,10 @@ namespace Gui
       this.callBack_ = callBack;
 
       // タイトルの変更
-      this.title = "録画設定の確認";
+      this.Title = "録画設定の確認";
 
       // コンテンツを開く
-      this.presenter_.show(this, new Rect(0, 0, 720, 630));
+      this.basicWindow.show(this, new Rect(0, 0, 720, 630));
     }
 
     /// <summary>

@@ -423,7 +423,7 @@ namespace Gui
 				return;
 			}
 			// 撮影設定が有効な場合は出撃確認表示
-			AlertSettingLobiRecBeforeBattle alert = GUI_TownB_AlertWindowEx.Instance.Open.alert_lobiRecSetting;
+			AlertSettingLobiRecBeforeBattle alert = GUI_TownB_AlertWindowEx.Instance.realContents.alertLobirecSettingBeforeBattle;
 			alert.show((bool IsConfirmed) =>
 			{
 				if (IsConfirmed == false)
@@ -468,7 +468,7 @@ namespace Gui
 			sb.AppendLine("含まれているため");
 			sb.Append("動画を撮影することができません。");
 
-			GUI_TownB_AlertConfirmBasic alert = GUI_TownB_AlertWindowEx.Instance.Open.alert_lobiRecSetting_ng;
+			GUI_TownB_AlertConfirmBasic alert = GUI_TownB_AlertWindowEx.Instance.realContents.alertConfirmBasic;
 			alert.show(title, sb.ToString(), "はじめる", "やめる",
 				() => {
 					// 出撃

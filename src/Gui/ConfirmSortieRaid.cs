@@ -445,7 +445,7 @@ namespace Gui
 					});
 					return;
 				}
-				GUI_TownB_AlertBasic activeView = SingletonBase<GUI_TownB_AlertWindowEx>.instance.alerts.basic;
+				GUI_TownB_AlertBasic activeView = SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertBasicC;
 				if( res != null )
 				{
 					// Setting this property also refreshes the boss frame and name. Raid and its

@@ -66,7 +66,7 @@ namespace Gui {
 		/// assumes these references are set and never null.
 		/// </summary>
 		protected override void ChildAwake() {
-			this.backNotifier = new BackNotifier(new System.Action(this.OnTapBackKey));
+			this.backNotifier = new BackNotifier(new System.Action(this.OnTapBackKey), false);
 			
 			var exploreSelectObj = NGUITools.AddChild(this.gameObject, this.explorePrefab);
 			this.exploreSelect = exploreSelectObj.GetComponent<ExploreSelect>();

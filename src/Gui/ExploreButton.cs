@@ -345,7 +345,7 @@ namespace Gui {
 			// changes while the popup is open, this decision does not change.
 			bool isSuccess = needJewel <= currentJewel;
 
-			var confirmBuy = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.alerts.alertBuy;
+			var confirmBuy = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertConfirmBuy;
 			// This flag lets UpdateStatus close the purchase popup if the explore finishes on its
 			// own while the popup is open.
 			isOpenForcePopup = true;
@@ -420,7 +420,7 @@ namespace Gui {
 
 			if(status == Share.EXPLORE_STATUS.FINISHED) {
 				if(isOpenForcePopup) {
-					var confirmBuy = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.alerts.alertBuy;
+					var confirmBuy = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertConfirmBuy;
 					confirmBuy.hide();
 				}
 				// Set stops this coroutine and starts it again when needed, so the finished state

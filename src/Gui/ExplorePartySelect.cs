@@ -316,7 +316,7 @@ namespace Gui {
 				// In the tutorial slot 0, the leader, must be filled before the formation can be
 				// saved.
 				if( troop[0] == null ) {
-					SingletonBase<GUI_TownB_AlertWindowEx>.Instance.alertWindow.errorMessage.show(
+					SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC.show(
 						"リーダー武将が必要です",
 						"リーダー武将を設定してください",
 						null

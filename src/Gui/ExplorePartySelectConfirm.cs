@@ -79,7 +79,7 @@ namespace Gui {
 			if (troops == null) {
 				var title = "リーダー未設定";
 				var text = "リーダーが設定されていません。";
-				GUI_TownB_AlertWindowEx.instance.alertWindow.simpleAlert.show(title, text, null);
+				GUI_TownB_AlertWindowEx.instance.realContents.alertBasicC.show(title, text, null);
 				return;
 			}
 
@@ -87,7 +87,7 @@ namespace Gui {
 			if (!isCanExplore) {
 				var title = "条件不足";
 				var text = "探索を行うための\n条件が不足しています。";
-				GUI_TownB_AlertWindowEx.instance.alertWindow.simpleAlert.show(title, text, null);
+				GUI_TownB_AlertWindowEx.instance.realContents.alertBasicC.show(title, text, null);
 				return;
 			}
 
@@ -140,7 +140,7 @@ namespace Gui {
 					// onClickNextPartyButton.
 					if (errcode == Share.SERVER_EXPLORE_CODE.START_EVENT_FINISHED) {
 						gameObject.SetActive(false);
-						GUI_TownB_AlertWindowEx.instance.alertWindow.simpleAlert.show("イベント期間外です", "この秘境はイベント期間が終了しています。", onClickNextPartyButton);
+						GUI_TownB_AlertWindowEx.instance.realContents.alertBasicC.show("イベント期間外です", "この秘境はイベント期間が終了しています。", onClickNextPartyButton);
 						return;
 					}
 
@@ -177,7 +177,7 @@ namespace Gui {
 			GUI_TownB_AlertWindowEx.instance.isConfirmButtonVisible = false;
 			GUI_TownB_AlertWindowEx.instance.isCancelButtonVisible = false;
 
-			var confirm = GUI_TownB_AlertWindowEx.instance.alertWindow.simpleConfirm;
+			var confirm = GUI_TownB_AlertWindowEx.instance.realContents.alertConfirmBasic;
 			confirm.yesButtonColor = Color.white;
 
 			var yesMessage = possessFp ? "使用する" : "探索開始";
@@ -205,7 +205,7 @@ namespace Gui {
 			text += "消費フレンドポイント　" + mes2;
 			text += "[-]";
 
-			var simpleConfirm = GUI_TownB_AlertWindowEx.instance.alertWindow.simpleConfirm;
+			var simpleConfirm = GUI_TownB_AlertWindowEx.instance.realContents.alertConfirmBasic;
 			simpleConfirm.yesButtonColor = Color.white;
 
 			simpleConfirm.show(title, text, "探索開始", "やめる", () =>

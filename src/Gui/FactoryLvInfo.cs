@@ -183,7 +183,7 @@ namespace Gui
                 ShareAction.Instance.GameAction(ACTION.TAP);
 
                 // サーバーの結果を表示
-                GUI_TownB_AlertBasic alert = GUI_TownB_AlertWindowEx.Instance.Open.alert_ok;
+                GUI_TownB_AlertBasic alert = GUI_TownB_AlertWindowEx.Instance.realContents.alertBasicC;
                 alert.showServerCommonError(
                     result,
                     serverCode
@@ -202,7 +202,7 @@ namespace Gui
                 return;
             }
 
-            GUI_TownB_AlertBasic alert = GUI_TownB_AlertWindowEx.Instance.Open.alert_ok;
+            GUI_TownB_AlertBasic alert = GUI_TownB_AlertWindowEx.Instance.realContents.alertBasicC;
 
             int castleRank = ShareFactoryDB.Instance.GetCastleData().rank;
             if (castleRank < this.factoryBaseData.requireCastleRank)

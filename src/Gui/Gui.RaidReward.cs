@@ -143,7 +143,7 @@ namespace Gui
 				}
 				else if (ret_code != Share.SERVER_RAID_CODE.OK || ret != Share.SERVER_CODE.Success)
 				{
-					GUI_TownB_AlertBasic win = GUI_TownB_AlertWindowEx.Instance.systemUI.detailsObject;
+					GUI_TownB_AlertBasic win = GUI_TownB_AlertWindowEx.Instance.realContents.alertBasicC;
 					win.showServerCommonError((int)ret_code, ret);
 					return;
 				}
@@ -151,7 +151,7 @@ namespace Gui
 				// まだイベント休止期間中の場合はダメ
 				if (data.resultStatus == Share.RESULT_STATUS.YET)
 				{
-					GUI_TownB_AlertBasic win = GUI_TownB_AlertWindowEx.Instance.systemUI.detailsObject;
+					GUI_TownB_AlertBasic win = GUI_TownB_AlertWindowEx.Instance.realContents.alertBasicC;
 					win.show("イベント休止期間中です", "イベントが休止期間中のため\n報酬画面は表示出来ません。", null);
 					return;
 				}

@@ -97,7 +97,7 @@ namespace Gui
 				SingletonBase<GUI_ServerCommunicate>.instance.show = false;
 				if (code != SERVER_CODE.SUCCESS)
 				{
-					GUI_TownB_AlertBasic basicAlert = SingletonBase<GUI_TownB_AlertWindowEx>.instance.spawnController.WindowBasic;
+					GUI_TownB_AlertBasic basicAlert = SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertBasicC;
 					basicAlert.showServerCommonError(0,code);
 					return;
 				}
@@ -120,13 +120,13 @@ namespace Gui
 				// The explore code is passed on so the alert can show it.
 				if (codeExplore != SERVER_EXPLORE_CODE.GET || code != SERVER_CODE.SUCCESS)
 				{
-					GUI_TownB_AlertBasic basicAlert = SingletonBase<GUI_TownB_AlertWindowEx>.instance.spawnController.WindowBasic;
+					GUI_TownB_AlertBasic basicAlert = SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertBasicC;
 					basicAlert.showServerCommonError((int)codeExplore,code);
 					return;
 				}
 				// The explore prefab is created only the first time it is needed.
-				if(Explore.Inst == null) Root.instance.setupPrefab<Explore>();
-				Explore.Inst.Show(result);
+				if(Explore.Instance == null) Root.instance.setupPrefab<Explore>();
+				Explore.Instance.Show(result);
 			});
 		}
 
@@ -143,7 +143,7 @@ namespace Gui
 				if(SingletonBase<GUI_TownB_AlertWindowEx>.instance.gameObject.activeSelf) return true;
 				if(SingletonBase<GUI_TownB_FullHtmlWindow>.instance.gameObject.activeSelf) return true;
 				if(SingletonBase<PvP>.instance != null && SingletonBase<PvP>.instance.gameObject.activeSelf) return true;
-				if(Explore.Inst != null && Explore.Inst.isShowExplore) return true;
+				if(Explore.Instance != null && Explore.Instance.isShowExplore) return true;
 				return SingletonBase<Raid>.instance != null && SingletonBase<Raid>.instance.gameObject.activeSelf;
 			}
 		}
@@ -315,7 +315,7 @@ namespace Gui
 		public void ShowPartyCostOverAlert( int partyEditIndex )
 		{
 			int _partyEditIndex = partyEditIndex;
-			GUI_TownB_AlertBasic _windowBasic = SingletonBase<GUI_TownB_AlertWindowEx>.instance.spawnController.WindowBasic;
+			GUI_TownB_AlertBasic _windowBasic = SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertBasicC;
 			_windowBasic.showPartyCostOver( () => {
 				// The party editor opens with the index that went over cost. The alert is then
 				// hidden when the fade panel next finishes fading out, so it stays visible through
@@ -349,7 +349,7 @@ namespace Gui
 			// "0".
 			_text.AppendFormat("援軍のお礼に\nフレンドポイントを{0:#,###0}獲得しました。", _givePoint);
 
-			GUI_TownB_AlertBasic _windowBasic = SingletonBase<GUI_TownB_AlertWindowEx>.instance.spawnController.WindowBasic;
+			GUI_TownB_AlertBasic _windowBasic = SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertBasicC;
 			_windowBasic.show( "援軍報告", _text.ToString(), callback );
 			// The background is enlarged to 750x520 because the helper report can run to several
 			// lines.
@@ -366,7 +366,7 @@ namespace Gui
 			if( _countDefenseResult != 0 ) _text = string.Format( "{0}人から攻め込まれました！\n対戦ポイント {1}\n\nくわしくは対戦結果履歴を確認してください。", _countAttack, _result );
 			else _text = string.Format( "{0}人から攻め込まれました！\n\nくわしくは対戦結果履歴を確認してください。", _countAttack );
 
-			GUI_TownB_AlertBasic _windowBasic = SingletonBase<GUI_TownB_AlertWindowEx>.instance.spawnController.WindowBasic;
+			GUI_TownB_AlertBasic _windowBasic = SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertBasicC;
 			_windowBasic.show( "防衛報告", _text, callback );
 		}
 	
@@ -374,13 +374,13 @@ namespace Gui
 		{
 			string _text = string.Format( "{0}件のメッセージを受信しました。", _count );
 
-			GUI_TownB_AlertBasic _windowBasic = SingletonBase<GUI_TownB_AlertWindowEx>.instance.spawnController.WindowBasic;
+			GUI_TownB_AlertBasic _windowBasic = SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertBasicC;
 			_windowBasic.show( "メッセージ報告", _text, callback );
 		}
 		
 		public void HideBasicAlert()
 		{
-			GUI_TownB_AlertBasic _windowBasic = SingletonBase<GUI_TownB_AlertWindowEx>.instance.spawnController.WindowBasic;
+			GUI_TownB_AlertBasic _windowBasic = SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertBasicC;
 			_windowBasic.hide();
 		}
 		
@@ -433,7 +433,7 @@ namespace Gui
 		{
 			// When exploration or PvP is already showing at startup, the home buttons that would
 			// overlap those screens are hidden.
-			if (Explore.Inst != null && Explore.Inst.isShowExplore) 
+			if (Explore.Instance != null && Explore.Instance.isShowExplore) 
 			{
 				this.homeMainUI.challengeCommand.gameObject.SetActive (false);
 				this.homeHeaderUI._uiBtn_UserRank.gameObject.SetActive (false);
@@ -502,7 +502,7 @@ namespace Gui
 			if( ShareTroopsDB.Inst.IsStoreOverTroopsData() ){
 				invisibleSubMenuEmptyArea();
 
-				GUI_TownB_AlertTroopsDataOver troopsOverAlert = SingletonBase<GUI_TownB_AlertWindowEx>.instance.spawnController.WindowOverTroopsData;
+				GUI_TownB_AlertTroopsDataOver troopsOverAlert = SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertTroopsDataOver;
 				// If Load is absent or not checking storage, the alert shows at once. Otherwise
 				// input is blocked and the alert waits until Load clears its flag, so it does not
 				// appear over the loading screen.
@@ -527,7 +527,7 @@ namespace Gui
 			if( ShareItemDB.Inst.IsStoreOverItemData() ){
 				invisibleSubMenuEmptyArea();
 
-				GUI_TownB_AlertItemDataOver itemOverAlert = SingletonBase<GUI_TownB_AlertWindowEx>.instance.spawnController.WindowOverItemData;
+				GUI_TownB_AlertItemDataOver itemOverAlert = SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertItemDataOver;
 				// The item alert uses the same troops-data flag on Load to decide whether to wait,
 				// just as the unit alert does.
 				if( SingletonBase<Load>.instance == null || ! SingletonBase<Load>.instance.isCheckStoreOverTroopsData ){
@@ -617,7 +617,7 @@ namespace Gui
 					// and dismissing the alert hides the raid entry on the home screen.
 					if(rawCodef == Share.SERVER_RAID_CODE.BOSSINFO_NOT_FOUND){
 						if( callback != null ) callback(false);
-						GUI_TownB_AlertBasic basicAlert = SingletonBase<GUI_TownB_AlertWindowEx>.instance.spawnController.WindowBasic;
+						GUI_TownB_AlertBasic basicAlert = SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertBasicC;
 						basicAlert.show("開催期間外です","討伐イベントは終了しました。\nたくさんのご参加ありがとうございました！",() =>
 						                {
 											SingletonBase<Home>.instance.homeMainUI.challengeCommand.cntZindaido.hide();
@@ -625,7 +625,7 @@ namespace Gui
 					}
 					else if (rawCodef != SERVER_RAID_CODE.NONE || serverCode != SERVER_CODE.SUCCESS)
 					{
-						GUI_TownB_AlertBasic basicAlert = SingletonBase<GUI_TownB_AlertWindowEx>.instance.spawnController.WindowBasic;
+						GUI_TownB_AlertBasic basicAlert = SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertBasicC;
 						basicAlert.showServerCommonError((int)rawCodef,serverCode);
 					}else{
 						raid._RaidInfoData = result;

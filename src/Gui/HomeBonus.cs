@@ -100,7 +100,7 @@ public class HomeBonus : MonoBehaviour {
 		// repeated calls skip the window.
 		if ( bonus.status == BONUS_STATUS.NONE ) {
 
-			GUI_TownB_AlertBonus b = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.content.bonus;
+			GUI_TownB_AlertBonus b = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBonus;
 			b.showBonusInfo ( bonus, onCompOpen );
 		}
 
@@ -183,10 +183,10 @@ public class HomeBonus : MonoBehaviour {
 
 			// Suppresses the communication overlay for this request and restores it in the
 			// callback.
-			GUI_ServerCommunicate.getInstance ().show = true;
+			GUI_ServerCommunicate.Instance.show = true;
 			
 			ShareHome.shareService.ExecBonusAsync ( bw => {
-				GUI_ServerCommunicate.getInstance ().show = false;
+				GUI_ServerCommunicate.Instance.show = false;
 				button.gameObject.SetActive ( false );
 				setBonusData ( bw );
 			});

@@ -62,7 +62,7 @@ namespace Gui
             {
                 return true;
             }
-            SingletonBase<GUI_TownB_AlertWindowEx>.Instance.alerts.lackJewel.show(null, null);
+            SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertShortage.show(null, null);
             return false;
         }
 
@@ -77,7 +77,7 @@ namespace Gui
             else
             {
                 ShareAction.Instance.GameAction(ACTION.TAP, null);
-                SingletonBase<GUI_TownB_AlertWindowEx>.Instance.alerts.basic.showServerCommonError(code, serverCode, null);
+                SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC.showServerCommonError(code, serverCode, null);
             }
         }
 
@@ -152,7 +152,7 @@ namespace Gui
 
         protected virtual void confirmComplete()
         {
-            GUI_TownB_AlertConfirmBuy confirm = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.alerts.confirmBuy;
+            GUI_TownB_AlertConfirmBuy confirm = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertConfirmBuy;
             confirm.show(this.FactoryType, this.ButtonProgressType, this.RequireJewel, () => {
                 if (this.checkJewel())
                 {
@@ -187,7 +187,7 @@ namespace Gui
             }
             // Closes any pay-to-finish confirm that is still open for this factory and job, so the
             // player cannot pay for a job that has already ended.
-            SingletonBase<GUI_TownB_AlertWindowEx>.Instance.alerts.confirmBuy.hide(this.FactoryType, this.ButtonProgressType);
+            SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertConfirmBuy.hide(this.FactoryType, this.ButtonProgressType);
         }
 
         protected virtual void OnDestroy()

@@ -44,7 +44,7 @@ namespace Gui
             {
                 return true;
             }
-            SingletonBase<GUI_TownB_AlertWindowEx>.Instance.alerts.basic.showServerCommonError((int) errorcode, result, null);
+            SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC.showServerCommonError((int) errorcode, result, null);
             return false;
         }
 
@@ -63,7 +63,7 @@ namespace Gui
 
         private void getProductedItem()
         {
-            GUI_TownB_GetItem alertWindow = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.alerts.getItem;
+            GUI_TownB_GetItem alertWindow = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertGatItem;
             SingletonBase<GUI_ServerCommunicate>.Instance.show = true;
             string title = "錬成結果";
             if (this.ProductType == Share.ProductType.GURDIAN)
@@ -125,7 +125,7 @@ namespace Gui
 
         protected override void confirmComplete()
         {
-            GUI_TownB_AlertConfirmBuy confirm = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.alerts.confirmBuy;
+            GUI_TownB_AlertConfirmBuy confirm = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertConfirmBuy;
             // Same as the base confirm, but it also passes ProductType so the dialog can tell the
             // two lines apart.
             confirm.show(this.FactoryType, this.ButtonProgressType, this.ProductType, this.RequireJewel, () => {

@@ -309,13 +309,13 @@ namespace Gui
         {
             if ( ShareTroopsDB.Instance.IsStoreOverTroopsData() == true )
             {
-                var alert = GUI_TownB_AlertWindowEx.Instance.akAlert_StateAlert.akAlertTroopsDataOver_Info;
+                var alert = GUI_TownB_AlertWindowEx.Instance.realContents.alertTroopsDataOver;
                 alert.showAlert( isLimitOver:true );
                 return false;
             }
             if ( ShareItemDB.Instance.IsStoreOverItemData() == true )
             {
-                var alert = GUI_TownB_AlertWindowEx.Instance.akAlert_StateAlert.akAlertItemDataOver_Info;
+                var alert = GUI_TownB_AlertWindowEx.Instance.realContents.alertItemDataOver;
                 alert.showAlert( isLimitOver:true );
                 return false;
             }

@@ -230,7 +230,7 @@ namespace Gui
 				basic.show("BRIDGEに登録済み", "BRIDGEに登録済みです。データはバックアップされています。", null);
 			}
 			else {
-				AlertConfirmBackup ac = SingletonBase<GUI_TownB_AlertWindowEx>.instance.alerts.confirmBackup;
+				AlertConfirmBackup ac = SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertConfirmBackup;
 				ac.show(result => {
 					if (result) {
 						if (!string.IsNullOrEmpty(url)) {

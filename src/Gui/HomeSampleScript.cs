@@ -119,16 +119,16 @@ namespace Gui {
 			yield return new WaitForSeconds(1.0f);
 
 			backNotifier = new BackNotifier(
-				onBackButtonNotify : () => {
-					SingletonBase<GUI_TownB_AlertWindowEx>.instance.alertWindows.alertConfirmBasic.show(
+				funcPointer : () => {
+					SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertConfirmBasic.show(
 						"アプリ終了の確認", "アプリを終了します。\nよろしいですか？",
-						onOnedButtonlick : () => {
+						ok : () => {
 							Debug.Log("Application quit.");
 							Application.Quit();
 						}
 					);
 				},
-				isOnlyControlSelf : false
+				isNeedTutorial_ : false
 				);
 			// Registered as the bottom back handler, which asks before quitting. It is popped in
 			// OnDestroy.

@@ -189,7 +189,7 @@ namespace Gui
 					// shop is offered instead.
 					if(vsTicket.count == 0)//見つからない
 					{
-						var alert = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.Contents.ConfirmBasic;
+						var alert = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertConfirmBasic;
 						// With autoClose off, the alert stays open until a button closes it or the
 						// shop fades out.
 						alert.autoClose = false;
@@ -206,7 +206,7 @@ namespace Gui
 					else
 					{
 						var ticketInfo = ShareItemDB.Instance.GetTicketInfoByNo(vsTicket.ticketNo);
-						var alert = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.Contents.ConfirmBuy;
+						var alert = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertConfirmBuy;
 						alert.showRecoverVsMedal(ticketInfo, () => {
 							root.getContents<SelectPvpPlayer>().showPvpPlayer();
 						});

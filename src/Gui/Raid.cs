@@ -96,8 +96,8 @@ namespace Gui
 
                 // Both buttons and the medal area share the same flag, so they always enable or
                 // disable together.
-                _sortieButton.GetComponent<GUI_BasicButtonAnimation>()._isDisableActive = canSortie;
-                _challengeButton.GetComponent<GUI_BasicButtonAnimation>()._isDisableActive = canSortie;
+                _sortieButton.GetComponent<GUI_BasicButtonAnimation>().isEnabled = canSortie;
+                _challengeButton.GetComponent<GUI_BasicButtonAnimation>().isEnabled = canSortie;
                 _raidOsserveVsMadal._isEnableArea = canSortie;
 
                 // Runs after the mode views are toggled, so the end-of-event panel follows the
@@ -144,7 +144,7 @@ namespace Gui
                 // exists is the prefab set up.
                 if (_confirmSortieRaid == null)
                 {
-                    var inst = ConfirmSortieRaid._Sgl;
+                    var inst = ConfirmSortieRaid.Instance;
                     if (inst == null)
                     {
                         inst = Root.Instance.setupPrefab<ConfirmSortieRaid>();
@@ -195,7 +195,7 @@ namespace Gui
         {
             // The alert and fade are singletons; this runs only after the player acknowledges the
             // end-of-event notice.
-            var confirm = GUI_TownB_AlertWindowEx._Sgl.alerts.alertBasic;
+            var confirm = GUI_TownB_AlertWindowEx.Instance.realContents.alertBasicC;
 
             var sb = new StringBuilder();
 
@@ -211,7 +211,7 @@ namespace Gui
             confirm.autoClose = true;
             confirm.show("開催期間外です", sb.ToString(), () =>
             {
-                var fade = GUI_TownB_Fade._Sgl;
+                var fade = GUI_TownB_Fade.Instance;
                 fade.fadeout(0.5f, () =>
                 {
                     // Order matters: the screen is hidden and aftFunc runs while the screen is
@@ -249,10 +249,10 @@ namespace Gui
             }
 
             // 開催できるかどうかチェックをして、次の遷移を決める
-            GUI_ServerCommunicate._Sgl.show = true;
+            GUI_ServerCommunicate.Instance.show = true;
             ShareRaid._Sgl.GetRaidInfoAsync( (raidInfoData, serverRaidCode, serverCode) =>
             {
-                GUI_ServerCommunicate._Sgl.show = false;
+                GUI_ServerCommunicate.Instance.show = false;
 
                 // 指定の開催期間外
                 if ( serverRaidCode == Share.SERVER_RAID_CODE.BOSSINFO_NOT_FOUND )
@@ -264,7 +264,7 @@ namespace Gui
                 // 通常の通信エラー
                 if (serverRaidCode != Share.SERVER_RAID_CODE.OK || serverCode != Share.SERVER_CODE.OK)
                 {
-                    var basic = GUI_TownB_AlertWindowEx._Sgl.alerts.alertBasic;
+                    var basic = GUI_TownB_AlertWindowEx.Instance.realContents.alertBasicC;
                     basic.showServerCommonError((int)serverRaidCode, serverCode, null);
                     return;
                 }
@@ -337,7 +337,7 @@ namespace Gui
             {
                 ShareAction._Sgl.GameAction(Share.ACTION.BACK_TOWN);
                 hide();
-            });
+            }, false);
 
             observeEvt();
         }
@@ -352,7 +352,7 @@ namespace Gui
             
             // The animations wait until no fade or load is in progress, so they are not played
             // while hidden. A missing manager counts as idle.
-            GUI_Wait._Sgl.WaitForCondition(
+            GUI_Wait.Instance.WaitForCondition(
                                     ()=>{ 
                                             notifyActiveView();
                                         }
@@ -360,8 +360,8 @@ namespace Gui
                                     {
                                         // 条件：フェードアウト中ではない＋
                                         // ローディング中ではない
-                                        var fadeMgr = GUI_TownB_Fade._Sgl;
-                                        var loadMgr = Load._Sgl;
+                                        var fadeMgr = GUI_TownB_Fade.Instance;
+                                        var loadMgr = Load.Instance;
                                         return
                                             (fadeMgr == null || fadeMgr._isFade == false) &&
                                         (loadMgr == null || loadMgr._isLoading == false);
@@ -488,7 +488,7 @@ namespace Gui
                 },
                 () =>
                 {
-                    var termAlert = GUI_TownB_AlertWindowEx._Sgl.alerts.alertBasic;
+                    var termAlert = GUI_TownB_AlertWindowEx.Instance.realContents.alertBasicC;
                     StringBuilder sb = new StringBuilder();
 
                     sb.AppendLine("討伐イベントは終了しました。");
@@ -523,7 +523,7 @@ namespace Gui
                 if (vsMedalStore.storeNum == 0)
                 {
                     // ストアに在庫なし
-                    var confirm = GUI_TownB_AlertWindowEx._Sgl.alerts.confirm;
+                    var confirm = GUI_TownB_AlertWindowEx.Instance.realContents.alertConfirmBasic;
 
                     confirm.autoClose = false;
                     confirm.show("VSメダルが足りません", "討伐を行うにはVSメダルが必要です。\nVSメダルを購入しますか？", "ショップで購入", "やめる", () =>
@@ -542,7 +542,7 @@ namespace Gui
                 }
 
                 var retire = ShareItemDB._Sgl.GetTicketInfoByNo(vsMedalStore.ticketNo);
-                var buyConfirm = GUI_TownB_AlertWindowEx._Sgl.alerts.buyConfirm;
+                var buyConfirm = GUI_TownB_AlertWindowEx.Instance.realContents.alertConfirmBuy;
                 // Once medals are recovered with a ticket, the sortie confirmation opens directly.
                 buyConfirm.showRecoverVsMedal(retire, () =>
                 {

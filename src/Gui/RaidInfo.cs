@@ -345,7 +345,7 @@ namespace Gui
 		/// </summary>
 		public virtual void showComebackDialog(Action callback = null)
 		{
-			GUI_TownB_AlertBasic content = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.allConvenience.alertBasic;
+			GUI_TownB_AlertBasic content = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC;
 			// Falls back to a fixed label when the raid has no owner data.
 			string title = this.data.ownerData != null ? this.data.ownerData.guardianName : "ボス";
 			content.show(title + "再来", this.data.detail, () =>

@@ -39,7 +39,7 @@ namespace Gui
 				}
 
 				if (raid_code != Share.SERVER_RAID_CODE.DEFAULT || code != Share.SERVER_CODE.DEFAULT) {
-					SingletonBase<GUI_TownB_AlertWindowEx>.Instance.alertSection.basic.showServerCommonError ((int)raid_code, code);
+					SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC.showServerCommonError ((int)raid_code, code);
 					return;
 				}
 
@@ -219,7 +219,7 @@ namespace Gui
 
 				if (raid_code != Share.SERVER_RAID_CODE.DEFAULT || code != Share.SERVER_CODE.DEFAULT) {
 					ShareAction.API.GameAction (Share.ACTION.TAP);
-					SingletonBase<GUI_TownB_AlertWindowEx>.Instance.alertSection.basic.showServerCommonError ((int)raid_code, code);
+					SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC.showServerCommonError ((int)raid_code, code);
 					return;
 				}
 
@@ -265,7 +265,7 @@ namespace Gui
 		ランキング圏外の場合
 		 */
 		private void showRankingSearchError () {
-			SingletonBase<GUI_TownB_AlertWindowEx>.Instance.alertSection.basic.show (
+			SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC.show (
 				"ランキング圏外です",
 				"ランキング圏外のため\n順位サーチできません。",
 				(System.Action)null

@@ -515,7 +515,7 @@ namespace Gui
 					// The back observer is on only while the hidden-area alert is open; the
 					// alert's callback moves on itself.
 					BackObserver.config.enabled = true;
-					SingletonBase<GUI_TownB_AlertWindowEx>.instance.window.windowController.show("秘境出現！", "秘境が出現しました！", () => {
+					SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertBasicC.show("秘境出現！", "秘境が出現しました！", () => {
 						BackObserver.config.enabled = false;
 						_step = 6;
 						Next();

@@ -61,7 +61,7 @@ namespace Gui
 					// list is left unchanged.
 					if ( battleCode != Share.SERVER_BATTLE_CODE.NONE || serverCode != Share.SERVER_CODE.NONE ) {
 						SingletonBase<GUI_TownB_SearchWaitWindow>.instance.Hide();
-						var alert = SingletonBase<GUI_TownB_AlertWindowEx>.instance.alerts.basic;
+						var alert = SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertBasicC;
 						if ( battleCode == Share.SERVER_BATTLE_CODE.MATCH_PVP_NONE ) {
 							// 対戦相手がいません！
 							alert.show( "対戦相手が見つかりませんでした", "対戦相手が見つかりませんでした。\nしばらく時間をあけてから再度お試しください。", null );
@@ -91,7 +91,7 @@ namespace Gui
 			// The callback is always answered, with true only after the server confirms the
 			// cancel; returning true tells the caller the answer will come later.
 			Action<bool> act = doClose;
-			var alert = SingletonBase<GUI_TownB_AlertWindowEx>.instance.alerts.confirm;
+			var alert = SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertConfirmBasic;
 			alert.textColor = Color.white;
 			var builder = new StringBuilder();
 			builder.Append( Utils.UILabelColorText( new Color32( 80, 64, 31, 255 ) ) );
@@ -115,7 +115,7 @@ namespace Gui
 							if ( battleCode != Share.SERVER_BATTLE_CODE.NONE ||	serverCode != Share.SERVER_CODE.NONE ) {
 								act.Invoke( false );
 								alert.hide();
-								var info = SingletonBase<GUI_TownB_AlertWindowEx>.instance.alerts.basic;
+								var info = SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertBasicC;
 								info.showServerCommonError( ( int )battleCode, serverCode );
 								return;
 							}

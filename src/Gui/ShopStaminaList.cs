@@ -74,7 +74,7 @@ namespace Gui
 			// server.
 			if (999 < (playerData.ࡴ + rateStamina)) {
 				// スタミナ最大値を超えた場合
-				GUI_TownB_AlertBasic alert = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.alerts.basic;
+				GUI_TownB_AlertBasic alert = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC;
 				alert.showShopError(Share.SERVER_SHOP_CODE.BUY_STAMINA_OVER);
 				// The list still refreshes after the alert so rows show current stamina.
 				onComplete.Invoke();
@@ -82,7 +82,7 @@ namespace Gui
 			}
 
 			// 再度購入確認する
-			GUI_TownB_AlertConfirmBuy confirm = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.alerts.confirmBuy;
+			GUI_TownB_AlertConfirmBuy confirm = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertConfirmBuy;
 			confirm.show(staminaData, Share.SHOP_TYPE.STAMINA, () =>
 			{
 				SingletonBase<GUI_ServerCommunicate>.Instance.show = true;
@@ -94,7 +94,7 @@ namespace Gui
 					if (shopCode != Share.SERVER_SHOP_CODE.NONE || serverCode != Share.SERVER_CODE.NONE) {
 						ShareAction.Instance.GameAction(Share.ACTION.TAP);
 
-						GUI_TownB_AlertBasic alert = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.alerts.basic;
+						GUI_TownB_AlertBasic alert = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC;
 						// The server can still reject as over limit; that alert refreshes at once,
 						// other errors refresh when closed.
 						if (shopCode == Share.SERVER_SHOP_CODE.BUY_STAMINA_OVER) {

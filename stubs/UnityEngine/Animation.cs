@@ -26,7 +26,6 @@ namespace UnityEngine
 	public sealed class AnimationClip : Object
 	{
 		public float length { get; set; }
-		public float frameRate { get; set; } = 60f;
 		public WrapMode wrapMode { get; set; }
 	}
 
@@ -45,7 +44,6 @@ namespace UnityEngine
 			get { return m_Start < 0f ? 0f : (Time.time - m_Start) * speed; }
 			set { m_Start = Time.time - (speed == 0f ? 0f : value / speed); }
 		}
-		public float normalizedTime { get { return length == 0f ? 1f : time / length; } set { time = value * length; } }
 		internal bool Playing
 		{
 			get
@@ -68,7 +66,6 @@ namespace UnityEngine
 			m_States = states;
 		}
 		public AnimationClip clip { get; set; }
-		public bool playAutomatically { get; set; } = true;
 		public WrapMode wrapMode { get; set; }
 
 		public AnimationState this[string name]
@@ -81,15 +78,7 @@ namespace UnityEngine
 			if (s == null) { s = new AnimationState { name = name, wrapMode = wrapMode }; m_States.Add(s); }
 			return s;
 		}
-
-		public void AddClip(AnimationClip clip, string newName)
-		{
-			AnimationState s = State(newName);
-			s.clip = clip;
-		}
-		public void RemoveClip(string clipName) { m_States.RemoveAll(s => s.name == clipName); }
 		public AnimationClip GetClip(string name) { AnimationState s = this[name]; return s == null ? null : s.clip; }
-		public int GetClipCount() { return m_States.Count; }
 
 		public bool isPlaying { get { foreach (AnimationState s in m_States) if (s.Playing) return true; return false; } }
 		public bool IsPlaying(string name) { AnimationState s = this[name]; return s != null && s.Playing; }
@@ -111,13 +100,8 @@ namespace UnityEngine
 		public void CrossFade(string animation, float fadeLength, PlayMode mode) { Play(animation); }
 		public AnimationState PlayQueued(string animation) { Play(animation); return this[animation]; }
 		public AnimationState CrossFadeQueued(string animation) { Play(animation); return this[animation]; }
-		public void Blend(string animation) { }
-		public void Blend(string animation, float targetWeight) { }
-		public void Blend(string animation, float targetWeight, float fadeLength) { }
 		public void Stop() { foreach (AnimationState s in m_States) { s.enabled = false; s.m_Start = -1f; } }
 		public void Stop(string name) { AnimationState s = this[name]; if (s != null) { s.enabled = false; s.m_Start = -1f; } }
-		public void Rewind() { foreach (AnimationState s in m_States) if (s.m_Start >= 0f) s.m_Start = Time.time; }
-		public void Rewind(string name) { AnimationState s = this[name]; if (s != null && s.m_Start >= 0f) s.m_Start = Time.time; }
 		public void Sample() { }
 		public IEnumerator GetEnumerator() { return m_States.ToArray().GetEnumerator(); }
 	}
@@ -129,13 +113,8 @@ namespace UnityEngine
 		internal int m_Name;
 		internal float m_NormalizedTime;
 		public bool IsName(string name) { return Animator.StringToHash(name) == m_Name; }
-		public int nameHash { get { return m_Name; } }
-		public int fullPathHash { get { return m_Name; } }
-		public int shortNameHash { get { return m_Name; } }
-		public float normalizedTime { get { return m_NormalizedTime; } }
 		public float length { get { return 0f; } }
 		public bool loop { get { return false; } }
-		public bool IsTag(string tag) { return false; }
 	}
 
 	/// <summary>An animator without a controller: it keeps its parameters and the last state played,
@@ -147,8 +126,6 @@ namespace UnityEngine
 		internal override void AfterClone() { m_Parameters = new Dictionary<string, object>(m_Parameters); }
 		private int m_State;
 		public float speed { get; set; } = 1f;
-		public RuntimeAnimatorController runtimeAnimatorController { get; set; }
-		public bool applyRootMotion { get; set; }
 
 		public static int StringToHash(string name)
 		{
@@ -169,17 +146,9 @@ namespace UnityEngine
 		public void CrossFade(string stateName, float transitionDuration) { Play(stateName); }
 		public void CrossFade(string stateName, float transitionDuration, int layer) { Play(stateName); }
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo { m_Name = m_State, m_NormalizedTime = 1f }; }
-		public bool IsInTransition(int layerIndex) { return false; }
-		public void Rebind() { }
 		public void Update(float deltaTime) { }
 
 		private T Get<T>(string name) { object v; return m_Parameters.TryGetValue(name, out v) && v is T ? (T)v : default(T); }
-		public void SetTrigger(string name) { m_Parameters[name] = true; }
-		public void ResetTrigger(string name) { m_Parameters[name] = false; }
-		public void SetBool(string name, bool value) { m_Parameters[name] = value; }
-		public bool GetBool(string name) { return Get<bool>(name); }
-		public void SetInteger(string name, int value) { m_Parameters[name] = value; }
-		public int GetInteger(string name) { return Get<int>(name); }
 		public void SetFloat(string name, float value) { m_Parameters[name] = value; }
 		public float GetFloat(string name) { return Get<float>(name); }
 	}
@@ -209,19 +178,14 @@ namespace UnityEngine
 
 		public float duration { get; set; }
 		public bool loop { get; set; }
-		public bool playOnAwake { get; set; } = true;
 		public float startDelay { get; set; }
 		public float startLifetime { get; set; }
-		public float startSpeed { get; set; }
 		public float startSize { get; set; } = 1f;
 		public float startRotation { get; set; }
 		public Color startColor { get; set; } = Color.white;
 		public float gravityModifier { get; set; }
-		public float playbackSpeed { get; set; } = 1f;
 		public float emissionRate { get; set; }
 		public bool enableEmission { get; set; } = true;
-		public int maxParticles { get; set; } = 1000;
-		public ParticleSystemSimulationSpace simulationSpace { get; set; }
 		public float time { get { return m_PlayStart < 0f ? 0f : Time.time - m_PlayStart; } set { m_PlayStart = Time.time - value; } }
 		public int particleCount { get { return IsAlive() ? m_Emitted : 0; } }
 
@@ -246,9 +210,6 @@ namespace UnityEngine
 		public void Pause(bool withChildren) { foreach (ParticleSystem p in Tree(withChildren)) p.m_Paused = true; }
 		public void Clear() { Clear(true); }
 		public void Clear(bool withChildren) { foreach (ParticleSystem p in Tree(withChildren)) p.m_Emitted = 0; }
-		public void Simulate(float t) { }
-		public void Simulate(float t, bool withChildren) { }
-		public void Simulate(float t, bool withChildren, bool restart) { }
 		public void Emit(int count) { m_Emitted += count; }
 		public void Emit(Vector3 position, Vector3 velocity, float size, float lifetime, Color32 color) { m_Emitted++; }
 		public int GetParticles(Particle[] particles) { return 0; }

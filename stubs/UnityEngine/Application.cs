@@ -37,13 +37,9 @@ namespace UnityEngine
 		/// <summary>The platform the stand-in reports (the game is built for Android).</summary>
 		public static RuntimePlatform platform { get { return StandIn.Platform; } }
 		public static bool isPlaying { get { return true; } }
-		public static bool isEditor { get { return false; } }
-		public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; } }
 		public static string version { get { return StandIn.Version; } }
 		public static SystemLanguage systemLanguage { get { return SystemLanguage.Japanese; } }
-		public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
 		public static int targetFrameRate { get; set; } = -1;
-		public static bool runInBackground { get; set; }
 
 		private static string Folder(string name)
 		{
@@ -64,9 +60,6 @@ namespace UnityEngine
 		}
 
 		public static string loadedLevelName { get { return Scene.s_LoadedLevelName; } }
-		public static int loadedLevel { get { return Scene.s_LoadedLevel; } }
-		public static bool isLoadingLevel { get { return Scene.IsLoading; } }
-		public static int levelCount { get { return StandIn.SceneNames.Count; } }
 		public static void LoadLevel(string name) { Scene.QueueLoad(name, -1, false); }
 		public static void LoadLevel(int index) { Scene.QueueLoad(null, index, false); }
 		public static AsyncOperation LoadLevelAsync(string levelName) { return Scene.QueueLoad(levelName, -1, false); }
@@ -90,8 +83,6 @@ namespace UnityEngine
 
 	public static class SleepTimeout
 	{
-		public const int NeverSleep = -1;
-		public const int SystemSetting = -2;
 	}
 
 	public static class Screen
@@ -100,8 +91,6 @@ namespace UnityEngine
 		public static int height { get { return StandIn.ScreenHeight; } }
 		public static float dpi { get { return 320f; } }
 		public static bool fullScreen { get; set; } = true;
-		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
-		public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
 		public static void SetResolution(int width, int height, bool fullscreen)
 		{
 			StandIn.ScreenWidth = width;
@@ -121,11 +110,8 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
-		public Vector2 deltaPosition { get; set; }
 		public float deltaTime { get; set; }
-		public int tapCount { get; set; }
 		public TouchPhase phase { get; set; }
 	}
 
@@ -164,8 +150,6 @@ namespace UnityEngine
 		public static bool GetMouseButtonUp(int button) { return false; }
 		public static bool GetButton(string buttonName) { return false; }
 		public static bool GetButtonDown(string buttonName) { return false; }
-		public static bool GetButtonUp(string buttonName) { return false; }
-		public static bool GetKey(KeyCode key) { return s_ThisFrame.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return s_ThisFrame.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return s_ThisFrame.Contains(key); }
 		public static bool GetKeyDown(string name) { return false; }
@@ -176,8 +160,5 @@ namespace UnityEngine
 	{
 		public static string operatingSystem { get { return "Android OS (stand-in)"; } }
 		public static string deviceModel { get { return "Stand-in device"; } }
-		public static string deviceUniqueIdentifier { get { return "standin-device"; } }
-		public static string deviceName { get { return "standin"; } }
-		public static int systemMemorySize { get { return 2048; } }
 	}
 }

@@ -5,9 +5,6 @@ namespace UnityEngine
 	public sealed class AudioClip : Object
 	{
 		public float length { get; set; }
-		public int samples { get; set; }
-		public int channels { get; set; } = 1;
-		public int frequency { get; set; } = 44100;
 	}
 
 	public sealed class AudioSource : Behaviour
@@ -18,13 +15,8 @@ namespace UnityEngine
 
 		public AudioClip clip { get; set; }
 		public float volume { get; set; } = 1f;
-		public float pitch { get; set; } = 1f;
 		public bool loop { get; set; }
-		public bool mute { get; set; }
-		public bool playOnAwake { get; set; } = true;
 		public int priority { get; set; } = 128;
-		public bool ignoreListenerPause { get; set; }
-		public bool ignoreListenerVolume { get; set; }
 		public float time
 		{
 			get { return m_PlayStart < 0f ? 0f : (m_Paused ? m_PausedAt : Time.time) - m_PlayStart; }
@@ -42,12 +34,8 @@ namespace UnityEngine
 		}
 		public void Play() { m_PlayStart = Time.time; m_Paused = false; }
 		public void Play(ulong delay) { Play(); }
-		public void PlayDelayed(float delay) { m_PlayStart = Time.time + delay; m_Paused = false; }
-		public void PlayOneShot(AudioClip clip) { }
-		public void PlayOneShot(AudioClip clip, float volumeScale) { }
 		public void Stop() { m_PlayStart = -1f; m_Paused = false; }
 		public void Pause() { if (m_PlayStart >= 0f && !m_Paused) { m_Paused = true; m_PausedAt = Time.time; } }
-		public void UnPause() { if (m_Paused) { m_PlayStart += Time.time - m_PausedAt; m_Paused = false; } }
 	}
 
 	public sealed class AudioListener : Behaviour

@@ -49,10 +49,8 @@ namespace UnityEngine
 		public static bool enabled { get; set; } = true;
 		public static void Label(Rect position, string text) { }
 		public static void Label(Rect position, string text, GUIStyle style) { }
-		public static void Box(Rect position, string text) { }
 		public static bool Button(Rect position, string text) { return false; }
 		public static bool Button(Rect position, string text, GUIStyle style) { return false; }
-		public static void DrawTexture(Rect position, Texture image) { }
 	}
 
 	public static class GUILayout
@@ -63,8 +61,6 @@ namespace UnityEngine
 		public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) { return false; }
 		public static void BeginHorizontal(params GUILayoutOption[] options) { }
 		public static void EndHorizontal() { }
-		public static void BeginVertical(params GUILayoutOption[] options) { }
-		public static void EndVertical() { }
 		public static void Space(float pixels) { }
 		public static GUILayoutOption Width(float width) { return new GUILayoutOption(); }
 		public static GUILayoutOption Height(float height) { return new GUILayoutOption(); }
@@ -72,14 +68,11 @@ namespace UnityEngine
 
 	public class GUIElement : Behaviour
 	{
-		public bool HitTest(Vector3 screenPosition) { return false; }
-		public bool HitTest(Vector3 screenPosition, Camera camera) { return false; }
 	}
 
 	public sealed class GUITexture : GUIElement
 	{
 		public Color color { get; set; } = new Color(0.5f, 0.5f, 0.5f, 0.5f);
 		public Texture texture { get; set; }
-		public Rect pixelInset { get; set; }
 	}
 }

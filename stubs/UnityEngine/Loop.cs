@@ -92,10 +92,6 @@ namespace UnityEngine
 		public static int frameCount { get; internal set; }
 		public static int renderedFrameCount { get { return frameCount; } }
 		public static float timeSinceLevelLoad { get { return time - Scene.s_LevelLoadTime; } }
-		public static float fixedDeltaTime { get; set; } = 0.02f;
-		public static float fixedTime { get { return time; } }
-		public static float smoothDeltaTime { get { return deltaTime; } }
-		public static float maximumDeltaTime { get; set; } = 0.3333333f;
 		private static float s_TimeScale = 1f;
 		public static float timeScale { get { return s_TimeScale; } set { s_TimeScale = value < 0f ? 0f : value; } }
 	}
@@ -398,11 +394,6 @@ namespace UnityEngine
 		{
 			foreach (InvokeEntry e in s_Invokes) if (e.Owner == (object)owner && (method == null || e.Method == method)) e.Cancelled = true;
 			s_Invokes.RemoveAll(e => e.Cancelled);
-		}
-		internal static bool IsInvoking(MonoBehaviour owner, string method)
-		{
-			foreach (InvokeEntry e in s_Invokes) if (!e.Cancelled && e.Owner == (object)owner && (method == null || e.Method == method)) return true;
-			return false;
 		}
 		private static void RunInvokes()
 		{

@@ -14,8 +14,6 @@ namespace UnityEngine
 		internal bool m_Started;
 		internal bool m_StartQueued;
 
-		public bool useGUILayout { get; set; } = true;
-
 		internal override Component CloneComponent()
 		{
 			MonoBehaviour copy = (MonoBehaviour)base.CloneComponent();
@@ -78,8 +76,6 @@ namespace UnityEngine
 			if (e == null) return null;
 			return Scene.StartCoroutine(this, e, methodName);
 		}
-		[Obsolete("StartCoroutine_Auto has been deprecated. Use StartCoroutine instead")]
-		public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartCoroutine(routine); }
 		public void StopCoroutine(IEnumerator routine) { Scene.StopCoroutine(this, routine); }
 		public void StopCoroutine(Coroutine routine) { Scene.StopCoroutine(this, routine); }
 		public void StopCoroutine(string methodName) { Scene.StopCoroutines(this, methodName); }
@@ -88,11 +84,6 @@ namespace UnityEngine
 		// ---- invoke ----
 
 		public void Invoke(string methodName, float time) { Scene.AddInvoke(this, methodName, time, -1f); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { Scene.AddInvoke(this, methodName, time, repeatRate); }
-		public void CancelInvoke() { Scene.CancelInvoke(this, null); }
-		public void CancelInvoke(string methodName) { Scene.CancelInvoke(this, methodName); }
-		public bool IsInvoking() { return Scene.IsInvoking(this, null); }
-		public bool IsInvoking(string methodName) { return Scene.IsInvoking(this, methodName); }
 
 		public static void print(object message) { Debug.Log(message); }
 	}

@@ -35,8 +35,6 @@ namespace UnityEngine
 		public virtual string name { get { return m_Name; } set { m_Name = value; } }
 		public HideFlags hideFlags { get; set; }
 
-		public int GetInstanceID() { return m_InstanceID; }
-
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 		public override bool Equals(object other) { Object o = other as Object; if ((object)o == null && other != null) return false; return this == o; }
 		public override int GetHashCode() { return m_InstanceID; }
@@ -67,8 +65,6 @@ namespace UnityEngine
 			if (IsNull(obj)) return;
 			Scene.DestroyNow(obj);
 		}
-		public static void DestroyObject(Object obj) { Destroy(obj, 0f); }
-		public static void DestroyObject(Object obj, float t) { Destroy(obj, t); }
 
 		internal virtual void OnDestroyInternal() { m_Destroyed = true; }
 

@@ -10,7 +10,6 @@ namespace UnityEngine
 		public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
 		public bool isTrigger { get; set; }
 		public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
-		public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
 		public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
 		{
 			hitInfo = default(RaycastHit);
@@ -61,8 +60,6 @@ namespace UnityEngine
 
 	public sealed class Rigidbody : Component
 	{
-		public bool isKinematic { get; set; }
-		public bool useGravity { get; set; } = true;
 		public Vector3 velocity { get; set; }
 	}
 
@@ -73,7 +70,6 @@ namespace UnityEngine
 		public float distance { get; set; }
 		public Collider collider { get; set; }
 		public Transform transform { get { return (object)collider == null ? null : collider.transform; } }
-		public Rigidbody rigidbody { get { return (object)collider == null ? null : collider.attachedRigidbody; } }
 	}
 
 	public static class Physics

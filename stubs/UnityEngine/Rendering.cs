@@ -22,18 +22,12 @@ namespace UnityEngine
 		public float nearClipPlane { get; set; } = 0.3f;
 		public float farClipPlane { get; set; } = 1000f;
 		public float depth { get; set; }
-		public int cullingMask { get; set; } = -1;
-		public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
-		public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
 		public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
-		public RenderTexture targetTexture { get; set; }
 		public Rect pixelRect
 		{
 			get { Rect r = rect; return new Rect(r.x * Screen.width, r.y * Screen.height, r.width * Screen.width, r.height * Screen.height); }
 			set { rect = new Rect(value.x / Screen.width, value.y / Screen.height, value.width / Screen.width, value.height / Screen.height); }
 		}
-		public float pixelWidth { get { return pixelRect.width; } }
-		public float pixelHeight { get { return pixelRect.height; } }
 		public float aspect { get { Rect r = pixelRect; return r.height == 0f ? 1f : r.width / r.height; } }
 
 		public static Camera main
@@ -50,22 +44,6 @@ namespace UnityEngine
 			}
 		}
 		public static Camera current { get { return main; } }
-		public static Camera[] allCameras
-		{
-			get
-			{
-				List<Camera> list = new List<Camera>();
-				foreach (GameObject go in Scene.AllGameObjects())
-				{
-					if (!go.activeInHierarchy) continue;
-					foreach (Camera c in go.GetComponents<Camera>()) if (c.enabled) list.Add(c);
-				}
-				return list.ToArray();
-			}
-		}
-		public static int allCamerasCount { get { return allCameras.Length; } }
-
-		public void Render() { }
 
 		// view space: x right, y up, z forward (distance in front of the camera)
 		private Vector3 ToView(Vector3 world) { Transform t = transform; return Quaternion.Inverse(t.rotation) * (world - t.position); }
@@ -140,9 +118,7 @@ namespace UnityEngine
 		internal int m_Height;
 		public virtual int width { get { return m_Width; } set { m_Width = value; } }
 		public virtual int height { get { return m_Height; } set { m_Height = value; } }
-		public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
 		public TextureWrapMode wrapMode { get; set; }
-		public int anisoLevel { get; set; } = 1;
 	}
 
 	/// <summary>A texture with a size and pixels held in memory; images are not decoded beyond their size.</summary>
@@ -208,32 +184,10 @@ namespace UnityEngine
 			m_Pixels = new Color32[Math.Max(0, width * height)];
 			return true;
 		}
-		public Color GetPixel(int x, int y)
-		{
-			if (m_Width == 0 || m_Height == 0) return Color.clear;
-			x = Mathf.Clamp(x, 0, m_Width - 1);
-			y = Mathf.Clamp(y, 0, m_Height - 1);
-			return m_Pixels[y * m_Width + x];
-		}
 		public void SetPixel(int x, int y, Color color)
 		{
 			if (x < 0 || y < 0 || x >= m_Width || y >= m_Height) return;
 			m_Pixels[y * m_Width + x] = color;
-		}
-		public Color[] GetPixels()
-		{
-			Color[] result = new Color[m_Pixels.Length];
-			for (int i = 0; i < result.Length; i++) result[i] = m_Pixels[i];
-			return result;
-		}
-		public void SetPixels(Color[] colors)
-		{
-			for (int i = 0; i < colors.Length && i < m_Pixels.Length; i++) m_Pixels[i] = colors[i];
-		}
-		public Color32[] GetPixels32() { return (Color32[])m_Pixels.Clone(); }
-		public void SetPixels32(Color32[] colors)
-		{
-			for (int i = 0; i < colors.Length && i < m_Pixels.Length; i++) m_Pixels[i] = colors[i];
 		}
 		/// <summary>Nothing is rendered here, so the pixels read are blank (black).</summary>
 		public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps)
@@ -308,27 +262,18 @@ namespace UnityEngine
 
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-		public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
-		public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
 
 		private T Get<T>(string key, T fallback) { object v; return m_Properties.TryGetValue(key, out v) && v is T ? (T)v : fallback; }
-
-		public bool HasProperty(string propertyName) { return true; }
 		public void SetColor(string propertyName, Color color) { m_Properties[propertyName] = color; }
 		public Color GetColor(string propertyName) { return Get(propertyName, Color.white); }
 		public void SetFloat(string propertyName, float value) { m_Properties[propertyName] = value; }
 		public float GetFloat(string propertyName) { return Get(propertyName, 0f); }
 		public void SetInt(string propertyName, int value) { m_Properties[propertyName] = (float)value; }
 		public int GetInt(string propertyName) { return (int)Get(propertyName, 0f); }
-		public void SetVector(string propertyName, Vector4 vector) { m_Properties[propertyName] = vector; }
-		public Vector4 GetVector(string propertyName) { return Get(propertyName, Vector4.zero); }
 		public void SetTexture(string propertyName, Texture texture) { m_Properties[propertyName] = texture; }
 		public Texture GetTexture(string propertyName) { return Get<Texture>(propertyName, null); }
 		public void SetTextureOffset(string propertyName, Vector2 offset) { m_Properties[propertyName + "_ST_offset"] = offset; }
-		public Vector2 GetTextureOffset(string propertyName) { return Get(propertyName + "_ST_offset", Vector2.zero); }
 		public void SetTextureScale(string propertyName, Vector2 scale) { m_Properties[propertyName + "_ST_scale"] = scale; }
-		public Vector2 GetTextureScale(string propertyName) { return Get(propertyName + "_ST_scale", Vector2.one); }
-		public void CopyPropertiesFromMaterial(Material mat) { foreach (KeyValuePair<string, object> kv in mat.m_Properties) m_Properties[kv.Key] = kv.Value; }
 	}
 
 	public sealed class Mesh : Object
@@ -342,7 +287,6 @@ namespace UnityEngine
 		public Color32[] colors32 { get; set; } = new Color32[0];
 		public int[] triangles { get; set; } = new int[0];
 		public int vertexCount { get { return vertices.Length; } }
-		public int subMeshCount { get; set; } = 1;
 		public Bounds bounds { get; set; }
 		public void Clear() { Clear(true); }
 		public void Clear(bool keepVertexLayout)
@@ -350,19 +294,6 @@ namespace UnityEngine
 			vertices = new Vector3[0]; normals = new Vector3[0]; uv = new Vector2[0]; uv2 = new Vector2[0];
 			colors = new Color[0]; colors32 = new Color32[0]; triangles = new int[0];
 		}
-		public void RecalculateBounds()
-		{
-			Vector3[] v = vertices;
-			if (v.Length == 0) { bounds = new Bounds(Vector3.zero, Vector3.zero); return; }
-			Bounds b = new Bounds(v[0], Vector3.zero);
-			for (int i = 1; i < v.Length; i++) b.Encapsulate(v[i]);
-			bounds = b;
-		}
-		public void RecalculateNormals() { }
-		public void MarkDynamic() { }
-		public void Optimize() { }
-		public void SetTriangles(int[] triangles, int submesh) { if (submesh == 0) this.triangles = triangles; }
-		public int[] GetTriangles(int submesh) { return submesh == 0 ? triangles : new int[0]; }
 	}
 
 	public sealed class MeshFilter : Component
@@ -411,10 +342,6 @@ namespace UnityEngine
 		public Material[] materials { get { return sharedMaterials; } set { sharedMaterials = value; } }
 		public Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 		public int sortingOrder { get; set; }
-		public string sortingLayerName { get; set; } = "Default";
-		public int sortingLayerID { get; set; }
-		public bool castShadows { get; set; }
-		public bool receiveShadows { get; set; }
 	}
 
 	public class MeshRenderer : Renderer { }
@@ -423,8 +350,6 @@ namespace UnityEngine
 	{
 		public Mesh sharedMesh { get; set; }
 		public Transform[] bones { get; set; } = new Transform[0];
-		public Transform rootBone { get; set; }
-		public bool updateWhenOffscreen { get; set; }
 	}
 
 	public sealed class LineRenderer : Renderer
@@ -432,18 +357,8 @@ namespace UnityEngine
 		private Vector3[] m_Positions = new Vector3[0];
 
 		internal override void AfterClone() { base.AfterClone(); m_Positions = (Vector3[])m_Positions.Clone(); }
-		public bool useWorldSpace { get; set; } = true;
-		public int positionCount { get { return m_Positions.Length; } set { Array.Resize(ref m_Positions, value); } }
-		public float startWidth { get; set; } = 1f;
-		public float endWidth { get; set; } = 1f;
 		public Color startColor { get; set; } = Color.white;
-		public Color endColor { get; set; } = Color.white;
-		public void SetVertexCount(int count) { positionCount = count; }
 		public void SetPosition(int index, Vector3 position) { m_Positions[index] = position; }
-		public Vector3 GetPosition(int index) { return m_Positions[index]; }
-		public void SetPositions(Vector3[] positions) { m_Positions = (Vector3[])positions.Clone(); }
-		public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
-		public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
 	}
 
 	public struct LayerMask
@@ -465,16 +380,6 @@ namespace UnityEngine
 				s_Names.Add(layerName);
 				return s_Names.Count - 1;
 			}
-		}
-		public static string LayerToName(int layer)
-		{
-			lock (s_Names) { return layer >= 0 && layer < s_Names.Count ? s_Names[layer] : string.Empty; }
-		}
-		public static int GetMask(params string[] layerNames)
-		{
-			int mask = 0;
-			foreach (string n in layerNames) { int l = NameToLayer(n); if (l >= 0) mask |= 1 << l; }
-			return mask;
 		}
 	}
 

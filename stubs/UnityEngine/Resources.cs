@@ -61,7 +61,6 @@ namespace UnityEngine
 	public class AssetBundleRequest : AsyncOperation
 	{
 		public Object asset { get { return null; } }
-		public Object[] allAssets { get { return new Object[0]; } }
 		public string error { get { return null; } }
 	}
 
@@ -80,7 +79,6 @@ namespace UnityEngine
 		private static void Log(string what, string path) { Debug.Log("AssetBundle." + what + ": not in the stand-in: " + path); }
 
 		public static AssetBundle CreateFromFile(string path) { Log("CreateFromFile", path); return null; }
-		public static AssetBundle LoadFromFile(string path) { Log("LoadFromFile", path); return null; }
 		public static AssetBundleCreateRequest CreateFromMemory(byte[] binary)
 		{
 			Log("CreateFromMemory", (binary == null ? 0 : binary.Length) + " bytes");
@@ -106,8 +104,6 @@ namespace UnityEngine
 		public AssetBundleRequest LoadAssetAsync(string name, Type type) { Log("LoadAssetAsync", name); return new AssetBundleRequest { m_IsDone = true }; }
 		public Object[] LoadAll() { return new Object[0]; }
 		public Object[] LoadAll(Type type) { return new Object[0]; }
-		public Object[] LoadAllAssets() { return new Object[0]; }
-		public string[] GetAllAssetNames() { return new string[0]; }
 		public void Unload(bool unloadAllLoadedObjects) { m_Destroyed = true; }
 	}
 }

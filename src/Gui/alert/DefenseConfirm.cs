@@ -17,7 +17,7 @@ namespace Gui.alert
     UIButton button_hide_;
 
     public void show(Share.TroopsData[] troopses, int selectedIndex = 0) {
-      title = "防衛特性の確認";
+      Title = "防衛特性の確認";
 
       // Slots beyond the troop array get null and show as empty; extra troops beyond the slot
       // count are not shown.

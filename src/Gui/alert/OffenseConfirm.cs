@@ -20,7 +20,7 @@ namespace Gui.alert
     UIButton button_hide_;
 
     public void show(Share.TroopsData[] troopses, int selectedIndex = 0) {
-      title = "攻撃特性の確認";
+      Title = "攻撃特性の確認";
 
       for (int i = 0; i < this.infomations_.Length; i++) {
         // Unlike the defense dialog, selectedIndex is not applied here, so each entry keeps the

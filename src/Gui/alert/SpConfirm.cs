@@ -17,7 +17,7 @@ namespace Gui.alert
     UIButton button_hide_;
 
     public void show(Share.TroopsData[] troopses, int selectedIndex = 0) {
-      title = "SPスキルの確認";
+      Title = "SPスキルの確認";
 
       for (int i = 0; i < this.infomations_.Length; i++) {
         // selectedIndex is accepted but not used; every SP entry always shows the unselected help

@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Linq;
 using UnityEngine;
+using ShareTime = Share.ShareTime;
 
 namespace Gui.home
 {

@@ -1,6 +1,7 @@
 namespace Gui.home
 {
 	using UnityEngine;
+	using ShareTime = Share.ShareTime;
 
 	public class CheckVsMedalDetail : MonoBehaviour
 	{

@@ -74,5 +74,37 @@ namespace Data
 			troop.Level = 80;
 			Assert.True(troop.IsMaxLevel);
 		}
+		[Fact]
+		public void ExpToALevelSumsTheLevelRowsOfTheKindsLevelTypeOnly()
+		{
+			ShareTroopsDB.RemoveInstance();
+			ShareTroopsDB db = ShareTroopsDB.Instance;
+			TroopsInformation info = new TroopsInformation();
+			info.qcg.ࢂ = 7;
+			info.qcg.ࢤ = LEVEL_TYPE.N_KNIGHT;
+			info.qcg.qcr = 1;
+			db.ࢎ = new[] { info };
+			db.ࠄ = new[]
+			{
+				Row(LEVEL_TYPE.N_KNIGHT, 1, 2, 100), Row(LEVEL_TYPE.N_KNIGHT, 1, 3, 200), Row(LEVEL_TYPE.N_KNIGHT, 1, 4, 400),
+				Row(LEVEL_TYPE.N_KNIGHT, 0, 3, 9999), Row(LEVEL_TYPE.HN_KNIGHT, 1, 3, 9999),
+			};
+
+			// What GameDataHolder takes as the exp a level-2 troop needs from level 1 to level 3.
+			Assert.Equal(300L, db.SumTotalExpRequireLevelUp(info, 0, 3, 1));
+			Assert.Equal(400L, db.SumTotalExpRequireLevelUp(7, 0, 4, 3));
+			Assert.Equal(0L, db.SumTotalExpRequireLevelUp(8, 0, 4, 1));
+			ShareTroopsDB.RemoveInstance();
+		}
+
+		static TroopsLevelParameterInformation Row(LEVEL_TYPE type, int subIndex, int level, int exp)
+		{
+			TroopsLevelParameterInformation row = new TroopsLevelParameterInformation();
+			row.qdb = type;
+			row.ࡳ = subIndex;
+			row.qdc = level;
+			row.qdd = exp;
+			return row;
+		}
 	}
 }
