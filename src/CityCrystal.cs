@@ -239,8 +239,8 @@ public class CityCrystal : CityCharGroup
 		var info = (id <= 0 ? null : master.GetGuardianInfoByNo(id));
 		if (info != null && (info.No != 0))
 		{
-			guardian = info.Type;
-			elem = info.Element;
+			guardian = info.GuardianType;
+			elem = info.ElementType;
 			level = info.LV;
 		}
 		else

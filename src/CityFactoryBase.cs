@@ -86,7 +86,7 @@ public class CityFactoryBase : CityCharButton
 			if(dbg_LevelUpTime > 0.0f) {
 				// The end time is only recomputed for positive durations; setting 0 leaves the
 				// previous end time in place.
-				time_LevelUpEnd = ShareTime.Time.AddSeconds(dbg_LevelUpTime);
+				time_LevelUpEnd = ShareTime.Now.AddSeconds(dbg_LevelUpTime);
 			}
 		}
 	}
@@ -128,11 +128,11 @@ public class CityFactoryBase : CityCharButton
 			switch(CityFactoryType)
 			{
 				case Share.FACTORY_TYPE.BARRACKS:
-					return hold.barracksGrade;
+					return hold.BarrackLevel;
 				case Share.FACTORY_TYPE.PLANT:
-					return hold.plantGrade;
+					return hold.PlantLevel;
 				case Share.FACTORY_TYPE.DEFENSE:
-					return hold.defenseGrade;
+					return hold.DefenseLevel;
 
 				case Share.FACTORY_TYPE.KING_CASTLE :
 				default :
@@ -220,15 +220,15 @@ public class CityFactoryBase : CityCharButton
 					break;
 
 				case Share.FACTORY_TYPE.BARRACKS:
-					is_lvup = db.GetBarracksData().isLevelingUp;
+					is_lvup = db.GetBarracksData().IsLevelUp;
 					break;
 
 				case Share.FACTORY_TYPE.PLANT:
-					is_lvup = db.GetPlantData().isLevelingUp;
+					is_lvup = db.GetPlantData().IsLevelUp;
 					break;
 
 				case Share.FACTORY_TYPE.DEFENSE:
-					is_lvup = db.GetDefenseData().isLevelingUp;
+					is_lvup = db.GetDefenseData().IsLevelUp;
 					break;
 				default:
 					break;
@@ -737,7 +737,7 @@ public class CityFactoryBase : CityCharButton
 	private bool CheckLevelUpEndTime()
 	{
 		if(state == FactoryState.Start || state == FactoryState.LeveUpping) {
-			DateTime now_time	= ShareTime.Time;
+			DateTime now_time	= ShareTime.Now;
 			DateTime time		= now_time;
 
 			if(GetLevelUpEndTime( out time )) {
@@ -765,7 +765,7 @@ public class CityFactoryBase : CityCharButton
 				endTime = time_LevelUpEnd;
 				return true;
 			}
-			endTime = ShareTime.Time;
+			endTime = ShareTime.Now;
 			return true;
 		}
 
@@ -786,7 +786,7 @@ public class CityFactoryBase : CityCharButton
 
 			default :
 				//城は非処理
-				endTime = ShareTime.Time;
+				endTime = ShareTime.Now;
 				return false;
 		}
 	}

@@ -79,8 +79,8 @@ public class CityFactoryLevelUpEffect : MonoBehaviour
 		}
 		else if(stat == EffectStat.AliveWaiting)
 		{
-			// Any value other than 0 forces a stop, so this clears the remaining particles after
-			// the wait.
+			// EndEffect switches state only while Playing, so here the force value is not used:
+			// this polls each frame and destroys each instance once its particles have died.
 			EndEffect(2);
 		}
 	}

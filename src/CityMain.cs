@@ -239,7 +239,7 @@ public class CityMain : MonoBehaviour
                 Gui.Root root = Gui.Root.GetInstance;
                 if (root != null)
                 {
-                    mCache_TownGuiCamera = root.uiCamera.GetComponent<Camera>();
+                    mCache_TownGuiCamera = root.cameraForUi.GetComponent<Camera>();
                 }
                 else
                 {
@@ -272,10 +272,10 @@ public class CityMain : MonoBehaviour
     // ロングタッチかどうか
     private bool IsLongTouch { get { return mIsPress && mPressTime >= LongTouchTime; } }
 
-    RestartPoints  restartPoint          { get { return GameDataHolder.Instance.restartPoint; } }    // 復帰後に再開すべきシーンの選択
+    RestartPoints  restartPoint          { get { return GameDataHolder.Instance._CityRestart; } }    // 復帰後に再開すべきシーンの選択
     public CityStat GetStat()               { return this._stat; }
     public DEVELOP_TOWN_MODE      developMode           { get { return GameDataHolder.Instance.developMode; } set { GameDataHolder.Instance.developMode = value; } }     //開発版街設定(街でパーティ編集とか実装見合わせるとか)
-    public bool           isDevelopTown         { get { return GameDataHolder.Instance.isDevelopTown; } }//開発版街設定(街でパーティ編集とか実装見合わせるとか)
+    public bool           isDevelopTown         { get { return GameDataHolder.Instance.bIsDevelopMode; } }//開発版街設定(街でパーティ編集とか実装見合わせるとか)
     public bool IsScenarioSceneStandby    { get { return fScenarioSceneStandby; } private set { fScenarioSceneStandby = value; } }//演出ロード終わった判定
 
     public static void setExitEvent(Action a)
@@ -401,7 +401,7 @@ public class CityMain : MonoBehaviour
         if (restartPoint == RestartPoints.QuestList && TelretiaOnlineProc.IsEnabled() &&
             (!mStayProc.IsPlayingTutorial || (mStayProc.IsPlayingTutorial && isAlreadyOpen_PvpMode && TutorialProcess == 9)))
         {
-            Gui.SingletonBase<GUI_ServerCommunicate>.Instance.OnCloseProc = true;
+            Gui.SingletonBase<GUI_ServerCommunicate>.Instance.show = true;
             yield return SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine(TelretiaOnlineProc.Battle_GetQuestInfo(LoadQuestCallback));
             yield return SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine(TelretiaOnlineProc.Battle_GetHelperInfo((helpers, code) =>
             {
@@ -421,7 +421,7 @@ public class CityMain : MonoBehaviour
                     NetworkResultCode = code;
                 }
             }));
-            Gui.SingletonBase<GUI_ServerCommunicate>.Instance.OnCloseProc = false;
+            Gui.SingletonBase<GUI_ServerCommunicate>.Instance.show = false;
         }
 
         InitGUI();
@@ -481,7 +481,7 @@ public class CityMain : MonoBehaviour
 
         if (TelretiaOnlineProc.IsEnabled() && !mStayProc.IsPlayingTutorial)
         {
-            if (SELDANOR.Generic.dialogList.count > 0)
+            if (SELDANOR.Generic.dialog.listCnt > 0)
             {
                 mTownGui.isMainScreenInputable = false;
             }
@@ -506,21 +506,21 @@ public class CityMain : MonoBehaviour
         }
         else
         {
-            if (TelretiaOnlineProc.IsEnabled() && SELDANOR.Generic.headlineList.count > 0)
+            if (TelretiaOnlineProc.IsEnabled() && SELDANOR.Generic.feed.listCnt > 0)
             {
-                string[] headlines = new string[SELDANOR.Generic.headlineList.count];
-                for (int i = 0; i < SELDANOR.Generic.headlineList.count; i++)
+                string[] headlines = new string[SELDANOR.Generic.feed.listCnt];
+                for (int i = 0; i < SELDANOR.Generic.feed.listCnt; i++)
                 {
                     // Headlines are placed by their own index, not by list order. Each index must
                     // be unique and below count. A repeated index leaves another slot null, and
                     // one at count or above throws.
-                    headlines[SELDANOR.Generic.headlineList.list(i).index] = SELDANOR.Generic.headlineList.list(i).text;
+                    headlines[SELDANOR.Generic.feed.list(i).orderNo] = SELDANOR.Generic.feed.list(i).info;
                 }
-                mTownGui.headlines = headlines;
+                mTownGui.headline = headlines;
             }
             else
             {
-                mTownGui.headlines = TutorialData.GetHeadlines();
+                mTownGui.headline = TutorialData.GetHeadlines();
             }
         }
 
@@ -548,13 +548,13 @@ public class CityMain : MonoBehaviour
             // Bonuses are off offline and during the tutorial, except at step 9 once versus is
             // open.
             ShareHome.Instance.IsBonusDisabled = true;
-            Gui.SingletonBase<Gui.Home>.Instance.mUi.mBonus.showBonusButton(false);
+            Gui.SingletonBase<Gui.Home>.Instance.homeMainUI.baBonus.showBonusButton(false);
             yield break;
         }
 
         // 演出中は待つ
         while (mTownGui != null &&
-            (mTownGui.IsTownTutorialView || !IsScenarioSceneStandby || _stat == CityStat.PlayingStory))
+            (mTownGui.IsDisplayedSomething || !IsScenarioSceneStandby || _stat == CityStat.PlayingStory))
         {
             yield return null;
         }
@@ -565,7 +565,7 @@ public class CityMain : MonoBehaviour
         yield return StartCoroutine(ShareHome.Instance.UpdateBonus());
 
         // ボーナスボタンのアイコン表示
-        Gui.SingletonBase<Gui.Home>.Instance.mUi.mBonus.showBonusButton(ShareHome.Instance.GetBonusDataOfStatus(Share.BONUS_STATUS.UNTAKEN) != null);
+        Gui.SingletonBase<Gui.Home>.Instance.homeMainUI.baBonus.showBonusButton(ShareHome.Instance.GetBonusDataOfStatus(Share.BONUS_STATUS.UNTAKEN) != null);
     }
 
     void LoadQuestCallback(Share.WorldMapData data, Share.SERVER_CODE code)
@@ -611,27 +611,27 @@ public class CityMain : MonoBehaviour
         }
 
         // ヘッドライン
-        if (SELDANOR.Generic.headlineList.count > 0)
+        if (SELDANOR.Generic.feed.listCnt > 0)
         {
-            string[] headlines = new string[SELDANOR.Generic.headlineList.count];
-            for (int i = 0; i < SELDANOR.Generic.headlineList.count; i++)
+            string[] headlines = new string[SELDANOR.Generic.feed.listCnt];
+            for (int i = 0; i < SELDANOR.Generic.feed.listCnt; i++)
             {
-                headlines[SELDANOR.Generic.headlineList.list(i).index] = SELDANOR.Generic.headlineList.list(i).text;
+                headlines[SELDANOR.Generic.feed.list(i).orderNo] = SELDANOR.Generic.feed.list(i).info;
             }
-            mTownGui.headlines = headlines;
+            mTownGui.headline = headlines;
         }
 
         // ページ受信していたらそのダイアログでお知らせ
-		if (SELDANOR.Generic.dialogList.count > 0)
+		if (SELDANOR.Generic.dialog.listCnt > 0)
         {
-			Share.DialogInformation[] DIs = new Share.DialogInformation[SELDANOR.Generic.dialogList.count];
-			for (int count = 0; count < SELDANOR.Generic.dialogList.count; count++)
+			Share.DialogInformation[] DIs = new Share.DialogInformation[SELDANOR.Generic.dialog.listCnt];
+			for (int count = 0; count < SELDANOR.Generic.dialog.listCnt; count++)
             {
-				SELDANOR.GenericDialogListItem item = SELDANOR.Generic.dialogList.list(count);
+				SELDANOR.GenericDialogListItem item = SELDANOR.Generic.dialog.list(count);
 				string link = TelretiaOnlineProc.MakeMessageBoxHtmlFileName(item.messageNo.ToString());
 				// Each message is written to a local HTML file named by its number, so the dialog
 				// can open it by link.
-				TelretiaOnlineProc.CreateMessageBoxHtmlFile(link, item.contents);
+				TelretiaOnlineProc.CreateMessageBoxHtmlFile(link, item.body);
 				DIs[count] = new Share.DialogInformation((int)item.messageNo, item.isMonthly, link);
 			}
 
@@ -715,7 +715,7 @@ public class CityMain : MonoBehaviour
             {
                 // 演出が終わるまで待つ
                 while (mTownGui != null &&
-                    (mTownGui.IsTownTutorialView || !IsScenarioSceneStandby || _stat == CityStat.PlayingStory))
+                    (mTownGui.IsDisplayedSomething || !IsScenarioSceneStandby || _stat == CityStat.PlayingStory))
                     yield return null;
                 if (mTownGui == null) yield break;
                 mTownGui.isMainScreenInputable = false;
@@ -775,8 +775,8 @@ public class CityMain : MonoBehaviour
 				{
                     SELDANOR.GenericConsecutiveListItem pair = SELDANOR.Generic.loginBonus.consecutiveList(list_count);
 					item_data[list_count] = new Share.LoginBonusItemInformation(
-						(Share.RECEIVED_ITEM_TYPE)pair.itemType,
-                        pair.itemNo,
+						(Share.RECEIVED_ITEM_TYPE)pair.type,
+                        pair.no,
                         pair.itemLevel,
                         pair.count,
                         pair.remarks);
@@ -798,10 +798,10 @@ public class CityMain : MonoBehaviour
             }
 
             // キャラお迎えヘルパー
-            if (SELDANOR.Generic.helperPresent.duration > 0)
+            if (SELDANOR.Generic.helper.friendPt > 0)
             {
                 mIsWaitingInfo = true;
-                mTownGui.ShowHelperInfo(SELDANOR.Generic.helperPresent.helperNo, SELDANOR.Generic.helperPresent.helperLevel, SELDANOR.Generic.helperPresent.duration, InfoCallback);
+                mTownGui.ShowHelperInfo(SELDANOR.Generic.helper.friendsUsedHelperNum, SELDANOR.Generic.helper.nonFriendsUsedHelperNum, SELDANOR.Generic.helper.friendPt, InfoCallback);
 
                 while (mIsWaitingInfo)
                     yield return null;
@@ -818,16 +818,16 @@ public class CityMain : MonoBehaviour
             }
 
 			// 成功した探索の協力報告
-			if (SELDANOR.Generic.exploreSupport.successNum > 0)
+			if (SELDANOR.Generic.exploreHelper.friendsUsedHelperNum > 0)
 			{
 				mIsWaitingInfo = true;
 				System.Text.StringBuilder builder = new System.Text.StringBuilder();
-				builder.AppendFormat("{0}人のフレンドの探索に協力しました。", SELDANOR.Generic.exploreSupport.successNum);
-				if (SELDANOR.Generic.exploreSupport.friendPoint > 0)
+				builder.AppendFormat("{0}人のフレンドの探索に協力しました。", SELDANOR.Generic.exploreHelper.friendsUsedHelperNum);
+				if (SELDANOR.Generic.exploreHelper.friendPt > 0)
 				{
 					builder.AppendLine();
 					builder.AppendLine("協力のお礼に");
-					builder.AppendFormat("フレンドポイントを{0}獲得しました。", SELDANOR.Generic.exploreSupport.friendPoint);
+					builder.AppendFormat("フレンドポイントを{0}獲得しました。", SELDANOR.Generic.exploreHelper.friendPt);
 				}
 				else
 				{
@@ -841,10 +841,10 @@ public class CityMain : MonoBehaviour
             }
 
             // メッセージポップアップ表示
-            if (SELDANOR.Generic.popupMessage.messageNo > 0)
+            if (SELDANOR.Generic.message.newMessageCnt > 0)
             {
                 mIsWaitingInfo = true;
-                mTownGui.ShowMessageInfo(SELDANOR.Generic.popupMessage.messageNo, InfoCallback);
+                mTownGui.ShowMessageInfo(SELDANOR.Generic.message.newMessageCnt, InfoCallback);
 
                 while (mIsWaitingInfo)
                     yield return null;
@@ -1171,7 +1171,7 @@ public class CityMain : MonoBehaviour
         var factoryEvt = ShareFactoryDB.Instance;
         if (mTownGui as Gui.Home)
         {
-            Gui.SingletonBase<Gui.Home>.Instance.btnType2Evt = new Dictionary<HomeButtonType, string>
+            Gui.SingletonBase<Gui.Home>.Instance.urlDict = new Dictionary<HomeButtonType, string>
             {
                 { HomeButtonType.information   ,  TelretiaOnlineProc.URL_HOWTO_NEWS },
                 { HomeButtonType.contact       ,  TelretiaOnlineProc.URL_HOWTO_CONTACT },
@@ -1185,7 +1185,7 @@ public class CityMain : MonoBehaviour
             // ネイティブの戻るキー処理実装
             var back = new BackNotifier(() =>
             {
-                if ((mTutorial != null) && (mTutorial.IsShowTutorial)) return;
+                if ((mTutorial != null) && (mTutorial.IsShowTextWindow)) return;
                 GUI_TownB_AlertConfirmBasic w = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertConfirmBasic;
                 w.show("アプリ終了の確認", "アプリを終了します。\nよろしいですか？", () => Application.Quit(), null);
             }, false, 0.5f);
@@ -1420,9 +1420,9 @@ public class CityMain : MonoBehaviour
 
         while (true)
         {
-            if (mTownGui != null && mTownGui.IsTownTutorialView != _isTownTutorialViewLatest)
+            if (mTownGui != null && mTownGui.IsDisplayedSomething != _isTownTutorialViewLatest)
             {
-                _isTownTutorialViewLatest = mTownGui.IsTownTutorialView;
+                _isTownTutorialViewLatest = mTownGui.IsDisplayedSomething;
                 if (!_isTownTutorialViewLatest)
                 {
                     // 吹出し更新
@@ -1569,12 +1569,12 @@ public class CityMain : MonoBehaviour
         }
 
         GameDataHolder instanceHolder = GameDataHolder.Instance;
-        instanceHolder.SetSelectStage(mTownGui.challengeQuestType, mTownGui.questIndex, mTownGui.stageIndex, true);
-        instanceHolder.selectedPartyNo = mTownGui.selectPartyNo;
+        instanceHolder.SetSelectStage(mTownGui.challengeQuestType, mTownGui.categoryIndex, mTownGui.selectedIndex, true);
+        instanceHolder.PartyNo = mTownGui.troopsIndex;
 
         Share.HelperTroopsData selectedHelper = mTownGui.helperTroopsData;
         if (selectedHelper == null) { selectedHelper = instanceHolder.GetSelectedHelper(); }
-        instanceHolder.SelectedHelper = selectedHelper;
+        instanceHolder.ChangedHelperTroopsData = selectedHelper;
 
         if (!TelretiaOnlineProc.IsEnabled() || isDoingTutorial)
         {
@@ -1602,8 +1602,8 @@ public class CityMain : MonoBehaviour
 
         GameDataHolder instanceHolder = GameDataHolder.Instance;
         instanceHolder.InitSelectStage(false);
-        instanceHolder.selectedPartyNo = partyNo;
-        instanceHolder.SelectedHelper = null;
+        instanceHolder.PartyNo = partyNo;
+        instanceHolder.ChangedHelperTroopsData = null;
         // The state is set to End before matching starts, so a second confirm press returns early.
         _stat = CityStat.End;
 
@@ -1635,8 +1635,8 @@ public class CityMain : MonoBehaviour
 
         GameDataHolder instanceHolder = GameDataHolder.Instance;
         instanceHolder.InitSelectStage(false);
-        instanceHolder.selectedPartyNo = GameDataHolder.Instance.previewPartyNo;
-        instanceHolder.SelectedHelper = null;
+        instanceHolder.PartyNo = GameDataHolder.Instance.PartyNo;
+        instanceHolder.ChangedHelperTroopsData = null;
         // The preview path runs only from Start, unlike the other battle starts, which only reject
         // End.
         _stat = CityStat.End;
@@ -1659,7 +1659,7 @@ public class CityMain : MonoBehaviour
     /// <returns></returns>
     IEnumerator PreviewApplyCo()
     {
-        Gui.SingletonBase<GUI_ServerCommunicate>.Instance.OnCloseProc = true;
+        Gui.SingletonBase<GUI_ServerCommunicate>.Instance.show = true;
         yield return StartCoroutine(TelretiaOnlineProc.Defense_ApplyDefense(PreviewCB, 0L));
     }
 
@@ -1670,7 +1670,7 @@ public class CityMain : MonoBehaviour
     /// <param name="server_code"></param>
     void PreviewCB(Share.SERVER_DEFENSE_CODE def_code, Share.SERVER_CODE server_code)
     {
-        Gui.SingletonBase<GUI_ServerCommunicate>.Instance.OnCloseProc = false;
+        Gui.SingletonBase<GUI_ServerCommunicate>.Instance.show = false;
         if (server_code != Share.SERVER_CODE.OK)
         {
             // On a server error the preview is dropped and the town becomes tappable again through
@@ -1695,7 +1695,7 @@ public class CityMain : MonoBehaviour
             isDataModified = false;
 
             TelretiaOnlineProc.PvP_IsWaitMachingThread = false;
-            Gui.SingletonBase<GUI_ServerCommunicate>.Instance.OnCloseProc = true;
+            Gui.SingletonBase<GUI_ServerCommunicate>.Instance.show = true;
             SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine(
                 TelretiaOnlineProc.PvP_StartPvpBattle(request_code_subnumber, PvpMatchingDataCallback));
 
@@ -1708,7 +1708,7 @@ public class CityMain : MonoBehaviour
         }
 
         // マッチングサーバ通信ダイアログを閉じる
-        Gui.SingletonBase<GUI_ServerCommunicate>.Instance.OnCloseProc = false;
+        Gui.SingletonBase<GUI_ServerCommunicate>.Instance.show = false;
         mTownGui.isMainScreenInputable = false;
         yield return new WaitForSeconds(0.2f);
 
@@ -1728,7 +1728,7 @@ public class CityMain : MonoBehaviour
         else
         {
             // マッチングサーバ通信ダイアログを閉じる
-            Gui.SingletonBase<GUI_ServerCommunicate>.Instance.OnCloseProc = false;
+            Gui.SingletonBase<GUI_ServerCommunicate>.Instance.show = false;
             if (server_battle_code == Share.SERVER_BATTLE_CODE.MATCH_PVP_NONE)
             {
                 GUI_TownB_AlertBasic mGui = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC;
@@ -1763,8 +1763,8 @@ public class CityMain : MonoBehaviour
 
         GameDataHolder instanceHolder = GameDataHolder.Instance;
         instanceHolder.InitSelectStage(false);
-        instanceHolder.selectedPartyNo = partyNo;
-        instanceHolder.SelectedHelper = null;
+        instanceHolder.PartyNo = partyNo;
+        instanceHolder.ChangedHelperTroopsData = null;
         _stat = CityStat.End;
         CheckStartLobiRecording(true, ShareRaid.Instance.GetRaidInfo().isMember);
 
@@ -1801,7 +1801,7 @@ public class CityMain : MonoBehaviour
                 {
                     restartPoint = RestartPoints.Raid;
                     btlType = TelretiaStayProc.TelretiaBattleMode.Quest_Boss;
-                    int raid_boss_no = ShareRaid.Instance.GetRaidInfo().bossNo;
+                    int raid_boss_no = ShareRaid.Instance.GetRaidInfo().BossGuardianNo;
                     BossData.BossParam bossParam = GameDataHolder.Instance.bossData.GetBossParam(raid_boss_no);
                     if (bossParam.BossSize == BossData.BossParam.BOSS_SIZE.XL) stageTypeID = 9997;
                     else stageTypeID = 3;
@@ -2140,14 +2140,14 @@ public class CityMain : MonoBehaviour
             }
 
             // メンバーキャラ判定
-            if (ShareTroopsDB.Instance.CheckNoRecordingTroopsInParty(GameDataHolder.Instance.selectedPartyNo))
+            if (ShareTroopsDB.Instance.CheckNoRecordingTroopsInParty(GameDataHolder.Instance.PartyNo))
             {
                 isLobirec = false;
             }
         }
 
         // ここでロビレコ状態を設定
-        SingletonMonoBehaviour<TelretiaStayProc>.Instance.IsLobiRecEnabled = isLobirec;
+        SingletonMonoBehaviour<TelretiaStayProc>.Instance.isRecEnabled = isLobirec;
     }
 
     void SetLobiHomeButton()
@@ -2267,7 +2267,7 @@ public class CityMain : MonoBehaviour
             {
                 // The tutorial view returns with its previous tap setting, and input blocking is
                 // cleared.
-                mTutorial.SetTownTutorialMode(true, mTutorial.isTapable);
+                mTutorial.SetTownTutorialMode(true, mTutorial.isSkillTutorial);
                 // ユーザ操作ブロック消す
                 GUI_UserActionEventSetting.SetUseAction(false, null);
             }
@@ -2366,7 +2366,7 @@ public class CityMain : MonoBehaviour
             // チュートリアル表示にする
             if (isDoingTutorial)
             {
-                mTutorial.SetTownTutorialMode(true, mTutorial.isTapable);
+                mTutorial.SetTownTutorialMode(true, mTutorial.isSkillTutorial);
                 // Town touch stays off after the scenario, so only the tutorial's own tap handling
                 // is active.
                 mTownGui.isMainScreenInputable = false;
@@ -2463,7 +2463,7 @@ public class CityMain : MonoBehaviour
     {
         if (Gui.SingletonBase<GUI_ServerCommunicate>.Instance != null)
         {
-            Gui.SingletonBase<GUI_ServerCommunicate>.Instance.OnCloseProc = false;
+            Gui.SingletonBase<GUI_ServerCommunicate>.Instance.show = false;
             mTownGui.isMainScreenInputable = false;
         }
 
@@ -2509,7 +2509,7 @@ public class CityMain : MonoBehaviour
         if (forceJump)
         {
             // 強制移動するときはクエストがなければノーマルへ移動
-            Share.QUEST_TYPE qtype = GameDataHolder.Instance.unForceWorldMapQuestType;
+            Share.QUEST_TYPE qtype = GameDataHolder.Instance.QuestType;
             Share.QuestData[] qd = wmd.GetQuests(qtype);
             // 該当クエストがない -> ノーマルに移動させる
             if (qd == null || qd.Length == 0)
@@ -2527,7 +2527,7 @@ public class CityMain : MonoBehaviour
             // The last quest in the list is selected, and 0 is used when the list is empty.
             questindex = targetqd.Length - 1;
         }
-        mTownGui.questIndex = questindex;
+        mTownGui.categoryIndex = questindex;
     }
 
     void ShowAfterBattleVersusContent()
@@ -2787,7 +2787,7 @@ public class CityMain : MonoBehaviour
         }
         else if (isDoingTutorial)
         {
-            mTutorial.SetTownTutorialMode(true, mTutorial.isTapable);
+            mTutorial.SetTownTutorialMode(true, mTutorial.isSkillTutorial);
             mTownGui.isMainScreenInputable = false;
         }
         #endregion identify
@@ -3070,7 +3070,7 @@ public class CityMain : MonoBehaviour
                     
                 case TownTutorial.TARGET_LIST.BARRACKS:
                     // Home画面の兵士管理ボタン
-                    return Gui.SingletonBase<Gui.Home>.Instance.mUi.getButton(HomeButtonType.troops).gameObject;
+                    return Gui.SingletonBase<Gui.Home>.Instance.homeMainUI.getButton(HomeButtonType.troops).gameObject;
 
                 case TownTutorial.TARGET_LIST.SUB4_SLOT:
                 case TownTutorial.TARGET_LIST.COMBLINE_TROOPS_UNIT_SINPLE_VIEW1:
@@ -3140,7 +3140,7 @@ public class CityMain : MonoBehaviour
                     // 兵士一覧UIは複数操作できるのでstat足さないと拾えない
                     {
                         GUI_TownB_TroopsList gTTL = mcc.getContents<GUI_TownB_TroopsList>();
-                        Share.TroopsData[] tdList = ((gTTL != null) ? gTTL.beyondTroopsList : null);
+                        Share.TroopsData[] tdList = ((gTTL != null) ? gTTL._troops : null);
                         if (tdList != null && tdList.Length > 0)
                         {
                             // 特定行を返すときは RingScrollView 必要
@@ -3155,7 +3155,7 @@ public class CityMain : MonoBehaviour
                                 {
                                     for (var n = 0; n < tdList.Length; n++)
                                     {
-                                        if (tdList[n].troopsID == troopsUid)
+                                        if (tdList[n].UID == troopsUid)
                                         {
                                             rangeIndex = n;
                                             break;
@@ -3174,7 +3174,7 @@ public class CityMain : MonoBehaviour
                                 hRet = (tpWidget != null) ? tpWidget.GetComponent<GUI_TownB_UnitSimpleView>() : null;
                                 if (hRet == null) continue;
 
-                                if (hRet.foundType == GUI_TownB_UnitSimpleView.CharFoundType.None)
+                                if (hRet.Type == GUI_TownB_UnitSimpleView.CharFoundType.None)
                                 {
                                     break;
                                 }
@@ -3240,7 +3240,7 @@ public class CityMain : MonoBehaviour
 
                 // 対戦メダル
                 case TownTutorial.TARGET_LIST.VS_MEDAL:
-                    return Gui.SingletonBase<Gui.Home>.Instance.mHeaderTab.mMedal.gameObject;
+                    return Gui.SingletonBase<Gui.Home>.Instance.homeHeaderUI.vsMedalUI.gameObject;
                 //防衛施設設定も
                 case TownTutorial.TARGET_LIST.GAURDIAN_SLOT:
                     // 防衛施設ガーディアン部隊は複数なので親で探しとこ
@@ -3283,7 +3283,7 @@ public class CityMain : MonoBehaviour
                 return null;
             case TownTutorial.TARGET_LIST.BARRACKS:
                 // Home画面の兵士管理ボタン
-                return mCasted_TownGui.mUi.getButton(Gui.HomeButtonType.troops).gameObject;
+                return mCasted_TownGui.homeMainUI.getButton(HomeButtonType.troops).gameObject;
 
             // 養成所
             case TownTutorial.TARGET_LIST.DEFENSE:
@@ -3293,7 +3293,7 @@ public class CityMain : MonoBehaviour
             // 工房
             case TownTutorial.TARGET_LIST.PLANT:
                 // 工房のボタン
-                return mCasted_TownGui.mUi.getButton(Gui.HomeButtonType.crystalPlant).gameObject;
+                return mCasted_TownGui.homeMainUI.getButton(HomeButtonType.crystalPlant).gameObject;
 
             // 戻るボタン
             case TownTutorial.TARGET_LIST.BACK_BUTTON:
@@ -3304,7 +3304,7 @@ public class CityMain : MonoBehaviour
                 return mTownGui.mainContentController.mConfirmDialogProp.backTownButton.gameObject;
 
             case TownTutorial.TARGET_LIST.HEADER_RANK://ヘッダータブ - ランク
-                return mCasted_TownGui.mHeaderTab.mRankInfo.mRank.gameObject;
+                return mCasted_TownGui.homeHeaderUI.rankLevel.frameTarget.gameObject;
 
             case TownTutorial.TARGET_LIST.HEADER_POPULATION://ヘッダータブ - 人口
                 return null;
@@ -3317,11 +3317,11 @@ public class CityMain : MonoBehaviour
 
             case TownTutorial.TARGET_LIST.GACHA_MENU:
                 // Gacha画面を開くボタン
-                return mCasted_TownGui.mUi.getButton(Gui.HomeButtonType.gacha).gameObject;
+                return mCasted_TownGui.homeMainUI.getButton(HomeButtonType.gacha).gameObject;
 
             // 購入ダイアログ(ジェム不足時)表示
             case TownTutorial.TARGET_LIST.ALEART_BASIC_OK_BUTTON:
-                return Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC.okButton.gameObject;
+                return Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC.OkButton.gameObject;
 
             // ショップ画面を開くボタン
             case TownTutorial.TARGET_LIST.SHOP_MENU:
@@ -3352,7 +3352,7 @@ public class CityMain : MonoBehaviour
             // パーティ編成画面を開く
             case TownTutorial.TARGET_LIST.EDIT_PARTY_BUTTON:
                 // パーティ編成ボタン
-                return mCasted_TownGui.homeSubMenu.getButtons(Gui.HomeButtonType.editParty)[0].gameObject;
+                return mCasted_TownGui.homeSubMenu.getButtons(HomeButtonType.editParty)[0].gameObject;
 
             // パーティ編成画面内のパーティコスト
             case TownTutorial.TARGET_LIST.PARTY_COST:
@@ -3381,7 +3381,7 @@ public class CityMain : MonoBehaviour
 
             // クエスト受け取りタブを開く
             case TownTutorial.TARGET_LIST.QUEST_MENU:
-                return mCasted_TownGui.mUi.getButton(Gui.HomeButtonType.quest).gameObject;
+                return mCasted_TownGui.homeMainUI.getButton(HomeButtonType.quest).gameObject;
 
             // クエストワールドマップの先頭クエストを選択する
             case TownTutorial.TARGET_LIST.QUEST_LIST_TOP:
@@ -3398,11 +3398,11 @@ public class CityMain : MonoBehaviour
 
             case TownTutorial.TARGET_LIST.SORTIE_MENU:
                 // 出撃ボタン
-                return mTownGui.mWorldMapView.mSortieBtn.mBtnBack.gameObject;
+                return mTownGui.worldMap.mSortieBtn.mBtnBack.gameObject;
 
             // 兵士強化のタブを開く
             case TownTutorial.TARGET_LIST.TROOPS_COMBLINE_MENU:
-                return mCasted_TownGui.homeSubMenu.getButtons(Gui.HomeButtonType.troopsCombine)[0].gameObject;
+                return mCasted_TownGui.homeSubMenu.getButtons(HomeButtonType.troopsCombine)[0].gameObject;
 
             // 兵士強化の UnitSimpleView
             case TownTutorial.TARGET_LIST.COMBLINE_TROOPS_UNIT_SINPLE_VIEW1:
@@ -3411,7 +3411,7 @@ public class CityMain : MonoBehaviour
 
             // 兵士強化ボタン　兵士強化タブの「強化」ボタン
             case TownTutorial.TARGET_LIST.TROOPS_COMBLINE_POWERUP_BUTTON:
-                return mTownGui.mainContentController.getContents<GUI_TownB_TroopsCombine>().mPowerUpBtn.gameObject;
+                return mTownGui.mainContentController.getContents<GUI_TownB_TroopsCombine>().PowerUpButton.gameObject;
 
             case TownTutorial.TARGET_LIST.GACHA_GET_TROOPS:
                 return null;
@@ -3440,7 +3440,7 @@ public class CityMain : MonoBehaviour
 
             // 工房のレベルアップ状況確認を開く
             case TownTutorial.TARGET_LIST.PLANT_LEVEL_UP_MENU:
-                return mCasted_TownGui.homeSubMenu.getButtons(Gui.HomeButtonType.plantInfo)[0].gameObject;
+                return mCasted_TownGui.homeSubMenu.getButtons(HomeButtonType.plantInfo)[0].gameObject;
 
             // レベルアップに必要な研究レベルの表示
             case TownTutorial.TARGET_LIST.PLANT_LEVEL_UP_REQUIRE_RANK:
@@ -3459,7 +3459,7 @@ public class CityMain : MonoBehaviour
             // レベルアップを加速ボタン
             case TownTutorial.TARGET_LIST.PLANT_LEVEL_UPPING_BUY_BUTTON:
                 {
-                    Gui.HomeBtSub bt = mCasted_TownGui.homeSubMenu.getButtons(Gui.HomeButtonType.plantInfo)[0];
+                    Gui.HomeBtSub bt = mCasted_TownGui.homeSubMenu.getButtons(HomeButtonType.plantInfo)[0];
                     return (bt as Gui.HomeBtSubWithTimeProc).mBuyButton.gameObject;
                 }
 
@@ -3473,7 +3473,7 @@ public class CityMain : MonoBehaviour
 
             // 素材を作るボタンを押す
             case TownTutorial.TARGET_LIST.DISMANTLE_PRODUCT_MATERIALS_BUTTON:
-                return mCasted_TownGui.homeSubMenu.getButtons(Gui.HomeButtonType.productWeaponMaterial)[0].gameObject;
+                return mCasted_TownGui.homeSubMenu.getButtons(HomeButtonType.productWeaponMaterial)[0].gameObject;
 
             // クリスタスロット
             case TownTutorial.TARGET_LIST.CRYSTAL_LIST_TOP:
@@ -3489,30 +3489,30 @@ public class CityMain : MonoBehaviour
 
             // 素材を作る確認画面の製造ボタン
             case TownTutorial.TARGET_LIST.PRODUCT_MATERIALS_PRODUCT_BUTTON:
-                return mTownGui.mainContentController.getContents<GUI_TownB_ProductWeaponMaterial>().mProductBtn.gameObject;
+                return mTownGui.mainContentController.getContents<GUI_TownB_ProductWeaponMaterial>().productButton.gameObject;
 
             // 製造を加速させるボタン
             case TownTutorial.TARGET_LIST.DISMANTLING_BUY_BUTTON:
                 {
-                    Gui.HomeBtSub bt = mCasted_TownGui.homeSubMenu.getButtons(Gui.HomeButtonType.productWeaponMaterial)[0];
+                    Gui.HomeBtSub bt = mCasted_TownGui.homeSubMenu.getButtons(HomeButtonType.productWeaponMaterial)[0];
                     return (bt as Gui.HomeBtSubWithTimeProc).mBuyButton.gameObject;
                 }
 
             // 武器製造の完了ボタン
             case TownTutorial.TARGET_LIST.DISMANTLE_COMPLETION_MENU:
-                return mCasted_TownGui.homeSubMenu.getButtons(Gui.HomeButtonType.productWeaponMaterial)[0].gameObject;
+                return mCasted_TownGui.homeSubMenu.getButtons(HomeButtonType.productWeaponMaterial)[0].gameObject;
 
             // 「入手アイテム」ダイアログの「OK」ボタン
             case TownTutorial.TARGET_LIST.GET_ITEM_WINDOW_OK_BUTTON:
-                return Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertGatItem.okButton.gameObject;
+                return Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertGatItem.okBtn.gameObject;
 
             // 施設系の状態表示ダイアログの閉じるボタン
             case TownTutorial.TARGET_LIST.FACTORY_SUB_MENU_CLOSE_BUTTON:
-                return mCasted_TownGui.mSubMenu.closeButton.gameObject;
+                return mCasted_TownGui.homeSubMenu.closeButton.gameObject;
 
             // 武器合成を開く
             case TownTutorial.TARGET_LIST.WEAPON_COMBLINE_MENU:
-                return mCasted_TownGui.homeSubMenu.getButtons(Gui.HomeButtonType.weaponCombine)[0].gameObject;
+                return mCasted_TownGui.homeSubMenu.getButtons(HomeButtonType.weaponCombine)[0].gameObject;
 
             // 武器を合成ボタン
             case TownTutorial.TARGET_LIST.WEAPON_COMBLINE_PRODUCTION_BUTTON:
@@ -3548,19 +3548,19 @@ public class CityMain : MonoBehaviour
 
             // 対戦画面を開く
             case TownTutorial.TARGET_LIST.VERSUS_MENU:
-                return mCasted_TownGui.mUi.getButton(Gui.HomeButtonType.versus).gameObject;
+                return mCasted_TownGui.homeMainUI.getButton(HomeButtonType.versus).gameObject;
 
             // 対戦メニュー - 対戦履歴ボタン
             case TownTutorial.TARGET_LIST.HISTORY_BUTTON:
-                return Gui.SingletonBase<Gui.PvP>.Instance.getButton(Gui.HomeButtonType.pvpHistory).gameObject;
+                return Gui.SingletonBase<Gui.PvP>.Instance.getButton(HomeButtonType.pvpHistory).gameObject;
 
             // 対戦メニュー - ランキングボタン
             case TownTutorial.TARGET_LIST.RANKING_BUTTON:
-                return Gui.SingletonBase<Gui.PvP>.Instance.getButton(Gui.HomeButtonType.pvpRanking).gameObject;
+                return Gui.SingletonBase<Gui.PvP>.Instance.getButton(HomeButtonType.pvpRanking).gameObject;
 
             // 対戦メニュー - 報酬受取ボタン
             case TownTutorial.TARGET_LIST.GUERDON_BUTTON:
-                return Gui.SingletonBase<Gui.PvP>.Instance.getButton(Gui.HomeButtonType.pvpReward).gameObject;
+                return Gui.SingletonBase<Gui.PvP>.Instance.getButton(HomeButtonType.pvpReward).gameObject;
 
             // 対戦メニュー - プレイヤー検索ボタン
             case TownTutorial.TARGET_LIST.SEARCH_BUTTON:
@@ -3580,7 +3580,7 @@ public class CityMain : MonoBehaviour
 
             // 編成画面を開く
             case TownTutorial.TARGET_LIST.EDIT_DEFENSE:
-                return Gui.SingletonBase<Gui.PvP>.Instance.getButton(Gui.HomeButtonType.defenseEdit).gameObject;
+                return Gui.SingletonBase<Gui.PvP>.Instance.getButton(HomeButtonType.defenseEdit).gameObject;
 
             // 城壁
             case TownTutorial.TARGET_LIST.CATLE_WALLS:
@@ -3640,13 +3640,13 @@ public class CityMain : MonoBehaviour
     public bool CheckTouchToutorialContents(bool isAuto)
     {
         // Tap checks apply only while the tutorial is active and waiting for a tap.
-        if (!isDoingTutorial || mTutorial == null || !mTutorial.IsWaitTap)
+        if (!isDoingTutorial || mTutorial == null || !mTutorial.IsShowTextWindow)
         {
             return false;
         }
 
         // ここで引っかかったらチュートリアルを進める
-        return CheckTouchToutorialContents(mTutorial.TownTutorialTapParam, isAuto);
+        return CheckTouchToutorialContents(mTutorial.currentTap, isAuto);
     }
 
     bool CheckTouchToutorialContents(TownTutorial.TapParam param, bool isAutoFunc)
@@ -3748,7 +3748,7 @@ public class CityMain : MonoBehaviour
                     // 兵士一覧UIは複数操作できるのでstat足さないと拾えない
                     {
                         GUI_TownB_TroopsList gTTL = mcc.getContents<GUI_TownB_TroopsList>();
-                        Share.TroopsData[] tdList = ((gTTL != null) ? gTTL.beyondTroopsList : null);
+                        Share.TroopsData[] tdList = ((gTTL != null) ? gTTL._troops : null);
                         if (tdList != null && tdList.Length > 0)
                         {
                             // TOP の場合は表示中のひとつめにHitするかで判断したい
@@ -3762,7 +3762,7 @@ public class CityMain : MonoBehaviour
                                 stateIndex = param.TargetValue;
                             }
                             kgRingScrollView gRsV = ((gTTL != null) ? gTTL.GetComponentInChildren<kgRingScrollView>() : null);
-                            BoxCollider col = ((gRsV != null) ? gRsV.mDragCollider : null);
+                            BoxCollider col = ((gRsV != null) ? gRsV.Camouflage : null);
                             // A disabled drag collider means the list is not ready for input.
                             if (col == null || !col.enabled) return false;
                             if (col.Raycast(ray, out mHit, Mathf.Infinity))
@@ -3792,7 +3792,7 @@ public class CityMain : MonoBehaviour
                                     else
                                     {
                                         // それ以外の場合は指定UIDで判定
-                                        if (stateIndex != 0 && t_data.troopsID != stateIndex) return false;
+                                        if (stateIndex != 0 && t_data.UID != stateIndex) return false;
                                     }
                                     ShareAction.Instance.GameAction(Share.ACTION.SELECT, null);
                                     gTTL.selectTroops(t_data, findTroops);
@@ -3812,7 +3812,7 @@ public class CityMain : MonoBehaviour
                         if (li != null && li.Length > 0)
                         {
                             kgRingScrollView gRsV = ((gGTILs != null) ? gGTILs.GetComponentInChildren<kgRingScrollView>() : null);
-                            BoxCollider col = ((gRsV != null) ? gRsV.mDragCollider : null);
+                            BoxCollider col = ((gRsV != null) ? gRsV.Camouflage : null);
                             if (col == null || !col.enabled) return false;
                             if (col.Raycast(ray, out mHit, Mathf.Infinity))
                             {

@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// ムゲンナイツ記憶領域
 /// </summary>
-public class CommonData : ScriptableObject
+public partial class CommonData : ScriptableObject
 {
     /// <summary>
     /// デフォルト匿名ユーザー名（＊＊＊＊＊）

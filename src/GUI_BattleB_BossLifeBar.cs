@@ -2,6 +2,9 @@ using UnityEngine;
 
 public class GUI_BattleB_BossLifeBar : MonoBehaviour
 {
+	/// <summary>撃破バーを表示するか(GUI_BattleB_Properties.isVisibleBreakGage).</summary>
+	public bool isVisibleBreakLife;
+
 	[SerializeField]
 	public Transform cacheTransform;
 

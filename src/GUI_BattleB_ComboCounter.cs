@@ -2,6 +2,9 @@ using UnityEngine;
 
 public class GUI_BattleB_ComboCounter : MonoBehaviour
 {
+	/// <summary>コンボパーセント(GUI_BattleB_Properties.comboPercent).</summary>
+	public float comboPercent;
+
 	[SerializeField]
 	private UILabel m_count;
 

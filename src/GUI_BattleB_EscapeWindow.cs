@@ -20,11 +20,11 @@ public class GUI_BattleB_EscapeWindow : GUI_BattleB_BaseWindow
 		base.OnEnable();
 		// The message is chosen on every enable. PvP modes are checked first, then raid B modes or
 		// the tutorial, and all other stages get the third text.
-		if (parent.CurrentMode == GUI_BattleB_Properties.LAYOUT_MODE.PvP_READY || parent.CurrentMode == GUI_BattleB_Properties.LAYOUT_MODE.PvP_BATTLE || parent.CurrentMode == GUI_BattleB_Properties.LAYOUT_MODE.PvP_SCOUT)
+		if (battleProperties.CurrentMode == GUI_BattleB_Properties.LAYOUT_MODE.PvP_READY || battleProperties.CurrentMode == GUI_BattleB_Properties.LAYOUT_MODE.PvP_BATTLE || battleProperties.CurrentMode == GUI_BattleB_Properties.LAYOUT_MODE.PvP_SCOUT)
 		{
 			label.text = "[504020]あきらめて退却すると\n[FF0000]敗北してしまいます。[-]\n本当によろしいですか？[-]";
 		}
-		else if (parent.CurrentMode == GUI_BattleB_Properties.LAYOUT_MODE.RAID_B_READY || parent.CurrentMode == GUI_BattleB_Properties.LAYOUT_MODE.RAID_B_BATTLE || parent.isTutorial)
+		else if (battleProperties.CurrentMode == GUI_BattleB_Properties.LAYOUT_MODE.RAID_B_READY || battleProperties.CurrentMode == GUI_BattleB_Properties.LAYOUT_MODE.RAID_B_BATTLE || battleProperties.isTutorial)
 		{
 			label.text = "[504020]あきらめて退却すると\n[FF0000]バトル結果は記録されません。[-]\n本当によろしいですか？[-]";
 		}
@@ -37,15 +37,15 @@ public class GUI_BattleB_EscapeWindow : GUI_BattleB_BaseWindow
 	public void OnClickYesButton()
 	{
 		ShareAction.Instance.GameAction(Share.ACTION.TAP);
-		parent.isBackKeyActive = false;
-		EventDelegate.Execute(parent.onClickEscapeYesEvent);
+		battleProperties.isBackKeyActive = false;
+		EventDelegate.Execute(battleProperties.onClickEscapeYesEvent);
 	}
 
 	public void OnClickNoButton()
 	{
 		ShareAction.Instance.GameAction(Share.ACTION.TAP);
-		parent.isBackKeyActive = false;
+		battleProperties.isBackKeyActive = false;
 		// No does not re-enable the back key directly; it only reserves reactivation.
-		parent.isActivateBackKeyActionReserved = true;
+		battleProperties.isActivateBackKeyActionReserved = true;
 	}
 }

@@ -15,13 +15,13 @@ public class GUI_BattleB_GiveupWindow : GUI_BattleB_BaseWindow
 
 	public void OnClickYesButton()
 	{
-		parent.isBackKeyActive = false;
-		EventDelegate.Execute(parent.onClickGiveupYesEvent);
+		battleProperties.isBackKeyActive = false;
+		EventDelegate.Execute(battleProperties.onClickGiveupYesEvent);
 	}
 
 	public void OnClickNoButton()
 	{
-		parent.isBackKeyActive = false;
-		parent.isActivateBackKeyActionReserved = true;
+		battleProperties.isBackKeyActive = false;
+		battleProperties.isActivateBackKeyActionReserved = true;
 	}
 }

@@ -137,4 +137,6 @@ public partial class GUI_BattleB_UnitSlot
 	/// <summary>登場演出の進み具合(0〜1)と、登場し終わったか.</summary>
 	public float appeared;
 	public bool isAppeared;
+	/// <summary>部隊が設定されているか(空きスロットでない).</summary>
+	public bool isSetup;
 }

@@ -58,20 +58,20 @@ public class GUI_BattleB_PauseWindow : GUI_BattleB_BaseWindow
 		ShareAction.Instance.GameAction(Share.ACTION.TAP);
 		// The reservation is cleared before the back key is activated, so the escape window's back
 		// key is handled at once.
-		parent.isActivateBackKeyActionReserved = false;
-		parent.isBackKeyActive = true;
+		battleProperties.isActivateBackKeyActionReserved = false;
+		battleProperties.isBackKeyActive = true;
 	}
 
 	public void OnClickResumeButton()
 	{
 		ShareAction.Instance.GameAction(Share.ACTION.TAP);
-		EventDelegate.Execute(parent.onClickResumeEvent);
+		EventDelegate.Execute(battleProperties.onClickResumeEvent);
 	}
 
 	public void OnClickSkillCheckButton()
 	{
 		ShareAction.Instance.GameAction(Share.ACTION.TAP);
-		parent.isActivateBackKeyActionReserved = false;
+		battleProperties.isActivateBackKeyActionReserved = false;
 		// The reservation is cleared, and the callback reactivates this window when the SP info
 		// window calls it.
 		SingletonMonoBehaviour<GUI_BattleB_Properties>.Instance.spInfoWindow.Show(delegate

@@ -7,6 +7,14 @@ using UnityEngine;
 /// </summary>
 public class GUI_BattleB_PopulationGauge : MonoBehaviour
 {
+	/// <summary>GUI_BattleB_Propertiesが持たせる値: 最大部隊数, バトル総時間, エストックと連続Box戦のフラグ, カウンターストック数, エストック率.</summary>
+	public long maxCountValue;
+	public float battleTotalTime;
+	public bool isStockEstoc;
+	public bool isContinueBox;
+	public long stockCounter;
+	public float cutEstocRate;
+
 	public UISprite sortieUnitImage;
 
 	[SerializeField]

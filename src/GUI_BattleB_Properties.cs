@@ -434,7 +434,7 @@ public partial class GUI_BattleB_Properties : SingletonMonoBehaviour<GUI_BattleB
 		cachedIllustTextures = new List<Texture2D>();
 		// Keeps the jewel label current whenever player data changes. The initial call below fills
 		// it before the first change event.
-		SharePlayerDB.instance.PlayerUpdateEvt += updatePlayerInfoUI;
+		SharePlayerDB.Instance.PlayerUpdateEvt += updatePlayerInfoUI;
 		updatePlayerInfoUI();
 	}
 
@@ -479,7 +479,7 @@ public partial class GUI_BattleB_Properties : SingletonMonoBehaviour<GUI_BattleB
 	/// </summary>
 	void updatePlayerInfoUI()
 	{
-		playerData = SharePlayerDB.instance.GetPlayerData();
+		playerData = SharePlayerDB.Instance.GetPlayerData();
 		// The format groups thousands, e.g. 1234567 shows "1,234,567" and 0 shows "0".
 		prefabSetting.playerJewelLabel.text = string.Format("{0:#,###0}", playerData.jewel);
 	}
@@ -696,7 +696,7 @@ public partial class GUI_BattleB_Properties : SingletonMonoBehaviour<GUI_BattleB
             GUI_UISpriteExtension.setTroopsIcon(widgets.populationGauge.sortieUnitImage, troopsSlots[value].troopsData.graphicID);
 			// The flag is only ever set to true here. Earlier slots are not cleared when another
 			// index is chosen.
-			troopsSlots[value].isBattleStart = true;
+			troopsSlots[value].SetBattleStart();
 			EventDelegate.Execute(onSelectUnitSlot);
 		}
 	}
@@ -710,11 +710,11 @@ public partial class GUI_BattleB_Properties : SingletonMonoBehaviour<GUI_BattleB
 	{
 		get
 		{
-			return	widgets.bossLifeBar.lifeValue;
+			return	widgets.bossLifeBar.lifePercentage;
 		}
 		set
 		{
-			widgets.bossLifeBar.lifeValue = value;
+			widgets.bossLifeBar.lifePercentage = value;
 		}
 	}
 
@@ -725,11 +725,11 @@ public partial class GUI_BattleB_Properties : SingletonMonoBehaviour<GUI_BattleB
 	{
 		get
 		{
-			return widgets.bossLifeBar.bossType;
+			return widgets.bossLifeBar.gaugeType;
 		}
 		set
 		{
-			widgets.bossLifeBar.bossType = value;
+			widgets.bossLifeBar.gaugeType = value;
 		}
 	}
 
@@ -756,13 +756,13 @@ public partial class GUI_BattleB_Properties : SingletonMonoBehaviour<GUI_BattleB
 	{
 		get
 		{
-			return widgets.bossLifeBar.bossElement;
+			return widgets.bossLifeBar.elementType;
 		}
 		set
 		{
-			widgets.bossLifeBar.bossElement = value;
+			widgets.bossLifeBar.elementType = value;
 
-			widgets.raidBossInfo.bossElement = value;
+			widgets.raidBossInfo.element = value;
 		}
 	}
 
@@ -859,11 +859,11 @@ public partial class GUI_BattleB_Properties : SingletonMonoBehaviour<GUI_BattleB
 	{
 		get
 		{
-			return widgets.comboCounter.count;
+			return widgets.comboCounter.comboCount;
 		}
 		set
 		{
-			widgets.comboCounter.count = value;
+			widgets.comboCounter.comboCount = value;
 		}
 	}
 
@@ -919,11 +919,11 @@ public partial class GUI_BattleB_Properties : SingletonMonoBehaviour<GUI_BattleB
 	{
 		get
 		{
-			return widgets.populationGauge.spValue;
+			return widgets.populationGauge.SPRate;
 		}
 		set
 		{
-			widgets.populationGauge.spValue = value;
+			widgets.populationGauge.SPRate = value;
 		}
 	}
 
@@ -949,11 +949,11 @@ public partial class GUI_BattleB_Properties : SingletonMonoBehaviour<GUI_BattleB
 	{
 		get
 		{
-			return widgets.populationGauge.sortieMode;
+			return widgets.populationGauge.mode;
 		}
 		set
 		{
-			widgets.populationGauge.sortieMode = value;
+			widgets.populationGauge.mode = value;
 		}
 	}
 
@@ -1223,8 +1223,8 @@ public partial class GUI_BattleB_Properties : SingletonMonoBehaviour<GUI_BattleB
 			// The copied material replaces the atlas material itself. Every sprite drawn from this
 			// atlas shows the new textures, and each call creates one more material copy.
 			icon.atlas.spriteMaterial = UnityEngine.Object.Instantiate(icon.atlas.spriteMaterial) as Material;
-			icon.material.SetTexture("_MainTex", troopsImageTexture.imageTex);
-			icon.material.SetTexture("_AlphaTex", troopsImageTexture.alphaTex);
+			icon.material.SetTexture("_MainTex", troopsImageTexture.mainTexture);
+			icon.material.SetTexture("_AlphaTex", troopsImageTexture.alphaTexture);
 		}
 
 		// スキル属性
@@ -1421,8 +1421,8 @@ public partial class GUI_BattleB_Properties : SingletonMonoBehaviour<GUI_BattleB
 		tra.localScale = Vector3.one * scale;
 
 		GUI_BattleB_DamagePop damagePop = instance.GetComponent<GUI_BattleB_DamagePop>();
-		damagePop.worldPosition = worldPos;
-		damagePop.damage = damage;
+		damagePop.emitPosition = worldPos;
+		damagePop.damageValue = damage;
 		damagePop.label.color = color;
 		damageEffError.Add(damagePop);
 
@@ -1443,10 +1443,10 @@ public partial class GUI_BattleB_Properties : SingletonMonoBehaviour<GUI_BattleB
 			{
 				// Same mapping as GetScreenPosition, so pops track their world point while the
 				// camera moves.
-				Vector3 viewPosition = UnityEngine.Camera.main.WorldToScreenPoint(damagePop.worldPosition);
+				Vector3 viewPosition = UnityEngine.Camera.main.WorldToScreenPoint(damagePop.emitPosition);
 				viewPosition.x *= guiResizeScale;
 				viewPosition.y *= guiResizeScale;
-				damagePop.cacheTransform.localPosition = viewPosition;
+				damagePop.trans.localPosition = viewPosition;
 			}
 			else
 			{
@@ -1469,9 +1469,9 @@ public partial class GUI_BattleB_Properties : SingletonMonoBehaviour<GUI_BattleB
 		if (color == Color.clear) color = Color.white;
 		GameObject instance = prefabSetting.hpGaugePool.GetInstance(true);
 		GUI_BattleB_HPGauge gauge = instance.GetComponent<GUI_BattleB_HPGauge>();
-		gauge.sprites.spriteName = GUI_SpriteName.instance.GetElementType(element);
+		gauge.elementTypeSprite.spriteName = GUI_SpriteName.instance.GetElementType(element);
 		gauge.color = color;
-		gauge.lifePercent = lifePercent;
+		gauge.targetHPPara = lifePercent;
 		gauge.worldPosition = worldPos;
 		gauge.SetTroopsIcon(troopsData);
 		return gauge;
@@ -1489,9 +1489,9 @@ public partial class GUI_BattleB_Properties : SingletonMonoBehaviour<GUI_BattleB
 		GameObject instance = prefabSetting.hpGaugePool.GetInstance(true);
 		GUI_BattleB_HPGauge gauge = instance.GetComponent<GUI_BattleB_HPGauge>();
 		// The king gauge always uses the crown sprite, whatever the element.
-		gauge.sprites.spriteName = "Crown_01";
+		gauge.elementTypeSprite.spriteName = "Crown_01";
 		gauge.color = color;
-		gauge.lifePercent = lifePercent;
+		gauge.targetHPPara = lifePercent;
 		gauge.worldPosition = worldPos;
 		return gauge;
 	}
@@ -1530,7 +1530,7 @@ public partial class GUI_BattleB_Properties : SingletonMonoBehaviour<GUI_BattleB
 		var instance = prefabSetting.bulletIconPool.GetInstance(true);
 		instance.transform.localScale = Vector3.one;
 		var bulletIcon = instance.GetComponent<GUI_BattleB_BulletIcon>();
-		bulletIcon.bulletNum = num;
+		bulletIcon.bulletCount = num;
 		bulletIcon.positionOffcet = _offset;
 		return bulletIcon;
 	}
@@ -1597,8 +1597,8 @@ public partial class GUI_BattleB_Properties : SingletonMonoBehaviour<GUI_BattleB
 	{
 		var instance = prefabSetting.scoutParamViewPool.GetInstance(true);
 		GUI_BattleB_ScoutParamView scoutParamView = instance.GetComponent<GUI_BattleB_ScoutParamView>();
-		scoutParamView.rarity = _rarity;
-		scoutParamView.level = _level;
+		scoutParamView.Rarity = _rarity;
+		scoutParamView.Level = _level;
 		scoutParamView.worldPosition = _worldPos;
 		return scoutParamView;
 	}
@@ -1645,8 +1645,8 @@ public partial class GUI_BattleB_Properties : SingletonMonoBehaviour<GUI_BattleB
 
 	public int battleStartContDownNumber
 	{
-		get { return widgets.battleStartCountDown.num; }
-		set { widgets.battleStartCountDown.num = value; }
+		get { return widgets.battleStartCountDown.count; }
+		set { widgets.battleStartCountDown.count = value; }
 	}
 
 	public bool isVisibleScoutToSwipeInfo
@@ -2076,7 +2076,7 @@ public partial class GUI_BattleB_Properties : SingletonMonoBehaviour<GUI_BattleB
 	#region RegisterdFriend
 	public void ShowRegisterFriendWindow(HelperTroopsData troopsData, int abilityReleasesNum)
 	{
-		prefabSetting.registerFriendWindow.type = GUI_BattleB_RegisterFriendWindow.FRIEDN_POINT_WINDOW_TYPE.REGISTER;
+		prefabSetting.registerFriendWindow.eFriendPointWindowType = GUI_BattleB_RegisterFriendWindow.FRIEDN_POINT_WINDOW_TYPE.REGISTER;
 		prefabSetting.registerFriendWindow.Show(troopsData, abilityReleasesNum);
 	}
 
@@ -2087,7 +2087,7 @@ public partial class GUI_BattleB_Properties : SingletonMonoBehaviour<GUI_BattleB
 
 	public void ShowRegisteredFriendWindow(HelperTroopsData troopsData, int abilityReleasesNum)
 	{
-		prefabSetting.registerFriendWindow.type = GUI_BattleB_RegisterFriendWindow.FRIEDN_POINT_WINDOW_TYPE.REGISTERED;
+		prefabSetting.registerFriendWindow.eFriendPointWindowType = GUI_BattleB_RegisterFriendWindow.FRIEDN_POINT_WINDOW_TYPE.REGISTERED;
 		prefabSetting.registerFriendWindow.Show(troopsData, abilityReleasesNum);
 	}
 
@@ -2215,8 +2215,8 @@ public partial class GUI_BattleB_Properties : SingletonMonoBehaviour<GUI_BattleB
 	{
 		var obj = prefabSetting.previewUnitSlotPool.GetInstance(true);
 		var info = obj.GetComponent<GUI_BattleB_PreviewProtectionInfo>();
-		info.troopsData = _troopsData;
-		info.divNum = _divNum;
+		info.SetData = _troopsData;
+		info.SetCT = _divNum;
 		info.worldPosition = _worldPos;
 		return info;
 	}
@@ -2231,8 +2231,8 @@ public partial class GUI_BattleB_Properties : SingletonMonoBehaviour<GUI_BattleB
 	{
 		var obj = prefabSetting.previewWallInfoPool.GetInstance(true);
 		var info = obj.GetComponent<GUI_BattleB_PreviewWallInfo>();
-		info.troopsDataList = _troopsDataList;
-		info.activeTroopsDataList = _activeTroopsDataList;
+		info.SetDefenceData = _troopsDataList;
+		info.SetAttackData = _activeTroopsDataList;
 		info.worldPosition = _worldPos;
 		return info;
 	}
@@ -2472,9 +2472,9 @@ public partial class GUI_BattleB_Properties : SingletonMonoBehaviour<GUI_BattleB
 	public BreakGauge ShowBreakGauge(float _sp, float _obsParam, ATTACK_ICON_TYPE[] _nextTypeList, Vector3 _worldPos, Action _breakChanceCb = null)
 	{
 		var breakGauge = widgets.breakGauge;
-		breakGauge.sp = _sp;
-		breakGauge.obsParam = _obsParam;
-		breakGauge.nextAttackTypes = _nextTypeList;
+		breakGauge.blendNum = _sp;
+		breakGauge.successRate = _obsParam;
+		breakGauge.attackTypes = _nextTypeList;
 
 		breakGauge.ShowText();
 		breakGauge.gameObject.SetActive(true);

@@ -15,6 +15,11 @@ public class GUI_TownB_AlertBasic : GUI_TownB_AlertContentBase
 	
 	event Action		onOk;
 	bool				onOkCloseDisable = false;	// trueの場合、closeしない
+	bool				isCheck;		// the check button's state (showPartyCostOver clears it)
+	bool				isDebugCheck;
+	public bool		mIsShowGold;	// flags the callers set before show(); nothing else reads them
+	public bool		_mSe;
+	public bool		_mBlockCancel;
 
 	//----------------------------------------------------------------
 	public UIButton	OkButton

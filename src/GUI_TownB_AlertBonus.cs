@@ -81,7 +81,7 @@ public class GUI_TownB_AlertBonus : GUI_TownB_AlertContentBase
         // Each show replaces any earlier callback without calling it.
         this.OnCloseButton = onClose;
         goldObj.gameObject.SetActive(true);
-        goldIcon.spriteName = GUI_SpriteName.Asset.GetGoldIcon();
+        goldIcon.spriteName = GUI_SpriteName.Instance.GetGoldIcon();
         goldIcon.MakePixelPerfect();
         // "#,###0" groups thousands and still prints zero: 12345 gives "×12,345" and 0 gives "×0".
         goldNumber.text = string.Format("×{0:#,###0}", num);
@@ -99,7 +99,7 @@ public class GUI_TownB_AlertBonus : GUI_TownB_AlertContentBase
     {
         this.OnCloseButton = onClose;
         goldObj.gameObject.SetActive(true);
-        goldIcon.spriteName = GUI_SpriteName.Asset.GetJewelIcon();
+        goldIcon.spriteName = GUI_SpriteName.Instance.GetJewelIcon();
         goldIcon.MakePixelPerfect();
         goldNumber.text = string.Format("×{0:#,###0}", num);
         goldLabel.text = string.Format("{0}聖霊石{1}{2:#,###0}[-]個を獲得しました。[-]", LINE_COLOR, COUNT_COLOR, num);

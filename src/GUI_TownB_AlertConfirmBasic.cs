@@ -37,7 +37,7 @@ public class GUI_TownB_AlertConfirmBasic : GUI_TownB_AlertContentBase
         set 
         {
             rightButtonColor = value;
-            btnRight.normalSprite = GUI_SpriteName.Asset.GetButtonIcon(GUIEnum.ButtonSize.M, rightButtonColor);
+            btnRight.normalSprite = GUI_SpriteName.Instance.GetButtonIcon(GUIEnum.ButtonSize.M, rightButtonColor);
         }
     }
 
@@ -48,7 +48,7 @@ public class GUI_TownB_AlertConfirmBasic : GUI_TownB_AlertContentBase
         set 
         {
             leftButtonColor = value;
-            btnLeft.normalSprite = GUI_SpriteName.Asset.GetButtonIcon(GUIEnum.ButtonSize.M, leftButtonColor);
+            btnLeft.normalSprite = GUI_SpriteName.Instance.GetButtonIcon(GUIEnum.ButtonSize.M, leftButtonColor);
         }
     }
 

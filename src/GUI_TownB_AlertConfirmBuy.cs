@@ -132,7 +132,7 @@ public class GUI_TownB_AlertConfirmBuy : GUI_TownB_AlertContentBase
         // Stamina replaces the item count with the amount for data.iNum and drops the unit, e.g.
         // "%" would otherwise follow a number that already carries its own meaning.
         if (type == SHOP_TYPE.STAMINA) {
-            itemNum = ShareShop.Instance.GetStaminaNumByRate(data.iNum).ToString("#,###0");
+            itemNum = ShareShop.Instance.GetStaminaNumByRate(data.num).ToString("#,###0");
             unit = string.Empty;
         }
 
@@ -180,7 +180,7 @@ public class GUI_TownB_AlertConfirmBuy : GUI_TownB_AlertContentBase
         //? 拡張に必要な聖霊石数
         strBuilder.AppendLine( getRequireJwewlMsg( data.Cost ) );
         //? メッセージ
-        strBuilder.AppendFormat( "{0}の所持枠を{1}{2}[-]個拡張しますか？", getWord( data ), colorJeweWord, data.getNum );
+        strBuilder.AppendFormat( "{0}の所持枠を{1}{2}[-]個拡張しますか？", getWord( data ), colorJeweWord, data.num );
         strBuilder.Append("[-]");
         
 
@@ -399,7 +399,7 @@ public class GUI_TownB_AlertConfirmBuy : GUI_TownB_AlertContentBase
 
         var iData        = ShareItemDB.Instance.GetStaminaTicketStore( );
         // Tickets are used whenever at least one is owned; stones only when none are left.
-        var paychargeMode  = ( 0 == iData.ownNum ) ? BUY_TYPE.JEWEL : BUY_TYPE.TICKET;
+        var paychargeMode  = ( 0 == iData.num ) ? BUY_TYPE.JEWEL : BUY_TYPE.TICKET;
 
         //? コストチケットのアイテム
         var itemInfo = default( TicketInformation );
@@ -439,9 +439,9 @@ public class GUI_TownB_AlertConfirmBuy : GUI_TownB_AlertContentBase
         // Runs after the Yes handler has already hidden the window and called reset.
         HidedCallback = () => {
             // Set before the request and cleared in its reply, on both success and error.
-            GUI_ServerCommunicate.Instance.NotAllResetCommunicate = true;
+            GUI_ServerCommunicate.Instance.show = true;
             ShareShop.Instance.BuyStaminaMaxAsync(paychargeMode, delegate (SERVER_SHOP_CODE shopCode, SERVER_CODE serverCode) {
-                GUI_ServerCommunicate.Instance.NotAllResetCommunicate = false;
+                GUI_ServerCommunicate.Instance.show = false;
 
                 // Reset runs again here, so the window returns to its defaults before either the
                 // error path or success path continues.
@@ -501,9 +501,9 @@ public class GUI_TownB_AlertConfirmBuy : GUI_TownB_AlertContentBase
                 // message.
                 var itemSD = new ShopItemData("0", string.Empty, 3, 0, item.ItemNo, 1);
                 itemSD.costSatus = BUY_TYPE.TICKET;
-                GUI_ServerCommunicate.Instance.NotAllResetCommunicate = true;
+                GUI_ServerCommunicate.Instance.show = true;
                 ShareShop.Instance.BuyVsMedalAsync(itemSD, delegate (SERVER_SHOP_CODE shopCode, SERVER_CODE serverCode) {
-                    GUI_ServerCommunicate.Instance.NotAllResetCommunicate = false;
+                    GUI_ServerCommunicate.Instance.show = false;
                     // ショップ通信中にエラー発生
                     if (shopCode != SERVER_SHOP_CODE.SUCCESS || serverCode != SERVER_CODE.SUCCESS) {
                         GUI_TownB_AlertBasic alert = GUI_TownB_AlertWindowEx.Instance.realContents.alertBasicC;
@@ -630,7 +630,7 @@ public class GUI_TownB_AlertConfirmBuy : GUI_TownB_AlertContentBase
         var iData = ShareItemDB.Instance.GetTicketStoreByTicketNo( itemInfo.ItemNo );
 
         return string.Format( "{0}{1}を{2}{3}[-]枚所持しています。[-]", 
-            this.colorWord, itemInfo.Name, this.colorJeweWord, iData.ownNum
+            this.colorWord, itemInfo.Name, this.colorJeweWord, iData.num
         );
     }
 

@@ -71,7 +71,7 @@ public class GUI_TownB_AlertConfirmGacha : GUI_TownB_AlertContentBase
         height    = ConfirmHeight;
 
         ok_button.gameObject.SetActive( false );
-        if( GACHA_CONSUME_PT_TYPE.JEWEL == data.consumePtType )
+        if( GACHA_CONSUME_PT_TYPE.JEWEL == data.consumePointType )
         {
             
             messageBuilder.AppendFormat ( "１回：{0}聖霊石 {1:#,###0}個[-]",  colorGemWord, cost );
@@ -98,7 +98,7 @@ public class GUI_TownB_AlertConfirmGacha : GUI_TownB_AlertContentBase
             }
 
         }
-        else if( GACHA_CONSUME_PT_TYPE.FRIEND == data.consumePtType )
+        else if( GACHA_CONSUME_PT_TYPE.FRIEND_POINT == data.consumePointType )
         {
             messageBuilder.AppendFormat ( "１回：{0}フレンドポイント {1:#,###0}[-]", colorGemWord, cost );
             lackMsgBuilder.AppendFormat( "{0}所持フレンドポイント {1}{2:#,###0}[-]\n", colorWord, colorGemWord, plData.FriendPoint );
@@ -121,12 +121,12 @@ public class GUI_TownB_AlertConfirmGacha : GUI_TownB_AlertContentBase
         }
         else
         {
-            var item = ShareItemDB  .Instance.GetTicketInfoByGachaNo( data.TicketNo );
-            var iData  = ShareItemDB.Instance.GetTicketStoreByGachaNo(data.TicketNo);
+            var item = ShareItemDB  .Instance.GetTicketInfoByGachaNo( data.ticketNum );
+            var iData  = ShareItemDB.Instance.GetTicketStoreByGachaNo(data.ticketNum);
             messageBuilder.AppendFormat ( "１回：{0}{1} {2:#,###0}枚[-]", colorGemWord, item.Name, cost );
-            lackMsgBuilder.AppendFormat( "{0}所持{1} {2}{3:#,###0}[-]枚\n", colorWord, item.Name, colorGemWord, iData.ownNum);
+            lackMsgBuilder.AppendFormat( "{0}所持{1} {2}{3:#,###0}[-]枚\n", colorWord, item.Name, colorGemWord, iData.num);
 
-            if( cost <= iData.ownNum )
+            if( cost <= iData.num )
             {
                 yesButton    .gameObject.SetActive(true);
                 noButtonLabel.              text = "いいえ";

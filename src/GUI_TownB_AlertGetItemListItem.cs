@@ -238,12 +238,12 @@ public class GUI_TownB_AlertGetItemListItem : MonoBehaviour {
     private void setCrystal( GuardianInformation guardianInfo, int level ) {
         troops.hide();
         sprIcon.gameObject.SetActive( true );
-        sprIcon.spriteName = GUI_SpriteName.Instance.GetCrystalIcon( guardianInfo.iconGraphicID );
+        sprIcon.spriteName = GUI_SpriteName.Instance.GetCrystalIcon( guardianInfo.GuardianID );
         lbLevel.gameObject.SetActive( true );
         // A level of 5 gives "Lv5".
         lbLevel.text = "Lv" + level;
 
-        setRarity( guardianInfo.unitRarity );
+        setRarity( guardianInfo.Rarity );
     }
 
     /// <summary>

@@ -83,7 +83,7 @@ public class GUI_TownB_AlertGetItems : GUI_TownB_AlertContentBase {
         show();
 
         // スクロールビュー
-        this.ringScrollView.count = this.itemMaterials.Length;
+        this.ringScrollView.ItemCount = this.itemMaterials.Length;
 
         var start = 0;
         UIWidget[] widgets;

@@ -43,7 +43,7 @@ public class GUI_TownB_AlertGuardianDataOver : GUI_TownB_AlertContentBase {
     void OnEnable() {
         // Re-evaluated each time the window is enabled, so the shop button reflects the current
         // guardian count.
-        this.shopButton.isEnable = !this.isLimitTroopsFrame();
+        this.shopButton.isEnabled = !this.isLimitTroopsFrame();
     }
 
     public override void closing() {
@@ -83,7 +83,7 @@ public class GUI_TownB_AlertGuardianDataOver : GUI_TownB_AlertContentBase {
             = SharePlayerDB.Instance.GetPlayerData();
         // True once the count reaches the maximum. For example, max 100 and have 100 gives true,
         // which disables the shop button.
-        return ShareDefenseDB.Instance.maxHaveNum <= playerData.haveGuardianNum;
+        return ShareDefenseDB.Instance.StoreNumMax <= playerData.haveGuardianNum;
     }
 
     private void willHide()

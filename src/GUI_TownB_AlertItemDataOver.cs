@@ -43,7 +43,7 @@ public class GUI_TownB_AlertItemDataOver : GUI_TownB_AlertContentBase {
     void OnEnable() {
         // Re-evaluated each time the window is enabled, so the shop button reflects the current
         // item count.
-        this.shopButton.isEnable = !this.isLimitTroopsFrame();
+        this.shopButton.isEnabled = !this.isLimitTroopsFrame();
     }
 
     public override void closing() {

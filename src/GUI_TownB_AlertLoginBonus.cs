@@ -81,14 +81,14 @@ public class GUI_TownB_AlertLoginBonus : GUI_TownB_AlertContentBase {
                 itemValue = i + 1;
             }
 
-            item.setItem( bonusInfo.bonusItemInfo[ i ], itemValue, isPast, isCurrent );
+            item.setItem( bonusInfo.Items[ i ], itemValue, isPast, isCurrent );
             if( isCurrent ) {
                 // The effect is switched back on only after today's item finishes its tween.
                 item.tweenCompleteEvtAtOnce += () => {
                     Gui.Root.Instance.configurationCommand.isEnableEvolutionEffect = true;
                 };
 
-                this.lbBonusLabel.text = this.GetBonusLabel( bonusInfo.bonusItemInfo[ i ] );
+                this.lbBonusLabel.text = this.GetBonusLabel( bonusInfo.Items[ i ] );
             }
         }
 

@@ -125,10 +125,10 @@ public class GUI_TownB_AlertTroopsDataOver : GUI_TownB_AlertContentBase
 	/// <returns><c>true</c> if this instance is limit troops frame; otherwise, <c>false</c>.</returns>
 	private bool isLimitTroopsFrame()
 	{
-		var playerData = SharePlayerDB.instance.GetPlayerData();
+		var playerData = SharePlayerDB.Instance.GetPlayerData();
 		// True once the capacity reaches or passes maxTroopsFrame; OnEnable then disables the
 		// expansion button. Example: a max of 300 with a capacity of 300 disables it.
-		return ShareTroopsDB.instance.maxTroopsFrame <= playerData.troops_capacity;
+		return ShareTroopsDB.instance.maxTroopsFrame <= playerData.MaxTroopsStoreNum;
 	}
 
 	/// <summary>

@@ -62,7 +62,7 @@ public class GUI_TownB_AreaSelection : MonoBehaviour
 	public	void setBaseDepth(int depth)
 	{
 		// Keeps the ring's spring panel one level above the depth it is given.
-		m_RingScrollView.Config._BaseSpringPanelDepth	= depth + 1;
+		m_RingScrollView.Panel.depth	= depth + 1;
 	}
 	#endregion
 	

@@ -375,7 +375,7 @@ public class GUI_TownB_ConfirmTroopsCombine : GUI_TownB_Contents
 	{
 		// The loading UI stays up until the callback runs, and it is cleared before any result is
 		// handled.
-		GUI_ServerCommunicate.singleton.onAPILoadingUI = true;
+		GUI_ServerCommunicate.singleton.show = true;
 		ShareCombine.Instance.PowerUpAsync(_mainTroopsData, (mainTroopsDataArray, successRank, playerLv, troopsLevelUpDataArray, playerLvExp, barracksServerCode, serverCode) => {
 			GUI_ServerCommunicate.singleton.onAPILoadingUI = false;
 			// A failure from either the barracks code or the general server code stops the flow.

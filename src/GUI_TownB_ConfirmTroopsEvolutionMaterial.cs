@@ -139,7 +139,7 @@ public class GUI_TownB_ConfirmTroopsEvolutionMaterial : GUI_TownB_Contents
             v.setItemMaterial(im, haveNums[im.no]);    // 数だけビューの更新
 
             int newValue = instantiateHaveNums[im.no];  // Dictionaryから現在の数を取得
-            v.isMineItem = (0 < newValue);  // 数が0を超えているか let:所持してます
+            v.isUsing = (0 < newValue);  // 数が0を超えているか let:所持してます
 
             newValue--;     // 数を減らす
             instantiateHaveNums[im.no] = newValue;   // Dictionaryに格納
@@ -298,7 +298,7 @@ public class GUI_TownB_ConfirmTroopsEvolutionMaterial : GUI_TownB_Contents
     void evolution()
     {
         // 通信開始
-        GUI_ServerCommunicate.Instance.connectioning = true;
+        GUI_ServerCommunicate.Instance.show = true;
 
         // 武将進化
         ShareCombine.Instance.EvolutionAsync(

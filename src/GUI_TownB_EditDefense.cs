@@ -157,7 +157,7 @@ public class GUI_TownB_EditDefense : GUI_TownB_Contents
 		this._showIndex = index_;
 		this.controller.Open< GUI_TownB_EditDefense >();
 		// Cleared on open so that only edits made in this session mark the DB for refresh.
-		ShareDefenseDB.instance.needsRefresh = false;
+		ShareDefenseDB.Instance.IsUpdate = false;
 	}
 
 	//--------------------------------------
@@ -253,15 +253,15 @@ public class GUI_TownB_EditDefense : GUI_TownB_Contents
 	{
 		// The server-wait animation is off during the save and turned back on in the callback on
 		// both success and failure.
-		GUI_ServerCommunicate.instance.isDisableCommunicationWaitAnim = true;
-		ShareDefenseDB.instance.ApplyDefenseAsync (delegate(SERVER_DEFENSE_CODE retCode, SERVER_CODE retCommunCode) {
-			GUI_ServerCommunicate.instance.isDisableCommunicationWaitAnim = false;
+		GUI_ServerCommunicate.instance.show = true;
+		ShareDefenseDB.Instance.ApplyDefenseAsync (delegate(SERVER_DEFENSE_CODE retCode, SERVER_CODE retCommunCode) {
+			GUI_ServerCommunicate.instance.show = false;
 			// Closing goes ahead only when both the defense code and the communication code are
 			// NONE; otherwise an error shows and close is refused.
 			if(SERVER_DEFENSE_CODE.NONE == retCode && SERVER_CODE.NONE == retCommunCode){
 				callback(true);
 			}else{
-				GUI_TownB_AlertBasic alert = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.instance.detailAlert.alert;
+				GUI_TownB_AlertBasic alert = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertBasicC;
 				alert.showServerCommonError((int)retCode, retCommunCode);
 				callback(false);
 			}
@@ -282,7 +282,7 @@ public class GUI_TownB_EditDefense : GUI_TownB_Contents
 		GUI_TownB_WallMiniMapView	view = this._minimapViews[ this.wallIndex ];
 
 		int	index = this.property.showTroopsIndex;
-		DefenseInformation	defenseInfo = ShareDefenseDB.instance.GetDefenseInfo();
+		DefenseInformation	defenseInfo = ShareDefenseDB.Instance.GetDefenseInfo();
 		CastleWallInformation castleWallInformation = defenseInfo.GetCastelWallInfo( this.wallIndex );
 		// A non-negative return is another slot the troop was moved out of, and that slot has to
 		// be redrawn too.
@@ -303,13 +303,13 @@ public class GUI_TownB_EditDefense : GUI_TownB_Contents
 		this.property.setHp( defenseInfo.hp, additionHp );
 
 		//DB refresh flag
-		ShareDefenseDB.instance.needsRefresh = true;
+		ShareDefenseDB.Instance.IsUpdate = true;
 	}
 
 	//when defended
 	public void	exhangeGuardian( GuardianData	data_ )
 	{
-		DefenseInformation	defenseInfo = ShareDefenseDB.instance.GetDefenseInfo();
+		DefenseInformation	defenseInfo = ShareDefenseDB.Instance.GetDefenseInfo();
 		CastleWallInformation castleWallInformation = defenseInfo.GetCastelWallInfo( this.wallIndex );
 		castleWallInformation.GuardianUid = data_.Uid;
 		this.property.updateGuardian();
@@ -320,7 +320,7 @@ public class GUI_TownB_EditDefense : GUI_TownB_Contents
 
 		this._minimapViews[ this.wallIndex ].refreshGuardian();
 		//DB refresh flag
-		ShareDefenseDB.instance.needsRefresh = true;
+		ShareDefenseDB.Instance.IsUpdate = true;
 	}
 
 	public GUI_TownB_WallMiniMapView getMinMapView( int	index_ )
@@ -357,7 +357,7 @@ public class GUI_TownB_EditDefense : GUI_TownB_Contents
 	{
 		this._buttons.btConfirm.onClick.Add( new EventDelegate( delegate()
 		{
-			CastleWallInformation info = ShareDefenseDB.instance.GetDefenseInfo().GetCastelWallInfo( this.wallIndex );
+			CastleWallInformation info = ShareDefenseDB.Instance.GetDefenseInfo().GetCastelWallInfo( this.wallIndex );
 			DefenseConfirm confirm = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertDefense;
 			confirm.show( info.GetTroops(), info.leader );
 			
@@ -366,7 +366,7 @@ public class GUI_TownB_EditDefense : GUI_TownB_Contents
 			if(!this.editModeLeaderSetting){
 				this._pageIndicator.currentIndex--;
 			}else{
-				DefenseInformation defenseInfo = ShareDefenseDB.instance.GetDefenseInfo();
+				DefenseInformation defenseInfo = ShareDefenseDB.Instance.GetDefenseInfo();
 				int guardianIndex = defenseInfo.GetGuardianWallIndex();
 				// In leader mode the guardian wall has no leader to set, so when the previous wall
 				// is the guardian it is skipped, moving two pages.
@@ -377,7 +377,7 @@ public class GUI_TownB_EditDefense : GUI_TownB_Contents
 			if(!this.editModeLeaderSetting){
 				this._pageIndicator.currentIndex++;
 			}else{
-				DefenseInformation defenseInfo = ShareDefenseDB.instance.GetDefenseInfo();
+				DefenseInformation defenseInfo = ShareDefenseDB.Instance.GetDefenseInfo();
 				int guardianIndex = defenseInfo.GetGuardianWallIndex();
 				// Same skip forward: when the next wall is the guardian wall, move two pages.
 				this._pageIndicator.currentIndex += (this.wallIndex+1==guardianIndex)?2:1;//特別対応
@@ -409,7 +409,7 @@ public class GUI_TownB_EditDefense : GUI_TownB_Contents
 			this.updateBtNaviVisible();
 
 			// hide confirm on the guardian wall
-			this._buttons.btConfirm.gameObject.SetActive( !(( this.wallIndex ) == ( ShareDefenseDB.instance.GetDefenseInfo().GetGuardianWallIndex() )) );
+			this._buttons.btConfirm.gameObject.SetActive( !(( this.wallIndex ) == ( ShareDefenseDB.Instance.GetDefenseInfo().GetGuardianWallIndex() )) );
 
 			//First time only
 			if(!this._isShowed){
@@ -487,13 +487,13 @@ public class GUI_TownB_EditDefense : GUI_TownB_Contents
 
 			// Random formation can change every wall, so the view, all minimaps and the cost
 			// display are all refreshed.
-			ShareDefenseDB.instance.RandomEditDefenseInfo();						// 編成設定
+			ShareDefenseDB.Instance.RandomEditDefenseInfo();						// 編成設定
 			this.property.setDefenseIndex(this.wallIndex);		// 編集領域更新
 			refreshMinMap();													// ミニマップ更新
 			_side.wallCostInfo.updateUi(-1 ,-1);
 
 			//DB refresh flag
-			ShareDefenseDB.instance.needsRefresh = true;
+			ShareDefenseDB.Instance.IsUpdate = true;
 		};
 		// Setting 城の編成
 		UIEventListener.Get( this._buttons.btOk.gameObject		).onClick += delegate( GameObject go )
@@ -515,7 +515,7 @@ public class GUI_TownB_EditDefense : GUI_TownB_Contents
 
 		if ( this.isLeaderSettingMode )
 		{
-			int guardianIndex = ShareDefenseDB.instance.GetDefenseInfo().GetGuardianWallIndex();
+			int guardianIndex = ShareDefenseDB.Instance.GetDefenseInfo().GetGuardianWallIndex();
 			if ( this._pageIndicator.currentIndex==2 && guardianIndex==0 )
 				this.buttons.btPrevious.gameObject.SetActive(false);
 			// In leader mode, when the only wall on that side is the guardian wall, the arrow is
@@ -527,7 +527,7 @@ public class GUI_TownB_EditDefense : GUI_TownB_Contents
 
 	void	swapWall( int index0_, int index1_ )
 	{
-		DefenseInformation	defenseInfo = ShareDefenseDB.instance.GetDefenseInfo();
+		DefenseInformation	defenseInfo = ShareDefenseDB.Instance.GetDefenseInfo();
 		defenseInfo.SwapWall( index0_, index1_ );
 
 		// The shown view is refilled only if it shows one of the swapped walls.
@@ -545,10 +545,10 @@ public class GUI_TownB_EditDefense : GUI_TownB_Contents
 		_side.wallCostInfo.showUnderLine( this.wallIndex );
 
 		//DB refresh flag
-		ShareDefenseDB.instance.needsRefresh = true;
+		ShareDefenseDB.Instance.IsUpdate = true;
 
 		// hide confirm on the guardian wall
-		this._buttons.btConfirm.gameObject.SetActive( !(( this.wallIndex ) == ( ShareDefenseDB.instance.GetDefenseInfo().GetGuardianWallIndex() )) );
+		this._buttons.btConfirm.gameObject.SetActive( !(( this.wallIndex ) == ( ShareDefenseDB.Instance.GetDefenseInfo().GetGuardianWallIndex() )) );
 	}
 
 	void	setupEditView()

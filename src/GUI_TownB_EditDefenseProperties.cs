@@ -81,7 +81,7 @@ public class GUI_TownB_EditDefenseProperties : MonoBehaviour
 
 	public void	setDefenseIndex( int index_ )
 	{
-		DefenseInformation	defenseInfo = ShareDefenseDB.instance.GetDefenseInfo();
+		DefenseInformation	defenseInfo = ShareDefenseDB.Instance.GetDefenseInfo();
 		CastleWallInformation castleWallInformation = defenseInfo.GetCastelWallInfo( index_ );
 		setWallinfo( castleWallInformation );
 	}
@@ -131,7 +131,7 @@ public class GUI_TownB_EditDefenseProperties : MonoBehaviour
 		// is cleared for the whole defense.
 		if ( null == troopsData && this.wallinfo.leader == index_ )
 		{
-			DefenseInformation defenseInfo = ShareDefenseDB.instance.GetDefenseInfo();
+			DefenseInformation defenseInfo = ShareDefenseDB.Instance.GetDefenseInfo();
 			defenseInfo.SetLeader( -1, -1 );
 
 			//refresh wall view
@@ -213,7 +213,7 @@ public class GUI_TownB_EditDefenseProperties : MonoBehaviour
 					// clears the leader.
 					this.editDefense.isLeaderSettingMode = false;			//team leader editor closed
 
-					DefenseInformation defenseInfo = ShareDefenseDB.instance.GetDefenseInfo();
+					DefenseInformation defenseInfo = ShareDefenseDB.Instance.GetDefenseInfo();
 
 					if ( null == this._unitSimpleViews[ locIndex ].userdata )
 					{
@@ -228,7 +228,7 @@ public class GUI_TownB_EditDefenseProperties : MonoBehaviour
 					this.refreshLeaderMark();
 
 					//DB refresh flag
-					ShareDefenseDB.instance.needsRefresh = true;
+					ShareDefenseDB.Instance.IsUpdate = true;
 				}
 			};
 			this._unitSimpleViews[ i ].onLongPressed += delegate( GUI_TownB_SimpleView view_ )
@@ -289,7 +289,7 @@ public class GUI_TownB_EditDefenseProperties : MonoBehaviour
 		}
 
 		#region Wall Information HP update
-		DefenseInformation defenseInfo = ShareDefenseDB.instance.GetDefenseInfo();
+		DefenseInformation defenseInfo = ShareDefenseDB.Instance.GetDefenseInfo();
 		int			wallAdditionHp	= defenseInfo.GetCastleWallAdditionHp( this.wallIndex );
 		setHp(defenseInfo.hp, wallAdditionHp );
 		#endregion Wall Information HP update
@@ -302,7 +302,7 @@ public class GUI_TownB_EditDefenseProperties : MonoBehaviour
 			}
 			int t_defenseLeaderPlrno;
 			int t_defenseLeaderIdx;
-			DefenseInformation defInfo=ShareDefenseDB.instance.GetDefenseInfo();
+			DefenseInformation defInfo=ShareDefenseDB.Instance.GetDefenseInfo();
 			// With no leader anywhere, a red warning shows on every wall, including the guardian
 			// wall.
 			if(!defInfo.GetLeader(out t_defenseLeaderPlrno,out t_defenseLeaderIdx)){
@@ -407,7 +407,7 @@ public class GUI_TownB_EditDefenseProperties : MonoBehaviour
 	{
 		// wallinfo has to be set before refreshLeaderMark and setTroopsData, since both read it.
 		this.wallinfo = info_;//DB info
-		this.wallNumber			= info_.wallNumber;
+		this.wallNumber			= info_.WallIndex;
 
 		// Update view
 		this.m.troopsGrid.gameObject.SetActive( !info_.IsGuardian );
@@ -431,7 +431,7 @@ public class GUI_TownB_EditDefenseProperties : MonoBehaviour
 			}
 		}
 
-		DefenseInformation defenseInfo = ShareDefenseDB.instance.GetDefenseInfo();
+		DefenseInformation defenseInfo = ShareDefenseDB.Instance.GetDefenseInfo();
 		int			wallAdditionHp	= defenseInfo.GetCastleWallAdditionHp( info_.WallIndex );
 		setHp(defenseInfo.hp, wallAdditionHp );
 

@@ -198,7 +198,7 @@ public class GUI_TownB_EditParty : GUI_TownB_Contents
 		System.Action< bool>	finish	=	callback;
 
 		// process -- start.
-		GUI_ServerCommunicate.instance.IsTimeOut	=	true;
+		GUI_ServerCommunicate.instance.show	=	true;
 
 		ShareTroopsDB.GetInstance().ApplyPartyAsync
 		(

@@ -270,7 +270,7 @@ public class GUI_TownB_EquipmentWeapon : GUI_TownB_Contents
                     () =>
                     {
                         // サーバ通信開始
-                        GUI_ServerCommunicate.Instance.OpenWindow = true;
+                        GUI_ServerCommunicate.Instance.show = true;
                         // 装備の解除処理
                         ShareCombine.Combine.UnEquipWeaponAsync(Troops, (serverBarracksCode, serverCode) =>
                         {
@@ -282,7 +282,7 @@ public class GUI_TownB_EquipmentWeapon : GUI_TownB_Contents
                             if(serverBarracksCode != SERVER_BARRACKS_CODE.NONE || serverCode != SERVER_CODE.NONE)
                             {
                                 ShareAction.Action.GameAction(ACTION.TAP);
-                                contents.AlertChange.showServerCommonError((int)serverBarracksCode, serverCode);
+                                contents.alertBasicC.showServerCommonError((int)serverBarracksCode, serverCode);
                                 return;
                             }
 
@@ -330,7 +330,7 @@ public class GUI_TownB_EquipmentWeapon : GUI_TownB_Contents
         {
             //装備する武具が選択されていない
             ShareAction.Action.GameAction(ACTION.TAP);
-            contents.AlertChange.show("武具を選択してください", "装備する武具が選択されていません。\n" +
+            contents.alertBasicC.show("武具を選択してください", "装備する武具が選択されていません。\n" +
                                                             "武具を選択してから\n" +
                                                             "「装備する」をタップしてください。");
             return;
@@ -370,7 +370,7 @@ public class GUI_TownB_EquipmentWeapon : GUI_TownB_Contents
     void onEquipWeapon()
     {
         //通信開始
-        GUI_ServerCommunicate.Instance.OpenWindow = true;
+        GUI_ServerCommunicate.Instance.show = true;
         //装備するwindow上で選択されている武具データ
         var weapon = _equipWeaponView.userdata as WeaponParameterInformation;
 

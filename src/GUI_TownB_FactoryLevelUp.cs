@@ -152,7 +152,7 @@ public class GUI_TownB_FactoryLevelUp : GUI_TownB_Contents
     void Awake()
     {
         // ListViewの位置調整.
-        objRingScrollView.itemCache.Depth = this.sortingOrder + 1;
+        objRingScrollView.Panel.depth = this.sortingOrder + 1;
 
         // The button's original colours are kept here so enableBtLevelUp can put them back after
         // it has swapped in the disabled colour.
@@ -249,11 +249,11 @@ public class GUI_TownB_FactoryLevelUp : GUI_TownB_Contents
     {
         // The connecting flag is set before the request and cleared inside the callback, on
         // success and on failure.
-        GUI_ServerCommunicate.Instance.IsConnecting = true;
+        GUI_ServerCommunicate.Instance.show = true;
 
         this.startLevelUpCommonProc((responceNum, code) =>
         {
-            GUI_ServerCommunicate.Instance.IsConnecting = false;
+            GUI_ServerCommunicate.Instance.show = false;
 
             // A request counts as successful only when the response number is 0 and the server
             // code is SUCCESS.
@@ -317,7 +317,7 @@ public class GUI_TownB_FactoryLevelUp : GUI_TownB_Contents
             default:
                 // An unknown type never calls the callback, so the flag is cleared here or it
                 // would stay set.
-                GUI_ServerCommunicate.Instance.IsConnecting = false;
+                GUI_ServerCommunicate.Instance.show = false;
                 break;
         }
     }

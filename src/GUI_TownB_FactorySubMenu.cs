@@ -101,7 +101,7 @@ public class GUI_TownB_FactorySubMenu : GUI_TownB_SubMenu {
     protected override void Awake() {
         base.Awake();
 
-        var db = ShareFactoryDB.instance;
+        var db = ShareFactoryDB.Instance;
 
         // Each progress button is bound to the data object for its facility. The plant data is
         // used twice: once for the plant level-up button and once for the research button.
@@ -215,7 +215,7 @@ public class GUI_TownB_FactorySubMenu : GUI_TownB_SubMenu {
         // icon lookup for level 0.
         string name = string.Empty;
         int level = 0;
-        var db = ShareFactoryDB.instance;
+        var db = ShareFactoryDB.Instance;
         switch (factoryType) {
             case FACTORY_TYPE.KING_CASTLE: {
                     var d = db.GetCastleData();
@@ -247,7 +247,7 @@ public class GUI_TownB_FactorySubMenu : GUI_TownB_SubMenu {
         _levelLabel.text = "レベル:" + level;
         // The icon depends on the level, so it has to be refreshed after every level-up and not
         // only when the menu is shown.
-        _factoryIconSprite.spriteName = GUI_SpriteName.town.GetFactoryIcon(factoryType, level);
+        _factoryIconSprite.spriteName = GUI_SpriteName.Instance.GetFactoryIcon(factoryType, level);
     }
 
     /// <summary>
@@ -258,7 +258,7 @@ public class GUI_TownB_FactorySubMenu : GUI_TownB_SubMenu {
     }
 
     private void AddEvt() {
-        var db = ShareFactoryDB.instance;
+        var db = ShareFactoryDB.Instance;
 
         db.StartLevelUpBarracksEvt += ShowBarracksLevelUpProgress;
         db.StartLevelUpPlantEvt += ShowPlantLevelUpProgress;
@@ -273,7 +273,7 @@ public class GUI_TownB_FactorySubMenu : GUI_TownB_SubMenu {
     /// would keep calling into this destroyed menu.
     /// </summary>
     private void RemoveEvt() {
-        var db = ShareFactoryDB.instance;
+        var db = ShareFactoryDB.Instance;
 
         db.StartLevelUpBarracksEvt -= ShowBarracksLevelUpProgress;
         db.StartLevelUpPlantEvt -= ShowPlantLevelUpProgress;
@@ -285,11 +285,11 @@ public class GUI_TownB_FactorySubMenu : GUI_TownB_SubMenu {
     }
 
     private void ShowBarracksLevelUpProgress() {
-        var barracksData = ShareFactoryDB.instance.GetBarracksData();
+        var barracksData = ShareFactoryDB.Instance.GetBarracksData();
 
         // Progress and the level-up button are mutually exclusive. While an upgrade runs, the
         // progress button takes the level-up button's place.
-        if(barracksData.isLevelingUp) {
+        if(barracksData.IsLevelUp) {
             ShowProgressButton(_barracksLevelUpButton, _orderProgressButton);
         } else {
             HideProgressButton(_barracksLevelUpButton, _orderProgressButton);
@@ -298,9 +298,9 @@ public class GUI_TownB_FactorySubMenu : GUI_TownB_SubMenu {
     }
 
     private void ShowPlantLevelUpProgress() {
-        var plantData = ShareFactoryDB.instance.GetPlantData();
+        var plantData = ShareFactoryDB.Instance.GetPlantData();
 
-        if (plantData.isLevelingUp) {
+        if (plantData.IsLevelUp) {
             ShowProgressButton(_plantLevelUpButton, _manufactureProgressButton);
         } else {
             HideProgressButton(_plantLevelUpButton, _manufactureProgressButton);
@@ -309,9 +309,9 @@ public class GUI_TownB_FactorySubMenu : GUI_TownB_SubMenu {
     }
 
     private void ShowDefenseLevelUpProgress() {
-        var defenseData = ShareFactoryDB.instance.GetDefenseData();
+        var defenseData = ShareFactoryDB.Instance.GetDefenseData();
 
-        if (defenseData.isLevelingUp) {
+        if (defenseData.IsLevelUp) {
             ShowProgressButton(_defenseLevelUpButton, _defenseProgressButton);
         } else {
             HideProgressButton(_defenseLevelUpButton, _defenseProgressButton);
@@ -373,7 +373,7 @@ public class GUI_TownB_FactorySubMenu : GUI_TownB_SubMenu {
         _plantExploreResearchButton.gameObject.SetActive(false);
 
         _researchCompletion.show(() => {
-            var shareDB = ShareFactoryDB.instance;
+            var shareDB = ShareFactoryDB.Instance;
             shareDB.NotifyClosePlantResearchFindings(true);
 
             _plantExploreResearchButton.gameObject.SetActive(true);
@@ -386,7 +386,7 @@ public class GUI_TownB_FactorySubMenu : GUI_TownB_SubMenu {
     /// 兵舎の最大レベルラベルを表示
     /// </summary>
     private void ShowBarracksMaxLevelLabel() {
-        var data = ShareFactoryDB.instance.GetBarracksData();
+        var data = ShareFactoryDB.Instance.GetBarracksData();
 
         // At max level, the label is shown and the level-up button's finish tween is turned off.
         // The two settings are always opposite to each other.
@@ -398,7 +398,7 @@ public class GUI_TownB_FactorySubMenu : GUI_TownB_SubMenu {
     /// 研究所の最大レベルラベルを表示
     /// </summary>
     private void ShowPlantMaxLevelLabel() {
-        var data = ShareFactoryDB.instance.GetPlantData();
+        var data = ShareFactoryDB.Instance.GetPlantData();
 
         _plantMaxLevelLabel.gameObject.SetActive(data.isMaxLevel);
         _plantLevelUpButton.GetComponent<GUI_BasicButtonAnimation>().enableFinishTweenAnimation = !data.isMaxLevel;
@@ -408,7 +408,7 @@ public class GUI_TownB_FactorySubMenu : GUI_TownB_SubMenu {
     /// 防衛設備の最大レベルラベルを表示
     /// </summary>
     private void ShowDefenceMaxLevelLabel() {
-        var data = ShareFactoryDB.instance.GetDefenseData();
+        var data = ShareFactoryDB.Instance.GetDefenseData();
 
         _defenseMaxLevelLabel.gameObject.SetActive(data.isMaxLevel);
         _defenseLevelUpButton.GetComponent<GUI_BasicButtonAnimation>().enableFinishTweenAnimation = !data.isMaxLevel;

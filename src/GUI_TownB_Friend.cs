@@ -180,12 +180,12 @@ public class GUI_TownB_Friend : GUI_TownB_Contents
 	/// </summary>
 	public void showFriend()
 	{
-		Gui.SingletonBase<GUI_ServerCommunicate>.instance.getHeaderInfo = true;
+		Gui.SingletonBase<GUI_ServerCommunicate>.instance.show = true;
         // The screen opens only after both lists are loaded. On error it stays closed, and the
         // header flag is cleared in both cases.
         ShareFriendDB.Instance.GetFriendInfoAsync((arrayListFriend, arrayListApplications, result) =>
         {
-			Gui.SingletonBase<GUI_ServerCommunicate>.instance.getHeaderInfo = false;
+			Gui.SingletonBase<GUI_ServerCommunicate>.instance.show = false;
             if (result != Share.SERVER_CODE.SUCCESS)
             {
                 showServerErrorAlert(result);
@@ -198,7 +198,7 @@ public class GUI_TownB_Friend : GUI_TownB_Contents
             int listCount = 0;
             foreach( Share.FriendData data in _listFriends )
             {
-                if( data._isNew )
+                if( data.IsNew )
                 {
                     listCount++;
                 }
@@ -206,7 +206,7 @@ public class GUI_TownB_Friend : GUI_TownB_Contents
 
 			mLabelNewFriendNum = listCount;
 
-			owner.Open<GUI_TownB_Friend>();
+			controller.Open<GUI_TownB_Friend>();
         });
 	}
 
@@ -264,8 +264,8 @@ public class GUI_TownB_Friend : GUI_TownB_Contents
 
 		// The child scale makes each row fit the parent widget's width. For example, a parent 600
 		// wide with a child size x of 300 gives a scale of 2.
-		float childScale = kgVerticalRingScrollView_View.transform.parent.GetComponent<UIWidget>().width / kgVerticalRingScrollView_View._v3ChildSize.x;
-		kgVerticalRingScrollView_View._v3ChildScale = new Vector3(childScale, childScale, 1f);
+		float childScale = kgVerticalRingScrollView_View.transform.parent.GetComponent<UIWidget>().width / kgVerticalRingScrollView_View.WidgetSize.x;
+		kgVerticalRingScrollView_View.TargetScale = new Vector3(childScale, childScale, 1f);
 
 		// Anchors are removed a frame after the scale is set, so the panel keeps the size it has
 		// already resolved instead of recomputing it each frame.
@@ -310,7 +310,7 @@ public class GUI_TownB_Friend : GUI_TownB_Contents
 	protected override void reset()
 	{
 		nowType = ShowType.acception;
-		kgVerticalRingScrollView_View._objInitStartData = 0;
+		kgVerticalRingScrollView_View.ItemCount = 0;
 		kgVerticalRingScrollView_View.updatePosition(0f);
 
 		_scrollPositions[ShowType.acception] = 0f;
@@ -359,7 +359,7 @@ public class GUI_TownB_Friend : GUI_TownB_Contents
 		nowType = ShowType.acception;
 
 		// 現在のスクロールポジション登録
-		_scrollPositions[ShowType.view] = kgVerticalRingScrollView_View.currentValue;
+		_scrollPositions[ShowType.view] = kgVerticalRingScrollView_View.ScrollValue;
 
 		controller.setNaviTitle("フレンド承認");
 		_leftMenuButtons.showDelete();
@@ -368,7 +368,7 @@ public class GUI_TownB_Friend : GUI_TownB_Contents
 
 		// The row count must be set before updatePosition, so the scroll view builds exactly one
 		// row per request.
-		kgVerticalRingScrollView_View._objInitStartData = _listFriendApplications.Count;
+		kgVerticalRingScrollView_View.ItemCount = _listFriendApplications.Count;
 		kgVerticalRingScrollView_View.updatePosition( _scrollPositions[ ShowType.acception ] );
 
 		showInfoWindow();
@@ -402,14 +402,14 @@ public class GUI_TownB_Friend : GUI_TownB_Contents
 		nowType = ShowType.view;
 
 		// 現在のスクロールポジション登録
-		_scrollPositions[ShowType.acception] = kgVerticalRingScrollView_View.currentValue;
+		_scrollPositions[ShowType.acception] = kgVerticalRingScrollView_View.ScrollValue;
 		
 		controller.setNaviTitle("フレンド一覧");
 		_leftMenuButtons.hideDelete();
 		_rightAcceptFriend.gameObject.SetActive( true );
 		_rightSearchFriend.gameObject.SetActive( false );
 		
-		kgVerticalRingScrollView_View._objInitStartData = _listFriends.Count;
+		kgVerticalRingScrollView_View.ItemCount = _listFriends.Count;
 		kgVerticalRingScrollView_View.updatePosition( _scrollPositions[ ShowType.view ] );
 		
 		showInfoWindow();
@@ -504,12 +504,12 @@ public class GUI_TownB_Friend : GUI_TownB_Contents
 		// acception. That call saves the scroll position just cleared and redraws the accept list.
 		if( nowType == ShowType.acception )
 		{
-			_scrollPositions[ShowType.acception] = kgVerticalRingScrollView_View.currentValue;
+			_scrollPositions[ShowType.acception] = kgVerticalRingScrollView_View.ScrollValue;
 			showFriendAcceptList();
 		}
 		else if( nowType == ShowType.view )
 		{
-			_scrollPositions[ShowType.view] = kgVerticalRingScrollView_View.currentValue;
+			_scrollPositions[ShowType.view] = kgVerticalRingScrollView_View.ScrollValue;
 			showFriendViewList();
 		}
 	}
@@ -551,8 +551,8 @@ public class GUI_TownB_Friend : GUI_TownB_Contents
 				GUI_TownB_AlertFriendEdit alert = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertFriendEdit;
 				switch( nowType )
 				{
-				case ShowType.acception: alert.ShowFriendApprovalDelete( view._friendData, () => { AcceptApprovalDelete( view._friendData ); } ); break;
-				case ShowType.view: alert.ShowFriendDelete( view._friendData, () => { AcceptDelete( view._friendData ); } ); break;
+				case ShowType.acception: alert.ShowFriendApprovalDelete( view.DataFriend, () => { AcceptApprovalDelete( view.DataFriend ); } ); break;
+				case ShowType.view: alert.ShowFriendDelete( view.DataFriend, () => { AcceptDelete( view.DataFriend ); } ); break;
 				}
 			});
 			
@@ -567,7 +567,7 @@ public class GUI_TownB_Friend : GUI_TownB_Contents
 					return;
 				}
 				GUI_TownB_AlertFriendEdit friendEdit = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertFriendEdit;
-				friendEdit.ShowFriendApproval( view._friendData, () => { AcceptApproval( view._friendData ); } );
+				friendEdit.ShowFriendApproval( view.DataFriend, () => { AcceptApproval( view.DataFriend ); } );
 			});
 		}
 	}
@@ -700,20 +700,20 @@ public class GUI_TownB_Friend : GUI_TownB_Contents
 	public void OnClickAllDeleteButton()
 	{
 		GUI_TownB_AlertConfirmBasic alertConfirm = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertConfirmBasic;
-		alertConfirm.buttonColor = GUIEnum.ButtonColor.deepRed;
+		alertConfirm.TYPE_RIGHTBUTTON = GUIEnum.ButtonColor.deepRed;
         alertConfirm.IsHideCloseButton = false;
         alertConfirm.show("まとめて削除の確認", 
 		                                          "全てのユーザーからのフレンド申請を削除します。\n削除したフレンド申請は元に戻せませんが\n本当によろしいですか？", 
 		                                          "削除する", "やめる",
 		                                          () => 
 		                  {
-                            Gui.SingletonBase<GUI_ServerCommunicate>.instance.getHeaderInfo = true;
+                            Gui.SingletonBase<GUI_ServerCommunicate>.instance.show = true;
                             // Rejects every pending request in one call. The local list is cleared
                             // only on full success, so a failure leaves it as the server last
                             // reported.
                             ShareFriendDB.Instance.RejectFriendAsync( _listFriendApplications.ToArray(), (result, returnRes) =>
                             {
-                                Gui.SingletonBase<GUI_ServerCommunicate>.instance.getHeaderInfo = false;
+                                Gui.SingletonBase<GUI_ServerCommunicate>.instance.show = false;
                                 if (ShowErrorDialog(result, returnRes))
                                     return;
 
@@ -740,10 +740,10 @@ public class GUI_TownB_Friend : GUI_TownB_Contents
 		//桁区切りを取ってパース
 		int sendNumber = int.Parse (_searchFriendIDBox.value.Replace (",", string.Empty));
 
-		Gui.SingletonBase<GUI_ServerCommunicate>.instance.getHeaderInfo = true;
+		Gui.SingletonBase<GUI_ServerCommunicate>.instance.show = true;
         ShareFriendDB.Instance.SearchFriendAsyc( sendNumber, (friend, result, returnRes) =>
         {
-			Gui.SingletonBase<GUI_ServerCommunicate>.instance.getHeaderInfo = false;
+			Gui.SingletonBase<GUI_ServerCommunicate>.instance.show = false;
 			switch( result )
             {
             case Share.SERVER_FRIEND_CODE.SEARCH_NOT_EXIST:
@@ -755,7 +755,7 @@ public class GUI_TownB_Friend : GUI_TownB_Contents
 			default:
 				if( ShowErrorDialog( result, returnRes ) ) return;
 
-				GUI_TownB_AlertFriendEdit friendEdit = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.instance.winEx.alertFriendEdit;
+				GUI_TownB_AlertFriendEdit friendEdit = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertFriendEdit;
 				friendEdit.ShowFriendRequest( friend, () =>
                 {
 					AcceptRequest( friend );
@@ -783,11 +783,11 @@ public class GUI_TownB_Friend : GUI_TownB_Contents
 	{
 		Share.FriendData tgtData = data;
 
-		Gui.SingletonBase<GUI_ServerCommunicate>.instance.getHeaderInfo = true;
+		Gui.SingletonBase<GUI_ServerCommunicate>.instance.show = true;
         ShareFriendDB.Instance.AcceptFriendAsync(tgtData, (flag, returnRes) =>
         {
-			Gui.SingletonBase<GUI_ServerCommunicate>.instance.getHeaderInfo = false;
-			GUI_TownB_AlertBasic alert = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.instance.winEx.alert;
+			Gui.SingletonBase<GUI_ServerCommunicate>.instance.show = false;
+			GUI_TownB_AlertBasic alert = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertBasicC;
 			switch(flag){
 			
 			case Share.SERVER_FRIEND_CODE.ACCEPT_OVER_LIMIT://自分のフレンド数上限
@@ -805,7 +805,7 @@ public class GUI_TownB_Friend : GUI_TownB_Contents
 				
 				// The new friend is marked new, and the badge is raised to match, so deleting that
 				// friend later lowers the badge again.
-				tgtData._isNew = true;
+				tgtData.IsNew = true;
 				mLabelNewFriendNum++;
 				_listFriends.Add( tgtData );
 				_listFriendApplications.Remove( tgtData );
@@ -832,10 +832,10 @@ public class GUI_TownB_Friend : GUI_TownB_Contents
 	/// </summary>
 	private void AcceptApprovalDelete( Share.FriendData data )
 	{
-		Gui.SingletonBase<GUI_ServerCommunicate>.instance.getHeaderInfo = true;
+		Gui.SingletonBase<GUI_ServerCommunicate>.instance.show = true;
 		ShareFriendDB.Instance.RejectFriendAsync( new Share.FriendData[] { data }, (flag, returnRes) =>
         {
-			Gui.SingletonBase<GUI_ServerCommunicate>.instance.getHeaderInfo = false;
+			Gui.SingletonBase<GUI_ServerCommunicate>.instance.show = false;
 			if (ShowErrorDialog( flag, returnRes )) return;
 			
 			ShareAction.Instance.GameAction( Share.ACTION.REMOVE, null );
@@ -853,15 +853,15 @@ public class GUI_TownB_Friend : GUI_TownB_Contents
 	/// </summary>
 	private void AcceptDelete( Share.FriendData data )
 	{
-		Gui.SingletonBase<GUI_ServerCommunicate>.instance.getHeaderInfo = true;
+		Gui.SingletonBase<GUI_ServerCommunicate>.instance.show = true;
 		ShareFriendDB.Instance.DeleteFriendAsync(data, (flag, returnRes) =>
         {
-			Gui.SingletonBase<GUI_ServerCommunicate>.instance.getHeaderInfo = false;
+			Gui.SingletonBase<GUI_ServerCommunicate>.instance.show = false;
 			if (ShowErrorDialog( flag, returnRes )) return;
 			
 			ShareAction.Instance.GameAction( Share.ACTION.REMOVE, null );
 			
-			if(data._isNew == true)
+			if(data.IsNew == true)
 			{
 				mLabelNewFriendNum--;
 				// Clamped at zero, since the badge is also reset to 0 in OnDisable and may fall
@@ -882,11 +882,11 @@ public class GUI_TownB_Friend : GUI_TownB_Contents
 	/// </summary>
 	private void AcceptRequest( Share.FriendData data )
 	{
-		Gui.SingletonBase<GUI_ServerCommunicate>.instance.getHeaderInfo = true;
+		Gui.SingletonBase<GUI_ServerCommunicate>.instance.show = true;
 		ShareFriendDB.Instance.ApplyFriendAsync( data._fid, (flag, returnRes) =>
         {
-			GUI_TownB_AlertBasic alert = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.instance.winEx.alert;
-			Gui.SingletonBase<GUI_ServerCommunicate>.instance.getHeaderInfo = false;
+			GUI_TownB_AlertBasic alert = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertBasicC;
+			Gui.SingletonBase<GUI_ServerCommunicate>.instance.show = false;
 			switch( flag )
             {
             case Share.SERVER_FRIEND_CODE.APPLY_OVER_LIMIT:

@@ -210,9 +210,9 @@ public class GUI_TownB_FriendInfoViewBase : MonoBehaviour
         var skill =
             (troopsData != null) ? troopsData.Leader.Skill : null;
         var isSkill = skill != null;
-        var defaultValue = string.Format("{0}--[-]", evrovel.unity.Utils.UILabelColorText(Gui.Pallet.lightGreen));
+        var defaultValue = string.Format("{0}--[-]", evrovel.unity.Utils.UILabelColorText(Gui.Pallet.greenL55));
 
-        this.labelSp.color = Gui.Pallet.lightGreen;
+        this.labelSp.color = Gui.Pallet.greenL55;
         this.labelSp.text = isSkill ? troopsData.SpCombo.ToString() : defaultValue;
         this.labelSp.gameObject.SetActive(true);
     }

@@ -198,12 +198,12 @@ public class GUI_TownB_Gacha : GUI_TownB_Contents
             {
                 // bottomAnchor
                 gachaListWidget.bottomAnchor.absolute = -432;
-                _side.setY(_side.Anchor, 420);
+                _side.setY(_side.playerDataInfo, 420);
             }
             else
             {
                 gachaListWidget.bottomAnchor.absolute = -338;
-                _side.setY(_side.Anchor, 326);
+                _side.setY(_side.playerDataInfo, 326);
             }
             gachaListWidget.UpdateAnchors();
         }
@@ -236,10 +236,10 @@ public class GUI_TownB_Gacha : GUI_TownB_Contents
 
         // The busy flag is cleared before the error check, so it never stays set after a failed
         // fetch.
-        SingletonBase<GUI_ServerCommunicate>.Instance.isProcessing = true;
+        SingletonBase<GUI_ServerCommunicate>.Instance.show = true;
         ShareGacha.Instance.GetGacaDataAsync((gachaSet, code) =>
         {
-            SingletonBase<GUI_ServerCommunicate>.Instance.isProcessing = false;
+            SingletonBase<GUI_ServerCommunicate>.Instance.show = false;
             if (code != SERVER_CODE.OK || gachaSet == null)
             {
                 GUI_TownB_AlertBasic common = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC;
@@ -254,22 +254,22 @@ public class GUI_TownB_Gacha : GUI_TownB_Contents
 
             var eventGachaSet = gachaSet.Where((g) => g.type == GACHA_TYPE.EVENT).ToArray();
             self.gachaDataSet[GACHA_TYPE.EVENT] = eventGachaSet;
-            bannerPool.eventGachaSet = eventGachaSet;
+            bannerPool.eventGachaData = eventGachaSet;
 
 
             var rareGachaSet = gachaSet.Where((l) => l.type == GACHA_TYPE.RARE).ToArray();
             self.gachaDataSet[GACHA_TYPE.RARE] = rareGachaSet;
-            bannerPool.rareGachaSet = rareGachaSet;
+            bannerPool.rareGachaData = rareGachaSet;
 
             // Ticket draws are listed only when the player holds a ticket for them; the other
             // types are kept as the server sends them.
             var ticketGachaSet = self.GetTicketGachaDataSetHasTicket(gachaSet.Where((o) => o.type == GACHA_TYPE.TICKET));
             self.gachaDataSet[GACHA_TYPE.TICKET] = ticketGachaSet;
-            bannerPool.ticketGachaSet = ticketGachaSet;
+            bannerPool.ticketGachaData = ticketGachaSet;
 
             var freeGachaSet = gachaSet.Where((g) => g.type == GACHA_TYPE.FRIEND).ToArray();
             self.gachaDataSet[GACHA_TYPE.FRIEND] = freeGachaSet;
-            bannerPool.friendGachaSet = freeGachaSet;
+            bannerPool.friendGachaData = freeGachaSet;
 
             // The event tab exists only while there are event draws; the anchor offsets below
             // depend on this value.
@@ -364,7 +364,7 @@ public class GUI_TownB_Gacha : GUI_TownB_Contents
     }
     void OnDisable()
     {
-        _side.restoreY(_side.Anchor);
+        _side.restoreY(_side.playerDataInfo);
         _side.hide();
     }
     /// <summary>
@@ -430,10 +430,10 @@ public class GUI_TownB_Gacha : GUI_TownB_Contents
                 UnityEngine.Object.Instantiate(prefab);
             }
 
-            SingletonBase<GUI_ServerCommunicate>.Instance.isProcessing = true;
+            SingletonBase<GUI_ServerCommunicate>.Instance.show = true;
             ShareGacha.Instance.ExecGachaAsync(gachaData, turn, (turnDataSet, items, castleCode, code) =>
             {
-                SingletonBase<GUI_ServerCommunicate>.Instance.isProcessing = false;
+                SingletonBase<GUI_ServerCommunicate>.Instance.show = false;
                 if (castleCode != SERVER_CASTLE_CODE.OK || code != SERVER_CODE.OK)
                 {
 
@@ -601,7 +601,7 @@ public class GUI_TownB_Gacha : GUI_TownB_Contents
             gachaListScrollBar.gameObject.SetActive(true);
             noGachaLabel.gameObject.SetActive(false);
 
-            gachaListRingView.totalElementsCount = setGachaLength;
+            gachaListRingView.ItemCount = setGachaLength;
             gachaListRingView.updatePosition(gachaIndex[currentGachaType]);
             gachaListRingView.notifyUpdate();
         }

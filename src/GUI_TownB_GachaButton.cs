@@ -152,7 +152,7 @@ public class GUI_TownB_GachaButton : MonoBehaviour
         m_lbCost.text = string.Format("×{0:#,0}{1}", pCost, p_scriptRear) ;
 
         // 右揃え出来るように.
-        m_spCostIcon.spriteName = GUI_SpriteName.singleton.GetGachaIcon(pType , tktId);
+        m_spCostIcon.spriteName = GUI_SpriteName.Instance.GetGachaIcon(pType , tktId);
 
         var p_data = m_spCostIcon.GetAtlasSprite();
         // Icon width including padding. Setting the left anchor to its negative keeps the icon

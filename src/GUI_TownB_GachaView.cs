@@ -208,8 +208,8 @@ public class GUI_TownB_GachaView : MonoBehaviour
         // Both balloons share one layout. If either has text, the buttons move to the balloon
         // positions.
         isExistBalloon = !string.IsNullOrEmpty(leftText) || !string.IsNullOrEmpty(rightText);
-        m_leftBalloon.balloonText = leftText;
-        m_rightBalloon.balloonText = rightText;
+        m_leftBalloon.Message = leftText;
+        m_rightBalloon.Message = rightText;
 
         // 吹き出しの表示、非表示を切り替える
         updateBalloonPos(isExistBalloon);

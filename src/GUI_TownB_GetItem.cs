@@ -161,7 +161,7 @@ public class GUI_TownB_GetItem : GUI_TownB_AlertContentBase {
 	/// they follow its size.
 	/// </summary>
 	void Awake () {
-		var grid_trans = basicWindow.background.transform;
+		var grid_trans = basicWindow.backgroundSprite.transform;
 
 		_multiItemWindow.topAnchor.target = grid_trans;
 		_multiItemWindow.topAnchor.relative = 1.0f;
@@ -233,7 +233,7 @@ public class GUI_TownB_GetItem : GUI_TownB_AlertContentBase {
 			if (num == 1) {
 				windowH = 450;
 			} else {
-				int cutH = (int)((_itemGetNum - num) * _researceResultScrollView.itemSize.y);
+				int cutH = (int)((_itemGetNum - num) * _researceResultScrollView.CoverSize.y);
 				windowH -= cutH;
 			}
 		}
@@ -396,7 +396,7 @@ public class GUI_TownB_GetItem : GUI_TownB_AlertContentBase {
 		itemInfoView.setWeapon(_weaponParam, _weaponParam.weapon,-1, false);
 		UIWidget widget = itemInfoView.GetComponent<UIWidget>();
 		int windowH = _itemDefault.windowH;
-		updateView(_text, _weaponParam.name, num, "個", _itemDefault, _itemInfo, widget.width, ref windowH);
+		updateView(_text, _weaponParam.Name, num, "個", _itemDefault, _itemInfo, widget.width, ref windowH);
 
 		show(720, windowH);
 	}
@@ -410,7 +410,7 @@ public class GUI_TownB_GetItem : GUI_TownB_AlertContentBase {
 
 		var itemInfoView = addItemInfoView(_itemInfo);
 		itemInfoView.setCrystal(guardianNo, raceLevel,-1);
-		GuardianInformation guardian = ShareDefenseDB.instance.GetGuardianInfoByNo(guardianNo);
+		GuardianInformation guardian = ShareDefenseDB.Instance.GetGuardianInfoByNo(guardianNo);
 		string itemName = string.Format("{0}の結晶", guardian.Name);
 
 		UIWidget widget = itemInfoView.GetComponent<UIWidget>();
@@ -563,7 +563,7 @@ public class GUI_TownB_GetItem : GUI_TownB_AlertContentBase {
 				itemMaxH = _sizeY;
 			}
 
-			float nameW = item.maxNameWidth;
+			float nameW = item.itemNameWidth;
 			if (itemMaxW < nameW) {
 				itemMaxW = nameW;
 			}
@@ -579,7 +579,7 @@ public class GUI_TownB_GetItem : GUI_TownB_AlertContentBase {
 		}
 
 		// Width is the first row's name width plus 200, never less than 720.
-		int result = items[0].nameW + 200;
+		int result = items[0].itemNameWidth + 200;
 		int viewX = (result < 720) ? 720 : result;
 		int windowH = _getItemList.windowH;
 		// Same shrink rule as the crystal view, using grid cell height, then clamped to at least
@@ -658,7 +658,7 @@ public class GUI_TownB_GetItem : GUI_TownB_AlertContentBase {
 			case RECEIVED_ITEM_VIEW_TYPE.GACHA:
 			case RECEIVED_ITEM_VIEW_TYPE.JEWEL_SHOP:
 				var firstItem = _grid.GetComponentsInChildren<GUI_TownB_AlertGetItemListItem>(true)[0];
-				int viewX = firstItem.nameW + 10;
+				int viewX = firstItem.itemNameWidth + 10;
 				_multiItemWindow.width = viewX;
 				_multiItemWindow.leftAnchor.absolute = -viewX / 2 - 5;
 				_multiItemWindow.rightAnchor.absolute = viewX / 2 - 5;
@@ -810,7 +810,7 @@ public class GUI_TownB_GetItem : GUI_TownB_AlertContentBase {
 		//アラート対存の場合はポリゴンアンカーの設定が必要
 		var widget = _okBtn.GetComponent<UIWidget>();
 
-		var transform = basicWindow.background.transform;
+		var transform = basicWindow.backgroundSprite.transform;
 		widget.topAnchor.target = transform;
 		widget.rightAnchor.target = transform;
 		widget.bottomAnchor.target = transform;

@@ -61,7 +61,7 @@ public class GUI_TownB_GuardianList:GUI_TownB_Contents
 			var plData = SharePlayerDB.Instance.GetPlayerData();
 			// Every change of the count updates the title to show owned against the player's
 			// maxGuardian.
-			_side.storeInfo.set("所持数",_gCount,plData.maxGuardian);
+			_side.storeInfo.set("所持数",_gCount,plData.MaxGuardianStoreNum);
 		}
 	}
 
@@ -128,7 +128,7 @@ public class GUI_TownB_GuardianList:GUI_TownB_Contents
 	{
 		// The scroll panel sits one level above this content, and the sell confirmation sits one
 		// level above the scroll panel.
-		scrollView.parameter.topPanelDepth = sortingOrder+1 ;
+		scrollView.Panel.depth = sortingOrder+1 ;
 		confirmSell.depth = sortingOrder+2 ;
 		observeEvt();
 	}
@@ -144,7 +144,7 @@ public class GUI_TownB_GuardianList:GUI_TownB_Contents
 		var bgPanelHeight = controller.layout.background.height ;
 		var ratio = (float)bgPanelHeight / (float)background.height ;
 		background.transform.localScale = new Vector3( 1, ratio, 1);
-		scrollView.itemScale = new Vector3( ratio, ratio,1);
+		scrollView.TargetScale = new Vector3( ratio, ratio,1);
 		yield return null ;
 
 		var up = scrollView.GetComponent<UIPanel>();
@@ -244,7 +244,7 @@ public class GUI_TownB_GuardianList:GUI_TownB_Contents
 			var _selDefIndex = selDefInfo.selectingUid();
 			// Scrolls to the guardian now defending the chosen wall. The lookup runs after the
 			// sort, so the index matches the sorted order.
-			var _topIndex = gDataSet.kgIndexOf(a=>a.uniqId==_selDefIndex);
+			var _topIndex = gDataSet.kgIndexOf(a=>a.uId==_selDefIndex);
 			scrollView.updatePosition(_topIndex);
 		} else {
 			scrollView.notifyUpdate();
@@ -257,13 +257,13 @@ public class GUI_TownB_GuardianList:GUI_TownB_Contents
 		{
 			// These handlers are added on every onShow in sell mode and are never removed here, so
 			// each opening adds another handler.
-			UIEventListener.Get(_side.sellInfo.clearButton.gameObject).onClick += (_)=>{
-				body.sideSellDataInfo.setSellGaurdians(null);
+			UIEventListener.Get(_side.sellInfo.closeButton.gameObject).onClick += (_)=>{
+				_side.sellInfo.setSellGaurdians(null);
 				selectedItemDataList.Clear();
 				scrollView.notifyUpdate();
 			};
-			UIEventListener.Get(_side.sellInfo.confirmButton.gameObject).onClick += (_)=>{
-				confirmSell.setupView(selectedItemDataList.ToArray(),body.sideSellDataInfo.sellPrice);
+			UIEventListener.Get(_side.sellInfo.sellButton.gameObject).onClick += (_)=>{
+				confirmSell.setupView(selectedItemDataList.ToArray(),_side.sellInfo.amount);
 			} ;
 		}
 		scrollView.notifyUpdate();
@@ -367,7 +367,7 @@ public class GUI_TownB_GuardianList:GUI_TownB_Contents
 			controller.fade.fadeoutEvtAtOnce += ()=>{wid.GetComponent<GUI_TownB_GuardianSimpleView>().select=false;};
 			bool isEnableCashButton = true;
 			if( listType == ListType.selectCashout )
-				isEnableCashButton = !selectedItemDataList.Any( a=>a.uniqId == gData.uniqId);
+				isEnableCashButton = !selectedItemDataList.Any( a=>a.uId == gData.uId);
 			action.GameAction( ACTION.LONG_PRESS, null );
 			controller.getContents<GUI_TownB_GuardianStatus>().show(gData,isEnableCashButton);
 		} ;
@@ -402,7 +402,7 @@ public class GUI_TownB_GuardianList:GUI_TownB_Contents
 			// If adding the sale price to current gold would go above this amount, the player is
 			// asked to confirm before the sale is sent.
 			var HAS_GOLD = 999999999 ;
-			if( HAS_GOLD < _side.sellInfo.sellPrice+pl.gold )
+			if( HAS_GOLD < _side.sellInfo.amount+pl.gold )
 			{
 				applyAction.GameAction( ACTION.TAP, null );
 				// The sell button is dimmed while the alert is open. cler restores its colour from
@@ -431,11 +431,11 @@ public class GUI_TownB_GuardianList:GUI_TownB_Contents
 
 	private void sellProc()
 	{
-		GUI_ServerCommunicate.Instance.isViewWaiting = true ;
+		GUI_ServerCommunicate.Instance.show = true ;
 		// The waiting view is up for the whole server call. On success showing() and onShow()
 		// rebuild the list from the updated data, and the scroll then returns to where it was.
 		ShareShop.Instance.SellGuardianAsync( selectedItemDataList.ToArray(), (castleRes,result)=>{
-			GUI_ServerCommunicate.Instance.isViewWaiting = false ;
+			GUI_ServerCommunicate.Instance.show = false ;
 			confirmSell.hide();
 			if( castleRes != SERVER_CASTLE_CODE.SUCCESS || result != SERVER_CODE.SUCCESS )
 			{
@@ -450,7 +450,7 @@ public class GUI_TownB_GuardianList:GUI_TownB_Contents
 				// for selling.
 				showing();
 				onShow();
-				scrollView.updatePosition(scrollView.currentTopIndex);
+				scrollView.updatePosition(scrollView.ScrollValue);
 			}
 		});
 	}

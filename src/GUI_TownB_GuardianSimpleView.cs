@@ -113,11 +113,11 @@ public class GUI_TownB_GuardianSimpleView : GUI_TownB_SimpleView
 		else
 		{
 			showInImage( true );
-			m_GuardianImg.spriteName = GUI_SpriteName.instance.GetGuardianSlotImage(_guardianData.m_ID);
+			m_GuardianImg.spriteName = GUI_SpriteName.instance.GetGuardianSlotImage(_guardianData.UID);
 			m_TypeImg.spriteName= GUI_SpriteName.instance.GetElementType(_guardianData.m_GuardianParameter.m_ElementType);
 			Share.GuardianParameterInformation param = _guardianData.Param;
 			setHpAndAttack( param.m_Hp , param.m_Attack );
-			setSpeedAndCargeEffect( param.m_Speed , _guardianData.m_GuardianInfo.m_GuardianPermanence.m_PowerUpType!= Share.GuardianWeakData.POWERUP_TYPE.NONE);
+			setSpeedAndCargeEffect( param.m_Speed , _guardianData.GuardianDBData.m_GuardianPermanence.m_PowerUpType!= Share.GuardianWeakData.POWERUP_TYPE.NONE);
 		}
 	}
 
@@ -131,7 +131,7 @@ public class GUI_TownB_GuardianSimpleView : GUI_TownB_SimpleView
 		m_GuardianImg.spriteName = GUI_SpriteName.instance.GetGuardianSlotImage(_crystalInfo.m_ID);
 		m_TypeImg.spriteName= GUI_SpriteName.instance.GetElementType(_crystalInfo.m_GuardianInfo.m_ElementType);
 		Share.GuardianInformation info = _crystalInfo.DefenseGuardianInfo;
-		m_CrystalLabel.text = string.Format("{0}", info.m_Name);
+		m_CrystalLabel.text = string.Format("{0}", info.Name);
 	}
 
 
@@ -228,6 +228,21 @@ public class GUI_TownB_GuardianSimpleView : GUI_TownB_SimpleView
 		m_InfoText._label.gameObject.SetActive(true);
 	}
 	
+	/// <summary>Chosen in the list (the sell list picks cards with it); the lists clear it on refresh.</summary>
+	public bool select { get; set; }
+	/// <summary>Marked for the list's current action.</summary>
+	public bool marked { get; set; }
+	/// <summary>Whether the info label shows; false hides it.</summary>
+	public bool showInfo
+	{
+		get{ return m_InfoText._label.gameObject.activeSelf; }
+		set{ if( value ) m_InfoText._label.gameObject.SetActive(true); else hideInfoLabel(); }
+	}
+	/// <summary>The card's guardian is newly obtained (ShareFlagDB).</summary>
+	public bool isNewFlag { get; set; }
+	/// <summary>The number shown on the card: the skill level, or the pick order in the sell list.</summary>
+	public int selectNum { get; set; }
+
 	public void hideInfoLabel()
 	{
 		m_InfoText._bg.enabled = false;

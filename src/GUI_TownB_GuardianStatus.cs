@@ -50,7 +50,7 @@ public class GUI_TownB_GuardianStatus
 			m_GuardianInfo = value;
 			
 			m_Title.setInfo(m_GuardianInfo);
-			m_GuardianNum.text = string.Format( "{0}体所持", ShareDefenseDB.instance.GetStoreNumOfGuardian(m_GuardianInfo.m_ID) );
+			m_GuardianNum.text = string.Format( "{0}体所持", ShareDefenseDB.Instance.GetStoreNumOfGuardian(m_GuardianInfo.GuardianID) );
 			
 			m_Lock.state = guardianInfo.m_GuardianData.m_GuardianParameter.m_IsLock;
 
@@ -74,9 +74,9 @@ public class GUI_TownB_GuardianStatus
 			return;
 		}
 		m_Lock.gameObject.SetActive( showLock );
-		guardianInfo = _guardianData.m_GuardianInfo;
+		guardianInfo = _guardianData.GuardianDBData;
 
-		ShareFlagDB.instance.RemoveGuardianDataNewFlag( _guardianData.m_TempID );
+		ShareFlagDB.instance.RemoveGuardianDataNewFlag( _guardianData.UID );
 		
 		controller.Open<GUI_TownB_GuardianStatus>();
 	}
@@ -142,13 +142,13 @@ public class GUI_TownB_GuardianStatus
 			}
 			GUI_ServerCommunicate.instance.show = true;
 			
-			ShareDefenseDB.instance.LockGuardianAsync (guardianInfo.m_GuardianData.m_TempID, isLock, 
+			ShareDefenseDB.Instance.LockGuardianAsync (guardianInfo.m_GuardianData.m_TempID, isLock, 
 			                                               (bool isLockResult, SERVER_CODE result) => {
 				GUI_ServerCommunicate.instance.show = false;
 				if(result != SERVER_CODE.OK)
 				{
 					//サーバー→クライアントのエラー
-					GUI_TownB_AlertBasic alert = GUI_TownB_AlertWindowEx.instance.alerts.Basic;
+					GUI_TownB_AlertBasic alert = GUI_TownB_AlertWindowEx.instance.realContents.alertBasicC;
 					// Moves the alert to the page's depth so it is not hidden behind it.
 					GUI_TownB_AlertWindowEx.instance.depth = -2000.0f;
 					alert.showServerCommonError(0, result, null);
@@ -259,7 +259,7 @@ public class GUI_TownB_GuardianStatus
 		// Page updates run while the model loads and are skipped again once it arrives.
 		Gui.Root.current.isSkipUpdate = false;
 
-		ShareDefenseDB.instance.LoadGuardianAssetAsync( guardianInfo.m_ID, (SwipeBossBase load)=>
+		ShareDefenseDB.Instance.LoadGuardianAssetAsync( guardianInfo.GuardianID, (SwipeBossBase load)=>
 		{
 			m_isNoMove = false;
 			Gui.Root.current.isSkipUpdate = true;
@@ -318,8 +318,8 @@ public class GUI_TownB_GuardianStatus
 
 		public void setInfo(GuardianInformation _info)
 		{
-			name.text = _info.m_Name;
-			element.spriteName = GUI_SpriteName.instance.GetElementType(_info.m_ElementType);
+			name.text = _info.Name;
+			element.spriteName = GUI_SpriteName.instance.GetElementType(_info.ElementType);
 		}
 	}
 	
@@ -338,8 +338,8 @@ public class GUI_TownB_GuardianStatus
 
 		public void setInfo(GuardianInformation info)
 		{
-			img.spriteName		= GUI_SpriteName.instance.GetGuardianSlotImage( info.m_ID );
-			element.spriteName	= GUI_SpriteName.instance.GetElementType( info.m_ElementType );
+			img.spriteName		= GUI_SpriteName.instance.GetGuardianSlotImage( info.GuardianID );
+			element.spriteName	= GUI_SpriteName.instance.GetElementType( info.ElementType );
 
 			var param		= info.m_GuardianData.m_GuardianParameter;
 

@@ -29,11 +29,11 @@ public class GUI_TownB_HelperSelect : MonoBehaviour {
 
     System.Action onStartHelperSelecCallback;
 
-    GUI_TownB_WorldMap worldMapContent => Gui.Root.current.content;
+    GUI_TownB_WorldMap worldMapContent => Gui.Root.home.worldMap;
     Transform townHeaderBg => worldMapContent.townHeaderBg;
     Transform headerBase => worldMapContent.headerBase;
     Transform exploreTitleBg => worldMapContent.exploreTitleBg;
-    GUI_TownB_SortieConfirm worldHelperObj => worldMapContent.worldHelperObj;
+    GUI_TownB_SortieConfirm worldHelperObj => worldMapContent.ࢃ;
     UIButton heroesLevelButton => worldMapContent.heroesLevelButton;
 
 	void Awake () {
@@ -41,8 +41,8 @@ public class GUI_TownB_HelperSelect : MonoBehaviour {
         {
             // The panel and its scroll view sit just above the world map content's base depth,
             // with the scroll view one higher so the list draws over the frame.
-            GetComponent<UIPanel>().depth = worldMapContent.firstDepth + 3;
-            scrollview.GetComponent<UIPanel>().depth = worldMapContent.firstDepth + 4;
+            GetComponent<UIPanel>().depth = worldMapContent.qtl + 3;
+            scrollview.GetComponent<UIPanel>().depth = worldMapContent.qtl + 4;
         }
 
         this_Transform = transform;
@@ -90,7 +90,7 @@ public class GUI_TownB_HelperSelect : MonoBehaviour {
                 var troopsData = list[index];
 
                 infoObj.m_HelperSelect = this;
-                infoObj.index = index;
+                infoObj.HumanNumber = index;
                 infoObj.SetHelperData(troopsData);
                 infoObj.uid = troopsData.uid;
                 infoObj.userData = troopsData.userData;
@@ -195,7 +195,7 @@ public class GUI_TownB_HelperSelect : MonoBehaviour {
         list = ShareUtils.OrdersBy(list, sortInfo).ToArray();
         // The ring view is told the new count and redrawn so the recycled widgets pick up the new
         // order.
-        kgScrllView.wrapContentCount = list.Length;
+        kgScrllView.ItemCount = list.Length;
         kgScrllView.notifyUpdate();
         scrollview.UpdatePosition();
         scrollview.UpdateScrollbars(true);

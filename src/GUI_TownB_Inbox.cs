@@ -42,17 +42,17 @@ public class GUI_TownB_Inbox : GUI_TownB_Contents
 	{
 		// Turns on the server-communication indicator until the response arrives; every exit of
 		// the callback below turns it off again.
-		GUI_ServerCommunicate.getInstance.executeLog = true;
+		GUI_ServerCommunicate.Instance.show = true;
 
 		// サーバーからメッセージデータの取得
 		ShareMessageBox.getInstance.GetMessageAsync((MessageData[] result, SERVER_CODE code) => {
 
-			GUI_ServerCommunicate.getInstance.executeLog = false;
+			GUI_ServerCommunicate.Instance.show = false;
 			
 			// On any failure the screen is not opened and messageList keeps its previous contents.
 			if (code != SERVER_CODE.SUCCESS)
 			{
-				GUI_TownB_AlertBasic alert = GUI_TownB_AlertWindowEx.getInstance.windows.alert;
+				GUI_TownB_AlertBasic alert = GUI_TownB_AlertWindowEx.Instance.realContents.alertBasicC;
 				alert.showServerCommonError(0, code, null);
 				return;
 			}
@@ -124,15 +124,15 @@ public class GUI_TownB_Inbox : GUI_TownB_Contents
 			return(false);
 		}
 
-		GUI_ServerCommunicate.getInstance.executeLog = true;
+		GUI_ServerCommunicate.Instance.show = true;
 
 		// サーバに開封済みのメッセージを通知//
 		ShareMessageBox.getInstance.SetMessageReadAsync (this.checkReadMessageIds,(SERVER_CODE code) => {
 				
-			GUI_ServerCommunicate.getInstance.executeLog = false;
+			GUI_ServerCommunicate.Instance.show = false;
 
 			if (code != SERVER_CODE.SUCCESS) {
-				GUI_TownB_AlertBasic alert = GUI_TownB_AlertWindowEx.getInstance.windows.alert;
+				GUI_TownB_AlertBasic alert = GUI_TownB_AlertWindowEx.Instance.realContents.alertBasicC;
 				alert.showServerCommonError(0,code,null);
 				// A failed read-state report passes false so the window stays open, and the IDs
 				// are kept for the next close attempt.
@@ -192,16 +192,16 @@ public class GUI_TownB_Inbox : GUI_TownB_Contents
 		var ids = id;
 		var callback_buff = callback;
 
-		GUI_ServerCommunicate.getInstance.executeLog = true;
+		GUI_ServerCommunicate.Instance.show = true;
 
 		ShareMessageBox.getInstance.DeleteMessageAsync(ids, (SERVER_CODE code) =>
 		{   
-			GUI_ServerCommunicate.getInstance.executeLog = false;
+			GUI_ServerCommunicate.Instance.show = false;
 
 			if (code != SERVER_CODE.SUCCESS)
 			{
 				ShareAction.getInstance.GameAction(ACTION.TAP);
-				GUI_TownB_AlertBasic alert = GUI_TownB_AlertWindowEx.getInstance.windows.alert;
+				GUI_TownB_AlertBasic alert = GUI_TownB_AlertWindowEx.Instance.realContents.alertBasicC;
 				alert.showServerCommonError(0, code);
 			}
 			else{
@@ -283,7 +283,7 @@ public class GUI_TownB_Inbox : GUI_TownB_Contents
 		ShareScoreBoard.getInstance.set("受信数", messageCnt ,GUI_TownB_Inbox.LIST_MESSAGE_NUM);
 		
 		// メッセージリストの件数を設定//
-		this.ringScroll.availableNumber = this.messageList.Count;
+		this.ringScroll.ItemCount = this.messageList.Count;
 
 		if(true == updateScrollbarPos) {
 			// Scrolls back to the top. readMsg passes false so the scroll position does not jump
@@ -313,15 +313,15 @@ public class GUI_TownB_Inbox : GUI_TownB_Contents
 	/// <summary>[全て受け取る]ボタンを押したら、条件に合うアイテムを全て受け取る</summary>
 	private void onGetAllItemData(GameObject sender)
 	{
-		GUI_ServerCommunicate.getInstance.executeLog = true;
+		GUI_ServerCommunicate.Instance.show = true;
 		
 		// Sends the whole list. On success OKMsgs replaces messageList only after the item window
 		// closes, so the list is never emptied while the rewards are on screen.
 		ShareMessageBox.getInstance.GetAllMessageAppendDataAsync(this.messageList.ToArray(), (AllMessageAppendDataInformation dataInfo, MessageData[] OKMsgs, SERVER_CASTLE_CODE serverCode, SERVER_CODE code) =>
 		{
-			GUI_ServerCommunicate.getInstance.executeLog = false;
+			GUI_ServerCommunicate.Instance.show = false;
 			
-			GUI_TownB_AlertBasic alert = GUI_TownB_AlertWindowEx.getInstance.windows.alert;       
+			GUI_TownB_AlertBasic alert = GUI_TownB_AlertWindowEx.Instance.realContents.alertBasicC;       
 			
 			if (serverCode != SERVER_CASTLE_CODE.SUCCESS || code != SERVER_CODE.SUCCESS)
 			{
@@ -342,8 +342,8 @@ public class GUI_TownB_Inbox : GUI_TownB_Contents
 				return;
 			}
 			
-			var sortedReceivedItemInfos = ReceivedItemInformation.Sort(dataInfo.receivedItemInfos);
-			var itemGetWindow = GUI_TownB_AlertWindowEx.getInstance.windows.ItemGetWindow;
+			var sortedReceivedItemInfos = ReceivedItemInformation.Sort(dataInfo.Items);
+			var itemGetWindow = GUI_TownB_AlertWindowEx.Instance.realContents.alertGatItem;
 
 			itemGetWindow.show(RECEIVED_ITEM_VIEW_TYPE.INBOX_ALL_ITEMS, "アイテム獲得", sortedReceivedItemInfos, () =>
 			{
@@ -371,8 +371,8 @@ public class GUI_TownB_Inbox : GUI_TownB_Contents
 			readMsgs.Add(msg.messageId);
 		}
 		
-		GUI_TownB_AlertConfirmBasic alertConfirm = GUI_TownB_AlertWindowEx.getInstance.windows.alertConfirm;
-		alertConfirm.buttonColor = GUIEnum.ButtonColor.deepRed;
+		GUI_TownB_AlertConfirmBasic alertConfirm = GUI_TownB_AlertWindowEx.Instance.realContents.alertConfirmBasic;
+		alertConfirm.TYPE_RIGHTBUTTON = GUIEnum.ButtonColor.deepRed;
 		alertConfirm.cancelButtonFlag = false;
 		
 		// 確認テキストの作成+表示 //
@@ -391,7 +391,7 @@ public class GUI_TownB_Inbox : GUI_TownB_Contents
 		{
 			// 削除するメッセージがなかった場合はそう伝えてあげるぞ♪ 優しいだろ //
 			string message = "削除出来る確認済みのメッセージはありません。";
-			GUI_TownB_AlertWindowEx.getInstance.windows.alert.show(title, message);
+			GUI_TownB_AlertWindowEx.Instance.realContents.alertBasicC.show(title, message);
 		}
 	}
 	#endregion

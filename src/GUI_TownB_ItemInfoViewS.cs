@@ -133,8 +133,8 @@ public class GUI_TownB_ItemInfoViewS: MonoBehaviour {
         _storeNum = data.length;
         this._lvLabel.text = "Lv:" + data.level;
         setItemType( ITEM_TYPE.CRYSTAL );
-        setRarity( info.maxRarity );
-        setIcon( GUI_SpriteName.Instance.GetCrystalIcon( info.element ) );
+        setRarity( info.Rarity );
+        setIcon( GUI_SpriteName.Instance.GetCrystalIcon( info.ElementType ) );
         this._new.gameObject.SetActive( false );
     }
     /// <summary>結晶を設定（携帯ＤＢから検索）。</summary>
@@ -152,8 +152,8 @@ public class GUI_TownB_ItemInfoViewS: MonoBehaviour {
         }
         this._lvLabel.text = "Lv" + data.level;
         setItemType( ITEM_TYPE.CRYSTAL );
-        setRarity( info.maxRarity );
-        setIcon( GUI_SpriteName.Instance.GetCrystalIcon( info.element ) );
+        setRarity( info.Rarity );
+        setIcon( GUI_SpriteName.Instance.GetCrystalIcon( info.ElementType ) );
         // Newness is checked by the crystal's own uid, while the view's uid is the guardian id.
         this._new.gameObject.SetActive( ShareFlagDB.Instance.IsNewCrystal( data.uid ) );
     }
@@ -169,8 +169,8 @@ public class GUI_TownB_ItemInfoViewS: MonoBehaviour {
         _storeNum = num;
         this._lvLabel.text = "Lv" + level;
         setItemType( ITEM_TYPE.CRYSTAL );
-        setRarity( info.maxRarity );
-        setIcon( GUI_SpriteName.Instance.GetCrystalIcon(info.element) );
+        setRarity( info.Rarity );
+        setIcon( GUI_SpriteName.Instance.GetCrystalIcon(info.ElementType) );
         this._new.gameObject.SetActive( false );
     }
 

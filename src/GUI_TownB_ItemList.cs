@@ -253,7 +253,7 @@ public class GUI_TownB_ItemList : GUI_TownB_Contents
         else
         {
             // ガーディアン結晶の生成は、ガーディアン所持数だけ
-            if (ShareDefenseDB.instance.IsStoreOverGuardianData())
+            if (ShareDefenseDB.Instance.IsStoreOverGuardianData())
             {
                 home.invisibleSubMenuEmptyArea();
                 GUI_TownB_AlertGuardianDataOver alert = GUI_TownB_AlertWindowEx.instance.realContents.alertGuardianDataOver;
@@ -321,7 +321,7 @@ public class GUI_TownB_ItemList : GUI_TownB_Contents
             {
                 // Crystals that need a higher plant level raise an alert and open no product
                 // screen.
-                if (_selectedItem.selectError == Share.SELECT_ERROR.LACK_PLANT_LV)
+                if (_selectedItem.CannotReason == Share.SELECT_ERROR.LACK_PLANT_LV)
                 {
                     GUI_TownB_AlertBasic alert = GUI_TownB_AlertWindowEx.instance.realContents.alertBasicC;
                     alert.show("研究レベルが足りません", 
@@ -346,7 +346,7 @@ public class GUI_TownB_ItemList : GUI_TownB_Contents
             break;
         case ListType.selectEquipment:   //武器の装備
             {
-                if (_selectedItem.selectError == Share.SELECT_ERROR.CANT_EQUIP)
+                if (_selectedItem.CannotReason == Share.SELECT_ERROR.CANT_EQUIP)
                 {
                     GUI_TownB_AlertBasic alert = GUI_TownB_AlertWindowEx.instance.realContents.alertBasicC;
                     alert.show("装備できません",
@@ -449,7 +449,7 @@ public class GUI_TownB_ItemList : GUI_TownB_Contents
         if(itemListView != null) {
 			// The scroll position of the tab being left is stored before switching, so returning
 			// to a tab restores where it was. A tab never visited gets 0 from TryGetValue.
-			_notSelectedTabVerticalScroll[_selectedTabIndex] = _ringScrollView.verticalScrollPosition;
+			_notSelectedTabVerticalScroll[_selectedTabIndex] = _ringScrollView.ScrollValue;
             _selectedTabIndex = index;
             // itemCount must be set before updatePosition and showList so the ring view lays out
             // the right number of rows for the new tab.
@@ -530,7 +530,7 @@ public class GUI_TownB_ItemList : GUI_TownB_Contents
         }
         
         StartCoroutine(resize());
-        _ringScrollView.itemSize = new Vector2(itemListView.itemWidth, itemListView.itemHeight);
+        _ringScrollView.CoverSize = new Vector2(itemListView.itemWidth, itemListView.itemHeight);
     }
     
     public override void onShow()
@@ -566,7 +566,7 @@ public class GUI_TownB_ItemList : GUI_TownB_Contents
         _itemListBase.transform.localScale = new Vector3(1f, r, 1f);
         
         // 座標系がNGUIに同期してしまうので、座標を直接自分で当てるようにする
-        _ringScrollView.hackAnchor = new Vector3 (r, r, 1f);
+        _ringScrollView.TargetScale = new Vector3 (r, r, 1f);
         _ringScrollView.notifyUpdate();
         // The anchors are cleared one frame after notifyUpdate, so NGUI stops repositioning the
         // scroll panel over the manual hackAnchor placement.
@@ -598,8 +598,8 @@ public class GUI_TownB_ItemList : GUI_TownB_Contents
 			break;
 		}
 
-        SharePlayerData playerData = SharePlayerDB.instance.GetPlayerData();
-        _side.sideDataInfo.set("所持数", ShareItemDB.instance.GetAllStoresFrameNum(), playerData.maxItemFrameNum);
+        SharePlayerData playerData = SharePlayerDB.Instance.GetPlayerData();
+        _side.storeInfo.set("所持数", ShareItemDB.instance.GetAllStoresFrameNum(), playerData.MaxItemStoreNum);
         
         // タブとスクロールビューの復元
         onSelectedTab(_selectedTabIndex);
@@ -635,7 +635,7 @@ public class GUI_TownB_ItemList : GUI_TownB_Contents
 
         // 売却確認ダイアログ
         UIEventListener.Get(_confirmSell.yesButton.gameObject).onClick += (GameObject button) => {
-            SharePlayerData playerData = SharePlayerDB.instance.GetPlayerData();
+            SharePlayerData playerData = SharePlayerDB.Instance.GetPlayerData();
             
             // Gold after the sale is checked against a cap of 999999999. total is sellGold *
             // sellNum as int, and the sum is also int arithmetic.
@@ -705,7 +705,7 @@ public class GUI_TownB_ItemList : GUI_TownB_Contents
     {
         // Server communication is locked until onSold clears the lock. Both dialogs close whether
         // the sale succeeds or fails.
-        GUI_ServerCommunicate.instance.isLock = true;
+        GUI_ServerCommunicate.instance.show = true;
         ShareShop instance = ShareShop.instance;
 
         object data = _selectSellNum.obj;
@@ -740,7 +740,7 @@ public class GUI_TownB_ItemList : GUI_TownB_Contents
     /// <param name="ret"></param>
     void onSold(SERVER_CASTLE_CODE castleRet, SERVER_CODE ret)
     {
-        GUI_ServerCommunicate.instance.isLock = false;
+        GUI_ServerCommunicate.instance.show = false;
         _confirmSell.hide();
         _selectSellNum.hide();
 
@@ -756,7 +756,7 @@ public class GUI_TownB_ItemList : GUI_TownB_Contents
         // After a successful sale the list is reloaded and kept at its current scroll position
         // instead of jumping to the top.
         refresh();
-        _ringScrollView.updatePosition(_ringScrollView.verticalScrollPosition);
+        _ringScrollView.updatePosition(_ringScrollView.ScrollValue);
     }
 
     [Obsolete("Don't Use")]
@@ -1150,7 +1150,7 @@ public class GUI_TownB_ItemList : GUI_TownB_Contents
             _item.setWeapon(weaponParam, weaponParam.integratedWeaponData, count, true);
             
             
-            _name = weaponParam.name;
+            _name = weaponParam.Name;
             // Items with a rarity of 2 or higher are marked rare, and the confirmation then adds a
             // warning line for them.
             _isRare =  2 <= (int)weaponParam.rareKind;
@@ -1168,7 +1168,7 @@ public class GUI_TownB_ItemList : GUI_TownB_Contents
             // 結晶は枚数選択がないので、個数は1で固定
             hasCount = 1;
 
-            Share.GuardianInformation guardianInfo = ShareDefenseDB.instance.GetGuardianInfoByNo(crystalParam.guardianId);
+            Share.GuardianInformation guardianInfo = ShareDefenseDB.Instance.GetGuardianInfoByNo(crystalParam.guardianId);
             _name = string.Format("{0}の結晶（Lv{1}）", guardianInfo.Name, crystalParam.level);
             _isRare = false;
         }

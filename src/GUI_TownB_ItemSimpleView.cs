@@ -18,15 +18,15 @@ public class GUI_TownB_ItemSimpleView : GUI_TownB_SimpleView {
 			isSelected = value;
 			// Kept in step with the row's own selection so both show the same state; reads
 			// iconSelectProp, so obj_ItemInfoViewS must be assigned before this is set.
-			obj_ItemInfoViewS.isSelect = isSelected;
-			treeView.color = isSelected ? obj_ItemInfoViewS.iconSelectProp.selectColor : obj_ItemInfoViewS.iconSelectProp.onceColor;
+			obj_ItemInfoViewS.isUsing = isSelected;
+			treeView.color = isSelected ? obj_ItemInfoViewS.Colors.Enable : obj_ItemInfoViewS.Colors.Disable;
             wrap_Text.color = isSelected ? Color.white : Color.gray;
 		}
 	}
 	
 	public int count 
 	{
-		get{ return obj_ItemInfoViewS.num;}
+		get{ return obj_ItemInfoViewS._storeNum;}
 	}
 	
 	// 武器
@@ -76,8 +76,8 @@ public class GUI_TownB_ItemSimpleView : GUI_TownB_SimpleView {
 		obj_ItemInfoViewS.setRecipe(obj_recipe, isNeedMaterial);
 		// A recipe row is named after and conditioned by the weapon it makes, not the recipe
 		// itself.
-		wrap_Text.txt = obj_recipe.weapon_info.str_Name;
-		setCondition(obj_recipe.weapon_info);
+		wrap_Text.txt = obj_recipe.WeaponInfo.str_Name;
+		setCondition(obj_recipe.WeaponInfo);
 	}
 	
 	/// <summary>
@@ -96,11 +96,11 @@ public class GUI_TownB_ItemSimpleView : GUI_TownB_SimpleView {
 			return;
 		}
 		for (int i = 0; i < 2; i++) {
-			var c = obj.condition_list[i];
+			var c = obj.Conditions[i];
 			var l = label_Condition[i];
 			// A NONE slot hides its label, so a single condition in slot 1 leaves slot 0 hidden
 			// while slot 1 still reads "condition 2".
-			if (c.a_condition == Share.WEAPON_CONDITION_TYPE.NONE) {
+			if (c.Condition == Share.WEAPON_CONDITION_TYPE.NONE) {
 				l.gameObject.SetActive(false);
 				continue;
 			}
@@ -112,7 +112,7 @@ public class GUI_TownB_ItemSimpleView : GUI_TownB_SimpleView {
 			stringBuilder.AppendFormat ("装備条件{0}：", i + 1);
 			
 			var troopsDB = ShareTroopsDB.instance;
-			switch (c.a_condition) {
+			switch (c.Condition) {
 				//属性
 			case Share.WEAPON_CONDITION_TYPE.ELEMENT :
 				stringBuilder.Append (troopsDB.ElementStr ((Share.ELEMENT_TYPE)c.ncondition_type));

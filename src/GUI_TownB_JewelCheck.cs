@@ -53,10 +53,10 @@ public class GUI_TownB_JewelCheck : GUI_TownB_Contents
 	public void showDisplay()
 	{
 		// IsWaiting is cleared in the callback on both success and failure.
-		Gui.SingletonBase<GUI_ServerCommunicate>.Instance.IsWaiting = true;
+		Gui.SingletonBase<GUI_ServerCommunicate>.Instance.show = true;
 		ShareShop.Instance.GetJewelDetailAsync(
 			(paid, free, chargeCode, code) => {
-				Gui.SingletonBase<GUI_ServerCommunicate>.Instance.IsWaiting = false;
+				Gui.SingletonBase<GUI_ServerCommunicate>.Instance.show = false;
 
 				if (chargeCode == SERVER_CHARGE_CODE.SUCCESS && code == SERVER_CODE.SUCCESS)
 				{

@@ -48,7 +48,7 @@ public class GUI_TownB_KingdomInfo : GUI_TownB_Contents {
 	// 表示時処理
 	void Start()
 	{
-		m_CastleData = ShareFactoryDB.instance.GetCastleData();
+		m_CastleData = ShareFactoryDB.Instance.GetCastleData();
 		
 		// Local copies that edits change; they are only written to the server when the screen
 		// closes.
@@ -61,8 +61,8 @@ public class GUI_TownB_KingdomInfo : GUI_TownB_Contents {
 		money_label.text = ""+m_CastleData.haveMoney.ToString("#,###0");
 		exp_label.text = string.Format(
 			"{0:#,###0} / {1:#,###0}",
-			m_CastleData.next_exp,
-			m_CastleData.nextLvUpExp
+			m_CastleData.NextExp,
+			m_CastleData.NextExp
 			);
 		
 		input_playerName.text = m_CastleData.str_CastleName;
@@ -74,7 +74,7 @@ public class GUI_TownB_KingdomInfo : GUI_TownB_Contents {
 		// ユーザーコード更新
 		// -----------------------------------------------------
 		
-		Share.SharePlayerData player_data = SharePlayerDB.instance.GetPlayerData();		
+		Share.SharePlayerData player_data = SharePlayerDB.Instance.GetPlayerData();		
 		// Formats with group separators, e.g. 12345678 becomes 012,345,678; the copy button copies
 		// this formatted text.
 		id_label.text = player_data.user_code.ToString("000,000,000");
@@ -90,16 +90,16 @@ public class GUI_TownB_KingdomInfo : GUI_TownB_Contents {
 		checkPlayerName();
 		
 		// 更新処理待機用ウインドウ
-		Gui.SingletonBase<GUI_ServerCommunicate>.instance.isShow = true;
+		Gui.SingletonBase<GUI_ServerCommunicate>.instance.show = true;
 
 		// Name and regions are sent together in one request on close, so an area change is not
 		// saved until then.
-		ShareFactoryDB.instance.UpdateCastleDataAsync(
+		ShareFactoryDB.Instance.UpdateCastleDataAsync(
 			input_playerName.text,livingArea,homeTownArea,
 			(code,error) =>{
 
-				Gui.SingletonBase<GUI_ServerCommunicate>.instance.isShow = false;
-				var errorWindow = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.instance.window.alertBasic;
+				Gui.SingletonBase<GUI_ServerCommunicate>.instance.show = false;
+				var errorWindow = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertBasic;
 				
 				// [通信成功]
 				if( code == Share.SERVER_TITLE_CODE.NONE && error == Share.SERVER_CODE.Success )

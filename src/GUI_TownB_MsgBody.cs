@@ -68,7 +68,7 @@ public class GUI_TownB_MsgBody : MonoBehaviour
 
 		// Attachment messages are not marked read when opened; they are marked read once the gift
 		// has been claimed.
-		if (target.IsOpen == false && target.messageType == MESSAGE_DATA_TYPE.NORMAL) {
+		if (target.IsOpen == false && target.Type == MESSAGE_DATA_TYPE.NORMAL) {
 			// まだ開けてもいないメールを開けようとしたら、開けた扱いとする//
 			this.parentController.readMsg (target.messageId);
 		}
@@ -121,10 +121,10 @@ public class GUI_TownB_MsgBody : MonoBehaviour
 		UIEventListener.Get(this.actionBtn.gameObject).onClick += (GameObject sender) =>
 		{
 			// 添付アイテムがないメッセージだったら削除  // 
-			if (messageData.messageType != MESSAGE_DATA_TYPE.ATTACHMENT)
+			if (messageData.Type != MESSAGE_DATA_TYPE.ATTACHMENT)
 			{
-				GUI_TownB_AlertConfirmBasic deleteconfirm = GUI_TownB_AlertWindowEx.getInstance.windows.alertConfirm;
-				deleteconfirm.buttonColor = GUIEnum.ButtonColor.deepRed;
+				GUI_TownB_AlertConfirmBasic deleteconfirm = GUI_TownB_AlertWindowEx.Instance.realContents.alertConfirmBasic;
+				deleteconfirm.TYPE_RIGHTBUTTON = GUIEnum.ButtonColor.deepRed;
 				deleteconfirm.cancelButtonFlag = false;
 				
 				string title = "削除の確認";
@@ -156,19 +156,19 @@ public class GUI_TownB_MsgBody : MonoBehaviour
 				return;
 
 			// 添付アイテムがあるメッセージだったら獲得 // 
-			GUI_ServerCommunicate.getInstance.executeLog = true;
+			GUI_ServerCommunicate.Instance.show = true;
 			// While the communication UI is showing, the HTML view is hidden through
 			// onShowServerComUI; the handler is removed as soon as the reply arrives.
-			GUI_ServerCommunicate.getInstance.onShowEvt += this.onShowServerComUI;
+			GUI_ServerCommunicate.Instance.onShowEvt += this.onShowServerComUI;
 
 			ShareMessageBox.getInstance.GetAppendDataAsync(this.messageData.messageId, (int backGroundResourceId, SERVER_CASTLE_CODE serverCode, SERVER_CODE code) =>
 			{
-				GUI_ServerCommunicate.getInstance.onShowEvt -= this.onShowServerComUI;
-				GUI_ServerCommunicate.getInstance.executeLog = false;
+				GUI_ServerCommunicate.Instance.onShowEvt -= this.onShowServerComUI;
+				GUI_ServerCommunicate.Instance.show = false;
 				
 				if (serverCode != SERVER_CASTLE_CODE.SUCCESS || code != SERVER_CODE.SUCCESS)
 				{
-					GUI_TownB_AlertBasic alert = GUI_TownB_AlertWindowEx.getInstance.windows.alert;
+					GUI_TownB_AlertBasic alert = GUI_TownB_AlertWindowEx.Instance.realContents.alertBasicC;
 					showOtherWindowBefore();
 					alert.showServerCommonError((int)serverCode, code,closeOtherWindowAfter);
 					return;
@@ -182,23 +182,23 @@ public class GUI_TownB_MsgBody : MonoBehaviour
 				
 				string header = "プレゼント獲得";
 				
-				if (this.messageData.receivedItemInfo.type == RECEIVED_ITEM_TYPE.NONE)
+				if (this.messageData.ItemInfo.Type == RECEIVED_ITEM_TYPE.NONE)
 				{
-					GUI_TownB_AlertBasic alert = GUI_TownB_AlertWindowEx.getInstance.windows.alert;
+					GUI_TownB_AlertBasic alert = GUI_TownB_AlertWindowEx.Instance.realContents.alertBasicC;
 					alert.show("受信アイテムの種類が不正", "アイテムの種類が\n武将・武具・結晶・チケット\n武具素材・進化資材\n聖霊石・ゴールド・フレンドポイント\nのいずれにも該当しません。");
 					// This return skips closeOtherWindowAfter, so the package image and the body
 					// text stay hidden after this alert.
 					return;
 				}
-				var itemGetWindow = GUI_TownB_AlertWindowEx.getInstance.windows.ItemGetWindow;
+				var itemGetWindow = GUI_TownB_AlertWindowEx.Instance.realContents.alertGatItem;
 
-				itemGetWindow.show(RECEIVED_ITEM_VIEW_TYPE.INBOX, header, new ReceivedItemInformation[] { this.messageData.receivedItemInfo }, () =>
+				itemGetWindow.show(RECEIVED_ITEM_VIEW_TYPE.INBOX, header, new ReceivedItemInformation[] { this.messageData.ItemInfo }, () =>
 				{
 					closeOtherWindowAfter();
 					messageData.IsOpen = true;
 					// GOT_ATTACHMENT makes refresh switch the button to delete and show the
 					// ribbon, so the same gift cannot be claimed twice.
-					messageData.messageType = MESSAGE_DATA_TYPE.GOT_ATTACHMENT;
+					messageData.Type = MESSAGE_DATA_TYPE.GOT_ATTACHMENT;
 					// 見た目情報更新//
 					this.refresh();
 
@@ -232,12 +232,12 @@ public class GUI_TownB_MsgBody : MonoBehaviour
 
 	public void removeEvt()
 	{
-		GUI_ServerCommunicate.getInstance.onShowEvt -= this.onShowServerComUI;
+		GUI_ServerCommunicate.Instance.onShowEvt -= this.onShowServerComUI;
 	}
 
 	public void restoreEvt()
 	{
-		GUI_ServerCommunicate.getInstance.onShowEvt += this.onShowServerComUI;
+		GUI_ServerCommunicate.Instance.onShowEvt += this.onShowServerComUI;
 	}
 
 	private void onShowServerComUI(bool enable)
@@ -256,8 +256,8 @@ public class GUI_TownB_MsgBody : MonoBehaviour
 	private void refresh()
 	{
 		// 添付を受け取り済みならリボン画像を表示する //
-		ribon_sprite.gameObject.SetActive(this.messageData.messageType == MESSAGE_DATA_TYPE.GOT_ATTACHMENT);
-		bool hasAttachment = (this.messageData.messageType == MESSAGE_DATA_TYPE.ATTACHMENT);
+		ribon_sprite.gameObject.SetActive(this.messageData.Type == MESSAGE_DATA_TYPE.GOT_ATTACHMENT);
+		bool hasAttachment = (this.messageData.Type == MESSAGE_DATA_TYPE.ATTACHMENT);
 		
 		// アイテムの有無が取得ボタンの各プロパティーにも関わる //
 		{
@@ -346,7 +346,7 @@ public class GUI_TownB_MsgBody : MonoBehaviour
 			break;
 		
 		case RECEIVED_ITEM_TYPE.FRIEND_POINT:
-			if (ShareFriendDB.getInstance.IsOverFriendPoint (item.itemData2) == false)
+			if (ShareFriendDB.Instance.IsOverFriendPoint (item.itemData2) == false)
 				return true;
 			
 			strTypeName = "フレンドポイント";
@@ -354,7 +354,7 @@ public class GUI_TownB_MsgBody : MonoBehaviour
 			break;
 		}
 		
-		GUI_TownB_AlertBasic alert = GUI_TownB_AlertWindowEx.getInstance.windows.alert;
+		GUI_TownB_AlertBasic alert = GUI_TownB_AlertWindowEx.Instance.realContents.alertBasicC;
 
 		var sb = new StringBuilder();
 		sb.AppendLine("このプレゼントを受け取ると");

@@ -53,7 +53,7 @@ public class GUI_TownB_MsgItem : MonoBehaviour
 		this.back_sprite.spriteName = (info.IsOpen) ? "MailOpen_01" : "MailClose_01";
 
 		// 件名テキストの更新//
-		this.Title.text = info.messageTitle;
+		this.Title.text = info.Title;
 		
 		// 日時テキストの更新//
 		var past = ShareTime.UTCNow - info.writingTime;

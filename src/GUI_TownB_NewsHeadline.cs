@@ -21,11 +21,11 @@ public class GUI_TownB_NewsHeadline : MonoBehaviour
 		}
 
 		// insertHeadlines being null would throw here, not disable the component.
-		if( this.mProp.insertHeadlines.Length <= 0 ){
+		if( this.mProp.headline.Length <= 0 ){
 			this.enabled = false;
 			return;
 		}
-		mLabel.text = string.Join( "　　　　　　　　", this.mProp.insertHeadlines );
+		mLabel.text = string.Join( "　　　　　　　　", this.mProp.headline );
 		mLabel.MakePixelPerfect();
 
 		// mStandardScreenVect is never assigned in this code, so z is 0 and the start x is 0.

@@ -82,8 +82,8 @@ public class GUI_TownB_Option : GUI_TownB_Contents
 		/// </summary>
 		public void setEnableState(bool isOn)
 		{
-			m_onButton.GetComponent<GUI_BasicButtonAnimation>().enable_controll = isOn;
-			m_offButton.GetComponent<GUI_BasicButtonAnimation>().enable_controll = isOn;
+			m_onButton.GetComponent<GUI_BasicButtonAnimation>().isEnabled = isOn;
+			m_offButton.GetComponent<GUI_BasicButtonAnimation>().isEnabled = isOn;
 			m_onBG.gameObject.SetActive(false);
 			m_offBG.gameObject.SetActive(false);
 		}
@@ -150,8 +150,8 @@ public class GUI_TownB_Option : GUI_TownB_Contents
 	{
 		// Sliders are filled only in Start, once; values changed elsewhere while the screen is
 		// alive are not picked up on re-enable.
-		m_bgmVolSlider.valueNow = OptionData.GetBGMVol();
-		m_seVolSlider.valueNow = OptionData.GetSEVol();
+		m_bgmVolSlider.value = OptionData.GetBGMVol();
+		m_seVolSlider.value = OptionData.GetSEVol();
 	}
 
 	private void OnEnable()
@@ -215,10 +215,10 @@ public class GUI_TownB_Option : GUI_TownB_Contents
 			if (OptionData.IsLobiPlayerNameShow() != flg)
 			{
 				// Marks a player-data request as in flight until the reply arrives.
-				Gui.SingletonBase<GUI_ServerCommunicate>.Instance.isPlayerData = true;
-				ShareFactoryDB.instance.UpdateLobiRecPlayerNameSettingAsync(flg, delegate(Share.SERVER_CODE code)
+				Gui.SingletonBase<GUI_ServerCommunicate>.Instance.show = true;
+				ShareFactoryDB.Instance.UpdateLobiRecPlayerNameSettingAsync(flg, delegate(Share.SERVER_CODE code)
 				{
-					Gui.SingletonBase<GUI_ServerCommunicate>.Instance.isPlayerData = false;
+					Gui.SingletonBase<GUI_ServerCommunicate>.Instance.show = false;
 					if (code != 0)
 					{
 						Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.contents.alert.showServerCommonError(0, code, null);

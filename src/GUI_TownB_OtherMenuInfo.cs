@@ -33,6 +33,15 @@ public class GUI_TownB_OtherMenuInfo : MonoBehaviour
 	[SerializeField]
 	private int badgeNum;
 
+	[SerializeField]
+	private bool unavailable;
+
+	[SerializeField]
+	private bool notExternalSite;
+
+	[SerializeField]
+	private string siteKeyword;
+
 	/// <summary>
 	/// Screen opened by this entry; none and dataMove give None.
 	/// </summary>
@@ -101,6 +110,36 @@ public class GUI_TownB_OtherMenuInfo : MonoBehaviour
 		set
 		{
 			badgeNum = value;
+		}
+	}
+
+	/// <summary>Position of this entry in the sub menu's list (GUI_TownB_OtherSubMenu.setMenu).</summary>
+	public int Index { get; set; }
+
+	/// <summary>An entry that ignores clicks.</summary>
+	public bool isUnavailable
+	{
+		get
+		{
+			return unavailable;
+		}
+	}
+
+	/// <summary>The URL is opened after a confirm dialog instead of straight in the HTML window.</summary>
+	public bool isNotExternalSite
+	{
+		get
+		{
+			return notExternalSite;
+		}
+	}
+
+	/// <summary>Keyword ("inquiry"...) choosing the confirm dialog's message.</summary>
+	public string siteKeywordText
+	{
+		get
+		{
+			return siteKeyword;
 		}
 	}
 

@@ -78,8 +78,8 @@ public class GUI_TownB_OtherSubMenu : GUI_TownB_SubMenu
 	/// </summary>
 	public int eventCount
 	{
-		get { return mEventCount.count; }
-		set { mEventCount.count = value; }
+		get { return mEventCount.value; }
+		set { mEventCount.value = value; }
 	}
 
 	/// <summary>

@@ -205,7 +205,7 @@ public class GUI_TownB_Peddler : MonoBehaviour
 			confirmBuy.basicWindow.onClose += restoreColor;
 			confirmBuy.show(m_evolutionInfo, m_buyingNum, m_priceValue, delegate
 			{
-				Share.SharePlayerData playerData = SharePlayerDB.instance.GetPlayerData();
+				Share.SharePlayerData playerData = SharePlayerDB.Instance.GetPlayerData();
 				// Too few jewels opens the shortage dialog; otherwise only the colour is restored.
 				if (playerData.jewel < m_priceValue)
 				{

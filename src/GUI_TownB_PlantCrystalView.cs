@@ -104,7 +104,7 @@ public class GUI_TownB_PlantCrystalView : IGUI_TownB_ItemListView
             // plant LV 5 is enabled, LV 6 is not.
             bool enable = info.LV <= plantLV;
             widget.isSelect = enable;
-            widget.CannotReason = enable ? SELECT_ERROR.NONE : SELECT_ERROR.CANT_PLANT_LV;
+            widget.CannotReason = enable ? SELECT_ERROR.NONE : SELECT_ERROR.LACK_PLANT_LV;
         }
     }
 }

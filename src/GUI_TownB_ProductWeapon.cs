@@ -168,7 +168,7 @@ public class GUI_TownB_ProductWeapon : GUI_TownB_Contents
 				number++;
 				dic[materials[i]] = number;
 			}
-			simpleView.haveEnoughItem = ( ( holding >= number ) );
+			simpleView.isUsing = ( ( holding >= number ) );
 
 			// This order is what the production effect receives.
 			recipeWeaponInformations.Add( ingredient );
@@ -224,11 +224,11 @@ public class GUI_TownB_ProductWeapon : GUI_TownB_Contents
         var communicate = Gui.SingletonBase<GUI_ServerCommunicate>.Instance;
         // The in-flight flag is set before the request and cleared in the callback whatever the
         // result.
-        communicate.mInflightFlag = true;
+        communicate.show = true;
         ShareProduction.Instance.ProduceWeaponAsync(recipeNo,
             (weaponInfo, grade,result_code, status) =>
 			{
-				communicate.mInflightFlag = false;
+				communicate.show = false;
 
 				// Both the production code and the server status must be OK, or the common error
 				// is shown.

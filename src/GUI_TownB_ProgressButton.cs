@@ -140,11 +140,11 @@ public class GUI_TownB_ProgressButton : MonoBehaviour {
 			return;
 		}
 		// visible ServerCommunicate
-		Gui.SingletonBase<GUI_ServerCommunicate>.Instance.Visible = true;
+		Gui.SingletonBase<GUI_ServerCommunicate>.Instance.show = true;
 		readDB.LevelUpBaracksUsingJewelAsync ( ( SERVER_BARRACKS_CODE result, SERVER_CODE serverEvent ) => {
 
 			//invisible ServerCommunicate
-			Gui.SingletonBase<GUI_ServerCommunicate>.Instance.Visible = false;
+			Gui.SingletonBase<GUI_ServerCommunicate>.Instance.show = false;
 			checkServerCode( (int)result, serverEvent );
 		});
 	}
@@ -161,11 +161,11 @@ public class GUI_TownB_ProgressButton : MonoBehaviour {
 			return;
 		}
 		// visible ServerCommunicate
-		Gui.SingletonBase<GUI_ServerCommunicate>.Instance.Visible = true;
+		Gui.SingletonBase<GUI_ServerCommunicate>.Instance.show = true;
 		readDB.LevelUpPlantUsingJewelAsync ( ( SERVER_PLANT_CODE result, SERVER_CODE serverEvent ) => {
 
 			//invisible ServerCommunicate
-			Gui.SingletonBase<GUI_ServerCommunicate>.Instance.Visible = false;
+			Gui.SingletonBase<GUI_ServerCommunicate>.Instance.show = false;
 			checkServerCode( (int)result, serverEvent );
 		});
 	}
@@ -181,11 +181,11 @@ public class GUI_TownB_ProgressButton : MonoBehaviour {
 			return;
 		}
 		// visible ServerCommunicate
-		Gui.SingletonBase<GUI_ServerCommunicate>.Instance.Visible = true;
+		Gui.SingletonBase<GUI_ServerCommunicate>.Instance.show = true;
 		readDB.LevelUpDefenseUsingJewelAsync ( ( SERVER_DEFENSE_CODE result, SERVER_CODE serverEvent ) => {
 
 			//invisible ServerCommunicate
-			Gui.SingletonBase<GUI_ServerCommunicate>.Instance.Visible = false;
+			Gui.SingletonBase<GUI_ServerCommunicate>.Instance.show = false;
 			checkServerCode( (int)result, serverEvent );
 		});
 	}

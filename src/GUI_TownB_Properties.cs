@@ -322,6 +322,12 @@ public class GUI_TownB_Properties : SingletonMonoBehaviour<GUI_TownB_Properties>
         set { m_selectedIndex = value; }
     }
 
+    /// <summary>出撃するパーティ番号 (the sortie confirm sets it, CityMain starts the battle with it).</summary>
+    public int troopsIndex { get; set; }
+
+    /// <summary>False while the sortie confirm waits for the battle result screen to finish starting up.</summary>
+    public bool isStartupCompleteBattleResult { get; set; }
+
     /// <summary>援軍部隊設定.</summary>
     public Share.HelperTroopsData helperTroopsData
     {
@@ -369,8 +375,8 @@ public class GUI_TownB_Properties : SingletonMonoBehaviour<GUI_TownB_Properties>
     /// <summary>ニュースライン設定.</summary>
     public string[] headline
     {
-        get { return m_pref.headline.contentMessages; }
-        set { m_pref.headline.contentMessages = value; }
+        get { return m_pref.headline.texts; }
+        set { m_pref.headline.texts = value; }
     }
 
     /// <summary>開いているコンテンツ(UI)があれば真.</summary>
@@ -851,7 +857,7 @@ public class GUI_TownB_Properties : SingletonMonoBehaviour<GUI_TownB_Properties>
                 return;
 
             // サーバー通信中表示.
-            Gui.SingletonBase< GUI_ServerCommunicate >.Instance.isShowing = true;
+            Gui.SingletonBase< GUI_ServerCommunicate >.Instance.show = true;
 
             // ヘルパーの取得.
             // 史実マップを開く.
@@ -859,7 +865,7 @@ public class GUI_TownB_Properties : SingletonMonoBehaviour<GUI_TownB_Properties>
                 (Share.HelperTroopsData[] helpers, Share.SERVER_CODE result ) => 
                     {
                         // サーバー通信中非表示.
-                        Gui.SingletonBase< GUI_ServerCommunicate >.Instance.isShowing = false;
+                        Gui.SingletonBase< GUI_ServerCommunicate >.Instance.show = false;
                         
                         // サーバー通信エラー.
                         if ( result != Share.SERVER_CODE.SUCCESS )
@@ -932,7 +938,7 @@ public class GUI_TownB_Properties : SingletonMonoBehaviour<GUI_TownB_Properties>
                 var _alert = Gui.SingletonBase< GUI_TownB_AlertWindowEx >.Instance.realContents.alertConfirmBasic;
 
                 // トップを表示
-                _alert.colorType = GUIEnum.ButtonColor.yellow;
+                _alert.TYPE_RIGHTBUTTON = GUIEnum.ButtonColor.yellow;
 
                 // 本文
                 var inUrlText = inInfo.url;
@@ -977,12 +983,12 @@ public class GUI_TownB_Properties : SingletonMonoBehaviour<GUI_TownB_Properties>
                 var subMenu = m_pref.otherMenu;
 				// The empty-area colour is set to near-transparent black while the dialog is up
 				// and restored by hideAlert.
-				subMenu.emptyAreaColor = new Color32(0, 0, 0, 1);
+				m_pref.subMenuEmptyArea.color = new Color32(0, 0, 0, 1);
                 System.Action hideAlert = null;
                 // hideAlert unsubscribes itself, so it runs once per dialog whichever of the
                 // buttons or the close event fires first.
                 hideAlert = () => {
-                    subMenu.emptyAreaColor = subMenu.defaultEmptyAreaColor;
+                    m_pref.subMenuEmptyArea.color = defaultSubMenuEmptyAreaColor;
                     _alert.basicWindow.onClose -= hideAlert;
                 };
                 
@@ -1222,7 +1228,7 @@ public class GUI_TownB_Properties : SingletonMonoBehaviour<GUI_TownB_Properties>
         var balloon = go.GetComponent< GUI_TownB_BalloonText >();
 
         // バルーンを設定.
-        balloon.content = str;
+        balloon.Text = str;
         // Same spacing as icon balloons, so text and icon balloons given the same depth sort at
         // the same level.
         balloon.SetDepth( depth * 3 );
@@ -1524,7 +1530,7 @@ public class GUI_TownB_Properties : SingletonMonoBehaviour<GUI_TownB_Properties>
             invisibleSubMenuEmptyArea();
 
             var troopsDataOverAlert = 
-                Gui.SingletonBase< GUI_TownB_AlertWindowEx >.Instance.realContents.troopsDataOverAlert;
+                Gui.SingletonBase< GUI_TownB_AlertWindowEx >.Instance.realContents.alertTroopsDataOver;
 
             // Troop overflow is checked first, so when both boxes are full only the troop alert
             // appears.
@@ -1539,7 +1545,7 @@ public class GUI_TownB_Properties : SingletonMonoBehaviour<GUI_TownB_Properties>
             invisibleSubMenuEmptyArea();
 
             var itemDataOverAlert =
-                Gui.SingletonBase< GUI_TownB_AlertWindowEx >.Instance.realContents.itemDataOverAlert;
+                Gui.SingletonBase< GUI_TownB_AlertWindowEx >.Instance.realContents.alertItemDataOver;
 
             itemDataOverAlert.showAlert(true, setDefaultSubMenuEmptyAreaColor);
 

@@ -77,10 +77,10 @@ public class GUI_TownB_PvpRankingData : MonoBehaviour
 
 	public void set(Share.RaidRankingInfo info, Share.RAID_MODE mode)
 	{
-		selectMe			= info.selfInfo;
-		_ranking.ranking	= info.ranking;
-		_troops.set(info.troopInfo, ShareFriendDB.Instance.IsFriend(info.playerId));
-		_nameLabel.text		= info.name.ToString();
+		selectMe			= info.IsSelf;
+		_ranking.ranking	= info.Rank;
+		_troops.set(info.TroopsInfo, ShareFriendDB.Instance.IsFriend(info.UserId));
+		_nameLabel.text		= info.UserName.ToString();
 		_ratingLabel.text	= info.tag;
 		if (mode == Share.RAID_MODE.NORMAL) {
 			// In normal mode attackTime is in milliseconds and shows as seconds, so 12345 becomes

@@ -112,7 +112,7 @@ public class GUI_TownB_PvpSelectionFilter : MonoBehaviour
 		selection.show();
 		_bg.gameObject.SetActive(true);
 
-		_scrollView.dataLength	= filters.Length;
+		_scrollView.ItemCount	= filters.Length;
 		_scrollView.updatePosition(filterScrollValue);
 	}
 

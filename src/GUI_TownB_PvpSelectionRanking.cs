@@ -40,7 +40,7 @@ public class GUI_TownB_PvpSelectionRanking : MonoBehaviour
 	public void set(Share.PvpRankingFilter[] filters, float scrollScrollValue)
 	{
 		rankingFilters					= filters;
-		_scrollView.dataLength			= filters.Length;
+		_scrollView.ItemCount			= filters.Length;
 
 		// Stored for the next time the list opens rather than applied now.
 		rankingScrollValue				= scrollScrollValue;

@@ -66,7 +66,7 @@ public class GUI_TownB_QuestButton : MonoBehaviour {
 			questIndex = value.questIndex;
 			typeWorld = value.worldType;
 			status = value.status;
-			SetBonusData(value.bonus);
+			SetBonusData(value.bonusInfo);
 		}
 	}
 	
@@ -96,13 +96,13 @@ public class GUI_TownB_QuestButton : MonoBehaviour {
 	{
 		//スペシャル以外
 		if(typeQuest != Share.QUEST_TYPE.SPECIAL) {
-			SetBonusData(questData.bonus);
+			SetBonusData(questData.bonusInfo);
 			return;
 		}
 		
 		//スペシャルの場合
 		//ボーナス時間が切れていたら期間を表示
-		if(!SetBonusData(questData.bonus)) {
+		if(!SetBonusData(questData.bonusInfo)) {
 			SetSpecialTimeLimit();
 		}
 	}
@@ -113,7 +113,7 @@ public class GUI_TownB_QuestButton : MonoBehaviour {
 	bool SetBonusData(Share.QuestBonusData bonus)
 	{
 		//ボーナス時間が期限切れなら
-		if(null == bonus || bonus.timeLeft <= System.TimeSpan.Zero) {
+		if(null == bonus || bonus.CurrentLeftTime <= System.TimeSpan.Zero) {
 			if(typeQuest != Share.QUEST_TYPE.SPECIAL) {
 				timeLimitLabel.gameObject.SetActive(false);
 			}
@@ -125,7 +125,7 @@ public class GUI_TownB_QuestButton : MonoBehaviour {
 		bonusLabel.gameObject.SetActive(true);
 		timeLimitLabel.gameObject.SetActive(true);
 		bonusText = bonus.bonusString;
-		timeLimitString = bonus.timeLeftString;
+		timeLimitString = bonus.TimeLimitStr;
 		return true;
 	}
 

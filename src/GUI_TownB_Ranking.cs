@@ -96,7 +96,7 @@ public class GUI_TownB_Ranking : GUI_TownB_Contents, Gui.IRequirePrepared
             // Two lines, start then end, each as month/day (weekday) hour:minute. A start of March
             // 5 9:05 shows as "3/5（…）9:05", with minutes padded to two digits and hours not
             // padded.
-            _periodValue.oog = "　" + periodString( start ) + "\n～" + periodString( end );
+            _periodValue.text = "　" + periodString( start ) + "\n～" + periodString( end );
         }
 
         private string periodString( System.DateTime date )
@@ -128,9 +128,9 @@ public class GUI_TownB_Ranking : GUI_TownB_Contents, Gui.IRequirePrepared
         {
             // Scales the background horizontally, and the ring view uniformly, by layout width
             // over background width. A 1200-wide layout with a 1000-wide background gives 1.2.
-            float s = (float)_layout.olw / (float)_background.olw;
+            float s = (float)_layout.width / (float)_background.width;
             _background.transform.localScale = new Vector3( s, 1, 1 );
-            _ringView.ࡖ = new Vector3( s, s, 1 );
+            _ringView.TargetScale = new Vector3( s, s, 1 );
         }
 
         public void setExecute( bool execute )
@@ -142,7 +142,7 @@ public class GUI_TownB_Ranking : GUI_TownB_Contents, Gui.IRequirePrepared
             _message.gameObject.SetActive( !execute );
             // The message text is set even when hidden, so calling setMakeUpState afterwards
             // replaces it with the tallying text.
-            _message.oog = "ただいまランキング休止期間中です。";
+            _message.text = "ただいまランキング休止期間中です。";
         }
 
         public void setMakeUpState( bool makingUp )
@@ -152,7 +152,7 @@ public class GUI_TownB_Ranking : GUI_TownB_Contents, Gui.IRequirePrepared
             _background.gameObject.SetActive( !makingUp );
             _ringView.gameObject.SetActive( !makingUp );
             _message.gameObject.SetActive( makingUp );
-            _message.oog = "ただいまランキング集計中です。";
+            _message.text = "ただいまランキング集計中です。";
         }
     }
 
@@ -175,7 +175,7 @@ public class GUI_TownB_Ranking : GUI_TownB_Contents, Gui.IRequirePrepared
 
     public void showRanking()
     {
-        GUI_ServerCommunicate.rbp.ࠑ = true;
+        GUI_ServerCommunicate.rbp.show = true;
         // The communicating flag is set before the request and cleared first in the callback, so
         // it is cleared on every result, including errors.
         SharePvp.ࠑ.GetPvpRankingInfoAsync( ( Share.PvpRankingInformation info, Share.PvpRankingData[] data, int focusIndex, Share.SERVER_PVP_CODE pvpCode, Share.SERVER_CODE serverCode ) => {
@@ -220,19 +220,19 @@ public class GUI_TownB_Ranking : GUI_TownB_Contents, Gui.IRequirePrepared
     }
 
     bool _prepared;
-    public bool ࡩ
+    public bool isCompleted
     {
         get { return _prepared; }
         private set { _prepared = value; }
     }
 
     /// <summary>
-    /// Runs once per instance. Later calls return at once through ࡩ. The waits give NGUI anchors
+    /// Runs once per instance. Later calls return at once through isCompleted. The waits give NGUI anchors
     /// frames to settle so resize() reads final widths.
     /// </summary>
     public IEnumerator prepare()
     {
-        if ( ࡩ )
+        if ( isCompleted )
         {
             yield break;
         }
@@ -250,14 +250,14 @@ public class GUI_TownB_Ranking : GUI_TownB_Contents, Gui.IRequirePrepared
 
         kgNguiUtils.SetAnchorUpdate( transform, UIRect.AnchorUpdate.OnEnable );
 
-        ࡩ = true;
+        isCompleted = true;
     }
 
     void Awake()
     {
         // The ring view and the selector layers get depths one, two and three above qot, so each
         // popup draws over the one before it.
-        ࢋ.RingView.ࡔ.ࢦ = sortingOrder + 1;
+        ࢋ.RingView.Panel.depth = sortingOrder + 1;
         mgi.Selection.ࡢ.ࢦ = sortingOrder + 2;
         mgi.Selection.ࡆ.qvo.ࡔ.ࢦ = sortingOrder + 3;
 
@@ -328,7 +328,7 @@ public class GUI_TownB_Ranking : GUI_TownB_Contents, Gui.IRequirePrepared
     /// </summary>
     void updateData( int index = 0 )
     {
-        ࢋ._ringView.ࢌ = _rankingData.Length;
+        ࢋ._ringView.ItemCount = _rankingData.Length;
         ࢋ._ringView.updatePosition( index );
     }
 
@@ -461,7 +461,7 @@ public class GUI_TownB_Ranking : GUI_TownB_Contents, Gui.IRequirePrepared
     void onSearch( Share.PvpGetRankingPostData postData, bool hideSelection, Action onComplete = null )
     {
         postData.pxp = this._rankingId;
-        GUI_ServerCommunicate.rbp.ࠑ = true;
+        GUI_ServerCommunicate.rbp.show = true;
         SharePvp.ࠑ.GetPvpRankingDataAsync( postData, ( Share.PvpRankingData[] result, int rankingId, int focusIndex, Share.SERVER_PVP_CODE pvpCode, Share.SERVER_CODE serverCode ) => {
             GUI_ServerCommunicate.rbp.ࠑ = false;
             if ( Share.SERVER_PVP_CODE.SUCCESS != pvpCode || Share.SERVER_CODE.SUCCESS != serverCode )

@@ -86,11 +86,11 @@ public class GUI_TownB_RegistBirthday : MonoBehaviour
 	{
 		get
 		{
-			return base.GetComponent<UIPanel>().ࢦ;
+			return base.GetComponent<UIPanel>().depth;
 		}
 		set
 		{
-			base.GetComponent<UIPanel>().ࢦ = value;
+			base.GetComponent<UIPanel>().depth = value;
 		}
 	}
 
@@ -165,10 +165,10 @@ public class GUI_TownB_RegistBirthday : MonoBehaviour
 	private void registBirthday()
 	{
 		// Flag is set before the request and cleared first in the callback, whatever the result.
-		SingletonBase<GUI_ServerCommunicate>.rbp.ࠑ = true;
+		SingletonBase<GUI_ServerCommunicate>.rbp.show = true;
 		ShareShop.qaj.RegistBirthAsync(this.selectedYear, this.selectedMonth, delegate(Share.ShopItemData[] items, Share.SERVER_CHARGE_CODE chargeCode, Share.SERVER_CODE serverCode)
 		{
-			SingletonBase<GUI_ServerCommunicate>.rbp.ࠑ = false;
+			SingletonBase<GUI_ServerCommunicate>.rbp.show = false;
 			// Any charge code other than UNDEFINE or any server code other than NONE is treated as
 			// failure, and dismissing the error cancels the whole flow.
 			if (chargeCode != Share.SERVER_CHARGE_CODE.UNDEFINE || serverCode != Share.SERVER_CODE.NONE)

@@ -94,13 +94,13 @@ public class GUI_TownB_Reward : GUI_TownB_Contents, Gui.IRequirePrepared
 	public void showReward(RewardType rankingType)
 	{
 		// GUIブロックwhileロード中
-		SingletonBase<GUI_ServerCommunicate>.Instance._blockCanvas = true;
+		SingletonBase<GUI_ServerCommunicate>.Instance.show = true;
 
 		// PVPランキング情報取得
 		SharePvp.Instance.GetPvpRankingInfoAsync((pvpRankingInfo, rankingDataList, mypos, pvpErrorCode, ServerErrorCode) => 
 		{
 			// GUIブロックを解除
-			SingletonBase<GUI_ServerCommunicate>.Instance._blockCanvas = false;
+			SingletonBase<GUI_ServerCommunicate>.Instance.show = false;
 			
 			// サーバーエラーがだったら処理中断
 			if((pvpErrorCode != Share.SERVER_PVP_CODE.PVP_NOT_USER && pvpErrorCode != Share.SERVER_PVP_CODE.OK) || ServerErrorCode != Share.SERVER_CODE.OK)
@@ -149,7 +149,7 @@ public class GUI_TownB_Reward : GUI_TownB_Contents, Gui.IRequirePrepared
 	#endregion
 
 	#region Gui.IRequirePrepared メンバ
-	public bool prepared
+	public bool isCompleted
 	{
 		get{ return m_prepared; }
 		protected set{ m_prepared = value; }
@@ -157,12 +157,12 @@ public class GUI_TownB_Reward : GUI_TownB_Contents, Gui.IRequirePrepared
 
 	/// <summary>
 	/// Sizes the score bar and list cells to the current layout once; later calls return at once
-	/// because prepared stays true.
+	/// because isCompleted stays true.
 	/// </summary>
 	public IEnumerator prepare()
 	{
 		// 準備済みなら何もしない
-		if(this.prepared)
+		if(this.isCompleted)
 		{
 			yield break;
 		}
@@ -184,9 +184,9 @@ public class GUI_TownB_Reward : GUI_TownB_Contents, Gui.IRequirePrepared
 		
 		var panel = this._rewardScrollView.GetComponent<UIPanel>();
 		// 縮小率を算出
-		var scaleFactorY = panel.height / this._rewardScrollView.baseCellSize.x;
+		var scaleFactorY = panel.height / this._rewardScrollView.WidgetSize.x;
 		// サイズを変更
-		this._rewardScrollView.cellSize = new Vector3( scaleFactorY, scaleFactorY, 1.0f );
+		this._rewardScrollView.TargetScale = new Vector3( scaleFactorY, scaleFactorY, 1.0f );
 
 		// フレーム揃え
 		yield return null;
@@ -199,7 +199,7 @@ public class GUI_TownB_Reward : GUI_TownB_Contents, Gui.IRequirePrepared
 		panel.bottomAnchor.target	= null;
 		panel.topAnchor.target		= null;
 
-		this.prepared = true;
+		this.isCompleted = true;
 	}
 	#endregion
 
@@ -254,7 +254,7 @@ public class GUI_TownB_Reward : GUI_TownB_Contents, Gui.IRequirePrepared
 		this._perioInfoLabel.text = 
 			string.Format( "\u3000{0}\n～{1}", periodString(rankingStart), periodString(rankingFinalize) );
 		
-		this._myPointLabel.text = this._pvpRankingInfo.vsPoint.ToString( "#,###0" );
+		this._myPointLabel.text = this._pvpRankingInfo.TelretiaPvpPoint.ToString( "#,###0" );
 		
 		Func<Share.PvpRewardData, object> keySelector = a=>a.vsPoint;
 		
@@ -264,7 +264,7 @@ public class GUI_TownB_Reward : GUI_TownB_Contents, Gui.IRequirePrepared
 		// points give offset 1.
 		for( int i = 0; i < list.Length; ++i )
 		{
-			if( list[i].vsPoint <= this._pvpRankingInfo.vsPoint )
+			if( list[i].vsPoint <= this._pvpRankingInfo.TelretiaPvpPoint )
 			{
 				break;
 			}
@@ -275,7 +275,7 @@ public class GUI_TownB_Reward : GUI_TownB_Contents, Gui.IRequirePrepared
 		// 現在ポイントより大きい中で最小の候補
 		var candidate = list
 			.OrderBy(keySelector)
-			.FirstOrDefault( vsData => (this._pvpRankingInfo.vsPoint < vsData.vsPoint));
+			.FirstOrDefault( vsData => (this._pvpRankingInfo.TelretiaPvpPoint < vsData.vsPoint));
 		
 		// No tier above the current points exists, so the player has passed them all.
 		if( candidate == null )
@@ -284,7 +284,7 @@ public class GUI_TownB_Reward : GUI_TownB_Contents, Gui.IRequirePrepared
 		}
 		else
 		{
-			this._toNextPointLabel.text = (candidate.vsPoint - this._pvpRankingInfo.vsPoint).ToString( "#,###0" );
+			this._toNextPointLabel.text = (candidate.vsPoint - this._pvpRankingInfo.TelretiaPvpPoint).ToString( "#,###0" );
 		}
 		
 		this.m_html = this._pvpRankingInfo.vspvpReward.rankingRewardAttentionHTML;
@@ -292,7 +292,7 @@ public class GUI_TownB_Reward : GUI_TownB_Contents, Gui.IRequirePrepared
 		
 		
 		// Must be set before the tab methods, since updatePosition fills cells from this count.
-		this._rewardScrollView.numOfCells = this._pvpRankingInfo.vspvpReward.listVSPoint.Length;
+		this._rewardScrollView.ItemCount = this._pvpRankingInfo.vspvpReward.listVSPoint.Length;
 		
 		switch(this._rewardType)
 		{
@@ -402,7 +402,7 @@ public class GUI_TownB_Reward : GUI_TownB_Contents, Gui.IRequirePrepared
 				item.set(data.rewardItems);
 
 				// Reached tiers show the _emp sprite.
-				item.active = (data.vsPoint <= this._pvpRankingInfo.vsPoint);
+				item.active = (data.vsPoint <= this._pvpRankingInfo.TelretiaPvpPoint);
 			}
 		};
 	}

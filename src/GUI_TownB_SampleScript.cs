@@ -34,7 +34,7 @@ public class GUI_TownB_SampleScript : MonoBehaviour
 		properties.QuestName = "れっくす";
 		properties.challengeQuestType = Share.QUEST_TYPE.NORMAL;
 		properties.LpHealSecondLeft = 0;
-		properties.NewsArray = new string[5]{
+		properties.headline = new string[5]{
 			"新クラス[FF0000]「侍」[-]のヒーロー「土方歳三」が登場",
 			"ヒーロー「[00FF00]カグツチ[-]」などが手に入るイベントを実施",
 			"飛び加藤の異名を持つ忍者「加藤段蔵」現る",

@@ -79,9 +79,9 @@ public class GUI_TownB_SelectBirthday : MonoBehaviour
 
 	public void reset()
 	{
-		this.yearInput._label.oog = string.Empty;
+		this.yearInput._label.text = string.Empty;
 		this.yearInput._dateSelection.needsReset = true;
-		this.monthInput._label.oog = string.Empty;
+		this.monthInput._label.text = string.Empty;
 		this.monthInput._dateSelection.needsReset = true;
 	}
 
@@ -162,7 +162,7 @@ public class GUI_TownB_SelectBirthday : MonoBehaviour
 			// The 0.1 second wait lets the check mark show before the column closes.
 			base.StartCoroutine(this.delayHide(0.1f, delegate
 			{
-				input._label.oog = selected.ToString();
+				input._label.text = selected.ToString();
 				this.hideDateSelection(input);
 			}));
 		};

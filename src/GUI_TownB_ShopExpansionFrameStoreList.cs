@@ -26,7 +26,7 @@ public class GUI_TownB_ShopExpansionFrameStoreList : IGUI_TownB_ShopList {
         _regAllList = new Dictionary<ShopStoreFrameData.FRAME_TYPE, int>();
         _regAllList[ShopStoreFrameData.FRAME_TYPE.TROOPS] = ShareTroopsDB.instance.GetDataSetNum();
         _regAllList[ShopStoreFrameData.FRAME_TYPE.ITEM] = ShareItemDB.instance.GetAllStoresFrameNum();
-        _regAllList[ShopStoreFrameData.FRAME_TYPE.GUARDIAN] = ShareDefenseDB.instance.GetGuardianDataSetNum();
+        _regAllList[ShopStoreFrameData.FRAME_TYPE.GUARDIAN] = ShareDefenseDB.Instance.GetGuardianDataSetNum();
     }
 
     public void unload() {
@@ -38,7 +38,7 @@ public class GUI_TownB_ShopExpansionFrameStoreList : IGUI_TownB_ShopList {
     /// items.Length must stay within the filtered list.
     /// </summary>
     public void updateUi(int index, GUI_TownB_ShopItemData[] items) {
-        SharePlayerData playerData = SharePlayerDB.instance.GetPlayerData();
+        SharePlayerData playerData = SharePlayerDB.Instance.GetPlayerData();
         for (int i = 0; i < items.Length; i++) {
             int itemIndex = index + i;
             ShopStoreFrameData frameData = _shopStoreFrameDataList[itemIndex];
@@ -47,10 +47,10 @@ public class GUI_TownB_ShopExpansionFrameStoreList : IGUI_TownB_ShopList {
             // An unknown frame type leaves the possessed count at 0.
             switch (frameData.FRAME_TYPE) {
                 case ShopStoreFrameData.FRAME_TYPE.TROOPS:
-                    posessedNum = playerData.framesnum_troops;
+                    posessedNum = playerData.MaxTroopsStoreNum;
                     break;
                 case ShopStoreFrameData.FRAME_TYPE.ITEM:
-                    posessedNum = playerData.framesnum_items;
+                    posessedNum = playerData.MaxItemStoreNum;
                     break;
                 case ShopStoreFrameData.FRAME_TYPE.GUARDIAN:
                     posessedNum = playerData.framesnum_ob;

@@ -164,7 +164,7 @@ public class GUI_TownB_ShopItemData : MonoBehaviour
 
         this.shopType = Share.SHOP_TYPE.JEWEL;
 
-        var spd = SharePlayerDB.instance.GetPlayerData();
+        var spd = SharePlayerDB.Instance.GetPlayerData();
         // Buying is capped when the gem total would pass 999999, the same limit the purchase flow
         // checks.
         bool isMax = 999999 < spd.jewel + sid.buyNum;
@@ -188,7 +188,7 @@ public class GUI_TownB_ShopItemData : MonoBehaviour
 
             _isUpperRightActive = true;
 
-            if (string.IsNullOrEmpty(sjid.bonusText))
+            if (string.IsNullOrEmpty(sjid.bonusSentence))
             {
                 mBonus.SetActive(false);
             }
@@ -196,7 +196,7 @@ public class GUI_TownB_ShopItemData : MonoBehaviour
             {
                 mBonus.SetActive(true);
 
-                string szTextUI = sjid.bonusText;
+                string szTextUI = sjid.bonusSentence;
                 mLabelDiemondCost.text = string.Format(szTextUI, sjid.valueBonusRate);
 
                 // 改行の存在で背景の大きさが違うよ
@@ -260,12 +260,12 @@ public class GUI_TownB_ShopItemData : MonoBehaviour
 		// A basic value of 0 means the item is bought with gems; any other value means a ticket
 		// priced by ticketNo and ticketNum.
 		if (shopItemData.basic == 0) {
-			Share.SharePlayerData _spd = SharePlayerDB.instance.GetPlayerData();
+			Share.SharePlayerData _spd = SharePlayerDB.Instance.GetPlayerData();
 
 			updateCanSelect(isMax, (_spd.jewel < jewel));
 		} else {
 			Share.ItemStoreData item = ShareItemDB.instance.GetTicketStoreByTicketNo (shopItemData.ticketNo);
-			updateCanSelect(isMax, false, (item.store < shopItemData.ticketNum));
+			updateCanSelect(isMax, false, (item.store < shopItemData.num));
 		}
 		mLabelUpperLeft1.text = sid.cost + "%";
 
@@ -281,7 +281,7 @@ public class GUI_TownB_ShopItemData : MonoBehaviour
 		if (shopItemData.basic == 0){
 			mLabelLowerRight.text = "×" + jewel.ToString("#,###0") + "個";
 		} else {
-			mLabelLowerRight.text = "×" + shopItemData.ticketNum + "枚";
+			mLabelLowerRight.text = "×" + shopItemData.num + "枚";
 		}
 	}
 
@@ -292,15 +292,15 @@ public class GUI_TownB_ShopItemData : MonoBehaviour
 		shopItemData = sid;
 		shopType = Share.SHOP_TYPE.VS_MEDAL;
 
-		Share.SharePlayerData _spd = SharePlayerDB.instance.GetPlayerData();
+		Share.SharePlayerData _spd = SharePlayerDB.Instance.GetPlayerData();
 		// Medals are capped at 999 held after the purchase.
-		bool isMax = 999 < _spd.vsMedal + sid.buyNum;
+		bool isMax = 999 < _spd.VsMedal + sid.buyNum;
 
 		if (shopItemData.basic == 0) {
 			updateCanSelect(isMax, (_spd.jewel < sid.consume));
 		} else {
 			Share.ItemStoreData item = ShareItemDB.instance.GetTicketStoreByTicketNo (shopItemData.ticketNo);
-			updateCanSelect(isMax, false, (item.store < shopItemData.ticketNum));
+			updateCanSelect(isMax, false, (item.store < shopItemData.num));
 		}
 		mLabelUpperLeft1.text = "×" + sid.cost;
 		
@@ -315,7 +315,7 @@ public class GUI_TownB_ShopItemData : MonoBehaviour
 		if (shopItemData.basic == 0) {
 			mLabelLowerRight.text = "×" + sid.realCost + "個";
 		} else {
-			mLabelLowerRight.text = "×" + shopItemData.ticketNum + "枚";
+			mLabelLowerRight.text = "×" + shopItemData.num + "枚";
 		}
 	}
 
@@ -331,7 +331,7 @@ public class GUI_TownB_ShopItemData : MonoBehaviour
         shopItemData = ssfd;
         shopType = Share.SHOP_TYPE.EXPANSION_STORE_FRAME;
 
-        var spd = SharePlayerDB.instance.GetPlayerData();
+        var spd = SharePlayerDB.Instance.GetPlayerData();
         var cost = spd.jewel < ssfd.consume;
         var isOver = false;
         var frameType = "";
@@ -345,12 +345,12 @@ public class GUI_TownB_ShopItemData : MonoBehaviour
                 break;
 
             case Share.ShopStoreFrameData.FRAME_TYPE.ITEM:
-                isOver = ShareItemDB.instance.itemFrame < (max + ssfd.buyNum);
+                isOver = ShareItemDB.instance.itemBoxFrameNum < (max + ssfd.buyNum);
                 frameType = "アイテム";
                 break;
 
             case Share.ShopStoreFrameData.FRAME_TYPE.GUARDIAN:
-                isOver = ShareDefenseDB.instance.defenseFrame < (max + ssfd.buyNum);
+                isOver = ShareDefenseDB.Instance.defenseFrame < (max + ssfd.buyNum);
                 frameType = "ガーディアン";
                 break;
         }
@@ -433,7 +433,7 @@ public class GUI_TownB_ShopItemData : MonoBehaviour
 			mSpriteLowerRightPrice.spriteName = "Jewel_01";
 		} else {
 			Share.TicketInformation info = ShareItemDB.instance.GetTicketInfoByNo(mShopItemData.ticketNo);
-			mSpriteLowerRightPrice.spriteName = GUI_SpriteName.ticketIcon.GetTicketIcon(info.cate);
+			mSpriteLowerRightPrice.spriteName = GUI_SpriteName.Instance.GetTicketIcon(info.cate);
 		}
 		UISpriteData atlasInfo = mSpriteLowerRightPrice.GetAtlasSprite();
 		int scaleX = atlasInfo.width + atlasInfo.paddingLeft + atlasInfo.paddingRight;

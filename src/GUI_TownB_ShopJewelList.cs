@@ -19,7 +19,7 @@ public class GUI_TownB_ShopJewelList : IGUI_TownB_ShopList {
 
 	public void refreshParameter()
 	{
-		var originalPlayerData = SharePlayerDB.instance.GetPlayerData();
+		var originalPlayerData = SharePlayerDB.Instance.GetPlayerData();
 		
 		ShareShop	_inst	= ShareShop.instance;
 	
@@ -57,7 +57,7 @@ public class GUI_TownB_ShopJewelList : IGUI_TownB_ShopList {
 		Share.ShopItemData _sid = mJewelItemDataSet[index];
 		
 		int limitedJewel = _inst.GetLimitPurchasedAmount();
-		Share.SharePlayerData playerData = SharePlayerDB.instance.GetPlayerData();
+		Share.SharePlayerData playerData = SharePlayerDB.Instance.GetPlayerData();
 		GUI_TownB_AlertBasic alert = GUI_TownB_AlertWindowEx.realContents.alertBasicEx.basic;
 		// The local checks repeat the list filters because the player data may have changed since
 		// the list was built.
@@ -68,7 +68,7 @@ public class GUI_TownB_ShopJewelList : IGUI_TownB_ShopList {
 			return;
 		}
 		else if(0 < limitedJewel
-			&& limitedJewel < playerData.purchasedAmount + _sid.consume)
+			&& limitedJewel < playerData.PurchasedAmount + _sid.consume)
 		{
 			alert.showShopError(Share.SERVER_CHARGE_CODE.CHARGE_START_PUARCHASED_AMOUNT_OVER);
 			retAction();
@@ -76,9 +76,9 @@ public class GUI_TownB_ShopJewelList : IGUI_TownB_ShopList {
 		}
 		
 		// The flag stays set until the server replies, marking a gem purchase in progress.
-		GUI_ServerCommunicate._instance.nowBuyJewel = true;
+		GUI_ServerCommunicate.Instance.show = true;
 		_inst.BuyJewelAsync( _sid, (itemInfo, chargeCode, serverCode)=>{
-			GUI_ServerCommunicate._instance.nowBuyJewel = false;
+			GUI_ServerCommunicate.Instance.show = false;
 			if (chargeCode != 0 || serverCode != 0) {
 				ShareAction.instance.GameAction(Share.ACTION.TAP, null);
 
@@ -119,9 +119,9 @@ public class GUI_TownB_ShopJewelList : IGUI_TownB_ShopList {
 
 	private void getJewelList(Action nextProcess){
 		Action retAction = nextProcess;
-		GUI_ServerCommunicate._instance.nowBuyJewel = true;
+		GUI_ServerCommunicate.Instance.show = true;
 		ShareShop.instance.GetJewelItemListAsync( (data, chargeCode, serverCode) => {
-			GUI_ServerCommunicate._instance.nowBuyJewel = false;
+			GUI_ServerCommunicate.Instance.show = false;
 
 			if (chargeCode != 0 || serverCode != 0) {
 				GUI_TownB_AlertBasic basic = GUI_TownB_AlertWindowEx.realContents.alertBasicEx.basic;

@@ -37,6 +37,7 @@ public class GUI_TownB_ShopList : GUI_TownB_Contents
 	private bool _isBirthdayRegistered;
 	private Share.ShopItemData[] _itemDataSet;
 	private int _selectedIndex = -1;
+	private bool ࡥ;	// resize() has run (初回のみ)
 	[Serializable]	private class LawButtons
 	{
 		public UIWidget _root;
@@ -58,20 +59,20 @@ public class GUI_TownB_ShopList : GUI_TownB_Contents
 			// Types other than these four leave the previous title and tag in place.
 			switch (_shopType) {
 			case Share.SHOP_TYPE.JEWEL:
-				ࡍ = "聖霊石";
-				ࢣ = "shopJewel";
+				contentsTitle = "聖霊石";
+				topicID = "shopJewel";
 				break;
 			case Share.SHOP_TYPE.VS_MEDAL:
-				ࡍ = "VSメダル";
-				ࢣ = "shopVsMedal";
+				contentsTitle = "VSメダル";
+				topicID = "shopVsMedal";
 				break;
 			case Share.SHOP_TYPE.EXPANSION_STORE_FRAME:
-				ࡍ = "所持枠拡張";
-				ࢣ = "shopExpansionStoreFrame";
+				contentsTitle = "所持枠拡張";
+				topicID = "shopExpansionStoreFrame";
 				break;
 			case Share.SHOP_TYPE.STAMINA:
-				ࡍ = "スタミナ";
-				ࢣ = "shopStamina";
+				contentsTitle = "スタミナ";
+				topicID = "shopStamina";
 				break;
 			}
 		}
@@ -112,12 +113,12 @@ public class GUI_TownB_ShopList : GUI_TownB_Contents
 		}
 
 		// 情報取得
-		SingletonBase<GUI_ServerCommunicate>.rbp.ࠑ = true;
+		SingletonBase<GUI_ServerCommunicate>.rbp.show = true;
 		// The communicating flag is set before the request and cleared first in the callback, so
 		// an error return still clears it.
 		ShareShop.qaj.GetShopItemListAsync(type, (items, shopCode, serverCode) =>
 		{
-			SingletonBase<GUI_ServerCommunicate>.rbp.ࠑ = false;
+			SingletonBase<GUI_ServerCommunicate>.rbp.show = false;
 
 			// On any shop or server error the screen does not open and the previous item set is
 			// kept.
@@ -146,12 +147,12 @@ public class GUI_TownB_ShopList : GUI_TownB_Contents
 		var scrollPanel = _scrollView.GetComponent<UIPanel>();
 		// Layer order: the scroll panel and the consent panel sit one above this content, and the
 		// birthday window two above, so it covers both.
-		scrollPanel.ࢦ = sortingOrder + 1;
+		scrollPanel.depth = sortingOrder + 1;
 
 		_registBirthday.qwj = sortingOrder + 2;
 
 		var agreePanel = _confirmParentalAgree.GetComponent<UIPanel>();
-		agreePanel.ࢦ = sortingOrder + 1;	
+		agreePanel.depth = sortingOrder + 1;	
 
 		observeEvt();
 	}
@@ -197,10 +198,10 @@ public class GUI_TownB_ShopList : GUI_TownB_Contents
 			float screenWidth		= controller.ࢨ.qox.olw;
 			// Horizontal stretch factor, for example a 1280 wide screen over a 1136 wide base
 			// gives about 1.127.
-			float scale		= (float)screenWidth / (float)_listBase.olw;
+			float scale		= (float)screenWidth / (float)_listBase.width;
 
 			_listBase.transform.localScale = new Vector3(scale, 1.0f, 1.0f);
-			_scrollView.ࡖ			= new Vector3(scale, scale, 1.0f);
+			_scrollView.TargetScale			= new Vector3(scale, scale, 1.0f);
 
 			// 1 frame 待つ (混雑解消)
 			yield return null;
@@ -221,7 +222,7 @@ public class GUI_TownB_ShopList : GUI_TownB_Contents
 	{
 		var ActionCallback = new Action<Share.ShopItemData[], Share.SERVER_CHARGE_CODE, Share.SERVER_CODE>((items, chargeCode, serverCode) =>
 		{
-			SingletonBase<GUI_ServerCommunicate>.rbp.ࠑ = false;
+			SingletonBase<GUI_ServerCommunicate>.rbp.show = false;
 
 			// Assumed registered unless the server reports UNREGIST_BIRTH, which opens the list
 			// and then the birthday window instead of an error.
@@ -254,7 +255,7 @@ public class GUI_TownB_ShopList : GUI_TownB_Contents
 		});
 
 		// 情報取得
-		SingletonBase<GUI_ServerCommunicate>.rbp.ࠑ = true;
+		SingletonBase<GUI_ServerCommunicate>.rbp.show = true;
 		ShareShop.qaj.GetJewelItemListAsync(ActionCallback);
 	}
 
@@ -387,14 +388,14 @@ public class GUI_TownB_ShopList : GUI_TownB_Contents
 	private void onSelectedShopItem()
 	{
 		// 選ばれたアイテムの情報を取得
-		var itemData = _shopList.ࡍ[_selectedIndex];
+		var itemData = _shopList.shopItemTable[_selectedIndex];
 
 		// 購入限界確認
 		if (shopType != Share.SHOP_TYPE.JEWEL) {
 			// Limit and shortage checks for non jewel shops read flags on the visible widget, so
 			// the selected item must still be on screen.
 			var widgetData = _scrollView.getWidgetByItemIndex(_selectedIndex).GetComponent<GUI_TownB_ShopItemData>();
-            if (widgetData.ࡵ) {
+            if (widgetData.isMaxOver) {
                 GUI_TownB_AlertBasic alert = SingletonBase<GUI_TownB_AlertWindowEx>.rbp.realContents.alertBasicC;
 
                 switch (shopType) {
@@ -411,13 +412,13 @@ public class GUI_TownB_ShopList : GUI_TownB_Contents
                 }
 				return;
 			}
-			else if (widgetData.ࡹ || widgetData.qwb) {
+			else if (widgetData.isNoJewel || widgetData.isNoTicketEvery) {
 				GUI_TownB_AlertBasic alert = SingletonBase<GUI_TownB_AlertWindowEx>.rbp.realContents.alertBasicC;
 
 				switch (shopType) {
                 case Share.SHOP_TYPE.VS_MEDAL:
                     // Which shortage code is shown depends on which flag is set on the widget.
-                    alert.showShopError((SERVER_SHOP_CODE)(widgetData.ࡹ ? 180602 : 180606));
+                    alert.showShopError((SERVER_SHOP_CODE)(widgetData.isNoJewel ? 180602 : 180606));
 					break;
                 case Share.SHOP_TYPE.EXPANSION_STORE_FRAME:
                     alert.showShopError(Share.SERVER_SHOP_CODE.BUY_BOX_LACK_JEWEL);
@@ -452,7 +453,7 @@ public class GUI_TownB_ShopList : GUI_TownB_Contents
 
 			// An empty jewel list hides the scroll area and shows the empty label, and skips the
 			// resize and scroll steps.
-			var isEmpty = (_shopList.ࡍ.Length == 0);
+			var isEmpty = (_shopList.shopItemTable.Length == 0);
 			_emptyLabel.gameObject.SetActive(isEmpty);
 			_listBase.gameObject.SetActive(!isEmpty);
 			_dragScrollView.gameObject.SetActive(!isEmpty);
@@ -471,13 +472,14 @@ public class GUI_TownB_ShopList : GUI_TownB_Contents
 			// 親１ピクセル固定となり、調整されない
 			// なので、コルーチンで調整を行い、次のフレームで別のオブジェクトを弄る
 			StartCoroutine(resize());
+			ࡥ = true;
 		}
 
 		// サイズ更新
-		_scrollView.ࢌ = _shopList.ࡍ.Length;
+		_scrollView.ItemCount = _shopList.shopItemTable.Length;
 		// The item count must be set before repositioning and fetching visible widgets, or the
 		// indexes go out of range.
-		_scrollView.updatePosition(_scrollView.qxc);
+		_scrollView.updatePosition(_scrollView.ScrollValue);
 
 		// UI更新
 		int startIndex;

@@ -57,10 +57,10 @@ public class GUI_TownB_ShopVsMedalList : IGUI_TownB_ShopList
 		GUI_TownB_AlertConfirmBuy confirm = SingletonBase<GUI_TownB_AlertWindowEx>.rbp.realContents.alertConfirmBuy;
 		confirm.show(itemData, Share.SHOP_TYPE.VS_MEDAL, () =>
 		{
-			SingletonBase<GUI_ServerCommunicate>.rbp.ࠑ = true;
+			SingletonBase<GUI_ServerCommunicate>.rbp.show = true;
 			ShareShop.qaj.BuyVsMedalAsync(itemData, (shopCode, serverCode) =>
 			{
-				SingletonBase<GUI_ServerCommunicate>.rbp.ࠑ = false;
+				SingletonBase<GUI_ServerCommunicate>.rbp.show = false;
 
 				// エラーがあったら表示
 				if (shopCode != Share.SERVER_SHOP_CODE.NONE || serverCode != Share.SERVER_CODE.NONE) {

@@ -68,7 +68,7 @@ public class GUI_TownB_SideCombineInfo : GUI_TownB_SideContents
 
 	private void Awake()
 	{
-		this.defaultCostColor = this.costLabel.ࢫ;
+		this.defaultCostColor = this.costLabel.color;
 		UIEventListener listener = UIEventListener.Get(this.backButton.gameObject);
 		listener.onClick = (UIEventListener.VoidDelegate)Delegate.Combine(listener.onClick, new UIEventListener.VoidDelegate(delegate(GameObject go)
 		{
@@ -85,8 +85,8 @@ public class GUI_TownB_SideCombineInfo : GUI_TownB_SideContents
 	private void setParam(int count, int cost)
 	{
 		// Format groups thousands, e.g. 12345 shows as 12,345, and zero shows as 0.
-		this.countLabel.oog = count.ToString("#,###0");
-		this.costLabel.oog = cost.ToString("#,###0");
+		this.countLabel.text = count.ToString("#,###0");
+		this.costLabel.text = cost.ToString("#,###0");
 		Share.SharePlayerData playerData = SharePlayerDB.ࠄ.GetPlayerData();
 		Color color;
 		// Cost turns red only when it is above the player's value; an equal amount keeps the
@@ -100,6 +100,6 @@ public class GUI_TownB_SideCombineInfo : GUI_TownB_SideContents
 			color = this.defaultCostColor;
 		}
 		Color labelColor = color;
-		this.costLabel.ࢫ = labelColor;
+		this.costLabel.color = labelColor;
 	}
 }

@@ -10,7 +10,7 @@ public class GUI_TownB_SideKingdomInfo : GUI_TownB_SideContents
 	{
 		Share.CastleData castleData = ShareFactoryDB.ࡨ.GetCastleData();
 		int rank = castleData.ࣉ;
-		this.rankLabel.oog = rank.ToString();
+		this.rankLabel.text = rank.ToString();
 		UILabel label = this.rankLabel;
 		Color color;
 		// Rank turns red once it reaches the max castle rank, and stays white below it.
@@ -22,7 +22,7 @@ public class GUI_TownB_SideKingdomInfo : GUI_TownB_SideContents
 		{
 			color = Color.red;
 		}
-		label.ࢫ = color;
+		label.color = color;
 	}
 
 	public override void setupLayout(GUI_TownB_ContentsLayout layout)

@@ -109,7 +109,7 @@ public class GUI_TownB_SidePlayerDataInfo : GUI_TownB_SideContents
 		// changes; null asks for all three ticket counts.
 		updatePlayerData ();
 		updateTicketData (null);
-		SharePlayerDB.instance.PlayerUpdateEvt += updatePlayerData;
+		SharePlayerDB.Instance.PlayerUpdateEvt += updatePlayerData;
 		ShareItemDB.instance.updateTicketStoreEvt += updateTicketData;
 	}
 
@@ -120,7 +120,7 @@ public class GUI_TownB_SidePlayerDataInfo : GUI_TownB_SideContents
 	{
 		// Unsubscribes on disable so a hidden panel is not updated and the handler does not
 		// outlive the object.
-		SharePlayerDB.instance.PlayerUpdateEvt -= updatePlayerData;
+		SharePlayerDB.Instance.PlayerUpdateEvt -= updatePlayerData;
 		ShareItemDB.instance.updateTicketStoreEvt -= updateTicketData;
 	}
 
@@ -129,8 +129,8 @@ public class GUI_TownB_SidePlayerDataInfo : GUI_TownB_SideContents
 	/// </summary>
 	public void updatePlayerData()
 	{
-		SharePlayerData data = SharePlayerDB.instance.GetPlayerData();
-		CastleData castleData = ShareFactoryDB.instance.GetCastleData ();
+		SharePlayerData data = SharePlayerDB.Instance.GetPlayerData();
+		CastleData castleData = ShareFactoryDB.Instance.GetCastleData ();
 
 		string colorBorder = "#,###0";				//< ボーダー
 
@@ -146,31 +146,31 @@ public class GUI_TownB_SidePlayerDataInfo : GUI_TownB_SideContents
 		m_val._goldLabel.color = data.gold >= 999999999 ? Color.red : Color.white;
 
 		//@スタミナの色を変更
-		Color color = data.stamina > castleData.baseStamina ? Color.cyan : Color.white;
+		Color color = data.Stamina > castleData.baseStamina ? Color.cyan : Color.white;
 		// Stamina above the base value is shown in cyan; the closing "[-]" ends the color tag so
 		// only the current value is tinted.
-		m_val._staminaLabel.text = string.Format ("{0}{1}[-]/{2}", Utils.UILabelColorText (color), data.stamina, castleData.baseStamina);
+		m_val._staminaLabel.text = string.Format ("{0}{1}[-]/{2}", Utils.UILabelColorText (color), data.Stamina, castleData.baseStamina);
 		//@スタミナバー
-		m_val._staminaProgressBar.value = Mathf.Clamp ((float)data.stamina / (float)castleData.baseStamina, 0f, 1f);
+		m_val._staminaProgressBar.value = Mathf.Clamp ((float)data.Stamina / (float)castleData.baseStamina, 0f, 1f);
 
 		//@VSメダルの更新
 		for(int i = 0; i < 3; ++i)
 		{
 			// Three medal slots: the first data.vsMedal slots get the filled sprite, e.g. vsMedal
 			// 2 fills slots 0 and 1.
-			m_val.vsMedals [i].spriteName = i < data.vsMedal ? "VersusMedal_01" : "VersusMedal_02";
+			m_val.vsMedals [i].spriteName = i < data.VsMedal ? "VersusMedal_01" : "VersusMedal_02";
 		}
 
 		//@VSメダルの色
-		Color vsMedalColor = data.vsMedal <= 3 ? Color.white : Color.cyan;
+		Color vsMedalColor = data.VsMedal <= 3 ? Color.white : Color.cyan;
 		// The limit is fixed at 3; a count above 3 turns cyan, matching the three slot sprites
 		// above.
 		m_val._vsMedalStore.text = string.Format ("{0}{1}[-]/{2}", Utils.UILabelColorText (vsMedalColor),
-		                                          data.vsMedal,
+		                                          data.VsMedal,
 		                                          3);
 
 		//@フレンドポイントを更新
-		m_val._frindPlabel.text = data.friendPoint.ToString (colorBorder);
+		m_val._frindPlabel.text = data.FriendPoint.ToString (colorBorder);
 	}
 
 	/// <summary>

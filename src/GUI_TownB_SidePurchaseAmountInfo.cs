@@ -29,14 +29,14 @@ public class GUI_TownB_SidePurchaseAmountInfo : GUI_TownB_SideContents
 	/// </summary>
 	public void updatePurchaseAmount()
 	{
-		SharePlayerData player = SharePlayerDB.instance.GetPlayerData ();
+		SharePlayerData player = SharePlayerDB.Instance.GetPlayerData ();
 		//@一定ランク以上の時は何も表示しない
 		if (player.rank >= 20) {
 			hide ();
 			return;
 		}
 
-		m_nowPurchaseAmount.text = player.purchased.ToString ("#,###0") + "円";
+		m_nowPurchaseAmount.text = player.PurchasedAmount.ToString ("#,###0") + "円";
 
 		//@購入額が決まっていないので非表示
 		int amount = ShareShop.instance.GetLimitPurchasedAmount (player.rank);
@@ -48,7 +48,7 @@ public class GUI_TownB_SidePurchaseAmountInfo : GUI_TownB_SideContents
 		}
 
 		//@購入の制限を超えたら赤で表示する
-		Color color = amount <= player.purchased ? Color.red : m_nowAmountBaseColor;
+		Color color = amount <= player.PurchasedAmount ? Color.red : m_nowAmountBaseColor;
 		m_nowPurchaseAmount.color = color;
 
 		m_limitPurchaseAmount.text = amount.ToString ("#,###0") + "円";
@@ -68,11 +68,11 @@ public class GUI_TownB_SidePurchaseAmountInfo : GUI_TownB_SideContents
 	{
 		// Subscribes before the first refresh; either order leaves the label current while
 		// enabled.
-		SharePlayerDB.instance.PlayerUpdateEvt += updatePurchaseAmount;
+		SharePlayerDB.Instance.PlayerUpdateEvt += updatePurchaseAmount;
 		updatePurchaseAmount ();
 	}
 	private void OnDisable()
 	{
-		SharePlayerDB.instance.PlayerUpdateEvt -= updatePurchaseAmount;
+		SharePlayerDB.Instance.PlayerUpdateEvt -= updatePurchaseAmount;
 	}
 }

@@ -124,7 +124,7 @@ public class GUI_TownB_SortieConfirm : MonoBehaviour
   {
     get
     {
-      var worldMap = Gui.Root.contentController.worldMap;
+      var worldMap = Gui.Root.home.worldMap;
       return worldMap;
     }
   }
@@ -151,7 +151,7 @@ public class GUI_TownB_SortieConfirm : MonoBehaviour
     if( Gui.Root.uiRoot != null )
     {
       UIPanel panel = this.GetComponent<UIPanel> ();
-      panel.depth = this.worldMap.followPartyPanelDepthBase + 5;
+      panel.depth = this.worldMap.qtl + 5;
     }
 
     this._trans = this.transform;
@@ -160,7 +160,7 @@ public class GUI_TownB_SortieConfirm : MonoBehaviour
 
     this._gesture = this.GetComponent<kgGesture> ();
 
-    _worldMapData = Gui.Root.contentController;
+    _worldMapData = Gui.Root.home;
     _contentController = Gui.SingletonBase<GUI_TownB_MainContentController>.instance;
 
     // 編成中のパーティーの作成
@@ -188,7 +188,7 @@ public class GUI_TownB_SortieConfirm : MonoBehaviour
     this._parties = ShareTroopsDB.instance.GetParties();
     this._partyCount = this._parties.Length;
 
-    this.showPartyIndex = ShareFactoryDB.instance.GetCastleData().troopsIndex;
+    this.showPartyIndex = ShareFactoryDB.Instance.GetCastleData().troopsIndex;
 
     _viewParty.SetHelperData (_worldMapData.parameters.helper);
     _subParty.SetHelperData (_worldMapData.parameters.helper);
@@ -262,7 +262,7 @@ public class GUI_TownB_SortieConfirm : MonoBehaviour
         }
         if (direction == kgGesture.Direction.left)
         {
-          var castle = ShareFactoryDB.instance.GetCastleData ();
+          var castle = ShareFactoryDB.Instance.GetCastleData ();
           // The tap sound plays only when a further party exists; the index change itself is
           // clamped by the setter.
           if( _showPartyIndex + 1 < castle.troopsCount )
@@ -306,10 +306,10 @@ public class GUI_TownB_SortieConfirm : MonoBehaviour
   private void SetQuestAndStageInfo()
   {
     Share.QUEST_TYPE questType = _worldMapData.challengeQuestType;
-    int progressNumber = _worldMapData.progressNumber;
-    int stageNumber = _worldMapData.stageNumber;
+    int progressNumber = _worldMapData.categoryIndex;
+    int stageNumber = _worldMapData.selectedIndex;
     Share.QuestData[] progressData = null;
-    var worldMapData = ShareQuestDB.instance.GetWorldMapData();
+    var worldMapData = ShareQuestDB.Instance.GetWorldMapData();
     // Any other quest type leaves progressData null, and the indexing below then throws.
     switch(questType)
     {
@@ -471,7 +471,7 @@ public class GUI_TownB_SortieConfirm : MonoBehaviour
       return;
     }
 
-    var confirm = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.confirmSettingLobiRecBeforeBattle;
+    var confirm = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertLobirecSettingBeforeBattle;
     confirm.show((yes) => { 
       if (yes) {
         BattleStart();

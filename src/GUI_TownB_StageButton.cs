@@ -150,7 +150,7 @@ public class GUI_TownB_StageButton : MonoBehaviour
 		bool playable = true;
 		// The stage counts as unplayable only when both the player stamina and the castle stamina
 		// are below the cost; either pool alone is enough.
-		if(playerData.stamina < stamina
+		if(playerData.Stamina < stamina
 		   && castleData.stamina < stamina
 		   )
 		{

@@ -216,7 +216,7 @@ public class GUI_TownB_TroopsList
 			_mOwnTroopsNum = value;
 			var data = SharePlayerDB.Instance.GetPlayerData();
 			// Every assignment also refreshes the side display of owned units against capacity.
-			_side.storeInfo.set( "所持数", _mOwnTroopsNum, data._mTroopsCapacity );
+			_side.storeInfo.set( "所持数", _mOwnTroopsNum, data.MaxTroopsStoreNum );
 		}
 	}
 	private int _mOwnTroopsNum;
@@ -314,7 +314,7 @@ public class GUI_TownB_TroopsList
 
 	public void pushState() {
 		// Saves the current type, sort index and scroll distance so OnEnable can restore them.
-		var data = new HistoryData( _mType2, _mSortTypeIndex, _mScroll._distance );
+		var data = new HistoryData( _mType2, _mSortTypeIndex, _mScroll.ScrollValue );
 		_mHistory.Push( data );
 	}
 
@@ -336,14 +336,14 @@ public class GUI_TownB_TroopsList
 
 
 	// プリロード
-	public bool _isComplete {
+	public bool isCompleted {
 		get { return _mIsComplete; }
 		private set { _mIsComplete = value; }
 	}
 	private bool _mIsComplete = false;
 	public IEnumerator prepare() {
-		// Runs only once. Later calls return immediately after _isComplete is set.
-		if (_isComplete == true) { // プリロードの必要なし
+		// Runs only once. Later calls return immediately after isCompleted is set.
+		if (isCompleted == true) { // プリロードの必要なし
 			yield break;
 		}
 
@@ -361,7 +361,7 @@ public class GUI_TownB_TroopsList
 		var xHRate = (float)height/(float)_mBg.height;
 		this._mBg.transform.localScale = new Vector3(1f, xHRate, 1f );
 
-		this._mScroll._mSize = new Vector3(xHRate ,xHRate ,1);
+		this._mScroll.TargetScale = new Vector3(xHRate ,xHRate ,1);
 
 		yield return null;
 
@@ -377,14 +377,14 @@ public class GUI_TownB_TroopsList
 		_mBack.GetComponent<UIWidget>().UpdateAnchors();
 
 
-		_isComplete = true;
+		isCompleted = true;
 	}
 
 
 	void Awake() {
 		// The scroll panel sits one layer above this content and the sell dialog two layers above,
 		// so the dialog draws over the list.
-		_mScroll._mPanel.depth = sortingOrder + 1 ;
+		_mScroll.Panel.depth = sortingOrder + 1 ;
 
 		//資料売りのConfirmSell用widget
 		_mConfirmSell._mdepth = sortingOrder +2;
@@ -394,7 +394,7 @@ public class GUI_TownB_TroopsList
 
 	//----------------------------------------------------
 	void OnEnable() {
-		this._side._mTroopsNumber .show( true );
+		this._side.storeInfo .show( true );
 		this._side.sortInfo.show( true );
 		_side.sortInfo.onSelected += onSelected;
 
@@ -405,7 +405,7 @@ public class GUI_TownB_TroopsList
 			break;
 		case ListType.defenseSelect:
 			//こっちの情報付きのアイコンを下に伸ばすように変更
-			this._side.setY(this._side._mDefenseInfo ,200);
+			this._side.setY(this._side.wallCostInfo ,200);
 			_side.wallCostInfo.show( true );
 			break;
 		case ListType.powerUpSrcSelect:
@@ -413,14 +413,14 @@ public class GUI_TownB_TroopsList
 		case ListType.combineSelect:
 			_side.playerDataInfo.showItems( GUI_TownB_SidePlayerDataInfo.DataType.gold );
 			//下のアイコンを半分の位置に
-			this._side.setY(this._side._mEssensialItems , 95);
+			this._side.setY(this._side.playerDataInfo , 95);
 			break;
 		case ListType.cashOutSelect:
 			_side.playerDataInfo.showItems( GUI_TownB_SidePlayerDataInfo.DataType.jewelAndGold );
 
 			//武将売却内容のvisibilityを保証する
 			this._side.sellInfo.show( "武将売却内容" );
-			this._side.setY(this._side._mEssensialItems , 95);
+			this._side.setY(this._side.playerDataInfo , 95);
 			break;
 
 		default:
@@ -678,7 +678,7 @@ public class GUI_TownB_TroopsList
 		_side.sortInfo.setSortTypes( _mOwnTroops.sortType, _mSortTypeIndex );
 
 		// 表示数更新
-		_mScroll.datasNum = _mTroops.Length;
+		_mScroll.ItemCount = _mTroops.Length;
 
 		// 所持武将リストユニット
 		int actived;
@@ -688,13 +688,13 @@ public class GUI_TownB_TroopsList
 		// widgets.
 		for( var i = 0; actives.Length > i; ++i ) {
 			var unit = actives[i];
-			unit._mMode = 0;
+			unit.DispLayer_ = 0;
 			unit.CannotReason = Share.SELECT_ERROR.NONE;
-			unit._mIsDoubled = false;
+			unit._Selected = false;
 			unit.hideInfoLabel();
 			unit.removeButtionComponent();
-			unit._enableFavoriteImage = false;
-			unit._mCombineWithEnable = false;
+			unit.isProtected = false;
+			unit._Emphasis = false;
 		}
 
 		// 並び替え
@@ -720,7 +720,7 @@ public class GUI_TownB_TroopsList
 			// If the selected unit is not found, the current scroll distance is applied again so
 			// the list keeps its place.
 			if( ! adjustScrollPos( selectingUid ) ) {
-				_mScroll.updatePosition( _mScroll._distance );
+				_mScroll.updatePosition( _mScroll.ScrollValue );
 			}
 			_mScroll.refresh();
 			break;
@@ -739,15 +739,15 @@ public class GUI_TownB_TroopsList
 		// 売却武将一覧表示時
 		if ( _mType2 == ListType.cashOutSelect ) {
 
-		    UIEventListener.Get( _side.sellInfo._mClear.gameObject ).onClick += ( go ) =>
+		    UIEventListener.Get( _side.sellInfo.closeButton.gameObject ).onClick += ( go ) =>
 		    {
-				_mSidePlayerDataView._mSellTroopsViewer.setSellTroops(null);
+				_side.sellInfo.setSellTroops(null);
 				_mSellTroops.Clear();
 				_mScroll.notifyUpdate();
 		    };
-		    UIEventListener.Get( _side.sellInfo._mCheck.gameObject ).onClick += ( go ) =>
+		    UIEventListener.Get( _side.sellInfo.sellButton.gameObject ).onClick += ( go ) =>
 		    {
-				_mConfirmSell.setupView( _mSellTroops.ToArray(), _mSidePlayerDataView._mSellTroopsViewer._goldValue );
+				_mConfirmSell.setupView( _mSellTroops.ToArray(), _side.sellInfo.amount );
 		    };
 		}
 
@@ -771,7 +771,7 @@ public class GUI_TownB_TroopsList
 			// Scrolls so the matching unit sits three rows below the top, counting
 			// _HORIZONTAL_NUMBER items per row. For example, 4 per row and index 20 gives position
 			// 8. Returns false, and leaves the scroll untouched, when no unit has this uid.
-			_mScroll.updatePosition( index - _mScroll._HORIZONTAL_NUMBER*3 );
+			_mScroll.updatePosition( index - _mScroll.HorizontalDrawCount*3 );
 			return true;
 		}
 
@@ -801,7 +801,7 @@ public class GUI_TownB_TroopsList
 
 			controller.fade.fadeoutEvtAtOnce += () => {
 				var unit = w.GetComponent<GUI_TownB_UnitSimpleView>();
-				unit._mCombineWithEnable = false;
+				unit._Emphasis = false;
 			};
 
 			// Sale selection is not pushed onto the history. Every other type is pushed so it can
@@ -862,7 +862,7 @@ public class GUI_TownB_TroopsList
 			var playerData = SharePlayerDB.Instance.GetPlayerData ();
 			// If gold after the sale would exceed 999999999, a confirmation appears before
 			// selling. At or below that value, the sale goes ahead at once.
-			if( 999999999 < _side.sellInfo._goldValue + playerData._mGold ) {
+			if( 999999999 < _side.sellInfo.amount + playerData._mGold ) {
 			    ShareAction.Instance.GameAction(Share.ACTION.TAP);
 
 				//資料に-0がある表示があるので、解消するようにする
@@ -956,9 +956,9 @@ public class GUI_TownB_TroopsList
 	private void sellProc(){
 			// The server-operation flag is set for the whole request and cleared first in the
 			// callback, on both success and failure.
-			GUI_ServerCommunicate.Instance._isProcServerOpe = true;
+			GUI_ServerCommunicate.Instance.show = true;
 			ShareShop.Instance.SellTroopsAsync( _mSellTroops.ToArray() , (result, error)=>{
-				GUI_ServerCommunicate.Instance._isProcServerOpe = false;
+				GUI_ServerCommunicate.Instance.show = false;
 				_mConfirmSell.hide();
 				if( result != Share.SERVER_CASTLE_CODE.OK || error != Share.SERVER_CODE.OK ) {
 					ShareAction.Instance.GameAction(Share.ACTION.TAP);
@@ -974,7 +974,7 @@ public class GUI_TownB_TroopsList
 				showing();
 				onShow();
 
-				_mScroll.updatePosition(_mScroll._distance);
+				_mScroll.updatePosition(_mScroll.ScrollValue);
 			});
 	}
 
@@ -1189,7 +1189,7 @@ public class GUI_TownB_TroopsList
 				_mSellViewers[i].setData ( target );
 
 				// confirmのデータ取りまとめ
-				if( target._mWeaponData != null ) {
+				if( target.weaponData != null ) {
 					_mHaveEquipment_TroopsIsIncluded = true;
 				}
 				// A rarity value of 2 or more on the unit or on its weapon sets the matching flag
@@ -1197,8 +1197,8 @@ public class GUI_TownB_TroopsList
 				if (2 <= (int)target._mTroopsBaseData._mRarity) {
 					_mHighRare_TroopsIsIncluded =true;
 				}
-				var tmpw = target._mWeaponData;
-				if ( tmpw != null && 2 <= (int)tmpw._mRarity ) {
+				var tmpw = target.weaponData;
+				if ( tmpw != null && 2 <= (int)tmpw.Rarity ) {
 					_mEvolutionIsIncluded = true;
 				}
 			}

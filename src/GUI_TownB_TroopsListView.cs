@@ -36,7 +36,7 @@ GUI_TownB_TroopsListView : System.IDisposable ,IGUI_TownB_TroopsListView
                                from g in e.GetTroopsUids()
                                select g).Distinct().Where(g => g != 0).ToArray();
 
-                var defenseInfo = ShareDefenseDB.instance.GetDefenseInfo();
+                var defenseInfo = ShareDefenseDB.Instance.GetDefenseInfo();
                 // Defense entries with isNowDefenseData set are left out, and null entries are
                 // skipped.
                 usedWallUids = (from e in defenseInfo
@@ -48,13 +48,13 @@ GUI_TownB_TroopsListView : System.IDisposable ,IGUI_TownB_TroopsListView
                 // Standby explore parties (status NONE) count as busy, while parties with any
                 // other status go into exploringUids. Neither list drops 0 or duplicates.
                 standbyExploreUids = (from e in exploreParties
-                                      where e.m_status == Share.EXPLORE_STATUS.NONE
+                                      where e.status == Share.EXPLORE_STATUS.NONE
                                       from g in e.GetTroopsUids()
                                       select g).ToArray();
 
 
                 exploringUids = (from e in exploreParties
-                                 where e.m_status != Share.EXPLORE_STATUS.NONE
+                                 where e.status != Share.EXPLORE_STATUS.NONE
                                  from g in e.GetTroopsUids()
                                  select g).ToArray();
                 // usedUids joins troop parties, wall defense and standby explore; units that are

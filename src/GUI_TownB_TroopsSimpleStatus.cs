@@ -78,7 +78,7 @@ public class
 
                         // Unevolved units use sc, evolved units use gold when isGenerationAlphabet
                         // is set, and lc otherwise.
-                        if (!data.evolved) {
+                        if (!data.IsEvolved) {
                                 c = Gui.Pallet.sc;
                         } else {
                                 if (data.isGenerationAlphabet) {

@@ -173,10 +173,10 @@ public class GUI_TownB_TroopsStatus : GUI_TownB_Contents {
 		UILabel _timeValue;
 
 		public void setData(Share.TroopsData data) {
-			var sp = data.info.specialAttack;
+			var sp = data.info.SpecialAttackParam;
 			// A missing special attack or No <= 0 is treated as having none, so every field is
 			// reset; otherwise values from the previously shown unit would remain.
-			if(sp == null || sp.No <= 0) {
+			if(sp == null || sp.no <= 0) {
                 this._title.text = "なし";
                 this._sentence.text = string.Empty;
                 this._gageValue.text = "--";
@@ -262,7 +262,7 @@ public class GUI_TownB_TroopsStatus : GUI_TownB_Contents {
 			this._text.gameObject.SetActive(true);
 			this._rarity.gameObject.SetActive(true);
 
-			this._name.text = weapon.name;
+			this._name.text = weapon.Name;
 			this._text.text = weapon.sentence;
             // The weapon star strip is stretched by a fixed 49px per star, counting from the left
             // anchor; Rarity 1 gives left+98.
@@ -288,7 +288,7 @@ public class GUI_TownB_TroopsStatus : GUI_TownB_Contents {
 			// This expects equipmentConditions, _conditionTags and _conditions each to hold at
 			// least two entries. NONE slots hide their tag row.
 			for(int i = 0; i < 2; i++) {
-				var condition = param.equipmentConditions[i];
+				var condition = param.Conditions[i];
 				if(condition.conditionType == Share.WEAPON_CONDITION_TYPE.NONE) {
 					this._conditionTags[i].gameObject.SetActive(false);
 					continue;
@@ -565,7 +565,7 @@ public class GUI_TownB_TroopsStatus : GUI_TownB_Contents {
                 }
                 // Retry mode stays on only while the lock request is in flight and is cleared on
                 // every reply. Only a successful reply updates the lock state.
-                GUI_ServerCommunicate.Instance.lockRetryMode = true;
+                GUI_ServerCommunicate.Instance.show = true;
 
                 ShareTroopsDB.Instance.LockTroopsAsync( this.info.troops.troopsDataNo, isLock, ( bool valueResult, Share.SERVER_CODE serverResult )=> {
                     GUI_ServerCommunicate.Instance.lockRetryMode = false;

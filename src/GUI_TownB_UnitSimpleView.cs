@@ -249,7 +249,7 @@ public class GUI_TownB_UnitSimpleView : GUI_TownB_SimpleView
 	/// <param name="info">info</param>
 	private void setTroopsParameter(Share.TroopsParameterInformation info)
 	{
-		var sprite_name = GUI_SpriteName._instance;
+		var sprite_name = GUI_SpriteName.Instance;
 
 		param.setTroopsIcon(info.fill);		// 枠
 		element.spriteName = sprite_name.GetElementType(info.elementType);			// 属性

@@ -71,7 +71,7 @@ public class GUI_TownB_VSMedal : MonoBehaviour
 		isCounterStart = false;
 
 		// プレイヤー情報更新の購読
-		SharePlayerDB.instance.PlayerUpdateEvt += updateMedalInfo;
+		SharePlayerDB.Instance.PlayerUpdateEvt += updateMedalInfo;
 
 		updateMedalInfo();
 
@@ -81,7 +81,7 @@ public class GUI_TownB_VSMedal : MonoBehaviour
 	protected virtual void OnDisable()
 	{
 		// プレイヤー情報更新の購読解除
-		SharePlayerDB.instance.PlayerUpdateEvt -= updateMedalInfo;
+		SharePlayerDB.Instance.PlayerUpdateEvt -= updateMedalInfo;
 
 		// Unity stops coroutines when the object is disabled, so only the reference is cleared
 		// here; re-enabling starts a new countdown.
@@ -111,7 +111,7 @@ public class GUI_TownB_VSMedal : MonoBehaviour
 	/// </summary>
 	private void updateMedalInfo()
 	{
-		var player = SharePlayerDB.instance.GetPlayerData();
+		var player = SharePlayerDB.Instance.GetPlayerData();
 
 		// 所持数
 		var _haveMedal = player.vsMedal;
@@ -123,7 +123,7 @@ public class GUI_TownB_VSMedal : MonoBehaviour
 		for (int i = 0; i < medalImages.Length; i++)
 		{
 			// メダルアイコンの更新
-			medalImages[i].spriteName = GUI_SpriteName._instance.GetVsMedalIcon((i + 1) <= _haveMedal);
+			medalImages[i].spriteName = GUI_SpriteName.Instance.GetVsMedalIcon((i + 1) <= _haveMedal);
 		}
 
 		isShowRecoveryTime = _haveMedal < 3;
@@ -155,7 +155,7 @@ public class GUI_TownB_VSMedal : MonoBehaviour
 	{
 		// The player object is captured once, so each loop reads the recover time from that same
 		// object.
-		var player = SharePlayerDB.instance.GetPlayerData();
+		var player = SharePlayerDB.Instance.GetPlayerData();
 		var waitOneDeciSecond = new WaitForSeconds(0.1f);
 		while (true)
 		{

@@ -33,7 +33,7 @@ public class GUI_TownB_VersusHistoryDetail : GUI_TownB_Contents
 		{
 			var castle = ShareFactoryDB.Instance.GetCastleData();
 
-			var vstype = (pvpHistoryData.vsType == Share.PVP_TYPE.DEFENCE) ? "防衛戦":"攻城戦";
+			var vstype = (pvpHistoryData.PvpType == Share.PVP_TYPE.DEFENSE) ? "防衛戦":"攻城戦";
 			_vsNameLabel.text = string.Format("{0}の{1}", castle.name, vstype);
 
 			// A zero or positive change gets a plus sign; negative values already carry a minus
@@ -41,7 +41,7 @@ public class GUI_TownB_VersusHistoryDetail : GUI_TownB_Contents
 			var symbol = (0 <= pvpHistoryData.vsPoint) ? "+" : string.Empty;
 			_rankingPointLabel.text = symbol + pvpHistoryData.vsPoint.ToString("#,###0");
 
-			var date = pvpHistoryData.date;
+			var date = pvpHistoryData.PlayDate;
 			_dateLabel.text = string.Format  ("{0:D2}/{1:D2} {2:D2}：{3:D2}", date.Month, date.Day, date.Hour, date.Minute);
 		}
 	}

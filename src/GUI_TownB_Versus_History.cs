@@ -42,11 +42,11 @@ public class GUI_TownB_Versus_History : GUI_TownB_Contents
     {
         // Set before the request and cleared first thing in the callback, so the wait state ends
         // on both success and error.
-        Gui.SingletonBase<GUI_ServerCommunicate>.Instance.WaitRequestResponse = true;
+        Gui.SingletonBase<GUI_ServerCommunicate>.Instance.show = true;
 
         SharePvp.Instance.GetHistoriesAsync((defense, attack, code) =>
         {
-            Gui.SingletonBase<GUI_ServerCommunicate>.Instance.WaitRequestResponse = false;
+            Gui.SingletonBase<GUI_ServerCommunicate>.Instance.show = false;
 
             // On any failure the stored histories keep their old values and the screen is not
             // opened.
@@ -112,7 +112,7 @@ public class GUI_TownB_Versus_History : GUI_TownB_Contents
         // the background, the scroll contents and the tab icon alike.
         var scale = (float)movewindow_size / (float)mBackGround.width;
         mBackGround.transform.localScale = new Vector3(scale, 1, 1);
-        mScrollView.ScrollScale = new Vector3(scale, scale, 1);
+        mScrollView.TargetScale = new Vector3(scale, scale, 1);
         mTabIcon.transform.localScale = new Vector3(scale, 1, 1);
 
         // The anchors are cleared only after a frame has passed, so the scaled size is what the
@@ -163,10 +163,10 @@ public class GUI_TownB_Versus_History : GUI_TownB_Contents
         mNowShowType = PVP_TYPE.DEFENSE;
         // The outgoing tab's position is saved before Max changes, because updatePosition then
         // moves ScrollPosY to the incoming tab's value.
-        mPosTable[PVP_TYPE.ATTACK] = mScrollView.ScrollPosY;
-        mScrollView.Max = mDefensePvpHistory.Length;
+        mPosTable[PVP_TYPE.ATTACK] = mScrollView.ScrollValue;
+        mScrollView.ItemCount = mDefensePvpHistory.Length;
         // With no entries the empty label is shown instead of rows.
-        mEmptyLabel.gameObject.SetActive(mScrollView.Max == 0);
+        mEmptyLabel.gameObject.SetActive(mScrollView.ItemCount == 0);
         mScrollView.updatePosition(mPosTable[PVP_TYPE.DEFENSE]);
     }
 
@@ -180,9 +180,9 @@ public class GUI_TownB_Versus_History : GUI_TownB_Contents
         mTab._defense.IsShow = false;
         mTab._attack.IsShow = true;
         mNowShowType = PVP_TYPE.ATTACK;
-        mPosTable[PVP_TYPE.DEFENSE] = mScrollView.ScrollPosY;
-        mScrollView.Max = mAttackPvpHistory.Length;
-        mEmptyLabel.gameObject.SetActive(mScrollView.Max == 0);
+        mPosTable[PVP_TYPE.DEFENSE] = mScrollView.ScrollValue;
+        mScrollView.ItemCount = mAttackPvpHistory.Length;
+        mEmptyLabel.gameObject.SetActive(mScrollView.ItemCount == 0);
         mScrollView.updatePosition(mPosTable[PVP_TYPE.ATTACK]);
     }
 

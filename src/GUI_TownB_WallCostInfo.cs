@@ -56,19 +56,19 @@ public class GUI_TownB_WallCostInfo : GUI_TownB_SideContents
 	/// </summary>
 	public void updateUi(int currentLvSlot = -1, int modifyingLv = -1)
 	{
-		var def = ShareDefenseDB.instance.GetDefenseInfo();
+		var def = ShareDefenseDB.Instance.GetDefenseInfo();
 
 		foreach (CastleWallInformation wall in def)
 		{
 			// slotIndex indexes lvLabel directly, so every wall slot needs a matching label.
-			UILabel label = lvLabel[wall.slotIndex];
+			UILabel label = lvLabel[wall.SlotLeaderIndex];
 			if (wall.StaticWall)
 			{
 				label.text = "ガーディアン";
 			}
 			else
 			{
-				if (wall.slotIndex == currentLvSlot)
+				if (wall.SlotLeaderIndex == currentLvSlot)
 				{
 					label.text = wall.GetCost(modifyingLv).ToString();
 				}
@@ -83,7 +83,7 @@ public class GUI_TownB_WallCostInfo : GUI_TownB_SideContents
 		var cost = def.GetCost(currentLvSlot, modifyingLv);
 
 
-		var playerCastle = ShareFactoryDB.instance.GetCastleData();
+		var playerCastle = ShareFactoryDB.Instance.GetCastleData();
 		var hold = playerCastle.holdPoint;
 
 		isOver = hold < cost;

@@ -186,8 +186,8 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
 		}
 	}
     public int qtl {
-        get { return qtn.ࢦ; }
-        set { qtn.ࢦ = value; }
+        get { return qtn.depth; }
+        set { qtn.depth = value; }
     }
     public Share.QUEST_TYPE ࡐ {
 		get {
@@ -198,8 +198,8 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
 		}
 	}
     private int QuestIndex {
-        get { return CurrentHome.qzr; }
-        set { CurrentHome.qzr = value; }
+        get { return CurrentHome.categoryIndex; }
+        set { CurrentHome.categoryIndex = value; }
     }
     /// <summary>
     /// Setting this to true snaps the map straight to full zoom. Setting it to false leaves the
@@ -266,9 +266,9 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
 			// Fixed depths keep the close button (+6) above the quest list (+1) and the stage list
 			// (+2). Changing qtl moves all three together.
 			qtl = 4001;
-			closeButton.GetComponentInParent<UIPanel>().ࢦ = qtl + 6;
-			questScrollViewBase.GetComponent<UIPanel>().ࢦ = qtl + 1;
-			stageScrollViewInter.GetComponent<UIPanel>().ࢦ = qtl + 2;
+			closeButton.GetComponentInParent<UIPanel>().depth = qtl + 6;
+			questScrollViewBase.GetComponent<UIPanel>().depth = qtl + 1;
+			stageScrollViewInter.GetComponent<UIPanel>().depth = qtl + 2;
 		}
 		// The authored map position is the on-screen ("in") position. The "out" position is
 		// derived from it in OnEnable.
@@ -310,7 +310,7 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
 				questButton.questData = quest;
 				questButton.typeQuest = ࡐ;
 				var questButtonButton = questButtonWidget.GetComponent<UIButton>();
-				EventDelegate.Set(questButtonButton.axi, OnClickQuestButton);
+				EventDelegate.Set(questButtonButton.onClick, OnClickQuestButton);
 				questButtons[j] = questButton;
 			}
 		};
@@ -327,7 +327,7 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
 				var stage = stages[stages.Length - 1 - index];
 				stageButton.stageData = stage;
 				var stageButtonButton = stageButtonWidget.GetComponent<UIButton>();
-				EventDelegate.Set(stageButtonButton.axi, OnClickStageButton);
+				EventDelegate.Set(stageButtonButton.onClick, OnClickStageButton);
 			}
 		};
 	}
@@ -341,12 +341,12 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
 			QuestIndex = 0;
 		}
 		// Opening the screen always selects the last, newest quest.
-		CurrentHome.qzr = Quests.Length - 1;
+		CurrentHome.categoryIndex = Quests.Length - 1;
 		questScrollViewInter.ResetPosition();
 		stageSelectOutPos = stageSelectInPos;
 		// Places the map fully off the left edge: half the screen in UI units plus a 500 margin.
 		// For example, a width of 1080 at scale 1 gives x = -1040.
-		stageSelectOutPos.x = -Screen.width / 2 * RootUI.ࡋ - 500;
+		stageSelectOutPos.x = -Screen.width / 2 * RootUI.pixelSizeAdjustment - 500;
 		mapImageRoot.localPosition = stageSelectOutPos;
 		qti.gameObject.SetActive(true);
 		arrow.localPosition = new Vector3(Screen.width * 0.25f, -Screen.height, 0f);
@@ -415,9 +415,9 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
 	private void OnDestroy() {
 		// Clears the shared material textures so the loaded backgrounds are not kept referenced
 		// after destruction.
-		normalQuestBgTexture.ome.mainTexture = null;
-		technicalQuestBgTexture.ome.mainTexture = null;
-		specialQuestBgTexture.ome.mainTexture = null;
+		normalQuestBgTexture.mainTexture = null;
+		technicalQuestBgTexture.mainTexture = null;
+		specialQuestBgTexture.mainTexture = null;
 	}
 
 	//============================================================
@@ -438,7 +438,7 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
 			delegate(Texture2D tex) {
 				count++;
 				isLoadTextureEnd = count == 3;	//すべてのテクスチャのロードを終了
-				normalQuestBgTexture.ome.mainTexture = tex;
+				normalQuestBgTexture.mainTexture = tex;
 				normalQuestBgTexture.MarkAsChanged();
 		});
 
@@ -448,7 +448,7 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
 			delegate (Texture2D tex) {
             count++;
             isLoadTextureEnd = count == 3;	//すべてのテクスチャのロードを終了
-            technicalQuestBgTexture.ome.mainTexture = tex;
+            technicalQuestBgTexture.mainTexture = tex;
             technicalQuestBgTexture.MarkAsChanged();
         });
 
@@ -458,7 +458,7 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
 			delegate (Texture2D tex) {
 				count++;
 				isLoadTextureEnd = count == 3;	//すべてのテクスチャのロードを終了
-				specialQuestBgTexture.ome.mainTexture = tex;
+				specialQuestBgTexture.mainTexture = tex;
 				specialQuestBgTexture.MarkAsChanged();
 		});
 	}
@@ -474,7 +474,7 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
 		float endScale = startScale + (specialMapScale.x - startScale) * t;
 		mapZoomRoot.localScale = new Vector3(endScale, endScale, 1f);
 		Vector3 pos = -MapPoints[PointIndex].localPosition;
-		pos.x += Screen.width * 0.25f * RootUI.ࡋ;
+		pos.x += Screen.width * 0.25f * RootUI.pixelSizeAdjustment;
 		mapZoomRoot.localPosition = Vector3.Lerp(Vector3.zero, pos, t);
 	}
 
@@ -517,18 +517,18 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
 			StopCoroutine(bonusTimeLimitRoutine);
 			bonusTimeLimitRoutine = null;
 		}
-		allQuestTitleBg.ࡿ = QuestIconSpriteName;
-		allQuestTitleText.oog = QuestTypeTitle;
+		allQuestTitleBg.spriteName = QuestIconSpriteName;
+		allQuestTitleText.text = QuestTypeTitle;
 		allQuestTitleBg.MakePixelPerfect();
-		questListFrame.ࡿ = FrameSpriteName;
-		allQuestTitleText.oog = QuestTypeTitle;
+		questListFrame.spriteName = FrameSpriteName;
+		allQuestTitleText.text = QuestTypeTitle;
 		questScrollViewInter.ResetPosition();
-		questScrollViewBase.ࢌ = Quests.Length;
+		questScrollViewBase.ItemCount = Quests.Length;
 		// Each quest's ࡊ is its map point index. Points that no quest uses are hidden below.
 		int[] pointIndexes = new int[Quests.Length];
 		for (int i = 0; i < Quests.Length; i++)
 		{
-			int point_index = Quests[i].ࡊ;
+			int point_index = Quests[i].MapPointIndex;
 			pointIndexes[i] = point_index;
 			WordMapPoints[point_index].SetDefault(Quests[i]);
 		}
@@ -545,8 +545,8 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
 		}
 
 		questScrollViewInter.enabled = true;
-		questScrollViewBar.okc = 0f;
-		questScrollViewInter.enabled = questScrollViewInter.oki;
+		questScrollViewBar.value = 0f;
+		questScrollViewInter.enabled = questScrollViewInter.shouldMoveVertically;
 		questScrollViewBar.gameObject.SetActive(questScrollViewInter.enabled);
 		OnDragFinishedQuestScrollView();
 
@@ -575,7 +575,7 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
 			foreach ( var questButton in questButtons ) {
 				questButton.UpdateTimeLeft();
 			}
-			if ( allQuestTitle.ࢉ != null ) {
+			if ( allQuestTitle.questData != null ) {
 				allQuestTitle.UpdateTimeLeft();
 			}
 			yield return wait;
@@ -583,17 +583,17 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
 	}
 
 	private void CreateStageList(int questIndex) {
-		stageListFrame.ࡿ = FrameSpriteName;
+		stageListFrame.spriteName = FrameSpriteName;
 		var stages = Quests[questIndex].stages;
 		allQuestTitle.questData = Quests[questIndex];
 		allQuestTitle.typeQuest = ࡐ;
 		// The item count must be set before notifyUpdate so the ring view binds the right number
 		// of stage widgets.
-		stageScrollViewBase.ࢌ = stages.Length;
+		stageScrollViewBase.ItemCount = stages.Length;
 		stageScrollViewBase.notifyUpdate();
 		stageScrollViewInter.enabled = true;
 		stageScrollViewInter.ResetPosition();
-		stageScrollViewBar.okc = 0f;
+		stageScrollViewBar.value = 0f;
 
         OnDragFinishedStageScrollView();
     }
@@ -673,7 +673,7 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
 			));
 
 		pos *= -1;
-		pos.x += Screen.width * 0.25f * RootUI.ࡋ;
+		pos.x += Screen.width * 0.25f * RootUI.pixelSizeAdjustment;
 		iTween.MoveTo(mapZoomRoot.gameObject, iTween.Hash(
 			"position",  pos
 			, "time", 1.5f
@@ -691,7 +691,7 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
 	private void UpdateButtonChildrenColor(UIButton button) {
 		var children = button.GetComponentsInChildren<UIWidget>();
 		foreach(var child in children) {
-			child.ࢫ = button.ࠉ ? button.ojo : button.axm;
+			child.color = button.isEnabled ? button.defaultColor : button.disabledColor;
 		}
 	}
 
@@ -752,12 +752,12 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
 		// The time-over check runs on the currently selected quest before the new selection is
 		// applied.
 		CheckTimeOverQuest(delegate {
-			UIButton btn = UIButton.ࢬ;
+			UIButton btn = UIButton.current;
 			GUI_TownB_QuestButton questBtn = btn.GetComponent<GUI_TownB_QuestButton>();
 			// The map is moved and updated only when a different quest was tapped. Tapping the
 			// selected quest again just opens its stages.
-			if (questBtn.questIndex != CurrentHome.qzr) {
-				CurrentHome.qzr = questBtn.questIndex;
+			if (questBtn.questIndex != CurrentHome.categoryIndex) {
+				CurrentHome.categoryIndex = questBtn.questIndex;
 				MoveMap(MapPoints[PointIndex].localPosition);
 				UpdateMapViewing();
 			}
@@ -796,11 +796,11 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
 	}
 
 	public void OnClickStageButton() {
-		UIButton btn = UIButton.ࢬ;
+		UIButton btn = UIButton.current;
 		GUI_TownB_StageButton stageBtn = btn.GetComponent<GUI_TownB_StageButton>();
 
 		// A button whose qsi equals 3 only shows the locked alert and never starts the stage.
-		if(stageBtn.qsi == 3) {
+		if(stageBtn.questState == 3) {
 			StringBuilder sb = new StringBuilder();
 			sb.AppendLine("ノーマルクエストで");
 			sb.AppendLine("テクニカルクエスト解放条件を満たせば");
@@ -811,13 +811,13 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
 		}
 		CheckTimeOverQuest(delegate {
 			int stageIndex = stageBtn.stageIndex;
-			CurrentHome.ࡪ = stageIndex;
+			CurrentHome.selectedIndex = stageIndex;
 			Share.StageData stage = Quests[QuestIndex].stages[stageIndex];
-			Share.SharePlayerData playerData = SharePlayerDB.ࠄ.GetPlayerData();
+			Share.SharePlayerData playerData = SharePlayerDB.Instance.GetPlayerData();
 
 			// Exactly enough stamina is accepted. Otherwise the recovery dialog runs first and
 			// then opens helper selection.
-			if(stage.stamina <= playerData.ࡴ) {
+			if(stage.stamina <= playerData.Stamina) {
 				ShowHelperSelect();
 			} else {
 				var confirm = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.rbp.realContents.alertConfirmBuy;
@@ -855,17 +855,17 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
 	/// arrow is shown when it is not at the bottom (bar below 1).
 	/// </summary>
 	private void OnDragFinishedQuestScrollView() {
-        var enabled = questScrollViewInter.oki;
-		var showUpArrow = enabled && questScrollViewBar.okc > 0f;
-		var showDownArrow = enabled && questScrollViewBar.okc < 1f;
+        var enabled = questScrollViewInter.shouldMoveVertically;
+		var showUpArrow = enabled && questScrollViewBar.value > 0f;
+		var showDownArrow = enabled && questScrollViewBar.value < 1f;
 		questScrollViewUpArrow.gameObject.SetActive(showUpArrow);
 		questScrollViewDownArrow.gameObject.SetActive(showDownArrow);
 	}
 
 	private void OnDragFinishedStageScrollView() {
 		var enabled = stageScrollViewInter.verticalScrollBar.gameObject.activeSelf;
-        var showUpArrow = enabled && stageScrollViewBar.okc > 0f;
-        var showDownArrow = enabled && stageScrollViewBar.okc < 1f;
+        var showUpArrow = enabled && stageScrollViewBar.value > 0f;
+        var showDownArrow = enabled && stageScrollViewBar.value < 1f;
         stageScrollViewUpArrow.gameObject.SetActive(showUpArrow);
 		stageScrollViewDownArrow.gameObject.SetActive(showDownArrow);
 	}
@@ -886,9 +886,9 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
 			GUI_TownB_AlertBasic overAlert = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.rbp.realContents.alertBasicC;
 			overAlert.show("開催期間外です", sb.ToString(),
 				delegate {
-					Gui.SingletonBase<GUI_ServerCommunicate>.rbp.ࠑ = true;
+					Gui.SingletonBase<GUI_ServerCommunicate>.rbp.show = true;
 					ShareQuestDB.pyc.GetWorldMapDataAsync((data, scode) => {
-						Gui.SingletonBase<GUI_ServerCommunicate>.rbp.ࠑ = false;
+						Gui.SingletonBase<GUI_ServerCommunicate>.rbp.show = false;
 						if(scode != Share.SERVER_CODE.SUCCESS) {
 							overAlert.showServerCommonError(0, scode, OnClickCloseBox);
 							return;
@@ -964,7 +964,7 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
 	/// </summary>
 	private int PointIndex {
 		get {
-			int point_index = Quests[QuestIndex].ࡊ;
+			int point_index = Quests[QuestIndex].MapPointIndex;
 			point_index = NGUIMath.ClampIndex(point_index, MapPoints.Length);
 			return point_index;
 		}
@@ -1036,7 +1036,7 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
     private string QuestIconSpriteName {
 		get {
             var value = string.Empty;
-            value = GUI_SpriteName.ࢼ.GetQuestIconType(ࡐ);
+            value = GUI_SpriteName.Instance.GetQuestIconType(ࡐ);
             return value;
 		}
 	}

@@ -112,14 +112,14 @@ public class SelectSellTroopsListView : GUI_TownB_TroopsListView
 				display.DispLayer_ = 0;
 
 				//探索で使用されているので不許可
-				if (ࡀ.Any(uid => uid == willCheckTroops.qbs))
+				if (exploringUids.Any(uid => uid == willCheckTroops.qbs))
 				{
 					display.DispLayer_ = 1;
 					display.showInfoLabelWithFrame("探索中", Color.red, 92);
 					display.CannotReason = SELECT_ERROR.EXPLORING;
 				}
 				//拠点でしようされちゃってるので不許可
-				else if (ࡽ.Any(uid => uid == willCheckTroops.qbs))
+				else if (usedUids.Any(uid => uid == willCheckTroops.qbs))
 				{
 					display.DispLayer_ = 1;
 					display.showInfoLabelWithFrame("使用中", Color.red, 92);

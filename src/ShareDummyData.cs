@@ -150,7 +150,7 @@ public class ShareDummyData : ScriptableObject {
     // The callers read the dummy tables under these names too.
     public Share.TroopsData[] dataArray { get { return this.troopsDataSet; } }
     public Share.TroopsData[] troops { get { return this.troopsDataSet; } }
-    public Share.BonusNpcData bonusNpc { get { return this.BonusNpcData; } }
+    public Share.BonusNpcData bonusNpc { get { return this.BonusNpcData; } set { this.bonusNpcData = value; } }
     public ItemStoreInfo StoreInfo { get { return this.itemStoreInfo; } }
     public ItemStoreInfo itemStore { get { return this.itemStoreInfo; } }
     public ItemInfo DB { get { return this.itemInfo; } }
@@ -2507,6 +2507,10 @@ public class ShareDummyData : ScriptableObject {
         [SerializeField]
         private Share.TicketInformation[] ticketInfos;
         public Share.TicketInformation[] TicketInfos { get { return this.ticketInfos; } set { this.ticketInfos = value; } }
+        public Share.TicketInformation[] TicketParamInfos { get { return this.ticketInfos; } }
+        public Share.ItemMaterialParameterInformation[] WeaponMaterialParamInfos { get { return this.weaponMaterialInfos; } }
+        public Share.ItemMaterialParameterInformation[] EvolutionMaterialParamInfos { get { return this.evolutionMaterialInfos; } }
+        public Share.WeaponRecipeParameterInformation[] WeaponRecipeParamInfos { get { return this.recipeInfos; } }
     }
 
     [Serializable]

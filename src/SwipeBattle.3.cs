@@ -101,7 +101,7 @@ public partial class SwipeBattle : MonoBehaviour
 		if(BattleStartCount > 0.0f){
 			// The countdown pauses while the menu is open or while the random PvP simulator says
 			// time must not count. It still reaches the zero check below on those frames.
-			if ((this.pvpRandomBattleSimulator == null || ! this.pvpRandomBattleSimulator.IsInvalidTimeCount())
+			if ((this.tutorial == null || ! this.tutorial.IsInvalidTimeCount())
 			    && ! this.guiBattle.isMenuShown) {
 				BattleStartCount -= Time.deltaTime;
 			}
@@ -205,11 +205,11 @@ public partial class SwipeBattle : MonoBehaviour
 				GameSet(GameStat.TroopsCutIn);
 			} else {
 				this.guiBattle.StartBattleStart();
-				if (this.pvpRandomBattleSimulator != null)
+				if (this.tutorial != null)
 				{
 					// Without the cut-in, the simulator is notified straight away. With the
 					// cut-in, the same notification happens in BattleStartFinished.
-					this.pvpRandomBattleSimulator.StartCheck_FinishedPvPBattleStart();
+					this.tutorial.StartCheck_FinishedPvPBattleStart();
 				}
 			}
 		} else {
@@ -221,9 +221,9 @@ public partial class SwipeBattle : MonoBehaviour
 	{
 		this.guiBattle.StartBattleStart();
 		GameSet(GameStat.Battle);
-		if (this.pvpRandomBattleSimulator != null)
+		if (this.tutorial != null)
 		{
-			this.pvpRandomBattleSimulator.StartCheck_FinishedPvPBattleStart();
+			this.tutorial.StartCheck_FinishedPvPBattleStart();
 		}
 	}
 
@@ -312,7 +312,7 @@ public partial class SwipeBattle : MonoBehaviour
 		{
 			// While any of these blocks are active, the touch is swallowed. The one exception is a
 			// held part touch, which keeps reporting IN_PUTTING so shots repeat every frame.
-			if(flagNoTouch || bPartsTouching || (pvpRandomBattleSimulator != null && pvpRandomBattleSimulator.isSimulating))
+			if(flagNoTouch || bPartsTouching || (tutorial != null && tutorial.isPause))
 			{
 				if(bPartsTouching)
 				{
@@ -478,7 +478,7 @@ public partial class SwipeBattle : MonoBehaviour
 
 	public void OnClickNextSearchButton()
 	{
-		if(this.pvpRandomBattleSimulator == null) {
+		if(this.tutorial == null) {
 			guiBattle.ShowNextSearchWidnow();
 		}
 	}
@@ -489,7 +489,7 @@ public partial class SwipeBattle : MonoBehaviour
 
 	public void OnClickBattleCancelButton()
 	{
-		if(this.pvpRandomBattleSimulator == null) {
+		if(this.tutorial == null) {
 			guiBattle.ShowEscapePvPWindow();
 		}
 	}
@@ -524,7 +524,7 @@ public partial class SwipeBattle : MonoBehaviour
 		List<UnitBase> landedTroops = GetUnitList(acceptablePlayerUnit);
 		// The party may only be switched before battle start, with no player soldiers landed, and
 		// outside the random simulator.
-		if(landedTroops.Count <= 0 && !this.gameStartFlg && this.pvpRandomBattleSimulator == null)
+		if(landedTroops.Count <= 0 && !this.gameStartFlg && this.tutorial == null)
 		{
 			GameDataHolder.Instance.nPartyIdx++;
 			// The party index wraps back to 0 after the last party.
@@ -652,9 +652,9 @@ public partial class SwipeBattle : MonoBehaviour
 
 		this.currentRamprt = null;
 		this.scouting = false;
-		if (this.pvpRandomBattleSimulator != null)
+		if (this.tutorial != null)
 		{
-			this.pvpRandomBattleSimulator.StartCheck_ScoutEnd();
+			this.tutorial.StartCheck_ScoutEnd();
 			this.terrainCollider.enabled = true;
 		}
 	}
@@ -971,7 +971,7 @@ public partial class SwipeBattle : MonoBehaviour
 	{
 		if(this.scoutEnabled)
 		{
-			if (this.pvpRandomBattleSimulator != null)
+			if (this.tutorial != null)
 			{
 				this.terrainCollider.enabled = false;
 			}

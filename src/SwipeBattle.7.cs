@@ -57,7 +57,7 @@ public partial class SwipeBattle : MonoBehaviour
 				{
 					switch(effect_parame.EffectType)
 					{
-						case DEFENSE_SKILL_EFFECT_TYPE.NONE:
+						case DEFENSE_SKILL_EFFECT_TYPE.RAMPART_VITALITY:
 						case DEFENSE_SKILL_EFFECT_TYPE.UNIT_VITALITY:
 						case DEFENSE_SKILL_EFFECT_TYPE.UNIT_POWER:
 						case DEFENSE_SKILL_EFFECT_TYPE.UNIT_SPEED:

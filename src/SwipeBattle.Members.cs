@@ -168,6 +168,9 @@ public partial class SwipeBattle : MonoBehaviour
 	public partial struct DefenseSkillEffect {
 		/// <summary>効果タイプ(EffectType).</summary>
 		public GameData.DEFENSE_SKILL_EFFECT_TYPE m_EffectType { get { return EffectType; } set { EffectType = value; } }
+		/// <summary>合計の加算値と乗算値(0は乗算なし). SwipeBattle.7が防御スキルから集計し、城壁が読む.</summary>
+		public float AddValue;
+		public float MulValue;
 	}
 
 	public partial struct SkillStatusIconData {
@@ -230,6 +233,8 @@ public partial class SwipeBattle : MonoBehaviour
 
 	/// <summary>ステイプロセス(m_StayProc).</summary>
 	public TelretiaStayProc stayProc { get { return m_StayProc; } set { m_StayProc = value; } }
+	/// <summary>PvPの状態(PvPの戦闘でだけ).</summary>
+	public PVPController pvpController { get { return IsPvP() ? PVPController.Instance : null; } }
 	/// <summary>チュートリアル(m_Tutorial).</summary>
 	public BattleTutorial tutorial { get { return m_Tutorial; } set { m_Tutorial = value; } }
 	public BattleTutorial mTutorial { get { return m_Tutorial; } set { m_Tutorial = value; } }

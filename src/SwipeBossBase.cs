@@ -3167,7 +3167,7 @@ public partial class SwipeBossBase : SwipeCharBase
 
 		// In this mode the boss cannot be killed by damage, because a hit is capped so that 1 HP
 		// remains.
-		if (SC.InvasionGuardian != null && SC.InvasionGuardian.IsBossNotDie() && optimizedData.power >= GetVitality()) optimizedData.power = GetVitality() - 1.0f;
+		if (SC.tutorial != null && SC.tutorial.IsBossNotDie() && optimizedData.power >= GetVitality()) optimizedData.power = GetVitality() - 1.0f;
 
 		// A combo of 0 means a fresh chain, so both jump-back counters restart before this hit is
 		// added.
@@ -3248,9 +3248,9 @@ public partial class SwipeBossBase : SwipeCharBase
 				{
 					StartStun(BossParam.ChanceTime);
 
-					if( SC.InvasionGuardian != null )
+					if( SC.tutorial != null )
 					{
-						SC.InvasionGuardian.StartCheck_StunCombo();
+						SC.tutorial.StartCheck_StunCombo();
 					}
 				}
 			}
@@ -3289,9 +3289,9 @@ public partial class SwipeBossBase : SwipeCharBase
 				BossDown();
 			}
 
-			if( SC.InvasionGuardian != null )
+			if( SC.tutorial != null )
 			{
-				SC.InvasionGuardian.StartCheck_BossVitality( GetVitality() / GetMaxVitality() );
+				SC.tutorial.StartCheck_BossVitality( GetVitality() / GetMaxVitality() );
 			}
 		}
 
@@ -3440,9 +3440,9 @@ public partial class SwipeBossBase : SwipeCharBase
 
 		AudioSource bossAppearSE = SingletonMonoBehaviour<SoundPlayer>.Instance.PlaySE(this.GetAppearSEName(), false, true, false);
 
-		if (SC.InvasionGuardian != null)
+		if (SC.tutorial != null)
 		{
-			SC.InvasionGuardian.StartCheck_BossAppearEnd(bossAppearSE.clip.length);
+			SC.tutorial.StartCheck_BossAppearEnd(bossAppearSE.clip.length);
 		}
 
 		if (!SC.IsRaid() || !SC.isBigBossMode)

@@ -24,14 +24,14 @@ public class SwipeBossDragon : SwipeBossBase
 	{
 		// Time left counts down from AttackTime, so later phases are tested first: hit end, then
 		// hit start, then the fire shot.
-		if (BossParameter.AttackTime - AttackTimeEllapse >= BossParameter.HitEndTime)
+		if (BossParameter.AttackTime - AttackTimer >= BossParameter.HitEndTime)
 		{
 			//攻撃判定を停止
 			if (IsHitEnabled)
 			{
-				if (AttackObject)
+				if (AttackCollisionHit)
 				{
-					AttackObject.SetAttackEnabled(false);
+					AttackCollisionHit.SetAttackEnabled(false);
 					AttackEffectSet(EffectTimingType.HitEnd, true);
 					AttackEffectSet(EffectTimingType.HitEnd, false);
 				}
@@ -54,27 +54,27 @@ public class SwipeBossDragon : SwipeBossBase
 				TargetMovingTime -= Time.deltaTime;
 			}
 		}
-		else if (BossParameter.AttackTime - AttackTimeEllapse >= BossParameter.HitStartTime)
+		else if (BossParameter.AttackTime - AttackTimer >= BossParameter.HitStartTime)
 		{
 			//攻撃判定を有効化
 			if (!IsHitEnabled)
 			{
-				if (AttackObject)
+				if (AttackCollisionHit)
 				{
-					AttackObject.SetAttackEnabled(true);
+					AttackCollisionHit.SetAttackEnabled(true);
 					AttackEffectSet(EffectTimingType.HitStart, true);
 					AttackEffectSet(EffectTimingType.HitStart, false);
 				}
 				IsHitEnabled = true;
 			}
 		}
-		else if (BossParameter.UseFire && BossParameter.AttackTime - AttackTimeEllapse >= BossParameter.FireShotTime)
+		else if (BossParameter.UseFire && BossParameter.AttackTime - AttackTimer >= BossParameter.FireShotTime)
 		{
 			//攻撃判定出現前に火球を飛ばす
-			if (!IsFireOn && AttackObject)
+			if (!IsFireOn && AttackCollisionHit)
 			{
 				IsFireOn = true;
-				((SwipeBossFire)AttackObject).ShotToTarget(AttackPos, BossParameter.HitStartTime - BossParameter.FireShotTime);
+				((SwipeBossFire)AttackCollisionHit).ShotToTarget(AttackPos, BossParameter.HitStartTime - BossParameter.FireShotTime);
 				AttackEffectSet(EffectTimingType.ShotFire, true);
 				AttackEffectSet(EffectTimingType.ShotFire, false);
 			}
@@ -119,7 +119,7 @@ public class SwipeBossDragon : SwipeBossBase
 					if (CurrentAttackSeqIndex > 0)
 					{
 						//攻撃終了シーケンスへ移行
-						AttackTimeEllapse = BossParameter.AttackTime - BossParameter.HitEndTime;
+						AttackTimer = BossParameter.AttackTime - BossParameter.HitEndTime;
 						SelfCurrentState = EAttackStat.WaitAttack;
 						IsHitEnabled = true;
 						CurrentAttackSeqIndex = CurrentAttackData.AttackBaseParam.Length - 1;
@@ -185,7 +185,7 @@ public class SwipeBossDragon : SwipeBossBase
 		int nSelect = -1;
 		Vector3 BasePos = this.transform.position;
 		UnitBase uBoss = null;
-		List<UnitBase> list = BattleMain.GetUnitList(delegate(UnitBase target) { return (target.IsSoldier() || target.IsKing()) && !target.IsDead() && (target.PlayerNumber == GetEnemyPlayerNumber()) && Vector3.Distance(target.transform.position, BasePos) < TargetMinDistance; });
+		List<UnitBase> list = SwipeBattleScript.GetUnitList(delegate(UnitBase target) { return (target.IsSoldier() || target.IsKing()) && !target.IsDead() && (target.PlayerNumber == GetEnemyPlayerNumber()) && Vector3.Distance(target.transform.position, BasePos) < TargetMinDistance; });
 
 		for (int i = 0; i < list.Count; i++)
 		{

@@ -80,14 +80,14 @@ public class SwipeBossDragon2 : SwipeBossBase
 	/// </summary>
 	protected override void CheckHitEnabled()
 	{
-		if (BossParameter.AttackTime - AttackTimeEllapse >= BossParameter.HitEndTime)
+		if (BossParameter.AttackTime - AttackTimer >= BossParameter.HitEndTime)
 		{
 			//攻撃判定を停止
 			if (IsHitEnabled)
 			{
-				if (AttackObject)
+				if (AttackCollisionHit)
 				{
-					AttackObject.SetAttackEnabled(false);
+					AttackCollisionHit.SetAttackEnabled(false);
 					AttackEffectSet(EffectTimingType.HitEnd, true);
 					AttackEffectSet(EffectTimingType.HitEnd, false);
 				}
@@ -107,13 +107,13 @@ public class SwipeBossDragon2 : SwipeBossBase
 				IsFireOn = false;
 			}
 		}
-		else if (BossParameter.AttackTime - AttackTimeEllapse >= BossParameter.HitStartTime)
+		else if (BossParameter.AttackTime - AttackTimer >= BossParameter.HitStartTime)
 		{
 			if (!IsHitEnabled)
 			{
-				if (AttackObject)
+				if (AttackCollisionHit)
 				{
-					AttackObject.SetAttackEnabled(true);
+					AttackCollisionHit.SetAttackEnabled(true);
 					AttackEffectSet(EffectTimingType.HitStart, true);
 					AttackEffectSet(EffectTimingType.HitStart, false);
 				}
@@ -140,13 +140,13 @@ public class SwipeBossDragon2 : SwipeBossBase
 				IsHitEnabled = true;
 			}
 		}
-		else if (BossParameter.UseFire && BossParameter.AttackTime - AttackTimeEllapse >= BossParameter.FireShotTime)
+		else if (BossParameter.UseFire && BossParameter.AttackTime - AttackTimer >= BossParameter.FireShotTime)
 		{
 			//攻撃判定出現前に火球を飛ばす
-			if (!IsFireOn && AttackObject)
+			if (!IsFireOn && AttackCollisionHit)
 			{
 				IsFireOn = true;
-				((SwipeBossFire)AttackObject).ShotToTarget(GetTarget().TargetTrans.position, BossParameter.HitStartTime - BossParameter.FireShotTime);
+				((SwipeBossFire)AttackCollisionHit).ShotToTarget(GetTarget().TargetTrans.position, BossParameter.HitStartTime - BossParameter.FireShotTime);
 				AttackEffectSet(EffectTimingType.ShotFire, true);
 				AttackEffectSet(EffectTimingType.ShotFire, false);
 			}
@@ -252,9 +252,9 @@ public class SwipeBossDragon2 : SwipeBossBase
 		//攻撃判定のみ停止
 		if (IsHitEnabled)
 		{
-			if (AttackObject)
+			if (AttackCollisionHit)
 			{
-				AttackObject.SetAttackEnabled(false);
+				AttackCollisionHit.SetAttackEnabled(false);
 				IsFireOn = false;
 			}
 			IsHitEnabled = false;
@@ -304,9 +304,9 @@ public class SwipeBossDragon2 : SwipeBossBase
 			components[i].SendMessage("SetPauseParticle", bPause, SendMessageOptions.DontRequireReceiver);
 		}
 		//発射火球のエフェクト
-		if (AttackObject)
+		if (AttackCollisionHit)
 		{
-			components = AttackObject.GetComponentsInChildren<Component>();
+			components = AttackCollisionHit.GetComponentsInChildren<Component>();
 			for (int i = 0; i < components.Length; i++)
 			{
 				components[i].SendMessage("SetPauseParticle", bPause, SendMessageOptions.DontRequireReceiver);
@@ -336,9 +336,9 @@ public class SwipeBossDragon2 : SwipeBossBase
 		{
 			HideParticle(cp);
 		}
-		if (AttackObject)
+		if (AttackCollisionHit)
 		{
-			components = AttackObject.GetComponentsInChildren<Component>();
+			components = AttackCollisionHit.GetComponentsInChildren<Component>();
 			foreach (Component cp in components)
 			{
 				HideParticle(cp);
@@ -363,7 +363,7 @@ public class SwipeBossDragon2 : SwipeBossBase
 		int num = 0;
 		UnitBase uBoss = null;
 		// Same in-range rule as the single-target dragon. The king is kept back as a fallback.
-		List<UnitBase> list = BattleMain.GetUnitList(delegate(UnitBase target) { return (target.IsSoldier() || target.IsKing()) && !target.IsDead() && (target.PlayerNumber == GetEnemyPlayerNumber()) && Vector3.Distance(target.transform.position, this.transform.position) < TargetMinDistance; });
+		List<UnitBase> list = SwipeBattleScript.GetUnitList(delegate(UnitBase target) { return (target.IsSoldier() || target.IsKing()) && !target.IsDead() && (target.PlayerNumber == GetEnemyPlayerNumber()) && Vector3.Distance(target.transform.position, this.transform.position) < TargetMinDistance; });
 
 		for (int i = 0; i < list.Count; i++)
 		{

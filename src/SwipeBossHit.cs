@@ -63,7 +63,7 @@ public class SwipeBossHit : MonoBehaviour
 	void OnTriggerStay(Collider collider)
 	{
 
-		if (SwipeBase.BattleMain.GetGameStat() != SwipeBattle.GameStat.Battle)
+		if (SwipeBase.SwipeBattleScript.GetGameStat() != SwipeBattle.GameStat.Battle)
 		{
 			return;
 		}

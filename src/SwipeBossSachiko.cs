@@ -110,14 +110,14 @@ public class SwipeBossSachiko : SwipeBossBase {
 	}
 
 	protected override void CheckHitEnabled () {
-		if(AttackParam.AttackTime - hitElapsedTime >= AttackParam.HitEndTime) {
+		if(BossAttackParam.AttackTime - hitElapsedTime >= BossAttackParam.HitEndTime) {
 			if (IsHitEnabled == false)
 			return;
 
-			if (HitCollider) {
-				HitCollider.SetAttackEnabled(false);
-				for (int i = 0; i < HitCollider.transform.childCount; i++) {
-					Transform child = HitCollider.transform.GetChild(i);
+			if (AttackCollisionHit) {
+				AttackCollisionHit.SetAttackEnabled(false);
+				for (int i = 0; i < AttackCollisionHit.transform.childCount; i++) {
+					Transform child = AttackCollisionHit.transform.GetChild(i);
 					SwipeBossHit childBossHit = child.gameObject.GetComponent<SwipeBossHit>();
 					if (childBossHit != null) {
 						childBossHit.SetAttackEnabled(false);
@@ -129,18 +129,18 @@ public class SwipeBossSachiko : SwipeBossBase {
 			IsHitEnabled = false;
 			isShotEffectReq = false;
 
-		} else if(AttackParam.AttackTime - hitElapsedTime >= AttackParam.HitStartTime) {
+		} else if(BossAttackParam.AttackTime - hitElapsedTime >= BossAttackParam.HitStartTime) {
 			if (IsHitEnabled == true)
 			return;
 
-			if (HitCollider) {
-				HitCollider.SetAttackEnabled(true);
-				for (int i = 0; i < HitCollider.transform.childCount; i++) {
-					Transform child = HitCollider.transform.GetChild(i);
+			if (AttackCollisionHit) {
+				AttackCollisionHit.SetAttackEnabled(true);
+				for (int i = 0; i < AttackCollisionHit.transform.childCount; i++) {
+					Transform child = AttackCollisionHit.transform.GetChild(i);
 					SwipeBossHit childBossHit = child.gameObject.GetComponent<SwipeBossHit>();
 					if (childBossHit != null) {
 						childBossHit.SetAttackEnabled(true);
-						childBossHit.SetAttackParam(AttackParam);
+						childBossHit.SetAttackParam(BossAttackParam);
 					}
 				}
 			}
@@ -150,9 +150,9 @@ public class SwipeBossSachiko : SwipeBossBase {
 			AttackEffectSet(EffectTimingType.HitStart, isEnabled: true);
 			AttackEffectSet(EffectTimingType.HitStart, isEnabled: false);
 
-		} else if(AttackParam.UseFire == true) {
+		} else if(BossAttackParam.UseFire == true) {
 
-			if (AttackParam.AttackTime - hitElapsedTime >= AttackParam.FireShotTime) {
+			if (BossAttackParam.AttackTime - hitElapsedTime >= BossAttackParam.FireShotTime) {
 				if (isShotEffectReq == true)
 					return;
 
@@ -173,12 +173,12 @@ public class SwipeBossSachiko : SwipeBossBase {
 		noteElapsedTime = hitElapsedTime;
 
 		while(true) {
-			if(IsDead() || gMgr.GetGameStat() == SwipeBattle.GameStat.LoseSeq || gMgr.GetGameStat() == SwipeBattle.GameStat.Lose) {
+			if(IsDead() || SwipeBattleScript.GetGameStat() == SwipeBattle.GameStat.LoseSeq || SwipeBattleScript.GetGameStat() == SwipeBattle.GameStat.Lose) {
 				DestroySongEffects();
 				yield break;
 			}
 
-			if (isTimeStopped || gMgr.GetGameStat() == SwipeBattle.GameStat.Pause || gMgr.GetGameStat() == SwipeBattle.GameStat.SpecialAttack || gMgr.GetGameStat() == SwipeBattle.GameStat.TroopsCutIn) {
+			if (isTimeStopped || SwipeBattleScript.GetGameStat() == SwipeBattle.GameStat.Pause || SwipeBattleScript.GetGameStat() == SwipeBattle.GameStat.SpecialAttack || SwipeBattleScript.GetGameStat() == SwipeBattle.GameStat.TroopsCutIn) {
 				// While paused, time-stopped or in a cut-in, notes neither move nor advance toward
 				// landing, because noteElapsedTime is not decremented on those frames.
 				yield return null;
@@ -192,11 +192,11 @@ public class SwipeBossSachiko : SwipeBossBase {
 						// AttackTime - noteElapsedTime grows as noteElapsedTime falls, so this is
 						// the time since the attack began on the note timeline; a note lands once
 						// that time reaches its startTime.
-						if (startTime[i] <= AttackParam.AttackTime - noteElapsedTime) {
+						if (startTime[i] <= BossAttackParam.AttackTime - noteElapsedTime) {
 							Destroy(gNote[i]);
 							gNote[i] = null;
 
-							hit[i].SetAttackParam(AttackParam);
+							hit[i].SetAttackParam(BossAttackParam);
 							hit[i].transform.position = noteTargetPos[i];
 							effect[i].transform.position = noteTargetPos[i];
 
@@ -215,15 +215,15 @@ public class SwipeBossSachiko : SwipeBossBase {
 							// The landed zone stays active for HitEndTime - HitStartTime; for
 							// example, with HitStartTime 2 and HitEndTime 3 it ends one second
 							// after landing.
-							startTime[i] = AttackParam.AttackTime - noteElapsedTime + (AttackParam.HitEndTime - AttackParam.HitStartTime);
+							startTime[i] = BossAttackParam.AttackTime - noteElapsedTime + (BossAttackParam.HitEndTime - BossAttackParam.HitStartTime);
 
 							// The first note lands without the parameterised shake; each later
 							// landing calls the plain shake and then the shake from
 							// CameraShakeParam for the current ActionIndex.
 							if (i != 0) {
-								gMgr.CameraShake();
-								CameraShakeParamData cameraShakeParam = new CameraShakeParamData(0.0f, CameraShakeParam[AttackParam.ActionIndex].x, CameraShakeParam[AttackParam.ActionIndex].y, CameraShakeParam[AttackParam.ActionIndex].time);
-								gMgr.CameraShake(cameraShakeParam);
+								SwipeBattleScript.CameraShake();
+								CameraShakeParamData cameraShakeParam = new CameraShakeParamData(0.0f, CameraShakeParam[BossAttackParam.ActionIndex].x, CameraShakeParam[BossAttackParam.ActionIndex].y, CameraShakeParam[BossAttackParam.ActionIndex].time);
+								SwipeBattleScript.CameraShake(cameraShakeParam);
 							}
 						} else {
 							// moveDelta is set in ShotNote so the note covers the distance from
@@ -232,7 +232,7 @@ public class SwipeBossSachiko : SwipeBossBase {
 						}
 					}
 					else if (noteStatus[i] == 2) {
-						if (startTime[i] <= AttackParam.AttackTime - noteElapsedTime) {
+						if (startTime[i] <= BossAttackParam.AttackTime - noteElapsedTime) {
 							hit[i].SetAttackEnabled(false);
 							effect[i].EndEffect();
 							noteStatus[i] = 0;
@@ -242,11 +242,11 @@ public class SwipeBossSachiko : SwipeBossBase {
 			}
 			else if (patternNo == 8) {
 				if (noteStatus[0] == 1) {
-					if (startTime[0] <= AttackParam.AttackTime - noteElapsedTime) {
+					if (startTime[0] <= BossAttackParam.AttackTime - noteElapsedTime) {
 						Destroy(gNote[0]);
 						gNote[0] = null;
 
-						hFinalHit.SetAttackParam(AttackParam);
+						hFinalHit.SetAttackParam(BossAttackParam);
 						hFinalHit.transform.position = noteTargetPos[0];
 						hFinalEffect.transform.position = noteTargetPos[0];
 
@@ -257,14 +257,14 @@ public class SwipeBossSachiko : SwipeBossBase {
 						gWhiteAura[0] = null;
 
 						noteStatus[0] = 2;
-						startTime[0] = AttackParam.AttackTime - noteElapsedTime + (AttackParam.HitEndTime - AttackParam.HitStartTime);
+						startTime[0] = BossAttackParam.AttackTime - noteElapsedTime + (BossAttackParam.HitEndTime - BossAttackParam.HitStartTime);
 					}
 					else {
 						gNote[0].transform.Translate(moveDelta[0] * Time.deltaTime, Space.World);
 					}
 				}
 				else if (noteStatus[0] == 2) {
-					if (startTime[0] <= AttackParam.AttackTime - noteElapsedTime) {
+					if (startTime[0] <= BossAttackParam.AttackTime - noteElapsedTime) {
 						hFinalHit.SetAttackEnabled(false);
 						hFinalEffect.EndEffect();
 						noteStatus[0] = 0;
@@ -296,10 +296,10 @@ public class SwipeBossSachiko : SwipeBossBase {
 
 		// After the last zone ends, the coroutine still waits one more active-hit duration of
 		// unpaused time before it finishes.
-		float shotTargetTime = AttackParam.HitEndTime - AttackParam.HitStartTime;
+		float shotTargetTime = BossAttackParam.HitEndTime - BossAttackParam.HitStartTime;
 
 		while(shotTargetTime > 0.0f) {
-			if (!isTimeStopped && gMgr.GetGameStat() != SwipeBattle.GameStat.Pause && gMgr.GetGameStat() != SwipeBattle.GameStat.SpecialAttack && gMgr.GetGameStat() != SwipeBattle.GameStat.TroopsCutIn) {
+			if (!isTimeStopped && SwipeBattleScript.GetGameStat() != SwipeBattle.GameStat.Pause && SwipeBattleScript.GetGameStat() != SwipeBattle.GameStat.SpecialAttack && SwipeBattleScript.GetGameStat() != SwipeBattle.GameStat.TroopsCutIn) {
 				shotTargetTime -= Time.deltaTime;
 			}
 
@@ -309,7 +309,7 @@ public class SwipeBossSachiko : SwipeBossBase {
 
 	IEnumerator ShotNote() {
 		for(int i = 0; i < numEffects; i++) {
-			if(IsDead() || gMgr.GetGameStat() == SwipeBattle.GameStat.LoseSeq || gMgr.GetGameStat() == SwipeBattle.GameStat.Lose) {
+			if(IsDead() || SwipeBattleScript.GetGameStat() == SwipeBattle.GameStat.LoseSeq || SwipeBattleScript.GetGameStat() == SwipeBattle.GameStat.Lose) {
 				DestroySongEffects();
 				yield break;
 			}
@@ -336,14 +336,14 @@ public class SwipeBossSachiko : SwipeBossBase {
 			noteStatus[i] = 1;
 			// The landing time is measured on the same clock NoteHitProc reads, so the note
 			// arrives WaitNoteStartWaitTime after it is fired.
-			startTime[i] = AttackParam.AttackTime - hitElapsedTime + WaitNoteStartWaitTime;
+			startTime[i] = BossAttackParam.AttackTime - hitElapsedTime + WaitNoteStartWaitTime;
 
 			// Shots are spaced AddStartTime apart in unpaused time; for example, 3 notes over a
 			// 1.5 s window fire every 0.5 s.
 			float tmpTime = AddStartTime;
 
 			while(tmpTime > 0.0f) {
-				if (!isTimeStopped && gMgr.GetGameStat() != SwipeBattle.GameStat.Pause && gMgr.GetGameStat() != SwipeBattle.GameStat.SpecialAttack && gMgr.GetGameStat() != SwipeBattle.GameStat.TroopsCutIn) {
+				if (!isTimeStopped && SwipeBattleScript.GetGameStat() != SwipeBattle.GameStat.Pause && SwipeBattleScript.GetGameStat() != SwipeBattle.GameStat.SpecialAttack && SwipeBattleScript.GetGameStat() != SwipeBattle.GameStat.TroopsCutIn) {
 					tmpTime -= Time.deltaTime;
 				}
 
@@ -353,10 +353,10 @@ public class SwipeBossSachiko : SwipeBossBase {
 	}
 
 	protected override void EndAttackHitAndEffects () {
-		if (IsHitEnabled == true && HitCollider) {
-			HitCollider.SetAttackEnabled(false);
-			for (int i = 0; i < HitCollider.transform.childCount; i++) {
-				Transform child = HitCollider.transform.GetChild(i);
+		if (IsHitEnabled == true && AttackCollisionHit) {
+			AttackCollisionHit.SetAttackEnabled(false);
+			for (int i = 0; i < AttackCollisionHit.transform.childCount; i++) {
+				Transform child = AttackCollisionHit.transform.GetChild(i);
 				SwipeBossHit childBossHit = child.gameObject.GetComponent<SwipeBossHit>();
 				if (childBossHit != null) {
 					childBossHit.SetAttackEnabled(false);
@@ -371,7 +371,7 @@ public class SwipeBossSachiko : SwipeBossBase {
 
 		// Warning auras and pending notes are cleared only on stun or death; otherwise they are
 		// left to finish through NoteHitProc.
-		if(GetStat() == CharStat.Stun || IsDead() == true)
+		if(GetStat() == SwipeCharAnim.CharStat.Stun || IsDead() == true)
 			DestroyWarningEffects();
 
 		isShotEffectReq = false;
@@ -383,30 +383,30 @@ public class SwipeBossSachiko : SwipeBossBase {
 		attackTime = 0;
 		waitTime = 0;
 		waitTime_minus = 0;
-		base.subAttckType = 0;
+		subAttckType = 0;
 		attackIndex = 0;
 		angleNo = 0;
 		CountNo = 0;
 	}
 
 	protected override void AttackEffectSet(EffectTimingType timingType, bool isEnabled = true) {
-		if (AttackEffects == null)
+		if (CurrentAttackEffect == null)
 			return;
 
-		for (int i = 0; i < AttackEffects.Length; i++) {
+		for (int i = 0; i < CurrentAttackEffect.Length; i++) {
 			if (isEnabled == true) {
-				if (AttackEffects[i].StartTiming == timingType)
-					AttackEffects[i].Effect.StartEffect();
+				if (CurrentAttackEffect[i].StartTiming == timingType)
+					CurrentAttackEffect[i].Effect.StartEffect();
 			}
-			else if (timingType == EffectTimingType.Force || AttackEffects[i].EndTiming == timingType) {
+			else if (timingType == EffectTimingType.Force || CurrentAttackEffect[i].EndTiming == timingType) {
 				if ((patternNo == 1) || (patternNo == 2) || (patternNo == 3)) {
-					if (AttackEffects[i].StartTiming == EffectTimingType.HitStart)
-						AttackEffects[i].Effect.EndEffect(0);
+					if (CurrentAttackEffect[i].StartTiming == EffectTimingType.HitStart)
+						CurrentAttackEffect[i].Effect.EndEffect(0);
 					else
-						AttackEffects[i].Effect.EndEffect(1);
+						CurrentAttackEffect[i].Effect.EndEffect(1);
 				}
 				else {
-					AttackEffects[i].Effect.EndEffect(0);
+					CurrentAttackEffect[i].Effect.EndEffect(0);
 				}
 			}
 		}
@@ -443,7 +443,7 @@ public class SwipeBossSachiko : SwipeBossBase {
 						Destroy(gNote[i]);
 						gNote[i] = null;
 					}
-					effect[i].EndEffect(type: 1);
+					effect[i].EndEffect(1);
 					noteStatus[i] = 0;
 				}
 				else {
@@ -452,7 +452,7 @@ public class SwipeBossSachiko : SwipeBossBase {
 			}
 
 			if (isEnd == true)
-				gMgr.CameraShake();
+				SwipeBattleScript.CameraShake();
 		}
 		else if(patternNo == 8) {
 			if(gWhiteAura[0] == null) {
@@ -461,13 +461,13 @@ public class SwipeBossSachiko : SwipeBossBase {
 					Destroy(gNote[0]);
 					gNote[0] = null;
 				}
-				hFinalEffect.EndEffect(type: 1);
+				hFinalEffect.EndEffect(1);
 				noteStatus[0] = 0;
-				gMgr.CameraShake();
+				SwipeBattleScript.CameraShake();
 			}
 		}
 		else {
-			gMgr.CameraShake();
+			SwipeBattleScript.CameraShake();
 		}
 	}
 
@@ -483,8 +483,8 @@ public class SwipeBossSachiko : SwipeBossBase {
 
 				// Value0 selects how targets are chosen: 0 uses one NoteParams entry, 1 uses a
 				// preset list from PosIndexList, and 2 uses Value1 distinct random spots.
-				subAttckType = (int)AttackParam.SubParam.Value0;
-				attackNoteIndex = (int)AttackParam.SubParam.Value1;
+				subAttckType = (int)BossAttackParam.SubParam.Value0;
+				attackNoteIndex = (int)BossAttackParam.SubParam.Value1;
 
 				switch (subAttckType) {
 					case 0:
@@ -523,8 +523,8 @@ public class SwipeBossSachiko : SwipeBossBase {
 				}
 
 				// Divides by numEffects; a count of 0 gives a non-finite interval.
-				AddStartTime = (AttackParam.HitStartTime - AttackParam.FireShotTime) / numEffects;
-				WaitNoteStartWaitTime = AttackParam.HitStartTime - AttackParam.FireShotTime;
+				AddStartTime = (BossAttackParam.HitStartTime - BossAttackParam.FireShotTime) / numEffects;
+				WaitNoteStartWaitTime = BossAttackParam.HitStartTime - BossAttackParam.FireShotTime;
 
 				startNoteStartWaitTime = AddStartTime;
 				WaitNoteStartTimeWave = startNoteStartWaitTime;
@@ -546,7 +546,7 @@ public class SwipeBossSachiko : SwipeBossBase {
 
 	IEnumerator StartTargetEffect() {
 		for(int i = 0; i < numEffects; i++) {
-			if(IsDead() || gMgr.GetGameStat() == SwipeBattle.GameStat.LoseSeq || gMgr.GetGameStat() == SwipeBattle.GameStat.Lose) {
+			if(IsDead() || SwipeBattleScript.GetGameStat() == SwipeBattle.GameStat.LoseSeq || SwipeBattleScript.GetGameStat() == SwipeBattle.GameStat.Lose) {
 				DestroySongEffects();
 				yield break;
 			}
@@ -569,16 +569,16 @@ public class SwipeBossSachiko : SwipeBossBase {
 
 			ParticleSystem pSystem = gWhiteAura[i].transform.FindChild("ES_01").GetComponent<ParticleSystem>();
 
-			float startTime = AttackParam.HitStartTime;
-			float waitIntroTime = configTable.WaitIntroTime;
+			float startTime = BossAttackParam.HitStartTime;
+			float waitIntroTime = CurrentAttackParam.WaitIntroTime;
 
 			// This local float shadows the field of the same name and holds the note count used as
 			// a divisor.
 			float AddStartTime = numEffects;
-			float WaitNote = AttackParam.FireShotTime;
+			float WaitNote = BossAttackParam.FireShotTime;
 
 			float noteInterval;
-			if (AttackParam.UseFire == true)
+			if (BossAttackParam.UseFire == true)
 				noteInterval = startTime - WaitNote;
 			else
 				noteInterval = startTime;
@@ -595,7 +595,7 @@ public class SwipeBossSachiko : SwipeBossBase {
 			float waitTime = waitUpdateTime;
 
 			while(waitTime > 0.0f) {
-				if(!isTimeStopped && gMgr.GetGameStat() != SwipeBattle.GameStat.Pause && gMgr.GetGameStat() != SwipeBattle.GameStat.SpecialAttack && gMgr.GetGameStat() != SwipeBattle.GameStat.TroopsCutIn) {
+				if(!isTimeStopped && SwipeBattleScript.GetGameStat() != SwipeBattle.GameStat.Pause && SwipeBattleScript.GetGameStat() != SwipeBattle.GameStat.SpecialAttack && SwipeBattleScript.GetGameStat() != SwipeBattle.GameStat.TroopsCutIn) {
 					waitTime -= Time.deltaTime;
 				}
 
@@ -612,8 +612,8 @@ public class SwipeBossSachiko : SwipeBossBase {
 			components[i].SendMessage("SetPauseParticle", isPause, SendMessageOptions.DontRequireReceiver);
 		}
 
-		if (HitCollider) {
-			components = HitCollider.GetComponentsInChildren<Component>();
+		if (AttackCollisionHit) {
+			components = AttackCollisionHit.GetComponentsInChildren<Component>();
 			for (int i = 0; i < components.Length; i++) {
 				components[i].SendMessage("SetPauseParticle", isPause, SendMessageOptions.DontRequireReceiver);
 			}
@@ -651,8 +651,8 @@ public class SwipeBossSachiko : SwipeBossBase {
 			HideParticle(components[i]);
 		}
 
-		if (HitCollider) {
-			components = HitCollider.GetComponentsInChildren<Component>();
+		if (AttackCollisionHit) {
+			components = AttackCollisionHit.GetComponentsInChildren<Component>();
 			for (int i = 0; i < components.Length; i++) {
 				HideParticle(components[i]);
 			}
@@ -725,7 +725,7 @@ public class SwipeBossSachiko : SwipeBossBase {
 
 	public override string GetDieSEName() {
 		// TimeOver is checked first, so it wins even if the boss is also dead.
-		if(gMgr.GetGameStat() == SwipeBattle.GameStat.TimeOver) {
+		if(SwipeBattleScript.GetGameStat() == SwipeBattle.GameStat.TimeOver) {
 			return "SE_225";
 
 		} else if(IsDead() == true) {

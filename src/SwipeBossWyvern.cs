@@ -27,11 +27,11 @@ public class SwipeBossWyvern : SwipeBossBase
 	protected override void CheckHitEnabled()
 	{
 		//開始時間
-		if(EnemyAttack.AttackTime - m_atkStartTime >= EnemyAttack.HitEndTime) {
+		if(BossAttackParam.AttackTime - AttackTimer >= BossAttackParam.HitEndTime) {
 			if(m_IsAtkEnable) {
-				if(HitObj) {
+				if(AttackCollisionHit) {
 					//当たり判定オフ
-					HitObj.SetAttackEnabled(false);
+					AttackCollisionHit.SetAttackEnabled(false);
 					
 					//エフェクトも消す
 					AttackEffectSet(EffectTimingType.HitEnd, true);
@@ -64,8 +64,8 @@ public class SwipeBossWyvern : SwipeBossBase
 		else {
 			// The shot fires once per attack, between FireShotTime and HitEndTime, guarded by
 			// m_bIsFireInit.
-			if(EnemyAttack.UseFire && EnemyAttack.AttackTime - m_atkStartTime >= EnemyAttack.FireShotTime && !m_bIsFireInit) {
-				if(HitObj) {//発射
+			if(BossAttackParam.UseFire && BossAttackParam.AttackTime - AttackTimer >= BossAttackParam.FireShotTime && !m_bIsFireInit) {
+				if(AttackCollisionHit) {//発射
 					m_bIsFireInit = true;
 					
 					//炎のポジション、飛ばす先の位置をここで調整してください
@@ -91,7 +91,7 @@ public class SwipeBossWyvern : SwipeBossBase
 					//改修★（パーティクルの向き・位置調整）
 					startpos.z += 50.0f;//距離をかなり離す。整合性考慮なので例外対応しないので注意！
 					
-					(HitObj as SwipeBossFire).ShotFromToTarget(startpos, EnemyAttack.HitEndTime - EnemyAttack.FireShotTime, endpos);
+					(AttackCollisionHit as SwipeBossFire).ShotFromToTarget(startpos, BossAttackParam.HitEndTime - BossAttackParam.FireShotTime, endpos);
 					
 					//エフェクトも出す
 					AttackEffectSet(EffectTimingType.ShotFire, true);
@@ -101,16 +101,16 @@ public class SwipeBossWyvern : SwipeBossBase
 					if(m_boss_action_no == 6) {
 						// Fire pieces share the main hit's attack parameters so they deal the same
 						// damage.
-						fireList[0].SetAttackParam(HitObj.GetAttackParam());
+						fireList[0].SetAttackParam(AttackCollisionHit.GetAttackParam());
 					}
 					else if(m_boss_action_no == 11) {
 						for(int i = 0; i < 2; i++) {
-							fireList[i].SetAttackParam(HitObj.GetAttackParam());
+							fireList[i].SetAttackParam(AttackCollisionHit.GetAttackParam());
 						}
 					}
 					else if(m_boss_action_no == 12) {
 						for(int i = 0; i < 7; i++) {
-							fireList[i].SetAttackParam(HitObj.GetAttackParam());
+							fireList[i].SetAttackParam(AttackCollisionHit.GetAttackParam());
 						}
 					}
 					
@@ -118,13 +118,13 @@ public class SwipeBossWyvern : SwipeBossBase
 					if(m_boss_action_no == 6) {
 						// Action 6 pairs the main shot at x = 3 with a fire piece at x = -3.
 						startpos.x = -3.0f;endpos.x = -3.0f;
-						fireList[0].ShotFromToTarget(startpos, EnemyAttack.HitEndTime - EnemyAttack.FireShotTime, endpos);
+						fireList[0].ShotFromToTarget(startpos, BossAttackParam.HitEndTime - BossAttackParam.FireShotTime, endpos);
 					}
 					else if(m_boss_action_no == 11) {
 						startpos.x = -50.0f;
-						fireList[0].ShotFromToTarget(startpos, EnemyAttack.HitEndTime - EnemyAttack.FireShotTime, endpos);
+						fireList[0].ShotFromToTarget(startpos, BossAttackParam.HitEndTime - BossAttackParam.FireShotTime, endpos);
 						startpos.x = 50.0f;
-						fireList[1].ShotFromToTarget(startpos, EnemyAttack.HitEndTime - EnemyAttack.FireShotTime, endpos);
+						fireList[1].ShotFromToTarget(startpos, BossAttackParam.HitEndTime - BossAttackParam.FireShotTime, endpos);
 					}
 					else if(m_boss_action_no == 12) {
 						// Undoes the +50 z offset so the seven offsets are laid out around the
@@ -138,19 +138,19 @@ public class SwipeBossWyvern : SwipeBossBase
 							vec.x = startpos.x + FIREPOS[i,0];
 							vec.z = startpos.z + FIREPOS[i,1];
 							vec.y = startpos.y;
-							fireList[i].ShotFromToTarget(vec, EnemyAttack.HitEndTime - EnemyAttack.FireShotTime, endpos);
+							fireList[i].ShotFromToTarget(vec, BossAttackParam.HitEndTime - BossAttackParam.FireShotTime, endpos);
 						}
 					}
 				}
 			}
 			
 			//攻撃開始
-			if(EnemyAttack.AttackTime - m_atkStartTime >= EnemyAttack.HitStartTime) {
+			if(BossAttackParam.AttackTime - AttackTimer >= BossAttackParam.HitStartTime) {
 				// Turned on once; m_IsAtkEnable stays true until the hit end or a forced end.
 				if(!m_IsAtkEnable) {
-					if(HitObj) {
+					if(AttackCollisionHit) {
 						//当たり判定オン
-						HitObj.SetAttackEnabled(true);
+						AttackCollisionHit.SetAttackEnabled(true);
 						
 						//火炎開始
 						if(m_boss_action_no == 6) {
@@ -180,13 +180,13 @@ public class SwipeBossWyvern : SwipeBossBase
 	//エフェクトON/OFFコントロール
 	protected override void AttackEffectSet(EffectTimingType timingtype, bool flag=true)
 	{
-		if(parentEffect != null) {
-			for(int i = 0; i < parentEffect.Length; i++) {
+		if(CurrentAttackEffect != null) {
+			for(int i = 0; i < CurrentAttackEffect.Length; i++) {
 				if(flag) {
 					// Fire effects start alongside every matching parent effect, so several
 					// matches start them more than once.
-					if(parentEffect[i].StartTiming == timingtype) {
-						parentEffect[i].Effect.StartEffect();
+					if(CurrentAttackEffect[i].StartTiming == timingtype) {
+						CurrentAttackEffect[i].Effect.StartEffect();
 						if(m_boss_action_no == 6) {
 							fireParam[0].StartEffect();
 						}
@@ -204,8 +204,8 @@ public class SwipeBossWyvern : SwipeBossBase
 				}
 				else {
 					// Force ends every parent effect whatever its end timing.
-					if(timingtype == EffectTimingType.Force || parentEffect[i].EndTiming == timingtype) {
-						parentEffect[i].Effect.EndEffect();
+					if(timingtype == EffectTimingType.Force || CurrentAttackEffect[i].EndTiming == timingtype) {
+						CurrentAttackEffect[i].Effect.EndEffect();
 						if(m_boss_action_no == 6) {
 							fireParam[0].EndEffect();
 						}
@@ -228,8 +228,8 @@ public class SwipeBossWyvern : SwipeBossBase
 	protected override void EndAttackHitAndEffects()
 	{
 		if(m_IsAtkEnable) {
-			if(HitObj) {
-				HitObj.SetAttackEnabled(false);
+			if(AttackCollisionHit) {
+				AttackCollisionHit.SetAttackEnabled(false);
 				// Reset here too, so an interrupted attack can shoot again next time.
 				m_bIsFireInit = false;
 				
@@ -273,8 +273,8 @@ public class SwipeBossWyvern : SwipeBossBase
 			// silently.
 			comp.SendMessage("SetPauseParticle", is_pause, SendMessageOptions.DontRequireReceiver);
 		}
-		if(HitObj) {
-			comps = HitObj.GetComponentsInChildren<Component>();
+		if(AttackCollisionHit) {
+			comps = AttackCollisionHit.GetComponentsInChildren<Component>();
 			foreach(Component comp in comps){
 				comp.SendMessage("SetPauseParticle", is_pause, SendMessageOptions.DontRequireReceiver);
 			}
@@ -302,8 +302,8 @@ public class SwipeBossWyvern : SwipeBossBase
 		foreach(Component comp in comps){
 			HideParticle(comp);
 		}
-		if(HitObj) {
-			comps = HitObj.GetComponentsInChildren<Component>();
+		if(AttackCollisionHit) {
+			comps = AttackCollisionHit.GetComponentsInChildren<Component>();
 			foreach(Component comp in comps){
 				HideParticle(comp);
 			}

@@ -297,15 +297,15 @@ public class SwipeKing : SwipeCharBase
 		float reduction = 0.0f;
 
 		for(int i=0; i<this.ReductionList.Count; i++) {
-			if(this.ReductionList[i].TargetType == Share.UNIT_TYPE.NONE
-				|| (damagedata.Owner != null && this.ReductionList[i].TargetType == damagedata.Owner.UnitType)
+			if(this.ReductionList[i].EUnitType == Share.UNIT_TYPE.NONE
+				|| (damagedata.Owner != null && this.ReductionList[i].EUnitType == damagedata.Owner.UnitType)
 				)
 			{
-				if(this.ReductionList[i].TargetElement == Share.ELEMENT_TYPE.NONE
-					|| this.ReductionList[i].TargetElement == damagedata.Element
+				if(this.ReductionList[i].EElementType == Share.ELEMENT_TYPE.NONE
+					|| this.ReductionList[i].EElementType == damagedata.Element
 					)
 				{
-					reduction += this.ReductionList[i].AddValue;
+					reduction += this.ReductionList[i].EReductionValue;
 				}
 			}
 		}
@@ -627,8 +627,8 @@ public class SwipeKing : SwipeCharBase
 				if(index >= 0) {
 					// すでにある場合加算するのみ
 					UnitBase.DamageReductionData temp = this.ReductionList[index];
-					temp.DamageCutRate += reduction.DamageCutRate;
-					temp.AddValue += reduction.AddValue;
+					temp.EReductionSpeed += reduction.EReductionSpeed;
+					temp.EReductionValue += reduction.EReductionValue;
 					this.ReductionList[index] = temp;
 				}else{
 					this.ReductionList.Add( reduction );
@@ -657,13 +657,13 @@ public class SwipeKing : SwipeCharBase
 				if(index >= 0) {
 					// すでにある場合加算するのみ
 					UnitBase.DamageReductionData temp = this.ReductionList[index];
-					temp.DamageCutRate -= reduction.DamageCutRate;
-					temp.AddValue -= reduction.AddValue;
+					temp.EReductionSpeed -= reduction.EReductionSpeed;
+					temp.EReductionValue -= reduction.EReductionValue;
 					this.ReductionList[index] = temp;
 
 					// An entry whose additive value drops to 0 or less is removed, so removals
 					// that do not match leave it in place.
-					if(this.ReductionList[index].AddValue <= 0.0f) {
+					if(this.ReductionList[index].EReductionValue <= 0.0f) {
 						// 指定ユニットが持つ効果量がなくなったら削除
 						this.ReductionList.RemoveAt(index);
 					}

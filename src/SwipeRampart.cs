@@ -240,10 +240,10 @@ public partial class SwipeRampart : SwipeCharBase
             {
                 // 城壁HP
                 case GameData.DEFENSE_SKILL_EFFECT_TYPE.RAMPART_VITALITY:
-                    MaxVitality += e.Value;
+                    MaxVitality += e.AddValue;
                     // Flat bonus first, then factor; a zero factor means no scaling. 1000 + 200
                     // with factor 1.5 gives 1800.
-                    if (e.FactorValue != 0.0f) MaxVitality *= e.FactorValue;
+                    if (e.MulValue != 0.0f) MaxVitality *= e.MulValue;
                     // Refills vitality to the boosted maximum, so this should run before any
                     // damage.
                     mVitality = MaxVitality;
@@ -254,8 +254,8 @@ public partial class SwipeRampart : SwipeCharBase
                     for (int i = 0, length = mDefenseUnitList.Count; i < length; i++)
                     {
                         StationUnitData tmp = mDefenseUnitList[i];
-                        tmp.SoldierPower += e.Value;
-                        if (e.FactorValue != 0.0f) tmp.SoldierPower *= e.FactorValue;
+                        tmp.SoldierPower += e.AddValue;
+                        if (e.MulValue != 0.0f) tmp.SoldierPower *= e.MulValue;
                         mDefenseUnitList[i] = tmp;
                     }
                     break;
@@ -264,8 +264,8 @@ public partial class SwipeRampart : SwipeCharBase
                     for (int i = 0, length = mDefenseUnitList.Count; i < length; i++)
                     {
                         StationUnitData tmp = mDefenseUnitList[i];
-                        tmp.AttackInterval += e.Value;
-                        if (e.FactorValue != 0.0f) tmp.AttackInterval *= e.FactorValue;
+                        tmp.AttackInterval += e.AddValue;
+                        if (e.MulValue != 0.0f) tmp.AttackInterval *= e.MulValue;
                         // Timer restarts at the new interval so the first volley waits a full
                         // cycle.
                         tmp.DeleteTimer = tmp.AttackInterval;

@@ -327,8 +327,8 @@ public partial class TelretiaStayProc : SingletonMonoBehaviour<TelretiaStayProc>
 				// This runs from the loading screen's fade event, so the old GUI and troops are
 				// destroyed only once the screen is covered.
 				StartLoadingProgress(()=>{
-					TroopsPool.instance.destroyTroops();
-					TroopsPool.instance.dragPress = null;
+					TroopsPool.Single.destroyTroops();
+					TroopsPool.Single.dragPress = null;
 
 					Gui.Root.instance.destroyPrefab<Gui.Title>();
 

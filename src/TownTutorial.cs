@@ -229,7 +229,7 @@ public class TownTutorial : MonoBehaviour
 			if( m_cityMain != null)
 			{
 				//チュートリアル進行度。
-				iAdvecnceStep = m_cityMain.TutorialAdvanceCount;
+				iAdvecnceStep = m_cityMain.TutorialProcess;
 
 				//移動前に進行度があったら・・・
 				if( iAdvecnceStep == 3)
@@ -265,7 +265,7 @@ public class TownTutorial : MonoBehaviour
 		m_tutorial_properties.SetTextActive = false;
 		m_tutorial_properties.gameObject.SetActive( false );
 
-		m_camera = Gui.Root.screen.root.GetComponent<Camera>();
+		m_camera = Gui.Root.screen.uiRoot.GetComponent<Camera>();
 
 		IsShowTextWindow = false;
 		isAutoTapNext = false;
@@ -335,7 +335,7 @@ public class TownTutorial : MonoBehaviour
 			yield return new WaitForSeconds(wait);
 		}
 
-		m_tutorial_properties.isBlockEnable = true;
+		m_tutorial_properties.isEnableScreenCollider = true;
 		bool townTutorial =  ShareTutorial.Instance.IsTownTutorialMode();
 
 		SetTownTutorialMode( false, false);
@@ -533,7 +533,7 @@ public class TownTutorial : MonoBehaviour
 
 			StartTap( m_iExplainStartNo, wait);
 
-			m_tutorial_properties.isBlockEnable = false;
+			m_tutorial_properties.isEnableScreenCollider = false;
 		}
 		else
 		if( iAdvecnceStep == ADVANCE_COMBINE && m_iExplainStartNo == 0)
@@ -589,9 +589,9 @@ public class TownTutorial : MonoBehaviour
 		if( iAdvecnceStep == ADVANCE_DEFENSE && TelretiaOnlineProc.IsEnabled() == true)
 		{
 
- 			m_tutorial_properties.isBlockEnable = false;
+ 			m_tutorial_properties.isEnableScreenCollider = false;
 
-			Gui.SingletonBase<GUI_ServerCommunicate>.Instance.isCommunicating = true;
+			Gui.SingletonBase<GUI_ServerCommunicate>.Instance.show = true;
 
 			SetTownTutorialMode(false, false);
 
@@ -602,7 +602,7 @@ public class TownTutorial : MonoBehaviour
 				    delegate( Share.SERVER_CODE code)
 				    {
 
-						Gui.SingletonBase<GUI_ServerCommunicate>.Instance.isCommunicating = false;
+						Gui.SingletonBase<GUI_ServerCommunicate>.Instance.show = false;
 
 					   if( code == Share.SERVER_CODE.SUCCESS)
 					   {
@@ -1008,7 +1008,7 @@ public class TownTutorial : MonoBehaviour
 
 		// Writes the name both to the castle data and to the home screen. GetText later reads it
 		// from GameDataHolder for [NAME] substitution.
-		Gui.SingletonBase<Gui.Home>.Instance._UserName = castleData.user_name = baseName;
+		Gui.SingletonBase<Gui.Home>.Instance._UserName = castleData.PlayerName = baseName;
 
 		ShowNextExplain( 0f );
 	}

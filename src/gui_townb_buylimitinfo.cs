@@ -18,7 +18,7 @@ public class GUI_TownB_BuyLimitInfo : MonoBehaviour
 		int limit15	= shop.GetLimitPurchasedAmount(15);
 		int limit19	= shop.GetLimitPurchasedAmount(19);
 		string format= "１ヶ月{0:#,###0}円まで";
-		_under15Label.oog = string.Format(format, limit15);
-		_under19Label.oog = string.Format(format, limit19);
+		_under15Label.text = string.Format(format, limit15);
+		_under19Label.text = string.Format(format, limit19);
 	}
 }

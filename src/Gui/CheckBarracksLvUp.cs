@@ -33,7 +33,7 @@ namespace Gui
 
 		protected override void onBtClick ()
 		{
-            if (this.Bt.CurState == STATE.WAIT_COMPLETE_BASE)
+            if (this.Button.state == HomeBtSubWithTimeProc.State.none)
             {
                 // CanLvUp is taken from the last FactoryBaseData passed to setFactory. It is not
                 // re-read from the server here.
@@ -79,7 +79,7 @@ namespace Gui
 
         protected void updateUi()
         {
-            FactoryBaseData data = this.FactoryBaseData;
+            FactoryBaseData data = this.FactoryData;
             this.FactoryLvInfo.setFactory( data );
 
 

@@ -33,7 +33,7 @@ namespace Gui
 
         protected override void onBtClick()
         {
-            if (this.Bt.CurState == STATE.WAIT_COMPLETE_BASE)
+            if (this.Button.state == HomeBtSubWithTimeProc.State.none)
             {
                 // CanLvUp comes from the last setFactory call. Failure messages are chosen inside
                 // FactoryLvInfo.
@@ -78,7 +78,7 @@ namespace Gui
 
         protected void updateUi()
         {
-            FactoryBaseData factoryBaseData = this.FactoryBaseData;
+            FactoryBaseData factoryBaseData = this.FactoryData;
             this.FactoryLvInfo.setFactory(factoryBaseData);
 
 

@@ -33,7 +33,7 @@ namespace Gui
 
         protected override void onBtClick()
         {
-            if (this.Bt.CurState == STATE.WAIT_COMPLETE_BASE)
+            if (this.Button.state == HomeBtSubWithTimeProc.State.none)
             {
                 // CanLvUp comes from the last setFactory call. The rank and gold messages are
                 // chosen in FactoryLvInfo.
@@ -78,7 +78,7 @@ namespace Gui
 
         protected void updateUi()
         {
-            FactoryBaseData data = this.FactoryBaseData;
+            FactoryBaseData data = this.FactoryData;
             this.FactoryLvInfo.setFactory(data);
 
 

@@ -161,10 +161,10 @@ namespace Gui
 		public int UnchangedIndex { get{ return (this.Index + 1) % PARTY_NUM; } }
 			
 		// 差し替えるほうの編成
-		public PvpSortieParty ChangeParty { get{ return this.partyView[this.Index].view; } }
+		public PvpSortieParty ChangeParty { get{ return this.partyView[this.Index].editView; } }
 			
 		// 差し替えないほうの編成
-		public PvpSortieParty BasicParty { get{ return this.partyView[this.UnchangedIndex].view; } }
+		public PvpSortieParty BasicParty { get{ return this.partyView[this.UnchangedIndex].editView; } }
 
 		// 出撃ボタン
 		[SerializeField]
@@ -185,7 +185,7 @@ namespace Gui
 		{
 			// The page indicator is 1-based, and party indices are 0-based. For example, page 1 is
 			// party 0.
-			get { return this.pageIndicator.CurIndex - 1; }
+			get { return this.pageIndicator.currentIndex - 1; }
 		}
 			
 		private Share.PvpPlayer opParty;
@@ -198,7 +198,7 @@ namespace Gui
 
 			this.Rank = rank;
 			this.opponent.set(opParty);
-			GUI_TownB_Gate.Open<ConfirmPvp>();
+			this.controller.Open<ConfirmPvp>();
 		}
 
 		#endregion
@@ -238,7 +238,7 @@ namespace Gui
 		public override void onShow()
 		{
 			base.onShow();
-			this.ChangeParty.setPartyIndex(this.pageIndicator.CurIndex - 1);
+			this.ChangeParty.setPartyIndex(this.pageIndicator.currentIndex - 1);
 		}
         
 		#region 非公開メソッド
@@ -289,7 +289,7 @@ namespace Gui
 					CastleData castle = ShareFactoryDB.Instance.GetCastleData();
 					// A swipe that goes past either end plays no sound. The step is still applied
 					// to CurIndex.
-					if (castle.partyNum <= this.pageIndicator.CurIndex)
+					if (castle.partyNum <= this.pageIndicator.currentIndex)
 					{
 						succeedSelectingParty = false;
 					}
@@ -297,7 +297,7 @@ namespace Gui
 				else if (direction == kgGesture.Direction.right)
 				{
 					step = -1;
-					if (this.pageIndicator.CurIndex <= 1)
+					if (this.pageIndicator.currentIndex <= 1)
 					{
 						succeedSelectingParty = false;
 					}
@@ -309,7 +309,7 @@ namespace Gui
 					ShareAction.Instance.GameAction(ACTION.TAP);
 				}
 
-				this.pageIndicator.CurIndex += step;
+				this.pageIndicator.currentIndex += step;
 			};
 
 			this.pageIndicator.updatePageEvt += (int lastdex, int current) =>
@@ -318,7 +318,7 @@ namespace Gui
 				this.previousEditParty.gameObject.SetActive(1 < current);
 
 				// 次の編成へ移動ボタン
-				this.nextEditParty.gameObject.SetActive(current < this.pageIndicator.MaxIndex);
+				this.nextEditParty.gameObject.SetActive(current < this.pageIndicator.length);
 
 				if (this.pageUpdated_ == false)
 				{
@@ -337,7 +337,7 @@ namespace Gui
 				// ページ以下のパーティを読んで差し替えない方を更新
 				this.BasicParty.setPartyIndex(current - 1);
 
-				GUI_TownB_EditView.Direction direction = (0 < current - lastdex) ? GUI_TownB_EditView.Direction.Left : GUI_TownB_EditView.Direction.Right;
+				GUI_TownB_EditView.Direction direction = (0 < current - lastdex) ? GUI_TownB_EditView.Direction.left : GUI_TownB_EditView.Direction.right;
 				// The other view is loaded with the new party and then swapped in. Adding 1 to
 				// Index then swaps the roles, so the visible view becomes ChangeParty.
 				GUI_TownB_EditView.Swap( this.partyView[this.Index], this.partyView[this.UnchangedIndex], direction, true, null);
@@ -348,23 +348,23 @@ namespace Gui
 
 			foreach (GUI_TownB_EditView<PvpSortieParty> partyView in this.partyView)
 			{
-				partyView.view.onClickEditParty += (int partyIndex) => {
-					var contents = GUI_TownB_Gate.getContents<GUI_TownB_EditParty>();
+				partyView.editView.onClickEditParty += (int partyIndex) => {
+					var contents = this.controller.getContents<GUI_TownB_EditParty>();
 					contents.show(partyIndex, false);
 				};
 				
-				partyView.view.onClickConfirmSp += this.showSpSkillInfo;
+				partyView.editView.onClickConfirmSp += this.showSpSkillInfo;
 			}
 
 
 			// 前の編成へ移動ボタン
 			UIEventListener.Get(this.previousEditParty.gameObject).onClick += (GameObject obj) => {
-				this.pageIndicator.CurIndex -= 1;
+				this.pageIndicator.currentIndex -= 1;
 			};
 
 			// 次の編成へ移動ボタン
 			UIEventListener.Get(this.nextEditParty.gameObject).onClick += (GameObject obj) => {
-				this.pageIndicator.CurIndex += 1;
+				this.pageIndicator.currentIndex += 1;
 			};
 
 			#region 出撃ボタン
@@ -410,7 +410,7 @@ namespace Gui
 			TroopsPartyInformation party = ShareTroopsDB.Instance.GetPartyByIndex(index);
 			TroopsData[] troops = party.GetTroopsDataSet();
 
-			GUI_TownB_AlertWindowEx.Instance.Open.alert_ryonSquad.show(troops, 0);
+			GUI_TownB_AlertWindowEx.Instance.realContents.spAlert.show(troops, 0);
 		}
 		#region ロビ連確認用
 

@@ -99,8 +99,8 @@ namespace Gui
 			get { return (_currentEditPartyIndex + 1) % 2; }
 		}
 		
-		public RaidParty _currentViewRaidParty { get { return m_EditViews[_currentEditPartyIndex].m_Content; } }
-		public RaidParty _animeViewRaidParty { get { return m_EditViews[_animeViewIndex].m_Content; } }
+		public RaidParty _currentViewRaidParty { get { return m_EditViews[_currentEditPartyIndex].editView; } }
+		public RaidParty _animeViewRaidParty { get { return m_EditViews[_animeViewIndex].editView; } }
 			
 		/// <summary>
 		/// 初回時処理をコールするかどうか.
@@ -152,7 +152,7 @@ namespace Gui
 			get
 			{
 				// Converts the 1-based page to a 0-based party index. Page 1 gives party 0.
-				return pageIndicator.page - 1;
+				return pageIndicator.currentIndex - 1;
 			}
 		}
 		
@@ -164,7 +164,7 @@ namespace Gui
 			gameObject.SetActive(true);
 
 			// 城情報.
-			Share.CastleData castle = ShareFactoryDB.instance.GetCastleData();
+			Share.CastleData castle = ShareFactoryDB.Instance.GetCastleData();
 
 			// Cleared so the next page-change event is treated as the first one and is not
 			// animated.
@@ -174,7 +174,7 @@ namespace Gui
 			// page 1.
 			pageIndicator.setup((int)castle.partyNum, castle.partyIndex +1);
 				
-			_currentViewRaidParty.setPartyIndex(pageIndicator.page - 1);
+			_currentViewRaidParty.setPartyIndex(pageIndicator.currentIndex - 1);
 		}
 		
 		public void hide()
@@ -249,15 +249,15 @@ namespace Gui
 				//カレントビューにスワイプ方向に描画すべきパーティが存在しない場合はタップSE鳴らさない.
 				if (dir == kgGesture.Direction.left){
 					pageop = 1;
-					Share.CastleData castle = ShareFactoryDB.instance.GetCastleData();
+					Share.CastleData castle = ShareFactoryDB.Instance.GetCastleData();
 					// A left swipe moves forward. On the last page, no tap sound plays.
-					if (castle.partyNum <= pageIndicator.page){
+					if (castle.partyNum <= pageIndicator.currentIndex){
 						bTap = false;
 					}
 				} 
 				else if (dir == kgGesture.Direction.right){
 					pageop = -1;
-					if (pageIndicator.page <= 1){
+					if (pageIndicator.currentIndex <= 1){
 						bTap = false;
 					}
 				}
@@ -267,7 +267,7 @@ namespace Gui
 					ShareAction.instance.GameAction(Share.ACTION.TAP);
 				}
 				
-				pageIndicator.page += pageop;
+				pageIndicator.currentIndex += pageop;
 			};
 
 			// ページ変更イベント登録.
@@ -275,7 +275,7 @@ namespace Gui
 				// ページ進む方向に応じてボタン表示/非表示切り替える.
 				btnLeftArrow.gameObject.SetActive(1 < nextIndex);
 				// Arrows are hidden at the first and last page.
-				btnRightArrow.gameObject.SetActive(nextIndex < pageIndicator.maxPage);
+				btnRightArrow.gameObject.SetActive(nextIndex < pageIndicator.length);
 
 				// The first page change after show() only rebinds the visible view without
 				// animating. Later changes animate.
@@ -296,11 +296,11 @@ namespace Gui
 					// Moving to a higher page starts the swap animation from the left.
 					if ( prevIndex < nextIndex )
 					{
-						operateViewAnimeStratDir = GUI_TownB_EditView.Direction.Left;
+						operateViewAnimeStratDir = GUI_TownB_EditView.Direction.left;
 					}
 					else
 					{
-						operateViewAnimeStratDir = GUI_TownB_EditView.Direction.Right;
+						operateViewAnimeStratDir = GUI_TownB_EditView.Direction.right;
 					}
 
 					// The hidden view is filled before the swap so it slides in with the new
@@ -315,43 +315,43 @@ namespace Gui
 
 			foreach (GUI_TownB_EditView<RaidParty> EView in m_EditViews)
 			{
-				EView.m_Content.onClickEditParty += delegate(int i){
+				EView.editView.onClickEditParty += delegate(int i){
 					int intendedPartyNo = i;
 					// 編成ワーキング中.
 					SingletonBase<Raid>.instance.checkTermEvent(
-						afterFinish: () => {
+						action: () => {
 							var EP = mainContentController.getContents<GUI_TownB_EditParty>();
 							EP.show(intendedPartyNo, false);
 							
 							// When the edit screen closes, the current view reloads the party on
 							// the current page so any edits show.
 							mainContentController.onDisableAtOnce +=  delegate() {
-								this._currentViewRaidParty.setPartyIndex( pageIndicator.page - 1 );
+								this._currentViewRaidParty.setPartyIndex( pageIndicator.currentIndex - 1 );
 							};
 						},
-						beforeStart: () => {
+						aftHomeAction: () => {
 							var EP = mainContentController.getContents<GUI_TownB_EditParty>();
 							EP.show(intendedPartyNo, false);
 							
 							mainContentController.onDisableAtOnce +=  delegate() {
-								this._currentViewRaidParty.setPartyIndex( pageIndicator.page - 1);
+								this._currentViewRaidParty.setPartyIndex( pageIndicator.currentIndex - 1);
 							};
-						},onFailure: () => {
+						},pivotAction: () => {
 							this.hide();
 						});
 				};
 				
-				EView.m_Content.onClickConfirmSp += this.showSpSkillInfo;
+				EView.editView.onClickConfirmSp += this.showSpSkillInfo;
 			}
 			
 			// 前へ移動
 			UIEventListener.Get(btnLeftArrow.gameObject).onClick += delegate(GameObject obj) {
-				pageIndicator.page--;
+				pageIndicator.currentIndex--;
 			};
 			
 			// 次へ移動.
 			UIEventListener.Get(btnRightArrow.gameObject).onClick += delegate (GameObject go) {
-				pageIndicator.page++;
+				pageIndicator.currentIndex++;
 			};
 			
 			// SORITE BUTTON.
@@ -395,7 +395,7 @@ namespace Gui
 			Share.TroopsData[] TroopsDArr = TroopsParty.GetTroopsDataSet();
 
 			var ETPs = SingletonBase<GUI_TownB_AlertWindowEx>.instance;
-			ETPs.alerts.spSkillInfo.show(TroopsDArr, 0);
+			ETPs.realContents.spAlert.show(TroopsDArr, 0);
 		}
 		private IEnumerator checkTimeLeft()
 		{
@@ -424,14 +424,14 @@ namespace Gui
 			GUI_ServerCommunicate shareServerCommunicate = SingletonBase<GUI_ServerCommunicate>.instance;
 			// The loading indicator stays hidden for the request and is restored when the response
 			// arrives.
-			shareServerCommunicate.isHideLoadingInProgress = true;
+			shareServerCommunicate.show = false;
 			
-			ShareRaid.instance.StartRaidBattleAsync (
+			ShareRaid.Instance.StartRaidBattleAsync (
 				this.raidInfo.memberid,this.raidInfo.boss_gid,partyIndex,
 				(Share.RaidInfoData res,Share.SERVER_RAID_CODE errno,Share.SERVER_CODE http) => {
-					shareServerCommunicate.isHideLoadingInProgress = false;
+					shareServerCommunicate.show = false;
 				// On success nothing more is done on this screen.
-				if( errno == Share.SERVER_RAID_CODE.NONE && http == Share.SERVER_CODE.SUCCESS )
+				if( errno == Share.SERVER_RAID_CODE.OK && http == Share.SERVER_CODE.SUCCESS )
 				{
 					return;
 				}
@@ -501,7 +501,7 @@ namespace Gui
 			
 			// アラート表示.
 			GUI_TownB_AlertWindowEx ETPs = SingletonBase<GUI_TownB_AlertWindowEx>.instance;
-			AlertSettingLobiRecBeforeBattle abAlert = ETPs.alerts.lobiRecBeforeBattle;
+			AlertSettingLobiRecBeforeBattle abAlert = ETPs.realContents.alertLobirecSettingBeforeBattle;
 			
 			abAlert.show(
 				(isStartBattle) => {
@@ -548,7 +548,7 @@ namespace Gui
 			contexts.Append("動画を撮影することができません。");
 			
 			GUI_TownB_AlertWindowEx ETPs = SingletonBase<GUI_TownB_AlertWindowEx>.instance;
-			GUI_TownB_AlertConfirmBasic abConfirm = ETPs.alerts.confirmBasic;
+			GUI_TownB_AlertConfirmBasic abConfirm = ETPs.realContents.alertConfirmBasic;
 			
 			abConfirm.show(title, contexts.ToString(), "はじめる", "やめる", () => {	
 				startRaid();

@@ -84,7 +84,7 @@ namespace Gui {
 			
 			var selectExplorePartyConfirmObj = NGUITools.AddChild(this.gameObject, this.explorePartySelectConfirmPrefab);
 			this.explorePartySelectConfirm = selectExplorePartyConfirmObj.GetComponent<ExplorePartySelectConfirm>();
-			this.explorePartySelectConfirm.onSelect = this.OnSelectExploreParty;
+			this.explorePartySelectConfirm.onClickNextPartyButton = this.OnSelectExploreParty;
 			this.explorePartySelectConfirm.onClickCancelButton = this.OnClickExplorePartySelectConfirmCancelButton;
 			
 			var exploreStartAnimationObj = NGUITools.AddChild(this.gameObject, this.exploreStartAnimationPrefab);
@@ -122,7 +122,7 @@ namespace Gui {
 					SingletonBase<GUI_Wait>.Instance.WaitForFramerateStable(() => {
 						townBFade.fadeIn(0.2f, null);
 					}, true);
-				}, () => this.exploreSelect.isFixed);
+				}, () => this.exploreSelect.ready);
 			});
 		}
 		
@@ -139,7 +139,7 @@ namespace Gui {
 			this.exploreSelect.gameObject.SetActive(false);
 			// Input is re-enabled on hide so that opening the screen again is not left locked by a
 			// confirm or helper dialog that was open when it closed.
-			this.exploreSelect.isEnableInput = true;
+			GUI_UserActionEventSetting.SetUseAction(true);
 			
 			this.explorePartySelect.gameObject.SetActive(false);
 			
@@ -156,7 +156,7 @@ namespace Gui {
 			
 			// Input stays off while the confirm dialog is open; the cancel button and
 			// OnSelectExploreParty turn it back on.
-			this.exploreSelect.isEnableInput = false;
+			GUI_UserActionEventSetting.SetUseAction(false);
 		}
 		
 		private void StartSupportExplore(Share.ExploreListData exploreListData) {
@@ -165,7 +165,7 @@ namespace Gui {
 			ShareExploreDB.Instance.StartExploreAsync(exploreListData, exploreListData.id, (execTime, retExploreServerResultCode, retServerResultCode) => {
 				SingletonBase<GUI_ServerCommunicate>.Instance.show = false;
 				if(retExploreServerResultCode == Share.SERVER_EXPLORE_CODE.SUCCESS && retServerResultCode == Share.SERVER_CODE.OK) {
-					this.exploreSelect.isEnableInput = false;
+					GUI_UserActionEventSetting.SetUseAction(false);
 					PlayExplroeAnimation(() => this.OnSelectExploreParty());
 				}
 			});
@@ -185,7 +185,7 @@ namespace Gui {
 		
 		private void OnClickExploreHelperSelectBackButton() {
 			this.exploreHelperSelect.Hide();
-			this.exploreSelect.isEnableInput = true;
+			GUI_UserActionEventSetting.SetUseAction(true);
 		}
 		
 		private void OnClickExploreHelperSelectAcceptButton(Share.ExploreHelperTroopsData[] troopsData) {
@@ -195,12 +195,12 @@ namespace Gui {
 		}
 		
 		private void ShowExplorePartySelect() {
-			this.exploreSelect.isEnableInput = false;
+			GUI_UserActionEventSetting.SetUseAction(false);
 			
 			// -1 and null mean no recommended troop and no spot; the close callback restores input
 			// and may start the spot tutorial.
 			this.explorePartySelect.Show(-1, null, () => {
-				this.exploreSelect.isEnableInput = true;
+				GUI_UserActionEventSetting.SetUseAction(true);
 				
 				// The tutorial runs only once: after the server records it as done, the info is
 				// fetched again so the flag reads true next time and the list is rebuilt.
@@ -238,7 +238,7 @@ namespace Gui {
 		}
 		
 		private void OnClickExplorePartySelectConfirmCancelButton() {
-			this.exploreSelect.isEnableInput = true;
+			GUI_UserActionEventSetting.SetUseAction(true);
 		}
 		
 		private void HideExplorePartySelectConfirm() {
@@ -269,10 +269,10 @@ namespace Gui {
 				// explore screen instead of calling onFinishedCallback.
 				System.Action onCompleteCallback = () => {
 					if(ShareTroopsDB.Instance.IsStoreOverTroopsData()) {
-						var anchor = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.alerts.alertUnit;
+						var anchor = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertUnit;
 						anchor.showAlert(true, this.Hide);
 					} else if(ShareItemDB.Instance.IsStoreOverItemData()) {
-						var anchor = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.alerts.alertExploreItem;
+						var anchor = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertExploreItem;
 						anchor.showAlert(true, this.Hide);
 					} else {
 						onFinishedCallback();
@@ -293,7 +293,7 @@ namespace Gui {
 		/// 選択チーム保存通信が終わってUIを更新できるか
 		/// </summary>
 		public void OnSelectExploreParty() {
-			this.exploreSelect.isEnableInput = true;
+			GUI_UserActionEventSetting.SetUseAction(true);
 			this.exploreSelect.UpdateExploreCategoryList();
 			this.exploreSelect.UpdateExploreList();
 		}

@@ -36,6 +36,12 @@ namespace Gui {
 		/// </summary>
 		public System.Action<ExploreHelperInfo> onClickSelectButton;
 
+		/// <summary>
+		/// Pick order of this helper in a multi-pick list (1 = first pick), 0 while not picked;
+		/// ExploreHelperSelect keeps it.
+		/// </summary>
+		public int _SelectNo;
+
 		private string[] areaNames;
 
 		private ExploreHelperTroopsData exploreHelperTroopsData;
@@ -56,7 +62,7 @@ namespace Gui {
 			unitSimpleView = createdSimpleView.GetComponent<GUI_TownB_UnitSimpleView>();
 			unitSimpleView.addDepth(5);
 			unitSimpleView.addButtonComponent();
-			unitSimpleView.viewType = GUIEnum.UnitSimpleViewType.helper;
+			unitSimpleView.Type = GUIEnum.UnitSimpleViewType.helper;
 			unitSimpleView.gameObject.AddComponent<UIDragScrollView>();
 			unitSimpleView.onLongPressed += (view) => {
 				ShareAction.Instance.GameAction (ACTION.LONG_PRESS, null);

@@ -155,25 +155,25 @@ namespace Gui
 
 				var hirEvt = this.helperTroopsData[current_number];
 
-				exploreHelperInfo._Data = hirEvt;
+				exploreHelperInfo.exploreHelperTroopsDataForSet = hirEvt;
 				// The pick number is the position in _SelectData plus one, so 0 means unpicked and
 				// 1 to 5 give the pick order.
-				exploreHelperInfo._SelectNo = _SelectData.IndexOf(exploreHelperInfo._Data) + 1;
+				exploreHelperInfo._SelectNo = _SelectData.IndexOf(exploreHelperInfo.exploreHelperTroopsDataForSet) + 1;
 
 				exploreHelperInfo.onClickSelectButton = this.OnClickHelperSelectButton;
 				
 
 				if (this.sortTypes[this.currentSortType] == Share.SORT_TYPE.TROOPS_TYPE)
 				{
-					exploreHelperInfo.friendsExploreTabBuddyBranch.showParameter(ShareTroopsDB.instance.TroopsTypeStr(hirEvt.unitInfo.troopsUnitInfo.cost_up_cat));
+					exploreHelperInfo.unitSimpleView.showParameter(ShareTroopsDB.instance.TroopsTypeStr(hirEvt.unitInfo.troopsUnitInfo.cost_up_cat));
 				}
 				else if (this.sortTypes[this.currentSortType] == Share.SORT_TYPE.ATTACK)
 				{
-					exploreHelperInfo.friendsExploreTabBuddyBranch.showParameter(hirEvt.unitBtlPrmInfo.ativ);
+					exploreHelperInfo.unitSimpleView.showParameter(hirEvt.unitBtlPrmInfo.ativ);
 				}
 				else
 				{
-					exploreHelperInfo.friendsExploreTabBuddyBranch.showRarity();
+					exploreHelperInfo.unitSimpleView.showRarity();
 				}
 			}
 		}
@@ -181,7 +181,7 @@ namespace Gui
 		void OnClickHelperSelectButton(ExploreHelperInfo info)
 		{
 			var current_order = info._SelectNo;
-			var hirEvt = info._Data;
+			var hirEvt = info.exploreHelperTroopsDataForSet;
 
 			if (_Multi)
 			{

@@ -98,15 +98,15 @@ namespace Gui
 			this.unitViews[2].transform.localPosition = Vector3.right * (-62f);
 			this.unitViews[3].transform.localPosition = Vector3.right * 62f;
 			this.unitViews[4].transform.localPosition = Vector3.right * 186f;
-			this.unitViews[0].slotType = UNIT_SLOT_TYPE.LEADER;
-			this.unitViews[1].slotType = UNIT_SLOT_TYPE.SUB;
-			this.unitViews[2].slotType = UNIT_SLOT_TYPE.SUB;
-			this.unitViews[3].slotType = UNIT_SLOT_TYPE.SUB;
-			this.unitViews[4].slotType = UNIT_SLOT_TYPE.SUB;
+			this.unitViews[0].AddDispOfficerIcon = UNIT_SLOT_TYPE.LEADER;
+			this.unitViews[1].AddDispOfficerIcon = UNIT_SLOT_TYPE.SUB;
+			this.unitViews[2].AddDispOfficerIcon = UNIT_SLOT_TYPE.SUB;
+			this.unitViews[3].AddDispOfficerIcon = UNIT_SLOT_TYPE.SUB;
+			this.unitViews[4].AddDispOfficerIcon = UNIT_SLOT_TYPE.SUB;
 			for (int i = 0; i < this.unitViews.Length; i++)
 			{
 				GUI_TownB_UnitSimpleView simpleView = this.unitViews[i];
-				simpleView.viewType = GUIEnum.UnitSimpleViewType.helper;
+				simpleView.Type = GUIEnum.UnitSimpleViewType.helper;
 				simpleView.transform.localScale = new Vector3(0.8f, 0.8f, 0.8f);
 				simpleView.addDepth(4);
 				simpleView.addButtonComponent();

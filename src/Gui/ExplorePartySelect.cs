@@ -241,7 +241,7 @@ namespace Gui {
 			// 0.
 			int partySlotUnlockLevel = u2 <= castleLv ? 0 : u2;
 			this.partySlotFront.SetPartyData( troopses );
-			this.partySlotFront.nokoriHP = partySlotUnlockLevel;
+			this.partySlotFront.setMILimit = partySlotUnlockLevel;
 
 			this.prevButton.gameObject.SetActive( partyIndex > 0 );
 			this.nextButton.gameObject.SetActive( partyIndex < this.partyCount - 1 );
@@ -252,9 +252,9 @@ namespace Gui {
 			this.partyIconToggles[ this.currentIndex ].startsActive = true;
 
 			//パーティ状態によって変更していかないといけないデータ
-			this.partySlotFront.outGold = party.GetCost( -1 );
-			this.partySlotFront.thisName = "パーティー" + ( partyIndex + 1 );
-			this.partySlotFront.IsnowExploring = ( party.explore_id != Share.EXPLORE_STATUS.NONE );
+			this.partySlotFront.setMINum = party.GetCost( -1 );
+			this.partySlotFront.setAreaName = "パーティー" + ( partyIndex + 1 );
+			this.partySlotFront.setAreaNameActive = ( party.explore_id != Share.EXPLORE_STATUS.NONE );
 		}
 
 		private void SwitchPartySlot() {
@@ -334,7 +334,7 @@ namespace Gui {
 				SingletonBase<GUI_ServerCommunicate>.Instance.show = false;
 
 				// 正常終了.
-				if( code1 == Share.SERVER_EXPLORE_CODE.END && code2 == Share.SERVER_CODE.SUCCESS ) {
+				if( code1 == Share.SERVER_EXPLORE_CODE.OK && code2 == Share.SERVER_CODE.SUCCESS ) {
 					// 画面を閉じます.
 					this.Hide();
 

@@ -161,7 +161,7 @@ namespace Gui {
 			// here.
 			requireFriendPoint = ShareExploreDB.pos.GetRequireFriendPointByDifficulty(exploreListData.difficulty);
 
-			var have = SharePlayerDB.instance.GetPlayerData().fp;
+			var have = SharePlayerDB.Instance.GetPlayerData().fp;
 			bool possessFp = have >= requireFriendPoint;
 			var title = "フレンドポイント消費確認";
 			

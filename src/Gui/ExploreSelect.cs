@@ -350,7 +350,7 @@ namespace Gui
 					currentExploreData.listChapter,
 					(Share.ExploreEndResult result, Share.SERVER_EXPLORE_CODE exploreCode, Share.SERVER_CODE code)=>{
 						GUI_ServerCommunicate.Instance.show = false;
-						if( exploreCode == Share.SERVER_EXPLORE_CODE.NOMAL && code == Share.SERVER_CODE.NORMAL ){
+						if( exploreCode == Share.SERVER_EXPLORE_CODE.OK && code == Share.SERVER_CODE.OK ){
 							// The list is rebuilt while hidden, behind the treasure-box animation,
 							// and shown again after the result screen closes.
 							HideList( ()=>{
@@ -416,8 +416,8 @@ namespace Gui
 				}
 				// The reward text depends on whether the explore is secret.
 				Share.DialogInformation dialog_information = new Share.DialogInformation(0, "探索報酬", message);
-				GUI_TownB_AlertWindowEx.Instance.alertPanel.alertWindow.hideBtOk();
-				GUI_TownB_AlertWindowEx.Instance.alertPanel.alertWindow.show(dialog_information, 1100, 680, null);
+				GUI_TownB_AlertWindowEx.Instance.realContents.alertWebView.hideBtOk();
+				GUI_TownB_AlertWindowEx.Instance.realContents.alertWebView.show(dialog_information, 1100, 680, null);
 			};
 			_button.onClickAcceptButton = (Share.ExploreListData data)=>{
 				if( onClickAcceptButton != null ){
@@ -472,7 +472,7 @@ namespace Gui
 							int CategoryIndex = (int)Share.EXPLORE_TYPE.SECRET;
 							System.Action<Share.SERVER_EXPLORE_CODE, Share.SERVER_CODE> secretTutorialCallback = ( Share.SERVER_EXPLORE_CODE exploreCode, Share.SERVER_CODE code )=>{
 								GUI_ServerCommunicate.Instance.show = false;
-								if( exploreCode == Share.SERVER_EXPLORE_CODE.NOMAL && code == Share.SERVER_CODE.NORMAL ){
+								if( exploreCode == Share.SERVER_EXPLORE_CODE.OK && code == Share.SERVER_CODE.OK ){
 									// Input is unlocked only on success; on a failure code it
 									// stays locked.
 									GUI_UserActionEventSetting.SetUseAction(true);

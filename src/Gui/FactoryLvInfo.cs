@@ -76,8 +76,8 @@ namespace Gui
                 switch (this.factoryType)
                 {
                     case FACTORY_TYPE.BARRACKS: {
-                        this.FactoryName = "生産レベル情報";
-                        this.EnableDsKey = "barracksLvInfo";
+                        this.contentsTitle = "生産レベル情報";
+                        this.topicID = "barracksLvInfo";
 
                         this.checkLvUp = this.btLvUp.gameObject.AddComponent<CheckBarracksLvUp>();
 
@@ -85,8 +85,8 @@ namespace Gui
                         break;
                     }
                     case FACTORY_TYPE.PLANT: {
-                        this.FactoryName = "研究レベル情報";
-                        this.EnableDsKey = "plantLvInfo";
+                        this.contentsTitle = "研究レベル情報";
+                        this.topicID = "plantLvInfo";
 
                         this.checkLvUp = this.btLvUp.gameObject.AddComponent<CheckPlantLvUp>();
 
@@ -94,8 +94,8 @@ namespace Gui
                         break;
                     }
                     case FACTORY_TYPE.DEFENSE: {
-                        this.FactoryName = "防衛レベル情報";
-                        this.EnableDsKey = "defenseLvInfo";
+                        this.contentsTitle = "防衛レベル情報";
+                        this.topicID = "defenseLvInfo";
 
                         this.checkLvUp = this.btLvUp.gameObject.AddComponent<CheckDefenseLvUp>();
 
@@ -130,7 +130,7 @@ namespace Gui
             // The type is set before opening, so the matching Check* component exists when the
             // window shows.
             this.FactoryType = type;
-            GUI_TownB_Gate.Open<FactoryLvInfo>();
+            this.controller.Open<FactoryLvInfo>();
         }
 
         public void setFactoryInfos(string[] texts)
@@ -239,15 +239,15 @@ namespace Gui
         /// </summary>
         void OnEnable()
         {
-            GUI_TownB_StatusBar.Instance.PlayerDataInfo.show(true);
-            GUI_TownB_StatusBar.Instance.setY(GUI_TownB_StatusBar.Instance.SidePlayerDataInfo, 120.0f);
-            GUI_TownB_StatusBar.Instance.SidePlayerDataInfo.showItems(GUI_TownB_SidePlayerDataInfo.DataType.gold);
+            this._side.playerDataInfo.show(true);
+            this._side.setY(this._side.playerDataInfo, 120.0f);
+            this._side.playerDataInfo.showItems(GUI_TownB_SidePlayerDataInfo.DataType.gold);
         }
 
         void OnDisable()
         {
-            GUI_TownB_StatusBar.Instance.restoreY(GUI_TownB_StatusBar.Instance.SidePlayerDataInfo);
-            GUI_TownB_StatusBar.Instance.hide();
+            this._side.restoreY(this._side.playerDataInfo);
+            this._side.hide();
         }
 
         /// <summary>

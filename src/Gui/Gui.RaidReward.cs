@@ -98,7 +98,7 @@ namespace Gui
 		/// <summary>
 		/// 配置位置調整
 		/// </summary>
-		public bool isSetuped { get; protected set; }
+		public bool isCompleted { get; protected set; }
 
 		/// <summary>
 		/// 有効かどうか
@@ -166,7 +166,7 @@ namespace Gui
 
 				// Opening is deferred to the callback because showing() reads rewardData, which is
 				// only set here.
-				contentsManager.Open<RaidReward>();
+				controller.Open<RaidReward>();
 			});
 		}
 
@@ -184,7 +184,7 @@ namespace Gui
 
 		public IEnumerator prepare()
 		{
-			if (isSetuped)
+			if (isCompleted)
 				yield break;
 
 			// Two frames are waited so NGUI anchors have resolved screenWidget and scl01 widths
@@ -193,7 +193,7 @@ namespace Gui
 			yield return null;
 
 			// 画面幅に合わせて横に伸ばす
-			int screenWidth = contentsManager.layout.screenWidget.width;
+			int screenWidth = controller.layout.screenWidget.width;
 			// Horizontal stretch factor, e.g. a 1334-wide screen over a 1000-wide sprite gives
 			// 1.334.
 			widthScale = (float)screenWidth / (float)scl01.width;
@@ -206,8 +206,8 @@ namespace Gui
 			UIPanel panel = rewardList.GetComponent<UIPanel>();
 			// Items are scaled uniformly so the base item width fills the panel, e.g. panel 600
 			// over base 500 gives 1.2.
-			float scale = panel.width / rewardList.baseSize.x;
-			rewardList.itemScale = new Vector3(scale, scale, 1f);
+			float scale = panel.width / rewardList.WidgetSize.x;
+			rewardList.TargetScale = new Vector3(scale, scale, 1f);
 			yield return null;
 			yield return null;
 
@@ -216,7 +216,7 @@ namespace Gui
 			panel.rightAnchor.target = null;
 			panel.bottomAnchor.target = null;
 			panel.topAnchor.target = null;
-			isSetuped = true;
+			isCompleted = true;
 		}
 
 		void Awake()
@@ -274,7 +274,7 @@ namespace Gui
 			// レイド報酬一覧の初期表示位置
 			valid = true;
 			{
-				rewardList.itemCount = rewardData.userRank.Length;
+				rewardList.ItemCount = rewardData.userRank.Length;
 			}
 
 			// 表示

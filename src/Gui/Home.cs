@@ -118,7 +118,7 @@ namespace Gui
 				SingletonBase<GUI_ServerCommunicate>.instance.show = false;
 				// Both the explore-specific code and the general server code must report success.
 				// The explore code is passed on so the alert can show it.
-				if (codeExplore != SERVER_EXPLORE_CODE.GET || code != SERVER_CODE.SUCCESS)
+				if (codeExplore != SERVER_EXPLORE_CODE.OK || code != SERVER_CODE.SUCCESS)
 				{
 					GUI_TownB_AlertBasic basicAlert = SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertBasicC;
 					basicAlert.showServerCommonError((int)codeExplore,code);
@@ -143,7 +143,7 @@ namespace Gui
 				if(SingletonBase<GUI_TownB_AlertWindowEx>.instance.gameObject.activeSelf) return true;
 				if(SingletonBase<GUI_TownB_FullHtmlWindow>.instance.gameObject.activeSelf) return true;
 				if(SingletonBase<PvP>.instance != null && SingletonBase<PvP>.instance.gameObject.activeSelf) return true;
-				if(Explore.Instance != null && Explore.Instance.isShowExplore) return true;
+				if(Explore.Instance != null && Explore.Instance.isSelectScreen) return true;
 				return SingletonBase<Raid>.instance != null && SingletonBase<Raid>.instance.gameObject.activeSelf;
 			}
 		}
@@ -322,7 +322,7 @@ namespace Gui
 				// the change.
 				mainContentController.getContents<GUI_TownB_EditParty>().show( _partyEditIndex, true );
 
-				mainContentController._FadePanel.fadeoutEvtAtOnce += () => {
+				mainContentController.fade.fadeoutEvtAtOnce += () => {
 					_windowBasic.hide();
 				};
 			});
@@ -433,7 +433,7 @@ namespace Gui
 		{
 			// When exploration or PvP is already showing at startup, the home buttons that would
 			// overlap those screens are hidden.
-			if (Explore.Instance != null && Explore.Instance.isShowExplore) 
+			if (Explore.Instance != null && Explore.Instance.isSelectScreen) 
 			{
 				this.homeMainUI.challengeCommand.gameObject.SetActive (false);
 				this.homeHeaderUI._uiBtn_UserRank.gameObject.SetActive (false);
@@ -464,7 +464,7 @@ namespace Gui
 			var _uiFade = SingletonBase<GUI_TownB_Fade>.instance;
 			if( _isShowMap ){
 				_uiFade.fadeout( _fadeAnime, Color.white );
-				while( _uiFade._isFadeing ) yield return null;
+				while( _uiFade.busy ) yield return null;
 			}
 
 			// 遷移元のコンテンツを非表示に
@@ -506,7 +506,7 @@ namespace Gui
 				// If Load is absent or not checking storage, the alert shows at once. Otherwise
 				// input is blocked and the alert waits until Load clears its flag, so it does not
 				// appear over the loading screen.
-				if( SingletonBase<Load>.instance == null || ! SingletonBase<Load>.instance.isCheckStoreOverTroopsData ){
+				if( SingletonBase<Load>.instance == null || ! SingletonBase<Load>.instance.IsShow ){
 					troopsOverAlert.showAlert( true, setDefaultSubMenuEmptyAreaColor );
 				}else{
 					GUI_UserActionEventSetting.SetUseAction(false);
@@ -516,7 +516,7 @@ namespace Gui
 						}, () => {
 						// This condition reads Load.instance without a null test. It relies on the
 						// instance found non-null above still existing.
-						return SingletonBase<Load>.instance.isCheckStoreOverTroopsData == false;
+						return SingletonBase<Load>.instance.IsShow == false;
 					});
 				}
 
@@ -530,7 +530,7 @@ namespace Gui
 				GUI_TownB_AlertItemDataOver itemOverAlert = SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertItemDataOver;
 				// The item alert uses the same troops-data flag on Load to decide whether to wait,
 				// just as the unit alert does.
-				if( SingletonBase<Load>.instance == null || ! SingletonBase<Load>.instance.isCheckStoreOverTroopsData ){
+				if( SingletonBase<Load>.instance == null || ! SingletonBase<Load>.instance.IsShow ){
 					itemOverAlert.showAlert( true, setDefaultSubMenuEmptyAreaColor );
 				}else{
 					GUI_UserActionEventSetting.SetUseAction(false);
@@ -538,7 +538,7 @@ namespace Gui
 						GUI_UserActionEventSetting.SetUseAction(true);
 						itemOverAlert.showAlert( true, setDefaultSubMenuEmptyAreaColor );
 					}, () => {
-						return SingletonBase<Load>.instance.isCheckStoreOverTroopsData == false;
+						return SingletonBase<Load>.instance.IsShow == false;
 					});
 				}
 				
@@ -581,7 +581,7 @@ namespace Gui
 			if( _afterWhiteout )
 			{
 				_uiFade.fadeout( _fadeAnime );
-				while( _uiFade._isFadeing ) yield return null;
+				while( _uiFade.busy ) yield return null;
 			}
 
 
@@ -607,7 +607,7 @@ namespace Gui
 			if(_RaidInfoData != null)
 			{
 				// Raid data passed in by the caller skips the server request.
-				raid._RaidInfoData = _RaidInfoData;
+				raid.raidInfoData = _RaidInfoData;
 				StartCoroutine( openRaid( _afterWhiteout, callback ) );
 			}else{
 				SingletonBase<GUI_ServerCommunicate>.instance.show = true;
@@ -623,12 +623,12 @@ namespace Gui
 											SingletonBase<Home>.instance.homeMainUI.challengeCommand.cntZindaido.hide();
 										});
 					}
-					else if (rawCodef != SERVER_RAID_CODE.NONE || serverCode != SERVER_CODE.SUCCESS)
+					else if (rawCodef != SERVER_RAID_CODE.OK || serverCode != SERVER_CODE.SUCCESS)
 					{
 						GUI_TownB_AlertBasic basicAlert = SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertBasicC;
 						basicAlert.showServerCommonError((int)rawCodef,serverCode);
 					}else{
-						raid._RaidInfoData = result;
+						raid.raidInfoData = result;
 						StartCoroutine( openRaid( _afterWhiteout, callback ) );
 					}
 				});
@@ -649,7 +649,7 @@ namespace Gui
 			GUI_TownB_Fade _uiFade = SingletonBase<GUI_TownB_Fade>.instance;
 			if( _afterWhiteout ){
 				_uiFade.fadeout( _fadeAnime );
-				while( _uiFade._isFadeing ) yield return null;
+				while( _uiFade.busy ) yield return null;
 			}
 
 			// 遷移先の画像初期化完了時

@@ -183,7 +183,7 @@ public class HomeBonus : MonoBehaviour {
 
 			// Suppresses the communication overlay for this request and restores it in the
 			// callback.
-			GUI_ServerCommunicate.Instance.show = true;
+			GUI_ServerCommunicate.Instance.show = false;
 			
 			ShareHome.shareService.ExecBonusAsync ( bw => {
 				GUI_ServerCommunicate.Instance.show = false;

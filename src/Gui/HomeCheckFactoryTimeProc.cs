@@ -142,9 +142,9 @@ namespace Gui
         protected virtual void Awake()
         {
             // Subclasses that call base.Awake overwrite this label afterwards.
-            this.Button.txt = "レベルアップ中";
-            this.Button.complete += new System.Action(this.onBtClick);
-            this.Button.tap += new System.Action(this.confirmComplete);
+            this.Button.ProcName = "レベルアップ中";
+            this.Button.OnClickBtn += new System.Action(this.onBtClick);
+            this.Button.OnClickNear += new System.Action(this.confirmComplete);
             // Subscribes in Awake, so events that fire while the object is inactive still reach
             // Start and onComplete. OnDestroy is the matching point to unsubscribe.
             this.observeEvt();
@@ -165,7 +165,7 @@ namespace Gui
 
         protected virtual void onBtClick()
         {
-            if (this.Button.btState == HomeBtSubWithTimeProc.State.none)
+            if (this.Button.state == HomeBtSubWithTimeProc.State.none)
             {
                 SingletonBase<GUI_TownB_MainContentController>.Instance.getContents<FactoryLvInfo>().show(this.FactoryType);
             }
@@ -179,7 +179,7 @@ namespace Gui
         {
             // The coroutine is stopped and dropped, so a later Start builds a fresh one and
             // OnEnable cannot restart a finished timer.
-            this.Button.btState = HomeBtSubWithTimeProc.State.none;
+            this.Button.state = HomeBtSubWithTimeProc.State.none;
             if (this.timeCoroutine != null)
             {
                 base.StopCoroutine(this.timeCoroutine);
@@ -192,8 +192,8 @@ namespace Gui
 
         protected virtual void OnDestroy()
         {
-            this.Button.complete -= new System.Action(this.onBtClick);
-            this.Button.tap -= new System.Action(this.confirmComplete);
+            this.Button.OnClickBtn -= new System.Action(this.onBtClick);
+            this.Button.OnClickNear -= new System.Action(this.confirmComplete);
             this.endObserve();
         }
 
@@ -214,7 +214,7 @@ namespace Gui
         {
             if (this.FactoryData.IsLevelUp)
             {
-                this.Button.btState = HomeBtSubWithTimeProc.State.processing;
+                this.Button.state = HomeBtSubWithTimeProc.State.processing;
                 if (this.timeCoroutine == null)
                 {
                     this.timeCoroutine = this.checkTimeLeftCoroutine();
@@ -228,7 +228,7 @@ namespace Gui
             }
             else
             {
-                this.Button.btState = HomeBtSubWithTimeProc.State.none;
+                this.Button.state = HomeBtSubWithTimeProc.State.none;
             }
         }
 

@@ -29,8 +29,8 @@ namespace Gui
             base.Awake();
             HomeBtSubWithTimeProc button = this.Button;
             string text = (this.ProductType == Share.ProductType.GURDIAN) ? "ガーディアン錬成中" : "武具素材錬成中";
-            button.txt = text;
-            this.Button.completeTxt = "錬成完了";
+            button.ProcName = text;
+            this.Button.procCompName = "錬成完了";
         }
 
         /// <summary>
@@ -99,7 +99,7 @@ namespace Gui
             // Tells the data layer the results were seen, then resets the button so the next tap
             // opens crystal selection.
             ShareFactoryDB.Instance.NotifyClosePlantResearchFindings(this.ProductType == Share.ProductType.GURDIAN);
-            this.Button.btState = HomeBtSubWithTimeProc.State.none;
+            this.Button.state = HomeBtSubWithTimeProc.State.none;
         }
 
         protected override void onBtClick()
@@ -107,7 +107,7 @@ namespace Gui
             // none lets the player choose a crystal to start production, processing offers to
             // finish early with jewels, and complete collects the items. Any other state does
             // nothing.
-            switch (this.Button.btState)
+            switch (this.Button.state)
             {
                 case HomeBtSubWithTimeProc.State.none:
                     SingletonBase<GUI_TownB_MainContentController>.Instance.getContents<GUI_TownB_ItemList>().showSelectCrystal(this.ProductType == Share.ProductType.GURDIAN);
@@ -172,7 +172,7 @@ namespace Gui
         protected override void onComplete()
         {
             base.onComplete();
-            this.Button.btState = HomeBtSubWithTimeProc.State.complete;
+            this.Button.state = HomeBtSubWithTimeProc.State.complete;
         }
 
         protected override void Start()
@@ -181,7 +181,7 @@ namespace Gui
             // results waiting to be collected.
             if (this.ProductInfo.State == Share.PlantData.ProductionState.PRODUCING)
             {
-                this.Button.btState = HomeBtSubWithTimeProc.State.processing;
+                this.Button.state = HomeBtSubWithTimeProc.State.processing;
                 if (this.timeCoroutine == null)
                 {
                     this.timeCoroutine = this.checkTimeLeftCoroutine();
@@ -193,11 +193,11 @@ namespace Gui
             }
             else if (this.ProductInfo.State == Share.PlantData.ProductionState.END)
             {
-                this.Button.btState = HomeBtSubWithTimeProc.State.none;
+                this.Button.state = HomeBtSubWithTimeProc.State.none;
             }
             else
             {
-                this.Button.btState = HomeBtSubWithTimeProc.State.complete;
+                this.Button.state = HomeBtSubWithTimeProc.State.complete;
             }
         }
 

@@ -141,7 +141,7 @@ namespace Gui
 		private void onBtClick(HomeBtSub sender)
 		{
 			GUI_TownB_MainContentController contetnCtrl = SingletonBase<GUI_TownB_MainContentController>.instance;
-			GUI_TownB_AlertBasic basicAlert = SingletonBase<GUI_TownB_AlertWindowEx> .instance.alerts.basic;
+			GUI_TownB_AlertBasic basicAlert = SingletonBase<GUI_TownB_AlertWindowEx> .instance.realContents.alertBasicC;
 			switch (sender.HomeButtonType) {
 			// Any button type without its own case gets a not-implemented notice.
 			default:
@@ -204,7 +204,7 @@ namespace Gui
 			}
 			sb.Append("よろしいですか？");
 
-			GUI_TownB_AlertConfirmBasic ac = SingletonBase<GUI_TownB_AlertWindowEx> .instance.alerts.confirmBasic;
+			GUI_TownB_AlertConfirmBasic ac = SingletonBase<GUI_TownB_AlertWindowEx> .instance.realContents.alertConfirmBasic;
 			ac.show("外部サイトの表示", sb.ToString(), "表示する", "表示しない", 
 			        () => {
 				// With an empty URL the confirm button does nothing.
@@ -223,8 +223,8 @@ namespace Gui
 			string url = SingletonBase<Home>.instance.GetUrl(HomeButtonType.backup);
 			// Players already registered get an info alert with the positive and close buttons
 			// hidden. Everyone else gets a confirm dialog that opens the backup URL.
-			if (SharePlayerDB.instance.IsRegisted_BRIDGE()) {
-				var basic = SingletonBase<GUI_TownB_AlertWindowEx> .instance.alerts.basic;
+			if (SharePlayerDB.Instance.IsRegisted_BRIDGE()) {
+				var basic = SingletonBase<GUI_TownB_AlertWindowEx> .instance.realContents.alertBasicC;
 				basic.isVisiblePositive = false;
 				basic.isVisibleClose = false;
 				basic.show("BRIDGEに登録済み", "BRIDGEに登録済みです。データはバックアップされています。", null);

@@ -67,14 +67,14 @@ namespace Gui
 			// The first refresh runs with checkPanel false so the ribbon jumps straight to place.
 			// Later refreshes animate.
 			this.checkPanel = false;
-			SharePlayerDB.instance.PlayerUpdateEvt += updateStaminaInfo;
+			SharePlayerDB.Instance.PlayerUpdateEvt += updateStaminaInfo;
 			updateStaminaInfo();
 			this.checkPanel = true;
 		}
 
 		private void OnDisable()
 		{
-			SharePlayerDB.instance.PlayerUpdateEvt -= updateStaminaInfo;
+			SharePlayerDB.Instance.PlayerUpdateEvt -= updateStaminaInfo;
 			// The coroutine stops with the disabled object, so only the reference needs clearing.
 			// This lets OnEnable start a new one.
 			counter = null;
@@ -104,8 +104,8 @@ namespace Gui
 
 		private void updateStaminaInfo()
 		{
-			SharePlayerData player = SharePlayerDB.instance.GetPlayerData();
-			int staminaMax = ShareFactoryDB.instance.GetCastleData().stamina;
+			SharePlayerData player = SharePlayerDB.Instance.GetPlayerData();
+			int staminaMax = ShareFactoryDB.Instance.GetCastleData().stamina;
 			// Stamina above the maximum, for example from items, is drawn in cyan.
 			Color col = (player.wSp <= staminaMax) ? Color.white : Color.cyan;
 			staminaText.text = string.Format("{0}{1}[-]/{2}", evrovel.unity.Utils.UILabelColorText(col), player.wSp, staminaMax);
@@ -125,7 +125,7 @@ namespace Gui
 
 		private IEnumerator recoverObserve()
 		{
-			SharePlayerData data = SharePlayerDB.instance.GetPlayerData();
+			SharePlayerData data = SharePlayerDB.Instance.GetPlayerData();
 			wait = new WaitForSeconds(detailWaitTime);
 			do {
 				TimeSpan ts = data.recoverTime - ShareTime.systemTime;

@@ -58,7 +58,7 @@ namespace Gui
 
 		private void Start()
 		{
-			RaidHomeInformation getIf = ShareRaid.instance.GetHomeInfo();
+			RaidHomeInformation getIf = ShareRaid.Instance.GetHomeInfo();
 			if (getIf == null || getIf.isFinish) {
 				hide();
 				checkPanel = true;
@@ -76,7 +76,7 @@ namespace Gui
 
 		private IEnumerator check()
 		{
-			RaidHomeInformation ri = ShareRaid.instance.GetHomeInfo();
+			RaidHomeInformation ri = ShareRaid.Instance.GetHomeInfo();
 			WaitForSeconds wait = new WaitForSeconds(1.0f);
 			while (ShareTime.systemTime < ri.enableTime) {
 				yield return wait;

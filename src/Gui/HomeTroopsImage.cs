@@ -140,8 +140,8 @@ namespace Gui
 					// Set only on success, to mark the image that must be released later.
 					loadingTroopsId = troopsId;
 
-					mainTexOne.SetTexture("_MainTex", textures.ࠌ);
-					mainTexOne.SetTexture("_AlphaTex", textures.rbx);
+					mainTexOne.SetTexture("_MainTex", textures.tex);
+					mainTexOne.SetTexture("_AlphaTex", textures.sleeve);
 					imgFront.gameObject.SetActive(true);
 					imgBack.gameObject.SetActive(true);
 				},

@@ -77,8 +77,8 @@ namespace Gui
 					);
 
 				typeIcon.setTroopsIcon(info.qcg.ࢂ);
-				attributeIcon.ࡿ = GUI_SpriteName.ࢼ.GetAttackType(info.qcg.ࠊ);
-				elementIcon.ࡿ = GUI_SpriteName.ࢼ.GetElementType(info.qcg.qcp);
+				attributeIcon.spriteName = GUI_SpriteName.ࢼ.GetAttackType(info.qcg.ࠊ);
+				elementIcon.spriteName = GUI_SpriteName.ࢼ.GetElementType(info.qcg.qcp);
 
 				nameText.text = info.ࢢ.qcv;
 				costText.text = info.ࢢ.ࣃ;
@@ -346,7 +346,7 @@ namespace Gui
 			// A fade that is still running is stopped so the new one restarts from transparent.
 			iTween.StopByName(gameObject, "basicInfo");
 
-			basicInfo.Widget.ࡤ = 0;
+			basicInfo.Widget.alpha = 0;
 			basicInfo.Widget.gameObject.SetActive(true);
 			iTween.ValueTo(gameObject, iTween.Hash(
 				"name", "basicInfo",
@@ -366,7 +366,7 @@ namespace Gui
 			pos.x = -60 + 60 * value;
 			basicInfo.Trans.localPosition = pos;
 
-			basicInfo.Widget.ࡤ = value;
+			basicInfo.Widget.alpha = value;
 		}
 
 		private void resetParameter()
@@ -405,11 +405,11 @@ namespace Gui
 		{
 			if (qzm == ExpandState.hide)
 			{
-				extendButton.ࡱ = "AddButton_01";
+				extendButton.normalSprite = "AddButton_01";
 			}
 			else
 			{
-				extendButton.ࡱ = "none";
+				extendButton.normalSprite = "none";
 			}
 		}
 	}

@@ -44,17 +44,14 @@ namespace Gui
 		#endregion
 
 		#region アクティブ状態
-		// The base medal counter has no active state, so the button keeps its own.
-		private bool m_isActive;
-		public bool isLocalLocked;
-		public bool isActive {
-			get { return m_isActive; }
+		public override bool isShowRecoveryTime {
+			get { return base.isShowRecoveryTime; }
 			protected set {
-				m_isActive = value;
+				base.isShowRecoveryTime = value;
 				// Inactive lowers the body by 34 local units; the move is instant unless
-				// isLocalLocked.
+				// isCounterStart.
 				var y = (value)? 0 : 34;
-				iTween.MoveTo(buttonBody, iTween.Hash("y", y, "time", (isLocalLocked)? 0.5f : 0f, "isLocal", true, "easeType", iTween.EaseType.easeOutQuad));
+				iTween.MoveTo(buttonBody, iTween.Hash("y", y, "time", (isCounterStart)? 0.5f : 0f, "isLocal", true, "easeType", iTween.EaseType.easeOutQuad));
 			}
 		}
 		#endregion

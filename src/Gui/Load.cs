@@ -36,14 +36,14 @@ namespace Gui
 
 				TroopsInformation info = ShareTroopsDB.instance.GetTroopsInfoByNo(id);
 
-				m_name.text = info.BC.N;
-				m_skillTitle.text = info.BC.S_T;
+				m_name.text = info.TroopsData.Name;
+				m_skillTitle.text = info.TroopsData.NickName;
 
-                m_element.spriteName      = GUI_SpriteName.instance.GetElementType(info.BS.E);
-                m_attackType.spriteName   = GUI_SpriteName.instance.GetAttackType(info.BS.A_T);
+                m_element.spriteName      = GUI_SpriteName.instance.GetElementType(info.Status.ElementType);
+                m_attackType.spriteName   = GUI_SpriteName.instance.GetAttackType(info.Status.AttackType);
                 // Each rarity step adds 98 pixels of width, e.g. R shows 294 = 3 × 98; an unknown
                 // rarity gets width 0 and shows nothing.
-                m_rarity.width            = GetRarityWidth(info.BS.R);
+                m_rarity.width            = GetRarityWidth(info.Status.Rarity);
             }
 
             private int GetRarityWidth(RARITY rarity)

@@ -37,7 +37,7 @@ namespace Gui
 		{
 			this.gameObject.SetActive(isShow);
 
-			var header = SingletonBase<Home>.Instance.HeaderUI;
+			var header = SingletonBase<Home>.Instance.homeHeaderUI;
 			header.headerBg.show(isShow);
 			// The home menu button and child panel are shown only while this screen is hidden, and
 			// hidden while it is shown.
@@ -102,7 +102,7 @@ namespace Gui
 		{
 			StartCoroutine(initBg());
 
-			var ui = Root.Instance.UiRoot.GetComponent<UIPanel>().transform;
+			var ui = Root.Instance.uiRoot.GetComponent<UIPanel>().transform;
 			var panel = this.GetComponent<UIPanel>();
 			panel.leftAnchor.target = ui;
 			panel.rightAnchor.target = ui;

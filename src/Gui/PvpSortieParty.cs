@@ -102,9 +102,9 @@ namespace Gui
 				// The sub type is set first and then overridden for index 0, so only the first
 				// view is the leader.
 				sview.setDepth( 4 );
-				sview.slotType = Share.UNIT_SLOT_TYPE.SUB;
+				sview.AddDispOfficerIcon = Share.UNIT_SLOT_TYPE.SUB;
 				sview.addButtonComponent();
-				if ( i == 0 ) sview.slotType = Share.UNIT_SLOT_TYPE.LEADER;
+				if ( i == 0 ) sview.AddDispOfficerIcon = Share.UNIT_SLOT_TYPE.LEADER;
 				_Troops[i] = sview;
 			}
 			// The grid only lays out the four sub views; the leader parent is not repositioned.
@@ -130,7 +130,7 @@ namespace Gui
 					ShareAction.Instance.GameAction( Share.ACTION.LONG_PRESS, null );
 
 					var window = SingletonBase<GUI_TownB_MainContentController>.instance.getContents<GUI_TownB_TroopsStatus>();
-					var effect = ( iTmp == 0 ) ? GUI_TownB_TroopsStatus.LeaderEffect.Enable : GUI_TownB_TroopsStatus.LeaderEffect.Disable;
+					var effect = ( iTmp == 0 ) ? GUI_TownB_TroopsStatus.LeaderEffect.offense : GUI_TownB_TroopsStatus.LeaderEffect.none;
 					window.Show( _TroopsData[ iTmp ], true, effect );
 				};
 			}

@@ -363,8 +363,8 @@ namespace Gui
                                         var fadeMgr = GUI_TownB_Fade.Instance;
                                         var loadMgr = Load.Instance;
                                         return
-                                            (fadeMgr == null || fadeMgr._isFade == false) &&
-                                        (loadMgr == null || loadMgr._isLoading == false);
+                                            (fadeMgr == null || fadeMgr.busy == false) &&
+                                        (loadMgr == null || loadMgr.IsShow == false);
                                     });
 
             // ホームを退避
@@ -567,7 +567,7 @@ namespace Gui
             if( raidInfoData.isEventAfterglow() && !string.IsNullOrEmpty(raidInfoData.endHtml) )
             {
                 doVisible = true;
-                _raidEventEndView.htmlText = raidInfoData.endHtml;
+                _raidEventEndView.url = raidInfoData.endHtml;
             }
             _raidEventEndView.gameObject.SetActive(doVisible);
         }

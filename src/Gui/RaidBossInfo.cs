@@ -15,7 +15,7 @@ namespace Gui
 			set
 			{
 				// The sprite name is looked up from the element type on every assignment.
-				this._elementIcon.spriteName = GUI_SpriteName.Attack.GetElementType(value);
+				this._elementIcon.spriteName = GUI_SpriteName.Instance.GetElementType(value);
 			}
 		}
 

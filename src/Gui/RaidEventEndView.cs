@@ -36,7 +36,7 @@ namespace Gui
             var confirmSortieRaid = SingletonBase<ConfirmSortieRaid>.instance;
             // Unlike the other checks, the main-content and alert singletons are not null-checked
             // and must exist.
-            bool flag = (town_b_fade != null && town_b_fade.playing) || (instance != null && instance.loading) || (confirmSortieRaid != null && confirmSortieRaid.gameObject.activeInHierarchy) || town_b_main_content.gameObject.activeSelf || town_b_alert.gameObject.activeSelf;
+            bool flag = (town_b_fade != null && town_b_fade.busy) || (instance != null && instance.IsShow) || (confirmSortieRaid != null && confirmSortieRaid.gameObject.activeInHierarchy) || town_b_main_content.gameObject.activeSelf || town_b_alert.gameObject.activeSelf;
             if (m_needHide != flag)
             {
                 if (flag)

@@ -274,19 +274,19 @@ namespace Gui
 			// banner shows only for an unrecovered defeat.
 			if (nextData.raidStatus == RAID_STATUS.DEFEATED && !nextData.isRecovered)
 			{
-				this.raidMissionState.raidMissionState = RaidMissionState.missionState.COMPLETE;
+				this.raidMissionState.CurrentState = RaidMissionState.missionState.COMPLETE;
 				// 0.5 is the end value of missionCompleteAnim's tween, so this shows the banner
 				// already settled without animating.
 				this.missionCompleteTweenUpdate(0.5f); // 初期化
 			}
 			else if (nextData.raidStatus == RAID_STATUS.FAILED)
 			{
-				this.raidMissionState.raidMissionState = RaidMissionState.missionState.CONFRONT;
+				this.raidMissionState.CurrentState = RaidMissionState.missionState.CONFRONT;
 				this.missionCompleteTweenUpdate(0.5f); // 初期化
 			}
 			else
 			{
-				this.raidMissionState.raidMissionState = RaidMissionState.missionState.DEFAULT;
+				this.raidMissionState.CurrentState = RaidMissionState.missionState.DEFAULT;
 				this.missionCompleteTweenUpdate(1f); // 初期化
 			}
 			this.updateClearValue();
@@ -329,7 +329,7 @@ namespace Gui
 		public virtual void showDefeatedDialog(Action callback = null)
 		{
 			GUI_TownB_AlertWindowEx window = SingletonBase<GUI_TownB_AlertWindowEx>.Instance;
-			GUI_TownB_AlertBasic content = window.allConvenience.alertBasic;
+			GUI_TownB_AlertBasic content = window.realContents.alertBasicC;
 			content.show("討伐完了", this.data.areaName, () =>
 			{
 				if (callback != null) callback();
@@ -337,7 +337,7 @@ namespace Gui
 
 			// The depth is set after show, so it applies to the window once the content has been
 			// filled.
-			window.z_Depth = 500;
+			window.localZ = 500;
 		}
 
 		/// <summary>
@@ -359,7 +359,7 @@ namespace Gui
 		/// </summary>
 		public virtual void missionCompleteAnim() 
 		{
-			this.raidMissionState.raidMissionState = RaidMissionState.missionState.COMPLETE_APPEAR;
+			this.raidMissionState.CurrentState = RaidMissionState.missionState.COMPLETE_APPEAR;
 			iTween.StopByName(this.gameObject, "missionComplete");
 			// Tweens from 1 to 0.5 over 0.3 s; the shared name lets refresh stop it before
 			// applying a static state.

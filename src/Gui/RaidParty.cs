@@ -195,7 +195,7 @@ namespace Gui
 					ShareAction.Instance.GameAction(Share.ACTION.LONG_PRESS, null);
 					GUI_TownB_TroopsStatus status = SingletonBase<GUI_TownB_MainContentController>.Instance.getContents<GUI_TownB_TroopsStatus>();
 					GUI_TownB_TroopsStatus.LeaderEffect effect = unitAreaIndex == 0 ?
-						GUI_TownB_TroopsStatus.LeaderEffect.ENABLE : GUI_TownB_TroopsStatus.LeaderEffect.NONE;
+						GUI_TownB_TroopsStatus.LeaderEffect.offense : GUI_TownB_TroopsStatus.LeaderEffect.none;
 					status.Show(self.troopsArray[unitAreaIndex], true, effect);
 				};
 			}

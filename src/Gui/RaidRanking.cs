@@ -38,7 +38,7 @@ namespace Gui
 					return;
 				}
 
-				if (raid_code != Share.SERVER_RAID_CODE.DEFAULT || code != Share.SERVER_CODE.DEFAULT) {
+				if (raid_code != Share.SERVER_RAID_CODE.OK || code != Share.SERVER_CODE.OK) {
 					SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC.showServerCommonError ((int)raid_code, code);
 					return;
 				}
@@ -62,7 +62,7 @@ namespace Gui
 				// Opening happens only after the data is stored, so showing() always sees the
 				// fresh ranking.
 				lastContents = "raidRanking";
-				manager.Open<RaidRanking> ();
+				controller.Open<RaidRanking> ();
 			});
 		}
 
@@ -79,7 +79,7 @@ namespace Gui
 		}
 
 		private bool _finishInitial;
-		public bool finishInitial {
+		public bool isCompleted {
 			get { return this._finishInitial; }
 			private set { this._finishInitial = value; }
 		}
@@ -122,9 +122,9 @@ namespace Gui
 		private void Awake () {
 			// Depths rise list, selection, selection scroll view so the category picker draws
 			// above the ranking.
-			this._ranking._itemRoot.panel.depth = baseDepth + 1;
+			this._ranking._itemRoot.Panel.depth = baseDepth + 1;
 			this._side.selection.panel.depth = baseDepth + 2;
-			this._side.selection.selection.scrollView.panel.depth = baseDepth + 3;
+			this._side.selection.selection.dataList.Panel.depth = baseDepth + 3;
 
 			this.observeEvt ();
 		}
@@ -156,7 +156,7 @@ namespace Gui
 
 		private void updateData (int index = 0) {
 			// Count must be set before positioning so the ring view knows the valid range of rows.
-			this._ranking._ringView.totalCount = this._rankingData.list.Length;
+			this._ranking._ringView.ItemCount = this._rankingData.list.Length;
 			this._ranking._ringView.updatePosition (index);
 		}
 
@@ -217,7 +217,7 @@ namespace Gui
 			ShareRaid.API.GetRaidRankingInfoAsync (option, (Share.RaidRankingData ranking, Share.SERVER_RAID_CODE raid_code, Share.SERVER_CODE code) => {
 				SingletonBase<GUI_ServerCommunicate>.Instance.show = false;
 
-				if (raid_code != Share.SERVER_RAID_CODE.DEFAULT || code != Share.SERVER_CODE.DEFAULT) {
+				if (raid_code != Share.SERVER_RAID_CODE.OK || code != Share.SERVER_CODE.OK) {
 					ShareAction.API.GameAction (Share.ACTION.TAP);
 					SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC.showServerCommonError ((int)raid_code, code);
 					return;
@@ -350,7 +350,7 @@ namespace Gui
 				// gives scale 1.5 for both background and rows.
 				var scale = (float)this._layout.width / (float)this._background.width;
 				this._background.transform.localScale = new Vector3 (scale, 1, 1);
-				this._ringView._itemSize = new Vector3 (scale, scale, 1);
+				this._ringView.TargetScale = new Vector3 (scale, scale, 1);
 			}
 
 			public void setExecute (bool isExecute) {

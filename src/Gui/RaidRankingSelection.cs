@@ -70,7 +70,7 @@ namespace Gui
 		}
 
 		public void changeRanking (int index) {
-			this._selection.selectedIndex = index;
+			this._selection.selectingIndex = index;
 		}
 
 		private void Awake () {

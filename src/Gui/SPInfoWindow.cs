@@ -55,7 +55,7 @@ namespace Gui
 				{
 					unitSlot = 1;
 				}
-				battleSPInfo.unit_slot = (Share.UNIT_SLOT_TYPE)unitSlot;
+				battleSPInfo.setUnitViewState = (Share.UNIT_SLOT_TYPE)unitSlot;
 				this.battleUnitInfos[i] = component;
 			}
 			this._uiGrid.Reposition();
@@ -129,7 +129,7 @@ namespace Gui
 			for (int i = 0; i < troops.Length; i++)
 			{
 				BattleSPInfo battleSPInfo = this.battleUnitInfos[i];
-				battleSPInfo.troopsData = troops[i];
+				battleSPInfo.SPInfo = troops[i];
 			}
 			this._scrollView.ResetPosition();
 		}

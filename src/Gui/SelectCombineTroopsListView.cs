@@ -42,7 +42,7 @@ namespace Gui
 					updateUi(new Share.TroopsData[]{ f }, new GUI_TownB_UnitSimpleView[]{ view });
 				}
 			} else {
-				view.isSelectable = 0;
+				view.DispLayer_ = 0;
 				selectedTroopsInfo.RemoveAt(result);
 				updateUi(new Share.TroopsData[]{ f }, new GUI_TownB_UnitSimpleView[]{ view });
 				// Removal shifts later picks down one, so their views are redrawn to show the new
@@ -70,33 +70,33 @@ namespace Gui
 				if (0 <= index) {
 					// Shows the pick order from 1, for example the third pick shows 3.
 					item.showInfoLabelWithFrame((index + 1).ToString(), 46);
-					item.isSelectable = 1;//合流中
-					item.m_selectError = Share.SELECT_ERROR.NONE;//OK
+					item.DispLayer_ = 1;//合流中
+					item.CannotReason = Share.SELECT_ERROR.NONE;//OK
 					viewList[index] = item;
 				} else {
 					var possion = viewList.kgIndexOf(x => x == item);
 					if (0 <= possion) {
-						item.isSelectable = 0;
+						item.DispLayer_ = 0;
 						item.hideInfoLabel();
 						viewList[possion] = null;
 					}
 					// Reset first so the checks below start clean; a unit that passes them all
 					// stays selectable with no label.
 					item.hideInfoLabel();
-					item.isSelectable = 0;
-					item.m_selectError = Share.SELECT_ERROR.NONE;
+					item.DispLayer_ = 0;
+					item.CannotReason = Share.SELECT_ERROR.NONE;
 					if (exploringUids.Any(a => a == troopsdata.troops_uid)) {//探索中
-						item.isSelectable = 1;
+						item.DispLayer_ = 1;
 						item.showInfoLabelWithFrame("探索中", Color.red, 92);
-						item.m_selectError = Share.SELECT_ERROR.EXPLORING;
+						item.CannotReason = Share.SELECT_ERROR.EXPLORING;
 					} else if (usedUids.Any(a => a == troopsdata.troops_uid)) {
-						item.isSelectable = 1;
+						item.DispLayer_ = 1;
 						item.showInfoLabelWithFrame("使用中", Color.red, 92);
-						item.m_selectError = Share.SELECT_ERROR.USED;
+						item.CannotReason = Share.SELECT_ERROR.USED;
 					} else if (troopsdata.Protect) {
-						item.isSelectable = 1;
+						item.DispLayer_ = 1;
 						item.showInfoLabel("保護");
-						item.m_selectError = Share.SELECT_ERROR.USED;
+						item.CannotReason = Share.SELECT_ERROR.USED;
 					} else if (soutei.CanLimitExceed(troopsdata.troops_server_id)) {
 						if (soutei.CanSkillLevelUp(troopsdata.troopsInformation)) {
 							var skillString = soutei.IsSkillLevelUpCertainly(troopsdata.troopsInformation)
@@ -114,10 +114,10 @@ namespace Gui
 								Color.white);
 							// The two-line label is moved down and put behind so it fits in the
 							// cell.
-							var labelPosition = item.m_infoLabel.transform.localPosition;
+							var labelPosition = item.InfoLabel.transform.localPosition;
 							labelPosition.y = -7.5f;
-							item.m_infoLabel.transform.localPosition = labelPosition;
-							item.m_infoLabel.depth = -10;
+							item.InfoLabel.transform.localPosition = labelPosition;
+							item.InfoLabel.depth = -10;
 						} else {
 							var limitString = soutei.IsLimitExceedCertainly(troopsdata.troopsInformation)
 									? "限界突破！"
@@ -131,9 +131,9 @@ namespace Gui
 						item.showInfoLabel(skillString, Color.green);
 					} else if (soutei.evolved || soutei.IsEspeciallylLimitExceedTroops(troopsdata.troops_server_id)
 					           || soutei.IsEspeciallySpecialUpTroops(troopsdata.troops_server_id)) {
-						item.isSelectable = 1;
+						item.DispLayer_ = 1;
 						item.showInfoLabel("選択不可");
-						item.m_selectError = Share.SELECT_ERROR.COMPOSITION;
+						item.CannotReason = Share.SELECT_ERROR.COMPOSITION;
 					}
 				}
 			}

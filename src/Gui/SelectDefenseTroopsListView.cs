@@ -51,7 +51,7 @@ namespace Gui
 		public SelectDefenseTroopsListView(GUI_TownB_TroopsList.SelectDefenseInfo info)
 			: base(UnitSimpleViewType.defense)
 		{
-			qwt = new[] { Share.SORT_TYPE.RARITY, Share.SORT_TYPE.ELEMENT, Share.SORT_TYPE.UNIT, Share.SORT_TYPE.LEVEL, Share.SORT_TYPE.COST, Share.SORT_TYPE.DEFENSE_SKILL, Share.SORT_TYPE.AVAILABILITY, Share.SORT_TYPE.TROOPS_TYPE };
+			sortType = new[] { Share.SORT_TYPE.RARITY, Share.SORT_TYPE.ELEMENT, Share.SORT_TYPE.UNIT, Share.SORT_TYPE.LEVEL, Share.SORT_TYPE.COST, Share.SORT_TYPE.DEFENSE_SKILL, Share.SORT_TYPE.AVAILABILITY, Share.SORT_TYPE.TROOPS_TYPE };
 
 			selectInfo = info;
 			// The wall info, its troop uids and the other-line uids are captured once here, so
@@ -82,7 +82,7 @@ namespace Gui
 				if (unit != null)
 				{
 					unit.hideInfoLabel();
-					unit.qsx = 0;
+					unit.DispLayer_ = 0;
 				}
 			}
 
@@ -110,9 +110,9 @@ namespace Gui
 					// 確定で配置する武将
 					simpleView.ࠏ = selectInfo.qwq.IsLeader(troopsData);
 					simpleView.showInfoLabelWithFrame(infoText(index), Color.red, 120);
-					simpleView.qsx = 1;
+					simpleView.DispLayer_ = 1;
 					placedViews[index] = simpleView;
-					simpleView.qsc = SELECT_ERROR.NONE;
+					simpleView.CannotReason = SELECT_ERROR.NONE;
 				}
 				else
 				{
@@ -123,7 +123,7 @@ namespace Gui
 					int removeIndex = placedViews.kgIndexOf(view => view == simpleView);
 					if (0 <= removeIndex)
 					{
-						simpleView.qsx = 0;
+						simpleView.DispLayer_ = 0;
 						simpleView.hideInfoLabel();
 						placedViews[removeIndex] = null;
 					}
@@ -131,35 +131,35 @@ namespace Gui
 					// 探索で使用しているだったら選べない
 					if (ࡀ.Any(uid => uid == troopsData.qbs))
 					{
-						simpleView.qsx = 1;
-						simpleView.qsc = SELECT_ERROR.EXPLORING;
+						simpleView.DispLayer_ = 1;
+						simpleView.CannotReason = SELECT_ERROR.EXPLORING;
 						simpleView.showInfoLabel("探索中");
 					}
 					// 拠点で使用しているかどうか
 					else if (mus.Any(uid => uid == troopsData.qbs))
 					{
-						simpleView.qsx = 1;
-						simpleView.qsc = SELECT_ERROR.USED;
+						simpleView.DispLayer_ = 1;
+						simpleView.CannotReason = SELECT_ERROR.USED;
 						simpleView.showInfoLabel("使用中");
 					}
 					// 出撃に含まれているかどうか
 					else if (otherLineUids.Any(uid => uid == troopsData.qbs))
 					{
-						simpleView.qsx = 1;
-						simpleView.qsc = SELECT_ERROR.OTHER_LINE;
+						simpleView.DispLayer_ = 1;
+						simpleView.CannotReason = SELECT_ERROR.OTHER_LINE;
 						simpleView.showInfoLabel("選択不可");
 					}
 					// コストが足りているか
 					else if (MaxCost - UsedCost - troopsData.ࢪ.ࢋ < 0)
 					{
-						simpleView.qsx = 1;
-						simpleView.qsc = SELECT_ERROR.COST_OVER;
+						simpleView.DispLayer_ = 1;
+						simpleView.CannotReason = SELECT_ERROR.COST_OVER;
 						simpleView.showInfoLabel("コスト\nオーバー");
 					}
 					else
 					{
-						simpleView.qsc = SELECT_ERROR.NONE;
-						simpleView.qsx = 0;
+						simpleView.CannotReason = SELECT_ERROR.NONE;
+						simpleView.DispLayer_ = 0;
 						simpleView.hideInfoLabel();
 					}
 				}
@@ -176,7 +176,7 @@ namespace Gui
 
 			// Only NONE is selectable; any other state falls through and returns false with its
 			// message, and unknown states give empty messages.
-			switch (simpleView.qsc)
+			switch (simpleView.CannotReason)
 			{
 				case SELECT_ERROR.NONE:
 					return true;

@@ -39,27 +39,27 @@ namespace Gui
 				// exploring.
 				if (isLockCanTrained == EVOLUTION_TROOPS_STATE.NO_EVOLUTION)
 				{
-					simpleView.qsx = 2;
+					simpleView.DispLayer_ = 2;
 					simpleView.showInfoLabel("進化限界");
-					simpleView.qsc = SELECT_ERROR.LIMIT_POWER_UP;
+					simpleView.CannotReason = SELECT_ERROR.LIMIT_POWER_UP;
 				}
 				else if (ࡀ.Any(uid => uid == troopsData.qbs))
 				{
-					simpleView.qsx = 1;
+					simpleView.DispLayer_ = 1;
 					simpleView.showInfoLabel("探索中");
-					simpleView.qsc = SELECT_ERROR.EXPLORING;
+					simpleView.CannotReason = SELECT_ERROR.EXPLORING;
 				}
 				else
 				{
-					simpleView.qsx = 0;
+					simpleView.DispLayer_ = 0;
 					simpleView.hideInfoLabel();
-					simpleView.qsc = SELECT_ERROR.NONE;
+					simpleView.CannotReason = SELECT_ERROR.NONE;
 
 					// Lacking material dims the view with qsx 1 but leaves qsc NONE, so it can
 					// still be selected.
 					if (isLockCanTrained == EVOLUTION_TROOPS_STATE.LACK_MATERIAL)
 					{
-						simpleView.qsx = 1;
+						simpleView.DispLayer_ = 1;
 					}
 
 					// Being in use only adds a framed label; it does not block selection here.
@@ -81,7 +81,7 @@ namespace Gui
 			message = string.Empty;
 			trueMessage = string.Empty;
 
-			return simpleView.qsc == SELECT_ERROR.NONE;
+			return simpleView.CannotReason == SELECT_ERROR.NONE;
 		}
 	}
 }

@@ -52,7 +52,7 @@ namespace Gui
 			foreach (var i in troops_view) {
 				if (i != null) {
 					i.hideInfoLabel();
-					i.isSelectable = 0;
+					i.DispLayer_ = 0;
 				}
 			}
 			base.Dispose();
@@ -70,52 +70,52 @@ namespace Gui
 				var index = m_troopsUids.kgIndexOf(id => id == troops.troops_uid);
 				if (0 <= index) {
 					itemView.showInfoLabelWithFrame(infoText(index), Color.red, 120);
-					itemView.isSelectable = 1;
+					itemView.DispLayer_ = 1;
 					troops_view[index] = itemView;
 					if (index == 0 && m_isPartyLeader) {
-						itemView.m_selectError = Share.SELECT_ERROR.NO_LEADER;
+						itemView.CannotReason = Share.SELECT_ERROR.NO_LEADER;
 					} else if (exploreListData != null
 					           && m_info.partyIndex == 0
 					           && !ShareExploreDB.instance.CheckRequirement(exploreListData, troops))
 					{//条件チェック
-						itemView.isSelectable = 1;
-						itemView.m_selectError = Share.SELECT_ERROR.NOT_CONFITION;
+						itemView.DispLayer_ = 1;
+						itemView.CannotReason = Share.SELECT_ERROR.NOT_CONFITION;
 					} else {
-						itemView.m_selectError = Share.SELECT_ERROR.NONE;
+						itemView.CannotReason = Share.SELECT_ERROR.NONE;
 					}
 				} else {
 					// A view that earlier held a member but now shows a different unit is
 					// released, so its mark doesn't stay.
 					var currentIndex = troops_view.kgIndexOf(e => e == itemView);
 					if (0 <= currentIndex) {
-						itemView.isSelectable = 0;
+						itemView.DispLayer_ = 0;
 						troops_view[currentIndex] = null;
 						itemView.hideInfoLabel();
 					}
 					// Uses cost left after the current party cost. For example, limit 50, party 45
 					// and unit 6 gives -1, which is over.
 					if (troopsLimitCost - currentPartyCost - troops.cachedTroopsData.cost < 0) {
-						itemView.isSelectable = 1;
-						itemView.m_selectError = Share.SELECT_ERROR.COST_OVER;
+						itemView.DispLayer_ = 1;
+						itemView.CannotReason = Share.SELECT_ERROR.COST_OVER;
 						itemView.showInfoLabel("コスト\nオーバー");
 					} else if (usedUids.Any(a => a == troops.troops_uid)) {
-						itemView.isSelectable = 1;
-						itemView.m_selectError = Share.SELECT_ERROR.USED;
+						itemView.DispLayer_ = 1;
+						itemView.CannotReason = Share.SELECT_ERROR.USED;
 						itemView.showInfoLabel("使用中");
 					} else if (exploringUids.Any(a => a == troops.troops_uid)) {//探索中
-						itemView.isSelectable = 1;
-						itemView.m_selectError = Share.SELECT_ERROR.USED;
+						itemView.DispLayer_ = 1;
+						itemView.CannotReason = Share.SELECT_ERROR.USED;
 						itemView.showInfoLabel("探索中");
 					} else if (exploreListData != null
 					           && m_info.partyIndex == 0
 					           && !ShareExploreDB.instance.CheckRequirement(exploreListData, troops))
 					{//条件チェック
-						itemView.isSelectable = 1;
-						itemView.m_selectError = Share.SELECT_ERROR.NOT_CONFITION;
+						itemView.DispLayer_ = 1;
+						itemView.CannotReason = Share.SELECT_ERROR.NOT_CONFITION;
 						itemView.showInfoLabel("条件不足");
 					} else {
-						itemView.m_selectError = Share.SELECT_ERROR.NONE;
-						itemView.isSelectable = 0;
+						itemView.CannotReason = Share.SELECT_ERROR.NONE;
+						itemView.DispLayer_ = 0;
 						itemView.hideInfoLabel();
 					}
 				}
@@ -127,7 +127,7 @@ namespace Gui
 			txt = string.Empty;
 			dtxt = string.Empty;
 
-			switch (view.m_selectError)
+			switch (view.CannotReason)
 			{
 				case Share.SELECT_ERROR.NONE:
 					return true;

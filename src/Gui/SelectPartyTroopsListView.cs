@@ -35,7 +35,7 @@ namespace Gui
 		public SelectPartyTroopsListView(GUI_TownB_TroopsList.SelectPartyInfo info) :
 			base(UnitSimpleViewType.party)
 		{
-			qwt = new[] { Share.SORT_TYPE.RARITY, Share.SORT_TYPE.ELEMENT, Share.SORT_TYPE.UNIT, Share.SORT_TYPE.LEVEL, Share.SORT_TYPE.COST, Share.SORT_TYPE.ATTACK, Share.SORT_TYPE.BASE_POPULATION, Share.SORT_TYPE.SORTIE_GAUGE, Share.SORT_TYPE.OFFENSE_SKILL, Share.SORT_TYPE.AVAILABILITY, Share.SORT_TYPE.TROOPS_TYPE };
+			sortType = new[] { Share.SORT_TYPE.RARITY, Share.SORT_TYPE.ELEMENT, Share.SORT_TYPE.UNIT, Share.SORT_TYPE.LEVEL, Share.SORT_TYPE.COST, Share.SORT_TYPE.ATTACK, Share.SORT_TYPE.BASE_POPULATION, Share.SORT_TYPE.SORTIE_GAUGE, Share.SORT_TYPE.OFFENSE_SKILL, Share.SORT_TYPE.AVAILABILITY, Share.SORT_TYPE.TROOPS_TYPE };
 
 			selectInfo = info;
 			_partyTroopsUids = info.ࡡ.GetTroopsUids();
@@ -59,7 +59,7 @@ namespace Gui
 				if (unit != null)
 				{
 					unit.hideInfoLabel();
-					unit.qsx = 0;
+					unit.DispLayer_ = 0;
 				}
 			}
 
@@ -85,7 +85,7 @@ namespace Gui
 					simpleView.showInfoLabelWithFrame(infoText(index), Color.red, 120);
 					// Slot 0 of the party is always the leader.
 					simpleView.ࠏ = (index == 0);
-					simpleView.qsx = 1;
+					simpleView.DispLayer_ = 1;
 
 					_placedViews[index] = simpleView;
 
@@ -93,11 +93,11 @@ namespace Gui
 					// is never left without a leader.
 					if (index == 0 && _isLeaderEmpty)
 					{
-						simpleView.qsc = SELECT_ERROR.NO_LEADER;
+						simpleView.CannotReason = SELECT_ERROR.NO_LEADER;
 					}
 					else
 					{
-						simpleView.qsc = SELECT_ERROR.NONE;
+						simpleView.CannotReason = SELECT_ERROR.NONE;
 					}
 				}
 				else
@@ -109,7 +109,7 @@ namespace Gui
 					int removeIndex = _placedViews.kgIndexOf(view => view == simpleView);
 					if (0 <= removeIndex)
 					{
-						simpleView.qsx = 0;
+						simpleView.DispLayer_ = 0;
 						_placedViews[removeIndex] = null;
 						simpleView.hideInfoLabel();
 					}
@@ -117,28 +117,28 @@ namespace Gui
 					//拠点で使用しているかどうか
 					if (mus.Any(uid => uid == troopsData.qbs))
 					{
-						simpleView.qsx = 1;
+						simpleView.DispLayer_ = 1;
 						simpleView.showInfoLabel("使用中");
-						simpleView.qsc = SELECT_ERROR.USED;
+						simpleView.CannotReason = SELECT_ERROR.USED;
 					}
 					//探検隊に配置してるかどうか
 					else if (ࡀ.Any(uid => uid == troopsData.qbs))
 					{
-						simpleView.qsx = 1;
+						simpleView.DispLayer_ = 1;
 						simpleView.showInfoLabel("探索中");
-						simpleView.qsc = SELECT_ERROR.EXPLORING;
+						simpleView.CannotReason = SELECT_ERROR.EXPLORING;
 					}
 					//足りているかどうか
 					else if (MaxCost - UsedCost - troopsData.ࢪ.ࢋ < 0)
 					{
-						simpleView.qsx = 1;
-						simpleView.qsc = SELECT_ERROR.COST_OVER;
+						simpleView.DispLayer_ = 1;
+						simpleView.CannotReason = SELECT_ERROR.COST_OVER;
 						simpleView.showInfoLabel("コスト\nオーバー");
 					}
 					else//武将選択可能
 					{
-						simpleView.qsc = SELECT_ERROR.NONE;
-						simpleView.qsx = 0;
+						simpleView.CannotReason = SELECT_ERROR.NONE;
+						simpleView.DispLayer_ = 0;
 						simpleView.hideInfoLabel();
 					}
 				}
@@ -153,7 +153,7 @@ namespace Gui
 			message = string.Empty;
 			trueMessage = string.Empty;
 
-			switch (simpleView.qsc)
+			switch (simpleView.CannotReason)
 			{
 				case SELECT_ERROR.NONE:
 					return true;

@@ -32,27 +32,27 @@ namespace Gui
 
 				if (limitTroopsUids.Any(uid => uid == troopsData.qbs))
 				{
-					simpleView.qsx = 1;
+					simpleView.DispLayer_ = 1;
 					simpleView.showInfoLabel("強化限界");
-					simpleView.qsc = Share.SELECT_ERROR.LIMIT_POWER_UP;
+					simpleView.CannotReason = Share.SELECT_ERROR.LIMIT_POWER_UP;
 				}
 				else if (ࡀ.Any(uid => uid == troopsData.qbs))
 				{
-					simpleView.qsx = 1;
+					simpleView.DispLayer_ = 1;
 					simpleView.showInfoLabel("探索中");
-					simpleView.qsc = Share.SELECT_ERROR.EXPLORING;
+					simpleView.CannotReason = Share.SELECT_ERROR.EXPLORING;
 				}
 				else if (ࡽ.Any(uid => uid == troopsData.qbs))
 				{
-					simpleView.qsx = 0;
+					simpleView.DispLayer_ = 0;
 					simpleView.showInfoLabelWithFrame("使用中", Color.red, 92);
-					simpleView.qsc = Share.SELECT_ERROR.NONE;
+					simpleView.CannotReason = Share.SELECT_ERROR.NONE;
 				}
 				else
 				{
-					simpleView.qsx = 0;
+					simpleView.DispLayer_ = 0;
 					simpleView.hideInfoLabel();
-					simpleView.qsc = Share.SELECT_ERROR.NONE;
+					simpleView.CannotReason = Share.SELECT_ERROR.NONE;
 				}
 			}
 		}
@@ -67,7 +67,7 @@ namespace Gui
 			message = string.Empty;
 			trueMessage = string.Empty;
 
-			return simpleView.qsc == Share.SELECT_ERROR.NONE;
+			return simpleView.CannotReason == Share.SELECT_ERROR.NONE;
 		}
 	}
 }

@@ -146,7 +146,7 @@ namespace Gui
 		void Awake()
 		{
 			// The ring's panel sits one above the contents panel so the player rows draw over it.
-			_Ring.panel.depth = panelDepth + 1;
+			_Ring.Panel.depth = panelDepth + 1;
 			observeEvt();
 		}
 
@@ -169,7 +169,7 @@ namespace Gui
 			else {
 				_SortInfo.gameObject.SetActive( false );
 			}
-			_Ring.itemCount = _PvpPlayers.Length;
+			_Ring.ItemCount = _PvpPlayers.Length;
 			_Ring.updatePosition( 0.0f );
 
 			// Ranking starts on the daily ranking at index 0; other states start on index 1, which

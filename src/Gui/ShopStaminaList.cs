@@ -91,7 +91,7 @@ namespace Gui
 					SingletonBase<GUI_ServerCommunicate>.Instance.show = false;
 
 					// エラーがあったら表示
-					if (shopCode != Share.SERVER_SHOP_CODE.NONE || serverCode != Share.SERVER_CODE.NONE) {
+					if (shopCode != Share.SERVER_SHOP_CODE.OK || serverCode != Share.SERVER_CODE.OK) {
 						ShareAction.Instance.GameAction(Share.ACTION.TAP);
 
 						GUI_TownB_AlertBasic alert = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC;

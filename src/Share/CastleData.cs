@@ -85,6 +85,8 @@ namespace Share
 			get { return m_Rank;  }
 			set { m_Rank = value; }
 		}
+		public int rank { get { return m_Rank; } }
+		public string playerName { get { return PlayerName; } set { m_PlayerName = value; } }
 
 		/// <summary>
 		/// 現在の名声値

@@ -28,6 +28,9 @@ namespace Share
 
 		// クエストNo
 		public int No { get { return this.questNo; } }
+		// The callers read the quest type and number under these names too.
+		public QUEST_TYPE TypeId { get { return this.questType; } }
+		public int QuestNo { get { return this.questNo; } }
 
 		// クエスト効果補正タイプ
 		public QUEST_BONUS_TYPE BonusType { get { return this.bonusType; } }

@@ -125,6 +125,10 @@ namespace Share
 			}
 		}
 
+		// The callers read the quest's type and number under these names too.
+		public QUEST_TYPE QuestType { get { return Type; } }
+		public int QuestNo { get { return No; } }
+
 		// クリアボーナスタイプ
 		public CLEAR_BONUS_TYPE ClearBonus { get { return clearBonus; } }
 

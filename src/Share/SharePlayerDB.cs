@@ -347,6 +347,7 @@ public class SharePlayerData
         get { return staminaRecoverInterval.ToTimeSpan(); }
         set { staminaRecoverInterval.setTimeSpan( value ); }
     }
+    public System.TimeSpan RecoveryInterval { get { return StaminaRecoverInterval; } set { StaminaRecoverInterval = value; } }
 
     /// <summary>スタミナ回復時刻</summary>
     /// <value>スタミナ回復時刻</value>

@@ -49,6 +49,7 @@ namespace Share
                 return ShareQuestDB.Instance.GetStageInfoByNo(this.stageNo);
             }
         }
+        public StageInformation info { get { return Info; } }
 
 		/// <summary>
 		/// Every field is a value type or a string, so the copy shares nothing mutable with the

@@ -84,6 +84,11 @@ namespace Share
 		    MetaTag = metaTag;
 		}
 
+		// The callers read the clear conditions under these names too.
+		public int ClearCondStageNo { get { return ConditionClearStageNo; } }
+		public long ClearCondPopulation { get { return ConditionClearPopulation; } }
+		public int ClearCondClearTime { get { return ClearTime; } }
+
 		// 開放条件ｰ通常クエスト
 		public int ConditionNormalQuestNo
 		{

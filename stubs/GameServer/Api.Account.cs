@@ -32,6 +32,7 @@ namespace GameServer
 			RegisterFacility();
 			RegisterQuest();
 			RegisterTroops();
+			RegisterExplore();
 		}
 
 		private Dictionary<string, object> GetUuid(Call c)

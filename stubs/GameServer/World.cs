@@ -62,6 +62,12 @@ namespace GameServer
 		/// <summary>The offense parties by partyId: leader, then the four subs (0: empty).</summary>
 		public readonly SortedDictionary<int, long[]> Parties = new SortedDictionary<int, long[]>();
 		public int MainPartyNo = 1;
+		/// <summary>The explorations under way or finished and not yet ended, by exploreIdx.</summary>
+		public readonly Dictionary<long, ExploreData> Explores = new Dictionary<long, ExploreData>();
+		/// <summary>Cleared explorations by spot (exploreId * 1000 + exploreSpotId).</summary>
+		public readonly Dictionary<int, int> ExploreClearCnt = new Dictionary<int, int>();
+		public int ExploreTutorialStatus;
+		public readonly SortedDictionary<int, long[]> ExploreParties = new SortedDictionary<int, long[]>();
 		public int Ticket;
 
 		/// <summary>The "user" object of the account answers (read by SELDANOR.User).</summary>
@@ -121,6 +127,17 @@ namespace GameServer
 		public int StageNo;
 		public int HelperPublicUserId;
 		public int Continued;
+	}
+
+	/// <summary>An exploration a player sent a party on.</summary>
+	public sealed class ExploreData
+	{
+		public long ExploreIdx;
+		public int ExploreId;
+		public int ExploreSpotId;
+		public int PartyNo;
+		/// <summary>Unix seconds.</summary>
+		public long FinishTime;
 	}
 
 	/// <summary>Master data: a quest (QuestType 0 normal, 1 special, 2 technical) and its stages.</summary>
@@ -206,6 +223,14 @@ namespace GameServer
 		public int WinTroopsExp = 50;
 		public int TroopsExpPerLvl = 100;
 		public int ContinueJewel = 5;
+
+		/// <summary>Master data of the explorations: exploreId 1 has spots 1..ExploreSpots, spot n of difficulty n takes
+		/// n * ExploreSeconds; success rate up costs ExploreRateUpFriendPt; a skip one jewel a started minute left.</summary>
+		public int ExploreSpots = 3;
+		public int ExploreSeconds = 600;
+		public int ExploreRateUpFriendPt = 10;
+		public int ExploreGold = 300;
+		public long NextExploreIdx = 1;
 
 		/// <summary>Master data: how many offense parties a player may set (partyId 1..this).</summary>
 		public int PartyLimit = 5;

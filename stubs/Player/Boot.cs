@@ -25,12 +25,19 @@ namespace Player
 		private int m_LastActivity;
 		private readonly List<string> m_Missing = new List<string>();
 		private readonly List<string> m_LeftOut = new List<string>();
-		private string m_Exception;
+		private int m_Errors;
+		private int m_ErrorFrame;
 
 		/// <summary>Why the run stopped, once Run has returned.</summary>
 		public string StopReason { get; private set; }
 
-		/// <summary>The assets found missing in the frame that stopped on an error (empty when none).</summary>
+		/// <summary>Errors after which the run stops (an error every frame would never let it go idle).</summary>
+		public const int MaxErrors = 50;
+
+		/// <summary>The first error of the run (null when none).</summary>
+		public string FirstError { get; private set; }
+
+		/// <summary>The assets found missing before the first error (empty when none).</summary>
 		public readonly List<string> MissingAssets = new List<string>();
 
 		/// <summary>The boot classes that are not in the build (left out of their objects).</summary>
@@ -54,16 +61,10 @@ namespace Player
 			Application.LoadLevel(0);
 			for (m_Frame = 1; m_Frame <= maxFrames; m_Frame++)
 			{
-				m_Missing.Clear();
 				StandIn.Frame();
-				if (m_Exception != null)
+				if (m_Errors >= MaxErrors)
 				{
-					StopReason = "stopped on an error at frame " + m_Frame + ": " + m_Exception;
-					MissingAssets.AddRange(m_Missing);
-					foreach (string asset in m_Missing)
-					{
-						StopReason += "\nPlayer: the run stops for an engine asset that is not written: " + asset;
-					}
+					StopReason = "stopped after " + MaxErrors + " errors (frame " + m_Frame + ", scene " + Application.loadedLevelName + ")";
 					break;
 				}
 				if (StandIn.QuitRequested)
@@ -73,13 +74,21 @@ namespace Player
 				}
 				if (m_Frame - m_LastActivity >= IdleFrames)
 				{
-					StopReason = "the game waits for a person: nothing happened for " + IdleFrames + " frames (frame " + m_Frame + ", scene " + Application.loadedLevelName + ")";
+					StopReason = (m_Errors > 0 || m_LeftOut.Count > 0 ? "nothing more happens" : "the game waits for a person") + ": nothing happened for " + IdleFrames + " frames (frame " + m_Frame + ", scene " + Application.loadedLevelName + ")";
 					break;
 				}
 			}
 			if (StopReason == null)
 			{
 				StopReason = "the frame limit (" + maxFrames + ") passed, scene " + Application.loadedLevelName;
+			}
+			if (FirstError != null)
+			{
+				StopReason += "\nPlayer: the run stops for the error at frame " + m_ErrorFrame + ": " + FirstError;
+				foreach (string asset in MissingAssets)
+				{
+					StopReason += "\nPlayer: an engine asset that is not written: " + asset;
+				}
 			}
 			if (m_LeftOut.Count > 0)
 			{
@@ -97,10 +106,18 @@ namespace Player
 			{
 				m_Missing.Add(text.Substring(missing + ": not in the stand-in: ".Length) + " (" + text.Substring(0, missing) + ")");
 			}
-			else if (text.StartsWith("Exception: ", StringComparison.Ordinal) && m_Exception == null)
+			else if (text.StartsWith("Exception: ", StringComparison.Ordinal))
 			{
-				int end = text.IndexOf('\n');
-				m_Exception = (end < 0 ? text : text.Substring(0, end)).Substring("Exception: ".Length).Trim();
+				// As in Unity, an error ends only the call it happens in; the first one and the assets found missing
+				// before it are what the run is reported to stop for.
+				m_Errors++;
+				if (FirstError == null)
+				{
+					int end = text.IndexOf('\n');
+					FirstError = (end < 0 ? text : text.Substring(0, end)).Substring("Exception: ".Length).Trim();
+					m_ErrorFrame = m_Frame;
+					MissingAssets.AddRange(m_Missing);
+				}
 			}
 		}
 
@@ -133,10 +150,13 @@ namespace Player
 			Make("DummyScene", "DummyScene");
 		}
 
-		/// <summary>The title scene: GameTitle.</summary>
+		/// <summary>The title scene: its main camera (the boot scene's is not kept over a load) and GameTitle.</summary>
 		private void BuildTitle()
 		{
-			Say("building scene Title: GameTitle");
+			Say("building scene Title: Main Camera (Camera), GameTitle");
+			GameObject camera = new GameObject("Main Camera");
+			camera.tag = "MainCamera";
+			camera.AddComponent<Camera>();
 			Make("GameTitle", "GameTitle");
 		}
 

@@ -40,14 +40,14 @@ namespace Gui.home
 		{
 			// The rank is read only on enable, so a slot stays locked until the window is
 			// reopened.
-			currentRank = ShareFactoryDB.instance.GetCastleData ().rank;
+			currentRank = ShareFactoryDB.Instance.GetCastleData ().rank;
 			ShareExploreDB.instance.GetAvailablePartySlot (out availablePartySlots);
 			Update ();
 		}
 
 		void Update ()
 		{
-			for (int i = 0; i < ShareExploreDB.instance.partyCount; i++) {
+			for (int i = 0; i < ShareExploreDB.instance.MaxPartyCount; i++) {
 				if (currentRank < availablePartySlots [i]) {
 					detailWindow.setValue (i, string.Format ("国家ランク{0}で開放", availablePartySlots [i]));
 				} else {
@@ -59,7 +59,7 @@ namespace Gui.home
 					case EXPLORE_STATUS.EXPLORING:
 						// Only the Hours component is used, so days are dropped. 1 day 2:03:04
 						// shows 02:03:04.
-						TimeSpan delta = info.endTime - ShareTime.CurrentUtcTime;
+						TimeSpan delta = info.compTime - ShareTime.CurrentUtcTime;
 						detailWindow.setValue (i, string.Format (COUNT_FORMAT, delta.Hours, delta.Minutes, delta.Seconds));
 						break;
 					case EXPLORE_STATUS.FINISHED:

@@ -60,23 +60,23 @@ namespace Gui.home
 		{
 			bool isVisible = info.isStarted;
 
-			this.component.setInfoLabel (isVisible ? this.info.infoText : null);
+			this.component.setInfoLabel (isVisible ? this.info.informationText : null);
 			if (!isVisible) {
 				this.component.setTimeLeft (TimeSpan.Zero);
 			}
 			if (!isVisible) {
 				WaitForSeconds waitLong = new WaitForSeconds (1f);
-				while (ShareTime.CurrentUtcTime < this.info.startTime) {
+				while (ShareTime.CurrentUtcTime < this.info.startDate) {
 					yield return waitLong;
 				}
 			}
-			this.component.setInfoLabel (this.info.infoText);
+			this.component.setInfoLabel (this.info.informationText);
 			// The countdown is redrawn every 0.3s when shown. Otherwise the end is polled each
 			// second.
 			var waitShort = new WaitForSeconds (this.component.isShowTimeLeft ? 0.3f : 1f);
 			while (!this.info.isFinished) {
 				if (this.component.isShowTimeLeft) {
-					this.component.setTimeLeft (this.info.endTime - ShareTime.CurrentUtcTime);
+					this.component.setTimeLeft (this.info.endDate - ShareTime.CurrentUtcTime);
 				}
 				yield return waitShort;
 			}

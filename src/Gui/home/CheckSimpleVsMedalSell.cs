@@ -42,7 +42,7 @@ namespace Gui.home
 			bool isComeOut = this.info.isStarted;
 			var waitLong = new WaitForSeconds (1f);
 			if (!isComeOut) {
-				while (ShareTime.CurrentUtcTime < this.info.startTime) {
+				while (ShareTime.CurrentUtcTime < this.info.startDate) {
 					yield return waitLong;
 				}
 			}

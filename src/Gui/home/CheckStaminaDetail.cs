@@ -28,7 +28,7 @@ namespace Gui.home
 		void Awake ()
 		{
 			this.gameDataHolder = GameDataHolder.instance;
-			this.sharePlayerData = SharePlayerDB.instance.GetPlayerData ();
+			this.sharePlayerData = SharePlayerDB.Instance.GetPlayerData ();
 
 			detailWindow.setHeading (0, "1回復まで");
 			detailWindow.setHeading (1, "全回復まで");
@@ -39,7 +39,7 @@ namespace Gui.home
 		{
 			// The interval is read only on enable. Only its Minutes part is used, falling back to
 			// Seconds when that is zero: 5 minutes shows "5分", 30 seconds shows "30秒".
-			TimeSpan plusTimeSpan = this.sharePlayerData.recoveryInterval;
+			TimeSpan plusTimeSpan = this.sharePlayerData.RecoveryInterval;
 			int staminaRecoveryTime = plusTimeSpan.Minutes;
 			string staminaRecoveryTimeunit = "分";
 			if (staminaRecoveryTime == 0) {
@@ -52,7 +52,7 @@ namespace Gui.home
 
 		void Update ()
 		{
-			if (sharePlayerData.isStaminaFull) {
+			if (sharePlayerData.IsMaxStamina) {
 				detailWindow.setValue (0, "--");
 				detailWindow.setValue (1, "--");
 			} else {

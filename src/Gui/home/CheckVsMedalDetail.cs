@@ -40,7 +40,7 @@ namespace Gui.home
 
 		private void OnEnable()
 		{
-			var timeSpan = this.m_playerInfo.MedalRecoveryInterval;
+			var timeSpan = this.m_playerInfo.VsMedalRecoverInterval;
 			var num = timeSpan.Minutes;
 			var value = "分";
 			// Minutes, or seconds when the minute part is zero: 5 min gives 5分, 30 s gives 30秒.
@@ -57,7 +57,7 @@ namespace Gui.home
 
 		private void Update()
 		{
-			if (this.m_playerInfo.IsMedalMax)
+			if (this.m_playerInfo.IsMaxVsMedal)
 			{
 				this.myWindow.setValue(0, "--");
 				this.myWindow.setValue(1, "--");

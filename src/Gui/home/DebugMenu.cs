@@ -95,7 +95,7 @@ namespace Gui.home
 		private void OnEnable() {
 			// Syncs the toggle with the bonus panel each time the menu opens, since the panel may
 			// have changed while the menu was hidden.
-			cmdMap[Command.showBtBonus].isToggled = SingletonBase<Home>.instance.homeUI.homeBonusPanel.isActive;
+			cmdMap[Command.showBtBonus].Value = SingletonBase<Home>.instance.homeMainUI.baBonus.isShow;
 			// Pushed on enable and popped on disable, so the back button closes this menu only
 			// while it is visible, and the stack stays balanced.
 			BackObserver.current.Push( backBackNotifier );
@@ -105,8 +105,8 @@ namespace Gui.home
 			BackObserver.current.Pop();
 			// Dialog toggles only take effect when the menu closes, so each dialog opens after the
 			// menu is gone.
-			if( cmdMap[Command.showLoginBonus].isToggled ){
-				cmdMap[Command.showLoginBonus].isToggled = false;
+			if( cmdMap[Command.showLoginBonus].Value ){
+				cmdMap[Command.showLoginBonus].Value = false;
 				SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertLoginBonus.show(
 					SingletonBase<HomeSampleScript>.instance.dummyData.loginBonusInfo,
 					onCloseButtonClick : () => {
@@ -116,21 +116,21 @@ namespace Gui.home
 			}
 			// Only one video dialog opens per close, checked in this order: recording permission,
 			// then post, then view.
-			if( cmdMap[Command.showConfirmLobiRecPremission].isToggled ){
+			if( cmdMap[Command.showConfirmLobiRecPremission].Value ){
 				SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertConfirmPermissionForLobiRec.show(
 					onCloseButtonClick : (a) => {
 						Debug.Log("isOn is " + a);
 					}
 				);
 			}
-			else if( cmdMap[Command.showConfirmPostMovie].isToggled ){
+			else if( cmdMap[Command.showConfirmPostMovie].Value ){
 				SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertConfirmMini.postPlayMovie(
 					onCloseButtonClick : (isPost) => {
 						Debug.Log("isPost is " + isPost);
 					}
 				);
 			}
-			else if( cmdMap[Command.showConfirmViewMoviews].isToggled ){
+			else if( cmdMap[Command.showConfirmViewMoviews].Value ){
 				SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertConfirmMini.showPlayMovies(
 					onCloseButtonClick : (isView) => {
 						Debug.Log("isView is " + isView);
@@ -139,9 +139,9 @@ namespace Gui.home
 			}
 			// All video toggles are cleared, including any that lost out in the chain above, so
 			// none carries over to the next close.
-			cmdMap[Command.showConfirmLobiRecPremission].isToggled = false;
-			cmdMap[Command.showConfirmPostMovie].isToggled = false;
-			cmdMap[Command.showConfirmViewMoviews].isToggled = false;
+			cmdMap[Command.showConfirmLobiRecPremission].Value = false;
+			cmdMap[Command.showConfirmPostMovie].Value = false;
+			cmdMap[Command.showConfirmViewMoviews].Value = false;
 		}
 
 // --- PRIVATE FUNCTION ---
@@ -192,7 +192,7 @@ namespace Gui.home
 						toggle.value = false;
 						return;
 					}
-					SingletonBase<Home>.instance.homeUI.homeBonusPanel.showBonusButton(toggle.value);
+					SingletonBase<Home>.instance.homeMainUI.baBonus.showBonusButton(toggle.value);
 					break;
 
 				case Command.endBonusFewLater:

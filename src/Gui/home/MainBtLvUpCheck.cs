@@ -24,7 +24,7 @@ namespace Gui.home
 
     protected void OnEnable()
     {
-      this.LvUpIcon.showLvUpIcon(this.FactoryData.canLvUp);
+      this.LvUpIcon.showLvUpIcon(this.FactoryData.CanLevelUp);
     }
 
     private void OnDestroy()

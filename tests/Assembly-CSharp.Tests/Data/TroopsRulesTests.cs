@@ -74,6 +74,7 @@ namespace Data
 			troop.Level = 80;
 			Assert.True(troop.IsMaxLevel);
 		}
+
 		[Fact]
 		public void ExpToALevelSumsTheLevelRowsOfTheKindsLevelTypeOnly()
 		{

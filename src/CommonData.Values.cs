@@ -1,0 +1,33 @@
+/// <summary>
+/// The CommonData values the other scripts read under names CommonData.cs does not declare. Most
+/// stand for the first-user defaults and names that CommonData.cs holds; the rest are the Lobi
+/// recording settings and the platform name, which no asset field holds.
+/// </summary>
+public partial class CommonData
+{
+	/// <summary>FIRST_USER_DATA; a default one while the asset has none (as Unity fills a serialized field).</summary>
+	static DefaultProperties FirstUserData {
+		get { return OBJ_INSTANCE.FIRST_USER_DATA ?? new DefaultProperties(); }
+	}
+
+	/// <summary>The first user's name, troop, item and guardian limits and party count (FIRST_USER_DATA).</summary>
+	public static string DEFAULT_PLAYER_NAME { get { return FirstUserData.UserName; } }
+	public static int INIT_PLAYER_TROOPSMAX { get { return FirstUserData.MaxTroopsNum; } }
+	public static int INIT_PLAYER_ITEMSTOREMAX { get { return FirstUserData.MaxItemyStoreNum; } }
+	public static int INIT_PLAYER_GUARDIANMAX { get { return FirstUserData.MaxGuardianNum; } }
+	public static int PARTY_MAX { get { return FirstUserData.MaxPartyNum; } }
+
+	/// <summary>The friend points a friend's help gives (FIRST_USER_DATA.GetFriendPointFromFriend).</summary>
+	public static int AdditionalAid { get { return FirstUserData.GetFriendPointFromFriend; } }
+
+	/// <summary>The name shown for a player whose name is hidden: the anonymous name.</summary>
+	public const string PLAYER_NAME_NULL = DEFALUT_ANONYMOUS_NAME;
+
+	/// <summary>The platform the client reports to the server (the Android build).</summary>
+	public static string platform = "android";
+
+	/// <summary>Lobi recording: every frame captured, microphone and game sound at full volume.</summary>
+	public static int capturePerFrame = 1;
+	public static float micVolume = 1f;
+	public static float gameSoundVolume = 1f;
+}
