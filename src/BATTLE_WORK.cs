@@ -41,7 +41,7 @@ public class BATTLE_WORK : SingletonMonoBehaviour<BATTLE_WORK>
 		}
 
 		// GUI_TroopsIconAtlasMgrの初期化に時間がかかるのでロードを待つ
-		while (!GUI_TroopsIconAtlasMgr.Instance.IsLoaded)
+		while (!GUI_TroopsIconAtlasMgr.Instance.isTextureReady)
 		{
 			// Yields one frame per pass; the troop data is set only once the atlas reports loaded,
 			// since the icons are drawn from it.
@@ -72,7 +72,7 @@ public class BATTLE_WORK : SingletonMonoBehaviour<BATTLE_WORK>
 	{
 		// Update also waits on the atlas, so the fade below starts only after the slots can hold
 		// textures.
-		if (!GUI_TroopsIconAtlasMgr.Instance.IsLoaded)
+		if (!GUI_TroopsIconAtlasMgr.Instance.isTextureReady)
 		{
 			return;
 		}
@@ -440,30 +440,30 @@ public class BATTLE_WORK : SingletonMonoBehaviour<BATTLE_WORK>
 		EventDelegate.Set(bp.onClickNextSearchButton, OnClickAcceptNextSearch);
 		EventDelegate.Set(bp.onClickScoutButton, OnClickScoutButton);
 		EventDelegate.Set(bp.onClickBattleCancelButton, OnClickBattleCancelButton);
-		EventDelegate.Set(bp.onClickPauseButton, OnClickPauseButton);
+		EventDelegate.Set(bp.onClickPause, OnClickPauseButton);
 		EventDelegate.Set(bp.onClickResumeButton, OnClickResumeButton);
 		EventDelegate.Set(bp.onClickEscapeButton, OnClickEscapeButton);
 		EventDelegate.Set(bp.onClickContinueButton, OnClickContinueButton);
 		EventDelegate.Set(bp.onClickGiveupButton, OnClickGiveupButton);
-		EventDelegate.Set(bp.onValueChangeSelectedUnitIndex, OnValueChangeSelectedUnitIndex);
+		EventDelegate.Set(bp.onSelectUnitSlot, OnValueChangeSelectedUnitIndex);
 		EventDelegate.Set(bp.onClickSkillButton, OnClickSkillButton);
-		EventDelegate.Set(bp.onCompleteBattleStart, OnCompleteBattleStart);
-		EventDelegate.Set(bp.onCompleteNextBattle, OnCompleteNextBattle);
-		EventDelegate.Set(bp.onCompleteBossBattle, OnCompleteBossBattle);
-		EventDelegate.Set(bp.onCompleteFinalBattle, OnCompleteFinalBattle);
-		EventDelegate.Set(bp.onCompleteSkillCutIn, OnCompleteSkillCutIn);
-		EventDelegate.Set(bp.onCompleteWinLoseAnimation, OnCompleteWinLoseAnimation);
+		EventDelegate.Set(bp.onCompleteAnimBattleStart, OnCompleteBattleStart);
+		EventDelegate.Set(bp.onCompleteAnimNextBattle, OnCompleteNextBattle);
+		EventDelegate.Set(bp.onCompleteAnimBossBattle, OnCompleteBossBattle);
+		EventDelegate.Set(bp.onCompleteAnimFinalBattle, OnCompleteFinalBattle);
+		EventDelegate.Set(bp.onCompleteAnimSkillCutIn, OnCompleteSkillCutIn);
+		EventDelegate.Set(bp.onCompleteAnimWinLose, OnCompleteWinLoseAnimation);
 		EventDelegate.Set(bp.onClickRegisteredFriendOKButton, OnClickRegisteredFriendOKButton);
-		EventDelegate.Set(bp.onClickRegisterFriendAcceptButton, OnClickRegisterFriendAcceptButton);
-		EventDelegate.Set(bp.onClickRegisterFriendCancelButton, OnClickRegisterFriendCancelButton);
-		EventDelegate.Set(bp.onCompleteResult, OnCompleteResult);
+		EventDelegate.Set(bp.onClickRegisterFriend, OnClickRegisterFriendAcceptButton);
+		EventDelegate.Set(bp.onClickCancelRegisterFriend, OnClickRegisterFriendCancelButton);
+		EventDelegate.Set(bp.resultEndCallback, OnCompleteResult);
 
 		// PvP戦闘準備のイベント
-		EventDelegate.Set(bp.onClickPartyChangeButton, OnClickPartyChangeButton);
-		EventDelegate.Set(bp.onClickTacticsAllButton, OnClickTacticsAllButton);
-		EventDelegate.Set(bp.onClickTacticsScoutButton, OnClickTacticsScoutButton);
-		EventDelegate.Set(bp.onClickTacticsPowerUpButton, OnClickTacticsPowerUpButton);
-		EventDelegate.Set(bp.onClickTacticsSPChargeButton, OnClickTacticsSPChargeButton);
+		EventDelegate.Set(bp.onClickPartyChange, OnClickPartyChangeButton);
+		EventDelegate.Set(bp.onClickAllTacticsButton, OnClickTacticsAllButton);
+		EventDelegate.Set(bp.onClickSearchScoutButton, OnClickTacticsScoutButton);
+		EventDelegate.Set(bp.onClickSearchPowerUpButton, OnClickTacticsPowerUpButton);
+		EventDelegate.Set(bp.onClickSearchSpChargeButton, OnClickTacticsSPChargeButton);
 		EventDelegate.Set(bp.onClickScoutFirstLine, OnClickScoutFirstLine);
 		EventDelegate.Set(bp.onClickScoutSecondLine, OnClickScoutSecondLine);
 		EventDelegate.Set(bp.onClickScoutLastLine, OnClickScoutLastLine);
@@ -473,12 +473,12 @@ public class BATTLE_WORK : SingletonMonoBehaviour<BATTLE_WORK>
 		EventDelegate.Set(bp.onClickPreviewSPChargeButton, OnClickPreviewSPChargeButton);
 		EventDelegate.Set(bp.onClickPreviewEndButton, OnClickPreviewEndButton);
 		EventDelegate.Set(bp.onClickPreviewScoutCompleteButton, OnClickPreviewScoutCompleteButton);
-		EventDelegate.Set(bp.onClickPreviewEndCancelButton, OnClickPreviewEndCancelButton);
-		EventDelegate.Set(bp.onClickPreviewEndAcceptButton, OnClickPreviewEndAcceptButton);
+		EventDelegate.Set(bp.onClickPreviewResumeButton, OnClickPreviewEndCancelButton);
+		EventDelegate.Set(bp.onClickPreviewRetireButton, OnClickPreviewEndAcceptButton);
 		// The same handler is bound both here and to onClickNextSearchButton above;
 		// OnClickNextSearchButton, which opens the next-search window, is bound to no list.
 		EventDelegate.Set(bp.onClickAcceptNextSearch, OnClickAcceptNextSearch);
-		EventDelegate.Set(bp.onClickAcceptEscapePvP, onClickAcceptEscapePvP);
+		EventDelegate.Set(bp.onClickPvpEscapeButton, onClickAcceptEscapePvP);
 	}
 
 	public void OnClickNextSearchButton()
@@ -573,7 +573,7 @@ public class BATTLE_WORK : SingletonMonoBehaviour<BATTLE_WORK>
 	public void OnValueChangeSelectedUnitIndex()
 	{
 		// Indices outside 0-5 leave scaleUpDegree unchanged.
-		switch (bp.selectedUnitIndex)
+		switch (bp.BattleStartSlotIndex)
 		{
 			case 0:
 				bp.scaleUpDegree = 0.05f;

@@ -2,7 +2,6 @@ using LitJson;
 
 using UnityEngine;
 
-using SmartLocalization;
 
 using System;
 using System.Collections;

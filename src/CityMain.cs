@@ -2614,7 +2614,7 @@ public class CityMain : MonoBehaviour
         {
             if (mStayProc != null)
             {
-                mStayProc.TutorialProcess = value;
+                mStayProc.TutorialStep = value;
             }
         }
     }
@@ -3436,7 +3436,7 @@ public class CityMain : MonoBehaviour
 
             // 兵士合成確認画面のOKボタン
             case TownTutorial.TARGET_LIST.COMBLINE_CONFIRM_OK_BUTTON:
-                return mTownGui.mainContentController.getContents<GUI_TownB_ConfirmTroopsCombine>().mConfirmOkBtn.gameObject;
+                return mTownGui.mainContentController.getContents<GUI_TownB_ConfirmTroopsCombine>().kReinforcement.gameObject;
 
             // 工房のレベルアップ状況確認を開く
             case TownTutorial.TARGET_LIST.PLANT_LEVEL_UP_MENU:
@@ -3508,7 +3508,7 @@ public class CityMain : MonoBehaviour
 
             // 施設系の状態表示ダイアログの閉じるボタン
             case TownTutorial.TARGET_LIST.FACTORY_SUB_MENU_CLOSE_BUTTON:
-                return mCasted_TownGui.homeSubMenu.closeButton.gameObject;
+                return mCasted_TownGui.homeSubMenu.qzi.gameObject;
 
             // 武器合成を開く
             case TownTutorial.TARGET_LIST.WEAPON_COMBLINE_MENU:
@@ -3524,7 +3524,7 @@ public class CityMain : MonoBehaviour
 
             // レシピ確認ダイアログの「製造」ボタン
             case TownTutorial.TARGET_LIST.PRODUCT_WEAPON_PRODUCTION_BUTTON:
-                return mTownGui.mainContentController.getContents<GUI_TownB_ProductWeapon>().mProductBtn.gameObject;
+                return mTownGui.mainContentController.getContents<GUI_TownB_ProductWeapon>().button_produce.gameObject;
 
             //チュートリアル時カプセル背景
             case TownTutorial.TARGET_LIST.ANIMAITON_BACKGROUND:
@@ -3536,7 +3536,7 @@ public class CityMain : MonoBehaviour
 
             // 装備中武器部分
             case TownTutorial.TARGET_LIST.EQUIPMENT_WEAPON_PANEL:
-                return mTownGui.mainContentController.getContents<GUI_TownB_EquipmentWeapon>().mInformationPanel.gameObject;
+                return mTownGui.mainContentController.getContents<GUI_TownB_EquipmentWeapon>().EquipWeaponRoot.gameObject;
 
             // 武器一覧部分
             case TownTutorial.TARGET_LIST.WEAPON_LIST_TOP:
@@ -3544,7 +3544,7 @@ public class CityMain : MonoBehaviour
 
             // 武器の装備決定ダイアログの「装備」ボタン
             case TownTutorial.TARGET_LIST.EQUIPMENT_WEAPON_EQUIPMENT_BUTTON:
-                return mTownGui.mainContentController.getContents<GUI_TownB_EquipmentWeapon>().mEquipmentBtn.gameObject;
+                return mTownGui.mainContentController.getContents<GUI_TownB_EquipmentWeapon>().EquipWeaponButton.gameObject;
 
             // 対戦画面を開く
             case TownTutorial.TARGET_LIST.VERSUS_MENU:

@@ -97,9 +97,9 @@ public class Forbidden : MonoBehaviour {
                 obj.transform.Rotate(new Vector3(0f, myTransform.rotation.eulerAngles.y, 0f));
                 battle.DestroyEffectObject(obj, 3f);
 
-                if (battle.SBA != null)
+                if (battle.tutorial != null)
                 {
-                    battle.SBA.StartCheck_ChangeForbiddenPosition();
+                    battle.tutorial.StartCheck_ChangeForbiddenPosition();
                 }
 
                 // effectInterval is reset to 0 whenever positions are queued, so the sound plays
@@ -228,7 +228,7 @@ public class Forbidden : MonoBehaviour {
                     //防衛戦
                     rampartList = battle.GetUnitList((mb) =>
                     {
-                        return mb.IsAliveEnemy() 
+                        return mb.IsAliveEnemy(0) 
                             && (mb.IsSoldier()
                                 || (isCheckObstacle && mb.IsObstacle())
                                 || (isCheckWall && mb.IsWall())
@@ -243,7 +243,7 @@ public class Forbidden : MonoBehaviour {
                 // 通常戦闘
                 rampartList = battle.GetUnitList((character) =>
                 {
-                    return character.IsAliveEnemy() 
+                    return character.IsAliveEnemy(0) 
                         && (character.IsSoldier()
                             || (isCheckObstacle && character.IsObstacle())
                             || (isCheckWall && character.IsWall())
@@ -288,12 +288,12 @@ public class Forbidden : MonoBehaviour {
                     {
                         float radius = 0f;        //配置スポットの幅
                         SwipeSpawnPoint.SpawnParameter checkSpawnData = spawnList[0].SpawnParameters[0];
-                        if ((checkSpawnData.UnitType == SwipeSpawnPoint.SPAWN_UNIT_TYPE.NORMAL) ||
+                        if ((checkSpawnData.UnitType == SwipeSpawnPoint.SPAWN_UNIT_TYPE.SOLDIER) ||
                             (checkSpawnData.UnitType == SwipeSpawnPoint.SPAWN_UNIT_TYPE.MIDDLE_BOSS))
                         {
                             bool isMiddleBoss = (checkSpawnData.UnitType == SwipeSpawnPoint.SPAWN_UNIT_TYPE.MIDDLE_BOSS);
-                            GameData.GeneralParameter param = battle.UnitParameters.GetGeneralParameter(checkSpawnData.ParameterNo);
-                            GameData.SoldierParameter mstParameterS = battle.UnitParameters.GetSoldierParameter(param.UnitType, 1, isMiddleBoss, param.ModelType, param.SoldierParamSubIndex);
+                            GameData.GeneralParameter param = battle.GameDataTable.GetGeneralParameter(checkSpawnData.ParameterNo);
+                            GameData.SoldierParameter mstParameterS = battle.GameDataTable.GetSoldierParameter(param.UnitType, 1, isMiddleBoss, param.ModelType, param.SoldierParamSubIndex);
                             radius = mstParameterS.UnitRadius; //兵士の幅ぐらい
                         }
 
@@ -385,7 +385,7 @@ public class Forbidden : MonoBehaviour {
                 // so repeated calls add no more effects.
                 if (this.gameObject.collider.enabled)
                 {
-                    SwipeCharBase boss = battle.GetBoss();
+                    SwipeCharBase boss = battle.GetBoss(1);
                     if (boss)
                     {
                         myTransform.position = boss.myTransform.position;

@@ -16,7 +16,7 @@ public class GUI_BattleB_AlertWindow : GUI_BattleB_BaseWindow {
 	public void Show( string title, string information, Action onComplete ) {
 
 		this.gameObject.SetActive( true );
-		onBack = this.OnBack;
+		backAction = this.OnBack;
 
 		TitleLabel.text = title;
 		InformationLabel.text = information;

@@ -99,7 +99,7 @@ public class GUI_BattleB_BossLifeBar : MonoBehaviour
 		set
 		{
 			m_elementType = value;
-			m_typeIcon.spriteName = GUI_SpriteName.m_elementTypeIcon.GetElementType(value);
+			m_typeIcon.spriteName = GUI_SpriteName.Instance.GetElementType(value);
 		}
 	}
 

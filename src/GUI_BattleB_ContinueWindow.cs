@@ -26,7 +26,7 @@ public class GUI_BattleB_ContinueWindow : GUI_BattleB_BaseWindow
 	{
 		// The flag is cleared before the callback runs so the callback sees the window as closed.
 		battleProperties.continueWindowOpen = false;
-		EventDelegate.Execute(battleProperties.continueCallBack);
+		EventDelegate.Execute(battleProperties.onClickContinueButton);
 	}
 
 	public void OnClickNoButton()

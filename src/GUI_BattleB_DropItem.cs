@@ -52,11 +52,11 @@ public class GUI_BattleB_DropItem : MonoBehaviour
 		spriteTr.localPosition = Vector3.zero;
 		if (drop_item == Share.DROP_ITEM.TICKET)
 		{
-			spr.spriteName = GUI_SpriteName.ITEM.GetTicketIcon(ticketID);
+			spr.spriteName = GUI_SpriteName.Instance.GetTicketIcon(ticketID);
 		}
 		else
 		{
-			spr.spriteName = GUI_SpriteName.ITEM.GetDropItemIcon(drop_item);
+			spr.spriteName = GUI_SpriteName.Instance.GetDropItemIcon(drop_item);
 		}
 		Vector2 vector;
 		if (drop_item == Share.DROP_ITEM.GOLD)

@@ -9,7 +9,7 @@ public class GUI_BattleB_EscapePvPWindow : GUI_BattleB_BaseWindow
 	{
 		base.Awake();
 		// Back is routed through the cancel button's click, so it behaves like pressing Cancel.
-		OnBack = delegate
+		backAction = delegate
 		{
 			transform.FindChild("CancelButton").SendMessage("OnClick");
 		};

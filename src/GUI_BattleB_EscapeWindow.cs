@@ -9,7 +9,7 @@ public class GUI_BattleB_EscapeWindow : GUI_BattleB_BaseWindow
 	{
 		base.Awake();
 		// The back key clicks NoButton, so it behaves exactly like tapping No.
-		OnBackKeyAction = delegate
+		backAction = delegate
 		{
 			base.transform.FindChild("NoButton").SendMessage("OnClick");
 		};
@@ -20,11 +20,11 @@ public class GUI_BattleB_EscapeWindow : GUI_BattleB_BaseWindow
 		base.OnEnable();
 		// The message is chosen on every enable. PvP modes are checked first, then raid B modes or
 		// the tutorial, and all other stages get the third text.
-		if (battleProperties.CurrentMode == GUI_BattleB_Properties.LAYOUT_MODE.PvP_READY || battleProperties.CurrentMode == GUI_BattleB_Properties.LAYOUT_MODE.PvP_BATTLE || battleProperties.CurrentMode == GUI_BattleB_Properties.LAYOUT_MODE.PvP_SCOUT)
+		if (battleProperties.layoutMode == GUI_BattleB_Properties.LAYOUT_MODE.PvP_READY || battleProperties.layoutMode == GUI_BattleB_Properties.LAYOUT_MODE.PvP_BATTLE || battleProperties.layoutMode == GUI_BattleB_Properties.LAYOUT_MODE.PvP_SCOUT)
 		{
 			label.text = "[504020]あきらめて退却すると\n[FF0000]敗北してしまいます。[-]\n本当によろしいですか？[-]";
 		}
-		else if (battleProperties.CurrentMode == GUI_BattleB_Properties.LAYOUT_MODE.RAID_B_READY || battleProperties.CurrentMode == GUI_BattleB_Properties.LAYOUT_MODE.RAID_B_BATTLE || battleProperties.isTutorial)
+		else if (battleProperties.layoutMode == GUI_BattleB_Properties.LAYOUT_MODE.RAID_B_READY || battleProperties.layoutMode == GUI_BattleB_Properties.LAYOUT_MODE.RAID_B_BATTLE || battleProperties.isTutorial)
 		{
 			label.text = "[504020]あきらめて退却すると\n[FF0000]バトル結果は記録されません。[-]\n本当によろしいですか？[-]";
 		}
@@ -38,7 +38,7 @@ public class GUI_BattleB_EscapeWindow : GUI_BattleB_BaseWindow
 	{
 		ShareAction.Instance.GameAction(Share.ACTION.TAP);
 		battleProperties.isBackKeyActive = false;
-		EventDelegate.Execute(battleProperties.onClickEscapeYesEvent);
+		EventDelegate.Execute(battleProperties.onClickEscapeButton);
 	}
 
 	public void OnClickNoButton()

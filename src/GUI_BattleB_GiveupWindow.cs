@@ -7,7 +7,7 @@ public class GUI_BattleB_GiveupWindow : GUI_BattleB_BaseWindow
 		base.Awake();
 		// The back key acts as tapping No. Unlike the escape window, neither handler sends a TAP
 		// action.
-		OnBackKeyAction = delegate
+		backAction = delegate
 		{
 			base.transform.FindChild("NoButton").SendMessage("OnClick");
 		};
@@ -16,7 +16,7 @@ public class GUI_BattleB_GiveupWindow : GUI_BattleB_BaseWindow
 	public void OnClickYesButton()
 	{
 		battleProperties.isBackKeyActive = false;
-		EventDelegate.Execute(battleProperties.onClickGiveupYesEvent);
+		EventDelegate.Execute(battleProperties.onClickGiveupButton);
 	}
 
 	public void OnClickNoButton()

@@ -31,7 +31,7 @@ public class GUI_BattleB_HPGauge : GUI_WorldToScreenPointObject
 			}
 			else
 			{
-				elementTypeSprite.spriteName = GUI_SpriteName.ELEMENT.GetElementType(Share.ELEMENT_TYPE.NONE);
+				elementTypeSprite.spriteName = GUI_SpriteName.Instance.GetElementType(Share.ELEMENT_TYPE.NONE);
 			}
 		}
 	}
@@ -40,7 +40,7 @@ public class GUI_BattleB_HPGauge : GUI_WorldToScreenPointObject
 	{
 		set
 		{
-			trans.localScale = Vector3.one * value;
+			myTransform.localScale = Vector3.one * value;
 		}
 	}
 

@@ -147,13 +147,13 @@ public class GUI_BattleB_LineInfoItem : MonoBehaviour {
     public void SetTroopsData(Share.TroopsData _troopsData)
     {
         troopsData = _troopsData;
-        sprAtkType.spriteName = GUI_SpriteName.SwitchExtentions.GetAttackType(troopsData.cardParameter.atkType);
+        sprAtkType.spriteName = GUI_SpriteName.Instance.GetAttackType(troopsData.cardParameter.atkType);
         
         // Elements
-        sprElement.spriteName = GUI_SpriteName.SwitchExtentions.GetElementType(troopsData.cardParameter.elements);
+        sprElement.spriteName = GUI_SpriteName.Instance.GetElementType(troopsData.cardParameter.elements);
 
         // Rares
-        sprRarity.spriteName = GUI_SpriteName.SwitchExtentions.GetUnitRarityNumber(troopsData.cardParameter.rarity);
+        sprRarity.spriteName = GUI_SpriteName.Instance.GetUnitRarityNumber(troopsData.cardParameter.rarity);
     }
 
     /// <summary>

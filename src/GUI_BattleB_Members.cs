@@ -54,6 +54,16 @@ public partial class GUI_BattleB_Properties
 	public int enemyRanking;
 	public bool bLastPopulation;
 	public float _wallProtection;
+	/// <summary>助っ人(フレンド)の部隊で戦っているか / 戦術が使えない戦闘か / 偵察戦術が残っていないか / 強化戦術が発動中か.</summary>
+	public bool m_isFriend;
+	public bool m_isTacticsDisable;
+	public bool m_isTacticsScoutNone;
+	public bool m_isPowerUpTacticsActive;
+	/// <summary>バックキーが効くか、ウィンドウを閉じた後でバックキーを戻す予約があるか.</summary>
+	public bool isBackKeyActive;
+	public bool isActivateBackKeyActionReserved;
+	/// <summary>チュートリアル中の戦闘か.</summary>
+	public bool isTutorial { get { TelretiaStayProc stayProc = SingletonMonoBehaviour<TelretiaStayProc>.Instance; return stayProc != null && stayProc.isTutorial; } }
 	public bool _isTacticsAllSample;
 	public bool _isTacticsScoutSample;
 	public bool _isTacticsPowerUpSample;

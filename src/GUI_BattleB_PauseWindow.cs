@@ -15,7 +15,7 @@ public class GUI_BattleB_PauseWindow : GUI_BattleB_BaseWindow
 	protected override void Awake()
 	{
 		base.Awake();
-		OnBackKeyAction = delegate
+		backAction = delegate
 		{
 			base.transform.FindChild("ResumeButton").SendMessage("OnClick");
 		};
@@ -33,7 +33,7 @@ public class GUI_BattleB_PauseWindow : GUI_BattleB_BaseWindow
 		// or tutorial modes, or when a limit is zero or less.
 		string text = "－－秒";
 		string text2 = "－－人";
-		GUI_BattleB_Properties.LAYOUT_MODE currentMode = SingletonMonoBehaviour<GUI_BattleB_Properties>.Instance.CurrentMode;
+		GUI_BattleB_Properties.LAYOUT_MODE currentMode = SingletonMonoBehaviour<GUI_BattleB_Properties>.Instance.layoutMode;
 		if (ShareQuestDB.stageDB != null && GameDataHolder.Instance != null && currentMode != GUI_BattleB_Properties.LAYOUT_MODE.PvP_READY && currentMode != GUI_BattleB_Properties.LAYOUT_MODE.PvP_SCOUT && currentMode != GUI_BattleB_Properties.LAYOUT_MODE.PvP_BATTLE && currentMode != GUI_BattleB_Properties.LAYOUT_MODE.RAID_B_READY && currentMode != GUI_BattleB_Properties.LAYOUT_MODE.RAID_B_BATTLE && !SingletonMonoBehaviour<GUI_BattleB_Properties>.Instance.isTutorial)
 		{
 			Share.StageInformation stageInfoByNo = ShareQuestDB.stageDB.GetStageInfoByNo(GameDataHolder.Instance.currentStageNo);
@@ -65,7 +65,7 @@ public class GUI_BattleB_PauseWindow : GUI_BattleB_BaseWindow
 	public void OnClickResumeButton()
 	{
 		ShareAction.Instance.GameAction(Share.ACTION.TAP);
-		EventDelegate.Execute(battleProperties.onClickResumeEvent);
+		EventDelegate.Execute(battleProperties.onClickResumeButton);
 	}
 
 	public void OnClickSkillCheckButton()

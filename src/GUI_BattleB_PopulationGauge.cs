@@ -129,7 +129,7 @@ public class GUI_BattleB_PopulationGauge : MonoBehaviour
 				break;
 			}
 			CheckSortiePossible();
-			GUI_BattleB_UnitSlot[] slots = SingletonMonoBehaviour<GUI_BattleB_Properties>.Instance.slots;
+			GUI_BattleB_UnitSlot[] slots = SingletonMonoBehaviour<GUI_BattleB_Properties>.Instance.troopsSlots;
 			foreach (GUI_BattleB_UnitSlot gUI_BattleB_UnitSlot in slots)
 			{
 				gUI_BattleB_UnitSlot.activeEffect.color = @white;

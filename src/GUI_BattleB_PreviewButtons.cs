@@ -24,7 +24,7 @@ public class GUI_BattleB_PreviewButtons : MonoBehaviour
 
 	public void OnClickPowerUpButton()
 	{
-		EventDelegate.Execute(SingletonMonoBehaviour<GUI_BattleB_Properties>.Instance.powerUpButtonEvent);
+		EventDelegate.Execute(SingletonMonoBehaviour<GUI_BattleB_Properties>.Instance.onClickSearchPowerUpButton);
 		// UIButton.current is the button whose click is being handled. The event runs before that
 		// button is disabled.
 		DisableButton(UIButton.current, powerUpButtonLabel);
@@ -32,7 +32,7 @@ public class GUI_BattleB_PreviewButtons : MonoBehaviour
 
 	public void OnClickSPChargeButton()
 	{
-		EventDelegate.Execute(SingletonMonoBehaviour<GUI_BattleB_Properties>.Instance.SPChargeButtonEvent);
+		EventDelegate.Execute(SingletonMonoBehaviour<GUI_BattleB_Properties>.Instance.onClickSearchSpChargeButton);
 		DisableButton(UIButton.current, SPChargeButtonLabel);
 	}
 
@@ -41,7 +41,7 @@ public class GUI_BattleB_PreviewButtons : MonoBehaviour
 	/// </summary>
 	public void OnClickEndButton()
 	{
-		EventDelegate.Execute(SingletonMonoBehaviour<GUI_BattleB_Properties>.Instance.startSimulateButtonEvent);
+		EventDelegate.Execute(SingletonMonoBehaviour<GUI_BattleB_Properties>.Instance.onClickPreviewBattleStartButton);
 	}
 
 	private void DisableButton(UIButton button, UILabel label = null)

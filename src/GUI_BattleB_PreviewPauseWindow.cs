@@ -21,7 +21,7 @@ public class GUI_BattleB_PreviewPauseWindow : GUI_BattleB_BaseWindow
 	{
 		base.Awake();
 		// The back key clicks CancelButton, so it behaves the same as tapping Cancel.
-		OnBackKeyAction = delegate
+		backAction = delegate
 		{
 			base.transform.FindChild("CancelButton").SendMessage("OnClick");
 		};
@@ -45,11 +45,11 @@ public class GUI_BattleB_PreviewPauseWindow : GUI_BattleB_BaseWindow
 
 	public void OnClickCancelButton()
 	{
-		EventDelegate.Execute(SingletonMonoBehaviour<GUI_BattleB_Properties>.Instance.cancelButtonEvent);
+		EventDelegate.Execute(SingletonMonoBehaviour<GUI_BattleB_Properties>.Instance.onClickPreviewResumeButton);
 	}
 
 	public void OnClickAcceptButton()
 	{
-		EventDelegate.Execute(SingletonMonoBehaviour<GUI_BattleB_Properties>.Instance.acceptButtonEvent);
+		EventDelegate.Execute(SingletonMonoBehaviour<GUI_BattleB_Properties>.Instance.onClickPreviewRetireButton);
 	}
 }

@@ -34,9 +34,9 @@ public class GUI_BattleB_PreviewProtectionInfo : GUI_WorldToScreenPointObject
 		set
 		{
 			SpriteIcon.setTroopsIcon(value.Icon);
-			SpriteRarity.spriteName = GUI_SpriteName.inst.GetUnitRarityNumber(value.Unit.Rarity);
-			SpriteAttack.spriteName = GUI_SpriteName.inst.GetAttackType(value.Unit.AttackType);
-			SpriteAttribute.spriteName = GUI_SpriteName.inst.GetElementType(value.Unit.Element);
+			SpriteRarity.spriteName = GUI_SpriteName.Instance.GetUnitRarityNumber(value.Unit.Rarity);
+			SpriteAttack.spriteName = GUI_SpriteName.Instance.GetAttackType(value.Unit.AttackType);
+			SpriteAttribute.spriteName = GUI_SpriteName.Instance.GetElementType(value.Unit.Element);
 			// For example, level 5 shows as "Lv.5".
 			TextLevel.text = "Lv." + value.Level;
 		}

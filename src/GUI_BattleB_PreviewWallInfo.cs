@@ -44,7 +44,7 @@ public class GUI_BattleB_PreviewWallInfo : GUI_WorldToScreenPointObject
 			if (i < aList.Length)
 			{
 				wallUnitSlot.unitImage.setTroopsIcon(aList[i].Icon);
-				wallUnitSlot.elementType.spriteName = GUI_SpriteName.inst.GetElementType(aList[i].Unit.Element);
+				wallUnitSlot.elementType.spriteName = GUI_SpriteName.Instance.GetElementType(aList[i].Unit.Element);
 			}
 			// Only the unit image's object is toggled here. A hidden slot keeps its previous
 			// sprites.

@@ -61,7 +61,7 @@ public class GUI_BattleB_RegisterFriendWindow : GUI_BattleB_BaseWindow
 	public void Show(Share.HelperTroopsData helperData, int playerFriendPoint)
 	{
 		// Reassigned on every Show so the back action always routes to this window.
-		onBack = OnBack;
+		backAction = OnBack;
 		m_registerFriendPanel.gameObject.SetActive(true);
 		base.gameObject.SetActive(true);
 		m_helperFriendInfoSimple.SetHelperData(helperData);
@@ -86,12 +86,12 @@ public class GUI_BattleB_RegisterFriendWindow : GUI_BattleB_BaseWindow
 
 	public void OnClickRegisterAcceptButton()
 	{
-		EventDelegate.Execute(SingletonMonoBehaviour<GUI_BattleB_Properties>.Instance.m_onClickFriendRegisterButton);
+		EventDelegate.Execute(SingletonMonoBehaviour<GUI_BattleB_Properties>.Instance.onClickRegisterFriend);
 	}
 
 	public void OnClickRegisterCancelButton()
 	{
-		EventDelegate.Execute(SingletonMonoBehaviour<GUI_BattleB_Properties>.Instance.m_onClickFriendRegisterCanselButton);
+		EventDelegate.Execute(SingletonMonoBehaviour<GUI_BattleB_Properties>.Instance.onClickCancelRegisterFriend);
 	}
 
 	/// <summary>

@@ -229,7 +229,7 @@ public class GUI_BattleB_Result : MonoBehaviour
 	{
 		EventDelegate.Set(tapToNextTrigger.onClick, OnClickTapToNext);
 
-		resultMessage.messages = messages;
+		resultMessage.stringArray = messages;
 
 		foreach (TweenPosition component in tweenPositions) component.enabled = true;
 		foreach (TweenScale component in tweenScales) component.enabled = true;
@@ -422,7 +422,7 @@ public class GUI_BattleB_Result : MonoBehaviour
 
 		yield return new WaitForSeconds(1f);
 
-		EventDelegate.Execute(SingletonMonoBehaviour<GUI_BattleB_Properties>.Instance.onCloseResult);
+		EventDelegate.Execute(SingletonMonoBehaviour<GUI_BattleB_Properties>.Instance.resultEndCallback);
 	}
 
 	private void OnCompleteTweenToTapToNext()

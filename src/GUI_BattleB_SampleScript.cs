@@ -59,31 +59,31 @@ public class GUI_BattleB_SampleScript : MonoBehaviour
         Application.targetFrameRate = 30;
         dropItemList = new List<GUI_BattleB_DropItem>();
 
-        EventDelegate.Set(_battleProperties.btnNextSearch, OnClickAcceptNextSearch);
+        EventDelegate.Set(_battleProperties.onClickNextSearchButton, OnClickAcceptNextSearch);
         EventDelegate.Set(_battleProperties.btnScout, OnClickScoutButton);
         EventDelegate.Set(_battleProperties.btnBattleCancel, OnClickBattleCancelButton);
-        EventDelegate.Set(_battleProperties.btnPause, OnClickPauseButton);
-        EventDelegate.Set(_battleProperties.btnResume, OnClickResumeButton);
-        EventDelegate.Set(_battleProperties.btnEscape, OnClickEscapeButton);
-        EventDelegate.Set(_battleProperties.btnContinue, OnClickContinueButton);
-        EventDelegate.Set(_battleProperties.btnGiveup, OnClickGiveupButton);
-        EventDelegate.Set(_battleProperties.onValueChangeSelectedUnitIndex, OnValueChangeSelectedUnitIndex);
+        EventDelegate.Set(_battleProperties.onClickPause, OnClickPauseButton);
+        EventDelegate.Set(_battleProperties.onClickResumeButton, OnClickResumeButton);
+        EventDelegate.Set(_battleProperties.onClickEscapeButton, OnClickEscapeButton);
+        EventDelegate.Set(_battleProperties.onClickContinueButton, OnClickContinueButton);
+        EventDelegate.Set(_battleProperties.onClickGiveupButton, OnClickGiveupButton);
+        EventDelegate.Set(_battleProperties.onSelectUnitSlot, OnValueChangeSelectedUnitIndex);
         EventDelegate.Set(_battleProperties.btnSkill, OnClickSkillButton);
-        EventDelegate.Set(_battleProperties.onBattleStartAnimationComplete, OnCompleteBattleStart);
-        EventDelegate.Set(_battleProperties.onNextBattleAnimationComplete, OnCompleteNextBattle);
-        EventDelegate.Set(_battleProperties.onBossBattleAnimationComplete, OnCompleteBossBattle);
-        EventDelegate.Set(_battleProperties.onFinalBattleAnimationComplete, OnCompleteFinalBattle);
-        EventDelegate.Set(_battleProperties.onSkillCutInAnimationComplete, OnCompleteSkillCutIn);
-        EventDelegate.Set(_battleProperties.onWinLoseAnimationComplete, OnCompleteWinLoseAnimation);
+        EventDelegate.Set(_battleProperties.onCompleteAnimBattleStart, OnCompleteBattleStart);
+        EventDelegate.Set(_battleProperties.onCompleteAnimNextBattle, OnCompleteNextBattle);
+        EventDelegate.Set(_battleProperties.onCompleteAnimBossBattle, OnCompleteBossBattle);
+        EventDelegate.Set(_battleProperties.onCompleteAnimFinalBattle, OnCompleteFinalBattle);
+        EventDelegate.Set(_battleProperties.onCompleteAnimSkillCutIn, OnCompleteSkillCutIn);
+        EventDelegate.Set(_battleProperties.onCompleteAnimWinLose, OnCompleteWinLoseAnimation);
         EventDelegate.Set(_battleProperties.btnRegisteredFriendOK, OnClickRegisteredFriendOKButton);
-        EventDelegate.Set(_battleProperties.btnRegisterFriendAccept, OnClickRegisterFriendAcceptButton);
-        EventDelegate.Set(_battleProperties.btnRegisterFriendCancel, OnClickRegisterFriendCancelButton);
-        EventDelegate.Set(_battleProperties.onClickAcceptCompleteResult, OnCompleteResult);
-        EventDelegate.Set(_battleProperties.btnPartyChange, OnClickPartyChangeButton);
-        EventDelegate.Set(_battleProperties.btnTacticsAll, OnClickTacticsAllButton);
-        EventDelegate.Set(_battleProperties.btnTacticsScout, OnClickTacticsScoutButton);
-        EventDelegate.Set(_battleProperties.btnTacticsPowerUp, OnClickTacticsPowerUpButton);
-        EventDelegate.Set(_battleProperties.btnTacticsSPCharge, OnClickTacticsSPChargeButton);
+        EventDelegate.Set(_battleProperties.onClickRegisterFriend, OnClickRegisterFriendAcceptButton);
+        EventDelegate.Set(_battleProperties.onClickCancelRegisterFriend, OnClickRegisterFriendCancelButton);
+        EventDelegate.Set(_battleProperties.resultEndCallback, OnCompleteResult);
+        EventDelegate.Set(_battleProperties.onClickPartyChange, OnClickPartyChangeButton);
+        EventDelegate.Set(_battleProperties.onClickAllTacticsButton, OnClickTacticsAllButton);
+        EventDelegate.Set(_battleProperties.onClickSearchScoutButton, OnClickTacticsScoutButton);
+        EventDelegate.Set(_battleProperties.onClickSearchPowerUpButton, OnClickTacticsPowerUpButton);
+        EventDelegate.Set(_battleProperties.onClickSearchSpChargeButton, OnClickTacticsSPChargeButton);
         EventDelegate.Set(_battleProperties.btnScoutFirstLine, OnClickScoutFirstLine);
         EventDelegate.Set(_battleProperties.btnScoutSecondLine, OnClickScoutSecondLine);
         EventDelegate.Set(_battleProperties.btnScoutLastLine, OnClickScoutLastLine);
@@ -92,13 +92,13 @@ public class GUI_BattleB_SampleScript : MonoBehaviour
         EventDelegate.Set(_battleProperties.btnPreviewWall, OnClickPreviewWallButton);
         EventDelegate.Set(_battleProperties.btnPreviewPowerUp, OnClickPreviewPowerUpButton);
         EventDelegate.Set(_battleProperties.btnPreviewSPCharge, OnClickPreviewSPChargeButton);
-        EventDelegate.Set(_battleProperties.btnPreviewEnd, OnClickPreviewEndButton);
+        EventDelegate.Set(_battleProperties.onClickPreviewEndButton, OnClickPreviewEndButton);
         EventDelegate.Set(_battleProperties.btnPreviewScoutComplete, OnClickPreviewScoutCompleteButton);
-        EventDelegate.Set(_battleProperties.btnPreviewEndCancel, OnClickPreviewEndCancelButton);
+        EventDelegate.Set(_battleProperties.onClickPreviewResumeButton, OnClickPreviewEndCancelButton);
         // The accept button is bound to the cancel handler, so accepting currently just unpauses.
-        EventDelegate.Set(_battleProperties.btnPreviewEndAccept, OnClickPreviewEndCancelButton);
+        EventDelegate.Set(_battleProperties.onClickPreviewRetireButton, OnClickPreviewEndCancelButton);
         EventDelegate.Set(_battleProperties.btnNextSearchWarningAccept, OnClickAcceptNextSearch);
-        EventDelegate.Set(_battleProperties.btnEscapePvPAccept, onClickAcceptEscapePvP);
+        EventDelegate.Set(_battleProperties.onClickPvpEscapeButton, onClickAcceptEscapePvP);
     }
 
     /// <summary>
@@ -107,7 +107,7 @@ public class GUI_BattleB_SampleScript : MonoBehaviour
     /// </summary>
     IEnumerator Start()
     {
-        while (!Gui.SingletonBase<GUI_TroopsIconAtlasMgr>.instance.isPrepared)
+        while (!Gui.SingletonBase<GUI_TroopsIconAtlasMgr>.instance.isTextureReady)
         {
             yield return 0;
         }
@@ -171,7 +171,7 @@ public class GUI_BattleB_SampleScript : MonoBehaviour
     void Update()
     {
         // アトラスが出来てからの起動チェックを行うから
-        if (!Gui.SingletonBase<GUI_TroopsIconAtlasMgr>.instance.isPrepared)
+        if (!Gui.SingletonBase<GUI_TroopsIconAtlasMgr>.instance.isTextureReady)
         {
             return;
         }
@@ -331,7 +331,7 @@ public class GUI_BattleB_SampleScript : MonoBehaviour
     /// </summary>
     public void OnValueChangeSelectedUnitIndex()
     {
-        switch (_battleProperties.selectedArrayIndex)
+        switch (_battleProperties.BattleStartSlotIndex)
         {
                 case 0:
                     _battleProperties._selectedUnitProtection = 0.05f;
@@ -391,14 +391,14 @@ public class GUI_BattleB_SampleScript : MonoBehaviour
         Debug.Log("まとめて発動-確認押下");
         _battleProperties._isTacticsAllSample = true;
         _battleProperties.StartTacticsAnimation("自軍強化＋SPチャージ");
-        _battleProperties._layoutMode = GUI_BattleB_Properties.LAYOUT_MODE.PvP_SCOUT;
+        _battleProperties.layoutMode = GUI_BattleB_Properties.LAYOUT_MODE.PvP_SCOUT;
     }
 
     public void OnClickTacticsScoutButton()
     {
         Debug.Log("偵察-確認押下");
         _battleProperties._isTacticsScoutSample = true;
-        _battleProperties._layoutMode = GUI_BattleB_Properties.LAYOUT_MODE.PvP_SCOUT;
+        _battleProperties.layoutMode = GUI_BattleB_Properties.LAYOUT_MODE.PvP_SCOUT;
     }
 
     public void OnClickTacticsPowerUpButton()
@@ -433,13 +433,13 @@ public class GUI_BattleB_SampleScript : MonoBehaviour
     public void OnClickScoutCompleteButton()
     {
         Debug.Log("偵察、確認完了ボタン押下");
-        _battleProperties._layoutMode = GUI_BattleB_Properties.LAYOUT_MODE.PvP_READY;
+        _battleProperties.layoutMode = GUI_BattleB_Properties.LAYOUT_MODE.PvP_READY;
     }
 
     public void OnClickPreviewWallButton()
     {
         Debug.Log("城壁確認押下");
-        _battleProperties._layoutMode = GUI_BattleB_Properties.LAYOUT_MODE.PREVIEW_SCOUT;
+        _battleProperties.layoutMode = GUI_BattleB_Properties.LAYOUT_MODE.PREVIEW_SCOUT;
     }
 
     public void OnClickPreviewPowerUpButton()
@@ -462,7 +462,7 @@ public class GUI_BattleB_SampleScript : MonoBehaviour
     public void OnClickPreviewScoutCompleteButton()
     {
         Debug.Log("プレビュー城壁確認完了押下");
-        _battleProperties._layoutMode = GUI_BattleB_Properties.LAYOUT_MODE.PREVIEW_READY;
+        _battleProperties.layoutMode = GUI_BattleB_Properties.LAYOUT_MODE.PREVIEW_READY;
     }
 
     public void OnClickPreviewEndCancelButton()

@@ -89,7 +89,7 @@ public class GUI_BattleB_SearchButtons : MonoBehaviour
 	public void OnClickNextSearchButton()
 	{
 		// UI操作ロック
-		EventDelegate.Execute( SingletonMonoBehaviour<GUI_BattleB_Properties>.Instance.m_goNextSearchButton );
+		EventDelegate.Execute( SingletonMonoBehaviour<GUI_BattleB_Properties>.Instance.onClickNextSearchButton );
 	}
 	// ◇戦術ボタン
 	public void OnClickTacticsButton()

@@ -25,6 +25,6 @@ public class GUI_BattleB_SkillCutIn : MonoBehaviour
 	{
 		// Forwards the finish to the shared callbacks so the battle flow continues after the
 		// cut-in.
-		EventDelegate.Execute( m_gui_BattleB_Properties.m_OnCompleteSkillCutIn );
+		EventDelegate.Execute( m_gui_BattleB_Properties.onCompleteAnimSkillCutIn );
 	}
 }

@@ -61,7 +61,7 @@ public class GUI_BattleB_TacticsConfirmWindow : GUI_BattleB_BaseWindow
         base.Awake();
         // Cancel requests go through the "CancelButton" child's OnClick, so they take the same
         // path as tapping that button. A child with exactly that name must exist.
-        base.cancelAction = () =>
+        base.backAction = () =>
         {
             this.transform.FindChild("CancelButton").SendMessage("OnClick");
         };

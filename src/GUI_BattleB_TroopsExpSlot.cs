@@ -50,7 +50,7 @@ public class GUI_BattleB_TroopsExpSlot : MonoBehaviour {
 			if( troops == null )
 			{
 				GUI_BattleB_Properties properties = SingletonMonoBehaviour<GUI_BattleB_Properties>.Instance;
-				troops = ( properties == null ) ? null : properties.unitSlots[ slotIndex ].troopData;
+				troops = ( properties == null ) ? null : properties.troopsSlots[ slotIndex ].troopData;
 			}
 			bool isRefresh = (troops == null);
 

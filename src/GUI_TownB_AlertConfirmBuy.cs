@@ -98,7 +98,7 @@ public class GUI_TownB_AlertConfirmBuy : GUI_TownB_AlertContentBase
                 coll.size    = colSize;
 
                 var bba        =  sprite.GetComponent<GUI_BasicButtonAnimation>();
-                bba.buttonSize = colSize;
+                bba.originalSize = colSize;
             }
         }
     }

@@ -179,7 +179,7 @@ public class GUI_TownB_AlertGetItemListItem : MonoBehaviour {
         lbItemName.text = itemName;
         // "#,###0" groups thousands and always prints at least one digit. 0 gives "× 0" and 12345
         // gives "× 12,345".
-        lbNum.text = String.Format( "× {0:#,###0}", itemInfo.num );
+        lbNum.text = String.Format( "× {0:#,###0}", itemInfo.ItemCnt );
 
         // Resizes the icon to the native size of the sprite just chosen, since icons of different
         // types differ in size.

@@ -43,7 +43,7 @@ public class GUI_TownB_AlertLackJewel : GUI_TownB_AlertContentBase
 
     void Start()
     {
-        var as_ = Share.ShareAction.Instance;
+        var as_ = ShareAction.Instance;
         // Hides immediately, then runs evtOnCancelCallback if one was given.
         UIEventListener.Get(this.btnAccept.gameObject).onClick += delegate(GameObject go)
         {

@@ -158,37 +158,37 @@ public class GUI_TownB_AlertLoginBonus : GUI_TownB_AlertContentBase {
         switch( item.itemType ) {
             case RECEIVED_ITEM_TYPE.TROOPS:
                 var troopsInfo = ShareTroopsDB.Instance.GetTroopsInfoByNo( item.ItemNo );
-                return string.Format( "{0} {1:#,###0}体", troopsInfo.troopsParameter.troopsName, item.num );
+                return string.Format( "{0} {1:#,###0}体", troopsInfo.troopsParameter.troopsName, item.ItemCnt );
 
             case RECEIVED_ITEM_TYPE.TICKET:
                 var ticketInfo = ShareItemDB.Instance.GetTicketInfoByNo( item.ItemNo );
-                return string.Format( "{0} {1:#,###0}枚", ticketInfo.ticketName, item.num );
+                return string.Format( "{0} {1:#,###0}枚", ticketInfo.ticketName, item.ItemCnt );
 
             case RECEIVED_ITEM_TYPE.WEAPON:
                 var weaponParameterInfo = ShareItemDB.Instance.GetWeaponParamInfoByNo( item.ItemNo );
-                return string.Format( "{0} {1:#,###0}個", weaponParameterInfo.weaponName, item.num );
+                return string.Format( "{0} {1:#,###0}個", weaponParameterInfo.weaponName, item.ItemCnt );
 
             case RECEIVED_ITEM_TYPE.CRYSTAL:
                 var guardianInfo = ShareDefenseDB.Instance.GetGuardianInfoByNo( item.ItemNo );
                 // A level of 3 with 1 unit gives "name Lv.3 1体".
-                return string.Format( "{0} Lv.{1} {2:#,###0}体", guardianInfo.guardianName, item.guardianLevel, item.num );
+                return string.Format( "{0} Lv.{1} {2:#,###0}体", guardianInfo.guardianName, item.guardianLevel, item.ItemCnt );
 
             case RECEIVED_ITEM_TYPE.WEAPON_MATERIAL:
                 var weaponMatiInfo = ShareItemDB.Instance.GetWeaponMaterialInfoByNo( item.ItemNo );
-                return string.Format( "{0} {1:#,###0}個", weaponMatiInfo.itemName, item.num );
+                return string.Format( "{0} {1:#,###0}個", weaponMatiInfo.itemName, item.ItemCnt );
 
             case RECEIVED_ITEM_TYPE.EVOLUTION_MATERIAL:
                 var evoMatiInfo = ShareItemDB.Instance.GetEvolutionMaterialInfoByNo( item.ItemNo );
-                return string.Format( "{0} {1:#,###0}個", evoMatiInfo.itemName, item.num );
+                return string.Format( "{0} {1:#,###0}個", evoMatiInfo.itemName, item.ItemCnt );
 
             case RECEIVED_ITEM_TYPE.JEWEL:
-                return string.Format( "聖霊石 {0:#,###0}個", item.num );
+                return string.Format( "聖霊石 {0:#,###0}個", item.ItemCnt );
 
             case RECEIVED_ITEM_TYPE.GOLD:
-                return string.Format( "ゴールド {0:#,###0}", item.num );
+                return string.Format( "ゴールド {0:#,###0}", item.ItemCnt );
 
             case RECEIVED_ITEM_TYPE.FRIEND_POINT:
-                return string.Format( "フレンドポイント {0:#,###0}", item.num );
+                return string.Format( "フレンドポイント {0:#,###0}", item.ItemCnt );
 
             default:
                 // Unknown types leave the bonus label blank.

@@ -77,7 +77,7 @@ public class GUI_TownB_DataMoveConfirm : MonoBehaviour
 		};
 		
 		UIEventListener.Get(this._backdrop.gameObject).onClick += (o)=>{
-			ShareAction.Instance.GameAction(ACTION.CLOSE, null);
+			ShareAction.Instance.GameAction(Share.ACTION.CLOSE, null);
 			hide();
 		};
 	}

@@ -299,7 +299,7 @@ public class GUI_TownB_EditParty : GUI_TownB_Contents
 
 	private	void	observeEvt()
 	{
-		ShareAction	act	=	ShareAction.GetInstance();
+		ShareAction	act	=	ShareAction.Instance;
 
 		//  ページスワイプ時
 		var	gestureComponent	=	GetComponent< kgGesture>();

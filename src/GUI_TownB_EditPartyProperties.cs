@@ -289,10 +289,10 @@ public	class	GUI_TownB_EditPartyProperties : MonoBehaviour
 		bool over;
 		// cost is reused as the total and over selects orange, for population here and for sortie
 		// gauge below.
-		GameDataHolder.GetInstance().GetBasePopulationInParty( partyInfo, out cost, out over);
+		GameDataHolder.Instance.GetBasePopulationInParty( partyInfo, out cost, out over);
 		_totalPopulationLabel.text	=	string.Format( format, over ? colorStr : baseColorStr, cost);
 
-		GameDataHolder.GetInstance().GetSortieGaugeInParty( partyInfo, out cost, out over);
+		GameDataHolder.Instance.GetSortieGaugeInParty( partyInfo, out cost, out over);
 		_totalSortieGaugeLabel.text	=	string.Format( format, over ? colorStr : baseColorStr, cost);
 
 		// SP一覧
@@ -322,7 +322,7 @@ public	class	GUI_TownB_EditPartyProperties : MonoBehaviour
 			db.enableRandomFormation	=	true;
 		};
 
-		ShareAction	action	=	ShareAction.GetInstance();
+		ShareAction	action	=	ShareAction.Instance;
 
 		// 大将アイコンタップ時
 		main.onClick	+=

@@ -115,7 +115,7 @@ public class GUI_TownB_EquipmentWeapon : GUI_TownB_Contents
     /// </summary>
     IEnumerator Start()
     {
-        int screenSize = controller.layout.panelWindow.width;
+        int screenSize = controller.layout.background.width;
 
         UIWidget widget = this.GetComponent<UIWidget>();
         // Shrinks uniformly when the widget is at least as wide as the window, e.g. 1200 in a 960
@@ -239,7 +239,7 @@ public class GUI_TownB_EquipmentWeapon : GUI_TownB_Contents
     /// </summary>
     void unEquipWeaponProc()
     {
-        GUI_TownB_AlertWindowEx.Contents contents = GUI_TownB_AlertWindowEx.Instance.Contents;
+        GUI_TownB_AlertWindowEx.Contents contents = GUI_TownB_AlertWindowEx.Instance.realContents;
 
         //装備を解除できるかチェックする
         if (Troops.m_Weapon == null)
@@ -324,7 +324,7 @@ public class GUI_TownB_EquipmentWeapon : GUI_TownB_Contents
     void EquipWeaponProc()
     {
         //装備する武具が選択されているかチェック
-        GUI_TownB_AlertWindowEx.Contents contents = GUI_TownB_AlertWindowEx.Instance.Contents;
+        GUI_TownB_AlertWindowEx.Contents contents = GUI_TownB_AlertWindowEx.Instance.realContents;
 
         if (_equipWeaponView.userdata == null)
         {

@@ -372,17 +372,17 @@ public class GUI_TownB_FactoryLevelUp : GUI_TownB_Contents
         this.lbCurrentLevel.text =
             "レベル:" + this.factoryBaseData.level;
         this.lbRankExists.text =
-            this.factoryBaseData.NeedPp.ToString();
+            this.factoryBaseData.RequiredFame.ToString();
         this.lbGoldExists.text =
             this.factoryBaseData.NeedGold.ToString(
                 "#,###0");
         lbHour.text = ShareUtils.ToTimeString(
-            this.factoryBaseData.NeedTime,
+            this.factoryBaseData.DefaultTime,
             this.textFormat);
 
         // Rank is short when the castle points are strictly below NeedPp; equal points pass. Gold
         // works the same way against NeedGold.
-        this.IsRankOver = (this.castleData.RaingPoint < this.factoryBaseData.NeedPp);
+        this.IsRankOver = (this.castleData.Fame < this.factoryBaseData.RequiredFame);
         this.IsShortage = (this.playerData.Gold < this.factoryBaseData.NeedGold);
 
         // The button looks enabled only when neither requirement is short.
@@ -452,8 +452,8 @@ public class GUI_TownB_FactoryLevelUp : GUI_TownB_Contents
                 case FACTORY_TYPE.DEFENSE:
                     name = "城壁の耐久力";
                     var defenseData = this.factoryBaseData as DefenseData;
-                    nowValue = defenseData.Strength;
-                    nextValue = defenseData.NextStrength;
+                    nowValue = defenseData.DefenseGrade;
+                    nextValue = defenseData.NextDefenseGrade;
                     break;
             }
             this.lbChangeInfo.text =

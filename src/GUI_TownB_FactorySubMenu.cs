@@ -390,8 +390,8 @@ public class GUI_TownB_FactorySubMenu : GUI_TownB_SubMenu {
 
         // At max level, the label is shown and the level-up button's finish tween is turned off.
         // The two settings are always opposite to each other.
-        _barracksMaxLevelLabel.gameObject.SetActive(data.isMaxLevel);
-        _barracksLevelUpButton.GetComponent<GUI_BasicButtonAnimation>().enableFinishTweenAnimation = !data.isMaxLevel;
+        _barracksMaxLevelLabel.gameObject.SetActive(data.IsNextLevelNone);
+        _barracksLevelUpButton.GetComponent<GUI_BasicButtonAnimation>().isEnabled = !data.IsNextLevelNone;
     }
 
     /// <summary>
@@ -400,8 +400,8 @@ public class GUI_TownB_FactorySubMenu : GUI_TownB_SubMenu {
     private void ShowPlantMaxLevelLabel() {
         var data = ShareFactoryDB.Instance.GetPlantData();
 
-        _plantMaxLevelLabel.gameObject.SetActive(data.isMaxLevel);
-        _plantLevelUpButton.GetComponent<GUI_BasicButtonAnimation>().enableFinishTweenAnimation = !data.isMaxLevel;
+        _plantMaxLevelLabel.gameObject.SetActive(data.IsNextLevelNone);
+        _plantLevelUpButton.GetComponent<GUI_BasicButtonAnimation>().isEnabled = !data.IsNextLevelNone;
     }
 
     /// <summary>
@@ -410,8 +410,8 @@ public class GUI_TownB_FactorySubMenu : GUI_TownB_SubMenu {
     private void ShowDefenceMaxLevelLabel() {
         var data = ShareFactoryDB.Instance.GetDefenseData();
 
-        _defenseMaxLevelLabel.gameObject.SetActive(data.isMaxLevel);
-        _defenseLevelUpButton.GetComponent<GUI_BasicButtonAnimation>().enableFinishTweenAnimation = !data.isMaxLevel;
+        _defenseMaxLevelLabel.gameObject.SetActive(data.IsNextLevelNone);
+        _defenseLevelUpButton.GetComponent<GUI_BasicButtonAnimation>().isEnabled = !data.IsNextLevelNone;
     }
 
 }

@@ -805,7 +805,7 @@ public class GUI_TownB_Friend : GUI_TownB_Contents
 				
 				// The new friend is marked new, and the badge is raised to match, so deleting that
 				// friend later lowers the badge again.
-				tgtData.IsNew = true;
+				tgtData._isNew = true;
 				mLabelNewFriendNum++;
 				_listFriends.Add( tgtData );
 				_listFriendApplications.Remove( tgtData );

@@ -55,7 +55,7 @@ public class GUI_TownB_FullHtmlWindow : SingletonBase<GUI_TownB_FullHtmlWindow>
         {
             if (m_htmlView.m_kgWebView == null || m_htmlView.m_kgWebView.GetTopURL() == m_htmlView.m_kgWebView.GetCurrentURL())
             {
-                ShareAction.GameAction(Share.ACTION.CLOSE, null);
+                ShareAction.Instance.GameAction(Share.ACTION.CLOSE, null);
                 this.hide();
             }
             else

@@ -54,7 +54,7 @@ public class GUI_TownB_GachaResultTroops : MonoBehaviour {
 
         elementIcon.spriteName = GUI_SpriteName.GetElementType(turnGacha.troopsData.BaseData.Attribute);
 
-        rarityIcon.spriteName = GUI_SpriteName.GetUnitRarityNumber(turnGacha.rarity);
+        rarityIcon.spriteName = GUI_SpriteName.Instance.GetUnitRarityNumber(turnGacha.rarity);
 
         nameIcon.gameObject.SetActive(false);
        
@@ -62,7 +62,7 @@ public class GUI_TownB_GachaResultTroops : MonoBehaviour {
         
         openNode.gameObject.SetActive(true);
 
-        colorIcon.spriteName = GUI_SpriteName.GetRarityOrbIcon(turnGacha.rarity);
+        colorIcon.spriteName = GUI_SpriteName.Instance.GetRarityOrbIcon(turnGacha.rarity);
 	}
 
 	/// <summary>

@@ -276,41 +276,41 @@ public class GUI_TownB_GetItem : GUI_TownB_AlertContentBase {
 			var item = receivedItems[0];
 			switch (item.receivedItemType) {
 			case RECEIVED_ITEM_TYPE.TROOPS:
-				var troops = ShareTroopsDB.instance.GetTroopsInfoByNo(item.itemCode);
-				show(_text , troops, item.itemNum, _onCloseEvt);
+				var troops = ShareTroopsDB.instance.GetTroopsInfoByNo(item.ItemNo);
+				show(_text , troops, item.ItemCnt, _onCloseEvt);
 				break;
 
 			case RECEIVED_ITEM_TYPE.TICKET:
-				var ticket = ShareItemDB.instance.GetTicketInfoByNo(item.itemCode);
-				show(_text , ticket, item.itemNum, _onCloseEvt);
+				var ticket = ShareItemDB.instance.GetTicketInfoByNo(item.ItemNo);
+				show(_text , ticket, item.ItemCnt, _onCloseEvt);
 				break;
 
 			case RECEIVED_ITEM_TYPE.WEAPON:
-				var weaponParam = ShareItemDB.instance.GetWeaponParamInfoByNo(item.itemCode);
-				show(_text , weaponParam, item.itemNum , _onCloseEvt);
+				var weaponParam = ShareItemDB.instance.GetWeaponParamInfoByNo(item.ItemNo);
+				show(_text , weaponParam, item.ItemCnt , _onCloseEvt);
 				break;
 
 			case RECEIVED_ITEM_TYPE.CRYSTAL:
-				show(_text , item.itemCode, item.lifeStep, item.itemNum , _onCloseEvt);
+				show(_text , item.ItemNo, item.lifeStep, item.ItemCnt , _onCloseEvt);
 				break;
 
 			case RECEIVED_ITEM_TYPE.WEAPON_MATERIAL:
-				var materials = ShareItemDB.instance.GetWeaponMaterialInfoByNo(item.itemCode);
-				show(_text, materials , item.itemNum, _onCloseEvt);
+				var materials = ShareItemDB.instance.GetWeaponMaterialInfoByNo(item.ItemNo);
+				show(_text, materials , item.ItemCnt, _onCloseEvt);
 				break;
 
 			case RECEIVED_ITEM_TYPE.EVOLUTION_MATERIAL:
-				var evoMaterials = ShareItemDB.instance.GetEvolutionMaterialInfoByNo(item.itemCode);
-				show(_text, evoMaterials , item.itemNum, _onCloseEvt);
+				var evoMaterials = ShareItemDB.instance.GetEvolutionMaterialInfoByNo(item.ItemNo);
+				show(_text, evoMaterials , item.ItemCnt, _onCloseEvt);
 				break;
 			case RECEIVED_ITEM_TYPE.JEWEL:
-				show(_text, item.itemNum, ItemIconType.jewel, _onCloseEvt);
+				show(_text, item.ItemCnt, ItemIconType.jewel, _onCloseEvt);
 				break;
 			case RECEIVED_ITEM_TYPE.GOLD:
-				show(_text, item.itemNum , ItemIconType.gold, _onCloseEvt);
+				show(_text, item.ItemCnt , ItemIconType.gold, _onCloseEvt);
 				break;
 			case RECEIVED_ITEM_TYPE.FRIEND_POINT:
-				show(_text, item.itemNum, ItemIconType.friendPoint, _onCloseEvt);
+				show(_text, item.ItemCnt, ItemIconType.friendPoint, _onCloseEvt);
 				break;
 			default:
 				break;

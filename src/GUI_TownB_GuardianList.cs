@@ -294,13 +294,13 @@ public class GUI_TownB_GuardianList:GUI_TownB_Contents
 		{
 		// ELEMENT, NO and PERSONALITY sort descending; every other key sorts ascending. A sort
 		// type with no case here leaves order null.
-		case SORT_GUARDIAN_TYPE.ELEMENT     : order = a => OrderVal.ToInt(a.gGuardian.mElement ) ; isAscending = false ; break ;
-		case SORT_GUARDIAN_TYPE.TYPE        : order = a => OrderVal.ToInt(a.gGuardian.mType)     ; break ;
+		case SORT_GUARDIAN_TYPE.ELEMENT     : order = a => OrderVal.ToInt(a.Param.ElementType ) ; isAscending = false ; break ;
+		case SORT_GUARDIAN_TYPE.TYPE        : order = a => OrderVal.ToInt(a.Param.GuardianType)     ; break ;
 		case SORT_GUARDIAN_TYPE.NO          : order = a => a.No                                           ; isAscending = false ; break ;
-		case SORT_GUARDIAN_TYPE.HP          : order = a => a.gGuardian.mStatus_HP                         ; break ;
-		case SORT_GUARDIAN_TYPE.ATTACK      : order = a => a.gGuardian.mStatus_Attack                     ; break ;
+		case SORT_GUARDIAN_TYPE.HP          : order = a => a.Param.CurrentHp                         ; break ;
+		case SORT_GUARDIAN_TYPE.ATTACK      : order = a => a.Param.CurrenAttack                     ; break ;
 		case SORT_GUARDIAN_TYPE.SPEED       : order = a => a.gGuardian.mSpeed                             ; break ;
-		case SORT_GUARDIAN_TYPE.PERSONALITY : order = a => a.gGuardian.mPersonality                       ; isAscending = false ; break ;
+		case SORT_GUARDIAN_TYPE.PERSONALITY : order = a => a.Param.Personality                       ; isAscending = false ; break ;
 		case SORT_GUARDIAN_TYPE.AVAILABILITY: order = a => a.mAvailability                                ; break ;
 		}
 		return new ShareUtils.OrderInfo<GuardianData>(order,isAscending);
@@ -545,7 +545,7 @@ public class GUI_TownB_GuardianList:GUI_TownB_Contents
 		/// </summary>
 		public void setupView(int unitCount)
 		{
-			panel.DestroyAllChildren();
+			evrovel.unity.Utils.DestroyAllChildren(panel.transform);
 
 			dataViews = new GUI_TownB_GuardianMinView[unitCount] ;
 			const int X_COUNT = 2 ;

@@ -128,7 +128,7 @@ public class GUI_TownB_GuardianSimpleView : GUI_TownB_SimpleView
 	{
 		m_CrystalLabel.gameObject.SetActive(true);
 		m_Labels._root.gameObject.SetActive(false);
-		m_GuardianImg.spriteName = GUI_SpriteName.instance.GetGuardianSlotImage(_crystalInfo.m_ID);
+		m_GuardianImg.spriteName = GUI_SpriteName.instance.GetGuardianSlotImage(_crystalInfo.ID);
 		m_TypeImg.spriteName= GUI_SpriteName.instance.GetElementType(_crystalInfo.m_GuardianInfo.m_ElementType);
 		Share.GuardianInformation info = _crystalInfo.DefenseGuardianInfo;
 		m_CrystalLabel.text = string.Format("{0}", info.Name);

@@ -167,7 +167,7 @@ public class GUI_TownB_GuardianStatus
 		var pos1 = GUI_ServerCommunicate.instance.transform;
 		pos1.localPosition = new Vector3( 0.0f, 0.0f, -2000.0f );
 
-		var pos2 = controller.m_Root.m_Panel.transform;
+		var pos2 = controller.panel.transform;
 		var v = pos2.localPosition;
 		v.z = -2000.0f;
 		pos2.localPosition = v;
@@ -234,7 +234,7 @@ public class GUI_TownB_GuardianStatus
 		var pos1 = GUI_ServerCommunicate.instance.transform;
 		pos1.localPosition = Vector3.zero;
 
-		var pos2 = controller.m_Root.m_Panel.transform;
+		var pos2 = controller.panel.transform;
 		var v = pos2.localPosition;
 		v.z = 0.0f;
 		pos2.localPosition = v;

@@ -86,7 +86,7 @@ public class GUI_TownB_Inbox : GUI_TownB_Contents
 	}
 	private void Start()
 	{
-		ShareScoreBoard.getInstance.show(true);
+		_side.storeInfo.show(true);
 		// Start handles the first display; the first OnEnable is skipped so refresh is not run
 		// twice on the first open.
 		this.refresh(true);
@@ -100,13 +100,13 @@ public class GUI_TownB_Inbox : GUI_TownB_Contents
 			return;
 		}
 		
-		ShareScoreBoard.getInstance.show(true);
+		_side.storeInfo.show(true);
 		this.refresh(true);
 	}
 	private void OnDisable() {
 		// Paired with show(true) in Start and OnEnable so the score board is visible only while
 		// this screen is active.
-		ShareScoreBoard.hide();
+		_side.storeInfo.hide();
 	}
 	#endregion
 	#region GUI.CommonWindow.Contents
@@ -280,7 +280,7 @@ public class GUI_TownB_Inbox : GUI_TownB_Contents
 		
 		var messageCnt = messageList.Count;
 		// 受信数の更新//
-		ShareScoreBoard.getInstance.set("受信数", messageCnt ,GUI_TownB_Inbox.LIST_MESSAGE_NUM);
+		_side.storeInfo.set("受信数", messageCnt ,GUI_TownB_Inbox.LIST_MESSAGE_NUM);
 		
 		// メッセージリストの件数を設定//
 		this.ringScroll.ItemCount = this.messageList.Count;

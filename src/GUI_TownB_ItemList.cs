@@ -453,7 +453,7 @@ public class GUI_TownB_ItemList : GUI_TownB_Contents
             _selectedTabIndex = index;
             // itemCount must be set before updatePosition and showList so the ring view lays out
             // the right number of rows for the new tab.
-            _ringScrollView.ItemCount = itemListView.tabs[_selectedTabIndex].value;
+            _ringScrollView.ItemCount = itemListView.tabs[_selectedTabIndex].second;
             float prevPosY = 0f;
             _notSelectedTabVerticalScroll.TryGetValue(_selectedTabIndex, out prevPosY);
             _ringScrollView.updatePosition(prevPosY);            
@@ -587,8 +587,8 @@ public class GUI_TownB_ItemList : GUI_TownB_Contents
     {
         itemListView.loadFromDB();
         
-        _side.tabInfo.setTabText(itemListView.tabs.Select(w => w.key).ToArray(),
-                                     itemListView.tabs.Select(w => w.value.ToString()).ToArray(), 
+        _side.tabInfo.setTabText(itemListView.tabs.Select(w => w.first).ToArray(),
+                                     itemListView.tabs.Select(w => w.second.ToString()).ToArray(), 
                                      _selectedTabIndex);
 		
 		switch(listType)

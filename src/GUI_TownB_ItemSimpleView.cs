@@ -100,7 +100,7 @@ public class GUI_TownB_ItemSimpleView : GUI_TownB_SimpleView {
 			var l = label_Condition[i];
 			// A NONE slot hides its label, so a single condition in slot 1 leaves slot 0 hidden
 			// while slot 1 still reads "condition 2".
-			if (c.Condition == Share.WEAPON_CONDITION_TYPE.NONE) {
+			if (c.TypeEnum == Share.WEAPON_CONDITION_TYPE.NONE) {
 				l.gameObject.SetActive(false);
 				continue;
 			}
@@ -112,18 +112,18 @@ public class GUI_TownB_ItemSimpleView : GUI_TownB_SimpleView {
 			stringBuilder.AppendFormat ("装備条件{0}：", i + 1);
 			
 			var troopsDB = ShareTroopsDB.instance;
-			switch (c.Condition) {
+			switch (c.TypeEnum) {
 				//属性
 			case Share.WEAPON_CONDITION_TYPE.ELEMENT :
-				stringBuilder.Append (troopsDB.ElementStr ((Share.ELEMENT_TYPE)c.ncondition_type));
+				stringBuilder.Append (troopsDB.ElementStr ((Share.ELEMENT_TYPE)c.Condition));
 				break;
 				//攻撃タイプ
 			case Share.WEAPON_CONDITION_TYPE.ATTACK_TYPE :
-				stringBuilder.Append (troopsDB.AttackIconStr ((Share.ATTACK_ICON_TYPE)c.ncondition_type));
+				stringBuilder.Append (troopsDB.AttackIconStr ((Share.ATTACK_ICON_TYPE)c.Condition));
 				break;
 				//職種
 			case Share.WEAPON_CONDITION_TYPE.TROOPS_TYPE :
-				stringBuilder.Append (troopsDB.TroopsTypeStr ((Share.TROOPS_TYPE)c.ncondition_type));
+				stringBuilder.Append (troopsDB.TroopsTypeStr ((Share.TROOPS_TYPE)c.Condition));
 				break;
 			}
 			

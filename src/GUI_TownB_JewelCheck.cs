@@ -58,13 +58,13 @@ public class GUI_TownB_JewelCheck : GUI_TownB_Contents
 			(paid, free, chargeCode, code) => {
 				Gui.SingletonBase<GUI_ServerCommunicate>.Instance.show = false;
 
-				if (chargeCode == SERVER_CHARGE_CODE.SUCCESS && code == SERVER_CODE.SUCCESS)
+				if (chargeCode == Share.SERVER_CHARGE_CODE.SUCCESS && code == Share.SERVER_CODE.SUCCESS)
 				{
 					this.Paid = paid;
 					this.Free = free;
 					// The screen opens only after both codes report success; otherwise a server
 					// error alert is shown instead.
-					Navigator.Open<GUI_TownB_JewelCheck>();
+					controller.Open<GUI_TownB_JewelCheck>();
 				}
 				else
 				{

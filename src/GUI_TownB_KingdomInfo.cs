@@ -99,7 +99,7 @@ public class GUI_TownB_KingdomInfo : GUI_TownB_Contents {
 			(code,error) =>{
 
 				Gui.SingletonBase<GUI_ServerCommunicate>.instance.show = false;
-				var errorWindow = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertBasic;
+				var errorWindow = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertBasicC;
 				
 				// [通信成功]
 				if( code == Share.SERVER_TITLE_CODE.NONE && error == Share.SERVER_CODE.Success )

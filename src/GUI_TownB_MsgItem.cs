@@ -62,7 +62,7 @@ public class GUI_TownB_MsgItem : MonoBehaviour
 			// 99日以上たったら99日にする//
 			past = SetumaiOuhukuJikan;
 		}
-		this.DateTime.text = past.ToTimeString(this.st_UnitDates);
+		this.DateTime.text = ShareUtils.ToTimeString(past, this.st_UnitDates);
 
 		// Every part of the item gets the same tint, mask sprite included, so an opened message is
 		// grey all the way through with no white showing at the edges.

@@ -221,7 +221,7 @@ public class GUI_TownB_Option : GUI_TownB_Contents
 					Gui.SingletonBase<GUI_ServerCommunicate>.Instance.show = false;
 					if (code != 0)
 					{
-						Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.contents.alert.showServerCommonError(0, code, null);
+						Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC.showServerCommonError(0, code, null);
 					}
 					else
 					{

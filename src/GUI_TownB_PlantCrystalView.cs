@@ -20,7 +20,7 @@ public class GUI_TownB_PlantCrystalView : IGUI_TownB_ItemListView
     public GUI_TownB_PlantCrystalView()
     {
         var plant = ShareFactoryDB.Instance.GetPlantData();
-        plantLV = plant.LV;
+        plantLV = plant.CurrentLevel;
     }
 
     /// <summary>

@@ -42,7 +42,7 @@ public class GUI_TownB_PvpSelectionType : MonoBehaviour
 		this.selectionIndex				= 0;
 		// The button only uses the common animation when there is more than one type to choose
 		// from.
-		_bt.GetComponent<GUI_BasicButtonAnimation>().isCommonUse = (1 < info.Length) ? true : false;
+		_bt.GetComponent<GUI_BasicButtonAnimation>().isEnabled = (1 < info.Length) ? true : false;
 		setTextSet(selectionRankingTypeArray.Select(r=>r.text).ToArray());
 	}
 

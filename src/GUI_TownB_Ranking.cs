@@ -178,8 +178,8 @@ public class GUI_TownB_Ranking : GUI_TownB_Contents, Gui.IRequirePrepared
         GUI_ServerCommunicate.rbp.show = true;
         // The communicating flag is set before the request and cleared first in the callback, so
         // it is cleared on every result, including errors.
-        SharePvp.ࠑ.GetPvpRankingInfoAsync( ( Share.PvpRankingInformation info, Share.PvpRankingData[] data, int focusIndex, Share.SERVER_PVP_CODE pvpCode, Share.SERVER_CODE serverCode ) => {
-            GUI_ServerCommunicate.rbp.ࠑ = false;
+        SharePvp.Instance.GetPvpRankingInfoAsync( ( Share.PvpRankingInformation info, Share.PvpRankingData[] data, int focusIndex, Share.SERVER_PVP_CODE pvpCode, Share.SERVER_CODE serverCode ) => {
+            GUI_ServerCommunicate.rbp.show = false;
             _isNotUser = false;
             // A PVP_NOT_USER code with a successful server code is not an error. The screen still
             // opens, and showing() then displays the tallying state instead of the list.
@@ -190,7 +190,7 @@ public class GUI_TownB_Ranking : GUI_TownB_Contents, Gui.IRequirePrepared
             else
             if ( ( Share.SERVER_PVP_CODE.SUCCESS != pvpCode ) || ( Share.SERVER_CODE.SUCCESS != serverCode ) )
             {
-                GUI_TownB_AlertBasic alert = GUI_TownB_AlertWindowEx.rbp.qmi.ࢰ;
+                GUI_TownB_AlertBasic alert = GUI_TownB_AlertWindowEx.rbp.realContents.alertBasicC;
                 alert.showServerCommonError( (int)pvpCode, serverCode, null );
                 return;
             }
@@ -201,9 +201,9 @@ public class GUI_TownB_Ranking : GUI_TownB_Contents, Gui.IRequirePrepared
             this._rankingData = data;
             // The content name selects the "ranking" layout only while rankings run. Any other
             // exec state opens the "rankingNotExec" layout.
-            this.ࢣ = this._info.pwo == Share.PVP_EXEC_STATE.RANKING ? this.ࢣ = "ranking" : this.ࢣ = "rankingNotExec";
+            this.topicID = this._info.TelretiaPvpExecState == Share.PVP_EXEC_STATE.RANKING ? this.topicID = "ranking" : this.topicID = "rankingNotExec";
 
-            qos.Open<GUI_TownB_Ranking>();
+            controller.Open<GUI_TownB_Ranking>();
         } );
     }
 
@@ -258,8 +258,8 @@ public class GUI_TownB_Ranking : GUI_TownB_Contents, Gui.IRequirePrepared
         // The ring view and the selector layers get depths one, two and three above qot, so each
         // popup draws over the one before it.
         ࢋ.RingView.Panel.depth = sortingOrder + 1;
-        mgi.Selection.ࡢ.ࢦ = sortingOrder + 2;
-        mgi.Selection.ࡆ.qvo.ࡔ.ࢦ = sortingOrder + 3;
+        mgi.Selection.mainPanel.depth = sortingOrder + 2;
+        mgi.Selection.selectionRank.scrollView.Panel.depth = sortingOrder + 3;
 
         observeEvt();
     }
@@ -270,11 +270,11 @@ public class GUI_TownB_Ranking : GUI_TownB_Contents, Gui.IRequirePrepared
         // active ranking.
         _info.ResetParameter();
 
-        switch ( _info.pwo )
+        switch ( _info.TelretiaPvpExecState )
         {
             case Share.PVP_EXEC_STATE.NORMAL:
             case Share.PVP_EXEC_STATE.REWARD:
-                mgi.setExecuteState( _info.pwo );
+                mgi.setExecuteState( _info.TelretiaPvpExecState );
                 ࢋ.setExecute( false );
                 this.mgi._btPrevResult.gameObject.SetActive( !string.IsNullOrEmpty( _info.ࢥ ) );
                 break;
@@ -303,14 +303,14 @@ public class GUI_TownB_Ranking : GUI_TownB_Contents, Gui.IRequirePrepared
 
                 // フィルター等を初期化する
                 _postDatas = new Dictionary<int, Share.PvpGetRankingPostData>();
-                foreach ( var type in _info.pwu )
+                foreach ( var type in _info.RankingTypes )
                 {
                     var postData = new Share.PvpGetRankingPostData();
                     postData.ࡰ = _info.pwn;
-                    postData.ࡇ = type.ࣂ;
+                    postData.ࡇ = type.InitType;
                     postData.ࠃ = type.ࡨ;
                     postData.ࡕ = type.ࠚ;
-                    this._postDatas[type.ࣂ] = postData;
+                    this._postDatas[type.InitType] = postData;
                 }
 
                 _currentType = _info.GetDefaultRankingType();
@@ -347,11 +347,11 @@ public class GUI_TownB_Ranking : GUI_TownB_Contents, Gui.IRequirePrepared
                 }
             };
 
-        mgi._selection.ࢴ.selectedEvt +=
+        mgi._selection.selectionType.selectedEvt +=
             ( int selected ) =>
             {
                 var typeIndex = selected;
-                var type = this._info.pwu[typeIndex];
+                var type = this._info.RankingTypes[typeIndex];
                 // Picking the type already shown only closes the selector and sends no request.
                 if ( this._currentType == type )
                 {
@@ -359,7 +359,7 @@ public class GUI_TownB_Ranking : GUI_TownB_Contents, Gui.IRequirePrepared
                     return;
                 }
 
-                var postData = this._postDatas[type.ࣂ];
+                var postData = this._postDatas[type.InitType];
                 // pxq is reset to 0 on every type, ranking or filter change, so an earlier top or
                 // bottom jump does not carry over into the new query.
                 postData.pxq = 0;
@@ -371,23 +371,23 @@ public class GUI_TownB_Ranking : GUI_TownB_Contents, Gui.IRequirePrepared
                 } );
             };
 
-        mgi._selection.ࡆ.selectedEvt +=
+        mgi._selection.selectionRank.selectedEvt +=
             ( int selected ) =>
             {
                 var rankingIndex = selected;
-                var ranking = this._currentType.pxc[rankingIndex];
-                var postData = this._postDatas[this._currentType.ࣂ];
+                var ranking = this._currentType.rankingFilters[rankingIndex];
+                var postData = this._postDatas[this._currentType.InitType];
                 postData.pxo = ranking.pxl;
                 postData.ࣀ = ranking.pxk;
                 postData.pxq = 0;
                 this.onSearch( postData, true, () =>
                 {
-                    this._currentType.pxe = rankingIndex;
+                    this._currentType.selectionRankingIndex = rankingIndex;
                     this.mgi._selection.changeRanking();
                 } );
             };
 
-        mgi._selection.ࠉ.selectedEvt +=
+        mgi._selection.selectionFilter.selectedEvt +=
             ( int group, int item ) =>
             {
                 var groupIndex = group;
@@ -402,7 +402,7 @@ public class GUI_TownB_Ranking : GUI_TownB_Contents, Gui.IRequirePrepared
                     return;
                 }
 
-                var postData = this._postDatas[this._currentType.ࣂ];
+                var postData = this._postDatas[this._currentType.InitType];
                 postData.pxq = 0;
                 postData.ࠃ = groupIndex;
                 postData.ࡕ = filter.ࢻ;
@@ -410,10 +410,10 @@ public class GUI_TownB_Ranking : GUI_TownB_Contents, Gui.IRequirePrepared
                 // updated the check marks, which then hides it.
                 this.onSearch( postData, false, () =>
                 {
-                    this._currentType.SetFilterScrollValue( groupIndex, this.mgi._selection.ࠉ.qvn );
+                    this._currentType.SetFilterScrollValue( groupIndex, this.mgi._selection.selectionFilter.qvn );
                     this._currentType.SetSelectedFilterIndex( groupIndex, itemIndex );
                     this.mgi._selection.changeFilter();
-                    this.mgi._selection.ࠉ.updateCheckMarkAndAfterHide();
+                    this.mgi._selection.selectionFilter.updateCheckMarkAndAfterHide();
                 } );
             };
 
@@ -423,7 +423,7 @@ public class GUI_TownB_Ranking : GUI_TownB_Contents, Gui.IRequirePrepared
             {
                 // Top and bottom jumps switch the fetch type to FREE with pxq 1 or 2. The FREE
                 // type stays in the shared post data for later filter searches of this type.
-                var postData = this._postDatas[this._currentType.ࣂ];
+                var postData = this._postDatas[this._currentType.InitType];
                 postData.ࣀ = Share.RANKING_FETCH_TYPE.FREE;
                 postData.pxq = 1;
                 this.onSearch( postData, true, null );
@@ -433,7 +433,7 @@ public class GUI_TownB_Ranking : GUI_TownB_Contents, Gui.IRequirePrepared
         UIEventListener.Get( ࢋ._btLowOrder.gameObject ).onClick +=
             ( GameObject go ) =>
             {
-                var postData = this._postDatas[this._currentType.ࣂ];
+                var postData = this._postDatas[this._currentType.InitType];
                 postData.ࣀ = Share.RANKING_FETCH_TYPE.FREE;
                 postData.pxq = 2;
                 this.onSearch( postData, true, null );
@@ -462,12 +462,12 @@ public class GUI_TownB_Ranking : GUI_TownB_Contents, Gui.IRequirePrepared
     {
         postData.pxp = this._rankingId;
         GUI_ServerCommunicate.rbp.show = true;
-        SharePvp.ࠑ.GetPvpRankingDataAsync( postData, ( Share.PvpRankingData[] result, int rankingId, int focusIndex, Share.SERVER_PVP_CODE pvpCode, Share.SERVER_CODE serverCode ) => {
-            GUI_ServerCommunicate.rbp.ࠑ = false;
+        SharePvp.Instance.GetPvpRankingDataAsync( postData, ( Share.PvpRankingData[] result, int rankingId, int focusIndex, Share.SERVER_PVP_CODE pvpCode, Share.SERVER_CODE serverCode ) => {
+            GUI_ServerCommunicate.rbp.show = false;
             if ( Share.SERVER_PVP_CODE.SUCCESS != pvpCode || Share.SERVER_CODE.SUCCESS != serverCode )
             {
                 ShareAction.ࡅ.GameAction( Share.ACTION.TAP );
-                GUI_TownB_AlertBasic alert = GUI_TownB_AlertWindowEx.rbp.qmi.ࢰ;
+                GUI_TownB_AlertBasic alert = GUI_TownB_AlertWindowEx.rbp.realContents.alertBasicC;
                 alert.showServerCommonError( (int)pvpCode, serverCode, null );
                 return;
             }

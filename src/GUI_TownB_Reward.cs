@@ -425,7 +425,7 @@ public class GUI_TownB_Reward : GUI_TownB_Contents, Gui.IRequirePrepared
 	private string periodString(DateTime date)
 	{
 		// Month and day are unpadded and minutes are padded, e.g. 3/5（…）9:05.
-		return string.Format("{0}/{1}（{2}）{3}:{4:D2}", date.Month, date.Day, date.DayOfWeek.DayObWeekString(), date.Hour, date.Minute);
+		return string.Format("{0}/{1}（{2}）{3}:{4:D2}", date.Month, date.Day, ShareUtils.DayObWeekString(date.DayOfWeek), date.Hour, date.Minute);
 	}
 
 	/// <summary>

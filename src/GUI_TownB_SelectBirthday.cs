@@ -87,7 +87,7 @@ public class GUI_TownB_SelectBirthday : MonoBehaviour
 
 	private void Awake()
 	{
-		int shopDepth = SingletonBase<GUI_TownB_MainContentController>.rbp.getContents<GUI_TownB_Shop>().qot;
+		int shopDepth = SingletonBase<GUI_TownB_MainContentController>.rbp.getContents<GUI_TownB_Shop>().sortingOrder;
 		// Picker panels sit three above the shop depth so they draw over it.
 		this.yearInput._dateSelection.depth = shopDepth + 3;
 		this.monthInput._dateSelection.depth = shopDepth + 3;

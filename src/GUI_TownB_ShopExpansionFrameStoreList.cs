@@ -42,10 +42,10 @@ public class GUI_TownB_ShopExpansionFrameStoreList : IGUI_TownB_ShopList {
         for (int i = 0; i < items.Length; i++) {
             int itemIndex = index + i;
             ShopStoreFrameData frameData = _shopStoreFrameDataList[itemIndex];
-            int regAllNum = _regAllList[frameData.FRAME_TYPE];
+            int regAllNum = _regAllList[frameData.frameType];
             int posessedNum = 0;
             // An unknown frame type leaves the possessed count at 0.
-            switch (frameData.FRAME_TYPE) {
+            switch (frameData.frameType) {
                 case ShopStoreFrameData.FRAME_TYPE.TROOPS:
                     posessedNum = playerData.MaxTroopsStoreNum;
                     break;

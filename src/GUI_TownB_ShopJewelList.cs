@@ -28,7 +28,7 @@ public class GUI_TownB_ShopJewelList : IGUI_TownB_ShopList {
 		// total purchased past the limit.
 		if(0 <= limitedJewel)
 		{
-			mJewelItemDataSet = mJewelItemDataSet.Where(data => originalPlayerData.purchasedAmount + data.consume <= limitedJewel).ToArray();
+			mJewelItemDataSet = mJewelItemDataSet.Where(data => originalPlayerData.PurchasedAmount + data.consume <= limitedJewel).ToArray();
 		}
 	}
 
@@ -58,7 +58,7 @@ public class GUI_TownB_ShopJewelList : IGUI_TownB_ShopList {
 		
 		int limitedJewel = _inst.GetLimitPurchasedAmount();
 		Share.SharePlayerData playerData = SharePlayerDB.Instance.GetPlayerData();
-		GUI_TownB_AlertBasic alert = GUI_TownB_AlertWindowEx.realContents.alertBasicEx.basic;
+		GUI_TownB_AlertBasic alert = GUI_TownB_AlertWindowEx.Instance.realContents.alertBasicC;
 		// The local checks repeat the list filters because the player data may have changed since
 		// the list was built.
 		if(999999 < playerData.jewel + _sid.buyNum)
@@ -102,7 +102,7 @@ public class GUI_TownB_ShopJewelList : IGUI_TownB_ShopList {
 			// Bonus items are shown sorted, and control returns when the window closes; with no
 			// items control returns at once.
 			if (itemInfo != null && 0 < itemInfo.Length) {
-                GUI_TownB_GetItem rGetItemWindow = GUI_TownB_AlertWindowEx.realContents.alertBasicEx.GUI_GetItem;
+                GUI_TownB_GetItem rGetItemWindow = GUI_TownB_AlertWindowEx.Instance.realContents.alertGatItem;
 
                 itemInfo = Share.ReceivedItemInformation.Sort(itemInfo);
 
@@ -124,7 +124,7 @@ public class GUI_TownB_ShopJewelList : IGUI_TownB_ShopList {
 			GUI_ServerCommunicate.Instance.show = false;
 
 			if (chargeCode != 0 || serverCode != 0) {
-				GUI_TownB_AlertBasic basic = GUI_TownB_AlertWindowEx.realContents.alertBasicEx.basic;
+				GUI_TownB_AlertBasic basic = GUI_TownB_AlertWindowEx.Instance.realContents.alertBasicC;
 				basic.showServerCommonError((int)chargeCode, serverCode, ()=>{
 					retAction();
 				});

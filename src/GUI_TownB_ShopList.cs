@@ -149,7 +149,7 @@ public class GUI_TownB_ShopList : GUI_TownB_Contents
 		// birthday window two above, so it covers both.
 		scrollPanel.depth = sortingOrder + 1;
 
-		_registBirthday.qwj = sortingOrder + 2;
+		_registBirthday.depth = sortingOrder + 2;
 
 		var agreePanel = _confirmParentalAgree.GetComponent<UIPanel>();
 		agreePanel.depth = sortingOrder + 1;	
@@ -195,7 +195,7 @@ public class GUI_TownB_ShopList : GUI_TownB_Contents
 			// 1 frame 待つ (ready anchor)
 			yield return null;
 
-			float screenWidth		= controller.ࢨ.qox.olw;
+			float screenWidth		= controller.layout.background.width;
 			// Horizontal stretch factor, for example a 1280 wide screen over a 1136 wide base
 			// gives about 1.127.
 			float scale		= (float)screenWidth / (float)_listBase.width;
@@ -297,7 +297,7 @@ public class GUI_TownB_ShopList : GUI_TownB_Contents
 			return;
 		}
 
-		var playerData = SharePlayerDB.ࠄ.GetPlayerData();
+		var playerData = SharePlayerDB.Instance.GetPlayerData();
 		// The monthly limit notice shows only when the flag is set and the age value is below 20.
 		bool isLimited = playerData.ࢆ && (playerData.ࡊ < 20);
 		_purchaseAmountInfo.show(isLimited);
@@ -324,7 +324,7 @@ public class GUI_TownB_ShopList : GUI_TownB_Contents
 
 			// 未成年の場合、同意ウィンドウを表示
 			if (shopType == Share.SHOP_TYPE.JEWEL) {
-				var playerData = SharePlayerDB.ࠄ.GetPlayerData();
+				var playerData = SharePlayerDB.Instance.GetPlayerData();
 				// Below 20 the consent window is shown first; purchase continues only from its
 				// agree callback.
 				if (20 > playerData.ࡊ) {

@@ -27,7 +27,7 @@ public class GUI_TownB_ShopVsMedalList : IGUI_TownB_ShopList
 	{
 		// 変換アイテムを作る
 		var ticketItems = _itemDataSetCache
-			.Where(item => ((item.qam != -1) && ShareItemDB.ࡍ.HasTicketByTicketNo(item.qam)))		// チケットNoアイテムを持っているか確認
+			.Where(item => ((item.qam != -1) && ShareItemDB.Instance.HasTicketByTicketNo(item.qam)))		// チケットNoアイテムを持っているか確認
 			.Select(item => item.clone(Share.BUY_TYPE.TICKET));
 		
 		// アイテムを連結する

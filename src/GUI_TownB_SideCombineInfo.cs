@@ -87,7 +87,7 @@ public class GUI_TownB_SideCombineInfo : GUI_TownB_SideContents
 		// Format groups thousands, e.g. 12345 shows as 12,345, and zero shows as 0.
 		this.countLabel.text = count.ToString("#,###0");
 		this.costLabel.text = cost.ToString("#,###0");
-		Share.SharePlayerData playerData = SharePlayerDB.ࠄ.GetPlayerData();
+		Share.SharePlayerData playerData = SharePlayerDB.Instance.GetPlayerData();
 		Color color;
 		// Cost turns red only when it is above the player's value; an equal amount keeps the
 		// default color.

@@ -8,13 +8,13 @@ public class GUI_TownB_SideKingdomInfo : GUI_TownB_SideContents
 
 	private void OnEnable()
 	{
-		Share.CastleData castleData = ShareFactoryDB.ࡨ.GetCastleData();
+		Share.CastleData castleData = ShareFactoryDB.Instance.GetCastleData();
 		int rank = castleData.ࣉ;
 		this.rankLabel.text = rank.ToString();
 		UILabel label = this.rankLabel;
 		Color color;
 		// Rank turns red once it reaches the max castle rank, and stays white below it.
-		if (rank < ShareFactoryDB.ࡨ.GetMaxCastleRank())
+		if (rank < ShareFactoryDB.Instance.GetMaxCastleRank())
 		{
 			color = Color.white;
 		}

@@ -158,7 +158,7 @@ public class GUI_TownB_StageButton : MonoBehaviour
 		}
 		if(buttonButtonAnimation != null)
 		{
-			buttonButtonAnimation.TargetColorChange = playable;
+			buttonButtonAnimation.isEnabled = playable;
 		}
 		if(null == widgets)
 		{

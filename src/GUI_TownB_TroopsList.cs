@@ -472,21 +472,21 @@ public class GUI_TownB_TroopsList
 
 		switch( type ) {
 		case Share.SORT_TYPE.RARITY:
-			selector = (it)=>{ return it._mTroopsBaseData._mRarity; };
+			selector = (it)=>{ return it.PLVMaster.Rarity; };
 			break;
 		case Share.SORT_TYPE.ELEMENT:
-			selector = (it)=>{ return Share.OrderVal.ToInt( it._mTroopsBaseData._mElementalType ); };
+			selector = (it)=>{ return Share.OrderVal.ToInt( it.PLVMaster.ElementType ); };
 			ascending = false;
 			break;
 		case Share.SORT_TYPE.UNIT:
-			selector = (it)=>{ return Share.OrderVal.ToInt( it._mTroopsBaseData._mUnitType ); };
+			selector = (it)=>{ return Share.OrderVal.ToInt( it.PLVMaster.UnitType ); };
 			ascending = false;
 			break;
 		case Share.SORT_TYPE.LEVEL:
 			selector = (it)=>{ return it._mLevel; };
 			break;
 		case Share.SORT_TYPE.COST:
-			selector = (it)=>{ return it._mTroopsBaseData._mCost; };
+			selector = (it)=>{ return it.PLVMaster.Cost; };
 			break;
 		case Share.SORT_TYPE.ATTACK:
 			selector = (it)=>{ return it._mCurrentAttack; };
@@ -498,15 +498,15 @@ public class GUI_TownB_TroopsList
 			selector = (it)=>{ return it._mIsbattleCountNotZero; };
 			break;
 		case Share.SORT_TYPE.OFFENSE_SKILL:
-			selector = (it)=>{ var baseD=it._mTroopsData; return baseD._mTroopsSkillData._mOffSkillId;};
+			selector = (it)=>{ var baseD=it.TroopsData; return baseD.OffenseSkillNo;};
 			ascending = false;
 			break;
 		case Share.SORT_TYPE.DEFENSE_SKILL:
-			selector = (it)=>{ var baseD=it._mTroopsData; return baseD._mTroopsSkillData._mDefSkillId;};
+			selector = (it)=>{ var baseD=it.TroopsData; return baseD.DefenseSkillNo;};
 			ascending = false;
 			break;
 		case Share.SORT_TYPE.TROOPS_TYPE:
-			selector = (it)=>{return it._mTroopsData._mTroopsSkillData._mForceIndex;};
+			selector = (it)=>{return it.TroopsData.TroopsType;};
 			ascending = false;
 			break;
 		case Share.SORT_TYPE.BASE_POPULATION:
@@ -1194,7 +1194,7 @@ public class GUI_TownB_TroopsList
 				}
 				// A rarity value of 2 or more on the unit or on its weapon sets the matching flag
 				// for the warning text. Any weapon at all sets the equipment flag.
-				if (2 <= (int)target._mTroopsBaseData._mRarity) {
+				if (2 <= (int)target.PLVMaster.Rarity) {
 					_mHighRare_TroopsIsIncluded =true;
 				}
 				var tmpw = target.weaponData;

@@ -501,7 +501,7 @@ public class GUI_TownB_UnitSimpleView : GUI_TownB_SimpleView
 			}
 			else
 			{
-				sb.Append(data.Equipment.name);
+				sb.Append(data.Equipment.Name);
 			}
 
 			cost.text = sb.ToString();

@@ -114,7 +114,7 @@ public class GUI_TownB_VSMedal : MonoBehaviour
 		var player = SharePlayerDB.Instance.GetPlayerData();
 
 		// 所持数
-		var _haveMedal = player.vsMedal;
+		var _haveMedal = player.VsMedal;
 
 		// 3 is the regular cap; a count above it is shown in cyan.
 		Color lNum = _haveMedal <= 3 ? Color.white : Color.cyan;

@@ -107,7 +107,7 @@ public class GUI_TownB_Versus_History : GUI_TownB_Contents
         mTabIcon.transform.localPosition = new Vector3(icon_lp.x, tab_pos.y, tab_pos.z);
 
         //mTabIconのスケールを移動ウィンドウのサイズに合わせる
-        var movewindow_size = controller.m_main_left.left.width;
+        var movewindow_size = controller.layout.sideMenu.width;
         // Example: a window 600 wide over a background 800 wide gives a scale of 0.75, applied to
         // the background, the scroll contents and the tab icon alike.
         var scale = (float)movewindow_size / (float)mBackGround.width;

@@ -68,7 +68,7 @@ public class GUI_WORK : SingletonMonoBehaviour<GUI_WORK>
 		var exploreInfoList = new List<Share.ExploreListData>();
 		// Fills exploreInfoList after it has been passed to ExploreInfoData, so the data is
 		// complete only if the constructor keeps the list reference rather than copying it.
-		var exploreList = explore.cjs;
+		var exploreList = explore.ExploreLists;
 
 		dummyData.exploreInfoData = new Share.ExploreInfoData(true, true, true, exploreInfoList);
 

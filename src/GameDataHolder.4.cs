@@ -679,7 +679,7 @@ public partial class GameDataHolder
 			// The number is compared again in case the lookup returns a different entry.
 			return weaponParam != null && weaponParam.no == no;
 		case ITEM_TYPE.CRYSTAL:
-			GuardianInformation crystalParam = ShareDefenseDB.instance.GetGuardianInfoByNo(no);
+			GuardianInformation crystalParam = ShareDefenseDB.Instance.GetGuardianInfoByNo(no);
 			return crystalParam != null && crystalParam.no == no;
 		case ITEM_TYPE.WEAPON_MATERIAL:
 			ItemMaterialParameterInformation weaponMaterialParam = ShareItemDB.instance.GetWeaponMaterialInfoByNo(no);

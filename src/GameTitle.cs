@@ -891,7 +891,7 @@ public class GameTitle : MonoBehaviour
             };
         }
 
-        BackNotifier back = new BackNotifier(OnBackKeyCallback);	// ゲーム終了確認
+        BackNotifier back = new BackNotifier(OnBackKeyCallback, false);	// ゲーム終了確認
         BackObserver.scPoll.Push(back);
     }
 

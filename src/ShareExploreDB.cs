@@ -428,7 +428,7 @@ public class ShareExploreDB
             }
         }
         if (req.reqSecretTroopsType != Share.TROOPS_TYPE.NONE &&
-            req.reqSecretTroopsType != troopsData.unitMaster.unitRuleData.type)
+            req.reqSecretTroopsType != troopsData.TroopsData.TroopsType)
         {
             return false;
         }

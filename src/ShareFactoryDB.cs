@@ -472,7 +472,7 @@ public class ShareFactoryDB
 
         if (this.dummyData != null)
         {
-            this.barracksData = this.dummyData.serverDummyData.barraksData;
+            this.barracksData = this.dummyData.serverDummyData.BarracksData;
         }
         else
         {
@@ -542,9 +542,9 @@ public class ShareFactoryDB
             Share.BarracksData barracksData = this.GetBarracksData();
 
             // 兵舎の宝石レート
-            int jewel = ShareShop.INSTANCE.GetFactoryLevelUpRequireJewel(barracksData.level);
+            int jewel = ShareShop.INSTANCE.GetFactoryLevelUpRequireJewel(barracksData.RemainTime);
             // 完了時のレベル
-            int levelAfterLevelUp = barracksData.nextLevel + 1;
+            int levelAfterLevelUp = barracksData.level + 1;
             // 宝石支払い
             playerData.SetJewel(playerData.jewel - jewel);
 
@@ -621,7 +621,7 @@ public class ShareFactoryDB
         }
         if (this.dummyData != null)
         {
-            this.plantData = this.dummyData.serverDummyData.plantData;
+            this.plantData = this.dummyData.serverDummyData.PlantData;
         }
         else
         {
@@ -693,9 +693,9 @@ public class ShareFactoryDB
             Share.PlantData plantData = this.GetPlantData();
 
             // 武具屋の宝石レート
-            int jewel = ShareShop.INSTANCE.GetFactoryLevelUpRequireJewel(plantData.level);
+            int jewel = ShareShop.INSTANCE.GetFactoryLevelUpRequireJewel(plantData.RemainTime);
             // 完了時のレベル
-            int levelAfterLevelUp = plantData.nextLevel + 1;
+            int levelAfterLevelUp = plantData.level + 1;
             // 宝石支払い
             playerData.SetJewel(playerData.jewel - jewel);
 
@@ -839,7 +839,7 @@ public class ShareFactoryDB
 
         if (this.dummyData != null)
         {
-            this.defenseData = this.dummyData.serverDummyData.defenseData;
+            this.defenseData = this.dummyData.serverDummyData.DefenseData;
         }
         else
         {
@@ -907,9 +907,9 @@ public class ShareFactoryDB
             Share.DefenseData defenseData = this.GetDefenseData();
 
             // 物見やぐらの宝石レート
-            int jewel = ShareShop.INSTANCE.GetFactoryLevelUpRequireJewel(defenseData.level);
+            int jewel = ShareShop.INSTANCE.GetFactoryLevelUpRequireJewel(defenseData.RemainTime);
             // 完了時のレベル
-            int levelAfterLevelUp = defenseData.nextLevel + 1;
+            int levelAfterLevelUp = defenseData.level + 1;
             // 宝石支払い
             playerData.SetJewel(playerData.jewel - jewel);
 

@@ -53,6 +53,18 @@ public class ShareTroopsDB
 	public TroopsData[] GetDataSet() { return m_dataSet; }
 	public int GetDataSetNum() { return m_dataSet.Length; }
 
+	/// <summary>true once the troops held go past the player's store limit (50 held of 50 is not over)</summary>
+	public bool IsStoreOverTroopsData()
+	{
+		return SharePlayerDB.Instance.GetPlayerData().MaxTroopsStoreNum < GetDataSetNum();
+	}
+
+	/// <summary>true when numPlus more troops would go past the player's store limit</summary>
+	public bool IsStoreOverTroopsData(int numPlus)
+	{
+		return SharePlayerDB.Instance.GetPlayerData().MaxTroopsStoreNum < GetDataSetNum() + numPlus;
+	}
+
 	public TroopsInformation GetTroopsInfoByNo(int troopsNo)
 	{
 		return m_infos.FirstOrDefault(info => info != null && info.PLVMaster.TroopsID == troopsNo);

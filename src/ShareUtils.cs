@@ -9,17 +9,20 @@ using System.Linq;
 public static class ShareUtils
 {
 	/// <summary>
-	/// One key of a multi-key sort: the key read from each element and its direction.
+	/// One key of a multi-key sort: the key read from each element and its direction. The flag
+	/// is "descending": the callers pass true for the keys shown highest first (rarity, level,
+	/// points) and false for the ones shown lowest first (a ranking, whose unranked players are
+	/// keyed int.MaxValue to come last; numbers, elements).
 	/// </summary>
 	public class OrderInfo<T>
 	{
 		public Func<T, object> keySelector;
-		public bool isAscending;
+		public bool isDescending;
 
-		public OrderInfo(Func<T, object> keySelector, bool isAscending = true)
+		public OrderInfo(Func<T, object> keySelector, bool isDescending)
 		{
 			this.keySelector = keySelector;
-			this.isAscending = isAscending;
+			this.isDescending = isDescending;
 		}
 	}
 
@@ -45,11 +48,11 @@ public static class ShareUtils
 				Func<T, object> key = order.keySelector;
 				if (ordered == null)
 				{
-					ordered = order.isAscending ? source.OrderBy(key, KeyComparer.Instance) : source.OrderByDescending(key, KeyComparer.Instance);
+					ordered = order.isDescending ? source.OrderByDescending(key, KeyComparer.Instance) : source.OrderBy(key, KeyComparer.Instance);
 				}
 				else
 				{
-					ordered = order.isAscending ? ordered.ThenBy(key, KeyComparer.Instance) : ordered.ThenByDescending(key, KeyComparer.Instance);
+					ordered = order.isDescending ? ordered.ThenByDescending(key, KeyComparer.Instance) : ordered.ThenBy(key, KeyComparer.Instance);
 				}
 			}
 		}

@@ -231,8 +231,8 @@ public class StageManager
 			stageData.StageRampartDataList[idx] = new StageRampartData();
 			stageData.StageRampartDataList[idx].RampartNo = swipeRampart[idx].RampartNo;
 			stageData.StageRampartDataList[idx].MaxVitality = swipeRampart[idx].MaxVitality;
-			stageData.StageRampartDataList[idx].BattleType = swipeRampart[idx].ma_eBatleType;
-			stageData.StageRampartDataList[idx].DefenseSkillNo = swipeRampart[idx].ma_defenceSkillNo;
+			stageData.StageRampartDataList[idx].BattleType = swipeRampart[idx].mBattleType;
+			stageData.StageRampartDataList[idx].DefenseSkillNo = swipeRampart[idx].DefenseSkillID;
 		}
 		
 		stageData.StageWaveDataList = new StageWaveData[stageData.Wave];
@@ -630,7 +630,7 @@ public class StageManager
 			}
 			SwipeRampart swipeRampart = gobj.GetComponent<SwipeRampart>();
 			swipeRampart.RampartNo = i + 1;
-			swipeRampart.m_rampartNo = i + 1;
+			swipeRampart.RampartNo = i + 1;
 			// Each gate gets its own copy of its battle unit base, placed at the gate's origin.
 			baseGobj = UnityEngine.Object.Instantiate( swipeRampart.m_originalBattleUnitBase ) as GameObject;
 			baseGobj.transform.parent = gobj.transform;
@@ -643,10 +643,10 @@ public class StageManager
 				if( rD != null )
 				{
 					swipeRampart.RampartNo = rD.RampartNo;
-					swipeRampart.m_rampartNo = rD.RampartNo;
+					swipeRampart.RampartNo = rD.RampartNo;
 					swipeRampart.InitVitality( rD.MaxVitality );
-					swipeRampart.ma_eBatleType = rD.BattleType;
-					swipeRampart.ma_defenceSkillNo = rD.DefenseSkillNo;
+					swipeRampart.mBattleType = rD.BattleType;
+					swipeRampart.DefenseSkillID = rD.DefenseSkillNo;
 				}
 			}
 			

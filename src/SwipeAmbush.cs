@@ -60,9 +60,9 @@ public partial class SwipeAmbush : SwipeCharBase {
             return;
         }
 
-        WaveManager wave_state = InGame.ENInstance.GetEnableWaveManager();
-        GameData.AmbushParameter ambush_data = InGame.ENInstance.m_pGameParameters.GetAmbushParameter(AmbushNo);
-        GameData.PositionParameter position_data = InGame.ENInstance.m_pGameParameters.GetPositionParameter(ambush_data.PositionNo);
+        WaveManager wave_state = SwipeBattleScript.GetEnableWaveManager();
+        GameData.AmbushParameter ambush_data = SwipeBattleScript.GameDataTable.GetAmbushParameter(AmbushNo);
+        GameData.PositionParameter position_data = SwipeBattleScript.GameDataTable.GetPositionParameter(ambush_data.PositionNo);
         
         // One spawn point is created per stored offset; an empty position list spawns nothing but
         // still marks the ambush as used.
@@ -72,7 +72,7 @@ public partial class SwipeAmbush : SwipeCharBase {
             GameObject spawn_point_obj = (GameObject)Instantiate(TelretiaAssetBundle.Load("GamePrefab/SpawnPoint/SpawnPoint_Obj"));
             // Offsets in the position table are relative to this trigger's area, so moving the
             // trigger moves every spawn point with it.
-            spawn_point_obj.transform.position = it + CharArea.position;
+            spawn_point_obj.transform.position = it + TransformComponent.position;
             SwipeSpawnPoint spawn_point = spawn_point_obj.GetComponent<SwipeSpawnPoint>();
             spawn_point.StationNo = RampartNo;
             // スポーンポイントをウェーブ管理に登録
@@ -86,16 +86,16 @@ public partial class SwipeAmbush : SwipeCharBase {
             spawn_point.SpawnStart(timing, _damage_rate, _element);
             
             // 召喚開始SFX
-            ParticleSystem effect_particle_system = InGame.ENInstance.AmbushEffect;
+            ParticleSystem effect_particle_system = SwipeBattleScript.AmbushEffect;
             effect_particle_system.Emit(spawn_point_obj.transform.position, Vector3.zero, effect_particle_system.startSize, effect_particle_system.startLifetime, effect_particle_system.startColor); //パーティクル位置 
-            SoundPlayer.SIInstance.PlaySE("SE_155");
+            SoundPlayer.Instance.PlaySE("SE_155");
         }
 
         // 待機位置を待機不可能に変更
-        if(null != InGame.ENInstance.ObjectRoot)
+        if(null != SwipeBattleScript.forbiddenArea)
         {
             // Once the ambush fires, the leader's current spot is marked forbidden for waiting.
-            InGame.ENInstance.ObjectRoot.ChangeForbiddenPosition(InGame.ENInstance.ObjectRoot.KingCharArea.position, null, true);
+            SwipeBattleScript.forbiddenArea.ChangeForbiddenPosition(SwipeBattleScript.forbiddenArea.myTransform.position, null, true);
         }
 
         // Set only after every point is spawned, so an exception partway leaves the ambush able to
@@ -108,11 +108,11 @@ public partial class SwipeAmbush : SwipeCharBase {
         SwipeKing player = collider.GetComponent<SwipeKing>();
         if(player != null)
         {
-            if(InGame.ENInstance.IsTimeProgress() == true)
+            if(SwipeBattleScript.IsTimeProgress() == true)
             {
                 // Only fires when this trigger's layer matches the side whose turn is running, so
                 // the other side can step on it without effect.
-                if(gameObject.layer == InGame.ENInstance.CurrentSideTime)
+                if(gameObject.layer == SwipeBattleScript.CurrentSideTime)
                 {
                     SpawnAmbush();
                     // 戦技の行動停止

@@ -66,12 +66,12 @@ public partial class SwipeBarbedObstacle : SwipeCharBase
     public override float AddDamage(DamageData _damage_data)
     {
         // After the battle ends damage is ignored and the current vitality is returned unchanged.
-        if (InGame.ENInstance.IsBattleEnded())
+        if (SwipeBattleScript.IsBattleEnded())
             return GetVitality();
 
         // Returns zero without applying damage when already dead or not on the player's active
         // main rampart, so Crash cannot run twice from here.
-        if (!IsActiveRampartNo(InGame.ENInstance.PlayerMainRampartNo) || IsDead())
+        if (!IsActiveRampartNo(SwipeBattleScript.mRampartNo) || IsDead())
             return 0.0f;
 
         float ret_hp = base.AddDamage(_damage_data);
@@ -88,19 +88,19 @@ public partial class SwipeBarbedObstacle : SwipeCharBase
 
     void Crash()
     {
-        ParticleSystem effect_particle_system = InGame.ENInstance.ObstacleCrashEffect;
-        effect_particle_system.Emit(CharArea.position, Vector3.zero, effect_particle_system.startSize, effect_particle_system.startLifetime, effect_particle_system.startColor); //パーティクル位置 
-        DieObject.transform.position = CharArea.position;
-        DieObject.transform.rotation = CharArea.rotation;
+        ParticleSystem effect_particle_system = SwipeBattleScript.ObstacleCrashEffect;
+        effect_particle_system.Emit(TransformComponent.position, Vector3.zero, effect_particle_system.startSize, effect_particle_system.startLifetime, effect_particle_system.startColor); //パーティクル位置 
+        DieObject.transform.position = TransformComponent.position;
+        DieObject.transform.rotation = TransformComponent.rotation;
 
-        InGame.ENInstance.ObjectRoot.ChangeForbiddenPosition(InGame.ENInstance.ObjectRoot.KingCharArea.position, this, true);
-        InGame.ENInstance.CheckRemoveAllTarget(this);
+        SwipeBattleScript.forbiddenArea.ChangeForbiddenPosition(SwipeBattleScript.forbiddenArea.myTransform.position, this, true);
+        SwipeBattleScript.CheckRemoveAllTarget(this);
 
         //味方メインエリアでの処理
-        InGame.ENInstance.MoveOutsideUnit(this, 0.0f);
+        SwipeBattleScript.MoveOutsideUnit(this, 0.0f);
 
         // ドロップアイテム
-        InGame.ENInstance.ShowDropItem(m_GetItem, CharArea.position, this);
+        SwipeBattleScript.ShowDropItem(ItemId, TransformComponent.position, this);
     }
 
     public override void CheckRemoveTarget(UnitBase _unit)
@@ -128,7 +128,7 @@ public partial class SwipeBarbedObstacle : SwipeCharBase
 
     public override void StartObstacleInvalid()
     {
-        InGame.ENInstance.CheckRemoveAllTarget(this);
+        SwipeBattleScript.CheckRemoveAllTarget(this);
         DestroyHPGauge();
         Crash();
 

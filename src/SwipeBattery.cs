@@ -630,7 +630,7 @@ public class SwipeBattery : SwipeCharBase
         if(wm) {
             wm.DestructionEndCheck();
         }
-        mBattleMaster._BaseCamp.ChangeForbiddenPosition(mBattleMaster._BaseCamp._BaseCampTransform.position, this, true);
+        mBattleMaster.forbiddenArea.ChangeForbiddenPosition(mBattleMaster.forbiddenArea.myTransform.position, this, true);
         mBattleMaster.CheckRemoveAllTarget(this);
         mBattleMaster.CheckKillAnimation(this);
         mBattleMaster.MoveOutsideUnit(this, 0f);

@@ -229,19 +229,19 @@ public partial class SwipeBattle : MonoBehaviour
 				param.landEffectReduction += value * 0.01f;
 				break;
 			case Share.WEAPON_ADVANTAGE_TYPE.RAMPART_EFFICACIOUS_POWER:
-				SwipeTeam.AddEfficaciousPower(ref param.efficaciousPowers, new SwipeTeam.EfficaciousPower(SwipeTeam.EFFICACIOUS_TARGET_TYPE.RAMPART, 0, value, 0f));
+				SwipeTeam.AddEfficaciousPower(ref param.EfficaciousPowerList, new SwipeTeam.EfficaciousPower(SwipeTeam.EFFICACIOUS_TARGET_TYPE.RAMPART, 0, value, 0f));
 				break;
 			case Share.WEAPON_ADVANTAGE_TYPE.RAMPART_EFFICACIOUS_POWER_MUL:
 				// The multiplier entries store 1 + percent in the rate slot, while the flat
 				// entries use 0 there. How the two combine is left to
 				// SwipeTeam.AddEfficaciousPower.
-				SwipeTeam.AddEfficaciousPower(ref param.efficaciousPowers, new SwipeTeam.EfficaciousPower(SwipeTeam.EFFICACIOUS_TARGET_TYPE.RAMPART, 0, 0f, 1f + value * 0.01f));
+				SwipeTeam.AddEfficaciousPower(ref param.EfficaciousPowerList, new SwipeTeam.EfficaciousPower(SwipeTeam.EFFICACIOUS_TARGET_TYPE.RAMPART, 0, 0f, 1f + value * 0.01f));
 				break;
 			case Share.WEAPON_ADVANTAGE_TYPE.OBSTACLE_EFFICACIOUS_POWER:
-				SwipeTeam.AddEfficaciousPower(ref param.efficaciousPowers, new SwipeTeam.EfficaciousPower(SwipeTeam.EFFICACIOUS_TARGET_TYPE.OBSTACLE, 0, value, 0f));
+				SwipeTeam.AddEfficaciousPower(ref param.EfficaciousPowerList, new SwipeTeam.EfficaciousPower(SwipeTeam.EFFICACIOUS_TARGET_TYPE.OBSTACLE, 0, value, 0f));
 				break;
 			case Share.WEAPON_ADVANTAGE_TYPE.OBSTACLE_EFFICACIOUS_POWER_MUL:
-				SwipeTeam.AddEfficaciousPower(ref param.efficaciousPowers, new SwipeTeam.EfficaciousPower(SwipeTeam.EFFICACIOUS_TARGET_TYPE.OBSTACLE, 0, 0f, 1f + value * 0.01f));
+				SwipeTeam.AddEfficaciousPower(ref param.EfficaciousPowerList, new SwipeTeam.EfficaciousPower(SwipeTeam.EFFICACIOUS_TARGET_TYPE.OBSTACLE, 0, 0f, 1f + value * 0.01f));
 				break;
 			case Share.WEAPON_ADVANTAGE_TYPE.STUN:
 				param.attackEffects.Add(new AttackEffectStun(value, 3f));
@@ -300,9 +300,9 @@ public partial class SwipeBattle : MonoBehaviour
 		}
 		// Both exclusion lists are built before the pool is pruned, so troops still in use on
 		// either side stay in the pool.
-		TroopsPool.Instance.destroyExclusionTroops(enemyGeneralNoList.ToArray(), 1);
-		TroopsPool.Instance.destroyExclusionTroops(playerGeneralNoList.ToArray(), 0);
-		TroopsPool.Instance.resetbeforeall();
+		TroopsPool.Single.destroyExclusionTroops(enemyGeneralNoList.ToArray(), 1);
+		TroopsPool.Single.destroyExclusionTroops(playerGeneralNoList.ToArray(), 0);
+		TroopsPool.Single.resetbeforeall();
 		foreach (WaveManager waveManager in waveManagers)
 		{
 			for (int i = 0; i < waveManager.WaveParameters.Length; i++)
@@ -495,7 +495,7 @@ public partial class SwipeBattle : MonoBehaviour
 				{
 					SwipeSpawnPoint spawnPoint = CreateSpawnPoint(waveManager.transform.position + new Vector3(0f, 0f, spawnPointOffsetZ), waveManager);
 					spawnPoint.StationInit(1, SwipeSpawnPoint.SPAWN_UNIT_TYPE.BOSS, TutorialEnemyParameters[l].RampartGenerals[0].GeneralNo, 0, 0, 0, null, 0f);
-					rampart.battleType = BATTLE_TYPE.DRAGON;
+					rampart.mBattleType = BATTLE_TYPE.DRAGON;
 					waveManager.AddSpawnPointList(spawnPoint);
 					// Boss ramparts get a zero-length RampartGenerals array, so the Troops
 					// conversion loop at the end of this method leaves all five Troops entries
@@ -505,7 +505,7 @@ public partial class SwipeBattle : MonoBehaviour
 				}
 				else
 				{
-					rampart.battleType = BATTLE_TYPE.TEAM;
+					rampart.mBattleType = BATTLE_TYPE.TEAM;
 					for (int num = 0; num < 5; num++)
 					{
 						PvPEnemyParameters[l].RampartGenerals[num].GeneralNo = TutorialEnemyParameters[l].RampartGenerals[num].GeneralNo;
@@ -522,7 +522,7 @@ public partial class SwipeBattle : MonoBehaviour
 				// it holds the last guardian set up.
 				guardianData = wallData.Guardian.status;
 				guardianSpawnPoint.StationInit(1, SwipeSpawnPoint.SPAWN_UNIT_TYPE.BOSS, wallData.Guardian.guardianNo, 0, 0, 0, null, 0f);
-				rampart.battleType = BATTLE_TYPE.DRAGON;
+				rampart.mBattleType = BATTLE_TYPE.DRAGON;
 				waveManager.AddSpawnPointList(guardianSpawnPoint);
 				PvPEnemyParameters[l].RampartGenerals = new ButtonParameter[0];
 				PvPEnemyParameters[l].DefenseLeaderIdx = -1;
@@ -552,7 +552,7 @@ public partial class SwipeBattle : MonoBehaviour
 			}
 			else
 			{
-				rampart.battleType = BATTLE_TYPE.TEAM;
+				rampart.mBattleType = BATTLE_TYPE.TEAM;
 				if (IsPvP())
 				{
 					battleEndData.rampartResults[l].defenseType = 2;

@@ -321,11 +321,11 @@ public partial class SwipeBattle : MonoBehaviour
 		this.battleBase.isReady = true;
 		if (this.IsRaid())
 		{
-			if (ShareRaid.Instance.GetRaidInfo().raidMode == Share.RAID_MODE.NORMAL)
+			if (ShareRaid.Instance.GetRaidInfo().RaidMode == Share.RAID_MODE.NORMAL)
 			{
 				this.battleBase.ShowRaidTime();
 			}
-			else if (ShareRaid.Instance.GetRaidInfo().raidMode == Share.RAID_MODE.RAID)
+			else if (ShareRaid.Instance.GetRaidInfo().RaidMode == Share.RAID_MODE.RAID)
 			{
 				this.battleBase.ShowRaidDamage();
 				this.battleBase.UpdateRaidDamage(0L);
@@ -444,7 +444,7 @@ public partial class SwipeBattle : MonoBehaviour
 		if (this.BossFForbidden)
 		{
 			this.BossFForbidden.InitForbidden();
-			this.BossFForbidden.ChangeForbiddenPosition(this.BossFForbidden.centerObject.position, null, true);
+			this.BossFForbidden.ChangeForbiddenPosition(this.BossFForbidden.myTransform.position, null, true);
 			// The king's position is reset after the forbidden area is moved to its center.
 			this.GetKing().InitPosition();
 		}

@@ -92,12 +92,12 @@ public partial class SwipeBattle : MonoBehaviour
 		/////// 戦闘員を出撃させる
 		foreach (var cr in troopsCreateList)
 		{
-			TroopsPool.Instance.createTroops(cr.troopsType, cr.spawnPosition, cr.spawnParam, cr.callback);
+			TroopsPool.Single.createTroops(cr.troopsType, cr.spawnPosition, cr.spawnParam, cr.callback);
 		}
 
 		// The UI stays hidden and isCreatingTroops stays true until the pool reports that every
 		// queued troop has been created.
-		while (!TroopsPool.Instance.isCreateFinished)
+		while (!TroopsPool.Single.isCreateFinished)
 		{
 			yield return null;
 		}
@@ -211,7 +211,7 @@ public partial class SwipeBattle : MonoBehaviour
 		}
 
 		//////// ユニットとして巨神兵周辺には進軍できないようにする.
-		mapController.ChangeForbiddenPosition(mapController.forbiddenCenter.position);
+		forbiddenArea.ChangeForbiddenPosition(forbiddenArea.myTransform.position);
 
 		//////// 暗幕を外す.
 		continueBlack.Standby( );

@@ -235,11 +235,11 @@ public partial class SwipeBattle : MonoBehaviour {
                                     isMiddleBoss = true;
                                 }
 
-                                var genParam = GeneralData.GetGeneralParameter(param.ParameterNo);
+                                var genParam = GameDataTable.GetGeneralParameter(param.ParameterNo);
 
                                 // Spawned units use level argument 1 while button generals below
                                 // use 0, so the two can resolve to different soldier models.
-                                GameData.SoldierParameter soldierParam = GeneralData.GetSoldierParameter(genParam.UnitType, 1, isMiddleBoss, (GameData.GENERAL_MODEL_TYPE)genParam.ModelType, genParam.SoldierParamSubIndex);
+                                GameData.SoldierParameter soldierParam = GameDataTable.GetSoldierParameter(genParam.UnitType, 1, isMiddleBoss, (GameData.GENERAL_MODEL_TYPE)genParam.ModelType, genParam.SoldierParamSubIndex);
 
                                 string modelPath = "Models/2D/" + soldierParam.GetModelName(genParam.ElementType);
 
@@ -250,7 +250,7 @@ public partial class SwipeBattle : MonoBehaviour {
                             }
                             else if (param.UnitType == SwipeSpawnPoint.SPAWN_UNIT_TYPE.AMBUSH)
                             {
-                                GameData.AmbushParameter ambushParam = GeneralData.GetAmbushParameter(param.ParameterNo);
+                                GameData.AmbushParameter ambushParam = GameDataTable.GetAmbushParameter(param.ParameterNo);
 
                                 var generalNo = ambushParam.GeneralNo;
                                 // An ambush entry with GeneralNo 0 falls back to the general set
@@ -260,9 +260,9 @@ public partial class SwipeBattle : MonoBehaviour {
                                     generalNo = param.GeneralNo;
                                 }
 
-                                var genParam = GeneralData.GetGeneralParameter(generalNo);
+                                var genParam = GameDataTable.GetGeneralParameter(generalNo);
 
-                                GameData.SoldierParameter soldierParam = GeneralData.GetSoldierParameter(genParam.UnitType, 1, false, (GameData.GENERAL_MODEL_TYPE)genParam.ModelType, genParam.SoldierParamSubIndex);
+                                GameData.SoldierParameter soldierParam = GameDataTable.GetSoldierParameter(genParam.UnitType, 1, false, (GameData.GENERAL_MODEL_TYPE)genParam.ModelType, genParam.SoldierParamSubIndex);
 
                                 string modelPath = "Models/2D/" + soldierParam.GetModelName(genParam.ElementType);
 
@@ -281,10 +281,10 @@ public partial class SwipeBattle : MonoBehaviour {
             for (int i = 0; i < buttonParams.Length; ++i)
             {
                 var btnParam = buttonParams[i];
-                var genParam = GeneralData.GetGeneralParameter(btnParam.GeneralNo);
+                var genParam = GameDataTable.GetGeneralParameter(btnParam.GeneralNo);
                 if (genParam != null)
                 {
-                    GameData.SoldierParameter soldierParam = GeneralData.GetSoldierParameter(genParam.UnitType, 0, false, (GameData.GENERAL_MODEL_TYPE)genParam.ModelType, genParam.SoldierParamSubIndex);
+                    GameData.SoldierParameter soldierParam = GameDataTable.GetSoldierParameter(genParam.UnitType, 0, false, (GameData.GENERAL_MODEL_TYPE)genParam.ModelType, genParam.SoldierParamSubIndex);
 
                     string modelPath = "Models/2D/" + soldierParam.GetModelName(genParam.ElementType);
 
@@ -528,23 +528,23 @@ public partial class SwipeBattle : MonoBehaviour {
             // The loop stops one before the last slot, which is handled after it. A null General
             // is skipped without a comma, so if slot 0 is empty the next name is still written
             // without a leading comma.
-            for (int i = 0; i < troopsData.Count - 1; ++i)
+            for (int i = 0; i < PlayerGeneralDataList.Count - 1; ++i)
             {
-                if(troopsData[i].General != null)
+                if(PlayerGeneralDataList[i].General != null)
                 {
                     if(i != 0)
                     {
                         metaTag	+= ",";
                     }
-                    metaTag	+= "\"" + troopsData[i].General.GeneralName.Replace(" ", "_").Replace("　", "_") + "\"";
+                    metaTag	+= "\"" + PlayerGeneralDataList[i].General.GeneralName.Replace(" ", "_").Replace("　", "_") + "\"";
                 }
             }
             // The last troop slot is added to the party only outside PvP and raids and only when
             // it has helper data; its name comes from the general number in i_troopsData.
             if( !IsPvP() && !IsRaid() 
-                && troopsData[troopsData.Count-1].i_helperData != null )
+                && PlayerGeneralDataList[PlayerGeneralDataList.Count-1].i_helperData != null )
             {
-                GameData.GeneralParameter	gen_param	= GeneralData.GetGeneralParameter( troopsData[troopsData.Count-1].i_troopsData.GeneralNo ) ;
+                GameData.GeneralParameter	gen_param	= GameDataTable.GetGeneralParameter( PlayerGeneralDataList[PlayerGeneralDataList.Count-1].i_troopsData.GeneralNo ) ;
                 if( gen_param != null )
                 {
                     metaTag		+= ",\"" + gen_param.GeneralName.Replace(" ", "_").Replace("　", "_")  + "\"";

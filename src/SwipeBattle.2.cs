@@ -35,8 +35,8 @@ SwipeBattle : MonoBehaviour
 		switch( gameStat ){
 		case GameStat.Start:
 		{
-			if( Instance != null ){
-				if( !Instance.IsLoading() ){
+			if( StayProc != null ){
+				if( !StayProc.IsLoading() ){
 					GameSet( GameStat.Battle );
 					if( battleGui.layoutMode == GUI_BattleB_Properties.LAYOUT_MODE.PvP_READY ){
 						battleGui.isVisibleReady = true;
@@ -52,12 +52,12 @@ SwipeBattle : MonoBehaviour
 		break;
 		case GameStat.StartProduction:
 		{
-			// With no Instance this still runs, but the line below that checks
-			// IsShowLoadingProgress reads Instance unguarded.
-			if( Instance == null || !Instance.IsLoading() ){
-				if( Instance != null && !Instance.isPlayback && !Instance.isContinue && !Instance.IsShowLoadingProgress() ){
+			// With no StayProc this still runs, but the line below that checks
+			// IsShowLoadingProgress reads StayProc unguarded.
+			if( StayProc == null || !StayProc.IsLoading() ){
+				if( StayProc != null && !StayProc.isPlayback && !StayProc.isContinue && !StayProc.IsShowLoadingProgress() ){
 					SingletonMonoBehaviour<TelretiaStayProc>.instance.StartLobiRecording();
-					if( isOpenDamageEffect == false && IsRaid() == true && isBigBossMode == true && ShareRaid.instance.GetRaidInfo().raidMode == Share.RAID_MODE.RAID ){
+					if( isOpenDamageEffect == false && IsRaid() == true && isBigBossMode == true && ShareRaid.Instance.GetRaidInfo().RaidMode == Share.RAID_MODE.RAID ){
 						battleGui.ShowBlancNoirText();
 						isOpenDamageEffect = true;
 					}
@@ -72,7 +72,7 @@ SwipeBattle : MonoBehaviour
 				}
 				CameraScript.SetPos( Vector3.Lerp( startPos, endPos, elapsedTime / StartProductionTime ) );
 				if( elapsedTime >= StartProductionTime &&
-				    Instance.IsShowLoadingProgress() == false){
+				    StayProc.IsShowLoadingProgress() == false){
 					if( IsBossBattle() == true && IsInvasionBattle() == false )
 					{
 						SwipeBossBase boss = (SwipeBossBase)GetBoss( 1, true );
@@ -84,7 +84,7 @@ SwipeBattle : MonoBehaviour
 					
 					// PvP goes back through Start so the ready and versus banners show before
 					// Battle.
-					if( Instance != null && IsPvP() == true ){
+					if( StayProc != null && IsPvP() == true ){
 						GameSet( GameStat.Start );
 					}
 					else{
@@ -167,7 +167,7 @@ SwipeBattle : MonoBehaviour
 								BattleEndSetEndParam( 2 );
 							}
 							else if( IsRaid() ){
-								if( ShareRaid.instance.GetRaidInfo().raidMode == Share.RAID_MODE.RAID ){
+								if( ShareRaid.Instance.GetRaidInfo().RaidMode == Share.RAID_MODE.RAID ){
 									BattleEndSetEndParam( 0 );
 								}
 								else{
@@ -210,7 +210,7 @@ SwipeBattle : MonoBehaviour
 						BattleEndSetEndParam( 2 );
 					}
 					else if( IsRaid() ){
-						if( ShareRaid.instance.GetRaidInfo().raidMode == Share.RAID_MODE.RAID ){
+						if( ShareRaid.Instance.GetRaidInfo().RaidMode == Share.RAID_MODE.RAID ){
 							BattleEndSetEndParam( 0 );
 						}
 						else{
@@ -349,7 +349,7 @@ SwipeBattle : MonoBehaviour
 		break;
 		case GameStat.End:
 		{
-			if( Instance != null ){
+			if( StayProc != null ){
 				int selecting = 0;
 				if( IsPvP() )
 				{
@@ -357,16 +357,16 @@ SwipeBattle : MonoBehaviour
 				}
 				else
 				{
-					if( Instance.GetBattleMode() == TelretiaStayProc.TelretiaBattleMode.Quest_Boss )
+					if( StayProc.GetBattleMode() == TelretiaStayProc.TelretiaBattleMode.Quest_Boss )
 					{
 						selecting = 0;
 					}
 					else
 					{
-						selecting = Instance.Selecting;
+						selecting = StayProc.Selecting;
 					}
 				}
-				Instance.ChangeScene( TelretiaStayProc.SceneType.Battle, selecting, null );
+				StayProc.ChangeScene( TelretiaStayProc.SceneType.Battle, selecting, null );
 			}
 			else{
 				Application.LoadLevel( Application.loadedLevelName );
@@ -399,7 +399,7 @@ SwipeBattle : MonoBehaviour
 			
 			if( Input.GetButtonDown( "Fire1" ) == true )
 			{
-				if( IsRaid() == true && ShareRaid.instance.GetRaidInfo().raidMode == Share.RAID_MODE.RAID ){
+				if( IsRaid() == true && ShareRaid.Instance.GetRaidInfo().RaidMode == Share.RAID_MODE.RAID ){
 					battleGui.SkipBattleEndAnim();
 				}
 				else{
@@ -453,9 +453,9 @@ SwipeBattle : MonoBehaviour
 					GameDataHolder.instance.isRetry = false;
 					GameDataHolder.instance.initNetwork = false;
 
-					Instance.ChangeScene(
+					StayProc.ChangeScene(
 						TelretiaStayProc.SceneType.Battle,
-						Instance.Selecting,
+						StayProc.Selecting,
 						null
 					);
 					
@@ -463,7 +463,7 @@ SwipeBattle : MonoBehaviour
 				}
 				else{
 					CalcLostPopulation();
-					if( Instance != null && Instance.isPlayback ){
+					if( StayProc != null && StayProc.isPlayback ){
 						battleGui.isPlaybackEnd = true;
 						GameSet( GameStat.PreviewResult );
 					}
@@ -480,7 +480,7 @@ SwipeBattle : MonoBehaviour
 						if( IsPvP() == true ){
 							ShowResult();
 						}
-						else if( IsRaid() == true && ( ShareRaid.instance.GetRaidInfo().raidMode == Share.RAID_MODE.RAID && isEscaped == false ) ){
+						else if( IsRaid() == true && ( ShareRaid.Instance.GetRaidInfo().RaidMode == Share.RAID_MODE.RAID && isEscaped == false ) ){
 							ShowResult();
 						}
 						else{
@@ -638,7 +638,7 @@ SwipeBattle : MonoBehaviour
 
 	bool IsDebugTimeCount()
 	{
-		if( ( Instance != null ) && ( Instance.debugData != null ) && ( Instance.debugData.stopCount == true ) )
+		if( ( StayProc != null ) && ( StayProc.debugData != null ) && ( StayProc.debugData.stopCount == true ) )
 		{
 			return true;
 		}
@@ -711,13 +711,13 @@ SwipeBattle : MonoBehaviour
 
 			if( IsRaid() == true ){
 				bool isNewRecord = false;
-				if( ShareRaid.instance.GetRaidInfo().raidMode == Share.RAID_MODE.NORMAL ){
+				if( ShareRaid.Instance.GetRaidInfo().RaidMode == Share.RAID_MODE.NORMAL ){
 					// bestRecord is divided by 1000 here to compare with seconds, but in RAID mode
 					// it is compared directly with the score.
-					if( goodWin == true && GetRaidTime() < ShareRaid.instance.GetRaidInfo().bestRecord / 1000.0d ){
+					if( goodWin == true && GetRaidTime() < ShareRaid.Instance.GetRaidInfo().bestRecord / 1000.0d ){
 						isNewRecord = true;
 					}
-					long count = ShareRaid.instance.GetRaidInfo().totalCount;
+					long count = ShareRaid.Instance.GetRaidInfo().totalCount;
 					if( goodWin == true ){
 						count = count + 1;
 					}
@@ -730,19 +730,19 @@ SwipeBattle : MonoBehaviour
 					}
 					battleGui.HideRaidTime();
 				}
-				else if( ShareRaid.instance.GetRaidInfo().raidMode == Share.RAID_MODE.RAID ){
+				else if( ShareRaid.Instance.GetRaidInfo().RaidMode == Share.RAID_MODE.RAID ){
 					string scoreText = string.Empty;
 					string totalText = string.Empty;
 					if( raidData.status == 1 ){
 						scoreText = "--";
-						totalText = ShareRaid.instance.GetRaidInfo().totalCount.ToString( "#,0" );
+						totalText = ShareRaid.Instance.GetRaidInfo().totalCount.ToString( "#,0" );
 					}
 					else{
-						if( raidData.score > ShareRaid.instance.GetRaidInfo().bestRecord ){
+						if( raidData.score > ShareRaid.Instance.GetRaidInfo().bestRecord ){
 							isNewRecord = true;
 						}
 						scoreText = raidData.score.ToString( "#,0" );
-						totalText = ( ShareRaid.instance.GetRaidInfo().totalCount + raidData.score ).ToString( "#,0" );
+						totalText = ( ShareRaid.Instance.GetRaidInfo().totalCount + raidData.score ).ToString( "#,0" );
 					}
 					battleGui.StartBattleEndAnim( scoreText + "pt", totalText + "pt", satisfactionText, isNewRecord );
 				}
@@ -780,7 +780,7 @@ SwipeBattle : MonoBehaviour
 	/// </summary>
 	bool IsPlayWinBGM()
 	{
-		if( IsRaid() == true && ShareRaid.instance.GetRaidInfo().raidMode == Share.RAID_MODE.RAID ){
+		if( IsRaid() == true && ShareRaid.Instance.GetRaidInfo().RaidMode == Share.RAID_MODE.RAID ){
 			if( GetTimeRemain() <= 0 || ( IsLostPopulation() == true && isEscaped == false ) || bossUnit.IsDead() == true ){
 				return true;
 			}
@@ -825,10 +825,10 @@ SwipeBattle : MonoBehaviour
 		}
 		else{
 			if( ( touchState == 1 || touchState == 2 || touchState == 3 ) &&
-			    !isInputLocked && isPlacementting && spawnTeamDatas.Count > battleGui.selectedTroopIndex && !isMapDrag && !isTouchCanceled ){
+			    !isInputLocked && isPlacementting && mGeneralDataList.Count > battleGui.BattleStartSlotIndex && !isMapDrag && !isTouchCanceled ){
 				bool isHideEffect = false;
 				bool isSpawn = false;
-				PlayerGeneralData pgd = spawnTeamDatas[ battleGui.selectedTroopIndex ];
+				PlayerGeneralData pgd = mGeneralDataList[ battleGui.BattleStartSlotIndex ];
 				spawnCost = pgd.troopsData.cost;
 				Vector3 mousePos = Input.mousePosition;	// マウス場所
 				Ray ray = battleCamera.ScreenPointToRay( mousePos );
@@ -836,7 +836,7 @@ SwipeBattle : MonoBehaviour
 				Vector3 spawnPos = Vector3.zero;
 				Vector3 targetPos = Vector3.zero;
 				bool isForbidden = calcSpawnPos( ray, out hit, out targetPos );
-				if( !isForbidden && !IsSortieLimit() && !IsCantSelectTroops( battleGui.selectedTroopIndex ) ){
+				if( !isForbidden && !IsSortieLimit() && !IsCantSelectTroops( battleGui.BattleStartSlotIndex ) ){
 					if( !RampartPassedCheck( hit.point ) ){
 						spawnPos = hit.point;
 						// Sortie points are rounded up before the cost check, so a fractional
@@ -902,7 +902,7 @@ SwipeBattle : MonoBehaviour
 						if( rhythmCount == 1 ){
 							TouchEffect.Emit( spawnPos, Vector3.zero, TouchEffect.startSize, TouchEffect.startLifetime, TouchEffect.startColor );
 						}
-						if( Instance != null && Instance.debugData != null && Instance.debugData.noCost == true ){
+						if( StayProc != null && StayProc.debugData != null && StayProc.debugData.noCost == true ){
 						    spawnCost = 0;
 						}
 
@@ -922,7 +922,7 @@ SwipeBattle : MonoBehaviour
 							// turn is 1-based, and the selected troop index also indexes the
 							// turn's troop records, so both must stay in range for the current
 							// party.
-							pvpData.turns[ turn - 1 ].troops[ battleGui.selectedTroopIndex ].usedPopulation += (long)spawnCost;
+							pvpData.turns[ turn - 1 ].troops[ battleGui.BattleStartSlotIndex ].usedPopulation += (long)spawnCost;
 						}
 						else{
 						    raidData.usedPopulation += (long)spawnCost;
@@ -931,7 +931,7 @@ SwipeBattle : MonoBehaviour
 							if( stageNum > 0){
 								raidData.stageUsedPopulation += (long)spawnCost;
 							}
-							raidData.turns[ turn - 1 ].troops[ battleGui.selectedTroopIndex ].usedPopulation += (long)spawnCost;
+							raidData.turns[ turn - 1 ].troops[ battleGui.BattleStartSlotIndex ].usedPopulation += (long)spawnCost;
 						}
 					}
 					
@@ -1088,14 +1088,14 @@ SwipeBattle : MonoBehaviour
 			}
 			
 			if( isHitForbidden ){
-				Vector3 areaPos = forbiddenArea.areaTransform.position;
-				BoxCollider box = forbiddenArea.areaCollider;
+				Vector3 areaPos = forbiddenArea.myTransform.position;
+				BoxCollider box = forbiddenArea.myBoxCollider;
 				if( box == null ){
 					return true;
 				}
 				// The box's local y size times the world y scale gives the area's depth, which is
 				// measured along world z.
-				float areaDepth = box.size.y * forbiddenArea.areaTransform.lossyScale.y;
+				float areaDepth = box.size.y * forbiddenArea.myTransform.lossyScale.y;
 				Vector3 point = hit.point;
 				float pointZ = point.z;
 				// Overlap is how far the point lies inside the box's near half along z. With a

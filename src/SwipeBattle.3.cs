@@ -80,8 +80,8 @@ public partial class SwipeBattle : MonoBehaviour
 			if (rampart.RampartNo > 1) rampart.SetStationUnitEnable(false);
 		}
 		// プレビュー用トラップを消す
-		if (this.shieldScript)
-			this.shieldScript.ChangeForbiddenPosition(this.shieldScript.ShieldPosition.position, null, true);
+		if (this.forbiddenArea)
+			this.forbiddenArea.ChangeForbiddenPosition(this.forbiddenArea.myTransform.position, null, true);
 		
 	}
 
@@ -270,9 +270,9 @@ public partial class SwipeBattle : MonoBehaviour
 	{
 		// The population cap applies only to non-raid, non-PvP stages that define a positive
 		// LimitPopulation. A value of 0 or less means there is no cap.
-		if (!IsRaid() && !IsPvP() && this.questParameter.LimitPopulation > 0 && population > this.questParameter.LimitPopulation)
+		if (!IsRaid() && !IsPvP() && this.m_StageInformation.LimitPopulation > 0 && nPopulation > this.m_StageInformation.LimitPopulation)
 		{
-			population = this.questParameter.LimitPopulation;
+			nPopulation = this.m_StageInformation.LimitPopulation;
 		}
 	}
 
@@ -281,21 +281,21 @@ public partial class SwipeBattle : MonoBehaviour
 	////////////////////////////////////////////////////////////////////////////
 	private void AddPopulation(double d)
 	{
-		double before = population;
-		population += d;
+		double before = nPopulation;
+		nPopulation += d;
 		// The GUI shows the rounded value, while the running totals below add the truncated
 		// change. For example, 10.4 becomes 11.1, which shows 11, and the totals grow by (long)0.7
 		// = 0.
-		guiBattle.Population = (long)Math.Round(population);
+		guiBattle.Population = (long)Math.Round(nPopulation);
 
 		// The gain is credited to exactly one tally: the PvP statistics, the sub-stage total, or
 		// the main stage total.
 		if (IsPvP()) {
-			this.statisticsHolder.PvPAllowedPopulation += (long)(population - before);
+			this.statisticsHolder.PvPAllowedPopulation += (long)(nPopulation - before);
 		} else if (subStageNo > 0) {
-			this.sgd.subStagePopulationTotal += (long)(population - before);
+			this.sgd.subStagePopulationTotal += (long)(nPopulation - before);
 		} else {
-			this.sgd.populationTotal += (long)(population - before);
+			this.sgd.populationTotal += (long)(nPopulation - before);
 		}
 	}
 
@@ -536,8 +536,8 @@ public partial class SwipeBattle : MonoBehaviour
 			//隊登録分人口を再設定
 			SetupPartyPopulation();
 			// After the party changes, population resets to the new party's initial value.
-			population = initialPopulation;
-			guiBattle.Population = (long)population;
+			nPopulation = nPopulationDefault;
+			guiBattle.Population = (long)nPopulation;
 			//派遣不可エフェクトリセット
 			this.cantDepart = false;
 			SetSortie(0);
@@ -709,11 +709,11 @@ public partial class SwipeBattle : MonoBehaviour
                 {
                     bool is_marker = false;
                     ButtonParameter data = this.PvPEnemyParameters[rampart_no - 1].RampartGenerals[i];
-                    GeneralParameter generalParameter = this.dataManager.GetGeneralParameter(data.GeneralNo);
+                    GeneralParameter generalParameter = this.GameDataTable.GetGeneralParameter(data.GeneralNo);
                     bool is_leader = (PvPEnemyParameters[this.currentRamprt.RampartNo - 1].DefenseLeaderIdx == i);
                     if (generalParameter != null)
                     {
-                        DefenseSkillParameter dsp = this.dataManager.GetDefenseSkillParameter(generalParameter.DefenseSkillNo, is_leader);
+                        DefenseSkillParameter dsp = this.GameDataTable.GetDefenseSkillParameter(generalParameter.DefenseSkillNo, is_leader);
                         if (dsp != null)
                         {
                             for (int e = 0; e < dsp.EffectParameter.Length; e++)
@@ -779,7 +779,7 @@ public partial class SwipeBattle : MonoBehaviour
             // Rampart lines are numbered from 1, while PvPEnemyParameters is indexed from 0.
             if ( i >= PvPEnemyParameters[ rampartNo - 1 ].RampartGenerals.Length ) break;
             ButtonParameter data = this.PvPEnemyParameters[ rampartNo - 1 ].RampartGenerals[ i ];
-            GeneralParameter generalParameter = this.dataManager.GetGeneralParameter( data.GeneralNo );
+            GeneralParameter generalParameter = this.GameDataTable.GetGeneralParameter( data.GeneralNo );
             if ( generalParameter == null ) continue;
 
             Vector3 pos = rampart._transform.position + new Vector3( -12f, 2f, GetRampartOffset( i ) );
@@ -823,7 +823,7 @@ public partial class SwipeBattle : MonoBehaviour
         {
             if (i >= PvPEnemyParameters[rampartNo - 1].RampartGenerals.Length) break;
             ButtonParameter data = this.PvPEnemyParameters[rampartNo - 1].RampartGenerals[i];
-            GeneralParameter generalParameter = this.dataManager.GetGeneralParameter(data.GeneralNo);
+            GeneralParameter generalParameter = this.GameDataTable.GetGeneralParameter(data.GeneralNo);
             if (generalParameter == null) continue;
 
             Vector3 pos = rampart._transform.position + new Vector3(-15f, 2f, GetRampartOffset(i));
@@ -881,10 +881,10 @@ public partial class SwipeBattle : MonoBehaviour
             bool is_marker = false;
             bool is_wall = false;
             ButtonParameter data = this.PvPEnemyParameters[rampartNo - 1].RampartGenerals[i];
-            GeneralParameter generalParameter = this.dataManager.GetGeneralParameter(data.GeneralNo);
+            GeneralParameter generalParameter = this.GameDataTable.GetGeneralParameter(data.GeneralNo);
             if (generalParameter == null) continue;
             bool is_leader = (PvPEnemyParameters[rampartNo - 1].DefenseLeaderIdx == i);
-            DefenseSkillParameter dsp = this.dataManager.GetDefenseSkillParameter(generalParameter.DefenseSkillNo, is_leader);
+            DefenseSkillParameter dsp = this.GameDataTable.GetDefenseSkillParameter(generalParameter.DefenseSkillNo, is_leader);
             if (dsp == null) continue;
 
             foreach (DefenseSkillEffectParameter e in dsp.EffectParameter)

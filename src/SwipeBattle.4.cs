@@ -6,7 +6,7 @@ public partial class SwipeBattle : MonoBehaviour
 {
 	public void BuyTacticsAsync(int tacticsIndex, int price, Action<bool> a)
 	{
-		Share.SharePlayerData sharePlayerData = SharePlayerDB.instance.GetPlayerData();
+		Share.SharePlayerData sharePlayerData = SharePlayerDB.Instance.GetPlayerData();
 		// With too few jewels the callback is told false at once, and no request is made.
 		if (sharePlayerData.IsLackJewel(price))
 		{
@@ -348,17 +348,17 @@ public partial class SwipeBattle : MonoBehaviour
 			{
 				selectedTeamCount--;
 			}
-			List<PreInstancedObject> preInstanedObjectList = GetPreInstanedObjectList(swipeTeam.originalId, swipeTeam.PlayerNumber);
+			List<PreInstancedObject> preInstanedObjectList = TroopsPool.Single.getPreObjList(swipeTeam.originalId, swipeTeam.PlayerNumber);
 			if (preInstanedObjectList != null)
 			{
 				for (int i = 0; i < preInstanedObjectList.Count; i++)
 				{
-					if (!(preInstanedObjectList[i].body == obj.gameObject))
+					if (!(preInstanedObjectList[i].obj == obj.gameObject))
 					{
 						continue;
 					}
 					PreInstancedObject value = preInstanedObjectList[i];
-					value.used = false;
+					value.isUsed = false;
 					// PreInstancedObject is copied by value here, so the edited copy has to be
 					// written back into the list.
 					preInstanedObjectList[i] = value;
@@ -483,7 +483,7 @@ public partial class SwipeBattle : MonoBehaviour
 			Share.TroopsData troopsData = PvPEnemyParameters[_totalWave - 1].Troops[i];
 			if (troopsData != null && OptionData.GetBattleStaging(OptionData.STAGING_TYPE.LINE))
 			{
-				swipeUI.SetLineVisible(i, visible: true);
+				swipeUI.SetLineVisible(i, true);
 				swipeUI.SetLineTroopsData(i, ChangeTutorialGUITroops(troopsData));
 				if (_TutorialIsForceScout)
 				{
@@ -496,7 +496,7 @@ public partial class SwipeBattle : MonoBehaviour
 			}
 			else
 			{
-				swipeUI.SetLineVisible(i, visible: false);
+				swipeUI.SetLineVisible(i, false);
 			}
 		}
 	}
@@ -515,7 +515,7 @@ public partial class SwipeBattle : MonoBehaviour
 
 	private Share.TroopsData ChangeTutorialGUITroops(Share.TroopsData troops)
 	{
-		if (troops == null || (UnityEngine.Object)_tutorialTroopsCutInManager == (UnityEngine.Object)null)
+		if (troops == null || (UnityEngine.Object)tutorial == (UnityEngine.Object)null)
 		{
 			return troops;
 		}
@@ -678,9 +678,9 @@ public partial class SwipeBattle : MonoBehaviour
 		{
 			GUI_BattleB_DropItem gUI_BattleB_DropItem = swipeUI.AddDropItemPopup(dROP_ITEM, screenPos, DropAnimEnd, grow_image_resource_no);
 			_dropItemData.Add(data);
-			if ((UnityEngine.Object)_tutorialTroopsCutInManager != (UnityEngine.Object)null)
+			if ((UnityEngine.Object)tutorial != (UnityEngine.Object)null)
 			{
-				_tutorialTroopsCutInManager.StartCheck_ItemDrop(gUI_BattleB_DropItem, team);
+				tutorial.StartCheck_ItemDrop(gUI_BattleB_DropItem, team);
 			}
 		}
 	}
@@ -697,11 +697,11 @@ public partial class SwipeBattle : MonoBehaviour
 			{
 				num *= GameDataHolder.instance.questBonusParam.questBonus;
 			}
-			swipeUI.addGetGold += (int)num;
+			swipeUI.questRewardGold += (int)num;
 		}
 		else
 		{
-			swipeUI.droopedItemNumber++;
+			swipeUI.questRewardItem++;
 		}
 		GameDataHolder.instance.AddDropItemDataList(_dropItemData[0]);
 		_dropItemData.RemoveAt(0);
@@ -753,7 +753,7 @@ public partial class SwipeBattle : MonoBehaviour
 		}
 		// In PvP outside debug and tutorial, pause opens the escape dialog instead of stopping
 		// time.
-		if (IsPvP() && !_reservedMenuTransition && !stayProc.isDebug && (UnityEngine.Object)_tutorialTroopsCutInManager == (UnityEngine.Object)null)
+		if (IsPvP() && !_reservedMenuTransition && !stayProc.isDebug && (UnityEngine.Object)tutorial == (UnityEngine.Object)null)
 		{
 			if (!swipeUI.IsEscapePvPWindowVisible())
 			{
@@ -763,9 +763,9 @@ public partial class SwipeBattle : MonoBehaviour
 		else if (_gameStat != GameStat.Pause)
 		{
 			GameSet(GameStat.Pause);
-			// A pause raised by the application is reported as not manual. The flag is then
-			// cleared, so only one pause counts as automatic.
-			swipeUI.ShowPauseWindow(enable: true, is_manual: !_isApplicationPaused);
+			// A pause raised by the application opens the window without its sound. The flag is then
+			// cleared, so only one pause is silent.
+			swipeUI.ShowPauseWindow(true, !_isApplicationPaused);
 			_isApplicationPaused = false;
 			GUIPause();
 			SingletonMonoBehaviour<SoundPlayer>.instance.Pause();
@@ -774,14 +774,14 @@ public partial class SwipeBattle : MonoBehaviour
 				SingletonMonoBehaviour<SoundPlayer>.instance.PauseBGM();
 			}
 			CameraShakePause(pause: true);
-			if ((UnityEngine.Object)_tutorialTroopsCutInManager != (UnityEngine.Object)null)
+			if ((UnityEngine.Object)tutorial != (UnityEngine.Object)null)
 			{
-				_tutorialTroopsCutInManager.SetPause(is_pause: true);
+				tutorial.SetPause(true);
 			}
 		}
 		else
 		{
-			SetButtonActive(is_active: true);
+			SetButtonActive(true);
 			swipeUI.is_resume_enable = false;
 			GameSet(_preGameStat);
 			GUIResume();
@@ -791,9 +791,9 @@ public partial class SwipeBattle : MonoBehaviour
 				SingletonMonoBehaviour<SoundPlayer>.instance.ResumeBGM();
 			}
 			CameraShakePause(pause: false);
-			if ((UnityEngine.Object)_tutorialTroopsCutInManager != (UnityEngine.Object)null)
+			if ((UnityEngine.Object)tutorial != (UnityEngine.Object)null)
 			{
-				_tutorialTroopsCutInManager.SetPause(is_pause: false);
+				tutorial.SetPause(false);
 			}
 		}
 	}
@@ -821,7 +821,7 @@ public partial class SwipeBattle : MonoBehaviour
 	public void OnPauseWindowResumeButton()
 	{
 		swipeObject.enabled = true;
-		SetButtonActive(is_active: true);
+		SetButtonActive(true);
 		GameSet(_preGameStat);
 		swipeUI.is_resume_enable = false;
 		GUIResume();
@@ -830,9 +830,9 @@ public partial class SwipeBattle : MonoBehaviour
 		{
 			SingletonMonoBehaviour<SoundPlayer>.instance.ResumeBGM();
 		}
-		if ((UnityEngine.Object)_tutorialTroopsCutInManager != (UnityEngine.Object)null)
+		if ((UnityEngine.Object)tutorial != (UnityEngine.Object)null)
 		{
-			_tutorialTroopsCutInManager.SetPause(is_pause: false);
+			tutorial.SetPause(false);
 		}
 		// Restarts the kill cut-ins that were queued while the game was paused.
 		if (_killAnimData.Count > 0)
@@ -854,7 +854,7 @@ public partial class SwipeBattle : MonoBehaviour
 				// PvP escape ends with code 3. Every other mode currently ends with code 1.
 				BattleEndSetEndParam(3);
 			}
-			else if (IsRaid() && ShareRaid.instance.GetRaidInfo().raid_mode == Share.RAID_MODE.RAID)
+			else if (IsRaid() && ShareRaid.Instance.GetRaidInfo().raid_mode == Share.RAID_MODE.RAID)
 			{
 				BattleEndSetEndParam(1);
 			}
@@ -988,7 +988,7 @@ public partial class SwipeBattle : MonoBehaviour
 
 	public void UpdateRaidTime()
 	{
-		if (IsRaid() && ShareRaid.instance.GetRaidInfo().raid_mode == Share.RAID_MODE.NORMAL)
+		if (IsRaid() && ShareRaid.Instance.GetRaidInfo().raid_mode == Share.RAID_MODE.NORMAL)
 		{
 			double num = GetRaidTime();
 			if (num > 0.0 && !IsBattleEnded())

@@ -87,7 +87,7 @@ public partial class SwipeBattle : MonoBehaviour
 					}
 				}
 			}
-			mBoss = boss;
+			mBoss = boss as SwipeBossBase;
 		}
 
 		// A rampart boss is added to the list even when mBoss is already set. Calling this twice
@@ -237,12 +237,12 @@ public partial class SwipeBattle : MonoBehaviour
 			return Color.red;
 		}
 
-		if (!IsRaid() && !IsPvP() && mTutorial == null && mStageData.TargetTime > 0.0f) {
+		if (!IsRaid() && !IsPvP() && mTutorial == null && m_StageInformation.TargetTime > 0.0f) {
 			//経過時間にポーズ中分を足して、クリア時間が設定時間より短かったら色を変える
 			float pastTime = (TimeLimit - leftTime) + (mPauseTime / 1000f);
 			// pastTime counts paused time as elapsed, matching GetElapsedTime. The alert colour
 			// checked above always takes priority over this highlight.
-			if (pastTime <= mStageData.TargetTime) {
+			if (pastTime <= m_StageInformation.TargetTime) {
 				return new Color(0.46f, 0.99f, 0.99f);
 			}
 		}
@@ -695,7 +695,7 @@ public partial class SwipeBattle : MonoBehaviour
 			case GameData.SPECIAL_ATTACK_TYPE.DAMAGE: {
 					// The crystal position is saved so it can be compared after damage, to see
 					// whether kills moved it.
-					Vector3 befor_pos = ForbiddenBase.transform.position;
+					Vector3 befor_pos = forbiddenArea.transform.position;
 					UnitBase die_unit = null;
 					PlayerGeneralData p_data = mGeneralDataList[useData.general];
 					float damage = AttackParam.EffectValue;
@@ -812,9 +812,9 @@ public partial class SwipeBattle : MonoBehaviour
 						}
 					}
 					
-					if (befor_pos != ForbiddenBase.transform.position) {
+					if (befor_pos != forbiddenArea.transform.position) {
 						//@die=>targetList内に目標キングが無いとキングの方まで水晶を削る
-						ForbiddenBase.ChangeForbiddenPosition(befor_pos, die_unit, true);
+						forbiddenArea.ChangeForbiddenPosition(befor_pos, die_unit, true);
 					}
 					
 					SwipeBossBase.CameraShakeParamData shakeData = new SwipeBossBase.CameraShakeParamData(0f, 0.5f, 0.5f, 0.5f);

@@ -461,24 +461,24 @@ public partial class SwipeBattle : MonoBehaviour
 
 	private void StartCharge(PlayerGeneralData pGeneralParameter)
 	{
-		if ((bool)qfk && qfk.IsInvalidChargeSkill())
+		if ((bool)tutorial && tutorial.IsInvalidChargeSkill())
 		{
 			return;
 		}
 		bool flag = false;
-		if (ࣂ != pGeneralParameter.ࢌ)
+		if (m_ChargeSkillParameter != pGeneralParameter.chargeSkill)
 		{
-			ࣂ = pGeneralParameter.ࢌ;
+			m_ChargeSkillParameter = pGeneralParameter.chargeSkill;
 			flag = true;
 		}
-		if (ࣂ != null)
+		if (m_ChargeSkillParameter != null)
 		{
 			// Charge speed is the inverse of 1 plus the general's bonus, clamped so it never
 			// divides by zero: bonus 0.25 gives 0.8 per second.
 			hfh = 1f / Mathf.Clamp(1f + pGeneralParameter.ࡴ.ࢎ, 0.0001f, ࣇ);
-			hfg = qeu.qjf;
-			int index = ࣂ.TimeToIndex(ࡽ);
-			ࡎ = ࣂ.GetEffectColor(index);
+			hfg = gui.BattleStartSlotIndex;
+			int index = m_ChargeSkillParameter.TimeToIndex(ࡽ);
+			ࡎ = m_ChargeSkillParameter.GetEffectColor(index);
 			ࡅ = index;
 			// The max-charge popup and sound play only when the charge skill has changed and
 			// charge-max is active, so the cue does not repeat on every call.
@@ -501,22 +501,22 @@ public partial class SwipeBattle : MonoBehaviour
 
 	private void UpdateCharge()
 	{
-		if (ࣂ != null)
+		if (m_ChargeSkillParameter != null)
 		{
 			if (!IsChargeMax(hfg))
 			{
 				ࡽ += Time.deltaTime * hfh;
 			}
-			int index = ࣂ.TimeToIndex(ࡽ);
+			int index = m_ChargeSkillParameter.TimeToIndex(ࡽ);
 			if (ࡅ != index)
 			{
 				GameObject gameObject = ShowChargePopup(index);
 				ࢭ = gameObject.GetComponent<GUI_BattleB_ChargePopup>();
 				ࡅ = index;
-				ࡎ = ࣂ.GetEffectColor(index);
+				ࡎ = m_ChargeSkillParameter.GetEffectColor(index);
 				SetVisibleSwipeChargeEffect(ࡎ);
 				// The last stage plays the max sound; earlier stages play the step sound.
-				if (index + 1 == ࣂ.EffectParameter[0].EffectStageParameter.Length)
+				if (index + 1 == m_ChargeSkillParameter.EffectParameter[0].EffectStageParameter.Length)
 				{
 					SingletonMonoBehaviour<SoundPlayer>.ࠍ.PlaySE("SE_107", false, true, false);
 				}
@@ -530,9 +530,9 @@ public partial class SwipeBattle : MonoBehaviour
 
 	public void EndCharge(int castFlag = 0)
 	{
-		if (ࣂ != null)
+		if (m_ChargeSkillParameter != null)
 		{
-			int num = ࣂ.TimeToIndex(ࡽ);
+			int num = m_ChargeSkillParameter.TimeToIndex(ࡽ);
 			// A shout plays only for a cast after at least one charge stage was reached.
 			if (num > 0 && castFlag > 0)
 			{
@@ -544,7 +544,7 @@ public partial class SwipeBattle : MonoBehaviour
 			}
 			SingletonMonoBehaviour<SoundPlayer>.ࠍ.StopSE("unit_charge", true);
 			ࡽ = 0f;
-			ࣂ = null;
+			m_ChargeSkillParameter = null;
 		}
 	}
 
@@ -565,7 +565,7 @@ public partial class SwipeBattle : MonoBehaviour
 		RaycastHit hitInfo;
 		Vector3 spawnPos = Vector3.zero;
 		calcSpawnPos(ray, out hitInfo, out spawnPos);
-		return qeu.AddChargePopup(ࣂ.GetPopupIconType(index), hitInfo.point);
+		return gui.AddChargePopup(m_ChargeSkillParameter.GetPopupIconType(index), hitInfo.point);
 	}
 
 	private string GetChargeShoutSEName(int index)
@@ -727,7 +727,7 @@ public partial class SwipeBattle : MonoBehaviour
 			if (item.hke == GameData.OFFENSE_SKILL_EFFECT_TYPE.CHARGE_SKILL_CHANGE)
 			{
 				PlayerGeneralData value = hfa[item.hkd];
-				value.ࢌ = ࣆ.GetChargeSkillParameter((int)item.ࠔ);
+				value.chargeSkill = GameDataTable.GetChargeSkillParameter((int)item.ࠔ);
 				hfa[item.hkd] = value;
 				continue;
 			}
@@ -757,7 +757,7 @@ public partial class SwipeBattle : MonoBehaviour
 					GameData.GeneralParameter generalParameter = hfa[j].hjg;
 					if (generalParameter != null)
 					{
-						GameData.SoldierParameter pSoldier = ࣆ.GetSoldierParameter(generalParameter.UnitType, 0, false, generalParameter.ModelType, generalParameter.SoldierParamSubIndex);
+						GameData.SoldierParameter pSoldier = GameDataTable.GetSoldierParameter(generalParameter.UnitType, 0, false, generalParameter.ModelType, generalParameter.SoldierParamSubIndex);
 						if (IsPassiveSkillTarget(generalParameter, pSoldier, item, j))
 						{
 							hej[j].ࡸ += item.ࠚ;
@@ -781,7 +781,7 @@ public partial class SwipeBattle : MonoBehaviour
 					GameData.GeneralParameter generalParameter2 = hfa[k].hjg;
 					if (generalParameter2 != null)
 					{
-						GameData.SoldierParameter pSoldier2 = ࣆ.GetSoldierParameter(generalParameter2.UnitType, 0, false, generalParameter2.ModelType, generalParameter2.SoldierParamSubIndex);
+						GameData.SoldierParameter pSoldier2 = GameDataTable.GetSoldierParameter(generalParameter2.UnitType, 0, false, generalParameter2.ModelType, generalParameter2.SoldierParamSubIndex);
 						if (IsPassiveSkillTarget(generalParameter2, pSoldier2, item, k))
 						{
 							heh[k] = true;

@@ -11,7 +11,7 @@ public partial class SwipeBattle : MonoBehaviour
 {
 	/// <summary>
 	/// Builds the result screen data from the battle rewards: gold, fame and rank-ups, per-troop
-	/// experience and level-ups, and the flavour text pair, then hands it to gui_result.
+	/// experience and level-ups, and the flavour text pair, then hands it to gui.
 	/// </summary>
 	private void ShowResult()
 	{
@@ -22,8 +22,8 @@ public partial class SwipeBattle : MonoBehaviour
 		GC.WaitForPendingFinalizers();
 		GC.Collect();
 
-		if (gui_result.interfaceMode != GUI_BattleB_Properties.INTERFACE_MODE.RESULT)
-			gui_result.interfaceMode = GUI_BattleB_Properties.INTERFACE_MODE.RESULT;
+		if (gui.interfaceMode != GUI_BattleB_Properties.INTERFACE_MODE.RESULT)
+			gui.interfaceMode = GUI_BattleB_Properties.INTERFACE_MODE.RESULT;
 
 		// リザルト表示用に情報を収集
 		int getFame;
@@ -112,7 +112,7 @@ public partial class SwipeBattle : MonoBehaviour
 				||	( getVersusPoint_PrevPoint != 0 ) 
 				||	( getVersusPoint_NowPoint != 0 ) )
 			{
-				battleResult.getVersusPoint = new ShareBattleResult.GetVersusPoint( ShareFactoryDB.instance.GetCastleData().castleData,
+				battleResult.getVersusPoint = new ShareBattleResult.GetVersusPoint( ShareFactoryDB.Instance.GetCastleData().castleData,
 				                                                                   playerGeneralDatas[ 0 ].troopsData,
                                                                                    getVersusPoint_AddPoint,
                                                                                    getVersusPoint_PrevPoint,
@@ -129,7 +129,7 @@ public partial class SwipeBattle : MonoBehaviour
 		}
 
 		// 次の城ランクの情報取得
-		Share.CastleRankInformation nowRank = ShareFactoryDB.instance.GetCastleRankInfoByRank( playerRank );
+		Share.CastleRankInformation nowRank = ShareFactoryDB.Instance.GetCastleRankInfoByRank( playerRank );
 		Share.CastleRankInformation nextRank = null;
 
 		// 次の城ランクまで
@@ -174,7 +174,7 @@ public partial class SwipeBattle : MonoBehaviour
 
 			totalNextExp = GameDataHolder.instance.CalcTotalNextExp( playerLevel, 1 );
 
-			nextRank = ShareFactoryDB.instance.GetCastleRankInfoByRank( playerRank );
+			nextRank = ShareFactoryDB.Instance.GetCastleRankInfoByRank( playerRank );
 
 			// At the maximum rank there is no next threshold, so the remaining fame is pinned to 0
 			// and the loop stops.
@@ -415,9 +415,9 @@ public partial class SwipeBattle : MonoBehaviour
 			}
 		}
 
-		if( specialMovie != null )
+		if( tutorial != null )
 		{
-			int fixedID = specialMovie.GetResultTextID();
+			int fixedID = tutorial.GetResultTextID();
 			// A positive text id from the special movie overrides the random pick; debug ids below
 			// override both.
 			if( fixedID > 0 ) textId1 = fixedID;
@@ -446,7 +446,7 @@ public partial class SwipeBattle : MonoBehaviour
 		// 呼び出し
 		string[] text = { text1, text2 };
 
-		gui_result.ShowResult( battleResult, text );
+		gui.ShowResult( battleResult, text );
 
 		// 次シーン参照用に格納
 		if( eventBattle != null )
@@ -461,7 +461,7 @@ public partial class SwipeBattle : MonoBehaviour
 	{
 		if( m_stateGame == GameStat.FriendPoint )
 		{
-			gui_result.HideRegisteredFriendWindow();
+			gui.HideRegisteredFriendWindow();
 			// The scene change is started by method name so it runs as a coroutine with the 0.3
 			// second fade.
 			StartCoroutine( "ChangeSceneToCity", 0.3f );
@@ -473,7 +473,7 @@ public partial class SwipeBattle : MonoBehaviour
 		// 戻るボタンになったので必要ないはずだが一応残しておく
 		if( m_stateGame == GameStat.FriendPoint )
 		{
-			gui_result.blockBackButton = false;
+			gui.blockBackButton = false;
 
 			Share.HelperTroopsData helperTroopsData = GameDataHolder.instance.GetSelectedHelper();
 
@@ -567,14 +567,14 @@ public partial class SwipeBattle : MonoBehaviour
 		
 		// The back button is blocked while the alert is open; the alert's OK button leads to the
 		// city scene.
-		gui_result.blockBackButton = true;
-		gui_result.HideRegisterFriendWindow();
-		gui_result.ShowAlertWindow( errorMessage[ 0 ], errorMessage[ 1 ], OnPushRegisterFriendAcceptOKButton );
+		gui.blockBackButton = true;
+		gui.HideRegisterFriendWindow();
+		gui.ShowAlertWindow( errorMessage[ 0 ], errorMessage[ 1 ], OnPushRegisterFriendAcceptOKButton );
 	}
 	
 	void OnPushRegisterFriendAcceptOKButton()
 	{
-		gui_result.HideAlertWindow();
+		gui.HideAlertWindow();
 		StartCoroutine( "ChangeSceneToCity", 0.3f );
 	}
 	
@@ -583,7 +583,7 @@ public partial class SwipeBattle : MonoBehaviour
 		// 戻るボタンになったので必要ないはずだが一応残しておく
 		if( m_stateGame == GameStat.FriendPoint )
 		{
-			gui_result.HideRegisterFriendWindow();
+			gui.HideRegisterFriendWindow();
 			StartCoroutine( "ChangeSceneToCity", 0.3f );
 		}
 	}
@@ -597,7 +597,7 @@ public partial class SwipeBattle : MonoBehaviour
 
 			if( ( eventBattle != null ) && eventBattle.isEventBattle )
 			{
-				specialMovie.BattleFinishSendCheck();
+				tutorial.BattleFinishSendCheck();
 				eventBattle.callBattleApiCount++;
 			}
 
@@ -613,11 +613,11 @@ public partial class SwipeBattle : MonoBehaviour
 
 				if( hdd.isFriend )
 				{
-					gui_result.ShowRegisteredFriendWindow( hdd, GameDataHolder.instance.friendPoint );
+					gui.ShowRegisteredFriendWindow( hdd, GameDataHolder.instance.friendPoint );
 				}
 				else
 				{
-					gui_result.ShowRegisterFriendWindow( hdd, GameDataHolder.instance.friendPoint );
+					gui.ShowRegisterFriendWindow( hdd, GameDataHolder.instance.friendPoint );
 				}
 				GameSet( GameStat.FriendPoint );
 			}
@@ -677,7 +677,7 @@ public partial class SwipeBattle : MonoBehaviour
 	public void ChangedForbiddenPosition( int type )
 	{
 		// Skipped when there is no terrain or in big-boss mode.
-		if( hTopography == null || isBigBossMode ) return ;
+		if( forbiddenArea == null || isBigBossMode ) return ;
 
 		// カメラ位置PvP開始演出時の座標を再計算
 		if( m_stateGame == GameStat.StartProduction && IsTeamBattle() ) 
@@ -685,7 +685,7 @@ public partial class SwipeBattle : MonoBehaviour
 			hTeamFrontPos = m_posHome;
 			// Target is the home position pushed forward by the terrain borderline plus the camera
 			// offset.
-			hTeamFrontPos.z += hTopography.GetBorderline() + AutoCameraOffset;
+			hTeamFrontPos.z += forbiddenArea.GetBorderline() + AutoCameraOffset;
 
 			float  a_Length		= Vector3.Distance( m_camPosStart, hTeamFrontPos );
 			float a_WorksTime	= a_Length / TeamStartProductionSpeed;
@@ -699,7 +699,7 @@ public partial class SwipeBattle : MonoBehaviour
 			if( IsInvasionBattle() && !m_waveStarted )
 			{
 				hTeamFrontPos = m_posHome;
-				hTeamFrontPos.z += hTopography.GetBorderline() + AutoCameraOffset;
+				hTeamFrontPos.z += forbiddenArea.GetBorderline() + AutoCameraOffset;
 				CameraScript.SetPos( hTeamFrontPos );
 			}
 

@@ -37,7 +37,7 @@ public partial class SwipeBattle : MonoBehaviour
 			}
 			// The forbidden area and outside units are updated for the passed wall even when it
 			// was the last one, so BattleEndCheck sees the final state.
-			this.BossObjTacker.ChangeForbiddenPosition(this.BossObjTacker.CachedTransform.position, passedRampart, true);
+			this.BossObjTacker.ChangeForbiddenPosition(this.BossObjTacker.myTransform.position, passedRampart, true);
 			this.MoveOutsideUnit(passedRampart, 0f);
 			this.BattleEndCheck();
 		}
@@ -337,7 +337,7 @@ public partial class SwipeBattle : MonoBehaviour
 			this.CalcWaveChangeMoveUnitSpeed();
 			if (this.BossObjTacker)
 			{
-				this.BossObjTacker.ChangeForbiddenPosition(this.BossObjTacker.CachedTransform.position, null, true);
+				this.BossObjTacker.ChangeForbiddenPosition(this.BossObjTacker.myTransform.position, null, true);
 			}
 		}
 	}

@@ -18,7 +18,7 @@ public partial class SwipeBattle : MonoBehaviour
 	{
 		// Team battles need terrain to compute the camera target, so auto camera is off without
 		// it.
-		if( IsTeamBattle() && ( hTopography == null ) ) return false;
+		if( IsTeamBattle() && ( forbiddenArea == null ) ) return false;
 		
 		return isAutoCamera;
 	}
@@ -45,7 +45,7 @@ public partial class SwipeBattle : MonoBehaviour
 						
 						CameraScript.SetPos( cam_pos );
 
-						if( specialMovie != null ) specialMovie.StartCheck_CameraMove( cam_pos );
+						if( tutorial != null ) tutorial.StartCheck_CameraMove( cam_pos );
 						
 						m_cameraBossFollowPos = boss.m_transform.position;
 					}
@@ -97,12 +97,12 @@ public partial class SwipeBattle : MonoBehaviour
 		        // ウェーブ進行中の移動リストに入っているユニットの移動を終了する
 				SetWaveChangeMove( false );
 
-				if( specialMovie != null ) specialMovie.StartCheck_WaveMoveEnd( m_ScrollFront );
+				if( tutorial != null ) tutorial.StartCheck_WaveMoveEnd( m_ScrollFront );
 			}
 			
 			CameraScript.SetPos( cam_pos );
 			
-			if( specialMovie != null ) specialMovie.StartCheck_CameraMove( cam_pos );
+			if( tutorial != null ) tutorial.StartCheck_CameraMove( cam_pos );
 		}
 	}
 	
@@ -111,7 +111,7 @@ public partial class SwipeBattle : MonoBehaviour
 		// 待ち設定
 		if( m_AutoCameraPhase == AUTO_CAMERA_PHASE.NONE )
 		{
-			if( ( hTopography != null ) && ( hTopography.Type == 1 ) )
+			if( ( forbiddenArea != null ) && ( forbiddenArea.Type == 1 ) )
 			{
 				// Terrain type 1 starts with the standby already used up, so the camera moves on
 				// the next update.
@@ -154,9 +154,9 @@ public partial class SwipeBattle : MonoBehaviour
 			}
 			else
 			{
-				if( hTopography.IsEnable() )
+				if( forbiddenArea.IsEnable() )
 				{
-					m_clampScrollFront = hTopography.GetBorderline();
+					m_clampScrollFront = forbiddenArea.GetBorderline();
 				}
 				else
 				{
@@ -182,13 +182,13 @@ public partial class SwipeBattle : MonoBehaviour
 			// terrain offset.
 			if( castleFirst )
 			{
-				float tmpFront = castleFirst.m_transform.position.z + hTopography.Offset;
+				float tmpFront = castleFirst.m_transform.position.z + forbiddenArea.Offset;
 				if( m_clampScrollFront < tmpFront ) m_clampScrollFront = tmpFront;
 			}
 		}
 		else if( IsTeamBattle() )
 		{
-			m_clampScrollFront = hTopography.GetBorderline();
+			m_clampScrollFront = forbiddenArea.GetBorderline();
 		}
 		else if( IsBossBattle() )
 		{
@@ -306,9 +306,9 @@ public partial class SwipeBattle : MonoBehaviour
 					m_sequenceSpeed -= Time.deltaTime;
 
 					// リム光保護用にコピーしておくなどの措置を施す。
-					m_l3dCamera.fieldOfView = m_l3dCamera_Bone.fieldOfView;
-					m_l3dCamera.nearClipPlane = m_l3dCamera_Bone.nearClipPlane;
-					m_l3dCamera.farClipPlane = m_l3dCamera_Bone.farClipPlane;
+					m_MainCamera.fieldOfView = m_l3dCamera_Bone.fieldOfView;
+					m_MainCamera.nearClipPlane = m_l3dCamera_Bone.nearClipPlane;
+					m_MainCamera.farClipPlane = m_l3dCamera_Bone.farClipPlane;
 				}
 				else
 				{
@@ -339,9 +339,9 @@ public partial class SwipeBattle : MonoBehaviour
 					m_sequenceSpeed -= Time.deltaTime;
 
 					// リム光保護用にコピーしておくなどの措置を施す。
-					m_l3dCamera.fieldOfView = m_l3dCamera_Bone.fieldOfView;
-					m_l3dCamera.nearClipPlane = m_l3dCamera_Bone.nearClipPlane;
-					m_l3dCamera.farClipPlane = m_l3dCamera_Bone.farClipPlane;
+					m_MainCamera.fieldOfView = m_l3dCamera_Bone.fieldOfView;
+					m_MainCamera.nearClipPlane = m_l3dCamera_Bone.nearClipPlane;
+					m_MainCamera.farClipPlane = m_l3dCamera_Bone.farClipPlane;
 				}
 				else
 				{
@@ -372,9 +372,9 @@ public partial class SwipeBattle : MonoBehaviour
 			m_commonCamera.farClipPlane = orginal_far;
 			m_commonCamera.fieldOfView = orginal_fielfOfView;
 
-			m_l3dCamera.nearClipPlane = orginal_near;
-			m_l3dCamera.farClipPlane = orginal_far;
-			m_l3dCamera.fieldOfView = orginal_fielfOfView;
+			m_MainCamera.nearClipPlane = orginal_near;
+			m_MainCamera.farClipPlane = orginal_far;
+			m_MainCamera.fieldOfView = orginal_fielfOfView;
 
 			mh_Camera.position = trans;
 			mh_Camera.rotation = orginalRot;

@@ -31,6 +31,9 @@ public partial class SwipeBattle : MonoBehaviour
 	public float m_rampartRate;
 	public float heg;
 	public float ࡽ;
+	/// <summary>チャージを進める選択中の部隊の番号と、チャージの進む速さ(1秒あたり).</summary>
+	public int hfg;
+	public float hfh;
 	public int rampartDamage;
 	public int hgs;
 	public float[] m_EffectTime;
@@ -78,6 +81,8 @@ public partial class SwipeBattle : MonoBehaviour
 	public Share.VersusDefenseTeamData onlineDefenseTeamData;
 	public bool isPvPEnemyNpc;
 	public bool _isEnableEffectCharge;
+	/// <summary>表示中のチャージエフェクト(一回分ずつの組).</summary>
+	private List<GameObject[]> _SwipeEffectCharge = new List<GameObject[]>();
 	public bool _isLockTeamControl;
 	public bool isBattleStartCounted;
 	public bool isPause { get { return m_isPaused; } set { m_isPaused = value; } }
@@ -216,7 +221,7 @@ public partial class SwipeBattle : MonoBehaviour
 	public int m_battleFrontNo;
 	public int m_warnningStateCounter;
 	public Transform mh_Camera;
-	public float nPopulation;
+	public double nPopulation;
 	public Camera m_commonCamera;
 	public GameStat m_stateGame { get { return m_GameStat; } set { m_GameStat = value; } }
 	public float UpdateGameOverTime;

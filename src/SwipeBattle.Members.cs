@@ -192,7 +192,7 @@ public partial class SwipeBattle : MonoBehaviour
 	public List<UnitBase> _unitList { get { return mUnitList; } }
 
 	/// <summary>出撃する武将の一覧(スロット順).</summary>
-	private List<PlayerGeneralData> mGeneralDataList = new List<PlayerGeneralData>();
+	private List<PlayerGeneralData> mGeneralDataList { get { return PlayerGeneralDataList; } }
 	public List<PlayerGeneralData> hfa { get { return mGeneralDataList; } }
 	public List<PlayerGeneralData> swipeTroops { get { return mGeneralDataList; } }
 	public List<PlayerGeneralData> _playerGeneralDataList { get { return mGeneralDataList; } }

@@ -8,6 +8,18 @@ using System.Collections.Generic;
 public partial class SwipeBattle : MonoBehaviour
 {
 	/// <summary>
+	/// CheckTouchingが返すタッチ入力状態. 4(DRAG_BACKWARD: 短いドラッグ)はカメラ操作、1〜3は配置の入力として読まれる.
+	/// </summary>
+	public enum T_INPUT_STATE {
+		NONE,
+		CLICK,
+		TOUCH,
+		DRAG_FOWARD,
+		DRAG_BACKWARD,
+		IN_PUTTING,
+	}
+
+	/// <summary>
 	/// A special attack in use: which general (player slot) fired it, its parameter and how long its
 	/// effect lasts. Update advances it while the battle time runs; IsEnd tells when it is over.
 	/// </summary>
@@ -399,7 +411,7 @@ public partial class SwipeBattle : MonoBehaviour
 		public List<GameObject> preTroopList = new List<GameObject>();		// 作った物.
 		public GameData.GeneralParameter generalParameter { get { return param; } }
 		public int side { get { return playerNo; } }
-		public List<GameObject> objectList { get { return preTroopList; } }
+		public List<PreInstancedObject> objectList = new List<PreInstancedObject>();		// 再利用できる部隊(使用中の印つき).
 	}
 
 	/// <summary>強化武器の属性ごとの補正: 攻撃力の加算と倍率、被ダメージの軽減の加算と倍率.</summary>

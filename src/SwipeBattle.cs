@@ -1142,10 +1142,10 @@ public partial class SwipeBattle : MonoBehaviour
 			this.gameObject.AddComponent<GUI_TroopsIconAtlasMgr>() ;
 		}
 
-        TroopsPool tInstancePool = TroopsPool.ࡕ;
+        TroopsPool tInstancePool = TroopsPool.Single;
         // Gives the troop pool a reference back to this battle so pooled units can reach the scene
         // controller.
-        tInstancePool.qgl = this; // SwipeBattle をセット
+        tInstancePool.SwipeBattle = this; // SwipeBattle をセット
 
         // Fills every per-type slot with an empty list. The array is created with five null
         // entries, so reading any slot before Awake runs would give null instead of a list.

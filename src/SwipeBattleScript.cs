@@ -195,7 +195,7 @@ public partial class SwipeBattle : MonoBehaviour
                 // In normal raid mode, the bonus point and battle time are taken from TimeLimit
                 // minus debugTimeLimit instead of elapsed time, overriding the values set just
                 // above.
-                if (IsRaid() && ShareRaid.instance.GetRaidInfo().RaidMode == RAID_MODE.NORMAL)
+                if (IsRaid() && ShareRaid.Instance.GetRaidInfo().RaidMode == RAID_MODE.NORMAL)
                 {
                     // For example, TimeLimit 120 and debugTimeLimit 30 give 90000.
                     battleEndParam.battleWordData[PvP_battleIndex - 1].additionalPoint = (int)((TimeLimit - debugTimeLimit) * 1000d);
@@ -235,7 +235,7 @@ public partial class SwipeBattle : MonoBehaviour
             battleEndParam.totalDamage += damage;
 
             // Only RAID mode shows the running total on screen.
-            if (ShareRaid.instance.GetRaidInfo().RaidMode == RAID_MODE.RAID)
+            if (ShareRaid.Instance.GetRaidInfo().RaidMode == RAID_MODE.RAID)
             {
                 gui.UpdateRaidDamage(battleEndParam.totalDamage);
             }
@@ -278,7 +278,7 @@ public partial class SwipeBattle : MonoBehaviour
         if (IsRaid())
         {
             // In raids the requested bossID is ignored and the raid's own ID is used.
-            bossID = ShareRaid.instance.GetRaidInfo().ID;
+            bossID = ShareRaid.Instance.GetRaidInfo().ID;
         }
         BossData.BossParam boss = bossData.GetBossParam(bossID);
 
@@ -290,7 +290,7 @@ public partial class SwipeBattle : MonoBehaviour
             if (IsRaid() && isBigBossMode == true)
             {
                 // The big raid boss is shifted along Z by the event's BossPosZ.
-                go.transform.position += new Vector3(0, 0, QuestParameterData.GetRaidEventInfo(ShareRaid.instance.GetRaidInfo().ID, ShareRaid.instance.GetRaidInfo().RaidType > 1).BossPosZ);
+                go.transform.position += new Vector3(0, 0, QuestParameterData.GetRaidEventInfo(ShareRaid.Instance.GetRaidInfo().ID, ShareRaid.Instance.GetRaidInfo().RaidType > 1).BossPosZ);
             }
 
             // The boss prefab must carry a SwipeBossBase; the calls below assume it is there.
@@ -323,7 +323,7 @@ public partial class SwipeBattle : MonoBehaviour
         // Unlike CreateBoss, the raid ID replaces bossID here only in big-boss mode.
         if (IsRaid() && isBigBossMode == true)
         {
-            bossID = ShareRaid.instance.GetRaidInfo().ID;
+            bossID = ShareRaid.Instance.GetRaidInfo().ID;
         }
         BossData.BossParam boss = bossData.GetBossParam( bossID );
 
@@ -589,7 +589,7 @@ public partial class SwipeBattle : MonoBehaviour
             {
                 if (GetGameStat() != SwipeBattle.GameStat.TutorialExplain)
                 {
-                    forbiddenArea.ChangeForbiddenPosition(forbiddenArea.mapBarricade.position, null, true);
+                    forbiddenArea.ChangeForbiddenPosition(forbiddenArea.myTransform.position, null, true);
                     GetKing().InitPosition();
                 }
             }
@@ -800,15 +800,15 @@ public partial class SwipeBattle : MonoBehaviour
         for (int i = 0; i < list.Count; i++)
         {
             // 未使用のオブジェクト
-            if (list[i].bUse == false)
+            if (list[i].isUsed == false)
             {
                 // The element is copied out, changed and stored back, so the list itself records
                 // the in-use flag.
                 PreInstancedObject obj = list[i];
-                obj.bUse = true;
+                obj.isUsed = true;
                 list[i] = obj;
 
-                go = list[i].gameOb;
+                go = list[i].obj;
 
                 // Renderers and the collider are switched back on because pooled objects are
                 // stored with them disabled.
@@ -845,7 +845,7 @@ public partial class SwipeBattle : MonoBehaviour
         for (int i = 0; i < list.Count; i++)
         {
             // 未使用のオブジェクト
-            if (list[i].bUse == false)
+            if (list[i].isUsed == false)
             {
                 return true;
             }
@@ -1304,7 +1304,7 @@ public partial class SwipeBattle : MonoBehaviour
             battle_Start();
             if (GetGameStat() == GameStat.Battle)
             {
-                SetGameStat(GameStat.BattleWait);
+                GameSet(GameStat.BattleWait);
             }
 
             if (GetInvasionGameInfo() != null && GetInvasionGameInfo().InvasionMode == INVASION_MODE.DEFENSE_BATTLE)
@@ -1352,7 +1352,7 @@ public partial class SwipeBattle : MonoBehaviour
 
         if (forbiddenArea)
         {
-            forbiddenArea.ChangeForbiddenPosition( forbiddenArea.mapBarricade.position, null, true );
+            forbiddenArea.ChangeForbiddenPosition( forbiddenArea.myTransform.position, null, true );
         }
 
         MasterCamera camera = GetComponentInChildren<MasterCamera>();
@@ -1443,7 +1443,7 @@ public partial class SwipeBattle : MonoBehaviour
 
         // IsBattleStarted turns true just before the Battle state is set.
         IsBattleStarted = true;
-		SetGameStat( GameStat.Battle );
+		GameSet( GameStat.Battle );
 
             //回復スクロールの作成
             scroolData.CreateHealScroolObject();
@@ -1520,19 +1520,19 @@ public partial class SwipeBattle : MonoBehaviour
 
             if (IsRaid())
             {
-                gui.battleServer.startSendData.festivalInfo.raidId = GetRaidInfo().ID;
-                gui.battleServer.startSendData.festivalInfo.participantCount = GetRaidInfo().ParticipantCount;
-                gui.battleServer.startSendData.festivalInfo.raidType = GetRaidInfo().RaidMode;
+                gui.battleServer.startSendData.festivalInfo.raidId = ShareRaid.Instance.GetRaidInfo().ID;
+                gui.battleServer.startSendData.festivalInfo.participantCount = ShareRaid.Instance.GetRaidInfo().ParticipantCount;
+                gui.battleServer.startSendData.festivalInfo.raidType = ShareRaid.Instance.GetRaidInfo().RaidMode;
                 // The raid HP, gauge and boss HP values are halved before sending.
-                gui.battleServer.startSendData.festivalInfo.raidHp = GetRaidInfo().RaidHp / 2;
-                gui.battleServer.startSendData.festivalInfo.powerLevel = GetRaidInfo().PersonalPowerLevel;
-                if (ShareRaid.instance.GetRaidInfo().IsBoss())
+                gui.battleServer.startSendData.festivalInfo.raidHp = ShareRaid.Instance.GetRaidInfo().RaidHp / 2;
+                gui.battleServer.startSendData.festivalInfo.powerLevel = ShareRaid.Instance.GetRaidInfo().PersonalPowerLevel;
+                if (ShareRaid.Instance.GetRaidInfo().IsBoss())
                 {
-                    gui.battleServer.startSendData.festivalInfo.spGaugeMax = ShareRaid.instance.GetRaidInfo().BossPhaseDefineData.ChargeMax;
-                    gui.battleServer.startSendData.festivalInfo.spGaugeCurrent = ShareRaid.instance.GetRaidInfo().BossPhaseDefineData.ChargeCurrent / 2;
-                    gui.battleServer.startSendData.festivalInfo.spPhaseCurrent = ShareRaid.instance.GetRaidInfo().BossPhaseDefineData.Phase;
-                    gui.battleServer.startSendData.festivalInfo.spPhaseMax = ShareRaid.instance.GetRaidInfo().BossPhaseDefineData.PhaseMax;
-                    gui.battleServer.startSendData.festivalInfo.bossCurrentHp = ShareRaid.instance.GetRaidInfo().BossPhaseDefineData.BossCurrentHp / 2;
+                    gui.battleServer.startSendData.festivalInfo.spGaugeMax = ShareRaid.Instance.GetRaidInfo().BossPhaseDefineData.ChargeMax;
+                    gui.battleServer.startSendData.festivalInfo.spGaugeCurrent = ShareRaid.Instance.GetRaidInfo().BossPhaseDefineData.ChargeCurrent / 2;
+                    gui.battleServer.startSendData.festivalInfo.spPhaseCurrent = ShareRaid.Instance.GetRaidInfo().BossPhaseDefineData.Phase;
+                    gui.battleServer.startSendData.festivalInfo.spPhaseMax = ShareRaid.Instance.GetRaidInfo().BossPhaseDefineData.PhaseMax;
+                    gui.battleServer.startSendData.festivalInfo.bossCurrentHp = ShareRaid.Instance.GetRaidInfo().BossPhaseDefineData.BossCurrentHp / 2;
                 }
             }
 
@@ -1695,7 +1695,7 @@ public partial class SwipeBattle : MonoBehaviour
         {
             GameSet(GameStat.Lose);
 
-	    if (IsRaid() && ShareRaid.instance.GetRaidInfo().RaidMode == RAID_MODE.RAID)
+	    if (IsRaid() && ShareRaid.Instance.GetRaidInfo().RaidMode == RAID_MODE.RAID)
             {
                 // RAID-mode losses are reported with endType 0.
                 BattleEndSetEndParam(0);
@@ -1771,7 +1771,7 @@ public partial class SwipeBattle : MonoBehaviour
     // コンティニューしても大丈夫か聞く
     public void ContinueAsync(int needJewelCnt, Action<bool> callback)
     {
-        SharePlayerData data = SharePlayerDB.instance.GetPlayerData();
+        SharePlayerData data = SharePlayerDB.Instance.GetPlayerData();
 
         // コンティニューに必要な分のジュエルを持っているかチェック
         if (data.IsLackJewel(needJewelCnt))

@@ -1017,9 +1017,9 @@ public partial class SwipeBossBase : SwipeCharBase
 	private void InitParameters()
 	{
 		GameDataHolder.Instance.Init();
-		BossParam = GameDataHolder.Instance.GameData.GetBossParam(this.BossIndex);
-		BossRoutine = GameDataHolder.Instance.GameData.GetRoutine(this.BossParam.RoutineID);
-		AttackParam = GameDataHolder.Instance.GameData.GetAttacParam(this.BossParam.AttackParamID);
+		BossParam = GameDataHolder.Instance.BossData.GetBossParam(this.BossIndex);
+		BossRoutine = GameDataHolder.Instance.BossData.GetRoutine(this.BossParam.RoutineID);
+		AttackParam = GameDataHolder.Instance.BossData.GetAttacParam(this.BossParam.AttackParamID);
 		if (this.BossParam != null)
 		{
 			ElementType = this.BossParam.ElementType;
@@ -1041,7 +1041,7 @@ public partial class SwipeBossBase : SwipeCharBase
 				if ((SC.HomeTeam != null) && SC.HomeTeam.bIsPlayerTeam)
 				{
 					int[] skillIds = new int[] { 70 };
-					GuardianInfo = GameDataHolder.Instance.GameData.GetGuardianAdjustmentInfoFromSkills(skillIds);
+					GuardianInfo = GameDataHolder.Instance.BossData.GetGuardianAdjustmentInfoFromSkills(skillIds);
 					Share.GuardianData myGuardian = GameDataHolder.Instance.MakeGuardianData(0, BossParam.BossID, 0, 0, 0.0f, skillIds);
 					Share.GuardianParameterInformation param = myGuardian.Params;
 					// In PvP, the guardian stats replace the boss table's attack, HP and speed.
@@ -1374,7 +1374,7 @@ public partial class SwipeBossBase : SwipeCharBase
 				{
 					SetStunEffect(true);
 					ComboJumpbackCount = 0;
-					SC.BigBossController.ChangeBigBossStun();
+					SC.forbiddenArea.ChangeBigBossStun();
 				}
 			}
 		}
@@ -1413,14 +1413,14 @@ public partial class SwipeBossBase : SwipeCharBase
 				}
 			}
 
-			if (DropItem != null && !SC.IsPvP())
+			if (DropItemData != null && !SC.IsPvP())
 			{
 				// The drop shows once the down animation ends or the player taps to skip. Clearing
 				// DropItem stops it from showing again in OnDestroy.
 				if (IsDeadActionEnd() || bDeadActionSkipped)
 				{
-					SC.ShowDropItem(DropItem, HomePart.position, this);
-					DropItem = null;
+					SC.ShowDropItem(DropItemData, HomePart.position, this);
+					DropItemData = null;
 				}
 			}
 			return;
@@ -2221,7 +2221,7 @@ public partial class SwipeBossBase : SwipeCharBase
 
 				if( BossParam.BossSize == BossData.BossParam.BOSS_SIZE.XL )
 				{
-					SC.BigBossController.ChangeBigBossDefault();
+					SC.forbiddenArea.ChangeBigBossDefault();
 				}
 				break;
 			case ChanceTimeStat.WaitWakeupMotion:
@@ -3550,13 +3550,13 @@ public partial class SwipeBossBase : SwipeCharBase
                     SC.battleB_properties.ShowLifeGauge(false, () => { });
 				}
 			}
-			if (!SC.IsInvasionBattle() && SC.BigBossController && PlayerNumber == 1)
+			if (!SC.IsInvasionBattle() && SC.forbiddenArea && PlayerNumber == 1)
 			{
-				SC.BigBossController.SetEnable(true);
+				SC.forbiddenArea.SetEnable(true);
 
-				SC.BigBossController.InitBreak();
+				SC.forbiddenArea.InitBreak();
 
-				SC.BigBossController.ChangeForbiddenPosition(HomePart.position, this, true);
+				SC.forbiddenArea.ChangeForbiddenPosition(HomePart.position, this, true);
 			}
 		}
 		else
@@ -3677,13 +3677,13 @@ public partial class SwipeBossBase : SwipeCharBase
 	{
 		DestroyHPGauge();
 
-		if (DropItem != null && !SC.IsPvP())
+		if (DropItemData != null && !SC.IsPvP())
 		{
 			if (IsDead())
 			{
-				SC.ShowDropItem(DropItem, HomePart.position, this);
+				SC.ShowDropItem(DropItemData, HomePart.position, this);
 			}
-			DropItem = null;
+			DropItemData = null;
 		}
 	}
 

@@ -221,7 +221,7 @@ public class SwipeBossSachiko : SwipeBossBase {
 							// landing calls the plain shake and then the shake from
 							// CameraShakeParam for the current ActionIndex.
 							if (i != 0) {
-								SwipeBattleScript.CameraShake();
+								SwipeBattleScript.CameraShake(null);
 								CameraShakeParamData cameraShakeParam = new CameraShakeParamData(0.0f, CameraShakeParam[BossAttackParam.ActionIndex].x, CameraShakeParam[BossAttackParam.ActionIndex].y, CameraShakeParam[BossAttackParam.ActionIndex].time);
 								SwipeBattleScript.CameraShake(cameraShakeParam);
 							}
@@ -452,7 +452,7 @@ public class SwipeBossSachiko : SwipeBossBase {
 			}
 
 			if (isEnd == true)
-				SwipeBattleScript.CameraShake();
+				SwipeBattleScript.CameraShake(null);
 		}
 		else if(patternNo == 8) {
 			if(gWhiteAura[0] == null) {
@@ -463,11 +463,11 @@ public class SwipeBossSachiko : SwipeBossBase {
 				}
 				hFinalEffect.EndEffect(1);
 				noteStatus[0] = 0;
-				SwipeBattleScript.CameraShake();
+				SwipeBattleScript.CameraShake(null);
 			}
 		}
 		else {
-			SwipeBattleScript.CameraShake();
+			SwipeBattleScript.CameraShake(null);
 		}
 	}
 

@@ -214,7 +214,7 @@ public class SwipeKing : SwipeCharBase
 		 	if(this.KingTargetPos.z >= this.thisTransform.position.z){
 
 				this.thisTransform.position = this.KingTargetPos;
-				this.SetMoveSpeed(0.0f);
+				this.MoveSpeed = 0.0f;
 		 		this.Stat = KingState.Standby;
 				if(this.GameScript.IsSortieLimit()) {
 					this.ChangeAnimation(KingAnimNum.Limit);
@@ -325,8 +325,8 @@ public class SwipeKing : SwipeCharBase
 		}
 		// With invincibility on, a lethal hit leaves the king at 1 HP. Because of the round-up
 		// below, this applies only when vitality is a whole number.
-		if(	this.GameScript.SwipeBattleUIScript != null
-			&&	this.GameScript.SwipeBattleUIScript.IsKingInvincible()
+		if(	this.GameScript.tutorial != null
+			&&	this.GameScript.tutorial.IsKingInvincible()
 			&& damagedata.BattlePower >= this.GetVitality()
 			)
 		{
@@ -434,8 +434,8 @@ public class SwipeKing : SwipeCharBase
     /// </summary>
     public override void SetHPGauge()
     {
-        if (ActiveHpGauge == null) {
-            this.ActiveHpGauge = this.GameScript.UIInstanceLink.AddHPGaugeKing(
+        if (HPGauge == null) {
+            this.HPGauge = this.GameScript.BattleGUI.AddHPGaugeKing(
 				this.GetVitality() / this.GetMaxVitality(),
 			this.thisTransform.position,
 			this.GameScript.GetHPGaugeColor(this.PlayerNumber,this.ElementType)
@@ -465,7 +465,7 @@ public class SwipeKing : SwipeCharBase
 		this.TutorialHpGaugeAnim = true;
 		this.TutorialHpGaugeAnimType = 0;
 		this.TutorialHpGaugeAnimTimer = 0.0f;
-		this.ActiveHpGauge.SetActive(true);
+		this.HPGauge.SetActive(true);
 	}
 
     /// <summary>
@@ -485,9 +485,9 @@ public class SwipeKing : SwipeCharBase
 					this.TutorialHpGaugeAnimType = 0;
 				}
 				switch(this.TutorialHpGaugeAnimType) {
-					case 0: this.CurrentHitPoint = this.GetMaxVitality(); break;
-					case 1: this.CurrentHitPoint = this.GetMaxVitality() * 0.6666f; break;
-					case 2: this.CurrentHitPoint = this.GetMaxVitality() * 0.3333f; break;
+					case 0: this.vitality = this.GetMaxVitality(); break;
+					case 1: this.vitality = this.GetMaxVitality() * 0.6666f; break;
+					case 2: this.vitality = this.GetMaxVitality() * 0.3333f; break;
 				}
 				this.TutorialHpGaugeAnimTimer -= 1.0f;
 			}
@@ -499,7 +499,7 @@ public class SwipeKing : SwipeCharBase
     /// </summary>
 	public void EndTutorialHPGaugeAnim()
 	{
-		this.CurrentHitPoint = this.GetMaxVitality();
+		this.vitality = this.GetMaxVitality();
 		this.TutorialHpGaugeAnim = false;
 	}
 
@@ -559,7 +559,7 @@ public class SwipeKing : SwipeCharBase
 			// During the win sequence the goal is 18 units past the camera's z.
 			pos.z = this.GameScript.GetCameraPos().z + 18.0f;
 		}else if(this.GameScript.IsTeamBattle()) {
-			pos.z = this.GameScript.TeamBattleRole.GetBorderline() + this.DetectTeamLengthMiddle;
+			pos.z = this.GameScript.forbiddenArea.GetBorderline() + this.DetectTeamLengthMiddle;
 		}else if(this.GameScript.IsInvasionBattle()) {
 			SwipeCharBase boss = this.GameScript.GetBoss(1, false);
 			if(boss != null){
@@ -592,7 +592,7 @@ public class SwipeKing : SwipeCharBase
 	public void AmbushMoveStop()
 	{
 		KingTargetPos = this.thisTransform.position;
-		SetMoveSpeed(0.0f);
+		MoveSpeed = 0.0f;
 		this.Stat = KingState.Standby;
 		if(this.GameScript.IsSortieLimit()) {
 			this.ChangeAnimation(KingAnimNum.Limit);
@@ -687,7 +687,7 @@ public class SwipeKing : SwipeCharBase
 
 		// キングの初期初期化
 		this.thisTransform.position = this.KingTargetPos;
-		this.SetMoveSpeed(0.0f);
+		this.MoveSpeed = 0.0f;
 		this.Stat = KingState.Standby;
 		// ピンチフラグ
 		this.IsPinch = false;

@@ -137,9 +137,9 @@ public partial class SwipeMine : SwipeCharBase
                 // SE
                 SoundPlayer.Instance.PlaySE("SE_156", false, true);
 
-                if (BattleParameter.mGameStory != null)
+                if (BattleParameter.tutorial != null)
                 {
-                    BattleParameter.mGameStory.StartCheck_ExplosionMine();
+                    BattleParameter.tutorial.StartCheck_ExplosionMine();
                 }
 
                 // 再起動までの時間

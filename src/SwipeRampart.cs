@@ -99,7 +99,7 @@ public partial class SwipeRampart : SwipeCharBase
 
             // On a story stage where the last gate must not fall, crash damage is capped so
             // vitality ends at one.
-            if (BattleParameter.mGameStory != null && BattleParameter.mLastRampartNo == RampartNo && BattleParameter.mGameStory.IsLastRampartNotDie() && atk.IsCrash >= GetVitality())
+            if (BattleParameter.tutorial != null && BattleParameter.mLastRampartNo == RampartNo && BattleParameter.tutorial.IsLastRampartNotDie() && atk.IsCrash >= GetVitality())
             {
                 atk.IsCrash = GetVitality() - 1;
             }
@@ -175,20 +175,20 @@ public partial class SwipeRampart : SwipeCharBase
     void HPGaugeCallBack()
     {
         // Both divisions are floats, so a gate at 30 of 120 shows 0.25.
-        BattleParameter.mResultParam.HPBarRate   = GetVitality() / MaxVitality;
-        BattleParameter.mResultParam.lifeGaugeTp = GUI_BattleB_Properties.LifeGaugeType.NORMAL;
-        BattleParameter.mResultParam.element     = ElementType;
+        BattleParameter.gui.bossGaugeLerp   = GetVitality() / MaxVitality;
+        BattleParameter.gui.bossGaugeType = GUI_BattleB_Properties.LifeGaugeType.NORMAL;
+        BattleParameter.gui.bossElement     = ElementType;
 
         if (BattleParameter.mLastRampartNo == RampartNo)
         {
-            BattleParameter.mResultParam.lifeGaugeNameStr = "最終城壁";
+            BattleParameter.gui.bossName = "最終城壁";
         }
         else
         {
-            BattleParameter.mResultParam.lifeGaugeNameStr = "第" + RampartNo + "城壁";
+            BattleParameter.gui.bossName = "第" + RampartNo + "城壁";
         }
 
-        BattleParameter.mResultParam.ShowLifeGauge(true, () => { });
+        BattleParameter.gui.ShowLifeGauge(true, () => { });
     }
 
     public override void UpdateHPGauge()
@@ -197,7 +197,7 @@ public partial class SwipeRampart : SwipeCharBase
         // The gate writes the shared bar rate only when no live boss owns it, or in team battles.
         if (BattleParameter.IsTeamBattle() || boss == null || boss.IsDead())
         {
-            BattleParameter.mResultParam.HPBarRate = GetVitality() / MaxVitality;
+            BattleParameter.gui.bossGaugeLerp = GetVitality() / MaxVitality;
         }
     }
 
@@ -246,7 +246,7 @@ public partial class SwipeRampart : SwipeCharBase
                     if (e.MulValue != 0.0f) MaxVitality *= e.MulValue;
                     // Refills vitality to the boosted maximum, so this should run before any
                     // damage.
-                    mVitality = MaxVitality;
+                    vitality = MaxVitality;
                     break;
 
                 // 配置部隊攻撃力

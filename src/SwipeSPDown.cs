@@ -39,7 +39,7 @@ public partial class SwipeSPDown : SwipeCharBase
 		// 再設置を有効にしておく
 		IsReboot = false;
 
-		this.unitType = Share.UNIT_TYPE.SP_DOWN;
+		this.UnitType = Share.UNIT_TYPE.SP_DOWN;
 	}
 	protected override void StartAfter ()
 	{
@@ -69,7 +69,7 @@ public partial class SwipeSPDown : SwipeCharBase
 	void UpdateExplosion()
 	{
 		// 操作中は更新しない
-		if( this.SwipeManager.IsTimeProgress() == false ) return;
+		if( this.SwipeBattleScript.IsTimeProgress() == false ) return;
 
 		if(mExplosionTime > 0.0f)
 		{
@@ -89,7 +89,7 @@ public partial class SwipeSPDown : SwipeCharBase
 				float mSqrRange = mRange * mRange;
 
 				// SP値を減らす
-				List<UnitBase> unitBaseList = SwipeManager.GetUnitList((UnitBase u) => u.IsAliveEnemy( PlayerNumber ) && (SwipeManager.isFlyingBombedTrap || !u.IsIgnoreBombTrap()));
+				List<UnitBase> unitBaseList = SwipeBattleScript.GetUnitList((UnitBase u) => u.IsAliveEnemy( PlayerNumber ) && (SwipeBattleScript.isFlyingBombedTrap || !u.IsIgnoreBombTrap()));
 				foreach (UnitBase u in unitBaseList)
 				{
 					bool mIsAttackSuccess = false;
@@ -107,20 +107,20 @@ public partial class SwipeSPDown : SwipeCharBase
 					{
                         // Player 5 drains the second recast value, all others the first; each
                         // enemy hit drains again, so two hits cost 2000 by default.
-                        if (u.PlayerID != 5)
+                        if (u.PlayerEntryIndex != 5)
                         {
 						    // SP増加・減少
-						    SwipeManager.UpdateSpecialAttackRecast( -mDownValue, 0 );
+						    SwipeBattleScript.UpdateSpecialAttackRecast( -mDownValue, 0 );
                         }
                         else
                         {
-                            SwipeManager.UpdateSpecialAttackRecast( 0, -mDownValue );
+                            SwipeBattleScript.UpdateSpecialAttackRecast( 0, -mDownValue );
                         }
 					}
 				}
 				
 				// Particleの設定
-				ParticleSystem particle = SwipeManager.Explosion01Effect;
+				ParticleSystem particle = SwipeBattleScript.Explosion01Effect;
 				particle.Emit(this.transform.position, Vector3.zero, particle.startSize, particle.startLifetime, particle.startColor);
 				
 				// 爆発削除
@@ -173,7 +173,7 @@ public partial class SwipeSPDown : SwipeCharBase
 
 		// An exploded trap is not destroyed here; with both timers zeroed it stays disarmed.
 		if (!this.IsReboot) {
-			SwipeManager.DestroyUnit (this);
+			SwipeBattleScript.DestroyUnit (this);
 		}
 	}
 

@@ -41,7 +41,7 @@ public partial class SwipeSelectTroopsTrap : SwipeCharBase
 		// 再設置を有効にしておく
 		IsReboot = false;
 		
-		this.unitType = Share.UNIT_TYPE.SELECT_TROOPS_TRAP;
+		this.UnitType = Share.UNIT_TYPE.SELECT_TROOPS_TRAP;
 	}
 	protected override void StartAfter ()
 	{
@@ -71,7 +71,7 @@ public partial class SwipeSelectTroopsTrap : SwipeCharBase
 	void UpdateExplosion()
 	{
 		// 操作中は更新しない
-		if( this.SwipeManager.IsTimeProgress() == false ) return;
+		if( this.SwipeBattleScript.IsTimeProgress() == false ) return;
 
 		if(mExplosionTime > 0.0f)
 		{
@@ -91,7 +91,7 @@ public partial class SwipeSelectTroopsTrap : SwipeCharBase
 				float mSqrRange = mRange * mRange;
 
 				// 選択不可にする
-				List<UnitBase> unitBaseList = SwipeManager.GetUnitList((UnitBase u) => u.IsAliveEnemy( PlayerNumber ) && u.IsSoldier() && (SwipeManager.isFlyingBombedTrap || !u.IsIgnoreBombTrap()));
+				List<UnitBase> unitBaseList = SwipeBattleScript.GetUnitList((UnitBase u) => u.IsAliveEnemy( PlayerNumber ) && u.IsSoldier() && (SwipeBattleScript.isFlyingBombedTrap || !u.IsIgnoreBombTrap()));
 
 				// 選択不可にする対象
 				List<int> addUnable = new List<int>();
@@ -111,9 +111,9 @@ public partial class SwipeSelectTroopsTrap : SwipeCharBase
 					if (mIsAttackSuccess)
 					{
 						// Each player is listed once, however many of its units are in range.
-						if (!addUnable.Exists(x => x == u.PlayerID))
+						if (!addUnable.Exists(x => x == u.PlayerEntryIndex))
 						{
-							addUnable.Add(u.PlayerID);
+							addUnable.Add(u.PlayerEntryIndex);
 						}
 					}
 				}
@@ -121,11 +121,11 @@ public partial class SwipeSelectTroopsTrap : SwipeCharBase
 				// 選択不可に
 				if (addUnable.Count > 0)
 				{
-					SwipeManager.StartCantSelectTroops(mDurationTime, addUnable);
+					SwipeBattleScript.StartCantSelectTroops(mDurationTime, addUnable);
 				}
 				
 				// Particleの設定
-				ParticleSystem particle = SwipeManager.Explosion01Effect;
+				ParticleSystem particle = SwipeBattleScript.Explosion01Effect;
 				particle.Emit(this.transform.position, Vector3.zero, particle.startSize, particle.startLifetime, particle.startColor);
 				
 				// 爆発削除
@@ -178,7 +178,7 @@ public partial class SwipeSelectTroopsTrap : SwipeCharBase
 		
 		// An exploded trap is not destroyed here; with both timers zeroed it stays disarmed.
 		if (!this.IsReboot) {
-			SwipeManager.DestroyUnit (this);
+			SwipeBattleScript.DestroyUnit (this);
 		}
 	}
 

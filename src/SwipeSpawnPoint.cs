@@ -437,7 +437,7 @@ this.nowParameterIndex									= i;
 					GameData.BatteryParameter	battery	= this.battle.gdManager.GetBatteryParameter( this.SpawnParameters[ i ].ParameterNo );
 					if( battery.IsEffective( SwipeBattery.BATTERY_EFFECT_TYPE.CONFUSION ) == true ) {
 						resourceName	= "GamePrefab/E_Cannon03_Obj";
-					}else if( battery.BallisticType == BallisticType.High ) {
+					}else if( battery.BallisticType == SwipeBattery.BALLISTIC_TYPE.ARCH ) {
 						resourceName	= "GamePrefab/E_Cannon01_Obj";
 					}else {
 						resourceName	= "GamePrefab/E_Cannon02_Obj";
@@ -505,10 +505,10 @@ this.nowParameterIndex									= i;
 				this.SpawnUnit( parameter, false );
 
 				/* 兵士召喚後は兵士の位置を再計算する */
-				if( this.battle.troopsCursor ){
-					// After each spawn the troops cursor's forbidden position is recomputed from
-					// the course position, but only when a cursor exists.
-					this.battle.troopsCursor.ChangeForbiddenPosition( this.battle.troopsCursor.courseTransform.position, null, true );
+				if( this.battle.forbiddenArea ){
+					// After each spawn the forbidden area's position is recomputed from where it stands,
+					// but only when a forbidden area exists.
+					this.battle.forbiddenArea.ChangeForbiddenPosition( this.battle.forbiddenArea.myTransform.position, null, true );
 				}
 			}
 		}
@@ -702,7 +702,7 @@ this.nowParameterIndex									= i;
 	/// <param name="Parameter"></param>
 	/// <returns></returns>
 	public IEnumerator InitBoss( SpawnParameter Parameter ){
-		string			resource_name	= this.battle.GetBossResourceName( Parameter.ParameterNo );
+		string[]		resource_name	= this.battle.GetBossResourceName( Parameter.ParameterNo );
 		// The boss asset bundle must finish loading before CreateBoss instantiates from it.
 		yield return SingletonMonoBehaviour<TelretiaAssetBundle>.Instance.StartCoroutine( SingletonMonoBehaviour<TelretiaAssetBundle>.Instance.LoadAsset( resource_name ) );
 
@@ -794,7 +794,7 @@ this.nowParameterIndex									= i;
 		GameObject	create_unit	= null;
 		if( batteryParameter.IsEffective( SwipeBattery.BATTERY_EFFECT_TYPE.CONFUSION ) == true ) {
 			create_unit	= Instantiate( TelretiaAssetBundle.Load( "GamePrefab/E_Cannon03_Obj" ) ) as GameObject;
-		}else if( batteryParameter.BallisticType == BallisticType.High ) {
+		}else if( batteryParameter.BallisticType == SwipeBattery.BALLISTIC_TYPE.ARCH ) {
 			create_unit	= Instantiate( TelretiaAssetBundle.Load( "GamePrefab/E_Cannon01_Obj" ) ) as GameObject;
 		}else {
 			create_unit	= Instantiate( TelretiaAssetBundle.Load( "GamePrefab/E_Cannon02_Obj" ) ) as GameObject;

@@ -163,7 +163,7 @@ public partial class SwipeWall : SwipeCharBase
 
         // Clears the wall's blocked position, drops it as a target and moves it out of the battle
         // before dropping items.
-        Battle.Stage.ChangeForbiddenPosition(Battle.Stage.StageRoot.position, this, true);
+        Battle.forbiddenArea.ChangeForbiddenPosition(Battle.forbiddenArea.myTransform.position, this, true);
         Battle.CheckRemoveAllTarget(this);
         Battle.MoveOutsideUnit(this, 0f);
         Battle.ShowDropItem(DropItemData, CachedTransform.position, this);

@@ -73,9 +73,9 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			}
 			else {
 				//	ローカルのプレイヤデータを変更
-				Share.SharePlayerData	playerData	= SharePlayerDB.instance.GetPlayerData();
+				Share.SharePlayerData	playerData	= SharePlayerDB.Instance.GetPlayerData();
 				//	ローカルのバラックデータを変更
-				Share.BarracksData		barracksData	= ShareFactoryDB.instance.GetBarracksData();
+				Share.BarracksData		barracksData	= ShareFactoryDB.Instance.GetBarracksData();
 
 				//	ジュエルを使用
 				int	jewelCountForRemainingTime	= ShareShop.instance.GetFactoryLevelUpRequireJewel( barracksData.laastLvlUpTime - ShareTime.clt_now );
@@ -85,7 +85,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				playerData.SetJewel( playerData.jewel - jewelCountForRemainingTime );
 
 				//	バラックのアクティブ化
-				ShareFactoryDB.instance.NotifyCompleteBarracksLevelUp( SELDANOR.Barracks.getLevel() );
+				ShareFactoryDB.Instance.NotifyCompleteBarracksLevelUp( SELDANOR.Barracks.getLevel() );
 				//	バラックのレベルアップ通知を削除
 				if( SELDANOR.Save.chkKV( "BarrackLevelup" ) ) {
 					// A skip finishes the upgrade at once, so the completion notification
@@ -163,9 +163,9 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			}
 			else {
 				//	ローカルのプレイヤデータを変更
-				Share.SharePlayerData	playerData	= SharePlayerDB.instance.GetPlayerData();
+				Share.SharePlayerData	playerData	= SharePlayerDB.Instance.GetPlayerData();
 				//	ローカルの防衛データを変更
-				Share.DefenseData		defenseData	= ShareFactoryDB.instance.GetDefenseData();
+				Share.DefenseData		defenseData	= ShareFactoryDB.Instance.GetDefenseData();
 				//	コストを使用
 				playerData.SetGold( playerData.gold - defenseData.lvlUpCost );
 
@@ -174,7 +174,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				//	ディフェンスの残り時間を開始
 				defenseData.StartLevelUp( endTime );
 				//	防衛のアクティブ化
-				ShareFactoryDB.instance.NotifyStartDefenseLevelUp();
+				ShareFactoryDB.Instance.NotifyStartDefenseLevelUp();
 				//	防衛のレベルアップ通知
 				if( SELDANOR.Notification.getEnabled() ) {
 					// getLevelUpTime is in server Unix seconds; adding the server time span shifts
@@ -254,9 +254,9 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			}
 			else {
 				//	ローカルのプレイヤデータを変更
-				Share.SharePlayerData	playerData	= SharePlayerDB.instance.GetPlayerData();
+				Share.SharePlayerData	playerData	= SharePlayerDB.Instance.GetPlayerData();
 				//	ローカルの防衛データを変更
-				Share.DefenseData		defenseData	= ShareFactoryDB.instance.GetDefenseData();
+				Share.DefenseData		defenseData	= ShareFactoryDB.Instance.GetDefenseData();
 
 				//	ジュエルを使用
 				int	jewelCountForRemainingTime	= ShareShop.instance.GetFactoryLevelUpRequireJewel( defenseData.laastLvlUpTime - ShareTime.clt_now );
@@ -265,7 +265,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				playerData.SetJewel( playerData.jewel - jewelCountForRemainingTime );
 
 				//	防御のアクティブ化
-				ShareFactoryDB.instance.NotifyCompleteDefenseLevelUp( SELDANOR.Defense.getLevel() );
+				ShareFactoryDB.Instance.NotifyCompleteDefenseLevelUp( SELDANOR.Defense.getLevel() );
 				//	防衛のレベルアップ通知を削除
 				if( SELDANOR.Save.chkKV( "DefenseLevelup" ) ) {
 					var id = SELDANOR.Save.getKV( "DefenseLevelup" );
@@ -339,9 +339,9 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			}
 			else {
 				//	ローカルのデータを変更
-				Share.SharePlayerData	playerData	= SharePlayerDB.instance.GetPlayerData();
+				Share.SharePlayerData	playerData	= SharePlayerDB.Instance.GetPlayerData();
 				//	ローカルの研究データを変更
-				Share.PlantData			plantData	= ShareFactoryDB.instance.GetPlantData();
+				Share.PlantData			plantData	= ShareFactoryDB.Instance.GetPlantData();
 				//	サーバから受信した時刻データをクライアント時刻に合わせる
 				System.DateTime	endTime = UnixTimeToSystemDate( SELDANOR.Plant.getLevelUpTime() );
 				//	コストを使用
@@ -349,7 +349,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				//	プラントの残り時間を開始
 				plantData.StartLevelUp( endTime );
 				//	研究のアクティブ化
-				ShareFactoryDB.instance.NotifyStartPlantLevelUp();
+				ShareFactoryDB.Instance.NotifyStartPlantLevelUp();
 				//	研究のレベルアップ通知
 				if( SELDANOR.Notification.getEnabled() ) {
 					var time = SELDANOR.Plant.getLevelUpTime() + (long)ShareTime.GetSvTimeSpan().TotalSeconds;
@@ -422,16 +422,16 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			}
 			else {
 				//	ローカルのデータを変更
-				Share.SharePlayerData	playerData	= SharePlayerDB.instance.GetPlayerData();
+				Share.SharePlayerData	playerData	= SharePlayerDB.Instance.GetPlayerData();
 				//	ローカルの研究データを変更
-				Share.PlantData			plantData	= ShareFactoryDB.instance.GetPlantData();
+				Share.PlantData			plantData	= ShareFactoryDB.Instance.GetPlantData();
 				
 				//	ジュエルを使用
 				int	jewelCountForRemainingTime	= ShareShop.instance.GetFactoryLevelUpRequireJewel( plantData.laastLvlUpTime - ShareTime.clt_now );
 				playerData.SetJewel( playerData.jewel - jewelCountForRemainingTime );
 
 				//	研究のアクティブ化
-				ShareFactoryDB.instance.NotifyCompletePlantLevelUp( SELDANOR.Plant.getLevel() );
+				ShareFactoryDB.Instance.NotifyCompletePlantLevelUp( SELDANOR.Plant.getLevel() );
 				//	研究のレベルアップ通知を削除
 				if( SELDANOR.Save.chkKV( "PlantLevelup" ) ) {
 					var id = SELDANOR.Save.getKV( "PlantLevelup" );
@@ -508,7 +508,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			}
 			else {
 				//	ローカルの研究データを変更
-				Share.PlantData	plantData	= ShareFactoryDB.instance.GetPlantData();
+				Share.PlantData	plantData	= ShareFactoryDB.Instance.GetPlantData();
 				// The client start time is saved as DateTime.ToBinary text, so it has to be read
 				// back with DateTime.FromBinary.
 				SELDANOR.Save.setKV("PlanProductGdnStartTime", ShareTime.clt_now.ToBinary().ToString());
@@ -521,7 +521,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 					state:Share.PlantData.ProductionState.PRODUCING
 				);
 				//	プラントのアクティブ化
-				ShareFactoryDB.instance.NotifyStartPlantResearch(true);
+				ShareFactoryDB.Instance.NotifyStartPlantResearch(true);
 				// The crystal is deleted locally only after the server has accepted the request,
 				// and it is also dropped from the new-crystal list so that no stale uid stays
 				// flagged; town counts are refreshed afterwards.
@@ -604,7 +604,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			}
 			else {
 				//	ローカルの研究データを変更
-				Share.PlantData	plantData	= ShareFactoryDB.instance.GetPlantData();
+				Share.PlantData	plantData	= ShareFactoryDB.Instance.GetPlantData();
 				// The key is PlanProductMtrlStartTime; the save store is matched by exact key
 				// text, so both this key and PlanProductGdnStartTime must keep their current
 				// spelling.
@@ -618,7 +618,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 					state:Share.PlantData.ProductionState.PRODUCING
 				);
 				//	プラントのアクティブ化
-				ShareFactoryDB.instance.NotifyStartPlantResearch(false);
+				ShareFactoryDB.Instance.NotifyStartPlantResearch(false);
 				ShareItemDB.instance.DeleteCrystal(discardedCrystal);
 				ShareFlagDB.instance.GetNewCrystalUidList().Remove(discardedCrystal.uid);
 				UpdateTownCountProperties();

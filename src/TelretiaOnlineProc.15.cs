@@ -74,7 +74,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
         else
         {
             // 保持
-            var castleData = ShareFactoryDB.instance.GetCastleData();
+            var castleData = ShareFactoryDB.Instance.GetCastleData();
             // Local castle data is updated only after the server accepted the change, so a failed
             // call leaves the old region in place.
             castleData.CF_MY_AREA_NO = (Share.AREA)homeTown;

@@ -74,7 +74,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			// Both logs are built only when there was no error. Counts of zero leave a list empty.
 			SELDANOR.PvPHistory pdh = SELDANOR.Battle.getPvpHistResult();
 			// 攻撃ログ
-			for (int i = 0; i < pdh.cntO; i++) {
+			for (int i = 0; i < pdh.offenseHistListCnt; i++) {
 				int cntU = 0;
 				var pho = pdh.offenseHistList(i);
 				// These defaults are kept if the server sends a code outside 1 to 6.
@@ -260,7 +260,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				_atk_pvp_hist_list.Add(_pvp_history_info);
 			}
 			// 防御ログ
-			for (int i = 0; i < pdh.cntD; i++) {
+			for (int i = 0; i < pdh.defenseHistListCnt; i++) {
 				int win = 0;
 				var pdf = pdh.defenseHistList(i);
 				// As in the attack log, an unknown code keeps these defaults.

@@ -720,7 +720,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				// requests carry it.
 				resVer = SELDANOR.Resource.GetVersion();
 				SELDANOR.Save.setResVer(resVer);
-				SELDANOR.SelvaTec.WebAPI.ࢾ = resVer;
+				SELDANOR.SelvaTec.WebAPI.resVersion = resVer;
 
 				if (expandCount > 0)
 				{
@@ -740,36 +740,4 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 	}
 
 
-	static IEnumerator ExpandFiles(int count)
-	{
-		int i;
-
-		for (i = 0; i < SELDANOR.Resource.pjx.Count; ++i)
-		{
-			string name;
-			string saveName;
-			string target;
-
-			name = System.IO.Path.GetFileName(SELDANOR.Resource.pjx[i].ࡉ);
-
-			// ".gz" is removed only when it occurs after the first character, so a name that
-			// begins with ".gz" is kept as it is.
-			if (name.IndexOf(".gz") > 0)
-			{
-				name = name.Remove(name.IndexOf(".gz", 3));
-			}
-
-			// saveName is the part before the first dot; a name with no dot would make Substring
-			// throw.
-			saveName = name.Substring(0, name.IndexOf("."));
-
-			// Only names listed in eez that contain both "img_" and ".lst" are expanded, starting
-			// from the "img_" part, one at a time in list order.
-			if (Array.IndexOf<string>(TelretiaOnlineProc.eez, saveName) >= 0 && name.IndexOf("img_") != -1 && name.IndexOf(".lst") != -1)
-			{
-				target = name.Remove(0, name.IndexOf("img_"));
-				yield return SingletonMonoBehaviour<TelretiaOnlineProc>.ࠍ.StartCoroutine(TelretiaOnlineProc.ExpandFile(target, count));
-			}
-		}
-	}
 }

@@ -16,15 +16,6 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 	//===================================================================
 	// 定数
 	//===================================================================
-	// IDXの値のタイプ
-	public enum uIdxType
-	{
-		TROOPS,
-		GUARDIAN,
-		ITEM,
-		MESSAGE,
-	}
-
 	// WebAPIの結果
 	private const int WEB_RESULT_SUCCESS = 0;
 	private const int WEB_RESULT_MAINTENANCE = 1;

@@ -186,9 +186,9 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			}
 			else {
 				SELDANOR.ManageResourceList manageResourceList = SELDANOR.Battle.getManageResourceListResult();
-				for (int i = 0; i < manageResourceList.resourceListLength; i++) {
-					if (manageResourceList.resourceList(i).type == resourceType) {
-						monsterLimitedLv = manageResourceList.resourceList(i).num;
+				for (int i = 0; i < manageResourceList.resourceListCnt; i++) {
+					if (manageResourceList.resourceList(i).resourceType == resourceType) {
+						monsterLimitedLv = manageResourceList.resourceList(i).resourceNo;
 						// Only the first entry matching resourceType is used.
 						break;
 					}
@@ -296,7 +296,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 					result.isPendingBossAppeal == 1
 				);
 
-				var player = SharePlayerDB.instance.GetPlayerData();
+				var player = SharePlayerDB.Instance.GetPlayerData();
 				// Medals are restored from the server's boss kill count only when the local count
 				// is 0. A non-zero local value is never overwritten.
 				if (player.MedalNum == 0 && result.raidBossKillCount > 0) {
@@ -312,7 +312,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				}
 
 				// 取得データを反映(プロパティのゲッター、セッターを使用)
-				ShareRaid.instance.raidInfo = _raidInfo;
+				ShareRaid.Instance.raidInfo = _raidInfo;
 			}
 			break;
 		}
@@ -332,7 +332,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 		// The drop list is cleared before the request. On any failure the holder then stays empty
 		// rather than keeping the previous battle's drops.
 		GameDataHolder.instance.ClearServerDropList();
-		Share.RaidInfoData raidInfoData = ShareRaid.instance.GetRaidInfo();
+		Share.RaidInfoData raidInfoData = ShareRaid.Instance.GetRaidInfo();
 
 		while (true) {
 			code2 = Share.SERVER_RAID_CODE.OK;
@@ -417,7 +417,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				}
 				GameDataHolder.instance.SetServerDropList(dropItemDataList.ToArray());
 
-				ShareRaid.instance.raidBattleStartInfo = new Share.RaidBattleStartInfo(
+				ShareRaid.Instance.raidBattleStartInfo = new Share.RaidBattleStartInfo(
 					raidStartResult.bossHp,
 					raidStartResult.ExpectedDamageCount,
 					raidStartResult.IsEvent,
@@ -447,7 +447,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			code2 = __error_code;
 		}
 		if (!__retired) {
-			raidInfoData = ShareRaid.instance.GetRaidInfo();
+			raidInfoData = ShareRaid.Instance.GetRaidInfo();
 			if (callback != null) {
 				callback(raidInfoData, code2, code);
 			}

@@ -5,7 +5,7 @@ using SELDANOR.SelvaTec;
 
 /// <summary>
 /// The TelretiaOnlineProc members that the files call under names no file declares and that stand
-/// for, or work through, members declared in TelretiaOnlineProc.Base.cs and TelretiaOnlineProc.3.cs.
+/// for, or work through, members declared in TelretiaOnlineProc.cs and TelretiaOnlineProc.3.cs.
 /// </summary>
 public partial class TelretiaOnlineProc
 {

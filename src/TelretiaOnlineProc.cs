@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using SwipeBattle;
 using SELDANOR.SelvaTec;
 using Share;
 using SELDANOR;
@@ -149,7 +148,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
     /// <returns>エラーが有れば true</returns>
     private static bool IsWebError()
     {
-        if (WebAPI.getErrorCode() == 0 && WebAPI.isError() && WebAPI.error == null && WebAPI.errorInfo != string.Empty)
+        if (WebAPI.getErrorCode() == 0 && WebAPI.isError() && WebAPI.ErrorDetail == null && WebAPI.ResponseMessage != string.Empty)
         {
             return true;
         }
@@ -163,7 +162,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
     /// <returns>エラーが有れば true</returns>
     private static bool IsServerError()
     {
-        if (WebAPI.getResult() != 0 || WebAPI.isError() && WebAPI.error == null && WebAPI.errorInfo != string.Empty)
+        if (WebAPI.getResult() != 0 || WebAPI.isError() && WebAPI.ErrorDetail == null && WebAPI.ResponseMessage != string.Empty)
         {
             return true;
         }
@@ -640,42 +639,6 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
     }
 
     /// <summary>
-    /// ユグドラシル遠征 - 情報を取得する
-    /// </summary>
-    public static IEnumerator Raid_GetInfo(Action<Share.RaidInfoData, Share.SERVER_RAID_CODE, Share.SERVER_CODE> cb = null)
-    {
-        bool isCalled = false;
-        Share.SERVER_CODE current_SERVER_CODE = Share.SERVER_CODE.OK;
-        WebAPI.GenericRaidRegis((Share.RaidInfoData raidInfoData, Share.SERVER_RAID_CODE result, Share.SERVER_CODE ServerCode) =>
-        {
-            if (ServerCode == Share.SERVER_CODE.OK)
-            {
-                if (raidInfoData != null)
-                {
-                    for (int i = 0; i < raidInfoData.damageList.Length; ++i)
-                    {
-                        TelretiaOnlineProc.GetRefIndex(raidInfoData.damageList[i].playerData.playerName, TelretiaOnlineProc.uIdxType.MESSAGE);
-                        TelretiaOnlineProc.GetRefIndex(raidInfoData.damageList[i].playerData.guildName, TelretiaOnlineProc.uIdxType.MESSAGE);
-                    }
-                }
-            }
-
-            if (cb != null)
-            {
-                cb(raidInfoData, result, ServerCode);
-            }
-            isCalled = true;
-            current_SERVER_CODE = ServerCode;
-        });
-        while (isCalled == false)
-            yield return 0;
-        if (checkOnlineError() == true)
-            yield break;
-
-        yield return 0;
-    }
-
-    /// <summary>
     /// ユグドラシル遠征 - バトルを開始する
     /// </summary>
     /// <param name="ratingId">別ミッションID</param>
@@ -908,30 +871,6 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
     }
 
     /// <summary>
-    /// ユグドラシル遠征 -　URLスキームの選択結果をセットする
-    /// </summary>
-    public static IEnumerator Explore_SetSupport(Share.ExploreURLSchemeData _ExploreURLSchemeData, Action<Share.SERVER_EXPLORE_CODE, Share.SERVER_CODE> cb = null)
-    {
-        bool isCalled = false;
-        Share.SERVER_CODE current_SERVER_CODE = Share.SERVER_CODE.OK;
-        WebAPI.ExploreSetSupport(_ExploreURLSchemeData, (Share.SERVER_EXPLORE_CODE _result, Share.SERVER_CODE ServerCode) =>
-        {
-            if (cb != null)
-            {
-                cb( _result, ServerCode );
-            }
-            isCalled = true;
-            current_SERVER_CODE = ServerCode;
-        });
-        while (isCalled == false)
-            yield return 0;
-        if (checkOnlineError() == true)
-            yield break;
-
-        yield return 0;
-    }
-
-    /// <summary>
     /// ユグドラシル遠征 - 潜入中のユグドラシル遠征の時間を短縮する
     /// </summary>
     public static IEnumerator Explore_Skip(long exploreUserinquiryId, Action<Share.SERVER_EXPLORE_CODE, Share.SERVER_CODE> cb = null)
@@ -939,30 +878,6 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
         bool isCalled = false;
         Share.SERVER_CODE current_SERVER_CODE = Share.SERVER_CODE.OK;
         WebAPI.ExploreSkip(exploreUserinquiryId, (Share.SERVER_EXPLORE_CODE _result, Share.SERVER_CODE ServerCode) =>
-        {
-            if (cb != null)
-            {
-                cb( _result, ServerCode );
-            }
-            isCalled = true;
-            current_SERVER_CODE = ServerCode;
-        });
-        while (isCalled == false)
-            yield return 0;
-        if (checkOnlineError() == true)
-            yield break;
-
-        yield return 0;
-    }
-
-    /// <summary>
-    /// ユグドラシル遠征 - 潜入中のユグドラシル遠征を中止する
-    /// </summary>
-    public static IEnumerator Explore_Cancel(long exploreUserinquiryId, Action<Share.SERVER_EXPLORE_CODE, Share.SERVER_CODE> cb = null)
-    {
-        bool isCalled = false;
-        Share.SERVER_CODE current_SERVER_CODE = Share.SERVER_CODE.OK;
-        WebAPI.ExploreCancel(exploreUserinquiryId, (Share.SERVER_EXPLORE_CODE _result, Share.SERVER_CODE ServerCode) =>
         {
             if (cb != null)
             {
@@ -1391,89 +1306,6 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
             {
                 cb(_result, ServerCode);
             }
-            isCalled = true;
-            current_SERVER_CODE = ServerCode;
-        });
-        while (isCalled == false)
-            yield return 0;
-        if (checkOnlineError() == true)
-            yield break;
-        yield return 0;
-    }
-
-    /// <summary>
-    /// 宝玉情報取得
-    /// </summary>
-    public static IEnumerator Shop_UpdateJewelInfos(Action<Share.ShopItemData[], Share.SERVER_CHARGE_CODE, Share.SERVER_CODE> cb)
-    {
-        bool isCalled = false;
-        Share.SERVER_CODE current_SERVER_CODE = Share.SERVER_CODE.OK;
-        WebAPI.ShopGetJewelInfo((Share.ShopItemData[] shopDataList, Share.SERVER_CHARGE_CODE result, SERVER_CODE ServerCode) =>
-        {
-            cb(shopDataList, result, ServerCode);
-            isCalled = true;
-            current_SERVER_CODE = ServerCode;
-        });
-        while (isCalled == false)
-            yield return 0;
-        if (checkOnlineError() == true)
-            yield break;
-        yield return 0;
-    }
-
-    /// <summary>
-    /// 冒険力情報取得
-    /// </summary>
-    public static IEnumerator Shop_UpdateStaminaInfos(Action<Share.ShopItemData[], Share.SERVER_SHOP_CODE, Share.SERVER_CODE> cb = null)
-    {
-        bool isCalled = false;
-        Share.SERVER_CODE current_SERVER_CODE = Share.SERVER_CODE.OK;
-        WebAPI.ShopGetStaminaInfo((Share.ShopItemData[] VersusList, Share.SERVER_SHOP_CODE result, Share.SERVER_CODE ServerCode) =>
-        {
-            if (cb != null)
-            {
-                cb(VersusList, result, ServerCode);
-            }
-            isCalled = true;
-            current_SERVER_CODE = ServerCode;
-        });
-        while (isCalled == false)
-            yield return 0;
-        if (checkOnlineError() == true)
-            yield break;
-        yield return 0;
-    }
-
-    /// <summary>
-    /// 連戦力情報取得
-    /// </summary>
-    public static IEnumerator Shop_UpdateVsMedalInfos(Action<Share.ShopItemData[], Share.SERVER_SHOP_CODE, Share.SERVER_CODE> cb)
-    {
-        bool isCalled = false;
-        Share.SERVER_CODE current_SERVER_CODE = Share.SERVER_CODE.OK;
-        WebAPI.ShopGetVsMedalInfo((Share.ShopItemData[] itemDataList, Share.SERVER_SHOP_CODE result, Share.SERVER_CODE ServerCode) =>
-        {
-            cb(itemDataList, result, ServerCode);
-            isCalled = true;
-            current_SERVER_CODE = ServerCode;
-        });
-        while (isCalled == false)
-            yield return 0;
-        if (checkOnlineError() == true)
-            yield break;
-        yield return 0;
-    }
-
-    /// <summary>
-    /// 所持リスト枠購入商品情報取得
-    /// </summary>
-    public static IEnumerator Shop_UpdateExpansionStoreFrameInfos(Action<Share.ShopItemData[], Share.SERVER_SHOP_CODE, Share.SERVER_CODE> cb)
-    {
-        bool isCalled = false;
-        Share.SERVER_CODE current_SERVER_CODE = Share.SERVER_CODE.OK;
-        WebAPI.ShopGetStoreFrameInfo((Share.ShopItemData[] VersusList, Share.SERVER_SHOP_CODE result, Share.SERVER_CODE ServerCode) =>
-        {
-            cb(VersusList, result, ServerCode);
             isCalled = true;
             current_SERVER_CODE = ServerCode;
         });

@@ -83,7 +83,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
             else
             {
                 // 保持
-                var castleData = ShareFactoryDB.instance.GetCastleData();
+                var castleData = ShareFactoryDB.Instance.GetCastleData();
                 // isSelectedAreaBattleModel is set only after the server confirms the change.
                 castleData.CF_MY_AREA_B = (Share.AREA)_homeTown;
                 isSelectedAreaBattleModel = true;

@@ -201,9 +201,9 @@ public class TroopsPool : MonoBehaviour
         PreInstancedObject preObj = new PreInstancedObject();
         // The group is spawned far off-screen and undeployed, then hidden by reset, so it stays
         // out of view until taken from the pool.
-        preObj.TeamObj = SwipeBattle.CreateTeamInstance(generalParam, soldParam, position: new Vector3(0.0f, 100000.0f, 0.0f), deployFlag: false);
+        preObj.obj = SwipeBattle.CreateTeamInstance(generalParam, soldParam, vPos: new Vector3(0.0f, 100000.0f, 0.0f));
         reset(preObj);
-        preObj.TeamObj.transform.parent = rootTransform;
+        preObj.obj.transform.parent = rootTransform;
 
         return preObj;
     }
@@ -264,9 +264,9 @@ public class TroopsPool : MonoBehaviour
     private void reset(PreInstancedObject preObj)
     {
         // IsCollide is cleared even when TeamObj is null, before the early return.
-        preObj.IsCollide = false;
+        preObj.isUsed = false;
 
-        GameObject obj = preObj.TeamObj;
+        GameObject obj = preObj.obj;
         if (obj == null) {
             return;
         }
@@ -306,12 +306,12 @@ public class TroopsPool : MonoBehaviour
             foreach (PreInstancedObject preObj in captureList.Value) {
                 // Destroys everything at once on both sides, unlike the per-commander path that
                 // spreads destruction over frames.
-                Destroy(preObj.TeamObj);
+                Destroy(preObj.obj);
             }
         }
         foreach (KeyValuePair<int, List<PreInstancedObject>> captureList in enemyPreObjList) {
             foreach (PreInstancedObject preObj in captureList.Value) {
-                Destroy(preObj.TeamObj);
+                Destroy(preObj.obj);
             }
         }
         playerPreObjList.Clear();
@@ -388,7 +388,7 @@ public class TroopsPool : MonoBehaviour
         // Destroys one group per frame, newest pushed first, until the stack is empty.
         while (0 < destroyStack.Count) {
             PreInstancedObject deletedObj = destroyStack.Pop();
-            Destroy(deletedObj.TeamObj);
+            Destroy(deletedObj.obj);
             yield return true;
         }
         yield return false;

@@ -38,7 +38,7 @@ public partial class UnitBase : MonoBehaviour {
 	public int spawnTiming;
 	public int SpawnTiming { get { return spawnTiming; } set { spawnTiming = value; } }
 	/// <summary>倒された時に落とすアイテム.</summary>
-	public Share.DropItemData dropItemData;
+	public Share.DropItemData dropItemData { get { return DropItemData; } set { DropItemData = value; } }
 	/// <summary>出撃した部隊の番号(PvPの敵は部隊ごとに数える).</summary>
 	public int PlayerEntryIndex;
 	public int nTroopIndex { get { return PlayerEntryIndex; } set { PlayerEntryIndex = value; } }

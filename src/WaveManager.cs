@@ -659,6 +659,10 @@ public partial class WaveManager : MonoBehaviour
         private float elapsedTime;
 
         public float ElapsedTime { get { return elapsedTime; } set { elapsedTime = value; } }
+
+        //ステージデータのコピー(StageManager.CopyWaveParameter)で引き継ぐ値
+        public bool isFirstKillWave;
+        public int spawnVote;
     }
 
     public enum STATE

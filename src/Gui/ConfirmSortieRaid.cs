@@ -403,7 +403,7 @@ namespace Gui
 			
 			while ( true )
 			{
-				TimeSpan timeRemaining = raidInfo.available_period_from.ToDateTime() - ShareTime.Now;
+				TimeSpan timeRemaining = raidInfo.available_period_from.ToDateTime() - Share.ShareTime.Now;
 				TimeSpan sendTime = TimeSpan.Zero;
 
 				// もし残り時間が0以上だったら

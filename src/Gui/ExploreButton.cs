@@ -364,7 +364,7 @@ namespace Gui {
 				} else {
 					// When the player cannot afford it, the same confirm button sends them to the
 					// jewel shop.
-					SingletonBase<GUI_TownB_MainContentController>.Instance.OpenShop(Share.SHOP_TYPE.JEWEL, null);
+					SingletonBase<GUI_TownB_MainContentController>.Instance.OpenShop(Share.SHOP_TYPE.JEWEL);
 				}
 			}, () => {
 				isOpenForcePopup = false;
@@ -389,7 +389,7 @@ namespace Gui {
 			
 			// The time left until eventDate divided by the displayed total time; for example, 30
 			// minutes left of 120 gives 0.25. The bar therefore shrinks as time passes.
-			var passedTime = exploreData.eventDate.ToDateTime() - ShareTime.Now;
+			var passedTime = exploreData.eventDate.ToDateTime() - Share.ShareTime.Now;
 			var passedRate = passedTime.TotalSeconds / this.dispExploreTime.TotalSeconds;
 			this.progressBar.value = (float)passedRate;
 			

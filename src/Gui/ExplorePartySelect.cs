@@ -252,7 +252,7 @@ namespace Gui {
 			this.partyIconToggles[ this.currentIndex ].startsActive = true;
 
 			//パーティ状態によって変更していかないといけないデータ
-			this.partySlotFront.setMINum = party.GetCost( -1 );
+			this.partySlotFront.setMINum = party.GetCost();
 			this.partySlotFront.setAreaName = "パーティー" + ( partyIndex + 1 );
 			this.partySlotFront.setAreaNameActive = ( party.explore_id != Share.EXPLORE_STATUS.NONE );
 		}

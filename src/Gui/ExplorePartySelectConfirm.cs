@@ -67,9 +67,9 @@ namespace Gui {
 
 			var exploreId = exploreSpot.exploreId;
 			var serchPoint = exploreSpot.serchPoint;
-			partyConfirm.successRate = ShareExploreDB.pos.CalcSuccessRate(exploreId, serchPoint, partyNumber, 0, false, false, 0);
-			partyConfirm.requireFriendPoint = (int)exploreSpot.requireFriendPoint;
-			partyConfirm.isSecret = exploreSpot.exploreType == Share.EXPLORE_TYPE.SECRET;
+			partyConfirm.Sustenance = ShareExploreDB.pos.CalcSuccessRate(exploreId, serchPoint, partyNumber, 0, false, false, 0);
+			partyConfirm.Resileince = (int)exploreSpot.requireFriendPoint;
+			partyConfirm.ChieftainEnable = exploreSpot.exploreType == Share.EXPLORE_TYPE.SECRET;
 		}
 
 		void OnClickAcceptButton() {

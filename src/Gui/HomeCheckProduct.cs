@@ -85,8 +85,8 @@ namespace Gui
                         // Turns each pair of material number and count into a pair of looked-up
                         // material info and the same count. The order is kept.
                         Pair<ItemMaterialParameterInformation, int>[] data = result.Select(mat => {
-                            ItemMaterialParameterInformation material = ShareItemDB.Instance.GetWeaponMaterialInfoByNo(mat.First);
-                            return Pair.New<ItemMaterialParameterInformation, int>(material, mat.Second);
+                            ItemMaterialParameterInformation material = ShareItemDB.Instance.GetWeaponMaterialInfoByNo(mat.first);
+                            return Pair.New<ItemMaterialParameterInformation, int>(material, mat.second);
                         }).ToArray();
                         alertWindow.show(title, data, new System.Action(this.onGetItem));
                     }

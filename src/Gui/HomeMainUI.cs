@@ -167,7 +167,7 @@ namespace Gui
             if ( ! this.baMainButtons.initedBalloons.TryGetValue( type, out balloon ) )
                 return;
 
-            balloon.infoText = text;
+            balloon.text = text;
         }
 
         public void setRibbonText( HomeButtonType type, string text )
@@ -182,7 +182,7 @@ namespace Gui
             if ( ribbon == null )
                 return;
 
-            ribbon.State = text;
+            ribbon.info = text;
         }
 
         /// <summary>
@@ -223,10 +223,10 @@ namespace Gui
                     switch ( kv.Key )
                     {
                     case HomeButtonType.troops:
-                        homeUI.animBottomUp.showTroops();
+                        homeUI.homeSubMenu.showTroops();
                         break;
                     case HomeButtonType.crystalPlant:
-                        homeUI.animBottomUp.showCrystalPlant();
+                        homeUI.homeSubMenu.showCrystalPlant();
                         break;
                     case HomeButtonType.shop:
                         mainContent.Open<GUI_TownB_Shop>();
@@ -235,7 +235,7 @@ namespace Gui
                         mainContent.getContents<GUI_TownB_Gacha>().showGacha();
                         break;
                     case HomeButtonType.other:
-                        homeUI.baBottom.show();
+                        homeUI.homeOtherMenu.show();
                         break;
 
 
@@ -256,7 +256,7 @@ namespace Gui
                         mainContent.getContents<GUI_TownB_Inbox>().showInbox();
                         break;
                     case HomeButtonType.information:
-                        string url = Home.Instance.GetUrl( buttonTarget: HomeButtonType.information );
+                        string url = Home.Instance.GetUrl( type: HomeButtonType.information );
                         GUI_TownB_FullHtmlWindow.Instance.show( "おしらせ", url );
                         break;
                     case HomeButtonType.viewPostedMovies:
@@ -310,13 +310,13 @@ namespace Gui
             if ( ShareTroopsDB.Instance.IsStoreOverTroopsData() == true )
             {
                 var alert = GUI_TownB_AlertWindowEx.Instance.realContents.alertTroopsDataOver;
-                alert.showAlert( isLimitOver:true );
+                alert.showAlert( IsDrawBackground:true );
                 return false;
             }
             if ( ShareItemDB.Instance.IsStoreOverItemData() == true )
             {
                 var alert = GUI_TownB_AlertWindowEx.Instance.realContents.alertItemDataOver;
-                alert.showAlert( isLimitOver:true );
+                alert.showAlert( flashing:true );
                 return false;
             }
 

@@ -216,9 +216,9 @@ namespace Gui {
 
 		// リボンテキストにテストデータをセット
 		public void setRibbonText(){
-			home.homeUI.setRibbonText( HomeButtonType.quest , "ブタクエ開催！");
-			home.homeUI.setRibbonText( HomeButtonType.versus , "ランキング開催中！");
-			home.homeUI.setRibbonText( HomeButtonType.explore , "秘宝出現中！");
+			home.homeMainUI.setRibbonText( HomeButtonType.quest , "ブタクエ開催！");
+			home.homeMainUI.setRibbonText( HomeButtonType.versus , "ランキング開催中！");
+			home.homeMainUI.setRibbonText( HomeButtonType.explore , "秘宝出現中！");
 		}
 
 		// 指定した秒数後にアクションを起こす
@@ -230,11 +230,11 @@ namespace Gui {
 		private IEnumerator setBalloonText() {
 			yield return new WaitForSeconds( 3f );
 			var rt = new WaitForSeconds(1.0f);
-			home.homeUI.setBalloonText( HomeButtonType.crystalPlant , "[FFFF00]錬成中[-]");
+			home.homeMainUI.setBalloonText( HomeButtonType.crystalPlant , "[FFFF00]錬成中[-]");
 			yield return rt;
-			home.homeUI.setBalloonText( HomeButtonType.gacha ,         "[FFFF00]イベント中[-]");
+			home.homeMainUI.setBalloonText( HomeButtonType.gacha ,         "[FFFF00]イベント中[-]");
 			yield return rt;
-			home.homeUI.setBalloonText( HomeButtonType.shop ,         "[FFFF00]セール中！[-]");
+			home.homeMainUI.setBalloonText( HomeButtonType.shop ,         "[FFFF00]セール中！[-]");
 		}
 
 		// アイコンバッジにランダム数値をセット

@@ -77,8 +77,8 @@ namespace Gui
 					);
 
 				typeIcon.setTroopsIcon(info.qcg.ࢂ);
-				attributeIcon.spriteName = GUI_SpriteName.ࢼ.GetAttackType(info.qcg.ࠊ);
-				elementIcon.spriteName = GUI_SpriteName.ࢼ.GetElementType(info.qcg.qcp);
+				attributeIcon.spriteName = GUI_SpriteName.Instance.GetAttackType(info.qcg.ࠊ);
+				elementIcon.spriteName = GUI_SpriteName.Instance.GetElementType(info.qcg.qcp);
 
 				nameText.text = info.ࢢ.qcv;
 				costText.text = info.ࢢ.ࣃ;
@@ -176,10 +176,10 @@ namespace Gui
 
 		private void updateParamEaseType()
 		{
-			attParam.ࠓ = _easeOfParamGage;
-			defParam.ࠓ = _easeOfParamGage;
-			athParam.ࠓ = _easeOfParamGage;
-			speParam.ࠓ = _easeOfParamGage;
+			attParam.tweenType = _easeOfParamGage;
+			defParam.tweenType = _easeOfParamGage;
+			athParam.tweenType = _easeOfParamGage;
+			speParam.tweenType = _easeOfParamGage;
 		}
 
 		private void observeEvt()

@@ -108,7 +108,7 @@ namespace Gui
 		private void updateMedalInfo()
 		{
 			// メダル情報取得
-			Share.SharePlayerData data = Share.SharePlayerDB.Instance.GetPlayerData();
+			Share.SharePlayerData data = SharePlayerDB.Instance.GetPlayerData();
 			int medalCost = data.vsMedalNum;
 
 			//色変更
@@ -155,7 +155,7 @@ namespace Gui
 		/// <returns></returns>
 		private IEnumerator recoverObserve()
 		{
-			Share.SharePlayerData data = Share.SharePlayerDB.Instance.GetPlayerData();
+			Share.SharePlayerData data = SharePlayerDB.Instance.GetPlayerData();
 			WaitForSeconds wait = new WaitForSeconds(0.1f);
 
 			while (true)

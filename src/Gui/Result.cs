@@ -343,7 +343,7 @@ namespace Gui
 
 			// Assign the messages before _step is reset so the dialog is ready when step 1 calls
 			// its Next.
-			_DialogBattleResult.ResultMessages = cloudIDs;
+			_DialogBattleResult.stringArray = cloudIDs;
 			
 			_backColorJump.delay = 0.3f;
 

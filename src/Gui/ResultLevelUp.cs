@@ -84,7 +84,7 @@ namespace Gui
 			// The slot gets the troop's index in troopsResult so it shows the same unit as the
 			// experience row.
 			_slot.slotIndex = index;
-			_slot.troopsData = troopsResult;
+			_slot.troopsResult = troopsResult;
 		}
 	}
 }

@@ -47,7 +47,7 @@ namespace Gui
 			// troopsResult must hold at least five entries, or this throws
 			// IndexOutOfRangeException; extra entries are not shown.
 			for (int i = 0; i < _slots.Length; i++) {
-				_slots[i].troopsData = shareBattleResult.troopsResult[i];
+				_slots[i].troopsResult = shareBattleResult.troopsResult[i];
 			}
 		}
 	}

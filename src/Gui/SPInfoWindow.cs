@@ -79,7 +79,7 @@ namespace Gui
 			// the back panel one below the rect panel.
 			this._backPanel.depth = 2200;
 			this._rectPanel.depth = 2201;
-			GUI_BattleB_UnitSlot[] unitSlot = SingletonMonoBehaviour<GUI_BattleB_Properties>.Instance.unit_slot;
+			GUI_BattleB_UnitSlot[] unitSlot = SingletonMonoBehaviour<GUI_BattleB_Properties>.Instance.troopsSlots;
 			Share.TroopsData[] array = new Share.TroopsData[this.battleUnitInfos.Length];
 			for (int i = 0; i < this.battleUnitInfos.Length; i++)
 			{

@@ -59,7 +59,7 @@ namespace Gui
 
 					// Any battle or server code other than NONE stops the open, and the player
 					// list is left unchanged.
-					if ( battleCode != Share.SERVER_BATTLE_CODE.NONE || serverCode != Share.SERVER_CODE.NONE ) {
+					if ( battleCode != Share.SERVER_BATTLE_CODE.OK || serverCode != Share.SERVER_CODE.OK ) {
 						SingletonBase<GUI_TownB_SearchWaitWindow>.instance.Hide();
 						var alert = SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertBasicC;
 						if ( battleCode == Share.SERVER_BATTLE_CODE.MATCH_PVP_NONE ) {
@@ -112,7 +112,7 @@ namespace Gui
 					SharePvp.PvpInstance.CancelPvpBattleAsync(
 						( battleCode, serverCode ) => {
 							SingletonBase<GUI_ServerCommunicate>.instance.show = false;
-							if ( battleCode != Share.SERVER_BATTLE_CODE.NONE ||	serverCode != Share.SERVER_CODE.NONE ) {
+							if ( battleCode != Share.SERVER_BATTLE_CODE.OK ||	serverCode != Share.SERVER_CODE.OK ) {
 								act.Invoke( false );
 								alert.hide();
 								var info = SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertBasicC;

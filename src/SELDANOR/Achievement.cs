@@ -9,5 +9,16 @@ namespace SELDANOR
 		public static void Init()
 		{
 		}
+
+		/// <summary>false: without the service no achievement is reported</summary>
+		public static bool isActive
+		{
+			get { return false; }
+		}
+
+		/// <summary>Reports the achievement id to the service (none here: nothing to do).</summary>
+		public static void Report(string achievementId, System.Action<bool> onFinished)
+		{
+		}
 	}
 }

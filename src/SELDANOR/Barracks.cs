@@ -121,7 +121,7 @@ namespace SELDANOR
         {
             // Reads the shared WebAPI.response, so call this only after the synthTroops call has
             // finished and before another API call replaces the response.
-            return new SynthResult(WebAPI.response);
+            return new SynthResult(WebAPI.RootJson);
         }
 
         /// <summary>
@@ -131,7 +131,7 @@ namespace SELDANOR
         {
             // Wraps the last WebAPI.response; it is only meaningful right after evoTroops
             // completes.
-            return new EvoResult(WebAPI.response);
+            return new EvoResult(WebAPI.RootJson);
         }
 
         /// <summary>
@@ -141,7 +141,7 @@ namespace SELDANOR
         {
             // Wraps the last WebAPI.response; it is only meaningful right after genWeapon
             // completes.
-            return new GenWeaponResult(WebAPI.response);
+            return new GenWeaponResult(WebAPI.RootJson);
         }
 
         /// <summary>
@@ -151,7 +151,7 @@ namespace SELDANOR
         {
             // Wraps the last WebAPI.response; it is only meaningful right after setWeapon
             // completes.
-            return new SetWeaponResult(WebAPI.response);
+            return new SetWeaponResult(WebAPI.RootJson);
         }
 
         /// <summary>
@@ -161,7 +161,7 @@ namespace SELDANOR
         {
             // Wraps the last WebAPI.response; it is only meaningful right after unsetWeapon
             // completes.
-            return new UnsetWeaponResult(WebAPI.response);
+            return new UnsetWeaponResult(WebAPI.RootJson);
         }
 
         #endregion

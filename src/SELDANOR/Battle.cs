@@ -18,30 +18,30 @@ namespace SELDANOR
             // Reads whatever WebAPI._responseDataDic holds at call time, so call this only after
             // getHelperList has finished; a later request replaces the shared response and this
             // would then parse the wrong reply.
-            return new HelperList(WebAPI._responseDataDic);
+            return new HelperList(WebAPI.RootJson);
         }
         // クエストリスト取得
         public static QuestList getQuestListResult()
         {
-            return new QuestList(WebAPI._responseDataDic);
+            return new QuestList(WebAPI.RootJson);
         }
 
         // バトル開始
         public static DropItemList getStartBattleResult()
         {
-            return new DropItemList(WebAPI._responseDataDic);
+            return new DropItemList(WebAPI.RootJson);
         }
 
         // バトル終了
         public static BattleResult getEndBattleResult()
         {
-            return new BattleResult(WebAPI._responseDataDic);
+            return new BattleResult(WebAPI.RootJson);
         }
 
         // コンティニュー
         public static continueBattleResult getContinueBattleResult()
         {
-            return new continueBattleResult(WebAPI._responseDataDic);
+            return new continueBattleResult(WebAPI.RootJson);
         }
 
         /// <summary>
@@ -133,13 +133,13 @@ namespace SELDANOR
         // マッチングプレイヤー取得
         public static MachtPvPPlayer getMatchPvpPlayerResult()
         {
-            return new MachtPvPPlayer(WebAPI._responseDataDic);
+            return new MachtPvPPlayer(WebAPI.RootJson);
         }
 
         // PvPバトル終了
         public static PvPBattleResult getPvPBattleResult()
         {
-            return new PvPBattleResult(WebAPI._responseDataDic);
+            return new PvPBattleResult(WebAPI.RootJson);
         }
         /// <summary>
         /// Returns only the "jewel" integer from the reply rather than a parsed object. Read it
@@ -151,37 +151,37 @@ namespace SELDANOR
         }
         public static PvPHistory getPvpHistResult()
         {
-            return new PvPHistory(WebAPI._responseDataDic);
+            return new PvPHistory(WebAPI.RootJson);
         }
 
         public static PvPRanking getPvpRankingResult()
         {
-            return new PvPRanking(WebAPI._responseDataDic);
+            return new PvPRanking(WebAPI.RootJson);
         }
 
         public static PvPRankingDetail getPvpRankingDetailResult()
         {
-            return new PvPRankingDetail(WebAPI._responseDataDic);
+            return new PvPRankingDetail(WebAPI.RootJson);
         }
 
         public static makeInitGuardianResult getMakeInitGuardianResult()
         {
-            return new makeInitGuardianResult(WebAPI._responseDataDic);
+            return new makeInitGuardianResult(WebAPI.RootJson);
         }
 
         public static PvPPlayerList getPvpPlayerListResult()
         {
-            return new PvPPlayerList(WebAPI._responseDataDic);
+            return new PvPPlayerList(WebAPI.RootJson);
         }
 
         public static StartPvpBattleResult getStartPvpBattleResult()
         {
-            return new StartPvpBattleResult(WebAPI._responseDataDic);
+            return new StartPvpBattleResult(WebAPI.RootJson);
         }
 
         public static ManageResourceList getManageResourceListResult()
         {
-            return new ManageResourceList(WebAPI._responseDataDic);
+            return new ManageResourceList(WebAPI.RootJson);
         }
 
         public static void matchPvpPlayer(MonoBehaviour mono)

@@ -150,7 +150,7 @@ namespace SELDANOR
 		{
 			// Wraps the most recent WebAPI response, so it is only meaningful after checkBounusNpc
 			// has finished.
-			return new BonusNpcList(SelvaTec.WebAPI.responseIF);
+			return new BonusNpcList(SelvaTec.WebAPI.RootJson);
 		}
 
         /// <summary>

@@ -238,6 +238,11 @@ namespace SELDANOR
 		public static string LangInfo{
 			get{ return Application.systemLanguage.ToString(); }
 		}
+		public static string LangID { get { return LangInfo; } }
+		public static string iOSdeviceName { get { return UserAgent; } }
+
+		/// <summary>the folder downloaded resource files are saved in</summary>
+		public static string DocumentsPath { get { return SharePathManager.Instance.DataPath; } }
 		
 		/// <summary>
 		/// ユーザーエージェント
@@ -268,7 +273,7 @@ namespace SELDANOR
 		public static string AssetBundlePath {
 			get
 			{
-				return SharePathManager.Instance.Path +"/AssetBundle/android";
+				return SharePathManager.Instance.DataPath +"/AssetBundle/android";
 			}
 		}
 	}

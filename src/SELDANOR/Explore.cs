@@ -12,23 +12,23 @@ namespace SELDANOR
 		/// request's coroutine has finished, before any other request replaces that result.
 		/// </summary>
 		public static ExploreList getExploreListResult() {
-			return new ExploreList(WebAPI.result);
+			return new ExploreList(WebAPI.RootJson);
 		}
 		
 		public static StartExploreResult getStartResult() {
-			return new StartExploreResult(WebAPI.result);
+			return new StartExploreResult(WebAPI.RootJson);
 		}
 		
 		public static EndExploreResult getEndResult() {
-			return new EndExploreResult(WebAPI.result);
+			return new EndExploreResult(WebAPI.RootJson);
 		}
 		
 		public static SkipExploreResult getSkipResult() {
-			return new SkipExploreResult(WebAPI.result);
+			return new SkipExploreResult(WebAPI.RootJson);
 		}
 		
 		public static ExploreHelperListResult getHelperListResult() {
-			return new ExploreHelperListResult(WebAPI.result);
+			return new ExploreHelperListResult(WebAPI.RootJson);
 		}
 		
 		/// <summary>

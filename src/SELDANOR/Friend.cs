@@ -12,12 +12,12 @@ public class Friend : ManagerBase<Friend> {
     public static FriendList getFriendListResult() {
         // Wraps the shared WebAPI.result, so read it only after getFriendList's coroutine has
         // ended. Nothing here checks which request filled it.
-        return new FriendList(WebAPI.result);
+        return new FriendList(WebAPI.RootJson);
     }
 
     public static FriendListItem getFriendItemResult() {
         // Built from the whole reply rather than from one entry of a list.
-        return new FriendListItem(WebAPI.result);
+        return new FriendListItem(WebAPI.RootJson);
     }
 
     public static void getFriendList(MonoBehaviour mono) {

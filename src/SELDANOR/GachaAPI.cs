@@ -186,13 +186,13 @@ public class GachaRewardListItem : JSONSupport {
 
 public class Gacha : ManagerBase<Gacha> {
     public static GachaList getGachaListResult() {
-        return new GachaList(WebAPI.result);
+        return new GachaList(WebAPI.RootJson);
     }
 
     public static GachaResult getTurnGachaResult() {
         // Reads the same WebAPI.result as getGachaListResult, so call it only after the turnGacha
         // coroutine has ended. Nothing checks which request filled it.
-        return new GachaResult(WebAPI.result);
+        return new GachaResult(WebAPI.RootJson);
     }
 
     // **************************************************

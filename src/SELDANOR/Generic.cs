@@ -369,11 +369,11 @@ namespace SELDANOR
 		private static bool chkKey( string key ) {
 			// A missing key and a key present with a null value both count as absent, so the
 			// matching holder is not replaced.
-			if( !SELDANOR.SelvaTec.WebAPI.generic.ContainsKey(key) ) {
+			if( !SELDANOR.SelvaTec.WebAPI.RootJson.ContainsKey(key) ) {
 				Debug.Log ("generic["+key+"] not found");
 				return false;
 			}
-			if( SELDANOR.SelvaTec.WebAPI.generic[key]==null ) {
+			if( SELDANOR.SelvaTec.WebAPI.RootJson[key]==null ) {
 				Debug.Log ("generic["+key+"] is null");
 				return false;
 			}
@@ -385,7 +385,7 @@ namespace SELDANOR
 		/// </summary>
 		private static Dictionary<string, object> getKey( string key ) {
 			// Call only after chkKey passes; the cast throws if the value is not a JSON object.
-			return (Dictionary<string, object>)SELDANOR.SelvaTec.WebAPI.generic[key];
+			return (Dictionary<string, object>)SELDANOR.SelvaTec.WebAPI.RootJson[key];
 		}
 		
 		/// <summary>
@@ -420,12 +420,12 @@ namespace SELDANOR
 						mBasic = new GenericBasic(getKey("basic"));
 						if( basic!=null ){
 							// A status of 0 means false and any other value means true.
-							Barracks.InitLvlup( basic.maxFactoryLv, (basic.factoryStatus!=0), basic.factoryTime );
-							Plant.InitLvlup( basic.maxGeneratorLv, (basic.generatorStatus!=0), basic.generatorTime );
-							Defense.InitLvlup( basic.maxTrapLv, (basic.trapStatus!=0), basic.trapTime );
+							Barracks.InitLvlup( basic.barracksLvl, (basic.isBarracksLvlUp!=0), basic.barracksCompTime );
+							Plant.InitLvlup( basic.plantLvl, (basic.isPlantLvlUp!=0), basic.plantCompTime );
+							Defense.InitLvlup( basic.defenseLvl, (basic.isDefenseLvlUp!=0), basic.defenseCompTime );
 							// Production setup is applied from the same basic data on every
 							// successful fetch.
-							Plant.InitProduct( basic.pitLv, basic.pitStackTime, basic.pitStackMax, basic.ps_trunkBonusPoint, basic.ps_stepupBonusRate, basic.ps_timeSpendRate );
+							Plant.InitProduct( basic.productGdnStatus, basic.productGdnCrystalCompTime, basic.productGdnUCrystalIdx, basic.productMtrlStatus, basic.productMtrlCrystalCompTime, basic.productMtrlUCrystalIdx );
 						}
 					}
 					if( chkKey("jewel") ) {
@@ -509,7 +509,7 @@ namespace SELDANOR
 						// achievements are inactive.
 						if( Achievement.isActive ) {
 							for( int i=0 ; i<mAchievement.listCnt ; i++ ) {
-								Achievement.Report( mAchievement.list(i).achievementId, null );
+								Achievement.Report( mAchievement.list(i).id, null );
 							}
 						}
 					}

@@ -31,6 +31,7 @@ namespace SELDANOR
 		protected Dictionary<string, object> hash { get { return m_dictionary; } set { m_dictionary = value; } }
 		protected Dictionary<string, object> dic { get { return m_dictionary; } set { m_dictionary = value; } }
 		protected Dictionary<string, object> node { get { return m_dictionary; } set { m_dictionary = value; } }
+		protected Dictionary<string, object> jsonData { get { return m_dictionary; } set { m_dictionary = value; } }
 		protected Dictionary<string, object> plainDictionary { get { return m_dictionary; } set { m_dictionary = value; } }
 
 		public Dictionary<string, object> getDictionary()

@@ -41,7 +41,7 @@ namespace SELDANOR
 		protected static void NextCoroutine( System.Action action1 = null, System.Action action2 = null ) {
 			// Any code above 0 marks the call as failed. The code persists until the next failure,
 			// so read it only when isError is true.
-			int errCode = WebAPI.errCode;
+			int errCode = WebAPI.ErrorResult;
 			if (errCode > 0) {
 				mError = true;
 				mErrorCode = errCode;

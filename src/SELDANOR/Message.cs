@@ -44,7 +44,7 @@ namespace SELDANOR {
 			// fetch leaves the previous list in place.
 			PostCoroutine( delegate ()
 				{
-					Message.mDataList = new MessageList(WebAPI.response);
+					Message.mDataList = new MessageList(WebAPI.RootJson);
 				}
 			);
 		}
@@ -86,7 +86,7 @@ namespace SELDANOR {
 				{
 					// Replaces all append data at once, so data from ids missing from _idList is
 					// dropped.
-					Message.mAppendDataList = new AppendDataList(WebAPI.response);
+					Message.mAppendDataList = new AppendDataList(WebAPI.RootJson);
 				}
 			);
 		}

@@ -129,7 +129,7 @@ public class Plant : ManagerBase<Plant>
     /// </summary>
     public static GuardianInfo getGuardianInfoResult ()
     {
-        GuardianInfo guardianInfo = new GuardianInfo(SelvaTec.WebAPI.responseText);
+        GuardianInfo guardianInfo = new GuardianInfo(SelvaTec.WebAPI.RootJson);
         return guardianInfo;
     }
 
@@ -138,7 +138,7 @@ public class Plant : ManagerBase<Plant>
     /// </summary>
     public static WeaponMaterialInfo getWeaponMaterialInfoResult()
     {
-        WeaponMaterialInfo weaponMaterialInfo = new WeaponMaterialInfo(SelvaTec.WebAPI.responseText);
+        WeaponMaterialInfo weaponMaterialInfo = new WeaponMaterialInfo(SelvaTec.WebAPI.RootJson);
         return weaponMaterialInfo;
     }
 	

@@ -12,25 +12,25 @@ namespace SELDANOR {
 			// Every result getter wraps the shared last response, so call it only after the
 			// matching request's coroutine has finished. Calling it earlier or later wraps another
 			// request's data.
-			return new RaidInfo( SelvaTec.WebAPI.ResponseData );
+			return new RaidInfo( SelvaTec.WebAPI.RootJson );
 		}
 
 		///バトル開始レスポンスを取得します
 		public static RaidStartResult getStartRaidResult() { 
-			return new RaidStartResult( SelvaTec.WebAPI.ResponseData );
+			return new RaidStartResult( SelvaTec.WebAPI.RootJson );
 		}
 
 		///バトル終了レスポンスを取得します
 		public static RaidResult getEndRaidResult() {
-			return new RaidResult( SelvaTec.WebAPI.ResponseData );
+			return new RaidResult( SelvaTec.WebAPI.RootJson );
 		}
 		///報酬リスト情報レスポンスを取得します
 		public static RaidReward getRaidRewardResult() {
-			return new RaidReward( SelvaTec.WebAPI.ResponseData );
+			return new RaidReward( SelvaTec.WebAPI.RootJson );
 		}
 		///ランキングリクエストレスポンスを取得します
 		public static RaidRankingResult getRaidRankingResult() {
-			return new RaidRankingResult( SelvaTec.WebAPI.ResponseData );
+			return new RaidRankingResult( SelvaTec.WebAPI.RootJson );
 		}
 
 		///レイド情報を取得します

@@ -122,7 +122,7 @@ namespace SELDANOR
                     Debug.Log( resList2FileFullpath );
 
                     sender.StartCoroutine( getDownloadFileCoroutine(sender, resList2File, resList2FileFullpath, delegate {
-                        resListData = WebAPI.downlodeString;
+                        resListData = WebAPI.RespMessage;
                         Deserialize();
                         PostCoroutine();
                     }) );
@@ -229,8 +229,8 @@ namespace SELDANOR
 					Debug.Log(" download ok");
 					using (FileStream w = new FileStream ( savefile, FileMode.Create, FileAccess.Write)) {
 						try{
-							w.Write(WebAPI.downlodeBuffer, 0, WebAPI.downlodeBuffer.Length);
-							Debug.Log(" filestreeam write ok ["+WebAPI.downlodeBuffer.Length+"]");
+							w.Write(WebAPI.RespMessageBytes, 0, WebAPI.RespMessageBytes.Length);
+							Debug.Log(" filestreeam write ok ["+WebAPI.RespMessageBytes.Length+"]");
 						} catch (Exception e){
 							Debug.Log(e.ToString());
 							WebAPI.setError(9);
@@ -279,21 +279,21 @@ namespace SELDANOR
                     NextCoroutine(delegate {
 
                         mNowCount ++;
-                        mNowLength += WebAPI.downlodeBuffer.Length;
+                        mNowLength += WebAPI.RespMessageBytes.Length;
 
                         FileStream w = w1 = new FileStream(savefile, FileMode.Append, FileAccess.Write);
 						try{
 
 								 // decrypt
                                 if (partsNum > 1 && i == 0) {
-                                    for (int n=1; n<WebAPI.downlodeBuffer.Length; n++) {
-                                        WebAPI.downlodeBuffer[n] = (byte)(WebAPI.downlodeBuffer[n] ^ WebAPI.downlodeBuffer[0]);
+                                    for (int n=1; n<WebAPI.RespMessageBytes.Length; n++) {
+                                        WebAPI.RespMessageBytes[n] = (byte)(WebAPI.RespMessageBytes[n] ^ WebAPI.RespMessageBytes[0]);
                                     }
                                 }
 
 							try{
-								w.Write(WebAPI.downlodeBuffer, 0, WebAPI.downlodeBuffer.Length);
-								Debug.Log(" filestreeam write ok ["+WebAPI.downlodeBuffer.Length+"]");
+								w.Write(WebAPI.RespMessageBytes, 0, WebAPI.RespMessageBytes.Length);
+								Debug.Log(" filestreeam write ok ["+WebAPI.RespMessageBytes.Length+"]");
 							} catch (Exception e){
 								Debug.Log(e.ToString());
 								WebAPI.setError(9);

@@ -26,11 +26,11 @@ namespace SELDANOR
 		public static bool consumeFinished;
 		public static ProductList getProductListResult()
 		{
-			return new ProductList(WebAPI.responseData);
+			return new ProductList(WebAPI.RootJson);
 		}
 		public static BuyResult getBuyResult()
 		{
-			return new BuyResult(WebAPI.responseData);
+			return new BuyResult(WebAPI.RootJson);
 		}
 		/// <summary>
 		/// Throws KeyNotFoundException if getJewelList has not filled the table for this id, and
@@ -142,7 +142,7 @@ namespace SELDANOR
 		}
 		public static RatingInfo getRatingInfoResult()
 		{
-			return new RatingInfo(WebAPI.responseData);
+			return new RatingInfo(WebAPI.RootJson);
 		}
 		public static int getChargeBeginResult()
 		{
@@ -150,11 +150,11 @@ namespace SELDANOR
 		}
 		public static ChargeInfo getChargeInfoResult()
 		{
-			return new ChargeInfo(WebAPI.responseData);
+			return new ChargeInfo(WebAPI.RootJson);
 		}
 		public static Shop.ChargeEndResult getChargeEndResult()
 		{
-			return new Shop.ChargeEndResult(WebAPI.responseData);
+			return new Shop.ChargeEndResult(WebAPI.RootJson);
 		}
 		public static void getProductList(MonoBehaviour owner)
 		{
@@ -446,7 +446,7 @@ namespace SELDANOR
 			string log;
 			if (ManagerBase<WebAPI>.isError())
 			{
-				ManagerBase<Shop>.mErrorCode = WebAPI.errorCode;
+				ManagerBase<Shop>.mErrorCode = WebAPI.ErrorResult;
 				ManagerBase<Shop>.mError = true;
 				log = Billing.debugLog;
 				Billing.debugLog = log + "chargeBegin:err[" + ManagerBase<Shop>.mErrorCode + "]\n";
@@ -518,7 +518,7 @@ namespace SELDANOR
 				}
 				if (ManagerBase<WebAPI>.isError())
 				{
-					ManagerBase<Shop>.mErrorCode = WebAPI.errorCode;
+					ManagerBase<Shop>.mErrorCode = WebAPI.ErrorResult;
 					ManagerBase<Shop>.mError = true;
 					ManagerBase<Shop>.mDone = true;
 					log = Billing.debugLog;
@@ -615,7 +615,7 @@ namespace SELDANOR
 					}
 					if (ManagerBase<WebAPI>.isError())
 					{
-						ManagerBase<Shop>.mErrorCode = WebAPI.errorCode;
+						ManagerBase<Shop>.mErrorCode = WebAPI.ErrorResult;
 						ManagerBase<Shop>.mError = true;
 						log = Billing.debugLog;
 						Billing.debugLog = log + "chargeBegin:err[" + ManagerBase<Shop>.mErrorCode + "]\n";
@@ -660,31 +660,31 @@ namespace SELDANOR
 				{
 					// These two codes clear the stored receipt and fall through to consume the
 					// item with no error set. The server outcome is taken as final.
-					if (WebAPI.errorCode == 200305 || WebAPI.errorCode == 200308)
+					if (WebAPI.ErrorResult == 200305 || WebAPI.ErrorResult == 200308)
 					{
 						Save.clrPurchasesInfo();
-						Debug.Log((object)("chargeEnd:" + WebAPI.errorCode));
+						Debug.Log((object)("chargeEnd:" + WebAPI.ErrorResult));
 					}
 					else
 					{
 						// This code discards the transaction id and loops back to open a new
 						// transaction with chargeBegin. The stored receipt is kept, so it is sent
 						// again with the new id.
-						if (WebAPI.errorCode == 200301)
+						if (WebAPI.ErrorResult == 200301)
 						{
 							tranId = 0;
 							SavePurchasesTransactionId(tranId);
-							Debug.Log((object)("chargeEnd:" + WebAPI.errorCode));
+							Debug.Log((object)("chargeEnd:" + WebAPI.ErrorResult));
 							continue;
 						}
 						// This code drops the stored receipt but still reports the error and skips
 						// consumeProduct, so the item stays in the store inventory.
-						if (WebAPI.errorCode == 200303)
+						if (WebAPI.ErrorResult == 200303)
 						{
 							Save.clrPurchasesInfo();
 							Debug.Log((object)"chargeEnd:clrPurchasesInfo");
 						}
-						ManagerBase<Shop>.mErrorCode = WebAPI.errorCode;
+						ManagerBase<Shop>.mErrorCode = WebAPI.ErrorResult;
 						ManagerBase<Shop>.mError = true;
 						Debug.Log((object)"chargeEnd:err");
 						consumeFinished = true;
@@ -798,9 +798,9 @@ namespace SELDANOR
 							// These two chargeBegin codes mean the stored purchase is abandoned:
 							// the receipt is cleared and chargeEnd is skipped. Any other error
 							// stops the whole init.
-							if (WebAPI.errorCode != 200201 && WebAPI.errorCode != 200206)
+							if (WebAPI.ErrorResult != 200201 && WebAPI.ErrorResult != 200206)
 							{
-								ManagerBase<Shop>.mErrorCode = WebAPI.errorCode;
+								ManagerBase<Shop>.mErrorCode = WebAPI.ErrorResult;
 								ManagerBase<Shop>.mError = true;
 								log = Billing.debugLog;
 								Billing.debugLog = log + "chargeBegin:err[" + ManagerBase<Shop>.mErrorCode + "]\n";
@@ -810,7 +810,7 @@ namespace SELDANOR
 							}
 							flag = true;
 							Save.clrPurchasesInfo();
-							Debug.Log((object)("chargeBegin:" + WebAPI.errorCode));
+							Debug.Log((object)("chargeBegin:" + WebAPI.ErrorResult));
 						}
 						else
 						{
@@ -836,21 +836,21 @@ namespace SELDANOR
 						// This mirrors the chargeEnd handling in buyJewelConsumeCoroutine. Unlike
 						// there, the errors here are recorded but initialization continues to the
 						// product list and inventory steps.
-						if (WebAPI.errorCode != 200305 && WebAPI.errorCode != 200308)
+						if (WebAPI.ErrorResult != 200305 && WebAPI.ErrorResult != 200308)
 						{
-							if (WebAPI.errorCode == 200301)
+							if (WebAPI.ErrorResult == 200301)
 							{
 								tranId = 0;
 								SavePurchasesTransactionId(tranId);
-								Debug.Log((object)("chargeEnd:" + WebAPI.errorCode));
+								Debug.Log((object)("chargeEnd:" + WebAPI.ErrorResult));
 								continue;
 							}
-							if (WebAPI.errorCode == 200303)
+							if (WebAPI.ErrorResult == 200303)
 							{
 								Save.clrPurchasesInfo();
 								Debug.Log((object)"chargeEnd:clrPurchasesInfo");
 							}
-							ManagerBase<Shop>.mErrorCode = WebAPI.errorCode;
+							ManagerBase<Shop>.mErrorCode = WebAPI.ErrorResult;
 							ManagerBase<Shop>.mError = true;
 							log = Billing.debugLog;
 							Billing.debugLog = log + "chargeEnd:err[" + ManagerBase<Shop>.mErrorCode + "]\n";
@@ -859,7 +859,7 @@ namespace SELDANOR
 						else
 						{
 							Save.clrPurchasesInfo();
-							Debug.Log((object)("chargeEnd:" + WebAPI.errorCode));
+							Debug.Log((object)("chargeEnd:" + WebAPI.ErrorResult));
 						}
 					}
 					else
@@ -881,7 +881,7 @@ namespace SELDANOR
 			}
 			if (ManagerBase<WebAPI>.isError())
 			{
-				ManagerBase<Shop>.mErrorCode = WebAPI.errorCode;
+				ManagerBase<Shop>.mErrorCode = WebAPI.ErrorResult;
 				ManagerBase<Shop>.mError = true;
 				ManagerBase<Shop>.mDone = true;
 				log = Billing.debugLog;

@@ -55,6 +55,13 @@ namespace Share
 		public int NoCrystal { get { return this._noCrystal; } }
 		public int NoPlant { get { return this.noPlant; } }
 		public int DefenseGuardianNo { get { return this._defenseGuardianNo; } }
+		// more names of the values in this class
+		public int No { get { return this._noCrystal; } }
+		public int ID { get { return this._noCrystal; } }
+		public int guardianId { get { return this._defenseGuardianNo; } }
+		public GuardianInformation status { get { return this.DefenseGuardianInfo; } }
+		public ItemMaterialParameterInformation[] freezeMaterialInfo { get { return this.MaterialInfos; } }
+		public int LV { get { return this.UnlockLevel; } }
 		public GuardianInformation DefenseGuardianInfo
 		{
 			get { return ShareDefenseDB.DefenseDB.GetGuardianInfoByNo(_defenseGuardianNo); }

@@ -128,6 +128,21 @@ namespace Share
 		/// ドロップチケットID(ドロップタイプがチケットのドロップ番号のみ)
 		/// </summary>
 		public int DropTicketNo { get { return CheckDropNo(DROP_TYPE.TICKET); } }
+
+		// more names of the values in this class: the battle (host) and spawn kind the drop is for,
+		// its kind, count and what it is
+		public int hostId { get { return this.DropPrioriry; } }
+		public SwipeSpawnPoint.SPAWN_UNIT_TYPE targetSpawnUnitType { get { return this._dropIndex; } }
+		public DROP_TYPE dropItemType { get { return this._dropType; } }
+		public int dropCount { get { return this._dropNum; } }
+		public int dropGold { get { return this.DropGold; } }
+		public int gold { get { return this.DropGold; } }
+		public int dataNoTicket { get { return this.DropTicketNo; } }
+		public int TicketNo { get { return this.DropTicketNo; } }
+		public bool isTicket { get { return this.ExistDropTicket; } }
+		public bool isWeapon { get { return this.ExistDropWeapon; } }
+		public bool isTroops { get { return this.ExistDropTroops; } }
+		public bool isCrystal { get { return this.ExistDropCrystal; } }
 		/// <summary>
 		/// ドロップチケットが存在するか
 		/// </summary>
@@ -330,6 +345,7 @@ namespace Share
 		public enum DROP_TYPE : int
 		{
 			NONE = 0,
+			NOTHING = NONE,
 			GOLD = 1,
 			EVOLUTION_MATERIAL = 2,
 			TROOPS = 3,

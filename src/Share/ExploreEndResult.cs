@@ -223,7 +223,7 @@ namespace Share
 				up1
 			};
 			this.m_resultComment = comments;
-			GameDataHolder.instance.SetBattleResult (true, this.m_battleResult, ShareFactoryDB.instance.GetCastleData ().mCapacity);
+			GameDataHolder.instance.SetBattleResult (true, this.m_battleResult, ShareFactoryDB.Instance.GetCastleData ().mCapacity);
 		}
 		
 		

@@ -220,6 +220,24 @@ namespace Share
 		}
 		
 		
+		// more names of the values below
+		public long id { get { return this.idx; } }
+		public int ExploreId { get { return this.spotId; } }
+		public int exploreSpotId { get { return this.spotId; } }
+		public EXPLORE_STATUS Status { get { return this.status; } }
+		public EXPLORE_STATUS exploreStatus { get { return this.status; } }
+		public EXPLORE_TYPE ExploreType { get { return this.exploreType; } }
+		public EXPLORE_TYPE SkillType { get { return this.exploreType; } }
+		public EXPLORE_TYPE type { get { return this.exploreType; } }
+		public bool IsSecretExplore { get { return this.exploreType == EXPLORE_TYPE.SECRET; } }
+		public ShareTime FinishTime { get { return this.returnTime; } }
+		public string restTimeString { get { return this.scheduleText; } }
+		public ExploreRequireInfo ReqInfo { get { return this.exploreRequireInfo; } }
+		public ExploreRequireInfo Condition { get { return this.exploreRequireInfo; } }
+		public int difficulty { get { return this.resistDifficulty; } }
+		public int Difficulty { get { return this.resistDifficulty; } }
+		public bool FriendSupport { get { return this.isFriendHelpOK; } }
+
 		public int spotId {
 			get { return this.m_spotId; }
 		}

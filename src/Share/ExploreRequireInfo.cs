@@ -138,5 +138,13 @@ namespace Share
 		public AREA homeArea {
 			get { return this.m_homeArea; }
 		}
+
+		// the names ShareExploreDB's requirement check reads these under
+		public int reqSecretPower { get { return this.m_minimumLevel; } }
+		public RARITY reqSecretRarity { get { return this.m_rarity; } }
+		public ELEMENT_TYPE[] AcceptElementList { get { return this.m_element; } }
+		public UNIT_TYPE[] AcceptSkillUnitTypList { get { return this.m_unitType; } }
+		public TROOPS_TYPE reqSecretTroopsType { get { return this.m_troopsType; } }
+		public int reqCityRank { get { return this.m_minimumRanking; } }
 	}
 }

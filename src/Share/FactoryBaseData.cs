@@ -82,6 +82,15 @@ namespace Share
 			get { return m_CurrentLevel; }
 		}
 		public int level { get { return m_CurrentLevel; } }
+		// more names of the values below
+		public bool CanLvUp { get { return CanLevelUp; } }
+		public bool IsLvUpable { get { return CanLevelUp; } }
+		public bool IsMaximumLevel { get { return IsNextLevelNone; } }
+		public int requireCastleRank { get { return RequiredFame; } }
+		public TimeSpan timeForLvup { get { return DefaultTime; } }
+		public TimeSpan requireTime { get { return DefaultTime; } }
+		public DateTime endTime { get { return LevelUpEndTime; } set { LevelUpEndTime = value; } }
+		public bool isProducting { get { return IsLevelUp; } }
 
 		/// <summary>
 		/// 工場のレベルアップに必要な名声値

@@ -41,6 +41,15 @@ namespace Share
 		public int						GuardianNo	{ get { return m_no; } }
 		public int						guardianNo	{ get { return m_no; } }
 		public GuardianParameterInformation	GuardianParameter	{ get { return m_params; } }
+		public int						UniqueId	{ get { return m_uid; } }
+		public int						userGuardianID	{ get { return m_uid; } }
+		public int						id		{ get { return m_no; } }
+		public int						guardianId	{ get { return m_no; } }
+		public int						guardianTypeID	{ get { return m_no; } }
+		/// <summary>the guardian's number: 0 for the blank guardian a wave without one holds</summary>
+		public int						MemberLevel	{ get { return m_no; } }
+		public GuardianParameterInformation	Params	{ get { return m_params; } }
+		public GuardianParameterInformation	GuardianPara	{ get { return m_params; } }
 
 		/// <summary>守護神データ情報の守護神番号のから守護神db上のデータの取得</summary>
 		public GuardianInformation GuardianDBData{

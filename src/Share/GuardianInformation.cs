@@ -56,6 +56,15 @@ namespace Share
 		public int					BaseAttack			{ get { return m_baseAttack; } }
 		public float				BaseSkillCoolTime	{ get { return m_baseSkillCoolTime; } }
 		public PERSONALITY			Personality			{ get { return m_personality; } }
+		// more names of the values above
+		public int					id					{ get { return m_no; } }
+		public int					no					{ get { return m_no; } }
+		public int					dataNo				{ get { return m_no; } }
+		public string				guardianName		{ get { return m_name; } }
+		public string				displayName			{ get { return m_name; } }
+		public int					baseHp				{ get { return m_baseHp; } }
+		public int					baseAttackNum		{ get { return m_baseAttack; } }
+		public PERSONALITY			personality			{ get { return m_personality; } }
 
 		public GuardianData			GuardianData {
 			get { return m_guardianData;}

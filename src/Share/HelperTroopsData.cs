@@ -42,6 +42,7 @@ namespace Share
 		}
 
 		public int HelperIndex { get { return m_helperIndex; } }
+		public int ID { get { return m_helperIndex; } }
 		public int playerId { get { return m_helperIndex; } }
 		public int friendCode { get { return m_helperIndex; } }
 		public int RefIndex { get { return m_refIndex; } }
@@ -71,6 +72,7 @@ namespace Share
 		public int LimitExceed { get { return m_limitExceed; } set { m_limitExceed = value; } }
 		/// <summary>when the helper was last used</summary>
 		public DateTime ࡓ { get { return new DateTime(m_lastUseTimeTicks); } set { m_lastUseTimeTicks = value.Ticks; } }
+		public DateTime lastDay { get { return ࡓ; } set { ࡓ = value; } }
 
 		/// <summary>the lent troop as an owned-troop record of its kind (null for an unknown kind)</summary>
 		public TroopsData HelperTroops

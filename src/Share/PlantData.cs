@@ -221,6 +221,12 @@ namespace Share
 			get { return m_RailwayProduct; }
 		}
 
+		// the slots by what they make (ShareProduction: the railway slot makes guardians, the
+		// normal slot weapon materials)
+		public ProductionInformation Guardian { get { return m_RailwayProduct; } }
+		public ProductionInformation WeaponMaterial { get { return m_NormalProduct; } }
+		public ProductionInformation weaponState { get { return m_NormalProduct; } }
+
 		/// <summary>
 		/// 研究所工場の施設データ情報を更新して設定する
 		/// </summary>
@@ -416,6 +422,10 @@ namespace Share
 			/// <summary>
 			/// 生産状態
 			/// </summary>
+			public ProductionState state { get { return State; } }
+			public DateTime endTime { get { return EndDate; } }
+			public DateTime EndTime { get { return EndDate; } }
+
 			public ProductionState State
 			{
 				get { return m_State; }

@@ -60,6 +60,34 @@ namespace Share
 			get { return this.isLatest; }
 		}
 
+		// more names of the values in this class. A raid event is told apart by its boss
+		// (QuestParameterData.GetRaidEventInfo takes the boss number and whether level is over 1).
+		public RAID_STATUS raidStatus { get { return this.status; } }
+		public RAID_MODE raid_mode { get { return this.raidMode; } }
+		public RAID_MODE raid_type { get { return this.raidMode; } }
+		public RAID_MODE BattleType { get { return this.raidMode; } }
+		public int boss { get { return this.bossGuardianNo; } }
+		public int boss_gid { get { return this.bossGuardianNo; } }
+		public int ID { get { return this.bossGuardianNo; } }
+		public int EventID { get { return this.bossGuardianNo; } }
+		public int eventID { get { return this.bossGuardianNo; } }
+		public int eventNo { get { return this.bossGuardianNo; } }
+		public int RaidQuestID { get { return this.bossGuardianNo; } }
+		public int LocationId { get { return this.bossGuardianNo; } }
+		public int SelectedStageNo { get { return this.bossGuardianNo; } }
+		public int m_rn { get { return this.bossGuardianNo; } }
+		public int Difficulty { get { return this.level; } }
+		public int RaidStep { get { return this.level; } }
+		public int raidChallengeCount { get { return this.level; } }
+		public int stage { get { return this.level; } }
+		public int RaidType { get { return this.level; } }
+		public int FloorMax { get { return this.level; } }
+		public int m_ins { get { return this.level; } }
+		public string QuestName { get { return this.name; } }
+		public string StageName { get { return this.name; } }
+		public ShareTime timeLimit { get { return this.holdTime; } }
+		public ShareTime available_period_from { get { return this.availableTime; } }
+
 		public RaidInfoData (RAID_STATUS aStatus, RAID_MODE aRaidMode, bool aIsLatest, int aLevel, int aBoss, int aCondition,
 			DateTime aAvailable, DateTime aHold, DateTime aOpeation, string aIconName,
 			DateTime aOpen, DateTime aClose, DateTime aAfterClose,

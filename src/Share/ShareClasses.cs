@@ -207,6 +207,16 @@ namespace Share
 
         /// <summary>ガチャのタイプ</summary>
         public GACHA_TYPE gachaType { get { return m_gachaType; } }
+        // more names of the values in this class
+        public GACHA_TYPE type { get { return m_gachaType; } }
+        public int galleryNo { get { return m_gachaImageId; } }
+        public GACHA_CONSUME_PT_TYPE ppType { get { return m_consumeType; } }
+        public GACHA_CONSUME_PT_TYPE psf { get { return m_consumeType; } }
+        public int OnceCost { get { return oneExecConsumeNum; } }
+        public int pay1Cost { get { return oneExecConsumeNum; } }
+        public int TenfoldCost { get { return tenExecConsumeNum; } }
+        public int pay2Cost { get { return tenExecConsumeNum; } }
+        public int galleryNum { get { return ticketNum; } }
 
         /// <summary>ガチャのイメージリソースID</summary>
         public int gachaImageId { get { return m_gachaImageId; } }

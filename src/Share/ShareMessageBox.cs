@@ -320,6 +320,20 @@ public class MessageData
         set { isRead = value; }
     }
 
+    // more names of the values in this class
+    public bool IsOpen { get { return isRead; } set { isRead = value; } }
+    public bool showNewIcon_flag { get { return !isRead; } }
+    public int messageId { get { return Id; } }
+    public string messageText { get { return Body; } }
+    public System.DateTime writingTime { get { return Date; } }
+    public RECEIVED_ITEM_TYPE pItem { get { return ItemType; } }
+    public RECEIVED_ITEM_TYPE puz { get { return ItemType; } }
+    public int itemData1 { get { return ItemId; } }
+    public int pva { get { return ItemId; } }
+    public int itemData2 { get { return ItemNum; } }
+    public int pvb { get { return ItemNum; } }
+    public int pItemAdd { get { return ItemNum; } }
+
     /// <summary>削除できるかどうか</summary>
     public bool IsDeletable
     {
@@ -357,25 +371,25 @@ public class MessageData
     public RECEIVED_ITEM_TYPE ItemType
     {
         // These accessors read through itemInfo and throw if it was constructed with null.
-        get { return itemInfo.ࢆ; }
+        get { return itemInfo.Kind; }
     }
 
     /// <summary>添付物ID</summary>
     public int ItemId
     {
-        get { return itemInfo.ࢰ; }
+        get { return itemInfo.ItemNo; }
     }
 
     /// <summary>添付物数</summary>
     public int ItemNum
     {
-        get { return itemInfo.pus; }
+        get { return itemInfo.ItemCnt; }
     }
 
     /// <summary>添付物の付加値</summary>
     public int ItemOption
     {
-        get { return itemInfo.ࡾ; }
+        get { return itemInfo.TotalItemCnt; }
     }
     #endregion
     #region メンバ変数

@@ -157,7 +157,7 @@ public class ShareShop
 	public void UpdateJewelInfos( ShopItemData[] data )
 	{
 		// Passing null resets the jewel catalog to dummy data rather than clearing it.
-		if (data == null) { data = ShopCatalogData.GetDummyShopJewelInfos(); }
+		if (data == null) { data = ShareDummyData.GetDummyShopJewelInfos(); }
 		m_ShopJewelInfos = data;
 	}
 
@@ -234,7 +234,7 @@ public class ShareShop
 	 */
 	public void UpdateVsMedalInfos( ShopItemData[] data )
 	{
-		if (data == null) { data = ShopCatalogData.GetDummyShopVsMedalInfos(); }
+		if (data == null) { data = ShareDummyData.GetDummyShopVsMedalInfos(); }
 		m_ShopVsMedalInfos = data;
 	}
 	#endregion
@@ -258,7 +258,7 @@ public class ShareShop
 	 */
 	public void UpdateExpansionStoreFrameInfos( ShopStoreFrameData[] data )
 	{
-		if (data == null) { data = ShopCatalogData.GetDummyShopExpansionStoreInfos(); }
+		if (data == null) { data = ShareDummyData.GetDummyShopExpansionStoreInfos(); }
 		m_ShopStoreFrameInfos = data;
 	}
 	#endregion
@@ -368,7 +368,7 @@ public class ShareShop
 			{
 				// 購入上限を超えるものはリストへ出さない
 				items = items
-						.Where(value => player.purchasedAmount + value.buyValue <= maxPurchaseNum)
+						.Where(value => player.PurchasedAmount + value.buyValue <= maxPurchaseNum)
 						.ToArray();
 			}
 
@@ -454,7 +454,7 @@ public class ShareShop
 			if( maxPurchaseNum >= 0 )
 			{
 				// 購入上限を超えるものはリストへ出さない
-				items = items.Where(value => player.purchasedAmount + value.buyValue <= maxPurchaseNum).ToArray();
+				items = items.Where(value => player.PurchasedAmount + value.buyValue <= maxPurchaseNum).ToArray();
 			}
 
 			player.RegistBirth(year, month);
@@ -492,7 +492,7 @@ public class ShareShop
 			}
 
 			//ジュエルを増やす
-			player.SetJewel(player.jewel + addJewel, player.purchasedAmount + data.buyValue);
+			player.SetJewel(player.jewel + addJewel, player.PurchasedAmount + data.buyValue);
 			// Rest is decremented after addJewel was read, so this purchase still gets the bonus.
 			// Reversing the order would drop the bonus from the last remaining use.
 			var targetItem = data as ShopJewelItemData;
@@ -564,7 +564,7 @@ public class ShareShop
 				player.SetJewel(player.jewel - jewelRequire);
 
 				//スタミナを増加
-				player.SetStamina(player.stamina + proviced);
+				player.SetStamina(player.Stamina + proviced);
 			}
 			// アイテムで買う
 			else
@@ -578,7 +578,7 @@ public class ShareShop
 				ShareItemDB.Instance.DecrementTicketStore( ticket, data.num );
 
 				//スタミナを増加
-				player.SetStamina(player.stamina + proviced);
+				player.SetStamina(player.Stamina + proviced);
 			}
 
 			action( SERVER_SHOP_CODE.OK, SERVER_CODE.OK );
@@ -614,7 +614,7 @@ public class ShareShop
 			}
 
 			//VSメダルを増やす
-			player.SetVsMedal(player.vsMedal + data.v);
+			player.SetVsMedal(player.VsMedal + data.v);
 			action( SERVER_SHOP_CODE.OK, SERVER_CODE.OK );
 		}
 	}
@@ -1005,11 +1005,11 @@ public class ShareShop
 			{
 				if(null != m_DummyData)
 				{
-					m_SaleInfoDic = m_DummyData.homeInfos.ToDictionary(info => info.type, info => info);
+					m_SaleInfoDic = m_DummyData.HomeInfos.ToDictionary(h => h.type, h => h);
 				}
 				else
 				{
-					m_SaleInfoDic = ShareDummyData.GenDummyHomeInfos(false).ToDictionary(info => info.type, info => info);
+					m_SaleInfoDic = ShareDummyData.GenDummyHomeInfos(false).ToDictionary(h => h.type, h => h);
 				}
 			}
 
@@ -1067,6 +1067,18 @@ namespace Share
 		public string vString				{ get { return this.v.ToString( "#,###0" ); } }
 		public string buyValueString		{ get { return this._buyValue.ToString( "#,###0" ); } }
 		public BUY_TYPE buyType				{ get; set; }	//購入方法
+		// more names of the values above: the product code, the price (yen, jewels...), the amount
+		// got, the ticket's number and count
+		public BUY_TYPE costSatus			{ get { return this.buyType; } set { this.buyType = value; } }
+		public string Code					{ get { return this._key; } }
+		public int PriceJPY					{ get { return this._buyValue; } }
+		public int consume					{ get { return this._buyValue; } }
+		public int Cost						{ get { return this._buyValue; } }
+		public int realCost					{ get { return this._buyValue; } }
+		public int buyNum					{ get { return this.v; } }
+		public int ticketNo					{ get { return this._itemId; } }
+		public int qam						{ get { return this._itemId; } }
+		public int itemNum					{ get { return this._num; } }
 
 		public ShopItemData clone(BUY_TYPE type = BUY_TYPE.JEWEL) 
 		{

@@ -58,6 +58,12 @@ namespace Share
 			m_kind = dateTime.Kind;
 		}
 
+		/// <summary>Sets the time from the server's unix time (seconds since 1970 UTC), as local time.</summary>
+		public void setDateTime(long unixTime)
+		{
+			setDateTime(new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddSeconds(unixTime).ToLocalTime());
+		}
+
 		public void setTimeSpan(TimeSpan timeSpan)
 		{
 			m_ticks = timeSpan.Ticks;

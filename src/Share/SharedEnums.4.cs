@@ -10,7 +10,9 @@ namespace Share
 	{
 		DEFENSE,
 		ATTACK,
-		ALL
+		ALL,
+		// a defense record (PvpHistoryData's avoidOrAttack)
+		AVOID = DEFENSE
 	}
 	[Serializable]
 	public enum SORTIE_MODE
@@ -195,7 +197,9 @@ namespace Share
 		JEWEL,
 		VS_MEDAL,
 		EXPANSION_STORE_FRAME,
-		STAMINA
+		STAMINA,
+		// no shop (GetShopItemListAsync answers NOT_FOUND)
+		NONE
 	}
 	public enum ProductType
 	{
@@ -352,7 +356,14 @@ namespace Share
 		BARELY,
 		ONE_STEP,
 		SOME_MORE,
-		BAD_BETTER
+		BAD_BETTER,
+		// the results PvpHistoryData.GetResultColor gives a colour of its own; no server code
+		// above maps to them, so those results take its default colour
+		PEACE,
+		LOSE_GUARDIAN,
+		LOSE,
+		WIN_GUARDIAN,
+		WIN
 	}
 	public enum PVP_ATTACK_RESULT
 	{
@@ -370,7 +381,9 @@ namespace Share
 	{
 		NORMAL,
 		RANKING,
-		REWARD
+		REWARD,
+		// set when the ranking is no longer held (PvpRankingInformation's isRanking false)
+		DEADLINE
 	}
 	public enum PVP_REWARD_TYPE
 	{

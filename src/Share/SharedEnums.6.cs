@@ -79,7 +79,11 @@ namespace Share
 		MATCH_PVP_NONE = 171101,
 		MATCH_PVP_NO_MEDAL,
 		MATCH_PVP_ALREADY,
-		MATCH_PVP_OVER = 171104
+		MATCH_PVP_OVER = 171104,
+		// set by the client when the request did not reach the server (SERVER_CODE's values)
+		CANT_CONNECTION = SERVER_CODE.CANT_CONNECTION,
+		TIME_OUT = SERVER_CODE.TIME_OUT,
+		ERROR = CANT_CONNECTION
 	}
 	public enum SERVER_CASTLE_CODE
 	{
@@ -143,6 +147,12 @@ namespace Share
 		SUPPORT_ALREADY_FINISHED,
 		SUPPORT_LACK_JEWEL,
 		SUPPORT_BRIDGE_ERROR,
+		// set by the client when the request did not reach the server (SERVER_CODE's values)
+		CANT_CONNECTION = SERVER_CODE.CANT_CONNECTION,
+		WEB = CANT_CONNECTION,
+		SERVER_ERROR = CANT_CONNECTION,
+		TIME_OUT = SERVER_CODE.TIME_OUT,
+		TIMEOUT = TIME_OUT,
 		SUCCESS = OK,
 		Success = OK
 	}

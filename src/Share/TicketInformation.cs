@@ -63,6 +63,15 @@ namespace Share
 		public int ticketIconId { get { return this._iconNo; } }
 		public TICKET_TYPE ticketType { get { return this._ticketType; } }
 		public string ticketName { get { return this._name; } }
+		public TICKET_TYPE type { get { return this._ticketType; } }
+		public int dataNo { get { return this._noTicket; } }
+		public int ItemNo { get { return this._noTicket; } }
+		public int materialNo { get { return this._noTicket; } }
+		public string materialName { get { return this._name; } }
+		public string str_Name { get { return this._name; } }
+		public RARITY ticketRarity { get { return this._rarity; } }
+		public int Icon { get { return this._iconNo; } }
+		public int ownItemImgNo { get { return this._iconNo; } }
 		public int Bonus { get { return this._bonus; } }
 	}
 }

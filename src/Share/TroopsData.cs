@@ -172,5 +172,91 @@ namespace Share
 			}
 			m_weaponNo = weaponNo;
 		}
+		// the owned troop's stats as the server sends them (history, explore results)
+		[UnityEngine.SerializeField]
+		int m_attack;
+
+		[UnityEngine.SerializeField]
+		int m_defence;
+
+		[UnityEngine.SerializeField]
+		int m_hp;
+
+		public int attack { get { return m_attack; } set { m_attack = value; } }
+		public int _atk { get { return m_attack; } set { m_attack = value; } }
+		public int Attack { get { return m_attack; } set { m_attack = value; } }
+		public int att { get { return m_attack; } }
+		public int value_atk { get { return m_attack; } }
+		public int _mCurrentAttack { get { return m_attack; } }
+		public int cachedTroopsAtk { get { return m_attack; } }
+		public int defence { get { return m_defence; } set { m_defence = value; } }
+		public int _def { get { return m_defence; } set { m_defence = value; } }
+		public int Defense { get { return m_defence; } set { m_defence = value; } }
+		public int hp { get { return m_hp; } set { m_hp = value; } }
+		public int _hp { get { return m_hp; } set { m_hp = value; } }
+		public int Hp { get { return m_hp; } set { m_hp = value; } }
+
+		// more names of the values above
+		public int _mTroopsUniqId { get { return m_uid; } }
+		public int troops_server_id { get { return m_uid; } }
+		public int troopsDataNo { get { return m_uid; } }
+		public int deckNo { get { return m_uid; } set { m_uid = value; } }
+		public int _mLevel { get { return m_level; } }
+		public int characterLevel { get { return m_level; } }
+		public int characterSPSkillLevel { get { return m_skillLevel; } }
+		public int useSPSkillLevel { get { return m_skillLevel; } }
+		public int mSkillLv { get { return m_skillLevel; } }
+		public int nextLvPoint { get { return m_exp; } }
+		public bool evolved { get { return m_isEvolution; } }
+		public bool m_isMaxLevel { get { return IsMaxLevel; } }
+		public DateTime availablityTime { get { return ReceiveDate; } set { ReceiveDate = value; } }
+		public WeaponParameterInformation m_Weapon { get { return WeaponPara; } }
+		public WeaponParameterInformation Equipment { get { return WeaponPara; } }
+		public int m_keyWeapon { get { return m_weaponNo; } }
+		public TroopsInformation troopsInformation { get { return this; } }
+		public TroopsInformation troopsInfo { get { return this; } }
+		public TroopsInformation defaultTroopsData { get { return this; } }
+		public TroopsParameterInformation unitData { get { return PLVMaster; } }
+		public TroopsParameterInformation masterInfo { get { return PLVMaster; } }
+		public TroopsParameterInformation kindInfo { get { return PLVMaster; } }
+		public TroopsParameterInformation baseInfo { get { return PLVMaster; } }
+		public TroopsParameterInformation Unit { get { return PLVMaster; } }
+		public TroopsParameterInformation party_data { get { return PLVMaster; } }
+		public TroopsParameterInformation BaseData { get { return PLVMaster; } }
+		public TroopsParameterInformation cardParameter { get { return PLVMaster; } }
+		public int troopsId { get { return TroopsNo; } }
+		public int troopsNo { get { return TroopsNo; } }
+		public int baseId { get { return TroopsNo; } }
+		public int No { get { return TroopsNo; } }
+		public int GeneralNo { get { return TroopsNo; } }
+		public int id { get { return TroopsNo; } }
+		public int Icon { get { return TroopsNo; } }
+		public int cardID { get { return TroopsNo; } }
+		public int graphicID { get { return TroopsNo; } }
+		public int uniqueNo { get { return TroopsNo; } }
+		public RARITY troopRarity { get { return PLVMaster.Rarity; } }
+		public ELEMENT_TYPE Element { get { return PLVMaster.ElementType; } }
+		public int cost { get { return PLVMaster.Cost; } }
+		public int ConsumeDP { get { return PLVMaster.Cost; } }
+		public int basePopulation { get { return PLVMaster.BasePopulation; } }
+		public int BasePopulation { get { return PLVMaster.BasePopulation; } }
+		public int _mBasePopulationCost { get { return PLVMaster.BasePopulation; } }
+		public int sortieGauge { get { return PLVMaster.SortieGauge; } }
+		public int sortie_gauge { get { return PLVMaster.SortieGauge; } }
+		public int populationLost { get { return PLVMaster.UsePopulation; } }
+		public string name_text { get { return ࢢ.Name; } }
+		public string GeneralName { get { return ࢢ.Name; } }
+
+		/// <summary>true while the troop can still gain levels</summary>
+		public bool CanPowerUp()
+		{
+			return !IsMaxLevel;
+		}
+
+		/// <summary>a material of the kind troopsNo can raise the limit while exceeds remain</summary>
+		public bool CanLimitExceed(int troopsNo)
+		{
+			return troopsNo == TroopsNo && m_limitExceedCount < PLVMaster.maxCornerCount;
+		}
 	}
 }

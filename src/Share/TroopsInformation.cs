@@ -40,6 +40,12 @@ namespace Share
 		public TroopsParameterInformation ࢪ { get { return m_parameter; } }
 		public TroopsParameterInformation mParameter { get { return m_parameter; } }
 		public TroopsParameterInformation param { get { return m_parameter; } }
+		public TroopsParameterInformation parameter { get { return m_parameter; } }
+		public TroopsParameterInformation information { get { return m_parameter; } }
+		public TroopsParameterInformation master { get { return m_parameter; } }
+		public TroopsParameterInformation status { get { return m_parameter; } }
+		public TroopsInformation cachedFirst { get { return this; } }
+		public TroopsInformation troopsLevelData { get { return this; } }
 
 		public TroopsDetailParameterInformation ࢢ { get { return m_detail; } set { m_detail = value; } }
 		public TroopsDetailParameterInformation TroopsData { get { return m_detail; } }
@@ -47,6 +53,7 @@ namespace Share
 		/// <summary>the troop's special attack, when it has one</summary>
 		public SpecialAttackParameterInfomation ࡓ { get { return m_specialAttack; } set { m_specialAttack = value; } }
 		public SpecialAttackParameterInfomation SpecialAttackParam { get { return m_specialAttack; } set { m_specialAttack = value; } }
+		public SpecialAttackParameterInfomation special_attack { get { return m_specialAttack; } }
 
 		/// <summary>the special attack's number (0: none)</summary>
 		public int qch { get { return m_detail.SpecialAttackNo; } }

@@ -76,5 +76,20 @@ namespace Share
 		public int qcs { get { return maxCornerCount; } set { maxCornerCount = value; } }
 		public int qct { get { return Training; } set { Training = value; } }
 		public int qcu { get { return BasePopulation; } set { BasePopulation = value; } }
+		public int id { get { return TroopsID; } }
+		public int No { get { return TroopsID; } }
+		public ATTACK_ICON_TYPE attack_type { get { return AttackType; } }
+		public int Id { get { return TroopsID; } }
+		public int thumnail_id { get { return TroopsID; } }
+		public RARITY base_rarity { get { return Rarity; } }
+		public ELEMENT_TYPE element_type { get { return ElementType; } }
+		public ELEMENT_TYPE elements { get { return ElementType; } }
+		public ELEMENT_TYPE Attribute { get { return ElementType; } }
+		public ATTACK_ICON_TYPE Type { get { return AttackType; } }
+		public ATTACK_ICON_TYPE atkType { get { return AttackType; } }
+		public ATTACK_ICON_TYPE type { get { return AttackType; } }
+		public ELEMENT_TYPE element { get { return ElementType; } }
+		public ELEMENT_TYPE Element { get { return ElementType; } }
+		public UNIT_TYPE unitType { get { return UnitType; } }
 	}
 }

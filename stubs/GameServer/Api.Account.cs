@@ -33,6 +33,7 @@ namespace GameServer
 			RegisterQuest();
 			RegisterTroops();
 			RegisterExplore();
+			RegisterProduct();
 		}
 
 		private Dictionary<string, object> GetUuid(Call c)

@@ -68,6 +68,10 @@ namespace GameServer
 		public readonly Dictionary<int, int> ExploreClearCnt = new Dictionary<int, int>();
 		public int ExploreTutorialStatus;
 		public readonly SortedDictionary<int, long[]> ExploreParties = new SortedDictionary<int, long[]>();
+		/// <summary>The plant's production by productType (1 weapon material, 2 guardian).</summary>
+		public readonly Dictionary<int, ProductData> Products = new Dictionary<int, ProductData>();
+		public readonly Dictionary<int, int> WeaponMaterials = new Dictionary<int, int>();
+		public readonly List<int> Guardians = new List<int>();
 		public int Ticket;
 
 		/// <summary>The "user" object of the account answers (read by SELDANOR.User).</summary>
@@ -138,6 +142,16 @@ namespace GameServer
 		public int PartyNo;
 		/// <summary>Unix seconds.</summary>
 		public long FinishTime;
+	}
+
+	/// <summary>A production of the plant from a crystal.</summary>
+	public sealed class ProductData
+	{
+		public long UCrystalIdx;
+		public int CrystalNo;
+		public int CrystalLvl;
+		/// <summary>Unix seconds.</summary>
+		public long CompTime;
 	}
 
 	/// <summary>Master data: a quest (QuestType 0 normal, 1 special, 2 technical) and its stages.</summary>
@@ -231,6 +245,12 @@ namespace GameServer
 		public int ExploreRateUpFriendPt = 10;
 		public int ExploreGold = 300;
 		public long NextExploreIdx = 1;
+
+		/// <summary>Master data of the plant's production: crystals 1..CrystalCount, crystal n needs plant level n,
+		/// level L takes L * ProductSeconds; it gives the guardian (bossNo n * 10 + L) or weapon material n (L of it).</summary>
+		public int CrystalCount = 3;
+		public int ProductSeconds = 120;
+		public long NextUCrystalIdx = 1;
 
 		/// <summary>Master data: how many offense parties a player may set (partyId 1..this).</summary>
 		public int PartyLimit = 5;

@@ -155,6 +155,26 @@ namespace UnityEngine
 		// ---- components ----
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
+		/// <summary>Adds the component whose class is named (engine or game class; the name, or the full name).</summary>
+		[Obsolete("GameObject.AddComponent with string argument has been deprecated. Use GameObject.AddComponent<T>() instead.")]
+		public Component AddComponent(string className)
+		{
+			foreach (System.Reflection.Assembly asm in AppDomain.CurrentDomain.GetAssemblies())
+			{
+				Type t = asm.GetType(className, false);
+				if (t == null)
+				{
+					Type[] types;
+					try { types = asm.GetTypes(); }
+					catch (System.Reflection.ReflectionTypeLoadException e) { types = e.Types; }
+					foreach (Type c in types) if (c != null && c.Name == className && typeof(Component).IsAssignableFrom(c)) { t = c; break; }
+				}
+				if (t != null && typeof(Component).IsAssignableFrom(t) && !t.IsAbstract) return AddComponent(t);
+			}
+			Debug.LogError("AddComponent: no component class named " + className);
+			return null;
+		}
+
 		public Component AddComponent(Type componentType)
 		{
 			if (componentType == typeof(Transform)) return m_Transform;

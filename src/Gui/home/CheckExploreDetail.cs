@@ -52,7 +52,7 @@ namespace Gui.home
 					detailWindow.setValue (i, string.Format ("国家ランク{0}で開放", availablePartySlots [i]));
 				} else {
 					Share.ExploreTroopsPartyInformation info = ShareExploreDB.instance.GetPartyByIndex (i); 
-					switch (info.state) {
+					switch (info.status) {
 					case EXPLORE_STATUS.NONE:
 						detailWindow.setValue (i, "--");
 						break;

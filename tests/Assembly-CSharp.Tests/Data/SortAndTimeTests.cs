@@ -21,9 +21,10 @@ namespace Data
 
 			ReceivedItemInformation[] sorted = ReceivedItemInformation.Sort(items);
 
-			// OrderVal keys: TICKET 10, TROOPS 1, JEWEL 0; every key is taken with isAscending = false.
+			// OrderVal keys: TICKET 10, TROOPS 1, JEWEL 0; every key is taken with the
+			// descending flag false, so lowest first.
 			Assert.Equal(
-				new[] { "TICKET 1 1", "TROOPS 9 1", "TROOPS 3 7", "TROOPS 3 2", "JEWEL 1 5" },
+				new[] { "JEWEL 1 5", "TROOPS 3 2", "TROOPS 3 7", "TROOPS 9 1", "TICKET 1 1" },
 				sorted.Select(i => i.Kind + " " + i.ItemNo + " " + i.ItemCnt).ToArray());
 		}
 

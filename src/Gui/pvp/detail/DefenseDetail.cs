@@ -70,7 +70,7 @@ namespace Gui.pvp.detail {
                 _titleLabel.text = string.Format("第{0}防衛ライン", _defenseNum + 1);
             }
             _resultLabel.text = result ? "防衛成功" : "防衛失敗";
-            _resultLabel.color = result ? (Color)_successColor : _failColor;
+            _resultLabel.color = result ? (Color)_successColor : (Color)_failColor;
             _growthRateLabel.text = data.rate.ToString();
             // A win bonus is appended only when it is positive, so a rate of 10 with winAdd 3
             // shows "10(+3)".
@@ -240,7 +240,7 @@ namespace Gui.pvp.detail {
                     if (state) {
                         ShareAction.instance.GameAction(Share.ACTION.LONG_PRESS, null);
                         var leader = (index == _defenseData.leaderIndex) ? GUI_TownB_TroopsStatus.LeaderEffect.right : GUI_TownB_TroopsStatus.LeaderEffect.none;
-                        troopsStatus.Show(view.data as TroopsData, false, leader);
+                        troopsStatus.Show(view.userdata as TroopsData, false, leader);
                     }
                 }, true);
             }

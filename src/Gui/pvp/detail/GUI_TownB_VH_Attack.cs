@@ -192,7 +192,7 @@ namespace Gui.pvp.detail
                 simpleView.setDataFromTroopsInfo(troopsData, (unitIndex == 0)); // 公会武将はリーダーかそれ以外かの判断
                 if (unitIndex == 0)
                 {
-                    simpleView.SlotType = UNIT_SLOT_TYPE.LEADER;
+                    simpleView.AddDispOfficerIcon = UNIT_SLOT_TYPE.LEADER;
                 }
             }
         }
@@ -252,7 +252,7 @@ namespace Gui.pvp.detail
                             GUI_TownB_TroopsStatus.LeaderEffect leader_effect = (_index == 0) ? GUI_TownB_TroopsStatus.LeaderEffect.except : GUI_TownB_TroopsStatus.LeaderEffect.participate;
                             // The view data is read at press time, so the status shows whatever
                             // set() last put in that slot.
-                            status.Show(simpleView.view_info as TroopsData, false, leader_effect);
+                            status.Show(simpleView.InfoLabel as TroopsData, false, leader_effect);
                         }
                     }
                 );
@@ -282,7 +282,7 @@ namespace Gui.pvp.detail
                 GUI_TownB_UnitSimpleView com = simpleView.GetComponent<GUI_TownB_UnitSimpleView>();
                 com.addDepth(15);//Prefabの深その表示
                 com.addButtonComponent();//コントローラなしのときは、ボタン有りに変更
-                com.SimpleViewType = GUIEnum.UnitSimpleViewType.pvpAttack;
+                com.Type = GUIEnum.UnitSimpleViewType.pvpAttack;
 
                 //ドラッグスクロールをつけて、スクロールできるようにする
                 var dragScroll = simpleView.AddComponent<UIDragScrollView>();

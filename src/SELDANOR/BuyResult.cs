@@ -1,0 +1,35 @@
+using System.Collections.Generic;
+
+namespace SELDANOR
+{
+	/// <summary>
+	/// The answer of a buy with jewels or a ticket (Shop.getBuyResult): the player's jewels and
+	/// stamina after it, and the ticket used with the count taken from its stock.
+	/// </summary>
+	public class BuyResult : JSONSupport
+	{
+		public BuyResult(Dictionary<string, object> data) : base(data)
+		{
+		}
+
+		public long newJewel
+		{
+			get { return getLong("newJewel"); }
+		}
+
+		public long newStamina
+		{
+			get { return getLong("newStamina"); }
+		}
+
+		public long ticketNo
+		{
+			get { return getLong("ticketNo"); }
+		}
+
+		public int storeUseNum
+		{
+			get { return getInt("storeUseNum"); }
+		}
+	}
+}
