@@ -92,28 +92,28 @@ public class GUI_BattleB_TacticsConfirmWindow : GUI_BattleB_BaseWindow
         switch (m_type)
         {
             case Share.TACTICS_TYPE.ALL:
-                needNum = GUI_BattleB_Properties.instance.useAllTacticsPoint;
+                needNum = GUI_BattleB_Properties.instance.allTacticsCost;
                 message_0.text = this.ConvertDefaultColorTagText("[0066FF]聖霊石" +
                                              needNum.ToString("#,###0") + "個[-]で全ての軍略を発動しますか？");
                 message_1.text = this.ConvertDefaultColorTagText("バトル開始までの時間を[0066FF]100[-]秒延長できます。");
                 break;
 
             case Share.TACTICS_TYPE.SCOUT:
-                needNum = GUI_BattleB_Properties.instance.useScoutPoint;
+                needNum = GUI_BattleB_Properties.instance.scoutCost;
                 message_0.text = this.ConvertDefaultColorTagText(
                                         "[0066FF]聖霊石" + needNum.ToString("#,###0") + "個[-]で偵察を発動しますか？");
                 message_1.text = this.ConvertDefaultColorTagText("バトル開始までの時間を[0066FF]100[-]秒延長できます。");
                 break;
 
             case Share.TACTICS_TYPE.POWER_UP:
-                needNum = GUI_BattleB_Properties.instance.usePowerUpPoint;
+                needNum = GUI_BattleB_Properties.instance.powerUpCost;
                 message_0.text = this.ConvertDefaultColorTagText(
                                         "[0066FF]聖霊石" + needNum.ToString("#,###0") + "個[-]で自軍強化を発動しますか？");
                 message_1.text = string.Empty;
                 break;
 
             case Share.TACTICS_TYPE.SP_CHARGE:
-                needNum = GUI_BattleB_Properties.instance.useSPChargePoint;
+                needNum = GUI_BattleB_Properties.instance.spChargeCost;
                 message_0.text = this.ConvertDefaultColorTagText(
                                         "[0066FF]聖霊石" + needNum.ToString("#,###0") + "個[-]でSPチャージを発動しますか？");
                 message_1.text = string.Empty;

@@ -1,4 +1,7 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using Share;
 
 /// <summary>
 /// The small holders that GameDataHolder.cs keeps in its fields and that no file declares,
@@ -22,6 +25,38 @@ public partial class GameDataHolder
 	ShareTroopsDB troopsDB { get { return CommonData_Troops; } }
 	ShareItemDB ItemDB { get { return CommonData_Item; } }
 	ShareQuestDB shareQuestDB { get { return CommonData_Quest; } }
+	/// <summary>GameDataHolder.2/.3/.5 name the data prefabs of GameDataHolder.cs and its shared DBs so.</summary>
+	PlayerData ࡗ { get { return _PlayerData; } set { _PlayerData = value; } }
+	GameData oua { get { return _GameData; } set { _GameData = value; } }
+	BossData oub { get { return _BossData; } set { _BossData = value; } }
+	ShareTroopsDB ouc { get { return CommonData_Troops; } }
+	SharePlayerDB ࢎ { get { return CommonData_Player; } }
+	ShareDefenseDB ࢲ { get { return CommonData_Defense; } }
+	ShareFactoryDB ࡿ { get { return CommonData_Factory; } }
+	ShareQuestDB ࢨ { get { return CommonData_Quest; } }
+	ShareSkillDB ࡵ { get { return CommonData_Skill; } }
+	ShareItemDB ࡾ { get { return CommonData_Item; } }
+	ref ShareBattleResult ࢠ { get { return ref _ShareBattleResult; } }
+
+	/// <summary>The drop lists of GameDataHolder.7.cs: the battle's drops, the server's, the dummy ones,
+	/// and the troop uIds left out of the result.</summary>
+	List<DropItemData> ࠀ;
+	List<DropItemData> ckt;
+	List<DropItemData> cku;
+	List<int> ckv;
+
+	/// <summary>The names the other files read the player's state by.</summary>
+	public int playerRank { get { return CastleRank; } set { CastleRank = value; } }
+	public int userRank { get { return CastleRank; } }
+	public int playerRankMax { get { return MaxCastleRank; } }
+	public int playerGold { get { return Gold; } set { Gold = value; } }
+	public int playerGoldLimit { get { return MaxGold; } }
+	public int goldMax { get { return MaxGold; } }
+	public int playerStamina { get { return Stamina; } set { Stamina = value; } }
+	public int playerStaminaMax { get { return MaxStamina; } }
+	public QUEST_TYPE questType { get { return QuestType; } }
+	ShareItemDB StoreData { get { return CommonData_Item; } }
+	SharePlayerDB ShareData { get { return CommonData_Player; } }
 
 	/// <summary>The PvP shield: how much vitality it adds and how much time it cuts.</summary>
 	[Serializable]
@@ -59,6 +94,45 @@ public partial class GameDataHolder
 		{
 			m_Propeties = propeties;
 			m_Parties = parties;
+		}
+	}
+	/// <summary>The rest of GameDataHolder.7.cs's HelperSelectData, as GameDataHolder.4.cs's SetupQuestHelperList
+	/// uses it: one entry per helper the server sent, ranked by requestType (1 first), then picked.</summary>
+	public partial class HelperSelectData
+	{
+		public int requestType;
+		public HelperTroopsData helperData { get { return helperTroopsData; } }
+
+		/// <summary>One entry per helper, in the server's order; isFriends (or null: none) marks the friends.</summary>
+		public static HelperSelectData[] CreateArray(HelperTroopsData[] src, bool[] isFriends)
+		{
+			if (src == null)
+				return null;
+			HelperSelectData[] result = new HelperSelectData[src.Length];
+			for (int i = 0; i < src.Length; i++)
+			{
+				result[i] = new HelperSelectData(src[i], isFriends != null && i < isFriends.Length && isFriends[i]);
+				result[i].index = i;
+			}
+			return result;
+		}
+
+		/// <summary>Adds up to limit helpers to helperList: the preselected indices first, then the rest by
+		/// requestType (lower first, the server's order within one type) when byRequestType is set.</summary>
+		public static void SelectHelper(ref List<HelperTroopsData> helperList, ref HelperSelectData[] helpers, int limit, List<int> preSelectNo, bool byRequestType)
+		{
+			if (helperList == null)
+				helperList = new List<HelperTroopsData>();
+			List<HelperSelectData> order = new List<HelperSelectData>();
+			foreach (int no in preSelectNo)
+				if (no >= 0 && no < helpers.Length)
+					order.Add(helpers[no]);
+			IEnumerable<HelperSelectData> rest = helpers.Where(h => !order.Contains(h));
+			if (byRequestType)
+				rest = rest.OrderBy(h => h.requestType);
+			order.AddRange(rest);
+			foreach (HelperSelectData h in order.Take(limit))
+				helperList.Add(h.helperTroopsData);
 		}
 	}
 }

@@ -510,7 +510,7 @@ public partial class GameDataHolder
 		get { return this.CommonData_Factory.GetCastleData().BarracksMaxSpace; }
 		set
 		{
-			this._DevelopValuesStatus.BarracksMaxSpace = this.ClampMaxCost(value);
+			this._DevelopValuesStatus.BarracksMaxSpace = ClampMaxCost(value);
 			// The castle value is updated only when the clamped space is positive. A result of 0
 			// or less is kept in the develop values only.
 			if (this._DevelopValuesStatus.BarracksMaxSpace > 0)
@@ -557,7 +557,7 @@ public partial class GameDataHolder
 		get { return this.CommonData_Factory.GetCastleData().DefenseMaxSpace; }
 		set
 		{
-			this._DevelopValuesStatus.DefenseMaxSpace = this.ClampMaxCost(value);
+			this._DevelopValuesStatus.DefenseMaxSpace = ClampMaxCost(value);
 			// Same rule as BarracksMaxSpace: a non-positive clamped value does not overwrite the
 			// castle data.
 			if (this._DevelopValuesStatus.DefenseMaxSpace > 0)

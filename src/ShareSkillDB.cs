@@ -49,4 +49,20 @@ public class ShareSkillDB
 	{
 		return guardianSkillParamInfos.FirstOrDefault(p => p != null && p.No == no);
 	}
+
+	/// <summary>The special attack, offense skill or defense skill of that number, or null (GameDataHolder.3.cs).</summary>
+	public SpecialAttackParameterInfomation GetSpecialParamInfoByNo(int no)
+	{
+		return specialAttackParamInfos.FirstOrDefault(p => p != null && p.no == no);
+	}
+
+	public OffenseSkillParameterInfomation GetOffenseParamInfoByNo(int no)
+	{
+		return offenseParamInfos.FirstOrDefault(p => p != null && p.No == no);
+	}
+
+	public DefenseSkillParameterInfomation GetDefenseParamInfoByNo(int no)
+	{
+		return defenseInfos.FirstOrDefault(p => p != null && p.No == no);
+	}
 }

@@ -8,7 +8,7 @@ using Share;
 /// the player's troops (ࠅ), the offense parties and the helpers offered for a quest.
 /// GameDataHolder fills it from the master data and the server's answers.
 /// </summary>
-public class ShareTroopsDB
+public partial class ShareTroopsDB
 {
 	/// <summary>how many offense parties the player has</summary>
 	public const int PARTY_NUM = 5;
@@ -52,18 +52,6 @@ public class ShareTroopsDB
 	public TroopsInformation[] GetInfos() { return m_infos; }
 	public TroopsData[] GetDataSet() { return m_dataSet; }
 	public int GetDataSetNum() { return m_dataSet.Length; }
-
-	/// <summary>true once the troops held go past the player's store limit (50 held of 50 is not over)</summary>
-	public bool IsStoreOverTroopsData()
-	{
-		return SharePlayerDB.Instance.GetPlayerData().MaxTroopsStoreNum < GetDataSetNum();
-	}
-
-	/// <summary>true when numPlus more troops would go past the player's store limit</summary>
-	public bool IsStoreOverTroopsData(int numPlus)
-	{
-		return SharePlayerDB.Instance.GetPlayerData().MaxTroopsStoreNum < GetDataSetNum() + numPlus;
-	}
 
 	public TroopsInformation GetTroopsInfoByNo(int troopsNo)
 	{

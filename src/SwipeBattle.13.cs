@@ -226,7 +226,7 @@ public partial class SwipeBattle : MonoBehaviour {
                         for (int k = 0; k < spawnParam.Length; ++k)
                         {
                             var param = spawnParam[k];
-                            if ((int)param.UnitType == (int)SwipeSpawnPoint.SPAWN_UNIT_TYPE.NORMAL || param.UnitType == SwipeSpawnPoint.SPAWN_UNIT_TYPE.MIDDLE_BOSS)
+                            if ((int)param.UnitType == (int)SwipeSpawnPoint.SPAWN_UNIT_TYPE.SOLDIER || param.UnitType == SwipeSpawnPoint.SPAWN_UNIT_TYPE.MIDDLE_BOSS)
                             {
                                 bool isMiddleBoss = false;
 

@@ -831,7 +831,7 @@ SwipeBattle : MonoBehaviour
 				PlayerGeneralData pgd = mGeneralDataList[ battleGui.BattleStartSlotIndex ];
 				spawnCost = pgd.troopsData.cost;
 				Vector3 mousePos = Input.mousePosition;	// マウス場所
-				Ray ray = battleCamera.ScreenPointToRay( mousePos );
+				Ray ray = BattleCamera.ScreenPointToRay( mousePos );
 				RaycastHit hit;
 				Vector3 spawnPos = Vector3.zero;
 				Vector3 targetPos = Vector3.zero;
@@ -951,10 +951,10 @@ SwipeBattle : MonoBehaviour
 					SwipeTeam team = ( unit as SwipeTeam );
 					if( team.Stat == SwipeTeam.TeamStat.Spawned || team.Stat == SwipeTeam.TeamStat.Wait ){
 						if( team.PlayerNumber == 0 ){
-							Vector3 rayOrigin = unit.unitFixers.position;
+							Vector3 rayOrigin = unit.TransformComponent.position;
 							rayOrigin.y = 5f;
 							Ray downRay = new Ray( rayOrigin, Vector3.down );
-							if( Physics.Raycast( downRay, Mathf.Infinity, forbidden ) || RampartPassedCheck( unit.unitFixers.position ) || CheckBossForbidden( unit.unitFixers.position ) ){
+							if( Physics.Raycast( downRay, Mathf.Infinity, CheckForbiddenLayer ) || RampartPassedCheck( unit.TransformComponent.position ) || CheckBossForbidden( unit.TransformComponent.position ) ){
 								if( isTimeCountStarted ){
 									team.TeamActivated();
 								}
@@ -1032,7 +1032,7 @@ SwipeBattle : MonoBehaviour
 	/// target keeps the raw ray hit for the swipe effect.
 	/// </summary>
 	bool calcSpawnPos( Ray ray, out RaycastHit hit, out Vector3 target ){
-		Physics.Raycast( ray, out hit, Mathf.Infinity, wayPointLayer );
+		Physics.Raycast( ray, out hit, Mathf.Infinity, CheckGroundLayer );
 		target = hit.point;
 
 		if( target.x > SideForbiddenMax || target.x < SideForbiddenMin )
@@ -1051,7 +1051,7 @@ SwipeBattle : MonoBehaviour
 				return true;
 			}
 			
-			Vector3 worldPos = bossBody.unitFixers.position;
+			Vector3 worldPos = bossUnit.TransformComponent.position;
 			float boss_bounding_radius = bossUnit.GetForbiddenRange() * 0.5f;
 			
 			Vector3 hitlazy = hit.point;
@@ -1080,7 +1080,7 @@ SwipeBattle : MonoBehaviour
 			hit.point = hitlazy;
 		}
 		else{
-			bool isHitForbidden = Physics.Raycast( ray, Mathf.Infinity, forbidden );
+			bool isHitForbidden = Physics.Raycast( ray, Mathf.Infinity, CheckForbiddenLayer );
 			// Without a forbidden area set, every touch on this path is rejected, so nothing
 			// spawns.
 			if( forbiddenArea == null ){
@@ -1149,7 +1149,7 @@ SwipeBattle : MonoBehaviour
 		
 			// GetForbiddenRange is treated as a diameter, so half of it is the radius.
 			float boss_bounding_radius = bossUnit.GetForbiddenRange() * 0.5f;
-			if( ( bossBody.transform.position - position ).magnitude <= boss_bounding_radius ){
+			if( ( bossUnit.transform.position - position ).magnitude <= boss_bounding_radius ){
 				return true;
 			}
 		}

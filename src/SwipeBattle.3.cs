@@ -388,16 +388,16 @@ public partial class SwipeBattle : MonoBehaviour
 		// When GUI touch is disabled, every touch is treated as a GUI touch and ignored.
 		if(!guiBattle.TouchEnabled)return true;
 
-		Ray ray = cameraGUI.ScreenPointToRay(v3T);
-		if( Physics.Raycast(ray, cameraMaxFar, battleGUIMask)){
+		Ray ray = m_UICamera.ScreenPointToRay(v3T);
+		if( Physics.Raycast(ray, cameraMaxFar, CheckGUILayer)){
 			return true;
 		}
 		return false;
 	}
 	private bool CheckTouchParts(Vector3 v3T)
 	{
-		Ray ray = camMap.ScreenPointToRay(v3T);
-		if( Physics.Raycast(ray, float.PositiveInfinity, battleMapMask)){
+		Ray ray = BattleCamera.ScreenPointToRay(v3T);
+		if( Physics.Raycast(ray, float.PositiveInfinity, CheckPartsTouchLayer)){
 			return true;
 		}
 		return false;
@@ -405,10 +405,10 @@ public partial class SwipeBattle : MonoBehaviour
 	public Vector3 GetTouchParsPos()
 	{
 		Vector3 v3TP = Input.mousePosition;
-		Ray ray = camMap.ScreenPointToRay(v3TP);
+		Ray ray = BattleCamera.ScreenPointToRay(v3TP);
 		// The returned point is lifted 2 units above the hit. Vector3.zero means nothing on the
 		// map mask was hit.
-		if( Physics.Raycast(ray, out hitParts, float.PositiveInfinity, battleMapMask))
+		if( Physics.Raycast(ray, out hitParts, float.PositiveInfinity, CheckPartsTouchLayer))
 		{
 			v3TP = hitParts.point;
 			v3TP.y += 2.0f;
@@ -789,7 +789,7 @@ public partial class SwipeBattle : MonoBehaviour
                 this.scoutParamViews[ i ].gameObject.SetActive( true );
                 this.scoutParamViews[ i ].Rarity = generalParameter.Rarity;
                 this.scoutParamViews[ i ].Level = data.Level;
-                this.scoutParamViews[ i ].Position = pos;
+                this.scoutParamViews[ i ].worldPosition = pos;
             }
             this.scoutParamViews[ i ].UpdatePosition();
         }
@@ -835,9 +835,9 @@ public partial class SwipeBattle : MonoBehaviour
             else
             {
                 this.previewProtectionInfos[i].gameObject.SetActive(true);
-                this.previewProtectionInfos[i].TroopsData = troopsData;
+                this.previewProtectionInfos[i].SetData = troopsData;
                 this.previewProtectionInfos[i].RampartNo = i+1;
-                this.previewProtectionInfos[i].Position = pos;
+                this.previewProtectionInfos[i].worldPosition = pos;
             }
             this.previewProtectionInfos[i].UpdatePosition();
         }
@@ -923,7 +923,7 @@ public partial class SwipeBattle : MonoBehaviour
                 this.previewWallInfo.gameObject.SetActive(true);
                 this.previewWallInfo.ProtectionParameters = marker.ToArray();
                 this.previewWallInfo.WallParameters = wall.ToArray();
-                this.previewWallInfo.Position = pos;
+                this.previewWallInfo.worldPosition = pos;
             }
             this.previewWallInfo.UpdatePosition();
         }
@@ -942,7 +942,7 @@ public partial class SwipeBattle : MonoBehaviour
     {
         GameSet(GameStat.WaitCallBack);
     	// 戦術権使用宣言
-    	BuyTacticsAsync(1, this.guiBattle.num_tactics_all, BuyTacticsAllCallBack);
+    	BuyTacticsAsync(1, this.guiBattle.allTacticsCost, BuyTacticsAllCallBack);
     }
 
     public void BuyTacticsAllCallBack(bool is_success)
@@ -981,7 +981,7 @@ public partial class SwipeBattle : MonoBehaviour
 		{
             GameSet(GameStat.WaitCallBack);
 			// 戦術権使用宣言
-			BuyTacticsAsync(2, this.guiBattle.num_tactics_scout, BuyTacticsScoutCallBack);
+			BuyTacticsAsync(2, this.guiBattle.scoutCost, BuyTacticsScoutCallBack);
 		}
 	}
 
@@ -1012,7 +1012,7 @@ public partial class SwipeBattle : MonoBehaviour
     {
         GameSet(GameStat.WaitCallBack);
     	// 戦術権使用宣言
-    	BuyTacticsAsync(3, this.guiBattle.num_tactics_power_up, BuyTacticsPowerUpCallBack);
+    	BuyTacticsAsync(3, this.guiBattle.powerUpCost, BuyTacticsPowerUpCallBack);
     }
     public void BuyTacticsPowerUpCallBack(bool is_success)
     {
@@ -1037,7 +1037,7 @@ public partial class SwipeBattle : MonoBehaviour
     {
         GameSet(GameStat.WaitCallBack);
     	// 戦術権使用宣言
-    	BuyTacticsAsync(4, this.guiBattle.num_tactics_sp_charge, BuyTacticsSPChargeCallBack);
+    	BuyTacticsAsync(4, this.guiBattle.spChargeCost, BuyTacticsSPChargeCallBack);
     }
     public void BuyTacticsSPChargeCallBack(bool is_success)
     {

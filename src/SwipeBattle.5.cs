@@ -524,7 +524,7 @@ public partial class SwipeBattle : MonoBehaviour
 	/// ユーザー操作の要素が強いので切り分ける
 	/// </summary>
 	private void ChangeSortieSplit() {
-		PlayerGeneralData data = mGeneralDataList[mBattleUI.nSelectSortieButton];
+		PlayerGeneralData data = mGeneralDataList[mBattleUI.BattleStartSlotIndex];
 		// This is the selected general's sortie cost as a fraction of the maximum gauge, used to
 		// draw the split mark on the gauge bar.
 		mBattleUI.fSortieSplit = data.maxSortie.sortieCost / MaxSortie;

@@ -271,14 +271,14 @@ public partial class SwipeBattle : MonoBehaviour
 				}
 
 
-				int preLevel = gd.unit.Level;
-				int nextLevel = gd.unit.Level;
+				int preLevel = troopsData.Level;
+				int nextLevel = troopsData.Level;
 				// Truncates toward zero; addAmount is the value reported as gained, and it may be
 				// reduced below at the level cap.
 				int addAmount = ( int )addExp;
 				long totalExp = GameDataHolder.instance.GetTroopTotalExp( troopsData ) + addAmount;
 				
-				int nextLevelTotalNext = gd.unit.Level + 1;
+				int nextLevelTotalNext = troopsData.Level + 1;
 				long totalNextTroopsExp = GameDataHolder.instance.CalcTroopsTotalNextExp( troopsData.baseId, nextLevelTotalNext, troopsData.stateEvolutionCount );
 				Share.TroopsData levelUpData = null;
 				float troopsProgress = 0;

@@ -151,6 +151,8 @@ public partial class SwipeBattle : MonoBehaviour
 	public int CheckGUILayer;
 	public int CheckForbiddenLayer;
 	public int CheckPartsTouchLayer;
+	/// <summary>GetTouchParsPosで最後に当たった部位.</summary>
+	private RaycastHit hitParts;
 	public int RampartBarrierCount;
 	public float PlayerDamage;
 	public float PlayerDamageTime;

@@ -70,4 +70,13 @@ public partial class SwipeBossBase : SwipeCharBase
 	protected bool hsm { get { return IsFireOn; } set { IsFireOn = value; } }
 	/// <summary>攻撃の状態(SelfCurrentState).</summary>
 	protected EAttackStat ࡺ { get { return AttackStep; } set { AttackStep = value; } }
+
+	/// <summary>ボスの攻撃(SwipeBossHit)に掛かる補正: 加算値と倍率、クエストの加算値、バフの倍率、
+	/// クリティカル時の属性補正の加算値と倍率(0は掛けない). 補正が無い時は攻撃力そのまま.</summary>
+	public float BonusPower;
+	public float BonusRate = 1f;
+	public float QuestBonusPower;
+	public float AttackRateFromBuff = 1f;
+	public float CriticalSPElement;
+	public float CriticalSPFactor;
 }

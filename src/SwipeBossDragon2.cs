@@ -146,7 +146,7 @@ public class SwipeBossDragon2 : SwipeBossBase
 			if (!IsFireOn && AttackCollisionHit)
 			{
 				IsFireOn = true;
-				((SwipeBossFire)AttackCollisionHit).ShotToTarget(GetTarget().TargetTrans.position, BossParameter.HitStartTime - BossParameter.FireShotTime);
+				((SwipeBossFire)AttackCollisionHit).ShotToTarget(GetTarget().TransformComponent.position, BossParameter.HitStartTime - BossParameter.FireShotTime);
 				AttackEffectSet(EffectTimingType.ShotFire, true);
 				AttackEffectSet(EffectTimingType.ShotFire, false);
 			}

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using Share;
 
 public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineProc> {
 #region バラックスピードアップレベルアップ

@@ -39,6 +39,10 @@ public class VersusDefenseTeamData
 	}
 	public int				HomeCastleLv{ get { return this.mHomeCastleLv; } }
 	public int				HpLv		{ get { return this.mHpLv; } }
+	public string			userName	{ get { return this.mPlayerName; } }
+	public bool				isNpc		{ get { return this.mCpu; } }
+	/// <summary>the ramparts' vitality: the home hit points of the defense level</summary>
+	public int				rampartVitality	{ get { return this.GetHomeHitPoints; } }
 	public bool				Cpu			{ 
 		get{ return this.mCpu; }
 		set { this.mCpu = value; }
@@ -81,7 +85,7 @@ public class VersusDefenseTeamData
 				info = db.GetDefenseLevelInfoByLevel(level);
 			}
 
-			return (info == null ? 0 : info.HitPoints);
+			return (info == null ? 0 : info.Defense);
 		}
 	}
 
@@ -114,7 +118,7 @@ public class VersusDefenseTeamData
 		if(defInfo == null){
 			defInfo = db.GetDefenseInfo();
 			if(mArmyLv == 0)mArmyLv = ShareFactoryDB.GetDB().GetCastleData().BuildingLv;
-			if(mDefLv == 0)mDefLv = ShareFactoryDB.GetDB().GetDefenseData().DefenseLv;
+			if(mDefLv == 0)mDefLv = ShareFactoryDB.GetDB().GetDefenseData().level;
 		}
 		// Levels are floored at 1 whether or not defInfo was given.
 		if(mArmyLv == 0)mArmyLv = 1;

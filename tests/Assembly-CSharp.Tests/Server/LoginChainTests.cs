@@ -19,6 +19,8 @@ public sealed class LoginChainTests : IDisposable
 
 	private readonly Server m_Server = Server.Start();
 	private readonly string m_Folder = Path.Combine(Path.GetTempPath(), "login-chain-" + Guid.NewGuid().ToString("N"));
+	private readonly string m_PrefsFolder = StandIn.PlayerPrefsFolder;
+	private readonly string m_DataFolder = StandIn.DataFolder;
 	private readonly MonoBehaviour m_Host;
 
 	public LoginChainTests()
@@ -36,6 +38,8 @@ public sealed class LoginChainTests : IDisposable
 	{
 		StandIn.Reset();
 		StandIn.ServerUrl = null;
+		StandIn.PlayerPrefsFolder = m_PrefsFolder;
+		StandIn.DataFolder = m_DataFolder;
 		m_Server.Dispose();
 		if (Directory.Exists(m_Folder))
 		{
