@@ -650,7 +650,7 @@ public class CityMain : MonoBehaviour
             }
 
             Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.isAutoClose = false;
-            Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC.show(DIs, InfoCallback);
+            Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertWebView.show(DIs, InfoCallback);
             // InfoCallback clears the flag when the dialog closes. Each notice below repeats this
             // wait, so they show one at a time.
             while (mIsWaitingInfo)

@@ -23,6 +23,22 @@ public partial class CommonData
 	/// <summary>The name shown for a player whose name is hidden: the anonymous name.</summary>
 	public const string PLAYER_NAME_NULL = DEFALUT_ANONYMOUS_NAME;
 
+	/// <summary>The first party (TROOPS_PARTY), as GameDataHolder.2.cs names it.</summary>
+	public static TroopsPartyParam otk { get { return TROOPS_PARTY; } }
+	/// <summary>The first user's gold and jewels, and the friend points a helper and a friend give, as
+	/// GameDataHolder.2.cs names them; the castle's default name is the first user's name.</summary>
+	public static int oth { get { return GOLD; } }
+	public static int otl { get { return JEWEL; } }
+	public static int RequisiteJewel { get { return JEWEL; } }
+	public static int otm { get { return GET_FRIENDPOINT_FROM_HELPER; } }
+	public static int otn { get { return GET_FRIENDPOINT_FROM_FRIEND; } }
+	public static string DEFALUT_CASTLE_NAME { get { return FirstUserData.UserName; } }
+
+	/// <summary>The raid's record steps that the battle result names: damage (in units) and clear time
+	/// (in seconds). No asset holds them, so there are none.</summary>
+	public static int[] DAMAGE_RECORD = new int[0];
+	public static int[] TIME_RECORD = new int[0];
+
 	/// <summary>The platform the client reports to the server (the Android build).</summary>
 	public static string platform = "android";
 

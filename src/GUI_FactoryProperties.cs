@@ -49,6 +49,10 @@ public class GUI_KingCastleProperties{
     [SerializeField]
     private GUI_TownB_ContentEventCount unitCount;
 
+    // Badge counts the town and the server calls set (CityMain reads FriendCallCount for the castle balloon).
+    public int FriendCallCount, exclamation_count, exclamation_quest_count, protectFacilityCount;
+    public int troopsUpdate, itemUpdate, defenseUpdate, badgeCount, approveWaitingListCount;
+
     public GUI_KingCastleProperties() {}
 
     public int KingCastleLevel
@@ -110,6 +114,7 @@ public class GUI_BarracksProperties{
     private int maxRecuritPoint;
     [SerializeField]
     private GUI_TownB_ContentEventCount barracksCount;
+    public int count;
     public GUI_BarracksProperties() {}
 
     /// <summary>
@@ -135,6 +140,7 @@ public class GUI_PlantProperties{
     private int maxPlantEventNum;
     [SerializeField]
     private GUI_TownB_ContentEventCount plantCount;
+    public int count;
     public GUI_PlantProperties() {}
 
     /// <summary>

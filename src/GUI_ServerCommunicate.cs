@@ -62,6 +62,18 @@ public class GUI_ServerCommunicate : Gui.SingletonBase<GUI_ServerCommunicate> {
 			}
 		}
 	}
+	/// <summary>The names the server calls switch the indicator by, on for a request and off after (TelretiaOnlineProc.15/.16/.22/_6/_7, SwipeBattleScript).</summary>
+	public bool Enable { get { return show; } set { show = value; } }
+	public bool isCommunicating { get { return show; } set { show = value; } }
+	public bool isRequestTitle { get { return show; } set { show = value; } }
+	public bool ࠑ { get { return show; } set { show = value; } }
+	// Flags the battle and boot code set; nothing here reads them yet.
+	public bool InhibitUpdate { get; set; }
+	public bool bNoSkip { get; set; }
+	public bool isBattle { get; set; }
+	public bool isHideBlackBG { get; set; }
+	public bool isEnabledConnectAnim { get; set; }
+	public bool startCommunicating { get; set; }
 	public void simulate (float time) {
 		this.simulateTime = time;
 		this.show = true;

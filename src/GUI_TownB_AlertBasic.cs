@@ -41,7 +41,7 @@ public class GUI_TownB_AlertBasic : GUI_TownB_AlertContentBase
 		// ボタンに対して、同じアンカーを指定し続けると、アンカー変更が効かなくなってしまう場合がある。
 		//		0から数えて、遠い親では効かず、直近の親ならあるいは。
 #if true
-		Transform parent = frame._contentsRootNode.transform;
+		Transform parent = transform.parent;	// the contents root: getAlert adds each content as a child of the window
 
 		UIWidget widget = _bt.GetComponent<UIWidget>() as UIWidget;
 		widget.leftAnchor.target	= parent;

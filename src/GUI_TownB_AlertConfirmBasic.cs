@@ -83,6 +83,16 @@ public class GUI_TownB_AlertConfirmBasic : GUI_TownB_AlertContentBase
         set { IsCancelButtonPositionCross = value; }
     }
 
+    /// <summary>The OK (right) button, which the tutorial points at.</summary>
+    public UIButton execButton { get { return btnRight; } }
+
+    // Flags the callers set before show (Inbox/MsgBody, Friend, EquipmentWeapon, Properties); nothing reads them.
+    public bool cancelButtonFlag { get; set; }
+    public bool IsHideCloseButton { get; set; }
+    public bool IsNoActionAtBack { get; set; }
+    public bool isSimplifyHideAawayOnTouched { get; set; }
+
+
     protected override void show()
     {
         show(WIN_WIDTH, WIN_HEIGHT);

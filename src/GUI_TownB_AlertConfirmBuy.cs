@@ -128,7 +128,7 @@ public class GUI_TownB_AlertConfirmBuy : GUI_TownB_AlertContentBase
         if( BUY_TYPE.JEWEL == data.costSatus ) strBuilder.AppendLine( getRequireJwewlMsg( jewelCost ) );
         else                                   strBuilder.AppendLine( getRequireTicketMsg( ticketInfo, data.ticketCost ) );
 
-        var itemNum = data.itemNum;
+        object itemNum = data.itemNum;
         // Stamina replaces the item count with the amount for data.iNum and drops the unit, e.g.
         // "%" would otherwise follow a number that already carries its own meaning.
         if (type == SHOP_TYPE.STAMINA) {

@@ -89,4 +89,14 @@ public abstract class GUI_TownB_AlertContentBase : MonoBehaviour
 
     [SerializeField] GUI_TownB_AlertWindowEx handler;
     string title;
+
+    /// <summary>
+    /// Effects a content asks of its next show (the data-over alerts set both); nothing reads them.
+    /// </summary>
+    protected class ContentArg {
+        public bool soundEffect;
+        public bool flashEffect;
+    }
+    protected readonly ContentArg contentArg = new ContentArg();
+
 }

@@ -81,6 +81,15 @@ public class GUI_TownB_AlertGetItemListItem : MonoBehaviour {
     private int iconLimitPadding;
 
     /// <summary>
+    /// The icon's height; GUI_TownB_GetItem gives every row the tallest one.
+    /// </summary>
+    public int iconSizeY {
+        get { return sprIcon.height; }
+        set { sprIcon.height = value; }
+    }
+
+
+    /// <summary>
     /// 全ての描画分のX座標を取得します。
     /// </summary>
     public int ActualLayoutWidth {
@@ -212,7 +221,7 @@ public class GUI_TownB_AlertGetItemListItem : MonoBehaviour {
     public void setTicket( TicketInformation ticketInfo ) {
         troops.hide();
         sprIcon.gameObject.SetActive( true );
-        sprIcon.spriteName = GUI_SpriteName.Instance.GetTicketIcon( ticketInfo.ticketType );
+        sprIcon.spriteName = GUI_SpriteName.Instance.GetTicketIcon( ticketInfo.IconNo );
         lbLevel.gameObject.SetActive( false );
 
         // Types with a rarity reactivate the rarity icon through setRarity, even after setEmpty
@@ -238,7 +247,7 @@ public class GUI_TownB_AlertGetItemListItem : MonoBehaviour {
     private void setCrystal( GuardianInformation guardianInfo, int level ) {
         troops.hide();
         sprIcon.gameObject.SetActive( true );
-        sprIcon.spriteName = GUI_SpriteName.Instance.GetCrystalIcon( guardianInfo.GuardianID );
+        sprIcon.spriteName = GUI_SpriteName.Instance.GetCrystalIcon( guardianInfo.ElementType );
         lbLevel.gameObject.SetActive( true );
         // A level of 5 gives "Lv5".
         lbLevel.text = "Lv" + level;

@@ -39,6 +39,9 @@ public class GUI_TownB_AlertGetItems : GUI_TownB_AlertContentBase {
     /// </summary>
     private static System.Action emptyEvt = delegate() { };
 
+    /// <summary>Cleared by show; nothing reads it.</summary>
+    private bool skipEvt;
+
     #endregion
 
     #region - CONSTRUCTOR -

@@ -33,7 +33,7 @@ public class GUI_TownB_AlertLackJewel : GUI_TownB_AlertContentBase
     /// </summary>
     public void show(System.Action evtOnResponse = null, System.Action evtOnCancel = null)
     {
-        this.titleLabel.text = "聖霊石が足りません";
+        this.Title = "聖霊石が足りません";
 
         this.evtOnCancelCallback = evtOnCancel;
         this.evtOnResponseCallback = evtOnResponse;

@@ -17,4 +17,8 @@ public partial class GUI_TownB_AlertWindowEx
 		get { return bgSprite.enabled; }
 		set { bgSprite.enabled = value; }
 	}
+
+	/// <summary>Cleared by CityMain before it shows the login notices; nothing reads it.</summary>
+	public bool isAutoClose { get; set; }
 }
+

@@ -115,8 +115,9 @@ public class GUI_TownB_ConfirmTroopsCombine : GUI_TownB_Contents
 			_backNotifier = new BackNotifier(() => {
 				ShareAction.Instance.GameAction(Share.ACTION.CLOSE);
 				hide();
-			});
-			UIEventListener.Get(_btClose.gameObject).onClick += (go) => {
+			}, false);
+			UIEventListener.Get(_btClose.gameObject).onClick
+ += (go) => {
 				hide();
 			};
 			UIEventListener.Get(_emptyArea.gameObject).onClick += (go) => {

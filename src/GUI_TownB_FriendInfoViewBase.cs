@@ -197,7 +197,8 @@ public class GUI_TownB_FriendInfoViewBase : MonoBehaviour
         this.CommentText = text1;
 
         this.UnitSimpleView.setDataFromTroopsInfo(
-            helper.helperTroopsData);
+            helper.HelperTroops);
+
     }
 
     /// <summary>

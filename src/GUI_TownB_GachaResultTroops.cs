@@ -50,9 +50,9 @@ public class GUI_TownB_GachaResultTroops : MonoBehaviour {
 
         troopsIcon.setTroopsIcon(turnGacha.troopsId);
 
-        attackIcon.spriteName = GUI_SpriteName.GetAttackType(turnGacha.troopsData.BaseData.Type);
+        attackIcon.spriteName = GUI_SpriteName.Instance.GetAttackType(turnGacha.troopsData.BaseData.Type);
 
-        elementIcon.spriteName = GUI_SpriteName.GetElementType(turnGacha.troopsData.BaseData.Attribute);
+        elementIcon.spriteName = GUI_SpriteName.Instance.GetElementType(turnGacha.troopsData.BaseData.Attribute);
 
         rarityIcon.spriteName = GUI_SpriteName.Instance.GetUnitRarityNumber(turnGacha.rarity);
 

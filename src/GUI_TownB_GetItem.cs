@@ -558,7 +558,7 @@ public class GUI_TownB_GetItem : GUI_TownB_AlertContentBase {
 			var item = obj.GetComponent<GUI_TownB_AlertGetItemListItem>();
 			item.setItemInfo(receivedItems[i]);
 
-			float _sizeY = item.itemSizeY;
+			float _sizeY = item.iconSizeY;
 			if (itemMaxH < _sizeY) {
 				itemMaxH = _sizeY;
 			}
@@ -574,12 +574,12 @@ public class GUI_TownB_GetItem : GUI_TownB_AlertContentBase {
 
 		foreach (var _item in items) {
 			_item.iconSizeY = (int)itemMaxH;
-			_item.nameMaxWidth = (int)itemMaxW;
+			_item.setNumDefault = (int)itemMaxW;
 			_item.updateWidth();
 		}
 
 		// Width is the first row's name width plus 200, never less than 720.
-		int result = items[0].itemNameWidth + 200;
+		int result = (int)items[0].itemNameWidth + 200;
 		int viewX = (result < 720) ? 720 : result;
 		int windowH = _getItemList.windowH;
 		// Same shrink rule as the crystal view, using grid cell height, then clamped to at least
@@ -658,7 +658,8 @@ public class GUI_TownB_GetItem : GUI_TownB_AlertContentBase {
 			case RECEIVED_ITEM_VIEW_TYPE.GACHA:
 			case RECEIVED_ITEM_VIEW_TYPE.JEWEL_SHOP:
 				var firstItem = _grid.GetComponentsInChildren<GUI_TownB_AlertGetItemListItem>(true)[0];
-				int viewX = firstItem.itemNameWidth + 10;
+				int viewX = (int)firstItem.itemNameWidth + 10;
+
 				_multiItemWindow.width = viewX;
 				_multiItemWindow.leftAnchor.absolute = -viewX / 2 - 5;
 				_multiItemWindow.rightAnchor.absolute = viewX / 2 - 5;

@@ -150,7 +150,7 @@ public class GUI_TownB_GuardianStatus
 					//サーバー→クライアントのエラー
 					GUI_TownB_AlertBasic alert = GUI_TownB_AlertWindowEx.instance.realContents.alertBasicC;
 					// Moves the alert to the page's depth so it is not hidden behind it.
-					GUI_TownB_AlertWindowEx.instance.depth = -2000.0f;
+					GUI_TownB_AlertWindowEx.instance.localZ = -2000.0f;
 					alert.showServerCommonError(0, result, null);
 					return ;
 				}

@@ -181,7 +181,7 @@ public class GUI_TownB_Option : GUI_TownB_Contents
 			m_battleLineStagingOnOffButton.state = OptionData.GetBattleStaging(OptionData.STAGING_TYPE.LINE);
 			m_pushNotificationOnOffButton.state = OptionData.GetPushNotification();
 			m_pushNotificationDescription.gameObject.SetActive(!m_pushNotificationOnOffButton.state);
-		});
+		}, 1);
 	}
 
 	private void observeEvt()

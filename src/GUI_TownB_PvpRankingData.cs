@@ -79,7 +79,7 @@ public class GUI_TownB_PvpRankingData : MonoBehaviour
 	{
 		selectMe			= info.IsSelf;
 		_ranking.ranking	= info.Rank;
-		_troops.set(info.TroopsInfo, ShareFriendDB.Instance.IsFriend(info.UserId));
+		_troops.set(info.TroopsInfo, ShareFriendDB.Instance.IsFriend((int)info.UserId));
 		_nameLabel.text		= info.UserName.ToString();
 		_ratingLabel.text	= info.tag;
 		if (mode == Share.RAID_MODE.NORMAL) {

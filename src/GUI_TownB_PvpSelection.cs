@@ -58,7 +58,7 @@ public class GUI_TownB_PvpSelection : MonoBehaviour
 		this.selectionType.selectionIndex						= index;
 		// The type index must change before this so the new type's rankings and saved scroll are
 		// read.
-		_rankingSelect.set(_typeSelect.selectionData.selectionRanking, _typeSelect.selectionData.pvpRankingScrollValue);
+		_rankingSelect.set(_typeSelect.selectionData.rankingFilters, _typeSelect.selectionData.pvpRankingScrollValue);
 		_filterSelect.set(_typeSelect.selectionData);
 
 		// Runs after the ranking list is replaced so the label indexes the new filters array.

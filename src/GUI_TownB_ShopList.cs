@@ -286,7 +286,7 @@ public class GUI_TownB_ShopList : GUI_TownB_Contents
 		showBuyLimitInfo();
 		updateShopList();
 
-		_scrollView.updatePosition();
+		_scrollView.updatePosition(_scrollView.ScrollValue);
 	}
 
 

@@ -515,7 +515,7 @@ public class GUI_TownB_SortieConfirm : MonoBehaviour
       msgBuf.AppendLine("ステージのため");
     }
     msgBuf.Append("動画を撮影することができません。");
-    var confirm = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertBasicC;
+    var confirm = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertConfirmBasic;
     confirm.show(title, msgBuf.ToString(), "はじめる", "やめる", () => { BattleStart();}, null);    
   }
 

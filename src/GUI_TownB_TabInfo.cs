@@ -99,7 +99,7 @@ public class GUI_TownB_TabInfo : GUI_TownB_SideContents
 		tabLayoutGrid.Reposition();
 	}
 
-	void setActive(int index)
+	public void setActive(int index)
 	{
 		// The guard covers a stale selectedIndex left over from a longer tab list.
 		if(selectedIndex < tabButtons.Length){

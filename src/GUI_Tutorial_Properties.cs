@@ -98,6 +98,12 @@ public class GUI_Tutorial_Properties : SingletonMonoBehaviour<GUI_Tutorial_Prope
 
 	public GUI_UserActionEventSetting eventSetting { get { return Gui.Root.instance.userActionEventSetting; } }
 
+	// Flags the tutorials set (DataDownload, TownTutorial, BattleTutorial); nothing here reads them yet.
+	public bool RecordHideEnable { get; set; }
+	public bool SetTextActive { get; set; }
+	public bool isControlleds { get; set; }
+	public bool isHideEnd { get; set; }
+
 	#endregion
 
 	#region äÑÇËçûÇ›

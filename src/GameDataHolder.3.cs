@@ -187,7 +187,7 @@ public partial class GameDataHolder
 		if( otz ) 
 		{
 			ResetTroopsPartyInfos();
-			ExchangeTroopsPartyInfos( ࡗ.ࢿ );
+			ExchangeTroopsPartyInfos( ࡗ.TroopsPartyInfos );
 		}
 		UpdateShareHelpers();
 	}
@@ -531,7 +531,7 @@ public partial class GameDataHolder
 	{
 		PlayerData.TroopsDataMini[] m_tro_datas;
 		if( otz ) {
-			m_tro_datas = ࡗ.ovq;
+			m_tro_datas = ࡗ.TroopsDataSet;
 		}else{
 			m_tro_datas = null;
 		}

@@ -376,7 +376,7 @@ public partial class GameDataHolder
 	}
 
 	private Share.GuardianData[] GetGuardianDataSet() {
-		PlayerData.GuardianDataMini[] guardianDataMinList = (DevelopProgressExists ? playerData.GuardianMinis : null);
+		PlayerData.GuardianDataMini[] guardianDataMinList = (DevelopProgressExists ? playerData.GuardianDataSet : null);
 		if (guardianDataMinList != null && guardianDataMinList.Length > 0) {
 			return ConvertGuardianDataSet(guardianDataMinList, true);
 		}
@@ -483,7 +483,7 @@ public partial class GameDataHolder
 	}
 	
 	private Share.DefenseInformation GetDefenseInfo() {
-		Share.DefenseInformation defenseInformation = (DevelopProgressExists ? playerData.DefenceInformationMini : null);
+		Share.DefenseInformation defenseInformation = (DevelopProgressExists ? playerData.DefenseInfo : null);
 		return CheckDefenseInfo(defenseInformation, true);
 	}
 

@@ -381,7 +381,7 @@ public partial class GameDataHolder
 						}
 						guardianDataMini.SkillNos[j] = skillNo;
 					}
-					versusDefenseTeamWallData.Guardian = ConvertGuardianData(guardianDataMini);
+					versusDefenseTeamWallData.Guardian = ConvertGuardianData(guardianDataMini, 0, false);
 					flag = true;
 				}
 			}

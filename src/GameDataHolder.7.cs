@@ -334,8 +334,8 @@ public partial class GameDataHolder
 					).ToList();
 				}
 
-				int uniqueId = GameDataHolder.GEN_DUMMY_GURDIAN_UID(ref excludeUniqueId);
-				var crs = GameDataHolder.CreateCrystalStoreInfo (uniqueId, no, num);
+				int uniqueId = this.GEN_DUMMY_GURDIAN_UID(ref excludeUniqueId);
+				var crs = this.CreateCrystalStoreInfo (uniqueId, no, num);
 
 				this.StoreData.AddCrystal (crs);
 			}
@@ -361,7 +361,7 @@ public partial class GameDataHolder
 						listUid = curTrs.Select (a => a.deckNo).ToList ();
 					}
 
-					td.deckNo = GameDataHolder.GEN_DUMMY_TROOPS_UID (ref listUid);
+					td.deckNo = this.GEN_DUMMY_TROOPS_UID (ref listUid);
 				}
 
 				List<Share.TroopsData> listTrs = curTrs.ToList ();

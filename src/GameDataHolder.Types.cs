@@ -36,6 +36,40 @@ public partial class GameDataHolder
 	ShareQuestDB ࢨ { get { return CommonData_Quest; } }
 	ShareSkillDB ࡵ { get { return CommonData_Skill; } }
 	ShareItemDB ࡾ { get { return CommonData_Item; } }
+	ShareDefenseDB shareDefenseDB { get { return CommonData_Defense; } }
+	ShareTroopsDB shareTroopsDB { get { return CommonData_Troops; } }
+	ShareQuestDB STAGE_DB { get { return CommonData_Quest; } }
+	ShareItemDB ITEM_MATERIAL_DB { get { return CommonData_Item; } }
+	ShareShop SHOP_DB { get { return CommonData_Shop; } }
+	PlayerData playerData { get { return _PlayerData; } }
+	/// <summary>The player's rank and its cap, gold and total fame, as GameDataHolder.2/.3 name them.</summary>
+	int ࡺ { get { return CastleRank; } set { CastleRank = value; } }
+	int ࢩ { get { return MaxCastleRank; } }
+	int ouj { get { return Gold; } set { Gold = value; } }
+	long ࢍ { get { return Exp; } set { Exp = value; } }
+	DateTime ServerDateTime { get { return Share.ShareTime.Now; } }
+	int lastSelectStageNo { get { return StageNo; } }
+
+	/// <summary>The quest ids the server listed, the stages to open in the next pass, the helper picked for
+	/// the sortie, and the PvP shield that a preset defense sets for a debug battle.</summary>
+	List<int> serverQuestList;
+	List<int> openStageNos = new List<int>();
+	HelperTroopsData mSelectedHelper;
+	/// <summary>The troop numbers of the first party (GameDataHolder.2.cs fills it on first read).</summary>
+	int[] ࠓ;
+	/// <summary>The player data prefab's path and the game data prefab's, as GameDataHolder.2.cs names them.</summary>
+	const string ࢁ = PlayerPrefabPath;
+	const string ࡉ = GamePrefabPath;
+	static GameDataHolder ࢰ { get { return Instance; } }
+	int partyID_battleNow { get { return PartyNo; } }
+
+	/// <summary>The battle result's rank-up state (GameDataHolder.7.cs) and the PvP battle count.</summary>
+	bool isRankUp;
+	bool dontSaveRankUpFlag;
+	bool dummyPlayerRankAdditionalFlag;
+	int dummyPlayerRankAdditionalValue;
+	public int pvpBattleNo;
+	ShieldParameter debugShieldParameter;
 	ref ShareBattleResult ࢠ { get { return ref _ShareBattleResult; } }
 
 	/// <summary>The drop lists of GameDataHolder.7.cs: the battle's drops, the server's, the dummy ones,
@@ -57,6 +91,34 @@ public partial class GameDataHolder
 	public QUEST_TYPE questType { get { return QuestType; } }
 	ShareItemDB StoreData { get { return CommonData_Item; } }
 	SharePlayerDB ShareData { get { return CommonData_Player; } }
+	public int receiveMaxPlayerRank { get { return MaxCastleRank; } }
+	public int maximumSaveGold { get { return MaxGold; } }
+	public QuestBonusData questGetBonusData { get { return QuestBonusDataCache; } }
+	public int nPartyIdx { get { return PartyNo; } set { PartyNo = value; } }
+	public int partyIndex { get { return PartyNo; } }
+	public int questNo { get { return StageNo; } }
+
+	/// <summary>On while the town resets the player's data (CityMain).</summary>
+	public bool IsResetting;
+	public int _playerRank { get { return CastleRank; } }
+	public long playerFameExp { get { return Exp; } set { Exp = value; } }
+	public GameData gameDataTable { get { return GameData; } }
+	static ShareTroopsDB TROOPS_SERVER_DB { get { return ShareTroopsDB.Instance; } }
+	/// <summary>The town's develop mode (GameDataHolder.cs keeps it for the town's data loads).</summary>
+	public CityMain.DEVELOP_TOWN_MODE developMode { get { return __DebugTownMode; } set { __DebugTownMode = value; } }
+	public CityMain.DEVELOP_TOWN_MODE mDevelopMode { get { return __DebugTownMode; } set { __DebugTownMode = value; } }
+
+	/// <summary>State the battle and the town keep here: the network set-up flag, the tactics switches, the
+	/// castle level before a level-up and whether the town still has to show it, the gold the tutorial spent,
+	/// the rank before the last result and the fame left to the next rank.</summary>
+	public bool initNetwork;
+	public bool enableTacticsPowerUp;
+	public bool enableTacticsSPCharge;
+	public int prevCastleLevel;
+	public bool cityLvupFlag;
+	public int tutorialCost;
+	public int playerRankPrevBefore;
+	public int playerFameNext;
 
 	/// <summary>The PvP shield: how much vitality it adds and how much time it cuts.</summary>
 	[Serializable]

@@ -16,6 +16,12 @@ public class ScenarioScene : MonoBehaviour
 		E_START_TYPE_1 = 0x0002,
 		E_END_TYPE_0   = 0x0004,	//ストーリー終了後の、ストーリーとは関係ないぱっと明るくなる演出
 		E_END_TYPE_1   = 0x0008,
+		// The fades CityMain asks for by screen (its SF_* constants and callers say what each does):
+		WorldMap    = E_START_TYPE_0 | E_END_TYPE_0,	// from the world map and back to it
+		PartyEdit   = E_START_TYPE_0 | E_END_TYPE_1,	// from the world map, stays black (on to battle)
+		Battle_Boss = E_START_TYPE_0 | E_END_TYPE_1,	// stage text that a clear scenario follows: stays black
+		CostGauge   = E_START_TYPE_1 | E_END_TYPE_0,	// the clear scenario after that text: starts black, back to the map
+		Title       = E_START_TYPE_0 | E_END_TYPE_0,	// SF_CLEAR_STAGE (read nowhere); as the clear-stage text's WorldMap
 
 	}
 

@@ -169,7 +169,7 @@ public class ShareGacha
                 // generated per draw.
                 ReceivedItemInformation[] receivedItemArray = Enumerable.Range(0, UnityEngine.Random.Range(1,6)).Select(i =>
                 {
-                    return ShareDummyData.GenDummyReceivedItemInfo(ShareTroopsDB.instance.GetInfos(), ShareDefenseDB.instance.GetGuardianInfos(), ShareItemDB.instance.GetWeaponParamInfos(), ShareItemDB.instance.GetWeaponMaterialParamInfos(), ShareItemDB.instance.GetEvolutionMaterialParamInfos(), ShareItemDB.instance.GetTicketInfos());
+                    return ShareDummyData.GenDummyReceivedItemInfo(ShareTroopsDB.instance.GetInfos(), ShareDefenseDB.Instance.GetGuardianInfos(), ShareItemDB.instance.GetWeaponParamInfos(), ShareItemDB.instance.GetWeaponMaterialParamInfos(), ShareItemDB.instance.GetEvolutionMaterialParamInfos(), ShareItemDB.instance.GetTicketInfos());
                 }).ToArray();
 
                 // Offline results are added to the local roster before the callback so the caller

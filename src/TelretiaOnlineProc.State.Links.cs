@@ -12,6 +12,17 @@ public partial class TelretiaOnlineProc
 	/// <summary>Server and error pairs that show no dialog.</summary>
 	static cesaLimitList[] errorLimitList = null;
 	public static string StoreUrl { get { return storeUrl; } }
+	/// <summary>The pages the town's menu opens: the news page that the server names (empty until it does),
+	/// contact on the support page, the terms on the legal page.</summary>
+	public static string URL_HOWTO_NEWS = string.Empty;
+	public static string URL_HOWTO_CONTACT { get { return supportUrl; } }
+	public static string inquiryUrl { get { return supportUrl; } }
+	public static string URL_TERMS { get { return legalUrl; } }
+	public static string TERMS { get { return legalUrl; } }
+	public static string termofserviceUrl { get { return legalUrl; } }
+	/// <summary>Set when a new version's notice must show; the town clears it 24 hours after lastShowMessageTimestamp.</summary>
+	public static bool forceShowMessageThisVersion = false;
+	public static DateTime lastShowMessageTimestamp;
 	/// <summary>The player's name, as the title sets it after login.</summary>
 	public static string UserName { get { return myName; } set { myName = value; } }
 	static Share.PvpMatchingData pvp_matching_data { get { return pvpMatchingData; } set { pvpMatchingData = value; } }

@@ -48,6 +48,16 @@ public partial class TelretiaStayProc
 	public bool IsConnected = false;
 	public bool CalledFromOtherApplication = false;
 	public bool isRecEnabled = false;
+	/// <summary>What the battle asks: a replay plays back, offline turns the server calls off, a preview shows
+	/// a defense without fighting, a continued battle, the debug start, the BGM fade of a troops cut-in and the
+	/// second battle of the day (the town sets it).</summary>
+	public bool isPlayback { get { return isReplayMode; } }
+	public bool enableOnline { get { return !isOffline; } }
+	public bool isPreviewMode = false;
+	public bool isContinue = false;
+	public bool isDebug = false;
+	public bool isTroopsCutInBGMFade = false;
+	public bool IsSecondBattleTime = false;
 
 	/// <summary>On while a list cached by an earlier call may be shown again.</summary>
 	public bool plh = false;

@@ -497,6 +497,30 @@ public class kgRingScrollView :
     }
   }
 
+  /// <summary>Set by GUI_TownB_ItemList per list type (whether the list shows descriptions); nothing here reads it yet.</summary>
+  public bool showsDescribe { get; set; }
+
+  /// <summary>The last item's index (CityMain scans the items up to it).</summary>
+  public int maxIndex { get { return ItemCount - 1; } }
+
+  /// <summary>
+  /// The item index that updatePosition(int) would scroll to from here (the gacha list keeps it to
+  /// come back to): the first item of the column or row the scroll stands at.
+  /// </summary>
+  public int CurrentIndex
+  {
+    get
+    {
+      if (Mover == Movement.Horizonal)
+      {
+        float scrollable = SizeWidget.width - Panel.width;
+        return scrollable > 0 ? Mathf.RoundToInt(ScrollValue * scrollable / WidgetSize.x) * HorizontalDrawCount : 0;
+      }
+      float scrollableY = SizeWidget.height - Panel.height;
+      return scrollableY > 0 ? Mathf.RoundToInt(ScrollValue * scrollableY / WidgetSize.y) * VerticalDrawCount : 0;
+    }
+  }
+
   public void updatePosition(int itemIndex)
   {
     if (Mover == Movement.Horizonal)

@@ -126,6 +126,7 @@ public class kgSpriteInfoIncDirection : kgSpriteInfoBase
     #region Members
         
     public MotionInfo[] motionInfos;
+    public MotionInfo[] spriteInfoList { get { return motionInfos; } }	// Sample*Sprite
 
     #endregion
 

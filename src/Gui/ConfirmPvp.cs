@@ -171,6 +171,7 @@ namespace Gui
 		private UIButton btSortie;
 
 		public UIButton BtSortie { get { return this.btSortie; } }
+		public UIButton mEntryButton { get { return this.btSortie; } }	// CityMain's tutorial pointer
 
 		// 表示している対戦相手のランキング
 		private int rank;

@@ -53,6 +53,8 @@ namespace Gui {
 		/// 選択画面が開いているか
 		/// </summary>
 		/// <value><c>true</c> if this instance is select screen; otherwise, <c>false</c>.</value>
+		public bool exploreSceneActive { get { return isSelectScreen; } }	// GUI_TownB_MainContentController
+
 		public bool isSelectScreen {
 			get {
 				// Reads the select screen's activeInHierarchy, so this is false while this object

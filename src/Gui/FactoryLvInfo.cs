@@ -60,6 +60,11 @@ namespace Gui
         public UISprite LvUpConditionWindowFrame { get { return this.spriteBoundaryLvUpNeed; } }
         public UILabel LvUpCostText { get { return this.labelLvUpGold; } }
         public UILabel RequireTimeText { get { return this.labelRequireTime; } }
+        // The names CityMain's tutorial pointer asks for (level-up button, required rank, gold, time).
+        public HomeBtSubWithTimeProc levelUpBtn { get { return this.btLvUp; } }
+        public UILabel requiredAcademyLvSprite { get { return this.labelCastleRank; } }
+        public UILabel requiredGoldLabel { get { return this.labelLvUpGold; } }
+        public UILabel requiredTimeLabel { get { return this.labelRequireTime; } }
 
         public FACTORY_TYPE FactoryType {
             get { 

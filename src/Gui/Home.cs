@@ -243,6 +243,21 @@ namespace Gui
 				_HelperTroopsData = value;
 			}
 		}
+		/// <summary>The world map's quest category and stage, and the party the sortie confirm picks (read by CityMain to start the battle).</summary>
+		public int categoryIndex { get; set; }
+		public int selectedIndex { get; set; }
+		public int troopsIndex { get; set; }
+		/// <summary>False while the sortie confirm waits for the battle result screen to finish starting up.</summary>
+		public bool isStartupCompleteBattleResult { get; set; }
+		/// <summary>The news lines set by CityMain (this home screen shows none).</summary>
+		public string[] headline { get; set; }
+		/// <summary>Same as isAnyContentOpen (the name CityMain asks by).</summary>
+		public bool IsDisplayedSomething { get { return isAnyContentOpen; } }
+		/// <summary>True while the bare home screen shows, nothing over it (CityFactoryBase.isHomeMode).</summary>
+		public bool IsCurrentModeIsHome { get { return !isAnyContentOpen; } }
+		/// <summary>Set by the town tutorial while the screen must not sleep; the stand-in screen never sleeps.</summary>
+		public bool bScreenSleepLock { get; set; }
+		public HomeHeaderUI mHeaderTab { get { return _homeHeaderUI; } }	// CityMain's tutorial pointer
 
 
 		public GUI_TownB_MainContentController mainContentController {
@@ -396,7 +411,7 @@ namespace Gui
 		
 		public void updateCastleInfoUI()
 		{
-			homeHeaderUI._uiBtn_UserRank.updateRank();
+			homeHeaderUI.rankLevel.updateRank();
 		}
 		
 		/// <summary>

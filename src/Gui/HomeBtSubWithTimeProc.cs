@@ -93,6 +93,9 @@ public class HomeBtSubWithTimeProc : HomeBtSub {
 	public UIButton shopBtn {
 		get { return m_ShopBtn; }
 	}
+	public UIButton mBuyButton { get { return m_ShopBtn; } }	// CityMain's tutorial pointer
+	/// <summary>The jewels the speed-up costs now (HomeCheckFactoryTimeProc sets it as the time runs).</summary>
+	public int requireJewel { get; set; }
 
 	private HomeButtonAttribute attribute {
 		get { return HomeButtonAttribute.GetAttr ( HomeButtonType ); }

@@ -43,6 +43,9 @@ namespace Gui
         public bool interrupting { get; private set; }
 
         public GUI_TownB_VSMedal vsMedalUI { get { return vsMedal; } }
+        // CityMain's tutorial pointer: the gold label and the jewel button.
+        public UILabel mGold { get { return labelZeny; } }
+        public UIButton mJewel { get { return buttonShowJewel; } }
 
         #region interfaces
         /// <summary>

@@ -63,11 +63,11 @@ namespace Gui
 				if (info.ࣉ.qbx)
 				{
 					levelStr = "最大";
-					color = Pallet.ࡇ;
+					color = Pallet.ARMY_LEVEL_COLOR_MAX;
 				}
 				else if (info.ࣉ.ࡔ)
 				{
-					color = Pallet.rae;
+					color = Pallet.ARMY_LEVEL_COLOR_CAN_LVUP;
 				}
 
 				levelText.text = string.Format(
@@ -395,7 +395,7 @@ namespace Gui
 			}
 			else
 			{
-				var color = qzn.qcc ? Pallet.ࡇ : Color.white;
+				var color = qzn.qcc ? Pallet.ARMY_LEVEL_COLOR_MAX : Color.white;
 				var ativeColor = evrovel.unity.Utils.UILabelColorText(color);
 				speAttackParam.text = string.Format("{0}{1}[-]({2})", ativeColor, qzn.ࢇ, qzn.ࠁ);
 			}

@@ -23,6 +23,10 @@ namespace Gui
 		private UIButton backBt;
 
 		public UIButton DefenseButton{ get { return defenseBt;}}
+		/// <summary>The player search (versus) button, that CityMain's tutorial points at.</summary>
+		public HomeBtSub mBtnSearchPlayer { get { return getButton(HomeButtonType.versus); } }
+		/// <summary>show() sets the screen up at once, so Home's wait after it ends at once.</summary>
+		public bool _isFinishInitialize { get { return true; } }
 
 		private Share.BannerData bannerInfo;
 		private BackNotifier backNotifier;

@@ -80,6 +80,7 @@ namespace Gui
 		private UIButton toMatchBt;
 
 		public UIButton goToBattleBt { get { return this.toMatchBt; } }
+		public UIButton mConfirmBtn { get { return this.toMatchBt; } }	// CityMain's tutorial pointer
 
 		//---------- 全般処理
 

@@ -227,6 +227,22 @@ namespace Gui
 		public UIRoot uiRoot { get { return _uiRoot; } }
 
 		public UICamera cameraForUi { get { return _cameraForUi; } }
+		public UICamera cameraUI { get { return _cameraForUi; } }	// BattleTutorial
+		public static IHome ࡏ { get { return home; } }	// TelretiaOnlineProc.22
+
+		/// <summary>The input gate (as Home.isMainScreenInputable), under the names the town screens switch it by.</summary>
+		public bool isInputEnabled {
+			get { return GUI_UserActionEventSetting.IsUseAction(null); }
+			set { GUI_UserActionEventSetting.SetUseAction(value); }
+		}
+		public bool enableEventSystem {
+			get { return isInputEnabled; }
+			set { isInputEnabled = value; }
+		}
+		// Flags the town screens set around their fades and updates; nothing here reads them yet.
+		public bool isFadeable { get; set; }
+		public bool isSkipUpdate { get; set; }
+		public bool isUpdated { get; set; }
 
 		public GUI_UserActionEventSetting userActionEventSetting { get { return _userActionEventSetting; } }
 

@@ -4,7 +4,8 @@ namespace Share
 	{
 		NONE,
 		NORMAL,
-		RAID
+		RAID,
+		NULL = NONE
 	}
 	public enum RAID_STATUS
 	{

@@ -225,7 +225,6 @@ namespace Share
 		public TroopsParameterInformation BaseData { get { return PLVMaster; } }
 		public TroopsParameterInformation cardParameter { get { return PLVMaster; } }
 		public int troopsId { get { return TroopsNo; } }
-		public int troopsNo { get { return TroopsNo; } }
 		public int baseId { get { return TroopsNo; } }
 		public int No { get { return TroopsNo; } }
 		public int GeneralNo { get { return TroopsNo; } }

@@ -59,6 +59,8 @@ namespace Share
 		public int qch { get { return m_detail.SpecialAttackNo; } }
 
 		public int TroopsNo { get { return m_parameter.TroopsID; } }
+		public int troopsNo { get { return m_parameter.TroopsID; } }
+		public RARITY rarity { get { return m_parameter.Rarity; } }
 
 		/// <summary>A new owned troop of this kind at level 1.</summary>
 		public TroopsData GetTroopsLevel1Data()

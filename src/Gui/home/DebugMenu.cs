@@ -84,8 +84,9 @@ namespace Gui.home
 // --- UNITY FUNCTION ---
 		private void Awake() {
 			backBackNotifier = new BackNotifier(
-				onBackButtonNotify : () => hide(),
-				isOnlyControlSelf : false
+				() => hide(),
+				false
+
 			);
 		}
 		private void Start() {
@@ -108,8 +109,8 @@ namespace Gui.home
 			if( cmdMap[Command.showLoginBonus].Value ){
 				cmdMap[Command.showLoginBonus].Value = false;
 				SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertLoginBonus.show(
-					SingletonBase<HomeSampleScript>.instance.dummyData.loginBonusInfo,
-					onCloseButtonClick : () => {
+					SingletonBase<HomeSampleScript>.instance.dummyData.LoginBonusInfo,
+					onClosed : () => {
 						Debug.Log("Close");
 					}
 				);
@@ -118,21 +119,21 @@ namespace Gui.home
 			// then post, then view.
 			if( cmdMap[Command.showConfirmLobiRecPremission].Value ){
 				SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertConfirmPermissionForLobiRec.show(
-					onCloseButtonClick : (a) => {
+					callBack : (a) => {
 						Debug.Log("isOn is " + a);
 					}
 				);
 			}
 			else if( cmdMap[Command.showConfirmPostMovie].Value ){
 				SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertConfirmMini.postPlayMovie(
-					onCloseButtonClick : (isPost) => {
+					completion : (isPost) => {
 						Debug.Log("isPost is " + isPost);
 					}
 				);
 			}
 			else if( cmdMap[Command.showConfirmViewMoviews].Value ){
 				SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertConfirmMini.showPlayMovies(
-					onCloseButtonClick : (isView) => {
+					completion : (isView) => {
 						Debug.Log("isView is " + isView);
 					}
 				);
@@ -177,10 +178,10 @@ namespace Gui.home
 				// The delayed block turns the toggle off after 0.2 s. The lock flag is set false
 				// here and true after the delay, so it does not go back to any earlier value.
 				Root.current.homeUI.isLockHomeButtons = false;
-				SingletonBase<GUI_Wait>.instance.WaitForSeconds( delayAction : () => {
+				SingletonBase<GUI_Wait>.instance.WaitForSeconds( a : () => {
 					Root.current.homeUI.isLockHomeButtons = true;
 					toggle.value = false;
-				}, seconds : 0.2f);
+				}, t : 0.2f);
 			}
 
 			// コマンドごとの処理
@@ -196,7 +197,7 @@ namespace Gui.home
 					break;
 
 				case Command.endBonusFewLater:
-					bonusNpcData = SingletonBase<HomeSampleScript>.instance.dummyData.bonusNpcData;
+					bonusNpcData = SingletonBase<HomeSampleScript>.instance.dummyData.BonusNpcData;
 					if( bonusNpcData != null ){
 						// Changes the dummy bonus data only. If no bonus is present, nothing
 						// happens.
@@ -204,7 +205,7 @@ namespace Gui.home
 					}
 					break;
 				case Command.endBonusImmediate:
-					bonusNpcData = SingletonBase<HomeSampleScript>.instance.dummyData.bonusNpcData;
+					bonusNpcData = SingletonBase<HomeSampleScript>.instance.dummyData.BonusNpcData;
 					if( bonusNpcData != null ){
 						bonusNpcData.endTime = ShareTime.current;
 					}

@@ -20,6 +20,14 @@ namespace Gui
 
 		GUI_TownB_WorldMap worldMap { get; }
 
+		/// <summary>World map quest category, stage and sortie party; read by CityMain to start the battle.</summary>
+		int categoryIndex { get; set; }
+		int selectedIndex { get; set; }
+		int troopsIndex { get; set; }
+		bool isStartupCompleteBattleResult { get; set; }
+		string[] headline { get; set; }
+		bool IsDisplayedSomething { get; }
+
 		/// <summary>The controller of the town's content screens.</summary>
 		GUI_TownB_MainContentController mainContentController { get; }
 

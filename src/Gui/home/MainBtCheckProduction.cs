@@ -47,7 +47,7 @@ namespace Gui.home
 
       var flag = this.plantData.Guardian.state == PlantData.ProductionState.PRODUCING ||
                  this.plantData.WeaponMaterial.state == PlantData.ProductionState.PRODUCING;
-      this.mBt.balloon.text = !flag ? string.Empty : "[FFFF00]錬成中[-]";
+      this.mBt.baloon.text = !flag ? string.Empty : "[FFFF00]錬成中[-]";
       // Only one countdown coroutine exists at a time; check clears the field when both jobs stop
       // producing.
       if (flag && this.mEnumerator == null)
