@@ -143,6 +143,8 @@ public class CityMain : MonoBehaviour
     bool        mIsPressTown;           //街をタッチしたかどうか
     IEnumerator mPvpWaitCorutine        = null;                     //PvP対戦相手受付コルーチン
     CityStat    _stat = CityStat.None;              //今のステート
+    /// <summary>Whether Start has set the town up; TelretiaStayProc ends the loading screen then.</summary>
+    public bool isInitialized { get { return _stat != CityStat.None; } }
     TelretiaStayProc mStayProc;                          // 常駐プロセス
     bool        mIsPlayingScenario;                 // お知らせ表示中かどうか
     bool        fIsNewGameTutorial;                 // 街チュートリアルを新規に生成したかどうか
@@ -3417,7 +3419,7 @@ public class CityMain : MonoBehaviour
                 return null;
 
             case TownTutorial.TARGET_LIST.COMBLINE_TROOPS_SELECT_BUTTON:
-                return mTownGui.mainContentController.getContents<GUI_TownB_ConfirmTroopsCombine>().mSelectMaterialTroopButton.gameObject;
+                return mTownGui.mainContentController.getContents<GUI_TownB_ConfirmTroopsCombine>().tabSub.gameObject;
 
             case TownTutorial.TARGET_LIST.QUEST_GET_TROOPS_1:
             case TownTutorial.TARGET_LIST.QUEST_GET_TROOPS_2:
@@ -3432,7 +3434,7 @@ public class CityMain : MonoBehaviour
 
             // 「合成 次へ」ボタン
             case TownTutorial.TARGET_LIST.START_COMBLINE_BUTTON:
-                return mTownGui.mainContentController.getContents<GUI_TownB_ConfirmTroopsCombine>().mConfirmBtn.gameObject;
+                return mTownGui.mainContentController.getContents<GUI_TownB_ConfirmTroopsCombine>().tabWeapon.gameObject;
 
             // 兵士合成確認画面のOKボタン
             case TownTutorial.TARGET_LIST.COMBLINE_CONFIRM_OK_BUTTON:
@@ -3516,7 +3518,7 @@ public class CityMain : MonoBehaviour
 
             // 武器を合成ボタン
             case TownTutorial.TARGET_LIST.WEAPON_COMBLINE_PRODUCTION_BUTTON:
-                return mTownGui.mainContentController.getContents<GUI_TownB_WeaponCombine>().mCombineButton.gameObject;
+                return mTownGui.mainContentController.getContents<GUI_TownB_WeaponCombine>().ListButton.gameObject;
 
             // レシピ欄部分
             case TownTutorial.TARGET_LIST.WEAPON_RECIPE_TOP:
@@ -3532,7 +3534,7 @@ public class CityMain : MonoBehaviour
 
             // 武器の装備ボタン
             case TownTutorial.TARGET_LIST.WEAPON_COMBLINE_EQUIPMENT_BUTTON:
-                return mTownGui.mainContentController.getContents<GUI_TownB_WeaponCombine>().mEquipmentBtn.gameObject;
+                return mTownGui.mainContentController.getContents<GUI_TownB_WeaponCombine>().DevelopmentButton.gameObject;
 
             // 装備中武器部分
             case TownTutorial.TARGET_LIST.EQUIPMENT_WEAPON_PANEL:
@@ -3605,7 +3607,7 @@ public class CityMain : MonoBehaviour
 
             // 次の城壁へ矢印ボタン
             case TownTutorial.TARGET_LIST.NEXT_WALL_NAVI:
-                return mTownGui.mainContentController.getContents<GUI_TownB_EditDefense>().mGuiBase.mNaviNextCastle.gameObject;
+                return mTownGui.mainContentController.getContents<GUI_TownB_EditDefense>().buttons.btNext.gameObject;
 
             // 防衛施設の兵士部門
             case TownTutorial.TARGET_LIST.TROOPS1_SLOT_IN_WALL:

@@ -33,6 +33,9 @@ public partial class CommonData
 	public static int otm { get { return GET_FRIENDPOINT_FROM_HELPER; } }
 	public static int otn { get { return GET_FRIENDPOINT_FROM_FRIEND; } }
 	public static string DEFALUT_CASTLE_NAME { get { return FirstUserData.UserName; } }
+	/// <summary>The stamina recovery interval in minutes; 0 or less: the castle's (GameDataHolder.7.cs).</summary>
+	public static int playerParameterRecoveryStaminaInterval = 0;
+	public static System.TimeSpan playerParameterRecoveryStaminaIntervalTimeSpan { get { return System.TimeSpan.FromMinutes(playerParameterRecoveryStaminaInterval); } }
 
 	/// <summary>The raid's record steps that the battle result names: damage (in units) and clear time
 	/// (in seconds). No asset holds them, so there are none.</summary>

@@ -52,6 +52,14 @@ public partial class GUI_BattleB_Properties
 	public string enemyUserName;
 	public int enemyRank;
 	public int enemyRanking;
+	/// <summary>自分のパーティ番号(1から), ランク, 名前, アイコン.</summary>
+	public int partyNo;
+	public int PartyIndex { get { return partyNo; } set { partyNo = value; } }
+	public int playerRank;
+	public string playerUserName;
+	public int playerIconID;
+	/// <summary>戻るボタンを受け付けないか.</summary>
+	public bool blockBackButton;
 	public bool bLastPopulation;
 	public float _wallProtection;
 	/// <summary>助っ人(フレンド)の部隊で戦っているか / 戦術が使えない戦闘か / 偵察戦術が残っていないか / 強化戦術が発動中か.</summary>
@@ -124,6 +132,39 @@ public partial class GUI_BattleB_Properties
 	public float fSortie;
 	public long nPopulation;
 	public int nLastPopulatio;
+	// The buttons' click events: BATTLE_WORK binds its handlers under the onClick* names, the sample
+	// script and the windows under the btn*/m_* names; one list each.
+	public System.Collections.Generic.List<EventDelegate> onClickScoutButton = new System.Collections.Generic.List<EventDelegate>();
+	public System.Collections.Generic.List<EventDelegate> btnScout { get { return onClickScoutButton; } set { onClickScoutButton = value; } }
+	public System.Collections.Generic.List<EventDelegate> onClickBattleCancelButton = new System.Collections.Generic.List<EventDelegate>();
+	public System.Collections.Generic.List<EventDelegate> btnBattleCancel { get { return onClickBattleCancelButton; } set { onClickBattleCancelButton = value; } }
+	public System.Collections.Generic.List<EventDelegate> m_tacticsCancelButton { get { return onClickBattleCancelButton; } set { onClickBattleCancelButton = value; } }
+	public System.Collections.Generic.List<EventDelegate> onClickSkillButton = new System.Collections.Generic.List<EventDelegate>();
+	public System.Collections.Generic.List<EventDelegate> btnSkill { get { return onClickSkillButton; } set { onClickSkillButton = value; } }
+	public System.Collections.Generic.List<EventDelegate> m_onSkillButtonClick { get { return onClickSkillButton; } set { onClickSkillButton = value; } }
+	public System.Collections.Generic.List<EventDelegate> onClickRegisteredFriendOKButton = new System.Collections.Generic.List<EventDelegate>();
+	public System.Collections.Generic.List<EventDelegate> btnRegisteredFriendOK { get { return onClickRegisteredFriendOKButton; } set { onClickRegisteredFriendOKButton = value; } }
+	public System.Collections.Generic.List<EventDelegate> onClickScoutFirstLine = new System.Collections.Generic.List<EventDelegate>();
+	public System.Collections.Generic.List<EventDelegate> btnScoutFirstLine { get { return onClickScoutFirstLine; } set { onClickScoutFirstLine = value; } }
+	public System.Collections.Generic.List<EventDelegate> onClickScoutSecondLine = new System.Collections.Generic.List<EventDelegate>();
+	public System.Collections.Generic.List<EventDelegate> btnScoutSecondLine { get { return onClickScoutSecondLine; } set { onClickScoutSecondLine = value; } }
+	public System.Collections.Generic.List<EventDelegate> onClickScoutLastLine = new System.Collections.Generic.List<EventDelegate>();
+	public System.Collections.Generic.List<EventDelegate> btnScoutLastLine { get { return onClickScoutLastLine; } set { onClickScoutLastLine = value; } }
+	public System.Collections.Generic.List<EventDelegate> onClickScoutCompleteButton = new System.Collections.Generic.List<EventDelegate>();
+	public System.Collections.Generic.List<EventDelegate> btnScoutComplete { get { return onClickScoutCompleteButton; } set { onClickScoutCompleteButton = value; } }
+	public System.Collections.Generic.List<EventDelegate> onClickPreviewWallButton = new System.Collections.Generic.List<EventDelegate>();
+	public System.Collections.Generic.List<EventDelegate> btnPreviewWall { get { return onClickPreviewWallButton; } set { onClickPreviewWallButton = value; } }
+	public System.Collections.Generic.List<EventDelegate> wallPreviewButtonEvent { get { return onClickPreviewWallButton; } set { onClickPreviewWallButton = value; } }
+	public System.Collections.Generic.List<EventDelegate> onClickPreviewPowerUpButton = new System.Collections.Generic.List<EventDelegate>();
+	public System.Collections.Generic.List<EventDelegate> btnPreviewPowerUp { get { return onClickPreviewPowerUpButton; } set { onClickPreviewPowerUpButton = value; } }
+	public System.Collections.Generic.List<EventDelegate> onClickPreviewSPChargeButton = new System.Collections.Generic.List<EventDelegate>();
+	public System.Collections.Generic.List<EventDelegate> btnPreviewSPCharge { get { return onClickPreviewSPChargeButton; } set { onClickPreviewSPChargeButton = value; } }
+	public System.Collections.Generic.List<EventDelegate> onClickPreviewScoutCompleteButton = new System.Collections.Generic.List<EventDelegate>();
+	public System.Collections.Generic.List<EventDelegate> btnPreviewScoutComplete { get { return onClickPreviewScoutCompleteButton; } set { onClickPreviewScoutCompleteButton = value; } }
+	public System.Collections.Generic.List<EventDelegate> onClickAcceptNextSearch = new System.Collections.Generic.List<EventDelegate>();
+	public System.Collections.Generic.List<EventDelegate> btnNextSearchWarningAccept { get { return onClickAcceptNextSearch; } set { onClickAcceptNextSearch = value; } }
+	public System.Collections.Generic.List<EventDelegate> m_onClickCloseButton { get { return onClickCancelRegisterFriend; } set { onClickCancelRegisterFriend = value; } }
+	public System.Collections.Generic.List<EventDelegate> m_noShowTacticsScout = new System.Collections.Generic.List<EventDelegate>();
 }
 
 public partial class GUI_BattleB_BulletIcon
@@ -149,4 +190,5 @@ public partial class GUI_BattleB_UnitSlot
 	public bool isAppeared;
 	/// <summary>部隊が設定されているか(空きスロットでない).</summary>
 	public bool isSetup;
+
 }

@@ -92,7 +92,6 @@ public class GUI_TownB_AlertConfirmBasic : GUI_TownB_AlertContentBase
     public bool IsNoActionAtBack { get; set; }
     public bool isSimplifyHideAawayOnTouched { get; set; }
 
-
     protected override void show()
     {
         show(WIN_WIDTH, WIN_HEIGHT);

@@ -98,5 +98,4 @@ public abstract class GUI_TownB_AlertContentBase : MonoBehaviour
         public bool flashEffect;
     }
     protected readonly ContentArg contentArg = new ContentArg();
-
 }

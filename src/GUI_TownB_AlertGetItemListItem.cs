@@ -88,7 +88,6 @@ public class GUI_TownB_AlertGetItemListItem : MonoBehaviour {
         set { sprIcon.height = value; }
     }
 
-
     /// <summary>
     /// 全ての描画分のX座標を取得します。
     /// </summary>

@@ -21,4 +21,3 @@ public partial class GUI_TownB_AlertWindowEx
 	/// <summary>Cleared by CityMain before it shows the login notices; nothing reads it.</summary>
 	public bool isAutoClose { get; set; }
 }
-

@@ -116,8 +116,7 @@ public class GUI_TownB_ConfirmTroopsCombine : GUI_TownB_Contents
 				ShareAction.Instance.GameAction(Share.ACTION.CLOSE);
 				hide();
 			}, false);
-			UIEventListener.Get(_btClose.gameObject).onClick
- += (go) => {
+			UIEventListener.Get(_btClose.gameObject).onClick += (go) => {
 				hide();
 			};
 			UIEventListener.Get(_emptyArea.gameObject).onClick += (go) => {

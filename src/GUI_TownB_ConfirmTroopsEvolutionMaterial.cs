@@ -393,8 +393,8 @@ public class GUI_TownB_ConfirmTroopsEvolutionMaterial : GUI_TownB_Contents
 
         // These are the shared navigation buttons, so their colliders affect every content screen
         // until re-enabled.
-        navi._okBt.collider.enabled = valid;
-        navi._backBt.collider.enabled = valid;
+        navi.topMenuButton.collider.enabled = valid;
+        navi.backButton.collider.enabled = valid;
 
         // 左と右の武将
         _leftUnit.unitView.collider.enabled = valid;

@@ -147,6 +147,8 @@ public class GUI_TownB_EditDefense : GUI_TownB_Contents
 	/// </summary>
 	public int	wallIndex		{ get { return this._pageIndicator.currentIndex-1; } }
 	public int	wallNumber	{ get { return this._pageIndicator.currentIndex; } }
+	/// <summary>The uid of the troop last put into a wall slot (the defense tutorial makes it the leader).</summary>
+	public int	iDefenseTroopsUid	{ get; private set; }
 
 	//--------------------------------------
 	// when called first
@@ -194,7 +196,7 @@ public class GUI_TownB_EditDefense : GUI_TownB_Contents
 
 		for (int i = 0 ; i < this._minimapViews.Length ; ++i)
 		{
-			this._minimapViews[ i ].selected = false;
+			this._minimapViews[ i ].enable = false;
 		}
 
 		this._swipeHandler = base.GetComponent<kgGesture>();
@@ -278,6 +280,7 @@ public class GUI_TownB_EditDefense : GUI_TownB_Contents
 	{
 		// A null troop is stored as uid 0, which clears the slot.
 		int	troopsId = (troopsInfo_!=null) ?troopsInfo_.uid :0 ;
+		this.iDefenseTroopsUid = troopsId;
 
 		GUI_TownB_WallMiniMapView	view = this._minimapViews[ this.wallIndex ];
 
@@ -398,9 +401,9 @@ public class GUI_TownB_EditDefense : GUI_TownB_Contents
 			// minimap selected state
 			if ( 0 < prev )
 			{
-				this._minimapViews[ prev-1 ].selected = false;
+				this._minimapViews[ prev-1 ].enable = false;
 			}
-			this._minimapViews[ this.wallIndex ].selected = true;
+			this._minimapViews[ this.wallIndex ].enable = true;
 
 			// selected wall information switch
 			_side.wallCostInfo.showUnderLine( this.wallIndex );

@@ -272,7 +272,7 @@ public class GUI_TownB_EquipmentWeapon : GUI_TownB_Contents
                         // サーバ通信開始
                         GUI_ServerCommunicate.Instance.show = true;
                         // 装備の解除処理
-                        ShareCombine.Combine.UnEquipWeaponAsync(Troops, (serverBarracksCode, serverCode) =>
+                        ShareCombine.Instance.UnEquipWeaponAsync(Troops, (serverBarracksCode, serverCode) =>
                         {
                             //通信終了
                             GUI_ServerCommunicate.Instance.OpenWindow = false;
@@ -374,7 +374,7 @@ public class GUI_TownB_EquipmentWeapon : GUI_TownB_Contents
         //装備するwindow上で選択されている武具データ
         var weapon = _equipWeaponView.userdata as WeaponParameterInformation;
 
-        ShareCombine.Combine.EquipWeaponAsync(Troops, weapon, (serverBarracksCode, serverCode) => {
+        ShareCombine.Instance.EquipWeaponAsync(Troops, weapon, (serverBarracksCode, serverCode) => {
             //通信終了
             GUI_ServerCommunicate.Instance.OpenWindow = false;
 

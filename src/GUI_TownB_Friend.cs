@@ -444,6 +444,9 @@ public class GUI_TownB_Friend : GUI_TownB_Contents
 	/// <summary>
 	/// インフォーメーション表示
 	/// </summary>
+	/// <summary>The text set key the info ticker shows; nothing else reads it.</summary>
+	private string infoWindowType;
+
 	private void showInfoWindow()
 	{
 		string dataKey = string.Empty;
@@ -457,7 +460,7 @@ public class GUI_TownB_Friend : GUI_TownB_Contents
 			case ShowType.search: dataKey = "friendSearch"; break;
 		}
 		infoWindowType = dataKey;
-		controller._infoController._infoTextSet = ShareInfoTextSet.infoTextSetList[dataKey];
+		controller.info.texts = ShareInfoTextSet.Instance[dataKey];
 	}
 
 	/// <summary>

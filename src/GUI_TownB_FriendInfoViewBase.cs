@@ -198,7 +198,6 @@ public class GUI_TownB_FriendInfoViewBase : MonoBehaviour
 
         this.UnitSimpleView.setDataFromTroopsInfo(
             helper.HelperTroops);
-
     }
 
     /// <summary>

@@ -347,7 +347,7 @@ public class GUI_TownB_Gacha : GUI_TownB_Contents
     /// </summary>
     void OnEnable()
     {
-        if (controller.GachaResult.checkDataCreated)
+        if (controller.createAnimation.isGachaPlaying)
         {
             BackObserver.Instance.enabled = false;
             controller.createAnimation.ContinueGachaResult();

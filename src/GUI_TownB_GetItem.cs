@@ -659,7 +659,6 @@ public class GUI_TownB_GetItem : GUI_TownB_AlertContentBase {
 			case RECEIVED_ITEM_VIEW_TYPE.JEWEL_SHOP:
 				var firstItem = _grid.GetComponentsInChildren<GUI_TownB_AlertGetItemListItem>(true)[0];
 				int viewX = (int)firstItem.itemNameWidth + 10;
-
 				_multiItemWindow.width = viewX;
 				_multiItemWindow.leftAnchor.absolute = -viewX / 2 - 5;
 				_multiItemWindow.rightAnchor.absolute = viewX / 2 - 5;

@@ -453,6 +453,9 @@ public partial class GUI_TownB_MainContentController : Gui.SingletonBase<GUI_Tow
         }
     }
 
+    /// <summary>Set by the sortie confirm (false while the party editor is open over it); nothing reads it.</summary>
+    public bool isModal { get; set; }
+
     private List<Action<Action<bool>>> _backHomeChecks;
 
     /// <summary>

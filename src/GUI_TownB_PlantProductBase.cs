@@ -25,6 +25,9 @@ public abstract class GUI_TownB_PlantProductBase : GUI_TownB_Contents
 
 	private CrystalParameterInformation m_targetCrystal;
 
+	/// <summary>The completion time label (the tutorial points at it).</summary>
+	public UILabel mTimer { get { return m_estimatedCompletionDateLabel; } }
+
 	public CrystalParameterInformation targetCrystal
 	{
 		get

@@ -14,6 +14,9 @@ public class GUI_TownB_ProductWeaponMaterial : GUI_TownB_PlantProductBase
 
 	private ItemMaterialParameterInformation[] m_materials;
 
+	/// <summary>The list of materials to produce (the tutorial points at it).</summary>
+	public kgRingScrollView mMaterialList { get { return m_ringScrollView; } }
+
 	protected override CrystalParameterInformation.ProductTime productTime
 	{
 		get

@@ -328,6 +328,9 @@ public class GUI_TownB_Properties : SingletonMonoBehaviour<GUI_TownB_Properties>
     /// <summary>False while the sortie confirm waits for the battle result screen to finish starting up.</summary>
     public bool isStartupCompleteBattleResult { get; set; }
 
+    /// <summary>Whether the event icons' messages may show; GUI_TownB_FullHtmlWindow turns it off while it is open. Nothing reads it yet.</summary>
+    public bool isVisibleAtEventIconMessage { get; set; } = true;
+
     /// <summary>援軍部隊設定.</summary>
     public Share.HelperTroopsData helperTroopsData
     {
@@ -503,10 +506,10 @@ public class GUI_TownB_Properties : SingletonMonoBehaviour<GUI_TownB_Properties>
         ShareTroopsDB.Instance.dummyData = m_shareCache;
 
         // 工場SDB
-        ShareFactoryDB.Instance.dummyData = m_shareCache;
+        ShareFactoryDB.Instance.shareDummyData = m_shareCache;
 
         // プレイヤーSDB
-        SharePlayerDB.Instance.dummyData = m_shareCache;
+        SharePlayerDB.Instance.DummyData = m_shareCache;
 
         // ガチャ
         ShareGacha.Instance.dummyData = m_shareCache;
@@ -515,13 +518,13 @@ public class GUI_TownB_Properties : SingletonMonoBehaviour<GUI_TownB_Properties>
         ShareFlagDB.Instance.dummyData = m_shareCache;
 
         // メッセージ
-        ShareMessageBox.Instance.dummyData = m_shareCache;
+        ShareMessageBox.Instance.DummyData = m_shareCache;
 
         // チュートリアル情報
         ShareTutorial.Instance.dummyData = m_shareCache;
 
         // Pvp情報
-        SharePvp.Instance.dummyData = m_shareCache;
+        SharePvp.Instance.DummyData = m_shareCache;
     } // func.
 
     /// <summary>

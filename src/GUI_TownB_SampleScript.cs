@@ -84,7 +84,7 @@ public class GUI_TownB_SampleScript : MonoBehaviour
 	/// <summary>タップ終了時</summary>
 	void OnEndTouch(Vector2 p)
 	{
-		if(!GUI_TownB_Properties.Instance.isEnableTap) return;
+		if(!GUI_TownB_Properties.Instance.isMainScreenInputable) return;
 		
 		RaycastHit hit;
 		// A tap must both start off the GUI and total under 0.2 s of movement, or it is treated as

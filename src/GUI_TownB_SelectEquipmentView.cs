@@ -140,7 +140,7 @@ public class GUI_TownB_SelectEquipmentView : IGUI_TownB_ItemListView
             
             // 装備条件を満たしていない時
             Share.WeaponParameterInformation data = (widget.userdata as Share.WeaponParameterInformation);
-            if (!data.IsSatisfy(troops.Status))
+            if (!data.IsSatisfy(troops))
             {
                 widget.CannotReason = SELECT_ERROR.CANT_EQUIP;
                 widget.isSelect = false;

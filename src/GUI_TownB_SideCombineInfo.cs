@@ -52,7 +52,7 @@ public class GUI_TownB_SideCombineInfo : GUI_TownB_SideContents
 		int count;
 		int cost;
 		// Recomputed on every enable, so the troops must be set before the panel is shown.
-		ShareCombine.ࣈ.GetCombineInfo(this.troops, out count, out cost);
+		ShareCombine.Instance.GetCombineInfo(this.troops, out count, out cost);
 		this.setParam(count, cost);
 	}
 

@@ -190,8 +190,8 @@ public class GUI_TownB_SortieConfirm : MonoBehaviour
 
     this.showPartyIndex = ShareFactoryDB.Instance.GetCastleData().troopsIndex;
 
-    _viewParty.SetHelperData (_worldMapData.parameters.helper);
-    _subParty.SetHelperData (_worldMapData.parameters.helper);
+    _viewParty.SetHelperData (_worldMapData.helperTroopsData.HelperTroops);
+    _subParty.SetHelperData (_worldMapData.helperTroopsData.HelperTroops);
     
     for(int i = 0 ; i < _pageToggle.Length ; i++ )
     {

@@ -66,10 +66,10 @@ public class GUI_TownB_WallMiniMapView : MonoBehaviour
 
 		Share.CastleWallInformation	csi	=	info.GetCastelWallInfo( _wallIndex);
 
-		_rootTroops.gameObject.SetActive( false == csi.isGuardian());
-		_backImageGuardian.gameObject.SetActive( true == csi.isGuardian());
+		_rootTroops.gameObject.SetActive( false == csi.IsGuardian);
+		_backImageGuardian.gameObject.SetActive( true == csi.IsGuardian);
 
-		if ( false == csi.isGuardian())
+		if ( false == csi.IsGuardian)
 		{
 			Share.TroopsData[] td	=	csi.GetTroops();
 

@@ -1,3 +1,4 @@
+using UnityEngine;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -46,9 +47,46 @@ public partial class GameDataHolder
 	int ࡺ { get { return CastleRank; } set { CastleRank = value; } }
 	int ࢩ { get { return MaxCastleRank; } }
 	int ouj { get { return Gold; } set { Gold = value; } }
+	int ࢧ { get { return BarrackLevel; } set { BarrackLevel = value; } }
+	int ࢭ { get { return DefenseLevel; } set { DefenseLevel = value; } }
+	int ࢫ { get { return PlantLevel; } set { PlantLevel = value; } }
+	DevelopValuesStatus ࢳ { get { return _DevelopValuesStatus; } }
+	/// <summary>The object the data prefabs hang under; whether the player data prefab holds saved progress and
+	/// whether the game data is loaded (GameDataHolder.cs's TryPlayerData and TryLoadGameData); and the
+	/// once-only flags of GameDataHolder.2.cs: the share data set up from the master data, the standalone set-up
+	/// and the quest progress set-up.</summary>
+	GameObject ࠨ { get { return DataRoot; } }
+	bool otz { get { return TryPlayerData; } }
+	bool DevelopProgressExists { get { return TryPlayerData; } }
+	bool ࡇ { get { return TryLoadGameData; } }
+	bool ࡕ;
+	bool ࣂ;
+	bool cks;
+	/// <summary>The player's name, free jewels, VS medals and last-login time as GameDataHolder.2.cs sets them up
+	/// before it builds the SharePlayerData.</summary>
+	string ࡘ;
+	int ouo;
+	int oul;
+	DateTime ࡓ;
 	long ࢍ { get { return Exp; } set { Exp = value; } }
 	DateTime ServerDateTime { get { return Share.ShareTime.Now; } }
-	int lastSelectStageNo { get { return StageNo; } }
+	/// <summary>The stage selection of GameDataHolder.6.cs (InitSelectStage/SetSelectStage): the stage picked,
+	/// the quest and select indices on the world map, the running bonus and whether the stage and the quest are cleared.</summary>
+	int lastSelectStageNo { get { return _StageNo; } set { _StageNo = value; } }
+	int quest;
+	int select;
+	QuestBonusData effectiveQuestBonusData { get { return QuestBonusDataCache; } set { QuestBonusDataCache = value; } }
+	bool isClear { get { return _IsQuestCleared; } set { _IsQuestCleared = value; } }
+	bool isAllClearQuest;
+	/// <summary>The selected quest as the battle requests name it (TelretiaOnlineProc.16.cs).</summary>
+	public int QuestGroupId { get { return QuestGroupNo; } }
+	public int QuestId { get { return QuestNo; } }
+	public int QuestIndex { get { return quest; } }
+	/// <summary>The game data's skill tables and the factory DB, as GameDataHolder.4-.7 name them.</summary>
+	GameData passiveSkillInfoDataTable { get { return _GameData; } }
+	GameData SkillDB { get { return _GameData; } }
+	GameData SkillDataLoader { get { return _GameData; } }
+	ShareFactoryDB GAME_MST { get { return CommonData_Factory; } }
 
 	/// <summary>The quest ids the server listed, the stages to open in the next pass, the helper picked for
 	/// the sortie, and the PvP shield that a preset defense sets for a debug battle.</summary>
@@ -69,7 +107,20 @@ public partial class GameDataHolder
 	bool dummyPlayerRankAdditionalFlag;
 	int dummyPlayerRankAdditionalValue;
 	public int pvpBattleNo;
-	ShieldParameter debugShieldParameter;
+	ShieldParameter debugShieldParameter { get { return _ShieldInfo; } set { _ShieldInfo = value; } }
+
+	/// <summary>The PvP debug settings of GameDataHolder.6.cs: the preset teams and the round-robin over them
+	/// (GameDataHolder.cs's DebugPvPEnemyTeam*), the VIP protection, the shield, the enemy's rank and level and the wall.</summary>
+	int debugVersusBattleDefenseTeamIndex { get { return DebugPvPEnemyTeam; } set { DebugPvPEnemyTeam = value; } }
+	int debugVersusBattleDefenseTeamLen { get { return DebugPvPEnemyTeamCount; } }
+	VersusDefenseTeamData[] debugVersusBattlePvPEnemyTeamData { get { return DebugPvPEnemyTeams; } set { DebugPvPEnemyTeams = value; } }
+	int debugVersusBattlePvPEnemyTeamCount { get { return DebugPvPEnemyTeamsCount; } }
+	bool debugVersusVIPProtect;
+	int debugVersusBattleShieldTimeVitalityUpValue;
+	int debugVersusBattleShieldTimeCutValue;
+	int debugVersusEnemyRank = 1;
+	int debugVersusEnemyLevel = 1;
+	int debugVersusCastleWallIndex;
 	ref ShareBattleResult ࢠ { get { return ref _ShareBattleResult; } }
 
 	/// <summary>The drop lists of GameDataHolder.7.cs: the battle's drops, the server's, the dummy ones,
@@ -88,7 +139,7 @@ public partial class GameDataHolder
 	public int goldMax { get { return MaxGold; } }
 	public int playerStamina { get { return Stamina; } set { Stamina = value; } }
 	public int playerStaminaMax { get { return MaxStamina; } }
-	public QUEST_TYPE questType { get { return QuestType; } }
+	public QUEST_TYPE questType { get { return QuestType; } set { QuestType = value; } }
 	ShareItemDB StoreData { get { return CommonData_Item; } }
 	SharePlayerDB ShareData { get { return CommonData_Player; } }
 	public int receiveMaxPlayerRank { get { return MaxCastleRank; } }
@@ -96,7 +147,7 @@ public partial class GameDataHolder
 	public QuestBonusData questGetBonusData { get { return QuestBonusDataCache; } }
 	public int nPartyIdx { get { return PartyNo; } set { PartyNo = value; } }
 	public int partyIndex { get { return PartyNo; } }
-	public int questNo { get { return StageNo; } }
+	public int questNo { get { return _QuestNo; } set { _QuestNo = value; } }
 
 	/// <summary>On while the town resets the player's data (CityMain).</summary>
 	public bool IsResetting;
@@ -144,6 +195,12 @@ public partial class GameDataHolder
 	{
 		public int BarracksMaxSpace;
 		public int DefenseMaxSpace;
+		/// <summary>GameDataHolder.3.cs's ChangeRank: on, the rank takes the develop values below; a castle rank
+		/// value to use, and the two spaces as it names them.</summary>
+		public bool ovi;
+		public int ࡵ;
+		public int cok { get { return BarracksMaxSpace; } }
+		public int ࢍ { get { return DefenseMaxSpace; } }
 	}
 
 	/// <summary>The player's own troops and parties, kept while rental troops stand in for them.</summary>

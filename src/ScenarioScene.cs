@@ -31,6 +31,7 @@ public class ScenarioScene : MonoBehaviour
 		E_Skipped,  //ユーザーが設定したスキップボタンでストーリーを飛ばした
 		E_Next,     //セリフの区切りが来て、次のセリフに切り替える時に一旦止まるので、それに使える
 		E_Finished,
+		END = E_End,	// the name DataDownload's callback waits for
 	}
     public enum ScenarioCmdNum
     {

@@ -74,7 +74,7 @@ public partial class SwipeAmbush : SwipeCharBase {
             // trigger moves every spawn point with it.
             spawn_point_obj.transform.position = it + TransformComponent.position;
             SwipeSpawnPoint spawn_point = spawn_point_obj.GetComponent<SwipeSpawnPoint>();
-            spawn_point.StationNo = RampartNo;
+            spawn_point.rampartNo = RampartNo;
             // スポーンポイントをウェーブ管理に登録
             int timing = wave_state.AddSpawnPointList(spawn_point);
             // SpawnTiming is one object reused for every point, so each pass overwrites the

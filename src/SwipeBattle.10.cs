@@ -220,10 +220,10 @@ public partial class SwipeBattle : MonoBehaviour
 				// The king repair bonus joins weaponKingRepairList at the shared
 				// kingRepairInterval. AddKingRepairList merges it into any entry with the same
 				// interval, so many weapons produce one timer.
-				AddKingRepairList(ref weaponKingRepairList, new KingRepairData(kingRepairInterval, value, 0f));
+				AddKingRepairList(ref KingRepairDataD, new KingRepairData(kingRepairInterval, value, 0f));
 				break;
 			case Share.WEAPON_ADVANTAGE_TYPE.KING_REPAIR_MUL:
-				AddKingRepairList(ref weaponKingRepairList, new KingRepairData(kingRepairInterval, 0f, value * 0.01f));
+				AddKingRepairList(ref KingRepairDataD, new KingRepairData(kingRepairInterval, 0f, value * 0.01f));
 				break;
 			case Share.WEAPON_ADVANTAGE_TYPE.LAND_EFFECT_REDUCTION_MUL:
 				param.landEffectReduction += value * 0.01f;
@@ -254,10 +254,10 @@ public partial class SwipeBattle : MonoBehaviour
 			case Share.WEAPON_ADVANTAGE_TYPE.SPSKILL_EFFECT_TIME:
 				// SP skill bonuses go to the team slot picked by teamIndex, not to the unit, so
 				// they build up across every weapon on that team.
-				spSkillParameters[teamIndex].effectTimeAdd += value;
+				m_SPSkillEffectTimesD[teamIndex].seconds += value;
 				break;
 			case Share.WEAPON_ADVANTAGE_TYPE.SPSKILL_EFFECT_TIME_MUL:
-				spSkillParameters[teamIndex].effectTimeRate *= 1f + value * 0.01f;
+				m_SPSkillEffectTimesD[teamIndex].timeRange *= 1f + value * 0.01f;
 				break;
 			}
 		}

@@ -10,7 +10,7 @@ public partial class SwipeBattle : MonoBehaviour {
     // =============================================================================
     // スキルエフェクトタイマーデータ構造体
     // =============================================================================
-    struct SPSkillEffectTimeData {
+    partial struct SPSkillEffectTimeData {
         public float seconds;
         public float timeRange;
     }

@@ -848,7 +848,7 @@ SwipeBattle : MonoBehaviour
 
 							UpdateSwipeEffect( true, targetPos, false );
 							UpdateSwipeChargeEffect( true, spawnPos );
-							SetVisibleSwipeChargeEffect( isNowCharging );
+							SetVisibleSwipeChargeEffect( m_ChargeColorType );
 
 							// While a charge is running, a new team spawns only after the finger
 							// has moved at least ViewSperectionRang from the last spawn. This

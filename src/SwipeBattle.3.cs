@@ -27,7 +27,7 @@ public partial class SwipeBattle : MonoBehaviour
 		// its standby units twice. EndScout clears the whole mask, so a later scout spawns them
 		// again.
 		standbySpawnedFlag |= b;
-		foreach (WaveManager wv in waveManagerList)
+		foreach (WaveManager wv in waveManagers)
 		{
 			if (wv.WaveNo != a) continue;
 			// The wave manager is turned on only for the duration of the spawn call and then

@@ -422,7 +422,7 @@ public partial class SwipeBattle : MonoBehaviour
 		{
 			if (OptionData.GetBattleStaging(OptionData.STAGING_TYPE.DEFEAT))
 			{
-				_killAnimData.Add(new KillAnimData(_waveManagerCount, team.PlayerEntryIndex));
+				_killAnimData.Add(new KillAnimData(mCurrentWave, team.PlayerEntryIndex));
 				// Only the first queued entry starts the chain. Later entries are played one by
 				// one from the completion callback in ShowKillAnimation.
 				if (_killAnimData.Count == 1 && IsTimeProgress())

@@ -721,7 +721,7 @@ public partial class SwipeBattle : MonoBehaviour
 					// The first one-attack decoy that is alive and affected absorbs the whole hit.
 					// In that case no real target takes damage.
 					foreach (SwipeDecoy unit in decoy_list) {
-						if (unit.decoyType != SwipeDecoy.DECOY_TYPE.ONE_ATTACK) {
+						if (unit.Trouble != SwipeDecoy.DECOY_TYPE.DECOY) {
 							continue;
 						}
 
@@ -748,14 +748,14 @@ public partial class SwipeBattle : MonoBehaviour
 						List<SwipeDecoy> reduction_list = new List<SwipeDecoy>();
 						foreach (UnitBase unit in decoy_list) {
 							SwipeDecoy decoy = (SwipeDecoy)unit;
-							if (decoy.decoyType != SwipeDecoy.DECOY_TYPE.REDUCTION) {
+							if (decoy.Trouble != SwipeDecoy.DECOY_TYPE.REDUCTION) {
 								continue;
 							}
 
 							if (decoy.IsEffectTarget(AttackParam) && decoy.nDecoyLife > 0) {
 								// Reduction decoys stack additively and are clamped at 1. For
 								// example, 0.3 + 0.5 + 0.4 gives 1, so the damage becomes 0.
-								reduction = Mathf.Clamp(reduction + decoy.fReductionValue, 0f, 1f);
+								reduction = Mathf.Clamp(reduction + decoy.ReductionValue, 0f, 1f);
 								decoy.UpdateEffectCount();
 								reduction_list.Add(decoy);
 

@@ -561,7 +561,7 @@ public partial class SwipeBattle : MonoBehaviour
 
 	private GameObject ShowChargePopup(int index)
 	{
-		Ray ray = hge.ScreenPointToRay(her);
+		Ray ray = BattleCamera.ScreenPointToRay(her);
 		RaycastHit hitInfo;
 		Vector3 spawnPos = Vector3.zero;
 		calcSpawnPos(ray, out hitInfo, out spawnPos);
@@ -747,7 +747,7 @@ public partial class SwipeBattle : MonoBehaviour
 			{
 				// Only the part of the multiplier above 1 is passed on, never below zero, so ×0.8
 				// contributes nothing.
-				AddKingRepairList(ref hei, new KingRepairData(item.ࠔ, item.ࠚ, Mathf.Max(0f, item.hkf - 1f)));
+				AddKingRepairList(ref KingRepairDataA, new KingRepairData(item.ࠔ, item.ࠚ, Mathf.Max(0f, item.hkf - 1f)));
 				continue;
 			}
 			if (item.hke == GameData.OFFENSE_SKILL_EFFECT_TYPE.SPSKILL_EFFECT_TIME)

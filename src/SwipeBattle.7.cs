@@ -477,7 +477,7 @@ public partial class SwipeBattle : MonoBehaviour
 		obj.transform.position = pos;
 
 		SwipeSpawnPoint spa = obj.GetComponent<SwipeSpawnPoint>();
-		spa.m_RampartNo = manager.RampartNo;
+		spa.rampartNo = manager.RampartNo;
 		spa.transform.parent = manager.transform;
 
 		return spa;

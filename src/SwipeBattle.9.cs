@@ -866,7 +866,7 @@ public partial class SwipeBattle : MonoBehaviour
 				playerGeneralData.cParam = weaponCalcedParameter;
 				if (playerGeneralData.weaponData != null)
 				{
-					playerGeneralData.cParam.EfficaciousPower = playerGeneralData.weaponData.EfficaciousParam;
+					playerGeneralData.calbedWeaponPram.EfficaciousPower = playerGeneralData.weaponData.EfficaciousParam;
 				}
 				if (this.hdw > playerGeneralData.cParam.UsePopulation)
 				{

@@ -357,7 +357,7 @@ public partial class SwipeBattle : MonoBehaviour
 	{
 		if( m_sequencePrefab )
 		{
-			mh_Camera.parent = m_cameraRoot.transform;
+			mh_Camera.parent = m_CameraRoot.transform;
 			// Destroy is deferred to the end of the frame, so indexing the children while
 			// destroying them is not disturbed.
 			for( int i = 0; i < mh_Camera.childCount; i ++ )

@@ -238,8 +238,9 @@ public partial class SwipeBattle : MonoBehaviour
 	public bool isPossibleBossStart;
 	public bool isInitialized;
 	public float sortieCount;
-	public float ࡩ;
-	public float hed;
+	/// <summary>必殺技の出撃ゲージ回復量の加算と倍率(nSortieRepairAdd, nSortieRepairMul).</summary>
+	public float ࡩ { get { return nSortieRepairAdd; } set { nSortieRepairAdd = value; } }
+	public float hed { get { return nSortieRepairMul; } set { nSortieRepairMul = value; } }
 	public long m_EnemyPopulationNum;
 	public bool isMapDrag;
 	public bool isInputLocked;
@@ -315,12 +316,13 @@ public partial class SwipeBattle : MonoBehaviour
 	public List<int> m_OpenList = new List<int>();
 	/// <summary>PvPの敵の部隊ごとのユニット.</summary>
 	public List<UnitBase>[] mEnemyTroops = new List<UnitBase>[DEFENSE_MAX_NUM];
+	public List<UnitBase>[] _unitListByPlayer { get { return mEnemyTroops; } }
 	/// <summary>コスト(コンティニュー用の控えつき).</summary>
 	public double cost;
 	public double backupCost;
 	public double debugTimeLimit;
 	public float nSortieRepairAdd;
-	public float nSortieRepairMul;
+	public float nSortieRepairMul = 1f;
 	/// <summary>マップの大きさ.</summary>
 	public Vector2 playMapSize;
 
@@ -334,4 +336,38 @@ public partial class SwipeBattle : MonoBehaviour
 	}
 	public SpecialAttackGauge[] mSpecialAttackGauge = new SpecialAttackGauge[0];
 	public SpecialAttackGauge[] qfh { get { return mSpecialAttackGauge; } set { mSpecialAttackGauge = value; } }
+	/// <summary>強化武器の金貨ボーナス(バトル全体で加算と倍率).</summary>
+	public int goldAddValue;
+	public float goldRate = 1f;
+	/// <summary>PvPの作戦(購入した作戦の値と作戦の部隊の番号).</summary>
+	public class PvPPlan {
+		public int planProduct1;
+		public int planProduct2;
+		public int planProduct3;
+		public int planProduct4;
+		public int planTroopsNo;
+	}
+	public PvPPlan pvpPlan = new PvPPlan();
+	/// <summary>出撃する武将の必殺技レベルの最大(助っ人以外)と助っ人の必殺技レベル.</summary>
+	public int hfc;
+	public int hfd;
+	private static Predicate<UnitBase> ࠇࡁ;
+	/// <summary>出撃させた人口の合計(満足度)とスワイプで動いた距離の合計.</summary>
+	public double SumSatisfaction;
+	public float addistance;
+	/// <summary>GUIに触れたかを調べるレイの長さ(UIカメラの描画距離).</summary>
+	private float cameraMaxFar { get { return m_UICamera.farClipPlane; } }
+	/// <summary>防壁の守りと駐留部隊の目印(防壁ごと)と地形のコライダー(タッチ判定).</summary>
+	public GameObject[] protectionIndicator = new GameObject[0];
+	public GameObject[] stationUnitIndicator = new GameObject[0];
+	public Collider terrainCollider;
+	/// <summary>出撃ゲージ最大値の基礎値(hdy)とパッシブスキルの加算(hdz)・倍率(hea), 回復量のパッシブスキルの加算(hee)・倍率(hef)と追加倍率.</summary>
+	private float fMaxSortieBase { get { return hdy; } }
+	private float fMaxSortieAddSkill { get { return hdz; } }
+	private float fMaxSortieMulSkill { get { return hea; } }
+	private float fSortieRepairAddSkill { get { return hee; } }
+	private float fSortieRepairMulSkill { get { return hef; } }
+	private float fSortieRepairExMulSkill = 1f;
+	/// <summary>バトル全体のコンボ数の合計.</summary>
+	public int mTotalCombo;
 }

@@ -38,6 +38,10 @@ public partial class SwipeBattle : MonoBehaviour
 	/// <summary>今戦っている防壁の番号(m_rampartIndex).</summary>
 	public int CurrentRampartNo { get { return m_rampartIndex; } }
 	public int SelectedRampartNo { get { return m_rampartIndex; } }
+	public int CurWallIndex { get { return m_rampartIndex; } }
+	public int qfj { get { return m_rampartIndex; } }
+	/// <summary>コンボ数(Combo).</summary>
+	public int qex { get { return Combo; } }
 	public int mRampartNo { get { return m_rampartIndex; } }
 	public int InvasionPartNo { get { return m_rampartIndex; } }
 	/// <summary>次に戦う防壁の番号: 移動を始めた時から今の防壁になる.</summary>
@@ -80,6 +84,22 @@ public partial class SwipeBattle : MonoBehaviour
 		public GameObject[] SPAttackBossEffect { get { return strikeEffectList; } set { strikeEffectList = value; } }
 		/// <summary>ボタンの番号(order).</summary>
 		public int ButtonNo { get { return order; } set { order = value; } }
+		/// <summary>出陣順番(order): 武将リストの中の番号.</summary>
+		public int ࠀ { get { return order; } set { order = value; } }
+		/// <summary>使う必殺技のレベル.</summary>
+		public int UseSPSkillLv;
+		public GameData.GeneralParameter troopsID { get { return General; } set { General = value; } }
+		public GameData.GeneralParameter hjg { get { return General; } set { General = value; } }
+		public GameData.SoldierParameter ࢿ { get { return Soldier; } set { Soldier = value; } }
+		public GameData.OffenseSkillParameter ࢊ { get { return OffenseSkill; } set { OffenseSkill = value; } }
+		public GameObject[] hjj { get { return strikeEffectList; } set { strikeEffectList = value; } }
+		public GameObject[] hji { get { return chargeSkillList; } set { chargeSkillList = value; } }
+		/// <summary>必殺技のリキャスト数(ゲージの最大): 必殺技の消費カウント.</summary>
+		public int special_attack_recast { get { return SpecialAttack.Info.consumeCount; } }
+		public int basicRecast { get { return special_attack_recast; } }
+		public int ࠈ { get { return special_attack_recast; } }
+		/// <summary>強化武器の計算済みパラメータ(calbedWeaponPram).</summary>
+		public WeaponCalcedParameter ࡴ { get { return calbedWeaponPram; } }
 	}
 
 	/// <summary>
@@ -113,6 +133,14 @@ public partial class SwipeBattle : MonoBehaviour
 		public float expRate;		// 経験値倍率.
 		public int comboCount;
 		public int basePopulation;
+		public float chargeTime;		// 必殺スキルのチャージ時間短縮(割合).
+		public int spGaugeAdd;		// 必殺ゲージ加算.
+		public float spGaugeRate;		// 必殺ゲージ倍率.
+		public int expAdd;		// 経験値加算.
+		public float ࢎ { get { return chargeTime; } }
+		public float ReuseSkillTime;		// 開始時の必殺ゲージ.
+		public List<AttackEffect> HealArea;		// 回復範囲の効果.
+		public ItemData.EfficaciousParameter EfficaciousPower { get { return elem; } set { elem = value; } }
 
 		public WeaponElementParameter[] ElementParam { get { return elements; } set { elements = value; } }
 		public WeaponElementParameter[] elementParams { get { return elements; } set { elements = value; } }
@@ -240,6 +268,8 @@ public partial class SwipeBattle : MonoBehaviour
 	public BattleTutorial mTutorial { get { return m_Tutorial; } set { m_Tutorial = value; } }
 	/// <summary>王(m_King).</summary>
 	public SwipeKing king { get { return m_King; } set { m_King = value; } }
+	public SwipeKing mKing { get { return m_King; } set { m_King = value; } }
+	private List<SwipeBossBase> mRampartBossList { get { return m_BossList; } }
 	public SwipeKing kingScript { get { return m_King; } set { m_King = value; } }
 	/// <summary>今のボス(m_CurrentBoss).</summary>
 	public SwipeBossBase mBoss { get { return m_CurrentBoss; } set { m_CurrentBoss = value; } }
@@ -271,6 +301,8 @@ public partial class SwipeBattle : MonoBehaviour
 
 	/// <summary>PvP: 倒した敵部隊の消滅アニメ待ち(KillAnimList).</summary>
 	public List<KillAnimData> _killAnimData { get { return KillAnimList; } }
+	public List<KillAnimData> killTargets { get { return KillAnimList; } }
+	public List<KillAnimData> killAnimationQueue { get { return KillAnimList; } }
 	/// <summary>武将ごとのスキル状態アイコン(m_ShowSkillStatusIcons).</summary>
 	public ShowSkillStatusIcon[] ࡳ { get { return m_ShowSkillStatusIcons; } set { m_ShowSkillStatusIcons = value; } }
 	public ShowSkillStatusIcon[] skillStatusIcons { get { return m_ShowSkillStatusIcons; } set { m_ShowSkillStatusIcons = value; } }
@@ -295,4 +327,33 @@ public partial class SwipeBattle : MonoBehaviour
 	/// <summary>進入禁止エリアのオブジェクト.</summary>
 	private GameObject forbiddenObject;
 	private GameObject forbiddenObjectPrev;
+
+	partial struct SPSkillEffectTimeData {
+		/// <summary>加算秒(seconds)と倍率(timeRange, 0は倍率なし).</summary>
+		public float ࡸ { get { return seconds; } set { seconds = value; } }
+		public float ࡰ { get { return timeRange; } set { timeRange = value; } }
+		public float Rate { get { return timeRange; } set { timeRange = value; } }
+	}
+
+	/// <summary>パッシブスキル(A)と強化武器(D)の必殺技効果時間, 王の回復, 必殺ゲージ最大化の武将フラグ.</summary>
+	private SPSkillEffectTimeData[] hej { get { return m_SPSkillEffectTimesA; } }
+	private SPSkillEffectTimeData[] hek { get { return m_SPSkillEffectTimesD; } }
+	private List<KingRepairData> kingRepairList { get { return KingRepairDataA; } }
+	private List<KingRepairData> weaponKingRepairList { get { return KingRepairDataD; } }
+	private bool[] heh { get { return m_PassiveUseFlag; } }
+
+	/// <summary>ボスのリスト(m_BossList)と今のボス(m_CurrentBoss: nullにするとInitBossが次のボスを設定する).</summary>
+	private List<SwipeBossBase> heu { get { return m_BossList; } }
+	private List<SwipeBossBase> bossList { get { return m_BossList; } }
+	private List<SwipeBossBase> heBoss { get { return m_BossList; } }
+	private SwipeBossBase ࣈ { get { return m_CurrentBoss; } set { m_CurrentBoss = value; } }
+	private SwipeBossBase m_bossJoin { get { return m_CurrentBoss; } set { m_CurrentBoss = value; } }
+	private SwipeBossBase het { get { return m_CurrentBoss; } }
+	private SwipeBossBase m_BossObj { get { return m_CurrentBoss; } }
+	/// <summary>ステージの侵入禁止ライン(forbiddenObject)と今使っている侵入禁止オブジェクト(forbiddenObjectPrev).</summary>
+	private GameObject hgp { get { return forbiddenObject; } set { forbiddenObject = value; } }
+	private GameObject hgo { get { return forbiddenObjectPrev; } set { forbiddenObjectPrev = value; } }
+	/// <summary>チュートリアル(m_Tutorial).</summary>
+	public BattleTutorial tutorialController { get { return m_Tutorial; } }
+	public BattleTutorial enemyWaveEffectCenter { get { return m_Tutorial; } }
 }

@@ -79,4 +79,28 @@ public partial class SwipeBossBase : SwipeCharBase
 	public float AttackRateFromBuff = 1f;
 	public float CriticalSPElement;
 	public float CriticalSPFactor;
+
+	// The names SwipeBossMinotaur reads the base boss's damage and speed state under (same steps as
+	// SwipeBossBase.AddDamage and CalcMaxMoveSpeed).
+	protected float ࡰ { get { return JumpBackCounter; } set { JumpBackCounter = value; } }
+	protected int ࢯ { get { return ComboJumpbackCount; } set { ComboJumpbackCount = value; } }
+	protected float qfv { get { return WeaknessPowerDamageReduct; } }
+	protected float qfw { get { return WeaknessPowerReductRate; } }
+	protected float hyo { get { return MaxMoveSpeed; } }
+	protected float ࡐ { get { return MoveSpeedRate; } }
+	protected float ࡋ { get { return MoveSpeedMulRate; } }
+	protected float hyp { get { return MaximumMoveSpeed; } set { MaximumMoveSpeed = value; } }
+	protected float hyn { get { return MoveSpeed; } set { MoveSpeed = value; } }
+	protected BossData.BossParam hro { get { return BossParam; } }
+	// SwipeBossKraken's attack timing counters (reset together when an attack ends, as in SwipeBossDragon2).
+	protected int hsb { get { return AttackTimingAttackStarted; } set { AttackTimingAttackStarted = value; } }
+	protected int hsc { get { return AttackTimingSkillIn; } set { AttackTimingSkillIn = value; } }
+	protected int hsd { get { return AttackTimingChargeOver; } set { AttackTimingChargeOver = value; } }
+	protected int hse { get { return AttackTimingLoopEnded; } set { AttackTimingLoopEnded = value; } }
+	protected int ࡽ { get { return AttackTimingHitStart; } set { AttackTimingHitStart = value; } }
+	protected int hsf { get { return AttackTimingFireShot; } set { AttackTimingFireShot = value; } }
+	protected int hsg { get { return AttackTimingHitEnd; } set { AttackTimingHitEnd = value; } }
+	protected int hsh { get { return AttackTimingAttackEnded; } set { AttackTimingAttackEnded = value; } }
+	/// <summary>攻撃先の座標(_TargetPosition): SwipeBossKraken, SwipeBossOctpus.</summary>
+	protected Vector3 ikg { get { return _TargetPosition; } set { _TargetPosition = value; } }
 }

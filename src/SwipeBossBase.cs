@@ -4511,7 +4511,7 @@ public partial class SwipeBossBase : SwipeCharBase
 	{
 		float sp = MoveSpeed;
 
-		sp = Mathf.Clamp(sp, 0, GetMaxMoveSpeed());
+		sp = Mathf.Clamp(sp, 0, GetCurrentMaxMoveSpeed());
 
 		MoveSpeed = sp;
 	}

@@ -37,6 +37,8 @@ public abstract class SwipeCharBase : UnitBase {
 	public float MoveVelocity = 8f;		// 加速度.
 	public float RotationSpeed = 4f;		// 回転速度.
 	public Vector3 _TargetPosition;		// 移動先・攻撃先の座標.
+	public GameObject ForbiddenObj;		// このユニット(ボス)の侵入禁止ライン(プレハブで設定).
+	public GameObject GetForbiddenObj() { return ForbiddenObj; }
 
 	private SwipeCharAnim.CharStat charStat = SwipeCharAnim.CharStat.Standby;
 	private float stunTime;
@@ -281,6 +283,24 @@ public abstract class SwipeCharBase : UnitBase {
 	/// <summary>アニメーション状態の変更.</summary>
 	public virtual void ChangeStat(SwipeCharAnim.CharStat stat, int index, float time) {
 		charStat = stat;
+	}
+
+	private Stack<SwipeCharAnim.CharStat> charStatStack = new Stack<SwipeCharAnim.CharStat>();
+	/// <summary>今の状態を覚えてから状態を変える(PopCharStatで戻す).</summary>
+	public void PushCharStat(SwipeCharAnim.CharStat stat) {
+		charStatStack.Push(charStat);
+		ChangeStat(stat, 0, 0f);
+	}
+	/// <summary>PushCharStatの前の状態に戻す.</summary>
+	public void PopCharStat() {
+		if(charStatStack.Count > 0) {
+			ChangeStat(charStatStack.Pop(), 0, 0f);
+		}
+	}
+
+	/// <summary>今の移動速度を設定する.</summary>
+	public void SetMoveSpeed(float speed) {
+		MoveSpeed = speed;
 	}
 
 	/// <summary>攻撃を受けた時の処理: 体力を減らし、攻撃効果(スタン等)を判定し、残り体力を返す.</summary>

@@ -91,6 +91,7 @@ public abstract class SwipeTeam : SwipeCharBase {
 	public GameData.GeneralParameter mGeneralParameter;		// 防衛武将パラメータ.
 	public int GeneralLevel;		// 武将レベル.
 	public int SoldierCount = 1;		// 兵士数.
+	public int nUnitCount { get { return SoldierCount; } }
 	public int spawnNum;		// スポーン番号.
 	public int originalId;		// 事前生成の元ID.
 	public bool isBoss;		// ボスとして出ているか.

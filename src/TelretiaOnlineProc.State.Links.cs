@@ -20,6 +20,17 @@ public partial class TelretiaOnlineProc
 	public static string URL_TERMS { get { return legalUrl; } }
 	public static string TERMS { get { return legalUrl; } }
 	public static string termofserviceUrl { get { return legalUrl; } }
+	public static string INFO { get { return URL_HOWTO_NEWS; } }
+	public static string INQUERY { get { return URL_HOWTO_CONTACT; } }
+	/// <summary>Data backup and transfer go to the bridge page.</summary>
+	public static string URL_BACKUP { get { return BRIDGE_URL; } }
+	public static string BACKUP { get { return BRIDGE_URL; } }
+	public static string Url { get { return BRIDGE_URL; } }
+	/// <summary>The town's counters and flags: friend calls waiting, the PvP matching wait, and whether the
+	/// master data still matches the server's (the town clears it to have it checked again).</summary>
+	public static int FriendCallCount = 0;
+	public static bool PvP_IsWaitMachingThread = false;
+	public static bool isMasterDataMatched = false;
 	/// <summary>Set when a new version's notice must show; the town clears it 24 hours after lastShowMessageTimestamp.</summary>
 	public static bool forceShowMessageThisVersion = false;
 	public static DateTime lastShowMessageTimestamp;

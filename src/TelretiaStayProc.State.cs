@@ -58,6 +58,10 @@ public partial class TelretiaStayProc
 	public bool isDebug = false;
 	public bool isTroopsCutInBGMFade = false;
 	public bool IsSecondBattleTime = false;
+	/// <summary>The stage that ChangeScene(SceneType.Battle, stage) handed to the battle (stageIndex): the battle
+	/// reads it as its stage number and hands it back to restart the same stage.</summary>
+	public int StageNo { get { return stageIndex; } }
+	public int Selecting { get { return stageIndex; } }
 
 	/// <summary>On while a list cached by an earlier call may be shown again.</summary>
 	public bool plh = false;

@@ -214,6 +214,12 @@ public class TownTutorial : MonoBehaviour
 		get{ return iAdvecnceStep >= ADVANCE_PVP; }
 	}
 
+	/// <summary>Whether the town runs in a tutorial mode (what SetTownTutorialMode turns on).</summary>
+	public bool IsTutorial
+	{
+		get{ return ShareTutorial.Instance.GetNewGameTutorialData()._townTutorialMode || ShareTutorial.Instance.GetPvpTutorialData()._townTutorialMode; }
+	}
+
 	private bool isNewTelretiaVersion
 	{
 		get{ return ShareTutorial.Instance.GetPvpTutorialData().first_enemy_is_npc; }

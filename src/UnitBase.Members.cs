@@ -20,6 +20,8 @@ public partial class UnitBase : MonoBehaviour {
 	public Transform _transform { get { return TransformComponent; } }
 
 	public Transform qgr { get { return TransformComponent; } }
+	public Transform gamePoint { get { return TransformComponent; } }
+	public Transform effectPoint { get { return TransformComponent; } }
 	/// <summary>バトルシーンのスクリプト(SwipeBattleScript).</summary>
 	public SwipeBattle qgn { get { return SwipeBattleScript; } }
 	/// <summary>ユニットタイプ(UnitType).</summary>
@@ -88,5 +90,14 @@ public partial class UnitBase : MonoBehaviour {
 		public List<AttackEffect> ࡼ { get { return EAttackEffectList; } set { EAttackEffectList = value; } }
 		/// <summary>ダメージポップの位置(ETransform).</summary>
 		public Transform ࢼ { get { return ETransform; } set { ETransform = value; } }
+	}
+
+	public partial struct PoisonData {
+		// The names the bosses read it under, by the constructor's slots: (power, effectiveTime,
+		// span); lastSpan is the time since the last tick.
+		public float power { get { return EEffectRate; } set { EEffectRate = value; } }
+		public float effectiveTime { get { return EPoisonTime; } set { EPoisonTime = value; } }
+		public float span { get { return ETime; } set { ETime = value; } }
+		public float lastSpan { get { return ETimer; } set { ETimer = value; } }
 	}
 }

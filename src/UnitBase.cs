@@ -1453,7 +1453,7 @@ public partial class UnitBase : MonoBehaviour {
 	};
 
 	/// <summary>継続ダメージ用構造体.</summary>
-	public struct PoisonData {
+	public partial struct PoisonData {
     public float EEffectRate;		// 効果の強さ.
     public float ETimer;		// 次の効果までの時間.
     public float EPoisonTime;		// 効果時間.

@@ -18,6 +18,7 @@ namespace Gui
         /// <summary>
         /// Toggling swaps the plain label for the countdown object.
         /// </summary>
+        public bool isRaidMode { get; set; }	// GUI_BattleB_Properties sets it for a raid battle; nothing here reads it yet
         public bool iscountdown { get { return miscountdown; } set { miscountdown = value; mfirstLabel.gameObject.SetActive(!value); mcountdownObj.gameObject.SetActive(value); } }
         public int count { get { return mcount; }
             set

@@ -46,6 +46,11 @@ namespace Gui
 			}
 		}
 
+		/// <summary>SwipeBossBase's name for the gauge fill: the break charge left, 0..1.</summary>
+		public float breakgaugeRate { set { blendNum = value; } }
+		/// <summary>Set by SwipeBossBase (the attack intro time); nothing here reads it yet.</summary>
+		public float refreshTime { get; set; }
+
 		public float successRate
 		{
 			set

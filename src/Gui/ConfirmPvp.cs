@@ -65,7 +65,7 @@ namespace Gui
 					this.labelPower.text = "--";
 				}
 				this.spriteFriend.gameObject.SetActive(ShareFriendDB.Instance.IsFriend(op.uuid));
-				this.troops.set(op.attacker);
+				this.troops.set(op.leaderTroopsId);
 			}
 
 			#endregion

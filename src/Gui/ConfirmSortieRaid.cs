@@ -128,7 +128,7 @@ namespace Gui
 				{
 					elementFrame.spriteName = GUI_SpriteName.instance.GetElementType(boss.element_id);
 				}
-				bossName.text = m_RaidInfo.name;
+				bossName.text = m_RaidInfo.Name;
 			}
 		}
 
@@ -451,19 +451,19 @@ namespace Gui
 					// Setting this property also refreshes the boss frame and name. Raid and its
 					// stage list get the same data.
 					raidInfo = res;
-					raid._raidInfo = res;
+					raid.raidInfoData = res;
 					raid._strRaidStageList.refresh(res,true);
-					if(m_RaidInfo.status == Share.RAID_STATUS.DEFEATED
-						||m_RaidInfo.status == Share.RAID_STATUS.COMBACK
-						||m_RaidInfo.status == Share.RAID_STATUS.FAILED)
+					if(m_RaidInfo.Status == Share.RAID_STATUS.DEFEATED
+						||m_RaidInfo.Status == Share.RAID_STATUS.COMBACK
+						||m_RaidInfo.Status == Share.RAID_STATUS.FAILED)
 					{
 						StringBuilder sb = new StringBuilder();
 						string title;
 						// Defeated and returned bosses show the completed message; FAILED shows
 						// the out-of-period message. Closing the alert hides this screen and
 						// notifies Raid.
-						if( m_RaidInfo.status == Share.RAID_STATUS.DEFEATED
-						   || m_RaidInfo.status == Share.RAID_STATUS.COMBACK )
+						if( m_RaidInfo.Status == Share.RAID_STATUS.DEFEATED
+						   || m_RaidInfo.Status == Share.RAID_STATUS.COMBACK )
 						{
 							title = "討伐完了しました";
 							sb.AppendLine( "数多の国王の協力によって" );

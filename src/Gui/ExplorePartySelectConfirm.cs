@@ -65,7 +65,7 @@ namespace Gui {
 			base.SetPartyData(partyNumber);
 			ExplorePartyConfirm partyConfirm = partySlotFront.GetComponent<ExplorePartyConfirm>();
 
-			var exploreId = exploreSpot.exploreId;
+			var exploreId = exploreSpot.ExploreId;
 			var serchPoint = exploreSpot.serchPoint;
 			partyConfirm.Sustenance = ShareExploreDB.pos.CalcSuccessRate(exploreId, serchPoint, partyNumber, 0, false, false, 0);
 			partyConfirm.Resileince = (int)exploreSpot.requireFriendPoint;

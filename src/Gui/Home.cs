@@ -176,12 +176,12 @@ namespace Gui
 				GUI_TownB_MainContentController mainContents = SingletonBase<GUI_TownB_MainContentController>.instance;
 				// A null content type means no main content is open, so the shop cannot be
 				// showing.
-				if(mainContents._currentContentType == null )
+				if(mainContents.currentContents == null )
 				{
 					return false;
 				}
-				if(mainContents._currentContentType.Equals( typeof(GUI_TownB_Shop) ) || 
-				   mainContents._currentContentType.Equals( typeof(GUI_TownB_ShopList) ))
+				if(mainContents.currentContents.Equals( typeof(GUI_TownB_Shop) ) || 
+				   mainContents.currentContents.Equals( typeof(GUI_TownB_ShopList) ))
 				{
 					return true;
 				}
@@ -257,6 +257,8 @@ namespace Gui
 		public bool IsCurrentModeIsHome { get { return !isAnyContentOpen; } }
 		/// <summary>Set by the town tutorial while the screen must not sleep; the stand-in screen never sleeps.</summary>
 		public bool bScreenSleepLock { get; set; }
+		/// <summary>The castle (player) name in the header; the town tutorial sets it once named.</summary>
+		public string _UserName { get { return homeHeaderUI.castleName; } set { homeHeaderUI.castleName = value; } }
 		public HomeHeaderUI mHeaderTab { get { return _homeHeaderUI; } }	// CityMain's tutorial pointer
 
 

@@ -186,7 +186,7 @@ namespace Gui {
 			debugMenu.hide();
 
 			// デバッグメニュー起動ボタンをセットアップ
-			var systemInfo	= header.systemInfo;	// システム情報ゾーンをデバッグメニュー起動ボタンにする
+			var systemInfo	= header.labelSystemInformation;	// システム情報ゾーンをデバッグメニュー起動ボタンにする
 			var coll		= systemInfo.gameObject.AddComponent<BoxCollider>();
 			coll.isTrigger	= true;
 			var widget		= systemInfo.GetComponent<UIWidget>();
@@ -250,7 +250,7 @@ namespace Gui {
 		private void setupUrlHash() {
 			var home = SingletonBase<Home>.instance;
 			// The entries are either server constants, local page names or a full URL.
-			home.urlHashMap = new Dictionary<HomeButtonType, string> {
+			home.urlDict = new Dictionary<HomeButtonType, string> {
 				{ HomeButtonType.information ,	TelretiaOnlineProc.INFO		},		// お知らせ
 				{ HomeButtonType.contact ,		TelretiaOnlineProc.INQUERY	},		// お問い合わせ
 				{ HomeButtonType.help ,			"Help.html"				},		// ヘルプ

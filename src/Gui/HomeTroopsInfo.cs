@@ -14,6 +14,7 @@ namespace Gui
 			all,
 			part,
 			hide,
+			Close = hide,	// ShareHome's default when nothing is saved
 		}
 
 		[Serializable]

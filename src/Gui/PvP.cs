@@ -186,7 +186,7 @@ namespace Gui
 				var svData = SharePlayerDB.Instance.GetPlayerData();
 				// A medal count of zero or less takes the purchase or ticket route before
 				// matchmaking.
-				if(svData.vsMedal <= 0)
+				if(svData.VsMedal <= 0)
 				{
 					var vsTicket = ShareItemDB.Instance.GetVsMedalTicketStore();
 					// A ticket count of zero means the player has none, so buying medals in the
@@ -196,7 +196,7 @@ namespace Gui
 						var alert = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertConfirmBasic;
 						// With autoClose off, the alert stays open until a button closes it or the
 						// shop fades out.
-						alert.autoClose = false;
+						alert.IsCloseWhenButtonDown = false;
 						alert.show("VSメダルが足りません","対戦相手を探すにはVSメダルが必要です。\nVSメダルを購入しますか？",
 						           "ショップで購入","やめる",
 						           () => { 

@@ -95,7 +95,7 @@ namespace Gui
 		{
 			// 誰かの編成を表示してあげる
 			// (あの人誰だっけ、レベルどれくらいかな見てあげよう)
-			this.troops.set( pvpPlayer.attacker );
+			this.troops.set( pvpPlayer.leaderTroopsId );
 			this.labelLevel.text = pvpPlayer.lv.ToString();
 			this.labelName.text = pvpPlayer.name;
 			// A ranking or power of zero or less shows "--". Otherwise it is formatted with

@@ -86,8 +86,8 @@ namespace Gui
                 _raidInfoData = value;
 
                 // 通常と討伐のviewを、有効／無効にする
-                _raidA_info.gameObject.SetActive(_raidInfoData.raidMode == Share.RAID_MODE.NORMAL);
-                _raidInfo.gameObject.SetActive(_raidInfoData.raidMode == Share.RAID_MODE.RAID);
+                _raidA_info.gameObject.SetActive(_raidInfoData.RaidMode == Share.RAID_MODE.NORMAL);
+                _raidInfo.gameObject.SetActive(_raidInfoData.RaidMode == Share.RAID_MODE.RAID);
 
                 // Sortie is allowed in every status except HOLDING, DEFEATED and FAILED.
                 var canSortie = raidInfoData.raidStatus != Share.RAID_STATUS.HOLDING &&
@@ -113,7 +113,7 @@ namespace Gui
             {
                 // Any mode other than NORMAL returns the RAID view, which matches the view made
                 // active in the raidInfoData setter for RAID mode.
-                if (_raidInfoData.raidMode == Share.RAID_MODE.NORMAL)
+                if (_raidInfoData.RaidMode == Share.RAID_MODE.NORMAL)
                 {
                     return _raidA_info;
                 }                
@@ -525,7 +525,7 @@ namespace Gui
                     // ストアに在庫なし
                     var confirm = GUI_TownB_AlertWindowEx.Instance.realContents.alertConfirmBasic;
 
-                    confirm.autoClose = false;
+                    confirm.IsCloseWhenButtonDown = false;
                     confirm.show("VSメダルが足りません", "討伐を行うにはVSメダルが必要です。\nVSメダルを購入しますか？", "ショップで購入", "やめる", () =>
                     {
                         var contents = SingletonBase<GUI_TownB_MainContentController>.Instance;

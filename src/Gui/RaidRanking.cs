@@ -122,9 +122,9 @@ namespace Gui
 		private void Awake () {
 			// Depths rise list, selection, selection scroll view so the category picker draws
 			// above the ranking.
-			this._ranking._itemRoot.Panel.depth = baseDepth + 1;
-			this._side.selection.panel.depth = baseDepth + 2;
-			this._side.selection.selection.dataList.Panel.depth = baseDepth + 3;
+			this._ranking._itemRoot.Panel.depth = sortingOrder + 1;
+			this._side.selection.panel.depth = sortingOrder + 2;
+			this._side.selection.selection.dataList.Panel.depth = sortingOrder + 3;
 
 			this.observeEvt ();
 		}

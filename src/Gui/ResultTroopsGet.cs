@@ -111,7 +111,7 @@ namespace Gui
 			get {
 				if (_navigate == null) {
 					GUI_TownB_MainContentController mainContentsController = Root.Instance.setupPrefab<GUI_TownB_MainContentController> ();
-					_navigate = mainContentsController.navigate;
+					_navigate = mainContentsController.navigatContents;
 				}
 				return _navigate;
 			}
@@ -202,7 +202,7 @@ namespace Gui
 			EventDelegate.Set (
 				_trigger.onClick,
 				() => {
-					navigate.quitButton.SendMessage ("OnClick");
+					navigate.backButton.SendMessage ("OnClick");
 				});
 
 			troopsStatus.ShowTroopsDataOutsideTown (troopsStatusData);

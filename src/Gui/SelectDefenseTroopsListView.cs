@@ -129,14 +129,14 @@ namespace Gui
 					}
 
 					// 探索で使用しているだったら選べない
-					if (ࡀ.Any(uid => uid == troopsData.qbs))
+					if (exploringUids.Any(uid => uid == troopsData.qbs))
 					{
 						simpleView.DispLayer_ = 1;
 						simpleView.CannotReason = SELECT_ERROR.EXPLORING;
 						simpleView.showInfoLabel("探索中");
 					}
 					// 拠点で使用しているかどうか
-					else if (mus.Any(uid => uid == troopsData.qbs))
+					else if (usedWallUids.Any(uid => uid == troopsData.qbs))
 					{
 						simpleView.DispLayer_ = 1;
 						simpleView.CannotReason = SELECT_ERROR.USED;

@@ -43,7 +43,7 @@ namespace Gui
 					simpleView.showInfoLabel("進化限界");
 					simpleView.CannotReason = SELECT_ERROR.LIMIT_POWER_UP;
 				}
-				else if (ࡀ.Any(uid => uid == troopsData.qbs))
+				else if (exploringUids.Any(uid => uid == troopsData.qbs))
 				{
 					simpleView.DispLayer_ = 1;
 					simpleView.showInfoLabel("探索中");
@@ -63,7 +63,7 @@ namespace Gui
 					}
 
 					// Being in use only adds a framed label; it does not block selection here.
-					if (ࡽ.Any(uid => uid == troopsData.qbs))
+					if (usedUids.Any(uid => uid == troopsData.qbs))
 					{
 						simpleView.showInfoLabelWithFrame("使用中", UnityEngine.Color.red, 92);
 					}

@@ -115,14 +115,14 @@ namespace Gui
 					}
 
 					//拠点で使用しているかどうか
-					if (mus.Any(uid => uid == troopsData.qbs))
+					if (usedWallUids.Any(uid => uid == troopsData.qbs))
 					{
 						simpleView.DispLayer_ = 1;
 						simpleView.showInfoLabel("使用中");
 						simpleView.CannotReason = SELECT_ERROR.USED;
 					}
 					//探検隊に配置してるかどうか
-					else if (ࡀ.Any(uid => uid == troopsData.qbs))
+					else if (exploringUids.Any(uid => uid == troopsData.qbs))
 					{
 						simpleView.DispLayer_ = 1;
 						simpleView.showInfoLabel("探索中");

@@ -36,13 +36,13 @@ namespace Gui
 					simpleView.showInfoLabel("強化限界");
 					simpleView.CannotReason = Share.SELECT_ERROR.LIMIT_POWER_UP;
 				}
-				else if (ࡀ.Any(uid => uid == troopsData.qbs))
+				else if (exploringUids.Any(uid => uid == troopsData.qbs))
 				{
 					simpleView.DispLayer_ = 1;
 					simpleView.showInfoLabel("探索中");
 					simpleView.CannotReason = Share.SELECT_ERROR.EXPLORING;
 				}
-				else if (ࡽ.Any(uid => uid == troopsData.qbs))
+				else if (usedUids.Any(uid => uid == troopsData.qbs))
 				{
 					simpleView.DispLayer_ = 0;
 					simpleView.showInfoLabelWithFrame("使用中", Color.red, 92);

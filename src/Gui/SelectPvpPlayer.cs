@@ -92,18 +92,18 @@ namespace Gui
 			// cancel; returning true tells the caller the answer will come later.
 			Action<bool> act = doClose;
 			var alert = SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertConfirmBasic;
-			alert.textColor = Color.white;
+			alert.COLOR_MESSAGE = Color.white;
 			var builder = new StringBuilder();
 			builder.Append( Utils.UILabelColorText( new Color32( 80, 64, 31, 255 ) ) );
 			builder.AppendLine( "対戦をやめて戻ります。" );
 			builder.AppendLine( "本当によろしいですか？" );
 			builder.AppendLine( "[-]" );
 			builder.Append( "[FF0000]消費したVSメダルは戻ってきません。[-]" );
-			alert.okButtonColor = GUIEnum.ButtonColor.red;
-			alert.cancelButtonColor = GUIEnum.ButtonColor.yellow;
+			alert.TYPE_RIGHTBUTTON = GUIEnum.ButtonColor.red;
+			alert.TYPE_LEFTBUTTON = GUIEnum.ButtonColor.yellow;
 			// With auto-hide off, the dialog stays open while the request is in flight and is
 			// closed by each result path.
-			alert.autoHide = false;
+			alert.IsCloseWhenButtonDown = false;
 			alert.show( "対戦終了の確認", builder.ToString(), "対戦をやめる", "対戦を続ける",
 				() => {
 					// The communicating flag is held for the length of the cancel request and
@@ -146,7 +146,7 @@ namespace Gui
 		void Awake()
 		{
 			// The ring's panel sits one above the contents panel so the player rows draw over it.
-			_Ring.Panel.depth = panelDepth + 1;
+			_Ring.Panel.depth = sortingOrder + 1;
 			observeEvt();
 		}
 

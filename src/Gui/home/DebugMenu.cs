@@ -86,7 +86,6 @@ namespace Gui.home
 			backBackNotifier = new BackNotifier(
 				() => hide(),
 				false
-
 			);
 		}
 		private void Start() {
