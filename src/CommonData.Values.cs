@@ -32,6 +32,8 @@ public partial class CommonData
 	public static int RequisiteJewel { get { return JEWEL; } }
 	public static int otm { get { return GET_FRIENDPOINT_FROM_HELPER; } }
 	public static int otn { get { return GET_FRIENDPOINT_FROM_FRIEND; } }
+	/// <summary>The jewels one gacha draw costs (GACHA_USE_JEWEL), as TelretiaOnlineProc.20.cs names it.</summary>
+	public static int ࠂ { get { return GACHA_USE_JEWEL; } }
 	public static string DEFALUT_CASTLE_NAME { get { return FirstUserData.UserName; } }
 	/// <summary>The stamina recovery interval in minutes; 0 or less: the castle's (GameDataHolder.7.cs).</summary>
 	public static int playerParameterRecoveryStaminaInterval = 0;

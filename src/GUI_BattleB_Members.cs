@@ -165,6 +165,31 @@ public partial class GUI_BattleB_Properties
 	public System.Collections.Generic.List<EventDelegate> btnNextSearchWarningAccept { get { return onClickAcceptNextSearch; } set { onClickAcceptNextSearch = value; } }
 	public System.Collections.Generic.List<EventDelegate> m_onClickCloseButton { get { return onClickCancelRegisterFriend; } set { onClickCancelRegisterFriend = value; } }
 	public System.Collections.Generic.List<EventDelegate> m_noShowTacticsScout = new System.Collections.Generic.List<EventDelegate>();
+
+	// The screen's objects that the battle reads through directRef (set on the prefab); each comment
+	// names the SwipeBattle property that reads it.
+	public partial class DirectRef
+	{
+		public GameObject ࢲ;		// DragonButtonObject
+		public GameObject ࡖ;		// SkillButtonObject
+		public GameObject ࡆ;		// PauseButtonObject
+		public GameObject btnPause { get { return ࡆ; } }
+		public GameObject ࠓ;		// TimerObject
+		public GameObject qko;		// ScoreObject
+		public GameObject ࢌ;		// ComboObject
+		public GameObject qkp;		// MainTeam
+		public GameObject qkq;		// TeamRepr
+		public GameObject qkr;		// SortListRepr
+		public GameObject qks;		// TeamStatusObject
+		public GameObject qkt;		// EnemyStatusObject
+		public GameObject qku;		// StupidFormationEditor
+		public GUI_BasicButtonAnimation ࢽ;		// ChargeButtonAnimation
+		public GameObject ࣃ;		// ChargeGaugeObject
+		public GameObject qkw;		// BossGaugeObject
+		public GameObject qkx;		// WarningObject
+		public GameObject ࠏ;		// ResultObject
+		public GameObject m_BattleTopObject;		// バトル画面の一番上のオブジェクト
+	}
 }
 
 public partial class GUI_BattleB_BulletIcon

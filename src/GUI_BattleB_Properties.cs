@@ -268,7 +268,7 @@ public partial class GUI_BattleB_Properties : SingletonMonoBehaviour<GUI_BattleB
 	}
 
 	[Serializable]
-	public class DirectRef
+	public partial class DirectRef
 	{
 		//! 自キャラのHPゲージ
 		public GameObject mainPlayerGauge { get { return _mainPlayerGauge; } }

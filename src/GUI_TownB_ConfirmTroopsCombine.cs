@@ -377,12 +377,12 @@ public class GUI_TownB_ConfirmTroopsCombine : GUI_TownB_Contents
 		// handled.
 		GUI_ServerCommunicate.singleton.show = true;
 		ShareCombine.Instance.PowerUpAsync(_mainTroopsData, (mainTroopsDataArray, successRank, playerLv, troopsLevelUpDataArray, playerLvExp, barracksServerCode, serverCode) => {
-			GUI_ServerCommunicate.singleton.onAPILoadingUI = false;
+			GUI_ServerCommunicate.singleton.show = false;
 			// A failure from either the barracks code or the general server code stops the flow.
 			// The selection is then left as it was.
 			if(SERVER_BARRACKS_CODE.OK != barracksServerCode || SERVER_CODE.OK != serverCode){
 				ShareAction.Instance.GameAction(Share.ACTION.TAP);
-				GUI_TownB_AlertBasic alertBasic = GUI_TownB_AlertWindowEx.singleton.content.alertBasic;
+				GUI_TownB_AlertBasic alertBasic = GUI_TownB_AlertWindowEx.singleton.realContents.alertBasicC;
 				alertBasic.showServerCommonError((int)barracksServerCode, serverCode, null);
 				return;
 			}
@@ -417,7 +417,7 @@ public class GUI_TownB_ConfirmTroopsCombine : GUI_TownB_Contents
 				controller.Back();
 				return;
 			}
-			_contentsStack._troopsSelectCombine.fadeIn();
+			toSelectCombineTroops(null);
 		});
 	}
 

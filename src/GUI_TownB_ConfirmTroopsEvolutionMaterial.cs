@@ -307,7 +307,7 @@ public class GUI_TownB_ConfirmTroopsEvolutionMaterial : GUI_TownB_Contents
             (data, barracksCode, errorCode) =>
             {
                 // 通信終了
-                GUI_ServerCommunicate.Instance.connectioning = false;
+                GUI_ServerCommunicate.Instance.show = false;
 
                 // エラー処理共通
                 if ((barracksCode != Share.SERVER_BARRACKS_CODE.SUCCESS)
@@ -316,7 +316,7 @@ public class GUI_TownB_ConfirmTroopsEvolutionMaterial : GUI_TownB_Contents
                     ShareAction.Instance.GameAction(Share.ACTION.TAP);
 
                     var alert = SingletonBase<GUI_TownB_AlertWindowEx>
-                               .Instance.contents.basic;
+                               .Instance.realContents.alertBasicC;
 
                     alert.showServerCommonError((int) barracksCode, errorCode);
 

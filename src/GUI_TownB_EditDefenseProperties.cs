@@ -239,7 +239,7 @@ public class GUI_TownB_EditDefenseProperties : MonoBehaviour
 				ShareAction.instance.GameAction( ACTION.LONG_PRESS );
 
 				// Only the leader slot's status screen shows the leader effect.
-				GUI_TownB_TroopsStatus.LeaderEffect effect = (this.wallinfo.leader == locIndex) ?GUI_TownB_TroopsStatus.LeaderEffect.City :GUI_TownB_TroopsStatus.LeaderEffect.none;
+				GUI_TownB_TroopsStatus.LeaderEffect effect = (this.wallinfo.leader == locIndex) ?GUI_TownB_TroopsStatus.LeaderEffect.defense :GUI_TownB_TroopsStatus.LeaderEffect.none;
 				this.editDefense.controller.getContents<GUI_TownB_TroopsStatus>().Show( view_.userdata as Share.TroopsData ,true, effect );
 			};
 		}

@@ -275,7 +275,7 @@ public class GUI_TownB_EquipmentWeapon : GUI_TownB_Contents
                         ShareCombine.Instance.UnEquipWeaponAsync(Troops, (serverBarracksCode, serverCode) =>
                         {
                             //通信終了
-                            GUI_ServerCommunicate.Instance.OpenWindow = false;
+                            GUI_ServerCommunicate.Instance.show = false;
 
                             // Any non-NONE code from either server layer counts as failure; the
                             // local view stays unchanged.
@@ -288,7 +288,7 @@ public class GUI_TownB_EquipmentWeapon : GUI_TownB_Contents
 
                             ShareAction.Action.GameAction(ACTION.OK);
                             //武具詳細ビューの差し替え
-                            _detailTroopsView.setTroopsData(Troops, _equipWeaponView.Data as WeaponParameterInformation);
+                            _detailTroopsView.setTroopsData(Troops, _equipWeaponView.userdata as WeaponParameterInformation);
                             _currentWeaponView.hide(); // カレント装備武具の非表示
                             //装備を解除した表示
                             StartCoroutine(showUnEquipIndicator());
@@ -376,12 +376,12 @@ public class GUI_TownB_EquipmentWeapon : GUI_TownB_Contents
 
         ShareCombine.Instance.EquipWeaponAsync(Troops, weapon, (serverBarracksCode, serverCode) => {
             //通信終了
-            GUI_ServerCommunicate.Instance.OpenWindow = false;
+            GUI_ServerCommunicate.Instance.show = false;
 
             if (serverBarracksCode != SERVER_BARRACKS_CODE.NONE || serverCode != SERVER_CODE.NONE)
             {
                 ShareAction.Action.GameAction(ACTION.TAP);
-                GUI_TownB_AlertBasic alertWindow = GUI_TownB_AlertWindowEx.Instance.Contents.AlertChange;
+                GUI_TownB_AlertBasic alertWindow = GUI_TownB_AlertWindowEx.Instance.realContents.alertBasicC;
                 alertWindow.showServerCommonError((int)serverBarracksCode, serverCode);
                 return;
             }

@@ -46,6 +46,8 @@ public class GUI_TownB_UnitSimpleView : GUI_TownB_SimpleView
 
 	public bool _selected;
 	public bool _emphasis;
+	/// <summary>エボルブかどうか (the friend views set it; nothing reads it)</summary>
+	public bool isEvolved { get; set; }
 
 	private int		nLevel;
 	private bool	bLevelMax;

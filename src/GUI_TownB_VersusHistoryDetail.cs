@@ -69,7 +69,7 @@ public class GUI_TownB_VersusHistoryDetail : GUI_TownB_Contents
 
 	void Awake()
 	{
-		_scrollView.GetComponent<UIPanel>().depth = this.panelDepth + 1;
+		_scrollView.GetComponent<UIPanel>().depth = this.sortingOrder + 1;
 		observeEvt();
 	}
 

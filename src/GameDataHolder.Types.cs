@@ -151,6 +151,26 @@ public partial class GameDataHolder
 
 	/// <summary>On while the town resets the player's data (CityMain).</summary>
 	public bool IsResetting;
+	/// <summary>The stage and party of the battle, the player's name, and the battle's retry flag, as the battle and
+	/// the town name them.</summary>
+	public int stageNo { get { return StageNo; } }
+	public int questStageNo { get { return StageNo; } }
+	public int currentStageNo { get { return StageNo; } }
+	public int questPartyNo { get { return PartyNo; } }
+	public string userName { get { return ࡘ; } }
+	public bool isRetry { get { return _IsQuestRetry; } set { _IsQuestRetry = value; } }
+	public bool isBattleRetry { get { return _IsQuestRetry; } set { _IsQuestRetry = value; } }
+	/// <summary>Flags the battle and the town set and read: a continued battle, a story win, a wiped-out party, a stage
+	/// cleared before, the all-clear notice shown, the first level-up, recovery paused, and the battle's stage index.</summary>
+	public bool isBattleContinue;
+	public bool isWinFromStoryQuest;
+	public bool isQuestWipeout;
+	public bool isAlreadyCleared;
+	public bool isAllStageClearShown;
+	public bool isFirstLevelUpFlag;
+	public bool isStopVsMedalRecover;
+	public bool isStopStaminaRecover;
+	public int battleStageIndex;
 	public int _playerRank { get { return CastleRank; } }
 	public long playerFameExp { get { return Exp; } set { Exp = value; } }
 	public GameData gameDataTable { get { return GameData; } }

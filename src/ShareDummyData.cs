@@ -2519,21 +2519,23 @@ public class ShareDummyData : ScriptableObject {
         [SerializeField]
         private List<Share.ItemStoreData> weaponStoreList;
         public List<Share.ItemStoreData> WeaponStoreList { get { return this.weaponStoreList; } set { this.weaponStoreList = value; } }
+        public List<Share.ItemStoreData> itemStoreList { get { return this.weaponStoreList; } set { this.weaponStoreList = value; } }
 
         [SerializeField]
         private List<Share.CrystalParameterInformation> crystalStoreList;
         public List<Share.CrystalParameterInformation> CrystalStoreList { get { return this.crystalStoreList; } set { this.crystalStoreList = value; } }
+        public List<Share.CrystalParameterInformation> crystalList { get { return this.crystalStoreList; } set { this.crystalStoreList = value; } }
 
         [SerializeField]
-        private List<Share.ItemStoreData> weaponMaterialStoreList;
+        public List<Share.ItemStoreData> weaponMaterialStoreList;
         public List<Share.ItemStoreData> WeaponMaterialStoreList { get { return this.weaponMaterialStoreList; } set { this.weaponMaterialStoreList = value; } }
 
         [SerializeField]
-        private List<Share.ItemStoreData> evolutionMaterialStoreList;
+        public List<Share.ItemStoreData> evolutionMaterialStoreList;
         public List<Share.ItemStoreData> EvolutionMaterialStoreList { get { return this.evolutionMaterialStoreList; } set { this.evolutionMaterialStoreList = value; } }
 
         [SerializeField]
-        private List<Share.ItemStoreData> ticketStoreList;
+        public List<Share.ItemStoreData> ticketStoreList;
         public List<Share.ItemStoreData> TicketStoreList { get { return this.ticketStoreList; } set { this.ticketStoreList = value; } }
     }
 

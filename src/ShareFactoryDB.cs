@@ -12,6 +12,7 @@ public class ShareFactoryDB
 	public static ShareFactoryDB GetDB() { return INSTANCE; }
 	public static ShareFactoryDB GetInstance() { return INSTANCE; }
 	public static ShareFactoryDB Instance { get { return INSTANCE; } }
+	public static ShareFactoryDB ࡨ { get { return INSTANCE; } }
 	public static ShareFactoryDB ShareCastleDB { get { return INSTANCE; } }
 	public static ShareFactoryDB ShareFactoryDb { get { return INSTANCE; } }
 	public static ShareFactoryDB current { get { return INSTANCE; } }
@@ -125,6 +126,7 @@ public class ShareFactoryDB
         private get { return this.m_castleData; }
         set { this.m_castleData = value; }
     }
+    public Share.CastleData pqc { set { castleData = value; } }
 
     /// <summary>
     /// 兵舎情報データ

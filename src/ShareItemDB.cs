@@ -21,6 +21,7 @@ public class ShareItemDB
 	public static ShareItemDB getInstance { get { return Instance; } }
 	public static ShareItemDB instance { get { return Instance; } }
 	public static ShareItemDB mInstance { get { return Instance; } }
+	public static ShareItemDB ࡍ { get { return Instance; } }
 
 	public const int MAX_STORE_FRAME_NUM = 999;			// Itemの保存数の最大値
 	public const int INIT_ITEM_STORE_FRAME_NUM = 3;		// Itemの保存数の初期値

@@ -493,16 +493,16 @@ public class ShareQuestDB
 			// Stage indices are renumbered from 0 over the visible stages only. Each stage is
 			// cloned, so changes made on the map do not reach the stored stage set.
 			quest.stages = questStageInfos.Where(a => a.status >= 0).Select (a => { 
-				StageData stageData = a.Clone(); 
-				stageData.stageIndex = openedCount;
+				StageData stage = a.Clone(); 
+				stage.stageIndex = openedCount;
 
-				if (stageData.status == (int)STAGE_STATUS.CLEAR) {
+				if (stage.status == (int)STAGE_STATUS.CLEAR) {
 					clearCount++;
-				} else if (stageData.status != (int)STAGE_STATUS.NOT_CLEAR) {
+				} else if (stage.status != (int)STAGE_STATUS.NOT_CLEAR) {
 					closedCount++;
 				}
 				openedCount++;
-				return stageData; 
+				return stage; 
 			}).ToArray ();
 
 			// クエストステータス算出

@@ -150,7 +150,7 @@ public class ShareRaid
 		}
 		else if (dummyData != null)
 		{
-			var reward = dummyData.raidRewardData;
+			var reward = dummyData.RaidReward;
 
 			var rcode = SERVER_RAID_CODE.OK;
 			if (reward.EndDate <= ShareTime.minimumTime)
@@ -182,7 +182,7 @@ public class ShareRaid
 			// generated once and kept until RemoveInstance.
 			if (dummyData != null)
 			{
-				this.ranks = dummyData.raidRankingInfo;
+				this.ranks = dummyData.RaidRankingInfos;
 			}
 			else if (ranks == null)
 			{

@@ -85,7 +85,7 @@ public class SwipeBattery : SwipeCharBase
         // The debris object is made up front and parked far above the field; Crash only moves it
         // into place, so it stays hidden until the turret is destroyed.
         CrashedObject.transform.position = new Vector3(0,10000,0);
-        UnitEntryType = Share.UNIT_TYPE.BATTERY;
+        UnitType = Share.UNIT_TYPE.BATTERY;
     }
 
     protected override void 
@@ -636,7 +636,7 @@ public class SwipeBattery : SwipeCharBase
         mBattleMaster.MoveOutsideUnit(this, 0f);
         // Drops appear at the turret's position, which is read before MoveOutsideUnit can have
         // changed it.
-        mBattleMaster.ShowDropItem(SampleMasterData__UnitData, _Transform.position, this);
+        mBattleMaster.ShowDropItem(dropItemData, _Transform.position, this);
     }
 
     public override void 

@@ -313,7 +313,7 @@ public partial class SwipeBattle : MonoBehaviour
 				{
 					foreach (SwipeSpawnPoint.SpawnParameter spawnParam in spawnPoint.SpawnParameters)
 					{
-						if (spawnParam.UnitType == SwipeSpawnPoint.SPAWN_UNIT_TYPE.GENERAL || spawnParam.UnitType == SwipeSpawnPoint.SPAWN_UNIT_TYPE.MIDDLE_BOSS)
+						if (spawnParam.UnitType == SwipeSpawnPoint.SPAWN_UNIT_TYPE.SOLDIER || spawnParam.UnitType == SwipeSpawnPoint.SPAWN_UNIT_TYPE.MIDDLE_BOSS)
 						{
 							bool isMiddleBoss = false;
 							if (spawnParam.UnitType == SwipeSpawnPoint.SPAWN_UNIT_TYPE.MIDDLE_BOSS)

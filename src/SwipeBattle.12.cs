@@ -33,7 +33,7 @@ public partial class SwipeBattle : MonoBehaviour
 			// The flag makes sure the offset start count is added only once, even if this start
 			// effect runs again after a continue.
 			isBattleStartCounted = true;
-			SetBattleStartCount(battleStartCount + CommonData.battleStartCountOffset);
+			SetBattleStartCount(BattleStartCount + CommonData.battleStartCountOffset);
 		}
 
 		// チュートリアル時のみ、他のテロップとかを挟むのも面倒なのでインゲーム側でキューイングする

@@ -349,7 +349,7 @@ public partial class SwipeBattle : MonoBehaviour {
                 if( isSuccess )
                 {
                     SwipeKing	k = GetKing();
-                    if( k != null && !k.is_some_damage )
+                    if( k != null && !k.IsDamaged )
                     {
                         metaTag	+= ",\"king\" : \"ノーダメ\"";
                     }

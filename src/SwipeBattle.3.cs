@@ -836,7 +836,7 @@ public partial class SwipeBattle : MonoBehaviour
             {
                 this.previewProtectionInfos[i].gameObject.SetActive(true);
                 this.previewProtectionInfos[i].SetData = troopsData;
-                this.previewProtectionInfos[i].RampartNo = i+1;
+                this.previewProtectionInfos[i].SetCT = i+1;
                 this.previewProtectionInfos[i].worldPosition = pos;
             }
             this.previewProtectionInfos[i].UpdatePosition();
@@ -921,8 +921,8 @@ public partial class SwipeBattle : MonoBehaviour
             else
             {
                 this.previewWallInfo.gameObject.SetActive(true);
-                this.previewWallInfo.ProtectionParameters = marker.ToArray();
-                this.previewWallInfo.WallParameters = wall.ToArray();
+                this.previewWallInfo.SetDefenceData = marker.ToArray();
+                this.previewWallInfo.SetAttackData = wall.ToArray();
                 this.previewWallInfo.worldPosition = pos;
             }
             this.previewWallInfo.UpdatePosition();

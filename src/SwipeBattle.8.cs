@@ -687,7 +687,7 @@ public partial class SwipeBattle : MonoBehaviour
 			// offset.
 			hTeamFrontPos.z += forbiddenArea.GetBorderline() + AutoCameraOffset;
 
-			float  a_Length		= Vector3.Distance( m_cameraStartPos, hTeamFrontPos );
+			float  a_Length		= Vector3.Distance( StartProductionCameraPosition, hTeamFrontPos );
 			float a_WorksTime	= a_Length / TeamStartProductionSpeed;
 			// Intro camera time scales with distance over speed and is clamped, e.g. 30 units at
 			// speed 10 gives 3 seconds before the clamp.

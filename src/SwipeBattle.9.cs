@@ -913,9 +913,9 @@ public partial class SwipeBattle : MonoBehaviour
 				if (i < num)
 				{
 					array2[i].generalNo = generalParameter.GeneralNo;
-					array2[i].element = generalParameter.ElementType;
-					array2[i].goStatus = Share.SKILL_STATUS_ICON_TYPE.NONE;
-					array2[i].goAttackStatus = soldierParameter.GetAttackIconType();
+					array2[i].type = generalParameter.ElementType;
+					array2[i].skillStatusIconType = Share.SKILL_STATUS_ICON_TYPE.NONE;
+					array2[i].nextAttackType = soldierParameter.GetAttackIconType();
 				}
 				this.hfa.Add(playerGeneralData);
 			}

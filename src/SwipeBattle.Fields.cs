@@ -333,9 +333,11 @@ public partial class SwipeBattle : MonoBehaviour
 		public Share.SKILL_STATUS_ICON_TYPE qle;		// 表示中のスキル状態アイコン.
 		public float ࡴ { get { return rate; } set { rate = value; } }
 		public bool ࡅ { get { return enable; } set { enable = value; } }
+		public bool isActive { get { return enable; } }
 	}
 	public SpecialAttackGauge[] mSpecialAttackGauge = new SpecialAttackGauge[0];
 	public SpecialAttackGauge[] qfh { get { return mSpecialAttackGauge; } set { mSpecialAttackGauge = value; } }
+	public SpecialAttackGauge[] sp { get { return mSpecialAttackGauge; } }
 	/// <summary>強化武器の金貨ボーナス(バトル全体で加算と倍率).</summary>
 	public int goldAddValue;
 	public float goldRate = 1f;
@@ -370,4 +372,9 @@ public partial class SwipeBattle : MonoBehaviour
 	private float fSortieRepairExMulSkill = 1f;
 	/// <summary>バトル全体のコンボ数の合計.</summary>
 	public int mTotalCombo;
+	/// <summary>プレビューで置く射程範囲エフェクト(部隊ごと).</summary>
+	public GameObject[] DefRange01Objects = new GameObject[5];
+	public GameObject[] DefRange02Objects = new GameObject[5];
+	/// <summary>王の体力.</summary>
+	public float KingVitality { get { return m_King.GetVitality(); } }
 }

@@ -40,6 +40,7 @@ public partial class SwipeBattle : MonoBehaviour
 	public int SelectedRampartNo { get { return m_rampartIndex; } }
 	public int CurWallIndex { get { return m_rampartIndex; } }
 	public int qfj { get { return m_rampartIndex; } }
+	public int mUsedRampartDataBuffData { get { return m_rampartIndex; } }
 	/// <summary>コンボ数(Combo).</summary>
 	public int qex { get { return Combo; } }
 	public int mRampartNo { get { return m_rampartIndex; } }
@@ -294,6 +295,8 @@ public partial class SwipeBattle : MonoBehaviour
 	public double remainingTime { get { return remainTime; } set { remainTime = value; } }
 	public double TotalTime { get { return remainTime; } set { remainTime = value; } }
 	public double mLeftTime { get { return remainTime; } set { remainTime = value; } }
+	public double escapeTimer { get { return remainTime; } }
+	public double _raidTime { get { return remainTime; } }
 	/// <summary>バトルの経過時間(秒).</summary>
 	private float elapsedTime;
 	/// <summary>時間が進んでいるか.</summary>
@@ -356,4 +359,14 @@ public partial class SwipeBattle : MonoBehaviour
 	/// <summary>チュートリアル(m_Tutorial).</summary>
 	public BattleTutorial tutorialController { get { return m_Tutorial; } }
 	public BattleTutorial enemyWaveEffectCenter { get { return m_Tutorial; } }
+	/// <summary>シーンの管理(StayProc: ChangeScene, 開発モード).</summary>
+	private TelretiaStayProc sceneManager { get { return StayProc; } }
+	/// <summary>PvPの相手の守護獣のパラメータ(guardianInfo).</summary>
+	public Share.GuardianParameterInformation EnemyGuardianParams { get { return guardianInfo; } }
+	/// <summary>クリア時間の記録の区切り(秒, CommonData.TIME_RECORD).</summary>
+	private int[] timeRecords { get { return CommonData.TIME_RECORD; } }
+	/// <summary>残り時間(remainTime)と、経過時間に足す一時停止の時間(ミリ秒): 経過時間 = 制限時間 - 残り時間 + 一時停止.</summary>
+	private double clear_time { get { return remainTime; } }
+	private int mPauseTime;
+	private int preworkWins { get { return mPauseTime; } }
 }

@@ -281,6 +281,7 @@ public partial class SwipeBattle : MonoBehaviour
 		public int score;
 		public int destroyCount;		// 壊した城壁の数.
 		public bool isProtected;
+		public long remainingKingHP;		// 王の残り体力.
 		public WaveData[] waveDatas = new WaveData[0];
 		public TroopsResult[] troopsDatas = new TroopsResult[0];
 	}

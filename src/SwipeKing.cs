@@ -131,7 +131,7 @@ public class SwipeKing : SwipeCharBase
 		this.SetHPGauge();
 
 		// 攻撃判定用半径設定
-		this.UnitToUnitDistanceSq = this.UnitRadius * this.UnitRadius;
+		this.UnitRadiusSqr = this.UnitRadius * this.UnitRadius;
 
 		// キング状態
 		this.Stat = KingState.Standby;

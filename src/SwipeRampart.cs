@@ -24,6 +24,8 @@ public partial class SwipeRampart : SwipeCharBase
 
     private GameObject mRampartHPGaugeObject = null;
     public SwipeBattle.BATTLE_TYPE mBattleType;
+    public SwipeBattle.BATTLE_TYPE BattleType { get { return mBattleType; } }
+    public SwipeBattle.BATTLE_TYPE invasionBattleType { get { return mBattleType; } }
 
     private List<StationUnitData> mDefenseUnitList = new List<StationUnitData>();
 

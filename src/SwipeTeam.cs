@@ -113,6 +113,7 @@ public abstract class SwipeTeam : SwipeCharBase {
 	public float WeaponDamageElementBad;
 	public float WeaponMulLandEffectReduction;
 	public List<EfficaciousPower> WeaponEfficaciousPowerList = new List<EfficaciousPower>();
+	public SwipeBattle.WeaponElementParameter[] WeaponElementParams = new SwipeBattle.WeaponElementParameter[5];		// 強化武器の属性ごとの補正(武将から写す).
 	public float attackSqrRadius;
 	public float rangeAttackSqrRadius;
 	public float unitRadiusSqr;

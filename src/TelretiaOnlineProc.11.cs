@@ -612,7 +612,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
             {
                 // Guardians are added with the GUARDIANS index type. Sending them as troops would
                 // give the wrong index.
-                SELDANOR.Sell.AddSellListGuardians(GetuIdx(_guardians[i].uIdx, uIdxType.GUARDIANS));
+                SELDANOR.Sell.AddSellListGuardians(GetuIdx(_guardians[i].uIdx, uIdxType.GUARDIAN));
             }
 
             while (is_connecting)

@@ -1111,7 +1111,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			{
 				// This code goes back to the title. The new-client information callback is passed
 				// only when ࢩ is not set.
-				SingletonMonoBehaviour<TelretiaStayProc>.Instance.ChangeScene(TelretiaStayProc.SceneType.Title, 0, ࢩ ? null : InformationForNewClient, true);
+				SingletonMonoBehaviour<TelretiaStayProc>.Instance.ChangeScene(TelretiaStayProc.SceneType.Title, 0, ࢩ ? null : (Action<Share.SERVER_BATTLE_CODE, Share.SERVER_CODE>)InformationForNewClient, true);
 			}
 			else
 			{

@@ -31,6 +31,9 @@ public partial class TelretiaOnlineProc
 	public static int FriendCallCount = 0;
 	public static bool PvP_IsWaitMachingThread = false;
 	public static bool isMasterDataMatched = false;
+	public static bool isOnline { get { return IsEnabled(); } }
+	/// <summary>The PvP banner the player picked last (SharePvp).</summary>
+	public static int selectedPvpBannerIndex = 0;
 	/// <summary>Set when a new version's notice must show; the town clears it 24 hours after lastShowMessageTimestamp.</summary>
 	public static bool forceShowMessageThisVersion = false;
 	public static DateTime lastShowMessageTimestamp;

@@ -129,6 +129,9 @@ public class TroopsPool : MonoBehaviour
         }
     }
 
+    // 生成の待ち行列がすべて生成し終わったか
+    public bool isCreateFinished { get { return !isValideCreateCoroutine(); } }
+
     private bool isValideCreateCoroutine() {
         bool kValidCreateCo = true;
         if (createTroopsCo == null) {

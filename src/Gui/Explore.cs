@@ -271,10 +271,10 @@ namespace Gui {
 				// explore screen instead of calling onFinishedCallback.
 				System.Action onCompleteCallback = () => {
 					if(ShareTroopsDB.Instance.IsStoreOverTroopsData()) {
-						var anchor = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertUnit;
+						var anchor = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertTroopsDataOver;
 						anchor.showAlert(true, this.Hide);
 					} else if(ShareItemDB.Instance.IsStoreOverItemData()) {
-						var anchor = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertExploreItem;
+						var anchor = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertItemDataOver;
 						anchor.showAlert(true, this.Hide);
 					} else {
 						onFinishedCallback();

@@ -82,12 +82,12 @@ namespace Gui {
 			set {
 				this.exploreHelperTroopsData = value;
 				this.unitSimpleView.setTroopsData (value.exploreHelperTroopsData, false);
-				this.playerNameLabel.text = value.playerName;
-				this.playerLvLabel.text = value.playerLv.ToString();
+				this.playerNameLabel.text = value.HelperTroopsPlayerName;
+				this.playerLvLabel.text = value.HelperTroopsPlayerLevel.ToString();
 				// The area ids are used directly as array indexes, so each must fall within the
 				// array returned by GetAreaNames.
-				this.originAreaNameLabel.text = this.areaNames[(int)value.originAreaId];
-				this.helpAreaNameLabel.text = this.areaNames[(int)value.areaId];
+				this.originAreaNameLabel.text = this.areaNames[(int)value.homeArea];
+				this.helpAreaNameLabel.text = this.areaNames[(int)value.livingArea];
 			}
 		}
 

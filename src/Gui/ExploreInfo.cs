@@ -228,14 +228,14 @@ namespace Gui
 			this.ConsumeTimeSpan = new TimeSpan(0, this.CurrentSpotInfo.Minutes, 0);
 			this.uxNewOrClearSprite.spriteName = this.GetNewOrClearSprite(info);
 			ExploreRequireInfo condition = info.Condition;
-			this.setRankValue = condition.Rank;
-			this.setAttackValue = condition.Attack;
-			this.setTroopsType = condition.Req_Troops_Type;
+			this.setRankValue = condition.minimumRanking;
+			this.setAttackValue = condition.minimumLevel;
+			this.setTroopsType = condition.troopsType;
 			this.setArea = condition.Area;
 			this.setConditionAreaKind = condition.Area_Kind;
-			this.setRarity = condition.Rarity;
-			this.setTroopsElementTypes = condition.Elements;
-			this.setTroopsTypeTypes = condition.Types;
+			this.setRarity = condition.rarity;
+			this.setTroopsElementTypes = condition.element;
+			this.setTroopsTypeTypes = condition.unitType;
 		}
 
 		private string GetNewOrClearSprite(ExploreListData data)

@@ -126,7 +126,7 @@ namespace Gui
 					GUI_TownB_MainContentController guitown_B_MainContentController = SingletonBase<GUI_TownB_MainContentController>.instance;
 					// Registers the explore close check with the content controller before the
 					// status screen opens.
-					guitown_B_MainContentController.setClose.Add(new Action<Action<bool>>(SingletonMonoBehaviour<Explore>.instance.checkCloseAsync));
+					guitown_B_MainContentController.backHomeChecks.Add(new Action<Action<bool>>(SingletonMonoBehaviour<Explore>.instance.checkCloseAsync));
 					guitown_B_MainContentController.getContents<GUI_TownB_TroopsStatus>().Show(troopsData, true, GUI_TownB_TroopsStatus.LeaderEffect.none);
 				};
 				simpleView.onClick += delegate(GUI_TownB_SimpleView element)

@@ -116,7 +116,7 @@ namespace Gui {
 				this._currentIndex = 0;
 				for( int i = 0; i < this.parties.Length; i++ ) {
 					if( i == availablePartySlot ) { break; }
-					if( this.parties[ i ].explore_id == Share.EXPLORE_STATUS.NONE ) {
+					if( this.parties[ i ].status == Share.EXPLORE_STATUS.NONE ) {
 						this._currentIndex = i;
 						break;
 					}
@@ -193,7 +193,7 @@ namespace Gui {
 					if( !this.okEvent ) { return; }
 
 					if( Direction == kgGesture.Direction.left ) {
-						if( this.currentIndex + 1 < ShareExploreDB.pos.MAX_PARTY ) {
+						if( this.currentIndex + 1 < ShareExploreDB.pos.MaxPartyCount ) {
 							// The tap sound plays only when a move is possible. The clamped setter
 							// absorbs the call otherwise.
 							ShareAction.Instance.GameAction( Share.ACTION.TAP, null );
@@ -254,7 +254,7 @@ namespace Gui {
 			//パーティ状態によって変更していかないといけないデータ
 			this.partySlotFront.setMINum = party.GetCost();
 			this.partySlotFront.setAreaName = "パーティー" + ( partyIndex + 1 );
-			this.partySlotFront.setAreaNameActive = ( party.explore_id != Share.EXPLORE_STATUS.NONE );
+			this.partySlotFront.setAreaNameActive = ( party.status != Share.EXPLORE_STATUS.NONE );
 		}
 
 		private void SwitchPartySlot() {
@@ -356,7 +356,7 @@ namespace Gui {
 			int si = slotIndex;
 			ExplorePartySelect self = this;
 			GUI_TownB_MainContentController target = SingletonBase<GUI_TownB_MainContentController>.Instance;
-			target.additionalTearDown.Add( SingletonMonoBehaviour<Explore>.Instance.checkCloseAsync );
+			target.backHomeChecks.Add( SingletonMonoBehaviour<Explore>.Instance.checkCloseAsync );
 			// Swiping stays off while the troops list is open and is re-enabled in the callback.
 			this.gesture.enabled = false;
 			ShareAction.Instance.GameAction( Share.ACTION.TAP, null );

@@ -191,7 +191,7 @@ namespace Gui
                     }
                 }
             }
-            else if (this.ProductInfo.State == Share.PlantData.ProductionState.END)
+            else if (this.ProductInfo.State == Share.PlantData.ProductionState.COMPLETE)
             {
                 this.Button.state = HomeBtSubWithTimeProc.State.none;
             }
@@ -248,7 +248,7 @@ namespace Gui
         {
             get
             {
-                return this.ProductInfo.RemainTime_BaseDate;
+                return this.ProductInfo.EndDate;
             }
         }
 
@@ -256,7 +256,7 @@ namespace Gui
         {
             get
             {
-                return this.ProductInfo.ProductTime_Total;
+                return this.ProductInfo.RequireTime;
             }
         }
 
@@ -264,7 +264,7 @@ namespace Gui
         {
             get
             {
-                return this.ProductInfo.RemainTime_Left;
+                return this.ProductInfo.RemainTime;
             }
         }
 

@@ -294,7 +294,7 @@ namespace Gui
 
             if ( result == false )
             {
-                var alert   = GUI_TownB_AlertWindowEx.Instance.realContents.toUseUI;
+                var alert   = GUI_TownB_AlertWindowEx.Instance.realContents.alertBasicC;
                 alert.show( "全ての武将が使用中です", "全ての武将が使用中のため\n探索を行うことができません。" );
             }
 

@@ -201,7 +201,7 @@ namespace Gui
 				case HomeButtonType.troopsView:
 					{
 						var list = mainCtrl.getContents<GUI_TownB_TroopsList>();
-						list.qwm = GUI_TownB_TroopsList.ListType.view;
+						list._mType2 = GUI_TownB_TroopsList.ListType.view;
 						mainCtrl.Open<GUI_TownB_TroopsList>();
 					}
 					break;

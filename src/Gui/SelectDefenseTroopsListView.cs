@@ -56,17 +56,17 @@ namespace Gui
 			selectInfo = info;
 			// The wall info, its troop uids and the other-line uids are captured once here, so
 			// later changes to the wall are not seen by this list.
-			wallInfo = selectInfo.qwq.GetCastelWallInfo(info.ࡏ);
+			wallInfo = selectInfo.defense.GetCastelWallInfo(info.wallIndex);
 			wallTroopsUids = wallInfo.GetTroopsUids();
 			// One slot per wall position; a slot holds the view currently showing the troop placed
 			// there, so the label can be cleared when that view is reused.
 			placedViews = new GUI_TownB_UnitSimpleView[wallTroopsUids.Length];
-			otherLineUids = info.qwq.TroopsUids(info.ࡏ, info.ࠕ);
-			MaxCost = info.qwq.plq;
+			otherLineUids = info.defense.TroopsUids(info.wallIndex, info.chara);
+			MaxCost = info.defense.plq;
 			// WallCost and UsedCost are taken for the selected line only, so the cost check below
 			// compares against that line.
-			WallCost = wallInfo.GetCost(info.ࠕ);
-			UsedCost = info.qwq.GetCost(info.ࡏ, info.ࠕ);
+			WallCost = wallInfo.GetCost(info.chara);
+			UsedCost = info.defense.GetCost(info.wallIndex, info.chara);
 		}
 
 		/// <summary>
@@ -108,7 +108,7 @@ namespace Gui
 				if (0 <= index)
 				{
 					// 確定で配置する武将
-					simpleView.ࠏ = selectInfo.qwq.IsLeader(troopsData);
+					simpleView.ࠏ = selectInfo.defense.IsLeader(troopsData);
 					simpleView.showInfoLabelWithFrame(infoText(index), Color.red, 120);
 					simpleView.DispLayer_ = 1;
 					placedViews[index] = simpleView;
@@ -117,7 +117,7 @@ namespace Gui
 				else
 				{
 					// 代表は変更できない
-					simpleView.ࠏ = selectInfo.qwq.IsLeader(troopsData);
+					simpleView.ࠏ = selectInfo.defense.IsLeader(troopsData);
 
 					// 外したら解除する
 					int removeIndex = placedViews.kgIndexOf(view => view == simpleView);
@@ -210,7 +210,7 @@ namespace Gui
 			string rstring;
 			// The slot being edited shows as selected; other slots show a 1-based position, so
 			// index 0 reads "1".
-			if (selectInfo.ࠕ == idx)
+			if (selectInfo.chara == idx)
 			{
 				rstring = "選択中";
 			}

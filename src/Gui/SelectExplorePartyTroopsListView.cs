@@ -35,14 +35,14 @@ namespace Gui
 				Share.SORT_TYPE.TROOPS_TYPE,
 			};
 			m_info = info;
-			m_troopsUids = info.party.GetTroopsUids();
+			m_troopsUids = info._mTroopParty2.GetTroopsUids();
 			troops_view = new GUI_TownB_UnitSimpleView[m_troopsUids.Length];
 			var castle = ShareFactoryDB.Instance.GetCastleData();
 			troopsLimitCost = castle.troopsLimitCost;
-			currentPartyCost = info.party.GetCost(info.partyIndex);
+			currentPartyCost = info._mTroopParty2.GetCost(info._mSlot2);
 			// When the edited slot is empty this flag is set, and then the leader (index 0) is
 			// locked so it can't be removed.
-			m_isPartyLeader = info.party.GetTroopsUid(info.partyIndex) == 0;
+			m_isPartyLeader = info._mTroopParty2.GetTroopsUid(info._mSlot2) == 0;
 		}
 
 		public override void Dispose()
@@ -75,7 +75,7 @@ namespace Gui
 					if (index == 0 && m_isPartyLeader) {
 						itemView.CannotReason = Share.SELECT_ERROR.NO_LEADER;
 					} else if (exploreListData != null
-					           && m_info.partyIndex == 0
+					           && m_info._mSlot2 == 0
 					           && !ShareExploreDB.instance.CheckRequirement(exploreListData, troops))
 					{//条件チェック
 						itemView.DispLayer_ = 1;
@@ -107,7 +107,7 @@ namespace Gui
 						itemView.CannotReason = Share.SELECT_ERROR.USED;
 						itemView.showInfoLabel("探索中");
 					} else if (exploreListData != null
-					           && m_info.partyIndex == 0
+					           && m_info._mSlot2 == 0
 					           && !ShareExploreDB.instance.CheckRequirement(exploreListData, troops))
 					{//条件チェック
 						itemView.DispLayer_ = 1;
@@ -161,7 +161,7 @@ namespace Gui
 		/// </summary>
 		public string infoText(int i)
 		{
-			if (m_info.partyIndex == i) {
+			if (m_info._mSlot2 == i) {
 				return "選択中";
 			} else {
 				if (i == 0) {

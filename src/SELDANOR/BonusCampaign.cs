@@ -37,6 +37,9 @@ namespace SELDANOR
 			// A new wrapper is built on every call, over the list item for that index.
 			return new BonusNpcListItem (this.getListItem ("bonusNpcList", idx));
 		}
+
+		// keys of this answer that the callers read (see /work/requests/server-notes.md)
+		public int bonusNpcListNum { get { return getInt("bonusNpcListNum"); } }
 	}
 
 ////////////////////////////////////////////////////////////////////////////////////////////////////
@@ -134,6 +137,12 @@ namespace SELDANOR
 		{
 			get { return (long)this.getLong ("nextLotteryDate"); }
 		}
+
+		// keys of this answer that the callers read (see /work/requests/server-notes.md)
+		public long endTime { get { return getLong("endTime"); } }
+		public int npcId { get { return getInt("npcId"); } }
+		public int level { get { return getInt("level"); } }
+		public int status { get { return getInt("status"); } }
 	}
 
 ////////////////////////////////////////////////////////////////////////////////////////////////////

@@ -41,6 +41,19 @@ namespace SELDANOR {
         public int    jewelSns { get { return getInt("jewelSns"); } }
         /* 연전 보너스 적용 여부 (0:미획득/1:획득) */
         public int    isDifficultyBonus { get { return getInt("isDifficultyBonus"); } }
+
+        // keys of this answer that the callers read (see /work/requests/server-notes.md)
+        public int troopsCount { get { return getInt("troopsCount"); } }
+        public int itemCount { get { return getInt("itemCount"); } }
+        public int isSuccess { get { return getInt("isSuccess"); } }
+        public int grade { get { return getInt("grade"); } }
+        public int getGold { get { return getInt("getGold"); } }
+        public int resultGold { get { return getInt("resultGold"); } }
+        public int getJewel { get { return getInt("getJewel"); } }
+        public int reqeustResultJewel { get { return getInt("reqeustResultJewel"); } }
+        public int isFirstClear { get { return getInt("isFirstClear"); } }
+        public int isGreatSuccess { get { return getInt("isGreatSuccess"); } }
+        public int bonusJewel { get { return getInt("bonusJewel"); } }
     }
 
     /* 탐색 종료에 의해 획득한 군단 리스트 정보 */
@@ -60,6 +73,12 @@ namespace SELDANOR {
         public int    expTotal { get { return getInt("expTotal"); } }
         /* 군단의 레벨 */
         public int    lvl { get { return getInt("lvl"); } }
+
+        // keys of this answer that the callers read (see /work/requests/server-notes.md)
+        public long uid { get { return getLong("uid"); } }
+        public int getExp { get { return getInt("getExp"); } }
+        public int level { get { return getInt("level"); } }
+        public int isLevelUp { get { return getInt("isLevelUp"); } }
     }
 
     /* 탐색 종료에 의해 획득한 아이템 리스트 정보 */
@@ -75,5 +94,10 @@ namespace SELDANOR {
         public int    dropValue1 { get { return getInt("dropValue1"); } }
         /* 장비의 경우: 장비번호, 군단의 경우 군단번호 */
         public int    dropValue2 { get { return getInt("dropValue2"); } }
+
+        // keys of this answer that the callers read (see /work/requests/server-notes.md)
+        public int category { get { return getInt("category"); } }
+        public int favorite { get { return getInt("favorite"); } }
+        public int num { get { return getInt("num"); } }
     }
 }

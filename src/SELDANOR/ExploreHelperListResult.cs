@@ -18,6 +18,9 @@ namespace SELDANOR {
         {
             return new ExploreHelperListResultItem(getListItem("helperList", index));
         }
+
+        // keys of this answer that the callers read (see /work/requests/server-notes.md)
+        public int helperListLength { get { return getInt("helperListLength"); } }
     }
 
     /* 탐색 도움 리스트 결과 아이템 정보 */
@@ -57,5 +60,19 @@ namespace SELDANOR {
         public int    homeTownArea { get { return getInt("homeTownArea"); } }
         /* 로그인 시간 */
         public long    lastPlayDate { get { return getLong("lastPlayDate"); } }
+
+        // keys of this answer that the callers read (see /work/requests/server-notes.md)
+        public long troopsIdx { get { return getLong("troopsIdx"); } }
+        public int troopsMid { get { return getInt("troopsMid"); } }
+        public int level { get { return getInt("level"); } }
+        public int userRank { get { return getInt("userRank"); } }
+        public string comment { get { return getString("comment"); } }
+        public int skillLevel { get { return getInt("skillLevel"); } }
+        public int awakeLevel { get { return getInt("awakeLevel"); } }
+        public int plusValue { get { return getInt("plusValue"); } }
+        public long lastLoginTime { get { return getLong("lastLoginTime"); } }
+        public int mainArea { get { return getInt("mainArea"); } }
+        public int subArea { get { return getInt("subArea"); } }
+        public int helperIdx { get { return getInt("helperIdx"); } }
     }
 }

@@ -58,5 +58,31 @@ namespace SELDANOR {
         public string hostUserName { get { return getString("hostUserName"); } }
         /* 호스트 국가 랭크 */
         public int hostNationRank { get { return getInt("hostNationRank"); } }
+
+        /* keys of the share entries (exploreList / exploreSpList / exploreHelpList) read by TelretiaOnlineProc.5.cs */
+        public int exploreDataId { get { return getInt("exploreDataId"); } }
+        public int exploreExtraId { get { return getInt("exploreExtraId"); } }
+        public int exploreCategory { get { return getInt("exploreCategory"); } }
+        public int exploreKumiai { get { return getInt("exploreKumiai"); } }
+        public int exploreHelpStatus { get { return getInt("exploreHelpStatus"); } }
+        public long exploreCreatedDate { get { return getLong("exploreCreatedDate"); } }
+        public long exploreExpires { get { return getLong("exploreExpires"); } }
+        public string resultTitle { get { return getString("resultTitle"); } }
+        public int resultKumiai { get { return getInt("resultKumiai"); } }
+        public int requestUid { get { return getInt("requestUid"); } }
+        public string requestUname { get { return getString("requestUname"); } }
+        public int isRequestComment { get { return getInt("isRequestComment"); } }
+        public string requestComment { get { return getString("requestComment"); } }
+        public int isHelpRequest { get { return getInt("isHelpRequest"); } }
+        public long helpRequestDate { get { return getLong("helpRequestDate"); } }
+        public long helpRequestExpires { get { return getLong("helpRequestExpires"); } }
+        public int isReceiveReward { get { return getInt("isReceiveReward"); } }
+        public int targetHelpUid { get { return getInt("targetHelpUid"); } }
+        public string spTitle { get { return getString("spTitle"); } }
+        public int isSpHallOfFame { get { return getInt("isSpHallOfFame"); } }
+        public int targetNkmUid { get { return getInt("targetNkmUid"); } }
+        public int targetNkmKumiai { get { return getInt("targetNkmKumiai"); } }
+        public int helpUid { get { return getInt("helpUid"); } }
+        public string helpUname { get { return getString("helpUname"); } }
     }
 }

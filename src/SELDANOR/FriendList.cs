@@ -40,6 +40,10 @@ namespace SELDANOR
 		public FriendListItem reqFriendList(int idx) {
 			return new FriendListItem(getListItem("reqFriendList", idx));
 		}
+
+		// keys of this answer that the callers read (see /work/requests/server-notes.md)
+		public int friendCount { get { return getInt("friendCount"); } }
+		public int reqFriendCount { get { return getInt("reqFriendCount"); } }
 	}
 	
 	/// <summary>
@@ -114,5 +118,23 @@ namespace SELDANOR
 				return (getInt("isNew"));
 			}
 		}
+
+		// keys of this answer that the callers read (see /work/requests/server-notes.md)
+		public long lastLoginTime { get { return getLong("lastLoginTime"); } }
+		public int leaderNo { get { return getInt("leaderNo"); } }
+		public int leaderLevel { get { return getInt("leaderLevel"); } }
+		public string comment { get { return getString("comment"); } }
+		public int isFavorite { get { return getInt("isFavorite"); } }
+		public int userId { get { return getInt("userId"); } }
+		public int level { get { return getInt("level"); } }
+		public int uvi { get { return getInt("uvi"); } }
+		public int UserID { get { return getInt("UserID"); } }
+		public string UserName { get { return getString("UserName"); } }
+		public long LastLoginDateTime { get { return getLong("LastLoginDateTime"); } }
+		public int HomeTown { get { return getInt("HomeTown"); } }
+		public int UserLevel { get { return getInt("UserLevel"); } }
+		public int StatusUe { get { return getInt("StatusUe"); } }
+		public int IsCastle { get { return getInt("IsCastle"); } }
+		public int HomeTownB { get { return getInt("HomeTownB"); } }
 	}
 }

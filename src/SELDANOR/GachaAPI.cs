@@ -18,6 +18,9 @@ public class GachaList : JSONSupport {
         // Each call makes a new wrapper for entry i.
         return new GachaListItem(getListItem("gachaList", i));
     }
+
+    // keys of this answer that the callers read (see /work/requests/server-notes.md)
+    public int ࡲ { get { return getInt("ࡲ"); } }
 }
 
 /// <summary>
@@ -105,6 +108,27 @@ public class GachaListItem : JSONSupport {
     public long turn11ResetTime {
         get {return getLong("turn11ResetTime");}
     }
+
+    // keys of this answer that the callers read (see /work/requests/server-notes.md)
+    public int ozn { get { return getInt("ozn"); } }
+    public int ozo { get { return getInt("ozo"); } }
+    public int ࠕ { get { return getInt("ࠕ"); } }
+    public int ozp { get { return getInt("ozp"); } }
+    public int ࢂ { get { return getInt("ࢂ"); } }
+    public int ozq { get { return getInt("ozq"); } }
+    public int ࡀ { get { return getInt("ࡀ"); } }
+    public int ozr { get { return getInt("ozr"); } }
+    public int ࣂ { get { return getInt("ࣂ"); } }
+    public int ozs { get { return getInt("ozs"); } }
+    public int ࡧ { get { return getInt("ࡧ"); } }
+    public int ࠔ { get { return getInt("ࠔ"); } }
+    public int ࡌ { get { return getInt("ࡌ"); } }
+    public int ࡱ { get { return getInt("ࡱ"); } }
+    public int ozt { get { return getInt("ozt"); } }
+    public int ozu { get { return getInt("ozu"); } }
+    public int ozv { get { return getInt("ozv"); } }
+    public int ozw { get { return getInt("ozw"); } }
+    public int ࢱ { get { return getInt("ࢱ"); } }
 }
 
 
@@ -145,6 +169,12 @@ public class GachaResult : JSONSupport {
         return new GachaRewardListItem(getListItem("getRewardList", i));
     }
 
+
+    // keys of this answer that the callers read (see /work/requests/server-notes.md)
+    public int ࢋ { get { return getInt("ࢋ"); } }
+    public int ࡢ { get { return getInt("ࡢ"); } }
+    public int ࡐ { get { return getInt("ࡐ"); } }
+    public int ࢦ { get { return getInt("ࢦ"); } }
 }
 
 public class GachaTroopsListItem : JSONSupport {
@@ -165,6 +195,12 @@ public class GachaTroopsListItem : JSONSupport {
     public long uTroopsIdx {
         get {return getLong("uTroopsIdx");}
     }
+
+    // keys of this answer that the callers read (see /work/requests/server-notes.md)
+    public long ࡧ { get { return getLong("ࡧ"); } }
+    public int ozy { get { return getInt("ozy"); } }
+    public int ࡂ { get { return getInt("ࡂ"); } }
+    public int ࡼ { get { return getInt("ࡼ"); } }
 }
 
 public class GachaRewardListItem : JSONSupport {
@@ -182,6 +218,12 @@ public class GachaRewardListItem : JSONSupport {
     public int rewardDataCnt {
         get {return getInt("rewardDataCnt");}
     }
+
+    // keys of this answer that the callers read (see /work/requests/server-notes.md)
+    public int ࠄ { get { return getInt("ࠄ"); } }
+    public int ࢉ { get { return getInt("ࢉ"); } }
+    public int ࠈ { get { return getInt("ࠈ"); } }
+    public int ozz { get { return getInt("ozz"); } }
 }
 
 public class Gacha : ManagerBase<Gacha> {

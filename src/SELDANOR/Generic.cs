@@ -30,6 +30,7 @@ namespace SELDANOR
 		/// A new wrapper is built on every call, so callers in loops should keep the result rather
 		/// than call again per field.
 		/// </summary>
+		public int eventNum { get { return listCnt; } }
 		public GenericSaleItem list( int index ) {
 			return new GenericSaleItem( getListItem("list", index) );
 		}
@@ -84,6 +85,12 @@ namespace SELDANOR
 			str += "  }\n";
 			return str;
 		}
+
+		// keys of this answer that the callers read (see /work/requests/server-notes.md)
+		public int eventType { get { return getInt("eventType"); } }
+		public long gachaOpenDate { get { return getLong("gachaOpenDate"); } }
+		public long eOpenDate { get { return getLong("eOpenDate"); } }
+		public string message { get { return getString("message"); } }
 	}
 	
 	//----------------------------------------
@@ -99,6 +106,7 @@ namespace SELDANOR
 		public int listCnt {
 			get { return getInt ("listCnt"); }
 		}
+		public int pcr { get { return listCnt; } }
 		public GenericBannerItem list( int index ) {
 			return new GenericBannerItem( getListItem("list", index) );
 		}
@@ -147,6 +155,12 @@ namespace SELDANOR
 		public int bannerPos {
 			get { return getInt ("bannerPos"); }
 		}
+		public int pcs { get { return bannerId; } }
+		public int ࠑ { get { return bannerType; } }
+		public long ࡗ { get { return startTime; } }
+		public long ࡧ { get { return endTime; } }
+		public int pct { get { return sortNo; } }
+		public int pcu { get { return bannerPos; } }
 		
 		public override string ToString ()
 		{
@@ -177,6 +191,7 @@ namespace SELDANOR
 		public int listCnt {
 			get { return getInt ("listCnt"); }
 		}
+		public int listNum { get { return listCnt; } }
 		public GenericHomeInfoItem list( int index ) {
 			return new GenericHomeInfoItem( getListItem("list", index) );
 		}
@@ -223,6 +238,12 @@ namespace SELDANOR
 			str += " }\n";
 			return str;
 		}
+
+		// keys of this answer that the callers read (see /work/requests/server-notes.md)
+		public int infoType { get { return getInt("infoType"); } }
+		public long openDate { get { return getLong("openDate"); } }
+		public long closeDate { get { return getLong("closeDate"); } }
+		public string message { get { return getString("message"); } }
 	}
 	
 	//----------------------------------------
@@ -362,6 +383,25 @@ namespace SELDANOR
 		public static GenericBanner banner { get { return mBanner; } }
 		public static GenericHomeInfo homeInfo { get { return mHomeInfo; } }
 		public static GenericBossInfo bossInfo { get { return mBossInfo; } }
+		// Other names the callers (GameDataHolder) read the same holders under.
+		public static GenericBasic pda { get { return mBasic; } }
+		public static GenericOffenseParty partyCheckList { get { return mOffenseParty; } }
+		public static GenericHomeInfo homeInfoData { get { return mHomeInfo; } }
+		public static GenericSale homeSaleInfoData { get { return mSale; } }
+		public static GenericCrystal crystalStore { get { return mCrystal; } }
+		public static GenericWeapon weaponStore { get { return mWeapon; } }
+		public static GenericWeaponMaterial weaponMaterialStore { get { return mWeaponMaterial; } }
+		public static GenericTicket ticketStore { get { return mTicket; } }
+		public static GenericGuardian guardianList { get { return mGuardian; } }
+		public static GenericDefenseParty defenseList { get { return mDefenseParty; } }
+		public static GenericJewel ࣀ { get { return mJewel; } }
+		public static GenericPvP ࢼ { get { return mPvP; } }
+		public static GenericTroops ࡂ { get { return mTroops; } }
+		public static GenericProfile pdi { get { return mProfile; } }
+		public static GenericOffenseParty pdk { get { return mOffenseParty; } }
+		public static GenericSlot pdl { get { return mSlot; } }
+		public static GenericExplore ࣇ { get { return mExplore; } }
+		public static GenericBanner pdp { get { return mBanner; } }
 		
 		/// <summary>
 		/// WebAPIで取得したジェネリックキーの有無

@@ -20,6 +20,8 @@ namespace SELDANOR
 
         }
 
+        public int pao { get { return leftOverJewel; } }
+
         public override string ToString()
         {
             string strLog = "jewel {\n";

@@ -28,6 +28,9 @@ namespace SELDANOR {
 			get { return getInt("isTutorialDone"); }
 		}
 		
+		// Other names the callers (GameDataHolder) read the same keys under.
+		public int ࠌ { get { return isTutorialDone; } }
+		
 		public override string ToString() {
 			string str ="pvp {\n";
 			str += "  lastRankingURL:"+lastRankingURL+"\n";
@@ -58,6 +61,9 @@ namespace SELDANOR {
 			return new GenericTroopsListItem(getListItem("list", i));
 		}
 		 
+		// Other names the callers (GameDataHolder) read the same keys under.
+		public int par { get { return listCnt; } }
+		
 		public override string ToString() {
 			int i;
 			string str  = "troops {\n";
@@ -119,6 +125,17 @@ namespace SELDANOR {
 			get { return getInt("limitBreakCnt"); }
 		}
 
+		// Other names the callers (GameDataHolder) read the same keys under.
+		public long ࠈ { get { return uIdx; } }
+		public int ࡶ { get { return no; } }
+		public int ࢩ { get { return lvl; } }
+		public int ࣆ { get { return spAttackLvl; } }
+		public int pas { get { return weaponNo; } }
+		public int pat { get { return isProtect; } }
+		public int ࡰ { get { return exp; } }
+		public long pau { get { return date; } }
+		public int pav { get { return limitBreakCnt; } }
+		
 		public override string ToString() {
 			string str ="  {\n"; 
 			str += "    uIdx:"+uIdx+"\n";
@@ -149,6 +166,9 @@ namespace SELDANOR {
 		public GenericGuardianListItem list(int i) {
 			return new GenericGuardianListItem(getListItem("list" , i));
 		}
+		
+		// Other names the callers (GameDataHolder.5.cs) read these keys under.
+		public int count { get { return listCnt; } }
 		
 		public override string ToString() {
 			int i;
@@ -212,6 +232,16 @@ namespace SELDANOR {
 			get { return getLong("date"); }
 		}
 
+		// Other names the callers (GameDataHolder.5.cs) read these keys under.
+		public long uniqueIndex { get { return uIdx; } }
+		public int guardianNo { get { return no; } }
+		public int hpRatio { get { return hp; } }
+		public int attackRatio { get { return attack; } }
+		public float speedRatio { get { return (float)speed; } }
+		public int skillCount { get { return skillListCnt; } }
+		public long availabilityTime { get { return date; } }
+		public int speedUpStatus { get { return getInt("speedUpStatus"); } }
+		
 		public override string ToString() {
 			int i;
 			string str ="  {\n"; 
@@ -264,6 +294,9 @@ namespace SELDANOR {
 			return new GenericCrystalListItem(getListItem("list" , a));
 		}
 		
+		// Other names the callers (GameDataHolder.5.cs) read these keys under.
+		public int count { get { return listCnt; } }
+		
 		public override string ToString() {
 			int i;
 			string str  = "crystal {\n";
@@ -295,6 +328,11 @@ namespace SELDANOR {
 			get { return getInt("lvl"); }
 		}
 		
+		// Other names the callers (GameDataHolder.5.cs) read these keys under.
+		public long uniqueIndex { get { return uIdx; } }
+		public int level { get { return lvl; } }
+		public int availableGrade { get { return getInt("availableGrade"); } }
+		
 		public override string ToString() {
 			string str ="  {\n"; 
 			str += "    uIdx:"+uIdx+"\n";
@@ -318,6 +356,9 @@ namespace SELDANOR {
 		public GenericWeaponListItem list(int i) {
 			return new GenericWeaponListItem(getListItem("list" , i));
 		}
+		
+		// Other names the callers (GameDataHolder.5.cs) read these keys under.
+		public int count { get { return listCnt; } }
 		
 		public override string ToString() {
 			int i;
@@ -352,6 +393,10 @@ namespace SELDANOR {
 			get { return getInt("cnt"); }
 		}
 
+		// Other names the callers (GameDataHolder.5.cs) read these keys under.
+		public int weaponNo { get { return no; } }
+		public int num { get { return cnt; } }
+		
 		public override string ToString() {
 			string str ="  {\n"; 
 			str += "    uIdx:"+uIdx+"\n";
@@ -375,6 +420,9 @@ namespace SELDANOR {
 		public GenericWeaponMaterialListItem list(int i) {
 			return new GenericWeaponMaterialListItem(getListItem("list" , i));
 		}
+		
+		// Other names the callers (GameDataHolder.5.cs) read these keys under.
+		public int count { get { return listCnt; } }
 		
 		public override string ToString() {
 			int i;
@@ -404,6 +452,10 @@ namespace SELDANOR {
 		public int cnt {
 			get { return getInt("cnt"); }
 		}
+		
+		// Other names the callers (GameDataHolder.5.cs) read these keys under.
+		public int materialNo { get { return no; } }
+		public int num { get { return cnt; } }
 		
 		public override string ToString() {
 			string str ="  {\n"; 
@@ -481,6 +533,9 @@ namespace SELDANOR {
 			return new GenericTicketListItem(getListItem("list" , i));
 		}
 		
+		// Other names the callers (GameDataHolder.5.cs) read these keys under.
+		public int count { get { return listCnt; } }
+		
 		public override string ToString() {
 			int i;
 			string str  = "ticket {\n";
@@ -506,6 +561,10 @@ namespace SELDANOR {
 			get { return getInt("cnt"); }
 		}
 
+		// Other names the callers (GameDataHolder.5.cs) read these keys under.
+		public int ticketNo { get { return no; } }
+		public int num { get { return cnt; } }
+		
 		public override string ToString() {
 			string str ="  {\n"; 
 			str += "    no:"+no+"\n";
@@ -587,6 +646,12 @@ namespace SELDANOR {
 			str += "}\n";
 			return str;
 		}	
+
+		// keys of this answer that the callers read (see /work/requests/server-notes.md)
+		public int continuousType { get { return getInt("continuousType"); } }
+		public int itemCount { get { return getInt("itemCount"); } }
+		public int frameType { get { return getInt("frameType"); } }
+		public string comment { get { return getString("comment"); } }
 	}
 	
 	/// <summary>
@@ -643,6 +708,11 @@ namespace SELDANOR {
 			str += "  }\n";
 			return str;
 		}
+
+		// keys of this answer that the callers read (see /work/requests/server-notes.md)
+		public int itemLevel { get { return getInt("itemLevel"); } }
+		public int count { get { return getInt("count"); } }
+		public int remarks { get { return getInt("remarks"); } }
 	}
 	
 	public class GenericMessage : JSONSupport {
@@ -717,6 +787,12 @@ namespace SELDANOR {
 		public int livingArea {
 			get { return getInt("livingArea"); }
 		}
+		
+		// Other names the callers (GameDataHolder) read the same keys under.
+		public int ࠋ { get { return publicUserId; } }
+		public string ࢋ { get { return userName; } }
+		public int pbv { get { return homeTownArea; } }
+		public int pbw { get { return livingArea; } }
 		
 		public override string ToString() {
 			string str ="profile {\n";
@@ -815,6 +891,13 @@ namespace SELDANOR {
 			return new GenericOffensePartyListItem(getListItem("list" , i));
 		}
 		
+		// Other names the callers (GameDataHolder) read the same keys under.
+		public int ࢰ { get { return mainPartyNo; } }
+		public int pca { get { return listCnt; } }
+		
+		// Other names CityMain.cs reads these keys under (party check).
+		public int count { get { return listCnt; } }
+		
 		public override string ToString() {
 			int i;
 			string str  = "offenseParty {\n";
@@ -865,6 +948,16 @@ namespace SELDANOR {
 			get { return getInt("isCostOver"); }
 		}
 		
+		// Other names the callers (GameDataHolder) read the same keys under.
+		public long ࢋ { get { return leaderUTroopsIdx; } }
+		public long ࣁ { get { return subUTroopsIdx1; } }
+		public long pcb { get { return subUTroopsIdx2; } }
+		public long pcc { get { return subUTroopsIdx3; } }
+		public long pcd { get { return subUTroopsIdx4; } }
+		
+		// Other names CityMain.cs reads these keys under (party check).
+		public int costOver { get { return isCostOver; } }
+		
 		public override string ToString() {
 			string str ="  {\n"; 
 			str += "    partyId:"+partyId+"\n";
@@ -891,6 +984,9 @@ namespace SELDANOR {
 		public GenericDefensePartyListItem list(int i) {
 			return new GenericDefensePartyListItem(getListItem("list" , i));
 		}
+		
+		// Other names the callers (GameDataHolder.5.cs) read these keys under.
+		public int count { get { return listCnt; } }
 		
 		public override string ToString() {
 			int i;
@@ -945,6 +1041,15 @@ namespace SELDANOR {
 			get { return getInt("leaderPos"); }
 		}
 		
+		// Other names the callers (GameDataHolder.5.cs) read these keys under.
+		public int defenseType { get { return type; } }
+		public long unitIndex1 { get { return uIdx1; } }
+		public long unitIndex2 { get { return uIdx2; } }
+		public long unitIndex3 { get { return uIdx3; } }
+		public long unitIndex4 { get { return uIdx4; } }
+		public long unitIndex5 { get { return uIdx5; } }
+		public int leaderGauge { get { return getInt("leaderGauge"); } }
+		
 		public override string ToString() {
 			string str ="  {\n"; 
 			str += "    type:"+type+"\n";
@@ -979,6 +1084,12 @@ namespace SELDANOR {
 		public int offensePartyMax {
 			get { return getInt("offensePartyMax"); }
 		}
+		
+		// Other names the callers (GameDataHolder) read the same keys under.
+		public int ࠏ { get { return itemMax; } }
+		public int pci { get { return troopsMax; } }
+		public int pcj { get { return guardianMax; } }
+		public int pck { get { return offensePartyMax; } }
 		
 		public override string ToString() {
 			string str ="slot {\n";
@@ -1054,6 +1165,9 @@ namespace SELDANOR {
 			str += "  }\n";
 			return str;
 		}
+
+		// keys of this answer that the callers read (see /work/requests/server-notes.md)
+		public int isMonthly { get { return getInt("isMonthly"); } }
 	}
 	
 	public class GenericAchievement : JSONSupport {
@@ -1114,6 +1228,9 @@ namespace SELDANOR {
 		public GenericExploreListItem list(int i) {
 			return new GenericExploreListItem(getListItem("list" , i));
 		}
+		
+		// Other names the callers (GameDataHolder) read the same keys under.
+		public int ࡦ { get { return listCnt; } }
 		
 		public override string ToString() {
 			int i;
@@ -1180,6 +1297,17 @@ namespace SELDANOR {
 		/// The field order follows the offense party entry, with exploreStatus and isMain added.
 		/// The completion time is left out of the output.
 		/// </summary>
+		// Other names the callers (GameDataHolder) read the same keys under.
+		public int ࢍ { get { return exploreStatus; } }
+		public int ࡀ { get { return isMain; } }
+		public long ࡗ { get { return leaderUTroopsIdx; } }
+		public long pco { get { return subUTroopsIdx1; } }
+		public long pcp { get { return subUTroopsIdx2; } }
+		public long ࡅ { get { return subUTroopsIdx3; } }
+		public long ࡈ { get { return subUTroopsIdx4; } }
+		public int ࡖ { get { return isCostOver; } }
+		public long pcq { get { return exploreCompTime; } }
+		
 		public override string ToString() {
 			string str ="  {\n"; 
 			str += "    exploreStatus:"+exploreStatus+"\n";

@@ -51,6 +51,13 @@ public class GuardianInfo : JSONSupport
 	public GuardianSkill skillList(int index){
 		return new GuardianSkill(getListItem("skillList", index));
 	}
+
+    // keys of this answer that the callers read (see /work/requests/server-notes.md)
+    public int skillCount { get { return getInt("skillCount"); } }
+    public int level { get { return getInt("level"); } }
+    public int type { get { return getInt("type"); } }
+    public double growth { get { return getDouble("growth"); } }
+    public int guardianNo { get { return getInt("guardianNo"); } }
 }
 
 

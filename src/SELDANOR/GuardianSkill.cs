@@ -19,6 +19,9 @@ public class GuardianSkill : JSONSupport
 			return getInt("skillNo"); 
 		}
 	}
+
+    // keys of this answer that the callers read (see /work/requests/server-notes.md)
+    public int skillId { get { return getInt("skillId"); } }
 }
 
 

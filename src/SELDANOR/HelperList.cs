@@ -31,6 +31,10 @@ namespace SELDANOR
 			// underlying item.
 			return new HelperListItem(getListItem("helperList", idx));
 		}
+
+		// keys of this answer that the callers read (see /work/requests/server-notes.md)
+		public int ret { get { return getInt("ret"); } }
+		public int Count { get { return getInt("Count"); } }
 	}
 
 	public class HelperListItem : JSONSupport
@@ -150,5 +154,29 @@ namespace SELDANOR
 		}
 
 
+
+		// keys of this answer that the callers read (see /work/requests/server-notes.md)
+		public long troopsRefIdx { get { return getLong("troopsRefIdx"); } }
+		public int capacity { get { return getInt("capacity"); } }
+		public int guild { get { return getInt("guild"); } }
+		public int battleIcon { get { return getInt("battleIcon"); } }
+		public int spIcon { get { return getInt("spIcon"); } }
+		public int autoSp { get { return getInt("autoSp"); } }
+		public int friend { get { return getInt("friend"); } }
+		public string spName { get { return getString("spName"); } }
+		public int fphelp { get { return getInt("fphelp"); } }
+		public string message { get { return getString("message"); } }
+		public long createdAt { get { return getLong("createdAt"); } }
+		public int nHelperIndex { get { return getInt("nHelperIndex"); } }
+		public int nTroopsId { get { return getInt("nTroopsId"); } }
+		public string strName { get { return getString("strName"); } }
+		public int nLevel { get { return getInt("nLevel"); } }
+		public int nRarity { get { return getInt("nRarity"); } }
+		public int nSkillLevel { get { return getInt("nSkillLevel"); } }
+		public int nFriend { get { return getInt("nFriend"); } }
+		public int nOutfit { get { return getInt("nOutfit"); } }
+		public int nRank { get { return getInt("nRank"); } }
+		public int nLeaderSkill { get { return getInt("nLeaderSkill"); } }
+		public long nLastLogin { get { return getLong("nLastLogin"); } }
 	}
 }

@@ -80,6 +80,22 @@ namespace SELDANOR
 		public int appendDataCnt {
 			get { return getInt("appendDataCnt"); }
 		}
+
+		// keys of this answer that the callers read (see /work/requests/server-notes.md)
+		public long getIdStr() { return getLong("getIdStr"); }
+		public string getBody() { return getString("getBody"); }
+		public int isRead_flg() { return getInt("isRead_flg"); }
+		public int isReceive_flg() { return getInt("isReceive_flg"); }
+		public string getTitle() { return getString("getTitle"); }
+		public long getSend_date() { return getLong("getSend_date"); }
+		public int getData_type() { return getInt("getData_type"); }
+		public int getItem() { return getInt("getItem"); }
+		public int getItem_num() { return getInt("getItem_num"); }
+		public int getItem_sid() { return getInt("getItem_sid"); }
+		public int getItem_add() { return getInt("getItem_add"); }
+		public int kind { get { return getInt("kind"); } }
+		public int read { get { return getInt("read"); } }
+		public long messageId { get { return getLong("messageId"); } }
 	}
 		
 	/// <summary>

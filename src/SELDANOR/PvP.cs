@@ -116,6 +116,10 @@ public class MachtPvPPlayer : JSONSupport
     {
         return new PvPPlanProductListItem (getListItem ("planProductList", index));
     }
+
+    // keys of this answer that the callers read (see /work/requests/server-notes.md)
+    public int peg { get { return getInt("peg"); } }
+    public int pvpCost { get { return getInt("pvpCost"); } }
 }
 
 /// <summary>
@@ -130,6 +134,25 @@ public class PvPWaveListItem : JSONSupport
     }
 
     // 攻撃タイプ
+    // Other names TelretiaOnlineProc.19.cs reads the same keys under, and the wall and guardian of the wave.
+    public int level1 { get { return troopsLvl1; } }
+    public int skillLevel1 { get { return spAttackLvl1; } }
+    public int plus1 { get { return troopsLimitBreakCnt1; } }
+    public int level2 { get { return troopsLvl2; } }
+    public int skillLevel2 { get { return spAttackLvl2; } }
+    public int plus2 { get { return troopsLimitBreakCnt2; } }
+    public int level3 { get { return troopsLvl3; } }
+    public int skillLevel3 { get { return spAttackLvl3; } }
+    public int plus3 { get { return troopsLimitBreakCnt3; } }
+    public int level4 { get { return troopsLvl4; } }
+    public int skillLevel4 { get { return spAttackLvl4; } }
+    public int plus4 { get { return troopsLimitBreakCnt4; } }
+    public int level5 { get { return troopsLvl5; } }
+    public int skillLevel5 { get { return spAttackLvl5; } }
+    public int plus5 { get { return troopsLimitBreakCnt5; } }
+    public int wallNo { get { return getInt ("wallNo"); } }
+    public int guardianNo { get { return getInt ("guardianNo"); } }
+
     public int type {
         get {return getInt ("type");}
     }
@@ -398,6 +421,8 @@ public class PvPGuardianSkillListItem : JSONSupport
     public int skillNo {
         get {return getInt ("skillNo");}
     }
+    public int skillId { get { return skillNo; } }
+    public int skillLv { get { return getInt ("skillLv"); } }
 
     // ガーディアンスキルNo
     public int gdnSkillNo {
@@ -431,6 +456,12 @@ public class PvPPlanProductListItem : JSONSupport
     public int jewel {
         get {return getInt ("jewel");}
     }
+
+    // keys of this answer that the callers read (see /work/requests/server-notes.md)
+    public int productNo { get { return getInt("productNo"); } }
+    public int level { get { return getInt("level"); } }
+    public int count { get { return getInt("count"); } }
+    public int time { get { return getInt("time"); } }
 }
 
 public class PvPUnitAttackRatioListItem : JSONSupport
@@ -491,6 +522,13 @@ public class PvPPlayerList : JSONSupport
     public int execSts {
         get {return getInt ("execSts");}
     }
+
+    // keys of this answer that the callers read (see /work/requests/server-notes.md)
+    public int state { get { return getInt("state"); } }
+    public int wait_sec { get { return getInt("wait_sec"); } }
+    public int bonusTotalNum { get { return getInt("bonusTotalNum"); } }
+    public int playerListNum { get { return getInt("playerListNum"); } }
+    public int vsMedalTotalNum { get { return getInt("vsMedalTotalNum"); } }
 }
 
 public class PvPPlayerListItem : JSONSupport
@@ -544,6 +582,15 @@ public class PvPPlayerListItem : JSONSupport
     public int isNgRecUserName {
         get {return getInt ("isNgRecUserName");}
     }
+
+    // keys of this answer that the callers read (see /work/requests/server-notes.md)
+    public int level { get { return getInt("level"); } }
+    public int rank { get { return getInt("rank"); } }
+    public int cardBase { get { return getInt("cardBase"); } }
+    public int cardSP1 { get { return getInt("cardSP1"); } }
+    public int cardSP2 { get { return getInt("cardSP2"); } }
+    public int cpuUseFlag { get { return getInt("cpuUseFlag"); } }
+    public int questClearFlag { get { return getInt("questClearFlag"); } }
 }
 
 /// <summary>
@@ -680,5 +727,24 @@ public class StartPvpBattleResult : JSONSupport
     public int leaderTroopsWeaponNo {
         get {return getInt ("leaderTroopsWeaponNo");}
     }
+
+    // keys of this answer that the callers read (see /work/requests/server-notes.md)
+    public string opponentName { get { return getString("opponentName"); } }
+    public int opponentLevel { get { return getInt("opponentLevel"); } }
+    public long endTime { get { return getLong("endTime"); } }
+    public int rankPoint { get { return getInt("rankPoint"); } }
+    public int winPoint { get { return getInt("winPoint"); } }
+    public int losePoint { get { return getInt("losePoint"); } }
+    public int winCoin { get { return getInt("winCoin"); } }
+    public int loseCoin { get { return getInt("loseCoin"); } }
+    public double bonusRate { get { return getDouble("bonusRate"); } }
+    public int guardianSkillCount { get { return getInt("guardianSkillCount"); } }
+    public int planProductCount { get { return getInt("planProductCount"); } }
+    public int battleId { get { return getInt("battleId"); } }
+    public int waveCount { get { return getInt("waveCount"); } }
+    public int leaderLevel { get { return getInt("leaderLevel"); } }
+    public int leaderPlus { get { return getInt("leaderPlus"); } }
+    public int leaderSkillLevel { get { return getInt("leaderSkillLevel"); } }
+    public int leaderWeaponNo { get { return getInt("leaderWeaponNo"); } }
 }
 }

@@ -89,5 +89,19 @@ namespace SELDANOR
 		///////////////////////////////////////////////////////////////////////
 		// コンストラクタ
 		public PvPBattleResult(Dictionary<string, object> dic) { node = dic; }
+
+		// keys of this answer that the callers read (see /work/requests/server-notes.md)
+		public int coin { get { return getInt("coin"); } }
+		public int addCoin { get { return getInt("addCoin"); } }
+		public int exp { get { return getInt("exp"); } }
+		public int addExp { get { return getInt("addExp"); } }
+		public int medal { get { return getInt("medal"); } }
+		public int addMedal { get { return getInt("addMedal"); } }
+		public int winCount { get { return getInt("winCount"); } }
+		public int loseCount { get { return getInt("loseCount"); } }
+		public int resultType { get { return getInt("resultType"); } }
+		public int rankPoint { get { return getInt("rankPoint"); } }
+		public int addRankPoint { get { return getInt("addRankPoint"); } }
+		public int troopsCount { get { return getInt("troopsCount"); } }
 	}
 }

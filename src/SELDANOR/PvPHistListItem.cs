@@ -242,5 +242,53 @@ namespace SELDANOR
 		/// </summary>
 		public PvPUsePlanListItem usePlanLis(int index) { return new PvPUsePlanListItem(getListItem("usePlanList", index)); }
 
+
+		// Keys of the history entry that TelretiaOnlineProc.18.cs reads (attack and defence logs).
+		public int cntW { get { return waveListCnt; } }
+		public int uPCount { get { return usePlanListCnt; } }
+		public int cntGSL { get { return guardianSkillListCnt; } }
+		public string yrSab { get { return getString("yrSab"); } }
+		public long occTime { get { return getLong("occTime"); } }
+		public double batRatio { get { return getDouble("batRatio"); } }
+		public int attackResult { get { return getInt("attackResult"); } }
+		public int defenseResult { get { return getInt("defenseResult"); } }
+		public int yourGrn { get { return getInt("yourGrn"); } }
+		public int myGrn { get { return getInt("myGrn"); } }
+		public int uPType { get { return getInt("uPType"); } }
+		public int oppName { get { return getInt("oppName"); } }
+		public int oppLead { get { return getInt("oppLead"); } }
+		public int oppExp { get { return getInt("oppExp"); } }
+		public int oppCmt { get { return getInt("oppCmt"); } }
+		public int oppId { get { return getInt("oppId"); } }
+		public int prsId { get { return getInt("prsId"); } }
+		public int batHPper { get { return getInt("batHPper"); } }
+		public int grdId { get { return getInt("grdId"); } }
+		public int batHp { get { return getInt("batHp"); } }
+		public int batMax { get { return getInt("batMax"); } }
+		public int lv1Ut { get { return getInt("lv1Ut"); } }
+		public int lv1Wt { get { return getInt("lv1Wt"); } }
+		public int lv1Wh { get { return getInt("lv1Wh"); } }
+		public int lv1Ls { get { return getInt("lv1Ls"); } }
+		public int lv1Wn { get { return getInt("lv1Wn"); } }
+		public int lv2Ut { get { return getInt("lv2Ut"); } }
+		public int lv2Wt { get { return getInt("lv2Wt"); } }
+		public int lv2Wh { get { return getInt("lv2Wh"); } }
+		public int lv2Ls { get { return getInt("lv2Ls"); } }
+		public int lv2Wn { get { return getInt("lv2Wn"); } }
+		public int lv3Ut { get { return getInt("lv3Ut"); } }
+		public int lv3Wt { get { return getInt("lv3Wt"); } }
+		public int lv3Wh { get { return getInt("lv3Wh"); } }
+		public int lv3Ls { get { return getInt("lv3Ls"); } }
+		public int lv3Wn { get { return getInt("lv3Wn"); } }
+		public int lv4Ut { get { return getInt("lv4Ut"); } }
+		public int lv4Wt { get { return getInt("lv4Wt"); } }
+		public int lv4Wh { get { return getInt("lv4Wh"); } }
+		public int lv4Ls { get { return getInt("lv4Ls"); } }
+		public int lv4Wn { get { return getInt("lv4Wn"); } }
+		public int lv5Ut { get { return getInt("lv5Ut"); } }
+		public int lv5Wt { get { return getInt("lv5Wt"); } }
+		public int lv5Wh { get { return getInt("lv5Wh"); } }
+		public int lv5Ls { get { return getInt("lv5Ls"); } }
+		public int lv5Wn { get { return getInt("lv5Wn"); } }
 	}
 }

@@ -24,5 +24,9 @@ namespace SELDANOR
 		// 報酬一覧
 		public PvPRewardListItem rewardList(int index) { return new PvPRewardListItem(getListItem("rewardList", index)); }
 
+
+		// keys of this answer that the callers read (see /work/requests/server-notes.md)
+		public int rewardList_num_ { get { return getInt("rewardList_num_"); } }
+		public int rewardPoint_ { get { return getInt("rewardPoint_"); } }
 	}
 }

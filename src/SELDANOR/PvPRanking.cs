@@ -80,5 +80,18 @@ namespace SELDANOR
 		public int rank {
 			get { return getInt("rank"); }
 		}
+
+		// keys of this answer that the callers read (see /work/requests/server-notes.md)
+		public string pointRewardEndDatetime_ { get { return getString("pointRewardEndDatetime_"); } }
+		public long rankingCacheExpireDatetime_ { get { return getLong("rankingCacheExpireDatetime_"); } }
+		public long pvpEndDatetime_ { get { return getLong("pvpEndDatetime_"); } }
+		public int entryItemGid_ { get { return getInt("entryItemGid_"); } }
+		public int entryItemNum_ { get { return getInt("entryItemNum_"); } }
+		public int status_ { get { return getInt("status_"); } }
+		public int selectRankGid_ { get { return getInt("selectRankGid_"); } }
+		public int pvpCtrlGid_ { get { return getInt("pvpCtrlGid_"); } }
+		public int result_ { get { return getInt("result_"); } }
+		public int pointRewardList_num { get { return getInt("pointRewardList_num"); } }
+		public int rankingTypeList_num { get { return getInt("rankingTypeList_num"); } }
 	}
 }

@@ -49,5 +49,14 @@ namespace SELDANOR
 			get { return getInt("isSelf"); }
 		}
 		
+
+		// keys of this answer that the callers read (see /work/requests/server-notes.md)
+		public int deck_no_ { get { return getInt("deck_no_"); } }
+		public int rank_ { get { return getInt("rank_"); } }
+		public int score_ { get { return getInt("score_"); } }
+		public int user_id_ { get { return getInt("user_id_"); } }
+		public string user_name_ { get { return getString("user_name_"); } }
+		public int level_ { get { return getInt("level_"); } }
+		public int my_flg_ { get { return getInt("my_flg_"); } }
 	}
 }

@@ -72,5 +72,16 @@ namespace SELDANOR
 		// ランキング絞込一覧(国)
 		public PvPFilterListItem rankFilterList3(int index) { return new PvPFilterListItem(getListItem("filterList3", index)); }
 
+
+		// keys of this answer that the callers read (see /work/requests/server-notes.md)
+		public int rankFilterList_num { get { return getInt("rankFilterList_num"); } }
+		public int popFilterList_num { get { return getInt("popFilterList_num"); } }
+		public int skillFilterList_num { get { return getInt("skillFilterList_num"); } }
+		public int levelFilterList_num_ { get { return getInt("levelFilterList_num_"); } }
+		public string iconImage_ { get { return getString("iconImage_"); } }
+		public string pointTypeDispName_ { get { return getString("pointTypeDispName_"); } }
+		public int defaultRankPageNo_ { get { return getInt("defaultRankPageNo_"); } }
+		public int rankingGid_ { get { return getInt("rankingGid_"); } }
+		public string rankingName_ { get { return getString("rankingName_"); } }
 	}
 }

@@ -32,5 +32,11 @@ namespace SELDANOR
 		public int cnt {
 			get { return getInt("cnt"); }
 		}
+
+		// keys of this answer that the callers read (see /work/requests/server-notes.md)
+		public int rewardParam_ { get { return getInt("rewardParam_"); } }
+		public int rewardCount_ { get { return getInt("rewardCount_"); } }
+		public int rewardCountAll_ { get { return getInt("rewardCountAll_"); } }
+		public int rewardCategory_ { get { return getInt("rewardCategory_"); } }
 	}
 }

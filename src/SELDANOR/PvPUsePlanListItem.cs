@@ -13,5 +13,8 @@ namespace SELDANOR
 			get { return getInt("planNo"); }
 		}
 		
+
+		// keys of this answer that the callers read (see /work/requests/server-notes.md)
+		public int useType { get { return getInt("useType"); } }
 	}
 }

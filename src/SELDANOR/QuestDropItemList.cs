@@ -46,6 +46,10 @@ namespace SELDANOR
 		{
 			get{ return getInt("continueJewel"); }
 		}
+
+		// keys of this answer that the callers read (see /work/requests/server-notes.md)
+		public int nDropItemCount { get { return getInt("nDropItemCount"); } }
+		public int nRing { get { return getInt("nRing"); } }
 	}
 
 	/// <summary>
@@ -110,6 +114,17 @@ namespace SELDANOR
 			// The meaning depends on dropType; it is mainly an item count.
 			get{ return getInt("dropValue2"); }
 		}
+
+		// keys of this answer that the callers read (see /work/requests/server-notes.md)
+		public int nNum { get { return getInt("nNum"); } }
+		public int nNumType { get { return getInt("nNumType"); } }
+		public string strName { get { return getString("strName"); } }
+		public int nItemCode { get { return getInt("nItemCode"); } }
+		public int itemType { get { return getInt("itemType"); } }
+		public int isEventItem { get { return getInt("isEventItem"); } }
+		public int fieldId { get { return getInt("fieldId"); } }
+		public int probabilityId { get { return getInt("probabilityId"); } }
+		public int itemId { get { return getInt("itemId"); } }
 	}
 
 }

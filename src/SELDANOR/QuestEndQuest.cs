@@ -81,6 +81,15 @@ namespace SELDANOR
 			// One entry per troop in the result, bounded by troopsListCnt.
 			return new BattleTroopsResultListItem(getListItem("troopsList", idx));
 		}
+
+		// keys of this answer that the callers read (see /work/requests/server-notes.md)
+		public int nExp { get { return getInt("nExp"); } }
+		public int nGold { get { return getInt("nGold"); } }
+		public int nJewel { get { return getInt("nJewel"); } }
+		public int nRank { get { return getInt("nRank"); } }
+		public int nScore { get { return getInt("nScore"); } }
+		public int nBonus { get { return getInt("nBonus"); } }
+		public int nTroopsCount { get { return getInt("nTroopsCount"); } }
 	}
 
 	/// <summary>
@@ -134,5 +143,17 @@ namespace SELDANOR
 		{
 			get{ return getInt("lvl"); }
 		}
+
+		// keys of this answer that the callers read (see /work/requests/server-notes.md)
+		public int nLevel { get { return getInt("nLevel"); } }
+		public int nExp { get { return getInt("nExp"); } }
+		public int nNextExp { get { return getInt("nNextExp"); } }
+		public bool bLevelUp { get { return getBool("bLevelUp"); } }
+		public long uIdx { get { return getLong("uIdx"); } }
+		public long troopsId { get { return getLong("troopsId"); } }
+		public string troopsName { get { return getString("troopsName"); } }
+		public int troopsLv { get { return getInt("troopsLv"); } }
+		public int playerLv { get { return getInt("playerLv"); } }
+		public bool isLevelup { get { return getBool("isLevelup"); } }
 	}
 }

@@ -61,6 +61,11 @@ namespace SELDANOR
 		{
 			return new QuestListItem(getListItem("technicalQuestList", idx));
 		}
+
+		// keys of this answer that the callers read (see /work/requests/server-notes.md)
+		public int normalQuestListNum { get { return getInt("normalQuestListNum"); } }
+		public int specialQuestListNum { get { return getInt("specialQuestListNum"); } }
+		public int technicalQuestListNum { get { return getInt("technicalQuestListNum"); } }
 	}
 
 	public class QuestListItem : JSONSupport
@@ -162,6 +167,15 @@ namespace SELDANOR
 		{
 			get{ return getInt("chapter"); }
 		}
+
+		// keys of this answer that the callers read (see /work/requests/server-notes.md)
+		public int isOpenStar { get { return getInt("isOpenStar"); } }
+		public int questId { get { return getInt("questId"); } }
+		public int clearBonusType { get { return getInt("clearBonusType"); } }
+		public int clearBonusValue { get { return getInt("clearBonusValue"); } }
+		public long clearBonusEndDate { get { return getLong("clearBonusEndDate"); } }
+		public int stageTotalNum { get { return getInt("stageTotalNum"); } }
+		public long clearBonusStartDate { get { return getLong("clearBonusStartDate"); } }
 	}
 
 	public class QuestStageListItem : JSONSupport
@@ -248,5 +262,11 @@ namespace SELDANOR
 			get{ return getInt("stamina"); }
 		}
 
+
+		// keys of this answer that the callers read (see /work/requests/server-notes.md)
+		public int firstKillExist { get { return getInt("firstKillExist"); } }
+		public int killCount { get { return getInt("killCount"); } }
+		public int stageId { get { return getInt("stageId"); } }
+		public int isFreeBlock { get { return getInt("isFreeBlock"); } }
 	}
 }

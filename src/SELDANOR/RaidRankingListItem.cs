@@ -22,5 +22,14 @@ namespace SELDANOR
 		/// This is an int rather than a bool, matching the integer the server sends.
 		/// </summary>
 		public	int		isSelf			{ get{ return getInt("isSelf") ; } }	///自分かどうか
+
+		// keys of this answer that the callers read (see /work/requests/server-notes.md)
+		public int currentRank { get { return getInt("currentRank"); } }
+		public int uid { get { return getInt("uid"); } }
+		public string nickname { get { return getString("nickname"); } }
+		public int mostDamageScore { get { return getInt("mostDamageScore"); } }
+		public int bonusScore { get { return getInt("bonusScore"); } }
+		public int damageValue { get { return getInt("damageValue"); } }
+		public double damageValueRate { get { return getDouble("damageValueRate"); } }
 	};
 }

@@ -98,5 +98,21 @@ namespace SELDANOR
 		///////////////////////////////////////////////////////////////////////
 		// コンストラクタ
 		public RaidRankingResult(Dictionary<string, object> dic) { node = dic; }
+
+		// keys of this answer that the callers read (see /work/requests/server-notes.md)
+		public int rankFilterListNum { get { return getInt("rankFilterListNum"); } }
+		public int rankingListNum { get { return getInt("rankingListNum"); } }
+		public int myRank { get { return getInt("myRank"); } }
+		public int status { get { return getInt("status"); } }
+		public int raidMode { get { return getInt("raidMode"); } }
+		public int score { get { return getInt("score"); } }
+		public int maxScore { get { return getInt("maxScore"); } }
+		public int bonusScore { get { return getInt("bonusScore"); } }
+		public long createdAt { get { return getLong("createdAt"); } }
+		public long expiredAt { get { return getLong("expiredAt"); } }
+		public int totalDamage { get { return getInt("totalDamage"); } }
+		public int isEnd { get { return getInt("isEnd"); } }
+		public int myDamageScore { get { return getInt("myDamageScore"); } }
+		public int nextRankPage { get { return getInt("nextRankPage"); } }
 	}
 }

@@ -53,5 +53,14 @@ namespace SELDANOR
 		///////////////////////////////////////////////////////////////////////
 		// コンストラクタ
 		public RaidResult(Dictionary<string, object> dic) { node = dic; }
+
+		// keys of this answer that the callers read (see /work/requests/server-notes.md)
+		public int status { get { return getInt("status"); } }
+		public int score { get { return getInt("score"); } }
+		public int category { get { return getInt("category"); } }
+		public int bonusScore { get { return getInt("bonusScore"); } }
+		public int maxDamage { get { return getInt("maxDamage"); } }
+		public int isFirstClear { get { return getInt("isFirstClear"); } }
+		public int troopsListNum { get { return getInt("troopsListNum"); } }
 	}
 }

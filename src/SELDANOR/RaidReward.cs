@@ -85,5 +85,19 @@ namespace SELDANOR
 		///////////////////////////////////////////////////////////////////////
 		// コンストラクタ
 		public RaidReward(Dictionary<string, object> dic) { node = dic; }
+
+		// keys of this answer that the callers read (see /work/requests/server-notes.md)
+		public int userRewardListNum { get { return getInt("userRewardListNum"); } }
+		public int status { get { return getInt("status"); } }
+		public int raidMode { get { return getInt("raidMode"); } }
+		public int maxScore { get { return getInt("maxScore"); } }
+		public int createdUid { get { return getInt("createdUid"); } }
+		public long createdAt { get { return getLong("createdAt"); } }
+		public long expiredAt { get { return getLong("expiredAt"); } }
+		public int bonusScore { get { return getInt("bonusScore"); } }
+		public int totalDamage { get { return getInt("totalDamage"); } }
+		public int prizeList { get { return getInt("prizeList"); } }
+		public int itemUid { get { return getInt("itemUid"); } }
+		public int kirariItemPoint { get { return getInt("kirariItemPoint"); } }
 	}
 }

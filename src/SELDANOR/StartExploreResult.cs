@@ -15,5 +15,8 @@ namespace SELDANOR {
         public int    friendPt { get { return getInt("friendPt"); } }
         /* 친구 포인트 총합 */
         public int    friendPtTotal { get { return getInt("friendPtTotal"); } }
+
+        // keys of this answer that the callers read (see /work/requests/server-notes.md)
+        public int friendPoint { get { return getInt("friendPoint"); } }
     }
 }

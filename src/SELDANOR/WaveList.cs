@@ -179,5 +179,14 @@ namespace SELDANOR
 			get { return (int)this.getInt ("leaderPos"); }
 			set { this.setZeroToNull("leaderPos",value);}
 		}
+
+		// keys of this answer that the callers read (see /work/requests/server-notes.md)
+		public int status { get { return getInt("status"); } set { getDictionary()["status"] = value; } }
+		public long slot0 { get { return getLong("slot0"); } set { getDictionary()["slot0"] = value; } }
+		public long slot1 { get { return getLong("slot1"); } set { getDictionary()["slot1"] = value; } }
+		public long slot2 { get { return getLong("slot2"); } set { getDictionary()["slot2"] = value; } }
+		public long slot3 { get { return getLong("slot3"); } set { getDictionary()["slot3"] = value; } }
+		public long slot4 { get { return getLong("slot4"); } set { getDictionary()["slot4"] = value; } }
+		public int cost { get { return getInt("cost"); } set { getDictionary()["cost"] = value; } }
 	}
 }

@@ -25,6 +25,9 @@ public class WeaponMaterialInfo : JSONSupport
 	public WeaponMaterialItem list(int index){
 		return new WeaponMaterialItem(getListItem("list", index));
 	}
+
+    // keys of this answer that the callers read (see /work/requests/server-notes.md)
+    public int count { get { return getInt("count"); } }
 }
 
 

@@ -27,5 +27,8 @@ namespace SELDANOR
 				return this.getInt("continueNum");
 			}
 		}
+
+		// keys of this answer that the callers read (see /work/requests/server-notes.md)
+		public int nJewel { get { return getInt("nJewel"); } }
 	}
 }

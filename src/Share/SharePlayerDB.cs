@@ -60,6 +60,7 @@ public class SharePlayerDB
         private get { return playerData; }
         set { playerData = value; }
     }
+    public Share.SharePlayerData pvg { set { PlayerData = value; } }
     #endregion
     #region 独自メソッド
 
@@ -394,6 +395,8 @@ public class SharePlayerData
     public System.DateTime nextVsMedalTime { get { return LastVsMedalRecoverDate; } set { LastVsMedalRecoverDate = value; } }
     public System.DateTime VsMedalRecoveryTime { get { return LastVsMedalRecoverDate; } set { LastVsMedalRecoverDate = value; } }
     public System.TimeSpan VsMedalAutoRecoveryTime { get { return VsMedalRecoverInterval; } }
+    public System.DateTime pvj { get { return LastVsMedalRecoverDate; } set { LastVsMedalRecoverDate = value; } }
+    public System.DateTime ࡓ { get { return LastStaminaRecoverDate; } set { LastStaminaRecoverDate = value; } }
 
     /// <summary>スタミナ回復時刻</summary>
     /// <value>スタミナ回復時刻</value>

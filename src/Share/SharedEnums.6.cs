@@ -29,7 +29,10 @@ namespace Share
 		RES_NEW_VERSION = 990111,
 		ILLEGAL_NANCE_ERROR = 990112,
 		SUCCESS = OK,
-		Success = OK
+		Success = OK,
+		// a failed save of what was received
+		DATA_ERROR = FILE_WRITE_ERROR,
+		NONE = OK
 	}
 	/// <summary>
 	/// Codes are grouped by their hundreds block (2000xx, 2001xx, 2002xx ...), with gaps between
@@ -56,7 +59,12 @@ namespace Share
 		CHARGE_START_JEWEL_EXTRA_TIMEOVER = 200206,
 		REGIST_BIRTH_BRIDGE_SYSTEM_ERROR = 200401,
 		INFO_BRIDGE_SYSTEM_ERROR = 200601,
-		SUCCESS = OK
+		SUCCESS = OK,
+		// set by the client when the request did not reach the server (SERVER_CODE's values)
+		CANT_CONNECTION = SERVER_CODE.CANT_CONNECTION,
+		TIMEOUT = SERVER_CODE.TIME_OUT,
+		NONE = OK,
+		UNDEFINE = OK
 	}
 	/// <summary>
 	/// Unassigned members count up from the previous value: START_DECK_OVER is 160402,
@@ -83,7 +91,16 @@ namespace Share
 		// set by the client when the request did not reach the server (SERVER_CODE's values)
 		CANT_CONNECTION = SERVER_CODE.CANT_CONNECTION,
 		TIME_OUT = SERVER_CODE.TIME_OUT,
-		ERROR = CANT_CONNECTION
+		ERROR = CANT_CONNECTION,
+		RETRY = SERVER_CODE.OTHER,
+		// no value in the code's tables: after the last
+		CAN_RETRY = MATCH_PVP_OVER + 1,
+		CAN_RETRY_RELOGIN,
+		CAPTCHA_INVALID,
+		OPEN_DA_SOUKO,
+		OPEN_SEIREI_MITHRIL,
+		SERVER_START_BATTLE_FAILED,
+		SUCCESS_KEY
 	}
 	public enum SERVER_CASTLE_CODE
 	{
@@ -100,7 +117,13 @@ namespace Share
 		GACHA_STEPUP_RESET = 121106,
 		BONUS_LACK_JEWEL = 121301,
 		BONUS_FAIL_CONNECT_BRIDGE = 121303,
-		SUCCESS = OK
+		SUCCESS = OK,
+		// set by the client when the request did not reach the server (SERVER_CODE's values)
+		CANT_CONNECTION = SERVER_CODE.CANT_CONNECTION,
+		TIMEOUT = SERVER_CODE.TIME_OUT,
+		// the client's answer to a failed call: resend, or go back to the title (no value in the code's tables)
+		NEED_RESTART = BONUS_FAIL_CONNECT_BRIDGE + 1,
+		NEED_TITLE
 	}
 	public enum SERVER_EXPLORE_CODE
 	{
@@ -187,7 +210,10 @@ namespace Share
 		APPLY_OVER_LIMIT,
 		APPLY_OVER_LIMIT_OTHER,
 		APPLY_ALREADY,
-		SUCCESS = OK
+		SUCCESS = OK,
+		// set by the client when the request did not reach the server (SERVER_CODE's values)
+		CANT_CONNECTION = SERVER_CODE.CANT_CONNECTION,
+		NETWORK_ERROR = CANT_CONNECTION
 	}
 	public enum SERVER_PLANT_CODE
 	{
@@ -200,7 +226,11 @@ namespace Share
 		START_PRODUCT_WORKING = 140305,
 		SKIP_PRODUCT_NOT_WORKING = 140401,
 		SKIP_PRODUCT_LACK_JEWEL = 140402,
-		SUCCESS = OK
+		SUCCESS = OK,
+		// set by the client when the request did not reach the server (SERVER_CODE's values)
+		CANT_CONNECTION = SERVER_CODE.CANT_CONNECTION,
+		TIMEOUT = SERVER_CODE.TIME_OUT,
+		UNKNOWN = SERVER_CODE.OTHER
 	}
 	public enum SERVER_BARRACKS_CODE
 	{
@@ -237,7 +267,14 @@ namespace Share
 		SET_WEAPON_NOT_STORE,
 		UN_EQUIPMENT_LACK_JEWEL = 130801,
 		UN_EQUIPMENT_NOT_EXIST_TROOPS_UID,
-		UN_EQUIPMENT_NOT_EQUIPMENT
+		UN_EQUIPMENT_NOT_EQUIPMENT,
+		// set by the client when the request did not reach the server (SERVER_CODE's values)
+		CANT_CONNECTION = SERVER_CODE.CANT_CONNECTION,
+		NOCONNECTGAME = CANT_CONNECTION,
+		TIMEOUT = SERVER_CODE.TIME_OUT,
+		UNKNOWN = SERVER_CODE.OTHER,
+		NONE = OK,
+		SUCCESS = OK
 	}
 	public enum SERVER_DEFENSE_CODE
 	{
@@ -247,13 +284,23 @@ namespace Share
 		SKIP_LEVEL_UP_NOT_WAIT = 150201,
 		SKIP_LEVEL_UP_LACK_JEWEL = 150202,
 		SET_DEFENSE_COST_OVER = 150301,
-		SET_DEFENSE_WRONG_WEAVE_LIST = 150308
+		SET_DEFENSE_WRONG_WEAVE_LIST = 150308,
+		// set by the client when the request did not reach the server (SERVER_CODE's values)
+		CANT_CONNECTION = SERVER_CODE.CANT_CONNECTION,
+		NOCONNECTGAME = CANT_CONNECTION,
+		TIMEOUT = SERVER_CODE.TIME_OUT,
+		UNKNOWN = SERVER_CODE.OTHER,
+		NONE = OK
 	}
 	public enum SERVER_PVP_CODE
 	{
 		OK,
 		PVP_INVALID_RANKING_ID = 170801,
-		PVP_NOT_USER = 170806
+		PVP_NOT_USER = 170806,
+		// the client's answer to a failed call (no value in the code's tables: after the last)
+		CAN_RETRY = PVP_NOT_USER + 1,
+		CAN_RETRY_RELOGIN,
+		SUCCESS = OK
 	}
 	public enum SERVER_RAID_CODE
 	{
@@ -270,7 +317,13 @@ namespace Share
 		END_NOT_FOUND = 240302,
 		REWARD_NOT_FOUND = 240401,
 		RANKING_NOT_FOUND = 240501,
-		SUCCESS = OK
+		SUCCESS = OK,
+		// set by the client when the request did not reach the server (SERVER_CODE's values)
+		WEB = SERVER_CODE.CANT_CONNECTION,
+		RECEIVE_FAILED = WEB,
+		TIME_OUT = SERVER_CODE.TIME_OUT,
+		// no value in the code's tables: after the last
+		RAID_LIFE_NOENT = RANKING_NOT_FOUND + 1
 	}
 	public enum SERVER_SHOP_CODE
 	{
@@ -303,7 +356,14 @@ namespace Share
 		BUY_STRATEGY_BRIDGE_ERROR,
 		BUY_STAMINA_OVER = 181501,
 		BUY_STAMINA_LACK_JEWEL,
-		SUCCESS = OK
+		SUCCESS = OK,
+		// set by the client when the request did not reach the server (SERVER_CODE's values)
+		CANT_CONNECTION = SERVER_CODE.CANT_CONNECTION,
+		TIME_OUT = SERVER_CODE.TIME_OUT,
+		TIMEOUT = TIME_OUT,
+		NONE = OK,
+		// no value in the code's tables: after the last
+		BUY_STRATEGY_PAST_DATE = BUY_STAMINA_LACK_JEWEL + 1
 	}
 	public enum SERVER_TITLE_CODE
 	{
@@ -342,6 +402,14 @@ namespace Share
 		PROFILE_INCLUDE_NG_WORD_IN_USER_NAME,
 		PROFILE_NOT_EXIST_HOME_TOWN_AREA_NO,
 		PROFILE_NOT_EXIST_LIVING_AREA_NO,
-		SUCCESS = OK
+		SUCCESS = OK,
+		// set by the client when the request did not reach the server (SERVER_CODE's values)
+		NETWORK_ERROR = SERVER_CODE.CANT_CONNECTION,
+		ERROR = NETWORK_ERROR,
+		TIMEOUT = SERVER_CODE.TIME_OUT,
+		NONE = OK,
+		// no value in the code's tables: after the last
+		CAPTCHA_INVALID = PROFILE_NOT_EXIST_LIVING_AREA_NO + 1,
+		NOT_EXIST_NEW_EVENT
 	}
 }

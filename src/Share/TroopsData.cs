@@ -97,6 +97,8 @@ namespace Share
 		public int ࣉ { get { return m_exp; } set { m_exp = value; } }
 		public int exp { get { return m_exp; } set { m_exp = value; } }
 		public int nextLevelExp { get { return m_exp; } set { m_exp = value; } }
+		public int CurrentExp { get { return m_exp; } set { m_exp = value; } }
+		public TroopsData LevelData { get { return this; } }
 
 		// special attack level
 		public int SkillLevel { get { return m_skillLevel; } set { m_skillLevel = value; } }

@@ -38,6 +38,7 @@ namespace Share
 		public TroopsParameterInformation PLVMaster { get { return m_parameter; } set { m_parameter = value; } }
 		public TroopsParameterInformation Status { get { return m_parameter; } }
 		public TroopsParameterInformation ࢪ { get { return m_parameter; } }
+		public TroopsParameterInformation troopsParameter { get { return m_parameter; } }
 		public TroopsParameterInformation mParameter { get { return m_parameter; } }
 		public TroopsParameterInformation param { get { return m_parameter; } }
 		public TroopsParameterInformation parameter { get { return m_parameter; } }

@@ -55,6 +55,7 @@ namespace Share
 		public int CollectTroopsID { get { return TroopsID; } }
 		public RARITY qcm { get { return Rarity; } set { Rarity = value; } }
 		public RARITY rarity { get { return Rarity; } }
+		public RARITY unitRarity { get { return Rarity; } }
 		public int ࢉ { get { return SortieGauge; } set { SortieGauge = value; } }
 		public int qcn { get { return UsePopulation; } set { UsePopulation = value; } }
 		public int PopulationValue { get { return UsePopulation; } }

@@ -239,7 +239,7 @@ namespace Gui.pvp.detail {
                 kgUIEventListener.Get(view.gameObject).addLongPressedEvt(0.3f, (go, state) => {
                     if (state) {
                         ShareAction.instance.GameAction(Share.ACTION.LONG_PRESS, null);
-                        var leader = (index == _defenseData.leaderIndex) ? GUI_TownB_TroopsStatus.LeaderEffect.right : GUI_TownB_TroopsStatus.LeaderEffect.none;
+                        var leader = (index == _defenseData.leaderIndex) ? GUI_TownB_TroopsStatus.LeaderEffect.defense : GUI_TownB_TroopsStatus.LeaderEffect.none;
                         troopsStatus.Show(view.userdata as TroopsData, false, leader);
                     }
                 }, true);
