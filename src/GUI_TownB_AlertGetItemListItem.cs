@@ -260,7 +260,7 @@ public class GUI_TownB_AlertGetItemListItem : MonoBehaviour {
     private void setWeapon( WeaponParameterInformation weaponParamInfo ) {
         troops.hide();
         sprIcon.gameObject.SetActive( true );
-        sprIcon.spriteName = GUI_SpriteName.Instance.GetWeaponIcon( weaponParamInfo.weaponType, weaponParamInfo.iconImageNo );
+        sprIcon.spriteName = GUI_SpriteName.Instance.GetWeaponIcon( weaponParamInfo.weaponType, weaponParamInfo.weaponElement );
         lbLevel.gameObject.SetActive( false );
 
         setRarity( weaponParamInfo.Rarity );
@@ -272,7 +272,7 @@ public class GUI_TownB_AlertGetItemListItem : MonoBehaviour {
     private void setWeaponMaterial( ItemMaterialParameterInformation materiInfo ) {
         troops.hide();
         sprIcon.gameObject.SetActive( true );
-        sprIcon.spriteName = GUI_SpriteName.Instance.GetWeaponMaterialIcon( materiInfo.iconImageNo );
+        sprIcon.spriteName = GUI_SpriteName.Instance.GetWeaponMaterialIcon( materiInfo.materialNo );
         lbLevel.gameObject.SetActive( false );
 
         setRarity( materiInfo.rarity );
@@ -284,7 +284,7 @@ public class GUI_TownB_AlertGetItemListItem : MonoBehaviour {
     private void setEvolutionMaterial( ItemMaterialParameterInformation materiInfo ) {
         troops.hide();
         sprIcon.gameObject.SetActive( true );
-        sprIcon.spriteName = GUI_SpriteName.Instance.GetEvolutionMaterialIcon( materiInfo.iconImageNo );
+        sprIcon.spriteName = GUI_SpriteName.Instance.GetEvolutionMaterialIcon( materiInfo.materialNo );
         lbLevel.gameObject.SetActive( false );
 
         setRarity( materiInfo.rarity );

@@ -48,7 +48,7 @@ public class GUI_TownB_GachaResultTroops : MonoBehaviour {
 		
         turnGacha = data;
 
-        troopsIcon.setTroopsIcon(turnGacha.troopsId);
+        troopsIcon.setTroopsIcon(turnGacha.troopsNo);
 
         attackIcon.spriteName = GUI_SpriteName.Instance.GetAttackType(turnGacha.troopsData.BaseData.Type);
 

@@ -393,7 +393,7 @@ public class GUI_TownB_GetItem : GUI_TownB_AlertContentBase {
 		itemInfo.SetActive(true);
 
 		var itemInfoView = addItemInfoView(_itemInfo);
-		itemInfoView.setWeapon(_weaponParam, _weaponParam.weapon,-1, false);
+		itemInfoView.setWeapon(_weaponParam, _weaponParam.SuccessGrade,-1, false);
 		UIWidget widget = itemInfoView.GetComponent<UIWidget>();
 		int windowH = _itemDefault.windowH;
 		updateView(_text, _weaponParam.Name, num, "個", _itemDefault, _itemInfo, widget.width, ref windowH);

@@ -114,7 +114,7 @@ public class GUI_TownB_GuardianSimpleView : GUI_TownB_SimpleView
 		{
 			showInImage( true );
 			m_GuardianImg.spriteName = GUI_SpriteName.instance.GetGuardianSlotImage(_guardianData.UID);
-			m_TypeImg.spriteName= GUI_SpriteName.instance.GetElementType(_guardianData.m_GuardianParameter.m_ElementType);
+			m_TypeImg.spriteName= GUI_SpriteName.instance.GetElementType(_guardianData.GuardianParameter.ElementType);
 			Share.GuardianParameterInformation param = _guardianData.Param;
 			setHpAndAttack( param.m_Hp , param.m_Attack );
 			setSpeedAndCargeEffect( param.m_Speed , _guardianData.GuardianDBData.m_GuardianPermanence.m_PowerUpType!= Share.GuardianWeakData.POWERUP_TYPE.NONE);

@@ -216,7 +216,7 @@ public class GUI_TownB_ItemInfoViewS: MonoBehaviour {
         _storeNum = num;
         setItemType( ITEM_TYPE.TICKET );
         setRarity( data.Rarity );
-        setIcon( GUI_SpriteName.Instance.GetTicketIcon( data.frameName ) );
+        setIcon( GUI_SpriteName.Instance.GetTicketIcon( data.IconNo ) );
         this._new.gameObject.SetActive( new_on && ShareFlagDB.Instance.IsNewTicket( uid ) );
     }
     /// <summary>チケットを設定。</summary>
@@ -228,7 +228,7 @@ public class GUI_TownB_ItemInfoViewS: MonoBehaviour {
         _labelForNum.transform.parent.gameObject.SetActive( false );
         setItemType( ITEM_TYPE.TICKET );
         setRarity( data.Rarity );
-        setIcon( GUI_SpriteName.Instance.GetTicketIcon( data.frameName ) );
+        setIcon( GUI_SpriteName.Instance.GetTicketIcon( data.IconNo ) );
         this._new.gameObject.SetActive( false );
     }
 

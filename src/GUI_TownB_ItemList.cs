@@ -1147,7 +1147,7 @@ public class GUI_TownB_ItemList : GUI_TownB_Contents
             _unitGold = ShareShop.instance.GetGoldSellItem(weaponParam);
             
             // ステータス表示
-            _item.setWeapon(weaponParam, weaponParam.integratedWeaponData, count, true);
+            _item.setWeapon(weaponParam, weaponParam.SuccessGrade, count, true);
             
             
             _name = weaponParam.Name;
@@ -1290,7 +1290,7 @@ public class GUI_TownB_ItemList : GUI_TownB_Contents
             {
             case Share.ITEM_TYPE.WEAPON:
                 Share.WeaponParameterInformation weaponParam = obj as Share.WeaponParameterInformation;
-                _item.setWeapon(weaponParam, weaponParam.integratedWeaponData, has, true);
+                _item.setWeapon(weaponParam, weaponParam.SuccessGrade, has, true);
                 typeName = "武具";
                 break;
             case Share.ITEM_TYPE.CRYSTAL:

@@ -150,7 +150,7 @@ public class GUI_TownB_Peddler : MonoBehaviour
 		m_evolutionInfo = ShareItemDB.instance.GetEvolutionMaterialInfoByNo(data.itemMaterialID);
 		m_buyingNum = data.itemMaterialNum;
 		m_buyLimitLabel.text = string.Format(m_timeLimitTextFormat, m_buyingNum);
-		m_itemIcon.spriteName = GUI_SpriteName.instance.GetEvolutionMaterialIcon(m_evolutionInfo.kind);
+		m_itemIcon.spriteName = GUI_SpriteName.instance.GetEvolutionMaterialIcon(m_evolutionInfo.materialNo);
 		m_crystlaNameLabel.text = string.Format(m_sellingTextFormat, m_evolutionInfo.name, m_buyingNum);
 		m_priceValue = data.costJewel;
 		m_priceLebel.text = string.Format(m_priceTextFormat, m_priceValue);

@@ -161,7 +161,7 @@ public class GUI_TownB_RewardItem : MonoBehaviour {
 		this._troops.hide();
 		this._itemIcon.gameObject.SetActive(true);
 		
-		this._itemIcon.spriteName = GUI_SpriteName.Instance.GetWeaponIcon( weaponInfo.weaponImgNo, weaponInfo.mainElementType );
+		this._itemIcon.spriteName = GUI_SpriteName.Instance.GetWeaponIcon( weaponInfo.weaponType, weaponInfo.mainElementType );
 
 		this._level.gameObject.SetActive(false);
 		
@@ -182,7 +182,7 @@ public class GUI_TownB_RewardItem : MonoBehaviour {
 		this._troops.hide();
 		this._itemIcon.gameObject.SetActive(true);
 
-		this._itemIcon.spriteName = GUI_SpriteName.Instance.GetCrystalIcon( guardianInfo.crystalImgNo );
+		this._itemIcon.spriteName = GUI_SpriteName.Instance.GetCrystalIcon( guardianInfo.ElementType );
 
 		this._level.gameObject.SetActive(true);
 		this._level.text = "Lv" + level;

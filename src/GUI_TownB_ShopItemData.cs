@@ -433,7 +433,7 @@ public class GUI_TownB_ShopItemData : MonoBehaviour
 			mSpriteLowerRightPrice.spriteName = "Jewel_01";
 		} else {
 			Share.TicketInformation info = ShareItemDB.instance.GetTicketInfoByNo(mShopItemData.ticketNo);
-			mSpriteLowerRightPrice.spriteName = GUI_SpriteName.Instance.GetTicketIcon(info.cate);
+			mSpriteLowerRightPrice.spriteName = GUI_SpriteName.Instance.GetTicketIcon(info.IconNo);
 		}
 		UISpriteData atlasInfo = mSpriteLowerRightPrice.GetAtlasSprite();
 		int scaleX = atlasInfo.width + atlasInfo.paddingLeft + atlasInfo.paddingRight;

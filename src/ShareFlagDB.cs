@@ -69,6 +69,7 @@ public class ShareFlagDB
 	public void AddNewGuardianData(int uid) { Add("Guardian", uid); }
 	public bool IsNewGuardianData(int uid) { return m_sets["Guardian"].Contains(uid); }
 	public void RemoveGuardianDataNewFlag(int uid) { m_sets["Guardian"].Remove(uid); }
+	public void RemoveGuardianDataNewFlag(Share.GuardianData[] dataSet) { foreach (Share.GuardianData data in dataSet) { RemoveGuardianDataNewFlag(data.Uid); } }
 	public int GetGuardianNewCount() { return m_sets["Guardian"].Count; }
 
 	// weapons

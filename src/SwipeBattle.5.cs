@@ -239,7 +239,7 @@ public partial class SwipeBattle : MonoBehaviour
 
 		if (!IsRaid() && !IsPvP() && mTutorial == null && m_StageInformation.TargetTime > 0.0f) {
 			//経過時間にポーズ中分を足して、クリア時間が設定時間より短かったら色を変える
-			float pastTime = (TimeLimit - leftTime) + (mPauseTime / 1000f);
+			float pastTime = (float)(TimeLimit - leftTime) + (mPauseTime / 1000f);
 			// pastTime counts paused time as elapsed, matching GetElapsedTime. The alert colour
 			// checked above always takes priority over this highlight.
 			if (pastTime <= m_StageInformation.TargetTime) {

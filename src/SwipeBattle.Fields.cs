@@ -50,7 +50,7 @@ public partial class SwipeBattle : MonoBehaviour
 	public GUI_BattleB_ChargePopup ࢭ { get { return m_ChargePopup; } set { m_ChargePopup = value; } }
 	public int deathPoint;
 	public bool isSendServerReportFinish;
-	public string ࣀ;
+	public string ࣀ { get { return BattleBGMName; } set { BattleBGMName = value; } }
 	public int ࡑ;
 	public bool ࢩ;
 	public float[] m_EffectTime_Mul;
@@ -117,6 +117,7 @@ public partial class SwipeBattle : MonoBehaviour
 	public Share.StageInformation stageInfo;
 	public float StartProductionTimeCount;
 	public string BattleBGMName;
+	public string strBattleBGMName { get { return BattleBGMName; } }
 	public float mComboTimer;
 	public float mLastPopulation;
 	public bool mIsAttackControl;
@@ -341,6 +342,7 @@ public partial class SwipeBattle : MonoBehaviour
 	/// <summary>強化武器の金貨ボーナス(バトル全体で加算と倍率).</summary>
 	public int goldAddValue;
 	public float goldRate = 1f;
+	private float _dropGoldMagR { get { return goldRate; } }		// 落ちた金貨の倍率.
 	/// <summary>PvPの作戦(購入した作戦の値と作戦の部隊の番号).</summary>
 	public class PvPPlan {
 		public int planProduct1;

@@ -369,4 +369,5 @@ public partial class SwipeBattle : MonoBehaviour
 	private double clear_time { get { return remainTime; } }
 	private int mPauseTime;
 	private int preworkWins { get { return mPauseTime; } }
+	private int MainDelayTotalTime { get { return mPauseTime; } }
 }

@@ -86,7 +86,6 @@ public partial class SwipeBossBase : SwipeCharBase
 	protected int ࢯ { get { return ComboJumpbackCount; } set { ComboJumpbackCount = value; } }
 	protected float qfv { get { return WeaknessPowerDamageReduct; } }
 	protected float qfw { get { return WeaknessPowerReductRate; } }
-	protected float hyo { get { return MaxMoveSpeed; } }
 	protected float ࡐ { get { return MoveSpeedRate; } }
 	protected float ࡋ { get { return MoveSpeedMulRate; } }
 	protected float hyp { get { return MaximumMoveSpeed; } set { MaximumMoveSpeed = value; } }

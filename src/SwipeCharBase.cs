@@ -34,6 +34,7 @@ public abstract class SwipeCharBase : UnitBase {
 	public float AttackTimer;		// 攻撃タイマー.
 	public float MoveSpeed;		// 現在の移動速度.
 	public float MaxMoveSpeed = 4f;		// 最大移動速度.
+	protected float hyo { get { return MaxMoveSpeed; } set { MaxMoveSpeed = value; } }
 	public float MoveVelocity = 8f;		// 加速度.
 	public float RotationSpeed = 4f;		// 回転速度.
 	public Vector3 _TargetPosition;		// 移動先・攻撃先の座標.

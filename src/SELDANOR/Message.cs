@@ -21,6 +21,8 @@ namespace SELDANOR {
 		public static MessageList list { 
 			get { return Message.mDataList; }
 		}
+		public static MessageList messageList { get { return Message.mDataList; } }
+		public static MessageList getResult() { return Message.mDataList; }
 		
 		private static AppendDataList mAppendDataList = new AppendDataList(null);
 		public static AppendDataList appendList { 

@@ -70,6 +70,7 @@ namespace Share
 			get { return m_expireTime;		}
 			set { m_expireTime = value;	}
 		}
+		public System.DateTime AvailabilityTime { get { return UpdateExpireTime; } set { UpdateExpireTime = value; } }
 	}
 
     /// <summary>アプリ内で使用する守護神編成情報を示すクラス</summary>
@@ -133,6 +134,8 @@ namespace Share
         public int AdjustedBaseAttack { get { return (int)(m_baseAttack * (m_adjustInfo.AtkPercentage / 100f)); } }
         public int CurrentHp { get { return BaseHp + AdjustedBaseHp; } }
         public int CurrenAttack { get { return BaseAttack + AdjustedBaseAttack; } }
+        public int Hp { get { return CurrentHp; } }
+        public int Attack { get { return CurrenAttack; } }
         public float AdjustedBaseSkillCoolTime
         {
             get

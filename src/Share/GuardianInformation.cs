@@ -64,6 +64,8 @@ namespace Share
 		public string				displayName			{ get { return m_name; } }
 		public int					baseHp				{ get { return m_baseHp; } }
 		public int					baseAttackNum		{ get { return m_baseAttack; } }
+		public int					Hp					{ get { return m_baseHp; } }
+		public int					Attack				{ get { return m_baseAttack; } }
 		public PERSONALITY			personality			{ get { return m_personality; } }
 
 		public GuardianData			GuardianData {

@@ -210,6 +210,7 @@ namespace Share
         // more names of the values in this class
         public GACHA_TYPE type { get { return m_gachaType; } }
         public int galleryNo { get { return m_gachaImageId; } }
+        public int ࡵ { get { return m_gachaImageId; } }
         public GACHA_CONSUME_PT_TYPE ppType { get { return m_consumeType; } }
         public GACHA_CONSUME_PT_TYPE psf { get { return m_consumeType; } }
         public int OnceCost { get { return oneExecConsumeNum; } }
