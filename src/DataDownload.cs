@@ -186,7 +186,7 @@ public class DataDownload : MonoBehaviour
 			{
 				m_bWait = false;
 
-				GUI_TownB_AlertBasic ueader = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.AlertPanel.Basic;
+				GUI_TownB_AlertBasic ueader = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC;
 				ueader.m_isHideStartCleanup = false;
 
 

@@ -20,6 +20,7 @@ public class GUI_TownB_AlertBasic : GUI_TownB_AlertContentBase
 	public bool		mIsShowGold;	// flags the callers set before show(); nothing else reads them
 	public bool		_mSe;
 	public bool		_mBlockCancel;
+	public bool		m_isHideStartCleanup;
 
 	//----------------------------------------------------------------
 	public UIButton	OkButton

@@ -696,7 +696,7 @@ public class GameTitle : MonoBehaviour
 	// --------------------------------------
     void ShowAlertWindow(string title, string message, System.Action onTapOK = null)
     {
-        Gui.SingletonBase<GUI_TownB_AlertWindowEx>.instance.pop.problemWindow.show(title, message, onTapOK);
+        Gui.SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertBasicC.show(title, message, onTapOK);
     }
 
     public void ShowServerErrWindow(int errCode, Share.SERVER_CODE CommonCode, System.Action onTapOK = null)
@@ -741,7 +741,7 @@ public class GameTitle : MonoBehaviour
             }
             else
             {
-                GUI_TownB_AlertBasic alert = SingletonBase<GUI_TownB_AlertWindowEx>.instance.pop.problemWindow;
+                GUI_TownB_AlertBasic alert = SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertBasicC;
                 alert.showServerCommonError(errCode, CommonCode, onTapOK);
             }
         }

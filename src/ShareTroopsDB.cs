@@ -75,6 +75,11 @@ public partial class ShareTroopsDB
 		return (info != null) ? info.GetTroopsLevel1Data() : null;
 	}
 
+	/// <summary>the shown name of an element, attack type or troop type (no name table is in the files: the value's own name)</summary>
+	public string ElementStr(ELEMENT_TYPE type) { return type.ToString(); }
+	public string AttackIconStr(ATTACK_ICON_TYPE type) { return type.ToString(); }
+	public string TroopsTypeStr(TROOPS_TYPE type) { return type.ToString(); }
+
 	/// <summary>a random troop kind of rarity minRarity to maxRarity (null when there is none)</summary>
 	public TroopsInformation GetAnyRareTroopsInfo(RARITY minRarity, RARITY maxRarity)
 	{

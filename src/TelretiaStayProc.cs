@@ -328,7 +328,7 @@ public partial class TelretiaStayProc : SingletonMonoBehaviour<TelretiaStayProc>
 				// destroyed only once the screen is covered.
 				StartLoadingProgress(()=>{
 					TroopsPool.Single.destroyTroops();
-					TroopsPool.Single.dragPress = null;
+					TroopsPool.Single.SwipeBattle = null;
 
 					Gui.Root.instance.destroyPrefab<Gui.Title>();
 

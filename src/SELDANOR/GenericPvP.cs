@@ -1299,13 +1299,13 @@ namespace SELDANOR {
 		/// </summary>
 		// Other names the callers (GameDataHolder) read the same keys under.
 		public int ࢍ { get { return exploreStatus; } }
-		public int ࡀ { get { return isMain; } }
+		public int ࡀ { get { return isCostOver; } }
 		public long ࡗ { get { return leaderUTroopsIdx; } }
 		public long pco { get { return subUTroopsIdx1; } }
 		public long pcp { get { return subUTroopsIdx2; } }
 		public long ࡅ { get { return subUTroopsIdx3; } }
 		public long ࡈ { get { return subUTroopsIdx4; } }
-		public int ࡖ { get { return isCostOver; } }
+		public int ࡖ { get { return isMain; } }
 		public long pcq { get { return exploreCompTime; } }
 		
 		public override string ToString() {

@@ -75,6 +75,8 @@ namespace Share
 			}
 		}
 		public int	LeaderIndex		{ get { return SlotLeaderIndex; } set { SlotLeaderIndex = value; } }
+		public int	leader			{ get { return SlotLeaderIndex; } set { SlotLeaderIndex = value; } }
+		public int GetLeaderPos() { return SlotLeaderIndex; }
 		[System.Obsolete( "Use DefenseInformation.GetCastleWallAdditionHp instead." )]
 		public int	HpLevelUpNum	{ get { return m_hpLevelUpNum; } }
 

@@ -58,6 +58,8 @@ namespace Share
 		// more names of the values in this class
 		public int No { get { return this._noCrystal; } }
 		public int ID { get { return this._noCrystal; } }
+		public int crystalUid { get { return this._noCrystal; } }
+		public int uid { get { return this._noCrystal; } }
 		public int guardianId { get { return this._defenseGuardianNo; } }
 		public GuardianInformation status { get { return this.DefenseGuardianInfo; } }
 		public ItemMaterialParameterInformation[] freezeMaterialInfo { get { return this.MaterialInfos; } }

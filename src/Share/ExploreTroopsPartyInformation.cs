@@ -20,6 +20,18 @@ namespace Share
 		
 		public System.DateTime compTime;
 		
+		public bool isPartyCostOver;
+		
+		/// <summary>the main exploring party (GameDataHolder sets it from the server's isMain)</summary>
+		public bool fvb;
+		
+		// other names the callers use for these values
+		public System.DateTime fvc { get { return compTime; } set { compTime = value; } }
+		public System.DateTime finishDate { get { return compTime; } }
+		public int no { get { return PartyNo; } }
+		public bool ࡅ { get { return isPartyCostOver; } set { isPartyCostOver = value; } }
+		public EXPLORE_STATUS ࡉ { get { return status; } set { status = value; } }
+		
 		public EXPLORE_STATUS status {
 			get {
 				if (this.m_status == EXPLORE_STATUS.EXPLORING) {

@@ -58,6 +58,14 @@ namespace Share
 		public int num { get { return this.amount; } }
 		public int count { get { return this.amount; } }
 		public int Count { get { return this.amount; } }
+		public int no { get { return this.noItemStore; } }
+		public int dataNo { get { return this.noItemStore; } }
+		public int ticketNo { get { return this.noItemStore; } }
+		public int _itemHaveNum { get { return this.amount; } }
+		public int store { get { return this.amount; } }
+		public int storeNum { get { return this.amount; } }
+		public int ptg { get { return this.amount; } }
+		public SUCCESS_GRADE _itemGrade { get { return this.Grade; } }
 
 		public SUCCESS_GRADE Grade
 		{
