@@ -228,7 +228,7 @@ public class DataDownload : MonoBehaviour
 				nUpdateMode = 1;
 				Debug.Log( "Update Troops Force DataRepair" );
 			}
-			if( SELDANOR.Resource.DownloadList.FirstOrDefault( a => !( a.Name.IndexOf( "TroopsImages" ) == -1 ) ) != null )
+			if( SELDANOR.Resource.mDownloadList.FirstOrDefault( a => !( a.name.IndexOf( "TroopsImages" ) == -1 ) ) != null )
 			{
 				nUpdateMode = 2;
 				Debug.Log( "Update Troops Image Download" );
