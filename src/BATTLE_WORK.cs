@@ -437,7 +437,7 @@ public class BATTLE_WORK : SingletonMonoBehaviour<BATTLE_WORK>
 	private void SetEvent()
 	{
 		// 通常戦闘中のイベント
-		EventDelegate.Set(bp.onClickNextSearchButton, OnClickAcceptNextSearch);
+		EventDelegate.Set(bp.onClickNextSearchButton, OnClickNextSearchButton);
 		EventDelegate.Set(bp.onClickScoutButton, OnClickScoutButton);
 		EventDelegate.Set(bp.onClickBattleCancelButton, OnClickBattleCancelButton);
 		EventDelegate.Set(bp.onClickPause, OnClickPauseButton);
@@ -475,8 +475,6 @@ public class BATTLE_WORK : SingletonMonoBehaviour<BATTLE_WORK>
 		EventDelegate.Set(bp.onClickPreviewScoutCompleteButton, OnClickPreviewScoutCompleteButton);
 		EventDelegate.Set(bp.onClickPreviewResumeButton, OnClickPreviewEndCancelButton);
 		EventDelegate.Set(bp.onClickPreviewRetireButton, OnClickPreviewEndAcceptButton);
-		// The same handler is bound both here and to onClickNextSearchButton above;
-		// OnClickNextSearchButton, which opens the next-search window, is bound to no list.
 		EventDelegate.Set(bp.onClickAcceptNextSearch, OnClickAcceptNextSearch);
 		EventDelegate.Set(bp.onClickPvpEscapeButton, onClickAcceptEscapePvP);
 	}
