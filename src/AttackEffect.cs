@@ -14,6 +14,14 @@ public class AttackEffect {
 	};
 	private EFFECT_TYPE attack_effect_type;
 	public EFFECT_TYPE attackEffectType{ get { return attack_effect_type; } protected set { attack_effect_type = value; } }
+
+	/// <summary>効果の見た目: 掛かった時に出すエフェクトのリソース名(Models/Effects/以下, 空なら出さない).</summary>
+	public class EffectParam
+	{
+		public string EffectResourceName = "";
+	}
+	private EffectParam effect_data = new EffectParam();
+	public EffectParam EffectData { get { return effect_data; } }
 	
 	/*
 	 * virtual

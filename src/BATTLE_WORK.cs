@@ -635,7 +635,7 @@ public class BATTLE_WORK : SingletonMonoBehaviour<BATTLE_WORK>
 		bp.StartTacticsAnimation("自軍強化＋SPチャージ");
 
 		// フッターを変更
-		bp.currentLayoutMode = GUI_BattleB_Properties.LAYOUT_MODE.PvP_SCOUT;
+		bp.layoutMode = GUI_BattleB_Properties.LAYOUT_MODE.PvP_SCOUT;
 	}
 
 	public void OnClickTacticsScoutButton()
@@ -644,7 +644,7 @@ public class BATTLE_WORK : SingletonMonoBehaviour<BATTLE_WORK>
 		// 偵察
 		bp.isActiveMapScouting = true;
 		// フッターを変更
-		bp.currentLayoutMode = GUI_BattleB_Properties.LAYOUT_MODE.PvP_SCOUT;
+		bp.layoutMode = GUI_BattleB_Properties.LAYOUT_MODE.PvP_SCOUT;
 	}
 
 	public void OnClickTacticsPowerUpButton()
@@ -684,14 +684,14 @@ public class BATTLE_WORK : SingletonMonoBehaviour<BATTLE_WORK>
 	{
 		Debug.Log("偵察、確認完了ボタン押下");
 		// フッターを変更
-		bp.currentLayoutMode = GUI_BattleB_Properties.LAYOUT_MODE.PvP_READY;
+		bp.layoutMode = GUI_BattleB_Properties.LAYOUT_MODE.PvP_READY;
 	}
 
 	public void OnClickPreviewWallButton()
 	{
 		Debug.Log("城壁確認押下");
 		// フッターを変更
-		bp.currentLayoutMode = GUI_BattleB_Properties.LAYOUT_MODE.PREVIEW_SCOUT;
+		bp.layoutMode = GUI_BattleB_Properties.LAYOUT_MODE.PREVIEW_SCOUT;
 	}
 
 	public void OnClickPreviewPowerUpButton()
@@ -715,7 +715,7 @@ public class BATTLE_WORK : SingletonMonoBehaviour<BATTLE_WORK>
 	{
 		Debug.Log("プレビュー城壁確認完了押下");
 		// フッターを変更
-		bp.currentLayoutMode = GUI_BattleB_Properties.LAYOUT_MODE.PREVIEW_READY;
+		bp.layoutMode = GUI_BattleB_Properties.LAYOUT_MODE.PREVIEW_READY;
 	}
 
 	public void OnClickPreviewEndCancelButton()

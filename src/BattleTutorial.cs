@@ -54,11 +54,11 @@ public partial class BattleTutorial : MonoBehaviour
 			m_bm = sbmobj.GetComponent<SwipeBattle>();
 		}
 		//テキストウィンドウの生成
-		m_tutorialProp = Gui.Root.battle.setupTutorial();
+		m_tutorialProp = Gui.Root.Instance.setupTutorial();
 		m_tutorialProp.isControlleds = false;
 		m_tutorialProp.gameObject.SetActive(false);
 		//UIカメラへの参照を持っておく
-		m_uiCamera = Gui.Root.battle.cameraUI.GetComponent<Camera>();
+		m_uiCamera = Gui.Root.Instance.cameraForUi.GetComponent<Camera>();
 		
 		isPause = false;
 	}
@@ -618,17 +618,17 @@ public partial class BattleTutorial : MonoBehaviour
 				break;
 			case 3:
 				if (m_textCountNum == 1) {
-					m_iconList.Add(m_tutorialProp.AddAdvance(m_bm.forbiddenLine.spinscope.position - new Vector3(0.0f, 0.0f, 5.0f)));
+					m_iconList.Add(m_tutorialProp.AddAdvance(m_bm.forbiddenArea.myTransform.position - new Vector3(0.0f, 0.0f, 5.0f)));
 				} else if (m_textCountNum == 2) {
 					ClearIconList();
-					m_iconList.Add(m_tutorialProp.AddRecession(m_bm.forbiddenLine.spinscope.position + new Vector3(0.0f, 0.0f, 5.0f)));
+					m_iconList.Add(m_tutorialProp.AddRecession(m_bm.forbiddenArea.myTransform.position + new Vector3(0.0f, 0.0f, 5.0f)));
 				}
 				break;
 			case 4:
 				if (m_textCountNum == 2) {
 					SwipeKing king =  m_bm.GetKing();
 					king.StartTutorialHPGaugeAnim();
-					m_iconList.Add(m_tutorialProp.AddLook(king.charRoot.position + king.GetHPGaugeOffset(), GUI_Tutorial_Properties.DIRECTION.TOP));
+					m_iconList.Add(m_tutorialProp.AddLook(king.TransformComponent.position + king.GetHPGaugeOffset(), GUI_Tutorial_Properties.DIRECTION.TOP));
 				} else if (m_textCountNum == 3) {
 					SwipeKing king = m_bm.GetKing();
 					king.EndTutorialHPGaugeAnim();
@@ -654,16 +654,16 @@ public partial class BattleTutorial : MonoBehaviour
 					// marked, and units without an HP object are skipped.
 					float maxpos = -10000.0f;
 					for (int i = 0; i < list.Count; ++i) {
-						if (maxpos < list[i].charRoot.position.z) {
-							maxpos = list[i].charRoot.position.z;
+						if (maxpos < list[i].TransformComponent.position.z) {
+							maxpos = list[i].TransformComponent.position.z;
 						}
 					}
-					List<UnitBase> maxList = list.FindAll(delegate(UnitBase m) { return (m.charRoot.position.z == maxpos); });
+					List<UnitBase> maxList = list.FindAll(delegate(UnitBase m) { return (m.TransformComponent.position.z == maxpos); });
 					for (int i = 0; i < maxList.Count; ++i) {
-						if (maxList[i].hpObj == null) {
+						if (maxList[i].HPGauge == null) {
 							continue;
 						}
-						UISprite spr = maxList[i].hpObj.hpSprite;
+						UISprite spr = maxList[i].HPGauge.hpSliderColor;
 						Vector2 pos = m_uiCamera.WorldToScreenPoint(spr.transform.position);
 						m_iconList.Add(m_tutorialProp.AddLookSquare(pos, false, GetIconSize(spr, new Vector2(1.6f, 1.6f))));
 					}
@@ -688,8 +688,8 @@ public partial class BattleTutorial : MonoBehaviour
 			case 1:
 				if (m_textCountNum == 0) {
 					float spos = 0.0f;
-					UnitBase teamNear = m_bm.GetNearestTeam(m_bm.GetKing().charRoot.position, 1, out spos);
-					m_iconList.Add(m_tutorialProp.AddLook(teamNear.charRoot.position + teamNear.GetHPGaugeOffset(), GUI_Tutorial_Properties.DIRECTION.TOP));
+					UnitBase teamNear = m_bm.GetNearestTeam(m_bm.GetKing().TransformComponent.position, 1, out spos);
+					m_iconList.Add(m_tutorialProp.AddLook(teamNear.TransformComponent.position + teamNear.GetHPGaugeOffset(), GUI_Tutorial_Properties.DIRECTION.TOP));
 				} else if (m_textCountNum == 1) {
 					ClearIconList();
 					ShowWindow(GUI_Tutorial_Properties.WINDOW_TYPE.TROOPS_TYPE_INFO, new Vector2(0.5f, 0.65f));
@@ -723,13 +723,13 @@ public partial class BattleTutorial : MonoBehaviour
 					m_bm.battleUI.isDragged = false;
 				} else if (m_textCountNum == 1) {
 					SwipeCharBase boss = m_bm.GetBoss(1);
-					m_iconList.Add(m_tutorialProp.AddLook(boss.charRoot.position + new Vector3(12.0f, 0, 0), GUI_Tutorial_Properties.DIRECTION.TOP));
-					m_iconList.Add(m_tutorialProp.AddLook(boss.charRoot.position + new Vector3(-12.0f, 0, 0), GUI_Tutorial_Properties.DIRECTION.TOP));
+					m_iconList.Add(m_tutorialProp.AddLook(boss.TransformComponent.position + new Vector3(12.0f, 0, 0), GUI_Tutorial_Properties.DIRECTION.TOP));
+					m_iconList.Add(m_tutorialProp.AddLook(boss.TransformComponent.position + new Vector3(-12.0f, 0, 0), GUI_Tutorial_Properties.DIRECTION.TOP));
 				} else if (m_textCountNum == 3) {
 					// Slot 2 is flagged, then every slot is set inactive.
-					m_bm.battleUI.troopsSlots[2].isEscheated = true;
+					m_bm.battleUI.troopsSlots[2].isUsableSkill = true;
 					foreach (GUI_BattleB_UnitSlot _cc in m_bm.battleUI.troopsSlots) {
-						_cc.isActive = false;
+						_cc.isEnabled = false;
 					}
 				}
 				break;
@@ -777,10 +777,10 @@ public partial class BattleTutorial : MonoBehaviour
 					StartCoroutine("ShowPauseExplainText");
 				} else if (m_textCountNum == 9) {
 					ClearIconList();
-					Gui.SPInfoWindow infoCompo = m_bm.spWin.GetComponent<Gui.SPInfoWindow>();
+					Gui.SPInfoWindow infoCompo = m_bm.m_battle_properties.spInfoWindow.GetComponent<Gui.SPInfoWindow>();
 					infoCompo.Show(null);
 				} else if (m_textCountNum == 10) {
-					m_bm.spWin.gameObject.SetActive(false);
+					m_bm.m_battle_properties.spInfoWindow.gameObject.SetActive(false);
 				}
 				break;
 			case 4:
@@ -869,7 +869,7 @@ public partial class BattleTutorial : MonoBehaviour
 				if (m_textCountNum == 1) {
 					List<UnitBase> list = m_bm.GetUnitList(delegate(UnitBase m) { return (m.IsBattery() || m.IsObstacle()); });
 					foreach (UnitBase un in list) {
-						m_iconList.Add(m_tutorialProp.AddLook(un.charRoot.position + un.GetHPGaugeOffset(), GUI_Tutorial_Properties.DIRECTION.TOP));
+						m_iconList.Add(m_tutorialProp.AddLook(un.TransformComponent.position + un.GetHPGaugeOffset(), GUI_Tutorial_Properties.DIRECTION.TOP));
 					}
 				}
 				break;
@@ -877,7 +877,7 @@ public partial class BattleTutorial : MonoBehaviour
 				if (m_textCountNum == 0) {
 					List<UnitBase> list = m_bm.GetUnitList(delegate(UnitBase m) { return (m.IsMarshy() || m.IsPoisonMarshy()); });
 					foreach (UnitBase un in list) {
-						m_iconList.Add(m_tutorialProp.AddLook(un.charRoot.position + un.GetHPGaugeOffset(), GUI_Tutorial_Properties.DIRECTION.TOP));
+						m_iconList.Add(m_tutorialProp.AddLook(un.TransformComponent.position + un.GetHPGaugeOffset(), GUI_Tutorial_Properties.DIRECTION.TOP));
 					}
 				}
 				break;
@@ -888,10 +888,10 @@ public partial class BattleTutorial : MonoBehaviour
 						// The cast relies on IsMine units being SwipeMine; only broken mines are
 						// marked.
 						SwipeMine _sm = (SwipeMine)un;
-						if (!(_sm.isMineBroken)) {
+						if (!(_sm.IsMineReBoot)) {
 							continue;
 						}
-						m_iconList.Add(m_tutorialProp.AddLook(un.charRoot.position + un.GetHPGaugeOffset(), GUI_Tutorial_Properties.DIRECTION.TOP));
+						m_iconList.Add(m_tutorialProp.AddLook(un.TransformComponent.position + un.GetHPGaugeOffset(), GUI_Tutorial_Properties.DIRECTION.TOP));
 					}
 				}
 				break;
@@ -901,7 +901,7 @@ public partial class BattleTutorial : MonoBehaviour
 					foreach (SwipeRampart _sr in su) {
 						// Marks only the first rampart whose number matches the last rampart ID.
 						if (_sr.RampartNo == m_bm.lastRampID) {
-							m_iconList.Add(m_tutorialProp.AddLook(_sr.charRoot.position + new Vector3(0.0f, 5.0f, 0.0f), GUI_Tutorial_Properties.DIRECTION.BOTTOM));
+							m_iconList.Add(m_tutorialProp.AddLook(_sr.TransformComponent.position + new Vector3(0.0f, 5.0f, 0.0f), GUI_Tutorial_Properties.DIRECTION.BOTTOM));
 							break;
 						}
 					}

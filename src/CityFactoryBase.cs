@@ -251,7 +251,7 @@ public class CityFactoryBase : CityCharButton
 	}
 	public bool isHomeMode
 	{
-		get { return SingletonBase<Home>.Instance.IsCurrentModeIsHome; }
+		get { return !SingletonBase<Home>.Instance.isAnyContentOpen; }
 	}
 
 	public bool IsNovelProcessing

@@ -404,8 +404,8 @@ public class CityMain : MonoBehaviour
             (!mStayProc.IsPlayingTutorial || (mStayProc.IsPlayingTutorial && isAlreadyOpen_PvpMode && TutorialProcess == 9)))
         {
             Gui.SingletonBase<GUI_ServerCommunicate>.Instance.show = true;
-            yield return SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine(TelretiaOnlineProc.Battle_GetQuestInfo(LoadQuestCallback));
-            yield return SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine(TelretiaOnlineProc.Battle_GetHelperInfo((helpers, code) =>
+            yield return SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine(TelretiaOnlineProc.GetQuestData(LoadQuestCallback));
+            yield return SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine(TelretiaOnlineProc.GetHelpers((helpers, code) =>
             {
                 if (code == Share.SERVER_CODE.OK)
                 {
@@ -634,7 +634,7 @@ public class CityMain : MonoBehaviour
 				// Each message is written to a local HTML file named by its number, so the dialog
 				// can open it by link.
 				TelretiaOnlineProc.CreateMessageBoxHtmlFile(link, item.body);
-				DIs[count] = new Share.DialogInformation((int)item.messageNo, item.isMonthly, link);
+				DIs[count] = new Share.DialogInformation((int)item.messageNo, item.title, link);
 			}
 
             mIsWaitingInfo = true;
@@ -666,7 +666,7 @@ public class CityMain : MonoBehaviour
             Gui.AlertConfirmLobiRecPermission lobiAlert = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertConfirmPermissionForLobiRec;
             // The terms prompt is shown once. Its answer sets recording on or off and marks the
             // prompt as shown.
-            lobiAlert.show(TelretiaOnlineProc.URL_TERMS, (isOn) =>
+            lobiAlert.show(TelretiaOnlineProc.legalUrl, (isOn) =>
             {
                 OptionData.SetLobiRecEnabled(isOn);
                 OptionData.SetLobiTermsShow(true);
@@ -787,7 +787,7 @@ public class CityMain : MonoBehaviour
                 Share.LoginBonusInformation data = new Share.LoginBonusInformation(
                     true,
                     SELDANOR.Generic.loginBonus.frameType,
-                    SELDANOR.Generic.loginBonus.comment,
+                    SELDANOR.Generic.loginBonus.consecutiveDays,
                     item_data
                 );
 
@@ -1176,10 +1176,10 @@ public class CityMain : MonoBehaviour
             Gui.SingletonBase<Gui.Home>.Instance.urlDict = new Dictionary<HomeButtonType, string>
             {
                 { HomeButtonType.information   ,  TelretiaOnlineProc.URL_HOWTO_NEWS },
-                { HomeButtonType.contact       ,  TelretiaOnlineProc.URL_HOWTO_CONTACT },
+                { HomeButtonType.contact       ,  TelretiaOnlineProc.supportUrl },
                 { HomeButtonType.help          ,  "Help.html" },
-                { HomeButtonType.backup        ,  TelretiaOnlineProc.URL_BACKUP },
-                { HomeButtonType.terms         ,  TelretiaOnlineProc.URL_TERMS },
+                { HomeButtonType.backup        ,  TelretiaOnlineProc.BRIDGE_URL },
+                { HomeButtonType.terms         ,  TelretiaOnlineProc.legalUrl },
                 { HomeButtonType.credit        ,  "Credits.html" },
                 { HomeButtonType.copyright     ,  "Copyright.html" },
                 { HomeButtonType.recommend     ,  "http://recommend.example/?utm_source=app&utm_medium=app" }
@@ -1543,7 +1543,7 @@ public class CityMain : MonoBehaviour
     void UpdateStatusLable()
     {
         if (mTownGui == null) return;
-        if (mTownGui.IsUpdateLock) return;
+        if (!mTownGui.isMainScreenInputable) return;
 
         GameDataHolder instanceHolder = GameDataHolder.Instance;
         Share.SharePlayerData player = SharePlayerDB.Instance.GetPlayerData();
@@ -1589,7 +1589,7 @@ public class CityMain : MonoBehaviour
 
     private int SelectStageNo
     {
-        get { return GameDataHolder.Instance.questStageNo; }
+        get { return GameDataHolder.Instance.StageNo; }
     }
 
     /// <summary>
@@ -1699,7 +1699,7 @@ public class CityMain : MonoBehaviour
             TelretiaOnlineProc.PvP_IsWaitMachingThread = false;
             Gui.SingletonBase<GUI_ServerCommunicate>.Instance.show = true;
             SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine(
-                TelretiaOnlineProc.PvP_StartPvpBattle(request_code_subnumber, PvpMatchingDataCallback));
+                TelretiaOnlineProc._StartPvpBattle(request_code_subnumber, PvpMatchingDataCallback));
 
             // This waits until PvpMatchingDataCallback reports success. On the "no opponent" error
             // the callback stops this coroutine, and on other errors the loop keeps waiting.
@@ -1804,7 +1804,7 @@ public class CityMain : MonoBehaviour
                     restartPoint = RestartPoints.Raid;
                     btlType = TelretiaStayProc.TelretiaBattleMode.Quest_Boss;
                     int raid_boss_no = ShareRaid.Instance.GetRaidInfo().BossGuardianNo;
-                    BossData.BossParam bossParam = GameDataHolder.Instance.bossData.GetBossParam(raid_boss_no);
+                    BossData.BossParam bossParam = GameDataHolder.Instance.BossData.GetBossParam(raid_boss_no);
                     if (bossParam.BossSize == BossData.BossParam.BOSS_SIZE.XL) stageTypeID = 9997;
                     else stageTypeID = 3;
                 }
@@ -1818,7 +1818,7 @@ public class CityMain : MonoBehaviour
                         restartPoint = RestartPoints.Defense;
                         GUI_TownB_MainContentController mcc = Gui.SingletonBase<GUI_TownB_MainContentController>.Instance;
                         GUI_TownB_EditDefense target = mcc.getContents<GUI_TownB_EditDefense>();
-                        GameDataHolder.Instance.DefenseHelperNum = target.mHelperNum;
+                        GameDataHolder.Instance.DefenseHelperNum = target.wallIndex;
                     }
                     stageTypeID = 3;
                     GameDataHolder.Instance.battleStageIndex = 0;
@@ -1877,7 +1877,7 @@ public class CityMain : MonoBehaviour
             // Download scene with no network callback.
             if (stageTypeID > 0)
             {
-                GameDataHolder.Instance.isBattleRetry = false;
+                GameDataHolder.Instance.IsQuestRetry = false;
                 GameDataHolder.Instance.isBattleContinue = false;
                 mStayProc.ChangeScene(TelretiaStayProc.SceneType.Battle, stageTypeID, NetworkCommCallback);
             }
@@ -2540,7 +2540,7 @@ public class CityMain : MonoBehaviour
     void ShowAfterPreviewDefenense()
     {
         // 編成中に受け取ったヘルパー番号
-        int helperNumber = GameDataHolder.Instance.HelperNo;
+        int helperNumber = GameDataHolder.Instance.DefenseHelperNum;
         mTownGui.ShowDefenseContent(helperNumber);
     }
 
@@ -3068,7 +3068,7 @@ public class CityMain : MonoBehaviour
             {
                 case TownTutorial.TARGET_LIST.SELECT_GAHA_MENU:
                     // 中央のSゲットさん
-                    return mTownGui.mainContentController.getContents<GUI_TownB_Gacha>().mBtnSingle.gameObject;
+                    return mTownGui.mainContentController.getContents<GUI_TownB_Gacha>().ListWidgets[0].rdBtObject.gameObject;
                     
                 case TownTutorial.TARGET_LIST.BARRACKS:
                     // Home画面の兵士管理ボタン
@@ -3120,16 +3120,16 @@ public class CityMain : MonoBehaviour
                     break;
 
                 case TownTutorial.TARGET_LIST.PARTY_COST:
-                    return mTownGui.mainContentController.getContents<GUI_TownB_EditParty>().mGameBaseProp.costLabel.gameObject;
+                    return mTownGui.mainContentController.getContents<GUI_TownB_EditParty>().current.costLabel_.gameObject;
 
                 case TownTutorial.TARGET_LIST.SORTIE_GAUGE:
-                    return mTownGui.mainContentController.getContents<GUI_TownB_EditParty>().mGameBaseProp.costSpriteGauge.gameObject;
+                    return mTownGui.mainContentController.getContents<GUI_TownB_EditParty>().current.sortieGaugeLabel.gameObject;
 
                 case TownTutorial.TARGET_LIST.BASE_POPULATION:
-                    return mTownGui.mainContentController.getContents<GUI_TownB_EditParty>().mGameBaseProp.maxPopulationSprite.gameObject;
+                    return mTownGui.mainContentController.getContents<GUI_TownB_EditParty>().current.populationLabel.gameObject;
 
                 case TownTutorial.TARGET_LIST.SP_SKILL:
-                    return mTownGui.mainContentController.getContents<GUI_TownB_EditParty>().mGameBaseProp.skillDisplayObj.gameObject;
+                    return mTownGui.mainContentController.getContents<GUI_TownB_EditParty>().current.spIcon.gameObject;
 
                 case TownTutorial.TARGET_LIST.DEFAULT_TROOPS4:
                 case TownTutorial.TARGET_LIST.GACHA_GET_TROOPS:
@@ -3176,7 +3176,7 @@ public class CityMain : MonoBehaviour
                                 hRet = (tpWidget != null) ? tpWidget.GetComponent<GUI_TownB_UnitSimpleView>() : null;
                                 if (hRet == null) continue;
 
-                                if (hRet.Type == GUI_TownB_UnitSimpleView.CharFoundType.None)
+                                if (hRet.Type == GUIEnum.UnitSimpleViewType.NONE)
                                 {
                                     break;
                                 }
@@ -3192,7 +3192,7 @@ public class CityMain : MonoBehaviour
                     if (gTHIs != null && gTHIs.Length > 0)
                     {
                         // The helper with state index 0 is treated as the top of the list.
-                        GUI_TownB_HelperInfo findHInfo = gTHIs.FirstOrDefault(info => info.stateIndex == 0);
+                        GUI_TownB_HelperInfo findHInfo = gTHIs.FirstOrDefault(info => info.HumanNumber == 0);
                         UIButton findButt = (findHInfo != null) ? findHInfo.GetComponentInChildren<UIButton>() : null;
                         if (findButt != null)
                         {
@@ -3219,7 +3219,7 @@ public class CityMain : MonoBehaviour
                 case TownTutorial.TARGET_LIST.WEAPON_LIST_TOP:	 //武器欄
                     {
                         GUI_TownB_ItemList gGTILs = mcc.getContents<GUI_TownB_ItemList>();
-                        object[] li = ((gGTILs != null) ? gGTILs.mItemList.mBeyondList : null);
+                        object[] li = ((gGTILs != null) ? gGTILs.itemListView.cachedObjects : null);
                         if (li != null && li.Length > 0)
                         {
                             kgRingScrollView gRsV = ((gGTILs != null) ? gGTILs.GetComponentInChildren<kgRingScrollView>() : null);
@@ -3258,9 +3258,9 @@ public class CityMain : MonoBehaviour
                     }
                     break;
                 case TownTutorial.TARGET_LIST.CASTLE_WALL_COST:
-                    return mTownGui.mainContentController.mTabProp.mengekiCostLabel.gameObject;
+                    return mTownGui.mainContentController.mainContentSide.wallCostInfo.gameObject;
                 case TownTutorial.TARGET_LIST.DEFENSE_LEADER:
-                    return mTownGui.mainContentController.getContents<GUI_TownB_EditDefense>().mDefenseBase.leader.gameObject;
+                    return mTownGui.mainContentController.getContents<GUI_TownB_EditDefense>().property.buttonLeaderSetting.gameObject;
             }
         }
 
@@ -3303,7 +3303,7 @@ public class CityMain : MonoBehaviour
                 return mTownGui.mainContentController.navigatContents.backButton.gameObject;
             // 街に戻るボタン
             case TownTutorial.TARGET_LIST.TOWN_BUTTON:
-                return mTownGui.mainContentController.mConfirmDialogProp.backTownButton.gameObject;
+                return mTownGui.mainContentController.navigatContents.topMenuButton.gameObject;
 
             case TownTutorial.TARGET_LIST.HEADER_RANK://ヘッダータブ - ランク
                 return mCasted_TownGui.homeHeaderUI.rankLevel.frameTarget.gameObject;
@@ -3312,10 +3312,10 @@ public class CityMain : MonoBehaviour
                 return null;
 
             case TownTutorial.TARGET_LIST.HEADER_GOLD://ヘッダータブ - 金
-                return mCasted_TownGui.mHeaderTab.mGold.gameObject;
+                return mCasted_TownGui.homeHeaderUI.mGold.gameObject;
 
             case TownTutorial.TARGET_LIST.HEADER_JEWEL://ヘッダータブ - 宝石
-                return mCasted_TownGui.mHeaderTab.mJewel.gameObject;
+                return mCasted_TownGui.homeHeaderUI.mJewel.gameObject;
 
             case TownTutorial.TARGET_LIST.GACHA_MENU:
                 // Gacha画面を開くボタン
@@ -3344,12 +3344,12 @@ public class CityMain : MonoBehaviour
             // Sガチャを開くボタン
             case TownTutorial.TARGET_LIST.SINGLE_GAHA_BUTTON:
                 // ガチャの最初のSガチャさん
-                return mTownGui.mainContentController.getContents<GUI_TownB_Gacha>().mGachaTimer[0].mBtnGetSingle.gameObject;
+                return mTownGui.mainContentController.getContents<GUI_TownB_Gacha>().ListWidgets[0].rdBtObject.gameObject;
 
             // ガチャを開くボタン
             case TownTutorial.TARGET_LIST.GACHA_OK_BUTTON:
                 // ガチャ開く前の確認ダイアログのOKボタン
-                return Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertConfirmGacha.mOkBtn.gameObject;
+                return Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertConfirmGacha.CancelButton.gameObject;
 
             // パーティ編成画面を開く
             case TownTutorial.TARGET_LIST.EDIT_PARTY_BUTTON:
@@ -3400,7 +3400,7 @@ public class CityMain : MonoBehaviour
 
             case TownTutorial.TARGET_LIST.SORTIE_MENU:
                 // 出撃ボタン
-                return mTownGui.worldMap.mSortieBtn.mBtnBack.gameObject;
+                return mTownGui.worldMap.ࢃ.buttonSortie.gameObject;
 
             // 兵士強化のタブを開く
             case TownTutorial.TARGET_LIST.TROOPS_COMBLINE_MENU:
@@ -3430,7 +3430,7 @@ public class CityMain : MonoBehaviour
 
             // 兵士強化説明の「次へ」ボタン
             case TownTutorial.TARGET_LIST.COMBLINE_INFO_OK_BUTTON:
-                return mTownGui.mainContentController.mTabProp.mConfirmation_1.okBtn.gameObject;
+                return Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertConfirmBasic.execButton.gameObject;
 
             // 「合成 次へ」ボタン
             case TownTutorial.TARGET_LIST.START_COMBLINE_BUTTON:
@@ -3530,7 +3530,7 @@ public class CityMain : MonoBehaviour
 
             //チュートリアル時カプセル背景
             case TownTutorial.TARGET_LIST.ANIMAITON_BACKGROUND:
-                return mTownGui.mainContentController.mNewSquare.mBack.gameObject;
+                return mTownGui.mainContentController.createAnimation.TouchPanel.gameObject;
 
             // 武器の装備ボタン
             case TownTutorial.TARGET_LIST.WEAPON_COMBLINE_EQUIPMENT_BUTTON:
@@ -3620,15 +3620,15 @@ public class CityMain : MonoBehaviour
 
             // 城壁編成パーティ編成の自動編成ボタン
             case TownTutorial.TARGET_LIST.EDIT_DEFENSE_AUTOSETTING_BUTTON:
-                return mTownGui.mainContentController.getContents<GUI_TownB_EditDefense>().mGuiBase.mAutoPositioning.gameObject;
+                return mTownGui.mainContentController.getContents<GUI_TownB_EditDefense>().buttons.btRandom.gameObject;
 
             // 城壁1の切替ボタン
             case TownTutorial.TARGET_LIST.EXCHANGE_CATLE_WALL_BUTTON1:
-                return mTownGui.mainContentController.getContents<GUI_TownB_EditDefense>().mGuiBase.mMapChangeBtn.gameObject;
+                return mTownGui.mainContentController.getContents<GUI_TownB_EditDefense>().getMinMapView(0).gameObject;
 
             // プレビューボタン
             case TownTutorial.TARGET_LIST.PREVIEW_BUTTON:
-                return mTownGui.mainContentController.getContents<GUI_TownB_EditDefense>().mGuiBase.mPreviewBtn.gameObject;
+                return mTownGui.mainContentController.getContents<GUI_TownB_EditDefense>().buttons.btConfirm.gameObject;
 
             default:
                 return null;
@@ -3770,7 +3770,7 @@ public class CityMain : MonoBehaviour
                             if (col.Raycast(ray, out mHit, Mathf.Infinity))
                             {
                                 // ヒット位置からitemを探す
-                                Vector3 multipleDir = gRsV.mCenterOnScroll.transform.InverseTransformPoint(mHit.point);
+                                Vector3 multipleDir = gRsV.Targets.transform.InverseTransformPoint(mHit.point);
                                 int g_index;
                                 // Y is negated to convert the scroll view's local point into the
                                 // coordinate frame getWidgetOnHit uses.
@@ -3810,7 +3810,7 @@ public class CityMain : MonoBehaviour
                 case TownTutorial.TARGET_LIST.WEAPON_LIST_TOP:	 //武器欄
                     {
                         GUI_TownB_ItemList gGTILs = mcc.getContents<GUI_TownB_ItemList>();
-                        object[] li = ((gGTILs != null) ? gGTILs.mItemList.mBeyondList : null);
+                        object[] li = ((gGTILs != null) ? gGTILs.itemListView.cachedObjects : null);
                         if (li != null && li.Length > 0)
                         {
                             kgRingScrollView gRsV = ((gGTILs != null) ? gGTILs.GetComponentInChildren<kgRingScrollView>() : null);
@@ -3819,7 +3819,7 @@ public class CityMain : MonoBehaviour
                             if (col.Raycast(ray, out mHit, Mathf.Infinity))
                             {
                                 // ヒット位置からitemを探す
-                                Vector3 multipleDir = gRsV.mCenterOnScroll.transform.InverseTransformPoint(mHit.point);
+                                Vector3 multipleDir = gRsV.Targets.transform.InverseTransformPoint(mHit.point);
                                 int g_index;
                                 UIWidget findWidget = gRsV.getWidgetOnHit(new Vector2(multipleDir.x, -multipleDir.y), out g_index);
                                 if (findWidget == null) return false;
@@ -3871,7 +3871,7 @@ public class CityMain : MonoBehaviour
                         GUI_TownB_HelperInfo[] gTHIs = GameObject.FindObjectsOfType<GUI_TownB_HelperInfo>();
                         if (gTHIs != null && gTHIs.Length > 0)
                         {
-                            GUI_TownB_HelperInfo findHInfo = gTHIs.FirstOrDefault(info => info.stateIndex == 0);
+                            GUI_TownB_HelperInfo findHInfo = gTHIs.FirstOrDefault(info => info.HumanNumber == 0);
                             UIButton[] findButts = (findHInfo != null) ? findHInfo.GetComponentsInChildren<UIButton>() : null;
                             if (findButts != null)
                             {

@@ -39,6 +39,27 @@ public partial class CommonData
 	public static int playerParameterRecoveryStaminaInterval = 0;
 	public static System.TimeSpan playerParameterRecoveryStaminaIntervalTimeSpan { get { return System.TimeSpan.FromMinutes(playerParameterRecoveryStaminaInterval); } }
 
+	/// <summary>The VS medal recovery interval in minutes (GameDataHolder.7.cs); a new player's data starts at 30.</summary>
+	public static int playerParameterRecoveryJewelInterval = 30;
+	public static System.TimeSpan playerParameterRecoveryJewelIntervalTimeSpan { get { return System.TimeSpan.FromMinutes(playerParameterRecoveryJewelInterval); } }
+
+	/// <summary>GameDataHolder.2.cs's names: the tutorial helper's name unless the party asset names it (the anonymous
+	/// name), and the number of parties, which the saved main party index is clamped to.</summary>
+	public static string otg { get { return ANONYMOUS_NAME; } }
+	public static int ࠈ { get { return USER_MAX_PARTY_NUM; } }
+	/// <summary>The jewels a new player is given (CityMain's tutorial when it gives no preset troops): the first user's.</summary>
+	public static int GIVE_JEWEL_FROM_DEFAULT { get { return JEWEL; } }
+	/// <summary>Whether the CommonData asset is loaded rather than the defaults (SwipeBattle.IsCommonDataEnabled).</summary>
+	public static bool otw { get { return OBJ_INSTANCE != null && OBJ_STATIC_INSTANCE != null; } }
+
+	/// <summary>The battle's start count in seconds: a PvP battle's, the offset the first start adds once, and the
+	/// time a scout ticket adds (SwipeBattle).</summary>
+	public static float PVP_BATTLE_START_COUNT = 3f;
+	public static float battleStartCountOffset = 0f;
+	public static float scout_ticket_add_time = 10f;
+	/// <summary>How long a bonus NPC's production bonus lasts once taken (ShareHome).</summary>
+	public static System.TimeSpan endsBonusNPCTime = System.TimeSpan.FromHours(1);
+
 	/// <summary>The raid's record steps that the battle result names: damage (in units) and clear time
 	/// (in seconds). No asset holds them, so there are none.</summary>
 	public static int[] DAMAGE_RECORD = new int[0];

@@ -5,7 +5,7 @@ using System.Linq;
 /// クリスタルデータ
 /// ソーシャルの遊戯水晶マスタ
 /// </summary>
-public class CrystalData : ScriptableObject
+public partial class CrystalData : ScriptableObject
 {
     /// <summary>
     /// 水晶
@@ -80,7 +80,7 @@ public class CrystalData : ScriptableObject
     /// 守護獣 強さに運要素を付与するための設定のクラス
     /// </summary>
     [System.Serializable]
-    public class GuadianParam
+    public partial class GuadianParam
     {
         /// <summary>
         /// ParameterId together with Level identifies one row. Several rows share one ParameterId

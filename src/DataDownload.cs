@@ -280,7 +280,7 @@ public class DataDownload : MonoBehaviour
 				if( TelretiaOnlineProc.IsEnabled() ){
 					// RecordHideEnable is off only while the server request runs.
 					m_tutorialProps.RecordHideEnable = false;
-					yield return( StartCoroutine( TelretiaOnlineProc.Tutorial_SetHomeArea( (int)( m_eArea ), null ) ) );
+					yield return( StartCoroutine( TelretiaOnlineProc.Instance.SetHomeTown( (int)( m_eArea ), null ) ) );
 					m_tutorialProps.RecordHideEnable = true;
 				}
 				yield return( new WaitForSeconds( 0.5f ) );
@@ -299,7 +299,7 @@ public class DataDownload : MonoBehaviour
 				//選んだ居住地をサーバーへ登録
 				if( TelretiaOnlineProc.IsEnabled() ){
 					m_tutorialProps.RecordHideEnable = false;
-					yield return( StartCoroutine( TelretiaOnlineProc.Tutorial_SetLivingArea( (int)( m_eArea ), null ) ) );
+					yield return( StartCoroutine( TelretiaOnlineProc.SetLivingArea( null, (int)( m_eArea ) ) ) );
 					m_tutorialProps.RecordHideEnable = true;
 				}
 

@@ -220,7 +220,7 @@ public class Forbidden : MonoBehaviour {
                         // This turns the zone into a negative offset so its edge sits on the
                         // wall's front face. For example, with bounds center z 2 and size z 4 the
                         // front face is at 4; with the wall at z 1 the offset is -3.
-                        effectDrawCount = -((rectangle.size.z * 0.5f + rectangle.center.z) - rampartList[0].myTransform.position.z);
+                        effectDrawCount = -((rectangle.size.z * 0.5f + rectangle.center.z) - rampartList[0].TransformComponent.position.z);
                     }
                 }
                 else
@@ -263,7 +263,7 @@ public class Forbidden : MonoBehaviour {
         UnitBase frontUnit = null;
         foreach (UnitBase ramparts in rampartList)
         {
-            float value = ramparts.myTransform.position.z + ramparts.UnitRadius;
+            float value = ramparts.TransformComponent.position.z + ramparts.UnitRadius;
             // The frontUnit null check makes the first unit win no matter what its value is, so
             // the -100000 start never leaks into the result.
             if ((frontUnit == null) || (front < value))
@@ -275,7 +275,7 @@ public class Forbidden : MonoBehaviour {
         }
 
         WaveManager waveManager = battle.GetEnableWaveManager();
-        if ((waveManager != null) && (waveManager.isWaveKing || battle.isPossibleBossStart))
+        if ((waveManager != null) && (waveManager.IsBossWave || battle.isPossibleBossStart))
         {
             if (!battle.IsBossBattle())
             {
@@ -352,7 +352,7 @@ public class Forbidden : MonoBehaviour {
                 SwipeKing king = battle.GetKing();
                 // For example, with the king at z 30 and LimitOffset 5, the zone never goes past z
                 // 25.
-                float max = king.myTransform.position.z - LimitOffset;
+                float max = king.TransformComponent.position.z - LimitOffset;
                 if (setting.z > max)
                 {
                     setting.z = max;
@@ -370,8 +370,8 @@ public class Forbidden : MonoBehaviour {
                 // A retreat effect is only drawn for a caller unit that is beyond the foremost
                 // enemy, or during the wave king.
                 if ((now.z > setting.z) &&
-                    ((frontUnit != null && unit.myTransform.position.z > frontUnit.myTransform.position.z) ||
-                        (waveManager != null && waveManager.isWaveKing)))
+                    ((frontUnit != null && unit.TransformComponent.position.z > frontUnit.TransformComponent.position.z) ||
+                        (waveManager != null && waveManager.IsBossWave)))
                 {
                     effectCount = now.z - setting.z;
                 }
@@ -388,14 +388,14 @@ public class Forbidden : MonoBehaviour {
                     SwipeCharBase boss = battle.GetBoss(1);
                     if (boss)
                     {
-                        myTransform.position = boss.myTransform.position;
-                        effectCount = now.z - boss.myTransform.position.z;
+                        myTransform.position = boss.TransformComponent.position;
+                        effectCount = now.z - boss.TransformComponent.position.z;
                     }
                     SetEnable(false);
                     isChanged = true;
                 }
             }
-            else if (waveManager == null || !waveManager.isWaveKing)
+            else if (waveManager == null || !waveManager.IsBossWave)
             {
                 if (!battle.isPossibleBossStart)
                 {

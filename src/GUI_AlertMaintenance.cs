@@ -55,6 +55,15 @@ public class GUI_AlertMaintenance : Gui.SingletonBase<GUI_AlertMaintenance>
 		gameObject.SetActive( true );
 	}
 
+	/// <summary>
+	/// Shows the notice through a callback that fills it in (TelretiaOnlineProc hands one that
+	/// shows the error text with myApp.talkMessage, which calls show(string)).
+	/// </summary>
+	public void show(System.Action fill)
+	{
+		fill();
+	}
+
 	public void hide()
 	{
 		_contentView.hide();

@@ -189,6 +189,22 @@ public class GUI_BasicButtonAnimation : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// Whether a click plays the tap scale animation (HomeVersusButton turns it off while the button is locked).
+	/// </summary>
+	public bool scaleJustOnColliderClick {
+		get { return enableOfTapAnimation; }
+		set { enableOfTapAnimation = value; }
+	}
+
+	/// <summary>
+	/// Whether the button is shown greyed out (grayoutLevel 1) while its collider still takes clicks.
+	/// </summary>
+	public bool greyoutCollider {
+		get { return grayoutLevel != 0; }
+		set { grayoutLevel = value ? 1 : 0; }
+	}
+
 	// Internal.
 	Vector3 _originalSize;
 	/// <summary>

@@ -40,14 +40,14 @@ public class GUI_BattleB_AspectScaleAdjustment : MonoBehaviour
 	private void AdjustmentScale()
 	{
 		float scale;
-		if (Gui.Root.pixelSizeAdjustment == null)
+		if (Gui.Root.Instance == null)
 		{
 			UIRoot uIRoot = NGUITools.FindInParents<UIRoot>(base.gameObject);
 			scale = uIRoot.pixelSizeAdjustment;
 		}
 		else
 		{
-			scale = Gui.Root.pixelSizeAdjustment.cachedRoot.pixelSizeAdjustment;
+			scale = Gui.Root.Instance.uiRoot.pixelSizeAdjustment;
 		}
 		// Width over height; a 16:9 screen gives about 1.78.
 		float num = (float)Screen.width / (float)Screen.height;

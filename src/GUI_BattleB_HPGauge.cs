@@ -118,7 +118,7 @@ public class GUI_BattleB_HPGauge : GUI_WorldToScreenPointObject
 		{
 			troopsIconSprite.setTroopsIcon(enemyTroops.color);
 			troopsIconSprite.gameObject.SetActive(true);
-			troopsLevelLabel.text = enemyTroops.level.userLevel.ToString();
+			troopsLevelLabel.text = enemyTroops.level.ToString();
 			deathCount = true;
 		}
 	}

@@ -6,11 +6,6 @@ using UnityEngine;
 /// </summary>
 public partial class GUI_BattleB_Properties
 {
-	/// <summary>ボスのライフゲージの値(bossGaugeLerp).</summary>
-	public float LifeRate { get { return bossGaugeLerp; } set { bossGaugeLerp = value; } }
-	public LifeGaugeType GaugeType { get { return bossGaugeType; } set { bossGaugeType = value; } }
-	public string BossName { get { return bossName; } set { bossName = value; } }
-	public Share.ELEMENT_TYPE Element { get { return bossElement; } set { bossElement = value; } }
 
 	// Values that the battle sets on its GUI and reads back, under the names it uses; the screen
 	// keeps them so that what it shows can be read.
@@ -23,7 +18,6 @@ public partial class GUI_BattleB_Properties
 	public float comboGauge;
 	public bool isPause;
 	public bool isActiveMenu;
-	public LAYOUT_MODE currentLayoutMode { get { return layoutMode; } set { layoutMode = value; } }
 	public bool isDragged;
 	public bool escape_window;
 	public bool isVisibleBattleUI;
@@ -132,38 +126,68 @@ public partial class GUI_BattleB_Properties
 	public float fSortie;
 	public long nPopulation;
 	public int nLastPopulatio;
+	/// <summary>通信エラーのダイアログを出している間、バトル画面をロックするか(TelretiaOnlineProcが立てて戻す).</summary>
+	public bool isDialogLock;
+	/// <summary>バトル開始時のサーバーとのやりとり(送る内容、インスタンスID、エラーダイアログ).</summary>
+	public GUI_BattleB_BattleServer battleServer {
+		get {
+			if (_battleServer == null) {
+				_battleServer = new GUI_BattleB_BattleServer(this);
+			}
+			return _battleServer;
+		}
+	}
+	private GUI_BattleB_BattleServer _battleServer;
+	/// <summary>バトルのBGM: LoadBattleBGMで曲名を決め、StartBattleBGMで鳴らす(ループ).</summary>
+	private string battleBGMName;
+	public void LoadBattleBGM(string bgmName) {
+		battleBGMName = bgmName;
+	}
+	public void StartBattleBGM() {
+		battleBGMEnd = false;
+		SingletonMonoBehaviour<SoundPlayer>.Instance.PlayBGM(battleBGMName, true);
+	}
+	/// <summary>タップエフェクト(Gui.TapEffect)のオブジェクト. 起動シーンへ戻る前に壊す.</summary>
+	public GameObject tapEffectCanvas {
+		get {
+			Gui.TapEffect tapEffect = Gui.TapEffect.Instance;
+			return tapEffect != null ? tapEffect.gameObject : null;
+		}
+	}
+	/// <summary>開放のお知らせをアラートで出す. OKで閉じてからonCloseを呼ぶ(nullなら呼ばない).</summary>
+	public void ShowNotice(NOTICE_TYPE type, System.Action onClose) {
+		string message = (type == NOTICE_TYPE.DA_SOUKO) ? "大倉庫が開放されました。" : "精霊ミスリル団が開放されました。";
+		ShowAlertWindow("お知らせ", message, () => {
+			HideAlertWindow();
+			if (onClose != null) {
+				onClose();
+			}
+		});
+	}
+	/// <summary>バトル開始(サーバーの確認の後)に、取ったゴールド(銅貨)とアイテムの数の表示を0に戻す.</summary>
+	public void InitBronze() {
+		questRewardGold = 0;
+		questRewardItem = 0;
+	}
+	/// <summary>バトルが終わったか.</summary>
+	public bool bEnd;
+	/// <summary>出撃ゲージの分割(選んだ武将の出撃コスト / 最大ゲージ).</summary>
+	public float fSortieSplit { get { return widgets.populationGauge.ratioCost; } set { widgets.populationGauge.ratioCost = value; } }
 	// The buttons' click events: BATTLE_WORK binds its handlers under the onClick* names, the sample
 	// script and the windows under the btn*/m_* names; one list each.
 	public System.Collections.Generic.List<EventDelegate> onClickScoutButton = new System.Collections.Generic.List<EventDelegate>();
-	public System.Collections.Generic.List<EventDelegate> btnScout { get { return onClickScoutButton; } set { onClickScoutButton = value; } }
 	public System.Collections.Generic.List<EventDelegate> onClickBattleCancelButton = new System.Collections.Generic.List<EventDelegate>();
-	public System.Collections.Generic.List<EventDelegate> btnBattleCancel { get { return onClickBattleCancelButton; } set { onClickBattleCancelButton = value; } }
-	public System.Collections.Generic.List<EventDelegate> m_tacticsCancelButton { get { return onClickBattleCancelButton; } set { onClickBattleCancelButton = value; } }
 	public System.Collections.Generic.List<EventDelegate> onClickSkillButton = new System.Collections.Generic.List<EventDelegate>();
-	public System.Collections.Generic.List<EventDelegate> btnSkill { get { return onClickSkillButton; } set { onClickSkillButton = value; } }
-	public System.Collections.Generic.List<EventDelegate> m_onSkillButtonClick { get { return onClickSkillButton; } set { onClickSkillButton = value; } }
 	public System.Collections.Generic.List<EventDelegate> onClickRegisteredFriendOKButton = new System.Collections.Generic.List<EventDelegate>();
-	public System.Collections.Generic.List<EventDelegate> btnRegisteredFriendOK { get { return onClickRegisteredFriendOKButton; } set { onClickRegisteredFriendOKButton = value; } }
 	public System.Collections.Generic.List<EventDelegate> onClickScoutFirstLine = new System.Collections.Generic.List<EventDelegate>();
-	public System.Collections.Generic.List<EventDelegate> btnScoutFirstLine { get { return onClickScoutFirstLine; } set { onClickScoutFirstLine = value; } }
 	public System.Collections.Generic.List<EventDelegate> onClickScoutSecondLine = new System.Collections.Generic.List<EventDelegate>();
-	public System.Collections.Generic.List<EventDelegate> btnScoutSecondLine { get { return onClickScoutSecondLine; } set { onClickScoutSecondLine = value; } }
 	public System.Collections.Generic.List<EventDelegate> onClickScoutLastLine = new System.Collections.Generic.List<EventDelegate>();
-	public System.Collections.Generic.List<EventDelegate> btnScoutLastLine { get { return onClickScoutLastLine; } set { onClickScoutLastLine = value; } }
 	public System.Collections.Generic.List<EventDelegate> onClickScoutCompleteButton = new System.Collections.Generic.List<EventDelegate>();
-	public System.Collections.Generic.List<EventDelegate> btnScoutComplete { get { return onClickScoutCompleteButton; } set { onClickScoutCompleteButton = value; } }
 	public System.Collections.Generic.List<EventDelegate> onClickPreviewWallButton = new System.Collections.Generic.List<EventDelegate>();
-	public System.Collections.Generic.List<EventDelegate> btnPreviewWall { get { return onClickPreviewWallButton; } set { onClickPreviewWallButton = value; } }
-	public System.Collections.Generic.List<EventDelegate> wallPreviewButtonEvent { get { return onClickPreviewWallButton; } set { onClickPreviewWallButton = value; } }
 	public System.Collections.Generic.List<EventDelegate> onClickPreviewPowerUpButton = new System.Collections.Generic.List<EventDelegate>();
-	public System.Collections.Generic.List<EventDelegate> btnPreviewPowerUp { get { return onClickPreviewPowerUpButton; } set { onClickPreviewPowerUpButton = value; } }
 	public System.Collections.Generic.List<EventDelegate> onClickPreviewSPChargeButton = new System.Collections.Generic.List<EventDelegate>();
-	public System.Collections.Generic.List<EventDelegate> btnPreviewSPCharge { get { return onClickPreviewSPChargeButton; } set { onClickPreviewSPChargeButton = value; } }
 	public System.Collections.Generic.List<EventDelegate> onClickPreviewScoutCompleteButton = new System.Collections.Generic.List<EventDelegate>();
-	public System.Collections.Generic.List<EventDelegate> btnPreviewScoutComplete { get { return onClickPreviewScoutCompleteButton; } set { onClickPreviewScoutCompleteButton = value; } }
 	public System.Collections.Generic.List<EventDelegate> onClickAcceptNextSearch = new System.Collections.Generic.List<EventDelegate>();
-	public System.Collections.Generic.List<EventDelegate> btnNextSearchWarningAccept { get { return onClickAcceptNextSearch; } set { onClickAcceptNextSearch = value; } }
-	public System.Collections.Generic.List<EventDelegate> m_onClickCloseButton { get { return onClickCancelRegisterFriend; } set { onClickCancelRegisterFriend = value; } }
 	public System.Collections.Generic.List<EventDelegate> m_noShowTacticsScout = new System.Collections.Generic.List<EventDelegate>();
 
 	// The screen's objects that the battle reads through directRef (set on the prefab); each comment
@@ -192,17 +216,19 @@ public partial class GUI_BattleB_Properties
 	}
 }
 
+/// <summary>バトル開始の時にサーバーが知らせる開放(GUI_BattleB_Properties.ShowNotice).</summary>
+public enum NOTICE_TYPE
+{
+	DA_SOUKO,			// 大倉庫
+	SEIREI_MITHRIL,		// 精霊ミスリル団
+}
+
 public partial class GUI_BattleB_BulletIcon
 {
-	/// <summary>表示する弾のアイコンの最後の番号(bulletCount).</summary>
-	public int type { get { return bulletCount; } set { bulletCount = value; } }
-	public int IconIndex { get { return bulletCount; } set { bulletCount = value; } }
 }
 
 public partial class GUI_BattleB_UnitSlot
 {
-	/// <summary>部隊データ(troopData).</summary>
-	public Share.TroopsData troopsData { get { return troopData; } set { troopData = value; } }
 	/// <summary>スロットの種類(設定するとtypeSpriteのアイコンも変わる).</summary>
 	public Share.UNIT_SLOT_TYPE troopsSlotType { get { return slotType; } set { slotType = value; typeSprite = value; } }
 	private Share.UNIT_SLOT_TYPE slotType;
@@ -215,5 +241,8 @@ public partial class GUI_BattleB_UnitSlot
 	public bool isAppeared;
 	/// <summary>部隊が設定されているか(空きスロットでない).</summary>
 	public bool isSetup;
+	/// <summary>必殺技の再使用までの時間と、バトル終了時の戦闘力を設定したか(バトル開始で0/false).</summary>
+	public float BmmSkillReuse;
+	public bool setCombatPowerEndBattle;
 
 }

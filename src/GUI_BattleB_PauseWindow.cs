@@ -36,7 +36,7 @@ public class GUI_BattleB_PauseWindow : GUI_BattleB_BaseWindow
 		GUI_BattleB_Properties.LAYOUT_MODE currentMode = SingletonMonoBehaviour<GUI_BattleB_Properties>.Instance.layoutMode;
 		if (ShareQuestDB.stageDB != null && GameDataHolder.Instance != null && currentMode != GUI_BattleB_Properties.LAYOUT_MODE.PvP_READY && currentMode != GUI_BattleB_Properties.LAYOUT_MODE.PvP_SCOUT && currentMode != GUI_BattleB_Properties.LAYOUT_MODE.PvP_BATTLE && currentMode != GUI_BattleB_Properties.LAYOUT_MODE.RAID_B_READY && currentMode != GUI_BattleB_Properties.LAYOUT_MODE.RAID_B_BATTLE && !SingletonMonoBehaviour<GUI_BattleB_Properties>.Instance.isTutorial)
 		{
-			Share.StageInformation stageInfoByNo = ShareQuestDB.stageDB.GetStageInfoByNo(GameDataHolder.Instance.currentStageNo);
+			Share.StageInformation stageInfoByNo = ShareQuestDB.stageDB.GetStageInfoByNo(GameDataHolder.Instance.StageNo);
 			int targetTime = stageInfoByNo.TargetTime;
 			long Population = stageInfoByNo.Population;
 			if (targetTime > 0)

@@ -19,7 +19,7 @@ public class GUI_BattleB_PreviewButtons : MonoBehaviour
 
 	public void OnClickWallPreviewButton()
 	{
-		EventDelegate.Execute(SingletonMonoBehaviour<GUI_BattleB_Properties>.Instance.wallPreviewButtonEvent);
+		EventDelegate.Execute(SingletonMonoBehaviour<GUI_BattleB_Properties>.Instance.onClickPreviewWallButton);
 	}
 
 	public void OnClickPowerUpButton()

@@ -265,6 +265,7 @@ public partial class GUI_BattleB_Properties : SingletonMonoBehaviour<GUI_BattleB
 		public ATTACK_ICON_TYPE nextAttackType;
 		public TroopsData troopsData;
 		public SKILL_STATUS_ICON_TYPE skillStatusIconType;
+		public int generalNo;
 	}
 
 	[Serializable]
@@ -578,7 +579,7 @@ public partial class GUI_BattleB_Properties : SingletonMonoBehaviour<GUI_BattleB
 				// NONE.
 				var isEmpty = troopsData == null;
 
-				troopsSlots[slotIndex].troopsData = troopsData;
+				troopsSlots[slotIndex].troopData = troopsData;
 				troopsSlots[slotIndex].skillStatusIconType = isEmpty ? 
 						SKILL_STATUS_ICON_TYPE.NONE :
 						setTroopsDataList[slotIndex].skillStatusIconType;
@@ -643,7 +644,7 @@ public partial class GUI_BattleB_Properties : SingletonMonoBehaviour<GUI_BattleB
 		var loader = Gui.SingletonBase<TroopsImageLoader>.instance;
 		for (int slotIndex = 0; slotIndex < troopsSlots.Length; slotIndex++)
 		{
-			var troops = troopsSlots[slotIndex].troopsData;
+			var troops = troopsSlots[slotIndex].troopData;
 			// Slots without data or without an image name are skipped and keep their previous
 			// texture.
 			if (troops != null && troops.masterData.imageName != null)
@@ -693,7 +694,7 @@ public partial class GUI_BattleB_Properties : SingletonMonoBehaviour<GUI_BattleB
             _BattleStartSlotIndex = value;
             // The slot at value must hold troopsData, since graphicID is read from it. The index
             // must be 0-5.
-            GUI_UISpriteExtension.setTroopsIcon(widgets.populationGauge.sortieUnitImage, troopsSlots[value].troopsData.graphicID);
+            GUI_UISpriteExtension.setTroopsIcon(widgets.populationGauge.sortieUnitImage, troopsSlots[value].troopData.graphicID);
 			// The flag is only ever set to true here. Earlier slots are not cleared when another
 			// index is chosen.
 			troopsSlots[value].SetBattleStart();
@@ -1228,7 +1229,7 @@ public partial class GUI_BattleB_Properties : SingletonMonoBehaviour<GUI_BattleB
 		}
 
 		// スキル属性
-		prefabSetting.skillBackgroundColorSprite.color = prefabSetting.skillBackgroundColor[(int)troopsSlots[slotIndex].troopsData.masterData.skillParam.type];
+		prefabSetting.skillBackgroundColorSprite.color = prefabSetting.skillBackgroundColor[(int)troopsSlots[slotIndex].troopData.masterData.skillParam.type];
 
 		Action playerCommon = delegate()
 		{
@@ -2789,7 +2790,7 @@ public partial class GUI_BattleB_Properties : SingletonMonoBehaviour<GUI_BattleB
 	{
 		get
 		{
-			return Root.instance.gui.GUIResizeScale;
+			return Root.instance.uiRoot.pixelSizeAdjustment;
 		}
 	}
 }

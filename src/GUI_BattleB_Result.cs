@@ -678,7 +678,7 @@ public class GUI_BattleB_Result : MonoBehaviour
 	public void OpenTroopsStatus(Share.TroopsData troopsData, System.Action onClosed)
 	{
 		colorFade.FadeOutIn(delegate {
-			Navigate.isHomeVisible = false;
+			Navigate.topMenuButton.gameObject.SetActive(false);
 			Navigate.Push("武将ステータス");
 			Navigate.gameObject.SetActive(true);
 			TroopsStatus.ShowTroopsDataOutsideTown(troopsData);

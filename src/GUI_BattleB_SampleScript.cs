@@ -60,22 +60,22 @@ public class GUI_BattleB_SampleScript : MonoBehaviour
         dropItemList = new List<GUI_BattleB_DropItem>();
 
         EventDelegate.Set(_battleProperties.onClickNextSearchButton, OnClickAcceptNextSearch);
-        EventDelegate.Set(_battleProperties.btnScout, OnClickScoutButton);
-        EventDelegate.Set(_battleProperties.btnBattleCancel, OnClickBattleCancelButton);
+        EventDelegate.Set(_battleProperties.onClickScoutButton, OnClickScoutButton);
+        EventDelegate.Set(_battleProperties.onClickBattleCancelButton, OnClickBattleCancelButton);
         EventDelegate.Set(_battleProperties.onClickPause, OnClickPauseButton);
         EventDelegate.Set(_battleProperties.onClickResumeButton, OnClickResumeButton);
         EventDelegate.Set(_battleProperties.onClickEscapeButton, OnClickEscapeButton);
         EventDelegate.Set(_battleProperties.onClickContinueButton, OnClickContinueButton);
         EventDelegate.Set(_battleProperties.onClickGiveupButton, OnClickGiveupButton);
         EventDelegate.Set(_battleProperties.onSelectUnitSlot, OnValueChangeSelectedUnitIndex);
-        EventDelegate.Set(_battleProperties.btnSkill, OnClickSkillButton);
+        EventDelegate.Set(_battleProperties.onClickSkillButton, OnClickSkillButton);
         EventDelegate.Set(_battleProperties.onCompleteAnimBattleStart, OnCompleteBattleStart);
         EventDelegate.Set(_battleProperties.onCompleteAnimNextBattle, OnCompleteNextBattle);
         EventDelegate.Set(_battleProperties.onCompleteAnimBossBattle, OnCompleteBossBattle);
         EventDelegate.Set(_battleProperties.onCompleteAnimFinalBattle, OnCompleteFinalBattle);
         EventDelegate.Set(_battleProperties.onCompleteAnimSkillCutIn, OnCompleteSkillCutIn);
         EventDelegate.Set(_battleProperties.onCompleteAnimWinLose, OnCompleteWinLoseAnimation);
-        EventDelegate.Set(_battleProperties.btnRegisteredFriendOK, OnClickRegisteredFriendOKButton);
+        EventDelegate.Set(_battleProperties.onClickRegisteredFriendOKButton, OnClickRegisteredFriendOKButton);
         EventDelegate.Set(_battleProperties.onClickRegisterFriend, OnClickRegisterFriendAcceptButton);
         EventDelegate.Set(_battleProperties.onClickCancelRegisterFriend, OnClickRegisterFriendCancelButton);
         EventDelegate.Set(_battleProperties.resultEndCallback, OnCompleteResult);
@@ -84,20 +84,20 @@ public class GUI_BattleB_SampleScript : MonoBehaviour
         EventDelegate.Set(_battleProperties.onClickSearchScoutButton, OnClickTacticsScoutButton);
         EventDelegate.Set(_battleProperties.onClickSearchPowerUpButton, OnClickTacticsPowerUpButton);
         EventDelegate.Set(_battleProperties.onClickSearchSpChargeButton, OnClickTacticsSPChargeButton);
-        EventDelegate.Set(_battleProperties.btnScoutFirstLine, OnClickScoutFirstLine);
-        EventDelegate.Set(_battleProperties.btnScoutSecondLine, OnClickScoutSecondLine);
-        EventDelegate.Set(_battleProperties.btnScoutLastLine, OnClickScoutLastLine);
-        EventDelegate.Set(_battleProperties.btnScoutComplete, OnClickScoutCompleteButton);
+        EventDelegate.Set(_battleProperties.onClickScoutFirstLine, OnClickScoutFirstLine);
+        EventDelegate.Set(_battleProperties.onClickScoutSecondLine, OnClickScoutSecondLine);
+        EventDelegate.Set(_battleProperties.onClickScoutLastLine, OnClickScoutLastLine);
+        EventDelegate.Set(_battleProperties.onClickScoutCompleteButton, OnClickScoutCompleteButton);
         
-        EventDelegate.Set(_battleProperties.btnPreviewWall, OnClickPreviewWallButton);
-        EventDelegate.Set(_battleProperties.btnPreviewPowerUp, OnClickPreviewPowerUpButton);
-        EventDelegate.Set(_battleProperties.btnPreviewSPCharge, OnClickPreviewSPChargeButton);
+        EventDelegate.Set(_battleProperties.onClickPreviewWallButton, OnClickPreviewWallButton);
+        EventDelegate.Set(_battleProperties.onClickPreviewPowerUpButton, OnClickPreviewPowerUpButton);
+        EventDelegate.Set(_battleProperties.onClickPreviewSPChargeButton, OnClickPreviewSPChargeButton);
         EventDelegate.Set(_battleProperties.onClickPreviewEndButton, OnClickPreviewEndButton);
-        EventDelegate.Set(_battleProperties.btnPreviewScoutComplete, OnClickPreviewScoutCompleteButton);
+        EventDelegate.Set(_battleProperties.onClickPreviewScoutCompleteButton, OnClickPreviewScoutCompleteButton);
         EventDelegate.Set(_battleProperties.onClickPreviewResumeButton, OnClickPreviewEndCancelButton);
         // The accept button is bound to the cancel handler, so accepting currently just unpauses.
         EventDelegate.Set(_battleProperties.onClickPreviewRetireButton, OnClickPreviewEndCancelButton);
-        EventDelegate.Set(_battleProperties.btnNextSearchWarningAccept, OnClickAcceptNextSearch);
+        EventDelegate.Set(_battleProperties.onClickAcceptNextSearch, OnClickAcceptNextSearch);
         EventDelegate.Set(_battleProperties.onClickPvpEscapeButton, onClickAcceptEscapePvP);
     }
 
@@ -182,17 +182,17 @@ public class GUI_BattleB_SampleScript : MonoBehaviour
         // These views follow the rotating camera point; each is skipped while null.
         if (_scoutParamView != null)
         {
-            _scoutParamView._cameraPos = _rotationObject.position;
+            _scoutParamView.worldPosition = _rotationObject.position;
         }
 
         if (_previewProtectionInfo != null)
         {
-            _previewProtectionInfo._cameraPos = _rotationObject.position;
+            _previewProtectionInfo.worldPosition = _rotationObject.position;
         }
 
         if (_previewWallInfo != null)
         {
-            _previewWallInfo._cameraPos = _rotationObject.position;
+            _previewWallInfo.worldPosition = _rotationObject.position;
         }
 
         // Fades the slot in at half a unit per second, so a full fade from 0 takes about 2
@@ -543,7 +543,7 @@ public class GUI_BattleB_SampleScript : MonoBehaviour
             new ShareBattleResult.GetCrystal(new Share.GuardianInformation(1, "CrystalNo1", Share.GUARDIAN_TYPE.GREAT_DRAGON, Share.ELEMENT_TYPE.FIRE, 0, Share.RARITY.UR), 10, 11),
             new ShareBattleResult.GetCrystal(new Share.GuardianInformation(2, "CrystalNo2", Share.GUARDIAN_TYPE.GREAT_DRAGON, Share.ELEMENT_TYPE.LEAF, 0, Share.RARITY.UR), 20, 12),
         };
-        resultSetData.getVersusPoint = new ShareBattleResult.GetVersusPoint("PLAYER_NAME", troopsSlot[0].troopsData, 99999999, 99999999, 1000, 2000, 3000, false, -1);
+        resultSetData.getVersusPoint = new ShareBattleResult.GetVersusPoint("PLAYER_NAME", troopsSlot[0].troopData, 99999999, 99999999, 1000, 2000, 3000, false, -1);
 
         return resultSetData;
     }

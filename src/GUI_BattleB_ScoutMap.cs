@@ -61,21 +61,21 @@ public class GUI_BattleB_ScoutMap : MonoBehaviour
     {
         index = 0;
         ShareAction.instance.GameAction(Share.ACTION.SELECT);
-        EventDelegate.Execute(GUI_BattleB_Properties.instance.btnScoutFirstLine);
+        EventDelegate.Execute(GUI_BattleB_Properties.instance.onClickScoutFirstLine);
     }
 
     public void OnClickSecondLine()
     {
         index = 1;
         ShareAction.instance.GameAction(Share.ACTION.SELECT);
-        EventDelegate.Execute(GUI_BattleB_Properties.instance.btnScoutSecondLine);
+        EventDelegate.Execute(GUI_BattleB_Properties.instance.onClickScoutSecondLine);
     }
 
     public void OnClickLastLine()
     {
         index = 2;
         ShareAction.instance.GameAction(Share.ACTION.SELECT);
-        EventDelegate.Execute(GUI_BattleB_Properties.instance.btnScoutLastLine);
+        EventDelegate.Execute(GUI_BattleB_Properties.instance.onClickScoutLastLine);
     }
 
     public void OnPressFirstLine()

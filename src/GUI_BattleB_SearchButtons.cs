@@ -101,7 +101,7 @@ public class GUI_BattleB_SearchButtons : MonoBehaviour
 	public void OnClickBattleCancelButton()
 	{
 		// UI操作ロック
-		EventDelegate.Execute( SingletonMonoBehaviour<GUI_BattleB_Properties>.Instance.m_tacticsCancelButton );
+		EventDelegate.Execute( SingletonMonoBehaviour<GUI_BattleB_Properties>.Instance.onClickBattleCancelButton );
 	}
 	// ◇戻るボタン
 	public void OnClickBackButton()

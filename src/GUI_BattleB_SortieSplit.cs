@@ -26,8 +26,8 @@ public class GUI_BattleB_SortieSplit : MonoBehaviour
 	public void SetSplit( float splitValue )
 	{
 		// Places divider marks every splitValue of the side width. Example: width 200 and
-		// splitValue 0.25 put marks at 50, 100 and 150, and the next mark would pass 200, so the
-		// rest are hidden.
+		// splitValue 0.3 put marks at 60, 120 and 180, and the next mark would pass 200, so the
+		// rest are hidden (a mark landing exactly on the end, as with 0.25, is still shown).
 		int sideWidth = m_side.width;
 		float plusValue = sideWidth * splitValue;
 

@@ -343,7 +343,7 @@ public partial class GUI_BattleB_UnitSlot : MonoBehaviour
 			// インデックス番号を保持する
 			properties.selectedSkillIndex = slotIndex;
 			// 必殺技ボタンを押したときのイベントを実行する
-			EventDelegate.Execute( properties.m_onSkillButtonClick );
+			EventDelegate.Execute( properties.onClickSkillButton );
 		}
 	}
 
@@ -472,7 +472,7 @@ public partial class GUI_BattleB_UnitSlot : MonoBehaviour
 			// インデックス番号を保持する
 			properties.selectedSkillIndex = slotIndex;
 			// 必殺技ボタンを押したときのイベントを実行する
-			EventDelegate.Execute( properties.m_onSkillButtonClick );
+			EventDelegate.Execute( properties.onClickSkillButton );
 		}
 	}
 	#endregion

@@ -65,7 +65,7 @@ public class GUI_BattleB_VersusPointChange : GUI_BattleB_BaseWindow
 
         unitSimpleViewScript = go.GetComponent<GUI_TownB_UnitSimpleView>();
         unitSimpleViewScript.addDepth(3);
-        unitSimpleViewScript.viewType = GUIEnum.UnitSimpleViewType.lvOnly;
+        unitSimpleViewScript.Type = GUIEnum.UnitSimpleViewType.lvOnly;
         unitSimpleViewScript.removeButtionComponent();
     }
 

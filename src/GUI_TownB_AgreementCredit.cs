@@ -85,9 +85,9 @@ public class GUI_TownB_AgreementCredit : GUI_TownB_Contents
     public override void setupLayout(GUI_TownB_ContentsLayout layout, UIPanel panel)
     {
         UIWidget widget = base.GetComponent<UIWidget>();
-        widget.leftAnchor.target = layout.ContentsAnchor;
-        widget.rightAnchor.target = layout.ContentsAnchor;
-        widget.topAnchor.target = layout.ContentsAnchor;
+        widget.leftAnchor.target = layout.MainFrame;
+        widget.rightAnchor.target = layout.MainFrame;
+        widget.topAnchor.target = layout.MainFrame;
     }
 
     void refresh()

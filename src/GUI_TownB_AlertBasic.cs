@@ -27,6 +27,12 @@ public class GUI_TownB_AlertBasic : GUI_TownB_AlertContentBase
 	{
 		get{ return _bt; }
 	}
+	/// <summary>Whether the OK (positive) button shows; shown again whenever the alert is disabled.</summary>
+	public bool isVisiblePositive
+	{
+		get{ return _bt.gameObject.activeSelf; }
+		set{ _bt.gameObject.SetActive( value ); }
+	}
 	public bool OnOkCloseDisable
 	{
 		get{ return onOkCloseDisable; }
@@ -260,6 +266,7 @@ public class GUI_TownB_AlertBasic : GUI_TownB_AlertContentBase
 	void OnDisable ()
 	{
 		onOkCloseDisable = false;
+		isVisiblePositive = true;
 	}
 
 }

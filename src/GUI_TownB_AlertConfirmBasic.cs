@@ -86,6 +86,13 @@ public class GUI_TownB_AlertConfirmBasic : GUI_TownB_AlertContentBase
     /// <summary>The OK (right) button, which the tutorial points at.</summary>
     public UIButton execButton { get { return btnRight; } }
 
+    /// <summary>The tint of the yes (right) button.</summary>
+    public Color yesButtonColor
+    {
+        get { return btnRight.defaultColor; }
+        set { btnRight.defaultColor = value; }
+    }
+
     // Flags the callers set before show (Inbox/MsgBody, Friend, EquipmentWeapon, Properties); nothing reads them.
     public bool cancelButtonFlag { get; set; }
     public bool IsHideCloseButton { get; set; }

@@ -134,7 +134,7 @@ public class GUI_TownB_AlertGetItemListItem : MonoBehaviour {
         switch( itemInfo.itemType ) {
             case RECEIVED_ITEM_TYPE.TROOPS :
                 TroopsInformation troopsInfo = ShareTroopsDB.Instance.GetTroopsInfoByNo( itemInfo.ItemNo );
-                itemName = troopsInfo.troopsParameter.troopsName;
+                itemName = troopsInfo.TroopsData.Name;
                 setTroops( troopsInfo );
                 break;
 

@@ -56,7 +56,7 @@ public class GUI_TownB_AlertLoginBonus : GUI_TownB_AlertContentBase {
 
         // todaysIndex is 1-based and wraps onto the slots. With 7 slots, day 8 gives (8-1) % 7 =
         // 0.
-        var todaysIndex = ( bonusInfo.todaysIndex - 1 ) % bonusItems.Length;
+        var todaysIndex = ( bonusInfo.LastReceivableDay - 1 ) % bonusItems.Length;
 
         // 初期化 ( 更新しない場合があるので表示)
         for( var i = 0; i < bonusItems.Length; ++i ) {
@@ -158,7 +158,7 @@ public class GUI_TownB_AlertLoginBonus : GUI_TownB_AlertContentBase {
         switch( item.itemType ) {
             case RECEIVED_ITEM_TYPE.TROOPS:
                 var troopsInfo = ShareTroopsDB.Instance.GetTroopsInfoByNo( item.ItemNo );
-                return string.Format( "{0} {1:#,###0}体", troopsInfo.troopsParameter.troopsName, item.ItemCnt );
+                return string.Format( "{0} {1:#,###0}体", troopsInfo.TroopsData.Name, item.ItemCnt );
 
             case RECEIVED_ITEM_TYPE.TICKET:
                 var ticketInfo = ShareItemDB.Instance.GetTicketInfoByNo( item.ItemNo );

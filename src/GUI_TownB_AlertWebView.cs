@@ -149,7 +149,7 @@ public class GUI_TownB_AlertWebView : GUI_TownB_AlertContentBase
 	{
 		// Input to the image container stays blocked until the web view reports that it has loaded
 		// (see showNext).
-		Gui.Root.instance.imageContainer.enableInput = false;
+		Gui.Root.instance.isInputEnabled = false;
 
 		Share.DialogInformation information = messages[index];
 		Title = information.title;
@@ -217,7 +217,7 @@ public class GUI_TownB_AlertWebView : GUI_TownB_AlertContentBase
 
         // Webview起動時
         html.show(information.message, (string url) => {
-            Gui.Root.instance.imageContainer.enableInput = true;
+            Gui.Root.instance.isInputEnabled = true;
         });
 
         // The index advances only once the page is displayed; closing() compares it with total to

@@ -169,18 +169,18 @@ public class GUI_TownB_ConfirmTroopsCombine : GUI_TownB_Contents
 	public override void setupLayout(GUI_TownB_ContentsLayout contentsLayout, UIPanel mainPanel)
 	{
 		UIWidget widget = GetComponent<UIWidget>();
-		widget.leftAnchor.target = contentsLayout._bgHeader;
-		widget.rightAnchor.target = contentsLayout._bgHeader;
-		widget.bottomAnchor.target = contentsLayout._bgHeader;
-		widget.topAnchor.target = contentsLayout._bgHeader;
+		widget.leftAnchor.target = contentsLayout.MainFrame;
+		widget.rightAnchor.target = contentsLayout.MainFrame;
+		widget.bottomAnchor.target = contentsLayout.MainFrame;
+		widget.topAnchor.target = contentsLayout.MainFrame;
 
 		_confirm._emptyArea.topAnchor.target = mainPanel.transform;
 		_confirm._emptyArea.rightAnchor.target = mainPanel.transform;
 		_confirm._emptyArea.bottomAnchor.target = mainPanel.transform;
 		_confirm._emptyArea.leftAnchor.target = mainPanel.transform;
 
-		_combineInfoArea.leftAnchor.target = contentsLayout._bgSideLeft;
-		_combineInfoArea.rightAnchor.target = contentsLayout._bgSideLeft;
+		_combineInfoArea.leftAnchor.target = contentsLayout.SideFrame;
+		_combineInfoArea.rightAnchor.target = contentsLayout.SideFrame;
 	}
 
 	void Awake()
@@ -249,7 +249,7 @@ public class GUI_TownB_ConfirmTroopsCombine : GUI_TownB_Contents
 					// With two label lines the combine icon is pushed behind and lowered to y =
 					// -7.5 so it does not cover the text. Nothing resets these values when a slot
 					// later shows a single line.
-					view.combineIconView._priority = -10;
+					view.combineIconView.depth = -10;
 					Vector3 combineIconPosition = view.combineIconView.transform.localPosition;
 					combineIconPosition.y = -7.5f;
 					view.combineIconView.transform.localPosition = combineIconPosition;

@@ -49,6 +49,12 @@ public class GUI_TownB_CreateAnimation : SingletonBase<GUI_TownB_CreateAnimation
     public UISprite rarityEffect { get { return _rarityEffect; } }
 
     /// <summary>
+    /// The full-screen panel over the animations; its UIEventTrigger takes the taps that skip or
+    /// close them (TroopsCombineResult, WeaponCombineAnimation) and the tutorial points at it.
+    /// </summary>
+    public UIPanel TouchPanel { get { return _panel; } }
+
+    /// <summary>
     /// 武器生成演出
     /// </summary>
     public GUI_TownB_WeaponCombineAnimation weaponCreateAnimation
@@ -208,11 +214,11 @@ public class GUI_TownB_CreateAnimation : SingletonBase<GUI_TownB_CreateAnimation
 
         var infos = new[]
                     {
-                        new GUI_TownB_TroopsCombineResult.TroopsLevelUpData("1", "1", gen:"10", agi:"20", dex:"30", tec:"100",next:500,result:1000),
-                        new GUI_TownB_TroopsCombineResult.TroopsLevelUpData("2", "1", gen:"30", agi:"21", dex:"31", tec:"110",next:3000,result:3000),
-                        new GUI_TownB_TroopsCombineResult.TroopsLevelUpData("3", "1", gen:"70", agi:"22", dex:"32", tec:"120",next:6000,result:6000),
-                        new GUI_TownB_TroopsCombineResult.TroopsLevelUpData("4", "1", gen:"120", agi:"23", dex:"33", tec:"130",next:10000,result:10000),
-                        new GUI_TownB_TroopsCombineResult.TroopsLevelUpData("5", "1", gen:"2000", agi:"24", dex:"34", tec:"140",next:20000,result:20000,exp:15000),
+                        new GUI_TownB_TroopsCombineResult.TroopsLevelUpData("1", "1", attack:"10", basePopulation:"20", populationLost:"30", sortieGauge:"100",maxExp:500,nowExp:1000),
+                        new GUI_TownB_TroopsCombineResult.TroopsLevelUpData("2", "1", attack:"30", basePopulation:"21", populationLost:"31", sortieGauge:"110",maxExp:3000,nowExp:3000),
+                        new GUI_TownB_TroopsCombineResult.TroopsLevelUpData("3", "1", attack:"70", basePopulation:"22", populationLost:"32", sortieGauge:"120",maxExp:6000,nowExp:6000),
+                        new GUI_TownB_TroopsCombineResult.TroopsLevelUpData("4", "1", attack:"120", basePopulation:"23", populationLost:"33", sortieGauge:"130",maxExp:10000,nowExp:10000),
+                        new GUI_TownB_TroopsCombineResult.TroopsLevelUpData("5", "1", attack:"2000", basePopulation:"24", populationLost:"34", sortieGauge:"140",maxExp:20000,nowExp:20000,startExp:15000),
                     };
         // Random.Range(0,6) with integers yields a powerAdd of 0 to 5.
         PlayTroopsCombine(GetRandomTroops(), GetRandomTroops()[0], ShareUtils.GetEnumAny<Share.SUCCESS_GRADE>(), 0, infos, UnityEngine.Random.Range(0,6),
@@ -268,11 +274,11 @@ public class GUI_TownB_CreateAnimation : SingletonBase<GUI_TownB_CreateAnimation
         {
             var combineResultInfos = new[]
                                      {
-                                         new GUI_TownB_TroopsCombineResult.TroopsLevelUpData("1", "1", gen : "10", agi : "0", dex : "0", tec : "100", next : 500, result:1000),
-                                         new GUI_TownB_TroopsCombineResult.TroopsLevelUpData("2", "1", gen : "30", agi : "0", dex : "0", tec : "110", next : 3000, result:3000),
-                                         new GUI_TownB_TroopsCombineResult.TroopsLevelUpData("3", "1", gen : "70", agi : "0", dex : "0", tec : "120", next : 6000, result:6000),
-                                         new GUI_TownB_TroopsCombineResult.TroopsLevelUpData("4", "1", gen : "120", agi : "0", dex : "0", tec : "130", next : 10000, result:10000),
-                                         new GUI_TownB_TroopsCombineResult.TroopsLevelUpData("5", "1", gen : "2000", agi : "0", dex : "0", tec : "140", next : 20000, result:20000, exp:15000),
+                                         new GUI_TownB_TroopsCombineResult.TroopsLevelUpData("1", "1", attack : "10", basePopulation : "0", populationLost : "0", sortieGauge : "100", maxExp : 500, nowExp:1000),
+                                         new GUI_TownB_TroopsCombineResult.TroopsLevelUpData("2", "1", attack : "30", basePopulation : "0", populationLost : "0", sortieGauge : "110", maxExp : 3000, nowExp:3000),
+                                         new GUI_TownB_TroopsCombineResult.TroopsLevelUpData("3", "1", attack : "70", basePopulation : "0", populationLost : "0", sortieGauge : "120", maxExp : 6000, nowExp:6000),
+                                         new GUI_TownB_TroopsCombineResult.TroopsLevelUpData("4", "1", attack : "120", basePopulation : "0", populationLost : "0", sortieGauge : "130", maxExp : 10000, nowExp:10000),
+                                         new GUI_TownB_TroopsCombineResult.TroopsLevelUpData("5", "1", attack : "2000", basePopulation : "0", populationLost : "0", sortieGauge : "140", maxExp : 20000, nowExp:20000, startExp:15000),
                                      };
 
             PlayTroopsCombine(GetRandomTroops(), GetRandomTroops()[0], Share.SUCCESS_GRADE.SUPER, 1, combineResultInfos, UnityEngine.Random.Range(0,6),

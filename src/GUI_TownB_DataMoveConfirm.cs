@@ -62,8 +62,8 @@ public class GUI_TownB_DataMoveConfirm : MonoBehaviour
 			var url = _url;
 			// The online URL replaces the serialized one only when the online feature is on and
 			// its URL is not empty.
-			if(TelretiaOnlineProc.IsEnabled() && !string.IsNullOrEmpty(TelretiaOnlineProc.Url))
-				url = TelretiaOnlineProc.Url;
+			if(TelretiaOnlineProc.IsEnabled() && !string.IsNullOrEmpty(TelretiaOnlineProc.BRIDGE_URL))
+				url = TelretiaOnlineProc.BRIDGE_URL;
 			
 			Application.OpenURL(url);
 		};

@@ -166,16 +166,16 @@ public class GUI_TownB_EditDefense : GUI_TownB_Contents
 	public override void	setupLayout( GUI_TownB_ContentsLayout	layout_, UIPanel	panelInitiator_ )
 	{
 		{
-			this._widgetEditDefensePropertyRoot.leftAnchor.target	= layout_.areaBaseLeft;
-			this._widgetEditDefensePropertyRoot.rightAnchor.target	= layout_.areaBaseLeft;
-			this._widgetEditDefensePropertyRoot.bottomAnchor.target	= layout_.areaBaseLeft;
-			this._widgetEditDefensePropertyRoot.topAnchor.target		= layout_.areaBaseLeft;
+			this._widgetEditDefensePropertyRoot.leftAnchor.target	= layout_.SideFrame;
+			this._widgetEditDefensePropertyRoot.rightAnchor.target	= layout_.SideFrame;
+			this._widgetEditDefensePropertyRoot.bottomAnchor.target	= layout_.SideFrame;
+			this._widgetEditDefensePropertyRoot.topAnchor.target		= layout_.SideFrame;
 		}
 		{
-			this._titleRoot.leftAnchor.target	= layout_.areaCloseLeft;
-			this._titleRoot.rightAnchor.target	= layout_.areaCloseLeft;
-			this._titleRoot.bottomAnchor.target	= layout_.areaCloseLeft;
-			this._titleRoot.topAnchor.target	= layout_.areaCloseLeft;
+			this._titleRoot.leftAnchor.target	= layout_.SideFrame;
+			this._titleRoot.rightAnchor.target	= layout_.SideFrame;
+			this._titleRoot.bottomAnchor.target	= layout_.SideFrame;
+			this._titleRoot.topAnchor.target	= layout_.SideFrame;
 		}
 	}
 

@@ -205,13 +205,13 @@ public class GUI_TownB_EditParty : GUI_TownB_Contents
 			( troopsDbErr, serverErr)	=>
 			{
 				// process -- changed.
-				GUI_ServerCommunicate.instance.IsTimeOut	=	false;
+				GUI_ServerCommunicate.instance.show	=	false;
 
 				// Both the barracks code and the server code must be SUCCESS. Otherwise an error
 				// alert is shown and closing is refused.
 				if ( ( troopsDbErr != Share.SERVER_BARRACKS_CODE.SUCCESS) || ( serverErr != Share.SERVER_CODE.SUCCESS))
 				{
-					GUI_TownB_AlertBasic	alertBasic	=	GUI_TownB_AlertWindowEx.instance.app.basic;
+					GUI_TownB_AlertBasic	alertBasic	=	GUI_TownB_AlertWindowEx.instance.realContents.alertBasicC;
 					alertBasic.showServerCommonError( (int)troopsDbErr, serverErr);
 					finish( false);
 					return;
@@ -278,23 +278,23 @@ public class GUI_TownB_EditParty : GUI_TownB_Contents
 	{
 		var widget						=
 		GetComponent< UIWidget>	();
-		widget.leftAnchor.target		=	layout.contentsRoot;
-		widget.rightAnchor.target		=	layout.contentsRoot;
-		widget.bottomAnchor.target		=	layout.contentsRoot;
-		widget.topAnchor.target			=	layout.contentsRoot;	
+		widget.leftAnchor.target		=	layout.MainFrame;
+		widget.rightAnchor.target		=	layout.MainFrame;
+		widget.bottomAnchor.target		=	layout.MainFrame;
+		widget.topAnchor.target			=	layout.MainFrame;	
 
 		// キャンプ用背景
 		widget							=	_campBack.GetComponent< UIWidget>	();
-		widget.leftAnchor.target		=	layout.contents_BGR;
-		widget.rightAnchor.target		=	layout.contents_BGR;
+		widget.leftAnchor.target		=	layout.MainFrame;
+		widget.rightAnchor.target		=	layout.MainFrame;
 
 		widget							=	_statusBtn.GetComponent< UIWidget>	();
-		widget.leftAnchor.target		=	layout.contents_BGR;
-		widget.rightAnchor.target		=	layout.contents_BGR;
+		widget.leftAnchor.target		=	layout.MainFrame;
+		widget.rightAnchor.target		=	layout.MainFrame;
 
 		widget							=	_offenseListBtn.GetComponent< UIWidget>	();
-		widget.leftAnchor.target		=	layout.contents_BGR;
-		widget.rightAnchor.target		=	layout.contents_BGR;
+		widget.leftAnchor.target		=	layout.MainFrame;
+		widget.rightAnchor.target		=	layout.MainFrame;
 	}
 
 	private	void	observeEvt()

@@ -95,14 +95,14 @@ public class GUI_TownB_EquipmentWeapon : GUI_TownB_Contents
     public override void setupLayout(GUI_TownB_ContentsLayout layout, UIPanel owner)
     {
         UIWidget widget = GetComponent<UIWidget>();
-        widget.leftAnchor.target = layout.panelWindow;
-        widget.rightAnchor.target = layout.panelWindow;
-        widget.bottomAnchor.target = layout.panelWindow;
-        widget.topAnchor.target = layout.panelWindow;
+        widget.leftAnchor.target = layout.MainFrame;
+        widget.rightAnchor.target = layout.MainFrame;
+        widget.bottomAnchor.target = layout.MainFrame;
+        widget.topAnchor.target = layout.MainFrame;
 
         // 装備中の武具がないテキストの位置をリストと合わせる
-        NoWeaponPanel.leftAnchor.target = layout.panelContentsAlign;
-        NoWeaponPanel.rightAnchor.target = layout.panelContentsAlign;
+        NoWeaponPanel.leftAnchor.target = layout.MainFrame;
+        NoWeaponPanel.rightAnchor.target = layout.MainFrame;
     }
 
     void Awake()
@@ -148,7 +148,7 @@ public class GUI_TownB_EquipmentWeapon : GUI_TownB_Contents
         }
 
         _unEquipIndicator.gameObject.SetActive(false);
-        _previewDetailTroopsView.hide();
+        _equipWeaponView.hide();
     }
 
     protected override void showing()
@@ -401,7 +401,7 @@ public class GUI_TownB_EquipmentWeapon : GUI_TownB_Contents
 
         // Input is blocked for the whole move animation and re-enabled only in its completion
         // callback.
-        Gui.Root.PanelCollider.enabled = false;
+        Gui.Root.Instance.isInputEnabled = false;
 
         // _equipWeaponViewのdepthを一時的にあげておく
         _equipWeaponView.addDepthWithFont(1000);
@@ -410,7 +410,7 @@ public class GUI_TownB_EquipmentWeapon : GUI_TownB_Contents
         // WeaponWindowをcurrentの親に変更
         _equipWeaponView.transform.parent = equippedWeaponRoot.transform;
 
-        Gui.Root.PanelCollider.enabled = false;
+        Gui.Root.Instance.isInputEnabled = false;
 
         iTween.MoveTo(_equipWeaponView.gameObject, iTween.Hash(
             "x", 0,
@@ -421,7 +421,7 @@ public class GUI_TownB_EquipmentWeapon : GUI_TownB_Contents
             "oncomplete",
             new System.Action(() =>
             {
-                Gui.Root.PanelCollider.enabled = true;
+                Gui.Root.Instance.isInputEnabled = true;
 
                 // _equipWeaponViewのdepthを戻す
                 _equipWeaponView.addDepthWithFont(-1000);
@@ -436,7 +436,7 @@ public class GUI_TownB_EquipmentWeapon : GUI_TownB_Contents
                 _equipWeaponView.transform.localPosition = Vector3.zero;
                 _equipWeaponView.userdata = null;
 
-                Gui.Root.PanelCollider.enabled = true;
+                Gui.Root.Instance.isInputEnabled = true;
                 _unEquipIndicator.gameObject.SetActive(false);
                 _detailTroopsView.setTroopsData(Troops);
             })));

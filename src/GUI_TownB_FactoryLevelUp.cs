@@ -144,9 +144,9 @@ public class GUI_TownB_FactoryLevelUp : GUI_TownB_Contents
         // as it is.
         var panel = this.GetComponent <UIWidget> ();
 
-        panel.leftAnchor.target = layout.AnchorBase;
-        panel.rightAnchor.target = layout.AnchorBase;
-        panel.topAnchor.target = layout.AnchorBase;
+        panel.leftAnchor.target = layout.MainFrame;
+        panel.rightAnchor.target = layout.MainFrame;
+        panel.topAnchor.target = layout.MainFrame;
     }
 
     void Awake()
@@ -176,7 +176,7 @@ public class GUI_TownB_FactoryLevelUp : GUI_TownB_Contents
 
     void OnEnable()
     {
-        _side.btnCloser.show(true);
+        _side.playerDataInfo.show(true);
         _side.setY(_side.playerDataInfo, 120);
         _side.playerDataInfo.showItems(GUI_TownB_SidePlayerDataInfo.DataType.gold);
     }
@@ -427,7 +427,7 @@ public class GUI_TownB_FactoryLevelUp : GUI_TownB_Contents
                     .GetComponentInChildren
                     <GUI_TownB_ItemInfoViewS>();
 
-                itemInfo.setRecipe(workshopList[itemIndex]);
+                itemInfo.setRecipe(workshopList[itemIndex], false);
             }
 
             this.objRingScrollView.updatePosition(0);

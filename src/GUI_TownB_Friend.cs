@@ -219,7 +219,7 @@ public class GUI_TownB_Friend : GUI_TownB_Contents
 	void Awake()
 	{
 		// 表示領域の数
-		kgVerticalRingScrollView_View._ringInfo._joinPointNumber = kVIEW_COUNT + 1;
+		kgVerticalRingScrollView_View._ringInfo._joinPointNumber = kgVerticalRingScrollView_View.VerticalDrawCount + 1;
 		// 各タイプのスクロールポジション
 		_scrollPositions = new Dictionary<ShowType, float>();
 		//ソートリストインデックス変換
@@ -937,22 +937,22 @@ public class GUI_TownB_Friend : GUI_TownB_Contents
 	/// </summary>
 	public override void setupLayout( GUI_TownB_ContentsLayout layout,UIPanel targetPanel )
 	{
-		_obiClanModal.topAnchor.target = layout.kgLineuper2Serait;
-		_obiClanModal.rightAnchor.target = layout.kgLineuper2Serait;
-		_obiClanModal.bottomAnchor.target = layout.kgLineuper2Serait;
-		_obiClanModal.leftAnchor.target = layout.kgLineuper2Serait;
+		_obiClanModal.topAnchor.target = layout.MainFrame;
+		_obiClanModal.rightAnchor.target = layout.MainFrame;
+		_obiClanModal.bottomAnchor.target = layout.MainFrame;
+		_obiClanModal.leftAnchor.target = layout.MainFrame;
 
 		UIWidget obiWidget = _obiClani.GetComponent<UIWidget>();
-		obiWidget.leftAnchor.target = layout.kgLineuper;
-		obiWidget.rightAnchor.target = layout.kgLineuper;
-		obiWidget.bottomAnchor.target = layout.kgLineuper;
-		obiWidget.topAnchor.target = layout.kgLineuper;
+		obiWidget.leftAnchor.target = layout.MainFrame;
+		obiWidget.rightAnchor.target = layout.MainFrame;
+		obiWidget.bottomAnchor.target = layout.MainFrame;
+		obiWidget.topAnchor.target = layout.MainFrame;
 		
 		obiWidget = _leftMenuButtons._allDelete.GetComponent<UIWidget>();
-		obiWidget.leftAnchor.target = layout.kgLineuper;
-		obiWidget.rightAnchor.target = layout.kgLineuper;
-		obiWidget.bottomAnchor.target = layout.kgLineuper;
-		obiWidget.topAnchor.target = layout.kgLineuper;
+		obiWidget.leftAnchor.target = layout.MainFrame;
+		obiWidget.rightAnchor.target = layout.MainFrame;
+		obiWidget.bottomAnchor.target = layout.MainFrame;
+		obiWidget.topAnchor.target = layout.MainFrame;
 	}
 	
 	/// <summary>

@@ -288,15 +288,15 @@ public class GUI_TownB_Gacha : GUI_TownB_Contents
 
     public override void setupLayout(GUI_TownB_ContentsLayout layout, UIPanel panel)
     {
-        gachaListSprite.leftAnchor.target = layout.ScreenFromTop;
-        gachaListSprite.rightAnchor.target = layout.ScreenFromTop;
-        gachaListSprite.bottomAnchor.target = layout.ScreenFromTop;
-        gachaListSprite.topAnchor.target = layout.ScreenFromTop;
+        gachaListSprite.leftAnchor.target = layout.MainFrame;
+        gachaListSprite.rightAnchor.target = layout.MainFrame;
+        gachaListSprite.bottomAnchor.target = layout.MainFrame;
+        gachaListSprite.topAnchor.target = layout.MainFrame;
 
-        gachaListWidget.leftAnchor.target = layout.Screen;
-        gachaListWidget.rightAnchor.target = layout.Screen;
-        gachaListWidget.bottomAnchor.target = layout.Screen;
-        gachaListWidget.topAnchor.target = layout.Screen;
+        gachaListWidget.leftAnchor.target = layout.MainFrame;
+        gachaListWidget.rightAnchor.target = layout.MainFrame;
+        gachaListWidget.bottomAnchor.target = layout.MainFrame;
+        gachaListWidget.topAnchor.target = layout.MainFrame;
     }
 
     /// <summary>

@@ -117,10 +117,10 @@ public class GUI_TownB_GuardianList:GUI_TownB_Contents
 
 	public override void setupLayout (GUI_TownB_ContentsLayout layout, UIPanel bodyLayer)
 	{
-		background.leftAnchor.target = layout.bodyLayer ;
-		background.rightAnchor.target = layout.bodyLayer ;
-		background.bottomAnchor.target = layout.bodyLayer ;
-		background.topAnchor.target = layout.bodyLayer ;
+		background.leftAnchor.target = layout.MainFrame ;
+		background.rightAnchor.target = layout.MainFrame ;
+		background.bottomAnchor.target = layout.MainFrame ;
+		background.topAnchor.target = layout.MainFrame ;
 		return ;
 	}
 

@@ -47,7 +47,7 @@ public class GUI_TownB_GuardianMinView : MonoBehaviour
     public void setGuardian( GuardianData data )
     {
         GUI_SpriteName spriteName = GUI_SpriteName.Instance;
-        this._slot.spriteName = spriteName.GetGuardianSlotImage( data.status );
+        this._slot.spriteName = spriteName.GetGuardianSlotImage( data.No );
         this._element.spriteName = spriteName.GetElementType( data.property.element );
     }
 

@@ -114,18 +114,18 @@ public class GUI_TownB_GuardianStatus
 	{
 		
 		UISprite bg = m_Title.background;
-		bg.leftAnchor.target = layout.mainCenter;
-		bg.rightAnchor.target = layout.mainCenter;
-		bg.bottomAnchor.target = layout.mainCenter;
-		bg.topAnchor.target = layout.mainCenter;
+		bg.leftAnchor.target = layout.MainFrame;
+		bg.rightAnchor.target = layout.MainFrame;
+		bg.bottomAnchor.target = layout.MainFrame;
+		bg.topAnchor.target = layout.MainFrame;
 		Vector3 zSyncVector = bg.transform.localPosition;
 		zSyncVector.z = -2000.0f;
 		bg.transform.localPosition = zSyncVector;
 		
-		m_BackGround.leftAnchor.target = layout.subCenter;
-		m_BackGround.rightAnchor.target = layout.subCenter;
-		m_BackGround.bottomAnchor.target = layout.subCenter;
-		m_BackGround.topAnchor.target = layout.subCenter;
+		m_BackGround.leftAnchor.target = layout.MainFrame;
+		m_BackGround.rightAnchor.target = layout.MainFrame;
+		m_BackGround.bottomAnchor.target = layout.MainFrame;
+		m_BackGround.topAnchor.target = layout.MainFrame;
 		zSyncVector = m_BackGround.transform.localPosition;
 		zSyncVector.z = -2000.0f;
 		m_BackGround.transform.localPosition = zSyncVector;

@@ -5,6 +5,9 @@ public class GUI_TownB_HelperInfo : GUI_TownB_FriendInfoViewBase {
 	
 	//ユニット情報
 	public int		HumanNumber;
+	// the helper's uid and data, set by GUI_TownB_HelperSelect with each card
+	public int		uid;
+	public Share.HelperTroopsData	userData;
 	
 	public GUI_TownB_HelperSelect m_HelperSelect;
 

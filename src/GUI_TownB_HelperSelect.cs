@@ -1,6 +1,5 @@
 using System.Linq;
 using UnityEngine;
-using TroopsType = ShareTroopsDB.TroopsType;
 using TroopsData = Share.HelperTroopsData;
 using SORT_TYPE = Share.SORT_TYPE;
 using Order = ShareUtils.OrderInfo<Share.HelperTroopsData>;
@@ -56,7 +55,7 @@ public class GUI_TownB_HelperSelect : MonoBehaviour {
         instanceSortMenu.SetActive(true);
         sortInfo = instanceSortMenu.GetComponent<GUI_TownB_SortInfo>();
         sortInfo.transform.localPosition = new Vector3(-351, 255, 0);
-        sortInfo.uiButton.transform.localPosition = new Vector3(0, -55, 0);
+        sortInfo.sortButton.transform.localPosition = new Vector3(0, -55, 0);
         sortInfo.onSelected += OnSelectedSort;
         sortInfo.setSortTypes(sortTypes, 0);
 
@@ -93,17 +92,17 @@ public class GUI_TownB_HelperSelect : MonoBehaviour {
                 infoObj.HumanNumber = index;
                 infoObj.SetHelperData(troopsData);
                 infoObj.uid = troopsData.uid;
-                infoObj.userData = troopsData.userData;
+                infoObj.userData = troopsData;
 
                 // The parameter shown on each card follows the chosen sort: troop type or attack
                 // for those sorts, rarity for every other sort.
                 if (sortTypes[sortIndex] == SORT_TYPE.TROOPS_TYPE)
                 {
-                    infoObj.UnitSimpleView.showParameter(TroopsType.TroopsTypeStr(troopsData.unit.def.troopsType));
+                    infoObj.UnitSimpleView.showParameter(ShareTroopsDB.Instance.TroopsTypeStr(troopsData.HelperTroops.ࢢ.TroopsType));
                 }
                 else if (sortTypes[sortIndex] == SORT_TYPE.ATTACK)
                 {
-                    infoObj.UnitSimpleView.showParameter(troopsData.member.AT);
+                    infoObj.UnitSimpleView.showParameter(troopsData.HelperTroops.PLVMaster.Attack);
                 }
                 else
                 {
@@ -210,29 +209,29 @@ public class GUI_TownB_HelperSelect : MonoBehaviour {
         switch (type)
         {
             case SORT_TYPE.RARITY:
-                expr = a => a.unit.rarity.rare;
+                expr = a => a.HelperTroops.PLVMaster.Rarity;
                 break;
 
             case SORT_TYPE.ELEMENT:
-                expr = a => a.unit.rarity.element;
+                expr = a => a.HelperTroops.PLVMaster.ElementType;
                 query = false;
                 break;
 
             case SORT_TYPE.UNIT:
-                expr = a => Share.OrderVal.ToInt(a.member.character.index);
+                expr = a => Share.OrderVal.ToInt(a.HelperTroops.PLVMaster.UnitType);
                 query = false;
                 break;
 
             case SORT_TYPE.LEVEL:
-                expr = a => a.member.level;
+                expr = a => a.Level;
                 break;
 
             case SORT_TYPE.ATTACK:
-                expr = a => a.member.AT;
+                expr = a => a.HelperTroops.PLVMaster.Attack;
                 break;
 
             case SORT_TYPE.TROOPS_TYPE:
-                expr = a => a.unit.def.troopsType;
+                expr = a => a.HelperTroops.ࢢ.TroopsType;
                 query = false;
                 break;
         }

@@ -176,7 +176,7 @@ public class GUI_TownB_Inbox : GUI_TownB_Contents
 		// メールを開ける//
 		newdata.IsOpen = true;
 		// サムネイルのなかに表示されているNewアイコンを消す//
-		newdata.showNewIcon_flag = false;
+		newdata.IsRead = true;
 
 		if (is_first_read) {
 			// 開封リストに記録する//
@@ -331,12 +331,12 @@ public class GUI_TownB_Inbox : GUI_TownB_Contents
 			
 			// NOTHING and UNRECEIVAL leave messageList unchanged. PART still shows the items that
 			// were received, then adds the limit warning afterwards.
-			if (dataInfo.status == GET_ALL_MESSAGE_APPEND_DATA_STATUS.NOTHING)
+			if (dataInfo.Status == GET_ALL_MESSAGE_APPEND_DATA_STATUS.NOTHING)
 			{
 				alert.show("プレゼントはありません", "プレゼントを受け取ることができる\nメッセージはありません。");
 				return;
 			}
-			if (dataInfo.status == GET_ALL_MESSAGE_APPEND_DATA_STATUS.UNRECEIVAL)
+			if (dataInfo.Status == GET_ALL_MESSAGE_APPEND_DATA_STATUS.UNRECEIVAL)
 			{
 				alert.show("所持数が限界です", "最大所持数に達しているため\nプレゼントを受け取ることができません。");
 				return;
@@ -350,7 +350,7 @@ public class GUI_TownB_Inbox : GUI_TownB_Contents
 				this.messageList = OKMsgs.ToList();
 				this.refresh(false);
 
-				if (dataInfo.status == GET_ALL_MESSAGE_APPEND_DATA_STATUS.PART)
+				if (dataInfo.Status == GET_ALL_MESSAGE_APPEND_DATA_STATUS.PART)
 				{
 					alert.show("所持数が限界です", "最大所持数に達しているため\n受け取れないプレゼントがありました。");
 				}
@@ -400,31 +400,31 @@ public class GUI_TownB_Inbox : GUI_TownB_Contents
 	{
 		// 位置修正  //
 		// ミドル・メインパネル//
-		noneSprite.topAnchor.target = layout.middlePanelTop;
+		noneSprite.topAnchor.target = layout.MainFrame;
 		// All four anchors of each widget use the same target, so the layout stays fixed relative
 		// to that one panel.
-		noneSprite.rightAnchor.target = layout.middlePanelTop;
-		noneSprite.bottomAnchor.target = layout.middlePanelTop;
-		noneSprite.leftAnchor.target = layout.middlePanelTop;
+		noneSprite.rightAnchor.target = layout.MainFrame;
+		noneSprite.bottomAnchor.target = layout.MainFrame;
+		noneSprite.leftAnchor.target = layout.MainFrame;
 		
-		noneLabel.rightAnchor.target = layout.middlePanelTop;
-		noneLabel.bottomAnchor.target = layout.middlePanelTop;
-		noneLabel.leftAnchor.target = layout.middlePanelTop;
+		noneLabel.rightAnchor.target = layout.MainFrame;
+		noneLabel.bottomAnchor.target = layout.MainFrame;
+		noneLabel.leftAnchor.target = layout.MainFrame;
 		
 		// ミドル・ダウンパネル内ボタン//
 		// 確認済メッセージを削除ボタン//
 		var messageDelWidget = this.deleteMessageBtn.GetComponent<UIWidget>();
-		messageDelWidget.leftAnchor.target = layout.bottomPanelBtnTop;
-		messageDelWidget.rightAnchor.target = layout.bottomPanelBtnTop;
-		messageDelWidget.bottomAnchor.target = layout.bottomPanelBtnTop;
-		messageDelWidget.topAnchor.target = layout.bottomPanelBtnTop;
+		messageDelWidget.leftAnchor.target = layout.NavigateFrame;
+		messageDelWidget.rightAnchor.target = layout.NavigateFrame;
+		messageDelWidget.bottomAnchor.target = layout.NavigateFrame;
+		messageDelWidget.topAnchor.target = layout.NavigateFrame;
 		
 		// 全て受け取るボタン//
 		var allOpenWidget = this.getAllItemBtn.GetComponent<UIWidget>();
-		allOpenWidget.leftAnchor.target = layout.bottomPanelBtnTop;
-		allOpenWidget.rightAnchor.target = layout.bottomPanelBtnTop;
-		allOpenWidget.bottomAnchor.target = layout.bottomPanelBtnTop;
-		allOpenWidget.topAnchor.target = layout.bottomPanelBtnTop;
+		allOpenWidget.leftAnchor.target = layout.NavigateFrame;
+		allOpenWidget.rightAnchor.target = layout.NavigateFrame;
+		allOpenWidget.bottomAnchor.target = layout.NavigateFrame;
+		allOpenWidget.topAnchor.target = layout.NavigateFrame;
 	}
 
 	public void showOtherWindowBefore()

@@ -225,9 +225,9 @@ public class GUI_TownB_Info : MonoBehaviour {
     }
 
     public void setupLayout(GUI_TownB_ContentsLayout layout) {
-        theBox.leftAnchor.target = layout.windowBounds;
-        theBox.rightAnchor.target = layout.windowBounds;
-        theBox.bottomAnchor.target = layout.windowBounds;
-        theBox.topAnchor.target = layout.windowBounds;
+        theBox.leftAnchor.target = layout.MainFrame;
+        theBox.rightAnchor.target = layout.MainFrame;
+        theBox.bottomAnchor.target = layout.MainFrame;
+        theBox.topAnchor.target = layout.MainFrame;
     }
 }

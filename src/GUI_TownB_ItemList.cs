@@ -289,10 +289,10 @@ public class GUI_TownB_ItemList : GUI_TownB_Contents
     /// <param name="l"></param>
     public override void setupLayout(GUI_TownB_ContentsLayout l, UIPanel panel)
     {
-        _itemListBase.leftAnchor.target = l.panelDummy;
-        _itemListBase.rightAnchor.target = l.panelDummy;
-        _itemListBase.bottomAnchor.target = l.panelDummy;
-        _itemListBase.topAnchor.target = l.panelDummy;
+        _itemListBase.leftAnchor.target = l.MainFrame;
+        _itemListBase.rightAnchor.target = l.MainFrame;
+        _itemListBase.bottomAnchor.target = l.MainFrame;
+        _itemListBase.topAnchor.target = l.MainFrame;
 	}
 
     //==============================================
@@ -561,7 +561,7 @@ public class GUI_TownB_ItemList : GUI_TownB_Contents
         // header height / new height, so a 100 px header over a 400 px background gives a scale of
         // 0.25.
         _itemListBase.height = (int)(_backSize.y + itemListView.itemHeight);
-        var headerH = controller.rootGUI.header.height;
+        var headerH = controller.layout.navigateFrame.height;
         var r = (float)(headerH) / (float)(_itemListBase.height);
         _itemListBase.transform.localScale = new Vector3(1f, r, 1f);
         

@@ -24,6 +24,9 @@ public class GUI_TownB_ItemSimpleView : GUI_TownB_SimpleView {
 		}
 	}
 	
+	/// <summary>Whether a count of zero is drawn in the disabled colour; the item list turns it on for every reused cell.</summary>
+	public bool isCountZeroTextColor { get; set; }
+	
 	public int count 
 	{
 		get{ return obj_ItemInfoViewS._storeNum;}
@@ -38,6 +41,12 @@ public class GUI_TownB_ItemSimpleView : GUI_TownB_SimpleView {
 		wrap_Text.txt = obj.str_Name;
 		
 		setCondition(obj);
+	}
+	
+	// 武器 (one weapon shown alone, e.g. the equipped one: NORMAL grade, no count box)
+	public void setWeapon( Share.WeaponParameterInformation obj )
+	{
+		setWeapon( obj, Share.SUCCESS_GRADE.NORMAL, -1 );
 	}
 	
 	// クリスタル

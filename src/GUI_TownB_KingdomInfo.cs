@@ -105,7 +105,7 @@ public class GUI_TownB_KingdomInfo : GUI_TownB_Contents {
 				if( code == Share.SERVER_TITLE_CODE.NONE && error == Share.SERVER_CODE.Success )
 				{
 					// ヘッダのプレイヤー名を更新しておく
-					Gui.Root.UserData.playerName = input_playerName.text;
+					m_CastleData.playerName = input_playerName.text;
 					
 					// Start reloads the castle data so the screen shows what the server now holds,
 					// on success and on failure alike.

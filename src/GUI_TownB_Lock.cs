@@ -20,6 +20,9 @@ public class GUI_TownB_Lock : MonoBehaviour {
 	
 	[SerializeField] GUI_TownB_Lock.Text texts_Unlock;
 	
+	/// <summary>The number of the thing this lock is bound to (GUI_TownB_TroopsStatus sets the troops' abstractNo).</summary>
+	public int targetNo { get; set; }
+
 	// ロック状態
 	[SerializeField] bool m_state;
 	public bool state{

@@ -8,6 +8,9 @@ using System.Collections;
 /// </summary>
 public partial class GUI_TownB_MainContentController
 {
+    /// <summary>Whether closing the contents goes back home (Home.ShowDefenseContent sets it for the defense editor it opens).</summary>
+    public bool _isHomeOpenContent { get { return backHomeFlag; } set { backHomeFlag = value; } }
+
     IEnumerator checkBackHomeCoroutine()
     {
         foreach (var check in backHomeChecks.ToArray()) {

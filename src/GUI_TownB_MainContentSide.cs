@@ -253,12 +253,12 @@ public class GUI_TownB_MainContentSide : MonoBehaviour
 		UIWidget myWidget = this.gameObject.GetComponent<UIWidget>();
 
 		// 親子関係を明確に
-		myWidget.leftAnchor.target = layout.centerTransform;
+		myWidget.leftAnchor.target = layout.MainFrame;
 		// All four anchors target the same center transform, so this widget follows the center and
 		// not the screen edges.
-		myWidget.rightAnchor.target = layout.centerTransform;
-		myWidget.bottomAnchor.target = layout.centerTransform;
-		myWidget.topAnchor.target = layout.centerTransform;
+		myWidget.rightAnchor.target = layout.MainFrame;
+		myWidget.bottomAnchor.target = layout.MainFrame;
+		myWidget.topAnchor.target = layout.MainFrame;
 
 		// プレファブ
 		foreach( FieldInfo field in this.getSideContentFields() ){

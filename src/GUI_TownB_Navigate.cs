@@ -38,6 +38,15 @@ public class GUI_TownB_Navigate : MonoBehaviour
 	public UIButton backButton{ get{ return( mFirstBacktButton ); } }
 	public UIButton topMenuButton { get { return (mTopMenuButton); } }
 	public UISprite background{ get{ return( mBackGround ); } }
+	/// <summary>Whether the back and top-menu buttons show (ResultTroopsGet hides them over the troops status).</summary>
+	public bool visible
+	{
+		get{ return( this.mFirstBacktButton.gameObject.activeSelf ); }
+		set{
+			this.mFirstBacktButton.gameObject.SetActive( value );
+			this.mTopMenuButton.gameObject.SetActive( value );
+		}
+	}
 	public bool enableBackButton
 	{
 		// The getter reads collider.enabled while the setter changes plusScaleOut, so a value

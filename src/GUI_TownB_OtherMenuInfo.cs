@@ -79,7 +79,7 @@ public class GUI_TownB_OtherMenuInfo : MonoBehaviour
 			// enabled; otherwise the empty string is returned.
 			if (addURL == string.Empty && TelretiaOnlineProc.IsEnabled())
 			{
-				return TelretiaOnlineProc.titleURL;
+				return TelretiaOnlineProc.URL_HOWTO_NEWS;
 			}
 			return addURL;
 		}

@@ -29,8 +29,8 @@ public class GUI_TownB_PartyCostInfo : GUI_TownB_SideContents
     {
         UISprite ui_sprite = this.GetComponent<UISprite>();
         // Both horizontal anchors follow the same center target.
-        ui_sprite.leftAnchor.target = _param.center;
-        ui_sprite.rightAnchor.target = _param.center;
+        ui_sprite.leftAnchor.target = _param.MainFrame;
+        ui_sprite.rightAnchor.target = _param.MainFrame;
     }
 
 

@@ -73,7 +73,7 @@ public abstract class GUI_TownB_PlantProductBase : GUI_TownB_Contents
 
 	protected virtual void OnEnable()
 	{
-		_side.header.show();
+		_side.tabInfo.show();
 		System.Collections.Generic.List<CrystalParameterInformation> crystalList = ShareItemDB.instance.GetCrystalList();
 		// Tab badge shows how many crystals the player holds.
 		_side.tabInfo.setTabText(new string[1] { "結晶" }, new string[1] { crystalList.Count.ToString() });
@@ -117,8 +117,8 @@ public abstract class GUI_TownB_PlantProductBase : GUI_TownB_Contents
 	public override void setupLayout(GUI_TownB_ContentsLayout layout, UIPanel parentPanel)
 	{
 		UIWidget component = GetComponent<UIWidget>();
-		component.topAnchor.target = layout.centerGroup;
-		component.leftAnchor.target = layout.centerGroup;
-		component.rightAnchor.target = layout.centerGroup;
+		component.topAnchor.target = layout.MainFrame;
+		component.leftAnchor.target = layout.MainFrame;
+		component.rightAnchor.target = layout.MainFrame;
 	}
 }

@@ -90,7 +90,7 @@ public class GUI_TownB_ProductWeapon : GUI_TownB_Contents
     {
         // The header shows stock of the NORMAL grade only.
         var weaponData = ShareItemDB.Instance.GetWeaponStorePairByNo(recipeInformation.weapon, Share.SUCCESS_GRADE.NORMAL);
-        simpleView_.setWeapon(weaponData.item, weaponData.itemStore.itemNumber, weaponData.itemStore.holdingMax, false);
+        simpleView_.setWeapon(weaponData.item, Share.SUCCESS_GRADE.NORMAL, weaponData.itemStore.holdingMax, false);
 
         // 必要素材の情報を更新.
         refreshRequireMaterialsUI();
@@ -281,9 +281,9 @@ public class GUI_TownB_ProductWeapon : GUI_TownB_Contents
     public override void setupLayout(GUI_TownB_ContentsLayout _param, UIPanel _panel)
     {
         UIWidget ui = transform.findComponentInChildren<UIWidget>( false );
-        ui.topAnchor.target = _param.basic;
-        ui.leftAnchor.target = _param.basic;
-        ui.rightAnchor.target = _param.basic;
+        ui.topAnchor.target = _param.MainFrame;
+        ui.leftAnchor.target = _param.MainFrame;
+        ui.rightAnchor.target = _param.MainFrame;
     }
 
     // シンプル生成.

@@ -87,7 +87,7 @@ public class GUI_TownB_ProductWeaponMaterial : GUI_TownB_PlantProductBase
 	{
 		base.Awake();
 		// The centering offset is one more than maxItemIndex.
-		m_ringScrollView.centerOnChild.offsetY = maxItemIndex + 1;
+		m_ringScrollView.centerOnChild.offsetY = m_ringScrollView.maxIndex + 1;
 	}
 
 	protected override void onProduct()

@@ -135,7 +135,7 @@ public class GUI_TownB_ProgressButton : MonoBehaviour {
 		ShareFactoryDB	readDB		= ShareFactoryDB.Instance;
 		// The gem cost is read and checked on the client before any server call; the server result
 		// still decides success.
-		int				requireJewel	= ShareShop.Instance.GetFactoryLevelUpRequireJewel( factoryBaseDataField.FactoryType );
+		int				requireJewel	= ShareShop.Instance.GetFactoryLevelUpRequireJewel( factoryBaseDataField.RemainTime );
 		if ( !checkJewel( requireJewel ) ) {
 			return;
 		}
@@ -155,7 +155,7 @@ public class GUI_TownB_ProgressButton : MonoBehaviour {
 	void LevelUpPlantJewel () {
 		// データベース操作クラス
 		ShareFactoryDB	readDB		= ShareFactoryDB.Instance;
-		int				requireJewel	= ShareShop.Instance.GetFactoryLevelUpRequireJewel( factoryBaseDataField.FactoryType );
+		int				requireJewel	= ShareShop.Instance.GetFactoryLevelUpRequireJewel( factoryBaseDataField.RemainTime );
 		// Same flow as the barracks version, with the plant request.
 		if ( !checkJewel( requireJewel ) ) {
 			return;
@@ -175,7 +175,7 @@ public class GUI_TownB_ProgressButton : MonoBehaviour {
 	void LevelUpDefenseJewel () {
 		// データベース操作クラス
 		ShareFactoryDB	readDB		= ShareFactoryDB.Instance;
-		int				requireJewel	= ShareShop.Instance.GetFactoryLevelUpRequireJewel( factoryBaseDataField.FactoryType );
+		int				requireJewel	= ShareShop.Instance.GetFactoryLevelUpRequireJewel( factoryBaseDataField.RemainTime );
 		// Same flow as the barracks version, with the defense request.
 		if ( !checkJewel( requireJewel ) ) {
 			return;

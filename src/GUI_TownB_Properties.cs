@@ -328,6 +328,16 @@ public class GUI_TownB_Properties : SingletonMonoBehaviour<GUI_TownB_Properties>
     /// <summary>False while the sortie confirm waits for the battle result screen to finish starting up.</summary>
     public bool isStartupCompleteBattleResult { get; set; }
 
+    /// <summary>Sample values that GUI_TownB_SampleScript sets; nothing here shows them.</summary>
+    public string QuestName { get; set; }
+    public int LpHealSecondLeft { get; set; }
+
+    /// <summary>Cleared by GachaAnimation when it hides this screen to play.</summary>
+    public bool isGacha00 { get; set; }
+
+    /// <summary>The queue of windows waiting to open, registered by CityMain (GameDataHolder.mQueue).</summary>
+    public Queue<Action> WindowStocker { get; set; }
+
     /// <summary>Whether the event icons' messages may show; GUI_TownB_FullHtmlWindow turns it off while it is open. Nothing reads it yet.</summary>
     public bool isVisibleAtEventIconMessage { get; set; } = true;
 
@@ -365,6 +375,9 @@ public class GUI_TownB_Properties : SingletonMonoBehaviour<GUI_TownB_Properties>
         get { return m_pref.playerNameLabel.text; }
         set { m_pref.playerNameLabel.text = value; }
     }
+
+    /// <summary>Gui.IHome's name for playerName.</summary>
+    public string userName { get { return playerName; } set { playerName = value; } }
 
     /// <summary>ワールドマップのデータ取得(資料セットDL時にセットしている)
     ///          ※使用しないでください.</summary>
@@ -588,7 +601,7 @@ public class GUI_TownB_Properties : SingletonMonoBehaviour<GUI_TownB_Properties>
         }
 
         // （援軍）選択で代入
-        worldMap.mapHelperSelect.Helpers = helpers;
+        worldMap.ࡲ.list = helpers;
 
         // callOnComplete is accepted but not passed on to the coroutine.
         StartCoroutine( OpenWorldMap( isOpenQuest ) );
@@ -961,8 +974,8 @@ public class GUI_TownB_Properties : SingletonMonoBehaviour<GUI_TownB_Properties>
                     case "inquiry":
                         // When the online service is enabled and supplies a URL, it replaces the
                         // configured page URL for this entry.
-                        if ( TelretiaOnlineProc.IsEnabled() && !string.IsNullOrEmpty( TelretiaOnlineProc.inquiryUrl ) )
-                            inUrlText = TelretiaOnlineProc.inquiryUrl;
+                        if ( TelretiaOnlineProc.IsEnabled() && !string.IsNullOrEmpty( TelretiaOnlineProc.supportUrl ) )
+                            inUrlText = TelretiaOnlineProc.supportUrl;
 
                         messageContent.AppendLine("サンプルソフト " + "サポートページを" + "\n" + "ブラウザで開きます。" );
                         break;
@@ -970,8 +983,8 @@ public class GUI_TownB_Properties : SingletonMonoBehaviour<GUI_TownB_Properties>
                         messageContent.AppendLine("サンプルソフトのおすすめアプリ" + "\n" + "紹介ページをブラウザで開きます。" );
                         break;
                     case "agreement":
-                        if ( TelretiaOnlineProc.IsEnabled() && !string.IsNullOrEmpty( TelretiaOnlineProc.termofserviceUrl ) )
-                            inUrlText = TelretiaOnlineProc.termofserviceUrl;
+                        if ( TelretiaOnlineProc.IsEnabled() && !string.IsNullOrEmpty( TelretiaOnlineProc.legalUrl ) )
+                            inUrlText = TelretiaOnlineProc.legalUrl;
 
                         messageContent.AppendLine(  "利用規約のページをブラウザで開きます。" );
                         break;
@@ -1017,7 +1030,7 @@ public class GUI_TownB_Properties : SingletonMonoBehaviour<GUI_TownB_Properties>
                     );
 
                 _alert.isSimplifyHideAawayOnTouched = true;
-                _alert.alertObject.ignoreTouchOnFadeoutWindow = true;
+                _alert.basicWindow.enableInput = false;
 
             }else{
                 // HTMLウィンドウを表示.
@@ -1047,7 +1060,7 @@ public class GUI_TownB_Properties : SingletonMonoBehaviour<GUI_TownB_Properties>
         }
 
         // ワールドマップの入力操作初期化.
-        worldMap.async_showSelect = !isOpenQuest;
+        worldMap.qtm = isOpenQuest;
         mapBaseTrans.gameObject.SetActive( true );
 
         if ( isOpenQuest )

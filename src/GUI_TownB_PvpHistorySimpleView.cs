@@ -21,7 +21,7 @@ public class GUI_TownB_PvpHistorySimpleView : MonoBehaviour
 	public void set(Share.PvpHistoryData info) {
 		historyData		= info;
 		// The background only shows for entries whose rank flag is set.
-		_bg.gameObject.SetActive(info.Rank);
+		_bg.gameObject.SetActive(info.Rank != 0);
 		history			= info.isPvp;
 		_rankLabel.text	= info.AttackedName;
 

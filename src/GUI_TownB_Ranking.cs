@@ -209,14 +209,14 @@ public class GUI_TownB_Ranking : GUI_TownB_Contents, Gui.IRequirePrepared
 
     public override void setupLayout( GUI_TownB_ContentsLayout layout, UIPanel panel )
     {
-        this.mgi._layout.leftAnchor.target = layout.qou;
-        this.mgi._layout.rightAnchor.target = layout.qou;
-        this.mgi._layout.bottomAnchor.target = layout.qou;
-        this.mgi._layout.topAnchor.target = layout.qou;
+        this.mgi._layout.leftAnchor.target = layout.MainFrame;
+        this.mgi._layout.rightAnchor.target = layout.MainFrame;
+        this.mgi._layout.bottomAnchor.target = layout.MainFrame;
+        this.mgi._layout.topAnchor.target = layout.MainFrame;
 
-        this.ࢋ._layout.rightAnchor.target = layout.qov;
-        this.ࢋ._layout.bottomAnchor.target = layout.qov;
-        this.ࢋ._layout.topAnchor.target = layout.qov;
+        this.ࢋ._layout.rightAnchor.target = layout.MainFrame;
+        this.ࢋ._layout.bottomAnchor.target = layout.MainFrame;
+        this.ࢋ._layout.topAnchor.target = layout.MainFrame;
     }
 
     bool _prepared;
@@ -410,7 +410,7 @@ public class GUI_TownB_Ranking : GUI_TownB_Contents, Gui.IRequirePrepared
                 // updated the check marks, which then hides it.
                 this.onSearch( postData, false, () =>
                 {
-                    this._currentType.SetFilterScrollValue( groupIndex, this.mgi._selection.selectionFilter.qvn );
+                    this._currentType.SetFilterScrollValue( groupIndex, this.mgi._selection.selectionFilter.rankingScrollValue );
                     this._currentType.SetSelectedFilterIndex( groupIndex, itemIndex );
                     this.mgi._selection.changeFilter();
                     this.mgi._selection.selectionFilter.updateCheckMarkAndAfterHide();

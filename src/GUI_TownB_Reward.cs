@@ -135,16 +135,16 @@ public class GUI_TownB_Reward : GUI_TownB_Contents, Gui.IRequirePrepared
 	/// </summary>
 	public override void setupLayout(GUI_TownB_ContentsLayout layout, UIPanel parent_panel)
 	{
-		_scoreBar.leftAnchor.target		= layout._right;
+		_scoreBar.leftAnchor.target		= layout.MainFrame;
 
 		_scoreBar.bottomAnchor.target	= parent_panel.transform;
-		_scoreBar.topAnchor.target		= layout._right;
+		_scoreBar.topAnchor.target		= layout.MainFrame;
 		
-		_background.leftAnchor.target	= layout._centerLeft;
-		_background.rightAnchor.target	= layout._centerLeft;
+		_background.leftAnchor.target	= layout.SideFrame;
+		_background.rightAnchor.target	= layout.SideFrame;
 		
 		_background.bottomAnchor.target	= parent_panel.transform;
-		_background.topAnchor.target	= layout._centerLeft;
+		_background.topAnchor.target	= layout.SideFrame;
 	}
 	#endregion
 
@@ -170,7 +170,7 @@ public class GUI_TownB_Reward : GUI_TownB_Contents, Gui.IRequirePrepared
 		yield return null;	// なぜかここで1Frame待ってやらないとscaleが効かない。
 		yield return null;	// maxWidthにscaleを通したサイズが戻るのに一瞬待つ必要があり。
 
-		int backgroundWidth = this.CurrentContent.GUICollider.background.width;
+		int backgroundWidth = this.controller.layout.background.width;
 		// Stretches the bar horizontally to the background width, e.g. a 600 wide background over
 		// a 300 wide bar gives scale 2.
 		this.m_scoreBarOffset = (float)backgroundWidth / (float)this._scoreBar.width;

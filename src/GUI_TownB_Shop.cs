@@ -13,10 +13,10 @@ public class GUI_TownB_Shop : GUI_TownB_Contents {
 
     public override void setupLayout(GUI_TownB_ContentsLayout layout, UIPanel panel) {
         var widget = GetComponent<UIWidget>();
-        widget.leftAnchor.target = layout.areaBack;
-        widget.rightAnchor.target = layout.areaBack;
-        widget.bottomAnchor.target = layout.areaBack;
-        widget.topAnchor.target = layout.areaBack;
+        widget.leftAnchor.target = layout.MainFrame;
+        widget.rightAnchor.target = layout.MainFrame;
+        widget.bottomAnchor.target = layout.MainFrame;
+        widget.topAnchor.target = layout.MainFrame;
     }
 
     private void Awake() {

@@ -84,19 +84,19 @@ public class GUI_TownB_ShopList : GUI_TownB_Contents
 	//
 	public override void setupLayout(GUI_TownB_ContentsLayout layout, UIPanel panel)
 	{
-		_listBase.leftAnchor.target	= layout.qov;
-		_listBase.rightAnchor.target	= layout.qov;
-		_listBase.bottomAnchor.target = layout.qov;
-		_listBase.topAnchor.target	= layout.qov;
+		_listBase.leftAnchor.target	= layout.MainFrame;
+		_listBase.rightAnchor.target	= layout.MainFrame;
+		_listBase.bottomAnchor.target = layout.MainFrame;
+		_listBase.topAnchor.target	= layout.MainFrame;
 
 		var infoSprite = _purchaseAmountInfo.GetComponent<UISprite>();
-		infoSprite.leftAnchor.target	= layout.qou;
-		infoSprite.rightAnchor.target	= layout.qou;
+		infoSprite.leftAnchor.target	= layout.MainFrame;
+		infoSprite.rightAnchor.target	= layout.MainFrame;
 
-		_lawButtons._root.leftAnchor.target	= layout.qou;
-		_lawButtons._root.rightAnchor.target	= layout.qou;
-		_lawButtons._root.bottomAnchor.target= layout.qou;
-		_lawButtons._root.topAnchor.target	= layout.qou;
+		_lawButtons._root.leftAnchor.target	= layout.MainFrame;
+		_lawButtons._root.rightAnchor.target	= layout.MainFrame;
+		_lawButtons._root.bottomAnchor.target= layout.MainFrame;
+		_lawButtons._root.topAnchor.target	= layout.MainFrame;
 	}
 
 	

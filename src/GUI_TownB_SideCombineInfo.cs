@@ -58,12 +58,12 @@ public class GUI_TownB_SideCombineInfo : GUI_TownB_SideContents
 
 	public override void setupLayout(GUI_TownB_ContentsLayout layout)
 	{
-		this.backgroundSprite.leftAnchor.target = layout.qou;
-		this.backgroundSprite.rightAnchor.target = layout.qou;
-		this.contentWidget.leftAnchor.target = layout.qou;
-		this.contentWidget.rightAnchor.target = layout.qou;
-		this.contentWidget.bottomAnchor.target = layout.qou;
-		this.contentWidget.topAnchor.target = layout.qou;
+		this.backgroundSprite.leftAnchor.target = layout.MainFrame;
+		this.backgroundSprite.rightAnchor.target = layout.MainFrame;
+		this.contentWidget.leftAnchor.target = layout.MainFrame;
+		this.contentWidget.rightAnchor.target = layout.MainFrame;
+		this.contentWidget.bottomAnchor.target = layout.MainFrame;
+		this.contentWidget.topAnchor.target = layout.MainFrame;
 	}
 
 	private void Awake()

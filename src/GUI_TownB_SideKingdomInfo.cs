@@ -28,9 +28,9 @@ public class GUI_TownB_SideKingdomInfo : GUI_TownB_SideContents
 	public override void setupLayout(GUI_TownB_ContentsLayout layout)
 	{
 		UIWidget component = base.GetComponent<UIWidget>();
-		component.leftAnchor.target = layout.qou;
-		component.rightAnchor.target = layout.qou;
-		component.bottomAnchor.target = layout.qou;
-		component.topAnchor.target = layout.qou;
+		component.leftAnchor.target = layout.MainFrame;
+		component.rightAnchor.target = layout.MainFrame;
+		component.bottomAnchor.target = layout.MainFrame;
+		component.topAnchor.target = layout.MainFrame;
 	}
 }

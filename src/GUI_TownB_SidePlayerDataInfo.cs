@@ -94,10 +94,10 @@ public class GUI_TownB_SidePlayerDataInfo : GUI_TownB_SideContents
 
 	public override void setupLayout(GUI_TownB_ContentsLayout a)
 	{
-		GetWidget ().leftAnchor.target = a.baseLeftAnchor;
+		GetWidget ().leftAnchor.target = a.SideFrame;
 		// Both horizontal anchors point at the same base anchor, so the panel's width stays fixed
 		// while it follows that anchor sideways.
-		GetWidget ().rightAnchor.target = a.baseLeftAnchor;
+		GetWidget ().rightAnchor.target = a.SideFrame;
 	}
 
 	/// <summary>

@@ -20,8 +20,8 @@ public class GUI_TownB_SidePurchaseAmountInfo : GUI_TownB_SideContents
 	public override void setupLayout(GUI_TownB_ContentsLayout a)
 	{
 		UISprite bg = GetComponent<UISprite> ();
-		bg.leftAnchor.target = a.baseLeftAnchor;
-		bg.rightAnchor.target = a.baseLeftAnchor;
+		bg.leftAnchor.target = a.SideFrame;
+		bg.rightAnchor.target = a.SideFrame;
 	}
 
 	/// <summary>

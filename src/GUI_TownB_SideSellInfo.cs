@@ -104,10 +104,10 @@ public class GUI_TownB_SideSellInfo : GUI_TownB_SideContents
 
 	public override void setupLayout(GUI_TownB_ContentsLayout a)
 	{
-		m_bg.leftAnchor.target = a.baseLeftAnchor;
-		m_bg.rightAnchor.target = a.baseLeftAnchor;
-		m_bg.topAnchor.target = a.baseLeftAnchor;
-		m_bg.bottomAnchor.target = a.baseLeftAnchor;
+		m_bg.leftAnchor.target = a.SideFrame;
+		m_bg.rightAnchor.target = a.SideFrame;
+		m_bg.topAnchor.target = a.SideFrame;
+		m_bg.bottomAnchor.target = a.SideFrame;
 	}
 
 	/// <summary>

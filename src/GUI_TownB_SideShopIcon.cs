@@ -52,7 +52,7 @@ public class GUI_TownB_SideShopIcon : GUI_TownB_SideContents
 	public override void setupLayout(GUI_TownB_ContentsLayout contents)
 	{
 		// Both horizontal anchors share one target, keeping the icon's width fixed.
-		m_icon.leftAnchor.target = contents.baseLeftAnchor;
-		m_icon.rightAnchor.target = contents.baseLeftAnchor;
+		m_icon.leftAnchor.target = contents.SideFrame;
+		m_icon.rightAnchor.target = contents.SideFrame;
 	}
 }

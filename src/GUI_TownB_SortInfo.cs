@@ -35,6 +35,15 @@ public class GUI_TownB_SortInfo : GUI_TownB_SideContents
 
   public event System.Action<int> onSelected = _ => { };
 
+  // ソートボタン
+  public UIButton sortButton
+  {
+    get
+    {
+      return _sortButton;
+    }
+  }
+
   public UIPanel panel
   {
     get
@@ -153,18 +162,18 @@ public class GUI_TownB_SortInfo : GUI_TownB_SideContents
     UIRect.AnchorPoint anchor;
     UIWidget widget = this.GetComponent<UIWidget>();
     anchor = widget.leftAnchor;
-    anchor.target = layout.panel;
+    anchor.target = layout.MainFrame;
     anchor = widget.rightAnchor;
-    anchor.target = layout.panel;
+    anchor.target = layout.MainFrame;
 
     // ソートラベルの設定
     UIWidget buttonWidget = _sortLabelGrid.GetComponent<UIWidget>();
     anchor = buttonWidget.leftAnchor;
-    anchor.target = layout.panel;
+    anchor.target = layout.MainFrame;
     anchor = buttonWidget.rightAnchor;
-    anchor.target = layout.panel;
+    anchor.target = layout.MainFrame;
     anchor = buttonWidget.topAnchor;
-    anchor.target = layout.panel;
+    anchor.target = layout.MainFrame;
   }
 
   void Awake()

@@ -133,7 +133,7 @@ public class GUI_TownB_SortieConfirm : MonoBehaviour
   {
     get
     {
-      return this.worldMap.popUpRoot;
+      return this.worldMap.transform.parent;
     }
   }
 
@@ -483,7 +483,7 @@ public class GUI_TownB_SortieConfirm : MonoBehaviour
   private bool CheckRecNgInTroops(){
 
     if(ShareTroopsDB.instance.CheckNoRecordingTroopsInParty(showPartyIndex)
-    || _worldMapData.parameters.helperInfo.self.noRecording )
+    || (_worldMapData.helperTroopsData != null && _worldMapData.helperTroopsData.HelperTroops.ࢢ.NoRecording) )
     {
       ConfirmBattleStartWithoutRec(true);
       return false;
@@ -495,7 +495,7 @@ public class GUI_TownB_SortieConfirm : MonoBehaviour
   //ステージ
   private bool CheckRecNgStage(){
 
-    if(_stageButton.stage.questData.NoRecording)
+    if(_stageButton.stageData.Info.NoRecording)
     {
       ConfirmBattleStartWithoutRec(false);
       return false;

@@ -123,11 +123,11 @@ public class GUI_TownB_SortieParty : MonoBehaviour
     string labelColorText;
     string color = evrovel.unity.Utils.UILabelColorText(Gui.Pallet.LabelRed);
     string whiteColor = evrovel.unity.Utils.UILabelColorText(Gui.Pallet.LabelWhite);
-    GameDataHolder.instance.GetBasePopulationInParty(data, out count, out isBeyondMaximum);
+    GameDataHolder.Instance.GetBasePopulationInParty(data, out count, out isBeyondMaximum);
     // White is used when isBeyondMaximum is true and red when it is false.
     labelColorText = isBeyondMaximum ? whiteColor : color;
     this._heartCount.Text = string.Format(numericalValueTemplate, labelColorText, count);
-    GameDataHolder.instance.GetSortieGaugeInParty(data, out count, out isBeyondMaximum);
+    GameDataHolder.Instance.GetSortieGaugeInParty(data, out count, out isBeyondMaximum);
     labelColorText = isBeyondMaximum ? whiteColor : color;
     this._sortieGauge.Text = string.Format(numericalValueTemplate, labelColorText, count);
   }

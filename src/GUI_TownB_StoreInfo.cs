@@ -27,7 +27,7 @@ public class GUI_TownB_StoreInfo : GUI_TownB_SideContents
 		var widget = GetComponent<UIWidget>();
 		// Both the left and the right anchor follow the same point, so the panel keeps its width
 		// and sits on the layout's right edge.
-		widget.leftAnchor.target = layout.rightBasePoint;
-		widget.rightAnchor.target = layout.rightBasePoint;
+		widget.leftAnchor.target = layout.MainFrame;
+		widget.rightAnchor.target = layout.MainFrame;
 	}
 }

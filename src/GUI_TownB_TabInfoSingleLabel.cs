@@ -59,8 +59,8 @@ public class GUI_TownB_TabInfoSingleLabel : GUI_TownB_SideContents
 	public override void setupLayout(GUI_TownB_ContentsLayout layout)
 	{
 		var sprite = GetComponent<UISprite>();
-		sprite.leftAnchor.target = layout.rightBasePoint;
-		sprite.rightAnchor.target = layout.rightBasePoint;
+		sprite.leftAnchor.target = layout.MainFrame;
+		sprite.rightAnchor.target = layout.MainFrame;
 	}
 	
 	// Use this for initialization

@@ -31,7 +31,7 @@ public class GUI_TownB_TroopsCombine : GUI_TownB_Contents
 	public override void setupLayout(GUI_TownB_ContentsLayout layout, UIPanel panel)
 	{
 		var widget = GetComponent<UIWidget>();
-		widget.topAnchor.target = layout.rightTopPoint;
+		widget.topAnchor.target = layout.MainFrame;
 		widget.leftAnchor.target = panel.transform;
 		widget.rightAnchor.target = panel.transform;
 	}

@@ -321,16 +321,16 @@ public class GUI_TownB_TroopsList
 	// レイアウト設定
 	public override void setupLayout( GUI_TownB_ContentsLayout layout, UIPanel panel ) {
 		{ // Background
-			_mBg.leftAnchor.target = layout._mBg;
-			_mBg.rightAnchor.target = layout._mBg;
-			_mBg.bottomAnchor.target = layout._mBg;
-			_mBg.topAnchor.target = layout._mBg;
+			_mBg.leftAnchor.target = layout.MainFrame;
+			_mBg.rightAnchor.target = layout.MainFrame;
+			_mBg.bottomAnchor.target = layout.MainFrame;
+			_mBg.topAnchor.target = layout.MainFrame;
 		}
 
 		{ // Back
 			UISprite back = _mBack.GetComponent<UISprite> ();
-			back.leftAnchor.target = layout._mMain;
-			back.rightAnchor.target = layout._mMain;
+			back.leftAnchor.target = layout.MainFrame;
+			back.rightAnchor.target = layout.MainFrame;
 		}
 	}
 
@@ -623,7 +623,7 @@ public class GUI_TownB_TroopsList
 			break;
 		case ListType.partySelect:
 			var partySelectView = new Gui.SelectPartyTroopsListView( _mPartyInfo );
-			_side.partyCostInfo.set( _mPartyInfo._mTroopParty2._mPartyData, partySelectView._mPowerLimitDataInfo, partySelectView._mCostLimitDataInfo );
+			_side.partyCostInfo.set( _mPartyInfo._mTroopParty2._mPartyData, partySelectView.UsedCost, partySelectView.MaxCost );
 			_mOwnTroops = partySelectView;
 			break;
 		case ListType.defenseSelect:
@@ -655,7 +655,7 @@ public class GUI_TownB_TroopsList
 			break;
 		case ListType.exploreSelect:
 			var explaryViewInfo = new Gui.SelectExplorePartyTroopsListView( _mPartyInfo, _mExploreData );
-			_side.partyCostInfo.set (_mPartyInfo._mTroopParty2._mPartyData, explaryViewInfo._mPowerLimitDataInfo, explaryViewInfo._mCostLimitDataInfo );
+			_side.partyCostInfo.set (_mPartyInfo._mTroopParty2._mPartyData, explaryViewInfo.currentPartyCost, explaryViewInfo.troopsLimitCost );
 			_mOwnTroops = explaryViewInfo;
 			break;
 		}
@@ -816,7 +816,7 @@ public class GUI_TownB_TroopsList
 				// the combine sacrifices.
 				notSelect = ! _mSellTroops.Any ((m)=>{ return m._mTroopsUniqId == data._mTroopsUniqId; });
 			} else if ( this._mType2 == ListType.combineSelect) {
-				var targetList = ShareCombine.Instance._mSacrificeTroops;
+				var targetList = ShareCombine.Instance.list;
 				notSelect = ! targetList.Any ( (m)=>{ return m._mTroopsUniqId == data._mTroopsUniqId; });
 			}
 

@@ -25,6 +25,9 @@ public class
                 }
         }
 
+        /// <summary>True while an effect plays over the unit; its long press then opens no status screen.</summary>
+        public bool _effectPlayed { get; set; }
+
         private bool m_isNewTroopsInfo;
         public bool isNewTroopsInfo {
                 get {

@@ -498,14 +498,14 @@ public class GUI_TownB_TroopsStatus : GUI_TownB_Contents {
         var parent = this._basicInfo.basicInfo;
         parent.leftAnchor.target = baseTown.transform;
         parent.rightAnchor.target = baseTown.transform;
-        parent.bottomAnchor.target = contentsLayout.contensBottom;
-        parent.topAnchor.target = contentsLayout.contensBottom;
+        parent.bottomAnchor.target = contentsLayout.NavigateFrame;
+        parent.topAnchor.target = contentsLayout.NavigateFrame;
 
         var status = this._statusInfo.widget;
         status.leftAnchor.target = baseTown.transform;
         status.rightAnchor.target = baseTown.transform;
         status.bottomAnchor.target = baseTown.transform;
-        status.topAnchor.target = contentsLayout.contensTop;
+        status.topAnchor.target = contentsLayout.MainFrame;
 
         this._troopsNormal.topAnchor.target = baseTown.transform;
         this._dbg.dbgRoot.bottomAnchor.target = baseTown.transform;
@@ -568,9 +568,9 @@ public class GUI_TownB_TroopsStatus : GUI_TownB_Contents {
                 GUI_ServerCommunicate.Instance.show = true;
 
                 ShareTroopsDB.Instance.LockTroopsAsync( this.info.troops.troopsDataNo, isLock, ( bool valueResult, Share.SERVER_CODE serverResult )=> {
-                    GUI_ServerCommunicate.Instance.lockRetryMode = false;
-                    if( serverResult != Share.SERVER_CODE.SUCCEEDED ) {
-                        var w = GUI_TownB_AlertWindowEx.Instance.alerts.basicAlertWindow;
+                    GUI_ServerCommunicate.Instance.show = false;
+                    if( serverResult != Share.SERVER_CODE.SUCCESS ) {
+                        var w = GUI_TownB_AlertWindowEx.Instance.realContents.alertBasicC;
                         w.showServerCommonError( 0, serverResult, null );
                         return;
                     }

@@ -31,7 +31,11 @@ public class GUI_TownB_UnitSimpleView : GUI_TownB_SimpleView
 	private InfoText info;
 	[SerializeField]
 	private UISprite select;
+	[SerializeField]
+	private UIWidget combineIcon;	// 合成アイコン (GUI_TownB_ConfirmTroopsCombine moves it under a two-line label)
 	#endregion
+
+	public UIWidget combineIconView { get { return combineIcon; } }
 
 	/// <summary>
 	/// Chooses which layout updateUnderLabel writes into the cost label; setting Type rewrites the

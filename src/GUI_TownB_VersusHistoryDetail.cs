@@ -48,11 +48,11 @@ public class GUI_TownB_VersusHistoryDetail : GUI_TownB_Contents
 	
 	public override void setupLayout(GUI_TownB_ContentsLayout layout, UIPanel parent_panel)
 	{
-		this._header._root.bottomAnchor.target	= layout._centerLeft;
-		this._header._root.topAnchor.target		= layout._centerLeft;
+		this._header._root.bottomAnchor.target	= layout.SideFrame;
+		this._header._root.topAnchor.target		= layout.SideFrame;
 		
-		_body.leftAnchor.target		= layout._centerLeft;
-		_body.rightAnchor.target	= layout._right;
+		_body.leftAnchor.target		= layout.SideFrame;
+		_body.rightAnchor.target	= layout.MainFrame;
 		
 		_body.bottomAnchor.target	= parent_panel.transform;
 	}
@@ -100,9 +100,9 @@ public class GUI_TownB_VersusHistoryDetail : GUI_TownB_Contents
 		UIEventListener.Get(this._attackInfo.guardianButton.gameObject).onClick += 
 		(_) =>
 		{
-			var sp = SingletonBase<GUI_TownB_AlertWindowEx>.Instance._alerts._spConfirmAlert;
+			var sp = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.spAlert;
 			// Shows the defender's guardian from the battle shown at click time.
-			sp.show(this._history.defenseGuardianID, 0);
+			sp.show(this._history.AttackTroops, 0);
 		};
 
 	}

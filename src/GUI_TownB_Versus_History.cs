@@ -68,26 +68,26 @@ public class GUI_TownB_Versus_History : GUI_TownB_Contents
 
     public override void setupLayout(GUI_TownB_ContentsLayout l, UIPanel p)
     {
-        mTab._root.leftAnchor.target = l.up_left;
-        mTab._root.rightAnchor.target = l.up_left;
-        mTab._root.bottomAnchor.target = l.up_left;
-        mTab._root.topAnchor.target = l.up_left;
+        mTab._root.leftAnchor.target = l.SideFrame;
+        mTab._root.rightAnchor.target = l.SideFrame;
+        mTab._root.bottomAnchor.target = l.SideFrame;
+        mTab._root.topAnchor.target = l.SideFrame;
 
-        mSideMask.leftAnchor.target = l.summary_left;
-        mSideMask.rightAnchor.target = l.summary_left;
-        mSideMask.bottomAnchor.target = l.summary_left;
-        mSideMask.topAnchor.target = l.summary_left;
+        mSideMask.leftAnchor.target = l.SideFrame;
+        mSideMask.rightAnchor.target = l.SideFrame;
+        mSideMask.bottomAnchor.target = l.SideFrame;
+        mSideMask.topAnchor.target = l.SideFrame;
 
-        mBackGround.leftAnchor.target = l.summary_left;
-        mBackGround.bottomAnchor.target = l.summary_left;
-        mBackGround.topAnchor.target = l.summary_left;
+        mBackGround.leftAnchor.target = l.SideFrame;
+        mBackGround.bottomAnchor.target = l.SideFrame;
+        mBackGround.topAnchor.target = l.SideFrame;
     }
 
     void Awake()
     {
         // One extra line beyond LINE_COUNT is laid out, so a partly scrolled row is still drawn at
         // the edge.
-        mScrollView.Setting.LineDispCount = LINE_COUNT + 1;
+        mScrollView.Setting.LineDispCount = mScrollView.VerticalDrawCount + 1;
 
         //スクロールビューに入ったときのy座標を保存しておく。
         mPosTable[PVP_TYPE.DEFENSE] = 0;
@@ -102,7 +102,7 @@ public class GUI_TownB_Versus_History : GUI_TownB_Contents
         yield return null;
 
         //TabIconの始点を移動ウィンドウのサイズに合わせる
-        Vector3 icon_lp = mScrollView.mCenter.transform.localPosition;
+        Vector3 icon_lp = mScrollView.Targets.transform.localPosition;
         Vector3 tab_pos = mTabIcon.transform.localPosition;
         mTabIcon.transform.localPosition = new Vector3(icon_lp.x, tab_pos.y, tab_pos.z);
 

@@ -38,8 +38,8 @@ public class GUI_TownB_WallCostInfo : GUI_TownB_SideContents
 	public override void setupLayout(GUI_TownB_ContentsLayout layout)
 	{
 		var thisWidget = GetComponent<UIWidget>();
-		thisWidget.leftAnchor.target = layout.leftAnchrPanel;
-		thisWidget.rightAnchor.target = layout.leftAnchrPanel;
+		thisWidget.leftAnchor.target = layout.SideFrame;
+		thisWidget.rightAnchor.target = layout.SideFrame;
 	}
 
 	public void Awake()

@@ -54,7 +54,7 @@ public class GUI_TownB_WeaponCombine : GUI_TownB_Contents
 	{
 		// Top follows the layout's top anchor; left and right stretch to the control panel.
 		var thisWidget = GetComponent<UIWidget>();
-		thisWidget.topAnchor.target = layout.upAnchorTransform;
+		thisWidget.topAnchor.target = layout.MainFrame;
 		thisWidget.leftAnchor.target = controlPanel.transform;
 		thisWidget.rightAnchor.target = controlPanel.transform;
 	}

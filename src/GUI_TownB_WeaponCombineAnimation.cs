@@ -57,7 +57,7 @@ public class GUI_TownB_WeaponCombineAnimation : MonoBehaviour
 
 	public UIEventTrigger overlayButton{
 		get{
-			return mainUI.mOverlayWindow.GetComponent<UIEventTrigger>();
+			return mainUI.TouchPanel.GetComponent<UIEventTrigger>();
 		}
 	}
 

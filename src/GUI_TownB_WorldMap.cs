@@ -67,6 +67,11 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
     private Transform blackScreenInst;
     [SerializeField]
     private UIButton closeButton;
+    // The header pieces that the helper select swaps while it is open (GUI_TownB_HelperSelect).
+    [SerializeField] private Transform _townHeaderBg;
+    [SerializeField] private Transform _headerBase;
+    [SerializeField] private Transform _exploreTitleBg;
+    [SerializeField] private UIButton _heroesLevelButton;
     [SerializeField]
     private UITexture normalQuestBgTexture;
     [SerializeField]
@@ -136,6 +141,10 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
     public UIButton qtj {
         get { return closeButton; }
     }
+    public Transform townHeaderBg { get { return _townHeaderBg; } }
+    public Transform headerBase { get { return _headerBase; } }
+    public Transform exploreTitleBg { get { return _exploreTitleBg; } }
+    public UIButton heroesLevelButton { get { return _heroesLevelButton; } }
     public Transform qtk {
         get { return stageScrollView; }
     }
@@ -846,8 +855,8 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
         if (blackScreenInst != null) {
             blackScreenInst.gameObject.SetActive(false);
         }
-        Gui.SingletonBase<Gui.Home>.rbp.qyc.qyx.gameObject.SetActive(true);
-        Gui.SingletonBase<Gui.Home>.rbp.ࠕ.ࢁ.gameObject.SetActive(true);
+        Gui.SingletonBase<Gui.Home>.rbp.homeHeaderUI.rankLevel.frameTarget.gameObject.SetActive(true);
+        Gui.SingletonBase<Gui.Home>.rbp.homeMainUI.challengeCommand.gameObject.SetActive(true);
     }
 
 	/// <summary>

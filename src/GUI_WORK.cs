@@ -33,17 +33,17 @@ public class GUI_WORK : SingletonMonoBehaviour<GUI_WORK>
 		UnityEngine.Application.targetFrameRate = 30;
 
 		// どこから参照しても、dummyDataをセットさせた本Componentで参照できるように
-		ShareDefenseDB.Instance.dummyData = dummyData;
+		ShareDefenseDB.Instance.DummyData = dummyData;
 		ShareItemDB.Instance.dummyData = dummyData;
 		ShareSkillDB.Instance.dummyData = dummyData;
 		ShareTroopsDB.Instance.dummyData = dummyData;
-		ShareFactoryDB.Instance.dummyData = dummyData;
-		SharePlayerDB.Instance.dummyData = dummyData;
+		ShareFactoryDB.Instance.shareDummyData = dummyData;
+		SharePlayerDB.Instance.DummyData = dummyData;
 		ShareGacha.Instance.dummyData = dummyData;
 		ShareFlagDB.Instance.dummyData = dummyData;
-		ShareMessageBox.Instance.dummyData = dummyData;
+		ShareMessageBox.Instance.DummyData = dummyData;
 		ShareTutorial.Instance.dummyData = dummyData;
-		SharePvp.Instance.dummyData = dummyData;
+		SharePvp.Instance.DummyData = dummyData;
 	}
 
 	private void Update()

@@ -64,7 +64,7 @@ public partial class GameDataHolder
 
 		// Stage data has to be updated before ChangeWorldMap and before the loop below, which
 		// reads the stage info by number.
-		ࢨ.UpdateStageDataSetByQuestListResult(stageResults);
+		CommonData_Quest.UpdateStageDataSetByQuestListResult(stageResults);
 		
 		ChangeWorldMap();
 
@@ -113,7 +113,7 @@ public partial class GameDataHolder
 			rank = SharePvp.GetAvailablePvpRank();	//	PVPの出現するランク
 
 			totalFame = CalcTotalNextExp(rank);
-			gold = ouj;
+			gold = Gold;
 			freeJewel = ouo;
 		}
 		else
@@ -136,8 +136,8 @@ public partial class GameDataHolder
 		}
 
 		ChangeRank(rank);
-		ࢍ = totalFame;
-		ouj = gold;
+		Exp = totalFame;
+		Gold = gold;
 		ouo = freeJewel;
 
 		bool	isPlantUpgraded = false;
@@ -150,10 +150,10 @@ public partial class GameDataHolder
 			isCrystalObtained = true;
 		}
 		//	1進化までの工場
-		ࢧ = 1;
-		ࢭ = 1;
+		BarrackLevel = 1;
+		DefenseLevel = 1;
 		// Only the plant level rises to 2; the barracks and defense factories stay at level 1.
-		ࢫ = (isPlantUpgraded == true) ? 2 : 1;
+		PlantLevel = (isPlantUpgraded == true) ? 2 : 1;
 
 		SetupTroopsAndDefenseByStep(step, isSkipped, bondPoint);
 
@@ -164,16 +164,16 @@ public partial class GameDataHolder
 			int			crystalNo = TutorialData.GetTutorialGetCrystalNo();
 			// The tutorial crystal is always created at grade 2.
 			int			crystalGrade = 2;
-			Share.CrystalParameterInformation	crystalInfo = ࡾ.CreateNewCrystalStoreInfo((int)Share.QUEST_TYPE.NORMAL, crystalNo, crystalGrade);
+			Share.CrystalParameterInformation	crystalInfo = CommonData_Item.CreateNewCrystalStoreInfo((int)Share.QUEST_TYPE.NORMAL, crystalNo, crystalGrade);
 			CrystalData.WeaponMaterialSelectCountParam	countParam = CrystalData.SafeGetWeaponMaterialCountParam(crystalInfo.ࣆ);
 
 			if(countParam != null) {
-				int[]		materialNos = ࡾ.GetWeaponMaterialNosInRateParamList(crystalInfo.ࡥ, crystalInfo.ࣆ, countParam.Count, false);
+				int[]		materialNos = CommonData_Item.GetWeaponMaterialNosInRateParamList(crystalInfo.ࡥ, crystalInfo.ࣆ, countParam.Count, false);
 				// Each material number is added to the item store once, even if the same number
 				// appears more than once in the list.
 				foreach (int materialNo in materialNos) {
 					Share.ItemMaterialParameterInformation	materialInfo = ShareItemDB.ࡍ.GetWeaponMaterialInfoByNo(materialNo);
-					ࡾ.IncrementItemMaterialStore(materialInfo, 1);
+					CommonData_Item.IncrementItemMaterialStore(materialInfo, 1);
 				}
 			}
 
@@ -181,7 +181,7 @@ public partial class GameDataHolder
 			TutorialData.GetTutorialWeaponNo(out weaponNo);
 			// Runs after the materials are added, so the recipe consumes the items granted just
 			// above.
-			ࡾ.useWeaponMaterialOfRecipe(weaponNo);
+			CommonData_Item.useWeaponMaterialOfRecipe(weaponNo);
 		}
 	}
 
@@ -255,7 +255,7 @@ public partial class GameDataHolder
 			troopsNos.AddRange(ࢴ.Skip(1).ToArray());
 			troopsDataSet = GenTroopsDataSetByNos(troopsNos.ToArray(), 1);
 		}
-		ouc.ࠅ = troopsDataSet;
+		CommonData_Troops.ࠅ = troopsDataSet;
 		SetupDefaultParty(false);
 	}
 
@@ -273,7 +273,7 @@ public partial class GameDataHolder
 		if(partyParam != null) {
 			troopsNos = partyParam.TroopsNos;
 		}
-		ouc.ࠅ = GenTroopsDataSetByNos(troopsNos, level);
+		CommonData_Troops.ࠅ = GenTroopsDataSetByNos(troopsNos, level);
 		SetupDefaultParty(setupAllParties);
 	}
 
@@ -281,12 +281,12 @@ public partial class GameDataHolder
 	//	所持キャラの並び順でパーティを組む
 	//--------------------------------------------------------------------------------
 	private void SetupDefaultParty(bool setupAllParties) {
-		Share.TroopsData[]	troopsDataSet = ouc.GetDataSet();
+		Share.TroopsData[]	troopsDataSet = CommonData_Troops.GetDataSet();
 		ResetTroopsPartyInfos();
 
 		// Every party gets the first troop as leader. Sub troops fill at most 4 slots, and only
 		// party 0 gets them unless setupAllParties is set. A uid of 0 leaves a slot empty.
-		for(int partyIndex = 0; partyIndex < ouq; partyIndex++) {
+		for(int partyIndex = 0; partyIndex < ShareTroopsDB.PARTY_NUM; partyIndex++) {
 			var	partyInfo = new Share.TroopsPartyInformation(partyIndex);
 
 			int	leaderUid = 0;
@@ -336,14 +336,14 @@ public partial class GameDataHolder
 		}
 		// The default party has to be built before GetTroopsDataInParty reads party 0.
 		SetDefaultTroopsParty(true);
-		ࡊ = GetToturialHelper();
+		mSelectedHelper = GetToturialHelper();
 
 		var troopsList = new List<Share.TroopsData>();
 
 		int	partyIndex = 0;
 		Share.TroopsData	leader;
 		Share.TroopsData[]	subTroops;
-		ouc.GetTroopsDataInParty(partyIndex, out leader, out subTroops);
+		CommonData_Troops.GetTroopsDataInParty(partyIndex, out leader, out subTroops);
 
 		tutorialData.ࠆ = leader.qbs;
 		// Resets the four quest-get uids to 0; CheckTutorialQuestGetTroopUids later treats a 0 in
@@ -351,7 +351,7 @@ public partial class GameDataHolder
 		tutorialData.ࠏ = Enumerable.Range(0, 4).Select(_ => 0).ToArray();
 
 		if(isSubTroopsEnabled == false && subTroops != null && 3 < subTroops.Length) {
-			ouc.GetPartyByIndex(partyIndex).SetSubTroopsUid(3, 0);
+			CommonData_Troops.GetPartyByIndex(partyIndex).SetSubTroopsUid(3, 0);
 		}
 
 		int		leaderUid = tutorialData.ࠆ;	//	初期キャラのUidを取得
@@ -371,7 +371,7 @@ public partial class GameDataHolder
 					//	ステップ5をスキップ済み、もしくはそれ以降
 					int[]	materialNos = ovf;
 					var		usedUids = new List<int>();
-					Share.TroopsInformation[]	materialInfos = materialNos.Select(no => ouc.GetTroopsInfoByNo(no)).ToArray();
+					Share.TroopsInformation[]	materialInfos = materialNos.Select(no => CommonData_Troops.GetTroopsInfoByNo(no)).ToArray();
 					Share.TroopsData[]			materials = GenTroopsDataSetByLevel(materialInfos, new int[]{1}, usedUids, true);
 
 					foreach (Share.TroopsData material in materials) {
@@ -379,7 +379,7 @@ public partial class GameDataHolder
 							//	進化素材で経験値％は無いのでここではSUCCESS_GRADEは常にNORMALを渡す
 							int	exp;
 							int	cost;
-							ShareCombine.ࣈ.GetCombineInfo(troops, material, out exp, out cost, Share.SUCCESS_GRADE.NORMAL);
+							ShareCombine.Instance.GetCombineInfo(troops, material, out exp, out cost, Share.SUCCESS_GRADE.NORMAL);
 							totalExp += exp;
 						}
 					}
@@ -407,10 +407,10 @@ public partial class GameDataHolder
 
 		// Guardians are cleared before the default defense is built; for step 11 and later,
 		// AddTutorialGetGaurdian then finds the list empty and fills it.
-		ࢲ.ࣁ = guardians.ToArray();
+		CommonData_Defense.ࣁ = guardians.ToArray();
 
 		//	防衛設定のセットアップ
-		ࢲ.ࡃ = GetDefaultDefenseInformation();
+		CommonData_Defense.ࡃ = GetDefaultDefenseInformation();
 
 		//	11以上の場合、チュートリアルガーディアン取得クエストをクリアしたことにする
 		if (step >= 11) {
@@ -422,11 +422,11 @@ public partial class GameDataHolder
 	//	ガーディアンが居なければ初期ガーディアンをセットする
 	//--------------------------------------------------------------------------------
 	public bool AddTutorialGetGaurdian() {
-		var	guardians = new List<Share.GuardianData>(ࢲ.GetGuardianDataSet());
+		var	guardians = new List<Share.GuardianData>(CommonData_Defense.GetGuardianDataSet());
 		// Returns true only when a guardian set was added; an existing set is left untouched.
 		if(guardians.Count == 0) {
-			ࢲ.ࣁ = GetDefaultGuardianDataSet(true);
-			ࢲ.ࡃ = GetDefaultDefenseInformation();
+			CommonData_Defense.ࣁ = GetDefaultGuardianDataSet(true);
+			CommonData_Defense.ࡃ = GetDefaultDefenseInformation();
 			return true;
 		}
 		return false;
@@ -443,12 +443,12 @@ public partial class GameDataHolder
 		int		guardianNo = (tutorialData != null)
 			? tutorialData.gxq
 			: 0;
-		Share.GuardianInformation	guardianInfo = ࢲ.GetGuardianInfoByNo(guardianNo);
+		Share.GuardianInformation	guardianInfo = CommonData_Defense.GetGuardianInfoByNo(guardianNo);
 
 		// An unknown guardian number falls back to the first guardian info, which has to exist or
 		// this throws.
 		if(guardianInfo == null) {
-			guardianInfo = ࢲ.GetGuardianInfos()[0];
+			guardianInfo = CommonData_Defense.GetGuardianInfos()[0];
 			guardianNo = guardianInfo.ࠇ;
 		}
 
@@ -492,11 +492,11 @@ public partial class GameDataHolder
 			lࢧ = lPP.FriendRank;
 			// A friend rank below 1 falls back to the player's current rank.
 			if(lࢧ < 1) {
-				lࢧ = ࡺ;
+				lࢧ = CastleRank;
 			}
 		}
 		//	部隊から取得する
-		var		troopsInfo = ouc.GetTroopsInfoByNo(troopsNo);
+		var		troopsInfo = CommonData_Troops.GetTroopsInfoByNo(troopsNo);
 		if(useTutorialData && troopsInfo != null) {
 			troopsLevel = troopsInfo.qcg.ࡈ;
 		}
@@ -568,14 +568,14 @@ public partial class GameDataHolder
 					totalFame--;
 				}
 				ChangeRank(rank);
-				ࢍ = totalFame;
+				Exp = totalFame;
 
 				var	stageResults = new Dictionary<int, int>();
 				var	clearedStageNos = new List<int>();
 				var	reachedStageNos = new List<int>();
 				var	nextStageNos = new List<int>();
 				int	clearStageNo = 5;
-				Share.StageInformation[]	stageInfos = ࢨ.GetStageInfos().Where(_ => _.ClearStageNo == clearStageNo).ToArray();
+				Share.StageInformation[]	stageInfos = CommonData_Quest.GetStageInfos().Where(_ => _.ClearStageNo == clearStageNo).ToArray();
 
 				clearedStageNos.AddRange(stageInfos.Select(_ => _.StageNo).ToArray());
 				nextStageNos.AddRange(stageInfos.Select(m => m.NextStageNo).ToArray());
@@ -592,7 +592,7 @@ public partial class GameDataHolder
 				foreach (int stageNo in clearedStageNos) {
 					stageResults[stageNo] = 2;
 				}
-				ࢨ.UpdateStageDataSetByQuestListResult(stageResults);
+				CommonData_Quest.UpdateStageDataSetByQuestListResult(stageResults);
 
 				ChangeWorldMap();
 			}
@@ -607,16 +607,16 @@ public partial class GameDataHolder
 	//	体験パーティのキャラをクリア報酬として１体ずつ入手する
 	//--------------------------------------------------------------------------------
 	public void AddTutorialQuestGetTroops() {
-		var	troopsDataSet = ouc.GetDataSet();
+		var	troopsDataSet = CommonData_Troops.GetDataSet();
 		var	troopsList = new List<Share.TroopsData>(troopsDataSet);
 		int[]	troopsNos = ovf;
 		// Uids already in use are passed so the new troops get different uids.
 		var			usedUids = troopsDataSet.Select(_ => _.qbs).ToList();
 		//	演習キャラクターを上記テーブルから取得する
-		Share.TroopsInformation[]	troopsInfos = troopsNos.Select(no => ouc.GetTroopsInfoByNo(no)).ToArray();
+		Share.TroopsInformation[]	troopsInfos = troopsNos.Select(no => CommonData_Troops.GetTroopsInfoByNo(no)).ToArray();
 		Share.TroopsData[]			newTroops = GenTroopsDataSetByLevel(troopsInfos, new int[]{1}, usedUids, true);
 		troopsList.AddRange(newTroops);
-		ouc.ࠅ = troopsList.ToArray();
+		CommonData_Troops.ࠅ = troopsList.ToArray();
 	}
 
 	//--------------------------------------------------------------------------------
@@ -628,20 +628,20 @@ public partial class GameDataHolder
 
 		if(tutorialData.QuestGetTroopsUid(0) == 0) {
 			{
-				var	partyUids = ouc.GetPartyByIndex(0).GetTroopsUids();
-				var	questTroops = ouc.GetDataSet().Where(_ => partyUids.Contains(_.qbs) == false).ToArray();
+				var	partyUids = CommonData_Troops.GetPartyByIndex(0).GetTroopsUids();
+				var	questTroops = CommonData_Troops.GetDataSet().Where(_ => partyUids.Contains(_.qbs) == false).ToArray();
 
 				// If no quest troops exist, or their count differs from the table, they are
 				// generated again before the uids are recorded.
 				if(questTroops.Length == 0 || questTroops.Length != troopsNos.Length) {
 					//	該当するキャラがいない場合はクエスト報酬で貰ったキャラがない可能性が有るので再度リストアップする
 					AddTutorialQuestGetTroops();
-					questTroops = ouc.GetDataSet().Where(_ => partyUids.Contains(_.qbs) == false).ToArray();
+					questTroops = CommonData_Troops.GetDataSet().Where(_ => partyUids.Contains(_.qbs) == false).ToArray();
 				}
 
 				// Uids are taken from each table number's troop info, not from questTroops; a
 				// number with no troop info throws.
-				IEnumerable<Share.TroopsData>	getTroops = troopsNos.Select(no => ouc.GetTroopsInfoByNo(no).ࠉ);
+				IEnumerable<Share.TroopsData>	getTroops = troopsNos.Select(no => CommonData_Troops.GetTroopsInfoByNo(no).ࠉ);
 				tutorialData.ࡢ = getTroops.Select(_ => _.qbs).ToArray();
 			}
 		}
@@ -686,7 +686,7 @@ public partial class GameDataHolder
 
 				if(lPrefab != null) {
 					prefabData = lPrefab.GetComponent<T>();
-					lPrefab.transform.parent = ࠨ.transform;
+					lPrefab.transform.parent = DataRoot.transform;
 					UnityEngine.Object.DontDestroyOnLoad(lPrefab);
 				}
 				else {
@@ -706,7 +706,7 @@ public partial class GameDataHolder
 	//--------------------------------------------------------------------------------
 	private void LoadPlayerData()
 	{
-		ࡗ = LoadDataPrefab(ࡗ, GameDataHolder.ࢁ);
+		PlayerData = LoadDataPrefab(PlayerData, GameDataHolder.PlayerPrefabPath);
 	}
 
 	//--------------------------------------------------------------------------------
@@ -716,7 +716,7 @@ public partial class GameDataHolder
 	//--------------------------------------------------------------------------------
 	private void LoadGameData()
 	{
-		oua = LoadDataPrefab(oua, ࡉ, ࡒ);
+		GameData = LoadDataPrefab(GameData, GamePrefabPath, PrefabName);
 	}
 
 	//--------------------------------------------------------------------------------
@@ -726,7 +726,7 @@ public partial class GameDataHolder
 	//--------------------------------------------------------------------------------
 	private void LoadBossData()
 	{
-		oub = LoadDataPrefab(oub, "GameData/BossDataPrefab", ࡒ);
+		BossData = LoadDataPrefab(BossData, "GameData/BossDataPrefab", PrefabName);
 	}
 	//--------------------------------------------------
 
@@ -749,7 +749,7 @@ public partial class GameDataHolder
 	//	マスターデータから各ShareDataを更新する
 	//--------------------------------------------------------------------------------
 	public void UpdataShareData(bool isLoad = true) {
-		if(!ࡇ)
+		if(!TryLoadGameData)
 		{
 			return ;		
 		}
@@ -788,7 +788,7 @@ public partial class GameDataHolder
 		{
 			SetupSharePlayerData();
 
-			if(otz==false)
+			if(TryPlayerData==false)
 			{
 				SetupNewGameData(true, 1);
 			}
@@ -811,22 +811,22 @@ public partial class GameDataHolder
 		PlayerData.PlayerBasicProperties playerProperties;
 		if(isResaveBasicParameters)
 		{
-			playerProperties = ࡗ.PlayerProperties;
+			playerProperties = PlayerData.PlayerProperties;
 		}
 		else playerProperties = null;
 		
 		
 		if(playerProperties == null)
 		{
-			playerProperties = ࡗ.DefaultSetting.PlayerBasic;
+			playerProperties = PlayerData.DefaultSetting.PlayerBasic;
 		}
 		
 		// When otz is false, the capacity and friend-point fields are taken from the default
 		// settings, which overwrite the saved values.
-		if(otz == false)
+		if(TryPlayerData == false)
 		{
 			//Resave.
-			PlayerData.PlayerBasicProperties setting =  ࡗ.DefaultSetting.PlayerBasic;
+			PlayerData.PlayerBasicProperties setting =  PlayerData.DefaultSetting.PlayerBasic;
 			playerProperties.FriendPoint   = setting.FriendPoint;
 			playerProperties.MaxTroopsNum  = setting.MaxTroopsNum;
 			playerProperties.MaxItemyStoreNum  = setting.MaxItemyStoreNum;
@@ -835,14 +835,14 @@ public partial class GameDataHolder
 		//--------------------------------------------------
 		// 施設（兵舎・防衛施設）情報
 		//--------------------------------------------------
-		PlayerData.PlayerBarracksProperties barracks = ࡗ.BarracksProperties;
-		ࢧ = barracks.FactoryBasic.Level;
+		PlayerData.PlayerBarracksProperties barracks = PlayerData.BarracksProperties;
+		BarrackLevel = barracks.FactoryBasic.Level;
 
-		PlayerData.PlayerDefenseProperties defense= ࡗ.DefenseProperties;
-		ࢭ = defense.FactoryBasic.Level;
+		PlayerData.PlayerDefenseProperties defense= PlayerData.DefenseProperties;
+		DefenseLevel = defense.FactoryBasic.Level;
 
-		PlayerData.PlayerPlantProperties plant = ࡗ.PlantProperties;
-		ࢫ = plant.FactoryBasic.Level;
+		PlayerData.PlayerPlantProperties plant = PlayerData.PlantProperties;
+		PlantLevel = plant.FactoryBasic.Level;
 
 		//--------------------------------------------------
 		// 城情報
@@ -850,14 +850,14 @@ public partial class GameDataHolder
 
 		string comment = playerProperties.Comment;
 
-		int settingIndex = ShareUtils.ClampIndex(ࡗ.ࡆ, CommonData.ࠈ);
-		Share.CastleData castleData = new Share.CastleData((int)Share.CASTLE.NORMAL,0,CommonData.ࠈ,settingIndex,oud,comment,playerProperties.HomeTownArea,playerProperties.LivingArea);
-		ࡿ.pqc = castleData;
+		int settingIndex = ShareUtils.ClampIndex(PlayerData.MainPartyIndex, CommonData.ࠈ);
+		Share.CastleData castleData = new Share.CastleData((int)Share.CASTLE.NORMAL,0,CommonData.ࠈ,settingIndex,DefaultGameName,comment,playerProperties.HomeTownArea,playerProperties.LivingArea);
+		CommonData_Factory.pqc = castleData;
 
 		ChangeRank(playerProperties.KingdomRank);
 		// A negative saved FameExp is subtracted from the rank's total, so fame lands below the
 		// next threshold. A zero or positive value is ignored.
-		long totaonew = CalcTotalNextExp(ࡺ);
+		long totaonew = CalcTotalNextExp(CastleRank);
 		if(playerProperties.FameExp < 0L)
 		{
 			totaonew += playerProperties.FameExp;
@@ -867,7 +867,7 @@ public partial class GameDataHolder
 		//--------------------------------------------------
 		// プレイヤー情報
 		//--------------------------------------------------
-		ࡘ = playerProperties.PlayerName;
+		userName = playerProperties.PlayerName;
 
 		int jewel = playerProperties.NonFreeJewel;
 		// Only a positive free jewel count is added to the non-free count.
@@ -888,17 +888,17 @@ public partial class GameDataHolder
 		}
 
 		Share.SharePlayerData shareplayerdata = new Share.SharePlayerData(playerProperties.Uid, 0, jewel, 0, playerProperties.MaxTroopsNum, playerProperties.MaxItemyStoreNum, playerProperties.MaxGuardianNum, friendpoint, registedBirth, year, month, purchasedAmount,castleData.pqh);
-		ࢎ.pvg = shareplayerdata;
+		CommonData_Player.pvg = shareplayerdata;
 
-		ouj = playerProperties.Gold;
+		Gold = playerProperties.Gold;
 		
 		oul=playerProperties.VsMedalNum;
 
-		ࢎ.GetPlayerData().ࡕ = ovh;
+		CommonData_Player.GetPlayerData().VsMedalRecoverInterval = playerMedalNumRecoverInterval;
 
-		if(oun == false)
+		if(isStopVsMedalRecover == false)
 		{
-			ࢎ.GetPlayerData().UpdateRecoverDate();
+			CommonData_Player.GetPlayerData().UpdateRecoverDate();
 		}
 
 		SetupShareItemStoreDataList();
@@ -932,11 +932,11 @@ public partial class GameDataHolder
 		//--------------------------------------------------
 		// 施設（兵舎・防衛施設）情報
 		//--------------------------------------------------
-		ࢧ = SELDANOR.Generic.pda.pad;
+		BarrackLevel = SELDANOR.Generic.pda.pad;
 
-		ࢭ = SELDANOR.Generic.pda.ࠀ;
+		DefenseLevel = SELDANOR.Generic.pda.ࠀ;
 
-		ࢫ = SELDANOR.Generic.pda.ࢂ;
+		PlantLevel = SELDANOR.Generic.pda.ࢂ;
 
 		//--------------------------------------------------
 		// 城情報
@@ -949,16 +949,16 @@ public partial class GameDataHolder
 			index = 0;
 		}
 		Share.CastleData castleData = new Share.CastleData(SELDANOR.Generic.pda.ࡓ, 0, SELDANOR.Generic.pdl.pck, index, SELDANOR.Generic.pdi.ࢋ, comment, (Share.AREA)SELDANOR.Generic.pdi.pbv, (Share.AREA)SELDANOR.Generic.pdi.pbw);
-		ࡿ.pqc = castleData;
+		CommonData_Factory.pqc = castleData;
 
 		// Fame is reset before the server total is added, so it is not counted twice.
-		ࢍ = 0L;
+		Exp = 0L;
 		AddFameExp(SELDANOR.Generic.pda.ࢦ);
 
 		//--------------------------------------------------
 		// プレイヤー情報
 		//--------------------------------------------------
-		ࡘ = SELDANOR.Generic.pdi.ࢋ;
+		userName = SELDANOR.Generic.pdi.ࢋ;
 
 
 		int				jewel = SELDANOR.Generic.ࣀ.pao;
@@ -973,19 +973,19 @@ public partial class GameDataHolder
 			purchasedAmount	= TelretiaOnlineProc.ࠆ;
 		}
 
-		ouj=SELDANOR.Generic.pda.ࠉ;
+		Gold=SELDANOR.Generic.pda.ࠉ;
 		oul=SELDANOR.Generic.pda.pab;
 		ࢂ = SELDANOR.Generic.pda.paj;
-		Share.SharePlayerData	sharePlayerData = new Share.SharePlayerData(SELDANOR.Generic.pdi.ࠋ, ouj, jewel, oul, SELDANOR.Generic.pdl.pci, SELDANOR.Generic.pdl.ࠏ, SELDANOR.Generic.pdl.pcj, friendPoint, TelretiaOnlineProc.eeb, year, month, purchasedAmount, ࢂ);
-		ࢎ.pvg=sharePlayerData;
+		Share.SharePlayerData	sharePlayerData = new Share.SharePlayerData(SELDANOR.Generic.pdi.ࠋ, Gold, jewel, oul, SELDANOR.Generic.pdl.pci, SELDANOR.Generic.pdl.ࠏ, SELDANOR.Generic.pdl.pcj, friendPoint, TelretiaOnlineProc.eeb, year, month, purchasedAmount, ࢂ);
+		CommonData_Player.pvg=sharePlayerData;
 
-		ࢎ.GetPlayerData().ࡕ = ovh;
+		CommonData_Player.GetPlayerData().VsMedalRecoverInterval = playerMedalNumRecoverInterval;
 
-		ࢎ.GetPlayerData().pvj = TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.pda.ࢼ);
+		CommonData_Player.GetPlayerData().pvj = TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.pda.ࢼ);
 
-		ࢎ.GetPlayerData().ࢬ = ࡓ;
+		CommonData_Player.GetPlayerData().ࢬ = ࡓ;
 
-		ࢎ.GetPlayerData().ࡓ = TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.pda.ࢡ);
+		CommonData_Player.GetPlayerData().ࡓ = TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.pda.ࢡ);
 	}
 
 	//--------------------------------------------------------------------------------
@@ -995,11 +995,11 @@ public partial class GameDataHolder
 	//--------------------------------------------------------------------------------
 	public void SetupBasicPlantPropertiesFromServer()
 	{
-		ࢧ = SELDANOR.Generic.pda.pad;
+		BarrackLevel = SELDANOR.Generic.pda.pad;
 
-		ࢭ = SELDANOR.Generic.pda.ࠀ;
+		DefenseLevel = SELDANOR.Generic.pda.ࠀ;
 
-		ࢫ = SELDANOR.Generic.pda.ࢂ;
+		PlantLevel = SELDANOR.Generic.pda.ࢂ;
 	}
 
 	//--------------------------------------------------
@@ -1030,7 +1030,7 @@ public partial class GameDataHolder
 			SingletonMonoBehaviour<TelretiaStayProc>.ࠍ.plh = true;
 
 			if(TelretiaOnlineProc.eem) {
-				ࡘ = TelretiaOnlineProc.ࡢ;
+				userName = TelretiaOnlineProc.myName;
 			}
 			if(TelretiaOnlineProc.een) {
 				ShareTutorial.ࠅ.GetNewGameTutorialData().SetGachaTroopsNo(TelretiaOnlineProc.eeq);
@@ -1051,7 +1051,7 @@ public partial class GameDataHolder
 				SingletonMonoBehaviour<TelretiaStayProc>.ࠍ.pli = 11;
 			}
 		}
-		else if(ࡺ >= SharePvp.GetAvailablePvpRank())
+		else if(CastleRank >= SharePvp.GetAvailablePvpRank())
 		{
 			ShareTutorial.ࠅ.GetPvpTutorialData().qeb = true;
 			ShareTutorial.ࠅ.GetPvpTutorialData().qec = false;

@@ -100,22 +100,22 @@ public partial class GameDataHolder
 	[Obsolete("Don't Use")]
 	public void NextRank()
 	{
-		if (ࡺ < ࢩ)
+		if (CastleRank < MaxCastleRank)
 		{
-			ࡺ ++;
+			CastleRank ++;
 		}
 	}
 	
 	private void ChangeRank(int rank)
 	{
 		// In develop mode, ranks take their values from the develop settings.
-		if (ࢳ.ovi)
+		if (_DevelopValuesStatus.ovi)
 		{
 			ChangeRankByDevelopValues(rank);
 			return;
 		}
 		
-		Share.CastleData castle_data = ࡿ.GetCastleData();
+		Share.CastleData castle_data = CommonData_Factory.GetCastleData();
 		castle_data.ChangeRank(rank);
 	}
 	/// <summary>
@@ -123,13 +123,13 @@ public partial class GameDataHolder
 	/// </summary>
 	private void ChangeRankByDevelopValues(int rank)
 	{
-		Share.CastleData castle_data = ࡿ.GetCastleData();
+		Share.CastleData castle_data = CommonData_Factory.GetCastleData();
 		
 		// Develop values are used only when they are positive; otherwise the normal rank data
 		// stays.
-		if( ࢳ.ࡵ > 0)
+		if( _DevelopValuesStatus.ࡵ > 0)
 		{
-			Share.CastleRankInformation info = ࡿ.GetCastleRankInfoByRank(rank);
+			Share.CastleRankInformation info = CommonData_Factory.GetCastleRankInfoByRank(rank);
 			Share.CastleRankInformation new_info = new Share.CastleRankInformation(info.ࠍ, info.pqr, info.ࢌ, info.ࡊ, info.ࠐ, info.ࢴ, info.pqt, info.ࢲ, info.pqu);
 			castle_data.ChangeRank(rank, new_info);
 		}
@@ -138,13 +138,13 @@ public partial class GameDataHolder
 			castle_data.ChangeRank(rank);
 		}
 		
-		if( ࢳ.cok > 0 )
+		if( _DevelopValuesStatus.BarracksMaxSpace > 0 )
 		{
-			castle_data.pqk = ࢳ.cok;
+			castle_data.pqk = _DevelopValuesStatus.BarracksMaxSpace;
 		}
-		if( ࢳ.ࢍ > 0 )
+		if( _DevelopValuesStatus.DefenseMaxSpace > 0 )
 		{
-			castle_data.pqm = ࢳ.ࢍ;
+			castle_data.pqm = _DevelopValuesStatus.DefenseMaxSpace;
 		}
 	}
 	/// <summary>
@@ -152,7 +152,7 @@ public partial class GameDataHolder
 	/// </summary>
 	private void ChangeRank(int rank, Share.CastleRankInformation rank_info)
 	{
-		Share.CastleData castle_data = ࡿ.GetCastleData();
+		Share.CastleData castle_data = CommonData_Factory.GetCastleData();
 		castle_data.ChangeRank(rank, rank_info);
 	}
 	/// <summary>
@@ -173,21 +173,21 @@ public partial class GameDataHolder
 
 	private void UpdateShareTroopsDBFromMasterData()
 	{
-		ouc.ࢎ = GetTroopsInfosFromMasterData();
-		ouc.ࠄ = GetTroopsLevelInfosMasterData();
-		ouc.ࢁ = GenTroopsDataSetByLevel(ouc.GetInfos(), null, null, false);
+		CommonData_Troops.ࢎ = GetTroopsInfosFromMasterData();
+		CommonData_Troops.ࠄ = GetTroopsLevelInfosMasterData();
+		CommonData_Troops.ࢁ = GenTroopsDataSetByLevel(CommonData_Troops.GetInfos(), null, null, false);
 	}
 	private void SetupShareTroopsDBFromSaveData()
 	{
-		ouc.ࠅ = GetTroopsDataSet();
+		CommonData_Troops.ࠅ = GetTroopsDataSet();
 		ResetTroopsPartyInfos();
 		
 		// Saved parties are applied only when save data is present; otherwise the reset defaults
 		// stay.
-		if( otz ) 
+		if( TryPlayerData ) 
 		{
 			ResetTroopsPartyInfos();
-			ExchangeTroopsPartyInfos( ࡗ.TroopsPartyInfos );
+			ExchangeTroopsPartyInfos( PlayerData.TroopsPartyInfos );
 		}
 		UpdateShareHelpers();
 	}
@@ -221,14 +221,14 @@ public partial class GameDataHolder
 			// The stored value is the experience still needed for the next level: the total
 			// required up to level plus one minus the server's current experience, floored at 0.
 			// Example: 1200 required and 1350 held gives 0.
-			TroopsDataFromServer.ࣉ = (int)ouc.SumTotalExpRequireLevelUp(TroopsDataFromServer.qbt, TroopsDataFromServer.ࠋ, TroopsDataFromServer.ࣇ + 1, 1) - SELDANOR.Generic.ࡂ.list(i).ࡰ;
+			TroopsDataFromServer.ࣉ = (int)CommonData_Troops.SumTotalExpRequireLevelUp(TroopsDataFromServer.qbt, TroopsDataFromServer.ࠋ, TroopsDataFromServer.ࣇ + 1, 1) - SELDANOR.Generic.ࡂ.list(i).ࡰ;
 			if (TroopsDataFromServer.ࣉ < 0)
 				TroopsDataFromServer.ࣉ = 0;
 			res.Add(TroopsDataFromServer);
 		}
 
 		// This replaces the whole owned list, so party line-ups should be rebuilt afterwards.
-		ouc.ࠅ = res.ToArray();
+		CommonData_Troops.ࠅ = res.ToArray();
 	}
 
 	/// <summary>
@@ -324,7 +324,7 @@ public partial class GameDataHolder
 	
 	public Share.TroopsInformation[] GetTroopsInfosFromMasterData()
 	{
-		return CreateTroopsInfos( oua.GeneralParameters );
+		return CreateTroopsInfos( GameData.GeneralParameters );
 	}
 
 	/// <summary>
@@ -364,7 +364,7 @@ public partial class GameDataHolder
 				int max_level = 0;
 				int level_parameter_num = 1;
 				GeneralLevelParameter ps = new GeneralLevelParameter();
-				oua.GetGeneralLevelParameter(_LV_TYPE, level_parameter_num, out ps, false, nLvTypeSubIndex);
+				GameData.GetGeneralLevelParameter(_LV_TYPE, level_parameter_num, out ps, false, nLvTypeSubIndex);
 				// The max level is the highest Level seen while walking level entries from 1
 				// upward until a lookup fails, so a gap in numbering ends the scan early.
 				while (ps != null)
@@ -374,7 +374,7 @@ public partial class GameDataHolder
 					level_parameter_num++;
 
 					// 終端
-					if (!oua.GetGeneralLevelParameter(_LV_TYPE, level_parameter_num, out ps, false, nLvTypeSubIndex))
+					if (!GameData.GetGeneralLevelParameter(_LV_TYPE, level_parameter_num, out ps, false, nLvTypeSubIndex))
 						break;
 				}
 
@@ -432,11 +432,11 @@ public partial class GameDataHolder
 				static_info_detail.qcy = param.EvolutionCost;
 				static_info_detail.ࢼ       = param.Sell;
 				static_info_detail.qcw = param.NoRecording;
-				Share.SpecialAttackParameterInfomation specialParam = ࡵ.GetSpecialParamInfoByNo(param.SpecialAttackNo);
+				Share.SpecialAttackParameterInfomation specialParam = CommonData_Skill.GetSpecialParamInfoByNo(param.SpecialAttackNo);
 				static_info_detail.qcx = specialParam != null ? specialParam.qbd : 0;
-				Share.OffenseSkillParameterInfomation offenseSkillParam = ࡵ.GetOffenseParamInfoByNo(param.OffenseSkillNo);
+				Share.OffenseSkillParameterInfomation offenseSkillParam = CommonData_Skill.GetOffenseParamInfoByNo(param.OffenseSkillNo);
 				static_info_detail.ࡨ = offenseSkillParam != null ? offenseSkillParam.qbi : 0;
-				Share.DefenseSkillParameterInfomation defenseSkillParam = ࡵ.GetDefenseParamInfoByNo(param.DefenseSkillNo);
+				Share.DefenseSkillParameterInfomation defenseSkillParam = CommonData_Skill.GetDefenseParamInfoByNo(param.DefenseSkillNo);
 				static_info_detail.ࡘ = defenseSkillParam != null ? defenseSkillParam.ࢌ : 0;
 				
 				int text_no = param.GeneralTextNo;
@@ -490,13 +490,13 @@ public partial class GameDataHolder
 	Share.TroopsLevelParameterInformation[] GetTroopsLevelInfosMasterData()
 	{
 		// When the flag is off, 100 dummy level entries stand in for the master table.
-		if (!ࡇ)
+		if (!TryLoadGameData)
 		{
 			return ShareDummyData.GenDummyTroopsLevelParameterInfos(100);
 		}
 
 		// ゲームデータから取得
-		GeneralLevelParameter[] lvinfos = oua.GeneralLevelParameters;
+		GeneralLevelParameter[] lvinfos = GameData.GeneralLevelParameters;
 
 		return lvinfos.Select(
 			level_info =>
@@ -507,7 +507,7 @@ public partial class GameDataHolder
 				ret.qdc = level_info.Level;
 				ret.qdd = level_info.Exp;
 				GeneralLevelParameter lparam;				
-				if(oua.GetGeneralLevelParameter(ret.qdb, ret.qdc, out lparam, true, ret.ࡳ))
+				if(GameData.GetGeneralLevelParameter(ret.qdb, ret.qdc, out lparam, true, ret.ࡳ))
 				{
 					ret.qde = lparam.UsePopulationAdd;			// 使用人口+値
 					ret.qdf = lparam.SortieGaugeAdd;			// 出撃+値
@@ -530,8 +530,8 @@ public partial class GameDataHolder
 	private Share.TroopsData[] GetTroopsDataSet()
 	{
 		PlayerData.TroopsDataMini[] m_tro_datas;
-		if( otz ) {
-			m_tro_datas = ࡗ.TroopsDataSet;
+		if( TryPlayerData ) {
+			m_tro_datas = PlayerData.TroopsDataSet;
 		}else{
 			m_tro_datas = null;
 		}
@@ -566,7 +566,7 @@ public partial class GameDataHolder
 		Share.TroopsInformation[] temp_troops_info_set = invokes.Select(
 			no =>
 			{
-				return ouc.GetTroopsInfoByNo(no);
+				return CommonData_Troops.GetTroopsInfoByNo(no);
 			})
 			.ToArray ();
 		
@@ -590,7 +590,7 @@ public partial class GameDataHolder
 	{
 		if (infos == null)
 		{
-			infos = ouc.GetInfos();
+			infos = CommonData_Troops.GetInfos();
 		}
 		
 		// Each generated troop gets an acquisition time one minute after the previous one,
@@ -768,10 +768,10 @@ public partial class GameDataHolder
 	/// </summary>
 	/// <param name="mini">UID,兵士No,LV>の情報</param>
 	/// <returns>兵士DB情報</returns>
-	public Share.TroopsData ConvertTroopsData(PlayerData.TroopsDataMini mini, int uid, bool use_dummy_time)
+	public Share.TroopsData ConvertTroopsData(PlayerData.TroopsDataMini mini, int uid, bool use_dummy_time = false)
 	{
 		int troops_no = mini.TroopsNo;
-		Share.TroopsInformation ps = ouc.GetTroopsInfoByNo(troops_no);
+		Share.TroopsInformation ps = CommonData_Troops.GetTroopsInfoByNo(troops_no);
 		if (ps == null)
 		{
 			return null;
@@ -808,13 +808,13 @@ public partial class GameDataHolder
 		level = Mathf.Clamp(level, 1, ps.qcg.GetMaxLevelByLimitExceedCount(limit_exceed));
 		
 		//	存在しないレベルが指定された場合は 1に設定
-		GameData.GeneralParameter master_gen_param = oua.GetGeneralParameter(troops_no);
+		GameData.GeneralParameter master_gen_param = GameData.GetGeneralParameter(troops_no);
 		GeneralLevelParameter level_param = new GeneralLevelParameter();
 		// If the clamped level has no level entry, level 1 is used; this assumes the master entry
 		// for this troop number exists.
-		if (!oua.GetGeneralLevelParameter(master_gen_param.LevelType, level,out level_param, true, master_gen_param.LvTypeSubIndex))
+		if (!GameData.GetGeneralLevelParameter(master_gen_param.LevelType, level,out level_param, true, master_gen_param.LvTypeSubIndex))
 		{
-			oua.GetGeneralLevelParameter(master_gen_param.LevelType,1,out level_param, true, master_gen_param.LvTypeSubIndex);
+			GameData.GetGeneralLevelParameter(master_gen_param.LevelType,1,out level_param, true, master_gen_param.LvTypeSubIndex);
 		}
 
 		e.ࣇ = level_param.Level;
@@ -831,7 +831,7 @@ public partial class GameDataHolder
 		}
 		e.ࣉ = exp;
 		
-		Share.SpecialAttackParameterInfomation ps2 = ࡵ.GetSpecialParamInfoByNo(master_gen_param.SpecialAttackNo);
+		Share.SpecialAttackParameterInfomation ps2 = CommonData_Skill.GetSpecialParamInfoByNo(master_gen_param.SpecialAttackNo);
 		// The special attack level is kept only when the master special attack is usable;
 		// otherwise it is 0.
 		if (ps2 != null && ps2.qbd > 0)
@@ -865,7 +865,7 @@ public partial class GameDataHolder
 	public void ResetTroopsPartyInfos()
 	{
 		int uid = GetDefaultLeaderUid();
-		Share.TroopsPartyInformation[] parties = ouc.GetParties();
+		Share.TroopsPartyInformation[] parties = CommonData_Troops.GetParties();
 		foreach (Share.TroopsPartyInformation party in parties)
 		{
 			// Every party is reset to the default leader with all four sub slots cleared, so this
@@ -884,10 +884,10 @@ public partial class GameDataHolder
 	/// <returns>兵士UID</returns>
 	public int GetDefaultLeaderUid()
 	{
-		int troops_rank_max = oup;
+		int troops_rank_max = BarracksMaxSpace;
 
 		// コスト上限以内で、所持している最初の兵士をとる
-		Share.TroopsData select = ouc.FirstTroopsData(
+		Share.TroopsData select = CommonData_Troops.FirstTroopsData(
 			( Share.TroopsData troops ) => {
 				// A troop needs a positive number and a cost within the limit; when none qualifies
 				// the result is 0, meaning no leader.
@@ -934,7 +934,7 @@ public partial class GameDataHolder
 		}
 		
 		// Party indices at or beyond the party count are ignored rather than written.
-		if (party_index >= ouq)
+		if (party_index >= ShareTroopsDB.PARTY_NUM)
 		{
 			return;
 		}
@@ -953,12 +953,12 @@ public partial class GameDataHolder
 				// fills two slots.
 				if (used_uids.Count <= 0 || !used_uids.Where( _ => _ == troops_uid ).Any())
 				{
-					troop_data = ouc.GetTroopsDataByUid(troops_uid);
+					troop_data = CommonData_Troops.GetTroopsDataByUid(troops_uid);
 					// Cost is summed in slot order, so a troop that would push the running total
 					// above the limit is dropped even if a later slot holds a cheaper one.
 					// Example: limit 10, costs 6, 5, 3 keep the 6 and the 3 and empty the 5.
 					if (troop_data != null &&
-					    (sum_limit + troop_data.ࢪ.ࢋ) > oup)
+					    (sum_limit + troop_data.ࢪ.ࢋ) > BarracksMaxSpace)
 					{
 						troop_data = null;
 					}
@@ -970,13 +970,13 @@ public partial class GameDataHolder
 			// limit takes its place.
 			if (troop_data == null && j == 0)
 			{
-				troop_data = ouc.GetTroopsDataByUid(GetDefaultLeaderUid());
+				troop_data = CommonData_Troops.GetTroopsDataByUid(GetDefaultLeaderUid());
 			}
 
 			if (troop_data != null)
 			{
 				troops_uid = troop_data.qbs;
-				ouc.ExchangeTroopsInParty(party_index, j, troops_uid);
+				CommonData_Troops.ExchangeTroopsInParty(party_index, j, troops_uid);
 				// Cost is added only for troops actually placed, so emptied slots do not count
 				// toward the limit.
 				sum_limit += troop_data.ࢪ.ࢋ;
@@ -986,7 +986,7 @@ public partial class GameDataHolder
 			{
 				// A rejected or empty slot is written as uid 0, which clears whatever the party
 				// held there before.
-				ouc.ExchangeTroopsInParty(party_index, j, 0);
+				CommonData_Troops.ExchangeTroopsInParty(party_index, j, 0);
 			}
 		}
 	}

@@ -51,7 +51,7 @@ public partial class GameDataHolder
         if (a_iPartyNo < 0) a_iPartyNo = a_partyInfo.no;
         // Party numbers at or above exploreSortieTroopsNumMax are ignored, leaving that party
         // untouched.
-        if (a_iPartyNo >= exploreSortieTroopsNumMax) return;
+        if (a_iPartyNo >= ShareExploreDB.pos.MaxPartyCount) return;
 
         int[] uids = a_partyInfo.GetTroopsUids();
 
@@ -75,10 +75,10 @@ public partial class GameDataHolder
             {
                 if (recordTroopsUids.Count <= 0 || recordTroopsUids.Any(tmp => tmp == uid) == false)
                 {
-                    data = troopsDB.GetTroopsDataByUid(uid);
+                    data = CommonData_Troops.GetTroopsDataByUid(uid);
                     if (data != null)
                     {
-                        if (totalCost + data.param.cost > exploreSortieCostMax)
+                        if (totalCost + data.param.cost > BarracksMaxSpace)
                         {
                             data = null;
                         }
@@ -92,7 +92,7 @@ public partial class GameDataHolder
             if(data == null && i == 0)
             {
                 var defaultLeader = GetDefaultLeaderUid();
-                data = troopsDB.GetTroopsDataByUid(defaultLeader);
+                data = CommonData_Troops.GetTroopsDataByUid(defaultLeader);
 
             }
 
@@ -153,7 +153,7 @@ public partial class GameDataHolder
 	/// </summary>
 	private void UpdateShareHelpers()
 	{
-		troopsDB.Helpers = GetHelpers();
+		CommonData_Troops.Helpers = GetHelpers();
 	}
 
 	/// <summary>
@@ -248,7 +248,7 @@ public partial class GameDataHolder
 		// Passing true keeps only troops whose cost is above zero.
 		int[] troopsNos = GetExistTroopsNos(true);
 		ch_Data.TroopsNos = troopsNos;
-		WeaponParameterInformation[] skills = ItemDB.GetWeaponParamInfos();
+		WeaponParameterInformation[] skills = CommonData_Item.GetWeaponParamInfos();
 		// Dummy helpers only draw weapons that have no equip condition.
 		ch_Data.WeaponNos = skills.Where(i => i.isNoCondition()).Select(i => i.no).ToArray();
 		ch_Data.isHelperFriend = false;
@@ -275,10 +275,10 @@ public partial class GameDataHolder
     {
         if(isTroopsDataCheck == false)
         {
-            return troopsDB.GetExistTroopsNos(null);
+            return CommonData_Troops.GetExistTroopsNos(null);
         }else
         {
-            return troopsDB.GetExistTroopsNos((info) =>
+            return CommonData_Troops.GetExistTroopsNos((info) =>
             {
                 TroopsParameterInformation parameInfo = info.param;
                 if(parameInfo.cost > 0)
@@ -329,14 +329,14 @@ public partial class GameDataHolder
 
 		HelperTroopsData[] helpers, friends, others;
 		int count = 0;
-		helpers = troopsDB.GetHelpers();
+		helpers = CommonData_Troops.GetHelpers();
 
 		// Friend points are recalculated and stored back before the split so the selection sees
 		// today's values.
-		var updatedHelpers = UpdateHelperFriendPoint(troopsDB.GetHelpers());
-		troopsDB.Helpers = updatedHelpers;
+		var updatedHelpers = UpdateHelperFriendPoint(CommonData_Troops.GetHelpers());
+		CommonData_Troops.Helpers = updatedHelpers;
 
-		helpers = troopsDB.GetHelpers();
+		helpers = CommonData_Troops.GetHelpers();
 
 		bool isIncludeFriends = helpers.Any(r => r.isHelperFriend == true);
 		friends = isIncludeFriends ? helpers.Where(r => r.isHelperFriend == true).ToArray() : null;
@@ -380,7 +380,7 @@ public partial class GameDataHolder
     /// </summary>
     public HelperTroopsData[] UpdateHelperFriendPoint( HelperTroopsData[] a)
     {
-        DateTime now = ServerDateTime;
+        DateTime now = Share.ShareTime.Now;
         string today = now.ToString("yyyyMMdd");
 
         var result = a.Select(d =>
@@ -421,7 +421,7 @@ public partial class GameDataHolder
 
 		List<int> preSelectNo = new List<int>();
 
-		DateTime now = ServerDateTime;
+		DateTime now = Share.ShareTime.Now;
 		// Friends are ranked from 1 to 4 by having points, then by being created within 24 hours;
 		// the absolute value makes future timestamps count as recent too.
 		switch (helperType)
@@ -429,8 +429,8 @@ public partial class GameDataHolder
 			case HELPER_TYPE.FRINED:
 				foreach(var helper in helpers)
 				{
-					TimeSpan sub = now - helper.helperData.lastCreatedAt;
-					if (helper.helperData.fphelp > 0)
+					TimeSpan sub = now - helper.helperTroopsData.lastCreatedAt;
+					if (helper.helperTroopsData.fphelp > 0)
 					{
 						if (Mathf.Abs((float)sub.TotalHours) <= 24.0f)
 						{
@@ -457,12 +457,12 @@ public partial class GameDataHolder
 			case HELPER_TYPE.OTHERS:
 				foreach(var helper in helpers)
 				{
-					TimeSpan sub = now - helper.helperData.lastCreatedAt;
+					TimeSpan sub = now - helper.helperTroopsData.lastCreatedAt;
 					if (Mathf.Abs((float)sub.TotalHours) <= 24.0f)
 					{
 						// For others, a comment value within 10 of the player level ranks above
 						// one further away, after the 24 hour check.
-						if (Mathf.Abs(helper.helperData.comment - this.playerLevel) <= 10)
+						if (Mathf.Abs(helper.helperTroopsData.comment - this.CastleRank) <= 10)
 						{
 							helper.requestType = 1;
 						}
@@ -473,7 +473,7 @@ public partial class GameDataHolder
 					}
 					else
 					{
-						if (Mathf.Abs(helper.helperData.comment - this.playerLevel) <= 10)
+						if (Mathf.Abs(helper.helperTroopsData.comment - this.CastleRank) <= 10)
 						{
 							helper.requestType = 3;
 						}
@@ -499,10 +499,10 @@ public partial class GameDataHolder
     {
         if(mSelectedHelper == null)
         {
-            HelperTroopsData[] helpers = troopsDB.currentHelpers;
+            HelperTroopsData[] helpers = CommonData_Troops.currentHelpers;
             // When no current helpers are stored, ten are requested; the first entry is cached and
             // reused until mSelectedHelper is cleared.
-            if (helpers == null) helpers = troopsDB.GetAnyHelpers(10);
+            if (helpers == null) helpers = CommonData_Troops.GetAnyHelpers(10);
             if (helpers != null && helpers.Length > 0)
             {
                 mSelectedHelper = helpers[0];
@@ -531,12 +531,12 @@ public partial class GameDataHolder
 	private SpecialAttackParameterInfomation[] GetSpecialParamInfosFromMasterData()
 	{
 		// Without debug data use, every skill table becomes an empty array rather than null.
-		if (!IsDebugDataUse)
+		if (!TryLoadGameData)
 		{
 			return new SpecialAttackParameterInfomation[0];
 		}
 
-		var skillParams = SkillDataLoader.SpecialAttackParameters;
+		var skillParams = GameData.SpecialAttackParameters;
 		return skillParams.Select(i =>
 		{
 			var info = i.Info;
@@ -560,22 +560,22 @@ public partial class GameDataHolder
 	// 攻撃スキルの情報をゲームデータから取得
 	private OffenseSkillParameterInfomation[] GetOffenseParamInfosFromMasterData()
 	{
-		if (!IsDebugDataUse)
+		if (!TryLoadGameData)
 		{
 			return new OffenseSkillParameterInfomation[0];
 		}
-		var skillParams = SkillDataLoader.OffenseSkillParameters;
+		var skillParams = GameData.OffenseSkillParameters;
 		return skillParams.Select(i => i.Info).ToArray();
 	}
 
 	// 防衛スキルの情報をゲームデータから取得
 	private DefenseSkillParameterInfomation[] GetDefenseParamInfosFromMasterData()
 	{
-		if (!IsDebugDataUse)
+		if (!TryLoadGameData)
 		{
 			return new DefenseSkillParameterInfomation[0];
 		}
-		var skillParams = SkillDataLoader.DefenseSkillParameters;
+		var skillParams = GameData.DefenseSkillParameters;
 		return skillParams.Select(i => i.Info).ToArray();
 	}
 
@@ -584,12 +584,12 @@ public partial class GameDataHolder
     /// </summary>
     private GuardianSkillParameterInformation[] GetGuardianSkillParamsFromMasetrData()
     {
-        if (!IsDebugDataUse)
+        if (!TryLoadGameData)
         {
             return new GuardianSkillParameterInformation[0];
         }
 
-        var skillParams = BossDataLoader.GuardianSkillParams;
+        var skillParams = BossData.GuardianSkillParams;
         return skillParams.Select(i =>
         {
             int no = i.No;
@@ -660,11 +660,11 @@ public partial class GameDataHolder
 	// 武装アイテム情報をマスタデータから取得
 	private void UpdateShareItemDBFromMasterData()
 	{
-		ItemDB.weaponParams 						= GetWeaponInfos();
-		ItemDB.weaponMaterialParams 				= GetWeaponMaterialInfos();
-		ItemDB.recipeParams 						= GetRecipeInfos();
-		ItemDB.evolutionMaterialParams 				= GetEvolutionMaterialInfos();
-		ItemDB.ticketParams 						= GetTicketInfos();
+		CommonData_Item.weaponParamInfos 						= GetWeaponInfos();
+		CommonData_Item.weaponMaterialParamInfos 				= GetWeaponMaterialInfos();
+		CommonData_Item.weaponRecipeParamInfos 						= GetRecipeInfos();
+		CommonData_Item.evolutionMaterialParamInfos 				= GetEvolutionMaterialInfos();
+		CommonData_Item.ticketInfos 						= GetTicketInfos();
 		// Clears held inventories as well, since they refer to the tables just replaced.
 		ClearShareItemStoreDataList();
 	}
@@ -813,7 +813,7 @@ public partial class GameDataHolder
             )
 
 			{
-				shortName = i.ShortName,
+				ShortName = i.ShortName,
 			};
 		}
 		).ToArray();
@@ -879,11 +879,11 @@ public partial class GameDataHolder
 	/// </summary>
 	public void ClearShareItemStoreDataList()
 	{
-		ItemDB.weaponMaterialHaveParams 			= new List<ItemStoreData>();
-		ItemDB.evolutionMaterialHaveInfomationParams 	= new List<ItemStoreData>();
-		ItemDB.weaponHaveInfomationParams 			= new List<ItemStoreData>();
-		ItemDB.crystalHaveInfomationParams			= new List<CrystalParameterInformation>();
-		ItemDB.weaponHaveParams 					= new List<ItemStoreData>();
+		CommonData_Item.weaponMaterialStoreList 			= new List<ItemStoreData>();
+		CommonData_Item.evolutionMaterialStoreList 	= new List<ItemStoreData>();
+		CommonData_Item.weaponStoreList 			= new List<ItemStoreData>();
+		CommonData_Item.crystalList			= new List<CrystalParameterInformation>();
+		CommonData_Item.ticketStoreList 					= new List<ItemStoreData>();
 	}
 
 	// ゲームデータを参照し、店のデータを作成
@@ -891,10 +891,10 @@ public partial class GameDataHolder
 	{
 		if(isItemStoreEnabled)
 		{
-			ItemDB.weaponHaveInfomationParams = GetItemStoreDataListByItemType(ITEM_TYPE.WEAPON);
-			ItemDB.crystalHaveInfomationParams = GetCrystalStoreList();
-			ItemDB.weaponMaterialHaveParams = GetItemStoreDataListByItemType(ITEM_TYPE.WEAPON_MATERIAL);
-			ItemDB.evolutionMaterialHaveInfomationParams = GetItemStoreDataListByItemType(ITEM_TYPE.EVOLUTION_MATERIAL);
+			CommonData_Item.weaponStoreList = GetItemStoreDataListByItemType(ITEM_TYPE.WEAPON);
+			CommonData_Item.crystalList = GetCrystalStoreList();
+			CommonData_Item.weaponMaterialStoreList = GetItemStoreDataListByItemType(ITEM_TYPE.WEAPON_MATERIAL);
+			CommonData_Item.evolutionMaterialStoreList = GetItemStoreDataListByItemType(ITEM_TYPE.EVOLUTION_MATERIAL);
 		}
 	}
 
@@ -919,7 +919,7 @@ public partial class GameDataHolder
             }
         }
 
-        ItemDB.evolutionMaterialHaveInfomationParams = newDatas;
+        CommonData_Item.evolutionMaterialStoreList = newDatas;
     }
 
     public void SetupShareItemStoreDataListFromServer()

@@ -21,7 +21,7 @@ public partial class GameDataHolder
 				retItemDataList.Add(new Share.ItemStoreData(itemType, itemNum, Share.ITEM_TYPE.WEAPON));
 			}
 		}
-		GlobalData.Instance.WeaponStoreList = retItemDataList;
+		CommonData_Item.weaponStoreList = retItemDataList;
 	}
 	
 	public void SetupShareCrystalStoreDataListFromServer() {
@@ -33,7 +33,7 @@ public partial class GameDataHolder
 				SELDANOR.Generic.crystalStore.list(i).availableGrade)
 			);
 		}	
-		GlobalData.Instance.CrystalStoreList = retStoreInfoList;
+		CommonData_Item.crystalList = retStoreInfoList;
 	}
 	
 	public void SetupShareWeaponMaterialStoreDataListFromServer() {
@@ -48,7 +48,7 @@ public partial class GameDataHolder
 				retItemDataList.Add(new Share.ItemStoreData(itemType, itemNum, Share.ITEM_TYPE.WEAPON_MATERIAL));
 			}
 		}
-		GlobalData.Instance.WeaponMaterialStoreList = retItemDataList;
+		CommonData_Item.weaponMaterialStoreList = retItemDataList;
 	}
 	
 	public void SetupShareTicketStoreDataListFromServer() {
@@ -65,14 +65,14 @@ public partial class GameDataHolder
 				retItemDataList.Add(new Share.ItemStoreData(itemType, itemNum, Share.ITEM_TYPE.TICKET));
 			}
 		}
-		GlobalData.Instance.TicketStoreList = retItemDataList;
+		CommonData_Item.ticketStoreList = retItemDataList;
 	}
 	
 	private List<Share.ItemStoreData> GetItemStoreDataListByItemType(Share.ITEM_TYPE targetType) {
 		// The crystal type is always returned empty here, because crystals use
 		// GetCrystalStoreList.
-		if (DevelopProgressExists && targetType != Share.ITEM_TYPE.CRYSTAL) {
-			List<PlayerData.ItemSroreDataMini> supportedStoreItemDataMiniList = playerData.ItemStoreProperties.GetItemStoreByItemType(targetType);
+		if (TryPlayerData && targetType != Share.ITEM_TYPE.CRYSTAL) {
+			List<PlayerData.ItemSroreDataMini> supportedStoreItemDataMiniList = PlayerData.ItemStoreProperties.GetItemStoreByItemType(targetType);
 			return SafeConvertItemStoreDataList(supportedStoreItemDataMiniList, targetType);
 		}
 		return new List<Share.ItemStoreData>();
@@ -116,17 +116,17 @@ public partial class GameDataHolder
 	
 	public List<Share.CrystalParameterInformation> GetCrystalStoreList() {
 		List<PlayerData.CrystalSroreDataMini> crystalSroreDataMiniList = new List<PlayerData.CrystalSroreDataMini>();
-		if (DevelopProgressExists) {
-			var devCrystalSetting = playerData.ItemStoreProperties.DevelopCrystalSettings;
+		if (TryPlayerData) {
+			var devCrystalSetting = PlayerData.ItemStoreProperties.DevelopCrystalSettings;
 			if (devCrystalSetting.Nos != null && devCrystalSetting.Nos.Count > 0) {
 				// The generation limit is half the player level, using integer division. For
 				// example, level 7 gives 3.
-				crystalSroreDataMiniList = GenCrystalSroreDataMiniList(devCrystalSetting.Nos.ToArray(), devCrystalSetting.Levels.ToArray(), GameController.GetPlayerData().Level / 2);
+				crystalSroreDataMiniList = GenCrystalSroreDataMiniList(devCrystalSetting.Nos.ToArray(), devCrystalSetting.Levels.ToArray(), CastleRank / 2);
 			}
 			// When the develop settings produce no entries, the crystal list saved in the store is
 			// used instead.
 			if (crystalSroreDataMiniList.Count == 0) {
-				crystalSroreDataMiniList = playerData.ItemStoreProperties.CrystalStoreList;
+				crystalSroreDataMiniList = PlayerData.ItemStoreProperties.CrystalStoreList;
 			}
 		}
 		return ConvertCrystalStoreList(crystalSroreDataMiniList);
@@ -143,7 +143,7 @@ public partial class GameDataHolder
 
 			if(availableGrade != -1)
 			{ 
-				int rarity = CrystalData.GetCrystalParamByCrystalNo(a.No).Rarity;
+				int rarity = (int)CrystalData.GetCrystalParamByCrystalNo(a.No).Rarity;
 				// A drop grade below the crystal's rarity is reset to 0. A repeated crystal number
 				// is also reset to 0, so that it takes the duplicate handling below.
 				if (availableGrade < rarity)
@@ -175,7 +175,7 @@ public partial class GameDataHolder
 	
 	public Share.CrystalParameterInformation CreateCrystalStoreInfo(int crystalNo, int level, int availableGrade) {
 		// A new info object is created on every call, so results are never shared between calls.
-		Share.CrystalParameterInformation info = dataBase.CreateNewCrystalStoreInfo(crystalNo, level, availableGrade); // 毎回生成する
+		Share.CrystalParameterInformation info = CommonData_Item.CreateNewCrystalStoreInfo(crystalNo, level, availableGrade); // 毎回生成する
 		return info;
 	}
 
@@ -251,24 +251,24 @@ public partial class GameDataHolder
 	}
 	
 	private void UpdateShareDefenceDBFromMasterData() {
-		dataBase.GuardianInfos = GetGuardianInfosFromMasterData();
+		CommonData_Defense.GuardianInfos = GetGuardianInfosFromMasterData();
 	}
 
 	private void SetupShareDefenceDBFromSaveData() {
-		dataBase.GuardianDataSet = GetGuardianDataSet();
-		dataBase.DefenseInformation = GetDefenseInfo();
+		CommonData_Defense.GuardianDataSet = GetGuardianDataSet();
+		CommonData_Defense.DefenseInfo = GetDefenseInfo();
 		LoadPresetDefenseSettings();
 	}
 	
 	public Share.GuardianData MakeGuardianData(int uid, int gardianNo, int hpApRatio, int gpAdjustmentRatio, float totalSpeedRatio, int[] skillNos) {
-		Share.GuardianInformation gardianInfo = dataBase.GetGuardianInfoByNo(gardianNo);
+		Share.GuardianInformation gardianInfo = CommonData_Defense.GetGuardianInfoByNo(gardianNo);
 		// A zero or negative ratio means that it is not set, and the guardian's master-data
 		// default is used. A null skill list becomes empty.
 		if (hpApRatio <= 0) { hpApRatio = gardianInfo.HpApRatio; }
 		if (gpAdjustmentRatio <= 0) { gpAdjustmentRatio = gardianInfo.GpAdjustmentRatio; }
 		if (totalSpeedRatio <= 0f) { totalSpeedRatio = gardianInfo.TotalSpeedRatio; }
 		if (skillNos == null) { skillNos = new int[0]; }
-		Share.GuardianAdjustmentInformation gardianAdjustmentInfo = masterDataProvider.GetGuardianAdjustmentInfoFromSkills(skillNos);
+		Share.GuardianAdjustmentInformation gardianAdjustmentInfo = BossData.GetGuardianAdjustmentInfoFromSkills(skillNos);
 		Share.GuardianParameterInformation gardianParam = new Share.GuardianParameterInformation(gardianInfo.BaseStatus, hpApRatio, gpAdjustmentRatio, totalSpeedRatio, gardianInfo.ElementType, false, skillNos, gardianAdjustmentInfo, gardianInfo.Rarity);
 		return new Share.GuardianData(uid, gardianNo, gardianParam);
 	}
@@ -295,7 +295,7 @@ public partial class GameDataHolder
 
 			guardianDataList.Add(guardian); 
 		}
-		dataBase.GuardianDataSet = guardianDataList.ToArray();
+		CommonData_Defense.GuardianDataSet = guardianDataList.ToArray();
 	}
 
 	public void SetupShareDefenceDBFromSaveDataFromServer() {
@@ -332,13 +332,13 @@ public partial class GameDataHolder
 		}
 		
 		Share.DefenseInformation defenseInfo = new Share.DefenseInformation(castleArray[0], castleArray[1], castleArray[2]);
-		dataBase.DefenseInformation = defenseInfo;
+		CommonData_Defense.DefenseInfo = defenseInfo;
 	}
 	
 	public Share.GuardianInformation[] GetGuardianInfosFromMasterData() {
 		// Until the master table is ready, this returns an empty array.
-		if (!isSetupMasterDataTable) { return new Share.GuardianInformation[0]; }
-		BossData.BossParam[] bossParams = masterDataProvider.BossParamData;
+		if (!TryLoadGameData) { return new Share.GuardianInformation[0]; }
+		BossData.BossParam[] bossParams = BossData.BossParamData;
 		return bossParams.Select((a) => {
 			int crystalNo = a.BossID;
 			CrystalData.CrystalParam crystalParam = CrystalData.SafeGetCrystalParam(crystalNo); // bossParamとCrystalParamは1対1だからあってるはず
@@ -376,7 +376,7 @@ public partial class GameDataHolder
 	}
 
 	private Share.GuardianData[] GetGuardianDataSet() {
-		PlayerData.GuardianDataMini[] guardianDataMinList = (DevelopProgressExists ? playerData.GuardianDataSet : null);
+		PlayerData.GuardianDataMini[] guardianDataMinList = (TryPlayerData ? PlayerData.GuardianDataSet : null);
 		if (guardianDataMinList != null && guardianDataMinList.Length > 0) {
 			return ConvertGuardianDataSet(guardianDataMinList, true);
 		}
@@ -419,7 +419,7 @@ public partial class GameDataHolder
 	
 	public Share.GuardianData ConvertGuardianData(PlayerData.GuardianDataMini guardianMini, int uid, bool isGenDummyNewTime) {
 		int gardianNo = guardianMini.GuardianNo;
-		Share.GuardianInformation gardianInfo = dataBase.GetGuardianInfoByNo(gardianNo);
+		Share.GuardianInformation gardianInfo = CommonData_Defense.GetGuardianInfoByNo(gardianNo);
 		// A guardian that is absent from the master data yields null, and callers filter these
 		// out.
 		if (gardianInfo == null) { return null; }  // マスターデータに存在しなかったら除外する
@@ -440,7 +440,7 @@ public partial class GameDataHolder
 
 	public int[] SelectGuardianSkills(int gainGrade) {
 		List<int> skillNoList = new List<int>();
-		foreach (var skillParam in masterDataProvider.GuardianSkillParams) {
+		foreach (var skillParam in BossData.GuardianSkillParams) {
 			int skillNo = skillParam.No;
 			if (skillNoList.Any(a => { return a == skillNo; })) { continue; }
 			skillNoList.Add(skillNo);
@@ -458,9 +458,9 @@ public partial class GameDataHolder
 			if (lotSkillNo == 0 || (availableSkillNos.Count > 0 && availableSkillNos.Any(a => { return  a == lotSkillNo; }))) {
 				break;
 			}
-			Share.GuardianSkillParameterInformation skillInfo = dataBase.GetGuardianParamInfoByNo(lotSkillNo);
+			Share.GuardianSkillParameterInformation skillInfo = CommonData_Skill.GetGuardianParamInfoByNo(lotSkillNo);
 			if (skillInfo == null) {break;}// endless loop
-			var skillParam = masterDataProvider.GetGuardianSkillParametar(lotSkillNo);
+			var skillParam = BossData.GetGuardianSkillParametar(lotSkillNo);
 			if (skillParam == null) {continue; }
 
 			Share.GUARDIAN_SKILL_TYPE skillType = skillParam.Type ; 
@@ -483,7 +483,7 @@ public partial class GameDataHolder
 	}
 	
 	private Share.DefenseInformation GetDefenseInfo() {
-		Share.DefenseInformation defenseInformation = (DevelopProgressExists ? playerData.DefenseInfo : null);
+		Share.DefenseInformation defenseInformation = (TryPlayerData ? PlayerData.DefenseInfo : null);
 		return CheckDefenseInfo(defenseInformation, true);
 	}
 
@@ -503,7 +503,7 @@ public partial class GameDataHolder
 		int designatedLeaderIdx = -1;
 		// A limit of 0 means that the standard maxGardianParty is used.
 		if (targetGardianParty == 0) {
-			targetGardianParty = maxGardianParty;
+			targetGardianParty = DefenseMaxSpace;
 		}
 		Share.CastleWallInformation[] castleWalls = Enumerable.Range(0, 3).Select(cwi => {
 			Share.CastleWallInformation castleWall = InDefenseInformation.GetCastelWallInfo(cwi);
@@ -544,7 +544,7 @@ public partial class GameDataHolder
 	}
 
 	public int CalcCastleWallAdditionHp(Share.CastleWallInformation castleWall, int baseHp) {
-		if (passiveSkillInfoDataTable == null) { return 0; }
+		if (GameData == null) { return 0; }
 		if (castleWall == null) { return 0; }
 		if (!isEnablePassiveSkill) { return 0; }
 		float additionHp = baseHp;
@@ -568,13 +568,13 @@ public partial class GameDataHolder
 			float tmpMulRate = 1f;
 
 			foreach (Share.TroopsData skillMainMember in skillMainTeams) {
-				Share.DefenseSkillParameterInfomation defenseParam = dataBase.GetDefenseParamInfoByNo(skillMainMember.Unit.DefenseSkillNo);
-				GameData.DefenseSkillParameter defenseSkillParam = (defenseParam != null ? passiveSkillInfoDataTable.GetDefenseSkillParameter(defenseParam.Type, castleWall.IsLeader(skillMainMember)) : null);
+				Share.DefenseSkillParameterInfomation defenseParam = CommonData_Skill.GetDefenseParamInfoByNo(skillMainMember.TroopsData.DefenseSkillNo);
+				GameData.DefenseSkillParameter defenseSkillParam = (defenseParam != null ? GameData.GetDefenseSkillParameter(defenseParam.Type, castleWall.IsLeader(skillMainMember)) : null);
 				if (defenseSkillParam == null) { continue;}
 				foreach (var skillAction in defenseSkillParam.EffectParameter) {
 					if (skillAction.Target != GameData.DEFENSE_SKILL_TARGET.RAMPART) {continue;}
 					GameData.DEFENSE_SKILL_EFFECT_TYPE act = skillAction.EffectType;
-					if (act != GameData.DEFENSE_SKILL_EFFECT_TYPE.HIT_POINT) {continue;}
+					if (act != GameData.DEFENSE_SKILL_EFFECT_TYPE.RAMPART_VITALITY) {continue;}
 					tmpRate += skillAction.AddValue;
 					if (skillAction.MulValue != 0f) {
 						// Multipliers combine by summing their excess over 1, so 1.2 and 1.1 make
@@ -611,7 +611,7 @@ public partial class GameDataHolder
 	}
 
 	public int CalcSortieGaugeByOffenseSkills(Share.TroopsPartyInformation partyInfo, int baseSortieGauge) {
-		if (passiveSkillInfoDataTable == null) { return baseSortieGauge; }
+		if (GameData == null) { return baseSortieGauge; }
 		GameData.OffenseSkillParameter[] offenseSkillParams = GetOffenseSkillParams(partyInfo);
 		return CalcSortieGaugeByOffenseSkillParams(offenseSkillParams, baseSortieGauge);
 	}
@@ -627,9 +627,9 @@ public partial class GameDataHolder
 				// Each effect first adds its value and then multiplies the running total, so the
 				// order of effects in the list changes the result. Example: base 10, effect A (+2,
 				// x1.5), then effect B (+1) gives (10+2)*1.5+1 = 19, whereas B then A gives 19.5.
-				additionSortieGauge += effect.AddValue;
-				if (effect.MulValue != 0f) {
-					additionSortieGauge *= (effect.MulValue);
+				additionSortieGauge += effect.SkillAddValue;
+				if (effect.SkillMultipleValue != 0f) {
+					additionSortieGauge *= (effect.SkillMultipleValue);
 				}
 			}
 		}

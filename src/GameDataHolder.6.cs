@@ -101,7 +101,7 @@ public partial class GameDataHolder
 	public int CalcBasePopulationByOffenseSkills(TroopsPartyInformation party, int baseValue)
 	{
 		// With no skill table loaded, the base value is returned with no skill effects applied.
-		if (SkillDB == null)
+		if (GameData == null)
 		{
 			return baseValue;
 		}
@@ -141,12 +141,12 @@ public partial class GameDataHolder
 		// array stays the same length as the troop set. The leader flag is set only for the
 		// party's leader player.
 		return (from x in troopsDataSet
-			select (x == null || x.PlayerData == null) ? SkillDB.GetOffenseSkillParameter(0, false) : SkillDB.GetOffenseSkillParameter(x.PlayerData.OffenseSkillNo, x.idPlayer == partyData.LeaderPlayerId)).ToArray();
+			select (x == null || x.PlayerData == null) ? GameData.GetOffenseSkillParameter(0, false) : GameData.GetOffenseSkillParameter(x.PlayerData.OffenseSkillNo, x.idPlayer == partyData.LeaderPlayerId)).ToArray();
 	}
 
 	public void ResetDefenseInfo()
 	{
-		shareDefenseDB.changedDefenseInfo = GetDefaultDefenseInformation();
+		CommonData_Defense.changedDefenseInfo = GetDefaultDefenseInformation();
 	}
 
 	public DefenseInformation GetDefaultDefenseInformation()
@@ -163,13 +163,13 @@ public partial class GameDataHolder
 	{
 		int num = castleWallIndex;
 		int num2 = idGuardian;
-		if (num2 != 0 && shareDefenseDB.GetGuardianDataByUid(num2) == null)
+		if (num2 != 0 && CommonData_Defense.GetGuardianDataByUid(num2) == null)
 		{
 			num2 = 0;
 		}
 		if (num2 == 0)
 		{
-			GuardianData guardianData = shareDefenseDB.FirstGuardianData((GuardianData data) => data != null && data.id != 0);
+			GuardianData guardianData = CommonData_Defense.FirstGuardianData((GuardianData data) => data != null && data.id != 0);
 			num2 = ((guardianData != null) ? guardianData.id : 0);
 		}
 		CastleWallInformation[] wallInfos = Enumerable.ToArray(Enumerable.Select(Enumerable.Range(0, 3), (int index) => new CastleWallInformation(index, (index == num) ? num2 : 0, new int[5], -1)));
@@ -180,12 +180,12 @@ public partial class GameDataHolder
 	{
 		// With no caller id, the debug team index is used and then advanced round-robin through
 		// debugVersusBattleDefenseTeamLen, so repeated calls cycle through the teams.
-		if (exceptUid < 0 && debugVersusBattleDefenseTeamIndex >= 0 && debugVersusBattleDefenseTeamLen > 0)
+		if (exceptUid < 0 && DebugPvPEnemyTeam >= 0 && DebugPvPEnemyTeamCount > 0)
 		{
-			exceptUid = debugVersusBattleDefenseTeamIndex;
-			if (debugVersusBattleDefenseTeamLen > 1)
+			exceptUid = DebugPvPEnemyTeam;
+			if (DebugPvPEnemyTeamCount > 1)
 			{
-				debugVersusBattleDefenseTeamIndex = (exceptUid + 1) % debugVersusBattleDefenseTeamLen;
+				DebugPvPEnemyTeam = (exceptUid + 1) % DebugPvPEnemyTeamCount;
 			}
 		}
 		if (exceptUid >= 0)
@@ -210,10 +210,10 @@ public partial class GameDataHolder
 			return CreateVersusDefenseTeamDataFromMyDefenseInfo();
 		}
 		int num = uid - 1;
-		if (0 <= num && num < debugVersusBattlePvPEnemyTeamCount)
+		if (0 <= num && num < DebugPvPEnemyTeamsCount)
 		{
 			VersusDefenseTeamData versusDefenseTeamData = new VersusDefenseTeamData();
-			VersusDefenseTeamData src = debugVersusBattlePvPEnemyTeamData[num];
+			VersusDefenseTeamData src = DebugPvPEnemyTeams[num];
 			versusDefenseTeamData.SetMatchedPlayerProperties(src);
 			for (int i = 0; i < 3; i++)
 			{
@@ -247,7 +247,7 @@ public partial class GameDataHolder
 
 	public DefenseInformation GenDummyDefenseInfo(int castleWallIndex = -1)
 	{
-		GuardianData[] array = GetAnyRandom(shareDefenseDB.GetGuardianDataSet(), 1);
+		GuardianData[] array = GetAnyRandom(CommonData_Defense.GetGuardianDataSet(), 1);
 		int idGuardian = array[0].id;
 		// With no wall index the guardian goes to wall 2. Otherwise index % 2 places it on wall 0
 		// or 1 only, so a negative index below -1 cannot occur here.
@@ -264,7 +264,7 @@ public partial class GameDataHolder
 			// separately for each wall.
 			if (!castelWallInfo.IsFilled)
 			{
-				TroopsData[] array2 = GetAnyRandom(shareTroopsDB.GetDataSet(), 5);
+				TroopsData[] array2 = GetAnyRandom(CommonData_Troops.GetDataSet(), 5);
 				for (int j = 0; j < array2.Length; j++)
 				{
 					int idPlayer = array2[j].idPlayer;
@@ -282,7 +282,7 @@ public partial class GameDataHolder
 		// enemy teams are left as they were.
 		if (presetDefenseData != null && presetDefenseData.presetEnable)
 		{
-			debugShieldParameter = presetDefenseData.shieldParam;
+			_ShieldInfo = presetDefenseData.shieldParam;
 			// Passing 0, 0 makes SetShieldParameter take its values from the debugShieldParameter
 			// just loaded.
 			SetShieldParameter(0, 0);
@@ -292,7 +292,7 @@ public partial class GameDataHolder
 		}
 		else
 		{
-			debugShieldParameter = new ShieldParameter();
+			_ShieldInfo = new ShieldParameter();
 			debugVersusVIPProtect = false;
 		}
 	}
@@ -313,7 +313,7 @@ public partial class GameDataHolder
 		// null, so indexes still match the preset array.
 		if (presetTeamDatas != null && Enumerable.Count(presetTeamDatas, (VersusDefenseTeamData d) => d != null) > 0)
 		{
-			debugVersusBattlePvPEnemyTeamData = Enumerable.ToArray(Enumerable.Select(Enumerable.Range(0, presetTeamDatas.Length), delegate(int index)
+			DebugPvPEnemyTeams = Enumerable.ToArray(Enumerable.Select(Enumerable.Range(0, presetTeamDatas.Length), delegate(int index)
 			{
 				VersusDefenseTeamData versusDefenseTeamData = presetTeamDatas[index];
 				return (versusDefenseTeamData == null) ? null : CheckVersusDefenseTeamData(versusDefenseTeamData, 0);
@@ -355,7 +355,7 @@ public partial class GameDataHolder
 			if (wallData.ExistGuardian && num == 0)
 			{
 				GuardianData guardian = wallData.Guardian;
-				GuardianInformation guardianInfoByNo = shareDefenseDB.GetGuardianInfoByNo(guardian.guardianId);
+				GuardianInformation guardianInfoByNo = CommonData_Defense.GetGuardianInfoByNo(guardian.guardianId);
 				if (guardianInfoByNo != null && guardianInfoByNo.Rarity > 0)
 				{
 					PlayerData.GuardianDataMini guardianDataMini = new PlayerData.GuardianDataMini();
@@ -371,7 +371,7 @@ public partial class GameDataHolder
 					for (int j = 0; j < 4; j++)
 					{
 						int skillNo = guardian.GuardianParameter.GetSkillNo(j);
-						GuardianSkillParameterInformation guardianSkillParameterInformation = ((skillNo <= 0) ? null : shareGuardianDB.GetGuardianParamInfoByNo(skillNo));
+						GuardianSkillParameterInformation guardianSkillParameterInformation = ((skillNo <= 0) ? null : CommonData_Skill.GetGuardianParamInfoByNo(skillNo));
 						GuardianSkillParameterInformation guardianSkillParameterInformation2 = guardianSkillParameterInformation;
 						// Skill numbers of 0 or less, unknown skills, or skills with rarity 0 or
 						// below are stored as 0.
@@ -408,12 +408,12 @@ public partial class GameDataHolder
 		// vitalityUp is clamped at 0; cutTime is stored as it stands.
 		if (vitalityUp <= 0 && cutTime <= 0)
 		{
-			if (debugShieldParameter == null)
+			if (_ShieldInfo == null)
 			{
-				debugShieldParameter = new ShieldParameter();
+				_ShieldInfo = new ShieldParameter();
 			}
-			vitalityUp = debugShieldParameter.VitalityUp;
-			cutTime = debugShieldParameter.CutTime;
+			vitalityUp = _ShieldInfo.VitalityUp;
+			cutTime = _ShieldInfo.CutTime;
 		}
 		debugVersusBattleShieldTimeVitalityUpValue = Mathf.Max(vitalityUp, 0);
 		debugVersusBattleShieldTimeCutValue = cutTime;
@@ -460,11 +460,11 @@ public partial class GameDataHolder
 		// no next stage.
 		if (clearStageNo < 0)
 		{
-			clearStageNo = lastSelectStageNo;
+			clearStageNo = _StageNo;
 		}
 		if (clearStageNo != 0)
 		{
-			StageInformation stageInfoByNo = shareQuestDB.GetStageInfoByNo(clearStageNo);
+			StageInformation stageInfoByNo = CommonData_Quest.GetStageInfoByNo(clearStageNo);
 			if (stageInfoByNo != null)
 			{
 				return stageInfoByNo.NextStageNo;
@@ -486,11 +486,11 @@ public partial class GameDataHolder
 		QUEST_TYPE questType2 = questType;
 		if (clearStageNo < 0)
 		{
-			clearStageNo = lastSelectStageNo;
+			clearStageNo = _StageNo;
 		}
 		if (clearStageNo != 0)
 		{
-			return shareQuestDB.GetStageInfosByClearStageNo(clearStageNo).Where((StageInformation d) => d.QuestType == questType2).ToArray();
+			return CommonData_Quest.GetStageInfosByClearStageNo(clearStageNo).Where((StageInformation d) => d.QuestType == questType2).ToArray();
 		}
 		return new StageInformation[0];
 	}
@@ -515,12 +515,12 @@ public partial class GameDataHolder
 		{
 			// Offline seeding marks normal quest 1–2 stages as cleared and their next stages as
 			// open. GetStageInfoByNo must not return null here, or the filter throws.
-			StageInformation[] source = shareQuestDB.GetStageInfos().Where((StageInformation a) => a.QuestType == QUEST_TYPE.NORMAL && a.QuestNo <= 2 && shareQuestDB.GetStageInfoByNo(a.NextStageNo).QuestNo <= 2).ToArray();
+			StageInformation[] source = CommonData_Quest.GetStageInfos().Where((StageInformation a) => a.QuestType == QUEST_TYPE.NORMAL && a.QuestNo <= 2 && CommonData_Quest.GetStageInfoByNo(a.NextStageNo).QuestNo <= 2).ToArray();
 			list5.AddRange(Enumerable.ToArray(Enumerable.Select(source, (StageInformation a) => a.StageNo)));
 			list3.AddRange(Enumerable.ToArray(Enumerable.Select(source, (StageInformation x) => x.NextStageNo)));
 			DayOfWeek dayOfWeek = ShareTime.Now.DayOfWeek;
 			List<int> list6 = new List<int>();
-			QuestInformation[] array = Enumerable.ToArray(Enumerable.Where(shareQuestDB.GetQuestInfos(), (QuestInformation a) => a.QuestType == QUEST_TYPE.SPECIAL));
+			QuestInformation[] array = Enumerable.ToArray(Enumerable.Where(CommonData_Quest.GetQuestInfos(), (QuestInformation a) => a.QuestType == QUEST_TYPE.SPECIAL));
 			foreach (QuestInformation questInformation in array)
 			{
 				int questLinkNo = questInformation.QuestLinkNo;
@@ -539,7 +539,7 @@ public partial class GameDataHolder
 				}
 				QuestBonusData questBonusData = new QuestBonusData(questInformation.QuestType, questInformation.QuestNo, QUEST_BONUS_TYPE.NONE, 0f, endTimePoint);
 				list.Add(questBonusData);
-				StageInformation[] source2 = shareQuestDB.GetStageInfos().Where((StageInformation a) => a.QuestType == QUEST_TYPE.SPECIAL && a.QuestNo == questInformation.QuestNo).ToArray();
+				StageInformation[] source2 = CommonData_Quest.GetStageInfos().Where((StageInformation a) => a.QuestType == QUEST_TYPE.SPECIAL && a.QuestNo == questInformation.QuestNo).ToArray();
 				list3.AddRange(Enumerable.ToArray(Enumerable.Select(source2, (StageInformation a) => a.StageNo)));
 				list6.Add(questInformation.QuestLinkNo);
 			}
@@ -556,7 +556,7 @@ public partial class GameDataHolder
 		{
 			statusDictionary[item3] = 2;
 		}
-		shareQuestDB.UpdateStageDataSetByQuestListResult(statusDictionary);
+		CommonData_Quest.UpdateStageDataSetByQuestListResult(statusDictionary);
 		List<QuestBonusData> list7 = new List<QuestBonusData>();
 		if (list.Count > 0)
 		{
@@ -566,13 +566,13 @@ public partial class GameDataHolder
 		{
 			list7.AddRange(list2);
 		}
-		shareQuestDB.UpdateQuestBonusDataSet(list7.ToArray());
+		CommonData_Quest.UpdateQuestBonusDataSet(list7.ToArray());
 		ChangeWorldMap();
 	}
 
 	public void ChangeWorldMap()
 	{
-		shareQuestDB.UpdateWorldMapData();
+		CommonData_Quest.UpdateWorldMapData();
 	}
 
 	/// <summary>
@@ -580,12 +580,12 @@ public partial class GameDataHolder
 	/// </summary>
 	public void RandQuestBonus()
 	{
-		QuestInformation[] questInfos = shareQuestDB.GetQuestInfos();
+		QuestInformation[] questInfos = CommonData_Quest.GetQuestInfos();
 		List<QuestBonusData> list = new List<QuestBonusData>();
 		QuestInformation[] array = questInfos;
 		foreach (QuestInformation questInformation in array)
 		{
-			QuestBonusData questBonusData = shareQuestDB.GetQuestBonusData(questInformation.QuestType, questInformation.QuestNo);
+			QuestBonusData questBonusData = CommonData_Quest.GetQuestBonusData(questInformation.QuestType, questInformation.QuestNo);
 			// Bonuses that are still running are kept. Expired or missing ones are redrawn. A draw
 			// of NONE drops non-special quests from the set, while special quests keep a NONE
 			// entry.
@@ -604,7 +604,7 @@ public partial class GameDataHolder
 			}
 			list.Add(questBonusData);
 		}
-		shareQuestDB.UpdateQuestBonusDataSet(list.ToArray());
+		CommonData_Quest.UpdateQuestBonusDataSet(list.ToArray());
 	}
 
 	public DateTime GenDummyQuestBonusEndTime(QuestInformation _info, int seed = 0)
@@ -636,7 +636,7 @@ public partial class GameDataHolder
 	/// </summary>
 	public void ChangeWorldMapAllOpenStage(bool flag = true)
 	{
-		StageInformation[] infos = shareQuestDB.GetStageInfos();
+		StageInformation[] infos = CommonData_Quest.GetStageInfos();
 		List<int> list = Enumerable.ToList(Enumerable.Select(infos, (StageInformation a) => a.StageNo));
 		Dictionary<int, int> dictionary = new Dictionary<int, int>();
 		foreach (int item in list)
@@ -645,9 +645,9 @@ public partial class GameDataHolder
 			// rerolls the bonuses.
 			dictionary[item] = (flag ? 2 : 0);
 		}
-		shareQuestDB.UpdateStageDataSetByQuestListResult(dictionary);
+		CommonData_Quest.UpdateStageDataSetByQuestListResult(dictionary);
 		RandQuestBonus();
-		shareQuestDB.UpdateWorldMapData();
+		CommonData_Quest.UpdateWorldMapData();
 	}
 
 	private int SetClearStages(List<int> stageNos)
@@ -714,7 +714,7 @@ public partial class GameDataHolder
 	{
 		if (stageNo < 0)
 		{
-			stageNo = lastSelectStageNo;
+			stageNo = _StageNo;
 		}
 		bool flag = IsOpenStage(stageNo);
 		// Condition flags are set only when the stage goes from not open to open.
@@ -735,13 +735,13 @@ public partial class GameDataHolder
 	/// </summary>
 	private void CheckOpenStageConditionFlags(int stageNo)
 	{
-		StageInformation stageInfoByNo = shareQuestDB.GetStageInfoByNo(stageNo);
+		StageInformation stageInfoByNo = CommonData_Quest.GetStageInfoByNo(stageNo);
 		if (stageInfoByNo == null || stageInfoByNo.QuestType != QUEST_TYPE.TECHNICAL)
 		{
 			return;
 		}
 		int conditionClearQuestStageNo = stageInfoByNo.ConditionClearQuestStageNo;
-		StageData stageDataByStageNo = shareQuestDB.GetStageDataByStageNo(conditionClearQuestStageNo);
+		StageData stageDataByStageNo = CommonData_Quest.GetStageDataByStageNo(conditionClearQuestStageNo);
 		if (stageDataByStageNo != null)
 		{
 			if (stageInfoByNo.conditionTime != -1)
@@ -759,11 +759,11 @@ public partial class GameDataHolder
 	{
 		if (stageNo < 0)
 		{
-			stageNo = lastSelectStageNo;
+			stageNo = _StageNo;
 		}
 		if (noCheck)
 		{
-			shareQuestDB.SetStageDataStatus(stageNo, status);
+			CommonData_Quest.SetStageDataStatus(stageNo, status);
 			return true;
 		}
 		// Allowed moves: open from anything except open or cleared, or from new; new only from not
@@ -773,21 +773,21 @@ public partial class GameDataHolder
 		case 0:
 			if (!IsOpenStage(stageNo) || IsNewStage(stageNo))
 			{
-				shareQuestDB.SetStageDataStatus(stageNo, status);
+				CommonData_Quest.SetStageDataStatus(stageNo, status);
 				return true;
 			}
 			break;
 		case 1:
 			if (!IsOpenStage(stageNo))
 			{
-				shareQuestDB.SetStageDataStatus(stageNo, status);
+				CommonData_Quest.SetStageDataStatus(stageNo, status);
 				return true;
 			}
 			break;
 		case 2:
 			if (IsOpenStage(stageNo))
 			{
-				shareQuestDB.SetStageDataStatus(stageNo, status);
+				CommonData_Quest.SetStageDataStatus(stageNo, status);
 				return true;
 			}
 			break;
@@ -797,7 +797,7 @@ public partial class GameDataHolder
 
 	public bool IsOpenStage(int stageNo)
 	{
-		int stageDataStatus = shareQuestDB.GetStageDataStatus(stageNo);
+		int stageDataStatus = CommonData_Quest.GetStageDataStatus(stageNo);
 		// Statuses 0 to 2 count as open. Values outside that range, such as a stage with no data,
 		// count as not open.
 		return stageDataStatus >= 0 && stageDataStatus < 3;
@@ -805,12 +805,12 @@ public partial class GameDataHolder
 
 	public bool IsNewStage(int stageNo)
 	{
-		return shareQuestDB.GetStageDataStatus(stageNo) == 1;
+		return CommonData_Quest.GetStageDataStatus(stageNo) == 1;
 	}
 
 	public bool IsClearStage(int stageNo)
 	{
-		return shareQuestDB.GetStageDataStatus(stageNo) == 2;
+		return CommonData_Quest.GetStageDataStatus(stageNo) == 2;
 	}
 
 	public bool IsAllStageClearQuest(int stageNo = 0)
@@ -821,12 +821,12 @@ public partial class GameDataHolder
 		// comes from the stage, or NORMAL when the stage is unknown.
 		if (num == 0)
 		{
-			qUEST_TYPE = questType;
-			num = lastSelectStageNo;
+			qUEST_TYPE = QuestType;
+			num = _StageNo;
 		}
 		else
 		{
-			StageInformation stageInfoByNo = shareQuestDB.GetStageInfoByNo(num);
+			StageInformation stageInfoByNo = CommonData_Quest.GetStageInfoByNo(num);
 			if (stageInfoByNo != null)
 			{
 				qUEST_TYPE = stageInfoByNo.QuestType;
@@ -834,7 +834,7 @@ public partial class GameDataHolder
 		}
 		if (num > 0)
 		{
-			QuestData[] array = ShareQuestDB.CreateQuestsByStagetData(qUEST_TYPE, shareQuestDB.GetStageDataSet(), shareQuestDB.GetQuestInfos());
+			QuestData[] array = ShareQuestDB.CreateQuestsByStagetData(qUEST_TYPE, CommonData_Quest.GetStageDataSet(), CommonData_Quest.GetQuestInfos());
 			QuestData[] array2 = array.Where((QuestData a) => a.stages != null).ToArray();
 			foreach (QuestData questData in array2)
 			{
@@ -853,11 +853,11 @@ public partial class GameDataHolder
 	{
 		if (stageNo < 0)
 		{
-			stageNo = lastSelectStageNo;
+			stageNo = _StageNo;
 		}
 		if (ChangeStageStatus(stageNo, 0))
 		{
-			shareQuestDB.UpdateWorldMapData();
+			CommonData_Quest.UpdateWorldMapData();
 			return true;
 		}
 		return false;
@@ -867,11 +867,11 @@ public partial class GameDataHolder
 	{
 		if (stageNo < 0)
 		{
-			stageNo = lastSelectStageNo;
+			stageNo = _StageNo;
 		}
 		if (SetClearStage(stageNo))
 		{
-			shareQuestDB.UpdateWorldMapData();
+			CommonData_Quest.UpdateWorldMapData();
 			return true;
 		}
 		return false;
@@ -897,7 +897,7 @@ public partial class GameDataHolder
 				int num = SetOpenStages(openStageNos, isNew: true);
 				if (num > 0)
 				{
-					shareQuestDB.UpdateWorldMapData();
+					CommonData_Quest.UpdateWorldMapData();
 				}
 				openStageNos.Clear();
 			}
@@ -906,46 +906,46 @@ public partial class GameDataHolder
 
 	public void InitSelectStage(bool initOpenStage)
 	{
-		questType = QUEST_TYPE.NORMAL;
+		QuestType = QUEST_TYPE.NORMAL;
 		quest = 0;
 		select = 0;
 		if (initOpenStage)
 		{
-			questNo = 0;
-			lastSelectStageNo = 0;
-			effectiveQuestBonusData = null;
-			isClear = false;
+			_QuestNo = 0;
+			_StageNo = 0;
+			QuestBonusDataCache = null;
+			IsQuestCleared = false;
 			isAllClearQuest = false;
 		}
 	}
 
 	public void SetSelectStage(QUEST_TYPE qt, int q, int s, bool calcEffectiveQuestBonusData = true)
 	{
-		questType = qt;
+		QuestType = qt;
 		quest = q;
 		select = s;
 		int result = 0;
 		int result2 = 0;
-		StageInformation stageInfoInWorldMap = shareQuestDB.GetStageInfoInWorldMap(questType, quest, select);
+		StageInformation stageInfoInWorldMap = CommonData_Quest.GetStageInfoInWorldMap(QuestType, quest, select);
 		if (stageInfoInWorldMap != null)
 		{
 			result = stageInfoInWorldMap.QuestNo;
 			result2 = stageInfoInWorldMap.StageNo;
 		}
-		questNo = result;
-		lastSelectStageNo = result2;
-		QuestBonusData questBonusData = shareQuestDB.GetQuestBonusData(questType, questNo);
+		_QuestNo = result;
+		_StageNo = result2;
+		QuestBonusData questBonusData = CommonData_Quest.GetQuestBonusData(QuestType, _QuestNo);
 		// An expired bonus is treated as none, so effectiveQuestBonusData is null or a bonus that
 		// is still running.
 		if (questBonusData != null && questBonusData.EffectiveTotalTimeSpan <= TimeSpan.Zero)
 		{
 			questBonusData = null;
 		}
-		effectiveQuestBonusData = questBonusData;
+		QuestBonusDataCache = questBonusData;
 		if (calcEffectiveQuestBonusData)
 		{
-			isClear = IsClearStage(lastSelectStageNo);
-			isAllClearQuest = IsAllStageClearQuest(lastSelectStageNo);
+			IsQuestCleared = IsClearStage(_StageNo);
+			isAllClearQuest = IsAllStageClearQuest(_StageNo);
 		}
 	}
 }

@@ -72,7 +72,7 @@ public partial class GameDataHolder
 				// Generated entries use comNo + 1 as the host id. The stage's quest table is keyed
 				// by this number, not by comNo.
 				int battleNo = liNo+1;
-				Share.StageInformation stg = STAGE_DB.GetStageInfoByNo(currentStageNo);
+				Share.StageInformation stg = CommonData_Quest.GetStageInfoByNo(StageNo);
 				Share.StageClearReward reward = (stg!=null)?stg.ClearReward:null;
 				int qpNo = (reward!=null)?reward.RaidPartyQuestParameterNo:0;
 
@@ -86,7 +86,7 @@ public partial class GameDataHolder
 						// A troop drop is flagged when the troop number is not yet in the player's
 						// troop data.
 						if(rt.DropType == DropItemData.DROP_TYPE.TROOPS
-							&& TROOPS_SERVER_DB.FirstTroopsData(x => x.no == rt.DropValue1) == null) {
+							&& CommonData_Troops.FirstTroopsData(x => x.no == rt.DropValue1) == null) {
 							releaseDrop = true;
 						}
 
@@ -158,26 +158,26 @@ public partial class GameDataHolder
 	}
 	public ShareBattleResult GetBattleResult(int fameAddition)
 	{
-		if (this.ࢠ == null)
-			this.ࢠ = this.GetNewBattleResult ();
+		if (this._ShareBattleResult == null)
+			this._ShareBattleResult = this.GetNewBattleResult ();
 
 		// Fame, rank and troop results are overwritten on every call. Drop-derived fields are
 		// recomputed from the current drop list.
-		this.ࢠ.fameGet = fameAddition;
-		this.ࢠ.rankNow = this.playerRank;
-		this.ࢠ.levelUpKingdomRank = null;
-		this.ࢠ.troopsResult = new ShareBattleResult.TroopsResult[0];
+		this._ShareBattleResult.fameGet = fameAddition;
+		this._ShareBattleResult.rankNow = this.CastleRank;
+		this._ShareBattleResult.levelUpKingdomRank = null;
+		this._ShareBattleResult.troopsResult = new ShareBattleResult.TroopsResult[0];
 
-		this.CheckDropResult (ref this.ࢠ, this.ࠀ);
-		this.ࢠ.goldNow = this.playerGold;
+		this.CheckDropResult (ref this._ShareBattleResult, this.ࠀ);
+		this._ShareBattleResult.goldNow = this.Gold;
 		// Progress stays 0 when the gold limit is 0 or negative, which avoids a division by zero.
 		// For example, 500 gold with a limit of 2000 gives 0.25.
-		this.ࢠ.goldProgress = 
-			(this.playerGoldLimit > 0)?
-				((float)this.playerGold / (float)this.playerGoldLimit):
+		this._ShareBattleResult.goldProgress = 
+			(this.MaxGold > 0)?
+				((float)this.Gold / (float)this.MaxGold):
 				0f;
 
-		return this.ࢠ;
+		return this._ShareBattleResult;
 	}
 
 	public void SetBattleResult(bool isInSeesion, ShareBattleResult result, int rankBefore)
@@ -185,11 +185,11 @@ public partial class GameDataHolder
 		if (result == null)
 			return;
 
-		this.ࢠ = result;
+		this._ShareBattleResult = result;
 
 		// Stock, rank and fame are changed only in session. Otherwise the result is only stored.
 		if (isInSeesion)
-			this.UpdateShareDataByBattleResult (this.ࢠ, rankBefore);
+			this.UpdateShareDataByBattleResult (this._ShareBattleResult, rankBefore);
 	}
 
 	private void UpdateShareDataByBattleResult(ShareBattleResult br, int rankBefore)
@@ -197,30 +197,30 @@ public partial class GameDataHolder
 		if (br == null)
 			return;
 
-		if (br.fameGet > 0 || this.playerRank != rankBefore) {
+		if (br.fameGet > 0 || this.CastleRank != rankBefore) {
 			// A rank change is applied only when the stored rank is below rankBefore. The stored
 			// rank is then raised to rankBefore.
-			if (this.playerRank < rankBefore) {
+			if (this.CastleRank < rankBefore) {
 				this.isRankUp = true;
 				// This keeps the earliest pre-rank-up value while it is still 0, so repeated
 				// rank-ups do not overwrite it.
 				if(this.playerRankPrevBefore==0) {
-					this.playerRankPrevBefore = this.playerRank;
+					this.playerRankPrevBefore = this.CastleRank;
 				}
 
-				this.playerRank = rankBefore;
+				this.CastleRank = rankBefore;
 
 				// Stamina.
 				if(this.dontSaveRankUpFlag==false) {
 					// A rank-up refills stamina and restarts its recovery timer unless
 					// dontSaveRankUpFlag is set.
-					this.playerStamina = this.playerStaminaMax;
-					this.ShareData.GetPlayerData().UpdateRecoverStaminaDate();
+					this.Stamina = this.MaxStamina;
+					this.CommonData_Player.GetPlayerData().UpdateRecoverStaminaDate();
 				}
 
 				if(this.dummyPlayerRankAdditionalFlag==false) {
 					this.dummyPlayerRankAdditionalValue = 3;
-					this.ShareData.GetPlayerData().UpdateRecoverDate ();
+					this.CommonData_Player.GetPlayerData().UpdateRecoverDate ();
 				}
 			}
 
@@ -234,7 +234,7 @@ public partial class GameDataHolder
 		if (br.troopsResult != null) {
 			Share.TroopsData leader;
 			Share.TroopsData[] supporter;
-			ShareTroopsDB.Instance.GetTroopsDataInParty (this.partyID_battleNow, out leader, out supporter);
+			ShareTroopsDB.Instance.GetTroopsDataInParty (this.PartyNo, out leader, out supporter);
 			List<Share.TroopsData> battleAddTroops = new List<Share.TroopsData> ();
 			battleAddTroops.Add (leader);
 			battleAddTroops.AddRange (supporter);
@@ -264,7 +264,7 @@ public partial class GameDataHolder
 			        )) {
 				int no = data.itemMaterialParameterInformation.dataNo;
 				int num = data.length;
-				List<ItemStoreData> matLis = this.StoreData.GetEvolutionMaterialStoreList ();
+				List<ItemStoreData> matLis = this.CommonData_Item.GetEvolutionMaterialStoreList ();
 
 				ItemStoreData isd = matLis.Find (x => {
 					return x.dataNo == no;
@@ -285,7 +285,7 @@ public partial class GameDataHolder
 			        )) {
 				int no = data.itemMaterialParameterInformation.dataNo;
 				int num = data.length;
-				List<ItemStoreData> matLis = this.StoreData.GetWeaponMaterialStoreList ();
+				List<ItemStoreData> matLis = this.CommonData_Item.GetWeaponMaterialStoreList ();
 
 				ItemStoreData isd = matLis.Find (delegate(ItemStoreData a) {
 					return a.dataNo == no;
@@ -304,7 +304,7 @@ public partial class GameDataHolder
 			foreach (var data in br.getWeapons) {
 				int no = data.weaponParameterInformation.dataNo;
 				int num = data.length;
-				List<ItemStoreData> matLis = this.StoreData.GetWeaponStoreList ();
+				List<ItemStoreData> matLis = this.CommonData_Item.GetWeaponStoreList ();
     
 				ItemStoreData isd = matLis.Find (delegate(ItemStoreData a) {
 					return a.dataNo == no;
@@ -328,8 +328,8 @@ public partial class GameDataHolder
 				var excludeUniqueId = new List<int>();
 				// The new crystal's id is generated so that it avoids every unique id already in
 				// the crystal list.
-				if(this.StoreData.GetCrystalList().Count>0) {
-					excludeUniqueId = this.StoreData.GetCrystalList().Select(
+				if(this.CommonData_Item.GetCrystalList().Count>0) {
+					excludeUniqueId = this.CommonData_Item.GetCrystalList().Select(
 						a=>a.uniqueID
 					).ToList();
 				}
@@ -337,7 +337,7 @@ public partial class GameDataHolder
 				int uniqueId = this.GEN_DUMMY_GURDIAN_UID(ref excludeUniqueId);
 				var crs = this.CreateCrystalStoreInfo (uniqueId, no, num);
 
-				this.StoreData.AddCrystal (crs);
+				this.CommonData_Item.AddCrystal (crs);
 			}
 		}
 
@@ -351,7 +351,7 @@ public partial class GameDataHolder
 					td.availablityTime = ShareTime.Now;
 				}
 
-				var curTrs = TROOPS_SERVER_DB.GetDataSet();
+				var curTrs = CommonData_Troops.GetDataSet();
 
 				// A deck number of 0 gets a generated one that avoids the deck numbers already in
 				// the troop data.
@@ -369,7 +369,7 @@ public partial class GameDataHolder
 
 				// The data set is replaced after each troop. The next iteration's id check
 				// therefore also sees the troops added earlier in this loop.
-				TROOPS_SERVER_DB.dataSet = listTrs.ToArray();
+				CommonData_Troops.dataSet = listTrs.ToArray();
 			}
 		}
 
@@ -381,7 +381,7 @@ public partial class GameDataHolder
 			if (longGet > 999999999L) {
 				longGet = 999999999L;
 			}
-			this.playerGold += (int)longGet;
+			this.Gold += (int)longGet;
 		}
 
 		// Ticket.
@@ -389,7 +389,7 @@ public partial class GameDataHolder
 			foreach (var data in br.getTickets) {
 				int no = data.ticketInformation.dataNo;
 				int num = data.length;
-				List<ItemStoreData> matLis = this.StoreData.GetTicketStoreList ();
+				List<ItemStoreData> matLis = this.CommonData_Item.GetTicketStoreList ();
 
 				ItemStoreData isd = matLis.Find (delegate(ItemStoreData a) {
 					return a.dataNo == no;
@@ -409,12 +409,12 @@ public partial class GameDataHolder
 
 	public void AddFameExp(long fameExp)
 	{
-		this.playerFameExp += fameExp;
+		this.Exp += fameExp;
 		// playerFameNext holds the fame earned past the current rank's total, clamped to
 		// 0..999999999. At max rank it is 0.
-		if (this.playerRank < this.playerRankMax) {
-			long expNow = this.CalcTotalNextExp (this.playerRank, 1);
-			long expProgress = this.playerFameExp - expNow;
+		if (this.CastleRank < this.MaxCastleRank) {
+			long expNow = this.CalcTotalNextExp (this.CastleRank, 1);
+			long expProgress = this.Exp - expNow;
 
 			if (expProgress < 0) {
 				expProgress = 0;
@@ -430,7 +430,7 @@ public partial class GameDataHolder
 
 	public void ClearBattleResult()
 	{
-		this.ࢠ = GetNewBattleResult ();
+		this._ShareBattleResult = GetNewBattleResult ();
 		this.InitDropItemList ();
 		this.ExcludeTroopsUniqueIDList.Clear ();
 		this.ClearDummyDropList ();
@@ -495,7 +495,7 @@ public partial class GameDataHolder
 
 
 				foreach (var no in dict) {
-					var matInformation = (itemType == ITEM_TYPE.WEAPON_MATERIAL) ? ITEM_MATERIAL_DB.GetWeaponMaterialInfoByNo (no) : ITEM_MATERIAL_DB.GetEvolutionMaterialInfoByNo (no);
+					var matInformation = (itemType == ITEM_TYPE.WEAPON_MATERIAL) ? CommonData_Item.GetWeaponMaterialInfoByNo (no) : CommonData_Item.GetEvolutionMaterialInfoByNo (no);
 					if (matInformation == null) {
 						continue;
 					}
@@ -593,7 +593,7 @@ public partial class GameDataHolder
 			var tr = ConvertTroopsData(
 				PlayerData.TroopsDataMini.Create(dd.dataNo)
 				, this_dummy_troopsdeckno_offset++);
-			return new ShareBattleResult.GetTroops (tr, 1);
+			return new ShareBattleResult.GetTroops (tr, true);
 		}).ToArray ();
 		br.getTroops = trss;
 
@@ -647,7 +647,7 @@ public partial class GameDataHolder
 
 	public long CalcTotalNextExp(int unitLevel, int levelInterval = 1)
 	{
-		return GAME_MST.SumTotalFameRequireRankUp (unitLevel, levelInterval);
+		return CommonData_Factory.SumTotalFameRequireRankUp (unitLevel, levelInterval);
 	}
 
 
@@ -663,11 +663,11 @@ public partial class GameDataHolder
 		long nextRankFameRequired = CalcTotalNextExp (nextRank);
 		keepFame = (int)(nextRankFameRequired - totalFame);
 		// Ranks are climbed while the next rank's requirement is already met.
-		while (keepFame <= 0 && rank < this.playerRankMax) {
+		while (keepFame <= 0 && rank < this.MaxCastleRank) {
 			rank++;
 			nextRank++;
 			nextRankFameRequired = CalcTotalNextExp (nextRank);
-			if (rank >= this.playerRankMax) {
+			if (rank >= this.MaxCastleRank) {
 				keepFame = 0;
 				break;
 			}
@@ -677,7 +677,7 @@ public partial class GameDataHolder
 	}
 	public long GetTroopsTotalExpByUid(int uid)
 	{
-		var trs = (uid!=0)? TROOPS_SERVER_DB
+		var trs = (uid!=0)? CommonData_Troops
 			.GetTroopsDataByUid(uid): null;
 
 		return GetTroopsTotalExp (trs);
@@ -737,7 +737,7 @@ public partial class GameDataHolder
 		}
 
 		int keepExp;
-		int level = TROOPS_SERVER_DB
+		int level = CommonData_Troops
 			.GetTroopsLevelByTotalExp (troopsData, totalExp, out keepExp);
 		// The level and the exp still needed are both taken from the total exp, so they stay
 		// consistent.
@@ -747,12 +747,12 @@ public partial class GameDataHolder
 
 	public int GetTroopsNextExpByTroopsNo(int troopNo, int level, int exp)
 	{
-		return GameDataHolder.TROOPS_SERVER_DB.GetTotalExpRequireNextLevelUp (level, troopNo, exp);
+		return ShareTroopsDB.Instance.GetTotalExpRequireNextLevelUp (level, troopNo, exp);
 	}
 
 	public long CalcTroopsTotalNextExp(int troopNo, int level, int exp)
 	{
-		return GameDataHolder.TROOPS_SERVER_DB.SumTotalExpRequireLevelUp (troopNo, exp, level, 1);
+		return ShareTroopsDB.Instance.SumTotalExpRequireLevelUp (troopNo, exp, level, 1);
 	}
 
 	public Share.TroopsData GetLevelChangedTroopsData(Share.TroopsData t, int newLevel)
@@ -769,7 +769,7 @@ public partial class GameDataHolder
 
 	private void UpdateShareShopData()
 	{
-		ShareShop mst = SHOP_DB;
+		ShareShop mst = CommonData_Shop;
 		mst.UpdateJewelInfos (null);
 		mst.UpdateVsMedalInfos (null);
 		mst.UpdateExpansionStoreFrameInfos (null);
@@ -787,11 +787,11 @@ public partial class GameDataHolder
 	}
 	public TimeSpan GetMaxStaminaRemainingTime()
 	{
-		var playerData = this.ShareData.GetPlayerData();
+		var playerData = this.CommonData_Player.GetPlayerData();
 
 		var time = TimeSpan.Zero;
 		int now = playerData.playerStamina;
-		int max = this.playerStaminaMax;
+		int max = this.MaxStamina;
 		var staTime = this.playerStaminaRecoverInterval;
 
 		// The total time is what is left on the current recovery, plus one full interval for each
@@ -801,7 +801,7 @@ public partial class GameDataHolder
 		int rest = max - now;
 		if (rest > 0) {
 			var nowTime = ShareTime.Now;
-			var restartTime = playerData.nextRecoverStaminaTime;
+			var restartTime = playerData.LastStaminaRecoverDate;
 			time = restartTime - nowTime;
 
 			if (rest > 1) {
@@ -814,10 +814,10 @@ public partial class GameDataHolder
 
 	public TimeSpan GetMaxMedalNumRemainingTime()
 	{
-		var playerData = this.ShareData.GetPlayerData();
+		var playerData = this.CommonData_Player.GetPlayerData();
 
 		var time = TimeSpan.Zero;
-		int now = playerData.playerMedalNum;
+		int now = playerData.VsMedal;
 		// Medals are full at 3. The remaining time is computed the same way as for stamina, using
 		// nextRecoverDate.
 		int max = 3;
@@ -826,7 +826,7 @@ public partial class GameDataHolder
 		int rest = max - now;
 		if (rest > 0) {
 			var nowTime = ShareTime.Now;
-			var restartTime = playerData.nextRecoverDate;
+			var restartTime = playerData.LastVsMedalRecoverDate;
 			time = restartTime - nowTime;
 
 			if (rest > 1) {
@@ -854,7 +854,7 @@ public partial class GameDataHolder
 			if (CommonData.playerParameterRecoveryStaminaInterval > 0) {
 				return CommonData.playerParameterRecoveryStaminaIntervalTimeSpan;
 			}
-			return TimeSpan.FromMinutes ((double)GAME_MST.GetCastleData ().staminaManufacturingMinute);
+			return TimeSpan.FromMinutes ((double)CommonData_Factory.GetCastleData ().staminaManufacturingMinute);
 		}
 	}
 

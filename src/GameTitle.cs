@@ -121,8 +121,8 @@ public class GameTitle : MonoBehaviour
 
             if (GameDataHolder.IsInstanced())
             {
-                GameDataHolder.instance.RemoveShareInstances();
-                GameDataHolder.instance.RestartInit();
+                GameDataHolder.Instance.RemoveShareInstances();
+                GameDataHolder.Instance.RestartInit();
 
                 GameObject GameDataObject = GameObject.Find("GameData");
                 if (GameDataObject != null)
@@ -664,7 +664,7 @@ public class GameTitle : MonoBehaviour
         yield return StartCoroutine(SingletonMonoBehaviour<TelretiaStayProc>.instance.LoadGameDataAsset());
 
         SingletonMonoBehaviour<TelretiaStayProc>.instance.bDlLv2 = true;
-        GameDataHolder.instance.SetupStandaloneShareData();
+        GameDataHolder.Instance.SetupStandaloneShareData();
 
         // 初期アセットバンドルオフラインロード開始
         yield return StartCoroutine(SingletonMonoBehaviour<TelretiaStayProc>.instance.SoundPlayerChangeCo(true,false));
@@ -761,7 +761,7 @@ public class GameTitle : MonoBehaviour
         if (APIResult == 2)
         {
             SingletonMonoBehaviour<TelretiaStayProc>.instance.ChangeScene(TelretiaStayProc.SceneType.Title);
-            Application.OpenURL(TelretiaOnlineProc.StoreUrl);
+            Application.OpenURL(TelretiaOnlineProc.storeUrl);
 
         }
         else if(APIResult == 3)
@@ -778,7 +778,7 @@ public class GameTitle : MonoBehaviour
         // ローカルユーザー名の設定
         if (TelretiaOnlineProc.bSetUserName = User.isSetUserName())
         {
-            TelretiaOnlineProc.UserName = User.UserName();
+            TelretiaOnlineProc.myName = User.UserName();
         }
 
         //ガチャ

@@ -42,7 +42,7 @@ public class PVPController : SingletonMonoBehaviour<PVPController>
 	public IEnumerator Initialize(PvpGetRankingPostData postData) {
 		bool done = false;
 		isSetup = false;
-		yield return StartCoroutine(TelretiaOnlineProc.PvP_GetPvpRankingData(postData, (PvpRankingData[] data, int select, int reward, SERVER_PVP_CODE pvpCode, SERVER_CODE code) => {
+		yield return StartCoroutine(TelretiaOnlineProc.Proc_GetPvpRankingPage(postData, (PvpRankingData[] data, int select, int reward, SERVER_PVP_CODE pvpCode, SERVER_CODE code) => {
 			if (code == SERVER_CODE.OK) {
 				rankingData = data;
 				selectedIndex = select;

@@ -3,7 +3,7 @@ using UnityEngine;
 using System.Linq;
 using System.Collections.Generic;
 
-public class PlayerData : MonoBehaviour {
+public partial class PlayerData : MonoBehaviour {
 
 	public DefaultSettingProperties		DefaultSetting;
 	public bool							IsSavedData;
@@ -159,7 +159,7 @@ public class PlayerData : MonoBehaviour {
 	}
 
 	[Serializable]
-	public class TroopsDataMini
+	public partial class TroopsDataMini
 	{
 		#region Server Data
 

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class PresetDefenseData : ScriptableObject
+public partial class PresetDefenseData : ScriptableObject
 {
 	//防衛データ
 	public bool							IsSpecial;

@@ -35,7 +35,7 @@ public class SampleAttackSprite : MonoBehaviour {
 		sr.sharedMesh = mesh = (Mesh)Instantiate(org_mesh);
 		myTransform = targetTrans.transform;
 		
-		kgSpriteInfoIncDirection.MotionInfo[] motionInfo = spriteInfoInc.spriteInfoList;
+		kgSpriteInfoIncDirection.MotionInfo[] motionInfo = spriteInfoInc.motionInfos;
 		kgSpriteInfoIncDirection.MotionInfo infoActive = motionInfo.FirstOrDefault( a => a.name == motionName );
 		
 		// Only the "None" direction entry is used; a missing motion or direction throws here.

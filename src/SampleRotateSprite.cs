@@ -50,7 +50,7 @@ public class SampleRotateSprite : MonoBehaviour {
 	/// Needs at least nine sprites in the "None" direction; looked up again every frame.
 	/// </summary>
 	private SpriteInfo getSpriteInfo( float angle ) {
-		kgSpriteInfoIncDirection.MotionInfo[] motionInfo = spriteInfoInc.spriteInfoList;
+		kgSpriteInfoIncDirection.MotionInfo[] motionInfo = spriteInfoInc.motionInfos;
 		kgSpriteInfoIncDirection.MotionInfo infoActive = motionInfo.FirstOrDefault( a => a.name == motionName );
 		
 		kgSpriteInfoIncDirection.DirectionInfo infoActiveDirectionInfo = infoActive.directionInfos.FirstOrDefault( d => d.directionName == "None" );

@@ -11,11 +11,8 @@ using Share;
 /// Gui.SelectCombineTroopsListView, TelretiaOnlineProc, GameDataHolder); no file declared it.
 /// The combine rules (gold, experience, warnings, evolution checks) are not here: no file gives them.
 /// </summary>
-public class ShareCombine
+public partial class ShareCombine
 {
-	// The callers reach the one instance under this name too.
-	public static ShareCombine ࣈ { get { return Instance; } }
-
 	private static ShareCombine instance = null;
 
 	private List<TroopsData> m_list = new List<TroopsData>();
@@ -24,8 +21,6 @@ public class ShareCombine
 	/// 合成素材に選んだ武将 (at most five; the combine screens and the picker share this one list)
 	/// </summary>
 	public List<TroopsData> list { get { return m_list; } }
-	public List<TroopsData> participantList { get { return m_list; } }
-	public List<TroopsData> _mSacrificeTroops { get { return m_list; } }
 
 	/// <summary>進化データを算出したか (the troops list rebuilds once and clears it)</summary>
 	public bool _mDoCalculate { get; set; }

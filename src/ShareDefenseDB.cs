@@ -8,7 +8,7 @@ using Share;
 /// <summary>
 /// サーバーから受け取ったデータをもとに、防衛データを操作する処理群
 /// </summary>
-public class ShareDefenseDB
+public partial class ShareDefenseDB
 {
 	// The callers reach the one instance under these names too.
 	public static ShareDefenseDB DefenseDB { get { return Instance; } }
@@ -305,7 +305,7 @@ public class ShareDefenseDB
 		if (TelretiaOnlineProc.IsEnabled() == true)
 		{
 			// オンラインプロセス実行
-			SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine(TelretiaOnlineProc.Defense_LockGuardian(guardianUid, isLock, onFinish));
+			SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine(TelretiaOnlineProc._ToggleProtect(guardianUid, isLock, onFinish));
 		}
 		else
 		{

@@ -13,7 +13,7 @@ using evrovel.unity.linq;
 /// 
 /// 2013年8月9日
 /// </summary>
-public class ShareDummyData : ScriptableObject {
+public partial class ShareDummyData : ScriptableObject {
 
 	public const int POWER_MATERIAL_COUNT = 30;
 	public const int OFFENSE_MATERIAL_COUNT = 30;
@@ -2514,7 +2514,7 @@ public class ShareDummyData : ScriptableObject {
     }
 
     [Serializable]
-    public class ItemStoreInfo
+    public partial class ItemStoreInfo
     {
         [SerializeField]
         private List<Share.ItemStoreData> weaponStoreList;
@@ -2580,7 +2580,7 @@ public class ShareDummyData : ScriptableObject {
     }
 
     [Serializable]
-    public class PvpData
+    public partial class PvpData
     {
         [SerializeField]
         private Share.PvpHistoryData[] attackHistories;

@@ -86,6 +86,41 @@ public class ShareExploreDB
         get { return _srvEndResult; }
         set { _srvEndResult = value; }
     }
+    public Share.ExploreInfoData exploreList
+    {
+        get { return _srvExploreListData; }
+        set { _srvExploreListData = value; }
+    }
+
+    // 通知(ホームに戻った時に出す).
+    public bool hasSupportList;     //!< 支援のお知らせがある.
+    public bool isReturnTitle;      //!< タイトルに戻った.
+    // 表示中の探索ID.
+    public int pov;
+
+    // 派遣パーティの設定(サーバーの値).
+    public int partyPlayerReviewPost;
+    public int partyPlayerDeparture;
+    public int partyPlayerViewing;
+    public int partyPlayerAvailable;
+    public int partyGuildReviewPost;
+    public int partyGuildDeparture;
+    public int partyGuildViewing;
+    public int partyGuildHelpSt;
+    public int partyGuildAvailable;
+    public int helpUsage;
+    public int partyRefreshCount;
+    public int helpTimingSt1;
+    public int helpTimingSt2;
+    public int helpTimingSt3;
+    public int helpTimingSt4;
+    public int helpTimingSt5;
+    public int helpTimingSt6;
+    public int targetGuildNum;
+
+    // パーティ数とメインパーティ(選択パーティ).
+    public int partyCount { get { return _srvParties == null ? 0 : _srvParties.Length; } }
+    public int mainPartyIndex { get { return PartySelectNo; } }
 
     // ✩ 選択パーティ番号.
     public int PartySelectNo
@@ -152,6 +187,8 @@ public class ShareExploreDB
             return default(DateTime);
         }
     }
+
+    public DateTime missionFinishDateTime { get { return ExploringPartyFinishTime; } }
 
     //====================
     // 探索中のパーティがあるかどうか.

@@ -244,7 +244,7 @@ public class ShareFactoryDB
         {
             // Online, the result arrives later through the coroutine, so onSucceed is not called
             // before this method returns.
-            TelretiaOnlineProc.Instance.StartCoroutine(TelretiaOnlineProc.Factory_UpdateCastleData(playerName, favoriteArea, gender, onSucceed));
+            TelretiaOnlineProc.Instance.StartCoroutine(TelretiaOnlineProc.Instance.SetProfile(playerName, favoriteArea, gender, onSucceed));
         }
         else
         {
@@ -533,7 +533,7 @@ public class ShareFactoryDB
         if (TelretiaOnlineProc.IsEnabled())
         {
             // Online, payment and completion are handled by the server coroutine.
-            TelretiaOnlineProc.Instance.StartCoroutine(TelretiaOnlineProc.Factory_LevelUpBarracksUsingJewel(onSucceed));
+            TelretiaOnlineProc.Instance.StartCoroutine(TelretiaOnlineProc.SkipBarracksLevelUp(onSucceed));
         }
         else
         {
@@ -646,7 +646,7 @@ public class ShareFactoryDB
         {
             // The server path is used only when the stay controller exists, no crowd-wait dialog
             // is showing, and online mode is on; otherwise the local branch runs.
-            TelretiaOnlineProc.Instance.StartCoroutine(TelretiaOnlineProc.Factory_LevelUpPlant(onSucceed));
+            TelretiaOnlineProc.Instance.StartCoroutine(TelretiaOnlineProc.StartPlantLevelUp(onSucceed));
         }
         else
         {
@@ -684,7 +684,7 @@ public class ShareFactoryDB
         {
             // This condition reads isManyUserWaitDialog without first checking that the stay
             // controller instance exists.
-            TelretiaOnlineProc.Instance.StartCoroutine(TelretiaOnlineProc.Factory_LevelUpPlantUsingJewel(onSucceed));
+            TelretiaOnlineProc.Instance.StartCoroutine(TelretiaOnlineProc.SkipPlantLevelUp(onSucceed));
         }
         else
         {
@@ -860,7 +860,7 @@ public class ShareFactoryDB
         // オンライン時
         if (TelretiaOnlineProc.IsEnabled())
         {
-            TelretiaOnlineProc.Instance.StartCoroutine(TelretiaOnlineProc.Factory_LevelUpDefense(onSucceed));
+            TelretiaOnlineProc.Instance.StartCoroutine(TelretiaOnlineProc.StartDefenseLevelUp(onSucceed));
         }
         else
         {
@@ -898,7 +898,7 @@ public class ShareFactoryDB
         {
             // As with the armory, the online path is skipped while the crowd-wait dialog is
             // showing.
-            TelretiaOnlineProc.Instance.StartCoroutine(TelretiaOnlineProc.Factory_LevelUpDefenseUsingJewel(onSucceed));
+            TelretiaOnlineProc.Instance.StartCoroutine(TelretiaOnlineProc.SkipDefenseLevelUp(onSucceed));
         }
         else
         {

@@ -7,7 +7,7 @@ using UnityEngine;
 /// the player has not looked at yet. Save keeps them in PlayerPrefs; a new instance reads them
 /// back.
 /// </summary>
-public class ShareFlagDB
+public partial class ShareFlagDB
 {
 	const string KEY_PREFIX = "ShareFlagDB.";
 
@@ -22,6 +22,7 @@ public class ShareFlagDB
 	/// <summary>Drops the instance; the next one reads the saved marks.</summary>
 	public static void RemoveInstance() { s_instance = null; }
 
+	/// <summary>the new marks of each kind; the Get...List methods hand out the live lists, so a caller's Remove drops a mark</summary>
 	readonly Dictionary<string, List<int>> m_sets = new Dictionary<string, List<int>>();
 
 	static readonly string[] KINDS = { "Troops", "Guardian", "Weapon", "WeaponMaterial", "EvolutionMaterial", "Crystal", "Ticket", "Recipe" };
@@ -75,35 +76,35 @@ public class ShareFlagDB
 	// weapons
 	public void AddNewWeaponNo(int no) { Add("Weapon", no); }
 	public bool IsNewWeapon(int no) { return m_sets["Weapon"].Contains(no); }
-	public int[] GetNewWeaponNoList() { return m_sets["Weapon"].ToArray(); }
+	public List<int> GetNewWeaponNoList() { return m_sets["Weapon"]; }
 	public void AllRemoveWeaponNewFlag() { m_sets["Weapon"].Clear(); }
 	public int GetWeaponNewCount() { return m_sets["Weapon"].Count; }
 
 	// weapon materials
 	public void AddNewWeaponMaterialNo(int no) { Add("WeaponMaterial", no); }
 	public bool IsNewWeaponMaterial(int no) { return m_sets["WeaponMaterial"].Contains(no); }
-	public int[] GetNewWeaponMaterialNoList() { return m_sets["WeaponMaterial"].ToArray(); }
+	public List<int> GetNewWeaponMaterialNoList() { return m_sets["WeaponMaterial"]; }
 	public void AllRemoveWeaponMaterialNewFlag() { m_sets["WeaponMaterial"].Clear(); }
 	public int GetWeaponMaterialNewCount() { return m_sets["WeaponMaterial"].Count; }
 
 	// evolution materials
 	public void AddNewEvolutionMaterialNo(int no) { Add("EvolutionMaterial", no); }
 	public bool IsNewEvolutionMaterial(int no) { return m_sets["EvolutionMaterial"].Contains(no); }
-	public int[] GetNewEvolutionMaterialNoList() { return m_sets["EvolutionMaterial"].ToArray(); }
+	public List<int> GetNewEvolutionMaterialNoList() { return m_sets["EvolutionMaterial"]; }
 	public void AllRemoveEvolutionMaterialNewFlag() { m_sets["EvolutionMaterial"].Clear(); }
 	public int GetEvolutionMaterialNewCount() { return m_sets["EvolutionMaterial"].Count; }
 
 	// crystals
 	public void AddNewCrystalUid(int uid) { Add("Crystal", uid); }
 	public bool IsNewCrystal(int uid) { return m_sets["Crystal"].Contains(uid); }
-	public int[] GetNewCrystalUidList() { return m_sets["Crystal"].ToArray(); }
+	public List<int> GetNewCrystalUidList() { return m_sets["Crystal"]; }
 	public void AllRemoveCrystalNewFlag() { m_sets["Crystal"].Clear(); }
 	public int GetCrystalNewCount() { return m_sets["Crystal"].Count; }
 
 	// tickets
 	public void AddNewTicketNo(int no) { Add("Ticket", no); }
 	public bool IsNewTicket(int no) { return m_sets["Ticket"].Contains(no); }
-	public int[] GetNewTicketNoList() { return m_sets["Ticket"].ToArray(); }
+	public List<int> GetNewTicketNoList() { return m_sets["Ticket"]; }
 	public void AllRemoveTicketNewFlag() { m_sets["Ticket"].Clear(); }
 	public int GetNewTicketCount() { return m_sets["Ticket"].Count; }
 

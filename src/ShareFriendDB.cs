@@ -12,9 +12,6 @@ using Share;
 /// </summary>
 public class ShareFriendDB
 {
-	// The callers reach the one instance under these names too.
-	public static ShareFriendDB prs { get { return Instance; } }
-
 	private static ShareFriendDB instance = null;
 
 	/// <summary>
@@ -74,7 +71,7 @@ public class ShareFriendDB
 	public void GetFriendInfoAsync(Action<FriendData[], FriendData[], SERVER_CODE> callback)
 	{
 		if (IsOnline) {
-			Run(TelretiaOnlineProc.Friend_GetFriendInfo(callback));
+			Run(TelretiaOnlineProc.GetFriendList(callback));
 		}
 		else {
 			callback(new FriendData[0], new FriendData[0], SERVER_CODE.OK);
@@ -87,7 +84,7 @@ public class ShareFriendDB
 	public void SetStatusFriendAsync(Action<SERVER_CODE> callback)
 	{
 		if (IsOnline) {
-			Run(TelretiaOnlineProc.Friend_SetStatusFriend(callback));
+			Run(TelretiaOnlineProc.Instance.Leave_Friend(callback));
 		}
 		else {
 			callback(SERVER_CODE.OK);
@@ -97,7 +94,7 @@ public class ShareFriendDB
 	public void SearchFriendAsyc(int userCode, Action<FriendData, SERVER_FRIEND_CODE, SERVER_CODE> callback)
 	{
 		if (IsOnline) {
-			Run(TelretiaOnlineProc.Friend_SearchFriend(userCode, callback));
+			Run(TelretiaOnlineProc.Instance.SearchFriend(userCode, callback));
 		}
 		else {
 			callback(null, SERVER_FRIEND_CODE.SEARCH_NOT_EXIST, SERVER_CODE.OK);
@@ -107,7 +104,7 @@ public class ShareFriendDB
 	public void ApplyFriendAsync(int userCode, Action<SERVER_FRIEND_CODE, SERVER_CODE> callback)
 	{
 		if (IsOnline) {
-			Run(TelretiaOnlineProc.Friend_ApplyFriend(userCode, callback));
+			Run(TelretiaOnlineProc.Instance.ApplyFriend(userCode, callback));
 		}
 		else {
 			callback(SERVER_FRIEND_CODE.OK, SERVER_CODE.OK);
@@ -117,7 +114,7 @@ public class ShareFriendDB
 	public void AcceptFriendAsync(FriendData friend, Action<SERVER_FRIEND_CODE, SERVER_CODE> callback)
 	{
 		if (IsOnline) {
-			Run(TelretiaOnlineProc.Friend_AcceptFriend(friend, callback));
+			Run(TelretiaOnlineProc.AcceptFriend(friend, callback));
 		}
 		else {
 			callback(SERVER_FRIEND_CODE.OK, SERVER_CODE.OK);
@@ -127,7 +124,7 @@ public class ShareFriendDB
 	public void RejectFriendAsync(FriendData[] requests, Action<SERVER_FRIEND_CODE, SERVER_CODE> callback)
 	{
 		if (IsOnline) {
-			Run(TelretiaOnlineProc.Friend_RejectFriend(requests, callback));
+			Run(TelretiaOnlineProc.Instance.RejectFriend(requests, callback));
 		}
 		else {
 			callback(SERVER_FRIEND_CODE.OK, SERVER_CODE.OK);
@@ -137,7 +134,7 @@ public class ShareFriendDB
 	public void DeleteFriendAsync(FriendData friend, Action<SERVER_FRIEND_CODE, SERVER_CODE> callback)
 	{
 		if (IsOnline) {
-			Run(TelretiaOnlineProc.Friend_DeleteFriend(friend, callback));
+			Run(TelretiaOnlineProc.DeleteFriend(friend, callback));
 		}
 		else {
 			callback(SERVER_FRIEND_CODE.OK, SERVER_CODE.OK);

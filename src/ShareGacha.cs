@@ -159,7 +159,7 @@ public class ShareGacha
                 // negative value makes Enumerable.Range throw.
                 TurnGachaData[] turnGachaDataArray = Enumerable.Range(0, gachaExecNum).Select(i =>
                 {
-                    TroopsInformation troopsInfo = ShareTroopsDB.instance.GetAnyRareTroopsInfo(minRarity, maxRarity, true);
+                    TroopsInformation troopsInfo = ShareTroopsDB.instance.GetAnyRareTroopsInfo(minRarity, maxRarity);
                     bool isNew = false;
                     return new TurnGachaData(troopsNo: troopsInfo.troopsLevelData.troopsNo, rarity: troopsInfo.troopsLevelData.rarity, isNew: isNew, evoLv: 0);
     

@@ -83,6 +83,16 @@ public class ShareHome
         }
         set { m_HomeBannerInfoArray = value; }
     }
+    public HomeBannerInformation[] ࢬ
+    {
+        get { return homeBannerInfoArray; }
+        set { homeBannerInfoArray = value; }
+    }
+
+    /// <summary>
+    /// ボーナスを出さない(オフライン・チュートリアル中)
+    /// </summary>
+    public bool IsBonusDisabled { get; set; }
 
     /// <summary>
     /// サーバー用ボーナス情報Dataと置き換えしたかどうか
@@ -162,7 +172,7 @@ public class ShareHome
             var bonusNpcData = GetBonusDataOfStatus(BONUS_STATUS.UNTAKEN);
             // The callback only runs on a successful castle code; on failure the caller gets no
             // callback at all.
-            TelretiaOnlineProc.instance.StartCoroutine(TelretiaOnlineProc.Shop_GetBonusNpcBonus(bonusNpcData, (castleCode, code, acquireSuccess) =>
+            TelretiaOnlineProc.instance.StartCoroutine(TelretiaOnlineProc.Bonus_CompleteBonusNPC(bonusNpcData, (castleCode, code, acquireSuccess) =>
             {
                 if (castleCode == SERVER_CASTLE_CODE.OK)
                 {
@@ -245,7 +255,7 @@ public class ShareHome
     {
         if(TelretiaOnlineProc.IsEnabled())
         {
-            yield return TelretiaOnlineProc.instance.StartCoroutine(TelretiaOnlineProc.Shop_GetBonusNPCList(null));
+            yield return TelretiaOnlineProc.instance.StartCoroutine(TelretiaOnlineProc.Bonus_UpdateBonusNPC(null));
         }
         else
         {

@@ -8,7 +8,7 @@ using Share;
 
 // Item存在期間は、アプリ開始から終了まで
 // Itemのデータ構造は、ShareDummyDataでも利用するので、ShareDummyDataにInstanceを持つ
-public class ShareItemDB
+public partial class ShareItemDB
 {
 	// The callers reach the one instance under these names too.
 	public static ShareItemDB GetDB() { return Instance; }

@@ -3,7 +3,7 @@ using UnityEngine;
 
 
 /// <summary>パス管理クラス（シングルトン）</summary>
-public class SharePathManager
+public partial class SharePathManager
 {
 	// The callers reach the one instance under these names too.
 	public static SharePathManager PvpInstance { get { return Instance; } }

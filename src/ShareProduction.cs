@@ -50,7 +50,7 @@ public class ShareProduction
 		// returning.
 		if (!SingletonMonoBehaviour<TelretiaStayProc>.Instance.breadGoTelretia && TelretiaOnlineProc.IsEnabled())
 		{
-			SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine(TelretiaOnlineProc.Product_ProduceWeapon(buildUid, cb));
+			SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine(TelretiaOnlineProc.GenerateWeapon(buildUid, cb));
 		}
 		else
 		{
@@ -150,7 +150,7 @@ public class ShareProduction
 		// fetched first and is needed only offline.
 		if (TelretiaOnlineProc.IsEnabled())
 		{
-			SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine(TelretiaOnlineProc.Product_StartGuardianProduction(crystalId, cb));
+			SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine(TelretiaOnlineProc.StartProductGuardian(crystalId, cb));
 		}
 		else
 		{
@@ -171,7 +171,7 @@ public class ShareProduction
 	{
 		if (TelretiaOnlineProc.IsEnabled())
 		{
-			SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine(TelretiaOnlineProc.Product_GetProductedGuardian(cb));
+			SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine(TelretiaOnlineProc.GetGuardianInfo(cb));
 		}
 		else
 		{
@@ -191,7 +191,7 @@ public class ShareProduction
 				);
 			// Guardians made offline get id 0.
 			int                 pid              = 0;
-			GuardianData guardianData = new GuardianData(pid, guardianInfo.displayName, guardianParam);
+			GuardianData guardianData = new GuardianData(pid, guardianInfo.No, guardianParam);
 			cb.Invoke(guardianData, SERVER_PLANT_CODE.OK, SERVER_CODE.OK);
 		}
 	}
@@ -455,7 +455,7 @@ public class ShareProduction
 	{
 		if (!SingletonMonoBehaviour<TelretiaStayProc>.Instance.breadGoTelretia && TelretiaOnlineProc.IsEnabled())
 		{
-			SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine(TelretiaOnlineProc.Product_StartWeaponMaterialsProduction(crystalUid, cb));
+			SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine(TelretiaOnlineProc.StartProductMeterial(crystalUid, cb));
 		}
 		else
 		{
@@ -473,7 +473,7 @@ public class ShareProduction
 	{
 		if (!SingletonMonoBehaviour<TelretiaStayProc>.Instance.breadGoTelretia && TelretiaOnlineProc.IsEnabled())
 		{
-			SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine(TelretiaOnlineProc.Product_PlantEndUsingJewel(isGuardian, cb));
+			SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine(TelretiaOnlineProc.SkipPlantProduct(isGuardian, cb));
 		}
 		else
 		{
@@ -495,7 +495,7 @@ public class ShareProduction
 	{
 		if (!SingletonMonoBehaviour<TelretiaStayProc>.Instance.breadGoTelretia && TelretiaOnlineProc.IsEnabled())
 		{
-			SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine(TelretiaOnlineProc.Product_GetProductedWeaponMaterials(cb));
+			SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine(TelretiaOnlineProc.GetWeaponMaterialInfo(cb));
 		}
 		else
 		{

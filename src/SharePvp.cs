@@ -109,7 +109,7 @@ public class SharePvp
 				continue;
 			}
 			
-			ret[ i ] = new BannerData( www_info.assetBundle, TelretiaOnlineProc.pvpBannerIndex );
+			ret[ i ] = new BannerData( www_info.assetBundle, TelretiaOnlineProc.selectedPvpBannerIndex );
 		}
 
 		cb(ret);
@@ -119,7 +119,7 @@ public class SharePvp
 	{
 		if (TelretiaOnlineProc.IsEnabled())
 		{
-			SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine(TelretiaOnlineProc.PvP_GetHistories(cb));
+			SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine(TelretiaOnlineProc.GetPvpHistory(cb));
 		}
 		else
 		{
@@ -145,7 +145,7 @@ public class SharePvp
 	{
 		if (TelretiaOnlineProc.IsEnabled())
 		{
-			SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine(TelretiaOnlineProc.PvP_GetPvpRankingInfo(cb));
+			SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine(TelretiaOnlineProc.Proc_GetPvpRankingInfo(cb));
 		}
 		else
 		{
@@ -193,7 +193,7 @@ public class SharePvp
 		PvpGetRankingPostData reqData = postData;
 		if (TelretiaOnlineProc.IsEnabled())
 		{
-			SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine(TelretiaOnlineProc.PvP_GetPvpRankingData(reqData, cb));
+			SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine(TelretiaOnlineProc.Proc_GetPvpRankingPage(reqData, cb));
 		}
 		else if (DummyData != null)
 		{
@@ -273,7 +273,7 @@ public class SharePvp
 	{
 		if (TelretiaOnlineProc.IsEnabled())
 		{
-			SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine(TelretiaOnlineProc.PvP_SetPvpStatus(type, cb));
+			SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine(TelretiaOnlineProc.Proc_PvpAppealStatus(type, cb));
 		}
 		else
 		{
@@ -295,7 +295,7 @@ public class SharePvp
 			}
 			else
 			{
-				SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine(TelretiaOnlineProc.PvP_GetPvpPlayerList(cb));
+				SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine(TelretiaOnlineProc.GetPvpPlayerList(cb));
 			}
 		}
 		else
@@ -321,7 +321,7 @@ public class SharePvp
 	{
 		if (TelretiaOnlineProc.IsEnabled())
 		{
-			SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine(TelretiaOnlineProc.PvP_CancelPvpBattle(cb));
+			SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine(TelretiaOnlineProc._CancelPvpBattle(cb));
 		}
 		else
 		{

@@ -315,7 +315,7 @@ public class ShareQuestDB
 		// running. Otherwise the local map is rebuilt and a fixed pool of 30 helpers is returned
 		// with OK.
 		if (SingletonMonoBehaviour<TelretiaStayProc>.instance.isLoginProc == false && TelretiaOnlineProc.IsEnabled()) {
-			SingletonMonoBehaviour<TelretiaOnlineProc>.instance.StartCoroutine(TelretiaOnlineProc.Quest_UpdateWorldMapInfoAndGetHelperInfo(callback));
+			SingletonMonoBehaviour<TelretiaOnlineProc>.instance.StartCoroutine(TelretiaOnlineProc.Battle_GetQuestAndHelperInfo(callback));
 		}
 		else {
 			this.UpdateWorldMapData();
@@ -345,7 +345,7 @@ public class ShareQuestDB
 	public void GetWorldMapDataAsync(Action<WorldMapData, SERVER_CODE> callback)
 	{
 		if (TelretiaOnlineProc.IsEnabled()) {
-			SingletonMonoBehaviour<TelretiaOnlineProc>.instance.StartCoroutine(TelretiaOnlineProc.Battle_GetQuestInfo(callback));
+			SingletonMonoBehaviour<TelretiaOnlineProc>.instance.StartCoroutine(TelretiaOnlineProc.GetQuestData(callback));
 		}
 		else {
 			this.UpdateWorldMapData();

@@ -34,6 +34,8 @@ public partial class ShareTroopsDB
 	TroopsData[] m_dataSet = new TroopsData[0];
 	TroopsPartyInformation[] m_parties;
 	HelperTroopsData[] m_helpers = new HelperTroopsData[0];
+	Dictionary<int, TroopsInformation> m_infoHash = new Dictionary<int, TroopsInformation>();
+
 
 	ShareTroopsDB()
 	{
@@ -41,7 +43,7 @@ public partial class ShareTroopsDB
 	}
 
 	/// <summary>every troop kind's master data</summary>
-	public TroopsInformation[] ࢎ { get { return m_infos; } set { m_infos = value ?? new TroopsInformation[0]; } }
+	public TroopsInformation[] ࢎ { get { return m_infos; } set { m_infos = value ?? new TroopsInformation[0]; m_infoHash.Clear(); } }
 
 	/// <summary>the level table</summary>
 	public TroopsLevelParameterInformation[] ࠄ { get { return m_levelInfos; } set { m_levelInfos = value ?? new TroopsLevelParameterInformation[0]; } }
@@ -49,12 +51,30 @@ public partial class ShareTroopsDB
 	/// <summary>the player's troops</summary>
 	public TroopsData[] ࠅ { get { return m_dataSet; } set { m_dataSet = value ?? new TroopsData[0]; } }
 
+	/// <summary>Rebuilds the lookup of the kinds by troop number (after the master data is set).</summary>
+	public void UpdateInfoHash()
+	{
+		m_infoHash = new Dictionary<int, TroopsInformation>();
+		foreach (TroopsInformation info in m_infos)
+		{
+			if (info != null && !m_infoHash.ContainsKey(info.TroopsNo))
+			{
+				m_infoHash.Add(info.TroopsNo, info);
+			}
+		}
+	}
+
 	public TroopsInformation[] GetInfos() { return m_infos; }
 	public TroopsData[] GetDataSet() { return m_dataSet; }
 	public int GetDataSetNum() { return m_dataSet.Length; }
 
 	public TroopsInformation GetTroopsInfoByNo(int troopsNo)
 	{
+		TroopsInformation hashed;
+		if (m_infoHash.TryGetValue(troopsNo, out hashed))
+		{
+			return hashed;
+		}
 		return m_infos.FirstOrDefault(info => info != null && info.PLVMaster.TroopsID == troopsNo);
 	}
 

@@ -3,7 +3,7 @@ using Share;
 /// <summary>
 /// The tutorial data base: where the player stands in the new-game and the PvP tutorials.
 /// </summary>
-public class ShareTutorial
+public partial class ShareTutorial
 {
 	static ShareTutorial s_instance;
 

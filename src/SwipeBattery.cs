@@ -155,7 +155,7 @@ public class SwipeBattery : SwipeCharBase
                 NextTargetAreaIndex();
             }
             // Target spots are offsets from the turret's own position, not world positions.
-            TargetArea = _Transform.position + TargetAreaList[TargetAreaIndex];
+            TargetArea = TransformComponent.position + TargetAreaList[TargetAreaIndex];
             _TargetPosition = TargetArea;
         }
         // 攻撃効果初期化
@@ -166,7 +166,7 @@ public class SwipeBattery : SwipeCharBase
     Update () {
         // Outside a battle, only the HP gauge is kept up to date; the timers and targeting are
         // frozen.
-        if (!mBattleMaster.IsBattle) {
+        if (!SwipeBattleScript.IsBattle) {
             UpdateHPGauge();
             return;
         }
@@ -205,7 +205,7 @@ public class SwipeBattery : SwipeCharBase
             base.RotationUpdate();
         } else {
             // ターゲットの方向ベクトルを作る
-            Vector3 dir = _TargetPosition - _Transform.position;
+            Vector3 dir = _TargetPosition - TransformComponent.position;
 
             // ターゲットを向くQuaternionを作成
             if(_TargetPosition != Vector3.zero) {
@@ -241,7 +241,7 @@ public class SwipeBattery : SwipeCharBase
         // 常に敵を狙う
         if (TargetType == TARGET_TYPE.NEAR)        // 常に最も近い敵にターゲット移動して攻撃
         {
-            Vector3 dir = _TargetPosition - _Transform.position;
+            Vector3 dir = _TargetPosition - TransformComponent.position;
             // The range check allows for the target's size by adding its squared radius to the
             // squared attack radius.
             if (TargetScript != null && dir.sqrMagnitude <= AttackRadiusSqr + GetTargetUnitRadiusSqr())
@@ -267,7 +267,7 @@ public class SwipeBattery : SwipeCharBase
                 // scale as the attack radius squared plus the unit radius.
                 if (nearTarget != null && f <= AttackRadiusSqr + nearTarget.UnitRadius)
                 {
-                    TargetArea = nearTarget._Transform.position;
+                    TargetArea = nearTarget.TransformComponent.position;
                     _TargetPosition = TargetArea;
                     bAttack = true;
                 }
@@ -286,9 +286,9 @@ public class SwipeBattery : SwipeCharBase
             if (AttackTimer <= 0)
             {
                 SearchTarget();
-                if (TargetScript != null && mBattleMaster.CalcDist2D( TargetScript._Transform.position, _Transform.position) <= AttackRadiusSqr + TargetScript.UnitRadius )
+                if (TargetScript != null && SwipeBattleScript.CalcDist2D( TargetScript.TransformComponent.position, TransformComponent.position) <= AttackRadiusSqr + TargetScript.UnitRadius )
                 {
-                    TargetArea = TargetScript._Transform.position;
+                    TargetArea = TargetScript.TransformComponent.position;
                     _TargetPosition = TargetArea;
 
                     bAttack = true;
@@ -317,7 +317,7 @@ public class SwipeBattery : SwipeCharBase
             {
                 // The current spot is aimed at first and the index is advanced afterwards. With
                 // three spots in order, the shots go 0, 1, 2, 0 and so on.
-                TargetArea = _Transform.position + TargetAreaList[TargetAreaIndex];
+                TargetArea = TransformComponent.position + TargetAreaList[TargetAreaIndex];
                 _TargetPosition = TargetArea;
                 NextTargetAreaIndex();
             }
@@ -327,9 +327,9 @@ public class SwipeBattery : SwipeCharBase
             // used for the arch landing point and the warning marker.
             if (targetUnit != null)
             {
-                targetPos = targetUnit._Transform.position;
+                targetPos = targetUnit.TransformComponent.position;
             }
-            Vector3 startPos = _Transform.position;
+            Vector3 startPos = TransformComponent.position;
             if (TankFireUpPosNode) {
                 startPos = TankFireUpPosNode.transform.position;
             } else {
@@ -360,7 +360,7 @@ public class SwipeBattery : SwipeCharBase
             // The sprite pops to 1.4x and shrinks back to 1 over 0.1 s. While battle time is
             // paused, c does not advance and the pop holds.
             obj.transform.localScale = Vector3.Lerp(new Vector3(1.4f,1.4f,1.4f), new Vector3(1,1,1), c/t);
-            if(mBattleMaster.IsTimeProgress()) {
+            if(SwipeBattleScript.IsTimeProgress()) {
                 c += Time.deltaTime;
             }
             yield return 0;
@@ -382,12 +382,12 @@ public class SwipeBattery : SwipeCharBase
         Vector3 v = Vector3.zero;
         Vector3 hitPos = Vector3.zero;
         if(isConfusionEffect) {
-            bulletEffect = mBattleMaster.ConfusionBulletEffect;
+            bulletEffect = SwipeBattleScript.ConfusionBulletEffect;
         } else {
             if(BallisticType == BALLISTIC_TYPE.ARCH) {
-                bulletEffect = mBattleMaster.ArchBulletEffect;
+                bulletEffect = SwipeBattleScript.ArchBulletEffect;
             } else {
-                bulletEffect = mBattleMaster.BulletEffect;
+                bulletEffect = SwipeBattleScript.BulletEffect;
             }
         }
 
@@ -429,22 +429,22 @@ public class SwipeBattery : SwipeCharBase
         }
         // These are shared particle systems on the battle master. Their settings are overwritten
         // on each shot, so the values must be set right before Emit.
-        bulletEffect.transform.forward = _Transform.forward;
+        bulletEffect.transform.forward = TransformComponent.forward;
         bulletEffect.Emit(startPos, v, bulletEffect.startSize, l, bulletEffect.startColor);
 
         
         // The fire effect's own start size, lifetime and colour are read and passed back
         // unchanged, so only the position is set per shot.
-        float oldTankFireEffectStartSize = mBattleMaster.TankFireEffect.startSize;
-        float oldTankFireEffectStartLifetime = mBattleMaster.TankFireEffect.startLifetime;
-        Color oldTankFireEffectStartColor = mBattleMaster.TankFireEffect.startColor;
+        float oldTankFireEffectStartSize = SwipeBattleScript.TankFireEffect.startSize;
+        float oldTankFireEffectStartLifetime = SwipeBattleScript.TankFireEffect.startLifetime;
+        Color oldTankFireEffectStartColor = SwipeBattleScript.TankFireEffect.startColor;
         
-        Vector3 nowForward = _Transform.forward;
+        Vector3 nowForward = TransformComponent.forward;
         // The turret's forward is swapped to the effect's forward for the Emit and then restored.
         // The turret's facing must end up the same as before.
-        _Transform.forward = mBattleMaster.TankFireEffect.transform.forward;
-        mBattleMaster.TankFireEffect.Emit(startPos, Vector3.zero, oldTankFireEffectStartSize, oldTankFireEffectStartLifetime, oldTankFireEffectStartColor);
-        _Transform.forward = nowForward;
+        TransformComponent.forward = SwipeBattleScript.TankFireEffect.transform.forward;
+        SwipeBattleScript.TankFireEffect.Emit(startPos, Vector3.zero, oldTankFireEffectStartSize, oldTankFireEffectStartLifetime, oldTankFireEffectStartColor);
+        TransformComponent.forward = nowForward;
         
         // A landing-spot warning is shown only for modes that commit to a fixed spot; NEAR mode
         // shows none.
@@ -456,7 +456,7 @@ public class SwipeBattery : SwipeCharBase
             var effectObj = (GameObject)Instantiate(TelretiaAssetBundle.Load(TARGET_AREA_EFFECT_FILE));
             // The marker is parented to the turret. It is removed after the flight time l by
             // delayTargetAreaDestroy.
-            effectObj.transform.parent = _Transform;
+            effectObj.transform.parent = TransformComponent;
             effectObj.transform.position = TargetArea;
             ParticleDynamicScaler b = effectObj.GetComponent<ParticleDynamicScaler>();
             // The marker's scale follows the blast size: a radius of 10 gives a scale of 2. The
@@ -475,7 +475,7 @@ public class SwipeBattery : SwipeCharBase
         // Direct damage is applied when the shell lands, to whatever TargetScript is at that
         // moment. This may differ from the unit aimed at when firing.
         TargetAddDamage(GetAttackPower(), true, false);
-        mBattleMaster.ViewHitEffect(pos, 0f, 0);
+        SwipeBattleScript.ViewHitEffect(pos, 0f, 0);
         StartExplosion(pos);
         SingletonMonoBehaviour<SoundPlayer>.Instance.PlaySE("SE_157", false, true, false);
     }
@@ -496,7 +496,7 @@ public class SwipeBattery : SwipeCharBase
         float fs = f * f;
         // Only living enemies of this player that may be hit by this turret are considered for the
         // blast.
-        List<UnitBase> unitList = mBattleMaster.GetUnitList( (UnitBase check) => check.IsAliveEnemy(PlayerNumber) && check.IsCanAttackTargetUnit(this) );
+        List<UnitBase> unitList = SwipeBattleScript.GetUnitList( (UnitBase check) => check.IsAliveEnemy(PlayerNumber) && check.IsCanAttackTargetUnit(this) );
         
         List<AttackEffect> hitdataList = GetAttackEffectDataList();
         bool isRange = false;
@@ -525,7 +525,7 @@ public class SwipeBattery : SwipeCharBase
             }
         }
 
-        ParticleSystem effect = mBattleMaster.Explosion01Effect;
+        ParticleSystem effect = SwipeBattleScript.Explosion01Effect;
         effect.Emit(Pos, Vector3.zero, effect.startSize, effect.startLifetime, effect.startColor);
         isEffectIndexRefresh = true;
     }
@@ -588,20 +588,20 @@ public class SwipeBattery : SwipeCharBase
     public override float AddDamage(UnitBase.DamageData data)
     {
         // キングが倒された後はキング以外にダメージが入ってはいけない
-        if (mBattleMaster.IsBattleEnded())
+        if (SwipeBattleScript.IsBattleEnded())
         {
             // After the battle ends, damage is ignored and the current vitality is returned
             // unchanged.
             return GetVitality();
         }
         // A dead turret, or one that fails the rampart check, takes no damage and returns 0.
-        if (IsActiveRampartNo(mBattleMaster.mUsedRampartDataBuffData) == false || IsDead() == true)
+        if (IsActiveRampartNo(SwipeBattleScript.mUsedRampartDataBuffData) == false || IsDead() == true)
         {
             return 0;
         }
 
         float f = base.AddDamage(data);
-        mBattleMaster.AnimLineDamage(this);
+        SwipeBattleScript.AnimLineDamage(this);
         // Crash runs only on the hit that brings HP to zero or below. Later hits return 0 through
         // the IsDead check, so Crash is not repeated.
         if (f <= 0)
@@ -617,26 +617,26 @@ public class SwipeBattery : SwipeCharBase
     {
         ParticleSystem effect = null;
         if (BallisticType == BALLISTIC_TYPE.STRAIGHT) {
-            effect = mBattleMaster.StraightCrashEffect;
+            effect = SwipeBattleScript.StraightCrashEffect;
         } else {
-            effect = mBattleMaster.ArchCrashEffect;
+            effect = SwipeBattleScript.ArchCrashEffect;
         }
         // The effect is chosen by ballistic type, matching the model that was used.
-        effect.Emit(_Transform.position, Vector3.zero, effect.startSize, effect.startLifetime, effect.startColor);
-        CrashedObject.transform.position = _Transform.position;
-        CrashedObject.transform.rotation = _Transform.rotation;
+        effect.Emit(TransformComponent.position, Vector3.zero, effect.startSize, effect.startLifetime, effect.startColor);
+        CrashedObject.transform.position = TransformComponent.position;
+        CrashedObject.transform.rotation = TransformComponent.rotation;
         
-        WaveManager wm = mBattleMaster.GetEnableWaveManager();
+        WaveManager wm = SwipeBattleScript.GetEnableWaveManager();
         if(wm) {
             wm.DestructionEndCheck();
         }
-        mBattleMaster.forbiddenArea.ChangeForbiddenPosition(mBattleMaster.forbiddenArea.myTransform.position, this, true);
-        mBattleMaster.CheckRemoveAllTarget(this);
-        mBattleMaster.CheckKillAnimation(this);
-        mBattleMaster.MoveOutsideUnit(this, 0f);
+        SwipeBattleScript.forbiddenArea.ChangeForbiddenPosition(SwipeBattleScript.forbiddenArea.myTransform.position, this, true);
+        SwipeBattleScript.CheckRemoveAllTarget(this);
+        SwipeBattleScript.CheckKillAnimation(this);
+        SwipeBattleScript.MoveOutsideUnit(this, 0f);
         // Drops appear at the turret's position, which is read before MoveOutsideUnit can have
         // changed it.
-        mBattleMaster.ShowDropItem(dropItemData, _Transform.position, this);
+        SwipeBattleScript.ShowDropItem(DropItemData, TransformComponent.position, this);
     }
 
     public override void 
@@ -668,9 +668,9 @@ public class SwipeBattery : SwipeCharBase
             }
             else if (TargetType == TARGET_TYPE.MAINUNIT_ONLY)     // 大将ユニットのみを狙うモード
             {
-                if (mBattleMaster != null)
+                if (SwipeBattleScript != null)
                 {
-                    UnitBase king = mBattleMaster.GetKing();
+                    UnitBase king = SwipeBattleScript.GetKing();
                     if (king != null)
                     {
                         SetNewTarget(king);
@@ -681,8 +681,8 @@ public class SwipeBattery : SwipeCharBase
             {
                 float fMinLength = 1000000f;
                 UnitBase enemy = GetNearEnemy(out fMinLength);
-                UnitBase king = mBattleMaster.GetKing();
-                Vector3 battery = _Transform.position;
+                UnitBase king = SwipeBattleScript.GetKing();
+                Vector3 battery = TransformComponent.position;
                 if (king)
                 {
                     if (enemy)
@@ -690,7 +690,7 @@ public class SwipeBattery : SwipeCharBase
                         // The leader is preferred when it is no farther than the nearest enemy,
                         // using the same CalcDist2D measure. If no other enemy exists, the leader
                         // is always chosen.
-                        if (mBattleMaster.CalcDist2D(battery, king._Transform.position) <= fMinLength)
+                        if (SwipeBattleScript.CalcDist2D(battery, king.TransformComponent.position) <= fMinLength)
                         {
                             enemy = king;
                         }
@@ -712,7 +712,7 @@ public class SwipeBattery : SwipeCharBase
     /// <param name="mResultMaxLength">Mresult max length.</param>
     private UnitBase GetNearEnemy(out float mResultMaxLength)
     {
-        List<UnitBase> unitlist = mBattleMaster.GetUnitList((UnitBase check) => { return check.IsSoldier() && !check.IsDead() && check.PlayerNumber == GetEnemyPlayerNumber() && check.IsCanAttackTargetUnit(this); });
+        List<UnitBase> unitlist = SwipeBattleScript.GetUnitList((UnitBase check) => { return check.IsSoldier() && !check.IsDead() && check.PlayerNumber == GetEnemyPlayerNumber() && check.IsCanAttackTargetUnit(this); });
         // When nothing qualifies, the out value stays at 1000000 and null is returned.
         mResultMaxLength = 1000000f;
         if (unitlist.Count > 0)
@@ -724,7 +724,7 @@ public class SwipeBattery : SwipeCharBase
                 {
                     continue;
                 }
-                Vector3 Dir = unitlist[i]._Transform.position - _Transform.position;
+                Vector3 Dir = unitlist[i].TransformComponent.position - TransformComponent.position;
                 Quaternion lookRot = Quaternion.LookRotation(Dir);
                 Vector3 euler = lookRot.eulerAngles;
 
@@ -732,7 +732,7 @@ public class SwipeBattery : SwipeCharBase
                 if (euler.y <= 90 || 270 <= euler.y)
                 {
                     
-                    float distSqr = mBattleMaster.CalcDist2D(_Transform.position, unitlist[i]._Transform.position);
+                    float distSqr = SwipeBattleScript.CalcDist2D(TransformComponent.position, unitlist[i].TransformComponent.position);
                     // Enemies inside the dead zone (AttackInvalidRadius) are skipped. When two are
                     // the same distance, the first one in the list wins because the check is
                     // strictly less than.
@@ -786,7 +786,7 @@ public class SwipeBattery : SwipeCharBase
         ElementType = param.ElementType;
 
         MaxVitality = param.MaxVitality;
-        Vitality = MaxVitality;
+        vitality = MaxVitality;
         AttackRadius = param.AttackRadius;
         // The squared values are recomputed here because the distance checks use them directly.
         AttackRadiusSqr = AttackRadius * AttackRadius;

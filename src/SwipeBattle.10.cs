@@ -455,7 +455,7 @@ public partial class SwipeBattle : MonoBehaviour
 		{
 			if (IsPvP() && !SingletonMonoBehaviour<TelretiaStayProc>.Instance.isTutorial)
 			{
-				battleEndData.rampartResults[l].rampartVitality = defenseTeamData.rampartVitality;
+				m_EndTimeWork.rampartResults[l].rampartVitality = defenseTeamData.rampartVitality;
 			}
 			PvPEnemyParameters[l] = new PvPDefenseParameter();
 			PvPEnemyParameters[l].RampartGenerals = new ButtonParameter[5];
@@ -530,12 +530,12 @@ public partial class SwipeBattle : MonoBehaviour
 				{
 					// defenseType 1 marks a guardian rampart and 2 a team rampart in the
 					// end-of-battle results.
-					battleEndData.rampartResults[l].defenseType = 1;
-					battleEndData.rampartResults[l].guardianNo = wallData.Guardian.guardianNo;
-					battleEndData.rampartResults[l].guardianLevel = guardianData.level;
-					battleEndData.rampartResults[l].guardianGrade = guardianData.grade;
-					battleEndData.rampartResults[l].guardianLimitBreak = guardianData.limitBreak;
-					battleEndData.rampartResults[l].leaderIndex = -1;
+					m_EndTimeWork.rampartResults[l].defenseType = 1;
+					m_EndTimeWork.rampartResults[l].guardianNo = wallData.Guardian.guardianNo;
+					m_EndTimeWork.rampartResults[l].guardianLevel = guardianData.level;
+					m_EndTimeWork.rampartResults[l].guardianGrade = guardianData.grade;
+					m_EndTimeWork.rampartResults[l].guardianLimitBreak = guardianData.limitBreak;
+					m_EndTimeWork.rampartResults[l].leaderIndex = -1;
 					// A guardian has up to four skill slots; slots with a skill number of 0 or
 					// less are empty and not reported.
 					for (int num2 = 0; num2 < 4; num2++)
@@ -545,7 +545,7 @@ public partial class SwipeBattle : MonoBehaviour
 						{
 							PvPEndGuardianSkill guardianSkill = new PvPEndGuardianSkill();
 							guardianSkill.skillNo = skillNo;
-							battleEndData.rampartResults[l].guardianSkills.Add(guardianSkill);
+							m_EndTimeWork.rampartResults[l].guardianSkills.Add(guardianSkill);
 						}
 					}
 				}
@@ -555,7 +555,7 @@ public partial class SwipeBattle : MonoBehaviour
 				rampart.mBattleType = BATTLE_TYPE.TEAM;
 				if (IsPvP())
 				{
-					battleEndData.rampartResults[l].defenseType = 2;
+					m_EndTimeWork.rampartResults[l].defenseType = 2;
 				}
 				for (int num3 = 0; num3 < 5; num3++)
 				{
@@ -584,13 +584,13 @@ public partial class SwipeBattle : MonoBehaviour
 					{
 						continue;
 					}
-					battleEndData.rampartResults[l].troops[num3].generalNo = generalNo;
-					battleEndData.rampartResults[l].troops[num3].level = level;
-					battleEndData.rampartResults[l].leaderIndex = wallData.leaderPos;
+					m_EndTimeWork.rampartResults[l].troops[num3].generalNo = generalNo;
+					m_EndTimeWork.rampartResults[l].troops[num3].level = level;
+					m_EndTimeWork.rampartResults[l].leaderIndex = wallData.leaderPos;
 					if (troopsData != null)
 					{
-						battleEndData.rampartResults[l].troops[num3].troopsNum = troopsData.troopsNum;
-						BattleEndTroops endTroops = battleEndData.rampartResults[l].troops[num3];
+						m_EndTimeWork.rampartResults[l].troops[num3].troopsNum = troopsData.troopsNum;
+						BattleEndTroops endTroops = m_EndTimeWork.rampartResults[l].troops[num3];
 						int endWeaponNo;
 						if (troopsData.weapon == null)
 						{
@@ -601,13 +601,13 @@ public partial class SwipeBattle : MonoBehaviour
 							endWeaponNo = troopsData.weapon.weaponNo;
 						}
 						endTroops.weaponNo = endWeaponNo;
-						if (battleEndData.rampartResults[l].troops[num3].weaponNo == 0)
+						if (m_EndTimeWork.rampartResults[l].troops[num3].weaponNo == 0)
 						{
 							// In the results, a weapon number of 0 is written as -1 for "no
 							// weapon".
-							battleEndData.rampartResults[l].troops[num3].weaponNo = -1;
+							m_EndTimeWork.rampartResults[l].troops[num3].weaponNo = -1;
 						}
-						battleEndData.rampartResults[l].troops[num3].limitExceedCount = troopsData.limitExceedCount;
+						m_EndTimeWork.rampartResults[l].troops[num3].limitExceedCount = troopsData.limitExceedCount;
 					}
 				}
 				PvPEnemyParameters[l].DefenseLeaderIdx = wallData.defenseLeaderIdx;

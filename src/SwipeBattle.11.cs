@@ -30,9 +30,9 @@ public partial class SwipeBattle : MonoBehaviour
 		// Init runs again in the standalone branch below, followed by SetupStandaloneShareData.
 		GameDataHolder.Instance.Init();
 		GameDataHolder.Instance.ClearBattleResult();
-		this.questType = GameDataHolder.Instance.questType;
-		this.questPartyNo = GameDataHolder.Instance.questPartyNo;
-		this.stageInfo = ShareQuestDB.Instance.GetStageInfoByNo(GameDataHolder.Instance.stageNo);
+		this.questType = GameDataHolder.Instance.QuestType;
+		this.questPartyNo = GameDataHolder.Instance.PartyNo;
+		this.stageInfo = ShareQuestDB.Instance.GetStageInfoByNo(GameDataHolder.Instance.StageNo);
 		// The asset must finish loading before TelretiaAssetBundle.Load is called for the same path
 		// below.
 		yield return SingletonMonoBehaviour<TelretiaAssetBundle>.Instance.StartCoroutine(SingletonMonoBehaviour<TelretiaAssetBundle>.Instance.LoadAsset("Models/2D/0102_King_Mu", "2D", null, null, false, false, false, true));
@@ -273,7 +273,7 @@ public partial class SwipeBattle : MonoBehaviour
 		this.battleBase.comboCount = 0;
 		this.battleBase.isComboVisible = false;
 		// partyIndex starts at zero; the display number starts at one.
-		this.battleBase.partyNo = GameDataHolder.Instance.partyIndex + 1;
+		this.battleBase.partyNo = GameDataHolder.Instance.PartyNo + 1;
 		if (this.StayProc != null && this.StayProc.isPreviewMode)
 		{
 			this.battleBase.layoutMode = GUI_BattleB_Properties.LAYOUT_MODE.PREVIEW_READY;
@@ -284,12 +284,12 @@ public partial class SwipeBattle : MonoBehaviour
 			this.battleBase.isPlayerRankUp = false;
 			this.battleBase.isEnemyRankUp = false;
 			this.battleBase.isRankMatch = false;
-			this.battleBase.playerRank = GameDataHolder.Instance.userRank;
+			this.battleBase.playerRank = GameDataHolder.Instance.CastleRank;
 			this.battleBase.playerRanking = this.PvpRanking;
 			if (this.tutorial != null)
 			{
 				this.battleBase.enemyUserName = "ムゲンナイツ";
-				this.battleBase.enemyRank = GameDataHolder.Instance.userRank;
+				this.battleBase.enemyRank = GameDataHolder.Instance.CastleRank;
 				// The tutorial opponent is shown ten ranking places after the player.
 				this.battleBase.enemyRanking = this.PvpRanking + 10;
 			}

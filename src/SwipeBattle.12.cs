@@ -225,7 +225,7 @@ public partial class SwipeBattle : MonoBehaviour
 		if (IsRaid() && raidBossHP > 0)
 		{
 			// レイド戦BGMなら
-			SingletonMonoBehaviour<SoundPlayer>.Instance.PlayBGM(raidBgmName);
+			SingletonMonoBehaviour<SoundPlayer>.Instance.PlayBGM(GetBattleBGMName());
 		}
 		else
 		{

@@ -239,7 +239,7 @@ public partial class SwipeBattle : MonoBehaviour {
 
                                 // Spawned units use level argument 1 while button generals below
                                 // use 0, so the two can resolve to different soldier models.
-                                GameData.SoldierParameter soldierParam = GameDataTable.GetSoldierParameter(genParam.UnitType, 1, isMiddleBoss, (GameData.GENERAL_MODEL_TYPE)genParam.ModelType, genParam.SoldierParamSubIndex);
+                                GameData.SoldierParameter soldierParam = GameDataTable.GetSoldierParameter(genParam.UnitType, 1, isMiddleBoss, (Share.SOLDIER_MODEL_TYPE)genParam.ModelType, genParam.SoldierParamSubIndex);
 
                                 string modelPath = "Models/2D/" + soldierParam.GetModelName(genParam.ElementType);
 
@@ -262,7 +262,7 @@ public partial class SwipeBattle : MonoBehaviour {
 
                                 var genParam = GameDataTable.GetGeneralParameter(generalNo);
 
-                                GameData.SoldierParameter soldierParam = GameDataTable.GetSoldierParameter(genParam.UnitType, 1, false, (GameData.GENERAL_MODEL_TYPE)genParam.ModelType, genParam.SoldierParamSubIndex);
+                                GameData.SoldierParameter soldierParam = GameDataTable.GetSoldierParameter(genParam.UnitType, 1, false, (Share.SOLDIER_MODEL_TYPE)genParam.ModelType, genParam.SoldierParamSubIndex);
 
                                 string modelPath = "Models/2D/" + soldierParam.GetModelName(genParam.ElementType);
 
@@ -284,7 +284,7 @@ public partial class SwipeBattle : MonoBehaviour {
                 var genParam = GameDataTable.GetGeneralParameter(btnParam.GeneralNo);
                 if (genParam != null)
                 {
-                    GameData.SoldierParameter soldierParam = GameDataTable.GetSoldierParameter(genParam.UnitType, 0, false, (GameData.GENERAL_MODEL_TYPE)genParam.ModelType, genParam.SoldierParamSubIndex);
+                    GameData.SoldierParameter soldierParam = GameDataTable.GetSoldierParameter(genParam.UnitType, 0, false, (Share.SOLDIER_MODEL_TYPE)genParam.ModelType, genParam.SoldierParamSubIndex);
 
                     string modelPath = "Models/2D/" + soldierParam.GetModelName(genParam.ElementType);
 
@@ -403,7 +403,7 @@ public partial class SwipeBattle : MonoBehaviour {
                         // Total damage is compared in units of ten thousand and the first record
                         // that is not above it wins, so DAMAGE_RECORD must be in descending order
                         // for the tag to name the highest threshold passed.
-                        if ( CommonData.DAMAGE_RECORD[i] <= (int)(RaidBattleDamage.TotalDamage / 10000) )
+                        if ( CommonData.DAMAGE_RECORD[i] <= (int)(m_BattleEndParam.totalDamage / 10000) )
                         {
                             // Records are in units of ten thousand, so 10000 units make one 億 and
                             // the remainder counts 万; e.g. 25000 gives "2億5000万", and 3000 gives
@@ -446,9 +446,9 @@ public partial class SwipeBattle : MonoBehaviour {
             {
                 // ストーリー
                 //	Kメタタグロビに送信
-                metaTag		+= "\"quest\" : \"" + ShareQuestDB.Instance.GetQuestInfoByStageNo(GameDataHolder.Instance.questNo).Title.Replace(" ", "_").Replace("　", "_") + "\"";
+                metaTag		+= "\"quest\" : \"" + ShareQuestDB.Instance.GetQuestInfoByStageNo(GameDataHolder.Instance.StageNo).Title.Replace(" ", "_").Replace("　", "_") + "\"";
 
-                			gameMode	= ShareQuestDB.Instance.GetStageInfoByNo(GameDataHolder.Instance.questNo).StageName;
+                			gameMode	= ShareQuestDB.Instance.GetStageInfoByNo(GameDataHolder.Instance.StageNo).StageName;
 
                 Kstr			= "\"stage\" : \"" + gameMode.Replace(" ", "_").Replace("　", "_") + "\"";
                 metaTag			+= "," + Kstr;
@@ -460,7 +460,7 @@ public partial class SwipeBattle : MonoBehaviour {
                     }
 
                     // 消費兵力の算出 50000	25000	15000	
-                    long	soul	= (((long)this.helpedSoul / 50000)+1) * 5;
+                    long	soul	= (((long)this.SumSatisfaction / 50000)+1) * 5;
                     if( 15 >= soul )
                     {
                         metaTag	+= ",\"used\" : \"消費兵力" + soul.ToString() + "万人以下クリア\"";
@@ -486,7 +486,7 @@ public partial class SwipeBattle : MonoBehaviour {
                 }
 
                 // クエストのイベントメタタグを得る
-                string	eventMetaTags	= ShareQuestDB.Instance.GetStageInfoByNo(GameDataHolder.Instance.questNo).MetaTag;
+                string	eventMetaTags	= ShareQuestDB.Instance.GetStageInfoByNo(GameDataHolder.Instance.StageNo).MetaTag;
                 if( !string.IsNullOrEmpty( eventMetaTags ) )
                 {
                     string[]	tags	= eventMetaTags.Split(new string[] { ";" }, StringSplitOptions.RemoveEmptyEntries);
@@ -502,24 +502,24 @@ public partial class SwipeBattle : MonoBehaviour {
                     metaTag	+= "]";
                 }
             }
-            if( enemyNames.Count > 0 )
+            if( bossNameList.Count > 0 )
             {
-                if( enemyNames.Count > 1 )
+                if( bossNameList.Count > 1 )
                 {
                     metaTag		+= ",\"boss\" : [";
-                    for( int i = 0 ; i < enemyNames.Count ; i++ )
+                    for( int i = 0 ; i < bossNameList.Count ; i++ )
                     {
                         if( i != 0 )
                         {
                             metaTag		+= ",";
                         }
-                        metaTag	+= "\"" + enemyNames[i].Replace(" ", "_").Replace("　", "_") + "\"";
+                        metaTag	+= "\"" + bossNameList[i].Replace(" ", "_").Replace("　", "_") + "\"";
                     }
                     metaTag		+= "]";
                 }
                 else
                 {
-                    metaTag		+= ",\"boss\" : \"" + enemyNames[0].Replace(" ", "_").Replace("　", "_") + "\"";
+                    metaTag		+= ",\"boss\" : \"" + bossNameList[0].Replace(" ", "_").Replace("　", "_") + "\"";
                 }
             }
 
@@ -574,10 +574,10 @@ public partial class SwipeBattle : MonoBehaviour {
             movie_post	 	= true ;
 
             isOnlyRecording	= false ;
-            GUI_TownB_AlertBasic	ab				= Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.Alerts.Confirm ;
+            GUI_TownB_AlertBasic	ab				= Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC ;
             GUI_TownB_AlertWindowEx	ab_win			= Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance ;
-            ab_win.closeEnable	= false;
-            ab_win.onlyClose	= false;
+            ab_win.isActiveBackButton	= false;
+            ab_win.enableInput	= false;
             // The callback clears movie_post, so the coroutine waits here until the interruption
             // notice is dismissed. isOnlyRecording was already cleared, so no post is offered
             // afterwards.
@@ -593,7 +593,7 @@ public partial class SwipeBattle : MonoBehaviour {
 
         if( isOnlyRecording )
         {	// ロビ動画のポスト
-            GUI_TownB_AlertConfirmBasicV	lc_c			= Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.Alerts.AlertConfirmBasicV ;
+            GUI_TownB_AlertConfirmBasicV	lc_c			= Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertConfirmMini ;
             bool response = false;
             // response is set whether or not the user accepts, and whether or not a movie exists,
             // so the wait below always ends once the dialog closes.
@@ -653,7 +653,7 @@ public partial class SwipeBattle : MonoBehaviour {
                 if( SELDANOR.Save.chkKV( link_key ) )
                 {
                     string  tmpDate     = SELDANOR.Save.getKV( link_key );
-                    string  nowDate     = ShareTime.ServerTime.ToShortDateString();
+                    string  nowDate     = Share.ShareTime.Now.ToShortDateString();
 
                     if( tmpDate == nowDate    )
                     {
@@ -667,7 +667,7 @@ public partial class SwipeBattle : MonoBehaviour {
 
         if (!this.IsRaid() && !this.IsPvP())
         {
-            var stage = ShareQuestDB.Instance.GetStageInfoByNo(GameDataHolder.Instance.questNo);
+            var stage = ShareQuestDB.Instance.GetStageInfoByNo(GameDataHolder.Instance.StageNo);
             if (stage != null)
             {
                 is_playable_movie = !stage.NoRecording;
@@ -678,7 +678,7 @@ public partial class SwipeBattle : MonoBehaviour {
         // allow recording, and only for a first play or a raid not already guided today.
         if( is_first_play && OptionData.IsLobiGuidanceEnabled() && !sceneManager.IsDevelopMode && !sceneManager.IsSystemDevelopMode && is_playable_movie && !isSuccess)
         {
-            GUI_TownB_AlertConfirmBasicV	lc_c			= Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.Alerts.AlertConfirmBasicV ;
+            GUI_TownB_AlertConfirmBasicV	lc_c			= Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertConfirmMini ;
             bool response = false;
 
             // 再リスタートのみお知らせ案内に入る！
@@ -689,7 +689,7 @@ public partial class SwipeBattle : MonoBehaviour {
                 {
                     // The date is saved before the dialog opens, so closing the app during the
                     // dialog still counts as shown for today.
-                    SELDANOR.Save.setKV( link_key, ShareTime.ServerTime.ToShortDateString()   );
+                    SELDANOR.Save.setKV( link_key, Share.ShareTime.Now.ToShortDateString()   );
                 }
             }
 

@@ -8,10 +8,10 @@ SwipeBattle : MonoBehaviour
 	void 
 	SetupPartyPopulation()
 	{
-		Share.TroopsPartyInformation party = ShareTroopsDB.instance.GetPartyByIndex( GameDataHolder.instance.partyIndex );
+		Share.TroopsPartyInformation party = ShareTroopsDB.instance.GetPartyByIndex( GameDataHolder.Instance.PartyNo );
 		int population = 0;
 		bool isLimit = false;
-		GameDataHolder.instance.GetBasePopulationInParty( party, out population, out isLimit );
+		GameDataHolder.Instance.GetBasePopulationInParty( party, out population, out isLimit );
 		human = population;
 		LimitPopulationMax = human;
 
@@ -70,7 +70,7 @@ SwipeBattle : MonoBehaviour
 				if( elapsedTime > StartProductionTime ){
 					elapsedTime = StartProductionTime;
 				}
-				CameraScript.SetPos( Vector3.Lerp( startPos, endPos, elapsedTime / StartProductionTime ) );
+				CameraScript.SetPos( Vector3.Lerp( StartProductionCameraPosition, DefaultCameraTargetPos, elapsedTime / StartProductionTime ) );
 				if( elapsedTime >= StartProductionTime &&
 				    StayProc.IsShowLoadingProgress() == false){
 					if( IsBossBattle() == true && IsInvasionBattle() == false )
@@ -284,7 +284,7 @@ SwipeBattle : MonoBehaviour
 			
 			GameObject.Instantiate(
 				BattleWinSeq,
-				winEffectPoint.transform.position,
+				GetKing().transform.position,
 				Quaternion.identity
 			);
 
@@ -329,7 +329,7 @@ SwipeBattle : MonoBehaviour
 			CalcLostPopulation();
 			SetEnableTacticsPowerUp( false );
 			
-			GameDataHolder.instance.initNetwork = false;
+			GameDataHolder.Instance.initNetwork = false;
 			StartCoroutine( "ChangeSceneToCity", 0f );
 			GameSet( GameStat.WaitLoading );
 		}
@@ -431,7 +431,7 @@ SwipeBattle : MonoBehaviour
 			
 			// The stage waits until every pending effect has finished before a tap can advance the
 			// result flow.
-			if( pendingEffects.Count > 0 ){ 
+			if( m_HitEffectLists.Count > 0 ){ 
 				break;
 			}
 
@@ -450,8 +450,8 @@ SwipeBattle : MonoBehaviour
 					battleGui.isVisibleLoseAnim = false;
 					battleGui.isVisibleResult = false;
 					battleGui.isVisibleContinue = false;
-					GameDataHolder.instance.isRetry = false;
-					GameDataHolder.instance.initNetwork = false;
+					GameDataHolder.Instance.IsQuestRetry = false;
+					GameDataHolder.Instance.initNetwork = false;
 
 					StayProc.ChangeScene(
 						TelretiaStayProc.SceneType.Battle,
@@ -527,7 +527,7 @@ SwipeBattle : MonoBehaviour
 		break;
 		
 		case GameStat.AllStageClearBonusCheck:{
-			if( IsRaid() == false && IsPvP() == false && GameDataHolder.instance.isAllStageClearShown == false && GameDataHolder.instance.IsAllStageClearQuest( 0 ) == true ){
+			if( IsRaid() == false && IsPvP() == false && GameDataHolder.Instance.isAllStageClearShown == false && GameDataHolder.Instance.IsAllStageClearQuest( 0 ) == true ){
 				ShowAllStageClearBonus();
 			}
 			else{
@@ -542,7 +542,7 @@ SwipeBattle : MonoBehaviour
 			
 		case GameStat.OpenTechnicalQuestCheck:{
 			if( CheckOpenTechnicalQuest() == true ){
-				ShowOpenTechnicalQuest( open_stageIDs[ 0 ] );
+				ShowOpenTechnicalQuest( m_OpenList[ 0 ] );
 				GameSet( GameStat.OpenTechnicalQuest );
 			}
 			else{
@@ -686,8 +686,8 @@ SwipeBattle : MonoBehaviour
 			}
 			else
 			{
-				targetTimeText = ((float)pointData.TargetTime).ToString( "F2" ) + " 秒";
-				targetPopulationText = pointData.Population.ToString( "#,0" ) + " 人";
+				targetTimeText = ((float)m_StageInformation.TargetTime).ToString( "F2" ) + " 秒";
+				targetPopulationText = m_StageInformation.Population.ToString( "#,0" ) + " 人";
 			}
 
 			string clearTimeText =string.Empty;
@@ -914,7 +914,7 @@ SwipeBattle : MonoBehaviour
 							battleGui.satisfactionRate = 0;
 						}
 						else{
-							battleGui.satisfactionRate = (float)(SumSatisfaction / (float)pointData.Population);
+							battleGui.satisfactionRate = (float)(SumSatisfaction / (float)m_StageInformation.Population);
 						}
 
 						if( IsPvP() ){	
@@ -922,7 +922,7 @@ SwipeBattle : MonoBehaviour
 							// turn is 1-based, and the selected troop index also indexes the
 							// turn's troop records, so both must stay in range for the current
 							// party.
-							pvpData.turns[ turn - 1 ].troops[ battleGui.BattleStartSlotIndex ].usedPopulation += (long)spawnCost;
+							pvpData.turns[ PvP_battleIndex - 1 ].troops[ battleGui.BattleStartSlotIndex ].usedPopulation += (long)spawnCost;
 						}
 						else{
 						    raidData.usedPopulation += (long)spawnCost;
@@ -931,7 +931,7 @@ SwipeBattle : MonoBehaviour
 							if( stageNum > 0){
 								raidData.stageUsedPopulation += (long)spawnCost;
 							}
-							raidData.turns[ turn - 1 ].troops[ battleGui.BattleStartSlotIndex ].usedPopulation += (long)spawnCost;
+							raidData.turns[ PvP_battleIndex - 1 ].troops[ battleGui.BattleStartSlotIndex ].usedPopulation += (long)spawnCost;
 						}
 					}
 					

@@ -174,13 +174,13 @@ public partial class SwipeBattle : MonoBehaviour
 		}
 
 		if (IsPvP()) { //PvP
-			SetLineTroopsData( this.attackerSelectLine );
+			SetLineTroopsData( this.PvP_battleIndex );
 			if (OptionData.GetBattleStaging (OptionData.STAGING_TYPE.START)) {
 				// The opposing cut-in figure is picked in order of preference. First comes the
 				// first defence line that has a leader index (DefenseLeaderIdx not -1). If none
 				// has one, the first troop of line 1 is kept. If that is still null,
 				// PvPLeaderTroops is used, and after that the attacker's own troop.
-				Share.TroopsData left = this.scouts[0].troopsData,
+				Share.TroopsData left = this.PlayerGeneralDataList[0].i_troopsData,
 				 	right = this.PvPEnemyParameters[0].Troops[0];	//leader武将を探すが、いない場合はtroops[0]
 
 				for (int j = 0; j < this.PvPEnemyParameters.Length; j++)
@@ -246,7 +246,7 @@ public partial class SwipeBattle : MonoBehaviour
 		if(IsInvasionBattle() && !ignore_invasion)return "BGM_401";
 		if(IsBossBattle() || ignore_invasion)
 		{
-			switch(GameDataHolder.Instance.questType)
+			switch(GameDataHolder.Instance.QuestType)
 			{ 
 				case QUEST_TYPE.NORMAL:	 			return "BGM_301";
 				case QUEST_TYPE.TECHNICAL: 			return "BGM_302";
@@ -255,7 +255,7 @@ public partial class SwipeBattle : MonoBehaviour
 		}
 		else
 		{
-			switch(GameDataHolder.Instance.questType)
+			switch(GameDataHolder.Instance.QuestType)
 			{ 
 				case QUEST_TYPE.NORMAL:	 			return "BGM_201";
 				case QUEST_TYPE.TECHNICAL: 			return "BGM_202";
@@ -291,11 +291,11 @@ public partial class SwipeBattle : MonoBehaviour
 		// The gain is credited to exactly one tally: the PvP statistics, the sub-stage total, or
 		// the main stage total.
 		if (IsPvP()) {
-			this.statisticsHolder.PvPAllowedPopulation += (long)(nPopulation - before);
+			this.pvpData.PvPAllowedPopulation += (long)(nPopulation - before);
 		} else if (subStageNo > 0) {
-			this.sgd.subStagePopulationTotal += (long)(nPopulation - before);
+			this.raidData.subStagePopulationTotal += (long)(nPopulation - before);
 		} else {
-			this.sgd.populationTotal += (long)(nPopulation - before);
+			this.raidData.populationTotal += (long)(nPopulation - before);
 		}
 	}
 
@@ -526,11 +526,11 @@ public partial class SwipeBattle : MonoBehaviour
 		// outside the random simulator.
 		if(landedTroops.Count <= 0 && !this.gameStartFlg && this.tutorial == null)
 		{
-			GameDataHolder.Instance.nPartyIdx++;
+			GameDataHolder.Instance.PartyNo++;
 			// The party index wraps back to 0 after the last party.
-			if(GameDataHolder.Instance.nPartyIdx >= ShareTroopsDB.Instance.GetParties().Length ) GameDataHolder.Instance.nPartyIdx = 0;
+			if(GameDataHolder.Instance.PartyNo >= ShareTroopsDB.Instance.GetParties().Length ) GameDataHolder.Instance.PartyNo = 0;
 
-			guiBattle.PartyIndex = GameDataHolder.Instance.nPartyIdx+1;
+			guiBattle.PartyIndex = GameDataHolder.Instance.PartyNo+1;
 
 			InitParty();
 			//隊登録分人口を再設定

@@ -22,7 +22,7 @@ public partial class SwipeBattle : MonoBehaviour
 			{
 				GUI_ServerCommunicate.instance.isEnabledConnectAnim = true;
 			}
-			SingletonMonoBehaviour<TelretiaOnlineProc>.instance.StartCoroutine(TelretiaOnlineProc.Battle_BuyStrategy(tacticsIndex, a));
+			SingletonMonoBehaviour<TelretiaOnlineProc>.instance.StartCoroutine(TelretiaOnlineProc.BuyStrategy(tacticsIndex, a));
 		}
 		else
 		{
@@ -35,14 +35,14 @@ public partial class SwipeBattle : MonoBehaviour
 
 	private void SetEnableTacticsPowerUp(bool enableTactics)
 	{
-		GameDataHolder instance = GameDataHolder.instance;
+		GameDataHolder instance = GameDataHolder.Instance;
 		// Only a real change of state does anything, so repeated calls with the same value add no
 		// duplicate status icons.
 		if (instance.enableTacticsPowerUp != enableTactics)
 		{
 			if (enableTactics)
 			{
-				for (int i = 0; i < pvpTeam.Length; i++)
+				for (int i = 0; i < mSpecialAttackGauge.Length; i++)
 				{
 					if (_playerGeneralDataList[i].backPortraitObj != null)
 					{
@@ -58,7 +58,7 @@ public partial class SwipeBattle : MonoBehaviour
 
 	public float GetTacticsMulPower()
 	{
-		if (GameDataHolder.instance.enableTacticsPowerUp)
+		if (GameDataHolder.Instance.enableTacticsPowerUp)
 		{
 			return TacticsMulPower;
 		}
@@ -67,7 +67,7 @@ public partial class SwipeBattle : MonoBehaviour
 
 	private void SetEnableSPCharge(bool sp)
 	{
-		GameDataHolder.instance.enableTacticsSPCharge = sp;
+		GameDataHolder.Instance.enableTacticsSPCharge = sp;
 		for (int i = 0; i < _playerGeneralDataList.Count; i++)
 		{
 			// Turning the charge off only records the flag. Turning it on fills the hitpoint
@@ -78,8 +78,8 @@ public partial class SwipeBattle : MonoBehaviour
 				continue;
 			}
 			int special_attack_recast = _playerGeneralDataList[i].special_attack_recast;
-			pvpTeam[i].hitpoint = 1f;
-			pvpTeam[i].IsSetChargeHitPoint = true;
+			mSpecialAttackGauge[i].rate = 1f;
+			mSpecialAttackGauge[i].enable = true;
 			SetSpecialAttackRecastCount(i, special_attack_recast);
 		}
 	}
@@ -117,7 +117,7 @@ public partial class SwipeBattle : MonoBehaviour
 	{
 		if (GetGameStat() == GameStat.PreviewResult)
 		{
-			GameDataHolder instance = GameDataHolder.instance;
+			GameDataHolder instance = GameDataHolder.Instance;
 			instance.enableTacticsPowerUp = false;
 			instance.enableTacticsSPCharge = false;
 			SetEnableTacticsPowerUp(enableTactics: false);
@@ -346,7 +346,7 @@ public partial class SwipeBattle : MonoBehaviour
 			}
 			if (swipeTeam.PlayerNumber == 0)
 			{
-				selectedTeamCount--;
+				aliveAllyUnitCount--;
 			}
 			List<PreInstancedObject> preInstanedObjectList = TroopsPool.Single.getPreObjList(swipeTeam.originalId, swipeTeam.PlayerNumber);
 			if (preInstanedObjectList != null)
@@ -384,7 +384,7 @@ public partial class SwipeBattle : MonoBehaviour
 		{
 			UnityEngine.Object.Destroy(obj.gameObject);
 		}
-		_enemyWaveCount--;
+		battleTeamCount--;
 	}
 
 	public void DestroyTeamAll()
@@ -693,9 +693,9 @@ public partial class SwipeBattle : MonoBehaviour
 		if (_dropItemData[0].gold > 0)
 		{
 			float num = (float)_dropItemData[0].gold * _dropGoldMagR;
-			if (GameDataHolder.instance.questBonusParam != null && GameDataHolder.instance.questBonusParam.questBonusType == Share.QUEST_BONUS_TYPE.GET_GOLD)
+			if (GameDataHolder.Instance.QuestBonusDataCache != null && GameDataHolder.Instance.QuestBonusDataCache.questBonusType == Share.QUEST_BONUS_TYPE.GET_GOLD)
 			{
-				num *= GameDataHolder.instance.questBonusParam.questBonus;
+				num *= GameDataHolder.Instance.QuestBonusDataCache.questBonus;
 			}
 			swipeUI.questRewardGold += (int)num;
 		}
@@ -703,7 +703,7 @@ public partial class SwipeBattle : MonoBehaviour
 		{
 			swipeUI.questRewardItem++;
 		}
-		GameDataHolder.instance.AddDropItemDataList(_dropItemData[0]);
+		GameDataHolder.Instance.AddDropItemDataList(_dropItemData[0]);
 		_dropItemData.RemoveAt(0);
 	}
 
@@ -814,13 +814,13 @@ public partial class SwipeBattle : MonoBehaviour
 	{
 		swipeUI.is_resume_enable = false;
 		swipeUI.escape_window = true;
-		swipeObject.enabled = false;
+		terrainCollider.enabled = false;
 		_escapeWindowWait = true;
 	}
 
 	public void OnPauseWindowResumeButton()
 	{
-		swipeObject.enabled = true;
+		terrainCollider.enabled = true;
 		SetButtonActive(true);
 		GameSet(_preGameStat);
 		swipeUI.is_resume_enable = false;
@@ -870,7 +870,7 @@ public partial class SwipeBattle : MonoBehaviour
 		swipeUI.escape_window = false;
 		swipeUI.is_resume_enable = true;
 		_escapeWindowWait = false;
-		swipeObject.enabled = true;
+		terrainCollider.enabled = true;
 	}
 
 	public void OnClickSoldierButton()
@@ -960,7 +960,7 @@ public partial class SwipeBattle : MonoBehaviour
 
 	public GameObject SpawnStripTeam(Vector3 pos, int playerNo = 0)
 	{
-		return CreateTeam(0, is_enemy: false, _playerGeneralDataList[playerNo], pos, is_add_enemy_wave: true);
+		return CreateTeam(0, false, _playerGeneralDataList[playerNo], pos);
 	}
 
 	public void SetLockTeamControl(bool is_lock)

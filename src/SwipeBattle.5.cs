@@ -22,7 +22,7 @@ public partial class SwipeBattle : MonoBehaviour
 	private void BattleGiveup() {
 		// Giving up only runs when a _TestMode object is present and it is not in development
 		// mode.
-		if (_TestMode && !_TestMode.IsDevelopmentMode()) {
+		if (StayProc && !StayProc.IsDevelopmentMode()) {
 			CalcLostPopulation();
 			GameDataHolder.Instance.IsAutoRestart = false;
 			SetEnableTacticsPowerUp(false);
@@ -527,7 +527,7 @@ public partial class SwipeBattle : MonoBehaviour
 		PlayerGeneralData data = mGeneralDataList[mBattleUI.BattleStartSlotIndex];
 		// This is the selected general's sortie cost as a fraction of the maximum gauge, used to
 		// draw the split mark on the gauge bar.
-		mBattleUI.fSortieSplit = data.maxSortie.sortieCost / MaxSortie;
+		mBattleUI.fSortieSplit = data.calbedWeaponPram.cost / MaxSortie;
 	}
 
 	/// <summary>
@@ -703,9 +703,9 @@ public partial class SwipeBattle : MonoBehaviour
 					// 100 + 50 × 2 + 30 × 2 = 260.
 					if (AttackParam.EffectValue2 != 0f) {
 						//Power
-						damage += p_data.maxSortie.power * AttackParam.EffectValue2;
+						damage += p_data.calbedWeaponPram.power * AttackParam.EffectValue2;
 						//BaseAtk
-						damage += p_data.maxSortie.baseAttack * AttackParam.EffectValue2;
+						damage += p_data.calbedWeaponPram.Attack * AttackParam.EffectValue2;
 					}
 
 					//ダミーの情報取得
@@ -930,9 +930,9 @@ public partial class SwipeBattle : MonoBehaviour
 				if (AttackParam.EffectValue2 != 0f) {
 					PlayerGeneralData kP_data = mGeneralDataList[useData.general];
 					//Power
-					fDamage += kP_data.maxSortie.power * AttackParam.EffectValue2;
+					fDamage += kP_data.calbedWeaponPram.power * AttackParam.EffectValue2;
 					//BaseAtk
-					fDamage += kP_data.maxSortie.baseAttack * AttackParam.EffectValue2;
+					fDamage += kP_data.calbedWeaponPram.Attack * AttackParam.EffectValue2;
 				}
 				List<UnitBase> ambushList = GetUnitList(delegate(UnitBase unit) {
 					return (((unit.nWave == mCurrentWave) && unit.IsAmbush()));

@@ -140,7 +140,7 @@ public partial class SwipeBattle : MonoBehaviour
 						}
 						if (ࡩ == 0f && hed == 1f)
 						{
-							qeu.qjn = false;
+							mBattleUI.bSortieRecoveryEffect = false;
 						}
 						CalcSortieRepair();
 						break;
@@ -561,7 +561,7 @@ public partial class SwipeBattle : MonoBehaviour
 
 	private GameObject ShowChargePopup(int index)
 	{
-		Ray ray = BattleCamera.ScreenPointToRay(her);
+		Ray ray = BattleCamera.ScreenPointToRay(m_touchStartPos);
 		RaycastHit hitInfo;
 		Vector3 spawnPos = Vector3.zero;
 		calcSpawnPos(ray, out hitInfo, out spawnPos);

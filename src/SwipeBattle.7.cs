@@ -593,7 +593,7 @@ public partial class SwipeBattle : MonoBehaviour
 		int get_frd_pt = m_StageInformation.ClearReward.FriendshipPointQuantity;
 		GameDataHolder.Instance.GetFriendshipPoint = get_frd_pt;
 
-		int total_frd_pt = GameDataHolder.Instance.RestFriendshipPoint;
+		int total_frd_pt = SharePlayerDB.Instance.GetPlayerData().FriendPoint;
 
 		string message = "目標タイム以下のタイムでクリアしました！";
 		message += "\nフレンドポイント [0066FF]" + get_frd_pt.ToString("#,0") + "[-] 獲得しました。";

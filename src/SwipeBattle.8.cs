@@ -83,25 +83,25 @@ public partial class SwipeBattle : MonoBehaviour
 		}
 		else
 		{
-			getFame = questInfo.ClearReward.fame;
-			getExp = questInfo.ClearReward.exp;
-			getPower = questInfo.ClearReward.power;
+			getFame = m_StageInformation.ClearReward.fame;
+			getExp = m_StageInformation.ClearReward.exp;
+			getPower = m_StageInformation.ClearReward.power;
 		}
 
-		int playerRank	 = GameDataHolder.instance._playerRank;
+		int playerRank	 = GameDataHolder.Instance.CastleRank;
 		// Fame is a running total, so the projected fame after this battle is current experience
 		// plus the gain.
-		long playerFame = GameDataHolder.instance._playerExp + getFame;
-		int playerLevel = GameDataHolder.instance._playerRank + 1;
+		long playerFame = GameDataHolder.Instance.Exp + getFame;
+		int playerLevel = GameDataHolder.Instance.CastleRank + 1;
 
 		// Next level is capped at the maximum rank so CalcTotalNextExp is never asked for a rank
 		// beyond it.
-		if( playerLevel > GameDataHolder.instance.receiveMaxPlayerRank ) playerLevel = GameDataHolder.instance.receiveMaxPlayerRank;
+		if( playerLevel > GameDataHolder.Instance.MaxCastleRank ) playerLevel = GameDataHolder.Instance.MaxCastleRank;
 
-		long totalNextExp = GameDataHolder.instance.CalcTotalNextExp( playerLevel, 1 );
+		long totalNextExp = GameDataHolder.Instance.CalcTotalNextExp( playerLevel, 1 );
 
 		//戦闘結果
-		ShareBattleResult battleResult = GameDataHolder.instance.GetBattleResult( getFame );
+		ShareBattleResult battleResult = GameDataHolder.Instance.GetBattleResult( getFame );
 
 		//PvPでの戦闘結果
 		if( IsPvP() )
@@ -146,39 +146,39 @@ public partial class SwipeBattle : MonoBehaviour
 			_goldGet = ( double )( battleResult.goldGet + getPower + castle_income_basic ) * rate_income;
 
 			//クエスト報酬の増加
-			if (GameDataHolder.instance.questGetBonusData != null
-			    && GameDataHolder.instance.questGetBonusData.type == Share.QUEST_BONUS_TYPE.GET_GOLD)
+			if (GameDataHolder.Instance.QuestBonusDataCache != null
+			    && GameDataHolder.Instance.QuestBonusDataCache.type == Share.QUEST_BONUS_TYPE.GET_GOLD)
 			{
-				_goldGet *= GameDataHolder.instance.questGetBonusData.value;
+				_goldGet *= GameDataHolder.Instance.QuestBonusDataCache.value;
 			}
 		}
 		// Truncates toward zero, e.g. 1234.9 becomes 1234.
 		battleResult.goldGet = ( long )_goldGet;
-		battleResult.goldNow = GameDataHolder.instance._playerGold + battleResult.goldGet;
+		battleResult.goldNow = GameDataHolder.Instance.Gold + battleResult.goldGet;
 
 		// Displayed gold is clamped to the storage cap, so goldProgress stays within 0 to 1 when
 		// maximumSaveGold is positive.
-		if (battleResult.goldNow > GameDataHolder.instance.maximumSaveGold)
-			battleResult.goldNow = GameDataHolder.instance.maximumSaveGold;
+		if (battleResult.goldNow > GameDataHolder.Instance.MaxGold)
+			battleResult.goldNow = GameDataHolder.Instance.MaxGold;
 
-		battleResult.goldProgress = ( float )battleResult.goldNow / GameDataHolder.instance.maximumSaveGold;
+		battleResult.goldProgress = ( float )battleResult.goldNow / GameDataHolder.Instance.MaxGold;
 		
 		// Repeats while the projected fame reaches the next threshold, so one battle can grant
 		// several ranks; nextRank ends up holding the last rank reached.
-		while( battleResult.fameNext <= 0 && playerRank < GameDataHolder.instance.receiveMaxPlayerRank )
+		while( battleResult.fameNext <= 0 && playerRank < GameDataHolder.Instance.MaxCastleRank )
 		{
 			playerRank++;
 			playerLevel++;
 
-			if( playerLevel > GameDataHolder.instance.receiveMaxPlayerRank ) playerLevel = GameDataHolder.instance.receiveMaxPlayerRank;
+			if( playerLevel > GameDataHolder.Instance.MaxCastleRank ) playerLevel = GameDataHolder.Instance.MaxCastleRank;
 
-			totalNextExp = GameDataHolder.instance.CalcTotalNextExp( playerLevel, 1 );
+			totalNextExp = GameDataHolder.Instance.CalcTotalNextExp( playerLevel, 1 );
 
 			nextRank = ShareFactoryDB.Instance.GetCastleRankInfoByRank( playerRank );
 
 			// At the maximum rank there is no next threshold, so the remaining fame is pinned to 0
 			// and the loop stops.
-			if( playerRank >= GameDataHolder.instance.receiveMaxPlayerRank )
+			if( playerRank >= GameDataHolder.Instance.MaxCastleRank )
 			{
 				battleResult.fameNext = 0;
 				break ;
@@ -187,7 +187,7 @@ public partial class SwipeBattle : MonoBehaviour
 			battleResult.fameNext = ( int )( totalNextExp - playerFame );
 		}
 
-		if( playerRank >= GameDataHolder.instance.receiveMaxPlayerRank )
+		if( playerRank >= GameDataHolder.Instance.MaxCastleRank )
 		{
 			battleResult.fameNext = 0;
 			battleResult.fameProgress = 1;
@@ -195,7 +195,7 @@ public partial class SwipeBattle : MonoBehaviour
 		else
 		{
 			// プログレスの再算出
-			long t1 = GameDataHolder.instance.CalcTotalNextExp( playerRank, 1 );
+			long t1 = GameDataHolder.Instance.CalcTotalNextExp( playerRank, 1 );
 			// Progress within the current rank, e.g. thresholds 1000 and 1500 with 1200 fame gives
 			// 0.4. The division is done in double to avoid integer truncation.
 			battleResult.fameProgress = (float)( ( playerFame - t1 ) / ( (double)( totalNextExp - t1 ) ) );
@@ -262,11 +262,11 @@ public partial class SwipeBattle : MonoBehaviour
 				else
 				{
 					addExp = ( getExp + gd.battleBonus.point_battle ) * gd.battleBonus.point_rate;
-					if (GameDataHolder.instance.questGetBonusData != null
-					    && GameDataHolder.instance.questGetBonusData.type == Share.QUEST_BONUS_TYPE.GET_EXP)
+					if (GameDataHolder.Instance.QuestBonusDataCache != null
+					    && GameDataHolder.Instance.QuestBonusDataCache.type == Share.QUEST_BONUS_TYPE.GET_EXP)
 					{
 						//クエスト報酬の増加
-						addExp *= GameDataHolder.instance.questGetBonusData.value;
+						addExp *= GameDataHolder.Instance.QuestBonusDataCache.value;
 					}
 				}
 
@@ -276,10 +276,10 @@ public partial class SwipeBattle : MonoBehaviour
 				// Truncates toward zero; addAmount is the value reported as gained, and it may be
 				// reduced below at the level cap.
 				int addAmount = ( int )addExp;
-				long totalExp = GameDataHolder.instance.GetTroopTotalExp( troopsData ) + addAmount;
+				long totalExp = GameDataHolder.Instance.GetTroopTotalExp( troopsData ) + addAmount;
 				
 				int nextLevelTotalNext = troopsData.Level + 1;
-				long totalNextTroopsExp = GameDataHolder.instance.CalcTroopsTotalNextExp( troopsData.baseId, nextLevelTotalNext, troopsData.stateEvolutionCount );
+				long totalNextTroopsExp = GameDataHolder.Instance.CalcTroopsTotalNextExp( troopsData.baseId, nextLevelTotalNext, troopsData.stateEvolutionCount );
 				Share.TroopsData levelUpData = null;
 				float troopsProgress = 0;
 				
@@ -289,7 +289,7 @@ public partial class SwipeBattle : MonoBehaviour
 				{
 					nextLevel++;
 					nextLevelTotalNext++;
-					levelUpData = GameDataHolder.instance.GetLevelChangedTroopsData( troopsData, nextLevel );
+					levelUpData = GameDataHolder.Instance.GetLevelChangedTroopsData( troopsData, nextLevel );
 					
 					if( nextLevel >= troopsData.servermaxlevel )
 					{
@@ -301,10 +301,10 @@ public partial class SwipeBattle : MonoBehaviour
 						break;
 					}
 
-					totalNextTroopsExp = GameDataHolder.instance.CalcTroopsTotalNextExp( troopsData.baseId, nextLevelTotalNext, troopsData.stateEvolutionCount );
+					totalNextTroopsExp = GameDataHolder.Instance.CalcTroopsTotalNextExp( troopsData.baseId, nextLevelTotalNext, troopsData.stateEvolutionCount );
 				}
 				
-				long troopsTotalExp = GameDataHolder.instance.CalcTroopsTotalNextExp( troopsData.baseId, nextLevel, troopsData.stateEvolutionCount );
+				long troopsTotalExp = GameDataHolder.Instance.CalcTroopsTotalNextExp( troopsData.baseId, nextLevel, troopsData.stateEvolutionCount );
 				// This reads the flag on the troop data from before the battle; a troop already at
 				// max level shows an empty gauge and no gain.
 				if (troopsData.is_max_level)
@@ -452,7 +452,7 @@ public partial class SwipeBattle : MonoBehaviour
 		if( eventBattle != null )
 		{
 			// Stored only when eventBattle exists so the next scene can read the result and rank.
-			GameDataHolder.instance.SetBattleResult( true, battleResult, playerRank );
+			GameDataHolder.Instance.SetBattleResult( true, battleResult, playerRank );
 		}
 
 	}
@@ -475,7 +475,7 @@ public partial class SwipeBattle : MonoBehaviour
 		{
 			gui.blockBackButton = false;
 
-			Share.HelperTroopsData helperTroopsData = GameDataHolder.instance.GetSelectedHelper();
+			Share.HelperTroopsData helperTroopsData = GameDataHolder.Instance.GetSelectedHelper();
 
 			// G3_24479: フレンド申請時にGUI_ServerCommunicateの灰色背景を表示しない。
 			if( Gui.SingletonBase<GUI_ServerCommunicate>.Instance != null )
@@ -484,7 +484,7 @@ public partial class SwipeBattle : MonoBehaviour
 				// back on.
 				Gui.SingletonBase<GUI_ServerCommunicate>.Instance.isHideBlackBG = true;
 			}
-			StartCoroutine( TelretiaOnlineProc.Friend_ApplyFriend( helperTroopsData.playerId, RegisterFriendCallback, true ) );
+			StartCoroutine( TelretiaOnlineProc.Instance.ApplyFriend( helperTroopsData.playerId, RegisterFriendCallback ) );
 		}
 	}
 
@@ -609,15 +609,15 @@ public partial class SwipeBattle : MonoBehaviour
 			// straight to the city.
 			if( ( hdd != null ) && ( hdd.friendCode > 0 ) )
 			{
-				GameDataHolder.instance.lastRegistFriendCode = hdd.friendCode;
+				GameDataHolder.Instance.lastRegistFriendCode = hdd.friendCode;
 
 				if( hdd.isFriend )
 				{
-					gui.ShowRegisteredFriendWindow( hdd, GameDataHolder.instance.friendPoint );
+					gui.ShowRegisteredFriendWindow( hdd, GameDataHolder.Instance.GetFriendshipPoint );
 				}
 				else
 				{
-					gui.ShowRegisterFriendWindow( hdd, GameDataHolder.instance.friendPoint );
+					gui.ShowRegisterFriendWindow( hdd, GameDataHolder.Instance.GetFriendshipPoint );
 				}
 				GameSet( GameStat.FriendPoint );
 			}

@@ -348,7 +348,7 @@ public partial class SwipeBattle : MonoBehaviour
 		{
 			// Move speed is a third of the camera speed scaled by (ࡹ - AutoCameraAddMoveSpeed);
 			// for example 30 * (2 - 0.5) * 0.33 gives about 14.85.
-			this.waveChangeMoveSpeed = this.AutoCameraMoveSpeed * (this.ࡹ - this.AutoCameraAddMoveSpeed) * 0.33f;
+			this.waveChangeMoveSpeed = this.AutoCameraMoveSpeed * (this.m_rampartRate - this.AutoCameraAddMoveSpeed) * 0.33f;
 			List<UnitBase> unitList = this.GetUnitList((UnitBase ban) => ban.PlayerNumber == 0 && ban.IsSoldier());
 			using (List<UnitBase>.Enumerator enumerator = unitList.GetEnumerator())
 			{
@@ -602,8 +602,8 @@ public partial class SwipeBattle : MonoBehaviour
 		float d = 0f;
 		// buffResistor is a percentage: 20 scales each rampart's max vitality by 1.2. buffRecover
 		// is subtracted from the time limit in seconds.
-		num = 1f + (float)GameDataHolder.所持データ備品設定.buffResistor * 0.01f;
-		d = (float)GameDataHolder.所持データ備品設定.buffRecover;
+		num = 1f + (float)GameDataHolder.Instance.buffResistor * 0.01f;
+		d = (float)GameDataHolder.Instance.buffRecover;
 		List<SwipeRampart> rampartList = this.GetRampartList();
 		foreach (SwipeRampart swipeRampart in rampartList)
 		{
@@ -621,7 +621,7 @@ public partial class SwipeBattle : MonoBehaviour
 
 	bool IsEnableShield()
 	{
-		return GameDataHolder.所持データ備品設定.isBuffShield || this.hgq;
+		return GameDataHolder.Instance.isBuffShield || this.hgq;
 	}
 
 	string GetStageFilePath()
@@ -669,7 +669,7 @@ public partial class SwipeBattle : MonoBehaviour
 		helperIndex = -1;
 		if (this.stayProc != null)
 		{
-			int selectPartyNo = GameDataHolder.所持データ備品設定.selectPartyNo;
+			int selectPartyNo = GameDataHolder.Instance.PartyNo;
 			Share.TroopsData partyCenter;
 			Share.TroopsData[] partyNotCenter;
 			ShareTroopsDB.Instance.GetTroopsDataInParty(selectPartyNo, out partyCenter, out partyNotCenter);
@@ -728,7 +728,7 @@ public partial class SwipeBattle : MonoBehaviour
 			Share.HelperTroopsData selectHelperData = null;
 			if (!this.IsPvP() && !this.IsRaid())
 			{
-				selectHelperData = GameDataHolder.所持データ備品設定.GetSelectedHelper();
+				selectHelperData = GameDataHolder.Instance.GetSelectedHelper();
 			}
 			if (selectHelperData != null)
 			{
@@ -829,7 +829,7 @@ public partial class SwipeBattle : MonoBehaviour
 				playerGeneralData.Id = array[i];
 				if (i == helperAfterNo && !this.IsPvP() && !this.IsRaid())
 				{
-					playerGeneralData.Helper = GameDataHolder.所持データ備品設定.GetSelectedHelper();
+					playerGeneralData.Helper = GameDataHolder.Instance.GetSelectedHelper();
 					isSelectHelper = playerGeneralData.Helper.SelectedHelper;
 				}
 				else
@@ -943,7 +943,7 @@ public partial class SwipeBattle : MonoBehaviour
 		for (int l = 0; l < this.generalSlots.Length; l++)
 		{
 			this.ࡳ[l] = new SwipeBattle.ShowSkillStatusIcon();
-			if (GameDataHolder.所持データ備品設定.isBuffAllUp && this.hfa[l].Parameter != null)
+			if (GameDataHolder.Instance.isBuffAllUp && this.hfa[l].Parameter != null)
 			{
 				this.AddSkillStatusIcon(l, Share.SKILL_STATUS_ICON_TYPE.UP, 1000f);
 			}
@@ -990,6 +990,6 @@ public partial class SwipeBattle : MonoBehaviour
 		}
 		this.CheckPassiveSkill();
 		this.UpdateGeneralButton();
-		this.SetEnableSPCharge(GameDataHolder.所持データ備品設定.isBuffSPAll);
+		this.SetEnableSPCharge(GameDataHolder.Instance.isBuffSPAll);
 	}
 }

@@ -97,7 +97,7 @@ public partial class SwipeBattle : MonoBehaviour
 		        // ウェーブ進行中の移動リストに入っているユニットの移動を終了する
 				SetWaveChangeMove( false );
 
-				if( tutorial != null ) tutorial.StartCheck_WaveMoveEnd( m_ScrollFront );
+				if( tutorial != null ) tutorial.StartCheck_WaveMoveEnd( CurrentWaveNo );
 			}
 			
 			CameraScript.SetPos( cam_pos );

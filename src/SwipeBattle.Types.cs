@@ -128,7 +128,7 @@ public partial class SwipeBattle : MonoBehaviour
 	/// endRaidBattle): the outcome, time and score, per wave the troops spent, per troop the
 	/// damage taken, and the items dropped by broken objects.
 	/// </summary>
-	public class BattleEndParam {
+	public partial class BattleEndParam {
 		/// <summary>部隊の消費(ウェーブごと).</summary>
 		public struct MainTroopsInfo {
 			public int m_nRefIndex;		// 部隊の参照番号(0は空き).
@@ -231,7 +231,7 @@ public partial class SwipeBattle : MonoBehaviour
 	/// What a PvP battle hands to the end (or retire) PvP request: the outcome and totals, per wave
 	/// (wall) the play data, and per troop its record.
 	/// </summary>
-	public class PvPEndParam {
+	public partial class PvPEndParam {
 		/// <summary>部隊の人口消費.</summary>
 		public struct ConsumePopulation {
 			public int troopsUid;		// 部隊の参照番号(0は空き).
@@ -287,7 +287,7 @@ public partial class SwipeBattle : MonoBehaviour
 	}
 
 	/// <summary>What the server answered to the end of a PvP battle.</summary>
-	public class PvpEndResult {
+	public partial class PvpEndResult {
 		/// <summary>1部隊分の結果.</summary>
 		public class TroopsResult {
 			public int RefIndex;

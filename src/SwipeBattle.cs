@@ -1080,7 +1080,7 @@ public partial class SwipeBattle : MonoBehaviour
         {
             // This must be written before GameSet(GameStat.Escape) so the end parameters hold it
             // when the escape is processed.
-            m_BattleEndParam.ࠑ = 1;
+            m_BattleEndParam.escape = 1;
             // Marks the battle as set up before calling GameSet. This lets the escape path run
             // even if the server answer arrives while the battle screen is still loading.
             isBattleSetup = true;

@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using static GameData;
 using Share;
 using Gui;
+using MasterCamera = SwipeCamera;
 
 public partial class SwipeBattle : MonoBehaviour
 {
@@ -14,7 +15,7 @@ public partial class SwipeBattle : MonoBehaviour
     {
         // Replays never rebuild the end report or contact the server; everything below runs only
         // for a live battle.
-        if (battle != null && !battle.isReplay)
+        if (this != null && !this.isReplay)
         {
             // 使用した部隊の情報を取得
             for (int i = 0; i < swipeTroops.Count; i++)
@@ -57,15 +58,15 @@ public partial class SwipeBattle : MonoBehaviour
             {
                 // The arena opponent's member list is copied only for an online, non-replay battle
                 // outside the arena PvP mode.
-                if (TelretiaOnlineProc.IsEnabled() && !battle.isReplay && !battle.isArenaPvPEnable)
+                if (TelretiaOnlineProc.IsEnabled() && !this.isReplay && !this.isArenaPvPEnable)
                 {
-                    pvPEndParam.member = arenaEncounterData.member;
+                    pvPEndParam.member = onlineDefenseTeamData.member;
                 }
-                pvPEndParam.memberHelper = GameDataHolder.instance.arenaMemberHelper;    // ヘルパー情報
+                pvPEndParam.memberHelper = GameDataHolder.Instance.arenaMemberHelper;    // ヘルパー情報
             }
             else if (swipeTroops[swipeTroops.Count - 1].helperParam != null)
             {
-                selectedHelper = GameDataHolder.instance.GetSelectedHelper();
+                selectedHelper = GameDataHolder.Instance.GetSelectedHelper();
 
                 battleEndParam.generalTagCategoryID = selectedHelper.generalTagCategoryID;  // タグカテゴリ
                 battleEndParam.helperId = swipeTroops[swipeTroops.Count - 1].helperParam.ID;
@@ -125,7 +126,7 @@ public partial class SwipeBattle : MonoBehaviour
                 // battleCount counts won rounds only; a retire below forces it back to 0.
                 if (endType == 1) { pvPEndParam.battleCount++; }
                 
-                if (!battle.isArenaPvPEnable && TelretiaOnlineProc.IsEnabled() && !battle.isReplay)
+                if (!this.isArenaPvPEnable && TelretiaOnlineProc.IsEnabled() && !this.isReplay)
                 {
                     // The flag stays false until PvpEndResultCallback runs, so anything waiting on
                     // it blocks until the server answers.
@@ -135,11 +136,11 @@ public partial class SwipeBattle : MonoBehaviour
                     {
                         // A retire is reported with endType 4 and a battle count of 0.
                         pvPEndParam.battleCount = 0;
-                        TelretiaOnlineProc.instance.StartCoroutine(TelretiaOnlineProc.PvP_RetireBattle(arenaEncounterData, pvPEndParam, PvpEndResultCallback));
+                        TelretiaOnlineProc.instance.StartCoroutine(TelretiaOnlineProc._RetirePvpBattle(pvPEndParam, onlineDefenseTeamData, PvpEndResultCallback));
                     }
                     else
                     {
-                        TelretiaOnlineProc.instance.StartCoroutine(TelretiaOnlineProc.PvP_EndBattle(arenaEncounterData, pvPEndParam, PvpEndResultCallback));
+                        TelretiaOnlineProc.instance.StartCoroutine(TelretiaOnlineProc._EndPvpBattle(pvPEndParam, onlineDefenseTeamData, PvpEndResultCallback));
                     }
                 }
                 else
@@ -215,7 +216,7 @@ public partial class SwipeBattle : MonoBehaviour
                     }
                     else
                     {
-                        TelretiaOnlineProc.instance.StartCoroutine(TelretiaOnlineProc.Battle_EndBattle(battleEndParam, BattleEndResultCallback));
+                        TelretiaOnlineProc.instance.StartCoroutine(TelretiaOnlineProc.EndBattle(battleEndParam, BattleEndResultCallback));
                     }
                 }
                 else
@@ -411,7 +412,7 @@ public partial class SwipeBattle : MonoBehaviour
             if (playerNo == 0)
             {
                 // A player unit takes the GUI's current troop index as its spawn number.
-                team.spawnNum = gui.troopIndex;
+                team.spawnNum = gui.BattleStartSlotIndex;
             }
             else
             {
@@ -618,9 +619,9 @@ public partial class SwipeBattle : MonoBehaviour
 
             string modelName;
             // A playerGeneralID of -1 falls back to the default knight model.
-            if (battle != null && battle.playerGeneralID != -1)
+            if (this != null && this.playerGeneralID != -1)
             {
-                modelName = "Models/2D/02" + battle.playerGeneralID.ToString() + "1_Knight_Mu";
+                modelName = "Models/2D/02" + this.playerGeneralID.ToString() + "1_Knight_Mu";
             }
             else
             {
@@ -770,7 +771,7 @@ public partial class SwipeBattle : MonoBehaviour
     // 武将ボタン更新
     private void UpdateGeneralButton()
     {
-        for (int i = 0; i < uiButtonGeneralList.Length; i++)
+        for (int i = 0; i < m_battle_properties.troopsSlots.Length; i++)
         {
             // Buttons map one to one onto swipeTroops by index, so swipeTroops must have at least
             // as many entries as there are buttons.
@@ -778,14 +779,14 @@ public partial class SwipeBattle : MonoBehaviour
 
             // ボタンが使用可能か更新
             if (generalData.playerGeneralLvData != null &&
-                (Mathf.Ceil(death) >= generalData.playerGeneralData.CoolTime) &&
+                (Mathf.Ceil(nSortie) >= generalData.playerGeneralData.CoolTime) &&
                 !cantSelectTroopeDataList.Exists(a => a.targetIndex == i))
             {
-                uiButtonGeneralList[i].bEnable = true;
+                m_battle_properties.troopsSlots[i].isEnabled = true;
             }
             else
             {
-                uiButtonGeneralList[i].bEnable = false;
+                m_battle_properties.troopsSlots[i].isEnabled = false;
             }
         }
     }
@@ -908,7 +909,7 @@ public partial class SwipeBattle : MonoBehaviour
 
         // ここで司令官のモデルを差し替える
         PlayerGeneralData troopData = GetTroops(0);
-        if (troopData != null)
+        if (troopData.General != null)
         {
             GeneralParameter generalParam = bDefenceMode ? generalData.GetGeneralParameter(1) : troopData.generalParam;
 
@@ -1160,10 +1161,10 @@ public partial class SwipeBattle : MonoBehaviour
         }
 
         // usedassets
-        GameDataHolder.instance.ClearEffectAsset();
+        GameDataHolder.Instance.ClearEffectAsset();
         foreach (var usedAsset in useObj)
         {
-            GameDataHolder.instance.AddEffectAsset(usedAsset);
+            GameDataHolder.Instance.AddEffectAsset(usedAsset);
         }
 
         if (bDefenceMode == false)
@@ -1285,7 +1286,7 @@ public partial class SwipeBattle : MonoBehaviour
                 King king = prefKing.GetComponent<King>();
                 king.bFinish = false;
                 languageDrop.Learned = true;
-                battle.ChangeKing( languageDrop, 0 );
+                this.ChangeKing( languageDrop, 0 );
             }
 
             // 敵司令官の表示
@@ -1295,7 +1296,7 @@ public partial class SwipeBattle : MonoBehaviour
                 king.SetPlayerNumber(1);
                 king.InitVitality(999999);
                 king.bFinish = false;
-                battle.ChangeKing(languageDrop, 1);
+                this.ChangeKing(languageDrop, 1);
             }
 
             debugViewMode = false;
@@ -1309,18 +1310,18 @@ public partial class SwipeBattle : MonoBehaviour
 
             if (GetInvasionGameInfo() != null && GetInvasionGameInfo().InvasionMode == INVASION_MODE.DEFENSE_BATTLE)
             {
-                battle.SetHideEffectEnable(true);
+                this.SetHideEffectEnable(true);
             }
         }
 
         BattleSettingScript bSetting = GetComponent<BattleSettingScript>();
-        battle.language = GetLanguageDropItem(0);
+        this.language = GetLanguageDropItem(0);
         int searchLanguageDropID = 1;
         if (bDefenceMode)
         {
             searchLanguageDropID = 999;
         }
-        battle.enemyLanguage = GetLanguageDropItem(searchLanguageDropID);
+        this.enemyLanguage = GetLanguageDropItem(searchLanguageDropID);
 
         if (GetInvasionGameInfo() != null && GetInvasionGameInfo().InvasionMode == INVASION_MODE.DEFENSE_BATTLE)
         {
@@ -1339,7 +1340,7 @@ public partial class SwipeBattle : MonoBehaviour
                 // The large vitality keeps the commander from falling during setup.
                 king.InitVitality(999999);
                 king.bFinish = false;
-                battle.ChangeKing( null, 0 );
+                this.ChangeKing( null, 0 );
                 King.xxDebugModeOn_isMustLose = false;
             }
 
@@ -1371,7 +1372,7 @@ public partial class SwipeBattle : MonoBehaviour
             }
             else
             {
-                waveManager = eventQuestParameterData.GetWaveManager();
+                waveManager = GetQuestData().GetWaveManager();
             }
             if(waveManager != null)
             {
@@ -1415,7 +1416,7 @@ public partial class SwipeBattle : MonoBehaviour
 
             if (IsInvasionBattle())
             {
-                foreach (TroopData enemyTroop in GetBattleData().TroopData)
+                foreach (TroopData enemyTroop in battleData.TroopData)
                 {
                     GeneralParameter param = generalData.GetGeneralParameter(enemyTroop.Pid);
                     if (param == null) continue;
@@ -1430,9 +1431,9 @@ public partial class SwipeBattle : MonoBehaviour
             }
         }
 
-        if (TelretiaOnlineProc.IsEnabled() && !battle.isReplay)
+        if (TelretiaOnlineProc.IsEnabled() && !this.isReplay)
         {
-            gui.LoadBattleBGM(battle.stageBGM.ToString());
+            gui.LoadBattleBGM(GetBattleBGMName().ToString());
             gui.StartBattleBGM();
         }
 
@@ -1449,7 +1450,7 @@ public partial class SwipeBattle : MonoBehaviour
             scroolData.CreateHealScroolObject();
             healScroolNum = 1;
 
-        if (TelretiaOnlineProc.IsEnabled() && !battle.isReplay)
+        if (TelretiaOnlineProc.IsEnabled() && !this.isReplay)
         {
             // サーバーに報告
             gui.battleServer.startSendData = new Share.Battle_StartBattle_SendData();
@@ -1500,7 +1501,7 @@ public partial class SwipeBattle : MonoBehaviour
                 }
             }
 
-            GameDataHolder gameData = GameDataHolder.instance;
+            GameDataHolder gameData = GameDataHolder.Instance;
             gui.battleServer.startSendData.helperInfos = new Share.BATTLE_GENERAL_INFO[gameData.GetHelperTroopsList().Count];
 
             for (int i = 0; i < gui.battleServer.startSendData.helperInfos.Length; i++)
@@ -1552,8 +1553,8 @@ public partial class SwipeBattle : MonoBehaviour
                     if (resultCode != SERVER_BATTLE_CODE.SERVER_START_BATTLE_FAILED)
                     {
                         gui.battleServer.instanceId = gui.battleServer.startSendData.instanceID;
-                        battle.instanceID = gui.battleServer.startSendData.instanceID;
-                        battle.isServerVerified = true;
+                        this.instanceID = gui.battleServer.startSendData.instanceID;
+                        this.isServerVerified = true;
                         if (resultCode == SERVER_BATTLE_CODE.SUCCESS_KEY)
                         {
                             gui.battleServer.startSendData = null;
@@ -1570,14 +1571,14 @@ public partial class SwipeBattle : MonoBehaviour
 
                         ButtonInfoVariables.SetIsQuestBattle(true);
 
-                        BattleSettingScript setting = battle.GetSettings();
+                        BattleSettingScript setting = battleSetting;
                         if (setting != null)
                         {
                             Share.Battle_StartBattle_RecvData res = new Share.Battle_StartBattle_RecvData();
                             res.ChangedType = GetInvasionGameInfo().InvasionMode;
                             if (res.ChangedType == INVASION_MODE.DEFENSE_BATTLE)
                             {
-                                res.BossID = battle.king.GetBossID();
+                                res.BossID = m_King.GetBossID();
                                 if (setting.GetAITableData() == -1)
                                 {
                                     setting.TableChange();
@@ -1743,7 +1744,7 @@ public partial class SwipeBattle : MonoBehaviour
     // コンティニューのUIを出す
     private void ShowContinueWindow()
     {
-        if (TelretiaOnlineProc.IsEnabled() && !battle.isReplay)
+        if (TelretiaOnlineProc.IsEnabled() && !this.isReplay)
         {
             gui.coninueJewelCost = TelretiaOnlineProc.ContinueJewelCost;
         }
@@ -1781,7 +1782,7 @@ public partial class SwipeBattle : MonoBehaviour
         else
         {
             // サーバーの場合は、サーバーに問い合わせる
-            if (TelretiaOnlineProc.IsEnabled() && !battle.isReplay)
+            if (TelretiaOnlineProc.IsEnabled() && !this.isReplay)
             {
                 if (GUI_ServerCommunicate.instance != null)
                 {
@@ -1789,7 +1790,7 @@ public partial class SwipeBattle : MonoBehaviour
                 }
 
                 // サーバーに問い合わせ
-                TelretiaOnlineProc.instance.StartCoroutine(TelretiaOnlineProc.Battle_ContinueBattle(instanceID, callback));
+                TelretiaOnlineProc.instance.StartCoroutine(TelretiaOnlineProc.ReqContinue(needJewelCnt, callback));
             }
             // オフラインの場合はすぐにコンティニューできる
             else
@@ -1805,7 +1806,7 @@ public partial class SwipeBattle : MonoBehaviour
     // コンティニューする
     public void BattleContinue(bool isContinue)
     {
-        if (TelretiaOnlineProc.IsEnabled() && !battle.isReplay)
+        if (TelretiaOnlineProc.IsEnabled() && !this.isReplay)
         {
             if (GUI_ServerCommunicate.instance != null)
             {

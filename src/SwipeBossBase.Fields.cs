@@ -21,9 +21,10 @@ public partial class SwipeBossBase : SwipeCharBase
 	protected bool m_bIsFireInit;		// SwipeBossWyvern.cs
 	protected int m_atkEnemyNo;		// SwipeBossWyvern.cs
 	protected int CurrentAttackSeqIndex;		// SwipeBossDragon.cs
-
-	protected float sqrUnitRadius { get { return UnitRadiusSqr; } set { UnitRadiusSqr = value; } }
-	protected float MaximumMoveSpeed { get { return MaxMoveSpeed; } set { MaxMoveSpeed = value; } }
+	protected int MyTeamNo;		// SwipeBossBase.cs: 自分のチーム番号(Startで PlayerNumber)
+	protected bool IsRouteMove;		// SwipeBossBase.cs: ルーチン(BossRoutine)に沿って動くか(Startで true)
+	protected void SetRouteMove(bool isRouteMove) { IsRouteMove = isRouteMove; }
+	protected Transform BossMainTrans { get { return SwipeBattleScript.GetBoss(GetEnemyPlayerNumber(), false).TransformComponent; } }		// SwipeBossDragon.cs: 攻撃の後に向き直る相手(Startの既定のターゲット、敵側のボス)
 	protected int AttackTimingAttackStarted;		// SwipeBossDragon2.cs
 	protected int AttackTimingSkillIn;		// SwipeBossDragon2.cs
 	protected int AttackTimingChargeOver;		// SwipeBossDragon2.cs
@@ -88,7 +89,7 @@ public partial class SwipeBossBase : SwipeCharBase
 	protected float qfw { get { return WeaknessPowerReductRate; } }
 	protected float ࡐ { get { return MoveSpeedRate; } }
 	protected float ࡋ { get { return MoveSpeedMulRate; } }
-	protected float hyp { get { return MaximumMoveSpeed; } set { MaximumMoveSpeed = value; } }
+	protected float hyp { get { return MaxMoveSpeed; } set { MaxMoveSpeed = value; } }
 	protected float hyn { get { return MoveSpeed; } set { MoveSpeed = value; } }
 	protected BossData.BossParam hro { get { return BossParam; } }
 	// SwipeBossKraken's attack timing counters (reset together when an attack ends, as in SwipeBossDragon2).

@@ -917,8 +917,8 @@ public partial class SwipeBossBase : SwipeCharBase
 	/// </summary>
 	protected override void ChildAwake()
 	{
-		Vitality = 1.0f;
-		UnitClassType = Share.UNIT_TYPE.DRAGON;
+		vitality = 1.0f;
+		UnitType = Share.UNIT_TYPE.DRAGON;
 
 		base.ChildAwake();
 		ChildAwakeInhert();
@@ -1036,9 +1036,9 @@ public partial class SwipeBossBase : SwipeCharBase
 			StunComboCount = this.BossParam.StunComboCount;
 			ElementVariation = this.BossParam.Variation;
 
-			if (SC.IsPvP())
+			if (SwipeBattleScript.IsPvP())
 			{
-				if ((SC.HomeTeam != null) && SC.HomeTeam.bIsPlayerTeam)
+				if ((SwipeBattleScript.HomeTeam != null) && SwipeBattleScript.HomeTeam.bIsPlayerTeam)
 				{
 					int[] skillIds = new int[] { 70 };
 					GuardianInfo = GameDataHolder.Instance.BossData.GetGuardianAdjustmentInfoFromSkills(skillIds);
@@ -1052,10 +1052,10 @@ public partial class SwipeBossBase : SwipeCharBase
 				}
 				else
 				{
-					GuardianInfo = SC.EnemyGuardianParams.Info;
-					AttackPower = (float)(SC.EnemyGuardianParams.AtackP + SC.EnemyGuardianParams.WeaponP);
-					this.InitVitality(SC.EnemyGuardianParams.Hp + SC.EnemyGuardianParams.ArmorP);
-					MaxMoveSpeed = (float)(SC.EnemyGuardianParams.MoveS + SC.EnemyGuardianParams.LegP);
+					GuardianInfo = SwipeBattleScript.EnemyGuardianParams.Info;
+					AttackPower = (float)(SwipeBattleScript.EnemyGuardianParams.AtackP + SwipeBattleScript.EnemyGuardianParams.WeaponP);
+					this.InitVitality(SwipeBattleScript.EnemyGuardianParams.Hp + SwipeBattleScript.EnemyGuardianParams.ArmorP);
+					MaxMoveSpeed = (float)(SwipeBattleScript.EnemyGuardianParams.MoveS + SwipeBattleScript.EnemyGuardianParams.LegP);
 				}
 
 				if (GuardianInfo.AttackBossLost > 0)
@@ -1096,7 +1096,7 @@ public partial class SwipeBossBase : SwipeCharBase
 
 		SpecialAttackEffectList.Clear();
 
-		UnitClassType = Share.UNIT_TYPE.DRAGON;
+		UnitType = Share.UNIT_TYPE.DRAGON;
 
 		//移動禁止範囲エフェクトの生成
 		if (BossParam.BossSize != BossData.BossParam.BOSS_SIZE.XL)
@@ -1123,7 +1123,7 @@ public partial class SwipeBossBase : SwipeCharBase
 			// XL bosses have no forbidden-range effect and skip the scripted first action.
 			bFirstActionDone = true;
 
-			if (SC.IsRaid())
+			if (SwipeBattleScript.IsRaid())
 			{
 				Share.RaidInfoData raidInfo = ShareRaid.Instance.GetRaidInfo();
 
@@ -1156,7 +1156,7 @@ public partial class SwipeBossBase : SwipeCharBase
 		bDeadActionEnd = false;
 		bDeadActionSkipped = false;
 
-		if (SC.IsConstructEnd || SC.IsRaid() && SC.isBigBossMode)
+		if (SwipeBattleScript.IsConstructEnd || SwipeBattleScript.IsRaid() && SwipeBattleScript.isBigBossMode)
 		{
 			SetHPGauge();
 		}
@@ -1184,16 +1184,16 @@ public partial class SwipeBossBase : SwipeCharBase
 
 	private void Start()
 	{
-		MyTeamNo = SC.PlayerNumber;
+		MyTeamNo = PlayerNumber;
 		InitParameters();
 		AnimScript.SetAnimationCrossFade(true);
 
-		UnitBase DefaultBossTarget = SC.GetBoss(GetEnemyPlayerNumber(), false);
+		UnitBase DefaultBossTarget = SwipeBattleScript.GetBoss(GetEnemyPlayerNumber(), false);
 		SetNewTarget(DefaultBossTarget);
 
 		CharStart();
 
-		if (SC.IsRaid())
+		if (SwipeBattleScript.IsRaid())
 		{
 			Share.RaidInfoData raidInfo = ShareRaid.Instance.GetRaidInfo();
 			Share.RaidBattleStartInfo startInfo = ShareRaid.Instance.GetRaidBattleInfo();
@@ -1239,11 +1239,11 @@ public partial class SwipeBossBase : SwipeCharBase
 		JumpBackDefaultPosition = this.transform.position;
 
 		// In a regular single-boss battle, the boss starts disabled until it is enabled elsewhere.
-		if (!SC.IsInvasionBattle() && SC.BossCount == 1 && SC.IsBossBattle())
+		if (!SwipeBattleScript.IsInvasionBattle() && SwipeBattleScript.BossCount == 1 && SwipeBattleScript.IsBossBattle())
 		{
 			SetEnable(false);
 		}
-		sqrUnitRadius = UnitRadius * UnitRadius;
+		UnitRadiusSqr = UnitRadius * UnitRadius;
 
 		// An empty inspector value falls back to a default walk SE.
 		if (WalkSE == string.Empty)	WalkSE = "SE_210";
@@ -1255,7 +1255,7 @@ public partial class SwipeBossBase : SwipeCharBase
 	void Update()
 	{
 		// On a loss the boss is forced into cooldown each frame, with its actions disabled.
-		if (SC.GetGameStat() == SwipeBattle.GameStat.LoseSeq || SC.GetGameStat() == SwipeBattle.GameStat.Lose)
+		if (SwipeBattleScript.GetGameStat() == SwipeBattle.GameStat.LoseSeq || SwipeBattleScript.GetGameStat() == SwipeBattle.GameStat.Lose)
 		{
 			EndAttack();
 			bEnableAction = false;
@@ -1264,7 +1264,7 @@ public partial class SwipeBossBase : SwipeCharBase
 		}
 
 		// ポーズ中は、アニメーション停止
-		if (SC.GetGameStat() == SwipeBattle.GameStat.Pause || SC.GetGameStat() == SwipeBattle.GameStat.SpecialAttack || SC.GetGameStat() == SwipeBattle.GameStat.TroopsCutIn || SC.GetGameStat() == SwipeBattle.GameStat.WaitLoading || SC.GetGameStat() == SwipeBattle.GameStat.TutorialExplain)
+		if (SwipeBattleScript.GetGameStat() == SwipeBattle.GameStat.Pause || SwipeBattleScript.GetGameStat() == SwipeBattle.GameStat.SpecialAttack || SwipeBattleScript.GetGameStat() == SwipeBattle.GameStat.TroopsCutIn || SwipeBattleScript.GetGameStat() == SwipeBattle.GameStat.WaitLoading || SwipeBattleScript.GetGameStat() == SwipeBattle.GameStat.TutorialExplain)
 		{
 			// The animation speeds are zeroed once on entering a pause, and restored once on
 			// leaving it, tracked by IsPauseAnime.
@@ -1276,7 +1276,7 @@ public partial class SwipeBossBase : SwipeCharBase
 					animstate.speed = 0.0f;
 				}
 				SetPauseParticles(true);
-				SC.CameraShakePause(true);
+				SwipeBattleScript.CameraShakePause(true);
 			}
 
 			return;
@@ -1290,17 +1290,17 @@ public partial class SwipeBossBase : SwipeCharBase
 				animstate.speed = 1.0f;
 			}
 			SetPauseParticles(false);
-			SC.CameraShakePause(false);
+			SwipeBattleScript.CameraShakePause(false);
 		}
 
 		if (TargetScript == null)
 		{
-			UnitBase DefaultBossTarget = SC.GetBoss(GetEnemyPlayerNumber(), false);
+			UnitBase DefaultBossTarget = SwipeBattleScript.GetBoss(GetEnemyPlayerNumber(), false);
 			SetNewTarget(DefaultBossTarget);
 		}
 
 		// バトル中でなければゲージ更新のみ
-		if (SC.GetGameStat() != SwipeBattle.GameStat.Battle && DStat != BossStat.Down)
+		if (SwipeBattleScript.GetGameStat() != SwipeBattle.GameStat.Battle && DStat != BossStat.Down)
 		{
 			UpdateHPGauge();
 			return;
@@ -1374,7 +1374,7 @@ public partial class SwipeBossBase : SwipeCharBase
 				{
 					SetStunEffect(true);
 					ComboJumpbackCount = 0;
-					SC.forbiddenArea.ChangeBigBossStun();
+					SwipeBattleScript.forbiddenArea.ChangeBigBossStun();
 				}
 			}
 		}
@@ -1383,7 +1383,7 @@ public partial class SwipeBossBase : SwipeCharBase
 		{
 			DevelopEndCounter += Time.deltaTime;
 
-			if(SC.IsInvasionBattle())
+			if(SwipeBattleScript.IsInvasionBattle())
 			{
 				if(DevelopEndCounter > 2.5f)
 				{
@@ -1402,7 +1402,7 @@ public partial class SwipeBossBase : SwipeCharBase
 					bDeadActionEnd = true;
 					// The boss hides 2.5 s after going down unless it is the last boss, which
 					// stays for the victory sequence.
-					if (!SC.IsLastBoss(RampartNo) && DevelopEndCounter > 2.5f)
+					if (!SwipeBattleScript.IsLastBoss(RampartNo) && DevelopEndCounter > 2.5f)
 					{
 						SetEnable(false);
 					}
@@ -1413,13 +1413,13 @@ public partial class SwipeBossBase : SwipeCharBase
 				}
 			}
 
-			if (DropItemData != null && !SC.IsPvP())
+			if (DropItemData != null && !SwipeBattleScript.IsPvP())
 			{
 				// The drop shows once the down animation ends or the player taps to skip. Clearing
 				// DropItem stops it from showing again in OnDestroy.
 				if (IsDeadActionEnd() || bDeadActionSkipped)
 				{
-					SC.ShowDropItem(DropItemData, HomePart.position, this);
+					SwipeBattleScript.ShowDropItem(DropItemData, TransformComponent.position, this);
 					DropItemData = null;
 				}
 			}
@@ -1503,7 +1503,7 @@ public partial class SwipeBossBase : SwipeCharBase
 			}
 			else if (DStat == BossStat.CoolTime)
 			{
-				if (SC.IsConstructEnd && !DevelopStopAI)
+				if (SwipeBattleScript.IsConstructEnd && !DevelopStopAI)
 				{
 					if (!bFirstActionDone)
 					{
@@ -1568,12 +1568,12 @@ public partial class SwipeBossBase : SwipeCharBase
 
 					if (JumpbackEffectObject)
 					{
-						SC.DestroyEffectObject(JumpbackEffectObject, 1.0f);
+						SwipeBattleScript.DestroyEffectObject(JumpbackEffectObject, 1.0f);
 						JumpbackEffectObject = null;
 					}
 					if (JumpbackEffectObject1)
 					{
-						SC.DestroyEffectObject(JumpbackEffectObject1, 1.0f);
+						SwipeBattleScript.DestroyEffectObject(JumpbackEffectObject1, 1.0f);
 						JumpbackEffectObject1 = null;
 					}
 
@@ -1629,12 +1629,12 @@ public partial class SwipeBossBase : SwipeCharBase
 
 					// 近くにいるチームを押し出す
 					float dist;
-					UnitBase nt = SC.GetNearestTeam(HomePart.position, GetEnemyPlayerNumber(), out dist);
+					UnitBase nt = SwipeBattleScript.GetNearestTeam(TransformComponent.position, GetEnemyPlayerNumber(), out dist);
 					// The push-out triggers within (0.7 × UnitRadius)² of the squared radius. The
 					// huge damage value is meant to clear the team out of the boss's body.
-					if (nt && dist <= sqrUnitRadius * 0.49f)
+					if (nt && dist <= UnitRadiusSqr * 0.49f)
 					{
-						nt.AddDamage(new UnitBase.DamageData(10000000.0f, 0.0f, (nt.HomePart.position - HomePart.position).normalized * 5.0f, this, GetAttackElement(null), false, false, false, false, null, null, false));
+						nt.AddDamage(new UnitBase.DamageData(10000000.0f, 0.0f, (nt.TransformComponent.position - TransformComponent.position).normalized * 5.0f, this, GetAttackElement(null), false, false, false, false, null, null, false));
 					}
 
 					CheckTargetAttackMode();
@@ -1811,7 +1811,7 @@ public partial class SwipeBossBase : SwipeCharBase
 
 		while (_playTime < _setTime)
 		{
-			if(SC.IsTimeProgress()) _playTime += Time.deltaTime;
+			if(SwipeBattleScript.IsTimeProgress()) _playTime += Time.deltaTime;
 
 			yield return 0;
 		}
@@ -1827,7 +1827,7 @@ public partial class SwipeBossBase : SwipeCharBase
 
 	void CheckTargetAttackMode()
 	{
-		float dist = Vector3.Distance(GetTarget().HomePart.position, this.transform.position);
+		float dist = Vector3.Distance(GetTarget().TransformComponent.position, this.transform.position);
 
 		if (dist <= BossParam.TargetAttack.Distance)
 		{
@@ -2093,7 +2093,7 @@ public partial class SwipeBossBase : SwipeCharBase
 				// Two teams are spawned 15 units apart, behind and to the left of the boss. Each
 				// is tied to the right or left rope anchors and walks to a point 8 units beside
 				// the boss.
-				GameObject _chanceTimeTeamOBJ = SC.SpawnStripTeam(new Vector3(pos.x + i * 15.0f, pos.y, pos.z), 0);
+				GameObject _chanceTimeTeamOBJ = SwipeBattleScript.SpawnStripTeam(new Vector3(pos.x + i * 15.0f, pos.y, pos.z), 0);
                 GameObject ropeEffect = Instantiate(TelretiaAssetBundle.Load("Models/Effects/Eff_Rope01")) as GameObject;
 				ropeEffect.name = "Eff_Rope01";
 
@@ -2153,7 +2153,7 @@ public partial class SwipeBossBase : SwipeCharBase
 			if (ChanceTimeRopes[i])
 			{
 				ChanceTimeRopes[i].StopRope();
-				SC.DestroyTeam(ChanceTimeTeams[i], true);
+				SwipeBattleScript.DestroyTeam(ChanceTimeTeams[i], true);
 				ChanceTimeTeams[i] = null;
 				ChanceTimeRopes[i] = null;
 			}
@@ -2168,7 +2168,7 @@ public partial class SwipeBossBase : SwipeCharBase
 		}
 		else
 		{
-			SC.SetLockTeamControl(false);
+			SwipeBattleScript.SetLockTeamControl(false);
 		}
 	}
 
@@ -2221,7 +2221,7 @@ public partial class SwipeBossBase : SwipeCharBase
 
 				if( BossParam.BossSize == BossData.BossParam.BOSS_SIZE.XL )
 				{
-					SC.forbiddenArea.ChangeBigBossDefault();
+					SwipeBattleScript.forbiddenArea.ChangeBigBossDefault();
 				}
 				break;
 			case ChanceTimeStat.WaitWakeupMotion:
@@ -2249,7 +2249,7 @@ public partial class SwipeBossBase : SwipeCharBase
 	private void StartRotationForFront()
 	{
 		RotTimeBack = 1.0f;
-		Vector3 vec = HomePart.rotation.eulerAngles;
+		Vector3 vec = TransformComponent.rotation.eulerAngles;
 
 		RotOldBack = new Vector3(0.0f, vec.y, 0.0f);
 
@@ -2277,11 +2277,11 @@ public partial class SwipeBossBase : SwipeCharBase
 			Vector3 PointD = Vector3.Lerp(RotNowBack, RotOldBack, RotTimeBack / 1.0f);
 			Quaternion quat = new Quaternion();
 
-			PointD.x = HomePart.rotation.eulerAngles.x;
-			PointD.z = HomePart.rotation.eulerAngles.z;
+			PointD.x = TransformComponent.rotation.eulerAngles.x;
+			PointD.z = TransformComponent.rotation.eulerAngles.z;
 
 			quat.eulerAngles = PointD;
-			HomePart.rotation = quat;
+			TransformComponent.rotation = quat;
 		}
 	}
 
@@ -2392,7 +2392,7 @@ public partial class SwipeBossBase : SwipeCharBase
                 else if (StartVitality - GetVitality() < CurrentAttackParam.Cancel.Value) return false;
                 break;
 			case BossData.BossParam.AttackCancelType.Combo:
-				if (SC.Combo - StartCombo < CurrentAttackParam.Cancel.Value) return false;
+				if (SwipeBattleScript.Combo - StartCombo < CurrentAttackParam.Cancel.Value) return false;
 				break;
 			case BossData.BossParam.AttackCancelType.WeakPoint:
 				// A weak-point cancel fires once the charge reaches WeakDamage.
@@ -2444,7 +2444,7 @@ public partial class SwipeBossBase : SwipeCharBase
 		else if (BossAttackParam.UseFire && BossAttackParam.AttackTime - AttackTimer >= BossAttackParam.FireShotTime && !bFireShot && AttackCollisionHit)
 		{
 			bFireShot = true;
-			(AttackCollisionHit as SwipeBossFire).ShotToTarget(GetTarget().HomePart.position, BossAttackParam.HitStartTime - BossAttackParam.FireShotTime);
+			(AttackCollisionHit as SwipeBossFire).ShotToTarget(GetTarget().TransformComponent.position, BossAttackParam.HitStartTime - BossAttackParam.FireShotTime);
 			AttackEffectSet(EffectTimingType.ShotFire, true);
 			AttackEffectSet(EffectTimingType.ShotFire, false);
 		}
@@ -2563,18 +2563,18 @@ public partial class SwipeBossBase : SwipeCharBase
 
 						ShowBreakGauge();
 
-						SC.InTimeProgress = true;
+						SwipeBattleScript.InTimeProgress = true;
 
 						string[] sName = new string[] { "04", "01", "02", "03", };
 
 						// WeakDir is 1-based here, and values 1..4 select one of four range
 						// effects.
 						WeaknessWindow = Instantiate(Resources.Load("Effects/System/E_Range03_" + sName[(int)BossParam.WeakDir-1])) as GameObject;
-						WeaknessWindow.transform.parent = HomePart;
+						WeaknessWindow.transform.parent = TransformComponent;
 						WeaknessWindow.transform.localPosition = Vector3.zero;
 
 						WeaknessObject = Instantiate(Resources.Load("Effects/Guardian/E_Com_Charge01")) as GameObject;
-						WeaknessObject.transform.parent = HomePart;
+						WeaknessObject.transform.parent = TransformComponent;
 						WeaknessObject.transform.localPosition = Vector3.zero;
 
 						if(RangeEffect)
@@ -2582,7 +2582,7 @@ public partial class SwipeBossBase : SwipeCharBase
 							RangeEffect.gameObject.SetActive(false);
 
 							RangeBreakEffect = Instantiate(BossRangeBreakEff, this.transform.position, this.transform.rotation) as GameObject;
-							RangeBreakEffect.transform.parent = HomePart;
+							RangeBreakEffect.transform.parent = TransformComponent;
 							RangeBreakEffect.transform.localPosition = Vector3.zero;
 
 							var para = RangeBreakEffect.GetComponent<ParticleDynamicScaler>();
@@ -2592,7 +2592,7 @@ public partial class SwipeBossBase : SwipeCharBase
 							}
 						}
 
-						SC.CameraShake(CameraShakeParamCharge);
+						SwipeBattleScript.CameraShake(CameraShakeParamCharge);
 						SingletonMonoBehaviour<SoundPlayer>.Instance.PlaySE("SE_108", false, true, false);
 					}
 					else
@@ -2607,7 +2607,7 @@ public partial class SwipeBossBase : SwipeCharBase
 						DestroyWeakEffects(false);
 						HideBreakGauge();
 
-						SC.InTimeProgress = false;
+						SwipeBattleScript.InTimeProgress = false;
 					}
 
 					AttackStep = EAttackStat.WaitIntroTime;
@@ -2623,7 +2623,7 @@ public partial class SwipeBossBase : SwipeCharBase
 					DestroyWeakEffects(false);
 					HideBreakGauge();
 
-					SC.InTimeProgress = false;
+					SwipeBattleScript.InTimeProgress = false;
 				}
 			}
 			break;
@@ -2674,7 +2674,7 @@ public partial class SwipeBossBase : SwipeCharBase
 						if( effectPath != string.Empty )
 						{
 							WeaknessObject = Instantiate(Resources.Load("Effects/Guardian/" + effectPath)) as GameObject;
-							WeaknessObject.transform.parent = HomePart;
+							WeaknessObject.transform.parent = TransformComponent;
 							WeaknessObject.transform.localPosition = Vector3.zero;
 						}
 
@@ -2695,16 +2695,16 @@ public partial class SwipeBossBase : SwipeCharBase
 							}
 
 							WeaknessAuraEffect = Instantiate(Resources.Load("Effects/Guardian/" + effectField)) as GameObject;
-							WeaknessAuraEffect.transform.parent = HomePart;
+							WeaknessAuraEffect.transform.parent = TransformComponent;
 							WeaknessAuraEffect.transform.localPosition = Vector3.zero;
 						}
 
 						WeaknessChargeCompEffect = Instantiate(Resources.Load("Effects/Guardian/E_Com_ChargeComp01")) as GameObject;
-						WeaknessChargeCompEffect.transform.parent = HomePart;
+						WeaknessChargeCompEffect.transform.parent = TransformComponent;
 						WeaknessChargeCompEffect.transform.localPosition = Vector3.zero;
 
-						SC.battleB_properties.PlayBreakFailedAnimation(HomePart.position, null);
-						SC.CameraShake(CameraShakeParamBreak);
+						SwipeBattleScript.battleB_properties.PlayBreakFailedAnimation(TransformComponent.position, null);
+						SwipeBattleScript.CameraShake(CameraShakeParamBreak);
 						SingletonMonoBehaviour<SoundPlayer>.Instance.PlaySE("SE_203", false, true, false);
 					}
 
@@ -2714,7 +2714,7 @@ public partial class SwipeBossBase : SwipeCharBase
 
 					DestroyWeakEffects(false);
 					HideBreakGauge();
-					SC.InTimeProgress = false;
+					SwipeBattleScript.InTimeProgress = false;
 				}
 				else if (IsAttackCanceled())
 				{
@@ -2724,8 +2724,8 @@ public partial class SwipeBossBase : SwipeCharBase
 
 						bWeaknessBreakChance = true;
 
-						SC.battleB_properties.PlayBreakSuccessAnimation(HomePart.position, null);
-						SC.CameraShake(CameraShakeParamBreak);
+						SwipeBattleScript.battleB_properties.PlayBreakSuccessAnimation(TransformComponent.position, null);
+						SwipeBattleScript.CameraShake(CameraShakeParamBreak);
 						SingletonMonoBehaviour<SoundPlayer>.Instance.PlaySE("SE_211", false, true, false);
 					}
 					else
@@ -2741,7 +2741,7 @@ public partial class SwipeBossBase : SwipeCharBase
 
                     DestroyWeakEffects (true);
 					HideBreakGauge();
-					SC.InTimeProgress = false;
+					SwipeBattleScript.InTimeProgress = false;
 				}
 				AttackIntroTime -= Time.deltaTime;
 				UpdateBreakGauge();
@@ -2810,7 +2810,7 @@ public partial class SwipeBossBase : SwipeCharBase
 					AttackEffectSet(EffectTimingType.Anim2nd, true);
 					AttackEffectSet(EffectTimingType.Anim2nd, false);
 
-					SC.CameraShake(CameraShakeParam[BossAttackParam.ActionIndex]);
+					SwipeBattleScript.CameraShake(CameraShakeParam[BossAttackParam.ActionIndex]);
 					if( AttackSEName.Length > 0 )
 					{
 						SingletonMonoBehaviour<SoundPlayer>.Instance.PlaySE(AttackSEName, false, true, false);
@@ -2988,9 +2988,9 @@ public partial class SwipeBossBase : SwipeCharBase
 
 					// The forward move stops at TargetAttack.Distance in front of the target, and
 					// never goes back past the starting z.
-					if(GetTarget().HomePart.position.z - point2.z < BossParam.TargetAttack.Distance)
+					if(GetTarget().TransformComponent.position.z - point2.z < BossParam.TargetAttack.Distance)
 					{
-						point2.z = GetTarget().HomePart.position.z - BossParam.TargetAttack.Distance;
+						point2.z = GetTarget().TransformComponent.position.z - BossParam.TargetAttack.Distance;
 					}
 
 					//初期位置より後ろには下がらない
@@ -3020,7 +3020,7 @@ public partial class SwipeBossBase : SwipeCharBase
 
 		DestroyWeakEffects(false);
 		HideBreakGauge();
-		SC.InTimeProgress = false;
+		SwipeBattleScript.InTimeProgress = false;
 
 		if (AttackStep != EAttackStat.None)
 		{
@@ -3147,46 +3147,46 @@ public partial class SwipeBossBase : SwipeCharBase
 	/// </summary>
 	public override float AddDamage( DamageData data )
 	{
-        if (SC.IsBattleEnded())
+        if (SwipeBattleScript.IsBattleEnded())
         {
             return GetVitality();
         }
 
-		if (!IsActiveRampartNo(SC.CurWallIndex))
+		if (!IsActiveRampartNo(SwipeBattleScript.CurWallIndex))
 		{
 			return 0;
 		}
 
         var optimizedData = data;
-		optimizedData.power = CalcGuardianSkillReducedDamage(optimizedData.power);
+		optimizedData.EDamage = CalcGuardianSkillReducedDamage(optimizedData.EDamage);
 		if (!IsChanceTime())
 		{
-			optimizedData.power -= WeaknessPowerDamageReduct;
-			optimizedData.power = optimizedData.power * WeaknessPowerReductRate;
+			optimizedData.EDamage -= WeaknessPowerDamageReduct;
+			optimizedData.EDamage = optimizedData.EDamage * WeaknessPowerReductRate;
 		}
 
 		// In this mode the boss cannot be killed by damage, because a hit is capped so that 1 HP
 		// remains.
-		if (SC.tutorial != null && SC.tutorial.IsBossNotDie() && optimizedData.power >= GetVitality()) optimizedData.power = GetVitality() - 1.0f;
+		if (SwipeBattleScript.tutorial != null && SwipeBattleScript.tutorial.IsBossNotDie() && optimizedData.EDamage >= GetVitality()) optimizedData.EDamage = GetVitality() - 1.0f;
 
 		// A combo of 0 means a fresh chain, so both jump-back counters restart before this hit is
 		// added.
-		if (optimizedData.bStunChk && bWeakCharging == false)
+		if (optimizedData.EStartImpact && bWeakCharging == false)
 		{
-			if (SC.Combo == 0)
+			if (SwipeBattleScript.Combo == 0)
 			{
 				JumpBackCounter = 0;
 				ComboJumpbackCount = 0;
 			}
-			JumpBackCounter += optimizedData.power;
+			JumpBackCounter += optimizedData.EDamage;
 		}
 
-		if( SC.HomeTeam != null && SC.HomeTeam.ChocoManager != null )
+		if( SwipeBattleScript.HomeTeam != null && SwipeBattleScript.HomeTeam.ChocoManager != null )
 		{
-			if( PlayerNumber == 0 && SC.HomeTeam.ChocoManager.IsAvoidBossAttack2 ||
-			    PlayerNumber == 1 && SC.HomeTeam.ChocoManager.IsAvoidBossAttack1 )
+			if( PlayerNumber == 0 && SwipeBattleScript.HomeTeam.ChocoManager.IsAvoidBossAttack2 ||
+			    PlayerNumber == 1 && SwipeBattleScript.HomeTeam.ChocoManager.IsAvoidBossAttack1 )
 			{
-				optimizedData.power = 0.0f;
+				optimizedData.EDamage = 0.0f;
 			}
 		}
 
@@ -3194,12 +3194,12 @@ public partial class SwipeBossBase : SwipeCharBase
 		// rounding matches the rounding applied in LongAddDamage.
 		if (bWeakCharging)
 		{
-			optimizedData.power = Mathf.Ceil(optimizedData.power);
+			optimizedData.EDamage = Mathf.Ceil(optimizedData.EDamage);
 			return WeakAddDamage(optimizedData);
 		}
 
         int dmg = 0;
-        int combo = SC.Combo;
+        int combo = SwipeBattleScript.Combo;
         float vitality = GetVitality();
         float ret;
         // With raid vitality active, damage is measured from the long raid HP, because the float
@@ -3216,15 +3216,15 @@ public partial class SwipeBossBase : SwipeCharBase
 		    ret = base.AddDamage(optimizedData);
         }
 
-        if (SC.IsRaid())
+        if (SwipeBattleScript.IsRaid())
         {
             if (RaidMaxVitality > 0)
             {
-                SC.SetUnitDamage(0, dmg);
+                SwipeBattleScript.SetUnitDamage(0, dmg);
             }
             else
             {
-                SC.SetUnitDamage(0, (int)(vitality - ret));
+                SwipeBattleScript.SetUnitDamage(0, (int)(vitality - ret));
             }
         }
 
@@ -3237,20 +3237,20 @@ public partial class SwipeBossBase : SwipeCharBase
 			RoutineDamaged += (int)(vitality - ret);
 		}
 
-		if (optimizedData.bStunChk && bWeakCharging == false && ret > 0 && DStat != BossStat.Down)
+		if (optimizedData.EStartImpact && bWeakCharging == false && ret > 0 && DStat != BossStat.Down)
 		{
 			if( DStat != BossStat.ChanceTime )
 			{
 				// Only the combo gained by this hit counts toward the stun. Reaching
 				// StunComboCount starts the stun for BossParam.ChanceTime.
-				ComboJumpbackCount += SC.Combo - combo;
+				ComboJumpbackCount += SwipeBattleScript.Combo - combo;
 				if( ComboJumpbackCount >= StunComboCount )
 				{
 					StartStun(BossParam.ChanceTime);
 
-					if( SC.tutorial != null )
+					if( SwipeBattleScript.tutorial != null )
 					{
-						SC.tutorial.StartCheck_StunCombo();
+						SwipeBattleScript.tutorial.StartCheck_StunCombo();
 					}
 				}
 			}
@@ -3270,14 +3270,14 @@ public partial class SwipeBossBase : SwipeCharBase
 			if (ret > 0)
 			{
 				//攻撃者がいた場合は相手のヘイトを切る
-				if (optimizedData.TeamScript != null)
+				if (optimizedData.EAttacker != null)
 				{
-					optimizedData.TeamScript.ClrHate();
+					optimizedData.EAttacker.ClrHate();
 				}
 
-				if (optimizedData.AttackEffectList != null)
+				if (optimizedData.EAttackEffectList != null)
 				{
-					foreach (AttackEffect ch in optimizedData.AttackEffectList) {
+					foreach (AttackEffect ch in optimizedData.EAttackEffectList) {
 						ch.Check (this);
 					}
 				}
@@ -3289,9 +3289,9 @@ public partial class SwipeBossBase : SwipeCharBase
 				BossDown();
 			}
 
-			if( SC.tutorial != null )
+			if( SwipeBattleScript.tutorial != null )
 			{
-				SC.tutorial.StartCheck_BossVitality( GetVitality() / GetMaxVitality() );
+				SwipeBattleScript.tutorial.StartCheck_BossVitality( GetVitality() / GetMaxVitality() );
 			}
 		}
 
@@ -3300,94 +3300,94 @@ public partial class SwipeBossBase : SwipeCharBase
 
     private float LongAddDamage( DamageData data )
     {
-		if (SC.IsBattleEnded())
+		if (SwipeBattleScript.IsBattleEnded())
 		{
 			return GetVitality();
 		}
-		if (GetStat() == SwipeCharAnim.CharStat.Down || !IsActiveRampartNo(SC.CurWallIndex) || IsDead())
+		if (GetStat() == SwipeCharAnim.CharStat.Down || !IsActiveRampartNo(SwipeBattleScript.CurWallIndex) || IsDead())
 		{
 			return 0;
 		}
 
 		float _Vitality = GetVitality();
 
-		if (PlayerNumber == 1 && data.bStunChk)
+		if (PlayerNumber == 1 && data.EStartImpact)
 		{
 			// The combo is added using the HP from before the damage is applied.
-			SC.AddCombo(this, _Vitality, Vitality <= 0.0f, data.TeamScript);
+			SwipeBattleScript.AddCombo(this, _Vitality, vitality <= 0.0f, data.EAttacker);
 		}
 
-		if (Vitality > 0)
+		if (vitality > 0)
 		{
-			data.power = Mathf.Ceil(data.power);
+			data.EDamage = Mathf.Ceil(data.EDamage);
 
-			if ( data.isShowDamagePop ) AddDamagePop(data, false);
+			if ( data.EShowDamagePop ) AddDamagePop(data, false);
 
 			if (RaidMaxVitality > 0)
 			{
 				// Raid HP is a long, and the damage is truncated to int after the ceiling. It is
 				// floored at 0 before being mirrored into Vitality.
-				RaidVitality -= (int)data.power;
+				RaidVitality -= (int)data.EDamage;
 
 				if (RaidVitality < 0) RaidVitality = 0;
 
-				Vitality = RaidVitality;
+				vitality = RaidVitality;
 			}
 			else
 			{
-				Vitality -= data.power;
+				vitality -= data.EDamage;
 			}
 
 			//体力０以下だったら・・・
-			if (Vitality <= 0)
+			if (vitality <= 0)
 			{
-				Vitality = 0;
+				vitality = 0;
 				ChangeStat(SwipeCharAnim.CharStat.Down, 0, 0.0f);
 				EndStun(true);
 			}
-			else if (IsDragon() && data.TeamScript != null)
+			else if (IsDragon() && data.EAttacker != null)
 			{
 				//ダメージをくらう度に減速する
-				CalcMoveSpeedPenalty( data.TeamScript.MoveSpeedPenalty );
+				CalcMoveSpeedPenalty( data.EAttacker.MoveSpeedPenalty );
 			}
 		}
-		return Vitality;
+		return vitality;
 	}
 
 	public float WeakAddDamage(DamageData data)
 	{
-		if (SC.IsBattleEnded())
+		if (SwipeBattleScript.IsBattleEnded())
 		{
 			return GetVitality();
 		}
-		if (GetStat() == SwipeCharAnim.CharStat.Down || !IsActiveRampartNo(SC.CurWallIndex) || IsDead())
+		if (GetStat() == SwipeCharAnim.CharStat.Down || !IsActiveRampartNo(SwipeBattleScript.CurWallIndex) || IsDead())
 		{
 			return 0;
 		}
 
 		//弱点方向と弱点ユニットの判定を行う
-		if( data.TeamScript != null )
+		if( data.EAttacker != null )
 		{
 			// The sector index is 0-based but WeakDir is compared as 1-based, hence the +1. Damage
 			// counts toward the break charge only from a team hitting from the weak direction with
 			// one of the two weak unit types. Any other hit is zeroed.
-			int WeakDirIndex = CalcRotIndex( data.TeamScript.HomePart ) + 1;
+			int WeakDirIndex = CalcRotIndex( data.EAttacker.TransformComponent ) + 1;
 			if( WeakDirIndex == (int)BossParam.WeakDir &&
-				( BossParam.WeakUnit1 == data.TeamScript.UnitClassType || BossParam.WeakUnit2 == data.TeamScript.UnitClassType ) )
+				( BossParam.WeakUnit1 == data.EAttacker.UnitType || BossParam.WeakUnit2 == data.EAttacker.UnitType ) )
 			{
-				WeaknessBreakCharge += data.power;
+				WeaknessBreakCharge += data.EDamage;
 			}
 			else
 			{
-				data.power = 0.0f;
+				data.EDamage = 0.0f;
 			}
 		}
 		else
 		{
-			data.power = 0.0f;
+			data.EDamage = 0.0f;
 		}
 
-		if( data.isShowDamagePop ) AddDamagePop(data, true);
+		if( data.EShowDamagePop ) AddDamagePop(data, true);
 
 		return GetVitality();
 	}
@@ -3399,7 +3399,7 @@ public partial class SwipeBossBase : SwipeCharBase
 
 	protected override int GetDamagePopShowMax()
 	{
-		return SC.DragonDamagePosShowMax;
+		return SwipeBattleScript.DragonDamagePosShowMax;
 	}
 
 	public override float GetHitEffectOffset()
@@ -3420,7 +3420,7 @@ public partial class SwipeBossBase : SwipeCharBase
 		// The appear animation plays first, and Standby01 is queued to follow it.
 		AnimScript.AnimPlay("Standby01", true, 0.3f);
 
-		if (SC.IsRaid() && RaidInBossEff != null && RaidInBossEffect != null)
+		if (SwipeBattleScript.IsRaid() && RaidInBossEff != null && RaidInBossEffect != null)
 		{
 			RaidInBossEffect.SetActive(true);
 		}
@@ -3430,22 +3430,22 @@ public partial class SwipeBossBase : SwipeCharBase
 			RangeEffect.SetActive(false);
 		}
 
-        SC.SetLockTeamControl(true);
-		SC.GUIPause();
-		SC.SetCameraControlLock(true);
-        SC.CameraScript.SetEnabled(false);
-		SC.SetButtonActive(false);
+        SwipeBattleScript.SetLockTeamControl(true);
+		SwipeBattleScript.GUIPause();
+		SwipeBattleScript.SetCameraControlLock(true);
+        SwipeBattleScript.CameraScript.SetEnabled(false);
+		SwipeBattleScript.SetButtonActive(false);
 
 		SingletonMonoBehaviour<SoundPlayer>.Instance.Init(SoundPlayer.VOLUME_TYPE.BATTLE, false);
 
 		AudioSource bossAppearSE = SingletonMonoBehaviour<SoundPlayer>.Instance.PlaySE(this.GetAppearSEName(), false, true, false);
 
-		if (SC.tutorial != null)
+		if (SwipeBattleScript.tutorial != null)
 		{
-			SC.tutorial.StartCheck_BossAppearEnd(bossAppearSE.clip.length);
+			SwipeBattleScript.tutorial.StartCheck_BossAppearEnd(bossAppearSE.clip.length);
 		}
 
-		if (!SC.IsRaid() || !SC.isBigBossMode)
+		if (!SwipeBattleScript.IsRaid() || !SwipeBattleScript.isBigBossMode)
 		{
 			SetHPGauge();
 		}
@@ -3466,10 +3466,10 @@ public partial class SwipeBossBase : SwipeCharBase
 			RangeEffect.SetActive(true);
 		}
 
-		SC.SetLockTeamControl(false);
-		SC.GUIResume();
-		SC.SetCameraControlLock(false);
-		SC.SetButtonActive(true);
+		SwipeBattleScript.SetLockTeamControl(false);
+		SwipeBattleScript.GUIResume();
+		SwipeBattleScript.SetCameraControlLock(false);
+		SwipeBattleScript.SetButtonActive(true);
 	}
 
 	protected void BossDown()
@@ -3478,7 +3478,7 @@ public partial class SwipeBossBase : SwipeCharBase
 		WeaknessPowerUpTime = 0.0f;
 		bWeakCharging = false;
 		DestroyWeakEffects(true);
-		SC.InTimeProgress = false;
+		SwipeBattleScript.InTimeProgress = false;
 
         // パーティクルを非表示にしないと残ることがある
         HideParticles();
@@ -3497,7 +3497,7 @@ public partial class SwipeBossBase : SwipeCharBase
 				if (ChanceTimeTeams[i])
 				{
 					ChanceTimeRopes[i].StopRope();
-					SC.DestroyTeam(ChanceTimeTeams[i], false);
+					SwipeBattleScript.DestroyTeam(ChanceTimeTeams[i], false);
 					ChanceTimeTeams[i] = null;
 				}
 			}
@@ -3508,11 +3508,11 @@ public partial class SwipeBossBase : SwipeCharBase
 
 		// Unless this is the final boss of the final wave, the boss just goes down and the battle
 		// continues. Otherwise the victory sequence runs.
-		if (SC.IsInvasionBattle() || !SC.IsLastBoss( this.RampartNo ) || !SC.IsLastWave( mWaveIndex ) )
+		if (SwipeBattleScript.IsInvasionBattle() || !SwipeBattleScript.IsLastBoss( this.RampartNo ) || !SwipeBattleScript.IsLastWave( WaveNo ) )
 		{
 			AttackStep = EAttackStat.None;
 
-			SC.CameraShake(null);
+			SwipeBattleScript.CameraShake(null);
 
 			//エフェクト消去
 			SetStunEffect(false);
@@ -3529,39 +3529,39 @@ public partial class SwipeBossBase : SwipeCharBase
 				RangeEffect.gameObject.SetActive(false);
 			}
 
-			if (SC.IsInvasionBattle())
+			if (SwipeBattleScript.IsInvasionBattle())
 			{
-				SC.DefeatInvasionBoss( this );
-				SC.SetGuardianSkillSortieLimit( 1.0f );
+				SwipeBattleScript.DefeatInvasionBoss( this );
+				SwipeBattleScript.SetGuardianSkillSortieLimit( 1.0f );
 
 				SetGuardianSkillWallVitalityUp();
 			}
 			else
 			{
 				//ウェーブのボス撃破チェックを行う
-				WaveManager wm = SC.GetEnableWaveManager();
+				WaveManager wm = SwipeBattleScript.GetEnableWaveManager();
 				if (wm)
 				{
 					wm.DestructionEndCheck();
 				}
 
-				if (!SC.IsWaveBossBattle(mWaveIndex + 1))
+				if (!SwipeBattleScript.IsWaveBossBattle(WaveNo + 1))
 				{
-                    SC.battleB_properties.ShowLifeGauge(false, () => { });
+                    SwipeBattleScript.battleB_properties.ShowLifeGauge(false, () => { });
 				}
 			}
-			if (!SC.IsInvasionBattle() && SC.forbiddenArea && PlayerNumber == 1)
+			if (!SwipeBattleScript.IsInvasionBattle() && SwipeBattleScript.forbiddenArea && PlayerNumber == 1)
 			{
-				SC.forbiddenArea.SetEnable(true);
+				SwipeBattleScript.forbiddenArea.SetEnable(true);
 
-				SC.forbiddenArea.InitBreak();
+				SwipeBattleScript.forbiddenArea.InitBreak();
 
-				SC.forbiddenArea.ChangeForbiddenPosition(HomePart.position, this, true);
+				SwipeBattleScript.forbiddenArea.ChangeForbiddenPosition(TransformComponent.position, this, true);
 			}
 		}
 		else
 		{
-			SC.EndCharge(0);
+			SwipeBattleScript.EndCharge(0);
 
 			AnimScript.SetAnimationCrossFade(false);
 			AnimScript.AnimPlay("Standby01", false, 0.3f);
@@ -3586,7 +3586,7 @@ public partial class SwipeBossBase : SwipeCharBase
 
 			if (!string.IsNullOrEmpty(GetDieSEName())) { SingletonMonoBehaviour<SoundPlayer>.Instance.PlaySE(GetDieSEName(), false, true, true); }
 
-			SC.CameraShake(null);
+			SwipeBattleScript.CameraShake(null);
 
 			//スタン用、ブレイクチャンス用エフェクト消去
 			SetStunEffect(false);
@@ -3600,35 +3600,35 @@ public partial class SwipeBossBase : SwipeCharBase
 				RangeEffect.SetActive(false);
 			}
 
-			SC.battleB_properties.ChargeGaugeValue = 0.0f;
+			SwipeBattleScript.battleB_properties.ChargeGaugeValue = 0.0f;
 
-			SC.DestroyTeamAll();
+			SwipeBattleScript.DestroyTeamAll();
 			TargetScript.DestroyHPGauge();
 
-            SC.SetLockTeamControl(true);
-			SC.GUIPause();
-			SC.SetCameraControlLock(true);
-            SC.CameraScript.SetEnabled(false);
-            SC.CameraScript.enabled = false;
-			SC.SetButtonActive(false);
+            SwipeBattleScript.SetLockTeamControl(true);
+			SwipeBattleScript.GUIPause();
+			SwipeBattleScript.SetCameraControlLock(true);
+            SwipeBattleScript.CameraScript.SetEnabled(false);
+            SwipeBattleScript.CameraScript.enabled = false;
+			SwipeBattleScript.SetButtonActive(false);
 
-			SC.battleB_properties.bShowBossWindow = false;
+			SwipeBattleScript.battleB_properties.bShowBossWindow = false;
 
 			Instantiate(BossDeadEff, this.transform.position, this.transform.rotation);
 
             SingletonMonoBehaviour<SoundPlayer>.Instance.StopBGM();
 
 			// The win state is set before the end parameters and the king move.
-			SC.GameSet(SwipeBattle.GameStat.WinSeq);
+			SwipeBattleScript.GameSet(SwipeBattle.GameStat.WinSeq);
 
-			SC.BattleEndSetEndParam(SC.IsPvP() ? 1 : 0);
+			SwipeBattleScript.BattleEndSetEndParam(SwipeBattleScript.IsPvP() ? 1 : 0);
 
-            SC.WinSeqKingMove();
+            SwipeBattleScript.WinSeqKingMove();
 
-            if (SC.IsRaid() && ShareRaid.Instance.GetRaidInfo().RaidMode == Share.RAID_MODE.NORMAL)
+            if (SwipeBattleScript.IsRaid() && ShareRaid.Instance.GetRaidInfo().RaidMode == Share.RAID_MODE.NORMAL)
             {
-                SC.UpdateRaidTime();
-                SC.battleB_properties.ShowEndEffect();
+                SwipeBattleScript.UpdateRaidTime();
+                SwipeBattleScript.battleB_properties.ShowEndEffect();
             }
 		}
 		bDeadActionEnd = false;
@@ -3639,7 +3639,7 @@ public partial class SwipeBossBase : SwipeCharBase
 
 	public override void SetHPGauge()
 	{
-		SC.ShowBossLifeGauge(true, HPGaugeCallBack);
+		SwipeBattleScript.ShowBossLifeGauge(true, HPGaugeCallBack);
 	}
 
 	void HPGaugeCallBack()
@@ -3647,21 +3647,21 @@ public partial class SwipeBossBase : SwipeCharBase
 		float vitality = GetVitality() / MaxVitality;
         // In a raid, the gauge uses the long raid HP in double precision, instead of the float
         // vitality.
-        if (SC.IsRaid() && RaidMaxVitality > 0) vitality = (float)((double)RaidVitality / (double)RaidMaxVitality);
-		SC.battleB_properties.GaugeValue = vitality;
-		SC.battleB_properties.GaugeType = GUI_BattleB_Properties.LifeGaugeType.BOSS;
-        SC.battleB_properties.GaugeName = BossName;
-        SC.battleB_properties.GaugeElement = ElementType;
-		SC.battleB_properties.ShowLifeGauge(true, () => { });
+        if (SwipeBattleScript.IsRaid() && RaidMaxVitality > 0) vitality = (float)((double)RaidVitality / (double)RaidMaxVitality);
+		SwipeBattleScript.battleB_properties.GaugeValue = vitality;
+		SwipeBattleScript.battleB_properties.bossGaugeType = GUI_BattleB_Properties.LifeGaugeType.BOSS;
+        SwipeBattleScript.battleB_properties.GaugeName = BossName;
+        SwipeBattleScript.battleB_properties.GaugeElement = ElementType;
+		SwipeBattleScript.battleB_properties.ShowLifeGauge(true, () => { });
 	}
 
 	public override void UpdateHPGauge()
 	{
-        if (!SC.IsInvasionBattle() || !IsDead())
+        if (!SwipeBattleScript.IsInvasionBattle() || !IsDead())
         {
 			float vitality = GetVitality() / MaxVitality;
-            if (SC.IsRaid() && RaidMaxVitality > 0) vitality = (float)((double)RaidVitality / (double)RaidMaxVitality);
-            SC.battleB_properties.GaugeValue = vitality;
+            if (SwipeBattleScript.IsRaid() && RaidMaxVitality > 0) vitality = (float)((double)RaidVitality / (double)RaidMaxVitality);
+            SwipeBattleScript.battleB_properties.GaugeValue = vitality;
         }
 	}
 
@@ -3677,11 +3677,11 @@ public partial class SwipeBossBase : SwipeCharBase
 	{
 		DestroyHPGauge();
 
-		if (DropItemData != null && !SC.IsPvP())
+		if (DropItemData != null && !SwipeBattleScript.IsPvP())
 		{
 			if (IsDead())
 			{
-				SC.ShowDropItem(DropItemData, HomePart.position, this);
+				SwipeBattleScript.ShowDropItem(DropItemData, TransformComponent.position, this);
 			}
 			DropItemData = null;
 		}
@@ -3751,7 +3751,7 @@ public partial class SwipeBossBase : SwipeCharBase
 							SatisfyIt++;
 						break;
 					case BossData.BossParam.BossRoutineType.TimeLimitRemain:
-						if (SC.GetTimeRemain() <= RoutineType.TypeValue)
+						if (SwipeBattleScript.GetTimeRemain() <= RoutineType.TypeValue)
 							SatisfyIt++;
 						break;
 					case BossData.BossParam.BossRoutineType.Damaged:
@@ -4040,7 +4040,7 @@ public partial class SwipeBossBase : SwipeCharBase
 	{
 		StartVitality = GetVitality();
 		StartRaidVitality = RaidVitality;
-		StartCombo = SC.Combo;
+		StartCombo = SwipeBattleScript.Combo;
 
 		EndAttack();
 
@@ -4056,7 +4056,7 @@ public partial class SwipeBossBase : SwipeCharBase
 		WeaknessBreakCharge = 0.0f;
 		DestroyWeakEffects(false);
 		HideBreakGauge();
-		SC.InTimeProgress = false;
+		SwipeBattleScript.InTimeProgress = false;
 
 		switch (BossAttackID)
 		{
@@ -4255,7 +4255,7 @@ public partial class SwipeBossBase : SwipeCharBase
 	{
 		if(bWeakCharging)
 		{
-			SC.battleB_properties.ShowMiss( HomePart.position + new Vector3(0.0f, GetDamagePopOffset()) );
+			SwipeBattleScript.battleB_properties.ShowMiss( TransformComponent.position + new Vector3(0.0f, GetDamagePopOffset()) );
 			return;
 		}
 
@@ -4286,7 +4286,7 @@ public partial class SwipeBossBase : SwipeCharBase
 	{
 		if(bWeakCharging)
 		{
-			SC.battleB_properties.ShowMiss( HomePart.position + new Vector3(0.0f, GetDamagePopOffset()) );
+			SwipeBattleScript.battleB_properties.ShowMiss( TransformComponent.position + new Vector3(0.0f, GetDamagePopOffset()) );
 			return;
 		}
 
@@ -4341,8 +4341,8 @@ public partial class SwipeBossBase : SwipeCharBase
 			SetPauseParticles(false);
 			if (!SleepEffectObject)
 			{
-				SleepEffectObject = Instantiate(SC.SleepBossEffect, Vector3.zero, Quaternion.identity) as ParticleSystem;
-				SleepEffectObject.transform.parent = HomePart;
+				SleepEffectObject = Instantiate(SwipeBattleScript.SleepBossEffect, Vector3.zero, Quaternion.identity) as ParticleSystem;
+				SleepEffectObject.transform.parent = TransformComponent;
 				SleepEffectObject.transform.localPosition = Vector3.zero;
 				Quaternion quat = new Quaternion();
 				quat.eulerAngles = StunOffsetRot;
@@ -4398,7 +4398,7 @@ public partial class SwipeBossBase : SwipeCharBase
 	{
 		if(bWeakCharging && rec != 0 )
 		{
-			SC.battleB_properties.ShowMiss( HomePart.position + new Vector3(0.0f, GetDamagePopOffset()) );
+			SwipeBattleScript.battleB_properties.ShowMiss( TransformComponent.position + new Vector3(0.0f, GetDamagePopOffset()) );
 			return;
 		}
 
@@ -4418,21 +4418,21 @@ public partial class SwipeBossBase : SwipeCharBase
 		{
 			UnitBase.PoisonData dat = Poison[i];
 
-			dat.lastSpan += Time.deltaTime;
-			if(dat.lastSpan >= dat.span)
+			dat.ETimer += Time.deltaTime;
+			if(dat.ETimer >= dat.ETime)
 			{
-				damage += dat.power;
+				damage += dat.EEffectRate;
 				// Any overshoot carries into the next period, so ticks stay on schedule when frame
 				// times vary.
-				dat.lastSpan -= dat.span;
+				dat.ETimer -= dat.ETime;
 			}
 
 			bool flg = false;
 			// A poison with no positive duration never expires.
-			if(dat.effectiveTime > 0.0f)
+			if(dat.EPoisonTime > 0.0f)
 			{
-				dat.effectiveTime -= Time.deltaTime;
-				if(dat.effectiveTime <= 0.0f)
+				dat.EPoisonTime -= Time.deltaTime;
+				if(dat.EPoisonTime <= 0.0f)
 				{
 					flg = true;
 				}
@@ -4451,8 +4451,8 @@ public partial class SwipeBossBase : SwipeCharBase
 
 			BossTarget.AddDamage( new UnitBase.DamageData( damage, 0.0f, Vector3.zero, null, Share.ELEMENT_TYPE.NONE, false, false, IsShowDamagePop(), false, effectList, null, false) );
 
-			ParticleSystem parti = SC.SPPoisonBossEffect;
-			parti.Emit( HomePart.position, Vector3.zero, parti.startSize, parti.startLifetime, (Color32)parti.startColor );
+			ParticleSystem parti = SwipeBattleScript.SPPoisonBossEffect;
+			parti.Emit( TransformComponent.position, Vector3.zero, parti.startSize, parti.startLifetime, (Color32)parti.startColor );
 		}
 	}
 
@@ -4469,7 +4469,7 @@ public partial class SwipeBossBase : SwipeCharBase
 	{
 		if(bWeakCharging)
 		{
-			SC.battleB_properties.ShowMiss( HomePart.position + new Vector3(0.0f, GetDamagePopOffset()) );
+			SwipeBattleScript.battleB_properties.ShowMiss( TransformComponent.position + new Vector3(0.0f, GetDamagePopOffset()) );
 			return;
 		}
 
@@ -4481,18 +4481,18 @@ public partial class SwipeBossBase : SwipeCharBase
 
 	private void UpdateBlow()
 	{
-		if (BlowTime > 0 && SC.IsTimeProgress() )
+		if (BlowTime > 0 && SwipeBattleScript.IsTimeProgress() )
 		{
 			BlowTime -= Time.deltaTime;
 			// Knockback pushes only toward negative z and never past the starting z.
-			if (HomePart.position.z > JumpBackDefaultPosition.z)
+			if (TransformComponent.position.z > JumpBackDefaultPosition.z)
 			{
 				Vector3 vec = new Vector3(0, 0, -1);
-				HomePart.Translate(vec * BlowSpeed * Time.deltaTime, Space.World);
+				TransformComponent.Translate(vec * BlowSpeed * Time.deltaTime, Space.World);
 
-				if (HomePart.position.z < JumpBackDefaultPosition.z)
+				if (TransformComponent.position.z < JumpBackDefaultPosition.z)
 				{
-					HomePart.position = new Vector3(HomePart.position.x, HomePart.position.y, JumpBackDefaultPosition.z);
+					TransformComponent.position = new Vector3(TransformComponent.position.x, TransformComponent.position.y, JumpBackDefaultPosition.z);
 				}
 			}
 			if (BlowTime <= 0.0f)
@@ -4525,8 +4525,8 @@ public partial class SwipeBossBase : SwipeCharBase
 
 		if(sp < 0.0f) sp = 0.0f;
 
-		MaximumMoveSpeed = sp;
-		MoveSpeed = Mathf.Clamp(MoveSpeed, 0, MaximumMoveSpeed);
+		MaxMoveSpeed = sp;
+		MoveSpeed = Mathf.Clamp(MoveSpeed, 0, MaxMoveSpeed);
 	}
 
 	protected override void CalcMoveVelocity()
@@ -4550,7 +4550,7 @@ public partial class SwipeBossBase : SwipeCharBase
 	{
 		if(bWeakCharging)
 		{
-			SC.battleB_properties.ShowMiss( HomePart.position + new Vector3(0.0f, GetDamagePopOffset()) );
+			SwipeBattleScript.battleB_properties.ShowMiss( TransformComponent.position + new Vector3(0.0f, GetDamagePopOffset()) );
 			return;
 		}
 
@@ -4670,7 +4670,7 @@ public partial class SwipeBossBase : SwipeCharBase
     {
         // The reduction is truncated to int. For example, 1000 damage with a rate of 25 becomes
         // 750.
-        if (SC.IsPvP() && GuardianInfo.BossDamageRate > 0)  return dmg - (int)(dmg * (GuardianInfo.BossDamageRate / 100.0f));
+        if (SwipeBattleScript.IsPvP() && GuardianInfo.BossDamageRate > 0)  return dmg - (int)(dmg * (GuardianInfo.BossDamageRate / 100.0f));
         return dmg;
     }
 
@@ -4679,9 +4679,9 @@ public partial class SwipeBossBase : SwipeCharBase
     /// </summary>
     private void SetGuardianSkillWallVitalityUp()
     {
-		if (SC.IsPvP() && GuardianInfo.BossVitalityUpRate > 0)
+		if (SwipeBattleScript.IsPvP() && GuardianInfo.BossVitalityUpRate > 0)
 		{
-			List<SwipeRampart> allWalls = SC.GetRampartList();
+			List<SwipeRampart> allWalls = SwipeBattleScript.GetRampartList();
 			for (int i = 0; i < allWalls.Count; ++i)
 			{
 				if (allWalls[i].RampartNo == RampartNo)
@@ -4699,16 +4699,16 @@ public partial class SwipeBossBase : SwipeCharBase
     /// </summary>
     public void SetGuardianSkillSortieLimit()
     {
-        if (SC.IsPvP() && GuardianInfo.SortieRepair > 0)
+        if (SwipeBattleScript.IsPvP() && GuardianInfo.SortieRepair > 0)
         {
-            SC.SetGuardianSkillSortieLimit(GuardianInfo.SortieRepair / 100.0f);
+            SwipeBattleScript.SetGuardianSkillSortieLimit(GuardianInfo.SortieRepair / 100.0f);
         }
     }
 
 	//ガーディアンスキルによる一定時間ごとの回復
 	void GuardianSkillRecoverProc()
 	{
-		if ( SC.IsPvP() && GuardianInfo.RecoverHPTime > 0 )
+		if ( SwipeBattleScript.IsPvP() && GuardianInfo.RecoverHPTime > 0 )
 		{
 			RecoverHPTimer += Time.deltaTime;
 			if (RecoverHPTimer >= GuardianInfo.RecoverHPTime)
@@ -4731,7 +4731,7 @@ public partial class SwipeBossBase : SwipeCharBase
 
 					if( recover > 0 )
 					{
-						SC.battleB_properties.RecoverLife = true;
+						SwipeBattleScript.battleB_properties.RecoverLife = true;
 
 						StartCoroutine( "StopHPGaugeRecoveryEffect", 0.4f );
 
@@ -4740,7 +4740,7 @@ public partial class SwipeBossBase : SwipeCharBase
 						effect.transform.localPosition = Vector3.zero;
 						effect.transform.localRotation = Quaternion.identity;
 
-						SC.DestroyEffectObject( effect, 2.0f );
+						SwipeBattleScript.DestroyEffectObject( effect, 2.0f );
 					}
 				}
 			}
@@ -4752,14 +4752,14 @@ public partial class SwipeBossBase : SwipeCharBase
 		float timer = 0.0f;
 		while( timer < OnTime )
 		{
-            if (SC.IsTimeProgress())
+            if (SwipeBattleScript.IsTimeProgress())
             {
                 timer += Time.deltaTime;
             }
 			yield return 0;
 		}
 
-		SC.battleB_properties.RecoverLife = false;
+		SwipeBattleScript.battleB_properties.RecoverLife = false;
 
 		yield return 0;
 	}
@@ -4767,7 +4767,7 @@ public partial class SwipeBossBase : SwipeCharBase
 	//一定範囲の中にいるチームを吹き飛ばす
 	void GuardianSkillRangeDamageProc()
 	{
-		if (SC.IsPvP() && GuardianInfo.RangeDamage > 0)
+		if (SwipeBattleScript.IsPvP() && GuardianInfo.RangeDamage > 0)
 		{
 			RangeDamageTimer += Time.deltaTime;
 
@@ -4780,10 +4780,10 @@ public partial class SwipeBossBase : SwipeCharBase
 
 				if (!IsDead())
 				{
-					List<UnitBase> AttackDamage = SC.GetTeamInBossForbiddenArea(GetEnemyPlayerNumber());
+					List<UnitBase> AttackDamage = SwipeBattleScript.GetTeamInBossForbiddenArea(GetEnemyPlayerNumber());
 					for (int i = 0; i < AttackDamage.Count; ++i)
 					{
-						AttackDamage[i].GetComponent<SwipeTeam>().SetKnockBack(SC.KnockbackTime, (AttackDamage[i].transform.position - transform.position).normalized * (float)GuardianInfo.RangeDamageValue );
+						AttackDamage[i].GetComponent<SwipeTeam>().SetKnockBack(SwipeBattleScript.KnockbackTime, (AttackDamage[i].transform.position - transform.position).normalized * (float)GuardianInfo.RangeDamageValue );
 					}
 				}
 			}
@@ -4802,11 +4802,11 @@ public partial class SwipeBossBase : SwipeCharBase
 			}
 		}
 
-		List<UnitBase> AttackDamage = SC.GetTeamInBossForbiddenArea(GetEnemyPlayerNumber());
+		List<UnitBase> AttackDamage = SwipeBattleScript.GetTeamInBossForbiddenArea(GetEnemyPlayerNumber());
 		for (int i = 0; i < AttackDamage.Count; ++i)
 		{
 			AttackDamage[i].AddDamage(new UnitBase.DamageData(WeaknessPowerFieldDamage, 0.0f, Vector3.zero, this, ElementType, false, true, true, false, null, null, true));
-			AttackDamage[i].GetComponent<SwipeTeam>().SetKnockBack(SC.KnockbackTime, (AttackDamage[i].transform.position - transform.position).normalized * 10.0f);
+			AttackDamage[i].GetComponent<SwipeTeam>().SetKnockBack(SwipeBattleScript.KnockbackTime, (AttackDamage[i].transform.position - transform.position).normalized * 10.0f);
 		}
 	}
 
@@ -4839,7 +4839,7 @@ public partial class SwipeBossBase : SwipeCharBase
             if (ChanceTimeTeams[i])
             {
                 ChanceTimeRopes[i].StopRope();
-                SC.DestroyTeam(ChanceTimeTeams[i], false);
+                SwipeBattleScript.DestroyTeam(ChanceTimeTeams[i], false);
                 ChanceTimeTeams[i] = null;
             }
         }
@@ -4861,10 +4861,10 @@ public partial class SwipeBossBase : SwipeCharBase
 
 		if ( RangeEffect ) RangeEffect.SetActive(true);
 
-		Vector3 pos = new Vector3( HomePart.rotation.eulerAngles.x, 0, HomePart.rotation.eulerAngles.z );
+		Vector3 pos = new Vector3( TransformComponent.rotation.eulerAngles.x, 0, TransformComponent.rotation.eulerAngles.z );
 		Quaternion quat = new Quaternion();
 		quat.eulerAngles = pos;
-		HomePart.rotation = quat;
+		TransformComponent.rotation = quat;
 
         WeaknessBreakCharge = 0;
         WeaknessPowerUpTime = 0;
@@ -4913,7 +4913,7 @@ public partial class SwipeBossBase : SwipeCharBase
 					animstate.speed = 0.0f;
 				}
 				SetPauseParticles(true);
-				SC.CameraShakePause(true);
+				SwipeBattleScript.CameraShakePause(true);
 			}
 			else
 			{
@@ -4923,14 +4923,14 @@ public partial class SwipeBossBase : SwipeCharBase
 					animstate.speed = 1.0f;
 				}
 				SetPauseParticles(false);
-				SC.CameraShakePause(false);
+				SwipeBattleScript.CameraShakePause(false);
 			}
 		}
 	}
 
 	public void StopBattle()
 	{
-		SC.CameraShake(null);
+		SwipeBattleScript.CameraShake(null);
 		SetPauseParticles(false);
         HideParticles();
 
@@ -4942,9 +4942,9 @@ public partial class SwipeBossBase : SwipeCharBase
 		bEnableAction = false;
 		SetCoolTime();
 
-		if(SC.IsRaid() && BossParam.BossSize == BossData.BossParam.BOSS_SIZE.XL)
+		if(SwipeBattleScript.IsRaid() && BossParam.BossSize == BossData.BossParam.BOSS_SIZE.XL)
 		{
-			if(SC.GetGameStat() == SwipeBattle.GameStat.TimeOver)
+			if(SwipeBattleScript.GetGameStat() == SwipeBattle.GameStat.TimeOver)
 			{
 				AnimScript.AnimPlay(AnimScript.AnimVanish02, false, 0.3f);
 				if (!string.IsNullOrEmpty(GetDieSEName())) { SingletonMonoBehaviour<SoundPlayer>.Instance.PlaySE(GetDieSEName(), false, true, true); }
@@ -4969,8 +4969,8 @@ public partial class SwipeBossBase : SwipeCharBase
 		Share.ATTACK_ICON_TYPE[] types = new Share.ATTACK_ICON_TYPE[] { UnitTypeToAttackIconType( BossParam.WeakUnit2 ), UnitTypeToAttackIconType(BossParam.WeakUnit1)};
 		WeakGaugeChangingByEffect = true;
 		// The battle stays paused until the gauge intro finishes and hideCallback resumes it.
-		SC.SetPause(true);
-		WeakGaugeObject = SC.battleB_properties.ShowBreakGauge(1.0f, BossParam.WeakTime, types, HomePart.position, hideCallback);
+		SwipeBattleScript.SetPause(true);
+		WeakGaugeObject = SwipeBattleScript.battleB_properties.ShowBreakGauge(1.0f, BossParam.WeakTime, types, TransformComponent.position, hideCallback);
 	}
 
 	void UpdateBreakGauge()
@@ -4987,15 +4987,15 @@ public partial class SwipeBossBase : SwipeCharBase
 	void hideCallback()
 	{
 		WeakGaugeChangingByEffect = false;
-		SC.SetPause(false);
-		SC.ShowBossChargeWindow();
+		SwipeBattleScript.SetPause(false);
+		SwipeBattleScript.ShowBossChargeWindow();
 	}
 
 	void HideBreakGauge()
 	{
 		if( WeakGaugeObject != null )
 		{
-			SC.battleB_properties.HideBreakGauge();
+			SwipeBattleScript.battleB_properties.HideBreakGauge();
 			WeakGaugeObject = null;
 		}
 	}

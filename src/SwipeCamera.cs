@@ -20,6 +20,11 @@ public class SwipeCamera : MonoBehaviour {
 	public float MoveMaxX									= 50.0f;	// 移動範囲（ｘ上限）
 	public float MoveMinZ									= -50.0f; // 移動範囲（ｚ下限）
 	public float MoveMaxZ									= 50.0f; // 移動範囲（ｚ上限）
+	// 移動範囲をまとめて(xがｘ、yがｚ)
+	public Rect MovableRect {
+		get { return new Rect(MoveMinX, MoveMinZ, MoveMaxX - MoveMinX, MoveMaxZ - MoveMinZ); }
+		set { MoveMinX = value.xMin; MoveMaxX = value.xMax; MoveMinZ = value.yMin; MoveMaxZ = value.yMax; }
+	}
 	
 	private int						_ground_layerMask;
 	public bool isFOVZoom;

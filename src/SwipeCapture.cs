@@ -29,7 +29,7 @@ public partial class SwipeCapture : SwipeCharBase
 		base.ChildAwake();
 		
 		// Marks this unit as a trap for the manager's type checks.
-		unit_type	= Share.UNIT_TYPE.CAPTURE;
+		UnitType	= Share.UNIT_TYPE.CAPTURE;
 	}
 	
 	/////////////////////////////////////////////////////////////////////////////
@@ -64,7 +64,7 @@ public partial class SwipeCapture : SwipeCharBase
 	void UpdateExplosion()
 	{
 		// When battle time is paused the fuse stops, though the rearm timer keeps counting.
-		if(!parentMgr.IsTimeProgress()) 
+		if(!SwipeBattleScript.IsTimeProgress()) 
 			return;
 		if(explosion_timer > 0)
 		{
@@ -82,12 +82,12 @@ public partial class SwipeCapture : SwipeCharBase
 				// The squared radius is passed, so hit checks can compare squared distances.
 				float			calc_range2		= calc_range * calc_range;
 			
-				System.Collections.Generic.List<UnitBase>	list_enemy	= parentMgr.GetUnitList(delegate(UnitBase unit) 
+				System.Collections.Generic.List<UnitBase>	list_enemy	= SwipeBattleScript.GetUnitList(delegate(UnitBase unit) 
 				{
 					// Flying units that ignore traps are affected only when isFlyingBombedTrap is
 					// set.
 					return (unit.IsAliveEnemy(PlayerNumber) 
-					        && (parentMgr.isFlyingBombedTrap || ! unit.IsIgnoreBombTrap()));
+					        && (SwipeBattleScript.isFlyingBombedTrap || ! unit.IsIgnoreBombTrap()));
 				});
 				foreach(UnitBase enemy in list_enemy)
 				{
@@ -111,15 +111,15 @@ public partial class SwipeCapture : SwipeCharBase
 				// Flash size tiers: up to 5, up to 10, then larger.
 				if(calc_range <= 5)
 				{
-					effect_p		= parentMgr.FlashHit01EffectSize1;
+					effect_p		= SwipeBattleScript.FlashHit01EffectSize1;
 				}
 				else if(calc_range <= 10)
 				{
-					effect_p		= parentMgr.FlashHit01EffectSize2;
+					effect_p		= SwipeBattleScript.FlashHit01EffectSize2;
 				}
 				else
 				{
-					effect_p		= parentMgr.FlashHit01EffectSize3;
+					effect_p		= SwipeBattleScript.FlashHit01EffectSize3;
 				}
 				
 				effect_p.Emit(thisTransform.position, Vector3.zero, effect_p.startSize, effect_p.startLifetime, effect_p.startColor);
@@ -173,7 +173,7 @@ public partial class SwipeCapture : SwipeCharBase
 		respawn_timer	= 0;
 		// A triggered trap is not destroyed here, but with RespawnTime at 0 it never rearms.
 		if(!is_hit_trap) {
-			parentMgr.DestroyUnit(this);
+			SwipeBattleScript.DestroyUnit(this);
 		}
 	}
 	

@@ -24,7 +24,7 @@ public abstract class SwipeCharBase : UnitBase {
 	public int RampartIndex;		// 防壁インデックス.
 	public int troopsCost;		// 部隊コスト.
 	public Share.TroopsData troopsData;		// 部隊データ.
-	public Share.DropItemData ItemId { get { return dropItemData; } set { dropItemData = value; } }		// 破壊時のドロップ.
+	public Share.DropItemData ItemId { get { return DropItemData; } set { DropItemData = value; } }		// 破壊時のドロップ.
 
 	public float AttackPower;		// 攻撃力.
 	public float baseAttackPower;		// 基礎攻撃力.
@@ -35,6 +35,8 @@ public abstract class SwipeCharBase : UnitBase {
 	public float MoveSpeed;		// 現在の移動速度.
 	public float MaxMoveSpeed = 4f;		// 最大移動速度.
 	protected float hyo { get { return MaxMoveSpeed; } set { MaxMoveSpeed = value; } }
+	protected float ࢾ { get { return MoveSpeed; } set { MoveSpeed = value; } }
+	protected float hyq { get { return MoveVelocity; } set { MoveVelocity = value; } }
 	public float MoveVelocity = 8f;		// 加速度.
 	public float RotationSpeed = 4f;		// 回転速度.
 	public Vector3 _TargetPosition;		// 移動先・攻撃先の座標.
@@ -57,14 +59,7 @@ public abstract class SwipeCharBase : UnitBase {
 
 	/// <summary>バトルシーンのスクリプト.</summary>
 	public SwipeBattle BattleParameter { get { return SwipeBattleScript; } }
-	public SwipeBattle Battle { get { return SwipeBattleScript; } }
 	public SwipeBattle GameScript { get { return SwipeBattleScript; } }
-	public SwipeBattle mBattleMaster { get { return SwipeBattleScript; } }
-	public SwipeBattle SC { get { return SwipeBattleScript; } }
-	public SwipeBattle parentMgr { get { return SwipeBattleScript; } }
-
-	/// <summary>ユニットタイプ(UnitType).</summary>
-	public Share.UNIT_TYPE unit_type { get { return UnitType; } set { UnitType = value; } }
 	/// <summary>罠の索敵範囲.</summary>
 	public float UnitShieldElement;
 
@@ -413,8 +408,8 @@ public abstract class SwipeCharBase : UnitBase {
 		}
 		blowTime = time;
 		blowSpeed = speed;
-		// プレイヤー0は手前(-z)から攻める、敵は奥(+z)から来るので、自陣側へ押し戻す.
-		blowDirection = (PlayerNumber == 0) ? Vector3.back : Vector3.forward;
+		// プレイヤー0の自陣は奥(+z)、敵は手前(-z)から来る(ボスも-zへ吹き飛ぶ)ので、自陣側へ押し戻す.
+		blowDirection = (PlayerNumber == 0) ? Vector3.forward : Vector3.back;
 		MoveSpeed = 0f;
 	}
 	public override float GetBlowEffectTime() {
@@ -428,7 +423,7 @@ public abstract class SwipeCharBase : UnitBase {
 		Vector3 pos = TransformComponent.position + blowDirection * blowSpeed * step;
 		if(SwipeBattleScript != null && PlayerNumber == 1) {
 			float limitZ = GetBlowLimitPos();
-			if(pos.z > limitZ && TransformComponent.position.z <= limitZ) {
+			if(pos.z < limitZ && TransformComponent.position.z >= limitZ) {
 				pos.z = limitZ;
 			}
 		}

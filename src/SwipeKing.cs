@@ -50,6 +50,8 @@ public class SwipeKing : SwipeCharBase
     public float KingZPosition = 88.0f;
 	// 巨大ボス戦での位置(未設定時)
 	public float BigBossKingZPosition = 32.0f;
+	public int BossID;	// 防衛戦で王をボスとして扱う時のボス番号(BossData、プレハブで設定)
+	public int GetBossID() { return BossID; }
 	// 障害物排除ラインのオフセット
 	public float JumpLineOffset = -5.0f;
 
@@ -726,7 +728,7 @@ public class SwipeKing : SwipeCharBase
     /// 初期化・護衛リスト作成
     /// </summary>
 	private void InitBodyguards() {
-		int level = GameDataHolder.UserData.PlayerLevel;
+		int level = GameDataHolder.Instance.CastleRank;
 
 		// キングの護衛
 	  	Transform pBoneSet = ChildKingSubAnima.transform.FindChild("BoneSet");

@@ -19,6 +19,7 @@ public partial class SwipeRampart : SwipeCharBase
     public GameObject DestroyObstacleModel;
     public GameObject RampartHPGaugeModel;
     public GameObject WallCrashModel;
+    public GameObject m_originalBattleUnitBase;     // 門ごとに複製して置く土台のPrefab(StageManager)
 
     public float mDefenseLine = 10f;
 
@@ -101,9 +102,9 @@ public partial class SwipeRampart : SwipeCharBase
 
             // On a story stage where the last gate must not fall, crash damage is capped so
             // vitality ends at one.
-            if (BattleParameter.tutorial != null && BattleParameter.mLastRampartNo == RampartNo && BattleParameter.tutorial.IsLastRampartNotDie() && atk.IsCrash >= GetVitality())
+            if (BattleParameter.tutorial != null && BattleParameter.mLastRampartNo == RampartNo && BattleParameter.tutorial.IsLastRampartNotDie() && atk.EDamage >= GetVitality())
             {
-                atk.IsCrash = GetVitality() - 1;
+                atk.EDamage = GetVitality() - 1;
             }
 
             restVit = base.AddDamage(atk);

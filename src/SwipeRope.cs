@@ -170,7 +170,7 @@ public class SwipeRope : MonoBehaviour {
 
 						Vector3 vDiff = mTargetTransform[i].position - mShotObject[i].transform.position;
 						Quaternion q = Quaternion.LookRotation(vDiff);
-						mThroughRopeEffect[i] = mSwipeTeam.SwipeManager.ViewRopeShotEffect(mShotObject[i].transform.position, q);
+						mThroughRopeEffect[i] = mSwipeTeam.SwipeBattleScript.ViewRopeShotEffect(mShotObject[i].transform.position, q);
 						mRopeLineRenderer[i].enabled = true;
 						// Zero scale hides the shot until the drawing step below stretches it to
 						// the target distance.
@@ -195,7 +195,7 @@ public class SwipeRope : MonoBehaviour {
 							}
 
 							mRopeLineRenderer02[i].enabled = false;
-							mSwipeTeam.SwipeManager.ViewRopeBreakEffect( mTargetTransform[i].position );
+							mSwipeTeam.SwipeBattleScript.ViewRopeBreakEffect( mTargetTransform[i].position );
 						}
 					}
 					// Once the shot animation ends, the straight line replaces the boned one.

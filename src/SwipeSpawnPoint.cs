@@ -575,9 +575,9 @@ this.nowParameterIndex									= i;
 			// cleared explicitly.
 			if( this.dropItem != null && this.dropItemTargetUnitNumber == this.nowParameterIndex && this.invokePanelPriority == this.SpawnCount ){
 				// ドロップさせる
-				create_unit.dropItemData	= this.dropItem;
+				create_unit.DropItemData	= this.dropItem;
 			}else{
-				create_unit.dropItemData	= null;
+				create_unit.DropItemData	= null;
 			}
 		}
 	}
@@ -614,7 +614,7 @@ this.nowParameterIndex									= i;
 
 			/* ターゲットの種類 */
 			if( Parameter.isHasTargetType ){
-				soldier.targetType	= Parameter.TargetType;
+				soldier.TargetType	= Parameter.TargetType;
 			}
 
 			/* 伏兵ユニットの場合はパラメータを設定する */
@@ -761,7 +761,7 @@ this.nowParameterIndex									= i;
 		create_unit.transform.position	= this.gameObject.transform.position;
 		SwipeObstacle	obstacle		= create_unit.GetComponent<SwipeObstacle>();
 
-		GameObject	model_obj	= Instantiate( obstacle.testModel ) as GameObject;
+		GameObject	model_obj	= Instantiate( obstacle.ObstacleModel ) as GameObject;
 		model_obj.transform.parent	= create_unit.transform;
 		model_obj.transform.localPosition	= Vector3.zero;
 
@@ -839,7 +839,7 @@ this.nowParameterIndex									= i;
 		create_unit.transform.position		= this.gameObject.transform.position;
 		SwipeMarshy	marshy					= create_unit.GetComponent<SwipeMarshy>();
 
-		GameObject	model_obj	= Instantiate( marshy.ModelPrefab ) as GameObject;
+		GameObject	model_obj	= Instantiate( marshy.ChildBustResource ) as GameObject;
 		model_obj.transform.parent	= create_unit.transform;
 		// In big boss mode, the marsh model is offset by -1.5 on both y and z relative to its
 		// root.
@@ -857,7 +857,7 @@ this.nowParameterIndex									= i;
 		marshy.RampartIndex	= this.rampartNo;
 		marshy.troopsCost	= Parameter.Change;
 		marshy.troopsData	= Parameter.TroopsData;
-		marshy.MulSpeed		= parameter.MulSpeed;
+		marshy.RateAddValue		= parameter.MulSpeed;
 
 
 		this.battle.AddUnit( marshy );
@@ -880,7 +880,7 @@ this.nowParameterIndex									= i;
 		create_unit.transform.position	= this.gameObject.transform.position;
 		SwipePoisonMarshy	marshy		= create_unit.GetComponent<SwipePoisonMarshy>();
 
-		GameObject	model_obj	= Instantiate( marshy.ObjLifePoint ) as GameObject;
+		GameObject	model_obj	= Instantiate( marshy.MarshyModel ) as GameObject;
 		model_obj.transform.parent	= create_unit.transform;
 		// In big boss mode, the poison marsh model uses the same offset of -1.5 on y and z as the
 		// ordinary marsh.
@@ -898,8 +898,8 @@ this.nowParameterIndex									= i;
 		marshy.troopsCost				= Parameter.Change;
 		marshy.troopsData				= Parameter.TroopsData;
 
-		marshy.Damage					= parameter.Damage;
-		marshy.DamageInterval			= parameter.DamageInterval;
+		marshy.mSlipDownTime					= parameter.Damage;
+		marshy.mSlipDownTimeADD			= parameter.DamageInterval;
 
 		this.battle.AddUnit( marshy );
 
@@ -944,7 +944,7 @@ this.nowParameterIndex									= i;
 		swipeRiver.troopsCost			= Parameter.Change;
 		swipeRiver.troopsData			= Parameter.TroopsData;
 
-		swipeRiver.slowSpeedMulValue	= parameter.MulSpeed;
+		swipeRiver.mFriendlySpeed	= parameter.MulSpeed;
 
 		this.battle.AddUnit( swipeRiver );
 
@@ -976,8 +976,8 @@ this.nowParameterIndex									= i;
 		mine.troopsCost			= Parameter.Change;
 		mine.troopsData			= Parameter.TroopsData;
 
-		mine.damageMulValue		= parameter.Damage;
-		mine.ExplosionRange		= parameter.ExplosionRange;
+		mine.ExplosionDamage		= parameter.Damage;
+		mine.ExplosionDamageRadius		= parameter.ExplosionRange;
 		mine.UnitShieldElement	= Parameter.SearchRadius;
 
 		this.battle.AddUnit( mine );
@@ -1012,8 +1012,8 @@ this.nowParameterIndex									= i;
 
 		// The capture time is passed through the battle's defense effect calculation for this
 		// rampart, rather than used as stored.
-		capture.EffectTime		= this.battle.CalcDefenseEffectTime( this.rampartNo, parameter.EffectTime );
-		capture.ExplosionRange	= parameter.ExplosionRange;
+		capture.RIGIDITY_TIME		= this.battle.CalcDefenseEffectTime( this.rampartNo, parameter.EffectTime );
+		capture.RANGE	= parameter.ExplosionRange;
 		capture.UnitShieldElement	= Parameter.SearchRadius;
 
 
@@ -1072,7 +1072,7 @@ this.nowParameterIndex									= i;
 		ambush.AmbushNo					= ambushParameter.AmbushNo;
 		// The ambush keeps a one-unit soldier parameter with a zero interval and a fixed target
 		// type, taken from the ambush data, for its later spawn.
-		ambush.Parameter				= spawnParameter;
+		ambush.SpawnTiming				= spawnParameter;
 
 		this.battle.AddUnit( ambush );
 
@@ -1105,8 +1105,8 @@ this.nowParameterIndex									= i;
 		obstacle.troopsCost		= Parameter.Change;
 		obstacle.troopsData		= Parameter.TroopsData;
 
-		obstacle.Damage			= parameter.Damage;
-		obstacle.DamageInterval	= parameter.DamageInterval;
+		obstacle.TrapDamage			= parameter.Damage;
+		obstacle.TrapInterval	= parameter.DamageInterval;
 
 		obstacle.InitVitality( parameter.MaxVitality );
 
@@ -1215,9 +1215,9 @@ this.nowParameterIndex									= i;
 
 		decoy.InitVitality( parameter.MaxVitality );
 
-		decoy.DecoyType					= parameter.DecoyType;
+		decoy.Trouble					= parameter.DecoyType;
 		decoy.TargetType				= parameter.TargetType;
-		decoy.Reduction					= parameter.Reduction;
+		decoy.ReductionValue					= parameter.Reduction;
 		decoy.EffectCount				= parameter.EffectCount;
 		decoy.isCanAttackTarget			= parameter.isCanAttackTarget;
 
@@ -1253,8 +1253,8 @@ this.nowParameterIndex									= i;
 		spDown.troopsCost				= Parameter.Change;
 		spDown.troopsData				= Parameter.TroopsData;
 
-		spDown.effectDamage				= parameter.Down;
-		spDown.ExplosionRange			= parameter.ExplosionRange;
+		spDown.mDownValue				= parameter.Down;
+		spDown.mDownArea			= parameter.ExplosionRange;
 		spDown.UnitShieldElement		= Parameter.SearchRadius;
 
 		this.battle.AddUnit( spDown );
@@ -1286,8 +1286,8 @@ this.nowParameterIndex									= i;
 		selectTroopsTrap.troopsData					= Parameter.TroopsData;
 
 		// This trap's effect time is used exactly as stored, without the per-rampart adjustment.
-		selectTroopsTrap.enableTime					= parameter.EffectTime;
-		selectTroopsTrap.ExplosionRange				= parameter.ExplosionRange;
+		selectTroopsTrap.mDurationTime					= parameter.EffectTime;
+		selectTroopsTrap.mEffectArea				= parameter.ExplosionRange;
 		selectTroopsTrap.UnitShieldElement			= Parameter.SearchRadius;
 
 
@@ -1318,9 +1318,9 @@ this.nowParameterIndex									= i;
 		wall.troopsCost			= Parameter.Change;
 		wall.troopsData			= Parameter.TroopsData;
 
-		wall.wallType			= parameter.WallType;
-		wall.isForbidPassAttack	= parameter.isForbidPassAttack;
-		wall.effectParameter	= parameter.EffectParameter;
+		wall.WallType			= parameter.WallType;
+		wall.IsPassAttackForbidden	= parameter.isForbidPassAttack;
+		wall.WallEffectParams	= parameter.EffectParameter;
 
 		wall.InitVitality( parameter.MaxVitality );
 		// The wall's resources are initialised before its model prefab is fetched and
@@ -1422,7 +1422,7 @@ this.nowParameterIndex									= i;
 		if( this.boss != null ) {
 			// The boss receives the drop item directly, whatever the target number or priority.
 			// This only happens if InitBoss has already created the boss.
-			this.boss.dropItemData	= dropItem;
+			this.boss.DropItemData	= dropItem;
 		}
 	}
 }

@@ -84,7 +84,6 @@ public abstract class SwipeTeam : SwipeCharBase {
 	public bool IsIgnoreObstacleData;		// 障害物を無視するか.
 	public float _hPGaugeHeight;		// HPゲージの高さ(飛行兵).
 	public SprAnimControl myAppearFlying;		// 飛行兵の登場アニメ.
-	public GameData.GeneralParameter UnitAttackParam { get { return generalParam; } }		// 武将の攻撃パラメータ.
 	public Share.TroopsData TeamTroopsData;		// 部隊データ.
 	public Share.TroopsData sortieUnitInfo { get { return TeamTroopsData; } set { TeamTroopsData = value; } }		// 出撃した部隊.
 	public GameData.GeneralParameter generalParam;		// 武将パラメータ.
@@ -118,6 +117,7 @@ public abstract class SwipeTeam : SwipeCharBase {
 	public float rangeAttackSqrRadius;
 	public float unitRadiusSqr;
 
+	public WeaponEffectData.WEParam WeaponEffParam;		// 武器のエフェクト(武将から写す、無ければnull).
 	private List<AttackEffect> attackEffectDataList = new List<AttackEffect>();
 	private int memberCount = 1;
 	private bool isMemberEnabled = true;
@@ -130,18 +130,9 @@ public abstract class SwipeTeam : SwipeCharBase {
 
 	/// <summary>攻撃間隔の残り時間(AttackDurationの別名).</summary>
 	public float AttackWaitTime { get { return AttackDuration; } set { AttackDuration = value; } }
-	/// <summary>現在の体力.</summary>
-	public float CurrentHP { get { return vitality; } }
-	/// <summary>回避判定用の残り体力(0以下は発射しない).</summary>
-	public float FromEscapeRate { get { return vitality; } }
 	/// <summary>弾の命中までの時間.</summary>
 	public float hitTime { get { return hitTimeValue; } set { hitTimeValue = value; BulletFlightTime = value; } }
-	/// <summary>ユニットタイプ.</summary>
-	public Share.UNIT_TYPE Type { get { return UnitType; } }
 	public Share.UNIT_TYPE unitType { get { return UnitType; } set { UnitType = value; } }
-	public TARGET_TYPE targetType { get { return TargetType; } set { TargetType = value; } }
-	public SwipeBattle myCtrl { get { return SwipeBattleScript; } }
-	public SwipeBattle SwipeManager { get { return SwipeBattleScript; } }
 	public Transform transform_ { get { return transform; } }
 
 	protected override void ChildAwake() {
@@ -464,6 +455,38 @@ public abstract class SwipeTeam : SwipeCharBase {
 		}
 		knockBackTime = time;
 		knockBackVelocity = velocity;
+	}
+
+	/// <summary>毒沼の毒: 沼を出る(EndMarshyPoison)まで、interval秒ごとにdamageを受ける(最初の回はすぐ).</summary>
+	public void SetMarshyPoison(float damage, float interval) {
+		isMarshyPoison = true;
+		SetPoison(damage / GetMaxVitality(), float.MaxValue, interval);
+	}
+
+	/// <summary>指定の位置へ向かわせる(ターゲットを外し、最大速度をspeedにする). ボスのロープを引く部隊が使う.</summary>
+	public void SetMoveToPos(Vector3 pos, float speed) {
+		SetNewTarget(null);
+		_TargetPosition = pos;
+		MaxMoveSpeed = speed;
+		ChangeStat(TeamStat.Walk, false);
+	}
+
+	/// <summary>武器のエフェクトを作る: 各パラメータのエフェクトをobjsへ、パーティクルをparticleObjsへ
+	/// (名前は「name_リソース名」、リソース名が空なら作らない).</summary>
+	public static void MakeWeaponEffGO(string name, List<WeaponEffectData.WEParam> paramList, ref List<GameObject> objs, ref List<GameObject> particleObjs) {
+		foreach(WeaponEffectData.WEParam param in paramList) {
+			if(string.IsNullOrEmpty(param.EffectName) == false) {
+				objs.Add(MakeWeaponEffObject(name, param.EffectName));
+			}
+			if(string.IsNullOrEmpty(param.ParticleName) == false) {
+				particleObjs.Add(MakeWeaponEffObject(name, param.ParticleName));
+			}
+		}
+	}
+	private static GameObject MakeWeaponEffObject(string name, string resourceName) {
+		GameObject go = Instantiate(TelretiaAssetBundle.Load("Models/Effects/" + resourceName)) as GameObject;
+		go.name = name + "_" + resourceName;
+		return go;
 	}
 
 	/// <summary>毒沼の毒の終了.</summary>

@@ -43,7 +43,7 @@ public class SwipeTeam_Archer : SwipeTeam
 	public void EmitArrow(Vector3 _from, Vector3 _to)
 	{
 		// 回避判定.
-		if(FromEscapeRate <= 0f){ return; }
+		if(vitality <= 0f){ return; }
 		
 		// ターゲット変わっていたら攻撃タイミング延期.
 		if(AttackTarget != TargetScript){
@@ -63,9 +63,9 @@ public class SwipeTeam_Archer : SwipeTeam
 		float t = dis / ARROW_SPEED;
 		Vector3 speed = (_to - _from).normalized * t;
 		
-		ParticleSystem emit = myCtrl.ArrowEffect;
+		ParticleSystem emit = SwipeBattleScript.ArrowEffect;
 		if( IsMiddleBoss() == true ){
-			emit = myCtrl.Arrow02Effect;
+			emit = SwipeBattleScript.Arrow02Effect;
 		}
 		
 		// 重力加速.
@@ -121,13 +121,13 @@ public class SwipeTeam_Archer : SwipeTeam
 		if( TargetScript != null && !TargetScript.IsBoss() ){
 			// For non-boss targets the effect is pulled 40% of the target radius back toward the
 			// shooter, keeping the height of the computed hit point.
-			hitPos = (this.myTrans.position - _pos).normalized;
+			hitPos = (this.TransformComponent.position - _pos).normalized;
 			hitPos = hitPos * GetTargetUnitRadius() * 0.4f + _pos;
 			hitPos.y = _pos.y;
 		}
 		
-		if( TargetScript == null || TargetScript.IsDamageInvalidUnit( this.Type ) == false ){
-			myCtrl.ViewHitEffect(hitPos, 0f, HitEffectType);
+		if( TargetScript == null || TargetScript.IsDamageInvalidUnit( this.UnitType ) == false ){
+			SwipeBattleScript.ViewHitEffect(hitPos, 0f, HitEffectType);
 		}
 		// IsDamaged keeps damage to once per attack cycle even if several arrows land.
 		if(!IsDamaged){
@@ -144,7 +144,7 @@ public class SwipeTeam_Archer : SwipeTeam
 			return;
 		}
 		
-		Vector3 tempVec =  TargetScript.myTrans.position - myTrans.position;
+		Vector3 tempVec =  TargetScript.TransformComponent.position - TransformComponent.position;
 		if(TargetHitCheck(tempVec)){
 			TargetAddDamage(GetAttackPower(), true, false); // 被ダメージ確定.
 			SoundPlayer.Instance.PlaySE(GetAttackSEName(), false, true, false);
@@ -175,13 +175,13 @@ public class SwipeTeam_Archer : SwipeTeam
 	{
 		UnitBase _attackTarg = GetTarget();
 		if(_attackTarg != null){
-			Vector3 tempVec =  _attackTarg.myTrans.position - myTrans.position;
+			Vector3 tempVec =  _attackTarg.TransformComponent.position - TransformComponent.position;
 			
 			if(TargetHitCheck(tempVec)){
 				// 矢エフェクト.
 				Vector3 from = _basePos;
 				from.y = from.y + GetShotPosOffset();
-				Vector3 to = _attackTarg.myTrans.position;
+				Vector3 to = _attackTarg.TransformComponent.position;
 				to.y = to.y + GetShotPosOffset();
 				to.y += _attackTarg.GetDamageHitEffectOffset();
 				
@@ -206,7 +206,7 @@ public class SwipeTeam_Archer : SwipeTeam
 			int _viewCount = Mathf.Clamp(BulletCount, 0, BULLET_MAX);  // アイコンは10個までしか表示しない.
 			// The icon index is zero-based, so a count of 10 selects index 9 and a count of 0
 			// gives -1.
-			BulletIcon = myCtrl.uibattle.AddBulletIcon(_pos, GetBulletIconOffset(), _viewCount - 1); // -1 == 配列の要素と考えて合わせる.
+			BulletIcon = SwipeBattleScript.uibattle.AddBulletIcon(_pos, GetBulletIconOffset(), _viewCount - 1); // -1 == 配列の要素と考えて合わせる.
 		}
 	}
 
@@ -216,8 +216,8 @@ public class SwipeTeam_Archer : SwipeTeam
 		if((bool)BulletIcon){
 			BulletCount = CalcArrowIconCount();
 			int _viewCount = Mathf.Clamp(BulletCount, 0, BULLET_MAX); // アイコンは10までしか表示しない.
-			BulletIcon.type = _viewCount - 1; // -1 == 配列の要素と考えて合わせる.
-			myCtrl.uibattle.UpdateBulletIcon(BulletIcon, _pos);
+			BulletIcon.bulletCount = _viewCount - 1; // -1 == 配列の要素と考えて合わせる.
+			SwipeBattleScript.uibattle.UpdateBulletIcon(BulletIcon, _pos);
 		}
 	}
 	

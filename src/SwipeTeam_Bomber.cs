@@ -44,7 +44,7 @@ public class SwipeTeam_Bomber : SwipeTeam
 	public void EmitBomb(Vector3 _from, Vector3 _to)
 	{
 		// 回避判定.
-		if(FromEscapeRate <= 0f){ return; }
+		if(vitality <= 0f){ return; }
 		
 		// ターゲット変わっていたら攻撃タイミング延期.
 		if(AttackTarget != TargetScript){
@@ -64,7 +64,7 @@ public class SwipeTeam_Bomber : SwipeTeam
 		
 		float t = dis / BOMB_SPEED;
 		Vector3 speed = (_to - _from).normalized * t;
-		ParticleSystem emit = myCtrl.BombEffect;
+		ParticleSystem emit = SwipeBattleScript.BombEffect;
 		
 		// 重力加速.
 		if(emit.gravityModifier == 0f){
@@ -145,12 +145,12 @@ public class SwipeTeam_Bomber : SwipeTeam
 		// A zero AttackSubStep stops repeated Attack animation events from launching a second bomb
 		// in the same cycle.
 		if(_attackTarg != null && AttackSubStep == 0){
-			Vector3 tempVec =  _attackTarg.myTrans.position - myTrans.position;
+			Vector3 tempVec =  _attackTarg.TransformComponent.position - TransformComponent.position;
 			if(TargetHitCheck(tempVec)){
 				// 爆弾エフェクト.
 				Vector3 from = _basePos;
 				from.y = from.y + GetShotPosOffset();
-				Vector3 to = _attackTarg.myTrans.position;
+				Vector3 to = _attackTarg.TransformComponent.position;
 				to.y = to.y + GetShotPosOffset();
 								
 				EmitBomb(from, to);
@@ -171,7 +171,7 @@ public class SwipeTeam_Bomber : SwipeTeam
 		if(BulletIcon == null){
 			BulletCount = CalcBulletIconCount();
 			int _viewCount = Mathf.Clamp(BulletCount, 0, BULLET_MAX); // アイコンは10までしか表示しない.
-			BulletIcon = myCtrl.uibattle.AddBulletIcon(_pos, GetBulletIconOffset(), _viewCount - 1); // -1 == 配列の要素と考えて合わせる.
+			BulletIcon = SwipeBattleScript.uibattle.AddBulletIcon(_pos, GetBulletIconOffset(), _viewCount - 1); // -1 == 配列の要素と考えて合わせる.
 		}
 	}
 
@@ -181,8 +181,8 @@ public class SwipeTeam_Bomber : SwipeTeam
 		if((bool)BulletIcon){
 			BulletCount = CalcBulletIconCount();
 			int _viewCount = Mathf.Clamp(BulletCount, 0, BULLET_MAX);  // アイコンは10までしか表示しない.
-			BulletIcon.type = _viewCount - 1;
-			myCtrl.uibattle.UpdateBulletIcon(BulletIcon, _pos);
+			BulletIcon.bulletCount = _viewCount - 1;
+			SwipeBattleScript.uibattle.UpdateBulletIcon(BulletIcon, _pos);
 		}
 	}
 	

@@ -61,7 +61,7 @@ public class SwipeTeam_Cavalry : SwipeTeam
 			return;
 		}
 		
-		Vector3 tempVec =  TargetScript.myTrans.position - myTrans.position;
+		Vector3 tempVec =  TargetScript.TransformComponent.position - TransformComponent.position;
 		if(TargetHitCheck(tempVec)){
 			TargetAddDamage(GetAttackPower(), true, false); // 被ダメージ確定.
 			SoundPlayer.Instance.PlaySE(GetAttackSEName(), false, true, false);

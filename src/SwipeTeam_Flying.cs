@@ -46,7 +46,7 @@ public class SwipeTeam_Flying : SwipeTeam
 	public void EmitArrow(Vector3 _from, Vector3 _to)
 	{
 		// 回避判定.
-		if(FromEscapeRate <= 0f){ return; }
+		if(vitality <= 0f){ return; }
 		
 		// ターゲット変わっていたら攻撃タイミング延期.
 		if(AttackTarget != TargetScript){
@@ -64,9 +64,9 @@ public class SwipeTeam_Flying : SwipeTeam
 		float t = dis / ARROW_SPEED;
 		Vector3 speed = (_to - _from).normalized * t;
 
-		ParticleSystem emit = myCtrl.SpearEffect;
+		ParticleSystem emit = SwipeBattleScript.SpearEffect;
 		if( IsMiddleBoss() == true ){
-			emit = myCtrl.Spear02Effect;
+			emit = SwipeBattleScript.Spear02Effect;
 		}
 		
 		// 発射速度で発射にかかりそうな時間を計算.
@@ -100,13 +100,13 @@ public class SwipeTeam_Flying : SwipeTeam
 		// ヒットエフェクト出し位置調整
 		Vector3 hitPos = _pos;
 		if( TargetScript != null && !TargetScript.IsBoss() ){
-			hitPos = (this.myTrans.position - _pos).normalized;
+			hitPos = (this.TransformComponent.position - _pos).normalized;
 			hitPos = hitPos * GetTargetUnitRadius() * 0.4f + _pos;
 			hitPos.y = _pos.y;
 		}
 		
-		if( TargetScript == null || TargetScript.IsDamageInvalidUnit( this.Type ) == false ){
-			myCtrl.ViewHitEffect(hitPos, 0f, HitEffectType);
+		if( TargetScript == null || TargetScript.IsDamageInvalidUnit( this.UnitType ) == false ){
+			SwipeBattleScript.ViewHitEffect(hitPos, 0f, HitEffectType);
 		}
 		if(!IsDamaged){
 			AttackDamage(_pos);
@@ -119,7 +119,7 @@ public class SwipeTeam_Flying : SwipeTeam
 	{
 		// An area flag or zero attack power switches to an explosion at the hit point, which
 		// spends ammo, instead of single-target damage.
-		if (myCtrl.isFlyingRangeAttack || UnitAttackParam.Attack == 0f)
+		if (SwipeBattleScript.isFlyingRangeAttack || generalParam.Attack == 0f)
 		{
 			ReductionActionCount(); // 攻撃したので減算する.
 			// 範囲攻撃のようなので、ここでダメージ判定.
@@ -135,7 +135,7 @@ public class SwipeTeam_Flying : SwipeTeam
 				return;
 			}
 
-			Vector3 tempVec =  TargetScript.myTrans.position - myTrans.position;
+			Vector3 tempVec =  TargetScript.TransformComponent.position - TransformComponent.position;
 			if(TargetHitCheck(tempVec)){
 				TargetAddDamage(GetAttackPower(), true, false); // 被ダメージ確定.
 				SoundPlayer.Instance.PlaySE(GetAttackSEName(), false, true, false);
@@ -165,12 +165,12 @@ public class SwipeTeam_Flying : SwipeTeam
 	{
 		UnitBase _attackTarg = GetTarget();
 		if(_attackTarg != null){
-			Vector3 tempVec =  _attackTarg.myTrans.position - myTrans.position;
+			Vector3 tempVec =  _attackTarg.TransformComponent.position - TransformComponent.position;
 			if(TargetHitCheck(tempVec)){
 				// 槍エフェクト.
 				Vector3 from = _basePos;
 				from.y = from.y + GetShotPosOffset();
-				Vector3 to = _attackTarg.myTrans.position;
+				Vector3 to = _attackTarg.TransformComponent.position;
 				to.y = to.y + GetShotPosOffset();
 				to.y += _attackTarg.GetDamageHitEffectOffset();
 				EmitArrow(from, to);
@@ -230,7 +230,7 @@ public class SwipeTeam_Flying : SwipeTeam
 					return true;
 				}
 			}
-			if (myCtrl.isFlyingBatteryDamageInvalid && _UnitType == Share.UNIT_TYPE.BATTERY)
+			if (SwipeBattleScript.isFlyingBatteryDamageInvalid && _UnitType == Share.UNIT_TYPE.BATTERY)
 			{
 				return true;
 			}
@@ -302,7 +302,7 @@ public class SwipeTeam_Flying : SwipeTeam
 		if(BulletIcon == null){
 			BulletCount = CalcArrowIconCount();
 			int _viewCount = Mathf.Clamp(BulletCount, 0, BULLET_MAX);  // アイコンは10個までしか表示しない.
-			BulletIcon = myCtrl.uibattle.AddBulletIcon(_pos, GetBulletIconOffset(), _viewCount - 1); // -1 == 配列の要素と考えて合わせる.
+			BulletIcon = SwipeBattleScript.uibattle.AddBulletIcon(_pos, GetBulletIconOffset(), _viewCount - 1); // -1 == 配列の要素と考えて合わせる.
 		}
 	}
 
@@ -316,8 +316,8 @@ public class SwipeTeam_Flying : SwipeTeam
 
 			BulletCount = CalcArrowIconCount();
 			int _viewCount = Mathf.Clamp(BulletCount, 0, BULLET_MAX); // アイコンは10までしか表示しない.
-			BulletIcon.type = _viewCount - 1; // -1 == 配列の要素と考えて合わせる.
-			myCtrl.uibattle.UpdateBulletIcon(BulletIcon, _pos);
+			BulletIcon.bulletCount = _viewCount - 1; // -1 == 配列の要素と考えて合わせる.
+			SwipeBattleScript.uibattle.UpdateBulletIcon(BulletIcon, _pos);
 		}
 	}
 	

@@ -48,7 +48,7 @@ public class SwipeTeam_Gunner : SwipeTeam
 
     public void EmitBullet(Vector3 from, Vector3 to)
     {
-        if (CurrentHP <= 0f) return;
+        if (vitality <= 0f) return;
 
         // The target changed since the cycle began: the shot is discarded, and if no damage landed
         // yet the wait is cleared so the next AttackProc restarts at once.
@@ -60,8 +60,8 @@ public class SwipeTeam_Gunner : SwipeTeam
 
         float distance = Vector3.Distance(to, from);
         Vector3 velocity = (to - from).normalized * BulletSpeed;
-        ParticleSystem effect = Battle.GunEffect;
-        if (IsMiddleBoss()) effect = Battle.Gun02Effect;
+        ParticleSystem effect = SwipeBattleScript.GunEffect;
+        if (IsMiddleBoss()) effect = SwipeBattleScript.Gun02Effect;
 
         Vector2 planeVelocity = new Vector2(velocity.x, velocity.z);
         float radiusMargin = 1f;
@@ -87,15 +87,15 @@ public class SwipeTeam_Gunner : SwipeTeam
             // it stays at 0.
             if (!_isRampartEndInit)
             {
-                SwipeRampart rampart = Battle.GetRampartList().Find(r => r.RampartNo == Battle.CurrentRampartNo);
+                SwipeRampart rampart = SwipeBattleScript.GetRampartList().Find(r => r.RampartNo == SwipeBattleScript.CurrentRampartNo);
                 if (rampart)
                 {
-                    _rampartEndZ = rampart.CachedTransform.position.z + rampart.Depth;
+                    _rampartEndZ = rampart.TransformComponent.position.z + rampart.Depth;
                 }
                 _isRampartEndInit = true;
             }
             // Shots at the base more than 30 units behind the camera play no sound.
-            if (Battle.GetCameraPos().z - _rampartEndZ > SEDistanceMax) playSE = false;
+            if (SwipeBattleScript.GetCameraPos().z - _rampartEndZ > SEDistanceMax) playSE = false;
         }
 
         if (playSE)
@@ -118,14 +118,14 @@ public class SwipeTeam_Gunner : SwipeTeam
         {
             // For non-boss targets the effect is pulled back toward the shooter by 40% of the
             // target radius and set at a fixed height.
-            effectPos = (CachedTransform.position - hitPos).normalized;
+            effectPos = (TransformComponent.position - hitPos).normalized;
             effectPos = effectPos * GetTargetUnitRadius() * 0.4f + hitPos;
             effectPos.y = 2f + TargetScript.GetDamageHitEffectOffset();
         }
 
         if (TargetScript == null || !TargetScript.IsDamageInvalidUnit(UnitType))
         {
-            Battle.ViewHitEffect(effectPos, 0f, HitEffectType);
+            SwipeBattleScript.ViewHitEffect(effectPos, 0f, HitEffectType);
         }
 
         // Several bullets can arrive in one cycle, but only the first deals damage.
@@ -141,7 +141,7 @@ public class SwipeTeam_Gunner : SwipeTeam
         // Damage is dropped if the target changed while the bullet was in flight.
         if (_attackTarget != TargetScript) return;
 
-        Vector3 toTarget = TargetScript.CachedTransform.position - CachedTransform.position;
+        Vector3 toTarget = TargetScript.TransformComponent.position - TransformComponent.position;
         if (TargetHitCheck(toTarget))
         {
             TargetAddDamage(GetAttackPower(), true, false);
@@ -171,12 +171,12 @@ public class SwipeTeam_Gunner : SwipeTeam
         UnitBase target = GetTarget();
         if (target != null)
         {
-            Vector3 toTarget = target.CachedTransform.position - CachedTransform.position;
+            Vector3 toTarget = target.TransformComponent.position - TransformComponent.position;
             if (TargetHitCheck(toTarget))
             {
                 Vector3 from = shotPos;
                 from.y += GetShotPosOffset();
-                Vector3 to = target.CachedTransform.position;
+                Vector3 to = target.TransformComponent.position;
                 to.y += GetShotPosOffset() + target.GetDamageHitEffectOffset();
                 EmitBullet(from, to);
             }
@@ -199,7 +199,7 @@ public class SwipeTeam_Gunner : SwipeTeam
             _bulletIconCount = CalcBulletIconCount();
             int count = Mathf.Clamp(_bulletIconCount, 0, BulletIconMax);
             // The icon index is zero-based, so zero actions gives index -1.
-            _bulletIcon = Battle.BulletIconLayer.AddBulletIcon(pos, GetBulletIconOffset(), count - 1);
+            _bulletIcon = SwipeBattleScript.BulletIconLayer.AddBulletIcon(pos, GetBulletIconOffset(), count - 1);
         }
     }
 
@@ -209,8 +209,8 @@ public class SwipeTeam_Gunner : SwipeTeam
         {
             _bulletIconCount = CalcBulletIconCount();
             int count = Mathf.Clamp(_bulletIconCount, 0, BulletIconMax);
-            _bulletIcon.IconIndex = count - 1;
-            Battle.BulletIconLayer.UpdateBulletIcon(_bulletIcon, pos);
+            _bulletIcon.bulletCount = count - 1;
+            SwipeBattleScript.BulletIconLayer.UpdateBulletIcon(_bulletIcon, pos);
         }
     }
 

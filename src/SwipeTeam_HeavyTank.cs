@@ -47,7 +47,7 @@ public class SwipeTeam_HeavyTank : SwipeTeam
 
     public void EmitBullet(Vector3 from, Vector3 to)
     {
-        if (CurrentHP <= 0f) return;
+        if (vitality <= 0f) return;
 
         if (_attackTarget != TargetScript)
         {
@@ -59,8 +59,8 @@ public class SwipeTeam_HeavyTank : SwipeTeam
 
         float distance = Vector3.Distance(to, from);
         Vector3 velocity = (to - from).normalized * BulletSpeed;
-        Vector3 muzzle = CachedTransform.forward * MuzzleOffset;
-        ParticleSystem effect = Battle.BulletEffect;
+        Vector3 muzzle = TransformComponent.forward * MuzzleOffset;
+        ParticleSystem effect = SwipeBattleScript.BulletEffect;
 
         Vector2 planeVelocity = new Vector2(velocity.x, velocity.z);
         float radiusMargin = 1f;
@@ -71,16 +71,16 @@ public class SwipeTeam_HeavyTank : SwipeTeam
 
         effect.Emit(from + muzzle, velocity, effect.startSize, BulletFlightTime, effect.startColor);
 
-        float fireSize = Battle.TankFireEffect.startSize;
-        Color fireColor = Battle.TankFireEffect.startColor;
+        float fireSize = SwipeBattleScript.TankFireEffect.startSize;
+        Color fireColor = SwipeBattleScript.TankFireEffect.startColor;
         // The fire flash is placed half the bullet size nearer than the shell's muzzle point.
-        muzzle = CachedTransform.forward * (MuzzleOffset - effect.startSize * 0.5f);
-        Vector3 savedForward = CachedTransform.forward;
+        muzzle = TransformComponent.forward * (MuzzleOffset - effect.startSize * 0.5f);
+        Vector3 savedForward = TransformComponent.forward;
         // The unit's forward is swapped with the fire effect's forward while emitting, then
         // restored so the unit keeps facing its target.
-        CachedTransform.forward = Battle.TankFireEffect.transform.forward;
-        Battle.TankFireEffect.Emit(from + muzzle, Vector3.zero, fireSize, BulletFlightTime, fireColor);
-        CachedTransform.forward = savedForward;
+        TransformComponent.forward = SwipeBattleScript.TankFireEffect.transform.forward;
+        SwipeBattleScript.TankFireEffect.Emit(from + muzzle, Vector3.zero, fireSize, BulletFlightTime, fireColor);
+        TransformComponent.forward = savedForward;
 
         Vector3 hitPos = from;
         hitPos.x += velocity.x * BulletFlightTime;
@@ -137,12 +137,12 @@ public class SwipeTeam_HeavyTank : SwipeTeam
         // branch and fire there only while attacking the base.
         if (target != null && _shotCount == 0)
         {
-            Vector3 toTarget = target.CachedTransform.position - CachedTransform.position;
+            Vector3 toTarget = target.TransformComponent.position - TransformComponent.position;
             if (TargetHitCheck(toTarget))
             {
                 Vector3 from = shotPos;
                 from.y += GetShotPosOffset();
-                Vector3 to = target.CachedTransform.position;
+                Vector3 to = target.TransformComponent.position;
                 to.y += GetShotPosOffset();
                 EmitBullet(from, to);
             }
@@ -170,7 +170,7 @@ public class SwipeTeam_HeavyTank : SwipeTeam
             int count = Mathf.Clamp(_bulletIconCount, 0, BulletIconMax);
             // The icon is raised 3 units on creation only; updates use the given position
             // unchanged.
-            _bulletIcon = Battle.BulletIconLayer.AddBulletIcon(pos + new Vector3(0f, BulletIconHeight, 0f), GetBulletIconOffset(), count - 1);
+            _bulletIcon = SwipeBattleScript.BulletIconLayer.AddBulletIcon(pos + new Vector3(0f, BulletIconHeight, 0f), GetBulletIconOffset(), count - 1);
         }
     }
 
@@ -180,8 +180,8 @@ public class SwipeTeam_HeavyTank : SwipeTeam
         {
             _bulletIconCount = CalcBulletIconCount();
             int count = Mathf.Clamp(_bulletIconCount, 0, BulletIconMax);
-            _bulletIcon.IconIndex = count - 1;
-            Battle.BulletIconLayer.UpdateBulletIcon(_bulletIcon, pos);
+            _bulletIcon.bulletCount = count - 1;
+            SwipeBattleScript.BulletIconLayer.UpdateBulletIcon(_bulletIcon, pos);
         }
     }
 

@@ -56,7 +56,7 @@ public class SwipeTeam_Knight : SwipeTeam
             return;
         }
 
-        Vector3 toTarget = TargetScript.CachedTransform.position - CachedTransform.position;
+        Vector3 toTarget = TargetScript.TransformComponent.position - TransformComponent.position;
         if (TargetHitCheck(toTarget))
         {
             TargetAddDamage(GetAttackPower(), true, false);

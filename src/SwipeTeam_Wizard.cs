@@ -36,7 +36,7 @@ public class SwipeTeam_Wizard : SwipeTeam
 
     public void EmitMagic(Vector3 from, Vector3 to)
     {
-        if (CurrentHP <= 0f) return;
+        if (vitality <= 0f) return;
 
         // A retarget discards the shot; if no damage landed, the wait is cleared to restart the
         // cycle.
@@ -50,7 +50,7 @@ public class SwipeTeam_Wizard : SwipeTeam
 
         float distance = Vector3.Distance(to, from);
         Vector3 velocity = (to - from).normalized * MagicSpeed;
-        ParticleSystem effect = Battle.MagicEffect;
+        ParticleSystem effect = SwipeBattleScript.MagicEffect;
 
         Vector2 planeVelocity = new Vector2(velocity.x, velocity.z);
         float radiusMargin = 1f;
@@ -114,12 +114,12 @@ public class SwipeTeam_Wizard : SwipeTeam
         // base.
         if (target != null && _shotCount == 0)
         {
-            Vector3 toTarget = target.CachedTransform.position - CachedTransform.position;
+            Vector3 toTarget = target.TransformComponent.position - TransformComponent.position;
             if (TargetHitCheck(toTarget))
             {
                 Vector3 from = shotPos;
                 from.y += GetShotPosOffset();
-                Vector3 to = target.CachedTransform.position;
+                Vector3 to = target.TransformComponent.position;
                 to.y += GetShotPosOffset();
                 EmitMagic(from, to);
             }
@@ -141,7 +141,7 @@ public class SwipeTeam_Wizard : SwipeTeam
             _magicIconCount = CalcMagicIconCount();
             int count = Mathf.Clamp(_magicIconCount, 0, MagicIconMax);
             // Icon index is the clamped action count minus one, so zero actions gives -1.
-            _magicIcon = Battle.BulletIconLayer.AddBulletIcon(pos, GetBulletIconOffset(), count - 1);
+            _magicIcon = SwipeBattleScript.BulletIconLayer.AddBulletIcon(pos, GetBulletIconOffset(), count - 1);
         }
     }
 
@@ -151,8 +151,8 @@ public class SwipeTeam_Wizard : SwipeTeam
         {
             _magicIconCount = CalcMagicIconCount();
             int count = Mathf.Clamp(_magicIconCount, 0, MagicIconMax);
-            _magicIcon.IconIndex = count - 1;
-            Battle.BulletIconLayer.UpdateBulletIcon(_magicIcon, pos);
+            _magicIcon.bulletCount = count - 1;
+            SwipeBattleScript.BulletIconLayer.UpdateBulletIcon(_magicIcon, pos);
         }
     }
 

@@ -67,9 +67,9 @@ public partial class SwipeWall : SwipeCharBase
     public override float AddDamage(UnitBase.DamageData data)
     {
         // After the battle ends, damage is ignored and the current vitality is returned.
-        if (Battle.IsBattleEnded()) return GetVitality();
+        if (SwipeBattleScript.IsBattleEnded()) return GetVitality();
         // A wall outside the current rampart, or already dead, takes no damage.
-        if (!IsActiveRampartNo(Battle.CurrentRampartNo) || IsDead()) return 0f;
+        if (!IsActiveRampartNo(SwipeBattleScript.CurrentRampartNo) || IsDead()) return 0f;
 
         float vitality = base.AddDamage(CalcDamageEffect(data));
         // At zero vitality the gauge is removed before the crash.
@@ -91,14 +91,14 @@ public partial class SwipeWall : SwipeCharBase
                 case WALL_EFFECT_TYPE.UNIT_REDUCTION:
                     // TargetNo is one-based against the enum value, so TargetNo 1 matches unit
                     // type 0.
-                    if (data.UnitBase != null && (int)data.UnitBase.UnitType == param.TargetNo - 1)
+                    if (data.EAttacker != null && (int)data.EAttacker.UnitType == param.TargetNo - 1)
                     {
                         // Matching reductions add up; e.g. 0.3 and 0.5 cut power to 20%.
                         reduction += param.Value1;
                     }
                     break;
                 case WALL_EFFECT_TYPE.ELEMENT_REDUCTION:
-                    if ((int)data.ElementType == param.TargetNo - 1)
+                    if ((int)data.EAttackElement == param.TargetNo - 1)
                     {
                         reduction += param.Value1;
                     }
@@ -107,7 +107,7 @@ public partial class SwipeWall : SwipeCharBase
         }
         // The sum is clamped, so reductions over 1 give zero damage and negative sums never raise
         // it.
-        data.AttackPower *= Mathf.Clamp(1f - reduction, 0f, 1f);
+        data.EDamage *= Mathf.Clamp(1f - reduction, 0f, 1f);
         return data;
     }
 
@@ -152,21 +152,21 @@ public partial class SwipeWall : SwipeCharBase
 
     private void Crash()
     {
-        ParticleSystem effect = Battle.Rock02CrashEffect;
-        if (_resourceType == RESOURCE_TYPE.MATO) effect = Battle.MatoCrashEffect;
+        ParticleSystem effect = SwipeBattleScript.Rock02CrashEffect;
+        if (_resourceType == RESOURCE_TYPE.MATO) effect = SwipeBattleScript.MatoCrashEffect;
 
-        effect.Emit(CachedTransform.position, Vector3.zero, effect.startSize, effect.startLifetime, effect.startColor);
+        effect.Emit(TransformComponent.position, Vector3.zero, effect.startSize, effect.startLifetime, effect.startColor);
 
         // The crash object, parked far away since InitResource, is moved onto the wall.
-        _crashObject.transform.position = CachedTransform.position;
-        _crashObject.transform.rotation = CachedTransform.rotation;
+        _crashObject.transform.position = TransformComponent.position;
+        _crashObject.transform.rotation = TransformComponent.rotation;
 
         // Clears the wall's blocked position, drops it as a target and moves it out of the battle
         // before dropping items.
-        Battle.forbiddenArea.ChangeForbiddenPosition(Battle.forbiddenArea.myTransform.position, this, true);
-        Battle.CheckRemoveAllTarget(this);
-        Battle.MoveOutsideUnit(this, 0f);
-        Battle.ShowDropItem(DropItemData, CachedTransform.position, this);
+        SwipeBattleScript.forbiddenArea.ChangeForbiddenPosition(SwipeBattleScript.forbiddenArea.myTransform.position, this, true);
+        SwipeBattleScript.CheckRemoveAllTarget(this);
+        SwipeBattleScript.MoveOutsideUnit(this, 0f);
+        SwipeBattleScript.ShowDropItem(DropItemData, TransformComponent.position, this);
     }
 
     public override Vector3 GetHPGaugeOffset()
@@ -190,7 +190,7 @@ public partial class SwipeWall : SwipeCharBase
     /// </summary>
     public override void StartObstacleInvalid()
     {
-        Battle.CheckRemoveAllTarget(this);
+        SwipeBattleScript.CheckRemoveAllTarget(this);
         DestroyHPGauge();
         Crash();
     }

@@ -9,7 +9,7 @@ using Share;
 
 public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineProc>
 {
-	private static IEnumerator Shop_UpdateJewelInfos(Action<ShopItemData[], SERVER_CHARGE_CODE, SERVER_CODE> action)
+	public static IEnumerator Shop_UpdateJewelInfos(Action<ShopItemData[], SERVER_CHARGE_CODE, SERVER_CODE> action)
 	{
 		// The list is created outside the retry loop and is only filled on success, so a failed
 		// attempt adds nothing to it.
@@ -101,7 +101,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 		action(jewelItems.ToArray(), chargeCode, serverCode);
 	}
 
-	private static IEnumerator Shop_UpdateStaminaInfos(Action<ShopItemData[], SERVER_SHOP_CODE, SERVER_CODE> action)
+	public static IEnumerator Shop_UpdateStaminaInfos(Action<ShopItemData[], SERVER_SHOP_CODE, SERVER_CODE> action)
 	{
 		List<ShopItemData> staminaItems = new List<ShopItemData>();
 		SERVER_SHOP_CODE shopCode;
@@ -168,7 +168,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 		}
 	}
 
-	private static IEnumerator Shop_UpdateVsMedalInfos(Action<ShopItemData[], SERVER_SHOP_CODE, SERVER_CODE> action)
+	public static IEnumerator Shop_UpdateVsMedalInfos(Action<ShopItemData[], SERVER_SHOP_CODE, SERVER_CODE> action)
 	{
 		List<ShopItemData> medalItems = new List<ShopItemData>();
 		SERVER_SHOP_CODE shopCode;
@@ -231,7 +231,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 		action(medalItems.ToArray(), shopCode, serverCode);
 	}
 
-	private static IEnumerator Shop_UpdateExpansionStoreFrameInfos(Action<ShopItemData[], SERVER_SHOP_CODE, SERVER_CODE> action)
+	public static IEnumerator Shop_UpdateExpansionStoreFrameInfos(Action<ShopItemData[], SERVER_SHOP_CODE, SERVER_CODE> action)
 	{
 		List<ShopStoreFrameData> frameItems = new List<ShopStoreFrameData>();
 		SERVER_SHOP_CODE shopCode;
@@ -302,7 +302,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 	/// Errors here are not shown in a dialog or retried. The codes are only handed to the callback,
 	/// and the cached bonus list keeps its old contents.
 	/// </summary>
-	private static IEnumerator Bonus_UpdateBonusNPC(Action<SERVER_CASTLE_CODE, SERVER_CODE> action)
+	public static IEnumerator Bonus_UpdateBonusNPC(Action<SERVER_CASTLE_CODE, SERVER_CODE> action)
 	{
 		List<BonusNpcData> bonusNpcs = new List<BonusNpcData>();
 		SERVER_CASTLE_CODE castleCode = SERVER_CASTLE_CODE.OK;
@@ -382,7 +382,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 		}
 	}
 
-	private static IEnumerator Bonus_CompleteBonusNPC(BonusNpcData bonusNpc, Action<SERVER_CASTLE_CODE, SERVER_CODE, Action> callback, Action action)
+	public static IEnumerator Bonus_CompleteBonusNPC(BonusNpcData bonusNpc, Action<SERVER_CASTLE_CODE, SERVER_CODE, Action> callback, Action action)
 	{
 		int npcIndex = 0;
 		SERVER_CASTLE_CODE castleCode;
@@ -455,7 +455,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 	/// on to refresh the jewel list and passes the original callback along, so the caller receives
 	/// the jewel items.
 	/// </summary>
-	private static IEnumerator Shop_SetRatingInfo(Action<ShopItemData[], SERVER_CHARGE_CODE, SERVER_CODE> action, int month, int day)
+	public static IEnumerator Shop_SetRatingInfo(Action<ShopItemData[], SERVER_CHARGE_CODE, SERVER_CODE> action, int month, int day)
 	{
 		SERVER_CHARGE_CODE chargeCode = SERVER_CHARGE_CODE.OK;
 		SERVER_CODE serverCode = SERVER_CODE.OK;

@@ -40,7 +40,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
             extra = 0;
             if (jewel_data != null)
                 extra = jewel_data.ExtraJewel;
-            SELDANOR.Shop.buyJewel(Instance, (int)shop_item_data.PurchaseIndex, extra);
+            SELDANOR.Shop.buyJewel(Instance, shop_item_data.inappId, extra);
             while (!SELDANOR.ManagerBase<SELDANOR.Shop>.isDone())
                 yield return 0;
             is_connecting = false;
@@ -138,7 +138,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
                 is_connecting = true;
                 // The consume request sends the same index and extra value as the buy request, so
                 // it refers to the same purchase.
-                SELDANOR.Shop.buyJewelConsume(Instance, (int)shop_item_data.PurchaseIndex, extra);
+                SELDANOR.Shop.buyJewelConsume(Instance, shop_item_data.inappId, extra);
                 while (!SELDANOR.ManagerBase<SELDANOR.Shop>.isDone())
                     yield return 0;
                 is_connecting = false;
@@ -420,7 +420,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
                     // Unlike BuyStamina, the ticket number and count removed here come from the
                     // server result.
                     item_db.DecrementTicketStore(
-                        item_db.GetTicketInfoByNo(pResult.ticketNo), pResult.ticketNum);
+                        item_db.GetTicketInfoByNo((int)pResult.ticketNo), pResult.ticketNum);
                 }
 
                 player_data.SetVsMedal((int)pResult.vsMedal);
@@ -654,7 +654,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
                 player_data.SetGold(SELDANOR.Sell.getGoldResult());
 
                 // DB内の指定されたガーディアンを削除する
-                ShareGuardianDB guardian_db = ShareGuardianDB.Instance;
+                ShareDefenseDB guardian_db = ShareDefenseDB.Instance;
                 // Guardian data is deleted only after the server reports success.
                 guardian_db.DeleteGuardianData(_guardians);
 
@@ -665,7 +665,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
                     ShareFlagDB share_flag_db = ShareFlagDB.Instance;
                     // Guardian flags are looked up by both index and type, so the type must be
                     // passed along with the index.
-                    share_flag_db.RemoveGuardianDataNewFlag(_guardians[i].uIdx, (int)_guardians[i].Type);
+                    share_flag_db.RemoveGuardianDataNewFlag(_guardians[i].uId);
                 }
             }
             break;

@@ -187,9 +187,9 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 		playerData.SetGold( Sell.getGoldResult() );
 		// The Pre and Post flag calls must wrap the stock decrement so that new flags are worked
 		// out against the stock before and after the sale.
-		PreUpdateNewFlags(Share.SINGLE_BINARY_FLAG_TYPE.SBF_PART_OF_WEAPON);
+		PreUpdateNewFlags((int)updateFlag.WEAPON);
 		ShareItemDB.mInstance.DecrementWeaponStore( prmWeapon, Num );
-		PostUpdateNewFlags(Share.SINGLE_BINARY_FLAG_TYPE.SBF_PART_OF_WEAPON);
+		PostUpdateNewFlags((int)updateFlag.WEAPON);
 
 		UpdateTownCountProperties();
 
@@ -358,20 +358,20 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 		// type.
 		if( prmItemMaterial.type == Share.ITEM_TYPE.WEAPON_MATERIAL )
 		{
-			PreUpdateNewFlags(Share.SINGLE_BINARY_FLAG_TYPE.SBF_WEAPON_MATERIAL);
+			PreUpdateNewFlags((int)updateFlag.WEAPON_MATERIAL);
 		}
 		else
 		{
-			PreUpdateNewFlags(Share.SINGLE_BINARY_FLAG_TYPE.SBF_EVOLUTION_MATERIAL);
+			PreUpdateNewFlags((int)updateFlag.EVOLUTION_MATERIAL);
 		}
 		ShareItemDB.mInstance.DecrementItemMaterialStore( prmItemMaterial, Num );
 		if( prmItemMaterial.type == Share.ITEM_TYPE.WEAPON_MATERIAL )
 		{
-			PostUpdateNewFlags(Share.SINGLE_BINARY_FLAG_TYPE.SBF_WEAPON_MATERIAL);
+			PostUpdateNewFlags((int)updateFlag.WEAPON_MATERIAL);
 		}
 		else
 		{
-			PostUpdateNewFlags(Share.SINGLE_BINARY_FLAG_TYPE.SBF_EVOLUTION_MATERIAL);
+			PostUpdateNewFlags((int)updateFlag.EVOLUTION_MATERIAL);
 		}
 
 		UpdateTownCountProperties();

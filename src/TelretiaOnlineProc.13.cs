@@ -515,11 +515,11 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				SELDANOR.Save.setKV("PlanProductGdnStartTime", ShareTime.clt_now.ToBinary().ToString());
 				//	プロダクトの開始
 				plantData.GetProductInfo(true).Set(
-					pmid:discardedCrystal.pmid,
-					dur:discardedCrystal.dur,
-					startTime:UnixTimeToSystemDate(SELDANOR.Plant.getProductTime(true)) - ShareTime.clt_now,
-					endTime:UnixTimeToSystemDate(SELDANOR.Plant.getProductTime(true)),
-					state:Share.PlantData.ProductionState.PRODUCING
+					requireCrystalPower:discardedCrystal.pmid,
+					requireCrystalValue:discardedCrystal.dur,
+					productionTime:UnixTimeToSystemDate(SELDANOR.Plant.getProductTime(true)) - ShareTime.clt_now,
+					productionEndTime:UnixTimeToSystemDate(SELDANOR.Plant.getProductTime(true)),
+					productionState:Share.PlantData.ProductionState.PRODUCING
 				);
 				//	プラントのアクティブ化
 				ShareFactoryDB.Instance.NotifyStartPlantResearch(true);
@@ -612,11 +612,11 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				SELDANOR.Save.setKV("PlanProductMtrlStartTime", ShareTime.clt_now.ToBinary().ToString());
 				//	プロダクトの開始
 				plantData.GetProductInfo(false).Set(
-					pmid:discardedCrystal.pmid,
-					dur:discardedCrystal.dur,
-					startTime:UnixTimeToSystemDate(SELDANOR.Plant.getProductTime(false)) - ShareTime.clt_now,
-					endTime:UnixTimeToSystemDate(SELDANOR.Plant.getProductTime(false)),
-					state:Share.PlantData.ProductionState.PRODUCING
+					requireCrystalPower:discardedCrystal.pmid,
+					requireCrystalValue:discardedCrystal.dur,
+					productionTime:UnixTimeToSystemDate(SELDANOR.Plant.getProductTime(false)) - ShareTime.clt_now,
+					productionEndTime:UnixTimeToSystemDate(SELDANOR.Plant.getProductTime(false)),
+					productionState:Share.PlantData.ProductionState.PRODUCING
 				);
 				//	プラントのアクティブ化
 				ShareFactoryDB.Instance.NotifyStartPlantResearch(false);

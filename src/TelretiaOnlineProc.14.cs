@@ -193,7 +193,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
     for (int i = 0; i < guardianInfo.skillCount; i++) {
      skills[i] = guardianInfo.skillList(i).skillId;
     }
-    guardianData = GameDataHolder.Instance.MakeGuardianData(0u, guardianInfo.guardianNo, guardianInfo.level, guardianInfo.type, (float)guardianInfo.growth, skills);
+    guardianData = GameDataHolder.Instance.MakeGuardianData(0, guardianInfo.guardianNo, guardianInfo.level, guardianInfo.type, (float)guardianInfo.growth, skills);
     yield return SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine(TelretiaOnlineProc.UpdateGuardians(null, 0f));
    }
    callback(guardianData, plantCode, serverCode);
@@ -293,9 +293,9 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
    // The counts are built in work fields and copied at the end. The visible counts therefore
    // change only once the whole list has been read.
    TelretiaOnlineProc.newFriendCountWork = 0;
-   for (int i = 0; i < SELDANOR.Friend.getFriendListResult().friendCount; i++) {
+   for (int i = 0; i < SELDANOR.Friend.getFriendListResult().friendCnt; i++) {
     SELDANOR.FriendListItem item = SELDANOR.Friend.getFriendListResult().friendList(i);
-    Share.FriendData friend = new Share.FriendData(item.userId, item.userName, item.level, TelretiaOnlineProc.GetLastTime(TelretiaOnlineProc.UnixTimeToSystemDate(item.lastLoginTime)), item.leaderNo, item.leaderLevel, item.comment, item.rank, item.isNew != 0, item.isFavorite);
+    Share.FriendData friend = new Share.FriendData(item.publicUserId, item.userName, item.rank, TelretiaOnlineProc.GetLastTime(TelretiaOnlineProc.UnixTimeToSystemDate(item.lastPlayDate)), item.troopsNo, item.troopsLvl, item.troopsSpSkillLvl, item.limitBreakCnt, item.isNew != 0, item.troopsWeaponNo);
     friends.Add(friend);
     if (item.isNew != 0) {
      TelretiaOnlineProc.newFriendCountWork++;
@@ -303,9 +303,9 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
    }
    // Every pending request counts toward the badge, while a friend counts only when marked new.
    TelretiaOnlineProc.friendRequestCountWork = 0;
-   for (int i = 0; i < SELDANOR.Friend.getFriendListResult().reqFriendCount; i++) {
+   for (int i = 0; i < SELDANOR.Friend.getFriendListResult().reqFriendCnt; i++) {
     SELDANOR.FriendListItem item = SELDANOR.Friend.getFriendListResult().reqFriendList(i);
-    Share.FriendData request = new Share.FriendData(item.userId, item.userName, item.level, TelretiaOnlineProc.GetLastTime(TelretiaOnlineProc.UnixTimeToSystemDate(item.lastLoginTime)), item.leaderNo, item.leaderLevel, item.comment, item.rank, item.isNew != 0, item.isFavorite);
+    Share.FriendData request = new Share.FriendData(item.publicUserId, item.userName, item.rank, TelretiaOnlineProc.GetLastTime(TelretiaOnlineProc.UnixTimeToSystemDate(item.lastPlayDate)), item.troopsNo, item.troopsLvl, item.troopsSpSkillLvl, item.limitBreakCnt, item.isNew != 0, item.troopsWeaponNo);
     requests.Add(request);
     TelretiaOnlineProc.friendRequestCountWork++;
    }

@@ -154,12 +154,12 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 						item.nHelperIndex,
 						GetRefIndex( item.uTroopsIdx, TelretiaOnlineProc.uIdxType.TROOPS ),
 						item.nTroopsId,
-						item.strName,
 						item.nLevel,
-						item.nRarity,
 						item.nSkillLevel,
-						item.nFriend != 0,
 						item.nOutfit,
+						item.nRarity,
+						item.nFriend != 0,
+						item.strName,
 						item.nRank,
 						item.nLeaderSkill,
 						GetLastTime(UnixTimeToSystemDate(item.nLastLogin))
@@ -193,7 +193,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 		Share.SERVER_BATTLE_CODE battleCode = Share.SERVER_BATTLE_CODE.OK;
 		isQuestInfoErrorShown = false;
 
-		yield return Instance.StartCoroutine( Battle_GetQuestInfo( null ) );
+		yield return Instance.StartCoroutine( GetQuestData( null ) );
 
 		// Battle_GetQuestInfo may have already shown a dialog. A web error always reports
 		// CANT_CONNECTION. A quest error reports only when the flag shows no dialog was shown,
@@ -210,7 +210,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 		else {
 			// The helper fetch is started, not awaited, so this coroutine ends before _funcDone
 			// runs.
-			Instance.StartCoroutine( Battle_GetHelperInfo( _funcDone ) );
+			Instance.StartCoroutine( GetHelpers( _funcDone ) );
 		}
 	}
 
@@ -258,8 +258,8 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			SELDANOR.Battle.startBattle(
 				Instance,
 				battleMode,
-				GameDataHolder.Instance.QuestGroupId,
-				GameDataHolder.Instance.QuestId,
+				GameDataHolder.Instance.QuestGroupNo,
+				GameDataHolder.Instance.QuestNo,
 				GameDataHolder.Instance.QuestIndex + 1,	// 次のクエスト
 				helper.HelperIndex,
 				GetuIdx(helper.RefIndex, uIdxType.TROOPS),
@@ -329,13 +329,13 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				SELDANOR.DropItemListItem item = SELDANOR.Battle.getStartBattleResult().dropItemList(i);
 
 				bool equipped = false;
-				if (item.dropType == (int)Share.DROP_TYPE.WEAPON) {
+				if (item.dropType == (int)Share.DropItemData.DROP_TYPE.WEAPON) {
 					// A weapon drop counts as equipped only when its quantity is exactly 1.
 					equipped = (item.nNum == 1);
 				}
 
 				// The server item code is 1-based, and the local code is 0-based.
-				Share.DropItemData itemData = new Share.DropItemData(item.strName, item.nItemCode - 1, item.dropType, item.nNumType, item.nNum, equipped);
+				Share.DropItemData itemData = new Share.DropItemData(item.fieldId, item.nItemCode - 1, item.dropType, item.nNumType, item.nNum, equipped);
 				backList.Add(itemData);
 			}
 

@@ -65,7 +65,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 
 				} else {
 					// All other errors show the common error dialog first.
-					yield return Instance.StartCoroutine(ShareErrorDialog((int) esvCODE, esvCODE2, (int) Share.COMMON_SERVER_ERROR_TYPE.GOTO_TITLE, false, false, false, false, 0f, false));
+					yield return Instance.StartCoroutine(ShareErrorDialog((int) esvCODE, esvCODE2, (int) ErrorDialog.ERROR_TYPE.TITLE, false, false, false, false, 0f, false));
 
 					// Connection failures and timeouts resend the same purchase after the dialog
 					// closes.
@@ -140,7 +140,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				if (iRes == Share.SERVER_SHOP_CODE.BUY_STAMINA_LACK_JEWEL) { // Jewel 不足でエラー
 				} else {
 
-					yield return Instance.StartCoroutine(ShareErrorDialog((int) iRes, iRes2, (int) Share.COMMON_SERVER_ERROR_TYPE.GOTO_TITLE, false, false, false, false, 0f, false));
+					yield return Instance.StartCoroutine(ShareErrorDialog((int) iRes, iRes2, (int) ErrorDialog.ERROR_TYPE.TITLE, false, false, false, false, 0f, false));
 
 					// Connection failures and timeouts resend the purchase.
 					if (iRes == Share.SERVER_SHOP_CODE.CANT_CONNECTION || iRes == Share.SERVER_SHOP_CODE.TIME_OUT)
@@ -162,7 +162,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 
 				} else if (ticketNo == 1) {
 
-					ShareItem item = ShareItemDB.Instance.GetTicketInfoByNo((int) result.ticketNo);
+					Share.TicketInformation item = ShareItemDB.Instance.GetTicketInfoByNo((int) result.ticketNo);
 
 					ShareItemDB.Instance.DecrementTicketStore(item, result.storeUseNum);
 				}
@@ -216,7 +216,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 					serverBattleCode = (Share.SERVER_BATTLE_CODE) SELDANOR.ManagerBase<SELDANOR.Battle>.getErrorCode();
 				}
 
-				yield return Instance.StartCoroutine(ShareErrorDialog((int) serverBattleCode, esvCODE, (int) Share.COMMON_SERVER_ERROR_TYPE.GOTO_TITLE, false, false, false, false, 0f, false));
+				yield return Instance.StartCoroutine(ShareErrorDialog((int) serverBattleCode, esvCODE, (int) ErrorDialog.ERROR_TYPE.TITLE, false, false, false, false, 0f, false));
 
 				// Connection failures and timeouts resend the quest list request.
 				if (serverBattleCode == Share.SERVER_BATTLE_CODE.CANT_CONNECTION || serverBattleCode == Share.SERVER_BATTLE_CODE.TIME_OUT)
@@ -382,7 +382,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 					onFinished(pvPPlayerListResult.wait_sec, eeu.ToArray(), (Share.PVP_EXEC_STATE) pvPPlayerListResult.state, res2, res);
 
 				} else {
-					yield return Instance.StartCoroutine(ShareErrorDialog((int) res2, res, (int) Share.COMMON_SERVER_ERROR_TYPE.GOTO_TITLE, false, false, false, false, 0f, true));
+					yield return Instance.StartCoroutine(ShareErrorDialog((int) res2, res, (int) ErrorDialog.ERROR_TYPE.TITLE, false, false, false, false, 0f, true));
 
 					// Connection failures and timeouts request the list again.
 					if (res2 == Share.SERVER_BATTLE_CODE.CANT_CONNECTION || res2 == Share.SERVER_BATTLE_CODE.TIME_OUT)
@@ -405,7 +405,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 
 				x = pvPPlayerListResult.wait_sec;
 				for (int i = 0; i < pvPPlayerListResult.playerListNum; i++) {
-					Share.PvpPlayer player = new Share.PvpPlayer(pvPPlayerListResult.playerList(i).userId, pvPPlayerListResult.playerList(i).level, pvPPlayerListResult .playerList(i).rank, pvPPlayerListResult.playerList(i).cardBase, pvPPlayerListResult.playerList(i).cardSP1, pvPPlayerListResult.playerList(i).cardSP2, pvPPlayerListResult.playerList(i).userName, pvPPlayerListResult.playerList(i).cpuUseFlag > 0, pvPPlayerListResult.playerList(i).questClearFlag == 1);
+					Share.PvpPlayer player = new Share.PvpPlayer(pvPPlayerListResult.playerList(i).userId, pvPPlayerListResult.playerList(i).level, pvPPlayerListResult .playerList(i).userName, pvPPlayerListResult.playerList(i).cardBase, pvPPlayerListResult.playerList(i).cardSP1, pvPPlayerListResult.playerList(i).cardSP2, pvPPlayerListResult.playerList(i).rank, pvPPlayerListResult.playerList(i).cpuUseFlag > 0, pvPPlayerListResult.playerList(i).questClearFlag == 1);
 					TelretiaOnlineProc.eeu.Add(player);
 				}
 

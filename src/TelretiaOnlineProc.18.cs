@@ -183,7 +183,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				}
 				List<PvpHistoryData.DefenseData> _def_data_list = new List<PvpHistoryData.DefenseData>();
 				for (int j = 0; j < pho.cntW; j++) {
-					PvPWaveListItem wave = pho.waveList(j);
+					SELDANOR.PvPWaveListItem wave = pho.waveList(j);
 					if(wave.enmGrn == 1) {
 						cntU += 1;
 					}
@@ -197,7 +197,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 						for (int k = 0; k < pho.cntGSL; k++) {
 							skill_lv_list[k] = pho.guardianSkillList(k).skillLv;
 						}
-						_enm_guardian_data = GameDataHolder.instance.MakeGuardianData(0, pho.grdId, pho.batHp, pho.batMax, (float)pho.batRatio, skill_lv_list);
+						_enm_guardian_data = GameDataHolder.Instance.MakeGuardianData(0, pho.grdId, pho.batHp, pho.batMax, (float)pho.batRatio, skill_lv_list);
 					} else {
 						_enm_troop_list_data = new TroopsData[5];
 						if((_enm_troop_list_data[0] = SafeGetTroopsData(wave.enm1Unit)) != null) {
@@ -365,7 +365,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				}
 				List<PvpHistoryData.DefenseData> _def_data_list = new List<PvpHistoryData.DefenseData>();
 				for (int j = 0; j < pdf.cntW; j++) {
-					PvPWaveListItem wave = pdf.waveList(j);
+					SELDANOR.PvPWaveListItem wave = pdf.waveList(j);
 					if(wave.enmGrn == 1) {
 						win += 1;
 					}
@@ -376,7 +376,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 						for (int k = 0; k < pdf.cntGSL; k++) {
 							skill_lv_list[k] = pdf.guardianSkillList(k).skillLv;
 						}
-						_enm_guardian_data = GameDataHolder.instance.MakeGuardianData(0, pdf.grdId, pdf.batHp, pdf.batMax, (float)pdf.batRatio, skill_lv_list);
+						_enm_guardian_data = GameDataHolder.Instance.MakeGuardianData(0, pdf.grdId, pdf.batHp, pdf.batMax, (float)pdf.batRatio, skill_lv_list);
 					} else {
 						_enm_troop_list_data = new TroopsData[5];
 						if((_enm_troop_list_data[0] = SafeGetTroopsData(wave.enm1Unit)) != null) {

@@ -15,7 +15,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 	/// <summary>
 	/// PvPバトル終了(プレイデータ送信あり).
 	/// </summary>
-	private static IEnumerator _EndPvpBattle(PvPEndParam param, VersusDefenseTeamData defenseTeam, Action<PvpEndResult, SERVER_BATTLE_CODE, SERVER_CODE> callback)
+	public static IEnumerator _EndPvpBattle(PvPEndParam param, VersusDefenseTeamData defenseTeam, Action<PvpEndResult, SERVER_BATTLE_CODE, SERVER_CODE> callback)
 	{
 		PvpEndResult endResult = null;
 		GameDataHolder.Instance.ClearServerDropList();
@@ -170,7 +170,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 	/// <summary>
 	/// PvPバトルリタイア(プレイデータ送信なし).
 	/// </summary>
-	private static IEnumerator _RetirePvpBattle(PvPEndParam param, VersusDefenseTeamData defenseTeam, Action<PvpEndResult, SERVER_BATTLE_CODE, SERVER_CODE> callback)
+	public static IEnumerator _RetirePvpBattle(PvPEndParam param, VersusDefenseTeamData defenseTeam, Action<PvpEndResult, SERVER_BATTLE_CODE, SERVER_CODE> callback)
 	{
 		GameDataHolder.Instance.ClearServerDropList();
 
@@ -249,7 +249,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 	/// <summary>
 	/// PvPバトルキャンセル.
 	/// </summary>
-	private static IEnumerator _CancelPvpBattle(Action<SERVER_BATTLE_CODE, SERVER_CODE> callback)
+	public static IEnumerator _CancelPvpBattle(Action<SERVER_BATTLE_CODE, SERVER_CODE> callback)
 	{
 		SERVER_BATTLE_CODE battleCode;
 		SERVER_CODE serverCode;
@@ -306,7 +306,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 	/// <summary>
 	/// PvPバトル開始.
 	/// </summary>
-	private static IEnumerator _StartPvpBattle(int targetUserId, Action<VersusDefenseTeamData, SERVER_BATTLE_CODE, SERVER_CODE> callback)
+	public static IEnumerator _StartPvpBattle(int targetUserId, Action<VersusDefenseTeamData, SERVER_BATTLE_CODE, SERVER_CODE> callback)
 	{
 		SERVER_CODE serverCode;
 		SERVER_BATTLE_CODE battleCode;
@@ -404,7 +404,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 
 			for (int i = 0; i < result.planProductCount; i++)
 			{
-				pvp_matching_data.SetPlanProductData(i, new PvpMatchingData.PlanProduct(result.planProductList(i).productNo, result.planProductList(i).level, result.planProductList(i).count, result.planProductList(i).time));
+				pvp_matching_data.SetPlanProductData(i, new PvpMatchingData.PlanProduct(result.planProductList(i).productNo, result.planProductList(i).level, result.planProductList(i).count.ToString(), result.planProductList(i).time));
 			}
 
 			// ガーディアンがいない場合はリーダーを設定.
@@ -449,7 +449,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 	/// <summary>
 	/// ガーディアンの保護切り替え.
 	/// </summary>
-	private static IEnumerator _ToggleProtect(int guardianUid, bool isProtect, Action<bool, SERVER_CODE> callback)
+	public static IEnumerator _ToggleProtect(int guardianUid, bool isProtect, Action<bool, SERVER_CODE> callback)
 	{
 		SERVER_CODE serverCode;
 		SERVER_BATTLE_CODE battleCode;

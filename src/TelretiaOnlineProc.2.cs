@@ -528,7 +528,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			case RECEIVED_ITEM_TYPE.GOLD:
 				return ShareShop.qaj.IsOverGold( data.pvb );
 			case RECEIVED_ITEM_TYPE.FRIEND_POINT:
-				return ShareFriendDB.prs.IsOverFriendPoint( data.pvb );
+				return ShareFriendDB.Instance.IsOverFriendPoint( data.pvb );
 			default:
 				// Any type not listed counts as overflowing, so unknown attachment types get the
 				// "whole amount" message.
@@ -1146,7 +1146,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 		{
 			var ret = r.DeserializeResponse();
 			var status = r.DeserializeObject<int>( "status" );
-			ShareFriendDB.prs.status = status;
+			ShareFriendDB.Instance.status = status;
 			action.Call( ret.code );
 		} );
 		yield break;

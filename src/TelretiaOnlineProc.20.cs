@@ -128,7 +128,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			if (null != townTutorialObject)
 			{
 				townTutorial = townTutorialObject.GetComponent<TownTutorial>();
-				if ((null != townTutorial) && (3 == townTutorial.orh) && (5 == townTutorial.GetExplainFlag()))
+				if ((null != townTutorial) && (3 == townTutorial.iAdvecnceStep) && (5 == townTutorial.GetExplainFlag()))
 				{
 					// The cache is consumed once and then cleared; calling this again at the same
 					// step with no cached list would fail on the null reference.
@@ -447,7 +447,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 
 					uid = new int[1] { ngtd.ࠆ };
 
-					ShareTroopsDB.ࡉ.DeleteTroopsData(uid);
+					ShareTroopsDB.ࡉ.DeleteTroopsData(uid[0]);
 				}
 			}
 

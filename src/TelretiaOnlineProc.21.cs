@@ -74,7 +74,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			// Success only when neither the server result nor the manager reports an error.
 			if (!TelretiaOnlineProc.IsServerError() && !SELDANOR.ManagerBase<SELDANOR.User>.isError())
 			{
-				TelretiaOnlineProc._is_user_created = true;
+				TelretiaOnlineProc.isUserExist = true;
 				Partytrack.sendEvent( 29113 );
 
 				if (null != onCompleted)

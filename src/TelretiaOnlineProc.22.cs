@@ -172,7 +172,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			// are used instead.
 			if (home != null)
 			{
-				home.ࢳ = true;
+				home.isMainScreenInputable = false;
 			}
 			else
 			{
@@ -181,7 +181,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				GUI_UserActionEventSetting.SetUseAction(true, null);
 				if (battleProp != null)
 				{
-					battleProp.ࣂ = true;
+					battleProp.isDialogLock = true;
 				}
 			}
 
@@ -191,9 +191,9 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				// The battle properties are looked up every frame, so a battle screen that appears
 				// after the dialog opened, or a lock that gets cleared, is locked again.
 				GUI_BattleB_Properties battleLockProp = UnityEngine.Object.FindObjectOfType<GUI_BattleB_Properties>();
-				if (battleLockProp != null && !battleLockProp.ࣂ)
+				if (battleLockProp != null && !battleLockProp.isDialogLock)
 				{
-					battleLockProp.ࣂ = true;
+					battleLockProp.isDialogLock = true;
 				}
 				yield return null;
 			}
@@ -224,12 +224,12 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			if (returnType != RETURN_NONE && GameDataHolder.IsInstanced())
 			{
 				// Any return other than staying put calls RestartInit before the dialog is shown.
-				GameDataHolder.ࢰ.RestartInit();
+				GameDataHolder.Instance.RestartInit();
 			}
 			// ホーム画面のエラーダイアログ
 			if (home != null)
 			{
-				GUI_TownB_AlertBasic alertBasic = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.rbp.qmi.ࢰ;
+				GUI_TownB_AlertBasic alertBasic = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.rbp.realContents.alertBasicC;
 
 				// A depth of 0 leaves the dialog at its default position.
 				if (alertPosZ != 0f)
@@ -241,8 +241,8 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 
 				// The lock state is saved so it can be restored after the dialog closes. A scene
 				// change below then overrides it with false.
-				bool isOldLock = home.ࢳ;
-				home.ࢳ = true;
+				bool isOldLock = !home.isMainScreenInputable;
+				home.isMainScreenInputable = false;
 
 				// wasSTAYactive records that this code hid the object, so only an object hidden
 				// here is shown again.
@@ -411,7 +411,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 					wasSTAYactive = false;
 				}
 
-				home.ࢳ = isOldLock;
+				home.isMainScreenInputable = !isOldLock;
 
 				// The singleton is fetched again because the instance may have changed during the
 				// wait.
@@ -436,7 +436,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 						serverComm.ࠑ = false;
 					}
 
-					home.ࢳ = false;
+					home.isMainScreenInputable = true;
 					SingletonMonoBehaviour<SoundPlayer>.ࠍ.StopAllSE(false);
 					SingletonMonoBehaviour<SoundPlayer>.ࠍ.StopBGM();
 
@@ -468,7 +468,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 						serverComm.ࠑ = false;
 					}
 
-					home.ࢳ = false;
+					home.isMainScreenInputable = true;
 					TelretiaStayProc.ࠍ.ChangeScene(TelretiaStayProc.SceneType.City, 0, null);
 					ࢩ = true;
 				}
@@ -476,7 +476,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				{
 					if (isUnlockHome)
 					{
-						home.ࢳ = false;
+						home.isMainScreenInputable = true;
 					}
 
 					if (isSearchWait)
@@ -498,8 +498,8 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				// Without a home screen, the battle dialog is used when a battle screen exists.
 				if( battleProp != null )
 				{
-					bool battleLock = battleProp.ࣂ;
-					battleProp.ࣂ = true;
+					bool battleLock = battleProp.isDialogLock;
+					battleProp.isDialogLock = true;
 
 					if (TelretiaStayProc.ࠍ.fhh != null)
 					{
@@ -628,7 +628,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 
 					// The previous battle lock is restored here, then replaced by false on every
 					// branch below.
-					battleProp.ࣂ =  battleLock;
+					battleProp.isDialogLock =  battleLock;
 
 					if (returnType == RETURN_TITLE || returnType == RETURN_DOWNLOAD)
 					{
@@ -638,7 +638,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 							serverComminicate.ࠑ = false;
 						}
 
-						battleProp.ࣂ = false;
+						battleProp.isDialogLock = false;
 						SingletonMonoBehaviour<SoundPlayer>.ࠍ.StopAllSE(false);
 						SingletonMonoBehaviour<SoundPlayer>.ࠍ.StopBGM();
 						
@@ -666,13 +666,13 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 							serverComminicate.ࠑ = false;
 						}
 
-						battleProp.ࣂ = false;
+						battleProp.isDialogLock = false;
 						TelretiaStayProc.ࠍ.ChangeScene(TelretiaStayProc.SceneType.City, 0, null);
 						ࢩ = true;
 					}
 					else
 					{
-						battleProp.ࣂ = false;
+						battleProp.isDialogLock = false;
 						yield return new WaitForSeconds(1.0f);
 					}
 				}
@@ -680,7 +680,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				{
 					//////////////////
 					GUI_TownB_AlertBasic eventConfirmDialog =
-							Gui.SingletonBase<GUI_TownB_AlertWindowEx>.rbp.qmi.ࢰ;
+							Gui.SingletonBase<GUI_TownB_AlertWindowEx>.rbp.realContents.alertBasicC;
 					// With neither home nor battle, the home alert window is used as a fallback.
 					// Here RETURN_HOME also prints the "return to title" text.
 					if (eventConfirmDialog != null)

@@ -312,7 +312,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				}
 
 				// 取得データを反映(プロパティのゲッター、セッターを使用)
-				ShareRaid.Instance.raidInfo = _raidInfo;
+				ShareRaid.Instance.RaidInfo = _raidInfo;
 			}
 			break;
 		}
@@ -331,7 +331,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 		Share.SERVER_RAID_CODE code2 = Share.SERVER_RAID_CODE.OK;
 		// The drop list is cleared before the request. On any failure the holder then stays empty
 		// rather than keeping the previous battle's drops.
-		GameDataHolder.instance.ClearServerDropList();
+		GameDataHolder.Instance.ClearServerDropList();
 		Share.RaidInfoData raidInfoData = ShareRaid.Instance.GetRaidInfo();
 
 		while (true) {
@@ -415,7 +415,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 
 					dropItemDataList.Add(dropItemData);
 				}
-				GameDataHolder.instance.SetServerDropList(dropItemDataList.ToArray());
+				GameDataHolder.Instance.SetServerDropList(dropItemDataList.ToArray());
 
 				ShareRaid.Instance.raidBattleStartInfo = new Share.RaidBattleStartInfo(
 					raidStartResult.bossHp,

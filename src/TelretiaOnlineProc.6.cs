@@ -320,7 +320,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			}
 
 			// フレンドポイント更新
-			myPlayerData.SetFriendPoint(myPlayerData.friendPoint + left_people_num);
+			myPlayerData.SetFriendPoint(myPlayerData.FriendPoint + left_people_num);
 
 			//オーブ所持数書き込み
 			if(expRet.getJewel > 0 || expRet.bonusJewel > 0){

@@ -72,7 +72,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour< TelretiaOnline
 			else
 			{
 				//	서버로 갱신한 데이터를 세팅한다.
-				GameDataHolder.instance.SetupShareWeaponStoreDataListFromServer();
+				GameDataHolder.Instance.SetupShareWeaponStoreDataListFromServer();
 
 				// Runs only after the new list is stored, so flags are never updated from a failed
 				// request.
@@ -154,7 +154,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour< TelretiaOnline
 			else
 			{
 				//	서버로 갱신한 데이터를 세팅한다.
-				GameDataHolder.instance.SetupShareWeaponMaterialStoreDataListFromServer();
+				GameDataHolder.Instance.SetupShareWeaponMaterialStoreDataListFromServer();
 
 				PostUpdateNewFlags( 4 );
 			}
@@ -231,7 +231,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour< TelretiaOnline
 			else
 			{
 				//	서버로 갱신한 데이터를 세팅한다.
-				GameDataHolder.instance.SetupShareTicketStoreDataListFromServer();
+				GameDataHolder.Instance.SetupShareTicketStoreDataListFromServer();
 
 				PostUpdateNewFlags( 6 );
 			}
@@ -307,7 +307,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour< TelretiaOnline
 			else
 			{
 				//	서버로 갱신한 데이터를 세팅한다.
-				GameDataHolder.instance.SetupSharePartyDBFromSaveDataFromServer();
+				GameDataHolder.Instance.SetupSharePartyDBFromSaveDataFromServer();
 			}
 
 			break;
@@ -381,7 +381,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour< TelretiaOnline
 			else
 			{
 				//	서버로 갱신한 데이터를 세팅한다.
-				GameDataHolder.instance.SetupShareDefenceDBFromSaveDataFromServer();
+				GameDataHolder.Instance.SetupShareDefenceDBFromSaveDataFromServer();
 			}
 
 			break;

@@ -633,7 +633,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
                 if(set_guardian != 0){
                     waveList.waveList(i).slot0   = set_guardian;
                     waveList.waveList(i).status  = 1;
-                    guardianData.RefIndex        = GetRefIndex(set_guardian, uIdxType.GUARDIAN);
+                    guardianData.Uid             = GetRefIndex(set_guardian, uIdxType.GUARDIAN);
                 }
                 else{
                     if(guardianData.RefIndex == 0){

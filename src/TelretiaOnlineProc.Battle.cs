@@ -525,7 +525,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 		// 他のPVPRankingを見たときに残ってしまう値なので初期化する
 		pvpRankingInformation_ = null;
 
-		SELDANOR.Battle.setPvpEnd( Instance, param);
+		SELDANOR.Battle.endPvpBattle( Instance, param);
 		while( !ManagerBase<SELDANOR.Battle>.isDone() ) yield return null;
 
 		eer = false;
@@ -556,7 +556,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			yield break;
 		}
 
-		var r = SELDANOR.Battle.getPvpEndResult();
+		var r = SELDANOR.Battle.getPvPBattleResult();
 		result = new SwipeBattle.PvpEndResult( r.score_, r.before_point_, r.add_point_ );
 
 		if( PvPEndParam.playOutData.pvp_exec_state_ != PVP_EXEC_STATE.PERIOD ) {

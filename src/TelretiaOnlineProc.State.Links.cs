@@ -11,34 +11,22 @@ public partial class TelretiaOnlineProc
 {
 	/// <summary>Server and error pairs that show no dialog.</summary>
 	static cesaLimitList[] errorLimitList = null;
-	public static string StoreUrl { get { return storeUrl; } }
-	/// <summary>The pages the town's menu opens: the news page that the server names (empty until it does),
-	/// contact on the support page, the terms on the legal page.</summary>
+	/// <summary>The news page that the town's menu opens, as the server names it (empty until it does).</summary>
 	public static string URL_HOWTO_NEWS = string.Empty;
-	public static string URL_HOWTO_CONTACT { get { return supportUrl; } }
-	public static string inquiryUrl { get { return supportUrl; } }
-	public static string URL_TERMS { get { return legalUrl; } }
-	public static string TERMS { get { return legalUrl; } }
-	public static string termofserviceUrl { get { return legalUrl; } }
-	public static string INFO { get { return URL_HOWTO_NEWS; } }
-	public static string INQUERY { get { return URL_HOWTO_CONTACT; } }
-	/// <summary>Data backup and transfer go to the bridge page.</summary>
-	public static string URL_BACKUP { get { return BRIDGE_URL; } }
-	public static string BACKUP { get { return BRIDGE_URL; } }
-	public static string Url { get { return BRIDGE_URL; } }
 	/// <summary>The town's counters and flags: friend calls waiting, the PvP matching wait, and whether the
 	/// master data still matches the server's (the town clears it to have it checked again).</summary>
 	public static int FriendCallCount = 0;
 	public static bool PvP_IsWaitMachingThread = false;
 	public static bool isMasterDataMatched = false;
-	public static bool isOnline { get { return IsEnabled(); } }
 	/// <summary>The PvP banner the player picked last (SharePvp).</summary>
 	public static int selectedPvpBannerIndex = 0;
 	/// <summary>Set when a new version's notice must show; the town clears it 24 hours after lastShowMessageTimestamp.</summary>
 	public static bool forceShowMessageThisVersion = false;
 	public static DateTime lastShowMessageTimestamp;
-	/// <summary>The player's name, as the title sets it after login.</summary>
-	public static string UserName { get { return myName; } set { myName = value; } }
+	/// <summary>The image name that the home banners carry (GameDataHolder's banner list); no answer names one.</summary>
+	public static string plg = string.Empty;
+	/// <summary>The jewels a battle continue costs; no answer names it, so it is the cost the offline battle shows.</summary>
+	public static int ContinueJewelCost = 10;
 	static Share.PvpMatchingData pvp_matching_data { get { return pvpMatchingData; } set { pvpMatchingData = value; } }
 	static List<Share.PvpPlayer> eeu { get { return pvpPlayerList; } set { pvpPlayerList = value; } }
 
@@ -90,13 +78,12 @@ public partial class TelretiaOnlineProc
 	}
 
 	/// <summary>The name set with SetProfile is the player's name.</summary>
-	static string _userName { get { return myName; } set { myName = value; } }
 
 	/// <summary>The PvP ranking information last received.</summary>
 	static Share.PvpRankingInformation pvpInfo { get { return pvpRankingInformation_; } }
 
 	/// <summary>Number of gachas in the last gacha list.</summary>
-	static int ࠍ = 0;
+	static int ࡍ = 0;
 
 	/// <summary>On while the new store service answered; any failure of the store list clears it.</summary>
 	static bool ISNEWSERVICE = false;
@@ -134,6 +121,61 @@ public partial class TelretiaOnlineProc
 			if (onFinish != null) onFinish(code);
 		} else if (onError != null) {
 			onError(code);
+		}
+	}
+
+	/// <summary>UpdateGuardians' wait: the next task runs the given seconds after the guardians came in.</summary>
+	static IEnumerator _GuardianCallbackWait_HACK(float waitSecond, Action nextTask)
+	{
+		yield return new UnityEngine.WaitForSeconds(waitSecond);
+		nextTask();
+	}
+
+	/// <summary>UpdateDefenseParty's wait: the next task runs the given seconds after the defense party came in.</summary>
+	static IEnumerator _UpdateDefensePartyWait_HACK(float waitSecond, Action nextTask)
+	{
+		yield return new UnityEngine.WaitForSeconds(waitSecond);
+		nextTask();
+	}
+
+	/// <summary>The home's information of one kind, fetched again (the homeInfo section); cb gets the kind and the code.</summary>
+	public static IEnumerator Home_GetHomeInfo(Share.HomeInfoType infoType, Action<int, Share.SERVER_CODE> cb)
+	{
+		yield return Instance.StartCoroutine(GenericSection("homeInfo", code => { if (cb != null) cb((int)infoType, code); }));
+	}
+
+	/// <summary>The home's sale information of one kind, fetched again (the sale section).</summary>
+	public static IEnumerator Home_GetSaleInfo(Share.HomeInfoType infoType, Action<int, Share.SERVER_CODE> cb)
+	{
+		yield return Instance.StartCoroutine(GenericSection("sale", code => { if (cb != null) cb((int)infoType, code); }));
+	}
+
+	/// <summary>One section of SELDANOR.Generic fetched again, one request at a time.</summary>
+	static IEnumerator GenericSection(string section, Action<Share.SERVER_CODE> cb)
+	{
+		while (isConnecting == true)
+		{
+			yield return 0;
+		}
+		isConnecting = true;
+		SELDANOR.Generic.check(Instance, section, 0);
+		while (SELDANOR.ManagerBase<SELDANOR.Generic>.isDone() == false)
+		{
+			yield return 0;
+		}
+		isConnecting = false;
+
+		Share.SERVER_CODE code = Share.SERVER_CODE.OK;
+		if (SELDANOR.ManagerBase<SELDANOR.Generic>.isError() == true || IsServerError() == true)
+		{
+			if (!IsServerResultError(out code))
+			{
+				code = IsWebError() ? Share.SERVER_CODE.CANT_CONNECTION : Share.SERVER_CODE.PROC_ERROR;
+			}
+		}
+		if (cb != null)
+		{
+			cb(code);
 		}
 	}
 

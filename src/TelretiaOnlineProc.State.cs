@@ -129,13 +129,12 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 	public static bool isMakeUserSuccess = false;
 	public static int firstCheckGeneric = 0;
 	/// <summary>Set when the user has been made; the download scene reads it as isUserExist.</summary>
-	public static bool _is_user_created { get { return isUserExist; } set { isUserExist = value; } }
 	static bool isSelectedArea = false;
 	static bool isSelectedAreaBattleModel = false;
 	static bool isProfileSetted = false;
 	static bool isLivingAreaSet = false;
 	static string globalizedGameCode = string.Empty;
-	static string supportUrl = string.Empty;
+	public static string supportUrl = string.Empty;
 	static bool birthday_completed = false;
 	static int birthMonth = 0;
 	static int birthDay = 0;
@@ -168,6 +167,8 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 	static int eeg = 0;
 	static bool __retired = false;
 
+	/// <summary>How many turns the ticket gacha's batch makes (the jewel batch makes 11).</summary>
+	static int ࡿ = 10;
 	/// <summary>Names of the image list assets that Download_Data expands; none is named here.</summary>
 	static string[] eez = new string[0];
 }

@@ -649,7 +649,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
     {
         bool isCalled = false;
         Share.SERVER_CODE current_SERVER_CODE = Share.SERVER_CODE.OK;
-        WebAPI.GenericRaidStartBattle(ratingId, chapterId, missionSerialNum, (Share.RaidInfoData raidInfoData, Share.SERVER_RAID_CODE result, Share.SERVER_CODE ServerCode) =>
+        yield return Raid_Start(ratingId, chapterId, missionSerialNum, (Share.RaidInfoData raidInfoData, Share.SERVER_RAID_CODE result, Share.SERVER_CODE ServerCode) =>
         {
             if (showCbInfoCallBack != null)
             {
@@ -661,7 +661,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
             }
             isCalled = true;
             current_SERVER_CODE = ServerCode;
-        });
+        }, null);
         while (isCalled == false)
             yield return 0;
         if (checkOnlineError() == true)
@@ -685,7 +685,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
     {
         bool isCalled = false;
         Share.SERVER_CODE current_SERVER_CODE = Share.SERVER_CODE.OK;
-        WebAPI.GenericRaidBattleEnd(battleEndParam, (SwipeBattle.BattleEndResult endGrade, Share.SERVER_RAID_CODE result, Share.SERVER_CODE ServerCode) =>
+        yield return endRaidBattle(battleEndParam, (SwipeBattle.BattleEndResult endGrade, Share.SERVER_RAID_CODE result, Share.SERVER_CODE ServerCode) =>
         {
             if (cb != null)
             {
@@ -709,7 +709,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
     {
         bool isCalled = false;
         Share.SERVER_CODE current_SERVER_CODE = Share.SERVER_CODE.OK;
-        WebAPI.GenericRaidReceiveReward(kind, donateAmount, (Share.RaidRewardData info, Share.SERVER_RAID_CODE result, Share.SERVER_CODE ServerCode) =>
+        yield return getRaidReward(kind, donateAmount, (Share.RaidRewardData info, Share.SERVER_RAID_CODE result, Share.SERVER_CODE ServerCode) =>
         {
             if (cb != null)
             {
@@ -733,7 +733,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
     {
         bool isCalled = false;
         Share.SERVER_CODE current_SERVER_CODE = Share.SERVER_CODE.OK;
-        WebAPI.GenericRaidInqRankingInfo(postData, (Share.RaidRankingData VersusList, Share.SERVER_RAID_CODE result, Share.SERVER_CODE ServerCode) =>
+        yield return getRaidRanking(postData, (Share.RaidRankingData VersusList, Share.SERVER_RAID_CODE result, Share.SERVER_CODE ServerCode) =>
         {
             if (cb != null)
             {
@@ -757,7 +757,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
     {
         bool isCalled = false;
         Share.SERVER_CODE current_SERVER_CODE = Share.SERVER_CODE.OK;
-        WebAPI.ExploreUpdateExplore((Share.SERVER_CODE ServerCode) =>
+        yield return UpdateShareExploreDefaultPartyFromServer((Share.SERVER_CODE ServerCode) =>
         {
             if (cb != null)
             {
@@ -781,7 +781,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
     {
         bool isCalled = false;
         Share.SERVER_CODE current_SERVER_CODE = Share.SERVER_CODE.OK;
-        WebAPI.ExploreGetList((Share.ExploreInfoData _ExploreInfoData, Share.SERVER_EXPLORE_CODE _result, Share.SERVER_CODE ServerCode) =>
+        yield return GetExploreList((Share.ExploreInfoData _ExploreInfoData, Share.SERVER_EXPLORE_CODE _result, Share.SERVER_CODE ServerCode) =>
         {
             if( cb != null )
             {
@@ -805,7 +805,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
     {
         bool isCalled = false;
         Share.SERVER_CODE current_SERVER_CODE = Share.SERVER_CODE.OK;
-        WebAPI.ExploreApplyParty((Share.SERVER_EXPLORE_CODE _result, Share.SERVER_CODE ServerCode) =>
+        yield return Explore_StartExplore((Share.SERVER_EXPLORE_CODE _result, Share.SERVER_CODE ServerCode) =>
         {
             if (cb != null)
             {
@@ -829,7 +829,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
     {
         bool isCalled = false;
         Share.SERVER_CODE current_SERVER_CODE = Share.SERVER_CODE.OK;
-        WebAPI.ExploreStart(_ExploreListData, useCrystalNums, helperTroopsId, isHighFive, _HelperTroopsData, (long addPoint, Share.SERVER_EXPLORE_CODE _result, Share.SERVER_CODE ServerCode) =>
+        yield return Explore_StartExploreToGetList(_HelperTroopsData, _ExploreListData, useCrystalNums, helperTroopsId, isHighFive, (long addPoint, Share.SERVER_EXPLORE_CODE _result, Share.SERVER_CODE ServerCode) =>
         {
             if (cb != null)
             {
@@ -853,7 +853,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
     {
         bool isCalled = false;
         Share.SERVER_CODE current_SERVER_CODE = Share.SERVER_CODE.OK;
-        WebAPI.ExploreEnd(battleEndSeqMasterId, (Share.ExploreEndResult _ExploreEndResult, Share.SERVER_EXPLORE_CODE _result, Share.SERVER_CODE ServerCode) =>
+        yield return Explore_EndExplore(battleEndSeqMasterId, (Share.ExploreEndResult _ExploreEndResult, Share.SERVER_EXPLORE_CODE _result, Share.SERVER_CODE ServerCode) =>
         {
             if (cb != null)
             {
@@ -877,7 +877,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
     {
         bool isCalled = false;
         Share.SERVER_CODE current_SERVER_CODE = Share.SERVER_CODE.OK;
-        WebAPI.ExploreSkip(exploreUserinquiryId, (Share.SERVER_EXPLORE_CODE _result, Share.SERVER_CODE ServerCode) =>
+        yield return Explore_SkipExplore(exploreUserinquiryId, (Share.SERVER_EXPLORE_CODE _result, Share.SERVER_CODE ServerCode) =>
         {
             if (cb != null)
             {
@@ -901,7 +901,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
     {
         bool isCalled = false;
         Share.SERVER_CODE current_SERVER_CODE = Share.SERVER_CODE.OK;
-        WebAPI.ExploreGetHelperList((Share.ExploreHelperTroopsData[] _ExploreHelperTroopsData, Share.SERVER_EXPLORE_CODE _result, Share.SERVER_CODE ServerCode) =>
+        yield return Explore_getHelperList((Share.ExploreHelperTroopsData[] _ExploreHelperTroopsData, Share.SERVER_EXPLORE_CODE _result, Share.SERVER_CODE ServerCode) =>
         {
             if (cb != null)
             {
@@ -925,7 +925,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
     {
         bool isCalled = false;
         Share.SERVER_CODE current_SERVER_CODE = Share.SERVER_CODE.OK;
-        WebAPI.ExploreTutorialDone(exploreType, (Share.SERVER_EXPLORE_CODE _result, Share.SERVER_CODE ServerCode) =>
+        yield return Explore_TutorialDone(exploreType, (Share.SERVER_EXPLORE_CODE _result, Share.SERVER_CODE ServerCode) =>
         {
             if (cb != null)
             {
@@ -949,7 +949,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
     {
         bool isCalled = false;
         Share.SERVER_CODE current_SERVER_CODE = Share.SERVER_CODE.OK;
-        WebAPI.GenericPlayerCheckLevelUp((Share.SERVER_CODE ServerCode) =>
+        yield return loadingCheck((Share.SERVER_CODE ServerCode) =>
         {
             if (cb != null)
             {
@@ -971,7 +971,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
     {
         bool isCalled = false;
         Share.SERVER_CODE current_SERVER_CODE = Share.SERVER_CODE.OK;
-        WebAPI.Troop_GetHaving((Share.SERVER_CODE ServerCode) =>
+        yield return GetFromServerTroopsPlantDataList((Share.SERVER_CODE ServerCode) =>
         {
             if (cb != null)
             {
@@ -993,7 +993,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
     {
         bool isCalled = false;
         Share.SERVER_CODE current_SERVER_CODE = Share.SERVER_CODE.OK;
-        WebAPI.Troop_GetHavingEvolutionMaterial((Share.SERVER_CODE ServerCode) =>
+        yield return GetFromServerEvolutionMaterial((Share.SERVER_CODE ServerCode) =>
         {
             if (cb != null)
             {
@@ -1015,7 +1015,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
     {
         bool isCalled = false;
         Share.SERVER_CODE current_SERVER_CODE = Share.SERVER_CODE.OK;
-        WebAPI.Guardian_GetHaving((Share.SERVER_CODE ServerCode) =>
+        yield return GetFromServerGuardianList((Share.SERVER_CODE ServerCode) =>
         {
             Action nextTask = () =>
             {
@@ -1044,7 +1044,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
     {
         bool isCalled = false;
         Share.SERVER_CODE current_SERVER_CODE = Share.SERVER_CODE.OK;
-        WebAPI.Crystal_GetHaving(updateNum, (Share.SERVER_CODE ServerCode) =>
+        yield return GetFromServerCrystal((Share.SERVER_CODE ServerCode) =>
         {
             if (cb != null)
             {
@@ -1052,7 +1052,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
             }
             isCalled = true;
             current_SERVER_CODE = ServerCode;
-        });
+        }, updateNum);
         while (isCalled == false)
             yield return 0;
         if (checkOnlineError() == true)
@@ -1066,7 +1066,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
     {
         bool isCalled = false;
         Share.SERVER_CODE current_SERVER_CODE = Share.SERVER_CODE.OK;
-        WebAPI.Weapon_GetHaving((Share.SERVER_CODE ServerCode) =>
+        yield return UpdateGetShareWeaponStoreDataList((Share.SERVER_CODE ServerCode) =>
         {
             if (cb != null)
             {
@@ -1088,7 +1088,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
     {
         bool isCalled = false;
         Share.SERVER_CODE current_SERVER_CODE = Share.SERVER_CODE.OK;
-        WebAPI.Weapon_GetHavingWeaponMaterial((Share.SERVER_CODE ServerCode) =>
+        yield return UpdateGetShareWeaponStoreMaterialDataList((Share.SERVER_CODE ServerCode) =>
         {
             if (cb != null)
             {
@@ -1110,7 +1110,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
     {
         bool isCalled = false;
         Share.SERVER_CODE current_SERVER_CODE = Share.SERVER_CODE.OK;
-        WebAPI.TownGetItemInfo((Share.SERVER_CODE ServerCode) =>
+        yield return UpdateGetShareTicketStoreDataList((Share.SERVER_CODE ServerCode) =>
         {
             if (cb != null)
             {
@@ -1132,7 +1132,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
     {
         bool isCalled = false;
         Share.SERVER_CODE current_SERVER_CODE = Share.SERVER_CODE.OK;
-        WebAPI.Troop_GetOffenseParty((Share.SERVER_CODE ServerCode) =>
+        yield return UpdateShareOffensePartyDBFromSaveData((Share.SERVER_CODE ServerCode) =>
         {
             if (cb != null)
             {
@@ -1154,7 +1154,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
     {
         bool isCalled = false;
         Share.SERVER_CODE current_SERVER_CODE = Share.SERVER_CODE.OK;
-        WebAPI.Troop_GetOppositionParty((Share.SERVER_CODE ServerCode) =>
+        yield return UpdateShareDefensePartyDBFromSaveData((Share.SERVER_CODE ServerCode) =>
         {
             Action nextTask = () =>
             {
@@ -1183,7 +1183,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
     {
         bool isCalled = false;
         Share.SERVER_CODE current_SERVER_CODE = Share.SERVER_CODE.OK;
-        WebAPI.Inventory_GetHaving((Share.SERVER_CODE ServerCode) =>
+        yield return UpdateTownBattleDataTotal((Share.SERVER_CODE ServerCode) =>
         {
             if (cb != null)
             {
@@ -1205,7 +1205,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
     {
         bool isCalled = false;
         Share.SERVER_CODE current_SERVER_CODE = Share.SERVER_CODE.OK;
-        WebAPI.BarracksApplyParty((Share.SERVER_BARRACKS_CODE result, Share.SERVER_CODE ServerCode) =>
+        yield return UpdateSetShareOffenseParty((Share.SERVER_BARRACKS_CODE result, Share.SERVER_CODE ServerCode) =>
         {
             cb(result, ServerCode);
             isCalled = true;
@@ -1224,7 +1224,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
     {
         bool isCalled = false;
         Share.SERVER_CODE current_SERVER_CODE = Share.SERVER_CODE.OK;
-        WebAPI.BarracksGrowExe(materialTroopsList, baseTroops, (Share.TroopsData[] _troopsListAry, SUCCESS_GRADE _success, int _resLevel, GUI_TownB_TroopsCombineResult.TroopsLevelUpData[] _levelupData, int retexpValue, Share.SERVER_BARRACKS_CODE result, Share.SERVER_CODE ServerCode) =>
+        yield return SynthTroops(materialTroopsList, baseTroops, (Share.TroopsData[] _troopsListAry, SUCCESS_GRADE _success, int _resLevel, GUI_TownB_TroopsCombineResult.TroopsLevelUpData[] _levelupData, int retexpValue, Share.SERVER_BARRACKS_CODE result, Share.SERVER_CODE ServerCode) =>
         {
             cb(_troopsListAry, _success, _resLevel, _levelupData, retexpValue, result, ServerCode);
             isCalled = true;
@@ -1243,7 +1243,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
     {
         bool isCalled = false;
         Share.SERVER_CODE current_SERVER_CODE = Share.SERVER_CODE.OK;
-        WebAPI.BarracksReinforce(resultData, baseData, (Share.TroopsData _troopsAry, Share.SERVER_BARRACKS_CODE result, Share.SERVER_CODE ServerCode) =>
+        yield return EvoTroops(resultData, baseData, (Share.TroopsData _troopsAry, Share.SERVER_BARRACKS_CODE result, Share.SERVER_CODE ServerCode) =>
         {
             cb(_troopsAry, result, ServerCode);
             isCalled = true;
@@ -1262,7 +1262,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
     {
         bool isCalled = false;
         Share.SERVER_CODE current_SERVER_CODE = Share.SERVER_CODE.OK;
-        WebAPI.BarracksEquipmentReq(haveData, data, (Share.SERVER_BARRACKS_CODE result, Share.SERVER_CODE ServerCode) =>
+        yield return SetWeapon(haveData, data, (Share.SERVER_BARRACKS_CODE result, Share.SERVER_CODE ServerCode) =>
         {
             cb(result, ServerCode);
             isCalled = true;
@@ -1281,7 +1281,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
     {
         bool isCalled = false;
         Share.SERVER_CODE current_SERVER_CODE = Share.SERVER_CODE.OK;
-        WebAPI.BarracksDeEquipmentReq(data, (Share.SERVER_BARRACKS_CODE result, Share.SERVER_CODE ServerCode) =>
+        yield return UnsetWeapon(data, (Share.SERVER_BARRACKS_CODE result, Share.SERVER_CODE ServerCode) =>
         {
             cb(result, ServerCode);
             isCalled = true;
@@ -1300,7 +1300,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
     {
         bool isCalled = false;
         Share.SERVER_CODE current_SERVER_CODE = Share.SERVER_CODE.OK;
-        WebAPI.DefenceApplyParty(pre_uId, (Share.SERVER_DEFENSE_CODE _result, SERVER_CODE ServerCode) =>
+        yield return SetDefenseParty_GuardianMode(pre_uId, (Share.SERVER_DEFENSE_CODE _result, SERVER_CODE ServerCode) =>
         {
             if (cb != null)
             {

@@ -56,7 +56,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour< TelretiaOnline
 		}
 
 		// The main party index is 0-based locally and 1-based on the server, so index 0 becomes 1.
-		partyList.setMainPartyNo( GameDataHolder.instance.mainPartyIndex + 1 );		//	대표 공격 편성 인덱스
+		partyList.setMainPartyNo( ShareFactoryDB.Instance.GetCastleData().campPartyIndex + 1 );		//	대표 공격 편성 인덱스
 
 		while ( true )
 		{

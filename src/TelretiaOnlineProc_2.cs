@@ -69,8 +69,8 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
             // names as needing approval.
             friendData = new Share.FriendData(
                 item.uvi,       // friend_code
-                item.UserID,    // UserID
-                item.UserName,  // UserName
+                item.UserName,  // UserID
+                item.UserLevel, // UserName
                 TelretiaOnlineProc.GetLastTime(UnixTimeToSystemDate(item.LastLoginDateTime)),  // 最終起動時間
                 item.HomeTown,  // 出身地
                 item.UserLevel, // LV

@@ -120,7 +120,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
                 castleData.CF_MY_AREA_B = myAreaB;
                 if (SingletonMonoBehaviour<GUI_TownB_Properties>.instance != null)
                 {
-                    SingletonMonoBehaviour<GUI_TownB_Properties>.instance._kingName = userName;
+                    SingletonMonoBehaviour<GUI_TownB_Properties>.instance.playerName = userName;
                 }
             }
             break;
@@ -225,7 +225,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
                 isProfileSetted = true;
                 // On success, the name is stored both in the castle data and in the static
                 // _userName, and isProfileSetted is marked.
-                TelretiaOnlineProc._userName = userName;
+                TelretiaOnlineProc.myName = userName;
             }
             break;
         }

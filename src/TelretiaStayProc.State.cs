@@ -63,6 +63,20 @@ public partial class TelretiaStayProc
 	public int StageNo { get { return stageIndex; } }
 	public int Selecting { get { return stageIndex; } }
 
+	/// <summary>The development modes the battle asks before it tags a recording, and whether the recording was
+	/// stopped by a pause.</summary>
+	public bool IsDevelopMode { get { return IsDevelopmentMode(); } }
+	public bool IsSystemDevelopMode { get { return IsDevelopmentMenu(); } }
+	public bool IsRecordingInterrupted { get { return lobiRecordingStopped; } }
+	/// <summary>The battle's debug switches: stop the time count, sortie without cost.</summary>
+	[Serializable]
+	public class DebugData
+	{
+		public bool stopCount;
+		public bool noCost;
+	}
+	public DebugData debugData = new DebugData();
+
 	/// <summary>On while a list cached by an earlier call may be shown again.</summary>
 	public bool plh = false;
 	public int pli = 0;

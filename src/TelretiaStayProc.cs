@@ -92,8 +92,8 @@ public partial class TelretiaStayProc : SingletonMonoBehaviour<TelretiaStayProc>
 	bool devCamMenu = false;
 	public string DevelopBoss;
 
-	BossData bossData { get { return GameDataHolder.instance.bossData; } }
-	GameData gameData { get { return GameDataHolder.instance.gameData; } }
+	BossData bossData { get { return GameDataHolder.Instance.BossData; } }
+	GameData gameData { get { return GameDataHolder.Instance.GameData; } }
 	GameData data { get { return gameData; } }
 
 	int stepCount = 0;
@@ -611,7 +611,7 @@ public partial class TelretiaStayProc : SingletonMonoBehaviour<TelretiaStayProc>
 					argc.Invoke( SERVER_BATTLE_CODE.OK,SERVER_CODE.OK);
 				}
 			} else {
-				SingletonMonoBehaviour<TelretiaOnlineProc>.instance.StartCoroutine(TelretiaOnlineProc.Battle_StartBattle(ServerCommProcResult, argc));
+				SingletonMonoBehaviour<TelretiaOnlineProc>.instance.StartCoroutine(TelretiaOnlineProc.BattleStart(ServerCommProcResult, argc));
 			}
 
 		} else if (TelretiaOnlineProc.IsEnabled() && curSceneType == SceneType.City && !SkipServerComm) {
@@ -660,7 +660,7 @@ public partial class TelretiaStayProc : SingletonMonoBehaviour<TelretiaStayProc>
 			serverCommDone = true;
 			loadStarted = false;
 
-			GameDataHolder.instance.SetupTutorialStatus();
+			GameDataHolder.Instance.SetupTutorialStatus();
 
 		}
 	}
@@ -791,7 +791,7 @@ public partial class TelretiaStayProc : SingletonMonoBehaviour<TelretiaStayProc>
 		yield return StartCoroutine(TelretiaAssetBundle.instance.LoadAsset("Models/2D/0102_King_Mu", "2D" ));
 
 		troopsIconAtlasMgr.updateTexture(null);
-		GameDataHolder.instance.Init();
+		GameDataHolder.Instance.Init();
 
 		ShareTroopsDB.instance.UpdateInfoHash();
 	}
@@ -934,7 +934,7 @@ public partial class TelretiaStayProc : SingletonMonoBehaviour<TelretiaStayProc>
 				SELDANOR.Save.setKV("NotificationSpan", pushId);
 
 				if (TelretiaOnlineProc.firstCheckGeneric == 0) {
-					GameDataHolder dh = GameDataHolder.instance;
+					GameDataHolder dh = GameDataHolder.Instance;
 					
 					if (dh.isMaxMedalNum == false) {
 						// The medal reminder fires five minutes before medals are full. For 40
@@ -955,7 +955,7 @@ public partial class TelretiaStayProc : SingletonMonoBehaviour<TelretiaStayProc>
 						Debug.Log("IsMaxVsMedal");
 					}
 					
-					if (dh.isMaxStamina == false) {
+					if (dh.IsStaminaFull == false) {
 						t = (long)dh.GetMaxStaminaRemainingTime().TotalMilliseconds - (long)(5 * 60 * 1000);
 
 						if (t > (long)(1000 * 10 * 60)) {

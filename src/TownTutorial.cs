@@ -246,7 +246,7 @@ public class TownTutorial : MonoBehaviour
 					{
 						m_bNewbieGift = true;
 					}
-					else if( TelretiaOnlineProc.isOnline == true)
+					else if( TelretiaOnlineProc.IsEnabled() == true)
 					{
 						m_bOnlineTutorial = true;
 					}
@@ -603,7 +603,7 @@ public class TownTutorial : MonoBehaviour
 
 			SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine( 
 
-				TelretiaOnlineProc.PvP_SetPvpTutorialDoneAsync( 
+				TelretiaOnlineProc.Proc_SetPvpTutorialResult( 
 
 				    delegate( Share.SERVER_CODE code)
 				    {
@@ -755,9 +755,9 @@ public class TownTutorial : MonoBehaviour
 			// For the quest list the wait is measured from when the quest info panel opens, not
 			// from now. The coroutine polls each frame until the panel is open, then waits a fixed
 			// 2.2 seconds.
-			if( tap != null && tap.TapTarget == TARGET_LIST.QUEST_LIST_TOP && Gui.SingletonBase<Gui.Home>.Instance.questContents.isInfoPanelOpen == false)
+			if( tap != null && tap.TapTarget == TARGET_LIST.QUEST_LIST_TOP && Gui.SingletonBase<Gui.Home>.Instance.worldMap.ࠕ == false)
 			{
-				while( Gui.SingletonBase<Gui.Home>.Instance.questContents.isInfoPanelOpen == false)
+				while( Gui.SingletonBase<Gui.Home>.Instance.worldMap.ࠕ == false)
 				{
 					yield return null;
 				}
@@ -976,7 +976,7 @@ public class TownTutorial : MonoBehaviour
 			}
 
 			SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine( 
-				TelretiaOnlineProc.Tutorial_SetUserName( 
+				TelretiaOnlineProc.Instance.SetTutorialName( 
 					text,
 					UserNameInputSurverCallback
 				)
@@ -1014,7 +1014,7 @@ public class TownTutorial : MonoBehaviour
 
 		// Writes the name both to the castle data and to the home screen. GetText later reads it
 		// from GameDataHolder for [NAME] substitution.
-		Gui.SingletonBase<Gui.Home>.Instance._UserName = castleData.PlayerName = baseName;
+		Gui.SingletonBase<Gui.Home>.Instance.userName = castleData.PlayerName = baseName;
 
 		ShowNextExplain( 0f );
 	}
@@ -1657,7 +1657,7 @@ public class TownTutorial : MonoBehaviour
 		//ユーザーの名前を反映。
 		if( text.IndexOf( "[NAME]" ) != -1 )
 		{
-			string userName = GameDataHolder.Instance._UserName;
+			string userName = GameDataHolder.Instance.userName;
 			text = text.Replace( "[NAME]", userName );
 		}
 

@@ -1125,10 +1125,10 @@ public partial class UnitBase : MonoBehaviour {
 		// middle-boss path.
 		SwipeTeam teamScript = (SwipeTeam)this;
 		if(teamScript) {
-			SwipeBattleScript.BattleGUI.LifeRate = (GetVitality() / MaxVitality);
-			SwipeBattleScript.BattleGUI.GaugeType = GUI_BattleB_Properties.LifeGaugeType.BOSS;
-			SwipeBattleScript.BattleGUI.BossName = teamScript.TeamTroopsData.GeneralName;
-			SwipeBattleScript.BattleGUI.Element = ElementType;
+			SwipeBattleScript.BattleGUI.bossGaugeLerp = (GetVitality() / MaxVitality);
+			SwipeBattleScript.BattleGUI.bossGaugeType = GUI_BattleB_Properties.LifeGaugeType.BOSS;
+			SwipeBattleScript.BattleGUI.bossName = teamScript.TeamTroopsData.GeneralName;
+			SwipeBattleScript.BattleGUI.bossElement = ElementType;
 			SwipeBattleScript.BattleGUI.ShowLifeGauge(true, () => {
 				;
 			});
@@ -1151,7 +1151,7 @@ public partial class UnitBase : MonoBehaviour {
 			// In invasion battles a zero rate is not pushed, so the boss bar keeps its last value
 			// and does not empty.
 			if(SwipeBattleScript.IsInvasionBattle() == false || vitalityRate > 0f) {
-				SwipeBattleScript.BattleGUI.LifeRate = vitalityRate;
+				SwipeBattleScript.BattleGUI.bossGaugeLerp = vitalityRate;
 			}
 		} else if(HPGauge != null) {
 			HPGauge.targetHPPara = GetVitality() / GetMaxVitality();

@@ -147,7 +147,7 @@ public partial class WaveManager : MonoBehaviour
                     // parameters share that timing.
                     if(s.SpawnTiming == i + 1)
                     {
-                        swipe.RampartNo = RampartNo;
+                        swipe.rampartNo = RampartNo;
                         spawnPointLists[i].Add(swipe);
                         break;
                     }
@@ -189,7 +189,7 @@ public partial class WaveManager : MonoBehaviour
             foreach(BattleTutorial.TutorialDropItem item in dropItemList)
             {
                 //マッチしているかチェック
-                if (WaveNo != item.WaveNo)
+                if (WaveNo != item.numS)
                     continue;
 
                 //指定ユニットと湧きを設定
@@ -197,9 +197,9 @@ public partial class WaveManager : MonoBehaviour
                 {
                     // Tutorial drops match only on the point's first spawn parameter; the 0, 1
                     // passed below mean parameter 0, first unit.
-                    if(swipe.SpawnParameters[0].UnitType == item.UnitType && swipe.SpawnPointNo == item.SpawnPointNo)
+                    if(swipe.SpawnParameters[0].UnitType == item.unitType && swipe.SpawnPointNo == item.numE)
                     {
-                        Share.DropItemData sDrop = new Share.DropItemData(WaveNo, (int)item.UnitType, item.DropType, item.DropId, item.DropNum, false);
+                        Share.DropItemData sDrop = new Share.DropItemData(WaveNo, (int)item.unitType, item.poolType, item.itemNo, item.DropNum, false);
                         swipe.SetDropItemData(sDrop, 0, 1);
                     }
                 }   
@@ -293,7 +293,7 @@ public partial class WaveManager : MonoBehaviour
                             // A point that already holds drop data is skipped, and the draw goes
                             // to the next range, so one point gets at most one item from this
                             // draw.
-                            if (data.swipeSpawn.dropDataList != null)
+                            if (data.swipeSpawn.dropItem != null)
                                 continue;
                             data.swipeSpawn.SetDropItemData(I, data.parameterIndex, (randDrop - prevSpawn) + 1);
                             break;
@@ -419,7 +419,7 @@ public partial class WaveManager : MonoBehaviour
                                });
                             foreach (UnitBase unit in aliveUnitList)
                             {
-                                if (unit.SpawnTiming == parameter.SpawnTiming)
+                                if (unit.spawnTiming == parameter.SpawnTiming)
                                 {
                                     flag = false;
                                     break;

@@ -5,7 +5,7 @@ using evrovel.unity;
 /// <summary>
 /// HTMLViewラッパークラス。
 /// </summary>
-public class kgHtmlView : MonoBehaviour
+public partial class kgHtmlView : MonoBehaviour
 {
 	//-----------------------------------------------------
 	// Inspector設定項目.
@@ -53,6 +53,7 @@ public class kgHtmlView : MonoBehaviour
 	/// <param name="url">Url.</param>
 	public void show(string URL ,Action<string> finishAtHtmlHook = null)
 	{
+		m_topURL = URL;
 		open(URL, getScreenRect(ࡀ), finishAtHtmlHook);
 	}
 	/// <summary>

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
-public class kgRingScrollView :
+public partial class kgRingScrollView :
   MonoBehaviour
 {
   public enum Movement

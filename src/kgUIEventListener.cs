@@ -21,7 +21,7 @@ public class kgUIEventListener : UIEventListener
 		return listener;
 	}
 
-	public void addLongPressedEvt(float time, BoolDelegate evt, bool cancelClickAfterLongPress)
+	public void addLongPressedEvt(float time, BoolDelegate evt, bool cancelClickAfterLongPress = false)
 	{
 		m_longPressTime = time;
 		m_onLongPressed += evt;

@@ -26,6 +26,29 @@ namespace Gui
     /// </summary>
     private Action<bool> callBack_;
 
+    /// <summary>
+    /// 表示するウィンドウ
+    /// </summary>
+    private Presenter presenter_ {
+      get { return new Presenter(this.basicWindow); }
+    }
+
+    /// <summary>
+    /// The alert window that shows this content: its frame, its back (close) button, and the
+    /// OK-button switch (this content has its own yes/no buttons, so the window keeps only the flag).
+    /// </summary>
+    private class Presenter {
+      private readonly GUI_TownB_AlertWindowEx window_;
+      public Presenter(GUI_TownB_AlertWindowEx window) { this.window_ = window; }
+      public Rect rect { get { return this.window_.backgorundPosSize; } }
+      public bool needsCloseButton {
+        get { return this.window_.isActiveBackButton; }
+        set { this.window_.isActiveBackButton = value; }
+      }
+      public bool needsOkButton { get; set; }
+      public void show(GUI_TownB_AlertContentBase content, Rect rect) { this.window_.show(content, rect); }
+    }
+
     #endregion◆
 
     #region◆メソッド

@@ -9,7 +9,7 @@ namespace Gui
 	/// Level-up button logic for the production facility. FactoryLvInfo adds it to its level-up
 	/// button at runtime, so the parent lookup in Awake finds that window.
 	/// </summary>
-	public class CheckBarracksLvUp : HomeCheckBarrackLvUp
+	public partial class CheckBarracksLvUp : HomeCheckBarrackLvUp
 	{
 		public FactoryLvInfo FactoryLvInfo { get; private set; }
 

@@ -9,7 +9,7 @@ namespace Gui
     /// Level-up button logic for the defense facility. FactoryLvInfo adds it to its level-up button
     /// at runtime, so the parent lookup in Awake finds that window.
     /// </summary>
-    public class CheckDefenseLvUp : HomeCheckDefenseLvUp
+    public partial class CheckDefenseLvUp : HomeCheckDefenseLvUp
     {
         public FactoryLvInfo FactoryLvInfo { get; private set; }
 

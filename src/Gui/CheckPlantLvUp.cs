@@ -9,7 +9,7 @@ namespace Gui
     /// Level-up button logic for the research facility. FactoryLvInfo adds it to its level-up
     /// button at runtime, so the parent lookup in Awake finds that window.
     /// </summary>
-    public class CheckPlantLvUp : HomeCheckPlantLvUp
+    public partial class CheckPlantLvUp : HomeCheckPlantLvUp
     {
         public FactoryLvInfo FactoryLvInfo { get; private set; }
 

@@ -123,7 +123,7 @@ namespace Gui
 			set {
 				m_RaidInfo = value;
 				// A null boss leaves the element frame unchanged. The name is still set.
-				boss = m_RaidInfo.boss;
+				boss = m_RaidInfo.Guardian;
 				if (boss != null)
 				{
 					elementFrame.spriteName = GUI_SpriteName.instance.GetElementType(boss.element_id);
@@ -452,7 +452,7 @@ namespace Gui
 					// stage list get the same data.
 					raidInfo = res;
 					raid.raidInfoData = res;
-					raid._strRaidStageList.refresh(res,true);
+					raid.raidInfo.refresh(res,true);
 					if(m_RaidInfo.Status == Share.RAID_STATUS.DEFEATED
 						||m_RaidInfo.Status == Share.RAID_STATUS.COMBACK
 						||m_RaidInfo.Status == Share.RAID_STATUS.FAILED)

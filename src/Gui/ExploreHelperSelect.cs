@@ -65,7 +65,7 @@ namespace Gui
 				
 				this.sortInfo = kgGo.GetComponent<GUI_TownB_SortInfo>();
 				this.sortInfo.transform.localPosition = new Vector3(-351f, 255f, 0f);
-				this.sortInfo._SortBg.transform.localPosition = new Vector3(0f, -55, 0f);
+				this.sortInfo.sortButton.transform.localPosition = new Vector3(0f, -55, 0f);
 				this.sortInfo.onSelected += this.OnSelectedSort;
 				this.sortInfo.setSortTypes(this.sortTypes, 0);
 			}

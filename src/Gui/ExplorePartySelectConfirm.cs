@@ -174,8 +174,8 @@ namespace Gui {
 			}
 			message += "[-]";
 
-			GUI_TownB_AlertWindowEx.instance.isConfirmButtonVisible = false;
-			GUI_TownB_AlertWindowEx.instance.isCancelButtonVisible = false;
+			GUI_TownB_AlertWindowEx.instance.enableInput = false;
+			GUI_TownB_AlertWindowEx.instance.isActiveBackButton = false;
 
 			var confirm = GUI_TownB_AlertWindowEx.instance.realContents.alertConfirmBasic;
 			confirm.yesButtonColor = Color.white;

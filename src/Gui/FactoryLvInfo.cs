@@ -165,11 +165,11 @@ namespace Gui
         public override void setupLayout(GUI_TownB_ContentsLayout layout, UIPanel panel)
         {
             base.setupLayout(layout, panel);
-            this.spriteFactory.leftAnchor.target = layout.transformForContents;
-            this.spriteFactory.rightAnchor.target = layout.transformForContents;
-            this.spriteFactory.bottomAnchor.target = layout.transformForContents;
-            this.spriteFactory.topAnchor.target = layout.transformForContents;
-            this.spriteBoundaryLvEffect.rightAnchor.target = layout.transformForContents;
+            this.spriteFactory.leftAnchor.target = layout.MainFrame;
+            this.spriteFactory.rightAnchor.target = layout.MainFrame;
+            this.spriteFactory.bottomAnchor.target = layout.MainFrame;
+            this.spriteFactory.topAnchor.target = layout.MainFrame;
+            this.spriteBoundaryLvEffect.rightAnchor.target = layout.MainFrame;
         }
 
         public void startLvUp(int result, SERVER_CODE serverCode)

@@ -172,14 +172,14 @@ namespace Gui
 
 		public override void setupLayout(GUI_TownB_ContentsLayout canvasScreen, UIPanel alertPanel)
 		{
-			scl01.leftAnchor.target = canvasScreen.scaleHalfX;
+			scl01.leftAnchor.target = canvasScreen.MainFrame;
 			scl01.bottomAnchor.target = alertPanel.transform;
-			scl01.topAnchor.target = canvasScreen.scaleHalfX;
+			scl01.topAnchor.target = canvasScreen.MainFrame;
 
-			upperUI.leftAnchor.target = canvasScreen.screenCenter;
-			upperUI.rightAnchor.target = canvasScreen.screenCenter;
+			upperUI.leftAnchor.target = canvasScreen.MainFrame;
+			upperUI.rightAnchor.target = canvasScreen.MainFrame;
 			upperUI.bottomAnchor.target = alertPanel.transform;
-			upperUI.topAnchor.target = canvasScreen.screenCenter;
+			upperUI.topAnchor.target = canvasScreen.MainFrame;
 		}
 
 		public IEnumerator prepare()
@@ -193,7 +193,7 @@ namespace Gui
 			yield return null;
 
 			// 画面幅に合わせて横に伸ばす
-			int screenWidth = controller.layout.screenWidget.width;
+			int screenWidth = controller.layout.background.width;
 			// Horizontal stretch factor, e.g. a 1334-wide screen over a 1000-wide sprite gives
 			// 1.334.
 			widthScale = (float)screenWidth / (float)scl01.width;
@@ -222,7 +222,7 @@ namespace Gui
 		void Awake()
 		{
 			// The wrap pool index is set before events are hooked up.
-			rewardList.wrapPool.wrapIndex = width + 1;
+			rewardList.wrapPool.wrapIndex = rewardList.VerticalDrawCount + 1;
 			observeEvt();
 		}
 
@@ -399,10 +399,10 @@ namespace Gui
 					Share.RaidUserRewardInfo info = rewardData.userRank[startIndex + i];
 
 					GUI_TownB_RewardListView widget = ui[i].GetComponent<GUI_TownB_RewardListView>();
-					widget.lv = info.minAchieve;
+					widget.point = info.minAchieve;
 					widget.set(info.weapon, rewardName);
 					// Marks each tier already reached by the player's damage.
-					widget.isOverAchievement = info.minAchieve <= rewardData.bossDamage;
+					widget.active = info.minAchieve <= rewardData.bossDamage;
 				}
 			};
 		}

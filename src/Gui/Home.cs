@@ -164,10 +164,10 @@ namespace Gui
 		}
 		public string country{
 			get{
-				return this.homeHeaderUI.country;
+				return this.homeHeaderUI.castleName;
 			}
 			set{
-				this.homeHeaderUI.country = value;
+				this.homeHeaderUI.castleName = value;
 			}
 		}
 
@@ -249,17 +249,16 @@ namespace Gui
 		public int troopsIndex { get; set; }
 		/// <summary>False while the sortie confirm waits for the battle result screen to finish starting up.</summary>
 		public bool isStartupCompleteBattleResult { get; set; }
+		/// <summary>The queue of windows waiting to open, registered by CityMain (GameDataHolder.mQueue).</summary>
+		public Queue<Action> WindowStocker { get; set; }
 		/// <summary>The news lines set by CityMain (this home screen shows none).</summary>
 		public string[] headline { get; set; }
 		/// <summary>Same as isAnyContentOpen (the name CityMain asks by).</summary>
 		public bool IsDisplayedSomething { get { return isAnyContentOpen; } }
-		/// <summary>True while the bare home screen shows, nothing over it (CityFactoryBase.isHomeMode).</summary>
-		public bool IsCurrentModeIsHome { get { return !isAnyContentOpen; } }
 		/// <summary>Set by the town tutorial while the screen must not sleep; the stand-in screen never sleeps.</summary>
 		public bool bScreenSleepLock { get; set; }
 		/// <summary>The castle (player) name in the header; the town tutorial sets it once named.</summary>
-		public string _UserName { get { return homeHeaderUI.castleName; } set { homeHeaderUI.castleName = value; } }
-		public HomeHeaderUI mHeaderTab { get { return _homeHeaderUI; } }	// CityMain's tutorial pointer
+		public string userName { get { return homeHeaderUI.castleName; } set { homeHeaderUI.castleName = value; } }
 
 
 		public GUI_TownB_MainContentController mainContentController {
@@ -307,7 +306,7 @@ namespace Gui
 
 			// The helper data must be stored before the coroutine starts, because the map's
 			// initialisation may read it.
-			worldMap._windowWorldMap._helperTroopsData = _HelperTroopsData;
+			worldMap.ࡲ.list = _HelperTroopsData;
 			StartCoroutine( openWorldMap( _isShowMap, callback ) );
 		}
 
@@ -370,7 +369,7 @@ namespace Gui
 			_windowBasic.show( "援軍報告", _text.ToString(), callback );
 			// The background is enlarged to 750x520 because the helper report can run to several
 			// lines.
-			_windowBasic._windowBackground.setBackgorundPosSize( new Rect(0, 0, 750f, 520f) );
+			_windowBasic.basicWindow.setBackgorundPosSize( new Rect(0, 0, 750f, 520f) );
 		}
 
 		public void ShowDefenseInfo( int _countAttack, int _countDefenseResult, System.Action callback )
@@ -453,13 +452,13 @@ namespace Gui
 			if (Explore.Instance != null && Explore.Instance.isSelectScreen) 
 			{
 				this.homeMainUI.challengeCommand.gameObject.SetActive (false);
-				this.homeHeaderUI._uiBtn_UserRank.gameObject.SetActive (false);
+				this.homeHeaderUI.rankLevel.frameTarget.gameObject.SetActive (false);
 			} 
 			if(SingletonBase<PvP>.instance != null && SingletonBase<PvP>.instance.gameObject.activeInHierarchy)
 			{
 				this.homeMainUI.challengeCommand.gameObject.SetActive (false);
-				this.homeHeaderUI._uiBtn_UserRank.gameObject.SetActive (false);
-				this.homeHeaderUI._uiBtnGroup_RankingExp.gameObject.SetActive (true);
+				this.homeHeaderUI.rankLevel.frameTarget.gameObject.SetActive (false);
+				this.homeHeaderUI.vsMedalUI.gameObject.SetActive (true);
 			}
 		}
 
@@ -485,10 +484,10 @@ namespace Gui
 			}
 
 			// 遷移元のコンテンツを非表示に
-			homeHeaderUI._uiBtn_UserRank.gameObject.SetActive (false);
+			homeHeaderUI.rankLevel.frameTarget.gameObject.SetActive (false);
 			SingletonBase<Home>.instance.homeMainUI.challengeCommand.gameObject.SetActive (false);
 			// The map runs its own opening animation only when no white fade covers the change.
-			worldMap.bInitialOpenAnime = !_isShowMap;
+			worldMap.qtm = _isShowMap;
 
 			_trfmContent.gameObject.SetActive (true);
 			// フェード後、ブロック解除
@@ -498,7 +497,7 @@ namespace Gui
 				yield return StartCoroutine( GUI_Wait.WaitForFramerateStable() );
 			}
 			// 遷移先の画像初期化完了時
-			while( worldMap._isFinishInitialize == false ) yield return null;
+			while( worldMap.ࠕ == false ) yield return null;
 
 			// The callback fires once initialisation has finished but before the fade-in, so the
 			// caller can adjust the map while it is still covered.
@@ -637,7 +636,7 @@ namespace Gui
 						GUI_TownB_AlertBasic basicAlert = SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertBasicC;
 						basicAlert.show("開催期間外です","討伐イベントは終了しました。\nたくさんのご参加ありがとうございました！",() =>
 						                {
-											SingletonBase<Home>.instance.homeMainUI.challengeCommand.cntZindaido.hide();
+											SingletonBase<Home>.instance.homeMainUI.baMainButtons.bRaid.hide();
 										});
 					}
 					else if (rawCodef != SERVER_RAID_CODE.OK || serverCode != SERVER_CODE.SUCCESS)
@@ -671,7 +670,7 @@ namespace Gui
 
 			// 遷移先の画像初期化完了時
 			raid.show( true );
-			while( raid._raidOpenController.initializeComplete == false ) yield return null;
+			while( raid.initializeComplete == false ) yield return null;
 
 			// As with the world map, the callback runs after raid initialisation and before the
 			// fade-in.

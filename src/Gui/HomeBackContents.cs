@@ -37,6 +37,9 @@ namespace Gui
 			}
 		}
 
+		/// <summary>True while the background map scrolls (read by Home.isMoveWallpaper); nothing here moves it.</summary>
+		public bool isMoveWallpaper { get; set; }
+
 		public bool bMapLoaded {
 			get { return bMapLoaded_; }
 			private set { bMapLoaded_ = value; }

@@ -22,6 +22,8 @@ namespace Gui
         [SerializeField] UIButton buttonCharge;
         [SerializeField] GUI_TownB_VSMedal vsMedal;
         [SerializeField] HomeSystemInformation systemInfo;
+        [SerializeField] GameObject headerBackground;   // shown behind the header while PvP is open
+        [SerializeField] GameObject menuButton;         // the home menu button, hidden while PvP is open
 
         public UILabel labelCastleState { get { return labelCastlePoint; } }
         public UILabel labelMedalState { get { return labelMedal; } }
@@ -46,6 +48,9 @@ namespace Gui
         // CityMain's tutorial pointer: the gold label and the jewel button.
         public UILabel mGold { get { return labelZeny; } }
         public UIButton mJewel { get { return buttonShowJewel; } }
+        // PvP.show swaps these two.
+        public GameObject headerBg { get { return headerBackground; } }
+        public GameObject menuButtonObj { get { return menuButton; } }
 
         #region interfaces
         /// <summary>

@@ -114,6 +114,12 @@ namespace Gui
         public HomeBonus baBonus { get { return bonus; } }
 
         /// <summary>
+        /// The bottom-right challenge buttons (quest, versus, explore, raid), which share the quest
+        /// button's parent; Home hides them while the world map, explore or PvP covers the screen.
+        /// </summary>
+        public GameObject challengeCommand { get { return getButton( HomeButtonType.quest ).transform.parent.gameObject; } }
+
+        /// <summary>
         /// Builds the lookup on demand in case this is called before Awake has run.
         /// </summary>
         public UIButton getButton( HomeButtonType handle )

@@ -226,7 +226,7 @@ namespace Gui
 			if (SharePlayerDB.Instance.IsRegisted_BRIDGE()) {
 				var basic = SingletonBase<GUI_TownB_AlertWindowEx> .instance.realContents.alertBasicC;
 				basic.isVisiblePositive = false;
-				basic.isVisibleClose = false;
+				basic.basicWindow.isActiveBackButton = false;
 				basic.show("BRIDGEに登録済み", "BRIDGEに登録済みです。データはバックアップされています。", null);
 			}
 			else {

@@ -218,7 +218,7 @@ namespace Gui
 			GUI_TownB_MainContentController content = SingletonBase<GUI_TownB_MainContentController> .instance;
 			if (content != null && longTapTagged != null) {
 				ShareAction.instance.GameAction(Share.ACTION.LONG_PRESS, null);
-				GUI_TownB_TroopsStatus.LeaderEffect effect = (activeTroopsIndex == 0) ? GUI_TownB_TroopsStatus.LeaderEffect.Neutral : GUI_TownB_TroopsStatus.LeaderEffect.All;
+				GUI_TownB_TroopsStatus.LeaderEffect effect = (activeTroopsIndex == 0) ? GUI_TownB_TroopsStatus.LeaderEffect.offense : GUI_TownB_TroopsStatus.LeaderEffect.none;
 				content.getContents<GUI_TownB_TroopsStatus>().Show(longTapTagged.troops, true, effect);
 			}
 			resetState();

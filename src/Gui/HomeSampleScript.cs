@@ -70,23 +70,23 @@ namespace Gui {
 			ShareExploreDB.current.GetParties();
 			// Every shared proxy has to point at the same dummy data before setupHome runs, or the
 			// screen is built from empty stores.
-			ShareDefenseDB.current.dummyData = dummyData;
+			ShareDefenseDB.current.DummyData = dummyData;
 			ShareItemDB.current.dummyData = dummyData;
 			ShareSkillDB.current.dummyData = dummyData;
 			ShareTroopsDB.current.dummyData = dummyData;
-			ShareFactoryDB.current.dummyData = dummyData;
-			SharePlayerDB.current.dummyData = dummyData;
+			ShareFactoryDB.current.shareDummyData = dummyData;
+			SharePlayerDB.current.DummyData = dummyData;
 			ShareGacha.current.dummyData = dummyData;
 			ShareFlagDB.current.dummyData = dummyData;
-			ShareMessageBox.current.dummyData = dummyData;
+			ShareMessageBox.current.DummyData = dummyData;
 			ShareTutorial.current.dummyData = dummyData;
-			SharePvp.current.dummyData = dummyData;
+			SharePvp.current.DummyData = dummyData;
 			ShareHome.current.dummyData = dummyData;
 			ShareShop.current.dummyData = dummyData;
-			ShareRaid.current.dummyData = dummyData;
+			ShareRaid.current.DummyData = dummyData;
 
 			// テスト用武器データを格納した配列を初期化
-			GameDataHolder.instance.Init();
+			GameDataHolder.Instance.Init();
 
 			// アイテム・素材在庫情報を初期化
 			ShareItemDB sharedItem = ShareItemDB.current;
@@ -251,11 +251,11 @@ namespace Gui {
 			var home = SingletonBase<Home>.instance;
 			// The entries are either server constants, local page names or a full URL.
 			home.urlDict = new Dictionary<HomeButtonType, string> {
-				{ HomeButtonType.information ,	TelretiaOnlineProc.INFO		},		// お知らせ
-				{ HomeButtonType.contact ,		TelretiaOnlineProc.INQUERY	},		// お問い合わせ
+				{ HomeButtonType.information ,	TelretiaOnlineProc.URL_HOWTO_NEWS		},		// お知らせ
+				{ HomeButtonType.contact ,		TelretiaOnlineProc.supportUrl	},		// お問い合わせ
 				{ HomeButtonType.help ,			"Help.html"				},		// ヘルプ
-				{ HomeButtonType.backup ,		TelretiaOnlineProc.BACKUP	},		// データバックアップ・引継ぎ
-				{ HomeButtonType.terms ,		TelretiaOnlineProc.TERMS		},		// 利用規約・プライバシーポリシー確認
+				{ HomeButtonType.backup ,		TelretiaOnlineProc.BRIDGE_URL	},		// データバックアップ・引継ぎ
+				{ HomeButtonType.terms ,		TelretiaOnlineProc.legalUrl		},		// 利用規約・プライバシーポリシー確認
 				{ HomeButtonType.credit ,		"Credits.html"			},		// クレジット
 				{ HomeButtonType.copyright ,	"Copyright.html"		},		// 著作権
 				{ HomeButtonType.recommend ,	"http://recommend.example/?utm_source=game-app&utm_medium=app"	},	// おすすめ

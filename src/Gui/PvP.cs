@@ -42,12 +42,12 @@ namespace Gui
 			this.gameObject.SetActive(isShow);
 
 			var header = SingletonBase<Home>.Instance.homeHeaderUI;
-			header.headerBg.show(isShow);
+			header.headerBg.SetActive(isShow);
 			// The home menu button and child panel are shown only while this screen is hidden, and
 			// hidden while it is shown.
 			header.menuButtonObj.gameObject.SetActive(!isShow);
 
-			SingletonBase<Home>.Instance.displayRect.ChildPanel.gameObject.SetActive(!isShow);
+			SingletonBase<Home>.Instance.homeMainUI.gameObject.SetActive(!isShow);
 
 			if(isShow)
 			{
@@ -203,7 +203,7 @@ namespace Gui
 							root.getContents<GUI_TownB_ShopList>().showList(Share.SHOP_TYPE.VS_MEDAL);
 							// The alert closes only when the shop content fades out, not when the
 							// shop opens.
-							root.Observable.fadeoutEvtAtOnce += ()=>{ alert.hide(); }; 
+							root.fade.fadeoutEvtAtOnce += ()=>{ alert.hide(); }; 
 						},
 						           () => { alert.hide(); });
 					}

@@ -13,7 +13,7 @@ namespace Gui
         //=================================================================
 
         [System.Serializable]
-        public class RankFontInfo
+        public partial class RankFontInfo
         {
             [SerializeField]
             UIFont _font;
@@ -173,8 +173,8 @@ namespace Gui
         public void show( bool flag = true)
         {
             // ロビー退避
-            SingletonBase<Home>.Instance.footerView.menuView.gameObject.SetActive( !flag);
-            SingletonBase<Home>.Instance.topBarView.ctaView.gameObject.SetActive( !flag);
+            SingletonBase<Home>.Instance.homeMainUI.gameObject.SetActive( !flag);
+            SingletonBase<Home>.Instance.homeSubMenu.gameObject.SetActive( !flag);
 
             // 表示
             gameObject.SetActive( flag);
@@ -199,7 +199,7 @@ namespace Gui
 
             var sb = new StringBuilder();
 
-            SingletonBase<Home>.Instance.topBarView.menuView.iconMenu.hide();
+            SingletonBase<Home>.Instance.homeSubMenu.hide();
 
             sb.AppendLine("討伐イベントは終了しました。");
             sb.AppendLine("たくさんのご参加ありがとうございました！");
@@ -208,7 +208,7 @@ namespace Gui
 
             // With autoClose set, the alert may close on its own, but it is also hidden again
             // inside the fade callback.
-            confirm.autoClose = true;
+            confirm.OnOkCloseDisable = false;
             confirm.show("開催期間外です", sb.ToString(), () =>
             {
                 var fade = GUI_TownB_Fade.Instance;
@@ -368,7 +368,7 @@ namespace Gui
                                     });
 
             // ホームを退避
-            SingletonBase<Home>.Instance.footerView.interruptEvt((g) =>
+            SingletonBase<Home>.Instance.homeHeaderUI.interruptEvt((g) =>
             {
                 checkTermEvent(() =>
                 {
@@ -401,7 +401,7 @@ namespace Gui
             BackObserver.instance.Pop();
 
             // ホーム情報を復帰
-            SingletonBase<Home>.Instance.footerView.restoreEvt();
+            SingletonBase<Home>.Instance.homeHeaderUI.restoreEvt();
         }
         //--------------------------------------------------------
         void OnDestroy()
@@ -530,7 +530,7 @@ namespace Gui
                     {
                         var contents = SingletonBase<GUI_TownB_MainContentController>.Instance;
                         contents.OpenShop(Share.SHOP_TYPE.VS_MEDAL);
-                        contents.dialogQueue.fadeoutEvtAtOnce += () =>
+                        contents.fade.fadeoutEvtAtOnce += () =>
                         {
                             confirm.hide();
                         };

@@ -28,8 +28,8 @@ namespace Gui
             // RaidAの特殊対応
             // ミッションタグの時点で，非常にサイズが大きくなっているため
             // 親トランスフォームが0.3になっているのを考慮して，スケールをかけ直す
-            var inscale = 1.0f / _missionTagRoot.localScale.x;
-            _missionStatePanel.transform.localScale = new Vector3( inscale, inscale, inscale);
+            var inscale = 1.0f / m_missionStateRoot.localScale.x;
+            raidMissionState.transform.localScale = new Vector3( inscale, inscale, inscale);
         }
 
         protected override void OnDestroy()
@@ -49,11 +49,11 @@ namespace Gui
         {
             // The label resets to free resizing each time. At 1000 or more, the text is preset and
             // set to shrink so it fits; the base call then writes the text.
-            _userTotalLabel.overflowMethod = UILabel.Overflow.ResizeFreely;
+            userTotalLabel.overflowMethod = UILabel.Overflow.ResizeFreely;
             if (1000L <= value)
             {
-                _userTotalLabel.text = "1,000";
-                _userTotalLabel.overflowMethod = UILabel.Overflow.ShrinkContent;
+                userTotalLabel.text = "1,000";
+                userTotalLabel.overflowMethod = UILabel.Overflow.ShrinkContent;
             }
 
             base.setUserTotalValue(value);
@@ -65,11 +65,11 @@ namespace Gui
             // three decimals, for example 12345 becomes "12.345".
             if (value <= 0)
             {
-                _userFirstLabel.text = "--";
+                firstValueLabel.text = "--";
             }
             else
             {
-                _userFirstLabel.text = (value / 1000.0d).ToString("#0.000");
+                firstValueLabel.text = (value / 1000.0d).ToString("#0.000");
             }
         }
 
@@ -130,7 +130,7 @@ namespace Gui
         //--------------------------------------------------------
         protected override void updateClearValue()
         {
-            var maxHp = _bossInfoData.hp;
+            var maxHp = data.Hp;
             _clearValueLabel.overflowMethod = UILabel.Overflow.ResizeFreely;
             // The preset "1,000,000" text is always overwritten by the formatted HP below. Only
             // the shrink setting stays for large values.

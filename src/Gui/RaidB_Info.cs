@@ -11,13 +11,13 @@ namespace Gui
         //=================================================================
         protected override void setUserTotalValue(long value)
         {
-            _userTotalLabel.overflowMethod = UILabel.Overflow.ResizeFreely;
+            userTotalLabel.overflowMethod = UILabel.Overflow.ResizeFreely;
             // At ten million or more, the label is preset and switched to shrink before the base
             // call writes the value.
             if (10000000L <= value)
             {
-                _userTotalLabel.text = "10,000,000";
-                _userTotalLabel.overflowMethod = UILabel.Overflow.ShrinkContent;
+                userTotalLabel.text = "10,000,000";
+                userTotalLabel.overflowMethod = UILabel.Overflow.ShrinkContent;
             }
 
             base.setUserTotalValue(value);
@@ -28,13 +28,13 @@ namespace Gui
             // 討伐では100万に制限
             if (1000000L <= value)
             {
-                _userFirstLabel.overflowMethod = UILabel.Overflow.ResizeFreely;
-                _userFirstLabel.text = "1,000,000";
-                _userFirstLabel.overflowMethod = UILabel.Overflow.ShrinkContent;
+                firstValueLabel.overflowMethod = UILabel.Overflow.ResizeFreely;
+                firstValueLabel.text = "1,000,000";
+                firstValueLabel.overflowMethod = UILabel.Overflow.ShrinkContent;
             }
             else
             {
-                _userFirstLabel.overflowMethod = UILabel.Overflow.ResizeFreely;
+                firstValueLabel.overflowMethod = UILabel.Overflow.ResizeFreely;
             }
 
             base.setUserFirstValue(value);
@@ -68,7 +68,7 @@ namespace Gui
         private void adjustConterWidth()
         {
             var panel = _missionInfo.GetComponent<UIPanel>();
-            var widget = (MonoBehaviour)_counter;
+            var widget = (MonoBehaviour)raidCounter;
             var renderer = widget.GetComponent<UIWidget>();
 
             // The parent is scaled so the counter widget spans the panel width. For example, a
@@ -94,7 +94,7 @@ namespace Gui
 
         protected override void updateClearValue()
         {
-            (_counter as RaidCounterB).SetDenominatorForce(_bossInfoData.hp);
+            (raidCounter as RaidCounterB).SetDenominatorForce(data.Hp);
         }
 
         protected override void missionCompleteTweenUpdate(float val)

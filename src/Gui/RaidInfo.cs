@@ -10,7 +10,7 @@ namespace Gui
 	/// レイドメニューのタイトル、現在の状態、
 	/// ユーザー情報、カウンター、討伐完了・撃退のセットアップを担当する。
 	/// </summary>
-	public abstract class RaidInfo : MonoBehaviour
+	public abstract partial class RaidInfo : MonoBehaviour
 	{
 		#region Inspector
 
@@ -103,7 +103,7 @@ namespace Gui
 		/// 討伐完了・撃退を表示する親 Transform
 		/// </summary>
 		[SerializeField]
-		private Transform m_missionStateRoot;
+		protected Transform m_missionStateRoot;
 
 		protected Share.RaidInfoData data;
 		private IRaidCounter counter;

@@ -55,6 +55,16 @@ namespace Gui
 			set { this.m_rewardButton.GetComponent<GUI_BasicButtonAnimation>().greyoutCollider = value; }
 		}
 
+		/// <summary>
+		/// Whether the medal area takes taps: its reward button is enabled with it, like Raid's
+		/// sortie and challenge buttons.
+		/// </summary>
+		public bool _isEnableArea
+		{
+			get { return this.m_rewardButton.GetComponent<GUI_BasicButtonAnimation>().isEnabled; }
+			set { this.m_rewardButton.GetComponent<GUI_BasicButtonAnimation>().isEnabled = value; }
+		}
+
 		#region UnityMethod
 
 		/// <summary>

@@ -146,11 +146,11 @@ namespace Gui
 				var target = newObject.GetComponent<GUI_TownB_UnitSimpleView>();
 				// Every slot starts as SUB, and only slot 0 is switched to LEADER.
 				target.setDepth(4);
-				target.unitSlotStateType = UNIT_SLOT_TYPE.SUB;
+				target.AddDispOfficerIcon = UNIT_SLOT_TYPE.SUB;
 				target.addButtonComponent();
 				if (i == 0)
 				{
-					target.unitSlotStateType = UNIT_SLOT_TYPE.LEADER;
+					target.AddDispOfficerIcon = UNIT_SLOT_TYPE.LEADER;
 				}
 
 				this.troops[i] = target;

@@ -15,6 +15,8 @@ namespace Gui
 		private int _selectedIndex;
 		private bool _makingUp;
 		private Share.RaidInfoData _raidInfo;
+		// The contents this screen opened last ("raidRanking" once the ranking has arrived).
+		private string lastContents;
 
 		public RaidRanking () {}
 
@@ -68,14 +70,14 @@ namespace Gui
 
 		public override void setupLayout (GUI_TownB_ContentsLayout layout, UIPanel panel) {
 
-			this._side._layout.leftAnchor.target = layout.sideAnchor;
-			this._side._layout.rightAnchor.target = layout.sideAnchor;
-			this._side._layout.bottomAnchor.target = layout.sideAnchor;
-			this._side._layout.topAnchor.target = layout.sideAnchor;
+			this._side._layout.leftAnchor.target = layout.SideFrame;
+			this._side._layout.rightAnchor.target = layout.SideFrame;
+			this._side._layout.bottomAnchor.target = layout.SideFrame;
+			this._side._layout.topAnchor.target = layout.SideFrame;
 
-			this._ranking._layout.rightAnchor.target = layout.contentsAnchor;
-			this._ranking._layout.bottomAnchor.target = layout.contentsAnchor;
-			this._ranking._layout.topAnchor.target = layout.contentsAnchor;
+			this._ranking._layout.rightAnchor.target = layout.MainFrame;
+			this._ranking._layout.bottomAnchor.target = layout.MainFrame;
+			this._ranking._layout.topAnchor.target = layout.MainFrame;
 		}
 
 		private bool _finishInitial;

@@ -8,7 +8,7 @@ namespace Gui
 	/// <summary>
 	/// 必要な奴
 	/// </summary>
-	public class Root : MonoBehaviour
+	public partial class Root : MonoBehaviour
 	{
 		#region LOCAL ATTRIBUTES
 
@@ -492,7 +492,7 @@ namespace Gui
 				return null;
 			}
 
-			GameObject origin = LoadPrefabFromResources (attr.path, type);
+			GameObject origin = LoadPrefabFromResources (attr.Path, type);
 			GameObject instance = InstantiatePrefab (origin, parent);
 
 			return instance;
@@ -547,7 +547,7 @@ namespace Gui
 				return null;
 			}
 
-			return LoadPrefabFromResources (attr.path, type);
+			return LoadPrefabFromResources (attr.Path, type);
 		}
 
 		public static GameObject LoadPrefabFromResources<T> (string path) where T:UnityEngine.Component

@@ -88,7 +88,7 @@ namespace Gui
 				if (i < unitSlot.Length)
 				{
 					GUI_BattleB_UnitSlot gui_BattleB_UnitSlot = unitSlot[i];
-					troopsData = gui_BattleB_UnitSlot.troopsData;
+					troopsData = gui_BattleB_UnitSlot.troopData;
 				}
 				else
 				{

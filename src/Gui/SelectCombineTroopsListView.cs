@@ -20,7 +20,7 @@ namespace Gui
 		: base(GUIEnum.UnitSimpleViewType.withWeapon)
 		{
 			soutei = pSoutei;
-			selectedTroopsInfo = ShareCombine.Instance.participantList;
+			selectedTroopsInfo = ShareCombine.Instance.list;
 			// viewList[k] holds the view showing the k-th chosen unit, so a removal can renumber
 			// the rest.
 			viewList = new GUI_TownB_UnitSimpleView[5];
@@ -50,8 +50,8 @@ namespace Gui
 				for (var i = result; i < selectedTroopsInfo.Count; i++) {
 					var troops = selectedTroopsInfo[i];
 					var v = viewList.FirstOrDefault(a => a != null
-					                                && a.troopsInfo != null
-					                                && a.troopsInfo == troops);
+					                                && a.userdata as Share.TroopsData != null
+					                                && a.userdata as Share.TroopsData == troops);
 					if (troops != null && v != null) {
 						updateUi(new Share.TroopsData[]{ troops }, new GUI_TownB_UnitSimpleView[]{ v });
 					}

@@ -108,7 +108,7 @@ namespace Gui
 				if (0 <= index)
 				{
 					// 確定で配置する武将
-					simpleView.ࠏ = selectInfo.defense.IsLeader(troopsData);
+					simpleView.Handle = selectInfo.defense.IsLeader(troopsData);
 					simpleView.showInfoLabelWithFrame(infoText(index), Color.red, 120);
 					simpleView.DispLayer_ = 1;
 					placedViews[index] = simpleView;
@@ -117,7 +117,7 @@ namespace Gui
 				else
 				{
 					// 代表は変更できない
-					simpleView.ࠏ = selectInfo.defense.IsLeader(troopsData);
+					simpleView.Handle = selectInfo.defense.IsLeader(troopsData);
 
 					// 外したら解除する
 					int removeIndex = placedViews.kgIndexOf(view => view == simpleView);

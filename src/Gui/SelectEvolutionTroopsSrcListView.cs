@@ -16,7 +16,7 @@ namespace Gui
 		public SelectEvolutionTroopsSrcListView(TroopsData[] destTroops)
 			: base(UnitSimpleViewType.normal)
 		{
-			var combine = ShareCombine.ࣈ;
+			var combine = ShareCombine.Instance;
 			// Evolution state is computed once per troop; a uid in resource that was not in
 			// destTroops throws KeyNotFoundException in updateUi.
 			evolutionStates = destTroops.ToDictionary(d => d.qbs, e => combine.CheckCanEvolutionTroops(e));

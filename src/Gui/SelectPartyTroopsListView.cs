@@ -38,14 +38,14 @@ namespace Gui
 			sortType = new[] { Share.SORT_TYPE.RARITY, Share.SORT_TYPE.ELEMENT, Share.SORT_TYPE.UNIT, Share.SORT_TYPE.LEVEL, Share.SORT_TYPE.COST, Share.SORT_TYPE.ATTACK, Share.SORT_TYPE.BASE_POPULATION, Share.SORT_TYPE.SORTIE_GAUGE, Share.SORT_TYPE.OFFENSE_SKILL, Share.SORT_TYPE.AVAILABILITY, Share.SORT_TYPE.TROOPS_TYPE };
 
 			selectInfo = info;
-			_partyTroopsUids = info.ࡡ.GetTroopsUids();
+			_partyTroopsUids = info._mTroopParty2.GetTroopsUids();
 			_placedViews = new GUI_TownB_UnitSimpleView[_partyTroopsUids.Length];
 			CastleData castleData = ShareFactoryDB.Instance.GetCastleData();
 			MaxCost = castleData.pqk;
-			UsedCost = info.ࡡ.GetCost(info.ࡦ);
+			UsedCost = info._mTroopParty2.GetCost(info._mSlot2);
 			// A leader uid of 0 means the party has no leader yet, which makes slot 0 unremovable
 			// below.
-			_isLeaderEmpty = info.ࡡ.GetTroopsUid(info.ࡦ) == 0;
+			_isLeaderEmpty = info._mTroopParty2.GetTroopsUid(info._mSlot2) == 0;
 		}
 
 		/// <summary>
@@ -84,7 +84,7 @@ namespace Gui
 					//編成情報を配置した
 					simpleView.showInfoLabelWithFrame(infoText(index), Color.red, 120);
 					// Slot 0 of the party is always the leader.
-					simpleView.ࠏ = (index == 0);
+					simpleView.Handle = (index == 0);
 					simpleView.DispLayer_ = 1;
 
 					_placedViews[index] = simpleView;
@@ -103,7 +103,7 @@ namespace Gui
 				else
 				{
 					// Only a troop in slot 0 is shown as leader; unplaced troops never are.
-					simpleView.ࠏ = false;
+					simpleView.Handle = false;
 
 					//編成画面から解除
 					int removeIndex = _placedViews.kgIndexOf(view => view == simpleView);
@@ -188,7 +188,7 @@ namespace Gui
 		/// </summary>
 		public string infoText(int uid)
 		{
-			if (selectInfo.ࡦ == uid)
+			if (selectInfo._mSlot2 == uid)
 			{
 				return "選択中";
 			}

@@ -10,6 +10,21 @@ namespace SELDANOR
 		{
 		}
 
+		/// <summary>Whether InitSync has run (HomeOtherMenu initialises before showing the UI).</summary>
+		public static bool Initialized { get; private set; }
+
+		/// <summary>Sets up at once on the caller's behalf; without the service there is nothing more to do.</summary>
+		public static void InitSync(UnityEngine.MonoBehaviour caller)
+		{
+			Init();
+			Initialized = true;
+		}
+
+		/// <summary>Opens the service's achievement screen (none here: nothing to show).</summary>
+		public static void ShowUI()
+		{
+		}
+
 		/// <summary>false: without the service no achievement is reported</summary>
 		public static bool isActive
 		{

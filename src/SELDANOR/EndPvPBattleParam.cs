@@ -86,5 +86,35 @@ namespace SELDANOR
 				{ "troopsList",					troopsListList						},
 			};
 		}
+
+		/// <summary>
+		/// The PvP end as Proc_SetPvpResult sends it: the result, the shine count, the ranking's
+		/// state, the units' population use and the waves.
+		/// </summary>
+		public EndPvPBattleParam(	int										pvpResult,
+									int										shineCount,
+									Share.PVP_EXEC_STATE					pvpExecState,
+									List<PvPTroopsConsumePopulationListItem>	troopsConsumePopulationList,
+									List<PvPWavePlayDataListItem>			wavePlayDataList
+									)
+		{
+			List<object> consumeList = new List<object>();
+			for( int i = 0; i < troopsConsumePopulationList.Count; i++ ) {
+				consumeList.Add( troopsConsumePopulationList[i].getDictionary() );
+			}
+			List<object> waveList = new List<object>();
+			for( int i = 0; i < wavePlayDataList.Count; i++ ) {
+				waveList.Add( wavePlayDataList[i].getDictionary() );
+			}
+			node = new Dictionary<string, object> () {
+				{ "pvpResult",						(long)pvpResult						},
+				{ "shineCount",						(long)shineCount					},
+				{ "pvpExecState",					(long)(int)pvpExecState				},
+				{ "troopsConsumePopulationListCnt",	(long)consumeList.Count				},
+				{ "troopsConsumePopulationList",	consumeList							},
+				{ "wavePlayDataListCnt",			(long)waveList.Count				},
+				{ "wavePlayDataList",				waveList							},
+			};
+		}
 	}
 }

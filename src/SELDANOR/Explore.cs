@@ -87,6 +87,30 @@ namespace SELDANOR
 			parent.StartCoroutine(cancelExploreCoroutine(parent, troopsTotalLvl, bonusLvl, joinCnt, troopsTotalPower));
 		}
 
+		/// <summary>
+		/// The explore parties and their dispatch settings: fetched as the generic offense party
+		/// section (the settings ride in it), read back with getPartyListResult.
+		/// </summary>
+		public static void getPartyList(MonoBehaviour parent) {
+			parent.StartCoroutine(getPartyListCoroutine(parent));
+		}
+
+		public static PartyList getPartyListResult() {
+			return new PartyList(Generic.offenseParty);
+		}
+
+		static IEnumerator getPartyListCoroutine(MonoBehaviour parent) {
+			PreCoroutine(null);
+
+			Generic.check(parent, "offenseParty");
+
+			while (!Generic.isDone()) {
+				yield return null;
+			}
+
+			PostCoroutine(null, null);
+		}
+
 		//-----------------------------------
 		// Coroutine
 		//-----------------------------------

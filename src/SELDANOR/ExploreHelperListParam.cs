@@ -9,6 +9,10 @@ namespace SELDANOR {
 			_dictionary = dic;
 		}
 
+		/// <summary>An empty helper list (the list itself is made on the first addHelper).</summary>
+		public ExploreHelperListParam() : this(new System.Collections.Generic.Dictionary<string, object>()) {
+		}
+
 		public ExploreHelperListParamItem helperList(int index) {
 			return new ExploreHelperListParamItem(getListItem("helperList", index));
 		}
@@ -55,6 +59,12 @@ namespace SELDANOR {
 				{ "userName", _userName },
 				{ "nationRank", _nationRank }
 			};
+		}
+
+		/// <summary>The same item from a caller that holds the eighth value as a number (sent as its text).</summary>
+		public ExploreHelperListParamItem(int _publicUserId, long _uTroopsIdx, int _troopsNo, int _troopsLvl,
+										  int _troopsSpSkillLvl, int _troopsWeaponNo, int _limitBreakCnt, int _userName, int _nationRank)
+			: this(_publicUserId, _uTroopsIdx, _troopsNo, _troopsLvl, _troopsSpSkillLvl, _troopsWeaponNo, _limitBreakCnt, _userName.ToString(), _nationRank) {
 		}
 
 		/* 유저 id */

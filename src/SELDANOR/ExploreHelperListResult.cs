@@ -49,7 +49,7 @@ namespace SELDANOR {
         /* 부대한계돌파횟수 */
         public int    limitBreakCnt { get { return getInt("limitBreakCnt"); } }
         /* 유저명칭 */
-        public string    userName { get { return getString("userName"); } }
+        public int    userName { get { return getInt("userName"); } }
         /* 국가랭크 */
         public int    nationRank { get { return getInt("nationRank"); } }
         /* 친구 포인트 */
@@ -66,8 +66,8 @@ namespace SELDANOR {
         public int troopsMid { get { return getInt("troopsMid"); } }
         public int level { get { return getInt("level"); } }
         public int userRank { get { return getInt("userRank"); } }
-        public string comment { get { return getString("comment"); } }
-        public int skillLevel { get { return getInt("skillLevel"); } }
+        public int comment { get { return getInt("comment"); } }
+        public string skillLevel { get { return getString("skillLevel"); } }
         public int awakeLevel { get { return getInt("awakeLevel"); } }
         public int plusValue { get { return getInt("plusValue"); } }
         public long lastLoginTime { get { return getLong("lastLoginTime"); } }

@@ -68,21 +68,21 @@ namespace SELDANOR {
         public long exploreCreatedDate { get { return getLong("exploreCreatedDate"); } }
         public long exploreExpires { get { return getLong("exploreExpires"); } }
         public string resultTitle { get { return getString("resultTitle"); } }
-        public int resultKumiai { get { return getInt("resultKumiai"); } }
+        public string resultKumiai { get { return getString("resultKumiai"); } }
         public int requestUid { get { return getInt("requestUid"); } }
-        public string requestUname { get { return getString("requestUname"); } }
+        public float requestUname { get { return getFloat("requestUname"); } }
         public int isRequestComment { get { return getInt("isRequestComment"); } }
-        public string requestComment { get { return getString("requestComment"); } }
+        public int requestComment { get { return getInt("requestComment"); } }
         public int isHelpRequest { get { return getInt("isHelpRequest"); } }
         public long helpRequestDate { get { return getLong("helpRequestDate"); } }
         public long helpRequestExpires { get { return getLong("helpRequestExpires"); } }
         public int isReceiveReward { get { return getInt("isReceiveReward"); } }
         public int targetHelpUid { get { return getInt("targetHelpUid"); } }
-        public string spTitle { get { return getString("spTitle"); } }
+        public int spTitle { get { return getInt("spTitle"); } }
         public int isSpHallOfFame { get { return getInt("isSpHallOfFame"); } }
         public int targetNkmUid { get { return getInt("targetNkmUid"); } }
         public int targetNkmKumiai { get { return getInt("targetNkmKumiai"); } }
-        public int helpUid { get { return getInt("helpUid"); } }
-        public string helpUname { get { return getString("helpUname"); } }
+        public string helpUid { get { return getString("helpUid"); } }
+        public int helpUname { get { return getInt("helpUname"); } }
     }
 }

@@ -115,19 +115,19 @@ public class GachaListItem : JSONSupport {
     public int ࠕ { get { return getInt("ࠕ"); } }
     public int ozp { get { return getInt("ozp"); } }
     public int ࢂ { get { return getInt("ࢂ"); } }
-    public int ozq { get { return getInt("ozq"); } }
-    public int ࡀ { get { return getInt("ࡀ"); } }
+    public string ozq { get { return getString("ozq"); } }
+    public string ࡀ { get { return getString("ࡀ"); } }
     public int ozr { get { return getInt("ozr"); } }
     public int ࣂ { get { return getInt("ࣂ"); } }
     public int ozs { get { return getInt("ozs"); } }
     public int ࡧ { get { return getInt("ࡧ"); } }
-    public int ࠔ { get { return getInt("ࠔ"); } }
+    public string ࠔ { get { return getString("ࠔ"); } }
     public int ࡌ { get { return getInt("ࡌ"); } }
     public int ࡱ { get { return getInt("ࡱ"); } }
     public int ozt { get { return getInt("ozt"); } }
     public int ozu { get { return getInt("ozu"); } }
     public int ozv { get { return getInt("ozv"); } }
-    public int ozw { get { return getInt("ozw"); } }
+    public string ozw { get { return getString("ozw"); } }
     public int ࢱ { get { return getInt("ࢱ"); } }
 }
 
@@ -276,6 +276,98 @@ public class Gacha : ManagerBase<Gacha> {
         }
 
         PostCoroutine();
+    }
+
+    // **************************************************
+    // the gacha list and a draw as the game reads them (TelretiaOnlineProc.Gacha_GetGacaData,
+    // Gacha_ExecGacha)
+    // **************************************************
+    /// <summary>What the last list and draw answers held, as the game's data.</summary>
+    public class GachaInfo {
+        public class GachaListData {
+            public Share.GachaData[] gachas = new Share.GachaData[0];
+            public int count { get { return gachas.Length; } }
+        }
+        public class CastleResult {
+            public Share.SERVER_CASTLE_CODE code = Share.SERVER_CASTLE_CODE.OK;
+        }
+        public class ExecResultData {
+            public CastleResult castle = new CastleResult();
+            public Share.ReceivedItemInformation[] receivedItems = new Share.ReceivedItemInformation[0];
+            public Share.TurnGachaData[] turnGachas = new Share.TurnGachaData[0];
+        }
+        public GachaListData gachaList = new GachaListData();
+        public ExecResultData execResult = new ExecResultData();
+    }
+
+    private static GachaInfo mData = new GachaInfo();
+    public static GachaInfo data {
+        get { return mData; }
+    }
+
+    /// <summary>Fetches the gacha list; on success data.gachaList holds one GachaData a gacha.</summary>
+    public static void getGachaData(MonoBehaviour mono) {
+        mono.StartCoroutine(getGachaDataCoroutine(mono));
+    }
+
+    static IEnumerator getGachaDataCoroutine(MonoBehaviour mono) {
+        PreCoroutine();
+
+        WebAPI.getGachaList(mono);
+
+        while (!WebAPI.isDone()) {
+            yield return null;
+        }
+
+        PostCoroutine(delegate {
+            GachaList list = getGachaListResult();
+            Share.GachaData[] gachas = new Share.GachaData[list.gachaListCnt];
+            for (int i = 0; i < gachas.Length; i++) {
+                GachaListItem item = list.gachaList(i);
+                // The batch draws 11 (the turn11 prices); the gacha's number is its image id.
+                gachas[i] = new Share.GachaData((Share.GACHA_TYPE)item.gachaType, item.gachaNo, (Share.GACHA_CONSUME_PT_TYPE)item.consumePtType,
+                    11, item.turn1ConsumePtCnt, item.turn11ConsumePtCnt, string.Empty, string.Empty);
+            }
+            mData.gachaList.gachas = gachas;
+        });
+    }
+
+    /// <summary>
+    /// Draws turnCnt times (1 or 11) from the gacha gachaNo; on success data.execResult holds the
+    /// troops drawn and the rewards, on failure its castle code is the error.
+    /// </summary>
+    public static void execGacha(MonoBehaviour mono, int gachaNo, int turnCnt) {
+        mono.StartCoroutine(execGachaCoroutine(mono, gachaNo, turnCnt));
+    }
+
+    static IEnumerator execGachaCoroutine(MonoBehaviour mono, int gachaNo, int turnCnt) {
+        PreCoroutine();
+        mData.execResult = new GachaInfo.ExecResultData();
+
+        // turnType 1: a paid draw (0 is the tutorial's free one).
+        WebAPI.turnGacha(mono, gachaNo, 1, turnCnt);
+
+        while (!WebAPI.isDone()) {
+            yield return null;
+        }
+
+        PostCoroutine(delegate {
+            GachaResult result = getTurnGachaResult();
+            Share.TurnGachaData[] turns = new Share.TurnGachaData[result.troopsListCnt];
+            for (int i = 0; i < turns.Length; i++) {
+                GachaTroopsListItem troops = result.troopsList(i);
+                turns[i] = new Share.TurnGachaData(troops.troopsNo, (Share.RARITY)troops.rarity, troops.isNew == 1, 0);
+            }
+            Share.ReceivedItemInformation[] items = new Share.ReceivedItemInformation[result.getRewardCnt];
+            for (int i = 0; i < items.Length; i++) {
+                GachaRewardListItem reward = result.getRewardList(i);
+                items[i] = new Share.ReceivedItemInformation((Share.RECEIVED_ITEM_TYPE)reward.rewardDataType, reward.rewardDataValue1, reward.rewardDataCnt, reward.rewardDataValue2);
+            }
+            mData.execResult.turnGachas = turns;
+            mData.execResult.receivedItems = items;
+        }, delegate {
+            mData.execResult.castle.code = (Share.SERVER_CASTLE_CODE)mErrorCode;
+        });
     }
 }
 

@@ -295,6 +295,9 @@ namespace SELDANOR
 		public long endTime {
 			get { return getLong("endTime"); }
 		}
+		public long period { get { return startTime; } }
+		public long ratingEndTime { get { return endTime; } }
+		public long clearEndTime { get { return viewEndTime; } }
 		public long viewEndTime {
 			get { return getLong("viewEndTime"); }
 		}
@@ -402,6 +405,39 @@ namespace SELDANOR
 		public static GenericSlot pdl { get { return mSlot; } }
 		public static GenericExplore ࣇ { get { return mExplore; } }
 		public static GenericBanner pdp { get { return mBanner; } }
+		// The names more callers read the holders under (CityFactoryBase, CityMain, CityPlant,
+		// GameDataHolder, TelretiaOnlineProc): the basic holder carries the facilities' level-up
+		// results, the plant's production states and the defense beast received.
+		public static GenericBasic mResult { get { return mBasic; } }
+		public static GenericBasic TownLevelUpInfo { get { return mBasic; } }
+		public static GenericBasic defenseBeast { get { return mBasic; } }
+		public static GenericEvolutionMaterial evoList { get { return mEvolutionMaterial; } }
+		public static GenericJewel checkResult { get { return mJewel; } }
+		public static GenericBossInfo raidInfoData { get { return mBossInfo; } }
+
+		private static Generic mInstance = new Generic();
+		public static Generic Instance { get { return mInstance; } }
+		/// <summary>The server's time (unix seconds) of the last answer.</summary>
+		public long serverTime { get { return mBasic.svTime; } }
+
+		/// <summary>Clears the done, error and error-code state (after an error dialog).</summary>
+		public static void resetStatus() {
+			mDone = false;
+			mError = false;
+			mErrorCode = 0;
+		}
+
+		/// <summary>The home information kinds asked for at boot (numbers of Share.HomeInfoType).</summary>
+		public enum HOME_INFO_TYPE {
+			INFORMATION = 9,
+			NEWS,
+			ITEM
+		}
+
+		/// <summary>The sale information kinds asked for at boot (numbers of Share.HomeInfoType).</summary>
+		public enum HOME_SALE_INFO_TYPE {
+			LAYER_7_DAYS_INFO = 1
+		}
 		
 		/// <summary>
 		/// WebAPIで取得したジェネリックキーの有無

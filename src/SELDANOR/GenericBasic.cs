@@ -137,6 +137,21 @@ public class GenericBasic : JSONSupport {
         get {return getInt("productMtrlCrystalLvl");}
     }
 
+    // The facilities' level-up results as read after a check (CityFactoryBase): a status of 0
+    // means no level-up waits any more, and the level is the one reached.
+    public int ServerStatus { get { return isBarracksLvlUp; } }
+    public int BarracksLevelUpCompleteLevel { get { return barracksLvl; } }
+    public int PlantLevelUpCompleteServerStatus { get { return isPlantLvlUp; } }
+    public int PlantLevelUpCompleteLevel { get { return plantLvl; } }
+    public int DefenseLevelUpCompleteServerStatus { get { return isDefenseLvlUp; } }
+    public int DefenseLevelUpCompleteLevel { get { return defenseLvl; } }
+    // The plant's two productions (guardian crystal, material) as research states (CityPlant).
+    public int CarrotState { get { return productGdnStatus; } }
+    public int CloverState { get { return productMtrlStatus; } }
+    // The defense guardian beast received while away (CityMain); 0 when none.
+    public int beastNo { get { return getInt("beastNo"); } }
+    public int beastLevel { get { return getInt("beastLevel"); } }
+
     // Other names the callers (GameDataHolder) read the same keys under.
     public int ࡓ { get { return rank; } }
     public int pab { get { return vsMedal; } }

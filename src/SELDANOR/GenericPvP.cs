@@ -479,6 +479,7 @@ namespace SELDANOR {
 		public GenericEvolutionMaterialListItem list(int i) {
 			return new GenericEvolutionMaterialListItem(getListItem("list" , i));
 		}
+		public int ret { get { return listCnt; } }
 		
 		public override string ToString() {
 			int i;
@@ -508,6 +509,8 @@ namespace SELDANOR {
 		public int cnt {
 			get { return getInt("cnt"); }
 		}
+		public int mtUid { get { return no; } }
+		public int num { get { return cnt; } }
 		
 		public override string ToString() {
 			string str ="  {\n"; 

@@ -363,6 +363,49 @@ public class PvPWaveListItem : JSONSupport
     }
 
     // ユニット攻撃率リスト
+    // The history's wave (getPvpHist, TelretiaOnlineProc.18): the enemy's troops of slots 1 to 5
+    // (troop no, attack, defense, hp, weapon no), whether the wave was won (enmGrn 1) or was the
+    // guardian (guard 1), the resources earned, the battle's hp and losses, the skill counts and
+    // the experience rate (see /work/requests/server-notes.md).
+    public int enmGrn { get { return getInt("enmGrn"); } }
+    public int guard { get { return getInt("guard"); } }
+    public int enm1Unit { get { return getInt("enm1Unit"); } }
+    public int enm1Atk { get { return getInt("enm1Atk"); } }
+    public int enm1Def { get { return getInt("enm1Def"); } }
+    public int enm1Hp { get { return getInt("enm1Hp"); } }
+    public int enm1Wn { get { return getInt("enm1Wn"); } }
+    public int enm2Unit { get { return getInt("enm2Unit"); } }
+    public int enm2Atk { get { return getInt("enm2Atk"); } }
+    public int enm2Def { get { return getInt("enm2Def"); } }
+    public int enm2Hp { get { return getInt("enm2Hp"); } }
+    public int enm2Wn { get { return getInt("enm2Wn"); } }
+    public int enm3Unit { get { return getInt("enm3Unit"); } }
+    public int enm3Atk { get { return getInt("enm3Atk"); } }
+    public int enm3Def { get { return getInt("enm3Def"); } }
+    public int enm3Hp { get { return getInt("enm3Hp"); } }
+    public int enm3Wn { get { return getInt("enm3Wn"); } }
+    public int enm4Unit { get { return getInt("enm4Unit"); } }
+    public int enm4Atk { get { return getInt("enm4Atk"); } }
+    public int enm4Def { get { return getInt("enm4Def"); } }
+    public int enm4Hp { get { return getInt("enm4Hp"); } }
+    public int enm4Wn { get { return getInt("enm4Wn"); } }
+    public int enm5Unit { get { return getInt("enm5Unit"); } }
+    public int enm5Atk { get { return getInt("enm5Atk"); } }
+    public int enm5Def { get { return getInt("enm5Def"); } }
+    public int enm5Hp { get { return getInt("enm5Hp"); } }
+    public int enm5Wn { get { return getInt("enm5Wn"); } }
+    public int urCount { get { return unitAttackRatioListCnt; } }
+    public int ePlate { get { return getInt("ePlate"); } }
+    public int eBoltt { get { return getInt("eBoltt"); } }
+    public int eCoin { get { return getInt("eCoin"); } }
+    public int eRdaLp { get { return getInt("eRdaLp"); } }
+    public int eRdaMp { get { return getInt("eRdaMp"); } }
+    public int batHpMax { get { return getInt("batHpMax"); } }
+    public int batLoss { get { return getInt("batLoss"); } }
+    public int yrSab { get { return getInt("yrSab"); } }
+    public int mySab { get { return getInt("mySab"); } }
+    public int prsExpPer { get { return getInt("prsExpPer"); } }
+
     public PvPUnitAttackRatioListItem unitAttackRatioList (int index)
     {
         return new PvPUnitAttackRatioListItem (getListItem ("unitAttackRatioList", index));
@@ -480,6 +523,10 @@ public class PvPUnitAttackRatioListItem : JSONSupport
     public int attackRatio {
         get {return getInt ("attackRatio");}
     }
+
+    // The history's names: the unit's place (1 to 7) and its share in percent.
+    public int troopsPos { get { return unitType; } }
+    public int ratio { get { return attackRatio; } }
 }
 
 /// <summary>

@@ -86,7 +86,7 @@ namespace SELDANOR
 		public long rankingCacheExpireDatetime_ { get { return getLong("rankingCacheExpireDatetime_"); } }
 		public long pvpEndDatetime_ { get { return getLong("pvpEndDatetime_"); } }
 		public int entryItemGid_ { get { return getInt("entryItemGid_"); } }
-		public int entryItemNum_ { get { return getInt("entryItemNum_"); } }
+		public string entryItemNum_ { get { return getString("entryItemNum_"); } }
 		public int status_ { get { return getInt("status_"); } }
 		public int selectRankGid_ { get { return getInt("selectRankGid_"); } }
 		public int pvpCtrlGid_ { get { return getInt("pvpCtrlGid_"); } }

@@ -78,8 +78,8 @@ namespace SELDANOR
 		public int popFilterList_num { get { return getInt("popFilterList_num"); } }
 		public int skillFilterList_num { get { return getInt("skillFilterList_num"); } }
 		public int levelFilterList_num_ { get { return getInt("levelFilterList_num_"); } }
-		public string iconImage_ { get { return getString("iconImage_"); } }
-		public string pointTypeDispName_ { get { return getString("pointTypeDispName_"); } }
+		public int iconImage_ { get { return getInt("iconImage_"); } }
+		public int pointTypeDispName_ { get { return getInt("pointTypeDispName_"); } }
 		public int defaultRankPageNo_ { get { return getInt("defaultRankPageNo_"); } }
 		public int rankingGid_ { get { return getInt("rankingGid_"); } }
 		public string rankingName_ { get { return getString("rankingName_"); } }

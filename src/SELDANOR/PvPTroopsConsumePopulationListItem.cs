@@ -35,5 +35,11 @@ namespace SELDANOR
 				// 部隊のスペシャル攻撃回数
 				{ "troopsSpSkillCnt",					(long)troopsSpSkillCnt								}			};
 		}
+
+		/// <summary>A unit's population use alone (the PvP end of Proc_SetPvpResult records no damage): damage and count 0.</summary>
+		public PvPTroopsConsumePopulationListItem(long uTroopsIdx, long troopsConsumePopulation)
+			: this(uTroopsIdx, troopsConsumePopulation, 0, 0)
+		{
+		}
 	}
 }

@@ -43,5 +43,26 @@ namespace SELDANOR
 				// 限界突破回数
 				{ "troopsLimitBreakCnt",					(long)troopsLimitBreakCnt								}			};
 		}
+
+		/// <summary>
+		/// One troop's record of a wave as the PvP end sends it (TelretiaOnlineProc.Proc_SetPvpResult):
+		/// its place in the wave and its attack, defense, damage and loss counts.
+		/// </summary>
+		public PvPTroopsListItem(int index, int attackedNum, int defenseNum, int specialAttackedNum, int specialDefenseNum,
+		                         int maxContinuousAttack, int inflictedDamage, int receivedDamage, int armyDeath, int armyWiped)
+		{
+			node = new Dictionary<string, object> () {
+				{ "index",					(long)index					},
+				{ "attackedNum",			(long)attackedNum			},
+				{ "defenseNum",				(long)defenseNum			},
+				{ "specialAttackedNum",		(long)specialAttackedNum	},
+				{ "specialDefenseNum",		(long)specialDefenseNum		},
+				{ "maxContinuousAttack",	(long)maxContinuousAttack	},
+				{ "inflictedDamage",		(long)inflictedDamage		},
+				{ "receivedDamage",			(long)receivedDamage		},
+				{ "armyDeath",				(long)armyDeath				},
+				{ "armyWiped",				(long)armyWiped				},
+			};
+		}
 	}
 }

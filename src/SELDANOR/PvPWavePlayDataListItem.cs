@@ -198,5 +198,36 @@ namespace SELDANOR
 				// ガーディアンスキル一覧
 				{ "guardianSkillList",							guardianSkillListList								}			};
 		}
+
+		/// <summary>
+		/// One wave as the PvP end of Proc_SetPvpResult sends it: the wall, the troop numbers of
+		/// its five slots (0 for a slot not sent), the defending guardian, the troops' records and
+		/// the guardian skills used.
+		/// </summary>
+		public PvPWavePlayDataListItem(int wallNo, int troopsNo1, int troopsNo2, int troopsNo3, int troopsNo4, int troopsNo5, int guardianBossNo,
+		                               List<PvPTroopsListItem> troopsList, List<PvPGuardianSkillListItem> guardianSkillList)
+		{
+			List<object> troopsListList = new List<object>();
+			for( int i = 0; i < troopsList.Count; i++ ) {
+				troopsListList.Add( troopsList[i].getDictionary() );
+			}
+			List<object> guardianSkillListList = new List<object>();
+			for( int i = 0; i < guardianSkillList.Count; i++ ) {
+				guardianSkillListList.Add( guardianSkillList[i].getDictionary() );
+			}
+			node = new Dictionary<string, object> () {
+				{ "wallNo",					(long)wallNo						},
+				{ "troopsNo1",				(long)troopsNo1						},
+				{ "troopsNo2",				(long)troopsNo2						},
+				{ "troopsNo3",				(long)troopsNo3						},
+				{ "troopsNo4",				(long)troopsNo4						},
+				{ "troopsNo5",				(long)troopsNo5						},
+				{ "guardianBossNo",			(long)guardianBossNo				},
+				{ "troopsListCnt",			(long)troopsListList.Count			},
+				{ "troopsList",				troopsListList						},
+				{ "guardianSkillListCnt",	(long)guardianSkillListList.Count	},
+				{ "guardianSkillList",		guardianSkillListList				},
+			};
+		}
 	}
 }

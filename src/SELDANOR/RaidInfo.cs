@@ -176,23 +176,23 @@ namespace SELDANOR
 		public long raidOpenDate { get { return getLong("raidOpenDate"); } }
 		public long raidCloseDate { get { return getLong("raidCloseDate"); } }
 		public long raidExpiredDate { get { return getLong("raidExpiredDate"); } }
-		public int raidClear { get { return getInt("raidClear"); } }
+		public string raidClear { get { return getString("raidClear"); } }
 		public long hpReachDate0 { get { return getLong("hpReachDate0"); } }
 		public long hpReachDate50 { get { return getLong("hpReachDate50"); } }
 		public long hpReachDate100 { get { return getLong("hpReachDate100"); } }
 		public int raidLocationId { get { return getInt("raidLocationId"); } }
-		public string raidLocationName { get { return getString("raidLocationName"); } }
+		public long raidLocationName { get { return getLong("raidLocationName"); } }
 		public long locationExpireDate { get { return getLong("locationExpireDate"); } }
 		public int prizeDataId { get { return getInt("prizeDataId"); } }
-		public string prizeDataName { get { return getString("prizeDataName"); } }
+		public long prizeDataName { get { return getLong("prizeDataName"); } }
 		public int rankingStatus { get { return getInt("rankingStatus"); } }
 		public int rankingPeriod { get { return getInt("rankingPeriod"); } }
 		public int dailyResetStatus { get { return getInt("dailyResetStatus"); } }
-		public long resetDate { get { return getLong("resetDate"); } }
-		public int attackCount { get { return getInt("attackCount"); } }
-		public int retryCount { get { return getInt("retryCount"); } }
-		public int resetAttackCount { get { return getInt("resetAttackCount"); } }
-		public int resetRetryCount { get { return getInt("resetRetryCount"); } }
+		public string resetDate { get { return getString("resetDate"); } }
+		public string attackCount { get { return getString("attackCount"); } }
+		public string retryCount { get { return getString("retryCount"); } }
+		public string resetAttackCount { get { return getString("resetAttackCount"); } }
+		public string resetRetryCount { get { return getString("resetRetryCount"); } }
 		public int isPendingBossAppeal { get { return getInt("isPendingBossAppeal"); } }
 		public int raidBossKillCount { get { return getInt("raidBossKillCount"); } }
 	}

@@ -26,8 +26,8 @@ namespace SELDANOR
 		// keys of this answer that the callers read (see /work/requests/server-notes.md)
 		public int currentRank { get { return getInt("currentRank"); } }
 		public int uid { get { return getInt("uid"); } }
-		public string nickname { get { return getString("nickname"); } }
-		public int mostDamageScore { get { return getInt("mostDamageScore"); } }
+		public int nickname { get { return getInt("nickname"); } }
+		public string mostDamageScore { get { return getString("mostDamageScore"); } }
 		public int bonusScore { get { return getInt("bonusScore"); } }
 		public int damageValue { get { return getInt("damageValue"); } }
 		public double damageValueRate { get { return getDouble("damageValueRate"); } }

@@ -110,9 +110,9 @@ namespace SELDANOR
 		public int bonusScore { get { return getInt("bonusScore"); } }
 		public long createdAt { get { return getLong("createdAt"); } }
 		public long expiredAt { get { return getLong("expiredAt"); } }
-		public int totalDamage { get { return getInt("totalDamage"); } }
+		public string totalDamage { get { return getString("totalDamage"); } }
 		public int isEnd { get { return getInt("isEnd"); } }
-		public int myDamageScore { get { return getInt("myDamageScore"); } }
+		public string myDamageScore { get { return getString("myDamageScore"); } }
 		public int nextRankPage { get { return getInt("nextRankPage"); } }
 	}
 }

@@ -97,7 +97,7 @@ namespace SELDANOR
 		public int bonusScore { get { return getInt("bonusScore"); } }
 		public int totalDamage { get { return getInt("totalDamage"); } }
 		public int prizeList { get { return getInt("prizeList"); } }
-		public int itemUid { get { return getInt("itemUid"); } }
-		public int kirariItemPoint { get { return getInt("kirariItemPoint"); } }
+		public string itemUid { get { return getString("itemUid"); } }
+		public string kirariItemPoint { get { return getString("kirariItemPoint"); } }
 	}
 }

@@ -36,6 +36,7 @@ namespace SELDANOR {
 		// Resource builds each entry as (url, length, time, hash, part size, part count) and reads
 		// them under these names.
 		public	string	Path { get { return mName ; } }
+		public	string	path { get { return mName ; } }
 		public	long	FileLength { get { return mSize ; } }
 		public	string	Hash { get { return mLocalPath ; } }
 		public	int		FilePartsNum { get { return mVersion ; } }

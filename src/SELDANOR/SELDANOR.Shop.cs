@@ -347,6 +347,7 @@ namespace SELDANOR
 			{
 				return new Shop.ChargeEndListItem(getListItem("bonusList", index));
 			}
+			public int bonusCount { get { return bonusListCnt; } }
 		}
 		public class ChargeEndListItem : JSONSupport
 		{
@@ -382,6 +383,11 @@ namespace SELDANOR
 					return getInt("bonusDataCnt");
 				}
 			}
+			// The received-item names: kind, id, count, and the extra value (a level).
+			public int itemType { get { return bonusDataType; } }
+			public int itemId { get { return bonusDataValue1; } }
+			public int itemNum { get { return bonusDataCnt; } }
+			public int itemParam { get { return bonusDataValue2; } }
 		}
 		private static IEnumerator chargeEndCoroutine(MonoBehaviour owner, int chargeTranId, string receiptData, string purchaseData, string dataSignature, string transactionId)
 		{

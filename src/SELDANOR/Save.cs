@@ -4,7 +4,7 @@ using System.Collections.Generic;
 namespace SELDANOR
 {
     //save data Class
-    public class Save
+    public partial class Save
     {
         public Save()
         {

@@ -8,7 +8,7 @@ namespace Share
 	/// 兵舎レベルごとの必要情報を集めたクラス
 	/// </summary>
 	[Serializable]
-	public class BarracksLevelInformation : FactoryLevelInformation
+	public partial class BarracksLevelInformation : FactoryLevelInformation
 	{
 		/// <summary>
 		/// A barracks row adds no fields. The separate type lets lookups be typed per facility.

@@ -5,7 +5,7 @@ using UnityEngine;
 namespace Share
 {
 	[Serializable]
-	public class CastleData
+	public partial class CastleData
 	{
 		/// <summary>
 		/// Upper bounds for fame and level. Nothing in this class applies them, so setting Fame or
@@ -341,7 +341,7 @@ namespace Share
 	/// One read-only row of the per-rank table. Only the constructor sets its values.
 	/// </summary>
 	[Serializable]
-	public class CastleRankInformation
+	public partial class CastleRankInformation
 	{
 		[SerializeField]
 		private int		m_Rank					= 0;

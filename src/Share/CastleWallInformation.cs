@@ -7,7 +7,7 @@ namespace Share
 {
 	/// <summary>アプリ内で使用する城壁の状態を示すクラス</summary>
 	[Serializable]
-	public class CastleWallInformation
+	public partial class CastleWallInformation
 	{
 		public const int MAX_TROOPS_NUM = 5; ///<兵種数
 

@@ -10,7 +10,7 @@ namespace Share
 	/// クリスタルパラメータ情報
 	/// </summary>
 	[System.Serializable]
-	public class CrystalParameterInformation
+	public partial class CrystalParameterInformation
 	{
 		[SerializeField]
 		private int _noCrystal;
@@ -137,7 +137,7 @@ namespace Share
 		/// 研究時間
 		/// </summary>
 		[System.Serializable]
-		public class ProductTime
+		public partial class ProductTime
 		{
 			/// <summary>
 			/// _day holds the solo time and _help holds the time with help. Both are stored as

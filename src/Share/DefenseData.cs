@@ -8,7 +8,7 @@ namespace Share
 	/// 聖壁情報
 	/// </summary>
 	[Serializable]
-	public class DefenseData : FactoryBaseData
+	public partial class DefenseData : FactoryBaseData
 	{
 		/// <summary>
 		/// 現在の難攻不落

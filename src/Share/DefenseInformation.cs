@@ -10,7 +10,7 @@ namespace Share
 	/// 防衛情報（Serialize指定して管理側で保持するため、端末側で保持する際は注意すべし）
 	/// </summary>
 	[Serializable]
-	public class DefenseInformation : IEnumerable<CastleWallInformation>
+	public partial class DefenseInformation : IEnumerable<CastleWallInformation>
 	{
 		public const int WALL_NUM = 3;
 

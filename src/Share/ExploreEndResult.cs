@@ -81,23 +81,23 @@ namespace Share
 			this.m_isHelper = isHelper;
 			// The drop list is cleared before refilling, so only this result's drops remain.
 			// dropData must not be null.
-			GameDataHolder.instance.InitDropItemList ();
+			GameDataHolder.Instance.InitDropItemList ();
 			for (int i = 0; i < dropData.Count; i++) {
-				GameDataHolder.instance.AddDropItemDataList (dropData [i]);
+				GameDataHolder.Instance.AddDropItemDataList (dropData [i]);
 			}
 			// The battle result slot 0 is reused and overwritten in place. Fields for versus point
 			// and fame are cleared because an expedition does not award them.
-			this.m_battleResult = GameDataHolder.instance.GetBattleResult (0);
+			this.m_battleResult = GameDataHolder.Instance.GetBattleResult (0);
 			this.m_battleResult.getVersusPoint = null;
 			this.m_battleResult.fameNext = 0;
 			this.m_battleResult.goldGet = goldGet;
 			this.m_battleResult.goldNow = goldNow;
 			// The shown gold is capped at goldMax, which keeps goldProgress at most 1. The stored
 			// m_goldNow stays uncapped.
-			if (this.m_battleResult.goldNow > GameDataHolder.instance.goldMax) {
-				this.m_battleResult.goldNow = GameDataHolder.instance.goldMax;
+			if (this.m_battleResult.goldNow > GameDataHolder.Instance.MaxGold) {
+				this.m_battleResult.goldNow = GameDataHolder.Instance.MaxGold;
 			}
-			this.m_battleResult.goldProgress = (float)this.m_battleResult.goldNow / (float)GameDataHolder.instance.goldMax;
+			this.m_battleResult.goldProgress = (float)this.m_battleResult.goldNow / (float)GameDataHolder.Instance.MaxGold;
 			// There are always five slots. Troops beyond the fifth are ignored, and missing ones
 			// get an empty result.
 			ShareBattleResult.TroopsResult[] troopsResults = new ShareBattleResult.TroopsResult[5];
@@ -107,9 +107,9 @@ namespace Share
 				} else {
 					TroopsData troopsData = ShareTroopsDB.instance.GetTroopsDataByUid (troopsResult [troopsIdx].troopsId);
 		
-					GameData.GeneralParameter generalData = GameDataHolder.instance.gameDataTable.GetGeneralParameter (troopsData.generalId);
+					GameData.GeneralParameter generalData = GameDataHolder.Instance.GameData.GetGeneralParameter (troopsData.generalId);
 					GameData.GeneralLevelParameter beforeLevelData = new GameData.GeneralLevelParameter ();
-					GameDataHolder.instance.gameDataTable.GetGeneralLevelParameter (generalData.LevelType, troopsData.level, out beforeLevelData, true, generalData.LvTypeSubIndex);
+					GameDataHolder.Instance.GameData.GetGeneralLevelParameter (generalData.LevelType, troopsData.level, out beforeLevelData, true, generalData.LvTypeSubIndex);
 		
 					int gainExp = 0;
 					// Gained exp counts only when TelretiaOnlineProc is enabled. Otherwise no level-up
@@ -125,9 +125,9 @@ namespace Share
 					// This works in cumulative exp. For example, with a total of 90, a gain of 30
 					// and a next threshold of 100, the total becomes 120, which is at least 100,
 					// so the troop goes up one level and the next threshold is checked.
-					long totalExp = GameDataHolder.instance.GetTroopTotalExp (troopsData) + remainExp;
+					long totalExp = GameDataHolder.Instance.GetTroopTotalExp (troopsData) + remainExp;
 					int nextLevelIdx = beforeLevelData.Level + 1;
-					long nextTotalExp = GameDataHolder.instance.CalcTroopsTotalNextExp (troopsData.generalId, nextLevelIdx, troopsData.limitBreak);
+					long nextTotalExp = GameDataHolder.Instance.CalcTroopsTotalNextExp (troopsData.generalId, nextLevelIdx, troopsData.limitBreak);
 					TroopsData nextLevelUpTroopsData = null;
 					float progress = 0f;
 					// Levels stop at levelMax. When it is reached, the overflow is taken out of
@@ -135,17 +135,17 @@ namespace Share
 					while (totalExp >= nextTotalExp && nextLevel < troopsData.levelMax) {
 						nextLevel++;
 						nextLevelIdx++;
-						nextLevelUpTroopsData = GameDataHolder.instance.GetLevelChangedTroopsData (troopsData, nextLevel);
+						nextLevelUpTroopsData = GameDataHolder.Instance.GetLevelChangedTroopsData (troopsData, nextLevel);
 						if (nextLevel >= troopsData.levelMax) {
 							remainExp -= (int)(totalExp - nextTotalExp);
 							totalExp = nextTotalExp;
 							break;
 						}
-						nextTotalExp = GameDataHolder.instance.CalcTroopsTotalNextExp (troopsData.generalId, nextLevelIdx, troopsData.limitBreak);
+						nextTotalExp = GameDataHolder.Instance.CalcTroopsTotalNextExp (troopsData.generalId, nextLevelIdx, troopsData.limitBreak);
 					}
 					// The threshold for the level reached is the lower bound for progress.
 					// Progress is (total - current) / (next - current), with 0 at max level.
-					long currentTotalExp = GameDataHolder.instance.CalcTroopsTotalNextExp (troopsData.generalId, nextLevel, troopsData.limitBreak);
+					long currentTotalExp = GameDataHolder.Instance.CalcTroopsTotalNextExp (troopsData.generalId, nextLevel, troopsData.limitBreak);
 					if (troopsData.isMaxLevel) {
 						progress = 0f;
 						remainExp = 0;
@@ -223,7 +223,7 @@ namespace Share
 				up1
 			};
 			this.m_resultComment = comments;
-			GameDataHolder.instance.SetBattleResult (true, this.m_battleResult, ShareFactoryDB.Instance.GetCastleData ().mCapacity);
+			GameDataHolder.Instance.SetBattleResult (true, this.m_battleResult, ShareFactoryDB.Instance.GetCastleData ().mCapacity);
 		}
 		
 		
@@ -281,6 +281,17 @@ namespace Share
 			get { return this.m_isExploreMode; }
 		}
 		
+		
+		// The result screens' names (Gui.Explore, Gui.ExploreSelect): the battle result, the
+		// grade (also the treasure box opened), whether the secret town opened, the comments.
+		public ShareBattleResult exploreSpotResultType { get { return this.m_battleResult; } }
+		public SUCCESS_GRADE getExp { get { return this.m_resultGrade; } }
+		public SUCCESS_GRADE openTreasureBoxdIndex { get { return this.m_resultGrade; } }
+		public bool unitDropData { get { return this.m_isExploreMode; } }
+		public string[] exploreAdventureResultType { get { return this.m_resultComment; } }
+		/// <summary>The clear bonus (jewels) and the jewels held after it; the answer sets them (0: none).</summary>
+		public int bonusJewel { get; set; }
+		public int totalHas { get; set; }
 		
 		public int uCapacity {
 			get { return this.m_uCapacity; }

@@ -421,5 +421,41 @@ namespace Share
 		public int predatorImageId {
 			get { return this.m_predatorImageId; }
 		}
+		
+		// The explore screens' names (Gui.ExploreButton, ExploreInfo, ExploreSelect,
+		// ExplorePartySelectConfirm, ShareExploreDB, TelretiaOnlineProc).
+		public long listChapter { get { return this.m_idx; } }
+		// What the cancel request sends for the run (TelretiaOnlineProc.Explore_Cancel, in
+		// WebAPI.cancelExplore's order): its type, explore (area) and spot.
+		public EXPLORE_TYPE mainCost { get { return this.m_exploreType; } }
+		public int helperCost { get { return this.m_areaId; } }
+		public int uId { get { return this.m_spotId; } }
+		public int SpotRank { get { return this.m_resistDifficulty; } }
+		public int serchPoint { get { return this.m_spotId; } }
+		public int requireFriendPoint { get { return this.m_helpPoint; } }
+		public float defaultRate { get { return this.m_timeRate; } }
+		/// <summary>Time left of the run, read as an end time (the return time).</summary>
+		public ShareTime eventDate { get { return this.m_return; } }
+		/// <summary>New until a run has been started on it; cleared (flags above 0) once one has come home.</summary>
+		public bool IsNew { get { return this.m_status == EXPLORE_STATUS.NONE && !this.m_isExploreStart; } }
+		public int StageFlags { get { return this.m_status == EXPLORE_STATUS.FINISHED ? 1 : 0; } }
+		
+		/// <summary>
+		/// The event the spot belongs to (0 none), its message and end, the costs of the run and
+		/// its bonus texts; the list answer sets them.
+		/// </summary>
+		public int eventId { get; set; }
+		public string eventMessage { get; set; }
+		public System.DateTime eventEnd { get; set; }
+		public int messageNum { get; set; }
+		public int snsCnt { get; set; }
+		public string BonusExplanation { get; set; }
+		public string SecretBonusExplanation { get; set; }
+		public bool isEvent { get { return this.eventId != 0; } }
+		public bool IsEventData { get { return isEvent; } }
+		public bool IsSecretEvent { get { return isEvent && this.m_exploreType == EXPLORE_TYPE.SECRET; } }
+		/// <summary>Time left until the event ends, as a span (zero or less once it is over).</summary>
+		public ShareTime eventEndDate { get { return new ShareTime(this.eventEnd - ShareTime.Now); } }
+		public bool isEventFinished { get { return isEvent && this.eventEnd <= ShareTime.Now; } }
 	}
 }

@@ -29,6 +29,13 @@ namespace Share
 		public System.DateTime fvc { get { return compTime; } set { compTime = value; } }
 		public System.DateTime finishDate { get { return compTime; } }
 		public int no { get { return PartyNo; } }
+		/// <summary>The party's leader (the troop in slot 0), whose skill leads a secret explore.</summary>
+		public int secretUid { get { return GetTroopsUid(0); } }
+		// The party's special skill as shown (icons, name, text); copied with the party.
+		public int batIcon;
+		public string strSpName;
+		public int spIcon;
+		public string strSpInfo;
 		public bool ࡅ { get { return isPartyCostOver; } set { isPartyCostOver = value; } }
 		public EXPLORE_STATUS ࡉ { get { return status; } set { status = value; } }
 		

@@ -8,7 +8,7 @@ namespace Share
 	/// 工場情報：基本クラス
 	/// </summary>
 	[Serializable]
-	public abstract class FactoryBaseData
+	public abstract partial class FactoryBaseData
 	{
 		/// <summary>
 		/// 工房の現在の工場レベル

@@ -8,7 +8,7 @@ namespace Share
 	/// 施設レベルごとの必要情報を集めたクラス
 	/// </summary>
 	[Serializable]
-	public class FactoryLevelInformation
+	public partial class FactoryLevelInformation
 	{
 		/// <summary>
 		/// 工房レベル

@@ -44,6 +44,54 @@ namespace Share
 		public int CostumeId { get { return m_costumeId; } }
 		public bool IsNew { get { return m_isNew; } }
 		public int WeaponId { get { return m_weaponId; } }
+		// The friend screens' names (GUI_TownB_Friend, FriendInfoViewBase): the leader troop,
+		// the rank sort key (level), the new mark, the user data and its title, evolved or not.
+		public TroopsData _presetTroopsData { get { return FriendTroops; } }
+		public int _Title { get { return m_level; } }
+		public bool _isNew { get { return m_isNew; } set { m_isNew = value; } }
+		public FriendData FriendUserData { get { return this; } }
+		/// <summary>A title a player may wear (its name and first text line).</summary>
+		public class FriendTitle
+		{
+			public string Name;
+			public string Text1;
+		}
+		/// <summary>The friend's title; friends' titles are not sent, so none (null).</summary>
+		public FriendTitle Title { get { return null; } }
+		/// <summary>The leader troop's kind as the friend list sorts it: rarity, element, role.</summary>
+		public class LeaderKind
+		{
+			public RARITY _rarity;
+			public ELEMENT_TYPE _element;
+			public UNIT_TYPE _role;
+		}
+		public class LeaderData
+		{
+			public LeaderKind _mDataPart = new LeaderKind();
+		}
+		public LeaderData _leaderData
+		{
+			get
+			{
+				LeaderData leader = new LeaderData();
+				TroopsInformation info = ShareTroopsDB.Instance.GetTroopsInfoByNo(m_troopsId);
+				if (info != null)
+				{
+					leader._mDataPart._rarity = info.rarity;
+					leader._mDataPart._element = info.PLVMaster.ElementType;
+					leader._mDataPart._role = info.PLVMaster.UnitType;
+				}
+				return leader;
+			}
+		}
+		public bool IsEvolved
+		{
+			get
+			{
+				TroopsData data = FriendTroops;
+				return data != null && data.evoLv > 0;
+			}
+		}
 
 		/// <summary>the friend's leader troop (null for an unknown kind)</summary>
 		public TroopsData FriendTroops

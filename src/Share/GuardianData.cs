@@ -5,7 +5,7 @@ namespace Share
 {
 	/// <summary>アプリ内で使用する守護神データを示すクラス</summary>
 	[Serializable]
-	public class GuardianData
+	public partial class GuardianData
 	{
 		[SerializeField] private int					m_uid;
 		[SerializeField] private int					m_no;	// 守護神DB上の番号
@@ -75,7 +75,7 @@ namespace Share
 
     /// <summary>アプリ内で使用する守護神編成情報を示すクラス</summary>
     [Serializable]
-    public class GuardianParameterInformation
+    public partial class GuardianParameterInformation
     {
         public const int MAX_SKILL_NUM = 4; //!<可能なスキルの最大個数
 
@@ -175,7 +175,7 @@ namespace Share
 
 	/// <summary>アプリ内で使用する守護神固体値情報を示すクラス</summary>
 	[Serializable]
-	public class GuardianAdjustmentInformation
+	public partial class GuardianAdjustmentInformation
 	{
 		/// <summary>
 		/// All fields are whole-number percentages or plain counts.

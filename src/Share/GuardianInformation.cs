@@ -5,7 +5,7 @@ namespace Share
 {
 	/// <summary>アプリ内で使用する守護神情報を示すクラス</summary>
 	[Serializable]
-	public class GuardianInformation
+	public partial class GuardianInformation
 	{
 		[SerializeField] private int					m_no;
 		[SerializeField] private string					m_name;
@@ -90,7 +90,7 @@ namespace Share
 	}
     /// <summary>守護神の特効情報クラス</summary>
     [Serializable]
-    public class GuardianWeakData
+    public partial class GuardianWeakData
     {
         /// <summary>どの方向の特効か</summary>
         public enum WEAK_DIR

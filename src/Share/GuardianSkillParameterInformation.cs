@@ -6,7 +6,7 @@ namespace Share
 	/// A guardian skill: number, type, name and its text format ({0}, {1} take the values).
 	/// </summary>
 	[Serializable]
-	public class GuardianSkillParameterInformation
+	public partial class GuardianSkillParameterInformation
 	{
 		[UnityEngine.SerializeField]
 		int m_no;

@@ -8,7 +8,7 @@ namespace Share
 	/// friend, the lender's name and rank, the leader skill and the lender's last logout.
 	/// </summary>
 	[Serializable]
-	public class HelperTroopsData
+	public partial class HelperTroopsData
 	{
 		[UnityEngine.SerializeField] int m_helperIndex;
 		[UnityEngine.SerializeField] int m_refIndex;

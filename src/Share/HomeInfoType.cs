@@ -10,6 +10,8 @@ namespace Share
 		VS_MEDAL,
 		STAMINA,
 		EXPANSION_FRAME,
+		/// <summary>The first home information kind (ShareHome.GetHomeInfo refuses the sale kinds below it).</summary>
+		POPUP_ADVERTISEMENT = 9,
 		GACHA = 10,
 		SHOP,
 		QUEST,

@@ -8,7 +8,7 @@ namespace Share
 	/// 武器素材パラメータ情報
 	/// </summary>
 	[System.Serializable]
-	public class ItemMaterialParameterInformation
+	public partial class ItemMaterialParameterInformation
 	{
 		[SerializeField]
 		private int _noMaterial;

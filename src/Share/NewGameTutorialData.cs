@@ -50,6 +50,14 @@ namespace Share
 		/// <summary>the uid of the party leader the tutorial uses</summary>
 		public int ࠆ { get { return m_leaderUid; } set { m_leaderUid = value; } }
 		public int Uid { get { return m_leaderUid; } }
+		public int unitId { get { return m_leaderUid; } }
+
+		/// <summary>the uid of the index-th troop the player started with (the first held; 0: none)</summary>
+		public int DefaultTroopsUid(int index)
+		{
+			TroopsData[] set = ShareTroopsDB.Instance.GetDataSet();
+			return (set != null && 0 <= index && index < set.Length && set[index] != null) ? set[index].Uid : 0;
+		}
 
 		public int[] ࠏ { get { return m_questGetTroopsUids; } set { m_questGetTroopsUids = value ?? new int[0]; } }
 		public int[] ࡢ { get { return m_questGetTroopsUids; } set { m_questGetTroopsUids = value ?? new int[0]; } }

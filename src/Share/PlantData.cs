@@ -8,7 +8,7 @@ namespace Share
 	/// 研究所工場用 生産品データ定義
 	/// </summary>
 	[Serializable]
-	public class PlantData : FactoryBaseData
+	public partial class PlantData : FactoryBaseData
 	{
 		/// <summary>
 		/// 生産可能個数（解禁数）
@@ -326,7 +326,7 @@ namespace Share
         /// ProductionState.
         /// </summary>
         [Serializable]
-        public class ProductionInformation
+        public partial class ProductionInformation
 		{
 			/// <summary>
 			/// 聖霊数

@@ -17,5 +17,6 @@ namespace Share
 
 		public int id { get { return m_id; } }
 		public string text { get { return m_text; } }
+		public int ࢻ { get { return m_id; } }
 	}
 }

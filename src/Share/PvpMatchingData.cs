@@ -69,6 +69,9 @@ public class PvpMatchingData
         public int PlanStatus { get { return plan_status; } }
         public string PlanName { get { return plan_name; } }
         public int PlanPending { get { return plan_pending; } }
+        /// <summary>The plan's value in the battle (its status) and its price (the pending cost).</summary>
+        public int productValue { get { return plan_status; } }
+        public int price { get { return plan_pending; } }
     }
 
     long player_id;//< プレイヤーID
@@ -126,6 +129,8 @@ public class PvpMatchingData
     #region プロパティの取得
     /// <summary>プレイヤーID</summary>
     public long PlayerId { get { return this.player_id; } }
+    /// <summary>The opponent's leader troop, set from the matching answer (TelretiaOnlineProc).</summary>
+    public Share.TroopsData leaderTroopsData { get; set; }
     /// <summary>マスターレベル</summary>
     public int MasterLevel { get { return this.master_level; } }
     /// <summary>軍人レベル</summary>
@@ -202,7 +207,7 @@ public class PvpMatchingData
                 // The constructor keeps only the first four skills.
                 int[] skills = new int[ActiveSkills.Length]; ;//パワフルスキルを設定
                 for (int j = 0; j < ActiveSkills.Length; ++j) skills[j] = ActiveSkills[j].GuardianSkillId;
-                var adjust = GameDataHolder.Instance.GuardianSkillData.GetGuardianAdjustmentInfoFromSkills(skills);//パッシブスキル情報	
+                var adjust = GameDataHolder.Instance.BossData.GetGuardianAdjustmentInfoFromSkills(skills);//パッシブスキル情報	
                 var param = new GuardianParameterInformation(guardianDB.ElementType, WallGuardianHp, WallGuardianLevel, (float)WallGuardianRate, guardianDB.Personality, false, skills, adjust, guardianDB.GuardianType);
                 wall.Guardian = new GuardianData(ArmyLevel, WallGuardianId, param);//守護神情報	
             }

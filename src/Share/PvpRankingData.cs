@@ -51,6 +51,8 @@ namespace Share
 		public int level { get { return m_level; } }
 		public int troopsId { get { return m_troopsId; } }
 		public bool IsOwn { get { return m_isOwn; } }
+		/// <summary>The player's shown troop (GUI_TownB_PvpRankingData), looked up by its number.</summary>
+		public TroopsInformation pvp { get { return ShareTroopsDB.ࡉ.GetTroopsInfoByNo(m_troopsId); } }
 		public bool myRanking { get { return m_isOwn; } }
 		public bool ࢆ { get { return m_isOwn; } }
 	}

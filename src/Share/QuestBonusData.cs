@@ -95,6 +95,17 @@ namespace Share
 			}
 		}
 
+		// Other names the callers read (GUI_TownB_QuestButton, GameDataHolder, ShareQuestDB,
+		// SwipeBattle): the text, the kind and its rate, the time left and the end.
+		public string bonusString { get { return TypeStrWithValue; } }
+		public QUEST_BONUS_TYPE type { get { return this.bonusType; } }
+		public QUEST_BONUS_TYPE questBonusType { get { return this.bonusType; } }
+		public float value { get { return this.bonusValue; } }
+		public float questBonus { get { return this.bonusValue; } }
+		public TimeSpan EffectiveTotalTimeSpan { get { return CurrentLeftTime; } }
+		public TimeSpan LimitSpan { get { return CurrentLeftTime; } }
+		public DateTime LimitTime { get { return ReleaseEndTime; } }
+
 		public QuestBonusData Clone()
 		{
 			// Because ReleaseEndTime is passed, a null time becomes a non-null ShareTime in the

@@ -140,6 +140,12 @@ namespace Share
 		}
 		private QuestBonusData _bonusInfo;
 
+		// The quest button's names (GUI_TownB_QuestButton): a quest with no end time is always
+		// open, and then shows the free text (null until set) in place of a time limit.
+		public bool isAlwaysOpen { get { return !IsEvent; } }
+		public string freeText;
+		public TimeSpan timeLeft { get { return IsEvent ? TimeRemains : TimeSpan.MaxValue; } }
+
 		/// <summary>
 		/// 終了時間設定
 		/// </summary>

@@ -132,6 +132,18 @@ namespace Share
 		// クリアボーナスタイプ
 		public CLEAR_BONUS_TYPE ClearBonus { get { return clearBonus; } }
 
+		// Other names the callers read (GameDataHolder, ShareQuestDB, SwipeBattle): the name, its
+		// world, its place in the list (its number), the clear bonus, the day-of-week limit.
+		public string QuestName { get { return questName; } }
+		public string Title { get { return questName; } }
+		public string WorldName { get { return questName; } }
+		public int WorldNo { get { return (int)worldType; } }
+		public int Order { get { return questNo; } }
+		public CLEAR_BONUS_TYPE ClearBonusType { get { return clearBonus; } }
+		public bool BaseClearDayOfWeek { get { return HasConditionDayOfWeek; } }
+		/// <summary>The group of special quests only one of which is offered at a time (-1: none).</summary>
+		public int QuestLinkNo { get { return -1; } }
+
 		// クリアボーナス増減値
 		public int ClearBonusValue { get { return clearBonusValue; } }
 

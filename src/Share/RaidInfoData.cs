@@ -87,6 +87,70 @@ namespace Share
 		public string StageName { get { return this.name; } }
 		public ShareTime timeLimit { get { return this.holdTime; } }
 		public ShareTime available_period_from { get { return this.availableTime; } }
+		// The raid screens' names. The raid is told by its level (its raid id) and its boss.
+		public int memberid { get { return this.level; } }
+		public int uid { get { return this.level; } }
+		public int cc { get { return this.level; } }
+		public int baseId { get { return this.bossGuardianNo; } }
+		public int ch { get { return this.bossGuardianNo; } }
+		public RAID_MODE be { get { return this.raidMode; } }
+		/// <summary>Damage dealt to the boss so far (hp minus Defeat) and the boss's hp left, 1 to 0.</summary>
+		public long damages { get { return this.attack; } }
+		public float progress { get { return HpRatio; } }
+		public bool isMember { get { return 0L < this.attack; } }
+		public bool isRecovered { get { return this.status == RAID_STATUS.COMBACK; } }
+		public bool isEndOpen { get { return isEventAfterglow(); } }
+		public int currentWave { get { return this.gauge; } }
+		public string areaName { get { return this.name; } }
+		public string detail { get { return this.exp; } }
+		public GuardianInformation ownerData { get { return Guardian; } }
+		public string raidTimeText { get { return this.holdTime.ToDateTime().ToString("M/d HH:mm") + "まで"; } }
+		/// <summary>
+		/// The player's own records in this raid and the screen's switches; the server answer sets
+		/// them after construction (0, false or null until then).
+		/// </summary>
+		public long userTotal { get; set; }
+		public long firstTotal { get; set; }
+		public long fastTime { get; set; }
+		public int userRank { get; set; }
+		public bool ranking_reward_flg { get; set; }
+		public long totalDefeatCount { get; set; }
+		public long bestRecord { get; set; }
+		public long totalCount { get; set; }
+		public bool IsPlayed { get { return 0L < this.totalCount; } }
+		public bool pause_recorded_quest { get; set; }
+		public string endHtml { get; set; }
+		// What a raid battle's start request sends (SwipeBattleScript).
+		public int ParticipantCount { get; set; }
+		// The raid and boss a raid battle's end is sent for (TelretiaOnlineProc.Raid_EndBattle).
+		public int sessionId0 { get { return this.level; } }
+		public int sessionId1 { get { return this.bossGuardianNo; } }
+		public long RaidHp { get { return this.hp; } }
+		public int PersonalPowerLevel { get { return this.level; } }
+		/// <summary>A raid boss battle (RAID mode) rather than the normal raid.</summary>
+		public bool IsBoss() { return this.raidMode == RAID_MODE.RAID; }
+		/// <summary>The boss's special gauge and phase at the start: gauge of 100, the boss's hp left.</summary>
+		public class BossPhaseDefine
+		{
+			public int ChargeMax;
+			public int ChargeCurrent;
+			public int Phase;
+			public int PhaseMax;
+			public long BossCurrentHp;
+		}
+		public BossPhaseDefine BossPhaseDefineData
+		{
+			get
+			{
+				BossPhaseDefine define = new BossPhaseDefine();
+				define.ChargeMax = 100;
+				define.ChargeCurrent = this.gauge;
+				define.Phase = 1;
+				define.PhaseMax = 1;
+				define.BossCurrentHp = Defeat;
+				return define;
+			}
+		}
 
 		public RaidInfoData (RAID_STATUS aStatus, RAID_MODE aRaidMode, bool aIsLatest, int aLevel, int aBoss, int aCondition,
 			DateTime aAvailable, DateTime aHold, DateTime aOpeation, string aIconName,

@@ -68,6 +68,18 @@ namespace Share
         public RaidRankingFilter[] Filters { get { return filters; } }
         public RaidRankingInfo[] Rankings { get { return rankings; } }
         public int MyScore { get { return myScore; } }
+        // The ranking screen's names (Gui.RaidRanking, RaidRankingSelection).
+        public RaidRankingInfo[] list { get { return rankings; } }
+        public RaidRankingFilter[] categories { get { return filters; } }
+        public System.DateTime start_dt { get { return StartTime; } }
+        public System.DateTime end_dt { get { return EndTime; } }
+        /// <summary>
+        /// Where this page starts in the whole ranking; the next request carries it on (cl) so a
+        /// higher or lower page is taken from here. The answer sets it.
+        /// </summary>
+        public int param { get; set; }
+        /// <summary>The ranking's heading; the answer sets it (null until then).</summary>
+        public string type_name { get; set; }
     }
 
     [System.Serializable]
@@ -87,6 +99,10 @@ namespace Share
         public RANKING_FETCH_TYPE FetchType { get { return fetchType; } }
         public int Value { get { return value; } }
         public string Label { get { return label; } }
+        // The selection list's names.
+        public RANKING_FETCH_TYPE category_type { get { return fetchType; } }
+        public int ct { get { return value; } }
+        public string name { get { return label; } }
     }
 
     [System.Serializable]
@@ -124,6 +140,11 @@ namespace Share
         public int Score { get { return score; } }
         public int TroopsNo { get { return troopsNo; } }
         public bool IsSelf { get { return isSelf; } }
+        // The ranking row's names (GUI_TownB_PvpRankingData): the score is a time in ms in the
+        // normal mode, a damage in the raid mode.
+        public bool is_self { get { return isSelf; } }
+        public int attackTime { get { return score; } }
+        public string tag { get { return "Lv." + level; } }
         public TroopsInformation TroopsInfo
         {
             get

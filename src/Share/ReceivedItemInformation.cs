@@ -47,6 +47,10 @@ namespace Share
 		public int ItemNo { get { return this._itemNo; } }
 		public int ItemCnt { get { return this._itemCnt; } }
 		public int TotalItemCnt { get { return this._totalItemCnt; } }
+		/// <summary>A crystal's level (a crystal item carries it in place of the total).</summary>
+		public int guardianLevel { get { return this._totalItemCnt; } }
+		public int lifeStep { get { return this._totalItemCnt; } }
+		public int magic_type { get { return this._totalItemCnt; } }
 
 
 		/// <summary>

@@ -79,6 +79,8 @@ namespace Share
 
         /// <summary>時間（秒）</summary>
         public long shareTimeSec { get { return m_timeSec; } }
+        /// <summary>The step-up's limit (unix seconds) the gacha screen checks with IsGachaTimeOver.</summary>
+        public long time_ { get { return m_timeSec; } }
 
 
         //1回ガチャかどうか
@@ -246,6 +248,32 @@ namespace Share
         public GachaExecInformation oneExecInfo { get { return m_oneExecInfo; } }
         public GachaExecInformation tenExecInfo { get { return m_tenExecInfo; } }
 
+        // The gacha screens' and the draw request's names (GUI_TownB_Gacha, GachaView,
+        // ProvideWindow, TelretiaOnlineProc): the single and batch draws, the batch count, the
+        // gacha's number (its image id), the friend points a tutorial and a normal draw take.
+        public GachaExecInformation singleStepup { get { return m_oneExecInfo; } }
+        public GachaExecInformation multiStepup { get { return m_tenExecInfo; } }
+        public GachaExecInformation galleryNo1 { get { return m_oneExecInfo; } }
+        public GachaExecInformation rateUp { get { return m_tenExecInfo; } }
+        public int useTurn { get { return ticketNum; } }
+        public int gachaNumber { get { return m_gachaImageId; } }
+        public int id { get { return m_gachaImageId; } }
+        public int psg { get { return oneExecConsumeNum; } }
+        public int psh { get { return tenExecConsumeNum; } }
+        /// <summary>The gacha's detail page (null: none), and the kinds and cards it holds; the list answer sets them.</summary>
+        public string atSceneName { get; set; }
+        public int itemCount { get; set; }
+        public int cardCount { get; set; }
+        /// <summary>Shown as new in the list (cleared once the list has recorded it).</summary>
+        public bool bNew;
+        /// <summary>One kind the gacha holds (type 1: a unique troop, else a card).</summary>
+        public class Item
+        {
+            public int type;
+        }
+        /// <summary>The kinds the gacha holds (itemCount of them; none until the answer sets them).</summary>
+        public Item[] items = new Item[0];
+
         /// <summary>
         /// ガチャのアイコン番号
         /// </summary>
@@ -342,6 +370,11 @@ namespace Share
                 return data;
             }
         }
+
+        // The result screen's names (GUI_TownB_GachaResult): a new troop gets the special
+        // reveal, and the troop shown acting.
+        public bool isPickup { get { return m_isNew; } }
+        public TroopsData playerSkillType { get { return troopsData; } }
     }
 
     //ガチャのお知らせ情報

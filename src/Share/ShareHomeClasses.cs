@@ -141,6 +141,17 @@ namespace Share
         }
 
         /// <summary>
+        /// ボタン色: the number of the button sprite BannerMgr shows (the server sends none: 0)
+        /// </summary>
+        public int buttonColor
+        {
+            get
+            {
+                return 0;
+            }
+        }
+
+        /// <summary>
         /// 表示期間中かどうかを返す
         /// </summary>
         public Boolean isActive
@@ -253,6 +264,14 @@ namespace Share
                 var currentDate = ShareTime.instance;
                 return endDate <= currentDate;
             }
+        }
+
+        /// <summary>
+        /// 表示期間が始まったかどうかを返す (Gui.home.CheckHomeInfo, CheckSimpleVsMedalSell)
+        /// </summary>
+        public bool isStarted
+        {
+            get { return startDate <= ShareTime.instance; }
         }
     }
 }

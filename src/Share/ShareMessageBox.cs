@@ -5,7 +5,7 @@ using System.Linq;
 
 
 /// <summary>メッセージボックス</summary>
-public class ShareMessageBox
+public partial class ShareMessageBox
 {
 	// The callers reach the one instance under these names too.
 	public static ShareMessageBox current { get { return Instance; } }
@@ -100,7 +100,7 @@ public class ShareMessageBox
         if( TelretiaOnlineProc.IsEnabled() )
         {
             // Online, the list comes from TelretiaOnlineProc and is not stored here by this call.
-            SingletonMonoBehaviour<TelretiaOnlineProc>.ࠍ.StartCoroutine( TelretiaOnlineProc.MessageBox_GetMessage( callback, null ) );
+            SingletonMonoBehaviour<TelretiaOnlineProc>.ࠍ.StartCoroutine( TelretiaOnlineProc.MessageListGet( callback, null ) );
         }
         else
         {
@@ -122,7 +122,7 @@ public class ShareMessageBox
     {
         if( TelretiaOnlineProc.IsEnabled() )
         {
-            SingletonMonoBehaviour<TelretiaOnlineProc>.ࠍ.StartCoroutine( TelretiaOnlineProc.MessageBox_SetRead( ids, callback ) );
+            SingletonMonoBehaviour<TelretiaOnlineProc>.ࠍ.StartCoroutine( TelretiaOnlineProc.MessageRead( ids, callback ) );
             // The list is cleared straight after the coroutine starts, and the coroutine receives
             // the same list object. The caller's list is empty when this method returns.
             ids.Clear();
@@ -219,7 +219,7 @@ public class ShareMessageBox
     {
         if( TelretiaOnlineProc.IsEnabled() )
         {
-            SingletonMonoBehaviour<TelretiaOnlineProc>.ࠍ.StartCoroutine( TelretiaOnlineProc.MessageBox_GetAppendData( messageId, GetItemType( messageId ), callback ) );
+            SingletonMonoBehaviour<TelretiaOnlineProc>.ࠍ.StartCoroutine( TelretiaOnlineProc.ReceiveItemProc( messageId, GetItemType( messageId ), callback ) );
         }
         else
         {

@@ -4,7 +4,7 @@ using UnityEngine;
 
 
 /// <summary>プレイヤーデータベース</summary>
-public class SharePlayerDB
+public partial class SharePlayerDB
 {
 	// The callers reach the one instance under these names too.
 	public static SharePlayerDB INSTANCE { get { return Instance; } }
@@ -166,7 +166,7 @@ public class SharePlayerDB
     {
         // When online, the flag from TelretiaOnlineProc wins. When offline it falls back to the dummy
         // data, and with neither it reports not registered.
-        if( TelretiaOnlineProc.IsEnabled() ) return TelretiaOnlineProc.ࡺ;
+        if( TelretiaOnlineProc.IsEnabled() ) return TelretiaOnlineProc.bLoginBridge;
 
         if( this.DummyData != null ) return this.DummyData.ࢍ;
 
@@ -216,7 +216,7 @@ namespace Share
 
 /// <summary>プレイヤーデータ構造型</summary>
 [System.Serializable]
-public class SharePlayerData
+public partial class SharePlayerData
 {
     #region 初期化
 

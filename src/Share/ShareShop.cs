@@ -49,6 +49,12 @@ public class ShareShop
 	 * @brief	Singleton Interface
 	 * @return
 	 */
+	/// <summary>The legal notice pages of the shop (payment services act, specified commercial transactions act): the legal page.</summary>
+	public string qak { get { return TelretiaOnlineProc.legalUrl; } }
+	public string qal { get { return TelretiaOnlineProc.legalUrl; } }
+	/// <summary>Offline sample data (the sample scene hands it over).</summary>
+	public ShareDummyData dummyData { get; set; }
+
 	public static ShareShop Instance
 	{
 		get
@@ -440,7 +446,7 @@ public class ShareShop
 	{
 		if( TelretiaOnlineProc.IsEnabled() )
 		{
-			SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine( TelretiaOnlineProc.Shop_RegistBirth(year, month, action ) );
+			SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine( TelretiaOnlineProc.Shop_SetRatingInfo(action, year, month ) );
 		}
 		else
 		{
@@ -470,7 +476,7 @@ public class ShareShop
 		// 購入処理
 		if( TelretiaOnlineProc.IsEnabled() )
 		{
-			SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine( TelretiaOnlineProc.Shop_BuyJewel(data, action ) );
+			SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine( TelretiaOnlineProc.BuyJewel(data, action ) );
 		}
 		else
 		{
@@ -545,7 +551,7 @@ public class ShareShop
 		// 購入処理
 		if( TelretiaOnlineProc.IsEnabled() )
 		{
-			SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine( TelretiaOnlineProc.Shop_BuyStamina(data, action) );
+			SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine( TelretiaOnlineProc.BuyStamina(data, action) );
 		}
 		else
 		{
@@ -594,7 +600,7 @@ public class ShareShop
 		// 購入処理
 		if( TelretiaOnlineProc.IsEnabled() )
 		{
-			SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine( TelretiaOnlineProc.Shop_BuyVSMedal(data, action) );
+			SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine( TelretiaOnlineProc.BuyVsMedal(data, action) );
 		}
 		else
 		{
@@ -627,7 +633,7 @@ public class ShareShop
 		// 購入処理
 		if( TelretiaOnlineProc.IsEnabled() )
 		{
-			SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine( TelretiaOnlineProc.Shop_BuyExpansionStore(data, action) );
+			SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine( TelretiaOnlineProc.BuyBox(data, action) );
 		}
 		else
 		{
@@ -658,7 +664,7 @@ public class ShareShop
 		// 購入処理
 		if( TelretiaOnlineProc.IsEnabled() )
 		{
-			SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine( TelretiaOnlineProc.Shop_BuyStaminaMax(item, action) );
+			SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine( TelretiaOnlineProc.BuyStaminaObjectiveLost(TelretiaOnlineProc.Instance, item, action) );
 		}
 		else
 		{
@@ -780,7 +786,7 @@ public class ShareShop
 
 		if( TelretiaOnlineProc.IsEnabled() )
 		{
-			SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine( TelretiaOnlineProc.Shop_SellTroops(data, action ) );
+			SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine( TelretiaOnlineProc.SellTroops(data, action ) );
 
 		}
 		else
@@ -807,7 +813,7 @@ public class ShareShop
 	{
 		if( TelretiaOnlineProc.IsEnabled() )
 		{
-			SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine( TelretiaOnlineProc.Shop_SellGuardian(data, action) );
+			SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine( TelretiaOnlineProc.DoSellGuardianData(data, action) );
 		}
 		else
 		{
@@ -832,7 +838,7 @@ public class ShareShop
 	{
 		if( TelretiaOnlineProc.IsEnabled() )
 		{
-			SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine( TelretiaOnlineProc.Shop_SellItem(data, num, action) );
+			SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine( TelretiaOnlineProc.DoSellWeapon(data, num, action) );
 		}
 		else
 		{
@@ -853,7 +859,7 @@ public class ShareShop
 	{
 		if( TelretiaOnlineProc.IsEnabled() )
 		{
-			SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine( TelretiaOnlineProc.Shop_SellItem(data, action) );
+			SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine( TelretiaOnlineProc.DoSellCrystal(data, action) );
 		}
 		else
 		{
@@ -873,7 +879,7 @@ public class ShareShop
 	{
 		if( TelretiaOnlineProc.IsEnabled() )
 		{
-			SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine( TelretiaOnlineProc.Shop_SellItem(data, num, action) );
+			SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine( TelretiaOnlineProc.DoSellItemMaterial(data, num, action) );
 		}
 		else
 		{
@@ -899,7 +905,7 @@ public class ShareShop
 
 	public int GetGoldSellGuardian(GuardianData data)
 	{
-		var tempResult = CrystalData.GetGoldSellGuardian( data.level, data.crsRarityParam.rare );
+		var tempResult = CrystalData.GetGoldSellGuardian( data.level, data.GuardianDBData.Rarity );
 		return tempResult;
 	}
 
@@ -911,7 +917,7 @@ public class ShareShop
 
 	public int GetGoldSellItem(CrystalParameterInformation data)
 	{
-		var result = CrystalData.GetGoldSellCrystal( data.level, data.rarityParameter.rare );
+		var result = CrystalData.GetGoldSellCrystal( data.level, data.Rarity );
 		return result;
 	}
 
@@ -1079,6 +1085,19 @@ namespace Share
 		public int ticketNo					{ get { return this._itemId; } }
 		public int qam						{ get { return this._itemId; } }
 		public int itemNum					{ get { return this._num; } }
+		// The shop screens' and the buy requests' names (GUI_TownB_ShopItemData, AlertConfirmBuy,
+		// ShopStaminaList, TelretiaOnlineProc): the amount shown, the item paid with (0: gems),
+		// the text, and the product's number on the server (its key).
+		public string cost					{ get { return this.v.ToString(); } }
+		public int ticketCost				{ get { return this._buyValue; } }
+		public int basic					{ get { return this._itemId; } }
+		public string message				{ get { return this._name; } }
+		public int ࡡ					{ get { return this.v; } }
+		public int serverId					{ get { return this._itemId; } }
+		public int serverValue				{ get { return this._num; } }
+		public long PurchaseIndex			{ get { long n; return long.TryParse( this._key, out n ) ? n : 0L; } }
+		public int no						{ get { return (int)this.PurchaseIndex; } }
+		public ShopPurchaseType purchaseType { get { return this.buyType == BUY_TYPE.JEWEL ? ShopPurchaseType.JEWEL : ShopPurchaseType.TICKET; } }
 
 		public ShopItemData clone(BUY_TYPE type = BUY_TYPE.JEWEL) 
 		{
@@ -1114,6 +1133,21 @@ namespace Share
 			this._cesaRest		= cesaRest;
 			this._originalValue	= originalValue;
 		}
+
+		/// <summary>
+		/// From the product list answer: the pieces are the gems, the battle points the bonus
+		/// gems, the detail the bonus text.
+		/// </summary>
+		public ShopJewelItemData(string productId, string productName, string productDetail, int dispOrder, int price, int isNew, int pieces, int battlePoint, int vilLvup, int isCampaign, string googlePlayProductId) :
+			this(productId, productName, pieces, battlePoint, price, productDetail)
+		{
+		}
+
+		// The shop screens' names: the bonus gems, the colour of the amount, the text under it.
+		public int valueBonusRate		{ get { return this._addValue; } }
+		public int ExtraJewel			{ get { return this._addValue; } }
+		public string valueOrigin		{ get { return this.dirColor; } }
+		public string bottomText		{ get { return this._dirSentence; } }
 
 		// プロパティ
 		// 商品表示基礎数値（計算値取得とは切り離すこと）
@@ -1181,5 +1215,7 @@ namespace Share
 		}
 
 		public ShopStoreFrameData.FRAME_TYPE frameType { get { return this._type; } }
+		public ShopStoreFrameData.FRAME_TYPE ࡌ { get { return this._type; } }
+		public int jewelCost { get { return this.buyValue; } }
 	}
 }

@@ -10,7 +10,13 @@ namespace Share
 		RARE,
 		EVENT,
 		TUTORIAL,
-		TICKET
+		TICKET,
+		// the beginners' draw (rolls N to R)
+		NEW_DANMACH,
+		// the count of the kinds above (banner loops end here)
+		MAX,
+		// a single draw, as the draw animation is told (its ten-draw is any other kind)
+		ONE
 	}
 	public enum GACHA_CONSUME_PT_TYPE
 	{

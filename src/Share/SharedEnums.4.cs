@@ -12,7 +12,9 @@ namespace Share
 		ATTACK,
 		ALL,
 		// a defense record (PvpHistoryData's avoidOrAttack)
-		AVOID = DEFENSE
+		AVOID = DEFENSE,
+		// a ranking battle (the player's pvp status while one is fought)
+		PVP_RANKING
 	}
 	[Serializable]
 	public enum SORTIE_MODE
@@ -72,7 +74,9 @@ namespace Share
 	{
 		TEXT_ONLY,
 		ATTACHMENT,
-		GOT_ATTACHMENT
+		GOT_ATTACHMENT,
+		// a plain message (text only)
+		NORMAL = TEXT_ONLY
 	}
 	[Serializable]
 	public enum QUEST_TYPE
@@ -383,7 +387,10 @@ namespace Share
 		RANKING,
 		REWARD,
 		// set when the ranking is no longer held (PvpRankingInformation's isRanking false)
-		DEADLINE
+		DEADLINE,
+		// no ranking event running (no rewards to show) / the ranking's period
+		NONE = NORMAL,
+		PERIOD = RANKING
 	}
 	public enum PVP_REWARD_TYPE
 	{

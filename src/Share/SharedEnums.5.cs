@@ -13,6 +13,8 @@ namespace Share
 		APPEARING,
 		DEFEATED,
 		COMBACK,
-		FAILED
+		FAILED,
+		// no boss is out (the raid rests): no sortie
+		HOLDING = NONE
 	}
 }

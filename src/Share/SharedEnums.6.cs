@@ -410,6 +410,10 @@ namespace Share
 		NONE = OK,
 		// no value in the code's tables: after the last
 		CAPTCHA_INVALID = PROFILE_NOT_EXIST_LIVING_AREA_NO + 1,
-		NOT_EXIST_NEW_EVENT
+		NOT_EXIST_NEW_EVENT,
+		// the title's checks a result is reported for: the version, the master data, the terms
+		VERSION,
+		MASTER,
+		RIYA
 	}
 }

@@ -88,6 +88,12 @@ namespace Share
 		public int ClearCondStageNo { get { return ConditionClearStageNo; } }
 		public long ClearCondPopulation { get { return ConditionClearPopulation; } }
 		public int ClearCondClearTime { get { return ClearTime; } }
+		// The stage whose clear opens this one, and the open conditions' time and population
+		// (-1 where the stage has no open condition).
+		public int ClearStageNo { get { return ConditionClearStageNo; } }
+		public int ConditionClearQuestStageNo { get { return ConditionClearStageNo; } }
+		public int conditionTime { get { return Condition != null ? Condition.ClearTime : -1; } }
+		public long conditionPopulation { get { return Condition != null ? ConditionClearPopulation : -1L; } }
 
 		// 開放条件ｰ通常クエスト
 		public int ConditionNormalQuestNo

@@ -73,5 +73,9 @@ namespace Share
 		public int Icon { get { return this._iconNo; } }
 		public int ownItemImgNo { get { return this._iconNo; } }
 		public int Bonus { get { return this._bonus; } }
+		/// <summary>The gacha a gacha ticket is for (its bonus value), the display place and image (its icon).</summary>
+		public int gachaNo { get { return this._bonus; } }
+		public int place { get { return this._iconNo; } }
+		public int image_resource_no { get { return this._iconNo; } }
 	}
 }

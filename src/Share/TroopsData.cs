@@ -10,7 +10,7 @@ namespace Share
 	/// level: Level, ࣇ, level, lv...); each group below is one value.
 	/// </summary>
 	[Serializable]
-	public class TroopsData : TroopsInformation
+	public partial class TroopsData : TroopsInformation
 	{
 		[UnityEngine.SerializeField]
 		int m_uid;
@@ -216,7 +216,6 @@ namespace Share
 		public WeaponParameterInformation Equipment { get { return WeaponPara; } }
 		public int m_keyWeapon { get { return m_weaponNo; } }
 		public TroopsInformation troopsInformation { get { return this; } }
-		public TroopsInformation troopsInfo { get { return this; } }
 		public TroopsInformation defaultTroopsData { get { return this; } }
 		public TroopsParameterInformation unitData { get { return PLVMaster; } }
 		public TroopsParameterInformation masterInfo { get { return PLVMaster; } }
@@ -226,7 +225,6 @@ namespace Share
 		public TroopsParameterInformation party_data { get { return PLVMaster; } }
 		public TroopsParameterInformation BaseData { get { return PLVMaster; } }
 		public TroopsParameterInformation cardParameter { get { return PLVMaster; } }
-		public int troopsId { get { return TroopsNo; } }
 		public int baseId { get { return TroopsNo; } }
 		public int No { get { return TroopsNo; } }
 		public int GeneralNo { get { return TroopsNo; } }

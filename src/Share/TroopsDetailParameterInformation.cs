@@ -46,5 +46,14 @@ namespace Share
 		public int ࡨ { get { return OffenseSkillNo; } set { OffenseSkillNo = value; } }
 		public int ࡘ { get { return DefenseSkillNo; } set { DefenseSkillNo = value; } }
 		public string qcz { get { return Description; } set { Description = value; } }
+
+		/// <summary>how the troop is come by, as the status screen shows it</summary>
+		public string possessionWay = string.Empty;
+
+		// more names the screens read
+		public string name { get { return Name; } }
+		public string cardType { get { return NickName; } }
+		public TROOPS_TYPE type { get { return TroopsType; } }
+		public int CommandEvoCost { get { return EvolutionCost; } }
 	}
 }

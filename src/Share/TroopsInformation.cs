@@ -8,7 +8,7 @@ namespace Share
 	/// built by GameDataHolder.CreateTroopsInfos; TroopsData extends it with one owned troop.
 	/// </summary>
 	[Serializable]
-	public class TroopsInformation
+	public partial class TroopsInformation
 	{
 		[UnityEngine.SerializeField]
 		TroopsParameterInformation m_parameter = new TroopsParameterInformation();

@@ -9,7 +9,7 @@ namespace Share
 	/// The troops themselves are looked up in ShareTroopsDB.
 	/// </summary>
 	[Serializable]
-	public class TroopsPartyInformation
+	public partial class TroopsPartyInformation
 	{
 		public const int MAX_TROOPS_NUM = 5;
 		public const int SUB_TROOPS_NUM = MAX_TROOPS_NUM - 1;
@@ -118,8 +118,15 @@ namespace Share
 			return GetTroopsDataSet().Where(t => t != null).Sum(t => t.PLVMaster.Cost);
 		}
 
-		/// <summary>the population the party's troops add</summary>
-		public int GetBasePopulation()
+		/// <summary>the party's total cost without the troop in slot skipSlot (the one being replaced)</summary>
+		public int GetCost(int skipSlot)
+		{
+			TroopsData[] set = GetTroopsDataSet();
+			return Enumerable.Range(0, set.Length).Where(slot => slot != skipSlot && set[slot] != null).Sum(slot => set[slot].PLVMaster.Cost);
+		}
+
+		/// <summary>the population the party's troops add (no headquarters bonus is in the master data: checkHQ gives the same sum)</summary>
+		public int GetBasePopulation(bool checkHQ = true)
 		{
 			return GetTroopsDataSet().Where(t => t != null).Sum(t => t.PLVMaster.BasePopulation);
 		}

@@ -22,6 +22,39 @@ public class VersusDefenseTeamData
 
 	public TroopsData LeaderTroops;		//!< 王直下の兵種
 
+	public bool Protect_VIP_PVP { get; set; }	//!< VIP保護(対戦で守られる)
+	public VersusDefenseTeamData member { get { return this; } }	//!< 対戦相手の編成(このチーム)
+	public int ranking { get; set; }			//!< 対戦ランキングの順位
+	public int rank { get; set; }				//!< ランク
+	public int pvpRanking { get; set; }			//!< 対戦ポイント
+	public int eventNo { get; set; }			//!< 対戦イベントNo.
+	public int battleId { get; set; }			//!< マッチングのバトルID
+
+	/// <summary>The leader's slot (0 to 4, -1 none) of the first wall's team.</summary>
+	public int useLeader { get { return this.mWall[0] == null ? -1 : this.mWall[0].leaderInPos; } }
+	/// <summary>The troop numbers of the first wall's slots (five, or the count the team was made with), 0 for an empty slot.</summary>
+	public int[] troopsIdList
+	{
+		get
+		{
+			int[] ids = new int[this.mSlotCount];
+			TroopsData[] set = this.mWall[0] == null ? null : this.mWall[0].TroopsSet;
+			for (int i = 0; set != null && i < set.Length && i < ids.Length; i++)
+			{
+				ids[i] = set[i] == null ? 0 : set[i].No;
+			}
+			return ids;
+		}
+	}
+
+	private int mSlotCount = 5;	//!< 1壁の枠数
+
+	/// <summary>An empty team whose walls have slotCount slots each.</summary>
+	public VersusDefenseTeamData( int slotCount ) : this()
+	{
+		this.mSlotCount = slotCount;
+	}
+
 	public VersusDefenseTeamData(  )
 	{
 		// Three walls. Indexes are not checked, so anything outside 0..2 throws.

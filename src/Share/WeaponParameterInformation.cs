@@ -9,7 +9,7 @@ namespace Share
 	/// 武器パラメータ情報
 	/// </summary>
 	[System.Serializable]
-	public class WeaponParameterInformation
+	public partial class WeaponParameterInformation
 	{
 		/// <summary>属性の上限数</summary>
 		public const int CONDITIONS_MAX_SIZE = 2;

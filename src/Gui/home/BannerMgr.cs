@@ -73,22 +73,22 @@ namespace Gui.home
 						SingletonBase<Home>.instance.showWorldMap();
 						break;
 					case Share.HomeBannerType.MAINTENANCE:
-						SingletonBase<GUI_TownB_FullHtmlWindow>.instance.show("おしらせ", Info.longConts);
+						SingletonBase<GUI_TownB_FullHtmlWindow>.instance.show("おしらせ", TelretiaOnlineProc.URL_HOWTO_NEWS);
 						break;
 					case Share.HomeBannerType.INFORMATION:
-						SingletonBase<GUI_TownB_FullHtmlWindow>.instance.show("おしらせ", Info.longConts);
+						SingletonBase<GUI_TownB_FullHtmlWindow>.instance.show("おしらせ", TelretiaOnlineProc.URL_HOWTO_NEWS);
 						break;
 					case Share.HomeBannerType.COLLABORATION:
-						SingletonBase<GUI_TownB_FullHtmlWindow>.instance.show("おしらせ", Info.longConts);
+						SingletonBase<GUI_TownB_FullHtmlWindow>.instance.show("おしらせ", TelretiaOnlineProc.URL_HOWTO_NEWS);
 						break;
 					case Share.HomeBannerType.OTHER:
-						SingletonBase<GUI_TownB_FullHtmlWindow>.instance.show("おしらせ", Info.longConts);
+						SingletonBase<GUI_TownB_FullHtmlWindow>.instance.show("おしらせ", TelretiaOnlineProc.URL_HOWTO_NEWS);
 						break;
 					case Share.HomeBannerType.SHOP:
 						home.Open<GUI_TownB_Shop>();
 						break;
 					case Share.HomeBannerType.EXPLORE:
-						SingletonBase<Home>.instance.worldMap.showExploreWithCheckProc();
+						SingletonBase<Home>.instance.homeMainUI.showExploreWithCheckProc();
 						break;
 					case Share.HomeBannerType.RAID:
 						SingletonBase<Home>.instance.showRaid();

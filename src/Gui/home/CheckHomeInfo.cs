@@ -35,7 +35,7 @@ namespace Gui.home
 				this.info = ShareHome.instance.GetHomeInfo (this.type);
 			}
 			// With nothing to show, or the event already over, this component removes itself.
-			if (this.info == null || this.info.isFinished) {
+			if (this.info == null || this.info.isExpired) {
 				Destroy (this);
 			} else {
 				this.component = base.GetComponent (typeof(IHomeInformation)) as IHomeInformation;
@@ -74,7 +74,7 @@ namespace Gui.home
 			// The countdown is redrawn every 0.3s when shown. Otherwise the end is polled each
 			// second.
 			var waitShort = new WaitForSeconds (this.component.isShowTimeLeft ? 0.3f : 1f);
-			while (!this.info.isFinished) {
+			while (!this.info.isExpired) {
 				if (this.component.isShowTimeLeft) {
 					this.component.setTimeLeft (this.info.endDate - ShareTime.CurrentUtcTime);
 				}

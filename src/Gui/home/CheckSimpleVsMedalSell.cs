@@ -22,7 +22,7 @@ namespace Gui.home
 		void Awake ()
 		{
 			this.info = ShareShop.instance.GetSaleInfo (HomeInfoType.VS_MEDAL);
-			if (this.info == null || this.info.isFinished) {
+			if (this.info == null || this.info.isExpired) {
 				Destroy (this);
 			} else {
 				this.coroutine = this.check ();
@@ -47,7 +47,7 @@ namespace Gui.home
 				}
 			}
 			this.mSell.SetActive (true);
-			while (!this.info.isFinished) {
+			while (!this.info.isExpired) {
 				yield return waitLong;
 			}
 			this.mSell.SetActive (false);

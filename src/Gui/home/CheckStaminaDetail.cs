@@ -27,7 +27,7 @@ namespace Gui.home
 
 		void Awake ()
 		{
-			this.gameDataHolder = GameDataHolder.instance;
+			this.gameDataHolder = GameDataHolder.Instance;
 			this.sharePlayerData = SharePlayerDB.Instance.GetPlayerData ();
 
 			detailWindow.setHeading (0, "1回復まで");

@@ -188,7 +188,7 @@ namespace Gui.home
 			switch( cmd.command ){
 				case Command.showBtBonus:
 					// If the bonus panel is locked, the toggle snaps back off and no command runs.
-					if( SingletonBase<Home>.instance.homeUI.homeBonusPanel.isLocked ) {
+					if( SingletonBase<Home>.instance.homeMainUI.baBonus.isShowInfo ) {
 						toggle.value = false;
 						return;
 					}

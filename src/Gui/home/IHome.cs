@@ -28,6 +28,12 @@ namespace Gui
 		string[] headline { get; set; }
 		bool IsDisplayedSomething { get; }
 
+		/// <summary>The player's (castle's) name shown in the header.</summary>
+		string userName { get; set; }
+
+		/// <summary>The queue of windows waiting to open, that CityMain registers (GameDataHolder.mQueue).</summary>
+		System.Collections.Generic.Queue<Action> WindowStocker { get; set; }
+
 		/// <summary>The controller of the town's content screens.</summary>
 		GUI_TownB_MainContentController mainContentController { get; }
 

@@ -58,7 +58,7 @@ public sealed class LoginChainTests : IDisposable
 		User.Login(m_Host);
 		WaitUser();
 		Assert.False(User.isError());
-		PlayerData made = m_Server.World.PlayersByUuid[Save.getUUID()];
+		GameServer.PlayerData made = m_Server.World.PlayersByUuid[Save.getUUID()];
 		Assert.False(User.isSetUserName());
 
 		User.setName(m_Host, "Knight");

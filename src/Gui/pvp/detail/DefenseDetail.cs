@@ -187,7 +187,7 @@ namespace Gui.pvp.detail {
                 var unitView = obj.GetComponent<GUI_TownB_UnitSimpleView>();
                 unitView.addDepth(15);
                 unitView.name = i + "_" + _troopsView.name;
-                unitView._type = GUIEnum.UnitSimpleViewType.pvpDefense;
+                unitView.Type = GUIEnum.UnitSimpleViewType.pvpDefense;
                 unitView.addButtonComponent();
                 var dragScroll = unitView.gameObject.AddComponent<UIDragScrollView>();
                 // The scroll view is looked up in the parents, so this only works when the object
@@ -247,7 +247,7 @@ namespace Gui.pvp.detail {
             kgUIEventListener.Get(_guardianViews.gameObject).addLongPressedEvt(0.3f, (go, state) => {
                 if (state) {
                     ShareAction.instance.GameAction(Share.ACTION.LONG_PRESS, null);
-                    guardianStatus.show(_guardianViews.data as GuardianData, false);
+                    guardianStatus.show(_guardianViews.userdata as GuardianData, false);
                 }
             }, false);
         }
@@ -271,13 +271,13 @@ namespace Gui.pvp.detail {
                 _spCount.text = data.spNum + "回";
 
                 var rate = data.rate_att;
-                _sowrd.type = rate.sword;
-                _cavalry.type = rate.cavalry;
-                _bow.type = rate.bow;
-                _gun.type = rate.gun;
-                _magic.type = rate.magic;
-                _bomb.type = rate.bom;
-                _arms.type = rate.arms;
+                _sowrd.DamageRate = rate.sword;
+                _cavalry.DamageRate = rate.cavalry;
+                _bow.DamageRate = rate.bow;
+                _gun.DamageRate = rate.gun;
+                _magic.DamageRate = rate.magic;
+                _bomb.DamageRate = rate.bom;
+                _arms.DamageRate = rate.arms;
             }
         }
     }

@@ -146,6 +146,9 @@ namespace Gui.pvp.detail
         [SerializeField]
         UIButton mReplay;
 
+        [SerializeField]
+        UIButton mGuardian;//防衛側の守護者を見るボタン
+
         #endregion
 
         #region プロパティ
@@ -161,6 +164,12 @@ namespace Gui.pvp.detail
         public UIButton Replay {
             get {
                 return mReplay;
+            }
+        }
+
+        public UIButton guardianButton {
+            get {
+                return mGuardian;
             }
         }
 
@@ -249,10 +258,10 @@ namespace Gui.pvp.detail
                             ShareAction.Instance.GameAction(Share.ACTION.LONG_PRESS);
 
                             //長押しすると能力値見れるやつ
-                            GUI_TownB_TroopsStatus.LeaderEffect leader_effect = (_index == 0) ? GUI_TownB_TroopsStatus.LeaderEffect.except : GUI_TownB_TroopsStatus.LeaderEffect.participate;
+                            GUI_TownB_TroopsStatus.LeaderEffect leader_effect = (_index == 0) ? GUI_TownB_TroopsStatus.LeaderEffect.offense : GUI_TownB_TroopsStatus.LeaderEffect.none;
                             // The view data is read at press time, so the status shows whatever
                             // set() last put in that slot.
-                            status.Show(simpleView.InfoLabel as TroopsData, false, leader_effect);
+                            status.Show(simpleView.userdata as TroopsData, false, leader_effect);
                         }
                     }
                 );

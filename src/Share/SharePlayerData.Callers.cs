@@ -1,0 +1,62 @@
+using System;
+using UnityEngine;
+
+namespace Share
+{
+    /// <summary>
+    /// More of the player's data, as its callers read it: the exp, the PvP and raid medal bonus
+    /// state, the cup state and the further names of its values.
+    /// </summary>
+    public partial class SharePlayerData
+    {
+        [SerializeField] private int exp;
+        [SerializeField] private int vsWinCount;
+        [SerializeField] private int raidMedalNum;
+
+        /// <summary>the player's exp (the facilities' level ups need an amount of it)</summary>
+        public int Exp { get { return exp; } set { exp = value; } }
+
+        /// <summary>how many PvP battles the player has won</summary>
+        public int VsWinCount { get { return vsWinCount; } set { vsWinCount = value; } }
+
+        /// <summary>the raid medals the player holds</summary>
+        public int MedalNum { get { return raidMedalNum; } set { raidMedalNum = value; } }
+
+        /// <summary>a returning player's countdown runs / the marathon reward is due</summary>
+        public bool IsReturnCountdown;
+        public bool IsMarathonReward;
+
+        /// <summary>the PvP medal bonus: whether a 24 hour bonus runs, its length and its end</summary>
+        public bool IsAny24HourPlayerMedalBonus;
+        public TimeSpan VsMedalBonusTime;
+        public DateTime VsMedalBonusExpireDate;
+
+        /// <summary>the cup: whether the player holds its key, the time left and when it ends</summary>
+        public bool CrowdCupKey;
+        public TimeSpan CupRemainingTime;
+        public DateTime CupRemainingTimeEndOfNowTime;
+
+        /// <summary>the date the server last sent for the player</summary>
+        public DateTime ࢬ;
+
+        /// <summary>when the next stamina point and the next PvP medal come back</summary>
+        public DateTime nextRecoverStaminaTime { get { return LastStaminaRecoverDate + StaminaRecoverInterval; } }
+        public DateTime nextRecoverDate { get { return LastVsMedalRecoverDate + VsMedalRecoverInterval; } }
+
+        // more names of the values
+        public int starGem { get { return Jewel; } }
+        public int castlePoint { get { return Stamina; } }
+        public int playerMedalNum { get { return VsMedal; } }
+        public int haveItemNum { get { return MaxItemStoreNum; } }
+        public int haveGuardianNum { get { return MaxGuardianStoreNum; } }
+        public int framesnum_ob { get { return MaxGuardianStoreNum; } }
+        /// <summary>the birth is registered / the age (a purchase limit applies under 20)</summary>
+        public bool ࢆ { get { return IsRegistedBirth; } }
+        public int ࡊ { get { return Age; } }
+    }
+}
+
+public partial class SharePlayerDB
+{
+    public static SharePlayerDB ࠄ { get { return Instance; } }
+}

@@ -1,0 +1,227 @@
+using System;
+using System.Linq;
+
+namespace Share
+{
+	/// <summary>
+	/// More of an owned troop, as its callers read it: the weapon-adjusted stats, the special
+	/// attack gauge, the combine checks, the battle and PvP values set on it, and the further
+	/// names under which the callers read the values of TroopsData.cs.
+	/// </summary>
+	public partial class TroopsData
+	{
+		// values the battle, PvP and result screens set on a troop
+		[UnityEngine.SerializeField]
+		int m_speed;
+
+		[UnityEngine.SerializeField]
+		int m_gauge;
+
+		public int Speed { get { return m_speed; } set { m_speed = value; } }
+
+		/// <summary>true once a battle or combine raised the troop's level</summary>
+		public bool isLevelUpOccured;
+
+		/// <summary>true once a combine changed the troop (level, skill level or limit)</summary>
+		public bool isChange;
+
+		/// <summary>true while the troop leads its party</summary>
+		public bool Lead;
+
+		/// <summary>the booster (orb) level and the evolution step of a PvP wall troop</summary>
+		public int BoosterLv;
+		public int Step;
+
+		/// <summary>the evolution level of a gacha result</summary>
+		public int evoLv;
+
+		/// <summary>the base level a tutorial troop shows, and the discs it carries</summary>
+		public int BasicLv;
+		public int DiscCount;
+		public int[] DiscList = new int[0];
+
+		/// <summary>the exp bonus of a sortie troop</summary>
+		public int ExpAddition;
+
+		/// <summary>the special attack gauge filled in battle</summary>
+		public int Gauge { get { return m_gauge; } set { m_gauge = value; } }
+		public int current_sp_cost { get { return m_gauge; } }
+
+		/// <summary>the gauge the special attack needs (0: none)</summary>
+		public int max_sp_cost { get { return (ࡓ != null) ? ࡓ.GaugeMax : 0; } }
+
+		public bool isSpFullGauge { get { return ࡓ != null && m_gauge >= ࡓ.GaugeMax; } }
+		public bool is_sp_charged { get { return isSpFullGauge; } }
+
+		/// <summary>the special attack's time, whole seconds</summary>
+		public int CoolTime { get { return (ࡓ != null) ? (int)ࡓ.attackTime : 0; } }
+
+		/// <summary>the combo count that sets the special attack off</summary>
+		public int comboCount { get { return (ࡓ != null) ? ࡓ.consumeCount : 0; } }
+		public int SpCombo { get { return comboCount; } }
+
+		public SpecialAttackParameterInfomation SkillData { get { return ࡓ; } }
+
+		/// <summary>the special attack's max level</summary>
+		public int mMaxSkillLv { get { return (ࡓ != null) ? ࡓ.SkillMaxLevel : 0; } }
+		public int ࠁ { get { return mMaxSkillLv; } }
+
+		/// <summary>the special attack is open (level 1 or more)</summary>
+		public bool isAwake { get { return ࡓ != null && SkillLevel > 0; } }
+
+		public bool isLevelMaxSkill { get { return ࡓ != null && SkillLevel >= ࡓ.SkillMaxLevel; } }
+		public bool qcc { get { return isLevelMaxSkill; } }
+
+		// the kind's number under more names
+		public int color { get { return TroopsNo; } }
+		public int mType { get { return TroopsNo; } }
+		public int masterId { get { return TroopsNo; } }
+		public int generalGroupID { get { return TroopsNo; } }
+		public int generalNo { get { return TroopsNo; } }
+		public int TROOPS_ICON_NAME { get { return TroopsNo; } }
+
+		// the uid under more names
+		public int troopId { get { return UID; } }
+		public int oldNo { get { return UID; } }
+		public int m_keyTroops { get { return UID; } }
+		public int idPlayer { get { return UID; } }
+
+		// the level under more names
+		public int growthInfo { get { return Level; } }
+		public int _level { get { return Level; } }
+		public int max_level { get { return MaxLevel; } }
+		public int fl { get { return MaxLevel; } }
+
+		/// <summary>limit exceeds done (the exp tables take it)</summary>
+		public int Rank { get { return LimitExceedCount; } set { LimitExceedCount = value; } }
+		public int stateEvolutionCount { get { return LimitExceedCount; } }
+
+		// the troop itself, read as its own master record
+		public TroopsData cachedTroopsData { get { return this; } }
+		public TroopsData generalParam { get { return this; } }
+		public TroopsData unitMaster { get { return this; } }
+		public TroopsData levelData { get { return this; } }
+		public TroopsData troopsNumData { get { return this; } }
+		public TroopsInformation masterData { get { return this; } }
+		public TroopsInformation currentParameter { get { return this; } }
+		/// <summary>the troop, whose offense and defense skills the unit views read</summary>
+		public new TroopsInformation skill { get { return this; } }
+		public TroopsInformation evolutions { get { return this; } }
+		public TroopsInformation record { get { return this; } }
+		public TroopsInformation data { get { return this; } }
+		public TroopsInformation powerUpDataList { get { return this; } }
+		public TroopsInformation ࡱ { get { return this; } }
+		public TroopsDetailParameterInformation PlayerData { get { return ࢢ; } }
+
+		/// <summary>the exp the next level needs from this level, or null at the max level</summary>
+		public TroopsLevelParameterInformation nextLevelData
+		{
+			get { return IsMaxLevel ? null : ShareTroopsDB.Instance.GetLevelInfo(this, Level + 1); }
+		}
+
+		/// <summary>how many of the troop a PvP wall holds (one troop a slot)</summary>
+		public int troopsNum { get { return 1; } }
+
+		/// <summary>the gold the troop sells for</summary>
+		public int gold { get { return ࢢ.SellPrice; } }
+
+		// stats read as rates, before and after a level up
+		public int rate_atk { get { return Attack; } }
+		public int rate_hp { get { return Hp; } }
+		public int rate_man { get { return BasePopulation; } }
+		public int charisma { get { return BasePopulation; } }
+
+		// sort keys of the troops list
+		public int _mExploreRequiredTime { get { return PLVMaster.SortieGauge; } }
+		public long _mIsbattleCountNotZero { get { return ReceiveDate.Ticks; } }
+
+		// the rarity line
+		/// <summary>the rarity of the last kind of the troop's evolution line</summary>
+		public RARITY maxTroopRarity { get { return ShareTroopsDB.Instance.GetEvolutionTroopsFinalRarity(TroopsNo); } }
+		/// <summary>true when the troop has reached the top rarity of its line</summary>
+		public bool isDecideRarity { get { return troopRarity >= maxTroopRarity; } }
+		public bool isRareRarity { get { return troopRarity >= RARITY.SR; } }
+		/// <summary>an evolved troop at the end of its line</summary>
+		public bool isGenerationAlphabet { get { return IsEvolution && ࢢ.EvolutionTroopsNo <= 0; } }
+
+		// the stats with a weapon: the weapon master data holds no stat values, so a weapon adds
+		// nothing to them (the offsets are 0)
+		public int GetAttackWeaponOffset(WeaponParameterInformation weapon) { return 0; }
+		public int GetBasePopulationWeaponOffset(WeaponParameterInformation weapon) { return 0; }
+		public int GetPopulationLostWeaponOffset(WeaponParameterInformation weapon) { return 0; }
+		public int GetSortieGaugeWeaponOffset(WeaponParameterInformation weapon) { return 0; }
+		public int GetAttackWithWeapon(WeaponParameterInformation weapon) { return Attack + GetAttackWeaponOffset(weapon); }
+		public int GetBasePopulationWithWeapon(WeaponParameterInformation weapon) { return BasePopulation + GetBasePopulationWeaponOffset(weapon); }
+		public int GetPopulationLostWithWeapon(WeaponParameterInformation weapon) { return populationLost + GetPopulationLostWeaponOffset(weapon); }
+		public int GetSortieGaugeWithWeapon(WeaponParameterInformation weapon) { return sortieGauge + GetSortieGaugeWeaponOffset(weapon); }
+
+		// the equipped weapon's bonus on each stat
+		public int bonusLevel { get { return GetAttackWeaponOffset(WeaponPara); } }
+		public int bonusPopulation { get { return GetBasePopulationWeaponOffset(WeaponPara); } }
+		public int bonusPopulationLost { get { return GetPopulationLostWeaponOffset(WeaponPara); } }
+		public int bonusSortieGauge { get { return GetSortieGaugeWeaponOffset(WeaponPara); } }
+
+		// the home troop panel: (value, weapon bonus) of attack, population, population lost, sortie gauge
+		public int qca { get { return Attack; } }
+		public int ࢾ { get { return bonusLevel; } }
+		public int ࢲ { get { return BasePopulation; } }
+		public int ࢭ { get { return bonusPopulation; } }
+		public int qby { get { return populationLost; } }
+		public int qbz { get { return bonusPopulationLost; } }
+		public int ࡨ { get { return sortieGauge; } }
+		public int ࢫ { get { return bonusSortieGauge; } }
+
+		// combine: what a material troop (its kind) does to this troop
+
+		/// <summary>the material shares this troop's special attack and the skill level can still rise</summary>
+		public bool CanSkillLevelUp(TroopsInformation material)
+		{
+			return material != null && ࡓ != null && material.ࡓ != null && material.ࡓ.no == ࡓ.no && !isLevelMaxSkill;
+		}
+
+		/// <summary>a material of the same kind raises the skill level for sure</summary>
+		public bool IsSkillLevelUpCertainly(TroopsInformation material)
+		{
+			return CanSkillLevelUp(material) && material.TroopsNo == TroopsNo;
+		}
+
+		/// <summary>a material of the same kind raises the limit for sure while exceeds remain</summary>
+		public bool IsLimitExceedCertainly(TroopsInformation material)
+		{
+			return material != null && CanLimitExceed(material.TroopsNo);
+		}
+
+		/// <summary>the troop uid is a training troop, which raises any troop's limit</summary>
+		public bool IsEspeciallylLimitExceedTroops(int uid)
+		{
+			TroopsData material = ShareTroopsDB.Instance.GetTroopsDataByUid(uid);
+			return material != null && material.PLVMaster.Training == 1 && LimitExceedCount < PLVMaster.maxCornerCount;
+		}
+
+		/// <summary>the troop uid is a training troop, which raises any troop's skill level</summary>
+		public bool IsEspeciallySpecialUpTroops(int uid)
+		{
+			TroopsData material = ShareTroopsDB.Instance.GetTroopsDataByUid(uid);
+			return material != null && material.PLVMaster.Training == 1 && ࡓ != null && !isLevelMaxSkill;
+		}
+		// the status screen: level line, exp to the next level, and (value, weapon bonus) pairs
+		public bool canLevelup { get { return CanPowerUp(); } }
+		public bool ࡔ { get { return CanPowerUp(); } }
+		public bool qbx { get { return IsMaxLevel; } }
+		public int NextLevel { get { return MaxLevel; } }
+		public bool isNumberMax { get { return IsMaxLevel; } }
+		public int Number { get { return Exp; } }
+		public int Effect { get { return Hp; } }
+		public int DeltaEfffect { get { return 0; } }
+		public int DeltaAttack { get { return GetAttackWeaponOffset(WeaponPara); } }
+		public int Keep { get { return BasePopulation; } }
+		public int DeltaKeep { get { return GetBasePopulationWeaponOffset(WeaponPara); } }
+		public int AttackIconValue { get { return PLVMaster.RangeAttack; } }
+		public int DeltaAttackIconValue { get { return 0; } }
+		public int abstractNo { get { return UID; } }
+
+		/// <summary>the plus value a PvP leader has</summary>
+		public int plusValue;
+		public WeaponParameterInformation weaponParamInfo { get { return WeaponPara; } set { WeaponPara = value; } }
+	}
+}

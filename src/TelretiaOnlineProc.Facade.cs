@@ -1,0 +1,324 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using evrovel;
+using Share;
+
+/// <summary>
+/// What TelretiaOnlineProc.2.cs holds that no other TelretiaOnlineProc file does. TelretiaOnlineProc.2.cs
+/// does its jobs through a request client that the project does not hold (API, SaveDataManager,
+/// ShareData...); the other TelretiaOnlineProc files do the same jobs through SELDANOR's managers
+/// and WebAPI, and the callers call those. TelretiaOnlineProc.2.cs is left out of the build as a
+/// repeat: its helpers (UnixTimeToSystemDate, GetLastTime, IsFriend, the message box's HTML file,
+/// GetUnReadMessages, SafeGetTroopsData) are copied here, and the four jobs that no other file does
+/// (barracks level-up start, take all attachments, delete messages, jewel detail) are written here
+/// in the style of the other files, as is the battle start in the form SwipeBattleScript calls it.
+/// </summary>
+public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineProc>
+{
+	//------------------------------------------------------------------
+	// Shop
+	//------------------------------------------------------------------
+
+	/// <summary>
+	/// Others:ジュエル内訳取得. The jewel section names only the jewels left; none of them
+	/// counts as paid here.
+	/// </summary>
+	public static IEnumerator Others_JewelDetail( System.Action<int, int, SERVER_CHARGE_CODE, SERVER_CODE> action )
+	{
+		SERVER_CODE serverCode;
+		SERVER_CHARGE_CODE chargeCode;
+		while ( true )
+		{
+			serverCode = SERVER_CODE.OK;
+			chargeCode = SERVER_CHARGE_CODE.OK;
+			while ( isConnecting ) { yield return null; }
+			isConnecting = true;
+			SELDANOR.Generic.check( Instance, "jewel", 0 );
+			while ( !SELDANOR.ManagerBase<SELDANOR.Generic>.isDone() ) { yield return null; }
+			isConnecting = false;
+			if ( IsServerError() || SELDANOR.ManagerBase<SELDANOR.Generic>.isError() )
+			{
+				if ( IsServerResultError( out serverCode ) )
+				{
+					chargeCode = (SERVER_CHARGE_CODE)serverCode;
+					serverCode = SERVER_CODE.PROC_ERROR;
+				}
+				else if ( IsWebError() )
+				{
+					serverCode = SERVER_CODE.CANT_CONNECTION;
+				}
+				else
+				{
+					serverCode = SERVER_CODE.PROC_ERROR;
+					chargeCode = (SERVER_CHARGE_CODE)SELDANOR.ManagerBase<SELDANOR.Generic>.getErrorCode();
+				}
+				yield return Instance.StartCoroutine( ShareErrorDialog( (int)chargeCode, serverCode, TelretiaOnline.RETRY_USER ) );
+				if ( serverCode == SERVER_CODE.CANT_CONNECTION ) continue;
+				if ( IsFatalError( (int)chargeCode ) ) yield break;
+				action( 0, 0, chargeCode, serverCode );
+				yield break;
+			}
+			break;
+		}
+		action( 0, SELDANOR.Generic.jewel.leftOverJewel, chargeCode, serverCode );
+	}
+	//------------------------------------------------------------------
+	// Message box
+	//------------------------------------------------------------------
+
+	/// <summary>
+	/// メール:添付アイテムを一括で受け取る. All attachments of the messages are taken in one call; on
+	/// success the caller gets them all (ALL) and the stores are read again.
+	/// </summary>
+	public static IEnumerator MessageBox_GetAllAppendData( MessageData[] dataList, System.Action<AllMessageAppendDataInformation, MessageData[], SERVER_CASTLE_CODE, SERVER_CODE> action )
+	{
+		SERVER_CASTLE_CODE castleCode;
+		SERVER_CODE serverCode;
+		List<long> idList = new List<long>();
+		List<ReceivedItemInformation> items = new List<ReceivedItemInformation>();
+		foreach ( MessageData data in dataList )
+		{
+			idList.Add( GetuIdx( data.Id, uIdxType.MESSAGE ) );
+			items.Add( data.ItemInfo );
+		}
+		while ( true )
+		{
+			castleCode = SERVER_CASTLE_CODE.OK;
+			serverCode = SERVER_CODE.OK;
+			while ( _is_web_request ) { yield return null; }
+			_is_web_request = true;
+			SELDANOR.Message.getAllAppendData( Instance, idList );
+			while ( !SELDANOR.Message.isDone() ) { yield return null; }
+			_is_web_request = false;
+			if ( IsServerError() || SELDANOR.Message.isError() )
+			{
+				if ( IsServerResultError( out serverCode ) )
+				{
+					castleCode = (SERVER_CASTLE_CODE)serverCode;
+					serverCode = SERVER_CODE.PROC_ERROR;
+				}
+				else if ( IsWebError() )
+				{
+					castleCode = SERVER_CASTLE_CODE.NEED_RESTART;
+					serverCode = SERVER_CODE.CANT_CONNECTION;
+				}
+				else
+				{
+					serverCode = SERVER_CODE.PROC_ERROR;
+					castleCode = (SERVER_CASTLE_CODE)SELDANOR.Message.getErrorCode();
+				}
+				yield return Instance.StartCoroutine( ShareErrorDialog( (int)castleCode, serverCode, 2, false, false, true ) );
+				if ( castleCode == SERVER_CASTLE_CODE.NEED_RESTART || castleCode == SERVER_CASTLE_CODE.NEED_TITLE ) continue;
+				if ( IsFatalError( (int)castleCode ) ) yield break;
+				action( new AllMessageAppendDataInformation( new ReceivedItemInformation[0], GET_ALL_MESSAGE_APPEND_DATA_STATUS.UNRECEIVAL ), dataList, castleCode, serverCode );
+				yield break;
+			}
+			break;
+		}
+		yield return Instance.StartCoroutine( UpdateInventories() );
+		yield return Instance.StartCoroutine( loadingCheck( null ) );
+		action( new AllMessageAppendDataInformation( items.ToArray(), GET_ALL_MESSAGE_APPEND_DATA_STATUS.ALL ), dataList, castleCode, serverCode );
+	}
+
+	/// <summary>
+	/// メール:削除. The messages of idList are deleted on the server; action gets the ids, the code
+	/// and callbackError.
+	/// </summary>
+	public static IEnumerator MessageBox_Delete( List<MessageData> messageList, List<int> idList, System.Action<List<int>, SERVER_CODE, System.Action<SERVER_CODE>> action, System.Action<SERVER_CODE> callbackError )
+	{
+		SERVER_CODE serverCode;
+		List<long> uIdList = new List<long>();
+		foreach ( int id in idList )
+		{
+			uIdList.Add( GetuIdx( id, uIdxType.MESSAGE ) );
+		}
+		while ( true )
+		{
+			serverCode = SERVER_CODE.OK;
+			while ( _is_web_request ) { yield return null; }
+			_is_web_request = true;
+			SELDANOR.Message.delete( Instance, uIdList );
+			while ( !SELDANOR.Message.isDone() ) { yield return null; }
+			_is_web_request = false;
+			if ( IsServerError() || SELDANOR.Message.isError() )
+			{
+				if ( !IsServerResultError( out serverCode ) )
+				{
+					serverCode = IsWebError() ? SERVER_CODE.CANT_CONNECTION : (SERVER_CODE)SELDANOR.Message.getErrorCode();
+				}
+				yield return Instance.StartCoroutine( ShareErrorDialog( (int)serverCode, serverCode, 2 ) );
+				if ( serverCode == SERVER_CODE.CANT_CONNECTION || serverCode == SERVER_CODE.TIME_OUT ) continue;
+				if ( IsFatalError( (int)serverCode ) ) yield break;
+			}
+			break;
+		}
+		action( idList, serverCode, callbackError );
+	}
+
+	/// <summary>
+	/// メッセージのHTMLファイル名を作成する
+	/// </summary>
+	public static string MakeMessageBoxHtmlFileName( string name )
+	{
+		return "mbox_" + name + ".html";
+	}
+
+	public static void CreateMessageBoxHtmlFile( string filename, string body )
+	{
+		var header = "<html><body style=\"background-color: rgb( 227, 195, 124 ); font-family: 'Josefin Slab','ヒラギノ角ゴ Pro W3','Hiragino Kaku Gothic Pro','メイリオ',Meiryo,'ＭＳ Ｐゴシック',sans-serif;\">";
+		header += "<style type=\"text/css\">";
+		header += @"@media screen and (min-device-width: 700px){body{ font-size: 16px }}";
+		header += @"@media screen and (max-device-width: 699px){body{ font-size: 12px }}";
+		header += "</style>";
+		header += body + "</body></html>";
+
+		var filePath = System.IO.Path.Combine( SharePathManager.pvd.GetMBoxPath(), filename );
+		var sw = new System.IO.StreamWriter( filePath, false, System.Text.Encoding.UTF8 );
+		sw.Write( header );
+		sw.Close();
+	}
+
+	/// <summary>
+	/// メール:未読数 (as the last message list counted them)
+	/// </summary>
+	public static int GetUnReadMessages()
+	{
+		return _unread_message_count;
+	}
+
+	//------------------------------------------------------------------
+	// Time
+	//------------------------------------------------------------------
+
+	// 日時を戻す
+	public static System.DateTime UnixTimeToSystemDate( long unixTime )
+	{
+		return
+				( new System.DateTime( 1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc ) )
+						.AddSeconds( unixTime )
+						.ToLocalTime();
+	}
+
+	public static System.DateTime GetLastTime( System.DateTime nextTime )
+	{
+		System.DateTime lastNowTimeInt = ShareTime.qbn;
+		if ( lastNowTimeInt.CompareTo( nextTime ) < 0 )
+		{
+			return lastNowTimeInt;
+		}
+		else
+		{
+			return nextTime;
+		}
+	}
+
+	//------------------------------------------------------------------
+	// Factory and production
+	//------------------------------------------------------------------
+
+	/// <summary>
+	/// Factory:兵舎レベルアップ開始. As the defense and plant level-ups: the server starts it, the gold
+	/// is paid and the barracks' timer runs to the time the server gives.
+	/// </summary>
+	public static IEnumerator Factory_StartLevelUpBarracks( System.Action<SERVER_BARRACKS_CODE, SERVER_CODE> action )
+	{
+		SERVER_CODE serverCode;
+		SERVER_BARRACKS_CODE resultCode;
+		while ( true )
+		{
+			serverCode = SERVER_CODE.OK;
+			resultCode = SERVER_BARRACKS_CODE.OK;
+			while ( eventLock == true ) { yield return null; }
+			eventLock = true;
+			SELDANOR.Barracks.startLvlUp( instance );
+			while ( !SELDANOR.Barracks.isDone() ) { yield return null; }
+			eventLock = false;
+			if ( IsServerError() || SELDANOR.Barracks.isError() )
+			{
+				if ( IsServerResultError( out serverCode ) )
+				{
+					resultCode = (SERVER_BARRACKS_CODE)serverCode;
+					serverCode = SERVER_CODE.PROC_ERROR;
+				}
+				else if ( IsWebError() )
+				{
+					resultCode = SERVER_BARRACKS_CODE.CANT_CONNECTION;
+					serverCode = SERVER_CODE.CANT_CONNECTION;
+				}
+				else
+				{
+					resultCode = (SERVER_BARRACKS_CODE)SELDANOR.Barracks.getErrorCode();
+					serverCode = SERVER_CODE.PROC_ERROR;
+				}
+				yield return instance.StartCoroutine( ShareErrorDialog( (int)resultCode, serverCode, (int)TelretiaDialog.Button.TYPE.OK ) );
+				if ( resultCode == SERVER_BARRACKS_CODE.CANT_CONNECTION || resultCode == SERVER_BARRACKS_CODE.UNKNOWN )
+				{
+					continue;
+				}
+				if ( IsFatalError( (int)resultCode ) )
+				{
+					yield break;
+				}
+			}
+			else
+			{
+				SharePlayerData playerData = SharePlayerDB.Instance.GetPlayerData();
+				BarracksData barracksData = ShareFactoryDB.Instance.GetBarracksData();
+				playerData.SetGold( playerData.gold - barracksData.requireGold );
+				barracksData.StartLevelUp( UnixTimeToSystemDate( SELDANOR.Barracks.getLevelUpTime() ) );
+				ShareFactoryDB.Instance.NotifyStartBarracksLevelUp();
+			}
+			break;
+		}
+		action( resultCode, serverCode );
+	}
+	//------------------------------------------------------------------
+	// Friends
+	//------------------------------------------------------------------
+
+	/// <summary>
+	/// Friend:そのIDのフレンドが登録済みか (from the last friend list)
+	/// </summary>
+	public static bool IsFriend( int targetUserId )
+	{
+		var target = targetUserId;
+		return friendIdList.Exists( b => b == target );
+	}
+	//------------------------------------------------------------------
+	// Tutorial
+	//------------------------------------------------------------------
+	//------------------------------------------------------------------
+	// Quest battle
+	//------------------------------------------------------------------
+
+	/// <summary>
+	/// The quest battle's start as SwipeBattleScript makes it, with its start data and one result
+	/// callback: the start of BattleStart, whose request takes the quest, stage, party and helper
+	/// from GameDataHolder (the start data's values are not part of that request).
+	/// </summary>
+	public static IEnumerator BattleStart( Battle_StartBattle_SendData sendData, System.Action<SERVER_BATTLE_CODE, SERVER_CODE> callback )
+	{
+		return BattleStart( ( battleCode, serverCode, cancel ) => callback( battleCode, serverCode ), callback );
+	}
+	//------------------------------------------------------------------
+	// PvP
+	//------------------------------------------------------------------
+
+	static TroopsData SafeGetTroopsData( int troopsNo )
+	{
+		// サーバが勝手に入れた戦士かどうか判定
+		if ( troopsNo <= 0 )
+		{
+			return null;
+		}
+
+		var troopsInfo = ShareTroopsDB.ࡉ.GetTroopsInfoByNo( troopsNo );
+		if ( troopsInfo != null )
+		{
+			return new TroopsData( troopsNo );
+		}
+
+		return null;
+	}
+}
