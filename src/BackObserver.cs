@@ -13,18 +13,6 @@ public class BackObserver : MonoBehaviour {
 		private set;
 	}
 	
-	// The same observer under the other names the callers use.
-	public static BackObserver Instance { get { return config; } }
-	public static BackObserver instance { get { return config; } }
-	public static BackObserver singleton { get { return config; } }
-	public static BackObserver current { get { return config; } }
-	public static BackObserver get { get { return config; } }
-	public static BackObserver stack { get { return config; } }
-	public static BackObserver otd { get { return config; } }
-	public static BackObserver scPoll { get { return config; } }
-	public static BackObserver contextList { get { return config; } }
-	public static BackObserver BackHandlerStack { get { return config; } }
-	
 	private Stack<BackNotifier> notifierStack_ = new Stack<BackNotifier>();
 	private float timeProtectTime_;
 	

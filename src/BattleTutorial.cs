@@ -185,12 +185,12 @@ public partial class BattleTutorial : MonoBehaviour
 		} else if ((m_bm.StayProc.TutorialStep == 6) && (m_eventNo == 3)) {
 			ClearIconList();
 			m_bm.battleUI.isLastAnimation = false;
-			BackObserver.instance.enabled = true;
+			BackObserver.config.enabled = true;
 			m_tutorialProp.isHideEnd = false;
 			// Only active slots get a swipe icon; the icon sits at the left edge of the slot's
 			// toggle collider.
-			for (int i = 0; i < m_bm.sp.Length; ++i) {
-				if (!m_bm.sp[i].isActive) {
+			for (int i = 0; i < m_bm.mSpecialAttackGauge.Length; ++i) {
+				if (!m_bm.mSpecialAttackGauge[i].enable) {
 					continue;
 				}
 				GameObject ff = m_bm.battleUI.troopsSlots[i].GetComponent<GUI_BattleB_UnitSlot>().currentToggle.gameObject;
@@ -245,9 +245,9 @@ public partial class BattleTutorial : MonoBehaviour
 			}
 		}
 		//テキストウィンドウの破棄
-		if (Gui.Root.battle != null) {
+		if (Gui.Root.Instance != null) {
 			// The text window is destroyed here, so no explanation may start after this call.
-			Gui.Root.battle.destroyTutorial();
+			Gui.Root.Instance.destroyTutorial();
 		}
 	}
 	//バトル開始時
@@ -771,7 +771,7 @@ public partial class BattleTutorial : MonoBehaviour
 					pos1 = m_uiCamera.WorldToScreenPoint(goto1.transform.position);
 					m_iconList.Add(m_tutorialProp.AddLook(pos1, false, GUI_Tutorial_Properties.DIRECTION.TOP));
 					m_tutorialProp.HideTextWindow(null);
-					BackObserver.instance.enabled = false;
+					BackObserver.config.enabled = false;
 					m_bm.battleUI.isLastAnimation = true;
 					isShow = false;
 					StartCoroutine("ShowPauseExplainText");

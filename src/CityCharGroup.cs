@@ -78,7 +78,7 @@ public class CityCharGroup : CityCharBase
 	{
 		// Assets are loaded only when the main GUI is not a Home screen; on Home the coroutine
 		// ends without calling GroupInit.
-		if (Gui.Root.MainGui as Gui.Home == null)
+		if (Gui.Root.home as Gui.Home == null)
 		{
 			List<string> int2LoadAssets = new List<string>();
 			int2LoadAssets.AddRange(GetPrefabPaths().ToList());

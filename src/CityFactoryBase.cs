@@ -171,7 +171,7 @@ public class CityFactoryBase : CityCharButton
 
 				case Share.FACTORY_TYPE.KING_CASTLE :
 				default :
-					return db.GetCastleData().rankUpMaxRank;
+					return db.GetMaxCastleRank();
 			}
 		}
 	}
@@ -322,7 +322,7 @@ public class CityFactoryBase : CityCharButton
 	//===============================================
 	public virtual IEnumerator FactoryInit(string[] subsequentList = null)
 	{
-		var home = Root.CurrentHome;
+		var home = Root.home;
 		// In the Home scene factories load nothing and spawn nothing; the same check guards every
 		// spawn below.
 		if(home as Home)
@@ -346,7 +346,7 @@ public class CityFactoryBase : CityCharButton
 
 		base.ChildInit();
 
-		var home = Root.CurrentHome;
+		var home = Root.home;
 		if(home as Home)
 		{
 			return;
@@ -367,7 +367,7 @@ public class CityFactoryBase : CityCharButton
 
 	private void SpawnLevelUppingObject()
 	{
-		var home = Root.CurrentHome;
+		var home = Root.home;
 		if(home as Home)
 		{
 			return;
@@ -388,7 +388,7 @@ public class CityFactoryBase : CityCharButton
 
 	private void SpawnLevelUpEffectObject()
 	{
-		var home = Root.CurrentHome;
+		var home = Root.home;
 		if(home as Home)
 		{
 			return;
@@ -409,7 +409,7 @@ public class CityFactoryBase : CityCharButton
 	{
 		List<string> names = new List<string>();
 
-		var home = Root.CurrentHome;
+		var home = Root.home;
 		if(home as Home)
 		{
 			return names.ToArray();
@@ -544,32 +544,32 @@ public class CityFactoryBase : CityCharButton
 				var pram_list = db.GetBarracksLevelInfos();
 				// The grade limit is the highest grade whose unlock castle rank is within the
 				// maximum castle rank; it is 1 if no entry qualifies.
-				foreach(var follow_pram in pram_list.Where(v => v.openCastleRank <= castle_max))
+				foreach(var follow_pram in pram_list.Where(v => v.NextCastleFame <= castle_max))
 				{
-					if(factory_max < follow_pram.grade)
+					if(factory_max < follow_pram.Level)
 					{
-						factory_max = follow_pram.grade;
+						factory_max = follow_pram.Level;
 					}
 				}
 				break;
 
 			case Share.FACTORY_TYPE.PLANT:
 				var plant_list = db.GetPlantLevelInfos();
-				foreach(var follow_pram in plant_list.Where(v => v.openCastleRank <= castle_max))
+				foreach(var follow_pram in plant_list.Where(v => v.NextCastleFame <= castle_max))
 				{
-					if(factory_max < follow_pram.grade)
+					if(factory_max < follow_pram.Level)
 					{
-						factory_max = follow_pram.grade;
+						factory_max = follow_pram.Level;
 					}
 				}
 				break;
 			case Share.FACTORY_TYPE.DEFENSE:
 				var defense_list = db.GetDefenseLevelInfos();
-				foreach(var follow_pram in defense_list.Where(v => v.openCastleRank <= castle_max))
+				foreach(var follow_pram in defense_list.Where(v => v.NextCastleFame <= castle_max))
 				{
-					if(factory_max < follow_pram.grade)
+					if(factory_max < follow_pram.Level)
 					{
-						factory_max = follow_pram.grade;
+						factory_max = follow_pram.Level;
 					}
 				}
 				break;
@@ -712,26 +712,26 @@ public class CityFactoryBase : CityCharButton
 	{
 		// The barracks uses the general server status, while plant and defense each check their
 		// own status field; a failure leaves the factory waiting.
-		if(errorCode == Share.SERVER_CODE.SUCCESS && SELDANOR.Generic.mResult.ServerStatus == 0)
+		if(errorCode == Share.SERVER_CODE.SUCCESS && SELDANOR.Generic.basic.isBarracksLvlUp == 0)
 		{
-			ShareFactoryDB.Instance.NotifyCompleteBarracksLevelUp(SELDANOR.Generic.mResult.BarracksLevelUpCompleteLevel);
+			ShareFactoryDB.Instance.NotifyCompleteBarracksLevelUp(SELDANOR.Generic.basic.barracksLvl);
 		}
 	}
 
 
 	private void PlantLevelUpCompleteCallback(Share.SERVER_CODE errorCode)
 	{
-		if(errorCode == Share.SERVER_CODE.SUCCESS && SELDANOR.Generic.mResult.PlantLevelUpCompleteServerStatus == 0)
+		if(errorCode == Share.SERVER_CODE.SUCCESS && SELDANOR.Generic.basic.isPlantLvlUp == 0)
 		{
-			ShareFactoryDB.Instance.NotifyCompletePlantLevelUp(SELDANOR.Generic.mResult.PlantLevelUpCompleteLevel);
+			ShareFactoryDB.Instance.NotifyCompletePlantLevelUp(SELDANOR.Generic.basic.plantLvl);
 		}
 	}
 
 	private void DefenseLevelUpCompleteCallback(Share.SERVER_CODE errorCode)
 	{
-		if(errorCode == Share.SERVER_CODE.SUCCESS && SELDANOR.Generic.mResult.DefenseLevelUpCompleteServerStatus == 0)
+		if(errorCode == Share.SERVER_CODE.SUCCESS && SELDANOR.Generic.basic.isDefenseLvlUp == 0)
 		{
-			ShareFactoryDB.Instance.NotifyCompleteDefenseLevelUp(SELDANOR.Generic.mResult.DefenseLevelUpCompleteLevel);
+			ShareFactoryDB.Instance.NotifyCompleteDefenseLevelUp(SELDANOR.Generic.basic.defenseLvl);
 		}
 	}
 	private bool CheckLevelUpEndTime()
@@ -743,7 +743,7 @@ public class CityFactoryBase : CityCharButton
 			if(GetLevelUpEndTime( out time )) {
 
 				//NewGameチュートリアル判定
-				if(!ShareTutorial.Instance.GetNewGameTutorialData().isCleared) {  return false; }
+				if(!ShareTutorial.Instance.GetNewGameTutorialData().isCompleted) {  return false; }
 
 				TimeSpan dif = time - now_time;
 				if(dif > TimeSpan.Zero) {

@@ -238,7 +238,7 @@ public class CityMain : MonoBehaviour
         {
             if (mCache_TownGuiCamera == null)
             {
-                Gui.Root root = Gui.Root.GetInstance;
+                Gui.Root root = Gui.Root.Instance;
                 if (root != null)
                 {
                     mCache_TownGuiCamera = root.cameraForUi.GetComponent<Camera>();
@@ -318,7 +318,7 @@ public class CityMain : MonoBehaviour
     IEnumerator Start()
     {
         // 不要なオブジェクトを削除
-        ShareHome.Instance.ClearBonusCache();
+        ShareHome.instance.ClearBonusCache();
 
         // ロビレコを開始していたら止める
         SingletonMonoBehaviour<TelretiaStayProc>.Instance.StopLobiRecording();
@@ -359,11 +359,11 @@ public class CityMain : MonoBehaviour
             mStayProc = StayObj.GetComponent<TelretiaStayProc>();
         }
 
-        Gui.Root.GetInstance.setupHome();
-        Gui.Root.GetInstance.showHome(true);
+        Gui.Root.Instance.setupHome();
+        Gui.Root.Instance.showHome(true);
 
-        GUI_TownB_Properties prop = Gui.Root.HomeInstance as GUI_TownB_Properties;
-        mTownGui = Gui.Root.HomeInstance;
+        GUI_TownB_Properties prop = Gui.Root.home as GUI_TownB_Properties;
+        mTownGui = Gui.Root.home;
 
         // 街チュートリアル生成
         if(IsUseTutorialGUI() && !lock_PvpTutorial)
@@ -372,7 +372,7 @@ public class CityMain : MonoBehaviour
             Share.PvpTutorialData pvpData = ShareTutorial.Instance.GetPvpTutorialData();
             // A tutorial step of 9 or more means the beginner part is over, so the versus tutorial
             // starts instead of the beginner one.
-            bool isTutorial = SingletonMonoBehaviour<TelretiaStayProc>.Instance.TutorialProcess >= 9;
+            bool isTutorial = SingletonMonoBehaviour<TelretiaStayProc>.Instance.TutorialStep >= 9;
             tutData.isInProgress = !isTutorial;
             pvpData.isStart = isTutorial;
             Gui.SingletonBase<Gui.Home>.Instance.isMainScreenInputable = false;
@@ -549,7 +549,7 @@ public class CityMain : MonoBehaviour
         {
             // Bonuses are off offline and during the tutorial, except at step 9 once versus is
             // open.
-            ShareHome.Instance.IsBonusDisabled = true;
+            ShareHome.instance.IsBonusDisabled = true;
             Gui.SingletonBase<Gui.Home>.Instance.homeMainUI.baBonus.showBonusButton(false);
             yield break;
         }
@@ -564,10 +564,10 @@ public class CityMain : MonoBehaviour
         // skipped.
         if (mTownGui == null) yield break;
 
-        yield return StartCoroutine(ShareHome.Instance.UpdateBonus());
+        yield return StartCoroutine(ShareHome.instance.UpdateBonus());
 
         // ボーナスボタンのアイコン表示
-        Gui.SingletonBase<Gui.Home>.Instance.homeMainUI.baBonus.showBonusButton(ShareHome.Instance.GetBonusDataOfStatus(Share.BONUS_STATUS.UNTAKEN) != null);
+        Gui.SingletonBase<Gui.Home>.Instance.homeMainUI.baBonus.showBonusButton(ShareHome.instance.GetBonusDataOfStatus(Share.BONUS_STATUS.UNTAKEN) != null);
     }
 
     void LoadQuestCallback(Share.WorldMapData data, Share.SERVER_CODE code)
@@ -593,9 +593,9 @@ public class CityMain : MonoBehaviour
 
         // 編成コストオーバーのパーティを探す
         int costOverIndex = -1;
-        for (int i = 0; i < SELDANOR.Generic.partyCheckList.count; i++)
+        for (int i = 0; i < SELDANOR.Generic.offenseParty.listCnt; i++)
         {
-            if (SELDANOR.Generic.partyCheckList.list(i).costOver != 0)
+            if (SELDANOR.Generic.offenseParty.list(i).isCostOver != 0)
             {
                 // Only the first party over its cost limit is reported.
                 costOverIndex = i;
@@ -608,8 +608,8 @@ public class CityMain : MonoBehaviour
         // The explore-support notice is consumed only when no cost-over alert takes priority.
         if (costOverIndex == -1)
         {
-            isExploreSupport = ShareExploreDB.Notice.hasSupportList;
-            ShareExploreDB.Notice.hasSupportList = false;
+            isExploreSupport = ShareExploreDB.pos.hasSupportList;
+            ShareExploreDB.pos.hasSupportList = false;
         }
 
         // ヘッドライン
@@ -810,10 +810,10 @@ public class CityMain : MonoBehaviour
             }
 
             // 防衛ガーディアンビースト受け取り
-            if (SELDANOR.Generic.defenseBeast.beastNo > 0)
+            if (SELDANOR.Generic.basic.beastNo > 0)
             {
                 mIsWaitingInfo = true;
-                mTownGui.ShowDefenseInfo(SELDANOR.Generic.defenseBeast.beastNo, SELDANOR.Generic.defenseBeast.beastLevel, InfoCallback);
+                mTownGui.ShowDefenseInfo(SELDANOR.Generic.basic.beastNo, SELDANOR.Generic.basic.beastLevel, InfoCallback);
 
                 while (mIsWaitingInfo)
                     yield return null;
@@ -929,9 +929,9 @@ public class CityMain : MonoBehaviour
             }
 
             // タイトルに戻るゴール通知
-            if (ShareExploreDB.Notice.hasSupportList && ShareExploreDB.Notice.isReturnTitle)
+            if (ShareExploreDB.pos.hasSupportList && ShareExploreDB.pos.isReturnTitle)
             {
-                ShareExploreDB.Notice.isReturnTitle = false;
+                ShareExploreDB.pos.isReturnTitle = false;
                 mStayProc.ChangeScene(TelretiaStayProc.SceneType.Title, 0, null);
                 return;
             }
@@ -1191,7 +1191,7 @@ public class CityMain : MonoBehaviour
                 GUI_TownB_AlertConfirmBasic w = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertConfirmBasic;
                 w.show("アプリ終了の確認", "アプリを終了します。\nよろしいですか？", () => Application.Quit(), null);
             }, false, 0.5f);
-            BackObserver.Instance.Push(back);
+            BackObserver.config.Push(back);
         }
         // Each level-up start and finish event is forwarded to that facility, if it exists.
         factoryEvt.StartLevelUpBarracksEvt += () =>
@@ -1643,7 +1643,7 @@ public class CityMain : MonoBehaviour
         // End.
         _stat = CityStat.End;
         // ダイヤの消費を行わない場合があるので、チェックしてから実行
-        if (ShareDefenseDB.RankingInfo.isEnableToApply && TelretiaOnlineProc.IsEnabled())
+        if (ShareDefenseDB.Instance.IsUpdate && TelretiaOnlineProc.IsEnabled())
         {
             mTownGui.isMainScreenInputable = false;
             StartCoroutine(PreviewApplyCo());
@@ -2020,14 +2020,14 @@ public class CityMain : MonoBehaviour
     {
         if (mPropNovel == null)
         {
-            Gui.Root.GetInstance.setupNovel();
+            Gui.Root.Instance.setupNovel();
             mPropNovel = SingletonMonoBehaviour<GUI_Novel_Properties>.Instance;
             setExitEvent(() =>
             {
                 // Returns early when the GUI root is already gone, so the handler can run after
                 // teardown without error.
-                if (Gui.Root.GetInstance == null) return;// 冪等性
-                Gui.Root.GetInstance.destroyNovel();
+                if (Gui.Root.Instance == null) return;// 冪等性
+                Gui.Root.Instance.destroyNovel();
                 mPropNovel = null;
             });
         }
@@ -2057,7 +2057,7 @@ public class CityMain : MonoBehaviour
         if (!isForceViewNovelGUI && mPropNovel.gameObject.activeSelf)
         {
             mPropNovel.gameObject.SetActive(false);
-            Gui.Root.GetInstance.destroyNovel();
+            Gui.Root.Instance.destroyNovel();
         }
     }
 
@@ -2135,7 +2135,7 @@ public class CityMain : MonoBehaviour
 
                 // ヘルパーキャラいるかチェック
                 Share.HelperTroopsData helperTroops = GameDataHolder.Instance.GetSelectedHelper();
-                if (helperTroops != null && helperTroops.data.param.isBossType)
+                if (helperTroops != null && helperTroops.HelperTroops.param.isBossType)
                 {
                     isLobirec = false;
                 }
@@ -2611,7 +2611,7 @@ public class CityMain : MonoBehaviour
     public int TutorialProcess
     {
         // Without a stay process the step reads as 0, and writes are dropped.
-        get { return (mStayProc != null) ? mStayProc.TutorialProcess : 0; }
+        get { return (mStayProc != null) ? mStayProc.TutorialStep : 0; }
         private set
         {
             if (mStayProc != null)
@@ -2635,8 +2635,8 @@ public class CityMain : MonoBehaviour
 
     bool isClearFactoryTutorial
     {
-        get { return ShareTutorial.Instance.GetNewGameTutorialData().isClear; }
-        set { ShareTutorial.Instance.GetNewGameTutorialData().isClear = value; }
+        get { return ShareTutorial.Instance.GetNewGameTutorialData().isCompleted; }
+        set { ShareTutorial.Instance.GetNewGameTutorialData().isCompleted = value; }
     }
 
     bool isAlreadyOpen_PvpMode
@@ -2781,7 +2781,7 @@ public class CityMain : MonoBehaviour
             {
                 Share.NewGameTutorialData tutData = ShareTutorial.Instance.GetNewGameTutorialData();
                 Share.PvpTutorialData pvpData = ShareTutorial.Instance.GetPvpTutorialData();
-                bool isPvpTutorial = SingletonMonoBehaviour<TelretiaStayProc>.Instance.TutorialProcess >= 9;
+                bool isPvpTutorial = SingletonMonoBehaviour<TelretiaStayProc>.Instance.TutorialStep >= 9;
                 tutData.isInProgress = !isPvpTutorial;
                 pvpData.isStart = isPvpTutorial;
             }
@@ -2807,7 +2807,7 @@ public class CityMain : MonoBehaviour
                 instanceHolder.ResetTroopsPartyInfosTutorialLimited();
                 if (tutData.isGetPresetTroops == 0)
                 {
-                    jewel += CommonData.GIVE_JEWEL_FROM_DEFAULT;
+                    jewel += CommonData.JEWEL;
                 }
                 break;
             case 5:
@@ -2838,11 +2838,11 @@ public class CityMain : MonoBehaviour
                 }
 
                 //!!武器素材入手(選択クリスタより)
-                CrystalData.WeaponMaterialSelectCountParam prm = CrystalData.SafeGetWeaponMaterialCountParam(target_crystal.level);
+                CrystalData.WeaponMaterialSelectCountParam prm = CrystalData.SafeGetWeaponMaterialCountParam(target_crystal.NoPlant);
                 if (prm != null)
                 {
-                    int exp = target_crystal.exp;
-                    int level = target_crystal.level;
+                    int exp = target_crystal.DefenseGuardianNo;
+                    int level = target_crystal.NoPlant;
                     int count = prm.Count;
                     int[] weaponmt_nos = itemDB.GetWeaponMaterialNosInRateParamList(exp, level, count, false);
                     foreach (int id in weaponmt_nos)
@@ -2854,13 +2854,13 @@ public class CityMain : MonoBehaviour
 
                 //!!工場レベルアップ(LV2まで)
                 Share.PlantLevelInformation plantLevel = ShareFactoryDB.Instance.GetPlantLevelInfoByLevel(2);
-                instanceHolder.tutorialCost += plantLevel.GoldReqToNextLv;
+                instanceHolder.tutorialCost += plantLevel.NeedGold;
 
                 System.TimeSpan req_time = plantLevel.NeedTime.ToTimeSpan();
                 jewel += jewelConvertDB.GetFactoryLevelUpRequireJewel(req_time);
 
                 //!!武器製造完了(レシピの武器をこれでつくる)
-                System.TimeSpan required_time = target_crystal.productWeapon.productRequiredTime;
+                System.TimeSpan required_time = target_crystal.productWeapon.ProductTime;
                 jewel += jewelConvertDB.GetProductCompleteRequireJewel(required_time);
 
                 int recipeNo;
@@ -3462,7 +3462,7 @@ public class CityMain : MonoBehaviour
             case TownTutorial.TARGET_LIST.PLANT_LEVEL_UPPING_BUY_BUTTON:
                 {
                     Gui.HomeBtSub bt = mCasted_TownGui.homeSubMenu.getButtons(HomeButtonType.plantInfo)[0];
-                    return (bt as Gui.HomeBtSubWithTimeProc).mBuyButton.gameObject;
+                    return (bt as Gui.HomeBtSubWithTimeProc).shopBtn.gameObject;
                 }
 
             // 加速の確認ダイアログの「加速」ボタン
@@ -3497,7 +3497,7 @@ public class CityMain : MonoBehaviour
             case TownTutorial.TARGET_LIST.DISMANTLING_BUY_BUTTON:
                 {
                     Gui.HomeBtSub bt = mCasted_TownGui.homeSubMenu.getButtons(HomeButtonType.productWeaponMaterial)[0];
-                    return (bt as Gui.HomeBtSubWithTimeProc).mBuyButton.gameObject;
+                    return (bt as Gui.HomeBtSubWithTimeProc).shopBtn.gameObject;
                 }
 
             // 武器製造の完了ボタン

@@ -63,11 +63,11 @@ public class CityPlant : CityFactoryBase
 
             // Carrot and clover are checked separately; true means carrot, false means clover, and
             // both may fire in one callback.
-            if (SELDANOR.Generic.TownLevelUpInfo.CarrotState == RESEARCH_STATE_COMPLETE)
+            if (SELDANOR.Generic.basic.productGdnStatus == RESEARCH_STATE_COMPLETE)
             {
                 factoryDB.NotifyCompletePlantResearch(true);
             }
-            if (SELDANOR.Generic.TownLevelUpInfo.CloverState == RESEARCH_STATE_COMPLETE)
+            if (SELDANOR.Generic.basic.productMtrlStatus == RESEARCH_STATE_COMPLETE)
             {
                 factoryDB.NotifyCompletePlantResearch(false);
             }
@@ -84,16 +84,16 @@ public class CityPlant : CityFactoryBase
         System.DateTime nowTime = ShareTime.EndTime;
 
         // Before the intro tutorial finishes, no research is ever reported as complete.
-        if (!ShareTutorial.Instance.GetNewGameTutorialData().IsFinished)
+        if (!ShareTutorial.Instance.GetNewGameTutorialData().isCompleted)
         {
             return false;
         }
         // Strict less-than: a crop ending exactly at ShareTime.EndTime is not yet complete.
-        if (plantData.Clover.State == PlantData.ProductionState.PRODUCING && plantData.Clover.EndTime < nowTime)
+        if (plantData.RailwayProductInfo.State == PlantData.ProductionState.PRODUCING && plantData.RailwayProductInfo.EndTime < nowTime)
         {
             return true;
         }
-        if (plantData.Carrot.State == PlantData.ProductionState.PRODUCING && plantData.Carrot.EndTime < nowTime)
+        if (plantData.NormalProductInfo.State == PlantData.ProductionState.PRODUCING && plantData.NormalProductInfo.EndTime < nowTime)
         {
             return true;
         }

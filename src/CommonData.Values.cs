@@ -1,7 +1,7 @@
 /// <summary>
-/// The CommonData values the other scripts read under names CommonData.cs does not declare. Most
-/// stand for the first-user defaults and names that CommonData.cs holds; the rest are the Lobi
-/// recording settings and the platform name, which no asset field holds.
+/// The CommonData values the other scripts read that CommonData.cs does not declare: the first-user
+/// defaults with a default set while the asset has none, the recovery intervals, the battle's start
+/// counts, the Lobi recording settings and the platform name, which no asset field holds.
 /// </summary>
 public partial class CommonData
 {
@@ -20,20 +20,7 @@ public partial class CommonData
 	/// <summary>The friend points a friend's help gives (FIRST_USER_DATA.GetFriendPointFromFriend).</summary>
 	public static int AdditionalAid { get { return FirstUserData.GetFriendPointFromFriend; } }
 
-	/// <summary>The name shown for a player whose name is hidden: the anonymous name.</summary>
-	public const string PLAYER_NAME_NULL = DEFALUT_ANONYMOUS_NAME;
-
-	/// <summary>The first party (TROOPS_PARTY), as GameDataHolder.2.cs names it.</summary>
-	public static TroopsPartyParam otk { get { return TROOPS_PARTY; } }
-	/// <summary>The first user's gold and jewels, and the friend points a helper and a friend give, as
-	/// GameDataHolder.2.cs names them; the castle's default name is the first user's name.</summary>
-	public static int oth { get { return GOLD; } }
-	public static int otl { get { return JEWEL; } }
-	public static int RequisiteJewel { get { return JEWEL; } }
-	public static int otm { get { return GET_FRIENDPOINT_FROM_HELPER; } }
-	public static int otn { get { return GET_FRIENDPOINT_FROM_FRIEND; } }
-	/// <summary>The jewels one gacha draw costs (GACHA_USE_JEWEL), as TelretiaOnlineProc.20.cs names it.</summary>
-	public static int ࠂ { get { return GACHA_USE_JEWEL; } }
+	/// <summary>The castle's default name is the first user's name.</summary>
 	public static string DEFALUT_CASTLE_NAME { get { return FirstUserData.UserName; } }
 	/// <summary>The stamina recovery interval in minutes; 0 or less: the castle's (GameDataHolder.7.cs).</summary>
 	public static int playerParameterRecoveryStaminaInterval = 0;
@@ -43,12 +30,6 @@ public partial class CommonData
 	public static int playerParameterRecoveryJewelInterval = 30;
 	public static System.TimeSpan playerParameterRecoveryJewelIntervalTimeSpan { get { return System.TimeSpan.FromMinutes(playerParameterRecoveryJewelInterval); } }
 
-	/// <summary>GameDataHolder.2.cs's names: the tutorial helper's name unless the party asset names it (the anonymous
-	/// name), and the number of parties, which the saved main party index is clamped to.</summary>
-	public static string otg { get { return ANONYMOUS_NAME; } }
-	public static int ࠈ { get { return USER_MAX_PARTY_NUM; } }
-	/// <summary>The jewels a new player is given (CityMain's tutorial when it gives no preset troops): the first user's.</summary>
-	public static int GIVE_JEWEL_FROM_DEFAULT { get { return JEWEL; } }
 	/// <summary>Whether the CommonData asset is loaded rather than the defaults (SwipeBattle.IsCommonDataEnabled).</summary>
 	public static bool otw { get { return OBJ_INSTANCE != null && OBJ_STATIC_INSTANCE != null; } }
 

@@ -33,11 +33,11 @@ public class DataDownload : MonoBehaviour
 
 	private void OnDestroy()
 	{
-		if(null == Gui.Root.Current)
+		if(null == Gui.Root.Instance)
 		{
 			return;
 		}
-		Gui.Root.Current.destroyNovel();
+		Gui.Root.Instance.destroyNovel();
 	}
 
 	private void SetNovelActive( bool active )
@@ -74,14 +74,14 @@ public class DataDownload : MonoBehaviour
 
 		// The novel view must exist before SetNovelActive is called; m_novelProps is null until
 		// this runs.
-		Gui.Root.Current.setupNovel();
+		Gui.Root.Instance.setupNovel();
 		m_novelProps = SingletonMonoBehaviour<GUI_Novel_Properties>.Singleton;
 		SetNovelActive( false );
 
 		//チュートリアル開始前のチケット取得
 		if( ( !TelretiaStayProc.Singleton.isNewVersion ) && ( TelretiaStayProc.Singleton.iNextPhase == 8 ) && ( !m_bGameStart ) )
 		{
-			m_tutorialProps = Gui.Root.Current.setupTutorial();
+			m_tutorialProps = Gui.Root.Instance.setupTutorial();
 			m_tutorialProps.gameObject.SetActive(false);
 
 			//チュートリアル開始

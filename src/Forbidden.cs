@@ -159,14 +159,14 @@ public class Forbidden : MonoBehaviour {
         if (battle.isBigBossNormalMode)
         {
             goForbiddenBigBoss.SetActive(true);
-            z = QuestParameterData.GetRaidEventInfo(ShareRaid.squestMst.GetRaidInfo().EventID, ShareRaid.squestMst.GetRaidInfo().RaidStep > 1).ForbiddenNormalZ;
+            z = QuestParameterData.GetRaidEventInfo(ShareRaid.Instance.GetRaidInfo().BossGuardianNo, ShareRaid.Instance.GetRaidInfo().Level > 1).ForbiddenNormalZ;
             // A raid value of 0 means not configured and falls back to the serialized default.
             if (z == 0f) { z = BigBossNormalZ; }
         }
         else
         {
             goForbiddenBigBoss.SetActive(false);
-            z = QuestParameterData.GetRaidEventInfo(ShareRaid.squestMst.GetRaidInfo().EventID, ShareRaid.squestMst.GetRaidInfo().RaidStep > 1).ForbiddenZ;
+            z = QuestParameterData.GetRaidEventInfo(ShareRaid.Instance.GetRaidInfo().BossGuardianNo, ShareRaid.Instance.GetRaidInfo().Level > 1).ForbiddenZ;
             if (z == 0f) { z = BigBossZ; }
         }
 
@@ -182,7 +182,7 @@ public class Forbidden : MonoBehaviour {
         if (battle.isBigBossNormalMode)
         {
             goForbiddenBigBoss.SetActive(false);
-            float z = QuestParameterData.GetRaidEventInfo(ShareRaid.squestMst.GetRaidInfo().EventID, ShareRaid.squestMst.GetRaidInfo().RaidStep > 1).ForbiddenZ;
+            float z = QuestParameterData.GetRaidEventInfo(ShareRaid.Instance.GetRaidInfo().BossGuardianNo, ShareRaid.Instance.GetRaidInfo().Level > 1).ForbiddenZ;
             if (z == 0f) { z = BigBossZ; }
             myTransform.position = new Vector3(0f, 0f, z);
         }

@@ -85,12 +85,12 @@ public class GUI_BattleB_BaseWindow : MonoBehaviour
 	{
 		// Each enable pushes and each disable pops, so windows must close in reverse order of
 		// opening or the wrong notifier is removed.
-		BackObserver.stack.Push(notifier);
+		BackObserver.config.Push(notifier);
 	}
 
 	protected virtual void OnDisable()
 	{
-		BackObserver.stack.Pop();
+		BackObserver.config.Pop();
 		// Rewinds and re-arms the tween so the next Show plays the open animation from the start.
 		m_tweenScale.ResetToBeginning();
 		m_tweenScale.enabled = true;

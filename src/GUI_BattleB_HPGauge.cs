@@ -116,7 +116,7 @@ public class GUI_BattleB_HPGauge : GUI_WorldToScreenPointObject
 		// Null leaves the icon, level label and deathCount unchanged.
 		if (enemyTroops != null)
 		{
-			troopsIconSprite.setTroopsIcon(enemyTroops.color);
+			troopsIconSprite.setTroopsIcon(enemyTroops.TroopsNo);
 			troopsIconSprite.gameObject.SetActive(true);
 			troopsLevelLabel.text = enemyTroops.level.ToString();
 			deathCount = true;

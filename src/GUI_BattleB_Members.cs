@@ -65,7 +65,7 @@ public partial class GUI_BattleB_Properties
 	public bool isBackKeyActive;
 	public bool isActivateBackKeyActionReserved;
 	/// <summary>チュートリアル中の戦闘か.</summary>
-	public bool isTutorial { get { TelretiaStayProc stayProc = SingletonMonoBehaviour<TelretiaStayProc>.Instance; return stayProc != null && stayProc.isTutorial; } }
+	public bool isTutorial { get { TelretiaStayProc stayProc = SingletonMonoBehaviour<TelretiaStayProc>.Instance; return stayProc != null && stayProc.IsPlayingTutorial; } }
 	public bool _isTacticsAllSample;
 	public bool _isTacticsScoutSample;
 	public bool _isTacticsPowerUpSample;

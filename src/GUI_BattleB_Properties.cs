@@ -441,7 +441,7 @@ public partial class GUI_BattleB_Properties : SingletonMonoBehaviour<GUI_BattleB
 
 	void Start()
 	{
-		BackObserver.instance.Push(backNotifier);
+		BackObserver.config.Push(backNotifier);
 	}
 
 	void OnDisable()
@@ -460,7 +460,7 @@ public partial class GUI_BattleB_Properties : SingletonMonoBehaviour<GUI_BattleB
 
 	void ClearBackObserver()
 	{
-		BackObserver.instance.Pop();
+		BackObserver.config.Pop();
 	}
 
 	public void Dispose()
@@ -647,7 +647,7 @@ public partial class GUI_BattleB_Properties : SingletonMonoBehaviour<GUI_BattleB
 			var troops = troopsSlots[slotIndex].troopData;
 			// Slots without data or without an image name are skipped and keep their previous
 			// texture.
-			if (troops != null && troops.masterData.imageName != null)
+			if (troops != null && troops.imageName != null)
 			{
 				var illustID = troops.graphicID;
 				var _slot = troopsSlots[slotIndex];
@@ -1197,8 +1197,8 @@ public partial class GUI_BattleB_Properties : SingletonMonoBehaviour<GUI_BattleB
 	{
 		// The flag is stored on the shared battle state, so battle logic can poll when a cut-in
 		// has ended.
-		get { return Root.instance.battleState.isEndedSkillAnimation; }
-		set { Root.instance.battleState.isEndedSkillAnimation = value; }
+		get { return Root.Instance.battleState.isEndedSkillAnimation; }
+		set { Root.Instance.battleState.isEndedSkillAnimation = value; }
 	}
 
 	/// <summary>
@@ -1224,12 +1224,12 @@ public partial class GUI_BattleB_Properties : SingletonMonoBehaviour<GUI_BattleB
 			// The copied material replaces the atlas material itself. Every sprite drawn from this
 			// atlas shows the new textures, and each call creates one more material copy.
 			icon.atlas.spriteMaterial = UnityEngine.Object.Instantiate(icon.atlas.spriteMaterial) as Material;
-			icon.material.SetTexture("_MainTex", troopsImageTexture.mainTexture);
-			icon.material.SetTexture("_AlphaTex", troopsImageTexture.alphaTexture);
+			icon.material.SetTexture("_MainTex", troopsImageTexture.tex);
+			icon.material.SetTexture("_AlphaTex", troopsImageTexture.sleeve);
 		}
 
 		// スキル属性
-		prefabSetting.skillBackgroundColorSprite.color = prefabSetting.skillBackgroundColor[(int)troopsSlots[slotIndex].troopData.masterData.skillParam.type];
+		prefabSetting.skillBackgroundColorSprite.color = prefabSetting.skillBackgroundColor[(int)troopsSlots[slotIndex].troopData.PLVMaster.type];
 
 		Action playerCommon = delegate()
 		{
@@ -1470,7 +1470,7 @@ public partial class GUI_BattleB_Properties : SingletonMonoBehaviour<GUI_BattleB
 		if (color == Color.clear) color = Color.white;
 		GameObject instance = prefabSetting.hpGaugePool.GetInstance(true);
 		GUI_BattleB_HPGauge gauge = instance.GetComponent<GUI_BattleB_HPGauge>();
-		gauge.elementTypeSprite.spriteName = GUI_SpriteName.instance.GetElementType(element);
+		gauge.elementTypeSprite.spriteName = GUI_SpriteName.Instance.GetElementType(element);
 		gauge.color = color;
 		gauge.targetHPPara = lifePercent;
 		gauge.worldPosition = worldPos;
@@ -1565,7 +1565,7 @@ public partial class GUI_BattleB_Properties : SingletonMonoBehaviour<GUI_BattleB
 
 		var instance = prefabSetting.chargePopupPool.GetInstance(true);
 		chargePopup = instance.GetComponent<GUI_BattleB_ChargePopup>();
-		chargePopup.sprite.spriteName = GUI_SpriteName.instance.GetChargeStatusIconType(type);
+		chargePopup.sprite.spriteName = GUI_SpriteName.Instance.GetChargeStatusIconType(type);
 		chargePopup.emitPosition = GetScreenPosition(worldPos);
 		chargePopup.Play();
 		return instance;
@@ -2064,7 +2064,7 @@ public partial class GUI_BattleB_Properties : SingletonMonoBehaviour<GUI_BattleB
 	{
 		//ResultがないとシーンをBattleに戻すとき壊れてしまう。
 		if(Gui.Result.instance == null)
-			Gui.Root.instance.setupResult();
+			Gui.Root.Instance.setupResult();
 
 		Gui.Result.instance.StartBattleResult(_battleResult, _itemBoxNames, ()=>
 		{
@@ -2790,7 +2790,7 @@ public partial class GUI_BattleB_Properties : SingletonMonoBehaviour<GUI_BattleB
 	{
 		get
 		{
-			return Root.instance.uiRoot.pixelSizeAdjustment;
+			return Root.Instance.uiRoot.pixelSizeAdjustment;
 		}
 	}
 }

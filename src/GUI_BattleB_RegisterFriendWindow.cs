@@ -68,7 +68,7 @@ public class GUI_BattleB_RegisterFriendWindow : GUI_BattleB_BaseWindow
 		m_helperFriendInfoSimple.UnitSimpleView.removeButtionComponent();
 		// Counts use "#,###0", so 12345 shows as "12,345" and 0 as "0". The two [-] close the
 		// nested NGUI color tags.
-		m_selectedFriendPointLabel.text = string.Format("[504020]フレンドポイント [0066FF]{0:#,###0}[-]を獲得しました！\n現在のフレンドポイント [0066FF]{1:#,###0}[-][-]", helperData.friend_point, playerFriendPoint);
+		m_selectedFriendPointLabel.text = string.Format("[504020]フレンドポイント [0066FF]{0:#,###0}[-]を獲得しました！\n現在のフレンドポイント [0066FF]{1:#,###0}[-][-]", helperData.fphelp, playerFriendPoint);
 	}
 
 	public override void Hide()

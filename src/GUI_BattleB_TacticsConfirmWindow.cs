@@ -88,7 +88,7 @@ public class GUI_BattleB_TacticsConfirmWindow : GUI_BattleB_BaseWindow
         // Without the properties instance nothing is updated, and the labels keep whatever text
         // they had before.
         if (GUI_BattleB_Properties.instance == null) return;
-        int haveNum = GUI_BattleB_Properties.instance.playerData.starGem;
+        int haveNum = GUI_BattleB_Properties.instance.playerData.Jewel;
         switch (m_type)
         {
             case Share.TACTICS_TYPE.ALL:
@@ -131,7 +131,7 @@ public class GUI_BattleB_TacticsConfirmWindow : GUI_BattleB_BaseWindow
         // The accept and shortage controls are mutually exclusive. For example, needing 1,000
         // while holding 999 shows need_0 and notenough_0 and hides both accept buttons. Equal
         // amounts count as enough.
-        bool enough = needNum <= GUI_BattleB_Properties.instance.playerData.starGem;
+        bool enough = needNum <= GUI_BattleB_Properties.instance.playerData.Jewel;
         need_0.gameObject.SetActive(!enough);
         notenough_0.gameObject.SetActive(!enough);
 

@@ -166,8 +166,8 @@ public partial class GUI_BattleB_UnitSlot : MonoBehaviour
 				if(Gui.Root.Instance != null)
 				{
 					// The skill gauge is only shown for units that have a skill.
-					m_skillGaugeTransform.gameObject.SetActive( troopsInfo.skillData == null? false: true );
-					m_skillGaugeBGTransform.gameObject.SetActive( troopsInfo.skillData == null? false: true );
+					m_skillGaugeTransform.gameObject.SetActive( troopsInfo.SpecialAttackParam == null? false: true );
+					m_skillGaugeBGTransform.gameObject.SetActive( troopsInfo.SpecialAttackParam == null? false: true );
 				}
 			}
 		}

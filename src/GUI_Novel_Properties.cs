@@ -65,7 +65,7 @@ public class GUI_Novel_Properties : SingletonMonoBehaviour<GUI_Novel_Properties>
 		set { this.colorBG.color = value; }
 	}
 	protected override void ChildAwake () {
-		BackObserver.instance.enabled = false;
+		BackObserver.config.enabled = false;
 
 		this.imgIdList = new List<int>();
 		// Copies the shared atlas material, so the textures set on these sprites later do not
@@ -164,7 +164,7 @@ public class GUI_Novel_Properties : SingletonMonoBehaviour<GUI_Novel_Properties>
 		this.characterImageRight.material.SetTexture("_AlphaTex", null);
 	}
 	private void OnDestroy () {
-		BackObserver.instance.enabled = true;
+		BackObserver.config.enabled = true;
 		this.worldMapBG.material.mainTexture = null;
 		this.GachaHoledBG.material.mainTexture = null;
 		this.GachaFishBG.material.mainTexture = null;
@@ -184,7 +184,7 @@ public class GUI_Novel_Properties : SingletonMonoBehaviour<GUI_Novel_Properties>
 		Action errorCallback = errorFunc;
 		Gui.SingletonBase<Gui.TroopsImageLoader>.instance.loadImage(id, delegate(Gui.TroopsImageTextures n) {
 			Texture2D texture = n.texture;
-			Texture2D alphaTexture = n.alphaTexture;
+			Texture2D alphaTexture = n.sleeve;
 			// Each id loaded is recorded here so that Dispose can release it. Loading the same id
 			// twice adds it twice, and it is then released twice.
 			this.imgIdList.Add(id);

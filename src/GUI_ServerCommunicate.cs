@@ -33,7 +33,7 @@ public class GUI_ServerCommunicate : Gui.SingletonBase<GUI_ServerCommunicate> {
 	public GUI_UserActionEventSetting isActiveUserActionEventSetting {
 		get {
 			if (this.userActionEventSetting == null) {
-				this.userActionEventSetting = Gui.Root.instance.userActionEventSetting;
+				this.userActionEventSetting = Gui.Root.Instance.userActionEventSetting;
 			}
 			return this.userActionEventSetting;
 		}
@@ -63,10 +63,6 @@ public class GUI_ServerCommunicate : Gui.SingletonBase<GUI_ServerCommunicate> {
 		}
 	}
 	/// <summary>The names the server calls switch the indicator by, on for a request and off after (TelretiaOnlineProc.15/.16/.22/_6/_7, SwipeBattleScript).</summary>
-	public bool Enable { get { return show; } set { show = value; } }
-	public bool isCommunicating { get { return show; } set { show = value; } }
-	public bool isRequestTitle { get { return show; } set { show = value; } }
-	public bool ࠑ { get { return show; } set { show = value; } }
 	// Flags the battle and boot code set; nothing here reads them yet.
 	public bool InhibitUpdate { get; set; }
 	public bool bNoSkip { get; set; }

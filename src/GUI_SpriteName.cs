@@ -16,10 +16,6 @@ public class GUI_SpriteName
 		}
 	}
 
-	// The same instance under the name most callers use.
-	public static GUI_SpriteName instance { get { return Instance; } }
-	public static GUI_SpriteName NONE { get { return Instance; } }	// GUI_TownB_GetItem starts from it and calls the icon getters on it
-
 	static GUI_SpriteName _instance = null;
 	GUI_SpriteName()
 	{

@@ -117,18 +117,18 @@ public class GUI_TownB_AlertConfirmBuy : GUI_TownB_AlertContentBase
 
         // ticketInfo stays null for stone purchases; the ticket branches below dereference it, so
         // a TICKET item must have a resolvable ticketNo.
-        if (data.costSatus == BUY_TYPE.TICKET) ticketInfo = ShareItemDB.Instance.GetTicketInfoByNo(data.ticketNo);
+        if (data.buyType == BUY_TYPE.TICKET) ticketInfo = ShareItemDB.Instance.GetTicketInfoByNo(data.itemId);
 
         string word, unit;
         getWords( type,out word, out unit);
-        var jewelCost     = data.Cost;
+        var jewelCost     = data.buyValue;
 
         strBuilder.Append(colorWord);
 
-        if( BUY_TYPE.JEWEL == data.costSatus ) strBuilder.AppendLine( getRequireJwewlMsg( jewelCost ) );
-        else                                   strBuilder.AppendLine( getRequireTicketMsg( ticketInfo, data.ticketCost ) );
+        if( BUY_TYPE.JEWEL == data.buyType ) strBuilder.AppendLine( getRequireJwewlMsg( jewelCost ) );
+        else                                   strBuilder.AppendLine( getRequireTicketMsg( ticketInfo, data.buyValue ) );
 
-        object itemNum = data.itemNum;
+        object itemNum = data.num;
         // Stamina replaces the item count with the amount for data.iNum and drops the unit, e.g.
         // "%" would otherwise follow a number that already carries its own meaning.
         if (type == SHOP_TYPE.STAMINA) {
@@ -140,7 +140,7 @@ public class GUI_TownB_AlertConfirmBuy : GUI_TownB_AlertContentBase
         strBuilder.Append("[-]");
         MessageLabel.text = strBuilder.ToString();
 
-        if (data.costSatus == BUY_TYPE.JEWEL) {
+        if (data.buyType == BUY_TYPE.JEWEL) {
             var plData = SharePlayerDB.Instance.GetPlayerData();
             JewelMessageLabel.text  = getHasJewelMsg( plData.Jewel );
             BuyCountLabel.text      = "×" + jewelCost.ToString("#,###0");
@@ -148,7 +148,7 @@ public class GUI_TownB_AlertConfirmBuy : GUI_TownB_AlertContentBase
             updateBuyIcon();
         } else {
             JewelMessageLabel.text  = getHasTicketMsg( ticketInfo );
-            BuyCountLabel.text      = "×" + data.ticketCost;
+            BuyCountLabel.text      = "×" + data.buyValue;
 
             updateBuyIcon(ticketInfo);
         }
@@ -178,7 +178,7 @@ public class GUI_TownB_AlertConfirmBuy : GUI_TownB_AlertContentBase
         strBuilder.Append(colorWord);
 
         //? 拡張に必要な聖霊石数
-        strBuilder.AppendLine( getRequireJwewlMsg( data.Cost ) );
+        strBuilder.AppendLine( getRequireJwewlMsg( data.buyValue ) );
         //? メッセージ
         strBuilder.AppendFormat( "{0}の所持枠を{1}{2}[-]個拡張しますか？", getWord( data ), colorJeweWord, data.num );
         strBuilder.Append("[-]");
@@ -189,7 +189,7 @@ public class GUI_TownB_AlertConfirmBuy : GUI_TownB_AlertContentBase
         JewelMessageLabel.       text = getHasJewelMsg( plData.Jewel );
         MessageLabel.            text = strBuilder.ToString();
         // Uses data.jewelCost, while the message above uses data.Cost.
-        BuyCountLabel.           text = "×" + data.jewelCost;
+        BuyCountLabel.           text = "×" + data.buyValue;
         showLackJewelMsg(false);
 
         HidedCallback = callback;
@@ -499,8 +499,8 @@ public class GUI_TownB_AlertConfirmBuy : GUI_TownB_AlertContentBase
             {
                 // Count 3 and ticket count 1 match the three medals and one ticket shown in the
                 // message.
-                var itemSD = new ShopItemData("0", string.Empty, 3, 0, item.ItemNo, 1);
-                itemSD.costSatus = BUY_TYPE.TICKET;
+                var itemSD = new ShopItemData("0", string.Empty, 3, 0, item.NoTicket, 1);
+                itemSD.buyType = BUY_TYPE.TICKET;
                 GUI_ServerCommunicate.Instance.show = true;
                 ShareShop.Instance.BuyVsMedalAsync(itemSD, delegate (SERVER_SHOP_CODE shopCode, SERVER_CODE serverCode) {
                     GUI_ServerCommunicate.Instance.show = false;
@@ -627,7 +627,7 @@ public class GUI_TownB_AlertConfirmBuy : GUI_TownB_AlertContentBase
     string getHasTicketMsg( TicketInformation itemInfo )
     {
         // Counts owned tickets from the store record matching itemInfo.ItemNo.
-        var iData = ShareItemDB.Instance.GetTicketStoreByTicketNo( itemInfo.ItemNo );
+        var iData = ShareItemDB.Instance.GetTicketStoreByTicketNo( itemInfo.NoTicket );
 
         return string.Format( "{0}{1}を{2}{3}[-]枚所持しています。[-]", 
             this.colorWord, itemInfo.Name, this.colorJeweWord, iData.num
@@ -657,7 +657,7 @@ public class GUI_TownB_AlertConfirmBuy : GUI_TownB_AlertContentBase
     void updateBuyIcon( TicketInformation iInfo = null )
     {
         if( null == iInfo ) CostIcon.spriteName = "Jewel_01";
-        else                CostIcon.spriteName = GUI_SpriteName.Instance.GetTicketIcon( iInfo.Icon );
+        else                CostIcon.spriteName = GUI_SpriteName.Instance.GetTicketIcon( iInfo.IconNo );
 
         var aSd       = CostIcon.GetAtlasSprite();
         // The icon is sized from its atlas sprite including padding: a sprite 40 high with 3

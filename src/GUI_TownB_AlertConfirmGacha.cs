@@ -65,7 +65,7 @@ public class GUI_TownB_AlertConfirmGacha : GUI_TownB_AlertContentBase
 
         var plData = SharePlayerDB.Instance.GetPlayerData();
 
-        var cost = ( 1 == gacha_type ) ? data.OnceCost : data.TenfoldCost;
+        var cost = ( 1 == gacha_type ) ? data.oneExecConsumeNum : data.tenExecConsumeNum;
 
         width     = ConfirmWidth;
         height    = ConfirmHeight;

@@ -131,7 +131,7 @@ public class GUI_TownB_AlertGetItemListItem : MonoBehaviour {
         // icons as the previous item set them.
         String itemName = string.Empty;
 
-        switch( itemInfo.itemType ) {
+        switch( itemInfo.Kind ) {
             case RECEIVED_ITEM_TYPE.TROOPS :
                 TroopsInformation troopsInfo = ShareTroopsDB.Instance.GetTroopsInfoByNo( itemInfo.ItemNo );
                 itemName = troopsInfo.TroopsData.Name;
@@ -140,7 +140,7 @@ public class GUI_TownB_AlertGetItemListItem : MonoBehaviour {
 
             case RECEIVED_ITEM_TYPE.TICKET :
                 TicketInformation ticketInfo = ShareItemDB.Instance.GetTicketInfoByNo( itemInfo.ItemNo );
-                itemName = ticketInfo.ticketName;
+                itemName = ticketInfo.Name;
                 setTicket( ticketInfo );
                 break;
 
@@ -153,7 +153,7 @@ public class GUI_TownB_AlertGetItemListItem : MonoBehaviour {
             case RECEIVED_ITEM_TYPE.CRYSTAL :
                 GuardianInformation guardianInfo = ShareDefenseDB.Instance.GetGuardianInfoByNo( itemInfo.ItemNo );
                 itemName = String.Format( "{0}の結晶", guardianInfo.guardianName );
-                setCrystal( guardianInfo, itemInfo.guardianLevel );
+                setCrystal( guardianInfo, itemInfo.TotalItemCnt );
                 break;
 
             case RECEIVED_ITEM_TYPE.WEAPON_MATERIAL :
@@ -225,7 +225,7 @@ public class GUI_TownB_AlertGetItemListItem : MonoBehaviour {
 
         // Types with a rarity reactivate the rarity icon through setRarity, even after setEmpty
         // hid it.
-        setRarity( ticketInfo.ticketRarity );
+        setRarity( ticketInfo.Rarity );
     }
 
     /// <summary>
@@ -386,7 +386,7 @@ public class GUI_TownB_AlertGetItemListItem : MonoBehaviour {
         /// </summary>
         public void set( TroopsInformation troopsInfo ) {
             var spriteName = GUI_SpriteName.Instance;
-            this.sprIcon.setTroopsIcon( troopsInfo.troopsParameter.baseFileName );
+            this.sprIcon.setTroopsIcon( troopsInfo.troopsParameter.TroopsID );
 
             this.sprAttackType.spriteName = spriteName.GetAttackType( troopsInfo.troopsParameter.attackType );
             this.sprElementType.spriteName = spriteName.GetElementType( troopsInfo.troopsParameter.elementType );

@@ -83,7 +83,7 @@ public class GUI_TownB_AlertGuardianDataOver : GUI_TownB_AlertContentBase {
             = SharePlayerDB.Instance.GetPlayerData();
         // True once the count reaches the maximum. For example, max 100 and have 100 gives true,
         // which disables the shop button.
-        return ShareDefenseDB.Instance.StoreNumMax <= playerData.haveGuardianNum;
+        return ShareDefenseDB.Instance.StoreNumMax <= playerData.MaxGuardianStoreNum;
     }
 
     private void willHide()

@@ -83,7 +83,7 @@ public class GUI_TownB_AlertItemDataOver : GUI_TownB_AlertContentBase {
             = SharePlayerDB.Instance.GetPlayerData();
         // True once haveItemNum reaches maxHaveNum. For example, 200 of 200 gives true and
         // disables the shop button.
-        return ShareItemDB.Instance.maxHaveNum <= playerData.haveItemNum;
+        return ShareItemDB.Instance.itemBoxFrameNum <= playerData.MaxItemStoreNum;
     }
 
     private void willHide()

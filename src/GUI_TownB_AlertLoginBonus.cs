@@ -155,14 +155,14 @@ public class GUI_TownB_AlertLoginBonus : GUI_TownB_AlertContentBase {
     /// アイテムのインフォから具体テキストを取得
     /// </summary>
     private string GetBonusLabel( LoginBonusItemInformation item ) {
-        switch( item.itemType ) {
+        switch( item.Kind ) {
             case RECEIVED_ITEM_TYPE.TROOPS:
                 var troopsInfo = ShareTroopsDB.Instance.GetTroopsInfoByNo( item.ItemNo );
                 return string.Format( "{0} {1:#,###0}体", troopsInfo.TroopsData.Name, item.ItemCnt );
 
             case RECEIVED_ITEM_TYPE.TICKET:
                 var ticketInfo = ShareItemDB.Instance.GetTicketInfoByNo( item.ItemNo );
-                return string.Format( "{0} {1:#,###0}枚", ticketInfo.ticketName, item.ItemCnt );
+                return string.Format( "{0} {1:#,###0}枚", ticketInfo.Name, item.ItemCnt );
 
             case RECEIVED_ITEM_TYPE.WEAPON:
                 var weaponParameterInfo = ShareItemDB.Instance.GetWeaponParamInfoByNo( item.ItemNo );
@@ -171,7 +171,7 @@ public class GUI_TownB_AlertLoginBonus : GUI_TownB_AlertContentBase {
             case RECEIVED_ITEM_TYPE.CRYSTAL:
                 var guardianInfo = ShareDefenseDB.Instance.GetGuardianInfoByNo( item.ItemNo );
                 // A level of 3 with 1 unit gives "name Lv.3 1体".
-                return string.Format( "{0} Lv.{1} {2:#,###0}体", guardianInfo.guardianName, item.guardianLevel, item.ItemCnt );
+                return string.Format( "{0} Lv.{1} {2:#,###0}体", guardianInfo.guardianName, item.TotalItemCnt, item.ItemCnt );
 
             case RECEIVED_ITEM_TYPE.WEAPON_MATERIAL:
                 var weaponMatiInfo = ShareItemDB.Instance.GetWeaponMaterialInfoByNo( item.ItemNo );

@@ -149,10 +149,10 @@ public class GUI_TownB_AlertWebView : GUI_TownB_AlertContentBase
 	{
 		// Input to the image container stays blocked until the web view reports that it has loaded
 		// (see showNext).
-		Gui.Root.instance.isInputEnabled = false;
+		Gui.Root.Instance.isInputEnabled = false;
 
 		Share.DialogInformation information = messages[index];
-		Title = information.title;
+		Title = information.dialogSubtitleToDisplay;
 		basicWindow.enableInput = enableInput;
 		base.show();
 		// setSize runs after base.show() because the parent's show resets the background to its
@@ -216,8 +216,8 @@ public class GUI_TownB_AlertWebView : GUI_TownB_AlertContentBase
 		Share.DialogInformation information = messages[index];
 
         // Webview起動時
-        html.show(information.message, (string url) => {
-            Gui.Root.instance.isInputEnabled = true;
+        html.show(information.dialogAudioToDisplay, (string url) => {
+            Gui.Root.Instance.isInputEnabled = true;
         });
 
         // The index advances only once the page is displayed; closing() compares it with total to

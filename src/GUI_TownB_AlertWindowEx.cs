@@ -430,7 +430,7 @@ public partial class GUI_TownB_AlertWindowEx : Gui.SingletonBase<GUI_TownB_Alert
 	{
 		// The push in OnEnable pairs with the pop in OnDisable, which keeps the back-observer
 		// stack balanced across show and hide.
-		BackObserver.instance.Push(backNotifier);
+		BackObserver.config.Push(backNotifier);
 	}
 
 	/// <summary>
@@ -439,7 +439,7 @@ public partial class GUI_TownB_AlertWindowEx : Gui.SingletonBase<GUI_TownB_Alert
 	void OnDisable()
 	{
 		reset();
-		BackObserver.instance.Pop();
+		BackObserver.config.Pop();
 	}
 
 	/// <summary>

@@ -173,11 +173,11 @@ public class GUI_TownB_AreaSelection : MonoBehaviour
 		m_Selection.transform.localPosition	= new Vector3(X - m_Selection.width / 2, r.y, r.z);
 			
 		// Each push here is matched by the Pop in hideSelection.
-		BackObserver.Instance.Push(m_BackNotifier);
+		BackObserver.config.Push(m_BackNotifier);
 	}
 	void hideSelection()
 	{
-		BackObserver.Instance.Pop();
+		BackObserver.config.Pop();
 		m_ModalLayer		.gameObject.SetActive (false);
 		m_Selection			.gameObject.SetActive (false);
 	}

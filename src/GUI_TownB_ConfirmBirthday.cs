@@ -40,7 +40,7 @@ public class GUI_TownB_ConfirmBirthday : MonoBehaviour {
             ShareAction.instance.GameAction(Share.ACTION.BACK, null);
             onClickedBtEvt(false);
         }, false, 0.5f);
-        BackObserver.get.Push(_backNotifier);
+        BackObserver.config.Push(_backNotifier);
     }
 
     /// <summary>
@@ -48,6 +48,6 @@ public class GUI_TownB_ConfirmBirthday : MonoBehaviour {
     /// the back stack balanced.
     /// </summary>
     void OnDisable() {
-        BackObserver.get.Pop();
+        BackObserver.config.Pop();
     }
 }

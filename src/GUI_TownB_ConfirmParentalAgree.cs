@@ -81,11 +81,11 @@ public class GUI_TownB_ConfirmParentalAgree : MonoBehaviour
     /// </summary>
     private void OnEnable()
     {
-        BackObserver.otd.Push(this.backNotifier);
+        BackObserver.config.Push(this.backNotifier);
     }
 
     private void OnDisable()
     {
-        BackObserver.otd.Pop();
+        BackObserver.config.Pop();
     }
 }

@@ -99,13 +99,13 @@ public class GUI_TownB_ConfirmTroopsCombine : GUI_TownB_Contents
 			_root.gameObject.SetActive(true);
 			// Each show pushes the back handler and each hide pops it, so show and hide must stay
 			// paired or the back stack drifts.
-			BackObserver.Instance.Push(_backNotifier);
+			BackObserver.config.Push(_backNotifier);
 		}
 
 		public void hide()
 		{
 			_root.gameObject.SetActive(false);
-			BackObserver.Instance.Pop();
+			BackObserver.config.Pop();
 		}
 
 		public void observeEvt(System.Action preProc)
@@ -228,15 +228,15 @@ public class GUI_TownB_ConfirmTroopsCombine : GUI_TownB_Contents
 			// Hint text depends on two checks against the main unit: limit exceed and skill
 			// level-up. "！" marks a certain result and "？" a possible one; both together take a
 			// two-line colored label.
-			if(_mainTroopsData.CanLimitExceed(combineData.masterId)){
-				if(_mainTroopsData.CanSkillLevelUp(combineData.powerUpDataList)){
+			if(_mainTroopsData.CanLimitExceed(combineData.TroopsNo)){
+				if(_mainTroopsData.CanSkillLevelUp(combineData)){
 					string spUp, exceedUp;
-					if(true == _mainTroopsData.IsSkillLevelUpCertainly(combineData.powerUpDataList)){
+					if(true == _mainTroopsData.IsSkillLevelUpCertainly(combineData)){
 						spUp = "SPアップ！";
 					}else{
 						spUp = "SPアップ？";
 					}
-					if(true == _mainTroopsData.IsLimitExceedCertainly(combineData.powerUpDataList)){
+					if(true == _mainTroopsData.IsLimitExceedCertainly(combineData)){
 						exceedUp = "限界突破！";
 					}else{
 						exceedUp = "限界突破？";
@@ -255,7 +255,7 @@ public class GUI_TownB_ConfirmTroopsCombine : GUI_TownB_Contents
 					view.combineIconView.transform.localPosition = combineIconPosition;
 				}else{
 					string exceedUp;
-					if(true == _mainTroopsData.IsLimitExceedCertainly(combineData.powerUpDataList)){
+					if(true == _mainTroopsData.IsLimitExceedCertainly(combineData)){
 						exceedUp = "限界突破！";
 					}else{
 						exceedUp = "限界突破？";
@@ -263,9 +263,9 @@ public class GUI_TownB_ConfirmTroopsCombine : GUI_TownB_Contents
 					view.showInfoLabel(exceedUp, Color.cyan);
 				}
 			}else{
-				if(_mainTroopsData.CanSkillLevelUp(combineData.powerUpDataList)){
+				if(_mainTroopsData.CanSkillLevelUp(combineData)){
 					string spUp;
-					if(true == _mainTroopsData.IsSkillLevelUpCertainly(combineData.powerUpDataList)){
+					if(true == _mainTroopsData.IsSkillLevelUpCertainly(combineData)){
 						spUp = "SPアップ！";
 					}else{
 						spUp = "SPアップ？";
@@ -334,7 +334,7 @@ public class GUI_TownB_ConfirmTroopsCombine : GUI_TownB_Contents
 			toSelectCombineTroops(null);
 		};
 		UIEventListener.Get(_tabWeapon.gameObject).onClick += (go) => {
-			GUI_TownB_AlertWindowEx.Contents alert = GUI_TownB_AlertWindowEx.singleton.realContents;
+			GUI_TownB_AlertWindowEx.Contents alert = GUI_TownB_AlertWindowEx.Instance.realContents;
 			List<Share.TroopsData> combineDataList = ShareCombine.Instance.list;
 			if(0 == combineDataList.Count){
 				ShareAction.Instance.GameAction(Share.ACTION.TAP);
@@ -363,7 +363,7 @@ public class GUI_TownB_ConfirmTroopsCombine : GUI_TownB_Contents
 		// the selection changes.
 		if(playerData.rGOLD < _requestGold){
 			ShareAction.Instance.GameAction(Share.ACTION.TAP);
-			GUI_TownB_AlertBasic alertBasic = GUI_TownB_AlertWindowEx.singleton.realContents.alertBasicC;
+			GUI_TownB_AlertBasic alertBasic = GUI_TownB_AlertWindowEx.Instance.realContents.alertBasicC;
 			alertBasic.showLackGold("強化合成", "合成を開始することができません。");
 			return;
 		}
@@ -375,22 +375,22 @@ public class GUI_TownB_ConfirmTroopsCombine : GUI_TownB_Contents
 	{
 		// The loading UI stays up until the callback runs, and it is cleared before any result is
 		// handled.
-		GUI_ServerCommunicate.singleton.show = true;
+		GUI_ServerCommunicate.Instance.show = true;
 		ShareCombine.Instance.PowerUpAsync(_mainTroopsData, (mainTroopsDataArray, successRank, playerLv, troopsLevelUpDataArray, playerLvExp, barracksServerCode, serverCode) => {
-			GUI_ServerCommunicate.singleton.show = false;
+			GUI_ServerCommunicate.Instance.show = false;
 			// A failure from either the barracks code or the general server code stops the flow.
 			// The selection is then left as it was.
 			if(SERVER_BARRACKS_CODE.OK != barracksServerCode || SERVER_CODE.OK != serverCode){
 				ShareAction.Instance.GameAction(Share.ACTION.TAP);
-				GUI_TownB_AlertBasic alertBasic = GUI_TownB_AlertWindowEx.singleton.realContents.alertBasicC;
+				GUI_TownB_AlertBasic alertBasic = GUI_TownB_AlertWindowEx.Instance.realContents.alertBasicC;
 				alertBasic.showServerCommonError((int)barracksServerCode, serverCode, null);
 				return;
 			}
 
 			// Refreshes the home-back data only when the main unit is present there.
-			if(true == ShareTroopsDB.Instance.IsExistHomeBackTroops(_mainTroopsData.troopId))
+			if(true == ShareTroopsDB.Instance.IsExistHomeBackTroops(_mainTroopsData.UID))
 			{
-				Gui.HomeBackContents.singleton.updateTroopsDataSet();
+				Gui.HomeBackContents.Instance.updateTroopsDataSet();
 			}
 
 			// The selection is cleared only after a success, before the result animation plays.
@@ -404,13 +404,13 @@ public class GUI_TownB_ConfirmTroopsCombine : GUI_TownB_Contents
 	{
 		// Back input is disabled while the result plays and enabled again in its completion
 		// callback.
-		BackObserver.Instance.enabled = false;
+		BackObserver.config.enabled = false;
 		controller.createAnimation.PlayTroopsCombine(combinedTroopsDataArray, _mainTroopsData, pGrade, playerLv, troopsLevelUpData, playerLvExp, () => {
-			GUI_TownB_Proxy.singleton.notifyTroopsCombineComplete();
+			GUI_TownB_Proxy.Instance.notifyTroopsCombineComplete();
 			_detailTroopsView.setTroopsData(_mainTroopsData);
 			resetSelectedTroops();
 			updateCombinInfo();
-			BackObserver.Instance.enabled = true;
+			BackObserver.config.enabled = true;
 			// When the main unit can no longer be powered up, leaves this screen; otherwise opens
 			// selection again for the next merge.
 			if(false == _mainTroopsData.CanPowerUp()){

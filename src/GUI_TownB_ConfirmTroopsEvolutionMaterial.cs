@@ -325,7 +325,7 @@ public class GUI_TownB_ConfirmTroopsEvolutionMaterial : GUI_TownB_Contents
 
                 // The lookup uses the pre-evolution number (oldNo) to decide whether the home-back
                 // data needs refreshing.
-                if (ShareTroopsDB.Instance.IsExistHomeBackTroops(_baseData.oldNo))
+                if (ShareTroopsDB.Instance.IsExistHomeBackTroops(_baseData.UID))
                 {
                     SingletonBase<HomeBackContents>.Instance.updateTroopsDataSet();
                 }
@@ -351,7 +351,7 @@ public class GUI_TownB_ConfirmTroopsEvolutionMaterial : GUI_TownB_Contents
 
         int troopsNo = data.no;
         Share.RARITY rarity = data.kindInfo.rarity;
-        string charaID = data.troopsInfo.parameter.charaID;
+        string charaID = data.parameter.charaID;
 
         // ガチャ武将演出の制御クラスのインスタンス
         if (SingletonMonoBehaviour<GachaOpen>.Instance == null)
@@ -362,13 +362,13 @@ public class GUI_TownB_ConfirmTroopsEvolutionMaterial : GUI_TownB_Contents
         }
 
         // 演出中はBackObserve非アクティブ
-        BackObserver.Instance.enabled = false;
+        BackObserver.config.enabled = false;
 
         // ガチャ武将演出
         SingletonMonoBehaviour<GachaOpen>.Instance.Play(troopsNo, rarity, charaID, null, () =>
         {
             // 演出終了したらBackObserveアクティブ
-            BackObserver.Instance.enabled = true;
+            BackObserver.config.enabled = true;
 
             // This is re-enabled before Back, so the screen is interactive again if it is shown
             // later.

@@ -355,7 +355,7 @@ public class GUI_TownB_CreateAnimation : SingletonBase<GUI_TownB_CreateAnimation
             Share.TroopsInformation troops = ShareTroopsDB.Instance.GetAnyRareTroopsInfo(Share.RARITY.N, Share.RARITY.UR);
             bool isNew = (UnityEngine.Random.Range(0, 2) == 1);
 
-            return new Share.TurnGachaData(troops.leader.charaID, troops.leader.rarity, isNew, 0);
+            return new Share.TurnGachaData(troops.TroopsNo, troops.rarity, isNew, 0);
         }).ToArray();
     }
 }

@@ -37,9 +37,9 @@ public class GUI_TownB_DataMoveConfirm : MonoBehaviour
 		if(visible) {
 			// Push and Pop are paired through show, so show(true) and show(false) need to
 			// alternate to keep the back stack balanced.
-			BackObserver.Instance.Push(this.backNotifier);
+			BackObserver.config.Push(this.backNotifier);
 		} else {
-			BackObserver.Instance.Pop();
+			BackObserver.config.Pop();
 		}
 
 		this._frame.gameObject.SetActive(visible);

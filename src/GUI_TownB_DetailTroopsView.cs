@@ -154,7 +154,7 @@ public class GUI_TownB_DetailTroopsView : MonoBehaviour
 		//@家臣ビューの情報を入れとく
 		m_simpleView.setDataFromTroopsInfo (data, false);
 
-		TroopsInformation info = data.troopsInfo;
+		TroopsInformation info = data;
 
 		//@レアリティ
 		string rarity = data.isDecideRarity == true ? "最大" : data.troopRarity.ToString ();
@@ -168,12 +168,12 @@ public class GUI_TownB_DetailTroopsView : MonoBehaviour
 		}
 
 		//@スキル
-		var skill = info.skill;
+		var skill = info.SpecialAttackParam;
 		// A skill with cost 0 is treated the same as no skill and shows "--/--".
-		if(skill != null && skill.cost != 0)
+		if(skill != null && skill.consumeCount != 0)
 		{
 			m_skillLabel.color = data.isLevelMaxSkill == true ? Gui.Pallet.max : Gui.Pallet.normal;
-			m_skillLabel.text = string.Format ("{0}/{1}", data.skillLevel, skill.maxLevel);
+			m_skillLabel.text = string.Format ("{0}/{1}", data.skillLevel, skill.SkillMaxLevel);
 		}
 		else
 		{
@@ -185,7 +185,7 @@ public class GUI_TownB_DetailTroopsView : MonoBehaviour
 		if(data.isLevelMax == false)
 		{
 			m_magicLabel.text = data.nextLvPoint.ToString ();
-			var request = ShareTroopsDB.instance.GetTotalExpRequireNextLevelUp (data.troopRarity, data.troopsId, data.growthInfo);
+			var request = ShareTroopsDB.instance.GetTotalExpRequireNextLevelUp (data.troopRarity, data.TroopsNo, data.Level);
 			// A zero requirement is replaced by 10000 only so the division below cannot divide by
 			// zero.
 			if(request == 0){

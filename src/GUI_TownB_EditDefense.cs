@@ -436,7 +436,7 @@ public class GUI_TownB_EditDefense : GUI_TownB_Contents
 
 			// Swipes are ignored while modals are locked or an alert is open, so a page turn
 			// cannot happen behind a dialog.
-			if(!Gui.Root.instance.changableModalUpdate){
+			if(!Gui.Root.Instance.isInputEnabled){
 				return;
 			}
 			if(GUI_TownB_AlertWindowEx.instance.gameObject.activeInHierarchy){

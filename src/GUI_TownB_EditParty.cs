@@ -177,7 +177,7 @@ public class GUI_TownB_EditParty : GUI_TownB_Contents
 				return	false;
 			}
 			// コスト超過
-			else if ( castleData.castleCost < i.GetCost())
+			else if ( castleData.BarracksMaxSpace < i.GetCost())
 			{
 				title	=	"コストオーバーです";
 				msg		=	"パーティーコストが上限コスト以下になるように\n";

@@ -269,7 +269,7 @@ public	class	GUI_TownB_EditPartyProperties : MonoBehaviour
 
 		// Equal to the cap is allowed; only a strictly greater cost is a mismatch, the same rule
 		// checkClose uses.
-		mismatchCost	=	partyCost > castleData.castleCost;
+		mismatchCost	=	partyCost > castleData.BarracksMaxSpace;
 		if ( mismatchCost)
 		{
 			color	=	Color.red;
@@ -279,7 +279,7 @@ public	class	GUI_TownB_EditPartyProperties : MonoBehaviour
 		string	colorStr		=	Utils.UILabelColorText( color);
 
 		// Prints "cost/cap" with only the cost coloured. For example, 12/10 shows 12 in red.
-		totalCostLabel.text	=	string.Format( "{0}{1}{2}[-]/{3}[-]", baseColorStr, colorStr, partyCost, castleData.castleCost);
+		totalCostLabel.text	=	string.Format( "{0}{1}{2}[-]/{3}[-]", baseColorStr, colorStr, partyCost, castleData.BarracksMaxSpace);
 
 		string	format	=	"{0}{1}[-]";
 

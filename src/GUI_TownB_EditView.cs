@@ -21,7 +21,7 @@ public abstract class GUI_TownB_EditView
 
         if (_blockInteraction)
         {
-            Root.Current.isInputEnabled = false;
+            Root.Instance.isInputEnabled = false;
         }
 
         // The fade-out gets no callback and is not awaited, so both fades run together.
@@ -32,7 +32,7 @@ public abstract class GUI_TownB_EditView
             if (_blockInteraction)
             {
                 // If fadein never invokes its callback, input stays disabled.
-                Root.Current.isInputEnabled = true;
+                Root.Instance.isInputEnabled = true;
             }
 
             if (_callback != null)

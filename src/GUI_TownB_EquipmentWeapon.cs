@@ -293,7 +293,7 @@ public class GUI_TownB_EquipmentWeapon : GUI_TownB_Contents
                             //装備を解除した表示
                             StartCoroutine(showUnEquipIndicator());
 
-                            if (ShareTroopsDB.TroopsDB.IsExistHomeBackTroops(Troops.m_keyTroops))
+                            if (ShareTroopsDB.TroopsDB.IsExistHomeBackTroops(Troops.UID))
                             {
                                 isDirtyTroopsDataSet = true;
                             }
@@ -386,7 +386,7 @@ public class GUI_TownB_EquipmentWeapon : GUI_TownB_Contents
                 return;
             }
 
-            if (ShareTroopsDB.TroopsDB.IsExistHomeBackTroops(Troops.m_keyTroops))
+            if (ShareTroopsDB.TroopsDB.IsExistHomeBackTroops(Troops.UID))
             {
                 isDirtyTroopsDataSet = true;
             }

@@ -404,8 +404,8 @@ public class GUI_TownB_FactoryLevelUp : GUI_TownB_Contents
 
             // Workshops are sorted by recipe rarity, highest first, so the rarest recipes come
             // first in the list.
-            var workshopList = barracksData.WorkshopList
-                .OrderByDescending(x => x.RecipeCore.Rarity)
+            var workshopList = barracksData.WeaponRecipeInfos
+                .OrderByDescending(x => x.WeaponInfo.Rarity)
                 .ToArray();
             this.objRingScrollView.ItemCount =
                 workshopList.Length;
@@ -446,8 +446,8 @@ public class GUI_TownB_FactoryLevelUp : GUI_TownB_Contents
                 case FACTORY_TYPE.PLANT:
                     name = "錬成できる結晶のレベル";
                     var plantData = this.factoryBaseData as PlantData;
-                    nowValue = plantData.CrystalLevel;
-                    nextValue = plantData.NextCrystalLevel;
+                    nowValue = plantData.AvailableCount;
+                    nextValue = plantData.NextAvailableCount;
                     break;
                 case FACTORY_TYPE.DEFENSE:
                     name = "城壁の耐久力";

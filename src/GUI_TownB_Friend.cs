@@ -93,7 +93,7 @@ public class GUI_TownB_Friend : GUI_TownB_Contents
 			_friendNum = value;
 			Share.CastleRankInformation rankInfo = ShareFactoryDB.ShareCastleDB.GetCastleData().GetRankingInfo();
 			// When ranking info is missing, 100 is shown as the friend limit.
-			_side.storeInfo.set( "フレンド人数", _friendNum, rankInfo != null ? rankInfo.maxFriend : 100);
+			_side.storeInfo.set( "フレンド人数", _friendNum, rankInfo != null ? rankInfo.friendMax : 100);
 		}
 	}
 
@@ -149,7 +149,7 @@ public class GUI_TownB_Friend : GUI_TownB_Contents
 
 			// Unlike the friendNum setter, this does not check rankInfo for null, so a missing
 			// ranking info throws here.
-			return ( rankInfo.maxFriend <= friendNum );
+			return ( rankInfo.friendMax <= friendNum );
 		}
 	}
 
@@ -546,7 +546,7 @@ public class GUI_TownB_Friend : GUI_TownB_Contents
 
 			// 長押し
 			view.setOnLongPressView( () => {
-				controller.getContents<GUI_TownB_TroopsStatus>().Show( data._presetTroopsData, false, GUI_TownB_TroopsStatus.LeaderEffect.none );
+				controller.getContents<GUI_TownB_TroopsStatus>().Show( data.FriendTroops, false, GUI_TownB_TroopsStatus.LeaderEffect.none );
 			});
 			
 			// 削除
@@ -586,7 +586,7 @@ public class GUI_TownB_Friend : GUI_TownB_Contents
         switch (type)
         {
             case Share.SORT_TYPE.LAST_PLAY_DATE://プレイ日
-				aFunc = (p) => p._lastDate;
+				aFunc = (p) => p.LogInTime;
                 break;
             case Share.SORT_TYPE.RARITY:		//レア度
 				aFunc = (p) => p._leaderData._mDataPart._rarity;
@@ -602,10 +602,10 @@ public class GUI_TownB_Friend : GUI_TownB_Contents
 				Asc = false;
                 break;
             case Share.SORT_TYPE.LEVEL:			//レベル
-				aFunc = (p) => p._presetTroopsData._level;
+				aFunc = (p) => p.FriendTroops.Level;
                 break;
             case Share.SORT_TYPE.RANK:			//武勲
-				aFunc = (p) => p._Title;
+				aFunc = (p) => p.Level;
                 break;
         }
 
@@ -808,7 +808,7 @@ public class GUI_TownB_Friend : GUI_TownB_Contents
 				
 				// The new friend is marked new, and the badge is raised to match, so deleting that
 				// friend later lowers the badge again.
-				tgtData._isNew = true;
+				tgtData.IsNew = true;
 				mLabelNewFriendNum++;
 				_listFriends.Add( tgtData );
 				_listFriendApplications.Remove( tgtData );
@@ -886,7 +886,7 @@ public class GUI_TownB_Friend : GUI_TownB_Contents
 	private void AcceptRequest( Share.FriendData data )
 	{
 		Gui.SingletonBase<GUI_ServerCommunicate>.instance.show = true;
-		ShareFriendDB.Instance.ApplyFriendAsync( data._fid, (flag, returnRes) =>
+		ShareFriendDB.Instance.ApplyFriendAsync( data.userId, (flag, returnRes) =>
         {
 			GUI_TownB_AlertBasic alert = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertBasicC;
 			Gui.SingletonBase<GUI_ServerCommunicate>.instance.show = false;

@@ -189,11 +189,11 @@ public class GUI_TownB_FriendInfoViewBase : MonoBehaviour
         this.Level = helper.HelperTroopsPlayerLevel;
 
         string helperTitleText =
-            helper.HelperUserTroops.Title != null ? helper.HelperUserTroops.Title.Name : string.Empty;
+            helper.Title != null ? helper.Title.Name : string.Empty;
         this.TitleText = helperTitleText;
 
         string text1 =
-            helper.HelperUserTroops.Title != null ? helper.HelperUserTroops.Title.Text1 : string.Empty;
+            helper.Title != null ? helper.Title.Text1 : string.Empty;
         this.CommentText = text1;
 
         this.UnitSimpleView.setDataFromTroopsInfo(
@@ -208,12 +208,12 @@ public class GUI_TownB_FriendInfoViewBase : MonoBehaviour
         // When the troops are null or the leader has no skill, the label shows green dashes in
         // place of a number.
         var skill =
-            (troopsData != null) ? troopsData.Leader.Skill : null;
+            (troopsData != null) ? troopsData.SpecialAttackParam : null;
         var isSkill = skill != null;
         var defaultValue = string.Format("{0}--[-]", evrovel.unity.Utils.UILabelColorText(Gui.Pallet.greenL55));
 
         this.labelSp.color = Gui.Pallet.greenL55;
-        this.labelSp.text = isSkill ? troopsData.SpCombo.ToString() : defaultValue;
+        this.labelSp.text = isSkill ? troopsData.comboCount.ToString() : defaultValue;
         this.labelSp.gameObject.SetActive(true);
     }
 

@@ -100,7 +100,7 @@ public class GUI_TownB_FullHtmlWindow : SingletonBase<GUI_TownB_FullHtmlWindow>
         this.panel.gameObject.SetActive(true);
         // Pushed after activation so back presses reach this window's notifier while it is
         // visible.
-        BackObserver.Instance.Push(this.m_backNotifier);
+        BackObserver.config.Push(this.m_backNotifier);
     }
 
     public void hide()
@@ -109,7 +109,7 @@ public class GUI_TownB_FullHtmlWindow : SingletonBase<GUI_TownB_FullHtmlWindow>
         this.m_htmlView.hide();
         // Pops whatever is on top of the back stack, so hide assumes this window's notifier is the
         // top entry.
-        BackObserver.Instance.Pop();
+        BackObserver.config.Pop();
         if (GUI_TownB_Properties.instance != null)
         {
             GUI_TownB_Properties.instance.isVisibleAtEventIconMessage = true;

@@ -237,7 +237,7 @@ public class GUI_TownB_Gacha : GUI_TownB_Contents
         // The busy flag is cleared before the error check, so it never stays set after a failed
         // fetch.
         SingletonBase<GUI_ServerCommunicate>.Instance.show = true;
-        ShareGacha.Instance.GetGacaDataAsync((gachaSet, code) =>
+        ShareGacha.instance.GetGacaDataAsync((gachaSet, code) =>
         {
             SingletonBase<GUI_ServerCommunicate>.Instance.show = false;
             if (code != SERVER_CODE.OK || gachaSet == null)
@@ -252,22 +252,22 @@ public class GUI_TownB_Gacha : GUI_TownB_Contents
             GUI_TownB_GachaBannerPool bannerPool = SingletonBase<GUI_TownB_GachaBannerPool>.Instance;
             self.gachaDataSet_ = gachaSet;
 
-            var eventGachaSet = gachaSet.Where((g) => g.type == GACHA_TYPE.EVENT).ToArray();
+            var eventGachaSet = gachaSet.Where((g) => g.gachaType == GACHA_TYPE.EVENT).ToArray();
             self.gachaDataSet[GACHA_TYPE.EVENT] = eventGachaSet;
             bannerPool.eventGachaData = eventGachaSet;
 
 
-            var rareGachaSet = gachaSet.Where((l) => l.type == GACHA_TYPE.RARE).ToArray();
+            var rareGachaSet = gachaSet.Where((l) => l.gachaType == GACHA_TYPE.RARE).ToArray();
             self.gachaDataSet[GACHA_TYPE.RARE] = rareGachaSet;
             bannerPool.rareGachaData = rareGachaSet;
 
             // Ticket draws are listed only when the player holds a ticket for them; the other
             // types are kept as the server sends them.
-            var ticketGachaSet = self.GetTicketGachaDataSetHasTicket(gachaSet.Where((o) => o.type == GACHA_TYPE.TICKET));
+            var ticketGachaSet = self.GetTicketGachaDataSetHasTicket(gachaSet.Where((o) => o.gachaType == GACHA_TYPE.TICKET));
             self.gachaDataSet[GACHA_TYPE.TICKET] = ticketGachaSet;
             bannerPool.ticketGachaData = ticketGachaSet;
 
-            var freeGachaSet = gachaSet.Where((g) => g.type == GACHA_TYPE.FRIEND).ToArray();
+            var freeGachaSet = gachaSet.Where((g) => g.gachaType == GACHA_TYPE.FRIEND).ToArray();
             self.gachaDataSet[GACHA_TYPE.FRIEND] = freeGachaSet;
             bannerPool.friendGachaData = freeGachaSet;
 
@@ -349,7 +349,7 @@ public class GUI_TownB_Gacha : GUI_TownB_Contents
     {
         if (controller.createAnimation.isGachaPlaying)
         {
-            BackObserver.Instance.enabled = false;
+            BackObserver.config.enabled = false;
             controller.createAnimation.ContinueGachaResult();
         }
 
@@ -411,7 +411,7 @@ public class GUI_TownB_Gacha : GUI_TownB_Contents
             // The bonus can expire while the confirm dialog is open, so the deadline for the
             // chosen draw count is checked again before anything is sent; a single draw checks
             // singleStepup, any other count checks multiStepup.
-            if (turn == 1 && TelretiaOnlineProc.IsGachaTimeOver(gachaView.gachaData.singleStepup.time_) || turn != 1 && TelretiaOnlineProc.IsGachaTimeOver(gachaView.gachaData.multiStepup.time_))
+            if (turn == 1 && TelretiaOnlineProc.IsGachaTimeOver(gachaView.gachaData.oneExecInfo.shareTimeSec) || turn != 1 && TelretiaOnlineProc.IsGachaTimeOver(gachaView.gachaData.tenExecInfo.shareTimeSec))
             {
                 confirm.hide();
                 showResetTimeOverAlert();
@@ -431,7 +431,7 @@ public class GUI_TownB_Gacha : GUI_TownB_Contents
             }
 
             SingletonBase<GUI_ServerCommunicate>.Instance.show = true;
-            ShareGacha.Instance.ExecGachaAsync(gachaData, turn, (turnDataSet, items, castleCode, code) =>
+            ShareGacha.instance.ExecGachaAsync(gachaData, turn, (turnDataSet, items, castleCode, code) =>
             {
                 SingletonBase<GUI_ServerCommunicate>.Instance.show = false;
                 if (castleCode != SERVER_CASTLE_CODE.OK || code != SERVER_CODE.OK)
@@ -465,7 +465,7 @@ public class GUI_TownB_Gacha : GUI_TownB_Contents
 
     void StartGacha(TurnGachaData[] turnDataSet, ReceivedItemInformation[] items, Action a)
     {
-        BackObserver.Instance.enabled = false;
+        BackObserver.config.enabled = false;
         turnGachaDataSet = turnDataSet; receiveItemSet = items;
 
         GachaAnimation anim = SingletonMonoBehaviour<GachaAnimation>.Instance;
@@ -543,7 +543,7 @@ public class GUI_TownB_Gacha : GUI_TownB_Contents
         // The flag selects a single draw (1 turn); otherwise the draw's own useTurn count is used.
         gachaView_.setOnExecute((a) =>
         {
-            this.confirmExecGacha(gachaView_, a ? 1 : gachaData_.useTurn);
+            this.confirmExecGacha(gachaView_, a ? 1 : gachaData_.ticketNum);
         });
     }
 
@@ -610,7 +610,7 @@ public class GUI_TownB_Gacha : GUI_TownB_Contents
     GachaData[] GetTicketGachaDataSetHasTicket(IEnumerable<GachaData> gachaSet)
     {
         return gachaSet
-            .Where((a) => ShareItemDB.Instance.HasTicketByGachaNo(a.gachaNumber))
+            .Where((a) => ShareItemDB.Instance.HasTicketByGachaNo(a.gachaImageId))
             .ToArray();
     }
 
@@ -635,8 +635,8 @@ public class GUI_TownB_Gacha : GUI_TownB_Contents
                 while (i_ < gachaData.Length)
                 {
                     resetEndData = gachaData[i_];
-                    if (TelretiaOnlineProc.IsGachaTimeOver(resetEndData.singleStepup.time_) ||
-                       TelretiaOnlineProc.IsGachaTimeOver(resetEndData.multiStepup.time_))
+                    if (TelretiaOnlineProc.IsGachaTimeOver(resetEndData.oneExecInfo.shareTimeSec) ||
+                       TelretiaOnlineProc.IsGachaTimeOver(resetEndData.tenExecInfo.shareTimeSec))
                     {
                         resetTimeOver = true;
                         break;

@@ -338,7 +338,7 @@ public class GUI_TownB_GachaBannerPool :
             {
                 AssetBundle p_asset;
                 // すでに辞書の中にアセットバンドルがあればスキップ
-                if (m_assetBundleMap.TryGetValue(p_gachaData[i].galleryNo, out p_asset) == true &&
+                if (m_assetBundleMap.TryGetValue(p_gachaData[i].gachaImageId, out p_asset) == true &&
                     p_asset != null)
                 {
                     continue;
@@ -372,7 +372,7 @@ public class GUI_TownB_GachaBannerPool :
         if ( 0 == p_queInfo.que.Count ) { m_queueList.RemoveAt ( 0 ) ; }
 
         // アセットバンドルを作る.
-        string p_path = SharePathManager.singleton.GetGachaBannerPath() + string.Format("gacha_{0:D4}.unity3d",p_gacha.galleryNo) ;
+        string p_path = SharePathManager.singleton.GetGachaBannerPath() + string.Format("gacha_{0:D4}.unity3d",p_gacha.gachaImageId) ;
 
         // Example: galleryNo 7 gives "gacha_0007.unity3d" after the banner path. The request is
         // kept in m_www so unload or a restarted load can wait for and dispose it.
@@ -393,14 +393,14 @@ public class GUI_TownB_GachaBannerPool :
         }
                                 
         // 格納
-        m_assetBundleMap [ p_gacha.galleryNo ] = p_assetBundle ;
+        m_assetBundleMap [ p_gacha.gachaImageId ] = p_assetBundle ;
 
         // コールバック関数があるならコールバックする.
         if (m_onLoadEvt != null)
         {
           // Every listener is called with every finished id. A null texture means the download
           // failed or the main asset is not a Texture2D.
-          m_onLoadEvt( p_gacha.galleryNo, p_assetBundle == null ? null : p_assetBundle.mainAsset as Texture2D ) ;
+          m_onLoadEvt( p_gacha.gachaImageId, p_assetBundle == null ? null : p_assetBundle.mainAsset as Texture2D ) ;
         }
 
         p_www.Dispose();

@@ -184,19 +184,19 @@ public class GUI_TownB_GachaResult : MonoBehaviour
         var gachaTearoom = gachaTurnDatas[openIndex];
         // Pickup units hand off to the special reveal and stop the chain here; Continue must be
         // called to advance openIndex.
-        if (gachaTearoom.isPickup) {
+        if (gachaTearoom.isNew) {
 
             int unitId = gachaTurnDatas [openIndex].troopsData.BaseData.Id;
 
             Share.RARITY rarity = gachaTurnDatas [openIndex].troopsData.BaseData.Rarity;
 
-            string gachaCardType = gachaTurnDatas [openIndex].troopsData.gachaCardInfo.cardType;
+            string gachaCardType = gachaTurnDatas [openIndex].troopsData.ࢢ.NickName;
 
             SingletonMonoBehaviour<GachaOpen>.instance.Play (
                 unitId,
                 rarity,
                 gachaCardType,
-                ()=>{Gui.Root.instance.isUpdated = false;},
+                ()=>{Gui.Root.Instance.isUpdated = false;},
                 OnCompleteGachaOpen
             );
         }else{
@@ -218,9 +218,9 @@ public class GUI_TownB_GachaResult : MonoBehaviour
         
         this.contents.naviInteractable = false;
         
-        BackObserver.Instance.enabled = true; 
+        BackObserver.config.enabled = true; 
         
-        this.contents.getContents<GUI_TownB_TroopsStatus>().ShowActing(gachaTurnDatas[openIndex].playerSkillType);
+        this.contents.getContents<GUI_TownB_TroopsStatus>().ShowActing(gachaTurnDatas[openIndex].troopsData);
     }
     
     /// <summary>
@@ -248,7 +248,7 @@ public class GUI_TownB_GachaResult : MonoBehaviour
         
         gachaReceivedItems = Share.ReceivedItemInformation.Sort(gachaReceivedItems);
         
-        BackObserver.Instance.enabled = true; 
+        BackObserver.config.enabled = true; 
 
         GUI_TownB_GetItem getItemWindowContents = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertGatItem;
 
@@ -259,7 +259,7 @@ public class GUI_TownB_GachaResult : MonoBehaviour
 
     private void Close()
     {
-        BackObserver.Instance.enabled = true; 
+        BackObserver.config.enabled = true; 
         this.contents.naviInteractable = true; 
 
         // The proxy is notified and the screen hidden while faded out, then the fade comes back

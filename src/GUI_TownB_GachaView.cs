@@ -196,14 +196,14 @@ public class GUI_TownB_GachaView : MonoBehaviour
     public void updateView()
     {
         // ボタンの情報の反映.
-        m_leftBt.setValue(1, this.gachaData.pay1Cost, this.gachaData.ppType, m_ticketIconId);
+        m_leftBt.setValue(1, this.gachaData.oneExecConsumeNum, this.gachaData.consumePointType, m_ticketIconId);
         // The right button shows galleryNum draws, clamped to 1..11 by setValue.
-        m_rightBt.setValue(this.gachaData.galleryNum, this.gachaData.pay2Cost, this.gachaData.ppType, m_ticketIconId);
+        m_rightBt.setValue(this.gachaData.ticketNum, this.gachaData.tenExecConsumeNum, this.gachaData.consumePointType, m_ticketIconId);
 
         // 吹き出しの表示文字の更新( ここで吹き出し文字が空になっているかも解る ).
         bool isExistBalloon = false;
-        string leftText = this.gachaData.galleryNo1.BalloonText();
-        string rightText = this.gachaData.rateUp.BalloonText();
+        string leftText = this.gachaData.oneExecInfo.BalloonText();
+        string rightText = this.gachaData.tenExecInfo.BalloonText();
 
         // Both balloons share one layout. If either has text, the buttons move to the balloon
         // positions.
@@ -277,7 +277,7 @@ public class GUI_TownB_GachaView : MonoBehaviour
     void OnDestroy()
     {
         // 終了依頼.
-        Gui.SingletonBase<GUI_TownB_GachaBannerPool>.singleton.onLoadEvt -= onLoadedTexture;
+        Gui.SingletonBase<GUI_TownB_GachaBannerPool>.Instance.onLoadEvt -= onLoadedTexture;
     }
 
     /// <summary>
@@ -361,7 +361,7 @@ public class GUI_TownB_GachaView : MonoBehaviour
         m_bt.collider.enabled = !string.IsNullOrEmpty(gachaData.atSceneName);
 
         // ゲージの正面と、読み込み中画像の差し替え.
-        var p_bannerPool = Gui.SingletonBase<GUI_TownB_GachaBannerPool>.singleton;
+        var p_bannerPool = Gui.SingletonBase<GUI_TownB_GachaBannerPool>.Instance;
 
         // マテリアルだけを取得し差し替える.
         bannerSprite.atlas = null;
@@ -381,7 +381,7 @@ public class GUI_TownB_GachaView : MonoBehaviour
         StartCoroutine(m_loadingEye);
 
         // バナー画像を取得.
-        p_bannerPool.getTextureAsync(gachaData.galleryNo, this.onLoadedTexture);
+        p_bannerPool.getTextureAsync(gachaData.gachaImageId, this.onLoadedTexture);
     }
 
     /// <summary>
@@ -391,7 +391,7 @@ public class GUI_TownB_GachaView : MonoBehaviour
     {
         // Every banner's result arrives here. Ids for other draws are ignored, including a reused
         // view's previous draw.
-        if (gachaData.galleryNo != pId) { return; }
+        if (gachaData.gachaImageId != pId) { return; }
 
         if ( m_loadingEye != null )
         {

@@ -274,7 +274,7 @@ public class GUI_TownB_GetItem : GUI_TownB_AlertContentBase {
 
 		case RECEIVED_ITEM_VIEW_TYPE.INBOX:
 			var item = receivedItems[0];
-			switch (item.receivedItemType) {
+			switch (item.Kind) {
 			case RECEIVED_ITEM_TYPE.TROOPS:
 				var troops = ShareTroopsDB.instance.GetTroopsInfoByNo(item.ItemNo);
 				show(_text , troops, item.ItemCnt, _onCloseEvt);
@@ -291,7 +291,7 @@ public class GUI_TownB_GetItem : GUI_TownB_AlertContentBase {
 				break;
 
 			case RECEIVED_ITEM_TYPE.CRYSTAL:
-				show(_text , item.ItemNo, item.lifeStep, item.ItemCnt , _onCloseEvt);
+				show(_text , item.ItemNo, item.TotalItemCnt, item.ItemCnt , _onCloseEvt);
 				break;
 
 			case RECEIVED_ITEM_TYPE.WEAPON_MATERIAL:
@@ -364,7 +364,7 @@ public class GUI_TownB_GetItem : GUI_TownB_AlertContentBase {
 		UIWidget widget = _GUI_TownB_SmallUnitFormation.GetComponent<UIWidget>();
 
 		int windowH = _troops.windowH;
-		updateView(_text, _troopsInfo.troopsX.name, num, "体", _troops, _selectedObj, widget.width, ref windowH);
+		updateView(_text, _troopsInfo.ࢢ.Name, num, "体", _troops, _selectedObj, widget.width, ref windowH);
 
 		show(720, windowH);
 	}
@@ -457,7 +457,7 @@ public class GUI_TownB_GetItem : GUI_TownB_AlertContentBase {
 		//アイコンのスプライト名
 		string itemName = string.Empty;
 		string spriteName = string.Empty;
-		GUI_SpriteName guiSpriteName = GUI_SpriteName.NONE;
+		GUI_SpriteName guiSpriteName = GUI_SpriteName.Instance;
 		//数量の単位
 		string numStr = string.Empty;
 

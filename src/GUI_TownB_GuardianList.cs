@@ -39,7 +39,7 @@ public class GUI_TownB_GuardianList:GUI_TownB_Contents
 
 		public int selectingUid()
 		{
-			return castleWallInfo.gwmGuardianIndexUniqId;
+			return castleWallInfo.GuardianUid;
 		}
 	}
 
@@ -299,9 +299,9 @@ public class GUI_TownB_GuardianList:GUI_TownB_Contents
 		case SORT_GUARDIAN_TYPE.NO          : order = a => a.No                                           ; isAscending = false ; break ;
 		case SORT_GUARDIAN_TYPE.HP          : order = a => a.Param.CurrentHp                         ; break ;
 		case SORT_GUARDIAN_TYPE.ATTACK      : order = a => a.Param.CurrenAttack                     ; break ;
-		case SORT_GUARDIAN_TYPE.SPEED       : order = a => a.gGuardian.mSpeed                             ; break ;
+		case SORT_GUARDIAN_TYPE.SPEED       : order = a => a.Param.CurrentSkillCoolTime                             ; break ;
 		case SORT_GUARDIAN_TYPE.PERSONALITY : order = a => a.Param.Personality                       ; isAscending = false ; break ;
-		case SORT_GUARDIAN_TYPE.AVAILABILITY: order = a => a.mAvailability                                ; break ;
+		case SORT_GUARDIAN_TYPE.AVAILABILITY: order = a => a.AvailabilityTime                                ; break ;
 		}
 		return new ShareUtils.OrderInfo<GuardianData>(order,isAscending);
 	}
@@ -514,9 +514,9 @@ public class GUI_TownB_GuardianList:GUI_TownB_Contents
 		{
 			window.SetActive(sh);
 			if(sh)
-				BackObserver.Instance.Push(backNotifier);
+				BackObserver.config.Push(backNotifier);
 			else
-				BackObserver.Instance.Pop();
+				BackObserver.config.Pop();
 		}
 
 		public void hide()

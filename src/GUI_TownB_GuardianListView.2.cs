@@ -48,7 +48,7 @@ public class GUI_TownB_GuardianMinView : MonoBehaviour
     {
         GUI_SpriteName spriteName = GUI_SpriteName.Instance;
         this._slot.spriteName = spriteName.GetGuardianSlotImage( data.No );
-        this._element.spriteName = spriteName.GetElementType( data.property.element );
+        this._element.spriteName = spriteName.GetElementType( data.Param.ElementType );
     }
 
     /// <summary>ガーディアンの設定。</summary>
@@ -181,7 +181,7 @@ public class GUI_TownB_SelectSellGuardianListView : GUI_TownB_GuardianListView {
                     view.isNoNamed = true;
                     view.showInfoLabelWithFrame( "使用中", Color.red, 92 );
                     view.CannotReason = SELECT_ERROR.USED;
-                } else if( data.property.isLock ) {
+                } else if( data.Param.IsLock ) {
                     view.isNoNamed = true;
                     view.showInfoLabel( "保護" );
                     view.CannotReason = SELECT_ERROR.LOCKED;

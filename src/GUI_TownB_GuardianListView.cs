@@ -43,7 +43,7 @@ public class GUI_TownB_GuardianListView : IDisposable, IGUI_TownB_GuardianListVi
             {
                 // The sell-selection subclass sets selectNum itself. Other views show the skill
                 // level here.
-                cell.selectNum = data.skillData.skillLv ; 
+                cell.selectNum = data.Param.skillLv ; 
             }
 
         }

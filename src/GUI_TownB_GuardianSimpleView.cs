@@ -113,11 +113,11 @@ public class GUI_TownB_GuardianSimpleView : GUI_TownB_SimpleView
 		else
 		{
 			showInImage( true );
-			m_GuardianImg.spriteName = GUI_SpriteName.instance.GetGuardianSlotImage(_guardianData.UID);
-			m_TypeImg.spriteName= GUI_SpriteName.instance.GetElementType(_guardianData.GuardianParameter.ElementType);
+			m_GuardianImg.spriteName = GUI_SpriteName.Instance.GetGuardianSlotImage(_guardianData.UID);
+			m_TypeImg.spriteName= GUI_SpriteName.Instance.GetElementType(_guardianData.GuardianParameter.ElementType);
 			Share.GuardianParameterInformation param = _guardianData.Param;
-			setHpAndAttack( param.m_Hp , param.m_Attack );
-			setSpeedAndCargeEffect( param.m_Speed , _guardianData.GuardianDBData.m_GuardianPermanence.m_PowerUpType!= Share.GuardianWeakData.POWERUP_TYPE.NONE);
+			setHpAndAttack( param.Hp , param.Attack );
+			setSpeedAndCargeEffect( param.CurrentSkillCoolTime , _guardianData.GuardianDBData.WeakData.powerup!= Share.GuardianWeakData.POWERUP_TYPE.NONE);
 		}
 	}
 
@@ -128,8 +128,8 @@ public class GUI_TownB_GuardianSimpleView : GUI_TownB_SimpleView
 	{
 		m_CrystalLabel.gameObject.SetActive(true);
 		m_Labels._root.gameObject.SetActive(false);
-		m_GuardianImg.spriteName = GUI_SpriteName.instance.GetGuardianSlotImage(_crystalInfo.ID);
-		m_TypeImg.spriteName= GUI_SpriteName.instance.GetElementType(_crystalInfo.m_GuardianInfo.m_ElementType);
+		m_GuardianImg.spriteName = GUI_SpriteName.Instance.GetGuardianSlotImage(_crystalInfo.ID);
+		m_TypeImg.spriteName= GUI_SpriteName.Instance.GetElementType(_crystalInfo.DefenseGuardianInfo.ElementType);
 		Share.GuardianInformation info = _crystalInfo.DefenseGuardianInfo;
 		m_CrystalLabel.text = string.Format("{0}", info.Name);
 	}

@@ -52,7 +52,7 @@ public class GUI_TownB_GuardianStatus
 			m_Title.setInfo(m_GuardianInfo);
 			m_GuardianNum.text = string.Format( "{0}体所持", ShareDefenseDB.Instance.GetStoreNumOfGuardian(m_GuardianInfo.GuardianID) );
 			
-			m_Lock.state = guardianInfo.m_GuardianData.m_GuardianParameter.m_IsLock;
+			m_Lock.state = guardianInfo.GuardianData.Param.IsLock;
 
 			m_Status.setInfo( m_GuardianInfo );
 
@@ -142,7 +142,7 @@ public class GUI_TownB_GuardianStatus
 			}
 			GUI_ServerCommunicate.instance.show = true;
 			
-			ShareDefenseDB.Instance.LockGuardianAsync (guardianInfo.m_GuardianData.m_TempID, isLock, 
+			ShareDefenseDB.Instance.LockGuardianAsync (guardianInfo.GuardianData.Uid, isLock, 
 			                                               (bool isLockResult, SERVER_CODE result) => {
 				GUI_ServerCommunicate.instance.show = false;
 				if(result != SERVER_CODE.OK)
@@ -257,12 +257,12 @@ public class GUI_TownB_GuardianStatus
 
 		m_isNoMove = true;
 		// Page updates run while the model loads and are skipped again once it arrives.
-		Gui.Root.current.isSkipUpdate = false;
+		Gui.Root.Instance.isSkipUpdate = false;
 
 		ShareDefenseDB.Instance.LoadGuardianAssetAsync( guardianInfo.GuardianID, (SwipeBossBase load)=>
 		{
 			m_isNoMove = false;
-			Gui.Root.current.isSkipUpdate = true;
+			Gui.Root.Instance.isSkipUpdate = true;
 
 			m_LoadPrefab = load;
 
@@ -319,7 +319,7 @@ public class GUI_TownB_GuardianStatus
 		public void setInfo(GuardianInformation _info)
 		{
 			name.text = _info.Name;
-			element.spriteName = GUI_SpriteName.instance.GetElementType(_info.ElementType);
+			element.spriteName = GUI_SpriteName.Instance.GetElementType(_info.ElementType);
 		}
 	}
 	
@@ -338,30 +338,30 @@ public class GUI_TownB_GuardianStatus
 
 		public void setInfo(GuardianInformation info)
 		{
-			img.spriteName		= GUI_SpriteName.instance.GetGuardianSlotImage( info.GuardianID );
-			element.spriteName	= GUI_SpriteName.instance.GetElementType( info.ElementType );
+			img.spriteName		= GUI_SpriteName.Instance.GetGuardianSlotImage( info.GuardianID );
+			element.spriteName	= GUI_SpriteName.Instance.GetElementType( info.ElementType );
 
-			var param		= info.m_GuardianData.m_GuardianParameter;
+			var param		= info.GuardianData.Param;
 
 			// A bonus shows as "value(+bonus)", or the value alone when it is zero.
 			string compose1 = "{0}({1}{2})";
 			string compose2 = "{0}";
-			hp.text				= string.Format(param.m_HpBonus		!= 0 ? compose1 : compose2,
-			                                    param.m_Hp,
-			                                    param.m_HpBonus		>= 0 ? "+" : "-",
-			                                    param.m_HpBonus
+			hp.text				= string.Format(param.AdjustedBaseHp		!= 0 ? compose1 : compose2,
+			                                    param.Hp,
+			                                    param.AdjustedBaseHp		>= 0 ? "+" : "-",
+			                                    param.AdjustedBaseHp
 			                                    );
-			attack.text			= string.Format(param.m_AttackBonus	!= 0 ? compose1 : compose2,
-			                                    param.m_Attack,
-			                                    param.m_AttackBonus	>= 0 ? "+" : "-",
-			                                    param.m_AttackBonus
+			attack.text			= string.Format(param.AdjustedBaseAttack	!= 0 ? compose1 : compose2,
+			                                    param.Attack,
+			                                    param.AdjustedBaseAttack	>= 0 ? "+" : "-",
+			                                    param.AdjustedBaseAttack
 			                                    );
-			speed.text			= string.Format(param.m_SpeedBonus	!= 0 ? compose1 : compose2,
-			                                    getSpeedString( param.m_Speed ),
-			                                    param.m_SpeedBonus	>= 0 ? "+" : "-",
-			                                    getSpeedString( param.m_SpeedBonus )
+			speed.text			= string.Format(param.AdjustedBaseSkillCoolTime	!= 0 ? compose1 : compose2,
+			                                    getSpeedString( param.CurrentSkillCoolTime ),
+			                                    param.AdjustedBaseSkillCoolTime	>= 0 ? "+" : "-",
+			                                    getSpeedString( param.AdjustedBaseSkillCoolTime )
 			                                    );
-			chargeEffect.text	= info.m_GuardianPermanence.m_ChargeEffect;
+			chargeEffect.text	= info.WeakData.powerupStr;
 		}
 
 		private string getSpeedString(float _s)
@@ -385,11 +385,11 @@ public class GUI_TownB_GuardianStatus
 		public void setInfo(GuardianInformation info)
 		{
 			// Skill slots with no skill show the "none" text and an empty description.
-			var prm = info.m_GuardianData.m_GuardianParameter.GetSkillParameterInformation(skillIndex);
+			var prm = info.GuardianData.Param.GetSkillParameterInformation(skillIndex);
 			if(prm != null)
 			{
-				name.text	= prm.visibleName;
-				text.text	= prm.FormattedText(info.m_GuardianData.m_GuardianParameter.m_SkillRateBonus);
+				name.text	= prm.Name;
+				text.text	= prm.FormattedText(info.GuardianData.Param.m_SkillRateBonus);
 			}
 			else
 			{

@@ -124,7 +124,7 @@ public class GUI_TownB_HelperSelect : MonoBehaviour {
         // Sorting before the screen is visible makes the first frame show an ordered list.
         Sort();
 
-        Gui.Root.current.isFadeable = false;
+        Gui.Root.Instance.isFadeable = false;
         // Parks the screen far off screen while frame rate settles, so the half-built list is
         // never seen; StartHelperSelectComplete moves it back.
         this_Transform.localPosition = Vector3.up * 4000;
@@ -133,7 +133,7 @@ public class GUI_TownB_HelperSelect : MonoBehaviour {
 
     void StartHelperSelectComplete()
     {
-        Gui.Root.current.isFadeable = true;
+        Gui.Root.Instance.isFadeable = true;
 
         headerBase.gameObject.SetActive(true);
         exploreTitleBg.gameObject.SetActive(false);
@@ -153,7 +153,7 @@ public class GUI_TownB_HelperSelect : MonoBehaviour {
 	public void OnSelectHelper (int index) {
         // Index comes from the widget and refers to the current sorted list, so a re-sort between
         // display and tap would change which helper is picked.
-        Gui.Root.current.selectTroops = list[index];
+        Gui.Root.Instance.selectTroops = list[index];
         worldHelperObj.StartSortieConfirm(() =>
         {
             gameObject.SetActive(false);

@@ -150,7 +150,7 @@ public class GUI_TownB_ItemInfoViewS: MonoBehaviour {
         } else {
             setStoreNum( -1 );
         }
-        this._lvLabel.text = "Lv" + data.level;
+        this._lvLabel.text = "Lv" + data.NoPlant;
         setItemType( ITEM_TYPE.CRYSTAL );
         setRarity( info.Rarity );
         setIcon( GUI_SpriteName.Instance.GetCrystalIcon( info.ElementType ) );
@@ -211,8 +211,8 @@ public class GUI_TownB_ItemInfoViewS: MonoBehaviour {
     /// <summary>チケットを設定。</summary>
     public void setItemTicket( TicketInformation data, int num, bool new_on = true )
     {
-        uid = data.materialNo;
-        this._position.text = data.materialName;
+        uid = data.NoTicket;
+        this._position.text = data.Name;
         _storeNum = num;
         setItemType( ITEM_TYPE.TICKET );
         setRarity( data.Rarity );
@@ -222,8 +222,8 @@ public class GUI_TownB_ItemInfoViewS: MonoBehaviour {
     /// <summary>チケットを設定。</summary>
     public void setItemTicket( TicketInformation data )
     {
-        uid = data.materialNo;
-        this._position.text = data.materialName;
+        uid = data.NoTicket;
+        this._position.text = data.Name;
         _storeNum = -1;
         _labelForNum.transform.parent.gameObject.SetActive( false );
         setItemType( ITEM_TYPE.TICKET );
@@ -236,7 +236,7 @@ public class GUI_TownB_ItemInfoViewS: MonoBehaviour {
     public void setRecipe( WeaponRecipeParameterInformation data, bool new_on )
     {
         // -1 hides the count. The new mark from setWeapon is then replaced by new_on.
-        setWeapon(data.createWeaponStatus, SUCCESS_GRADE.NORMAL, -1);
+        setWeapon(data.WeaponInfo, SUCCESS_GRADE.NORMAL, -1);
         this._new.gameObject.SetActive( new_on );
     }
 
@@ -350,8 +350,8 @@ public class GUI_TownB_ItemListView : IGUI_TownB_ItemListView {
         // Crystals are ordered by level high to low, then by name.
         this.___m_CrystalStorePairs =
             this.___m_CrystalStorePairs
-            .OrderByDescending( p => p._1.level )
-            .ThenBy( p => p._1.name )
+            .OrderByDescending( p => p._1.NoPlant )
+            .ThenBy( p => p._1.str_Name )
             .ToArray();
         this.___m_headerDatas = new evrovel.Pair<string, int>[]
         {
@@ -439,7 +439,7 @@ public class GUI_TownB_ItemListViewWithTicket : GUI_TownB_ItemListView {
         var db = ShareItemDB.Instance;
         this.___m_TicketStorePairs = db.ConvertItemLimitedInFrame<Share.TicketInformation>(db.GetTicketStorePairs());
         // Tickets are ordered by material number, then by place.
-        this.___m_TicketStorePairs = this.___m_TicketStorePairs.OrderBy( p => p._1.materialNo ).ThenBy( p => p._1.place ).ToArray();
+        this.___m_TicketStorePairs = this.___m_TicketStorePairs.OrderBy( p => p._1.NoTicket ).ThenBy( p => p._1.IconNo ).ToArray();
         // Rebuilt with a fifth header so funcType 4 selects the ticket tab.
         this.___m_headerDatas = new evrovel.Pair<string, int> []
         {

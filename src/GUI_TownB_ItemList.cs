@@ -706,7 +706,7 @@ public class GUI_TownB_ItemList : GUI_TownB_Contents
         // Server communication is locked until onSold clears the lock. Both dialogs close whether
         // the sale succeeds or fails.
         GUI_ServerCommunicate.instance.show = true;
-        ShareShop instance = ShareShop.instance;
+        ShareShop instance = ShareShop.Instance;
 
         object data = _selectSellNum.obj;
         int num = _selectSellNum.sellNum;
@@ -1074,11 +1074,11 @@ public class GUI_TownB_ItemList : GUI_TownB_Contents
             {
                 // Each show pushes a back handler and each hide pops one, so show and hide calls
                 // must stay paired.
-                BackObserver.instance.Push(_backNotifier);
+                BackObserver.config.Push(_backNotifier);
             }
             else
             {
-                BackObserver.instance.Pop();
+                BackObserver.config.Pop();
             }
         }
 
@@ -1144,7 +1144,7 @@ public class GUI_TownB_ItemList : GUI_TownB_Contents
         private void setSellItem(Share.WeaponParameterInformation weaponParam, int count)
         {
             // 合計売却ゴールド
-            _unitGold = ShareShop.instance.GetGoldSellItem(weaponParam);
+            _unitGold = ShareShop.Instance.GetGoldSellItem(weaponParam);
             
             // ステータス表示
             _item.setWeapon(weaponParam, weaponParam.SuccessGrade, count, true);
@@ -1161,7 +1161,7 @@ public class GUI_TownB_ItemList : GUI_TownB_Contents
         /// <param name="crystalParam"></param>
         private void setSellItem(Share.CrystalParameterInformation crystalParam)
         {
-            _unitGold = ShareShop.instance.GetGoldSellItem(crystalParam);
+            _unitGold = ShareShop.Instance.GetGoldSellItem(crystalParam);
             
             _item.setCrystal(crystalParam, true);
             
@@ -1169,7 +1169,7 @@ public class GUI_TownB_ItemList : GUI_TownB_Contents
             hasCount = 1;
 
             Share.GuardianInformation guardianInfo = ShareDefenseDB.Instance.GetGuardianInfoByNo(crystalParam.guardianId);
-            _name = string.Format("{0}の結晶（Lv{1}）", guardianInfo.Name, crystalParam.level);
+            _name = string.Format("{0}の結晶（Lv{1}）", guardianInfo.Name, crystalParam.NoPlant);
             _isRare = false;
         }
         /// <summary>
@@ -1179,7 +1179,7 @@ public class GUI_TownB_ItemList : GUI_TownB_Contents
         private void setSellItem(Share.ItemMaterialParameterInformation itemMaterialParam, int count)
         {
             // 合計売却ゴールド
-            _unitGold= ShareShop.instance.GetGoldSellItem(itemMaterialParam);
+            _unitGold= ShareShop.Instance.GetGoldSellItem(itemMaterialParam);
             
             // 枠がなくなったので　countは引数でもらう
             _item.setItemMaterial(itemMaterialParam, count, true);
@@ -1317,13 +1317,13 @@ public class GUI_TownB_ItemList : GUI_TownB_Contents
             str.Append("本当によろしいですか？");
             _messageLabel.text = str.ToString();
             
-            BackObserver.instance.Push(_backNotifier);
+            BackObserver.config.Push(_backNotifier);
         }
 
         public void hide()
         {
             // Pop runs on every hide, so hide should only follow a show that pushed a handler.
-            BackObserver.instance.Pop();
+            BackObserver.config.Pop();
             _manager.gameObject.SetActive(false);
             _spBackground.color = activeSpBackgroundColor;
             _onHide();

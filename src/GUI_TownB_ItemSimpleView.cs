@@ -73,7 +73,7 @@ public class GUI_TownB_ItemSimpleView : GUI_TownB_SimpleView {
 	public void setItemTicket( Share.TicketInformation obj, int count)
 	{
 		userdata = obj;
-		wrap_Text.txt = obj.str_Name;
+		wrap_Text.txt = obj.Name;
 		obj_ItemInfoViewS.setItemTicket( obj, count );
 		widget_Condition.gameObject.SetActive(false);
 	}

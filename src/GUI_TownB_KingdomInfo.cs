@@ -53,12 +53,12 @@ public class GUI_TownB_KingdomInfo : GUI_TownB_Contents {
 		// Local copies that edits change; they are only written to the server when the screen
 		// closes.
 		BackupPlayerName = m_CastleData.str_CastleName;
-		livingArea = m_CastleData.NativePlace;
-		homeTownArea = m_CastleData.HomeTown;
+		livingArea = m_CastleData.ShopSize;
+		homeTownArea = m_CastleData.CastleSize;
 		
 		level_label.text = ""+m_CastleData.Level;
-		ap_label.text = ""+m_CastleData.max_ap;
-		money_label.text = ""+m_CastleData.haveMoney.ToString("#,###0");
+		ap_label.text = ""+m_CastleData.MaxWspirit;
+		money_label.text = ""+SharePlayerDB.Instance.GetPlayerData().Gold.ToString("#,###0");
 		exp_label.text = string.Format(
 			"{0:#,###0} / {1:#,###0}",
 			m_CastleData.NextExp,
@@ -67,8 +67,8 @@ public class GUI_TownB_KingdomInfo : GUI_TownB_Contents {
 		
 		input_playerName.text = m_CastleData.str_CastleName;
 		
-		selection_livingArea.CurrentArea = m_CastleData.NativePlace;
-		selection_homeTownArea.CurrentArea = m_CastleData.HomeTown;
+		selection_livingArea.CurrentArea = m_CastleData.ShopSize;
+		selection_homeTownArea.CurrentArea = m_CastleData.CastleSize;
 		
 		// -----------------------------------------------------
 		// ユーザーコード更新

@@ -669,7 +669,7 @@ public partial class GUI_TownB_MainContentController : Gui.SingletonBase<GUI_Tow
             Gui.Root.home.HideWorldMap();
             Gui.Root.home.BackHome(true);
 
-            if (SingletonMonoBehaviour<Gui.Explore>.Instance != null && SingletonMonoBehaviour<Gui.Explore>.Instance.exploreSceneActive)
+            if (SingletonMonoBehaviour<Gui.Explore>.Instance != null && SingletonMonoBehaviour<Gui.Explore>.Instance.isSelectScreen)
             {
                 SingletonMonoBehaviour<Gui.Explore>.Instance.Hide();
             }
@@ -699,7 +699,7 @@ public partial class GUI_TownB_MainContentController : Gui.SingletonBase<GUI_Tow
         backHomeChecks.Clear();
 
         // Balances the push made when the first screen was shown.
-        BackObserver.BackHandlerStack.Pop();
+        BackObserver.config.Pop();
         _info.gameObject.SetActive(false);
         _navigate.gameObject.SetActive(false);
         _layout.gameObject.SetActive(false);
@@ -864,7 +864,7 @@ public partial class GUI_TownB_MainContentController : Gui.SingletonBase<GUI_Tow
         Gui.SingletonBase<GUI_Wait>.Instance.WaitForCondition(() =>
         {
             if (openStack.Count == 0) {
-                BackObserver.BackHandlerStack.Push(backTimer);
+                BackObserver.config.Push(backTimer);
             }
             // A type is pushed only when it differs from the top, so reshowing the current screen
             // or stepping back to it does not grow the stack. The back handler is registered only
@@ -990,7 +990,7 @@ public partial class GUI_TownB_MainContentController : Gui.SingletonBase<GUI_Tow
         if(attr == null) {
             return null ;
         }
-        var prefab = Root.LoadPrefabFromResources<T>(attr.path);
+        var prefab = Root.LoadPrefabFromResources<T>(attr.Path);
         var target = Root.InstantiatePrefab(prefab, this.transform);
 
         //生成したものからコンポーネントを返却

@@ -68,19 +68,19 @@ public class GUI_TownB_MsgBody : MonoBehaviour
 
 		// Attachment messages are not marked read when opened; they are marked read once the gift
 		// has been claimed.
-		if (target.IsOpen == false && target.Type == MESSAGE_DATA_TYPE.NORMAL) {
+		if (target.IsOpen == false && target.Type == MESSAGE_DATA_TYPE.TEXT_ONLY) {
 			// まだ開けてもいないメールを開けようとしたら、開けた扱いとする//
 			this.parentController.readMsg (target.messageId);
 		}
 
 		//# back対策		//# back対策		//# back対策
-		BackObserver.instance.Push (this.backNotifier);
+		BackObserver.config.Push (this.backNotifier);
 	}
 	/// <summary>ウィンドウとスプライトを非表示にする</summary>
 	public void hide()
 	{
 		//# back対策		//# back対策		//# back対策
-		BackObserver.instance.Pop (); 
+		BackObserver.config.Pop (); 
 
 		this.windowBase.gameObject.SetActive(false);
 		this.package_sprite.gameObject.SetActive(false);
@@ -182,7 +182,7 @@ public class GUI_TownB_MsgBody : MonoBehaviour
 				
 				string header = "プレゼント獲得";
 				
-				if (this.messageData.ItemInfo.Type == RECEIVED_ITEM_TYPE.NONE)
+				if (this.messageData.ItemInfo.Kind == RECEIVED_ITEM_TYPE.NONE)
 				{
 					GUI_TownB_AlertBasic alert = GUI_TownB_AlertWindowEx.Instance.realContents.alertBasicC;
 					alert.show("受信アイテムの種類が不正", "アイテムの種類が\n武将・武具・結晶・チケット\n武具素材・進化資材\n聖霊石・ゴールド・フレンドポイント\nのいずれにも該当しません。");
@@ -330,7 +330,7 @@ public class GUI_TownB_MsgBody : MonoBehaviour
 			break;
 		
 		case RECEIVED_ITEM_TYPE.JEWEL:
-			if (ShareShop.getInstance.IsOverJewel (item.itemData2) == false)
+			if (ShareShop.Instance.IsOverJewel (item.itemData2) == false)
 				return true;
 			
 			strTypeName = "聖霊石";
@@ -338,7 +338,7 @@ public class GUI_TownB_MsgBody : MonoBehaviour
 			break;
 		
 		case RECEIVED_ITEM_TYPE.GOLD:
-			if (ShareShop.getInstance.IsOverGold (item.itemData2) == false)
+			if (ShareShop.Instance.IsOverGold (item.itemData2) == false)
 				return true;
 			
 			strTypeName = "ゴールド";

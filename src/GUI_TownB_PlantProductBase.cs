@@ -101,8 +101,8 @@ public abstract class GUI_TownB_PlantProductBase : GUI_TownB_Contents
 	{
 		// targetCrystal must be set by show before this screen opens.
 		m_simpleCrystal.setCrystal(targetCrystal);
-		string arg = ShareUtils.ToTimeString(productTime.startTime, Share.CrystalParameterInformation.timeFormat);
-		string arg2 = ShareUtils.ToTimeString(productTime.limitTime, Share.CrystalParameterInformation.timeFormat);
+		string arg = ShareUtils.ToTimeString(productTime.Time, Share.CrystalParameterInformation.TIME_SPAN_FORMATS);
+		string arg2 = ShareUtils.ToTimeString(productTime.HelpTime, Share.CrystalParameterInformation.TIME_SPAN_FORMATS);
 		// Shown as "start ~ end" using the crystal's time format.
 		m_estimatedCompletionDateLabel.text = string.Format("{0} ~ {1}", arg, arg2);
 	}

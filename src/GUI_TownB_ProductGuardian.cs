@@ -17,7 +17,7 @@ public class GUI_TownB_ProductGuardian : GUI_TownB_PlantProductBase
 	{
 		get
 		{
-			return base.targetCrystal.guardianProductTime;
+			return base.targetCrystal.BrowsingProductTime;
 		}
 	}
 

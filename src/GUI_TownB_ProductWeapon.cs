@@ -90,7 +90,7 @@ public class GUI_TownB_ProductWeapon : GUI_TownB_Contents
     {
         // The header shows stock of the NORMAL grade only.
         var weaponData = ShareItemDB.Instance.GetWeaponStorePairByNo(recipeInformation.weapon, Share.SUCCESS_GRADE.NORMAL);
-        simpleView_.setWeapon(weaponData.item, Share.SUCCESS_GRADE.NORMAL, weaponData.itemStore.holdingMax, false);
+        simpleView_.setWeapon(weaponData.first, Share.SUCCESS_GRADE.NORMAL, weaponData.second.Amount, false);
 
         // 必要素材の情報を更新.
         refreshRequireMaterialsUI();
@@ -154,7 +154,7 @@ public class GUI_TownB_ProductWeapon : GUI_TownB_Contents
             GUI_TownB_ItemInfoViewS simpleView = mItemInfoSimpleView[i];
 
             var store = itemDB.GetWeaponMaterialStorePairByNo(ingredient.itemId);
-            int holding = store == null ? 0 : store.itemStore.holdingMax;
+            int holding = store == null ? 0 : store.second.Amount;
 
             simpleView.setItemMaterial(ingredient, holding, false);
 			int number = 0;
@@ -252,12 +252,12 @@ public class GUI_TownB_ProductWeapon : GUI_TownB_Contents
     {
         // The back action is disabled for the whole effect and re-enabled in its completion
         // callback.
-        BackObserver.Instance.enabled = false;
+        BackObserver.config.enabled = false;
         ShareAction.Instance.GameAction(Share.ACTION.START, "Weapon");
         controller.createAnimation.PlayWeaponCreate(
                 recipeWeaponInformations.ToArray(), _info, _grade,
 				() => {
-					BackObserver.Instance.enabled = true;
+					BackObserver.config.enabled = true;
 
 					//表示情報の更新.
 					refreshUI();

@@ -21,7 +21,7 @@ public class GUI_TownB_ProductWeaponMaterial : GUI_TownB_PlantProductBase
 	{
 		get
 		{
-			return base.targetCrystal.weaponProductMaterialTime;
+			return base.targetCrystal.HelpProductTime;
 		}
 	}
 

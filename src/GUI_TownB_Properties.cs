@@ -525,7 +525,7 @@ public class GUI_TownB_Properties : SingletonMonoBehaviour<GUI_TownB_Properties>
         SharePlayerDB.Instance.DummyData = m_shareCache;
 
         // ガチャ
-        ShareGacha.Instance.dummyData = m_shareCache;
+        ShareGacha.instance.dummyData = m_shareCache;
 
         // フラグ
         ShareFlagDB.Instance.dummyData = m_shareCache;
@@ -1476,7 +1476,7 @@ public class GUI_TownB_Properties : SingletonMonoBehaviour<GUI_TownB_Properties>
         Share.CastleData castleData = ShareFactoryDB.Instance.GetCastleData();
 
         m_pref.kingdomRankLabel.text = castleData.CastleLevel.ToString();
-        m_pref.kingdomRankProgressSprite.fillAmount = castleData.NextLevelPercent;
+        m_pref.kingdomRankProgressSprite.fillAmount = castleData.FameRate;
     } // method end.
 
     /// <summary>

@@ -82,14 +82,14 @@ public class GUI_TownB_ProvideWindow : MonoBehaviour {
 
         // Pushed so the back key closes this window. hide pops it, so each show must be paired
         // with one hide.
-        BackObserver.singleton.Push(m_backNotifier);
+        BackObserver.config.Push(m_backNotifier);
     }
 
     //----------------------------------------------.
 	
     private void hide()
     {
-            BackObserver.singleton.Pop();
+            BackObserver.config.Pop();
             m_html.hide();
 
             m_side.gameObject.SetActive(false);

@@ -22,13 +22,13 @@ public class GUI_TownB_PvpHistorySimpleView : MonoBehaviour
 		historyData		= info;
 		// The background only shows for entries whose rank flag is set.
 		_bg.gameObject.SetActive(info.Rank != 0);
-		history			= info.isPvp;
-		_rankLabel.text	= info.AttackedName;
+		history			= info.IsGoEvent;
+		_rankLabel.text	= info.RoomName;
 
 		//「+」はマイナスの場合は付かない。
-		string plus		= ((0 <= info.RatingDiff) ? ("+") : (string.Empty));
+		string plus		= ((0 <= info.Dp) ? ("+") : (string.Empty));
 		// Zero and positive diffs get a "+", so 1234 shows as "+1,234" and -50 as "-50".
-		_ratingLabel.text	= plus + info.RatingDiff.ToString("#,###0");
+		_ratingLabel.text	= plus + info.Dp.ToString("#,###0");
 		DateTime d		= info.PlayDate;
 		// Shows month/day and 24-hour time, zero padded, e.g. "03/07 09:05".
 		_timeLabel.text	= string.Format("{0:D2}/{1:D2} {2:D2}：{3:D2}", d.Month, d.Day, d.Hour, d.Minute);

@@ -34,9 +34,9 @@ public class GUI_TownB_PvpRankingData : MonoBehaviour
 			// whatever they showed before.
 			if (info == null) { _icon.spriteName = "none"; return; }
 			GUI_SpriteName s = GUI_SpriteName.Instance;
-			_icon.setTroopsIcon(info.unit.uniqId);
-			_attack.spriteName	= s.GetAttackType(info.unit.attackForceType);
-			_element.spriteName	= s.GetElementType(info.unit.elementForceType);
+			_icon.setTroopsIcon(info.PLVMaster.TroopsID);
+			_attack.spriteName	= s.GetAttackType(info.PLVMaster.AttackType);
+			_element.spriteName	= s.GetElementType(info.PLVMaster.ElementType);
 			this.friend			= friend;
 		}
 	}
@@ -66,12 +66,12 @@ public class GUI_TownB_PvpRankingData : MonoBehaviour
 
 	public void set(Share.PvpRankingData info)
 	{
-		selectMe			= info.myRanking;
+		selectMe			= info.IsOwn;
 		_ranking.ranking	= info.ranking;
-		_troops.set(info.pvp, ShareFriendDB.Instance.IsFriend(info.friendCustomID));
+		_troops.set(info.pvp, ShareFriendDB.Instance.IsFriend(info.userId));
 		_nameLabel.text		= info.name.ToString();
 		_ratingLabel.text	= info.battleRating1;
-		_damageLabel.text	= info.battleRating2.ToString();
+		_damageLabel.text	= info.score.ToString();
 		_ratingDataLabel.text= "対戦ポイント";
 	}
 
@@ -85,9 +85,9 @@ public class GUI_TownB_PvpRankingData : MonoBehaviour
 		if (mode == Share.RAID_MODE.NORMAL) {
 			// In normal mode attackTime is in milliseconds and shows as seconds, so 12345 becomes
 			// "12.345秒"; other modes show it as a grouped number such as "12,345".
-			_damageLabel.text	= (info.attackTime/1000f).ToString("#0.000") + "秒";
+			_damageLabel.text	= (info.Score/1000f).ToString("#0.000") + "秒";
 		} else {
-			_damageLabel.text	= info.attackTime.ToString("#,###0");
+			_damageLabel.text	= info.Score.ToString("#,###0");
 		}
 		_ratingDataLabel.text= (mode == Share.RAID_MODE.NORMAL) ? ("討伐タイム") : ("最高ダメージ");
 	}

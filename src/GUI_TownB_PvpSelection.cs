@@ -43,7 +43,7 @@ public class GUI_TownB_PvpSelection : MonoBehaviour
 	{
 		m_Info = info;
 
-		_typeSelect.set(m_Info.selectionRankingTypes);
+		_typeSelect.set(m_Info.RankingTypes);
 
 		int index = m_Info.GetDefaultRankingTypeIndex();
 		changeType(index);
@@ -86,14 +86,14 @@ public class GUI_TownB_PvpSelection : MonoBehaviour
 		// The back key simulates a click on the back collider, so it closes the same way a tap
 		// outside does.
 		hideNotifier = new BackNotifier(() => { _back.gameObject.SendMessage("OnClick"); }, false, 0.5f);
-		BackObserver.Instance.Push(hideNotifier);
+		BackObserver.config.Push(hideNotifier);
 	}
 
 	void OnDisable()
 	{
 		// Pops whatever is on top, so it pairs with the push in OnEnable only if enables and
 		// disables stay balanced.
-		BackObserver.Instance.Pop();
+		BackObserver.config.Pop();
 	}
 
 	void observeEvt()

@@ -68,7 +68,7 @@ public class GUI_TownB_PvpSelectionFilter : MonoBehaviour
 	{
 		// The threshold is set a few units higher than the main content's to make paging this list
 		// less sensitive.
-		_scrollView._uiCenterOnChild.nextPageThreshold = _scrollView._uiCenterOnChild.nextPageThreshold + 3;
+		_scrollView.centerOnChild.nextPageThreshold = _scrollView.centerOnChild.nextPageThreshold + 3;
 		observeEvt();
 	}
 

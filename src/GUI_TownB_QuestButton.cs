@@ -124,7 +124,7 @@ public class GUI_TownB_QuestButton : MonoBehaviour {
 		// Both labels are switched back on here, since an earlier expiry may have hidden them.
 		bonusLabel.gameObject.SetActive(true);
 		timeLimitLabel.gameObject.SetActive(true);
-		bonusText = bonus.bonusString;
+		bonusText = bonus.TypeStrWithValue;
 		timeLimitString = bonus.TimeLimitStr;
 		return true;
 	}

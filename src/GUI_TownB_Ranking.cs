@@ -175,11 +175,11 @@ public class GUI_TownB_Ranking : GUI_TownB_Contents, Gui.IRequirePrepared
 
     public void showRanking()
     {
-        GUI_ServerCommunicate.rbp.show = true;
+        GUI_ServerCommunicate.Instance.show = true;
         // The communicating flag is set before the request and cleared first in the callback, so
         // it is cleared on every result, including errors.
         SharePvp.Instance.GetPvpRankingInfoAsync( ( Share.PvpRankingInformation info, Share.PvpRankingData[] data, int focusIndex, Share.SERVER_PVP_CODE pvpCode, Share.SERVER_CODE serverCode ) => {
-            GUI_ServerCommunicate.rbp.show = false;
+            GUI_ServerCommunicate.Instance.show = false;
             _isNotUser = false;
             // A PVP_NOT_USER code with a successful server code is not an error. The screen still
             // opens, and showing() then displays the tallying state instead of the list.
@@ -190,13 +190,13 @@ public class GUI_TownB_Ranking : GUI_TownB_Contents, Gui.IRequirePrepared
             else
             if ( ( Share.SERVER_PVP_CODE.SUCCESS != pvpCode ) || ( Share.SERVER_CODE.SUCCESS != serverCode ) )
             {
-                GUI_TownB_AlertBasic alert = GUI_TownB_AlertWindowEx.rbp.realContents.alertBasicC;
+                GUI_TownB_AlertBasic alert = GUI_TownB_AlertWindowEx.Instance.realContents.alertBasicC;
                 alert.showServerCommonError( (int)pvpCode, serverCode, null );
                 return;
             }
 
             this._info = info;
-            this._rankingId = this._info.ࡲ;
+            this._rankingId = this._info.pvpCtrlGid_;
             this._focusIndex = focusIndex;
             this._rankingData = data;
             // The content name selects the "ranking" layout only while rankings run. Any other
@@ -245,7 +245,7 @@ public class GUI_TownB_Ranking : GUI_TownB_Contents, Gui.IRequirePrepared
         yield return null;
 
         // 自分の順位に移動する
-        int index = _rankingData.kgIndexOf( data => data.ࢆ == true );
+        int index = _rankingData.kgIndexOf( data => data.IsOwn == true );
         updateData( index );
 
         kgNguiUtils.SetAnchorUpdate( transform, UIRect.AnchorUpdate.OnEnable );
@@ -297,7 +297,7 @@ public class GUI_TownB_Ranking : GUI_TownB_Contents, Gui.IRequirePrepared
                 ࢋ.setMakeUpState( false );
 
                 //ランキング開催期間
-                mgi.setPeriod( _info.pwq, _info.ࡖ );
+                mgi.setPeriod( _info.start, _info.EndDate );
 
                 mgi._selection.set( _info );
 
@@ -306,10 +306,10 @@ public class GUI_TownB_Ranking : GUI_TownB_Contents, Gui.IRequirePrepared
                 foreach ( var type in _info.RankingTypes )
                 {
                     var postData = new Share.PvpGetRankingPostData();
-                    postData.ࡰ = _info.pwn;
-                    postData.ࡇ = type.InitType;
-                    postData.ࠃ = type.ࡨ;
-                    postData.ࡕ = type.ࠚ;
+                    postData.pvpCtrlGid_ = _info.pvpCtrlGid_;
+                    postData.selectRankGid_ = type.InitType;
+                    postData.statusSelectType_ = type.ࡨ;
+                    postData.rankingSelectValue0_ = type.popFilterId;
                     this._postDatas[type.InitType] = postData;
                 }
 
@@ -362,7 +362,7 @@ public class GUI_TownB_Ranking : GUI_TownB_Contents, Gui.IRequirePrepared
                 var postData = this._postDatas[type.InitType];
                 // pxq is reset to 0 on every type, ranking or filter change, so an earlier top or
                 // bottom jump does not carry over into the new query.
-                postData.pxq = 0;
+                postData.pageNo_ = 0;
                 this.onSearch( postData, true, () =>
                 {
                     this._currentType = type;
@@ -377,9 +377,9 @@ public class GUI_TownB_Ranking : GUI_TownB_Contents, Gui.IRequirePrepared
                 var rankingIndex = selected;
                 var ranking = this._currentType.rankingFilters[rankingIndex];
                 var postData = this._postDatas[this._currentType.InitType];
-                postData.pxo = ranking.pxl;
-                postData.ࣀ = ranking.pxk;
-                postData.pxq = 0;
+                postData.rankingSelectGid_ = ranking.id;
+                postData.fetchType_ = ranking.fetchType;
+                postData.pageNo_ = 0;
                 this.onSearch( postData, true, () =>
                 {
                     this._currentType.selectionRankingIndex = rankingIndex;
@@ -403,9 +403,9 @@ public class GUI_TownB_Ranking : GUI_TownB_Contents, Gui.IRequirePrepared
                 }
 
                 var postData = this._postDatas[this._currentType.InitType];
-                postData.pxq = 0;
-                postData.ࠃ = groupIndex;
-                postData.ࡕ = filter.ࢻ;
+                postData.pageNo_ = 0;
+                postData.statusSelectType_ = groupIndex;
+                postData.rankingSelectValue0_ = filter.id;
                 // False keeps the selector open until onComplete has saved the scroll value and
                 // updated the check marks, which then hides it.
                 this.onSearch( postData, false, () =>
@@ -424,8 +424,8 @@ public class GUI_TownB_Ranking : GUI_TownB_Contents, Gui.IRequirePrepared
                 // Top and bottom jumps switch the fetch type to FREE with pxq 1 or 2. The FREE
                 // type stays in the shared post data for later filter searches of this type.
                 var postData = this._postDatas[this._currentType.InitType];
-                postData.ࣀ = Share.RANKING_FETCH_TYPE.FREE;
-                postData.pxq = 1;
+                postData.fetchType_ = Share.RANKING_FETCH_TYPE.FREE;
+                postData.pageNo_ = 1;
                 this.onSearch( postData, true, null );
             };
 
@@ -434,8 +434,8 @@ public class GUI_TownB_Ranking : GUI_TownB_Contents, Gui.IRequirePrepared
             ( GameObject go ) =>
             {
                 var postData = this._postDatas[this._currentType.InitType];
-                postData.ࣀ = Share.RANKING_FETCH_TYPE.FREE;
-                postData.pxq = 2;
+                postData.fetchType_ = Share.RANKING_FETCH_TYPE.FREE;
+                postData.pageNo_ = 2;
                 this.onSearch( postData, true, null );
             };
 
@@ -449,7 +449,7 @@ public class GUI_TownB_Ranking : GUI_TownB_Contents, Gui.IRequirePrepared
         UIEventListener.Get( mgi._btReward.gameObject ).onClick +=
             ( GameObject go ) =>
             {
-                var controller = GUI_TownB_MainContentController.rbp;
+                var controller = GUI_TownB_MainContentController.Instance;
                 controller.getContents<GUI_TownB_Reward>().showReward( GUI_TownB_Reward.RewardType.ranking );
             };
     }
@@ -460,14 +460,14 @@ public class GUI_TownB_Ranking : GUI_TownB_Contents, Gui.IRequirePrepared
     /// </summary>
     void onSearch( Share.PvpGetRankingPostData postData, bool hideSelection, Action onComplete = null )
     {
-        postData.pxp = this._rankingId;
-        GUI_ServerCommunicate.rbp.show = true;
+        postData.pvpCtrlGid_ = this._rankingId;
+        GUI_ServerCommunicate.Instance.show = true;
         SharePvp.Instance.GetPvpRankingDataAsync( postData, ( Share.PvpRankingData[] result, int rankingId, int focusIndex, Share.SERVER_PVP_CODE pvpCode, Share.SERVER_CODE serverCode ) => {
-            GUI_ServerCommunicate.rbp.show = false;
+            GUI_ServerCommunicate.Instance.show = false;
             if ( Share.SERVER_PVP_CODE.SUCCESS != pvpCode || Share.SERVER_CODE.SUCCESS != serverCode )
             {
                 ShareAction.ࡅ.GameAction( Share.ACTION.TAP );
-                GUI_TownB_AlertBasic alert = GUI_TownB_AlertWindowEx.rbp.realContents.alertBasicC;
+                GUI_TownB_AlertBasic alert = GUI_TownB_AlertWindowEx.Instance.realContents.alertBasicC;
                 alert.showServerCommonError( (int)pvpCode, serverCode, null );
                 return;
             }
@@ -484,7 +484,7 @@ public class GUI_TownB_Ranking : GUI_TownB_Contents, Gui.IRequirePrepared
             // alert is shown instead.
             if ( result.Length == 0 )
             {
-                if ( Share.RANKING_FETCH_TYPE.FREE == postData.ࣀ )
+                if ( Share.RANKING_FETCH_TYPE.FREE == postData.fetchType_ )
                 {
                     this.showRankingSearchError();
                 }
@@ -508,7 +508,7 @@ public class GUI_TownB_Ranking : GUI_TownB_Contents, Gui.IRequirePrepared
 
     void showRankingSearchError()
     {
-        GUI_TownB_AlertBasic alert = GUI_TownB_AlertWindowEx.rbp.realContents.alertBasicC;
+        GUI_TownB_AlertBasic alert = GUI_TownB_AlertWindowEx.Instance.realContents.alertBasicC;
         alert.show( "ランキング圏外です", "ランキング圏外のため\n順位サーチできません。", null );
     }
 }

@@ -165,16 +165,16 @@ public class GUI_TownB_RegistBirthday : MonoBehaviour
 	private void registBirthday()
 	{
 		// Flag is set before the request and cleared first in the callback, whatever the result.
-		SingletonBase<GUI_ServerCommunicate>.rbp.show = true;
-		ShareShop.qaj.RegistBirthAsync(this.selectedYear, this.selectedMonth, delegate(Share.ShopItemData[] items, Share.SERVER_CHARGE_CODE chargeCode, Share.SERVER_CODE serverCode)
+		SingletonBase<GUI_ServerCommunicate>.Instance.show = true;
+		ShareShop.Instance.RegistBirthAsync(this.selectedYear, this.selectedMonth, delegate(Share.ShopItemData[] items, Share.SERVER_CHARGE_CODE chargeCode, Share.SERVER_CODE serverCode)
 		{
-			SingletonBase<GUI_ServerCommunicate>.rbp.show = false;
+			SingletonBase<GUI_ServerCommunicate>.Instance.show = false;
 			// Any charge code other than UNDEFINE or any server code other than NONE is treated as
 			// failure, and dismissing the error cancels the whole flow.
 			if (chargeCode != Share.SERVER_CHARGE_CODE.UNDEFINE || serverCode != Share.SERVER_CODE.NONE)
 			{
 				ShareAction.ࡅ.GameAction(Share.ACTION.TAP, null);
-				GUI_TownB_AlertBasic alert = SingletonBase<GUI_TownB_AlertWindowEx>.rbp.realContents.alertBasicC;
+				GUI_TownB_AlertBasic alert = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC;
 				alert.showServerCommonError((int)chargeCode, serverCode, delegate
 				{
 					this.onCancel();

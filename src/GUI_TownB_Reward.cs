@@ -113,7 +113,7 @@ public class GUI_TownB_Reward : GUI_TownB_Contents, Gui.IRequirePrepared
 			// callback supplies.
 			this._pvpRankingInfo = pvpRankingInfo;
 
-			if(this._pvpRankingInfo.vspvpRankingStatus == Share.PVP_EXEC_STATE.NONE)
+			if(this._pvpRankingInfo.TelretiaPvpExecState == Share.PVP_EXEC_STATE.NORMAL)
 			{
 				// PVP実行状態がNoneの場合
 				SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC.show("イベント休止期間中です", "イベントが休止期間中のため\n報酬画面は表示出来ません。");
@@ -244,27 +244,27 @@ public class GUI_TownB_Reward : GUI_TownB_Contents, Gui.IRequirePrepared
 	// 表示前にメンバー変数をセットしておくこと
 	protected override void showing()
 	{
-		showRankingRewardButton(this._pvpRankingInfo.vspvpRankingStatus == Share.PVP_EXEC_STATE.RANKING);	// 本戦
+		showRankingRewardButton(this._pvpRankingInfo.TelretiaPvpExecState == Share.PVP_EXEC_STATE.RANKING);	// 本戦
 		
-		this._periodLabel.text = (this._pvpRankingInfo.vspvpRankingStatus == Share.PVP_EXEC_STATE.RANKING) ?
+		this._periodLabel.text = (this._pvpRankingInfo.TelretiaPvpExecState == Share.PVP_EXEC_STATE.RANKING) ?
 			"ランキング期間：" : "イベント期間：";
 		
 		var rankingStart = this._pvpRankingInfo.start;
-		var rankingFinalize = this._pvpRankingInfo.finalize;
+		var rankingFinalize = this._pvpRankingInfo.EndDate;
 		this._perioInfoLabel.text = 
 			string.Format( "\u3000{0}\n～{1}", periodString(rankingStart), periodString(rankingFinalize) );
 		
 		this._myPointLabel.text = this._pvpRankingInfo.TelretiaPvpPoint.ToString( "#,###0" );
 		
-		Func<Share.PvpRewardData, object> keySelector = a=>a.vsPoint;
+		Func<Share.PvpRewardData, object> keySelector = a=>a.Rank;
 		
-		var list = this._pvpRankingInfo.vspvpReward.listVSPoint;
+		var list = this._pvpRankingInfo.RewardInfo.Rewards;
 		m_initOffset = 0;
 		// Stops at the first tier the player has reached; e.g. tiers 3000, 2000, 1000 with 2500
 		// points give offset 1.
 		for( int i = 0; i < list.Length; ++i )
 		{
-			if( list[i].vsPoint <= this._pvpRankingInfo.TelretiaPvpPoint )
+			if( list[i].Rank <= this._pvpRankingInfo.TelretiaPvpPoint )
 			{
 				break;
 			}
@@ -275,7 +275,7 @@ public class GUI_TownB_Reward : GUI_TownB_Contents, Gui.IRequirePrepared
 		// 現在ポイントより大きい中で最小の候補
 		var candidate = list
 			.OrderBy(keySelector)
-			.FirstOrDefault( vsData => (this._pvpRankingInfo.TelretiaPvpPoint < vsData.vsPoint));
+			.FirstOrDefault( vsData => (this._pvpRankingInfo.TelretiaPvpPoint < vsData.Rank));
 		
 		// No tier above the current points exists, so the player has passed them all.
 		if( candidate == null )
@@ -284,15 +284,15 @@ public class GUI_TownB_Reward : GUI_TownB_Contents, Gui.IRequirePrepared
 		}
 		else
 		{
-			this._toNextPointLabel.text = (candidate.vsPoint - this._pvpRankingInfo.TelretiaPvpPoint).ToString( "#,###0" );
+			this._toNextPointLabel.text = (candidate.Rank - this._pvpRankingInfo.TelretiaPvpPoint).ToString( "#,###0" );
 		}
 		
-		this.m_html = this._pvpRankingInfo.vspvpReward.rankingRewardAttentionHTML;
+		this.m_html = this._pvpRankingInfo.RewardInfo.rankingRewardAttentionHTML;
 		this.m_dirty = true;
 		
 		
 		// Must be set before the tab methods, since updatePosition fills cells from this count.
-		this._rewardScrollView.ItemCount = this._pvpRankingInfo.vspvpReward.listVSPoint.Length;
+		this._rewardScrollView.ItemCount = this._pvpRankingInfo.RewardInfo.Rewards.Length;
 		
 		switch(this._rewardType)
 		{
@@ -305,9 +305,9 @@ public class GUI_TownB_Reward : GUI_TownB_Contents, Gui.IRequirePrepared
 		}
 		
 		// Zero or a negative score shows as dashes rather than a number.
-		if(0 < this._pvpRankingInfo.vsCrystalPower)
+		if(0 < this._pvpRankingInfo.TelretiaPvpPoint)
 		{
-			this._scoreLabel.text = this._pvpRankingInfo.vsCrystalPower.ToString( "#,###0" );
+			this._scoreLabel.text = this._pvpRankingInfo.TelretiaPvpPoint.ToString( "#,###0" );
 		}
 		else
 		{
@@ -394,15 +394,15 @@ public class GUI_TownB_Reward : GUI_TownB_Contents, Gui.IRequirePrepared
 			{
 				// offset is the scroll view's first visible index; offset plus i must stay below
 				// listVSPoint.Length.
-				var data = this._pvpRankingInfo.vspvpReward.listVSPoint[ offset + i ];
+				var data = this._pvpRankingInfo.RewardInfo.Rewards[ offset + i ];
 
 				var item = widgets[i].GetComponent<GUI_TownB_RewardListView>();
-				item.point = data.vsPoint;
+				item.point = data.Rank;
 
-				item.set(data.rewardItems);
+				item.set(data.Rewards);
 
 				// Reached tiers show the _emp sprite.
-				item.active = (data.vsPoint <= this._pvpRankingInfo.TelretiaPvpPoint);
+				item.active = (data.Rank <= this._pvpRankingInfo.TelretiaPvpPoint);
 			}
 		};
 	}

@@ -55,28 +55,28 @@ public class GUI_TownB_RewardItem : MonoBehaviour {
 	/// <param name="data">Data.</param>
 	public void setRewardItem( Share.PvpRewardItem data )
 	{
-		switch( data.itemType )
+		switch( data.RewardType )
 		{
 			case Share.PVP_REWARD_TYPE.TROOPS:
-				setTroops( data.useItemID, data.itemNum );
+				setTroops( data.RewardId, data.RewardValue );
 				break;
 			case Share.PVP_REWARD_TYPE.CRYSTAL:
-				setCrystal( data.useItemID, data.level, data.itemNum );
+				setCrystal( data.RewardId, data.TelretiaRewardType, data.RewardValue );
 				break;
 			case Share.PVP_REWARD_TYPE.WEAPON:
-				setWeapon( data.useItemID, data.itemNum );
+				setWeapon( data.RewardId, data.RewardValue );
 				break;
 			case Share.PVP_REWARD_TYPE.GOLD:
-				setGold( data.itemNum );
+				setGold( data.RewardValue );
 				break;
 			case Share.PVP_REWARD_TYPE.FRIENDPOINT:
-				setFriendPoint( data.itemNum );
+				setFriendPoint( data.RewardValue );
 				break;
 			case Share.PVP_REWARD_TYPE.TICKET:
-				setTicket( data.useItemID, data.itemNum );
+				setTicket( data.RewardId, data.RewardValue );
 				break;
 			case Share.PVP_REWARD_TYPE.JEWEL:
-				setJewel( data.itemNum );
+				setJewel( data.RewardValue );
 				break;
 			default:
 				setEmpty();
@@ -142,7 +142,7 @@ public class GUI_TownB_RewardItem : MonoBehaviour {
 		
 		var ticketInfo = ShareItemDB.Instance.GetTicketInfoByNo( id );
 		
-		this._itemIcon.spriteName = GUI_SpriteName.Instance.GetTicketIcon( ticketInfo.ownItemImgNo );
+		this._itemIcon.spriteName = GUI_SpriteName.Instance.GetTicketIcon( ticketInfo.IconNo );
 
 		this._level.gameObject.SetActive(false);
 		this._rarity.gameObject.SetActive(false);

@@ -27,7 +27,7 @@ public class GUI_TownB_SearchWaitWindow : Gui.SingletonBase<GUI_TownB_SearchWait
     {
         // Showing the window turns off UI event handling, so input below the overlay is blocked
         // until Show(false) or Hide runs.
-        Gui.Root.Instance.enableEventSystem = !isShow;
+        Gui.Root.Instance.isInputEnabled = !isShow;
         gameObject.SetActive(isShow);
     }
     /// <summary>

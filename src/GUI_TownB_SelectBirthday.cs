@@ -87,7 +87,7 @@ public class GUI_TownB_SelectBirthday : MonoBehaviour
 
 	private void Awake()
 	{
-		int shopDepth = SingletonBase<GUI_TownB_MainContentController>.rbp.getContents<GUI_TownB_Shop>().sortingOrder;
+		int shopDepth = SingletonBase<GUI_TownB_MainContentController>.Instance.getContents<GUI_TownB_Shop>().sortingOrder;
 		// Picker panels sit three above the shop depth so they draw over it.
 		this.yearInput._dateSelection.depth = shopDepth + 3;
 		this.monthInput._dateSelection.depth = shopDepth + 3;
@@ -104,12 +104,12 @@ public class GUI_TownB_SelectBirthday : MonoBehaviour
 			ShareAction.ࡅ.GameAction(Share.ACTION.CANCEL, null);
 			this.onCancel();
 		}, false, 0.5f);
-		BackObserver.otd.Push(this.backNotifier);
+		BackObserver.config.Push(this.backNotifier);
 	}
 
 	private void OnDisable()
 	{
-		BackObserver.otd.Pop();
+		BackObserver.config.Pop();
 	}
 
 	private void observeEvt()
@@ -128,7 +128,7 @@ public class GUI_TownB_SelectBirthday : MonoBehaviour
 			// alert.
 			if (year < 0 || month < 0)
 			{
-				GUI_TownB_AlertBasic alert = SingletonBase<GUI_TownB_AlertWindowEx>.rbp.realContents.alertBasicC;
+				GUI_TownB_AlertBasic alert = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC;
 				alert.show("誕生年月が入力されていません", "誕生年月を正しく入力して\n「登録する」をタップしてください。", null);
 				return;
 			}
@@ -153,7 +153,7 @@ public class GUI_TownB_SelectBirthday : MonoBehaviour
 				action.GameAction(Share.ACTION.CLOSE, null);
 				this.hideDateSelection(input);
 			}, false, 0.5f);
-			BackObserver.otd.Push(notifier);
+			BackObserver.config.Push(notifier);
 		};
 		input._dateSelection.onSelect += delegate(int value)
 		{
@@ -179,7 +179,7 @@ public class GUI_TownB_SelectBirthday : MonoBehaviour
 	{
 		input._dateSelection.hide();
 		this.selectionOverlay.gameObject.SetActive(false);
-		BackObserver.otd.Pop();
+		BackObserver.config.Pop();
 	}
 
 	private IEnumerator delayHide(float delay, Action callback)

@@ -53,7 +53,7 @@ public class GUI_TownB_ShopExpansionFrameStoreList : IGUI_TownB_ShopList {
                     posessedNum = playerData.MaxItemStoreNum;
                     break;
                 case ShopStoreFrameData.FRAME_TYPE.GUARDIAN:
-                    posessedNum = playerData.framesnum_ob;
+                    posessedNum = playerData.MaxGuardianStoreNum;
                     break;
             }
             items[i].setExpansionStoreFrameData(_shopStoreFrameDataList[itemIndex], regAllNum, posessedNum);
@@ -71,7 +71,7 @@ public class GUI_TownB_ShopExpansionFrameStoreList : IGUI_TownB_ShopList {
         ConfirmWindow.show(buyFrameData, delegate {
             //通信開始
             SingletonBase<GUI_ServerCommunicate>.instance.active = true;
-            ShareShop.instance.BuyExpansionStoreAsync(buyFrameData, delegate(SERVER_SHOP_CODE serverRetVal, SERVER_CODE server2RetVal) {
+            ShareShop.Instance.BuyExpansionStoreAsync(buyFrameData, delegate(SERVER_SHOP_CODE serverRetVal, SERVER_CODE server2RetVal) {
                 //通信終了
                 SingletonBase<GUI_ServerCommunicate>.instance.active = false;
                 // A purchase succeeds only when both the shop code and the server code are

@@ -167,7 +167,7 @@ public class GUI_TownB_ShopItemData : MonoBehaviour
         var spd = SharePlayerDB.Instance.GetPlayerData();
         // Buying is capped when the gem total would pass 999999, the same limit the purchase flow
         // checks.
-        bool isMax = 999999 < spd.jewel + sid.buyNum;
+        bool isMax = 999999 < spd.jewel + sid.v;
 
         updateCanSelect(isMax, false);
 
@@ -176,15 +176,15 @@ public class GUI_TownB_ShopItemData : MonoBehaviour
         string amountFree;
         // A plain pack uses FFFFFF as the colour code in the name label, so only the amount shows,
         // in white.
-        if (sjid == null || sjid.valueBonusRate == 0)
+        if (sjid == null || sjid.addValue == 0)
         {
             amountFree = "FFFFFF";
             _isUpperRightActive = false;
         }
         else
         {
-            amountFree = sjid.valueOrigin;
-            mBonusFontEx.text = sjid.bottomText;
+            amountFree = sjid.dirColor;
+            mBonusFontEx.text = sjid.dirSentence;
 
             _isUpperRightActive = true;
 
@@ -197,7 +197,7 @@ public class GUI_TownB_ShopItemData : MonoBehaviour
                 mBonus.SetActive(true);
 
                 string szTextUI = sjid.bonusSentence;
-                mLabelDiemondCost.text = string.Format(szTextUI, sjid.valueBonusRate);
+                mLabelDiemondCost.text = string.Format(szTextUI, sjid.addValue);
 
                 // 改行の存在で背景の大きさが違うよ
                 int iValueCount = szTextUI.Split('\n').Length;
@@ -227,7 +227,7 @@ public class GUI_TownB_ShopItemData : MonoBehaviour
         }
         mLabelUpperLeft1.text = string.Format("[{0}]×{1}[-]", amountFree, amountMonnery);
 
-        string explain = sid.message;
+        string explain = sid.name;
 
         if (string.IsNullOrEmpty(explain))
         {
@@ -237,7 +237,7 @@ public class GUI_TownB_ShopItemData : MonoBehaviour
         mLabelUpperLeft2.text = explain;
 
         // Gem packs are priced in real money, so the price icon is hidden and a yen sign is shown.
-        mLabelLowerRight.text = "￥" + sid.realCost;
+        mLabelLowerRight.text = "￥" + sid.buyValue;
     }
 
 	//! スタミナ情報を反映させる.
@@ -251,25 +251,25 @@ public class GUI_TownB_ShopItemData : MonoBehaviour
 		int pureStamina;
 		// Only pureStamina comes from the rate conversion; the gem price is taken from the item's
 		// consume value.
-		ShareShop.instance.StaminaRateToJewel(sid.buyNum, out jewel, out pureStamina);
-		jewel = sid.consume;
+		ShareShop.Instance.StaminaRateToJewel(sid.v, out jewel, out pureStamina);
+		jewel = sid.buyValue;
 
 		// A pack that grants no stamina counts as over the cap as well, so it is never shown as
 		// selectable.
 		bool isMax = ((pureStamina == 0) || (maxStaminaNum < currentStaminaNum + pureStamina));
 		// A basic value of 0 means the item is bought with gems; any other value means a ticket
 		// priced by ticketNo and ticketNum.
-		if (shopItemData.basic == 0) {
+		if (shopItemData.itemId == 0) {
 			Share.SharePlayerData _spd = SharePlayerDB.Instance.GetPlayerData();
 
 			updateCanSelect(isMax, (_spd.jewel < jewel));
 		} else {
-			Share.ItemStoreData item = ShareItemDB.instance.GetTicketStoreByTicketNo (shopItemData.ticketNo);
+			Share.ItemStoreData item = ShareItemDB.instance.GetTicketStoreByTicketNo (shopItemData.itemId);
 			updateCanSelect(isMax, false, (item.store < shopItemData.num));
 		}
 		mLabelUpperLeft1.text = sid.cost + "%";
 
-		string explain = sid.message;
+		string explain = sid.name;
 		
 		if (string.IsNullOrEmpty(explain)) {
 			explain = "スタミナ";
@@ -278,7 +278,7 @@ public class GUI_TownB_ShopItemData : MonoBehaviour
 		
 		mLabelUpperLeft2.text = explain;
 
-		if (shopItemData.basic == 0){
+		if (shopItemData.itemId == 0){
 			mLabelLowerRight.text = "×" + jewel.ToString("#,###0") + "個";
 		} else {
 			mLabelLowerRight.text = "×" + shopItemData.num + "枚";
@@ -294,17 +294,17 @@ public class GUI_TownB_ShopItemData : MonoBehaviour
 
 		Share.SharePlayerData _spd = SharePlayerDB.Instance.GetPlayerData();
 		// Medals are capped at 999 held after the purchase.
-		bool isMax = 999 < _spd.VsMedal + sid.buyNum;
+		bool isMax = 999 < _spd.VsMedal + sid.v;
 
-		if (shopItemData.basic == 0) {
-			updateCanSelect(isMax, (_spd.jewel < sid.consume));
+		if (shopItemData.itemId == 0) {
+			updateCanSelect(isMax, (_spd.jewel < sid.buyValue));
 		} else {
-			Share.ItemStoreData item = ShareItemDB.instance.GetTicketStoreByTicketNo (shopItemData.ticketNo);
+			Share.ItemStoreData item = ShareItemDB.instance.GetTicketStoreByTicketNo (shopItemData.itemId);
 			updateCanSelect(isMax, false, (item.store < shopItemData.num));
 		}
 		mLabelUpperLeft1.text = "×" + sid.cost;
 		
-		string explain = sid.message;
+		string explain = sid.name;
 		
 		if (string.IsNullOrEmpty(explain)) {
 			explain = "VSメダル　" + sid.cost + "枚";
@@ -312,8 +312,8 @@ public class GUI_TownB_ShopItemData : MonoBehaviour
 		
 		mLabelUpperLeft2.text = explain;
 
-		if (shopItemData.basic == 0) {
-			mLabelLowerRight.text = "×" + sid.realCost + "個";
+		if (shopItemData.itemId == 0) {
+			mLabelLowerRight.text = "×" + sid.buyValue + "個";
 		} else {
 			mLabelLowerRight.text = "×" + shopItemData.num + "枚";
 		}
@@ -332,7 +332,7 @@ public class GUI_TownB_ShopItemData : MonoBehaviour
         shopType = Share.SHOP_TYPE.EXPANSION_STORE_FRAME;
 
         var spd = SharePlayerDB.Instance.GetPlayerData();
-        var cost = spd.jewel < ssfd.consume;
+        var cost = spd.jewel < ssfd.buyValue;
         var isOver = false;
         var frameType = "";
         switch (ssfd.frameType)
@@ -340,31 +340,31 @@ public class GUI_TownB_ShopItemData : MonoBehaviour
             case Share.ShopStoreFrameData.FRAME_TYPE.TROOPS:
                 // The purchase is over the cap when the current frame count plus the added slots
                 // exceeds the frame limit of that storage.
-                isOver = ShareTroopsDB.instance.troopsFrame < (max + ssfd.buyNum);
+                isOver = ShareTroopsDB.instance.maxTroopsFrame < (max + ssfd.v);
                 frameType = "武将";
                 break;
 
             case Share.ShopStoreFrameData.FRAME_TYPE.ITEM:
-                isOver = ShareItemDB.instance.itemBoxFrameNum < (max + ssfd.buyNum);
+                isOver = ShareItemDB.instance.itemBoxFrameNum < (max + ssfd.v);
                 frameType = "アイテム";
                 break;
 
             case Share.ShopStoreFrameData.FRAME_TYPE.GUARDIAN:
-                isOver = ShareDefenseDB.Instance.defenseFrame < (max + ssfd.buyNum);
+                isOver = ShareDefenseDB.Instance.StoreNumMax < (max + ssfd.v);
                 frameType = "ガーディアン";
                 break;
         }
 
         updateCanSelect(isOver, cost);
         
-        string explain = ssfd.message;
+        string explain = ssfd.name;
         if (string.IsNullOrEmpty(explain))
         {
             explain = frameType + " 所持枠 +" + ssfd.cost;
         }
         mLabelUpperLeft2.text = explain;
         mLabelUpperLeft1.text = "＋" + ssfd.cost;
-        mLabelLowerRight.text = "×" + ssfd.realCost + "個";
+        mLabelLowerRight.text = "×" + ssfd.buyValue + "個";
 
         string labelText = "";
         labelText = "現在の" + frameType + "所持数：";
@@ -429,10 +429,10 @@ public class GUI_TownB_ShopItemData : MonoBehaviour
 		mSpriteLowerRightPrice.gameObject.SetActive(true);
 		// Ticket items need mShopItemData set before this runs, because its ticketNo selects the
 		// icon.
-		if (mShopItemData != null && mShopItemData.basic == 0) {
+		if (mShopItemData != null && mShopItemData.itemId == 0) {
 			mSpriteLowerRightPrice.spriteName = "Jewel_01";
 		} else {
-			Share.TicketInformation info = ShareItemDB.instance.GetTicketInfoByNo(mShopItemData.ticketNo);
+			Share.TicketInformation info = ShareItemDB.instance.GetTicketInfoByNo(mShopItemData.itemId);
 			mSpriteLowerRightPrice.spriteName = GUI_SpriteName.Instance.GetTicketIcon(info.IconNo);
 		}
 		UISpriteData atlasInfo = mSpriteLowerRightPrice.GetAtlasSprite();

@@ -21,14 +21,14 @@ public class GUI_TownB_ShopJewelList : IGUI_TownB_ShopList {
 	{
 		var originalPlayerData = SharePlayerDB.Instance.GetPlayerData();
 		
-		ShareShop	_inst	= ShareShop.instance;
+		ShareShop	_inst	= ShareShop.Instance;
 	
 		int limitedJewel = _inst.GetLimitPurchasedAmount();
 		// A negative limit means no spending cap. Otherwise packs are removed that would push the
 		// total purchased past the limit.
 		if(0 <= limitedJewel)
 		{
-			mJewelItemDataSet = mJewelItemDataSet.Where(data => originalPlayerData.PurchasedAmount + data.consume <= limitedJewel).ToArray();
+			mJewelItemDataSet = mJewelItemDataSet.Where(data => originalPlayerData.PurchasedAmount + data.buyValue <= limitedJewel).ToArray();
 		}
 	}
 
@@ -53,7 +53,7 @@ public class GUI_TownB_ShopJewelList : IGUI_TownB_ShopList {
 		Action retAction = nextProcess;
 
 		ShareAction.instance.GameAction(Share.ACTION.SELECT, null);
-		ShareShop _inst	= ShareShop.instance;
+		ShareShop _inst	= ShareShop.Instance;
 		Share.ShopItemData _sid = mJewelItemDataSet[index];
 		
 		int limitedJewel = _inst.GetLimitPurchasedAmount();
@@ -61,14 +61,14 @@ public class GUI_TownB_ShopJewelList : IGUI_TownB_ShopList {
 		GUI_TownB_AlertBasic alert = GUI_TownB_AlertWindowEx.Instance.realContents.alertBasicC;
 		// The local checks repeat the list filters because the player data may have changed since
 		// the list was built.
-		if(999999 < playerData.jewel + _sid.buyNum)
+		if(999999 < playerData.jewel + _sid.v)
 		{
 			alert.showShopError(Share.SERVER_CHARGE_CODE.CHARGE_START_JEWEL_OVER);
 			retAction();
 			return;
 		}
 		else if(0 < limitedJewel
-			&& limitedJewel < playerData.PurchasedAmount + _sid.consume)
+			&& limitedJewel < playerData.PurchasedAmount + _sid.buyValue)
 		{
 			alert.showShopError(Share.SERVER_CHARGE_CODE.CHARGE_START_PUARCHASED_AMOUNT_OVER);
 			retAction();
@@ -120,7 +120,7 @@ public class GUI_TownB_ShopJewelList : IGUI_TownB_ShopList {
 	private void getJewelList(Action nextProcess){
 		Action retAction = nextProcess;
 		GUI_ServerCommunicate.Instance.show = true;
-		ShareShop.instance.GetJewelItemListAsync( (data, chargeCode, serverCode) => {
+		ShareShop.Instance.GetJewelItemListAsync( (data, chargeCode, serverCode) => {
 			GUI_ServerCommunicate.Instance.show = false;
 
 			if (chargeCode != 0 || serverCode != 0) {

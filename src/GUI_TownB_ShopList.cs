@@ -113,17 +113,17 @@ public class GUI_TownB_ShopList : GUI_TownB_Contents
 		}
 
 		// 情報取得
-		SingletonBase<GUI_ServerCommunicate>.rbp.show = true;
+		SingletonBase<GUI_ServerCommunicate>.Instance.show = true;
 		// The communicating flag is set before the request and cleared first in the callback, so
 		// an error return still clears it.
-		ShareShop.qaj.GetShopItemListAsync(type, (items, shopCode, serverCode) =>
+		ShareShop.Instance.GetShopItemListAsync(type, (items, shopCode, serverCode) =>
 		{
-			SingletonBase<GUI_ServerCommunicate>.rbp.show = false;
+			SingletonBase<GUI_ServerCommunicate>.Instance.show = false;
 
 			// On any shop or server error the screen does not open and the previous item set is
 			// kept.
 			if (shopCode != Share.SERVER_SHOP_CODE.NONE || serverCode != Share.SERVER_CODE.NONE) {
-                GUI_TownB_AlertBasic alert = SingletonBase<GUI_TownB_AlertWindowEx>.rbp.realContents.alertBasicC;
+                GUI_TownB_AlertBasic alert = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC;
                 alert.showServerCommonError((int)shopCode, serverCode, null);
 				return;
 			}
@@ -222,7 +222,7 @@ public class GUI_TownB_ShopList : GUI_TownB_Contents
 	{
 		var ActionCallback = new Action<Share.ShopItemData[], Share.SERVER_CHARGE_CODE, Share.SERVER_CODE>((items, chargeCode, serverCode) =>
 		{
-			SingletonBase<GUI_ServerCommunicate>.rbp.show = false;
+			SingletonBase<GUI_ServerCommunicate>.Instance.show = false;
 
 			// Assumed registered unless the server reports UNREGIST_BIRTH, which opens the list
 			// and then the birthday window instead of an error.
@@ -242,7 +242,7 @@ public class GUI_TownB_ShopList : GUI_TownB_Contents
 				// エラー表示しない
 			}
 			else if (chargeCode != Share.SERVER_CHARGE_CODE.NONE || serverCode != Share.SERVER_CODE.NONE) {
-                GUI_TownB_AlertBasic alert = SingletonBase<GUI_TownB_AlertWindowEx>.rbp.realContents.alertBasicC;
+                GUI_TownB_AlertBasic alert = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC;
                 alert.showServerCommonError((int)chargeCode, serverCode, null);
 				return;
 			}
@@ -255,8 +255,8 @@ public class GUI_TownB_ShopList : GUI_TownB_Contents
 		});
 
 		// 情報取得
-		SingletonBase<GUI_ServerCommunicate>.rbp.show = true;
-		ShareShop.qaj.GetJewelItemListAsync(ActionCallback);
+		SingletonBase<GUI_ServerCommunicate>.Instance.show = true;
+		ShareShop.Instance.GetJewelItemListAsync(ActionCallback);
 	}
 
 
@@ -299,7 +299,7 @@ public class GUI_TownB_ShopList : GUI_TownB_Contents
 
 		var playerData = SharePlayerDB.Instance.GetPlayerData();
 		// The monthly limit notice shows only when the flag is set and the age value is below 20.
-		bool isLimited = playerData.ࢆ && (playerData.ࡊ < 20);
+		bool isLimited = playerData.IsRegistedBirth && (playerData.Age < 20);
 		_purchaseAmountInfo.show(isLimited);
 	}
 
@@ -327,7 +327,7 @@ public class GUI_TownB_ShopList : GUI_TownB_Contents
 				var playerData = SharePlayerDB.Instance.GetPlayerData();
 				// Below 20 the consent window is shown first; purchase continues only from its
 				// agree callback.
-				if (20 > playerData.ࡊ) {
+				if (20 > playerData.Age) {
 					action.GameAction(Share.ACTION.SELECT);
 					_confirmParentalAgree.show();
 					return;
@@ -374,13 +374,13 @@ public class GUI_TownB_ShopList : GUI_TownB_Contents
 		UIEventListener.Get(_lawButtons._btShikinKessai.gameObject).onClick	+= go =>
 		{
 			// 資金決済法 ウィンドウ表示
-			Gui.Root.home.showFullHtmlWindow("資金決済法に基づく表示", ShareShop.qaj.qak);
+			Gui.Root.home.showFullHtmlWindow("資金決済法に基づく表示", ShareShop.Instance.qak);
 		};
 
 		UIEventListener.Get(_lawButtons._btTokuteiSyoTorihiki.gameObject).onClick	+= go =>
 		{
 			// 特定商取引法 ウィンドウ表示
-			Gui.Root.home.showFullHtmlWindow("特定商取引法に基づく表示", ShareShop.qaj.qal);
+			Gui.Root.home.showFullHtmlWindow("特定商取引法に基づく表示", ShareShop.Instance.qal);
 		};
     }
 
@@ -396,7 +396,7 @@ public class GUI_TownB_ShopList : GUI_TownB_Contents
 			// the selected item must still be on screen.
 			var widgetData = _scrollView.getWidgetByItemIndex(_selectedIndex).GetComponent<GUI_TownB_ShopItemData>();
             if (widgetData.isMaxOver) {
-                GUI_TownB_AlertBasic alert = SingletonBase<GUI_TownB_AlertWindowEx>.rbp.realContents.alertBasicC;
+                GUI_TownB_AlertBasic alert = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC;
 
                 switch (shopType) {
                 case Share.SHOP_TYPE.VS_MEDAL:
@@ -404,7 +404,7 @@ public class GUI_TownB_ShopList : GUI_TownB_Contents
                     break;
                 case Share.SHOP_TYPE.EXPANSION_STORE_FRAME:
                     var frameData = itemData as ShopStoreFrameData;
-                    alert.showShopError(Share.SERVER_SHOP_CODE.BUY_BOX_OVER, frameData.ࡌ);
+                    alert.showShopError(Share.SERVER_SHOP_CODE.BUY_BOX_OVER, frameData.frameType);
                     break;
                 case Share.SHOP_TYPE.STAMINA:
                     alert.showShopError(Share.SERVER_SHOP_CODE.BUY_STAMINA_OVER);
@@ -413,7 +413,7 @@ public class GUI_TownB_ShopList : GUI_TownB_Contents
 				return;
 			}
 			else if (widgetData.isNoJewel || widgetData.isNoTicketEvery) {
-				GUI_TownB_AlertBasic alert = SingletonBase<GUI_TownB_AlertWindowEx>.rbp.realContents.alertBasicC;
+				GUI_TownB_AlertBasic alert = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC;
 
 				switch (shopType) {
                 case Share.SHOP_TYPE.VS_MEDAL:

@@ -27,7 +27,7 @@ public class GUI_TownB_ShopVsMedalList : IGUI_TownB_ShopList
 	{
 		// 変換アイテムを作る
 		var ticketItems = _itemDataSetCache
-			.Where(item => ((item.qam != -1) && ShareItemDB.Instance.HasTicketByTicketNo(item.qam)))		// チケットNoアイテムを持っているか確認
+			.Where(item => ((item.itemId != -1) && ShareItemDB.Instance.HasTicketByTicketNo(item.itemId)))		// チケットNoアイテムを持っているか確認
 			.Select(item => item.clone(Share.BUY_TYPE.TICKET));
 		
 		// アイテムを連結する
@@ -54,19 +54,19 @@ public class GUI_TownB_ShopVsMedalList : IGUI_TownB_ShopList
 		var itemData = m_VsMedalDataSet[index];
 
 		// 再度購入確認する
-		GUI_TownB_AlertConfirmBuy confirm = SingletonBase<GUI_TownB_AlertWindowEx>.rbp.realContents.alertConfirmBuy;
+		GUI_TownB_AlertConfirmBuy confirm = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertConfirmBuy;
 		confirm.show(itemData, Share.SHOP_TYPE.VS_MEDAL, () =>
 		{
-			SingletonBase<GUI_ServerCommunicate>.rbp.show = true;
-			ShareShop.qaj.BuyVsMedalAsync(itemData, (shopCode, serverCode) =>
+			SingletonBase<GUI_ServerCommunicate>.Instance.show = true;
+			ShareShop.Instance.BuyVsMedalAsync(itemData, (shopCode, serverCode) =>
 			{
-				SingletonBase<GUI_ServerCommunicate>.rbp.show = false;
+				SingletonBase<GUI_ServerCommunicate>.Instance.show = false;
 
 				// エラーがあったら表示
 				if (shopCode != Share.SERVER_SHOP_CODE.NONE || serverCode != Share.SERVER_CODE.NONE) {
 					ShareAction.ࡅ.GameAction(Share.ACTION.TAP);
 
-					GUI_TownB_AlertBasic alert = SingletonBase<GUI_TownB_AlertWindowEx>.rbp.realContents.alertBasicC;
+					GUI_TownB_AlertBasic alert = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC;
 					// The over limit error calls back at once; other errors call back only after
 					// their alert is closed.
 					if (shopCode == Share.SERVER_SHOP_CODE.BUY_VS_MEDAL_OVER) {

@@ -73,7 +73,7 @@ public class GUI_TownB_SideCombineInfo : GUI_TownB_SideContents
 		listener.onClick = (UIEventListener.VoidDelegate)Delegate.Combine(listener.onClick, new UIEventListener.VoidDelegate(delegate(GameObject go)
 		{
 			ShareAction.ࡅ.GameAction(Share.ACTION.BACK, null);
-			SingletonBase<GUI_TownB_MainContentController>.rbp.Back(true);
+			SingletonBase<GUI_TownB_MainContentController>.Instance.Back(true);
 		}));
 	}
 

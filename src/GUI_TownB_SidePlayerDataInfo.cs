@@ -182,17 +182,17 @@ public class GUI_TownB_SidePlayerDataInfo : GUI_TownB_SideContents
 
 		// A null ticketInfo refreshes every ticket label; otherwise only the label for the changed
 		// ticket type is touched.
-		if (ticketInfo == null || ticketInfo.type == TICKET_TYPE.RECOVER_POPULATION) {
+		if (ticketInfo == null || ticketInfo.TicketType == TICKET_TYPE.RECOVER_POPULATION) {
 			//@スタミナ
 			ItemStoreData item = ShareItemDB.instance.GetStaminaTicketStore ();
 			m_val._staminaTicketLabel.text = item.num.ToString (colorBorder);
 		}
-		if (ticketInfo == null || ticketInfo.type == TICKET_TYPE.RECOVER_VS_MEDAL) {
+		if (ticketInfo == null || ticketInfo.TicketType == TICKET_TYPE.RECOVER_VS_MEDAL) {
 			//@VSメダル
 			ItemStoreData item = ShareItemDB.instance.GetVsMedalTicketStore ();
 			m_val._vsMedalTicketLabel.text = item.num.ToString (colorBorder);
 		}
-		if (ticketInfo == null || ticketInfo.type == TICKET_TYPE.GACHA) {
+		if (ticketInfo == null || ticketInfo.TicketType == TICKET_TYPE.GACHA) {
 			//@ガチャ
 			int ticketSum = ShareItemDB.instance.GetTotalGachaTicketNum ();
 			m_val._gachaTicketLabel.text = ticketSum.ToString (colorBorder);

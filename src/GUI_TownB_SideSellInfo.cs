@@ -68,7 +68,7 @@ public class GUI_TownB_SideSellInfo : GUI_TownB_SideContents
 		int cost = 0;
 		if (troops != null) {
 			num = troops.Length;
-			var shop = ShareShop.instance;
+			var shop = ShareShop.Instance;
 			cost = troops.kgSum (troop => shop.GetGoldSellTroops (troop));
 		}
 		// Shows selected count against a fixed maximum of 10 units.
@@ -87,7 +87,7 @@ public class GUI_TownB_SideSellInfo : GUI_TownB_SideContents
 		int cost = 0;
 		if (guardians != null) {
 			num = guardians.Length;
-			var shop = ShareShop.instance;
+			var shop = ShareShop.Instance;
 			cost = guardians.kgSum (x => shop.GetGoldSellGuardian (x));
 		}
 		// Gear selection shows its count against a maximum of 4.

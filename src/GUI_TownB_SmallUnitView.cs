@@ -12,12 +12,12 @@ public class GUI_TownB_SmallUnitView : MonoBehaviour {
 	//@基本情報の割り当て
 	public void setData(TroopsData data)
 	{
-		GUI_SpriteName name = GUI_SpriteName.instance;
+		GUI_SpriteName name = GUI_SpriteName.Instance;
 		
 		// A null unit shows the "none" sprite in all four slots instead of leaving old icons
 		// behind.
 		if (data != null) {
-			GUI_UISpriteExtension.setTroopsIcon (m_troopIcon, data.troopsId);
+			GUI_UISpriteExtension.setTroopsIcon (m_troopIcon, data.TroopsNo);
 			m_rarity.spriteName = name.GetUnitRarityNumber(data.masterInfo.rarity);
 			m_attackType.spriteName = name.GetAttackType(data.masterInfo.type);
 			m_elementType.spriteName = name.GetElementType(data.masterInfo.element);
@@ -33,14 +33,14 @@ public class GUI_TownB_SmallUnitView : MonoBehaviour {
 	}
 	public void setData(TroopsInformation data)
 	{
-		GUI_SpriteName name = GUI_SpriteName.instance;
+		GUI_SpriteName name = GUI_SpriteName.Instance;
 		
 		if (data != null) {
 			// This overload reads the ids through data.troopsInfo rather than masterInfo.
-			GUI_UISpriteExtension.setTroopsIcon (m_troopIcon, data.troopsInfo.troopsId);
-			m_rarity.spriteName = name.GetUnitRarityNumber(data.troopsInfo.rarity);
-			m_attackType.spriteName = name.GetAttackType(data.troopsInfo.type);
-			m_elementType.spriteName = name.GetElementType(data.troopsInfo.element);
+			GUI_UISpriteExtension.setTroopsIcon (m_troopIcon, data.TroopsNo);
+			m_rarity.spriteName = name.GetUnitRarityNumber(data.rarity);
+			m_attackType.spriteName = name.GetAttackType(data.PLVMaster.AttackType);
+			m_elementType.spriteName = name.GetElementType(data.PLVMaster.ElementType);
 		}
 		else
 		{

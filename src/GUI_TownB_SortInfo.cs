@@ -195,11 +195,11 @@ public class GUI_TownB_SortInfo : GUI_TownB_SideContents
     {
       // Opening pushes the back handler and closing pops it, so the two calls must stay paired; a
       // close without an open pops someone else's entry.
-      BackObserver.instance.Push(this._backNotifier);
+      BackObserver.config.Push(this._backNotifier);
     }
     else
     {
-      BackObserver.instance.Pop();
+      BackObserver.config.Pop();
     }
   }
 }

@@ -148,7 +148,7 @@ public class GUI_TownB_SortieConfirm : MonoBehaviour
   void Awake()
   {
     // UIRootがあれば
-    if( Gui.Root.instance.uiRoot != null )
+    if( Gui.Root.Instance.uiRoot != null )
     {
       UIPanel panel = this.GetComponent<UIPanel> ();
       panel.depth = this.worldMap.qtl + 5;

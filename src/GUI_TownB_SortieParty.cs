@@ -137,7 +137,7 @@ public class GUI_TownB_SortieParty : MonoBehaviour
     this._helpers [5] = data;
     SetTroopData (this._unitFormers [5],data,true);
 
-    Share.SpecialAttackParameterInfomation spSkillInfo = data.leader.spSkillInfo;
+    Share.SpecialAttackParameterInfomation spSkillInfo = data.SpecialAttackParam;
     // With no special skill the name shows "なし", the effect text is empty, and the combo count
     // shows "--".
     bool hasSpSkill = spSkillInfo != null;

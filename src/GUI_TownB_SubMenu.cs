@@ -48,7 +48,7 @@ public class GUI_TownB_SubMenu : MonoBehaviour
 
 		// Every Push here is matched by the Pop in OnDisable, so the menu always has to close by
 		// being deactivated.
-		BackObserver.Instance.Push(m_cBackNotifier);
+		BackObserver.config.Push(m_cBackNotifier);
 	}
 
 	void OnDisable()
@@ -57,7 +57,7 @@ public class GUI_TownB_SubMenu : MonoBehaviour
 
 		if(backButtonSprite != null){ backButtonSprite.alpha = 0; }
 
-		BackObserver.Instance.Pop();
+		BackObserver.config.Pop();
 	}
 	
 	public void Close()

@@ -569,7 +569,7 @@ public class GUI_TownB_TroopsCombineResult : MonoBehaviour
 
 	string GetCurrentSkillLevelText()
 	{
-		if (TroopsData.info.SkillInfo == null)
+		if (TroopsData.info.SpecialAttackParam == null)
 			return "[" + "504020" + "]" + "--" + "[-]";
 
 		// LevelUpCount reaches Data.Length once the level steps end, so it is clamped to the last

@@ -492,10 +492,10 @@ public class GUI_TownB_TroopsList
 			selector = (it)=>{ return it._mCurrentAttack; };
 			break;
 		case Share.SORT_TYPE.SORTIE_GAUGE:
-			selector = (it)=>{ return it._mExploreRequiredTime; };
+			selector = (it)=>{ return it.PLVMaster.SortieGauge; };
 			break;
 		case Share.SORT_TYPE.AVAILABILITY:
-			selector = (it)=>{ return it._mIsbattleCountNotZero; };
+			selector = (it)=>{ return it.ReceiveDate.Ticks; };
 			break;
 		case Share.SORT_TYPE.OFFENSE_SKILL:
 			selector = (it)=>{ var baseD=it.TroopsData; return baseD.OffenseSkillNo;};
@@ -623,7 +623,7 @@ public class GUI_TownB_TroopsList
 			break;
 		case ListType.partySelect:
 			var partySelectView = new Gui.SelectPartyTroopsListView( _mPartyInfo );
-			_side.partyCostInfo.set( _mPartyInfo._mTroopParty2._mPartyData, partySelectView.UsedCost, partySelectView.MaxCost );
+			_side.partyCostInfo.set( _mPartyInfo._mTroopParty2.PartyNo, partySelectView.UsedCost, partySelectView.MaxCost );
 			_mOwnTroops = partySelectView;
 			break;
 		case ListType.defenseSelect:
@@ -655,7 +655,7 @@ public class GUI_TownB_TroopsList
 			break;
 		case ListType.exploreSelect:
 			var explaryViewInfo = new Gui.SelectExplorePartyTroopsListView( _mPartyInfo, _mExploreData );
-			_side.partyCostInfo.set (_mPartyInfo._mTroopParty2._mPartyData, explaryViewInfo.currentPartyCost, explaryViewInfo.troopsLimitCost );
+			_side.partyCostInfo.set (_mPartyInfo._mTroopParty2.PartyNo, explaryViewInfo.currentPartyCost, explaryViewInfo.troopsLimitCost );
 			_mOwnTroops = explaryViewInfo;
 			break;
 		}
@@ -1155,9 +1155,9 @@ public class GUI_TownB_TroopsList
 			if ( status ) {
 				// Each show pushes the back handler and each hide pops it. Calls must stay paired
 				// so the back stack stays in step.
-				BackObserver.Instance.Push( _mBackNotifier );
+				BackObserver.config.Push( _mBackNotifier );
 			} else {
-				BackObserver.Instance.Pop();
+				BackObserver.config.Pop();
 			}
 		}
 

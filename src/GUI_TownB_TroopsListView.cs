@@ -44,7 +44,7 @@ GUI_TownB_TroopsListView : System.IDisposable ,IGUI_TownB_TroopsListView
                                 from g in e.GetTroopsUids()
                                 select g).Distinct().Where(g => g != 0).ToArray();
 
-                var exploreParties = ShareExploreDB.instance.GetParties();
+                var exploreParties = ShareExploreDB.pos.GetParties();
                 // Standby explore parties (status NONE) count as busy, while parties with any
                 // other status go into exploringUids. Neither list drops 0 or duplicates.
                 standbyExploreUids = (from e in exploreParties
@@ -108,7 +108,7 @@ GUI_TownB_TroopsListView : System.IDisposable ,IGUI_TownB_TroopsListView
                                         item.showParameter(troops.sortie_gauge);
                                         break;
                                 case Share.SORT_TYPE.TROOPS_TYPE:
-                                        item.showParameter(ShareTroopsDB.Instance.TroopsTypeStr(troops.troopsInformation.tribeType.type));
+                                        item.showParameter(ShareTroopsDB.Instance.TroopsTypeStr(troops.troopsInformation.ࢢ.TroopsType));
                                         break;
                                 case Share.SORT_TYPE.BASE_POPULATION:
                                         item.showParameter(troops.BasePopulation);

@@ -102,19 +102,19 @@ public class
                                                                          uilc,
                                                                          evrovel.unity.Utils.UILabelColorText(c),
                                                                          MaxLevelStr,
-                                                                         data.fl
+                                                                         data.MaxLevel
                         );
                 } else {
-                        lv_.text = string.Format("{0}{1}/{2}[-]", uilc, data.level, data.cachedTroopsData.max_level);
+                        lv_.text = string.Format("{0}{1}/{2}[-]", uilc, data.level, data.MaxLevel);
                 }
 
                 Share.SpecialAttackParameterInfomation spp = data.troopsInformation.special_attack;
 
                 // Units without a special attack, or with param_attack 0, show "--/--". The value
                 // turns mc once SSSpAtt equals start_sp, for example 5/5.
-                if (spp != null && spp.param_attack != 0) {
-                        spskill_.color = (SSSpAtt == spp.start_sp) ? Gui.Pallet.mc : Gui.Pallet.lc;
-                        spskill_.text = string.Format ("{0}/{1}",SSSpAtt , spp.start_sp);
+                if (spp != null && spp.no != 0) {
+                        spskill_.color = (SSSpAtt == spp.consumeCount) ? Gui.Pallet.mc : Gui.Pallet.lc;
+                        spskill_.text = string.Format ("{0}/{1}",SSSpAtt , spp.consumeCount);
                 } else {
                         spskill_.color = Gui.Pallet.lc;
                         spskill_.text = "--/--";

@@ -46,8 +46,8 @@ public class GUI_TownB_TroopsStatus : GUI_TownB_Contents {
 				.GetElementType(info.parameter.Element);
 			this._no.text = string.Format("No.{0:D4}",info.parameter.No);
 			this._model.text = string.Format("タイプ：{0}",
-				ShareTroopsDB.Instance.TroopsTypeStr(info.introduce.type));
-			this._source.text = info.introduce.possessionWay;
+				ShareTroopsDB.Instance.TroopsTypeStr(info.ࢢ.TroopsType));
+			this._source.text = info.ࢢ.possessionWay;
 			var atlas = this._rarity.GetAtlasSprite();
 			// Width of one star slot in the rarity atlas sprite; every star strip on this screen
 			// is sized as a multiple of this value.
@@ -134,17 +134,17 @@ public class GUI_TownB_TroopsStatus : GUI_TownB_Contents {
 			} else if(troops.canLevelup) {
 				levelColor = Gui.Pallet.ARMY_LEVEL_COLOR_CAN_LVUP;
 			}
-			this._level.text = string.Format("{0}/{1}",levelStr,troops.NextLevel);
+			this._level.text = string.Format("{0}/{1}",levelStr,troops.MaxLevel);
 			this._level.color = levelColor;
 
 			//--------------------------------------
-			this._number.text = (troops.isNumberMax)? "0":troops.Number.ToString();
+			this._number.text = (troops.IsMaxLevel)? "0":troops.Exp.ToString();
 
 			//--------------------------------------
-			setParam(this._hp, troops.Effect,troops.DeltaEfffect);
+			setParam(this._hp, troops.Hp,troops.DeltaEfffect);
 			setParam(this._attack, troops.Attack,troops.DeltaAttack);
-			setParam(this._keep, troops.Keep,troops.DeltaKeep);
-			setParam(this._attackIconValue, troops.AttackIconValue,troops.DeltaAttackIconValue);
+			setParam(this._keep, troops.BasePopulation,troops.DeltaKeep);
+			setParam(this._attackIconValue, troops.PLVMaster.RangeAttack,troops.DeltaAttackIconValue);
 		}
 
 		void setParam(UILabel label, int normalValue, int deltaValue) {
@@ -186,8 +186,8 @@ public class GUI_TownB_TroopsStatus : GUI_TownB_Contents {
 				return;
 			}
 			this._title.text = sp.name;
-			this._sentence.text = sp.sentence;
-			this._gageValue.text = string.Format("{0}/{1}",data.Gauge,sp.GaugeMax);
+			this._sentence.text = sp.ExplainText;
+			this._gageValue.text = string.Format("{0}/{1}",data.Gauge,sp.consumeCount);
 			this._gageValue.color = data.isSpFullGauge? Gui.Pallet.ARMY_LEVEL_COLOR_MAX : Gui.Pallet.ARMY_VALUE_COLOR;
 			this._timeValue.text = data.CoolTime.ToString();
             this._timeValue.color = Gui.Pallet.ARMY_VALUE_COLOR;
@@ -289,7 +289,7 @@ public class GUI_TownB_TroopsStatus : GUI_TownB_Contents {
 			// least two entries. NONE slots hide their tag row.
 			for(int i = 0; i < 2; i++) {
 				var condition = param.Conditions[i];
-				if(condition.conditionType == Share.WEAPON_CONDITION_TYPE.NONE) {
+				if(condition.TypeEnum == Share.WEAPON_CONDITION_TYPE.NONE) {
 					this._conditionTags[i].gameObject.SetActive(false);
 					continue;
 				}
@@ -299,16 +299,16 @@ public class GUI_TownB_TroopsStatus : GUI_TownB_Contents {
 
 				var label = this._conditions[i];
 				var db = ShareTroopsDB.Instance;
-				switch(condition.conditionType) {
+				switch(condition.TypeEnum) {
 					case Share.WEAPON_CONDITION_TYPE.ELEMENT:
-						label.text = "属性：" + db.ElementStr((Share.ELEMENT_TYPE)condition.value);
+						label.text = "属性：" + db.ElementStr((Share.ELEMENT_TYPE)condition.Condition);
 						break;
 					case Share.WEAPON_CONDITION_TYPE.ATTACK_TYPE:
-						label.text = "兵種：" + db.AttackIconStr((Share.ATTACK_ICON_TYPE)condition.value);
+						label.text = "兵種：" + db.AttackIconStr((Share.ATTACK_ICON_TYPE)condition.Condition);
 						break;
 
 					case Share.WEAPON_CONDITION_TYPE.TROOPS_TYPE:
-						label.text = "タイプ：" + db.TroopsTypeStr((Share.TROOPS_TYPE)condition.value);
+						label.text = "タイプ：" + db.TroopsTypeStr((Share.TROOPS_TYPE)condition.Condition);
 						break;
                 }
 			}
@@ -423,8 +423,8 @@ public class GUI_TownB_TroopsStatus : GUI_TownB_Contents {
                     // are freed even if the screen never gets disabled.
                     CityMain.setExitEvent( new Action( this.disposeTroopsImageTexture ) );
                     this._nowLoading.gameObject.SetActive( false );
-                    this._troopsImage.material.SetTexture( "_MainTex", textures.ImageTexture );
-                    this._troopsImage.material.SetTexture( "_AlphaTex", textures.alphaTexture );
+                    this._troopsImage.material.SetTexture( "_MainTex", textures.tex );
+                    this._troopsImage.material.SetTexture( "_AlphaTex", textures.sleeve );
                     this._troopsImage.gameObject.SetActive( true );
                 },
                 (string alertMessage)=> {
@@ -439,7 +439,7 @@ public class GUI_TownB_TroopsStatus : GUI_TownB_Contents {
 
             if( this._lock != null ) {
                 // The lock is bound to abstractNo here, but clicking it locks by troopsDataNo.
-                this._lock.targetNo = this.info.troops.abstractNo;
+                this._lock.targetNo = this.info.troops.UID;
             }
         }
     }
@@ -722,8 +722,8 @@ public class GUI_TownB_TroopsStatus : GUI_TownB_Contents {
                 _this.Troops_No_Old = _No;
                 Gui.Root.textureData.isUpdateRealWorldTexture = true;
                 this._nowLoading.gameObject.SetActive( false );
-                this._troopsImage.material.SetTexture( "_MainTex", textures.ImageTexture );
-                this._troopsImage.material.SetTexture( "_AlphaTex", textures.alphaTexture );
+                this._troopsImage.material.SetTexture( "_MainTex", textures.tex );
+                this._troopsImage.material.SetTexture( "_AlphaTex", textures.sleeve );
             },
             ( string alertMessage ) => {
                 Gui.Root.textureData.isUpdateRealWorldTexture = true;

@@ -257,7 +257,7 @@ public class GUI_TownB_UnitSimpleView : GUI_TownB_SimpleView
 	{
 		var sprite_name = GUI_SpriteName.Instance;
 
-		param.setTroopsIcon(info.fill);		// 枠
+		param.setTroopsIcon(info.TroopsID);		// 枠
 		element.spriteName = sprite_name.GetElementType(info.elementType);			// 属性
 		attackType.spriteName = sprite_name.GetAttackType(info.attackType);		// 攻撃
 		mark.spriteName = sprite_name.GetUnitRarityNumber(info.rarity);			// レア
@@ -524,12 +524,12 @@ public class GUI_TownB_UnitSimpleView : GUI_TownB_SimpleView
 
 			// In the offense layouts a skill id of 9999 is never highlighted, even when Handle is
 			// true; the defense layouts have no such check.
-			var sd = data.skill.GetOffenseSkill(Handle);
+			var sd = data.GetOffenseSkill(Handle);
 
 			Color color2;
 			// sd is read here before the null check on the next append, so this line expects a
 			// non-null skill.
-			if (Handle && sd.skillId != 9999)
+			if (Handle && sd.SkillNo != 9999)
 			{
 				color2 = Gui.Pallet.LightSkillActiveColor;
 			}
@@ -539,7 +539,7 @@ public class GUI_TownB_UnitSimpleView : GUI_TownB_SimpleView
 			}
 
 			string _c = Utils.UILabelColorText(color2);
-			sb.AppendFormat("{0}{1}[-]", _c, sd != null ? sd.skillName : string.Empty);
+			sb.AppendFormat("{0}{1}[-]", _c, sd != null ? sd.name : string.Empty);
 			cost.text = sb.ToString();
 		}
 
@@ -551,7 +551,7 @@ public class GUI_TownB_UnitSimpleView : GUI_TownB_SimpleView
 			sb.AppendLine("レベル：" + level_string);
 			sb.AppendLine("コスト：" + nCost);
 
-			var sd = data.skill.GetDefenseSkill(Handle);
+			var sd = data.GetDefenseSkill(Handle);
 
 			Color color2;
 			if (Handle)
@@ -564,7 +564,7 @@ public class GUI_TownB_UnitSimpleView : GUI_TownB_SimpleView
 			}
 
 			string _c = Utils.UILabelColorText(color2);
-			sb.AppendFormat("{0}{1}[-]", _c, sd != null ? sd.skillName : string.Empty);
+			sb.AppendFormat("{0}{1}[-]", _c, sd != null ? sd.name : string.Empty);
 			cost.text = sb.ToString();
 		}
 
@@ -575,10 +575,10 @@ public class GUI_TownB_UnitSimpleView : GUI_TownB_SimpleView
 			var sb = new StringBuilder();
 			sb.AppendLine("レベル：" + level_string);
 
-			var sd = data.skill.GetOffenseSkill(Handle);
+			var sd = data.GetOffenseSkill(Handle);
 
 			Color color2;
-			if (Handle && sd.skillId != 9999)
+			if (Handle && sd.SkillNo != 9999)
 			{
 				color2 = Gui.Pallet.LightSkillActiveColor;
 			}
@@ -588,7 +588,7 @@ public class GUI_TownB_UnitSimpleView : GUI_TownB_SimpleView
 			}
 
 			string _c = Utils.UILabelColorText(color2);
-			sb.AppendFormat("{0}{1}[-]", _c, sd != null ? sd.skillName : string.Empty);
+			sb.AppendFormat("{0}{1}[-]", _c, sd != null ? sd.name : string.Empty);
 			cost.text = sb.ToString();
 		}
 
@@ -599,7 +599,7 @@ public class GUI_TownB_UnitSimpleView : GUI_TownB_SimpleView
 			var sb = new StringBuilder();
 			sb.AppendLine("レベル：" + level_string);
 
-			var sd = data.skill.GetDefenseSkill(Handle);
+			var sd = data.GetDefenseSkill(Handle);
 
 			Color color2;
 			if (Handle)
@@ -611,7 +611,7 @@ public class GUI_TownB_UnitSimpleView : GUI_TownB_SimpleView
 				color2 = Color.white;
 			}
 			string _c = Utils.UILabelColorText(color2);
-			sb.AppendFormat("{0}{1}[-]", _c, sd != null ? sd.skillName : string.Empty);
+			sb.AppendFormat("{0}{1}[-]", _c, sd != null ? sd.name : string.Empty);
 			cost.text = sb.ToString();
 		}
 	}

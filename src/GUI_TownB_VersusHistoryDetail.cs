@@ -38,8 +38,8 @@ public class GUI_TownB_VersusHistoryDetail : GUI_TownB_Contents
 
 			// A zero or positive change gets a plus sign; negative values already carry a minus
 			// from formatting.
-			var symbol = (0 <= pvpHistoryData.vsPoint) ? "+" : string.Empty;
-			_rankingPointLabel.text = symbol + pvpHistoryData.vsPoint.ToString("#,###0");
+			var symbol = (0 <= pvpHistoryData.Dp) ? "+" : string.Empty;
+			_rankingPointLabel.text = symbol + pvpHistoryData.Dp.ToString("#,###0");
 
 			var date = pvpHistoryData.PlayDate;
 			_dateLabel.text = string.Format  ("{0:D2}/{1:D2} {2:D2}：{3:D2}", date.Month, date.Day, date.Hour, date.Minute);

@@ -62,7 +62,7 @@ public class GUI_TownB_WallCostInfo : GUI_TownB_SideContents
 		{
 			// slotIndex indexes lvLabel directly, so every wall slot needs a matching label.
 			UILabel label = lvLabel[wall.SlotLeaderIndex];
-			if (wall.StaticWall)
+			if (wall.IsGuardian)
 			{
 				label.text = "ガーディアン";
 			}
@@ -84,7 +84,7 @@ public class GUI_TownB_WallCostInfo : GUI_TownB_SideContents
 
 
 		var playerCastle = ShareFactoryDB.Instance.GetCastleData();
-		var hold = playerCastle.holdPoint;
+		var hold = playerCastle.DefenseMaxSpace;
 
 		isOver = hold < cost;
 

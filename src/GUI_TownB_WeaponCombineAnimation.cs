@@ -42,10 +42,10 @@ public class GUI_TownB_WeaponCombineAnimation : MonoBehaviour
 
 	public UIRoot uiRoot{
 		get{
-			if(Gui.Root.canvas == null) 
+			if(Gui.Root.Instance == null) 
 				return SingletonMonoBehaviour<GUI_TownB_Properties>.Instance.GetComponent<UIRoot>();
 			else
-				return Gui.Root.canvas.uiRoot;
+				return Gui.Root.Instance.uiRoot;
 		}
 	}
 
@@ -115,7 +115,7 @@ public class GUI_TownB_WeaponCombineAnimation : MonoBehaviour
 			for (int i = 0; i < mItemMaterialParams.Length; i++)
 			{
 				mMaterialIcon[i].gameObject.SetActive(true);
-				mMaterialIcon[i].spriteName = GUI_SpriteName.instance.GetWeaponMaterialIcon(mItemMaterialParams[i].MaterialID);
+				mMaterialIcon[i].spriteName = GUI_SpriteName.Instance.GetWeaponMaterialIcon(mItemMaterialParams[i].MaterialID);
 				mMaterialIcon[i].MakePixelPerfect();
 				mIconArray[i] = mMaterialIcon[i].transform;
 			}

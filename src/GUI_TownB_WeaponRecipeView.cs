@@ -24,9 +24,9 @@ public class GUI_TownB_WeaponRecipeView : IGUI_TownB_ItemListView
         // presumably sets the direction of each key.
         orders = new ShareUtils.OrderInfo<WeaponRecipeParameterInformation>[]
         {
-            new ShareUtils.OrderInfo<WeaponRecipeParameterInformation>((a) => a.Weapon.EquipType, true),
+            new ShareUtils.OrderInfo<WeaponRecipeParameterInformation>((a) => a.Weapon.Type, true),
             new ShareUtils.OrderInfo<WeaponRecipeParameterInformation>((a) => a.WeaponInfo.Name, false),
-            new ShareUtils.OrderInfo<WeaponRecipeParameterInformation>((a) => a.Weapon.LV, false),
+            new ShareUtils.OrderInfo<WeaponRecipeParameterInformation>((a) => a.Weapon.weaponRank, false),
         };
     }
 

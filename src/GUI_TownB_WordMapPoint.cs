@@ -106,7 +106,7 @@ public class GUI_TownB_WordMapPoint : MonoBehaviour
     private void UpdateSprite()
     {
         // Null data shows the "none" sprite.
-        this.mSprite.spriteName = this.mData != null ? GUI_SpriteName.instance.GetWorldIconType(this.mData.worldType) : "none";
+        this.mSprite.spriteName = this.mData != null ? GUI_SpriteName.Instance.GetWorldIconType(this.mData.worldType) : "none";
     }
 
     private void AnimVisible(Action end = null)

@@ -125,7 +125,7 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
 	private UIRoot RootUI {
 		get {
 			if(uiRoot == null) {
-				var parent = Gui.Root.rbj;
+				var parent = Gui.Root.Instance;
 				if(parent != null) {
 					uiRoot = parent.uiRoot;
 				} else {
@@ -234,7 +234,7 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
         get {
             if (cachedPanel == null) {
                 var panel = base.gameObject.GetComponent<UIPanel>();
-                if(Gui.Root.rbj != null) {
+                if(Gui.Root.Instance != null) {
                     cachedPanel = panel;
                 } else {
                     Destroy(panel);
@@ -270,7 +270,7 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
 		// while the screen is visible.
 		bn = new BackNotifier(OnTapBackKey, false, 0.5f);
 		var uiPanel = qtn;
-		if (Gui.Root.rbj != null)
+		if (Gui.Root.Instance != null)
 		{
 			// Fixed depths keep the close button (+6) above the quest list (+1) and the stage list
 			// (+2). Changing qtl moves all three together.
@@ -342,7 +342,7 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
 	}
 
 	private void OnEnable() {
-		BackObserver.otd.Push(bn);
+		BackObserver.config.Push(bn);
 		// When the current type has no quests, the screen falls back to the normal list.
 		if (Quests == null || Quests.Length <= 0)
 		{
@@ -384,8 +384,8 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
 	}
 
 	private void OnDisable() {
-		BackObserver.otd.Pop();
-		Gui.SingletonBase<GUI_TownB_Proxy>.rbp.notifyWorldMapDisable();
+		BackObserver.config.Pop();
+		Gui.SingletonBase<GUI_TownB_Proxy>.Instance.notifyWorldMapDisable();
 	}
 
 	/// <summary>
@@ -442,7 +442,7 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
 		isLoadTextureEnd = false;
 
 		//ノーマルクエスト
-		Gui.SingletonBase<Gui.SharedTexture>.rbp.
+		Gui.SingletonBase<Gui.SharedTexture>.Instance.
             getBgTextureAsync(quest_hit ? "NormalQuestNormalBG" : "NormalQuestCollapseBG",
 			delegate(Texture2D tex) {
 				count++;
@@ -452,7 +452,7 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
 		});
 
 		//テクニカルクエスト
-		Gui.SingletonBase<Gui.SharedTexture>.rbp.
+		Gui.SingletonBase<Gui.SharedTexture>.Instance.
             getBgTextureAsync(quest_hit ? "TechnicalQuestNormalBG" : "TechnicalQuestCollapseBG",
 			delegate (Texture2D tex) {
             count++;
@@ -462,7 +462,7 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
         });
 
 		//スペシャルクエスト
-		Gui.SingletonBase<Gui.SharedTexture>.rbp.
+		Gui.SingletonBase<Gui.SharedTexture>.Instance.
             getBgTextureAsync("SpecialBG",
 			delegate (Texture2D tex) {
 				count++;
@@ -814,7 +814,7 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
 			sb.AppendLine("ノーマルクエストで");
 			sb.AppendLine("テクニカルクエスト解放条件を満たせば");
 			sb.AppendLine("プレイすることができるようになります。");
-			GUI_TownB_AlertBasic alert = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.rbp.realContents.alertBasicC;
+			GUI_TownB_AlertBasic alert = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC;
 			alert.show("まだ解放されていません", sb.ToString(), null);
 			return;
 		}
@@ -829,7 +829,7 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
 			if(stage.stamina <= playerData.Stamina) {
 				ShowHelperSelect();
 			} else {
-				var confirm = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.rbp.realContents.alertConfirmBuy;
+				var confirm = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertConfirmBuy;
 				confirm.showRecoverStamina(() => { ShowHelperSelect(); });
 			}
 		});
@@ -855,8 +855,8 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
         if (blackScreenInst != null) {
             blackScreenInst.gameObject.SetActive(false);
         }
-        Gui.SingletonBase<Gui.Home>.rbp.homeHeaderUI.rankLevel.frameTarget.gameObject.SetActive(true);
-        Gui.SingletonBase<Gui.Home>.rbp.homeMainUI.challengeCommand.gameObject.SetActive(true);
+        Gui.SingletonBase<Gui.Home>.Instance.homeHeaderUI.rankLevel.frameTarget.gameObject.SetActive(true);
+        Gui.SingletonBase<Gui.Home>.Instance.homeMainUI.challengeCommand.gameObject.SetActive(true);
     }
 
 	/// <summary>
@@ -888,16 +888,16 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
 		Share.QuestData quest = Quests[QuestIndex];
 		if(quest.IsTimeOver())
 		{
-			GUI_TownB_Fade overFade = Gui.SingletonBase<GUI_TownB_MainContentController>.rbp.fade;
+			GUI_TownB_Fade overFade = Gui.SingletonBase<GUI_TownB_MainContentController>.Instance.fade;
 			StringBuilder sb = new StringBuilder();
 			sb.AppendLine("このクエストは");
 			sb.AppendLine("現在プレイすることができません。");
-			GUI_TownB_AlertBasic overAlert = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.rbp.realContents.alertBasicC;
+			GUI_TownB_AlertBasic overAlert = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC;
 			overAlert.show("開催期間外です", sb.ToString(),
 				delegate {
-					Gui.SingletonBase<GUI_ServerCommunicate>.rbp.show = true;
+					Gui.SingletonBase<GUI_ServerCommunicate>.Instance.show = true;
 					ShareQuestDB.pyc.GetWorldMapDataAsync((data, scode) => {
-						Gui.SingletonBase<GUI_ServerCommunicate>.rbp.show = false;
+						Gui.SingletonBase<GUI_ServerCommunicate>.Instance.show = false;
 						if(scode != Share.SERVER_CODE.SUCCESS) {
 							overAlert.showServerCommonError(0, scode, OnClickCloseBox);
 							return;

@@ -94,9 +94,9 @@ public class GUI_Tutorial_Properties : SingletonMonoBehaviour<GUI_Tutorial_Prope
 
 #region Plopertyïœêîä÷òA
 
-	public UIRoot root { get { return Gui.Root.instance.uiRoot; } }
+	public UIRoot root { get { return Gui.Root.Instance.uiRoot; } }
 
-	public GUI_UserActionEventSetting eventSetting { get { return Gui.Root.instance.userActionEventSetting; } }
+	public GUI_UserActionEventSetting eventSetting { get { return Gui.Root.Instance.userActionEventSetting; } }
 
 	// Flags the tutorials set (DataDownload, TownTutorial, BattleTutorial); nothing here reads them yet.
 	public bool RecordHideEnable { get; set; }

@@ -39,7 +39,7 @@ public class GUI_WORK : SingletonMonoBehaviour<GUI_WORK>
 		ShareTroopsDB.Instance.dummyData = dummyData;
 		ShareFactoryDB.Instance.shareDummyData = dummyData;
 		SharePlayerDB.Instance.DummyData = dummyData;
-		ShareGacha.Instance.dummyData = dummyData;
+		ShareGacha.instance.dummyData = dummyData;
 		ShareFlagDB.Instance.dummyData = dummyData;
 		ShareMessageBox.Instance.DummyData = dummyData;
 		ShareTutorial.Instance.dummyData = dummyData;
@@ -78,7 +78,7 @@ public class GUI_WORK : SingletonMonoBehaviour<GUI_WORK>
 			var difficulty = exploreList[i].Difficulty;
 			foreach (var placeNo in exploreList[i].Places)
 			{
-				var spot = ShareExploreDB.Instance.GetSpotInfo(placeNo);
+				var spot = ShareExploreDB.pos.GetSpotInfo(placeNo);
 				// Places with no spot info are skipped, and the id is not advanced for them, so
 				// ids stay consecutive.
 				if (spot == null)

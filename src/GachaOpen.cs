@@ -142,7 +142,7 @@ public class GachaOpen : SingletonMonoBehaviour<GachaOpen>
 					}, 0.5f));
 					
 					_textureIllust = data.texture;
-					_textureIllustMask = data.mask;
+					_textureIllustMask = data.sleeve;
 					ReplaceTexture();
 					
 					_gachaEffect.SetActive(true);

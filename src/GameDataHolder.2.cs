@@ -14,7 +14,7 @@ public partial class GameDataHolder
 	public int[] ࢴ {
 		get {
 			if (ࠓ == null) {
-				CommonData.TroopsPartyParam	partyParam = CommonData.otk;
+				CommonData.TroopsPartyParam	partyParam = CommonData.TROOPS_PARTY;
 	
 				this.ࠓ = (partyParam != null) ? partyParam.TroopsNos : new int[0];
 			}
@@ -50,11 +50,11 @@ public partial class GameDataHolder
 		// Step 0 starts with no gold or free jewels; later steps start from the CommonData values,
 		// with negative values clamped to 0.
 		if (step > 0) {
-			gold = CommonData.oth;
+			gold = CommonData.GOLD;
 			if (gold < 0) {
 				gold = 0;
 			}
-			freeJewel = CommonData.otl;
+			freeJewel = CommonData.JEWEL;
 			if (freeJewel < 0) {
 				freeJewel = 0;
 			}
@@ -82,16 +82,16 @@ public partial class GameDataHolder
 				//	報酬の取得
 				Share.StageClearReward	reward = stageInfo.ClearReward;
 				//	名声値
-				totalFame += reward.ࣅ;
+				totalFame += reward.Medal;
 				//	ゴールド
-				gold += reward.ࡡ;
+				gold += reward.Gold;
 				//	絆値
 				if(stageResult.Key != 1)
 				{
-					bondPoint += reward.pyo;
+					bondPoint += reward.Piece;
 				}
 				//	獲得無料ジュエル
-				freeJewel += CommonData.otn;
+				freeJewel += CommonData.GET_FRIENDPOINT_FROM_FRIEND;
 			}
 
 			// && binds tighter than ||, so this reads (isSkipped && Value >= 1) || Value >= 2: a
@@ -165,10 +165,10 @@ public partial class GameDataHolder
 			// The tutorial crystal is always created at grade 2.
 			int			crystalGrade = 2;
 			Share.CrystalParameterInformation	crystalInfo = CommonData_Item.CreateNewCrystalStoreInfo((int)Share.QUEST_TYPE.NORMAL, crystalNo, crystalGrade);
-			CrystalData.WeaponMaterialSelectCountParam	countParam = CrystalData.SafeGetWeaponMaterialCountParam(crystalInfo.ࣆ);
+			CrystalData.WeaponMaterialSelectCountParam	countParam = CrystalData.SafeGetWeaponMaterialCountParam(crystalInfo.NoPlant);
 
 			if(countParam != null) {
-				int[]		materialNos = CommonData_Item.GetWeaponMaterialNosInRateParamList(crystalInfo.ࡥ, crystalInfo.ࣆ, countParam.Count, false);
+				int[]		materialNos = CommonData_Item.GetWeaponMaterialNosInRateParamList(crystalInfo.DefenseGuardianNo, crystalInfo.NoPlant, countParam.Count, false);
 				// Each material number is added to the item store once, even if the same number
 				// appears more than once in the list.
 				foreach (int materialNo in materialNos) {
@@ -345,16 +345,16 @@ public partial class GameDataHolder
 		Share.TroopsData[]	subTroops;
 		CommonData_Troops.GetTroopsDataInParty(partyIndex, out leader, out subTroops);
 
-		tutorialData.ࠆ = leader.qbs;
+		tutorialData.Uid = leader.qbs;
 		// Resets the four quest-get uids to 0; CheckTutorialQuestGetTroopUids later treats a 0 in
 		// slot 0 as not yet recorded.
-		tutorialData.ࠏ = Enumerable.Range(0, 4).Select(_ => 0).ToArray();
+		tutorialData.ࡢ = Enumerable.Range(0, 4).Select(_ => 0).ToArray();
 
 		if(isSubTroopsEnabled == false && subTroops != null && 3 < subTroops.Length) {
 			CommonData_Troops.GetPartyByIndex(partyIndex).SetSubTroopsUid(3, 0);
 		}
 
-		int		leaderUid = tutorialData.ࠆ;	//	初期キャラのUidを取得
+		int		leaderUid = tutorialData.Uid;	//	初期キャラのUidを取得
 		troopsList.Add(leader);
 		// If subTroops is null, AddRange throws; null entries inside it are filtered out by the
 		// Where below.
@@ -449,7 +449,7 @@ public partial class GameDataHolder
 		// this throws.
 		if(guardianInfo == null) {
 			guardianInfo = CommonData_Defense.GetGuardianInfos()[0];
-			guardianNo = guardianInfo.ࠇ;
+			guardianNo = guardianInfo.No;
 		}
 
 		return MakeGuardianData(troopsUid, guardianNo, 0, 0, 0.0f, new int[0]);
@@ -473,11 +473,11 @@ public partial class GameDataHolder
 		int		troopsLevel = 1;
 		int		skillType = 0;
 		bool	isFriend = true;
-		string	lfName = CommonData.otg;
+		string	lfName = CommonData.ANONYMOUS_NAME;
 		int		lࢧ = 1;
 
 		int		bonusValue = 0;
-		CommonData.TroopsPartyParam	lPP = CommonData.otk;
+		CommonData.TroopsPartyParam	lPP = CommonData.TROOPS_PARTY;
 		if(useTutorialData) {
 			TutorialData	lDT = TutorialData.LoadAsset();
 			if(lDT) {
@@ -508,7 +508,7 @@ public partial class GameDataHolder
 			skillType = 0;	//	スキル1
 		}
 		// isFriend is always true here, so the bonus is always CommonData.otn.
-		bonusValue = (isFriend == true) ? CommonData.otn : CommonData.otm;
+		bonusValue = (isFriend == true) ? CommonData.GET_FRIENDPOINT_FROM_FRIEND : CommonData.GET_FRIENDPOINT_FROM_HELPER;
 
 		// Both timestamps sit five minutes before the current share time.
 		DateTime	lࢲ = Share.ShareTime.qbn.AddMinutes(-5);	//	５分前
@@ -536,10 +536,10 @@ public partial class GameDataHolder
 			step = tutorialData.ࡲ;
 			// Steps 3 to 7 force evolution at that step; any other step turns it off.
 			if(3 <= step && step <= 7) {
-				newGameData.ࣄ = step;	//	強制進化
+				newGameData.StepFirstNo = step;	//	強制進化
 			}
 			else {
-				newGameData.ࣄ = 0;	//	進化しない
+				newGameData.StepFirstNo = 0;	//	進化しない
 			}
 			newGameData.qdy = tutorialData.qel.qdy;
 			newGameData.SetGachaTroopsNo(tutorialData.qel.qea);
@@ -575,7 +575,7 @@ public partial class GameDataHolder
 				var	reachedStageNos = new List<int>();
 				var	nextStageNos = new List<int>();
 				int	clearStageNo = 5;
-				Share.StageInformation[]	stageInfos = CommonData_Quest.GetStageInfos().Where(_ => _.ClearStageNo == clearStageNo).ToArray();
+				Share.StageInformation[]	stageInfos = CommonData_Quest.GetStageInfos().Where(_ => _.ConditionClearStageNo == clearStageNo).ToArray();
 
 				clearedStageNos.AddRange(stageInfos.Select(_ => _.StageNo).ToArray());
 				nextStageNos.AddRange(stageInfos.Select(m => m.NextStageNo).ToArray());
@@ -850,8 +850,8 @@ public partial class GameDataHolder
 
 		string comment = playerProperties.Comment;
 
-		int settingIndex = ShareUtils.ClampIndex(PlayerData.MainPartyIndex, CommonData.ࠈ);
-		Share.CastleData castleData = new Share.CastleData((int)Share.CASTLE.NORMAL,0,CommonData.ࠈ,settingIndex,DefaultGameName,comment,playerProperties.HomeTownArea,playerProperties.LivingArea);
+		int settingIndex = ShareUtils.ClampIndex(PlayerData.MainPartyIndex, CommonData.USER_MAX_PARTY_NUM);
+		Share.CastleData castleData = new Share.CastleData((int)Share.CASTLE.NORMAL,0,CommonData.USER_MAX_PARTY_NUM,settingIndex,DefaultGameName,comment,playerProperties.HomeTownArea,playerProperties.LivingArea);
 		CommonData_Factory.pqc = castleData;
 
 		ChangeRank(playerProperties.KingdomRank);
@@ -932,11 +932,11 @@ public partial class GameDataHolder
 		//--------------------------------------------------
 		// 施設（兵舎・防衛施設）情報
 		//--------------------------------------------------
-		BarrackLevel = SELDANOR.Generic.pda.pad;
+		BarrackLevel = SELDANOR.Generic.basic.barracksLvl;
 
-		DefenseLevel = SELDANOR.Generic.pda.ࠀ;
+		DefenseLevel = SELDANOR.Generic.basic.defenseLvl;
 
-		PlantLevel = SELDANOR.Generic.pda.ࢂ;
+		PlantLevel = SELDANOR.Generic.basic.plantLvl;
 
 		//--------------------------------------------------
 		// 城情報
@@ -944,25 +944,25 @@ public partial class GameDataHolder
 
 		string comment = string.Empty;	//	まだ使用する機会がない
 		// The server index is one-based; 0 or below maps to the first entry.
-		int index = SELDANOR.Generic.pdk.ࢰ - 1;
+		int index = SELDANOR.Generic.offenseParty.mainPartyNo - 1;
 		if(index < 0) {
 			index = 0;
 		}
-		Share.CastleData castleData = new Share.CastleData(SELDANOR.Generic.pda.ࡓ, 0, SELDANOR.Generic.pdl.pck, index, SELDANOR.Generic.pdi.ࢋ, comment, (Share.AREA)SELDANOR.Generic.pdi.pbv, (Share.AREA)SELDANOR.Generic.pdi.pbw);
+		Share.CastleData castleData = new Share.CastleData(SELDANOR.Generic.basic.rank, 0, SELDANOR.Generic.slot.offensePartyMax, index, SELDANOR.Generic.profile.userName, comment, (Share.AREA)SELDANOR.Generic.profile.homeTownArea, (Share.AREA)SELDANOR.Generic.profile.livingArea);
 		CommonData_Factory.pqc = castleData;
 
 		// Fame is reset before the server total is added, so it is not counted twice.
 		Exp = 0L;
-		AddFameExp(SELDANOR.Generic.pda.ࢦ);
+		AddFameExp(SELDANOR.Generic.basic.fameExp);
 
 		//--------------------------------------------------
 		// プレイヤー情報
 		//--------------------------------------------------
-		userName = SELDANOR.Generic.pdi.ࢋ;
+		userName = SELDANOR.Generic.profile.userName;
 
 
-		int				jewel = SELDANOR.Generic.ࣀ.pao;
-		int				friendPoint = SELDANOR.Generic.pda.pac;
+		int				jewel = SELDANOR.Generic.jewel.leftOverJewel;
+		int				friendPoint = SELDANOR.Generic.basic.friendPt;
 		int				year = -1;
 		int				month = -1;
 		int				purchasedAmount = 0;
@@ -973,19 +973,19 @@ public partial class GameDataHolder
 			purchasedAmount	= TelretiaOnlineProc.ࠆ;
 		}
 
-		Gold=SELDANOR.Generic.pda.ࠉ;
-		oul=SELDANOR.Generic.pda.pab;
-		ࢂ = SELDANOR.Generic.pda.paj;
-		Share.SharePlayerData	sharePlayerData = new Share.SharePlayerData(SELDANOR.Generic.pdi.ࠋ, Gold, jewel, oul, SELDANOR.Generic.pdl.pci, SELDANOR.Generic.pdl.ࠏ, SELDANOR.Generic.pdl.pcj, friendPoint, TelretiaOnlineProc.eeb, year, month, purchasedAmount, ࢂ);
+		Gold=SELDANOR.Generic.basic.gold;
+		oul=SELDANOR.Generic.basic.vsMedal;
+		ࢂ = SELDANOR.Generic.basic.stamina;
+		Share.SharePlayerData	sharePlayerData = new Share.SharePlayerData(SELDANOR.Generic.profile.publicUserId, Gold, jewel, oul, SELDANOR.Generic.slot.troopsMax, SELDANOR.Generic.slot.itemMax, SELDANOR.Generic.slot.guardianMax, friendPoint, TelretiaOnlineProc.eeb, year, month, purchasedAmount, ࢂ);
 		CommonData_Player.pvg=sharePlayerData;
 
 		CommonData_Player.GetPlayerData().VsMedalRecoverInterval = playerMedalNumRecoverInterval;
 
-		CommonData_Player.GetPlayerData().pvj = TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.pda.ࢼ);
+		CommonData_Player.GetPlayerData().pvj = TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.basic.vsMedalRecoverDate);
 
 		CommonData_Player.GetPlayerData().ࢬ = ࡓ;
 
-		CommonData_Player.GetPlayerData().ࡓ = TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.pda.ࢡ);
+		CommonData_Player.GetPlayerData().ࡓ = TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.basic.staminaRecoverDate);
 	}
 
 	//--------------------------------------------------------------------------------
@@ -995,11 +995,11 @@ public partial class GameDataHolder
 	//--------------------------------------------------------------------------------
 	public void SetupBasicPlantPropertiesFromServer()
 	{
-		BarrackLevel = SELDANOR.Generic.pda.pad;
+		BarrackLevel = SELDANOR.Generic.basic.barracksLvl;
 
-		DefenseLevel = SELDANOR.Generic.pda.ࠀ;
+		DefenseLevel = SELDANOR.Generic.basic.defenseLvl;
 
-		PlantLevel = SELDANOR.Generic.pda.ࢂ;
+		PlantLevel = SELDANOR.Generic.basic.plantLvl;
 	}
 
 	//--------------------------------------------------
@@ -1042,7 +1042,7 @@ public partial class GameDataHolder
 	{
 		// A nonzero server value marks PvP as finished: the flags are set, and pli is raised to at
 		// least 11.
-		if(SELDANOR.Generic.ࢼ.ࠌ != 0)
+		if(SELDANOR.Generic.pvp.isTutorialDone != 0)
 		{
 			ShareTutorial.ࠅ.GetPvpTutorialData().qeb = true;
 			ShareTutorial.ࠅ.GetPvpTutorialData().qec = true;

@@ -18,28 +18,28 @@ public partial class GameDataHolder
 	{
 		// Each flag equal to 1 starts the matching level-up at the server's start time, converted
 		// from Unix time.
-		if (SELDANOR.Generic.pda.ࢊ == 1) {
+		if (SELDANOR.Generic.basic.isBarracksLvlUp == 1) {
 				//開始
 			Share.BarracksData bdat = ShareFactoryDB.ࡨ.GetBarracksData();
-			DateTime levelup_starttime = TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.pda.pae);
+			DateTime levelup_starttime = TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.basic.barracksCompTime);
 			bdat.StartLevelUp(levelup_starttime);
 			ShareFactoryDB.ࡨ.NotifyStartBarracksLevelUp();
 		}
-		if (SELDANOR.Generic.pda.paf == 1) {
+		if (SELDANOR.Generic.basic.isPlantLvlUp == 1) {
 				//開始
 			Share.PlantData bdat = ShareFactoryDB.ࡨ.GetPlantData();
-			DateTime levelup_starttime = TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.pda.ࠅ);
+			DateTime levelup_starttime = TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.basic.plantCompTime);
 			bdat.StartLevelUp(levelup_starttime);
 			ShareFactoryDB.ࡨ.NotifyStartPlantLevelUp();
 		}
-		if (SELDANOR.Generic.pda.pag == 1) {
+		if (SELDANOR.Generic.basic.isDefenseLvlUp == 1) {
 				//開始
 			Share.DefenseData bdat = ShareFactoryDB.ࡨ.GetDefenseData();
-			DateTime levelup_starttime = TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.pda.ࢮ);
+			DateTime levelup_starttime = TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.basic.defenseCompTime);
 			bdat.StartLevelUp(levelup_starttime);
 			ShareFactoryDB.ࡨ.NotifyStartDefenseLevelUp();
 		}
-		if (SELDANOR.Generic.pda.pak == 1) {
+		if (SELDANOR.Generic.basic.productGdnStatus == 1) {
 			// 開始
 			Share.PlantData bdat = ShareFactoryDB.ࡨ.GetPlantData();
 			DateTime bd_start_time;
@@ -49,28 +49,28 @@ public partial class GameDataHolder
 				bd_start_time = DateTime.FromBinary(Convert.ToInt64(SELDANOR.Save.getKV("PlanProductGdnStartTime")));
 			else
 				bd_start_time = ShareTime.qbn;
-			bdat.GetProductInfo(true).Set(	SELDANOR.Generic.pda.ࢌ,
-											SELDANOR.Generic.pda.ࡁ,
-											TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.pda.pal) - bd_start_time,		//	開始から終了までの経過時間
-											TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.pda.pal),						//	バックエンドから受け取った終了時刻
-											(Share.PlantData.ProductionState)SELDANOR.Generic.pda.pak);							//	プラントの研究状態(進行中の完了状態とか)
+			bdat.GetProductInfo(true).Set(	SELDANOR.Generic.basic.productGdnCrystalNo,
+											SELDANOR.Generic.basic.productGdnCrystalLvl,
+											TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.basic.productGdnCrystalCompTime) - bd_start_time,		//	開始から終了までの経過時間
+											TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.basic.productGdnCrystalCompTime),						//	バックエンドから受け取った終了時刻
+											(Share.PlantData.ProductionState)SELDANOR.Generic.basic.productGdnStatus);							//	プラントの研究状態(進行中の完了状態とか)
 			ShareFactoryDB.ࡨ.NotifyStartPlantResearch(true);
 		}
-		else if (SELDANOR.Generic.pda.pak == 2) {
+		else if (SELDANOR.Generic.basic.productGdnStatus == 2) {
 			// バックエンドでは完了してるものを、フロントエンドでも完了扱い(終了にしておく)
 			Share.PlantData bdat = ShareFactoryDB.ࡨ.GetPlantData();
 			// A state of 2 is recorded with the server end time and then completed immediately, so
 			// the client agrees with a backend that already finished the job.
-			bdat.GetProductInfo(true).Set(	SELDANOR.Generic.pda.ࢌ,
-											SELDANOR.Generic.pda.ࡁ,
-											TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.pda.pal) - ShareTime.qbn,		//	開始から終了までの経過時間
-											TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.pda.pal),						//	バックエンドから受け取った終了時刻
-											(Share.PlantData.ProductionState)SELDANOR.Generic.pda.pak);							//	プラントの研究状態(進行中の完了状態とか)
+			bdat.GetProductInfo(true).Set(	SELDANOR.Generic.basic.productGdnCrystalNo,
+											SELDANOR.Generic.basic.productGdnCrystalLvl,
+											TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.basic.productGdnCrystalCompTime) - ShareTime.qbn,		//	開始から終了までの経過時間
+											TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.basic.productGdnCrystalCompTime),						//	バックエンドから受け取った終了時刻
+											(Share.PlantData.ProductionState)SELDANOR.Generic.basic.productGdnStatus);							//	プラントの研究状態(進行中の完了状態とか)
 			// Complete must come after Set, or the freshly set info would overwrite the completed
 			// state.
 			bdat.GetProductInfo(true).Complete();
 		}
-		if (SELDANOR.Generic.pda.ࣄ == 1) {
+		if (SELDANOR.Generic.basic.productMtrlStatus == 1) {
 			// 開始
 			Share.PlantData bdat = ShareFactoryDB.ࡨ.GetPlantData();
 			DateTime bd_start_time;
@@ -78,21 +78,21 @@ public partial class GameDataHolder
 				bd_start_time = DateTime.FromBinary(Convert.ToInt64(SELDANOR.Save.getKV("PlanProductMtrlStartTime")));
 			else
 				bd_start_time = ShareTime.qbn;
-			bdat.GetProductInfo(false).Set(	SELDANOR.Generic.pda.pam,
-											SELDANOR.Generic.pda.pan,
-											TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.pda.ࠆ) - bd_start_time,		//	開始から終了までの経過時間
-											TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.pda.ࠆ),						//	バックエンドから受け取った終了時刻
-											(Share.PlantData.ProductionState)SELDANOR.Generic.pda.ࣄ);							//	プラントの研究状態(進行中の完了状態とか)
+			bdat.GetProductInfo(false).Set(	SELDANOR.Generic.basic.productMtrlCrystalNo,
+											SELDANOR.Generic.basic.productMtrlCrystalLvl,
+											TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.basic.productMtrlCrystalCompTime) - bd_start_time,		//	開始から終了までの経過時間
+											TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.basic.productMtrlCrystalCompTime),						//	バックエンドから受け取った終了時刻
+											(Share.PlantData.ProductionState)SELDANOR.Generic.basic.productMtrlStatus);							//	プラントの研究状態(進行中の完了状態とか)
 			ShareFactoryDB.ࡨ.NotifyStartPlantResearch(false);
 		}
-		else if (SELDANOR.Generic.pda.ࣄ == 2) {
+		else if (SELDANOR.Generic.basic.productMtrlStatus == 2) {
 			// バックエンドでは完了してるものを、フロントエンドでも完了扱い(終了にしておく)
 			Share.PlantData bdat = ShareFactoryDB.ࡨ.GetPlantData();
-			bdat.GetProductInfo(false).Set(	SELDANOR.Generic.pda.pam,
-											SELDANOR.Generic.pda.pan,
-											TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.pda.ࠆ) - ShareTime.qbn,		//	開始から終了までの経過時間
-											TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.pda.ࠆ),						//	バックエンドから受け取った終了時刻
-											(Share.PlantData.ProductionState)SELDANOR.Generic.pda.ࣄ);							//	プラントの研究状態(進行中の完了状態とか)
+			bdat.GetProductInfo(false).Set(	SELDANOR.Generic.basic.productMtrlCrystalNo,
+											SELDANOR.Generic.basic.productMtrlCrystalLvl,
+											TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.basic.productMtrlCrystalCompTime) - ShareTime.qbn,		//	開始から終了までの経過時間
+											TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.basic.productMtrlCrystalCompTime),						//	バックエンドから受け取った終了時刻
+											(Share.PlantData.ProductionState)SELDANOR.Generic.basic.productMtrlStatus);							//	プラントの研究状態(進行中の完了状態とか)
 			bdat.GetProductInfo(false).Complete();
 		}
 	}
@@ -140,11 +140,11 @@ public partial class GameDataHolder
 		
 		if( _DevelopValuesStatus.BarracksMaxSpace > 0 )
 		{
-			castle_data.pqk = _DevelopValuesStatus.BarracksMaxSpace;
+			castle_data.BarracksMaxSpace = _DevelopValuesStatus.BarracksMaxSpace;
 		}
 		if( _DevelopValuesStatus.DefenseMaxSpace > 0 )
 		{
-			castle_data.pqm = _DevelopValuesStatus.DefenseMaxSpace;
+			castle_data.DefenseMaxSpace = _DevelopValuesStatus.DefenseMaxSpace;
 		}
 	}
 	/// <summary>
@@ -196,15 +196,15 @@ public partial class GameDataHolder
 		// 所持兵士
 		List<Share.TroopsData> res = new List<Share.TroopsData>();
 
-		for (int i = 0; i < SELDANOR.Generic.ࡂ.par; i++)
+		for (int i = 0; i < SELDANOR.Generic.troops.listCnt; i++)
 		{
 			PlayerData.TroopsDataMini mini = new PlayerData.TroopsDataMini();
 
-			mini.TroopsNo = SELDANOR.Generic.ࡂ.list(i).ࡶ;
-			mini.Level = SELDANOR.Generic.ࡂ.list(i).ࢩ;
-			mini.SpecialAttackLevel = SELDANOR.Generic.ࡂ.list(i).ࣆ;
-			mini.WeaponNo = SELDANOR.Generic.ࡂ.list(i).pas;
-			mini.LimitExceedCount = SELDANOR.Generic.ࡂ.list(i).pav;
+			mini.TroopsNo = SELDANOR.Generic.troops.list(i).no;
+			mini.Level = SELDANOR.Generic.troops.list(i).lvl;
+			mini.SpecialAttackLevel = SELDANOR.Generic.troops.list(i).spAttackLvl;
+			mini.WeaponNo = SELDANOR.Generic.troops.list(i).weaponNo;
+			mini.LimitExceedCount = SELDANOR.Generic.troops.list(i).limitBreakCnt;
 			// The growth bonus fields are zeroed because the server list does not carry them here.
 			mini.BasePopulation = 0;
 			mini.AttackUp = 0;
@@ -214,14 +214,14 @@ public partial class GameDataHolder
 			mini.ComboUp = 0;
 			// Server ids are mapped to local troop uids before conversion, and party data later
 			// refers to these same uids.
-			int uid = TelretiaOnlineProc.GetRefIndex(SELDANOR.Generic.ࡂ.list(i).ࠈ, TelretiaOnlineProc.uIdxType.TROOPS);
+			int uid = TelretiaOnlineProc.GetRefIndex(SELDANOR.Generic.troops.list(i).uIdx, TelretiaOnlineProc.uIdxType.TROOPS);
 			Share.TroopsData TroopsDataFromServer = ConvertTroopsData(mini, uid, false);
-			TroopsDataFromServer.ࠚ = TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.ࡂ.list(i).pau);
-			TroopsDataFromServer.ࡇ = SELDANOR.Generic.ࡂ.list(i).pat != 0 ? true : false;
+			TroopsDataFromServer.ࠚ = TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.troops.list(i).date);
+			TroopsDataFromServer.ࡇ = SELDANOR.Generic.troops.list(i).isProtect != 0 ? true : false;
 			// The stored value is the experience still needed for the next level: the total
 			// required up to level plus one minus the server's current experience, floored at 0.
 			// Example: 1200 required and 1350 held gives 0.
-			TroopsDataFromServer.ࣉ = (int)CommonData_Troops.SumTotalExpRequireLevelUp(TroopsDataFromServer.qbt, TroopsDataFromServer.ࠋ, TroopsDataFromServer.ࣇ + 1, 1) - SELDANOR.Generic.ࡂ.list(i).ࡰ;
+			TroopsDataFromServer.ࣉ = (int)CommonData_Troops.SumTotalExpRequireLevelUp(TroopsDataFromServer.qbt, TroopsDataFromServer.ࠋ, TroopsDataFromServer.ࣇ + 1, 1) - SELDANOR.Generic.troops.list(i).exp;
 			if (TroopsDataFromServer.ࣉ < 0)
 				TroopsDataFromServer.ࣉ = 0;
 			res.Add(TroopsDataFromServer);
@@ -242,14 +242,14 @@ public partial class GameDataHolder
 
 		List<Share.TroopsPartyInformation> temp = new List<TroopsPartyInformation>();
 
-		for (int i=0; i<SELDANOR.Generic.pdk.pca; i++)
+		for (int i=0; i<SELDANOR.Generic.offenseParty.listCnt; i++)
 		{
 			Share.TroopsPartyInformation party = new Share.TroopsPartyInformation(i);
-			party.SetLeaderTroopsUid  (TelretiaOnlineProc.GetRefIndex(SELDANOR.Generic.pdk.list(i).ࢋ, TelretiaOnlineProc.uIdxType.TROOPS));
-			party.SetSubTroopsUid(0, TelretiaOnlineProc.GetRefIndex(SELDANOR.Generic.pdk.list(i).ࣁ, TelretiaOnlineProc.uIdxType.TROOPS));
-			party.SetSubTroopsUid(1, TelretiaOnlineProc.GetRefIndex(SELDANOR.Generic.pdk.list(i).pcb, TelretiaOnlineProc.uIdxType.TROOPS));
-			party.SetSubTroopsUid(2, TelretiaOnlineProc.GetRefIndex(SELDANOR.Generic.pdk.list(i).pcc, TelretiaOnlineProc.uIdxType.TROOPS));
-			party.SetSubTroopsUid(3, TelretiaOnlineProc.GetRefIndex(SELDANOR.Generic.pdk.list(i).pcd, TelretiaOnlineProc.uIdxType.TROOPS));
+			party.SetLeaderTroopsUid  (TelretiaOnlineProc.GetRefIndex(SELDANOR.Generic.offenseParty.list(i).leaderUTroopsIdx, TelretiaOnlineProc.uIdxType.TROOPS));
+			party.SetSubTroopsUid(0, TelretiaOnlineProc.GetRefIndex(SELDANOR.Generic.offenseParty.list(i).subUTroopsIdx1, TelretiaOnlineProc.uIdxType.TROOPS));
+			party.SetSubTroopsUid(1, TelretiaOnlineProc.GetRefIndex(SELDANOR.Generic.offenseParty.list(i).subUTroopsIdx2, TelretiaOnlineProc.uIdxType.TROOPS));
+			party.SetSubTroopsUid(2, TelretiaOnlineProc.GetRefIndex(SELDANOR.Generic.offenseParty.list(i).subUTroopsIdx3, TelretiaOnlineProc.uIdxType.TROOPS));
+			party.SetSubTroopsUid(3, TelretiaOnlineProc.GetRefIndex(SELDANOR.Generic.offenseParty.list(i).subUTroopsIdx4, TelretiaOnlineProc.uIdxType.TROOPS));
 
 			temp.Add(party);
 		}
@@ -267,18 +267,18 @@ public partial class GameDataHolder
 		List<Share.ExploreTroopsPartyInformation> temp = new List<ExploreTroopsPartyInformation>();
 
 		int ExploreID = 0;
-		for (int i=0; i<SELDANOR.Generic.ࣇ.ࡦ; i++)
+		for (int i=0; i<SELDANOR.Generic.explore.listCnt; i++)
 		{
 			Share.ExploreTroopsPartyInformation party = new Share.ExploreTroopsPartyInformation(i);
-			party.SetLeaderTroopsUid(TelretiaOnlineProc.GetRefIndex(SELDANOR.Generic.ࣇ.list(i).ࡗ, TelretiaOnlineProc.uIdxType.TROOPS));
-			party.SetSubTroopsUid(0, TelretiaOnlineProc.GetRefIndex(SELDANOR.Generic.ࣇ.list(i).pco, TelretiaOnlineProc.uIdxType.TROOPS));
-			party.SetSubTroopsUid(1, TelretiaOnlineProc.GetRefIndex(SELDANOR.Generic.ࣇ.list(i).pcp, TelretiaOnlineProc.uIdxType.TROOPS));
-			party.SetSubTroopsUid(2, TelretiaOnlineProc.GetRefIndex(SELDANOR.Generic.ࣇ.list(i).ࡅ, TelretiaOnlineProc.uIdxType.TROOPS));
-			party.SetSubTroopsUid(3, TelretiaOnlineProc.GetRefIndex(SELDANOR.Generic.ࣇ.list(i).ࡈ, TelretiaOnlineProc.uIdxType.TROOPS));
-			party.ࡉ = (Share.EXPLORE_STATUS)SELDANOR.Generic.ࣇ.list(i).ࢍ;
-			party.ࡅ = (SELDANOR.Generic.ࣇ.list(i).ࡀ == 1) ? true : false;
-			party.fvb = (SELDANOR.Generic.ࣇ.list(i).ࡖ == 1) ? true : false;
-			party.fvc = TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.ࣇ.list(i).pcq);
+			party.SetLeaderTroopsUid(TelretiaOnlineProc.GetRefIndex(SELDANOR.Generic.explore.list(i).leaderUTroopsIdx, TelretiaOnlineProc.uIdxType.TROOPS));
+			party.SetSubTroopsUid(0, TelretiaOnlineProc.GetRefIndex(SELDANOR.Generic.explore.list(i).subUTroopsIdx1, TelretiaOnlineProc.uIdxType.TROOPS));
+			party.SetSubTroopsUid(1, TelretiaOnlineProc.GetRefIndex(SELDANOR.Generic.explore.list(i).subUTroopsIdx2, TelretiaOnlineProc.uIdxType.TROOPS));
+			party.SetSubTroopsUid(2, TelretiaOnlineProc.GetRefIndex(SELDANOR.Generic.explore.list(i).subUTroopsIdx3, TelretiaOnlineProc.uIdxType.TROOPS));
+			party.SetSubTroopsUid(3, TelretiaOnlineProc.GetRefIndex(SELDANOR.Generic.explore.list(i).subUTroopsIdx4, TelretiaOnlineProc.uIdxType.TROOPS));
+			party.ࡉ = (Share.EXPLORE_STATUS)SELDANOR.Generic.explore.list(i).exploreStatus;
+			party.isPartyCostOver = (SELDANOR.Generic.explore.list(i).isCostOver == 1) ? true : false;
+			party.fvb = (SELDANOR.Generic.explore.list(i).isMain == 1) ? true : false;
+			party.compTime = TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.explore.list(i).exploreCompTime);
 		
 			// If several parties are flagged, the last flagged index wins; with none flagged the
 			// index stays 0.
@@ -303,21 +303,21 @@ public partial class GameDataHolder
 	{
 		List<Share.HomeBannerInformation> lret = new List<HomeBannerInformation>();
 		
-		for(int i=0; i<SELDANOR.Generic.pdp.pcr; i++) {
+		for(int i=0; i<SELDANOR.Generic.banner.listCnt; i++) {
 			
-			SELDANOR.GenericBannerItem itm = SELDANOR.Generic.pdp.list(i);
+			SELDANOR.GenericBannerItem itm = SELDANOR.Generic.banner.list(i);
 			
 			Share.HomeBannerInformation shItm = new Share.HomeBannerInformation (
-			    itm.pcs,
-			    (Share.HomeBannerType)itm.ࠑ,
-			    TelretiaOnlineProc.UnixTimeToSystemDate (itm.ࡗ),
-			    TelretiaOnlineProc.UnixTimeToSystemDate (itm.ࡧ),
-			    itm.pct,
+			    itm.bannerId,
+			    (Share.HomeBannerType)itm.bannerType,
+			    TelretiaOnlineProc.UnixTimeToSystemDate (itm.startTime),
+			    TelretiaOnlineProc.UnixTimeToSystemDate (itm.endTime),
+			    itm.sortNo,
 			    TelretiaOnlineProc.plg,
-			    itm.pcu );
+			    itm.bannerPos );
 			lret.Add(shItm);
 		}
-		ShareHome.pso.ࢬ = lret.ToArray();
+		ShareHome.instance.ࢬ = lret.ToArray();
 	}
 	
 	

@@ -403,7 +403,7 @@ public partial class GameDataHolder
 
             // A new object is built per helper instead of changing the original; lastDay is copied
             // separately as it is not a constructor argument.
-            return new HelperTroopsData(d.userName, d.troopsNo, d.capacity, d.guildName, d.battleIcon, d.spIcon, d.spName, d.isHelperFriend, d.spInfoName, d.comment, fphelp: point, lastCreatedAt: d.lastCreatedAt) { lastDay = d.lastDay };
+            return new HelperTroopsData(d.userName, d.troopsNo, d.Level, d.guildName, d.OutfitId, d.WeaponId, d.spName, d.isHelperFriend, d.spInfoName, d.HelperTroopsPlayerLevel, fphelp: point, lastCreatedAt: d.LogoutTime) { lastDay = d.lastDay };
         }).ToArray();
         return result;
     }
@@ -429,7 +429,7 @@ public partial class GameDataHolder
 			case HELPER_TYPE.FRINED:
 				foreach(var helper in helpers)
 				{
-					TimeSpan sub = now - helper.helperTroopsData.lastCreatedAt;
+					TimeSpan sub = now - helper.helperTroopsData.LogoutTime;
 					if (helper.helperTroopsData.fphelp > 0)
 					{
 						if (Mathf.Abs((float)sub.TotalHours) <= 24.0f)
@@ -457,12 +457,12 @@ public partial class GameDataHolder
 			case HELPER_TYPE.OTHERS:
 				foreach(var helper in helpers)
 				{
-					TimeSpan sub = now - helper.helperTroopsData.lastCreatedAt;
+					TimeSpan sub = now - helper.helperTroopsData.LogoutTime;
 					if (Mathf.Abs((float)sub.TotalHours) <= 24.0f)
 					{
 						// For others, a comment value within 10 of the player level ranks above
 						// one further away, after the 24 hour check.
-						if (Mathf.Abs(helper.helperTroopsData.comment - this.CastleRank) <= 10)
+						if (Mathf.Abs(helper.helperTroopsData.HelperTroopsPlayerLevel - this.CastleRank) <= 10)
 						{
 							helper.requestType = 1;
 						}
@@ -473,7 +473,7 @@ public partial class GameDataHolder
 					}
 					else
 					{
-						if (Mathf.Abs(helper.helperTroopsData.comment - this.CastleRank) <= 10)
+						if (Mathf.Abs(helper.helperTroopsData.HelperTroopsPlayerLevel - this.CastleRank) <= 10)
 						{
 							helper.requestType = 3;
 						}
@@ -499,7 +499,7 @@ public partial class GameDataHolder
     {
         if(mSelectedHelper == null)
         {
-            HelperTroopsData[] helpers = CommonData_Troops.currentHelpers;
+            HelperTroopsData[] helpers = CommonData_Troops.Helpers;
             // When no current helpers are stored, ten are requested; the first entry is cached and
             // reused until mSelectedHelper is cleared.
             if (helpers == null) helpers = CommonData_Troops.GetAnyHelpers(10);
@@ -901,10 +901,10 @@ public partial class GameDataHolder
 	public void SetupShareEvolutionMaterialFromServer()
     {
         List<ItemStoreData> newDatas = new List<ItemStoreData>();
-        for(int ii = 0; ii < SELDANOR.Generic.evoList.ret; ii++)
+        for(int ii = 0; ii < SELDANOR.Generic.evolutionMaterial.listCnt; ii++)
         {
-            int mtUid = SELDANOR.Generic.evoList.list(ii).mtUid;
-            int num = SELDANOR.Generic.evoList.list(ii).num;
+            int mtUid = SELDANOR.Generic.evolutionMaterial.list(ii).no;
+            int num = SELDANOR.Generic.evolutionMaterial.list(ii).cnt;
 
             // Repeated material uids from the server are merged by adding their counts instead of
             // making separate entries.

@@ -9,9 +9,9 @@ public partial class GameDataHolder
 	
 	public void SetupShareWeaponStoreDataListFromServer() {
 		List<Share.ItemStoreData> retItemDataList = new List<Share.ItemStoreData>();
-		for(int i=0; i<SELDANOR.Generic.weaponStore.count; i++) {
-			int itemType = SELDANOR.Generic.weaponStore.list(i).weaponNo;
-			int itemNum = SELDANOR.Generic.weaponStore.list(i).num;
+		for(int i=0; i<SELDANOR.Generic.weapon.listCnt; i++) {
+			int itemType = SELDANOR.Generic.weapon.list(i).no;
+			int itemNum = SELDANOR.Generic.weapon.list(i).cnt;
 			// Several entries may share one weapon number, and their counts are merged into a
 			// single entry.
 			Share.ItemStoreData item = retItemDataList.FirstOrDefault(a => { return a.ItemNo == itemType; });
@@ -26,11 +26,11 @@ public partial class GameDataHolder
 	
 	public void SetupShareCrystalStoreDataListFromServer() {
 		List<Share.CrystalParameterInformation> retStoreInfoList = new List<Share.CrystalParameterInformation>();
-		for(int i=0; i<SELDANOR.Generic.crystalStore.count; i++) {
+		for(int i=0; i<SELDANOR.Generic.crystal.listCnt; i++) {
 			retStoreInfoList.Add(CreateCrystalStoreInfo(
-				TelretiaOnlineProc.GetRefIndex(SELDANOR.Generic.crystalStore.list(i).uniqueIndex, TelretiaOnlineProc.uIdxType.ITEM),
-				SELDANOR.Generic.crystalStore.list(i).level,
-				SELDANOR.Generic.crystalStore.list(i).availableGrade)
+				TelretiaOnlineProc.GetRefIndex(SELDANOR.Generic.crystal.list(i).uIdx, TelretiaOnlineProc.uIdxType.ITEM),
+				SELDANOR.Generic.crystal.list(i).lvl,
+				SELDANOR.Generic.crystal.list(i).availableGrade)
 			);
 		}	
 		CommonData_Item.crystalList = retStoreInfoList;
@@ -38,9 +38,9 @@ public partial class GameDataHolder
 	
 	public void SetupShareWeaponMaterialStoreDataListFromServer() {
 		List<Share.ItemStoreData> retItemDataList = new List<Share.ItemStoreData>();
-		for(int i=0; i<SELDANOR.Generic.weaponMaterialStore.count; i++) {
-			int itemType = SELDANOR.Generic.weaponMaterialStore.list(i).materialNo;
-			int itemNum = SELDANOR.Generic.weaponMaterialStore.list(i).num;
+		for(int i=0; i<SELDANOR.Generic.weaponMaterial.listCnt; i++) {
+			int itemType = SELDANOR.Generic.weaponMaterial.list(i).no;
+			int itemNum = SELDANOR.Generic.weaponMaterial.list(i).cnt;
 			Share.ItemStoreData item = retItemDataList.FirstOrDefault(newItem => { return newItem.ItemNo == itemType; });
 			if (item != null) {
 				item.Increment(itemNum);
@@ -53,9 +53,9 @@ public partial class GameDataHolder
 	
 	public void SetupShareTicketStoreDataListFromServer() {
 		List<Share.ItemStoreData> retItemDataList = new List<Share.ItemStoreData>();
-		for(int i=0; i<SELDANOR.Generic.ticketStore.count; i++) {
-			int itemType = SELDANOR.Generic.ticketStore.list(i).ticketNo;
-			int itemNum = SELDANOR.Generic.ticketStore.list(i).num;
+		for(int i=0; i<SELDANOR.Generic.ticket.listCnt; i++) {
+			int itemType = SELDANOR.Generic.ticket.list(i).no;
+			int itemNum = SELDANOR.Generic.ticket.list(i).cnt;
 			// Tickets with a count of zero or less are skipped, so they never appear in the list.
 			if (itemNum <= 0) {continue;} // チケットユーザ所持数が0の場合はリストを表示しない
 			Share.ItemStoreData item = retItemDataList.FirstOrDefault(newItem => { return newItem.ItemNo == itemType; });
@@ -143,7 +143,7 @@ public partial class GameDataHolder
 
 			if(availableGrade != -1)
 			{ 
-				int rarity = (int)CrystalData.GetCrystalParamByCrystalNo(a.No).Rarity;
+				int rarity = (int)CrystalData.SafeGetCrystalParam(a.No).Rarity;
 				// A drop grade below the crystal's rarity is reset to 0. A repeated crystal number
 				// is also reset to 0, so that it takes the duplicate handling below.
 				if (availableGrade < rarity)
@@ -269,29 +269,29 @@ public partial class GameDataHolder
 		if (totalSpeedRatio <= 0f) { totalSpeedRatio = gardianInfo.TotalSpeedRatio; }
 		if (skillNos == null) { skillNos = new int[0]; }
 		Share.GuardianAdjustmentInformation gardianAdjustmentInfo = BossData.GetGuardianAdjustmentInfoFromSkills(skillNos);
-		Share.GuardianParameterInformation gardianParam = new Share.GuardianParameterInformation(gardianInfo.BaseStatus, hpApRatio, gpAdjustmentRatio, totalSpeedRatio, gardianInfo.ElementType, false, skillNos, gardianAdjustmentInfo, gardianInfo.Rarity);
+		Share.GuardianParameterInformation gardianParam = new Share.GuardianParameterInformation(gardianInfo, hpApRatio, gpAdjustmentRatio, totalSpeedRatio, gardianInfo.ElementType, false, skillNos, gardianAdjustmentInfo, gardianInfo.Rarity);
 		return new Share.GuardianData(uid, gardianNo, gardianParam);
 	}
 	
 	public void SetupShareGuardianDBFromServer() {
 		List<Share.GuardianData> guardianDataList = new List<Share.GuardianData>();
-		for(int i=0; i<SELDANOR.Generic.guardianList.count; i++) {
+		for(int i=0; i<SELDANOR.Generic.guardian.listCnt; i++) {
 			// The skill array follows the server's skillCount. An empty array is allowed, and
 			// MakeGuardianData accepts it.
-			int[] skills = new int[SELDANOR.Generic.guardianList.list(i).skillCount];
-			for(int j=0; j<SELDANOR.Generic.guardianList.list(i).skillCount; j++) {
-				skills[j] = SELDANOR.Generic.guardianList.list(i).skillList(j).skillNo;
+			int[] skills = new int[SELDANOR.Generic.guardian.list(i).skillListCnt];
+			for(int j=0; j<SELDANOR.Generic.guardian.list(i).skillListCnt; j++) {
+				skills[j] = SELDANOR.Generic.guardian.list(i).skillList(j).skillNo;
 			}
 			Share.GuardianData guardian = MakeGuardianData(
-				TelretiaOnlineProc.GetRefIndex(SELDANOR.Generic.guardianList.list(i).uniqueIndex, TelretiaOnlineProc.uIdxType.GUARDIAN),
-				SELDANOR.Generic.guardianList.list(i).guardianNo,
-				SELDANOR.Generic.guardianList.list(i).hpRatio, 
-				SELDANOR.Generic.guardianList.list(i).attackRatio,
-				SELDANOR.Generic.guardianList.list(i).speedRatio,
+				TelretiaOnlineProc.GetRefIndex(SELDANOR.Generic.guardian.list(i).uIdx, TelretiaOnlineProc.uIdxType.GUARDIAN),
+				SELDANOR.Generic.guardian.list(i).no,
+				SELDANOR.Generic.guardian.list(i).hp, 
+				SELDANOR.Generic.guardian.list(i).attack,
+				SELDANOR.Generic.guardian.list(i).speedRatio,
 				skills
 			);
-			guardian.AvailabilityTime = TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.guardianList.list(i).availabilityTime);
-			guardian.Status.IsSpeedUp = (SELDANOR.Generic.guardianList.list(i).speedUpStatus != 0) || false; // サーバから今日の速度アップフラグをとっている予定
+			guardian.AvailabilityTime = TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.guardian.list(i).date);
+			guardian.Param.IsSpeedUp = (SELDANOR.Generic.guardian.list(i).speedUpStatus != 0) || false; // サーバから今日の速度アップフラグをとっている予定
 
 			guardianDataList.Add(guardian); 
 		}
@@ -305,22 +305,22 @@ public partial class GameDataHolder
 		// it, and walls missing from the list stay null.
 		Share.CastleWallInformation[] castleArray = new Share.CastleWallInformation[3];
 		
-		for(int i=0; i<SELDANOR.Generic.defenseList.count; i++) {
+		for(int i=0; i<SELDANOR.Generic.defenseParty.listCnt; i++) {
 			int[] no = new int[5];
 			// Type 1 is a single-guardian wall whose guardian uid goes into both the leader slot
 			// and slot 0. Type 2 holds five troops with a server-given leader gauge. Any other
 			// type becomes an empty wall.
-			if (SELDANOR.Generic.defenseList.list(i).defenseType == 1) {
-				no[0] = (TelretiaOnlineProc.GetRefIndex(SELDANOR.Generic.defenseList.list(i).unitIndex1, TelretiaOnlineProc.uIdxType.GUARDIAN));
+			if (SELDANOR.Generic.defenseParty.list(i).type == 1) {
+				no[0] = (TelretiaOnlineProc.GetRefIndex(SELDANOR.Generic.defenseParty.list(i).uIdx1, TelretiaOnlineProc.uIdxType.GUARDIAN));
 				castleArray[i] = new Share.CastleWallInformation(i, no[0], no, -1);
-			} else if (SELDANOR.Generic.defenseList.list(i).defenseType == 2) {
-				no[0] = (TelretiaOnlineProc.GetRefIndex(SELDANOR.Generic.defenseList.list(i).unitIndex1, TelretiaOnlineProc.uIdxType.TROOPS));
-				no[1] = (TelretiaOnlineProc.GetRefIndex(SELDANOR.Generic.defenseList.list(i).unitIndex2, TelretiaOnlineProc.uIdxType.TROOPS));
-				no[2] = (TelretiaOnlineProc.GetRefIndex(SELDANOR.Generic.defenseList.list(i).unitIndex3, TelretiaOnlineProc.uIdxType.TROOPS));
-				no[3] = (TelretiaOnlineProc.GetRefIndex(SELDANOR.Generic.defenseList.list(i).unitIndex4, TelretiaOnlineProc.uIdxType.TROOPS));
-				no[4] = (TelretiaOnlineProc.GetRefIndex(SELDANOR.Generic.defenseList.list(i).unitIndex5, TelretiaOnlineProc.uIdxType.TROOPS));
+			} else if (SELDANOR.Generic.defenseParty.list(i).type == 2) {
+				no[0] = (TelretiaOnlineProc.GetRefIndex(SELDANOR.Generic.defenseParty.list(i).uIdx1, TelretiaOnlineProc.uIdxType.TROOPS));
+				no[1] = (TelretiaOnlineProc.GetRefIndex(SELDANOR.Generic.defenseParty.list(i).uIdx2, TelretiaOnlineProc.uIdxType.TROOPS));
+				no[2] = (TelretiaOnlineProc.GetRefIndex(SELDANOR.Generic.defenseParty.list(i).uIdx3, TelretiaOnlineProc.uIdxType.TROOPS));
+				no[3] = (TelretiaOnlineProc.GetRefIndex(SELDANOR.Generic.defenseParty.list(i).uIdx4, TelretiaOnlineProc.uIdxType.TROOPS));
+				no[4] = (TelretiaOnlineProc.GetRefIndex(SELDANOR.Generic.defenseParty.list(i).uIdx5, TelretiaOnlineProc.uIdxType.TROOPS));
 				castleArray[i] = new Share.CastleWallInformation(i, 0, no, -1);
-				castleArray[i].LeaderGauge = SELDANOR.Generic.defenseList.list(i).leaderGauge;
+				castleArray[i].LeaderGauge = SELDANOR.Generic.defenseParty.list(i).leaderGauge;
 			} else {
 				no[0] = 0;
 				no[1] = 0;
@@ -345,7 +345,7 @@ public partial class GameDataHolder
 			Share.GuardianInformation info = new Share.GuardianInformation(crystalNo, a.BossName, ToGardiaonTypeFromModel(a.Model), a.ElementType, a.Variation, crystalParam.Rarity);
 			CrystalData.GuadianParam guardianParam = CrystalData.GetGuadianParamByCrystalNo(crystalNo, 1);
 			// Base stats use level-1 guardian parameters. Speed is truncated to an int.
-			info.SetBaseParameter(guardianParam.Hp, guardianParam.Attack, (int)guardianParam.Speed, Share.PERSONALITY.AGGRESSIVE); // personalityは想定しない
+			info.SetBaseParameter(guardianParam.VitarityMinValue, guardianParam.AttackMinValue, (int)guardianParam.MoveSpeedMinValue, Share.PERSONALITY.AGGRESSIVE); // personalityは想定しない
 			Share.GuardianWeakData weakInfo = new Share.GuardianWeakData((Share.GuardianWeakData.WEAK_DIR)a.WeakDir, a.WeakUnit1, a.WeakUnit2, a.WeakTime, (int)a.WeakDamage, 
 				a.PowerUpTime, (Share.GuardianWeakData.POWERUP_TYPE)a.PowerUpType, a.PowerUpValue1, a.PowerUpValue2, a.BreakTime);
 			info.WeakData = weakInfo;
@@ -553,8 +553,8 @@ public partial class GameDataHolder
 		if (castleWall.IsGuardian) {
 			Share.GuardianData guardianData = castleWall.getGuardianData();
 			if (guardianData != null) {
-				if (guardianData.Status.Adjustment.HpUpRatio > 0) {
-					additionHp += additionHp * (guardianData.Status.Adjustment.HpUpRatio / 100f);
+				if (guardianData.Param.AdjustInfo.HpPercentageBoost > 0) {
+					additionHp += additionHp * (guardianData.Param.AdjustInfo.HpPercentageBoost / 100f);
 				}
 			}
 		} else {
@@ -627,9 +627,9 @@ public partial class GameDataHolder
 				// Each effect first adds its value and then multiplies the running total, so the
 				// order of effects in the list changes the result. Example: base 10, effect A (+2,
 				// x1.5), then effect B (+1) gives (10+2)*1.5+1 = 19, whereas B then A gives 19.5.
-				additionSortieGauge += effect.SkillAddValue;
-				if (effect.SkillMultipleValue != 0f) {
-					additionSortieGauge *= (effect.SkillMultipleValue);
+				additionSortieGauge += effect.AddValue;
+				if (effect.MulValue != 0f) {
+					additionSortieGauge *= (effect.MulValue);
 				}
 			}
 		}

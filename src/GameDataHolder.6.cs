@@ -29,7 +29,7 @@ public partial class GameDataHolder
 						// The MYSELF clause compares SkillParamIndex only when the target is
 						// MYSELF; for any other target, effects from different skills fold
 						// together.
-						if (value.EffectTarget == effectParameter.Target && value.EffectTargetValue == effectParameter.TargetValue && value.EffectType == effectParameter.EffectType && (value.EffectTarget != GameData.OFFENSE_SKILL_TARGET.MYSELF || value.SkillParamIndex == i))
+						if (value.Target == effectParameter.Target && value.EffectTargetValue == effectParameter.TargetValue && value.EffectType == effectParameter.EffectType && (value.Target != GameData.OFFENSE_SKILL_TARGET.MYSELF || value.SkillParamIndex == i))
 						{
 							value.SkillAddValue += effectParameter.AddValue;
 							// A MulValue of 0 means "no multiplier" and leaves the stored factor
@@ -58,7 +58,7 @@ public partial class GameDataHolder
 					{
 						PassiveSkillEffect passiveSkillEffect = default(PassiveSkillEffect);
 						passiveSkillEffect.SkillParamIndex = i;
-						passiveSkillEffect.EffectTarget = effectParameter.Target;
+						passiveSkillEffect.Target = effectParameter.Target;
 						passiveSkillEffect.EffectTargetValue = effectParameter.TargetValue;
 						passiveSkillEffect.EffectType = effectParameter.EffectType;
 						passiveSkillEffect.SkillAddValue = effectParameter.AddValue;
@@ -141,12 +141,12 @@ public partial class GameDataHolder
 		// array stays the same length as the troop set. The leader flag is set only for the
 		// party's leader player.
 		return (from x in troopsDataSet
-			select (x == null || x.PlayerData == null) ? GameData.GetOffenseSkillParameter(0, false) : GameData.GetOffenseSkillParameter(x.PlayerData.OffenseSkillNo, x.idPlayer == partyData.LeaderPlayerId)).ToArray();
+			select (x == null || x.ࢢ == null) ? GameData.GetOffenseSkillParameter(0, false) : GameData.GetOffenseSkillParameter(x.ࢢ.OffenseSkillNo, x.UID == partyData.LeaderTroopsUid)).ToArray();
 	}
 
 	public void ResetDefenseInfo()
 	{
-		CommonData_Defense.changedDefenseInfo = GetDefaultDefenseInformation();
+		CommonData_Defense.DefenseInfo = GetDefaultDefenseInformation();
 	}
 
 	public DefenseInformation GetDefaultDefenseInformation()
@@ -267,7 +267,7 @@ public partial class GameDataHolder
 				TroopsData[] array2 = GetAnyRandom(CommonData_Troops.GetDataSet(), 5);
 				for (int j = 0; j < array2.Length; j++)
 				{
-					int idPlayer = array2[j].idPlayer;
+					int idPlayer = array2[j].UID;
 					castelWallInfo.SetTroopsUid(j, idPlayer);
 				}
 			}
@@ -280,15 +280,15 @@ public partial class GameDataHolder
 		PresetDefenseData presetDefenseData = LoadPresetDefenseData();
 		// Without an enabled preset, the shield and VIP debug settings are reset, and the preset
 		// enemy teams are left as they were.
-		if (presetDefenseData != null && presetDefenseData.presetEnable)
+		if (presetDefenseData != null && presetDefenseData.IsSpecial)
 		{
-			_ShieldInfo = presetDefenseData.shieldParam;
+			_ShieldInfo = presetDefenseData.CommonParameter;
 			// Passing 0, 0 makes SetShieldParameter take its values from the debugShieldParameter
 			// just loaded.
 			SetShieldParameter(0, 0);
-			debugVersusVIPProtect = presetDefenseData.bProtect;
-			SetDebugPvPEnemyTeam(presetDefenseData.baseTimeReduce, presetDefenseData.protectTimeReduce);
-			SetDebugPvPEnemyTeamData(presetDefenseData.presetPvPEnemyTeamData);
+			debugVersusVIPProtect = presetDefenseData.VipProtect;
+			SetDebugPvPEnemyTeam(presetDefenseData.DefenseAreaTime, presetDefenseData.ExCounterMax);
+			SetDebugPvPEnemyTeamData(presetDefenseData.TroopsDataset);
 		}
 		else
 		{
@@ -352,7 +352,7 @@ public partial class GameDataHolder
 			bool flag = false;
 			// num holds the id of the guardian already placed; while it is 0, guardian placement
 			// is still open. A guardian id of 0 would reopen it.
-			if (wallData.ExistGuardian && num == 0)
+			if (wallData.IsGuardian && num == 0)
 			{
 				GuardianData guardian = wallData.Guardian;
 				GuardianInformation guardianInfoByNo = CommonData_Defense.GetGuardianInfoByNo(guardian.guardianId);
@@ -366,7 +366,7 @@ public partial class GameDataHolder
 					// ConvertGuardianData can rebuild them from the guardian number.
 					additionalParameter.Hp = additionalParameter2.Hp - guardianInfoByNo.Hp;
 					additionalParameter.Attack = additionalParameter2.Attack - guardianInfoByNo.Attack;
-					additionalParameter.Speed = (int)additionalParameter2.Speed - (int)guardianInfoByNo.Speed;
+					additionalParameter.Speed = (int)additionalParameter2.CurrentSkillCoolTime - (int)guardianInfoByNo.BaseSkillCoolTime;
 					guardianDataMini.AdditionalParam = additionalParameter;
 					for (int j = 0; j < 4; j++)
 					{
@@ -520,7 +520,7 @@ public partial class GameDataHolder
 			list3.AddRange(Enumerable.ToArray(Enumerable.Select(source, (StageInformation x) => x.NextStageNo)));
 			DayOfWeek dayOfWeek = ShareTime.Now.DayOfWeek;
 			List<int> list6 = new List<int>();
-			QuestInformation[] array = Enumerable.ToArray(Enumerable.Where(CommonData_Quest.GetQuestInfos(), (QuestInformation a) => a.QuestType == QUEST_TYPE.SPECIAL));
+			QuestInformation[] array = Enumerable.ToArray(Enumerable.Where(CommonData_Quest.GetQuestInfos(), (QuestInformation a) => a.Type == QUEST_TYPE.SPECIAL));
 			foreach (QuestInformation questInformation in array)
 			{
 				int questLinkNo = questInformation.QuestLinkNo;
@@ -533,13 +533,13 @@ public partial class GameDataHolder
 				// The end time is generated before the day-of-week check, so a random draw is used
 				// even for quests that are skipped.
 				DateTime endTimePoint = GenDummyQuestBonusEndTime(questInformation);
-				if (questInformation.BaseClearDayOfWeek && !questInformation.CheckConditionDayOfWeek(dayOfWeek))
+				if (questInformation.HasConditionDayOfWeek && !questInformation.CheckConditionDayOfWeek(dayOfWeek))
 				{
 					continue;
 				}
-				QuestBonusData questBonusData = new QuestBonusData(questInformation.QuestType, questInformation.QuestNo, QUEST_BONUS_TYPE.NONE, 0f, endTimePoint);
+				QuestBonusData questBonusData = new QuestBonusData(questInformation.Type, questInformation.No, QUEST_BONUS_TYPE.NONE, 0f, endTimePoint);
 				list.Add(questBonusData);
-				StageInformation[] source2 = CommonData_Quest.GetStageInfos().Where((StageInformation a) => a.QuestType == QUEST_TYPE.SPECIAL && a.QuestNo == questInformation.QuestNo).ToArray();
+				StageInformation[] source2 = CommonData_Quest.GetStageInfos().Where((StageInformation a) => a.QuestType == QUEST_TYPE.SPECIAL && a.QuestNo == questInformation.No).ToArray();
 				list3.AddRange(Enumerable.ToArray(Enumerable.Select(source2, (StageInformation a) => a.StageNo)));
 				list6.Add(questInformation.QuestLinkNo);
 			}
@@ -585,14 +585,14 @@ public partial class GameDataHolder
 		QuestInformation[] array = questInfos;
 		foreach (QuestInformation questInformation in array)
 		{
-			QuestBonusData questBonusData = CommonData_Quest.GetQuestBonusData(questInformation.QuestType, questInformation.QuestNo);
+			QuestBonusData questBonusData = CommonData_Quest.GetQuestBonusData(questInformation.Type, questInformation.No);
 			// Bonuses that are still running are kept. Expired or missing ones are redrawn. A draw
 			// of NONE drops non-special quests from the set, while special quests keep a NONE
 			// entry.
-			if (questBonusData == null || !(questBonusData.EffectiveTotalTimeSpan > TimeSpan.Zero))
+			if (questBonusData == null || !(questBonusData.CurrentLeftTime > TimeSpan.Zero))
 			{
 				QUEST_BONUS_TYPE enumAny = ShareUtils.GetEnumAny<QUEST_BONUS_TYPE>();
-				if (enumAny == QUEST_BONUS_TYPE.NONE && questInformation.QuestType != QUEST_TYPE.SPECIAL)
+				if (enumAny == QUEST_BONUS_TYPE.NONE && questInformation.Type != QUEST_TYPE.SPECIAL)
 				{
 					continue;
 				}
@@ -600,7 +600,7 @@ public partial class GameDataHolder
 				// of 0.1.
 				float effectiveness = ((enumAny != QUEST_BONUS_TYPE.NONE) ? ((float)UnityEngine.Random.Range(11, 21) * 0.1f) : 0f);
 				DateTime endTimePoint = GenDummyQuestBonusEndTime(questInformation);
-				questBonusData = new QuestBonusData(questInformation.QuestType, questInformation.QuestNo, enumAny, effectiveness, endTimePoint);
+				questBonusData = new QuestBonusData(questInformation.Type, questInformation.No, enumAny, effectiveness, endTimePoint);
 			}
 			list.Add(questBonusData);
 		}
@@ -615,9 +615,9 @@ public partial class GameDataHolder
 		DateTime result = ShareTime.Today.AddDays(1.0);
 		if (_info != null)
 		{
-			if (_info.QuestType == QUEST_TYPE.SPECIAL)
+			if (_info.Type == QUEST_TYPE.SPECIAL)
 			{
-				if (!_info.BaseClearDayOfWeek)
+				if (!_info.HasConditionDayOfWeek)
 				{
 					result = ShareTime.Today.AddHours(ShareTime.Now.Hour).AddHours(UnityEngine.Random.Range(1, 168));
 				}
@@ -740,7 +740,7 @@ public partial class GameDataHolder
 		{
 			return;
 		}
-		int conditionClearQuestStageNo = stageInfoByNo.ConditionClearQuestStageNo;
+		int conditionClearQuestStageNo = stageInfoByNo.ConditionClearStageNo;
 		StageData stageDataByStageNo = CommonData_Quest.GetStageDataByStageNo(conditionClearQuestStageNo);
 		if (stageDataByStageNo != null)
 		{
@@ -937,7 +937,7 @@ public partial class GameDataHolder
 		QuestBonusData questBonusData = CommonData_Quest.GetQuestBonusData(QuestType, _QuestNo);
 		// An expired bonus is treated as none, so effectiveQuestBonusData is null or a bonus that
 		// is still running.
-		if (questBonusData != null && questBonusData.EffectiveTotalTimeSpan <= TimeSpan.Zero)
+		if (questBonusData != null && questBonusData.CurrentLeftTime <= TimeSpan.Zero)
 		{
 			questBonusData = null;
 		}

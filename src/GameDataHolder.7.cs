@@ -63,7 +63,7 @@ public partial class GameDataHolder
 			// next call.
 			int cnt = this.DummyDropItemDataList.Where(y =>
 			{
-				return(y.hostId==liNo && y.targetSpawnUnitType==sType);
+				return(y.DropPrioriry==liNo && y.DropIndexOrig==sType);
 			})
 				.Count();
 			if(cnt<=0) {
@@ -129,7 +129,7 @@ public partial class GameDataHolder
 			for (int i = 0; i < list.Count; i++) {
 				// Entries whose drop type is 0 are skipped. Host and spawn type must both match.
 				// The result is never null, and it is empty for a null list.
-				if ((int)list [i].dropItemType != 0 && list [i].hostId == liNo && list [i].targetSpawnUnitType == sType) {
+				if ((int)list [i].DropType != 0 && list [i].DropPrioriry == liNo && list [i].DropIndexOrig == sType) {
 					dropUnitList.Add (list [i]);
 				}
 			}
@@ -330,7 +330,7 @@ public partial class GameDataHolder
 				// the crystal list.
 				if(this.CommonData_Item.GetCrystalList().Count>0) {
 					excludeUniqueId = this.CommonData_Item.GetCrystalList().Select(
-						a=>a.uniqueID
+						a=>a.NoCrystal
 					).ToList();
 				}
 
@@ -369,7 +369,7 @@ public partial class GameDataHolder
 
 				// The data set is replaced after each troop. The next iteration's id check
 				// therefore also sees the troops added earlier in this loop.
-				CommonData_Troops.dataSet = listTrs.ToArray();
+				CommonData_Troops.ࠅ = listTrs.ToArray();
 			}
 		}
 
@@ -387,7 +387,7 @@ public partial class GameDataHolder
 		// Ticket.
 		if (br.getTickets.Count () > 0) {
 			foreach (var data in br.getTickets) {
-				int no = data.ticketInformation.dataNo;
+				int no = data.ticketInformation.NoTicket;
 				int num = data.length;
 				List<ItemStoreData> matLis = this.CommonData_Item.GetTicketStoreList ();
 
@@ -476,12 +476,12 @@ public partial class GameDataHolder
 
 				var i = dropItemDataList.Where (
 					y => {
-						return (itemType == ITEM_TYPE.WEAPON_MATERIAL)?y.isLvUpMaterialSrt:y.isEvolutionMaterialSrt;
+						return (itemType == ITEM_TYPE.WEAPON_MATERIAL)?y.ExistDropWeaponMaterial:y.ExistDropEvolutionMaterial;
 					}
 				).ToArray ();
 				var dict = new List<int> ();
 				foreach (var di in i) {
-					var no = di.dropItemRawData;
+					var no = di.ItemId;
 
 					if (dict.Contains (no))
 						continue;
@@ -507,13 +507,13 @@ public partial class GameDataHolder
 					int num = 0;
 
 					DropItemData[] items = i.Where (di => {
-						return (di.dropItemRawData == no);
+						return (di.ItemId == no);
 					}).ToArray ();
 					foreach (var item in items) {
 						// Non-positive drop counts are ignored. The total per material is capped
 						// at 99, so for example 60 + 50 gives 99.
-						if (item.dropCount > 0) {
-							num += item.dropCount;
+						if (item.DropNum > 0) {
+							num += item.DropNum;
 						}
 					}
 
@@ -530,16 +530,16 @@ public partial class GameDataHolder
 
 
 		orders = new ShareUtils.OrderInfo<DropItemData>[] {
-			new ShareUtils.OrderInfo<DropItemData> (y => y.targetUnitType, false)
+			new ShareUtils.OrderInfo<DropItemData> (y => y.DropWeaponNo, false)
 		};
 		int i2_offset = 0;
 		var eqs = dropItemDataList
-			.Where (a => a.isEquipment).ToArray ()
+			.Where (a => a.ExistDropWeapon).ToArray ()
 				.OrdersBy (orders).ToArray ()
 				.Select (dd => {
 			// Each equipment drop yields one weapon at its base power, ordered by weapon number.
-			var info = ShareItemDB.Instance.GetWeaponParamInfoByNo (dd.targetUnitType);
-			return new ShareBattleResult.GetWeapons (info, info.powerBase, 1);
+			var info = ShareItemDB.Instance.GetWeaponParamInfoByNo (dd.DropWeaponNo);
+			return new ShareBattleResult.GetWeapons (info, info.SuccessGrade, 1);
 		}).ToArray ();
 		br.getWeapons = eqs;
 
@@ -549,11 +549,11 @@ public partial class GameDataHolder
 		};
 		int i3_offset = 0;
 		var crys = dropItemDataList
-			.Where (a => a.isCrystal &&
+			.Where (a => a.ExistDropCrystal &&
 				a != null)
 				.Select (dd => {
-			var info = ShareDefenseDB.Instance.GetGuardianInfoByNo (dd.crystalNo);
-			return new ShareBattleResult.GetCrystal (info, dd.crystalLevel, 1);
+			var info = ShareDefenseDB.Instance.GetGuardianInfoByNo (dd.DropCrystalNo);
+			return new ShareBattleResult.GetCrystal (info, dd.Level, 1);
 		}).ToArray ();
 		br.getCrystal = crys;
 
@@ -575,23 +575,23 @@ public partial class GameDataHolder
 		orders = new ShareUtils.OrderInfo<DropItemData>[] {
 		};
 		var dropItemDataList_TroopsReserved = dropItemDataList
-			.Where (a => a.isReservedTroops).ToArray ()
+			.Where (a => a.ExistDropTroops).ToArray ()
 				;
 		List<int> excludeTroopsUniqueIDList = new List<int>();
 		foreach (var i4 in dropItemDataList_TroopsReserved) {
-			if (i4.isReservedTroops == false
-				|| excludeTroopsUniqueIDList.Any(a=>a==i4.dataNo) == true
+			if (i4.ExistDropTroops == false
+				|| excludeTroopsUniqueIDList.Any(a=>a==i4.ItemId) == true
 				)
 				continue;
 
-			excludeTroopsUniqueIDList.Add (i4.dataNo);
+			excludeTroopsUniqueIDList.Add (i4.ItemId);
 		}
 
 		// Each reserved troop gets the next offset (0, 1, 2, ...) in drop order, so converted
 		// troops do not share an offset.
 		var trss = dropItemDataList_TroopsReserved.Select (dd => {
 			var tr = ConvertTroopsData(
-				PlayerData.TroopsDataMini.Create(dd.dataNo)
+				PlayerData.TroopsDataMini.Create(dd.ItemId)
 				, this_dummy_troopsdeckno_offset++);
 			return new ShareBattleResult.GetTroops (tr, true);
 		}).ToArray ();
@@ -600,25 +600,25 @@ public partial class GameDataHolder
 
 		// Gold.
 		int gold = 0;
-		foreach (var item in dropItemDataList.Where(a=>a.dropGold > 0)) {
-			gold += item.dropGold;
+		foreach (var item in dropItemDataList.Where(a=>a.DropGold > 0)) {
+			gold += item.DropGold;
 		}
 		// Only positive gold drops are summed, and the total is clamped to 0..999999999.
 		br.goldGet = UnityEngine.Mathf.Clamp (gold, 0, 999999999);
 
 
 		orders = new ShareUtils.OrderInfo<DropItemData>[] {
-			new ShareUtils.OrderInfo<DropItemData>(y=>y.dataNoTicket, false)
+			new ShareUtils.OrderInfo<DropItemData>(y=>y.DropTicketNo, false)
 		};
 		// Only drops with a positive ticket number are included, sorted by ticket number. Each
 		// drop gives one entry with its own count, and entries are not merged.
 		var ticketDropList = dropItemDataList
-			.Where (a => a.dataNoTicket > 0).ToArray ()
+			.Where (a => a.DropTicketNo > 0).ToArray ()
 				.OrdersBy (orders).ToArray ();
 		br.getTickets = ticketDropList.Select (a => {
-			var ticketInfo = ShareItemDB.Instance.GetTicketInfoByNo (a.dataNoTicket);
+			var ticketInfo = ShareItemDB.Instance.GetTicketInfoByNo (a.DropTicketNo);
 
-			var tickets = new ShareBattleResult.GetTicket (ticketInfo, a.dropCount);
+			var tickets = new ShareBattleResult.GetTicket (ticketInfo, a.DropNum);
 			return tickets;
 		}).ToArray ();
 	}
@@ -854,7 +854,7 @@ public partial class GameDataHolder
 			if (CommonData.playerParameterRecoveryStaminaInterval > 0) {
 				return CommonData.playerParameterRecoveryStaminaIntervalTimeSpan;
 			}
-			return TimeSpan.FromMinutes ((double)CommonData_Factory.GetCastleData ().staminaManufacturingMinute);
+			return TimeSpan.FromMinutes ((double)CommonData_Factory.GetCastleData ().IntervalMinutes);
 		}
 	}
 

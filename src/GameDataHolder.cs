@@ -361,7 +361,7 @@ public partial class GameDataHolder
 	/// </summary>
 	public long StrageMaxItemDataCount
 	{
-		get { return this.CommonData_Factory.GetCastleData().StrageItemNumMAX; }
+		get { return SharePlayerDB.Instance.GetPlayerData().MaxItemStoreNum; }
 	}
 
 	/// <summary>
@@ -369,7 +369,7 @@ public partial class GameDataHolder
 	/// </summary>
 	public int StrageCurrentItemCount
 	{
-		get { return this.CommonData_Factory.GetCastleData().StrageItemCount; }
+		get { return this.CommonData_Item.GetAllStoresFrameNum(); }
 	}
 
 	//
@@ -498,7 +498,7 @@ public partial class GameDataHolder
 	/// </summary>
 	public int BarrackLevel
 	{
-		get { return this.CommonData_Factory.GetBarracksData().Level; }
+		get { return this.CommonData_Factory.GetBarracksData().CurrentLevel; }
 		private set { this.CommonData_Factory.GetBarracksData().setData((FactoryLevelInformation)this.CommonData_Factory.GetBarracksLevelInfoByLevel(value)); }
 	}
 
@@ -523,12 +523,12 @@ public partial class GameDataHolder
 	/// </summary>
 	public int BarracksCost
 	{
-		get { return this.CommonData_Factory.GetCastleData().BarracksCost; }
+		get { return this.CommonData_Factory.GetCastleData().BarracksMaxSpace; }
 	}
 
 	public int BarracksCostGold
 	{
-		get { return this.CommonData_Factory.GetCastleData().BarracksCostGold; }
+		get { return this.CommonData_Factory.GetBarracksData().NeedGold; }
 	}
 
 	/// <summary>
@@ -536,7 +536,7 @@ public partial class GameDataHolder
 	/// </summary>
 	public int PlantLevel
 	{
-		get { return this.CommonData_Factory.GetPlantData().Level; }
+		get { return this.CommonData_Factory.GetPlantData().CurrentLevel; }
 		private set { this.CommonData_Factory.GetPlantData().setData((FactoryLevelInformation)this.CommonData_Factory.GetPlantLevelInfoByLevel(value)); }
 	}
 
@@ -545,7 +545,7 @@ public partial class GameDataHolder
 	/// </summary>
 	public int DefenseLevel
 	{
-		get { return this.CommonData_Factory.GetDefenseData().Level; }
+		get { return this.CommonData_Factory.GetDefenseData().CurrentLevel; }
 		private set { this.CommonData_Factory.GetDefenseData().setData((FactoryLevelInformation)this.CommonData_Factory.GetDefenseLevelInfoByLevel(value)); }
 	}
 
@@ -943,7 +943,7 @@ public partial class GameDataHolder
 				this.GameName = this.GameName;
 			}
 			
-			int jewel_ = CommonData.RequisiteJewel;
+			int jewel_ = CommonData.JEWEL;
 			// A negative RequisiteJewel is floored to 0, so the player never starts with a
 			// negative jewel count.
 			if(jewel_ < 0)
@@ -958,7 +958,7 @@ public partial class GameDataHolder
 				this.CommonData_Player.GetPlayerData().UpdateRecoverDate();
 			}
 			
-			td_.IsClear = false;
+			td_.isCompleted = false;
 
 			//再開出来るチュートリアルステップを作る
 			if(step >= 3 && step <= 7)
@@ -1047,7 +1047,7 @@ public partial class GameDataHolder
 			// Order matters here. The saved properties go back first, then the parties are emptied
 			// before the saved parties are swapped back in. The cache is then dropped so a second
 			// call cannot restore the same backup again.
-			troopsDB_.PropertiesList = this._CacheOfPlayerTroopsInfos.m_Propeties;
+			troopsDB_.ࠅ = this._CacheOfPlayerTroopsInfos.m_Propeties;
 			this.ResetTroopsPartyInfos();
 			this.ExchangeTroopsPartyInfos(this._CacheOfPlayerTroopsInfos.m_Parties);
 		

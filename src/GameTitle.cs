@@ -53,7 +53,7 @@ public class GameTitle : MonoBehaviour
             yield return new WaitForSeconds(0.5f);
         }
 
-        Root root = Root.instance;
+        Root root = Root.Instance;
         root.setupTitle();
 
         title = SingletonMonoBehaviour<Gui.Title>.instance;
@@ -63,22 +63,22 @@ public class GameTitle : MonoBehaviour
         // OnDestroy removes each one again, so the two lists must stay in step.
         if (!SingletonMonoBehaviour<TelretiaStayProc>.instance.bStartDownload)
         {
-            title.top.onTappedBtAgree += this.ConfirmAgree_onTappedBtAgree;
-            title.top.onTappedBtAgreement += this.ConfirmAgree_onTappedBtAgreement;
+            title.confirmAgree.onTappedBtAgree += this.ConfirmAgree_onTappedBtAgree;
+            title.confirmAgree.onTappedBtAgreement += this.ConfirmAgree_onTappedBtAgreement;
             title.agreement.onTappedBtClose += this.Agreement_onTappedBtClose;
             title.caution.onSkip += this.Coution_onSkip;
-            title.menu.onTappedTitle += this.Title_onTappedTitle;
-            title.menu.onTappedBtDataRepair += this.Title_onTappedBtDataRepair;
-            title.Select_Play.onTappedBtNewGame += this.SelectPlay_onTappedBtNewGame;
-            title.Select_Play.onTappedBtContinue += this.SelectPlay_onTappedBtContinue;
-            title.confirmLoginBridge.onTappedBtLogin += this.ConfirmLoginBridge_onTappedBtLogin;
-            title.confirmLoginBridge.onTappedBtBack += this.ConfirmLoginBridge_onTappedBtBack;
-            title.vertionUp.onTappedBtUpdate += this.ConfirmVersionUp;
+            title.title.onTappedTitle += this.Title_onTappedTitle;
+            title.title.onTappedBtDataRepair += this.Title_onTappedBtDataRepair;
+            title.selectPlay.onTappedBtNewGame += this.SelectPlay_onTappedBtNewGame;
+            title.selectPlay.onTappedBtContinue += this.SelectPlay_onTappedBtContinue;
+            title.widget.onTappedBtLogin += this.ConfirmLoginBridge_onTappedBtLogin;
+            title.widget.onTappedBtBack += this.ConfirmLoginBridge_onTappedBtBack;
+            title.newVersion.onTappedBtUpdate += this.ConfirmVersionUp;
 
             // Don't exec this process in TelretiaStayProc Load .
             if (!TelretiaStayProc.needSceneInit)
             {
-                title.logo.show(true);
+                title.signature.show(true);
                 fade.fadeout(0, null);
                 // Logo sequence: the logo is held for 2 seconds, then fades out before either the
                 // terms screen or the caution screen is shown.
@@ -86,13 +86,13 @@ public class GameTitle : MonoBehaviour
                 {
                     fade.delayFadeOut(2, FadeTime, Color.black, () =>
                     {
-                        title.logo.hide();
+                        title.signature.hide();
                         int Result = PlayerPrefs.GetInt("Terms");
 
                         // A stored value of 0, which is also the default when the key is missing,
                         // means the terms have not been agreed yet. Agreeing writes 1.
                         if (Result == 0)
-                            title.top.show(TelretiaOnlineProc.bTermsUpdated);
+                            title.confirmAgree.show(TelretiaOnlineProc.bTermsUpdated);
                         else
                             title.caution.show();
 
@@ -179,17 +179,17 @@ public class GameTitle : MonoBehaviour
         if (title == null)
             return;
 
-        title.top.onTappedBtAgree -= this.ConfirmAgree_onTappedBtAgree;
-        title.top.onTappedBtAgreement -= this.ConfirmAgree_onTappedBtAgreement;
+        title.confirmAgree.onTappedBtAgree -= this.ConfirmAgree_onTappedBtAgree;
+        title.confirmAgree.onTappedBtAgreement -= this.ConfirmAgree_onTappedBtAgreement;
         title.agreement.onTappedBtClose -= this.Agreement_onTappedBtClose;
         title.caution.onSkip -= this.Coution_onSkip;
-        title.menu.onTappedTitle -= this.Title_onTappedTitle;
-        title.menu.onTappedBtDataRepair -= this.Title_onTappedBtDataRepair;
-        title.Select_Play.onTappedBtNewGame -= this.SelectPlay_onTappedBtNewGame;
-        title.Select_Play.onTappedBtContinue -= this.SelectPlay_onTappedBtContinue;
-        title.confirmLoginBridge.onTappedBtLogin -= this.ConfirmLoginBridge_onTappedBtLogin;
-        title.confirmLoginBridge.onTappedBtBack -= this.ConfirmLoginBridge_onTappedBtBack;
-        title.vertionUp.onTappedBtUpdate -= this.ConfirmVersionUp;
+        title.title.onTappedTitle -= this.Title_onTappedTitle;
+        title.title.onTappedBtDataRepair -= this.Title_onTappedBtDataRepair;
+        title.selectPlay.onTappedBtNewGame -= this.SelectPlay_onTappedBtNewGame;
+        title.selectPlay.onTappedBtContinue -= this.SelectPlay_onTappedBtContinue;
+        title.widget.onTappedBtLogin -= this.ConfirmLoginBridge_onTappedBtLogin;
+        title.widget.onTappedBtBack -= this.ConfirmLoginBridge_onTappedBtBack;
+        title.newVersion.onTappedBtUpdate -= this.ConfirmVersionUp;
     }
 
     void Update()
@@ -201,7 +201,7 @@ public class GameTitle : MonoBehaviour
     //----------------------------------
     void ConfirmAgree_onTappedBtAgreement()
     {
-        title.top.hide();
+        title.confirmAgree.hide();
         title.agreement.show("TermsOfUse");
     }
 
@@ -213,7 +213,7 @@ public class GameTitle : MonoBehaviour
         {
             PlayerPrefs.SetInt("Terms", 1);
             PlayerPrefs.Save();
-            title.top.hide();
+            title.confirmAgree.hide();
             title.caution.show();
             fade.fadeIn(FadeTime, null);
         });
@@ -222,7 +222,7 @@ public class GameTitle : MonoBehaviour
     void Agreement_onTappedBtClose()
     {
         title.agreement.hide();
-        title.top.show(true);
+        title.confirmAgree.show(true);
     }
 
     void Coution_onSkip()
@@ -234,10 +234,10 @@ public class GameTitle : MonoBehaviour
             // The data repair button is hidden when the state is 0.
             if (0 == SingletonMonoBehaviour<TelretiaStayProc>.instance.nGameStateTemp)
             {
-                title.menu.hideDataRepairButton();
+                title.title.hideDataRepairButton();
             }
 
-            title.menu.show(true);
+            title.title.show(true);
             SingletonMonoBehaviour<SoundPlayer>.instance.PlayBGM("BGM_001", true);
             fade.fadeIn(RestartFadeTime, null);
 
@@ -254,7 +254,7 @@ public class GameTitle : MonoBehaviour
 
         // Pending back-key handlers are dropped, so the back key cannot quit during login or
         // download.
-        BackObserver.scPoll.Clear();
+        BackObserver.config.Clear();
 
         title.menu.hide();
 
@@ -303,7 +303,7 @@ public class GameTitle : MonoBehaviour
             SELDANOR.SelvaTec.WebAPI.ApiSessionUuid = Save.getUUID();
         }
 
-        BackObserver.scPoll.Clear();
+        BackObserver.config.Clear();
 
         bStartDownload = true;
         HasRelogined = true;
@@ -634,7 +634,7 @@ public class GameTitle : MonoBehaviour
         yield return StartCoroutine(WaitHideLoadProgress());
 
         // ゲーム開始(初アクセスと同じ流れに持って行く)
-        Root.instance.destroyPrefab<Gui.Title>();
+        Root.Instance.destroyPrefab<Gui.Title>();
         // The title GUI is destroyed before the scene change, as it is on the prologue path.
         SingletonMonoBehaviour<TelretiaStayProc>.instance.ChangeScene(TelretiaStayProc.SceneType.City);
     }
@@ -673,7 +673,7 @@ public class GameTitle : MonoBehaviour
         yield return StartCoroutine(WaitHideLoadProgress());
 
         // プロローグシーンへ移行
-        Root.instance.destroyPrefab<Gui.Title>();
+        Root.Instance.destroyPrefab<Gui.Title>();
         SingletonMonoBehaviour<TelretiaStayProc>.instance.ChangeScene(TelretiaStayProc.SceneType.Prologue);
     }
 
@@ -892,7 +892,7 @@ public class GameTitle : MonoBehaviour
         }
 
         BackNotifier back = new BackNotifier(OnBackKeyCallback, false);	// ゲーム終了確認
-        BackObserver.scPoll.Push(back);
+        BackObserver.config.Push(back);
     }
 
 }// GameTitle

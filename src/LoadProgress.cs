@@ -25,11 +25,11 @@ public class LoadProgress : MonoBehaviour
 		// -1 is passed to show when no unit is picked: during the tutorial, with no troop infos,
 		// or when the picked number has no troop entry.
 		int num = -1;
-		if (!SingletonMonoBehaviour<TelretiaStayProc>.Instance.IsTutorial && ShareTroopsDB.instance.GetInfos() != null)
+		if (!SingletonMonoBehaviour<TelretiaStayProc>.Instance.IsPlayingTutorial && ShareTroopsDB.instance.GetInfos() != null)
 		{
 			// From tutorial step 9 on the regular list is used; earlier steps use the tutorial
 			// list.
-			if (SingletonMonoBehaviour<TelretiaStayProc>.Instance.TutorialProcNo >= 9)
+			if (SingletonMonoBehaviour<TelretiaStayProc>.Instance.TutorialStep >= 9)
 			{
 				num = LoadingGeneralData.GetLoadingGeneralNo();
 			}
@@ -92,7 +92,7 @@ public class LoadProgress : MonoBehaviour
 
 	private string[] GetTipsList()
 	{
-		if (SingletonMonoBehaviour<TelretiaStayProc>.Instance.IsTutorial)
+		if (SingletonMonoBehaviour<TelretiaStayProc>.Instance.IsPlayingTutorial)
 		{
 			return null;
 		}
@@ -107,7 +107,7 @@ public class LoadProgress : MonoBehaviour
 
 	private int GetTroopsNo(bool isTutorial = false)
 	{
-		if (SingletonMonoBehaviour<TelretiaStayProc>.Instance.IsTutorial)
+		if (SingletonMonoBehaviour<TelretiaStayProc>.Instance.IsPlayingTutorial)
 		{
 			return 0;
 		}
@@ -120,7 +120,7 @@ public class LoadProgress : MonoBehaviour
 
 	private Share.TroopsInformation[] GetTroopsList(bool isTutorial = false)
 	{
-		if (SingletonMonoBehaviour<TelretiaStayProc>.Instance.IsTutorial)
+		if (SingletonMonoBehaviour<TelretiaStayProc>.Instance.IsPlayingTutorial)
 		{
 			return null;
 		}

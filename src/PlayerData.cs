@@ -264,9 +264,9 @@ public partial class PlayerData : MonoBehaviour {
 			var addParam = new AdditionalParameter();
 			// GuardianPara is used here without a null check, unlike TroopsPara in the troop
 			// conversion.
-			addParam.Hp = guardianPara.DefenseHp;
-			addParam.Attack = guardianPara.AttackPower;
-			addParam.Speed = (int)guardianPara.FieldSpeed;
+			addParam.Hp = guardianPara.Hp;
+			addParam.Attack = guardianPara.Attack;
+			addParam.Speed = (int)guardianPara.CurrentSkillCoolTime;
 			return new GuardianDataMini()
 			{
 				Uid = member.UniqueId,

@@ -91,7 +91,7 @@ public static class QuestParameterData
 	/// <summary>the stages of the given quests</summary>
 	public static StageInformation[] LoadStageInfos(QuestInformation[] quests)
 	{
-		return StageInfos.Where(s => quests.Any(q => q.QuestType == s.QuestType && q.QuestNo == s.QuestNo)).ToArray();
+		return StageInfos.Where(s => quests.Any(q => q.Type == s.QuestType && q.No == s.QuestNo)).ToArray();
 	}
 
 	public static QuestParameter GetQuestParam(int questId)

@@ -166,8 +166,6 @@ public class ShareBattleResult
 		public int boostBonusPoint;
 		public bool isBoostBonusMultipy;
 		public int coinCount;
-		/// <summary>The points this battle earned (Gui.Result shows them when above 0).</summary>
-		public int achievementPoint { get { return this.getPoint; } }
 
 		public GetVersusPoint(string playerName, TroopsData troopsData, int getPoint, int currentPoint, int baseVersusPoint, int troopsBonusPoint, int boostBonusPoint, bool isBoostBonusMultipy, int coinCount)
 		{

@@ -8,7 +8,7 @@ using Share;
 /// <summary>
 /// サーバーから受け取ったデータをもとに、防衛データを操作する処理群
 /// </summary>
-public partial class ShareDefenseDB
+public class ShareDefenseDB
 {
 	// The callers reach the one instance under these names too.
 	public static ShareDefenseDB DefenseDB { get { return Instance; } }
@@ -319,7 +319,7 @@ public partial class ShareDefenseDB
 			}
 
 			// Offline mode changes only the local copy; nothing is sent to the server.
-			data.State.IsLock = isLock;
+			data.Param.IsLock = isLock;
 			onFinish(isLock, SERVER_CODE.OK);
 		}
 	}
@@ -452,13 +452,13 @@ public partial class ShareDefenseDB
 		var baseEditTroopsSet = tdb.GetDataSet();
 
 		CastleData castleData = ShareFactoryDB.Instance.GetCastleData();
-		int totalCost = castleData.CostMax;
+		int totalCost = castleData.DefenseMaxSpace;
 
 		int randomCost = 0;
 		List<int> unSelectUidList = new List<int>();
 
 		// 探索の編成をスタメンに選ばれないようにする
-		unSelectUidList.AddRange(ShareExploreDB.Instance.GetParties()
+		unSelectUidList.AddRange(ShareExploreDB.pos.GetParties()
 			.SelectMany(party => party.GetTroopsUids()).ToArray());
 
 		// イイ感じの編成を作る

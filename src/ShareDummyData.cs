@@ -839,7 +839,7 @@ public partial class ShareDummyData : ScriptableObject {
                 continue;
             }
 
-            Share.ItemStoreData itemData = new Share.ItemStoreData(ticketInfo.TicketId, dummyCount, Share.ITEM_TYPE.TICKET);
+            Share.ItemStoreData itemData = new Share.ItemStoreData(ticketInfo.NoTicket, dummyCount, Share.ITEM_TYPE.TICKET);
 
             returnValue.Add(itemData);
         }
@@ -1696,7 +1696,7 @@ public partial class ShareDummyData : ScriptableObject {
             if (messageType == Share.MESSAGE_DATA_TYPE.ATTACHMENT)
             {
                 receivedItem = GenDummyReceivedItemInfo(troopsInfos, guardianInfos, weaponInfos, weaponMaterialInfos, evolutionMaterialInfos, ticketInfos);
-                title = index + " メッセージタイトル: " + receivedItem.Type.ToString();
+                title = index + " メッセージタイトル: " + receivedItem.Kind.ToString();
             }
             else
             {
@@ -1738,7 +1738,7 @@ public partial class ShareDummyData : ScriptableObject {
             case Share.RECEIVED_ITEM_TYPE.TICKET:
                 {
                     Share.TicketInformation ticketInfo = ShareUtils.GetAny(ticketInfos);
-                    itemId = ticketInfo.TicketId;
+                    itemId = ticketInfo.NoTicket;
                     count = UnityEngine.Random.Range(1, 10);
                 }
                 break;
@@ -1928,7 +1928,7 @@ public partial class ShareDummyData : ScriptableObject {
         // Day numbers 1 to 10 are the last argument. The crystal reward is the only one with a
         // level, 5.
         items[0] = new Share.LoginBonusItemInformation(Share.RECEIVED_ITEM_TYPE.TROOPS, ShareUtils.GetAny(troopsInfos).PLVMaster.TroopsID, 0, 1, 1);
-        items[1] = new Share.LoginBonusItemInformation(Share.RECEIVED_ITEM_TYPE.TICKET, ShareUtils.GetAny(ticketInfos).TicketId, 0, 1, 2);
+        items[1] = new Share.LoginBonusItemInformation(Share.RECEIVED_ITEM_TYPE.TICKET, ShareUtils.GetAny(ticketInfos).NoTicket, 0, 1, 2);
         items[2] = new Share.LoginBonusItemInformation(Share.RECEIVED_ITEM_TYPE.WEAPON, ShareUtils.GetAny(weaponInfos).WeaponId, 0, 1, 3);
         items[3] = new Share.LoginBonusItemInformation(Share.RECEIVED_ITEM_TYPE.CRYSTAL, ShareUtils.GetAny(guardianInfos).GuardianID, 5, 1, 4);
         items[4] = new Share.LoginBonusItemInformation(Share.RECEIVED_ITEM_TYPE.WEAPON_MATERIAL, ShareUtils.GetAny(weaponMaterialInfos).MaterialID, 0, 1, 5);
@@ -2267,7 +2267,7 @@ public partial class ShareDummyData : ScriptableObject {
                 count = UnityEngine.Random.Range(1, 10000);
                 break;
             case Share.PVP_REWARD_TYPE.TICKET:
-                itemId = ShareUtils.GetAny(ticketInfos).TicketId;
+                itemId = ShareUtils.GetAny(ticketInfos).NoTicket;
                 count = UnityEngine.Random.Range(1, 100);
                 break;
         }
@@ -2387,14 +2387,14 @@ public partial class ShareDummyData : ScriptableObject {
         }
         else
         {
-            switch (postData.PageMove)
+            switch (postData.Page)
             {
                 case 0:
                     // The filter with ID n starts at rank (n - 1) × 100. FilterId 3 looks up rank
                     // 200, which matches the "200位～" label built in GenDummyRaidRankingFilter.
                     // FilterId 1 looks for rank 0, finds none and gets -1, which the clamp below
                     // turns into 0.
-                    offset = kgLinq.kgIndexOf(rankingInfos, (info) => info.Rank == (postData.FilterId - 1) * 100);
+                    offset = kgLinq.kgIndexOf(rankingInfos, (info) => info.Rank == (postData.FilterValue - 1) * 100);
                     break;
                 case 1:
                     offset = postData.Offset - 100;
@@ -2514,7 +2514,7 @@ public partial class ShareDummyData : ScriptableObject {
     }
 
     [Serializable]
-    public partial class ItemStoreInfo
+    public class ItemStoreInfo
     {
         [SerializeField]
         private List<Share.ItemStoreData> weaponStoreList;
@@ -2580,7 +2580,7 @@ public partial class ShareDummyData : ScriptableObject {
     }
 
     [Serializable]
-    public partial class PvpData
+    public class PvpData
     {
         [SerializeField]
         private Share.PvpHistoryData[] attackHistories;

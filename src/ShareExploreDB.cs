@@ -10,12 +10,6 @@ using ShareTime = Share.ShareTime;
 public class ShareExploreDB
 {
 	// The callers reach the one instance under these names too.
-	public static ShareExploreDB Inst { get { return pos; } }
-	public static ShareExploreDB Instance { get { return pos; } }
-	public static ShareExploreDB Notice { get { return pos; } }
-	public static ShareExploreDB current { get { return pos; } }
-	public static ShareExploreDB getInstance() { return pos; }
-	public static ShareExploreDB instance { get { return pos; } }
 
     const int INIT_MAX_PARTY = 3;
     const int LVMAX_LEVEL = 100;
@@ -120,7 +114,6 @@ public class ShareExploreDB
 
     // パーティ数とメインパーティ(選択パーティ).
     public int partyCount { get { return _srvParties == null ? 0 : _srvParties.Length; } }
-    public int mainPartyIndex { get { return PartySelectNo; } }
 
     // ✩ 選択パーティ番号.
     public int PartySelectNo
@@ -177,18 +170,16 @@ public class ShareExploreDB
             {
                 var l = _aryPartyInformation
                     .Where(b => b.status == Share.EXPLORE_STATUS.EXPLORING)
-                    .OrderBy(c => c.finishDate)
+                    .OrderBy(c => c.compTime)
                     .ToArray();
                 // IsExploringParty guarantees at least one EXPLORING entry, so l[0] exists; the
                 // earliest finish date comes first.
-                return l[0].finishDate;
+                return l[0].compTime;
             }
             // default(DateTime) means no party is exploring.
             return default(DateTime);
         }
     }
-
-    public DateTime missionFinishDateTime { get { return ExploringPartyFinishTime; } }
 
     //====================
     // 探索中のパーティがあるかどうか.
@@ -308,7 +299,7 @@ public class ShareExploreDB
         Share.ExploreListData explore = GetExploreInfo().getExploreListDataByIdx(idxExplore);
         // Remaining time is finish time minus server time; the jewel cost comes from the
         // reduce-time table built once below.
-        return Share.TimeToRequireJewelInformation.GetRequireJewel(GetExploreFinishRequireJewelInfos(), explore.FinishTime.ToDateTime() - ShareTime.serverTime);
+        return Share.TimeToRequireJewelInformation.GetRequireJewel(GetExploreFinishRequireJewelInfos(), explore.returnTime.ToDateTime() - ShareTime.serverTime);
     }
 
     /** 探索完了時間短縮の情報取得
@@ -386,7 +377,7 @@ public class ShareExploreDB
 	 */
     public bool CheckRequirement(Share.ExploreListData info, int nPartyNo)
     {
-        Share.ExploreRequireInfo req = info.ReqInfo;
+        Share.ExploreRequireInfo req = info.exploreRequireInfo;
 
         Share.CastleData playerInfo = ShareFactoryDB.pos.GetCastleData();
         // GetCastleData may return null elsewhere (GetAvailablePartySlot guards it) but is
@@ -397,7 +388,7 @@ public class ShareExploreDB
         }
         // A requirement value of 0 means no restriction on that field; otherwise it must match
         // exactly, not be at least the value.
-        if (req.reqCityRank != 0 && req.reqCityRank != playerInfo.castleLevel)
+        if (req.minimumRanking != 0 && req.minimumRanking != playerInfo.castleLevel)
         {
             return false;
         }
@@ -411,7 +402,7 @@ public class ShareExploreDB
     }
     public bool CheckRequirement(Share.ExploreListData info, Share.TroopsData secretTroops)
     {
-        return CheckRequirement(info.ReqInfo, secretTroops);
+        return CheckRequirement(info.exploreRequireInfo, secretTroops);
     }
     /** コストオーバーしている探索パーティがあるか
       */
@@ -440,32 +431,32 @@ public class ShareExploreDB
         // An empty slot never meets the requirements.
         if (troopsData == null) return false;
 
-        if (req.reqSecretPower > troopsData.lv)
+        if (req.minimumLevel > troopsData.lv)
         {
             return false;
         }
         // Rarities are compared by their enum's numeric order, so a higher value counts as rarer.
-        if ((int)req.reqSecretRarity > (int)troopsData.unitData.rarity)
+        if ((int)req.rarity > (int)troopsData.unitData.rarity)
         {
             return false;
         }
         // A null or empty accept list means any element or unit type is accepted.
-        if (req.AcceptElementList != null && req.AcceptElementList.Length > 0)
+        if (req.element != null && req.element.Length > 0)
         {
-            if (!req.AcceptElementList.Contains(troopsData.unitData.element))
+            if (!req.element.Contains(troopsData.unitData.element))
             {
                 return false;
             }
         }
-        if (req.AcceptSkillUnitTypList != null && req.AcceptSkillUnitTypList.Length > 0)
+        if (req.unitType != null && req.unitType.Length > 0)
         {
-            if (!req.AcceptSkillUnitTypList.Contains(troopsData.unitData.unitType))
+            if (!req.unitType.Contains(troopsData.unitData.unitType))
             {
                 return false;
             }
         }
-        if (req.reqSecretTroopsType != Share.TROOPS_TYPE.NONE &&
-            req.reqSecretTroopsType != troopsData.TroopsData.TroopsType)
+        if (req.troopsType != Share.TROOPS_TYPE.NONE &&
+            req.troopsType != troopsData.TroopsData.TroopsType)
         {
             return false;
         }
@@ -649,9 +640,9 @@ public class ShareExploreDB
             return 0;
         }
 
-        bool bIsSecret = exploreListData.SkillType == Share.EXPLORE_TYPE.SECRET;
+        bool bIsSecret = exploreListData.exploreType == Share.EXPLORE_TYPE.SECRET;
 
-        float baseDefault = exploreListData.defaultRate;
+        float baseDefault = exploreListData.timeRate;
 
         Share.TroopsData troopsData;
         Share.TroopsData[] subTroopsData;
@@ -664,7 +655,7 @@ public class ShareExploreDB
 
         if (troopsData != null)
         {
-            baseRarity = GetBaseRateByRarity(troopsData.unitMaster.unitData.rarity, bIsSecret);
+            baseRarity = GetBaseRateByRarity(troopsData.unitData.rarity, bIsSecret);
             // A unit at or above LVMAX_LEVEL gets the LEVEL_100 bonus in addition to the per-level
             // bonus, not instead of it.
             if (troopsData.lv >= LVMAX_LEVEL)
@@ -687,7 +678,7 @@ public class ShareExploreDB
         {
             if (troops != null)
             {
-                baseRarity += GetBaseRateByRarity(troops.unitMaster.unitData.rarity, bIsSecret);
+                baseRarity += GetBaseRateByRarity(troops.unitData.rarity, bIsSecret);
                 if (troops.lv >= LVMAX_LEVEL)
                 {
                     baseLevel100 += GetBaseRateByLevel100(bIsSecret);
@@ -753,13 +744,13 @@ public class ShareExploreDB
         {
             return null;
         }
-        ExploreData.ExploreSpot spot = GetSpotInfo(explore.exploreSpotId);
+        ExploreData.ExploreSpot spot = GetSpotInfo(explore.spotId);
         // GetSpotInfo returns null for an unknown spot id, which would throw here.
         bool bSecret = spot.Type == Share.EXPLORE_TYPE.SECRET;
         bool bSNS = false;
 
         int num = explore.messageNum;
-        int diff = (int)(explore.FinishTime.ToDateTime() - ShareTime.serverTime).TotalMinutes;
+        int diff = (int)(explore.returnTime.ToDateTime() - ShareTime.serverTime).TotalMinutes;
 
         int spanMinutes = spot.Minutes;
         int cheerMax = 0;

@@ -506,7 +506,7 @@ public class ShareFactoryDB
             Share.BarracksData barracksData = this.GetBarracksData();
 
             // 金支払い
-            playerData.SetGold(playerData.gold - barracksData.requireGold);
+            playerData.SetGold(playerData.gold - barracksData.NeedGold);
 
             // 強化完了時刻
             System.DateTime barracksLevelUpTime = ShareTime.Now + barracksData.requireTime;
@@ -544,7 +544,7 @@ public class ShareFactoryDB
             Share.BarracksData barracksData = this.GetBarracksData();
 
             // 兵舎の宝石レート
-            int jewel = ShareShop.INSTANCE.GetFactoryLevelUpRequireJewel(barracksData.RemainTime);
+            int jewel = ShareShop.Instance.GetFactoryLevelUpRequireJewel(barracksData.RemainTime);
             // 完了時のレベル
             int levelAfterLevelUp = barracksData.level + 1;
             // 宝石支払い
@@ -660,7 +660,7 @@ public class ShareFactoryDB
             System.DateTime levelUpTime = ShareTime.Now + plantData.requireTime;
 
             // 金支払い
-            playerData.SetGold(playerData.gold - plantData.requireGold);
+            playerData.SetGold(playerData.gold - plantData.NeedGold);
 
             // 施設強化実施
             plantData.StartLevelUp(levelUpTime);
@@ -695,7 +695,7 @@ public class ShareFactoryDB
             Share.PlantData plantData = this.GetPlantData();
 
             // 武具屋の宝石レート
-            int jewel = ShareShop.INSTANCE.GetFactoryLevelUpRequireJewel(plantData.RemainTime);
+            int jewel = ShareShop.Instance.GetFactoryLevelUpRequireJewel(plantData.RemainTime);
             // 完了時のレベル
             int levelAfterLevelUp = plantData.level + 1;
             // 宝石支払い
@@ -871,7 +871,7 @@ public class ShareFactoryDB
             Share.DefenseData defenseData = this.GetDefenseData();
 
             // 金支払い
-            playerData.SetGold(playerData.gold - defenseData.requireGold);
+            playerData.SetGold(playerData.gold - defenseData.NeedGold);
 
             // 強化完了時刻
             System.DateTime defenseLevelUpTime = ShareTime.Now + defenseData.requireTime;
@@ -909,7 +909,7 @@ public class ShareFactoryDB
             Share.DefenseData defenseData = this.GetDefenseData();
 
             // 物見やぐらの宝石レート
-            int jewel = ShareShop.INSTANCE.GetFactoryLevelUpRequireJewel(defenseData.RemainTime);
+            int jewel = ShareShop.Instance.GetFactoryLevelUpRequireJewel(defenseData.RemainTime);
             // 完了時のレベル
             int levelAfterLevelUp = defenseData.level + 1;
             // 宝石支払い

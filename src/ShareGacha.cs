@@ -6,9 +6,6 @@ using Share;
 //ガチャのデータを管理するクラス
 public class ShareGacha
 {
-	// The callers reach the one instance under these names too.
-	public static ShareGacha Instance { get { return instance; } }
-	public static ShareGacha current { get { return instance; } }
 
 
     /// <summary>
@@ -121,7 +118,7 @@ public class ShareGacha
                 // Fallbacks used when the tutorial unit id is not found: troops number 0 at rarity
                 // R.
                 RARITY rarity = Share.RARITY.R;
-                var troopsData = ShareTroopsDB.instance.GetTroopsDataByUid(tutorialData.unitId);
+                var troopsData = ShareTroopsDB.instance.GetTroopsDataByUid(tutorialData.Uid);
                 if (troopsData != null)
                 {
                     troopsNo = troopsData.troopsNo;

@@ -9,12 +9,6 @@ using Share;
 //ホームのデータを管理するクラス
 public class ShareHome
 {
-	// The callers reach the one instance under these names too.
-	public static ShareHome Instance { get { return instance; } }
-	public static ShareHome current { get { return instance; } }
-	public static ShareHome home { get { return instance; } }
-	public static ShareHome pso { get { return instance; } }
-	public static ShareHome shareService { get { return instance; } }
 
     /// <summary>
     /// あるじの座標PlayerPrefsキー

@@ -8,7 +8,7 @@ using Share;
 
 // Item存在期間は、アプリ開始から終了まで
 // Itemのデータ構造は、ShareDummyDataでも利用するので、ShareDummyDataにInstanceを持つ
-public partial class ShareItemDB
+public class ShareItemDB
 {
 	// The callers reach the one instance under these names too.
 	public static ShareItemDB GetDB() { return Instance; }
@@ -179,7 +179,7 @@ public partial class ShareItemDB
 		if( tickets == null ) {
 			return null;
 		}
-		return tickets.FirstOrDefault(a => a != null && a.ticketNo == _ticketNo);
+		return tickets.FirstOrDefault(a => a != null && a.NoTicket == _ticketNo);
 	}
 
 	public TicketInformation GetTicketInfoByGachaNo(int gachaNo) {
@@ -188,7 +188,7 @@ public partial class ShareItemDB
 		if (tickets == null) {
 			return null;
 		}
-		return tickets.FirstOrDefault(a => a != null && a.gachaNo == _gachaNo);
+		return tickets.FirstOrDefault(a => a != null && a.Bonus == _gachaNo);
 	}
 
 	// 武器レシピ番号から武器レシピ情報を取得
@@ -328,10 +328,10 @@ public partial class ShareItemDB
 		}
 		// If no ticket matches the gacha number, a zero-count TICKET entry with item number 0 is
 		// returned. Callers always get a non-null value.
-		ItemStoreData store = GetTicketStoreList().FirstOrDefault(a => a.itemNo == ticketInfo.ticketNo);
+		ItemStoreData store = GetTicketStoreList().FirstOrDefault(a => a.itemNo == ticketInfo.NoTicket);
 		return store ??
 			new ItemStoreData(
-				ticketInfo.ticketNo,
+				ticketInfo.NoTicket,
 				0,
 				ITEM_TYPE.TICKET
 				);
@@ -351,14 +351,14 @@ public partial class ShareItemDB
 	// 兵力回復チケットのストア情報を取得
 	[System.Obsolete("Use GetStaminaTicketStore instead.")]
 	public ItemStoreData GetPopulationTicketStore() {
-		TicketInformation ticketInfo = GetTicketInfos().FirstOrDefault(a => a.ticketType == TICKET_TYPE.RECOVER_POPULATION);
+		TicketInformation ticketInfo = GetTicketInfos().FirstOrDefault(a => a.TicketType == TICKET_TYPE.RECOVER_POPULATION);
 		if( ticketInfo == null ) {
 			return new ItemStoreData(0, 0, ITEM_TYPE.TICKET);
 		}
-		ItemStoreData store = GetTicketStoreList().FirstOrDefault(a => a.itemNo == ticketInfo.ticketNo);
+		ItemStoreData store = GetTicketStoreList().FirstOrDefault(a => a.itemNo == ticketInfo.NoTicket);
 		return store ??
 			new ItemStoreData(
-				ticketInfo.ticketNo,
+				ticketInfo.NoTicket,
 				0,
 				ITEM_TYPE.TICKET
 				);
@@ -368,14 +368,14 @@ public partial class ShareItemDB
 	public ItemStoreData GetStaminaTicketStore() {
 		// Stamina tickets are looked up under RECOVER_POPULATION, the same type used by the
 		// obsolete population lookup. Both methods therefore return the same store.
-		TicketInformation ticketInfo = GetTicketInfos().FirstOrDefault(a => a.ticketType == TICKET_TYPE.RECOVER_POPULATION);		// NOTE: スタミナ(兵力)チケットはTICKET_TYPEを使い回している
+		TicketInformation ticketInfo = GetTicketInfos().FirstOrDefault(a => a.TicketType == TICKET_TYPE.RECOVER_POPULATION);		// NOTE: スタミナ(兵力)チケットはTICKET_TYPEを使い回している
 		if( ticketInfo == null ) {
 			return new ItemStoreData(0, 0, ITEM_TYPE.TICKET);
 		}
-		ItemStoreData store = GetTicketStoreList().FirstOrDefault(a => a.itemNo == ticketInfo.ticketNo);
+		ItemStoreData store = GetTicketStoreList().FirstOrDefault(a => a.itemNo == ticketInfo.NoTicket);
 		return store ??
 			new ItemStoreData(
-				ticketInfo.ticketNo,
+				ticketInfo.NoTicket,
 				0,
 				ITEM_TYPE.TICKET
 				);
@@ -383,14 +383,14 @@ public partial class ShareItemDB
 
 	// 選抜回復のストア情報を取得
 	public ItemStoreData GetVsMedalTicketStore() {
-		TicketInformation ticketInfo = GetTicketInfos().FirstOrDefault(a => a.ticketType == TICKET_TYPE.RECOVER_VS_MEDAL);
+		TicketInformation ticketInfo = GetTicketInfos().FirstOrDefault(a => a.TicketType == TICKET_TYPE.RECOVER_VS_MEDAL);
 		if( ticketInfo == null ) {
 			return new ItemStoreData(0, 0, ITEM_TYPE.TICKET);
 		}
-		ItemStoreData store = GetTicketStoreList().FirstOrDefault(a => a.itemNo == ticketInfo.ticketNo);
+		ItemStoreData store = GetTicketStoreList().FirstOrDefault(a => a.itemNo == ticketInfo.NoTicket);
 		return store ??
 			new ItemStoreData(
-				ticketInfo.ticketNo,
+				ticketInfo.NoTicket,
 				0,
 				ITEM_TYPE.TICKET
 				);
@@ -644,7 +644,7 @@ public partial class ShareItemDB
 	public void DecrementTicketStore(TicketInformation ticketParam, int num = 1) {
 		TicketInformation _ticketParam = ticketParam;
 		List<ItemStoreData> ticketStoreList = GetTicketStoreList();
-		ItemStoreData ticketStore = ticketStoreList.FirstOrDefault(a => a.itemNo == _ticketParam.ticketNo);
+		ItemStoreData ticketStore = ticketStoreList.FirstOrDefault(a => a.itemNo == _ticketParam.NoTicket);
 		// An unknown ticket or too small a count returns before the event, so listeners only hear
 		// about real changes.
 		if (ticketStore == null || ticketStore.num < num) {
@@ -662,9 +662,9 @@ public partial class ShareItemDB
 	public void IncrementTicketStore(TicketInformation ticketParam, int num = 1) {
 		TicketInformation _ticketParam = ticketParam;
 		List<ItemStoreData> ticketStoreList = GetTicketStoreList();
-		ItemStoreData ticketStore = ticketStoreList.FirstOrDefault(a => a.itemNo == _ticketParam.ticketNo);
+		ItemStoreData ticketStore = ticketStoreList.FirstOrDefault(a => a.itemNo == _ticketParam.NoTicket);
 		if( ticketStore == null ) {
-			ticketStore = new ItemStoreData(_ticketParam.ticketNo, num, ITEM_TYPE.TICKET);
+			ticketStore = new ItemStoreData(_ticketParam.NoTicket, num, ITEM_TYPE.TICKET);
 			ticketStoreList.Add (ticketStore);
 		}
 		else {

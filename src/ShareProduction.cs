@@ -96,7 +96,7 @@ public class ShareProduction
 		WeaponRecipeParameterInformation recipeInfo     = shareItemDBInst.GetWeaponRecipeInfoByNo(buildUid);
 		// A recipe that is missing or above the barracks level is reported as no recipe. Checks
 		// run in order: recipe, then materials, then gold. Only the first failure is returned.
-		if (recipeInfo == null || barracksData.Level < recipeInfo.NeedLevel)
+		if (recipeInfo == null || barracksData.CurrentLevel < recipeInfo.NeedLevel)
 		{
 			return SERVER_BARRACKS_CODE.GEN_WEAPON_NO_RECIPE;
 		}
@@ -176,14 +176,14 @@ public class ShareProduction
 		else
 		{
 			PlantData plantData = ShareFactoryDB.ShareFactoryDb.GetPlantData();
-			GuardianInformation guardianInfo = ShareDefenseDB.ShareDefenseDb.GetGuardianInfoByNo(plantData.GetProductInfo(true).ProductNo);
+			GuardianInformation guardianInfo = ShareDefenseDB.ShareDefenseDb.GetGuardianInfoByNo(plantData.GetProductInfo(true).GuardianNo);
 			GuardianParameterInformation guardianParam = new GuardianParameterInformation
 				(
-					 guardianInfo.baseLevel
+					 guardianInfo.ElementType
 					,guardianInfo.baseHp
 					,guardianInfo.baseAttackNum
-					,guardianInfo.baseMoveSpeed
-					,guardianInfo.basePriceRatio
+					,guardianInfo.BaseSkillCoolTime
+					,guardianInfo.Personality
 					,false
 					,new int[4]
 					,GuardianAdjustmentInformation.NewRand()
@@ -266,7 +266,7 @@ public class ShareProduction
 			GuardianInformation guardianInfo         = defenseDBInst.GetGuardianInfoByNo(crystalNo);
 			hp = guardianInfo.baseHp;
 			attack = guardianInfo.baseAttackNum;
-			moveSpeed = guardianInfo.baseMoveSpeed;
+			moveSpeed = guardianInfo.BaseSkillCoolTime;
 			// Four matches the four skill slots read in SumGuradianProductTime(GuardianData).
 			skillCount = 4;
 			time = inst.SumGuradianProductTime(hp, attack, moveSpeed, null);
@@ -340,7 +340,7 @@ public class ShareProduction
 		{
 			return TimeSpan.Zero;
 		}
-		return SumGuradianProductTime(guardianData.Param.Vitarity, guardianData.Param.Attack, guardianData.Param.MoveSpeed, Enumerable.Range(0, 4).Select((x) => guardianData.Param.GetSkillNo(x)).ToArray());
+		return SumGuradianProductTime(guardianData.Param.Hp, guardianData.Param.Attack, guardianData.Param.CurrentSkillCoolTime, Enumerable.Range(0, 4).Select((x) => guardianData.Param.GetSkillNo(x)).ToArray());
 	}
 	public TimeSpan SumGuradianProductTime(int hp, int attack, float moveSpeed, int[] skillNos)
 	{
@@ -356,7 +356,7 @@ public class ShareProduction
 	{
 		int                             value      = 0;
 		CrystalData              data       = CrystalData.LoadAsset();
-		CrystalData.IntParameterToProductTimeParam[] paramList = data != null ? data.Hp : null;
+		CrystalData.IntParameterToProductTimeParam[] paramList = data != null ? data.GuardianProductTimeParams : null;
 		if (paramList != null)
 		{
 			// Walks a table sorted by ascending Key and keeps the Value of the last row whose Key
@@ -378,7 +378,7 @@ public class ShareProduction
 	{
 		int                             val      = 0;
 		CrystalData              data     = CrystalData.LoadAsset();
-		CrystalData.IntParameterToProductTimeParam[] arr      = data != null ? data.Attack : null;
+		CrystalData.IntParameterToProductTimeParam[] arr      = data != null ? data.GuardianProductTimeParams : null;
 		if (arr != null)
 		{
 			// Same step lookup as for hp. The table must be sorted by ascending Key, or the early
@@ -397,7 +397,7 @@ public class ShareProduction
 	{
 		int                               val       = 0;
 		CrystalData                data      = CrystalData.LoadAsset();
-		CrystalData.FloatParameterToProductTimeParam[] arr       = data != null ? data.MoveSpeed : null;
+		CrystalData.FloatParameterToProductTimeParam[] arr       = data != null ? data.MoveSpeedProductTimeParams : null;
 		if (arr != null)
 		{
 			// Same step lookup for a float speed. A speed equal to a Key counts as reaching that
@@ -448,7 +448,7 @@ public class ShareProduction
 	{
 		var dataInst = CrystalData.LoadAsset();
 		// A skill type or rarity with no row in the asset, or no asset at all, costs 0 minutes.
-		int rt = dataInst != null ? dataInst.SkillType.FirstOrDefault((x) => x.Key == type)?.Value ?? 0 : 0;
+		int rt = dataInst != null ? dataInst.SkillProductTimeParams.FirstOrDefault((x) => x.Key == type)?.Value ?? 0 : 0;
 		return TimeSpan.FromMinutes(rt);
 	}
 	public void StartWeaponMaterialsProductionAsync(int crystalUid, Action<SERVER_PLANT_CODE, SERVER_CODE> cb)
@@ -482,7 +482,7 @@ public class ShareProduction
 			PlantData     plantData   = ShareFactoryDB.ShareFactoryDb.GetPlantData();
 			// The jewel cost comes from the stored RequireJewel of that slot. The balance is not
 			// checked here, so it can go below zero.
-			int                     reqJewelNum = ShareShop.ShareShopDB.GetProductCompleteRequireJewel(plantData.GetProductInfo(isGuardian).RequireJewel);
+			int                     reqJewelNum = ShareShop.Instance.GetProductCompleteRequireJewel(plantData.GetProductInfo(isGuardian).RemainTime);
 			playerData.SetJewel(playerData.Jewel - reqJewelNum);
 			plantData.GetProductInfo(isGuardian).Complete();
 			ShareFactoryDB.ShareFactoryDb.NotifyCompletePlantResearch(isGuardian);
@@ -500,8 +500,8 @@ public class ShareProduction
 		else
 		{
 			PlantData plantData = ShareFactoryDB.ShareFactoryDb.GetPlantData();
-			int productionCrystalUid = plantData.GetProductInfo(false).ProductNo;
-			int weaponMaterialCount = plantData.GetProductInfo(false).WeaponMaterialCount;
+			int productionCrystalUid = plantData.GetProductInfo(false).GuardianNo;
+			int weaponMaterialCount = plantData.GetProductInfo(false).CrystalLv;
 			Dictionary<int, int> producted = new Dictionary<int, int>();
 			CrystalData.WeaponMaterialSelectCountParam selectCountParam = CrystalData.SafeGetWeaponMaterialCountParam(weaponMaterialCount);
 			if (selectCountParam != null)
@@ -622,7 +622,7 @@ public class ShareProduction
 	public TimeSpan GetProductTimeByRarity(Share.RARITY rarity)
 	{
 		var dataInst = CrystalData.LoadAsset();
-		int rt = dataInst != null ? dataInst.Rarity.FirstOrDefault(e => e.Key == rarity)?.Value ?? 0 : 0;
+		int rt = dataInst != null ? dataInst.RarityProductTimeParams.FirstOrDefault(e => e.Key == rarity)?.Value ?? 0 : 0;
 		return TimeSpan.FromMinutes(rt);
 	}
 }

@@ -125,8 +125,8 @@ public class SharePvp
 		{
 			// Without DummyData, both lists fall back to empty arrays rather than null, and the
 			// status is still OK.
-			PvpHistoryData[] avoidHistories = (!(DummyData != null)) ? new PvpHistoryData[0] : DummyData.DbGetPvpResponseData.ReceiveHistories;
-			PvpHistoryData[] attackHistories = (!(DummyData != null)) ? new PvpHistoryData[0] : DummyData.DbGetPvpResponseData.AttackHistories;
+			PvpHistoryData[] avoidHistories = (!(DummyData != null)) ? new PvpHistoryData[0] : DummyData.PvpInformation.DefenseHistories;
+			PvpHistoryData[] attackHistories = (!(DummyData != null)) ? new PvpHistoryData[0] : DummyData.PvpInformation.AttackHistories;
 			cb(avoidHistories, attackHistories, SERVER_CODE.OK);
 		}
 	}
@@ -199,7 +199,7 @@ public class SharePvp
 		{
 			// Start index used when FetchDir matches none of the cases below.
 			int sttIdx = 30;
-			if (reqData.FetchType == 0)
+			if (reqData.fetchType_ == 0)
 			{
 				var dummyData = DummyData.DbRankingDatas;
 				int num = kgLinq.kgIndexOf(dummyData, (PvpRankingData l) => { return l.IsOwn; });
@@ -222,7 +222,7 @@ public class SharePvp
 					// Looks for the row whose RankNoRanking equals (FetchCount - 1) * 100;
 					// FetchCount 3 looks for 200. If no row matches, the result is -1, which the
 					// clamp turns into 0.
-					sttIdx = kgLinq.kgIndexOf(this.DummyData.DbRankingDatas, (PvpRankingData l) => { return l.RankNoRanking == ((reqData.FetchCount - 1) * 100); } );
+					sttIdx = kgLinq.kgIndexOf(this.DummyData.DbRankingDatas, (PvpRankingData l) => { return l.ranking == ((reqData.FetchCount - 1) * 100); } );
 					break;
 				}
 				case 1:
@@ -255,7 +255,7 @@ public class SharePvp
 			}
 			
 			int ownIdx = 0;
-			if (reqData.FetchType == 0)
+			if (reqData.fetchType_ == 0)
 			{
 				// The own index is relative to the returned page and is -1 when the player is not
 				// on it. For other fetch types it stays 0.

@@ -107,7 +107,7 @@ public class ShareQuestDB
     /// </summary>
     public QuestInformation GetQuestInfo(QUEST_TYPE type, int questNo)
     {
-		return this.GetQuestInfos().FirstOrDefault(a=>{ return a.QuestType == type && a.QuestNo == questNo; });
+		return this.GetQuestInfos().FirstOrDefault(a=>{ return a.Type == type && a.No == questNo; });
 	}
 
 	/// <summary>
@@ -155,7 +155,7 @@ public class ShareQuestDB
 	public StageInformation[] GetStageInfosByClearStageNo(int stageNo)
 	{
 		StageInformation[] stageInfos = this.GetStageInfos();
-		return stageInfos.Where(a=>a.ClearCondStageNo == stageNo).ToArray();
+		return stageInfos.Where(a=>a.ConditionClearStageNo == stageNo).ToArray();
 	}
 
 	/// <summary>
@@ -205,7 +205,7 @@ public class ShareQuestDB
 				if(stageData.status == (int)STAGE_STATUS.CLEAR)
 				{
 					// ステージクリア条件比較
-					StageInformation[] linkStageInfos = stageInfos.Where(a=>a.ClearCondStageNo == stageData.stageNo).ToArray();
+					StageInformation[] linkStageInfos = stageInfos.Where(a=>a.ConditionClearStageNo == stageData.stageNo).ToArray();
 					foreach(StageInformation linkStageInfo in linkStageInfos)
 					{
 						int linkStageNo = linkStageInfo.StageNo;
@@ -216,11 +216,11 @@ public class ShareQuestDB
 						{
 							// A value of -1 means the linked stage has no population or time
 							// condition, so that flag is not set.
-							if(linkStageInfo.ClearCondPopulation != -1)
+							if(linkStageInfo.ConditionClearPopulation != -1)
 							{
 								stageData.isConditionPopulationClear = true;
 							}
-							if(linkStageInfo.ClearCondClearTime != -1)
+							if(linkStageInfo.ClearTime != -1)
 							{
 								stageData.isConditionTimeClear = true;
 							}
@@ -415,12 +415,12 @@ public class ShareQuestDB
 		// Stages whose info is null are dropped here, so later code can read info without a null
 		// check.
 		StageData[] properStages = stageData.Where (a => { return a.info != null && a.info.QuestType == questType; }).ToArray ();
-		QuestInformation[] properQuestInfos = questInfos.Where(a => { return a.QuestType == questType; }).ToArray ();
+		QuestInformation[] properQuestInfos = questInfos.Where(a => { return a.Type == questType; }).ToArray ();
 		if (questBonusInfos == null) {
 			questBonusInfos = new QuestBonusData[0];
 		}
 
-		QuestBonusData[] properBonusInfos = questBonusInfos.Where(a => { return a.TypeId == questType; }).ToArray ();
+		QuestBonusData[] properBonusInfos = questBonusInfos.Where(a => { return a.Type == questType; }).ToArray ();
 		bool hasBonus = (properBonusInfos != null && properBonusInfos.Length > 0);
 
 		int[] questNos = { };
@@ -444,10 +444,10 @@ public class ShareQuestDB
 			string questName = null;
 			int order = -1;
 			WORLD_TYPE worldType = WORLD_TYPE.TUTORIAL;
-			QuestInformation info = properQuestInfos.FirstOrDefault(a => { return a.QuestNo == questNo; });
+			QuestInformation info = properQuestInfos.FirstOrDefault(a => { return a.No == questNo; });
 			if (info != null) {
-				questName = info.WorldName;
-				order = info.Order;
+				questName = info.Name;
+				order = info.No;
 				worldType = info.WorldType;
 			} else {
 				// A fallback name is numbered from the list position, for example the third quest
@@ -463,24 +463,24 @@ public class ShareQuestDB
 
 			if(hasBonus)
 			{
-				QuestBonusData questBonusInfo = properBonusInfos.FirstOrDefault(a => { return a.QuestNo == questNo; });
+				QuestBonusData questBonusInfo = properBonusInfos.FirstOrDefault(a => { return a.No == questNo; });
 				if(questBonusInfo != null)
 				{
 					if(questType == QUEST_TYPE.SPECIAL)
 					{
 						// A special quest whose bonus span is zero or negative is left out of the
 						// map entirely. A special quest with no bonus entry is still shown.
-						if(questBonusInfo.LimitSpan <= TimeSpan.Zero){
+						if(questBonusInfo.CurrentLeftTime <= TimeSpan.Zero){
 							continue;
 						}
 						else{
 							quest.bonusInfo = questBonusInfo;
-							quest.SetEndData(questBonusInfo.LimitTime);
+							quest.SetEndData(questBonusInfo.ReleaseEndTime);
 						}
 					}
 					else
 					{
-						if(questBonusInfo.type != QUEST_BONUS_TYPE.NONE){
+						if(questBonusInfo.BonusType != QUEST_BONUS_TYPE.NONE){
 							quest.bonusInfo = questBonusInfo;
 						}
 					}
@@ -626,7 +626,7 @@ public class ShareQuestDB
     public QuestBonusData GetQuestBonusData(QUEST_TYPE questType, int questNo)
     {
         QuestBonusData[] QuestBonusDataSet = GetQuestBonusDataSet();
-        return QuestBonusDataSet.FirstOrDefault(e => e.TypeId == questType && e.QuestNo == questNo);
+        return QuestBonusDataSet.FirstOrDefault(e => e.Type == questType && e.No == questNo);
     }
 
     public WorldMapData GEN_DUMMY_WORLD_MAP_DATA()

@@ -8,15 +8,6 @@ using Share;
 /// </summary>
 public class ShareRaid
 {
-	// The callers reach the one instance under these names too.
-	public static ShareRaid API { get { return Instance; } }
-	public static ShareRaid APIInstance { get { return Instance; } }
-	public static ShareRaid _Sgl { get { return Instance; } }
-	public static ShareRaid current { get { return Instance; } }
-	public static ShareRaid raidBattleManager { get { return Instance; } }
-	public static ShareRaid raidData { get { return Instance; } }
-	public static ShareRaid setupper { get { return Instance; } }
-	public static ShareRaid squestMst { get { return Instance; } }
 
 	#region private variables
 
@@ -133,7 +124,7 @@ public class ShareRaid
 			if (dummyData != null && dummyData.raidMode != RAID_MODE.NULL)
 			{
 				// This local hides the raidInfo field, hence the assignment through the property.
-				var raidInfo = (dummyData.raidMode == RAID_MODE.NORMAL) ? dummyData.normalRaidInfo : dummyData.otherRaidInfo;
+				var raidInfo = (dummyData.raidMode == RAID_MODE.NORMAL) ? dummyData.RaidInfo : dummyData.NextRaidInfo;
 				this.RaidInfo = raidInfo;
 
 				//Debug用**拠点襲撃
@@ -218,7 +209,7 @@ public class ShareRaid
 		}
 		else if (dummyData != null && dummyData.raidMode  != RAID_MODE.NULL)
 		{
-			var raidInfo = (dummyData.raidMode == RAID_MODE.NORMAL) ? dummyData.normalRaidInfo : dummyData.otherRaidInfo;
+			var raidInfo = (dummyData.raidMode == RAID_MODE.NORMAL) ? dummyData.RaidInfo : dummyData.NextRaidInfo;
 			this.RaidInfo = raidInfo;
 			
 			//Debug用**拠点襲撃

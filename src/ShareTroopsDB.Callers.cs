@@ -12,11 +12,6 @@ public partial class ShareTroopsDB
 	/// <summary>a troop of every kind at its default level (built from the master data)</summary>
 	public TroopsData[] ࢁ = new TroopsData[0];
 
-	/// <summary>the player's troops under more names</summary>
-	public TroopsData[] dataSet { get { return ࠅ; } set { ࠅ = value; } }
-	public TroopsData[] PropertiesList { get { return ࠅ; } set { ࠅ = value; } }
-	public HelperTroopsData[] currentHelpers { get { return Helpers; } }
-
 	/// <summary>the level row of the troop kind's level table for level (null when none)</summary>
 	public TroopsLevelParameterInformation GetLevelInfo(TroopsInformation info, int level)
 	{
@@ -71,8 +66,6 @@ public partial class ShareTroopsDB
 		return level;
 	}
 
-	// the home screen troops: the first offense party's
-
 	public TroopsData[] GetHomeBackTroops()
 	{
 		return m_parties[0].GetTroopsDataSet().Where(data => data != null).ToArray();
@@ -82,8 +75,6 @@ public partial class ShareTroopsDB
 	{
 		return GetHomeBackTroops().Any(data => data.UID == uid);
 	}
-
-	// random line-up
 
 	/// <summary>the order a random line-up is shown in: by cost, then attack, highest first</summary>
 	public ShareUtils.OrderInfo<TroopsData>[] GetTroopsSetectOrderInfo()
@@ -123,5 +114,4 @@ public partial class ShareTroopsDB
 		}
 		return picked.ToArray();
 	}
-
 }

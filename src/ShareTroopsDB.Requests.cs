@@ -14,13 +14,9 @@ public partial class ShareTroopsDB
 {
 	/// <summary>The data a test scene sets in place of the server's.</summary>
 	public ShareDummyData dummyData;
-	public ShareDummyData data { get { return dummyData; } set { dummyData = value; } }
 
 	/// <summary>the highest troop store limit the player can buy up to</summary>
 	public int maxTroopsFrame { get { return CommonData.GetLimitStoreFrameNum(ShopStoreFrameData.FRAME_TYPE.TROOPS); } }
-	public int troopsFrame { get { return maxTroopsFrame; } }
-
-	// requests
 
 	/// <summary>Sends the offense parties (offline: nothing to send).</summary>
 	public void ApplyPartyAsync(Action<SERVER_BARRACKS_CODE, SERVER_CODE> onFinish)

@@ -28,7 +28,7 @@ public partial class ShareTutorial
 	public PvpTutorialData GetPvpTutorialData() { return m_pvp; }
 
 	/// <summary>true while the new-game tutorial runs</summary>
-	public bool IsTutorialMode() { return !m_newGame.IsFinished; }
+	public bool IsTutorialMode() { return !m_newGame.isCompleted; }
 
 	/// <summary>true while the town part of a tutorial runs</summary>
 	public bool IsTownTutorialMode() { return m_newGame._townTutorialMode || m_pvp._townTutorialMode; }

@@ -92,7 +92,7 @@ public class StageManager
 		{
 			// m_ins > 1 is passed as a flag to the raid event lookup. When the event names no map,
 			// a fixed default raid map is used.
-			string mapName = QuestParameterData.GetRaidEventInfo( ShareRaid.raidData.GetRaidInfo().m_rn, ShareRaid.raidData.GetRaidInfo().m_ins > 1 ).Map;
+			string mapName = QuestParameterData.GetRaidEventInfo( ShareRaid.Instance.GetRaidInfo().BossGuardianNo, ShareRaid.Instance.GetRaidInfo().Level > 1 ).Map;
 			if ( string.IsNullOrEmpty( mapName ) == true )
 				return "Maps/BM/BG_BM_002_01";
 			else

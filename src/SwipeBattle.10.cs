@@ -36,29 +36,29 @@ public partial class SwipeBattle : MonoBehaviour
 				{
 					param.attack += value;
 				}
-				if (param.rangeAttack != 0f)
+				if (param.RangeAttack != 0f)
 				{
-					param.rangeAttack += value;
+					param.RangeAttack += value;
 				}
 				break;
 			case Share.WEAPON_ADVANTAGE_TYPE.ATTACK_MUL:
 				// Every _MUL type reads its value as a whole percent, so 25 scales by 1.25 and -20
 				// scales by 0.8.
 				param.attack *= 1f + value * 0.01f;
-				param.rangeAttack *= 1f + value * 0.01f;
+				param.RangeAttack *= 1f + value * 0.01f;
 				break;
 			case Share.WEAPON_ADVANTAGE_TYPE.SORTIE_GAUGE:
-				param.sortieGauge += value;
+				param.SortieGauge += value;
 				break;
 			case Share.WEAPON_ADVANTAGE_TYPE.SORTIE_GAUGE_MUL:
-				param.sortieGauge *= 1f + value * 0.01f;
+				param.SortieGauge *= 1f + value * 0.01f;
 				break;
 			case Share.WEAPON_ADVANTAGE_TYPE.SPEED:
-				param.speed += value;
+				param.MaxMoveSpeed += value;
 				param.moveVelocity += value;
 				break;
 			case Share.WEAPON_ADVANTAGE_TYPE.SPEED_MUL:
-				param.speed *= 1f + value * 0.01f;
+				param.MaxMoveSpeed *= 1f + value * 0.01f;
 				param.moveVelocity *= 1f + value * 0.01f;
 				break;
 			case Share.WEAPON_ADVANTAGE_TYPE.MOVEVELOCITY:
@@ -68,7 +68,7 @@ public partial class SwipeBattle : MonoBehaviour
 				param.moveVelocity *= 1f + value * 0.01f;
 				break;
 			case Share.WEAPON_ADVANTAGE_TYPE.ACTION:
-				param.actionCount += value;
+				param.ActionCount += value;
 				break;
 			case Share.WEAPON_ADVANTAGE_TYPE.COMBO:
 				param.comboCount += value;
@@ -93,22 +93,22 @@ public partial class SwipeBattle : MonoBehaviour
 				goldRate *= 1f + value * 0.01f;
 				break;
 			case Share.WEAPON_ADVANTAGE_TYPE.USE_POPULATION:
-				param.usePopulation += value;
+				param.UsePopulation += value;
 				break;
 			case Share.WEAPON_ADVANTAGE_TYPE.USE_POPULATION_MUL:
-				param.usePopulation *= 1f + value * 0.01f;
+				param.UsePopulation *= 1f + value * 0.01f;
 				break;
 			case Share.WEAPON_ADVANTAGE_TYPE.ATTACK_RANGE:
-				param.attackRange += value;
+				param.AttackRadius += value;
 				break;
 			case Share.WEAPON_ADVANTAGE_TYPE.ATTACK_RANGE_MUL:
-				param.attackRange *= 1f + value * 0.01f;
+				param.AttackRadius *= 1f + value * 0.01f;
 				break;
 			case Share.WEAPON_ADVANTAGE_TYPE.RANGE_ATTACK_RANGE:
-				param.rangeAttackRange += value;
+				param.RangeAttackRadius += value;
 				break;
 			case Share.WEAPON_ADVANTAGE_TYPE.RANGE_ATTACK_RANGE_MUL:
-				param.rangeAttackRange *= 1f + value * 0.01f;
+				param.RangeAttackRadius *= 1f + value * 0.01f;
 				break;
 			case Share.WEAPON_ADVANTAGE_TYPE.BASE_POPULATION:
 				param.basePopulation += value;
@@ -118,16 +118,16 @@ public partial class SwipeBattle : MonoBehaviour
 				param.basePopulation = (int)Math.Ceiling(param.basePopulation * (1f + value * 0.01f));
 				break;
 			case Share.WEAPON_ADVANTAGE_TYPE.VITALITY:
-				param.vitality += value;
+				param.maxhp += value;
 				break;
 			case Share.WEAPON_ADVANTAGE_TYPE.VITALITY_MUL:
-				param.vitality *= 1f + value * 0.01f;
+				param.maxhp *= 1f + value * 0.01f;
 				break;
 			case Share.WEAPON_ADVANTAGE_TYPE.ATTACK_INTERVAL:
-				param.attackInterval += value;
+				param.AttackDuration += value;
 				break;
 			case Share.WEAPON_ADVANTAGE_TYPE.ATTACK_INTERVAL_MUL:
-				param.attackInterval *= 1f + value * 0.01f;
+				param.AttackDuration *= 1f + value * 0.01f;
 				break;
 			case Share.WEAPON_ADVANTAGE_TYPE.ELEMENT_REVISION_GOOD:
 				// The element revision and damage values are assigned, not added. When both slots
@@ -244,12 +244,12 @@ public partial class SwipeBattle : MonoBehaviour
 				SwipeTeam.AddEfficaciousPower(ref param.EfficaciousPowerList, new SwipeTeam.EfficaciousPower(SwipeTeam.EFFICACIOUS_TARGET_TYPE.OBSTACLE, 0, 0f, 1f + value * 0.01f));
 				break;
 			case Share.WEAPON_ADVANTAGE_TYPE.STUN:
-				param.attackEffects.Add(new AttackEffectStun(value, 3f));
+				param.refAttackEffects.Add(new AttackEffectStun(value, 3f));
 				break;
 			case Share.WEAPON_ADVANTAGE_TYPE.BLOWN:
 				// The second argument is value / 0.2, so a value of 1 becomes 5 over the fixed 0.2
 				// span.
-				param.attackEffects.Add(new AttackEffectBlow(0.2f, value / 0.2f));
+				param.refAttackEffects.Add(new AttackEffectBlow(0.2f, value / 0.2f));
 				break;
 			case Share.WEAPON_ADVANTAGE_TYPE.SPSKILL_EFFECT_TIME:
 				// SP skill bonuses go to the team slot picked by teamIndex, not to the unit, so
@@ -276,16 +276,16 @@ public partial class SwipeBattle : MonoBehaviour
 		}
 		List<int> enemyGeneralNoList = new List<int>();
 		List<PreInstancedObjectList> enemyObjectList = new List<PreInstancedObjectList>();
-		foreach (PreInstancedObjectList preInstancedObject in preInstancedObjects)
+		foreach (PreInstancedObjectList preInstancedObject in preInstancedObjectList)
 		{
-			if (preInstancedObject.side == 1)
+			if (preInstancedObject.playerNo == 1)
 			{
-				enemyGeneralNoList.Add(preInstancedObject.generalParameter.GeneralNo);
+				enemyGeneralNoList.Add(preInstancedObject.param.GeneralNo);
 				preInstancedObject.useCount = 0;
 				enemyObjectList.Add(preInstancedObject);
 			}
 		}
-		preInstancedObjects = enemyObjectList;
+		preInstancedObjectList = enemyObjectList;
 		List<int> playerGeneralNoList = new List<int>();
 		foreach (ButtonParameter buttonParameter in ButtonParameters)
 		{
@@ -363,7 +363,7 @@ public partial class SwipeBattle : MonoBehaviour
 			return;
 		}
 		Share.VersusDefenseTeamData defenseTeamData = null;
-		if (!SingletonMonoBehaviour<TelretiaStayProc>.Instance.isTutorial)
+		if (!SingletonMonoBehaviour<TelretiaStayProc>.Instance.IsPlayingTutorial)
 		{
 			if (TelretiaOnlineProc.IsEnabled())
 			{
@@ -374,10 +374,10 @@ public partial class SwipeBattle : MonoBehaviour
 				else
 				{
 					onlineDefenseTeamData = TelretiaOnlineProc.getVersusDefenseTeamData();
-					pvpPlan.planProduct1 = TelretiaOnlineProc.getPvPPlanProduct(1).productValue;
-					pvpPlan.planProduct2 = TelretiaOnlineProc.getPvPPlanProduct(2).productValue;
-					pvpPlan.planProduct3 = TelretiaOnlineProc.getPvPPlanProduct(3).productValue;
-					pvpPlan.planProduct4 = TelretiaOnlineProc.getPvPPlanProduct(4).productValue;
+					pvpPlan.planProduct1 = TelretiaOnlineProc.getPvPPlanProduct(1).PlanStatus;
+					pvpPlan.planProduct2 = TelretiaOnlineProc.getPvPPlanProduct(2).PlanStatus;
+					pvpPlan.planProduct3 = TelretiaOnlineProc.getPvPPlanProduct(3).PlanStatus;
+					pvpPlan.planProduct4 = TelretiaOnlineProc.getPvPPlanProduct(4).PlanStatus;
 					defenseTeamData = onlineDefenseTeamData;
 				}
 			}
@@ -408,20 +408,20 @@ public partial class SwipeBattle : MonoBehaviour
 			pvpPlan.planProduct4 = 20;
 		}
 		SwipeRampart[] ramparts;
-		if (!SingletonMonoBehaviour<TelretiaStayProc>.Instance.isTutorial)
+		if (!SingletonMonoBehaviour<TelretiaStayProc>.Instance.IsPlayingTutorial)
 		{
-			PvPEnemyUserName = defenseTeamData.userName;
+			PvPEnemyUserName = defenseTeamData.PlayerName;
 			PvPEnemyRanking = defenseTeamData.ranking;
 			PvPEnemyRank = defenseTeamData.rank;
 			PvpRanking = defenseTeamData.pvpRanking;
-			isPvPEnemyNpc = defenseTeamData.isNpc;
+			isPvPEnemyNpc = defenseTeamData.Cpu;
 			// Inactive ramparts are not found by FindObjectsOfType, so only those already active
 			// in the scene are set up here.
 			ramparts = UnityEngine.Object.FindObjectsOfType(typeof(SwipeRampart)) as SwipeRampart[];
 			for (int i = 0; i < ramparts.Length; i++)
 			{
 				ramparts[i].gameObject.SetActive(true);
-				ramparts[i].InitVitality(defenseTeamData.rampartVitality);
+				ramparts[i].InitVitality(defenseTeamData.GetHomeHitPoints);
 			}
 			PvPLeaderTroops = defenseTeamData.LeaderTroops;
 		}
@@ -453,9 +453,9 @@ public partial class SwipeBattle : MonoBehaviour
 		PvPEnemyParameters = new PvPDefenseParameter[3];
 		for (int l = 0; l < 3; l++)
 		{
-			if (IsPvP() && !SingletonMonoBehaviour<TelretiaStayProc>.Instance.isTutorial)
+			if (IsPvP() && !SingletonMonoBehaviour<TelretiaStayProc>.Instance.IsPlayingTutorial)
 			{
-				m_EndTimeWork.rampartResults[l].rampartVitality = defenseTeamData.rampartVitality;
+				m_EndTimeWork.rampartResults[l].rampartVitality = defenseTeamData.GetHomeHitPoints;
 			}
 			PvPEnemyParameters[l] = new PvPDefenseParameter();
 			PvPEnemyParameters[l].RampartGenerals = new ButtonParameter[5];
@@ -465,7 +465,7 @@ public partial class SwipeBattle : MonoBehaviour
 				PvPEnemyParameters[l].RampartGenerals[m] = new ButtonParameter();
 			}
 			Share.VersusDefenseTeamWallData wallData = null;
-			if (!SingletonMonoBehaviour<TelretiaStayProc>.Instance.isTutorial)
+			if (!SingletonMonoBehaviour<TelretiaStayProc>.Instance.IsPlayingTutorial)
 			{
 				wallData = defenseTeamData.GetWallData(l);
 			}
@@ -489,7 +489,7 @@ public partial class SwipeBattle : MonoBehaviour
 			}
 			// A tutorial rampart whose first general has level 0 is read as a boss (dragon)
 			// rampart. The rampart then gets a boss spawn point and no team generals.
-			if (tutorialController != null)
+			if (m_Tutorial != null)
 			{
 				if (TutorialEnemyParameters[l].RampartGenerals[0].GeneralNo != 0 && TutorialEnemyParameters[l].RampartGenerals[0].Level == 0)
 				{
@@ -515,12 +515,12 @@ public partial class SwipeBattle : MonoBehaviour
 					PvPEnemyParameters[l].DefenseLeaderIdx = -1;
 				}
 			}
-			else if (wallData.isGuardian)
+			else if (wallData.IsGuardian)
 			{
 				SwipeSpawnPoint guardianSpawnPoint = CreateSpawnPoint(waveManager.transform.position + new Vector3(0f, 0f, spawnPointOffsetZ), waveManager);
 				// guardianData is a single field overwritten for each rampart, so after the loop
 				// it holds the last guardian set up.
-				guardianData = wallData.Guardian.status;
+				guardianData = wallData.Guardian.Param;
 				guardianSpawnPoint.StationInit(1, SwipeSpawnPoint.SPAWN_UNIT_TYPE.BOSS, wallData.Guardian.guardianNo, 0, 0, 0, null, 0f);
 				rampart.mBattleType = BATTLE_TYPE.DRAGON;
 				waveManager.AddSpawnPointList(guardianSpawnPoint);
@@ -566,9 +566,9 @@ public partial class SwipeBattle : MonoBehaviour
 					int weaponNo = 0;
 					// An empty team slot, or one without a general, stays as general 0 with level
 					// 0.
-					if (troopsData != null && troopsData.generalParam != null)
+					if (troopsData != null)
 					{
-						generalNo = troopsData.generalParam.generalNo;
+						generalNo = troopsData.TroopsNo;
 						level = troopsData.level;
 						limitExceedCount = troopsData.limitExceedCount;
 						if (troopsData.weapon != null)
@@ -610,7 +610,7 @@ public partial class SwipeBattle : MonoBehaviour
 						m_EndTimeWork.rampartResults[l].troops[num3].limitExceedCount = troopsData.limitExceedCount;
 					}
 				}
-				PvPEnemyParameters[l].DefenseLeaderIdx = wallData.defenseLeaderIdx;
+				PvPEnemyParameters[l].DefenseLeaderIdx = wallData.leaderInPos;
 			}
 			for (int num4 = 0; num4 < PvPEnemyParameters[l].RampartGenerals.Length; num4++)
 			{
@@ -626,9 +626,9 @@ public partial class SwipeBattle : MonoBehaviour
 		// s. At most one repair per entry fires in a frame, even if several intervals have passed.
 		// Each repair gives the flat value plus rate times the king's maximum vitality; a rate of
 		// 0.02 on 10000 gives 200.
-		for (int i = 0; i < kingRepairList.Count; i++)
+		for (int i = 0; i < KingRepairDataA.Count; i++)
 		{
-			KingRepairData repairData = kingRepairList[i];
+			KingRepairData repairData = KingRepairDataA[i];
 			repairData.timer += Time.deltaTime;
 			if (repairData.timer >= repairData.interval)
 			{
@@ -640,7 +640,7 @@ public partial class SwipeBattle : MonoBehaviour
 			}
 			// KingRepairData is copied out and written back, so the timer change is kept in the
 			// list.
-			kingRepairList[i] = repairData;
+			KingRepairDataA[i] = repairData;
 		}
 		for (int j = 0; j < weaponKingRepairList.Count; j++)
 		{
@@ -733,7 +733,7 @@ public partial class SwipeBattle : MonoBehaviour
 
 	public void TutorialFinished(GameStat stat)
 	{
-		if (killAnimationQueue.Count > 0)
+		if (KillAnimList.Count > 0)
 		{
 			StartKillAnimation();
 		}
@@ -753,7 +753,7 @@ public partial class SwipeBattle : MonoBehaviour
 		}
 		if (tutorialWindow == null)
 		{
-			tutorialWindow = Gui.Root.tutorialRoot.setupTutorial();
+			tutorialWindow = Gui.Root.Instance.setupTutorial();
 		}
 		tutorialWindow.gameObject.SetActive(true);
 		tutorialWindow.ShowBossChargeWindow(CloseBossChargeWindow);
@@ -853,9 +853,9 @@ public partial class SwipeBattle : MonoBehaviour
 	/// </summary>
 	public bool IsLastBoss(int rampartNo)
 	{
-		for (int i = 0; i < bossList.Count; i++)
+		for (int i = 0; i < m_BossList.Count; i++)
 		{
-			if (bossList[i].RampartNo > rampartNo)
+			if (m_BossList[i].RampartNo > rampartNo)
 			{
 				return false;
 			}

@@ -51,15 +51,15 @@ public partial class SwipeBattle : MonoBehaviour
 			this.StayProc = sceneStayProc.GetComponent<TelretiaStayProc>();
 			if (this.StayProc)
 			{
-				if (!this.StayProc.isPreviewMode && !this.StayProc.isTutorial)
+				if (!this.StayProc.isPreviewMode && !this.StayProc.IsPlayingTutorial)
 				{
 					SingletonMonoBehaviour<TelretiaStayProc>.Instance.StartLobiMicBeforeRecording();
 				}
 				if (this.IsPvP())
 				{
-					this.pvpEndParam = new SwipeBattle.PvPEndParam();
+					this.m_EndTimeWork = new SwipeBattle.PvPEndParam();
 				}
-				if (this.StayProc.isTutorial)
+				if (this.StayProc.IsPlayingTutorial)
 				{
 					GameObject gameObject = new GameObject();
 					this.tutorial = gameObject.AddComponent<BattleTutorial>();
@@ -68,7 +68,7 @@ public partial class SwipeBattle : MonoBehaviour
 					this.digitJumpup.enableGarbageCollect = false;
 					if (this.IsPvP())
 					{
-						BackObserver.Instance.enabled = false;
+						BackObserver.config.enabled = false;
 					}
 				}
 				else
@@ -114,7 +114,7 @@ public partial class SwipeBattle : MonoBehaviour
 		{
 			// Raid time comes from the event info; the flag chooses the data for a repeat
 			// challenge (raidChallengeCount above 1).
-			this.TimeLimit = QuestParameterData.GetRaidEventInfo(ShareRaid.Instance.GetRaidInfo().eventID, ShareRaid.Instance.GetRaidInfo().raidChallengeCount > 1).TimeLimit;
+			this.TimeLimit = QuestParameterData.GetRaidEventInfo(ShareRaid.Instance.GetRaidInfo().BossGuardianNo, ShareRaid.Instance.GetRaidInfo().Level > 1).TimeLimit;
 		}
 		else if (!this.IsPvP())
 		{
@@ -139,7 +139,7 @@ public partial class SwipeBattle : MonoBehaviour
 		this.forbiddenObjectPrev = this.forbiddenObject;
 		if (this.forbiddenObject)
 		{
-			this.BossFForbidden = this.forbiddenObject.GetComponent<Forbidden>();
+			this.m_ForbiddenArea = this.forbiddenObject.GetComponent<Forbidden>();
 			if (this.IsBossBattle() && !this.IsInvasionBattle() && !this.isBigBossMode)
 			{
 				// Plain boss battles, not invasion and not big-boss mode, hide the forbidden area.
@@ -164,7 +164,7 @@ public partial class SwipeBattle : MonoBehaviour
 		this.CheckGUILayer = 1 << LayerMask.NameToLayer("GUI");
 		this.CheckForbiddenLayer = 1 << LayerMask.NameToLayer("Forbidden");
 		this.CheckPartsTouchLayer = 1 << LayerMask.NameToLayer("PartsTouch");
-		this.BaseHitEffectList = new List<SwipeBattle.HitEffectList>();
+		this.m_HitEffectLists = new List<SwipeBattle.HitEffectList>();
 		// This is reached when the StayProc block did not fill waveManagers, so waves are found
 		// and initialised here.
 		if (this.waveManagers == null)
@@ -199,7 +199,7 @@ public partial class SwipeBattle : MonoBehaviour
 				this.AddUnit(unitBase);
 				// With more than one king, the last one found is kept. kingScript is read later
 				// for vitality.
-				this.kingScript = component;
+				this.m_King = component;
 			}
 			else
 			{
@@ -234,9 +234,9 @@ public partial class SwipeBattle : MonoBehaviour
 		for (int i = 0; i < 6; i++)
 		{
 			this.DefenseSPChargeRateData[i] = default(SwipeBattle.SPSkillEffectTimeData);
-			this.DefenseSPChargeRateData[i].Rate = 1f;
+			this.DefenseSPChargeRateData[i].timeRange = 1f;
 			this.DefenseWeaponEffectRateData[i] = default(SwipeBattle.SPSkillEffectTimeData);
-			this.DefenseWeaponEffectRateData[i].Rate = 1f;
+			this.DefenseWeaponEffectRateData[i].timeRange = 1f;
 			this.DefenseWeaponEffectRateUpdated[i] = false;
 		}
 		this.IsFronted = false;
@@ -308,7 +308,7 @@ public partial class SwipeBattle : MonoBehaviour
 		else if (this.IsRaid() && this.isBigBossMode)
 		{
 			this.battleBase.layoutMode = GUI_BattleB_Properties.LAYOUT_MODE.RAID_B_READY;
-			this.raidBattleStartWait = QuestParameterData.GetRaidEventInfo(ShareRaid.Instance.GetRaidInfo().eventID, ShareRaid.Instance.GetRaidInfo().raidChallengeCount > 1).BattleStartWait;
+			this.raidBattleStartWait = QuestParameterData.GetRaidEventInfo(ShareRaid.Instance.GetRaidInfo().BossGuardianNo, ShareRaid.Instance.GetRaidInfo().Level > 1).BattleStartWait;
 			if (this.raidBattleStartWait > 0f)
 			{
 				this.SetBattleStartCount(this.raidBattleStartWait);
@@ -371,10 +371,10 @@ public partial class SwipeBattle : MonoBehaviour
 		this.mBattleTimeForSporadicEvent = (int)(this.TimeLimit * 1000.0);
 		this.lockTimeUp = false;
 		// kingScript must have been set in the unit loop above; otherwise this call fails.
-		this.RemainingVitality = (int)this.kingScript.GetVitality();
-		if (this.IsPvP() && this.pvpEndParam != null)
+		this.RemainingVitality = (int)this.m_King.GetVitality();
+		if (this.IsPvP() && this.m_EndTimeWork != null)
 		{
-			this.pvpEndParam.remainingKingHP = 0;
+			this.m_EndTimeWork.remainingKingHP = 0;
 		}
 		this.StartProductionTimeCount = 0f;
 		this.GameSet(SwipeBattle.GameStat.StartProduction);
@@ -386,9 +386,9 @@ public partial class SwipeBattle : MonoBehaviour
 			position.z = boss2.gamePoint.position.z;
 			if (this.IsRaid() && this.isBigBossMode)
 			{
-				position.z += QuestParameterData.GetRaidEventInfo(ShareRaid.Instance.GetRaidInfo().eventID, ShareRaid.Instance.GetRaidInfo().raidChallengeCount > 1).CameraOffsetZ;
+				position.z += QuestParameterData.GetRaidEventInfo(ShareRaid.Instance.GetRaidInfo().BossGuardianNo, ShareRaid.Instance.GetRaidInfo().Level > 1).CameraOffsetZ;
 				this.DefaultCameraTargetPos = this.GetKing().gamePoint.position;
-				this.StartProductionTime = QuestParameterData.GetRaidEventInfo(ShareRaid.Instance.GetRaidInfo().eventID, ShareRaid.Instance.GetRaidInfo().raidChallengeCount > 1).StartCameraTime;
+				this.StartProductionTime = QuestParameterData.GetRaidEventInfo(ShareRaid.Instance.GetRaidInfo().BossGuardianNo, ShareRaid.Instance.GetRaidInfo().Level > 1).StartCameraTime;
 			}
 			else
 			{
@@ -410,7 +410,7 @@ public partial class SwipeBattle : MonoBehaviour
 				position2.z = boss3.gamePoint.position.z;
 				if (this.IsRaid() && this.isBigBossMode)
 				{
-					position2.z += QuestParameterData.GetRaidEventInfo(ShareRaid.Instance.GetRaidInfo().eventID, ShareRaid.Instance.GetRaidInfo().raidChallengeCount > 1).CameraOffsetZ;
+					position2.z += QuestParameterData.GetRaidEventInfo(ShareRaid.Instance.GetRaidInfo().BossGuardianNo, ShareRaid.Instance.GetRaidInfo().Level > 1).CameraOffsetZ;
 				}
 				this.DefaultCameraTargetPos = position2;
 				this.StartProductionCameraPosition = position2;
@@ -441,10 +441,10 @@ public partial class SwipeBattle : MonoBehaviour
 		this.battleBase.remainingKingHPBefore = (long)this.KingVitality;
 		this.SetSortie(0f);
 		this.ChangeSortieSplit();
-		if (this.BossFForbidden)
+		if (this.m_ForbiddenArea)
 		{
-			this.BossFForbidden.InitForbidden();
-			this.BossFForbidden.ChangeForbiddenPosition(this.BossFForbidden.myTransform.position, null, true);
+			this.m_ForbiddenArea.InitForbidden();
+			this.m_ForbiddenArea.ChangeForbiddenPosition(this.m_ForbiddenArea.myTransform.position, null, true);
 			// The king's position is reset after the forbidden area is moved to its center.
 			this.GetKing().InitPosition();
 		}
@@ -454,7 +454,7 @@ public partial class SwipeBattle : MonoBehaviour
 		this.CameraModeTimeCount = 0f;
 		this.cameraModeEndCallback = null;
 		this.CameraUpdateMode = 0f;
-		this.AutoCameraPhase = SwipeBattle.AUTO_CAMERA_PHASE.NONE;
+		this.m_autoCameraPhase = SwipeBattle.AUTO_CAMERA_PHASE.NONE;
 		this.IsBossCameraModeSkip = false;
 		this.PartSyncRate = 1f;
 		SingletonMonoBehaviour<SoundPlayer>.Instance.Init(SoundPlayer.VOLUME_TYPE.BATTLE, false);
@@ -464,7 +464,7 @@ public partial class SwipeBattle : MonoBehaviour
 		{
 			// raidBattleStartWait is read again here, whether or not the big-boss branch above
 			// already set it.
-			this.raidBattleStartWait = QuestParameterData.GetRaidEventInfo(ShareRaid.Instance.GetRaidInfo().eventID, ShareRaid.Instance.GetRaidInfo().raidChallengeCount > 1).BattleStartWait;
+			this.raidBattleStartWait = QuestParameterData.GetRaidEventInfo(ShareRaid.Instance.GetRaidInfo().BossGuardianNo, ShareRaid.Instance.GetRaidInfo().Level > 1).BattleStartWait;
 		}
 		else
 		{

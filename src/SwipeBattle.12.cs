@@ -37,7 +37,7 @@ public partial class SwipeBattle : MonoBehaviour
 		}
 
 		// チュートリアル時のみ、他のテロップとかを挟むのも面倒なのでインゲーム側でキューイングする
-		if (tutorialController != null)
+		if (m_Tutorial != null)
 		{
 			// In a tutorial the game goes to the explain state instead of straight into battle.
 			GameSet(GameStat.TutorialExplain);
@@ -194,7 +194,7 @@ public partial class SwipeBattle : MonoBehaviour
 				int esi_len = data.iconList.Count;
 				for (int j = 0; j < esi_len; j++)
 				{
-					RemoveSkillStatusIcon(i, data.iconList[j].skillId);
+					RemoveSkillStatusIcon(i, data.iconList[j].status);
 				}
 			}
 		}
@@ -245,9 +245,9 @@ public partial class SwipeBattle : MonoBehaviour
 		qeuResetContinueScore();
 
 		chargeGaugeRate = 0f;
-		chargeLevel = 0;
+		m_chargeLevel = 0;
 
-		isCharging = false;
+		m_isCharging = false;
 
 		chargeTime = 0;
 

@@ -338,8 +338,8 @@ public partial class SwipeBattle : MonoBehaviour {
                 metaTag		= "{";
 
         // 開発モードでなければメタタグを作成
-        if( !sceneManager.IsDevelopMode && 
-            !sceneManager.IsSystemDevelopMode )
+        if( !StayProc.IsDevelopmentMode() && 
+            !StayProc.IsDevelopmentMenu() )
         {
             if( IsPvP() )
             {
@@ -363,9 +363,9 @@ public partial class SwipeBattle : MonoBehaviour {
                 // Both half-width and full-width spaces become underscores in every tag value.
                 // Quotes and backslashes are not escaped, so a name that contains them would break
                 // the JSON-like string.
-                metaTag			+= ",\"quest\" : \"" + raidData.QuestName.Replace(" ", "_").Replace("　", "_") + "\"";
+                metaTag			+= ",\"quest\" : \"" + raidData.Name.Replace(" ", "_").Replace("　", "_") + "\"";
 
-                gameMode		= raidData.StageName;
+                gameMode		= raidData.Name;
                 Kstr			= "\"stage\" : \"" + gameMode.Replace(" ", "_").Replace("　", "_") + "\"";
                 metaTag			+= "," + Kstr;
 
@@ -374,7 +374,7 @@ public partial class SwipeBattle : MonoBehaviour {
                     if( isSuccess )
                     {
                         // 経過時間
-                        int	time		= (int)(TimeLimit * 1000.0) - (int)(clear_time * 1000.0) + preworkWins;
+                        int	time		= (int)(TimeLimit * 1000.0) - (int)(remainTime * 1000.0) + mPauseTime;
                         time			/= 1000;	// 秒単位
                         string	ClearTimeStr = string.Empty;
                         // The first record bucket that is at least the elapsed time is used, so
@@ -426,7 +426,7 @@ public partial class SwipeBattle : MonoBehaviour {
                     }
                 }
 
-                string	eventMetaTags	= QuestParameterData.GetRaidEventInfo(ShareRaid.Instance.GetRaidInfo().SelectedStageNo, (ShareRaid.Instance.GetRaidInfo().FloorMax > 1)).MetaTags;
+                string	eventMetaTags	= QuestParameterData.GetRaidEventInfo(ShareRaid.Instance.GetRaidInfo().BossGuardianNo, (ShareRaid.Instance.GetRaidInfo().Level > 1)).MetaTags;
                 if( !string.IsNullOrEmpty( eventMetaTags ) )
                 {
                     string[]	tags	= eventMetaTags.Split(new string[] { ";" }, StringSplitOptions.RemoveEmptyEntries);
@@ -446,7 +446,7 @@ public partial class SwipeBattle : MonoBehaviour {
             {
                 // ストーリー
                 //	Kメタタグロビに送信
-                metaTag		+= "\"quest\" : \"" + ShareQuestDB.Instance.GetQuestInfoByStageNo(GameDataHolder.Instance.StageNo).Title.Replace(" ", "_").Replace("　", "_") + "\"";
+                metaTag		+= "\"quest\" : \"" + ShareQuestDB.Instance.GetQuestInfoByStageNo(GameDataHolder.Instance.StageNo).Name.Replace(" ", "_").Replace("　", "_") + "\"";
 
                 			gameMode	= ShareQuestDB.Instance.GetStageInfoByNo(GameDataHolder.Instance.StageNo).StageName;
 
@@ -454,7 +454,7 @@ public partial class SwipeBattle : MonoBehaviour {
                 metaTag			+= "," + Kstr;
                 if( isSuccess )
                 {
-                    if(combo == 0 && (!IsRaid()) && gameMode.IndexOf("極級") != -1 )
+                    if(m_comboCount == 0 && (!IsRaid()) && gameMode.IndexOf("極級") != -1 )
                     {	// ノーコン
                         metaTag	+= ",\"continue\" : \"極級_ノーコン\"";
                     }
@@ -468,14 +468,14 @@ public partial class SwipeBattle : MonoBehaviour {
 
                     // This uses the same elapsed-seconds formula as the raid branch, but the
                     // buckets come from timeRecords, which must also be ascending.
-                    int	time	= (int)(TimeLimit * 1000.0)-(int)(clear_time*1000.0) + preworkWins;
+                    int	time	= (int)(TimeLimit * 1000.0)-(int)(remainTime*1000.0) + mPauseTime;
                     time		/= 1000;	// 秒単位
                     string	ClearTimeStr	= string.Empty;
-                    for( int i = 0 ; i < timeRecords.Length ; i++ )
+                    for( int i = 0 ; i < CommonData.TIME_RECORD.Length ; i++ )
                     {
-                        if( timeRecords[i] >= time )
+                        if( CommonData.TIME_RECORD[i] >= time )
                         {
-                            ClearTimeStr = timeRecords[i] + "秒以内クリア";
+                            ClearTimeStr = CommonData.TIME_RECORD[i] + "秒以内クリア";
                             break;
                         }
                     }
@@ -558,8 +558,8 @@ public partial class SwipeBattle : MonoBehaviour {
         bool	isOnlyRecording	= ( OptionData.IsLobiRecEnabled() 
                 && OptionData.IsLobiRecordingEnabled() 
                 && SingletonMonoBehaviour<TelretiaStayProc>.Instance.isRecEnabled
-                && !sceneManager.IsDevelopMode
-                && !sceneManager.IsSystemDevelopMode )	;	// 録画機能のみを使うか？
+                && !StayProc.IsDevelopmentMode()
+                && !StayProc.IsDevelopmentMenu() )	;	// 録画機能のみを使うか？
 
         // The strongest-quest and multiplayer PvP cases are excluded from posting even when
         // recording is enabled, because they produced send errors.
@@ -569,7 +569,7 @@ public partial class SwipeBattle : MonoBehaviour {
         }
 
         bool	movie_post	= false ;
-        if( isOnlyRecording && sceneManager.IsRecordingInterrupted )
+        if( isOnlyRecording && StayProc.lobiRecordingStopped )
         {	// 中断時の通知
             movie_post	 	= true ;
 
@@ -676,7 +676,7 @@ public partial class SwipeBattle : MonoBehaviour {
 
         // Guidance appears only after a failed battle, outside development modes, on stages that
         // allow recording, and only for a first play or a raid not already guided today.
-        if( is_first_play && OptionData.IsLobiGuidanceEnabled() && !sceneManager.IsDevelopMode && !sceneManager.IsSystemDevelopMode && is_playable_movie && !isSuccess)
+        if( is_first_play && OptionData.IsLobiGuidanceEnabled() && !StayProc.IsDevelopmentMode() && !StayProc.IsDevelopmentMenu() && is_playable_movie && !isSuccess)
         {
             GUI_TownB_AlertConfirmBasicV	lc_c			= Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertConfirmMini ;
             bool response = false;
@@ -712,12 +712,12 @@ public partial class SwipeBattle : MonoBehaviour {
 
         // The scene change and the WaitLoading state happen only outside development mode;
         // otherwise the coroutine ends and the battle scene stays.
-        if (sceneManager != null && !sceneManager.IsDevelopmentMode())
+        if (StayProc != null && !StayProc.IsDevelopmentMode())
         {
             GameDataHolder.Instance.isWinFromStoryQuest = false;
             GameDataHolder.Instance.isQuestWipeout = false;
             this.SetEnableTacticsPowerUp(false);
-            sceneManager.ChangeScene(TelretiaStayProc.SceneType.City, 0, null);
+            StayProc.ChangeScene(TelretiaStayProc.SceneType.City, 0, null);
             this.GameSet(GameStat.WaitLoading);
         }
     }

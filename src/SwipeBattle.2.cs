@@ -55,7 +55,7 @@ SwipeBattle : MonoBehaviour
 			// With no StayProc this still runs, but the line below that checks
 			// IsShowLoadingProgress reads StayProc unguarded.
 			if( StayProc == null || !StayProc.IsLoading() ){
-				if( StayProc != null && !StayProc.isPlayback && !StayProc.isContinue && !StayProc.IsShowLoadingProgress() ){
+				if( StayProc != null && !StayProc.isReplayMode && !StayProc.isContinue && !StayProc.IsShowLoadingProgress() ){
 					SingletonMonoBehaviour<TelretiaStayProc>.instance.StartLobiRecording();
 					if( isOpenDamageEffect == false && IsRaid() == true && isBigBossMode == true && ShareRaid.Instance.GetRaidInfo().RaidMode == Share.RAID_MODE.RAID ){
 						battleGui.ShowBlancNoirText();
@@ -102,8 +102,8 @@ SwipeBattle : MonoBehaviour
 				}
 				UpdateScout();
 			}
-			battleGui.remainTime = (float)TotalTime;
-			battleGui.timeColor = GetTimeLimitColor( (float)TotalTime );
+			battleGui.remainTime = (float)remainTime;
+			battleGui.timeColor = GetTimeLimitColor( (float)remainTime );
 			UpdateRaidTime();
 		}
 		break;
@@ -116,7 +116,7 @@ SwipeBattle : MonoBehaviour
 				int prevRemain = (int)GetTimeRemain();
 				if( tutorial == null || !tutorial.IsInvalidTimeCount() ){
 					if( IsDebugTimeCount() == false ){
-						TotalTime = TotalTime - Time.deltaTime;
+						remainTime = remainTime - Time.deltaTime;
 					}
 				}
 				
@@ -131,7 +131,7 @@ SwipeBattle : MonoBehaviour
 							battleGui.countdown = (int)(Math.Ceiling( (double)GetTimeRemain() ));
 						}
 					}
-					battleGui.timeColor = GetTimeLimitColor( (float)TotalTime );
+					battleGui.timeColor = GetTimeLimitColor( (float)remainTime );
 				}
 				
 				/// 現在のコンボの時間
@@ -139,7 +139,7 @@ SwipeBattle : MonoBehaviour
 					if( tutorial == null || !tutorial.IsComboPause() ){
 						comboRemainTime = comboRemainTime - Time.deltaTime;
 						if( comboRemainTime <= 0f ){
-							comboCount = 0;
+							m_comboCount = 0;
 							comboRemainTime = 0f;
 						}
 						battleGui.comboGauge = comboRemainTime / ComboTime;
@@ -200,11 +200,11 @@ SwipeBattle : MonoBehaviour
 
 			// Running out of time ends the battle once. Later frames only clamp TotalTime and
 			// return, so the GUI and raid time updates below are skipped.
-			if( TotalTime <= 0 ){
-				TotalTime =  0;
+			if( remainTime <= 0 ){
+				remainTime =  0;
 				if( IsBattleEnded() == false ){
 					GameSet( GameStat.TimeOver );
-					battleGui.remainTime = (float)TotalTime;
+					battleGui.remainTime = (float)remainTime;
 					UpdateRaidTime();
 					if( IsPvP() ){
 						BattleEndSetEndParam( 2 );
@@ -220,7 +220,7 @@ SwipeBattle : MonoBehaviour
 				}
 				return;
 			}
-			battleGui.remainTime = (float)TotalTime;
+			battleGui.remainTime = (float)remainTime;
 			UpdateRaidTime();
 			
 			UpdateHitEffectOrder();
@@ -230,7 +230,7 @@ SwipeBattle : MonoBehaviour
 		case GameStat.SpecialAttack:
 		{
 			if( specialAttack ){
-				if( killTargets.Count > 0 ){
+				if( KillAnimList.Count > 0 ){
 					StartKillAnimation();
 				}
 				else{
@@ -251,8 +251,8 @@ SwipeBattle : MonoBehaviour
 		break;
 		case GameStat.Lose:
 		{
-			if( bossUnit != null ){
-				bossUnit.StopBattle();
+			if( m_CurrentBoss != null ){
+				m_CurrentBoss.StopBattle();
 			}
 			GUIPause();
 			SetGameOverDialog( 1 );
@@ -302,8 +302,8 @@ SwipeBattle : MonoBehaviour
 			
 		case GameStat.Escape:
 		{
-			if( bossUnit != null ){
-				bossUnit.StopBattle();
+			if( m_CurrentBoss != null ){
+				m_CurrentBoss.StopBattle();
 			}
 			GetKing().StartLoseAnim();
 			GUIPause();
@@ -337,8 +337,8 @@ SwipeBattle : MonoBehaviour
 			
 		case GameStat.TimeOver:
 		{
-			if( bossUnit != null ){
-				bossUnit.StopBattle();
+			if( m_CurrentBoss != null ){
+				m_CurrentBoss.StopBattle();
 			}
 			
 			GUIPause();
@@ -363,7 +363,7 @@ SwipeBattle : MonoBehaviour
 					}
 					else
 					{
-						selecting = StayProc.Selecting;
+						selecting = StayProc.stageIndex;
 					}
 				}
 				StayProc.ChangeScene( TelretiaStayProc.SceneType.Battle, selecting, null );
@@ -455,7 +455,7 @@ SwipeBattle : MonoBehaviour
 
 					StayProc.ChangeScene(
 						TelretiaStayProc.SceneType.Battle,
-						StayProc.Selecting,
+						StayProc.stageIndex,
 						null
 					);
 					
@@ -463,7 +463,7 @@ SwipeBattle : MonoBehaviour
 				}
 				else{
 					CalcLostPopulation();
-					if( StayProc != null && StayProc.isPlayback ){
+					if( StayProc != null && StayProc.isReplayMode ){
 						battleGui.isPlaybackEnd = true;
 						GameSet( GameStat.PreviewResult );
 					}
@@ -575,7 +575,7 @@ SwipeBattle : MonoBehaviour
 		// comboHit is applied after the state switch, so a hit in any stage refreshes the gauge.
 		// The combo colour follows the boss stun percent in quarter steps.
 		if( comboHit != 0 && isComboLocked == false ){
-			battleGui.comboCount = comboCount;
+			battleGui.comboCount = m_comboCount;
 			battleGui.comboGauge = 1f;
 			comboRemainTime = ComboTime;
 			comboHit = 0;
@@ -703,7 +703,7 @@ SwipeBattle : MonoBehaviour
 			else if( goodWin == true && tutorial == null ){
 				// The clear time is the time used plus MainDelayTotalTime, which is taken to be in
 				// milliseconds.
-				clearTimeText = (TimeLimit - TotalTime + MainDelayTotalTime / 1000d).ToString( "F2" ) + " 秒";
+				clearTimeText = (TimeLimit - remainTime + mPauseTime / 1000d).ToString( "F2" ) + " 秒";
 			}
 			else{
 				clearTimeText = "――.―― 秒";
@@ -781,7 +781,7 @@ SwipeBattle : MonoBehaviour
 	bool IsPlayWinBGM()
 	{
 		if( IsRaid() == true && ShareRaid.Instance.GetRaidInfo().RaidMode == Share.RAID_MODE.RAID ){
-			if( GetTimeRemain() <= 0 || ( IsLostPopulation() == true && isEscaped == false ) || bossUnit.IsDead() == true ){
+			if( GetTimeRemain() <= 0 || ( IsLostPopulation() == true && isEscaped == false ) || m_CurrentBoss.IsDead() == true ){
 				return true;
 			}
 			return false;
@@ -829,7 +829,7 @@ SwipeBattle : MonoBehaviour
 				bool isHideEffect = false;
 				bool isSpawn = false;
 				PlayerGeneralData pgd = mGeneralDataList[ battleGui.BattleStartSlotIndex ];
-				spawnCost = pgd.troopsData.cost;
+				spawnCost = pgd.i_troopsData.cost;
 				Vector3 mousePos = Input.mousePosition;	// マウス場所
 				Ray ray = BattleCamera.ScreenPointToRay( mousePos );
 				RaycastHit hit;
@@ -842,7 +842,7 @@ SwipeBattle : MonoBehaviour
 						// Sortie points are rounded up before the cost check, so a fractional
 						// remainder still pays for a troop. For example, with 2.3 points left,
 						// Ceil gives 3, which covers a cost of 3.
-						if( Mathf.Ceil( SortieNum ) - spawnCost >= 0f && CheckFreeTeamInstance( pgd.troopsID, 0 ) && !IsMapOut( spawnPos ) ){
+						if( Mathf.Ceil( SortieNum ) - spawnCost >= 0f && CheckFreeTeamInstance( pgd.General, 0 ) && !IsMapOut( spawnPos ) ){
 							/// チャージ開始
 							StartCharge( pgd );
 
@@ -1040,8 +1040,8 @@ SwipeBattle : MonoBehaviour
 			return true;
 		}
 
-		if( IsBossBattle() && !isBigBossMode && bossUnit != null && !bossUnit.IsDead() ){
-			if( bossUnit.IsDisableForbidden() ){
+		if( IsBossBattle() && !isBigBossMode && m_CurrentBoss != null && !m_CurrentBoss.IsDead() ){
+			if( m_CurrentBoss.IsDisableForbidden() ){
 				return false;
 			}
 			
@@ -1051,8 +1051,8 @@ SwipeBattle : MonoBehaviour
 				return true;
 			}
 			
-			Vector3 worldPos = bossUnit.TransformComponent.position;
-			float boss_bounding_radius = bossUnit.GetForbiddenRange() * 0.5f;
+			Vector3 worldPos = m_CurrentBoss.TransformComponent.position;
+			float boss_bounding_radius = m_CurrentBoss.GetForbiddenRange() * 0.5f;
 			
 			Vector3 hitlazy = hit.point;
 			Vector3 bossLazy = worldPos - hitlazy;
@@ -1143,13 +1143,13 @@ SwipeBattle : MonoBehaviour
 	{
 		if( IsBossBattle() && !isBigBossMode )
 		{
-			if( bossUnit.IsDisableForbidden() ){
+			if( m_CurrentBoss.IsDisableForbidden() ){
 				return false;
 			}
 		
 			// GetForbiddenRange is treated as a diameter, so half of it is the radius.
-			float boss_bounding_radius = bossUnit.GetForbiddenRange() * 0.5f;
-			if( ( bossUnit.transform.position - position ).magnitude <= boss_bounding_radius ){
+			float boss_bounding_radius = m_CurrentBoss.GetForbiddenRange() * 0.5f;
+			if( ( m_CurrentBoss.transform.position - position ).magnitude <= boss_bounding_radius ){
 				return true;
 			}
 		}

@@ -154,7 +154,7 @@ public partial class SwipeBattle : MonoBehaviour
 		if(!IsRaid() || !(this.RaidBossCnt > 0f))
 		{
 			SingletonMonoBehaviour<SoundPlayer>.Instance.StopSE(GetEnvironmentalSoundName(), true);
-			SingletonMonoBehaviour<SoundPlayer>.Instance.PlayBGM( strBattleBGMName, true );
+			SingletonMonoBehaviour<SoundPlayer>.Instance.PlayBGM( BattleBGMName, true );
 		}
 
 		//バトル開始
@@ -237,9 +237,9 @@ public partial class SwipeBattle : MonoBehaviour
 	{
 		// A non-empty BGM name in the raid event table wins over every other rule. The second
 		// argument is true for raid stages above 1.
-		if(IsRaid() && QuestParameterData.GetRaidEventInfo(ShareRaid.setupper.GetRaidInfo().eventNo, ShareRaid.setupper.GetRaidInfo().stage>1).BGM != string.Empty)
+		if(IsRaid() && QuestParameterData.GetRaidEventInfo(ShareRaid.Instance.GetRaidInfo().BossGuardianNo, ShareRaid.Instance.GetRaidInfo().Level>1).BGM != string.Empty)
 		{
-			return QuestParameterData.GetRaidEventInfo(ShareRaid.setupper.GetRaidInfo().eventNo, ShareRaid.setupper.GetRaidInfo().stage>1).BGM;
+			return QuestParameterData.GetRaidEventInfo(ShareRaid.Instance.GetRaidInfo().BossGuardianNo, ShareRaid.Instance.GetRaidInfo().Level>1).BGM;
 		}
 		// Passing ignore_invasion skips the invasion track and forces the boss track for the quest
 		// type.
@@ -354,28 +354,28 @@ public partial class SwipeBattle : MonoBehaviour
 			this.shieldDrag = false;
 		}
 		if (stateTouch && ! this.touchTimeDisabled) {
-			this.touchTime += Time.deltaTime;
+			this.m_touchTime += Time.deltaTime;
 		}
 
 		// A release counts as a click only if it was short and camera control is on. It is also
 		// skipped when the previous frame's result was 4.
-		if(this.nStatTouch != 4 && stateOld && !stateTouch && touchTime < LongTouchTime && IsEnableCameraControl() ) stateTouchRet = (int)T_INPUT_STATE.CLICK;
+		if(this.nStatTouch != 4 && stateOld && !stateTouch && m_touchTime < LongTouchTime && IsEnableCameraControl() ) stateTouchRet = (int)T_INPUT_STATE.CLICK;
 
 		if(stateOld && stateTouch)
 		{
 			// Short drags, and any drag while dragging the shield, report DRAG_BACKWARD and
 			// restart the timer. A press held past LongTouchTime reports DRAG_FOWARD when moving
 			// and TOUCH when still.
-			if ((touchTime < LongTouchTime && IsEnableCameraControl()) || this.shieldDrag) {
+			if ((m_touchTime < LongTouchTime && IsEnableCameraControl()) || this.shieldDrag) {
 				if (drag) {
 					stateTouchRet = (int)T_INPUT_STATE.DRAG_BACKWARD;
-					this.touchTime = 0;
+					this.m_touchTime = 0;
 				}
 			}
 			else if(drag)stateTouchRet = (int)T_INPUT_STATE.DRAG_FOWARD;
 			else stateTouchRet = (int)T_INPUT_STATE.TOUCH;
 		}
-		if(!stateTouch)this.touchTime = 0;
+		if(!stateTouch)this.m_touchTime = 0;
 		// This result is stored so the click test in the next frame can see this frame's value.
 		this.nStatTouch = stateTouchRet;
 
@@ -389,7 +389,7 @@ public partial class SwipeBattle : MonoBehaviour
 		if(!guiBattle.TouchEnabled)return true;
 
 		Ray ray = m_UICamera.ScreenPointToRay(v3T);
-		if( Physics.Raycast(ray, cameraMaxFar, CheckGUILayer)){
+		if( Physics.Raycast(ray, m_UICamera.farClipPlane, CheckGUILayer)){
 			return true;
 		}
 		return false;
@@ -430,14 +430,14 @@ public partial class SwipeBattle : MonoBehaviour
 	{
 		// Work is done only on an actual state change, so repeated calls with the same state have
 		// no effect.
-		if( this.gameState != state)
+		if( this.m_GameStat != state)
 		{
-			this.lastgamestate = this.gameState;
-			this.gameState = state;
+			this.m_prevGameStat = this.m_GameStat;
+			this.m_GameStat = state;
 
 
 			// The terrain collider is enabled only in the Battle and StartProduction states.
-			if(this.gameState == GameStat.Battle || this.gameState == GameStat.StartProduction)
+			if(this.m_GameStat == GameStat.Battle || this.m_GameStat == GameStat.StartProduction)
 			{
 				if(!this.terrainCollider.enabled) this.terrainCollider.enabled = true;
 			}
@@ -446,7 +446,7 @@ public partial class SwipeBattle : MonoBehaviour
 				if(this.terrainCollider.enabled) this.terrainCollider.enabled = false;
 			}
 
-			if (this.gameState == GameStat.GameOver)
+			if (this.m_GameStat == GameStat.GameOver)
 			{
 				guiBattle.DownSEEnd = false;
 				guiBattle.diedSEEnd = false;
@@ -457,7 +457,7 @@ public partial class SwipeBattle : MonoBehaviour
 			if(TelretiaOnlineProc.IsEnabled())
 			{
 				//リザルト表示時にサーバ側とタイミングを合わせる
-				if( this.gameState == GameStat.GameOver || this.gameState == GameStat.GameOverShowed || this.gameState == GameStat.WaitForEscape )
+				if( this.m_GameStat == GameStat.GameOver || this.m_GameStat == GameStat.GameOverShowed || this.m_GameStat == GameStat.WaitForEscape )
 				{
 					if(this.isTacticsTutorial == false)
 					{
@@ -473,7 +473,7 @@ public partial class SwipeBattle : MonoBehaviour
 
 	public GameStat GetGameStat()
 	{
-		return this.gameState;
+		return this.m_GameStat;
 	}
 
 	public void OnClickNextSearchButton()
@@ -594,7 +594,7 @@ public partial class SwipeBattle : MonoBehaviour
 	// 索敵更新
 	private void UpdateScout()
 	{
-		if (this.scouting || this.gameState == GameStat.StartProduction)
+		if (this.scouting || this.m_GameStat == GameStat.StartProduction)
 		{
 			for (int i = 0; i < this.scoutParamViews.Length; i++)
 			{
@@ -650,7 +650,7 @@ public partial class SwipeBattle : MonoBehaviour
 		this.DestroyStandbyUnit();
 		this.standbySpawnedFlag = 0;
 
-		this.currentRamprt = null;
+		this.m_SelectedRampart = null;
 		this.scouting = false;
 		if (this.tutorial != null)
 		{
@@ -663,7 +663,7 @@ public partial class SwipeBattle : MonoBehaviour
 	private void SetScoutRampart(int rampart_no)
     {
         // Selecting the line that is already shown does nothing.
-        if(this.currentRamprt != null && this.currentRamprt.RampartNo == rampart_no)
+        if(this.m_SelectedRampart != null && this.m_SelectedRampart.RampartNo == rampart_no)
         {
             return;
         }
@@ -674,7 +674,7 @@ public partial class SwipeBattle : MonoBehaviour
         {
             if (rampart.RampartNo == rampart_no)
             {
-                this.currentRamprt = rampart;
+                this.m_SelectedRampart = rampart;
                 break;
             }
         }
@@ -683,15 +683,15 @@ public partial class SwipeBattle : MonoBehaviour
         
         // currentRamprt is used without a null check. This requires rampart_no to match some
         // rampart in GetRampartList.
-        this.currentRamprt.SetStationUnitEnable(true);
+        this.m_SelectedRampart.SetStationUnitEnable(true);
         
         HideScoutParamView();
         InitScoutParamView(rampart_no);
 
 		// The camera's z range spans offsets 0 through 4 of the chosen line. The camera starts at
 		// the far end of that range.
-		CameraScript.MoveMaxZ = this.currentRamprt._transform.position.z + GetRampartOffset(4);
-		CameraScript.MoveMinZ = this.currentRamprt._transform.position.z + GetRampartOffset(0);
+		CameraScript.MoveMaxZ = this.m_SelectedRampart._transform.position.z + GetRampartOffset(4);
+		CameraScript.MoveMinZ = this.m_SelectedRampart._transform.position.z + GetRampartOffset(0);
 		Vector3 pos = CameraScript.GetBasePos();
         pos.z = CameraScript.MoveMaxZ;
 		CameraScript.SetPos(pos);
@@ -705,12 +705,12 @@ public partial class SwipeBattle : MonoBehaviour
 
                 // Each of the five indicator slots is parked at y = -1000 first. It is then placed
                 // only if the line has a general at that index.
-                if (i < PvPEnemyParameters[this.currentRamprt.RampartNo - 1].RampartGenerals.Length)
+                if (i < PvPEnemyParameters[this.m_SelectedRampart.RampartNo - 1].RampartGenerals.Length)
                 {
                     bool is_marker = false;
                     ButtonParameter data = this.PvPEnemyParameters[rampart_no - 1].RampartGenerals[i];
                     GeneralParameter generalParameter = this.GameDataTable.GetGeneralParameter(data.GeneralNo);
-                    bool is_leader = (PvPEnemyParameters[this.currentRamprt.RampartNo - 1].DefenseLeaderIdx == i);
+                    bool is_leader = (PvPEnemyParameters[this.m_SelectedRampart.RampartNo - 1].DefenseLeaderIdx == i);
                     if (generalParameter != null)
                     {
                         DefenseSkillParameter dsp = this.GameDataTable.GetDefenseSkillParameter(generalParameter.DefenseSkillNo, is_leader);
@@ -739,7 +739,7 @@ public partial class SwipeBattle : MonoBehaviour
                         }
                     }
 
-                    Vector3 target_pos = this.currentRamprt._transform.position;
+                    Vector3 target_pos = this.m_SelectedRampart._transform.position;
                     target_pos.z += GetRampartOffset(i);
 
                     if (is_marker)

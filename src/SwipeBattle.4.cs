@@ -44,7 +44,7 @@ public partial class SwipeBattle : MonoBehaviour
 			{
 				for (int i = 0; i < mSpecialAttackGauge.Length; i++)
 				{
-					if (_playerGeneralDataList[i].backPortraitObj != null)
+					if (mGeneralDataList[i].backPortraitObj != null)
 					{
 						// The duration 1000 keeps the UP icon in place for the rest of the battle.
 						// Portraits without a back object get no icon.
@@ -68,16 +68,16 @@ public partial class SwipeBattle : MonoBehaviour
 	private void SetEnableSPCharge(bool sp)
 	{
 		GameDataHolder.Instance.enableTacticsSPCharge = sp;
-		for (int i = 0; i < _playerGeneralDataList.Count; i++)
+		for (int i = 0; i < mGeneralDataList.Count; i++)
 		{
 			// Turning the charge off only records the flag. Turning it on fills the hitpoint
 			// charge to 1 and restarts the recast counter for each general that has an SP
 			// portrait.
-			if (!(_playerGeneralDataList[i].spPortraitObj != null) || !sp)
+			if (!(mGeneralDataList[i].spPortraitObj != null) || !sp)
 			{
 				continue;
 			}
-			int special_attack_recast = _playerGeneralDataList[i].special_attack_recast;
+			int special_attack_recast = mGeneralDataList[i].SpecialAttack.Info.consumeCount;
 			mSpecialAttackGauge[i].rate = 1f;
 			mSpecialAttackGauge[i].enable = true;
 			SetSpecialAttackRecastCount(i, special_attack_recast);
@@ -298,13 +298,13 @@ public partial class SwipeBattle : MonoBehaviour
 
 	public void SetPause(bool b)
 	{
-		if (b && _gameStat != GameStat.Pause)
+		if (b && m_GameStat != GameStat.Pause)
 		{
 			GameSet(GameStat.Pause);
 		}
-		else if (!b && _gameStat == GameStat.Pause)
+		else if (!b && m_GameStat == GameStat.Pause)
 		{
-			GameSet(_preGameStat);
+			GameSet(m_prevGameStat);
 		}
 	}
 
@@ -322,7 +322,7 @@ public partial class SwipeBattle : MonoBehaviour
 		CheckRemoveAllTarget(obj);
 		// The order matters: other units drop this one as a target before it leaves the list and
 		// the wave checks run.
-		_unitList.Remove(obj);
+		mUnitList.Remove(obj);
 		RemoveEnemyTroopsUnit(obj);
 		CheckSortieLimit();
 		DeleteAllSpecialAttackParticle(obj.gameObject);
@@ -392,7 +392,7 @@ public partial class SwipeBattle : MonoBehaviour
 		// Collects the teams first because DestroyTeam removes entries from _unitList, and
 		// changing the list while walking it would throw.
 		List<UnitBase> list = new List<UnitBase>();
-		foreach (UnitBase unit in _unitList)
+		foreach (UnitBase unit in mUnitList)
 		{
 			SwipeTeam component = unit.GetComponent<SwipeTeam>();
 			if ((bool)component)
@@ -418,11 +418,11 @@ public partial class SwipeBattle : MonoBehaviour
 		}
 		// The kill cut-in plays only when the last unit of that enemy lane is gone, and only for
 		// enemy units that are not confused.
-		if (RemoveEnemyTroopsUnit(team) && _unitListByPlayer[team.PlayerEntryIndex].Count == 0)
+		if (RemoveEnemyTroopsUnit(team) && mEnemyTroops[team.PlayerEntryIndex].Count == 0)
 		{
 			if (OptionData.GetBattleStaging(OptionData.STAGING_TYPE.DEFEAT))
 			{
-				_killAnimData.Add(new KillAnimData(mCurrentWave, team.PlayerEntryIndex));
+				_killAnimData.Add(new KillAnimData(CurrentWaveNo, team.PlayerEntryIndex));
 				// Only the first queued entry starts the chain. Later entries are played one by
 				// one from the completion callback in ShowKillAnimation.
 				if (_killAnimData.Count == 1 && IsTimeProgress())
@@ -588,12 +588,12 @@ public partial class SwipeBattle : MonoBehaviour
 		if (num != 0)
 		{
 			Share.TroopsData troopsData = new Share.TroopsData(ShareTroopsDB.instance.GetTroopsInfoByNo(num));
-			troopsData.BasicLv = troopsData.troopsInfo.base_lv;
+			troopsData.BasicLv = troopsData.base_lv;
 			troopsData.DiscCount = troops.DiscCount;
 			troopsData.DiscList = troops.DiscList;
 			if (troops.weapon != null)
 			{
-				troopsData.EquipWeapon(troops.weapon.uid);
+				troopsData.EquipWeapon(troops.weapon.NoWeapon);
 			}
 			return troopsData;
 		}
@@ -608,9 +608,9 @@ public partial class SwipeBattle : MonoBehaviour
 		}
 		Share.DROP_ITEM dROP_ITEM = Share.DROP_ITEM.GOLD;
 		int grow_image_resource_no = -1;
-		if (data.isMaterialMoney || data.isMaterialExp)
+		if (data.ExistDropWeaponMaterial || data.ExistDropEvolutionMaterial)
 		{
-			switch (data.RarityNo)
+			switch (data.DropRarity)
 			{
 			case Share.RARITY.SR:
 			case Share.RARITY.UR:
@@ -625,9 +625,9 @@ public partial class SwipeBattle : MonoBehaviour
 				break;
 			}
 		}
-		else if (data.isWeapon)
+		else if (data.ExistDropWeapon)
 		{
-			switch (data.RarityNo)
+			switch (data.DropRarity)
 			{
 			case Share.RARITY.SR:
 			case Share.RARITY.UR:
@@ -642,9 +642,9 @@ public partial class SwipeBattle : MonoBehaviour
 				break;
 			}
 		}
-		else if (data.isTroops)
+		else if (data.ExistDropTroops)
 		{
-			switch (data.RarityNo)
+			switch (data.DropRarity)
 			{
 			case Share.RARITY.UR:
 				dROP_ITEM = Share.DROP_ITEM.TROOPS_RAINBOW;
@@ -665,13 +665,13 @@ public partial class SwipeBattle : MonoBehaviour
 		{
 			dROP_ITEM = Share.DROP_ITEM.CRYSTAL;
 		}
-		else if (data.isTicket)
+		else if (data.ExistDropTicket)
 		{
 			dROP_ITEM = Share.DROP_ITEM.TICKET;
-			Share.TicketInformation ticketInfoByNo = ShareItemDB.instance.GetTicketInfoByNo(data.TicketNo);
+			Share.TicketInformation ticketInfoByNo = ShareItemDB.instance.GetTicketInfoByNo(data.DropTicketNo);
 			if (ticketInfoByNo != null)
 			{
-				grow_image_resource_no = ticketInfoByNo.image_resource_no;
+				grow_image_resource_no = ticketInfoByNo.IconNo;
 			}
 		}
 		if ((UnityEngine.Object)swipeUI != (UnityEngine.Object)null)
@@ -690,12 +690,12 @@ public partial class SwipeBattle : MonoBehaviour
 		// Drop popups finish in the order they were added, so the front of _dropItemData belongs
 		// to this callback. Gold is scaled by the drop rate and by any gold quest bonus, then
 		// truncated to an int.
-		if (_dropItemData[0].gold > 0)
+		if (_dropItemData[0].DropGold > 0)
 		{
-			float num = (float)_dropItemData[0].gold * _dropGoldMagR;
-			if (GameDataHolder.Instance.QuestBonusDataCache != null && GameDataHolder.Instance.QuestBonusDataCache.questBonusType == Share.QUEST_BONUS_TYPE.GET_GOLD)
+			float num = (float)_dropItemData[0].DropGold * goldRate;
+			if (GameDataHolder.Instance.QuestBonusDataCache != null && GameDataHolder.Instance.QuestBonusDataCache.BonusType == Share.QUEST_BONUS_TYPE.GET_GOLD)
 			{
-				num *= GameDataHolder.Instance.QuestBonusDataCache.questBonus;
+				num *= GameDataHolder.Instance.QuestBonusDataCache.Value;
 			}
 			swipeUI.questRewardGold += (int)num;
 		}
@@ -714,10 +714,10 @@ public partial class SwipeBattle : MonoBehaviour
 		if (viewTime > 0f)
 		{
 			HitEffectList item = default(HitEffectList);
-			item._vPos = vPos;
-			item._viewTime = viewTime;
-			item._emitNo = emitNo;
-			_hitEffectList.Add(item);
+			item.position = vPos;
+			item.seconds = viewTime;
+			item.count = emitNo;
+			m_HitEffectLists.Add(item);
 		}
 		else
 		{
@@ -729,18 +729,18 @@ public partial class SwipeBattle : MonoBehaviour
 	{
 		// Walks the list backward so that RemoveAt leaves the entries still to be visited in
 		// place. The entries are structs, so the updated timer must be written back.
-		for (int num = _hitEffectList.Count - 1; num >= 0; num--)
+		for (int num = m_HitEffectLists.Count - 1; num >= 0; num--)
 		{
-			HitEffectList value = _hitEffectList[num];
-			value._viewTime -= Time.deltaTime;
-			if (value._viewTime <= 0f)
+			HitEffectList value = m_HitEffectLists[num];
+			value.seconds -= Time.deltaTime;
+			if (value.seconds <= 0f)
 			{
-				HitEffect[value._emitNo].Emit(value._vPos, Vector3.zero, HitEffect[value._emitNo].startSize, HitEffect[value._emitNo].startLifetime, HitEffect[value._emitNo].startColor);
-				_hitEffectList.RemoveAt(num);
+				HitEffect[value.count].Emit(value.position, Vector3.zero, HitEffect[value.count].startSize, HitEffect[value.count].startLifetime, HitEffect[value.count].startColor);
+				m_HitEffectLists.RemoveAt(num);
 			}
 			else
 			{
-				_hitEffectList[num] = value;
+				m_HitEffectLists[num] = value;
 			}
 		}
 	}
@@ -760,7 +760,7 @@ public partial class SwipeBattle : MonoBehaviour
 				swipeUI.ShowEscapePvPWindow();
 			}
 		}
-		else if (_gameStat != GameStat.Pause)
+		else if (m_GameStat != GameStat.Pause)
 		{
 			GameSet(GameStat.Pause);
 			// A pause raised by the application opens the window without its sound. The flag is then
@@ -783,7 +783,7 @@ public partial class SwipeBattle : MonoBehaviour
 		{
 			SetButtonActive(true);
 			swipeUI.is_resume_enable = false;
-			GameSet(_preGameStat);
+			GameSet(m_prevGameStat);
 			GUIResume();
 			SingletonMonoBehaviour<SoundPlayer>.instance.Resume();
 			if (_slowTime > 0)
@@ -822,7 +822,7 @@ public partial class SwipeBattle : MonoBehaviour
 	{
 		terrainCollider.enabled = true;
 		SetButtonActive(true);
-		GameSet(_preGameStat);
+		GameSet(m_prevGameStat);
 		swipeUI.is_resume_enable = false;
 		GUIResume();
 		SingletonMonoBehaviour<SoundPlayer>.instance.Resume();
@@ -854,7 +854,7 @@ public partial class SwipeBattle : MonoBehaviour
 				// PvP escape ends with code 3. Every other mode currently ends with code 1.
 				BattleEndSetEndParam(3);
 			}
-			else if (IsRaid() && ShareRaid.Instance.GetRaidInfo().raid_mode == Share.RAID_MODE.RAID)
+			else if (IsRaid() && ShareRaid.Instance.GetRaidInfo().RaidMode == Share.RAID_MODE.RAID)
 			{
 				BattleEndSetEndParam(1);
 			}
@@ -960,7 +960,7 @@ public partial class SwipeBattle : MonoBehaviour
 
 	public GameObject SpawnStripTeam(Vector3 pos, int playerNo = 0)
 	{
-		return CreateTeam(0, false, _playerGeneralDataList[playerNo], pos);
+		return CreateTeam(0, false, mGeneralDataList[playerNo], pos);
 	}
 
 	public void SetLockTeamControl(bool is_lock)
@@ -975,20 +975,20 @@ public partial class SwipeBattle : MonoBehaviour
 
 	public float GetTimeRemain()
 	{
-		return (float)escapeTimer;
+		return (float)remainTime;
 	}
 
 	private double GetRaidTime()
 	{
 		// Truncates the remaining time to whole milliseconds before converting back, so 12.34567
 		// seconds left becomes 12345 ms and then 12.345.
-		int num = (int)((TimeLimit - _raidTime) * 1000.0);
+		int num = (int)((TimeLimit - remainTime) * 1000.0);
 		return (double)num / 1000.0;
 	}
 
 	public void UpdateRaidTime()
 	{
-		if (IsRaid() && ShareRaid.Instance.GetRaidInfo().raid_mode == Share.RAID_MODE.NORMAL)
+		if (IsRaid() && ShareRaid.Instance.GetRaidInfo().RaidMode == Share.RAID_MODE.NORMAL)
 		{
 			double num = GetRaidTime();
 			if (num > 0.0 && !IsBattleEnded())

@@ -46,14 +46,14 @@ public partial class SwipeBattle : MonoBehaviour
 	/// </summary>
 	/// <returns>ゴッド</returns>
 	public SwipeKing GetKing() {
-		return mKing;
+		return m_King;
 	}
 
 	/// <summary>
 	/// ボスを登録する
 	/// </summary>
 	private void InitBoss(SwipeBossBase obj, int rampartNo = 0) {
-		if (mBoss == null) {
+		if (m_CurrentBoss == null) {
 			SwipeCharBase boss = null;
 			SwipeBossBase base_boss = null;
 			if (obj) {
@@ -87,25 +87,25 @@ public partial class SwipeBattle : MonoBehaviour
 					}
 				}
 			}
-			mBoss = boss as SwipeBossBase;
+			m_CurrentBoss = boss as SwipeBossBase;
 		}
 
 		// A rampart boss is added to the list even when mBoss is already set. Calling this twice
 		// adds a duplicate entry.
 		if ((obj != null) && (rampartNo > 0)) {
 			obj.RampartNo = rampartNo;
-			mRampartBossList.Add(obj);
+			m_BossList.Add(obj);
 		}
 	}
 
 	public SwipeCharBase GetBoss(int player, bool isDeath = false) {
 		SwipeCharBase ret = null;
 		if (player == 1) {
-			if (mBoss) {
+			if (m_CurrentBoss) {
 				// A disabled boss is returned only when isDeath is true. Otherwise this returns
 				// null for player 1.
-				if(isDeath || mBoss.enabled) {
-					return mBoss;
+				if(isDeath || m_CurrentBoss.enabled) {
+					return m_CurrentBoss;
 				}
 			}
 		} else {
@@ -224,7 +224,7 @@ public partial class SwipeBattle : MonoBehaviour
 		// is scaled to ms, the pause is added, and the total is scaled back. For example,
 		// TimeLimit 180, mLeftTime 120 and mPauseTime 3000 give (180000 - 120000 + 3000) / 1000 =
 		// 63 seconds.
-		return ((TimeLimit * 1000.0) - ((double)mLeftTime)*1000.0 + ((double)mPauseTime)) / 1000.0;
+		return ((TimeLimit * 1000.0) - ((double)remainTime)*1000.0 + ((double)mPauseTime)) / 1000.0;
 	}
 
 	/// <summary>
@@ -237,7 +237,7 @@ public partial class SwipeBattle : MonoBehaviour
 			return Color.red;
 		}
 
-		if (!IsRaid() && !IsPvP() && mTutorial == null && m_StageInformation.TargetTime > 0.0f) {
+		if (!IsRaid() && !IsPvP() && m_Tutorial == null && m_StageInformation.TargetTime > 0.0f) {
 			//経過時間にポーズ中分を足して、クリア時間が設定時間より短かったら色を変える
 			float pastTime = (float)(TimeLimit - leftTime) + (mPauseTime / 1000f);
 			// pastTime counts paused time as elapsed, matching GetElapsedTime. The alert colour
@@ -257,7 +257,7 @@ public partial class SwipeBattle : MonoBehaviour
 	/// <param name="damageTarget">ダメージを受けたユニット</param>
 	public void AddCombo(UnitBase _attacker, float _timeAdd, bool _individual, UnitBase damageTarget) {
 		int nTimeAddCombo = 0;	//コンボ追加時間算出用変数
-		int nPreCombo = mCombo;
+		int nPreCombo = m_comboCount;
 		if (damageTarget) {
 			var _team = (damageTarget as SwipeTeam);
 			if (_team) {
@@ -280,14 +280,14 @@ public partial class SwipeBattle : MonoBehaviour
 			}
 		}
 
-		mCombo += nTimeAddCombo;			//コンボカウントアップ
+		m_comboCount += nTimeAddCombo;			//コンボカウントアップ
 		mTotalCombo += nTimeAddCombo;		//全コンボアップ
 		mComboTimer = ComboTime;					//コンボタイマー初期化
 
 		// This checks that the count crossed 300 on this call, so the tutorial check fires once
 		// per streak, not on every hit above 300.
-		if (mTutorial != null && nPreCombo < 300 && 300 <= mCombo) {
-			mTutorial.StartCheck_300Combo();
+		if (m_Tutorial != null && nPreCombo < 300 && 300 <= m_comboCount) {
+			m_Tutorial.StartCheck_300Combo();
 		}
 
 		// The same amount is fed to both the general pool and the boss pool.
@@ -298,7 +298,7 @@ public partial class SwipeBattle : MonoBehaviour
 	/// SP攻撃のリキャスト数を更新する
 	/// </summary>
 	public void UpdateSpecialAttackRecast(int comboValue, int deathAttackMysteryValue) {
-		if (mTutorial == null || mTutorial.IsInvalidSpecialAttack() == false) {
+		if (m_Tutorial == null || m_Tutorial.IsInvalidSpecialAttack() == false) {
 		/* ユーザー操作が絡むリキャストゲージなので一時共通化 */
 			AddSpecialAttackRecastCount(0, comboValue);
 			AddSpecialAttackRecastCount(5, deathAttackMysteryValue);
@@ -309,8 +309,8 @@ public partial class SwipeBattle : MonoBehaviour
 				if (mUseSpecialAttackList.Exists(delegate(UseSpecialAttack sp) { return sp.general == iGeneral; })) {
 					continue;
 				}
-				GameData.SpecialAttackParameter sap = mGeneralDataList[iGeneral].statusEffect;
-				int nRecastCount = mGeneralDataList[iGeneral].basicRecast;
+				GameData.SpecialAttackParameter sap = mGeneralDataList[iGeneral].SpecialAttack;
+				int nRecastCount = mGeneralDataList[iGeneral].SpecialAttack.Info.consumeCount;
 				if (sap == null) {
 					continue;
 				}
@@ -336,8 +336,8 @@ public partial class SwipeBattle : MonoBehaviour
 							if (SoundEnable) {
 								SoundPlayer.Instance.PlaySE("SE_108");
 							}
-							if (mTutorial != null) {
-								mTutorial.StartCheck_SkillEnabled(iGeneral);
+							if (m_Tutorial != null) {
+								m_Tutorial.StartCheck_SkillEnabled(iGeneral);
 							}
 						}
 					}
@@ -397,7 +397,7 @@ public partial class SwipeBattle : MonoBehaviour
 	/// コンボが途切れたときの処理。
 	/// </summary>
 	public void OnComboEnd(int _nLine) {
-		mCombo = 0;			//コンボカウントリセット
+		m_comboCount = 0;			//コンボカウントリセット
 		mComboTimer = 0;			//コンボタイマー初期化
 	}
 
@@ -491,9 +491,9 @@ public partial class SwipeBattle : MonoBehaviour
 		// The order matters: the additive skill bonus is applied before the multiplier. For
 		// example, base 10 plus 2 times 1.5 gives 18, while applying them the other way round
 		// gives 17.
-		float fMax = fMaxSortieBase;
-		fMax += fMaxSortieAddSkill;
-		fMax *= fMaxSortieMulSkill;
+		float fMax = hdy;
+		fMax += hdz;
+		fMax *= hea;
 		//小数点切り上げ or 繰り下げ。処理の都合上、負荷とするマイナスな分は繰り下げし0以下には絶対にならないので、カットしない
 		fMax = CeilFloor(fMax);
 		MaxSortie = fMax;
@@ -508,8 +508,8 @@ public partial class SwipeBattle : MonoBehaviour
 		// The skill add and multiply come first, then the item add and multiply, then the extra
 		// skill multiplier. Changing this order changes the result. For example, with MaxSortie
 		// 10, the base repair is 2.
-		fRepair += fSortieRepairAddSkill;
-		fRepair *= fSortieRepairMulSkill;
+		fRepair += hee;
+		fRepair *= hef;
 		fRepair += nSortieRepairAdd;
 		fRepair *= nSortieRepairMul;
 		//扱いとしてはひとまず小数で扱う
@@ -580,16 +580,16 @@ public partial class SwipeBattle : MonoBehaviour
 			PlayerGeneralData data = mGeneralDataList[mBattleUI.selectedSkillIndex];
 
 			//スキルカットインの再生
-			mBattleUI.StartSkillAnimation(mBattleUI.selectedSkillIndex, data.statusEffect.Info.cutInType);
+			mBattleUI.StartSkillAnimation(mBattleUI.selectedSkillIndex, data.SpecialAttack.Info.name);
 			
 			//SP攻撃ボタンを消す
 			SetButtonActive(false);
 			
 			//SP攻撃の効果時間計算
-			float Time = CalcSPSkillEffectTime(mBattleUI.selectedSkillIndex, data.statusEffect.EffectTime);
+			float Time = CalcSPSkillEffectTime(mBattleUI.selectedSkillIndex, data.SpecialAttack.EffectTime);
 			
 			//実行するターンにスキルを記憶する
-			UseSpecialAttack useData = new UseSpecialAttack(mBattleUI.selectedSkillIndex, data.statusEffect, Time);
+			UseSpecialAttack useData = new UseSpecialAttack(mBattleUI.selectedSkillIndex, data.SpecialAttack, Time);
 			// The skill is queued here, but its effect only runs from StartSpecialAttackEffect
 			// after the cut-in completes. While it is queued, the recast counters of its pool are
 			// frozen.
@@ -601,8 +601,8 @@ public partial class SwipeBattle : MonoBehaviour
 
 			SoundPlayer.Instance.PlaySE("SE_109");
 
-			if(mTutorial != null) {
-				mTutorial.ClearIconList();
+			if(m_Tutorial != null) {
+				m_Tutorial.ClearIconList();
 			}
 		}
 	}
@@ -628,14 +628,14 @@ public partial class SwipeBattle : MonoBehaviour
 				// The skill results are indexed by mCurrentWave - 1, so they assume the wave
 				// number starts at 1. Counts are not recorded once the battle has ended.
 				if(mBattleUI.selectedSkillIndex == 5 && IsPvP() == false) {			//最終幻想は撃たせた回数
-					mResult.Boss[mCurrentWave - 1].nUseMysteryCount++;
+					mResult.Boss[CurrentWaveNo - 1].nUseMysteryCount++;
 				}
 				if (IsPvP()) {
-					mPvPResult.waveResults[mCurrentWave - 1].arrSkillResult[mBattleUI.selectedSkillIndex].nUseCount++;
-					mPvPResult.waveResults[mCurrentWave - 1].nUseCount++;
+					mPvPResult.waveResults[CurrentWaveNo - 1].arrSkillResult[mBattleUI.selectedSkillIndex].nUseCount++;
+					mPvPResult.waveResults[CurrentWaveNo - 1].nUseCount++;
 				} else {
-					mResult.Boss[mCurrentWave - 1].skillResult[mBattleUI.selectedSkillIndex].nUseCount++;
-					mResult.Boss[mCurrentWave - 1].nUseCount++;
+					mResult.Boss[CurrentWaveNo - 1].skillResult[mBattleUI.selectedSkillIndex].nUseCount++;
+					mResult.Boss[CurrentWaveNo - 1].nUseCount++;
 				}
 			}
 			UseSpecialAttack useData = mUseSpecialAttackList[index];
@@ -710,7 +710,7 @@ public partial class SwipeBattle : MonoBehaviour
 
 					//ダミーの情報取得
 					List<UnitBase> decoy_list = GetUnitList(delegate(UnitBase unit) {
-						return unit.nWave == mCurrentWave && unit.IsDecoy();
+						return unit.nWave == CurrentWaveNo && unit.IsDecoy();
 					});
 					decoy_list.Sort(delegate(UnitBase item1, UnitBase item2) {
 						// This sorts by z in descending order. CeilToInt on the difference makes
@@ -780,7 +780,7 @@ public partial class SwipeBattle : MonoBehaviour
 						
 						//バリケードがあったら一番先に削る
 						int target_index = targetList.FindIndex(delegate(UnitBase obj) {
-							return obj.IsRampart() && obj.nWave == mCurrentWave;
+							return obj.IsRampart() && obj.nWave == CurrentWaveNo;
 						});
 						if (target_index >= 0) {
 							UnitBase seek = targetList[target_index];
@@ -935,7 +935,7 @@ public partial class SwipeBattle : MonoBehaviour
 					fDamage += kP_data.calbedWeaponPram.Attack * AttackParam.EffectValue2;
 				}
 				List<UnitBase> ambushList = GetUnitList(delegate(UnitBase unit) {
-					return (((unit.nWave == mCurrentWave) && unit.IsAmbush()));
+					return (((unit.nWave == CurrentWaveNo) && unit.IsAmbush()));
 				});
 				foreach (UnitBase ambushUnit in ambushList) {
 					SwipeAmbush itemSwipeAmbush = (SwipeAmbush)ambushUnit;
@@ -969,27 +969,27 @@ public partial class SwipeBattle : MonoBehaviour
 				switch ((int)AttackParam.EffectValue) {
 					case 1:
 						bombAct = GetUnitList(delegate(UnitBase unit) {
-							return unit.nWave == mCurrentWave && unit.IsMine();
+							return unit.nWave == CurrentWaveNo && unit.IsMine();
 						});
 						break;
 					case 2:
 						bombAct = GetUnitList(delegate(UnitBase unit) {
-							return unit.nWave == mCurrentWave && unit.IsCapture();
+							return unit.nWave == CurrentWaveNo && unit.IsCapture();
 						});
 						break;
 					case 3:
 						bombAct = GetUnitList(delegate(UnitBase unit) {
-							return unit.nWave == mCurrentWave && unit.IsConfusion();
+							return unit.nWave == CurrentWaveNo && unit.IsConfusion();
 						});
 						break;
 					case 4:
 						bombAct = GetUnitList(delegate(UnitBase unit) {
-							return unit.nWave == mCurrentWave && unit.IsSPDown();
+							return unit.nWave == CurrentWaveNo && unit.IsSPDown();
 						});
 						break;
 					default:
 						bombAct = GetUnitList(delegate(UnitBase unit) {
-							return unit.nWave == mCurrentWave && unit.IsBombTrap();
+							return unit.nWave == CurrentWaveNo && unit.IsBombTrap();
 						});
 						break;
 				}
@@ -1005,18 +1005,18 @@ public partial class SwipeBattle : MonoBehaviour
 					//沼地
 					case 1:
 						decel = GetUnitList(delegate(UnitBase unit) {
-							return unit.nWave == mCurrentWave && unit.IsMarshy();
+							return unit.nWave == CurrentWaveNo && unit.IsMarshy();
 						});
 						break;
 					//毒沼
 					case 2:
 						decel = GetUnitList(delegate(UnitBase unit) {
-							return unit.nWave == mCurrentWave && unit.IsPoisonMarshy();
+							return unit.nWave == CurrentWaveNo && unit.IsPoisonMarshy();
 						});
 						break;
 					default:
 						decel = GetUnitList(delegate(UnitBase unit) {
-							return unit.nWave == mCurrentWave && unit.IsLandEffect();
+							return unit.nWave == CurrentWaveNo && unit.IsLandEffect();
 						});
 						break;
 				}

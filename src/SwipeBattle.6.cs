@@ -91,12 +91,12 @@ public partial class SwipeBattle : MonoBehaviour
 
 	private void UpdateSpecialAttackEffect()
 	{
-		if (hez.Count <= 0)
+		if (mUseSpecialAttackList.Count <= 0)
 		{
 			return;
 		}
 		List<UseSpecialAttack> list = new List<UseSpecialAttack>();
-		foreach (UseSpecialAttack useSpecialAttack in hez)
+		foreach (UseSpecialAttack useSpecialAttack in mUseSpecialAttackList)
 		{
 			if (IsTimeProgress())
 			{
@@ -104,10 +104,10 @@ public partial class SwipeBattle : MonoBehaviour
 			}
 			// The recast gauge shows the elapsed fraction of the running attack before its own end
 			// handling overwrites it below.
-			qfh[useSpecialAttack.qfl].ࡴ = 1f - useSpecialAttack.ࡻ / useSpecialAttack.ࣃ;
+			qfh[useSpecialAttack.qfl].ࡴ = 1f - useSpecialAttack.elapsedTime / useSpecialAttack.spEffectTime;
 			if (useSpecialAttack.IsEnd())
 			{
-				foreach (GameData.SpecialAttackEffectParameter effectParam2 in useSpecialAttack.qfm.EffectParameter)
+				foreach (GameData.SpecialAttackEffectParameter effectParam2 in useSpecialAttack.parameter.EffectParameter)
 				{
 					List<UnitBase> specialAttackTargetList = GetSpecialAttackTargetList(useSpecialAttack.qfl, effectParam2);
 					switch (effectParam2.Type)
@@ -133,12 +133,12 @@ public partial class SwipeBattle : MonoBehaviour
 						// Ending undoes the start: the added value is subtracted and the
 						// multiplier's extra (value - 1) is removed. The boost flag clears only
 						// when both return exactly to their neutral 0 and 1.
-						ࡩ -= effectParam2.AddValue;
+						nSortieRepairAdd -= effectParam2.AddValue;
 						if (effectParam2.MulValue != 0f)
 						{
-							hed -= effectParam2.MulValue - 1f;
+							nSortieRepairMul -= effectParam2.MulValue - 1f;
 						}
-						if (ࡩ == 0f && hed == 1f)
+						if (nSortieRepairAdd == 0f && nSortieRepairMul == 1f)
 						{
 							mBattleUI.bSortieRecoveryEffect = false;
 						}
@@ -154,7 +154,7 @@ public partial class SwipeBattle : MonoBehaviour
 						{
 							if (!item2.IsEnd() && item2.qfl != useSpecialAttack.qfl)
 							{
-								foreach (GameData.SpecialAttackEffectParameter item3 in item2.qfm.EffectParameter)
+								foreach (GameData.SpecialAttackEffectParameter item3 in item2.parameter.EffectParameter)
 								{
 									if (item3.Type == GameData.SPECIAL_ATTACK_TYPE.CHARGE_MAX)
 									{
@@ -167,18 +167,18 @@ public partial class SwipeBattle : MonoBehaviour
 					}
 					}
 				}
-				int recastGaugeMax = hfa[useSpecialAttack.qfl].ࠈ;
+				int recastGaugeMax = hfa[useSpecialAttack.qfl].SpecialAttack.Info.consumeCount;
 				qfh[useSpecialAttack.qfl].ࡴ = (float)GetSpecialAttackRecastCount(useSpecialAttack.qfl) / (float)recastGaugeMax;
 				// Gauge is capped at 1 and marked ready when the recast count reaches the
 				// general's maximum.
 				if (qfh[useSpecialAttack.qfl].ࡴ >= 1f)
 				{
 					qfh[useSpecialAttack.qfl].ࡴ = 1f;
-					qfh[useSpecialAttack.qfl].ࡅ = true;
+					qfh[useSpecialAttack.qfl].enable = true;
 				}
 				else
 				{
-					qfh[useSpecialAttack.qfl].ࡅ = false;
+					qfh[useSpecialAttack.qfl].enable = false;
 				}
 				if (ࡗ != null && ࡗ.fhq != null && ࡗ.fhq.ࢋ)
 				{
@@ -190,7 +190,7 @@ public partial class SwipeBattle : MonoBehaviour
 		}
 		// Finished attacks are dropped by replacing the list rather than removing during the loop,
 		// which would break the foreach.
-		hez = list;
+		mUseSpecialAttackList = list;
 	}
 
 	private void SpecialAttackSequenceFinished()
@@ -203,7 +203,7 @@ public partial class SwipeBattle : MonoBehaviour
 		if (targetUnit.IsBoss())
 		{
 			GameObject gameObject = null;
-			GameObject gameObject2 = playerGeneralData.hjj[pIndex];
+			GameObject gameObject2 = playerGeneralData.strikeEffectList[pIndex];
 			if (gameObject2 != null)
 			{
 				gameObject = (UnityEngine.Object.Instantiate(gameObject2) as GameObject);
@@ -246,7 +246,7 @@ public partial class SwipeBattle : MonoBehaviour
 			return;
 		}
 		ParticleSystem particleSystem = null;
-		GameObject gameObject3 = playerGeneralData.hji[pIndex];
+		GameObject gameObject3 = playerGeneralData.chargeSkillList[pIndex];
 		if (gameObject3 != null)
 		{
 			ParticleSystem component = gameObject3.GetComponent<ParticleSystem>();
@@ -363,7 +363,7 @@ public partial class SwipeBattle : MonoBehaviour
 			ShowSkillStatusIcon showSkillStatusIcon = ࡳ[i];
 			if (IsTimeProgress())
 			{
-				showSkillStatusIcon.ࡷ += Time.deltaTime;
+				showSkillStatusIcon.timer += Time.deltaTime;
 				for (int j = 0; j < showSkillStatusIcon.ࣂ.Count; j++)
 				{
 					SkillStatusIconData skillStatusIconData = showSkillStatusIcon.ࣂ[j];
@@ -382,7 +382,7 @@ public partial class SwipeBattle : MonoBehaviour
 			}
 			// Icons rotate once per accumulated second; the leftover over 1 is carried rather than
 			// reset.
-			if (!(showSkillStatusIcon.ࡷ >= 1f))
+			if (!(showSkillStatusIcon.timer >= 1f))
 			{
 				continue;
 			}
@@ -395,7 +395,7 @@ public partial class SwipeBattle : MonoBehaviour
 				}
 				qfh[i].qle = showSkillStatusIcon.ࣂ[showSkillStatusIcon.ࣁ].ࡡ;
 			}
-			showSkillStatusIcon.ࡷ -= 1f;
+			showSkillStatusIcon.timer -= 1f;
 		}
 	}
 
@@ -430,7 +430,7 @@ public partial class SwipeBattle : MonoBehaviour
 
 	public List<UseSpecialAttack> GetUseSpecialAttackList()
 	{
-		return hez;
+		return mUseSpecialAttackList;
 	}
 
 	private float CalcSPSkillEffectTime(int index, float baseEffectTime)
@@ -439,18 +439,18 @@ public partial class SwipeBattle : MonoBehaviour
 		// from either table.
 		if (baseEffectTime > 0f)
 		{
-			SPSkillEffectTimeData sPSkillEffectTimeData = hek[index];
-			baseEffectTime += sPSkillEffectTimeData.ࡸ;
+			SPSkillEffectTimeData sPSkillEffectTimeData = m_SPSkillEffectTimesD[index];
+			baseEffectTime += sPSkillEffectTimeData.seconds;
 			if (sPSkillEffectTimeData.ࡰ != 0f)
 			{
 				baseEffectTime *= sPSkillEffectTimeData.ࡰ;
 			}
-			sPSkillEffectTimeData = hej[index];
+			sPSkillEffectTimeData = m_SPSkillEffectTimesA[index];
 			// The second table is applied after the first, so both additions and multipliers stack
 			// in order: base 10 with first table +2 and ×1.5 gives 18, then second table +0 and ×0
 			// leaves the multiplier unused, giving 18. A multiplier of zero means "no multiplier",
 			// not "zero duration".
-			baseEffectTime += sPSkillEffectTimeData.ࡸ;
+			baseEffectTime += sPSkillEffectTimeData.seconds;
 			if (sPSkillEffectTimeData.ࡰ != 0f)
 			{
 				baseEffectTime *= sPSkillEffectTimeData.ࡰ;
@@ -475,7 +475,7 @@ public partial class SwipeBattle : MonoBehaviour
 		{
 			// Charge speed is the inverse of 1 plus the general's bonus, clamped so it never
 			// divides by zero: bonus 0.25 gives 0.8 per second.
-			hfh = 1f / Mathf.Clamp(1f + pGeneralParameter.ࡴ.ࢎ, 0.0001f, ࣇ);
+			hfh = 1f / Mathf.Clamp(1f + pGeneralParameter.calbedWeaponPram.chargeTime, 0.0001f, ࣇ);
 			hfg = gui.BattleStartSlotIndex;
 			int index = m_ChargeSkillParameter.TimeToIndex(ࡽ);
 			ࡎ = m_ChargeSkillParameter.GetEffectColor(index);
@@ -552,7 +552,7 @@ public partial class SwipeBattle : MonoBehaviour
 	{
 		// Charge counts as full if a running special attack grants charge-max or the passive skill
 		// set it for that general.
-		if (ࡉ || heh[unitType])
+		if (ࡉ || m_PassiveUseFlag[unitType])
 		{
 			return true;
 		}
@@ -633,11 +633,11 @@ public partial class SwipeBattle : MonoBehaviour
 		{
 			// Only skill type 0 is handled here; generals without a skill or with any other type
 			// contribute nothing.
-			if (generalData.ࢊ == null || generalData.ࢊ.SkillType != 0)
+			if (generalData.OffenseSkill == null || generalData.OffenseSkill.SkillType != 0)
 			{
 				continue;
 			}
-			foreach (GameData.OffenseSkillEffectParameter effectParameter in generalData.ࢊ.EffectParameter)
+			foreach (GameData.OffenseSkillEffectParameter effectParameter in generalData.OffenseSkill.EffectParameter)
 			{
 				bool flag = false;
 				for (int i = 0; i < ࢳ.Count; i++)
@@ -658,7 +658,7 @@ public partial class SwipeBattle : MonoBehaviour
 					{
 						continue;
 					}
-					if (passiveSkillEffect.ࠎ == GameData.OFFENSE_SKILL_TARGET.MYSELF && passiveSkillEffect.hkd != generalData.ࠀ)
+					if (passiveSkillEffect.ࠎ == GameData.OFFENSE_SKILL_TARGET.MYSELF && passiveSkillEffect.hkd != generalData.order)
 					{
 						continue;
 					}
@@ -681,7 +681,7 @@ public partial class SwipeBattle : MonoBehaviour
 				if (!flag)
 				{
 					PassiveSkillEffect passiveSkillEffect2 = new PassiveSkillEffect();
-					passiveSkillEffect2.hkd = generalData.ࠀ;
+					passiveSkillEffect2.hkd = generalData.order;
 					passiveSkillEffect2.ࠎ = effectParameter.Target;
 					passiveSkillEffect2.ࢲ = effectParameter.TargetValue;
 					passiveSkillEffect2.hke = effectParameter.EffectType;
@@ -738,7 +738,7 @@ public partial class SwipeBattle : MonoBehaviour
 				{
 					// A multiplier converts to whole recast points against that general's gauge
 					// maximum: max 200 and ×1.25 adds 50, truncated toward zero.
-					num += (int)((float)hfa[item.hkd].ࠈ * (item.hkf - 1f));
+					num += (int)((float)hfa[item.hkd].SpecialAttack.Info.consumeCount * (item.hkf - 1f));
 				}
 				UpdateSpecialAttackRecast(num, num);
 				continue;
@@ -754,16 +754,16 @@ public partial class SwipeBattle : MonoBehaviour
 			{
 				for (int j = 0; j < hfa.Count; j++)
 				{
-					GameData.GeneralParameter generalParameter = hfa[j].hjg;
+					GameData.GeneralParameter generalParameter = hfa[j].General;
 					if (generalParameter != null)
 					{
 						GameData.SoldierParameter pSoldier = GameDataTable.GetSoldierParameter(generalParameter.UnitType, 0, false, generalParameter.ModelType, generalParameter.SoldierParamSubIndex);
 						if (IsPassiveSkillTarget(generalParameter, pSoldier, item, j))
 						{
-							hej[j].ࡸ += item.ࠚ;
+							m_SPSkillEffectTimesA[j].seconds += item.ࠚ;
 							if (item.hkf != 0f)
 							{
-								hej[j].ࡰ += item.hkf - 1f;
+								m_SPSkillEffectTimesA[j].ࡰ += item.hkf - 1f;
 							}
 						}
 					}
@@ -778,13 +778,13 @@ public partial class SwipeBattle : MonoBehaviour
 				}
 				for (int k = 0; k < hfa.Count; k++)
 				{
-					GameData.GeneralParameter generalParameter2 = hfa[k].hjg;
+					GameData.GeneralParameter generalParameter2 = hfa[k].General;
 					if (generalParameter2 != null)
 					{
 						GameData.SoldierParameter pSoldier2 = GameDataTable.GetSoldierParameter(generalParameter2.UnitType, 0, false, generalParameter2.ModelType, generalParameter2.SoldierParamSubIndex);
 						if (IsPassiveSkillTarget(generalParameter2, pSoldier2, item, k))
 						{
-							heh[k] = true;
+							m_PassiveUseFlag[k] = true;
 						}
 					}
 				}

@@ -74,7 +74,7 @@ public partial class SwipeBattle : MonoBehaviour
 									continue;
 								}
 
-								if(effect.m_EffectType != effect_parame.EffectType)
+								if(effect.EffectType != effect_parame.EffectType)
 								{
 									continue;
 								}
@@ -108,7 +108,7 @@ public partial class SwipeBattle : MonoBehaviour
 							{
 								DefenseSkillEffect effect = new DefenseSkillEffect();
 								effect.Target = effect_parame.Target;
-								effect.m_EffectType = effect_parame.EffectType;
+								effect.EffectType = effect_parame.EffectType;
 								effect.AddValue = effect_parame.AddValue;
 								effect.MulValue = effect_parame.MulValue;
 								m_DefenseSkillEffect[rampart_i].Add(effect);
@@ -569,7 +569,7 @@ public partial class SwipeBattle : MonoBehaviour
 	{
 		if(!IsPvP())
 		{
-			if(m_BossObj == null)
+			if(m_CurrentBoss == null)
 			{
 				if(!IsRaid())
 				{
@@ -590,7 +590,7 @@ public partial class SwipeBattle : MonoBehaviour
 
 	private void ShowClearTimeBonus()
 	{
-		int get_frd_pt = m_StageInformation.ClearReward.FriendshipPointQuantity;
+		int get_frd_pt = m_StageInformation.ClearReward.Piece;
 		GameDataHolder.Instance.GetFriendshipPoint = get_frd_pt;
 
 		int total_frd_pt = SharePlayerDB.Instance.GetPlayerData().FriendPoint;
@@ -599,16 +599,16 @@ public partial class SwipeBattle : MonoBehaviour
 		message += "\nフレンドポイント [0066FF]" + get_frd_pt.ToString("#,0") + "[-] 獲得しました。";
 		message += "\n現在のフレンドポイント [0066FF]" + total_frd_pt.ToString("#,0") + "[-]";
 
-		if(m_GUI_BattleB.InterfaceMode != GUI_BattleB_Properties.INTERFACE_MODE.RESULT)
+		if(m_battle_properties.InterfaceMode != GUI_BattleB_Properties.INTERFACE_MODE.RESULT)
 		{
-			m_GUI_BattleB.InterfaceMode = GUI_BattleB_Properties.INTERFACE_MODE.RESULT;
+			m_battle_properties.InterfaceMode = GUI_BattleB_Properties.INTERFACE_MODE.RESULT;
 		}
-		m_GUI_BattleB.ShowAlertWindow("クリアタイムボーナス", message, OnPushClearTimeBonusOKButton);
+		m_battle_properties.ShowAlertWindow("クリアタイムボーナス", message, OnPushClearTimeBonusOKButton);
 	}
 
 	private void OnPushClearTimeBonusOKButton()
 	{
-		m_GUI_BattleB.HideAlertWindow();
+		m_battle_properties.HideAlertWindow();
 
 		GameSet(GameStat.LostPopulationBonusCheck);
 	}
@@ -617,7 +617,7 @@ public partial class SwipeBattle : MonoBehaviour
 	{
 		if(!IsPvP())
 		{
-			if(m_BossObj == null)
+			if(m_CurrentBoss == null)
 			{
 				if(!IsRaid())
 				{
@@ -643,16 +643,16 @@ public partial class SwipeBattle : MonoBehaviour
 		message += "\nスタミナ [0066FF]" + m_StageInformation.ClearReward.StaminaQuantity + "[-] 獲得しました。";
 		message += "\n現在のスタミナ [0066FF]" + player_data.CurrentStamina.ToString("#,0") + "[-]";
 		
-		if(m_GUI_BattleB.InterfaceMode != GUI_BattleB_Properties.INTERFACE_MODE.RESULT)
+		if(m_battle_properties.InterfaceMode != GUI_BattleB_Properties.INTERFACE_MODE.RESULT)
 		{
-			m_GUI_BattleB.InterfaceMode = GUI_BattleB_Properties.INTERFACE_MODE.RESULT;
+			m_battle_properties.InterfaceMode = GUI_BattleB_Properties.INTERFACE_MODE.RESULT;
 		}
-		m_GUI_BattleB.ShowAlertWindow("クリア兵力ボーナス", message, OnPushLostPopulationBonusOKButton);
+		m_battle_properties.ShowAlertWindow("クリア兵力ボーナス", message, OnPushLostPopulationBonusOKButton);
 	}
 
 	private void OnPushLostPopulationBonusOKButton()
 	{
-		m_GUI_BattleB.HideAlertWindow();
+		m_battle_properties.HideAlertWindow();
 
 		GameSet(GameStat.AllStageClearBonusCheck);
 	}
@@ -667,26 +667,26 @@ public partial class SwipeBattle : MonoBehaviour
 		string message = string.Empty;
 		
 		QuestInformation info = ShareQuestDB.Instance.GetQuestInfo(m_StageInformation.QuestType, m_StageInformation.QuestNo);
-		if(info.ClearBonusType == CLEAR_BONUS_TYPE.JEWEL)
+		if(info.ClearBonus == CLEAR_BONUS_TYPE.JEWEL)
 		{
 			player_data.SetJewel(player_data.Jewel + info.ClearBonusValue);
 
-			message = "[0066FF]" + info.QuestName + "[-] をクリアしました！";
+			message = "[0066FF]" + info.Name + "[-] をクリアしました！";
 			message += "\n[0066FF]聖霊石 " + info.ClearBonusValue + " 個[-]を獲得しました。";
 			message += "\n現在の聖霊石 [0066FF]" + player_data.Jewel.ToString("#,0") + "[-] 個";
 		}
-		else if(info.ClearBonusType == CLEAR_BONUS_TYPE.GENERAL)
+		else if(info.ClearBonus == CLEAR_BONUS_TYPE.GENERAL)
 		{
 			var gp = GameDataTable.GetGeneralParameter(info.ClearBonusValue);
-			message = "[0066FF]" + info.QuestName + "[-] をクリアしました！";
+			message = "[0066FF]" + info.Name + "[-] をクリアしました！";
 			message += "\n[0066FF]" + gp.Rarity + " " + gp.GeneralName + "[-]";
 			message += "\nを獲得しました。";
 			message += "\n受信ボックスより報酬を受け取ってください。";
 		}
-		else if(info.ClearBonusType == CLEAR_BONUS_TYPE.WEAPON)
+		else if(info.ClearBonus == CLEAR_BONUS_TYPE.WEAPON)
 		{
 			var wp = ItemData.GetWeaponParam(info.ClearBonusValue);
-			message = "[0066FF]" + info.QuestName + "[-] をクリアしました！";
+			message = "[0066FF]" + info.Name + "[-] をクリアしました！";
 			message += "\n[0066FF]" + wp.WeaponName + "[-]";
 			message += "\nを獲得しました。";
 			message += "\n受信ボックスより報酬を受け取ってください。";
@@ -698,11 +698,11 @@ public partial class SwipeBattle : MonoBehaviour
 
 		if(message != string.Empty)
 		{
-			if(m_GUI_BattleB.InterfaceMode != GUI_BattleB_Properties.INTERFACE_MODE.RESULT)
+			if(m_battle_properties.InterfaceMode != GUI_BattleB_Properties.INTERFACE_MODE.RESULT)
 			{
-				m_GUI_BattleB.InterfaceMode = GUI_BattleB_Properties.INTERFACE_MODE.RESULT;
+				m_battle_properties.InterfaceMode = GUI_BattleB_Properties.INTERFACE_MODE.RESULT;
 			}
-			m_GUI_BattleB.ShowAlertWindow("クエストクリアボーナス", message, OnPushAllStageClearBonusOKButton);
+			m_battle_properties.ShowAlertWindow("クエストクリアボーナス", message, OnPushAllStageClearBonusOKButton);
 
 			// The state changes right after the window opens. Pressing OK then moves on to the
 			// technical quest check.
@@ -712,7 +712,7 @@ public partial class SwipeBattle : MonoBehaviour
 	
 	private void OnPushAllStageClearBonusOKButton()
 	{
-		m_GUI_BattleB.HideAlertWindow();
+		m_battle_properties.HideAlertWindow();
 
 		GameSet(GameStat.OpenTechnicalQuestCheck);
 	}
@@ -812,18 +812,18 @@ public partial class SwipeBattle : MonoBehaviour
 
 		QuestInformation info = ShareQuestDB.Instance.GetQuestInfoByStageNo(stage_no);
 		StageInformation st_info = ShareQuestDB.Instance.GetStageInfoByNo(stage_no);
-		string message = "[0066FF]" + info.QuestName + "[-]の\n[0066FF]" + st_info.StageName + "[-]が解放されました。";
+		string message = "[0066FF]" + info.Name + "[-]の\n[0066FF]" + st_info.StageName + "[-]が解放されました。";
 
-		if(m_GUI_BattleB.InterfaceMode != GUI_BattleB_Properties.INTERFACE_MODE.RESULT)
+		if(m_battle_properties.InterfaceMode != GUI_BattleB_Properties.INTERFACE_MODE.RESULT)
 		{
-			m_GUI_BattleB.InterfaceMode = GUI_BattleB_Properties.INTERFACE_MODE.RESULT;
+			m_battle_properties.InterfaceMode = GUI_BattleB_Properties.INTERFACE_MODE.RESULT;
 		}
-		m_GUI_BattleB.ShowAlertWindow("テクニカルクエストが解放されました", message, OnPushOpenTechnicalQuestOKButton);
+		m_battle_properties.ShowAlertWindow("テクニカルクエストが解放されました", message, OnPushOpenTechnicalQuestOKButton);
 	}
 	
 	private void OnPushOpenTechnicalQuestOKButton()
 	{
-		m_GUI_BattleB.HideAlertWindow();
+		m_battle_properties.HideAlertWindow();
 
 		// The first entry is the stage that was just shown. The next stage is shown until the list
 		// is empty, and only then do the result and QuestClear follow.

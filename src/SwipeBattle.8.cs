@@ -83,9 +83,9 @@ public partial class SwipeBattle : MonoBehaviour
 		}
 		else
 		{
-			getFame = m_StageInformation.ClearReward.fame;
-			getExp = m_StageInformation.ClearReward.exp;
-			getPower = m_StageInformation.ClearReward.power;
+			getFame = m_StageInformation.ClearReward.Medal;
+			getExp = m_StageInformation.ClearReward.ExpPearl;
+			getPower = m_StageInformation.ClearReward.SkillPearl;
 		}
 
 		int playerRank	 = GameDataHolder.Instance.CastleRank;
@@ -112,8 +112,8 @@ public partial class SwipeBattle : MonoBehaviour
 				||	( getVersusPoint_PrevPoint != 0 ) 
 				||	( getVersusPoint_NowPoint != 0 ) )
 			{
-				battleResult.getVersusPoint = new ShareBattleResult.GetVersusPoint( ShareFactoryDB.Instance.GetCastleData().castleData,
-				                                                                   playerGeneralDatas[ 0 ].troopsData,
+				battleResult.getVersusPoint = new ShareBattleResult.GetVersusPoint( ShareFactoryDB.Instance.GetCastleData().PlayerName,
+				                                                                   playerGeneralDatas[ 0 ].i_troopsData,
                                                                                    getVersusPoint_AddPoint,
                                                                                    getVersusPoint_PrevPoint,
                                                                                    getVersusPoint_WinCount,
@@ -147,9 +147,9 @@ public partial class SwipeBattle : MonoBehaviour
 
 			//クエスト報酬の増加
 			if (GameDataHolder.Instance.QuestBonusDataCache != null
-			    && GameDataHolder.Instance.QuestBonusDataCache.type == Share.QUEST_BONUS_TYPE.GET_GOLD)
+			    && GameDataHolder.Instance.QuestBonusDataCache.BonusType == Share.QUEST_BONUS_TYPE.GET_GOLD)
 			{
-				_goldGet *= GameDataHolder.Instance.QuestBonusDataCache.value;
+				_goldGet *= GameDataHolder.Instance.QuestBonusDataCache.Value;
 			}
 		}
 		// Truncates toward zero, e.g. 1234.9 becomes 1234.
@@ -263,10 +263,10 @@ public partial class SwipeBattle : MonoBehaviour
 				{
 					addExp = ( getExp + gd.battleBonus.point_battle ) * gd.battleBonus.point_rate;
 					if (GameDataHolder.Instance.QuestBonusDataCache != null
-					    && GameDataHolder.Instance.QuestBonusDataCache.type == Share.QUEST_BONUS_TYPE.GET_EXP)
+					    && GameDataHolder.Instance.QuestBonusDataCache.BonusType == Share.QUEST_BONUS_TYPE.GET_EXP)
 					{
 						//クエスト報酬の増加
-						addExp *= GameDataHolder.Instance.QuestBonusDataCache.value;
+						addExp *= GameDataHolder.Instance.QuestBonusDataCache.Value;
 					}
 				}
 
@@ -279,7 +279,7 @@ public partial class SwipeBattle : MonoBehaviour
 				long totalExp = GameDataHolder.Instance.GetTroopTotalExp( troopsData ) + addAmount;
 				
 				int nextLevelTotalNext = troopsData.Level + 1;
-				long totalNextTroopsExp = GameDataHolder.Instance.CalcTroopsTotalNextExp( troopsData.baseId, nextLevelTotalNext, troopsData.stateEvolutionCount );
+				long totalNextTroopsExp = GameDataHolder.Instance.CalcTroopsTotalNextExp( troopsData.baseId, nextLevelTotalNext, troopsData.LimitExceedCount );
 				Share.TroopsData levelUpData = null;
 				float troopsProgress = 0;
 				
@@ -301,10 +301,10 @@ public partial class SwipeBattle : MonoBehaviour
 						break;
 					}
 
-					totalNextTroopsExp = GameDataHolder.Instance.CalcTroopsTotalNextExp( troopsData.baseId, nextLevelTotalNext, troopsData.stateEvolutionCount );
+					totalNextTroopsExp = GameDataHolder.Instance.CalcTroopsTotalNextExp( troopsData.baseId, nextLevelTotalNext, troopsData.LimitExceedCount );
 				}
 				
-				long troopsTotalExp = GameDataHolder.Instance.CalcTroopsTotalNextExp( troopsData.baseId, nextLevel, troopsData.stateEvolutionCount );
+				long troopsTotalExp = GameDataHolder.Instance.CalcTroopsTotalNextExp( troopsData.baseId, nextLevel, troopsData.LimitExceedCount );
 				// This reads the flag on the troop data from before the battle; a troop already at
 				// max level shows an empty gauge and no gain.
 				if (troopsData.is_max_level)
@@ -333,8 +333,8 @@ public partial class SwipeBattle : MonoBehaviour
 					detailStringList.Add( str );
 					
 					// 再レベルアップに必要な経験値
-					if (levelUpData.levelData.nextLevelData != null)
-						str = troopsData.name_text + " / " + levelUpData.levelData.nextLevelData.value_bexp;
+					if (levelUpData.nextLevelData != null)
+						str = troopsData.name_text + " / " + levelUpData.nextLevelData.Exp;
 					else
 						str = "0 / 0";
 					
@@ -345,15 +345,15 @@ public partial class SwipeBattle : MonoBehaviour
 					detailStringList.Add( str );
 					
 					// パラメータ2
-					str = troopsData.rate_hp + (troopsData.rate_hp == levelUpData.rate_hp ? string.Empty : ( "→[0066FF]" + levelUpData.rate_hp + "[-]" ));
+					str = troopsData.Hp + (troopsData.Hp == levelUpData.Hp ? string.Empty : ( "→[0066FF]" + levelUpData.Hp + "[-]" ));
 					detailStringList.Add( str );
 					
 					// パラメータ3
-					str = troopsData.rate_man + (troopsData.rate_man == levelUpData.rate_man ? string.Empty : ( "→[0066FF]" + levelUpData.rate_man + "[-]" ));
+					str = troopsData.BasePopulation + (troopsData.BasePopulation == levelUpData.BasePopulation ? string.Empty : ( "→[0066FF]" + levelUpData.BasePopulation + "[-]" ));
 					detailStringList.Add( str );
 					
 					// パラメータ4
-					str = troopsData.rate_atk + (troopsData.rate_atk == levelUpData.rate_atk ? string.Empty : ( "→[0066FF]" + levelUpData.rate_atk + "[-]" ));
+					str = troopsData.Attack + (troopsData.Attack == levelUpData.Attack ? string.Empty : ( "→[0066FF]" + levelUpData.Attack + "[-]" ));
 					detailStringList.Add( str );
 
 					// 次のレベルまでの経験値
@@ -374,11 +374,11 @@ public partial class SwipeBattle : MonoBehaviour
 		{
 			// The server's is_achievement_kill flag means a kill achievement for normal raids and
 			// a damage achievement for raid-type raids.
-			if( ShareRaid.raidBattleManager.GetRaidInfo().raid_type == Share.RAID_MODE.NORMAL )
+			if( ShareRaid.Instance.GetRaidInfo().RaidMode == Share.RAID_MODE.NORMAL )
 			{
 				battleResult.isGetAchievementKill = reward_Regist.is_achievement_kill;
 			}
-			else if( ShareRaid.raidBattleManager.GetRaidInfo().raid_type == Share.RAID_MODE.RAID )
+			else if( ShareRaid.Instance.GetRaidInfo().RaidMode == Share.RAID_MODE.RAID )
 			{
 				battleResult.isGetAchievementDamage = reward_Regist.is_achievement_kill;
 			}

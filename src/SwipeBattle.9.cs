@@ -30,14 +30,14 @@ public partial class SwipeBattle : MonoBehaviour
 				{
 					// ࣈ is cleared before InitBoss so the boss for the new rampart is set up from
 					// scratch and not from the previous one.
-					this.ࣈ = null;
-					this.InitBoss(this.heu.FirstOrDefault((SwipeBossBase item) => item.RampartNo == this.nextRampartNo), 0);
+					this.m_CurrentBoss = null;
+					this.InitBoss(this.m_BossList.FirstOrDefault((SwipeBossBase item) => item.RampartNo == this.nextRampartNo), 0);
 				}
 				this.StartMovingToNextRampart();
 			}
 			// The forbidden area and outside units are updated for the passed wall even when it
 			// was the last one, so BattleEndCheck sees the final state.
-			this.BossObjTacker.ChangeForbiddenPosition(this.BossObjTacker.myTransform.position, passedRampart, true);
+			this.m_ForbiddenArea.ChangeForbiddenPosition(this.m_ForbiddenArea.myTransform.position, passedRampart, true);
 			this.MoveOutsideUnit(passedRampart, 0f);
 			this.BattleEndCheck();
 		}
@@ -53,8 +53,8 @@ public partial class SwipeBattle : MonoBehaviour
 		this.gScreen.comboColor = Share.COMBO_COLOR.BLUE;
 		if (!this.IsPvP() && !this.IsLastWave())
 		{
-			this.ࣀ = GetBattleBGMName(false);
-			SingletonMonoBehaviour<SoundPlayer>.Instance.ChangeBGM(this.ࣀ);
+			this.BattleBGMName = GetBattleBGMName(false);
+			SingletonMonoBehaviour<SoundPlayer>.Instance.ChangeBGM(this.BattleBGMName);
 		}
 		// The wall is advanced only when the front rampart is also dead; otherwise the camera
 		// refocuses and the wall's HP gauge is shown again.
@@ -92,7 +92,7 @@ public partial class SwipeBattle : MonoBehaviour
 
 	public WaveManager GetEnableWaveManager()
 	{
-		return this.hew;
+		return this.m_CurrentWaveManager;
 	}
 
 	public bool IsLastWave()
@@ -142,7 +142,7 @@ public partial class SwipeBattle : MonoBehaviour
 			{
 				waveManager.enabled = true;
 				waveManager.gameObject.SetActive(true);
-				this.hew = waveManager;
+				this.m_CurrentWaveManager = waveManager;
 			}
 			else
 			{
@@ -169,10 +169,10 @@ public partial class SwipeBattle : MonoBehaviour
 			// move; a repeated call for the same wave skips this.
 			if (this.skipWaveResultCount < waveNo)
 			{
-				if (!this.hew.IsWaveEnd())
+				if (!this.m_CurrentWaveManager.IsWaveEnd())
 				{
 					this.DestroyOldWaveCheck(waveNo);
-					this.hew.NextWaveStart();
+					this.m_CurrentWaveManager.NextWaveStart();
 					doNextWaveStart = true;
 				}
 				this.SetWaveChangeMove(true);
@@ -180,8 +180,8 @@ public partial class SwipeBattle : MonoBehaviour
 			if (this.GetEnableWaveManager().IsBossWave && !this.IsPvP())
 			{
 				this.gScreen.StartBossBattle();
-				this.ࣀ = GetBattleBGMName(true);
-				SingletonMonoBehaviour<SoundPlayer>.Instance.ChangeBGM(this.ࣀ);
+				this.BattleBGMName = GetBattleBGMName(true);
+				SingletonMonoBehaviour<SoundPlayer>.Instance.ChangeBGM(this.BattleBGMName);
 				if (!this.IsInvasionBattle())
 				{
 					this.StartAutoCamera(0);
@@ -202,9 +202,9 @@ public partial class SwipeBattle : MonoBehaviour
 				}
 				this.gScreen.StartNextBattle(waveNo, this.hev.Length, text);
 			}
-			if (this.enemyWaveEffectCenter != null)
+			if (this.m_Tutorial != null)
 			{
-				this.enemyWaveEffectCenter.StartCheck_WaveEnd(waveNo - 1);
+				this.m_Tutorial.StartCheck_WaveEnd(waveNo - 1);
 			}
 		}
 		// Remembered before skipWaveResultCount is overwritten; units retarget only when a new
@@ -223,7 +223,7 @@ public partial class SwipeBattle : MonoBehaviour
 					{
 						// remainF stores the group ID of the general in each slot, or 0 for an
 						// empty slot.
-						this.ࠌ.waveData[this.skipWaveResultCount - 1].playerData[i].remainF = this.hfa[i].Id.generalGroupID;
+						this.ࠌ.waveData[this.skipWaveResultCount - 1].playerData[i].remainF = this.hfa[i].Id.TroopsNo;
 					}
 					else
 					{
@@ -233,8 +233,8 @@ public partial class SwipeBattle : MonoBehaviour
 				// Boss damage for the wave is the vitality at the last wave change (ࡑ) minus the
 				// current vitality. ࡑ is then reset so the next wave measures from here, e.g. 5000
 				// then 3200 records 1800.
-				this.ࠌ.waveData[this.skipWaveResultCount - 1].bossDamage = this.ࡑ - (int)this.het.GetVitality();
-				this.ࡑ = (int)this.het.GetVitality();
+				this.ࠌ.waveData[this.skipWaveResultCount - 1].bossDamage = this.ࡑ - (int)this.m_CurrentBoss.GetVitality();
+				this.ࡑ = (int)this.m_CurrentBoss.GetVitality();
 				// Times are kept in milliseconds. hgs is the remaining time at the last wave
 				// change, so the stored value is the time used in this wave: 90.0 s down to 72.5 s
 				// gives 90000 - 72500 = 17500.
@@ -275,7 +275,7 @@ public partial class SwipeBattle : MonoBehaviour
 						}
 						else
 						{
-							num = this.hfa[j].Id.generalGroupID;
+							num = this.hfa[j].Id.TroopsNo;
 						}
 					}
 					else
@@ -284,8 +284,8 @@ public partial class SwipeBattle : MonoBehaviour
 					}
 					this.hgt.WaveData[this.skipWaveResultCount - 1].playerData[j].remainF = num;
 				}
-				this.hgt.WaveData[this.skipWaveResultCount - 1].bossTotalDamage = this.ࡑ - (int)this.het.GetVitality();
-				this.ࡑ = (int)this.het.GetVitality();
+				this.hgt.WaveData[this.skipWaveResultCount - 1].bossTotalDamage = this.ࡑ - (int)this.m_CurrentBoss.GetVitality();
+				this.ࡑ = (int)this.m_CurrentBoss.GetVitality();
 				this.hgt.WaveData[this.skipWaveResultCount - 1].remainTime = this.hgs - (int)(this.remainingTime * 1000.0);
 				this.hgs = (int)(this.remainingTime * 1000.0);
 			}
@@ -335,9 +335,9 @@ public partial class SwipeBattle : MonoBehaviour
 		if (!set)
 		{
 			this.CalcWaveChangeMoveUnitSpeed();
-			if (this.BossObjTacker)
+			if (this.m_ForbiddenArea)
 			{
-				this.BossObjTacker.ChangeForbiddenPosition(this.BossObjTacker.myTransform.position, null, true);
+				this.m_ForbiddenArea.ChangeForbiddenPosition(this.m_ForbiddenArea.myTransform.position, null, true);
 			}
 		}
 	}
@@ -411,31 +411,31 @@ public partial class SwipeBattle : MonoBehaviour
 		if (battleType == SwipeBattle.BATTLE_TYPE.BOSS)
 		{
 			SwipeCharBase swipeCharBase = null;
-			if (this.heu.Count > 0)
+			if (this.m_BossList.Count > 0)
 			{
-				this.ࣈ = null;
+				this.m_CurrentBoss = null;
 				// Lambda captures the local copy of the wave, not the parameter, which keeps the
 				// value fixed for the FirstOrDefault search.
-				this.InitBoss(this.heu.FirstOrDefault((SwipeBossBase item) => item.RampartNo == currentWave), 0);
+				this.InitBoss(this.m_BossList.FirstOrDefault((SwipeBossBase item) => item.RampartNo == currentWave), 0);
 			}
 			// GetBoss with true is dereferenced at once, so a boss must exist once BOSS is set.
 			swipeCharBase = this.GetBoss(1, true);
 			this.ࠃ = swipeCharBase.CachedTransform.position;
 			if (this.isBigBossMode)
 			{
-				this.hgo = this.hgp;
+				this.forbiddenObjectPrev = this.hgp;
 				this.hgp.SetActive(true);
-				this.BossObjTacker.ChangeBigBossDefault();
+				this.m_ForbiddenArea.ChangeBigBossDefault();
 			}
 			else
 			{
-				this.hgo = swipeCharBase.GetForbiddenObj();
+				this.forbiddenObjectPrev = swipeCharBase.GetForbiddenObj();
 				this.hgp.SetActive(false);
 			}
 		}
 		else
 		{
-			this.hgo = this.hgp;
+			this.forbiddenObjectPrev = this.hgp;
 			this.hgp.SetActive(true);
 		}
 	}
@@ -627,7 +627,7 @@ public partial class SwipeBattle : MonoBehaviour
 	string GetStageFilePath()
 	{
 		string text = string.Empty;
-		int stageNo = this.stayProc.StageNo;
+		int stageNo = this.stayProc.stageIndex;
 		// A positive stage number takes priority over the PvP and raid stage files; if none match,
 		// an empty path is returned.
 		if (stageNo > 0)
@@ -674,7 +674,7 @@ public partial class SwipeBattle : MonoBehaviour
 			Share.TroopsData[] partyNotCenter;
 			ShareTroopsDB.Instance.GetTroopsDataInParty(selectPartyNo, out partyCenter, out partyNotCenter);
 			int num = 0;
-			this.ButtonParameters[0].GeneralNo = partyCenter.generalParam.GeneralNo;
+			this.ButtonParameters[0].GeneralNo = partyCenter.GeneralNo;
 			this.ButtonParameters[0].Level = partyCenter.characterLevel;
 			this.ButtonParameters[0].SPSkillLv = partyCenter.characterSPSkillLevel;
 			this.ButtonParameters[0].LimitExceedCount = partyCenter.limitExceedCount;
@@ -692,9 +692,9 @@ public partial class SwipeBattle : MonoBehaviour
 			for (int i = 0; i < array.Length; i++)
 			{
 				Share.TroopsData troopsData = array[i];
-				if (troopsData != null && troopsData.generalGroupID > 0)
+				if (troopsData != null && troopsData.TroopsNo > 0)
 				{
-					this.ButtonParameters[num].GeneralNo = troopsData.generalParam.GeneralNo;
+					this.ButtonParameters[num].GeneralNo = troopsData.GeneralNo;
 					this.ButtonParameters[num].Level = troopsData.characterLevel;
 					this.ButtonParameters[num].SPSkillLv = troopsData.characterSPSkillLevel;
 					this.ButtonParameters[num].LimitExceedCount = troopsData.limitExceedCount;
@@ -804,7 +804,7 @@ public partial class SwipeBattle : MonoBehaviour
 				array2[i] = new GUI_BattleB_Properties.TroopsSetData(array[i], Share.SKILL_STATUS_ICON_TYPE.NONE);
 			}
 			SwipeBattle.PlayerGeneralData playerGeneralData = new SwipeBattle.PlayerGeneralData();
-			playerGeneralData.ButtonNo = i;
+			playerGeneralData.order = i;
 			int generalNum = this.ButtonParameters[i].GeneralNo;
 			int lv = this.ButtonParameters[i].Level;
 			GameData.GeneralParameter generalParameter = this.gameData.GetGeneralParameter(generalNum);
@@ -819,13 +819,13 @@ public partial class SwipeBattle : MonoBehaviour
 				GameData.GeneralLevelParameter parameter2 = default(GameData.GeneralLevelParameter);
 				this.gameData.GetGeneralLevelParameter(generalParameter.LevelType, lv, out parameter2, true, generalParameter.LvTypeSubIndex);
 				GameData.SoldierParameter soldierParameter = this.gameData.GetSoldierParameter(generalParameter.UnitType, 0, false, generalParameter.ModelType, generalParameter.SoldierParamSubIndex);
-				playerGeneralData.Parameter = generalParameter;
-				playerGeneralData.LvParameter = parameter2;
-				playerGeneralData.unitParameter = soldierParameter;
-				playerGeneralData.chargeParameter = this.gameData.GetChargeSkillParameter(soldierParameter.ChargeSkillNo);
-				playerGeneralData.OffenseSkillParameter = this.gameData.GetOffenseSkillParameter(generalParameter.OffenseSkillNo, flag);
-				playerGeneralData.DefenseSkillParameter = this.gameData.GetDefenseSkillParameter(generalParameter.DefenseSkillNo, flag);
-				playerGeneralData.weaponData = ItemData.GetWeaponParam(this.ButtonParameters[i].WeaponNo);
+				playerGeneralData.General = generalParameter;
+				playerGeneralData.GeneralLevel = parameter2;
+				playerGeneralData.Soldier = soldierParameter;
+				playerGeneralData.chargeSkill = this.gameData.GetChargeSkillParameter(soldierParameter.ChargeSkillNo);
+				playerGeneralData.OffenseSkill = this.gameData.GetOffenseSkillParameter(generalParameter.OffenseSkillNo, flag);
+				playerGeneralData.DefenseSkill = this.gameData.GetDefenseSkillParameter(generalParameter.DefenseSkillNo, flag);
+				playerGeneralData.enchantWeaponParam = ItemData.GetWeaponParam(this.ButtonParameters[i].WeaponNo);
 				playerGeneralData.Id = array[i];
 				if (i == helperAfterNo && !this.IsPvP() && !this.IsRaid())
 				{
@@ -850,23 +850,23 @@ public partial class SwipeBattle : MonoBehaviour
 				weaponCalcedParameter.BasePopulation = (float)(generalParameter.BasePopulation + parameter2.BasePopulationAdd);
 				weaponCalcedParameter.MaxStamina = (float)(generalParameter.MaxVitality + parameter2.MaxVitalityAdd);
 				weaponCalcedParameter.AttackDuration = soldierParameter.AttackDuration;
-				weaponCalcedParameter.ElementParam = new SwipeBattle.WeaponElementParameter[5];
-				for (int j = 0; j < weaponCalcedParameter.ElementParam.Length; j++)
+				weaponCalcedParameter.elements = new SwipeBattle.WeaponElementParameter[5];
+				for (int j = 0; j < weaponCalcedParameter.elements.Length; j++)
 				{
-					weaponCalcedParameter.ElementParam[j].Clear();
+					weaponCalcedParameter.elements[j].Clear();
 				}
 				weaponCalcedParameter.BossDamageRatio = 1f;
 				weaponCalcedParameter.StaminaRecoverPlusValue = 0f;
-				weaponCalcedParameter.Efficacious = new List<SwipeTeam.EfficaciousPower>();
+				weaponCalcedParameter.EfficaciousPowerList = new List<SwipeTeam.EfficaciousPower>();
 				weaponCalcedParameter.HealArea = new List<AttackEffect>();
-				this.CalcWeaponParam(i, ref weaponCalcedParameter, playerGeneralData.weaponData);
+				this.CalcWeaponParam(i, ref weaponCalcedParameter, playerGeneralData.enchantWeaponParam);
 				// Attack values are rounded up after the weapon bonuses, so 12.1 becomes 13.
 				weaponCalcedParameter.Attack = Mathf.Ceil(weaponCalcedParameter.Attack);
 				weaponCalcedParameter.RangeAttack = Mathf.Ceil(weaponCalcedParameter.RangeAttack);
 				playerGeneralData.cParam = weaponCalcedParameter;
-				if (playerGeneralData.weaponData != null)
+				if (playerGeneralData.enchantWeaponParam != null)
 				{
-					playerGeneralData.calbedWeaponPram.EfficaciousPower = playerGeneralData.weaponData.EfficaciousParam;
+					playerGeneralData.calbedWeaponPram.elem = playerGeneralData.enchantWeaponParam.EfficaciousParam;
 				}
 				if (this.hdw > playerGeneralData.cParam.UsePopulation)
 				{
@@ -887,26 +887,26 @@ public partial class SwipeBattle : MonoBehaviour
 				}
 				if (playerGeneralData.SpecialAttackParameter != null)
 				{
-					playerGeneralData.SpecialAttackEffect = new GameObject[playerGeneralData.SpecialAttackParameter.EffectParameter.Length];
-					playerGeneralData.SPAttackBossEffect = new GameObject[playerGeneralData.SpecialAttackParameter.EffectParameter.Length];
+					playerGeneralData.chargeSkillList = new GameObject[playerGeneralData.SpecialAttackParameter.EffectParameter.Length];
+					playerGeneralData.strikeEffectList = new GameObject[playerGeneralData.SpecialAttackParameter.EffectParameter.Length];
 					for (int num3 = 0; num3 < playerGeneralData.SpecialAttackParameter.EffectParameter.Length; num3++)
 					{
 						GameData.SpecialAttackEffectParameter specialAttackEffectParameter = playerGeneralData.SpecialAttackParameter.EffectParameter[num3];
 						if (specialAttackEffectParameter.UnitEffectResourse != string.Empty)
 						{
-							playerGeneralData.SpecialAttackEffect[num3] = (UnityEngine.Object.Instantiate(TelretiaAssetBundle.Load("Effects/State/" + specialAttackEffectParameter.UnitEffectResourse)) as GameObject);
+							playerGeneralData.chargeSkillList[num3] = (UnityEngine.Object.Instantiate(TelretiaAssetBundle.Load("Effects/State/" + specialAttackEffectParameter.UnitEffectResourse)) as GameObject);
 						}
 						else
 						{
-							playerGeneralData.SpecialAttackEffect[num3] = null;
+							playerGeneralData.chargeSkillList[num3] = null;
 						}
 						if (specialAttackEffectParameter.BossEffectResourse != string.Empty)
 						{
-							playerGeneralData.SPAttackBossEffect[num3] = (UnityEngine.Object.Instantiate(TelretiaAssetBundle.Load("Effects/State/" + specialAttackEffectParameter.BossEffectResourse)) as GameObject);
+							playerGeneralData.strikeEffectList[num3] = (UnityEngine.Object.Instantiate(TelretiaAssetBundle.Load("Effects/State/" + specialAttackEffectParameter.BossEffectResourse)) as GameObject);
 						}
 						else
 						{
-							playerGeneralData.SPAttackBossEffect[num3] = null;
+							playerGeneralData.strikeEffectList[num3] = null;
 						}
 					}
 				}
@@ -921,7 +921,7 @@ public partial class SwipeBattle : MonoBehaviour
 			}
 		}
 		// If the selected character slot is empty, the selection falls back to slot 0.
-		if (this.hfa[this.gScreen.targetCharacterIndex].Parameter == null)
+		if (this.hfa[this.gScreen.targetCharacterIndex].General == null)
 		{
 			this.gScreen.targetCharacterIndex = 0;
 		}
@@ -943,7 +943,7 @@ public partial class SwipeBattle : MonoBehaviour
 		for (int l = 0; l < this.generalSlots.Length; l++)
 		{
 			this.ࡳ[l] = new SwipeBattle.ShowSkillStatusIcon();
-			if (GameDataHolder.Instance.isBuffAllUp && this.hfa[l].Parameter != null)
+			if (GameDataHolder.Instance.isBuffAllUp && this.hfa[l].General != null)
 			{
 				this.AddSkillStatusIcon(l, Share.SKILL_STATUS_ICON_TYPE.UP, 1000f);
 			}
@@ -954,7 +954,7 @@ public partial class SwipeBattle : MonoBehaviour
 			while (enumerator.MoveNext())
 			{
 				SwipeBattle.PlayerGeneralData current = enumerator.Current;
-				if (current.Parameter == null)
+				if (current.General == null)
 				{
 					continue;
 				}

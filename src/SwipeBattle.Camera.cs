@@ -27,7 +27,7 @@ public partial class SwipeBattle : MonoBehaviour
 	{
 		if( !IsAutoCamera() ) return;
 
-		if( m_AutoCameraPhase == AUTO_CAMERA_PHASE.NONE )
+		if( m_autoCameraPhase == AUTO_CAMERA_PHASE.NONE )
 		{
 			// ボスが生きていたらそいつのいる拠点に対応
 			if( IsBossBattle() )
@@ -52,17 +52,17 @@ public partial class SwipeBattle : MonoBehaviour
 				}
 			}
 		}
-		else if( m_AutoCameraPhase == AUTO_CAMERA_PHASE.STANDBY )
+		else if( m_autoCameraPhase == AUTO_CAMERA_PHASE.STANDBY )
 		{
 			// 待ち時間消化後、移動へ
-			AUTO_CAMERA_STANDBY_Time += Time.deltaTime;
+			AutoCameraStandbyTime += Time.deltaTime;
 			// Standby counts up to AutoCameraStandbyTime before the camera starts moving.
-			if( AUTO_CAMERA_STANDBY_Time >= AutoCameraStandbyTime )
+			if( AutoCameraStandbyTime >= AutoCameraStandbyTime )
 			{
-				m_AutoCameraPhase = AUTO_CAMERA_PHASE.MOVE;
+				m_autoCameraPhase = AUTO_CAMERA_PHASE.MOVE;
 			}
 		}
-		else if( m_AutoCameraPhase == AUTO_CAMERA_PHASE.MOVE )
+		else if( m_autoCameraPhase == AUTO_CAMERA_PHASE.MOVE )
 		{	
 			// 規定位置まで移動
 			Vector3 cam_pos = CameraScript.GetBasePos();
@@ -89,7 +89,7 @@ public partial class SwipeBattle : MonoBehaviour
 				// Speed boost from StartAutoCamera is reset once the move finishes.
 				m_rampartRate = 1.0f;
 				
-				m_AutoCameraPhase = AUTO_CAMERA_PHASE.NONE;
+				m_autoCameraPhase = AUTO_CAMERA_PHASE.NONE;
 
 				// 終わった際の演出
 				EndMovingToNextRampart();
@@ -109,20 +109,20 @@ public partial class SwipeBattle : MonoBehaviour
 	public void StartAutoCamera( int addRate )
 	{
 		// 待ち設定
-		if( m_AutoCameraPhase == AUTO_CAMERA_PHASE.NONE )
+		if( m_autoCameraPhase == AUTO_CAMERA_PHASE.NONE )
 		{
 			if( ( forbiddenArea != null ) && ( forbiddenArea.Type == 1 ) )
 			{
 				// Terrain type 1 starts with the standby already used up, so the camera moves on
 				// the next update.
-				AUTO_CAMERA_STANDBY_Time = AutoCameraStandbyTime;
+				AutoCameraStandbyTime = AutoCameraStandbyTime;
 			}
 			else
 			{
-				AUTO_CAMERA_STANDBY_Time = 0;
+				AutoCameraStandbyTime = 0;
 			}
 
-			m_AutoCameraPhase = AUTO_CAMERA_PHASE.STANDBY;
+			m_autoCameraPhase = AUTO_CAMERA_PHASE.STANDBY;
 		}
 
 		// 速度変更
@@ -446,10 +446,10 @@ public partial class SwipeBattle : MonoBehaviour
 		// Needs at least one rampart in the scene.
 		m_battleFrontNo = hRamparts[ 0 ].RampartNo;
 		m_warnningStateCounter = hRamparts.Count;
-		m_bossJoin = null;
+		m_CurrentBoss = null;
 
 		// 襲名戦の場合、先頭城にボスを配置（先頭からオブジェクトが存在する位置を検索）
-		InitBoss( heBoss.FirstOrDefault( a => a.RampartNo == m_battleFrontNo ), 0 );
+		InitBoss( m_BossList.FirstOrDefault( a => a.RampartNo == m_battleFrontNo ), 0 );
 	}
 
 	void InitInvasion()

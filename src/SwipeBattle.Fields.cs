@@ -15,11 +15,9 @@ public partial class SwipeBattle : MonoBehaviour
 	public float m_clampScrollFront;
 	public GUI_BattleB_PreviewWallInfo previewWallInfo;
 	public int spawnCost;
-	public SwipeRampart currentRamprt { get { return m_SelectedRampart; } set { m_SelectedRampart = value; } }
 	public Transform ct_Bone;
 	public float BattleStartCount;
 	public bool stateTouch;
-	private AUTO_CAMERA_PHASE m_AutoCameraPhase { get { return m_autoCameraPhase; } set { m_autoCameraPhase = value; } }
 	public float comboRemainTime;
 	public float waitTime;
 	public GameObject mainCameraObj;
@@ -41,8 +39,6 @@ public partial class SwipeBattle : MonoBehaviour
 	public bool isTimeCountStarted;
 	public bool charge;
 	public bool scouting;
-	private float touchTime { get { return m_touchTime; } set { m_touchTime = value; } }
-	private float AUTO_CAMERA_STANDBY_Time { get { return AutoCameraStandbyTime; } set { AutoCameraStandbyTime = value; } }
 	public int m_FadeState;
 	public bool _escapeWindowWait;
 	public bool isSortieLimit;
@@ -50,7 +46,6 @@ public partial class SwipeBattle : MonoBehaviour
 	public GUI_BattleB_ChargePopup ࢭ { get { return m_ChargePopup; } set { m_ChargePopup = value; } }
 	public int deathPoint;
 	public bool isSendServerReportFinish;
-	public string ࣀ { get { return BattleBGMName; } set { BattleBGMName = value; } }
 	public int ࡑ;
 	public bool ࢩ;
 	public float[] m_EffectTime_Mul;
@@ -58,7 +53,6 @@ public partial class SwipeBattle : MonoBehaviour
 	public bool isEscaped;
 	public bool swipeEffectSwichOn;
 	public Vector3 DefaultCameraTargetPos;
-	public int mCombo { get { return m_comboCount; } set { m_comboCount = value; } }
 	public int mBossRecastCount;
 	public int mGeneralRecastCount;
 	public GameObject _swipeEffect;
@@ -101,7 +95,6 @@ public partial class SwipeBattle : MonoBehaviour
 	public bool ࠉ;
 	public float m_SortieRepairRate;
 	public bool isOpenDamageEffect;
-	public int comboCount { get { return m_comboCount; } set { m_comboCount = value; } }
 	public bool specialAttack;
 	public int comboHit;
 	public bool cameraControlLock;
@@ -117,7 +110,6 @@ public partial class SwipeBattle : MonoBehaviour
 	public Share.StageInformation stageInfo;
 	public float StartProductionTimeCount;
 	public string BattleBGMName;
-	public string strBattleBGMName { get { return BattleBGMName; } }
 	public float mComboTimer;
 	public float mLastPopulation;
 	public bool mIsAttackControl;
@@ -132,8 +124,6 @@ public partial class SwipeBattle : MonoBehaviour
 	public bool isTimeUp;
 	public bool canOperate;
 	public float chargeGaugeRate;
-	private int chargeLevel { get { return m_chargeLevel; } set { m_chargeLevel = value; } }
-	private bool isCharging { get { return m_isCharging; } set { m_isCharging = value; } }
 	public int chargeTime;
 	public int healScroolNum;
 	public bool lobiPostMovieFinish;
@@ -188,7 +178,6 @@ public partial class SwipeBattle : MonoBehaviour
 	public bool pausePassed;
 	public float CameraModeTimeCount;
 	public float CameraUpdateMode;
-	private AUTO_CAMERA_PHASE AutoCameraPhase { get { return m_autoCameraPhase; } set { m_autoCameraPhase = value; } }
 	public bool IsBossCameraModeSkip;
 	public float PartSyncRate;
 	public bool needReloadPreInstanced;
@@ -240,8 +229,6 @@ public partial class SwipeBattle : MonoBehaviour
 	public bool isInitialized;
 	public float sortieCount;
 	/// <summary>必殺技の出撃ゲージ回復量の加算と倍率(nSortieRepairAdd, nSortieRepairMul).</summary>
-	public float ࡩ { get { return nSortieRepairAdd; } set { nSortieRepairAdd = value; } }
-	public float hed { get { return nSortieRepairMul; } set { nSortieRepairMul = value; } }
 	public long m_EnemyPopulationNum;
 	public bool isMapDrag;
 	public bool isInputLocked;
@@ -263,7 +250,6 @@ public partial class SwipeBattle : MonoBehaviour
 	public float m_mapLeft;
 	public float m_mapBack;
 	public bool isBattleStarted;
-	public int combo { get { return m_comboCount; } set { m_comboCount = value; } }
 	public bool IsHighDifficulty;
 	public int planTroopsRemain;
 	public Vector3 cameraDefaultLocalPosition;
@@ -317,7 +303,6 @@ public partial class SwipeBattle : MonoBehaviour
 	public List<int> m_OpenList = new List<int>();
 	/// <summary>PvPの敵の部隊ごとのユニット.</summary>
 	public List<UnitBase>[] mEnemyTroops = new List<UnitBase>[DEFENSE_MAX_NUM];
-	public List<UnitBase>[] _unitListByPlayer { get { return mEnemyTroops; } }
 	/// <summary>コスト(コンティニュー用の控えつき).</summary>
 	public double cost;
 	public double backupCost;
@@ -333,16 +318,12 @@ public partial class SwipeBattle : MonoBehaviour
 		public float rate;		// たまり具合(0〜1).
 		public Share.SKILL_STATUS_ICON_TYPE qle;		// 表示中のスキル状態アイコン.
 		public float ࡴ { get { return rate; } set { rate = value; } }
-		public bool ࡅ { get { return enable; } set { enable = value; } }
-		public bool isActive { get { return enable; } }
 	}
 	public SpecialAttackGauge[] mSpecialAttackGauge = new SpecialAttackGauge[0];
 	public SpecialAttackGauge[] qfh { get { return mSpecialAttackGauge; } set { mSpecialAttackGauge = value; } }
-	public SpecialAttackGauge[] sp { get { return mSpecialAttackGauge; } }
 	/// <summary>強化武器の金貨ボーナス(バトル全体で加算と倍率).</summary>
 	public int goldAddValue;
 	public float goldRate = 1f;
-	private float _dropGoldMagR { get { return goldRate; } }		// 落ちた金貨の倍率.
 	/// <summary>PvPの作戦(購入した作戦の値と作戦の部隊の番号).</summary>
 	public class PvPPlan {
 		public int planProduct1;
@@ -359,18 +340,11 @@ public partial class SwipeBattle : MonoBehaviour
 	/// <summary>出撃させた人口の合計(満足度)とスワイプで動いた距離の合計.</summary>
 	public double SumSatisfaction;
 	public float addistance;
-	/// <summary>GUIに触れたかを調べるレイの長さ(UIカメラの描画距離).</summary>
-	private float cameraMaxFar { get { return m_UICamera.farClipPlane; } }
 	/// <summary>防壁の守りと駐留部隊の目印(防壁ごと)と地形のコライダー(タッチ判定).</summary>
 	public GameObject[] protectionIndicator = new GameObject[0];
 	public GameObject[] stationUnitIndicator = new GameObject[0];
 	public Collider terrainCollider;
 	/// <summary>出撃ゲージ最大値の基礎値(hdy)とパッシブスキルの加算(hdz)・倍率(hea), 回復量のパッシブスキルの加算(hee)・倍率(hef)と追加倍率.</summary>
-	private float fMaxSortieBase { get { return hdy; } }
-	private float fMaxSortieAddSkill { get { return hdz; } }
-	private float fMaxSortieMulSkill { get { return hea; } }
-	private float fSortieRepairAddSkill { get { return hee; } }
-	private float fSortieRepairMulSkill { get { return hef; } }
 	private float fSortieRepairExMulSkill = 1f;
 	/// <summary>バトル全体のコンボ数の合計.</summary>
 	public int mTotalCombo;

@@ -4,9 +4,9 @@ using System.Collections;
 using System.Collections.Generic;
 
 /// <summary>
-/// The other names under which the tutorial, the units and the SwipeBattle partial files read the
-/// battle's state, scene links and records; each alias is the same value as the member it
-/// forwards to, the rest are the values they keep.
+/// The battle's state, scene links and records that the tutorial, the units and the SwipeBattle
+/// partial files read and that no other file declared: the values they keep, the pooled-asset
+/// load, the escape and party-change coroutines and the screen fade.
 /// </summary>
 public partial class SwipeBattle : MonoBehaviour
 {
@@ -106,9 +106,9 @@ public partial class SwipeBattle : MonoBehaviour
 	private int GetRecastMax(bool isBoss)
 	{
 		int max = 0;
-		for (int i = 0; i < mGeneralDataList.Count; i++) {
-			if ((i == 5) == isBoss && mGeneralDataList[i].SpecialAttack != null) {
-				max = Mathf.Max(max, mGeneralDataList[i].special_attack_recast);
+		for (int i = 0; i < PlayerGeneralDataList.Count; i++) {
+			if ((i == 5) == isBoss && PlayerGeneralDataList[i].SpecialAttack != null) {
+				max = Mathf.Max(max, PlayerGeneralDataList[i].SpecialAttack.Info.consumeCount);
 			}
 		}
 		return max;
@@ -196,8 +196,8 @@ public partial class SwipeBattle : MonoBehaviour
 	private IEnumerator PartyChangeLoad()
 	{
 		yield return StartCoroutine(ReloadPreInstancedObject());
-		guiBattle.isMenuShown = false;
-		guiBattle.TouchEnabled = true;
+		m_battle_properties.isMenuShown = false;
+		m_battle_properties.TouchEnabled = true;
 		partyChanging = false;
 	}
 	/// <summary>画面の暗幕(メインカメラのFade): trueで暗くなり、falseで明ける. 終わるまで待つ.</summary>

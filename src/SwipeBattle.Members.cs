@@ -26,15 +26,6 @@ public partial class SwipeBattle : MonoBehaviour
 	/// <summary>一撃バトルか(敵のHPゲージを出さない).</summary>
 	public bool IsOneHitBattle;
 
-	/// <summary>バトルGUI(m_battle_properties).</summary>
-	public GUI_BattleB_Properties BattleGUI { get { return m_battle_properties; } }
-	public GUI_BattleB_Properties uibattle { get { return m_battle_properties; } }
-	public GUI_BattleB_Properties BulletIconLayer { get { return m_battle_properties; } }
-
-	/// <summary>ゲームデータ(CurrentGameData).</summary>
-	public GameData GameDataScript { get { return CurrentGameData; } }
-	public GameData gdManager { get { return CurrentGameData; } }
-
 	/// <summary>今戦っている防壁の番号(m_rampartIndex).</summary>
 	public int CurrentRampartNo { get { return m_rampartIndex; } }
 	public int SelectedRampartNo { get { return m_rampartIndex; } }
@@ -52,55 +43,26 @@ public partial class SwipeBattle : MonoBehaviour
 		/// <summary>この武将だけの属性補正(0は未設定で全体の値を使う).</summary>
 		public BattleCorrectionData BattleCorrection;
 		/// <summary>武将データ(General).</summary>
-		public GameData.GeneralParameter generalParameter { get { return General; } set { General = value; } }
 		public GameData.GeneralParameter generalParam { get { return General; } set { General = value; } }
 		/// <summary>武将レベルデータ(GeneralLevel).</summary>
-		public GameData.GeneralLevelParameter levelParameter { get { return GeneralLevel; } set { GeneralLevel = value; } }
 		public GameData.GeneralLevelParameter playerGeneralLvData { get { return GeneralLevel; } set { GeneralLevel = value; } }
-		public GameData.GeneralParameter Parameter { get { return General; } set { General = value; } }
-		public GameData.GeneralLevelParameter LvParameter { get { return GeneralLevel; } set { GeneralLevel = value; } }
-		/// <summary>兵士データ(Soldier).</summary>
-		public GameData.SoldierParameter unitParameter { get { return Soldier; } set { Soldier = value; } }
 		/// <summary>スキルデータ(chargeSkill, OffenseSkill, DefenseSkill, SpecialAttack).</summary>
-		public GameData.ChargeSkillParameter chargeParameter { get { return chargeSkill; } set { chargeSkill = value; } }
-		public GameData.OffenseSkillParameter OffenseSkillParameter { get { return OffenseSkill; } set { OffenseSkill = value; } }
-		public GameData.DefenseSkillParameter DefenseSkillParameter { get { return DefenseSkill; } set { DefenseSkill = value; } }
 		public GameData.SpecialAttackParameter SpecialAttackParameter { get { return SpecialAttack; } set { SpecialAttack = value; } }
-		public GameData.SpecialAttackParameter statusEffect { get { return SpecialAttack; } set { SpecialAttack = value; } }
 		/// <summary>強化武器の計算済みパラメータ(calbedWeaponPram).</summary>
 		public WeaponCalcedParameter cParam { get { return calbedWeaponPram; } set { calbedWeaponPram = value; } }
 		public WeaponCalcedParameter playerGeneralData { get { return calbedWeaponPram; } set { calbedWeaponPram = value; } }
+		/// <summary>参加武将データ(i_troopsData)と助っ人武将データ(i_helperData): SwipeBattle.8の呼び名(書き換えると最初の行の1割を超える).</summary>
+		public Share.TroopsData troopsData { get { return i_troopsData; } set { i_troopsData = value; } }
+		public Share.HelperTroopsData helperData { get { return i_helperData; } set { i_helperData = value; } }
 		/// <summary>参加武将データ(i_troopsData).</summary>
 		public Share.TroopsData Id { get { return i_troopsData; } set { i_troopsData = value; } }
-		public Share.TroopsData troopsData { get { return i_troopsData; } set { i_troopsData = value; } }
 		public Share.TroopsData sortieUnitInfo { get { return i_troopsData; } set { i_troopsData = value; } }
 		/// <summary>助っ人武将データ(i_helperData).</summary>
 		public Share.HelperTroopsData Helper { get { return i_helperData; } set { i_helperData = value; } }
-		public Share.HelperTroopsData helperData { get { return i_helperData; } set { i_helperData = value; } }
 		public Share.HelperTroopsData helperParam { get { return i_helperData; } set { i_helperData = value; } }
-		/// <summary>装備している強化武器(enchantWeaponParam).</summary>
-		public ItemData.WeaponParam weaponData { get { return enchantWeaponParam; } set { enchantWeaponParam = value; } }
-		/// <summary>必殺スキルエフェクト(chargeSkillList, strikeEffectList).</summary>
-		public GameObject[] SpecialAttackEffect { get { return chargeSkillList; } set { chargeSkillList = value; } }
-		public GameObject[] SPAttackBossEffect { get { return strikeEffectList; } set { strikeEffectList = value; } }
-		/// <summary>ボタンの番号(order).</summary>
-		public int ButtonNo { get { return order; } set { order = value; } }
-		/// <summary>出陣順番(order): 武将リストの中の番号.</summary>
-		public int ࠀ { get { return order; } set { order = value; } }
 		/// <summary>使う必殺技のレベル.</summary>
 		public int UseSPSkillLv;
-		public GameData.GeneralParameter troopsID { get { return General; } set { General = value; } }
-		public GameData.GeneralParameter hjg { get { return General; } set { General = value; } }
 		public GameData.SoldierParameter ࢿ { get { return Soldier; } set { Soldier = value; } }
-		public GameData.OffenseSkillParameter ࢊ { get { return OffenseSkill; } set { OffenseSkill = value; } }
-		public GameObject[] hjj { get { return strikeEffectList; } set { strikeEffectList = value; } }
-		public GameObject[] hji { get { return chargeSkillList; } set { chargeSkillList = value; } }
-		/// <summary>必殺技のリキャスト数(ゲージの最大): 必殺技の消費カウント.</summary>
-		public int special_attack_recast { get { return SpecialAttack.Info.consumeCount; } }
-		public int basicRecast { get { return special_attack_recast; } }
-		public int ࠈ { get { return special_attack_recast; } }
-		/// <summary>強化武器の計算済みパラメータ(calbedWeaponPram).</summary>
-		public WeaponCalcedParameter ࡴ { get { return calbedWeaponPram; } }
 	}
 
 	/// <summary>
@@ -138,33 +100,17 @@ public partial class SwipeBattle : MonoBehaviour
 		public int spGaugeAdd;		// 必殺ゲージ加算.
 		public float spGaugeRate;		// 必殺ゲージ倍率.
 		public int expAdd;		// 経験値加算.
-		public float ࢎ { get { return chargeTime; } }
 		public float ReuseSkillTime;		// 開始時の必殺ゲージ.
 		public List<AttackEffect> HealArea;		// 回復範囲の効果.
-		public ItemData.EfficaciousParameter EfficaciousPower { get { return elem; } set { elem = value; } }
 
-		public WeaponElementParameter[] ElementParam { get { return elements; } set { elements = value; } }
 		public WeaponElementParameter[] elementParams { get { return elements; } set { elements = value; } }
 		public WeaponElementParameter[] WeaponElementParams { get { return elements; } set { elements = value; } }
-		public List<SwipeTeam.EfficaciousPower> Efficacious { get { return EfficaciousPowerList; } set { EfficaciousPowerList = value; } }
-		public List<SwipeTeam.EfficaciousPower> efficaciousPowers { get { return EfficaciousPowerList; } set { EfficaciousPowerList = value; } }
 		public List<SwipeTeam.EfficaciousPower> WeaponEfficaciousPowerList { get { return EfficaciousPowerList; } set { EfficaciousPowerList = value; } }
 		public List<AttackEffect> AttackEffectList { get { return refAttackEffects; } set { refAttackEffects = value; } }
-		public List<AttackEffect> attackEffects { get { return refAttackEffects; } set { refAttackEffects = value; } }
-		public float RangeAttackAdd { get { return RangeAttack; } set { RangeAttack = value; } }
-		public float rangeAttack { get { return RangeAttack; } set { RangeAttack = value; } }
 		public float MoveSpeed { get { return MaxMoveSpeed; } set { MaxMoveSpeed = value; } }
-		public float speed { get { return MaxMoveSpeed; } set { MaxMoveSpeed = value; } }
 		public float moveVelocity { get { return MoveVelocity; } set { MoveVelocity = value; } }
-		public int actionCount { get { return ActionCount; } set { ActionCount = value; } }
-		public float attackRange { get { return AttackRadius; } set { AttackRadius = value; } }
-		public float rangeAttackRange { get { return RangeAttackRadius; } set { RangeAttackRadius = value; } }
-		public float attackInterval { get { return AttackDuration; } set { AttackDuration = value; } }
-		public float usePopulation { get { return UsePopulation; } set { UsePopulation = value; } }
-		public float sortieGauge { get { return SortieGauge; } set { SortieGauge = value; } }
 		/// <summary>体力(maxhp).</summary>
 		public float Vitality { get { return maxhp; } set { maxhp = value; } }
-		public float vitality { get { return maxhp; } set { maxhp = value; } }
 		public float WeaponElementRevisionGood { get { return elementRevisionGood; } set { elementRevisionGood = value; } }
 		public float WeaponElementRevisionBad { get { return elementRevisionBad; } set { elementRevisionBad = value; } }
 		public float WeaponDamageElementGood { get { return damageElementGood; } set { damageElementGood = value; } }
@@ -173,10 +119,6 @@ public partial class SwipeBattle : MonoBehaviour
 	}
 
 	partial struct HitEffectList {
-		/// <summary>位置(position), 表示時間(seconds), エフェクト番号(count).</summary>
-		public Vector3 _vPos { get { return position; } set { position = value; } }
-		public float _viewTime { get { return seconds; } set { seconds = value; } }
-		public int _emitNo { get { return count; } set { count = value; } }
 	}
 
 	public partial struct PassiveSkillEffect {
@@ -184,7 +126,9 @@ public partial class SwipeBattle : MonoBehaviour
 		public float EffectTargetValue;		// 対象の値(属性・兵種などの番号+1).
 		public float SkillAddValue;		// 効果の加算値.
 		public float SkillMultipleValue;		// 効果の倍率.
-		public GameData.OFFENSE_SKILL_TARGET EffectTarget { get { return Target; } set { Target = value; } }
+		/// <summary>GameDataHolder.5の呼び名(書き換えるとその最初の行の1割を超える).</summary>
+		public float AddValue { get { return SkillAddValue; } }
+		public float MulValue { get { return SkillMultipleValue; } }
 		public int hkd { get { return SkillParamIndex; } set { SkillParamIndex = value; } }
 		public GameData.OFFENSE_SKILL_TARGET ࠎ { get { return Target; } set { Target = value; } }
 		public float ࢲ { get { return EffectTargetValue; } set { EffectTargetValue = value; } }
@@ -195,8 +139,6 @@ public partial class SwipeBattle : MonoBehaviour
 	}
 
 	public partial struct DefenseSkillEffect {
-		/// <summary>効果タイプ(EffectType).</summary>
-		public GameData.DEFENSE_SKILL_EFFECT_TYPE m_EffectType { get { return EffectType; } set { EffectType = value; } }
 		/// <summary>合計の加算値と乗算値(0は乗算なし). SwipeBattle.7が防御スキルから集計し、城壁が読む.</summary>
 		public float AddValue;
 		public float MulValue;
@@ -205,7 +147,6 @@ public partial class SwipeBattle : MonoBehaviour
 	public partial struct SkillStatusIconData {
 		/// <summary>スキルエフェクト状態(status).</summary>
 		public Share.SKILL_STATUS_ICON_TYPE ࡡ { get { return status; } set { status = value; } }
-		public Share.SKILL_STATUS_ICON_TYPE skillId { get { return status; } set { status = value; } }
 		/// <summary>表示時間(time).</summary>
 		public float ࡄ { get { return time; } set { time = value; } }
 	}
@@ -218,13 +159,11 @@ public partial class SwipeBattle : MonoBehaviour
 
 	/// <summary>戦場にいる全ユニット(GetUnitList/AddUnitが使う).</summary>
 	private List<UnitBase> mUnitList = new List<UnitBase>();
-	public List<UnitBase> _unitList { get { return mUnitList; } }
 
 	/// <summary>出撃する武将の一覧(スロット順).</summary>
 	private List<PlayerGeneralData> mGeneralDataList { get { return PlayerGeneralDataList; } }
 	public List<PlayerGeneralData> hfa { get { return mGeneralDataList; } }
 	public List<PlayerGeneralData> swipeTroops { get { return mGeneralDataList; } }
-	public List<PlayerGeneralData> _playerGeneralDataList { get { return mGeneralDataList; } }
 	public List<PlayerGeneralData> playerGeneralDatas { get { return mGeneralDataList; } }
 
 	/// <summary>バトルGUI(m_battle_properties).</summary>
@@ -234,10 +173,7 @@ public partial class SwipeBattle : MonoBehaviour
 	public GUI_BattleB_Properties swipeUI { get { return m_battle_properties; } }
 	public GUI_BattleB_Properties battleUI { get { return m_battle_properties; } }
 	public GUI_BattleB_Properties mBattleUI { get { return m_battle_properties; } }
-	public GUI_BattleB_Properties m_GUI_BattleB { get { return m_battle_properties; } }
 	public GUI_BattleB_Properties battleBase { get { return m_battle_properties; } }
-	public GUI_BattleB_Properties battleB_properties { get { return m_battle_properties; } }
-	public GUI_BattleB_Properties SwipeBattleUIScript { get { return m_battle_properties; } }
 
 	/// <summary>ゲームデータ(m_GameData).</summary>
 	public GameData gameData { get { return m_GameData; } set { m_GameData = value; } }
@@ -248,15 +184,11 @@ public partial class SwipeBattle : MonoBehaviour
 	/// <summary>ウェーブ(m_WaveManagers, m_CurrentWaveManager).</summary>
 	public WaveManager[] hev { get { return m_WaveManagers; } set { m_WaveManagers = value; } }
 	public WaveManager[] waveManagers { get { return m_WaveManagers; } set { m_WaveManagers = value; } }
-	public WaveManager hew { get { return m_CurrentWaveManager; } set { m_CurrentWaveManager = value; } }
-	public int mCurrentWave { get { return CurrentWaveNo; } }
 	/// <summary>今のウェーブ番号(有効なウェーブが無ければ0).</summary>
 	public int CurrentWaveNo { get { return (m_CurrentWaveManager != null) ? m_CurrentWaveManager.WaveNo : 0; } }
 
 	/// <summary>進入禁止エリア(m_ForbiddenArea).</summary>
 	public Forbidden forbiddenArea { get { return m_ForbiddenArea; } set { m_ForbiddenArea = value; } }
-	public Forbidden BossFForbidden { get { return m_ForbiddenArea; } set { m_ForbiddenArea = value; } }
-	public Forbidden BossObjTacker { get { return m_ForbiddenArea; } }
 	public Forbidden NextWaveDirector { get { return m_ForbiddenArea; } }
 	public Forbidden mForbiddenField { get { return m_ForbiddenArea; } }
 
@@ -266,37 +198,21 @@ public partial class SwipeBattle : MonoBehaviour
 	public PVPController pvpController { get { return IsPvP() ? PVPController.Instance : null; } }
 	/// <summary>チュートリアル(m_Tutorial).</summary>
 	public BattleTutorial tutorial { get { return m_Tutorial; } set { m_Tutorial = value; } }
-	public BattleTutorial mTutorial { get { return m_Tutorial; } set { m_Tutorial = value; } }
 	/// <summary>王(m_King).</summary>
 	public SwipeKing king { get { return m_King; } set { m_King = value; } }
-	public SwipeKing mKing { get { return m_King; } set { m_King = value; } }
-	private List<SwipeBossBase> mRampartBossList { get { return m_BossList; } }
-	public SwipeKing kingScript { get { return m_King; } set { m_King = value; } }
-	/// <summary>今のボス(m_CurrentBoss).</summary>
-	public SwipeBossBase mBoss { get { return m_CurrentBoss; } set { m_CurrentBoss = value; } }
-	public SwipeBossBase bossUnit { get { return m_CurrentBoss; } set { m_CurrentBoss = value; } }
 
 	/// <summary>終了リクエストに渡す結果(m_BattleEndParam, m_EndTimeWork).</summary>
 	public BattleEndParam battleEndParam { get { return m_BattleEndParam; } set { m_BattleEndParam = value; } }
 	public PvPEndParam pvPEndParam { get { return m_EndTimeWork; } set { m_EndTimeWork = value; } }
-	public PvPEndParam pvpEndParam { get { return m_EndTimeWork; } set { m_EndTimeWork = value; } }
 
 	/// <summary>ゲームの状態(m_GameStat, m_prevGameStat).</summary>
-	public GameStat gameState { get { return m_GameStat; } set { m_GameStat = value; } }
 	public GameStat gameStat { get { return m_GameStat; } set { m_GameStat = value; } }
-	public GameStat _gameStat { get { return m_GameStat; } set { m_GameStat = value; } }
-	public GameStat lastgamestate { get { return m_prevGameStat; } set { m_prevGameStat = value; } }
-	public GameStat _preGameStat { get { return m_prevGameStat; } set { m_prevGameStat = value; } }
 	/// <summary>一時停止の前の状態.</summary>
 	private GameStat savedGameStat;
 
 	/// <summary>バトルの残り時間(秒).</summary>
 	private double remainTime;
 	public double remainingTime { get { return remainTime; } set { remainTime = value; } }
-	public double TotalTime { get { return remainTime; } set { remainTime = value; } }
-	public double mLeftTime { get { return remainTime; } set { remainTime = value; } }
-	public double escapeTimer { get { return remainTime; } }
-	public double _raidTime { get { return remainTime; } }
 	/// <summary>バトルの経過時間(秒).</summary>
 	private float elapsedTime;
 	/// <summary>時間が進んでいるか.</summary>
@@ -304,26 +220,17 @@ public partial class SwipeBattle : MonoBehaviour
 
 	/// <summary>PvP: 倒した敵部隊の消滅アニメ待ち(KillAnimList).</summary>
 	public List<KillAnimData> _killAnimData { get { return KillAnimList; } }
-	public List<KillAnimData> killTargets { get { return KillAnimList; } }
-	public List<KillAnimData> killAnimationQueue { get { return KillAnimList; } }
 	/// <summary>武将ごとのスキル状態アイコン(m_ShowSkillStatusIcons).</summary>
 	public ShowSkillStatusIcon[] ࡳ { get { return m_ShowSkillStatusIcons; } set { m_ShowSkillStatusIcons = value; } }
 	public ShowSkillStatusIcon[] skillStatusIcons { get { return m_ShowSkillStatusIcons; } set { m_ShowSkillStatusIcons = value; } }
-	/// <summary>ヒットエフェクト(m_HitEffectLists).</summary>
-	private List<HitEffectList> _hitEffectList { get { return m_HitEffectLists; } set { m_HitEffectLists = value; } }
-	private List<HitEffectList> BaseHitEffectList { get { return m_HitEffectLists; } set { m_HitEffectLists = value; } }
 
 	/// <summary>使用中の必殺技.</summary>
 	private List<UseSpecialAttack> mUseSpecialAttackList = new List<UseSpecialAttack>();
 	public List<UseSpecialAttack> useSpecialAttackList { get { return mUseSpecialAttackList; } set { mUseSpecialAttackList = value; } }
-	public List<UseSpecialAttack> hez { get { return mUseSpecialAttackList; } set { mUseSpecialAttackList = value; } }
-	public List<UseSpecialAttack> specialAttackEffectArray { get { return mUseSpecialAttackList; } }
 	/// <summary>一定時間選べない部隊.</summary>
 	private List<CantSelectTroopsData> cantSelectTroopsList = new List<CantSelectTroopsData>();
-	public List<CantSelectTroopsData> cantSelectTroopeDataList { get { return cantSelectTroopsList; } }
 	/// <summary>事前に生成しておく部隊.</summary>
 	private List<PreInstancedObjectList> preInstancedObjectList = new List<PreInstancedObjectList>();
-	public List<PreInstancedObjectList> preInstancedObjects { get { return preInstancedObjectList; } set { preInstancedObjectList = value; } }
 	/// <summary>表示待ちのドロップ.</summary>
 	private List<Share.DropItemData> _dropItemData = new List<Share.DropItemData>();
 
@@ -333,41 +240,14 @@ public partial class SwipeBattle : MonoBehaviour
 
 	partial struct SPSkillEffectTimeData {
 		/// <summary>加算秒(seconds)と倍率(timeRange, 0は倍率なし).</summary>
-		public float ࡸ { get { return seconds; } set { seconds = value; } }
 		public float ࡰ { get { return timeRange; } set { timeRange = value; } }
-		public float Rate { get { return timeRange; } set { timeRange = value; } }
 	}
 
 	/// <summary>パッシブスキル(A)と強化武器(D)の必殺技効果時間, 王の回復, 必殺ゲージ最大化の武将フラグ.</summary>
-	private SPSkillEffectTimeData[] hej { get { return m_SPSkillEffectTimesA; } }
-	private SPSkillEffectTimeData[] hek { get { return m_SPSkillEffectTimesD; } }
-	private List<KingRepairData> kingRepairList { get { return KingRepairDataA; } }
 	private List<KingRepairData> weaponKingRepairList { get { return KingRepairDataD; } }
-	private bool[] heh { get { return m_PassiveUseFlag; } }
 
-	/// <summary>ボスのリスト(m_BossList)と今のボス(m_CurrentBoss: nullにするとInitBossが次のボスを設定する).</summary>
-	private List<SwipeBossBase> heu { get { return m_BossList; } }
-	private List<SwipeBossBase> bossList { get { return m_BossList; } }
-	private List<SwipeBossBase> heBoss { get { return m_BossList; } }
-	private SwipeBossBase ࣈ { get { return m_CurrentBoss; } set { m_CurrentBoss = value; } }
-	private SwipeBossBase m_bossJoin { get { return m_CurrentBoss; } set { m_CurrentBoss = value; } }
-	private SwipeBossBase het { get { return m_CurrentBoss; } }
-	private SwipeBossBase m_BossObj { get { return m_CurrentBoss; } }
 	/// <summary>ステージの侵入禁止ライン(forbiddenObject)と今使っている侵入禁止オブジェクト(forbiddenObjectPrev).</summary>
 	private GameObject hgp { get { return forbiddenObject; } set { forbiddenObject = value; } }
-	private GameObject hgo { get { return forbiddenObjectPrev; } set { forbiddenObjectPrev = value; } }
-	/// <summary>チュートリアル(m_Tutorial).</summary>
-	public BattleTutorial tutorialController { get { return m_Tutorial; } }
-	public BattleTutorial enemyWaveEffectCenter { get { return m_Tutorial; } }
-	/// <summary>シーンの管理(StayProc: ChangeScene, 開発モード).</summary>
-	private TelretiaStayProc sceneManager { get { return StayProc; } }
-	/// <summary>PvPの相手の守護獣のパラメータ(guardianInfo).</summary>
-	public Share.GuardianParameterInformation EnemyGuardianParams { get { return guardianInfo; } }
-	/// <summary>クリア時間の記録の区切り(秒, CommonData.TIME_RECORD).</summary>
-	private int[] timeRecords { get { return CommonData.TIME_RECORD; } }
 	/// <summary>残り時間(remainTime)と、経過時間に足す一時停止の時間(ミリ秒): 経過時間 = 制限時間 - 残り時間 + 一時停止.</summary>
-	private double clear_time { get { return remainTime; } }
 	private int mPauseTime;
-	private int preworkWins { get { return mPauseTime; } }
-	private int MainDelayTotalTime { get { return mPauseTime; } }
 }

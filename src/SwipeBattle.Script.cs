@@ -11,8 +11,11 @@ using System.Collections.Generic;
 /// </summary>
 public partial class SwipeBattle : MonoBehaviour
 {
+	/// <summary>このバトル(SwipeBattleScriptはバトル自身をbattleと呼ぶ; 呼ぶ行を書き換えると最初の行の1割を超える).</summary>
+	private SwipeBattle battle { get { return this; } }
+
 	/// <summary>リプレイ(再生)中か(StayProcのisPlayback).</summary>
-	public bool isReplay { get { return StayProc != null && StayProc.isPlayback; } }
+	public bool isReplay { get { return StayProc != null && StayProc.isReplayMode; } }
 	/// <summary>アリーナのPvPか(サーバーに結果を送らない).</summary>
 	public bool isArenaPvPEnable;
 	/// <summary>防衛で動く司令官の武将ID(-1は標準の騎士).</summary>
@@ -110,7 +113,7 @@ public partial class SwipeBattle : MonoBehaviour
 	/// <summary>index番目の出撃武将(いなければ空).</summary>
 	private PlayerGeneralData GetTroops(int index)
 	{
-		return (index < mGeneralDataList.Count) ? mGeneralDataList[index] : default(PlayerGeneralData);
+		return (index < PlayerGeneralDataList.Count) ? PlayerGeneralDataList[index] : default(PlayerGeneralData);
 	}
 
 	/// <summary>イベントのジュエルエフェクトに使う武将No.</summary>
@@ -197,7 +200,7 @@ public partial class SwipeBattle : MonoBehaviour
 	/// <summary>バトルのGUIを出す.</summary>
 	private void StartBattleGUI()
 	{
-		battleUI.showBattleUI = true;
+		m_battle_properties.showBattleUI = true;
 	}
 	/// <summary>ボタンの情報: クエストのバトル中か.</summary>
 	public static class ButtonInfoVariables {

@@ -30,12 +30,7 @@ public partial class SwipeBattle : MonoBehaviour
 		public float elapsedTime;		// 経過時間.
 
 		public int qfl { get { return general; } }
-		public int attackPlayerNo { get { return general; } }
-		public GameData.SpecialAttackParameter qfm { get { return parameter; } }
 		public GameData.SpecialAttackParameter specialAttackParam { get { return parameter; } }
-		public float effectTime { get { return spEffectTime; } }
-		public float ࣃ { get { return spEffectTime; } }
-		public float ࡻ { get { return elapsedTime; } }
 
 		public UseSpecialAttack(int general, GameData.SpecialAttackParameter parameter, float effectTime) {
 			this.general = general;
@@ -215,8 +210,6 @@ public partial class SwipeBattle : MonoBehaviour
 		public List<RaidWave> WaveList = new List<RaidWave>();
 		public MemberInfo[] MyMemberList = new MemberInfo[0];
 
-		/// <summary>終了の種類(m_nWinOrLose: 1が勝ち).</summary>
-		public int result { get { return m_nWinOrLose; } set { m_nWinOrLose = value; } }
 		/// <summary>助っ人(m_nHelperIndex).</summary>
 		public int helperId { get { return m_nHelperIndex; } set { m_nHelperIndex = value; } }
 		public int battleTime;		// 残り時間(ミリ秒).
@@ -363,7 +356,6 @@ public partial class SwipeBattle : MonoBehaviour
 		public float timer;		// 切り替えの経過時間.
 		public int index;		// 表示中のアイコン.
 		public List<SkillStatusIconData> ࣂ { get { return iconList; } }
-		public float ࡷ { get { return timer; } set { timer = value; } }
 		public int ࣁ { get { return index; } set { index = value; } }
 	}
 
@@ -371,7 +363,6 @@ public partial class SwipeBattle : MonoBehaviour
 	public class CantSelectTroopsData {
 		public int troopsNo;		// 部隊番号.
 		public float remainTime;		// 残り時間.
-		public int targetIndex { get { return troopsNo; } }
 		public CantSelectTroopsData(int troopsNo, float time) {
 			this.troopsNo = troopsNo;
 			this.remainTime = time;
@@ -410,8 +401,6 @@ public partial class SwipeBattle : MonoBehaviour
 		public int useCount;		// 使った数.
 		public bool bUse;		// 使われたか.
 		public List<GameObject> preTroopList = new List<GameObject>();		// 作った物.
-		public GameData.GeneralParameter generalParameter { get { return param; } }
-		public int side { get { return playerNo; } }
 		public List<PreInstancedObject> objectList = new List<PreInstancedObject>();		// 再利用できる部隊(使用中の印つき).
 	}
 

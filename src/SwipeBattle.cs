@@ -1109,7 +1109,7 @@ public partial class SwipeBattle : MonoBehaviour
         // missing.
         if (null == SingletonMonoBehaviour<GUI_BattleB_Properties>.ࠍ)
         {
-            Gui.Root.rbj.setupBattle();
+            Gui.Root.Instance.setupBattle();
         }
 
         // Runs after the GUI setup above, because the events depend on the battle properties
@@ -1135,7 +1135,7 @@ public partial class SwipeBattle : MonoBehaviour
         }
 
 		//GUI_TroopsIconAtlasMgr
-        if ( null == Gui.SingletonBase<GUI_TroopsIconAtlasMgr>.rbp)
+        if ( null == Gui.SingletonBase<GUI_TroopsIconAtlasMgr>.Instance)
 		{
 			// When no atlas manager instance exists, one is attached to this scene object, so it
 			// lives only as long as this object.

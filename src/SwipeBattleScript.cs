@@ -15,7 +15,7 @@ public partial class SwipeBattle : MonoBehaviour
     {
         // Replays never rebuild the end report or contact the server; everything below runs only
         // for a live battle.
-        if (this != null && !this.isReplay)
+        if (battle != null && !battle.isReplay)
         {
             // 使用した部隊の情報を取得
             for (int i = 0; i < swipeTroops.Count; i++)
@@ -33,7 +33,7 @@ public partial class SwipeBattle : MonoBehaviour
                             swipeTroops[i].sortieUnitInfo.Element,
                             swipeTroops[i].sortieUnitInfo.ExpAddition,
                             (swipeTroops[i].sortieUnitInfo.LevelData != null) ? swipeTroops[i].sortieUnitInfo.LevelData.Level : 0,
-                            swipeTroops[i].sortieUnitInfo.SkillData
+                            swipeTroops[i].sortieUnitInfo.SpecialAttackParam
                         );
                     }
                     else
@@ -46,7 +46,7 @@ public partial class SwipeBattle : MonoBehaviour
                             swipeTroops[i].sortieUnitInfo.Element,
                             swipeTroops[i].sortieUnitInfo.ExpAddition,
                             (swipeTroops[i].sortieUnitInfo.LevelData != null) ? swipeTroops[i].sortieUnitInfo.LevelData.Level : 0,
-                            swipeTroops[i].sortieUnitInfo.SkillData
+                            swipeTroops[i].sortieUnitInfo.SpecialAttackParam
                         );
                     }
                 }
@@ -58,7 +58,7 @@ public partial class SwipeBattle : MonoBehaviour
             {
                 // The arena opponent's member list is copied only for an online, non-replay battle
                 // outside the arena PvP mode.
-                if (TelretiaOnlineProc.IsEnabled() && !this.isReplay && !this.isArenaPvPEnable)
+                if (TelretiaOnlineProc.IsEnabled() && !battle.isReplay && !battle.isArenaPvPEnable)
                 {
                     pvPEndParam.member = onlineDefenseTeamData.member;
                 }
@@ -74,7 +74,7 @@ public partial class SwipeBattle : MonoBehaviour
                 // must have one whenever helperParam is set.
                 battleEndParam.cost = swipeTroops[swipeTroops.Count - 1].sortieUnitInfo.ConsumeDP;    // 消費DP
                 battleEndParam.element = swipeTroops[swipeTroops.Count - 1].sortieUnitInfo.Element;    // 属性
-                battleEndParam.aidSkill = swipeTroops[swipeTroops.Count - 1].helperParam.ExecSkill; // 補助スキル=助力
+                battleEndParam.aidSkill = swipeTroops[swipeTroops.Count - 1].helperParam.LeaderSkillId; // 補助スキル=助力
                 battleEndParam.helperLevel = (swipeTroops[swipeTroops.Count - 1].sortieUnitInfo.LevelData != null) ? swipeTroops[swipeTroops.Count - 1].sortieUnitInfo.LevelData.Level : 0;
                 // A helper without LevelData would read as level 0; the report sends -1 in that
                 // case instead.
@@ -126,7 +126,7 @@ public partial class SwipeBattle : MonoBehaviour
                 // battleCount counts won rounds only; a retire below forces it back to 0.
                 if (endType == 1) { pvPEndParam.battleCount++; }
                 
-                if (!this.isArenaPvPEnable && TelretiaOnlineProc.IsEnabled() && !this.isReplay)
+                if (!battle.isArenaPvPEnable && TelretiaOnlineProc.IsEnabled() && !battle.isReplay)
                 {
                     // The flag stays false until PvpEndResultCallback runs, so anything waiting on
                     // it blocks until the server answers.
@@ -191,7 +191,7 @@ public partial class SwipeBattle : MonoBehaviour
                 // Remaining milliseconds plus battleAddTime, which is added only on this non-PvP
                 // path.
                 battleEndParam.battleTime = (int)(TimeLimit * 1000d) - (int)(elapsedTime * 1000d) + battleAddTime;
-                battleEndParam.result = endType;
+                battleEndParam.m_nWinOrLose = endType;
 
                 // In normal raid mode, the bonus point and battle time are taken from TimeLimit
                 // minus debugTimeLimit instead of elapsed time, overriding the values set just
@@ -279,7 +279,7 @@ public partial class SwipeBattle : MonoBehaviour
         if (IsRaid())
         {
             // In raids the requested bossID is ignored and the raid's own ID is used.
-            bossID = ShareRaid.Instance.GetRaidInfo().ID;
+            bossID = ShareRaid.Instance.GetRaidInfo().BossGuardianNo;
         }
         BossData.BossParam boss = bossData.GetBossParam(bossID);
 
@@ -291,7 +291,7 @@ public partial class SwipeBattle : MonoBehaviour
             if (IsRaid() && isBigBossMode == true)
             {
                 // The big raid boss is shifted along Z by the event's BossPosZ.
-                go.transform.position += new Vector3(0, 0, QuestParameterData.GetRaidEventInfo(ShareRaid.Instance.GetRaidInfo().ID, ShareRaid.Instance.GetRaidInfo().RaidType > 1).BossPosZ);
+                go.transform.position += new Vector3(0, 0, QuestParameterData.GetRaidEventInfo(ShareRaid.Instance.GetRaidInfo().BossGuardianNo, ShareRaid.Instance.GetRaidInfo().Level > 1).BossPosZ);
             }
 
             // The boss prefab must carry a SwipeBossBase; the calls below assume it is there.
@@ -324,7 +324,7 @@ public partial class SwipeBattle : MonoBehaviour
         // Unlike CreateBoss, the raid ID replaces bossID here only in big-boss mode.
         if (IsRaid() && isBigBossMode == true)
         {
-            bossID = ShareRaid.Instance.GetRaidInfo().ID;
+            bossID = ShareRaid.Instance.GetRaidInfo().BossGuardianNo;
         }
         BossData.BossParam boss = bossData.GetBossParam( bossID );
 
@@ -460,7 +460,7 @@ public partial class SwipeBattle : MonoBehaviour
                 // For the player's own units, these values replace the ones from the soldier and
                 // level steps.
                 team.AttackPower = param.playerGeneralData.Attack;
-                team.RangeAttackPower = param.playerGeneralData.RangeAttackAdd;
+                team.RangeAttackPower = param.playerGeneralData.RangeAttack;
                 team.MaxMoveSpeed = param.playerGeneralData.MoveSpeed;
                 team.MoveVelocity = param.playerGeneralData.MoveVelocity;
                 team.ActionCount = param.playerGeneralData.ActionCount;
@@ -548,7 +548,7 @@ public partial class SwipeBattle : MonoBehaviour
             }
 
             // 発動中スキルを付与
-            foreach (UseSpecialAttack attack in specialAttackEffectArray)
+            foreach (UseSpecialAttack attack in mUseSpecialAttackList)
             {
                 if (attack.IsEnd())
                     continue;
@@ -565,7 +565,7 @@ public partial class SwipeBattle : MonoBehaviour
                     if (effectParam.Target == SPECIAL_ATTACK_TARGET.ENEMY_ALL)
                         continue;
 
-                    if (team.IsSpecialAttackTargetUnit(attack.attackPlayerNo, effectParam) == false)
+                    if (team.IsSpecialAttackTargetUnit(attack.general, effectParam) == false)
                         continue;
 
                     List<UnitBase> teamUnitBaseList = new List<UnitBase>();
@@ -573,7 +573,7 @@ public partial class SwipeBattle : MonoBehaviour
 
                     // Only the remaining time is applied. For example, effectTime 10 and
                     // elapsedTime 3.5 give 6.5.
-                    float duration = attack.effectTime - attack.elapsedTime;
+                    float duration = attack.spEffectTime - attack.elapsedTime;
 
                     ExecSpecialAttackEffect(teamUnitBaseList, attack, effectParam, duration, ei);
                     AddSpecialAttackParticle(team, attack, effectParam, duration, ei);
@@ -619,9 +619,9 @@ public partial class SwipeBattle : MonoBehaviour
 
             string modelName;
             // A playerGeneralID of -1 falls back to the default knight model.
-            if (this != null && this.playerGeneralID != -1)
+            if (battle != null && battle.playerGeneralID != -1)
             {
-                modelName = "Models/2D/02" + this.playerGeneralID.ToString() + "1_Knight_Mu";
+                modelName = "Models/2D/02" + battle.playerGeneralID.ToString() + "1_Knight_Mu";
             }
             else
             {
@@ -780,7 +780,7 @@ public partial class SwipeBattle : MonoBehaviour
             // ボタンが使用可能か更新
             if (generalData.playerGeneralLvData != null &&
                 (Mathf.Ceil(nSortie) >= generalData.playerGeneralData.CoolTime) &&
-                !cantSelectTroopeDataList.Exists(a => a.targetIndex == i))
+                !cantSelectTroopsList.Exists(a => a.troopsNo == i))
             {
                 m_battle_properties.troopsSlots[i].isEnabled = true;
             }
@@ -1286,7 +1286,7 @@ public partial class SwipeBattle : MonoBehaviour
                 King king = prefKing.GetComponent<King>();
                 king.bFinish = false;
                 languageDrop.Learned = true;
-                this.ChangeKing( languageDrop, 0 );
+                battle.ChangeKing( languageDrop, 0 );
             }
 
             // 敵司令官の表示
@@ -1296,7 +1296,7 @@ public partial class SwipeBattle : MonoBehaviour
                 king.SetPlayerNumber(1);
                 king.InitVitality(999999);
                 king.bFinish = false;
-                this.ChangeKing(languageDrop, 1);
+                battle.ChangeKing(languageDrop, 1);
             }
 
             debugViewMode = false;
@@ -1310,18 +1310,18 @@ public partial class SwipeBattle : MonoBehaviour
 
             if (GetInvasionGameInfo() != null && GetInvasionGameInfo().InvasionMode == INVASION_MODE.DEFENSE_BATTLE)
             {
-                this.SetHideEffectEnable(true);
+                battle.SetHideEffectEnable(true);
             }
         }
 
         BattleSettingScript bSetting = GetComponent<BattleSettingScript>();
-        this.language = GetLanguageDropItem(0);
+        battle.language = GetLanguageDropItem(0);
         int searchLanguageDropID = 1;
         if (bDefenceMode)
         {
             searchLanguageDropID = 999;
         }
-        this.enemyLanguage = GetLanguageDropItem(searchLanguageDropID);
+        battle.enemyLanguage = GetLanguageDropItem(searchLanguageDropID);
 
         if (GetInvasionGameInfo() != null && GetInvasionGameInfo().InvasionMode == INVASION_MODE.DEFENSE_BATTLE)
         {
@@ -1340,7 +1340,7 @@ public partial class SwipeBattle : MonoBehaviour
                 // The large vitality keeps the commander from falling during setup.
                 king.InitVitality(999999);
                 king.bFinish = false;
-                this.ChangeKing( null, 0 );
+                battle.ChangeKing( null, 0 );
                 King.xxDebugModeOn_isMustLose = false;
             }
 
@@ -1431,7 +1431,7 @@ public partial class SwipeBattle : MonoBehaviour
             }
         }
 
-        if (TelretiaOnlineProc.IsEnabled() && !this.isReplay)
+        if (TelretiaOnlineProc.IsEnabled() && !battle.isReplay)
         {
             gui.LoadBattleBGM(GetBattleBGMName().ToString());
             gui.StartBattleBGM();
@@ -1450,7 +1450,7 @@ public partial class SwipeBattle : MonoBehaviour
             scroolData.CreateHealScroolObject();
             healScroolNum = 1;
 
-        if (TelretiaOnlineProc.IsEnabled() && !this.isReplay)
+        if (TelretiaOnlineProc.IsEnabled() && !battle.isReplay)
         {
             // サーバーに報告
             gui.battleServer.startSendData = new Share.Battle_StartBattle_SendData();
@@ -1506,7 +1506,7 @@ public partial class SwipeBattle : MonoBehaviour
 
             for (int i = 0; i < gui.battleServer.startSendData.helperInfos.Length; i++)
             {
-                gui.battleServer.startSendData.helperInfos[i].generalNo = gameData.GetHelperTroopsList()[i].generalParam.GeneralNo;
+                gui.battleServer.startSendData.helperInfos[i].generalNo = gameData.GetHelperTroopsList()[i].GeneralNo;
             }
             gui.battleServer.startSendData.instanceID = gui.battleServer.instanceId;   // TelretiaOnlineProcでスレッドで設定する
 
@@ -1521,12 +1521,12 @@ public partial class SwipeBattle : MonoBehaviour
 
             if (IsRaid())
             {
-                gui.battleServer.startSendData.festivalInfo.raidId = ShareRaid.Instance.GetRaidInfo().ID;
+                gui.battleServer.startSendData.festivalInfo.raidId = ShareRaid.Instance.GetRaidInfo().BossGuardianNo;
                 gui.battleServer.startSendData.festivalInfo.participantCount = ShareRaid.Instance.GetRaidInfo().ParticipantCount;
                 gui.battleServer.startSendData.festivalInfo.raidType = ShareRaid.Instance.GetRaidInfo().RaidMode;
                 // The raid HP, gauge and boss HP values are halved before sending.
-                gui.battleServer.startSendData.festivalInfo.raidHp = ShareRaid.Instance.GetRaidInfo().RaidHp / 2;
-                gui.battleServer.startSendData.festivalInfo.powerLevel = ShareRaid.Instance.GetRaidInfo().PersonalPowerLevel;
+                gui.battleServer.startSendData.festivalInfo.raidHp = ShareRaid.Instance.GetRaidInfo().Hp / 2;
+                gui.battleServer.startSendData.festivalInfo.powerLevel = ShareRaid.Instance.GetRaidInfo().Level;
                 if (ShareRaid.Instance.GetRaidInfo().IsBoss())
                 {
                     gui.battleServer.startSendData.festivalInfo.spGaugeMax = ShareRaid.Instance.GetRaidInfo().BossPhaseDefineData.ChargeMax;
@@ -1553,8 +1553,8 @@ public partial class SwipeBattle : MonoBehaviour
                     if (resultCode != SERVER_BATTLE_CODE.SERVER_START_BATTLE_FAILED)
                     {
                         gui.battleServer.instanceId = gui.battleServer.startSendData.instanceID;
-                        this.instanceID = gui.battleServer.startSendData.instanceID;
-                        this.isServerVerified = true;
+                        battle.instanceID = gui.battleServer.startSendData.instanceID;
+                        battle.isServerVerified = true;
                         if (resultCode == SERVER_BATTLE_CODE.SUCCESS_KEY)
                         {
                             gui.battleServer.startSendData = null;
@@ -1744,7 +1744,7 @@ public partial class SwipeBattle : MonoBehaviour
     // コンティニューのUIを出す
     private void ShowContinueWindow()
     {
-        if (TelretiaOnlineProc.IsEnabled() && !this.isReplay)
+        if (TelretiaOnlineProc.IsEnabled() && !battle.isReplay)
         {
             gui.coninueJewelCost = TelretiaOnlineProc.ContinueJewelCost;
         }
@@ -1782,11 +1782,11 @@ public partial class SwipeBattle : MonoBehaviour
         else
         {
             // サーバーの場合は、サーバーに問い合わせる
-            if (TelretiaOnlineProc.IsEnabled() && !this.isReplay)
+            if (TelretiaOnlineProc.IsEnabled() && !battle.isReplay)
             {
                 if (GUI_ServerCommunicate.instance != null)
                 {
-                    GUI_ServerCommunicate.instance.isCommunicating = true;
+                    GUI_ServerCommunicate.instance.show = true;
                 }
 
                 // サーバーに問い合わせ
@@ -1806,11 +1806,11 @@ public partial class SwipeBattle : MonoBehaviour
     // コンティニューする
     public void BattleContinue(bool isContinue)
     {
-        if (TelretiaOnlineProc.IsEnabled() && !this.isReplay)
+        if (TelretiaOnlineProc.IsEnabled() && !battle.isReplay)
         {
             if (GUI_ServerCommunicate.instance != null)
             {
-                GUI_ServerCommunicate.instance.isCommunicating = false;
+                GUI_ServerCommunicate.instance.show = false;
             }
         }
 

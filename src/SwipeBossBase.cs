@@ -1046,23 +1046,23 @@ public partial class SwipeBossBase : SwipeCharBase
 					Share.GuardianParameterInformation param = myGuardian.Params;
 					// In PvP, the guardian stats replace the boss table's attack, HP and speed.
 					// The player's own side uses a fixed skill set.
-					AttackPower = (float)(param.AtackP + param.WeaponP);
+					AttackPower = (float)(param.Attack + param.WeaponP);
 					this.InitVitality(param.Hp + param.ArmorP);
-					MaxMoveSpeed = (float)(param.MoveS + param.LegP);
+					MaxMoveSpeed = (float)(param.CurrentSkillCoolTime + param.LegP);
 				}
 				else
 				{
-					GuardianInfo = SwipeBattleScript.EnemyGuardianParams.Info;
-					AttackPower = (float)(SwipeBattleScript.EnemyGuardianParams.AtackP + SwipeBattleScript.EnemyGuardianParams.WeaponP);
-					this.InitVitality(SwipeBattleScript.EnemyGuardianParams.Hp + SwipeBattleScript.EnemyGuardianParams.ArmorP);
-					MaxMoveSpeed = (float)(SwipeBattleScript.EnemyGuardianParams.MoveS + SwipeBattleScript.EnemyGuardianParams.LegP);
+					GuardianInfo = SwipeBattleScript.guardianInfo.AdjustInfo;
+					AttackPower = (float)(SwipeBattleScript.guardianInfo.Attack + SwipeBattleScript.guardianInfo.WeaponP);
+					this.InitVitality(SwipeBattleScript.guardianInfo.Hp + SwipeBattleScript.guardianInfo.ArmorP);
+					MaxMoveSpeed = (float)(SwipeBattleScript.guardianInfo.CurrentSkillCoolTime + SwipeBattleScript.guardianInfo.LegP);
 				}
 
-				if (GuardianInfo.AttackBossLost > 0)
+				if (GuardianInfo.AtkPercentageBoost > 0)
 				{
 					// The skill raises the combo count needed for a stun by a percentage,
 					// truncated. For example, 20 combos with a value of 50 become 30.
-					StunComboCount += (int)(StunComboCount * (GuardianInfo.AttackBossLost / 100.0f));
+					StunComboCount += (int)(StunComboCount * (GuardianInfo.AtkPercentageBoost / 100.0f));
 				}
 
 				SetGuardianSkillSortieLimit();
@@ -1101,7 +1101,7 @@ public partial class SwipeBossBase : SwipeCharBase
 		//移動禁止範囲エフェクトの生成
 		if (BossParam.BossSize != BossData.BossParam.BOSS_SIZE.XL)
 		{
-			if (GuardianInfo != null && GuardianInfo.RangeDamage > 0)
+			if (GuardianInfo != null && GuardianInfo.EffectFieldRange > 0)
 			{
 				RangeEffect = Instantiate(BossSkillRangeEff, this.transform.position, this.transform.rotation) as GameObject;
 			}
@@ -1127,13 +1127,13 @@ public partial class SwipeBossBase : SwipeCharBase
 			{
 				Share.RaidInfoData raidInfo = ShareRaid.Instance.GetRaidInfo();
 
-				string assetPath = QuestParameterData.GetRaidEventInfo(raidInfo.RaidQuestID, (raidInfo.Difficulty > 1)).AppearEff;
+				string assetPath = QuestParameterData.GetRaidEventInfo(raidInfo.BossGuardianNo, (raidInfo.Level > 1)).AppearEff;
 				if (!string.IsNullOrEmpty(assetPath))
 				{
 					RaidInBossEff = TelretiaAssetBundle.Load("Effects/Guardian/" + assetPath) as GameObject;
 				}
 
-				string anim = QuestParameterData.GetRaidEventInfo(raidInfo.RaidQuestID, (raidInfo.Difficulty > 1)).AppearAnim;
+				string anim = QuestParameterData.GetRaidEventInfo(raidInfo.BossGuardianNo, (raidInfo.Level > 1)).AppearAnim;
 				if (!string.IsNullOrEmpty(anim))
 				{
 					AppearAnim = anim;
@@ -1145,7 +1145,7 @@ public partial class SwipeBossBase : SwipeCharBase
 					RaidInBossEffect.SetActive(false);
 				}
 
-				string seName = QuestParameterData.GetRaidEventInfo(raidInfo.RaidQuestID, (raidInfo.Difficulty > 1)).AppearSE;
+				string seName = QuestParameterData.GetRaidEventInfo(raidInfo.BossGuardianNo, (raidInfo.Level > 1)).AppearSE;
 				if (!string.IsNullOrEmpty(seName))
 				{
 					AppearSE = seName;
@@ -1201,8 +1201,8 @@ public partial class SwipeBossBase : SwipeCharBase
 			if( raidInfo.RaidMode == Share.RAID_MODE.RAID)
 			{
 				// The raid HP starts as the boss max minus the shared value NowVital.
-				RaidVitality = startInfo.BossMaxVital - startInfo.NowVital;
-				RaidMaxVitality = startInfo.BossMaxVital;
+				RaidVitality = startInfo.hpValue - startInfo.atkValue;
+				RaidMaxVitality = startInfo.hpValue;
 
 				InitVitality(RaidVitality);
 				// MaxVitality is set after InitVitality so that the gauge ratio uses the raid max.
@@ -2703,7 +2703,7 @@ public partial class SwipeBossBase : SwipeCharBase
 						WeaknessChargeCompEffect.transform.parent = TransformComponent;
 						WeaknessChargeCompEffect.transform.localPosition = Vector3.zero;
 
-						SwipeBattleScript.battleB_properties.PlayBreakFailedAnimation(TransformComponent.position, null);
+						SwipeBattleScript.m_battle_properties.PlayBreakFailedAnimation(TransformComponent.position, null);
 						SwipeBattleScript.CameraShake(CameraShakeParamBreak);
 						SingletonMonoBehaviour<SoundPlayer>.Instance.PlaySE("SE_203", false, true, false);
 					}
@@ -2724,7 +2724,7 @@ public partial class SwipeBossBase : SwipeCharBase
 
 						bWeaknessBreakChance = true;
 
-						SwipeBattleScript.battleB_properties.PlayBreakSuccessAnimation(TransformComponent.position, null);
+						SwipeBattleScript.m_battle_properties.PlayBreakSuccessAnimation(TransformComponent.position, null);
 						SwipeBattleScript.CameraShake(CameraShakeParamBreak);
 						SingletonMonoBehaviour<SoundPlayer>.Instance.PlaySE("SE_211", false, true, false);
 					}
@@ -3547,7 +3547,7 @@ public partial class SwipeBossBase : SwipeCharBase
 
 				if (!SwipeBattleScript.IsWaveBossBattle(WaveNo + 1))
 				{
-                    SwipeBattleScript.battleB_properties.ShowLifeGauge(false, () => { });
+                    SwipeBattleScript.m_battle_properties.ShowLifeGauge(false, () => { });
 				}
 			}
 			if (!SwipeBattleScript.IsInvasionBattle() && SwipeBattleScript.forbiddenArea && PlayerNumber == 1)
@@ -3600,7 +3600,7 @@ public partial class SwipeBossBase : SwipeCharBase
 				RangeEffect.SetActive(false);
 			}
 
-			SwipeBattleScript.battleB_properties.ChargeGaugeValue = 0.0f;
+			SwipeBattleScript.m_battle_properties.ChargeGaugeValue = 0.0f;
 
 			SwipeBattleScript.DestroyTeamAll();
 			TargetScript.DestroyHPGauge();
@@ -3612,7 +3612,7 @@ public partial class SwipeBossBase : SwipeCharBase
             SwipeBattleScript.CameraScript.enabled = false;
 			SwipeBattleScript.SetButtonActive(false);
 
-			SwipeBattleScript.battleB_properties.bShowBossWindow = false;
+			SwipeBattleScript.m_battle_properties.bShowBossWindow = false;
 
 			Instantiate(BossDeadEff, this.transform.position, this.transform.rotation);
 
@@ -3628,7 +3628,7 @@ public partial class SwipeBossBase : SwipeCharBase
             if (SwipeBattleScript.IsRaid() && ShareRaid.Instance.GetRaidInfo().RaidMode == Share.RAID_MODE.NORMAL)
             {
                 SwipeBattleScript.UpdateRaidTime();
-                SwipeBattleScript.battleB_properties.ShowEndEffect();
+                SwipeBattleScript.m_battle_properties.ShowEndEffect();
             }
 		}
 		bDeadActionEnd = false;
@@ -3648,11 +3648,11 @@ public partial class SwipeBossBase : SwipeCharBase
         // In a raid, the gauge uses the long raid HP in double precision, instead of the float
         // vitality.
         if (SwipeBattleScript.IsRaid() && RaidMaxVitality > 0) vitality = (float)((double)RaidVitality / (double)RaidMaxVitality);
-		SwipeBattleScript.battleB_properties.GaugeValue = vitality;
-		SwipeBattleScript.battleB_properties.bossGaugeType = GUI_BattleB_Properties.LifeGaugeType.BOSS;
-        SwipeBattleScript.battleB_properties.GaugeName = BossName;
-        SwipeBattleScript.battleB_properties.GaugeElement = ElementType;
-		SwipeBattleScript.battleB_properties.ShowLifeGauge(true, () => { });
+		SwipeBattleScript.m_battle_properties.GaugeValue = vitality;
+		SwipeBattleScript.m_battle_properties.bossGaugeType = GUI_BattleB_Properties.LifeGaugeType.BOSS;
+        SwipeBattleScript.m_battle_properties.GaugeName = BossName;
+        SwipeBattleScript.m_battle_properties.GaugeElement = ElementType;
+		SwipeBattleScript.m_battle_properties.ShowLifeGauge(true, () => { });
 	}
 
 	public override void UpdateHPGauge()
@@ -3661,7 +3661,7 @@ public partial class SwipeBossBase : SwipeCharBase
         {
 			float vitality = GetVitality() / MaxVitality;
             if (SwipeBattleScript.IsRaid() && RaidMaxVitality > 0) vitality = (float)((double)RaidVitality / (double)RaidMaxVitality);
-            SwipeBattleScript.battleB_properties.GaugeValue = vitality;
+            SwipeBattleScript.m_battle_properties.GaugeValue = vitality;
         }
 	}
 
@@ -4255,7 +4255,7 @@ public partial class SwipeBossBase : SwipeCharBase
 	{
 		if(bWeakCharging)
 		{
-			SwipeBattleScript.battleB_properties.ShowMiss( TransformComponent.position + new Vector3(0.0f, GetDamagePopOffset()) );
+			SwipeBattleScript.m_battle_properties.ShowMiss( TransformComponent.position + new Vector3(0.0f, GetDamagePopOffset()) );
 			return;
 		}
 
@@ -4286,7 +4286,7 @@ public partial class SwipeBossBase : SwipeCharBase
 	{
 		if(bWeakCharging)
 		{
-			SwipeBattleScript.battleB_properties.ShowMiss( TransformComponent.position + new Vector3(0.0f, GetDamagePopOffset()) );
+			SwipeBattleScript.m_battle_properties.ShowMiss( TransformComponent.position + new Vector3(0.0f, GetDamagePopOffset()) );
 			return;
 		}
 
@@ -4398,7 +4398,7 @@ public partial class SwipeBossBase : SwipeCharBase
 	{
 		if(bWeakCharging && rec != 0 )
 		{
-			SwipeBattleScript.battleB_properties.ShowMiss( TransformComponent.position + new Vector3(0.0f, GetDamagePopOffset()) );
+			SwipeBattleScript.m_battle_properties.ShowMiss( TransformComponent.position + new Vector3(0.0f, GetDamagePopOffset()) );
 			return;
 		}
 
@@ -4469,7 +4469,7 @@ public partial class SwipeBossBase : SwipeCharBase
 	{
 		if(bWeakCharging)
 		{
-			SwipeBattleScript.battleB_properties.ShowMiss( TransformComponent.position + new Vector3(0.0f, GetDamagePopOffset()) );
+			SwipeBattleScript.m_battle_properties.ShowMiss( TransformComponent.position + new Vector3(0.0f, GetDamagePopOffset()) );
 			return;
 		}
 
@@ -4550,7 +4550,7 @@ public partial class SwipeBossBase : SwipeCharBase
 	{
 		if(bWeakCharging)
 		{
-			SwipeBattleScript.battleB_properties.ShowMiss( TransformComponent.position + new Vector3(0.0f, GetDamagePopOffset()) );
+			SwipeBattleScript.m_battle_properties.ShowMiss( TransformComponent.position + new Vector3(0.0f, GetDamagePopOffset()) );
 			return;
 		}
 
@@ -4670,7 +4670,7 @@ public partial class SwipeBossBase : SwipeCharBase
     {
         // The reduction is truncated to int. For example, 1000 damage with a rate of 25 becomes
         // 750.
-        if (SwipeBattleScript.IsPvP() && GuardianInfo.BossDamageRate > 0)  return dmg - (int)(dmg * (GuardianInfo.BossDamageRate / 100.0f));
+        if (SwipeBattleScript.IsPvP() && GuardianInfo.DamageRate > 0)  return dmg - (int)(dmg * (GuardianInfo.DamageRate / 100.0f));
         return dmg;
     }
 
@@ -4679,7 +4679,7 @@ public partial class SwipeBossBase : SwipeCharBase
     /// </summary>
     private void SetGuardianSkillWallVitalityUp()
     {
-		if (SwipeBattleScript.IsPvP() && GuardianInfo.BossVitalityUpRate > 0)
+		if (SwipeBattleScript.IsPvP() && GuardianInfo.HpPercentageBoost > 0)
 		{
 			List<SwipeRampart> allWalls = SwipeBattleScript.GetRampartList();
 			for (int i = 0; i < allWalls.Count; ++i)
@@ -4687,7 +4687,7 @@ public partial class SwipeBossBase : SwipeCharBase
 				if (allWalls[i].RampartNo == RampartNo)
 				{
 					// The wall's max HP rises by the skill percent, truncated to int.
-					allWalls[i].InitVitality(allWalls[i].GetMaxVitality() + (int)(allWalls[i].GetMaxVitality() * (GuardianInfo.BossVitalityUpRate / 100.0f)));
+					allWalls[i].InitVitality(allWalls[i].GetMaxVitality() + (int)(allWalls[i].GetMaxVitality() * (GuardianInfo.HpPercentageBoost / 100.0f)));
 					break;
 				}
 			}
@@ -4699,19 +4699,19 @@ public partial class SwipeBossBase : SwipeCharBase
     /// </summary>
     public void SetGuardianSkillSortieLimit()
     {
-        if (SwipeBattleScript.IsPvP() && GuardianInfo.SortieRepair > 0)
+        if (SwipeBattleScript.IsPvP() && GuardianInfo.EffectCount > 0)
         {
-            SwipeBattleScript.SetGuardianSkillSortieLimit(GuardianInfo.SortieRepair / 100.0f);
+            SwipeBattleScript.SetGuardianSkillSortieLimit(GuardianInfo.EffectCount / 100.0f);
         }
     }
 
 	//ガーディアンスキルによる一定時間ごとの回復
 	void GuardianSkillRecoverProc()
 	{
-		if ( SwipeBattleScript.IsPvP() && GuardianInfo.RecoverHPTime > 0 )
+		if ( SwipeBattleScript.IsPvP() && GuardianInfo.EffectDuration > 0 )
 		{
 			RecoverHPTimer += Time.deltaTime;
-			if (RecoverHPTimer >= GuardianInfo.RecoverHPTime)
+			if (RecoverHPTimer >= GuardianInfo.EffectDuration)
 			{
 				RecoverHPTimer = 0.0f;
 
@@ -4719,7 +4719,7 @@ public partial class SwipeBossBase : SwipeCharBase
 				{
 					float prevVitality = GetVitality();
 
-					float per = (GuardianInfo.RecoverHPValue / 100.0f);
+					float per = (GuardianInfo.EffectValue / 100.0f);
 					// A recovery rate above 100% is treated as 0, not capped.
 					if( per > 1.0f ) per = 0.0f;
 					RepairVitality(per * MaxVitality);
@@ -4731,7 +4731,7 @@ public partial class SwipeBossBase : SwipeCharBase
 
 					if( recover > 0 )
 					{
-						SwipeBattleScript.battleB_properties.RecoverLife = true;
+						SwipeBattleScript.m_battle_properties.RecoverLife = true;
 
 						StartCoroutine( "StopHPGaugeRecoveryEffect", 0.4f );
 
@@ -4759,7 +4759,7 @@ public partial class SwipeBossBase : SwipeCharBase
 			yield return 0;
 		}
 
-		SwipeBattleScript.battleB_properties.RecoverLife = false;
+		SwipeBattleScript.m_battle_properties.RecoverLife = false;
 
 		yield return 0;
 	}
@@ -4767,11 +4767,11 @@ public partial class SwipeBossBase : SwipeCharBase
 	//一定範囲の中にいるチームを吹き飛ばす
 	void GuardianSkillRangeDamageProc()
 	{
-		if (SwipeBattleScript.IsPvP() && GuardianInfo.RangeDamage > 0)
+		if (SwipeBattleScript.IsPvP() && GuardianInfo.EffectFieldRange > 0)
 		{
 			RangeDamageTimer += Time.deltaTime;
 
-			if (RangeDamageTimer >= GuardianInfo.RangeDamage)
+			if (RangeDamageTimer >= GuardianInfo.EffectFieldRange)
 			{
 				ParticleSystem ps = RangeEffect.transform.FindChild("ES_01").GetComponent<ParticleSystem>();
 				ps.Emit(1);
@@ -4783,7 +4783,7 @@ public partial class SwipeBossBase : SwipeCharBase
 					List<UnitBase> AttackDamage = SwipeBattleScript.GetTeamInBossForbiddenArea(GetEnemyPlayerNumber());
 					for (int i = 0; i < AttackDamage.Count; ++i)
 					{
-						AttackDamage[i].GetComponent<SwipeTeam>().SetKnockBack(SwipeBattleScript.KnockbackTime, (AttackDamage[i].transform.position - transform.position).normalized * (float)GuardianInfo.RangeDamageValue );
+						AttackDamage[i].GetComponent<SwipeTeam>().SetKnockBack(SwipeBattleScript.KnockbackTime, (AttackDamage[i].transform.position - transform.position).normalized * (float)GuardianInfo.EffectRange );
 					}
 				}
 			}
@@ -4970,7 +4970,7 @@ public partial class SwipeBossBase : SwipeCharBase
 		WeakGaugeChangingByEffect = true;
 		// The battle stays paused until the gauge intro finishes and hideCallback resumes it.
 		SwipeBattleScript.SetPause(true);
-		WeakGaugeObject = SwipeBattleScript.battleB_properties.ShowBreakGauge(1.0f, BossParam.WeakTime, types, TransformComponent.position, hideCallback);
+		WeakGaugeObject = SwipeBattleScript.m_battle_properties.ShowBreakGauge(1.0f, BossParam.WeakTime, types, TransformComponent.position, hideCallback);
 	}
 
 	void UpdateBreakGauge()
@@ -4995,7 +4995,7 @@ public partial class SwipeBossBase : SwipeCharBase
 	{
 		if( WeakGaugeObject != null )
 		{
-			SwipeBattleScript.battleB_properties.HideBreakGauge();
+			SwipeBattleScript.m_battle_properties.HideBreakGauge();
 			WeakGaugeObject = null;
 		}
 	}

@@ -310,7 +310,7 @@ public abstract class SwipeCharBase : UnitBase {
 			damageData.EDamage = 0f;
 		}
 		vitality = Mathf.Max(vitality - damage, 0f);
-		if(damageData.EShowDamagePop && SwipeBattleScript != null && SwipeBattleScript.BattleGUI != null) {
+		if(damageData.EShowDamagePop && SwipeBattleScript != null && SwipeBattleScript.m_battle_properties != null) {
 			AddDamagePop(damageData);
 		}
 		if(vitality <= 0f) {

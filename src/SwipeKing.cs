@@ -167,7 +167,7 @@ public class SwipeKing : SwipeCharBase
 				// plays in place.
 				thisTransform.position = KingTargetPos;
 			}
-			if(this.GameScript.IsRaid() && ShareRaid.Instance.GetRaidInfo().BattleType == Share.RAID_MODE.RAID) {
+			if(this.GameScript.IsRaid() && ShareRaid.Instance.GetRaidInfo().RaidMode == Share.RAID_MODE.RAID) {
 				this.StartRaidWinLoseAnim();
 			}else{
 				// 決着アニメーション再生
@@ -185,7 +185,7 @@ public class SwipeKing : SwipeCharBase
 			|| this.GameScript.GetGameStat() == SwipeBattle.GameStat.TimeOver
 			) {
 			// 決着アニメーション再生
-			if(this.GameScript.IsRaid() && ShareRaid.Instance.GetRaidInfo().BattleType == Share.RAID_MODE.RAID) {
+			if(this.GameScript.IsRaid() && ShareRaid.Instance.GetRaidInfo().RaidMode == Share.RAID_MODE.RAID) {
 				this.StartRaidWinLoseAnim();
 			} else if(this.GetVitality() > 0.0f) {
 				// 一応0の時は発動はなし
@@ -437,7 +437,7 @@ public class SwipeKing : SwipeCharBase
     public override void SetHPGauge()
     {
         if (HPGauge == null) {
-            this.HPGauge = this.GameScript.BattleGUI.AddHPGaugeKing(
+            this.HPGauge = this.GameScript.m_battle_properties.AddHPGaugeKing(
 				this.GetVitality() / this.GetMaxVitality(),
 			this.thisTransform.position,
 			this.GameScript.GetHPGaugeColor(this.PlayerNumber,this.ElementType)
@@ -572,8 +572,8 @@ public class SwipeKing : SwipeCharBase
 			if(this.GameScript.isBigBossMode) {
 				float kingZ = 0;
 				kingZ = QuestParameterData.GetRaidEventInfo(
-					ShareRaid.Instance.GetRaidInfo().LocationId,
-					ShareRaid.Instance.GetRaidInfo().Difficulty > 1
+					ShareRaid.Instance.GetRaidInfo().BossGuardianNo,
+					ShareRaid.Instance.GetRaidInfo().Level > 1
 				).KingZ;
 				// A raid KingZ of 0 means no value was set, so the inspector default is used.
 				if(kingZ == 0.0f){
@@ -768,7 +768,7 @@ public class SwipeKing : SwipeCharBase
 
 	// キング負けアニメーション
 	public void StartLoseAnim() {
-		if(this.GameScript.IsRaid() && ShareRaid.Instance.GetRaidInfo().BattleType == Share.RAID_MODE.RAID) {
+		if(this.GameScript.IsRaid() && ShareRaid.Instance.GetRaidInfo().RaidMode == Share.RAID_MODE.RAID) {
 			this.StartRaidWinLoseAnim();
 		}else if(this.GetVitality() > 0.0f){
 			this.ChangeAnimation(KingAnimNum.Lose);

@@ -436,7 +436,7 @@ this.nowParameterIndex									= i;
 					// The cannon prefab is chosen the same way as in SpawnBattery: a confusion
 					// effect takes priority, then a high ballistic type, then the default. The two
 					// choices must stay in step, or the preload will fetch the wrong prefab.
-					GameData.BatteryParameter	battery	= this.battle.gdManager.GetBatteryParameter( this.SpawnParameters[ i ].ParameterNo );
+					GameData.BatteryParameter	battery	= this.battle.CurrentGameData.GetBatteryParameter( this.SpawnParameters[ i ].ParameterNo );
 					if( battery.IsEffective( SwipeBattery.BATTERY_EFFECT_TYPE.CONFUSION ) == true ) {
 						resourceName	= "GamePrefab/E_Cannon03_Obj";
 					}else if( battery.BallisticType == SwipeBattery.BALLISTIC_TYPE.ARCH ) {
@@ -455,7 +455,7 @@ this.nowParameterIndex									= i;
 				case SPAWN_UNIT_TYPE.MINE :						resourceName	= "GamePrefab/Trap/SwipeMine_Obj";		allSpawnUnitPreloadAssetName.Add( "Effects/Misc/E_TrapBomb01" );	break;
 				case SPAWN_UNIT_TYPE.CAPTURE :					resourceName	= "GamePrefab/Trap/SwipeCapture_Obj";	allSpawnUnitPreloadAssetName.Add( "Effects/Misc/E_TrapStun01" );	break;
 				case SPAWN_UNIT_TYPE.AMBUSH :
-					GameData.AmbushParameter	ambush	= this.battle.gdManager.GetAmbushParameter( this.SpawnParameters[ i ].ParameterNo );
+					GameData.AmbushParameter	ambush	= this.battle.CurrentGameData.GetAmbushParameter( this.SpawnParameters[ i ].ParameterNo );
 					// A ColliderType of 1 selects the box-shaped ambush point, and any other value
 					// selects the default one. This matches SpawnAmbush.
 					if( ambush.ColliderType == 1 ) {
@@ -602,8 +602,8 @@ this.nowParameterIndex									= i;
 		/* 召喚 */
 		SwipeBattle.PlayerGeneralData	playerData	= new SwipeBattle.PlayerGeneralData();
 
-		playerData.generalParameter	= this.battle.gdManager.GetGeneralParameter( Parameter.ParameterNo );
-		this.battle.gdManager.GetGeneralLevelParameter( playerData.generalParameter.LevelType, Parameter.Level, out playerData.GeneralLevel, true, playerData.generalParameter.LvTypeSubIndex );
+		playerData.General	= this.battle.CurrentGameData.GetGeneralParameter( Parameter.ParameterNo );
+		this.battle.CurrentGameData.GetGeneralLevelParameter( playerData.General.LevelType, Parameter.Level, out playerData.GeneralLevel, true, playerData.General.LvTypeSubIndex );
 
 		// The team is created for player 1 at this point's position. Change is passed through as
 		// the troop number or boost level.
@@ -618,7 +618,7 @@ this.nowParameterIndex									= i;
 			}
 
 			/* 伏兵ユニットの場合はパラメータを設定する */
-			GameData.AmbushParameter	ambush	= this.battle.gdManager.GetAmbushParameter( Parameter.AmbushNo );
+			GameData.AmbushParameter	ambush	= this.battle.CurrentGameData.GetAmbushParameter( Parameter.AmbushNo );
 
 			if( ambush != null ){
 				soldier.AttackPower		*= ambush.AttackMulValue;
@@ -765,7 +765,7 @@ this.nowParameterIndex									= i;
 		model_obj.transform.parent	= create_unit.transform;
 		model_obj.transform.localPosition	= Vector3.zero;
 
-		GameData.ObstacleParameter	parameter	= this.battle.gdManager.GetObstacleParameter( Parameter.ParameterNo );
+		GameData.ObstacleParameter	parameter	= this.battle.CurrentGameData.GetObstacleParameter( Parameter.ParameterNo );
 
 		obstacle.PlayerNumber	= 1;
 		obstacle.RampartNo		= this.rampartNo;
@@ -791,7 +791,7 @@ this.nowParameterIndex									= i;
 	/// <returns></returns>
 	private UnitBase SpawnBattery( SpawnParameter Parameter ){
 
-		BatteryParameter	batteryParameter	= this.battle.gdManager.GetBatteryParameter( Parameter.ParameterNo );
+		BatteryParameter	batteryParameter	= this.battle.CurrentGameData.GetBatteryParameter( Parameter.ParameterNo );
 
 		GameObject	create_unit	= null;
 		if( batteryParameter.IsEffective( SwipeBattery.BATTERY_EFFECT_TYPE.CONFUSION ) == true ) {
@@ -850,7 +850,7 @@ this.nowParameterIndex									= i;
 		}
 
 
-		GameData.MarshyParameter	parameter	= this.battle.gdManager.GetMarshyParameter( Parameter.ParameterNo );
+		GameData.MarshyParameter	parameter	= this.battle.CurrentGameData.GetMarshyParameter( Parameter.ParameterNo );
 
 		marshy.PlayerNumber	= 1;
 		marshy.RampartNo	= this.rampartNo;
@@ -890,7 +890,7 @@ this.nowParameterIndex									= i;
 			model_obj.transform.localPosition	= Vector3.zero;
 		}
 
-		GameData.PoisonMarshyParameter	parameter	= this.battle.gdManager.GetPoisonMarshyParameter( Parameter.ParameterNo );
+		GameData.PoisonMarshyParameter	parameter	= this.battle.CurrentGameData.GetPoisonMarshyParameter( Parameter.ParameterNo );
 
 		marshy.PlayerNumber				= 1;
 		marshy.RampartNo				= this.rampartNo;
@@ -936,7 +936,7 @@ this.nowParameterIndex									= i;
 		model_obj.transform.localPosition	= Vector3.zero;
 
 		// Rivers read their slow multiplier from the marsh parameter table.
-		GameData.MarshyParameter	parameter	= this.battle.gdManager.GetMarshyParameter( Parameter.ParameterNo );
+		GameData.MarshyParameter	parameter	= this.battle.CurrentGameData.GetMarshyParameter( Parameter.ParameterNo );
 
 		swipeRiver.PlayerNumber			= 1;
 		swipeRiver.RampartNo			= this.rampartNo;
@@ -966,7 +966,7 @@ this.nowParameterIndex									= i;
 		create_unit.transform.position	= this.gameObject.transform.position;
 		SwipeMine	mine				= create_unit.GetComponent<SwipeMine>();
 
-		GameData.MineParameter	parameter	= this.battle.gdManager.GetMineParameter( Parameter.ParameterNo );
+		GameData.MineParameter	parameter	= this.battle.CurrentGameData.GetMineParameter( Parameter.ParameterNo );
 
 
 
@@ -1000,7 +1000,7 @@ this.nowParameterIndex									= i;
 		create_unit.transform.position	= this.gameObject.transform.position;
 		SwipeCapture	capture			= create_unit.GetComponent<SwipeCapture>();
 
-		GameData.CaptureParameter	parameter	= this.battle.gdManager.GetCaptureParameter( Parameter.ParameterNo );
+		GameData.CaptureParameter	parameter	= this.battle.CurrentGameData.GetCaptureParameter( Parameter.ParameterNo );
 
 
 
@@ -1033,7 +1033,7 @@ this.nowParameterIndex									= i;
 	/// <returns></returns>
 	private UnitBase SpawnAmbush( SpawnParameter Parameter ){
 
-		GameData.AmbushParameter	ambushParameter	= this.battle.gdManager.GetAmbushParameter( Parameter.ParameterNo );
+		GameData.AmbushParameter	ambushParameter	= this.battle.CurrentGameData.GetAmbushParameter( Parameter.ParameterNo );
 
 		GameObject	create_unit			= null;
 		if( ambushParameter.ColliderType == 1 ) {
@@ -1097,7 +1097,7 @@ this.nowParameterIndex									= i;
 		model_obj.transform.parent	= create_unit.transform;
 		model_obj.transform.localPosition	= Vector3.zero;
 
-		GameData.BarbedObstacleParameter	parameter	= this.battle.gdManager.GetBarbedObstacleParameter( Parameter.ParameterNo );
+		GameData.BarbedObstacleParameter	parameter	= this.battle.CurrentGameData.GetBarbedObstacleParameter( Parameter.ParameterNo );
 
 		obstacle.PlayerNumber	= 1;
 		obstacle.RampartNo		= this.rampartNo;
@@ -1130,7 +1130,7 @@ this.nowParameterIndex									= i;
 		create_unit.transform.position	= this.gameObject.transform.position;
 		SwipeConfusion	confusion		= create_unit.GetComponent<SwipeConfusion>();
 
-		GameData.ConfusionParameter	parameter	= this.battle.gdManager.GetConfusionParameter( Parameter.ParameterNo );
+		GameData.ConfusionParameter	parameter	= this.battle.CurrentGameData.GetConfusionParameter( Parameter.ParameterNo );
 
 
 
@@ -1166,7 +1166,7 @@ this.nowParameterIndex									= i;
 		create_unit.transform.position	= this.gameObject.transform.position;
 		SwipeMudTrap	mudTrap			= create_unit.GetComponent<SwipeMudTrap>();
 
-		GameData.MudTrapParameter	parameter	= this.battle.gdManager.GetMudTrapParameter( Parameter.ParameterNo );
+		GameData.MudTrapParameter	parameter	= this.battle.CurrentGameData.GetMudTrapParameter( Parameter.ParameterNo );
 
 
 
@@ -1203,7 +1203,7 @@ this.nowParameterIndex									= i;
 		model_obj.transform.parent	= create_unit.transform;
 		model_obj.transform.localPosition	= Vector3.zero;
 
-		GameData.DecoyParameter	parameter	= this.battle.gdManager.GetDecoyParameter( Parameter.ParameterNo );
+		GameData.DecoyParameter	parameter	= this.battle.CurrentGameData.GetDecoyParameter( Parameter.ParameterNo );
 
 
 
@@ -1245,7 +1245,7 @@ this.nowParameterIndex									= i;
 		create_unit.transform.position	= this.gameObject.transform.position;
 		SwipeSPDown	spDown				= create_unit.GetComponent<SwipeSPDown>();
 
-		GameData.SPDownParameter	parameter	= this.battle.gdManager.GetSPDownParameter( Parameter.ParameterNo );
+		GameData.SPDownParameter	parameter	= this.battle.CurrentGameData.GetSPDownParameter( Parameter.ParameterNo );
 
 		spDown.PlayerNumber				= 1;
 		spDown.RampartNo				= this.rampartNo;
@@ -1277,7 +1277,7 @@ this.nowParameterIndex									= i;
 		create_unit.transform.position	= this.gameObject.transform.position;
 		SwipeSelectTroopsTrap	selectTroopsTrap		= create_unit.GetComponent<SwipeSelectTroopsTrap>();
 
-		GameData.SelectTroopsTrapParameter	parameter	= this.battle.gdManager.GetSelectTroopsTrapParameter( Parameter.ParameterNo );
+		GameData.SelectTroopsTrapParameter	parameter	= this.battle.CurrentGameData.GetSelectTroopsTrapParameter( Parameter.ParameterNo );
 
 		selectTroopsTrap.PlayerNumber				= 1;
 		selectTroopsTrap.RampartNo					= this.rampartNo;
@@ -1310,7 +1310,7 @@ this.nowParameterIndex									= i;
 		create_unit.transform.position	= this.gameObject.transform.position;
 		SwipeWall	wall				= create_unit.GetComponent<SwipeWall>();
 
-		GameData.WallParameter	parameter	= this.battle.gdManager.GetWallParameter( Parameter.ParameterNo );
+		GameData.WallParameter	parameter	= this.battle.CurrentGameData.GetWallParameter( Parameter.ParameterNo );
 
 		wall.PlayerNumber		= 1;
 		wall.RampartNo			= this.rampartNo;

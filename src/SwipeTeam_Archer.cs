@@ -206,7 +206,7 @@ public class SwipeTeam_Archer : SwipeTeam
 			int _viewCount = Mathf.Clamp(BulletCount, 0, BULLET_MAX);  // アイコンは10個までしか表示しない.
 			// The icon index is zero-based, so a count of 10 selects index 9 and a count of 0
 			// gives -1.
-			BulletIcon = SwipeBattleScript.uibattle.AddBulletIcon(_pos, GetBulletIconOffset(), _viewCount - 1); // -1 == 配列の要素と考えて合わせる.
+			BulletIcon = SwipeBattleScript.m_battle_properties.AddBulletIcon(_pos, GetBulletIconOffset(), _viewCount - 1); // -1 == 配列の要素と考えて合わせる.
 		}
 	}
 
@@ -217,7 +217,7 @@ public class SwipeTeam_Archer : SwipeTeam
 			BulletCount = CalcArrowIconCount();
 			int _viewCount = Mathf.Clamp(BulletCount, 0, BULLET_MAX); // アイコンは10までしか表示しない.
 			BulletIcon.bulletCount = _viewCount - 1; // -1 == 配列の要素と考えて合わせる.
-			SwipeBattleScript.uibattle.UpdateBulletIcon(BulletIcon, _pos);
+			SwipeBattleScript.m_battle_properties.UpdateBulletIcon(BulletIcon, _pos);
 		}
 	}
 	

@@ -302,7 +302,7 @@ public class SwipeTeam_Flying : SwipeTeam
 		if(BulletIcon == null){
 			BulletCount = CalcArrowIconCount();
 			int _viewCount = Mathf.Clamp(BulletCount, 0, BULLET_MAX);  // アイコンは10個までしか表示しない.
-			BulletIcon = SwipeBattleScript.uibattle.AddBulletIcon(_pos, GetBulletIconOffset(), _viewCount - 1); // -1 == 配列の要素と考えて合わせる.
+			BulletIcon = SwipeBattleScript.m_battle_properties.AddBulletIcon(_pos, GetBulletIconOffset(), _viewCount - 1); // -1 == 配列の要素と考えて合わせる.
 		}
 	}
 
@@ -317,7 +317,7 @@ public class SwipeTeam_Flying : SwipeTeam
 			BulletCount = CalcArrowIconCount();
 			int _viewCount = Mathf.Clamp(BulletCount, 0, BULLET_MAX); // アイコンは10までしか表示しない.
 			BulletIcon.bulletCount = _viewCount - 1; // -1 == 配列の要素と考えて合わせる.
-			SwipeBattleScript.uibattle.UpdateBulletIcon(BulletIcon, _pos);
+			SwipeBattleScript.m_battle_properties.UpdateBulletIcon(BulletIcon, _pos);
 		}
 	}
 	

@@ -199,7 +199,7 @@ public class SwipeTeam_Gunner : SwipeTeam
             _bulletIconCount = CalcBulletIconCount();
             int count = Mathf.Clamp(_bulletIconCount, 0, BulletIconMax);
             // The icon index is zero-based, so zero actions gives index -1.
-            _bulletIcon = SwipeBattleScript.BulletIconLayer.AddBulletIcon(pos, GetBulletIconOffset(), count - 1);
+            _bulletIcon = SwipeBattleScript.m_battle_properties.AddBulletIcon(pos, GetBulletIconOffset(), count - 1);
         }
     }
 
@@ -210,7 +210,7 @@ public class SwipeTeam_Gunner : SwipeTeam
             _bulletIconCount = CalcBulletIconCount();
             int count = Mathf.Clamp(_bulletIconCount, 0, BulletIconMax);
             _bulletIcon.bulletCount = count - 1;
-            SwipeBattleScript.BulletIconLayer.UpdateBulletIcon(_bulletIcon, pos);
+            SwipeBattleScript.m_battle_properties.UpdateBulletIcon(_bulletIcon, pos);
         }
     }
 

@@ -170,7 +170,7 @@ public class SwipeTeam_HeavyTank : SwipeTeam
             int count = Mathf.Clamp(_bulletIconCount, 0, BulletIconMax);
             // The icon is raised 3 units on creation only; updates use the given position
             // unchanged.
-            _bulletIcon = SwipeBattleScript.BulletIconLayer.AddBulletIcon(pos + new Vector3(0f, BulletIconHeight, 0f), GetBulletIconOffset(), count - 1);
+            _bulletIcon = SwipeBattleScript.m_battle_properties.AddBulletIcon(pos + new Vector3(0f, BulletIconHeight, 0f), GetBulletIconOffset(), count - 1);
         }
     }
 
@@ -181,7 +181,7 @@ public class SwipeTeam_HeavyTank : SwipeTeam
             _bulletIconCount = CalcBulletIconCount();
             int count = Mathf.Clamp(_bulletIconCount, 0, BulletIconMax);
             _bulletIcon.bulletCount = count - 1;
-            SwipeBattleScript.BulletIconLayer.UpdateBulletIcon(_bulletIcon, pos);
+            SwipeBattleScript.m_battle_properties.UpdateBulletIcon(_bulletIcon, pos);
         }
     }
 

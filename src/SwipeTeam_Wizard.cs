@@ -141,7 +141,7 @@ public class SwipeTeam_Wizard : SwipeTeam
             _magicIconCount = CalcMagicIconCount();
             int count = Mathf.Clamp(_magicIconCount, 0, MagicIconMax);
             // Icon index is the clamped action count minus one, so zero actions gives -1.
-            _magicIcon = SwipeBattleScript.BulletIconLayer.AddBulletIcon(pos, GetBulletIconOffset(), count - 1);
+            _magicIcon = SwipeBattleScript.m_battle_properties.AddBulletIcon(pos, GetBulletIconOffset(), count - 1);
         }
     }
 
@@ -152,7 +152,7 @@ public class SwipeTeam_Wizard : SwipeTeam
             _magicIconCount = CalcMagicIconCount();
             int count = Mathf.Clamp(_magicIconCount, 0, MagicIconMax);
             _magicIcon.bulletCount = count - 1;
-            SwipeBattleScript.BulletIconLayer.UpdateBulletIcon(_magicIcon, pos);
+            SwipeBattleScript.m_battle_properties.UpdateBulletIcon(_magicIcon, pos);
         }
     }
 

@@ -80,7 +80,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				ShareShop shareShop = ShareShop.Instance;
 				ProductList productList = Shop.getProductListResult();
 				int index = 0;
-				while (index < productList.productNum)
+				while (index < productList.productListCnt)
 				{
 					// The price comes from the store by product id and goes through int.Parse, so
 					// a missing or non-numeric price string throws here instead of producing an
@@ -152,7 +152,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				ShareShop shareShop = ShareShop.Instance;
 				ProductList productList = Shop.getProductListResult();
 				int index = 0;
-				while (index < productList.productNum)
+				while (index < productList.productListCnt)
 				{
 					staminaItems.Add(new ShopItemData(productList.productList(index).productId.ToString(), productList.productList(index).productName, productList.productList(index).value, productList.productList(index).isNew, productList.productList(index).dispOrder, productList.productList(index).isCampaign));
 					index++;
@@ -219,7 +219,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				ShareShop shareShop = ShareShop.Instance;
 				ProductList productList = Shop.getProductListResult();
 				int index = 0;
-				while (index < productList.productNum)
+				while (index < productList.productListCnt)
 				{
 					medalItems.Add(new ShopItemData(productList.productList(index).productId.ToString(), productList.productList(index).productName, productList.productList(index).value, productList.productList(index).isNew, productList.productList(index).dispOrder, productList.productList(index).isCampaign));
 					index++;
@@ -282,7 +282,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				ShareShop shareShop = ShareShop.Instance;
 				ProductList productList = Shop.getProductListResult();
 				int index = 0;
-				while (index < productList.productNum)
+				while (index < productList.productListCnt)
 				{
 					// pfType is cast to FRAME_TYPE without a range check, so an unknown server
 					// value becomes an unnamed enum member.
@@ -374,7 +374,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				bonusNpcs.Add(bonusNpcData);
 				index++;
 			}
-			ShareHome.Instance.UpdateBonusNPCList(bonusNpcs.ToArray());
+			ShareHome.instance.UpdateBonusNPCList(bonusNpcs.ToArray());
 		}
 		if (action != null)
 		{

@@ -30,20 +30,20 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
             server_code = SERVER_CHARGE_CODE.OK;
             r_code = SERVER_CODE.OK;
 
-            // is_connecting is one flag shared by every request in this class, so each step waits
+            // isConnecting is one flag shared by every request in this class, so each step waits
             // for any other request to finish before it sends. It must be cleared once isDone()
             // turns true, or every later request would wait forever.
-            while (is_connecting)
+            while (isConnecting)
                 yield return 0;
-            is_connecting = true;
+            isConnecting = true;
             ShopJewelItemData jewel_data = shop_item_data as ShopJewelItemData;
             extra = 0;
             if (jewel_data != null)
-                extra = jewel_data.ExtraJewel;
+                extra = jewel_data.addValue;
             SELDANOR.Shop.buyJewel(Instance, shop_item_data.inappId, extra);
             while (!SELDANOR.ManagerBase<SELDANOR.Shop>.isDone())
                 yield return 0;
-            is_connecting = false;
+            isConnecting = false;
             if (IsServerError() || SELDANOR.ManagerBase<SELDANOR.Shop>.isError())
             {
                 // The server's result code is reused as the charge code, and r_code is then
@@ -133,15 +133,15 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
         {
             while (true)
             {
-                while (is_connecting)
+                while (isConnecting)
                     yield return 0;
-                is_connecting = true;
+                isConnecting = true;
                 // The consume request sends the same index and extra value as the buy request, so
                 // it refers to the same purchase.
                 SELDANOR.Shop.buyJewelConsume(Instance, shop_item_data.inappId, extra);
                 while (!SELDANOR.ManagerBase<SELDANOR.Shop>.isDone())
                     yield return 0;
-                is_connecting = false;
+                isConnecting = false;
                 if (IsServerError() || SELDANOR.ManagerBase<SELDANOR.Shop>.isError())
                 {
                     if (IsServerResultError(out r_code))
@@ -170,7 +170,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
             // good is set on every way out of the consume loop that does not end the coroutine.
             good = true;
             // Purchase tracking sends a quantity of 1 with the item's yen price.
-            Partytrack.sendPayment(shop_item_data.Code, 1, "JPY", shop_item_data.PriceJPY);
+            Partytrack.sendPayment(shop_item_data.inappId, 1, "JPY", shop_item_data.buyValue);
         }
 
         if (good)
@@ -179,15 +179,15 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 
             while (true)
             {
-                while (is_connecting)
+                while (isConnecting)
                     yield return 0;
-                is_connecting = true;
+                isConnecting = true;
                 // This asks the server for the current jewel balance. The value from checkResult
                 // then replaces the stored one, so the local count follows the server.
                 SELDANOR.Generic.check(Instance, "jewel", 0);
                 while (!SELDANOR.ManagerBase<SELDANOR.Generic>.isDone())
                     yield return 0;
-                is_connecting = false;
+                isConnecting = false;
                 if (IsServerError() || SELDANOR.ManagerBase<SELDANOR.Generic>.isError())
                 {
                     if (IsServerResultError(out r_code))
@@ -222,8 +222,8 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 
             // The running charge total adds this item's price, for example 1200 + 480 = 1680. It
             // is stored together with the new jewel count.
-            charge_total = player_data.ChargeTotal + shop_item_data.PriceJPY;
-            player_data.SetJewel(SELDANOR.Generic.checkResult.jewel, charge_total);
+            charge_total = player_data.ChargeTotal + shop_item_data.buyValue;
+            player_data.SetJewel(SELDANOR.Generic.jewel.leftOverJewel, charge_total);
 
             {   // 1度のみしか御購入できないタイプのアイテム
                 ShopJewelItemData jewel_shop_item_data = shop_item_data as ShopJewelItemData;
@@ -237,13 +237,13 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
                     SELDANOR.Shop.ChargeEndResult shop_result = SELDANOR.Shop.chargeEndResult;
                     if (shop_result != null)
                     {
-                        if (shop_result.bonusCount > 0)
+                        if (shop_result.bonusListCnt > 0)
                         {
-                            for (int i = 0; i < shop_result.bonusCount; i++)
+                            for (int i = 0; i < shop_result.bonusListCnt; i++)
                             {
                                 SELDANOR.Shop.ChargeEndListItem item_info = shop_result.bonusList(i);
-                                if (item_info.itemType != 7) //7の時はガチャジェムなので入手リストに入れない
-                                    received_item_list.Add(new ReceivedItemInformation((RECEIVED_ITEM_TYPE)item_info.itemType, item_info.itemId, item_info.itemNum, item_info.itemParam));
+                                if (item_info.bonusDataType != 7) //7の時はガチャジェムなので入手リストに入れない
+                                    received_item_list.Add(new ReceivedItemInformation((RECEIVED_ITEM_TYPE)item_info.bonusDataType, item_info.bonusDataValue1, item_info.bonusDataCnt, item_info.bonusDataValue2));
                             }
                         }
                     }
@@ -273,9 +273,9 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
             shop_code = SERVER_SHOP_CODE.OK;
             r_code = SERVER_CODE.OK;
 
-            while (is_connecting)
+            while (isConnecting)
                 yield return 0;
-            is_connecting = true;
+            isConnecting = true;
             // 0 means paying with jewels. Any other purchase type is sent as 1, and that path
             // later takes a ticket from storage.
             int buy_type;
@@ -286,7 +286,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
             SELDANOR.Shop.buyStamina(Instance, 0, System.Convert.ToInt64(shop_item_data.PurchaseIndex), buy_type);
             while (!SELDANOR.ManagerBase<SELDANOR.Shop>.isDone())
                 yield return 0;
-            is_connecting = false;
+            isConnecting = false;
             if (IsServerError() || SELDANOR.ManagerBase<SELDANOR.Shop>.isError())
             {
                 if (IsServerResultError(out r_code))
@@ -334,7 +334,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
                     // The ticket to remove comes from the shop item's serverId and serverValue,
                     // not from the server result.
                     item_db.DecrementTicketStore(
-                        item_db.GetTicketInfoByNo(shop_item_data.serverId), shop_item_data.serverValue);
+                        item_db.GetTicketInfoByNo(shop_item_data.itemId), shop_item_data.num);
                 }
 
                 // プレイヤーのスタミナ取得
@@ -360,9 +360,9 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
             shop_code = SERVER_SHOP_CODE.OK;
             r_code = SERVER_CODE.OK;
 
-            while (is_connecting)
+            while (isConnecting)
                 yield return 0;
-            is_connecting = true;
+            isConnecting = true;
             int buy_type;
             if (shop_item_data.purchaseType == ShopPurchaseType.JEWEL)
                 buy_type = 0;
@@ -371,7 +371,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
             SELDANOR.Shop.buyVsMedal(Instance, System.Convert.ToInt64(shop_item_data.PurchaseIndex), buy_type);
             while (!SELDANOR.ManagerBase<SELDANOR.Shop>.isDone())
                 yield return 0;
-            is_connecting = false;
+            isConnecting = false;
             if (IsServerError() || SELDANOR.ManagerBase<SELDANOR.Shop>.isError())
             {
                 if (IsServerResultError(out r_code))
@@ -451,14 +451,14 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
             shop_code = SERVER_SHOP_CODE.OK;
             r_code = SERVER_CODE.OK;
 
-            while (is_connecting)
+            while (isConnecting)
                 yield return 0;
-            is_connecting = true;
+            isConnecting = true;
             // Storage frames are bought only with jewels, so no buy type is sent.
             SELDANOR.Shop.buyBox(Instance, System.Convert.ToInt64(shop_store_frame_data.PurchaseIndex));
             while (!SELDANOR.ManagerBase<SELDANOR.Shop>.isDone())
                 yield return 0;
-            is_connecting = false;
+            isConnecting = false;
             if (IsServerError() || SELDANOR.ManagerBase<SELDANOR.Shop>.isError())
             {
                 if (IsServerResultError(out r_code))
@@ -533,13 +533,13 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
                 SELDANOR.Sell.AddSellListTroops(GetuIdx(troops[i].uIdx, uIdxType.TROOPS));
             }
 
-            while (is_connecting)
+            while (isConnecting)
                 yield return 0;
-            is_connecting = true;
+            isConnecting = true;
             SELDANOR.Sell.sell(Instance);
             while (!SELDANOR.ManagerBase<SELDANOR.Sell>.isDone())
                 yield return 0;
-            is_connecting = false;
+            isConnecting = false;
             if (IsServerError() || SELDANOR.ManagerBase<SELDANOR.Sell>.isError())
             {
                 if (IsServerResultError(out r_code))
@@ -615,13 +615,13 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
                 SELDANOR.Sell.AddSellListGuardians(GetuIdx(_guardians[i].uIdx, uIdxType.GUARDIAN));
             }
 
-            while (is_connecting)
+            while (isConnecting)
                 yield return 0;
-            is_connecting = true;
+            isConnecting = true;
             SELDANOR.Sell.sell(Instance);
             while (!SELDANOR.ManagerBase<SELDANOR.Sell>.isDone())
                 yield return 0;
-            is_connecting = false;
+            isConnecting = false;
             if (IsServerError() || SELDANOR.ManagerBase<SELDANOR.Sell>.isError())
             {
                 if (IsServerResultError(out r_code))

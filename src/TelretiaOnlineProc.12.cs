@@ -27,11 +27,11 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 
 			// Only one request may be in flight: Sell, Message and the other calls share one busy
 			// flag, so wait until no other coroutine holds it before claiming it.
-			while ( _is_web_request == true )
+			while ( isConnecting == true )
 				yield return null;
 
 			// 通信開始
-			_is_web_request = true;
+			isConnecting = true;
 			Sell.sell(TelretiaOnlineProc.Instance);
 
 			// 終了を待つ
@@ -41,7 +41,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			}
 			// Clear the flag before any error dialog so that a retry, or another coroutine, can
 			// claim it again.
-			_is_web_request = false;
+			isConnecting = false;
 
 			// エラーハンドリング処理
 			if( IsServerError() || Sell.isError() )
@@ -130,11 +130,11 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			Sell.ClearSellList();
 			Sell.AddSellListWeapon( prmWeapon.nId, Num );
 
-			while ( _is_web_request == true )
+			while ( isConnecting == true )
 				yield return null;
 
 			// 通信開始
-			_is_web_request = true;
+			isConnecting = true;
 			Sell.sell(TelretiaOnlineProc.Instance);
 
 			// 終了を待つ
@@ -142,7 +142,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			{
 				yield return null;
 			}
-			_is_web_request = false;
+			isConnecting = false;
 
 			// エラーハンドリング処理
 			if( IsServerError() || Sell.isError() )
@@ -210,13 +210,13 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 
 			// 送信パラメータ設定
 			Sell.ClearSellList();
-			Sell.AddSellListCrystal( prmCrystal.nServerUId, prmCrystal.nCrystalSID );
+			Sell.AddSellListCrystal( prmCrystal.NoCrystal, prmCrystal.NoPlant );
 
-			while ( _is_web_request == true )
+			while ( isConnecting == true )
 				yield return null;
 
 			// 通信開始
-			_is_web_request = true;
+			isConnecting = true;
 			Sell.sell(TelretiaOnlineProc.Instance);
 
 			// 終了を待つ
@@ -224,7 +224,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			{
 				yield return null;
 			}
-			_is_web_request = false;
+			isConnecting = false;
 
 			// エラーハンドリング処理
 			if( IsServerError() || Sell.isError() )
@@ -269,7 +269,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 
 		playerData.SetGold( Sell.getGoldResult() );
 		ShareItemDB.mInstance.DeleteCrystal( prmCrystal );
-		ShareFlagDB.mInstance.GetNewCrystalUidList().Remove( prmCrystal.nUId );
+		ShareFlagDB.mInstance.GetNewCrystalUidList().Remove( prmCrystal.NoCrystal );
 
 		UpdateTownCountProperties();
 
@@ -299,11 +299,11 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				Sell.AddSellListEvolutionMaterial( prmItemMaterial.nItemSID, Num );
 			}
 
-			while ( _is_web_request == true )
+			while ( isConnecting == true )
 				yield return null;
 
 			// 通信開始
-			_is_web_request = true;
+			isConnecting = true;
 			Sell.sell(TelretiaOnlineProc.Instance);
 
 			// 終了を待つ
@@ -311,7 +311,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			{
 				yield return null;
 			}
-			_is_web_request = false;
+			isConnecting = false;
 
 			// エラーハンドリング処理
 			if( IsServerError() || Sell.isError() )
@@ -398,11 +398,11 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			serveCode = Share.SERVER_CODE.OK;
 			nErrorCode = 0;
 
-			while ( _is_web_request == true )
+			while ( isConnecting == true )
 				yield return null;
 			
 			// 通信開始
-			_is_web_request = true;
+			isConnecting = true;
 			Message.check( TelretiaOnlineProc.Instance );
 			
 			// 終了を待つ
@@ -410,7 +410,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			{
 				yield return null;
 			}
-			_is_web_request = false;
+			isConnecting = false;
 			
 			// エラーハンドリング処理
 			if( IsServerError() || Message.isError() )
@@ -456,29 +456,29 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 		_unread_message_count = 0;
 
 		// メッセージboxに保有するメッセージの取得
-		for( int i=Message.getResult().getListCount() -1; i>=0; i-- )	//idが大きい(古い物からなので逆から代入)
+		for( int i=Message.getResult().messageListCnt -1; i>=0; i-- )	//idが大きい(古い物からなので逆から代入)
 		{
 			SELDANOR.MessageListItem item = Message.getResult().messageList( i );
 
-			string messageURL = MakeMessageBoxHtmlFileName( item.getIdStr().ToString() );
-			CreateMessageBoxHtmlFile( messageURL, item.getBody() );	//htmlファイルの生成
+			string messageURL = MakeMessageBoxHtmlFileName( item.messageNo.ToString() );
+			CreateMessageBoxHtmlFile( messageURL, item.textBody );	//htmlファイルの生成
 
-			bool isRead = !(item.isRead_flg() == 0);
+			bool isRead = !(item.isRead == 0);
 			bool isGetItem = !(item.isReceive_flg() ==0);
 
-			if ( exceptList !=null && exceptList.Contains( item.getIdStr() ) ) {
+			if ( exceptList !=null && exceptList.Contains( item.messageNo ) ) {
 				isRead = true;
 				isGetItem = false;
 			}
 
             // Messages are handed to the UI by a local reference index; GetuIdx turns it back into
             // the server id for read and receive calls.
-            int id = GetRefIndex( item.getIdStr() ,uIdxType.MESSAGE);
-			string msg = item.getTitle();
+            int id = GetRefIndex( item.messageNo ,uIdxType.MESSAGE);
+			string msg = item.title;
 			string url = messageURL;
-			DateTime receiveDate = UnixTimeToSystemDate( item.getSend_date() );
-            Share.MESSAGE_DATA_TYPE data_type = (Share.MESSAGE_DATA_TYPE)item.getData_type();
-            Share.RECEIVED_ITEM_TYPE item_type = (Share.RECEIVED_ITEM_TYPE)item.getItem();
+			DateTime receiveDate = UnixTimeToSystemDate( item.receiveDate );
+            Share.MESSAGE_DATA_TYPE data_type = (Share.MESSAGE_DATA_TYPE)item.messageType;
+            Share.RECEIVED_ITEM_TYPE item_type = (Share.RECEIVED_ITEM_TYPE)item.appendDataType;
             int item_num = item.getItem_num();
             int item_sid = item.getItem_sid();
             int item_add = item.getItem_add();
@@ -492,7 +492,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			}
 		}
 
-		ShareMessageBox.msgBox.messagelist = messages;
+		ShareMessageBox.msgBox.Messages = messages;
 
 		if( callback != null ) {
 			callback( messages.ToArray(), serveCode);
@@ -515,18 +515,18 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 		}
 		
 		serveCode = Share.SERVER_CODE.OK;
-		while( _is_web_request == true )
+		while( isConnecting == true )
 		{
 			yield return null;
 		}
-		_is_web_request = true;
+		isConnecting = true;
 		Message.read( TelretiaOnlineProc.Instance, messageIdList, messageIdList);
 		
 		while( Message.isDone() == false )
 		{
 			yield return null;
 		}
-		_is_web_request = false;
+		isConnecting = false;
 		
 		if( Message.isError() )
 		{
@@ -561,11 +561,11 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			serveCastleCode	= Share.SERVER_CASTLE_CODE.OK;
 			serveCode		= Share.SERVER_CODE.OK;
 
-			while ( _is_web_request == true )
+			while ( isConnecting == true )
 				yield return null;
 			
 			// 通信開始
-			_is_web_request = true;
+			isConnecting = true;
 			Message.getAppendData( TelretiaOnlineProc.Instance, GetuIdx(nIndex, uIdxType.MESSAGE) );
 			
 			// 終了を待つ
@@ -573,7 +573,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			{
 				yield return null;
 			}
-			_is_web_request = false;
+			isConnecting = false;
 			
 			// エラーハンドリング処理
 			if( IsServerError() || Message.isError() )

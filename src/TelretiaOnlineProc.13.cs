@@ -21,11 +21,11 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			resultCode	= Share.SERVER_BARRACKS_CODE.OK;
 
 			//	通信中は操作不能
-			while( eventLock == true ) { yield return null; }
+			while( isConnecting == true ) { yield return null; }
 			// The lock is shared by every request in this class, so only one request is in flight
 			// at a time. It is released before the error dialog, so another request may start
 			// while the dialog is open.
-			eventLock = true;
+			isConnecting = true;
 			
 			//	サーバ通信開始
 			SELDANOR.Barracks.skipLvlUp( instance );
@@ -33,7 +33,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			while( !SELDANOR.Barracks.isDone() ) { yield return null; }
 			
 			//	操作ロック解除
-			eventLock = false;
+			isConnecting = false;
 			
 			//	エラー確認
 			if( IsServerError() || SELDANOR.Barracks.isError() ) {
@@ -79,7 +79,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				Share.BarracksData		barracksData	= ShareFactoryDB.Instance.GetBarracksData();
 
 				//	ジュエルを使用
-				int	jewelCountForRemainingTime	= ShareShop.instance.GetFactoryLevelUpRequireJewel( barracksData.laastLvlUpTime - ShareTime.clt_now );
+				int	jewelCountForRemainingTime	= ShareShop.Instance.GetFactoryLevelUpRequireJewel( barracksData.LevelUpEndTime - ShareTime.clt_now );
 				// The jewel cost is taken from the remaining time measured on the client clock
 				// just now, not from a value the server returns, so the local balance can drift
 				// from the server if the clocks disagree.
@@ -123,8 +123,8 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			resultCode	= Share.SERVER_DEFENSE_CODE.OK;
 
 			//	通信中は操作不能
-			while( eventLock == true ) { yield return null; }
-			eventLock = true;
+			while( isConnecting == true ) { yield return null; }
+			isConnecting = true;
 			
 			//	サーバ通信開始
 			SELDANOR.Defense.startLvlUp( instance );
@@ -132,7 +132,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			while( !SELDANOR.Defense.isDone() ) { yield return null; }
 			
 			//	操作ロック解除
-			eventLock = false;
+			isConnecting = false;
 			
 			//	エラー確認
 			if( IsServerError() || SELDANOR.Defense.isError() ) {
@@ -168,7 +168,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				//	ローカルの防衛データを変更
 				Share.DefenseData		defenseData	= ShareFactoryDB.Instance.GetDefenseData();
 				//	コストを使用
-				playerData.SetGold( playerData.gold - defenseData.lvlUpCost );
+				playerData.SetGold( playerData.gold - defenseData.NeedGold );
 
 				//	サーバから受信した時刻データをクライアント時刻に合わせる
 				System.DateTime	endTime	= UnixTimeToSystemDate( SELDANOR.Defense.getLevelUpTime() );
@@ -214,8 +214,8 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			resultCode	= Share.SERVER_DEFENSE_CODE.OK;
 
 			//	通信中は操作不能
-			while( eventLock == true ) { yield return null; }
-			eventLock = true;
+			while( isConnecting == true ) { yield return null; }
+			isConnecting = true;
 			
 			//	サーバ通信開始
 			SELDANOR.Defense.skipLvlUp( instance );
@@ -223,7 +223,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			while( !SELDANOR.Defense.isDone() ) { yield return null; }
 			
 			//	操作ロック解除
-			eventLock = false;
+			isConnecting = false;
 			
 			//	エラー確認
 			if( IsServerError() || SELDANOR.Defense.isError() ) {
@@ -260,7 +260,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				Share.DefenseData		defenseData	= ShareFactoryDB.Instance.GetDefenseData();
 
 				//	ジュエルを使用
-				int	jewelCountForRemainingTime	= ShareShop.instance.GetFactoryLevelUpRequireJewel( defenseData.laastLvlUpTime - ShareTime.clt_now );
+				int	jewelCountForRemainingTime	= ShareShop.Instance.GetFactoryLevelUpRequireJewel( defenseData.LevelUpEndTime - ShareTime.clt_now );
 				// Jewels are computed from laastLvlUpTime minus the client time now, the same rule
 				// the barracks skip uses.
 				playerData.SetJewel( playerData.jewel - jewelCountForRemainingTime );
@@ -299,8 +299,8 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			resultCode	= Share.SERVER_PLANT_CODE.OK;
 
 			//	通信中は操作不能
-			while( eventLock == true ) { yield return null; }
-			eventLock = true;
+			while( isConnecting == true ) { yield return null; }
+			isConnecting = true;
 			
 			//	サーバ通信開始
 			SELDANOR.Plant.startLvlUp( instance );
@@ -308,7 +308,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			while( !SELDANOR.Plant.isDone() ) { yield return null; }
 			
 			//	操作ロック解除
-			eventLock = false;
+			isConnecting = false;
 			
 			//	エラー確認
 			if( IsServerError() || SELDANOR.Plant.isError() ) {
@@ -346,7 +346,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				//	サーバから受信した時刻データをクライアント時刻に合わせる
 				System.DateTime	endTime = UnixTimeToSystemDate( SELDANOR.Plant.getLevelUpTime() );
 				//	コストを使用
-				playerData.SetGold( playerData.gold - plantData.lvlUpCost );
+				playerData.SetGold( playerData.gold - plantData.NeedGold );
 				//	プラントの残り時間を開始
 				plantData.StartLevelUp( endTime );
 				//	研究のアクティブ化
@@ -382,8 +382,8 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			resultCode	= Share.SERVER_PLANT_CODE.OK;
 
 			//	通信中は操作不能
-			while( eventLock == true ) { yield return null; }
-			eventLock = true;
+			while( isConnecting == true ) { yield return null; }
+			isConnecting = true;
 			
 			//	サーバ通信開始
 			SELDANOR.Plant.skipLvlUp( instance );
@@ -391,7 +391,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			while( !SELDANOR.Plant.isDone() ) { yield return null; }
 			
 			//	操作ロック解除
-			eventLock = false;
+			isConnecting = false;
 			
 			//	エラー確認
 			if( IsServerError() || SELDANOR.Plant.isError() ) {
@@ -428,7 +428,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				Share.PlantData			plantData	= ShareFactoryDB.Instance.GetPlantData();
 				
 				//	ジュエルを使用
-				int	jewelCountForRemainingTime	= ShareShop.instance.GetFactoryLevelUpRequireJewel( plantData.laastLvlUpTime - ShareTime.clt_now );
+				int	jewelCountForRemainingTime	= ShareShop.Instance.GetFactoryLevelUpRequireJewel( plantData.LevelUpEndTime - ShareTime.clt_now );
 				playerData.SetJewel( playerData.jewel - jewelCountForRemainingTime );
 
 				//	研究のアクティブ化
@@ -468,16 +468,16 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			resultCode	= Share.SERVER_PLANT_CODE.OK;
 
 			//	通信中は操作不能
-			while( eventLock == true ) { yield return null; }
-			eventLock = true;
+			while( isConnecting == true ) { yield return null; }
+			isConnecting = true;
 
 			//	サーバ通信開始
-			SELDANOR.Plant.startProduct(instance, discardedCrystal.pmid, discardedCrystal.dur, 1);
+			SELDANOR.Plant.startProduct(instance, discardedCrystal.NoCrystal, discardedCrystal.WeaponMaterialCount, 1);
 			//	サーバ通信終了待ち
 			while( !SELDANOR.Plant.isDone() ) { yield return null; }
 
 			//	操作ロック解除
-			eventLock = false;
+			isConnecting = false;
 			
 			//	エラー確認
 			if( IsServerError() || SELDANOR.Plant.isError() ) {
@@ -515,8 +515,8 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				SELDANOR.Save.setKV("PlanProductGdnStartTime", ShareTime.clt_now.ToBinary().ToString());
 				//	プロダクトの開始
 				plantData.GetProductInfo(true).Set(
-					requireCrystalPower:discardedCrystal.pmid,
-					requireCrystalValue:discardedCrystal.dur,
+					requireCrystalPower:discardedCrystal.NoCrystal,
+					requireCrystalValue:discardedCrystal.WeaponMaterialCount,
 					productionTime:UnixTimeToSystemDate(SELDANOR.Plant.getProductTime(true)) - ShareTime.clt_now,
 					productionEndTime:UnixTimeToSystemDate(SELDANOR.Plant.getProductTime(true)),
 					productionState:Share.PlantData.ProductionState.PRODUCING
@@ -564,16 +564,16 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			resultCode	= Share.SERVER_PLANT_CODE.OK;
 
 			//	通信中は操作不能
-			while( eventLock == true ) { yield return null; }
-			eventLock = true;
+			while( isConnecting == true ) { yield return null; }
+			isConnecting = true;
 			
 			//	サーバ通信開始
-			SELDANOR.Plant.startProduct(instance, discardedCrystal.pmid, discardedCrystal.dur, 2);
+			SELDANOR.Plant.startProduct(instance, discardedCrystal.NoCrystal, discardedCrystal.WeaponMaterialCount, 2);
 			//	サーバ通信終了待ち
 			while( !SELDANOR.Plant.isDone() ) { yield return null; }
 			
 			//	操作ロック解除
-			eventLock = false;
+			isConnecting = false;
 			
 			//	エラー確認
 			if( IsServerError() || SELDANOR.Plant.isError() ) {
@@ -612,8 +612,8 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				SELDANOR.Save.setKV("PlanProductMtrlStartTime", ShareTime.clt_now.ToBinary().ToString());
 				//	プロダクトの開始
 				plantData.GetProductInfo(false).Set(
-					requireCrystalPower:discardedCrystal.pmid,
-					requireCrystalValue:discardedCrystal.dur,
+					requireCrystalPower:discardedCrystal.NoCrystal,
+					requireCrystalValue:discardedCrystal.WeaponMaterialCount,
 					productionTime:UnixTimeToSystemDate(SELDANOR.Plant.getProductTime(false)) - ShareTime.clt_now,
 					productionEndTime:UnixTimeToSystemDate(SELDANOR.Plant.getProductTime(false)),
 					productionState:Share.PlantData.ProductionState.PRODUCING

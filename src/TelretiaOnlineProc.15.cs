@@ -16,16 +16,16 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 
         while (true)
         {
-            // isRequest is shared by every request in this class, so the send happens once; while
+            // isConnecting is shared by every request in this class, so the send happens once; while
             // another request holds the flag, this loop just polls isDone without sending.
-            if (isRequest == false)
+            if (isConnecting == false)
             {
-                isRequest = true;
+                isConnecting = true;
                 SELDANOR.User.setHomeTown(instance, homeTown);
 
                 if (Gui.SingletonBase<GUI_ServerCommunicate>.instance != null)
                 {
-                    Gui.SingletonBase<GUI_ServerCommunicate>.instance.isRequestTitle = true;
+                    Gui.SingletonBase<GUI_ServerCommunicate>.instance.show = true;
                 }
             }
             if (SELDANOR.User.isDone() == true)
@@ -38,9 +38,9 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
         // every outcome, including the early exit below.
         if (Gui.SingletonBase<GUI_ServerCommunicate>.instance != null)
         {
-            Gui.SingletonBase<GUI_ServerCommunicate>.instance.isRequestTitle = false;
+            Gui.SingletonBase<GUI_ServerCommunicate>.instance.show = false;
         }
-        isRequest = false;
+        isConnecting = false;
         if (IsServerError() || SELDANOR.User.isError())
         {
             if (IsServerResultError(out resultCode))
@@ -77,7 +77,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
             var castleData = ShareFactoryDB.Instance.GetCastleData();
             // Local castle data is updated only after the server accepted the change, so a failed
             // call leaves the old region in place.
-            castleData.CF_MY_AREA_NO = (Share.AREA)homeTown;
+            castleData.CastleSize = (Share.AREA)homeTown;
             isSelectedArea = true;
         }
         if (callback != null)

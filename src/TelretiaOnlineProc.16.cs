@@ -30,12 +30,12 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 
 			SELDANOR.User.setlivingArea(Instance, _ls);
 			if (GUI_ServerCommunicate.Instance != null) {
-				GUI_ServerCommunicate.Instance.Enable = true;
+				GUI_ServerCommunicate.Instance.show = true;
 			}
 
 			while (!SELDANOR.User.isDone()) { yield return null; }
 			if (GUI_ServerCommunicate.Instance != null) {
-				GUI_ServerCommunicate.Instance.Enable = false;
+				GUI_ServerCommunicate.Instance.show = false;
 			}
 			isConnecting = false;
 
@@ -73,7 +73,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				// The cached castle area is updated only after the server accepts the change, so a
 				// failed request leaves the local data untouched.
 				Share.CastleData castle = ShareFactoryDB.Instance.GetCastleData();
-				castle.AREA = (Share.AREA)_ls;
+				castle.ShopSize = (Share.AREA)_ls;
 				isLivingAreaSet = true;
 			}
 			break;

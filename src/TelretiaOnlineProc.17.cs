@@ -10,7 +10,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 	/// </summary>
 	public static IEnumerator BuyStrategy(int iGoodsId, Action<bool> onFinished) {
 
-		int price = getPvPPlanProduct(iGoodsId).price;
+		int price = getPvPPlanProduct(iGoodsId).PlanPending;
 
 		bool flag;
 		bool bIsShowNewShopJewel;
@@ -22,12 +22,12 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			esvCODE = Share.SERVER_SHOP_CODE.OK;
 			flag = false;
 
-			while (eer)
+			while (isConnecting)
 				yield return null;
 
-			eer = true;
+			isConnecting = true;
 
-			// eer is a shared busy flag, so only one request runs at a time; wait for it to clear,
+			// isConnecting is a shared busy flag, so only one request runs at a time; wait for it to clear,
 			// then set it before sending.
 			SELDANOR.Shop.buyStrategy(Instance, iGoodsId, price);
 
@@ -36,7 +36,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 
 			// Clear the flag once the request is done, before any dialog, so other requests can
 			// run while the dialog is shown.
-			eer = false;
+			isConnecting = false;
 
 			bIsShowNewShopJewel = false;
 
@@ -108,10 +108,10 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			iRes = Share.SERVER_SHOP_CODE.OK;
 			iRes2 = Share.SERVER_CODE.OK;
 
-			while (eer)
+			while (isConnecting)
 				yield return null;
 
-			eer = true;
+			isConnecting = true;
 
 			// The server expects 0 for a jewel purchase and 1 for a ticket purchase.
 			int ticketNo = (buyType == Share.BUY_TYPE.JEWEL) ? 0 : 1; // 0:ジュエルで購入 / 1:チケットで購入
@@ -120,7 +120,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			while (!SELDANOR.ManagerBase<SELDANOR.Shop>.isDone())
 				yield return null;
 
-			eer = false;
+			isConnecting = false;
 
 			if (IsServerError() || SELDANOR.ManagerBase<SELDANOR.Shop>.isError()) {
 
@@ -189,16 +189,16 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			esvCODE = Share.SERVER_CODE.OK;
 			serverBattleCode = Share.SERVER_BATTLE_CODE.OK;
 
-			while (eer)
+			while (isConnecting)
 				yield return null;
 
-			eer = true;
+			isConnecting = true;
 
 			SELDANOR.Battle.getQuestList(Instance);
 			while (!SELDANOR.ManagerBase<SELDANOR.Battle>.isDone())
 				yield return null;
 
-			eer = false;
+			isConnecting = false;
 
 			if (IsServerError() || SELDANOR.ManagerBase<SELDANOR.Battle>.isError()) {
 
@@ -344,20 +344,20 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 
 			// The player list and defaults are reset on each try, so a retry never keeps entries
 			// from a failed one.
-			eeu                        = new List<Share.PvpPlayer>();
+			pvpPlayerList                        = new List<Share.PvpPlayer>();
 			x                          = -1;
 			state                      = Share.PVP_EXEC_STATE.RANKING;
 
-			while (eer)
+			while (isConnecting)
 				yield return null;
 
-			eer = true;
+			isConnecting = true;
 
 			SELDANOR.Battle.getPvpPlayerList(Instance);
 			while (!SELDANOR.ManagerBase<SELDANOR.Battle>.isDone())
 				yield return null;
 
-			eer = false;
+			isConnecting = false;
 
 			if (IsServerError() || SELDANOR.ManagerBase<SELDANOR.Battle>.isError()) {
 
@@ -379,7 +379,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 
 					SELDANOR.PvPPlayerList pvPPlayerListResult = SELDANOR.Battle.getPvpPlayerListResult();
 
-					onFinished(pvPPlayerListResult.wait_sec, eeu.ToArray(), (Share.PVP_EXEC_STATE) pvPPlayerListResult.state, res2, res);
+					onFinished(pvPPlayerListResult.wait_sec, pvpPlayerList.ToArray(), (Share.PVP_EXEC_STATE) pvPPlayerListResult.state, res2, res);
 
 				} else {
 					yield return Instance.StartCoroutine(ShareErrorDialog((int) res2, res, (int) ErrorDialog.ERROR_TYPE.TITLE, false, false, false, false, 0f, true));
@@ -406,7 +406,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				x = pvPPlayerListResult.wait_sec;
 				for (int i = 0; i < pvPPlayerListResult.playerListNum; i++) {
 					Share.PvpPlayer player = new Share.PvpPlayer(pvPPlayerListResult.playerList(i).userId, pvPPlayerListResult.playerList(i).level, pvPPlayerListResult .playerList(i).userName, pvPPlayerListResult.playerList(i).cardBase, pvPPlayerListResult.playerList(i).cardSP1, pvPPlayerListResult.playerList(i).cardSP2, pvPPlayerListResult.playerList(i).rank, pvPPlayerListResult.playerList(i).cpuUseFlag > 0, pvPPlayerListResult.playerList(i).questClearFlag == 1);
-					TelretiaOnlineProc.eeu.Add(player);
+					TelretiaOnlineProc.pvpPlayerList.Add(player);
 				}
 
 				Share.SharePlayerData data = SharePlayerDB.Instance.GetPlayerData();
@@ -427,7 +427,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			break;
 		}
 
-		onFinished(x, TelretiaOnlineProc.eeu.ToArray(), state, res2, res);
+		onFinished(x, TelretiaOnlineProc.pvpPlayerList.ToArray(), state, res2, res);
 	}
 
 }

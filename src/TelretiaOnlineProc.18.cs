@@ -20,14 +20,14 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			// This is reset on every pass so that a successful retry reports OK and not the
 			// previous error.
 			sr_code = SERVER_CODE.OK;
-			// eer acts as a shared busy flag, so only one request runs on RS.Battle at a time. It
+			// isConnecting acts as a shared busy flag, so only one request runs on RS.Battle at a time. It
 			// has to be set right after the wait and cleared once isDone reports true; otherwise
 			// another coroutine could start its own request between these steps.
-			while (eer)
+			while (isConnecting)
 			{
 				yield return null;
 			}
-			eer = true;
+			isConnecting = true;
 			SELDANOR.Battle.getPvpHist(SingletonMonoBehaviour<TelretiaOnlineProc>.instance);
 			while (!SELDANOR.Battle.isDone())
 			{
@@ -35,7 +35,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			}
 			// The flag is cleared before the result is checked, so a dialog shown below does not
 			// keep other requests waiting.
-			eer = false;
+			isConnecting = false;
 			is_error = IsServerError() || SELDANOR.Battle.isError();
 			if (is_error)
 			{
@@ -127,7 +127,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				// Use type 1 sets all three flags and types 2 to 4 each set one. Any other value,
 				// 0 included, sets none, and several plans combine by OR.
 				bool _is_interference_army = false, _is_interference_defense = false, _is_interference_coef = false;
-				for (int j = 0; j < pho.uPCount; j++) {
+				for (int j = 0; j < pho.usePlanListCnt; j++) {
 					switch(pho.usePlanLis(j).useType) {
 						case 0:
 						default:
@@ -182,7 +182,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 					_my_troop_list_data[4].weaponData = ShareItemDB.instance.GetWeaponParamInfoByNo(pho.lv5Wn);
 				}
 				List<PvpHistoryData.DefenseData> _def_data_list = new List<PvpHistoryData.DefenseData>();
-				for (int j = 0; j < pho.cntW; j++) {
+				for (int j = 0; j < pho.waveListCnt; j++) {
 					SELDANOR.PvPWaveListItem wave = pho.waveList(j);
 					if(wave.enmGrn == 1) {
 						cntU += 1;
@@ -193,8 +193,8 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 					// guardian. The guardian's skill levels and HP are read from the history
 					// entry, not from the wave, so every guardian wave in one entry shares them.
 					if(wave.guard == 1) {
-						int[] skill_lv_list = new int[pho.cntGSL];
-						for (int k = 0; k < pho.cntGSL; k++) {
+						int[] skill_lv_list = new int[pho.guardianSkillListCnt];
+						for (int k = 0; k < pho.guardianSkillListCnt; k++) {
 							skill_lv_list[k] = pho.guardianSkillList(k).skillLv;
 						}
 						_enm_guardian_data = GameDataHolder.Instance.MakeGuardianData(0, pho.grdId, pho.batHp, pho.batMax, (float)pho.batRatio, skill_lv_list);
@@ -232,11 +232,11 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 						}
 					}
 					float[] _unit_attack_rate_list = new float[7];
-					for (int k = 0; k < wave.urCount; k++) {
+					for (int k = 0; k < wave.unitAttackRatioListCnt; k++) {
 						// troopsPos is 1-based and must be between 1 and 7; any other value throws
 						// IndexOutOfRangeException. The ratio is a percentage, so 50 becomes 0.5.
 						// Positions that are not listed stay at 0.
-						_unit_attack_rate_list[wave.unitAttackRatioList(k).troopsPos - 1] = wave.unitAttackRatioList(k).ratio / 100f;
+						_unit_attack_rate_list[wave.unitAttackRatioList(k).unitType - 1] = wave.unitAttackRatioList(k).attackRatio / 100f;
 					}
 					PvpHistoryData.AttackRate _attack_rate = new PvpHistoryData.AttackRate(_unit_attack_rate_list[0], _unit_attack_rate_list[1], _unit_attack_rate_list[2], _unit_attack_rate_list[3], _unit_attack_rate_list[4], _unit_attack_rate_list[5], _unit_attack_rate_list[6]);
 					// The loop that sets every slot to zero only repeats the array's default
@@ -311,7 +311,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 						break;
 				}
 				bool _is_interference_army = false, _is_interference_defense = false, _is_interference_coef = false;
-				for (int j = 0; j < pdf.uPCount; j++) {
+				for (int j = 0; j < pdf.usePlanListCnt; j++) {
 					switch(pdf.usePlanLis(j).useType) {
 						case 0:
 						default:
@@ -364,7 +364,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 					_my_troop_list_data[4].weaponData = ShareItemDB.instance.GetWeaponParamInfoByNo(pdf.lv5Wn);
 				}
 				List<PvpHistoryData.DefenseData> _def_data_list = new List<PvpHistoryData.DefenseData>();
-				for (int j = 0; j < pdf.cntW; j++) {
+				for (int j = 0; j < pdf.waveListCnt; j++) {
 					SELDANOR.PvPWaveListItem wave = pdf.waveList(j);
 					if(wave.enmGrn == 1) {
 						win += 1;
@@ -372,8 +372,8 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 					TroopsData[] _enm_troop_list_data = null;
 					GuardianData _enm_guardian_data = null;
 					if(wave.guard == 1) {
-						int[] skill_lv_list = new int[pdf.cntGSL];
-						for (int k = 0; k < pdf.cntGSL; k++) {
+						int[] skill_lv_list = new int[pdf.guardianSkillListCnt];
+						for (int k = 0; k < pdf.guardianSkillListCnt; k++) {
 							skill_lv_list[k] = pdf.guardianSkillList(k).skillLv;
 						}
 						_enm_guardian_data = GameDataHolder.Instance.MakeGuardianData(0, pdf.grdId, pdf.batHp, pdf.batMax, (float)pdf.batRatio, skill_lv_list);
@@ -411,10 +411,10 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 						}
 					}
 					float[] _unit_attack_rate_list = new float[7];
-					for (int k = 0; k < wave.urCount; k++) {
+					for (int k = 0; k < wave.unitAttackRatioListCnt; k++) {
 						// Same rule as in the attack log: troopsPos must be between 1 and 7, and
 						// ratio is divided by 100, so 75 becomes 0.75.
-						_unit_attack_rate_list[wave.unitAttackRatioList(k).troopsPos - 1] = wave.unitAttackRatioList(k).ratio / 100f;
+						_unit_attack_rate_list[wave.unitAttackRatioList(k).unitType - 1] = wave.unitAttackRatioList(k).attackRatio / 100f;
 					}
 					PvpHistoryData.AttackRate _attack_rate = new PvpHistoryData.AttackRate(_unit_attack_rate_list[0], _unit_attack_rate_list[1], _unit_attack_rate_list[2], _unit_attack_rate_list[3], _unit_attack_rate_list[4], _unit_attack_rate_list[5], _unit_attack_rate_list[6]);
 					int[] _earned_resource_list = new int[5];

@@ -86,13 +86,13 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			serverCode = SERVER_CODE.OK;
 			success = false;
 
-			// proc_flag serialises every server call in this class: wait until no other call is
+			// isConnecting serialises every server call in this class: wait until no other call is
 			// running, claim it, and release it once the procedure reports done.
-			while (proc_flag)
+			while (isConnecting)
 			{
 				yield return null;
 			}
-			proc_flag = true;
+			isConnecting = true;
 			Battle.endPvpBattle(Instance, endParam);
 			// Completion is polled once per frame; if isDone never turns true the coroutine and
 			// the flag stay held.
@@ -100,7 +100,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			{
 				yield return null;
 			}
-			proc_flag = false;
+			isConnecting = false;
 
 			// Error classification order matters: a server result code wins over a web failure,
 			// which wins over the procedure's own error code; the result code is re-cast as a
@@ -195,17 +195,17 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			battleCode = SERVER_BATTLE_CODE.OK;
 			serverCode = SERVER_CODE.OK;
 
-			while (proc_flag)
+			while (isConnecting)
 			{
 				yield return null;
 			}
-			proc_flag = true;
+			isConnecting = true;
 			Battle.endPvpBattle(Instance, endParam);
 			while (!Battle.isDone())
 			{
 				yield return null;
 			}
-			proc_flag = false;
+			isConnecting = false;
 
 			if (IsServerError() || Battle.isError())
 			{
@@ -258,17 +258,17 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			battleCode = SERVER_BATTLE_CODE.OK;
 			serverCode = SERVER_CODE.OK;
 
-			while (proc_flag)
+			while (isConnecting)
 			{
 				yield return null;
 			}
-			proc_flag = true;
+			isConnecting = true;
 			Battle.cancelPvpBattle(Instance);
 			while (!Battle.isDone())
 			{
 				yield return null;
 			}
-			proc_flag = false;
+			isConnecting = false;
 
 			if (IsServerError() || Battle.isError())
 			{
@@ -317,17 +317,17 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			battleCode = SERVER_BATTLE_CODE.OK;
 			defenseTeam = null;
 
-			while (proc_flag)
+			while (isConnecting)
 			{
 				yield return null;
 			}
-			proc_flag = true;
+			isConnecting = true;
 			Battle.startPvpBattle(Instance, pvp_event_no, targetUserId);
 			while (!Battle.isDone())
 			{
 				yield return null;
 			}
-			proc_flag = false;
+			isConnecting = false;
 
 			if (IsServerError() || Battle.isError())
 			{
@@ -376,24 +376,24 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				}
 			}
 
-			// Everything below fills pvp_matching_data, which is replaced on each successful
+			// Everything below fills pvpMatchingData, which is replaced on each successful
 			// start.
-			pvp_matching_data = new PvpMatchingData(pvp_event_no, result.battleId, targetUserId, opponentName, result.opponentLevel, GetLastTime(UnixTimeToSystemDate(result.endTime)), result.rankPoint, result.rank, result.winPoint, result.losePoint, result.winCoin, result.loseCoin, result.bonusRate, result.guardianSkillCount, result.planProductCount);
+			pvpMatchingData = new PvpMatchingData(pvp_event_no, result.battleId, targetUserId, opponentName, result.opponentLevel, GetLastTime(UnixTimeToSystemDate(result.endTime)), result.rankPoint, result.rank, result.winPoint, result.losePoint, result.winCoin, result.loseCoin, result.bonusRate, result.guardianSkillCount, result.planProductCount);
 
 			for (int i = 0; i < result.guardianSkillCount; i++)
 			{
-				pvp_matching_data.SetGuardianSkillData(i, new PvpMatchingData.GuardianSkill(result.guardianSkillList(i).skillId));
+				pvpMatchingData.SetGuardianSkillData(i, new PvpMatchingData.GuardianSkill(result.guardianSkillList(i).skillNo));
 			}
 
 			for (int i = 0; i < result.waveCount; i++)
 			{
 				PvPWaveListItem wave = result.waveList(i);
 				int[] troopsNos = new int[] { wave.troopsNo1, wave.troopsNo2, wave.troopsNo3, wave.troopsNo4, wave.troopsNo5 };
-				int[] levels = new int[] { wave.level1, wave.level2, wave.level3, wave.level4, wave.level5 };
-				int[] skillLevels = new int[] { wave.skillLevel1, wave.skillLevel2, wave.skillLevel3, wave.skillLevel4, wave.skillLevel5 };
-				int[] plusValues = new int[] { wave.plus1, wave.plus2, wave.plus3, wave.plus4, wave.plus5 };
+				int[] levels = new int[] { wave.troopsLvl1, wave.troopsLvl2, wave.troopsLvl3, wave.troopsLvl4, wave.troopsLvl5 };
+				int[] skillLevels = new int[] { wave.spAttackLvl1, wave.spAttackLvl2, wave.spAttackLvl3, wave.spAttackLvl4, wave.spAttackLvl5 };
+				int[] plusValues = new int[] { wave.troopsLimitBreakCnt1, wave.troopsLimitBreakCnt2, wave.troopsLimitBreakCnt3, wave.troopsLimitBreakCnt4, wave.troopsLimitBreakCnt5 };
 				int[] weaponNos = new int[] { wave.weaponNo1, wave.weaponNo2, wave.weaponNo3, wave.weaponNo4, wave.weaponNo5 };
-				pvp_matching_data.SetWallData(i, new PvpMatchingData.WallData(result.waveList(i).wallNo, troopsNos, levels, plusValues, skillLevels, weaponNos, wave.guardianNo));
+				pvpMatchingData.SetWallData(i, new PvpMatchingData.WallData(result.waveList(i).wallNo, troopsNos, levels, plusValues, skillLevels, weaponNos, wave.guardianNo));
 				// A guardianNo of -1 marks a wall without a guardian; any other value on any wave
 				// counts as having one.
 				if (wave.guardianNo != -1)
@@ -404,7 +404,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 
 			for (int i = 0; i < result.planProductCount; i++)
 			{
-				pvp_matching_data.SetPlanProductData(i, new PvpMatchingData.PlanProduct(result.planProductList(i).productNo, result.planProductList(i).level, result.planProductList(i).count.ToString(), result.planProductList(i).time));
+				pvpMatchingData.SetPlanProductData(i, new PvpMatchingData.PlanProduct(result.planProductList(i).productNo, result.planProductList(i).level, result.planProductList(i).count.ToString(), result.planProductList(i).time));
 			}
 
 			// ガーディアンがいない場合はリーダーを設定.
@@ -412,27 +412,27 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			{
 				// The leader is only filled when no wave has a guardian; if the troop lookup
 				// returns null the leader stays null and its stats are not applied.
-				pvp_matching_data.leaderTroopsData = SafeGetTroopsData(result.leaderTroopsNo);
-				if (pvp_matching_data.leaderTroopsData != null)
+				pvpMatchingData.leaderTroopsData = SafeGetTroopsData(result.leaderTroopsNo);
+				if (pvpMatchingData.leaderTroopsData != null)
 				{
-					pvp_matching_data.leaderTroopsData.level = result.leaderLevel;
-					pvp_matching_data.leaderTroopsData.plusValue = result.leaderPlus;
-					pvp_matching_data.leaderTroopsData.skillLevel = result.leaderSkillLevel;
+					pvpMatchingData.leaderTroopsData.level = result.leaderLevel;
+					pvpMatchingData.leaderTroopsData.plusValue = result.leaderPlus;
+					pvpMatchingData.leaderTroopsData.skillLevel = result.leaderSkillLevel;
 					// A weapon number of 0 or less leaves the leader's weapon info untouched.
 					if (result.leaderWeaponNo > 0)
 					{
-						pvp_matching_data.leaderTroopsData.weaponParamInfo = ShareItemDB.Instance.GetWeaponParamInfoByNo(result.leaderWeaponNo);
+						pvpMatchingData.leaderTroopsData.WeaponPara = ShareItemDB.Instance.GetWeaponParamInfoByNo(result.leaderWeaponNo);
 					}
 				}
 			}
 			else
 			{
 				// With a guardian present any leader left from an earlier match is cleared.
-				pvp_matching_data.leaderTroopsData = null;
+				pvpMatchingData.leaderTroopsData = null;
 			}
 
 			// The defence team is built only after walls, skills, products and leader are all set.
-			defenseTeam = pvp_matching_data.GetVersusDefenseTeamData();
+			defenseTeam = pvpMatchingData.GetVersusDefenseTeamData();
 
 			// All "new" flags are cleared once a battle starts.
 			ShareFlagDB.Instance.AllRemoveTroopsDataNewFlag();
@@ -458,11 +458,11 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			serverCode = SERVER_CODE.OK;
 			battleCode = SERVER_BATTLE_CODE.OK;
 
-			while (proc_flag)
+			while (isConnecting)
 			{
 				yield return null;
 			}
-			proc_flag = true;
+			isConnecting = true;
 			// The request toggles server-side, while the local flag is set to the caller's
 			// isProtect, so the two can drift if they disagree.
 			Protect.toggle(Instance, 1, GetuIdx(guardianUid, uIdxType.GUARDIAN));
@@ -470,7 +470,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			{
 				yield return null;
 			}
-			proc_flag = false;
+			isConnecting = false;
 
 			if (IsServerError() || Protect.isError())
 			{
@@ -506,7 +506,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				// The local guardian is updated only on success; a lookup returning null throws
 				// here.
 				GuardianData guardian = ShareDefenseDB.Instance.GetGuardianDataByUid(guardianUid);
-				guardian.param.isProtected = isProtect;
+				guardian.Param.IsLock = isProtect;
 			}
 			break;
 		}

@@ -22,14 +22,14 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			result = Share.SERVER_CODE.OK;
 			serverBatleResult = Share.SERVER_BATTLE_CODE.OK;
 
-			// TelretiaOnlineProc.eer serialises requests: each routine waits for it to clear, sets it
+			// TelretiaOnlineProc.isConnecting serialises requests: each routine waits for it to clear, sets it
 			// before sending and clears it once the request is done, so only one request is in
 			// flight at a time.
-			while (true == TelretiaOnlineProc.eer)
+			while (true == TelretiaOnlineProc.isConnecting)
 			{
 				yield return null;
 			}
-			TelretiaOnlineProc.eer = true;
+			TelretiaOnlineProc.isConnecting = true;
 
 			SELDANOR.Protect.toggle(
 				SingletonMonoBehaviour<TelretiaOnlineProc>.ࠍ,
@@ -43,7 +43,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			}
 			// The flag is cleared before error handling, so a dialog or retry below never holds
 			// other requests back.
-			TelretiaOnlineProc.eer = false;
+			TelretiaOnlineProc.isConnecting = false;
 
 			if (true == TelretiaOnlineProc.IsServerError() || true == SELDANOR.Protect.isError())
 			{
@@ -144,11 +144,11 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			result = 0;
 			error = Share.SERVER_CODE.OK;
 
-			while (true == TelretiaOnlineProc.eer)
+			while (true == TelretiaOnlineProc.isConnecting)
 			{
 				yield return null;
 			}
-			TelretiaOnlineProc.eer = true;
+			TelretiaOnlineProc.isConnecting = true;
 
 			SELDANOR.Gacha.getGachaList(SingletonMonoBehaviour<TelretiaOnlineProc>.ࠍ);
 
@@ -156,7 +156,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			{
 				yield return null;
 			}
-			TelretiaOnlineProc.eer = false;
+			TelretiaOnlineProc.isConnecting = false;
 			// Unlike the other routines, the gacha calls also clear TelretiaOnlineProc.ࢩ once the
 			// request completes.
 			TelretiaOnlineProc.ࢩ = false;
@@ -253,8 +253,8 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 					{
 						gachaType = Share.GACHA_TYPE.RARE;
 						consumePtType = Share.GACHA_CONSUME_PT_TYPE.JEWEL;
-						consumePt = CommonData.ࠂ;
-						originConsumePt = CommonData.ࠂ * ࡿ;
+						consumePt = CommonData.GACHA_USE_JEWEL;
+						originConsumePt = CommonData.GACHA_USE_JEWEL * ࡿ;
 					}
 					else
 					{
@@ -347,21 +347,21 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			error = Share.SERVER_CODE.OK;
 			result = Share.SERVER_CASTLE_CODE.OK;
 
-			while (true == TelretiaOnlineProc.eer)
+			while (true == TelretiaOnlineProc.isConnecting)
 			{
 				yield return null;
 			}
-			TelretiaOnlineProc.eer = true;
+			TelretiaOnlineProc.isConnecting = true;
 
 			// The server flag is 0 when tutorial is 1 and 1 otherwise; the final argument is
 			// always 1.
-			SELDANOR.Gacha.turnGacha(SingletonMonoBehaviour<TelretiaOnlineProc>.ࠍ, gachaData.ࡵ, (1 == tutorial) ? 0 : 1, 1);
+			SELDANOR.Gacha.turnGacha(SingletonMonoBehaviour<TelretiaOnlineProc>.ࠍ, gachaData.gachaImageId, (1 == tutorial) ? 0 : 1, 1);
 
 			while (false == SELDANOR.Gacha.isDone())
 			{
 				yield return null;
 			}
-			TelretiaOnlineProc.eer = false;
+			TelretiaOnlineProc.isConnecting = false;
 			TelretiaOnlineProc.ࢩ = false;
 
 			if ((true == TelretiaOnlineProc.IsServerError()) || (true == SELDANOR.Gacha.isError()))
@@ -403,7 +403,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 					{
 						yield return SingletonMonoBehaviour<TelretiaOnlineProc>.ࠍ.StartCoroutine(TelretiaOnlineProc.ShareErrorDialog(
 								(int)result,
-								error, 2, false, false, false, (Share.GACHA_CONSUME_PT_TYPE.TICKET == gachaData.psf), 0.0f, false
+								error, 2, false, false, false, (Share.GACHA_CONSUME_PT_TYPE.TICKET == gachaData.consumePointType), 0.0f, false
 							)
 						);
 
@@ -441,11 +441,11 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 
 				ngtd = ShareTutorial.ࠅ.GetNewGameTutorialData();
 
-				if (0 != ngtd.ࠆ)
+				if (0 != ngtd.Uid)
 				{
 					int[] uid;
 
-					uid = new int[1] { ngtd.ࠆ };
+					uid = new int[1] { ngtd.Uid };
 
 					ShareTroopsDB.ࡉ.DeleteTroopsData(uid[0]);
 				}
@@ -467,7 +467,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 					Share.NewGameTutorialData ngtd;
 
 					ngtd = ShareTutorial.ࠅ.GetNewGameTutorialData();
-					if (0 != ngtd.ࠆ)
+					if (0 != ngtd.Uid)
 					{
 						List<Share.TroopsData> troopsDatas;
 
@@ -477,7 +477,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 						// The drawn level-1 unit is given the tutorial uid, and the chained
 						// assignment also sets refIndex; since TurnGachaData was built earlier
 						// with the original refIndex, it keeps that value.
-						troopsData.qbs = refIndex = ngtd.ࠆ;
+						troopsData.qbs = refIndex = ngtd.Uid;
 						troopsDatas.Add(troopsData);
 						// The DB array is rebuilt through a list, because an array cannot be
 						// appended to in place.
@@ -491,36 +491,36 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 
 			Share.SharePlayerData playerData;
 
-			playerData = SharePlayerDB.ࠄ.GetPlayerData();
+			playerData = SharePlayerDB.Instance.GetPlayerData();
 
-			if (Share.GACHA_CONSUME_PT_TYPE.JEWEL == gachaData.psf)
+			if (Share.GACHA_CONSUME_PT_TYPE.JEWEL == gachaData.consumePointType)
 			{
 				if (true == SingletonMonoBehaviour<TelretiaStayProc>.ࠍ.plh)
 				{
 					// During plh the jewel cost is deducted locally; otherwise the balance
 					// returned by the server replaces the local one.
-					playerData.SetJewel(playerData.ࡼ - CommonData.ࠂ);
+					playerData.SetJewel(playerData.ࡼ - CommonData.GACHA_USE_JEWEL);
 				}
 				else
 				{
 					playerData.SetJewel(gachaResult.ࡢ);
 				}
 			}
-			else if (Share.GACHA_CONSUME_PT_TYPE.TICKET == gachaData.psf)
+			else if (Share.GACHA_CONSUME_PT_TYPE.TICKET == gachaData.consumePointType)
 			{
 				int ptg;
 
-				ptg = ShareItemDB.ࡍ.GetTicketStoreByGachaNo(gachaData.ࡵ).ptg;
+				ptg = ShareItemDB.ࡍ.GetTicketStoreByGachaNo(gachaData.gachaImageId).ptg;
 
 				// The ticket store drops by the gap between the stored count and the server's
 				// remaining count; for example, 5 stored and 3 remaining decrements it by 2.
-				ShareItemDB.ࡍ.DecrementTicketStore(ShareItemDB.ࡍ.GetTicketInfoByGachaNo(gachaData.ࡵ), ptg - gachaResult.ࡐ);
+				ShareItemDB.ࡍ.DecrementTicketStore(ShareItemDB.ࡍ.GetTicketInfoByGachaNo(gachaData.gachaImageId), ptg - gachaResult.ࡐ);
 			}
 			else
 			{
 				// Friend points use psg on tutorial draws and psh otherwise, and are clamped to 0
 				// if the result would go negative.
-				playerData.SetFriendPoint(playerData.pvm - ((1 == tutorial) ? gachaData.psg : gachaData.psh));
+				playerData.SetFriendPoint(playerData.pvm - ((1 == tutorial) ? gachaData.oneExecConsumeNum : gachaData.tenExecConsumeNum));
 				if (playerData.pvm < 0)
 				{
 					playerData.SetFriendPoint(0);
@@ -576,18 +576,18 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			// previous list.
 			SELDANOR.Resource.Initialize();
 
-			while (true == TelretiaOnlineProc.eer)
+			while (true == TelretiaOnlineProc.isConnecting)
 			{
 				yield return null;
 			}
-			TelretiaOnlineProc.eer = true;
+			TelretiaOnlineProc.isConnecting = true;
 			SELDANOR.Resource.getResList(SingletonMonoBehaviour<TelretiaOnlineProc>.ࠍ);
 
 			while (false == SELDANOR.Resource.isDone())
 			{
 				yield return null;
 			}
-			TelretiaOnlineProc.eer = false;
+			TelretiaOnlineProc.isConnecting = false;
 
 			if (true == TelretiaOnlineProc.IsServerError() || true == SELDANOR.Resource.isError())
 			{
@@ -659,11 +659,11 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			result = Share.SERVER_CODE.OK;
 			milliSeconds = 0;
 
-			while (true == TelretiaOnlineProc.eer)
+			while (true == TelretiaOnlineProc.isConnecting)
 			{
 				yield return null;
 			}
-			TelretiaOnlineProc.eer = true;
+			TelretiaOnlineProc.isConnecting = true;
 			SELDANOR.Resource.getResourceDownload(SingletonMonoBehaviour<TelretiaOnlineProc>.ࠍ, data);
 
 			while (false == SELDANOR.Resource.isDone())
@@ -674,7 +674,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 
 				yield return null;
 			}
-			TelretiaOnlineProc.eer = false;
+			TelretiaOnlineProc.isConnecting = false;
 
 			if (true == TelretiaOnlineProc.IsServerError() || true == SELDANOR.Resource.isError())
 			{

@@ -8,7 +8,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 	{
 		// Set by the hide callback; polled once per frame until the loading screen is gone.
 		bool feq = false;
-		var r = global::Gui.SingletonBase<global::Gui.Load>.rbp;
+		var r = global::Gui.SingletonBase<global::Gui.Load>.Instance;
 		r.hide(()=>{
 			feq = true;
 		});
@@ -23,14 +23,14 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
     {
         var response = Share.SERVER_CODE.OK;
 
-        // eer serializes requests on the shared RS.User manager; wait until no other coroutine is
+        // isConnecting serializes requests on the shared RS.User manager; wait until no other coroutine is
         // using it.
-        while (eer)
+        while (isConnecting)
         {
             yield return null;
         }
 
-        eer = true;
+        isConnecting = true;
 
         SELDANOR.User.setTutorialStep(SingletonMonoBehaviour<TelretiaOnlineProc>.instance, tutorialStep);
 
@@ -40,7 +40,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
         }
 
         // Clear the flag before reporting so the callback can start another request.
-        eer = false;
+        isConnecting = false;
 
         if (SELDANOR.ManagerBase<SELDANOR.User>.isError())
         {
@@ -61,15 +61,15 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 		{
 			result_m = Share.SERVER_CODE.OK;
 
-			while (eer) yield return null;
+			while (isConnecting) yield return null;
 
-			eer = true;
+			isConnecting = true;
 			SELDANOR.User.makeUserInit(SingletonMonoBehaviour<TelretiaOnlineProc>.instance);
 
 			// 初期化実行
 			while (!SELDANOR.ManagerBase<SELDANOR.User>.isDone()) yield return null;
 
-			eer = false;
+			isConnecting = false;
 
 			// Success only when neither the server result nor the manager reports an error.
 			if (!TelretiaOnlineProc.IsServerError() && !SELDANOR.ManagerBase<SELDANOR.User>.isError())

@@ -67,7 +67,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 		ࢩ = false;
 		ࢽ = errCode;
 		ࠑ = (int)addErrCode;
-		IHome home = Root.ࡏ;
+		IHome home = Root.home;
 
 		bool wasSTAYactive = false;
 		bool isOldNovelActive = false;
@@ -143,30 +143,30 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			// opens.
 			CreateMaintenanceHtmlFile("mainte_info.html", contentText);
 
-			if (Gui.SingletonBase<GUI_AlertMaintenance>.rbp == null)
+			if (Gui.SingletonBase<GUI_AlertMaintenance>.Instance == null)
 			{
-				Gui.Root.rbj.setupPrefab<GUI_AlertMaintenance>();
+				Gui.Root.Instance.setupPrefab<GUI_AlertMaintenance>();
 			}
 
-			Gui.SingletonBase<GUI_AlertMaintenance>.rbp.show("mainte_info.html");
-			Gui.SingletonBase<GUI_AlertMaintenance>.rbp.okEvt += MaintAlertOK;
+			Gui.SingletonBase<GUI_AlertMaintenance>.Instance.show("mainte_info.html");
+			Gui.SingletonBase<GUI_AlertMaintenance>.Instance.okEvt += MaintAlertOK;
 
 			ࢩ = true;
 
 			// ユーザーアクションを無効に
 			GUI_ServerCommunicate serverCommunicate =
-					Gui.SingletonBase<GUI_ServerCommunicate>.rbp;
+					Gui.SingletonBase<GUI_ServerCommunicate>.Instance;
 			if( serverCommunicate != null )
 			{
 				// Inbox events are removed before the dialog appears so taps on the home page
 				// cannot reach them while it is open.
 				if (isMyPage)
 				{
-					GUI_TownB_MainContentController mainCtrl = Gui.SingletonBase<GUI_TownB_MainContentController>.rbp;
+					GUI_TownB_MainContentController mainCtrl = Gui.SingletonBase<GUI_TownB_MainContentController>.Instance;
 					mainCtrl.getContents<GUI_TownB_Inbox>().removeEvt();
 				}
 
-				serverCommunicate.ࠑ = false;
+				serverCommunicate.show = false;
 			}
 			// With a home screen its own lock is set; otherwise user actions and the battle lock
 			// are used instead.
@@ -229,7 +229,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			// ホーム画面のエラーダイアログ
 			if (home != null)
 			{
-				GUI_TownB_AlertBasic alertBasic = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.rbp.realContents.alertBasicC;
+				GUI_TownB_AlertBasic alertBasic = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC;
 
 				// A depth of 0 leaves the dialog at its default position.
 				if (alertPosZ != 0f)
@@ -253,24 +253,24 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				}
 
 				bool wasUseEvent = false;
-				GUI_ServerCommunicate serverComm = Gui.SingletonBase<GUI_ServerCommunicate>.rbp;
+				GUI_ServerCommunicate serverComm = Gui.SingletonBase<GUI_ServerCommunicate>.Instance;
 				if (serverComm != null)
 				{
 					if (isMyPage)
 					{
-						GUI_TownB_MainContentController mainCtr = Gui.SingletonBase<GUI_TownB_MainContentController>.rbp;
+						GUI_TownB_MainContentController mainCtr = Gui.SingletonBase<GUI_TownB_MainContentController>.Instance;
 						mainCtr.getContents<GUI_TownB_Inbox>().removeEvt();
 					}
 
 					// The server communicate flag is saved and cleared for as long as the dialog
 					// is open.
-					wasUseEvent = serverComm.ࠑ;
-					serverComm.ࠑ = false;
+					wasUseEvent = serverComm.show;
+					serverComm.show = false;
 				}
 
-				if (isSearchWait && Gui.SingletonBase<GUI_TownB_SearchWaitWindow>.rbp != null)
+				if (isSearchWait && Gui.SingletonBase<GUI_TownB_SearchWaitWindow>.Instance != null)
 				{
-					Gui.SingletonBase<GUI_TownB_SearchWaitWindow>.rbp.Hide();
+					Gui.SingletonBase<GUI_TownB_SearchWaitWindow>.Instance.Hide();
 				}
 
 				// 121101 counts as an expired ticket only when the caller passes isTicketUse. The
@@ -415,13 +415,13 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 
 				// The singleton is fetched again because the instance may have changed during the
 				// wait.
-				serverComm = Gui.SingletonBase<GUI_ServerCommunicate>.rbp;
+				serverComm = Gui.SingletonBase<GUI_ServerCommunicate>.Instance;
 				if (serverComm != null)
 				{
-					serverComm.ࠑ = wasUseEvent;
+					serverComm.show = wasUseEvent;
 					if (isMyPage)
 					{
-						GUI_TownB_MainContentController mainCtrRestore = Gui.SingletonBase<GUI_TownB_MainContentController>.rbp;
+						GUI_TownB_MainContentController mainCtrRestore = Gui.SingletonBase<GUI_TownB_MainContentController>.Instance;
 						mainCtrRestore.getContents<GUI_TownB_Inbox>().restoreEvt();
 					}
 				}
@@ -433,7 +433,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 					// ユーザーアクション復元
 					if (serverComm != null)
 					{
-						serverComm.ࠑ = false;
+						serverComm.show = false;
 					}
 
 					home.isMainScreenInputable = true;
@@ -465,7 +465,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				{
 					if(serverComm != null)
 					{
-						serverComm.ࠑ = false;
+						serverComm.show = false;
 					}
 
 					home.isMainScreenInputable = true;
@@ -481,7 +481,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 
 					if (isSearchWait)
 					{
-						Gui.SingletonBase<GUI_TownB_SearchWaitWindow>.rbp.Show(true);
+						Gui.SingletonBase<GUI_TownB_SearchWaitWindow>.Instance.Show(true);
 					}
 
 					// When staying on the current screen, the coroutine still runs for one more
@@ -508,11 +508,11 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 					}
 
 					bool wasUserEvent = false;
-					GUI_ServerCommunicate serverComminicate = Gui.SingletonBase<GUI_ServerCommunicate>.rbp;
+					GUI_ServerCommunicate serverComminicate = Gui.SingletonBase<GUI_ServerCommunicate>.Instance;
 					if (serverComminicate != null)
 					{
-						wasUserEvent = serverComminicate.ࠑ;
-						serverComminicate.ࠑ = false;
+						wasUserEvent = serverComminicate.show;
+						serverComminicate.show = false;
 					}
 
 					if (webResult == WEB_RESULT_VERSION_UP)
@@ -603,21 +603,21 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 					{
 						// The flag is cleared again every frame while the dialog is open. If
 						// something re-enables it, true becomes the value restored afterwards.
-						serverComminicate = Gui.SingletonBase<GUI_ServerCommunicate>.rbp;
-						if (serverComminicate != null && serverComminicate.ࠑ)
+						serverComminicate = Gui.SingletonBase<GUI_ServerCommunicate>.Instance;
+						if (serverComminicate != null && serverComminicate.show)
 						{
-							wasUserEvent = serverComminicate.ࠑ;
-							serverComminicate.ࠑ = false;
+							wasUserEvent = serverComminicate.show;
+							serverComminicate.show = false;
 						}
 
 						yield return null;
 					}
 					
 					// 元に戻す
-					serverComminicate = Gui.SingletonBase<GUI_ServerCommunicate>.rbp;
+					serverComminicate = Gui.SingletonBase<GUI_ServerCommunicate>.Instance;
 					if (serverComminicate != null)
 					{
-						serverComminicate.ࠑ = wasUserEvent;
+						serverComminicate.show = wasUserEvent;
 					}
 
 					if (wasSTAYactive && TelretiaStayProc.ࠍ.fhh != null)
@@ -635,7 +635,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 						// ユーザーアクション復元
 						if( serverComminicate != null)
 						{
-							serverComminicate.ࠑ = false;
+							serverComminicate.show = false;
 						}
 
 						battleProp.isDialogLock = false;
@@ -663,7 +663,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 					{
 						if( serverComminicate != null)
 						{
-							serverComminicate.ࠑ = false;
+							serverComminicate.show = false;
 						}
 
 						battleProp.isDialogLock = false;
@@ -680,7 +680,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				{
 					//////////////////
 					GUI_TownB_AlertBasic eventConfirmDialog =
-							Gui.SingletonBase<GUI_TownB_AlertWindowEx>.rbp.realContents.alertBasicC;
+							Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC;
 					// With neither home nor battle, the home alert window is used as a fallback.
 					// Here RETURN_HOME also prints the "return to title" text.
 					if (eventConfirmDialog != null)
@@ -787,11 +787,11 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 						GUI_UserActionEventSetting.SetUseAction(true, null);
 
 						bool isOldComEvent = false;
-						GUI_ServerCommunicate serverComminicate = Gui.SingletonBase<GUI_ServerCommunicate>.rbp;
+						GUI_ServerCommunicate serverComminicate = Gui.SingletonBase<GUI_ServerCommunicate>.Instance;
 						if (serverComminicate != null)
 						{
-							isOldComEvent = serverComminicate.ࠑ;
-							serverComminicate.ࠑ = false;
+							isOldComEvent = serverComminicate.show;
+							serverComminicate.show = false;
 						}
 
 						eventConfirmDialog.show(titles, descs, OnPushErrDialog);
@@ -800,10 +800,10 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 							yield return null;
 						}
 
-						serverComminicate = Gui.SingletonBase<GUI_ServerCommunicate>.rbp;
+						serverComminicate = Gui.SingletonBase<GUI_ServerCommunicate>.Instance;
 						if (serverComminicate != null)
 						{
-							serverComminicate.ࠑ = isOldComEvent;
+							serverComminicate.show = isOldComEvent;
 						}
 						GUI_UserActionEventSetting.SetUseAction(isEnableUserAction, null);
 
@@ -814,7 +814,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 							// ユーザーアクション復元
 							if (serverComminicate != null)
 							{
-								serverComminicate.ࠑ = false;
+								serverComminicate.show = false;
 							}
 							
 							SingletonMonoBehaviour<SoundPlayer>.ࠍ.StopAllSE(false);

@@ -112,7 +112,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				int uniqueCount = 0;
 				int cardCount = 0;
 
-				ࡌ.Add(SELDANOR.Gacha.data.gachaList.gachas[i].id, SELDANOR.Gacha.data.gachaList.gachas[i].bNew ? 1 : 0);
+				ࡌ.Add(SELDANOR.Gacha.data.gachaList.gachas[i].gachaImageId, SELDANOR.Gacha.data.gachaList.gachas[i].bNew ? 1 : 0);
 
 				// The new mark is recorded in ࡌ first, then cleared on the data, so later reads of
 				// bNew see false.
@@ -164,7 +164,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			yield return 0;
 		}
 		isConnecting = true;
-		SELDANOR.Gacha.execGacha(SingletonMonoBehaviour<TelretiaOnlineProc>.Instance, gachaData.id, type);
+		SELDANOR.Gacha.execGacha(SingletonMonoBehaviour<TelretiaOnlineProc>.Instance, gachaData.gachaImageId, type);
 
 		while (SELDANOR.ManagerBase<SELDANOR.Gacha>.isDone() == false)
 		{
@@ -315,7 +315,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 	{
 		for (int i = 0; i < SELDANOR.Resource.fileInfoList.Count; i++)
 		{
-			string resInfoFileName = System.IO.Path.GetFileName(SELDANOR.Resource.fileInfoList[i].path);
+			string resInfoFileName = System.IO.Path.GetFileName(SELDANOR.Resource.fileInfoList[i].name);
 			// Cuts the name at ".gz", searching from index 3 so a leading match is skipped;
 			// "img_a.lst.gz" becomes "img_a.lst".
 			if (resInfoFileName.IndexOf(".gz") > 0) resInfoFileName = resInfoFileName.Remove(resInfoFileName.IndexOf(".gz", 3));
@@ -403,7 +403,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 		// 展開ファイルチェック
 		for (int i = 0; i < SELDANOR.Resource.fileInfoList.Count; i++)
 		{
-			string resInfoFileName = System.IO.Path.GetFileName(SELDANOR.Resource.fileInfoList[i].path);
+			string resInfoFileName = System.IO.Path.GetFileName(SELDANOR.Resource.fileInfoList[i].name);
 			if (resInfoFileName.IndexOf(".gz") > 0) resInfoFileName = resInfoFileName.Remove(resInfoFileName.IndexOf(".gz", 3));
 			string assetName = resInfoFileName.Substring(0, resInfoFileName.IndexOf("."));
 

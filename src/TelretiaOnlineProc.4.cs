@@ -303,7 +303,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 					player.SetVsMedal(result.raidBossKillCount);
 
 					if (player.IsAny24HourPlayerMedalBonus == false && player.VsMedalBonusTime > System.TimeSpan.Zero) {
-						if (player.VsMedalBonusExpireDate <= Share.ShareTime.saleExpiredDate) {
+						if (player.VsMedalBonusExpireDate <= Share.ShareTime.Now) {
 							// The bonus expiry is extended by one bonus period only while it has
 							// not passed the sale expiry date.
 							player.VsMedalBonusExpireDate += player.VsMedalBonusTime;

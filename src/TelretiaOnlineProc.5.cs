@@ -84,8 +84,8 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 		// any retry.
 		SELDANOR.EndRaidParam endRaidParam = new SELDANOR.EndRaidParam
 			(
-				ShareRaid.Instance.data.sessionId0,							//!< No.0 defensive raid session ID.
-				ShareRaid.Instance.data.sessionId1,							//!< No.1 attack raid session ID.
+				ShareRaid.Instance.data.Level,							//!< No.0 defensive raid session ID.
+				ShareRaid.Instance.data.BossGuardianNo,							//!< No.1 attack raid session ID.
 				endParam.Category,											//!< カテゴリ.
 				endParam.Difficulty,										//!< 難易度.
 				endParam.NextStageNo,										//!< 次のステージ番号.
@@ -105,12 +105,12 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			serverCode = SERVER_CODE.OK;
 
 			// すぐに処理が返ってきたときのための二重送信防止.
-			while ( isAPIExecuting )
+			while ( isConnecting )
 			{
 				yield return null;
 			}
 
-			isAPIExecuting = true;
+			isConnecting = true;
 
 			// API発行.
 			SELDANOR.Raid.endRaidBattle( Instance, endRaidParam );
@@ -121,7 +121,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			}
 
 			// 二重送信防止を解除.
-			isAPIExecuting = false;
+			isConnecting = false;
 
 			if ( IsServerError() || ManagerBase<SELDANOR.Raid>.isError() )
 			{
@@ -236,12 +236,12 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			serverCode = SERVER_CODE.OK;
 
 			// すぐに処理が返ってきたときのための二重送信防止.
-			while ( isAPIExecuting )
+			while ( isConnecting )
 			{
 				yield return null;
 			}
 
-			isAPIExecuting = true;
+			isConnecting = true;
 
 			Raid.getRaidReward( Instance, ri_index, count );
 			while( !ManagerBase<SELDANOR.Raid>.isDone() )
@@ -250,7 +250,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			}
 
 			// 二重送信防止を解除.
-			isAPIExecuting = false;
+			isConnecting = false;
 
 			if ( IsServerError() || ManagerBase<SELDANOR.Raid>.isError() )
 			{
@@ -370,21 +370,21 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			serverCode = SERVER_CODE.OK;
 
 			// すぐに処理が返ってきたときのための二重送信防止.
-			while ( isAPIExecuting )
+			while ( isConnecting )
 			{
 				yield return null;
 			}
 
-			isAPIExecuting = true;
+			isConnecting = true;
 
-			Raid.getRaidRanking( Instance, setting.riIndex, setting.myUid, (int)setting.rankingType, setting.rankFilterId, setting.rankPage, setting.rankPageDisp );
+			Raid.getRaidRanking( Instance, setting.RaidNo, setting.Page, (int)setting.FetchType, setting.FilterValue, setting.Offset, setting.rankPageDisp );
 			while( !ManagerBase<SELDANOR.Raid>.isDone() )
 			{
 				yield return null;
 			}
 
 			// 二重送信防止を解除.
-			isAPIExecuting = false;
+			isConnecting = false;
 
 			if ( IsServerError() || ManagerBase<SELDANOR.Raid>.isError() )
 			{
@@ -467,10 +467,10 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				// When rankingType is 0 and the server reports no rank for this user (-1), the
 				// caller's setting object is changed in place so later requests built from it use
 				// filter ID 1.
-				if( 0 == (int)setting.rankingType && ( -1 == result.myRank ) )
+				if( 0 == (int)setting.FetchType && ( -1 == result.myRank ) )
 				{
 					// 自分の順位が無いときはフィルターIDを1にする.
-					setting.rankFilterId = 1;
+					setting.FilterValue = 1;
 				}
 
 				raidRankingData = new RaidRankingData(
@@ -512,12 +512,12 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			serverCode = SERVER_CODE.OK;
 
 			// すぐに処理が返ってきたときのための二重送信防止.
-			while ( isAPIExecuting )
+			while ( isConnecting )
 			{
 				yield return null;
 			}
 
-			isAPIExecuting = true;
+			isConnecting = true;
 
 			Generic.check( Instance, "explore", 0 );
 			while( !ManagerBase<SELDANOR.Generic>.isDone() )
@@ -526,7 +526,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			}
 
 			// 二重送信防止を解除.
-			isAPIExecuting = false;
+			isConnecting = false;
 
 			if ( IsServerError() || ManagerBase<SELDANOR.Generic>.isError() )
 			{
@@ -601,12 +601,12 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			exploreInfoData = null;
 
 			// すぐに処理が返ってきたときのための二重送信防止.
-			while ( isAPIExecuting )
+			while ( isConnecting )
 			{
 				yield return null;
 			}
 
-			isAPIExecuting = true;
+			isConnecting = true;
 
 			Explore.getExploreList( Instance );
 			while( !ManagerBase<SELDANOR.Explore>.isDone() )
@@ -615,7 +615,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			}
 
 			// 二重送信防止を解除.
-			isAPIExecuting = false;
+			isConnecting = false;
 
 			if ( IsServerError() || ManagerBase<SELDANOR.Explore>.isError() )
 			{
@@ -666,7 +666,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				SELDANOR.ExploreList result = SELDANOR.Explore.getExploreListResult();
 
 				// 有効な遠征シェア.
-				for ( int i = 0; i < result.exploreListNum; i++ )
+				for ( int i = 0; i < result.exploreListCnt; i++ )
 				{
 					SELDANOR.ExploreListItem exploreItem = result.exploreList( i );
 
@@ -694,7 +694,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				}
 
 				// 有効な遠征シェア（殿堂入り）.
-				for ( int i = 0; i < result.exploreSpListNum; i++ )
+				for ( int i = 0; i < result.exploreSpListCnt; i++ )
 				{
 					SELDANOR.ExploreListItem exploreItem = result.exploreSpList( i );
 
@@ -719,7 +719,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				}
 
 				// 助けてもらった遠征シェア.
-				for ( int i = 0; i < result.exploreHelpListNum; i++ )
+				for ( int i = 0; i < result.exploreHelpListCnt; i++ )
 				{
 					SELDANOR.ExploreListItem exploreItem = result.exploreHelpList( i );
 
@@ -752,7 +752,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 					);
 
 				// シェア先遠征データベースを更新.
-				ShareExploreDB.Instance.exploreList = exploreInfoData;
+				ShareExploreDB.pos.exploreList = exploreInfoData;
 			}
 
 			break;
@@ -774,7 +774,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 		SERVER_EXPLORE_CODE resultCode = SERVER_EXPLORE_CODE.OK;
 
 		// すぐに処理が返ってきたときのための二重送信防止.
-		if ( isAPIExecuting )
+		if ( isConnecting )
 		{
 			// If another request is in flight this yields one frame and ends without sending and
 			// without invoking the callback, unlike the other methods, which wait and retry.
@@ -783,7 +783,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 		else
 		{
 
-			isAPIExecuting = true;
+			isConnecting = true;
 
 			SELDANOR.Explore.getPartyList( Instance );
 			while( !ManagerBase<SELDANOR.Explore>.isDone() )
@@ -792,7 +792,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			}
 
 			// 二重送信防止を解除.
-			isAPIExecuting = false;
+			isConnecting = false;
 
 			if ( IsServerError() || ManagerBase<SELDANOR.Explore>.isError() )
 			{
@@ -827,7 +827,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				// API 成功.
 				SELDANOR.PartyList partyList = SELDANOR.Explore.getPartyListResult();
 
-				ShareExploreDB shareExploreDB = ShareExploreDB.Instance;
+				ShareExploreDB shareExploreDB = ShareExploreDB.pos;
 
 				shareExploreDB.partyPlayerReviewPost = partyList.playerReviewPost;	//!< プレイヤー派遣察看申請中.
 				shareExploreDB.partyPlayerDeparture = partyList.playerDeparture;	//!< プレイヤー派遣中.

@@ -41,12 +41,12 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			party.addParty(item);
 		}
 		// The main party number is 1-based, the same as the item numbers above.
-		party.setMainPartyNo(pos.mainPartyIndex + 1);
+		party.setMainPartyNo(pos.PartySelectNo + 1);
 
-		while(bRunning_ == true) yield return null;
-		// bRunning_ serializes all explore requests. Each call waits until no other request is in
+		while(isConnecting == true) yield return null;
+		// isConnecting serializes all explore requests. Each call waits until no other request is in
 		// flight before it sends its own.
-		bRunning_ = true;
+		isConnecting = true;
 
 		// パーティセット
 		SELDANOR.Explore.setExploreParty(instance,party,party.exploreFlag);
@@ -57,7 +57,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 
 		// The gate is released before error handling. A retry below calls this method again and
 		// must be able to take the gate itself.
-		bRunning_ = false;
+		isConnecting = false;
 
 		// 結果確認
 		if(IsServerError() == true || SELDANOR.Explore.isError() == true){
@@ -120,8 +120,8 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 		// Stays -1 unless the start succeeds, so callers can tell that no run was created.
 		long startResult = -1;
 
-		while(bRunning_ == true) yield return null;
-		bRunning_ = true;
+		while(isConnecting == true) yield return null;
+		isConnecting = true;
 
 		// スキル効果対象味方パーティ(NULL可)
 		ExploreHelperListParam helperpartylist = new ExploreHelperListParam();
@@ -129,7 +129,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 		if(helperData != null){
 			for(int idx=0; idx<helperData.Length; idx++){
 				ExploreHelperListParamItem helperitem = new ExploreHelperListParamItem(
-					helperData[idx].pos,
+					helperData[idx].HelperIndex,
 			        	GetuIdx(helperData[idx].uid,uIdxType.TROOPS),
 			        	helperData[idx].mvp,
 			        	helperData[idx].rank,
@@ -148,7 +148,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 
 
 		while(SELDANOR.Explore.isDone() == false) yield return null;
-		bRunning_ = false;
+		isConnecting = false;
 
 		// 結果確認
 		if(IsServerError() == true || SELDANOR.Explore.isError() == true){
@@ -225,8 +225,8 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 
 		ExploreEndResult ret = null;
 
-		while(bRunning_ == true) yield return null;
-		bRunning_ = true;
+		while(isConnecting == true) yield return null;
+		isConnecting = true;
 
 		ShareExploreDB expDB = ShareExploreDB.pos;
 		// The run is looked up in the cached explore list by its index. It must be present there
@@ -238,7 +238,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 
 
 		while(SELDANOR.Explore.isDone() == false) yield return null;
-		bRunning_ = false;
+		isConnecting = false;
 
 		// 結果確認
 		if(IsServerError() == true || SELDANOR.Explore.isError() == true){
@@ -356,17 +356,17 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 		SERVER_CODE code = SERVER_CODE.OK;
 		SERVER_EXPLORE_CODE exploreCode = SERVER_EXPLORE_CODE.OK;
 
-		while(bRunning_ == true) yield return null;
-		bRunning_ = true;
+		while(isConnecting == true) yield return null;
+		isConnecting = true;
 
 		// サポートパーティ設定
-		SELDANOR.Explore.setExploreSupport(instance, exploreData.playerId, exploreData.fubaseIdx, exploreData.monstarIdx, exploreData.exclusiveSkillLv, (int)exploreData.exploreType);
+		SELDANOR.Explore.setExploreSupport(instance, exploreData.userCode, exploreData.partyIdx, exploreData.recruitIdx, exploreData.consumeTp, (int)exploreData.explorerType);
 
 
 		// 設定完了待ち
 		while(SELDANOR.Explore.isDone() == false) yield return null;
 
-		bRunning_ = false;
+		isConnecting = false;
 
 		// 結果確認
 		if(IsServerError() == true || SELDANOR.Explore.isError() == true){
@@ -412,8 +412,8 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 		SERVER_CODE code = SERVER_CODE.OK;
 		SERVER_EXPLORE_CODE exploreCode = SERVER_EXPLORE_CODE.OK;
 
-		while(bRunning_ == true) yield return null;
-		bRunning_ = true;
+		while(isConnecting == true) yield return null;
+		isConnecting = true;
 
 		ExploreListData data = ShareExploreDB.pos.GetExploreInfo().getExploreListDataByIdx(idx);
 
@@ -422,7 +422,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 
 
 		while(SELDANOR.Explore.isDone() == false) yield return null;
-		bRunning_ = false;
+		isConnecting = false;
 
 		// 結果確認
 		if(IsServerError() == true || SELDANOR.Explore.isError() == true){

@@ -21,18 +21,18 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
         while (true) {
             code = SERVER_CODE.OK;
             exploreCode = SERVER_EXPLORE_CODE.OK;
-            while (isServerAccessing) yield return null;
+            while (isConnecting) yield return null;
             // Each request waits until no other request is in flight before taking the flag, so
             // only one server call runs at a time across these coroutines.
-            isServerAccessing = true;
+            isConnecting = true;
             // The explore entry is read again on every pass, so a retry sends the costs and uId as
             // they stand at that moment.
-            ExploreListData exploreData = ShareExploreDB.Instance.GetExploreInfo().getExploreListDataByIdx(exploreIdx);
-            SELDANOR.Explore.cancelExplore(SingletonMonoBehaviour<TelretiaOnlineProc>.Instance, (int)exploreData.mainCost, exploreData.helperCost, exploreData.uId, exploreIdx);
+            ExploreListData exploreData = ShareExploreDB.pos.GetExploreInfo().getExploreListDataByIdx(exploreIdx);
+            SELDANOR.Explore.cancelExplore(SingletonMonoBehaviour<TelretiaOnlineProc>.Instance, (int)exploreData.exploreType, exploreData.areaId, exploreData.spotId, exploreIdx);
             while (!(SELDANOR.ManagerBase<SELDANOR.Explore>.isDone())) { yield return null; }
             // The flag is cleared before any error dialog is shown, so other queued requests are
             // not held up while the dialog is open.
-            isServerAccessing = false;
+            isConnecting = false;
             if (IsServerError() || SELDANOR.ManagerBase<SELDANOR.Explore>.isError()) {
                 // A server result error keeps its code in exploreCode and reports PROC_ERROR as
                 // the general code; a web error reports CANT_CONNECTION in both.
@@ -88,11 +88,11 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
             // Cleared on each pass so that a retry after an error never returns a list from an
             // earlier attempt.
             helperList = null;
-            while (isServerAccessing) yield return null;
-            isServerAccessing = true;
+            while (isConnecting) yield return null;
+            isConnecting = true;
             SELDANOR.Explore.getExploreHelperList(SingletonMonoBehaviour<TelretiaOnlineProc>.Instance);
             while (!(SELDANOR.ManagerBase<SELDANOR.Explore>.isDone())) { yield return null; }
-            isServerAccessing = false;
+            isConnecting = false;
             if (IsServerError() || SELDANOR.ManagerBase<SELDANOR.Explore>.isError()) {
                 if (IsServerResultError(out code)) {
                     exploreCode = (SERVER_EXPLORE_CODE)code;
@@ -136,7 +136,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
             code = SERVER_CODE.OK;
             exploreCode = SERVER_EXPLORE_CODE.OK;
             SELDANOR.PartyList partyList = new SELDANOR.PartyList(new SELDANOR.GenericOffenseParty(null));
-            ShareExploreDB exploreDB = ShareExploreDB.Instance;
+            ShareExploreDB exploreDB = ShareExploreDB.pos;
             // Only the first party, index 0, is sent.
             for (int partyIndex = 0; partyIndex < 1; partyIndex++) {
                 long troopsUid0 = GetuIdx(exploreDB.GetPartyByIndex(partyIndex).GetTroopsUid(0), uIdxType.TROOPS);
@@ -156,12 +156,12 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
                 partyList.addParty(partyItem);
             }
             // Also one-based: a mainPartyIndex of 2 is sent as main party number 3.
-            partyList.setMainPartyNo(exploreDB.mainPartyIndex + 1);
-            while (isServerAccessing) yield return null;
-            isServerAccessing = true;
+            partyList.setMainPartyNo(exploreDB.PartySelectNo + 1);
+            while (isConnecting) yield return null;
+            isConnecting = true;
             SELDANOR.Explore.setExploreTutorialDone(SingletonMonoBehaviour<TelretiaOnlineProc>.Instance, partyList, partyList.mainPartyNo, (int)exploreType);
             while (!(SELDANOR.ManagerBase<SELDANOR.Explore>.isDone())) { yield return null; }
-            isServerAccessing = false;
+            isConnecting = false;
             if (IsServerError() || SELDANOR.ManagerBase<SELDANOR.Explore>.isError()) {
                 if (IsServerResultError(out code)) {
                     exploreCode = (SERVER_EXPLORE_CODE)code;
@@ -192,11 +192,11 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
         SERVER_CODE code;
         while (true) {
             code = SERVER_CODE.OK;
-            while (isServerAccessing) yield return null;
-            isServerAccessing = true;
+            while (isConnecting) yield return null;
+            isConnecting = true;
             SELDANOR.Generic.check(SingletonMonoBehaviour<TelretiaOnlineProc>.Instance, "basic", 0);
             while(!(SELDANOR.ManagerBase<SELDANOR.Generic>.isDone())) { yield return null; }
-            isServerAccessing = false;
+            isConnecting = false;
             if (IsServerError() || SELDANOR.ManagerBase<SELDANOR.Generic>.isError()) {
                 if (IsServerResultError(out code)) {
                 } else if (IsWebError()) {
@@ -237,11 +237,11 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
         SERVER_CODE code;
         while (true) {
             code = SERVER_CODE.OK;
-            while (isServerAccessing) yield return null;
-            isServerAccessing = true;
+            while (isConnecting) yield return null;
+            isConnecting = true;
             SELDANOR.Generic.check(SingletonMonoBehaviour<TelretiaOnlineProc>.Instance, "troops", 0);
             while(!(SELDANOR.ManagerBase<SELDANOR.Generic>.isDone())) { yield return null; }
-            isServerAccessing = false;
+            isConnecting = false;
             if (IsServerError() || SELDANOR.ManagerBase<SELDANOR.Generic>.isError()) {
                 if (IsServerResultError(out code)){
                 }else if (IsWebError()) {
@@ -275,11 +275,11 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
         SERVER_CODE code;
         while (true) {
             code = SERVER_CODE.OK;
-            while (isServerAccessing) yield return null;
-            isServerAccessing = true;
+            while (isConnecting) yield return null;
+            isConnecting = true;
             SELDANOR.Generic.check(SingletonMonoBehaviour<TelretiaOnlineProc>.Instance, "evolutionMaterial", 0);
             while(!(SELDANOR.ManagerBase<SELDANOR.Generic>.isDone())) { yield return null; }
-            isServerAccessing = false;
+            isConnecting = false;
             if (IsServerError() || SELDANOR.ManagerBase<SELDANOR.Generic>.isError()) {
                 if (IsServerResultError(out code)){
                 }else if (IsWebError()) {
@@ -311,11 +311,11 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
         SERVER_CODE code;
         while (true) {
             code = SERVER_CODE.OK;
-            while (isServerAccessing) yield return null;
-            isServerAccessing = true;
+            while (isConnecting) yield return null;
+            isConnecting = true;
             SELDANOR.Generic.check(SingletonMonoBehaviour<TelretiaOnlineProc>.Instance, "guardian", 0);
             while(!(SELDANOR.ManagerBase<SELDANOR.Generic>.isDone())) { yield return null; }
-            isServerAccessing = false;
+            isConnecting = false;
             if (IsServerError() || SELDANOR.ManagerBase<SELDANOR.Generic>.isError()) {
                 if (IsServerResultError(out code)){
                 }else if (IsWebError()) {
@@ -348,11 +348,11 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
         SERVER_CODE code;
         while (true) {
             code = SERVER_CODE.OK;
-            while (isServerAccessing) yield return null;
-            isServerAccessing = true;
+            while (isConnecting) yield return null;
+            isConnecting = true;
             SELDANOR.Generic.check(SingletonMonoBehaviour<TelretiaOnlineProc>.Instance, "crystal", 0);
             while(!(SELDANOR.ManagerBase<SELDANOR.Generic>.isDone())) { yield return null; }
-            isServerAccessing = false;
+            isConnecting = false;
             if (IsServerError() || SELDANOR.ManagerBase<SELDANOR.Generic>.isError()) {
                 if (IsServerResultError(out code)){
                 }else if (IsWebError()) {

@@ -20,20 +20,20 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour< TelretiaOnline
 		{
 			serverResult = Share.SERVER_CODE.OK;
 
-			// isXfsBusy is a shared flag, so only one request runs at a time. Every path below
+			// isConnecting is a shared flag, so only one request runs at a time. Every path below
 			// clears it again before yielding further, or later requests would wait forever.
-			while ( isXfsBusy == true )
+			while ( isConnecting == true )
 			{
 				yield return null;
 			}
 
-			isXfsBusy = true;
+			isConnecting = true;
 			SELDANOR.Generic.check( instance, "weapon" );
 			while ( SELDANOR.Generic.isDone() == false )
 			{
 				yield return null;
 			}
-			isXfsBusy = false;
+			isConnecting = false;
 
 			// A request still not done counts as an error even after the wait loop, so a result is
 			// never read from an unfinished request.
@@ -110,18 +110,18 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour< TelretiaOnline
 			serverResult = Share.SERVER_CODE.OK;
 
 			// Waits for any other request that is using the shared busy flag.
-			while ( isXfsBusy == true )
+			while ( isConnecting == true )
 			{
 				yield return null;
 			}
 
-			isXfsBusy = true;
+			isConnecting = true;
 			SELDANOR.Generic.check( instance, "weaponMaterial" );
 			while ( SELDANOR.Generic.isDone() == false )
 			{
 				yield return null;
 			}
-			isXfsBusy = false;
+			isConnecting = false;
 
 			if ( IsServerError() || SELDANOR.Generic.isError() || SELDANOR.Generic.isDone() == false )
 			{
@@ -187,18 +187,18 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour< TelretiaOnline
 			serverResult = Share.SERVER_CODE.OK;
 
 			// Waits for any other request that is using the shared busy flag.
-			while ( isXfsBusy == true )
+			while ( isConnecting == true )
 			{
 				yield return null;
 			}
 
-			isXfsBusy = true;
+			isConnecting = true;
 			SELDANOR.Generic.check( instance, "ticket" );
 			while ( SELDANOR.Generic.isDone() == false )
 			{
 				yield return null;
 			}
-			isXfsBusy = false;
+			isConnecting = false;
 
 			if ( IsServerError() || SELDANOR.Generic.isError() || SELDANOR.Generic.isDone() == false )
 			{
@@ -263,18 +263,18 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour< TelretiaOnline
 			serverResult = Share.SERVER_CODE.OK;
 
 			// Waits for any other request that is using the shared busy flag.
-			while ( isXfsBusy == true )
+			while ( isConnecting == true )
 			{
 				yield return null;
 			}
 
-			isXfsBusy = true;
+			isConnecting = true;
 			SELDANOR.Generic.check( instance, "offenseParty" );
 			while ( SELDANOR.Generic.isDone() == false )
 			{
 				yield return null;
 			}
-			isXfsBusy = false;
+			isConnecting = false;
 
 			if ( IsServerError() || SELDANOR.Generic.isError() || SELDANOR.Generic.isDone() == false )
 			{
@@ -337,18 +337,18 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour< TelretiaOnline
 			serverResult = Share.SERVER_CODE.OK;
 
 			// Waits for any other request that is using the shared busy flag.
-			while ( isXfsBusy == true )
+			while ( isConnecting == true )
 			{
 				yield return null;
 			}
 
-			isXfsBusy = true;
+			isConnecting = true;
 			SELDANOR.Generic.check( instance, "defenseParty" );
 			while ( SELDANOR.Generic.isDone() == false )
 			{
 				yield return null;
 			}
-			isXfsBusy = false;
+			isConnecting = false;
 
 			if ( IsServerError() || SELDANOR.Generic.isError() || SELDANOR.Generic.isDone() == false )
 			{

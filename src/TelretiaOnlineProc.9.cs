@@ -62,13 +62,13 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
         bool IsWaitNetowork = true;
         while(IsWaitNetowork){
 
-            // isStartProc is shared by every request in this class. It serialises them so only one
+            // isConnecting is shared by every request in this class. It serialises them so only one
             // call to RS.Barracks or RS.Defense is in flight, because isDone, isError and the
             // result getters read the single pending request.
-            while(isStartProc == true){
+            while(isConnecting == true){
                 yield return null;
             }
-            isStartProc = true;
+            isConnecting = true;
 
             SELDANOR.Barracks.synthTroops(Instance, GetuIdx(hmainTroops.Index, uIdxType.TROOPS), listMaterialTroopsIndex);
 
@@ -78,7 +78,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 
             // Released before the error handling. This lets the retry pass, and any coroutine
             // waiting in another request, claim the lock again.
-            isStartProc = false;
+            isConnecting = false;
 
             IsWaitNetowork = false;
 
@@ -144,7 +144,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
                 // if the next level needs 100 in total and CurrentExp is 30, interval_exp is 70.
                 int interval_exp    = (int)(ShareTroopsDB.Instance.SumTotalExpRequireLevelUp(
                                                                     hmainTroops.TroopsNo, 
-                                                                    hmainTroops.Rank, 
+                                                                    hmainTroops.LimitExceedCount, 
                                                                     (hmainTroops.Level + 1), 
                                                                     1))
                                         - nCurExp;
@@ -165,7 +165,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
                 if(0 < result.levelUpCount){
                     Share.TroopsData lvupTroops   = new Share.TroopsData( hmainTroops.TroopsNo );
 
-                    lvupTroops.Rank     = result.rank;
+                    lvupTroops.LimitExceedCount     = result.rank;
                     lvupTroops.Level    = result.level;
 
                     if(hmainTroops.WeaponNo > 0){
@@ -232,7 +232,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
                     Share.TroopsData tempTroops   = new Share.TroopsData( hmainTroops.TroopsNo );
 
 
-                    tempTroops.Rank     = result.rank;
+                    tempTroops.LimitExceedCount     = result.rank;
                     tempTroops.Level    = i; 
                     tempTroops.Exp      = nNewExp;
 
@@ -255,13 +255,13 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 
                     // The main troop is overwritten with the server's rank, level and exp on every
                     // pass. The final values equal the result's values, whatever the loop count.
-                    hmainTroops.Rank    = result.rank; 
+                    hmainTroops.LimitExceedCount    = result.rank; 
                     hmainTroops.Level   = result.level;
                     hmainTroops.Exp     = nNewExp;
 
                     nCurExp = (int)(ShareTroopsDB.Instance.SumTotalExpRequireLevelUp(
                                                                     hmainTroops.TroopsNo, 
-                                                                    hmainTroops.Rank, 
+                                                                    hmainTroops.LimitExceedCount, 
                                                                     (hmainTroops.Level + 1), 
                                                                     1)) 
                                 - nLeftExp;
@@ -298,7 +298,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
     {
         // The evolve cost is read from retval before the request, then subtracted locally after
         // success.
-        int needGold = retval._itemInfo.CommandEvoCost;
+        int needGold = retval.ࢢ.EvolutionCost;
 
         SERVER_BARRACKS_CODE  errCode = SERVER_BARRACKS_CODE.OK;
         SERVER_CODE errCode2 = SERVER_CODE.OK;
@@ -306,10 +306,10 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
         bool IsWaitNetowork = true;
         while(IsWaitNetowork){
 
-            while(isStartProc == true){
+            while(isConnecting == true){
                 yield return null;
             }
-            isStartProc = true;
+            isConnecting = true;
             SELDANOR.Barracks.evoTroops(Instance, GetuIdx(mainTroopsData.Index, uIdxType.TROOPS));
 
 
@@ -317,7 +317,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
                 yield return null;
             }
 
-            isStartProc = false;
+            isConnecting = false;
 
             IsWaitNetowork = false;
 
@@ -375,7 +375,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 
             // If the refreshed explore party now exceeds its cost limit, it is re-applied.
             // IsTroopsRefreshed tells the UI the party changed.
-            if(ShareExploreDB.Instance.IsPartyCostOver()){
+            if(ShareExploreDB.pos.IsPartyCostOver()){
                 yield return Instance.StartCoroutine(Explore_ApplyParty(null));
 
                 ShareCombine.Instance.IsTroopsRefreshed   = true;
@@ -411,10 +411,10 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
         bool IsWaitNetowork = true;
         while(IsWaitNetowork){
 
-            while(isStartProc == true){
+            while(isConnecting == true){
                 yield return null;
             }
-            isStartProc = true;
+            isConnecting = true;
 
             SELDANOR.Barracks.setWeapon(    Instance, GetuIdx(mainTroopsData.Index, uIdxType.TROOPS), 
                                             setWeaponInfo.WeaponNo);
@@ -424,7 +424,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
                 yield return null;
             }
 
-            isStartProc = false;
+            isConnecting = false;
 
             IsWaitNetowork = false;
 
@@ -501,10 +501,10 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
         bool IsWaitNetowork = true;
         while(IsWaitNetowork){
 
-            while(isStartProc == true){
+            while(isConnecting == true){
                 yield return null;
             }
-            isStartProc = true;
+            isConnecting = true;
 
             SELDANOR.Barracks.unsetWeapon(Instance, GetuIdx(mainTroopsData.Index, uIdxType.TROOPS));
 
@@ -512,7 +512,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
                 yield return null;
             }
 
-            isStartProc = false;
+            isConnecting = false;
 
             IsWaitNetowork = false;
 
@@ -674,10 +674,10 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
         bool IsWaitNetowork = true;
         while(IsWaitNetowork){
 
-            while(isStartProc == true){
+            while(isConnecting == true){
                 yield return null;
             }
-            isStartProc = true;
+            isConnecting = true;
 
             SELDANOR.Defense.setDefenseParty(Instance);
 
@@ -686,7 +686,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
                 yield return null;
             }
 
-            isStartProc = false;
+            isConnecting = false;
 
             IsWaitNetowork = false;
 

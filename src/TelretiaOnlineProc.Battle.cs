@@ -29,14 +29,14 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			serverPvpCode = SERVER_PVP_CODE.OK;
 
 			// ランキングTOP取得
-			while (eer) yield return null;
-			// eer serialises all online requests: each routine waits for the flag to clear, sets
+			while (isConnecting) yield return null;
+			// isConnecting serialises all online requests: each routine waits for the flag to clear, sets
 			// it before sending, and clears it once the manager reports done, before any dialog is
 			// shown, so a retry or another routine can send while the dialog is up.
-			eer = true;
+			isConnecting = true;
 			SELDANOR.Battle.getPvpRanking(Instance);
 			while( !ManagerBase<SELDANOR.Battle>.isDone() ) yield return null;
-			eer = false;
+			isConnecting = false;
 			if ( IsServerError() || ManagerBase<SELDANOR.Battle>.isError() )
 			{
 				if ( IsServerResultError(out server_code) )
@@ -79,7 +79,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			// During PERIOD no rankings, rewards or dates are parsed; the else branch builds an
 			// info with default times and null lists, so consumers must handle null reward and
 			// ranking-type arrays.
-			if( pvpExecState_ != Share.PVP_EXEC_STATE.PERIOD ) {
+			if( pvpExecState_ != Share.PVP_EXEC_STATE.RANKING ) {
 				pvpEndDate_ = UnixTimeToSystemDate( r.pvpEndDatetime_ );
 				for( int i = 0; i < r.pointRewardList_num; i++ ) {
 					var itemList = new List<PvpRewardItem>();
@@ -126,14 +126,14 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 					serverPvpCode = SERVER_PVP_CODE.OK;
 
 					// 自分のランキングを取得
-					while (eer) yield return null;
-					eer = true;
+					while (isConnecting) yield return null;
+					isConnecting = true;
 					// Passing 1 for the fetch type when status_ is -1 matches the pop filter id of
 					// 1 forced on the default ranking type above, so the first page agrees with
 					// the filter the UI shows.
 					SELDANOR.Battle.getPvpRankingDetail(Instance, r.pvpCtrlGid_, r.selectRankGid_, -1, r.status_ == -1 ? 1 : 0, -1, -1,0, 0);
 					while( !ManagerBase<SELDANOR.Battle>.isDone() ) yield return null;
-					eer = false;
+					isConnecting = false;
 					if ( IsServerError() || ManagerBase<SELDANOR.Battle>.isError() )
 					{
 						if ( IsServerResultError(out server_code) )
@@ -226,14 +226,14 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 		{
 			server_code = SERVER_CODE.OK;
 			serverPvpCode = SERVER_PVP_CODE.OK;
-			while (eer) yield return null;
-			eer = true;
+			while (isConnecting) yield return null;
+			isConnecting = true;
 			
 			SELDANOR.Battle.getPvpRankingDetail(Instance, postData.pvpCtrlGid_, postData.selectRankGid_, postData.pageNo_,
 				(int)postData.fetchType_, postData.statusSelectType_,
 				postData.statusSelectType_ == -1 ? -1 : postData.rankingSelectGid_, postData.rankingSelectValue0_, postData.rankingSelectValue1_);
 			while( !ManagerBase<SELDANOR.Battle>.isDone() ) yield return null;
-			eer = false;
+			isConnecting = false;
 			if ( IsServerError() || ManagerBase<SELDANOR.Battle>.isError() )
 			{
 				if ( IsServerResultError(out server_code) )
@@ -313,13 +313,13 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 	{
 		var server_code = SERVER_CODE.OK;
 
-		while (eer) yield return null;
-		eer = true;
+		while (isConnecting) yield return null;
+		isConnecting = true;
 
 		SELDANOR.Battle.setPvpStatus( Instance, (int)type );
 		while( !ManagerBase<SELDANOR.Battle>.isDone() ) yield return null;
 
-		eer = false;
+		isConnecting = false;
 		// No dialog and no retry here: the raw server result code is passed to the callback for
 		// the caller to decide, and the callback always runs.
 		if ( IsServerError() || ManagerBase<SELDANOR.Battle>.isError() )
@@ -400,13 +400,13 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			server_code = SERVER_CODE.OK;
 			server_bat_code = SERVER_BATTLE_CODE.OK;
 
-			while (eer) yield return null;
-			eer = true;
+			while (isConnecting) yield return null;
+			isConnecting = true;
 
 			SELDANOR.Battle.setPvpTutorialDone( Instance, param);
 			while( !ManagerBase<SELDANOR.Battle>.isDone() ) yield return null;
 
-			eer = false;
+			isConnecting = false;
 			if ( IsServerError() || ManagerBase<SELDANOR.Battle>.isError() )
 			{
 				if ( IsServerResultError(out server_code) )
@@ -518,9 +518,9 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 
 		// Unlike the other routines this request is sent once; on any error, retryable or not,
 		// action is called after the dialog with an empty result.
-		while (eer)
+		while (isConnecting)
 			yield return null;
-		eer = true;
+		isConnecting = true;
 
 		// 他のPVPRankingを見たときに残ってしまう値なので初期化する
 		pvpRankingInformation_ = null;
@@ -528,7 +528,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 		SELDANOR.Battle.endPvpBattle( Instance, param);
 		while( !ManagerBase<SELDANOR.Battle>.isDone() ) yield return null;
 
-		eer = false;
+		isConnecting = false;
 		if ( IsServerError() || ManagerBase<SELDANOR.Battle>.isError() )
 		{
 			if ( IsServerResultError(out server_code) )
@@ -557,9 +557,9 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 		}
 
 		var r = SELDANOR.Battle.getPvPBattleResult();
-		result = new SwipeBattle.PvpEndResult( r.score_, r.before_point_, r.add_point_ );
+		result = new SwipeBattle.PvpEndResult( r.rankingPtTotal, r.before_point_, r.rankingPt );
 
-		if( PvPEndParam.playOutData.pvp_exec_state_ != PVP_EXEC_STATE.PERIOD ) {
+		if( PvPEndParam.playOutData.pvp_exec_state_ != PVP_EXEC_STATE.RANKING ) {
 			var pvpController = PVPController.Instance;
 			// Any non-zero ranking_flg_ turns the ranking switch on and preloads the ranking page
 			// the server names, with default filters, before control returns.
@@ -569,7 +569,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			{
 				var nextPostData = new PvpGetRankingPostData()
 				{
-					pvpCtrlGid_ = pvpInfo.pvpCtrlGid_,
+					pvpCtrlGid_ = pvpRankingInformation_.pvpCtrlGid_,
 					selectRankGid_ = r.ranking_gid_,
 					pageNo_ = r.ranking_disp_page_,
 					// 以下ページ読み込み時のデフォルトに設定
@@ -600,7 +600,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 		UserData.Current.pvpStatus = (int)PVP_TYPE.PVP_RANKING;
 		UserData.Current.pvpDeckNoGid = r.selectDeckGid_;
 		// pvpDeckNo is taken from rankingDispPage_, not from a deck field of the result.
-		UserData.Current.pvpDeckNo = r.rankingDispPage_;
+		UserData.Current.pvpDeckNo = r.ranking_disp_page_;
 
 		if( action != null )
 			action( result, server_bat_code, server_code );

@@ -86,11 +86,11 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 		{
 			castleCode = SERVER_CASTLE_CODE.OK;
 			serverCode = SERVER_CODE.OK;
-			while ( _is_web_request ) { yield return null; }
-			_is_web_request = true;
+			while ( isConnecting ) { yield return null; }
+			isConnecting = true;
 			SELDANOR.Message.getAllAppendData( Instance, idList );
 			while ( !SELDANOR.Message.isDone() ) { yield return null; }
-			_is_web_request = false;
+			isConnecting = false;
 			if ( IsServerError() || SELDANOR.Message.isError() )
 			{
 				if ( IsServerResultError( out serverCode ) )
@@ -136,11 +136,11 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 		while ( true )
 		{
 			serverCode = SERVER_CODE.OK;
-			while ( _is_web_request ) { yield return null; }
-			_is_web_request = true;
+			while ( isConnecting ) { yield return null; }
+			isConnecting = true;
 			SELDANOR.Message.delete( Instance, uIdList );
 			while ( !SELDANOR.Message.isDone() ) { yield return null; }
-			_is_web_request = false;
+			isConnecting = false;
 			if ( IsServerError() || SELDANOR.Message.isError() )
 			{
 				if ( !IsServerResultError( out serverCode ) )
@@ -229,11 +229,11 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 		{
 			serverCode = SERVER_CODE.OK;
 			resultCode = SERVER_BARRACKS_CODE.OK;
-			while ( eventLock == true ) { yield return null; }
-			eventLock = true;
+			while ( isConnecting == true ) { yield return null; }
+			isConnecting = true;
 			SELDANOR.Barracks.startLvlUp( instance );
 			while ( !SELDANOR.Barracks.isDone() ) { yield return null; }
-			eventLock = false;
+			isConnecting = false;
 			if ( IsServerError() || SELDANOR.Barracks.isError() )
 			{
 				if ( IsServerResultError( out serverCode ) )
@@ -265,7 +265,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			{
 				SharePlayerData playerData = SharePlayerDB.Instance.GetPlayerData();
 				BarracksData barracksData = ShareFactoryDB.Instance.GetBarracksData();
-				playerData.SetGold( playerData.gold - barracksData.requireGold );
+				playerData.SetGold( playerData.gold - barracksData.NeedGold );
 				barracksData.StartLevelUp( UnixTimeToSystemDate( SELDANOR.Barracks.getLevelUpTime() ) );
 				ShareFactoryDB.Instance.NotifyStartBarracksLevelUp();
 			}

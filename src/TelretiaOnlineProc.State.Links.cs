@@ -27,8 +27,6 @@ public partial class TelretiaOnlineProc
 	public static string plg = string.Empty;
 	/// <summary>The jewels a battle continue costs; no answer names it, so it is the cost the offline battle shows.</summary>
 	public static int ContinueJewelCost = 10;
-	static Share.PvpMatchingData pvp_matching_data { get { return pvpMatchingData; } set { pvpMatchingData = value; } }
-	static List<Share.PvpPlayer> eeu { get { return pvpPlayerList; } set { pvpPlayerList = value; } }
 
 	//------------------------------------------------------------------
 	// Helpers the files call and none declares
@@ -79,8 +77,6 @@ public partial class TelretiaOnlineProc
 
 	/// <summary>The name set with SetProfile is the player's name.</summary>
 
-	/// <summary>The PvP ranking information last received.</summary>
-	static Share.PvpRankingInformation pvpInfo { get { return pvpRankingInformation_; } }
 
 	/// <summary>Number of gachas in the last gacha list.</summary>
 	static int ࡍ = 0;

@@ -15,21 +15,9 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 	/// <summary>
 	/// Raised while a request is out to the server. Every request coroutine waits until it is
 	/// down, raises it, sends, and lowers it when the answer is in, so only one request runs at a
-	/// time. The files name this one flag in several ways; the names below all stand for it.
+	/// time.
 	/// </summary>
 	public static bool isConnecting = false;
-
-	static bool eer { get { return isConnecting; } set { isConnecting = value; } }
-	static bool is_connecting { get { return isConnecting; } set { isConnecting = value; } }
-	static bool isServerAccessing { get { return isConnecting; } set { isConnecting = value; } }
-	static bool isRequest { get { return isConnecting; } set { isConnecting = value; } }
-	static bool eventLock { get { return isConnecting; } set { isConnecting = value; } }
-	static bool _is_web_request { get { return isConnecting; } set { isConnecting = value; } }
-	static bool isXfsBusy { get { return isConnecting; } set { isConnecting = value; } }
-	static bool isAPIExecuting { get { return isConnecting; } set { isConnecting = value; } }
-	static bool proc_flag { get { return isConnecting; } set { isConnecting = value; } }
-	static bool isStartProc { get { return isConnecting; } set { isConnecting = value; } }
-	static bool bRunning_ { get { return isConnecting; } set { isConnecting = value; } }
 
 	/// <summary>On while the explore list reload runs; a second reload meanwhile is dropped.</summary>
 	static bool isLoadingCheck = false;

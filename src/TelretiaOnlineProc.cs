@@ -596,10 +596,10 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
     /// </summary>
     public static Share.HomeInformation Home_GetHomeInfo( Share.HomeInfoType infoType )
     {
-        int count = SELDANOR.Generic.homeInfoData.listNum;
+        int count = SELDANOR.Generic.homeInfo.listCnt;
         for (int i = 0; i < count; ++i)
         {
-            SELDANOR.GenericHomeInfoItem item = SELDANOR.Generic.homeInfoData.list(i);
+            SELDANOR.GenericHomeInfoItem item = SELDANOR.Generic.homeInfo.list(i);
             if (item.infoType == (int)infoType)
             {
                 Share.HomeInformation info = new Share.HomeInformation(infoType, item.message, TelretiaOnlineProc.UnixTimeToSystemDate(item.openDate), TelretiaOnlineProc.UnixTimeToSystemDate(item.closeDate));
@@ -614,10 +614,10 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
     /// </summary>
     public static Share.HomeInformation Home_GetSaleInfo(Share.HomeInfoType infoType)
     {
-        int count = SELDANOR.Generic.homeSaleInfoData.eventNum;
+        int count = SELDANOR.Generic.sale.listCnt;
         for (int i = 0; i < count; ++i)
         {
-            SELDANOR.GenericSaleItem item = SELDANOR.Generic.homeSaleInfoData.list(i);
+            SELDANOR.GenericSaleItem item = SELDANOR.Generic.sale.list(i);
             if (item.eventType == (int)infoType)
             {
                 Share.HomeInformation info = new Share.HomeInformation(infoType, item.message, TelretiaOnlineProc.UnixTimeToSystemDate(item.gachaOpenDate), TelretiaOnlineProc.UnixTimeToSystemDate(item.eOpenDate));
@@ -632,9 +632,9 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
     /// </summary>
     public static Share.RaidHomeInformation Raid_GetHomeInfo()
     {
-        Share.RaidHomeInformation info = new Share.RaidHomeInformation(TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.raidInfoData.period),
-                                                                  TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.raidInfoData.ratingEndTime),
-                                                                  TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.raidInfoData.clearEndTime));
+        Share.RaidHomeInformation info = new Share.RaidHomeInformation(TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.bossInfo.startTime),
+                                                                  TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.bossInfo.endTime),
+                                                                  TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.bossInfo.viewEndTime));
         return info;
     }
 

@@ -21,7 +21,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour< TelretiaOnline
 		// Party numbers are 1-based, so index 0 is sent as party 1.
 		for ( int i = 0; i < ShareTroopsDB.instance.GetParties().Length; i++ )
 		{
-			long troopsUid = GetuIdx( ShareTroopsDB.instance.GetParties()[ i ].mainTroopsUid, uIdxType.TROOPS ); //TroopsMasterUid
+			long troopsUid = GetuIdx( ShareTroopsDB.instance.GetParties()[ i ].LeaderTroopsUid, uIdxType.TROOPS ); //TroopsMasterUid
 			long hostUid = GetuIdx( ShareTroopsDB.instance.GetParties()[ i ].GetSubTroopsUid( 0 ), uIdxType.TROOPS ); //  host
 			long support1Uid = GetuIdx( ShareTroopsDB.instance.GetParties()[ i ].GetSubTroopsUid( 1 ), uIdxType.TROOPS );	//	객원1
 			long support2Uid = GetuIdx( ShareTroopsDB.instance.GetParties()[ i ].GetSubTroopsUid( 2 ), uIdxType.TROOPS );	//	객원2
@@ -63,18 +63,18 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour< TelretiaOnline
 			serverResult = Share.SERVER_CODE.OK;
 			serverBarracksResult = Share.SERVER_BARRACKS_CODE.OK;
 
-			while ( isXfsBusy == true )
+			while ( isConnecting == true )
 			{
 				yield return null;
 			}
 
-			isXfsBusy = true;
+			isConnecting = true;
 			SELDANOR.Barracks.setOffenseParty ( instance );
 			while ( SELDANOR.Barracks.isDone() == false )
 			{
 				yield return null;
 			}
-			isXfsBusy = false;
+			isConnecting = false;
 
 			if ( IsServerError() || SELDANOR.Barracks.isError() || SELDANOR.Barracks.isDone() == false )
 			{

@@ -16,9 +16,9 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 
         while (true)
         {
-            if (isRequest == false)
+            if (isConnecting == false)
             {
-                isRequest = true;
+                isConnecting = true;
                 SELDANOR.Friend.searchFriend(instance, UserID);
             }
             if (SELDANOR.Friend.isDone() == true)
@@ -27,7 +27,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
             }
             yield return null;
         }
-        isRequest = false;
+        isConnecting = false;
         // The maintenance-in-progress flag is cleared after every friend call, whatever the
         // outcome.
         TelretiaOnlineProc.isRequestMenteInProc = false;
@@ -68,16 +68,16 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
             // Arguments are positional; the status argument is fixed at 1, which the comment below
             // names as needing approval.
             friendData = new Share.FriendData(
-                item.uvi,       // friend_code
-                item.UserName,  // UserID
-                item.UserLevel, // UserName
-                TelretiaOnlineProc.GetLastTime(UnixTimeToSystemDate(item.LastLoginDateTime)),  // 最終起動時間
-                item.HomeTown,  // 出身地
-                item.UserLevel, // LV
-                item.StatusUe,  // 上
+                item.publicUserId,       // friend_code
+                item.userName,  // UserID
+                item.rank, // UserName
+                TelretiaOnlineProc.GetLastTime(UnixTimeToSystemDate(item.lastPlayDate)),  // 最終起動時間
+                item.troopsNo,  // 出身地
+                item.troopsLvl, // LV
+                item.troopsSpSkillLvl,  // 上
                 1,              //// 状態：０：自動承認、１：要承認
-                item.IsCastle != 0,    //// 王都建設中か
-                item.HomeTownB);
+                item.isNew != 0,    //// 王都建設中か
+                item.troopsWeaponNo);
 
             // A constructor result is never null, so SEARCH_NOT_EXIST is never set on this path; a
             // missing user can only arrive through the server's error code.

@@ -16,9 +16,9 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 
         while (true)
         {
-            if (isRequest == false)
+            if (isConnecting == false)
             {
-                isRequest = true;
+                isConnecting = true;
                 SELDANOR.Friend.applyFriend(SingletonMonoBehaviour<TelretiaOnlineProc>.instance, UserID);
             }
             if (SELDANOR.Friend.isDone() == true)
@@ -27,7 +27,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
             }
             yield return null;
         }
-        isRequest = false;
+        isConnecting = false;
         isRequestMenteInProc = false;
         if (IsServerError() || SELDANOR.Friend.isError())
         {
@@ -77,13 +77,13 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
         // from the pending count.
         for (int i = 0; i < friendData.Length; i++)
         {
-            userIDList.Add(friendData[i].UserID);
+            userIDList.Add(friendData[i].userId);
         }
         while (true)
         {
-            if (isRequest == false)
+            if (isConnecting == false)
             {
-                isRequest = true;
+                isConnecting = true;
                 SELDANOR.Friend.rejectFriend(SingletonMonoBehaviour<TelretiaOnlineProc>.instance, userIDList);
             }
             if (SELDANOR.Friend.isDone() == true)
@@ -92,7 +92,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
             }
             yield return null;
         }
-        isRequest = false;
+        isConnecting = false;
         TelretiaOnlineProc.isRequestMenteInProc = false;
 
         if (IsServerError() || SELDANOR.Friend.isError())
@@ -153,9 +153,9 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
         Share.SERVER_CODE resultCode = Share.SERVER_CODE.OK;                                                            // 通信状態
         while (true)
         {
-            if (isRequest == false)
+            if (isConnecting == false)
             {
-                isRequest = true;
+                isConnecting = true;
                 // Status 1 marks the player as away.
                 SELDANOR.Friend.setStatusFriend(instance, 1);                                                                 // 離席
             }
@@ -165,7 +165,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
             }
             yield return null;
         }
-        isRequest = false;                                                                                              // 通信終了
+        isConnecting = false;                                                                                              // 通信終了
 
         if (IsServerError() || SELDANOR.Friend.isError())
         {

@@ -32,7 +32,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
             yield break;
         }
         // If nothing has changed, the callback is still called with OK and no request is made.
-        if (castleData.CF_NAME == userName && castleData.CF_MY_AREA == myArea && castleData.CF_MY_AREA_B == myAreaB)
+        if (castleData.CF_NAME == userName && castleData.ShopSize == myArea && castleData.CastleSize == myAreaB)
         {
             // プロフィールに変更点がない場合は送信しない。
             callback(serverCode, resultCode);
@@ -48,9 +48,9 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 
             while (true)
             {
-                if (isRequest == false)
+                if (isConnecting == false)
                 {
-                    isRequest = true;
+                    isConnecting = true;
                     // Both regions are sent as ints in B-then-A order; the last argument is the
                     // option flag as 0 or 1.
                     SELDANOR.User.setProfile(SingletonMonoBehaviour<TelretiaOnlineProc>.instance, userName, (int)myAreaB, (int)myArea, OptionData.IsLobiPlayerNameShow() ? 1 : 0);
@@ -62,7 +62,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
                 yield return null;
             }
 
-            isRequest = false;
+            isConnecting = false;
             if (IsServerError() || SELDANOR.User.isError())
             {
                 if (IsServerResultError(out resultCode))
@@ -116,8 +116,8 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
                 // 保持
                 castleData.CF_NAME = userName;
                 // Cached values, and the town name if that UI exists, change only on success.
-                castleData.CF_MY_AREA = myArea;
-                castleData.CF_MY_AREA_B = myAreaB;
+                castleData.ShopSize = myArea;
+                castleData.CastleSize = myAreaB;
                 if (SingletonMonoBehaviour<GUI_TownB_Properties>.instance != null)
                 {
                     SingletonMonoBehaviour<GUI_TownB_Properties>.instance.playerName = userName;
@@ -158,13 +158,13 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 
             while (true)
             {
-                if (isRequest == false)
+                if (isConnecting == false)
                 {
-                    isRequest = true;
+                    isConnecting = true;
                     SELDANOR.User.setName(SingletonMonoBehaviour<TelretiaOnlineProc>.instance, userName);
                     if (Gui.SingletonBase<GUI_ServerCommunicate>.instance != null)
                     {
-                        Gui.SingletonBase<GUI_ServerCommunicate>.instance.isRequestTitle = true;
+                        Gui.SingletonBase<GUI_ServerCommunicate>.instance.show = true;
                     }
                 }
                 if (SELDANOR.User.isDone() == true)
@@ -175,9 +175,9 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
             }
             if (Gui.SingletonBase<GUI_ServerCommunicate>.instance != null)
             {
-                Gui.SingletonBase<GUI_ServerCommunicate>.instance.isRequestTitle = false;
+                Gui.SingletonBase<GUI_ServerCommunicate>.instance.show = false;
             }
-            isRequest = false;
+            isConnecting = false;
             if (IsServerError() || SELDANOR.User.isError())
             {
                 if (IsServerResultError(out resultCode))

@@ -22,13 +22,13 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 
             while (true)
             {
-                if (isRequest == false)
+                if (isConnecting == false)
                 {
-                    isRequest = true;
+                    isConnecting = true;
                     SELDANOR.User.setHomeTown(SingletonMonoBehaviour<TelretiaOnlineProc>.instance, _homeTown);
                     if (Gui.SingletonBase<GUI_ServerCommunicate>.instance != null)
                     {
-                        Gui.SingletonBase<GUI_ServerCommunicate>.instance.isRequestTitle = true;
+                        Gui.SingletonBase<GUI_ServerCommunicate>.instance.show = true;
                     }
                 }
                 if (SELDANOR.User.isDone() == true)
@@ -39,9 +39,9 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
             }
             if (Gui.SingletonBase<GUI_ServerCommunicate>.instance != null)
             {
-                Gui.SingletonBase<GUI_ServerCommunicate>.instance.isRequestTitle = false;
+                Gui.SingletonBase<GUI_ServerCommunicate>.instance.show = false;
             }
-            isRequest = false;
+            isConnecting = false;
             if (IsServerError() || SELDANOR.User.isError())
             {
                 if (IsServerResultError(out resultCode))
@@ -85,7 +85,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
                 // 保持
                 var castleData = ShareFactoryDB.Instance.GetCastleData();
                 // isSelectedAreaBattleModel is set only after the server confirms the change.
-                castleData.CF_MY_AREA_B = (Share.AREA)_homeTown;
+                castleData.CastleSize = (Share.AREA)_homeTown;
                 isSelectedAreaBattleModel = true;
             }
             break;

@@ -27,13 +27,8 @@ public partial class TelretiaStayProc
 	public bool isEventAvailableMoveScene = false;
 
 	// Tutorial
-	/// <summary>The tutorial step; the tutorial is over from 9 on.</summary>
-	public int TutorialProcess { get { return TutorialStep; } }
-	public int TutorialProcNo { get { return TutorialStep; } }
-	/// <summary>On while the tutorial is being played; the names below all stand for it.</summary>
+	/// <summary>On while the tutorial is being played.</summary>
 	public bool IsPlayingTutorial = false;
-	public bool isTutorial { get { return IsPlayingTutorial; } set { IsPlayingTutorial = value; } }
-	public bool IsTutorial { get { return IsPlayingTutorial; } set { IsPlayingTutorial = value; } }
 	/// <summary>How far the prologue has gone.</summary>
 	public int m_nTlNextIndex = 0;
 	public bool playFromFirst = false;
@@ -48,26 +43,16 @@ public partial class TelretiaStayProc
 	public bool IsConnected = false;
 	public bool CalledFromOtherApplication = false;
 	public bool isRecEnabled = false;
-	/// <summary>What the battle asks: a replay plays back, offline turns the server calls off, a preview shows
+	/// <summary>What the battle asks: online unless offline, a preview shows
 	/// a defense without fighting, a continued battle, the debug start, the BGM fade of a troops cut-in and the
 	/// second battle of the day (the town sets it).</summary>
-	public bool isPlayback { get { return isReplayMode; } }
 	public bool enableOnline { get { return !isOffline; } }
 	public bool isPreviewMode = false;
 	public bool isContinue = false;
 	public bool isDebug = false;
 	public bool isTroopsCutInBGMFade = false;
 	public bool IsSecondBattleTime = false;
-	/// <summary>The stage that ChangeScene(SceneType.Battle, stage) handed to the battle (stageIndex): the battle
-	/// reads it as its stage number and hands it back to restart the same stage.</summary>
-	public int StageNo { get { return stageIndex; } }
-	public int Selecting { get { return stageIndex; } }
 
-	/// <summary>The development modes the battle asks before it tags a recording, and whether the recording was
-	/// stopped by a pause.</summary>
-	public bool IsDevelopMode { get { return IsDevelopmentMode(); } }
-	public bool IsSystemDevelopMode { get { return IsDevelopmentMenu(); } }
-	public bool IsRecordingInterrupted { get { return lobiRecordingStopped; } }
 	/// <summary>The battle's debug switches: stop the time count, sortie without cost.</summary>
 	[Serializable]
 	public class DebugData

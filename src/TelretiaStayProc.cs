@@ -222,10 +222,10 @@ public partial class TelretiaStayProc : SingletonMonoBehaviour<TelretiaStayProc>
 		DontDestroyOnLoad(go);
 
 		// Reuse the atlas manager on the GUI root when it exists. Otherwise attach one here.
-		if (Gui.Root.instance == null) {
+		if (Gui.Root.Instance == null) {
 			troopsIconAtlasMgr = gameObject.AddComponent<GUI_TroopsIconAtlasMgr>();
 		} else {
-			troopsIconAtlasMgr = Gui.Root.instance.GetComponent<GUI_TroopsIconAtlasMgr>();
+			troopsIconAtlasMgr = Gui.Root.Instance.GetComponent<GUI_TroopsIconAtlasMgr>();
 		}
 
 		gameObject.AddComponent<BackObserver>();
@@ -330,14 +330,14 @@ public partial class TelretiaStayProc : SingletonMonoBehaviour<TelretiaStayProc>
 					TroopsPool.Single.destroyTroops();
 					TroopsPool.Single.SwipeBattle = null;
 
-					Gui.Root.instance.destroyPrefab<Gui.Title>();
+					Gui.Root.Instance.destroyPrefab<Gui.Title>();
 
 					CityEnd();
-					Gui.Root.instance.destroyHome();
-					Gui.Root.instance.destroyBattle();
-					Gui.Root.instance.destroyTutorial();
-					Gui.Root.instance.destroyNovel();
-					Gui.Root.instance.destroyExcludingCommon();
+					Gui.Root.Instance.destroyHome();
+					Gui.Root.Instance.destroyBattle();
+					Gui.Root.Instance.destroyTutorial();
+					Gui.Root.Instance.destroyNovel();
+					Gui.Root.Instance.destroyExcludingCommon();
 
 					Gui.SingletonBase<Gui.SharedTexture>.instance.release();
 
@@ -515,7 +515,7 @@ public partial class TelretiaStayProc : SingletonMonoBehaviour<TelretiaStayProc>
 			lobiRecordingStopped = false;
 		}
 
-		BackObserver.contextList.Clear();
+		BackObserver.config.Clear();
 		curSceneType = argType;
 		SingletonMonoBehaviour<TelretiaAssetBundle>.instance.RemoveObjAll(false);
 
@@ -859,7 +859,7 @@ public partial class TelretiaStayProc : SingletonMonoBehaviour<TelretiaStayProc>
 
 			isLobiRecording = true;
 
-			Gui.Root.instance.showRecordingMark();
+			Gui.Root.Instance.showRecordingMark();
 		}
 	}
 
@@ -873,7 +873,7 @@ public partial class TelretiaStayProc : SingletonMonoBehaviour<TelretiaStayProc>
 				LobiRecBridge.StopCapturing();
 			}
 
-			Gui.Root.instance.hideRecordingMark();
+			Gui.Root.Instance.hideRecordingMark();
 		}
 
 		// lobiRecordingEnabled is cleared on every call, so recording must be re-enabled before

@@ -254,16 +254,16 @@ public class TownTutorial : MonoBehaviour
 			}
 		}
 		
-		m_tutorial_properties = Gui.Root.screen.setupTutorial();
+		m_tutorial_properties = Gui.Root.Instance.setupTutorial();
 
 		// The exit handler destroys the tutorial GUI only when a screen still exists, so leaving
 		// the town after the screen has gone does not touch a null root.
 		CityMain.setExitEvent( 
 			delegate()
 			{
-				if( Gui.Root.screen != null)
+				if( Gui.Root.Instance != null)
 				{
-					Gui.Root.screen.destroyTutorial();
+					Gui.Root.Instance.destroyTutorial();
 				}
 			}
 		);
@@ -271,7 +271,7 @@ public class TownTutorial : MonoBehaviour
 		m_tutorial_properties.SetTextActive = false;
 		m_tutorial_properties.gameObject.SetActive( false );
 
-		m_camera = Gui.Root.screen.uiRoot.GetComponent<Camera>();
+		m_camera = Gui.Root.Instance.uiRoot.GetComponent<Camera>();
 
 		IsShowTextWindow = false;
 		isAutoTapNext = false;

@@ -191,7 +191,7 @@ public partial class UnitBase : MonoBehaviour {
 		GameObject battle = GameObject.Find("SwipeBattle");
 		if(battle != null) {
 			SwipeBattleScript = battle.GetComponent<SwipeBattle>();
-			GameDataScript = SwipeBattleScript.GameDataScript;
+			GameDataScript = SwipeBattleScript.CurrentGameData;
 		}
 		TransformComponent = transform;
 		unitCollider = GetComponent<BoxCollider>();
@@ -210,7 +210,7 @@ public partial class UnitBase : MonoBehaviour {
 
 		// This fetches the game data again in Start and needs a SwipeBattle object to have been
 		// found in Awake.
-		GameDataScript = SwipeBattleScript.GameDataScript;
+		GameDataScript = SwipeBattleScript.CurrentGameData;
 		StartAfter();
 	}
 
@@ -574,7 +574,7 @@ public partial class UnitBase : MonoBehaviour {
 			// 12.34 and then 13 on screen.
 			int damageInt = (int)(damage * 100f);
 			damage = damageInt * 0.01f;
-			SwipeBattleScript.BattleGUI.AddDamagePop(Mathf.CeilToInt(damage), position, fontSize, fontColor);
+			SwipeBattleScript.m_battle_properties.AddDamagePop(Mathf.CeilToInt(damage), position, fontSize, fontColor);
 		}
 	}
 
@@ -1111,7 +1111,7 @@ public partial class UnitBase : MonoBehaviour {
 		if(IsMiddleBoss()) {		// ミドルボスは特殊.
 			SwipeBattleScript.ShowBossLifeGauge(true, HPGaugeCallBack);
 		} else if(HPGauge == null) {
-			HPGauge = SwipeBattleScript.BattleGUI.AddHPGauge(GetVitality() / GetMaxVitality(), TransformComponent.position, ElementType, SwipeBattleScript.GetHPGaugeColor(PlayerNumber, ElementType), null);
+			HPGauge = SwipeBattleScript.m_battle_properties.AddHPGauge(GetVitality() / GetMaxVitality(), TransformComponent.position, ElementType, SwipeBattleScript.GetHPGaugeColor(PlayerNumber, ElementType), null);
 			// Enemy gauges are shown at once except in one-hit battles. Player gauges are created
 			// without being turned on here.
 			if(PlayerNumber == 1 && SwipeBattleScript.IsOneHitBattle == false) {
@@ -1125,11 +1125,11 @@ public partial class UnitBase : MonoBehaviour {
 		// middle-boss path.
 		SwipeTeam teamScript = (SwipeTeam)this;
 		if(teamScript) {
-			SwipeBattleScript.BattleGUI.bossGaugeLerp = (GetVitality() / MaxVitality);
-			SwipeBattleScript.BattleGUI.bossGaugeType = GUI_BattleB_Properties.LifeGaugeType.BOSS;
-			SwipeBattleScript.BattleGUI.bossName = teamScript.TeamTroopsData.GeneralName;
-			SwipeBattleScript.BattleGUI.bossElement = ElementType;
-			SwipeBattleScript.BattleGUI.ShowLifeGauge(true, () => {
+			SwipeBattleScript.m_battle_properties.bossGaugeLerp = (GetVitality() / MaxVitality);
+			SwipeBattleScript.m_battle_properties.bossGaugeType = GUI_BattleB_Properties.LifeGaugeType.BOSS;
+			SwipeBattleScript.m_battle_properties.bossName = teamScript.TeamTroopsData.GeneralName;
+			SwipeBattleScript.m_battle_properties.bossElement = ElementType;
+			SwipeBattleScript.m_battle_properties.ShowLifeGauge(true, () => {
 				;
 			});
 		}
@@ -1151,13 +1151,13 @@ public partial class UnitBase : MonoBehaviour {
 			// In invasion battles a zero rate is not pushed, so the boss bar keeps its last value
 			// and does not empty.
 			if(SwipeBattleScript.IsInvasionBattle() == false || vitalityRate > 0f) {
-				SwipeBattleScript.BattleGUI.bossGaugeLerp = vitalityRate;
+				SwipeBattleScript.m_battle_properties.bossGaugeLerp = vitalityRate;
 			}
 		} else if(HPGauge != null) {
 			HPGauge.targetHPPara = GetVitality() / GetMaxVitality();
 			if(HPGauge.isInRange) {
 				Vector3 gaugePos = TransformComponent.position + GetHPGaugeOffset();
-				SwipeBattleScript.BattleGUI.UpdateHPGauge(HPGauge, gaugePos);
+				SwipeBattleScript.m_battle_properties.UpdateHPGauge(HPGauge, gaugePos);
 			}
 		}
 	}

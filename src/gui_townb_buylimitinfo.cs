@@ -12,7 +12,7 @@ public class GUI_TownB_BuyLimitInfo : MonoBehaviour
 
 	void OnEnable()
 	{
-		var shop	= ShareShop.qaj;
+		var shop	= ShareShop.Instance;
 		// Monthly purchase limits for the two age bands, shown as yen with thousands separators,
 		// for example 5000 becomes "１ヶ月5,000円まで".
 		int limit15	= shop.GetLimitPurchasedAmount(15);

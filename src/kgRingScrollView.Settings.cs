@@ -41,5 +41,4 @@ public partial class kgRingScrollView
   public LineSetting Setting = new LineSetting();
   public WrapPool wrapPool = new WrapPool();
   public CenterOnChild centerOnChild = new CenterOnChild();
-  public CenterOnChild _uiCenterOnChild { get { return centerOnChild; } }
 }

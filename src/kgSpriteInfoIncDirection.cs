@@ -126,7 +126,6 @@ public class kgSpriteInfoIncDirection : kgSpriteInfoBase
     #region Members
         
     public MotionInfo[] motionInfos;
-    public MotionInfo[] spriteInfoList { get { return motionInfos; } }	// Sample*Sprite
 
     #endregion
 

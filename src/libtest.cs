@@ -370,9 +370,9 @@ public class libtest : MonoBehaviour
     IEnumerator ReadMessage(SELDANOR.MessageListItem item)
     {
         txt = string.Empty;
-        if(item.kind == 0 && item.read == 0){
-            List<long> list = new List<long>(){item.messageId};
-            SELDANOR.Message.read(this,  list, new List<long>(){item.messageId});
+        if(item.kind == 0 && item.isRead == 0){
+            List<long> list = new List<long>(){item.messageNo};
+            SELDANOR.Message.read(this,  list, new List<long>(){item.messageNo});
             while(!SELDANOR.Message.isDone())
             {
                 yield return 0;
@@ -380,8 +380,8 @@ public class libtest : MonoBehaviour
             if(SELDANOR.Message.isError())
             {
             }
-        }else if(item.kind == 0 && item.read == 1){
-            SELDANOR.Message.getAppendData(this, item.messageId);
+        }else if(item.kind == 0 && item.isRead == 1){
+            SELDANOR.Message.getAppendData(this, item.messageNo);
             while(!SELDANOR.Message.isDone())
             {
                 yield return 0;
@@ -410,8 +410,8 @@ public class libtest : MonoBehaviour
     {
         List<long> list = new List<long>();
 		int i = 0;
-		while (i < SELDANOR.Message.messageList.messageCount) {
-			list.Add(SELDANOR.Message.messageList.messageList(i).messageId);
+		while (i < SELDANOR.Message.messageList.messageListCnt) {
+			list.Add(SELDANOR.Message.messageList.messageList(i).messageNo);
 			i++;
 		}
         SELDANOR.Message.delete(this, list);

@@ -30,10 +30,10 @@ namespace Gui
             {
                 mData = value;
 
-                int imageIndex = value != null? value.mType : 0;
-                string raritySpriteName = value != null ? GUI_SpriteName.Instance.GetUnitRarityNumber(value.currentParameter.unitParameter.rarity) : "none";
-                string attackTypeSpriteName = value != null ? GUI_SpriteName.Instance.GetAttackType(value.currentParameter.unitParameter.attackType) : "none";
-                string elementTypeSpriteName = value != null ? GUI_SpriteName.Instance.GetElementType(value.currentParameter.unitParameter.elementType) : "none";
+                int imageIndex = value != null? value.TroopsNo : 0;
+                string raritySpriteName = value != null ? GUI_SpriteName.Instance.GetUnitRarityNumber(value.PLVMaster.rarity) : "none";
+                string attackTypeSpriteName = value != null ? GUI_SpriteName.Instance.GetAttackType(value.PLVMaster.attackType) : "none";
+                string elementTypeSpriteName = value != null ? GUI_SpriteName.Instance.GetElementType(value.PLVMaster.elementType) : "none";
 
                 //GUIに反映
                 mRarity.spriteName = raritySpriteName;

@@ -33,7 +33,7 @@ namespace Gui
                 mView.data = value;
                 // With no special attack, or no unit, the name shows "なし", the text is empty and
                 // both levels show "--".
-                Share.SpecialAttackParameterInfomation Sai = value != null ? value.currentParameter.AssignParameter : null;
+                Share.SpecialAttackParameterInfomation Sai = value != null ? value.SpecialAttackParam : null;
                 bool spExists = Sai != null;
                 mSpecialAttackName.text = spExists ? Sai.Name : "なし";
                 mSpecialAttackText.mText = spExists ? Sai.ExplainText : string.Empty;

@@ -84,7 +84,7 @@ namespace Gui
 
             List<string> factoryInfos = new List<string>();
 
-            factoryInfos.Add(string.Format("城壁の耐久力+{0}", this.BarrierLevelInfo.curDeltaDurability));
+            factoryInfos.Add(string.Format("城壁の耐久力+{0}", this.BarrierLevelInfo.DefenseGrade));
 
             this.FactoryLvInfo.setFactoryInfos(factoryInfos.ToArray());
 
@@ -100,8 +100,8 @@ namespace Gui
                     // Shows the current wall bonus against the next level's bonus. For example,
                     // +100→150.
                     lvEffectInfos.Add(string.Format("城壁の耐久力+{0}→{1}",
-                        this.BarrierLevelInfo.curDeltaDurability,
-                        this.BarrierLevelInfo.nextDeltaDurability));
+                        this.BarrierLevelInfo.DefenseGrade,
+                        this.BarrierLevelInfo.NextDefenseGrade));
                 }
 
                 #endregion

@@ -84,7 +84,7 @@ namespace Gui
 
             List<string> factoryInfos = new List<string>();
 
-            factoryInfos.Add(string.Format("レベル{0}の結晶が錬成可能", this.PlantLevelInfo.curRecipeRank));
+            factoryInfos.Add(string.Format("レベル{0}の結晶が錬成可能", this.PlantLevelInfo.AvailableCount));
 
             this.FactoryLvInfo.setFactoryInfos(factoryInfos.ToArray());
 
@@ -98,8 +98,8 @@ namespace Gui
 
                 {
                     lvEffectInfos.Add(string.Format("錬成可能な結晶のレベル\u3000{0}→{1}",
-                        this.PlantLevelInfo.curRecipeRank,
-                        this.PlantLevelInfo.nextRecipeRank));
+                        this.PlantLevelInfo.AvailableCount,
+                        this.PlantLevelInfo.NextAvailableCount));
                 }
 
                 #endregion

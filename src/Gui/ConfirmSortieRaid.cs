@@ -25,14 +25,14 @@ namespace Gui
 				// 武将アイコン表示.
 				GUI_UISpriteExtension.setTroopsIcon(dummy_icon, troopsNo);
 				// 武将のスプライト設定.
-				GUI_SpriteName spriteName = GUI_SpriteName.instance;
+				GUI_SpriteName spriteName = GUI_SpriteName.Instance;
 				Share.TroopsInformation tInfo = ShareTroopsDB.instance.GetTroopsInfoByNo(troopsNo);
 				// An unknown troop number clears all three sprites.
 				if (tInfo != null)
 				{
-					raritySprite.spriteName = spriteName.GetUnitRarityNumber(tInfo.m.unit_rarity_id);
-					typeSprite.spriteName = spriteName.GetAttackType(tInfo.m.kind_id);
-					elementSprite.spriteName = spriteName.GetElementType(tInfo.m.element_id);
+					raritySprite.spriteName = spriteName.GetUnitRarityNumber(tInfo.PLVMaster.Rarity);
+					typeSprite.spriteName = spriteName.GetAttackType(tInfo.PLVMaster.AttackType);
+					elementSprite.spriteName = spriteName.GetElementType(tInfo.PLVMaster.ElementType);
 				}
 				else
 				{
@@ -126,7 +126,7 @@ namespace Gui
 				boss = m_RaidInfo.Guardian;
 				if (boss != null)
 				{
-					elementFrame.spriteName = GUI_SpriteName.instance.GetElementType(boss.element_id);
+					elementFrame.spriteName = GUI_SpriteName.Instance.GetElementType(boss.ElementType);
 				}
 				bossName.text = m_RaidInfo.Name;
 			}
@@ -210,7 +210,7 @@ namespace Gui
 		private void OnEnable()
 		{
 			// GuiMain.Backkeyリストに登録.
-			BackObserver.instance.Push(_backNotifier);
+			BackObserver.config.Push(_backNotifier);
 
 			// Restarted on every enable. Unity stops the coroutine when the object is deactivated
 			// by hide().
@@ -220,7 +220,7 @@ namespace Gui
 		private void OnDisable()
 		{
 			// BackKeyリストから抹殺.
-			BackObserver.instance.Pop();
+			BackObserver.config.Pop();
 		}
 		// Evt登録.
 		private void observeEvt()
@@ -403,7 +403,7 @@ namespace Gui
 			
 			while ( true )
 			{
-				TimeSpan timeRemaining = raidInfo.available_period_from.ToDateTime() - Share.ShareTime.Now;
+				TimeSpan timeRemaining = raidInfo.AvailableTime.ToDateTime() - Share.ShareTime.Now;
 				TimeSpan sendTime = TimeSpan.Zero;
 
 				// もし残り時間が0以上だったら
@@ -427,7 +427,7 @@ namespace Gui
 			shareServerCommunicate.show = false;
 			
 			ShareRaid.Instance.StartRaidBattleAsync (
-				this.raidInfo.memberid,this.raidInfo.boss_gid,partyIndex,
+				this.raidInfo.Level,this.raidInfo.BossGuardianNo,partyIndex,
 				(Share.RaidInfoData res,Share.SERVER_RAID_CODE errno,Share.SERVER_CODE http) => {
 					shareServerCommunicate.show = false;
 				// On success nothing more is done on this screen.

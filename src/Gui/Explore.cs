@@ -53,7 +53,6 @@ namespace Gui {
 		/// 選択画面が開いているか
 		/// </summary>
 		/// <value><c>true</c> if this instance is select screen; otherwise, <c>false</c>.</value>
-		public bool exploreSceneActive { get { return isSelectScreen; } }	// GUI_TownB_MainContentController
 
 		public bool isSelectScreen {
 			get {
@@ -103,10 +102,10 @@ namespace Gui {
 		public void Show(Share.ExploreInfoData exploreInfoData = null) {
 			// The back handler is pushed before the fade starts; Hide pops it, so each Show must
 			// be paired with exactly one Hide or the back stack goes out of step.
-			BackObserver.Instance.Push(this.backNotifier);
+			BackObserver.config.Push(this.backNotifier);
 			
-			this.exploreData = ShareExploreDB.Instance.GetExploreData();
-			this.exploreInfoData = ShareExploreDB.Instance.GetExploreInfo();
+			this.exploreData = ShareExploreDB.pos.GetExploreData();
+			this.exploreInfoData = ShareExploreDB.pos.GetExploreInfo();
 			
 			var townBFade = SingletonBase<GUI_TownB_Fade>.Instance;
 			// Home UI is hidden and the list built only after the fade-out completes, so the swap
@@ -136,7 +135,7 @@ namespace Gui {
 			SingletonBase<Home>.Instance.homeMainUI.gameObject.SetActive(true);
 			SingletonBase<Home>.Instance.homeSubMenu.gameObject.SetActive(true);
 			
-			BackObserver.Instance.Pop();
+			BackObserver.config.Pop();
 			
 			this.exploreSelect.gameObject.SetActive(false);
 			// Input is re-enabled on hide so that opening the screen again is not left locked by a
@@ -164,7 +163,7 @@ namespace Gui {
 		private void StartSupportExplore(Share.ExploreListData exploreListData) {
 			// The spot id is passed alongside the spot data; the animation and list refresh run
 			// only when both the explore code and the server code report success.
-			ShareExploreDB.Instance.StartExploreAsync(exploreListData, exploreListData.id, (execTime, retExploreServerResultCode, retServerResultCode) => {
+			ShareExploreDB.pos.StartExploreAsync(exploreListData, exploreListData.idx, (execTime, retExploreServerResultCode, retServerResultCode) => {
 				SingletonBase<GUI_ServerCommunicate>.Instance.show = false;
 				if(retExploreServerResultCode == Share.SERVER_EXPLORE_CODE.SUCCESS && retServerResultCode == Share.SERVER_CODE.OK) {
 					GUI_UserActionEventSetting.SetUseAction(false);
@@ -212,11 +211,11 @@ namespace Gui {
 						// only on success; on failure it remains off.
 						GUI_UserActionEventSetting.SetUseAction(false);
 						SingletonBase<GUI_ServerCommunicate>.Instance.show = true;
-						ShareExploreDB.Instance.SetExploreTutorialDoneAsync(Share.EXPLORE_TYPE.NORMAL, (retServerResultCode, retServerDataCode) => {
+						ShareExploreDB.pos.SetExploreTutorialDoneAsync(Share.EXPLORE_TYPE.NORMAL, (retServerResultCode, retServerDataCode) => {
 							SingletonBase<GUI_ServerCommunicate>.Instance.show = false;
 							if (retServerResultCode == Share.SERVER_EXPLORE_CODE.SUCCESS && retServerDataCode == Share.SERVER_CODE.OK) {
 								GUI_UserActionEventSetting.SetUseAction(true);
-								exploreInfoData = ShareExploreDB.Instance.GetExploreInfo();
+								exploreInfoData = ShareExploreDB.pos.GetExploreInfo();
 								this.exploreSelect.StartSelect(exploreInfoData, exploreData);
 							}
 						});
@@ -256,15 +255,15 @@ namespace Gui {
 		public void ShowExploreResult(int clearAreaId, Share.ExploreEndResult exploreEndResult, System.Action onFinishedCallback) {
 			// The back key is disabled for the whole result sequence so it cannot interrupt the
 			// result screens partway through.
-			BackObserver.Instance.enabled = false;
+			BackObserver.config.enabled = false;
 			
 			// The result UI is created lazily the first time it is needed.
 			if(Result.Instance == null) {
 				Root.Instance.setupResult();
 			}
 			
-			Result.Instance.StartExploreResult(exploreEndResult.exploreSpotResultType, exploreEndResult.getExp, exploreEndResult.unitDropData, exploreEndResult.exploreAdventureResultType, () => {
-				BackObserver.Instance.enabled = true;
+			Result.Instance.StartExploreResult(exploreEndResult.battleResult, exploreEndResult.resultGrade, exploreEndResult.isExploreMode, exploreEndResult.resultComment, () => {
+				BackObserver.config.enabled = true;
 				
 				// Storage checks come after the bonus window. A full troop store is checked before
 				// a full item store, and only one warning is shown; either warning closes the
@@ -336,7 +335,7 @@ namespace Gui {
 			// isAutoTutorial is set around the request and cleared in its callback, the same
 			// pattern used for every server call here.
 			SingletonBase<GUI_ServerCommunicate>.Instance.show = true;
-			ShareExploreDB.Instance.ApplyExplorePartyAsync((retExploreServerResultCode, retServerResultCode) => {
+			ShareExploreDB.pos.ApplyExplorePartyAsync((retExploreServerResultCode, retServerResultCode) => {
 				SingletonBase<GUI_ServerCommunicate>.Instance.show = false;
 				if(null != onClose)
 					onClose(retExploreServerResultCode == Share.SERVER_EXPLORE_CODE.SUCCESS && retServerResultCode == Share.SERVER_CODE.OK);

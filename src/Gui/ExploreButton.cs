@@ -158,10 +158,10 @@ namespace Gui {
 		public override void Set(Share.ExploreListData data) {
 			base.Set(data);
 			
-			bool isUnexplored = data.exploreStatus == Share.EXPLORE_STATUS.NONE;
-			bool isExploring = data.exploreStatus == Share.EXPLORE_STATUS.EXPLORING;
+			bool isUnexplored = data.status == Share.EXPLORE_STATUS.NONE;
+			bool isExploring = data.status == Share.EXPLORE_STATUS.EXPLORING;
 			bool isSupporting = data.exploreType == Share.EXPLORE_TYPE.HELP;
-			bool isExplored = data.exploreStatus == Share.EXPLORE_STATUS.FINISHED;
+			bool isExplored = data.status == Share.EXPLORE_STATUS.FINISHED;
 			bool isEvent = data.isEvent;
 			bool isEventFinished = data.isEventFinished;
 			
@@ -190,7 +190,7 @@ namespace Gui {
 			// Early finish is offered only for normal spots that are still exploring.
 			this.forceCompleteButton.gameObject.SetActive(isExploring && data.exploreType == Share.EXPLORE_TYPE.NORMAL);
 			this.hanaMessage.gameObject.SetActive(isExploring);
-			this.hanaMessage.text = ShareExploreDB.Instance.GetHanaMessage(data.id);
+			this.hanaMessage.text = ShareExploreDB.pos.GetHanaMessage(data.idx);
 			this.friendNum.gameObject.SetActive(false);
 			this.friendNum.text = "0人";
 			this.completeTimeLabel.isSecretArea = data.exploreType == Share.EXPLORE_TYPE.SECRET;
@@ -334,11 +334,11 @@ namespace Gui {
 		/// 探索を即時終了させるボタンを押したとき
 		/// </summary>
 		public void OnClickForceCompleteButton() {
-			if(this.exploreData.exploreStatus != Share.EXPLORE_STATUS.EXPLORING) {
+			if(this.exploreData.status != Share.EXPLORE_STATUS.EXPLORING) {
 				return;
 			}
 			
-			int needJewel = ShareExploreDB.Instance.GetRequireJewelByReduceTime(exploreData.id);
+			int needJewel = ShareExploreDB.pos.GetRequireJewelByReduceTime(exploreData.idx);
 			int currentJewel = SharePlayerDB.Instance.GetPlayerData().jewel;
 			
 			// Affordability is checked once, before the popup opens; if the player's jewel count
@@ -353,7 +353,7 @@ namespace Gui {
 				isOpenForcePopup = false;
 				if(isSuccess) {
 					SingletonBase<GUI_ServerCommunicate>.Instance.show = true;
-					ShareExploreDB.Instance.SkipExploreAsync(exploreData.id, (retExploreServerResultCode, retServerResultCode) => {
+					ShareExploreDB.pos.SkipExploreAsync(exploreData.idx, (retExploreServerResultCode, retServerResultCode) => {
 						SingletonBase<GUI_ServerCommunicate>.Instance.show = false;
 						if(retExploreServerResultCode == Share.SERVER_EXPLORE_CODE.SUCCESS && retServerResultCode == Share.SERVER_CODE.OK) {
 							forceAnim.Play();
@@ -384,16 +384,16 @@ namespace Gui {
 		}
 		
 		private void SetExploringUI() {
-			var remainTimeString = exploreData.restTimeString;
+			var remainTimeString = exploreData.scheduleText;
 			this.remainTimeLabel.text = remainTimeString;
 			
 			// The time left until eventDate divided by the displayed total time; for example, 30
 			// minutes left of 120 gives 0.25. The bar therefore shrinks as time passes.
-			var passedTime = exploreData.eventDate.ToDateTime() - Share.ShareTime.Now;
+			var passedTime = exploreData.returnTime.ToDateTime() - Share.ShareTime.Now;
 			var passedRate = passedTime.TotalSeconds / this.dispExploreTime.TotalSeconds;
 			this.progressBar.value = (float)passedRate;
 			
-			this.forceCompleteButtonLabel.text = "×" + ShareExploreDB.Instance.GetRequireJewelByReduceTime(this.exploreData.id);
+			this.forceCompleteButtonLabel.text = "×" + ShareExploreDB.pos.GetRequireJewelByReduceTime(this.exploreData.idx);
 		}
 		
 		private void SetEventUI() {
@@ -413,7 +413,7 @@ namespace Gui {
 
 		
 		private void UpdateStatus() {
-			var status = this.exploreData.exploreStatus;
+			var status = this.exploreData.status;
 			if(status == Share.EXPLORE_STATUS.EXPLORING) {
 				this.SetExploringUI();
 			}

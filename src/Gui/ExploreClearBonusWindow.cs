@@ -27,13 +27,13 @@ namespace Gui {
 		void OnEnable() {
 			// It is pushed while visible and popped on disable, so this window handles the back
 			// key for as long as it is shown.
-			BackObserver.Instance.Push(this.backNotifier);
+			BackObserver.config.Push(this.backNotifier);
 			this.transform.localScale = Vector3.one * 0.9f;
 			iTween.ScaleTo(this.gameObject, iTween.Hash("scale", Vector3.one, "islocal", true, "time", 0.2f, "easetype", iTween.EaseType.easeOutCubic));
 		}
 
 		void OnDisable() {
-			BackObserver.Instance.Pop();
+			BackObserver.config.Pop();
 		}
 		
 		void OnTapBackKey() {

@@ -67,7 +67,7 @@ namespace Gui {
 			unitSimpleView.onLongPressed += (view) => {
 				ShareAction.Instance.GameAction (ACTION.LONG_PRESS, null);
 
-				SingletonBase<GUI_TownB_MainContentController>.Instance.getContents<GUI_TownB_TroopsStatus>().Show(exploreHelperTroopsData.exploreHelperTroopsData, false, GUI_TownB_TroopsStatus.LeaderEffect.helper);
+				SingletonBase<GUI_TownB_MainContentController>.Instance.getContents<GUI_TownB_TroopsStatus>().Show(exploreHelperTroopsData.HelperTroops, false, GUI_TownB_TroopsStatus.LeaderEffect.helper);
 			};
 
 			// The area names are loaded once per instance and indexed directly by area id when
@@ -81,7 +81,7 @@ namespace Gui {
 			}
 			set {
 				this.exploreHelperTroopsData = value;
-				this.unitSimpleView.setTroopsData (value.exploreHelperTroopsData, false);
+				this.unitSimpleView.setTroopsData (value.HelperTroops, false);
 				this.playerNameLabel.text = value.HelperTroopsPlayerName;
 				this.playerLvLabel.text = value.HelperTroopsPlayerLevel.ToString();
 				// The area ids are used directly as array indexes, so each must fall within the

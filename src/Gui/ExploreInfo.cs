@@ -108,7 +108,7 @@ namespace Gui
 		{
 			set
 			{
-				this.uxElementSprite.spriteName = GUI_SpriteName.instance.GetExploreIcon(value);
+				this.uxElementSprite.spriteName = GUI_SpriteName.Instance.GetExploreIcon(value);
 			}
 		}
 
@@ -158,7 +158,7 @@ namespace Gui
 				bool active = value == RARITY.NONE;
 				this.uxRarityLabel.text = ((value != RARITY.NONE) ? "リーダー武将のレアリティが" : "なし");
 				this.uxRarityNumber.gameObject.SetActive(!active);
-				this.uxRarityNumber.spriteName = GUI_SpriteName.instance.GetUnitRarityNumber(value);
+				this.uxRarityNumber.spriteName = GUI_SpriteName.Instance.GetUnitRarityNumber(value);
 			}
 		}
 
@@ -196,7 +196,7 @@ namespace Gui
 				{
 					// Slots past the end of the given array show "none"; extra entries beyond the
 					// sprite count are ignored.
-					this.uxTroopElementSprites[i].spriteName = ((i >= value.Length) ? "none" : GUI_SpriteName.instance.GetElementType(value[i]));
+					this.uxTroopElementSprites[i].spriteName = ((i >= value.Length) ? "none" : GUI_SpriteName.Instance.GetElementType(value[i]));
 				}
 			}
 		}
@@ -207,7 +207,7 @@ namespace Gui
 			{
 				for (int i = 0; i < this.uxTroopTypeSpriters.Length; i++)
 				{
-					this.uxTroopTypeSpriters[i].spriteName = ((i >= value.Length) ? "none" : GUI_SpriteName.instance.GetUnitType(value[i]));
+					this.uxTroopTypeSpriters[i].spriteName = ((i >= value.Length) ? "none" : GUI_SpriteName.Instance.GetUnitType(value[i]));
 				}
 			}
 		}
@@ -215,24 +215,24 @@ namespace Gui
 		public virtual void Set(ExploreListData info)
 		{
 			this.currentInfo = info;
-			this.curSpotInfo = ShareExploreDB.pos.GetSpotInfo(info.ExploreId);
+			this.curSpotInfo = ShareExploreDB.pos.GetSpotInfo(info.spotId);
 			this.setSpotName = this.CurrentSpotInfo.Name;
-			this.setStarRank = info.SpotRank;
+			this.setStarRank = info.resistDifficulty;
 			// The name label is enabled only for SECRET spots; the text is still written for every
 			// type.
-			this.uxSpotNameLabel.enabled = (info.type == EXPLORE_TYPE.SECRET);
+			this.uxSpotNameLabel.enabled = (info.exploreType == EXPLORE_TYPE.SECRET);
 			this.setElementType = this.CurrentSpotInfo.Element;
 			this.setBackGround = this.CurrentSpotInfo.WindowId;
 			// Spot minutes become a TimeSpan through the property, so the label is refreshed too;
 			// 90 minutes gives 1:30:00.
 			this.ConsumeTimeSpan = new TimeSpan(0, this.CurrentSpotInfo.Minutes, 0);
 			this.uxNewOrClearSprite.spriteName = this.GetNewOrClearSprite(info);
-			ExploreRequireInfo condition = info.Condition;
+			ExploreRequireInfo condition = info.exploreRequireInfo;
 			this.setRankValue = condition.minimumRanking;
 			this.setAttackValue = condition.minimumLevel;
 			this.setTroopsType = condition.troopsType;
-			this.setArea = condition.Area;
-			this.setConditionAreaKind = condition.Area_Kind;
+			this.setArea = condition.livingArea;
+			this.setConditionAreaKind = condition.homeArea;
 			this.setRarity = condition.rarity;
 			this.setTroopsElementTypes = condition.element;
 			this.setTroopsTypeTypes = condition.unitType;
@@ -244,17 +244,17 @@ namespace Gui
 			// badges, and "none" is the fallback.
 			if (data.StageFlags > 0)
 			{
-				return GUI_SpriteName.instance.GetQuestStatus(2);
+				return GUI_SpriteName.Instance.GetQuestStatus(2);
 			}
-			if (data.IsEventData)
+			if (data.isEvent)
 			{
 				return "Event_01";
 			}
 			if (data.IsNew)
 			{
-				return GUI_SpriteName.instance.GetQuestStatus(1);
+				return GUI_SpriteName.Instance.GetQuestStatus(1);
 			}
-			if (data.FriendSupport)
+			if (data.isFriendHelpOK)
 			{
 				return "Friend_01";
 			}

@@ -65,10 +65,10 @@ namespace Gui {
 			base.SetPartyData(partyNumber);
 			ExplorePartyConfirm partyConfirm = partySlotFront.GetComponent<ExplorePartyConfirm>();
 
-			var exploreId = exploreSpot.ExploreId;
-			var serchPoint = exploreSpot.serchPoint;
+			var exploreId = exploreSpot.spotId;
+			var serchPoint = exploreSpot.spotId;
 			partyConfirm.Sustenance = ShareExploreDB.pos.CalcSuccessRate(exploreId, serchPoint, partyNumber, 0, false, false, 0);
-			partyConfirm.Resileince = (int)exploreSpot.requireFriendPoint;
+			partyConfirm.Resileince = (int)exploreSpot.helpPoint;
 			partyConfirm.ChieftainEnable = exploreSpot.exploreType == Share.EXPLORE_TYPE.SECRET;
 		}
 
@@ -159,7 +159,7 @@ namespace Gui {
 			var successRate = ShareExploreDB.pos.GetBaseRateByFriendPoint(exploreListData.exploreType == Share.EXPLORE_TYPE.SECRET);
 			// Stored in the field so the final confirmation shows the same cost that was offered
 			// here.
-			requireFriendPoint = ShareExploreDB.pos.GetRequireFriendPointByDifficulty(exploreListData.difficulty);
+			requireFriendPoint = ShareExploreDB.pos.GetRequireFriendPointByDifficulty(exploreListData.resistDifficulty);
 
 			var have = SharePlayerDB.Instance.GetPlayerData().fp;
 			bool possessFp = have >= requireFriendPoint;

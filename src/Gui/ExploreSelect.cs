@@ -153,12 +153,12 @@ namespace Gui
 
 			exploreList = new List<Share.ExploreListData[]>();
 			
-			Share.ExploreListData[] origialList = exploreInfo.exploreInfoList;
-			Share.ExploreListData[] supportList = exploreInfo.supportExploreInfoList;
+			Share.ExploreListData[] origialList = exploreInfo.exploreList;
+			Share.ExploreListData[] supportList = exploreInfo.exploreListHelp;
 			Share.ExploreListData[] eventList = exploreInfo.eventExploreInfoList;
 
 			for( int diff=1; diff<=5; ++diff ){
-				Share.ExploreListData[] wList = origialList.Where( a => a.Difficulty == diff ).ToArray();
+				Share.ExploreListData[] wList = origialList.Where( a => a.resistDifficulty == diff ).ToArray();
 				if( 0 < wList.Length ){
 					exploreList.Add( wList );
 				}
@@ -238,7 +238,7 @@ namespace Gui
 		bool IsIncludeFinishedCategoryList( Share.ExploreListData[] list )
 		{
 			foreach( Share.ExploreListData data in list ){
-				if( data.Status == Share.EXPLORE_STATUS.FINISHED ){
+				if( data.status == Share.EXPLORE_STATUS.FINISHED ){
 					return true;
 				}
 			}
@@ -341,13 +341,13 @@ namespace Gui
 
 			ExploreButton button = widget.GetComponent<ExploreButton>();
 			Share.ExploreListData currentExploreData = button.exploreData;
-			Share.EXPLORE_STATUS status = currentExploreData.Status;
+			Share.EXPLORE_STATUS status = currentExploreData.status;
 			if( status == Share.EXPLORE_STATUS.FINISHED ){
 				// Blocks other requests until the end-explore reply arrives; on a failure code
 				// nothing else runs, and only the flag is reset.
 				GUI_ServerCommunicate.Instance.show = true;
 				ShareExploreDB.pos.EndExploreAsync(
-					currentExploreData.listChapter,
+					currentExploreData.idx,
 					(Share.ExploreEndResult result, Share.SERVER_EXPLORE_CODE exploreCode, Share.SERVER_CODE code)=>{
 						GUI_ServerCommunicate.Instance.show = false;
 						if( exploreCode == Share.SERVER_EXPLORE_CODE.OK && code == Share.SERVER_CODE.OK ){
@@ -360,9 +360,9 @@ namespace Gui
 							});
 							// Input stays locked until the box animation finishes.
 							GUI_UserActionEventSetting.SetUseAction(false);
-							openTreasureBox.Play( result.openTreasureBoxdIndex, ()=>{
+							openTreasureBox.Play( result.resultGrade, ()=>{
 								GUI_UserActionEventSetting.SetUseAction(true);
-								Explore.Instance.ShowExploreResult( currentExploreData.Difficulty, result, ShowList );
+								Explore.Instance.ShowExploreResult( currentExploreData.resistDifficulty, result, ShowList );
 							});
 						}
 					}
@@ -409,7 +409,7 @@ namespace Gui
 			_button.onClickRewardButton = ()=>{
 				Share.ExploreListData data = _button.exploreData;
 				string message;
-				if( data.ExploreType == Share.EXPLORE_TYPE.SECRET ){
+				if( data.exploreType == Share.EXPLORE_TYPE.SECRET ){
 					message = data.SecretBonusExplanation;
 				}else{
 					message = data.BonusExplanation;
@@ -461,7 +461,7 @@ namespace Gui
 
 				// isFirstSecretTutorial keeps the tutorial to once per screen even before the
 				// server confirms it is done.
-				if( exploreType == Share.EXPLORE_TYPE.SECRET && exploreInfo.IsSecretTutorialDone == false && isFirstSecretTutorial == false ){
+				if( exploreType == Share.EXPLORE_TYPE.SECRET && exploreInfo.isReadSecretTutorial == false && isFirstSecretTutorial == false ){
 					isFirstSecretTutorial = true;
 					Explore.Instance.ShowTutorial(
 						EXPLORE_TUTORIAL.SECRET,

@@ -25,11 +25,11 @@ namespace Gui
 		{
 			// Push and Pop must stay paired with enable and disable, so the back-key stack stays
 			// balanced.
-			BackObserver.Instance.Push( backNotifier );
+			BackObserver.config.Push( backNotifier );
 		}
 		void OnDisable()
 		{
-			BackObserver.Instance.Pop();
+			BackObserver.config.Pop();
 		}
 
 		public void Show( System.Action onComplete )

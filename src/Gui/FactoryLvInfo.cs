@@ -228,7 +228,7 @@ namespace Gui
             else 
             {
                 int gold = SharePlayerDB.Instance.GetPlayerData().gold;
-                if (gold < this.factoryBaseData.goldForLvup)
+                if (gold < this.factoryBaseData.NeedGold)
                 {
                     alert.showLackGold(
                         this.FactoryTypeText + "のレベルアップ",
@@ -325,7 +325,7 @@ namespace Gui
 
             this.labelCastleRank.text = string.Format(format, ((castleLevel < this.factoryBaseData.requireCastleRank) ? requireColor : levelColor), this.factoryBaseData.requireCastleRank);
 
-            this.LvUpCostText.text = string.Format(format, ((gold < this.factoryBaseData.goldForLvup) ? requireColor : levelColor), this.factoryBaseData.goldForLvup);
+            this.LvUpCostText.text = string.Format(format, ((gold < this.factoryBaseData.NeedGold) ? requireColor : levelColor), this.factoryBaseData.NeedGold);
 
             // null is passed through to ShareUtils.ToTimeString as its second argument.
             this.labelRequireTime.text = ShareUtils.ToTimeString(this.factoryBaseData.timeForLvup, null);

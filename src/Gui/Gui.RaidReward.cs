@@ -131,7 +131,7 @@ namespace Gui
 			// Input is blocked for the duration of the request; every reply path below clears the
 			// block first.
 			GUI_ServerCommunicate.Instance.show = true;
-			ShareRaid.APIInstance.GetRaidRewardInfoAsync(info.uid, info.baseId, (data, ret_code, ret) =>
+			ShareRaid.Instance.GetRaidRewardInfoAsync(info.Level, info.BossGuardianNo, (data, ret_code, ret) =>
 			{
 				GUI_ServerCommunicate.Instance.show = false;
 
@@ -161,8 +161,8 @@ namespace Gui
 				rewardData = data;
 				currentShowType = typeChange;
 
-				lbl_heading.text = data.rankingType == Share.RAID_MODE.NORMAL ? "あなたの討伐数" : "あなたの累計ダメージ";
-				rewardName = data.rankingType == Share.RAID_MODE.NORMAL ? "討伐数" : "累計ダメージ";
+				lbl_heading.text = data.RaidMode == Share.RAID_MODE.NORMAL ? "あなたの討伐数" : "あなたの累計ダメージ";
+				rewardName = data.RaidMode == Share.RAID_MODE.NORMAL ? "討伐数" : "累計ダメージ";
 
 				// Opening is deferred to the callback because showing() reads rewardData, which is
 				// only set here.
@@ -237,15 +237,15 @@ namespace Gui
 		protected override void showing()
 		{
 			// 期間の更新
-			DateTime before = rewardData.fromDate;
-			DateTime after = rewardData.toDate;
+			DateTime before = rewardData.StartDate;
+			DateTime after = rewardData.EndDate;
 			lbl_period.text = string.Format("　{0}\n～{1}", periodString(before), periodString(after));
 
 			// 報酬情報の取得
-			Share.RaidUserRewardInfo[] rewardInfo = rewardData.userRank;
+			Share.RaidUserRewardInfo[] rewardInfo = rewardData.List;
 
 			// ボスダメージ
-			lbl_mydata.text = rewardData.bossDamage.ToString("#,###0");
+			lbl_mydata.text = rewardData.TotalDamage.ToString("#,###0");
 
 			// 現在の報酬段階
 			currentRewardIndex = 0;
@@ -255,26 +255,26 @@ namespace Gui
 			while (currentRewardIndex < rewardInfo.Length)
 			{
 				// 現在の達成値を超えていたら現在の報酬段階として設定
-				if (rewardInfo[currentRewardIndex].minAchieve <= rewardData.bossDamage)
+				if (rewardInfo[currentRewardIndex].DamageRank <= rewardData.TotalDamage)
 					break;
 
 				++currentRewardIndex;
 			}
 
 			// ランキング
-			if (rewardData.ranking <= 0)
+			if (rewardData.TotalDamageRank <= 0)
 			{
 				lbl_ranking.text = "--";
 			}
 			else
 			{
-				lbl_ranking.text = rewardData.ranking.ToString("#,###0");
+				lbl_ranking.text = rewardData.TotalDamageRank.ToString("#,###0");
 			}
 
 			// レイド報酬一覧の初期表示位置
 			valid = true;
 			{
-				rewardList.ItemCount = rewardData.userRank.Length;
+				rewardList.ItemCount = rewardData.List.Length;
 			}
 
 			// 表示
@@ -396,13 +396,13 @@ namespace Gui
 				for (int i = 0; i < ui.Length; ++i)
 				{
 					// ユーザー報酬情報
-					Share.RaidUserRewardInfo info = rewardData.userRank[startIndex + i];
+					Share.RaidUserRewardInfo info = rewardData.List[startIndex + i];
 
 					GUI_TownB_RewardListView widget = ui[i].GetComponent<GUI_TownB_RewardListView>();
-					widget.point = info.minAchieve;
-					widget.set(info.weapon, rewardName);
+					widget.point = info.DamageRank;
+					widget.set(info.Range, rewardName);
 					// Marks each tier already reached by the player's damage.
-					widget.active = info.minAchieve <= rewardData.bossDamage;
+					widget.active = info.DamageRank <= rewardData.TotalDamage;
 				}
 			};
 		}

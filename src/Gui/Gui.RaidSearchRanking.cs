@@ -77,7 +77,7 @@ namespace Gui
 				currentIndex = value;
 				// content must be set through set() before this, and the value must be a valid
 				// index into it.
-				label.text = content[currentIndex].name;
+				label.text = content[currentIndex].Label;
 			}
 		}
 
@@ -125,7 +125,7 @@ namespace Gui
 
 					// 選択肢更新
 					var win = ui[i].findComponentInChildren<UILabel>();
-					win.text = info.name;
+					win.text = info.Label;
 				}
 			};
 

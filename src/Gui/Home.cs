@@ -114,7 +114,7 @@ namespace Gui
 		public void showExplore()
 		{
 			SingletonBase<GUI_ServerCommunicate>.instance.show = true;
-			ShareExploreDB.Inst.GetExloreListAsync((ExploreInfoData result,SERVER_EXPLORE_CODE codeExplore, SERVER_CODE code) => {
+			ShareExploreDB.pos.GetExloreListAsync((ExploreInfoData result,SERVER_EXPLORE_CODE codeExplore, SERVER_CODE code) => {
 				SingletonBase<GUI_ServerCommunicate>.instance.show = false;
 				// Both the explore-specific code and the general server code must report success.
 				// The explore code is passed on so the alert can show it.
@@ -125,7 +125,7 @@ namespace Gui
 					return;
 				}
 				// The explore prefab is created only the first time it is needed.
-				if(Explore.Instance == null) Root.instance.setupPrefab<Explore>();
+				if(Explore.Instance == null) Root.Instance.setupPrefab<Explore>();
 				Explore.Instance.Show(result);
 			});
 		}
@@ -274,7 +274,7 @@ namespace Gui
 		public GUI_TownB_WorldMap worldMap {
 			get {
 				if( cntWorldMap != null ) return cntWorldMap;
-				cntWorldMap = Root.instance.setupPrefab<GUI_TownB_WorldMap>();
+				cntWorldMap = Root.Instance.setupPrefab<GUI_TownB_WorldMap>();
 				return cntWorldMap;
 			}
 		}
@@ -282,7 +282,7 @@ namespace Gui
 		public PvP pvp {
 			get {
 				if( cntPvp != null ) return cntPvp;
-				cntPvp = Root.instance.setupPrefab<PvP>();
+				cntPvp = Root.Instance.setupPrefab<PvP>();
 				return cntPvp;
 			}
 		}
@@ -290,7 +290,7 @@ namespace Gui
 		public Raid raid {
 			get {
 				if( cntRaid != null ) return cntRaid;
-				cntRaid = Root.instance.setupPrefab<Raid>();
+				cntRaid = Root.Instance.setupPrefab<Raid>();
 				return cntRaid;
 			}
 		}

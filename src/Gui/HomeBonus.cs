@@ -165,7 +165,7 @@ public class HomeBonus : MonoBehaviour {
 	}
 
 	void Start () {
-		ShareHome.shareService.GetBonusAsync ( b => setBonusData ( b ) );
+		ShareHome.instance.GetBonusAsync ( b => setBonusData ( b ) );
 	}
 
 
@@ -185,7 +185,7 @@ public class HomeBonus : MonoBehaviour {
 			// callback.
 			GUI_ServerCommunicate.Instance.show = false;
 			
-			ShareHome.shareService.ExecBonusAsync ( bw => {
+			ShareHome.instance.ExecBonusAsync ( bw => {
 				GUI_ServerCommunicate.Instance.show = false;
 				button.gameObject.SetActive ( false );
 				setBonusData ( bw );

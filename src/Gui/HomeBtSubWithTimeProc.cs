@@ -93,7 +93,6 @@ public class HomeBtSubWithTimeProc : HomeBtSub {
 	public UIButton shopBtn {
 		get { return m_ShopBtn; }
 	}
-	public UIButton mBuyButton { get { return m_ShopBtn; } }	// CityMain's tutorial pointer
 	/// <summary>The jewels the speed-up costs now (HomeCheckFactoryTimeProc sets it as the time runs).</summary>
 	public int requireJewel { get; set; }
 
@@ -186,7 +185,7 @@ public class HomeBtSubWithTimeProc : HomeBtSub {
 
 			Action setTutorial = () => {
 				// Deferred through GUI_Wait with zero delay rather than set directly in OnEnable.
-				IsButtonLocked = ShareTutorial.getInstance ().GetPvpTutorialData ().daihyo;
+				IsButtonLocked = ShareTutorial.getInstance ().GetPvpTutorialData ().isLocked;
 			};
 
 			SingletonBase<GUI_Wait>.Instance.WaitForSeconds ( setTutorial , 0f);

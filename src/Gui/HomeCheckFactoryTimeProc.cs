@@ -30,14 +30,14 @@ namespace Gui
         {
             ShareShop shop = ShareShop.Instance;
             WaitForSeconds wait = null;
-            if (!ShareTutorial.Instance.GetNewGameTutorialData().IsCompleted)
+            if (!ShareTutorial.Instance.GetNewGameTutorialData().isCompleted)
             {
                 DateTime finishTime = ShareTime.NowTime + this.TotalTime;
                 this.RequireJewel = shop.GetFactoryLevelUpRequireJewel(this.TotalTime);
                 this.Button.requireJewel = this.RequireJewel;
                 this.Button.setTimeInfo(finishTime, this.TotalTime);
                 wait = new WaitForSeconds(0.5f);
-                while (!ShareTutorial.Instance.GetNewGameTutorialData().IsCompleted)
+                while (!ShareTutorial.Instance.GetNewGameTutorialData().isCompleted)
                 {
                     yield return wait;
                 }

@@ -73,7 +73,7 @@ namespace Gui
                     {
                         // The button only returns to none after the player closes the result
                         // window, through onGetItem.
-                        alertWindow.show(title, result.Data, 1, new System.Action(this.onGetItem));
+                        alertWindow.show(title, result.GuardianDBData, 1, new System.Action(this.onGetItem));
                     }
                 });
             }

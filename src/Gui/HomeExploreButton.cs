@@ -85,7 +85,7 @@ public class HomeExploreButton : HomeButtonWithRibbon {
 
 	IEnumerator homingObserve () {
 
-		ShareExploreDB db = ShareExploreDB.getInstance ();
+		ShareExploreDB db = ShareExploreDB.pos;
 
 		while ( true ) {
 
@@ -96,7 +96,7 @@ public class HomeExploreButton : HomeButtonWithRibbon {
 				_statusLabel.gameObject.SetActive ( false );
 
 				// Not clamped, so an overdue mission passes a negative span to the formatter.
-				TimeSpan timeLeft = db.missionFinishDateTime - Share.ShareTime.Now;
+				TimeSpan timeLeft = db.ExploringPartyFinishTime - Share.ShareTime.Now;
 
 				_timeLabel.text = ShareUtils.ToTimeString( timeLeft, _timeStr );
 			} else {

@@ -114,11 +114,11 @@ namespace Gui
             labelMedal.color = player.medal < 999999 ? Color.white : Color.red;
 
             // Points above the castle maximum are allowed and shown in cyan instead of white.
-            Color colorPoint = player.castlePoint <= castle.MaxWspirit ? Color.white : Color.cyan;
-            labelCastlePoint.text = string.Format( "{0}{1}[-]/{2}", Utils.UILabelColorText( colorPoint ), player.castlePoint, castle.MaxWspirit );
+            Color colorPoint = player.Stamina <= castle.MaxWspirit ? Color.white : Color.cyan;
+            labelCastlePoint.text = string.Format( "{0}{1}[-]/{2}", Utils.UILabelColorText( colorPoint ), player.Stamina, castle.MaxWspirit );
             // The fill is clamped because points can exceed the maximum, e.g. 150/100 still shows
             // a full bar. A zero maxPoint gives infinity or NaN here before clamping.
-            progressBarCastlePoint.value = Mathf.Clamp( (float)player.castlePoint / castle.MaxWspirit, 0.0f, 1.0f );
+            progressBarCastlePoint.value = Mathf.Clamp( (float)player.Stamina / castle.MaxWspirit, 0.0f, 1.0f );
         }
 
         void observeEvt()

@@ -93,12 +93,12 @@ namespace Gui
 			repositionGrid();
 			// Push here and Pop in OnDisable must stay paired. Otherwise the back stack gets out
 			// of step with the menu's visibility.
-			BackObserver.instance.Push(backNotifier);
+			BackObserver.config.Push(backNotifier);
 		}
 
 		private void OnDisable()
 		{
-			BackObserver.instance.Pop();
+			BackObserver.config.Pop();
 		}
 
 		#endregion

@@ -59,12 +59,12 @@ namespace Gui
 		private void Start()
 		{
 			RaidHomeInformation getIf = ShareRaid.Instance.GetHomeInfo();
-			if (getIf == null || getIf.isFinish) {
+			if (getIf == null || getIf.isAfterTime) {
 				hide();
 				checkPanel = true;
 				return;
 			}
-			if (getIf.isVisible) {
+			if (getIf.isInPeriodTime) {
 				show();
 			}
 			checkPanel = true;
@@ -78,11 +78,11 @@ namespace Gui
 		{
 			RaidHomeInformation ri = ShareRaid.Instance.GetHomeInfo();
 			WaitForSeconds wait = new WaitForSeconds(1.0f);
-			while (ShareTime.systemTime < ri.enableTime) {
+			while (ShareTime.systemTime < ri.AvailableTime) {
 				yield return wait;
 			}
 			show(true);
-			while (ri.isVisible) {
+			while (ri.isInPeriodTime) {
 				yield return wait;
 			}
 			hide();

@@ -106,7 +106,7 @@ namespace Gui
 			if (!Root.Instance.isInitFinish) {
 				return true;
 			}
-			Camera uiCam = Root.instance.cameraForUi.GetComponent<Camera>();
+			Camera uiCam = Root.Instance.cameraForUi.GetComponent<Camera>();
 			Ray ray = uiCam.ScreenPointToRay(Input.mousePosition);
 			return Physics.Raycast(ray, 100, layerFront);
 		}

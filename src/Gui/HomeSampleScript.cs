@@ -67,7 +67,7 @@ namespace Gui {
 			base.Awake();
 
 			// 各プロキシの初期化で、セットできなかった種類を、ここでまとめて初期化（いったん）
-			ShareExploreDB.current.GetParties();
+			ShareExploreDB.pos.GetParties();
 			// Every shared proxy has to point at the same dummy data before setupHome runs, or the
 			// screen is built from empty stores.
 			ShareDefenseDB.current.DummyData = dummyData;
@@ -76,14 +76,14 @@ namespace Gui {
 			ShareTroopsDB.current.dummyData = dummyData;
 			ShareFactoryDB.current.shareDummyData = dummyData;
 			SharePlayerDB.current.DummyData = dummyData;
-			ShareGacha.current.dummyData = dummyData;
+			ShareGacha.instance.dummyData = dummyData;
 			ShareFlagDB.current.dummyData = dummyData;
 			ShareMessageBox.current.DummyData = dummyData;
 			ShareTutorial.current.dummyData = dummyData;
 			SharePvp.current.DummyData = dummyData;
-			ShareHome.current.dummyData = dummyData;
-			ShareShop.current.dummyData = dummyData;
-			ShareRaid.current.DummyData = dummyData;
+			ShareHome.instance.dummyData = dummyData;
+			ShareShop.Instance.dummyData = dummyData;
+			ShareRaid.Instance.DummyData = dummyData;
 
 			// テスト用武器データを格納した配列を初期化
 			GameDataHolder.Instance.Init();
@@ -91,12 +91,12 @@ namespace Gui {
 			// アイテム・素材在庫情報を初期化
 			ShareItemDB sharedItem = ShareItemDB.current;
 			var itemStore = dummyData.itemStore;
-			sharedItem.itemArrayCache = itemStore.itemsByID;
-			sharedItem.itemsByTypeCache = itemStore.itemsByType;
-			sharedItem.itemInfosCache = itemStore.itemInfos;
-			sharedItem.materialArrayCache = itemStore.materialsByID;
-			sharedItem.materialItemInfosCache = itemStore.materialInfos;
-			sharedItem.materialsByTypeCache = dummyData.eventMaterial.materialsByType;
+			sharedItem.weaponStoreList = itemStore.WeaponStoreList;
+			sharedItem.ticketStoreList = itemStore.TicketStoreList;
+			sharedItem.crystalList = itemStore.CrystalStoreList;
+			sharedItem.weaponMaterialStoreList = itemStore.WeaponMaterialStoreList;
+			sharedItem.evolutionMaterialStoreList = itemStore.EvolutionMaterialStoreList;
+			sharedItem.evolutionMaterialStoreList = dummyData.itemStore.EvolutionMaterialStoreList;
 
 			// ダミーデータで初期化
 			// 城レベスで上限に達しないように、上限値を決めうち
@@ -332,8 +332,8 @@ namespace Gui {
 				}
 
 				// 生産室 ガジェット製造完了テスト
-				if (plantData.gadgetState.state == PlantData.ProductionState.PRODUCING
-				    && plantData.gadgetState.endTime < now) {
+				if (plantData.NormalProductInfo.state == PlantData.ProductionState.PRODUCING
+				    && plantData.NormalProductInfo.endTime < now) {
 					sharedFactory.NotifyCompletePlantResearch(true);
 				}
 

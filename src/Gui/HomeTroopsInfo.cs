@@ -59,14 +59,14 @@ namespace Gui
 
 			public void setInfo(Share.TroopsInformation info)
 			{
-				var levelStr = info.ࣉ.ࣇ.ToString();
+				var levelStr = info.troops.ࣇ.ToString();
 				var color = Color.white;
-				if (info.ࣉ.qbx)
+				if (info.troops.IsMaxLevel)
 				{
 					levelStr = "最大";
 					color = Pallet.ARMY_LEVEL_COLOR_MAX;
 				}
-				else if (info.ࣉ.ࡔ)
+				else if (info.troops.ࡔ)
 				{
 					color = Pallet.ARMY_LEVEL_COLOR_CAN_LVUP;
 				}
@@ -339,7 +339,7 @@ namespace Gui
 		private void updateBasicInfo()
 		{
 			appearBasicInfo();
-			basicInfo.setInfo(qzn.ࡱ);
+			basicInfo.setInfo(qzn);
 		}
 
 		private void appearBasicInfo()
@@ -383,12 +383,12 @@ namespace Gui
 		{
 			paramPanel.gameObject.SetActive(true);
 
-			attParam.setValue(qzn.qca, qzn.ࢾ, false);
-			defParam.setValue(qzn.ࢲ, qzn.ࢭ, false);
-			athParam.setValue(qzn.qby, qzn.qbz, false);
-			speParam.setValue(qzn.ࡨ, qzn.ࢫ, false);
+			attParam.setValue(qzn.Attack, qzn.bonusLevel, false);
+			defParam.setValue(qzn.BasePopulation, qzn.bonusPopulation, false);
+			athParam.setValue(qzn.populationLost, qzn.bonusPopulationLost, false);
+			speParam.setValue(qzn.sortieGauge, qzn.bonusSortieGauge, false);
 
-			var sInfo = qzn.ࡱ.ࡓ;
+			var sInfo = qzn.ࡓ;
 			// A special attack with a zero field or no info is shown as "--".
 			if (sInfo == null || sInfo.qbd == 0)
 			{
@@ -396,9 +396,9 @@ namespace Gui
 			}
 			else
 			{
-				var color = qzn.qcc ? Pallet.ARMY_LEVEL_COLOR_MAX : Color.white;
+				var color = qzn.isLevelMaxSkill ? Pallet.ARMY_LEVEL_COLOR_MAX : Color.white;
 				var ativeColor = evrovel.unity.Utils.UILabelColorText(color);
-				speAttackParam.text = string.Format("{0}{1}[-]({2})", ativeColor, qzn.ࢇ, qzn.ࠁ);
+				speAttackParam.text = string.Format("{0}{1}[-]({2})", ativeColor, qzn.ࢇ, qzn.mMaxSkillLv);
 			}
 		}
 

@@ -39,8 +39,8 @@ namespace Gui
 				m_name.text = info.TroopsData.Name;
 				m_skillTitle.text = info.TroopsData.NickName;
 
-                m_element.spriteName      = GUI_SpriteName.instance.GetElementType(info.Status.ElementType);
-                m_attackType.spriteName   = GUI_SpriteName.instance.GetAttackType(info.Status.AttackType);
+                m_element.spriteName      = GUI_SpriteName.Instance.GetElementType(info.Status.ElementType);
+                m_attackType.spriteName   = GUI_SpriteName.Instance.GetAttackType(info.Status.AttackType);
                 // Each rarity step adds 98 pixels of width, e.g. R shows 294 = 3 × 98; an unknown
                 // rarity gets width 0 and shows nothing.
                 m_rarity.width            = GetRarityWidth(info.Status.Rarity);
@@ -205,7 +205,7 @@ namespace Gui
 					{
 						troopsId_ = troopsId;
 
-						SetTroopsTexture(textures.mainTexture, textures.alphaTexture);
+						SetTroopsTexture(textures.tex, textures.sleeve);
 
 						loadCallback();
 					});

@@ -11,7 +11,6 @@ namespace Gui
         public string Path { get; private set; }
 
         // The same path under the name the callers read.
-        public string path { get { return Path; } }
 
         public PrefabPathAttribute(string path)
         {

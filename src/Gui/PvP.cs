@@ -123,12 +123,12 @@ namespace Gui
 		{
 			// Each push here is matched by the Pop in OnDisable, so the back handler is active
 			// only while this screen is enabled.
-			BackObserver.Instance.Push(backNotifier);
+			BackObserver.config.Push(backNotifier);
 		}
 		
 		void OnDisable()
 		{
-			BackObserver.Instance.Pop();
+			BackObserver.config.Pop();
 
 			disposeBanner();
 		}

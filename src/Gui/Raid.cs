@@ -90,9 +90,9 @@ namespace Gui
                 _raidInfo.gameObject.SetActive(_raidInfoData.RaidMode == Share.RAID_MODE.RAID);
 
                 // Sortie is allowed in every status except HOLDING, DEFEATED and FAILED.
-                var canSortie = raidInfoData.raidStatus != Share.RAID_STATUS.HOLDING &&
-                                raidInfoData.raidStatus != Share.RAID_STATUS.DEFEATED &&
-                                raidInfoData.raidStatus != Share.RAID_STATUS.FAILED;
+                var canSortie = raidInfoData.Status != Share.RAID_STATUS.NONE &&
+                                raidInfoData.Status != Share.RAID_STATUS.DEFEATED &&
+                                raidInfoData.Status != Share.RAID_STATUS.FAILED;
 
                 // Both buttons and the medal area share the same flag, so they always enable or
                 // disable together.
@@ -250,7 +250,7 @@ namespace Gui
 
             // 開催できるかどうかチェックをして、次の遷移を決める
             GUI_ServerCommunicate.Instance.show = true;
-            ShareRaid._Sgl.GetRaidInfoAsync( (raidInfoData, serverRaidCode, serverCode) =>
+            ShareRaid.Instance.GetRaidInfoAsync( (raidInfoData, serverRaidCode, serverCode) =>
             {
                 GUI_ServerCommunicate.Instance.show = false;
 
@@ -298,7 +298,7 @@ namespace Gui
                 // At the end of the event, the comeback dialog or mission-complete animation waits
                 // until the defeated dialog closes.
                 raidInfo.showDefeatedDialog(() => {
-                                                switch (raidInfoData.raidStatus) {
+                                                switch (raidInfoData.Status) {
                                                     case Share.RAID_STATUS.COMBACK:	
                                                         raidInfo.showComebackDialog();
                                                         break;
@@ -311,7 +311,7 @@ namespace Gui
             else
             {
                 // While the event is still open, only the comeback status has something to show.
-                switch (raidInfoData.raidStatus)
+                switch (raidInfoData.Status)
                 {
                     case Share.RAID_STATUS.COMBACK:
                         raidInfo.showComebackDialog();
@@ -345,7 +345,7 @@ namespace Gui
         void OnEnable()
         {
             // 戻る通知を受け取る
-            BackObserver.instance.Push(_backNotifier);
+            BackObserver.config.Push(_backNotifier);
 
             // 各種表示把握
             raidInfo.show( raidInfoData);
@@ -398,7 +398,7 @@ namespace Gui
         void OnDisable()
         {
             // 戻る通知を受け取らない
-            BackObserver.instance.Pop();
+            BackObserver.config.Pop();
 
             // ホーム情報を復帰
             SingletonBase<Home>.Instance.homeHeaderUI.restoreEvt();

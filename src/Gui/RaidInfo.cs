@@ -257,10 +257,10 @@ namespace Gui
 			this.data = nextData;
 
 			// タイトル (Wave)
-			if (1 < nextData.currentWave && nextData.currentWave <= 9)
+			if (1 < nextData.Gauge && nextData.Gauge <= 9)
 			{
 				this.m_titleBackSprite.gameObject.SetActive(true);
-				this.m_titleBackSprite.spriteName = "Wave" + nextData.currentWave;
+				this.m_titleBackSprite.spriteName = "Wave" + nextData.Gauge;
 			}
 			else
 			{
@@ -272,14 +272,14 @@ namespace Gui
 			iTween.StopByName(this.gameObject, "missionComplete");
 			// A defeated raid that is already recovered falls through to DEFAULT, so the complete
 			// banner shows only for an unrecovered defeat.
-			if (nextData.raidStatus == RAID_STATUS.DEFEATED && !nextData.isRecovered)
+			if (nextData.Status == RAID_STATUS.DEFEATED && !nextData.isRecovered)
 			{
 				this.raidMissionState.CurrentState = RaidMissionState.missionState.COMPLETE;
 				// 0.5 is the end value of missionCompleteAnim's tween, so this shows the banner
 				// already settled without animating.
 				this.missionCompleteTweenUpdate(0.5f); // 初期化
 			}
-			else if (nextData.raidStatus == RAID_STATUS.FAILED)
+			else if (nextData.Status == RAID_STATUS.FAILED)
 			{
 				this.raidMissionState.CurrentState = RaidMissionState.missionState.CONFRONT;
 				this.missionCompleteTweenUpdate(0.5f); // 初期化
@@ -318,8 +318,8 @@ namespace Gui
 			// overwritten.
 			if (fromZero)
 			{
-				this.raidCounter.SetNumeratorForce(nextData.damages);
-				this.raidProgressBar.value = nextData.progress;
+				this.raidCounter.SetNumeratorForce(nextData.Attack);
+				this.raidProgressBar.value = nextData.HpRatio;
 			}
 		}
 
@@ -330,7 +330,7 @@ namespace Gui
 		{
 			GUI_TownB_AlertWindowEx window = SingletonBase<GUI_TownB_AlertWindowEx>.Instance;
 			GUI_TownB_AlertBasic content = window.realContents.alertBasicC;
-			content.show("討伐完了", this.data.areaName, () =>
+			content.show("討伐完了", this.data.Name, () =>
 			{
 				if (callback != null) callback();
 			});
@@ -347,8 +347,8 @@ namespace Gui
 		{
 			GUI_TownB_AlertBasic content = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC;
 			// Falls back to a fixed label when the raid has no owner data.
-			string title = this.data.ownerData != null ? this.data.ownerData.guardianName : "ボス";
-			content.show(title + "再来", this.data.detail, () =>
+			string title = this.data.Guardian != null ? this.data.Guardian.guardianName : "ボス";
+			content.show(title + "再来", this.data.Exp, () =>
 			{
 				if (callback != null) callback();
 			});
@@ -582,7 +582,7 @@ namespace Gui
 			// Time left is shown only while the boss is appearing or back again and the raid is
 			// still being held.
 			bool shouldShowLabel =
-				(this.data.raidStatus == RAID_STATUS.APPEARING || this.data.raidStatus == RAID_STATUS.COMBACK)
+				(this.data.Status == RAID_STATUS.APPEARING || this.data.Status == RAID_STATUS.COMBACK)
 				&& this.data.isHolding();
 			this.m_timeLeftLabel.transform.parent.gameObject
 				.SetActive(shouldShowLabel);
@@ -600,7 +600,7 @@ namespace Gui
 			// show call starts another one.
 			while (true)
 			{
-				TimeSpan timeLeft = this.data.timeLimit.ToDateTime() - ShareTime.Now;
+				TimeSpan timeLeft = this.data.HoldTime.ToDateTime() - ShareTime.Now;
 				TimeSpan timeClear = TimeSpan.Zero; 
 				if (TimeSpan.Zero < timeLeft)
 				{
@@ -630,13 +630,13 @@ namespace Gui
 			// The counter animates to the damage total if the raid is recovered, or if it is still
 			// being held and not defeated. Otherwise the values are set directly.
 			bool shouldStop = this.data.isRecovered
-				|| this.data.isHolding() && this.data.raidStatus != RAID_STATUS.DEFEATED;
+				|| this.data.isHolding() && this.data.Status != RAID_STATUS.DEFEATED;
 
 			if (shouldStop)
 			{
 				// The damage value is copied now so the delayed call uses it even if data is
 				// replaced within the second.
-				long damages = this.data.damages;
+				long damages = this.data.Attack;
 				SingletonBase<GUI_Wait>.Instance.WaitForSeconds(() =>
 				{
 					this.raidCounter.Stop(damages);
@@ -645,7 +645,7 @@ namespace Gui
 				iTween.ValueTo(this.gameObject, iTween.Hash(
 					"name", "counter",
 					"from", this.raidProgressBar.value,
-					"to", this.data.progress,
+					"to", this.data.HpRatio,
 					"time", 1f + this.raidCounter.GetTimeToStop(),
 					"onupdate", "updateProgressValueTween"
 				));
@@ -657,8 +657,8 @@ namespace Gui
 				{
 					SingletonBase<GUI_Wait>.Instance.WaitForFrame(() =>
 					{
-						this.raidCounter.SetNumeratorForce(this.data.damages);
-						this.raidProgressBar.value = this.data.progress;
+						this.raidCounter.SetNumeratorForce(this.data.Attack);
+						this.raidProgressBar.value = this.data.HpRatio;
 						this.raidProgressBar.ForceUpdate();
 					}, 2);
 				}, () => ((Component)this.raidCounter).gameObject.activeInHierarchy);

@@ -156,7 +156,7 @@ namespace Gui
 			}
 
 			// 引換券の数を取得
-			m_haveLabel.text = ShareItemDB.Instance.GetVsMedalTicketStore().vsMedalTicketNum.ToString();
+			m_haveLabel.text = ShareItemDB.Instance.GetVsMedalTicketStore().Amount.ToString();
 		}
 
 		/// <summary>

@@ -28,10 +28,10 @@ namespace Gui
 			this._raidInfo = info;
 
 			this._requestOption = new Share.RaidGetRankingPostData ();
-			this._requestOption.cc = info.cc;
-			this._requestOption.ch = info.ch;
+			this._requestOption.RaidNo = info.Level;
+			this._requestOption.BossNo = info.BossGuardianNo;
 
-			ShareRaid.API.GetRaidRankingInfoAsync (this._requestOption, (Share.RaidRankingData ranking, Share.SERVER_RAID_CODE raid_code, Share.SERVER_CODE code) => {
+			ShareRaid.Instance.GetRaidRankingInfoAsync (this._requestOption, (Share.RaidRankingData ranking, Share.SERVER_RAID_CODE raid_code, Share.SERVER_CODE code) => {
 				SingletonBase<GUI_ServerCommunicate>.Instance.show = false;
 
 				// A missing ranking sends the player home instead of showing an error.
@@ -54,11 +54,11 @@ namespace Gui
 				this._rankingData = ranking;
 				// An empty or missing list means the ranking is still being tallied, and showing()
 				// then takes the make-up branch instead of filling the list.
-				this._makingUp = ranking.list == null || ranking.list.Length == 0;
+				this._makingUp = ranking.Rankings == null || ranking.Rankings.Length == 0;
 
 				// Yields -1 when the player is not in the list; updateData then gets that position
 				// as is.
-				this._selectedIndex = kgLinq.kgIndexOf (this._rankingData.list, x => x.is_self); // 自分の位置をセット
+				this._selectedIndex = kgLinq.kgIndexOf (this._rankingData.Rankings, x => x.IsSelf); // 自分の位置をセット
 
 
 				// Opening happens only after the data is stored, so showing() always sees the
@@ -110,7 +110,7 @@ namespace Gui
 			yield return null;
 
 			// PvP 番号合わせ
-			var index = kgLinq.kgIndexOf (this._rankingData.list, x => x.is_self);
+			var index = kgLinq.kgIndexOf (this._rankingData.Rankings, x => x.IsSelf);
 
 			// 今のやつを再反映（下へナビゲートした時おかしくなるため）
 			this.updateData(index);
@@ -146,11 +146,11 @@ namespace Gui
 				this._ranking.setMakeUpState(false);
 
 				// ランキング期間
-				this._side.setPeriod(this._rankingData.start_dt, this._rankingData.end_dt);
+				this._side.setPeriod(this._rankingData.StartTime, this._rankingData.EndTime);
 
 				// Preselects the category whose ct matches the last request; before any search ct
 				// is the request's default.
-				this._side._selection.set(this._rankingData, this._requestOption.ct);
+				this._side._selection.set(this._rankingData, this._requestOption.FilterValue);
 
 				this.updateData (this._selectedIndex);
 			}
@@ -158,7 +158,7 @@ namespace Gui
 
 		private void updateData (int index = 0) {
 			// Count must be set before positioning so the ring view knows the valid range of rows.
-			this._ranking._ringView.ItemCount = this._rankingData.list.Length;
+			this._ranking._ringView.ItemCount = this._rankingData.Rankings.Length;
 			this._ranking._ringView.updatePosition (index);
 		}
 
@@ -167,10 +167,10 @@ namespace Gui
 				for (var i = 0; i < widgets.Length; i++) {
 					// The ring view passes the first row of the visible widgets; row index + i
 					// must stay below list.Length.
-					var data = this._rankingData.list[index + i];
+					var data = this._rankingData.Rankings[index + i];
 
 					var script = widgets[i].GetComponent<GUI_TownB_PvpRankingData>();
-					script.set (data, this._raidInfo.be);
+					script.set (data, this._raidInfo.RaidMode);
 				}
 			};
 
@@ -178,9 +178,9 @@ namespace Gui
 				var _index = index;
 				// A category pick restarts from that category's own fetch type and clears the jump
 				// direction.
-				this._requestOption.ck = this._rankingData.categories[_index].category_type;
-				this._requestOption.ct = this._rankingData.categories[_index].ct;
-				this._requestOption.cj = 0;
+				this._requestOption.FetchType = this._rankingData.Filters[_index].FetchType;
+				this._requestOption.FilterValue = this._rankingData.Filters[_index].Value;
+				this._requestOption.Page = 0;
 
 				this.onSearch(this._requestOption, true, () => {
 					this._side._selection.changeRanking(_index);
@@ -189,16 +189,16 @@ namespace Gui
 
 			// 上位・下位ランキング
 			UIEventListener.Get (this._ranking._btHighOrder.gameObject).onClick += (go) => {
-				this._requestOption.ck = Share.RANKING_FETCH_TYPE.FREE;
+				this._requestOption.FetchType = Share.RANKING_FETCH_TYPE.FREE;
 				// cj 1 and cj 2 ask the server for the higher and lower part of the list from the
 				// current param.
-				this._requestOption.cj = 1;
+				this._requestOption.Page = 1;
 				this.onSearch (this._requestOption, true);
 			};
 
 			UIEventListener.Get (this._ranking._btLowOrder.gameObject).onClick += (go) => {
-				this._requestOption.ck = Share.RANKING_FETCH_TYPE.FREE;
-				this._requestOption.cj = 2;
+				this._requestOption.FetchType = Share.RANKING_FETCH_TYPE.FREE;
+				this._requestOption.Page = 2;
 				this.onSearch (this._requestOption, true);
 			};
 
@@ -213,10 +213,10 @@ namespace Gui
 		private void onSearch (Share.RaidGetRankingPostData option, bool needHidePanel, System.Action callback = null) {
 			// Carries the server's param from the last result, so each search continues from what
 			// is shown.
-			option.cl = this._rankingData.param;
+			option.Offset = this._rankingData.param;
 
 			SingletonBase<GUI_ServerCommunicate>.Instance.show = true;
-			ShareRaid.API.GetRaidRankingInfoAsync (option, (Share.RaidRankingData ranking, Share.SERVER_RAID_CODE raid_code, Share.SERVER_CODE code) => {
+			ShareRaid.Instance.GetRaidRankingInfoAsync (option, (Share.RaidRankingData ranking, Share.SERVER_RAID_CODE raid_code, Share.SERVER_CODE code) => {
 				SingletonBase<GUI_ServerCommunicate>.Instance.show = false;
 
 				if (raid_code != Share.SERVER_RAID_CODE.OK || code != Share.SERVER_CODE.OK) {
@@ -230,7 +230,7 @@ namespace Gui
 				this._rankingData = ranking;
 
 				// Only a SELF fetch starts at the player's row; other fetches start at the top.
-				this._selectedIndex = option.ck == Share.RANKING_FETCH_TYPE.SELF ? kgLinq.kgIndexOf (this._rankingData.list, x => x.is_self) : 0;
+				this._selectedIndex = option.FetchType == Share.RANKING_FETCH_TYPE.SELF ? kgLinq.kgIndexOf (this._rankingData.Rankings, x => x.IsSelf) : 0;
 
 				if (needHidePanel) {
 					this._side._selection.hide();
@@ -238,10 +238,10 @@ namespace Gui
 
 				// An empty list is an error only when searching for oneself; otherwise it shows
 				// the tallying message.
-				if (this._rankingData.list.Length == 0) {
+				if (this._rankingData.Rankings.Length == 0) {
 
 					// 自分のランキング検索して出てこない場合
-					if (option.ck == Share.RANKING_FETCH_TYPE.SELF) {
+					if (option.FetchType == Share.RANKING_FETCH_TYPE.SELF) {
 						this.showRankingSearchError ();
 
 					// ランキング外のため

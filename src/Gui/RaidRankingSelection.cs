@@ -57,10 +57,10 @@ namespace Gui
 			this._rankingData = ranking;
 
 			// リスト情報は更新する
-			this._selection.set (this._rankingData.categories, 0f);
+			this._selection.set (this._rankingData.Filters, 0f);
 
 			// 最新のインデックスを探す
-			var findIndex = kgLinq.kgIndexOf (this._rankingData.categories, x => x.ct == _index);
+			var findIndex = kgLinq.kgIndexOf (this._rankingData.Filters, x => x.Value == _index);
 			if (findIndex == -1) {
 				findIndex = 0;
 			}
@@ -86,13 +86,13 @@ namespace Gui
 				0.5f
 			);
 
-			BackObserver.instance.Push(this.notifier);
+			BackObserver.config.Push(this.notifier);
 		}
 
 		private void OnDisable () {
 			// Pops without checking which notifier is on top, so enables and disables must stay
 			// paired.
-			BackObserver.instance.Pop();
+			BackObserver.config.Pop();
 		}
 
 		private void observeEvt () {

@@ -501,7 +501,7 @@ namespace Gui
 			if (_step == 5) {
 				// The first pass shows the achievement notice and waits for a tap; the second
 				// hides it and goes on to step 6.
-				if (_shareBattleResult.getVersusPoint != null && _shareBattleResult.getVersusPoint.achievementPoint > 0 && !_isExplore) {
+				if (_shareBattleResult.getVersusPoint != null && _shareBattleResult.getVersusPoint.getPoint > 0 && !_isExplore) {
 					if (!_IsLookAtAchievementPoint) {
 						_IsLookAtAchievementPoint = true;
 						ShowAchievementPoint();

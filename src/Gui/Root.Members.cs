@@ -78,14 +78,6 @@ namespace Gui
 		/// <summary>The helper troops chosen on the helper select screen.</summary>
 		public Share.HelperTroopsData selectTroops { get; set; }
 
-		/// <summary>
-		/// False while a modal lock holds the town input; the town screens ignore swipes then.
-		/// </summary>
-		public bool changableModalUpdate
-		{
-			get { return isInputEnabled; }
-		}
-
 		/// <summary>The panel of a full screen window shown over the town, or null when none is shown.</summary>
 		public static UIPanel fullscreenPanel
 		{

@@ -213,31 +213,14 @@ namespace Gui
 			}
 		}
 
-		// The same root under the other names the callers use.
-		public static Root instance { get { return Instance; } }
-		public static Root Current { get { return Instance; } }
-		public static Root current { get { return Instance; } }
-		public static Root GetInstance { get { return Instance; } }
-		public static Root rbj { get { return Instance; } }
-		public static Root battle { get { return Instance; } }
-		public static Root tutorialRoot { get { return Instance; } }
-		public static Root screen { get { return Instance; } }
-		public static Root canvas { get { return Instance; } }
-
 		public UIRoot uiRoot { get { return _uiRoot; } }
 
 		public UICamera cameraForUi { get { return _cameraForUi; } }
-		public UICamera cameraUI { get { return _cameraForUi; } }	// BattleTutorial
-		public static IHome ࡏ { get { return home; } }	// TelretiaOnlineProc.22
 
-		/// <summary>The input gate (as Home.isMainScreenInputable), under the names the town screens switch it by.</summary>
+		/// <summary>The input gate (as Home.isMainScreenInputable) that the town screens switch.</summary>
 		public bool isInputEnabled {
 			get { return GUI_UserActionEventSetting.IsUseAction(null); }
 			set { GUI_UserActionEventSetting.SetUseAction(value); }
-		}
-		public bool enableEventSystem {
-			get { return isInputEnabled; }
-			set { isInputEnabled = value; }
 		}
 		// Flags the town screens set around their fades and updates; nothing here reads them yet.
 		public bool isFadeable { get; set; }
@@ -260,11 +243,6 @@ namespace Gui
 				return result;
 			}
 		}
-
-		// The same home under the other names the callers use.
-		public static IHome CurrentHome { get { return home; } }
-		public static IHome HomeInstance { get { return home; } }
-		public static IHome MainGui { get { return home; } }
 
 		#endregion
 

@@ -65,12 +65,12 @@ namespace Gui
 		{
 			// The back handler is pushed while the window is visible and popped on disable, so the
 			// two must stay paired.
-			BackObserver.Instance.Push(this._backNotifier);
+			BackObserver.config.Push(this._backNotifier);
 		}
 
 		private void OnDisable()
 		{
-			BackObserver.Instance.Pop();
+			BackObserver.config.Pop();
 		}
 
 		public void Show(Action onAccept)

@@ -62,7 +62,7 @@ namespace Gui
 			// there, so the label can be cleared when that view is reused.
 			placedViews = new GUI_TownB_UnitSimpleView[wallTroopsUids.Length];
 			otherLineUids = info.defense.TroopsUids(info.wallIndex, info.chara);
-			MaxCost = info.defense.plq;
+			MaxCost = info.defense.DefenseCostMax;
 			// WallCost and UsedCost are taken for the selected line only, so the cost check below
 			// compares against that line.
 			WallCost = wallInfo.GetCost(info.chara);

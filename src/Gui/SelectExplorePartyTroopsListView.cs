@@ -38,7 +38,7 @@ namespace Gui
 			m_troopsUids = info._mTroopParty2.GetTroopsUids();
 			troops_view = new GUI_TownB_UnitSimpleView[m_troopsUids.Length];
 			var castle = ShareFactoryDB.Instance.GetCastleData();
-			troopsLimitCost = castle.troopsLimitCost;
+			troopsLimitCost = castle.BarracksMaxSpace;
 			currentPartyCost = info._mTroopParty2.GetCost(info._mSlot2);
 			// When the edited slot is empty this flag is set, and then the leader (index 0) is
 			// locked so it can't be removed.
@@ -76,7 +76,7 @@ namespace Gui
 						itemView.CannotReason = Share.SELECT_ERROR.NO_LEADER;
 					} else if (exploreListData != null
 					           && m_info._mSlot2 == 0
-					           && !ShareExploreDB.instance.CheckRequirement(exploreListData, troops))
+					           && !ShareExploreDB.pos.CheckRequirement(exploreListData, troops))
 					{//条件チェック
 						itemView.DispLayer_ = 1;
 						itemView.CannotReason = Share.SELECT_ERROR.NOT_CONFITION;
@@ -94,7 +94,7 @@ namespace Gui
 					}
 					// Uses cost left after the current party cost. For example, limit 50, party 45
 					// and unit 6 gives -1, which is over.
-					if (troopsLimitCost - currentPartyCost - troops.cachedTroopsData.cost < 0) {
+					if (troopsLimitCost - currentPartyCost - troops.cost < 0) {
 						itemView.DispLayer_ = 1;
 						itemView.CannotReason = Share.SELECT_ERROR.COST_OVER;
 						itemView.showInfoLabel("コスト\nオーバー");
@@ -108,7 +108,7 @@ namespace Gui
 						itemView.showInfoLabel("探索中");
 					} else if (exploreListData != null
 					           && m_info._mSlot2 == 0
-					           && !ShareExploreDB.instance.CheckRequirement(exploreListData, troops))
+					           && !ShareExploreDB.pos.CheckRequirement(exploreListData, troops))
 					{//条件チェック
 						itemView.DispLayer_ = 1;
 						itemView.CannotReason = Share.SELECT_ERROR.NOT_CONFITION;

@@ -41,7 +41,7 @@ namespace Gui
 			_partyTroopsUids = info._mTroopParty2.GetTroopsUids();
 			_placedViews = new GUI_TownB_UnitSimpleView[_partyTroopsUids.Length];
 			CastleData castleData = ShareFactoryDB.Instance.GetCastleData();
-			MaxCost = castleData.pqk;
+			MaxCost = castleData.BarracksMaxSpace;
 			UsedCost = info._mTroopParty2.GetCost(info._mSlot2);
 			// A leader uid of 0 means the party has no leader yet, which makes slot 0 unremovable
 			// below.

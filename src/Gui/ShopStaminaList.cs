@@ -37,7 +37,7 @@ namespace Gui
 			// 変換アイテムを作る
 			var ticketItems = _itemDataSetCache
 				// チケットNoアイテムを持っているか確認
-				.Where(item => ((item.qam != -1) && ShareItemDB.Instance.HasTicketByTicketNo(item.qam)))
+				.Where(item => ((item.itemId != -1) && ShareItemDB.Instance.HasTicketByTicketNo(item.itemId)))
 				// チケット変換後のクローン作成
 				.Select(item => item.clone(Share.BUY_TYPE.TICKET));
 
@@ -68,7 +68,7 @@ namespace Gui
 			var staminaData = m_StaminaDataSet[index];
 
 			SharePlayerData playerData = SharePlayerDB.Instance.GetPlayerData();
-			int rateStamina = ShareShop.Instance.GetStaminaNumByRate(staminaData.ࡡ);
+			int rateStamina = ShareShop.Instance.GetStaminaNumByRate(staminaData.v);
 			// Checked on the client before confirming, for example 990 owned plus a 20 stamina
 			// item gives 1010, over 999, so the over limit alert is shown without asking the
 			// server.

@@ -38,8 +38,6 @@ namespace Gui
 
 		// The same instance under the other names the callers use.
 		public static T instance { get { return Instance; } }
-		public static T rbp { get { return Instance; } }
-		public static T singleton { get { return Instance; } }
 
 		#endregion
 

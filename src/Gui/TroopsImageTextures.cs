@@ -46,11 +46,7 @@ namespace Gui
 			set { tex = value; }
 		}
 
-		public Texture2D mainTexture { get { return tex; } }
 
-		public Texture2D alphaTexture { get { return sleeve; } }
-		public Texture2D ImageTexture { get { return mainTexture; } }	// GUI_TownB_TroopsStatus
-		public Texture2D mask { get { return alphaTexture; } }	// GachaOpen's illustration mask
 
 		public Sprite sprite { get; set; }
 

@@ -286,7 +286,7 @@ namespace SELDANOR
             PreCoroutine(null);
             // Sends the current contents of partyList, so edits must be made to that object before
             // this call.
-            WebAPI.setOffenseParty(caller,partyList.getList(),partyList.dnLumpSumTime);
+            WebAPI.setOffenseParty(caller,partyList.getList(),partyList.mainPartyNo);
             while (!WebAPI.isDone()) yield return null;
             PostCoroutine(null,null);
         }

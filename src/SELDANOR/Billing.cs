@@ -58,8 +58,6 @@ namespace SELDANOR
         /// it, so it grows for the whole session.
         /// </summary>
         public static string callInfo = string.Empty;
-		public static string debugLog { get { return callInfo; } set { callInfo = value; } }
-		public static bool isInitialized { get { return m_billing_init; } }
 
 		public static List<GoogleSkuInfo> getSkuInfo()
 		{

@@ -238,8 +238,6 @@ namespace SELDANOR
 		public static string LangInfo{
 			get{ return Application.systemLanguage.ToString(); }
 		}
-		public static string LangID { get { return LangInfo; } }
-		public static string iOSdeviceName { get { return UserAgent; } }
 
 		/// <summary>the folder downloaded resource files are saved in</summary>
 		public static string DocumentsPath { get { return SharePathManager.Instance.DataPath; } }

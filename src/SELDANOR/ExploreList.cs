@@ -39,9 +39,6 @@ namespace SELDANOR {
             return new ExploreListItem(getListItem("exploreHelpList", index));
         }
         /* other names TelretiaOnlineProc.5.cs reads the counts under, and the share state flags */
-        public int exploreListNum { get { return exploreListCnt; } }
-        public int exploreSpListNum { get { return exploreSpListCnt; } }
-        public int exploreHelpListNum { get { return exploreHelpListCnt; } }
         public int isExploring { get { return getInt("isExploring"); } }
         public int isHelpReceive { get { return getInt("isHelpReceive"); } }
         public int isHelpNotFound { get { return getInt("isHelpNotFound"); } }

@@ -127,14 +127,5 @@ namespace SELDANOR
 		public int isFavorite { get { return getInt("isFavorite"); } }
 		public int userId { get { return getInt("userId"); } }
 		public int level { get { return getInt("level"); } }
-		public int uvi { get { return getInt("uvi"); } }
-		public int UserID { get { return getInt("UserID"); } }
-		public string UserName { get { return getString("UserName"); } }
-		public long LastLoginDateTime { get { return getLong("LastLoginDateTime"); } }
-		public int HomeTown { get { return getInt("HomeTown"); } }
-		public int UserLevel { get { return getInt("UserLevel"); } }
-		public int StatusUe { get { return getInt("StatusUe"); } }
-		public int IsCastle { get { return getInt("IsCastle"); } }
-		public int HomeTownB { get { return getInt("HomeTownB"); } }
 	}
 }

@@ -30,7 +30,6 @@ namespace SELDANOR
 		/// A new wrapper is built on every call, so callers in loops should keep the result rather
 		/// than call again per field.
 		/// </summary>
-		public int eventNum { get { return listCnt; } }
 		public GenericSaleItem list( int index ) {
 			return new GenericSaleItem( getListItem("list", index) );
 		}
@@ -106,7 +105,6 @@ namespace SELDANOR
 		public int listCnt {
 			get { return getInt ("listCnt"); }
 		}
-		public int pcr { get { return listCnt; } }
 		public GenericBannerItem list( int index ) {
 			return new GenericBannerItem( getListItem("list", index) );
 		}
@@ -155,12 +153,6 @@ namespace SELDANOR
 		public int bannerPos {
 			get { return getInt ("bannerPos"); }
 		}
-		public int pcs { get { return bannerId; } }
-		public int ࠑ { get { return bannerType; } }
-		public long ࡗ { get { return startTime; } }
-		public long ࡧ { get { return endTime; } }
-		public int pct { get { return sortNo; } }
-		public int pcu { get { return bannerPos; } }
 		
 		public override string ToString ()
 		{
@@ -191,7 +183,6 @@ namespace SELDANOR
 		public int listCnt {
 			get { return getInt ("listCnt"); }
 		}
-		public int listNum { get { return listCnt; } }
 		public GenericHomeInfoItem list( int index ) {
 			return new GenericHomeInfoItem( getListItem("list", index) );
 		}
@@ -295,9 +286,6 @@ namespace SELDANOR
 		public long endTime {
 			get { return getLong("endTime"); }
 		}
-		public long period { get { return startTime; } }
-		public long ratingEndTime { get { return endTime; } }
-		public long clearEndTime { get { return viewEndTime; } }
 		public long viewEndTime {
 			get { return getLong("viewEndTime"); }
 		}
@@ -386,34 +374,6 @@ namespace SELDANOR
 		public static GenericBanner banner { get { return mBanner; } }
 		public static GenericHomeInfo homeInfo { get { return mHomeInfo; } }
 		public static GenericBossInfo bossInfo { get { return mBossInfo; } }
-		// Other names the callers (GameDataHolder) read the same holders under.
-		public static GenericBasic pda { get { return mBasic; } }
-		public static GenericOffenseParty partyCheckList { get { return mOffenseParty; } }
-		public static GenericHomeInfo homeInfoData { get { return mHomeInfo; } }
-		public static GenericSale homeSaleInfoData { get { return mSale; } }
-		public static GenericCrystal crystalStore { get { return mCrystal; } }
-		public static GenericWeapon weaponStore { get { return mWeapon; } }
-		public static GenericWeaponMaterial weaponMaterialStore { get { return mWeaponMaterial; } }
-		public static GenericTicket ticketStore { get { return mTicket; } }
-		public static GenericGuardian guardianList { get { return mGuardian; } }
-		public static GenericDefenseParty defenseList { get { return mDefenseParty; } }
-		public static GenericJewel ࣀ { get { return mJewel; } }
-		public static GenericPvP ࢼ { get { return mPvP; } }
-		public static GenericTroops ࡂ { get { return mTroops; } }
-		public static GenericProfile pdi { get { return mProfile; } }
-		public static GenericOffenseParty pdk { get { return mOffenseParty; } }
-		public static GenericSlot pdl { get { return mSlot; } }
-		public static GenericExplore ࣇ { get { return mExplore; } }
-		public static GenericBanner pdp { get { return mBanner; } }
-		// The names more callers read the holders under (CityFactoryBase, CityMain, CityPlant,
-		// GameDataHolder, TelretiaOnlineProc): the basic holder carries the facilities' level-up
-		// results, the plant's production states and the defense beast received.
-		public static GenericBasic mResult { get { return mBasic; } }
-		public static GenericBasic TownLevelUpInfo { get { return mBasic; } }
-		public static GenericBasic defenseBeast { get { return mBasic; } }
-		public static GenericEvolutionMaterial evoList { get { return mEvolutionMaterial; } }
-		public static GenericJewel checkResult { get { return mJewel; } }
-		public static GenericBossInfo raidInfoData { get { return mBossInfo; } }
 
 		private static Generic mInstance = new Generic();
 		public static Generic Instance { get { return mInstance; } }

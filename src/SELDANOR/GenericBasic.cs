@@ -137,47 +137,9 @@ public class GenericBasic : JSONSupport {
         get {return getInt("productMtrlCrystalLvl");}
     }
 
-    // The facilities' level-up results as read after a check (CityFactoryBase): a status of 0
-    // means no level-up waits any more, and the level is the one reached.
-    public int ServerStatus { get { return isBarracksLvlUp; } }
-    public int BarracksLevelUpCompleteLevel { get { return barracksLvl; } }
-    public int PlantLevelUpCompleteServerStatus { get { return isPlantLvlUp; } }
-    public int PlantLevelUpCompleteLevel { get { return plantLvl; } }
-    public int DefenseLevelUpCompleteServerStatus { get { return isDefenseLvlUp; } }
-    public int DefenseLevelUpCompleteLevel { get { return defenseLvl; } }
-    // The plant's two productions (guardian crystal, material) as research states (CityPlant).
-    public int CarrotState { get { return productGdnStatus; } }
-    public int CloverState { get { return productMtrlStatus; } }
     // The defense guardian beast received while away (CityMain); 0 when none.
     public int beastNo { get { return getInt("beastNo"); } }
     public int beastLevel { get { return getInt("beastLevel"); } }
-
-    // Other names the callers (GameDataHolder) read the same keys under.
-    public int ࡓ { get { return rank; } }
-    public int pab { get { return vsMedal; } }
-    public int ࠉ { get { return gold; } }
-    public int ࢦ { get { return fameExp; } }
-    public int pac { get { return friendPt; } }
-    public int pad { get { return barracksLvl; } }
-    public int ࢂ { get { return plantLvl; } }
-    public int ࠀ { get { return defenseLvl; } }
-    public long ࢼ { get { return vsMedalRecoverDate; } }
-    public int ࢊ { get { return isBarracksLvlUp; } }
-    public long pae { get { return barracksCompTime; } }
-    public int paf { get { return isPlantLvlUp; } }
-    public long ࠅ { get { return plantCompTime; } }
-    public int pag { get { return isDefenseLvlUp; } }
-    public long ࢮ { get { return defenseCompTime; } }
-    public int paj { get { return stamina; } }
-    public long ࢡ { get { return staminaRecoverDate; } }
-    public int pak { get { return productGdnStatus; } }
-    public long pal { get { return productGdnCrystalCompTime; } }
-    public int ࢌ { get { return productGdnCrystalNo; } }
-    public int ࡁ { get { return productGdnCrystalLvl; } }
-    public int ࣄ { get { return productMtrlStatus; } }
-    public long ࠆ { get { return productMtrlCrystalCompTime; } }
-    public int pam { get { return productMtrlCrystalNo; } }
-    public int pan { get { return productMtrlCrystalLvl; } }
 
     /// <summary>
     /// Debug dump with one "name:value" line per property, e.g. "  rank:3". A new property needs

@@ -20,8 +20,6 @@ namespace SELDANOR
 
         }
 
-        public int pao { get { return leftOverJewel; } }
-        public int jewel { get { return leftOverJewel; } }
 
         public override string ToString()
         {

@@ -28,9 +28,6 @@ namespace SELDANOR {
 			get { return getInt("isTutorialDone"); }
 		}
 		
-		// Other names the callers (GameDataHolder) read the same keys under.
-		public int ࠌ { get { return isTutorialDone; } }
-		
 		public override string ToString() {
 			string str ="pvp {\n";
 			str += "  lastRankingURL:"+lastRankingURL+"\n";
@@ -61,9 +58,6 @@ namespace SELDANOR {
 			return new GenericTroopsListItem(getListItem("list", i));
 		}
 		 
-		// Other names the callers (GameDataHolder) read the same keys under.
-		public int par { get { return listCnt; } }
-		
 		public override string ToString() {
 			int i;
 			string str  = "troops {\n";
@@ -124,17 +118,6 @@ namespace SELDANOR {
 		public int limitBreakCnt {
 			get { return getInt("limitBreakCnt"); }
 		}
-
-		// Other names the callers (GameDataHolder) read the same keys under.
-		public long ࠈ { get { return uIdx; } }
-		public int ࡶ { get { return no; } }
-		public int ࢩ { get { return lvl; } }
-		public int ࣆ { get { return spAttackLvl; } }
-		public int pas { get { return weaponNo; } }
-		public int pat { get { return isProtect; } }
-		public int ࡰ { get { return exp; } }
-		public long pau { get { return date; } }
-		public int pav { get { return limitBreakCnt; } }
 		
 		public override string ToString() {
 			string str ="  {\n"; 
@@ -166,9 +149,6 @@ namespace SELDANOR {
 		public GenericGuardianListItem list(int i) {
 			return new GenericGuardianListItem(getListItem("list" , i));
 		}
-		
-		// Other names the callers (GameDataHolder.5.cs) read these keys under.
-		public int count { get { return listCnt; } }
 		
 		public override string ToString() {
 			int i;
@@ -232,14 +212,8 @@ namespace SELDANOR {
 			get { return getLong("date"); }
 		}
 
-		// Other names the callers (GameDataHolder.5.cs) read these keys under.
-		public long uniqueIndex { get { return uIdx; } }
-		public int guardianNo { get { return no; } }
-		public int hpRatio { get { return hp; } }
-		public int attackRatio { get { return attack; } }
+		// The speed as a float, and the keys GameDataHolder.5.cs reads beside it.
 		public float speedRatio { get { return (float)speed; } }
-		public int skillCount { get { return skillListCnt; } }
-		public long availabilityTime { get { return date; } }
 		public int speedUpStatus { get { return getInt("speedUpStatus"); } }
 		
 		public override string ToString() {
@@ -294,9 +268,6 @@ namespace SELDANOR {
 			return new GenericCrystalListItem(getListItem("list" , a));
 		}
 		
-		// Other names the callers (GameDataHolder.5.cs) read these keys under.
-		public int count { get { return listCnt; } }
-		
 		public override string ToString() {
 			int i;
 			string str  = "crystal {\n";
@@ -328,9 +299,7 @@ namespace SELDANOR {
 			get { return getInt("lvl"); }
 		}
 		
-		// Other names the callers (GameDataHolder.5.cs) read these keys under.
-		public long uniqueIndex { get { return uIdx; } }
-		public int level { get { return lvl; } }
+		// Keys GameDataHolder.5.cs reads (see /work/requests/server-notes.md).
 		public int availableGrade { get { return getInt("availableGrade"); } }
 		
 		public override string ToString() {
@@ -356,9 +325,6 @@ namespace SELDANOR {
 		public GenericWeaponListItem list(int i) {
 			return new GenericWeaponListItem(getListItem("list" , i));
 		}
-		
-		// Other names the callers (GameDataHolder.5.cs) read these keys under.
-		public int count { get { return listCnt; } }
 		
 		public override string ToString() {
 			int i;
@@ -393,10 +359,6 @@ namespace SELDANOR {
 			get { return getInt("cnt"); }
 		}
 
-		// Other names the callers (GameDataHolder.5.cs) read these keys under.
-		public int weaponNo { get { return no; } }
-		public int num { get { return cnt; } }
-		
 		public override string ToString() {
 			string str ="  {\n"; 
 			str += "    uIdx:"+uIdx+"\n";
@@ -420,9 +382,6 @@ namespace SELDANOR {
 		public GenericWeaponMaterialListItem list(int i) {
 			return new GenericWeaponMaterialListItem(getListItem("list" , i));
 		}
-		
-		// Other names the callers (GameDataHolder.5.cs) read these keys under.
-		public int count { get { return listCnt; } }
 		
 		public override string ToString() {
 			int i;
@@ -453,10 +412,6 @@ namespace SELDANOR {
 			get { return getInt("cnt"); }
 		}
 		
-		// Other names the callers (GameDataHolder.5.cs) read these keys under.
-		public int materialNo { get { return no; } }
-		public int num { get { return cnt; } }
-		
 		public override string ToString() {
 			string str ="  {\n"; 
 			str += "    uIdx:"+uIdx+"\n";
@@ -479,7 +434,6 @@ namespace SELDANOR {
 		public GenericEvolutionMaterialListItem list(int i) {
 			return new GenericEvolutionMaterialListItem(getListItem("list" , i));
 		}
-		public int ret { get { return listCnt; } }
 		
 		public override string ToString() {
 			int i;
@@ -509,8 +463,6 @@ namespace SELDANOR {
 		public int cnt {
 			get { return getInt("cnt"); }
 		}
-		public int mtUid { get { return no; } }
-		public int num { get { return cnt; } }
 		
 		public override string ToString() {
 			string str ="  {\n"; 
@@ -535,9 +487,6 @@ namespace SELDANOR {
 		public GenericTicketListItem list(int i) {
 			return new GenericTicketListItem(getListItem("list" , i));
 		}
-		
-		// Other names the callers (GameDataHolder.5.cs) read these keys under.
-		public int count { get { return listCnt; } }
 		
 		public override string ToString() {
 			int i;
@@ -564,10 +513,6 @@ namespace SELDANOR {
 			get { return getInt("cnt"); }
 		}
 
-		// Other names the callers (GameDataHolder.5.cs) read these keys under.
-		public int ticketNo { get { return no; } }
-		public int num { get { return cnt; } }
-		
 		public override string ToString() {
 			string str ="  {\n"; 
 			str += "    no:"+no+"\n";
@@ -791,12 +736,6 @@ namespace SELDANOR {
 			get { return getInt("livingArea"); }
 		}
 		
-		// Other names the callers (GameDataHolder) read the same keys under.
-		public int ࠋ { get { return publicUserId; } }
-		public string ࢋ { get { return userName; } }
-		public int pbv { get { return homeTownArea; } }
-		public int pbw { get { return livingArea; } }
-		
 		public override string ToString() {
 			string str ="profile {\n";
 			str += "  publicUserId:"+publicUserId+"\n";
@@ -894,13 +833,6 @@ namespace SELDANOR {
 			return new GenericOffensePartyListItem(getListItem("list" , i));
 		}
 		
-		// Other names the callers (GameDataHolder) read the same keys under.
-		public int ࢰ { get { return mainPartyNo; } }
-		public int pca { get { return listCnt; } }
-		
-		// Other names CityMain.cs reads these keys under (party check).
-		public int count { get { return listCnt; } }
-		
 		public override string ToString() {
 			int i;
 			string str  = "offenseParty {\n";
@@ -951,16 +883,6 @@ namespace SELDANOR {
 			get { return getInt("isCostOver"); }
 		}
 		
-		// Other names the callers (GameDataHolder) read the same keys under.
-		public long ࢋ { get { return leaderUTroopsIdx; } }
-		public long ࣁ { get { return subUTroopsIdx1; } }
-		public long pcb { get { return subUTroopsIdx2; } }
-		public long pcc { get { return subUTroopsIdx3; } }
-		public long pcd { get { return subUTroopsIdx4; } }
-		
-		// Other names CityMain.cs reads these keys under (party check).
-		public int costOver { get { return isCostOver; } }
-		
 		public override string ToString() {
 			string str ="  {\n"; 
 			str += "    partyId:"+partyId+"\n";
@@ -987,9 +909,6 @@ namespace SELDANOR {
 		public GenericDefensePartyListItem list(int i) {
 			return new GenericDefensePartyListItem(getListItem("list" , i));
 		}
-		
-		// Other names the callers (GameDataHolder.5.cs) read these keys under.
-		public int count { get { return listCnt; } }
 		
 		public override string ToString() {
 			int i;
@@ -1044,13 +963,7 @@ namespace SELDANOR {
 			get { return getInt("leaderPos"); }
 		}
 		
-		// Other names the callers (GameDataHolder.5.cs) read these keys under.
-		public int defenseType { get { return type; } }
-		public long unitIndex1 { get { return uIdx1; } }
-		public long unitIndex2 { get { return uIdx2; } }
-		public long unitIndex3 { get { return uIdx3; } }
-		public long unitIndex4 { get { return uIdx4; } }
-		public long unitIndex5 { get { return uIdx5; } }
+		// Keys GameDataHolder.5.cs reads (see /work/requests/server-notes.md).
 		public int leaderGauge { get { return getInt("leaderGauge"); } }
 		
 		public override string ToString() {
@@ -1087,12 +1000,6 @@ namespace SELDANOR {
 		public int offensePartyMax {
 			get { return getInt("offensePartyMax"); }
 		}
-		
-		// Other names the callers (GameDataHolder) read the same keys under.
-		public int ࠏ { get { return itemMax; } }
-		public int pci { get { return troopsMax; } }
-		public int pcj { get { return guardianMax; } }
-		public int pck { get { return offensePartyMax; } }
 		
 		public override string ToString() {
 			string str ="slot {\n";
@@ -1232,9 +1139,6 @@ namespace SELDANOR {
 			return new GenericExploreListItem(getListItem("list" , i));
 		}
 		
-		// Other names the callers (GameDataHolder) read the same keys under.
-		public int ࡦ { get { return listCnt; } }
-		
 		public override string ToString() {
 			int i;
 			string str  = "explore {\n";
@@ -1300,16 +1204,6 @@ namespace SELDANOR {
 		/// The field order follows the offense party entry, with exploreStatus and isMain added.
 		/// The completion time is left out of the output.
 		/// </summary>
-		// Other names the callers (GameDataHolder) read the same keys under.
-		public int ࢍ { get { return exploreStatus; } }
-		public int ࡀ { get { return isCostOver; } }
-		public long ࡗ { get { return leaderUTroopsIdx; } }
-		public long pco { get { return subUTroopsIdx1; } }
-		public long pcp { get { return subUTroopsIdx2; } }
-		public long ࡅ { get { return subUTroopsIdx3; } }
-		public long ࡈ { get { return subUTroopsIdx4; } }
-		public int ࡖ { get { return isMain; } }
-		public long pcq { get { return exploreCompTime; } }
 		
 		public override string ToString() {
 			string str ="  {\n"; 

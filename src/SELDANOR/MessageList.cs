@@ -26,8 +26,6 @@ namespace SELDANOR
 		/// <summary>
 		/// A new wrapper is built on each call. The index should stay below messageListCnt.
 		/// </summary>
-		public int getListCount() { return messageListCnt; }
-		public int messageCount { get { return messageListCnt; } }
 		public MessageListItem messageList( int index ) {
 			return new MessageListItem( getListItem("messageList", index) );
 		}
@@ -84,20 +82,11 @@ namespace SELDANOR
 		}
 
 		// other names the callers read these keys under, and keys of this answer they read (see /work/requests/server-notes.md)
-		public long getIdStr() { return messageNo; }
-		public string getBody() { return textBody; }
-		public int isRead_flg() { return isRead; }
 		public int isReceive_flg() { return getInt("receive_flg"); }
-		public string getTitle() { return title; }
-		public long getSend_date() { return receiveDate; }
-		public int getData_type() { return messageType; }
-		public int getItem() { return appendDataType; }
 		public int getItem_num() { return getInt("item_num"); }
 		public int getItem_sid() { return getInt("item_sid"); }
 		public int getItem_add() { return getInt("item_add"); }
 		public int kind { get { return getInt("kind"); } }
-		public int read { get { return isRead; } }
-		public long messageId { get { return messageNo; } }
 	}
 		
 	/// <summary>

@@ -46,7 +46,6 @@ namespace SELDANOR
 		}
 
 		public int mainPartyNo { get { return getInt("mainPartyNo"); } }
-		public int dnLumpSumTime { get { return mainPartyNo; } }
 
 		public void setMainPartyNo(int partyNo)
 		{

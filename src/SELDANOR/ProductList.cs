@@ -15,7 +15,6 @@ namespace SELDANOR
 		}
 
 		public int productListCnt { get { return getInt("productListCnt"); } }
-		public int productNum { get { return productListCnt; } }
 
 		public ProductListItem productList(int idx)
 		{

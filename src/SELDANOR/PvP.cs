@@ -134,22 +134,7 @@ public class PvPWaveListItem : JSONSupport
     }
 
     // 攻撃タイプ
-    // Other names TelretiaOnlineProc.19.cs reads the same keys under, and the wall and guardian of the wave.
-    public int level1 { get { return troopsLvl1; } }
-    public int skillLevel1 { get { return spAttackLvl1; } }
-    public int plus1 { get { return troopsLimitBreakCnt1; } }
-    public int level2 { get { return troopsLvl2; } }
-    public int skillLevel2 { get { return spAttackLvl2; } }
-    public int plus2 { get { return troopsLimitBreakCnt2; } }
-    public int level3 { get { return troopsLvl3; } }
-    public int skillLevel3 { get { return spAttackLvl3; } }
-    public int plus3 { get { return troopsLimitBreakCnt3; } }
-    public int level4 { get { return troopsLvl4; } }
-    public int skillLevel4 { get { return spAttackLvl4; } }
-    public int plus4 { get { return troopsLimitBreakCnt4; } }
-    public int level5 { get { return troopsLvl5; } }
-    public int skillLevel5 { get { return spAttackLvl5; } }
-    public int plus5 { get { return troopsLimitBreakCnt5; } }
+    // The wall and guardian of the wave (TelretiaOnlineProc.19.cs).
     public int wallNo { get { return getInt ("wallNo"); } }
     public int guardianNo { get { return getInt ("guardianNo"); } }
 
@@ -394,7 +379,6 @@ public class PvPWaveListItem : JSONSupport
     public int enm5Def { get { return getInt("enm5Def"); } }
     public int enm5Hp { get { return getInt("enm5Hp"); } }
     public int enm5Wn { get { return getInt("enm5Wn"); } }
-    public int urCount { get { return unitAttackRatioListCnt; } }
     public int ePlate { get { return getInt("ePlate"); } }
     public int eBoltt { get { return getInt("eBoltt"); } }
     public int eCoin { get { return getInt("eCoin"); } }
@@ -464,7 +448,6 @@ public class PvPGuardianSkillListItem : JSONSupport
     public int skillNo {
         get {return getInt ("skillNo");}
     }
-    public int skillId { get { return skillNo; } }
     public int skillLv { get { return getInt ("skillLv"); } }
 
     // ガーディアンスキルNo
@@ -523,10 +506,6 @@ public class PvPUnitAttackRatioListItem : JSONSupport
     public int attackRatio {
         get {return getInt ("attackRatio");}
     }
-
-    // The history's names: the unit's place (1 to 7) and its share in percent.
-    public int troopsPos { get { return unitType; } }
-    public int ratio { get { return attackRatio; } }
 }
 
 /// <summary>

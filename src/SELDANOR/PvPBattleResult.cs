@@ -106,13 +106,10 @@ namespace SELDANOR
 		// The ranking part of the answer as the PvP end reads it (TelretiaOnlineProc.Battle): the
 		// points now, before and gained, whether a ranking is running, its page to show and the
 		// deck used.
-		public int score_ { get { return rankingPtTotal; } }
-		public int add_point_ { get { return rankingPt; } }
 		public int before_point_ { get { return rankingPtTotal - rankingPt; } }
 		public int ranking_flg_ { get { return getInt("rankingFlg"); } }
 		public int ranking_gid_ { get { return getInt("rankingGid"); } }
 		public int ranking_disp_page_ { get { return getInt("rankingDispPage"); } }
-		public int rankingDispPage_ { get { return ranking_disp_page_; } }
 		public int selectDeckGid_ { get { return getInt("selectDeckGid"); } }
 	}
 }

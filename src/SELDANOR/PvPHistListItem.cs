@@ -244,9 +244,6 @@ namespace SELDANOR
 
 
 		// Keys of the history entry that TelretiaOnlineProc.18.cs reads (attack and defence logs).
-		public int cntW { get { return waveListCnt; } }
-		public int uPCount { get { return usePlanListCnt; } }
-		public int cntGSL { get { return guardianSkillListCnt; } }
 		public string yrSab { get { return getString("yrSab"); } }
 		public long occTime { get { return getLong("occTime"); } }
 		public double batRatio { get { return getDouble("batRatio"); } }

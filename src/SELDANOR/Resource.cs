@@ -192,7 +192,7 @@ namespace SELDANOR
             fileUrl = Resource.ResList2File.Substring( 0, Resource.ResList2File.IndexOf("/resList") ) + "/resFile";
 
             for (int i = 0; i < mDownloadList.Count; i++) {
-                fn = Path.GetFileName( mDownloadList[i].Path );
+                fn = Path.GetFileName( mDownloadList[i].name );
 
                 fn = fn.Remove(0, fn.IndexOf(".") + 1);
                 dn = fn.Substring(0, fn.IndexOf("."));
@@ -211,11 +211,11 @@ namespace SELDANOR
 
                 flag = false;
                 r_num = 0; //0:OK,1:NG
-                sender.StartCoroutine(getDownloadFileCoroutine2(sender, fileUrl + mDownloadList[i].Path, mDownloadList[i].FilePartsNum, fn, delegate {
+                sender.StartCoroutine(getDownloadFileCoroutine2(sender, fileUrl + mDownloadList[i].name, mDownloadList[i].version, fn, delegate {
 
                     if (File.Exists(fn)) {
 
-						if (mDownloadList[i].Path.IndexOf(".gz")>0) {
+						if (mDownloadList[i].name.IndexOf(".gz")>0) {
 							Debug.Log("gz3:"+fn);
 							byte[] readbuff = File.ReadAllBytes(fn);
 							byte[] getbuff = Ionic.Zlib.GZipStream.UncompressBuffer(readbuff);
@@ -373,7 +373,7 @@ namespace SELDANOR
             
             mDownloadList = new List<ResourceFile>();
             for (int i = 0; i < resList2Lists.Count; i++) {
-                fn = Path.GetFileName( resList2Lists[i].Path );
+                fn = Path.GetFileName( resList2Lists[i].name );
                 group = fn.Substring( 0, fn.IndexOf(".") );
 
                 fn = fn.Remove(0, fn.IndexOf(".") + 1);
@@ -399,24 +399,24 @@ namespace SELDANOR
 
                         yield return null;
 
-                        if (resList2Lists[i].Hash != hash) {
+                        if (resList2Lists[i].localPath != hash) {
                             resFlag = true;
 
-						Debug.Log ("hash check error ["+fn+"]:"+resList2Lists[i].Hash+"/"+hash);
+						Debug.Log ("hash check error ["+fn+"]:"+resList2Lists[i].localPath+"/"+hash);
 						}
 
                     }
 
-                    mTotalLength += resList2Lists[i].FileLength;
+                    mTotalLength += resList2Lists[i].size;
                     if (resFlag == false) {
-                        mNowLength += resList2Lists[i].FileLength;
+                        mNowLength += resList2Lists[i].size;
                     }
                 }
 
                 if (resFlag) {
                     mDownloadList.Add(resList2Lists[i]);
-                    if (resList2Lists [i].FilePartsNum > 0) {
-					mDownloadListCount += resList2Lists [i].FilePartsNum;
+                    if (resList2Lists [i].version > 0) {
+					mDownloadListCount += resList2Lists [i].version;
 				} else {
 					mDownloadListCount ++;
 				}

@@ -32,13 +32,5 @@ namespace SELDANOR {
 		public	string	localPath { get { return mLocalPath ; } }
 		public	int		available {get{ return mAvailable ; } }
 		public	int		version {get{ return mVersion ; } }
-
-		// Resource builds each entry as (url, length, time, hash, part size, part count) and reads
-		// them under these names.
-		public	string	Path { get { return mName ; } }
-		public	string	path { get { return mName ; } }
-		public	long	FileLength { get { return mSize ; } }
-		public	string	Hash { get { return mLocalPath ; } }
-		public	int		FilePartsNum { get { return mVersion ; } }
 	};
 }

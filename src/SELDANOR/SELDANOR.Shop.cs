@@ -211,7 +211,7 @@ namespace SELDANOR
 			PreCoroutine(null);
 			// Billing is initialized lazily with the key stored by initPurchase. If init fails,
 			// the method returns error 200002 without calling PostCoroutine.
-			if (!Billing.isInitialized)
+			if (!Billing.m_billing_init)
 			{
 				Billing.init(publicKey);
 				while (!ManagerBase<Billing>.isDone())
@@ -251,8 +251,8 @@ namespace SELDANOR
 				ManagerBase<Shop>.mErrorCode = ManagerBase<Billing>.getErrorCode();
 				ManagerBase<Shop>.mError = true;
 				ManagerBase<Shop>.mDone = true;
-				string log = Billing.debugLog;
-				Billing.debugLog = log + "Billing.queryInventory:err[" + ManagerBase<Shop>.mErrorCode + "]\n";
+				string log = Billing.callInfo;
+				Billing.callInfo = log + "Billing.queryInventory:err[" + ManagerBase<Shop>.mErrorCode + "]\n";
 				Debug.Log((object)"Billing.queryInventory:err");
 			}
 			else
@@ -347,7 +347,6 @@ namespace SELDANOR
 			{
 				return new Shop.ChargeEndListItem(getListItem("bonusList", index));
 			}
-			public int bonusCount { get { return bonusListCnt; } }
 		}
 		public class ChargeEndListItem : JSONSupport
 		{
@@ -383,11 +382,6 @@ namespace SELDANOR
 					return getInt("bonusDataCnt");
 				}
 			}
-			// The received-item names: kind, id, count, and the extra value (a level).
-			public int itemType { get { return bonusDataType; } }
-			public int itemId { get { return bonusDataValue1; } }
-			public int itemNum { get { return bonusDataCnt; } }
-			public int itemParam { get { return bonusDataValue2; } }
 		}
 		private static IEnumerator chargeEndCoroutine(MonoBehaviour owner, int chargeTranId, string receiptData, string purchaseData, string dataSignature, string transactionId)
 		{
@@ -423,7 +417,7 @@ namespace SELDANOR
 		private static IEnumerator buyJewelCoroutine(MonoBehaviour owner, string productId, int orderNo)
 		{
 			PreCoroutine(null);
-			if (!Billing.isInitialized)
+			if (!Billing.m_billing_init)
 			{
 				Billing.init(publicKey);
 				while (!ManagerBase<Billing>.isDone())
@@ -454,8 +448,8 @@ namespace SELDANOR
 			{
 				ManagerBase<Shop>.mErrorCode = WebAPI.ErrorResult;
 				ManagerBase<Shop>.mError = true;
-				log = Billing.debugLog;
-				Billing.debugLog = log + "chargeBegin:err[" + ManagerBase<Shop>.mErrorCode + "]\n";
+				log = Billing.callInfo;
+				Billing.callInfo = log + "chargeBegin:err[" + ManagerBase<Shop>.mErrorCode + "]\n";
 				Debug.Log((object)"chargeBegin:err");
 				ManagerBase<Shop>.mDone = true;
 				yield break;
@@ -464,8 +458,8 @@ namespace SELDANOR
 			// can still reach chargeEnd with this id.
 			tranId = WebAPI.getResponseKeyInt("tranId");
 			SavePurchasesTransactionId(tranId);
-			log = Billing.debugLog;
-			Billing.debugLog = log + "chargeBegin:ok[" + tranId + "]\n";
+			log = Billing.callInfo;
+			Billing.callInfo = log + "chargeBegin:ok[" + tranId + "]\n";
 			Debug.Log((object)("chargeBegin:ok " + tranId));
 			// Each attempt restarts the 20-second timer. A timeout only breaks the inner wait and
 			// sets 200003; whether the attempt counts as an error still depends on
@@ -492,8 +486,8 @@ namespace SELDANOR
 				ManagerBase<Shop>.mErrorCode = ManagerBase<Billing>.getErrorCode();
 				if (ManagerBase<Shop>.mErrorCode == 200009)
 				{
-					log = Billing.debugLog;
-					Billing.debugLog = log + "purchaseProduct:retry[" + ManagerBase<Shop>.mErrorCode + "]\n";
+					log = Billing.callInfo;
+					Billing.callInfo = log + "purchaseProduct:retry[" + ManagerBase<Shop>.mErrorCode + "]\n";
 					Debug.Log((object)"purchaseProduct:retry");
 					continue;
 				}
@@ -504,15 +498,15 @@ namespace SELDANOR
 			if (ManagerBase<Shop>.mErrorCode == 200001)
 			{
 				ManagerBase<Shop>.mError = false;
-				log = Billing.debugLog;
-				Billing.debugLog = log + "purchaseProduct:calcel[" + ManagerBase<Shop>.mErrorCode + "]\n";
+				log = Billing.callInfo;
+				Billing.callInfo = log + "purchaseProduct:calcel[" + ManagerBase<Shop>.mErrorCode + "]\n";
 				Debug.Log((object)"purchaseProduct:calcel");
 			}
 			else if (ManagerBase<Shop>.mErrorCode == 200008)
 			{
 				ManagerBase<Shop>.mError = false;
-				log = Billing.debugLog;
-				Billing.debugLog = log + "purchaseProduct:item already owned[" + ManagerBase<Shop>.mErrorCode + "]\n";
+				log = Billing.callInfo;
+				Billing.callInfo = log + "purchaseProduct:item already owned[" + ManagerBase<Shop>.mErrorCode + "]\n";
 				Debug.Log((object)"purchaseProduct:item already owned");
 				// The item is already owned, so every owned product in the inventory is sent to
 				// the server and consumed one at a time. Each loop waits on consumeFinished before
@@ -527,12 +521,12 @@ namespace SELDANOR
 					ManagerBase<Shop>.mErrorCode = WebAPI.ErrorResult;
 					ManagerBase<Shop>.mError = true;
 					ManagerBase<Shop>.mDone = true;
-					log = Billing.debugLog;
-					Billing.debugLog = log + "WebAPI.getProductList:err[" + ManagerBase<Shop>.mErrorCode + "]\n";
+					log = Billing.callInfo;
+					Billing.callInfo = log + "WebAPI.getProductList:err[" + ManagerBase<Shop>.mErrorCode + "]\n";
 					Debug.Log((object)"WebAPI.getProductList:err");
 					yield break;
 				}
-				Billing.debugLog += "WebAPI.getProductList:ok\n";
+				Billing.callInfo += "WebAPI.getProductList:ok\n";
 				Debug.Log((object)"WebAPI.getProductList:ok");
 				string[] array = new string[getProductListResult().productListCnt];
 				for (int i = 0; i < getProductListResult().productListCnt; i++)
@@ -549,19 +543,19 @@ namespace SELDANOR
 					ManagerBase<Shop>.mErrorCode = ManagerBase<Billing>.getErrorCode();
 					ManagerBase<Shop>.mError = true;
 					ManagerBase<Shop>.mDone = true;
-					log = Billing.debugLog;
-					Billing.debugLog = log + "Billing.queryInventory:err[" + ManagerBase<Shop>.mErrorCode + "]\n";
+					log = Billing.callInfo;
+					Billing.callInfo = log + "Billing.queryInventory:err[" + ManagerBase<Shop>.mErrorCode + "]\n";
 					Debug.Log((object)"Billing.queryInventory:err");
 					yield break;
 				}
 				List<GooglePurchase> purchases = Billing.getPurchases();
 				if (purchases.Count > 0)
 				{
-					Billing.debugLog += "purchase[";
+					Billing.callInfo += "purchase[";
 					for (int j = 0; j < purchases.Count; j++)
 					{
 						string ownedProductId = purchases[j].productId;
-						Billing.debugLog = Billing.debugLog + purchases[j].productId + ", ";
+						Billing.callInfo = Billing.callInfo + purchases[j].productId + ", ";
 						owner.StartCoroutine(buyJewelConsumeCoroutine(owner, ownedProductId, String.Empty, String.Empty, purchases[j].originalJson, purchases[j].signature, orderNo));
 						while (!consumeFinished)
 						{
@@ -573,8 +567,8 @@ namespace SELDANOR
 			else
 			{
 				ManagerBase<Shop>.mError = true;
-				log = Billing.debugLog;
-				Billing.debugLog = log + "purchaseProduct:err[" + ManagerBase<Shop>.mErrorCode + "]\n";
+				log = Billing.callInfo;
+				Billing.callInfo = log + "purchaseProduct:err[" + ManagerBase<Shop>.mErrorCode + "]\n";
 				Debug.Log((object)"purchaseProduct:err");
 			}
 			ManagerBase<Shop>.mDone = true;
@@ -589,7 +583,7 @@ namespace SELDANOR
 		public static IEnumerator buyJewelConsumeCoroutine(MonoBehaviour owner, string productId, string transactionId, string receiptData, string purchaseData, string dataSignature, int orderNo)
 		{
 			consumeFinished = false;
-			if (!Billing.isInitialized)
+			if (!Billing.m_billing_init)
 			{
 				Billing.init(publicKey);
 				while (!ManagerBase<Billing>.isDone())
@@ -623,8 +617,8 @@ namespace SELDANOR
 					{
 						ManagerBase<Shop>.mErrorCode = WebAPI.ErrorResult;
 						ManagerBase<Shop>.mError = true;
-						log = Billing.debugLog;
-						Billing.debugLog = log + "chargeBegin:err[" + ManagerBase<Shop>.mErrorCode + "]\n";
+						log = Billing.callInfo;
+						Billing.callInfo = log + "chargeBegin:err[" + ManagerBase<Shop>.mErrorCode + "]\n";
 						Debug.Log((object)"chargeBegin:err");
 						consumeFinished = true;
 						yield break;
@@ -633,8 +627,8 @@ namespace SELDANOR
 					tranId = responseKeyInt;
 					SavePurchasesTransactionId(tranId);
 					SavePurchasesInfo(productId, transactionId, receiptData, purchaseData, dataSignature, orderNo);
-					log = Billing.debugLog;
-					Billing.debugLog = log + "chargeBegin:ok[" + tranId + "]\n";
+					log = Billing.callInfo;
+					Billing.callInfo = log + "chargeBegin:ok[" + tranId + "]\n";
 					Debug.Log((object)("chargeBegin:ok " + tranId));
 				}
 				// When the caller has no receipt, the receipt kept on the device is loaded and
@@ -702,7 +696,7 @@ namespace SELDANOR
 					// The stored receipt is cleared only after the server accepts it. If the app
 					// stops earlier, initPurchase replays the purchase.
 					Save.clrPurchasesInfo();
-					Billing.debugLog += "chargeEnd:ok\n";
+					Billing.callInfo += "chargeEnd:ok\n";
 					Debug.Log((object)"chargeEnd:ok");
 					chargeEndResult = getChargeEndResult();
 				}
@@ -722,8 +716,8 @@ namespace SELDANOR
 					ManagerBase<Shop>.mErrorCode = ManagerBase<Billing>.getErrorCode();
 					ManagerBase<Shop>.mError = true;
 				}
-				log = Billing.debugLog;
-				Billing.debugLog = log + "consumeProduct:err[" + ManagerBase<Shop>.mErrorCode + "]\n";
+				log = Billing.callInfo;
+				Billing.callInfo = log + "consumeProduct:err[" + ManagerBase<Shop>.mErrorCode + "]\n";
 				Debug.Log((object)"consumeProduct:err");
 				consumeFinished = true;
 			}
@@ -754,7 +748,7 @@ namespace SELDANOR
 		/// </summary>
 		private static IEnumerator initPurchaseCoroutine(MonoBehaviour owner, string key)
 		{
-			Billing.debugLog = String.Empty;
+			Billing.callInfo = String.Empty;
 			tranId = 0;
 			publicKey = key;
 			PreCoroutine(null);
@@ -769,16 +763,16 @@ namespace SELDANOR
 				ManagerBase<Shop>.mErrorCode = ManagerBase<Billing>.getErrorCode();
 				ManagerBase<Shop>.mError = true;
 				ManagerBase<Shop>.mDone = true;
-				log = Billing.debugLog;
-				Billing.debugLog = log + "Billing.init:err[" + ManagerBase<Shop>.mErrorCode + "]\n";
+				log = Billing.callInfo;
+				Billing.callInfo = log + "Billing.init:err[" + ManagerBase<Shop>.mErrorCode + "]\n";
 				Debug.Log((object)"Billing.init:err");
 				yield break;
 			}
-			Billing.debugLog += "Billing.init:ok\n";
+			Billing.callInfo += "Billing.init:ok\n";
 			Debug.Log((object)"Billing.init:ok");
 			if (Save.chkPurchasesInfo())
 			{
-				Billing.debugLog += "checkPurchasesInfo2:true\n";
+				Billing.callInfo += "checkPurchasesInfo2:true\n";
 				Debug.Log((object)"checkPurchasesInfo2:true");
 				Dictionary<string, object> purchasesInfo = Save.getPurchasesInfo();
 				tranId = (int)purchasesInfo["tranId"];
@@ -808,8 +802,8 @@ namespace SELDANOR
 							{
 								ManagerBase<Shop>.mErrorCode = WebAPI.ErrorResult;
 								ManagerBase<Shop>.mError = true;
-								log = Billing.debugLog;
-								Billing.debugLog = log + "chargeBegin:err[" + ManagerBase<Shop>.mErrorCode + "]\n";
+								log = Billing.callInfo;
+								Billing.callInfo = log + "chargeBegin:err[" + ManagerBase<Shop>.mErrorCode + "]\n";
 								Debug.Log((object)"chargeBegin:err");
 								ManagerBase<Shop>.mDone = true;
 								yield break;
@@ -823,8 +817,8 @@ namespace SELDANOR
 							int responseKeyInt = WebAPI.getResponseKeyInt("tranId");
 							tranId = responseKeyInt;
 							SavePurchasesTransactionId(tranId);
-							log = Billing.debugLog;
-							Billing.debugLog = log + "chargeBegin:ok[" + tranId + "]\n";
+							log = Billing.callInfo;
+							Billing.callInfo = log + "chargeBegin:ok[" + tranId + "]\n";
 							Debug.Log((object)("chargeBegin:ok " + tranId));
 						}
 					}
@@ -858,8 +852,8 @@ namespace SELDANOR
 							}
 							ManagerBase<Shop>.mErrorCode = WebAPI.ErrorResult;
 							ManagerBase<Shop>.mError = true;
-							log = Billing.debugLog;
-							Billing.debugLog = log + "chargeEnd:err[" + ManagerBase<Shop>.mErrorCode + "]\n";
+							log = Billing.callInfo;
+							Billing.callInfo = log + "chargeEnd:err[" + ManagerBase<Shop>.mErrorCode + "]\n";
 							Debug.Log((object)"chargeEnd:err");
 						}
 						else
@@ -870,7 +864,7 @@ namespace SELDANOR
 					}
 					else
 					{
-						Billing.debugLog += "chargeEnd:ok\n";
+						Billing.callInfo += "chargeEnd:ok\n";
 						Debug.Log((object)"chargeEnd:ok");
 					}
 					break;
@@ -878,7 +872,7 @@ namespace SELDANOR
 			}
 			else
 			{
-				Billing.debugLog += "chargeEnd:none\n";
+				Billing.callInfo += "chargeEnd:none\n";
 			}
 			WebAPI.getProductList(owner);
 			while (!ManagerBase<WebAPI>.isDone())
@@ -890,12 +884,12 @@ namespace SELDANOR
 				ManagerBase<Shop>.mErrorCode = WebAPI.ErrorResult;
 				ManagerBase<Shop>.mError = true;
 				ManagerBase<Shop>.mDone = true;
-				log = Billing.debugLog;
-				Billing.debugLog = log + "WebAPI.getProductList:err[" + ManagerBase<Shop>.mErrorCode + "]\n";
+				log = Billing.callInfo;
+				Billing.callInfo = log + "WebAPI.getProductList:err[" + ManagerBase<Shop>.mErrorCode + "]\n";
 				Debug.Log((object)"WebAPI.getProductList:err");
 				yield break;
 			}
-			Billing.debugLog += "WebAPI.getProductList:ok\n";
+			Billing.callInfo += "WebAPI.getProductList:ok\n";
 			Debug.Log((object)"WebAPI.getProductList:ok");
 			string[] array = new string[getProductListResult().productListCnt];
 			for (int i = 0; i < getProductListResult().productListCnt; i++)
@@ -927,7 +921,7 @@ namespace SELDANOR
 					for (int j = 0; j < purchases.Count; j++)
 					{
 						string productId = purchases[j].productId;
-						Billing.debugLog = Billing.debugLog + purchases[j].productId + ", ";
+						Billing.callInfo = Billing.callInfo + purchases[j].productId + ", ";
 						int num3 = 0;
 						// The orderNo passed on is the product's jewel count from the server list,
 						// or 0 if the product id is not listed.

@@ -8,7 +8,7 @@ namespace Share
 	/// 兵舎情報
 	/// </summary>
 	[Serializable]
-	public partial class BarracksData : FactoryBaseData
+	public class BarracksData : FactoryBaseData
 	{
 		/// <summary>
 		/// The table row for currentLevel must exist, because setData reads from it.

@@ -5,7 +5,7 @@ namespace Share
 {
 	/// <summary>
 	/// More of the player's castle, as its callers read it: the party cost limits (a develop
-	/// value, else the rank's), the areas, the population and the further names of its values.
+	/// value, else the rank's), the population, the strength and the values test scenes set.
 	/// </summary>
 	public partial class CastleData
 	{
@@ -31,10 +31,6 @@ namespace Share
 			}
 			set { m_BarracksMaxSpace = value; }
 		}
-		public int pqk { get { return BarracksMaxSpace; } set { BarracksMaxSpace = value; } }
-		public int castleCost { get { return BarracksMaxSpace; } }
-		public int troopsLimitCost { get { return BarracksMaxSpace; } }
-		public int BarracksCost { get { return BarracksMaxSpace; } }
 
 		/// <summary>the cost the defense walls may hold (set by develop mode, else the rank's)</summary>
 		public int DefenseMaxSpace
@@ -47,12 +43,6 @@ namespace Share
 			}
 			set { m_DefenseMaxSpace = value; }
 		}
-		public int pqm { get { return DefenseMaxSpace; } set { DefenseMaxSpace = value; } }
-		public int CostMax { get { return DefenseMaxSpace; } }
-		public int holdPoint { get { return DefenseMaxSpace; } }
-
-		/// <summary>the gold the barracks' next level costs</summary>
-		public int BarracksCostGold { get { return ShareFactoryDB.Instance.GetBarracksData().NeedGold; } }
 
 		/// <summary>the castle's strength</summary>
 		public int ForceValue { get { return m_ForceValue; } set { m_ForceValue = value; } }
@@ -63,32 +53,8 @@ namespace Share
 		public int RecoverPopulationMax { get { return (int)m_PopulationMax; } }
 		public int DefensePopulationMax { get { return (int)m_PopulationMax; } }
 
-		// the areas: the home town (CastleSize) and the living area (ShopSize)
-		public AREA HomeTown { get { return CastleSize; } set { CastleSize = value; } }
-		public AREA CF_MY_AREA_NO { get { return CastleSize; } set { CastleSize = value; } }
-		public AREA CF_MY_AREA_B { get { return CastleSize; } set { CastleSize = value; } }
-		public AREA NativePlace { get { return ShopSize; } set { ShopSize = value; } }
-		public AREA CF_MY_AREA { get { return ShopSize; } set { ShopSize = value; } }
-		public AREA AREA { get { return ShopSize; } set { ShopSize = value; } }
-
 		/// <summary>the player's name as stored (the display option is not applied)</summary>
 		public string CF_NAME { get { return GetPlayerName; } set { PlayerName = value; } }
-		public string castleData { get { return PlayerName; } }
-
-		public int max_ap { get { return MaxWspirit; } }
-		public int haveMoney { get { return SharePlayerDB.Instance.GetPlayerData().Gold; } }
-		public float NextLevelPercent { get { return FameRate; } }
-		public int staminaManufacturingMinute { get { return IntervalMinutes; } }
-		public int mCapacity { get { return Rank; } }
-		public int pqj { get { return campPartyIndex; } }
-		public int rankUpMaxRank { get { return ShareFactoryDB.Instance.GetMaxCastleRank(); } }
-
-		/// <summary>how many explore parties the castle has</summary>
-		public int unit { get { return ShareExploreDB.Instance.GetParties().Length; } }
-
-		// the store: the item limit and how many items are held
-		public long StrageItemNumMAX { get { return SharePlayerDB.Instance.GetPlayerData().MaxItemStoreNum; } }
-		public int StrageItemCount { get { return ShareItemDB.Instance.GetAllStoresFrameNum(); } }
 
 		/// <summary>the stock limits a sample scene sets</summary>
 		public int workGuildMaxStock;
@@ -118,7 +84,6 @@ namespace Share
 		public int costUnitHoldDef { get { return m_CostUnitHoldDef; } set { m_CostUnitHoldDef = value; } }
 		/// <summary>how many friends the player may have at this rank</summary>
 		public int friendMax { get { return m_FriendMax; } set { m_FriendMax = value; } }
-		public int maxFriend { get { return m_FriendMax; } }
 		/// <summary>the population and the stamina recovery at this rank</summary>
 		public long castlePeopleMax { get { return m_PeopleMax; } set { m_PeopleMax = value; } }
 		public long staminaRecover { get { return m_StaminaRecover; } set { m_StaminaRecover = value; } }

@@ -255,7 +255,7 @@ namespace Share
 				}
 				else
 				{
-					return CommonData.PLAYER_NAME_NULL;
+					return CommonData.DEFALUT_ANONYMOUS_NAME;
 				}
 			}
 

@@ -137,7 +137,7 @@ namespace Share
 		/// 研究時間
 		/// </summary>
 		[System.Serializable]
-		public partial class ProductTime
+		public class ProductTime
 		{
 			/// <summary>
 			/// _day holds the solo time and _help holds the time with help. Both are stored as

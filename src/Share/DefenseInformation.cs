@@ -55,7 +55,7 @@ namespace Share
 			get
 			{
 				CastleData castleData = ShareFactoryDB.Instance.GetCastleData();
-				return castleData.CostMax;
+				return castleData.DefenseMaxSpace;
 			}
 		}
 

@@ -19,7 +19,6 @@ namespace Share
 
 		public int No { get { return SkillNo; } }
 		public int defenseSkillParameterId { get { return SkillNo; } }
-		public string skillName { get { return name; } }
 		public int ࢌ { get { return SkillNo; } }
 
 		/// <summary>the skill number GameData.GetDefenseSkillParameter looks up</summary>

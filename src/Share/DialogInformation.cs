@@ -66,11 +66,6 @@ namespace Share
 			
 			private string _DialogAudioToDisplay;
 
-			// The dialog windows read the text as its title and the audio slot as its message
-			// (or page), as Gui.ExploreSelect builds it (index, title, message).
-			public string title { get { return _DialogSubtitleToDisplay; } }
-			public string message { get { return _DialogAudioToDisplay; } }
-		
 			public string dialogAudioToQueue
 			{
 				get

@@ -129,38 +129,8 @@ namespace Share
 		/// </summary>
 		public int DropTicketNo { get { return CheckDropNo(DROP_TYPE.TICKET); } }
 
-		// more names of the values in this class: the battle (host) and spawn kind the drop is for,
-		// its kind, count and what it is
-		public int hostId { get { return this.DropPrioriry; } }
-		public SwipeSpawnPoint.SPAWN_UNIT_TYPE targetSpawnUnitType { get { return this._dropIndex; } }
-		public DROP_TYPE dropItemType { get { return this._dropType; } }
-		public int dropCount { get { return this._dropNum; } }
-		public int dropGold { get { return this.DropGold; } }
-		public int gold { get { return this.DropGold; } }
-		public int dataNoTicket { get { return this.DropTicketNo; } }
-		public int TicketNo { get { return this.DropTicketNo; } }
-		public bool isTicket { get { return this.ExistDropTicket; } }
-		public bool isWeapon { get { return this.ExistDropWeapon; } }
-		public bool isTroops { get { return this.ExistDropTroops; } }
-		public bool isCrystal { get { return this.ExistDropCrystal; } }
-		// The result list's and the drop popup's names (GameDataHolder, SwipeBattle): the
-		// materials, the weapon (equipment) and its number, the crystal, a troop kept for the
-		// party, the rarity; materials count as the money and experience drops.
-		public bool isLvUpMaterialSrt { get { return this.ExistDropWeaponMaterial; } }
-		public bool isEvolutionMaterialSrt { get { return this.ExistDropEvolutionMaterial; } }
-		public bool isEquipment { get { return this.ExistDropWeapon; } }
-		public int targetUnitType { get { return this.DropWeaponNo; } }
-		public int crystalNo { get { return this.DropCrystalNo; } }
-		public int crystalLevel { get { return this._level; } }
-		public bool isReservedTroops { get { return this.ExistDropTroops; } }
-		public bool isMaterialMoney { get { return this.ExistDropWeaponMaterial; } }
-		public bool isMaterialExp { get { return this.ExistDropEvolutionMaterial; } }
-		public RARITY RarityNo { get { return this.DropRarity; } }
 		/// <summary>Drops carry no jewels (no drop kind is one).</summary>
 		public bool isJewel { get { return false; } }
-		/// <summary>The dropped thing's number (material, troop...), as the result list groups it.</summary>
-		public int dropItemRawData { get { return this._itemId; } }
-		public int dataNo { get { return this._itemId; } }
 		/// <summary>
 		/// ドロップチケットが存在するか
 		/// </summary>

@@ -161,8 +161,8 @@ namespace Share
 						// with no change shows only the old value.
 						changeStr = beforeLevel + "→[0066FF]" + nextLevel + "[-] / " + troopsData.levelMax;
 						strList.Add (changeStr);
-						if (nextLevelUpTroopsData.data.status != null) {
-							changeStr = troopsData.unitCost + " / " + nextLevelUpTroopsData.data.status.maxCost;
+						if (nextLevelUpTroopsData.status != null) {
+							changeStr = troopsData.unitCost + " / " + nextLevelUpTroopsData.status.Cost;
 						} else {
 							changeStr = "0 / 0";
 						}
@@ -173,7 +173,7 @@ namespace Share
 						strList.Add (changeStr);
 						changeStr = troopsData.defence + ((troopsData.defence == nextLevelUpTroopsData.defence) ? string.Empty : ("→[0066FF]" + nextLevelUpTroopsData.defence + "[-]"));
 						strList.Add (changeStr);
-						changeStr = troopsData.charisma + ((troopsData.charisma == nextLevelUpTroopsData.charisma) ? string.Empty : ("→[0066FF]" + nextLevelUpTroopsData.charisma + "[-]"));
+						changeStr = troopsData.BasePopulation + ((troopsData.BasePopulation == nextLevelUpTroopsData.BasePopulation) ? string.Empty : ("→[0066FF]" + nextLevelUpTroopsData.BasePopulation + "[-]"));
 						strList.Add (changeStr);
 						// The last line is the exp still needed for the next level.
 						changeStr = (nextTotalExp - totalExp).ToString ();
@@ -223,7 +223,7 @@ namespace Share
 				up1
 			};
 			this.m_resultComment = comments;
-			GameDataHolder.Instance.SetBattleResult (true, this.m_battleResult, ShareFactoryDB.Instance.GetCastleData ().mCapacity);
+			GameDataHolder.Instance.SetBattleResult (true, this.m_battleResult, ShareFactoryDB.Instance.GetCastleData ().Rank);
 		}
 		
 		
@@ -282,13 +282,6 @@ namespace Share
 		}
 		
 		
-		// The result screens' names (Gui.Explore, Gui.ExploreSelect): the battle result, the
-		// grade (also the treasure box opened), whether the secret town opened, the comments.
-		public ShareBattleResult exploreSpotResultType { get { return this.m_battleResult; } }
-		public SUCCESS_GRADE getExp { get { return this.m_resultGrade; } }
-		public SUCCESS_GRADE openTreasureBoxdIndex { get { return this.m_resultGrade; } }
-		public bool unitDropData { get { return this.m_isExploreMode; } }
-		public string[] exploreAdventureResultType { get { return this.m_resultComment; } }
 		/// <summary>The clear bonus (jewels) and the jewels held after it; the answer sets them (0: none).</summary>
 		public int bonusJewel { get; set; }
 		public int totalHas { get; set; }

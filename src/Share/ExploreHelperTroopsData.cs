@@ -16,9 +16,6 @@ namespace Share
 		/// </summary>
 		public AREA homeArea;
 		
-		/// <summary>The helper's troop as a TroopsData (what the helper views show).</summary>
-		public TroopsData exploreHelperTroopsData { get { return HelperTroops; } }
-
 		/// <summary>
 		/// The helper's troop as the helper select list shows and sorts it: its kind (troops
 		/// type, rarity, element, role), its attack and level.

@@ -96,8 +96,6 @@ namespace Share
 		}
 		
 		// The explore screens' names (Gui.Explore, Gui.ExploreSelect).
-		public ExploreListData[] exploreInfoList { get { return exploreList; } }
-		public ExploreListData[] supportExploreInfoList { get { return exploreListHelp; } }
 		public ExploreListData[] eventExploreInfoList {
 			get { return this.m_exploreList.Where (o => o.isEvent).ToArray (); }
 		}
@@ -105,6 +103,5 @@ namespace Share
 		public bool IsSelectInfo { get { return this.m_exploreList != null && this.m_exploreList.Count > 0; } }
 		/// <summary>Whether the secret-explore guide has been read (set once it has been shown).</summary>
 		public bool isReadSecretTutorial { get; set; }
-		public bool IsSecretTutorialDone { get { return isReadSecretTutorial; } }
 	}
 }

@@ -220,23 +220,7 @@ namespace Share
 		}
 		
 		
-		// more names of the values below
-		public long id { get { return this.idx; } }
-		public int ExploreId { get { return this.spotId; } }
-		public int exploreSpotId { get { return this.spotId; } }
-		public EXPLORE_STATUS Status { get { return this.status; } }
-		public EXPLORE_STATUS exploreStatus { get { return this.status; } }
-		public EXPLORE_TYPE ExploreType { get { return this.exploreType; } }
-		public EXPLORE_TYPE SkillType { get { return this.exploreType; } }
-		public EXPLORE_TYPE type { get { return this.exploreType; } }
 		public bool IsSecretExplore { get { return this.exploreType == EXPLORE_TYPE.SECRET; } }
-		public ShareTime FinishTime { get { return this.returnTime; } }
-		public string restTimeString { get { return this.scheduleText; } }
-		public ExploreRequireInfo ReqInfo { get { return this.exploreRequireInfo; } }
-		public ExploreRequireInfo Condition { get { return this.exploreRequireInfo; } }
-		public int difficulty { get { return this.resistDifficulty; } }
-		public int Difficulty { get { return this.resistDifficulty; } }
-		public bool FriendSupport { get { return this.isFriendHelpOK; } }
 
 		public int spotId {
 			get { return this.m_spotId; }
@@ -422,27 +406,13 @@ namespace Share
 			get { return this.m_predatorImageId; }
 		}
 		
-		// The explore screens' names (Gui.ExploreButton, ExploreInfo, ExploreSelect,
-		// ExplorePartySelectConfirm, ShareExploreDB, TelretiaOnlineProc).
-		public long listChapter { get { return this.m_idx; } }
-		// What the cancel request sends for the run (TelretiaOnlineProc.Explore_Cancel, in
-		// WebAPI.cancelExplore's order): its type, explore (area) and spot.
-		public EXPLORE_TYPE mainCost { get { return this.m_exploreType; } }
-		public int helperCost { get { return this.m_areaId; } }
-		public int uId { get { return this.m_spotId; } }
-		public int SpotRank { get { return this.m_resistDifficulty; } }
-		public int serchPoint { get { return this.m_spotId; } }
-		public int requireFriendPoint { get { return this.m_helpPoint; } }
-		public float defaultRate { get { return this.m_timeRate; } }
-		/// <summary>Time left of the run, read as an end time (the return time).</summary>
-		public ShareTime eventDate { get { return this.m_return; } }
 		/// <summary>New until a run has been started on it; cleared (flags above 0) once one has come home.</summary>
 		public bool IsNew { get { return this.m_status == EXPLORE_STATUS.NONE && !this.m_isExploreStart; } }
 		public int StageFlags { get { return this.m_status == EXPLORE_STATUS.FINISHED ? 1 : 0; } }
 		
 		/// <summary>
-		/// The event the spot belongs to (0 none), its message and end, the costs of the run and
-		/// its bonus texts; the list answer sets them.
+		/// The event the spot belongs to (0 none), its message and end, the messages and cheers
+		/// the run got, and its bonus texts; the list answer sets them.
 		/// </summary>
 		public int eventId { get; set; }
 		public string eventMessage { get; set; }
@@ -452,7 +422,6 @@ namespace Share
 		public string BonusExplanation { get; set; }
 		public string SecretBonusExplanation { get; set; }
 		public bool isEvent { get { return this.eventId != 0; } }
-		public bool IsEventData { get { return isEvent; } }
 		public bool IsSecretEvent { get { return isEvent && this.m_exploreType == EXPLORE_TYPE.SECRET; } }
 		/// <summary>Time left until the event ends, as a span (zero or less once it is over).</summary>
 		public ShareTime eventEndDate { get { return new ShareTime(this.eventEnd - ShareTime.Now); } }

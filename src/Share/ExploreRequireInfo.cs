@@ -139,15 +139,6 @@ namespace Share
 			get { return this.m_homeArea; }
 		}
 
-		// the names ShareExploreDB's requirement check reads these under
-		public int reqSecretPower { get { return this.m_minimumLevel; } }
-		public RARITY reqSecretRarity { get { return this.m_rarity; } }
-		public ELEMENT_TYPE[] AcceptElementList { get { return this.m_element; } }
-		public UNIT_TYPE[] AcceptSkillUnitTypList { get { return this.m_unitType; } }
-		public TROOPS_TYPE reqSecretTroopsType { get { return this.m_troopsType; } }
-		public int reqCityRank { get { return this.m_minimumRanking; } }
-		public AREA Area { get { return this.m_livingArea; } }
-		public AREA Area_Kind { get { return this.m_homeArea; } }
 		/// <summary>Stamina limit and life score the spot asks for (0: none); the spot's master data sets them.</summary>
 		public int reqStamina { get; set; }
 		public int reqLifeScoreId { get; set; }

@@ -26,8 +26,6 @@ namespace Share
 		public bool fvb;
 		
 		// other names the callers use for these values
-		public System.DateTime fvc { get { return compTime; } set { compTime = value; } }
-		public System.DateTime finishDate { get { return compTime; } }
 		public int no { get { return PartyNo; } }
 		/// <summary>The party's leader (the troop in slot 0), whose skill leads a secret explore.</summary>
 		public int secretUid { get { return GetTroopsUid(0); } }
@@ -36,7 +34,6 @@ namespace Share
 		public string strSpName;
 		public int spIcon;
 		public string strSpInfo;
-		public bool ࡅ { get { return isPartyCostOver; } set { isPartyCostOver = value; } }
 		public EXPLORE_STATUS ࡉ { get { return status; } set { status = value; } }
 		
 		public EXPLORE_STATUS status {

@@ -68,12 +68,5 @@ namespace Share
 		public EXPLORE_SUPPORT_TYPE explorerType {
 			get { return this.m_supportType; }
 		}
-		
-		// The names the support request is sent under (TelretiaOnlineProc.Explore_SetSupport).
-		public int playerId { get { return this.m_uid; } }
-		public int fubaseIdx { get { return this.m_partyIdx; } }
-		public long monstarIdx { get { return this.m_recruitIdx; } }
-		public int exclusiveSkillLv { get { return this.m_consumeTp; } }
-		public EXPLORE_SUPPORT_TYPE exploreType { get { return this.m_supportType; } }
 	}
 }

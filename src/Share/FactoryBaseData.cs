@@ -145,7 +145,7 @@ namespace Share
 
 				// Until the tutorial flag is set, the full base time is shown instead of a live
 				// countdown.
-				if (! ShareTutorial.Instance.GetNewGameTutorialData().COMPLETE_LESSON_STAY_FINISH)
+				if (! ShareTutorial.Instance.GetNewGameTutorialData().isCompleted)
 				{
 					return defaultTime;
 				}

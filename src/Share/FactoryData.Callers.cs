@@ -43,18 +43,12 @@ namespace Share
 				return (next != null) ? next.NeedGold : 0;
 			}
 		}
-		public int goldForLvup { get { return NeedGold; } }
-		public int requireGold { get { return NeedGold; } }
-		public int lvlUpCost { get { return NeedGold; } }
 
 		/// <summary>the facility's top level in its table</summary>
 		public int rankUpMaxGrade
 		{
 			get { return (GetLevelInfos() ?? new FactoryLevelInformation[0]).Where(info => info != null).Select(info => info.Level).DefaultIfEmpty(CurrentLevel).Max(); }
 		}
-
-		public int Level { get { return CurrentLevel; } }
-		public DateTime laastLvlUpTime { get { return LevelUpEndTime; } }
 	}
 
 	public partial class FactoryLevelInformation
@@ -64,16 +58,6 @@ namespace Share
 
 		/// <summary>the gold that raising the facility to this level costs</summary>
 		public int NeedGold { get { return m_NeedGold; } set { m_NeedGold = value; } }
-		public int GoldReqToNextLv { get { return m_NeedGold; } }
-
-		/// <summary>the castle rank that opens this level</summary>
-		public int openCastleRank { get { return NextCastleFame; } }
-	}
-
-	public partial class BarracksData
-	{
-		/// <summary>the weapon workshops: the recipes the barracks holds</summary>
-		public WeaponRecipeParameterInformation[] WorkshopList { get { return WeaponRecipeInfos; } }
 	}
 
 	public partial class DefenseData
@@ -83,28 +67,5 @@ namespace Share
 
 		/// <summary>the wall sale refund rate the facility gives when a wall holds none of its own</summary>
 		public int SaleRefund { get { return m_SaleRefund; } set { m_SaleRefund = value; } }
-	}
-
-	public partial class PlantData
-	{
-		// the two product slots under the names the town reads
-		public ProductionInformation Clover { get { return RailwayProductInfo; } }
-		public ProductionInformation Carrot { get { return NormalProductInfo; } }
-		public ProductionInformation gadgetState { get { return NormalProductInfo; } }
-
-		/// <summary>how many crystals the plant makes at this level and the next</summary>
-		public int CrystalLevel { get { return AvailableCount; } }
-		public int NextCrystalLevel { get { return NextAvailableCount; } }
-
-		public partial class ProductionInformation
-		{
-			public TimeSpan timeLeft { get { return RemainTime; } }
-			public TimeSpan RequireJewel { get { return RemainTime; } }
-			public DateTime completeTime { get { return EndDate; } }
-			/// <summary>the product: the guardian's number, or the crystal's uid</summary>
-			public int ProductNo { get { return GuardianNo; } }
-			/// <summary>how many weapon materials the slot makes</summary>
-			public int WeaponMaterialCount { get { return CrystalLv; } }
-		}
 	}
 }

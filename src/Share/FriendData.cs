@@ -32,23 +32,17 @@ namespace Share
 		}
 
 		public int userId { get { return m_userId; } }
-		public int UserID { get { return m_userId; } }
-		public int _fid { get { return m_userId; } }
 		public string Name { get { return m_name; } }
 		public int Level { get { return m_level; } }
 		public DateTime LogInTime { get { return new DateTime(m_loginTimeTicks); } }
-		public DateTime _lastDate { get { return LogInTime; } }
 		public int TroopsId { get { return m_troopsId; } }
 		public int TroopsLevel { get { return m_troopsLevel; } }
 		public int SkillLevel { get { return m_skillLevel; } }
 		public int CostumeId { get { return m_costumeId; } }
-		public bool IsNew { get { return m_isNew; } }
+		public bool IsNew { get { return m_isNew; } set { m_isNew = value; } }
 		public int WeaponId { get { return m_weaponId; } }
-		// The friend screens' names (GUI_TownB_Friend, FriendInfoViewBase): the leader troop,
-		// the rank sort key (level), the new mark, the user data and its title, evolved or not.
-		public TroopsData _presetTroopsData { get { return FriendTroops; } }
-		public int _Title { get { return m_level; } }
-		public bool _isNew { get { return m_isNew; } set { m_isNew = value; } }
+		// The friend screens' values (GUI_TownB_Friend, FriendInfoViewBase): the new mark, the
+		// user data and its title, the leader's kind, evolved or not.
 		public FriendData FriendUserData { get { return this; } }
 		/// <summary>A title a player may wear (its name and first text line).</summary>
 		public class FriendTitle

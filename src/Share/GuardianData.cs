@@ -5,7 +5,7 @@ namespace Share
 {
 	/// <summary>アプリ内で使用する守護神データを示すクラス</summary>
 	[Serializable]
-	public partial class GuardianData
+	public class GuardianData
 	{
 		[SerializeField] private int					m_uid;
 		[SerializeField] private int					m_no;	// 守護神DB上の番号
@@ -175,7 +175,7 @@ namespace Share
 
 	/// <summary>アプリ内で使用する守護神固体値情報を示すクラス</summary>
 	[Serializable]
-	public partial class GuardianAdjustmentInformation
+	public class GuardianAdjustmentInformation
 	{
 		/// <summary>
 		/// All fields are whole-number percentages or plain counts.

@@ -90,7 +90,7 @@ namespace Share
 	}
     /// <summary>守護神の特効情報クラス</summary>
     [Serializable]
-    public partial class GuardianWeakData
+    public class GuardianWeakData
     {
         /// <summary>どの方向の特効か</summary>
         public enum WEAK_DIR

@@ -59,28 +59,13 @@ namespace Share
 
 		/// <summary>the friend points choosing the helper gives</summary>
 		public int fphelp { get { return m_friendPoint; } set { m_friendPoint = value; } }
-		public int friend_point { get { return m_friendPoint; } }
 
 		public string guildName { get { return m_guildName; } }
 		public string spName { get { return m_spName; } }
 		public string spInfoName { get { return m_spInfoName; } }
 
-		// the values the list constructor takes, under its names
-		public int capacity { get { return m_level; } }
-		public int battleIcon { get { return m_outfitId; } }
-		public int spIcon { get { return m_weaponId; } }
-		/// <summary>the player's rank (the list prefers helpers near the player's level)</summary>
-		public int comment { get { return m_playerRank; } }
-		/// <summary>when the helper's player was last seen</summary>
-		public DateTime lastCreatedAt { get { return LogoutTime; } }
-
 		/// <summary>the helper's player, whose title the friend views read (helpers' titles are not sent: none)</summary>
-		public HelperTroopsData HelperUserTroops { get { return this; } }
 		public FriendData.FriendTitle Title { get { return null; } }
-
-		/// <summary>the lent troop under more names</summary>
-		public TroopsData m_SpCombo { get { return HelperTroops; } }
-		public TroopsData data { get { return HelperTroops; } }
 
 		/// <summary>the lent troop's attack (0 for an unknown kind)</summary>
 		public int CombatPower
@@ -95,14 +80,10 @@ namespace Share
 		/// <summary>the helper was picked for the sortie (GameDataHolder hands out only the picked one)</summary>
 		public bool SelectedHelper { get { return true; } }
 
-		/// <summary>the helper's leader skill, reported as the aid skill</summary>
-		public int ExecSkill { get { return m_leaderSkillId; } }
-
 		// values the battle and explore reports send for a helper
 		public int generalTagCategoryID;
 		public int Janken;
 		public int mvp;
 		public int bannerIdx;
-		public int pos { get { return m_helperIndex; } }
 	}
 }

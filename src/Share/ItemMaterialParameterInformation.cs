@@ -8,7 +8,7 @@ namespace Share
 	/// 武器素材パラメータ情報
 	/// </summary>
 	[System.Serializable]
-	public partial class ItemMaterialParameterInformation
+	public class ItemMaterialParameterInformation
 	{
 		[SerializeField]
 		private int _noMaterial;

@@ -8,7 +8,7 @@ namespace Share
 	/// 商品データ
 	/// </summary>
 	[System.Serializable]
-	public partial class ItemStoreData
+	public class ItemStoreData
 	{
 		/// <summary>最大基本購入可能数</summary>
 		public const int MAX_AMOUNT_NORMAL = 99;

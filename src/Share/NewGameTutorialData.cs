@@ -31,26 +31,17 @@ namespace Share
 		public bool oldTutorial;
 		public int TutorialQuestGetTroops;
 
-		public bool IsFinished { get { return m_isFinished; } set { m_isFinished = value; } }
-		public bool IsCompleted { get { return m_isFinished; } set { m_isFinished = value; } }
 		public bool isCompleted { get { return m_isFinished; } set { m_isFinished = value; } }
-		public bool IsClear { get { return m_isFinished; } set { m_isFinished = value; } }
-		public bool isClear { get { return m_isFinished; } set { m_isFinished = value; } }
-		public bool isCleared { get { return m_isFinished; } set { m_isFinished = value; } }
-		public bool COMPLETE_LESSON_STAY_FINISH { get { return m_isFinished; } }
 
 		/// <summary>the tutorial step reached</summary>
 		public int StepFirstNo { get { return m_step; } set { m_step = value; } }
-		public int ࣄ { get { return m_step; } set { m_step = value; } }
 
 		/// <summary>the troop number the tutorial gacha gives</summary>
 		public int qea { get { return m_gachaTroopsNo; } set { m_gachaTroopsNo = value; } }
 		public void SetGachaTroopsNo(int troopsNo) { m_gachaTroopsNo = troopsNo; }
 
 		/// <summary>the uid of the party leader the tutorial uses</summary>
-		public int ࠆ { get { return m_leaderUid; } set { m_leaderUid = value; } }
-		public int Uid { get { return m_leaderUid; } }
-		public int unitId { get { return m_leaderUid; } }
+		public int Uid { get { return m_leaderUid; } set { m_leaderUid = value; } }
 
 		/// <summary>the uid of the index-th troop the player started with (the first held; 0: none)</summary>
 		public int DefaultTroopsUid(int index)
@@ -59,7 +50,6 @@ namespace Share
 			return (set != null && 0 <= index && index < set.Length && set[index] != null) ? set[index].Uid : 0;
 		}
 
-		public int[] ࠏ { get { return m_questGetTroopsUids; } set { m_questGetTroopsUids = value ?? new int[0]; } }
 		public int[] ࡢ { get { return m_questGetTroopsUids; } set { m_questGetTroopsUids = value ?? new int[0]; } }
 
 		/// <summary>the uid of the index-th troop the tutorial quest gave (0: none yet)</summary>

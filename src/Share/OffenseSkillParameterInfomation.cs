@@ -20,7 +20,5 @@ namespace Share
 		public int No { get { return SkillNo; } }
 		public int offenseSkillParameterId { get { return SkillNo; } }
 		public int qbi { get { return SkillNo; } }
-		public int skillId { get { return SkillNo; } }
-		public string skillName { get { return name; } }
 	}
 }

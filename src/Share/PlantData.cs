@@ -8,7 +8,7 @@ namespace Share
 	/// 研究所工場用 生産品データ定義
 	/// </summary>
 	[Serializable]
-	public partial class PlantData : FactoryBaseData
+	public class PlantData : FactoryBaseData
 	{
 		/// <summary>
 		/// 生産可能個数（解禁数）
@@ -185,7 +185,7 @@ namespace Share
                 TimeSpan currentTime = ProductionTime;
                 DateTime defaultTime = ShareTime.DateTimeFromUtc;
 
-                if (!ShareTutorial.Instance.GetNewGameTutorialData().COMPLETE_LESSON_STAY_FINISH)
+                if (!ShareTutorial.Instance.GetNewGameTutorialData().isCompleted)
                 {
                     return currentTime;
                 }
@@ -326,7 +326,7 @@ namespace Share
         /// ProductionState.
         /// </summary>
         [Serializable]
-        public partial class ProductionInformation
+        public class ProductionInformation
 		{
 			/// <summary>
 			/// 聖霊数
@@ -407,7 +407,7 @@ namespace Share
 				{
 					// During the tutorial the full production time is returned, matching the
 					// facility timer.
-					if(! ShareTutorial.Instance.GetNewGameTutorialData().COMPLETE_LESSON_STAY_FINISH)
+					if(! ShareTutorial.Instance.GetNewGameTutorialData().isCompleted)
 					{
 						return RequireTime;
 					}

@@ -348,26 +348,6 @@ namespace Share
 		[SerializeField]
 		private PvpHistoryData.DefenseData[] m_DefenseDatas;
 
-		// The history screens' names (GUI_TownB_PvpHistorySimpleView, VersusHistoryDetail,
-		// Gui.pvp.detail).
-		public bool isPvp { get { return this.m_GoEvent; } }
-		public int defenseGuardianID { get { return this.g_DefenseGeneralImage; } }
-		public string AttackedName { get { return this.m_RoomName; } }
-		public string opponentName { get { return this.m_RoomName; } }
-		public int RatingDiff { get { return this.m_Dp; } }
-		public int vsPoint { get { return this.m_Dp; } }
-		public PvpHistoryData.DefenseData[] attack { get { return this.m_DefenseDatas; } }
-		/// <summary>Defenses won: the defense rows from this index on count as lost.</summary>
-		public int success { get { return this.m_WinCount; } }
-		public TroopsData[] actkepData { get { return this.m_AttackTroops; } }
-		public TroopsData[] troops { get { return this.m_AttackTroops; } }
-		public bool knel { get { return this.m_IsMyGuardianWin; } }
-		public bool paper { get { return this.m_IsEnemyGuardianWin; } }
-		public bool igyo { get { return this.m_IsExpeditionGuardianResult; } }
-		public int defenseCastleLv { get { return this.m_AttackMemberLevel; } }
-		public int attackFactoryLv { get { return this.m_AttackMemberLevel; } }
-		public int clanBeforePvpRank { get { return this.m_Rank; } }
-		public int beforePvpRank { get { return this.m_Rank; } }
 		/// <summary>The side that won: the attacker on a victory result, else the defender.</summary>
 		public PVP_TYPE winnerPvpType
 		{
@@ -451,16 +431,6 @@ namespace Share
 					return this.telretiaPvpAttackRateTotal;
 				}
 			}
-
-			// The seven rates as the defense detail's seven bars read them, in order (sword,
-			// cavalry, bow, gun, magic, bomb, arms).
-			public float sword { get { return this.telretiaPvpAttackRateTroops; } }
-			public float cavalry { get { return this.telretiaPvpAttackRateGuardian; } }
-			public float bow { get { return this.telretiaPvpAttackRateNormal; } }
-			public float gun { get { return this.telretiaAttackRateGuardianPowerSum; } }
-			public float magic { get { return this.telretiaAttackRateGuardianSkill; } }
-			public float bom { get { return this.telretiaAttackRateGuardianSp; } }
-			public float arms { get { return this.telretiaPvpAttackRateTotal; } }
 
 			[SerializeField]
 			private float telretiaPvpAttackRateTroops;
@@ -627,14 +597,6 @@ namespace Share
 			[SerializeField]
 			private int[] k_GuardianSp;
 
-			// The defense detail's names (Gui.pvp.detail.DefenseDetail).
-			public TroopsData[] troops { get { return this.m_Troops; } }
-			public GuardianData guardian { get { return this.m_Guardian; } }
-			public bool isGuardian { get { return HasGuardian; } }
-			public int rate { get { return this.m_RateToPrevious; } }
-			public int winAdd { get { return this.m_RateToSource; } }
-			public int spNum { get { return this.k_SkillUsingNumber; } }
-			public PvpHistoryData.AttackRate rate_att { get { return this.m_AttackRate; } }
 			/// <summary>The leader's place in the team and the time (ms) the defense was wiped out; the answer sets them.</summary>
 			public int leaderIndex { get; set; }
 			public int extermination { get; set; }
@@ -860,24 +822,14 @@ namespace Share
 		[SerializeField]
 		private int m_TelretiaPvpPoint;
 
-		// The ranking and reward screens' names (GUI_TownB_Ranking, GUI_TownB_Reward,
-		// GUI_TownB_PvpSelection, TelretiaOnlineProc.Battle).
-		public PvpRankingType[] selectionRankingTypes { get { return this.k_RankingTypes; } }
-		public PVP_EXEC_STATE vspvpRankingStatus { get { return this.k_PvpExecSts; } }
-		public PvpRewardInformation vspvpReward { get { return this.k_RewardInfo; } }
+		/// <summary>The player's points (TelretiaOnlineProc.Battle sets them after a battle).</summary>
 		public int myPoint { get { return this.m_TelretiaPvpPoint; } set { this.m_TelretiaPvpPoint = value; } }
-		public int vsCrystalPower { get { return this.m_TelretiaPvpPoint; } }
-		public DateTime finalize { get { return EndDate; } }
-		public DateTime ࡖ { get { return EndDate; } }
 		/// <summary>
 		/// The ranking's id (sent with every ranking request), its start, and the page of the
 		/// last ranking's result; the answer sets them.
 		/// </summary>
 		public int pvpCtrlGid_ { get; set; }
-		public int ࡲ { get { return pvpCtrlGid_; } }
-		public int pwn { get { return pvpCtrlGid_; } }
 		public DateTime start { get; set; }
-		public DateTime pwq { get { return start; } }
 		public string ࢥ { get; set; }
 	}
 
@@ -912,9 +864,7 @@ namespace Share
 		[SerializeField]
 		private PvpRewardData[] m_Rewards;
 
-		// The reward screen's names (GUI_TownB_Reward): the rewards by points, and the page
-		// (URL) of the notes on the ranking rewards (null until the answer sets it).
-		public PvpRewardData[] listVSPoint { get { return this.m_Rewards; } }
+		/// <summary>The page (URL) of the notes on the ranking rewards (null until the answer sets it).</summary>
 		public string rankingRewardAttentionHTML { get; set; }
 	}
 
@@ -945,10 +895,6 @@ namespace Share
 				return this.m_RewardRank;
 			}
 		}
-
-		/// <summary>The points (rank) this reward is given at (GUI_TownB_Reward).</summary>
-		public int vsPoint { get { return this.m_RewardRank; } }
-		public PvpRewardItem[] rewardItems { get { return this.m_RewardItem; } }
 
 		public PvpRewardItem[] Rewards
 		{
@@ -1016,11 +962,5 @@ namespace Share
 				return this.m_RewardValue2;
 			}
 		}
-
-		// The reward item view's names (GUI_TownB_RewardItem): kind, id, count, and a crystal's level.
-		public PVP_REWARD_TYPE itemType { get { return this.k_RewardType; } }
-		public int useItemID { get { return this.m_RewardId; } }
-		public int itemNum { get { return this.m_RewardValue; } }
-		public int level { get { return this.m_RewardValue2; } }
 	}
 }

@@ -17,6 +17,5 @@ namespace Share
 
 		public int id { get { return m_id; } }
 		public string text { get { return m_text; } }
-		public int ࢻ { get { return m_id; } }
 	}
 }

@@ -25,15 +25,5 @@ namespace Share
 		public int FetchOwnIndex;
 		public int FetchCount;
 
-		public RANKING_FETCH_TYPE FetchType { get { return fetchType_; } set { fetchType_ = value; } }
-		public RANKING_FETCH_TYPE ࣀ { get { return fetchType_; } set { fetchType_ = value; } }
-		public int ࡰ { get { return pvpCtrlGid_; } set { pvpCtrlGid_ = value; } }
-		public int ࡇ { get { return selectRankGid_; } set { selectRankGid_ = value; } }
-		public int pxq { get { return pageNo_; } set { pageNo_ = value; } }
-		// The filter chosen (depth and id), the ranking page's id, and the ranking's id.
-		public int ࠃ { get { return statusSelectType_; } set { statusSelectType_ = value; } }
-		public int ࡕ { get { return rankingSelectValue0_; } set { rankingSelectValue0_ = value; } }
-		public int pxo { get { return rankingSelectGid_; } set { rankingSelectGid_ = value; } }
-		public int pxp { get { return pvpCtrlGid_; } set { pvpCtrlGid_ = value; } }
 	}
 }

@@ -69,9 +69,6 @@ public class PvpMatchingData
         public int PlanStatus { get { return plan_status; } }
         public string PlanName { get { return plan_name; } }
         public int PlanPending { get { return plan_pending; } }
-        /// <summary>The plan's value in the battle (its status) and its price (the pending cost).</summary>
-        public int productValue { get { return plan_status; } }
-        public int price { get { return plan_pending; } }
     }
 
     long player_id;//< プレイヤーID

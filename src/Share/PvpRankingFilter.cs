@@ -20,7 +20,5 @@ namespace Share
 		public RANKING_FETCH_TYPE fetchType { get { return m_fetchType; } }
 		public int id { get { return m_id; } }
 		public string text { get { return m_text; } }
-		public int pxl { get { return m_id; } }
-		public RANKING_FETCH_TYPE pxk { get { return m_fetchType; } }
 	}
 }

@@ -17,7 +17,6 @@ namespace Share
 		public bool isOpen;
 		public bool isLocked;
 		/// <summary>The PvP button stays locked while this is on (Gui.HomeBtSubWithTimeProc).</summary>
-		public bool daihyo { get { return isLocked; } }
 		public bool endTutorialFirstBattle;
 		public bool first_enemy_is_npc;
 		public bool _townTutorialMode;

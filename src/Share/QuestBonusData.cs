@@ -28,9 +28,6 @@ namespace Share
 
 		// クエストNo
 		public int No { get { return this.questNo; } }
-		// The callers read the quest type and number under these names too.
-		public QUEST_TYPE TypeId { get { return this.questType; } }
-		public int QuestNo { get { return this.questNo; } }
 
 		// クエスト効果補正タイプ
 		public QUEST_BONUS_TYPE BonusType { get { return this.bonusType; } }
@@ -94,17 +91,6 @@ namespace Share
 				return "あと " + ShareUtils.ToTimeString(CurrentLeftTime, tsLabel);
 			}
 		}
-
-		// Other names the callers read (GUI_TownB_QuestButton, GameDataHolder, ShareQuestDB,
-		// SwipeBattle): the text, the kind and its rate, the time left and the end.
-		public string bonusString { get { return TypeStrWithValue; } }
-		public QUEST_BONUS_TYPE type { get { return this.bonusType; } }
-		public QUEST_BONUS_TYPE questBonusType { get { return this.bonusType; } }
-		public float value { get { return this.bonusValue; } }
-		public float questBonus { get { return this.bonusValue; } }
-		public TimeSpan EffectiveTotalTimeSpan { get { return CurrentLeftTime; } }
-		public TimeSpan LimitSpan { get { return CurrentLeftTime; } }
-		public DateTime LimitTime { get { return ReleaseEndTime; } }
 
 		public QuestBonusData Clone()
 		{

@@ -125,22 +125,11 @@ namespace Share
 			}
 		}
 
-		// The callers read the quest's type and number under these names too.
-		public QUEST_TYPE QuestType { get { return Type; } }
-		public int QuestNo { get { return No; } }
-
 		// クリアボーナスタイプ
 		public CLEAR_BONUS_TYPE ClearBonus { get { return clearBonus; } }
 
-		// Other names the callers read (GameDataHolder, ShareQuestDB, SwipeBattle): the name, its
-		// world, its place in the list (its number), the clear bonus, the day-of-week limit.
-		public string QuestName { get { return questName; } }
-		public string Title { get { return questName; } }
-		public string WorldName { get { return questName; } }
+		/// <summary>The quest's world as a number.</summary>
 		public int WorldNo { get { return (int)worldType; } }
-		public int Order { get { return questNo; } }
-		public CLEAR_BONUS_TYPE ClearBonusType { get { return clearBonus; } }
-		public bool BaseClearDayOfWeek { get { return HasConditionDayOfWeek; } }
 		/// <summary>The group of special quests only one of which is offered at a time (-1: none).</summary>
 		public int QuestLinkNo { get { return -1; } }
 

@@ -39,10 +39,6 @@ namespace Share
 			get { return this.atk; }
 		}
 
-		/// <summary>The boss's vitality at full, and the damage expected of this battle (SwipeBossBase).</summary>
-		public long BossMaxVital { get { return this.hp; } }
-		public long NowVital { get { return this.atk; } }
-
 		public long defValue
 		{
 			get { return this.def; }

@@ -59,24 +59,7 @@ namespace Share
             set { page = value; }
         }
 
-        // The ranking screen's names (Gui.RaidRanking): the raid and boss, the fetch type, the
-        // filter value, the page move (0 the filter's page, 1 higher, 2 lower) and the offset
-        // it moves from.
-        public int cc { get { return RaidNo; } set { RaidNo = value; } }
-        public int ch { get { return BossNo; } set { BossNo = value; } }
-        public RANKING_FETCH_TYPE ck { get { return FetchType; } set { FetchType = value; } }
-        public int ct { get { return FilterValue; } set { FilterValue = value; } }
-        public int cj { get { return Page; } set { Page = value; } }
-        public int cl { get { return Offset; } set { Offset = value; } }
-        public int PageMove { get { return Page; } }
-        public int FilterId { get { return FilterValue; } }
-        // The names the ranking request is sent under (TelretiaOnlineProc.Raid_GetRankingInfo):
-        // raid, page move, fetch type, filter, offset and the rows a page holds.
-        public int riIndex { get { return RaidNo; } }
-        public int myUid { get { return Page; } }
-        public RANKING_FETCH_TYPE rankingType { get { return FetchType; } }
-        public int rankFilterId { get { return FilterValue; } set { FilterValue = value; } }
-        public int rankPage { get { return Offset; } }
+        /// <summary>The rows a ranking page holds (sent with the ranking request).</summary>
         public int rankPageDisp { get { return 100; } }
     }
 }

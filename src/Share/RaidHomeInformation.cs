@@ -48,10 +48,5 @@ namespace Share
 			}
 		}
 
-		// The home raid button's names (Gui.HomeRaidButton): over, shown, and shown from when.
-		public bool isFinish { get { return isAfterTime; } }
-		public bool isVisible { get { return isInPeriodTime; } }
-		public DateTime enableTime { get { return AvailableTime; } }
-
 	} // end of class RaidHomeInformation
 } // end of namespace Share

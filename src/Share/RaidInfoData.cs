@@ -60,50 +60,10 @@ namespace Share
 			get { return this.isLatest; }
 		}
 
-		// more names of the values in this class. A raid event is told apart by its boss
-		// (QuestParameterData.GetRaidEventInfo takes the boss number and whether level is over 1).
-		public RAID_STATUS raidStatus { get { return this.status; } }
-		public RAID_MODE raid_mode { get { return this.raidMode; } }
-		public RAID_MODE raid_type { get { return this.raidMode; } }
-		public RAID_MODE BattleType { get { return this.raidMode; } }
-		public int boss { get { return this.bossGuardianNo; } }
-		public int boss_gid { get { return this.bossGuardianNo; } }
-		public int ID { get { return this.bossGuardianNo; } }
-		public int EventID { get { return this.bossGuardianNo; } }
-		public int eventID { get { return this.bossGuardianNo; } }
-		public int eventNo { get { return this.bossGuardianNo; } }
-		public int RaidQuestID { get { return this.bossGuardianNo; } }
-		public int LocationId { get { return this.bossGuardianNo; } }
-		public int SelectedStageNo { get { return this.bossGuardianNo; } }
-		public int m_rn { get { return this.bossGuardianNo; } }
-		public int Difficulty { get { return this.level; } }
-		public int RaidStep { get { return this.level; } }
-		public int raidChallengeCount { get { return this.level; } }
-		public int stage { get { return this.level; } }
-		public int RaidType { get { return this.level; } }
-		public int FloorMax { get { return this.level; } }
-		public int m_ins { get { return this.level; } }
-		public string QuestName { get { return this.name; } }
-		public string StageName { get { return this.name; } }
-		public ShareTime timeLimit { get { return this.holdTime; } }
-		public ShareTime available_period_from { get { return this.availableTime; } }
-		// The raid screens' names. The raid is told by its level (its raid id) and its boss.
-		public int memberid { get { return this.level; } }
-		public int uid { get { return this.level; } }
-		public int cc { get { return this.level; } }
-		public int baseId { get { return this.bossGuardianNo; } }
-		public int ch { get { return this.bossGuardianNo; } }
-		public RAID_MODE be { get { return this.raidMode; } }
-		/// <summary>Damage dealt to the boss so far (hp minus Defeat) and the boss's hp left, 1 to 0.</summary>
-		public long damages { get { return this.attack; } }
-		public float progress { get { return HpRatio; } }
+		/// <summary>Whether the player has hit the boss (taken part in the raid).</summary>
 		public bool isMember { get { return 0L < this.attack; } }
 		public bool isRecovered { get { return this.status == RAID_STATUS.COMBACK; } }
 		public bool isEndOpen { get { return isEventAfterglow(); } }
-		public int currentWave { get { return this.gauge; } }
-		public string areaName { get { return this.name; } }
-		public string detail { get { return this.exp; } }
-		public GuardianInformation ownerData { get { return Guardian; } }
 		public string raidTimeText { get { return this.holdTime.ToDateTime().ToString("M/d HH:mm") + "まで"; } }
 		/// <summary>
 		/// The player's own records in this raid and the screen's switches; the server answer sets
@@ -122,11 +82,6 @@ namespace Share
 		public string endHtml { get; set; }
 		// What a raid battle's start request sends (SwipeBattleScript).
 		public int ParticipantCount { get; set; }
-		// The raid and boss a raid battle's end is sent for (TelretiaOnlineProc.Raid_EndBattle).
-		public int sessionId0 { get { return this.level; } }
-		public int sessionId1 { get { return this.bossGuardianNo; } }
-		public long RaidHp { get { return this.hp; } }
-		public int PersonalPowerLevel { get { return this.level; } }
 		/// <summary>A raid boss battle (RAID mode) rather than the normal raid.</summary>
 		public bool IsBoss() { return this.raidMode == RAID_MODE.RAID; }
 		/// <summary>The boss's special gauge and phase at the start: gauge of 100, the boss's hp left.</summary>

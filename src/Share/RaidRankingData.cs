@@ -69,10 +69,6 @@ namespace Share
         public RaidRankingInfo[] Rankings { get { return rankings; } }
         public int MyScore { get { return myScore; } }
         // The ranking screen's names (Gui.RaidRanking, RaidRankingSelection).
-        public RaidRankingInfo[] list { get { return rankings; } }
-        public RaidRankingFilter[] categories { get { return filters; } }
-        public System.DateTime start_dt { get { return StartTime; } }
-        public System.DateTime end_dt { get { return EndTime; } }
         /// <summary>
         /// Where this page starts in the whole ranking; the next request carries it on (cl) so a
         /// higher or lower page is taken from here. The answer sets it.
@@ -99,10 +95,6 @@ namespace Share
         public RANKING_FETCH_TYPE FetchType { get { return fetchType; } }
         public int Value { get { return value; } }
         public string Label { get { return label; } }
-        // The selection list's names.
-        public RANKING_FETCH_TYPE category_type { get { return fetchType; } }
-        public int ct { get { return value; } }
-        public string name { get { return label; } }
     }
 
     [System.Serializable]
@@ -140,10 +132,7 @@ namespace Share
         public int Score { get { return score; } }
         public int TroopsNo { get { return troopsNo; } }
         public bool IsSelf { get { return isSelf; } }
-        // The ranking row's names (GUI_TownB_PvpRankingData): the score is a time in ms in the
-        // normal mode, a damage in the raid mode.
-        public bool is_self { get { return isSelf; } }
-        public int attackTime { get { return score; } }
+        /// <summary>The row's rating label (GUI_TownB_PvpRankingData): the player's level.</summary>
         public string tag { get { return "Lv." + level; } }
         public TroopsInformation TroopsInfo
         {

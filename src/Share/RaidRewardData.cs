@@ -115,12 +115,6 @@ namespace Share
 		// The reward screen's names (Gui.RaidReward).
 		/// <summary>YET while no raid has been held (the event rests), else FIXED.</summary>
 		public RESULT_STATUS resultStatus { get { return this.status == RAID_STATUS.NONE ? RESULT_STATUS.YET : RESULT_STATUS.FIXED; } }
-		public RAID_MODE rankingType { get { return this.raidMode; } }
-		public DateTime fromDate { get { return StartDate; } }
-		public DateTime toDate { get { return EndDate; } }
-		public RaidUserRewardInfo[] userRank { get { return this.list; } }
-		public long bossDamage { get { return this.totalDamage; } }
-		public long ranking { get { return this.totalDamageRank; } }
 		/// <summary>The pages (URLs) shown in the mission-complete and ranking-reward panes; null shows none.</summary>
 		public string missionComp { get; set; }
 		public string showRankingReward { get; set; }

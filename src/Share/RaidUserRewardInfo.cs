@@ -28,9 +28,5 @@ namespace Share
 		{
 			get { return this.range; }
 		}
-
-		// The reward screen's names: the damage (or count) a tier needs, and its reward items.
-		public long minAchieve { get { return this.damageRank; } }
-		public PvpRewardItem[] weapon { get { return this.range; } }
 	}
 }

@@ -38,19 +38,9 @@ namespace Share
 
 
 		public RECEIVED_ITEM_TYPE Kind { get { return this._kind; } }
-		public RECEIVED_ITEM_TYPE Type { get { return this._kind; } }
-		public RECEIVED_ITEM_TYPE itemType { get { return this._kind; } }
-		public RECEIVED_ITEM_TYPE receivedItemType { get { return this._kind; } }
-		public RECEIVED_ITEM_TYPE item_type { get { return this._kind; } }
-		public int item_id { get { return this._itemNo; } }
-		public int quantity { get { return this._itemCnt; } }
 		public int ItemNo { get { return this._itemNo; } }
 		public int ItemCnt { get { return this._itemCnt; } }
 		public int TotalItemCnt { get { return this._totalItemCnt; } }
-		/// <summary>A crystal's level (a crystal item carries it in place of the total).</summary>
-		public int guardianLevel { get { return this._totalItemCnt; } }
-		public int lifeStep { get { return this._totalItemCnt; } }
-		public int magic_type { get { return this._totalItemCnt; } }
 
 
 		/// <summary>

@@ -79,8 +79,6 @@ namespace Share
 
         /// <summary>時間（秒）</summary>
         public long shareTimeSec { get { return m_timeSec; } }
-        /// <summary>The step-up's limit (unix seconds) the gacha screen checks with IsGachaTimeOver.</summary>
-        public long time_ { get { return m_timeSec; } }
 
 
         //1回ガチャかどうか
@@ -209,17 +207,6 @@ namespace Share
 
         /// <summary>ガチャのタイプ</summary>
         public GACHA_TYPE gachaType { get { return m_gachaType; } }
-        // more names of the values in this class
-        public GACHA_TYPE type { get { return m_gachaType; } }
-        public int galleryNo { get { return m_gachaImageId; } }
-        public int ࡵ { get { return m_gachaImageId; } }
-        public GACHA_CONSUME_PT_TYPE ppType { get { return m_consumeType; } }
-        public GACHA_CONSUME_PT_TYPE psf { get { return m_consumeType; } }
-        public int OnceCost { get { return oneExecConsumeNum; } }
-        public int pay1Cost { get { return oneExecConsumeNum; } }
-        public int TenfoldCost { get { return tenExecConsumeNum; } }
-        public int pay2Cost { get { return tenExecConsumeNum; } }
-        public int galleryNum { get { return ticketNum; } }
 
         /// <summary>ガチャのイメージリソースID</summary>
         public int gachaImageId { get { return m_gachaImageId; } }
@@ -248,18 +235,6 @@ namespace Share
         public GachaExecInformation oneExecInfo { get { return m_oneExecInfo; } }
         public GachaExecInformation tenExecInfo { get { return m_tenExecInfo; } }
 
-        // The gacha screens' and the draw request's names (GUI_TownB_Gacha, GachaView,
-        // ProvideWindow, TelretiaOnlineProc): the single and batch draws, the batch count, the
-        // gacha's number (its image id), the friend points a tutorial and a normal draw take.
-        public GachaExecInformation singleStepup { get { return m_oneExecInfo; } }
-        public GachaExecInformation multiStepup { get { return m_tenExecInfo; } }
-        public GachaExecInformation galleryNo1 { get { return m_oneExecInfo; } }
-        public GachaExecInformation rateUp { get { return m_tenExecInfo; } }
-        public int useTurn { get { return ticketNum; } }
-        public int gachaNumber { get { return m_gachaImageId; } }
-        public int id { get { return m_gachaImageId; } }
-        public int psg { get { return oneExecConsumeNum; } }
-        public int psh { get { return tenExecConsumeNum; } }
         /// <summary>The gacha's detail page (null: none), and the kinds and cards it holds; the list answer sets them.</summary>
         public string atSceneName { get; set; }
         public int itemCount { get; set; }
@@ -287,7 +262,7 @@ namespace Share
             }
             else
             {
-                return ShareItemDB.instance.GetTicketInfoByGachaNo(m_gachaImageId).ticketIconId;
+                return ShareItemDB.instance.GetTicketInfoByGachaNo(m_gachaImageId).IconNo;
             }
         }
     }
@@ -370,11 +345,6 @@ namespace Share
                 return data;
             }
         }
-
-        // The result screen's names (GUI_TownB_GachaResult): a new troop gets the special
-        // reveal, and the troop shown acting.
-        public bool isPickup { get { return m_isNew; } }
-        public TroopsData playerSkillType { get { return troopsData; } }
     }
 
     //ガチャのお知らせ情報

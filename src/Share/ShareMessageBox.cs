@@ -5,7 +5,7 @@ using System.Linq;
 
 
 /// <summary>メッセージボックス</summary>
-public partial class ShareMessageBox
+public class ShareMessageBox
 {
 	// The callers reach the one instance under these names too.
 	public static ShareMessageBox current { get { return Instance; } }

@@ -4,7 +4,7 @@ using UnityEngine;
 
 
 /// <summary>プレイヤーデータベース</summary>
-public partial class SharePlayerDB
+public class SharePlayerDB
 {
 	// The callers reach the one instance under these names too.
 	public static SharePlayerDB INSTANCE { get { return Instance; } }

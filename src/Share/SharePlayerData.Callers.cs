@@ -42,21 +42,6 @@ namespace Share
         /// <summary>when the next stamina point and the next PvP medal come back</summary>
         public DateTime nextRecoverStaminaTime { get { return LastStaminaRecoverDate + StaminaRecoverInterval; } }
         public DateTime nextRecoverDate { get { return LastVsMedalRecoverDate + VsMedalRecoverInterval; } }
-
-        // more names of the values
-        public int starGem { get { return Jewel; } }
-        public int castlePoint { get { return Stamina; } }
-        public int playerMedalNum { get { return VsMedal; } }
-        public int haveItemNum { get { return MaxItemStoreNum; } }
-        public int haveGuardianNum { get { return MaxGuardianStoreNum; } }
-        public int framesnum_ob { get { return MaxGuardianStoreNum; } }
-        /// <summary>the birth is registered / the age (a purchase limit applies under 20)</summary>
-        public bool ࢆ { get { return IsRegistedBirth; } }
-        public int ࡊ { get { return Age; } }
     }
 }
 
-public partial class SharePlayerDB
-{
-    public static SharePlayerDB ࠄ { get { return Instance; } }
-}

@@ -7,13 +7,6 @@ using UnityEngine;
 
 public class ShareShop
 {
-	// The callers reach the one instance under these names too.
-	public static ShareShop INSTANCE { get { return Instance; } }
-	public static ShareShop ShareShopDB { get { return Instance; } }
-	public static ShareShop current { get { return Instance; } }
-	public static ShareShop getInstance { get { return Instance; } }
-	public static ShareShop instance { get { return Instance; } }
-	public static ShareShop qaj { get { return Instance; } }
 
 	/**
 	 * @brief	購入できる最大ジュエル値
@@ -899,13 +892,13 @@ public class ShareShop
 
 	public int GetGoldSellTroops(TroopsData data)
 	{
-		var tempResult = data.gold;
+		var tempResult = data.ࢢ.SellPrice;
 		return tempResult;
 	}
 
 	public int GetGoldSellGuardian(GuardianData data)
 	{
-		var tempResult = CrystalData.GetGoldSellGuardian( data.level, data.GuardianDBData.Rarity );
+		var tempResult = CrystalData.GetGoldSellGuardian( data.No, data.GuardianDBData.Rarity );
 		return tempResult;
 	}
 
@@ -917,7 +910,7 @@ public class ShareShop
 
 	public int GetGoldSellItem(CrystalParameterInformation data)
 	{
-		var result = CrystalData.GetGoldSellCrystal( data.level, data.Rarity );
+		var result = CrystalData.GetGoldSellCrystal( data.NoPlant, data.Rarity );
 		return result;
 	}
 
@@ -1073,28 +1066,9 @@ namespace Share
 		public string vString				{ get { return this.v.ToString( "#,###0" ); } }
 		public string buyValueString		{ get { return this._buyValue.ToString( "#,###0" ); } }
 		public BUY_TYPE buyType				{ get; set; }	//購入方法
-		// more names of the values above: the product code, the price (yen, jewels...), the amount
-		// got, the ticket's number and count
-		public BUY_TYPE costSatus			{ get { return this.buyType; } set { this.buyType = value; } }
-		public string Code					{ get { return this._key; } }
-		public int PriceJPY					{ get { return this._buyValue; } }
-		public int consume					{ get { return this._buyValue; } }
-		public int Cost						{ get { return this._buyValue; } }
-		public int realCost					{ get { return this._buyValue; } }
-		public int buyNum					{ get { return this.v; } }
-		public int ticketNo					{ get { return this._itemId; } }
-		public int qam						{ get { return this._itemId; } }
-		public int itemNum					{ get { return this._num; } }
-		// The shop screens' and the buy requests' names (GUI_TownB_ShopItemData, AlertConfirmBuy,
-		// ShopStaminaList, TelretiaOnlineProc): the amount shown, the item paid with (0: gems),
-		// the text, and the product's number on the server (its key).
+		// The amount shown, the product's number on the server (its key) and what it is paid
+		// with (GUI_TownB_ShopItemData, TelretiaOnlineProc).
 		public string cost					{ get { return this.v.ToString(); } }
-		public int ticketCost				{ get { return this._buyValue; } }
-		public int basic					{ get { return this._itemId; } }
-		public string message				{ get { return this._name; } }
-		public int ࡡ					{ get { return this.v; } }
-		public int serverId					{ get { return this._itemId; } }
-		public int serverValue				{ get { return this._num; } }
 		public long PurchaseIndex			{ get { long n; return long.TryParse( this._key, out n ) ? n : 0L; } }
 		public int no						{ get { return (int)this.PurchaseIndex; } }
 		public ShopPurchaseType purchaseType { get { return this.buyType == BUY_TYPE.JEWEL ? ShopPurchaseType.JEWEL : ShopPurchaseType.TICKET; } }
@@ -1142,12 +1116,6 @@ namespace Share
 			this(productId, productName, pieces, battlePoint, price, productDetail)
 		{
 		}
-
-		// The shop screens' names: the bonus gems, the colour of the amount, the text under it.
-		public int valueBonusRate		{ get { return this._addValue; } }
-		public int ExtraJewel			{ get { return this._addValue; } }
-		public string valueOrigin		{ get { return this.dirColor; } }
-		public string bottomText		{ get { return this._dirSentence; } }
 
 		// プロパティ
 		// 商品表示基礎数値（計算値取得とは切り離すこと）
@@ -1215,7 +1183,5 @@ namespace Share
 		}
 
 		public ShopStoreFrameData.FRAME_TYPE frameType { get { return this._type; } }
-		public ShopStoreFrameData.FRAME_TYPE ࡌ { get { return this._type; } }
-		public int jewelCost { get { return this.buyValue; } }
 	}
 }

@@ -92,8 +92,6 @@ namespace Share
 		public static DateTime Now { get { return DateTime.Now + s_svTimeSpan; } }
 
 		public static DateTime NowTime { get { return Now; } }
-		/// <summary>a bonus or sale that ends at or before this time has expired (the server's now)</summary>
-		public static DateTime saleExpiredDate { get { return Now; } }
 		public static DateTime qbn { get { return Now; } }
 		public static DateTime current { get { return Now; } }
 		public static DateTime CurrentTime { get { return Now; } }

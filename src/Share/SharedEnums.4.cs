@@ -74,9 +74,7 @@ namespace Share
 	{
 		TEXT_ONLY,
 		ATTACHMENT,
-		GOT_ATTACHMENT,
-		// a plain message (text only)
-		NORMAL = TEXT_ONLY
+		GOT_ATTACHMENT
 	}
 	[Serializable]
 	public enum QUEST_TYPE
@@ -387,10 +385,7 @@ namespace Share
 		RANKING,
 		REWARD,
 		// set when the ranking is no longer held (PvpRankingInformation's isRanking false)
-		DEADLINE,
-		// no ranking event running (no rewards to show) / the ranking's period
-		NONE = NORMAL,
-		PERIOD = RANKING
+		DEADLINE
 	}
 	public enum PVP_REWARD_TYPE
 	{

@@ -13,8 +13,6 @@ namespace Share
 		APPEARING,
 		DEFEATED,
 		COMBACK,
-		FAILED,
-		// no boss is out (the raid rests): no sortie
-		HOLDING = NONE
+		FAILED
 	}
 }

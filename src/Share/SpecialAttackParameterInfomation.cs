@@ -45,19 +45,5 @@ namespace Share
 		public int qbh { get { return SkillMaxLevel; } }
 		public string Name { get { return name; } }
 		public string effectText { get { return ExplainText; } }
-
-		// more names the screens read
-		/// <summary>the combo gauge the special attack needs</summary>
-		public int GaugeMax { get { return consumeCount; } }
-		public int start_sp { get { return consumeCount; } }
-		public int cost { get { return consumeCount; } }
-		public int param_attack { get { return no; } }
-		public int KIND { get { return no; } }
-		public int maxLevel { get { return SkillMaxLevel; } }
-		public string NAME { get { return name; } }
-		public string shorName { get { return name; } }
-		public string cutInType { get { return name; } }
-		public string sentence { get { return ExplainText; } }
-		public string unselectedHelp { get { return ExplainText; } }
 	}
 }

@@ -74,15 +74,6 @@ namespace Share
 			get { return skillPearl; }
 		}
 
-		// The names the battle and the holder read the rewards under: gold, fame (the medal),
-		// the bond and friendship points (the pieces), experience and power (the pearl sets).
-		public int ࡡ { get { return gold; } }
-		public int ࣅ { get { return medal; } }
-		public int fame { get { return medal; } }
-		public int pyo { get { return piece; } }
-		public int FriendshipPointQuantity { get { return piece; } }
-		public int exp { get { return expPearl; } }
-		public int power { get { return skillPearl; } }
 		/// <summary>Stamina given on clear (0: none) and the raid party quest it opens (0: none); the master data sets them.</summary>
 		public int StaminaQuantity { get; set; }
 		public int RaidPartyQuestParameterNo { get; set; }

@@ -84,14 +84,7 @@ namespace Share
 		    MetaTag = metaTag;
 		}
 
-		// The callers read the clear conditions under these names too.
-		public int ClearCondStageNo { get { return ConditionClearStageNo; } }
-		public long ClearCondPopulation { get { return ConditionClearPopulation; } }
-		public int ClearCondClearTime { get { return ClearTime; } }
-		// The stage whose clear opens this one, and the open conditions' time and population
-		// (-1 where the stage has no open condition).
-		public int ClearStageNo { get { return ConditionClearStageNo; } }
-		public int ConditionClearQuestStageNo { get { return ConditionClearStageNo; } }
+		// The open conditions' time and population (-1 where the stage has no open condition).
 		public int conditionTime { get { return Condition != null ? Condition.ClearTime : -1; } }
 		public long conditionPopulation { get { return Condition != null ? ConditionClearPopulation : -1L; } }
 

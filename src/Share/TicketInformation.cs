@@ -57,25 +57,6 @@ namespace Share
 		public string Description { get { return this._Description; } }
 		public RARITY Rarity { get { return this._rarity; } }
 		public TICKET_TYPE TicketType { get { return this._ticketType; } }
-		// The callers read the ticket's number, icon, type and name under these names too.
-		public int ticketNo { get { return this._noTicket; } }
-		public int TicketId { get { return this._noTicket; } }
-		public int ticketIconId { get { return this._iconNo; } }
-		public TICKET_TYPE ticketType { get { return this._ticketType; } }
-		public string ticketName { get { return this._name; } }
-		public TICKET_TYPE type { get { return this._ticketType; } }
-		public int dataNo { get { return this._noTicket; } }
-		public int ItemNo { get { return this._noTicket; } }
-		public int materialNo { get { return this._noTicket; } }
-		public string materialName { get { return this._name; } }
-		public string str_Name { get { return this._name; } }
-		public RARITY ticketRarity { get { return this._rarity; } }
-		public int Icon { get { return this._iconNo; } }
-		public int ownItemImgNo { get { return this._iconNo; } }
 		public int Bonus { get { return this._bonus; } }
-		/// <summary>The gacha a gacha ticket is for (its bonus value), the display place and image (its icon).</summary>
-		public int gachaNo { get { return this._bonus; } }
-		public int place { get { return this._iconNo; } }
-		public int image_resource_no { get { return this._iconNo; } }
 	}
 }

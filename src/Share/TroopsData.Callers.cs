@@ -45,73 +45,25 @@ namespace Share
 
 		/// <summary>the special attack gauge filled in battle</summary>
 		public int Gauge { get { return m_gauge; } set { m_gauge = value; } }
-		public int current_sp_cost { get { return m_gauge; } }
 
 		/// <summary>the gauge the special attack needs (0: none)</summary>
-		public int max_sp_cost { get { return (ࡓ != null) ? ࡓ.GaugeMax : 0; } }
+		public int max_sp_cost { get { return (ࡓ != null) ? ࡓ.consumeCount : 0; } }
 
-		public bool isSpFullGauge { get { return ࡓ != null && m_gauge >= ࡓ.GaugeMax; } }
-		public bool is_sp_charged { get { return isSpFullGauge; } }
+		public bool isSpFullGauge { get { return ࡓ != null && m_gauge >= ࡓ.consumeCount; } }
 
 		/// <summary>the special attack's time, whole seconds</summary>
 		public int CoolTime { get { return (ࡓ != null) ? (int)ࡓ.attackTime : 0; } }
 
 		/// <summary>the combo count that sets the special attack off</summary>
 		public int comboCount { get { return (ࡓ != null) ? ࡓ.consumeCount : 0; } }
-		public int SpCombo { get { return comboCount; } }
-
-		public SpecialAttackParameterInfomation SkillData { get { return ࡓ; } }
 
 		/// <summary>the special attack's max level</summary>
 		public int mMaxSkillLv { get { return (ࡓ != null) ? ࡓ.SkillMaxLevel : 0; } }
-		public int ࠁ { get { return mMaxSkillLv; } }
 
 		/// <summary>the special attack is open (level 1 or more)</summary>
 		public bool isAwake { get { return ࡓ != null && SkillLevel > 0; } }
 
 		public bool isLevelMaxSkill { get { return ࡓ != null && SkillLevel >= ࡓ.SkillMaxLevel; } }
-		public bool qcc { get { return isLevelMaxSkill; } }
-
-		// the kind's number under more names
-		public int color { get { return TroopsNo; } }
-		public int mType { get { return TroopsNo; } }
-		public int masterId { get { return TroopsNo; } }
-		public int generalGroupID { get { return TroopsNo; } }
-		public int generalNo { get { return TroopsNo; } }
-		public int TROOPS_ICON_NAME { get { return TroopsNo; } }
-
-		// the uid under more names
-		public int troopId { get { return UID; } }
-		public int oldNo { get { return UID; } }
-		public int m_keyTroops { get { return UID; } }
-		public int idPlayer { get { return UID; } }
-
-		// the level under more names
-		public int growthInfo { get { return Level; } }
-		public int _level { get { return Level; } }
-		public int max_level { get { return MaxLevel; } }
-		public int fl { get { return MaxLevel; } }
-
-		/// <summary>limit exceeds done (the exp tables take it)</summary>
-		public int Rank { get { return LimitExceedCount; } set { LimitExceedCount = value; } }
-		public int stateEvolutionCount { get { return LimitExceedCount; } }
-
-		// the troop itself, read as its own master record
-		public TroopsData cachedTroopsData { get { return this; } }
-		public TroopsData generalParam { get { return this; } }
-		public TroopsData unitMaster { get { return this; } }
-		public TroopsData levelData { get { return this; } }
-		public TroopsData troopsNumData { get { return this; } }
-		public TroopsInformation masterData { get { return this; } }
-		public TroopsInformation currentParameter { get { return this; } }
-		/// <summary>the troop, whose offense and defense skills the unit views read</summary>
-		public new TroopsInformation skill { get { return this; } }
-		public TroopsInformation evolutions { get { return this; } }
-		public TroopsInformation record { get { return this; } }
-		public TroopsInformation data { get { return this; } }
-		public TroopsInformation powerUpDataList { get { return this; } }
-		public TroopsInformation ࡱ { get { return this; } }
-		public TroopsDetailParameterInformation PlayerData { get { return ࢢ; } }
 
 		/// <summary>the exp the next level needs from this level, or null at the max level</summary>
 		public TroopsLevelParameterInformation nextLevelData
@@ -121,19 +73,6 @@ namespace Share
 
 		/// <summary>how many of the troop a PvP wall holds (one troop a slot)</summary>
 		public int troopsNum { get { return 1; } }
-
-		/// <summary>the gold the troop sells for</summary>
-		public int gold { get { return ࢢ.SellPrice; } }
-
-		// stats read as rates, before and after a level up
-		public int rate_atk { get { return Attack; } }
-		public int rate_hp { get { return Hp; } }
-		public int rate_man { get { return BasePopulation; } }
-		public int charisma { get { return BasePopulation; } }
-
-		// sort keys of the troops list
-		public int _mExploreRequiredTime { get { return PLVMaster.SortieGauge; } }
-		public long _mIsbattleCountNotZero { get { return ReceiveDate.Ticks; } }
 
 		// the rarity line
 		/// <summary>the rarity of the last kind of the troop's evolution line</summary>
@@ -160,18 +99,6 @@ namespace Share
 		public int bonusPopulation { get { return GetBasePopulationWeaponOffset(WeaponPara); } }
 		public int bonusPopulationLost { get { return GetPopulationLostWeaponOffset(WeaponPara); } }
 		public int bonusSortieGauge { get { return GetSortieGaugeWeaponOffset(WeaponPara); } }
-
-		// the home troop panel: (value, weapon bonus) of attack, population, population lost, sortie gauge
-		public int qca { get { return Attack; } }
-		public int ࢾ { get { return bonusLevel; } }
-		public int ࢲ { get { return BasePopulation; } }
-		public int ࢭ { get { return bonusPopulation; } }
-		public int qby { get { return populationLost; } }
-		public int qbz { get { return bonusPopulationLost; } }
-		public int ࡨ { get { return sortieGauge; } }
-		public int ࢫ { get { return bonusSortieGauge; } }
-
-		// combine: what a material troop (its kind) does to this troop
 
 		/// <summary>the material shares this troop's special attack and the skill level can still rise</summary>
 		public bool CanSkillLevelUp(TroopsInformation material)
@@ -207,21 +134,12 @@ namespace Share
 		// the status screen: level line, exp to the next level, and (value, weapon bonus) pairs
 		public bool canLevelup { get { return CanPowerUp(); } }
 		public bool ࡔ { get { return CanPowerUp(); } }
-		public bool qbx { get { return IsMaxLevel; } }
-		public int NextLevel { get { return MaxLevel; } }
-		public bool isNumberMax { get { return IsMaxLevel; } }
-		public int Number { get { return Exp; } }
-		public int Effect { get { return Hp; } }
 		public int DeltaEfffect { get { return 0; } }
 		public int DeltaAttack { get { return GetAttackWeaponOffset(WeaponPara); } }
-		public int Keep { get { return BasePopulation; } }
 		public int DeltaKeep { get { return GetBasePopulationWeaponOffset(WeaponPara); } }
-		public int AttackIconValue { get { return PLVMaster.RangeAttack; } }
 		public int DeltaAttackIconValue { get { return 0; } }
-		public int abstractNo { get { return UID; } }
 
 		/// <summary>the plus value a PvP leader has</summary>
 		public int plusValue;
-		public WeaponParameterInformation weaponParamInfo { get { return WeaponPara; } set { WeaponPara = value; } }
 	}
 }

@@ -49,11 +49,5 @@ namespace Share
 
 		/// <summary>how the troop is come by, as the status screen shows it</summary>
 		public string possessionWay = string.Empty;
-
-		// more names the screens read
-		public string name { get { return Name; } }
-		public string cardType { get { return NickName; } }
-		public TROOPS_TYPE type { get { return TroopsType; } }
-		public int CommandEvoCost { get { return EvolutionCost; } }
 	}
 }

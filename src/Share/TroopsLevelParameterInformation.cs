@@ -26,7 +26,6 @@ namespace Share
 		public int qdc { get { return Level; } set { Level = value; } }
 		public int qdd { get { return Exp; } set { Exp = value; } }
 		/// <summary>The experience the level needs (the level-up detail shows it).</summary>
-		public int value_bexp { get { return Exp; } }
 		public int qde { get { return UsePopulationAdd; } set { UsePopulationAdd = value; } }
 		public int qdf { get { return SortieGaugeAdd; } set { SortieGaugeAdd = value; } }
 		public int qdg { get { return AttackAdd; } set { AttackAdd = value; } }

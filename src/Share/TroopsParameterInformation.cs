@@ -93,18 +93,9 @@ namespace Share
 		public ELEMENT_TYPE Element { get { return ElementType; } }
 		public UNIT_TYPE unitType { get { return UnitType; } }
 
-		// more names the screens read
-		public int uniqId { get { return TroopsID; } }
 		/// <summary>a troop kind is never a boss (bosses are guardians, which have their own master data)</summary>
 		public bool isBossType { get { return false; } }
-		public int baseFileName { get { return TroopsID; } }
-		public int fill { get { return TroopsID; } }
+		/// <summary>the troop number as the gacha animation takes it (text)</summary>
 		public string charaID { get { return TroopsID.ToString(); } }
-		public int maxCost { get { return Cost; } }
-		public RARITY unit_rarity_id { get { return Rarity; } }
-		public ATTACK_ICON_TYPE kind_id { get { return AttackType; } }
-		public ATTACK_ICON_TYPE attackForceType { get { return AttackType; } }
-		public ELEMENT_TYPE element_id { get { return ElementType; } }
-		public ELEMENT_TYPE elementForceType { get { return ElementType; } }
 	}
 }

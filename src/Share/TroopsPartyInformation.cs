@@ -9,7 +9,7 @@ namespace Share
 	/// The troops themselves are looked up in ShareTroopsDB.
 	/// </summary>
 	[Serializable]
-	public partial class TroopsPartyInformation
+	public class TroopsPartyInformation
 	{
 		public const int MAX_TROOPS_NUM = 5;
 		public const int SUB_TROOPS_NUM = MAX_TROOPS_NUM - 1;

@@ -72,10 +72,7 @@ public class VersusDefenseTeamData
 	}
 	public int				HomeCastleLv{ get { return this.mHomeCastleLv; } }
 	public int				HpLv		{ get { return this.mHpLv; } }
-	public string			userName	{ get { return this.mPlayerName; } }
-	public bool				isNpc		{ get { return this.mCpu; } }
 	/// <summary>the ramparts' vitality: the home hit points of the defense level</summary>
-	public int				rampartVitality	{ get { return this.GetHomeHitPoints; } }
 	public bool				Cpu			{ 
 		get{ return this.mCpu; }
 		set { this.mCpu = value; }

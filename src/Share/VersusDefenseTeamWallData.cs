@@ -21,8 +21,5 @@ public class VersusDefenseTeamWallData
 
     /// <summary>隊長のスロット番号(未設定時は-1)</summary>
     public int leaderInPos{ get{ return leaderPos == -1 ? leaderPos : leaderPos - 1; } }
-    public int defenseLeaderIdx { get { return leaderInPos; } }
-    public bool isGuardian { get { return IsGuardian; } }
-    public bool ExistGuardian { get { return IsGuardian; } }
 }
 }

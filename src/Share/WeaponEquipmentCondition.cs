@@ -7,7 +7,7 @@ namespace Share
 	/// 武器装備条件カテゴリー
 	/// </summary>
 	[System.Serializable]
-	public partial class WeaponEquipmentCondition
+	public class WeaponEquipmentCondition
 	{
 		[UnityEngine.SerializeField]
 		private WEAPON_CONDITION_TYPE type;

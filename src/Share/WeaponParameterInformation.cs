@@ -9,7 +9,7 @@ namespace Share
 	/// 武器パラメータ情報
 	/// </summary>
 	[System.Serializable]
-	public partial class WeaponParameterInformation
+	public class WeaponParameterInformation
 	{
 		/// <summary>属性の上限数</summary>
 		public const int CONDITIONS_MAX_SIZE = 2;

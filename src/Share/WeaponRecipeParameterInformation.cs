@@ -8,7 +8,7 @@ namespace Share
 	/// レシピ情報
 	/// </summary>
 	[System.Serializable]
-	public partial class WeaponRecipeParameterInformation
+	public class WeaponRecipeParameterInformation
 	{
 		public const int ITEM_MATERIAL_MAX = 6;
 

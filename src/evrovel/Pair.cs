@@ -16,9 +16,6 @@ namespace evrovel
 
 		public T1 _1 { get { return first; } set { first = value; } }
 		public T2 _2 { get { return second; } set { second = value; } }
-		// the item screens read an item and its store entry as item / itemStore
-		public T1 item { get { return first; } }
-		public T2 itemStore { get { return second; } }
 	}
 
 	public static class Pair

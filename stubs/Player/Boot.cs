@@ -57,6 +57,7 @@ namespace Player
 			StandIn.SceneBuilders["Default"] = BuildDefault;
 			StandIn.SceneBuilders["Title"] = BuildTitle;
 			StandIn.SceneBuilders["DummyScene"] = BuildDummyScene;
+			Prefabs.Register(m_Game);
 			Say("loading scene 0 (" + Scenes[0] + ")");
 			Application.LoadLevel(0);
 			for (m_Frame = 1; m_Frame <= maxFrames; m_Frame++)
@@ -131,11 +132,14 @@ namespace Player
 		/// under, TelretiaStayProc with TelretiaDataHolder (its GetComponent), and DummyScene, which loads scene 1.</summary>
 		private void BuildDefault()
 		{
-			Say("building scene Default: Main Camera (Camera, Fade), Root (Gui.Root), TelretiaStayProc (TelretiaStayProc, TelretiaDataHolder), DummyScene");
+			Say("building scene Default: Main Camera (Camera, Fade), TelretiaStayProc (TelretiaStayProc, TelretiaDataHolder), Root (Gui.Root), DummyScene");
 			GameObject camera = new GameObject("Main Camera");
 			camera.tag = "MainCamera";
 			camera.AddComponent<Camera>();
 			Add(camera, "Fade");
+
+			// TelretiaStayProc wakes first: it adds the BackObserver that the root's alert window joins when enabled.
+			Make("TelretiaStayProc", "TelretiaStayProc", "TelretiaDataHolder");
 
 			GameObject root = new GameObject("Root");
 			root.SetActive(false);
@@ -145,8 +149,6 @@ namespace Player
 				Wire(gui, root.transform);
 			}
 			root.SetActive(true);
-
-			Make("TelretiaStayProc", "TelretiaStayProc", "TelretiaDataHolder");
 			Make("DummyScene", "DummyScene");
 		}
 
@@ -192,7 +194,29 @@ namespace Player
 
 		/// <summary>What a scene file fills in before Awake: each serialized plain-class field gets an instance, and
 		/// each serialized Transform or component field in it a child object of that name.</summary>
-		private static void Wire(object target, Transform parent)
+		internal static void Wire(object target, Transform parent)
+		{
+			Wire(target, parent, 0);
+		}
+
+		/// <summary>The component of the type on the object or the objects above it, or null.</summary>
+		private static Component Above(Transform t, Type type)
+		{
+			for (; t != null; t = t.parent)
+			{
+				Component c = t.GetComponent(type);
+				if (c != null)
+				{
+					return c;
+				}
+			}
+			return null;
+		}
+
+		/// <summary>How deep the objects a prefab's fields point at are filled in turn.</summary>
+		private const int WireDepth = 3;
+
+		private static void Wire(object target, Transform parent, int depth)
 		{
 			const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 			for (Type t = target.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
@@ -203,30 +227,60 @@ namespace Player
 					{
 						continue;
 					}
-					if (field.GetValue(target) != null)
+					Type ft = field.FieldType;
+					object current = field.GetValue(target);
+					if (current != null)
 					{
+						// a plain serialized object that the class creates itself is filled in as well
+						if (depth < WireDepth && ft.IsClass && ft.IsSerializable && !(current is UnityEngine.Object) && ft.Assembly == target.GetType().Assembly)
+						{
+							Wire(current, parent, depth + 1);
+						}
 						continue;
 					}
-					Type ft = field.FieldType;
 					string name = field.Name.TrimStart('_');
-					if (ft == typeof(Transform))
+					if (ft == typeof(GameObject))
+					{
+						GameObject child = new GameObject(name);
+						child.transform.parent = parent;
+						field.SetValue(target, child);
+					}
+					else if (ft.IsArray && ft.GetArrayRank() == 1)
+					{
+						field.SetValue(target, Array.CreateInstance(ft.GetElementType(), 0));
+					}
+					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
+					{
+						field.SetValue(target, Activator.CreateInstance(ft));
+					}
+					else if (ft == typeof(Transform))
 					{
 						GameObject child = new GameObject(name);
 						child.transform.parent = parent;
 						field.SetValue(target, child.transform);
 					}
+					else if (typeof(Component).IsAssignableFrom(ft) && Above(parent, ft) != null)
+					{
+						// a field of a class that the object already holds points at it (an alert's window, its owner)
+						field.SetValue(target, Above(parent, ft));
+					}
 					else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract)
 					{
 						GameObject child = new GameObject(name);
 						child.transform.parent = parent;
-						field.SetValue(target, child.AddComponent(ft));
+						Component component = child.AddComponent(ft);
+						field.SetValue(target, component);
+						if (depth < WireDepth && ft.Assembly == target.GetType().Assembly)
+						{
+							Wire(component, child.transform, depth + 1);
+						}
 					}
-					else if (ft.IsClass && ft.GetCustomAttribute<SerializableAttribute>() != null && ft.GetConstructor(Type.EmptyTypes) != null)
+					else if (ft.IsClass && ft.IsSerializable && ft.GetConstructor(Type.EmptyTypes) != null)
 					{
 						object value = Activator.CreateInstance(ft);
 						GameObject child = new GameObject(name);
 						child.transform.parent = parent;
-						Wire(value, child.transform);
+						Wire(value, child.transform, depth + 1);
 						field.SetValue(target, value);
 					}
 				}

@@ -61,7 +61,7 @@ namespace Gui.alert
     public void set(Share.TroopsData troops) {
       content.SetActive(troops != null);
       var skill = (Share.DefenseSkillParameterInfomation)null;
-      var num_converter = GUI_SpriteName.instance;
+      var num_converter = GUI_SpriteName.Instance;
       if (troops != null) {
         // The icon is drawn on this object's own UISprite, fetched lazily and cached by the sprite
         // property.
@@ -70,7 +70,7 @@ namespace Gui.alert
         attack_.spriteName = num_converter.GetAttackType(troops.party_data.attack_type);
         element_.spriteName = num_converter.GetElementType(troops.party_data.element_type);
         // The skill looked up depends on whether this entry is the selected one.
-        skill = troops.evolutions.GetDefenseSkill(this.isSelected);
+        skill = troops.GetDefenseSkill(this.isSelected);
         // A skill with parameter id 0 counts as no skill and is displayed as "なし".
         if (skill != null && skill.defenseSkillParameterId == 0) {
           skill = null;

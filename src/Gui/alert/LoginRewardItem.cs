@@ -21,16 +21,16 @@ namespace Gui.alert
     /// hidden.
     /// </summary>
     public void setItem(Share.LoginBonusItemInformation info, int continuationDays, bool isReceived, bool isForceHideStamp) {
-      switch (info.item_type) {
-      case Share.RECEIVED_ITEM_TYPE.TROOPS: this.setTroops(info.item_id, info.quantity); break;
-      case Share.RECEIVED_ITEM_TYPE.TICKET: this.setTicket(info.item_id, info.quantity); break;
-      case Share.RECEIVED_ITEM_TYPE.WEAPON: this.setWeapon(info.item_id, info.quantity); break;
-      case Share.RECEIVED_ITEM_TYPE.CRYSTAL: this.setCrystal(info.item_id, info.magic_type, info.quantity); break;
-      case Share.RECEIVED_ITEM_TYPE.WEAPON_MATERIAL: this.setWeaponMaterial(info.item_id, info.quantity); break;
-      case Share.RECEIVED_ITEM_TYPE.EVOLUTION_MATERIAL: this.setEvolutionMaterial(info.item_id, info.quantity); break;
-      case Share.RECEIVED_ITEM_TYPE.JEWEL: this.setJewel(info.quantity); break;
-      case Share.RECEIVED_ITEM_TYPE.GOLD: this.setGold(info.quantity); break;
-      case Share.RECEIVED_ITEM_TYPE.FRIEND_POINT: this.setFriendPoint(info.quantity); break;
+      switch (info.Kind) {
+      case Share.RECEIVED_ITEM_TYPE.TROOPS: this.setTroops(info.ItemNo, info.ItemCnt); break;
+      case Share.RECEIVED_ITEM_TYPE.TICKET: this.setTicket(info.ItemNo, info.ItemCnt); break;
+      case Share.RECEIVED_ITEM_TYPE.WEAPON: this.setWeapon(info.ItemNo, info.ItemCnt); break;
+      case Share.RECEIVED_ITEM_TYPE.CRYSTAL: this.setCrystal(info.ItemNo, info.TotalItemCnt, info.ItemCnt); break;
+      case Share.RECEIVED_ITEM_TYPE.WEAPON_MATERIAL: this.setWeaponMaterial(info.ItemNo, info.ItemCnt); break;
+      case Share.RECEIVED_ITEM_TYPE.EVOLUTION_MATERIAL: this.setEvolutionMaterial(info.ItemNo, info.ItemCnt); break;
+      case Share.RECEIVED_ITEM_TYPE.JEWEL: this.setJewel(info.ItemCnt); break;
+      case Share.RECEIVED_ITEM_TYPE.GOLD: this.setGold(info.ItemCnt); break;
+      case Share.RECEIVED_ITEM_TYPE.FRIEND_POINT: this.setFriendPoint(info.ItemCnt); break;
       default: this.setEmpty(); break;
       }
       if (isReceived) {

@@ -61,7 +61,7 @@ namespace Gui.alert
       // "なし" text.
       content.SetActive(troops != null);
       var skill = (Share.OffenseSkillParameterInfomation)null;
-      var num_converter = GUI_SpriteName.instance;
+      var num_converter = GUI_SpriteName.Instance;
       if (troops != null) {
         GUI_UISpriteExtension.setTroopsIcon(sprite, troops.party_data.thumnail_id);
         rarity_.spriteName = num_converter.GetUnitRarityNumber(troops.party_data.base_rarity);
@@ -69,7 +69,7 @@ namespace Gui.alert
         element_.spriteName = num_converter.GetElementType(troops.party_data.element_type);
         // The skill looked up depends on the entry's current isSelected, which this dialog never
         // sets.
-        skill = troops.evolutions.GetOffenseSkill(this.isSelected);
+        skill = troops.GetOffenseSkill(this.isSelected);
         // A parameter id of 0 means no offense skill, shown as "なし".
         if (skill != null && skill.offenseSkillParameterId == 0) {
           skill = null;

@@ -57,13 +57,13 @@ namespace Gui.alert
     public void set(Share.TroopsData troops) {
       content.SetActive(troops != null);
       var skill = (Share.SpecialAttackParameterInfomation)null;
-      var num_converter = GUI_SpriteName.instance;
+      var num_converter = GUI_SpriteName.Instance;
       if (troops != null) {
         GUI_UISpriteExtension.setTroopsIcon(sprite, troops.party_data.thumnail_id);
         rarity_.spriteName = num_converter.GetUnitRarityNumber(troops.party_data.base_rarity);
         attack_.spriteName = num_converter.GetAttackType(troops.party_data.attack_type);
         element_.spriteName = num_converter.GetElementType(troops.party_data.element_type);
-        skill = troops.evolutions.special;
+        skill = troops.SpecialAttackParam;
         // A parameter id of 0 means no SP skill; the cost labels then show dashes.
         if (skill != null && skill.specialAttackParameterId == 0) {
           skill = null;
@@ -72,12 +72,12 @@ namespace Gui.alert
         GUI_UISpriteExtension.setTroopsIcon(sprite, 0);
       }
       if (skill != null) {
-        name_.text = skill.shorName;
-        detail_.text = skill.unselectedHelp;
+        name_.text = skill.name;
+        detail_.text = skill.ExplainText;
         // Current cost is drawn in a different colour when the SP is charged and in the OFF colour
         // otherwise; the max cost always uses the OFF colour.
-        num_.color = troops.is_sp_charged ? Pallet.ソートグラフ表示用時に上に表示する界王星左肩のマーク : Pallet.コンフィグ用OFF;
-        num_.text = troops.current_sp_cost.ToString();
+        num_.color = troops.isSpFullGauge ? Pallet.ソートグラフ表示用時に上に表示する界王星左肩のマーク : Pallet.コンフィグ用OFF;
+        num_.text = troops.Gauge.ToString();
         this.max_.color = Pallet.コンフィグ用OFF;
         this.max_.text = troops.max_sp_cost.ToString();
       } else {

@@ -174,7 +174,7 @@ namespace Gui.home
 
 		public void updateBannerInfos()
 		{
-			var info = ShareHome.home.GetBannerInfos();
+			var info = ShareHome.instance.GetBannerInfos();
 			if(info == null || info.Length == 0)
 			{
 				if (mLoadTexCoroutine != null) {

@@ -41,17 +41,17 @@ namespace Gui.home
 			// The rank is read only on enable, so a slot stays locked until the window is
 			// reopened.
 			currentRank = ShareFactoryDB.Instance.GetCastleData ().rank;
-			ShareExploreDB.instance.GetAvailablePartySlot (out availablePartySlots);
+			ShareExploreDB.pos.GetAvailablePartySlot (out availablePartySlots);
 			Update ();
 		}
 
 		void Update ()
 		{
-			for (int i = 0; i < ShareExploreDB.instance.MaxPartyCount; i++) {
+			for (int i = 0; i < ShareExploreDB.pos.MaxPartyCount; i++) {
 				if (currentRank < availablePartySlots [i]) {
 					detailWindow.setValue (i, string.Format ("国家ランク{0}で開放", availablePartySlots [i]));
 				} else {
-					Share.ExploreTroopsPartyInformation info = ShareExploreDB.instance.GetPartyByIndex (i); 
+					Share.ExploreTroopsPartyInformation info = ShareExploreDB.pos.GetPartyByIndex (i); 
 					switch (info.status) {
 					case EXPLORE_STATUS.NONE:
 						detailWindow.setValue (i, "--");

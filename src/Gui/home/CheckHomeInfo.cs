@@ -30,7 +30,7 @@ namespace Gui.home
 		{
 			// Types below 10 come from the shop's sale info, the rest from home info.
 			if ((int)this.type < 10) {
-				this.info = ShareShop.instance.GetSaleInfo (this.type);
+				this.info = ShareShop.Instance.GetSaleInfo (this.type);
 			} else {
 				this.info = ShareHome.instance.GetHomeInfo (this.type);
 			}

@@ -21,7 +21,7 @@ namespace Gui.home
 		/// </summary>
 		void Awake ()
 		{
-			this.info = ShareShop.instance.GetSaleInfo (HomeInfoType.VS_MEDAL);
+			this.info = ShareShop.Instance.GetSaleInfo (HomeInfoType.VS_MEDAL);
 			if (this.info == null || this.info.isExpired) {
 				Destroy (this);
 			} else {

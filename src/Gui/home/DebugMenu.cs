@@ -98,11 +98,11 @@ namespace Gui.home
 			cmdMap[Command.showBtBonus].Value = SingletonBase<Home>.instance.homeMainUI.baBonus.isShow;
 			// Pushed on enable and popped on disable, so the back button closes this menu only
 			// while it is visible, and the stack stays balanced.
-			BackObserver.current.Push( backBackNotifier );
+			BackObserver.config.Push( backBackNotifier );
 		}
 
 		private void OnDisable() {
-			BackObserver.current.Pop();
+			BackObserver.config.Pop();
 			// Dialog toggles only take effect when the menu closes, so each dialog opens after the
 			// menu is gone.
 			if( cmdMap[Command.showLoginBonus].Value ){
@@ -176,9 +176,9 @@ namespace Gui.home
 				if( !toggle.value ){ return; } // オンになった時だけ行う処理
 				// The delayed block turns the toggle off after 0.2 s. The lock flag is set false
 				// here and true after the delay, so it does not go back to any earlier value.
-				Root.current.homeUI.isLockHomeButtons = false;
+				Root.Instance.homeUI.isLockHomeButtons = false;
 				SingletonBase<GUI_Wait>.instance.WaitForSeconds( a : () => {
-					Root.current.homeUI.isLockHomeButtons = true;
+					Root.Instance.homeUI.isLockHomeButtons = true;
 					toggle.value = false;
 				}, t : 0.2f);
 			}

@@ -79,7 +79,7 @@ namespace Gui.home
       // real time.
       while (!(this.plantData.Guardian.state != PlantData.ProductionState.PRODUCING && this.plantData.WeaponMaterial.state != PlantData.ProductionState.PRODUCING))
       {
-        this.mBt.setTimeLeft(this.minLeftTimeInfo().timeLeft);
+        this.mBt.setTimeLeft(this.minLeftTimeInfo().RemainTime);
         yield return wait;
       }
       // Clears the countdown once nothing is producing.

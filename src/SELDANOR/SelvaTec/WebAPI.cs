@@ -34,7 +34,7 @@ namespace SELDANOR.SelvaTec
 		private static Dictionary<string, string> headers = new Dictionary<string, string>
 		{
 			{ "Content-Type", "application/octet-stream" },
-			{ "User-Agent", Common.iOSdeviceName },
+			{ "User-Agent", Common.UserAgent },
 			{ "X-MUGENAI-accesstoken", mAccessToken },
 			{ "X-MUGENAI-nonce", "X-MUGENAI-nonce" },
 			{ "X-MUGENAI-appversion", "1.4.0" },
@@ -44,7 +44,7 @@ namespace SELDANOR.SelvaTec
 				2.ToString()
 			},
 			{ "X-MUGENAI-requestname", "X-MUGENAI-requestname" },
-			{ "X-MUGENAI-locale", Common.LangID },
+			{ "X-MUGENAI-locale", Common.LangInfo },
 			{ "X-MUGENAI-psession", Common.PassCode },
 			{ "X-MUGENAI-apptime", "X-MUGENAI-apptime" },
 			{ "X-MUGENAI-oth", "X-MUGENAI-oth" }

@@ -10,7 +10,7 @@ using Xunit;
 
 /// <summary>
 /// TelretiaOnlineProc's calls as the game makes them, over WebAPI to the game-server stand-in: the
-/// friend list that the town asks ShareFriendDB for, and the title's checks (CheckGeneric), which
+/// inbox that ShareMessageBox loads and deletes from, and the title's checks (CheckGeneric), which
 /// stop at the first check the server refuses.
 /// </summary>
 public sealed class TelretiaOnlineProcCallsTests : IDisposable
@@ -49,35 +49,27 @@ public sealed class TelretiaOnlineProcCallsTests : IDisposable
 		}
 	}
 
-	private GameServer.PlayerData AddPlayer(int publicUserId, string name, int rank)
-	{
-		GameServer.PlayerData p = new GameServer.PlayerData { PublicUserId = publicUserId, UserName = name, Rank = rank };
-		m_Server.World.PlayersById[publicUserId] = p;
-		return p;
-	}
-
 	[Fact]
-	public void FriendListComesBackWithTheServersFriendsAndRequestsAndMarksWhoIsAFriend()
+	public void InboxShowsTheServersMessagesAndDeletingAReadOneRemovesItThere()
 	{
 		GameServer.PlayerData me = m_Server.World.PlayersByUuid[Save.getUUID()];
-		GameServer.PlayerData friend = AddPlayer(880001, "Ally", 7);
-		GameServer.PlayerData asking = AddPlayer(880002, "Stranger", 3);
-		me.Friends.Add(friend.PublicUserId);
-		me.Requests[asking.PublicUserId] = true;
+		me.Messages.Add(new GameServer.MessageData { MessageNo = 9101, Title = "Read", TextBody = "a", IsRead = 1, ReceiveDate = 1700000000 });
+		me.Messages.Add(new GameServer.MessageData { MessageNo = 9102, Title = "New", TextBody = "b", IsRead = 0, ReceiveDate = 1700000100 });
 
-		FriendData[] friends = null, requests = null;
-		SERVER_CODE code = SERVER_CODE.PROC_ERROR;
-		ShareFriendDB.Instance.GetFriendInfoAsync((f, r, c) => { friends = f; requests = r; code = c; });
-		Assert.True(StandIn.RunUntil(() => friends != null, 120));
+		Share.MessageData[] shown = null;
+		ShareMessageBox.Instance.GetMessageAsync((m, c) => shown = m);
+		Assert.True(StandIn.RunUntil(() => shown != null, 120));
+		Assert.Equal(2, shown.Length);
+		Share.MessageData read = Array.Find(shown, m => m.Title == "Read");
+		Assert.True(read.IsDeletable);
+		Assert.False(Array.Find(shown, m => m.Title == "New").IsDeletable);
 
-		Assert.Equal(SERVER_CODE.OK, code);
-		Assert.Equal(friend.PublicUserId, Assert.Single(friends).userId);
-		Assert.Equal("Ally", friends[0].Name);
-		Assert.Equal(7, friends[0].Level);
-		Assert.Equal(asking.PublicUserId, Assert.Single(requests).userId);
-		Assert.True(requests[0].IsNew);
-		Assert.True(ShareFriendDB.Instance.IsFriend(friend.PublicUserId));
-		Assert.False(ShareFriendDB.Instance.IsFriend(asking.PublicUserId));
+		// Only the read message may go; the server is asked to delete it under its own number.
+		SERVER_CODE? deleted = null;
+		ShareMessageBox.Instance.DeleteMessageAsync(new[] { read.Id, Array.Find(shown, m => m.Title == "New").Id }, c => deleted = c);
+		Assert.True(StandIn.RunUntil(() => deleted != null, 120));
+		Assert.Equal(SERVER_CODE.OK, deleted);
+		Assert.Equal(9102, Assert.Single(me.Messages).MessageNo);
 	}
 
 	[Fact]

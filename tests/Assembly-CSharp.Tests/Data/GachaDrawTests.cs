@@ -63,14 +63,14 @@ namespace Data
 			Assert.False(Gacha.isError());
 			Assert.Equal(2, Gacha.data.gachaList.count);
 			Share.GachaData rare = Gacha.data.gachaList.gachas[1];
-			Assert.Equal(1003, rare.id);
+			Assert.Equal(1003, rare.gachaImageId);
 			Assert.Equal(Share.GACHA_TYPE.RARE, rare.gachaType);
 			Assert.Equal(Share.GACHA_CONSUME_PT_TYPE.JEWEL, rare.consumePointType);
 			Assert.Equal(50, rare.oneExecConsumeNum);
 			Assert.Equal(500, rare.tenExecConsumeNum);
 
 			player.Jewel = 60;
-			Gacha.execGacha(m_Host, rare.id, 1);
+			Gacha.execGacha(m_Host, rare.gachaImageId, 1);
 			Assert.True(StandIn.RunUntil(Gacha.isDone, 120));
 			Assert.False(Gacha.isError());
 			Share.TurnGachaData drawn = Assert.Single(Gacha.data.execResult.turnGachas);
@@ -79,7 +79,7 @@ namespace Data
 			Assert.Equal(10, player.Jewel);
 
 			// Eleven draws cost 500: refused, nothing drawn, the refusal's code kept.
-			Gacha.execGacha(m_Host, rare.id, 11);
+			Gacha.execGacha(m_Host, rare.gachaImageId, 11);
 			Assert.True(StandIn.RunUntil(Gacha.isDone, 120));
 			Assert.True(Gacha.isError());
 			Assert.Equal(121101, (int)Gacha.data.execResult.castle.code);

@@ -10,11 +10,11 @@ public class BackObserverTests
 		GUI_UserActionEventSetting.SetUseAction(true);
 		// A player past the new-game tutorial.
 		ShareTutorial.RemoveInstance();
-		ShareTutorial.Instance.GetNewGameTutorialData().IsFinished = true;
+		ShareTutorial.Instance.GetNewGameTutorialData().isCompleted = true;
 		// The stay process adds the observer, as in the game; the observer asks it whether the
 		// resume loading is showing.
 		new GameObject("TelretiaStayProc").AddComponent<TelretiaStayProc>();
-		return BackObserver.Instance;
+		return BackObserver.config;
 	}
 
 	static void PressBack()
@@ -63,10 +63,10 @@ public class BackObserverTests
 		GUI_UserActionEventSetting.SetUseAction(true);
 
 		// During the tutorial only a notifier made for the tutorial takes the back key.
-		ShareTutorial.Instance.GetNewGameTutorialData().IsFinished = false;
+		ShareTutorial.Instance.GetNewGameTutorialData().isCompleted = false;
 		PressBack();
 		Assert.Equal(0, ran);
-		ShareTutorial.Instance.GetNewGameTutorialData().IsFinished = true;
+		ShareTutorial.Instance.GetNewGameTutorialData().isCompleted = true;
 
 		// The loading screen: showing while its panel is active.
 		GameObject panel = new GameObject("panel");

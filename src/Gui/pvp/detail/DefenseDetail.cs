@@ -71,32 +71,32 @@ namespace Gui.pvp.detail {
             }
             _resultLabel.text = result ? "防衛成功" : "防衛失敗";
             _resultLabel.color = result ? (Color)_successColor : (Color)_failColor;
-            _growthRateLabel.text = data.rate.ToString();
+            _growthRateLabel.text = data.RateToPrevious.ToString();
             // A win bonus is appended only when it is positive, so a rate of 10 with winAdd 3
             // shows "10(+3)".
-            if (0 < data.winAdd) {
-                _growthRateLabel.text += string.Format("(+{0})", data.winAdd);
+            if (0 < data.RateToSource) {
+                _growthRateLabel.text += string.Format("(+{0})", data.RateToSource);
             }
 
-            if (data.isGuardian) {
+            if (data.HasGuardian) {
                 _troopsUiGrid.gameObject.SetActive(false);
                 _guardianViews.gameObject.SetActive(true);
-                _guardianViews.setDataFromGuardianData(data.guardian);
+                _guardianViews.setDataFromGuardianData(data.Guardian);
             } else {
                 _troopsUiGrid.gameObject.SetActive(true);
                 _guardianViews.gameObject.SetActive(false);
                 // There are always five troop views. Slots past the end of data.troops get null,
                 // so a short troop list clears the remaining views instead of throwing.
                 for (int i = 0; i < _troopsViews.Length; i++) {
-                    var troops = (data.troops.Length <= i) ? null : data.troops[i];
+                    var troops = (data.Troops.Length <= i) ? null : data.Troops[i];
                     _troopsViews[i].setDataFromTroopsInfo(troops, data.leaderIndex == i);
                 }
             }
             _battleInfo.set(data);
 
-            _spInfoGrid.gameObject.SetActive(data.spNum != 0);
-            _noSpLabel.gameObject.SetActive(data.spNum == 0);
-            if (data.spNum != 0) {
+            _spInfoGrid.gameObject.SetActive(data.TelretiaSpSkillUse != 0);
+            _noSpLabel.gameObject.SetActive(data.TelretiaSpSkillUse == 0);
+            if (data.TelretiaSpSkillUse != 0) {
                 // Five special-skill slots are checked. onigiriTroops must hold at least five
                 // entries whenever spNum is non-zero, and unused slots are passed null so that
                 // UsedSpInfo hides them.
@@ -268,16 +268,16 @@ namespace Gui.pvp.detail {
                 // extermination is in milliseconds, and integer division drops the fraction, so
                 // 12500 shows as 12 seconds.
                 _obliterationTime.text = (data.extermination / 1000) + "秒";
-                _spCount.text = data.spNum + "回";
+                _spCount.text = data.TelretiaSpSkillUse + "回";
 
-                var rate = data.rate_att;
-                _sowrd.DamageRate = rate.sword;
-                _cavalry.DamageRate = rate.cavalry;
-                _bow.DamageRate = rate.bow;
-                _gun.DamageRate = rate.gun;
-                _magic.DamageRate = rate.magic;
-                _bomb.DamageRate = rate.bom;
-                _arms.DamageRate = rate.arms;
+                var rate = data.TelretiaPvpAttackRate;
+                _sowrd.DamageRate = rate.TelretiaPvpAttackRateTroops;
+                _cavalry.DamageRate = rate.TelretiaPvpAttackRateGuardian;
+                _bow.DamageRate = rate.TelretiaPvpAttackRateNormal;
+                _gun.DamageRate = rate.TelretiaAttackRateGuardianPowerSum;
+                _magic.DamageRate = rate.TelretiaAttackRateGuardianSkill;
+                _bomb.DamageRate = rate.TelretiaAttackRateGuardianSp;
+                _arms.DamageRate = rate.TelretiaPvpAttackRateTotal;
             }
         }
     }

@@ -24,7 +24,7 @@ namespace Gui.pvp.detail {
             base.set(data);
 
             for (int i = 0; i < _defenseItems.Length; i++) {
-                _defenseItems[i].set(i, data.attack[i], data.success <= i, data.actkepData);
+                _defenseItems[i].set(i, data.DefenseDatas[i], data.WinCount <= i, data.AttackTroops);
             }
         }
 

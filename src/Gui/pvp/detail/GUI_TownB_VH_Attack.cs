@@ -53,7 +53,7 @@ namespace Gui.pvp.detail
             setYou(data);
 
             //相手情報
-            mLevel.text = (OwnerPVP_Type == PVP_TYPE.ATTACK ? data.defenseCastleLv : data.attackFactoryLv).ToString();
+            mLevel.text = (OwnerPVP_Type == PVP_TYPE.ATTACK ? data.AttackMemberLevel : data.AttackMemberLevel).ToString();
 
             //ランクを取得
             int rank;
@@ -61,11 +61,11 @@ namespace Gui.pvp.detail
             // battle.
             if (OwnerPVP_Type == PVP_TYPE.ATTACK)
             {
-                rank = data.clanBeforePvpRank;
+                rank = data.Rank;
             }
             else
             {
-                rank = data.beforePvpRank;
+                rank = data.Rank;
             }
             //ランキングがあるなら、ランキング表示
             if (0 < rank)
@@ -99,7 +99,7 @@ namespace Gui.pvp.detail
             if (isYou)
             { mName.text = ShareFactoryDB.Instance.GetCastleData().CastleName; }
             else
-            { mName.text = data.opponentName; }    
+            { mName.text = data.RoomName; }    
         }
 
         #endregion 関数
@@ -183,9 +183,9 @@ namespace Gui.pvp.detail
             base.set(data);
 
             //軍略情報
-            mKunouResult.text = data.knel ? "○" : "×";
-            mEnenResult.text = data.paper ? "○" : "×";
-            mIgyouResult.text = data.igyo ? "○" : "×";
+            mKunouResult.text = data.IsMyGuardianWin ? "○" : "×";
+            mEnenResult.text = data.IsEnemyGuardianWin ? "○" : "×";
+            mIgyouResult.text = data.IsExpeditionGuardianResult ? "○" : "×";
 
             //バトル情報
             mTime.text = (data.battleTime / 1000) + "秒";
@@ -195,7 +195,7 @@ namespace Gui.pvp.detail
             //武将情報
             for (int unitIndex = 0; unitIndex < 5; unitIndex++)
             {
-                TroopsData troopsData = unitIndex >= data.troops.Length ? null : data.troops[unitIndex];
+                TroopsData troopsData = unitIndex >= data.AttackTroops.Length ? null : data.AttackTroops[unitIndex];
                 GUI_TownB_UnitSimpleView simpleView = mSimpleViews[unitIndex];
                 //編成情報を格納したSimpleViewをつくる
                 simpleView.setDataFromTroopsInfo(troopsData, (unitIndex == 0)); // 公会武将はリーダーかそれ以外かの判断

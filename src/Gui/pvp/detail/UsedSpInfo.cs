@@ -25,15 +25,15 @@ namespace Gui.pvp.detail {
         /// Hides the entry when there is no troop, no skill, or a skill KIND of 0.
         /// </summary>
         public void set(TroopsData data) {
-            var spInfo = data == null ? null : data.record.skill;
-            if (data == null || spInfo == null || spInfo.KIND == 0) {
+            var spInfo = data == null ? null : data.SpecialAttackParam;
+            if (data == null || spInfo == null || spInfo.no == 0) {
                 gameObject.SetActive(false);
                 return;
             }
             gameObject.SetActive(true);
 
-            UIWidget.setTroopsIcon(data.troops.TROOPS_ICON_NAME);
-            _label.text = spInfo.NAME;
+            UIWidget.setTroopsIcon(data.troops.TroopsNo);
+            _label.text = spInfo.name;
         }
 
         /// <summary>
@@ -45,8 +45,8 @@ namespace Gui.pvp.detail {
                 gameObject.SetActive(false);
                 return;
             }
-            var spInfo = data.record.skill;
-            if (spInfo == null || spInfo.KIND == 0) {
+            var spInfo = data.SpecialAttackParam;
+            if (spInfo == null || spInfo.no == 0) {
                 spInfo = null;
                 if (leader) {
                     gameObject.SetActive(false);
@@ -56,8 +56,8 @@ namespace Gui.pvp.detail {
 
             gameObject.SetActive(true);
 
-            UIWidget.setTroopsIcon(data.troops.TROOPS_ICON_NAME);
-            _label.text = (spInfo != null) ? spInfo.NAME : "なし";
+            UIWidget.setTroopsIcon(data.troops.TroopsNo);
+            _label.text = (spInfo != null) ? spInfo.name : "なし";
         }
     }
 }

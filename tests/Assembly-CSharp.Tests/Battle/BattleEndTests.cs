@@ -1,0 +1,121 @@
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using UnityEngine;
+using Xunit;
+
+namespace Battle
+{
+	// The end of a battle (SwipeBattleScript): the PvP report written at the end of each round and the
+	// continue after a loss.
+	public class BattleEndTests
+	{
+		static void SetField(object target, string name, object value)
+		{
+			target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+		}
+
+		static object GetField(object target, string name)
+		{
+			return target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
+		}
+
+		// These are offline battles: a test before may have left the online switch on.
+		static void Offline()
+		{
+			typeof(TelretiaOnlineProc).GetField("m_isOnline", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+		}
+
+		static T Inactive<T>(string name) where T : Component
+		{
+			var go = new GameObject(name);
+			go.SetActive(false);
+			return go.AddComponent<T>();
+		}
+
+		// SwipeBattle.BattleEndSetEndParam in PvP: the round's castle damage as a delta from the previous
+		// report, the wall's outcome and remaining HP, the remaining time and the count of won rounds;
+		// offline nothing is sent and the report counts as finished at once.
+		[Fact]
+		public void EachRoundReportsItsOwnDamageAndTimeAndCountsOnlyWins()
+		{
+			StandIn.Reset();
+			Offline();
+			// The report reads the arena helper from GameDataHolder; an empty holder (no master data) will do.
+			FieldInfo holder = typeof(GameDataHolder).GetField("__GDH", BindingFlags.Static | BindingFlags.NonPublic);
+			object before = holder.GetValue(null);
+			holder.SetValue(null, RuntimeHelpers.GetUninitializedObject(typeof(GameDataHolder)));
+			var stay = Inactive<TelretiaStayProc>("StayProc");
+			stay.SetBattleMode(TelretiaStayProc.TelretiaBattleMode.PvP);
+			var battle = Inactive<SwipeBattle>("Battle");
+			SetField(battle, "m_StayProc", stay);
+			var king = Inactive<SwipeKing>("King");
+			king.InitVitality(1000f);
+			SetField(battle, "m_King", king);
+			var wall = Inactive<SwipeRampart>("Wall");
+			wall.RampartNo = 1;
+			wall.InitVitality(400f);
+			((System.Collections.Generic.List<SwipeRampart>)GetField(battle, "hgh")).Add(wall);
+			var report = new SwipeBattle.PvPEndParam();
+			SetField(battle, "m_EndTimeWork", report);
+			battle.deathPoint = 1000;
+			battle.TimeLimit = 180;
+			Assert.True(battle.IsPvP());
+
+			// Round 1 is won after 40 s with the king down to 750.
+			SetField(battle, "elapsedTime", 40f);
+			king.InitVitality(1000f);
+			SetField(king, "vitality", 750f);
+			battle.BattleEndSetEndParam(1);
+			SwipeBattle.WallParam round1 = report.wallParams[0];
+			Assert.Equal(250, round1.castleDamage);
+			Assert.Equal(1, round1.wallStatus);
+			Assert.Equal(400, round1.restRampartHp);
+			Assert.Equal(140000, report.battleTime);
+			Assert.Equal(250, report.totalCastleDamage);
+			Assert.Equal(1, report.battleCount);
+			Assert.True(battle.isSendServerReportFinish);
+			// Damage dealt in PvP is credited to the current round's troop slot.
+			battle.SetUnitDamage(2, 30);
+			battle.SetUnitDamage(2, 45);
+			Assert.Equal(75, round1.troops[2].damage);
+
+			// Round 2 is lost 25 s later with the king at 600: only this round's damage and time count,
+			// and a loss adds no won round.
+			battle.PvP_battleIndex = 2;
+			SetField(battle, "elapsedTime", 65f);
+			SetField(king, "vitality", 600f);
+			battle.BattleEndSetEndParam(2);
+			SwipeBattle.WallParam round2 = report.wallParams[1];
+			Assert.Equal(150, round2.castleDamage);
+			Assert.Equal(2, round2.wallStatus);
+			Assert.Equal(400, report.totalCastleDamage);
+			Assert.Equal(1, report.battleCount);
+			Assert.Equal(2, report.takeVitality);
+			holder.SetValue(null, before);
+		}
+
+		// Continuing a lost battle offline (SwipeBattle.ContinueAsync): the jewels are paid on the spot and the
+		// continue is granted; with too few jewels nothing is paid and the continue is refused.
+		[Fact]
+		public void OfflineContinuePaysTheJewelsOrIsRefusedWhenTheyAreLacking()
+		{
+			StandIn.Reset();
+			Offline();
+			SharePlayerDB.RemoveInstance();
+			var player = new Share.SharePlayerData(1, 0, 25, 0, 0, 0, 0, 0, false, 0, 0, 0, 0);
+			SharePlayerDB.Instance.PlayerData = player;
+			var battle = Inactive<SwipeBattle>("Battle");
+			bool? granted = null;
+
+			battle.ContinueAsync(10, ok => granted = ok);
+			Assert.True(granted);
+			Assert.Equal(15, player.Jewel);
+
+			granted = null;
+			battle.ContinueAsync(20, ok => granted = ok);
+			Assert.False(granted);
+			Assert.Equal(15, player.Jewel);
+			SharePlayerDB.RemoveInstance();
+		}
+	}
+}
