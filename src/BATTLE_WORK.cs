@@ -115,7 +115,7 @@ public class BATTLE_WORK : SingletonMonoBehaviour<BATTLE_WORK>
 		Share.TroopsData data = null;
 		// Draws again until it gets a non-null entry that passes the filter. If every entry is
 		// null, or every entry is general while isIgnoreGeneral is set, the loop never ends.
-		while (data == null || (isIgnoreGeneral && IsGeneralTroops(data.No)))
+		while (data == null || (isIgnoreGeneral && IsGeneralTroops(data.TroopsNo)))
 		{
 			// The integer Range excludes its upper bound, so the index always falls in
 			// 0..Length-1.

@@ -88,7 +88,7 @@ public class BackObserver : MonoBehaviour {
 		}
 		
 		//Loadingシーン時は無効
-		if(Gui.SingletonBase<Gui.Load>.instance != null && Gui.SingletonBase<Gui.Load>.instance.IsShow) {
+		if(Gui.SingletonBase<Gui.Load>.Instance != null && Gui.SingletonBase<Gui.Load>.Instance.IsShow) {
 			return false;
 		}
 		

@@ -2135,7 +2135,7 @@ public class CityMain : MonoBehaviour
 
                 // ヘルパーキャラいるかチェック
                 Share.HelperTroopsData helperTroops = GameDataHolder.Instance.GetSelectedHelper();
-                if (helperTroops != null && helperTroops.HelperTroops.param.isBossType)
+                if (helperTroops != null && helperTroops.HelperTroops.PLVMaster.isBossType)
                 {
                     isLobirec = false;
                 }

@@ -118,7 +118,7 @@ public class GUI_BattleB_HPGauge : GUI_WorldToScreenPointObject
 		{
 			troopsIconSprite.setTroopsIcon(enemyTroops.TroopsNo);
 			troopsIconSprite.gameObject.SetActive(true);
-			troopsLevelLabel.text = enemyTroops.level.ToString();
+			troopsLevelLabel.text = enemyTroops.Level.ToString();
 			deathCount = true;
 		}
 	}

@@ -129,7 +129,7 @@ public class GUI_BattleB_LineInfoItem : MonoBehaviour {
 
         // -1 is passed for UNSURE to hide the card art. troopsData must be set before any other
         // state, or this throws.
-        sprTroopsArt.setTroopsIcon((state != LINE_INFO_STATE.UNSURE ? troopsData.cardID : -1));
+        sprTroopsArt.setTroopsIcon((state != LINE_INFO_STATE.UNSURE ? troopsData.TroopsNo : -1));
         sprTroopsArt.color = (state == LINE_INFO_STATE.DEATH ? Color.red : Color.white);
 
         bool ret = (state != LINE_INFO_STATE.UNSURE);
@@ -147,13 +147,13 @@ public class GUI_BattleB_LineInfoItem : MonoBehaviour {
     public void SetTroopsData(Share.TroopsData _troopsData)
     {
         troopsData = _troopsData;
-        sprAtkType.spriteName = GUI_SpriteName.Instance.GetAttackType(troopsData.cardParameter.atkType);
+        sprAtkType.spriteName = GUI_SpriteName.Instance.GetAttackType(troopsData.PLVMaster.AttackType);
         
         // Elements
-        sprElement.spriteName = GUI_SpriteName.Instance.GetElementType(troopsData.cardParameter.elements);
+        sprElement.spriteName = GUI_SpriteName.Instance.GetElementType(troopsData.PLVMaster.ElementType);
 
         // Rares
-        sprRarity.spriteName = GUI_SpriteName.Instance.GetUnitRarityNumber(troopsData.cardParameter.rarity);
+        sprRarity.spriteName = GUI_SpriteName.Instance.GetUnitRarityNumber(troopsData.PLVMaster.Rarity);
     }
 
     /// <summary>

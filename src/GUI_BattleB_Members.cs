@@ -1,15 +1,12 @@
 using UnityEngine;
 
 /// <summary>
-/// The other names under which the units read the battle GUI's values; each one is the same value
-/// as the member it forwards to.
+/// The battle GUI's values and actions that the battle sets and reads but that GUI_BattleB_Properties
+/// does not declare (flags the screen keeps so what it shows can be read, the server link at battle
+/// start, the BGM, notices), and the few other names some first-commit callers still use.
 /// </summary>
 public partial class GUI_BattleB_Properties
 {
-
-	// Values that the battle sets on its GUI and reads back, under the names it uses; the screen
-	// keeps them so that what it shows can be read.
-	public INTERFACE_MODE InterfaceMode { get { return interfaceMode; } set { interfaceMode = value; } }
 	public LAYOUT_MODE LayoutMode { get { return layoutMode; } set { layoutMode = value; } }
 	public float _selectedUnitProtection;
 	public float scaleUpDegree;
@@ -197,7 +194,6 @@ public partial class GUI_BattleB_Properties
 		public GameObject ࢲ;		// DragonButtonObject
 		public GameObject ࡖ;		// SkillButtonObject
 		public GameObject ࡆ;		// PauseButtonObject
-		public GameObject btnPause { get { return ࡆ; } }
 		public GameObject ࠓ;		// TimerObject
 		public GameObject qko;		// ScoreObject
 		public GameObject ࢌ;		// ComboObject

@@ -33,10 +33,10 @@ public class GUI_BattleB_PreviewProtectionInfo : GUI_WorldToScreenPointObject
 	{
 		set
 		{
-			SpriteIcon.setTroopsIcon(value.Icon);
-			SpriteRarity.spriteName = GUI_SpriteName.Instance.GetUnitRarityNumber(value.Unit.Rarity);
-			SpriteAttack.spriteName = GUI_SpriteName.Instance.GetAttackType(value.Unit.AttackType);
-			SpriteAttribute.spriteName = GUI_SpriteName.Instance.GetElementType(value.Unit.Element);
+			SpriteIcon.setTroopsIcon(value.TroopsNo);
+			SpriteRarity.spriteName = GUI_SpriteName.Instance.GetUnitRarityNumber(value.PLVMaster.Rarity);
+			SpriteAttack.spriteName = GUI_SpriteName.Instance.GetAttackType(value.PLVMaster.AttackType);
+			SpriteAttribute.spriteName = GUI_SpriteName.Instance.GetElementType(value.PLVMaster.ElementType);
 			// For example, level 5 shows as "Lv.5".
 			TextLevel.text = "Lv." + value.Level;
 		}

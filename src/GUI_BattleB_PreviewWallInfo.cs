@@ -43,8 +43,8 @@ public class GUI_BattleB_PreviewWallInfo : GUI_WorldToScreenPointObject
 			WallUnitSlot wallUnitSlot = aSlots[i];
 			if (i < aList.Length)
 			{
-				wallUnitSlot.unitImage.setTroopsIcon(aList[i].Icon);
-				wallUnitSlot.elementType.spriteName = GUI_SpriteName.Instance.GetElementType(aList[i].Unit.Element);
+				wallUnitSlot.unitImage.setTroopsIcon(aList[i].TroopsNo);
+				wallUnitSlot.elementType.spriteName = GUI_SpriteName.Instance.GetElementType(aList[i].PLVMaster.ElementType);
 			}
 			// Only the unit image's object is toggled here. A hidden slot keeps its previous
 			// sprites.

@@ -641,7 +641,7 @@ public partial class GUI_BattleB_Properties : SingletonMonoBehaviour<GUI_BattleB
 	{
 		// This replaces the list without releasing the IDs it held before.
 		cachedTroopsCharaID = new List<int>();
-		var loader = Gui.SingletonBase<TroopsImageLoader>.instance;
+		var loader = Gui.SingletonBase<TroopsImageLoader>.Instance;
 		for (int slotIndex = 0; slotIndex < troopsSlots.Length; slotIndex++)
 		{
 			var troops = troopsSlots[slotIndex].troopData;
@@ -649,7 +649,7 @@ public partial class GUI_BattleB_Properties : SingletonMonoBehaviour<GUI_BattleB
 			// texture.
 			if (troops != null && troops.imageName != null)
 			{
-				var illustID = troops.graphicID;
+				var illustID = troops.TroopsNo;
 				var _slot = troopsSlots[slotIndex];
 				loader.loadImage(illustID, tex=>
 				{
@@ -675,7 +675,7 @@ public partial class GUI_BattleB_Properties : SingletonMonoBehaviour<GUI_BattleB
 		}
 		foreach (var key in cachedTroopsCharaID)
 		{
-			SingletonBase<TroopsImageLoader>.instance.releaseImage(key);
+			SingletonBase<TroopsImageLoader>.Instance.releaseImage(key);
 		}
 		cachedTroopsCharaID.Clear();
 	}
@@ -694,7 +694,7 @@ public partial class GUI_BattleB_Properties : SingletonMonoBehaviour<GUI_BattleB
             _BattleStartSlotIndex = value;
             // The slot at value must hold troopsData, since graphicID is read from it. The index
             // must be 0-5.
-            GUI_UISpriteExtension.setTroopsIcon(widgets.populationGauge.sortieUnitImage, troopsSlots[value].troopData.graphicID);
+            GUI_UISpriteExtension.setTroopsIcon(widgets.populationGauge.sortieUnitImage, troopsSlots[value].troopData.TroopsNo);
 			// The flag is only ever set to true here. Earlier slots are not cleared when another
 			// index is chosen.
 			troopsSlots[value].SetBattleStart();
@@ -1229,7 +1229,7 @@ public partial class GUI_BattleB_Properties : SingletonMonoBehaviour<GUI_BattleB
 		}
 
 		// スキル属性
-		prefabSetting.skillBackgroundColorSprite.color = prefabSetting.skillBackgroundColor[(int)troopsSlots[slotIndex].troopData.PLVMaster.type];
+		prefabSetting.skillBackgroundColorSprite.color = prefabSetting.skillBackgroundColor[(int)troopsSlots[slotIndex].troopData.PLVMaster.AttackType];
 
 		Action playerCommon = delegate()
 		{
@@ -2377,7 +2377,7 @@ public partial class GUI_BattleB_Properties : SingletonMonoBehaviour<GUI_BattleB
 
 		// The enemy cut-in starts 2.5 seconds after the player's, whether or not the player's has
 		// ended.
-		Gui.SingletonBase<GUI_Wait>.instance.WaitForSeconds(() =>
+		Gui.SingletonBase<GUI_Wait>.Instance.WaitForSeconds(() =>
 		{
 			troopsCutIn.ShowEnemyCutIn(_enemy, OnFinished);
 		}, 2.5f);

@@ -107,7 +107,7 @@ public class GUI_BattleB_SampleScript : MonoBehaviour
     /// </summary>
     IEnumerator Start()
     {
-        while (!Gui.SingletonBase<GUI_TroopsIconAtlasMgr>.instance.isTextureReady)
+        while (!Gui.SingletonBase<GUI_TroopsIconAtlasMgr>.Instance.isTextureReady)
         {
             yield return 0;
         }
@@ -171,7 +171,7 @@ public class GUI_BattleB_SampleScript : MonoBehaviour
     void Update()
     {
         // アトラスが出来てからの起動チェックを行うから
-        if (!Gui.SingletonBase<GUI_TroopsIconAtlasMgr>.instance.isTextureReady)
+        if (!Gui.SingletonBase<GUI_TroopsIconAtlasMgr>.Instance.isTextureReady)
         {
             return;
         }

@@ -54,10 +54,10 @@ public class GUI_BattleB_TroopsExpSlot : MonoBehaviour {
 			}
 			bool isRefresh = (troops == null);
 
-			m_troopsIconSprite.setTroopsIcon( isRefresh ? 0 : troops.information.id );
-			m_troopsElementTypeSprite.spriteName = isRefresh ? "none" : GUI_SpriteName.Instance.GetElementType( troops.information.elementType );
-			m_troopsAttackTypeSprite.spriteName = isRefresh ? "none" : GUI_SpriteName.Instance.GetAttackType( troops.information.attackType );
-			m_troopsStarSprite.spriteName = isRefresh ? "none" : GUI_SpriteName.Instance.GetUnitRarityNumber( troops.information.rarity );
+			m_troopsIconSprite.setTroopsIcon( isRefresh ? 0 : troops.PLVMaster.TroopsID );
+			m_troopsElementTypeSprite.spriteName = isRefresh ? "none" : GUI_SpriteName.Instance.GetElementType( troops.PLVMaster.ElementType );
+			m_troopsAttackTypeSprite.spriteName = isRefresh ? "none" : GUI_SpriteName.Instance.GetAttackType( troops.PLVMaster.AttackType );
+			m_troopsStarSprite.spriteName = isRefresh ? "none" : GUI_SpriteName.Instance.GetUnitRarityNumber( troops.PLVMaster.Rarity );
 
 			// The level-up flag is set before level, so the badge state is ready even if the level
 			// label returns early.
@@ -77,14 +77,14 @@ public class GUI_BattleB_TroopsExpSlot : MonoBehaviour {
 		// left as they were.
 		set
 		{
-			Share.TroopsInformation troopsInfo = value.helperTroopsData;
+			Share.TroopsInformation troopsInfo = value.HelperTroops;
 
-			m_troopsIconSprite.setTroopsIcon( troopsInfo.information.id );
-			m_troopsElementTypeSprite.spriteName = GUI_SpriteName.Instance.GetElementType( troopsInfo.information.elementType );
-			m_troopsAttackTypeSprite.spriteName = GUI_SpriteName.Instance.GetAttackType( troopsInfo.information.attackType );
-			m_troopsStarSprite.spriteName = GUI_SpriteName.Instance.GetUnitRarityNumber( troopsInfo.information.rarity );
+			m_troopsIconSprite.setTroopsIcon( troopsInfo.PLVMaster.TroopsID );
+			m_troopsElementTypeSprite.spriteName = GUI_SpriteName.Instance.GetElementType( troopsInfo.PLVMaster.ElementType );
+			m_troopsAttackTypeSprite.spriteName = GUI_SpriteName.Instance.GetAttackType( troopsInfo.PLVMaster.AttackType );
+			m_troopsStarSprite.spriteName = GUI_SpriteName.Instance.GetUnitRarityNumber( troopsInfo.PLVMaster.Rarity );
 
-			level = value.helperTroopsLevel;
+			level = value.Level;
 		}
 	}
 
@@ -108,7 +108,7 @@ public class GUI_BattleB_TroopsExpSlot : MonoBehaviour {
 
 				// Maximum level takes priority over the level-up highlight; the bracketed hex
 				// codes are NGUI colour markup, and [-] closes the colour.
-				if( troops.isLevelMax )
+				if( troops.IsMaxLevel )
 				{
 					setString = "最大";
 					colorFrontString = "[FF0000]";

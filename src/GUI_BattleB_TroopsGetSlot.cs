@@ -34,10 +34,10 @@ public class GUI_BattleB_TroopsGetSlot : MonoBehaviour {
 	// 表示
 	public void Open()
 	{
-		m_troopsIconSprite.setTroopsIcon( troopsData.information.id );
-		m_troopsTypeSprite.spriteName = GUI_SpriteName.Instance.GetElementType( troopsData.information.elementType );
-		m_troopsAttackTypeSprite.spriteName = GUI_SpriteName.Instance.GetAttackType( troopsData.information.attackType );
-		m_troopsStarSprite.spriteName = GUI_SpriteName.Instance.GetUnitRarityNumber( troopsData.information.rarity );
+		m_troopsIconSprite.setTroopsIcon( troopsData.PLVMaster.TroopsID );
+		m_troopsTypeSprite.spriteName = GUI_SpriteName.Instance.GetElementType( troopsData.PLVMaster.ElementType );
+		m_troopsAttackTypeSprite.spriteName = GUI_SpriteName.Instance.GetAttackType( troopsData.PLVMaster.AttackType );
+		m_troopsStarSprite.spriteName = GUI_SpriteName.Instance.GetUnitRarityNumber( troopsData.PLVMaster.Rarity );
 	}
 	
 	// 消去

@@ -150,11 +150,11 @@ public partial class GUI_BattleB_UnitSlot : MonoBehaviour
 			{
 				Share.TroopsInformation troopsInfo = value.defaultTroopsData;
 				// 部隊スプライト設定
-				unitImage.setTroopsIcon( value.id );
-				elementTypeSprite.spriteName = GUI_SpriteName.Instance.GetElementType( troopsInfo.information.elementType );
-				attackTypeSprite.spriteName = GUI_SpriteName.Instance.GetAttackType( troopsInfo.information.attackType );
+				unitImage.setTroopsIcon( value.TroopsNo );
+				elementTypeSprite.spriteName = GUI_SpriteName.Instance.GetElementType( troopsInfo.PLVMaster.ElementType );
+				attackTypeSprite.spriteName = GUI_SpriteName.Instance.GetAttackType( troopsInfo.PLVMaster.AttackType );
 
-				switch( troopsInfo.information.elementType )
+				switch( troopsInfo.PLVMaster.ElementType )
 				{
 					case Share.ELEMENT_TYPE.FIRE:	m_spRankSprite.color = Color.red;		break;
 					case Share.ELEMENT_TYPE.LEAF:	m_spRankSprite.color = Color.green;		break;

@@ -182,7 +182,7 @@ public class GUI_Novel_Properties : SingletonMonoBehaviour<GUI_Novel_Properties>
 		UISprite sprite = image;
 		Action callback = completeFunc;
 		Action errorCallback = errorFunc;
-		Gui.SingletonBase<Gui.TroopsImageLoader>.instance.loadImage(id, delegate(Gui.TroopsImageTextures n) {
+		Gui.SingletonBase<Gui.TroopsImageLoader>.Instance.loadImage(id, delegate(Gui.TroopsImageTextures n) {
 			Texture2D texture = n.texture;
 			Texture2D alphaTexture = n.sleeve;
 			// Each id loaded is recorded here so that Dispose can release it. Loading the same id
@@ -205,7 +205,7 @@ public class GUI_Novel_Properties : SingletonMonoBehaviour<GUI_Novel_Properties>
 	/// <summary>画像を使用したテクスチャを解放する</summary>
 	public void Dispose () {
 		foreach (int id in this.imgIdList) {
-			Gui.SingletonBase<Gui.TroopsImageLoader>.instance.releaseImage(id);
+			Gui.SingletonBase<Gui.TroopsImageLoader>.Instance.releaseImage(id);
 		}
 		this.imgIdList.Clear();
 	}
@@ -297,7 +297,7 @@ public class GUI_Novel_Properties : SingletonMonoBehaviour<GUI_Novel_Properties>
 			this.colorBG.gameObject.SetActive(true);
 			// The colour background is shown first and the others are hidden one frame later, so
 			// the screen never goes blank during the switch.
-			Gui.SingletonBase<GUI_Wait>.instance.WaitForFrame(delegate {
+			Gui.SingletonBase<GUI_Wait>.Instance.WaitForFrame(delegate {
 				GameObject[] array2 = nbs;
 				for (int j = 0; j < array2.Length; j++) {
 					GameObject go2 = array2[j];
@@ -335,7 +335,7 @@ public class GUI_Novel_Properties : SingletonMonoBehaviour<GUI_Novel_Properties>
 		}
 		// The previous background stays visible until the new texture arrives. If the load returns
 		// null, the target object is still activated but keeps its old texture.
-		Gui.SingletonBase<Gui.SharedTexture>.instance.getBgTextureAsync(key, delegate(Texture2D t) {
+		Gui.SingletonBase<Gui.SharedTexture>.Instance.getBgTextureAsync(key, delegate(Texture2D t) {
 			GameObject[] array2 = nbs;
 			for (int j = 0; j < array2.Length; j++) {
 				GameObject go2 = array2[j];

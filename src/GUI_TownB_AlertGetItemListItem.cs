@@ -237,7 +237,7 @@ public class GUI_TownB_AlertGetItemListItem : MonoBehaviour {
         sprIcon.gameObject.SetActive( false );
 
         troops.set( troopsInfo );
-        setRarity( troopsInfo.troopsParameter.unitRarity );
+        setRarity( troopsInfo.PLVMaster.Rarity );
     }
 
     /// <summary>
@@ -386,10 +386,10 @@ public class GUI_TownB_AlertGetItemListItem : MonoBehaviour {
         /// </summary>
         public void set( TroopsInformation troopsInfo ) {
             var spriteName = GUI_SpriteName.Instance;
-            this.sprIcon.setTroopsIcon( troopsInfo.troopsParameter.TroopsID );
+            this.sprIcon.setTroopsIcon( troopsInfo.PLVMaster.TroopsID );
 
-            this.sprAttackType.spriteName = spriteName.GetAttackType( troopsInfo.troopsParameter.attackType );
-            this.sprElementType.spriteName = spriteName.GetElementType( troopsInfo.troopsParameter.elementType );
+            this.sprAttackType.spriteName = spriteName.GetAttackType( troopsInfo.PLVMaster.AttackType );
+            this.sprElementType.spriteName = spriteName.GetElementType( troopsInfo.PLVMaster.ElementType );
         }
 
         public void show( bool isShow = true ) {

@@ -88,7 +88,7 @@ public class GUI_TownB_AlertTroopsDataOver : GUI_TownB_AlertContentBase
 			ShareAction.instance.GameAction(Share.ACTION.TAP, null);
 
 			// ぶきや街へ移動
-			var subRoot = GUI_TownB_MainContentController.instance;
+			var subRoot = GUI_TownB_MainContentController.Instance;
 			subRoot.OpenShop(Share.SHOP_TYPE.EXPANSION_STORE_FRAME);
 			// The hide is deferred until the next screen transition's fade-out, so the alert stays
 			// visible until the screen change covers it.
@@ -98,7 +98,7 @@ public class GUI_TownB_AlertTroopsDataOver : GUI_TownB_AlertContentBase
 		{
 			ShareAction.instance.GameAction(Share.ACTION.TAP, null);
 
-			var subRoot = GUI_TownB_MainContentController.instance;
+			var subRoot = GUI_TownB_MainContentController.Instance;
 			var control = subRoot.getContents<GUI_TownB_TroopsList>();
 			// The list state is set before Open, so the list opens directly in power-up source
 			// selection mode.
@@ -111,7 +111,7 @@ public class GUI_TownB_AlertTroopsDataOver : GUI_TownB_AlertContentBase
 		{
 			ShareAction.instance.GameAction(Share.ACTION.TAP, null);
 
-			GUI_TownB_MainContentController subRoot = GUI_TownB_MainContentController.instance;
+			GUI_TownB_MainContentController subRoot = GUI_TownB_MainContentController.Instance;
 
 			GUI_TownB_TroopsList control = subRoot.getContents<GUI_TownB_TroopsList>();
 			control.showSelectCashOut();
@@ -136,7 +136,7 @@ public class GUI_TownB_AlertTroopsDataOver : GUI_TownB_AlertContentBase
 	/// </summary>
 	private void willHide()
 	{
-		GUI_TownB_MainContentController subRoot = GUI_TownB_MainContentController.instance;
+		GUI_TownB_MainContentController subRoot = GUI_TownB_MainContentController.Instance;
 		// fadeoutEvtAtOnce implies a one-shot event, so each press schedules its own hide.
 		subRoot.fade.fadeoutEvtAtOnce += () => { hide(); };
 	}

@@ -909,7 +909,7 @@ public partial class GUI_TownB_AlertWindowEx : Gui.SingletonBase<GUI_TownB_Alert
 				if (att != null)
 				{
 					MonoBehaviour obj = Resources.Load(att.ResourcePath, alertName) as MonoBehaviour;
-					GUI_TownB_AlertWindowEx parent = GUI_TownB_AlertWindowEx.instance;
+					GUI_TownB_AlertWindowEx parent = GUI_TownB_AlertWindowEx.Instance;
 					
 					//インスタンスを生成
 					GameObject prefabInstance = NGUITools.AddChild(parent.gameObject, obj.gameObject);

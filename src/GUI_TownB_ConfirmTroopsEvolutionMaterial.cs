@@ -100,12 +100,12 @@ public class GUI_TownB_ConfirmTroopsEvolutionMaterial : GUI_TownB_Contents
     {
         // The evolved troop info is looked up again on every showing, so it follows any change to
         // _baseData.
-        _evoTroopsInfo = ShareTroopsDB.Instance.GetEvolutionTroopsInfo(_baseData.no);
+        _evoTroopsInfo = ShareTroopsDB.Instance.GetEvolutionTroopsInfo(_baseData.TroopsNo);
 
-        var weapon = _baseData.weaponParam;
+        var weapon = _baseData.WeaponPara;
 
         _leftUnit.setTroopsData(_baseData, weapon);
-        _rightUnit.setEvolutionTroopsInfo(_evoTroopsInfo, _baseData.skillLevel, weapon);
+        _rightUnit.setEvolutionTroopsInfo(_evoTroopsInfo, _baseData.SkillLevel, weapon);
 
         // 進化用素材配列
         Share.ItemMaterialParameterInformation[] evoMats = _evoTroopsInfo.GetEvolutionMaterials();
@@ -349,9 +349,9 @@ public class GUI_TownB_ConfirmTroopsEvolutionMaterial : GUI_TownB_Contents
         // 確定ボタンのタップ音
         ShareAction.Instance.GameAction(Share.ACTION.START, "Troops");
 
-        int troopsNo = data.no;
-        Share.RARITY rarity = data.kindInfo.rarity;
-        string charaID = data.parameter.charaID;
+        int troopsNo = data.TroopsNo;
+        Share.RARITY rarity = data.PLVMaster.Rarity;
+        string charaID = data.PLVMaster.charaID;
 
         // ガチャ武将演出の制御クラスのインスタンス
         if (SingletonMonoBehaviour<GachaOpen>.Instance == null)

@@ -76,10 +76,10 @@ public class GUI_TownB_DetailTroopsView : MonoBehaviour
 		//@基本的なステータスの割り当て
 		setParameter (m_attackLabel, data.attack);
 		// Stats with a bonus show it in parentheses, e.g. level 30 with bonus 5 gives "30(+5)".
-		setParameter (m_costLevelLabel, data.level, data.bonusLevel);
-		setParameter (m_maxLabel, data.basePopulation, data.bonusPopulation);
-		setParameter (m_recoverLabel, data.populationLost, data.bonusPopulationLost);
-		setParameter (m_speedLabel, data.sortieGauge, data.bonusSortieGauge);
+		setParameter (m_costLevelLabel, data.Level, data.bonusLevel);
+		setParameter (m_maxLabel, data.PLVMaster.BasePopulation, data.bonusPopulation);
+		setParameter (m_recoverLabel, data.PLVMaster.UsePopulation, data.bonusPopulationLost);
+		setParameter (m_speedLabel, data.PLVMaster.SortieGauge, data.bonusSortieGauge);
 	}
 
 	/// <summary>
@@ -94,20 +94,20 @@ public class GUI_TownB_DetailTroopsView : MonoBehaviour
 		if(parameter == null)
 		{
 			setParameter (m_attackLabel, data.attack);
-			setParameter (m_costLevelLabel, data.level);
-			setParameter (m_maxLabel, data.basePopulation);
-			setParameter (m_recoverLabel, data.populationLost);
-			setParameter (m_speedLabel, data.sortieGauge);
+			setParameter (m_costLevelLabel, data.Level);
+			setParameter (m_maxLabel, data.PLVMaster.BasePopulation);
+			setParameter (m_recoverLabel, data.PLVMaster.UsePopulation);
+			setParameter (m_speedLabel, data.PLVMaster.SortieGauge);
 		}
 		else
 		{
 			setParameter (m_attackLabel, data.attack);
-			equipmentSimulate (m_costLevelLabel, data.level, data.GetAttackWithWeapon(parameter), true);
-            			equipmentSimulate (m_maxLabel, data.basePopulation, data.GetBasePopulationWithWeapon(parameter), true);
+			equipmentSimulate (m_costLevelLabel, data.Level, data.GetAttackWithWeapon(parameter), true);
+            			equipmentSimulate (m_maxLabel, data.PLVMaster.BasePopulation, data.GetBasePopulationWithWeapon(parameter), true);
 			// Passing false means a drop in this stat counts as an improvement, so the colors are
 			// swapped.
-			equipmentSimulate (m_recoverLabel, data.populationLost, data.GetPopulationLostWithWeapon(parameter), false);
-			equipmentSimulate (m_speedLabel, data.sortieGauge, data.GetSortieGaugeWithWeapon(parameter), true);
+			equipmentSimulate (m_recoverLabel, data.PLVMaster.UsePopulation, data.GetPopulationLostWithWeapon(parameter), false);
+			equipmentSimulate (m_speedLabel, data.PLVMaster.SortieGauge, data.GetSortieGaugeWithWeapon(parameter), true);
 		}
 	}
 
@@ -157,7 +157,7 @@ public class GUI_TownB_DetailTroopsView : MonoBehaviour
 		TroopsInformation info = data;
 
 		//@レアリティ
-		string rarity = data.isDecideRarity == true ? "最大" : data.troopRarity.ToString ();
+		string rarity = data.isDecideRarity == true ? "最大" : data.PLVMaster.Rarity.ToString ();
 		m_rarityLabel.text = string.Format ("{0}/{1}", rarity, data.maxTroopRarity);
 		if (data.isDecideRarity) {
 			m_rarityLabel.color = Gui.Pallet.max;
@@ -173,7 +173,7 @@ public class GUI_TownB_DetailTroopsView : MonoBehaviour
 		if(skill != null && skill.consumeCount != 0)
 		{
 			m_skillLabel.color = data.isLevelMaxSkill == true ? Gui.Pallet.max : Gui.Pallet.normal;
-			m_skillLabel.text = string.Format ("{0}/{1}", data.skillLevel, skill.SkillMaxLevel);
+			m_skillLabel.text = string.Format ("{0}/{1}", data.SkillLevel, skill.SkillMaxLevel);
 		}
 		else
 		{
@@ -182,10 +182,10 @@ public class GUI_TownB_DetailTroopsView : MonoBehaviour
 		}
 
 		//@経験値
-		if(data.isLevelMax == false)
+		if(data.IsMaxLevel == false)
 		{
-			m_magicLabel.text = data.nextLvPoint.ToString ();
-			var request = ShareTroopsDB.instance.GetTotalExpRequireNextLevelUp (data.troopRarity, data.TroopsNo, data.Level);
+			m_magicLabel.text = data.Exp.ToString ();
+			var request = ShareTroopsDB.instance.GetTotalExpRequireNextLevelUp (data.PLVMaster.Rarity, data.TroopsNo, data.Level);
 			// A zero requirement is replaced by 10000 only so the division below cannot divide by
 			// zero.
 			if(request == 0){
@@ -193,7 +193,7 @@ public class GUI_TownB_DetailTroopsView : MonoBehaviour
 				request = 10000;
 			}
 			// The bar fills as the remaining points shrink, e.g. 250 left of 1000 gives 0.75.
-			m_levelBar.value = 1f - (float)data.nextLvPoint / (float)request;
+			m_levelBar.value = 1f - (float)data.Exp / (float)request;
 		}
 		else
 		{

@@ -255,15 +255,15 @@ public class GUI_TownB_EditDefense : GUI_TownB_Contents
 	{
 		// The server-wait animation is off during the save and turned back on in the callback on
 		// both success and failure.
-		GUI_ServerCommunicate.instance.show = true;
+		GUI_ServerCommunicate.Instance.show = true;
 		ShareDefenseDB.Instance.ApplyDefenseAsync (delegate(SERVER_DEFENSE_CODE retCode, SERVER_CODE retCommunCode) {
-			GUI_ServerCommunicate.instance.show = false;
+			GUI_ServerCommunicate.Instance.show = false;
 			// Closing goes ahead only when both the defense code and the communication code are
 			// NONE; otherwise an error shows and close is refused.
 			if(SERVER_DEFENSE_CODE.NONE == retCode && SERVER_CODE.NONE == retCommunCode){
 				callback(true);
 			}else{
-				GUI_TownB_AlertBasic alert = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertBasicC;
+				GUI_TownB_AlertBasic alert = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC;
 				alert.showServerCommonError((int)retCode, retCommunCode);
 				callback(false);
 			}
@@ -279,7 +279,7 @@ public class GUI_TownB_EditDefense : GUI_TownB_Contents
 	public void	exchangeTroops( TroopsData	troopsInfo_ )
 	{
 		// A null troop is stored as uid 0, which clears the slot.
-		int	troopsId = (troopsInfo_!=null) ?troopsInfo_.uid :0 ;
+		int	troopsId = (troopsInfo_!=null) ?troopsInfo_.UID :0 ;
 		this.iDefenseTroopsUid = troopsId;
 
 		GUI_TownB_WallMiniMapView	view = this._minimapViews[ this.wallIndex ];
@@ -361,7 +361,7 @@ public class GUI_TownB_EditDefense : GUI_TownB_Contents
 		this._buttons.btConfirm.onClick.Add( new EventDelegate( delegate()
 		{
 			CastleWallInformation info = ShareDefenseDB.Instance.GetDefenseInfo().GetCastelWallInfo( this.wallIndex );
-			DefenseConfirm confirm = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertDefense;
+			DefenseConfirm confirm = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertDefense;
 			confirm.show( info.GetTroops(), info.leader );
 			
 		}));
@@ -439,7 +439,7 @@ public class GUI_TownB_EditDefense : GUI_TownB_Contents
 			if(!Gui.Root.Instance.isInputEnabled){
 				return;
 			}
-			if(GUI_TownB_AlertWindowEx.instance.gameObject.activeInHierarchy){
+			if(GUI_TownB_AlertWindowEx.Instance.gameObject.activeInHierarchy){
 				return;
 			}
 			switch(gestureDirection_){
@@ -504,10 +504,10 @@ public class GUI_TownB_EditDefense : GUI_TownB_Contents
 			string title, message;
 			if ( !this.checkClose( out title, out message ) )
 			{
-				GUI_TownB_AlertBasic alert = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertBasicC;
+				GUI_TownB_AlertBasic alert = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC;
 				alert.show( title, message,null );
 			} else {
-				Gui.SingletonBase <GUI_TownB_Proxy>.instance.notifyDefensePreviewEvt();
+				Gui.SingletonBase <GUI_TownB_Proxy>.Instance.notifyDefensePreviewEvt();
 			}
 		};
 	}

@@ -175,7 +175,7 @@ public class GUI_TownB_EditDefenseProperties : MonoBehaviour
 	//--------------------------------------
 	void	observeEvt()
 	{
-		GUI_TownB_MainContentController mainContents = Gui.SingletonBase<GUI_TownB_MainContentController>.instance;
+		GUI_TownB_MainContentController mainContents = Gui.SingletonBase<GUI_TownB_MainContentController>.Instance;
 
 		// guardian
 		this._guardianSimpleView.onClick += delegate( GUI_TownB_SimpleView view_ )

@@ -198,26 +198,26 @@ public class GUI_TownB_EditParty : GUI_TownB_Contents
 		System.Action< bool>	finish	=	callback;
 
 		// process -- start.
-		GUI_ServerCommunicate.instance.show	=	true;
+		GUI_ServerCommunicate.Instance.show	=	true;
 
 		ShareTroopsDB.GetInstance().ApplyPartyAsync
 		(
 			( troopsDbErr, serverErr)	=>
 			{
 				// process -- changed.
-				GUI_ServerCommunicate.instance.show	=	false;
+				GUI_ServerCommunicate.Instance.show	=	false;
 
 				// Both the barracks code and the server code must be SUCCESS. Otherwise an error
 				// alert is shown and closing is refused.
 				if ( ( troopsDbErr != Share.SERVER_BARRACKS_CODE.SUCCESS) || ( serverErr != Share.SERVER_CODE.SUCCESS))
 				{
-					GUI_TownB_AlertBasic	alertBasic	=	GUI_TownB_AlertWindowEx.instance.realContents.alertBasicC;
+					GUI_TownB_AlertBasic	alertBasic	=	GUI_TownB_AlertWindowEx.Instance.realContents.alertBasicC;
 					alertBasic.showServerCommonError( (int)troopsDbErr, serverErr);
 					finish( false);
 					return;
 				}
 
-                Gui.HomeBackContents    contents    =   SingletonBase< Gui.HomeBackContents>.instance;
+                Gui.HomeBackContents    contents    =   SingletonBase< Gui.HomeBackContents>.Instance;
                 contents.updateTroopsDataSet();
 
 				finish( true);
@@ -241,7 +241,7 @@ public class GUI_TownB_EditParty : GUI_TownB_Contents
         int	next_unit_no    =   0;
         if ( null != tdata)
         {
-            next_unit_no    =   tdata.uid;
+            next_unit_no    =   tdata.UID;
         }
 
 		// A non-negative return is another slot whose contents changed. That slot's view is
@@ -315,7 +315,7 @@ public class GUI_TownB_EditParty : GUI_TownB_Contents
 					return;
 				}
 
-				if( GUI_TownB_AlertWindowEx.instance.gameObject.activeInHierarchy == true)
+				if( GUI_TownB_AlertWindowEx.Instance.gameObject.activeInHierarchy == true)
 				{
 					return;
 				}
@@ -370,7 +370,7 @@ public class GUI_TownB_EditParty : GUI_TownB_Contents
 		UIEventListener.Get( _statusBtn.gameObject).onClick	+=
 		(	go)	=>
 		{
-			var	spConfirm	=	GUI_TownB_AlertWindowEx.instance.realContents.spAlert;
+			var	spConfirm	=	GUI_TownB_AlertWindowEx.Instance.realContents.spAlert;
 
 			var	party	=	ShareTroopsDB.GetInstance().GetPartyByIndex( partyIndex);
 
@@ -380,7 +380,7 @@ public class GUI_TownB_EditParty : GUI_TownB_Contents
 		UIEventListener.Get( _offenseListBtn.gameObject).onClick	+=
 		(	go)	=>
 		{
-			OffenseConfirm	offenseConfirm	=	GUI_TownB_AlertWindowEx.instance.realContents.alertOffense;
+			OffenseConfirm	offenseConfirm	=	GUI_TownB_AlertWindowEx.Instance.realContents.alertOffense;
 
 			var				party			=	ShareTroopsDB.GetInstance().GetPartyByIndex( partyIndex);
 

@@ -159,9 +159,9 @@ public class GUI_TownB_EquipmentWeapon : GUI_TownB_Contents
         NoWeaponLabel.gameObject.SetActive(true);
 
         // A weapon with ID 0 is treated as no weapon, same as null.
-        if (Troops.m_Weapon != null && Troops.m_Weapon.m_ID != 0)
+        if (Troops.WeaponPara != null && Troops.WeaponPara.m_ID != 0)
         {
-            _currentWeaponView.setWeapon(Troops.m_Weapon);
+            _currentWeaponView.setWeapon(Troops.WeaponPara);
             _currentWeaponView.show(true);
         }
         else
@@ -242,7 +242,7 @@ public class GUI_TownB_EquipmentWeapon : GUI_TownB_Contents
         GUI_TownB_AlertWindowEx.Contents contents = GUI_TownB_AlertWindowEx.Instance.realContents;
 
         //装備を解除できるかチェックする
-        if (Troops.m_Weapon == null)
+        if (Troops.WeaponPara == null)
         {
             //装備できない    
             GUI_TownB_AlertBasic alertWindow = contents.alertBasicC;
@@ -338,7 +338,7 @@ public class GUI_TownB_EquipmentWeapon : GUI_TownB_Contents
 
         // Replacing an existing weapon returns it to the items, so only then are the
         // full-inventory check and confirmation needed; an empty slot equips at once.
-        if (Troops.m_keyWeapon != 0)
+        if (Troops.WeaponNo != 0)
         {
             // 持ち物溢れのチェック
             if (ShareItemDB.ItemDB.IsStoreOverItemData())

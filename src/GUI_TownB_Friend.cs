@@ -180,12 +180,12 @@ public class GUI_TownB_Friend : GUI_TownB_Contents
 	/// </summary>
 	public void showFriend()
 	{
-		Gui.SingletonBase<GUI_ServerCommunicate>.instance.show = true;
+		Gui.SingletonBase<GUI_ServerCommunicate>.Instance.show = true;
         // The screen opens only after both lists are loaded. On error it stays closed, and the
         // header flag is cleared in both cases.
         ShareFriendDB.Instance.GetFriendInfoAsync((arrayListFriend, arrayListApplications, result) =>
         {
-			Gui.SingletonBase<GUI_ServerCommunicate>.instance.show = false;
+			Gui.SingletonBase<GUI_ServerCommunicate>.Instance.show = false;
             if (result != Share.SERVER_CODE.SUCCESS)
             {
                 showServerErrorAlert(result);
@@ -551,7 +551,7 @@ public class GUI_TownB_Friend : GUI_TownB_Contents
 			
 			// 削除
 			view.setOnDelete( () => {
-				GUI_TownB_AlertFriendEdit alert = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertFriendEdit;
+				GUI_TownB_AlertFriendEdit alert = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertFriendEdit;
 				switch( nowType )
 				{
 				case ShowType.acception: alert.ShowFriendApprovalDelete( view.DataFriend, () => { AcceptApprovalDelete( view.DataFriend ); } ); break;
@@ -565,11 +565,11 @@ public class GUI_TownB_Friend : GUI_TownB_Contents
 				// can still return ACCEPT_OVER_LIMIT, which AcceptApproval handles separately.
 				if( IsNewFriend )
 				{
-					GUI_TownB_AlertBasic alert = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertBasicC;
+					GUI_TownB_AlertBasic alert = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC;
 					alert.show("フレンドがいっぱいです","フレンド人数が上限に達しているため\nこれ以上フレンド登録することはできません。",null);
 					return;
 				}
-				GUI_TownB_AlertFriendEdit friendEdit = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertFriendEdit;
+				GUI_TownB_AlertFriendEdit friendEdit = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertFriendEdit;
 				friendEdit.ShowFriendApproval( view.DataFriend, () => { AcceptApproval( view.DataFriend ); } );
 			});
 		}
@@ -649,7 +649,7 @@ public class GUI_TownB_Friend : GUI_TownB_Contents
 
 	private void showServerErrorAlert( Share.SERVER_CODE code )
 	{
-		GUI_TownB_AlertBasic alert = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertBasicC;
+		GUI_TownB_AlertBasic alert = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC;
 		alert.showServerCommonError( 0, code, null );
 	}
 
@@ -702,7 +702,7 @@ public class GUI_TownB_Friend : GUI_TownB_Contents
 	/// </summary>
 	public void OnClickAllDeleteButton()
 	{
-		GUI_TownB_AlertConfirmBasic alertConfirm = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertConfirmBasic;
+		GUI_TownB_AlertConfirmBasic alertConfirm = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertConfirmBasic;
 		alertConfirm.TYPE_RIGHTBUTTON = GUIEnum.ButtonColor.deepRed;
         alertConfirm.IsHideCloseButton = false;
         alertConfirm.show("まとめて削除の確認", 
@@ -710,13 +710,13 @@ public class GUI_TownB_Friend : GUI_TownB_Contents
 		                                          "削除する", "やめる",
 		                                          () => 
 		                  {
-                            Gui.SingletonBase<GUI_ServerCommunicate>.instance.show = true;
+                            Gui.SingletonBase<GUI_ServerCommunicate>.Instance.show = true;
                             // Rejects every pending request in one call. The local list is cleared
                             // only on full success, so a failure leaves it as the server last
                             // reported.
                             ShareFriendDB.Instance.RejectFriendAsync( _listFriendApplications.ToArray(), (result, returnRes) =>
                             {
-                                Gui.SingletonBase<GUI_ServerCommunicate>.instance.show = false;
+                                Gui.SingletonBase<GUI_ServerCommunicate>.Instance.show = false;
                                 if (ShowErrorDialog(result, returnRes))
                                     return;
 
@@ -732,7 +732,7 @@ public class GUI_TownB_Friend : GUI_TownB_Contents
 	/// </summary>
 	public void OnClickSearchButton()
 	{
-		GUI_TownB_AlertBasic alert = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertBasicC;
+		GUI_TownB_AlertBasic alert = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC;
 		
 		if( _searchFriendIDBox.value == string.Empty )
 		{
@@ -743,10 +743,10 @@ public class GUI_TownB_Friend : GUI_TownB_Contents
 		//桁区切りを取ってパース
 		int sendNumber = int.Parse (_searchFriendIDBox.value.Replace (",", string.Empty));
 
-		Gui.SingletonBase<GUI_ServerCommunicate>.instance.show = true;
+		Gui.SingletonBase<GUI_ServerCommunicate>.Instance.show = true;
         ShareFriendDB.Instance.SearchFriendAsyc( sendNumber, (friend, result, returnRes) =>
         {
-			Gui.SingletonBase<GUI_ServerCommunicate>.instance.show = false;
+			Gui.SingletonBase<GUI_ServerCommunicate>.Instance.show = false;
 			switch( result )
             {
             case Share.SERVER_FRIEND_CODE.SEARCH_NOT_EXIST:
@@ -758,7 +758,7 @@ public class GUI_TownB_Friend : GUI_TownB_Contents
 			default:
 				if( ShowErrorDialog( result, returnRes ) ) return;
 
-				GUI_TownB_AlertFriendEdit friendEdit = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertFriendEdit;
+				GUI_TownB_AlertFriendEdit friendEdit = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertFriendEdit;
 				friendEdit.ShowFriendRequest( friend, () =>
                 {
 					AcceptRequest( friend );
@@ -775,7 +775,7 @@ public class GUI_TownB_Friend : GUI_TownB_Contents
 	{
 		ClipBoard.Copy(_myFriendID.text);
 
-		GUI_TownB_AlertBasic alert = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertBasicC;
+		GUI_TownB_AlertBasic alert = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC;
 		alert.show("コピー完了","ユーザーIDをコピーしました。",null);
 	}
 	
@@ -786,11 +786,11 @@ public class GUI_TownB_Friend : GUI_TownB_Contents
 	{
 		Share.FriendData tgtData = data;
 
-		Gui.SingletonBase<GUI_ServerCommunicate>.instance.show = true;
+		Gui.SingletonBase<GUI_ServerCommunicate>.Instance.show = true;
         ShareFriendDB.Instance.AcceptFriendAsync(tgtData, (flag, returnRes) =>
         {
-			Gui.SingletonBase<GUI_ServerCommunicate>.instance.show = false;
-			GUI_TownB_AlertBasic alert = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertBasicC;
+			Gui.SingletonBase<GUI_ServerCommunicate>.Instance.show = false;
+			GUI_TownB_AlertBasic alert = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC;
 			switch(flag){
 			
 			case Share.SERVER_FRIEND_CODE.ACCEPT_OVER_LIMIT://自分のフレンド数上限
@@ -835,10 +835,10 @@ public class GUI_TownB_Friend : GUI_TownB_Contents
 	/// </summary>
 	private void AcceptApprovalDelete( Share.FriendData data )
 	{
-		Gui.SingletonBase<GUI_ServerCommunicate>.instance.show = true;
+		Gui.SingletonBase<GUI_ServerCommunicate>.Instance.show = true;
 		ShareFriendDB.Instance.RejectFriendAsync( new Share.FriendData[] { data }, (flag, returnRes) =>
         {
-			Gui.SingletonBase<GUI_ServerCommunicate>.instance.show = false;
+			Gui.SingletonBase<GUI_ServerCommunicate>.Instance.show = false;
 			if (ShowErrorDialog( flag, returnRes )) return;
 			
 			ShareAction.Instance.GameAction( Share.ACTION.REMOVE, null );
@@ -856,10 +856,10 @@ public class GUI_TownB_Friend : GUI_TownB_Contents
 	/// </summary>
 	private void AcceptDelete( Share.FriendData data )
 	{
-		Gui.SingletonBase<GUI_ServerCommunicate>.instance.show = true;
+		Gui.SingletonBase<GUI_ServerCommunicate>.Instance.show = true;
 		ShareFriendDB.Instance.DeleteFriendAsync(data, (flag, returnRes) =>
         {
-			Gui.SingletonBase<GUI_ServerCommunicate>.instance.show = false;
+			Gui.SingletonBase<GUI_ServerCommunicate>.Instance.show = false;
 			if (ShowErrorDialog( flag, returnRes )) return;
 			
 			ShareAction.Instance.GameAction( Share.ACTION.REMOVE, null );
@@ -885,11 +885,11 @@ public class GUI_TownB_Friend : GUI_TownB_Contents
 	/// </summary>
 	private void AcceptRequest( Share.FriendData data )
 	{
-		Gui.SingletonBase<GUI_ServerCommunicate>.instance.show = true;
+		Gui.SingletonBase<GUI_ServerCommunicate>.Instance.show = true;
 		ShareFriendDB.Instance.ApplyFriendAsync( data.userId, (flag, returnRes) =>
         {
-			GUI_TownB_AlertBasic alert = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertBasicC;
-			Gui.SingletonBase<GUI_ServerCommunicate>.instance.show = false;
+			GUI_TownB_AlertBasic alert = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC;
+			Gui.SingletonBase<GUI_ServerCommunicate>.Instance.show = false;
 			switch( flag )
             {
             case Share.SERVER_FRIEND_CODE.APPLY_OVER_LIMIT:
@@ -927,7 +927,7 @@ public class GUI_TownB_Friend : GUI_TownB_Contents
 			return false;
 		
 		ShareAction.Instance.GameAction( Share.ACTION.TAP, null );
-		GUI_TownB_AlertBasic alert = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertBasicC;
+		GUI_TownB_AlertBasic alert = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC;
 		alert.showServerCommonError( (int)result, returnRes, null );
 		return true;
 	}

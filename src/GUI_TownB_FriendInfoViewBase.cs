@@ -161,11 +161,11 @@ public class GUI_TownB_FriendInfoViewBase : MonoBehaviour
         // When there is no title, both the title and the comment fall back to an empty string; the
         // title label then shows "なし".
         string friendTitle =
-            friend.FriendUserData.Title != null ? friend.FriendUserData.Title.Name : string.Empty;
+            friend.Title != null ? friend.Title.Name : string.Empty;
         this.TitleText = friendTitle;
 
         string text1 =
-            friend.FriendUserData.Title != null ? friend.FriendUserData.Title.Text1 : string.Empty;
+            friend.Title != null ? friend.Title.Text1 : string.Empty;
         this.CommentText = text1;
 
         

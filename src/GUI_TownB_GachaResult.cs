@@ -59,7 +59,7 @@ public class GUI_TownB_GachaResult : MonoBehaviour
 
     public GUI_TownB_MainContentController contents
     {
-        get{ return Gui.SingletonBase<GUI_TownB_MainContentController>.instance;}
+        get{ return Gui.SingletonBase<GUI_TownB_MainContentController>.Instance;}
     }
 
     private int openIndex;
@@ -186,9 +186,9 @@ public class GUI_TownB_GachaResult : MonoBehaviour
         // called to advance openIndex.
         if (gachaTearoom.isNew) {
 
-            int unitId = gachaTurnDatas [openIndex].troopsData.BaseData.Id;
+            int unitId = gachaTurnDatas [openIndex].troopsData.PLVMaster.TroopsID;
 
-            Share.RARITY rarity = gachaTurnDatas [openIndex].troopsData.BaseData.Rarity;
+            Share.RARITY rarity = gachaTurnDatas [openIndex].troopsData.PLVMaster.Rarity;
 
             string gachaCardType = gachaTurnDatas [openIndex].troopsData.ࢢ.NickName;
 
@@ -250,7 +250,7 @@ public class GUI_TownB_GachaResult : MonoBehaviour
         
         BackObserver.config.enabled = true; 
 
-        GUI_TownB_GetItem getItemWindowContents = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertGatItem;
+        GUI_TownB_GetItem getItemWindowContents = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertGatItem;
 
         getItemWindowContents.show(Share.RECEIVED_ITEM_VIEW_TYPE.GACHA, "おまけ獲得", this.gachaReceivedItems, ()=>{           
             Close();
@@ -265,7 +265,7 @@ public class GUI_TownB_GachaResult : MonoBehaviour
         // The proxy is notified and the screen hidden while faded out, then the fade comes back
         // in.
         this._fade.fadeout (0.2f, () => {
-            Gui.SingletonBase<GUI_TownB_Proxy>.instance.notifyGachaResultClose();
+            Gui.SingletonBase<GUI_TownB_Proxy>.Instance.notifyGachaResultClose();
             this.panel.gameObject.SetActive(false);
             _transform.gameObject.SetActive (false);
             this._fade.fadeIn (0.2f, null);

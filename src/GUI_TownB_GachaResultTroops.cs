@@ -50,9 +50,9 @@ public class GUI_TownB_GachaResultTroops : MonoBehaviour {
 
         troopsIcon.setTroopsIcon(turnGacha.troopsNo);
 
-        attackIcon.spriteName = GUI_SpriteName.Instance.GetAttackType(turnGacha.troopsData.BaseData.Type);
+        attackIcon.spriteName = GUI_SpriteName.Instance.GetAttackType(turnGacha.troopsData.PLVMaster.AttackType);
 
-        elementIcon.spriteName = GUI_SpriteName.Instance.GetElementType(turnGacha.troopsData.BaseData.Attribute);
+        elementIcon.spriteName = GUI_SpriteName.Instance.GetElementType(turnGacha.troopsData.PLVMaster.ElementType);
 
         rarityIcon.spriteName = GUI_SpriteName.Instance.GetUnitRarityNumber(turnGacha.rarity);
 

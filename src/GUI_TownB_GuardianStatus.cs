@@ -140,17 +140,17 @@ public class GUI_TownB_GuardianStatus
 			{
 				return ;
 			}
-			GUI_ServerCommunicate.instance.show = true;
+			GUI_ServerCommunicate.Instance.show = true;
 			
 			ShareDefenseDB.Instance.LockGuardianAsync (guardianInfo.GuardianData.Uid, isLock, 
 			                                               (bool isLockResult, SERVER_CODE result) => {
-				GUI_ServerCommunicate.instance.show = false;
+				GUI_ServerCommunicate.Instance.show = false;
 				if(result != SERVER_CODE.OK)
 				{
 					//サーバー→クライアントのエラー
-					GUI_TownB_AlertBasic alert = GUI_TownB_AlertWindowEx.instance.realContents.alertBasicC;
+					GUI_TownB_AlertBasic alert = GUI_TownB_AlertWindowEx.Instance.realContents.alertBasicC;
 					// Moves the alert to the page's depth so it is not hidden behind it.
-					GUI_TownB_AlertWindowEx.instance.localZ = -2000.0f;
+					GUI_TownB_AlertWindowEx.Instance.localZ = -2000.0f;
 					alert.showServerCommonError(0, result, null);
 					return ;
 				}
@@ -164,7 +164,7 @@ public class GUI_TownB_GuardianStatus
 		// Seeds the last touch position so the first drag frame gives no jump in rotation.
 		m_touch = Input.mousePosition;
 
-		var pos1 = GUI_ServerCommunicate.instance.transform;
+		var pos1 = GUI_ServerCommunicate.Instance.transform;
 		pos1.localPosition = new Vector3( 0.0f, 0.0f, -2000.0f );
 
 		var pos2 = controller.panel.transform;
@@ -231,7 +231,7 @@ public class GUI_TownB_GuardianStatus
 		//次回起動に備えて準備
 		disposeModel();
 
-		var pos1 = GUI_ServerCommunicate.instance.transform;
+		var pos1 = GUI_ServerCommunicate.Instance.transform;
 		pos1.localPosition = Vector3.zero;
 
 		var pos2 = controller.panel.transform;

@@ -68,7 +68,7 @@ public class GUI_TownB_HelperInfo : GUI_TownB_FriendInfoViewBase {
 		this.UnitSimpleView.onLongPressed += (GUI_TownB_SimpleView _view) =>
 		                               {
 			ShareAction.instance.GameAction( Share.ACTION.LONG_PRESS , null );
-			Gui.SingletonBase<GUI_TownB_MainContentController>.instance.getContents<GUI_TownB_TroopsStatus>().Show( DataHelper.HelperTroops, false, GUI_TownB_TroopsStatus.LeaderEffect.helper);
+			Gui.SingletonBase<GUI_TownB_MainContentController>.Instance.getContents<GUI_TownB_TroopsStatus>().Show( DataHelper.HelperTroops, false, GUI_TownB_TroopsStatus.LeaderEffect.helper);
 		};
 	}
 }

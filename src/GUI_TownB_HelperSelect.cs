@@ -91,7 +91,7 @@ public class GUI_TownB_HelperSelect : MonoBehaviour {
                 infoObj.m_HelperSelect = this;
                 infoObj.HumanNumber = index;
                 infoObj.SetHelperData(troopsData);
-                infoObj.uid = troopsData.uid;
+                infoObj.uid = troopsData.RefIndex;
                 infoObj.userData = troopsData;
 
                 // The parameter shown on each card follows the chosen sort: troop type or attack

@@ -217,7 +217,7 @@ public class GUI_TownB_ItemList : GUI_TownB_Contents
         if (ShareItemDB.instance.IsStoreOverItemData())
         {
             // 図面オーバー
-            GUI_TownB_AlertItemDataOver alert = GUI_TownB_AlertWindowEx.instance.realContents.alertItemDataOver;
+            GUI_TownB_AlertItemDataOver alert = GUI_TownB_AlertWindowEx.Instance.realContents.alertItemDataOver;
             alert.showAlert(true, null);
             return;
         }
@@ -243,7 +243,7 @@ public class GUI_TownB_ItemList : GUI_TownB_Contents
 	        {
 	            // 図面オーバー
 	            home.invisibleSubMenuEmptyArea();
-	            GUI_TownB_AlertItemDataOver alert = GUI_TownB_AlertWindowEx.instance.realContents.alertItemDataOver;
+	            GUI_TownB_AlertItemDataOver alert = GUI_TownB_AlertWindowEx.Instance.realContents.alertItemDataOver;
 	            alert.showAlert(
 	                true,
 	                home.setDefaultSubMenuEmptyAreaColor);
@@ -256,7 +256,7 @@ public class GUI_TownB_ItemList : GUI_TownB_Contents
             if (ShareDefenseDB.Instance.IsStoreOverGuardianData())
             {
                 home.invisibleSubMenuEmptyArea();
-                GUI_TownB_AlertGuardianDataOver alert = GUI_TownB_AlertWindowEx.instance.realContents.alertGuardianDataOver;
+                GUI_TownB_AlertGuardianDataOver alert = GUI_TownB_AlertWindowEx.Instance.realContents.alertGuardianDataOver;
                 alert.showAlert(
                     true,
                     home.setDefaultSubMenuEmptyAreaColor);
@@ -323,7 +323,7 @@ public class GUI_TownB_ItemList : GUI_TownB_Contents
                 // screen.
                 if (_selectedItem.CannotReason == Share.SELECT_ERROR.LACK_PLANT_LV)
                 {
-                    GUI_TownB_AlertBasic alert = GUI_TownB_AlertWindowEx.instance.realContents.alertBasicC;
+                    GUI_TownB_AlertBasic alert = GUI_TownB_AlertWindowEx.Instance.realContents.alertBasicC;
                     alert.show("研究レベルが足りません", 
                                string.Format("現在の研究レベルでは\nまだこの結晶を錬成できません。\n研究レベルを上げてください。"),
                                null);
@@ -348,7 +348,7 @@ public class GUI_TownB_ItemList : GUI_TownB_Contents
             {
                 if (_selectedItem.CannotReason == Share.SELECT_ERROR.CANT_EQUIP)
                 {
-                    GUI_TownB_AlertBasic alert = GUI_TownB_AlertWindowEx.instance.realContents.alertBasicC;
+                    GUI_TownB_AlertBasic alert = GUI_TownB_AlertWindowEx.Instance.realContents.alertBasicC;
                     alert.show("装備できません",
                                string.Format("この武具を装備する条件を\n満たしていません。"),
                                null);
@@ -642,7 +642,7 @@ public class GUI_TownB_ItemList : GUI_TownB_Contents
             if (999999999 < _selectSellNum.total + playerData.gold)
             {
                 // アラート表示(所持可能ゴールド容量を超えます)
-                GUI_TownB_AlertConfirmBasic alert = GUI_TownB_AlertWindowEx.instance.realContents.alertConfirmBasic;
+                GUI_TownB_AlertConfirmBasic alert = GUI_TownB_AlertWindowEx.Instance.realContents.alertConfirmBasic;
                 ShareAction.instance.GameAction(Share.ACTION.TAP, null);
                 // The confirmation backdrop is dimmed while the alert is open. closeAct restores
                 // it whether the player accepts, declines or closes the alert window.
@@ -705,7 +705,7 @@ public class GUI_TownB_ItemList : GUI_TownB_Contents
     {
         // Server communication is locked until onSold clears the lock. Both dialogs close whether
         // the sale succeeds or fails.
-        GUI_ServerCommunicate.instance.show = true;
+        GUI_ServerCommunicate.Instance.show = true;
         ShareShop instance = ShareShop.Instance;
 
         object data = _selectSellNum.obj;
@@ -740,7 +740,7 @@ public class GUI_TownB_ItemList : GUI_TownB_Contents
     /// <param name="ret"></param>
     void onSold(SERVER_CASTLE_CODE castleRet, SERVER_CODE ret)
     {
-        GUI_ServerCommunicate.instance.show = false;
+        GUI_ServerCommunicate.Instance.show = false;
         _confirmSell.hide();
         _selectSellNum.hide();
 
@@ -748,7 +748,7 @@ public class GUI_TownB_ItemList : GUI_TownB_Contents
         {
             // 失敗
             ShareAction.instance.GameAction(Share.ACTION.TAP, null);
-            GUI_TownB_AlertBasic alert = GUI_TownB_AlertWindowEx.instance.realContents.alertBasicC;
+            GUI_TownB_AlertBasic alert = GUI_TownB_AlertWindowEx.Instance.realContents.alertBasicC;
             alert.showServerCommonError((int)castleRet, ret, null);
             return;
         }

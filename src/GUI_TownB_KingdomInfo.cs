@@ -90,7 +90,7 @@ public class GUI_TownB_KingdomInfo : GUI_TownB_Contents {
 		checkPlayerName();
 		
 		// 更新処理待機用ウインドウ
-		Gui.SingletonBase<GUI_ServerCommunicate>.instance.show = true;
+		Gui.SingletonBase<GUI_ServerCommunicate>.Instance.show = true;
 
 		// Name and regions are sent together in one request on close, so an area change is not
 		// saved until then.
@@ -98,8 +98,8 @@ public class GUI_TownB_KingdomInfo : GUI_TownB_Contents {
 			input_playerName.text,livingArea,homeTownArea,
 			(code,error) =>{
 
-				Gui.SingletonBase<GUI_ServerCommunicate>.instance.show = false;
-				var errorWindow = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertBasicC;
+				Gui.SingletonBase<GUI_ServerCommunicate>.Instance.show = false;
+				var errorWindow = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC;
 				
 				// [通信成功]
 				if( code == Share.SERVER_TITLE_CODE.NONE && error == Share.SERVER_CODE.Success )
@@ -181,14 +181,14 @@ public class GUI_TownB_KingdomInfo : GUI_TownB_Contents {
 		UIEventListener.Get( copy_button.gameObject ).onClick += (go) =>{
 			ClipBoard.Copy( id_label.text );
 			
-			var errorWindow = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertBasicC;
+			var errorWindow = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC;
 			errorWindow.show("コピー完了","ユーザーIDをコピーしました。");
 		};
 	}
 	
 	void showChangeAreaAlert()
 	{		
-		var errorWindow = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertBasicC;
+		var errorWindow = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC;
 		errorWindow.show("地域の設定を変更しました","地域の設定は\n次回ランキング開始時に有効になります。");
 	}
 	

@@ -221,7 +221,7 @@ public class GUI_TownB_MainContentSide : MonoBehaviour
 				ret = childView.GetComponent( type ) as GUI_TownB_SideContents;
 				// Newly loaded panels get their layout from the controller singleton, not from
 				// mController, which setupLayout uses.
-				ret.setupLayout( Gui.SingletonBase<GUI_TownB_MainContentController>.instance.layout );
+				ret.setupLayout( Gui.SingletonBase<GUI_TownB_MainContentController>.Instance.layout );
 				ret.transform.localPosition = attr.Offset;
 				this.mContentsDic[ type ] = ret;
 			}

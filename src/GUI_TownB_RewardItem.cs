@@ -31,9 +31,9 @@ public class GUI_TownB_RewardItem : MonoBehaviour {
 		{
 			var spriteName = GUI_SpriteName.Instance;
 
-			this._icon.setTroopsIcon( troopsInfo.master.id );
-			this._attackType.spriteName	= spriteName.GetAttackType(		troopsInfo.master.attackType );
-			this._elementType.spriteName	= spriteName.GetElementType(	troopsInfo.master.elementType );
+			this._icon.setTroopsIcon( troopsInfo.PLVMaster.TroopsID );
+			this._attackType.spriteName	= spriteName.GetAttackType(		troopsInfo.PLVMaster.AttackType );
+			this._elementType.spriteName	= spriteName.GetElementType(	troopsInfo.PLVMaster.ElementType );
 		}
 
 		public void show(bool show = true)
@@ -123,7 +123,7 @@ public class GUI_TownB_RewardItem : MonoBehaviour {
 		
 		this._troops.set(troopsInfo);
 		
-		setRarity(troopsInfo.master.rarity);
+		setRarity(troopsInfo.PLVMaster.Rarity);
 	
 		setNum(number);
 	}

@@ -67,18 +67,18 @@ public class GUI_TownB_ShopExpansionFrameStoreList : IGUI_TownB_ShopList {
     public void selectedItem(int index, System.Action purchaseCompleteAction) {
         System.Action invokeAction = purchaseCompleteAction;
         ShopStoreFrameData buyFrameData = _shopStoreFrameDataList[index];
-        GUI_TownB_AlertConfirmBuy ConfirmWindow = SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertConfirmBuy;
+        GUI_TownB_AlertConfirmBuy ConfirmWindow = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertConfirmBuy;
         ConfirmWindow.show(buyFrameData, delegate {
             //通信開始
-            SingletonBase<GUI_ServerCommunicate>.instance.active = true;
+            SingletonBase<GUI_ServerCommunicate>.Instance.active = true;
             ShareShop.Instance.BuyExpansionStoreAsync(buyFrameData, delegate(SERVER_SHOP_CODE serverRetVal, SERVER_CODE server2RetVal) {
                 //通信終了
-                SingletonBase<GUI_ServerCommunicate>.instance.active = false;
+                SingletonBase<GUI_ServerCommunicate>.Instance.active = false;
                 // A purchase succeeds only when both the shop code and the server code are
                 // SUCCESS.
                 if (serverRetVal != Share.SERVER_SHOP_CODE.SUCCESS || server2RetVal != Share.SERVER_CODE.SUCCESS) {
                     ShareAction.instance.GameAction(ACTION.TAP, null);
-                    GUI_TownB_AlertBasic alertWindow = SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertBasicC;
+                    GUI_TownB_AlertBasic alertWindow = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC;
                     alertWindow.showServerCommonError((int)serverRetVal, server2RetVal, delegate { invokeAction(); });
                 } else {
                     ShareAction.instance.GameAction(ACTION.BUY, null);

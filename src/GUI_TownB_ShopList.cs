@@ -374,13 +374,13 @@ public class GUI_TownB_ShopList : GUI_TownB_Contents
 		UIEventListener.Get(_lawButtons._btShikinKessai.gameObject).onClick	+= go =>
 		{
 			// 資金決済法 ウィンドウ表示
-			Gui.Root.home.showFullHtmlWindow("資金決済法に基づく表示", ShareShop.Instance.qak);
+			Gui.Root.home.showFullHtmlWindow("資金決済法に基づく表示", TelretiaOnlineProc.legalUrl);
 		};
 
 		UIEventListener.Get(_lawButtons._btTokuteiSyoTorihiki.gameObject).onClick	+= go =>
 		{
 			// 特定商取引法 ウィンドウ表示
-			Gui.Root.home.showFullHtmlWindow("特定商取引法に基づく表示", ShareShop.Instance.qal);
+			Gui.Root.home.showFullHtmlWindow("特定商取引法に基づく表示", TelretiaOnlineProc.legalUrl);
 		};
     }
 

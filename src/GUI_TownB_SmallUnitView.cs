@@ -18,9 +18,9 @@ public class GUI_TownB_SmallUnitView : MonoBehaviour {
 		// behind.
 		if (data != null) {
 			GUI_UISpriteExtension.setTroopsIcon (m_troopIcon, data.TroopsNo);
-			m_rarity.spriteName = name.GetUnitRarityNumber(data.masterInfo.rarity);
-			m_attackType.spriteName = name.GetAttackType(data.masterInfo.type);
-			m_elementType.spriteName = name.GetElementType(data.masterInfo.element);
+			m_rarity.spriteName = name.GetUnitRarityNumber(data.PLVMaster.Rarity);
+			m_attackType.spriteName = name.GetAttackType(data.PLVMaster.AttackType);
+			m_elementType.spriteName = name.GetElementType(data.PLVMaster.ElementType);
 		}
 		else
 		{

@@ -179,7 +179,7 @@ public class GUI_TownB_SortInfo : GUI_TownB_SideContents
   void Awake()
   {
     // Two above the main content panel, so the picker draws over it.
-    this._sortPanel.depth = Gui.SingletonBase<GUI_TownB_MainContentController>.instance.panel.depth + 2;
+    this._sortPanel.depth = Gui.SingletonBase<GUI_TownB_MainContentController>.Instance.panel.depth + 2;
 
     this._backNotifier = new BackNotifier(() =>
     {

@@ -161,7 +161,7 @@ public class GUI_TownB_SortieConfirm : MonoBehaviour
     this._gesture = this.GetComponent<kgGesture> ();
 
     _worldMapData = Gui.Root.home;
-    _contentController = Gui.SingletonBase<GUI_TownB_MainContentController>.instance;
+    _contentController = Gui.SingletonBase<GUI_TownB_MainContentController>.Instance;
 
     // 編成中のパーティーの作成
     _viewParty = NGUITools.AddChild(this._slotRoot.gameObject,this._partyPrefab).GetComponent<GUI_TownB_SortieParty>();
@@ -221,7 +221,7 @@ public class GUI_TownB_SortieConfirm : MonoBehaviour
     this.StartCoroutine (this.UpdateBonusTimeLimit ());
     _worldMapData.isStartupCompleteBattleResult = false;
     this._trans.localPosition = Vector3.up*4000f;
-    Gui.SingletonBase<GUI_Wait>.instance.WaitForFramerateStable (StartSortieConfirmComplete, true);
+    Gui.SingletonBase<GUI_Wait>.Instance.WaitForFramerateStable (StartSortieConfirmComplete, true);
   }
 
   void StartSortieConfirmComplete()
@@ -247,7 +247,7 @@ public class GUI_TownB_SortieConfirm : MonoBehaviour
       this._gesture.swipeEvt += direction =>
       {
         // NOTE：リアルタイム報酬受け取り演出で状態依存により操作を切り替える
-        if( Gui.SingletonBase<GUI_TownB_AlertWindowEx>.instance.gameObject.activeInHierarchy)
+        if( Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.gameObject.activeInHierarchy)
         {
           return;
         }
@@ -282,7 +282,7 @@ public class GUI_TownB_SortieConfirm : MonoBehaviour
       };
     }
 
-    var observer = Gui.SingletonBase<GUI_TownB_MainContentController>.instance;
+    var observer = Gui.SingletonBase<GUI_TownB_MainContentController>.Instance;
     observer.onEnableEvt += () =>
     {
       if(!this.gameObject.activeSelf)
@@ -359,7 +359,7 @@ public class GUI_TownB_SortieConfirm : MonoBehaviour
       for (int i = 0; i < MAX; ++i) {
         dataList[i] = data.GetTroopsData(i);
       }
-      Gui.SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.spAlert.show(dataList, 0);
+      Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.spAlert.show(dataList, 0);
     };
   }
 
@@ -439,7 +439,7 @@ public class GUI_TownB_SortieConfirm : MonoBehaviour
   private void BattleStart()
   {
     _buttonCancel.isEnabled = false;
-    Gui.SingletonBase<GUI_TownB_Proxy>.instance.notifyQuestStart();
+    Gui.SingletonBase<GUI_TownB_Proxy>.Instance.notifyQuestStart();
   }
 
   private void SwitchPartySlot()
@@ -471,7 +471,7 @@ public class GUI_TownB_SortieConfirm : MonoBehaviour
       return;
     }
 
-    var confirm = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertLobirecSettingBeforeBattle;
+    var confirm = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertLobirecSettingBeforeBattle;
     confirm.show((yes) => { 
       if (yes) {
         BattleStart();
@@ -515,7 +515,7 @@ public class GUI_TownB_SortieConfirm : MonoBehaviour
       msgBuf.AppendLine("ステージのため");
     }
     msgBuf.Append("動画を撮影することができません。");
-    var confirm = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertConfirmBasic;
+    var confirm = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertConfirmBasic;
     confirm.show(title, msgBuf.ToString(), "はじめる", "やめる", () => { BattleStart();}, null);    
   }
 

@@ -48,7 +48,7 @@ public class GUI_TownB_SortieParty : MonoBehaviour
 
   void Awake()
   {
-    _contentsController = Gui.SingletonBase<GUI_TownB_MainContentController>.instance;
+    _contentsController = Gui.SingletonBase<GUI_TownB_MainContentController>.Instance;
 
     _unitFormers = new GUI_TownB_UnitSimpleView[6];
     _unitFormers [0] = NGUITools.AddChild( this._topUnitTrans.gameObject, _unitFormerPrefab ).GetComponent<GUI_TownB_UnitSimpleView>();

@@ -121,7 +121,7 @@ public class GUI_TownB_TroopsCombineResult : MonoBehaviour
 	public void Init(Share.TroopsData troopsdata, TroopsLevelUpData[] dat, int skillLevelUpCount, SUCCESS_GRADE successGrade, Action callback = null)
 	{
 		TroopsData =  troopsdata;
-		Cost = TroopsData.info.Status.cost;
+		Cost = TroopsData.info.PLVMaster.Cost;
 		UnitView.setDataFromTroopsInfo(TroopsData, false);
 		LevelUpCount = 0;
 		SkillLevelUpIndex = 0;

@@ -483,13 +483,13 @@ public class GUI_TownB_TroopsList
 			ascending = false;
 			break;
 		case Share.SORT_TYPE.LEVEL:
-			selector = (it)=>{ return it._mLevel; };
+			selector = (it)=>{ return it.Level; };
 			break;
 		case Share.SORT_TYPE.COST:
 			selector = (it)=>{ return it.PLVMaster.Cost; };
 			break;
 		case Share.SORT_TYPE.ATTACK:
-			selector = (it)=>{ return it._mCurrentAttack; };
+			selector = (it)=>{ return it.Attack; };
 			break;
 		case Share.SORT_TYPE.SORTIE_GAUGE:
 			selector = (it)=>{ return it.PLVMaster.SortieGauge; };
@@ -510,7 +510,7 @@ public class GUI_TownB_TroopsList
 			ascending = false;
 			break;
 		case Share.SORT_TYPE.BASE_POPULATION:
-			selector = (it)=>{ return it._mBasePopulationCost;};
+			selector = (it)=>{ return it.PLVMaster.BasePopulation;};
 			break;
 		}
 
@@ -641,7 +641,7 @@ public class GUI_TownB_TroopsList
 			_mOwnTroops = new Gui.SelectCombineTroopsListView( _mSrcTroops );
 			// 合成元の武将は一覧から除外
 			_mTroops = _mTroops.Where( ( a ) => {
-				return a._mTroopsUniqId != _mSrcTroops._mTroopsUniqId;
+				return a.UID != _mSrcTroops.UID;
 			} ).ToArray();
 
 			break;
@@ -711,7 +711,7 @@ public class GUI_TownB_TroopsList
 		case ListType.combineSelect:
 			int selectingUid;
 			if ( _mSelectingTroops != null ) {
-				selectingUid = _mSelectingTroops._mTroopsUniqId;
+				selectingUid = _mSelectingTroops.UID;
 			} else {
 				// Uid 0 is used when nothing is selected. It is then looked up like any other uid.
 				selectingUid = 0;
@@ -765,7 +765,7 @@ public class GUI_TownB_TroopsList
 
 	private bool adjustScrollPos( int uid ) {
 		int uid_ = uid;
-		int index = _mTroops.kgIndexOf( (a)=>{ return a._mTroopsUniqId == uid_; } );
+		int index = _mTroops.kgIndexOf( (a)=>{ return a.UID == uid_; } );
 
 		if( 0 <= index ) {
 			// Scrolls so the matching unit sits three rows below the top, counting
@@ -814,7 +814,7 @@ public class GUI_TownB_TroopsList
 			if (_mType2 == ListType.cashOutSelect) {
 				// notSelect is false when the unit is already in the sale list, or already among
 				// the combine sacrifices.
-				notSelect = ! _mSellTroops.Any ((m)=>{ return m._mTroopsUniqId == data._mTroopsUniqId; });
+				notSelect = ! _mSellTroops.Any ((m)=>{ return m.UID == data.UID; });
 			} else if ( this._mType2 == ListType.combineSelect) {
 				var targetList = ShareCombine.Instance.list;
 				notSelect = ! targetList.Any ( (m)=>{ return m._mTroopsUniqId == data._mTroopsUniqId; });
@@ -1197,7 +1197,7 @@ public class GUI_TownB_TroopsList
 				if (2 <= (int)target.PLVMaster.Rarity) {
 					_mHighRare_TroopsIsIncluded =true;
 				}
-				var tmpw = target.weaponData;
+				var tmpw = target.WeaponPara;
 				if ( tmpw != null && 2 <= (int)tmpw.Rarity ) {
 					_mEvolutionIsIncluded = true;
 				}

@@ -96,22 +96,22 @@ GUI_TownB_TroopsListView : System.IDisposable ,IGUI_TownB_TroopsListView
                         item.Type = m_unitSimpleViewType;
                         var troops = troopsList[i];
                         item.setDataFromTroopsInfo(troops, false);
-                        item.isNew = ShareFlagDB.Instance.IsNewTroopsData(troops.troops_uid);
+                        item.isNew = ShareFlagDB.Instance.IsNewTroopsData(troops.UID);
                         // Sorts with no case here (rarity, level, cost and so on) show rarity
                         // instead of a stat.
                         switch (sortType[sortNo])
                         {
                                 case Share.SORT_TYPE.ATTACK:
-                                        item.showParameter(troops.cachedTroopsAtk);
+                                        item.showParameter(troops.Attack);
                                         break;
                                 case Share.SORT_TYPE.SORTIE_GAUGE:
-                                        item.showParameter(troops.sortie_gauge);
+                                        item.showParameter(troops.PLVMaster.SortieGauge);
                                         break;
                                 case Share.SORT_TYPE.TROOPS_TYPE:
                                         item.showParameter(ShareTroopsDB.Instance.TroopsTypeStr(troops.troopsInformation.ࢢ.TroopsType));
                                         break;
                                 case Share.SORT_TYPE.BASE_POPULATION:
-                                        item.showParameter(troops.BasePopulation);
+                                        item.showParameter(troops.PLVMaster.BasePopulation);
                                         break;
                                 default:
                                         item.showRarity();
@@ -121,18 +121,18 @@ GUI_TownB_TroopsListView : System.IDisposable ,IGUI_TownB_TroopsListView
                         // protected units with its own label.
                         if (GetType () != typeof(SelectSellTroopsListView) 
                                 && GetType () != typeof(Gui.SelectCombineTroopsListView)) {
-                                item.isProtected = troops.Protect;
+                                item.isProtected = troops.IsLock;
                         }
                         if (m_unitSimpleViewType == GUIEnum.UnitSimpleViewType.withWeapon) {
                                 item.DispLayer_ = 0;
                                 item.CannotReason = Share.SELECT_ERROR.NONE;
                                 // Exploring is checked before used, so a unit in both lists shows
                                 // as exploring.
-                                if (exploringUids.Any(a => a == troops.troops_uid)) {//探索中
+                                if (exploringUids.Any(a => a == troops.UID)) {//探索中
                                         item.DispLayer_ = 1;
                                         item.showInfoLabel("探索中");
                                         item.CannotReason = Share.SELECT_ERROR.EXPLORING;
-                                } else if (usedUids.Any(a => a == troops.troops_uid)) {
+                                } else if (usedUids.Any(a => a == troops.UID)) {
                                         item.showInfoLabelWithFrame ("使用中", Color.red, 92);
                                 } else {
                                         item.hideInfoLabel ();

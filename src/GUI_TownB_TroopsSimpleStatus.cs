@@ -44,7 +44,7 @@ public class
         {
                 isNewTroopsInfo = false;
                 unitView.setDataFromTroopsInfo(data, false);
-                setTroopsParameter (data, data.att, true, weapon);
+                setTroopsParameter (data, data.Attack, true, weapon);
         }
 
         /// <summary>
@@ -54,7 +54,7 @@ public class
         public void setEvolutionTroopsInfo(Share.TroopsInformation info, int SSSpAtt, Share.WeaponParameterInformation weapon)
         {
                 var level1data = info.cachedFirst.GetTroopsLevel1Data();
-                isNewTroopsInfo = ShareFlagDB.Instance.IsNewTroopsInfo(level1data.troops_server_id);
+                isNewTroopsInfo = ShareFlagDB.Instance.IsNewTroopsInfo(level1data.UID);
                 unitView.setTroopsData(level1data, isNewTroopsInfo);
                 setTroopsParameter (level1data, SSSpAtt, false, weapon);
         }
@@ -81,7 +81,7 @@ public class
 
                         // Unevolved units use sc, evolved units use gold when isGenerationAlphabet
                         // is set, and lc otherwise.
-                        if (!data.IsEvolved) {
+                        if (!data.IsEvolution) {
                                 c = Gui.Pallet.sc;
                         } else {
                                 if (data.isGenerationAlphabet) {
@@ -92,10 +92,10 @@ public class
                         }
 
                         string MaxLevelStr;
-                        if (data.m_isMaxLevel) {
+                        if (data.IsMaxLevel) {
                                 MaxLevelStr = "最大";
                         } else {
-                                MaxLevelStr = data.level.ToString();
+                                MaxLevelStr = data.Level.ToString();
                         }
 
                         lv_.text = string.Format("{0}{1}{2}[-]/{3}[-]",
@@ -105,10 +105,10 @@ public class
                                                                          data.MaxLevel
                         );
                 } else {
-                        lv_.text = string.Format("{0}{1}/{2}[-]", uilc, data.level, data.MaxLevel);
+                        lv_.text = string.Format("{0}{1}/{2}[-]", uilc, data.Level, data.MaxLevel);
                 }
 
-                Share.SpecialAttackParameterInfomation spp = data.troopsInformation.special_attack;
+                Share.SpecialAttackParameterInfomation spp = data.troopsInformation.SpecialAttackParam;
 
                 // Units without a special attack, or with param_attack 0, show "--/--". The value
                 // turns mc once SSSpAtt equals start_sp, for example 5/5.
@@ -123,7 +123,7 @@ public class
                 // Cost never changes with a weapon, so its offset is 0 and it always shows in the
                 // normal color.
                 setParameter (cost_,
-                              data.Cost,
+                              data.PLVMaster.Cost,
                               0
                 );
 

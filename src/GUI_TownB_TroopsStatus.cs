@@ -43,8 +43,8 @@ public class GUI_TownB_TroopsStatus : GUI_TownB_Contents {
 
 		public void setInfo(Share.TroopsInformation info) {
 			this._icon.spriteName = GUI_SpriteName.Instance
-				.GetElementType(info.parameter.Element);
-			this._no.text = string.Format("No.{0:D4}",info.parameter.No);
+				.GetElementType(info.PLVMaster.ElementType);
+			this._no.text = string.Format("No.{0:D4}",info.PLVMaster.TroopsID);
 			this._model.text = string.Format("タイプ：{0}",
 				ShareTroopsDB.Instance.TroopsTypeStr(info.ࢢ.TroopsType));
 			this._source.text = info.ࢢ.possessionWay;
@@ -52,12 +52,12 @@ public class GUI_TownB_TroopsStatus : GUI_TownB_Contents {
 			// Width of one star slot in the rarity atlas sprite; every star strip on this screen
 			// is sized as a multiple of this value.
 			int rarityRightAnchor = atlas.width + atlas.borderLeft + atlas.paddingRight;
-			var maxRarity = info.parameter.Rarity;
+			var maxRarity = info.PLVMaster.Rarity;
 			// Rarity appears to be zero-based, so the star strip holds Rarity+1 slots; at Rarity 2
 			// with a 30px slot, the right anchor is 90.
 			this._rarity.rightAnchor.absolute = (((int)maxRarity) + 1) * rarityRightAnchor;
 			
-			var finalRarity = ShareTroopsDB.Instance.GetEvolutionTroopsFinalRarity(info.parameter.No);
+			var finalRarity = ShareTroopsDB.Instance.GetEvolutionTroopsFinalRarity(info.PLVMaster.TroopsID);
 			
 			// The potential strip shows the stars still reachable by evolution, so it holds
 			// finalRarity minus current rarity slots and is zero when the unit is already at its
@@ -68,7 +68,7 @@ public class GUI_TownB_TroopsStatus : GUI_TownB_Contents {
 			// them now.
 			this._rarity.UpdateAnchors();
 			this._potentialValue.UpdateAnchors();
-			this._possessionCount.text = string.Format("{0}体所持",ShareTroopsDB.Instance.GetStoreNumOfTroops(info.parameter.No));
+			this._possessionCount.text = string.Format("{0}体所持",ShareTroopsDB.Instance.GetStoreNumOfTroops(info.PLVMaster.TroopsID));
 			
 		}
 	};
@@ -110,14 +110,14 @@ public class GUI_TownB_TroopsStatus : GUI_TownB_Contents {
 
 		public void setInfo(Share.TroopsInformation info) {
 			var troops = info.troops;
-			var param = info.parameter;
+			var param = info.PLVMaster;
 			//--------------------------------------
-			this._icon.setTroopsIcon(param.No);
+			this._icon.setTroopsIcon(param.TroopsID);
 			
-			this._attackType.spriteName = GUI_SpriteName.Instance.GetAttackType(param.AttackIconType);
-			this._element.spriteName = GUI_SpriteName.Instance.GetElementType(param.Element);
+			this._attackType.spriteName = GUI_SpriteName.Instance.GetAttackType(param.AttackType);
+			this._element.spriteName = GUI_SpriteName.Instance.GetElementType(param.ElementType);
 			
-			this._attackIconStr.text = ShareTroopsDB.Instance.AttackIconStr(param.AttackIconType);
+			this._attackIconStr.text = ShareTroopsDB.Instance.AttackIconStr(param.AttackType);
 
 			//--------------------------------------
 			this._cost.text = param.Cost.ToString();
@@ -128,7 +128,7 @@ public class GUI_TownB_TroopsStatus : GUI_TownB_Contents {
 
 			// A max-level check takes priority over can-level-up, so a unit at max level always
 			// shows the max colour and "最大" in place of its level number.
-			if(troops.isMaxLevel) {
+			if(troops.IsMaxLevel) {
 				levelColor = Gui.Pallet.ARMY_LEVEL_COLOR_MAX;
 				levelStr = "最大";
 			} else if(troops.canLevelup) {
@@ -143,7 +143,7 @@ public class GUI_TownB_TroopsStatus : GUI_TownB_Contents {
 			//--------------------------------------
 			setParam(this._hp, troops.Hp,troops.DeltaEfffect);
 			setParam(this._attack, troops.Attack,troops.DeltaAttack);
-			setParam(this._keep, troops.BasePopulation,troops.DeltaKeep);
+			setParam(this._keep, troops.PLVMaster.BasePopulation,troops.DeltaKeep);
 			setParam(this._attackIconValue, troops.PLVMaster.RangeAttack,troops.DeltaAttackIconValue);
 		}
 
@@ -402,7 +402,7 @@ public class GUI_TownB_TroopsStatus : GUI_TownB_Contents {
 
             var armorSkill = this.info.GetDefenseSkill( isDefense );
             this._armorSkillInfo.setSkill( armorSkill, isDefense );
-            this._weaponInfo.setWeapon( data.weapon );
+            this._weaponInfo.setWeapon( data.WeaponPara );
             UISprite troopsImage;
             //---------------------------------------
             troopsImage = this._troopsImage;
@@ -417,7 +417,7 @@ public class GUI_TownB_TroopsStatus : GUI_TownB_Contents {
             // replaced. This happens once per instance, as guarded by _atlasAssigned.
             this.initAtlas();
                 
-            loader.loadImage( this.info.parameter.No, 
+            loader.loadImage( this.info.PLVMaster.TroopsID, 
                 (Gui.TroopsImageTextures textures)=> {
                     // The release is registered with the city exit event so the portrait textures
                     // are freed even if the screen never gets disabled.
@@ -434,7 +434,7 @@ public class GUI_TownB_TroopsStatus : GUI_TownB_Contents {
             );
 
             if( this._dbg.isShowDbg ) {
-                this._dbg.currentNo = this.info.parameter.No;
+                this._dbg.currentNo = this.info.PLVMaster.TroopsID;
             }
 
             if( this._lock != null ) {
@@ -453,8 +453,8 @@ public class GUI_TownB_TroopsStatus : GUI_TownB_Contents {
 		this.currentTadisplayType = staff;
         this._lock.gameObject.SetActive(showLock);
 		//NEW
-		if (ShareFlagDB.Instance.IsNewTroopsData (target.troopsDataNo)) {
-			ShareFlagDB.Instance.RemoveTroosDataNewFlag (target.troopsDataNo);
+		if (ShareFlagDB.Instance.IsNewTroopsData (target.UID)) {
+			ShareFlagDB.Instance.RemoveTroosDataNewFlag (target.UID);
 		}
         this.info = target.info;
         this.controller.Open<GUI_TownB_TroopsStatus>();
@@ -567,7 +567,7 @@ public class GUI_TownB_TroopsStatus : GUI_TownB_Contents {
                 // every reply. Only a successful reply updates the lock state.
                 GUI_ServerCommunicate.Instance.show = true;
 
-                ShareTroopsDB.Instance.LockTroopsAsync( this.info.troops.troopsDataNo, isLock, ( bool valueResult, Share.SERVER_CODE serverResult )=> {
+                ShareTroopsDB.Instance.LockTroopsAsync( this.info.troops.UID, isLock, ( bool valueResult, Share.SERVER_CODE serverResult )=> {
                     GUI_ServerCommunicate.Instance.show = false;
                     if( serverResult != Share.SERVER_CODE.SUCCESS ) {
                         var w = GUI_TownB_AlertWindowEx.Instance.realContents.alertBasicC;
@@ -594,7 +594,7 @@ public class GUI_TownB_TroopsStatus : GUI_TownB_Contents {
         Gui.TroopsImageLoader loader = Gui.TroopsImageLoader.Instance;
         // This releases the current unit's portrait and unregisters itself, so it runs at most
         // once per load through the exit event.
-        loader.releaseImage( this.info.parameter.No );
+        loader.releaseImage( this.info.PLVMaster.TroopsID );
         CityMain.removeExitEvent( new Action( this.disposeTroopsImageTexture ) );
     }
 

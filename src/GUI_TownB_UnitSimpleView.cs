@@ -225,8 +225,8 @@ public class GUI_TownB_UnitSimpleView : GUI_TownB_SimpleView
 
 		showInImage();
 
-		setTroopsParameter(a_data.param);
-		setLevelAndCost(a_data.Level, a_data.param.cost);
+		setTroopsParameter(a_data.PLVMaster);
+		setLevelAndCost(a_data.Level, a_data.PLVMaster.Cost);
 
 	}
 
@@ -258,9 +258,9 @@ public class GUI_TownB_UnitSimpleView : GUI_TownB_SimpleView
 		var sprite_name = GUI_SpriteName.Instance;
 
 		param.setTroopsIcon(info.TroopsID);		// 枠
-		element.spriteName = sprite_name.GetElementType(info.elementType);			// 属性
-		attackType.spriteName = sprite_name.GetAttackType(info.attackType);		// 攻撃
-		mark.spriteName = sprite_name.GetUnitRarityNumber(info.rarity);			// レア
+		element.spriteName = sprite_name.GetElementType(info.ElementType);			// 属性
+		attackType.spriteName = sprite_name.GetAttackType(info.AttackType);		// 攻撃
+		mark.spriteName = sprite_name.GetUnitRarityNumber(info.Rarity);			// レア
 	}
 
 	/// <summary>
@@ -501,13 +501,13 @@ public class GUI_TownB_UnitSimpleView : GUI_TownB_SimpleView
 			sb.AppendLine("レベル：" + level_string);
 
 			// 装備情報を表示
-			if (data== null || data.Equipment == null)
+			if (data== null || data.WeaponPara == null)
 			{
 				sb.Append("装備なし");
 			}
 			else
 			{
-				sb.Append(data.Equipment.Name);
+				sb.Append(data.WeaponPara.Name);
 			}
 
 			cost.text = sb.ToString();

@@ -255,7 +255,7 @@ public class GUI_TownB_WallMiniMapView : MonoBehaviour
 				return;
 			}
 
-			_back.setTroopsIcon( td.uniqueNo	);
+			_back.setTroopsIcon( td.TroopsNo	);
 		}
 
 		private	Color	getIndexSpriteColor()

@@ -130,9 +130,9 @@ public class GachaOpen : SingletonMonoBehaviour<GachaOpen>
 				perform();
 			
 			InitBg(()=>{
-				Gui.SingletonBase<Gui.TroopsImageLoader>.instance.loadImage(troopsImageId, (data) => {
+				Gui.SingletonBase<Gui.TroopsImageLoader>.Instance.loadImage(troopsImageId, (data) => {
 					// Releases the image from the previous draw before the new one is shown.
-					Gui.SingletonBase<Gui.TroopsImageLoader>.instance.releaseImage(_troopsImageId);
+					Gui.SingletonBase<Gui.TroopsImageLoader>.Instance.releaseImage(_troopsImageId);
 					_troopsImageId = 0;
 
 					// The sound starts 0.5 s after the image finishes loading, not when the fade
@@ -179,7 +179,7 @@ public class GachaOpen : SingletonMonoBehaviour<GachaOpen>
 			return ;
 		}
 		
-		Gui.SingletonBase<Gui.SharedTexture>.instance.getBgTextureAsync("TroopsImageNormalBG", (bg) => {
+		Gui.SingletonBase<Gui.SharedTexture>.Instance.getBgTextureAsync("TroopsImageNormalBG", (bg) => {
 			_bg = bg;
 			_condensationPlaneLeft.material.mainTexture = bg;
 			_condensationPlaneRight.material.mainTexture = bg;
@@ -248,7 +248,7 @@ public class GachaOpen : SingletonMonoBehaviour<GachaOpen>
 
         _whiteBoardForMask.FadeOut(0.2f, ()=>{
 			FrameRate.Set(FPS.BASIC);
-			Gui.SingletonBase<Gui.TroopsImageLoader>.instance.releaseImage(_troopsImageId);
+			Gui.SingletonBase<Gui.TroopsImageLoader>.Instance.releaseImage(_troopsImageId);
 			_troopsImageId = 0;
 			
             _gachaEffect.SetActive(false);

@@ -291,14 +291,14 @@ public partial class GameDataHolder
 
 			int	leaderUid = 0;
 			if(troopsDataSet.Length > 0) {
-				leaderUid = troopsDataSet[0].qbs;
+				leaderUid = troopsDataSet[0].UID;
 				if(leaderUid != 0) {
 					partyInfo.SetLeaderTroopsUid(leaderUid);
 				}
 			}
 
 			if(partyIndex == 0 || setupAllParties) {
-				int[]	subUids = troopsDataSet.Skip(1).Select(_ => _.qbs).ToArray();
+				int[]	subUids = troopsDataSet.Skip(1).Select(_ => _.UID).ToArray();
 				for(int subIndex = 0; subIndex < 4; subIndex++) {
 					if(subIndex < subUids.Length) {
 						int	subUid = subUids[subIndex];
@@ -345,7 +345,7 @@ public partial class GameDataHolder
 		Share.TroopsData[]	subTroops;
 		CommonData_Troops.GetTroopsDataInParty(partyIndex, out leader, out subTroops);
 
-		tutorialData.Uid = leader.qbs;
+		tutorialData.Uid = leader.UID;
 		// Resets the four quest-get uids to 0; CheckTutorialQuestGetTroopUids later treats a 0 in
 		// slot 0 as not yet recorded.
 		tutorialData.ࡢ = Enumerable.Range(0, 4).Select(_ => 0).ToArray();
@@ -363,7 +363,7 @@ public partial class GameDataHolder
 		foreach (Share.TroopsData troops in troopsList.Where(_ => _ != null)) {
 			long	totalExp = baseTotalExp;
 
-			if(leaderUid != 0 && leaderUid == troops.qbs) {	//	リーダー
+			if(leaderUid != 0 && leaderUid == troops.UID) {	//	リーダー
 				// Parsed as (step == 5 && isSkipped) || step > 5: the leader gains the combine
 				// experience of the tutorial material troops only after step 5 is skipped or
 				// passed.
@@ -498,9 +498,9 @@ public partial class GameDataHolder
 		//	部隊から取得する
 		var		troopsInfo = CommonData_Troops.GetTroopsInfoByNo(troopsNo);
 		if(useTutorialData && troopsInfo != null) {
-			troopsLevel = troopsInfo.qcg.ࡈ;
+			troopsLevel = troopsInfo.PLVMaster.MaxLevel;
 		}
-		Share.SpecialAttackParameterInfomation	specialAttack = (troopsInfo != null && 0 < troopsInfo.qch) ? troopsInfo.ࡓ : null;
+		Share.SpecialAttackParameterInfomation	specialAttack = (troopsInfo != null && 0 < troopsInfo.qch) ? troopsInfo.SpecialAttackParam : null;
 		if(specialAttack != null && 0 < specialAttack.qbh) {
 			skillType = 1;	//	スキル2
 		}
@@ -611,7 +611,7 @@ public partial class GameDataHolder
 		var	troopsList = new List<Share.TroopsData>(troopsDataSet);
 		int[]	troopsNos = ovf;
 		// Uids already in use are passed so the new troops get different uids.
-		var			usedUids = troopsDataSet.Select(_ => _.qbs).ToList();
+		var			usedUids = troopsDataSet.Select(_ => _.UID).ToList();
 		//	演習キャラクターを上記テーブルから取得する
 		Share.TroopsInformation[]	troopsInfos = troopsNos.Select(no => CommonData_Troops.GetTroopsInfoByNo(no)).ToArray();
 		Share.TroopsData[]			newTroops = GenTroopsDataSetByLevel(troopsInfos, new int[]{1}, usedUids, true);
@@ -642,7 +642,7 @@ public partial class GameDataHolder
 				// Uids are taken from each table number's troop info, not from questTroops; a
 				// number with no troop info throws.
 				IEnumerable<Share.TroopsData>	getTroops = troopsNos.Select(no => CommonData_Troops.GetTroopsInfoByNo(no).ࠉ);
-				tutorialData.ࡢ = getTroops.Select(_ => _.qbs).ToArray();
+				tutorialData.ࡢ = getTroops.Select(_ => _.UID).ToArray();
 			}
 		}
 	}

@@ -216,14 +216,14 @@ public partial class GameDataHolder
 			// refers to these same uids.
 			int uid = TelretiaOnlineProc.GetRefIndex(SELDANOR.Generic.troops.list(i).uIdx, TelretiaOnlineProc.uIdxType.TROOPS);
 			Share.TroopsData TroopsDataFromServer = ConvertTroopsData(mini, uid, false);
-			TroopsDataFromServer.ࠚ = TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.troops.list(i).date);
-			TroopsDataFromServer.ࡇ = SELDANOR.Generic.troops.list(i).isProtect != 0 ? true : false;
+			TroopsDataFromServer.ReceiveDate = TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.troops.list(i).date);
+			TroopsDataFromServer.IsLock = SELDANOR.Generic.troops.list(i).isProtect != 0 ? true : false;
 			// The stored value is the experience still needed for the next level: the total
 			// required up to level plus one minus the server's current experience, floored at 0.
 			// Example: 1200 required and 1350 held gives 0.
-			TroopsDataFromServer.ࣉ = (int)CommonData_Troops.SumTotalExpRequireLevelUp(TroopsDataFromServer.qbt, TroopsDataFromServer.ࠋ, TroopsDataFromServer.ࣇ + 1, 1) - SELDANOR.Generic.troops.list(i).exp;
-			if (TroopsDataFromServer.ࣉ < 0)
-				TroopsDataFromServer.ࣉ = 0;
+			TroopsDataFromServer.Exp = (int)CommonData_Troops.SumTotalExpRequireLevelUp(TroopsDataFromServer.qbt, TroopsDataFromServer.LimitExceedCount, TroopsDataFromServer.Level + 1, 1) - SELDANOR.Generic.troops.list(i).exp;
+			if (TroopsDataFromServer.Exp < 0)
+				TroopsDataFromServer.Exp = 0;
 			res.Add(TroopsDataFromServer);
 		}
 
@@ -344,23 +344,23 @@ public partial class GameDataHolder
 				// ShareTroopsDB
 				Share.TroopsInformation troops_info = new Share.TroopsInformation();
 				// TroopsParameterInformation 静的パラメータ
-				Share.TroopsParameterInformation static_info = troops_info.qcg;
-				static_info.ࢂ       = param.GeneralNo;
-				static_info.qcl  = param.GeneralNo;
+				Share.TroopsParameterInformation static_info = troops_info.PLVMaster;
+				static_info.TroopsID       = param.GeneralNo;
+				static_info.TroopsID  = param.GeneralNo;
 				static_info.qcm     = param.Rarity;
-				static_info.ࢉ    = param.SortieGauge;
-				static_info.qcn = (int)param.UsePopulation;
-				static_info.qco        = (int)param.Attack;
-				static_info.ࢳ   = (int)param.RangeAttack;
-				static_info.ࠊ = ToAttackIconType(param.UnitType);
-				static_info.qcq     = param.UnitType;
-				static_info.qcp   = param.ElementType;
-				static_info.ࢋ      = param.Cost;
+				static_info.SortieGauge    = param.SortieGauge;
+				static_info.UsePopulation = (int)param.UsePopulation;
+				static_info.Attack        = (int)param.Attack;
+				static_info.RangeAttack   = (int)param.RangeAttack;
+				static_info.AttackType = ToAttackIconType(param.UnitType);
+				static_info.UnitType     = param.UnitType;
+				static_info.ElementType   = param.ElementType;
+				static_info.Cost      = param.Cost;
 
 				// 静的パラメータ上にMAXレベルを計算して設定
 				Share.LEVEL_TYPE _LV_TYPE = param.LevelType;
-				static_info.ࢤ = _LV_TYPE;
-				int nLvTypeSubIndex = static_info.qcr = param.LvTypeSubIndex;
+				static_info.LevelType = _LV_TYPE;
+				int nLvTypeSubIndex = static_info.LvTypeSubIndex = param.LvTypeSubIndex;
 				int max_level = 0;
 				int level_parameter_num = 1;
 				GeneralLevelParameter ps = new GeneralLevelParameter();
@@ -383,7 +383,7 @@ public partial class GameDataHolder
 				// 10; if the result would fall below 1, the table max is kept and the headroom is
 				// 0.
 				int nDownMaxLevelValue = 0;
-				if (static_info.qcm == Share.RARITY.UR) {
+				if (static_info.Rarity == Share.RARITY.UR) {
 					nDownMaxLevelValue = 10;
 				}
 
@@ -398,25 +398,25 @@ public partial class GameDataHolder
 					}
 				}
 
-				static_info.ࡈ = max_level;
+				static_info.MaxLevel = max_level;
 				static_info.qcs = nDownMaxLevelValue;
 
 
 
 
 
-				static_info.qct = param.isTrainingGeneral ? 1 : 0;
+				static_info.Training = param.isTrainingGeneral ? 1 : 0;
 
-				static_info.qcu =
+				static_info.BasePopulation =
 					 param.BasePopulation;
 
 				// TroopsDetailParameterInformation 静的パラメータ(詳細)
 				Share.TroopsDetailParameterInformation static_info_detail = troops_info.ࢢ;
-				static_info_detail.qcv = param.GeneralName;
-				static_info_detail.ࣃ  = param.NickName;
-				static_info_detail.ࢋ      = param.Type;
+				static_info_detail.Name = param.GeneralName;
+				static_info_detail.NickName  = param.NickName;
+				static_info_detail.TroopsType      = param.Type;
 				// 進化素材を6個まで静的に決定する場合
-				static_info_detail.ࢡ = param.EvolutionGeneralNo;
+				static_info_detail.EvolutionTroopsNo = param.EvolutionGeneralNo;
 				List<int> temp = new List<int> {
 					param.EvolutionMaterial1,
 					param.EvolutionMaterial2,
@@ -426,22 +426,22 @@ public partial class GameDataHolder
 					param.EvolutionMaterial6};
 				// Material numbers of 0 or below are dropped, so the array holds only real
 				// materials and may be empty.
-				static_info_detail.ࢃ =
+				static_info_detail.EvolutionMaterials =
 					 temp.Where( material_no => material_no > 0 ).
 					ToArray();
-				static_info_detail.qcy = param.EvolutionCost;
-				static_info_detail.ࢼ       = param.Sell;
-				static_info_detail.qcw = param.NoRecording;
+				static_info_detail.EvolutionCost = param.EvolutionCost;
+				static_info_detail.SellPrice       = param.Sell;
+				static_info_detail.NoRecording = param.NoRecording;
 				Share.SpecialAttackParameterInfomation specialParam = CommonData_Skill.GetSpecialParamInfoByNo(param.SpecialAttackNo);
-				static_info_detail.qcx = specialParam != null ? specialParam.qbd : 0;
+				static_info_detail.SpecialAttackNo = specialParam != null ? specialParam.qbd : 0;
 				Share.OffenseSkillParameterInfomation offenseSkillParam = CommonData_Skill.GetOffenseParamInfoByNo(param.OffenseSkillNo);
-				static_info_detail.ࡨ = offenseSkillParam != null ? offenseSkillParam.qbi : 0;
+				static_info_detail.OffenseSkillNo = offenseSkillParam != null ? offenseSkillParam.qbi : 0;
 				Share.DefenseSkillParameterInfomation defenseSkillParam = CommonData_Skill.GetDefenseParamInfoByNo(param.DefenseSkillNo);
-				static_info_detail.ࡘ = defenseSkillParam != null ? defenseSkillParam.ࢌ : 0;
+				static_info_detail.DefenseSkillNo = defenseSkillParam != null ? defenseSkillParam.ࢌ : 0;
 				
 				int text_no = param.GeneralTextNo;
 				GeneralTextData.GeneralTextParam text_param = (text_no > 0) ? GeneralTextData.GetGeneralTextParamByNo(text_no) : null;
-				static_info_detail.qcz = text_param != null ? text_param.Message : string.Empty;
+				static_info_detail.Description = text_param != null ? text_param.Message : string.Empty;
 
 				// PVP用のメッセージ内容を格納する
 				if (text_param != null && text_param.PvPMessage != null)
@@ -505,16 +505,16 @@ public partial class GameDataHolder
 				ret.qdb = level_info.LevelType;
 				ret.ࡳ = level_info.LvTypeSubIndex;
 				ret.qdc = level_info.Level;
-				ret.qdd = level_info.Exp;
+				ret.Exp = level_info.Exp;
 				GeneralLevelParameter lparam;				
-				if(GameData.GetGeneralLevelParameter(ret.qdb, ret.qdc, out lparam, true, ret.ࡳ))
+				if(GameData.GetGeneralLevelParameter(ret.LevelType, ret.Level, out lparam, true, ret.LvTypeSubIndex))
 				{
-					ret.qde = lparam.UsePopulationAdd;			// 使用人口+値
-					ret.qdf = lparam.SortieGaugeAdd;			// 出撃+値
-					ret.qdg = (int)lparam.AttackAdd;			// 攻撃力+値
-					ret.qdh = (int)lparam.RangeAttackAdd;		// 遠距離攻撃力+値
-					ret.qdi = (int)lparam.MaxVitalityAdd;		// 最大HP+値
-					ret.qdj =
+					ret.UsePopulationAdd = lparam.UsePopulationAdd;			// 使用人口+値
+					ret.SortieGaugeAdd = lparam.SortieGaugeAdd;			// 出撃+値
+					ret.AttackAdd = (int)lparam.AttackAdd;			// 攻撃力+値
+					ret.RangeAttackAdd = (int)lparam.RangeAttackAdd;		// 遠距離攻撃力+値
+					ret.MaxVitalityAdd = (int)lparam.MaxVitalityAdd;		// 最大HP+値
+					ret.BasePopulationAdd =
 						 lparam.BasePopulationAdd;				// 人口+値
 				}	
 				
@@ -608,7 +608,7 @@ public partial class GameDataHolder
 			for (int i = 0; i < levels.Length; i++)
 			{
 				PlayerData.TroopsDataMini mini = new PlayerData.TroopsDataMini();
-				int troops_no = ps.qcg.ࢂ;
+				int troops_no = ps.PLVMaster.TroopsID;
 				
 				int uid = 0;
 				if (dummy_uids != null)
@@ -640,7 +640,7 @@ public partial class GameDataHolder
 				// Levels are taken cyclically per troop; negative means the max at zero limit
 				// exceeds, anything else is clamped to 1..max.
 				int level = levels[i % levels.Length];
-				int mlevel = ps.qcg.GetMaxLevelByLimitExceedCount(0);
+				int mlevel = ps.PLVMaster.GetMaxLevelByLimitExceedCount(0);
 				if (level < 0)
 				{
 					level = mlevel;
@@ -654,7 +654,7 @@ public partial class GameDataHolder
 				int exp = 0;
 				mini.Exp = exp;
 
-				Share.SpecialAttackParameterInfomation special_info = ps.qch > 0 ? ps.ࡓ : null;
+				Share.SpecialAttackParameterInfomation special_info = ps.qch > 0 ? ps.SpecialAttackParam : null;
 				if (special_info != null && special_info.qbh > 0)
 				{
 					mini.SpecialAttackLevel = 1;
@@ -784,28 +784,28 @@ public partial class GameDataHolder
 		{
 			uid = mini.Uid;
 		}
-		e.qbs = uid;
+		e.UID = uid;
 
 		// ロック情報セット
-		e.ࡇ = mini.IsLock;
+		e.IsLock = mini.IsLock;
 
 		// 入手時間セット
 		if (!string.IsNullOrEmpty(mini.AvailabilityTime))
 		{
-			e.ࠚ = DateTime.Parse(mini.AvailabilityTime);
+			e.ReceiveDate = DateTime.Parse(mini.AvailabilityTime);
 		}
 		else if (use_dummy_time)
 		{
-			e.ࠚ = GET_DUMMY_AVAILABLITIY_TIME_FIRST();
+			e.ReceiveDate = GET_DUMMY_AVAILABLITIY_TIME_FIRST();
 		}
 
 		int limit_exceed = mini.LimitExceedCount;
 		// Limit exceed is clamped first because the allowed max level depends on it.
-		limit_exceed = Mathf.Clamp(limit_exceed, 0, ps.qcg.qcs);
-		e.ࠋ = limit_exceed;
+		limit_exceed = Mathf.Clamp(limit_exceed, 0, ps.PLVMaster.qcs);
+		e.LimitExceedCount = limit_exceed;
 
 		int level = mini.Level;
-		level = Mathf.Clamp(level, 1, ps.qcg.GetMaxLevelByLimitExceedCount(limit_exceed));
+		level = Mathf.Clamp(level, 1, ps.PLVMaster.GetMaxLevelByLimitExceedCount(limit_exceed));
 		
 		//	存在しないレベルが指定された場合は 1に設定
 		GameData.GeneralParameter master_gen_param = GameData.GetGeneralParameter(troops_no);
@@ -817,7 +817,7 @@ public partial class GameDataHolder
 			GameData.GetGeneralLevelParameter(master_gen_param.LevelType,1,out level_param, true, master_gen_param.LvTypeSubIndex);
 		}
 
-		e.ࣇ = level_param.Level;
+		e.Level = level_param.Level;
 		int exp = 0;
 		int exp_next =  GetTroopsNextExpByTroopsNo(troops_no, level, limit_exceed);
 		if ( exp_next > 0 ) {
@@ -829,18 +829,18 @@ public partial class GameDataHolder
 			exp = Mathf.Clamp(exp,0, exp_next);
 
 		}
-		e.ࣉ = exp;
+		e.Exp = exp;
 		
 		Share.SpecialAttackParameterInfomation ps2 = CommonData_Skill.GetSpecialParamInfoByNo(master_gen_param.SpecialAttackNo);
 		// The special attack level is kept only when the master special attack is usable;
 		// otherwise it is 0.
 		if (ps2 != null && ps2.qbd > 0)
 		{
-			e.ࢇ = mini.SpecialAttackLevel;
+			e.SkillLevel = mini.SpecialAttackLevel;
 		}
 		else
 		{
-			e.ࢇ = 0;
+			e.SkillLevel = 0;
 		}
 		
 		int weapon_no = mini.WeaponNo;
@@ -891,10 +891,10 @@ public partial class GameDataHolder
 			( Share.TroopsData troops ) => {
 				// A troop needs a positive number and a cost within the limit; when none qualifies
 				// the result is 0, meaning no leader.
-				return troops.ࢪ.ࢂ > 0 && troops.ࢪ.ࢋ <= troops_rank_max;
+				return troops.PLVMaster.TroopsID > 0 && troops.PLVMaster.Cost <= troops_rank_max;
 			});
 		
-		return select != null ? select.qbs : 0;
+		return select != null ? select.UID : 0;
 	}
 	
 	/// <summary>
@@ -930,7 +930,7 @@ public partial class GameDataHolder
 		// A negative index means "use the index stored in the party itself".
 		if (party_index < 0)
 		{
-			party_index = party.ࢬ;
+			party_index = party.PartyNo;
 		}
 		
 		// Party indices at or beyond the party count are ignored rather than written.
@@ -958,7 +958,7 @@ public partial class GameDataHolder
 					// above the limit is dropped even if a later slot holds a cheaper one.
 					// Example: limit 10, costs 6, 5, 3 keep the 6 and the 3 and empty the 5.
 					if (troop_data != null &&
-					    (sum_limit + troop_data.ࢪ.ࢋ) > BarracksMaxSpace)
+					    (sum_limit + troop_data.PLVMaster.Cost) > BarracksMaxSpace)
 					{
 						troop_data = null;
 					}
@@ -975,11 +975,11 @@ public partial class GameDataHolder
 
 			if (troop_data != null)
 			{
-				troops_uid = troop_data.qbs;
+				troops_uid = troop_data.UID;
 				CommonData_Troops.ExchangeTroopsInParty(party_index, j, troops_uid);
 				// Cost is added only for troops actually placed, so emptied slots do not count
 				// toward the limit.
-				sum_limit += troop_data.ࢪ.ࢋ;
+				sum_limit += troop_data.PLVMaster.Cost;
 				used_uids.Add(troops_uid);
 			}
 			else

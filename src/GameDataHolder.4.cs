@@ -78,7 +78,7 @@ public partial class GameDataHolder
                     data = CommonData_Troops.GetTroopsDataByUid(uid);
                     if (data != null)
                     {
-                        if (totalCost + data.param.cost > BarracksMaxSpace)
+                        if (totalCost + data.PLVMaster.Cost > BarracksMaxSpace)
                         {
                             data = null;
                         }
@@ -100,9 +100,9 @@ public partial class GameDataHolder
             {
                 // Taken from the looked-up data rather than the requested uid, since the leader
                 // may have been swapped for the default.
-                uid = data.uid;
+                uid = data.UID;
                 ShareExploreDB.pos.ExchangeTroopsInParty(a_iPartyNo, i, uid , false);
-                totalCost += data.param.cost;
+                totalCost += data.PLVMaster.Cost;
                 recordTroopsUids.Add(uid);
             }
             else
@@ -280,8 +280,8 @@ public partial class GameDataHolder
         {
             return CommonData_Troops.GetExistTroopsNos((info) =>
             {
-                TroopsParameterInformation parameInfo = info.param;
-                if(parameInfo.cost > 0)
+                TroopsParameterInformation parameInfo = info.PLVMaster;
+                if(parameInfo.Cost > 0)
                 {
                     return true;
                 }
@@ -338,10 +338,10 @@ public partial class GameDataHolder
 
 		helpers = CommonData_Troops.GetHelpers();
 
-		bool isIncludeFriends = helpers.Any(r => r.isHelperFriend == true);
-		friends = isIncludeFriends ? helpers.Where(r => r.isHelperFriend == true).ToArray() : null;
+		bool isIncludeFriends = helpers.Any(r => r.isFriend == true);
+		friends = isIncludeFriends ? helpers.Where(r => r.isFriend == true).ToArray() : null;
 		// With no friends present, friends stays null and every helper is treated as an other.
-		others = isIncludeFriends ? helpers.Where(r => r.isHelperFriend == false).ToArray() : helpers;
+		others = isIncludeFriends ? helpers.Where(r => r.isFriend == false).ToArray() : helpers;
 
 		HelperTroopsData[] npcs = GetHelperNPCs();
 		List<HelperTroopsData> questHelpers = new List<HelperTroopsData>();
@@ -389,7 +389,7 @@ public partial class GameDataHolder
 
             // Friends get CommonData.AdditionalAid points unless their lastDay falls on today's
             // server date, in which case they get 0; non-friends keep their fphelp.
-            if(d.isHelperFriend == true)
+            if(d.isFriend == true)
             {
                 string tmpString = d.lastDay.ToString("yyyyMMdd");
                 if(tmpString.Equals(today) == false)
@@ -403,7 +403,7 @@ public partial class GameDataHolder
 
             // A new object is built per helper instead of changing the original; lastDay is copied
             // separately as it is not a constructor argument.
-            return new HelperTroopsData(d.userName, d.troopsNo, d.Level, d.guildName, d.OutfitId, d.WeaponId, d.spName, d.isHelperFriend, d.spInfoName, d.HelperTroopsPlayerLevel, fphelp: point, lastCreatedAt: d.LogoutTime) { lastDay = d.lastDay };
+            return new HelperTroopsData(d.HelperTroopsPlayerName, d.TroopsId, d.Level, d.guildName, d.OutfitId, d.WeaponId, d.spName, d.isFriend, d.spInfoName, d.HelperTroopsPlayerLevel, fphelp: point, lastCreatedAt: d.LogoutTime) { lastDay = d.lastDay };
         }).ToArray();
         return result;
     }

@@ -522,7 +522,7 @@ public partial class GameDataHolder
 				if (castleWall.IsGuardian || designatedCnt >= 2) { return 0; } // 守護神 もしくは すでに 守護神がいる場合 はゼロにしておく
 				Share.TroopsData t = castleWall.GetTroops(tri);
 				if (t == null){ return 0; }
-				return t.Uid;
+				return t.UID;
 			}).ToArray();
 			int newId = cwi;
 			int newLeaderGauge = ((newId == designatedLeaderIdx) ? designatedLeaderGauge : 0);

@@ -86,7 +86,7 @@ public partial class GameDataHolder
 						// A troop drop is flagged when the troop number is not yet in the player's
 						// troop data.
 						if(rt.DropType == DropItemData.DROP_TYPE.TROOPS
-							&& CommonData_Troops.FirstTroopsData(x => x.no == rt.DropValue1) == null) {
+							&& CommonData_Troops.FirstTroopsData(x => x.TroopsNo == rt.DropValue1) == null) {
 							releaseDrop = true;
 						}
 
@@ -347,7 +347,7 @@ public partial class GameDataHolder
 				var td = data.troopsData;
 				// An availability time at or before the dummy first time is replaced with the
 				// current time.
-				if (td.availablityTime <= GameDataHolder.GET_DUMMY_AVAILABLITIY_TIME_FIRST()) {
+				if (td.ReceiveDate <= GameDataHolder.GET_DUMMY_AVAILABLITIY_TIME_FIRST()) {
 					td.availablityTime = ShareTime.Now;
 				}
 
@@ -355,10 +355,10 @@ public partial class GameDataHolder
 
 				// A deck number of 0 gets a generated one that avoids the deck numbers already in
 				// the troop data.
-				if (td.deckNo == 0) {
+				if (td.UID == 0) {
 					var listUid = new List<int> ();
 					if (curTrs.Length > 0) {
-						listUid = curTrs.Select (a => a.deckNo).ToList ();
+						listUid = curTrs.Select (a => a.UID).ToList ();
 					}
 
 					td.deckNo = this.GEN_DUMMY_TROOPS_UID (ref listUid);
@@ -560,7 +560,7 @@ public partial class GameDataHolder
 		// Chara.
 		List<int> excludeDicList = new List<int> ();
 		foreach (var ltd in ShareTroopsDB.Instance.GetDataSet()) {
-			var dni = ltd.deckNo;
+			var dni = ltd.UID;
 			if (dni == 0 || excludeDicList.Any (a => {
 				return a == dni;
 			}) == true) {
@@ -689,14 +689,14 @@ public partial class GameDataHolder
 	public long GetTroopsTotalExp(Share.TroopsData trs)
 	{
 		if (trs != null) {
-			int qNo = trs.no;
-			int tEx = trs.exp;
-			int tLv = trs.level;
+			int qNo = trs.TroopsNo;
+			int tEx = trs.Exp;
+			int tLv = trs.Level;
 
 			int toNext1 = GetTroopsNextExpByTroopsNo (qNo, tLv, tEx);
 			// The fame already earned inside the current level is the amount needed for the level,
 			// minus what remains (nextLevelExp), floored at 0.
-			int toNext2 = toNext1 - trs.nextLevelExp;
+			int toNext2 = toNext1 - trs.Exp;
 			if (toNext2 < 0) {
 				toNext2 = 0;
 			}
@@ -727,7 +727,7 @@ public partial class GameDataHolder
 			this.ChangeTroopsLevelByTotalExp (td, total);
 		}
 
-		return td.level;
+		return td.Level;
 	}
 
 	private void ChangeTroopsLevelByTotalExp(Share.TroopsData troopsData, long totalExp)
@@ -741,8 +741,8 @@ public partial class GameDataHolder
 			.GetTroopsLevelByTotalExp (troopsData, totalExp, out keepExp);
 		// The level and the exp still needed are both taken from the total exp, so they stay
 		// consistent.
-		troopsData.level = level;
-		troopsData.nextLevelExp = keepExp;
+		troopsData.Level = level;
+		troopsData.Exp = keepExp;
 	}
 
 	public int GetTroopsNextExpByTroopsNo(int troopNo, int level, int exp)

@@ -45,7 +45,7 @@ public class GameTitle : MonoBehaviour
 
     IEnumerator Start()
     {
-        fade = Gui.SingletonBase<GUI_TownB_Fade>.instance;
+        fade = Gui.SingletonBase<GUI_TownB_Fade>.Instance;
 
         // On a restart, waits briefly before rebuilding the title GUI.
         if (TelretiaStayProc.needSceneInit)
@@ -57,7 +57,7 @@ public class GameTitle : MonoBehaviour
         root.setupTitle();
 
         title = SingletonMonoBehaviour<Gui.Title>.instance;
-        load = Gui.SingletonBase<Gui.Load>.instance;
+        load = Gui.SingletonBase<Gui.Load>.Instance;
 
         // Button handlers are hooked only when this is not an automatic download re-entry.
         // OnDestroy removes each one again, so the two lists must stay in step.
@@ -92,7 +92,7 @@ public class GameTitle : MonoBehaviour
                         // A stored value of 0, which is also the default when the key is missing,
                         // means the terms have not been agreed yet. Agreeing writes 1.
                         if (Result == 0)
-                            title.confirmAgree.show(TelretiaOnlineProc.bTermsUpdated);
+                            title.confirmAgree.show(true);
                         else
                             title.caution.show();
 
@@ -256,7 +256,7 @@ public class GameTitle : MonoBehaviour
         // download.
         BackObserver.config.Clear();
 
-        title.menu.hide();
+        title.title.hide();
 
         // Only a device that already holds a UUID logs in directly. Without one, the tutorial step
         // and new flags are reset, and the player must choose between new game and continue.
@@ -285,7 +285,7 @@ public class GameTitle : MonoBehaviour
             }
             else
             {
-                title.Select_Play.show(true);
+                title.selectPlay.show(true);
             }
         }
     }
@@ -318,26 +318,26 @@ public class GameTitle : MonoBehaviour
 
     void SelectPlay_onTappedBtNewGame()
     {
-        title.Select_Play.hide();
+        title.selectPlay.hide();
         StartCoroutine("UserLogin");
     }
 
     void SelectPlay_onTappedBtContinue()
     {
-        title.Select_Play.hide();
-        title.confirmLoginBridge.show(true);
+        title.selectPlay.hide();
+        title.widget.show(true);
     }
 
     void ConfirmLoginBridge_onTappedBtLogin()
     {
-        title.confirmLoginBridge.hide();
+        title.widget.hide();
         StartCoroutine("UserTransfer");
     }
 
     void ConfirmLoginBridge_onTappedBtBack()
     {
-        title.confirmLoginBridge.hide();
-        title.Select_Play.show(true);
+        title.widget.hide();
+        title.selectPlay.show(true);
     }
 
 
@@ -386,7 +386,7 @@ public class GameTitle : MonoBehaviour
 
                     // バックキーの再設定
                     BackKeySet();
-                    title.menu.show(true);
+                    title.title.show(true);
 
                     yield break;
                 }
@@ -696,7 +696,7 @@ public class GameTitle : MonoBehaviour
 	// --------------------------------------
     void ShowAlertWindow(string title, string message, System.Action onTapOK = null)
     {
-        Gui.SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertBasicC.show(title, message, onTapOK);
+        Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC.show(title, message, onTapOK);
     }
 
     public void ShowServerErrWindow(int errCode, Share.SERVER_CODE CommonCode, System.Action onTapOK = null)
@@ -709,7 +709,7 @@ public class GameTitle : MonoBehaviour
 
         if (APIResult == 2)
         {
-            title.vertionUp.gameObject.SetActive(true);
+            title.newVersion.gameObject.SetActive(true);
         }
         else if (APIResult == 3)
         {
@@ -741,7 +741,7 @@ public class GameTitle : MonoBehaviour
             }
             else
             {
-                GUI_TownB_AlertBasic alert = SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertBasicC;
+                GUI_TownB_AlertBasic alert = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC;
                 alert.showServerCommonError(errCode, CommonCode, onTapOK);
             }
         }

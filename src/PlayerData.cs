@@ -204,15 +204,15 @@ public partial class PlayerData : MonoBehaviour {
 			}
 			return new TroopsDataMini()
 			{
-				Uid = member.TroopsUid,
+				Uid = member.UID,
 				IsLock = member.IsLock,
 				TroopsNo = (troopsPara != null) ? troopsPara.TroopsNo : 0,
 				Level = member.Level,
 				Exp = member.Exp,
 				LimitExceedCount = member.LimitExceedCount,
-				SpecialAttackLevel = member.SpecialAttackLevel,
+				SpecialAttackLevel = member.SkillLevel,
 				WeaponNo = weaponNo,
-				AvailabilityTime = member.AvailabilityTime.ToString(),
+				AvailabilityTime = member.ReceiveDate.ToString(),
 			};
 		}
 

@@ -112,21 +112,21 @@ public class SelectSellTroopsListView : GUI_TownB_TroopsListView
 				display.DispLayer_ = 0;
 
 				//探索で使用されているので不許可
-				if (exploringUids.Any(uid => uid == willCheckTroops.qbs))
+				if (exploringUids.Any(uid => uid == willCheckTroops.UID))
 				{
 					display.DispLayer_ = 1;
 					display.showInfoLabelWithFrame("探索中", Color.red, 92);
 					display.CannotReason = SELECT_ERROR.EXPLORING;
 				}
 				//拠点でしようされちゃってるので不許可
-				else if (usedUids.Any(uid => uid == willCheckTroops.qbs))
+				else if (usedUids.Any(uid => uid == willCheckTroops.UID))
 				{
 					display.DispLayer_ = 1;
 					display.showInfoLabelWithFrame("使用中", Color.red, 92);
 					display.CannotReason = SELECT_ERROR.USED;
 				}
 				//売却をロックされてるので不許可
-				else if (willCheckTroops.ࡇ)
+				else if (willCheckTroops.IsLock)
 				{
 					display.DispLayer_ = 1;
 					display.showInfoLabel("保護");

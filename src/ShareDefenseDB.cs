@@ -529,7 +529,7 @@ public class ShareDefenseDB
 				firstWallCount--;
 
 				for (int i = 0 ; i < firstStartTroopsDataOrSecondStartTroopsData.Length ; ++i) {
-					int useUnitNo = firstStartTroopsDataOrSecondStartTroopsData[i].Uid;
+					int useUnitNo = firstStartTroopsDataOrSecondStartTroopsData[i].UID;
 					wallInfo.SetTroopsUid(i, useUnitNo);
 				}
 			}

@@ -911,7 +911,7 @@ public partial class ShareDummyData : ScriptableObject {
                 }
             }
 
-            troopsData.EquippedWeapon           = null;
+            troopsData.WeaponPara           = null;
             troopsData.IsEvolution              = false;
             // Tick values 0, 1, 2 and so on give every level-1 troop a distinct receive date, in
             // the same order as the troop information.
@@ -1004,21 +1004,21 @@ public partial class ShareDummyData : ScriptableObject {
                     case 0:
                         {
                             // なし
-                            troopsData.CornerCount = 0;
+                            troopsData.LimitExceedCount = 0;
                         }
                         break;
 
                     case 1:
                         {
                             // 中途
-                            troopsData.CornerCount = UnityEngine.Random.Range(1, troopsData.PLVMaster.maxCornerCount);
+                            troopsData.LimitExceedCount = UnityEngine.Random.Range(1, troopsData.PLVMaster.maxCornerCount);
                         }
                         break;
 
                     case 2:
                         {
                             // マックス
-                            troopsData.CornerCount = troopsData.PLVMaster.maxCornerCount;
+                            troopsData.LimitExceedCount = troopsData.PLVMaster.maxCornerCount;
                         }
                         break;
                 }
@@ -1111,7 +1111,7 @@ public partial class ShareDummyData : ScriptableObject {
                 // This bound ignores maxCornerCount and uses the troop's max level instead. With
                 // MaxLevel 60 the range is 1 to (100 - 60) / 2 = 20, since the upper bound of
                 // Random.Range is exclusive. At MaxLevel 99 or 100 the range collapses to 1.
-                troopsData.CornerCount = UnityEngine.Random.Range(1, (100 - maxLevel) / 2 + 1);
+                troopsData.LimitExceedCount = UnityEngine.Random.Range(1, (100 - maxLevel) / 2 + 1);
             }
 
             return troopsData;
@@ -1144,13 +1144,13 @@ public partial class ShareDummyData : ScriptableObject {
 
                 Share.TroopsData leaderTroopsData = ShareUtils.GetAny(troopsDataSet);
 
-                if (leaderTroopsData.PLVMaster.PopulationValue <= recoverPopulationMax)
+                if (leaderTroopsData.PLVMaster.UsePopulation <= recoverPopulationMax)
                 {
                     returnValue.SetLeaderTroopsUid(leaderTroopsData.UID);
 
-                    collectTroopsIdGuard.Add(leaderTroopsData.PLVMaster.CollectTroopsID);
+                    collectTroopsIdGuard.Add(leaderTroopsData.PLVMaster.TroopsID);
 
-                    dummyPopulationSum += leaderTroopsData.PLVMaster.PopulationValue;
+                    dummyPopulationSum += leaderTroopsData.PLVMaster.UsePopulation;
 
                     break;
                 }
@@ -1177,18 +1177,18 @@ public partial class ShareDummyData : ScriptableObject {
                     Share.TroopsData subTroopsData      = ShareUtils.GetAny(troopsDataSet);
 
                     // 人口値
-                    bool populationOver                 = recoverPopulationMax < dummyPopulationSum + subTroopsData.PLVMaster.PopulationValue;
+                    bool populationOver                 = recoverPopulationMax < dummyPopulationSum + subTroopsData.PLVMaster.UsePopulation;
                     // Two troops with the same CollectTroopsID are kept out of one party, even if
                     // their UIDs differ.
-                    bool existTroops                    = collectTroopsIdGuard.Any((c) => c == subTroopsData.PLVMaster.CollectTroopsID);
+                    bool existTroops                    = collectTroopsIdGuard.Any((c) => c == subTroopsData.PLVMaster.TroopsID);
 
                     if ( ! populationOver && ! existTroops )
                     {
                         returnValue.SetSubTroopsUid(j, subTroopsData.UID);
 
-                        collectTroopsIdGuard.Add(subTroopsData.PLVMaster.CollectTroopsID);
+                        collectTroopsIdGuard.Add(subTroopsData.PLVMaster.TroopsID);
 
-                        dummyPopulationSum += subTroopsData.PLVMaster.PopulationValue;
+                        dummyPopulationSum += subTroopsData.PLVMaster.UsePopulation;
 
                         break;
                     }
@@ -1430,16 +1430,16 @@ public partial class ShareDummyData : ScriptableObject {
 
                 Share.TroopsData troopsData = ShareUtils.GetAny(troopsDataSet);
 
-                bool populationOver = populationMax < populationSum + troopsData.PLVMaster.PopulationValue;
+                bool populationOver = populationMax < populationSum + troopsData.PLVMaster.UsePopulation;
 
-                if (populationOver || collectTroopsIdGuard.Any((c) => c == troopsData.PLVMaster.CollectTroopsID))
+                if (populationOver || collectTroopsIdGuard.Any((c) => c == troopsData.PLVMaster.TroopsID))
                 {
                     continue;
                 }
 
-                collectTroopsIdGuard.Add(troopsData.PLVMaster.CollectTroopsID);
+                collectTroopsIdGuard.Add(troopsData.PLVMaster.TroopsID);
                 troopsUids.Add(troopsData.UID);
-                populationSum += troopsData.PLVMaster.PopulationValue;
+                populationSum += troopsData.PLVMaster.UsePopulation;
 
                 break;
             }

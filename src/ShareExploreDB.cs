@@ -9,8 +9,6 @@ using ShareTime = Share.ShareTime;
 */
 public class ShareExploreDB
 {
-	// The callers reach the one instance under these names too.
-
     const int INIT_MAX_PARTY = 3;
     const int LVMAX_LEVEL = 100;
     const int MESSAGENUM_SECRET = 100;
@@ -431,26 +429,26 @@ public class ShareExploreDB
         // An empty slot never meets the requirements.
         if (troopsData == null) return false;
 
-        if (req.minimumLevel > troopsData.lv)
+        if (req.minimumLevel > troopsData.Level)
         {
             return false;
         }
         // Rarities are compared by their enum's numeric order, so a higher value counts as rarer.
-        if ((int)req.rarity > (int)troopsData.unitData.rarity)
+        if ((int)req.rarity > (int)troopsData.PLVMaster.Rarity)
         {
             return false;
         }
         // A null or empty accept list means any element or unit type is accepted.
         if (req.element != null && req.element.Length > 0)
         {
-            if (!req.element.Contains(troopsData.unitData.element))
+            if (!req.element.Contains(troopsData.PLVMaster.ElementType))
             {
                 return false;
             }
         }
         if (req.unitType != null && req.unitType.Length > 0)
         {
-            if (!req.unitType.Contains(troopsData.unitData.unitType))
+            if (!req.unitType.Contains(troopsData.PLVMaster.UnitType))
             {
                 return false;
             }
@@ -655,18 +653,18 @@ public class ShareExploreDB
 
         if (troopsData != null)
         {
-            baseRarity = GetBaseRateByRarity(troopsData.unitData.rarity, bIsSecret);
+            baseRarity = GetBaseRateByRarity(troopsData.PLVMaster.Rarity, bIsSecret);
             // A unit at or above LVMAX_LEVEL gets the LEVEL_100 bonus in addition to the per-level
             // bonus, not instead of it.
-            if (troopsData.lv >= LVMAX_LEVEL)
+            if (troopsData.Level >= LVMAX_LEVEL)
             {
                 baseLevel100 += GetBaseRateByLevel100(bIsSecret);
             }
-            baseLevel += GetBaseRateByLevel(bIsSecret) * troopsData.lv;
+            baseLevel += GetBaseRateByLevel(bIsSecret) * troopsData.Level;
             // The bonus applies when the unit's element is the one GetGoodElement maps from the
             // spot's element, not when it equals the spot's element. A spot with an element
             // outside the five handled cases maps to NONE.
-            if (GetGoodElement(exploreSpotData.Element) == troopsData.unitData.element)
+            if (GetGoodElement(exploreSpotData.Element) == troopsData.PLVMaster.ElementType)
             {
                 baseElement += GetBaseRateByElement(bIsSecret);
             }
@@ -678,13 +676,13 @@ public class ShareExploreDB
         {
             if (troops != null)
             {
-                baseRarity += GetBaseRateByRarity(troops.unitData.rarity, bIsSecret);
-                if (troops.lv >= LVMAX_LEVEL)
+                baseRarity += GetBaseRateByRarity(troops.PLVMaster.Rarity, bIsSecret);
+                if (troops.Level >= LVMAX_LEVEL)
                 {
                     baseLevel100 += GetBaseRateByLevel100(bIsSecret);
                 }
-                baseLevel += GetBaseRateByLevel(bIsSecret) * troops.lv;
-                if (GetGoodElement(exploreSpotData.Element) == troops.unitData.element)
+                baseLevel += GetBaseRateByLevel(bIsSecret) * troops.Level;
+                if (GetGoodElement(exploreSpotData.Element) == troops.PLVMaster.ElementType)
                 {
                     baseElement += GetBaseRateByElement(bIsSecret);
                 }

@@ -121,8 +121,8 @@ public class ShareGacha
                 var troopsData = ShareTroopsDB.instance.GetTroopsDataByUid(tutorialData.Uid);
                 if (troopsData != null)
                 {
-                    troopsNo = troopsData.troopsNo;
-                    rarity = troopsData.baseInfo.rarity;
+                    troopsNo = troopsData.TroopsNo;
+                    rarity = troopsData.PLVMaster.Rarity;
                 }
 
                 var gachaItems = new List<TurnGachaData>();
@@ -158,7 +158,7 @@ public class ShareGacha
                 {
                     TroopsInformation troopsInfo = ShareTroopsDB.instance.GetAnyRareTroopsInfo(minRarity, maxRarity);
                     bool isNew = false;
-                    return new TurnGachaData(troopsNo: troopsInfo.troopsLevelData.troopsNo, rarity: troopsInfo.troopsLevelData.rarity, isNew: isNew, evoLv: 0);
+                    return new TurnGachaData(troopsNo: troopsInfo.troopsLevelData.TroopsNo, rarity: troopsInfo.troopsLevelData.rarity, isNew: isNew, evoLv: 0);
     
                 }).ToArray();
 

@@ -55,16 +55,6 @@ public class ShareRaid
 		set { battleInfo = value; }
 	}
 	private RaidBattleStartInfo battleInfo = null;
-	// Other names the callers use: the battle start info, and the raid info the end is sent for.
-	public RaidBattleStartInfo raidBattleStartInfo
-	{
-		get { return battleInfo; }
-		set { battleInfo = value; }
-	}
-	public RaidInfoData data
-	{
-		get { return raidInfo; }
-	}
 
 	#endregion
 

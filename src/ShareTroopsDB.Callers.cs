@@ -80,7 +80,7 @@ public partial class ShareTroopsDB
 	public ShareUtils.OrderInfo<TroopsData>[] GetTroopsSetectOrderInfo()
 	{
 		return new ShareUtils.OrderInfo<TroopsData>[] {
-			new ShareUtils.OrderInfo<TroopsData>(data => data.Cost, true),
+			new ShareUtils.OrderInfo<TroopsData>(data => data.PLVMaster.Cost, true),
 			new ShareUtils.OrderInfo<TroopsData>(data => data.Attack, true),
 		};
 	}
@@ -95,7 +95,7 @@ public partial class ShareTroopsDB
 		List<int> unSelect = unSelectUidList ?? new List<int>();
 		List<TroopsData> candidates = (baseSet ?? new TroopsData[0]).Where(data => data != null && !unSelect.Contains(data.UID)).ToList();
 		IEnumerable<TroopsData> ordered = fillCheapest
-			? candidates.OrderBy(data => data.Cost)
+			? candidates.OrderBy(data => data.PLVMaster.Cost)
 			: (IEnumerable<TroopsData>)ShareUtils.GetAnyRandom(candidates, candidates.Count, false);
 		List<TroopsData> picked = new List<TroopsData>();
 		foreach (TroopsData data in ordered)
@@ -104,11 +104,11 @@ public partial class ShareTroopsDB
 			{
 				break;
 			}
-			if (randomCost + data.Cost > totalCost)
+			if (randomCost + data.PLVMaster.Cost > totalCost)
 			{
 				continue;
 			}
-			randomCost += data.Cost;
+			randomCost += data.PLVMaster.Cost;
 			unSelect.Add(data.UID);
 			picked.Add(data);
 		}

@@ -100,7 +100,7 @@ public partial class SwipeBarbedObstacle : SwipeCharBase
         SwipeBattleScript.MoveOutsideUnit(this, 0.0f);
 
         // ドロップアイテム
-        SwipeBattleScript.ShowDropItem(ItemId, TransformComponent.position, this);
+        SwipeBattleScript.ShowDropItem(DropItemData, TransformComponent.position, this);
     }
 
     public override void CheckRemoveTarget(UnitBase _unit)

@@ -569,11 +569,11 @@ public partial class SwipeBattle : MonoBehaviour
 					if (troopsData != null)
 					{
 						generalNo = troopsData.TroopsNo;
-						level = troopsData.level;
+						level = troopsData.Level;
 						limitExceedCount = troopsData.limitExceedCount;
-						if (troopsData.weapon != null)
+						if (troopsData.WeaponPara != null)
 						{
-							weaponNo = troopsData.weapon.weaponNo;
+							weaponNo = troopsData.WeaponPara.weaponNo;
 						}
 					}
 					PvPEnemyParameters[l].RampartGenerals[num3].GeneralNo = generalNo;
@@ -592,13 +592,13 @@ public partial class SwipeBattle : MonoBehaviour
 						m_EndTimeWork.rampartResults[l].troops[num3].troopsNum = troopsData.troopsNum;
 						BattleEndTroops endTroops = m_EndTimeWork.rampartResults[l].troops[num3];
 						int endWeaponNo;
-						if (troopsData.weapon == null)
+						if (troopsData.WeaponPara == null)
 						{
 							endWeaponNo = 0;
 						}
 						else
 						{
-							endWeaponNo = troopsData.weapon.weaponNo;
+							endWeaponNo = troopsData.WeaponPara.weaponNo;
 						}
 						endTroops.weaponNo = endWeaponNo;
 						if (m_EndTimeWork.rampartResults[l].troops[num3].weaponNo == 0)
@@ -607,7 +607,7 @@ public partial class SwipeBattle : MonoBehaviour
 							// weapon".
 							m_EndTimeWork.rampartResults[l].troops[num3].weaponNo = -1;
 						}
-						m_EndTimeWork.rampartResults[l].troops[num3].limitExceedCount = troopsData.limitExceedCount;
+						m_EndTimeWork.rampartResults[l].troops[num3].limitExceedCount = troopsData.LimitExceedCount;
 					}
 				}
 				PvPEnemyParameters[l].DefenseLeaderIdx = wallData.leaderInPos;
@@ -642,9 +642,9 @@ public partial class SwipeBattle : MonoBehaviour
 			// list.
 			KingRepairDataA[i] = repairData;
 		}
-		for (int j = 0; j < weaponKingRepairList.Count; j++)
+		for (int j = 0; j < KingRepairDataD.Count; j++)
 		{
-			KingRepairData weaponRepairData = weaponKingRepairList[j];
+			KingRepairData weaponRepairData = KingRepairDataD[j];
 			weaponRepairData.timer += Time.deltaTime;
 			if (weaponRepairData.timer >= weaponRepairData.interval)
 			{
@@ -654,7 +654,7 @@ public partial class SwipeBattle : MonoBehaviour
 				isRepaired = true;
 				weaponRepairData.timer -= weaponRepairData.interval;
 			}
-			weaponKingRepairList[j] = weaponRepairData;
+			KingRepairDataD[j] = weaponRepairData;
 		}
 		if (isRepaired)
 		{

@@ -383,16 +383,16 @@ public partial class SwipeBattle : MonoBehaviour
 			SwipeCharBase boss2 = this.GetBoss(1, true);
 			Vector3 position = this.mainCameraObj.transform.position;
 			// The start camera keeps its x and y but moves to the boss's depth.
-			position.z = boss2.gamePoint.position.z;
+			position.z = boss2.TransformComponent.position.z;
 			if (this.IsRaid() && this.isBigBossMode)
 			{
 				position.z += QuestParameterData.GetRaidEventInfo(ShareRaid.Instance.GetRaidInfo().BossGuardianNo, ShareRaid.Instance.GetRaidInfo().Level > 1).CameraOffsetZ;
-				this.DefaultCameraTargetPos = this.GetKing().gamePoint.position;
+				this.DefaultCameraTargetPos = this.GetKing().TransformComponent.position;
 				this.StartProductionTime = QuestParameterData.GetRaidEventInfo(ShareRaid.Instance.GetRaidInfo().BossGuardianNo, ShareRaid.Instance.GetRaidInfo().Level > 1).StartCameraTime;
 			}
 			else
 			{
-				this.DefaultCameraTargetPos = this.GetKing().gamePoint.position;
+				this.DefaultCameraTargetPos = this.GetKing().TransformComponent.position;
 			}
 			this.StartProductionCameraPosition = position;
 			if (!this.isBigBossMode)
@@ -407,7 +407,7 @@ public partial class SwipeBattle : MonoBehaviour
 			{
 				SwipeCharBase boss3 = this.GetBoss(1, true);
 				Vector3 position2 = this.mainCameraObj.transform.position;
-				position2.z = boss3.gamePoint.position.z;
+				position2.z = boss3.TransformComponent.position.z;
 				if (this.IsRaid() && this.isBigBossMode)
 				{
 					position2.z += QuestParameterData.GetRaidEventInfo(ShareRaid.Instance.GetRaidInfo().BossGuardianNo, ShareRaid.Instance.GetRaidInfo().Level > 1).CameraOffsetZ;

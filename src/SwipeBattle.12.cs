@@ -187,10 +187,10 @@ public partial class SwipeBattle : MonoBehaviour
 			UpdateSpecialAttackEffect();
 
 			//////// アイドル状態のアイコンが残ってしまう問題の解決
-			int tm_len = skillStatusIcons.Length;
+			int tm_len = m_ShowSkillStatusIcons.Length;
 			for (int i = 0; i < tm_len; i++)
 			{
-				ShowSkillStatusIcon data = skillStatusIcons[i];
+				ShowSkillStatusIcon data = m_ShowSkillStatusIcons[i];
 				int esi_len = data.iconList.Count;
 				for (int j = 0; j < esi_len; j++)
 				{

@@ -544,7 +544,7 @@ public partial class SwipeBattle : MonoBehaviour {
             if( !IsPvP() && !IsRaid() 
                 && PlayerGeneralDataList[PlayerGeneralDataList.Count-1].i_helperData != null )
             {
-                GameData.GeneralParameter	gen_param	= GameDataTable.GetGeneralParameter( PlayerGeneralDataList[PlayerGeneralDataList.Count-1].i_troopsData.GeneralNo ) ;
+                GameData.GeneralParameter	gen_param	= GameDataTable.GetGeneralParameter( PlayerGeneralDataList[PlayerGeneralDataList.Count-1].i_troopsData.TroopsNo ) ;
                 if( gen_param != null )
                 {
                     metaTag		+= ",\"" + gen_param.GeneralName.Replace(" ", "_").Replace("　", "_")  + "\"";

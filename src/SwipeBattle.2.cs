@@ -322,8 +322,8 @@ SwipeBattle : MonoBehaviour
 				break;
 			}
 			
-			if( Gui.SingletonBase<GUI_ServerCommunicate>.instance != null ){
-				Gui.SingletonBase<GUI_ServerCommunicate>.instance.startCommunicating = false;
+			if( Gui.SingletonBase<GUI_ServerCommunicate>.Instance != null ){
+				Gui.SingletonBase<GUI_ServerCommunicate>.Instance.startCommunicating = false;
 			}
 			
 			CalcLostPopulation();
@@ -393,8 +393,8 @@ SwipeBattle : MonoBehaviour
 				break;
 			}
 			
-			if( Gui.SingletonBase<GUI_ServerCommunicate>.instance != null ){
-				Gui.SingletonBase<GUI_ServerCommunicate>.instance.startCommunicating = false;
+			if( Gui.SingletonBase<GUI_ServerCommunicate>.Instance != null ){
+				Gui.SingletonBase<GUI_ServerCommunicate>.Instance.startCommunicating = false;
 			}
 			
 			if( Input.GetButtonDown( "Fire1" ) == true )
@@ -425,8 +425,8 @@ SwipeBattle : MonoBehaviour
 			{
 				break;
 			}
-			if( Gui.SingletonBase<GUI_ServerCommunicate>.instance != null ){
-				Gui.SingletonBase<GUI_ServerCommunicate>.instance.startCommunicating = false;
+			if( Gui.SingletonBase<GUI_ServerCommunicate>.Instance != null ){
+				Gui.SingletonBase<GUI_ServerCommunicate>.Instance.startCommunicating = false;
 			}
 			
 			// The stage waits until every pending effect has finished before a tap can advance the
@@ -829,7 +829,7 @@ SwipeBattle : MonoBehaviour
 				bool isHideEffect = false;
 				bool isSpawn = false;
 				PlayerGeneralData pgd = mGeneralDataList[ battleGui.BattleStartSlotIndex ];
-				spawnCost = pgd.i_troopsData.cost;
+				spawnCost = pgd.i_troopsData.PLVMaster.Cost;
 				Vector3 mousePos = Input.mousePosition;	// マウス場所
 				Ray ray = BattleCamera.ScreenPointToRay( mousePos );
 				RaycastHit hit;

@@ -125,10 +125,10 @@ public partial class SwipeBattle : MonoBehaviour
 	{
 		// Layout priority is preview first, then PvP, then big-boss raid, then quest as the
 		// fallback.
-		if (this.pvpController != null && this.pvpController.preview) this.guiBattle.LayoutMode = GUI_BattleB_Properties.LAYOUT_MODE.PREVIEW_BATTLE;
-		else if (IsPvP()) this.guiBattle.LayoutMode = GUI_BattleB_Properties.LAYOUT_MODE.PvP_BATTLE;
-		else if (IsRaid() && isBigBossMode) this.guiBattle.LayoutMode = GUI_BattleB_Properties.LAYOUT_MODE.RAID_B_BATTLE;
-		else this.guiBattle.LayoutMode = GUI_BattleB_Properties.LAYOUT_MODE.QUEST_BATTLE;
+		if (this.pvpController != null && this.pvpController.preview) this.guiBattle.layoutMode = GUI_BattleB_Properties.LAYOUT_MODE.PREVIEW_BATTLE;
+		else if (IsPvP()) this.guiBattle.layoutMode = GUI_BattleB_Properties.LAYOUT_MODE.PvP_BATTLE;
+		else if (IsRaid() && isBigBossMode) this.guiBattle.layoutMode = GUI_BattleB_Properties.LAYOUT_MODE.RAID_B_BATTLE;
+		else this.guiBattle.layoutMode = GUI_BattleB_Properties.LAYOUT_MODE.QUEST_BATTLE;
 
 		// The shield effect is only started when the shield is not already in use mode and the
 		// stage allows a shield.
@@ -530,7 +530,7 @@ public partial class SwipeBattle : MonoBehaviour
 			// The party index wraps back to 0 after the last party.
 			if(GameDataHolder.Instance.PartyNo >= ShareTroopsDB.Instance.GetParties().Length ) GameDataHolder.Instance.PartyNo = 0;
 
-			guiBattle.PartyIndex = GameDataHolder.Instance.PartyNo+1;
+			guiBattle.partyNo = GameDataHolder.Instance.PartyNo+1;
 
 			InitParty();
 			//隊登録分人口を再設定
@@ -573,9 +573,9 @@ public partial class SwipeBattle : MonoBehaviour
 	private void StartScout()
 	{
 		if (this.pvpController != null && this.pvpController.preview)
-			this.guiBattle.LayoutMode = GUI_BattleB_Properties.LAYOUT_MODE.PREVIEW_SCOUT;
+			this.guiBattle.layoutMode = GUI_BattleB_Properties.LAYOUT_MODE.PREVIEW_SCOUT;
 		else
-			this.guiBattle.LayoutMode = GUI_BattleB_Properties.LAYOUT_MODE.PvP_SCOUT;
+			this.guiBattle.layoutMode = GUI_BattleB_Properties.LAYOUT_MODE.PvP_SCOUT;
 
 		this.guiBattle.touchPartsEnable = true;
 
@@ -623,9 +623,9 @@ public partial class SwipeBattle : MonoBehaviour
 	private void EndScout()
 	{
 		if (this.pvpController != null && this.pvpController.preview)
-			this.guiBattle.LayoutMode = GUI_BattleB_Properties.LAYOUT_MODE.PREVIEW_READY;
+			this.guiBattle.layoutMode = GUI_BattleB_Properties.LAYOUT_MODE.PREVIEW_READY;
 		else
-			this.guiBattle.LayoutMode = GUI_BattleB_Properties.LAYOUT_MODE.PvP_READY;
+			this.guiBattle.layoutMode = GUI_BattleB_Properties.LAYOUT_MODE.PvP_READY;
 		this.guiBattle.touchPartsEnable = true;
 
 		CameraScript.SetEnabled( false );
@@ -690,8 +690,8 @@ public partial class SwipeBattle : MonoBehaviour
 
 		// The camera's z range spans offsets 0 through 4 of the chosen line. The camera starts at
 		// the far end of that range.
-		CameraScript.MoveMaxZ = this.m_SelectedRampart._transform.position.z + GetRampartOffset(4);
-		CameraScript.MoveMinZ = this.m_SelectedRampart._transform.position.z + GetRampartOffset(0);
+		CameraScript.MoveMaxZ = this.m_SelectedRampart.TransformComponent.position.z + GetRampartOffset(4);
+		CameraScript.MoveMinZ = this.m_SelectedRampart.TransformComponent.position.z + GetRampartOffset(0);
 		Vector3 pos = CameraScript.GetBasePos();
         pos.z = CameraScript.MoveMaxZ;
 		CameraScript.SetPos(pos);
@@ -739,7 +739,7 @@ public partial class SwipeBattle : MonoBehaviour
                         }
                     }
 
-                    Vector3 target_pos = this.m_SelectedRampart._transform.position;
+                    Vector3 target_pos = this.m_SelectedRampart.TransformComponent.position;
                     target_pos.z += GetRampartOffset(i);
 
                     if (is_marker)
@@ -782,7 +782,7 @@ public partial class SwipeBattle : MonoBehaviour
             GeneralParameter generalParameter = this.GameDataTable.GetGeneralParameter( data.GeneralNo );
             if ( generalParameter == null ) continue;
 
-            Vector3 pos = rampart._transform.position + new Vector3( -12f, 2f, GetRampartOffset( i ) );
+            Vector3 pos = rampart.TransformComponent.position + new Vector3( -12f, 2f, GetRampartOffset( i ) );
             if ( this.scoutParamViews[ i ] == null ) {
                 this.scoutParamViews[ i ] = this.guiBattle.AddScoutParamView( generalParameter.Rarity , data.Level , pos );
             } else {
@@ -826,7 +826,7 @@ public partial class SwipeBattle : MonoBehaviour
             GeneralParameter generalParameter = this.GameDataTable.GetGeneralParameter(data.GeneralNo);
             if (generalParameter == null) continue;
 
-            Vector3 pos = rampart._transform.position + new Vector3(-15f, 2f, GetRampartOffset(i));
+            Vector3 pos = rampart.TransformComponent.position + new Vector3(-15f, 2f, GetRampartOffset(i));
             TroopsData troopsData = data.ConvertTroopsData();
             if (this.previewProtectionInfos[i] == null)
             {
@@ -913,7 +913,7 @@ public partial class SwipeBattle : MonoBehaviour
         // The wall info is shown only when at least one general contributes to either list.
         if (marker.Count > 0 || wall.Count > 0)
         {
-            Vector3 pos = rampart._transform.position + new Vector3(0f, 2f, 0f);
+            Vector3 pos = rampart.TransformComponent.position + new Vector3(0f, 2f, 0f);
             if(this.previewWallInfo == null)
             {
                 this.previewWallInfo = this.guiBattle.AddPreviewWallInfo(marker.ToArray(), wall.ToArray(), pos);

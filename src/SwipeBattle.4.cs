@@ -18,9 +18,9 @@ public partial class SwipeBattle : MonoBehaviour
 		// method does not deduct the jewels locally.
 		if (TelretiaOnlineProc.IsEnabled() && !stayProc.enableOnline)
 		{
-			if (GUI_ServerCommunicate.instance != null)
+			if (GUI_ServerCommunicate.Instance != null)
 			{
-				GUI_ServerCommunicate.instance.isEnabledConnectAnim = true;
+				GUI_ServerCommunicate.Instance.isEnabledConnectAnim = true;
 			}
 			SingletonMonoBehaviour<TelretiaOnlineProc>.instance.StartCoroutine(TelretiaOnlineProc.BuyStrategy(tacticsIndex, a));
 		}
@@ -422,10 +422,10 @@ public partial class SwipeBattle : MonoBehaviour
 		{
 			if (OptionData.GetBattleStaging(OptionData.STAGING_TYPE.DEFEAT))
 			{
-				_killAnimData.Add(new KillAnimData(CurrentWaveNo, team.PlayerEntryIndex));
+				KillAnimList.Add(new KillAnimData(CurrentWaveNo, team.PlayerEntryIndex));
 				// Only the first queued entry starts the chain. Later entries are played one by
 				// one from the completion callback in ShowKillAnimation.
-				if (_killAnimData.Count == 1 && IsTimeProgress())
+				if (KillAnimList.Count == 1 && IsTimeProgress())
 				{
 					StartKillAnimation();
 				}
@@ -439,18 +439,18 @@ public partial class SwipeBattle : MonoBehaviour
 
 	private void ShowKillAnimation()
 	{
-		if (_killAnimData.Count == 0)
+		if (KillAnimList.Count == 0)
 		{
 			return;
 		}
-		KillAnimData killAnimData = _killAnimData[0];
+		KillAnimData killAnimData = KillAnimList[0];
 		// The wave count is 1-based, so wave 1 reads PvPEnemyParameters[0].
 		Share.TroopsData param = PvPEnemyParameters[killAnimData._enemyWaveCount - 1].Troops[killAnimData._troopsNo];
 		Share.TroopsData troops = ChangeTutorialGUITroops(param);
 		swipeUI.ShowKillAnimation(troops, delegate
 		{
-			_killAnimData.RemoveAt(0);
-			if (_killAnimData.Count > 0)
+			KillAnimList.RemoveAt(0);
+			if (KillAnimList.Count > 0)
 			{
 				ShowKillAnimation();
 			}
@@ -520,7 +520,7 @@ public partial class SwipeBattle : MonoBehaviour
 			return troops;
 		}
 		int num = 0;
-		switch (troops.no)
+		switch (troops.TroopsNo)
 		{
 		case 900000:
 			num = 1;
@@ -591,9 +591,9 @@ public partial class SwipeBattle : MonoBehaviour
 			troopsData.BasicLv = troopsData.base_lv;
 			troopsData.DiscCount = troops.DiscCount;
 			troopsData.DiscList = troops.DiscList;
-			if (troops.weapon != null)
+			if (troops.WeaponPara != null)
 			{
-				troopsData.EquipWeapon(troops.weapon.NoWeapon);
+				troopsData.EquipWeapon(troops.WeaponPara.NoWeapon);
 			}
 			return troopsData;
 		}
@@ -800,7 +800,7 @@ public partial class SwipeBattle : MonoBehaviour
 
 	public void SetApplicationPaused(bool flg)
 	{
-		GameObject gameObject = SingletonMonoBehaviour<GUI_BattleB_Properties>.instance.directRef.btnPause.gameObject;
+		GameObject gameObject = SingletonMonoBehaviour<GUI_BattleB_Properties>.instance.directRef.ࡆ.gameObject;
 		if (gameObject != null)
 		{
 			// Goes through the pause button's OnClick, so the application pause follows the same
@@ -835,7 +835,7 @@ public partial class SwipeBattle : MonoBehaviour
 			tutorial.SetPause(false);
 		}
 		// Restarts the kill cut-ins that were queued while the game was paused.
-		if (_killAnimData.Count > 0)
+		if (KillAnimList.Count > 0)
 		{
 			StartKillAnimation();
 		}

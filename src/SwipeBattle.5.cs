@@ -68,7 +68,7 @@ public partial class SwipeBattle : MonoBehaviour
 			if (base_boss && !base_boss.isEditorOnly) {		//水晶ON && エディタモードじゃない時
 				boss = base_boss;
 				if (boss && !isBigBossMode) {
-					GameObject obj2 = boss.GetForbiddenObj();
+					GameObject obj2 = boss.ForbiddenObj;
 					if (obj2) {
 						mForbiddenObj = obj2;
 					}
@@ -154,7 +154,7 @@ public partial class SwipeBattle : MonoBehaviour
 		mUnitList.Remove(unit);
 		// The unit is parked far off-screen so it stops taking part in the battle until it is
 		// destroyed later.
-		unit.mTransform.position = new Vector3(0f, 10000f, 0f);
+		unit.TransformComponent.position = new Vector3(0f, 10000f, 0f);
 		DestroyEffectStruct effectStruct = default(DestroyEffectStruct);
 		effectStruct.effect = unit.gameObject;
 		effectStruct.timeDestroy = TimeDestroy;
@@ -168,7 +168,7 @@ public partial class SwipeBattle : MonoBehaviour
 		});
 		foreach (UnitBase unit in unitList) {
 			// Only units from waves earlier than iWave are removed.
-			if (unit.nWave < iWave) {
+			if (unit.WaveNo < iWave) {
 				if (unit.IsSoldier()) {
 					DestroyTeam(unit, false);
 				} else {
@@ -181,14 +181,14 @@ public partial class SwipeBattle : MonoBehaviour
 	public void AddEnemyTroopsUnit(UnitBase unit) {
 		// Only player-1 units are tracked, only in PvP, and each unit is added at most once per
 		// troop slot.
-		if (IsPvP() && unit.PlayerNumber == 1 && !mEnemyTroops[unit.nTroopIndex].Contains(unit)) {
-			mEnemyTroops[unit.nTroopIndex].Add(unit);
+		if (IsPvP() && unit.PlayerNumber == 1 && !mEnemyTroops[unit.PlayerEntryIndex].Contains(unit)) {
+			mEnemyTroops[unit.PlayerEntryIndex].Add(unit);
 		}
 	}
 
 	public bool RemoveEnemyTroopsUnit(UnitBase unit) {
 		if (unit.PlayerNumber == 1) {
-			return mEnemyTroops[unit.nTroopIndex].Remove(unit);
+			return mEnemyTroops[unit.PlayerEntryIndex].Remove(unit);
 		}
 		return false;
 	}
@@ -263,7 +263,7 @@ public partial class SwipeBattle : MonoBehaviour
 			if (_team) {
 				// A damaged target that is not a SwipeTeam adds no combo. Only a null target
 				// counts as a single hit.
-				nTimeAddCombo = _team.nUnitCount;
+				nTimeAddCombo = _team.SoldierCount;
 			}
 		} else {
 			//1ヒットブロックなど
@@ -710,12 +710,12 @@ public partial class SwipeBattle : MonoBehaviour
 
 					//ダミーの情報取得
 					List<UnitBase> decoy_list = GetUnitList(delegate(UnitBase unit) {
-						return unit.nWave == CurrentWaveNo && unit.IsDecoy();
+						return unit.WaveNo == CurrentWaveNo && unit.IsDecoy();
 					});
 					decoy_list.Sort(delegate(UnitBase item1, UnitBase item2) {
 						// This sorts by z in descending order. CeilToInt on the difference makes
 						// gaps below 1 unit compare as 1 or 0, not as exact order.
-						return Mathf.CeilToInt(item2.mTransform.position.z - item1.mTransform.position.z);
+						return Mathf.CeilToInt(item2.TransformComponent.position.z - item1.TransformComponent.position.z);
 					});
 					SwipeDecoy target_decoy = null;
 					// The first one-attack decoy that is alive and affected absorbs the whole hit.
@@ -725,7 +725,7 @@ public partial class SwipeBattle : MonoBehaviour
 							continue;
 						}
 
-						if (unit.IsEffectTarget(AttackParam) && unit.nDecoyLife > 0) {
+						if (unit.IsEffectTarget(AttackParam) && unit.EffectCount > 0) {
 							target_decoy = unit;
 							break;
 						}
@@ -734,7 +734,7 @@ public partial class SwipeBattle : MonoBehaviour
 					//ダミー
 					if (target_decoy) {
 						target_decoy.AddDamage(new UnitBase.DamageData(damage, 0f, Vector3.zero, null, AttackParam.ElementType, true, false, true, false, null, null, false));
-						Vector3 pos = target_decoy.mTransform.position;
+						Vector3 pos = target_decoy.TransformComponent.position;
 						pos.y += target_decoy.GetDamageHitEffectOffset();
 						List<SwipeDecoy> list3 = new List<SwipeDecoy>();
 						target_decoy.UpdateEffectCount();
@@ -752,7 +752,7 @@ public partial class SwipeBattle : MonoBehaviour
 								continue;
 							}
 
-							if (decoy.IsEffectTarget(AttackParam) && decoy.nDecoyLife > 0) {
+							if (decoy.IsEffectTarget(AttackParam) && decoy.EffectCount > 0) {
 								// Reduction decoys stack additively and are clamped at 1. For
 								// example, 0.3 + 0.5 + 0.4 gives 1, so the damage becomes 0.
 								reduction = Mathf.Clamp(reduction + decoy.ReductionValue, 0f, 1f);
@@ -760,7 +760,7 @@ public partial class SwipeBattle : MonoBehaviour
 								reduction_list.Add(decoy);
 
 								//攻撃対象に使うエフェクトを決める
-								if (reduction_decoy == null || reduction_decoy.nDecoyLife > decoy.nDecoyLife) {
+								if (reduction_decoy == null || reduction_decoy.EffectCount > decoy.EffectCount) {
 									reduction_decoy = decoy;
 								}
 							}
@@ -775,12 +775,12 @@ public partial class SwipeBattle : MonoBehaviour
 
 						//攻撃対象習得
 						targetList.Sort(delegate(UnitBase left, UnitBase right) {
-							return Mathf.CeilToInt(right.mTransform.position.z - left.mTransform.position.z);
+							return Mathf.CeilToInt(right.TransformComponent.position.z - left.TransformComponent.position.z);
 						});
 						
 						//バリケードがあったら一番先に削る
 						int target_index = targetList.FindIndex(delegate(UnitBase obj) {
-							return obj.IsRampart() && obj.nWave == CurrentWaveNo;
+							return obj.IsRampart() && obj.WaveNo == CurrentWaveNo;
 						});
 						if (target_index >= 0) {
 							UnitBase seek = targetList[target_index];
@@ -798,14 +798,14 @@ public partial class SwipeBattle : MonoBehaviour
 							float add = unit.AddDamage(new UnitBase.DamageData(damage * addRate, 0f, Vector3.zero, null, AttackParam.ElementType, true, false, true, false, null, null, false));
 							//＠die=>エレメント攻撃力倍率のダメージを与えると死ぬ際に、エレメントと相性で分かれてるファランクススワンプ、毒スワンプが出ないバグ
 							if (unit.IsDead() || add > 0f) {
-								Vector3 pos = unit.mTransform.position;
+								Vector3 pos = unit.TransformComponent.position;
 								pos.y += unit.GetDamageHitEffectOffset();
 								ViewHitEffect(pos, 0f, (int)AttackParam.ElementType + 1);
 							}
 							if (unit.IsDead()) {
 								// The kill closest to the front, meaning the smallest z, is kept
 								// for moving the crystal.
-								if (die_unit == null || die_unit.mTransform.position.z > unit.mTransform.position.z) {
+								if (die_unit == null || die_unit.TransformComponent.position.z > unit.TransformComponent.position.z) {
 									die_unit = unit;
 								}
 							}
@@ -935,7 +935,7 @@ public partial class SwipeBattle : MonoBehaviour
 					fDamage += kP_data.calbedWeaponPram.Attack * AttackParam.EffectValue2;
 				}
 				List<UnitBase> ambushList = GetUnitList(delegate(UnitBase unit) {
-					return (((unit.nWave == CurrentWaveNo) && unit.IsAmbush()));
+					return (((unit.WaveNo == CurrentWaveNo) && unit.IsAmbush()));
 				});
 				foreach (UnitBase ambushUnit in ambushList) {
 					SwipeAmbush itemSwipeAmbush = (SwipeAmbush)ambushUnit;
@@ -947,8 +947,8 @@ public partial class SwipeBattle : MonoBehaviour
 				List<SwipeDecoy> targetSkillList = new List<SwipeDecoy>();
 				foreach (UnitBase unit in targetList) {
 					SwipeDecoy decoy = (SwipeDecoy)unit;
-					if (decoy && decoy.nDecoyLife > 0) {
-						decoy.nDecoyLife = 0;
+					if (decoy && decoy.EffectCount > 0) {
+						decoy.EffectCount = 0;
 						decoy.CrashCrystal();
 						targetSkillList.Add(decoy);
 					}
@@ -969,27 +969,27 @@ public partial class SwipeBattle : MonoBehaviour
 				switch ((int)AttackParam.EffectValue) {
 					case 1:
 						bombAct = GetUnitList(delegate(UnitBase unit) {
-							return unit.nWave == CurrentWaveNo && unit.IsMine();
+							return unit.WaveNo == CurrentWaveNo && unit.IsMine();
 						});
 						break;
 					case 2:
 						bombAct = GetUnitList(delegate(UnitBase unit) {
-							return unit.nWave == CurrentWaveNo && unit.IsCapture();
+							return unit.WaveNo == CurrentWaveNo && unit.IsCapture();
 						});
 						break;
 					case 3:
 						bombAct = GetUnitList(delegate(UnitBase unit) {
-							return unit.nWave == CurrentWaveNo && unit.IsConfusion();
+							return unit.WaveNo == CurrentWaveNo && unit.IsConfusion();
 						});
 						break;
 					case 4:
 						bombAct = GetUnitList(delegate(UnitBase unit) {
-							return unit.nWave == CurrentWaveNo && unit.IsSPDown();
+							return unit.WaveNo == CurrentWaveNo && unit.IsSPDown();
 						});
 						break;
 					default:
 						bombAct = GetUnitList(delegate(UnitBase unit) {
-							return unit.nWave == CurrentWaveNo && unit.IsBombTrap();
+							return unit.WaveNo == CurrentWaveNo && unit.IsBombTrap();
 						});
 						break;
 				}
@@ -1005,18 +1005,18 @@ public partial class SwipeBattle : MonoBehaviour
 					//沼地
 					case 1:
 						decel = GetUnitList(delegate(UnitBase unit) {
-							return unit.nWave == CurrentWaveNo && unit.IsMarshy();
+							return unit.WaveNo == CurrentWaveNo && unit.IsMarshy();
 						});
 						break;
 					//毒沼
 					case 2:
 						decel = GetUnitList(delegate(UnitBase unit) {
-							return unit.nWave == CurrentWaveNo && unit.IsPoisonMarshy();
+							return unit.WaveNo == CurrentWaveNo && unit.IsPoisonMarshy();
 						});
 						break;
 					default:
 						decel = GetUnitList(delegate(UnitBase unit) {
-							return unit.nWave == CurrentWaveNo && unit.IsLandEffect();
+							return unit.WaveNo == CurrentWaveNo && unit.IsLandEffect();
 						});
 						break;
 				}

@@ -52,7 +52,7 @@ public partial class SwipeBattle : MonoBehaviour
 			float num = 1000000f;
 			foreach (UnitBase item in list)
 			{
-				float num2 = CalcDist2D(king.qgr.position, item.qgr.position);
+				float num2 = CalcDist2D(king.TransformComponent.position, item.TransformComponent.position);
 				if (num > num2)
 				{
 					num = num2;
@@ -73,7 +73,7 @@ public partial class SwipeBattle : MonoBehaviour
 			float num3 = 1000000f;
 			foreach (UnitBase item2 in list)
 			{
-				float num4 = CalcDist2D(king2.qgr.position, item2.qgr.position);
+				float num4 = CalcDist2D(king2.TransformComponent.position, item2.TransformComponent.position);
 				if (num3 > num4)
 				{
 					num3 = num4;
@@ -239,7 +239,7 @@ public partial class SwipeBattle : MonoBehaviour
 					// duration; every boss effect lives one second past its duration.
 					pDuration = 3f;
 				}
-				gameObject.transform.parent = targetUnit.qgr;
+				gameObject.transform.parent = targetUnit.TransformComponent;
 				gameObject.transform.localPosition = Vector3.zero;
 				DestroyEffectObject(gameObject, pDuration + 1f);
 			}
@@ -287,7 +287,7 @@ public partial class SwipeBattle : MonoBehaviour
 			particleSystem.gameObject.name = "SPEffect_" + particleSystem.gameObject.name;
 			// Particles are emitted from shared systems at the target rather than parented to it;
 			// the name prefix is how the cleanup below recognises them.
-			particleSystem.Emit(targetUnit.qgr.position, targetUnit.qgr.forward, particleSystem.startSize, particleSystem.startLifetime, particleSystem.startColor);
+			particleSystem.Emit(targetUnit.TransformComponent.position, targetUnit.TransformComponent.forward, particleSystem.startSize, particleSystem.startLifetime, particleSystem.startColor);
 		}
 	}
 
@@ -319,7 +319,7 @@ public partial class SwipeBattle : MonoBehaviour
 		case GameData.SPECIAL_ATTACK_TYPE.ATTACK_RADIUS_DOWN:
 			return true;
 		case GameData.SPECIAL_ATTACK_TYPE.RANGEATTACK_SIZE:
-			if (unit.qgp == Share.UNIT_TYPE.WIZARD || unit.qgp == Share.UNIT_TYPE.BOMBER || unit.qgp == Share.UNIT_TYPE.HEAVY_TANK)
+			if (unit.UnitType == Share.UNIT_TYPE.WIZARD || unit.UnitType == Share.UNIT_TYPE.BOMBER || unit.UnitType == Share.UNIT_TYPE.HEAVY_TANK)
 			{
 				return true;
 			}
@@ -478,24 +478,24 @@ public partial class SwipeBattle : MonoBehaviour
 			hfh = 1f / Mathf.Clamp(1f + pGeneralParameter.calbedWeaponPram.chargeTime, 0.0001f, ࣇ);
 			hfg = gui.BattleStartSlotIndex;
 			int index = m_ChargeSkillParameter.TimeToIndex(ࡽ);
-			ࡎ = m_ChargeSkillParameter.GetEffectColor(index);
+			m_ChargeColorType = m_ChargeSkillParameter.GetEffectColor(index);
 			ࡅ = index;
 			// The max-charge popup and sound play only when the charge skill has changed and
 			// charge-max is active, so the cue does not repeat on every call.
 			if (flag && IsChargeMax(hfg))
 			{
-				if ((bool)ࢭ)
+				if ((bool)m_ChargePopup)
 				{
-					ࢭ.Remove();
+					m_ChargePopup.Remove();
 				}
 				GameObject gameObject3 = ShowChargePopup(index);
-				ࢭ = gameObject3.GetComponent<GUI_BattleB_ChargePopup>();
+				m_ChargePopup = gameObject3.GetComponent<GUI_BattleB_ChargePopup>();
 				SingletonMonoBehaviour<SoundPlayer>.ࠍ.PlaySE("SE_107", false, true, false);
 			}
 		}
 		else
 		{
-			ࡎ = GameData.CHARGE_COLOR_TYPE.NONE;
+			m_ChargeColorType = GameData.CHARGE_COLOR_TYPE.NONE;
 		}
 	}
 
@@ -511,10 +511,10 @@ public partial class SwipeBattle : MonoBehaviour
 			if (ࡅ != index)
 			{
 				GameObject gameObject = ShowChargePopup(index);
-				ࢭ = gameObject.GetComponent<GUI_BattleB_ChargePopup>();
+				m_ChargePopup = gameObject.GetComponent<GUI_BattleB_ChargePopup>();
 				ࡅ = index;
-				ࡎ = m_ChargeSkillParameter.GetEffectColor(index);
-				SetVisibleSwipeChargeEffect(ࡎ);
+				m_ChargeColorType = m_ChargeSkillParameter.GetEffectColor(index);
+				SetVisibleSwipeChargeEffect(m_ChargeColorType);
 				// The last stage plays the max sound; earlier stages play the step sound.
 				if (index + 1 == m_ChargeSkillParameter.EffectParameter[0].EffectStageParameter.Length)
 				{
@@ -577,7 +577,7 @@ public partial class SwipeBattle : MonoBehaviour
 	public bool IsPassiveSkillTarget(GameData.GeneralParameter pGeneral, GameData.SoldierParameter pSoldier, PassiveSkillEffect effect, int generalIndex)
 	{
 		bool result = false;
-		switch (effect.ࠎ)
+		switch (effect.Target)
 		{
 		case GameData.OFFENSE_SKILL_TARGET.NEAR_UNIT:
 			if (pSoldier.RangeType == UnitBase.RANGE_TYPE.NEAR)
@@ -643,7 +643,7 @@ public partial class SwipeBattle : MonoBehaviour
 				for (int i = 0; i < ࢳ.Count; i++)
 				{
 					PassiveSkillEffect passiveSkillEffect = ࢳ[i];
-					if (passiveSkillEffect.ࠎ != effectParameter.Target || passiveSkillEffect.ࢲ != effectParameter.TargetValue)
+					if (passiveSkillEffect.Target != effectParameter.Target || passiveSkillEffect.ࢲ != effectParameter.TargetValue)
 					{
 						continue;
 					}
@@ -654,11 +654,11 @@ public partial class SwipeBattle : MonoBehaviour
 					// Effects merge only when target, target value, effect type and value all
 					// match; MYSELF effects also need the same general, so two generals'
 					// self-buffs stay separate.
-					if (passiveSkillEffect.hke == effectParameter.EffectType && passiveSkillEffect.ࠔ != effectParameter.Value)
+					if (passiveSkillEffect.hke == effectParameter.EffectType && passiveSkillEffect.Value != effectParameter.Value)
 					{
 						continue;
 					}
-					if (passiveSkillEffect.ࠎ == GameData.OFFENSE_SKILL_TARGET.MYSELF && passiveSkillEffect.hkd != generalData.order)
+					if (passiveSkillEffect.Target == GameData.OFFENSE_SKILL_TARGET.MYSELF && passiveSkillEffect.hkd != generalData.order)
 					{
 						continue;
 					}
@@ -682,12 +682,12 @@ public partial class SwipeBattle : MonoBehaviour
 				{
 					PassiveSkillEffect passiveSkillEffect2 = new PassiveSkillEffect();
 					passiveSkillEffect2.hkd = generalData.order;
-					passiveSkillEffect2.ࠎ = effectParameter.Target;
+					passiveSkillEffect2.Target = effectParameter.Target;
 					passiveSkillEffect2.ࢲ = effectParameter.TargetValue;
 					passiveSkillEffect2.hke = effectParameter.EffectType;
 					passiveSkillEffect2.ࠚ = effectParameter.AddValue;
 					passiveSkillEffect2.hkf = effectParameter.MulValue;
-					passiveSkillEffect2.ࠔ = effectParameter.Value;
+					passiveSkillEffect2.Value = effectParameter.Value;
 					ࢳ.Add(passiveSkillEffect2);
 				}
 			}
@@ -727,7 +727,7 @@ public partial class SwipeBattle : MonoBehaviour
 			if (item.hke == GameData.OFFENSE_SKILL_EFFECT_TYPE.CHARGE_SKILL_CHANGE)
 			{
 				PlayerGeneralData value = hfa[item.hkd];
-				value.chargeSkill = GameDataTable.GetChargeSkillParameter((int)item.ࠔ);
+				value.chargeSkill = GameDataTable.GetChargeSkillParameter((int)item.Value);
 				hfa[item.hkd] = value;
 				continue;
 			}
@@ -747,7 +747,7 @@ public partial class SwipeBattle : MonoBehaviour
 			{
 				// Only the part of the multiplier above 1 is passed on, never below zero, so ×0.8
 				// contributes nothing.
-				AddKingRepairList(ref KingRepairDataA, new KingRepairData(item.ࠔ, item.ࠚ, Mathf.Max(0f, item.hkf - 1f)));
+				AddKingRepairList(ref KingRepairDataA, new KingRepairData(item.Value, item.ࠚ, Mathf.Max(0f, item.hkf - 1f)));
 				continue;
 			}
 			if (item.hke == GameData.OFFENSE_SKILL_EFFECT_TYPE.SPSKILL_EFFECT_TIME)

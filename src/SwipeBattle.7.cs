@@ -599,9 +599,9 @@ public partial class SwipeBattle : MonoBehaviour
 		message += "\nフレンドポイント [0066FF]" + get_frd_pt.ToString("#,0") + "[-] 獲得しました。";
 		message += "\n現在のフレンドポイント [0066FF]" + total_frd_pt.ToString("#,0") + "[-]";
 
-		if(m_battle_properties.InterfaceMode != GUI_BattleB_Properties.INTERFACE_MODE.RESULT)
+		if(m_battle_properties.interfaceMode != GUI_BattleB_Properties.INTERFACE_MODE.RESULT)
 		{
-			m_battle_properties.InterfaceMode = GUI_BattleB_Properties.INTERFACE_MODE.RESULT;
+			m_battle_properties.interfaceMode = GUI_BattleB_Properties.INTERFACE_MODE.RESULT;
 		}
 		m_battle_properties.ShowAlertWindow("クリアタイムボーナス", message, OnPushClearTimeBonusOKButton);
 	}
@@ -643,9 +643,9 @@ public partial class SwipeBattle : MonoBehaviour
 		message += "\nスタミナ [0066FF]" + m_StageInformation.ClearReward.StaminaQuantity + "[-] 獲得しました。";
 		message += "\n現在のスタミナ [0066FF]" + player_data.CurrentStamina.ToString("#,0") + "[-]";
 		
-		if(m_battle_properties.InterfaceMode != GUI_BattleB_Properties.INTERFACE_MODE.RESULT)
+		if(m_battle_properties.interfaceMode != GUI_BattleB_Properties.INTERFACE_MODE.RESULT)
 		{
-			m_battle_properties.InterfaceMode = GUI_BattleB_Properties.INTERFACE_MODE.RESULT;
+			m_battle_properties.interfaceMode = GUI_BattleB_Properties.INTERFACE_MODE.RESULT;
 		}
 		m_battle_properties.ShowAlertWindow("クリア兵力ボーナス", message, OnPushLostPopulationBonusOKButton);
 	}
@@ -698,9 +698,9 @@ public partial class SwipeBattle : MonoBehaviour
 
 		if(message != string.Empty)
 		{
-			if(m_battle_properties.InterfaceMode != GUI_BattleB_Properties.INTERFACE_MODE.RESULT)
+			if(m_battle_properties.interfaceMode != GUI_BattleB_Properties.INTERFACE_MODE.RESULT)
 			{
-				m_battle_properties.InterfaceMode = GUI_BattleB_Properties.INTERFACE_MODE.RESULT;
+				m_battle_properties.interfaceMode = GUI_BattleB_Properties.INTERFACE_MODE.RESULT;
 			}
 			m_battle_properties.ShowAlertWindow("クエストクリアボーナス", message, OnPushAllStageClearBonusOKButton);
 
@@ -814,9 +814,9 @@ public partial class SwipeBattle : MonoBehaviour
 		StageInformation st_info = ShareQuestDB.Instance.GetStageInfoByNo(stage_no);
 		string message = "[0066FF]" + info.Name + "[-]の\n[0066FF]" + st_info.StageName + "[-]が解放されました。";
 
-		if(m_battle_properties.InterfaceMode != GUI_BattleB_Properties.INTERFACE_MODE.RESULT)
+		if(m_battle_properties.interfaceMode != GUI_BattleB_Properties.INTERFACE_MODE.RESULT)
 		{
-			m_battle_properties.InterfaceMode = GUI_BattleB_Properties.INTERFACE_MODE.RESULT;
+			m_battle_properties.interfaceMode = GUI_BattleB_Properties.INTERFACE_MODE.RESULT;
 		}
 		m_battle_properties.ShowAlertWindow("テクニカルクエストが解放されました", message, OnPushOpenTechnicalQuestOKButton);
 	}

@@ -285,13 +285,13 @@ public partial class SwipeBattle : MonoBehaviour
 				
 				// Climbs levels while total experience covers the next threshold, stopping at
 				// servermaxlevel.
-				while( ( totalExp >= totalNextTroopsExp ) && ( nextLevel < troopsData.servermaxlevel ) )
+				while( ( totalExp >= totalNextTroopsExp ) && ( nextLevel < troopsData.MaxLevel ) )
 				{
 					nextLevel++;
 					nextLevelTotalNext++;
 					levelUpData = GameDataHolder.Instance.GetLevelChangedTroopsData( troopsData, nextLevel );
 					
-					if( nextLevel >= troopsData.servermaxlevel )
+					if( nextLevel >= troopsData.MaxLevel )
 					{
 						// At the cap the overflow is dropped from the reported gain and the total
 						// is clamped to the cap threshold, e.g. 300 over means 300 less is
@@ -304,10 +304,10 @@ public partial class SwipeBattle : MonoBehaviour
 					totalNextTroopsExp = GameDataHolder.Instance.CalcTroopsTotalNextExp( troopsData.baseId, nextLevelTotalNext, troopsData.LimitExceedCount );
 				}
 				
-				long troopsTotalExp = GameDataHolder.Instance.CalcTroopsTotalNextExp( troopsData.baseId, nextLevel, troopsData.LimitExceedCount );
+				long troopsTotalExp = GameDataHolder.Instance.CalcTroopsTotalNextExp( troopsData.TroopsNo, nextLevel, troopsData.LimitExceedCount );
 				// This reads the flag on the troop data from before the battle; a troop already at
 				// max level shows an empty gauge and no gain.
-				if (troopsData.is_max_level)
+				if (troopsData.IsMaxLevel)
 				{
 					//レベルがマックスなら経験値ゲージは「０」
 					troopsProgress = 0;
@@ -329,19 +329,19 @@ public partial class SwipeBattle : MonoBehaviour
 					
 					// レベルアップ情報
 					string str = string.Empty;
-					str = preLevel + "→[0066FF]" + nextLevel + "[-] / " + troopsData.servermaxlevel;
+					str = preLevel + "→[0066FF]" + nextLevel + "[-] / " + troopsData.MaxLevel;
 					detailStringList.Add( str );
 					
 					// 再レベルアップに必要な経験値
 					if (levelUpData.nextLevelData != null)
-						str = troopsData.name_text + " / " + levelUpData.nextLevelData.Exp;
+						str = troopsData.ࢢ.Name + " / " + levelUpData.nextLevelData.Exp;
 					else
 						str = "0 / 0";
 					
 					detailStringList.Add( str );
 					
 					// パラメータ1
-					str = troopsData.value_atk + (troopsData.value_atk == levelUpData.value_atk ? string.Empty : ( "→[0066FF]" + levelUpData.value_atk + "[-]" ));
+					str = troopsData.Attack + (troopsData.Attack == levelUpData.Attack ? string.Empty : ( "→[0066FF]" + levelUpData.Attack + "[-]" ));
 					detailStringList.Add( str );
 					
 					// パラメータ2
@@ -349,7 +349,7 @@ public partial class SwipeBattle : MonoBehaviour
 					detailStringList.Add( str );
 					
 					// パラメータ3
-					str = troopsData.BasePopulation + (troopsData.BasePopulation == levelUpData.BasePopulation ? string.Empty : ( "→[0066FF]" + levelUpData.BasePopulation + "[-]" ));
+					str = troopsData.PLVMaster.BasePopulation + (troopsData.PLVMaster.BasePopulation == levelUpData.PLVMaster.BasePopulation ? string.Empty : ( "→[0066FF]" + levelUpData.PLVMaster.BasePopulation + "[-]" ));
 					detailStringList.Add( str );
 					
 					// パラメータ4
@@ -484,7 +484,7 @@ public partial class SwipeBattle : MonoBehaviour
 				// back on.
 				Gui.SingletonBase<GUI_ServerCommunicate>.Instance.isHideBlackBG = true;
 			}
-			StartCoroutine( TelretiaOnlineProc.Instance.ApplyFriend( helperTroopsData.playerId, RegisterFriendCallback ) );
+			StartCoroutine( TelretiaOnlineProc.Instance.ApplyFriend( helperTroopsData.HelperIndex, RegisterFriendCallback ) );
 		}
 	}
 
@@ -609,7 +609,7 @@ public partial class SwipeBattle : MonoBehaviour
 			// straight to the city.
 			if( ( hdd != null ) && ( hdd.friendCode > 0 ) )
 			{
-				GameDataHolder.Instance.lastRegistFriendCode = hdd.friendCode;
+				GameDataHolder.Instance.lastRegistFriendCode = hdd.HelperIndex;
 
 				if( hdd.isFriend )
 				{

@@ -22,7 +22,7 @@ public partial class SwipeBattle : MonoBehaviour
 			this.hgh.RemoveAt(0);
 			if (this.hgh.Count > 0)
 			{
-				this.nextRampartNo = this.hgh[0].RampartNo;
+				this.m_rampartIndex = this.hgh[0].RampartNo;
 				// The battle type and boss are switched before the king starts moving, so the next
 				// wall's state is already active during the move.
 				this.ChangeInvasionBattleType(this.hgh[0].BattleType, false);
@@ -31,7 +31,7 @@ public partial class SwipeBattle : MonoBehaviour
 					// ࣈ is cleared before InitBoss so the boss for the new rampart is set up from
 					// scratch and not from the previous one.
 					this.m_CurrentBoss = null;
-					this.InitBoss(this.m_BossList.FirstOrDefault((SwipeBossBase item) => item.RampartNo == this.nextRampartNo), 0);
+					this.InitBoss(this.m_BossList.FirstOrDefault((SwipeBossBase item) => item.RampartNo == this.m_rampartIndex), 0);
 				}
 				this.StartMovingToNextRampart();
 			}
@@ -77,7 +77,7 @@ public partial class SwipeBattle : MonoBehaviour
 	{
 		if (this.hgh.Count > 0)
 		{
-			if (currentPos.z <= this.hgh[0].CachedTransform.position.z)
+			if (currentPos.z <= this.hgh[0].TransformComponent.position.z)
 			{
 				return true;
 			}
@@ -264,9 +264,9 @@ public partial class SwipeBattle : MonoBehaviour
 						// stored in place of a group ID, or 0 when there is no helper.
 						if (j == this.hfa.Count - 1)
 						{
-							if (this.hfa[j].Helper != null)
+							if (this.hfa[j].i_helperData != null)
 							{
-								num = this.hfa[j].Helper.CombatPower;
+								num = this.hfa[j].i_helperData.CombatPower;
 							}
 							else
 							{
@@ -374,19 +374,19 @@ public partial class SwipeBattle : MonoBehaviour
 	/// </summary>
 	void ChangeInvasionBattleType(SwipeBattle.BATTLE_TYPE battleTyoe, bool skipStart = false)
 	{
-		this.SetRampartObjEnable(this.nextRampartNo, true);
-		this.ChangeWave(this.nextRampartNo, skipStart);
+		this.SetRampartObjEnable(this.m_rampartIndex, true);
+		this.ChangeWave(this.m_rampartIndex, skipStart);
 		this.hgh[0].SetStationUnitEnable(true);
-		this.SetBattleType(battleTyoe, this.nextRampartNo);
+		this.SetBattleType(battleTyoe, this.m_rampartIndex);
 		if (this.BattleType == SwipeBattle.BATTLE_TYPE.BOSS)
 		{
 			SwipeCharBase swipeCharBase = this.GetBoss(1, true);
 			swipeCharBase.SetEnable(true);
 			swipeCharBase.SetHPGauge();
-			swipeCharBase.CachedTransform.position = this.hgh[0].transform.position;
+			swipeCharBase.TransformComponent.position = this.hgh[0].transform.position;
 			// The boss is placed 30 units past the front rampart on z, on the far side from the
 			// approaching troops.
-			swipeCharBase.CachedTransform.position += new Vector3(0f, 0f, 30f);
+			swipeCharBase.TransformComponent.position += new Vector3(0f, 0f, 30f);
 			swipeCharBase.InvasionBossActionStart();
 		}
 		else
@@ -420,23 +420,23 @@ public partial class SwipeBattle : MonoBehaviour
 			}
 			// GetBoss with true is dereferenced at once, so a boss must exist once BOSS is set.
 			swipeCharBase = this.GetBoss(1, true);
-			this.ࠃ = swipeCharBase.CachedTransform.position;
+			this.ࠃ = swipeCharBase.TransformComponent.position;
 			if (this.isBigBossMode)
 			{
-				this.forbiddenObjectPrev = this.hgp;
-				this.hgp.SetActive(true);
+				this.forbiddenObjectPrev = this.forbiddenObject;
+				this.forbiddenObject.SetActive(true);
 				this.m_ForbiddenArea.ChangeBigBossDefault();
 			}
 			else
 			{
-				this.forbiddenObjectPrev = swipeCharBase.GetForbiddenObj();
-				this.hgp.SetActive(false);
+				this.forbiddenObjectPrev = swipeCharBase.ForbiddenObj;
+				this.forbiddenObject.SetActive(false);
 			}
 		}
 		else
 		{
-			this.forbiddenObjectPrev = this.hgp;
-			this.hgp.SetActive(true);
+			this.forbiddenObjectPrev = this.forbiddenObject;
+			this.forbiddenObject.SetActive(true);
 		}
 	}
 
@@ -674,13 +674,13 @@ public partial class SwipeBattle : MonoBehaviour
 			Share.TroopsData[] partyNotCenter;
 			ShareTroopsDB.Instance.GetTroopsDataInParty(selectPartyNo, out partyCenter, out partyNotCenter);
 			int num = 0;
-			this.ButtonParameters[0].GeneralNo = partyCenter.GeneralNo;
-			this.ButtonParameters[0].Level = partyCenter.characterLevel;
-			this.ButtonParameters[0].SPSkillLv = partyCenter.characterSPSkillLevel;
-			this.ButtonParameters[0].LimitExceedCount = partyCenter.limitExceedCount;
-			if (partyCenter.weaponData != null)
+			this.ButtonParameters[0].GeneralNo = partyCenter.TroopsNo;
+			this.ButtonParameters[0].Level = partyCenter.Level;
+			this.ButtonParameters[0].SPSkillLv = partyCenter.SkillLevel;
+			this.ButtonParameters[0].LimitExceedCount = partyCenter.LimitExceedCount;
+			if (partyCenter.WeaponPara != null)
 			{
-				this.ButtonParameters[0].WeaponNo = partyCenter.weaponData.WeaponNo;
+				this.ButtonParameters[0].WeaponNo = partyCenter.WeaponPara.WeaponNo;
 			}
 			else
 			{
@@ -694,13 +694,13 @@ public partial class SwipeBattle : MonoBehaviour
 				Share.TroopsData troopsData = array[i];
 				if (troopsData != null && troopsData.TroopsNo > 0)
 				{
-					this.ButtonParameters[num].GeneralNo = troopsData.GeneralNo;
-					this.ButtonParameters[num].Level = troopsData.characterLevel;
-					this.ButtonParameters[num].SPSkillLv = troopsData.characterSPSkillLevel;
-					this.ButtonParameters[num].LimitExceedCount = troopsData.limitExceedCount;
-					if (troopsData.weaponData != null)
+					this.ButtonParameters[num].GeneralNo = troopsData.TroopsNo;
+					this.ButtonParameters[num].Level = troopsData.Level;
+					this.ButtonParameters[num].SPSkillLv = troopsData.SkillLevel;
+					this.ButtonParameters[num].LimitExceedCount = troopsData.LimitExceedCount;
+					if (troopsData.WeaponPara != null)
 					{
-						this.ButtonParameters[num].WeaponNo = troopsData.weaponData.WeaponNo;
+						this.ButtonParameters[num].WeaponNo = troopsData.WeaponPara.WeaponNo;
 					}
 					else
 					{
@@ -735,13 +735,13 @@ public partial class SwipeBattle : MonoBehaviour
 				Share.TroopsData helperTroops = selectHelperData.HelperTroops;
 				if (helperTroops != null)
 				{
-					this.ButtonParameters[num].GeneralNo = selectHelperData.GeneralNo;
+					this.ButtonParameters[num].GeneralNo = selectHelperData.TroopsId;
 					this.ButtonParameters[num].Level = selectHelperData.Level;
-					this.ButtonParameters[num].SPSkillLv = selectHelperData.SPSkill;
+					this.ButtonParameters[num].SPSkillLv = selectHelperData.SkillLevel;
 					this.ButtonParameters[num].LimitExceedCount = selectHelperData.LimitExceed;
-					if (helperTroops.weaponData != null)
+					if (helperTroops.WeaponPara != null)
 					{
-						this.ButtonParameters[num].WeaponNo = helperTroops.weaponData.WeaponNo;
+						this.ButtonParameters[num].WeaponNo = helperTroops.WeaponPara.WeaponNo;
 					}
 					else
 					{
@@ -829,12 +829,12 @@ public partial class SwipeBattle : MonoBehaviour
 				playerGeneralData.Id = array[i];
 				if (i == helperAfterNo && !this.IsPvP() && !this.IsRaid())
 				{
-					playerGeneralData.Helper = GameDataHolder.Instance.GetSelectedHelper();
-					isSelectHelper = playerGeneralData.Helper.SelectedHelper;
+					playerGeneralData.i_helperData = GameDataHolder.Instance.GetSelectedHelper();
+					isSelectHelper = playerGeneralData.i_helperData.SelectedHelper;
 				}
 				else
 				{
-					playerGeneralData.Helper = null;
+					playerGeneralData.i_helperData = null;
 				}
 				SwipeBattle.WeaponCalcedParameter weaponCalcedParameter = new SwipeBattle.WeaponCalcedParameter();
 				weaponCalcedParameter.Attack = (float)(generalParameter.Attack + parameter2.AttackAdd);
@@ -875,7 +875,7 @@ public partial class SwipeBattle : MonoBehaviour
 				playerGeneralData.SpecialAttackParameter = this.gameData.GetSpecialAttackParameter(generalParameter.SpecialAttackNo);
 				if (playerGeneralData.Id != null)
 				{
-					playerGeneralData.UseSPSkillLv = playerGeneralData.Id.useSPSkillLevel;
+					playerGeneralData.UseSPSkillLv = playerGeneralData.Id.SkillLevel;
 					if (i != 5 && this.hfc < playerGeneralData.UseSPSkillLv)
 					{
 						this.hfc = playerGeneralData.UseSPSkillLv;
@@ -958,7 +958,7 @@ public partial class SwipeBattle : MonoBehaviour
 				{
 					continue;
 				}
-				if (current.Helper != null)
+				if (current.i_helperData != null)
 				{
 					continue;
 				}

@@ -38,16 +38,16 @@ public partial class SwipeBattle : MonoBehaviour
 				{
 					// Repositions only when the boss has moved, keeping its z and the camera's
 					// other axes.
-					if( m_cameraBossFollowPos != boss.m_transform.position )
+					if( m_cameraBossFollowPos != boss.TransformComponent.position )
 					{
 						Vector3 cam_pos = CameraScript.GetBasePos();
-						cam_pos.z = boss.m_transform.position.z;
+						cam_pos.z = boss.TransformComponent.position.z;
 						
 						CameraScript.SetPos( cam_pos );
 
 						if( tutorial != null ) tutorial.StartCheck_CameraMove( cam_pos );
 						
-						m_cameraBossFollowPos = boss.m_transform.position;
+						m_cameraBossFollowPos = boss.TransformComponent.position;
 					}
 				}
 			}
@@ -150,7 +150,7 @@ public partial class SwipeBattle : MonoBehaviour
 			{
 				// The target is stored relative to home and offset, because the MOVE phase adds
 				// m_posHome.z and AutoCameraOffset back.
-				m_clampScrollFront = boss.m_transform.position.z - m_posHome.z - AutoCameraOffset;
+				m_clampScrollFront = boss.TransformComponent.position.z - m_posHome.z - AutoCameraOffset;
 			}
 			else
 			{
@@ -162,9 +162,9 @@ public partial class SwipeBattle : MonoBehaviour
 				{
 					// Starts below any expected z so the furthest rampart wins.
 					m_clampScrollFront = -10000;
-					foreach( SwipeRampart ra in hRamparts )
+					foreach( SwipeRampart ra in hgh )
 					{
-						if( m_clampScrollFront < ra.m_transform.position.z ) m_clampScrollFront = ra.m_transform.position.z;
+						if( m_clampScrollFront < ra.TransformComponent.position.z ) m_clampScrollFront = ra.TransformComponent.position.z;
 					}
 				}
 			}
@@ -182,7 +182,7 @@ public partial class SwipeBattle : MonoBehaviour
 			// terrain offset.
 			if( castleFirst )
 			{
-				float tmpFront = castleFirst.m_transform.position.z + forbiddenArea.Offset;
+				float tmpFront = castleFirst.TransformComponent.position.z + forbiddenArea.Offset;
 				if( m_clampScrollFront < tmpFront ) m_clampScrollFront = tmpFront;
 			}
 		}
@@ -196,7 +196,7 @@ public partial class SwipeBattle : MonoBehaviour
 			UnitBase boss = GetBoss( 1, true );
 			if( boss != null )
 			{
-				m_clampScrollFront = boss.m_transform.position.z;
+				m_clampScrollFront = boss.TransformComponent.position.z;
 			}
 		}
 		
@@ -428,14 +428,14 @@ public partial class SwipeBattle : MonoBehaviour
 		// is rounded up to an int, so near-equal z values can compare as equal.
 		SwipeRampart[] list = FindObjectsOfType( typeof( SwipeRampart ) ) as SwipeRampart[];
 
-		hRamparts.Clear();
+		hgh.Clear();
 		foreach( SwipeRampart ra in list )
 		{
-			hRamparts.Add( ra );
+			hgh.Add( ra );
 		}
 
 		// 必要に応じてソート
-		List<SwipeRampart> sortList = hRamparts;
+		List<SwipeRampart> sortList = hgh;
 
 		// 戦闘の配置に対応
 		sortList.Sort( ( a, b ) =>
@@ -444,8 +444,8 @@ public partial class SwipeBattle : MonoBehaviour
 		} );
 
 		// Needs at least one rampart in the scene.
-		m_battleFrontNo = hRamparts[ 0 ].RampartNo;
-		m_warnningStateCounter = hRamparts.Count;
+		m_battleFrontNo = hgh[ 0 ].RampartNo;
+		m_warnningStateCounter = hgh.Count;
 		m_CurrentBoss = null;
 
 		// 襲名戦の場合、先頭城にボスを配置（先頭からオブジェクトが存在する位置を検索）
@@ -454,7 +454,7 @@ public partial class SwipeBattle : MonoBehaviour
 
 	void InitInvasion()
 	{
-		foreach( SwipeRampart ra in hRamparts )
+		foreach( SwipeRampart ra in hgh )
 		{
 			ra.InitDefenseSkill();
 
@@ -470,7 +470,7 @@ public partial class SwipeBattle : MonoBehaviour
 		}
 
 		// 襲名戦の最初に指定があれば地形を切り替える
-		ChangeInvasionBattleType( hRamparts[ 0 ].invasionBattleType, true );
+		ChangeInvasionBattleType( hgh[ 0 ].invasionBattleType, true );
 	}
 
 	void SetRampartObjEnable( int rampartNo, bool flag )

@@ -42,8 +42,6 @@ public partial class SwipeBattle : MonoBehaviour
 	public int m_FadeState;
 	public bool _escapeWindowWait;
 	public bool isSortieLimit;
-	public GameData.CHARGE_COLOR_TYPE ࡎ { get { return m_ChargeColorType; } set { m_ChargeColorType = value; } }
-	public GUI_BattleB_ChargePopup ࢭ { get { return m_ChargePopup; } set { m_ChargePopup = value; } }
 	public int deathPoint;
 	public bool isSendServerReportFinish;
 	public int ࡑ;
@@ -208,7 +206,6 @@ public partial class SwipeBattle : MonoBehaviour
 	public float m_sequenceEndSpeed;
 	/// <summary>残っている防壁(今の防壁が先頭).</summary>
 	private List<SwipeRampart> hgh = new List<SwipeRampart>();
-	public List<SwipeRampart> hRamparts { get { return hgh; } }
 	public GUI_BattleB_UnitSlot[] generalSlots;
 	public int m_battleFrontNo;
 	public int m_warnningStateCounter;

@@ -4,7 +4,9 @@ using System.Collections.Generic;
 
 /// <summary>
 /// The other names under which the units and the SwipeBattle partial files read the battle's GUI,
-/// game data and current rampart; each one is the same value as the member it forwards to.
+/// game data and current rampart; each one is the same value as the member it forwards to. The
+/// ones left here are read by so many first-commit lines that pointing those lines at the declared
+/// member would change more than a tenth of their files.
 /// </summary>
 public partial class SwipeBattle : MonoBehaviour
 {
@@ -36,8 +38,6 @@ public partial class SwipeBattle : MonoBehaviour
 	public int qex { get { return Combo; } }
 	public int mRampartNo { get { return m_rampartIndex; } }
 	public int InvasionPartNo { get { return m_rampartIndex; } }
-	/// <summary>次に戦う防壁の番号: 移動を始めた時から今の防壁になる.</summary>
-	public int nextRampartNo { get { return m_rampartIndex; } set { m_rampartIndex = value; } }
 
 	public partial struct PlayerGeneralData {
 		/// <summary>この武将だけの属性補正(0は未設定で全体の値を使う).</summary>
@@ -58,7 +58,6 @@ public partial class SwipeBattle : MonoBehaviour
 		public Share.TroopsData Id { get { return i_troopsData; } set { i_troopsData = value; } }
 		public Share.TroopsData sortieUnitInfo { get { return i_troopsData; } set { i_troopsData = value; } }
 		/// <summary>助っ人武将データ(i_helperData).</summary>
-		public Share.HelperTroopsData Helper { get { return i_helperData; } set { i_helperData = value; } }
 		public Share.HelperTroopsData helperParam { get { return i_helperData; } set { i_helperData = value; } }
 		/// <summary>使う必殺技のレベル.</summary>
 		public int UseSPSkillLv;
@@ -130,12 +129,10 @@ public partial class SwipeBattle : MonoBehaviour
 		public float AddValue { get { return SkillAddValue; } }
 		public float MulValue { get { return SkillMultipleValue; } }
 		public int hkd { get { return SkillParamIndex; } set { SkillParamIndex = value; } }
-		public GameData.OFFENSE_SKILL_TARGET ࠎ { get { return Target; } set { Target = value; } }
 		public float ࢲ { get { return EffectTargetValue; } set { EffectTargetValue = value; } }
 		public GameData.OFFENSE_SKILL_EFFECT_TYPE hke { get { return EffectType; } set { EffectType = value; } }
 		public float ࠚ { get { return SkillAddValue; } set { SkillAddValue = value; } }
 		public float hkf { get { return SkillMultipleValue; } set { SkillMultipleValue = value; } }
-		public float ࠔ { get { return Value; } set { Value = value; } }
 	}
 
 	public partial struct DefenseSkillEffect {
@@ -218,11 +215,8 @@ public partial class SwipeBattle : MonoBehaviour
 	/// <summary>時間が進んでいるか.</summary>
 	public bool InTimeProgress;
 
-	/// <summary>PvP: 倒した敵部隊の消滅アニメ待ち(KillAnimList).</summary>
-	public List<KillAnimData> _killAnimData { get { return KillAnimList; } }
 	/// <summary>武将ごとのスキル状態アイコン(m_ShowSkillStatusIcons).</summary>
 	public ShowSkillStatusIcon[] ࡳ { get { return m_ShowSkillStatusIcons; } set { m_ShowSkillStatusIcons = value; } }
-	public ShowSkillStatusIcon[] skillStatusIcons { get { return m_ShowSkillStatusIcons; } set { m_ShowSkillStatusIcons = value; } }
 
 	/// <summary>使用中の必殺技.</summary>
 	private List<UseSpecialAttack> mUseSpecialAttackList = new List<UseSpecialAttack>();
@@ -243,11 +237,6 @@ public partial class SwipeBattle : MonoBehaviour
 		public float ࡰ { get { return timeRange; } set { timeRange = value; } }
 	}
 
-	/// <summary>パッシブスキル(A)と強化武器(D)の必殺技効果時間, 王の回復, 必殺ゲージ最大化の武将フラグ.</summary>
-	private List<KingRepairData> weaponKingRepairList { get { return KingRepairDataD; } }
-
-	/// <summary>ステージの侵入禁止ライン(forbiddenObject)と今使っている侵入禁止オブジェクト(forbiddenObjectPrev).</summary>
-	private GameObject hgp { get { return forbiddenObject; } set { forbiddenObject = value; } }
 	/// <summary>残り時間(remainTime)と、経過時間に足す一時停止の時間(ミリ秒): 経過時間 = 制限時間 - 残り時間 + 一時停止.</summary>
 	private int mPauseTime;
 }

@@ -5,9 +5,9 @@ using System.Collections.Generic;
 
 /// <summary>
 /// What the battle start, team creation, end report and continue in SwipeBattleScript.cs read under
-/// these names: "battle" is this battle itself (its replay and server state, its kings and
-/// languages, its settings), the rest are the quest, invasion and map values of the battle, each
-/// one forwarding to the member of the other SwipeBattle files that holds it where one does.
+/// these names and that no other SwipeBattle file holds: "battle" is this battle itself (its
+/// replay and server state, its kings and languages), the rest are the quest, invasion, map and
+/// scene values of the battle.
 /// </summary>
 public partial class SwipeBattle : MonoBehaviour
 {
@@ -207,9 +207,16 @@ public partial class SwipeBattle : MonoBehaviour
 		public static bool isQuestBattle;
 		public static void SetIsQuestBattle(bool value) { isQuestBattle = value; }
 	}
-	/// <summary>シーンの切り替え(名前のシーンを読む).</summary>
+	/// <summary>シーンの切り替え: 起動のシーン(BootScene)へはタイトルに戻す(ステイプロセスのTitle)、ほかは名前のシーンを読む.</summary>
 	public static class SceneManager {
-		public static void ChangeScene(string sceneName) { Application.LoadLevel(sceneName); }
+		public static void ChangeScene(string sceneName)
+		{
+			if (sceneName == "BootScene") {
+				TelretiaStayProc.Instance.ChangeScene(TelretiaStayProc.SceneType.Title);
+				return;
+			}
+			Application.LoadLevel(sceneName);
+		}
 	}
 	/// <summary>ミスリル団の開放の表示.</summary>
 	public static class GUI_HatenaMark_Mithril {

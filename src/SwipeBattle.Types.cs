@@ -267,16 +267,63 @@ public partial class SwipeBattle : MonoBehaviour
 			public TroopsResult[] troopsResults = new TroopsResult[5];
 		}
 
-		public int isWin;		// 1:勝ち.
-		public int clearTime;
-		public int totalDamage;
 		public int totalKill;
 		public int score;
-		public int destroyCount;		// 壊した城壁の数.
 		public bool isProtected;
 		public long remainingKingHP;		// 王の残り体力.
-		public WaveData[] waveDatas = new WaveData[0];
 		public TroopsResult[] troopsDatas = new TroopsResult[0];
+
+		// The battle writes its report per wall (wallParams, BattleEndSetEndParam); the end request reads
+		// it as these totals and waves.
+		/// <summary>1: 最後に報告した城壁を破った(勝ち).</summary>
+		public int isWin { get { return (takeVitality == 1) ? 1 : 0; } }
+		/// <summary>壊した城壁の数(勝った城壁).</summary>
+		public int destroyCount { get { return battleCount; } }
+		/// <summary>戦闘時間(ミリ秒): 城壁ごとの時間の合計.</summary>
+		public int clearTime {
+			get {
+				int time = 0;
+				foreach (WaveData wave in waveDatas) {
+					time += wave.playTime;
+				}
+				return time;
+			}
+		}
+		/// <summary>与えたダメージの合計.</summary>
+		public int totalDamage {
+			get {
+				int damage = 0;
+				foreach (WaveData wave in waveDatas) {
+					damage += wave.totalDamage;
+				}
+				return damage;
+			}
+		}
+		/// <summary>報告した城壁ごとの結果(番号は1から).</summary>
+		public WaveData[] waveDatas {
+			get {
+				List<WaveData> waves = new List<WaveData>();
+				for (int i = 0; i < wallParams.Length; i++) {
+					WallParam wall = wallParams[i];
+					if (wall.wallStatus == 0) {
+						continue;
+					}
+					WaveData wave = new WaveData();
+					wave.waveNo = i + 1;
+					wave.wallNo = i + 1;
+					wave.endHp = wall.restRampartHp;
+					// rampartDamage is the time mark before the wall minus the time at its end.
+					wave.playTime = -wall.rampartDamage;
+					wave.waveResult = wall.wallStatus;
+					for (int j = 0; j < wave.troopsResults.Length && j < wall.troops.Length; j++) {
+						wave.troopsResults[j].damage = wall.troops[j].damage;
+						wave.totalDamage += wall.troops[j].damage;
+					}
+					waves.Add(wave);
+				}
+				return waves.ToArray();
+			}
+		}
 	}
 
 	/// <summary>What the server answered to the end of a PvP battle.</summary>

@@ -60,7 +60,7 @@ public partial class SwipeBattle : MonoBehaviour
                 // outside the arena PvP mode.
                 if (TelretiaOnlineProc.IsEnabled() && !battle.isReplay && !battle.isArenaPvPEnable)
                 {
-                    pvPEndParam.member = onlineDefenseTeamData.member;
+                    pvPEndParam.member = onlineDefenseTeamData;
                 }
                 pvPEndParam.memberHelper = GameDataHolder.Instance.arenaMemberHelper;    // ヘルパー情報
             }
@@ -69,11 +69,11 @@ public partial class SwipeBattle : MonoBehaviour
                 selectedHelper = GameDataHolder.Instance.GetSelectedHelper();
 
                 battleEndParam.generalTagCategoryID = selectedHelper.generalTagCategoryID;  // タグカテゴリ
-                battleEndParam.helperId = swipeTroops[swipeTroops.Count - 1].helperParam.ID;
+                battleEndParam.helperId = swipeTroops[swipeTroops.Count - 1].helperParam.HelperIndex;
                 // Cost, element and level come from the helper slot's sortieUnitInfo, so that slot
                 // must have one whenever helperParam is set.
-                battleEndParam.cost = swipeTroops[swipeTroops.Count - 1].sortieUnitInfo.ConsumeDP;    // 消費DP
-                battleEndParam.element = swipeTroops[swipeTroops.Count - 1].sortieUnitInfo.Element;    // 属性
+                battleEndParam.cost = swipeTroops[swipeTroops.Count - 1].sortieUnitInfo.PLVMaster.Cost;    // 消費DP
+                battleEndParam.element = swipeTroops[swipeTroops.Count - 1].sortieUnitInfo.PLVMaster.ElementType;    // 属性
                 battleEndParam.aidSkill = swipeTroops[swipeTroops.Count - 1].helperParam.LeaderSkillId; // 補助スキル=助力
                 battleEndParam.helperLevel = (swipeTroops[swipeTroops.Count - 1].sortieUnitInfo.LevelData != null) ? swipeTroops[swipeTroops.Count - 1].sortieUnitInfo.LevelData.Level : 0;
                 // A helper without LevelData would read as level 0; the report sends -1 in that
@@ -93,7 +93,7 @@ public partial class SwipeBattle : MonoBehaviour
                     if (swipeTroops[i].sortieUnitInfo != null)
                     {
                         // PvP_battleIndex is 1-based, so round N is written to wallParams[N - 1].
-                        pvPEndParam.wallParams[PvP_battleIndex - 1].troops[i].generalNo = swipeTroops[i].sortieUnitInfo.GeneralNo;
+                        pvPEndParam.wallParams[PvP_battleIndex - 1].troops[i].generalNo = swipeTroops[i].sortieUnitInfo.TroopsNo;
                     }
                     else
                     {
@@ -165,14 +165,14 @@ public partial class SwipeBattle : MonoBehaviour
                         {
                             // ヘルパーが使われていたらヘルパー
                             if (swipeTroops[i].helperParam != null)
-                                id = swipeTroops[i].helperParam.ID;
+                                id = swipeTroops[i].helperParam.HelperIndex;
                             else
                                 id = 0;
                         }
                         else
                         {
                             // 兵が使われていたら兵
-                            id = swipeTroops[i].sortieUnitInfo.GeneralNo;
+                            id = swipeTroops[i].sortieUnitInfo.TroopsNo;
                         }
                     }
                     else
@@ -1506,7 +1506,7 @@ public partial class SwipeBattle : MonoBehaviour
 
             for (int i = 0; i < gui.battleServer.startSendData.helperInfos.Length; i++)
             {
-                gui.battleServer.startSendData.helperInfos[i].generalNo = gameData.GetHelperTroopsList()[i].GeneralNo;
+                gui.battleServer.startSendData.helperInfos[i].generalNo = gameData.GetHelperTroopsList()[i].TroopsNo;
             }
             gui.battleServer.startSendData.instanceID = gui.battleServer.instanceId;   // TelretiaOnlineProcでスレッドで設定する
 
@@ -1545,8 +1545,8 @@ public partial class SwipeBattle : MonoBehaviour
             // The first encoded entry must parse as an int, or int.Parse throws.
             gui.battleServer.startSendData.encodedCommander = int.Parse(gui.battleServer.EncodeGeneralInfo(gui.battleServer.startSendData.generalInfos)[0]); //司令官の番号を暗号化してサーバーに送る
 
-            StartCoroutine(TelretiaOnlineProc.BattleStart(gui.battleServer.startSendData,
-                (SERVER_BATTLE_CODE resultCode, Share.SERVER_CODE code) => {
+            StartCoroutine(TelretiaOnlineProc.BattleStart(
+                (SERVER_BATTLE_CODE resultCode, Share.SERVER_CODE code, Action<SERVER_BATTLE_CODE, Share.SERVER_CODE> next) => {
                     // Any result other than a start failure counts as verified and adopts the
                     // instance ID; a start failure goes back to the boot scene whichever button is
                     // pressed.
@@ -1631,7 +1631,7 @@ public partial class SwipeBattle : MonoBehaviour
                                 break;
                         }
                     }
-                }));
+                }, null));
         }
         else
         {
@@ -1784,9 +1784,9 @@ public partial class SwipeBattle : MonoBehaviour
             // サーバーの場合は、サーバーに問い合わせる
             if (TelretiaOnlineProc.IsEnabled() && !battle.isReplay)
             {
-                if (GUI_ServerCommunicate.instance != null)
+                if (GUI_ServerCommunicate.Instance != null)
                 {
-                    GUI_ServerCommunicate.instance.show = true;
+                    GUI_ServerCommunicate.Instance.show = true;
                 }
 
                 // サーバーに問い合わせ
@@ -1808,9 +1808,9 @@ public partial class SwipeBattle : MonoBehaviour
     {
         if (TelretiaOnlineProc.IsEnabled() && !battle.isReplay)
         {
-            if (GUI_ServerCommunicate.instance != null)
+            if (GUI_ServerCommunicate.Instance != null)
             {
-                GUI_ServerCommunicate.instance.show = false;
+                GUI_ServerCommunicate.Instance.show = false;
             }
         }
 

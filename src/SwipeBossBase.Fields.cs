@@ -9,13 +9,11 @@ using System.Collections.Generic;
 public partial class SwipeBossBase : SwipeCharBase
 {
 	protected int patternNo { get { return BossAttackID; } set { BossAttackID = value; } }		// SwipeBossSachiko.cs: 今の攻撃の種類(BossAttackID)
-	protected int CurrentAttackIndex { get { return BossAttackID; } set { BossAttackID = value; } }		// SwipeBossDragon.cs,SwipeBossDragon2.cs: 今の攻撃の種類(BossAttackID)
 	protected int m_boss_action_no { get { return BossAttackID; } set { BossAttackID = value; } }		// SwipeBossWyvern.cs: 今の攻撃の種類(BossAttackID)
 	protected bool IsHitEnabled;		// SwipeBossDragon.cs,SwipeBossDragon2.cs,SwipeBossSachiko.cs
 	protected bool IsFireOn;		// SwipeBossDragon.cs,SwipeBossDragon2.cs
 	protected bool m_IsAtkEnable;		// SwipeBossWyvern.cs
 	protected float hitElapsedTime;		// SwipeBossSachiko.cs
-	protected EAttackStat SelfCurrentState { get { return AttackStep; } set { AttackStep = value; } }		// SwipeBossDragon.cs,SwipeBossDragon2.cs: 攻撃の段階(AttackStep)
 	protected bool isShotEffectReq;		// SwipeBossSachiko.cs
 	protected bool isTimeStopped;		// SwipeBossSachiko.cs
 	protected bool m_bIsFireInit;		// SwipeBossWyvern.cs
@@ -53,24 +51,16 @@ public partial class SwipeBossBase : SwipeCharBase
 	/// <summary>今の攻撃の基本パラメータ(BossAttackParam).</summary>
 	protected BossData.BossParam.AttackBaseParamStruct BossParameter { get { return BossAttackParam; } set { BossAttackParam = value; } }
 	protected BossData.BossParam.AttackBaseParamStruct ࠃ { get { return BossAttackParam; } set { BossAttackParam = value; } }
-	/// <summary>今の攻撃のパラメータ(CurrentAttackParam).</summary>
-	protected BossData.BossParam.AttackParamStruct CurrentAttackData { get { return CurrentAttackParam; } set { CurrentAttackParam = value; } }
 	/// <summary>攻撃の当たり判定(AttackCollisionHit).</summary>
 	protected SwipeBossHit hqz { get { return AttackCollisionHit; } set { AttackCollisionHit = value; } }
-	/// <summary>今の攻撃パラメータ(CurrentAttackParam).</summary>
-	protected BossData.BossParam.AttackParamStruct hrd { get { return CurrentAttackParam; } set { CurrentAttackParam = value; } }
 	/// <summary>攻撃の残り時間(AttackTimer).</summary>
 	protected float hri { get { return AttackTimer; } set { AttackTimer = value; } }
-	/// <summary>今の攻撃の中の段(BossAttackIndex).</summary>
-	protected int hrg { get { return BossAttackIndex; } set { BossAttackIndex = value; } }
 	/// <summary>今の攻撃の種類(BossAttackID).</summary>
 	protected int hre { get { return BossAttackID; } set { BossAttackID = value; } }
 	/// <summary>当たり判定が有効か(IsHitEnabled).</summary>
 	protected bool ࡢ { get { return IsHitEnabled; } set { IsHitEnabled = value; } }
 	/// <summary>火を撃ったか(IsFireOn).</summary>
 	protected bool hsm { get { return IsFireOn; } set { IsFireOn = value; } }
-	/// <summary>攻撃の状態(SelfCurrentState).</summary>
-	protected EAttackStat ࡺ { get { return AttackStep; } set { AttackStep = value; } }
 
 	/// <summary>ボスの攻撃(SwipeBossHit)に掛かる補正: 加算値と倍率、クエストの加算値、バフの倍率、
 	/// クリティカル時の属性補正の加算値と倍率(0は掛けない). 補正が無い時は攻撃力そのまま.</summary>
@@ -80,27 +70,5 @@ public partial class SwipeBossBase : SwipeCharBase
 	public float AttackRateFromBuff = 1f;
 	public float CriticalSPElement;
 	public float CriticalSPFactor;
-
-	// The names SwipeBossMinotaur reads the base boss's damage and speed state under (same steps as
-	// SwipeBossBase.AddDamage and CalcMaxMoveSpeed).
-	protected float ࡰ { get { return JumpBackCounter; } set { JumpBackCounter = value; } }
 	protected int ࢯ { get { return ComboJumpbackCount; } set { ComboJumpbackCount = value; } }
-	protected float qfv { get { return WeaknessPowerDamageReduct; } }
-	protected float qfw { get { return WeaknessPowerReductRate; } }
-	protected float ࡐ { get { return MoveSpeedRate; } }
-	protected float ࡋ { get { return MoveSpeedMulRate; } }
-	protected float hyp { get { return MaxMoveSpeed; } set { MaxMoveSpeed = value; } }
-	protected float hyn { get { return MoveSpeed; } set { MoveSpeed = value; } }
-	protected BossData.BossParam hro { get { return BossParam; } }
-	// SwipeBossKraken's attack timing counters (reset together when an attack ends, as in SwipeBossDragon2).
-	protected int hsb { get { return AttackTimingAttackStarted; } set { AttackTimingAttackStarted = value; } }
-	protected int hsc { get { return AttackTimingSkillIn; } set { AttackTimingSkillIn = value; } }
-	protected int hsd { get { return AttackTimingChargeOver; } set { AttackTimingChargeOver = value; } }
-	protected int hse { get { return AttackTimingLoopEnded; } set { AttackTimingLoopEnded = value; } }
-	protected int ࡽ { get { return AttackTimingHitStart; } set { AttackTimingHitStart = value; } }
-	protected int hsf { get { return AttackTimingFireShot; } set { AttackTimingFireShot = value; } }
-	protected int hsg { get { return AttackTimingHitEnd; } set { AttackTimingHitEnd = value; } }
-	protected int hsh { get { return AttackTimingAttackEnded; } set { AttackTimingAttackEnded = value; } }
-	/// <summary>攻撃先の座標(_TargetPosition): SwipeBossKraken, SwipeBossOctpus.</summary>
-	protected Vector3 ikg { get { return _TargetPosition; } set { _TargetPosition = value; } }
 }

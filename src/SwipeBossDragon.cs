@@ -39,7 +39,7 @@ public class SwipeBossDragon : SwipeBossBase
 				IsFireOn = false;
 				// Only after the last attack sequence does the boss turn back toward the boss main
 				// body, over the time left after HitEndTime.
-				if (IsAimingTarget && CurrentAttackSeqIndex + 1 >= CurrentAttackData.AttackBaseParam.Length)
+				if (IsAimingTarget && CurrentAttackSeqIndex + 1 >= CurrentAttackParam.AttackBaseParam.Length)
 				{
 					StartRot = this.transform.rotation;
 					DestRot = Quaternion.LookRotation(BossMainTrans.position - this.transform.position);
@@ -91,22 +91,22 @@ public class SwipeBossDragon : SwipeBossBase
 		//		196:ドラゴン　交差斬り
 		//		197:ドラゴン　ブレス(3方向)
 		//		200:ドラゴン　足払い(向き固定)
-		if (CurrentAttackIndex == 3 || CurrentAttackIndex == 7 || CurrentAttackIndex == 8 || CurrentAttackIndex == 9)
+		if (BossAttackID == 3 || BossAttackID == 7 || BossAttackID == 8 || BossAttackID == 9)
 		{
 			// The facing is chosen once per attack sequence, on entry to the sequence loop.
-			if (SelfCurrentState == EAttackStat.AttackSeqLoop)
+			if (AttackStep == EAttackStat.AttackSeqLoop)
 			{
 				IsAimingTarget = false;
 				//攻撃最初の攻撃シーケンス時に、向きを決める
-				if (CurrentAttackIndex == 3 /*回転斬り*/ || CurrentAttackIndex == 9 /*足払い*/)
+				if (BossAttackID == 3 /*回転斬り*/ || BossAttackID == 9 /*足払い*/)
 				{
 					IsAimingTarget = GetFarTarget(false, false);
 				}
-				else if (CurrentAttackIndex == 8 /*ブレス(3方向)*/)
+				else if (BossAttackID == 8 /*ブレス(3方向)*/)
 				{
 					IsAimingTarget = GetFarTarget(true, false);
 				}
-				else if (CurrentAttackIndex == 7 /*交差斬り*/)
+				else if (BossAttackID == 7 /*交差斬り*/)
 				{
 					IsAimingTarget = GetFarTarget(false, true);
 				}
@@ -120,9 +120,9 @@ public class SwipeBossDragon : SwipeBossBase
 					{
 						//攻撃終了シーケンスへ移行
 						AttackTimer = BossParameter.AttackTime - BossParameter.HitEndTime;
-						SelfCurrentState = EAttackStat.WaitAttack;
+						AttackStep = EAttackStat.WaitAttack;
 						IsHitEnabled = true;
-						CurrentAttackSeqIndex = CurrentAttackData.AttackBaseParam.Length - 1;
+						CurrentAttackSeqIndex = CurrentAttackParam.AttackBaseParam.Length - 1;
 						IsAimingTarget = true;
 						//ここで打ち切るとアニメーションとの同期が崩れるので一旦返却
 						return;
@@ -155,7 +155,7 @@ public class SwipeBossDragon : SwipeBossBase
 					TargetMovingTime = BossParameter.HitStartTime;
 				}
 			}
-			else if (SelfCurrentState == EAttackStat.WaitAttack && IsAimingTarget && TargetMovingTime > 0.0f)
+			else if (AttackStep == EAttackStat.WaitAttack && IsAimingTarget && TargetMovingTime > 0.0f)
 			{
 				// The turn finishes when the fireball launches for fire attacks, or when the hit
 				// starts for physical ones.

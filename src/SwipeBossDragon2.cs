@@ -93,7 +93,7 @@ public class SwipeBossDragon2 : SwipeBossBase
 				}
 
 				//複数機能に対応
-				if (CurrentAttackIndex == 4 || CurrentAttackIndex == 8 || CurrentAttackIndex == 9 || CurrentAttackIndex == 10)
+				if (BossAttackID == 4 || BossAttackID == 8 || BossAttackID == 9 || BossAttackID == 10)
 				{
 					// Only the first CurrentTargetNum slots were used by this attack, so only
 					// those are shut down.
@@ -119,7 +119,7 @@ public class SwipeBossDragon2 : SwipeBossBase
 				}
 
 				//複数機能に対応
-				if (CurrentAttackIndex == 4 || CurrentAttackIndex == 8 || CurrentAttackIndex == 9 || CurrentAttackIndex == 10)
+				if (BossAttackID == 4 || BossAttackID == 8 || BossAttackID == 9 || BossAttackID == 10)
 				{
 					for (int i = 0; i < CurrentTargetNum; i++)
 					{
@@ -164,22 +164,22 @@ public class SwipeBossDragon2 : SwipeBossBase
 		//		253:ドラゴン　降球皆破２＆ディプレイ
 		//		254:ドラゴン　降球皆破３ー１＆ディプレイ
 
-		if (CurrentAttackIndex == 4 || CurrentAttackIndex == 8 || CurrentAttackIndex == 9 || CurrentAttackIndex == 10)
+		if (BossAttackID == 4 || BossAttackID == 8 || BossAttackID == 9 || BossAttackID == 10)
 		{
 			// Targets are chosen once, at WaitInit, before the sub attack starts.
-			if (SelfCurrentState == EAttackStat.WaitInit)
+			if (AttackStep == EAttackStat.WaitInit)
 			{
 
 				//機能ごとに、攻撃ターゲットをセットする
-				if (CurrentAttackIndex == 4 /*猛焼つ波状災槽*/)
+				if (BossAttackID == 4 /*猛焼つ波状災槽*/)
 				{
 					CurrentTargetNum = GetRandomTarget(1);
 				}
-				else if (CurrentAttackIndex == 8 /*降球皆破*/)
+				else if (BossAttackID == 8 /*降球皆破*/)
 				{
 					CurrentTargetNum = GetRandomTarget(RandomTargetSetMaxNum);
 				}
-				else if (CurrentAttackIndex == 9 /*降球皆破2*/)
+				else if (BossAttackID == 9 /*降球皆破2*/)
 				{
 					// The fixed patterns use all four slots, placed around the boss's current
 					// position.
@@ -189,7 +189,7 @@ public class SwipeBossDragon2 : SwipeBossBase
 						TargetPosition[i] = ScatteringTargetPosList[i] + this.transform.position;
 					}
 				}
-				else if (CurrentAttackIndex == 10 /*降球皆破3*/)
+				else if (BossAttackID == 10 /*降球皆破3*/)
 				{
 					CurrentTargetNum = RandomTargetSetMaxNum + 1;
 					for (int i = 0; i < RandomTargetSetMaxNum + 1; i++)
@@ -237,9 +237,9 @@ public class SwipeBossDragon2 : SwipeBossBase
 			// Markers appear staggered by WaitIntroTime / CurrentTargetNum. Each lifetime is
 			// shortened by its own delay, so every marker ends at the same moment. Example: intro
 			// 2, hit 1, 4 targets: 3, 2.5, 2, 1.5.
-			part.startLifetime = CurrentAttackData.WaitIntroTime + BossParameter.HitStartTime - (CurrentAttackData.WaitIntroTime / CurrentTargetNum) * i;	
+			part.startLifetime = CurrentAttackParam.WaitIntroTime + BossParameter.HitStartTime - (CurrentAttackParam.WaitIntroTime / CurrentTargetNum) * i;	
 			
-			yield return new WaitForSeconds(CurrentAttackData.WaitIntroTime / CurrentTargetNum);
+			yield return new WaitForSeconds(CurrentAttackParam.WaitIntroTime / CurrentTargetNum);
 		}
 	}
 
@@ -261,7 +261,7 @@ public class SwipeBossDragon2 : SwipeBossBase
 		}
 
 		//ターゲット演出を解除
-		if (CurrentAttackIndex == 4 || CurrentAttackIndex == 8 || CurrentAttackIndex == 9 || CurrentAttackIndex == 10)
+		if (BossAttackID == 4 || BossAttackID == 8 || BossAttackID == 9 || BossAttackID == 10)
 		{
 			// The coroutine is stopped before the markers are destroyed, so no new marker appears
 			// after the cleanup.
@@ -314,7 +314,7 @@ public class SwipeBossDragon2 : SwipeBossBase
 		}
 
 		//降球皆破
-		if (CurrentAttackIndex == 4 || CurrentAttackIndex == 8 || CurrentAttackIndex == 9 || CurrentAttackIndex == 10)
+		if (BossAttackID == 4 || BossAttackID == 8 || BossAttackID == 9 || BossAttackID == 10)
 		{
 			// The hit objects are handled separately because they may not be children of this
 			// object.
@@ -346,7 +346,7 @@ public class SwipeBossDragon2 : SwipeBossBase
 		}
 
 		//降球皆破
-		if (CurrentAttackIndex == 4 || CurrentAttackIndex == 8 || CurrentAttackIndex == 9 || CurrentAttackIndex == 10)
+		if (BossAttackID == 4 || BossAttackID == 8 || BossAttackID == 9 || BossAttackID == 10)
 		{
 			for (int i = 0; i < CurrentTargetNum; i++)
 			{

@@ -79,10 +79,10 @@ public class SwipeBossKraken : SwipeBossBase
         }
         // The turn back toward ikg runs only after the last sub-attack, when hrg + 1 reaches the
         // AttackBaseParam length.
-        if (!this.hasTarget || this.hrg + 1 < this.hrd.AttackBaseParam.Length)
+        if (!this.hasTarget || this.BossAttackIndex + 1 < this.CurrentAttackParam.AttackBaseParam.Length)
           return;
         this.startRotation = this.transform.rotation;
-        this.targetRotation = Quaternion.LookRotation(this.ikg - this.transform.position);
+        this.targetRotation = Quaternion.LookRotation(this._TargetPosition - this.transform.position);
         // The turn-back takes the time left after the hit ends, e.g. AttackTime 3 and HitEndTime 2
         // give 1 second.
         this.turnTime = this.ࠃ.AttackTime - this.ࠃ.HitEndTime;
@@ -109,7 +109,7 @@ public class SwipeBossKraken : SwipeBossBase
         }
         // Strike spots are armed only in phase 2 of attack 13, the same phase in which
         // AttackCoreProc picked attackPositions.
-        if (this.hre == 13 && this.hrg == 2)
+        if (this.hre == 13 && this.BossAttackIndex == 2)
         {
           for (int index = 0; index < this.attackCount; ++index)
           {
@@ -145,7 +145,7 @@ public class SwipeBossKraken : SwipeBossBase
     {
     if (this.hre == 10)
     {
-      if (this.ࡺ == SwipeBossBase.EAttackStat.AttackSeqLoop)
+      if (this.AttackStep == SwipeBossBase.EAttackStat.AttackSeqLoop)
       {
         this.hasTarget = false;
         // This repeats the outer hre == 10 check and is always true here.
@@ -155,12 +155,12 @@ public class SwipeBossKraken : SwipeBossBase
         {
           // With no target after the first sub-attack, the sequence jumps to its last step, with
           // the hit already counted as ended, so the turn-back and reset follow.
-          if (this.hrg > 0)
+          if (this.BossAttackIndex > 0)
           {
             this.hri = this.ࠃ.AttackTime - this.ࠃ.HitEndTime;
-            this.ࡺ = SwipeBossBase.EAttackStat.WaitAttack;
+            this.AttackStep = SwipeBossBase.EAttackStat.WaitAttack;
             this.ࡢ = true;
-            this.hrg = this.hrd.AttackBaseParam.Length - 1;
+            this.BossAttackIndex = this.CurrentAttackParam.AttackBaseParam.Length - 1;
             this.hasTarget = true;
             return;
           }
@@ -174,13 +174,13 @@ public class SwipeBossKraken : SwipeBossBase
         // The turn toward the target lasts until the hit starts.
         this.turnTime = this.ࠃ.HitStartTime;
       }
-      else if (this.ࡺ == SwipeBossBase.EAttackStat.WaitAttack && this.hasTarget && (double) this.turnTime > 0.0)
+      else if (this.AttackStep == SwipeBossBase.EAttackStat.WaitAttack && this.hasTarget && (double) this.turnTime > 0.0)
       {
         this.transform.rotation = Quaternion.Lerp(this.targetRotation, this.startRotation, this.turnTime / this.ࠃ.HitStartTime);
         this.turnTime -= Time.deltaTime;
       }
     }
-    else if (this.hre == 13 && this.hrg == 2 && this.ࡺ == SwipeBossBase.EAttackStat.AttackSeqLoop)
+    else if (this.hre == 13 && this.BossAttackIndex == 2 && this.AttackStep == SwipeBossBase.EAttackStat.AttackSeqLoop)
     {
       this.attackCount = 0;
       // Half of the time random enemies are used as spots; when the random pick is skipped, or
@@ -269,8 +269,8 @@ public class SwipeBossKraken : SwipeBossBase
       ParticleSystem particle = this.warningEffects[index].transform.FindChild("ES_01").GetComponent<ParticleSystem>();
       // Later warnings start later, so they live shorter, e.g. intro 4, HitStartTime 1, 4 spots:
       // lifetimes 5, 4, 3 and 2.
-      particle.startLifetime = this.hrd.WaitIntroTime + this.ࠃ.HitStartTime - this.hrd.WaitIntroTime / (float) this.attackCount * (float) index;
-      yield return (object) new WaitForSeconds(this.hrd.WaitIntroTime / (float) this.attackCount);
+      particle.startLifetime = this.CurrentAttackParam.WaitIntroTime + this.ࠃ.HitStartTime - this.CurrentAttackParam.WaitIntroTime / (float) this.attackCount * (float) index;
+      yield return (object) new WaitForSeconds(this.CurrentAttackParam.WaitIntroTime / (float) this.attackCount);
     }
   }
 
@@ -300,14 +300,14 @@ public class SwipeBossKraken : SwipeBossBase
       }
     }
     this.AttackEffectSet(SwipeBossBase.EffectTimingType.Force, false);
-    this.hsb = 0;
-    this.hsc = 0;
-    this.hsd = 0;
-    this.hse = 0;
-    this.ࡽ = 0;
-    this.hsf = 0;
-    this.hsg = 0;
-    this.hsh = 0;
+    this.AttackTimingAttackStarted = 0;
+    this.AttackTimingSkillIn = 0;
+    this.AttackTimingChargeOver = 0;
+    this.AttackTimingLoopEnded = 0;
+    this.AttackTimingHitStart = 0;
+    this.AttackTimingFireShot = 0;
+    this.AttackTimingHitEnd = 0;
+    this.AttackTimingAttackEnded = 0;
   }
 
   public override void SetPauseParticles(bool pause)

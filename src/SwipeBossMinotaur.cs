@@ -93,19 +93,19 @@ public class SwipeBossMinotaur : SwipeBossBase
     {
       // Subtracting before multiplying: 20 damage with qfv 5 and qfw 0.8 gives 12, and the buff
       // makes it 6.
-      damageData.ikt -= this.qfv;
-      damageData.ikt *= this.qfw;
+      damageData.ikt -= this.WeaknessPowerDamageReduct;
+      damageData.ikt *= this.WeaknessPowerReductRate;
     }
     if (this.damageReduced)
       damageData.ikt *= 0.5f;
-    if (damageData.ikw && !this.bWeakCharging)
+    if (damageData.EStartImpact && !this.bWeakCharging)
     {
       if (this.qgn.qex == 0)
       {
-        this.ࡰ = 0.0f;
+        this.JumpBackCounter = 0.0f;
         this.ࢯ = 0;
       }
-      this.ࡰ += damageData.ikt;
+      this.JumpBackCounter += damageData.ikt;
     }
     // Damage is rounded up only after every modifier, so any fraction left still costs at least 1.
     damageData.ikt = Mathf.Ceil(damageData.ikt);
@@ -117,7 +117,7 @@ public class SwipeBossMinotaur : SwipeBossBase
     if (this.qgn.IsRaid())
       this.qgn.SetUnitDamage(0, (int) ((double) vitality - (double) remaining));
     this.RoutineDamaged += (int) ((double) vitality - (double) remaining);
-    if (damageData.ikw && !this.bWeakCharging && ((double) remaining > 0.0 && this.DStat != SwipeBossBase.BossStat.Down))
+    if (damageData.EStartImpact && !this.bWeakCharging && ((double) remaining > 0.0 && this.DStat != SwipeBossBase.BossStat.Down))
     {
       if (this.DStat != SwipeBossBase.BossStat.ChanceTime)
       {
@@ -125,7 +125,7 @@ public class SwipeBossMinotaur : SwipeBossBase
         // reaches StunComboCount.
         this.ࢯ += this.qgn.qex - comboBefore;
         if (this.ࢯ >= this.StunComboCount)
-          this.StartStun(hro.ChanceTime);
+          this.StartStun(BossParam.ChanceTime);
       }
       else
         this.ࢯ = 0;
@@ -138,9 +138,9 @@ public class SwipeBossMinotaur : SwipeBossBase
       {
         if ((UnityEngine.Object) damageData.ࣃ != (UnityEngine.Object) null)
           damageData.ࣃ.ClrHate();
-        if (damageData.ࡼ != null)
+        if (damageData.EAttackEffectList != null)
         {
-          foreach (AttackEffect attackEffect in damageData.ࡼ)
+          foreach (AttackEffect attackEffect in damageData.EAttackEffectList)
             attackEffect.Check((UnitBase) this);
         }
       }
@@ -159,11 +159,11 @@ public class SwipeBossMinotaur : SwipeBossBase
     if (this.GetStat() == SwipeCharAnim.CharStat.Down || !this.IsActiveRampartNo(this.qgn.qfj) || this.IsDead())
       return 0.0f;
     float vitality = this.GetVitality();
-    if (this.PlayerNumber == 1 && damage.ikw)
+    if (this.PlayerNumber == 1 && damage.EStartImpact)
       this.qgn.AddCombo((UnitBase) this, vitality, (double) this.ike <= 0.0, damage.ࣃ);
     if ((double) this.ike > 0.0)
     {
-      if (damage.ikx)
+      if (damage.EShowDamagePop)
         this.AddDamagePop(damage, false);
       this.ike -= damage.ikt;
       if ((double) this.ike <= 0.0)
@@ -180,15 +180,15 @@ public class SwipeBossMinotaur : SwipeBossBase
 
   protected override void CalcMaxMoveSpeed()
   {
-    float baseSpeed = this.hyo;
-    float addedSpeed = baseSpeed + this.ࡐ;
-    float speed = addedSpeed * this.ࡋ;
+    float baseSpeed = this.MaxMoveSpeed;
+    float addedSpeed = baseSpeed + this.MoveSpeedRate;
+    float speed = addedSpeed * this.MoveSpeedMulRate;
     if ((double) speed < 0.0)
       speed = 0.0f;
     if (this.speedUp)
       speed *= 1.5f;
-    this.hyp = speed;
+    this.MaxMoveSpeed = speed;
     // The current speed is clamped so it is never above the new maximum after the buff ends.
-    this.hyn = Mathf.Clamp(this.hyn, 0.0f, this.hyp);
+    this.MoveSpeed = Mathf.Clamp(this.MoveSpeed, 0.0f, this.MaxMoveSpeed);
   }
 }

@@ -31,10 +31,10 @@ public class SwipeBossOctpus : SwipeBossBase
         this.ࡢ = false;
         this.hsm = false;
         // The turn-back is set up only once the last sub-attack's hit ends.
-        if (!this.hasTarget || this.hrg + 1 < this.hrd.AttackBaseParam.Length)
+        if (!this.hasTarget || this.BossAttackIndex + 1 < this.CurrentAttackParam.AttackBaseParam.Length)
           return;
         this.startRotation = this.transform.rotation;
-        this.targetRotation = Quaternion.LookRotation(this.ikg - this.transform.position);
+        this.targetRotation = Quaternion.LookRotation(this._TargetPosition - this.transform.position);
         this.turnTime = this.ࠃ.AttackTime - this.ࠃ.HitEndTime;
       }
       else
@@ -74,7 +74,7 @@ public class SwipeBossOctpus : SwipeBossBase
   {
     if (this.hre == 10)
     {
-      if (this.ࡺ == SwipeBossBase.EAttackStat.AttackSeqLoop)
+      if (this.AttackStep == SwipeBossBase.EAttackStat.AttackSeqLoop)
       {
         this.hasTarget = false;
         if (this.hre == 10)
@@ -83,12 +83,12 @@ public class SwipeBossOctpus : SwipeBossBase
         {
           // Without a target after the first sub-attack, the sequence skips to its last step with
           // the hit counted as ended, so it ends cleanly.
-          if (this.hrg > 0)
+          if (this.BossAttackIndex > 0)
           {
             this.hri = this.ࠃ.AttackTime - this.ࠃ.HitEndTime;
-            this.ࡺ = SwipeBossBase.EAttackStat.WaitAttack;
+            this.AttackStep = SwipeBossBase.EAttackStat.WaitAttack;
             this.ࡢ = true;
-            this.hrg = this.hrd.AttackBaseParam.Length - 1;
+            this.BossAttackIndex = this.CurrentAttackParam.AttackBaseParam.Length - 1;
             this.hasTarget = true;
             return;
           }
@@ -101,7 +101,7 @@ public class SwipeBossOctpus : SwipeBossBase
         this.SetBossSubAttack();
         this.turnTime = this.ࠃ.HitStartTime;
       }
-      else if (this.ࡺ == SwipeBossBase.EAttackStat.WaitAttack && this.hasTarget && (double) this.turnTime > 0.0)
+      else if (this.AttackStep == SwipeBossBase.EAttackStat.WaitAttack && this.hasTarget && (double) this.turnTime > 0.0)
       {
         this.transform.rotation = Quaternion.Lerp(this.targetRotation, this.startRotation, this.turnTime / this.ࠃ.HitStartTime);
         this.turnTime -= Time.deltaTime;

@@ -28,10 +28,10 @@ public class SwipeBossParts : SwipeCharBase
   private void InitParameters()
   {
     this.InitVitality(1f);
-    this.ࢾ = 0.0f;
-    this.hyo = 0.0f;
-    this.hyq = 0.0f;
-    this.qgq = this.UnitRadius * this.UnitRadius;
+    this.MoveSpeed = 0.0f;
+    this.MaxMoveSpeed = 0.0f;
+    this.MoveVelocity = 0.0f;
+    this.UnitRadiusSqr = this.UnitRadius * this.UnitRadius;
     // Player number, element and rampart are copied once in Start, so later changes on the boss
     // are not followed.
     this.PlayerNumber = this.hvw.PlayerNumber;
@@ -50,7 +50,7 @@ public class SwipeBossParts : SwipeCharBase
     this.InitParameters();
     this.SetNewTarget((UnitBase) null);
     this.CharStart();
-    this.qgq = this.UnitRadius * this.UnitRadius;
+    this.UnitRadiusSqr = this.UnitRadius * this.UnitRadius;
   }
 
   private void Update()
@@ -83,7 +83,7 @@ public class SwipeBossParts : SwipeCharBase
   public override float AddDamage(UnitBase.DamageData damage)
   {
     // Marks this part as where the damage landed before the boss applies it.
-    damage.ࢼ = this.transform;
+    damage.ETransform = this.transform;
     return this.hvw.AddDamage(damage);
   }
 

@@ -69,8 +69,8 @@ public class SwipeBossWyvern : SwipeBossBase
 					m_bIsFireInit = true;
 					
 					//炎のポジション、飛ばす先の位置をここで調整してください
-					Vector3 startpos = thisTransform.position;
-					Vector3 endpos = thisTransform.position;
+					Vector3 startpos = TransformComponent.position;
+					Vector3 endpos = TransformComponent.position;
 					
 					//左右方向を-15を加えて表面に出す
 					if(m_boss_action_no == 4 || ((m_boss_action_no == 9 && m_atkEnemyNo == 0) || (m_boss_action_no ==10 && m_atkEnemyNo == 1))) {

@@ -72,7 +72,7 @@ public partial class SwipeCapture : SwipeCharBase
 			{
 				// The fuse effect is made once, on the first frame of the fuse.
 				explosion_object			= Instantiate(TelretiaAssetBundle.Load(ASSET_EXPLOSION)) as GameObject;
-				explosion_object.transform.position	= thisTransform.position;
+				explosion_object.transform.position	= TransformComponent.position;
 			}
 			
 			explosion_timer					-= Time.deltaTime;
@@ -94,10 +94,10 @@ public partial class SwipeCapture : SwipeCharBase
 					//エネミーの当たり判定
 					bool is_hit_enemy	= false;
 					if(enemy.IsBoxCollider()) {
-						is_hit_enemy	= enemy.BoxHitCheck(thisTransform.position, calc_range2);
+						is_hit_enemy	= enemy.BoxHitCheck(TransformComponent.position, calc_range2);
 					}
 					else {
-						is_hit_enemy	= enemy.CheckRangeAttackArea(thisTransform.position, calc_range2, enemy);
+						is_hit_enemy	= enemy.CheckRangeAttackArea(TransformComponent.position, calc_range2, enemy);
 					}
 					////////// 硬直させる
 					if(is_hit_enemy)
@@ -122,7 +122,7 @@ public partial class SwipeCapture : SwipeCharBase
 					effect_p		= SwipeBattleScript.FlashHit01EffectSize3;
 				}
 				
-				effect_p.Emit(thisTransform.position, Vector3.zero, effect_p.startSize, effect_p.startLifetime, effect_p.startColor);
+				effect_p.Emit(TransformComponent.position, Vector3.zero, effect_p.startSize, effect_p.startLifetime, effect_p.startColor);
 				
 				Destroy(explosion_object);
 				explosion_object		= null;

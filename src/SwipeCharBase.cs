@@ -24,7 +24,6 @@ public abstract class SwipeCharBase : UnitBase {
 	public int RampartIndex;		// 防壁インデックス.
 	public int troopsCost;		// 部隊コスト.
 	public Share.TroopsData troopsData;		// 部隊データ.
-	public Share.DropItemData ItemId { get { return DropItemData; } set { DropItemData = value; } }		// 破壊時のドロップ.
 
 	public float AttackPower;		// 攻撃力.
 	public float baseAttackPower;		// 基礎攻撃力.
@@ -34,14 +33,10 @@ public abstract class SwipeCharBase : UnitBase {
 	public float AttackTimer;		// 攻撃タイマー.
 	public float MoveSpeed;		// 現在の移動速度.
 	public float MaxMoveSpeed = 4f;		// 最大移動速度.
-	protected float hyo { get { return MaxMoveSpeed; } set { MaxMoveSpeed = value; } }
-	protected float ࢾ { get { return MoveSpeed; } set { MoveSpeed = value; } }
-	protected float hyq { get { return MoveVelocity; } set { MoveVelocity = value; } }
 	public float MoveVelocity = 8f;		// 加速度.
 	public float RotationSpeed = 4f;		// 回転速度.
 	public Vector3 _TargetPosition;		// 移動先・攻撃先の座標.
 	public GameObject ForbiddenObj;		// このユニット(ボス)の侵入禁止ライン(プレハブで設定).
-	public GameObject GetForbiddenObj() { return ForbiddenObj; }
 
 	private SwipeCharAnim.CharStat charStat = SwipeCharAnim.CharStat.Standby;
 	private float stunTime;

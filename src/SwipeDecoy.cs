@@ -80,10 +80,10 @@ public partial class SwipeDecoy : SwipeCharBase
 		ChildCrystalPlayer2 = Instantiate(ChildCrystalPlayer) as GameObject;
 		// Both crystal copies sit at the decoy's origin, and UpdateCrystal decides which of them
 		// is visible from EffectCount.
-		this.ChildCrystalPlayer2.transform.parent = this.thisTransform;
+		this.ChildCrystalPlayer2.transform.parent = this.TransformComponent;
 		this.ChildCrystalPlayer2.transform.localPosition = Vector3.zero;
 		ChildCrystalCpu2 = Instantiate(ChildCrystalCpu) as GameObject;
-		this.ChildCrystalCpu2.transform.parent = this.thisTransform;
+		this.ChildCrystalCpu2.transform.parent = this.TransformComponent;
 		this.ChildCrystalCpu2.transform.localPosition = Vector3.zero;
 
 		// ゴースト
@@ -157,15 +157,15 @@ public partial class SwipeDecoy : SwipeCharBase
 		// This emits from the shared battle effect at the decoy's world position, so no per-decoy
 		// particle object is needed for the full crash.
 		ps.Emit(
-			this.thisTransform.position,
+			this.TransformComponent.position,
 			Vector3.zero,
 			ps.startSize,
 			ps.startLifetime,
 			ps.startColor
 		);
 		// 配置予約オブジェクト
-		this.Ghost.transform.position = this.thisTransform.position;
-		this.Ghost.transform.rotation = this.thisTransform.rotation;
+		this.Ghost.transform.position = this.TransformComponent.position;
+		this.Ghost.transform.rotation = this.TransformComponent.rotation;
 		// ターゲット削除
 		this.GameScript.CheckRemoveAllTarget(this);
 		// 場外へ移動
@@ -185,7 +185,7 @@ public partial class SwipeDecoy : SwipeCharBase
 		Transform pst = ps.transform;
 		// Only x and z follow the decoy; the effect keeps its own height, and the emit below uses
 		// a zero position relative to this moved transform.
-		pst.position = new Vector3(this.thisTransform.position.x, pst.position.y, this.thisTransform.position.z);
+		pst.position = new Vector3(this.TransformComponent.position.x, pst.position.y, this.TransformComponent.position.z);
 		ps.Emit(
 			Vector3.zero,
 			Vector3.zero,
@@ -247,7 +247,7 @@ public partial class SwipeDecoy : SwipeCharBase
 			if(tm.IsDecoy()){ continue; }
 
 			ps.Emit(
-				tm.thisTransform.position,
+				tm.TransformComponent.position,
 				Vector3.zero,
 				ps.startSize,
 				ps.startLifetime,
@@ -264,7 +264,7 @@ public partial class SwipeDecoy : SwipeCharBase
 			// Only decoys whose count has run out (0 or less) show the mark, so decoys still
 			// holding charges stay quiet.
 			ps.Emit(
-				de.thisTransform.position,
+				de.TransformComponent.position,
 				Vector3.zero,
 				ps.startSize,
 				ps.startLifetime,

@@ -165,7 +165,7 @@ public class SwipeKing : SwipeCharBase
 			if(this.Stat == KingState.Walk) {
 				// On win, a king still walking is snapped straight to its goal so the win pose
 				// plays in place.
-				thisTransform.position = KingTargetPos;
+				TransformComponent.position = KingTargetPos;
 			}
 			if(this.GameScript.IsRaid() && ShareRaid.Instance.GetRaidInfo().RaidMode == Share.RAID_MODE.RAID) {
 				this.StartRaidWinLoseAnim();
@@ -213,9 +213,9 @@ public class SwipeKing : SwipeCharBase
 			base.MoveProc();
 
 			// 移動完了
-		 	if(this.KingTargetPos.z >= this.thisTransform.position.z){
+		 	if(this.KingTargetPos.z >= this.TransformComponent.position.z){
 
-				this.thisTransform.position = this.KingTargetPos;
+				this.TransformComponent.position = this.KingTargetPos;
 				this.MoveSpeed = 0.0f;
 		 		this.Stat = KingState.Standby;
 				if(this.GameScript.IsSortieLimit()) {
@@ -233,7 +233,7 @@ public class SwipeKing : SwipeCharBase
 			// Player-1 obstacles, walls, traps and decoys at or beyond this line are cleared as
 			// the king passes; with the default offset of -5 the line sits 5 units behind the
 			// king's z.
-			float line = this.thisTransform.position.z + this.JumpLineOffset;
+			float line = this.TransformComponent.position.z + this.JumpLineOffset;
 			List<UnitBase> _obstacleList = GameScript.GetUnitList(
 				(unit) =>{
 					return (unit.PlayerNumber == 1) && (unit.IsObstacle() || unit.IsWall() || unit.IsTrap() || unit.IsDecoy());
@@ -241,13 +241,13 @@ public class SwipeKing : SwipeCharBase
 			);
 			foreach(UnitBase obstacle in _obstacleList) {
 				// キングの場合には直線:直線+障害物位置+障害物半径の間ならば
-				if(obstacle.thisTransform.position.z >= line) {
+				if(obstacle.TransformComponent.position.z >= line) {
 					obstacle.StartObstacleInvalid();
 				}
 			}
 		// キング静止中
 		}else{
-			this.thisTransform.Translate(Vector3.zero);
+			this.TransformComponent.Translate(Vector3.zero);
 
 			// 歩行アニメ再生中を除いて待機アニメーション
 			if(this.InvincibleTimer >0.0f){
@@ -300,11 +300,11 @@ public class SwipeKing : SwipeCharBase
 
 		for(int i=0; i<this.ReductionList.Count; i++) {
 			if(this.ReductionList[i].EUnitType == Share.UNIT_TYPE.NONE
-				|| (damagedata.Owner != null && this.ReductionList[i].EUnitType == damagedata.Owner.UnitType)
+				|| (damagedata.EAttacker != null && this.ReductionList[i].EUnitType == damagedata.EAttacker.UnitType)
 				)
 			{
 				if(this.ReductionList[i].EElementType == Share.ELEMENT_TYPE.NONE
-					|| this.ReductionList[i].EElementType == damagedata.Element
+					|| this.ReductionList[i].EElementType == damagedata.EAttackElement
 					)
 				{
 					reduction += this.ReductionList[i].EReductionValue;
@@ -316,27 +316,27 @@ public class SwipeKing : SwipeCharBase
 		float cut = Mathf.Clamp(1.0f - reduction, 0.0f, 1.0f);
 
 		// 減少
-		damagedata.BattlePower = damagedata.BattlePower * cut;
+		damagedata.EDamage = damagedata.EDamage * cut;
 		if(this.GameScript.QuestMap != null
 			&&	this.GameScript.QuestMap.MapInfo != null
 			&&	this.GameScript.QuestMap.MapInfo.IsSkillResistDisable
 			)
 		{
 			// 全ダメージ無効
-			damagedata.BattlePower = 0.0f;
+			damagedata.EDamage = 0.0f;
 		}
 		// With invincibility on, a lethal hit leaves the king at 1 HP. Because of the round-up
 		// below, this applies only when vitality is a whole number.
 		if(	this.GameScript.tutorial != null
 			&&	this.GameScript.tutorial.IsKingInvincible()
-			&& damagedata.BattlePower >= this.GetVitality()
+			&& damagedata.EDamage >= this.GetVitality()
 			)
 		{
 			// キングは無敵
-			damagedata.BattlePower = this.GetVitality() - 1.0f;
+			damagedata.EDamage = this.GetVitality() - 1.0f;
 		}
 		// ダメージ備考・小数点以下切り上げ
-		damagedata.BattlePower = Mathf.Ceil(damagedata.BattlePower);
+		damagedata.EDamage = Mathf.Ceil(damagedata.EDamage);
 
 		// ベース
 		float hp = base.AddDamage(damagedata);
@@ -360,8 +360,8 @@ public class SwipeKing : SwipeCharBase
 			// 死亡エフェクト生成
 			this.EffectObject = Instantiate(
 				this.ChildEffectPrefab,
-				this.thisTransform.position,
-				this.thisTransform.rotation
+				this.TransformComponent.position,
+				this.TransformComponent.rotation
 			)as GameObject;
 
 			// 護衛演出
@@ -439,7 +439,7 @@ public class SwipeKing : SwipeCharBase
         if (HPGauge == null) {
             this.HPGauge = this.GameScript.m_battle_properties.AddHPGaugeKing(
 				this.GetVitality() / this.GetMaxVitality(),
-			this.thisTransform.position,
+			this.TransformComponent.position,
 			this.GameScript.GetHPGaugeColor(this.PlayerNumber,this.ElementType)
 			);
         }
@@ -523,8 +523,8 @@ public class SwipeKing : SwipeCharBase
     /// </summary>
 	public void InitPosition()
 	{
-		this.thisTransform.position = this.GetTargetPosition();
-		KingTargetPos = this.thisTransform.position;
+		this.TransformComponent.position = this.GetTargetPosition();
+		KingTargetPos = this.TransformComponent.position;
 	}
 
 
@@ -542,7 +542,7 @@ public class SwipeKing : SwipeCharBase
 
 		// The king only moves forward to lower z; a target at or behind its current z leaves it
 		// standing.
-		if(this.thisTransform.position.z > pos.z){
+		if(this.TransformComponent.position.z > pos.z){
 			// 目標地点が現在位置よりも前にいるなら
 			// 移動開始
 			KingTargetPos = pos;
@@ -556,7 +556,7 @@ public class SwipeKing : SwipeCharBase
     /// <returns>移動目標地点</returns>
 	private Vector3 GetTargetPosition()
 	{
-		Vector3 pos = this.thisTransform.position;
+		Vector3 pos = this.TransformComponent.position;
 		if(this.GameScript.GetGameStat() == SwipeBattle.GameStat.WinSeq) {
 			// During the win sequence the goal is 18 units past the camera's z.
 			pos.z = this.GameScript.GetCameraPos().z + 18.0f;
@@ -566,7 +566,7 @@ public class SwipeKing : SwipeCharBase
 			SwipeCharBase boss = this.GameScript.GetBoss(1, false);
 			if(boss != null){
 				// Without a boss the z stays at the current position, so the king does not move.
-				pos.z = boss.thisTransform.position.z + this.BattleKingDistance;
+				pos.z = boss.TransformComponent.position.z + this.BattleKingDistance;
 			}
 		}else if(this.GameScript.IsBossBattle()) {
 			if(this.GameScript.isBigBossMode) {
@@ -593,7 +593,7 @@ public class SwipeKing : SwipeCharBase
     /// </summary>
 	public void AmbushMoveStop()
 	{
-		KingTargetPos = this.thisTransform.position;
+		KingTargetPos = this.TransformComponent.position;
 		MoveSpeed = 0.0f;
 		this.Stat = KingState.Standby;
 		if(this.GameScript.IsSortieLimit()) {
@@ -688,7 +688,7 @@ public class SwipeKing : SwipeCharBase
 		base.ResetForContinue();
 
 		// キングの初期初期化
-		this.thisTransform.position = this.KingTargetPos;
+		this.TransformComponent.position = this.KingTargetPos;
 		this.MoveSpeed = 0.0f;
 		this.Stat = KingState.Standby;
 		// ピンチフラグ

@@ -76,7 +76,7 @@ public partial class SwipeObstacle : SwipeCharBase
 
         // The drop is shown last, after the fence is released from the forbidden field and units
         // are pushed out.
-        BattleParameter.ShowDropItem(ItemId, Position, this);
+        BattleParameter.ShowDropItem(DropItemData, Position, this);
     }
 
     public override Vector3 GetHPGaugeOffset()

@@ -90,7 +90,6 @@ public abstract class SwipeTeam : SwipeCharBase {
 	public GameData.GeneralParameter mGeneralParameter;		// 防衛武将パラメータ.
 	public int GeneralLevel;		// 武将レベル.
 	public int SoldierCount = 1;		// 兵士数.
-	public int nUnitCount { get { return SoldierCount; } }
 	public int spawnNum;		// スポーン番号.
 	public int originalId;		// 事前生成の元ID.
 	public bool isBoss;		// ボスとして出ているか.
@@ -176,7 +175,8 @@ public abstract class SwipeTeam : SwipeCharBase {
 			break;
 		default:
 			if(IsAuto) {
-				if(Stat == TeamStat.Attack && AttackDuration > 0f) {
+				// 攻撃間隔は歩いている間も進む(攻撃の途中でターゲットが離れても、次に届いた時に攻撃できる).
+				if(AttackDuration > 0f) {
 					AttackDuration -= Time.deltaTime;
 				}
 				CharUpdate();

@@ -2,7 +2,8 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// Values of the field objects that the troops read under other names.
+/// Values of the field objects (walls, traps, waves) that the battle reads but their classes do not
+/// declare.
 /// </summary>
 public partial class SwipeRampart : SwipeCharBase
 {
@@ -163,6 +164,4 @@ public partial class WaveManager : MonoBehaviour
 
 public partial class SwipeDecoy : SwipeCharBase
 {
-	/// <summary>囮が残り何回効果を受けるか(EffectCount).</summary>
-	public int nDecoyLife { get { return EffectCount; } set { EffectCount = value; } }
 }

@@ -530,7 +530,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
             {
                 // The troop index is converted with the TROOPS type before it is added to the
                 // list.
-                SELDANOR.Sell.AddSellListTroops(GetuIdx(troops[i].uIdx, uIdxType.TROOPS));
+                SELDANOR.Sell.AddSellListTroops(GetuIdx(troops[i].UID, uIdxType.TROOPS));
             }
 
             while (isConnecting)
@@ -584,7 +584,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
                     ShareFlagDB flag_db = ShareFlagDB.Instance;
                     // The unread flag is removed for each sold troop so that no flag is left for a
                     // unit that no longer exists.
-                    flag_db.RemoveTroosDataNewFlag(troops[i].uIdx);
+                    flag_db.RemoveTroosDataNewFlag(troops[i].UID);
                 }
                 // Town counts are refreshed after the troops are deleted, so they reflect the
                 // sale.

@@ -23,9 +23,9 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
                 isConnecting = true;
                 SELDANOR.User.setHomeTown(instance, homeTown);
 
-                if (Gui.SingletonBase<GUI_ServerCommunicate>.instance != null)
+                if (Gui.SingletonBase<GUI_ServerCommunicate>.Instance != null)
                 {
-                    Gui.SingletonBase<GUI_ServerCommunicate>.instance.show = true;
+                    Gui.SingletonBase<GUI_ServerCommunicate>.Instance.show = true;
                 }
             }
             if (SELDANOR.User.isDone() == true)
@@ -36,9 +36,9 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
         }
         // The title-screen communicating flag is cleared before the error checks so it is reset on
         // every outcome, including the early exit below.
-        if (Gui.SingletonBase<GUI_ServerCommunicate>.instance != null)
+        if (Gui.SingletonBase<GUI_ServerCommunicate>.Instance != null)
         {
-            Gui.SingletonBase<GUI_ServerCommunicate>.instance.show = false;
+            Gui.SingletonBase<GUI_ServerCommunicate>.Instance.show = false;
         }
         isConnecting = false;
         if (IsServerError() || SELDANOR.User.isError())

@@ -415,9 +415,9 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				pvpMatchingData.leaderTroopsData = SafeGetTroopsData(result.leaderTroopsNo);
 				if (pvpMatchingData.leaderTroopsData != null)
 				{
-					pvpMatchingData.leaderTroopsData.level = result.leaderLevel;
+					pvpMatchingData.leaderTroopsData.Level = result.leaderLevel;
 					pvpMatchingData.leaderTroopsData.plusValue = result.leaderPlus;
-					pvpMatchingData.leaderTroopsData.skillLevel = result.leaderSkillLevel;
+					pvpMatchingData.leaderTroopsData.SkillLevel = result.leaderSkillLevel;
 					// A weapon number of 0 or less leaves the leader's weapon info untouched.
 					if (result.leaderWeaponNo > 0)
 					{

@@ -95,7 +95,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				// The VIP flag is written locally only after the server call succeeds.
 				troopsData = ShareTroopsDB.ࡉ.GetTroopsDataByUid(targetUid);
 
-				troopsData.ࡇ = isVip;
+				troopsData.IsLock = isVip;
 			}
 
 			break;
@@ -477,7 +477,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 						// The drawn level-1 unit is given the tutorial uid, and the chained
 						// assignment also sets refIndex; since TurnGachaData was built earlier
 						// with the original refIndex, it keeps that value.
-						troopsData.qbs = refIndex = ngtd.Uid;
+						troopsData.UID = refIndex = ngtd.Uid;
 						troopsDatas.Add(troopsData);
 						// The DB array is rebuilt through a list, because an array cannot be
 						// appended to in place.
@@ -670,7 +670,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			{
 				// Progress is reported only while the download is still in progress; no final call
 				// is made when it completes.
-				callbackProgress(SELDANOR.Resource.pka);
+				callbackProgress((float)SELDANOR.Resource.ResFileSize);
 
 				yield return null;
 			}

@@ -218,7 +218,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			yield return 0;
 		}
 		isConnecting = true;
-		SELDANOR.Resource.getResourceUrl(SingletonMonoBehaviour<TelretiaOnlineProc>.Instance, 10000);
+		SELDANOR.Resource.getResList(SingletonMonoBehaviour<TelretiaOnlineProc>.Instance);
 		while (SELDANOR.ManagerBase<SELDANOR.Resource>.isDone() == false)
 		{
 			yield return 0;
@@ -259,12 +259,12 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			yield return 0;
 		}
 		isConnecting = true;
-		SELDANOR.Resource.getResource(SingletonMonoBehaviour<TelretiaOnlineProc>.Instance, downloadFiles, useWebServerType);
+		SELDANOR.Resource.getResourceDownload(SingletonMonoBehaviour<TelretiaOnlineProc>.Instance, downloadFiles);
 		while (SELDANOR.ManagerBase<SELDANOR.Resource>.isDone() == false)
 		{
 			if (setProgress != null)
 			{
-				setProgress(SELDANOR.Resource.getProgress());
+				setProgress((float)SELDANOR.Resource.ResFileSize);
 			}
 			yield return 0;
 		}
@@ -297,7 +297,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 		if (onFinish != null)
 		{
 			// resource保存
-			if (SELDANOR.Save.setResVerUpdate(SELDANOR.Resource.data.resourceVersion) == false)
+			if (SELDANOR.Save.setResVerUpdate(SELDANOR.Resource.Ver) == false)
 			{
 				// A failed save is reported as DATA_ERROR, even though the download itself
 				// succeeded.
@@ -313,9 +313,9 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 	//-------------------------------------
 	private static IEnumerator ExpandFiles(int sameAssetCountTotal = 0)
 	{
-		for (int i = 0; i < SELDANOR.Resource.fileInfoList.Count; i++)
+		for (int i = 0; i < SELDANOR.Resource.Lists.Count; i++)
 		{
-			string resInfoFileName = System.IO.Path.GetFileName(SELDANOR.Resource.fileInfoList[i].name);
+			string resInfoFileName = System.IO.Path.GetFileName(SELDANOR.Resource.Lists[i].name);
 			// Cuts the name at ".gz", searching from index 3 so a leading match is skipped;
 			// "img_a.lst.gz" becomes "img_a.lst".
 			if (resInfoFileName.IndexOf(".gz") > 0) resInfoFileName = resInfoFileName.Remove(resInfoFileName.IndexOf(".gz", 3));
@@ -401,9 +401,9 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 	public static bool CheckExpandFiles()
 	{
 		// 展開ファイルチェック
-		for (int i = 0; i < SELDANOR.Resource.fileInfoList.Count; i++)
+		for (int i = 0; i < SELDANOR.Resource.Lists.Count; i++)
 		{
-			string resInfoFileName = System.IO.Path.GetFileName(SELDANOR.Resource.fileInfoList[i].name);
+			string resInfoFileName = System.IO.Path.GetFileName(SELDANOR.Resource.Lists[i].name);
 			if (resInfoFileName.IndexOf(".gz") > 0) resInfoFileName = resInfoFileName.Remove(resInfoFileName.IndexOf(".gz", 3));
 			string assetName = resInfoFileName.Substring(0, resInfoFileName.IndexOf("."));
 
@@ -621,7 +621,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				{
 					// Snapshot of unit IDs before the update, compared against the current set in
 					// PostUpdateNewFlags.
-					ࢷ.Add(GetuIdx(m_troopsDatas[i].dataNo, uIdxType.TROOPS));
+					ࢷ.Add(GetuIdx(m_troopsDatas[i].UID, uIdxType.TROOPS));
 				}
 				break;
 
@@ -669,14 +669,14 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				List<long> m_getIdxeList0 = new List<long>();
 				for (int i = 0; i < m_TroopsDatas.Length; i++)
 				{
-					long uIdx = GetuIdx(m_TroopsDatas[i].dataNo, uIdxType.TROOPS);
+					long uIdx = GetuIdx(m_TroopsDatas[i].UID, uIdxType.TROOPS);
 					m_getIdxeList0.Add(uIdx);
 
 					// Every current unit missing from the snapshot gets a new flag. An empty
 					// snapshot marks every unit as new.
 					if (ࢷ.Count == 0 || !ࢷ.Contains(uIdx))
 					{
-						ShareFlagDB.Instance.AddNewTroopsData(m_TroopsDatas[i].dataNo);
+						ShareFlagDB.Instance.AddNewTroopsData(m_TroopsDatas[i].UID);
 					}
 				}
 
@@ -1111,7 +1111,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			{
 				// This code goes back to the title. The new-client information callback is passed
 				// only when ࢩ is not set.
-				SingletonMonoBehaviour<TelretiaStayProc>.Instance.ChangeScene(TelretiaStayProc.SceneType.Title, 0, ࢩ ? null : (Action<Share.SERVER_BATTLE_CODE, Share.SERVER_CODE>)InformationForNewClient, true);
+				SingletonMonoBehaviour<TelretiaStayProc>.Instance.ChangeScene(TelretiaStayProc.SceneType.Title, 0, ࢩ ? null : (Action<Share.SERVER_BATTLE_CODE, Share.SERVER_CODE>)InformationForNewClient);
 			}
 			else
 			{
@@ -1226,17 +1226,17 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			Gui.SingletonBase<GUI_ErrorDialogT>.Instance.show(errcode, retry, stageID, canvasName, sceneName, message, helpLink, OnPushErrDialog, equalError);
 			yield break;
 		}
-		else if (SingletonMonoBehaviour<TelretiaStayProc>.Instance.sceneType == TelretiaStayProc.SceneType.Town)
+		else if (SingletonMonoBehaviour<TelretiaStayProc>.Instance.sceneType == TelretiaStayProc.SceneType.City)
 		{
 			Gui.SingletonBase<GUI_ErrorDialogT>.Instance.show(errcode, retry, stageID, canvasName, sceneName, message, helpLink, OnPushErrDialog, equalError);
 			yield break;
 		}
-		else if (SingletonMonoBehaviour<TelretiaStayProc>.Instance.sceneType == TelretiaStayProc.SceneType.Home)
+		else if (SingletonMonoBehaviour<TelretiaStayProc>.Instance.sceneType == TelretiaStayProc.SceneType.City)
 		{
 			Gui.SingletonBase<GUI_ErrorDialogT>.Instance.show(errcode, retry, stageID, canvasName, sceneName, message, helpLink, OnPushErrDialog, equalError);
 			yield break;
 		}
-		else if (SingletonMonoBehaviour<TelretiaStayProc>.Instance.sceneType == TelretiaStayProc.SceneType.QuestMap)
+		else if (SingletonMonoBehaviour<TelretiaStayProc>.Instance.sceneType == TelretiaStayProc.SceneType.City)
 		{
 			Gui.SingletonBase<GUI_ErrorDialogT>.Instance.show(errcode, retry, stageID, canvasName, sceneName, message, helpLink, OnPushErrDialog, equalError);
 			yield break;

@@ -417,7 +417,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				}
 				GameDataHolder.Instance.SetServerDropList(dropItemDataList.ToArray());
 
-				ShareRaid.Instance.raidBattleStartInfo = new Share.RaidBattleStartInfo(
+				ShareRaid.Instance.BattleStartInfo = new Share.RaidBattleStartInfo(
 					raidStartResult.bossHp,
 					raidStartResult.ExpectedDamageCount,
 					raidStartResult.IsEvent,

@@ -84,8 +84,8 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 		// any retry.
 		SELDANOR.EndRaidParam endRaidParam = new SELDANOR.EndRaidParam
 			(
-				ShareRaid.Instance.data.Level,							//!< No.0 defensive raid session ID.
-				ShareRaid.Instance.data.BossGuardianNo,							//!< No.1 attack raid session ID.
+				ShareRaid.Instance.RaidInfo.Level,							//!< No.0 defensive raid session ID.
+				ShareRaid.Instance.RaidInfo.BossGuardianNo,							//!< No.1 attack raid session ID.
 				endParam.Category,											//!< カテゴリ.
 				endParam.Difficulty,										//!< 難易度.
 				endParam.NextStageNo,										//!< 次のステージ番号.

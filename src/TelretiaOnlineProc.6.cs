@@ -130,14 +130,14 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			for(int idx=0; idx<helperData.Length; idx++){
 				ExploreHelperListParamItem helperitem = new ExploreHelperListParamItem(
 					helperData[idx].HelperIndex,
-			        	GetuIdx(helperData[idx].uid,uIdxType.TROOPS),
+			        	GetuIdx(helperData[idx].RefIndex,uIdxType.TROOPS),
 			        	helperData[idx].mvp,
-			        	helperData[idx].rank,
-			        	helperData[idx].level,
-			        	(helperData[idx].defaultCharaIdx==0)?-1:helperData[idx].defaultCharaIdx,
+			        	helperData[idx].HelperTroopsPlayerLevel,
+			        	helperData[idx].Level,
+			        	(helperData[idx].OutfitId==0)?-1:helperData[idx].OutfitId,
 			        	helperData[idx].bannerIdx,
-					helperData[idx].weaponIdx,
-			        	helperData[idx].exclusiveSkillLv
+					helperData[idx].WeaponId,
+			        	helperData[idx].SkillLevel
 			    	);
 				helperpartylist.addHelper(helperitem);
 			}

@@ -211,7 +211,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
                 if (IsFatalError((int)code)) yield break;
             } else {
                 // The server time offset is set before the basic data is loaded.
-                SetTimeDifference(SELDANOR.Generic.Instance.serverTime);
+                SetTimeDifference(SELDANOR.Generic.basic.svTime);
                 // データ登録
                 GameDataHolder.Instance.SetupBasicPlantPropertiesFromServer();  
                 GameDataHolder.Instance.UpdateLevelup();

@@ -39,7 +39,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
         // index is sent as -1, so the list length always matches the material count.
         List<long> listMaterialTroopsIndex = new List<long>();
         for(int i=0; i<listMaterialTroops.Count; ++i){
-            long nIndex = GetuIdx(listMaterialTroops[i].Index, uIdxType.TROOPS);
+            long nIndex = GetuIdx(listMaterialTroops[i].UID, uIdxType.TROOPS);
             if(nIndex == 0){
                 nIndex = -1;
             }
@@ -70,7 +70,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
             }
             isConnecting = true;
 
-            SELDANOR.Barracks.synthTroops(Instance, GetuIdx(hmainTroops.Index, uIdxType.TROOPS), listMaterialTroopsIndex);
+            SELDANOR.Barracks.synthTroops(Instance, GetuIdx(hmainTroops.UID, uIdxType.TROOPS), listMaterialTroopsIndex);
 
             while(SELDANOR.Barracks.isDone() == false){
                 yield return null;
@@ -138,7 +138,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
             
             {// コンバイン得た経験値を加算
                 int old_level   = hmainTroops.Level;
-                int nCurExp     = hmainTroops.CurrentExp;
+                int nCurExp     = hmainTroops.Exp;
 
                 // Exp still needed to reach the next level from the current progress. For example,
                 // if the next level needs 100 in total and CurrentExp is 30, interval_exp is 70.
@@ -174,9 +174,9 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 
                     // Cost difference is computed only when the server reports at least one
                     // level-up. Otherwise nCostDiff stays 0.
-                    nCostDiff   = lvupTroops.Cost - hmainTroops.Cost;
+                    nCostDiff   = lvupTroops.PLVMaster.Cost - hmainTroops.PLVMaster.Cost;
 
-                    if(hmainTroops.IsEvolved){
+                    if(hmainTroops.IsEvolution){
                         nCurExp = (int)(ShareTroopsDB.Instance.SumTotalExpRequireLevelUp(
                                                                     hmainTroops.TroopsNo, 
                                                                     result.rank, 
@@ -270,7 +270,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
                         nCurExp    = 0;
                     }
 
-                    hmainTroops.CurrentExp  = getExp;
+                    hmainTroops.Exp  = getExp;
                 }
             }
             
@@ -310,7 +310,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
                 yield return null;
             }
             isConnecting = true;
-            SELDANOR.Barracks.evoTroops(Instance, GetuIdx(mainTroopsData.Index, uIdxType.TROOPS));
+            SELDANOR.Barracks.evoTroops(Instance, GetuIdx(mainTroopsData.UID, uIdxType.TROOPS));
 
 
             while(SELDANOR.Barracks.isDone() == false){
@@ -416,7 +416,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
             }
             isConnecting = true;
 
-            SELDANOR.Barracks.setWeapon(    Instance, GetuIdx(mainTroopsData.Index, uIdxType.TROOPS), 
+            SELDANOR.Barracks.setWeapon(    Instance, GetuIdx(mainTroopsData.UID, uIdxType.TROOPS), 
                                             setWeaponInfo.WeaponNo);
 
 
@@ -506,7 +506,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
             }
             isConnecting = true;
 
-            SELDANOR.Barracks.unsetWeapon(Instance, GetuIdx(mainTroopsData.Index, uIdxType.TROOPS));
+            SELDANOR.Barracks.unsetWeapon(Instance, GetuIdx(mainTroopsData.UID, uIdxType.TROOPS));
 
             while(SELDANOR.Barracks.isDone() == false){
                 yield return null;
@@ -554,7 +554,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
             // 武器外す
 
 
-            Share.WeaponParameterInformation wpInfo   = mainTroopsData.WeaponInfo;
+            Share.WeaponParameterInformation wpInfo   = mainTroopsData.WeaponPara;
 
 
             // The currently equipped weapon goes back to storage before the slot is cleared.
@@ -606,7 +606,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 
                     // Empty or unindexed slots are sent as -1. Status 0 means every slot is empty,
                     // and status 2 means at least one troop is set.
-                    refTroopsStage[j] = troopsParty[j] == null ? 0 : GetuIdx(troopsParty[j].Index, uIdxType.TROOPS);
+                    refTroopsStage[j] = troopsParty[j] == null ? 0 : GetuIdx(troopsParty[j].UID, uIdxType.TROOPS);
 
                     if(refTroopsStage[j] == 0){
                         refTroopsStage[j]    = -1;

@@ -361,7 +361,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				var uIdx = new long[5];
 				for (var j = 0; j < 5; j++)
 				{
-					uIdx[j] = (troopsDatas[j] == null) ? 0 : GetuIdx(troopsDatas[j].gid, uIdxType.TROOPS);
+					uIdx[j] = (troopsDatas[j] == null) ? 0 : GetuIdx(troopsDatas[j].UID, uIdxType.TROOPS);
 					// An empty slot and a gid that maps to uIdx 0 are both sent as -1.
 					if (uIdx[j] == 0) uIdx[j] = -1;
 					if(uIdx[j] != -1)isAllParty = false;

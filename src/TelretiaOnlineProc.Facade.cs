@@ -12,7 +12,7 @@ using Share;
 /// repeat: its helpers (UnixTimeToSystemDate, GetLastTime, IsFriend, the message box's HTML file,
 /// GetUnReadMessages, SafeGetTroopsData) are copied here, and the four jobs that no other file does
 /// (barracks level-up start, take all attachments, delete messages, jewel detail) are written here
-/// in the style of the other files, as is the battle start in the form SwipeBattleScript calls it.
+/// in the style of the other files.
 /// </summary>
 public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineProc>
 {
@@ -290,19 +290,6 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 	//------------------------------------------------------------------
 	//------------------------------------------------------------------
 	// Quest battle
-	//------------------------------------------------------------------
-
-	/// <summary>
-	/// The quest battle's start as SwipeBattleScript makes it, with its start data and one result
-	/// callback: the start of BattleStart, whose request takes the quest, stage, party and helper
-	/// from GameDataHolder (the start data's values are not part of that request).
-	/// </summary>
-	public static IEnumerator BattleStart( Battle_StartBattle_SendData sendData, System.Action<SERVER_BATTLE_CODE, SERVER_CODE> callback )
-	{
-		return BattleStart( ( battleCode, serverCode, cancel ) => callback( battleCode, serverCode ), callback );
-	}
-	//------------------------------------------------------------------
-	// PvP
 	//------------------------------------------------------------------
 
 	static TroopsData SafeGetTroopsData( int troopsNo )

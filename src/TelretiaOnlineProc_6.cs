@@ -162,9 +162,9 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
                 {
                     isConnecting = true;
                     SELDANOR.User.setName(SingletonMonoBehaviour<TelretiaOnlineProc>.instance, userName);
-                    if (Gui.SingletonBase<GUI_ServerCommunicate>.instance != null)
+                    if (Gui.SingletonBase<GUI_ServerCommunicate>.Instance != null)
                     {
-                        Gui.SingletonBase<GUI_ServerCommunicate>.instance.show = true;
+                        Gui.SingletonBase<GUI_ServerCommunicate>.Instance.show = true;
                     }
                 }
                 if (SELDANOR.User.isDone() == true)
@@ -173,9 +173,9 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
                 }
                 yield return null;
             }
-            if (Gui.SingletonBase<GUI_ServerCommunicate>.instance != null)
+            if (Gui.SingletonBase<GUI_ServerCommunicate>.Instance != null)
             {
-                Gui.SingletonBase<GUI_ServerCommunicate>.instance.show = false;
+                Gui.SingletonBase<GUI_ServerCommunicate>.Instance.show = false;
             }
             isConnecting = false;
             if (IsServerError() || SELDANOR.User.isError())

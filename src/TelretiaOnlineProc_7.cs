@@ -26,9 +26,9 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
                 {
                     isConnecting = true;
                     SELDANOR.User.setHomeTown(SingletonMonoBehaviour<TelretiaOnlineProc>.instance, _homeTown);
-                    if (Gui.SingletonBase<GUI_ServerCommunicate>.instance != null)
+                    if (Gui.SingletonBase<GUI_ServerCommunicate>.Instance != null)
                     {
-                        Gui.SingletonBase<GUI_ServerCommunicate>.instance.show = true;
+                        Gui.SingletonBase<GUI_ServerCommunicate>.Instance.show = true;
                     }
                 }
                 if (SELDANOR.User.isDone() == true)
@@ -37,9 +37,9 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
                 }
                 yield return null;
             }
-            if (Gui.SingletonBase<GUI_ServerCommunicate>.instance != null)
+            if (Gui.SingletonBase<GUI_ServerCommunicate>.Instance != null)
             {
-                Gui.SingletonBase<GUI_ServerCommunicate>.instance.show = false;
+                Gui.SingletonBase<GUI_ServerCommunicate>.Instance.show = false;
             }
             isConnecting = false;
             if (IsServerError() || SELDANOR.User.isError())

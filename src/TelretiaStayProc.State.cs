@@ -68,10 +68,4 @@ public partial class TelretiaStayProc
 	public bool plk = false;
 	/// <summary>An object hidden while an error dialog is up.</summary>
 	public GameObject fhh = null;
-
-	/// <summary>ChangeScene as the error handling calls it, with one more flag that changes nothing here.</summary>
-	public void ChangeScene(SceneType argType, int argParam, Action<Share.SERVER_BATTLE_CODE, Share.SERVER_CODE> argc, bool force)
-	{
-		ChangeScene(argType, argParam, argc);
-	}
 }

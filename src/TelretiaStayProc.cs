@@ -22,9 +22,6 @@ public partial class TelretiaStayProc : SingletonMonoBehaviour<TelretiaStayProc>
 		Prologue,
 		Download,
 		Title,
-		Town = City,
-		Home = City,
-		QuestMap = City,
 	};
 
 	enum TelretiaStat {
@@ -339,9 +336,9 @@ public partial class TelretiaStayProc : SingletonMonoBehaviour<TelretiaStayProc>
 					Gui.Root.Instance.destroyNovel();
 					Gui.Root.Instance.destroyExcludingCommon();
 
-					Gui.SingletonBase<Gui.SharedTexture>.instance.release();
+					Gui.SingletonBase<Gui.SharedTexture>.Instance.release();
 
-					Gui.SingletonBase<GUI_Wait>.instance.ClearList();
+					Gui.SingletonBase<GUI_Wait>.Instance.ClearList();
 
 					// WaitLoad takes over here and, once loading is done, pops back to the target
 					// state that ChangeScene pushed beneath WaitLoadCoroutine.
@@ -599,8 +596,8 @@ public partial class TelretiaStayProc : SingletonMonoBehaviour<TelretiaStayProc>
 		if (TelretiaOnlineProc.IsEnabled() && curSceneType == SceneType.Battle &&
 			(battleMode == TelretiaBattleMode.Quest || battleMode == TelretiaBattleMode.Quest_Boss) && !SkipServerComm) {
 
-			if (Gui.SingletonBase<GUI_ServerCommunicate>.instance != null) {
-				Gui.SingletonBase<GUI_ServerCommunicate>.instance.bNoSkip = true;
+			if (Gui.SingletonBase<GUI_ServerCommunicate>.Instance != null) {
+				Gui.SingletonBase<GUI_ServerCommunicate>.Instance.bNoSkip = true;
 			}
 			// A boss quest skips the start-battle request and counts as synced at once.
 			if (battleMode == TelretiaBattleMode.Quest_Boss) {
@@ -615,8 +612,8 @@ public partial class TelretiaStayProc : SingletonMonoBehaviour<TelretiaStayProc>
 			}
 
 		} else if (TelretiaOnlineProc.IsEnabled() && curSceneType == SceneType.City && !SkipServerComm) {
-			if (Gui.SingletonBase<GUI_ServerCommunicate>.instance != null) {
-				Gui.SingletonBase<GUI_ServerCommunicate>.instance.bNoSkip = true;
+			if (Gui.SingletonBase<GUI_ServerCommunicate>.Instance != null) {
+				Gui.SingletonBase<GUI_ServerCommunicate>.Instance.bNoSkip = true;
 			}
 			SingletonMonoBehaviour<TelretiaOnlineProc>.instance.StartCoroutine(TelretiaOnlineProc.SetupPlayerProperties(ServerCommProcResultGeneric));
 
@@ -648,8 +645,8 @@ public partial class TelretiaStayProc : SingletonMonoBehaviour<TelretiaStayProc>
 
 	void ServerCommProcResultGeneric( Share.SERVER_CODE res ) {
 
-		if( Gui.SingletonBase<GUI_ServerCommunicate>.instance != null ) {
-			Gui.SingletonBase<GUI_ServerCommunicate>.instance.bNoSkip = false;
+		if( Gui.SingletonBase<GUI_ServerCommunicate>.Instance != null ) {
+			Gui.SingletonBase<GUI_ServerCommunicate>.Instance.bNoSkip = false;
 		}
 
 		// On failure serverCommDone stays false, so WaitLoadCoroutine keeps waiting and the city

@@ -2,38 +2,28 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// The other names under which the unit files read UnitBase's transform, vitality and damage data.
-/// Each one is the same value as the member it forwards to.
+/// What the unit files read on UnitBase but UnitBase.cs does not declare (wave, spawn and sortie
+/// numbers, side checks, sortie area), and the other names the decompiled boss files still use
+/// for its transform, vitality and damage data (each the same value as the member it forwards to).
 /// </summary>
 public partial class UnitBase : MonoBehaviour {
-
-	/// <summary>キャッシュしたTransform(TransformComponent).</summary>
-	public Transform CachedTransform { get { return TransformComponent; } }
-	public Transform m_transform { get { return TransformComponent; } }
-	public Transform mTransform { get { return TransformComponent; } }
-	public Transform thisTransform { get { return TransformComponent; } }
 	public Transform _transform { get { return TransformComponent; } }
 
 	public Transform qgr { get { return TransformComponent; } }
-	public Transform gamePoint { get { return TransformComponent; } }
 	public Transform effectPoint { get { return TransformComponent; } }
 	/// <summary>バトルシーンのスクリプト(SwipeBattleScript).</summary>
 	public SwipeBattle qgn { get { return SwipeBattleScript; } }
 	/// <summary>ユニットタイプ(UnitType).</summary>
 	public Share.UNIT_TYPE qgp { get { return UnitType; } set { UnitType = value; } }
-	/// <summary>衝突半径の二乗(UnitRadiusSqr).</summary>
-	public float qgq { get { return UnitRadiusSqr; } set { UnitRadiusSqr = value; } }
 	/// <summary>体力(vitality).</summary>
 	public float ike { get { return vitality; } set { vitality = value; } }
 
 	/// <summary>出現したウェーブの番号.</summary>
 	public int WaveNo;
-	public int nWave { get { return WaveNo; } set { WaveNo = value; } }
 	/// <summary>出現タイミング(ウェーブの中の出現の順番).</summary>
 	public int spawnTiming;
 	/// <summary>出撃した部隊の番号(PvPの敵は部隊ごとに数える).</summary>
 	public int PlayerEntryIndex;
-	public int nTroopIndex { get { return PlayerEntryIndex; } set { PlayerEntryIndex = value; } }
 	public SwipeBattle.TroopsSlot GroupNo { get { return (SwipeBattle.TroopsSlot)PlayerEntryIndex; } }
 
 	/// <summary>プレイヤー側(PlayerNumber 0)か.</summary>
@@ -75,16 +65,8 @@ public partial class UnitBase : MonoBehaviour {
 	public Vector3 Position { get { return TransformComponent.position; } }
 
 	public partial struct DamageData {
-		public float BattlePower { get { return EDamage; } set { EDamage = value; } }
 		public float ikt { get { return EDamage; } set { EDamage = value; } }
-		public UnitBase Owner { get { return EAttacker; } set { EAttacker = value; } }
 		public UnitBase ࣃ { get { return EAttacker; } set { EAttacker = value; } }
-		public Share.ELEMENT_TYPE Element { get { return EAttackElement; } set { EAttackElement = value; } }
-		public bool ikw { get { return EStartImpact; } set { EStartImpact = value; } }
-		public bool ikx { get { return EShowDamagePop; } set { EShowDamagePop = value; } }
-		public List<AttackEffect> ࡼ { get { return EAttackEffectList; } set { EAttackEffectList = value; } }
-		/// <summary>ダメージポップの位置(ETransform).</summary>
-		public Transform ࢼ { get { return ETransform; } set { ETransform = value; } }
 	}
 
 	public partial struct PoisonData {

@@ -83,7 +83,7 @@ public class libtest : MonoBehaviour
 		else
 		{
 			txt = "getResList ok\n";
-			txt += SELDANOR.Resource.m_str;
+			txt += SELDANOR.Resource.ResList;
 		}
 		Debug.Log(txt);
 	}

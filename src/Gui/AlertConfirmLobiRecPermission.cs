@@ -27,26 +27,16 @@ namespace Gui
     private Action<bool> callBack_;
 
     /// <summary>
-    /// 表示するウィンドウ
+    /// 表示するウィンドウのボタン設定
     /// </summary>
-    private Presenter presenter_ {
-      get { return new Presenter(this.basicWindow); }
-    }
+    private readonly Presenter presenter_ = new Presenter();
 
     /// <summary>
-    /// The alert window that shows this content: its frame, its back (close) button, and the
-    /// OK-button switch (this content has its own yes/no buttons, so the window keeps only the flag).
+    /// Whether the alert window should show an OK button for this content. The content has its
+    /// own yes/no buttons and the window has no OK button, so only the setting is kept.
     /// </summary>
     private class Presenter {
-      private readonly GUI_TownB_AlertWindowEx window_;
-      public Presenter(GUI_TownB_AlertWindowEx window) { this.window_ = window; }
-      public Rect rect { get { return this.window_.backgorundPosSize; } }
-      public bool needsCloseButton {
-        get { return this.window_.isActiveBackButton; }
-        set { this.window_.isActiveBackButton = value; }
-      }
       public bool needsOkButton { get; set; }
-      public void show(GUI_TownB_AlertContentBase content, Rect rect) { this.window_.show(content, rect); }
     }
 
     #endregion◆
@@ -71,15 +61,15 @@ namespace Gui
 
       // Rect is a struct, so this edits a local copy; the presenter only sees the height through
       // the rect passed to show.
-      var rect = this.presenter_.rect;
+      var rect = this.basicWindow.backgorundPosSize;
       rect.height = 550f;
 
       // ボタンの非表示
-      presenter_.needsCloseButton = false;
+      this.basicWindow.isActiveBackButton = false;
       presenter_.needsOkButton = false;
 
       // コンテンツを開く
-      presenter_.show(this, rect);
+      this.basicWindow.show(this, rect);
     }
 
     /// <summary>

@@ -31,9 +31,9 @@ namespace Gui
                 mData = value;
 
                 int imageIndex = value != null? value.TroopsNo : 0;
-                string raritySpriteName = value != null ? GUI_SpriteName.Instance.GetUnitRarityNumber(value.PLVMaster.rarity) : "none";
-                string attackTypeSpriteName = value != null ? GUI_SpriteName.Instance.GetAttackType(value.PLVMaster.attackType) : "none";
-                string elementTypeSpriteName = value != null ? GUI_SpriteName.Instance.GetElementType(value.PLVMaster.elementType) : "none";
+                string raritySpriteName = value != null ? GUI_SpriteName.Instance.GetUnitRarityNumber(value.PLVMaster.Rarity) : "none";
+                string attackTypeSpriteName = value != null ? GUI_SpriteName.Instance.GetAttackType(value.PLVMaster.AttackType) : "none";
+                string elementTypeSpriteName = value != null ? GUI_SpriteName.Instance.GetElementType(value.PLVMaster.ElementType) : "none";
 
                 //GUIに反映
                 mRarity.spriteName = raritySpriteName;

@@ -40,7 +40,7 @@ namespace Gui
                 string NotOpenedStr = string.Format("{0}--[-]", evrovel.unity.Utils.UILabelColorText(Pallet.NotOpenedSkillBackground));
                 // Level text is greyed until the unit is awake.
                 mLv.color = spExists? (value.isAwake? Pallet.OpenedSkill:Pallet.NotOpenedSkillBackground) : Pallet.NotOpenedSkillBackground;
-                mLv.text = spExists? value.mSkillLv.ToString() : NotOpenedStr;
+                mLv.text = spExists? value.SkillLevel.ToString() : NotOpenedStr;
                 mMAXLv.color = Pallet.NotOpenedSkillBackground;
                 mMAXLv.text = spExists ? value.mMaxSkillLv.ToString() : NotOpenedStr;
             }

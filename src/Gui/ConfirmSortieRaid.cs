@@ -134,7 +134,7 @@ namespace Gui
 
 		private GUI_TownB_MainContentController mainContentController
 		{
-			get { return SingletonBase<GUI_TownB_MainContentController>.instance; }
+			get { return SingletonBase<GUI_TownB_MainContentController>.Instance; }
 		}
 		
 		private string[] _militaryCircleFormat = new string[] { "{0}日と{1:d2}:{2:d2}", "{1:d2}:{2:d2}", "00:{2:d2}", "00:01" };
@@ -231,7 +231,7 @@ namespace Gui
 			
 			// スワイプ設定.
 			gameObject.AddComponent<kgGesture>().swipeEvt += delegate(kgGesture.Direction dir) {
-				var ETPs = SingletonBase<GUI_TownB_AlertWindowEx>.instance;
+				var ETPs = SingletonBase<GUI_TownB_AlertWindowEx>.Instance;
 				// Swipes are ignored while an alert or the main content is showing.
 				if ( ETPs.gameObject.activeSelf || mainContentController.gameObject.activeSelf )
 				{
@@ -318,7 +318,7 @@ namespace Gui
 				EView.editView.onClickEditParty += delegate(int i){
 					int intendedPartyNo = i;
 					// 編成ワーキング中.
-					SingletonBase<Raid>.instance.checkTermEvent(
+					SingletonBase<Raid>.Instance.checkTermEvent(
 						action: () => {
 							var EP = mainContentController.getContents<GUI_TownB_EditParty>();
 							EP.show(intendedPartyNo, false);
@@ -394,7 +394,7 @@ namespace Gui
 			Share.TroopsPartyInformation TroopsParty = ShareTroopsDB.instance.GetPartyByIndex(iPartyIndex);
 			Share.TroopsData[] TroopsDArr = TroopsParty.GetTroopsDataSet();
 
-			var ETPs = SingletonBase<GUI_TownB_AlertWindowEx>.instance;
+			var ETPs = SingletonBase<GUI_TownB_AlertWindowEx>.Instance;
 			ETPs.realContents.spAlert.show(TroopsDArr, 0);
 		}
 		private IEnumerator checkTimeLeft()
@@ -421,7 +421,7 @@ namespace Gui
 
 		private void startRaid()
 		{
-			GUI_ServerCommunicate shareServerCommunicate = SingletonBase<GUI_ServerCommunicate>.instance;
+			GUI_ServerCommunicate shareServerCommunicate = SingletonBase<GUI_ServerCommunicate>.Instance;
 			// The loading indicator stays hidden for the request and is restored when the response
 			// arrives.
 			shareServerCommunicate.show = false;
@@ -435,7 +435,7 @@ namespace Gui
 				{
 					return;
 				}
-				Raid raid = SingletonBase<Raid>.instance;
+				Raid raid = SingletonBase<Raid>.Instance;
 				// If the boss is gone, the game returns home and then closes this screen.
 				if( errno == Share.SERVER_RAID_CODE.BOSSINFO_NOT_FOUND )
 				{
@@ -445,7 +445,7 @@ namespace Gui
 					});
 					return;
 				}
-				GUI_TownB_AlertBasic activeView = SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertBasicC;
+				GUI_TownB_AlertBasic activeView = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC;
 				if( res != null )
 				{
 					// Setting this property also refreshes the boss frame and name. Raid and its
@@ -500,7 +500,7 @@ namespace Gui
 			}
 			
 			// アラート表示.
-			GUI_TownB_AlertWindowEx ETPs = SingletonBase<GUI_TownB_AlertWindowEx>.instance;
+			GUI_TownB_AlertWindowEx ETPs = SingletonBase<GUI_TownB_AlertWindowEx>.Instance;
 			AlertSettingLobiRecBeforeBattle abAlert = ETPs.realContents.alertLobirecSettingBeforeBattle;
 			
 			abAlert.show(
@@ -547,7 +547,7 @@ namespace Gui
 			}
 			contexts.Append("動画を撮影することができません。");
 			
-			GUI_TownB_AlertWindowEx ETPs = SingletonBase<GUI_TownB_AlertWindowEx>.instance;
+			GUI_TownB_AlertWindowEx ETPs = SingletonBase<GUI_TownB_AlertWindowEx>.Instance;
 			GUI_TownB_AlertConfirmBasic abConfirm = ETPs.realContents.alertConfirmBasic;
 			
 			abConfirm.show(title, contexts.ToString(), "はじめる", "やめる", () => {	

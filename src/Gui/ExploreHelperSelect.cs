@@ -70,7 +70,7 @@ namespace Gui
 				this.sortInfo.setSortTypes(this.sortTypes, 0);
 			}
 
-			var townMainContentController = GUI_TownB_MainContentController.instance;
+			var townMainContentController = GUI_TownB_MainContentController.Instance;
 			// These only act while this screen is active, turning its scroll view off while the
 			// main content is enabled.
 			townMainContentController.onEnableEvt  += () => {
@@ -124,7 +124,7 @@ namespace Gui
 						var bodyMsgTmp = "協力を依頼できるフレンドが\n不足しています。\n\n※再選出には1時間の時間経過が\n必要です";
 						// Closing this alert goes through OnClickAcceptButton, which then asks for
 						// confirmation because nothing can be selected.
-						GUI_TownB_AlertWindowEx.instance.realContents.alertBasicC.show(titleMsgTmp, bodyMsgTmp, this.OnClickAcceptButton);
+						GUI_TownB_AlertWindowEx.Instance.realContents.alertBasicC.show(titleMsgTmp, bodyMsgTmp, this.OnClickAcceptButton);
 						return;
 					}
 
@@ -132,7 +132,7 @@ namespace Gui
 
 					var titleMsg = "秘境の応援依頼";
 					var bodyMsg = "※注意\nフレンドの状況によっては\n応援できない場合があります。";
-					GUI_TownB_AlertWindowEx.instance.realContents.alertBasicC.show(titleMsg, bodyMsg, null);
+					GUI_TownB_AlertWindowEx.Instance.realContents.alertBasicC.show(titleMsg, bodyMsg, null);
 
 				}
 			);
@@ -214,7 +214,7 @@ namespace Gui
 				var titleMsg = "フレンドが選択されていません";
 				var bodyMsg = "協力を依頼するフレンドが\n選択されていませんが\nよろしいですか？";
 				// Confirming sends an empty array; declining leaves the screen open.
-				GUI_TownB_AlertWindowEx.instance.realContents.alertConfirmBasic.show(titleMsg,
+				GUI_TownB_AlertWindowEx.Instance.realContents.alertConfirmBasic.show(titleMsg,
 															  bodyMsg, 
 															  () => { this.onClickAcceptButton(_SelectData.ToArray()); },
 															  null

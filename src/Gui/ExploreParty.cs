@@ -123,7 +123,7 @@ namespace Gui
 						return;
 					}
 					ShareAction.instance.GameAction(Share.ACTION.LONG_PRESS, null);
-					GUI_TownB_MainContentController guitown_B_MainContentController = SingletonBase<GUI_TownB_MainContentController>.instance;
+					GUI_TownB_MainContentController guitown_B_MainContentController = SingletonBase<GUI_TownB_MainContentController>.Instance;
 					// Registers the explore close check with the content controller before the
 					// status screen opens.
 					guitown_B_MainContentController.backHomeChecks.Add(new Action<Action<bool>>(SingletonMonoBehaviour<Explore>.instance.checkCloseAsync));

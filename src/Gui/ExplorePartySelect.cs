@@ -370,7 +370,7 @@ namespace Gui {
 
 					// A null selection passes uid 0 for this slot. The party is redrawn after the
 					// exchange.
-					ShareExploreDB.pos.ExchangeTroopsInParty( self._currentIndex, si, selectedTroops != null ? selectedTroops.uid : 0, true );
+					ShareExploreDB.pos.ExchangeTroopsInParty( self._currentIndex, si, selectedTroops != null ? selectedTroops.UID : 0, true );
 
 					self.SetPartyData( self._currentIndex );
 				}

@@ -79,7 +79,7 @@ namespace Gui {
 			if (troops == null) {
 				var title = "リーダー未設定";
 				var text = "リーダーが設定されていません。";
-				GUI_TownB_AlertWindowEx.instance.realContents.alertBasicC.show(title, text, null);
+				GUI_TownB_AlertWindowEx.Instance.realContents.alertBasicC.show(title, text, null);
 				return;
 			}
 
@@ -87,7 +87,7 @@ namespace Gui {
 			if (!isCanExplore) {
 				var title = "条件不足";
 				var text = "探索を行うための\n条件が不足しています。";
-				GUI_TownB_AlertWindowEx.instance.realContents.alertBasicC.show(title, text, null);
+				GUI_TownB_AlertWindowEx.Instance.realContents.alertBasicC.show(title, text, null);
 				return;
 			}
 
@@ -98,7 +98,7 @@ namespace Gui {
 				// Touch input stays off for the 10 frames before the final confirmation opens;
 				// ShowFinalConfirmExplore turns it back on.
 				GUI_UserActionEventSetting.SetUseAction(false);
-				GUI_Wait.instance.WaitForFrame(() =>
+				GUI_Wait.Instance.WaitForFrame(() =>
 				{
 					ShowFinalConfirmExplore(isUse);
 				}, 10
@@ -133,14 +133,14 @@ namespace Gui {
 		void ConfirmedExplore(bool isUseFriendPoint) {
 			Action startExplore = () => {
 				// Set for the whole request and cleared only in the callback.
-				GUI_ServerCommunicate.instance.show = true;
+				GUI_ServerCommunicate.Instance.show = true;
 				ShareExploreDB.pos.StartExploreAsync(exploreSpot, exploreSpot.spotId, currentIndex, isUseFriendPoint, helperTroopsData, (timestamp, errcode, srvcode) => {
-					GUI_ServerCommunicate.instance.show = false;
+					GUI_ServerCommunicate.Instance.show = false;
 					// An ended event closes this screen and shows an alert whose close leads on to
 					// onClickNextPartyButton.
 					if (errcode == Share.SERVER_EXPLORE_CODE.START_EVENT_FINISHED) {
 						gameObject.SetActive(false);
-						GUI_TownB_AlertWindowEx.instance.realContents.alertBasicC.show("イベント期間外です", "この秘境はイベント期間が終了しています。", onClickNextPartyButton);
+						GUI_TownB_AlertWindowEx.Instance.realContents.alertBasicC.show("イベント期間外です", "この秘境はイベント期間が終了しています。", onClickNextPartyButton);
 						return;
 					}
 
@@ -174,10 +174,10 @@ namespace Gui {
 			}
 			message += "[-]";
 
-			GUI_TownB_AlertWindowEx.instance.enableInput = false;
-			GUI_TownB_AlertWindowEx.instance.isActiveBackButton = false;
+			GUI_TownB_AlertWindowEx.Instance.enableInput = false;
+			GUI_TownB_AlertWindowEx.Instance.isActiveBackButton = false;
 
-			var confirm = GUI_TownB_AlertWindowEx.instance.realContents.alertConfirmBasic;
+			var confirm = GUI_TownB_AlertWindowEx.Instance.realContents.alertConfirmBasic;
 			confirm.yesButtonColor = Color.white;
 
 			var yesMessage = possessFp ? "使用する" : "探索開始";
@@ -191,7 +191,7 @@ namespace Gui {
 			if (!possessFp) {
 				// The not-enough-points message has two extra lines, so the window is enlarged and
 				// its buttons moved down to fit.
-				GUI_TownB_AlertWindowEx.instance.setSize(720,620);
+				GUI_TownB_AlertWindowEx.Instance.setSize(720,620);
 				confirm.setTranslateButtonPositionY(-80);
 			}
 		}
@@ -205,7 +205,7 @@ namespace Gui {
 			text += "消費フレンドポイント　" + mes2;
 			text += "[-]";
 
-			var simpleConfirm = GUI_TownB_AlertWindowEx.instance.realContents.alertConfirmBasic;
+			var simpleConfirm = GUI_TownB_AlertWindowEx.Instance.realContents.alertConfirmBasic;
 			simpleConfirm.yesButtonColor = Color.white;
 
 			simpleConfirm.show(title, text, "探索開始", "やめる", () =>

@@ -46,7 +46,7 @@ namespace Gui
 
 		public bool isMoveWallpaper{
 			get {
-				HomeBackContents bc = SingletonBase<HomeBackContents>.instance;
+				HomeBackContents bc = SingletonBase<HomeBackContents>.Instance;
 				if(bc != null && bc.isMoveWallpaper) return true;
 				else return false;
 			}
@@ -92,12 +92,12 @@ namespace Gui
 
 			// The communication indicator stays on until the helper list arrives, and every path
 			// through the callback switches it off again before anything else happens.
-			SingletonBase<GUI_ServerCommunicate>.instance.show = true;
+			SingletonBase<GUI_ServerCommunicate>.Instance.show = true;
 			ShareQuestDB.Inst.GetHelperAsync((Share.HelperTroopsData[] result, SERVER_CODE code) => {
-				SingletonBase<GUI_ServerCommunicate>.instance.show = false;
+				SingletonBase<GUI_ServerCommunicate>.Instance.show = false;
 				if (code != SERVER_CODE.SUCCESS)
 				{
-					GUI_TownB_AlertBasic basicAlert = SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertBasicC;
+					GUI_TownB_AlertBasic basicAlert = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC;
 					basicAlert.showServerCommonError(0,code);
 					return;
 				}
@@ -113,14 +113,14 @@ namespace Gui
 		/// </summary>
 		public void showExplore()
 		{
-			SingletonBase<GUI_ServerCommunicate>.instance.show = true;
+			SingletonBase<GUI_ServerCommunicate>.Instance.show = true;
 			ShareExploreDB.pos.GetExloreListAsync((ExploreInfoData result,SERVER_EXPLORE_CODE codeExplore, SERVER_CODE code) => {
-				SingletonBase<GUI_ServerCommunicate>.instance.show = false;
+				SingletonBase<GUI_ServerCommunicate>.Instance.show = false;
 				// Both the explore-specific code and the general server code must report success.
 				// The explore code is passed on so the alert can show it.
 				if (codeExplore != SERVER_EXPLORE_CODE.OK || code != SERVER_CODE.SUCCESS)
 				{
-					GUI_TownB_AlertBasic basicAlert = SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertBasicC;
+					GUI_TownB_AlertBasic basicAlert = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC;
 					basicAlert.showServerCommonError((int)codeExplore,code);
 					return;
 				}
@@ -140,11 +140,11 @@ namespace Gui
 				if(this.homeSubMenu.gameObject.activeSelf) return true;
 				if(this.homeOtherMenu.gameObject.activeSelf) return true;
 				if(cntWorldMap != null && cntWorldMap.gameObject.activeSelf) return true;
-				if(SingletonBase<GUI_TownB_AlertWindowEx>.instance.gameObject.activeSelf) return true;
-				if(SingletonBase<GUI_TownB_FullHtmlWindow>.instance.gameObject.activeSelf) return true;
-				if(SingletonBase<PvP>.instance != null && SingletonBase<PvP>.instance.gameObject.activeSelf) return true;
+				if(SingletonBase<GUI_TownB_AlertWindowEx>.Instance.gameObject.activeSelf) return true;
+				if(SingletonBase<GUI_TownB_FullHtmlWindow>.Instance.gameObject.activeSelf) return true;
+				if(SingletonBase<PvP>.Instance != null && SingletonBase<PvP>.Instance.gameObject.activeSelf) return true;
 				if(Explore.Instance != null && Explore.Instance.isSelectScreen) return true;
-				return SingletonBase<Raid>.instance != null && SingletonBase<Raid>.instance.gameObject.activeSelf;
+				return SingletonBase<Raid>.Instance != null && SingletonBase<Raid>.Instance.gameObject.activeSelf;
 			}
 		}
 
@@ -173,7 +173,7 @@ namespace Gui
 
 		public bool isOnShop {
 			get{
-				GUI_TownB_MainContentController mainContents = SingletonBase<GUI_TownB_MainContentController>.instance;
+				GUI_TownB_MainContentController mainContents = SingletonBase<GUI_TownB_MainContentController>.Instance;
 				// A null content type means no main content is open, so the shop cannot be
 				// showing.
 				if(mainContents.currentContents == null )
@@ -263,7 +263,7 @@ namespace Gui
 
 		public GUI_TownB_MainContentController mainContentController {
 			get {
-				return SingletonBase<GUI_TownB_MainContentController>.instance;
+				return SingletonBase<GUI_TownB_MainContentController>.Instance;
 			}
 		}
 
@@ -321,7 +321,7 @@ namespace Gui
 			// as home-opened content.
 			showPvp( false );
 
-			GUI_TownB_MainContentController _mainContents = SingletonBase<GUI_TownB_MainContentController>.instance;
+			GUI_TownB_MainContentController _mainContents = SingletonBase<GUI_TownB_MainContentController>.Instance;
 			_mainContents._isHomeOpenContent = true;
 			
 			GUI_TownB_EditDefense _defense = _mainContents.getContents<GUI_TownB_EditDefense>();
@@ -331,7 +331,7 @@ namespace Gui
 		public void ShowPartyCostOverAlert( int partyEditIndex )
 		{
 			int _partyEditIndex = partyEditIndex;
-			GUI_TownB_AlertBasic _windowBasic = SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertBasicC;
+			GUI_TownB_AlertBasic _windowBasic = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC;
 			_windowBasic.showPartyCostOver( () => {
 				// The party editor opens with the index that went over cost. The alert is then
 				// hidden when the fade panel next finishes fading out, so it stays visible through
@@ -365,7 +365,7 @@ namespace Gui
 			// "0".
 			_text.AppendFormat("援軍のお礼に\nフレンドポイントを{0:#,###0}獲得しました。", _givePoint);
 
-			GUI_TownB_AlertBasic _windowBasic = SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertBasicC;
+			GUI_TownB_AlertBasic _windowBasic = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC;
 			_windowBasic.show( "援軍報告", _text.ToString(), callback );
 			// The background is enlarged to 750x520 because the helper report can run to several
 			// lines.
@@ -382,7 +382,7 @@ namespace Gui
 			if( _countDefenseResult != 0 ) _text = string.Format( "{0}人から攻め込まれました！\n対戦ポイント {1}\n\nくわしくは対戦結果履歴を確認してください。", _countAttack, _result );
 			else _text = string.Format( "{0}人から攻め込まれました！\n\nくわしくは対戦結果履歴を確認してください。", _countAttack );
 
-			GUI_TownB_AlertBasic _windowBasic = SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertBasicC;
+			GUI_TownB_AlertBasic _windowBasic = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC;
 			_windowBasic.show( "防衛報告", _text, callback );
 		}
 	
@@ -390,24 +390,24 @@ namespace Gui
 		{
 			string _text = string.Format( "{0}件のメッセージを受信しました。", _count );
 
-			GUI_TownB_AlertBasic _windowBasic = SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertBasicC;
+			GUI_TownB_AlertBasic _windowBasic = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC;
 			_windowBasic.show( "メッセージ報告", _text, callback );
 		}
 		
 		public void HideBasicAlert()
 		{
-			GUI_TownB_AlertBasic _windowBasic = SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertBasicC;
+			GUI_TownB_AlertBasic _windowBasic = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC;
 			_windowBasic.hide();
 		}
 		
 		public void showFullHtmlWindow( string url, string title, Action callback = null )
 		{
-			SingletonBase<GUI_TownB_FullHtmlWindow>.instance.show( url, title, callback );
+			SingletonBase<GUI_TownB_FullHtmlWindow>.Instance.show( url, title, callback );
 		}
 		
 		public void hideFullHtmlWindow()
 		{
-			SingletonBase<GUI_TownB_FullHtmlWindow>.instance.hide();
+			SingletonBase<GUI_TownB_FullHtmlWindow>.Instance.hide();
 		}
 		
 		public void updateCastleInfoUI()
@@ -427,14 +427,14 @@ namespace Gui
 				homeOtherMenu.hide();
 			}
 						
-			if( SingletonBase<PvP>.instance != null && SingletonBase<PvP>.instance.gameObject.activeSelf ) 
-				SingletonBase<PvP>.instance.hide();
+			if( SingletonBase<PvP>.Instance != null && SingletonBase<PvP>.Instance.gameObject.activeSelf ) 
+				SingletonBase<PvP>.Instance.hide();
 			
-			if( SingletonBase<Raid>.instance != null && SingletonBase<Raid>.instance.gameObject.activeSelf ) 
-				SingletonBase<Raid>.instance.hide();
+			if( SingletonBase<Raid>.Instance != null && SingletonBase<Raid>.Instance.gameObject.activeSelf ) 
+				SingletonBase<Raid>.Instance.hide();
 
-			if( SingletonBase<ConfirmSortieRaid>.instance != null && SingletonBase<ConfirmSortieRaid>.instance.gameObject.activeSelf ) 
-				SingletonBase<ConfirmSortieRaid>.instance.hide();
+			if( SingletonBase<ConfirmSortieRaid>.Instance != null && SingletonBase<ConfirmSortieRaid>.Instance.gameObject.activeSelf ) 
+				SingletonBase<ConfirmSortieRaid>.Instance.hide();
 		}
 		
 		public void invisibleSubMenuEmptyArea()
@@ -454,7 +454,7 @@ namespace Gui
 				this.homeMainUI.challengeCommand.gameObject.SetActive (false);
 				this.homeHeaderUI.rankLevel.frameTarget.gameObject.SetActive (false);
 			} 
-			if(SingletonBase<PvP>.instance != null && SingletonBase<PvP>.instance.gameObject.activeInHierarchy)
+			if(SingletonBase<PvP>.Instance != null && SingletonBase<PvP>.Instance.gameObject.activeInHierarchy)
 			{
 				this.homeMainUI.challengeCommand.gameObject.SetActive (false);
 				this.homeHeaderUI.rankLevel.frameTarget.gameObject.SetActive (false);
@@ -477,7 +477,7 @@ namespace Gui
 			float _fadeAnime = 0.3f;
 
 			// フェードアウト開始( 画面を白飛びさせてしながら遷移前の画像を非表示に )
-			var _uiFade = SingletonBase<GUI_TownB_Fade>.instance;
+			var _uiFade = SingletonBase<GUI_TownB_Fade>.Instance;
 			if( _isShowMap ){
 				_uiFade.fadeout( _fadeAnime, Color.white );
 				while( _uiFade.busy ) yield return null;
@@ -485,7 +485,7 @@ namespace Gui
 
 			// 遷移元のコンテンツを非表示に
 			homeHeaderUI.rankLevel.frameTarget.gameObject.SetActive (false);
-			SingletonBase<Home>.instance.homeMainUI.challengeCommand.gameObject.SetActive (false);
+			SingletonBase<Home>.Instance.homeMainUI.challengeCommand.gameObject.SetActive (false);
 			// The map runs its own opening animation only when no white fade covers the change.
 			worldMap.qtm = _isShowMap;
 
@@ -518,21 +518,21 @@ namespace Gui
 			if( ShareTroopsDB.Inst.IsStoreOverTroopsData() ){
 				invisibleSubMenuEmptyArea();
 
-				GUI_TownB_AlertTroopsDataOver troopsOverAlert = SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertTroopsDataOver;
+				GUI_TownB_AlertTroopsDataOver troopsOverAlert = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertTroopsDataOver;
 				// If Load is absent or not checking storage, the alert shows at once. Otherwise
 				// input is blocked and the alert waits until Load clears its flag, so it does not
 				// appear over the loading screen.
-				if( SingletonBase<Load>.instance == null || ! SingletonBase<Load>.instance.IsShow ){
+				if( SingletonBase<Load>.Instance == null || ! SingletonBase<Load>.Instance.IsShow ){
 					troopsOverAlert.showAlert( true, setDefaultSubMenuEmptyAreaColor );
 				}else{
 					GUI_UserActionEventSetting.SetUseAction(false);
-					SingletonBase<GUI_Wait>.instance.WaitForCondition( () => {
+					SingletonBase<GUI_Wait>.Instance.WaitForCondition( () => {
 						GUI_UserActionEventSetting.SetUseAction(true);
 						troopsOverAlert.showAlert( true, setDefaultSubMenuEmptyAreaColor );
 						}, () => {
 						// This condition reads Load.instance without a null test. It relies on the
 						// instance found non-null above still existing.
-						return SingletonBase<Load>.instance.IsShow == false;
+						return SingletonBase<Load>.Instance.IsShow == false;
 					});
 				}
 
@@ -543,18 +543,18 @@ namespace Gui
 			if( ShareItemDB.Inst.IsStoreOverItemData() ){
 				invisibleSubMenuEmptyArea();
 
-				GUI_TownB_AlertItemDataOver itemOverAlert = SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertItemDataOver;
+				GUI_TownB_AlertItemDataOver itemOverAlert = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertItemDataOver;
 				// The item alert uses the same troops-data flag on Load to decide whether to wait,
 				// just as the unit alert does.
-				if( SingletonBase<Load>.instance == null || ! SingletonBase<Load>.instance.IsShow ){
+				if( SingletonBase<Load>.Instance == null || ! SingletonBase<Load>.Instance.IsShow ){
 					itemOverAlert.showAlert( true, setDefaultSubMenuEmptyAreaColor );
 				}else{
 					GUI_UserActionEventSetting.SetUseAction(false);
-					SingletonBase<GUI_Wait>.instance.WaitForCondition( () => {
+					SingletonBase<GUI_Wait>.Instance.WaitForCondition( () => {
 						GUI_UserActionEventSetting.SetUseAction(true);
 						itemOverAlert.showAlert( true, setDefaultSubMenuEmptyAreaColor );
 					}, () => {
-						return SingletonBase<Load>.instance.IsShow == false;
+						return SingletonBase<Load>.Instance.IsShow == false;
 					});
 				}
 				
@@ -576,10 +576,10 @@ namespace Gui
 			// false and no PvP screen opens. Every other state opens it.
 			if(data.isAllClear && !data.isStarted)
 			{
-				SingletonBase<GUI_TownB_Proxy>.instance.notifyShowPvpContentsEvt(false);
+				SingletonBase<GUI_TownB_Proxy>.Instance.notifyShowPvpContentsEvt(false);
 				return;
 			}else{
-				SingletonBase<GUI_TownB_Proxy>.instance.notifyShowPvpContentsEvt(true);
+				SingletonBase<GUI_TownB_Proxy>.Instance.notifyShowPvpContentsEvt(true);
 
 				StartCoroutine( openPvp(afterWhiteout) );
 			}
@@ -593,7 +593,7 @@ namespace Gui
 			float _fadeAnime = 0.3f;
 			
 			// フェードアウト開始( 画面を白飛びさせてしながら遷移前の画像を非表示に )
-			GUI_TownB_Fade _uiFade = SingletonBase<GUI_TownB_Fade>.instance;
+			GUI_TownB_Fade _uiFade = SingletonBase<GUI_TownB_Fade>.Instance;
 			if( _afterWhiteout )
 			{
 				_uiFade.fadeout( _fadeAnime );
@@ -626,22 +626,22 @@ namespace Gui
 				raid.raidInfoData = _RaidInfoData;
 				StartCoroutine( openRaid( _afterWhiteout, callback ) );
 			}else{
-				SingletonBase<GUI_ServerCommunicate>.instance.show = true;
+				SingletonBase<GUI_ServerCommunicate>.Instance.show = true;
 				ShareRaid.Instance.GetRaidInfoAsync((Share.RaidInfoData result,Share.SERVER_RAID_CODE  rawCodef, SERVER_CODE serverCode) => {
-					SingletonBase<GUI_ServerCommunicate>.instance.show = false;
+					SingletonBase<GUI_ServerCommunicate>.Instance.show = false;
 					// A missing boss means the event period has ended. The callback gets false,
 					// and dismissing the alert hides the raid entry on the home screen.
 					if(rawCodef == Share.SERVER_RAID_CODE.BOSSINFO_NOT_FOUND){
 						if( callback != null ) callback(false);
-						GUI_TownB_AlertBasic basicAlert = SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertBasicC;
+						GUI_TownB_AlertBasic basicAlert = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC;
 						basicAlert.show("開催期間外です","討伐イベントは終了しました。\nたくさんのご参加ありがとうございました！",() =>
 						                {
-											SingletonBase<Home>.instance.homeMainUI.baMainButtons.bRaid.hide();
+											SingletonBase<Home>.Instance.homeMainUI.baMainButtons.bRaid.hide();
 										});
 					}
 					else if (rawCodef != SERVER_RAID_CODE.OK || serverCode != SERVER_CODE.SUCCESS)
 					{
-						GUI_TownB_AlertBasic basicAlert = SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertBasicC;
+						GUI_TownB_AlertBasic basicAlert = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC;
 						basicAlert.showServerCommonError((int)rawCodef,serverCode);
 					}else{
 						raid.raidInfoData = result;
@@ -662,7 +662,7 @@ namespace Gui
 			float _fadeAnime = 0.3f;
 			
 			// フェードアウト開始( 画面を白飛びさせてしながら遷移前の画像を非表示に )
-			GUI_TownB_Fade _uiFade = SingletonBase<GUI_TownB_Fade>.instance;
+			GUI_TownB_Fade _uiFade = SingletonBase<GUI_TownB_Fade>.Instance;
 			if( _afterWhiteout ){
 				_uiFade.fadeout( _fadeAnime );
 				while( _uiFade.busy ) yield return null;

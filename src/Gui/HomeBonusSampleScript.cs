@@ -21,6 +21,6 @@ namespace Gui
 		[SerializeField, Header("ボーナスを即終了させます")]
 		private bool							isEndNow;
 
-		private HomeBonus home_bonus { get { return SingletonBase<Home>.instance.homeMainUI.baBonus; } }
+		private HomeBonus home_bonus { get { return SingletonBase<Home>.Instance.homeMainUI.baBonus; } }
 	}
 }

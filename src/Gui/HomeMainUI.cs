@@ -296,7 +296,7 @@ namespace Gui
 
             // The result is true when some owned unit's uid is not in the in-use list. With no
             // units owned it is false, and the alert is shown.
-            var result  = System.Array.Exists( tds, td => !System.Array.Exists( troopsUIds, ui => ui == td.uid ) );
+            var result  = System.Array.Exists( tds, td => !System.Array.Exists( troopsUIds, ui => ui == td.UID ) );
 
             if ( result == false )
             {

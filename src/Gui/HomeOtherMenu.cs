@@ -73,7 +73,7 @@ namespace Gui
 		/// </summary>
 		private void Awake()
 		{
-			alertObj = SingletonBase<GUI_TownB_AlertWindowEx> .instance.gameObject;
+			alertObj = SingletonBase<GUI_TownB_AlertWindowEx> .Instance.gameObject;
 			observeEvt();
 			if (Application.platform != RuntimePlatform.Android) {
 				getButton(HomeButtonType.achievement).gameObject.SetActive(false);
@@ -140,8 +140,8 @@ namespace Gui
 
 		private void onBtClick(HomeBtSub sender)
 		{
-			GUI_TownB_MainContentController contetnCtrl = SingletonBase<GUI_TownB_MainContentController>.instance;
-			GUI_TownB_AlertBasic basicAlert = SingletonBase<GUI_TownB_AlertWindowEx> .instance.realContents.alertBasicC;
+			GUI_TownB_MainContentController contetnCtrl = SingletonBase<GUI_TownB_MainContentController>.Instance;
+			GUI_TownB_AlertBasic basicAlert = SingletonBase<GUI_TownB_AlertWindowEx> .Instance.realContents.alertBasicC;
 			switch (sender.HomeButtonType) {
 			// Any button type without its own case gets a not-implemented notice.
 			default:
@@ -163,8 +163,8 @@ namespace Gui
 			case HomeButtonType.credit:
 			case HomeButtonType.help:
 				HomeButtonAttribute attr = HomeButtonAttribute.GetAttr(sender.HomeButtonType);
-				string url = SingletonBase<Home>.instance.GetUrl(sender.HomeButtonType);
-				SingletonBase<GUI_TownB_FullHtmlWindow> .instance.show(attr.Name, url, null);
+				string url = SingletonBase<Home>.Instance.GetUrl(sender.HomeButtonType);
+				SingletonBase<GUI_TownB_FullHtmlWindow> .Instance.show(attr.Name, url, null);
 				break;
 			case HomeButtonType.terms:
 			case HomeButtonType.contact:
@@ -186,7 +186,7 @@ namespace Gui
 
 		private void externalBrowser(HomeButtonType type)
 		{
-			string url = SingletonBase<Home>.instance.GetUrl(type);
+			string url = SingletonBase<Home>.Instance.GetUrl(type);
 
 			// The confirmation text is built from a common heading, one line per site type and a
 			// closing question. Types with no case get only the heading and the question.
@@ -204,7 +204,7 @@ namespace Gui
 			}
 			sb.Append("よろしいですか？");
 
-			GUI_TownB_AlertConfirmBasic ac = SingletonBase<GUI_TownB_AlertWindowEx> .instance.realContents.alertConfirmBasic;
+			GUI_TownB_AlertConfirmBasic ac = SingletonBase<GUI_TownB_AlertWindowEx> .Instance.realContents.alertConfirmBasic;
 			ac.show("外部サイトの表示", sb.ToString(), "表示する", "表示しない", 
 			        () => {
 				// With an empty URL the confirm button does nothing.
@@ -213,24 +213,24 @@ namespace Gui
 					// Play updates are paused while the browser opens and turned back on after 0.2
 					// seconds.
 					GUI_UserActionEventSetting.SetUseAction(false);
-					SingletonBase<GUI_Wait>.instance.WaitForSeconds(() => GUI_UserActionEventSetting.SetUseAction(true), 0.2f);
+					SingletonBase<GUI_Wait>.Instance.WaitForSeconds(() => GUI_UserActionEventSetting.SetUseAction(true), 0.2f);
 				}
 			}, null);
 		}
 
 		private void confirmBackup()
 		{
-			string url = SingletonBase<Home>.instance.GetUrl(HomeButtonType.backup);
+			string url = SingletonBase<Home>.Instance.GetUrl(HomeButtonType.backup);
 			// Players already registered get an info alert with the positive and close buttons
 			// hidden. Everyone else gets a confirm dialog that opens the backup URL.
 			if (SharePlayerDB.Instance.IsRegisted_BRIDGE()) {
-				var basic = SingletonBase<GUI_TownB_AlertWindowEx> .instance.realContents.alertBasicC;
+				var basic = SingletonBase<GUI_TownB_AlertWindowEx> .Instance.realContents.alertBasicC;
 				basic.isVisiblePositive = false;
 				basic.basicWindow.isActiveBackButton = false;
 				basic.show("BRIDGEに登録済み", "BRIDGEに登録済みです。データはバックアップされています。", null);
 			}
 			else {
-				AlertConfirmBackup ac = SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertConfirmBackup;
+				AlertConfirmBackup ac = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertConfirmBackup;
 				ac.show(result => {
 					if (result) {
 						if (!string.IsNullOrEmpty(url)) {

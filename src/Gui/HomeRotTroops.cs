@@ -61,7 +61,7 @@ namespace Gui
 				troopsAngle = value * 360 / TROOP_NUM;
 				rotTroop();
 				Share.TroopsData trData = troopsImg[centerTroopsIndex].troops;
-				SingletonBase<Home>.instance.homeMainUI.baTroopsInfo.setData(trData);
+				SingletonBase<Home>.Instance.homeMainUI.baTroopsInfo.setData(trData);
 
 				for (int i = 0; i < troopsImg.Length; ++i) {
 					troopsImg[i].showEffect(i == centerTroopsIndex);
@@ -125,7 +125,7 @@ namespace Gui
 			}
 			centerTroopsIndex = curDiv;
 			Share.TroopsData trData = troopsImg[centerTroopsIndex].troops;
-			SingletonBase<Home>.instance.homeMainUI.baTroopsInfo.setData(trData);
+			SingletonBase<Home>.Instance.homeMainUI.baTroopsInfo.setData(trData);
 		}
 
 		#region MonoBehaviour method
@@ -215,7 +215,7 @@ namespace Gui
 				resetState();
 				yield break;
 			}
-			GUI_TownB_MainContentController content = SingletonBase<GUI_TownB_MainContentController> .instance;
+			GUI_TownB_MainContentController content = SingletonBase<GUI_TownB_MainContentController> .Instance;
 			if (content != null && longTapTagged != null) {
 				ShareAction.instance.GameAction(Share.ACTION.LONG_PRESS, null);
 				GUI_TownB_TroopsStatus.LeaderEffect effect = (activeTroopsIndex == 0) ? GUI_TownB_TroopsStatus.LeaderEffect.offense : GUI_TownB_TroopsStatus.LeaderEffect.none;

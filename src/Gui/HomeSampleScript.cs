@@ -104,7 +104,7 @@ namespace Gui {
 			ShareFactoryDB.current.GetCastleData().colosseumMaxStock = 400;
 
 			Root.Instance.setupHome();
-			home = SingletonBase<Home>.instance;
+			home = SingletonBase<Home>.Instance;
 
 			// Only when requested, a script meant for another screen is created early so it runs
 			// ahead of this one.
@@ -120,7 +120,7 @@ namespace Gui {
 
 			backNotifier = new BackNotifier(
 				funcPointer : () => {
-					SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertConfirmBasic.show(
+					SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertConfirmBasic.show(
 						"アプリ終了の確認", "アプリを終了します。\nよろしいですか？",
 						ok : () => {
 							Debug.Log("Application quit.");
@@ -170,7 +170,7 @@ namespace Gui {
 
 		// デバッグメニューをセットアップ
 		private void setupDebugMenu() {
-			HomeHeaderUI header = SingletonBase<Home>.instance.homeHeaderUI;
+			HomeHeaderUI header = SingletonBase<Home>.Instance.homeHeaderUI;
 
 			// デバッグメニューをセットアップ
 			debugMenu		= Root.FindComponentInChildren<DebugMenu>(header.transform);
@@ -206,7 +206,7 @@ namespace Gui {
 
 		// 記事見出しのセットアップ
 		public void setHeadline() {
-			var home = SingletonBase<Home>.instance;
+			var home = SingletonBase<Home>.Instance;
 			home.headline = new string[]{
 				"test1",
 				"test2",
@@ -239,7 +239,7 @@ namespace Gui {
 
 		// アイコンバッジにランダム数値をセット
 		private void setIconBatch(){
-			var home = SingletonBase<Home>.instance;
+			var home = SingletonBase<Home>.Instance;
 			home.setIconBatch( HomeButtonType.troopsView , Random.Range(0, 10));
 			home.setIconBatch( HomeButtonType.itemView , 12);
 			home.setIconBatch( HomeButtonType.friend , 999);
@@ -248,7 +248,7 @@ namespace Gui {
 		}
 
 		private void setupUrlHash() {
-			var home = SingletonBase<Home>.instance;
+			var home = SingletonBase<Home>.Instance;
 			// The entries are either server constants, local page names or a full URL.
 			home.urlDict = new Dictionary<HomeButtonType, string> {
 				{ HomeButtonType.information ,	TelretiaOnlineProc.URL_HOWTO_NEWS		},		// お知らせ
@@ -266,11 +266,11 @@ namespace Gui {
 		/// プロキシの実装をモックに置き換える
 		/// </summary>
 		private void setupProxy() {
-			var proxy = SingletonBase<GUI_TownB_Proxy>.instance;
+			var proxy = SingletonBase<GUI_TownB_Proxy>.Instance;
 			proxy.pvpStartEvt += (partyIndex, opponent) => {
 				var party_index = partyIndex;
 				var _opponent = opponent;
-				var fade = SingletonBase<GUI_TownB_Fade>.instance;
+				var fade = SingletonBase<GUI_TownB_Fade>.Instance;
 				fade.fadeout( 0.5f, () => {
 					Debug.Log( string.Format("Pvp Start : party index is {0}, opponent public user id is {1} ",
 					                         party_index , _opponent.puid ) );

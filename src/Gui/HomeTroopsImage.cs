@@ -102,7 +102,7 @@ namespace Gui
 		{
 			troops = data;
 			// Null data maps to id 0, which clears the picture.
-			updateImg(data == null ? 0 : data.ࢪ.ࢂ);
+			updateImg(data == null ? 0 : data.PLVMaster.TroopsID);
 		}
 
 		private void updateImg(int id)

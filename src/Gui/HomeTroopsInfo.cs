@@ -59,7 +59,7 @@ namespace Gui
 
 			public void setInfo(Share.TroopsInformation info)
 			{
-				var levelStr = info.troops.ࣇ.ToString();
+				var levelStr = info.troops.Level.ToString();
 				var color = Color.white;
 				if (info.troops.IsMaxLevel)
 				{
@@ -77,23 +77,23 @@ namespace Gui
 					levelStr
 					);
 
-				typeIcon.setTroopsIcon(info.qcg.ࢂ);
-				attributeIcon.spriteName = GUI_SpriteName.Instance.GetAttackType(info.qcg.ࠊ);
-				elementIcon.spriteName = GUI_SpriteName.Instance.GetElementType(info.qcg.qcp);
+				typeIcon.setTroopsIcon(info.PLVMaster.TroopsID);
+				attributeIcon.spriteName = GUI_SpriteName.Instance.GetAttackType(info.PLVMaster.AttackType);
+				elementIcon.spriteName = GUI_SpriteName.Instance.GetElementType(info.PLVMaster.ElementType);
 
-				nameText.text = info.ࢢ.qcv;
-				costText.text = info.ࢢ.ࣃ;
+				nameText.text = info.ࢢ.Name;
+				costText.text = info.ࢢ.NickName;
 
 				nameText.UpdateAnchors();
 
 				var data = rarityGage.GetAtlasSprite();
 				var width = data.width;
-				var rarity = info.qcg.qcm;
+				var rarity = info.PLVMaster.Rarity;
 				// The gauge is one sprite width per rarity step: rarity 2 on a 20px sprite gives
 				// 60px.
 				rarityGage.width = ((int)rarity + 1) * width;
 
-				var growth = ShareTroopsDB.Instance.GetEvolutionTroopsFinalRarity(info.qcg.ࢂ);
+				var growth = ShareTroopsDB.Instance.GetEvolutionTroopsFinalRarity(info.PLVMaster.TroopsID);
 				// The ceiling gauge extends by the steps left to the final evolution rarity, or
 				// zero at the final rarity.
 				ceilingGage.rightAnchor.absolute = ((int)growth - (int)rarity) * width;
@@ -384,11 +384,11 @@ namespace Gui
 			paramPanel.gameObject.SetActive(true);
 
 			attParam.setValue(qzn.Attack, qzn.bonusLevel, false);
-			defParam.setValue(qzn.BasePopulation, qzn.bonusPopulation, false);
-			athParam.setValue(qzn.populationLost, qzn.bonusPopulationLost, false);
-			speParam.setValue(qzn.sortieGauge, qzn.bonusSortieGauge, false);
+			defParam.setValue(qzn.PLVMaster.BasePopulation, qzn.bonusPopulation, false);
+			athParam.setValue(qzn.PLVMaster.UsePopulation, qzn.bonusPopulationLost, false);
+			speParam.setValue(qzn.PLVMaster.SortieGauge, qzn.bonusSortieGauge, false);
 
-			var sInfo = qzn.ࡓ;
+			var sInfo = qzn.SpecialAttackParam;
 			// A special attack with a zero field or no info is shown as "--".
 			if (sInfo == null || sInfo.qbd == 0)
 			{
@@ -398,7 +398,7 @@ namespace Gui
 			{
 				var color = qzn.isLevelMaxSkill ? Pallet.ARMY_LEVEL_COLOR_MAX : Color.white;
 				var ativeColor = evrovel.unity.Utils.UILabelColorText(color);
-				speAttackParam.text = string.Format("{0}{1}[-]({2})", ativeColor, qzn.ࢇ, qzn.mMaxSkillLv);
+				speAttackParam.text = string.Format("{0}{1}[-]({2})", ativeColor, qzn.SkillLevel, qzn.mMaxSkillLv);
 			}
 		}
 

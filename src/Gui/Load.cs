@@ -39,11 +39,11 @@ namespace Gui
 				m_name.text = info.TroopsData.Name;
 				m_skillTitle.text = info.TroopsData.NickName;
 
-                m_element.spriteName      = GUI_SpriteName.Instance.GetElementType(info.Status.ElementType);
-                m_attackType.spriteName   = GUI_SpriteName.Instance.GetAttackType(info.Status.AttackType);
+                m_element.spriteName      = GUI_SpriteName.Instance.GetElementType(info.PLVMaster.ElementType);
+                m_attackType.spriteName   = GUI_SpriteName.Instance.GetAttackType(info.PLVMaster.AttackType);
                 // Each rarity step adds 98 pixels of width, e.g. R shows 294 = 3 × 98; an unknown
                 // rarity gets width 0 and shows nothing.
-                m_rarity.width            = GetRarityWidth(info.Status.Rarity);
+                m_rarity.width            = GetRarityWidth(info.PLVMaster.Rarity);
             }
 
             private int GetRarityWidth(RARITY rarity)
@@ -180,7 +180,7 @@ namespace Gui
 				System.Action loadCallback = delegate()
 				{
 					// Waits one frame after the texture is set before showing the portrait.
-					SingletonBase<GUI_Wait>.instance.WaitForFrame(() =>
+					SingletonBase<GUI_Wait>.Instance.WaitForFrame(() =>
 					{
 						troopsRef_.troopsImage.gameObject.SetActive(true);
 
@@ -196,7 +196,7 @@ namespace Gui
 
 				if (troopsId > -1)
 				{
-					TroopsImageLoader tiLoader = SingletonBase<TroopsImageLoader>.instance;
+					TroopsImageLoader tiLoader = SingletonBase<TroopsImageLoader>.Instance;
 
 					// Releases the previously loaded portrait before loading the new one;
 					// troopsId_ is updated only once the load finishes.
@@ -311,7 +311,7 @@ namespace Gui
 			{
 				// Only after hiding is the portrait released and the id reset, so the image stays
 				// loaded while the overlay is visible.
-				SingletonBase<TroopsImageLoader>.instance.releaseImage(troopsId_);
+				SingletonBase<TroopsImageLoader>.Instance.releaseImage(troopsId_);
 				troopsId_ = 0;
 			}
 

@@ -40,9 +40,9 @@ namespace Gui
 				TroopsInformation info = ShareTroopsDB.Instance.GetTroopsInfoByNo(troopsNo);
 				if (null != info)
 				{
-					spriteRarity.spriteName = spName.GetUnitRarityNumber(info.status.rarity);
-					this.spriteAttackType.spriteName = spName.GetAttackType( info.status.attack_type );
-					this.spriteElement.spriteName = spName.GetElementType( info.status.element);
+					spriteRarity.spriteName = spName.GetUnitRarityNumber(info.PLVMaster.Rarity);
+					this.spriteAttackType.spriteName = spName.GetAttackType( info.PLVMaster.AttackType );
+					this.spriteElement.spriteName = spName.GetElementType( info.PLVMaster.ElementType);
 				}
 				else
 				{

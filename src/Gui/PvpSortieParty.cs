@@ -129,7 +129,7 @@ namespace Gui
 					if ( _TroopsData[ iTmp ] == null ) return;
 					ShareAction.Instance.GameAction( Share.ACTION.LONG_PRESS, null );
 
-					var window = SingletonBase<GUI_TownB_MainContentController>.instance.getContents<GUI_TownB_TroopsStatus>();
+					var window = SingletonBase<GUI_TownB_MainContentController>.Instance.getContents<GUI_TownB_TroopsStatus>();
 					var effect = ( iTmp == 0 ) ? GUI_TownB_TroopsStatus.LeaderEffect.offense : GUI_TownB_TroopsStatus.LeaderEffect.none;
 					window.Show( _TroopsData[ iTmp ], true, effect );
 				};

@@ -293,7 +293,7 @@ namespace Gui
         /// </summary>
         public void notifyActiveView()
         {
-            if(raidInfoData.isEndOpen)
+            if(raidInfoData.isEventAfterglow())
             {
                 // At the end of the event, the comeback dialog or mission-complete animation waits
                 // until the defeated dialog closes.

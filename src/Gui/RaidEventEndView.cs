@@ -29,11 +29,11 @@ namespace Gui
 
         private void Update()
         {
-            GUI_TownB_Fade town_b_fade = SingletonBase<GUI_TownB_Fade>.instance;
-            Load instance = SingletonBase<Load>.instance;
-            var town_b_main_content = SingletonBase<GUI_TownB_MainContentController>.instance;
-            var town_b_alert = SingletonBase<GUI_TownB_AlertWindowEx>.instance;
-            var confirmSortieRaid = SingletonBase<ConfirmSortieRaid>.instance;
+            GUI_TownB_Fade town_b_fade = SingletonBase<GUI_TownB_Fade>.Instance;
+            Load instance = SingletonBase<Load>.Instance;
+            var town_b_main_content = SingletonBase<GUI_TownB_MainContentController>.Instance;
+            var town_b_alert = SingletonBase<GUI_TownB_AlertWindowEx>.Instance;
+            var confirmSortieRaid = SingletonBase<ConfirmSortieRaid>.Instance;
             // Unlike the other checks, the main-content and alert singletons are not null-checked
             // and must exist.
             bool flag = (town_b_fade != null && town_b_fade.busy) || (instance != null && instance.IsShow) || (confirmSortieRaid != null && confirmSortieRaid.gameObject.activeInHierarchy) || town_b_main_content.gameObject.activeSelf || town_b_alert.gameObject.activeSelf;

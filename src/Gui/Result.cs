@@ -358,14 +358,14 @@ namespace Gui
 			_IsWatchingVersusPoint = false;
 			
 			// UI描画安定後に表示開始
-			SingletonBase<GUI_Wait>.instance.WaitForFramerateStable (( ) => {
+			SingletonBase<GUI_Wait>.Instance.WaitForFramerateStable (( ) => {
 				_complete_scale.PlayForward();
 				_backColorJump.PlayForward();
 				// The end of the opening tween calls Next for the first time, which begins step 0.
 				_complete_alpha.SetOnFinished(new EventDelegate (Next));
 				_complete_alpha.PlayForward();
 
-				SingletonBase<GUI_Wait>.instance.WaitForFrame(() => {
+				SingletonBase<GUI_Wait>.Instance.WaitForFrame(() => {
 						GUI_UserActionEventSetting.SetUseAction(true);
 					}, 10);
 			}, true);
@@ -515,7 +515,7 @@ namespace Gui
 					// The back observer is on only while the hidden-area alert is open; the
 					// alert's callback moves on itself.
 					BackObserver.config.enabled = true;
-					SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertBasicC.show("秘境出現！", "秘境が出現しました！", () => {
+					SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC.show("秘境出現！", "秘境が出現しました！", () => {
 						BackObserver.config.enabled = false;
 						_step = 6;
 						Next();

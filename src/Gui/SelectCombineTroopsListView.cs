@@ -85,19 +85,19 @@ namespace Gui
 					item.hideInfoLabel();
 					item.DispLayer_ = 0;
 					item.CannotReason = Share.SELECT_ERROR.NONE;
-					if (exploringUids.Any(a => a == troopsdata.troops_uid)) {//探索中
+					if (exploringUids.Any(a => a == troopsdata.UID)) {//探索中
 						item.DispLayer_ = 1;
 						item.showInfoLabelWithFrame("探索中", Color.red, 92);
 						item.CannotReason = Share.SELECT_ERROR.EXPLORING;
-					} else if (usedUids.Any(a => a == troopsdata.troops_uid)) {
+					} else if (usedUids.Any(a => a == troopsdata.UID)) {
 						item.DispLayer_ = 1;
 						item.showInfoLabelWithFrame("使用中", Color.red, 92);
 						item.CannotReason = Share.SELECT_ERROR.USED;
-					} else if (troopsdata.Protect) {
+					} else if (troopsdata.IsLock) {
 						item.DispLayer_ = 1;
 						item.showInfoLabel("保護");
 						item.CannotReason = Share.SELECT_ERROR.USED;
-					} else if (soutei.CanLimitExceed(troopsdata.troops_server_id)) {
+					} else if (soutei.CanLimitExceed(troopsdata.UID)) {
 						if (soutei.CanSkillLevelUp(troopsdata.troopsInformation)) {
 							var skillString = soutei.IsSkillLevelUpCertainly(troopsdata.troopsInformation)
 									? "SPアップ！"
@@ -129,8 +129,8 @@ namespace Gui
 								? "SPアップ！"
 								: "SPアップ？";
 						item.showInfoLabel(skillString, Color.green);
-					} else if (soutei.evolved || soutei.IsEspeciallylLimitExceedTroops(troopsdata.troops_server_id)
-					           || soutei.IsEspeciallySpecialUpTroops(troopsdata.troops_server_id)) {
+					} else if (soutei.IsEvolution || soutei.IsEspeciallylLimitExceedTroops(troopsdata.UID)
+					           || soutei.IsEspeciallySpecialUpTroops(troopsdata.UID)) {
 						item.DispLayer_ = 1;
 						item.showInfoLabel("選択不可");
 						item.CannotReason = Share.SELECT_ERROR.COMPOSITION;

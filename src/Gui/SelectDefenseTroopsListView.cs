@@ -104,7 +104,7 @@ namespace Gui
 
 				// A troop already on this wall keeps qsc NONE even though qsx is 1, so it can
 				// still be tapped to swap or remove.
-				int index = wallTroopsUids.kgIndexOf(uid => uid == troopsData.qbs);
+				int index = wallTroopsUids.kgIndexOf(uid => uid == troopsData.UID);
 				if (0 <= index)
 				{
 					// 確定で配置する武将
@@ -129,28 +129,28 @@ namespace Gui
 					}
 
 					// 探索で使用しているだったら選べない
-					if (exploringUids.Any(uid => uid == troopsData.qbs))
+					if (exploringUids.Any(uid => uid == troopsData.UID))
 					{
 						simpleView.DispLayer_ = 1;
 						simpleView.CannotReason = SELECT_ERROR.EXPLORING;
 						simpleView.showInfoLabel("探索中");
 					}
 					// 拠点で使用しているかどうか
-					else if (usedWallUids.Any(uid => uid == troopsData.qbs))
+					else if (usedWallUids.Any(uid => uid == troopsData.UID))
 					{
 						simpleView.DispLayer_ = 1;
 						simpleView.CannotReason = SELECT_ERROR.USED;
 						simpleView.showInfoLabel("使用中");
 					}
 					// 出撃に含まれているかどうか
-					else if (otherLineUids.Any(uid => uid == troopsData.qbs))
+					else if (otherLineUids.Any(uid => uid == troopsData.UID))
 					{
 						simpleView.DispLayer_ = 1;
 						simpleView.CannotReason = SELECT_ERROR.OTHER_LINE;
 						simpleView.showInfoLabel("選択不可");
 					}
 					// コストが足りているか
-					else if (MaxCost - UsedCost - troopsData.ࢪ.ࢋ < 0)
+					else if (MaxCost - UsedCost - troopsData.PLVMaster.Cost < 0)
 					{
 						simpleView.DispLayer_ = 1;
 						simpleView.CannotReason = SELECT_ERROR.COST_OVER;

@@ -19,7 +19,7 @@ namespace Gui
 			var combine = ShareCombine.Instance;
 			// Evolution state is computed once per troop; a uid in resource that was not in
 			// destTroops throws KeyNotFoundException in updateUi.
-			evolutionStates = destTroops.ToDictionary(d => d.qbs, e => combine.CheckCanEvolutionTroops(e));
+			evolutionStates = destTroops.ToDictionary(d => d.UID, e => combine.CheckCanEvolutionTroops(e));
 		}
 
 		public override void updateUi(int page, TroopsData[] resource, GUI_TownB_UnitSimpleView[] display)
@@ -33,7 +33,7 @@ namespace Gui
 				GUI_TownB_UnitSimpleView simpleView = display[i];
 				TroopsData troopsData = resource[i];
 
-				EVOLUTION_TROOPS_STATE isLockCanTrained = evolutionStates[troopsData.qbs];
+				EVOLUTION_TROOPS_STATE isLockCanTrained = evolutionStates[troopsData.UID];
 
 				// The limit check comes first, so a troop at its limit shows that label even while
 				// exploring.
@@ -43,7 +43,7 @@ namespace Gui
 					simpleView.showInfoLabel("進化限界");
 					simpleView.CannotReason = SELECT_ERROR.LIMIT_POWER_UP;
 				}
-				else if (exploringUids.Any(uid => uid == troopsData.qbs))
+				else if (exploringUids.Any(uid => uid == troopsData.UID))
 				{
 					simpleView.DispLayer_ = 1;
 					simpleView.showInfoLabel("探索中");
@@ -63,7 +63,7 @@ namespace Gui
 					}
 
 					// Being in use only adds a framed label; it does not block selection here.
-					if (usedUids.Any(uid => uid == troopsData.qbs))
+					if (usedUids.Any(uid => uid == troopsData.UID))
 					{
 						simpleView.showInfoLabelWithFrame("使用中", UnityEngine.Color.red, 92);
 					}

@@ -67,7 +67,7 @@ namespace Gui
 				var troops = troopsList[i];
 				// Members get their slot label whatever the cost or busy state, because they are
 				// already in the party.
-				var index = m_troopsUids.kgIndexOf(id => id == troops.troops_uid);
+				var index = m_troopsUids.kgIndexOf(id => id == troops.UID);
 				if (0 <= index) {
 					itemView.showInfoLabelWithFrame(infoText(index), Color.red, 120);
 					itemView.DispLayer_ = 1;
@@ -94,15 +94,15 @@ namespace Gui
 					}
 					// Uses cost left after the current party cost. For example, limit 50, party 45
 					// and unit 6 gives -1, which is over.
-					if (troopsLimitCost - currentPartyCost - troops.cost < 0) {
+					if (troopsLimitCost - currentPartyCost - troops.PLVMaster.Cost < 0) {
 						itemView.DispLayer_ = 1;
 						itemView.CannotReason = Share.SELECT_ERROR.COST_OVER;
 						itemView.showInfoLabel("コスト\nオーバー");
-					} else if (usedUids.Any(a => a == troops.troops_uid)) {
+					} else if (usedUids.Any(a => a == troops.UID)) {
 						itemView.DispLayer_ = 1;
 						itemView.CannotReason = Share.SELECT_ERROR.USED;
 						itemView.showInfoLabel("使用中");
-					} else if (exploringUids.Any(a => a == troops.troops_uid)) {//探索中
+					} else if (exploringUids.Any(a => a == troops.UID)) {//探索中
 						itemView.DispLayer_ = 1;
 						itemView.CannotReason = Share.SELECT_ERROR.USED;
 						itemView.showInfoLabel("探索中");

@@ -78,7 +78,7 @@ namespace Gui
 			{
 				GUI_TownB_UnitSimpleView simpleView = display[i];
 				TroopsData troopsData = resource[i];
-				int index = _partyTroopsUids.kgIndexOf(uid => uid == troopsData.qbs);
+				int index = _partyTroopsUids.kgIndexOf(uid => uid == troopsData.UID);
 				if (0 <= index)
 				{
 					//編成情報を配置した
@@ -115,21 +115,21 @@ namespace Gui
 					}
 
 					//拠点で使用しているかどうか
-					if (usedWallUids.Any(uid => uid == troopsData.qbs))
+					if (usedWallUids.Any(uid => uid == troopsData.UID))
 					{
 						simpleView.DispLayer_ = 1;
 						simpleView.showInfoLabel("使用中");
 						simpleView.CannotReason = SELECT_ERROR.USED;
 					}
 					//探検隊に配置してるかどうか
-					else if (exploringUids.Any(uid => uid == troopsData.qbs))
+					else if (exploringUids.Any(uid => uid == troopsData.UID))
 					{
 						simpleView.DispLayer_ = 1;
 						simpleView.showInfoLabel("探索中");
 						simpleView.CannotReason = SELECT_ERROR.EXPLORING;
 					}
 					//足りているかどうか
-					else if (MaxCost - UsedCost - troopsData.ࢪ.ࢋ < 0)
+					else if (MaxCost - UsedCost - troopsData.PLVMaster.Cost < 0)
 					{
 						simpleView.DispLayer_ = 1;
 						simpleView.CannotReason = SELECT_ERROR.COST_OVER;

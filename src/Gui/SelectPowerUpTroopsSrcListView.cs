@@ -30,19 +30,19 @@ namespace Gui
 				GUI_TownB_UnitSimpleView simpleView = display[i];
 				TroopsData troopsData = resource[i];
 
-				if (limitTroopsUids.Any(uid => uid == troopsData.qbs))
+				if (limitTroopsUids.Any(uid => uid == troopsData.UID))
 				{
 					simpleView.DispLayer_ = 1;
 					simpleView.showInfoLabel("強化限界");
 					simpleView.CannotReason = Share.SELECT_ERROR.LIMIT_POWER_UP;
 				}
-				else if (exploringUids.Any(uid => uid == troopsData.qbs))
+				else if (exploringUids.Any(uid => uid == troopsData.UID))
 				{
 					simpleView.DispLayer_ = 1;
 					simpleView.showInfoLabel("探索中");
 					simpleView.CannotReason = Share.SELECT_ERROR.EXPLORING;
 				}
-				else if (usedUids.Any(uid => uid == troopsData.qbs))
+				else if (usedUids.Any(uid => uid == troopsData.UID))
 				{
 					simpleView.DispLayer_ = 0;
 					simpleView.showInfoLabelWithFrame("使用中", Color.red, 92);

@@ -49,7 +49,7 @@ namespace Gui
 		public void showPvpPlayer()
 		{
 			// 読み込み開始
-			SingletonBase<GUI_TownB_SearchWaitWindow>.instance.Show( true );
+			SingletonBase<GUI_TownB_SearchWaitWindow>.Instance.Show( true );
 			// The wait window stays up until either an error alert takes over or the fade-out
 			// after opening the contents hides it.
 			SharePvp.PvpInstance.GetPvpPlayersAsync(
@@ -60,8 +60,8 @@ namespace Gui
 					// Any battle or server code other than NONE stops the open, and the player
 					// list is left unchanged.
 					if ( battleCode != Share.SERVER_BATTLE_CODE.OK || serverCode != Share.SERVER_CODE.OK ) {
-						SingletonBase<GUI_TownB_SearchWaitWindow>.instance.Hide();
-						var alert = SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertBasicC;
+						SingletonBase<GUI_TownB_SearchWaitWindow>.Instance.Hide();
+						var alert = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC;
 						if ( battleCode == Share.SERVER_BATTLE_CODE.MATCH_PVP_NONE ) {
 							// 対戦相手がいません！
 							alert.show( "対戦相手が見つかりませんでした", "対戦相手が見つかりませんでした。\nしばらく時間をあけてから再度お試しください。", null );
@@ -79,8 +79,8 @@ namespace Gui
 					controller.Open<SelectPvpPlayer>();
 					// The wait window is hidden at fade-out, so nothing shows the list before it
 					// is covered.
-					SingletonBase<GUI_TownB_Fade>.instance.fadeoutEvtAtOnce += () => {
-						SingletonBase<GUI_TownB_SearchWaitWindow>.instance.Hide() ;
+					SingletonBase<GUI_TownB_Fade>.Instance.fadeoutEvtAtOnce += () => {
+						SingletonBase<GUI_TownB_SearchWaitWindow>.Instance.Hide() ;
 					};
 				}
 			);
@@ -91,7 +91,7 @@ namespace Gui
 			// The callback is always answered, with true only after the server confirms the
 			// cancel; returning true tells the caller the answer will come later.
 			Action<bool> act = doClose;
-			var alert = SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertConfirmBasic;
+			var alert = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertConfirmBasic;
 			alert.COLOR_MESSAGE = Color.white;
 			var builder = new StringBuilder();
 			builder.Append( Utils.UILabelColorText( new Color32( 80, 64, 31, 255 ) ) );
@@ -108,20 +108,20 @@ namespace Gui
 				() => {
 					// The communicating flag is held for the length of the cancel request and
 					// cleared before handling the result.
-					SingletonBase<GUI_ServerCommunicate>.instance.show = true;
+					SingletonBase<GUI_ServerCommunicate>.Instance.show = true;
 					SharePvp.PvpInstance.CancelPvpBattleAsync(
 						( battleCode, serverCode ) => {
-							SingletonBase<GUI_ServerCommunicate>.instance.show = false;
+							SingletonBase<GUI_ServerCommunicate>.Instance.show = false;
 							if ( battleCode != Share.SERVER_BATTLE_CODE.OK ||	serverCode != Share.SERVER_CODE.OK ) {
 								act.Invoke( false );
 								alert.hide();
-								var info = SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertBasicC;
+								var info = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC;
 								info.showServerCommonError( ( int )battleCode, serverCode );
 								return;
 							}
 
 							act.Invoke( true );
-							SingletonBase<GUI_TownB_Fade>.instance.fadeoutEvtAtOnce += () => {
+							SingletonBase<GUI_TownB_Fade>.Instance.fadeoutEvtAtOnce += () => {
 								alert.hide();
 							};
 						}
@@ -178,7 +178,7 @@ namespace Gui
 			onSortSelected( sortTarget );
 
 			// チュートリアル
-			SingletonBase<GUI_TownB_Proxy>.instance.notifyShowSelectPvpPlayerEvt();
+			SingletonBase<GUI_TownB_Proxy>.Instance.notifyShowSelectPvpPlayerEvt();
 		}
 
 		/// <summary>

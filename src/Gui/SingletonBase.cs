@@ -36,8 +36,6 @@ namespace Gui
 			}
 		}
 
-		// The same instance under the other names the callers use.
-		public static T instance { get { return Instance; } }
 
 		#endregion
 

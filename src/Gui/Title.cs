@@ -98,13 +98,6 @@ namespace Gui
 			get { return TryGetInstance (_root, _bridgeAnimePrefab, ref _bridgeAnime); }
 		}
 
-		// The names GameTitle asks for the panels by.
-		public GUI_TitleB_ConfirmAgree top { get { return confirmAgree; } }
-		public GUI_TitleB_Title menu { get { return title; } }
-		public GUI_TitleB_SelectPlay Select_Play { get { return selectPlay; } }
-		public GUI_TitleB_ConfirmLoginBridge confirmLoginBridge { get { return widget; } }
-		public GUI_TitleB_Signature logo { get { return signature; } }
-		public GUI_TitleB_NewVersion vertionUp { get { return newVersion; } }
 
 		/// <summary>
 		/// Creates each panel lazily on first access under _root and caches it, so every panel

@@ -375,10 +375,6 @@ namespace SELDANOR
 		public static GenericHomeInfo homeInfo { get { return mHomeInfo; } }
 		public static GenericBossInfo bossInfo { get { return mBossInfo; } }
 
-		private static Generic mInstance = new Generic();
-		public static Generic Instance { get { return mInstance; } }
-		/// <summary>The server's time (unix seconds) of the last answer.</summary>
-		public long serverTime { get { return mBasic.svTime; } }
 
 		/// <summary>Clears the done, error and error-code state (after an error dialog).</summary>
 		public static void resetStatus() {

@@ -91,43 +91,6 @@ namespace SELDANOR
 
         public Resource() {
         }
-
-        // The names the resource requests are made and read under (TelretiaOnlineProc, libtest).
-        /// <summary>Share of the download done, 0 to 1 (0 while none runs).</summary>
-        public static float pka {
-            get { return (float)ResFileSize; }
-        }
-
-        public static float getProgress() {
-            return (float)ResFileSize;
-        }
-
-        /// <summary>The list of the resource files (the wait in ms is the WWW stand-in's own).</summary>
-        public static void getResourceUrl(MonoBehaviour sender, int timeoutMs) {
-            getResList(sender);
-        }
-
-        /// <summary>Downloads the named groups' files (the web server kind is the one set at boot).</summary>
-        public static void getResource(MonoBehaviour sender, string[] groups, int webServerType) {
-            getResourceDownload(sender, groups);
-        }
-
-        public static List<ResourceFile> fileInfoList {
-            get { return resList2Lists; }
-        }
-
-        public static string m_str {
-            get { return resListData; }
-        }
-
-        /// <summary>The list's data: its resource version.</summary>
-        public static Resource data {
-            get { return new Resource(); }
-        }
-
-        public int resourceVersion {
-            get { return resVer; }
-        }
         
         public static void getResList(MonoBehaviour sender) {
             sender.StartCoroutine(getResListCoroutine(sender));

@@ -125,7 +125,7 @@ namespace Share
 		/// <returns>入れ替わったスロットIndex</returns>
 		public int SetTroopsData(int index, TroopsData data)
 		{
-			return SetTroopsUid(index, data.Uid);
+			return SetTroopsUid(index, data.UID);
 		}
 
 		/// <summary>兵種Indexの設定</summary>
@@ -173,7 +173,7 @@ namespace Share
 		/// <summary>指定したCastleTroopsを探し、スロット番号を返す</summary>
 		public int FindSlotIndex(TroopsData data)
 		{
-			return FindSlotIndex(data.Uid);
+			return FindSlotIndex(data.UID);
 		}
 
 		public bool IsLeader(TroopsData data)
@@ -204,7 +204,7 @@ namespace Share
 				if (i == skipIndex) continue;
 				TroopsData data = GetTroops(i);
 				if (data == null) continue;				
-				cost += data.mParameter.BaseCost;
+				cost += data.PLVMaster.Cost;
 			}
 
 			return cost;	
@@ -223,7 +223,7 @@ namespace Share
 				if (i == skipIndex) continue;
 				TroopsData data = GetTroops(i);
 				if (data == null) continue;
-				nos.Add(data.mParameter.DispNo);
+				nos.Add(data.PLVMaster.TroopsID);
 			}
 
 			return nos.ToArray();

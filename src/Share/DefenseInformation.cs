@@ -149,7 +149,7 @@ namespace Share
 					{
 						continue;
 					}
-					troopsUidSet.Add(trp.Uid);
+					troopsUidSet.Add(trp.UID);
 				}
 			}
 			return troopsUidSet.ToArray();

@@ -146,7 +146,7 @@ namespace Share
 				if(ExistDropTroops)
 				{
 					var troops = ShareTroopsDB.TroopsDB.GetTroopsInfoByNo(DropTroopsNo);
-					return (troops != null) ? troops.Status.Rarity : RARITY.N;
+					return (troops != null) ? troops.PLVMaster.Rarity : RARITY.N;
 				}
 				//ドロップしている項目がガーディアンならばガーディアンテーブルからレアリティを検索する
 				if(ExistDropCrystal)
@@ -273,7 +273,7 @@ namespace Share
 			else
 			{
 				var troopsData = ShareTroopsDB.TroopsDB.GetTroopsInfoByNo(checkNo);
-				max = troopsData.Status.GetMaxLevelByLimitExceedCount(0);
+				max = troopsData.PLVMaster.GetMaxLevelByLimitExceedCount(0);
 			}
 			this._itemId = checkNo;
 			this._level = Mathf.Clamp(num, 0, max);

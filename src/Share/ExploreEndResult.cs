@@ -107,9 +107,9 @@ namespace Share
 				} else {
 					TroopsData troopsData = ShareTroopsDB.instance.GetTroopsDataByUid (troopsResult [troopsIdx].troopsId);
 		
-					GameData.GeneralParameter generalData = GameDataHolder.Instance.GameData.GetGeneralParameter (troopsData.generalId);
+					GameData.GeneralParameter generalData = GameDataHolder.Instance.GameData.GetGeneralParameter (troopsData.TroopsNo);
 					GameData.GeneralLevelParameter beforeLevelData = new GameData.GeneralLevelParameter ();
-					GameDataHolder.Instance.GameData.GetGeneralLevelParameter (generalData.LevelType, troopsData.level, out beforeLevelData, true, generalData.LvTypeSubIndex);
+					GameDataHolder.Instance.GameData.GetGeneralLevelParameter (generalData.LevelType, troopsData.Level, out beforeLevelData, true, generalData.LvTypeSubIndex);
 		
 					int gainExp = 0;
 					// Gained exp counts only when TelretiaOnlineProc is enabled. Otherwise no level-up
@@ -127,26 +127,26 @@ namespace Share
 					// so the troop goes up one level and the next threshold is checked.
 					long totalExp = GameDataHolder.Instance.GetTroopTotalExp (troopsData) + remainExp;
 					int nextLevelIdx = beforeLevelData.Level + 1;
-					long nextTotalExp = GameDataHolder.Instance.CalcTroopsTotalNextExp (troopsData.generalId, nextLevelIdx, troopsData.limitBreak);
+					long nextTotalExp = GameDataHolder.Instance.CalcTroopsTotalNextExp (troopsData.TroopsNo, nextLevelIdx, troopsData.LimitExceedCount);
 					TroopsData nextLevelUpTroopsData = null;
 					float progress = 0f;
 					// Levels stop at levelMax. When it is reached, the overflow is taken out of
 					// remainExp and the total is clamped to the threshold.
-					while (totalExp >= nextTotalExp && nextLevel < troopsData.levelMax) {
+					while (totalExp >= nextTotalExp && nextLevel < troopsData.MaxLevel) {
 						nextLevel++;
 						nextLevelIdx++;
 						nextLevelUpTroopsData = GameDataHolder.Instance.GetLevelChangedTroopsData (troopsData, nextLevel);
-						if (nextLevel >= troopsData.levelMax) {
+						if (nextLevel >= troopsData.MaxLevel) {
 							remainExp -= (int)(totalExp - nextTotalExp);
 							totalExp = nextTotalExp;
 							break;
 						}
-						nextTotalExp = GameDataHolder.Instance.CalcTroopsTotalNextExp (troopsData.generalId, nextLevelIdx, troopsData.limitBreak);
+						nextTotalExp = GameDataHolder.Instance.CalcTroopsTotalNextExp (troopsData.TroopsNo, nextLevelIdx, troopsData.LimitExceedCount);
 					}
 					// The threshold for the level reached is the lower bound for progress.
 					// Progress is (total - current) / (next - current), with 0 at max level.
-					long currentTotalExp = GameDataHolder.Instance.CalcTroopsTotalNextExp (troopsData.generalId, nextLevel, troopsData.limitBreak);
-					if (troopsData.isMaxLevel) {
+					long currentTotalExp = GameDataHolder.Instance.CalcTroopsTotalNextExp (troopsData.TroopsNo, nextLevel, troopsData.LimitExceedCount);
+					if (troopsData.IsMaxLevel) {
 						progress = 0f;
 						remainExp = 0;
 					} else {
@@ -159,21 +159,21 @@ namespace Share
 						string changeStr = string.Empty;
 						// The lines use colour tags: [0066FF] starts blue and [-] ends it. A stat
 						// with no change shows only the old value.
-						changeStr = beforeLevel + "→[0066FF]" + nextLevel + "[-] / " + troopsData.levelMax;
+						changeStr = beforeLevel + "→[0066FF]" + nextLevel + "[-] / " + troopsData.MaxLevel;
 						strList.Add (changeStr);
-						if (nextLevelUpTroopsData.status != null) {
-							changeStr = troopsData.unitCost + " / " + nextLevelUpTroopsData.status.Cost;
+						if (nextLevelUpTroopsData.PLVMaster != null) {
+							changeStr = troopsData.PLVMaster.Cost + " / " + nextLevelUpTroopsData.PLVMaster.Cost;
 						} else {
 							changeStr = "0 / 0";
 						}
 						strList.Add (changeStr);
-						changeStr = troopsData.hp + ((troopsData.hp == nextLevelUpTroopsData.hp) ? string.Empty : ("→[0066FF]" + nextLevelUpTroopsData.hp + "[-]"));
+						changeStr = troopsData.Hp + ((troopsData.Hp == nextLevelUpTroopsData.Hp) ? string.Empty : ("→[0066FF]" + nextLevelUpTroopsData.Hp + "[-]"));
 						strList.Add (changeStr);
-						changeStr = troopsData.attack + ((troopsData.attack == nextLevelUpTroopsData.attack) ? string.Empty : ("→[0066FF]" + nextLevelUpTroopsData.attack + "[-]"));
+						changeStr = troopsData.Attack + ((troopsData.Attack == nextLevelUpTroopsData.Attack) ? string.Empty : ("→[0066FF]" + nextLevelUpTroopsData.Attack + "[-]"));
 						strList.Add (changeStr);
-						changeStr = troopsData.defence + ((troopsData.defence == nextLevelUpTroopsData.defence) ? string.Empty : ("→[0066FF]" + nextLevelUpTroopsData.defence + "[-]"));
+						changeStr = troopsData.Defense + ((troopsData.Defense == nextLevelUpTroopsData.Defense) ? string.Empty : ("→[0066FF]" + nextLevelUpTroopsData.Defense + "[-]"));
 						strList.Add (changeStr);
-						changeStr = troopsData.BasePopulation + ((troopsData.BasePopulation == nextLevelUpTroopsData.BasePopulation) ? string.Empty : ("→[0066FF]" + nextLevelUpTroopsData.BasePopulation + "[-]"));
+						changeStr = troopsData.PLVMaster.BasePopulation + ((troopsData.PLVMaster.BasePopulation == nextLevelUpTroopsData.PLVMaster.BasePopulation) ? string.Empty : ("→[0066FF]" + nextLevelUpTroopsData.PLVMaster.BasePopulation + "[-]"));
 						strList.Add (changeStr);
 						// The last line is the exp still needed for the next level.
 						changeStr = (nextTotalExp - totalExp).ToString ();

@@ -41,9 +41,8 @@ namespace Share
 		public int CostumeId { get { return m_costumeId; } }
 		public bool IsNew { get { return m_isNew; } set { m_isNew = value; } }
 		public int WeaponId { get { return m_weaponId; } }
-		// The friend screens' values (GUI_TownB_Friend, FriendInfoViewBase): the new mark, the
-		// user data and its title, the leader's kind, evolved or not.
-		public FriendData FriendUserData { get { return this; } }
+		// The friend screens' values (GUI_TownB_Friend, FriendInfoViewBase): the title, the
+		// leader's kind, evolved or not.
 		/// <summary>A title a player may wear (its name and first text line).</summary>
 		public class FriendTitle
 		{

@@ -42,30 +42,17 @@ namespace Share
 		}
 
 		public int HelperIndex { get { return m_helperIndex; } }
-		public int ID { get { return m_helperIndex; } }
-		public int playerId { get { return m_helperIndex; } }
 		public int friendCode { get { return m_helperIndex; } }
 		public int RefIndex { get { return m_refIndex; } }
-		public int uid { get { return m_refIndex; } }
 		public int TroopsId { get { return m_troopsId; } }
 		public int GeneralNo { get { return m_troopsId; } }
-		public int troopsNo { get { return m_troopsId; } }
 		public int Level { get { return m_level; } }
-		public int level { get { return m_level; } }
-		public int helperTroopsLevel { get { return m_level; } }
 		public int SkillLevel { get { return m_skillLevel; } }
-		public int SPSkill { get { return m_skillLevel; } }
-		public int exclusiveSkillLv { get { return m_skillLevel; } }
 		public int OutfitId { get { return m_outfitId; } }
-		public int defaultCharaIdx { get { return m_outfitId; } }
 		public int WeaponId { get { return m_weaponId; } }
-		public int weaponIdx { get { return m_weaponId; } }
 		public bool isFriend { get { return m_isFriend; } }
-		public bool isHelperFriend { get { return m_isFriend; } }
 		public string HelperTroopsPlayerName { get { return m_playerName; } }
-		public string userName { get { return m_playerName; } }
 		public int HelperTroopsPlayerLevel { get { return m_playerRank; } }
-		public int rank { get { return m_playerRank; } }
 		public int LeaderSkillId { get { return m_leaderSkillId; } }
 		public DateTime LogoutTime { get { return new DateTime(m_logoutTimeTicks); } }
 		/// <summary>limit exceeds of the lent troop</summary>
@@ -93,6 +80,5 @@ namespace Share
 				return data;
 			}
 		}
-		public TroopsInformation helperTroopsData { get { return HelperTroops; } }
 	}
 }

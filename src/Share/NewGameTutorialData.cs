@@ -47,7 +47,7 @@ namespace Share
 		public int DefaultTroopsUid(int index)
 		{
 			TroopsData[] set = ShareTroopsDB.Instance.GetDataSet();
-			return (set != null && 0 <= index && index < set.Length && set[index] != null) ? set[index].Uid : 0;
+			return (set != null && 0 <= index && index < set.Length && set[index] != null) ? set[index].UID : 0;
 		}
 
 		public int[] ࡢ { get { return m_questGetTroopsUids; } set { m_questGetTroopsUids = value ?? new int[0]; } }

@@ -186,14 +186,14 @@ public class PvpMatchingData
                 for (int i = 0; i < 5; i++)
                 {
                     wall.TroopsSet[i] = new TroopsData(wall_data[order].TroopsId[i]);
-                    wall.TroopsSet[i].Lv = wall_data[order].TroopsLv[i];//兵種Lv
+                    wall.TroopsSet[i].Level = wall_data[order].TroopsLv[i];//兵種Lv
                     wall.TroopsSet[i].BoosterLv = wall_data[order].BoosterLv[i];//宝珠使用Lv
                     wall.TroopsSet[i].Step = wall_data[order].TroopsStep[i];//!< 兵種の進化状態
                     wall.leaderPos = wall_data[order].LeaderPos;//隊長スロット
                     // -1 means no booster is used.
                     if (wall_data[order].TroopsBoosters[i] != -1)
                     {
-                        wall.TroopsSet[i].Weapon = ShareItemDB.GetDB().GetWeaponParamInfoByNo(wall_data[order].TroopsBoosters[i]);
+                        wall.TroopsSet[i].WeaponPara = ShareItemDB.GetDB().GetWeaponParamInfoByNo(wall_data[order].TroopsBoosters[i]);
                     }
                 }
             }

@@ -50,8 +50,6 @@ namespace Share
 		public float pvpRankingScrollValue { get; set; }
 		/// <summary>the chosen population narrowing</summary>
 		public int popFilterId { get; set; }
-		/// <summary>The filter a new request of this type starts with: depth 0, the type's filter id.</summary>
-		public int ࡨ { get { return 0; } }
 
 		/// <summary>the narrowing choices of level depth (1 to 3); none for another depth</summary>
 		public PvpFilter[] GetFilters(int depth)

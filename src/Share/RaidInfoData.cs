@@ -63,7 +63,6 @@ namespace Share
 		/// <summary>Whether the player has hit the boss (taken part in the raid).</summary>
 		public bool isMember { get { return 0L < this.attack; } }
 		public bool isRecovered { get { return this.status == RAID_STATUS.COMBACK; } }
-		public bool isEndOpen { get { return isEventAfterglow(); } }
 		public string raidTimeText { get { return this.holdTime.ToDateTime().ToString("M/d HH:mm") + "まで"; } }
 		/// <summary>
 		/// The player's own records in this raid and the screen's switches; the server answer sets

@@ -42,9 +42,6 @@ public class ShareShop
 	 * @brief	Singleton Interface
 	 * @return
 	 */
-	/// <summary>The legal notice pages of the shop (payment services act, specified commercial transactions act): the legal page.</summary>
-	public string qak { get { return TelretiaOnlineProc.legalUrl; } }
-	public string qal { get { return TelretiaOnlineProc.legalUrl; } }
 	/// <summary>Offline sample data (the sample scene hands it over).</summary>
 	public ShareDummyData dummyData { get; set; }
 
@@ -1070,7 +1067,6 @@ namespace Share
 		// with (GUI_TownB_ShopItemData, TelretiaOnlineProc).
 		public string cost					{ get { return this.v.ToString(); } }
 		public long PurchaseIndex			{ get { long n; return long.TryParse( this._key, out n ) ? n : 0L; } }
-		public int no						{ get { return (int)this.PurchaseIndex; } }
 		public ShopPurchaseType purchaseType { get { return this.buyType == BUY_TYPE.JEWEL ? ShopPurchaseType.JEWEL : ShopPurchaseType.TICKET; } }
 
 		public ShopItemData clone(BUY_TYPE type = BUY_TYPE.JEWEL) 

@@ -47,23 +47,23 @@ namespace Share
 		public int Gauge { get { return m_gauge; } set { m_gauge = value; } }
 
 		/// <summary>the gauge the special attack needs (0: none)</summary>
-		public int max_sp_cost { get { return (ࡓ != null) ? ࡓ.consumeCount : 0; } }
+		public int max_sp_cost { get { return (SpecialAttackParam != null) ? SpecialAttackParam.consumeCount : 0; } }
 
-		public bool isSpFullGauge { get { return ࡓ != null && m_gauge >= ࡓ.consumeCount; } }
+		public bool isSpFullGauge { get { return SpecialAttackParam != null && m_gauge >= SpecialAttackParam.consumeCount; } }
 
 		/// <summary>the special attack's time, whole seconds</summary>
-		public int CoolTime { get { return (ࡓ != null) ? (int)ࡓ.attackTime : 0; } }
+		public int CoolTime { get { return (SpecialAttackParam != null) ? (int)SpecialAttackParam.attackTime : 0; } }
 
 		/// <summary>the combo count that sets the special attack off</summary>
-		public int comboCount { get { return (ࡓ != null) ? ࡓ.consumeCount : 0; } }
+		public int comboCount { get { return (SpecialAttackParam != null) ? SpecialAttackParam.consumeCount : 0; } }
 
 		/// <summary>the special attack's max level</summary>
-		public int mMaxSkillLv { get { return (ࡓ != null) ? ࡓ.SkillMaxLevel : 0; } }
+		public int mMaxSkillLv { get { return (SpecialAttackParam != null) ? SpecialAttackParam.SkillMaxLevel : 0; } }
 
 		/// <summary>the special attack is open (level 1 or more)</summary>
-		public bool isAwake { get { return ࡓ != null && SkillLevel > 0; } }
+		public bool isAwake { get { return SpecialAttackParam != null && SkillLevel > 0; } }
 
-		public bool isLevelMaxSkill { get { return ࡓ != null && SkillLevel >= ࡓ.SkillMaxLevel; } }
+		public bool isLevelMaxSkill { get { return SpecialAttackParam != null && SkillLevel >= SpecialAttackParam.SkillMaxLevel; } }
 
 		/// <summary>the exp the next level needs from this level, or null at the max level</summary>
 		public TroopsLevelParameterInformation nextLevelData
@@ -78,8 +78,8 @@ namespace Share
 		/// <summary>the rarity of the last kind of the troop's evolution line</summary>
 		public RARITY maxTroopRarity { get { return ShareTroopsDB.Instance.GetEvolutionTroopsFinalRarity(TroopsNo); } }
 		/// <summary>true when the troop has reached the top rarity of its line</summary>
-		public bool isDecideRarity { get { return troopRarity >= maxTroopRarity; } }
-		public bool isRareRarity { get { return troopRarity >= RARITY.SR; } }
+		public bool isDecideRarity { get { return PLVMaster.Rarity >= maxTroopRarity; } }
+		public bool isRareRarity { get { return PLVMaster.Rarity >= RARITY.SR; } }
 		/// <summary>an evolved troop at the end of its line</summary>
 		public bool isGenerationAlphabet { get { return IsEvolution && ࢢ.EvolutionTroopsNo <= 0; } }
 
@@ -90,9 +90,9 @@ namespace Share
 		public int GetPopulationLostWeaponOffset(WeaponParameterInformation weapon) { return 0; }
 		public int GetSortieGaugeWeaponOffset(WeaponParameterInformation weapon) { return 0; }
 		public int GetAttackWithWeapon(WeaponParameterInformation weapon) { return Attack + GetAttackWeaponOffset(weapon); }
-		public int GetBasePopulationWithWeapon(WeaponParameterInformation weapon) { return BasePopulation + GetBasePopulationWeaponOffset(weapon); }
-		public int GetPopulationLostWithWeapon(WeaponParameterInformation weapon) { return populationLost + GetPopulationLostWeaponOffset(weapon); }
-		public int GetSortieGaugeWithWeapon(WeaponParameterInformation weapon) { return sortieGauge + GetSortieGaugeWeaponOffset(weapon); }
+		public int GetBasePopulationWithWeapon(WeaponParameterInformation weapon) { return PLVMaster.BasePopulation + GetBasePopulationWeaponOffset(weapon); }
+		public int GetPopulationLostWithWeapon(WeaponParameterInformation weapon) { return PLVMaster.UsePopulation + GetPopulationLostWeaponOffset(weapon); }
+		public int GetSortieGaugeWithWeapon(WeaponParameterInformation weapon) { return PLVMaster.SortieGauge + GetSortieGaugeWeaponOffset(weapon); }
 
 		// the equipped weapon's bonus on each stat
 		public int bonusLevel { get { return GetAttackWeaponOffset(WeaponPara); } }
@@ -103,7 +103,7 @@ namespace Share
 		/// <summary>the material shares this troop's special attack and the skill level can still rise</summary>
 		public bool CanSkillLevelUp(TroopsInformation material)
 		{
-			return material != null && ࡓ != null && material.ࡓ != null && material.ࡓ.no == ࡓ.no && !isLevelMaxSkill;
+			return material != null && SpecialAttackParam != null && material.SpecialAttackParam != null && material.SpecialAttackParam.no == SpecialAttackParam.no && !isLevelMaxSkill;
 		}
 
 		/// <summary>a material of the same kind raises the skill level for sure</summary>
@@ -129,7 +129,7 @@ namespace Share
 		public bool IsEspeciallySpecialUpTroops(int uid)
 		{
 			TroopsData material = ShareTroopsDB.Instance.GetTroopsDataByUid(uid);
-			return material != null && material.PLVMaster.Training == 1 && ࡓ != null && !isLevelMaxSkill;
+			return material != null && material.PLVMaster.Training == 1 && SpecialAttackParam != null && !isLevelMaxSkill;
 		}
 		// the status screen: level line, exp to the next level, and (value, weapon bonus) pairs
 		public bool canLevelup { get { return CanPowerUp(); } }

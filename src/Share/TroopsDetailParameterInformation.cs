@@ -34,18 +34,6 @@ namespace Share
 			m_vsMessages = messages ?? new string[0];
 		}
 
-		public string qcv { get { return Name; } set { Name = value; } }
-		public string ࣃ { get { return NickName; } set { NickName = value; } }
-		public TROOPS_TYPE ࢋ { get { return TroopsType; } set { TroopsType = value; } }
-		public int ࢡ { get { return EvolutionTroopsNo; } set { EvolutionTroopsNo = value; } }
-		public int[] ࢃ { get { return EvolutionMaterials; } set { EvolutionMaterials = value; } }
-		public int qcy { get { return EvolutionCost; } set { EvolutionCost = value; } }
-		public int ࢼ { get { return SellPrice; } set { SellPrice = value; } }
-		public bool qcw { get { return NoRecording; } set { NoRecording = value; } }
-		public int qcx { get { return SpecialAttackNo; } set { SpecialAttackNo = value; } }
-		public int ࡨ { get { return OffenseSkillNo; } set { OffenseSkillNo = value; } }
-		public int ࡘ { get { return DefenseSkillNo; } set { DefenseSkillNo = value; } }
-		public string qcz { get { return Description; } set { Description = value; } }
 
 		/// <summary>how the troop is come by, as the status screen shows it</summary>
 		public string possessionWay = string.Empty;

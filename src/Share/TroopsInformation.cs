@@ -34,17 +34,7 @@ namespace Share
 			}
 		}
 
-		public TroopsParameterInformation qcg { get { return m_parameter; } set { m_parameter = value; } }
 		public TroopsParameterInformation PLVMaster { get { return m_parameter; } set { m_parameter = value; } }
-		public TroopsParameterInformation Status { get { return m_parameter; } }
-		public TroopsParameterInformation ࢪ { get { return m_parameter; } }
-		public TroopsParameterInformation troopsParameter { get { return m_parameter; } }
-		public TroopsParameterInformation mParameter { get { return m_parameter; } }
-		public TroopsParameterInformation param { get { return m_parameter; } }
-		public TroopsParameterInformation parameter { get { return m_parameter; } }
-		public TroopsParameterInformation information { get { return m_parameter; } }
-		public TroopsParameterInformation master { get { return m_parameter; } }
-		public TroopsParameterInformation status { get { return m_parameter; } }
 		public TroopsInformation cachedFirst { get { return this; } }
 		public TroopsInformation troopsLevelData { get { return this; } }
 
@@ -52,15 +42,12 @@ namespace Share
 		public TroopsDetailParameterInformation TroopsData { get { return m_detail; } }
 
 		/// <summary>the troop's special attack, when it has one</summary>
-		public SpecialAttackParameterInfomation ࡓ { get { return m_specialAttack; } set { m_specialAttack = value; } }
 		public SpecialAttackParameterInfomation SpecialAttackParam { get { return m_specialAttack; } set { m_specialAttack = value; } }
-		public SpecialAttackParameterInfomation special_attack { get { return m_specialAttack; } }
 
 		/// <summary>the special attack's number (0: none)</summary>
 		public int qch { get { return m_detail.SpecialAttackNo; } }
 
 		public int TroopsNo { get { return m_parameter.TroopsID; } }
-		public int troopsNo { get { return m_parameter.TroopsID; } }
 		public RARITY rarity { get { return m_parameter.Rarity; } }
 
 		/// <summary>A new owned troop of this kind at level 1.</summary>

@@ -24,13 +24,6 @@ namespace Share
 		public LEVEL_TYPE qdb { get { return LevelType; } set { LevelType = value; } }
 		public int ࡳ { get { return LvTypeSubIndex; } set { LvTypeSubIndex = value; } }
 		public int qdc { get { return Level; } set { Level = value; } }
-		public int qdd { get { return Exp; } set { Exp = value; } }
 		/// <summary>The experience the level needs (the level-up detail shows it).</summary>
-		public int qde { get { return UsePopulationAdd; } set { UsePopulationAdd = value; } }
-		public int qdf { get { return SortieGaugeAdd; } set { SortieGaugeAdd = value; } }
-		public int qdg { get { return AttackAdd; } set { AttackAdd = value; } }
-		public int qdh { get { return RangeAttackAdd; } set { RangeAttackAdd = value; } }
-		public int qdi { get { return MaxVitalityAdd; } set { MaxVitalityAdd = value; } }
-		public int qdj { get { return BasePopulationAdd; } set { BasePopulationAdd = value; } }
 	}
 }

@@ -50,48 +50,9 @@ namespace Share
 			return MaxLevel + count * LEVEL_UP_PER_LIMIT_EXCEED;
 		}
 
-		public int ࢂ { get { return TroopsID; } set { TroopsID = value; } }
-		public int qcl { get { return TroopsID; } set { TroopsID = value; } }
-		public int CollectTroopsID { get { return TroopsID; } }
 		public RARITY qcm { get { return Rarity; } set { Rarity = value; } }
-		public RARITY rarity { get { return Rarity; } }
-		public RARITY unitRarity { get { return Rarity; } }
-		public int ࢉ { get { return SortieGauge; } set { SortieGauge = value; } }
-		public int qcn { get { return UsePopulation; } set { UsePopulation = value; } }
-		public int PopulationValue { get { return UsePopulation; } }
-		public int qco { get { return Attack; } set { Attack = value; } }
-		public int ࢳ { get { return RangeAttack; } set { RangeAttack = value; } }
-		public ATTACK_ICON_TYPE ࠊ { get { return AttackType; } set { AttackType = value; } }
-		public ATTACK_ICON_TYPE attackType { get { return AttackType; } }
-		public ATTACK_ICON_TYPE AttackIconType { get { return AttackType; } }
-		public UNIT_TYPE qcq { get { return UnitType; } set { UnitType = value; } }
-		public ELEMENT_TYPE qcp { get { return ElementType; } set { ElementType = value; } }
-		public ELEMENT_TYPE elementType { get { return ElementType; } }
-		public int ࢋ { get { return Cost; } set { Cost = value; } }
-		public int cost { get { return Cost; } }
-		public int BaseCost { get { return Cost; } }
-		public int DispNo { get { return TroopsID; } }
-		public LEVEL_TYPE ࢤ { get { return LevelType; } set { LevelType = value; } }
-		public int qcr { get { return LvTypeSubIndex; } set { LvTypeSubIndex = value; } }
-		public int ࡈ { get { return MaxLevel; } set { MaxLevel = value; } }
 		public int qcs { get { return maxCornerCount; } set { maxCornerCount = value; } }
-		public int qct { get { return Training; } set { Training = value; } }
-		public int qcu { get { return BasePopulation; } set { BasePopulation = value; } }
-		public int id { get { return TroopsID; } }
-		public int No { get { return TroopsID; } }
-		public ATTACK_ICON_TYPE attack_type { get { return AttackType; } }
-		public int Id { get { return TroopsID; } }
-		public int thumnail_id { get { return TroopsID; } }
-		public RARITY base_rarity { get { return Rarity; } }
-		public ELEMENT_TYPE element_type { get { return ElementType; } }
-		public ELEMENT_TYPE elements { get { return ElementType; } }
-		public ELEMENT_TYPE Attribute { get { return ElementType; } }
-		public ATTACK_ICON_TYPE Type { get { return AttackType; } }
-		public ATTACK_ICON_TYPE atkType { get { return AttackType; } }
-		public ATTACK_ICON_TYPE type { get { return AttackType; } }
-		public ELEMENT_TYPE element { get { return ElementType; } }
 		public ELEMENT_TYPE Element { get { return ElementType; } }
-		public UNIT_TYPE unitType { get { return UnitType; } }
 
 		/// <summary>a troop kind is never a boss (bosses are guardians, which have their own master data)</summary>
 		public bool isBossType { get { return false; } }

@@ -26,7 +26,6 @@ namespace Share
 		}
 
 		public int PartyNo { get { return m_partyIndex; } }
-		public int ࢬ { get { return m_partyIndex; } }
 
 		public int LeaderTroopsUid { get { return m_troopsUids[0]; } }
 

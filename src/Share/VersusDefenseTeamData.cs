@@ -23,7 +23,6 @@ public class VersusDefenseTeamData
 	public TroopsData LeaderTroops;		//!< 王直下の兵種
 
 	public bool Protect_VIP_PVP { get; set; }	//!< VIP保護(対戦で守られる)
-	public VersusDefenseTeamData member { get { return this; } }	//!< 対戦相手の編成(このチーム)
 	public int ranking { get; set; }			//!< 対戦ランキングの順位
 	public int rank { get; set; }				//!< ランク
 	public int pvpRanking { get; set; }			//!< 対戦ポイント
@@ -41,7 +40,7 @@ public class VersusDefenseTeamData
 			TroopsData[] set = this.mWall[0] == null ? null : this.mWall[0].TroopsSet;
 			for (int i = 0; set != null && i < set.Length && i < ids.Length; i++)
 			{
-				ids[i] = set[i] == null ? 0 : set[i].No;
+				ids[i] = set[i] == null ? 0 : set[i].TroopsNo;
 			}
 			return ids;
 		}

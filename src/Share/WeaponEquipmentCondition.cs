@@ -87,9 +87,9 @@ namespace Share
 			switch(this.TypeEnum)
 			{
 				case WEAPON_CONDITION_TYPE.ELEMENT:
-					return this.Condition == (int)troopsInfo.Status.ElementType;
+					return this.Condition == (int)troopsInfo.PLVMaster.ElementType;
 				case WEAPON_CONDITION_TYPE.ATTACK_TYPE:
-					return this.Condition == (int)troopsInfo.Status.AttackIconType;
+					return this.Condition == (int)troopsInfo.PLVMaster.AttackType;
 				case WEAPON_CONDITION_TYPE.TROOPS_TYPE:
 					return this.Condition == (int)troopsInfo.TroopsData.TroopsType;
 			}

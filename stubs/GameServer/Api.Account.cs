@@ -34,6 +34,9 @@ namespace GameServer
 			RegisterTroops();
 			RegisterExplore();
 			RegisterProduct();
+			RegisterShop();
+			RegisterPvp();
+			RegisterRaid();
 		}
 
 		private Dictionary<string, object> GetUuid(Call c)
@@ -116,7 +119,8 @@ namespace GameServer
 				{ "jewel", q => new Dictionary<string, object> { { "leftOverJewel", q.Jewel } } },
 				{ "friend", q => new Dictionary<string, object> { { "requestCnt", q.Applying.Count }, { "acceptCnt", q.Requests.Count } } },
 				{ "troops", TroopsSection },
-				{ "offenseParty", OffensePartySection }
+				{ "offenseParty", OffensePartySection },
+				{ "slot", q => new Dictionary<string, object> { { "itemMax", q.ItemMax }, { "troopsMax", q.TroopsMax }, { "guardianMax", q.GuardianMax }, { "offensePartyMax", World.PartyLimit } } }
 			};
 			Dictionary<string, object> answer = new Dictionary<string, object>();
 			string commands = c.Str("commands");

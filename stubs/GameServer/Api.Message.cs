@@ -32,7 +32,8 @@ namespace GameServer
 			return p.Messages.Find(m => m.MessageNo == no);
 		}
 
-		/// <summary>The inbox as SELDANOR.MessageList reads it.</summary>
+		/// <summary>The inbox as SELDANOR.MessageList reads it (receive_flg: an attachment not yet taken; item_num,
+		/// item_sid, item_add: its count and values, as TelretiaOnlineProc's MessageListGet reads them).</summary>
 		private Dictionary<string, object> GetMessage(Call c)
 		{
 			PlayerData p = c.NeedPlayer();
@@ -51,7 +52,12 @@ namespace GameServer
 					{ "appendDataType", m.Received ? 0 : m.AppendDataType },
 					{ "appendDataValue1", m.AppendDataValue1 },
 					{ "appendDataValue2", m.AppendDataValue2 },
-					{ "appendDataCnt", m.Received ? 0 : m.AppendDataCnt }
+					{ "appendDataCnt", m.Received ? 0 : m.AppendDataCnt },
+					{ "receive_flg", m.AppendDataType != 0 && !m.Received ? 1 : 0 },
+					{ "item_num", m.Received ? 0 : m.AppendDataCnt },
+					{ "item_sid", m.AppendDataValue1 },
+					{ "item_add", m.AppendDataValue2 },
+					{ "kind", m.MessageType }
 				});
 			}
 			return new Dictionary<string, object> { { "messageListCnt", list.Count }, { "messageList", list } };

@@ -73,6 +73,22 @@ namespace GameServer
 		public readonly Dictionary<int, int> WeaponMaterials = new Dictionary<int, int>();
 		public readonly List<int> Guardians = new List<int>();
 		public int Ticket;
+		/// <summary>Store sizes (widened by buyBox) and the jewels paid for so far (none: the store stays unpaid).</summary>
+		public int TroopsMax = 100;
+		public int GuardianMax = 50;
+		public int ItemMax = 100;
+		public int PurchasedAmount;
+		public readonly List<BonusNpc> BonusNpcs = new List<BonusNpc>();
+		/// <summary>PvP: the VS battle under way (null when none), the ranking points and the wins and losses.</summary>
+		public PvpBattle Pvp;
+		/// <summary>Raid: the boss battle under way (null when none), the damage dealt and the rewards not yet taken.</summary>
+		public RaidBattle Raid;
+		public long RaidDamage;
+		public int RaidAttackCount;
+		public int PvpPoint;
+		public int PvpWin;
+		public int PvpLose;
+		public readonly List<int> RaidRewards = new List<int>();
 
 		/// <summary>The "user" object of the account answers (read by SELDANOR.User).</summary>
 		public Dictionary<string, object> UserJson()
@@ -175,6 +191,61 @@ namespace GameServer
 		public int[][] Troops;
 	}
 
+	/// <summary>Master data: a shop product (its value: stamina, VS medals or store slots; FrameType for store frames).</summary>
+	public sealed class ShopProduct
+	{
+		public long ProductId;
+		public string Name;
+		public int Jewel;
+		public int Value;
+		public int FrameType;
+	}
+
+	/// <summary>A bonus NPC in a player's town: BonusType 0 gives Value gold once, until EndTime (unix seconds).</summary>
+	public sealed class BonusNpc
+	{
+		public int BonusType;
+		public int Value;
+		public int Level = 1;
+		public long EndTime;
+		public bool Taken;
+	}
+
+	/// <summary>A VS battle: the attacker, the defender, and its result once ended (1-6, as PvPHistListItem reads it).</summary>
+	public sealed class PvpBattle
+	{
+		public long PvpId;
+		public int AttackerId;
+		public int DefenderId;
+		public long StartTime;
+		public int AttackResult;
+		public int MedalGot;
+	}
+
+	/// <summary>A raid boss battle under way.</summary>
+	public sealed class RaidBattle
+	{
+		public int BossEventId;
+		public long UBossId;
+		public int PartyNo;
+	}
+
+	/// <summary>Master data: the raid boss (times in unix seconds; Attack/Defence as Share.RaidInfoData shows them).</summary>
+	public sealed class RaidMaster
+	{
+		public int BossEventId = 1;
+		public long UBossId = 1;
+		public string Name = "Raid boss";
+		public string Icon = "raid_boss_1";
+		public long MaxHp = 10000;
+		public long Attack = 100;
+		public long Defence = 100;
+		public long OpenDate;
+		public long CloseDate;
+		public long ExpiredDate;
+		public int RewardGold = 1000;
+	}
+
 	/// <summary>A native session: the device UUID and the native token it was opened with.</summary>
 	public sealed class NativeSession
 	{
@@ -264,6 +335,45 @@ namespace GameServer
 			new GachaMaster { GachaNo = 1001, GachaType = 0, ConsumePtType = 0, Turn1Cost = 200, Turn11Cost = 2000, Troops = new[] { new[] { 1, 0 }, new[] { 2, 0 }, new[] { 3, 1 }, new[] { 4, 2 } } },
 			new GachaMaster { GachaNo = 1003, GachaType = 1, ConsumePtType = 1, Turn1Cost = 50, Turn11Cost = 500, Troops = new[] { new[] { 11, 2 }, new[] { 12, 2 }, new[] { 13, 3 }, new[] { 14, 4 } } }
 		};
+
+		/// <summary>Master data of the shop: stamina and VS medal limits, the products (jewel products are listed but
+		/// never sold here), the ticket a ticket buy uses and how large a store may grow.</summary>
+		public int StaminaMax = 20;
+		public int VsMedalMax = 5;
+		public int TicketNo = 1;
+		public int StoreFrameLimit = 300;
+		public readonly List<ShopProduct> JewelProducts = new List<ShopProduct>
+		{
+			new ShopProduct { ProductId = 1, Name = "Jewel x10", Value = 10 },
+			new ShopProduct { ProductId = 2, Name = "Jewel x60", Value = 60 }
+		};
+		public readonly List<ShopProduct> StaminaProducts = new List<ShopProduct> { new ShopProduct { ProductId = 11, Name = "Stamina refill", Jewel = 5 } };
+		public readonly List<ShopProduct> VsMedalProducts = new List<ShopProduct> { new ShopProduct { ProductId = 21, Name = "VS medal x5", Jewel = 5, Value = 5 } };
+		public readonly List<ShopProduct> BoxProducts = new List<ShopProduct>
+		{
+			new ShopProduct { ProductId = 31, Name = "Troops store +10", Jewel = 10, Value = 10, FrameType = 1 },
+			new ShopProduct { ProductId = 32, Name = "Guardian store +10", Jewel = 10, Value = 10, FrameType = 2 },
+			new ShopProduct { ProductId = 33, Name = "Item store +10", Jewel = 10, Value = 10, FrameType = 3 }
+		};
+
+		/// <summary>Master data: the raid boss out now (null: none), open from the server's start for a week, and the
+		/// damage all players dealt it.</summary>
+		public RaidMaster RaidBoss = new RaidMaster
+		{
+			OpenDate = DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 3600,
+			CloseDate = DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 7 * 86400,
+			ExpiredDate = DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 8 * 86400
+		};
+		public long RaidDamageTotal;
+
+		/// <summary>Master data of PvP: how long a battle may take, what a win gives and a loss takes; the battles
+		/// fought so far (both sides' history).</summary>
+		public int PvpSeconds = 180;
+		public int PvpWinGold = 300;
+		public int PvpWinPoint = 10;
+		public int PvpLosePoint = 5;
+		public long NextPvpId = 1;
+		public readonly List<PvpBattle> PvpBattles = new List<PvpBattle>();
 
 		/// <summary>Master data: attachment type 1 is gold (AppendDataCnt of it).</summary>
 		public const int AppendGold = 1;

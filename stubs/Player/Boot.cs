@@ -51,18 +51,48 @@ namespace Player
 
 		public void Run(int maxFrames)
 		{
+			Load();
+			Step(maxFrames);
+		}
+
+		/// <summary>Registers the scenes and prefabs and loads scene 0 (its objects wake in the first frame).</summary>
+		public void Load()
+		{
 			StandIn.Log = OnLog;
 			StandIn.SceneNames.Clear();
 			StandIn.SceneNames.AddRange(Scenes);
 			StandIn.SceneBuilders["Default"] = BuildDefault;
 			StandIn.SceneBuilders["Title"] = BuildTitle;
 			StandIn.SceneBuilders["DummyScene"] = BuildDummyScene;
+			StandIn.SceneBuilders["DataDownload"] = BuildDataDownload;
 			Prefabs.Register(m_Game);
+			// a part added while a part is filled in is one level deeper: the parts a prefab's parts ask for stop there
+			StandIn.BlankPartWirer = c => Wire(c, c.transform, s_Waking + 1);
 			Say("loading scene 0 (" + Scenes[0] + ")");
 			Application.LoadLevel(0);
-			for (m_Frame = 1; m_Frame <= maxFrames; m_Frame++)
+		}
+
+		/// <summary>Steps up to maxFrames more frames, until the game waits for a person, quits or errs too often;
+		/// returns why it stopped (StopReason). Called again after a person's tap, it goes on from there.</summary>
+		public string Step(int maxFrames)
+		{
+			return Step(maxFrames, null);
+		}
+
+		/// <summary>As Step(maxFrames), and stops as soon as until() is true after a frame (a test's own stop).</summary>
+		public string Step(int maxFrames, Func<bool> until)
+		{
+			StopReason = null;
+			m_LastActivity = m_Frame;
+			int last = m_Frame + maxFrames;
+			for (m_Frame++; m_Frame <= last; m_Frame++)
 			{
 				StandIn.Frame();
+				if (until != null && until())
+				{
+					StopReason = "the awaited state was reached at frame " + m_Frame + ", scene " + Application.loadedLevelName;
+					break;
+				}
 				if (m_Errors >= MaxErrors)
 				{
 					StopReason = "stopped after " + MaxErrors + " errors (frame " + m_Frame + ", scene " + Application.loadedLevelName + ")";
@@ -81,6 +111,7 @@ namespace Player
 			}
 			if (StopReason == null)
 			{
+				m_Frame = last;
 				StopReason = "the frame limit (" + maxFrames + ") passed, scene " + Application.loadedLevelName;
 			}
 			if (FirstError != null)
@@ -96,7 +127,11 @@ namespace Player
 				StopReason += "\nPlayer: boot classes not in the build, left out: " + string.Join(", ", m_LeftOut);
 			}
 			Say(StopReason);
+			return StopReason;
 		}
+
+		/// <summary>The errors logged so far.</summary>
+		public int Errors { get { return m_Errors; } }
 
 		private void OnLog(string text)
 		{
@@ -132,7 +167,7 @@ namespace Player
 		/// under, TelretiaStayProc with TelretiaDataHolder (its GetComponent), and DummyScene, which loads scene 1.</summary>
 		private void BuildDefault()
 		{
-			Say("building scene Default: Main Camera (Camera, Fade), TelretiaStayProc (TelretiaStayProc, TelretiaDataHolder), Root (Gui.Root), DummyScene");
+			Say("building scene Default: Main Camera (Camera, Fade), TelretiaStayProc (TelretiaStayProc, TelretiaDataHolder), Root (Gui.Root, GUI_TroopsIconAtlasMgr; Camera with UICamera), DummyScene");
 			GameObject camera = new GameObject("Main Camera");
 			camera.tag = "MainCamera";
 			camera.AddComponent<Camera>();
@@ -143,7 +178,18 @@ namespace Player
 
 			GameObject root = new GameObject("Root");
 			root.SetActive(false);
+			// NGUI's UI camera under the root: it turns touches into the widgets' events (UICamera.mainCamera)
+			GameObject uiCamera = new GameObject("Camera");
+			uiCamera.transform.parent = root.transform;
+			uiCamera.AddComponent<Camera>();
+			uiCamera.AddComponent<UICamera>();
 			Component gui = Add(root, "Gui.Root");
+			// TelretiaStayProc.Awake takes the troops' icon atlas from the root
+			Component atlas = Add(root, "GUI_TroopsIconAtlasMgr");
+			if (atlas != null)
+			{
+				Wire(atlas, root.transform);
+			}
 			if (gui != null)
 			{
 				Wire(gui, root.transform);
@@ -167,6 +213,16 @@ namespace Player
 		{
 			Say("building scene DummyScene: DummySceneLauncher");
 			Make("DummySceneLauncher", "DummySceneLauncher");
+		}
+
+		/// <summary>The resource download scene (the title sends a new device there): its main camera and DataDownload.</summary>
+		private void BuildDataDownload()
+		{
+			Say("building scene DataDownload: Main Camera (Camera), DataDownload");
+			GameObject camera = new GameObject("Main Camera");
+			camera.tag = "MainCamera";
+			camera.AddComponent<Camera>();
+			Make("DataDownload", "DataDownload");
 		}
 
 		private void Make(string name, params string[] components)
@@ -204,10 +260,10 @@ namespace Player
 		{
 			for (; t != null; t = t.parent)
 			{
-				Component c = t.GetComponent(type);
-				if (c != null)
+				Component[] found = t.GetComponents(type);
+				if (found.Length > 0)
 				{
-					return c;
+					return found[0];
 				}
 			}
 			return null;
@@ -216,10 +272,17 @@ namespace Player
 		/// <summary>How deep the objects a prefab's fields point at are filled in turn.</summary>
 		private const int WireDepth = 3;
 
+		/// <summary>The depth of the part whose objects are waking (0: none).</summary>
+		private static int s_Waking;
+
 		private static void Wire(object target, Transform parent, int depth)
 		{
+			if (depth > WireDepth)
+			{
+				return;
+			}
 			const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-			for (Type t = target.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
+			for (Type t = target.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(ScriptableObject) && t != typeof(object); t = t.BaseType)
 			{
 				foreach (FieldInfo field in t.GetFields(flags | BindingFlags.DeclaredOnly))
 				{
@@ -259,20 +322,32 @@ namespace Player
 						child.transform.parent = parent;
 						field.SetValue(target, child.transform);
 					}
-					else if (typeof(Component).IsAssignableFrom(ft) && Above(parent, ft) != null)
+					else if (typeof(Component).IsAssignableFrom(ft) && ft.Assembly == target.GetType().Assembly && Above(parent, ft) != null)
 					{
 						// a field of a class that the object already holds points at it (an alert's window, its owner)
 						field.SetValue(target, Above(parent, ft));
 					}
 					else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract)
 					{
+						// filled in before it wakes, as a scene file's objects are
 						GameObject child = new GameObject(name);
+						child.SetActive(false);
 						child.transform.parent = parent;
 						Component component = child.AddComponent(ft);
 						field.SetValue(target, component);
 						if (depth < WireDepth && ft.Assembly == target.GetType().Assembly)
 						{
 							Wire(component, child.transform, depth + 1);
+						}
+						int waking = s_Waking;
+						s_Waking = depth + 1;
+						try
+						{
+							child.SetActive(true);
+						}
+						finally
+						{
+							s_Waking = waking;
 						}
 					}
 					else if (ft.IsClass && ft.IsSerializable && ft.GetConstructor(Type.EmptyTypes) != null)

@@ -2,7 +2,9 @@
 // its screens by a [Gui.PrefabPath("...")] attribute on the screen's class; for each such path this registers a
 // builder (StandIn.ResourceBuilders) that makes a blank prefab: one object holding that class, whose serialized
 // fields get the child objects they point at (Boot.Wire). A few prefabs that the code loads by path alone are
-// listed with the class their callers take from them. No art: every widget is blank.
+// listed with the class their callers take from them, and so are the master-data assets (GameData/...): a blank
+// instance of the data class each is read as, its tables empty (the loading screen's general lists: one entry); the music played by name is a blank AudioClip each.
+// No art: every widget is blank and every clip silent.
 using System;
 using System.Reflection;
 using UnityEngine;
@@ -16,10 +18,36 @@ namespace Player
 		{
 			{ "Sound/SoundPlayerPrefabTitle", "SoundPlayer" },
 			{ "Sound/SoundPlayerPrefab", "SoundPlayer" },
+			{ "GameData/GameDataPrefab", "GameData" },
+			{ "GameData/PlayerDataPrefab", "PlayerData" },
+			{ "GameData/BossDataPrefab", "BossData" },
+			{ "GameData/CommonDataAsset", "CommonData" },
+			{ "GameData/ItemDataAsset", "ItemData" },
+			{ "GameData/CrystalDataAsset", "CrystalData" },
+			{ "GameData/TutorialData", "TutorialData" },
+			{ "GameData/TipsTextDataAsset", "TipsTextData" },
+			{ "GameData/GeneralTextDataAsset", "GeneralTextData" },
+			{ "GameData/StoryTextDataAsset", "StoryTextData" },
+			{ "GameData/PresetDefenseData", "PresetDefenseData" },
+			{ "GameData/TutorialTextDataAsset", "TutorialTextData" },
+			{ "GameData/ResultTextDataAsset", "ResultTextData" },
+			{ "GameData/NpcMessageDataAsset", "NpcMessageData" },
+			{ "GameData/ExploreDataAsset", "ExploreData" },
+		};
+
+		/// <summary>The music the code plays by name (SoundPlayer.PlayBGM loads "Sound/BGM/" + name): a blank clip each.</summary>
+		private static readonly string[] Music =
+		{
+			"BGM_001", "BGM_002", "BGM_005", "BGM_201", "BGM_202", "BGM_203", "BGM_301", "BGM_302", "BGM_303", "BGM_401",
+			"BGM_501", "BGM_502", "BGM_503", "BGM_504",
 		};
 
 		public static void Register(Assembly game)
 		{
+			foreach (string name in Music)
+			{
+				StandIn.ResourceBuilders["Sound/BGM/" + name] = () => new AudioClip { name = name };
+			}
 			Type attribute = game.GetType("Gui.PrefabPathAttribute");
 			PropertyInfo path = attribute.GetProperty("Path");
 			foreach (Type type in game.GetTypes())
@@ -33,6 +61,14 @@ namespace Player
 					Add((string)path.GetValue(a), type);
 				}
 			}
+			// The loading screen picks a general from these lists (LoadProgress.Start): one entry each, the first troop.
+			StandIn.ResourceBuilders["GameData/LoadingGeneralDataAsset"] = () =>
+			{
+				LoadingGeneralData data = ScriptableObject.CreateInstance<LoadingGeneralData>();
+				data.LoadingGeneralTutorialParams = new[] { new LoadingGeneralData.LoadingGeneralParam { No = 1 } };
+				data.LoadingGeneralParams = new[] { new LoadingGeneralData.LoadingGeneralParam { No = 1 } };
+				return data;
+			};
 			for (int i = 0; i < ByPath.GetLength(0); i++)
 			{
 				Type type = game.GetType(ByPath[i, 1]);
@@ -45,6 +81,16 @@ namespace Player
 
 		private static void Add(string path, Type type)
 		{
+			if (typeof(ScriptableObject).IsAssignableFrom(type))
+			{
+				StandIn.ResourceBuilders[path] = () =>
+				{
+					ScriptableObject asset = ScriptableObject.CreateInstance(type);
+					Boot.Wire(asset, null);
+					return asset;
+				};
+				return;
+			}
 			StandIn.ResourceBuilders[path] = () =>
 			{
 				GameObject prefab = new GameObject(path.Substring(path.LastIndexOf('/') + 1));

@@ -1,5 +1,8 @@
 // Stand-in for the Unity engine (UnityEngine.Component, Behaviour, Transform): components on a GameObject,
 // the enabled flag, and the transform hierarchy with real local/world positions, rotations and scales.
+// The prefabs are not here (see GameObject.cs): under an object made by a StandIn.ResourceBuilders builder (a blank
+// prefab, its clones and what is put under them), Transform.Find/FindChild of a path that is missing makes blank
+// children of those names; scene objects (not from a prefab) answer exactly.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -226,13 +229,29 @@ namespace UnityEngine
 			{
 				Transform found = null;
 				foreach (Transform c in t.m_Children) { if (!c.m_Destroyed && c.name == part) { found = c; break; } }
-				if ((object)found == null) return null;
+				if ((object)found == null)
+				{
+					if (!t.m_GameObject.InBlankPrefab || t.m_Destroyed) return null;
+					found = t.MakeBlankChild(part);
+				}
 				t = found;
 			}
 			return t;
 		}
 		[Obsolete("FindChild has been deprecated. Use Find instead")]
 		public Transform FindChild(string name) { return Find(name); }
+
+		// a blank child of a blank prefab's part (an asset child when the part is an asset)
+		internal Transform MakeBlankChild(string childName)
+		{
+			bool asset = m_GameObject.m_IsAsset;
+			if (asset) Scene.s_BuildingAssets++;
+			GameObject child;
+			try { child = new GameObject(childName); }
+			finally { if (asset) Scene.s_BuildingAssets--; }
+			child.m_Transform.SetParent(this, false);
+			return child.m_Transform;
+		}
 
 		public IEnumerator GetEnumerator() { return m_Children.ToArray().GetEnumerator(); }
 	}

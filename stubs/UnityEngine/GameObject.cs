@@ -1,5 +1,16 @@
 // Stand-in for the Unity engine (UnityEngine.GameObject): a named object with a Transform and components,
 // active state driving OnEnable/OnDisable, tags and layers, component lookup, Find, SendMessage/BroadcastMessage.
+// The prefabs are not here: a prefab is a blank object that a StandIn.ResourceBuilders builder makes. For objects
+// made by such a builder, their clones and the objects put under them (blank prefab parts):
+// - GetComponent(Type)/<T>() of a concrete engine or plug-in component class (UnityEngine,
+//   Assembly-CSharp-firstpass: widgets, panels, colliders...) that the part lacks adds a blank one and returns it,
+//   as a real prefab would carry it; so does GetComponentInChildren that finds none;
+// - the game's own classes are found only where they were put, so searches for a screen stay exact, except on
+//   the copy (Instantiate, NGUITools.AddChild) of a blank part that holds no game class (a prefab field's blank
+//   object), and where one of the part's own components asks for its sibling: there the game class is added too,
+//   handed first to StandIn.BlankPartWirer (the Player fills its serialized fields), then woken; a game class for
+//   which StandIn.FoundOnlyWherePut answers true (the screens) is never added so.
+// Scene objects (not from a prefab) answer exactly.
 using System;
 using System.Collections.Generic;
 
@@ -18,6 +29,10 @@ namespace UnityEngine
 		internal bool m_ActiveSelf = true;
 		internal bool m_DontDestroyOnLoad;
 		internal bool m_IsAsset;
+		// made by a StandIn.ResourceBuilders builder (a blank prefab), or a clone of one
+		internal bool m_FromPrefab;
+		// the root of a copy of a blank prefab part that held no game class
+		internal bool m_BlankCopy;
 		private int m_Layer;
 		private string m_Tag = "Untagged";
 
@@ -28,7 +43,7 @@ namespace UnityEngine
 			m_Transform = new Transform();
 			m_Transform.m_GameObject = this;
 			m_Components.Add(m_Transform);
-			if (Scene.s_BuildingAssets > 0) m_IsAsset = true;
+			if (Scene.s_BuildingAssets > 0) { m_IsAsset = true; m_FromPrefab = true; }
 			else Scene.Register(this);
 		}
 		public GameObject(string name, params Type[] components) : this(name)
@@ -117,6 +132,7 @@ namespace UnityEngine
 			go.m_Layer = m_Layer;
 			go.m_Tag = m_Tag;
 			go.m_ActiveSelf = m_ActiveSelf;
+			go.m_FromPrefab = m_FromPrefab;
 			go.hideFlags = hideFlags;
 			map[this] = go;
 			foreach (Component c in m_Components)
@@ -175,7 +191,10 @@ namespace UnityEngine
 			return null;
 		}
 
-		public Component AddComponent(Type componentType)
+		public Component AddComponent(Type componentType) { return AddComponent(componentType, null); }
+
+		// beforeActivate runs on the new component before its Awake/OnEnable (a blank prefab part's wiring)
+		private Component AddComponent(Type componentType, Action<Component> beforeActivate)
 		{
 			if (componentType == typeof(Transform)) return m_Transform;
 			foreach (RequireComponent rc in componentType.GetCustomAttributes(typeof(RequireComponent), true))
@@ -187,8 +206,10 @@ namespace UnityEngine
 			}
 			Component c = (Component)Activator.CreateInstance(componentType, true);
 			c.m_GameObject = this;
+			FillSerialized(c, 0);
 			m_Components.Add(c);
 			if (!m_IsAsset) Scene.RegisterComponent(c);
+			if (beforeActivate != null) beforeActivate(c);
 			MonoBehaviour mb = c as MonoBehaviour;
 			if ((object)mb != null && activeInHierarchy) mb.Activate();
 			return c;
@@ -200,7 +221,62 @@ namespace UnityEngine
 			{
 				if (!c.m_Destroyed && type.IsInstanceOfType(c)) return c;
 			}
+			// a blank prefab's part answers with a blank component of the class asked for
+			if (InBlankPrefab && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.IsInterface && !m_Destroyed)
+			{
+				if (IsEngineOrPlugin(type)) return AddComponent(type, null);
+				if (StandIn.FoundOnlyWherePut != null && StandIn.FoundOnlyWherePut(type)) return null;
+				if (m_BlankCopy || AskedByOwnComponent()) return AddComponent(type, StandIn.BlankPartWirer);
+			}
 			return null;
+		}
+
+		private static bool IsEngineOrPlugin(Type type)
+		{
+			string asm = type.Assembly.GetName().Name;
+			return asm == "UnityEngine" || asm == "Assembly-CSharp-firstpass";
+		}
+
+		/// <summary>The lookup comes from the code of a component on this object (a prefab's part asking for its
+		/// own sibling), not from a search over other objects.</summary>
+		private bool AskedByOwnComponent()
+		{
+			System.Diagnostics.StackTrace trace = new System.Diagnostics.StackTrace(2, false);
+			for (int i = 0; i < trace.FrameCount; i++)
+			{
+				System.Reflection.MethodBase method = trace.GetFrame(i).GetMethod();
+				Type caller = method != null ? method.DeclaringType : null;
+				if (caller == null || caller.Assembly == typeof(GameObject).Assembly) continue;
+				// lambdas and iterators stand in compiler-made classes nested in the caller's class
+				while (caller.IsNested && caller.IsDefined(typeof(System.Runtime.CompilerServices.CompilerGeneratedAttribute), false)) caller = caller.DeclaringType;
+				foreach (Component c in m_Components) if (!c.m_Destroyed && caller.IsInstanceOfType(c)) return true;
+				return false;
+			}
+			return false;
+		}
+
+		/// <summary>A blank prefab part: made by a builder (or under one) and holding no game class.</summary>
+		internal bool IsBlankPart
+		{
+			get
+			{
+				if (!InBlankPrefab) return false;
+				foreach (Component c in m_Components) if (!c.m_Destroyed && !IsEngineOrPlugin(c.GetType())) return false;
+				return true;
+			}
+		}
+
+		/// <summary>This object or one above it was made by a StandIn.ResourceBuilders builder (or is a clone of one).</summary>
+		internal bool InBlankPrefab
+		{
+			get
+			{
+				for (Transform t = m_Transform; (object)t != null; t = t.m_Parent)
+				{
+					if ((object)t.m_GameObject != null && t.m_GameObject.m_FromPrefab) return true;
+				}
+				return false;
+			}
 		}
 		public T GetComponent<T>()
 		{
@@ -253,7 +329,11 @@ namespace UnityEngine
 		{
 			List<Component> list = new List<Component>();
 			CollectInChildren(type, includeInactive, list, true);
-			return list.Count > 0 ? list[0] : null;
+			if (list.Count > 0) return list[0];
+			// a blank prefab part answers with a blank engine or plug-in component of its own (see GetComponent)
+			if (InBlankPrefab && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.IsInterface && !m_Destroyed && IsEngineOrPlugin(type))
+				return AddComponent(type, null);
+			return null;
 		}
 		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
 		public T GetComponentInChildren<T>(bool includeInactive)

@@ -38,6 +38,19 @@ namespace UnityEngine
 		/// game's assets are not here. Resources.Load builds it once; GameObjects built there stay out of the scene.</summary>
 		public static readonly Dictionary<string, Func<Object>> ResourceBuilders = new Dictionary<string, Func<Object>>();
 
+		/// <summary>The object was made by a ResourceBuilders builder (a blank prefab), is a copy of one, or stands
+		/// under one: the plug-in stand-ins give such parts the blank values a real prefab would have set.</summary>
+		public static bool IsFromBlankPrefab(GameObject go) { return (object)go != null && go.InBlankPrefab; }
+
+		/// <summary>Fills the serialized fields of a game component that a blank prefab part answers to
+		/// GetComponent with (see GameObject.cs), before it wakes; the Player sets it (null: left as made).</summary>
+		public static Action<Component> BlankPartWirer;
+
+		/// <summary>A game class for which this answers true is never added by a blank prefab part's lookup (see
+		/// GameObject.cs): it is found only where it was put (the Player: the screens, made from their own prefab).
+		/// Null: none.</summary>
+		public static Func<Type, bool> FoundOnlyWherePut;
+
 		/// <summary>Scene names by build index.</summary>
 		public static readonly List<string> SceneNames = new List<string>();
 

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine.Object): names, the implicit bool and == null of a destroyed object,
 // Instantiate (copies a GameObject tree with its components and their fields), Destroy (at the end of the frame),
-// DontDestroyOnLoad and FindObject(s)OfType over the live scene.
+// DontDestroyOnLoad and FindObject(s)OfType over the live scene. A new component or ScriptableObject gets what Unity's
+// serializer gives its serialized fields: empty arrays and lists, new [Serializable] objects (FillSerialized).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -128,8 +129,10 @@ namespace UnityEngine
 				return copy;
 			}
 			Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
+			bool blankPart = go.IsBlankPart;
 			GameObject clone = go.CloneTree(map);
 			clone.name = go.name + "(Clone)";
+			clone.m_BlankCopy = blankPart;
 			Transform t = clone.transform;
 			if ((object)parent != null) t.SetParent(parent, false);
 			if (place) { t.position = position; t.rotation = rotation; }
@@ -254,6 +257,42 @@ namespace UnityEngine
 				return copy;
 			}
 			return v;
+		}
+
+		// A new component or asset (AddComponent, ScriptableObject.CreateInstance) gets what Unity's serializer gives
+		// its serialized fields (public or [SerializeField]): an array left null becomes an empty array, a List a new
+		// list, a [Serializable] object of the game's own types a new one, filled in turn.
+		internal static void FillSerialized(object target, int depth)
+		{
+			for (Type t = target.GetType(); t != null && t != typeof(object) && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
+			{
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false))) continue;
+					Type ft = f.FieldType;
+					object v = f.GetValue(target);
+					if (v != null)
+					{
+						if (depth < 7 && !ft.IsValueType && IsGameSerializable(v.GetType())) FillSerialized(v, depth + 1);
+						continue;
+					}
+					if (ft.IsArray && ft.GetArrayRank() == 1 && IsSerializedType(ft.GetElementType()))
+						f.SetValue(target, Array.CreateInstance(ft.GetElementType(), 0));
+					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && IsSerializedType(ft.GetGenericArguments()[0]))
+						f.SetValue(target, Activator.CreateInstance(ft));
+					else if (depth < 7 && !ft.IsAbstract && IsGameSerializable(ft) && ft.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+					{
+						object nv = Activator.CreateInstance(ft, true);
+						FillSerialized(nv, depth + 1);
+						f.SetValue(target, nv);
+					}
+				}
+			}
+		}
+
+		private static bool IsSerializedType(Type t)
+		{
+			return t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t) || (t.IsValueType && t.Assembly == typeof(Object).Assembly) || IsGameSerializable(t);
 		}
 	}
 }

@@ -388,6 +388,7 @@ namespace UnityEngine
 		public static ScriptableObject CreateInstance(Type type)
 		{
 			ScriptableObject so = (ScriptableObject)Activator.CreateInstance(type, true);
+			FillSerialized(so, 0);
 			so.name = string.Empty;
 			return so;
 		}

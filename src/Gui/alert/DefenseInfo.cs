@@ -65,10 +65,10 @@ namespace Gui.alert
       if (troops != null) {
         // The icon is drawn on this object's own UISprite, fetched lazily and cached by the sprite
         // property.
-        GUI_UISpriteExtension.setTroopsIcon(sprite, troops.party_data.thumnail_id);
-        rarity_.spriteName = num_converter.GetUnitRarityNumber(troops.party_data.base_rarity);
-        attack_.spriteName = num_converter.GetAttackType(troops.party_data.attack_type);
-        element_.spriteName = num_converter.GetElementType(troops.party_data.element_type);
+        GUI_UISpriteExtension.setTroopsIcon(sprite, troops.PLVMaster.TroopsID);
+        rarity_.spriteName = num_converter.GetUnitRarityNumber(troops.PLVMaster.Rarity);
+        attack_.spriteName = num_converter.GetAttackType(troops.PLVMaster.AttackType);
+        element_.spriteName = num_converter.GetElementType(troops.PLVMaster.ElementType);
         // The skill looked up depends on whether this entry is the selected one.
         skill = troops.GetDefenseSkill(this.isSelected);
         // A skill with parameter id 0 counts as no skill and is displayed as "なし".

@@ -59,10 +59,10 @@ namespace Gui.alert
       var skill = (Share.SpecialAttackParameterInfomation)null;
       var num_converter = GUI_SpriteName.Instance;
       if (troops != null) {
-        GUI_UISpriteExtension.setTroopsIcon(sprite, troops.party_data.thumnail_id);
-        rarity_.spriteName = num_converter.GetUnitRarityNumber(troops.party_data.base_rarity);
-        attack_.spriteName = num_converter.GetAttackType(troops.party_data.attack_type);
-        element_.spriteName = num_converter.GetElementType(troops.party_data.element_type);
+        GUI_UISpriteExtension.setTroopsIcon(sprite, troops.PLVMaster.TroopsID);
+        rarity_.spriteName = num_converter.GetUnitRarityNumber(troops.PLVMaster.Rarity);
+        attack_.spriteName = num_converter.GetAttackType(troops.PLVMaster.AttackType);
+        element_.spriteName = num_converter.GetElementType(troops.PLVMaster.ElementType);
         skill = troops.SpecialAttackParam;
         // A parameter id of 0 means no SP skill; the cost labels then show dashes.
         if (skill != null && skill.specialAttackParameterId == 0) {

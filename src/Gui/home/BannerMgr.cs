@@ -60,38 +60,38 @@ namespace Gui.home
 		private void observeEvt()
 		{
 			UIEventListener.Get(body).onClick += (go) => {
-				var home = SingletonBase<GUI_TownB_MainContentController>.instance;
+				var home = SingletonBase<GUI_TownB_MainContentController>.Instance;
 
 				switch(Info.type) {
 					case Share.HomeBannerType.GACHA:
 						home.getContents<GUI_TownB_Gacha>().showGacha();
 						break;
 					case Share.HomeBannerType.PVP:
-						SingletonBase<Home>.instance.showPvp();
+						SingletonBase<Home>.Instance.showPvp();
 						break;
 					case Share.HomeBannerType.QUEST:
-						SingletonBase<Home>.instance.showWorldMap();
+						SingletonBase<Home>.Instance.showWorldMap();
 						break;
 					case Share.HomeBannerType.MAINTENANCE:
-						SingletonBase<GUI_TownB_FullHtmlWindow>.instance.show("おしらせ", TelretiaOnlineProc.URL_HOWTO_NEWS);
+						SingletonBase<GUI_TownB_FullHtmlWindow>.Instance.show("おしらせ", TelretiaOnlineProc.URL_HOWTO_NEWS);
 						break;
 					case Share.HomeBannerType.INFORMATION:
-						SingletonBase<GUI_TownB_FullHtmlWindow>.instance.show("おしらせ", TelretiaOnlineProc.URL_HOWTO_NEWS);
+						SingletonBase<GUI_TownB_FullHtmlWindow>.Instance.show("おしらせ", TelretiaOnlineProc.URL_HOWTO_NEWS);
 						break;
 					case Share.HomeBannerType.COLLABORATION:
-						SingletonBase<GUI_TownB_FullHtmlWindow>.instance.show("おしらせ", TelretiaOnlineProc.URL_HOWTO_NEWS);
+						SingletonBase<GUI_TownB_FullHtmlWindow>.Instance.show("おしらせ", TelretiaOnlineProc.URL_HOWTO_NEWS);
 						break;
 					case Share.HomeBannerType.OTHER:
-						SingletonBase<GUI_TownB_FullHtmlWindow>.instance.show("おしらせ", TelretiaOnlineProc.URL_HOWTO_NEWS);
+						SingletonBase<GUI_TownB_FullHtmlWindow>.Instance.show("おしらせ", TelretiaOnlineProc.URL_HOWTO_NEWS);
 						break;
 					case Share.HomeBannerType.SHOP:
 						home.Open<GUI_TownB_Shop>();
 						break;
 					case Share.HomeBannerType.EXPLORE:
-						SingletonBase<Home>.instance.homeMainUI.showExploreWithCheckProc();
+						SingletonBase<Home>.Instance.homeMainUI.showExploreWithCheckProc();
 						break;
 					case Share.HomeBannerType.RAID:
-						SingletonBase<Home>.instance.showRaid();
+						SingletonBase<Home>.Instance.showRaid();
 						break;
 				}
 			};

@@ -95,7 +95,7 @@ namespace Gui.home
 		private void OnEnable() {
 			// Syncs the toggle with the bonus panel each time the menu opens, since the panel may
 			// have changed while the menu was hidden.
-			cmdMap[Command.showBtBonus].Value = SingletonBase<Home>.instance.homeMainUI.baBonus.isShow;
+			cmdMap[Command.showBtBonus].Value = SingletonBase<Home>.Instance.homeMainUI.baBonus.isShow;
 			// Pushed on enable and popped on disable, so the back button closes this menu only
 			// while it is visible, and the stack stays balanced.
 			BackObserver.config.Push( backBackNotifier );
@@ -107,8 +107,8 @@ namespace Gui.home
 			// menu is gone.
 			if( cmdMap[Command.showLoginBonus].Value ){
 				cmdMap[Command.showLoginBonus].Value = false;
-				SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertLoginBonus.show(
-					SingletonBase<HomeSampleScript>.instance.dummyData.LoginBonusInfo,
+				SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertLoginBonus.show(
+					SingletonBase<HomeSampleScript>.Instance.dummyData.LoginBonusInfo,
 					onClosed : () => {
 						Debug.Log("Close");
 					}
@@ -117,21 +117,21 @@ namespace Gui.home
 			// Only one video dialog opens per close, checked in this order: recording permission,
 			// then post, then view.
 			if( cmdMap[Command.showConfirmLobiRecPremission].Value ){
-				SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertConfirmPermissionForLobiRec.show(
+				SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertConfirmPermissionForLobiRec.show(
 					callBack : (a) => {
 						Debug.Log("isOn is " + a);
 					}
 				);
 			}
 			else if( cmdMap[Command.showConfirmPostMovie].Value ){
-				SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertConfirmMini.postPlayMovie(
+				SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertConfirmMini.postPlayMovie(
 					completion : (isPost) => {
 						Debug.Log("isPost is " + isPost);
 					}
 				);
 			}
 			else if( cmdMap[Command.showConfirmViewMoviews].Value ){
-				SingletonBase<GUI_TownB_AlertWindowEx>.instance.realContents.alertConfirmMini.showPlayMovies(
+				SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertConfirmMini.showPlayMovies(
 					completion : (isView) => {
 						Debug.Log("isView is " + isView);
 					}
@@ -177,7 +177,7 @@ namespace Gui.home
 				// The delayed block turns the toggle off after 0.2 s. The lock flag is set false
 				// here and true after the delay, so it does not go back to any earlier value.
 				Root.Instance.homeUI.isLockHomeButtons = false;
-				SingletonBase<GUI_Wait>.instance.WaitForSeconds( a : () => {
+				SingletonBase<GUI_Wait>.Instance.WaitForSeconds( a : () => {
 					Root.Instance.homeUI.isLockHomeButtons = true;
 					toggle.value = false;
 				}, t : 0.2f);
@@ -188,15 +188,15 @@ namespace Gui.home
 			switch( cmd.command ){
 				case Command.showBtBonus:
 					// If the bonus panel is locked, the toggle snaps back off and no command runs.
-					if( SingletonBase<Home>.instance.homeMainUI.baBonus.isShowInfo ) {
+					if( SingletonBase<Home>.Instance.homeMainUI.baBonus.isShowInfo ) {
 						toggle.value = false;
 						return;
 					}
-					SingletonBase<Home>.instance.homeMainUI.baBonus.showBonusButton(toggle.value);
+					SingletonBase<Home>.Instance.homeMainUI.baBonus.showBonusButton(toggle.value);
 					break;
 
 				case Command.endBonusFewLater:
-					bonusNpcData = SingletonBase<HomeSampleScript>.instance.dummyData.BonusNpcData;
+					bonusNpcData = SingletonBase<HomeSampleScript>.Instance.dummyData.BonusNpcData;
 					if( bonusNpcData != null ){
 						// Changes the dummy bonus data only. If no bonus is present, nothing
 						// happens.
@@ -204,7 +204,7 @@ namespace Gui.home
 					}
 					break;
 				case Command.endBonusImmediate:
-					bonusNpcData = SingletonBase<HomeSampleScript>.instance.dummyData.BonusNpcData;
+					bonusNpcData = SingletonBase<HomeSampleScript>.Instance.dummyData.BonusNpcData;
 					if( bonusNpcData != null ){
 						bonusNpcData.endTime = ShareTime.current;
 					}

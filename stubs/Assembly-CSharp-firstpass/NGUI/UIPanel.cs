@@ -18,6 +18,12 @@ public class UIPanel : UIRect
 		get { return clipRange.w > 0f ? clipRange.w : Screen.height * UIRoot.GetPixelSizeAdjustment(gameObject); }
 	}
 
+	/// <summary>The panel's window: the clip region's size, or the screen's (in UI units) for an unclipped panel.</summary>
+	public Vector2 GetWindowSize()
+	{
+		return new Vector2(width, height);
+	}
+
 	private float mAlpha = 1f;
 	private int mDepth = 0;
 

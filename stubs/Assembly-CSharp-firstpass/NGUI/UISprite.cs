@@ -10,7 +10,7 @@ public class UISprite : UIWidget
 
 	public override Material material
 	{
-		get { return mMaterial != null ? mMaterial : (mAtlas != null ? mAtlas.spriteMaterial : null); }
+		get { return BlankMaterialIfPrefab(mMaterial != null ? mMaterial : (mAtlas != null ? mAtlas.spriteMaterial : null)); }
 		set { mMaterial = value; MarkAsChanged(); }
 	}
 

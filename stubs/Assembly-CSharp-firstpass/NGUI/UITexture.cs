@@ -18,7 +18,7 @@ public class UITexture : UIWidget
 	{
 		get
 		{
-			if (mInstance == null && mMaterial != null) mInstance = new Material(mMaterial);
+			if (mInstance == null && material != null) mInstance = new Material(material);
 			return mInstance;
 		}
 	}

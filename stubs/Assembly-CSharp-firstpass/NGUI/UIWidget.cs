@@ -67,8 +67,20 @@ public class UIWidget : UIRect
 
 	public virtual Material material
 	{
-		get { return mMaterial; }
+		get { return BlankMaterialIfPrefab(mMaterial); }
 		set { mMaterial = value; MarkAsChanged(); }
+	}
+
+	// The prefabs are not here: a widget of a blank prefab (StandIn.IsFromBlankPrefab) that was given no material
+	// answers a blank one of its own, as the prefab would have set it.
+	protected Material BlankMaterialIfPrefab(Material material)
+	{
+		if (material == null && StandIn.IsFromBlankPrefab(gameObject))
+		{
+			mMaterial = new Material((Shader)null);
+			return mMaterial;
+		}
+		return material;
 	}
 
 	public UIPanel panel { get { return NGUITools.FindInParents<UIPanel>(gameObject); } }

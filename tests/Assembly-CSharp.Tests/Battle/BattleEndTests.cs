@@ -32,9 +32,10 @@ namespace Battle
 			return go.AddComponent<T>();
 		}
 
-		// SwipeBattle.BattleEndSetEndParam in PvP: the round's castle damage as a delta from the previous
-		// report, the wall's outcome and remaining HP, the remaining time and the count of won rounds;
-		// offline nothing is sent and the report counts as finished at once.
+		// SwipeBattle.BattleEndSetEndParam in PvP: the round's castle damage and time as deltas from the
+		// previous report, the wall's outcome and remaining HP, the remaining time and the count of won
+		// rounds, as the end request reads them; offline nothing is sent and the report counts as
+		// finished at once.
 		[Fact]
 		public void EachRoundReportsItsOwnDamageAndTimeAndCountsOnlyWins()
 		{
@@ -91,6 +92,15 @@ namespace Battle
 			Assert.Equal(400, report.totalCastleDamage);
 			Assert.Equal(1, report.battleCount);
 			Assert.Equal(2, report.takeVitality);
+
+			// The end request reads the walls reported so far as its waves and totals.
+			Assert.Equal(2, report.waveDatas.Length);
+			Assert.Equal(new[] { 40000, 25000 }, new[] { report.waveDatas[0].playTime, report.waveDatas[1].playTime });
+			Assert.Equal(75, report.waveDatas[0].troopsResults[2].damage);
+			Assert.Equal(65000, report.clearTime);
+			Assert.Equal(75, report.totalDamage);
+			Assert.Equal(1, report.destroyCount);
+			Assert.Equal(0, report.isWin);
 			holder.SetValue(null, before);
 		}
 

@@ -1,22 +1,46 @@
 using System;
+using System.Linq;
+using System.Reflection;
 using Share;
 using UnityEngine;
 using Xunit;
 
 namespace Core
 {
-	public class GameDataHolderTests
+	/// <summary>
+	/// GameDataHolder's rules, on a holder of their own: the one other tests made is put aside and given back, and
+	/// the share DBs these tests fill are dropped afterwards.
+	/// </summary>
+	public class GameDataHolderTests : IDisposable
 	{
-		// GameDataHolder loads its data prefabs on first use; objects holding them in the scene are taken as they are.
-		static GameDataHolder Holder()
+		internal static readonly FieldInfo HolderField = typeof(GameDataHolder).GetField("__GDH", BindingFlags.Static | BindingFlags.NonPublic);
+		private readonly object m_Before = HolderField.GetValue(null);
+		private readonly GameDataHolder m_Holder;
+
+		public GameDataHolderTests()
 		{
-			if (!GameDataHolder.IsInstanced())
-			{
-				GameObject data = new GameObject("GameDataPrefabs");
-				data.AddComponent<PlayerData>();
-				data.AddComponent<GameData>();
-				data.AddComponent<BossData>();
-			}
+			StandIn.Reset();
+			m_Holder = NewHolder();
+		}
+
+		public void Dispose()
+		{
+			HolderField.SetValue(null, m_Before);
+			ShareTroopsDB.RemoveInstance();
+			SharePlayerDB.RemoveInstance();
+			ShareFactoryDB.RemoveInstance();
+			StandIn.Reset();
+		}
+
+		// A new holder takes the data prefabs it finds in the scene. The game data holds one troop kind: with none,
+		// Init would fill the kinds from ShareDummyData, which calls Init again.
+		internal static GameDataHolder NewHolder()
+		{
+			HolderField.SetValue(null, null);
+			GameObject data = new GameObject("GameDataPrefabs");
+			data.AddComponent<PlayerData>();
+			data.AddComponent<GameData>().GeneralParameters = new[] { new GameData.GeneralParameter { GeneralNo = 2001 } };
+			data.AddComponent<BossData>();
 			return GameDataHolder.Instance;
 		}
 
@@ -36,9 +60,8 @@ namespace Core
 		[Fact]
 		public void PartyTakesTroopsInSlotOrderWithinTheBarracksCostAndAlwaysHasALeader()
 		{
-			GameDataHolder holder = Holder();
 			ShareTroopsDB.Instance.ࠅ = new[] { Troop(1, 101, 6), Troop(2, 102, 5), Troop(3, 103, 3) };
-			holder.BarracksMaxSpace = 10;
+			m_Holder.BarracksMaxSpace = 10;
 
 			TroopsPartyInformation party = new TroopsPartyInformation(1);
 			party.SetLeaderTroopsUid(1);
@@ -46,13 +69,33 @@ namespace Core
 			party.SetSubTroopsUid(1, 3);
 			party.SetSubTroopsUid(2, 1);
 			party.SetSubTroopsUid(3, 99);
-			holder.ExchangeTroopsPartyInfo(party);
+			m_Holder.ExchangeTroopsPartyInfo(party);
 			Assert.Equal(new[] { 1, 0, 3, 0, 0 }, ShareTroopsDB.Instance.GetPartyByIndex(1).GetTroopsUids());
 
 			TroopsPartyInformation leaderless = new TroopsPartyInformation(2);
 			leaderless.SetSubTroopsUid(0, 3);
-			holder.ExchangeTroopsPartyInfo(leaderless);
+			m_Holder.ExchangeTroopsPartyInfo(leaderless);
 			Assert.Equal(new[] { 1, 3, 0, 0, 0 }, ShareTroopsDB.Instance.GetPartyByIndex(2).GetTroopsUids());
+		}
+
+		// A troop kind's max level is the highest level of its level table; a UR kind keeps 20 of them back, opened
+		// two a limit exceed (10 exceeds), so it reads 60 of an 80-level table.
+		[Fact]
+		public void TroopKindsTakeTheirMaxLevelFromTheLevelTableAndURKindsKeepTwentyForLimitExceeds()
+		{
+			m_Holder.GameData.GeneralLevelParameters = Enumerable.Range(1, 80)
+				.Select(level => new GameData.GeneralLevelParameter { LevelType = LEVEL_TYPE.N_KNIGHT, Level = level }).ToArray();
+
+			TroopsInformation[] infos = m_Holder.CreateTroopsInfos(new[] {
+				new GameData.GeneralParameter { GeneralNo = 2001, Rarity = RARITY.N, LevelType = LEVEL_TYPE.N_KNIGHT },
+				new GameData.GeneralParameter { GeneralNo = 2002, Rarity = RARITY.UR, LevelType = LEVEL_TYPE.N_KNIGHT },
+			});
+
+			Assert.Equal(80, infos[0].PLVMaster.MaxLevel);
+			Assert.Equal(60, infos[1].PLVMaster.MaxLevel);
+			TroopsData ur = new TroopsData(infos[1]);
+			ur.LimitExceedCount = 10;
+			Assert.Equal(80, ur.MaxLevel);
 		}
 
 		// The time to full VS medals (3) is what is left of the running recovery plus one interval for each
@@ -60,15 +103,14 @@ namespace Core
 		[Fact]
 		public void MedalsAreFullAfterTheRunningRecoveryAndOneIntervalPerFurtherMedal()
 		{
-			GameDataHolder holder = Holder();
 			SharePlayerDB.Instance.pvg = new SharePlayerData(1, 0, 0, 1, 10, 10, 3, 0, false, -1, -1, 0, 0);
 			SharePlayerDB.Instance.GetPlayerData().LastVsMedalRecoverDate = ShareTime.Now.AddMinutes(10);
 
-			TimeSpan left = holder.GetMaxMedalNumRemainingTime();
+			TimeSpan left = m_Holder.GetMaxMedalNumRemainingTime();
 			Assert.InRange(left.TotalMinutes, 39.9, 40.0);
 
 			SharePlayerDB.Instance.pvg = new SharePlayerData(1, 0, 0, 3, 10, 10, 3, 0, false, -1, -1, 0, 0);
-			Assert.Equal(TimeSpan.Zero, holder.GetMaxMedalNumRemainingTime());
+			Assert.Equal(TimeSpan.Zero, m_Holder.GetMaxMedalNumRemainingTime());
 		}
 	}
 }

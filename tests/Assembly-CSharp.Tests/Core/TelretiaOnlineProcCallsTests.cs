@@ -73,7 +73,7 @@ public sealed class TelretiaOnlineProcCallsTests : IDisposable
 	}
 
 	[Fact]
-	public void TitleChecksRunVersionMasterAndTermsInOrderAndStopAtMaintenance()
+	public void TitleChecksRunVersionMasterAndTermsInOrderAndStopAtMaintenanceOrNoAnswer()
 	{
 		List<KeyValuePair<SERVER_TITLE_CODE, SERVER_CODE>> seen = new List<KeyValuePair<SERVER_TITLE_CODE, SERVER_CODE>>();
 		bool done = false;
@@ -91,6 +91,14 @@ public sealed class TelretiaOnlineProcCallsTests : IDisposable
 		KeyValuePair<SERVER_TITLE_CODE, SERVER_CODE> only = Assert.Single(seen);
 		Assert.Equal(SERVER_TITLE_CODE.VERSION, only.Key);
 		Assert.Equal(SERVER_CODE.MAINTENANCE_ERROR, only.Value);
+
+		// With no answer at all the version check reports that it cannot connect, and stops there too.
+		StandIn.ServerUrl = "http://127.0.0.1:1";
+		seen.Clear();
+		done = false;
+		m_Online.StartCoroutine(Run(TelretiaOnlineProc.CheckGeneric(Save.getUUID(), 0, (t, c) => seen.Add(new KeyValuePair<SERVER_TITLE_CODE, SERVER_CODE>(t, c))), () => done = true));
+		Assert.True(StandIn.RunUntil(() => done, 600));
+		Assert.Equal(SERVER_CODE.CANT_CONNECTION, Assert.Single(seen).Value);
 	}
 
 	private static System.Collections.IEnumerator Run(System.Collections.IEnumerator job, Action after)

@@ -10,12 +10,12 @@ namespace Data
 		static TroopsData Troop(int uid, int troopsNo, RARITY rarity, int cost, int maxLevel = 10, int maxExceeds = 0)
 		{
 			TroopsInformation info = new TroopsInformation();
-			info.qcg.ࢂ = troopsNo;
-			info.qcg.qcm = rarity;
-			info.qcg.ࢋ = cost;
-			info.qcg.ࢤ = LEVEL_TYPE.N_KNIGHT;
-			info.qcg.ࡈ = maxLevel;
-			info.qcg.qcs = maxExceeds;
+			info.PLVMaster.TroopsID = troopsNo;
+			info.PLVMaster.Rarity = rarity;
+			info.PLVMaster.Cost = cost;
+			info.PLVMaster.LevelType = LEVEL_TYPE.N_KNIGHT;
+			info.PLVMaster.MaxLevel = maxLevel;
+			info.PLVMaster.maxCornerCount = maxExceeds;
 			TroopsData troop = new TroopsData(info);
 			troop.UID = uid;
 			return troop;
@@ -24,9 +24,9 @@ namespace Data
 		static TroopsLevelParameterInformation Row(int level, int exp)
 		{
 			TroopsLevelParameterInformation row = new TroopsLevelParameterInformation();
-			row.qdb = LEVEL_TYPE.N_KNIGHT;
-			row.qdc = level;
-			row.qdd = exp;
+			row.LevelType = LEVEL_TYPE.N_KNIGHT;
+			row.Level = level;
+			row.Exp = exp;
 			return row;
 		}
 
@@ -97,6 +97,31 @@ namespace Data
 			Assert.True(combine.CheckCombine(main, new[] { plain }, out alert, out about));
 			Assert.Equal(COMBLINE_TROOPS_ALERT.NONE, alert);
 			Assert.Empty(about);
+		}
+
+		[Fact]
+		public void OfflineLockMarksTheTroopAndGachaResultsJoinAsNewLevelOneTroops()
+		{
+			ShareTroopsDB.RemoveInstance();
+			ShareTroopsDB db = ShareTroopsDB.Instance;
+			TroopsData owned = Troop(4, 7, RARITY.N, 1);
+			db.ࢎ = new TroopsInformation[] { owned, Troop(0, 8, RARITY.R, 2) };
+			db.ࠅ = new[] { owned };
+			bool? lockState = null;
+
+			// The troop status screen's lock button, with no server (TelretiaOnlineProc not enabled).
+			db.LockTroopsAsync(4, true, (isLock, code) => lockState = isLock);
+			Assert.True(lockState);
+			Assert.True(owned.IsLock);
+			db.LockTroopsAsync(99, true, (isLock, code) => lockState = isLock);
+			Assert.False(lockState);
+
+			// A gacha turn: known kinds join after the highest uid, unknown kinds are skipped.
+			db.AddGachaTroops(new[] { new TurnGachaData(8, RARITY.R, true, 0), new TurnGachaData(123, RARITY.N, false, 0) });
+			Assert.Equal(2, db.GetDataSetNum());
+			Assert.Equal(5, db.GetDataSet()[1].UID);
+			Assert.Equal(8, db.GetDataSet()[1].TroopsNo);
+			ShareTroopsDB.RemoveInstance();
 		}
 	}
 }

@@ -9,9 +9,9 @@ namespace Data
 		static TroopsInformation Kind(ELEMENT_TYPE element, ATTACK_ICON_TYPE attack, TROOPS_TYPE troopsType)
 		{
 			TroopsInformation info = new TroopsInformation();
-			info.qcg.qcp = element;
-			info.qcg.ࠊ = attack;
-			info.ࢢ.ࢋ = troopsType;
+			info.PLVMaster.ElementType = element;
+			info.PLVMaster.AttackType = attack;
+			info.ࢢ.TroopsType = troopsType;
 			return info;
 		}
 
@@ -62,14 +62,14 @@ namespace Data
 		public void LimitExceedsRaiseTheMaxLevelUpToTheKindsHeadroom()
 		{
 			TroopsInformation info = new TroopsInformation();
-			info.qcg.ࡈ = 60;
-			info.qcg.qcs = 10;
+			info.PLVMaster.MaxLevel = 60;
+			info.PLVMaster.maxCornerCount = 10;
 			TroopsData troop = new TroopsData(info);
 
 			Assert.Equal(60, troop.MaxLevel);
-			troop.ࠋ = 4;
+			troop.LimitExceedCount = 4;
 			Assert.Equal(68, troop.MaxLevel);
-			troop.ࠋ = 15;
+			troop.LimitExceedCount = 15;
 			Assert.Equal(80, troop.MaxLevel);
 			troop.Level = 80;
 			Assert.True(troop.IsMaxLevel);
@@ -81,9 +81,9 @@ namespace Data
 			ShareTroopsDB.RemoveInstance();
 			ShareTroopsDB db = ShareTroopsDB.Instance;
 			TroopsInformation info = new TroopsInformation();
-			info.qcg.ࢂ = 7;
-			info.qcg.ࢤ = LEVEL_TYPE.N_KNIGHT;
-			info.qcg.qcr = 1;
+			info.PLVMaster.TroopsID = 7;
+			info.PLVMaster.LevelType = LEVEL_TYPE.N_KNIGHT;
+			info.PLVMaster.LvTypeSubIndex = 1;
 			db.ࢎ = new[] { info };
 			db.ࠄ = new[]
 			{
@@ -101,10 +101,10 @@ namespace Data
 		static TroopsLevelParameterInformation Row(LEVEL_TYPE type, int subIndex, int level, int exp)
 		{
 			TroopsLevelParameterInformation row = new TroopsLevelParameterInformation();
-			row.qdb = type;
-			row.ࡳ = subIndex;
-			row.qdc = level;
-			row.qdd = exp;
+			row.LevelType = type;
+			row.LvTypeSubIndex = subIndex;
+			row.Level = level;
+			row.Exp = exp;
 			return row;
 		}
 	}

@@ -228,7 +228,7 @@ namespace Gui.pvp.detail {
         /// when it fires, so it relies on set() having been called before that.
         /// </summary>
         private void observeEvt() {
-            var relativeContents = GUI_TownB_MainContentController.instance;
+            var relativeContents = GUI_TownB_MainContentController.Instance;
             var troopsStatus = relativeContents.getContents<GUI_TownB_TroopsStatus>();
             var guardianStatus = relativeContents.getContents<GUI_TownB_GuardianStatus>();
             for (int i = 0; i < _troopsViews.Length; i++) {

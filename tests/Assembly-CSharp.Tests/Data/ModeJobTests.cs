@@ -9,24 +9,27 @@ using Xunit;
 namespace Data
 {
 	/// <summary>
-	/// The gacha job's data side (SELDANOR.Gacha.getGachaData / execGacha, which TelretiaOnlineProc's
-	/// Gacha_GetGacaData and Gacha_ExecGacha read) over HTTP to the game-server stand-in: the list
-	/// becomes the game's GachaData, a paid draw becomes TurnGachaData and takes its price, and a
-	/// draw the player cannot pay for is refused with the server's code and no troops.
+	/// The data side of the gacha and explore jobs over HTTP to the game-server stand-in. Gacha
+	/// (SELDANOR.Gacha.getGachaData / execGacha, which TelretiaOnlineProc's Gacha_GetGacaData and
+	/// Gacha_ExecGacha read): the list becomes the game's GachaData, a paid draw becomes
+	/// TurnGachaData and takes its price, and a draw the player cannot pay for is refused with the
+	/// server's code and no troops. Explore (SELDANOR.Explore.getPartyList, which
+	/// TelretiaOnlineProc's explore party fetch reads): the parties come from the server's offense
+	/// party section.
 	/// </summary>
-	public sealed class GachaDrawTests : IDisposable
+	public sealed class ModeJobTests : IDisposable
 	{
 		private sealed class Host : MonoBehaviour
 		{
 		}
 
 		private readonly Server m_Server = Server.Start();
-		private readonly string m_Folder = Path.Combine(Path.GetTempPath(), "gacha-draw-" + Guid.NewGuid().ToString("N"));
+		private readonly string m_Folder = Path.Combine(Path.GetTempPath(), "mode-jobs-" + Guid.NewGuid().ToString("N"));
 		private readonly string m_PrefsFolder = StandIn.PlayerPrefsFolder;
 		private readonly string m_DataFolder = StandIn.DataFolder;
 		private readonly MonoBehaviour m_Host;
 
-		public GachaDrawTests()
+		public ModeJobTests()
 		{
 			StandIn.Reset();
 			StandIn.ServerUrl = m_Server.BaseUrl;
@@ -85,6 +88,25 @@ namespace Data
 			Assert.Equal(121101, (int)Gacha.data.execResult.castle.code);
 			Assert.Empty(Gacha.data.execResult.turnGachas);
 			Assert.Equal(10, player.Jewel);
+		}
+
+		[Fact]
+		public void ExplorePartyListIsTheServersOffensePartySection()
+		{
+			User.Login(m_Host);
+			Assert.True(StandIn.RunUntil(User.isDone, 120));
+			GameServer.PlayerData player = m_Server.World.PlayersByUuid[Save.getUUID()];
+			player.Parties.Clear();
+			player.Parties[1] = new long[] { 11, 12, 0, 0, 0 };
+			player.Parties[2] = new long[] { 21, 0, 0, 0, 0 };
+			player.MainPartyNo = 2;
+
+			Explore.getPartyList(m_Host);
+			Assert.True(StandIn.RunUntil(Explore.isDone, 120));
+			Assert.False(Explore.isError());
+			PartyList parties = Explore.getPartyListResult();
+			Assert.Equal(2, parties.count);
+			Assert.Equal(2, parties.mainPartyNo);
 		}
 	}
 }

@@ -1,0 +1,273 @@
+// Stand-in for the game server: the raid boss (getBossInfo, startBossBattle, endBossBattle, getBossRewardList,
+// getBossRanking) as SELDANOR.RaidInfo / RaidStartResult / RaidResult / RaidReward / RaidRankingResult read them,
+// refused with the client's SERVER_RAID_CODE numbers (2401xx-2405xx). One boss of the World, shared by every
+// player: each battle's damage takes its HP down, a boss at 0 HP is defeated and gives its fighters a reward.
+using System;
+using System.Collections.Generic;
+
+namespace GameServer
+{
+	public sealed partial class Server
+	{
+		private void RegisterRaid()
+		{
+			m_Api["getBossInfo"] = GetBossInfo;
+			m_Api["startBossBattle"] = StartBossBattle;
+			m_Api["endBossBattle"] = EndBossBattle;
+			m_Api["getBossRewardList"] = GetBossRewardList;
+			m_Api["getBossRanking"] = GetBossRanking;
+		}
+
+		private RaidMaster NeedBoss(int errno)
+		{
+			RaidMaster boss = World.RaidBoss;
+			if (boss == null || Now() < boss.OpenDate || Now() >= boss.ExpiredDate)
+			{
+				throw new ApiError(errno, "no raid boss");
+			}
+			return boss;
+		}
+
+		/// <summary>The boss as Share.RaidInfoData takes it from SELDANOR.RaidInfo (TelretiaOnlineProc.Raid_GetInfo
+		/// hands the keys on in this order: raidStatus status, raidMode mode, raidReset latest, bossInfoId level,
+		/// bossId boss guardian, bossHp condition, raidOpenDate/raidCloseDate/raidExpiredDate the available, hold and
+		/// operation times, raidClear icon, hpReachDate0/50/100 open, close and after-close, raidLocationId
+		/// disappear fever, raidLocationName HP left, locationExpireDate attack, prizeDataId defence, prizeDataName
+		/// magic, rankingStatus hit, rankingPeriod gauge, dailyResetStatus high rank, resetDate name, attackCount
+		/// exp, retryCount special effect, resetAttackCount/resetRetryCount the tweets, isPendingBossAppeal
+		/// conserve time).</summary>
+		private Dictionary<string, object> GetBossInfo(Call c)
+		{
+			PlayerData p = c.NeedPlayer();
+			RaidMaster b = NeedBoss(240101);
+			long hp = Math.Max(0, b.MaxHp - World.RaidDamageTotal);
+			return new Dictionary<string, object>
+			{
+				{ "raidStatus", hp > 0 ? 1 : 2 },
+				{ "raidMode", 0 },
+				{ "raidReset", 1 },
+				{ "bossInfoId", b.BossEventId },
+				{ "bossId", b.UBossId },
+				{ "bossHp", 0 },
+				{ "raidOpenDate", b.OpenDate },
+				{ "raidCloseDate", b.CloseDate },
+				{ "raidExpiredDate", b.ExpiredDate },
+				{ "raidClear", b.Icon },
+				{ "hpReachDate0", b.OpenDate },
+				{ "hpReachDate50", b.CloseDate },
+				{ "hpReachDate100", b.ExpiredDate },
+				{ "raidLocationId", 0 },
+				{ "raidLocationName", hp },
+				{ "locationExpireDate", b.Attack },
+				{ "prizeDataId", b.Defence },
+				{ "prizeDataName", 0 },
+				{ "rankingStatus", 100 },
+				{ "rankingPeriod", (int)(hp * 100 / b.MaxHp) },
+				{ "dailyResetStatus", 0 },
+				{ "resetDate", b.Name },
+				{ "attackCount", p.RaidAttackCount.ToString() },
+				{ "retryCount", string.Empty },
+				{ "resetAttackCount", string.Empty },
+				{ "resetRetryCount", string.Empty },
+				{ "isPendingBossAppeal", 0 },
+				{ "raidBossKillCount", 0 },
+				{ "bossEventId", b.BossEventId },
+				{ "uBossId", b.UBossId },
+				{ "vsMedal", p.VsMedal },
+				{ "startDate", b.OpenDate },
+				{ "endDate", b.ExpiredDate },
+				{ "battleCnt", p.RaidAttackCount },
+				{ "isGetRankRewards", p.RaidRewards.Count > 0 ? 1 : 0 },
+				{ "clearValue", hp > 0 ? 0 : 1 },
+				{ "totalValue", World.RaidDamageTotal },
+				{ "userTotalValue", p.RaidDamage },
+				{ "remainingValue", hp },
+				{ "userFirstValue", p.RaidDamage },
+				{ "userRank", RaidRank(p) }
+			};
+		}
+
+		private int RaidRank(PlayerData p)
+		{
+			int rank = 1;
+			foreach (PlayerData other in World.PlayersById.Values)
+			{
+				if (other.RaidDamage > p.RaidDamage)
+				{
+					rank++;
+				}
+			}
+			return rank;
+		}
+
+		/// <summary>Starts a battle on the boss with a party (bossEventId and uBossId as getBossInfo gave them): one VS
+		/// medal a battle.</summary>
+		private Dictionary<string, object> StartBossBattle(Call c)
+		{
+			PlayerData p = c.NeedPlayer();
+			RaidMaster b = NeedBoss(240201);
+			if (c.Int("bossEventId") != b.BossEventId || c.Long("uBossId") != b.UBossId)
+			{
+				throw new ApiError(240201, "no such boss");
+			}
+			long hp = b.MaxHp - World.RaidDamageTotal;
+			if (hp <= 0)
+			{
+				throw new ApiError(240202, "boss defeated");
+			}
+			if (p.Raid == null)
+			{
+				if (p.VsMedal < 1)
+				{
+					throw new ApiError(240203, "no VS medal");
+				}
+				if (!p.Parties.ContainsKey(c.Int("partyNo")) && p.Parties.Count > 0)
+				{
+					throw new ApiError(240207, "no such party");
+				}
+				p.VsMedal--;
+				p.RaidAttackCount++;
+				p.Raid = new RaidBattle { BossEventId = b.BossEventId, UBossId = b.UBossId, PartyNo = c.Int("partyNo") };
+			}
+			return new Dictionary<string, object>
+			{
+				{ "dropItemListCnt", 0 }, { "dropItemListLength", 0 }, { "dropItemList", new List<object>() },
+				{ "bossHp", hp }, { "ExpectedDamageCount", 0 }, { "IsEvent", 0 },
+				{ "clearValue", 0 }, { "totalValue", World.RaidDamageTotal }, { "userFirstValue", p.RaidDamage }
+			};
+		}
+
+		/// <summary>Ends the battle: the damage dealt is the value TelretiaOnlineProc.Raid_End puts in "clearTime"
+		/// (EndRaidParam's 6th argument, the battle's MaxDamage); the party's troops gain exp.</summary>
+		private Dictionary<string, object> EndBossBattle(Call c)
+		{
+			PlayerData p = c.NeedPlayer();
+			RaidBattle battle = p.Raid;
+			if (battle == null || c.Int("bossEventId") != battle.BossEventId || c.Long("uBossId") != battle.UBossId)
+			{
+				throw new ApiError(240302, "no raid battle under way");
+			}
+			p.Raid = null;
+			RaidMaster b = World.RaidBoss;
+			long before = Math.Max(0, b.MaxHp - World.RaidDamageTotal);
+			long damage = Math.Min(before, Math.Max(0, c.Long("clearTime")));
+			World.RaidDamageTotal += damage;
+			p.RaidDamage += damage;
+			bool defeated = before > 0 && before - damage <= 0;
+			if (defeated)
+			{
+				foreach (PlayerData fighter in World.PlayersById.Values)
+				{
+					if (fighter.RaidDamage > 0)
+					{
+						fighter.RaidRewards.Add(b.RewardGold);
+					}
+				}
+			}
+			List<object> troops = new List<object>();
+			object value;
+			List<object> sent = c.Data.TryGetValue("troopsList", out value) ? value as List<object> : null;
+			foreach (object o in sent ?? new List<object>())
+			{
+				Dictionary<string, object> item = o as Dictionary<string, object>;
+				object idx;
+				if (item == null || !item.TryGetValue("uTroopsIdx", out idx))
+				{
+					continue;
+				}
+				TroopsData t = p.Troops.Find(x => x.UTroopsIdx == Convert.ToInt64(idx));
+				if (t == null)
+				{
+					throw new ApiError(240302, "troops not held");
+				}
+				int lvl = t.Lvl;
+				t.Exp += World.WinTroopsExp;
+				t.Lvl = 1 + t.Exp / World.TroopsExpPerLvl;
+				troops.Add(new Dictionary<string, object>
+				{
+					{ "troopsId", t.UTroopsIdx }, { "troopsName", string.Empty }, { "troopsLv", t.Lvl }, { "playerLv", p.Rank },
+					{ "isLevelup", t.Lvl > lvl }, { "uTroopsIdx", t.UTroopsIdx }, { "troopsNo", t.TroopsNo }, { "exp", World.WinTroopsExp },
+					{ "expTotal", t.Exp }, { "lvl", t.Lvl }
+				});
+			}
+			return new Dictionary<string, object>
+			{
+				{ "status", defeated ? 2 : 1 },
+				{ "score", damage },
+				{ "category", 0 },
+				{ "bonusScore", 0 },
+				{ "maxDamage", damage },
+				{ "isFirstClear", defeated ? 1 : 0 },
+				{ "troopsListNum", troops.Count },
+				{ "troopsListCnt", troops.Count },
+				{ "troopsList", troops },
+				{ "gold", 0 },
+				{ "goldTotal", p.Gold },
+				{ "fameExp", 0 },
+				{ "fameExpTotal", p.FameExp },
+				{ "rank", p.Rank }
+			};
+		}
+
+		/// <summary>Hands the rewards of the defeated boss over (each one RewardGold gold), as SELDANOR.RaidReward
+		/// reads them: one user reward with its rewards (rewardType 1: gold).</summary>
+		private Dictionary<string, object> GetBossRewardList(Call c)
+		{
+			PlayerData p = c.NeedPlayer();
+			if (p.RaidRewards.Count == 0)
+			{
+				throw new ApiError(240401, "no reward");
+			}
+			List<object> rewards = new List<object>();
+			foreach (int gold in p.RaidRewards)
+			{
+				p.Gold += gold;
+				rewards.Add(new Dictionary<string, object> { { "rewardCount", gold }, { "rewardLv", 1 }, { "rewardType", 1 }, { "rewardId", 0 } });
+			}
+			p.RaidRewards.Clear();
+			List<object> users = new List<object>
+			{
+				new Dictionary<string, object> { { "uid", p.PublicUserId }, { "rewardListNum", rewards.Count }, { "rewardList", rewards } }
+			};
+			return new Dictionary<string, object>
+			{
+				{ "userRewardListNum", users.Count }, { "userRewardList", users }, { "status", 2 }, { "raidMode", 0 },
+				{ "maxScore", p.RaidDamage }, { "createdUid", p.PublicUserId }, { "createdAt", World.RaidBoss != null ? World.RaidBoss.OpenDate : 0 },
+				{ "expiredAt", World.RaidBoss != null ? World.RaidBoss.ExpiredDate : 0 }, { "bonusScore", 0 }, { "totalDamage", p.RaidDamage },
+				{ "prizeList", 0 }, { "itemUid", "0" }, { "kirariItemPoint", "0" }, { "gold", p.Gold }
+			};
+		}
+
+		/// <summary>The players who hit the boss, most damage first (SELDANOR.RaidRankingResult).</summary>
+		private Dictionary<string, object> GetBossRanking(Call c)
+		{
+			PlayerData p = c.NeedPlayer();
+			List<PlayerData> fighters = new List<PlayerData>();
+			foreach (PlayerData other in World.PlayersById.Values)
+			{
+				if (other.RaidDamage > 0)
+				{
+					fighters.Add(other);
+				}
+			}
+			fighters.Sort((x, y) => y.RaidDamage.CompareTo(x.RaidDamage));
+			List<object> list = new List<object>();
+			for (int i = 0; i < fighters.Count; i++)
+			{
+				list.Add(new Dictionary<string, object>
+				{
+					{ "currentRank", i + 1 }, { "uid", fighters[i].PublicUserId }, { "nickname", fighters[i].PublicUserId },
+					{ "mostDamageScore", fighters[i].RaidDamage.ToString() }, { "bonusScore", 0 }, { "damageValue", fighters[i].RaidDamage },
+					{ "damageValueRate", World.RaidDamageTotal > 0 ? (double)fighters[i].RaidDamage / World.RaidDamageTotal : 0.0 }
+				});
+			}
+			return new Dictionary<string, object>
+			{
+				{ "rankFilterListNum", 0 }, { "rankFilterList", new List<object>() }, { "rankingListNum", list.Count }, { "rankingList", list },
+				{ "myRank", p.RaidDamage > 0 ? RaidRank(p) : 0 }, { "status", 1 }, { "raidMode", 0 }, { "score", p.RaidDamage },
+				{ "maxScore", p.RaidDamage }, { "bonusScore", 0 }, { "createdAt", 0 }, { "expiredAt", 0 },
+				{ "totalDamage", World.RaidDamageTotal.ToString() }, { "isEnd", 1 }, { "myDamageScore", p.RaidDamage.ToString() }, { "nextRankPage", 0 }
+			};
+		}
+	}
+}

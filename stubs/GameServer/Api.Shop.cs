@@ -1,0 +1,205 @@
+// Stand-in for the game server: the shop (getProductList, getStaminaProductList, getVsMedalProductList,
+// getBoxProductList, buyStamina, buyVsMedal, buyBox) and the bonus NPCs (checkBonusNpc, getBonusNpc), answered as
+// SELDANOR.ProductList, SELDANOR.BuyResult and SELDANOR.BonusNpcList read them and refused with the client's
+// SERVER_SHOP_CODE numbers (1815xx stamina, 1806xx VS medals, 1808xx store frames). Only jewels the player holds
+// and tickets buy here: the jewel products (real money) are listed but never sold by this server.
+using System.Collections.Generic;
+
+namespace GameServer
+{
+	public sealed partial class Server
+	{
+		private void RegisterShop()
+		{
+			m_Api["getProductList"] = c => ProductListOf(c, World.JewelProducts);
+			m_Api["getStaminaProductList"] = c => ProductListOf(c, World.StaminaProducts);
+			m_Api["getVsMedalProductList"] = c => ProductListOf(c, World.VsMedalProducts);
+			m_Api["getBoxProductList"] = c => ProductListOf(c, World.BoxProducts);
+			m_Api["buyStamina"] = BuyStamina;
+			m_Api["buyVsMedal"] = BuyVsMedal;
+			m_Api["buyBox"] = BuyBox;
+			m_Api["checkBonusNpc"] = CheckBonusNpc;
+			m_Api["getBonusNpc"] = GetBonusNpc;
+		}
+
+		private Dictionary<string, object> ProductListOf(Call c, List<ShopProduct> products)
+		{
+			PlayerData p = c.NeedPlayer();
+			List<object> list = new List<object>();
+			foreach (ShopProduct product in products)
+			{
+				list.Add(new Dictionary<string, object>
+				{
+					{ "productId", product.ProductId.ToString() },
+					{ "productName", product.Name },
+					{ "productDetail", product.Name },
+					{ "googlePlayProductId", "jewel" + product.ProductId },
+					{ "dispOrder", product.ProductId },
+					{ "isNew", 0 },
+					{ "isCampaign", 0 },
+					{ "pieces", product.Value },
+					{ "battlePoint", 0 },
+					{ "vilLvup", 0 },
+					{ "value", product.Jewel },
+					{ "jewel", product.Jewel },
+					{ "pfType", product.FrameType }
+				});
+			}
+			return new Dictionary<string, object>
+			{
+				{ "productListCnt", list.Count },
+				{ "productList", list },
+				{ "purchasedAmount", p.PurchasedAmount },
+				{ "expansionStoreFrame", p.TroopsMax },
+				{ "ratingStamina", 0 },
+				{ "ratingVsMedal", 0 },
+				{ "cesaLimitListSize", 0 },
+				{ "cesaLimitList", new List<object>() }
+			};
+		}
+
+		private static ShopProduct FindProduct(List<ShopProduct> products, long productId)
+		{
+			return products.Find(x => x.ProductId == productId);
+		}
+
+		/// <summary>Takes the price: productId's jewels (buyType 0) or one ticket (any other buyType).</summary>
+		private static void Pay(PlayerData p, int buyType, int jewel, int lackJewel, int lackTicket)
+		{
+			if (buyType == 0)
+			{
+				if (p.Jewel < jewel)
+				{
+					throw new ApiError(lackJewel, "jewel short");
+				}
+				p.Jewel -= jewel;
+			}
+			else
+			{
+				if (p.Ticket < 1)
+				{
+					throw new ApiError(lackTicket, "ticket short");
+				}
+				p.Ticket--;
+			}
+		}
+
+		/// <summary>Refills the stamina to its maximum (isMax 1: with a ticket, the buyType being its number).</summary>
+		private Dictionary<string, object> BuyStamina(Call c)
+		{
+			PlayerData p = c.NeedPlayer();
+			bool ticket = c.Int("isMax") != 0 || c.Int("buyType") != 0;
+			int jewel = 0;
+			if (!ticket)
+			{
+				ShopProduct product = FindProduct(World.StaminaProducts, c.Long("productId"));
+				if (product == null)
+				{
+					throw new ApiError(990102, "no such product");
+				}
+				jewel = product.Jewel;
+			}
+			if (p.Stamina >= World.StaminaMax)
+			{
+				throw new ApiError(181501, "stamina full");
+			}
+			Pay(p, ticket ? 1 : 0, jewel, 181502, 181506);
+			p.Stamina = World.StaminaMax;
+			return new Dictionary<string, object>
+			{
+				{ "jewel", p.Jewel }, { "newJewel", p.Jewel }, { "stamina", p.Stamina }, { "newStamina", p.Stamina },
+				{ "ticketNo", ticket ? World.TicketNo : 0 }, { "ticketNum", ticket ? 1 : 0 }, { "storeUseNum", ticket ? 1 : 0 }
+			};
+		}
+
+		private Dictionary<string, object> BuyVsMedal(Call c)
+		{
+			PlayerData p = c.NeedPlayer();
+			int buyType = c.Int("buyType");
+			ShopProduct product = FindProduct(World.VsMedalProducts, c.Long("productId"));
+			if (product == null)
+			{
+				throw new ApiError(990102, "no such product");
+			}
+			if (p.VsMedal >= World.VsMedalMax)
+			{
+				throw new ApiError(180601, "VS medals full");
+			}
+			Pay(p, buyType, product.Jewel, 180602, 180606);
+			p.VsMedal = System.Math.Min(World.VsMedalMax, p.VsMedal + product.Value);
+			return new Dictionary<string, object>
+			{
+				{ "jewel", p.Jewel }, { "newJewel", p.Jewel }, { "vsMedal", p.VsMedal },
+				{ "ticketNo", buyType != 0 ? World.TicketNo : 0 }, { "ticketNum", buyType != 0 ? 1 : 0 }
+			};
+		}
+
+		/// <summary>Widens one store (pfType 1 troops, 2 guardians, 3 items) by the product's value.</summary>
+		private Dictionary<string, object> BuyBox(Call c)
+		{
+			PlayerData p = c.NeedPlayer();
+			ShopProduct product = FindProduct(World.BoxProducts, c.Long("productId"));
+			if (product == null)
+			{
+				throw new ApiError(990102, "no such product");
+			}
+			int now = product.FrameType == 1 ? p.TroopsMax : product.FrameType == 2 ? p.GuardianMax : p.ItemMax;
+			if (now + product.Value > World.StoreFrameLimit)
+			{
+				throw new ApiError(180801, "store at its limit");
+			}
+			Pay(p, 0, product.Jewel, 180802, 180802);
+			now += product.Value;
+			if (product.FrameType == 1)
+			{
+				p.TroopsMax = now;
+			}
+			else if (product.FrameType == 2)
+			{
+				p.GuardianMax = now;
+			}
+			else
+			{
+				p.ItemMax = now;
+			}
+			return new Dictionary<string, object> { { "jewel", p.Jewel }, { "newJewel", p.Jewel }, { "storeNum", now }, { "frameType", product.FrameType } };
+		}
+
+		/// <summary>The player's bonus NPCs as SELDANOR.BonusNpcList reads them (npcId carries the bonus value, level
+		/// its upper rate, status 1 while it can be taken).</summary>
+		private Dictionary<string, object> CheckBonusNpc(Call c)
+		{
+			PlayerData p = c.NeedPlayer();
+			List<object> list = new List<object>();
+			foreach (BonusNpc b in p.BonusNpcs)
+			{
+				int status = !b.Taken && Now() < b.EndTime ? 1 : 0;
+				list.Add(new Dictionary<string, object>
+				{
+					{ "bonusNpcType", b.BonusType }, { "bonusType", b.BonusType }, { "isBonusNpc", 1 }, { "bonusSts", status },
+					{ "bonusIntValue", b.Value }, { "bonusCnt", b.Taken ? 0 : 1 }, { "bonusEndDate", b.EndTime },
+					{ "endTime", b.EndTime }, { "npcId", b.Value }, { "level", b.Level }, { "status", status }
+				});
+			}
+			return new Dictionary<string, object> { { "bonusNpcListCnt", list.Count }, { "bonusNpcListNum", list.Count }, { "bonusNpcList", list } };
+		}
+
+		/// <summary>Takes the first bonus of bonusNpcType that can be taken (type 0: its value in gold).</summary>
+		private Dictionary<string, object> GetBonusNpc(Call c)
+		{
+			PlayerData p = c.NeedPlayer();
+			int type = c.Int("bonusNpcType");
+			BonusNpc b = p.BonusNpcs.Find(x => x.BonusType == type && !x.Taken && Now() < x.EndTime);
+			if (b == null)
+			{
+				throw new ApiError(990102, "no bonus to take");
+			}
+			b.Taken = true;
+			if (type == 0)
+			{
+				p.Gold += b.Value;
+			}
+			return new Dictionary<string, object> { { "gold", p.Gold }, { "jewel", p.Jewel } };
+		}
+	}
+}
