@@ -1,0 +1,125 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using GameServer;
+using SELDANOR;
+using SELDANOR.SelvaTec;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The start job as the program runs it (Player.Boot on the engine stand-in's loop, against the game-server stand-in):
+/// from the boot scene to the title, where the game waits for a person; then that person's taps (agree, the title,
+/// new game) carry a new device through the login chain.
+/// </summary>
+public sealed class StartTests : IDisposable
+{
+	private readonly Server m_Server = Server.Start();
+	private readonly string m_Folder = Path.Combine(Path.GetTempPath(), "start-" + Guid.NewGuid().ToString("N"));
+	private readonly string m_PrefsFolder = StandIn.PlayerPrefsFolder;
+	private readonly string m_DataFolder = StandIn.DataFolder;
+	private readonly Action<string> m_Log = StandIn.Log;
+	private readonly List<string> m_SceneNames = new List<string>(StandIn.SceneNames);
+	private readonly Dictionary<string, Action> m_Scenes = new Dictionary<string, Action>(StandIn.SceneBuilders);
+	private readonly Dictionary<string, Func<UnityEngine.Object>> m_Resources = new Dictionary<string, Func<UnityEngine.Object>>(StandIn.ResourceBuilders);
+	private readonly StringWriter m_Out = new StringWriter();
+	private readonly Player.Boot m_Boot;
+
+	public StartTests()
+	{
+		StandIn.Reset();
+		StandIn.ServerUrl = m_Server.BaseUrl;
+		StandIn.PlayerPrefsFolder = m_Folder;
+		StandIn.DataFolder = m_Folder;
+		PlayerPrefs.DeleteAll();
+		// a fresh start, as a new process is: no title has been left yet
+		TelretiaStayProc.needSceneInit = false;
+		m_Boot = new Player.Boot(m_Out);
+	}
+
+	public void Dispose()
+	{
+		StandIn.Reset();
+		// the title's tap put the game online: the next tests start offline, as a new process does
+		typeof(TelretiaOnlineProc).GetField("m_isOnline", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+		TelretiaStayProc.needSceneInit = false;
+		StandIn.Log = m_Log;
+		StandIn.BlankPartWirer = null;
+		StandIn.SceneBuilders.Clear();
+		foreach (KeyValuePair<string, Action> scene in m_Scenes)
+		{
+			StandIn.SceneBuilders[scene.Key] = scene.Value;
+		}
+		StandIn.ResourceBuilders.Clear();
+		foreach (KeyValuePair<string, Func<UnityEngine.Object>> resource in m_Resources)
+		{
+			StandIn.ResourceBuilders[resource.Key] = resource.Value;
+		}
+		StandIn.SceneNames.Clear();
+		StandIn.SceneNames.AddRange(m_SceneNames);
+		StandIn.ServerUrl = null;
+		StandIn.PlayerPrefsFolder = m_PrefsFolder;
+		StandIn.DataFolder = m_DataFolder;
+		m_Server.Dispose();
+		if (Directory.Exists(m_Folder))
+		{
+			Directory.Delete(m_Folder, true);
+		}
+	}
+
+	private void StepUntilAPersonIsAwaited()
+	{
+		string why = m_Boot.Step(Player.Boot.DefaultFrames);
+		Assert.True(m_Boot.FirstError == null, m_Out.ToString());
+		Assert.StartsWith("the game waits for a person", why);
+	}
+
+	/// <summary>A tap on the button in the screen's serialized field (or on the screen itself), as NGUI's camera sends it.</summary>
+	private static void Tap(Component screen, string button)
+	{
+		GameObject go = button == null ? screen.gameObject
+			: ((Component)screen.GetType().GetField(button, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(screen)).gameObject;
+		Assert.True(go.activeInHierarchy);
+		UIEventListener.Get(go).onClick(go);
+	}
+
+	[Fact]
+	public void BootReachesTheTitleAndWaitsForTheTermsToBeAgreed()
+	{
+		m_Boot.Load();
+		StepUntilAPersonIsAwaited();
+
+		Assert.Equal("Title", Application.loadedLevelName);
+		Gui.Title title = SingletonMonoBehaviour<Gui.Title>.instance;
+		Assert.True(title.confirmAgree.gameObject.activeInHierarchy);
+		Assert.False(title.signature.gameObject.activeInHierarchy);
+	}
+
+	[Fact]
+	public void TapsCarryANewDeviceThroughTheLoginChain()
+	{
+		m_Boot.Load();
+		StepUntilAPersonIsAwaited();
+		Gui.Title title = SingletonMonoBehaviour<Gui.Title>.instance;
+
+		// Agreeing is kept; the caution notice passes on its own to the title screen.
+		Tap(title.confirmAgree, "_btAgree");
+		StepUntilAPersonIsAwaited();
+		Assert.Equal(1, PlayerPrefs.GetInt("Terms"));
+		Assert.True(title.title.gameObject.activeInHierarchy);
+
+		// A device with no UUID is asked whether it starts a new game.
+		Tap(title.title, null);
+		StepUntilAPersonIsAwaited();
+		Assert.True(title.selectPlay.gameObject.activeInHierarchy);
+
+		// New game: the login chain makes the device's account and logs it in (getUUID, makeUserAcnt, getAccessToken).
+		Tap(title.selectPlay, "_btNewGame");
+		string why = m_Boot.Step(Player.Boot.DefaultFrames, () => Save.chkUUID() && User.isDone());
+		Assert.True(m_Boot.FirstError == null, m_Out.ToString());
+		Assert.StartsWith("the awaited state was reached", why);
+		Assert.False(User.isError());
+		Assert.True(m_Server.World.PlayersByUuid.ContainsKey(Save.getUUID()));
+	}
+}
