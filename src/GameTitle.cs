@@ -92,7 +92,7 @@ public class GameTitle : MonoBehaviour
                         // A stored value of 0, which is also the default when the key is missing,
                         // means the terms have not been agreed yet. Agreeing writes 1.
                         if (Result == 0)
-                            title.confirmAgree.show(true);
+                            title.confirmAgree.show(TelretiaOnlineProc.bTermsUpdated);
                         else
                             title.caution.show();
 
