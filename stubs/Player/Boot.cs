@@ -66,6 +66,7 @@ namespace Player
 			StandIn.SceneBuilders["DummyScene"] = BuildDummyScene;
 			StandIn.SceneBuilders["DataDownload"] = BuildDataDownload;
 			Prefabs.Register(m_Game);
+			MasterData.Register(m_Game);
 			// a part added while a part is filled in is one level deeper: the parts a prefab's parts ask for stop there
 			StandIn.BlankPartWirer = c => Wire(c, c.transform, s_Waking + 1);
 			Say("loading scene 0 (" + Scenes[0] + ")");
