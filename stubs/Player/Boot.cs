@@ -65,12 +65,30 @@ namespace Player
 			StandIn.SceneBuilders["Title"] = BuildTitle;
 			StandIn.SceneBuilders["DummyScene"] = BuildDummyScene;
 			StandIn.SceneBuilders["DataDownload"] = BuildDataDownload;
+			StandIn.SceneBuilders["Prologue"] = BuildPrologue;
 			Prefabs.Register(m_Game);
 			MasterData.Register(m_Game);
 			// a part added while a part is filled in is one level deeper: the parts a prefab's parts ask for stop there
 			StandIn.BlankPartWirer = c => Wire(c, c.transform, s_Waking + 1);
+			// a screen is made from its own prefab: a blank part's lookup never adds one (it is found only where it was put)
+			Type prefabPath = m_Game.GetType("Gui.PrefabPathAttribute");
+			// nor a GUI singleton (SingletonBase: one under the root)
+			Type singleton = m_Game.GetType("Gui.SingletonBase`1");
+			StandIn.FoundOnlyWherePut = t => t.IsDefined(prefabPath, true) || IsSingleton(t, singleton);
 			Say("loading scene 0 (" + Scenes[0] + ")");
 			Application.LoadLevel(0);
+		}
+
+		private static bool IsSingleton(Type type, Type singleton)
+		{
+			for (Type t = type.BaseType; t != null; t = t.BaseType)
+			{
+				if (t.IsGenericType && t.GetGenericTypeDefinition() == singleton)
+				{
+					return true;
+				}
+			}
+			return false;
 		}
 
 		/// <summary>Steps up to maxFrames more frames, until the game waits for a person, quits or errs too often;
@@ -168,7 +186,7 @@ namespace Player
 		/// under, TelretiaStayProc with TelretiaDataHolder (its GetComponent), and DummyScene, which loads scene 1.</summary>
 		private void BuildDefault()
 		{
-			Say("building scene Default: Main Camera (Camera, Fade), TelretiaStayProc (TelretiaStayProc, TelretiaDataHolder), Root (Gui.Root, GUI_TroopsIconAtlasMgr; Camera with UICamera), DummyScene");
+			Say("building scene Default: Main Camera (Camera, Fade), TelretiaStayProc (TelretiaStayProc, TelretiaDataHolder), Root (Gui.Root, GUI_TroopsIconAtlasMgr, GUI_Wait, SharedTexture, TroopsImageLoader; Camera with UICamera), DummyScene");
 			GameObject camera = new GameObject("Main Camera");
 			camera.tag = "MainCamera";
 			camera.AddComponent<Camera>();
@@ -190,6 +208,15 @@ namespace Player
 			if (atlas != null)
 			{
 				Wire(atlas, root.transform);
+			}
+			// the GUI's own singletons that no prefab names (found under the root: SingletonBase.Instance)
+			foreach (string type in new[] { "GUI_Wait", "Gui.SharedTexture", "Gui.TroopsImageLoader" })
+			{
+				Component single = Add(root, type);
+				if (single != null)
+				{
+					Wire(single, root.transform);
+				}
 			}
 			if (gui != null)
 			{
@@ -224,6 +251,17 @@ namespace Player
 			camera.tag = "MainCamera";
 			camera.AddComponent<Camera>();
 			Make("DataDownload", "DataDownload");
+		}
+
+		/// <summary>The prologue scene (the download sends a new player there): its main camera and TelretiaStory_Prologue,
+		/// which plays the story and goes on to the first battle.</summary>
+		private void BuildPrologue()
+		{
+			Say("building scene Prologue: Main Camera (Camera), TelretiaStory_Prologue");
+			GameObject camera = new GameObject("Main Camera");
+			camera.tag = "MainCamera";
+			camera.AddComponent<Camera>();
+			Make("TelretiaStory_Prologue", "TelretiaStory_Prologue");
 		}
 
 		private void Make(string name, params string[] components)
@@ -336,6 +374,13 @@ namespace Player
 						child.transform.parent = parent;
 						Component component = child.AddComponent(ft);
 						field.SetValue(target, component);
+						UISprite sprite = component as UISprite;
+						if (sprite != null)
+						{
+							// a sprite in a scene file holds its atlas, and the atlas its material
+							sprite.atlas = child.AddComponent<UIAtlas>();
+							sprite.atlas.spriteMaterial = new Material((Shader)null);
+						}
 						if (depth < WireDepth && ft.Assembly == target.GetType().Assembly)
 						{
 							Wire(component, child.transform, depth + 1);

@@ -3,7 +3,8 @@
 // (2001-2010) and their level table (an empty kind table would make GameDataHolder.Init fill it from
 // ShareDummyData, which calls Init again); TownParameterData the first levels of the castle rank (with the party
 // cost it allows), barracks, plant and defense; CommonData's first user a party of three of those troops;
-// GameData/TutorialData the tutorial's party, reward troops and guardian.
+// GameData/BossDataPrefab and GameData/CrystalDataAsset one guardian (1) with its crystal and level-1 parameters;
+// GameData/StoryTextDataAsset story 1 of each kind, one line; GameData/TutorialData the tutorial's party, reward troops and guardian.
 using System;
 using System.Linq;
 using System.Reflection;
@@ -18,6 +19,7 @@ namespace Player
 		public const int TroopKinds = 10;
 		public const int Levels = 20;
 		public const int TownLevels = 3;
+		public const int Guardian = 1;
 
 		public static void Register(Assembly game)
 		{
@@ -49,6 +51,44 @@ namespace Player
 				town.defenseLevelInfos = Enumerable.Range(1, TownLevels).Select(level => new DefenseLevelInformation(level, 100 * level, level + 1, TimeSpan.FromMinutes(level), level, 100 * level)).ToArray();
 				return town;
 			};
+			// one guardian (boss 1) and its crystal, with a level-1 parameter row
+			StandIn.ResourceBuilders["GameData/BossDataPrefab"] = () =>
+			{
+				GameObject prefab = new GameObject("BossDataPrefab");
+				BossData data = prefab.AddComponent<BossData>();
+				Boot.Wire(data, prefab.transform);
+				data.BossParamData = new[] { new BossData.BossParam { BossID = Guardian, Model = "0500_Dragon_Mu", MaxVitality = 1000 } };
+				return prefab;
+			};
+			StandIn.ResourceBuilders["GameData/CrystalDataAsset"] = () =>
+			{
+				CrystalData crystal = ScriptableObject.CreateInstance<CrystalData>();
+				Boot.Wire(crystal, null);
+				crystal.CrystalParams = new[] { new CrystalData.CrystalParam { No = Guardian, Rarity = RARITY.N, GuardianParameterId = 1 } };
+				crystal.GuadianParams = new[]
+				{
+					new CrystalData.GuadianParam
+					{
+						ParameterId = 1, Level = 1,
+						VitarityParams = new[] { new CrystalData.GuadianParam.VitarityParam { MinValue = 1000, MaxValue = 1000 } },
+						AttackParams = new[] { new CrystalData.GuadianParam.AttackParam { MinValue = 100, MaxValue = 100, SelectRate = 100 } },
+						MoveSpeedParams = new[] { new CrystalData.GuadianParam.MoveSpeedParam { MinValue = 1, MaxValue = 1, SelectRate = 100 } },
+						SkillParams = new CrystalData.GuadianParam.SkillParam[0],
+					},
+				};
+				return crystal;
+			};
+			// the stories played by number (scenario, stage and download text 1): one line each, by character 1
+			StandIn.ResourceBuilders[StoryTextData.AssetPath] = () =>
+			{
+				StoryTextData story = ScriptableObject.CreateInstance<StoryTextData>();
+				Boot.Wire(story, null);
+				story.scenarioTexts = new[] { Story(1, "The story begins.") };
+				story.stageTexts = new[] { Story(1, "The first battle.") };
+				story.downloadTexts = new[] { Story(1, "The download begins.") };
+				story.charecters = new[] { new StoryTextData.CharecterBasicInfo { CharecterNo = 1, CharecterName = "Guide", ImageNo = 1 } };
+				return story;
+			};
 			StandIn.ResourceBuilders["GameData/CommonDataAsset"] = () =>
 			{
 				CommonData common = ScriptableObject.CreateInstance<CommonData>();
@@ -62,8 +102,18 @@ namespace Player
 				Boot.Wire(tutorial, null);
 				tutorial.ࢫ.TroopsNos = new[] { FirstTroop + 3, FirstTroop + 4, FirstTroop + 5 };
 				tutorial.gxp = new[] { FirstTroop + 6, FirstTroop + 7 };
-				tutorial.gxq = 1;
+				tutorial.gxq = Guardian;
+				tutorial.TutorialCrystalNo = Guardian;
 				return tutorial;
+			};
+		}
+
+		private static StoryTextData.TextSet Story(int no, string line)
+		{
+			return new StoryTextData.TextSet
+			{
+				TextNo = no,
+				param = new[] { new StoryTextData.TextParam { CharecterNo = 1, CharecterName = "Guide", Text = line } },
 			};
 		}
 	}

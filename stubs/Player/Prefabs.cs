@@ -35,6 +35,13 @@ namespace Player
 			{ "GameData/ExploreDataAsset", "ExploreData" },
 		};
 
+		/// <summary>Prefabs whose callers take a second class from them besides the one the path names: path, then that class.</summary>
+		private static readonly string[,] AlsoHolds =
+		{
+			{ "GUI/Novel/Novel", "GUI_Novel_Properties" },
+			{ "GUI/Battle/Battle", "GUI_BattleB_Properties" },
+		};
+
 		/// <summary>The music the code plays by name (SoundPlayer.PlayBGM loads "Sound/BGM/" + name): a blank clip each.</summary>
 		private static readonly string[] Music =
 		{
@@ -96,6 +103,14 @@ namespace Player
 				GameObject prefab = new GameObject(path.Substring(path.LastIndexOf('/') + 1));
 				Component component = prefab.AddComponent(type);
 				Boot.Wire(component, prefab.transform);
+				for (int i = 0; i < AlsoHolds.GetLength(0); i++)
+				{
+					Type also = AlsoHolds[i, 0] == path ? type.Assembly.GetType(AlsoHolds[i, 1]) : null;
+					if (also != null)
+					{
+						Boot.Wire(prefab.AddComponent(also), prefab.transform);
+					}
+				}
 				return prefab;
 			};
 		}

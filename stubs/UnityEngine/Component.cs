@@ -2,7 +2,8 @@
 // the enabled flag, and the transform hierarchy with real local/world positions, rotations and scales.
 // The prefabs are not here (see GameObject.cs): under an object made by a StandIn.ResourceBuilders builder (a blank
 // prefab, its clones and what is put under them), Transform.Find/FindChild of a path that is missing makes blank
-// children of those names; scene objects (not from a prefab) answer exactly.
+// children of those names, and GetChild of an index beyond the children makes blank children up to it; scene
+// objects (not from a prefab) answer exactly.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -221,7 +222,15 @@ namespace UnityEngine
 		}
 		public Transform root { get { Transform t = this; while ((object)t.m_Parent != null) t = t.m_Parent; return t; } }
 		public int childCount { get { return m_Children.Count; } }
-		public Transform GetChild(int index) { return m_Children[index]; }
+		public Transform GetChild(int index)
+		{
+			// a blank prefab's part has the children a real prefab holds: blank ones up to the index asked for
+			if (index >= m_Children.Count && !m_Destroyed && (object)m_GameObject != null && m_GameObject.InBlankPrefab)
+			{
+				while (m_Children.Count <= index) MakeBlankChild("GameObject");
+			}
+			return m_Children[index];
+		}
 		public Transform Find(string name)
 		{
 			Transform t = this;

@@ -11,7 +11,7 @@ using Xunit;
 /// <summary>
 /// The start job as the program runs it (Player.Boot on the engine stand-in's loop, against the game-server stand-in):
 /// from the boot scene to the title, where the game waits for a person; then that person's taps (agree, the title,
-/// new game) carry a new device through the login chain.
+/// new game) carry a new device through the login chain, the download scene and on to the prologue's story.
 /// </summary>
 public sealed class StartTests : IDisposable
 {
@@ -35,7 +35,20 @@ public sealed class StartTests : IDisposable
 		PlayerPrefs.DeleteAll();
 		// a fresh start, as a new process is: no title has been left yet
 		TelretiaStayProc.needSceneInit = false;
+		ForgetMasterData();
 		m_Boot = new Player.Boot(m_Out);
+	}
+
+	// The master data and the player's data that earlier tests loaded or set: the run loads the Player's own.
+	private static void ForgetMasterData()
+	{
+		typeof(GameDataHolder).GetField("__GDH", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+		TownParameterData.Current = null;
+		ShareFactoryDB.RemoveInstance();
+		ShareTroopsDB.RemoveInstance();
+		SharePlayerDB.RemoveInstance();
+		StoryTextData.DampScenarioText(1);
+		StoryTextData.DampStageText(1);
 	}
 
 	public void Dispose()
@@ -46,6 +59,7 @@ public sealed class StartTests : IDisposable
 		TelretiaStayProc.needSceneInit = false;
 		StandIn.Log = m_Log;
 		StandIn.BlankPartWirer = null;
+		StandIn.FoundOnlyWherePut = null;
 		StandIn.SceneBuilders.Clear();
 		foreach (KeyValuePair<string, Action> scene in m_Scenes)
 		{
@@ -58,6 +72,7 @@ public sealed class StartTests : IDisposable
 		}
 		StandIn.SceneNames.Clear();
 		StandIn.SceneNames.AddRange(m_SceneNames);
+		ForgetMasterData();
 		StandIn.ServerUrl = null;
 		StandIn.PlayerPrefsFolder = m_PrefsFolder;
 		StandIn.DataFolder = m_DataFolder;
@@ -121,5 +136,15 @@ public sealed class StartTests : IDisposable
 		Assert.StartsWith("the awaited state was reached", why);
 		Assert.False(User.isError());
 		Assert.True(m_Server.World.PlayersByUuid.ContainsKey(Save.getUUID()));
+
+		// Then the download scene sets up the new game's data and sends the new player to the prologue's story,
+		// which waits for a tap on its first line (the loading screen's quiet frames are stepped through).
+		for (int i = 0; i < 5 && Application.loadedLevelName != "Prologue"; i++)
+		{
+			m_Boot.Step(Player.Boot.DefaultFrames, () => Application.loadedLevelName == "Prologue");
+		}
+		StepUntilAPersonIsAwaited();
+		Assert.Equal("Prologue", Application.loadedLevelName);
+		Assert.True(SingletonMonoBehaviour<GUI_Novel_Properties>.Instance.gameObject.activeInHierarchy);
 	}
 }
