@@ -4,7 +4,8 @@
 // fields get the child objects they point at (Boot.Wire). A few prefabs that the code loads by path alone are
 // listed with the class their callers take from them, and so are the master-data assets (GameData/...): a blank
 // instance of the data class each is read as, its tables empty (the loading screen's general lists: one entry); the music played by name is a blank AudioClip each.
-// No art: every widget is blank and every clip silent.
+// A prefab whose callers take a second class from it (the novel's screen, the battle's) holds that class too.
+// The master data with rows is MasterData.cs. No art: every widget is blank and every clip silent.
 using System;
 using System.Reflection;
 using UnityEngine;

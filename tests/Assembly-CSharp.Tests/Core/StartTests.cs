@@ -49,6 +49,11 @@ public sealed class StartTests : IDisposable
 		SharePlayerDB.RemoveInstance();
 		StoryTextData.DampScenarioText(1);
 		StoryTextData.DampStageText(1);
+		// the loaded assets that the asset loader keeps by path
+		foreach (string table in new[] { "m_kObjectTable", "m_kObjectStayTable" })
+		{
+			((Dictionary<string, UnityEngine.Object>)typeof(TelretiaAssetBundle).GetField(table, BindingFlags.Static | BindingFlags.NonPublic).GetValue(null))?.Clear();
+		}
 	}
 
 	public void Dispose()

@@ -102,6 +102,8 @@ namespace Data
 		[Fact]
 		public void OfflineLockMarksTheTroopAndGachaResultsJoinAsNewLevelOneTroops()
 		{
+			// offline, as at the start of a run (other tests may have enabled the online proc)
+			typeof(TelretiaOnlineProc).GetField("m_isOnline", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
 			ShareTroopsDB.RemoveInstance();
 			ShareTroopsDB db = ShareTroopsDB.Instance;
 			TroopsData owned = Troop(4, 7, RARITY.N, 1);
