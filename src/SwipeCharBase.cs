@@ -241,7 +241,8 @@ public abstract class SwipeCharBase : UnitBase {
 		if(SwipeBattleScript == null) {
 			return;
 		}
-		int enemy = GetEnemyPlayerNumber();
+		// a confused unit targets its own side (StartConfusion)
+		int enemy = IsConfused() ? PlayerNumber : GetEnemyPlayerNumber();
 		Vector3 pos = TransformComponent.position;
 		UnitBase best = null;
 		float bestDist = 0f;
