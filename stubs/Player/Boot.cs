@@ -347,14 +347,6 @@ namespace Player
 						child.transform.parent = parent;
 						field.SetValue(target, child);
 					}
-					else if (ft.IsArray && ft.GetArrayRank() == 1)
-					{
-						field.SetValue(target, Array.CreateInstance(ft.GetElementType(), 0));
-					}
-					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
-					{
-						field.SetValue(target, Activator.CreateInstance(ft));
-					}
 					else if (ft == typeof(Transform))
 					{
 						GameObject child = new GameObject(name);
