@@ -51,7 +51,7 @@ public class BATTLE_WORK : SingletonMonoBehaviour<BATTLE_WORK>
 		SetEvent();
 		// Sample troops are drawn from dummyData.troops; an empty array would make the picker
 		// below loop forever.
-		var numTroops = dummyData.troops.Length;
+		var numTroops = dummyData.dataArray.Length;
 		var troopsDataArray =
 			new[] { GetRandomDummyTroopsData(true), GetRandomDummyTroopsData(true), GetRandomDummyTroopsData(true), GetRandomDummyTroopsData(true), GetRandomDummyTroopsData(true), GetRandomDummyTroopsData(true) };
 		// Slot 1 is given null on purpose, so the screen also shows an empty slot;
@@ -119,8 +119,8 @@ public class BATTLE_WORK : SingletonMonoBehaviour<BATTLE_WORK>
 		{
 			// The integer Range excludes its upper bound, so the index always falls in
 			// 0..Length-1.
-			var troopsNo = UnityEngine.Random.Range(0, dummyData.troops.Length);
-			data = dummyData.troops[troopsNo];
+			var troopsNo = UnityEngine.Random.Range(0, dummyData.dataArray.Length);
+			data = dummyData.dataArray[troopsNo];
 		}
 		return data;
 	}

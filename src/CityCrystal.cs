@@ -235,7 +235,7 @@ public class CityCrystal : CityCharGroup
 		var elem = Share.ELEMENT_TYPE.FIRE;
 		var level = 0;
 
-		var master = ShareDefenseDB.Master;
+		var master = ShareDefenseDB.Instance;
 		var info = (id <= 0 ? null : master.GetGuardianInfoByNo(id));
 		if (info != null && (info.No != 0))
 		{

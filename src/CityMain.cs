@@ -411,7 +411,7 @@ public class CityMain : MonoBehaviour
                 {
                     if (helpers.Length > 0)
                     {
-                        ShareTroopsDB.Instance.HelperInfo = helpers;
+                        ShareTroopsDB.Instance.Helpers = helpers;
                     }
                     else
                     {
@@ -1549,11 +1549,11 @@ public class CityMain : MonoBehaviour
         Share.SharePlayerData player = SharePlayerDB.Instance.GetPlayerData();
         // Recovery is applied once its scheduled time has passed, unless it has been paused
         // globally.
-        if (!instanceHolder.isStopVsMedalRecover && player.vsMedalRecoverTime <= ShareTime.Now)
+        if (!instanceHolder.isStopVsMedalRecover && player.LastVsMedalRecoverDate <= ShareTime.Now)
         {
             player.RecoverVsMedal();
         }
-        if (!instanceHolder.isStopStaminaRecover && player.staminaRecoverTime <= ShareTime.Now)
+        if (!instanceHolder.isStopStaminaRecover && player.LastStaminaRecoverDate <= ShareTime.Now)
         {
             player.RecoverStamina();
         }
@@ -2866,7 +2866,7 @@ public class CityMain : MonoBehaviour
                 int recipeNo;
                 int weaponNo = TutorialData.GetTutorialWeaponNo(out recipeNo);
 
-                instanceHolder.tutorialCost += itemDB.GetWeaponRecipeInfoByNo(recipeNo).Price;
+                instanceHolder.tutorialCost += itemDB.GetWeaponRecipeInfoByNo(recipeNo).Gold;
 
                 Share.WeaponParameterInformation weapon = itemDB.GetWeaponParamInfoByNo(weaponNo);
                 itemDB.IncrementWeaponStore(weapon, 1);

@@ -81,7 +81,7 @@ public class CityPlant : CityFactoryBase
     {
         ShareFactoryDB factoryDB = ShareFactoryDB.Instance;
         PlantData plantData = factoryDB.GetPlantData();
-        System.DateTime nowTime = ShareTime.EndTime;
+        System.DateTime nowTime = ShareTime.Now;
 
         // Before the intro tutorial finishes, no research is ever reported as complete.
         if (!ShareTutorial.Instance.GetNewGameTutorialData().isCompleted)
@@ -89,11 +89,11 @@ public class CityPlant : CityFactoryBase
             return false;
         }
         // Strict less-than: a crop ending exactly at ShareTime.EndTime is not yet complete.
-        if (plantData.RailwayProductInfo.State == PlantData.ProductionState.PRODUCING && plantData.RailwayProductInfo.EndTime < nowTime)
+        if (plantData.RailwayProductInfo.State == PlantData.ProductionState.PRODUCING && plantData.RailwayProductInfo.EndDate < nowTime)
         {
             return true;
         }
-        if (plantData.NormalProductInfo.State == PlantData.ProductionState.PRODUCING && plantData.NormalProductInfo.EndTime < nowTime)
+        if (plantData.NormalProductInfo.State == PlantData.ProductionState.PRODUCING && plantData.NormalProductInfo.EndDate < nowTime)
         {
             return true;
         }

@@ -195,7 +195,7 @@ public class DataDownload : MonoBehaviour
 				bool b_IsOldTutrial = false;
 				if(TelretiaStayProc.Singleton.isNewGame)
 				{
-					Share.NewGameTutorialData newGameTutorialData = ShareTutorial.Singleton.GetNewGameTutorialData();//取得
+					Share.NewGameTutorialData newGameTutorialData = ShareTutorial.Instance.GetNewGameTutorialData();//取得
 					b_IsOldTutrial = newGameTutorialData.m_isNewGameEndMessageRead;
 					newGameTutorialData.m_isNewGameEndMessageRead = false;
 				}
@@ -215,7 +215,7 @@ public class DataDownload : MonoBehaviour
 				if(TelretiaStayProc.Singleton.isNewGame)
 				{
 					//値を復元
-					Share.NewGameTutorialData restoreTutorialData = ShareTutorial.Singleton.GetNewGameTutorialData();
+					Share.NewGameTutorialData restoreTutorialData = ShareTutorial.Instance.GetNewGameTutorialData();
 					restoreTutorialData.m_isNewGameEndMessageRead = b_IsOldTutrial;
 				}
 			}

@@ -127,12 +127,7 @@ public class ExploreData : ScriptableObject{
 	public ExploreReduceTime[] ExploreReduceTimes;
 
 	// The names ShareExploreDB reads the tables by.
-	public ExploreList[] exploreList { get { return ExploreLists; } }
-	public ExploreSpot[] spot { get { return ExploreSpots; } }
-	public ExploreText[] exploreText { get { return ExploreTexts; } }
 	public ExploreBaseParam[] exploreBaseParam { get { return ExploreBaseParams; } }
-	public ExploreRateUpParam[] exploreRateUpParam { get { return ExploreRateUpParams; } }
-	public ExploreReduceTime[] exploreReduceTime { get { return ExploreReduceTimes; } }
 
 	/// <summary>
 	/// Each getter reloads the asset, so constructing issues seven loads. When Unity deserializes

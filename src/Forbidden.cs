@@ -63,7 +63,7 @@ public class Forbidden : MonoBehaviour {
 
     void Update()
     {
-        if (battle.GetGameStat() == SwipeBattle.GameStat.Battle && battle.isBattleStart)
+        if (battle.GetGameStat() == SwipeBattle.GameStat.Battle && battle.bStart)
         {
             if (!isInitial)
             {
@@ -346,7 +346,7 @@ public class Forbidden : MonoBehaviour {
 
             setting.z = front + effectDrawCount;
 
-            if (battle.isBattleStart)
+            if (battle.bStart)
             {
                 // キング位置まで出さないように抑止
                 SwipeKing king = battle.GetKing();
@@ -365,7 +365,7 @@ public class Forbidden : MonoBehaviour {
                 SetEnable(true);
                 isChanged = true;
             }
-            if ((unit != null) && battle.isBattleStart)
+            if ((unit != null) && battle.bStart)
             {
                 // A retreat effect is only drawn for a caller unit that is beyond the foremost
                 // enemy, or during the wave king.

@@ -41,7 +41,7 @@ public class GUI_BattleB_ContinueWindow : GUI_BattleB_BaseWindow
 		// Formatted with digit grouping, e.g. 1500 becomes "1,500". The later formats receive a
 		// string, so the grouping shown is the one applied here.
 		string text = string.Format("{0:#,0}", battleProperties.coninueJewelCost);
-		string text2 = string.Format("{0:#,0}", battleProperties.playerData.spiritStone);
+		string text2 = string.Format("{0:#,0}", battleProperties.playerData.Jewel);
 		m_label.text = "[504020][0066FF]聖霊石" + string.Format("{0:#,###0}", text) + "個[-]使用して\nコンティニューしますか？[-]";
 		m_playerHaveJewelCount.text = "[504020]聖霊石を[0066ff]" + string.Format("{0:#,###0}", text2) + "[-]個所持しています。[-]";
 		m_continueCost.text = string.Format("×{0:#,###0}", text);

@@ -7,7 +7,6 @@ using UnityEngine;
 /// </summary>
 public partial class GUI_BattleB_Properties
 {
-	public LAYOUT_MODE LayoutMode { get { return layoutMode; } set { layoutMode = value; } }
 	public float _selectedUnitProtection;
 	public float scaleUpDegree;
 	public bool is_resume_enable;
@@ -45,7 +44,6 @@ public partial class GUI_BattleB_Properties
 	public int enemyRanking;
 	/// <summary>自分のパーティ番号(1から), ランク, 名前, アイコン.</summary>
 	public int partyNo;
-	public int PartyIndex { get { return partyNo; } set { partyNo = value; } }
 	public int playerRank;
 	public string playerUserName;
 	public int playerIconID;

@@ -34,9 +34,9 @@ public class GUI_BattleB_PauseWindow : GUI_BattleB_BaseWindow
 		string text = "－－秒";
 		string text2 = "－－人";
 		GUI_BattleB_Properties.LAYOUT_MODE currentMode = SingletonMonoBehaviour<GUI_BattleB_Properties>.Instance.layoutMode;
-		if (ShareQuestDB.stageDB != null && GameDataHolder.Instance != null && currentMode != GUI_BattleB_Properties.LAYOUT_MODE.PvP_READY && currentMode != GUI_BattleB_Properties.LAYOUT_MODE.PvP_SCOUT && currentMode != GUI_BattleB_Properties.LAYOUT_MODE.PvP_BATTLE && currentMode != GUI_BattleB_Properties.LAYOUT_MODE.RAID_B_READY && currentMode != GUI_BattleB_Properties.LAYOUT_MODE.RAID_B_BATTLE && !SingletonMonoBehaviour<GUI_BattleB_Properties>.Instance.isTutorial)
+		if (ShareQuestDB.Instance != null && GameDataHolder.Instance != null && currentMode != GUI_BattleB_Properties.LAYOUT_MODE.PvP_READY && currentMode != GUI_BattleB_Properties.LAYOUT_MODE.PvP_SCOUT && currentMode != GUI_BattleB_Properties.LAYOUT_MODE.PvP_BATTLE && currentMode != GUI_BattleB_Properties.LAYOUT_MODE.RAID_B_READY && currentMode != GUI_BattleB_Properties.LAYOUT_MODE.RAID_B_BATTLE && !SingletonMonoBehaviour<GUI_BattleB_Properties>.Instance.isTutorial)
 		{
-			Share.StageInformation stageInfoByNo = ShareQuestDB.stageDB.GetStageInfoByNo(GameDataHolder.Instance.StageNo);
+			Share.StageInformation stageInfoByNo = ShareQuestDB.Instance.GetStageInfoByNo(GameDataHolder.Instance.StageNo);
 			int targetTime = stageInfoByNo.TargetTime;
 			long Population = stageInfoByNo.Population;
 			if (targetTime > 0)

@@ -182,7 +182,7 @@ public class GUI_SimpleBasicButtonAnimation : MonoBehaviour {
 
 		// SE再生
 		if( m_playSE ) {
-			ShareAction.GetInstance.GameAction( m_action, null );
+			ShareAction.Instance.GameAction( m_action, null );
 		}	
 	}
 

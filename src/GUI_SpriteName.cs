@@ -473,7 +473,7 @@ public class GUI_SpriteName
 	{
 		// アイテム強化素材パラメータデータ
 		Share.ItemMaterialParameterInformation materialInfo 
-			= ShareItemDB.GetInstance.GetWeaponMaterialInfoByNo( id );
+			= ShareItemDB.Instance.GetWeaponMaterialInfoByNo( id );
 		// アイテム強化素材の表示名があれば、そちらを優先して使用する
 		if ( materialInfo != null ) {
 			if ( !String.IsNullOrEmpty( materialInfo.Name ) ) {

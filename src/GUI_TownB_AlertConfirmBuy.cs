@@ -406,13 +406,13 @@ public class GUI_TownB_AlertConfirmBuy : GUI_TownB_AlertContentBase
         // itemInfo stays null when paying with stones, so updateBuyIcon falls back to the stone
         // icon.
         if( BUY_TYPE.TICKET == paychargeMode )
-            itemInfo =  ShareItemDB.Instance.GetTicketInfoByNo( iData.ticketNo );
+            itemInfo =  ShareItemDB.Instance.GetTicketInfoByNo( iData.ItemNo );
         updateBuyIcon( itemInfo );
 
         //? 回復に必要な聖霊石
         var jewelCost   = ShareShop.Instance.GetMaxStaminaPrice();
         // The recovered amount shown is the castle's maximum stamina.
-        var subTitle  = ShareFactoryDB.Instance.GetCastleData().staminaMax;
+        var subTitle  = ShareFactoryDB.Instance.GetCastleData().MaxStamina;
 
         var strBuilder = new System.Text.StringBuilder();
         strBuilder.Append(colorWord);

@@ -134,7 +134,7 @@ public class GUI_TownB_AlertGetItemListItem : MonoBehaviour {
         switch( itemInfo.Kind ) {
             case RECEIVED_ITEM_TYPE.TROOPS :
                 TroopsInformation troopsInfo = ShareTroopsDB.Instance.GetTroopsInfoByNo( itemInfo.ItemNo );
-                itemName = troopsInfo.TroopsData.Name;
+                itemName = troopsInfo.ࢢ.Name;
                 setTroops( troopsInfo );
                 break;
 
@@ -158,13 +158,13 @@ public class GUI_TownB_AlertGetItemListItem : MonoBehaviour {
 
             case RECEIVED_ITEM_TYPE.WEAPON_MATERIAL :
                 ItemMaterialParameterInformation weaponMatiInfo = ShareItemDB.Instance.GetWeaponMaterialInfoByNo( itemInfo.ItemNo );
-                itemName = weaponMatiInfo.itemName;
+                itemName = weaponMatiInfo.name;
                 setWeaponMaterial( weaponMatiInfo );
                 break;
 
             case RECEIVED_ITEM_TYPE.EVOLUTION_MATERIAL :
                 ItemMaterialParameterInformation evoMatiInfo = ShareItemDB.Instance.GetEvolutionMaterialInfoByNo( itemInfo.ItemNo );
-                itemName = evoMatiInfo.itemName;
+                itemName = evoMatiInfo.name;
                 setEvolutionMaterial( evoMatiInfo );
                 break;
 
@@ -260,7 +260,7 @@ public class GUI_TownB_AlertGetItemListItem : MonoBehaviour {
     private void setWeapon( WeaponParameterInformation weaponParamInfo ) {
         troops.hide();
         sprIcon.gameObject.SetActive( true );
-        sprIcon.spriteName = GUI_SpriteName.Instance.GetWeaponIcon( weaponParamInfo.weaponType, weaponParamInfo.weaponElement );
+        sprIcon.spriteName = GUI_SpriteName.Instance.GetWeaponIcon( weaponParamInfo.SlotType, weaponParamInfo.weaponElement );
         lbLevel.gameObject.SetActive( false );
 
         setRarity( weaponParamInfo.Rarity );

@@ -158,7 +158,7 @@ public class GUI_TownB_AlertLoginBonus : GUI_TownB_AlertContentBase {
         switch( item.Kind ) {
             case RECEIVED_ITEM_TYPE.TROOPS:
                 var troopsInfo = ShareTroopsDB.Instance.GetTroopsInfoByNo( item.ItemNo );
-                return string.Format( "{0} {1:#,###0}体", troopsInfo.TroopsData.Name, item.ItemCnt );
+                return string.Format( "{0} {1:#,###0}体", troopsInfo.ࢢ.Name, item.ItemCnt );
 
             case RECEIVED_ITEM_TYPE.TICKET:
                 var ticketInfo = ShareItemDB.Instance.GetTicketInfoByNo( item.ItemNo );
@@ -175,11 +175,11 @@ public class GUI_TownB_AlertLoginBonus : GUI_TownB_AlertContentBase {
 
             case RECEIVED_ITEM_TYPE.WEAPON_MATERIAL:
                 var weaponMatiInfo = ShareItemDB.Instance.GetWeaponMaterialInfoByNo( item.ItemNo );
-                return string.Format( "{0} {1:#,###0}個", weaponMatiInfo.itemName, item.ItemCnt );
+                return string.Format( "{0} {1:#,###0}個", weaponMatiInfo.name, item.ItemCnt );
 
             case RECEIVED_ITEM_TYPE.EVOLUTION_MATERIAL:
                 var evoMatiInfo = ShareItemDB.Instance.GetEvolutionMaterialInfoByNo( item.ItemNo );
-                return string.Format( "{0} {1:#,###0}個", evoMatiInfo.itemName, item.ItemCnt );
+                return string.Format( "{0} {1:#,###0}個", evoMatiInfo.name, item.ItemCnt );
 
             case RECEIVED_ITEM_TYPE.JEWEL:
                 return string.Format( "聖霊石 {0:#,###0}個", item.ItemCnt );

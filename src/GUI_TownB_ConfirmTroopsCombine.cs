@@ -361,7 +361,7 @@ public class GUI_TownB_ConfirmTroopsCombine : GUI_TownB_Contents
 		Share.SharePlayerData playerData = SharePlayerDB.Instance.GetPlayerData();
 		// _requestGold comes from the last updateCombinInfo call, so it must be refreshed whenever
 		// the selection changes.
-		if(playerData.rGOLD < _requestGold){
+		if(playerData.Gold < _requestGold){
 			ShareAction.Instance.GameAction(Share.ACTION.TAP);
 			GUI_TownB_AlertBasic alertBasic = GUI_TownB_AlertWindowEx.Instance.realContents.alertBasicC;
 			alertBasic.showLackGold("強化合成", "合成を開始することができません。");
@@ -445,7 +445,7 @@ public class GUI_TownB_ConfirmTroopsCombine : GUI_TownB_Contents
 		_labelRequestGold.text = _requestGold.ToString("#,###0");
 		SharePlayerData player = SharePlayerDB.Instance.GetPlayerData();
 		// The cost turns red when the player's gold is below the required amount.
-		Color labelColor = (player.rGOLD < _requestGold)? Color.red : _requestGoldColor;
+		Color labelColor = (player.Gold < _requestGold)? Color.red : _requestGoldColor;
 		_labelRequestGold.color = labelColor;
 	}
 }

@@ -124,7 +124,7 @@ public class GUI_TownB_ConfirmTroopsEvolutionMaterial : GUI_TownB_Contents
             .Select(no => itemDB.GetEvolutionMaterialStoreByNo(no));
 
         // 所持数のDictionary
-        var haveNums = materialDatas.ToDictionary(v => v.no, v => v.count);
+        var haveNums = materialDatas.ToDictionary(v => v.ItemNo, v => v.count);
 
         // コピー作成
         var instantiateHaveNums = new Dictionary<int, int>(haveNums);
@@ -147,7 +147,7 @@ public class GUI_TownB_ConfirmTroopsEvolutionMaterial : GUI_TownB_Contents
 
         // The format "#,###0" puts in group separators and still prints a zero, for example
         // 1234567 becomes "1,234,567" and 0 becomes "0".
-        int gold = _evoTroopsInfo.TroopsData.EvolutionCost;
+        int gold = _evoTroopsInfo.ࢢ.EvolutionCost;
 
         _price.text = gold.ToString("#,###0");
 

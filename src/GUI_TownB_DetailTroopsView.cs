@@ -74,7 +74,7 @@ public class GUI_TownB_DetailTroopsView : MonoBehaviour
 		updateBasicInfo (data);
 
 		//@基本的なステータスの割り当て
-		setParameter (m_attackLabel, data.attack);
+		setParameter (m_attackLabel, data.Attack);
 		// Stats with a bonus show it in parentheses, e.g. level 30 with bonus 5 gives "30(+5)".
 		setParameter (m_costLevelLabel, data.Level, data.bonusLevel);
 		setParameter (m_maxLabel, data.PLVMaster.BasePopulation, data.bonusPopulation);
@@ -93,7 +93,7 @@ public class GUI_TownB_DetailTroopsView : MonoBehaviour
 		
 		if(parameter == null)
 		{
-			setParameter (m_attackLabel, data.attack);
+			setParameter (m_attackLabel, data.Attack);
 			setParameter (m_costLevelLabel, data.Level);
 			setParameter (m_maxLabel, data.PLVMaster.BasePopulation);
 			setParameter (m_recoverLabel, data.PLVMaster.UsePopulation);
@@ -101,7 +101,7 @@ public class GUI_TownB_DetailTroopsView : MonoBehaviour
 		}
 		else
 		{
-			setParameter (m_attackLabel, data.attack);
+			setParameter (m_attackLabel, data.Attack);
 			equipmentSimulate (m_costLevelLabel, data.Level, data.GetAttackWithWeapon(parameter), true);
             			equipmentSimulate (m_maxLabel, data.PLVMaster.BasePopulation, data.GetBasePopulationWithWeapon(parameter), true);
 			// Passing false means a drop in this stat counts as an improvement, so the colors are
@@ -213,7 +213,7 @@ public class GUI_TownB_DetailTroopsView : MonoBehaviour
 	}
 	private void setParameter(UILabel label, int parameter, int bonus)
 	{
-		label.color = bonus != 0 ? Gui.Pallet.bonus : Gui.Pallet.normal;
+		label.color = bonus != 0 ? Gui.Pallet.greenL55 : Gui.Pallet.normal;
 		// The "+#;-#" format always puts a sign on the bonus, e.g. 5 gives "+5" and -3 gives "-3".
 		string prefix = bonus != 0 ? "{0}({1:+#;-#})" : "{0}";
 		label.text = string.Format (prefix, parameter, bonus);
@@ -235,8 +235,8 @@ public class GUI_TownB_DetailTroopsView : MonoBehaviour
 		string prefix = Utils.UILabelColorText(Gui.Pallet.normal);
 		// With isPlusIsGood, a rise uses the up color and a fall the down color; false reverses
 		// them.
-		Color colorChange = isPlusIsGood == true ? Gui.Pallet.down : Gui.Pallet.up;
-		Color colorContinue = isPlusIsGood == true ? Gui.Pallet.up : Gui.Pallet.down;
+		Color colorChange = isPlusIsGood == true ? Gui.Pallet.down : Gui.Pallet.greenL55;
+		Color colorContinue = isPlusIsGood == true ? Gui.Pallet.greenL55 : Gui.Pallet.down;
 		if(0 < def)
 		{
 			prefix = Utils.UILabelColorText(colorContinue);

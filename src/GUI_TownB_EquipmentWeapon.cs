@@ -159,7 +159,7 @@ public class GUI_TownB_EquipmentWeapon : GUI_TownB_Contents
         NoWeaponLabel.gameObject.SetActive(true);
 
         // A weapon with ID 0 is treated as no weapon, same as null.
-        if (Troops.WeaponPara != null && Troops.WeaponPara.m_ID != 0)
+        if (Troops.WeaponPara != null && Troops.WeaponPara.WeaponId != 0)
         {
             _currentWeaponView.setWeapon(Troops.WeaponPara);
             _currentWeaponView.show(true);
@@ -293,7 +293,7 @@ public class GUI_TownB_EquipmentWeapon : GUI_TownB_Contents
                             //装備を解除した表示
                             StartCoroutine(showUnEquipIndicator());
 
-                            if (ShareTroopsDB.TroopsDB.IsExistHomeBackTroops(Troops.UID))
+                            if (ShareTroopsDB.Instance.IsExistHomeBackTroops(Troops.UID))
                             {
                                 isDirtyTroopsDataSet = true;
                             }
@@ -386,7 +386,7 @@ public class GUI_TownB_EquipmentWeapon : GUI_TownB_Contents
                 return;
             }
 
-            if (ShareTroopsDB.TroopsDB.IsExistHomeBackTroops(Troops.UID))
+            if (ShareTroopsDB.Instance.IsExistHomeBackTroops(Troops.UID))
             {
                 isDirtyTroopsDataSet = true;
             }

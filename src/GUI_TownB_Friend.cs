@@ -91,7 +91,7 @@ public class GUI_TownB_Friend : GUI_TownB_Contents
 		set
 		{
 			_friendNum = value;
-			Share.CastleRankInformation rankInfo = ShareFactoryDB.ShareCastleDB.GetCastleData().GetRankingInfo();
+			Share.CastleRankInformation rankInfo = ShareFactoryDB.INSTANCE.GetCastleData().GetRankingInfo();
 			// When ranking info is missing, 100 is shown as the friend limit.
 			_side.storeInfo.set( "フレンド人数", _friendNum, rankInfo != null ? rankInfo.friendMax : 100);
 		}
@@ -145,7 +145,7 @@ public class GUI_TownB_Friend : GUI_TownB_Contents
 	{
 		get
 		{
-			Share.CastleRankInformation rankInfo = ShareFactoryDB.ShareCastleDB.GetCastleData().GetRankingInfo();
+			Share.CastleRankInformation rankInfo = ShareFactoryDB.INSTANCE.GetCastleData().GetRankingInfo();
 
 			// Unlike the friendNum setter, this does not check rankInfo for null, so a missing
 			// ranking info throws here.
@@ -232,7 +232,7 @@ public class GUI_TownB_Friend : GUI_TownB_Contents
 
 		// フレンドID
         Share.SharePlayerData myData = SharePlayerDB.Instance.GetPlayerData();
-        string idText = string.Format("{0:D9}",myData._fid);//ナンバー９桁、足りない場合は０
+        string idText = string.Format("{0:D9}",myData.PlayerId);//ナンバー９桁、足りない場合は０
         //桁区切り
         _myFriendID.text = idText.Substring( 0, 3 ) + "," + idText.Substring( 3, 3 ) + "," + idText.Substring( 6, 3 );
 

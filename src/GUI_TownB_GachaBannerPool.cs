@@ -372,7 +372,7 @@ public class GUI_TownB_GachaBannerPool :
         if ( 0 == p_queInfo.que.Count ) { m_queueList.RemoveAt ( 0 ) ; }
 
         // アセットバンドルを作る.
-        string p_path = SharePathManager.singleton.GetGachaBannerPath() + string.Format("gacha_{0:D4}.unity3d",p_gacha.gachaImageId) ;
+        string p_path = SharePathManager.Instance.GetGachaBannerPath() + string.Format("gacha_{0:D4}.unity3d",p_gacha.gachaImageId) ;
 
         // Example: galleryNo 7 gives "gacha_0007.unity3d" after the banner path. The request is
         // kept in m_www so unload or a restarted load can wait for and dispose it.

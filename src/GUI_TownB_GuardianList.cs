@@ -244,7 +244,7 @@ public class GUI_TownB_GuardianList:GUI_TownB_Contents
 			var _selDefIndex = selDefInfo.selectingUid();
 			// Scrolls to the guardian now defending the chosen wall. The lookup runs after the
 			// sort, so the index matches the sorted order.
-			var _topIndex = gDataSet.kgIndexOf(a=>a.uId==_selDefIndex);
+			var _topIndex = gDataSet.kgIndexOf(a=>a.UID==_selDefIndex);
 			scrollView.updatePosition(_topIndex);
 		} else {
 			scrollView.notifyUpdate();
@@ -301,7 +301,7 @@ public class GUI_TownB_GuardianList:GUI_TownB_Contents
 		case SORT_GUARDIAN_TYPE.ATTACK      : order = a => a.Param.CurrenAttack                     ; break ;
 		case SORT_GUARDIAN_TYPE.SPEED       : order = a => a.Param.CurrentSkillCoolTime                             ; break ;
 		case SORT_GUARDIAN_TYPE.PERSONALITY : order = a => a.Param.Personality                       ; isAscending = false ; break ;
-		case SORT_GUARDIAN_TYPE.AVAILABILITY: order = a => a.AvailabilityTime                                ; break ;
+		case SORT_GUARDIAN_TYPE.AVAILABILITY: order = a => a.UpdateExpireTime                                ; break ;
 		}
 		return new ShareUtils.OrderInfo<GuardianData>(order,isAscending);
 	}
@@ -367,7 +367,7 @@ public class GUI_TownB_GuardianList:GUI_TownB_Contents
 			controller.fade.fadeoutEvtAtOnce += ()=>{wid.GetComponent<GUI_TownB_GuardianSimpleView>().select=false;};
 			bool isEnableCashButton = true;
 			if( listType == ListType.selectCashout )
-				isEnableCashButton = !selectedItemDataList.Any( a=>a.uId == gData.uId);
+				isEnableCashButton = !selectedItemDataList.Any( a=>a.UID == gData.UID);
 			action.GameAction( ACTION.LONG_PRESS, null );
 			controller.getContents<GUI_TownB_GuardianStatus>().show(gData,isEnableCashButton);
 		} ;

@@ -83,7 +83,7 @@ public class GUI_TownB_SelectDefenseGuardianListView : GUI_TownB_GuardianListVie
             GuardianData data = guardianDatas[ i ];
             // Only the guardian whose id matches the dispatched one is locked; every other view is
             // unlocked and its label hidden, so recycled views do not keep an old mark.
-            if( this.___m_usingId == data.uId ) {
+            if( this.___m_usingId == data.UID ) {
                 view.showInfoLabelWithFrame( "使用中", Color.red, 120 );
                 view.isNoNamed = true;
             } else {
@@ -177,7 +177,7 @@ public class GUI_TownB_SelectSellGuardianListView : GUI_TownB_GuardianListView {
                 view.isNoNamed = false;
                 // In-use is checked before protected, so a guardian that is both shows the in-use
                 // label and error.
-                if( this._useGuardianUid == data.uId ) {
+                if( this._useGuardianUid == data.UID ) {
                     view.isNoNamed = true;
                     view.showInfoLabelWithFrame( "使用中", Color.red, 92 );
                     view.CannotReason = SELECT_ERROR.USED;

@@ -36,7 +36,7 @@ public class GUI_TownB_GuardianListView : IDisposable, IGUI_TownB_GuardianListVi
 
             cell.setDataFromGuardianData(data);
 
-            cell.isNewFlag = ShareFlagDB.singleton.IsNewGuardianData(data.userGuardianID);
+            cell.isNewFlag = ShareFlagDB.Instance.IsNewGuardianData(data.UID);
 
             // 外から切り替えられる設定にする。
             if (this.GetType() != typeof(GUI_TownB_SelectSellGuardianListView))

@@ -116,7 +116,7 @@ public class GUI_TownB_GuardianSimpleView : GUI_TownB_SimpleView
 			m_GuardianImg.spriteName = GUI_SpriteName.Instance.GetGuardianSlotImage(_guardianData.UID);
 			m_TypeImg.spriteName= GUI_SpriteName.Instance.GetElementType(_guardianData.GuardianParameter.ElementType);
 			Share.GuardianParameterInformation param = _guardianData.Param;
-			setHpAndAttack( param.Hp , param.Attack );
+			setHpAndAttack( param.CurrentHp , param.CurrenAttack );
 			setSpeedAndCargeEffect( param.CurrentSkillCoolTime , _guardianData.GuardianDBData.WeakData.powerup!= Share.GuardianWeakData.POWERUP_TYPE.NONE);
 		}
 	}
@@ -128,7 +128,7 @@ public class GUI_TownB_GuardianSimpleView : GUI_TownB_SimpleView
 	{
 		m_CrystalLabel.gameObject.SetActive(true);
 		m_Labels._root.gameObject.SetActive(false);
-		m_GuardianImg.spriteName = GUI_SpriteName.Instance.GetGuardianSlotImage(_crystalInfo.ID);
+		m_GuardianImg.spriteName = GUI_SpriteName.Instance.GetGuardianSlotImage(_crystalInfo.crystalUid);
 		m_TypeImg.spriteName= GUI_SpriteName.Instance.GetElementType(_crystalInfo.DefenseGuardianInfo.ElementType);
 		Share.GuardianInformation info = _crystalInfo.DefenseGuardianInfo;
 		m_CrystalLabel.text = string.Format("{0}", info.Name);

@@ -347,12 +347,12 @@ public class GUI_TownB_GuardianStatus
 			string compose1 = "{0}({1}{2})";
 			string compose2 = "{0}";
 			hp.text				= string.Format(param.AdjustedBaseHp		!= 0 ? compose1 : compose2,
-			                                    param.Hp,
+			                                    param.CurrentHp,
 			                                    param.AdjustedBaseHp		>= 0 ? "+" : "-",
 			                                    param.AdjustedBaseHp
 			                                    );
 			attack.text			= string.Format(param.AdjustedBaseAttack	!= 0 ? compose1 : compose2,
-			                                    param.Attack,
+			                                    param.CurrenAttack,
 			                                    param.AdjustedBaseAttack	>= 0 ? "+" : "-",
 			                                    param.AdjustedBaseAttack
 			                                    );

@@ -118,7 +118,7 @@ public class GUI_TownB_ItemInfoViewS: MonoBehaviour {
         _storeNum = num;
         setRarity( info.Rarity );
         setItemType( ITEM_TYPE.WEAPON );
-        setIcon( GUI_SpriteName.Instance.GetWeaponIcon( info.weaponType, info.weaponElement ) );
+        setIcon( GUI_SpriteName.Instance.GetWeaponIcon( info.SlotType, info.weaponElement ) );
         // The mark shows only when the caller allows it and the flag DB reports this weapon number
         // as new.
         this._new.gameObject.SetActive( isNew && ShareFlagDB.Instance.IsNewWeapon( uid ) );
@@ -140,7 +140,7 @@ public class GUI_TownB_ItemInfoViewS: MonoBehaviour {
     /// <summary>結晶を設定（携帯ＤＢから検索）。</summary>
     public void setCrystal( CrystalParameterInformation data, bool is_store_num = true )
     {
-        Share.GuardianInformation info = data.status;
+        Share.GuardianInformation info = data.DefenseGuardianInfo;
         uid = info.id;
         this._position.text = info.Name + "の結晶";
         if( is_store_num ) {
@@ -155,7 +155,7 @@ public class GUI_TownB_ItemInfoViewS: MonoBehaviour {
         setRarity( info.Rarity );
         setIcon( GUI_SpriteName.Instance.GetCrystalIcon( info.ElementType ) );
         // Newness is checked by the crystal's own uid, while the view's uid is the guardian id.
-        this._new.gameObject.SetActive( ShareFlagDB.Instance.IsNewCrystal( data.uid ) );
+        this._new.gameObject.SetActive( ShareFlagDB.Instance.IsNewCrystal( data.crystalUid ) );
     }
     /// <summary>結晶を設定。</summary>
     /// <param name="crystalNo">結晶番号。</param>
@@ -178,7 +178,7 @@ public class GUI_TownB_ItemInfoViewS: MonoBehaviour {
     public void setItemMaterial( ItemMaterialParameterInformation data, int num, bool is_new=true )
     {
         uid = data.materialNo;
-        this._position.text = data.materialName;
+        this._position.text = data.name;
         _storeNum = num;
         setItemType( data.type );
         setRarity( data.rarity );
@@ -194,7 +194,7 @@ public class GUI_TownB_ItemInfoViewS: MonoBehaviour {
     public void setItemMaterial( ItemMaterialParameterInformation data )
     {
         uid = data.materialNo;
-        this._position.text = data.materialName;
+        this._position.text = data.name;
         _storeNum = (-1);
         // The count box is already hidden by the negative count; this is repeated directly.
         _labelForNum.transform.parent.gameObject.SetActive( false );
@@ -350,8 +350,8 @@ public class GUI_TownB_ItemListView : IGUI_TownB_ItemListView {
         // Crystals are ordered by level high to low, then by name.
         this.___m_CrystalStorePairs =
             this.___m_CrystalStorePairs
-            .OrderByDescending( p => p._1.NoPlant )
-            .ThenBy( p => p._1.str_Name )
+            .OrderByDescending( p => p.first.NoPlant )
+            .ThenBy( p => p.first.str_Name )
             .ToArray();
         this.___m_headerDatas = new evrovel.Pair<string, int>[]
         {
@@ -384,7 +384,7 @@ public class GUI_TownB_ItemListView : IGUI_TownB_ItemListView {
         {
             // 武具のリストのデータを設定→更新
             this.___m_dataToMsgShow = this.___m_WeaponStorePairs;
-            this.setData( offsetIndex, viewArr, this.___m_WeaponStorePairs, ( z, data, inf ) => { z.setWeapon( data, inf._itemGrade, inf._itemHaveNum ); } );
+            this.setData( offsetIndex, viewArr, this.___m_WeaponStorePairs, ( z, data, inf ) => { z.setWeapon( data, inf.Grade, inf._itemHaveNum ); } );
         }
         else if( funcType == 1 )
         {
@@ -418,8 +418,8 @@ public class GUI_TownB_ItemListView : IGUI_TownB_ItemListView {
             int ii = funcType + i;
             // Stops at the first index out of range, so a negative start draws nothing.
             if( ii < 0 || dataArr.Length <= ii ) { break; }
-            T data = dataArr[ ii ]._1;
-            ItemStoreData idata = dataArr[ ii ]._2;
+            T data = dataArr[ ii ].first;
+            ItemStoreData idata = dataArr[ ii ].second;
             setFunc( viewArr[ i ], data, idata );
         }
     }
@@ -439,7 +439,7 @@ public class GUI_TownB_ItemListViewWithTicket : GUI_TownB_ItemListView {
         var db = ShareItemDB.Instance;
         this.___m_TicketStorePairs = db.ConvertItemLimitedInFrame<Share.TicketInformation>(db.GetTicketStorePairs());
         // Tickets are ordered by material number, then by place.
-        this.___m_TicketStorePairs = this.___m_TicketStorePairs.OrderBy( p => p._1.NoTicket ).ThenBy( p => p._1.IconNo ).ToArray();
+        this.___m_TicketStorePairs = this.___m_TicketStorePairs.OrderBy( p => p.first.NoTicket ).ThenBy( p => p.first.IconNo ).ToArray();
         // Rebuilt with a fifth header so funcType 4 selects the ticket tab.
         this.___m_headerDatas = new evrovel.Pair<string, int> []
         {

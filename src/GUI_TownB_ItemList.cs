@@ -689,7 +689,7 @@ public class GUI_TownB_ItemList : GUI_TownB_Contents
         WeaponRecipeParameterInformation _recipeParam = _recipeWidget.userdata as WeaponRecipeParameterInformation;
         
         GUI_TownB_ProductWeapon productWeaponContent = controller.getContents<GUI_TownB_ProductWeapon>();
-        productWeaponContent.show(_recipeParam.weaponRecipeId);
+        productWeaponContent.show(_recipeParam.ID);
         
         // Once the product screen hides, the recipe widget is refreshed so it shows the recipe's
         // current state.

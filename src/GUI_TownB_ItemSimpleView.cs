@@ -38,7 +38,7 @@ public class GUI_TownB_ItemSimpleView : GUI_TownB_SimpleView {
 		// m_ItemInfo is set first in every setter so the row always refers to the item last shown.
 		userdata = obj;
 		obj_ItemInfoViewS.setWeapon( obj, eGrade,nNum,isMissingWeapon );
-		wrap_Text.txt = obj.str_Name;
+		wrap_Text.txt = obj.weaponName;
 		
 		setCondition(obj);
 	}
@@ -64,7 +64,7 @@ public class GUI_TownB_ItemSimpleView : GUI_TownB_SimpleView {
 	public void setItemMaterial( Share.ItemMaterialParameterInformation obj,int count )
 	{
 		userdata = obj;
-		wrap_Text.txt = obj.str_Name;
+		wrap_Text.txt = obj.name;
 		obj_ItemInfoViewS.setItemMaterial( obj, count );
 		widget_Condition.gameObject.SetActive(false);
 	}
@@ -85,7 +85,7 @@ public class GUI_TownB_ItemSimpleView : GUI_TownB_SimpleView {
 		obj_ItemInfoViewS.setRecipe(obj_recipe, isNeedMaterial);
 		// A recipe row is named after and conditioned by the weapon it makes, not the recipe
 		// itself.
-		wrap_Text.txt = obj_recipe.WeaponInfo.str_Name;
+		wrap_Text.txt = obj_recipe.WeaponInfo.weaponName;
 		setCondition(obj_recipe.WeaponInfo);
 	}
 	

@@ -52,7 +52,7 @@ public class GUI_TownB_KingdomInfo : GUI_TownB_Contents {
 		
 		// Local copies that edits change; they are only written to the server when the screen
 		// closes.
-		BackupPlayerName = m_CastleData.str_CastleName;
+		BackupPlayerName = m_CastleData.PlayerName;
 		livingArea = m_CastleData.ShopSize;
 		homeTownArea = m_CastleData.CastleSize;
 		
@@ -65,7 +65,7 @@ public class GUI_TownB_KingdomInfo : GUI_TownB_Contents {
 			m_CastleData.NextExp
 			);
 		
-		input_playerName.text = m_CastleData.str_CastleName;
+		input_playerName.text = m_CastleData.PlayerName;
 		
 		selection_livingArea.CurrentArea = m_CastleData.ShopSize;
 		selection_homeTownArea.CurrentArea = m_CastleData.CastleSize;
@@ -77,7 +77,7 @@ public class GUI_TownB_KingdomInfo : GUI_TownB_Contents {
 		Share.SharePlayerData player_data = SharePlayerDB.Instance.GetPlayerData();		
 		// Formats with group separators, e.g. 12345678 becomes 012,345,678; the copy button copies
 		// this formatted text.
-		id_label.text = player_data.user_code.ToString("000,000,000");
+		id_label.text = player_data.PlayerId.ToString("000,000,000");
 		
 	}
 	

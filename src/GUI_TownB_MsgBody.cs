@@ -104,7 +104,7 @@ public class GUI_TownB_MsgBody : MonoBehaviour
 		{
 			// The message body is rendered only after the window's bounce animation finishes, so
 			// the HTML view does not appear before the frame.
-			htmlText.show(messageData.messageText,(string reqUrl)=>{
+			htmlText.show(messageData.Body,(string reqUrl)=>{
 				
 				//テキスト入力受付を再開 //
 				Root.ScreenTouchController.isTextInputMode = true;
@@ -223,7 +223,7 @@ public class GUI_TownB_MsgBody : MonoBehaviour
 		Root.ScreenTouchController.isTextInputMode = false;
 
 		// 本文を再生 //
-		this.htmlText.show(messageData.messageText,(string reqUrl)=>{
+		this.htmlText.show(messageData.Body,(string reqUrl)=>{
 		               
 			// テキスト入力受付を再開 //
 			Root.ScreenTouchController.isTextInputMode = true;
@@ -248,7 +248,7 @@ public class GUI_TownB_MsgBody : MonoBehaviour
 		}
 		else
 		{
-			htmlText.show(messageData.messageText,null);
+			htmlText.show(messageData.Body,null);
 		}
 	}
 
@@ -281,7 +281,7 @@ public class GUI_TownB_MsgBody : MonoBehaviour
 			// Each case returns true, meaning the gift can be received, when adding it stays
 			// within the limit. A type not listed here falls through to the over-limit alert with
 			// an empty type name.
-			if (ShareTroopsDB.getInstance.IsStoreOverTroopsData (1) == false)
+			if (ShareTroopsDB.Instance.IsStoreOverTroopsData (1) == false)
 				return true;
 			
 			strTypeName = "武将";

@@ -56,7 +56,7 @@ public class GUI_TownB_MsgItem : MonoBehaviour
 		this.Title.text = info.Title;
 		
 		// 日時テキストの更新//
-		var past = ShareTime.UTCNow - info.writingTime;
+		var past = ShareTime.Now - info.Date;
 		// Caps the displayed age. For example, a message 150 days old is shown as 99 days.
 		if(past > SetumaiOuhukuJikan) {
 			// 99日以上たったら99日にする//

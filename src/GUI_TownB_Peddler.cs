@@ -156,7 +156,7 @@ public class GUI_TownB_Peddler : MonoBehaviour
 		m_priceLebel.text = string.Format(m_priceTextFormat, m_priceValue);
 		// Remaining time is taken once against server time and then counted down locally one
 		// second per tick.
-		m_timeLimit = data.limitTime - ShareTime.dateTime;
+		m_timeLimit = data.endTime - ShareTime.Now;
 		m_timeUpdateCoroutine = timeUpdateCoroutine();
 		StartCoroutine(m_timeUpdateCoroutine);
 	}

@@ -64,7 +64,7 @@ public class GUI_TownB_PlantCrystalView : IGUI_TownB_ItemListView
         var list = ShareItemDB.Instance.GetCrystalList().ToArray();
 		// The cast to object makes ThenBy compare IDs through the default comparer, which still
 		// needs ID to be a comparable type at runtime.
-		list = list.OrderByDescending((CrystalParameterInformation a) => a.LV).ThenBy((CrystalParameterInformation a) => (object)a.ID).ToArray ();
+		list = list.OrderByDescending((CrystalParameterInformation a) => a.UnlockLevel).ThenBy((CrystalParameterInformation a) => (object)a.crystalUid).ToArray ();
         this.crystals = list;
 
         // Datas and crystals are the same array, so Datas[index] matches the crystal drawn at that
@@ -102,7 +102,7 @@ public class GUI_TownB_PlantCrystalView : IGUI_TownB_ItemListView
             widget.setCrystal(info);
             // A crystal is usable only when its level is at most the plant level, e.g. LV 5 with
             // plant LV 5 is enabled, LV 6 is not.
-            bool enable = info.LV <= plantLV;
+            bool enable = info.UnlockLevel <= plantLV;
             widget.isSelect = enable;
             widget.CannotReason = enable ? SELECT_ERROR.NONE : SELECT_ERROR.LACK_PLANT_LV;
         }

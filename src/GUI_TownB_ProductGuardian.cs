@@ -42,7 +42,7 @@ public class GUI_TownB_ProductGuardian : GUI_TownB_PlantProductBase
 	{
 		// Flags a request in flight; both reply branches clear it before anything else.
 		Gui.SingletonBase<GUI_ServerCommunicate>.Instance.show = true;
-		ShareProduction.instance.StartGuardianProductionAsync(base.targetCrystal.NoCrystal, delegate(Share.SERVER_PLANT_CODE castle, Share.SERVER_CODE server)
+		ShareProduction.ShareHatchery.StartGuardianProductionAsync(base.targetCrystal.NoCrystal, delegate(Share.SERVER_PLANT_CODE castle, Share.SERVER_CODE server)
 		{
 			Gui.SingletonBase<GUI_ServerCommunicate>.Instance.show = false;
 			// Either a plant code or a server code other than zero counts as failure; the screen

@@ -89,7 +89,7 @@ public class GUI_TownB_ProductWeapon : GUI_TownB_Contents
     void refreshUI()
     {
         // The header shows stock of the NORMAL grade only.
-        var weaponData = ShareItemDB.Instance.GetWeaponStorePairByNo(recipeInformation.weapon, Share.SUCCESS_GRADE.NORMAL);
+        var weaponData = ShareItemDB.Instance.GetWeaponStorePairByNo(recipeInformation.ID, Share.SUCCESS_GRADE.NORMAL);
         simpleView_.setWeapon(weaponData.first, Share.SUCCESS_GRADE.NORMAL, weaponData.second.Amount, false);
 
         // 必要素材の情報を更新.
@@ -153,7 +153,7 @@ public class GUI_TownB_ProductWeapon : GUI_TownB_Contents
             Share.ItemMaterialParameterInformation ingredient = informations[i];
             GUI_TownB_ItemInfoViewS simpleView = mItemInfoSimpleView[i];
 
-            var store = itemDB.GetWeaponMaterialStorePairByNo(ingredient.itemId);
+            var store = itemDB.GetWeaponMaterialStorePairByNo(ingredient.MaterialNo);
             int holding = store == null ? 0 : store.second.Amount;
 
             simpleView.setItemMaterial(ingredient, holding, false);
@@ -183,10 +183,10 @@ public class GUI_TownB_ProductWeapon : GUI_TownB_Contents
         var playerData = SharePlayerDB.Instance.GetPlayerData();
         int gold = playerData != null ? playerData.gold : 0;
         // The text turns red when gold is below the price; missing player data counts as 0 gold.
-        Color _textColor = (gold >= recipeInformation.price) ? moneyTextColor : Color.red;
+        Color _textColor = (gold >= recipeInformation.Gold) ? moneyTextColor : Color.red;
 
         // 表示情報の更新.
-        moneyText.display_text = recipeInformation.price.ToString("#,###0");
+        moneyText.display_text = recipeInformation.Gold.ToString("#,###0");
         moneyText.color = _textColor;
     }
     /// <summary>

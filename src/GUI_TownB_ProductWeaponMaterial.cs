@@ -47,7 +47,7 @@ public class GUI_TownB_ProductWeaponMaterial : GUI_TownB_PlantProductBase
 	{
 		base.showing();
 		// Sorted with the highest rarity first; the view index maps straight into this array.
-		m_materials = base.targetCrystal.freezeMaterialInfo.OrderByDescending((ItemMaterialParameterInformation material) => (int)material.rarity).ToArray();
+		m_materials = base.targetCrystal.MaterialInfos.OrderByDescending((ItemMaterialParameterInformation material) => (int)material.rarity).ToArray();
 		m_ringScrollView.ItemCount = m_materials.Length;
 		m_ringScrollView.updatePosition(m_ringScrollView.ScrollValue);
 		int topItemIDx = 0;
@@ -93,7 +93,7 @@ public class GUI_TownB_ProductWeaponMaterial : GUI_TownB_PlantProductBase
 	protected override void onProduct()
 	{
 		Gui.SingletonBase<GUI_ServerCommunicate>.Instance.show = true;
-		ShareProduction.instance.StartWeaponMaterialsProductionAsync(base.targetCrystal.NoCrystal, delegate(Share.SERVER_PLANT_CODE castle, Share.SERVER_CODE server)
+		ShareProduction.ShareHatchery.StartWeaponMaterialsProductionAsync(base.targetCrystal.NoCrystal, delegate(Share.SERVER_PLANT_CODE castle, Share.SERVER_CODE server)
 		{
 			Gui.SingletonBase<GUI_ServerCommunicate>.Instance.show = false;
 			// Any code other than zero is a failure and keeps the screen open.

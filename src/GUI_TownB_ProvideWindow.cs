@@ -113,7 +113,7 @@ public class GUI_TownB_ProvideWindow : MonoBehaviour {
         m_backNotifier = new BackNotifier(
             () => {
 
-                    ShareAction.singleton.GameAction(Share.ACTION.CLOSE);
+                    ShareAction.Instance.GameAction(Share.ACTION.CLOSE);
 	                this.hide();
             },
             false, 0.5f);
@@ -137,7 +137,7 @@ public class GUI_TownB_ProvideWindow : MonoBehaviour {
 	        UIEventListener.Get(go).onClick += 
 		        (GameObject obj) =>
 		        {
-		            ShareAction.singleton.GameAction(Share.ACTION.CLOSE);
+		            ShareAction.Instance.GameAction(Share.ACTION.CLOSE);
 		            this.hide();
 		        };
         }

@@ -161,7 +161,7 @@ public class GUI_TownB_RewardItem : MonoBehaviour {
 		this._troops.hide();
 		this._itemIcon.gameObject.SetActive(true);
 		
-		this._itemIcon.spriteName = GUI_SpriteName.Instance.GetWeaponIcon( weaponInfo.weaponType, weaponInfo.mainElementType );
+		this._itemIcon.spriteName = GUI_SpriteName.Instance.GetWeaponIcon( weaponInfo.SlotType, weaponInfo.mainElementType );
 
 		this._level.gameObject.SetActive(false);
 		

@@ -265,7 +265,7 @@ public class GUI_TownB_ShopItemData : MonoBehaviour
 			updateCanSelect(isMax, (_spd.jewel < jewel));
 		} else {
 			Share.ItemStoreData item = ShareItemDB.instance.GetTicketStoreByTicketNo (shopItemData.itemId);
-			updateCanSelect(isMax, false, (item.store < shopItemData.num));
+			updateCanSelect(isMax, false, (item.Count < shopItemData.num));
 		}
 		mLabelUpperLeft1.text = sid.cost + "%";
 
@@ -300,7 +300,7 @@ public class GUI_TownB_ShopItemData : MonoBehaviour
 			updateCanSelect(isMax, (_spd.jewel < sid.buyValue));
 		} else {
 			Share.ItemStoreData item = ShareItemDB.instance.GetTicketStoreByTicketNo (shopItemData.itemId);
-			updateCanSelect(isMax, false, (item.store < shopItemData.num));
+			updateCanSelect(isMax, false, (item.Count < shopItemData.num));
 		}
 		mLabelUpperLeft1.text = "×" + sid.cost;
 		

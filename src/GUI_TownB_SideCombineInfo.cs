@@ -91,7 +91,7 @@ public class GUI_TownB_SideCombineInfo : GUI_TownB_SideContents
 		Color color;
 		// Cost turns red only when it is above the player's value; an equal amount keeps the
 		// default color.
-		if (playerData.ࢱ < cost)
+		if (playerData.Gold < cost)
 		{
 			color = Color.red;
 		}

@@ -9,7 +9,7 @@ public class GUI_TownB_SideKingdomInfo : GUI_TownB_SideContents
 	private void OnEnable()
 	{
 		Share.CastleData castleData = ShareFactoryDB.Instance.GetCastleData();
-		int rank = castleData.ࣉ;
+		int rank = castleData.rank;
 		this.rankLabel.text = rank.ToString();
 		UILabel label = this.rankLabel;
 		Color color;

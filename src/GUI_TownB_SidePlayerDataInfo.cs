@@ -136,9 +136,9 @@ public class GUI_TownB_SidePlayerDataInfo : GUI_TownB_SideContents
 
 		//@聖霊石の所持数が上限に達したら赤、そうでなければ白とする
 		{
-			m_val._jewelLabel.text = data.ability.ToString(colorBorder);
+			m_val._jewelLabel.text = data.Jewel.ToString(colorBorder);
 			// 999999 is treated as the jewel cap: at or above it the count turns red.
-			m_val._jewelLabel.color = data.ability >= 999999 ? Color.red : Color.white;
+			m_val._jewelLabel.color = data.Jewel >= 999999 ? Color.red : Color.white;
 		}
 
 		//@ゴールドの所持数が上限に達したら赤
@@ -146,12 +146,12 @@ public class GUI_TownB_SidePlayerDataInfo : GUI_TownB_SideContents
 		m_val._goldLabel.color = data.gold >= 999999999 ? Color.red : Color.white;
 
 		//@スタミナの色を変更
-		Color color = data.Stamina > castleData.baseStamina ? Color.cyan : Color.white;
+		Color color = data.Stamina > castleData.MaxStamina ? Color.cyan : Color.white;
 		// Stamina above the base value is shown in cyan; the closing "[-]" ends the color tag so
 		// only the current value is tinted.
-		m_val._staminaLabel.text = string.Format ("{0}{1}[-]/{2}", Utils.UILabelColorText (color), data.Stamina, castleData.baseStamina);
+		m_val._staminaLabel.text = string.Format ("{0}{1}[-]/{2}", Utils.UILabelColorText (color), data.Stamina, castleData.MaxStamina);
 		//@スタミナバー
-		m_val._staminaProgressBar.value = Mathf.Clamp ((float)data.Stamina / (float)castleData.baseStamina, 0f, 1f);
+		m_val._staminaProgressBar.value = Mathf.Clamp ((float)data.Stamina / (float)castleData.MaxStamina, 0f, 1f);
 
 		//@VSメダルの更新
 		for(int i = 0; i < 3; ++i)

@@ -31,7 +31,7 @@ public class GUI_TownB_SidePurchaseAmountInfo : GUI_TownB_SideContents
 	{
 		SharePlayerData player = SharePlayerDB.Instance.GetPlayerData ();
 		//@一定ランク以上の時は何も表示しない
-		if (player.rank >= 20) {
+		if (player.Age >= 20) {
 			hide ();
 			return;
 		}
@@ -39,7 +39,7 @@ public class GUI_TownB_SidePurchaseAmountInfo : GUI_TownB_SideContents
 		m_nowPurchaseAmount.text = player.PurchasedAmount.ToString ("#,###0") + "円";
 
 		//@購入額が決まっていないので非表示
-		int amount = ShareShop.Instance.GetLimitPurchasedAmount (player.rank);
+		int amount = ShareShop.Instance.GetLimitPurchasedAmount (player.Age);
 		// A negative limit means no limit is defined for this rank, so the panel hides after the
 		// current amount is written.
 		if (amount < 0) {

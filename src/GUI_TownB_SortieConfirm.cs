@@ -188,7 +188,7 @@ public class GUI_TownB_SortieConfirm : MonoBehaviour
     this._parties = ShareTroopsDB.instance.GetParties();
     this._partyCount = this._parties.Length;
 
-    this.showPartyIndex = ShareFactoryDB.Instance.GetCastleData().troopsIndex;
+    this.showPartyIndex = ShareFactoryDB.Instance.GetCastleData().campPartyIndex;
 
     _viewParty.SetHelperData (_worldMapData.helperTroopsData.HelperTroops);
     _subParty.SetHelperData (_worldMapData.helperTroopsData.HelperTroops);
@@ -425,7 +425,7 @@ public class GUI_TownB_SortieConfirm : MonoBehaviour
       // The chosen party is saved before any recording check, so each path to BattleStart uses it.
       _worldMapData.troopsIndex = showPartyIndex;
 
-      if(!ShareTutorial.instance.IsTutorialMode() && OptionData.IsLobiRecEnabled())
+      if(!ShareTutorial.Instance.IsTutorialMode() && OptionData.IsLobiRecEnabled())
       {
         this.ConfirmLobiRecSetting();
       }

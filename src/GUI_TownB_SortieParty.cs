@@ -143,7 +143,7 @@ public class GUI_TownB_SortieParty : MonoBehaviour
     bool hasSpSkill = spSkillInfo != null;
 
     this._spSkillName.Text = hasSpSkill ? spSkillInfo.name : "なし";
-    this._spEffectText.originalText = hasSpSkill ? spSkillInfo.effectText : string.Empty;
+    this._spEffectText.originalText = hasSpSkill ? spSkillInfo.ExplainText : string.Empty;
     
     this._activeComboCountText.Text = "[50401F]発動コンボ数:";
     this._activeComboCountText.Text += hasSpSkill ? data.comboCount.ToString() : "--";

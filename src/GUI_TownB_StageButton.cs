@@ -151,7 +151,7 @@ public class GUI_TownB_StageButton : MonoBehaviour
 		// The stage counts as unplayable only when both the player stamina and the castle stamina
 		// are below the cost; either pool alone is enough.
 		if(playerData.Stamina < stamina
-		   && castleData.stamina < stamina
+		   && castleData.MaxStamina < stamina
 		   )
 		{
 			playable = false;

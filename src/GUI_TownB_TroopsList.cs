@@ -498,15 +498,15 @@ public class GUI_TownB_TroopsList
 			selector = (it)=>{ return it.ReceiveDate.Ticks; };
 			break;
 		case Share.SORT_TYPE.OFFENSE_SKILL:
-			selector = (it)=>{ var baseD=it.TroopsData; return baseD.OffenseSkillNo;};
+			selector = (it)=>{ var baseD=it.ࢢ; return baseD.OffenseSkillNo;};
 			ascending = false;
 			break;
 		case Share.SORT_TYPE.DEFENSE_SKILL:
-			selector = (it)=>{ var baseD=it.TroopsData; return baseD.DefenseSkillNo;};
+			selector = (it)=>{ var baseD=it.ࢢ; return baseD.DefenseSkillNo;};
 			ascending = false;
 			break;
 		case Share.SORT_TYPE.TROOPS_TYPE:
-			selector = (it)=>{return it.TroopsData.TroopsType;};
+			selector = (it)=>{return it.ࢢ.TroopsType;};
 			ascending = false;
 			break;
 		case Share.SORT_TYPE.BASE_POPULATION:
@@ -817,13 +817,13 @@ public class GUI_TownB_TroopsList
 				notSelect = ! _mSellTroops.Any ((m)=>{ return m.UID == data.UID; });
 			} else if ( this._mType2 == ListType.combineSelect) {
 				var targetList = ShareCombine.Instance.list;
-				notSelect = ! targetList.Any ( (m)=>{ return m._mTroopsUniqId == data._mTroopsUniqId; });
+				notSelect = ! targetList.Any ( (m)=>{ return m.UID == data.UID; });
 			}
 
 			GUI_TownB_TroopsStatus.LeaderEffect leaderEffect = GUI_TownB_TroopsStatus.LeaderEffect.none;
 			if ( this._mType2 == ListType.partySelect ) {
 				// Only slot 0 of the party counts as the leader for the offence effect.
-				if ( _mPartyInfo._mTroopParty2.FindSlotIndex( data._mTroopsUniqId ) == 0 ) {
+				if ( _mPartyInfo._mTroopParty2.FindSlotIndex( data.UID ) == 0 ) {
 					leaderEffect = GUI_TownB_TroopsStatus.LeaderEffect.offense;
 				}
 			}else if ( this._mType2 == ListType.defenseSelect && _mDefenseInfo.defense.IsLeader( data ) ) {
@@ -862,7 +862,7 @@ public class GUI_TownB_TroopsList
 			var playerData = SharePlayerDB.Instance.GetPlayerData ();
 			// If gold after the sale would exceed 999999999, a confirmation appears before
 			// selling. At or below that value, the sale goes ahead at once.
-			if( 999999999 < _side.sellInfo.amount + playerData._mGold ) {
+			if( 999999999 < _side.sellInfo.amount + playerData.Gold ) {
 			    ShareAction.Instance.GameAction(Share.ACTION.TAP);
 
 				//資料に-0がある表示があるので、解消するようにする

@@ -113,7 +113,7 @@ public class
                 // Units without a special attack, or with param_attack 0, show "--/--". The value
                 // turns mc once SSSpAtt equals start_sp, for example 5/5.
                 if (spp != null && spp.no != 0) {
-                        spskill_.color = (SSSpAtt == spp.consumeCount) ? Gui.Pallet.mc : Gui.Pallet.lc;
+                        spskill_.color = (SSSpAtt == spp.consumeCount) ? Gui.Pallet.greenL55 : Gui.Pallet.lc;
                         spskill_.text = string.Format ("{0}/{1}",SSSpAtt , spp.consumeCount);
                 } else {
                         spskill_.color = Gui.Pallet.lc;
@@ -155,7 +155,7 @@ public class
         /// </summary>
         private void setParameter(UILabel param , int value , int offset)
         {
-                param.color = (offset != 0) ? Gui.Pallet.le : Gui.Pallet.lc;
+                param.color = (offset != 0) ? Gui.Pallet.greenL55 : Gui.Pallet.lc;
                 param.text = value.ToString();
         }
 }

@@ -132,7 +132,7 @@ public class GUI_TownB_TroopsStatus : GUI_TownB_Contents {
 				levelColor = Gui.Pallet.ARMY_LEVEL_COLOR_MAX;
 				levelStr = "最大";
 			} else if(troops.canLevelup) {
-				levelColor = Gui.Pallet.ARMY_LEVEL_COLOR_CAN_LVUP;
+				levelColor = Gui.Pallet.greenL55;
 			}
 			this._level.text = string.Format("{0}/{1}",levelStr,troops.MaxLevel);
 			this._level.color = levelColor;
@@ -152,7 +152,7 @@ public class GUI_TownB_TroopsStatus : GUI_TownB_Contents {
 			// explicit sign, e.g. 120 and 15 give "120(+15)" and 120 and -5 give "120(-5)".
 			string format = (deltaValue != 0)? "{0}({1:+#;-#})" : "{0}" ;
 			label.color = ( deltaValue != 0)? 
-				Gui.Pallet.ARMY_VALUE_COLOR_WITH_DELTA : Gui.Pallet.ARMY_VALUE_COLOR;
+				Gui.Pallet.greenL55 : Gui.Pallet.ARMY_VALUE_COLOR;
 			label.text = string.Format(format,normalValue,deltaValue);
 		}	
 	}
@@ -210,7 +210,7 @@ public class GUI_TownB_TroopsStatus : GUI_TownB_Contents {
 			// The leader marker is updated before the empty check, so it reflects the role even
 			// when there is no skill.
 			_leaderRole.gameObject.SetActive(role == LeaderEffect.offense);
-			if(skill == null || skill.No <= 0) {
+			if(skill == null || skill.SkillNo <= 0) {
 				setEmpty();
 				return;
 			}
@@ -219,18 +219,18 @@ public class GUI_TownB_TroopsStatus : GUI_TownB_Contents {
 			// the highlight colour; defense shows leader text in the normal colour.
 			this._sentence.text = (role == LeaderEffect.none)? skill.sentence : skill.leaderSentence;
 			bool isOffense = role == LeaderEffect.offense || role == LeaderEffect.helper;
-			this._sentence.color = isOffense? Gui.Pallet.ARMY_VALUE_COLOR_WITH_DELTA : Gui.Pallet.ARMY_VALUE_COLOR;
+			this._sentence.color = isOffense? Gui.Pallet.greenL55 : Gui.Pallet.ARMY_VALUE_COLOR;
 		}
 
 		public void setSkill(Share.DefenseSkillParameterInfomation skill, bool isLeader) {
 			_leaderRole.gameObject.SetActive(isLeader);
-			if(skill == null || skill.No <= 0) {
+			if(skill == null || skill.SkillNo <= 0) {
 				setEmpty();
 				return;
 			}
 			this._name.text = skill.name;
 			this._sentence.text = isLeader? skill.leaderSentence : skill.sentence;
-			this._sentence.color = isLeader ? Gui.Pallet.ARMY_VALUE_COLOR_WITH_DELTA : Gui.Pallet.ARMY_VALUE_COLOR;
+			this._sentence.color = isLeader ? Gui.Pallet.greenL55 : Gui.Pallet.ARMY_VALUE_COLOR;
 		}
 
 		private void setEmpty() {

@@ -160,7 +160,7 @@ public class GUI_TownB_VSMedal : MonoBehaviour
 		while (true)
 		{
 			// 回復タイムの更新
-			var diff	= player.vsMedalRecoverTime - ShareTime.Server;
+			var diff	= player.LastVsMedalRecoverDate - ShareTime.Now;
 			// Whole minutes are computed as hours times 60 plus minutes, so the label shows
 			// minutes:seconds. Example: 1h05m30s shows "65:30".
 			var _hour	= (diff.Hours * 60) + diff.Minutes;

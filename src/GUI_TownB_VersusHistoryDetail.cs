@@ -34,7 +34,7 @@ public class GUI_TownB_VersusHistoryDetail : GUI_TownB_Contents
 			var castle = ShareFactoryDB.Instance.GetCastleData();
 
 			var vstype = (pvpHistoryData.PvpType == Share.PVP_TYPE.DEFENSE) ? "防衛戦":"攻城戦";
-			_vsNameLabel.text = string.Format("{0}の{1}", castle.name, vstype);
+			_vsNameLabel.text = string.Format("{0}の{1}", castle.PlayerName, vstype);
 
 			// A zero or positive change gets a plus sign; negative values already carry a minus
 			// from formatting.

@@ -86,7 +86,7 @@ public class GUI_TownB_WallMiniMapView : MonoBehaviour
 			Share.GuardianData	gd	=	csi.getGuardianData();
 
 			// Missing guardian data is drawn as guardian type 0.
-			int	guardianTypeID	=	(gd == null) ? 0 : gd.guardianTypeID;
+			int	guardianTypeID	=	(gd == null) ? 0 : gd.GuardianNo;
 
 			_guardianIcon.spriteName	=	GUI_SpriteName.Instance.GetGuardianSlotImage( guardianTypeID);
 		}
@@ -114,7 +114,7 @@ public class GUI_TownB_WallMiniMapView : MonoBehaviour
 
 		Share.CastleWallInformation	csi	=	defenseInfo.GetCastelWallInfo( _wallIndex);
 
-		_guardianIcon.spriteName	=	GUI_SpriteName.Instance.GetGuardianSlotImage (csi.getGuardianData().guardianTypeID);
+		_guardianIcon.spriteName	=	GUI_SpriteName.Instance.GetGuardianSlotImage (csi.getGuardianData().GuardianNo);
 	}
 
 

@@ -24,9 +24,9 @@ public class GUI_TownB_WeaponRecipeView : IGUI_TownB_ItemListView
         // presumably sets the direction of each key.
         orders = new ShareUtils.OrderInfo<WeaponRecipeParameterInformation>[]
         {
-            new ShareUtils.OrderInfo<WeaponRecipeParameterInformation>((a) => a.Weapon.Type, true),
+            new ShareUtils.OrderInfo<WeaponRecipeParameterInformation>((a) => a.WeaponInfo.Type, true),
             new ShareUtils.OrderInfo<WeaponRecipeParameterInformation>((a) => a.WeaponInfo.Name, false),
-            new ShareUtils.OrderInfo<WeaponRecipeParameterInformation>((a) => a.Weapon.weaponRank, false),
+            new ShareUtils.OrderInfo<WeaponRecipeParameterInformation>((a) => a.WeaponInfo.weaponRank, false),
         };
     }
 
@@ -74,9 +74,9 @@ public class GUI_TownB_WeaponRecipeView : IGUI_TownB_ItemListView
         var db = ShareItemDB.Instance;
         availableWeaponRecipes = db.GetAvailableWeaponRecipe().OrdersBy(orders).ToArray();
         // カテゴリ別
-        weaponRecipes = availableWeaponRecipes.Where(a => a.Weapon.SlotType == WEAPON_TYPE.ATTACK).ToArray();
-        armorRecipes = availableWeaponRecipes.Where(a => a.Weapon.SlotType == WEAPON_TYPE.DEFENSE).ToArray();
-        accessoryRecipes = availableWeaponRecipes.Where(a => a.Weapon.SlotType == WEAPON_TYPE.ACCESSORY).ToArray();
+        weaponRecipes = availableWeaponRecipes.Where(a => a.WeaponInfo.SlotType == WEAPON_TYPE.ATTACK).ToArray();
+        armorRecipes = availableWeaponRecipes.Where(a => a.WeaponInfo.SlotType == WEAPON_TYPE.DEFENSE).ToArray();
+        accessoryRecipes = availableWeaponRecipes.Where(a => a.WeaponInfo.SlotType == WEAPON_TYPE.ACCESSORY).ToArray();
 
         // 生産可能かチェックしておく
         foreach(var recipe in availableWeaponRecipes)

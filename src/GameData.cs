@@ -999,7 +999,7 @@ public class GameData : MonoBehaviour {
     public SpecialAttackParameter GetSpecialAttackParameter(int Info)  {
         foreach( SpecialAttackParameter par in SpecialAttackParameters ) {
             // Matched on the number stored in Info, not on the array position.
-            if ( par.Info.SpecialAttackNo == Info ) {
+            if ( par.Info.no == Info ) {
                 return par;
             }
         }

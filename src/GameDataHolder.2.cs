@@ -172,7 +172,7 @@ public partial class GameDataHolder
 				// Each material number is added to the item store once, even if the same number
 				// appears more than once in the list.
 				foreach (int materialNo in materialNos) {
-					Share.ItemMaterialParameterInformation	materialInfo = ShareItemDB.ࡍ.GetWeaponMaterialInfoByNo(materialNo);
+					Share.ItemMaterialParameterInformation	materialInfo = ShareItemDB.Instance.GetWeaponMaterialInfoByNo(materialNo);
 					CommonData_Item.IncrementItemMaterialStore(materialInfo, 1);
 				}
 			}
@@ -501,7 +501,7 @@ public partial class GameDataHolder
 			troopsLevel = troopsInfo.PLVMaster.MaxLevel;
 		}
 		Share.SpecialAttackParameterInfomation	specialAttack = (troopsInfo != null && 0 < troopsInfo.qch) ? troopsInfo.SpecialAttackParam : null;
-		if(specialAttack != null && 0 < specialAttack.qbh) {
+		if(specialAttack != null && 0 < specialAttack.SkillMaxLevel) {
 			skillType = 1;	//	スキル2
 		}
 		else {
@@ -629,14 +629,14 @@ public partial class GameDataHolder
 		if(tutorialData.QuestGetTroopsUid(0) == 0) {
 			{
 				var	partyUids = CommonData_Troops.GetPartyByIndex(0).GetTroopsUids();
-				var	questTroops = CommonData_Troops.GetDataSet().Where(_ => partyUids.Contains(_.qbs) == false).ToArray();
+				var	questTroops = CommonData_Troops.GetDataSet().Where(_ => partyUids.Contains(_.UID) == false).ToArray();
 
 				// If no quest troops exist, or their count differs from the table, they are
 				// generated again before the uids are recorded.
 				if(questTroops.Length == 0 || questTroops.Length != troopsNos.Length) {
 					//	該当するキャラがいない場合はクエスト報酬で貰ったキャラがない可能性が有るので再度リストアップする
 					AddTutorialQuestGetTroops();
-					questTroops = CommonData_Troops.GetDataSet().Where(_ => partyUids.Contains(_.qbs) == false).ToArray();
+					questTroops = CommonData_Troops.GetDataSet().Where(_ => partyUids.Contains(_.UID) == false).ToArray();
 				}
 
 				// Uids are taken from each table number's troop info, not from questTroops; a
@@ -887,7 +887,7 @@ public partial class GameDataHolder
 			purchasedAmount = playerProperties.PurchasedAmount;
 		}
 
-		Share.SharePlayerData shareplayerdata = new Share.SharePlayerData(playerProperties.Uid, 0, jewel, 0, playerProperties.MaxTroopsNum, playerProperties.MaxItemyStoreNum, playerProperties.MaxGuardianNum, friendpoint, registedBirth, year, month, purchasedAmount,castleData.pqh);
+		Share.SharePlayerData shareplayerdata = new Share.SharePlayerData(playerProperties.Uid, 0, jewel, 0, playerProperties.MaxTroopsNum, playerProperties.MaxItemyStoreNum, playerProperties.MaxGuardianNum, friendpoint, registedBirth, year, month, purchasedAmount,castleData.MaxStamina);
 		CommonData_Player.pvg = shareplayerdata;
 
 		Gold = playerProperties.Gold;
@@ -981,11 +981,11 @@ public partial class GameDataHolder
 
 		CommonData_Player.GetPlayerData().VsMedalRecoverInterval = playerMedalNumRecoverInterval;
 
-		CommonData_Player.GetPlayerData().pvj = TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.basic.vsMedalRecoverDate);
+		CommonData_Player.GetPlayerData().LastVsMedalRecoverDate = TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.basic.vsMedalRecoverDate);
 
 		CommonData_Player.GetPlayerData().ࢬ = ࡓ;
 
-		CommonData_Player.GetPlayerData().ࡓ = TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.basic.staminaRecoverDate);
+		CommonData_Player.GetPlayerData().LastStaminaRecoverDate = TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.basic.staminaRecoverDate);
 	}
 
 	//--------------------------------------------------------------------------------

@@ -130,7 +130,7 @@ public partial class GameDataHolder
 		if( _DevelopValuesStatus.ࡵ > 0)
 		{
 			Share.CastleRankInformation info = CommonData_Factory.GetCastleRankInfoByRank(rank);
-			Share.CastleRankInformation new_info = new Share.CastleRankInformation(info.ࠍ, info.pqr, info.ࢌ, info.ࡊ, info.ࠐ, info.ࢴ, info.pqt, info.ࢲ, info.pqu);
+			Share.CastleRankInformation new_info = new Share.CastleRankInformation(info.rank, info.pqr, info.staminaMax, info.ࡊ, info.needFame, info.ࢴ, info.pqt, info.ࢲ, info.pqu);
 			castle_data.ChangeRank(rank, new_info);
 		}
 		else
@@ -275,7 +275,7 @@ public partial class GameDataHolder
 			party.SetSubTroopsUid(1, TelretiaOnlineProc.GetRefIndex(SELDANOR.Generic.explore.list(i).subUTroopsIdx2, TelretiaOnlineProc.uIdxType.TROOPS));
 			party.SetSubTroopsUid(2, TelretiaOnlineProc.GetRefIndex(SELDANOR.Generic.explore.list(i).subUTroopsIdx3, TelretiaOnlineProc.uIdxType.TROOPS));
 			party.SetSubTroopsUid(3, TelretiaOnlineProc.GetRefIndex(SELDANOR.Generic.explore.list(i).subUTroopsIdx4, TelretiaOnlineProc.uIdxType.TROOPS));
-			party.ࡉ = (Share.EXPLORE_STATUS)SELDANOR.Generic.explore.list(i).exploreStatus;
+			party.status = (Share.EXPLORE_STATUS)SELDANOR.Generic.explore.list(i).exploreStatus;
 			party.isPartyCostOver = (SELDANOR.Generic.explore.list(i).isCostOver == 1) ? true : false;
 			party.fvb = (SELDANOR.Generic.explore.list(i).isMain == 1) ? true : false;
 			party.compTime = TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.explore.list(i).exploreCompTime);
@@ -317,7 +317,7 @@ public partial class GameDataHolder
 			    itm.bannerPos );
 			lret.Add(shItm);
 		}
-		ShareHome.instance.ࢬ = lret.ToArray();
+		ShareHome.instance.homeBannerInfoArray = lret.ToArray();
 	}
 	
 	
@@ -347,7 +347,7 @@ public partial class GameDataHolder
 				Share.TroopsParameterInformation static_info = troops_info.PLVMaster;
 				static_info.TroopsID       = param.GeneralNo;
 				static_info.TroopsID  = param.GeneralNo;
-				static_info.qcm     = param.Rarity;
+				static_info.Rarity     = param.Rarity;
 				static_info.SortieGauge    = param.SortieGauge;
 				static_info.UsePopulation = (int)param.UsePopulation;
 				static_info.Attack        = (int)param.Attack;
@@ -399,7 +399,7 @@ public partial class GameDataHolder
 				}
 
 				static_info.MaxLevel = max_level;
-				static_info.qcs = nDownMaxLevelValue;
+				static_info.maxCornerCount = nDownMaxLevelValue;
 
 
 
@@ -433,11 +433,11 @@ public partial class GameDataHolder
 				static_info_detail.SellPrice       = param.Sell;
 				static_info_detail.NoRecording = param.NoRecording;
 				Share.SpecialAttackParameterInfomation specialParam = CommonData_Skill.GetSpecialParamInfoByNo(param.SpecialAttackNo);
-				static_info_detail.SpecialAttackNo = specialParam != null ? specialParam.qbd : 0;
+				static_info_detail.SpecialAttackNo = specialParam != null ? specialParam.no : 0;
 				Share.OffenseSkillParameterInfomation offenseSkillParam = CommonData_Skill.GetOffenseParamInfoByNo(param.OffenseSkillNo);
-				static_info_detail.OffenseSkillNo = offenseSkillParam != null ? offenseSkillParam.qbi : 0;
+				static_info_detail.OffenseSkillNo = offenseSkillParam != null ? offenseSkillParam.SkillNo : 0;
 				Share.DefenseSkillParameterInfomation defenseSkillParam = CommonData_Skill.GetDefenseParamInfoByNo(param.DefenseSkillNo);
-				static_info_detail.DefenseSkillNo = defenseSkillParam != null ? defenseSkillParam.ࢌ : 0;
+				static_info_detail.DefenseSkillNo = defenseSkillParam != null ? defenseSkillParam.SkillNo : 0;
 				
 				int text_no = param.GeneralTextNo;
 				GeneralTextData.GeneralTextParam text_param = (text_no > 0) ? GeneralTextData.GetGeneralTextParamByNo(text_no) : null;
@@ -502,9 +502,9 @@ public partial class GameDataHolder
 			level_info =>
 			{
 				Share.TroopsLevelParameterInformation ret = new Share.TroopsLevelParameterInformation();
-				ret.qdb = level_info.LevelType;
-				ret.ࡳ = level_info.LvTypeSubIndex;
-				ret.qdc = level_info.Level;
+				ret.LevelType = level_info.LevelType;
+				ret.LvTypeSubIndex = level_info.LvTypeSubIndex;
+				ret.Level = level_info.Level;
 				ret.Exp = level_info.Exp;
 				GeneralLevelParameter lparam;				
 				if(GameData.GetGeneralLevelParameter(ret.LevelType, ret.Level, out lparam, true, ret.LvTypeSubIndex))
@@ -655,7 +655,7 @@ public partial class GameDataHolder
 				mini.Exp = exp;
 
 				Share.SpecialAttackParameterInfomation special_info = ps.qch > 0 ? ps.SpecialAttackParam : null;
-				if (special_info != null && special_info.qbh > 0)
+				if (special_info != null && special_info.SkillMaxLevel > 0)
 				{
 					mini.SpecialAttackLevel = 1;
 				}
@@ -750,7 +750,7 @@ public partial class GameDataHolder
                 // time.
                 if (e != null && string.IsNullOrEmpty(source.AvailabilityTime))
                 {
-                    e.ࠚ = current_availability_time;
+                    e.ReceiveDate = current_availability_time;
                     current_availability_time = current_availability_time.Add(ovg);
                 }
                 return e;
@@ -801,7 +801,7 @@ public partial class GameDataHolder
 
 		int limit_exceed = mini.LimitExceedCount;
 		// Limit exceed is clamped first because the allowed max level depends on it.
-		limit_exceed = Mathf.Clamp(limit_exceed, 0, ps.PLVMaster.qcs);
+		limit_exceed = Mathf.Clamp(limit_exceed, 0, ps.PLVMaster.maxCornerCount);
 		e.LimitExceedCount = limit_exceed;
 
 		int level = mini.Level;
@@ -834,7 +834,7 @@ public partial class GameDataHolder
 		Share.SpecialAttackParameterInfomation ps2 = CommonData_Skill.GetSpecialParamInfoByNo(master_gen_param.SpecialAttackNo);
 		// The special attack level is kept only when the master special attack is usable;
 		// otherwise it is 0.
-		if (ps2 != null && ps2.qbd > 0)
+		if (ps2 != null && ps2.no > 0)
 		{
 			e.SkillLevel = mini.SpecialAttackLevel;
 		}

@@ -250,7 +250,7 @@ public partial class GameDataHolder
 		ch_Data.TroopsNos = troopsNos;
 		WeaponParameterInformation[] skills = CommonData_Item.GetWeaponParamInfos();
 		// Dummy helpers only draw weapons that have no equip condition.
-		ch_Data.WeaponNos = skills.Where(i => i.isNoCondition()).Select(i => i.no).ToArray();
+		ch_Data.WeaponNos = skills.Where(i => i.isNoCondition()).Select(i => i.WeaponId).ToArray();
 		ch_Data.isHelperFriend = false;
 		if (ch_Data.Type == HELPER_TYPE.FRINED)
 		{
@@ -299,7 +299,7 @@ public partial class GameDataHolder
 	/// <returns>助っ人情報配列</returns>
     public HelperTroopsData[] GetAnyHelpers(int req, int questFriendCount= -1, int questOthersCount = -1)
     {
-        NewGameTutorialData td = ShareTutorial.instance.GetNewGameTutorialData();
+        NewGameTutorialData td = ShareTutorial.Instance.GetNewGameTutorialData();
         // Until the battle tutorial is done, the tutorial helper set is returned and the requested
         // counts are ignored.
         if (!td.battleTutorialComplete)
@@ -677,10 +677,10 @@ public partial class GameDataHolder
 		case ITEM_TYPE.WEAPON:
 			WeaponParameterInformation weaponParam = ShareItemDB.instance.GetWeaponParamInfoByNo(no);
 			// The number is compared again in case the lookup returns a different entry.
-			return weaponParam != null && weaponParam.no == no;
+			return weaponParam != null && weaponParam.WeaponId == no;
 		case ITEM_TYPE.CRYSTAL:
 			GuardianInformation crystalParam = ShareDefenseDB.Instance.GetGuardianInfoByNo(no);
-			return crystalParam != null && crystalParam.no == no;
+			return crystalParam != null && crystalParam.GuardianID == no;
 		case ITEM_TYPE.WEAPON_MATERIAL:
 			ItemMaterialParameterInformation weaponMaterialParam = ShareItemDB.instance.GetWeaponMaterialInfoByNo(no);
 			return weaponMaterialParam != null && weaponMaterialParam.no == no;
@@ -908,7 +908,7 @@ public partial class GameDataHolder
 
             // Repeated material uids from the server are merged by adding their counts instead of
             // making separate entries.
-            ItemStoreData cacheData = newDatas.FirstOrDefault(a => a.no == mtUid);
+            ItemStoreData cacheData = newDatas.FirstOrDefault(a => a.ItemNo == mtUid);
             if (cacheData != null)
             {
                 cacheData.Increment(num);

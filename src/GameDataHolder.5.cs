@@ -290,7 +290,7 @@ public partial class GameDataHolder
 				SELDANOR.Generic.guardian.list(i).speedRatio,
 				skills
 			);
-			guardian.AvailabilityTime = TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.guardian.list(i).date);
+			guardian.UpdateExpireTime = TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.guardian.list(i).date);
 			guardian.Param.IsSpeedUp = (SELDANOR.Generic.guardian.list(i).speedUpStatus != 0) || false; // サーバから今日の速度アップフラグをとっている予定
 
 			guardianDataList.Add(guardian); 
@@ -431,9 +431,9 @@ public partial class GameDataHolder
 		// The time string is read with DateTime.Parse under the current culture. A malformed
 		// string throws.
 		if (!string.IsNullOrEmpty(guardianMini.AvailabilityTime)) {
-			guardian.AvailabilityTime = System.DateTime.Parse(guardianMini.AvailabilityTime);
+			guardian.UpdateExpireTime = System.DateTime.Parse(guardianMini.AvailabilityTime);
 		} else if (isGenDummyNewTime) {
-			guardian.AvailabilityTime = GET_DUMMY_AVAILABLITIY_TIME_FIRST();
+			guardian.UpdateExpireTime = GET_DUMMY_AVAILABLITIY_TIME_FIRST();
 		}
 		return guardian;
 	}
@@ -568,8 +568,8 @@ public partial class GameDataHolder
 			float tmpMulRate = 1f;
 
 			foreach (Share.TroopsData skillMainMember in skillMainTeams) {
-				Share.DefenseSkillParameterInfomation defenseParam = CommonData_Skill.GetDefenseParamInfoByNo(skillMainMember.TroopsData.DefenseSkillNo);
-				GameData.DefenseSkillParameter defenseSkillParam = (defenseParam != null ? GameData.GetDefenseSkillParameter(defenseParam.Type, castleWall.IsLeader(skillMainMember)) : null);
+				Share.DefenseSkillParameterInfomation defenseParam = CommonData_Skill.GetDefenseParamInfoByNo(skillMainMember.ࢢ.DefenseSkillNo);
+				GameData.DefenseSkillParameter defenseSkillParam = (defenseParam != null ? GameData.GetDefenseSkillParameter(defenseParam.SkillNo, castleWall.IsLeader(skillMainMember)) : null);
 				if (defenseSkillParam == null) { continue;}
 				foreach (var skillAction in defenseSkillParam.EffectParameter) {
 					if (skillAction.Target != GameData.DEFENSE_SKILL_TARGET.RAMPART) {continue;}
@@ -627,9 +627,9 @@ public partial class GameDataHolder
 				// Each effect first adds its value and then multiplies the running total, so the
 				// order of effects in the list changes the result. Example: base 10, effect A (+2,
 				// x1.5), then effect B (+1) gives (10+2)*1.5+1 = 19, whereas B then A gives 19.5.
-				additionSortieGauge += effect.AddValue;
-				if (effect.MulValue != 0f) {
-					additionSortieGauge *= (effect.MulValue);
+				additionSortieGauge += effect.SkillAddValue;
+				if (effect.SkillMultipleValue != 0f) {
+					additionSortieGauge *= (effect.SkillMultipleValue);
 				}
 			}
 		}

@@ -355,17 +355,17 @@ public partial class GameDataHolder
 			if (wallData.IsGuardian && num == 0)
 			{
 				GuardianData guardian = wallData.Guardian;
-				GuardianInformation guardianInfoByNo = CommonData_Defense.GetGuardianInfoByNo(guardian.guardianId);
+				GuardianInformation guardianInfoByNo = CommonData_Defense.GetGuardianInfoByNo(guardian.GuardianNo);
 				if (guardianInfoByNo != null && guardianInfoByNo.Rarity > 0)
 				{
 					PlayerData.GuardianDataMini guardianDataMini = new PlayerData.GuardianDataMini();
-					num = (guardianDataMini.GuardianNo = guardian.guardianId);
+					num = (guardianDataMini.GuardianNo = guardian.GuardianNo);
 					PlayerData.GuardianDataMini.AdditionalParameter additionalParameter = new PlayerData.GuardianDataMini.AdditionalParameter();
 					GuardianParameterInformation additionalParameter2 = guardian.GuardianParameter;
 					// Stores stats as offsets from the master base values, so that
 					// ConvertGuardianData can rebuild them from the guardian number.
-					additionalParameter.Hp = additionalParameter2.Hp - guardianInfoByNo.Hp;
-					additionalParameter.Attack = additionalParameter2.Attack - guardianInfoByNo.Attack;
+					additionalParameter.Hp = additionalParameter2.CurrentHp - guardianInfoByNo.baseHp;
+					additionalParameter.Attack = additionalParameter2.CurrenAttack - guardianInfoByNo.baseAttackNum;
 					additionalParameter.Speed = (int)additionalParameter2.CurrentSkillCoolTime - (int)guardianInfoByNo.BaseSkillCoolTime;
 					guardianDataMini.AdditionalParam = additionalParameter;
 					for (int j = 0; j < 4; j++)

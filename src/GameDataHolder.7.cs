@@ -262,7 +262,7 @@ public partial class GameDataHolder
 					        return card != null && card.itemType == ITEM_TYPE.EVOLUTION_MATERIAL;
 				        }
 			        )) {
-				int no = data.itemMaterialParameterInformation.dataNo;
+				int no = data.itemMaterialParameterInformation.MaterialNo;
 				int num = data.length;
 				List<ItemStoreData> matLis = this.CommonData_Item.GetEvolutionMaterialStoreList ();
 
@@ -283,7 +283,7 @@ public partial class GameDataHolder
 					        return card != null && card.itemType == ITEM_TYPE.WEAPON_MATERIAL;
 				        }
 			        )) {
-				int no = data.itemMaterialParameterInformation.dataNo;
+				int no = data.itemMaterialParameterInformation.MaterialNo;
 				int num = data.length;
 				List<ItemStoreData> matLis = this.CommonData_Item.GetWeaponMaterialStoreList ();
 
@@ -302,7 +302,7 @@ public partial class GameDataHolder
 		// Weapon.
 		if (br.getWeapons.Count () > 0) {
 			foreach (var data in br.getWeapons) {
-				int no = data.weaponParameterInformation.dataNo;
+				int no = data.weaponParameterInformation.WeaponId;
 				int num = data.length;
 				List<ItemStoreData> matLis = this.CommonData_Item.GetWeaponStoreList ();
     
@@ -322,7 +322,7 @@ public partial class GameDataHolder
 		// Guardian.
 		if (br.getCrystal.Count () > 0) {
 			foreach (var data in br.getCrystal) {
-				int no = data.guardianInformation.dataNo;
+				int no = data.guardianInformation.GuardianID;
 				int num = data.level;
 
 				var excludeUniqueId = new List<int>();
@@ -348,7 +348,7 @@ public partial class GameDataHolder
 				// An availability time at or before the dummy first time is replaced with the
 				// current time.
 				if (td.ReceiveDate <= GameDataHolder.GET_DUMMY_AVAILABLITIY_TIME_FIRST()) {
-					td.availablityTime = ShareTime.Now;
+					td.ReceiveDate = ShareTime.Now;
 				}
 
 				var curTrs = CommonData_Troops.GetDataSet();
@@ -361,7 +361,7 @@ public partial class GameDataHolder
 						listUid = curTrs.Select (a => a.UID).ToList ();
 					}
 
-					td.deckNo = this.GEN_DUMMY_TROOPS_UID (ref listUid);
+					td.UID = this.GEN_DUMMY_TROOPS_UID (ref listUid);
 				}
 
 				List<Share.TroopsData> listTrs = curTrs.ToList ();
@@ -790,7 +790,7 @@ public partial class GameDataHolder
 		var playerData = this.CommonData_Player.GetPlayerData();
 
 		var time = TimeSpan.Zero;
-		int now = playerData.playerStamina;
+		int now = playerData.Stamina;
 		int max = this.MaxStamina;
 		var staTime = this.playerStaminaRecoverInterval;
 

@@ -79,8 +79,8 @@ public partial class GameDataHolder
 	public int battleStageIndex;
 	/// <summary>The town's develop mode set as it is, without restarting the next-mode cycle that
 	/// DevelopTownNameCache's setter restarts (CityMain).</summary>
-	public CityMain.DEVELOP_TOWN_MODE developMode { get { return __DebugTownMode; } set { __DebugTownMode = value; } }
 	public CityMain.DEVELOP_TOWN_MODE mDevelopMode { get { return __DebugTownMode; } set { __DebugTownMode = value; } }
+	public CityMain.DEVELOP_TOWN_MODE developMode { get { return __DebugTownMode; } set { __DebugTownMode = value; } }
 
 	/// <summary>State the battle and the town keep here: the network set-up flag, the tactics switches, the
 	/// castle level before a level-up and whether the town still has to show it, the gold the tutorial spent,

@@ -278,7 +278,7 @@ public partial class GameDataHolder
 	//
 	public string GameNameOfCastle
 	{
-		get { return this.CommonData_Factory.GetCastleData().NameOfCastle; }
+		get { return this.CommonData_Factory.GetCastleData().PlayerName; }
 	}
 
 	//
@@ -396,7 +396,7 @@ public partial class GameDataHolder
 	/// <summary> スタミナ満タンかどうか </summary>
 	public bool IsStaminaFull
 	{
-		get { return this.CommonData_Player.GetPlayerData().IsStaminaFull; }
+		get { return this.CommonData_Player.GetPlayerData().IsMaxStamina; }
 	}
 
 	//
@@ -430,7 +430,7 @@ public partial class GameDataHolder
 
 	public int AmendVsMedal
 	{
-		get { return this.CommonData_Player.GetPlayerData().Medal; }
+		get { return this.CommonData_Player.GetPlayerData().VsMedal; }
 		set
 		{
 			value = Mathf.Clamp(value, 0, 999);

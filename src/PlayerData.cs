@@ -260,21 +260,21 @@ public partial class PlayerData : MonoBehaviour {
 			}
 
 			var guardianNo = member.GuardianNo;
-			var guardianPara = member.GuardianPara;
+			var guardianPara = member.GuardianParameter;
 			var addParam = new AdditionalParameter();
 			// GuardianPara is used here without a null check, unlike TroopsPara in the troop
 			// conversion.
-			addParam.Hp = guardianPara.Hp;
-			addParam.Attack = guardianPara.Attack;
+			addParam.Hp = guardianPara.CurrentHp;
+			addParam.Attack = guardianPara.CurrenAttack;
 			addParam.Speed = (int)guardianPara.CurrentSkillCoolTime;
 			return new GuardianDataMini()
 			{
-				Uid = member.UniqueId,
+				Uid = member.UID,
 				IsLock = guardianPara.IsLock,
 				GuardianNo = guardianNo,
 				AdditionalParam = addParam,
 				SkillNos = Enumerable.Range(0, 4).Select(n => guardianPara.GetSkillNo(n)).ToArray(),
-				AvailabilityTime = member.AvailabilityTime.ToString(),
+				AvailabilityTime = member.UpdateExpireTime.ToString(),
 			};
 		}
 

@@ -83,10 +83,6 @@ public static class QuestParameterData
 	/// <summary>true while the battle being played is a con quest (nothing in this tree starts one)</summary>
 	public static bool ConQuest;
 
-	public static QuestInformation[] LoadQuestInfos()
-	{
-		return QuestInfos.ToArray();
-	}
 
 	/// <summary>the stages of the given quests</summary>
 	public static StageInformation[] LoadStageInfos(QuestInformation[] quests)

@@ -12,12 +12,8 @@ public class ShareAction
 	public static ShareAction Instance { get { if (s_instance == null) { s_instance = new ShareAction(); } return s_instance; } }
 	public static ShareAction instance { get { return Instance; } }
 	public static ShareAction getInstance { get { return Instance; } }
-	public static ShareAction GetInstance { get { return Instance; } }
-	public static ShareAction singleton { get { return Instance; } }
-	public static ShareAction API { get { return Instance; } }
 	public static ShareAction Action { get { return Instance; } }
 	public static ShareAction none { get { return Instance; } }
-	public static ShareAction _Sgl { get { return Instance; } }
 	public static ShareAction ࡅ { get { return Instance; } }
 
 	public ACTION LastAction { get; private set; }

@@ -11,14 +11,8 @@ using Share;
 public class ShareDefenseDB
 {
 	// The callers reach the one instance under these names too.
-	public static ShareDefenseDB DefenseDB { get { return Instance; } }
-	public static ShareDefenseDB DefenseGetPvp { get { return Instance; } }
 	public static ShareDefenseDB GetDB() { return Instance; }
 	public static ShareDefenseDB GetInstance() { return Instance; }
-	public static ShareDefenseDB Master { get { return Instance; } }
-	public static ShareDefenseDB ShareDefenseDb { get { return Instance; } }
-	public static ShareDefenseDB current { get { return Instance; } }
-	public static ShareDefenseDB mInstance { get { return Instance; } }
 
 	/// <summary>
 	/// Lazily created by Instance and cleared by RemoveInstance, so every cached array below lives
@@ -358,7 +352,7 @@ public class ShareDefenseDB
 	/// </summary>
 	public bool IsFullGuardianData()
 	{
-		int storeMax = SharePlayerDB.Instance.GetPlayerData().GuardianStoreNum;
+		int storeMax = SharePlayerDB.Instance.GetPlayerData().MaxGuardianStoreNum;
 		// Uses <=, so reaching the limit already counts as full. With a limit of 50, holding 50
 		// guardians returns true.
 		return (storeMax <= GetGuardianDataSetNum());
@@ -367,7 +361,7 @@ public class ShareDefenseDB
 	/// 守護者データは，守護者/道具どちらか一つでも超えてしまったか
 	/// </summary>
 	public bool IsStoreOverGuardianData() {
-		int storeMax = SharePlayerDB.Instance.GetPlayerData().GuardianStoreNum;
+		int storeMax = SharePlayerDB.Instance.GetPlayerData().MaxGuardianStoreNum;
 		// Uses <, so this is true only once the count goes past the limit. With a limit of 50,
 		// this needs 51 guardians.
 		return (storeMax < GetGuardianDataSetNum());
@@ -376,7 +370,7 @@ public class ShareDefenseDB
 	/// 守護者データは，一つでも超えてしまったか（道具が入ってくる場合）
 	/// </summary>
 	public bool IsStoreOverGuardianData(int numPlus) {
-		int storeMax = SharePlayerDB.Instance.GetPlayerData().GuardianStoreNum;
+		int storeMax = SharePlayerDB.Instance.GetPlayerData().MaxGuardianStoreNum;
 		// Checks whether adding numPlus items would go past the limit. With a limit of 50 and 48
 		// held, numPlus 3 gives 51 and returns true.
 		return (storeMax < (GetGuardianDataSetNum() + numPlus));

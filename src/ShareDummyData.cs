@@ -126,7 +126,7 @@ public partial class ShareDummyData : ScriptableObject {
         {
             // An expired bonus reads as null while the stored value stays in place, so a later
             // valid value can still be set through the setter.
-            if (this.bonusNpcData == null || this.bonusNpcData.EndTime < ShareTime.NowTime) return null;
+            if (this.bonusNpcData == null || this.bonusNpcData.endTime < ShareTime.NowTime) return null;
             return this.bonusNpcData;
         }
         set
@@ -149,10 +149,8 @@ public partial class ShareDummyData : ScriptableObject {
 
     // The callers read the dummy tables under these names too.
     public Share.TroopsData[] dataArray { get { return this.troopsDataSet; } }
-    public Share.TroopsData[] troops { get { return this.troopsDataSet; } }
     public Share.BonusNpcData bonusNpc { get { return this.BonusNpcData; } set { this.bonusNpcData = value; } }
     public ItemStoreInfo StoreInfo { get { return this.itemStoreInfo; } }
-    public ItemStoreInfo itemStore { get { return this.itemStoreInfo; } }
     public ItemInfo DB { get { return this.itemInfo; } }
     public Factory serverDummyData { get { return this.factory; } }
     public Share.SharePlayerData ࠃ { get { return this.playerData; } }
@@ -898,7 +896,7 @@ public partial class ShareDummyData : ScriptableObject {
             {
                 // The special attack is matched by ID. When there is no match, the skill level
                 // keeps the 0 set above.
-                Share.SpecialAttackParameterInfomation specialAttackParamInfo = specialAttackParameterInfos.FirstOrDefault((p) => p.SpecialAttackID == info.SpecialAttackParam.SpecialAttackParamID);
+                Share.SpecialAttackParameterInfomation specialAttackParamInfo = specialAttackParameterInfos.FirstOrDefault((p) => p.no == info.SpecialAttackParam.no);
 
                 if( specialAttackParamInfo != null )
                 {
@@ -966,7 +964,7 @@ public partial class ShareDummyData : ScriptableObject {
 
             if( specialAttackParameterInfos != null )
             {
-                Share.SpecialAttackParameterInfomation specialAttackParamInfo = specialAttackParameterInfos.FirstOrDefault((p) => p.SpecialAttackID == info.SpecialAttackParam.SpecialAttackParamID);
+                Share.SpecialAttackParameterInfomation specialAttackParamInfo = specialAttackParameterInfos.FirstOrDefault((p) => p.no == info.SpecialAttackParam.no);
 
                 if( specialAttackParamInfo != null )
                 {
@@ -1091,7 +1089,7 @@ public partial class ShareDummyData : ScriptableObject {
 
             if (specialAttackParameterInfos != null)
             {
-                Share.SpecialAttackParameterInfomation specialAttackParamInfo = specialAttackParameterInfos.FirstOrDefault((p) => p.SpecialAttackID == info.SpecialAttackParam.SpecialAttackParamID);
+                Share.SpecialAttackParameterInfomation specialAttackParamInfo = specialAttackParameterInfos.FirstOrDefault((p) => p.no == info.SpecialAttackParam.no);
 
                 if (specialAttackParamInfo != null)
                 {
@@ -1610,7 +1608,7 @@ public partial class ShareDummyData : ScriptableObject {
         DateTime now = ShareTime.NowTime;
         // The single offline NPC is a plant-time bonus with value 0 that lasts one hour.
         Share.BonusNpcData bonusData = new Share.BonusNpcData(Share.BONUS_TYPE.CUT_PLANT_TIME, 0, 0.1, now.AddMinutes(60));
-        bonusData.Status = Share.BONUS_STATUS.UNTAKEN;
+        bonusData.status = Share.BONUS_STATUS.UNTAKEN;
         bonusList.Add(bonusData);
 
         return bonusList.ToArray();

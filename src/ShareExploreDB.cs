@@ -232,7 +232,7 @@ public class ShareExploreDB
 	*/
     public ExploreData.ExploreList GetListInfo(int nListId)
     {
-        ExploreData.ExploreList[] listInfo = GetExploreData().exploreList;
+        ExploreData.ExploreList[] listInfo = GetExploreData().ExploreLists;
 
         foreach (ExploreData.ExploreList LIST in listInfo)
         {
@@ -252,7 +252,7 @@ public class ShareExploreDB
 	*/
     public ExploreData.ExploreSpot GetSpotInfo(int nSpotId)
     {
-        ExploreData.ExploreSpot[] Spots = GetExploreData().spot;
+        ExploreData.ExploreSpot[] Spots = GetExploreData().ExploreSpots;
 
         foreach (ExploreData.ExploreSpot SPOT in Spots)
         {
@@ -277,7 +277,7 @@ public class ShareExploreDB
      */
     public int GetRequireFriendPointByDifficulty(int difficulty)
     {
-        foreach (var rateUpParam in GetExploreData().exploreRateUpParam)
+        foreach (var rateUpParam in GetExploreData().ExploreRateUpParams)
         {
             if (rateUpParam.Difficulty == difficulty)
             {
@@ -297,7 +297,7 @@ public class ShareExploreDB
         Share.ExploreListData explore = GetExploreInfo().getExploreListDataByIdx(idxExplore);
         // Remaining time is finish time minus server time; the jewel cost comes from the
         // reduce-time table built once below.
-        return Share.TimeToRequireJewelInformation.GetRequireJewel(GetExploreFinishRequireJewelInfos(), explore.returnTime.ToDateTime() - ShareTime.serverTime);
+        return Share.TimeToRequireJewelInformation.GetRequireJewel(GetExploreFinishRequireJewelInfos(), explore.returnTime.ToDateTime() - ShareTime.Now);
     }
 
     /** 探索完了時間短縮の情報取得
@@ -312,7 +312,7 @@ public class ShareExploreDB
             return _exploreFinishRequireJewelInfos;
         }
 
-        var exploreReduceTimes = GetExploreData().exploreReduceTime;
+        var exploreReduceTimes = GetExploreData().ExploreReduceTimes;
 
         _exploreFinishRequireJewelInfos = new Share.TimeToRequireJewelInformation[exploreReduceTimes.Length];
         for (int i = 0; i < exploreReduceTimes.Length; ++i)
@@ -343,7 +343,7 @@ public class ShareExploreDB
             30,
         };
 
-        Share.CastleData castle = ShareFactoryDB.pos.GetCastleData();
+        Share.CastleData castle = ShareFactoryDB.INSTANCE.GetCastleData();
         int stamina = 1;
         if (castle != null)
         {
@@ -377,7 +377,7 @@ public class ShareExploreDB
     {
         Share.ExploreRequireInfo req = info.exploreRequireInfo;
 
-        Share.CastleData playerInfo = ShareFactoryDB.pos.GetCastleData();
+        Share.CastleData playerInfo = ShareFactoryDB.INSTANCE.GetCastleData();
         // GetCastleData may return null elsewhere (GetAvailablePartySlot guards it) but is
         // dereferenced here without a check.
         if (req.reqStamina > playerInfo.stminaLimit)
@@ -386,7 +386,7 @@ public class ShareExploreDB
         }
         // A requirement value of 0 means no restriction on that field; otherwise it must match
         // exactly, not be at least the value.
-        if (req.minimumRanking != 0 && req.minimumRanking != playerInfo.castleLevel)
+        if (req.minimumRanking != 0 && req.minimumRanking != playerInfo.CastleLevel)
         {
             return false;
         }
@@ -454,7 +454,7 @@ public class ShareExploreDB
             }
         }
         if (req.troopsType != Share.TROOPS_TYPE.NONE &&
-            req.troopsType != troopsData.TroopsData.TroopsType)
+            req.troopsType != troopsData.ࢢ.TroopsType)
         {
             return false;
         }
@@ -748,7 +748,7 @@ public class ShareExploreDB
         bool bSNS = false;
 
         int num = explore.messageNum;
-        int diff = (int)(explore.returnTime.ToDateTime() - ShareTime.serverTime).TotalMinutes;
+        int diff = (int)(explore.returnTime.ToDateTime() - ShareTime.Now).TotalMinutes;
 
         int spanMinutes = spot.Minutes;
         int cheerMax = 0;
@@ -760,7 +760,7 @@ public class ShareExploreDB
             cheerMax = spot.MaxCheerUp;
         }
 
-        ExploreData.ExploreText[] Texts = GetExploreData().exploreText;
+        ExploreData.ExploreText[] Texts = GetExploreData().ExploreTexts;
 
         // Finished explores have negative remaining time; clamping to 0 selects the last message.
         if (diff < 0)
@@ -865,7 +865,7 @@ public class ShareExploreDB
     {
         Share.ExploreTroopsPartyInformation partyInfo = GetParties()[nPartyNo];
 
-        troopsData = ShareTroopsDB.pos.GetTroopsDataByUid(partyInfo.secretUid);
+        troopsData = ShareTroopsDB.Instance.GetTroopsDataByUid(partyInfo.secretUid);
 
         // Every party has four sub slots; an empty slot resolves to a null entry.
         int subCount = 4;
@@ -874,7 +874,7 @@ public class ShareExploreDB
 
         for (int i = 0; i < subCount; ++i)
         {
-            subTroopsData[i] = ShareTroopsDB.pos.GetTroopsDataByUid(partyInfo.GetSubTroopsUid(i));
+            subTroopsData[i] = ShareTroopsDB.Instance.GetTroopsDataByUid(partyInfo.GetSubTroopsUid(i));
         }
     }
 

@@ -8,16 +8,12 @@ using ShareTime = Share.ShareTime;
 public class ShareFactoryDB
 {
 	// The callers reach the one instance under these names too.
-	public static ShareFactoryDB FactoryDB { get { return INSTANCE; } }
 	public static ShareFactoryDB GetDB() { return INSTANCE; }
 	public static ShareFactoryDB GetInstance() { return INSTANCE; }
 	public static ShareFactoryDB Instance { get { return INSTANCE; } }
 	public static ShareFactoryDB ࡨ { get { return INSTANCE; } }
-	public static ShareFactoryDB ShareCastleDB { get { return INSTANCE; } }
 	public static ShareFactoryDB ShareFactoryDb { get { return INSTANCE; } }
 	public static ShareFactoryDB current { get { return INSTANCE; } }
-	public static ShareFactoryDB mastersettings { get { return INSTANCE; } }
-	public static ShareFactoryDB pos { get { return INSTANCE; } }
 
     #region singleton
     // singleton
@@ -509,7 +505,7 @@ public class ShareFactoryDB
             playerData.SetGold(playerData.gold - barracksData.NeedGold);
 
             // 強化完了時刻
-            System.DateTime barracksLevelUpTime = ShareTime.Now + barracksData.requireTime;
+            System.DateTime barracksLevelUpTime = ShareTime.Now + barracksData.DefaultTime;
 
             // 施設強化実施
             barracksData.StartLevelUp(barracksLevelUpTime);
@@ -657,7 +653,7 @@ public class ShareFactoryDB
             Share.PlantData plantData = this.GetPlantData();
 
             // 強化完了時刻
-            System.DateTime levelUpTime = ShareTime.Now + plantData.requireTime;
+            System.DateTime levelUpTime = ShareTime.Now + plantData.DefaultTime;
 
             // 金支払い
             playerData.SetGold(playerData.gold - plantData.NeedGold);
@@ -874,7 +870,7 @@ public class ShareFactoryDB
             playerData.SetGold(playerData.gold - defenseData.NeedGold);
 
             // 強化完了時刻
-            System.DateTime defenseLevelUpTime = ShareTime.Now + defenseData.requireTime;
+            System.DateTime defenseLevelUpTime = ShareTime.Now + defenseData.DefaultTime;
 
             // 施設強化実施
             defenseData.StartLevelUp(defenseLevelUpTime);

@@ -15,9 +15,6 @@ public partial class ShareFlagDB
 
 	public static ShareFlagDB Instance { get { if (s_instance == null) { s_instance = new ShareFlagDB(); } return s_instance; } }
 	public static ShareFlagDB instance { get { return Instance; } }
-	public static ShareFlagDB mInstance { get { return Instance; } }
-	public static ShareFlagDB singleton { get { return Instance; } }
-	public static ShareFlagDB current { get { return Instance; } }
 
 	/// <summary>Drops the instance; the next one reads the saved marks.</summary>
 	public static void RemoveInstance() { s_instance = null; }

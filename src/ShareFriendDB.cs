@@ -103,38 +103,31 @@ public class ShareFriendDB
 
 	public void ApplyFriendAsync(int userCode, Action<SERVER_FRIEND_CODE, SERVER_CODE> callback)
 	{
-		if (IsOnline) {
-			Run(TelretiaOnlineProc.Instance.ApplyFriend(userCode, callback));
-		}
-		else {
-			callback(SERVER_FRIEND_CODE.OK, SERVER_CODE.OK);
-		}
+		Request(() => TelretiaOnlineProc.Instance.ApplyFriend(userCode, callback), callback);
 	}
 
 	public void AcceptFriendAsync(FriendData friend, Action<SERVER_FRIEND_CODE, SERVER_CODE> callback)
 	{
-		if (IsOnline) {
-			Run(TelretiaOnlineProc.AcceptFriend(friend, callback));
-		}
-		else {
-			callback(SERVER_FRIEND_CODE.OK, SERVER_CODE.OK);
-		}
+		Request(() => TelretiaOnlineProc.AcceptFriend(friend, callback), callback);
 	}
 
 	public void RejectFriendAsync(FriendData[] requests, Action<SERVER_FRIEND_CODE, SERVER_CODE> callback)
 	{
-		if (IsOnline) {
-			Run(TelretiaOnlineProc.Instance.RejectFriend(requests, callback));
-		}
-		else {
-			callback(SERVER_FRIEND_CODE.OK, SERVER_CODE.OK);
-		}
+		Request(() => TelretiaOnlineProc.Instance.RejectFriend(requests, callback), callback);
 	}
 
 	public void DeleteFriendAsync(FriendData friend, Action<SERVER_FRIEND_CODE, SERVER_CODE> callback)
 	{
+		Request(() => TelretiaOnlineProc.DeleteFriend(friend, callback), callback);
+	}
+
+	/// <summary>
+	/// A friend request: online the server's answer reaches callback; offline it is OK at once.
+	/// </summary>
+	private static void Request(Func<IEnumerator> call, Action<SERVER_FRIEND_CODE, SERVER_CODE> callback)
+	{
 		if (IsOnline) {
-			Run(TelretiaOnlineProc.DeleteFriend(friend, callback));
+			Run(call());
 		}
 		else {
 			callback(SERVER_FRIEND_CODE.OK, SERVER_CODE.OK);

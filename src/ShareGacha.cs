@@ -111,7 +111,7 @@ public class ShareGacha
                 // チュートリアル中の最初固定のガチャの場合
 
                 // 主あるじ情報取得
-                var tutorialData = ShareTutorial.instance.GetNewGameTutorialData();
+                var tutorialData = ShareTutorial.Instance.GetNewGameTutorialData();
 
                 // 主ガチャのデータを作る
                 int troopsNo = 0;

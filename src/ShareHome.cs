@@ -77,11 +77,6 @@ public class ShareHome
         }
         set { m_HomeBannerInfoArray = value; }
     }
-    public HomeBannerInformation[] ࢬ
-    {
-        get { return homeBannerInfoArray; }
-        set { homeBannerInfoArray = value; }
-    }
 
     /// <summary>
     /// ボーナスを出さない(オフライン・チュートリアル中)
@@ -197,13 +192,13 @@ public class ShareHome
     private void CalculateSetBonusEndDate(BonusNpcData data)
     {
         // An already running bonus keeps its end time; only the two timed bonus types get one set.
-        if (data.npcStatus == BONUS_STATUS.DOING)
+        if (data.status == BONUS_STATUS.DOING)
         {
             // 変更しない
             return;
         }
 
-        switch (data.bonusType)
+        switch (data.type)
         {
             // 栽培速度UP & カット促進
             case BONUS_TYPE.PRODUCTION_GRADE_RATE_UP:
@@ -211,7 +206,7 @@ public class ShareHome
             {
                 var serverTime = ShareTime.instance;
                 var endDate = serverTime.Add(CommonData.endsBonusNPCTime);
-                data.endsDate = endDate;
+                data.endTime = endDate;
                 break;
             }
         }
@@ -228,7 +223,7 @@ public class ShareHome
         }
         var serverTime = ShareTime.instance;
         // Only bonuses whose end time has not passed match; the first match in array order wins.
-        var currentBonusNPC = m_bonusNpcInfos.FirstOrDefault(a => a.npcStatus == status && a.endsDate >= serverTime);
+        var currentBonusNPC = m_bonusNpcInfos.FirstOrDefault(a => a.status == status && a.endTime >= serverTime);
         return currentBonusNPC;
     }
 

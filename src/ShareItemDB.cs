@@ -12,16 +12,10 @@ public class ShareItemDB
 {
 	// The callers reach the one instance under these names too.
 	public static ShareItemDB GetDB() { return Instance; }
-	public static ShareItemDB GetInstance { get { return Instance; } }
-	public static ShareItemDB Inst { get { return Instance; } }
 	public static ShareItemDB ItemDB { get { return Instance; } }
 	public static ShareItemDB ShareItemDb { get { return Instance; } }
-	public static ShareItemDB _Sgl { get { return Instance; } }
-	public static ShareItemDB current { get { return Instance; } }
 	public static ShareItemDB getInstance { get { return Instance; } }
 	public static ShareItemDB instance { get { return Instance; } }
-	public static ShareItemDB mInstance { get { return Instance; } }
-	public static ShareItemDB ࡍ { get { return Instance; } }
 
 	public const int MAX_STORE_FRAME_NUM = 999;			// Itemの保存数の最大値
 	public const int INIT_ITEM_STORE_FRAME_NUM = 3;		// Itemの保存数の初期値
@@ -198,7 +192,7 @@ public class ShareItemDB
 		if( recipes == null ) {
 			return null;
 		}
-		return recipes.FirstOrDefault(a => a != null && a.recipeNo == _weaponRecipeNo);
+		return recipes.FirstOrDefault(a => a != null && a.ID == _weaponRecipeNo);
 	}
 
 	// 兵舎Lv毎の武器レシピリストを取得
@@ -526,7 +520,7 @@ public class ShareItemDB
 
 		// A material number of 0 marks an empty recipe slot and is skipped. Each other listed
 		// material is reduced by one.
-		foreach (int materialNo in recipe.useMaterialNos) {
+		foreach (int materialNo in recipe.NoItemMaterials) {
 			if (materialNo == 0) {
 				continue;
 			}
@@ -680,7 +674,7 @@ public class ShareItemDB
 	//*/
 	public bool IsFullItemData()
 	{
-		int MaxStoreFrame = SharePlayerDB.Instance.GetPlayerData().maxitemNum;
+		int MaxStoreFrame = SharePlayerDB.Instance.GetPlayerData().MaxItemStoreNum;
 		// "Full" means used slots have reached the player's maximum. IsStoreOverItemData below
 		// uses a strict greater-than, so it only reports a count already past the limit.
 		return MaxStoreFrame <= GetAllStoresFrameNum();
@@ -689,14 +683,14 @@ public class ShareItemDB
 	// 保存数をオーバーするかどうか
 	public bool IsStoreOverItemData()
 	{
-		int MaxStoreFrame = SharePlayerDB.Instance.GetPlayerData().maxitemNum;
+		int MaxStoreFrame = SharePlayerDB.Instance.GetPlayerData().MaxItemStoreNum;
 		return MaxStoreFrame < GetAllStoresFrameNum();
 	}
 	// 保存数をオーバーするかどうか（指定アイテムに対して）
 	public bool IsStoreOverItemData(ITEM_TYPE type, int itemNo, int pIncNum)
 	{
 		int _itemNo = itemNo;
-		int MaxStoreFrame = SharePlayerDB.Instance.GetPlayerData().maxitemNum;
+		int MaxStoreFrame = SharePlayerDB.Instance.GetPlayerData().MaxItemStoreNum;
 		int nowCount = GetAllStoresFrameNum();
 		// If the store is already past capacity, any addition counts as an overflow, whatever the
 		// item.

@@ -6,10 +6,6 @@ using UnityEngine;
 public partial class SharePathManager
 {
 	// The callers reach the one instance under these names too.
-	public static SharePathManager PvpInstance { get { return Instance; } }
-	public static SharePathManager home { get { return Instance; } }
-	public static SharePathManager pvd { get { return Instance; } }
-	public static SharePathManager singleton { get { return Instance; } }
 
     #region インスタンス化
 

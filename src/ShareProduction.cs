@@ -9,7 +9,6 @@ public class ShareProduction
 {
 	// The callers reach the one instance under these names too.
 	public static ShareProduction Instance { get { return ShareHatchery; } }
-	public static ShareProduction instance { get { return ShareHatchery; } }
 
     private static ShareProduction s_instance;
 
@@ -54,7 +53,7 @@ public class ShareProduction
 		}
 		else
 		{
-			SharePlayerDB           shareUserDBInst    = SharePlayerDB.ShareUserDB;
+			SharePlayerDB           shareUserDBInst    = SharePlayerDB.Instance;
 			ShareItemDB             shareItemDBInst    = ShareItemDB.ShareItemDb;
 			SharePlayerData         playerData         = shareUserDBInst.GetPlayerData();
 			WeaponRecipeParameterInformation recipeInfo = shareItemDBInst.GetWeaponRecipeInfoByNo(buildUid);
@@ -66,7 +65,7 @@ public class ShareProduction
 			WeaponParameterInformation productWeaponInfo;
 			SUCCESS_GRADE successGrade;
 
-			NewGameTutorialData newGameTutorialData = ShareTutorial.ShareTutorialDB.GetNewGameTutorialData();
+			NewGameTutorialData newGameTutorialData = ShareTutorial.Instance.GetNewGameTutorialData();
 			// Until the first-weapon tutorial step is taken, the tutorial weapon and its grade are
 			// always given. buildUid is overwritten by the tutorial's recipe number.
 			if (!newGameTutorialData.IsTakeGetFirstWeapon)
@@ -96,12 +95,12 @@ public class ShareProduction
 		WeaponRecipeParameterInformation recipeInfo     = shareItemDBInst.GetWeaponRecipeInfoByNo(buildUid);
 		// A recipe that is missing or above the barracks level is reported as no recipe. Checks
 		// run in order: recipe, then materials, then gold. Only the first failure is returned.
-		if (recipeInfo == null || barracksData.CurrentLevel < recipeInfo.NeedLevel)
+		if (recipeInfo == null || barracksData.CurrentLevel < recipeInfo.barracksLevel)
 		{
 			return SERVER_BARRACKS_CODE.GEN_WEAPON_NO_RECIPE;
 		}
 		
-		int[] recipeWeaponMaterialNos = recipeInfo.WeaponMaterialNos;
+		int[] recipeWeaponMaterialNos = recipeInfo.NoItemMaterials;
 		
 		// Builds a map from material number to how many slots of the recipe ask for it. Zero or
 		// negative numbers mean empty slots and are dropped. For {3, 3, 7, 0} the map is {3:2,
@@ -130,7 +129,7 @@ public class ShareProduction
 
 		// Positive means gold still needed. Zero or negative means enough, and it is left as is
 		// rather than clamped.
-		lackGoldNum = recipeInfo.Gold - SharePlayerDB.ShareUserDB.GetPlayerData().Gold;
+		lackGoldNum = recipeInfo.Gold - SharePlayerDB.Instance.GetPlayerData().Gold;
 		if (lackGoldNum > 0)
 		{
 			return SERVER_BARRACKS_CODE.GEN_WEAPON_LACK_GOLD;
@@ -156,12 +155,12 @@ public class ShareProduction
 		{
 			// The end time is taken from the current game time, not the system clock, so it stays
 			// consistent with ShareTime.
-			DateTime time = ShareTime.CurrentTime + crystalInfo.Data.ProductTime;
+			DateTime time = ShareTime.Now + crystalInfo.Data.ProductTime;
 			TimeSpan timeSpan = crystalInfo.Data.ProductTime;
 			PlantData plantData = ShareFactoryDB.ShareFactoryDb.GetPlantData();
 			// GetProductInfo(true) is the guardian slot and false is the weapon-material slot. The
 			// same flag is passed to the notify calls so both stay in step.
-			plantData.GetProductInfo(true).Set(crystalInfo.No, crystalInfo.WeaponMaterialCount, timeSpan, time, PlantData.ProductionState.PRODUCING);
+			plantData.GetProductInfo(true).Set(crystalInfo.crystalUid, crystalInfo.WeaponMaterialCount, timeSpan, time, PlantData.ProductionState.PRODUCING);
 			ShareFactoryDB.ShareFactoryDb.NotifyStartPlantResearch(true);
 			cb.Invoke(SERVER_PLANT_CODE.OK, SERVER_CODE.OK);
 		}
@@ -176,7 +175,7 @@ public class ShareProduction
 		else
 		{
 			PlantData plantData = ShareFactoryDB.ShareFactoryDb.GetPlantData();
-			GuardianInformation guardianInfo = ShareDefenseDB.ShareDefenseDb.GetGuardianInfoByNo(plantData.GetProductInfo(true).GuardianNo);
+			GuardianInformation guardianInfo = ShareDefenseDB.Instance.GetGuardianInfoByNo(plantData.GetProductInfo(true).GuardianNo);
 			GuardianParameterInformation guardianParam = new GuardianParameterInformation
 				(
 					 guardianInfo.ElementType
@@ -262,7 +261,7 @@ public class ShareProduction
 		// four longest skill types. Here crystalNo is used as a guardian number.
 		if (guadianParametersByCrystalNo == null)
 		{
-			ShareDefenseDB     defenseDBInst = ShareDefenseDB.ShareDefenseDb;
+			ShareDefenseDB     defenseDBInst = ShareDefenseDB.Instance;
 			GuardianInformation guardianInfo         = defenseDBInst.GetGuardianInfoByNo(crystalNo);
 			hp = guardianInfo.baseHp;
 			attack = guardianInfo.baseAttackNum;
@@ -340,7 +339,7 @@ public class ShareProduction
 		{
 			return TimeSpan.Zero;
 		}
-		return SumGuradianProductTime(guardianData.Param.Hp, guardianData.Param.Attack, guardianData.Param.CurrentSkillCoolTime, Enumerable.Range(0, 4).Select((x) => guardianData.Param.GetSkillNo(x)).ToArray());
+		return SumGuradianProductTime(guardianData.Param.CurrentHp, guardianData.Param.CurrenAttack, guardianData.Param.CurrentSkillCoolTime, Enumerable.Range(0, 4).Select((x) => guardianData.Param.GetSkillNo(x)).ToArray());
 	}
 	public TimeSpan SumGuradianProductTime(int hp, int attack, float moveSpeed, int[] skillNos)
 	{
@@ -416,7 +415,7 @@ public class ShareProduction
 	{
 		if (skillNos == null)
 			return TimeSpan.Zero;
-		ShareSkillDB db = ShareSkillDB.ShareSkillDb;
+		ShareSkillDB db = ShareSkillDB.Instance;
 		List<GUARDIAN_SKILL_TYPE> guardianSkillTypeList = new List<GUARDIAN_SKILL_TYPE>();
 		int[] source = skillNos;
 		// Skill numbers of 0 or less are empty slots and are skipped before lookup.
@@ -462,8 +461,8 @@ public class ShareProduction
 			PlantData plantData = ShareFactoryDB.ShareFactoryDb.GetPlantData();
 			CrystalParameterInformation crystalData = ShareItemDB.ShareItemDb.GetCrystalInfoByUid(crystalUid);
 			TimeSpan time = crystalData.ProductWeaponMaterialTime.ProductTime;
-			DateTime dateTime = ShareTime.CurrentTime + time;
-			plantData.GetProductInfo(false).Set(crystalData.No, crystalData.WeaponMaterialCount, time, dateTime, PlantData.ProductionState.PRODUCING);
+			DateTime dateTime = ShareTime.Now + time;
+			plantData.GetProductInfo(false).Set(crystalData.crystalUid, crystalData.WeaponMaterialCount, time, dateTime, PlantData.ProductionState.PRODUCING);
 			ShareFactoryDB.ShareFactoryDb.NotifyStartPlantResearch(false);
 			cb.Invoke(SERVER_PLANT_CODE.OK, SERVER_CODE.OK);
 		}
@@ -477,7 +476,7 @@ public class ShareProduction
 		}
 		else
 		{
-			SharePlayerDB           shareUserDBInst = SharePlayerDB.ShareUserDB;
+			SharePlayerDB           shareUserDBInst = SharePlayerDB.Instance;
 			SharePlayerData         playerData  = shareUserDBInst.GetPlayerData();
 			PlantData     plantData   = ShareFactoryDB.ShareFactoryDb.GetPlantData();
 			// The jewel cost comes from the stored RequireJewel of that slot. The balance is not
@@ -531,7 +530,7 @@ public class ShareProduction
 				ItemMaterialParameterInformation[] anyRandom = ShareUtils.GetAnyRandom<ItemMaterialParameterInformation>(ShareItemDB.ShareItemDb.GetWeaponMaterialParamInfos(), UnityEngine.Random.Range(2, 10), false);
 				foreach (var anyRandomMaterial in anyRandom)
 				{
-					producted.Add(anyRandomMaterial.No, UnityEngine.Random.Range(1, 100));
+					producted.Add(anyRandomMaterial.MaterialNo, UnityEngine.Random.Range(1, 100));
 				}
 			}
 			Pair<int, int>[] array2 = producted.Select((a => Pair.New<int, int>(a.Key, a.Value))).ToArray<Pair<int, int>>();
@@ -609,7 +608,7 @@ public class ShareProduction
 		}
 		TimeSpan timeSpan = TimeSpan.Zero;
 		foreach (ItemMaterialParameterInformation weaponMaterial in 
-			parameters.Where(a => a.No > 0))
+			parameters.Where(a => a.MaterialNo > 0))
 		{
 			TimeSpan time = GetProductTimeByRarity(weaponMaterial.Rarity);
 			if (time > TimeSpan.Zero)

@@ -15,8 +15,6 @@ using Random = UnityEngine.Random;
 public class SharePvp
 {
 	// The callers reach the one instance under these names too.
-	public static SharePvp PvpInstance { get { return Instance; } }
-	public static SharePvp current { get { return Instance; } }
 
 	private static SharePvp instance = null;
 	private ShareDummyData dummyData = null;
@@ -74,7 +72,7 @@ public class SharePvp
 	/// </summary>
 	public IEnumerator GetBannerAsync(Action<BannerData> cb)
 	{
-		string url = string.Format( "{0}vs_{1:D4}.unity3d", SharePathManager.PvpInstance.GetPvpBannerPath(), 1 );
+		string url = string.Format( "{0}vs_{1:D4}.unity3d", SharePathManager.Instance.GetPvpBannerPath(), 1 );
 		BannerData ret = null;
 		Debug.Log( "pvp banner : " + url );
 		using (WWW www_info = new WWW( url ))
@@ -100,7 +98,7 @@ public class SharePvp
 		// A slot whose download failed stays null, so callers must null-check each element.
 		BannerData[] ret         = new BannerData[ max ];
 		for( int i = 0; i < max; i++ ){
-			url = string.Format( "{0}vs_{1:D4}.unity3d", SharePathManager.PvpInstance.GetPvpBannerPath(), i + 1 );
+			url = string.Format( "{0}vs_{1:D4}.unity3d", SharePathManager.Instance.GetPvpBannerPath(), i + 1 );
 			Debug.Log( "pvp banner : " + url );
 			www_info = new WWW( url );
 			yield return www_info;

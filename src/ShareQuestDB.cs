@@ -8,9 +8,7 @@ using Share;
 public class ShareQuestDB
 {
 	// The callers reach the one instance under these names too.
-	public static ShareQuestDB Inst { get { return Instance; } }
 	public static ShareQuestDB pyc { get { return Instance; } }
-	public static ShareQuestDB stageDB { get { return Instance; } }
 
 	private static ShareQuestDB instance = null;
     // クライアント側で使用するステージデータ配列
@@ -98,7 +96,7 @@ public class ShareQuestDB
 			return this.QuestInfos;
 		}
 
-		this.QuestInfos = QuestParameterData.LoadQuestInfos();
+		this.QuestInfos = QuestParameterData.QuestInfos.ToArray();
 		return this.QuestInfos;
 	}
 

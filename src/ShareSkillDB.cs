@@ -20,9 +20,6 @@ public class ShareSkillDB
 		}
 	}
 
-	public static ShareSkillDB instance { get { return Instance; } }
-	public static ShareSkillDB current { get { return Instance; } }
-	public static ShareSkillDB ShareSkillDb { get { return Instance; } }
 
 	public static ShareSkillDB GetDB()
 	{
@@ -58,11 +55,11 @@ public class ShareSkillDB
 
 	public OffenseSkillParameterInfomation GetOffenseParamInfoByNo(int no)
 	{
-		return offenseParamInfos.FirstOrDefault(p => p != null && p.No == no);
+		return offenseParamInfos.FirstOrDefault(p => p != null && p.SkillNo == no);
 	}
 
 	public DefenseSkillParameterInfomation GetDefenseParamInfoByNo(int no)
 	{
-		return defenseInfos.FirstOrDefault(p => p != null && p.No == no);
+		return defenseInfos.FirstOrDefault(p => p != null && p.SkillNo == no);
 	}
 }

@@ -36,7 +36,7 @@ public partial class ShareTroopsDB
 	{
 		if (TelretiaOnlineProc.IsEnabled() == true)
 		{
-			SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine(TelretiaOnlineProc.Troops_LockTroops(isLock ? 1 : 0, false, onFinish));
+			SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine(SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.Get_TroopsDetail(uid, isLock, onFinish));
 		}
 		else
 		{

@@ -17,11 +17,6 @@ public partial class ShareTroopsDB
 
 	public static ShareTroopsDB Instance { get { if (s_instance == null) { s_instance = new ShareTroopsDB(); } return s_instance; } }
 	public static ShareTroopsDB instance { get { return Instance; } }
-	public static ShareTroopsDB Inst { get { return Instance; } }
-	public static ShareTroopsDB TroopsDB { get { return Instance; } }
-	public static ShareTroopsDB current { get { return Instance; } }
-	public static ShareTroopsDB getInstance { get { return Instance; } }
-	public static ShareTroopsDB pos { get { return Instance; } }
 	public static ShareTroopsDB ࡉ { get { return Instance; } }
 	public static ShareTroopsDB GetDB() { return Instance; }
 	public static ShareTroopsDB GetInstance() { return Instance; }
@@ -242,7 +237,6 @@ public partial class ShareTroopsDB
 	// helpers
 
 	public HelperTroopsData[] Helpers { get { return m_helpers; } set { m_helpers = value ?? new HelperTroopsData[0]; } }
-	public HelperTroopsData[] HelperInfo { get { return Helpers; } set { Helpers = value; } }
 
 	public HelperTroopsData[] GetHelpers() { return m_helpers; }
 

@@ -8,13 +8,6 @@ public partial class ShareTutorial
 	static ShareTutorial s_instance;
 
 	public static ShareTutorial Instance { get { if (s_instance == null) { s_instance = new ShareTutorial(); } return s_instance; } }
-	public static ShareTutorial instance { get { return Instance; } }
-	public static ShareTutorial Inst { get { return Instance; } }
-	public static ShareTutorial inst { get { return Instance; } }
-	public static ShareTutorial current { get { return Instance; } }
-	public static ShareTutorial Singleton { get { return Instance; } }
-	public static ShareTutorial ShareTutorialDB { get { return Instance; } }
-	public static ShareTutorial pvp { get { return Instance; } }
 	public static ShareTutorial ࠅ { get { return Instance; } }
 	public static ShareTutorial getInstance() { return Instance; }
 

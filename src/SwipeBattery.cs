@@ -595,7 +595,7 @@ public class SwipeBattery : SwipeCharBase
             return GetVitality();
         }
         // A dead turret, or one that fails the rampart check, takes no damage and returns 0.
-        if (IsActiveRampartNo(SwipeBattleScript.mUsedRampartDataBuffData) == false || IsDead() == true)
+        if (IsActiveRampartNo(SwipeBattleScript.CurrentRampartNo) == false || IsDead() == true)
         {
             return 0;
         }

@@ -331,7 +331,7 @@ public partial class SwipeBattle : MonoBehaviour
 							// from the spawn point's own ambushGeneralNo.
 							if (generalNo == 0)
 							{
-								generalNo = spawnParam.ambushGeneralNo;
+								generalNo = spawnParam.GroupNo;
 							}
 							GameData.GeneralParameter generalParameter3 = gameData.GetGeneralParameter(generalNo);
 							// An ambush preloads one object per entry in its position table.
@@ -521,7 +521,7 @@ public partial class SwipeBattle : MonoBehaviour
 				// guardianData is a single field overwritten for each rampart, so after the loop
 				// it holds the last guardian set up.
 				guardianData = wallData.Guardian.Param;
-				guardianSpawnPoint.StationInit(1, SwipeSpawnPoint.SPAWN_UNIT_TYPE.BOSS, wallData.Guardian.guardianNo, 0, 0, 0, null, 0f);
+				guardianSpawnPoint.StationInit(1, SwipeSpawnPoint.SPAWN_UNIT_TYPE.BOSS, wallData.Guardian.GuardianNo, 0, 0, 0, null, 0f);
 				rampart.mBattleType = BATTLE_TYPE.DRAGON;
 				waveManager.AddSpawnPointList(guardianSpawnPoint);
 				PvPEnemyParameters[l].RampartGenerals = new ButtonParameter[0];
@@ -531,7 +531,7 @@ public partial class SwipeBattle : MonoBehaviour
 					// defenseType 1 marks a guardian rampart and 2 a team rampart in the
 					// end-of-battle results.
 					m_EndTimeWork.rampartResults[l].defenseType = 1;
-					m_EndTimeWork.rampartResults[l].guardianNo = wallData.Guardian.guardianNo;
+					m_EndTimeWork.rampartResults[l].guardianNo = wallData.Guardian.GuardianNo;
 					m_EndTimeWork.rampartResults[l].guardianLevel = guardianData.level;
 					m_EndTimeWork.rampartResults[l].guardianGrade = guardianData.grade;
 					m_EndTimeWork.rampartResults[l].guardianLimitBreak = guardianData.limitBreak;
@@ -570,7 +570,7 @@ public partial class SwipeBattle : MonoBehaviour
 					{
 						generalNo = troopsData.TroopsNo;
 						level = troopsData.Level;
-						limitExceedCount = troopsData.limitExceedCount;
+						limitExceedCount = troopsData.LimitExceedCount;
 						if (troopsData.WeaponPara != null)
 						{
 							weaponNo = troopsData.WeaponPara.weaponNo;
@@ -660,7 +660,7 @@ public partial class SwipeBattle : MonoBehaviour
 		{
 			ParticleSystem healEffect = HealEffect;
 			// A single heal burst is emitted no matter how many entries fired this frame.
-			healEffect.Emit(king.effectPoint.position, king.effectPoint.forward, healEffect.startSize, healEffect.startLifetime, healEffect.startColor);
+			healEffect.Emit(king.TransformComponent.position, king.TransformComponent.forward, healEffect.startSize, healEffect.startLifetime, healEffect.startColor);
 		}
 	}
 

@@ -29,10 +29,12 @@ public partial class SwipeBattle : MonoBehaviour
 		GC.Collect();
 		// Init runs again in the standalone branch below, followed by SetupStandaloneShareData.
 		GameDataHolder.Instance.Init();
+		this.CurrentGameData = GameDataHolder.Instance.GameData;
+		this.CurrentBossData = GameDataHolder.Instance.BossData;
 		GameDataHolder.Instance.ClearBattleResult();
 		this.questType = GameDataHolder.Instance.QuestType;
 		this.questPartyNo = GameDataHolder.Instance.PartyNo;
-		this.stageInfo = ShareQuestDB.Instance.GetStageInfoByNo(GameDataHolder.Instance.StageNo);
+		this.m_StageInformation = ShareQuestDB.Instance.GetStageInfoByNo(GameDataHolder.Instance.StageNo);
 		// The asset must finish loading before TelretiaAssetBundle.Load is called for the same path
 		// below.
 		yield return SingletonMonoBehaviour<TelretiaAssetBundle>.Instance.StartCoroutine(SingletonMonoBehaviour<TelretiaAssetBundle>.Instance.LoadAsset("Models/2D/0102_King_Mu", "2D", null, null, false, false, false, true));
@@ -118,7 +120,7 @@ public partial class SwipeBattle : MonoBehaviour
 		}
 		else if (!this.IsPvP())
 		{
-			this.TimeLimit = this.stageInfo.LimitTime;
+			this.TimeLimit = this.m_StageInformation.LimitTime;
 		}
 		else if (this.PartyDeck != null)
 		{
@@ -366,7 +368,7 @@ public partial class SwipeBattle : MonoBehaviour
 			}
 		}
 		this.BattleStartReady = true;
-		this.BattleTimeLimit = this.TimeLimit;
+		this.remainTime = this.TimeLimit;
 		// The battle time in milliseconds. Example: 180 s gives 180000.
 		this.mBattleTimeForSporadicEvent = (int)(this.TimeLimit * 1000.0);
 		this.lockTimeUp = false;

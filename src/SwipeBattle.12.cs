@@ -172,18 +172,18 @@ public partial class SwipeBattle : MonoBehaviour
 		SetSortie(0);	// 0回戦にセット
 
 		//////// スペシャルスキルの処理
-		if (useSpecialAttackList.Count > 0)
+		if (mUseSpecialAttackList.Count > 0)
 		{
 			// Every running special is force-ended and then copied into a new list of the same
 			// entries before the effect display is refreshed.
 			List<UseSpecialAttack> usa_list = new List<UseSpecialAttack>();
-			foreach (UseSpecialAttack usa in useSpecialAttackList)
+			foreach (UseSpecialAttack usa in mUseSpecialAttackList)
 			{
 				usa.ForceEnd();
 				usa_list.Add(usa);
 			}
 
-			useSpecialAttackList = usa_list;
+			mUseSpecialAttackList = usa_list;
 			UpdateSpecialAttackEffect();
 
 			//////// アイドル状態のアイコンが残ってしまう問題の解決
@@ -240,7 +240,7 @@ public partial class SwipeBattle : MonoBehaviour
 
 		isTimeUp = false;
 		canOperate = true;
-		isPause	= false;
+		m_isPaused	= false;
 
 		qeuResetContinueScore();
 

@@ -257,7 +257,7 @@ public partial class SwipeBattle : MonoBehaviour {
                                 // on the spawn parameter itself.
                                 if (generalNo == 0)
                                 {
-                                    generalNo = param.GeneralNo;
+                                    generalNo = param.GroupNo;
                                 }
 
                                 var genParam = GameDataTable.GetGeneralParameter(generalNo);

@@ -310,7 +310,7 @@ public partial class SwipeBattle : MonoBehaviour
 					continue;
 				}
 				GameData.SpecialAttackParameter sap = mGeneralDataList[iGeneral].SpecialAttack;
-				int nRecastCount = mGeneralDataList[iGeneral].SpecialAttack.Info.consumeCount;
+				int nRecastCount = sap == null ? 0 : sap.Info.consumeCount;
 				if (sap == null) {
 					continue;
 				}

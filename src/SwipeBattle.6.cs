@@ -104,7 +104,7 @@ public partial class SwipeBattle : MonoBehaviour
 			}
 			// The recast gauge shows the elapsed fraction of the running attack before its own end
 			// handling overwrites it below.
-			qfh[useSpecialAttack.qfl].ࡴ = 1f - useSpecialAttack.elapsedTime / useSpecialAttack.spEffectTime;
+			qfh[useSpecialAttack.qfl].rate = 1f - useSpecialAttack.elapsedTime / useSpecialAttack.spEffectTime;
 			if (useSpecialAttack.IsEnd())
 			{
 				foreach (GameData.SpecialAttackEffectParameter effectParam2 in useSpecialAttack.parameter.EffectParameter)
@@ -168,12 +168,12 @@ public partial class SwipeBattle : MonoBehaviour
 					}
 				}
 				int recastGaugeMax = hfa[useSpecialAttack.qfl].SpecialAttack.Info.consumeCount;
-				qfh[useSpecialAttack.qfl].ࡴ = (float)GetSpecialAttackRecastCount(useSpecialAttack.qfl) / (float)recastGaugeMax;
+				qfh[useSpecialAttack.qfl].rate = (float)GetSpecialAttackRecastCount(useSpecialAttack.qfl) / (float)recastGaugeMax;
 				// Gauge is capped at 1 and marked ready when the recast count reaches the
 				// general's maximum.
-				if (qfh[useSpecialAttack.qfl].ࡴ >= 1f)
+				if (qfh[useSpecialAttack.qfl].rate >= 1f)
 				{
-					qfh[useSpecialAttack.qfl].ࡴ = 1f;
+					qfh[useSpecialAttack.qfl].rate = 1f;
 					qfh[useSpecialAttack.qfl].enable = true;
 				}
 				else
@@ -615,7 +615,7 @@ public partial class SwipeBattle : MonoBehaviour
 			}
 			break;
 		case GameData.OFFENSE_SKILL_TARGET.MYSELF:
-			if (effect.hkd == generalIndex)
+			if (effect.SkillParamIndex == generalIndex)
 			{
 				result = true;
 			}
@@ -658,7 +658,7 @@ public partial class SwipeBattle : MonoBehaviour
 					{
 						continue;
 					}
-					if (passiveSkillEffect.Target == GameData.OFFENSE_SKILL_TARGET.MYSELF && passiveSkillEffect.hkd != generalData.order)
+					if (passiveSkillEffect.Target == GameData.OFFENSE_SKILL_TARGET.MYSELF && passiveSkillEffect.SkillParamIndex != generalData.order)
 					{
 						continue;
 					}
@@ -681,7 +681,7 @@ public partial class SwipeBattle : MonoBehaviour
 				if (!flag)
 				{
 					PassiveSkillEffect passiveSkillEffect2 = new PassiveSkillEffect();
-					passiveSkillEffect2.hkd = generalData.order;
+					passiveSkillEffect2.SkillParamIndex = generalData.order;
 					passiveSkillEffect2.Target = effectParameter.Target;
 					passiveSkillEffect2.ࢲ = effectParameter.TargetValue;
 					passiveSkillEffect2.hke = effectParameter.EffectType;
@@ -726,9 +726,9 @@ public partial class SwipeBattle : MonoBehaviour
 			}
 			if (item.hke == GameData.OFFENSE_SKILL_EFFECT_TYPE.CHARGE_SKILL_CHANGE)
 			{
-				PlayerGeneralData value = hfa[item.hkd];
+				PlayerGeneralData value = hfa[item.SkillParamIndex];
 				value.chargeSkill = GameDataTable.GetChargeSkillParameter((int)item.Value);
-				hfa[item.hkd] = value;
+				hfa[item.SkillParamIndex] = value;
 				continue;
 			}
 			if (item.hke == GameData.OFFENSE_SKILL_EFFECT_TYPE.SPGAUGE)
@@ -738,7 +738,7 @@ public partial class SwipeBattle : MonoBehaviour
 				{
 					// A multiplier converts to whole recast points against that general's gauge
 					// maximum: max 200 and ×1.25 adds 50, truncated toward zero.
-					num += (int)((float)hfa[item.hkd].SpecialAttack.Info.consumeCount * (item.hkf - 1f));
+					num += (int)((float)hfa[item.SkillParamIndex].SpecialAttack.Info.consumeCount * (item.hkf - 1f));
 				}
 				UpdateSpecialAttackRecast(num, num);
 				continue;

@@ -636,12 +636,12 @@ public partial class SwipeBattle : MonoBehaviour
 		SharePlayerData player_data = SharePlayerDB.Instance.GetPlayerData();
 		// The new stamina is capped at 999, so part of the reward can be lost. The message still
 		// shows the full reward amount.
-		int get_stamina = Mathf.Clamp(player_data.CurrentStamina + m_StageInformation.ClearReward.StaminaQuantity, 0, 999);
+		int get_stamina = Mathf.Clamp(player_data.Stamina + m_StageInformation.ClearReward.StaminaQuantity, 0, 999);
 		player_data.SetStamina(get_stamina);
 
 		string message = "目標兵力以下の兵力でクリアしました！";
 		message += "\nスタミナ [0066FF]" + m_StageInformation.ClearReward.StaminaQuantity + "[-] 獲得しました。";
-		message += "\n現在のスタミナ [0066FF]" + player_data.CurrentStamina.ToString("#,0") + "[-]";
+		message += "\n現在のスタミナ [0066FF]" + player_data.Stamina.ToString("#,0") + "[-]";
 		
 		if(m_battle_properties.interfaceMode != GUI_BattleB_Properties.INTERFACE_MODE.RESULT)
 		{

@@ -240,11 +240,11 @@ public partial class SwipeBattle : MonoBehaviour
 		for( int i = 0;i < playerGeneralDatas.Count;++i )
 		{
 			PlayerGeneralData gd = playerGeneralDatas[ i ];
-			Share.TroopsData troopsData = gd.troopsData;
+			Share.TroopsData troopsData = gd.i_troopsData;
 
 			// Empty slots and borrowed helper troops earn no experience and get a blank result
 			// entry.
-			if( ( troopsData == null ) || ( gd.helperData != null ) )
+			if( ( troopsData == null ) || ( gd.i_helperData != null ) )
 			{
 				troopsResult[ i ] = new ShareBattleResult.TroopsResult( null, 0, 0, 0 );
 			}
@@ -279,7 +279,7 @@ public partial class SwipeBattle : MonoBehaviour
 				long totalExp = GameDataHolder.Instance.GetTroopTotalExp( troopsData ) + addAmount;
 				
 				int nextLevelTotalNext = troopsData.Level + 1;
-				long totalNextTroopsExp = GameDataHolder.Instance.CalcTroopsTotalNextExp( troopsData.baseId, nextLevelTotalNext, troopsData.LimitExceedCount );
+				long totalNextTroopsExp = GameDataHolder.Instance.CalcTroopsTotalNextExp( troopsData.TroopsNo, nextLevelTotalNext, troopsData.LimitExceedCount );
 				Share.TroopsData levelUpData = null;
 				float troopsProgress = 0;
 				
@@ -301,7 +301,7 @@ public partial class SwipeBattle : MonoBehaviour
 						break;
 					}
 
-					totalNextTroopsExp = GameDataHolder.Instance.CalcTroopsTotalNextExp( troopsData.baseId, nextLevelTotalNext, troopsData.LimitExceedCount );
+					totalNextTroopsExp = GameDataHolder.Instance.CalcTroopsTotalNextExp( troopsData.TroopsNo, nextLevelTotalNext, troopsData.LimitExceedCount );
 				}
 				
 				long troopsTotalExp = GameDataHolder.Instance.CalcTroopsTotalNextExp( troopsData.TroopsNo, nextLevel, troopsData.LimitExceedCount );
@@ -602,12 +602,12 @@ public partial class SwipeBattle : MonoBehaviour
 			}
 
 			// The helper, if any, is expected in the last slot of playerGeneralDatas.
-			Share.HelperTroopsData hdd = playerGeneralDatas[ playerGeneralDatas.Count - 1 ].helperData;
+			Share.HelperTroopsData hdd = playerGeneralDatas[ playerGeneralDatas.Count - 1 ].i_helperData;
 
 			// With a helper that has a positive friend code, the friend window is shown and the
 			// state moves to FriendPoint so the friend buttons respond; otherwise the game returns
 			// straight to the city.
-			if( ( hdd != null ) && ( hdd.friendCode > 0 ) )
+			if( ( hdd != null ) && ( hdd.HelperIndex > 0 ) )
 			{
 				GameDataHolder.Instance.lastRegistFriendCode = hdd.HelperIndex;
 

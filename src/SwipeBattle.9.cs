@@ -25,7 +25,7 @@ public partial class SwipeBattle : MonoBehaviour
 				this.m_rampartIndex = this.hgh[0].RampartNo;
 				// The battle type and boss are switched before the king starts moving, so the next
 				// wall's state is already active during the move.
-				this.ChangeInvasionBattleType(this.hgh[0].BattleType, false);
+				this.ChangeInvasionBattleType(this.hgh[0].mBattleType, false);
 				if (this.IsBossBattle())
 				{
 					// ࣈ is cleared before InitBoss so the boss for the new rampart is set up from

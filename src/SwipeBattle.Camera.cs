@@ -470,7 +470,7 @@ public partial class SwipeBattle : MonoBehaviour
 		}
 
 		// 襲名戦の最初に指定があれば地形を切り替える
-		ChangeInvasionBattleType( hgh[ 0 ].invasionBattleType, true );
+		ChangeInvasionBattleType( hgh[ 0 ].mBattleType, true );
 	}
 
 	void SetRampartObjEnable( int rampartNo, bool flag )

@@ -43,7 +43,6 @@ public partial class SwipeBattle : MonoBehaviour
 	public bool _escapeWindowWait;
 	public bool isSortieLimit;
 	public int deathPoint;
-	public bool isSendServerReportFinish;
 	public int ࡑ;
 	public bool ࢩ;
 	public float[] m_EffectTime_Mul;
@@ -77,14 +76,12 @@ public partial class SwipeBattle : MonoBehaviour
 	private List<GameObject[]> _SwipeEffectCharge = new List<GameObject[]>();
 	public bool _isLockTeamControl;
 	public bool isBattleStartCounted;
-	public bool isPause { get { return m_isPaused; } set { m_isPaused = value; } }
 	public int continueScore;
 	public float hdz;
 	public float hea;
 	public float hee;
 	public float hef;
 	public bool isPauseByGUI;
-	public bool IsBattleStarted;
 	public bool debugViewMode;
 	public bool hLobiRecOut;
 	public bool hLobiRecPostFlg;
@@ -105,7 +102,6 @@ public partial class SwipeBattle : MonoBehaviour
 	public float cameraZMax;
 	public float cameraZMin;
 	public bool scoutEnabled;
-	public Share.StageInformation stageInfo;
 	public float StartProductionTimeCount;
 	public string BattleBGMName;
 	public float mComboTimer;
@@ -161,7 +157,6 @@ public partial class SwipeBattle : MonoBehaviour
 	public bool IsGameEnd;
 	public bool IsInitialized;
 	public bool BattleStartReady;
-	public double BattleTimeLimit;
 	public int mBattleTimeForSporadicEvent;
 	public bool lockTimeUp;
 	public int RemainingVitality;
@@ -217,13 +212,11 @@ public partial class SwipeBattle : MonoBehaviour
 	public int Combo { get { return m_comboCount; } set { m_comboCount = value; } }
 	public bool isSuccess;
 	public bool isSequenceReady;
-	public bool isBattleStart;
 	public int _slowTime;
 	public int PartyTargetTime;
 	public int mLastRampartNo;
 	public bool isBigBossNormalMode;
 	public bool isPossibleBossStart;
-	public bool isInitialized;
 	public float sortieCount;
 	/// <summary>必殺技の出撃ゲージ回復量の加算と倍率(nSortieRepairAdd, nSortieRepairMul).</summary>
 	public long m_EnemyPopulationNum;
@@ -234,7 +227,6 @@ public partial class SwipeBattle : MonoBehaviour
 	public bool IsConstructEnd;
 	public bool SoundEnable;
 	public float fRatioMax;
-	public bool mIsBattleStart;
 	public GameObject pauseBackPointer;
 	public GameObject CardButton;
 	public int lastRampID;
@@ -246,7 +238,6 @@ public partial class SwipeBattle : MonoBehaviour
 	public float m_mapRight;
 	public float m_mapLeft;
 	public float m_mapBack;
-	public bool isBattleStarted;
 	public bool IsHighDifficulty;
 	public int planTroopsRemain;
 	public Vector3 cameraDefaultLocalPosition;
@@ -314,7 +305,6 @@ public partial class SwipeBattle : MonoBehaviour
 		public bool enable;		// 使えるか.
 		public float rate;		// たまり具合(0〜1).
 		public Share.SKILL_STATUS_ICON_TYPE qle;		// 表示中のスキル状態アイコン.
-		public float ࡴ { get { return rate; } set { rate = value; } }
 	}
 	public SpecialAttackGauge[] mSpecialAttackGauge = new SpecialAttackGauge[0];
 	public SpecialAttackGauge[] qfh { get { return mSpecialAttackGauge; } set { mSpecialAttackGauge = value; } }

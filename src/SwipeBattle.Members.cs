@@ -28,37 +28,25 @@ public partial class SwipeBattle : MonoBehaviour
 	/// <summary>一撃バトルか(敵のHPゲージを出さない).</summary>
 	public bool IsOneHitBattle;
 
-	/// <summary>今戦っている防壁の番号(m_rampartIndex).</summary>
-	public int CurrentRampartNo { get { return m_rampartIndex; } }
-	public int SelectedRampartNo { get { return m_rampartIndex; } }
-	public int CurWallIndex { get { return m_rampartIndex; } }
-	public int qfj { get { return m_rampartIndex; } }
-	public int mUsedRampartDataBuffData { get { return m_rampartIndex; } }
 	/// <summary>コンボ数(Combo).</summary>
 	public int qex { get { return Combo; } }
+	/// <summary>今戦っている防壁の番号(m_rampartIndex).</summary>
 	public int mRampartNo { get { return m_rampartIndex; } }
-	public int InvasionPartNo { get { return m_rampartIndex; } }
+	public int CurrentRampartNo { get { return m_rampartIndex; } }
 
 	public partial struct PlayerGeneralData {
 		/// <summary>この武将だけの属性補正(0は未設定で全体の値を使う).</summary>
 		public BattleCorrectionData BattleCorrection;
 		/// <summary>武将データ(General).</summary>
 		public GameData.GeneralParameter generalParam { get { return General; } set { General = value; } }
-		/// <summary>武将レベルデータ(GeneralLevel).</summary>
-		public GameData.GeneralLevelParameter playerGeneralLvData { get { return GeneralLevel; } set { GeneralLevel = value; } }
 		/// <summary>スキルデータ(chargeSkill, OffenseSkill, DefenseSkill, SpecialAttack).</summary>
 		public GameData.SpecialAttackParameter SpecialAttackParameter { get { return SpecialAttack; } set { SpecialAttack = value; } }
 		/// <summary>強化武器の計算済みパラメータ(calbedWeaponPram).</summary>
 		public WeaponCalcedParameter cParam { get { return calbedWeaponPram; } set { calbedWeaponPram = value; } }
 		public WeaponCalcedParameter playerGeneralData { get { return calbedWeaponPram; } set { calbedWeaponPram = value; } }
-		/// <summary>参加武将データ(i_troopsData)と助っ人武将データ(i_helperData): SwipeBattle.8の呼び名(書き換えると最初の行の1割を超える).</summary>
-		public Share.TroopsData troopsData { get { return i_troopsData; } set { i_troopsData = value; } }
-		public Share.HelperTroopsData helperData { get { return i_helperData; } set { i_helperData = value; } }
 		/// <summary>参加武将データ(i_troopsData).</summary>
 		public Share.TroopsData Id { get { return i_troopsData; } set { i_troopsData = value; } }
 		public Share.TroopsData sortieUnitInfo { get { return i_troopsData; } set { i_troopsData = value; } }
-		/// <summary>助っ人武将データ(i_helperData).</summary>
-		public Share.HelperTroopsData helperParam { get { return i_helperData; } set { i_helperData = value; } }
 		/// <summary>使う必殺技のレベル.</summary>
 		public int UseSPSkillLv;
 		public GameData.SoldierParameter ࢿ { get { return Soldier; } set { Soldier = value; } }
@@ -103,18 +91,8 @@ public partial class SwipeBattle : MonoBehaviour
 		public List<AttackEffect> HealArea;		// 回復範囲の効果.
 
 		public WeaponElementParameter[] elementParams { get { return elements; } set { elements = value; } }
-		public WeaponElementParameter[] WeaponElementParams { get { return elements; } set { elements = value; } }
-		public List<SwipeTeam.EfficaciousPower> WeaponEfficaciousPowerList { get { return EfficaciousPowerList; } set { EfficaciousPowerList = value; } }
-		public List<AttackEffect> AttackEffectList { get { return refAttackEffects; } set { refAttackEffects = value; } }
-		public float MoveSpeed { get { return MaxMoveSpeed; } set { MaxMoveSpeed = value; } }
 		public float moveVelocity { get { return MoveVelocity; } set { MoveVelocity = value; } }
 		/// <summary>体力(maxhp).</summary>
-		public float Vitality { get { return maxhp; } set { maxhp = value; } }
-		public float WeaponElementRevisionGood { get { return elementRevisionGood; } set { elementRevisionGood = value; } }
-		public float WeaponElementRevisionBad { get { return elementRevisionBad; } set { elementRevisionBad = value; } }
-		public float WeaponDamageElementGood { get { return damageElementGood; } set { damageElementGood = value; } }
-		public float WeaponDamageElementBad { get { return damageElementBad; } set { damageElementBad = value; } }
-		public float WeaponMulLandEffectReduction { get { return landEffectReduction; } set { landEffectReduction = value; } }
 	}
 
 	partial struct HitEffectList {
@@ -126,9 +104,6 @@ public partial class SwipeBattle : MonoBehaviour
 		public float SkillAddValue;		// 効果の加算値.
 		public float SkillMultipleValue;		// 効果の倍率.
 		/// <summary>GameDataHolder.5の呼び名(書き換えるとその最初の行の1割を超える).</summary>
-		public float AddValue { get { return SkillAddValue; } }
-		public float MulValue { get { return SkillMultipleValue; } }
-		public int hkd { get { return SkillParamIndex; } set { SkillParamIndex = value; } }
 		public float ࢲ { get { return EffectTargetValue; } set { EffectTargetValue = value; } }
 		public GameData.OFFENSE_SKILL_EFFECT_TYPE hke { get { return EffectType; } set { EffectType = value; } }
 		public float ࠚ { get { return SkillAddValue; } set { SkillAddValue = value; } }
@@ -176,7 +151,6 @@ public partial class SwipeBattle : MonoBehaviour
 	public GameData gameData { get { return m_GameData; } set { m_GameData = value; } }
 	public GameData generalData { get { return m_GameData; } set { m_GameData = value; } }
 	public GameData GameDataTable { get { return m_GameData; } }
-	public GameData mGameData { get { return m_GameData; } }
 
 	/// <summary>ウェーブ(m_WaveManagers, m_CurrentWaveManager).</summary>
 	public WaveManager[] hev { get { return m_WaveManagers; } set { m_WaveManagers = value; } }
@@ -186,8 +160,6 @@ public partial class SwipeBattle : MonoBehaviour
 
 	/// <summary>進入禁止エリア(m_ForbiddenArea).</summary>
 	public Forbidden forbiddenArea { get { return m_ForbiddenArea; } set { m_ForbiddenArea = value; } }
-	public Forbidden NextWaveDirector { get { return m_ForbiddenArea; } }
-	public Forbidden mForbiddenField { get { return m_ForbiddenArea; } }
 
 	/// <summary>ステイプロセス(m_StayProc).</summary>
 	public TelretiaStayProc stayProc { get { return m_StayProc; } set { m_StayProc = value; } }
@@ -220,7 +192,6 @@ public partial class SwipeBattle : MonoBehaviour
 
 	/// <summary>使用中の必殺技.</summary>
 	private List<UseSpecialAttack> mUseSpecialAttackList = new List<UseSpecialAttack>();
-	public List<UseSpecialAttack> useSpecialAttackList { get { return mUseSpecialAttackList; } set { mUseSpecialAttackList = value; } }
 	/// <summary>一定時間選べない部隊.</summary>
 	private List<CantSelectTroopsData> cantSelectTroopsList = new List<CantSelectTroopsData>();
 	/// <summary>事前に生成しておく部隊.</summary>

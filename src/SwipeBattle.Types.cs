@@ -30,7 +30,6 @@ public partial class SwipeBattle : MonoBehaviour
 		public float elapsedTime;		// 経過時間.
 
 		public int qfl { get { return general; } }
-		public GameData.SpecialAttackParameter specialAttackParam { get { return parameter; } }
 
 		public UseSpecialAttack(int general, GameData.SpecialAttackParameter parameter, float effectTime) {
 			this.general = general;
@@ -210,8 +209,6 @@ public partial class SwipeBattle : MonoBehaviour
 		public List<RaidWave> WaveList = new List<RaidWave>();
 		public MemberInfo[] MyMemberList = new MemberInfo[0];
 
-		/// <summary>助っ人(m_nHelperIndex).</summary>
-		public int helperId { get { return m_nHelperIndex; } set { m_nHelperIndex = value; } }
 		public int battleTime;		// 残り時間(ミリ秒).
 		public int totalDamage;		// 与えたダメージの合計.
 		public int helperLevel;		// 助っ人のレベル(-1は不明).
@@ -277,8 +274,6 @@ public partial class SwipeBattle : MonoBehaviour
 		// it as these totals and waves.
 		/// <summary>1: 最後に報告した城壁を破った(勝ち).</summary>
 		public int isWin { get { return (takeVitality == 1) ? 1 : 0; } }
-		/// <summary>壊した城壁の数(勝った城壁).</summary>
-		public int destroyCount { get { return battleCount; } }
 		/// <summary>戦闘時間(ミリ秒): 城壁ごとの時間の合計.</summary>
 		public int clearTime {
 			get {
@@ -391,6 +386,7 @@ public partial class SwipeBattle : MonoBehaviour
 	}
 
 	/// <summary>PvP: 防衛側の城壁1つ分の武将と部隊.</summary>
+	[Serializable]
 	public class PvPDefenseParameter {
 		public ButtonParameter[] RampartGenerals;		// 城壁の武将.
 		public int DefenseLeaderIdx = -1;		// 防衛リーダーの番号(-1はなし).

@@ -901,7 +901,7 @@ public partial class SwipeBattle : MonoBehaviour
     /// </summary>
     public int PreInstanceCreateCount = 2;
 
-    private bool MainTeamFlg = true;
+    public bool isSendServerReportFinish = true;
     private List<KillAnimData> KillAnimList = new List<KillAnimData>();
 
     /// <summary>
@@ -1059,13 +1059,13 @@ public partial class SwipeBattle : MonoBehaviour
     {
         m_BattleEndResult = result;
         // All three server callbacks set this flag back to true after storing their result.
-        MainTeamFlg = true;
+        isSendServerReportFinish = true;
     }
 
     private void PvpEndResultCallback(PvpEndResult result, Share.SERVER_BATTLE_CODE battleCode, Share.SERVER_CODE serverCode)
     {
         m_PvpEndResult = result;
-        MainTeamFlg = true;
+        isSendServerReportFinish = true;
     }
 
     private void RaidEndResultCallback(BattleEndResult result, Share.SERVER_RAID_CODE raidCode, Share.SERVER_CODE serverCode)
@@ -1073,7 +1073,7 @@ public partial class SwipeBattle : MonoBehaviour
         // The raid code is stored first, so it is already readable while GameSet runs below.
         m_eRaidBattleResultcode = raidCode;
         m_BattleEndResult = result;
-        MainTeamFlg = true;
+        isSendServerReportFinish = true;
         // Any raid code other than SUCCESS ends the battle at once as an escape. The result object
         // is still stored above, so later code can read it even when the raid failed.
         if (raidCode != Share.SERVER_RAID_CODE.SUCCESS)

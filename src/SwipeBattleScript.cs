@@ -28,7 +28,7 @@ public partial class SwipeBattle : MonoBehaviour
                     {
                         pvPEndParam.SetTroops(
                             i,
-                            swipeTroops[i].sortieUnitInfo.GeneralNo,
+                            swipeTroops[i].sortieUnitInfo.TroopsNo,
                             swipeTroops[i].sortieUnitInfo.ConsumeDP,
                             swipeTroops[i].sortieUnitInfo.Element,
                             swipeTroops[i].sortieUnitInfo.ExpAddition,
@@ -41,7 +41,7 @@ public partial class SwipeBattle : MonoBehaviour
                         // BattleEndParamに設定
                         battleEndParam.SetTroops(
                             i, 
-                            swipeTroops[i].sortieUnitInfo.GeneralNo,
+                            swipeTroops[i].sortieUnitInfo.TroopsNo,
                             swipeTroops[i].sortieUnitInfo.ConsumeDP,
                             swipeTroops[i].sortieUnitInfo.Element,
                             swipeTroops[i].sortieUnitInfo.ExpAddition,
@@ -64,17 +64,17 @@ public partial class SwipeBattle : MonoBehaviour
                 }
                 pvPEndParam.memberHelper = GameDataHolder.Instance.arenaMemberHelper;    // ヘルパー情報
             }
-            else if (swipeTroops[swipeTroops.Count - 1].helperParam != null)
+            else if (swipeTroops[swipeTroops.Count - 1].i_helperData != null)
             {
                 selectedHelper = GameDataHolder.Instance.GetSelectedHelper();
 
                 battleEndParam.generalTagCategoryID = selectedHelper.generalTagCategoryID;  // タグカテゴリ
-                battleEndParam.helperId = swipeTroops[swipeTroops.Count - 1].helperParam.HelperIndex;
+                battleEndParam.m_nHelperIndex = swipeTroops[swipeTroops.Count - 1].i_helperData.HelperIndex;
                 // Cost, element and level come from the helper slot's sortieUnitInfo, so that slot
                 // must have one whenever helperParam is set.
                 battleEndParam.cost = swipeTroops[swipeTroops.Count - 1].sortieUnitInfo.PLVMaster.Cost;    // 消費DP
                 battleEndParam.element = swipeTroops[swipeTroops.Count - 1].sortieUnitInfo.PLVMaster.ElementType;    // 属性
-                battleEndParam.aidSkill = swipeTroops[swipeTroops.Count - 1].helperParam.LeaderSkillId; // 補助スキル=助力
+                battleEndParam.aidSkill = swipeTroops[swipeTroops.Count - 1].i_helperData.LeaderSkillId; // 補助スキル=助力
                 battleEndParam.helperLevel = (swipeTroops[swipeTroops.Count - 1].sortieUnitInfo.LevelData != null) ? swipeTroops[swipeTroops.Count - 1].sortieUnitInfo.LevelData.Level : 0;
                 // A helper without LevelData would read as level 0; the report sends -1 in that
                 // case instead.
@@ -82,7 +82,7 @@ public partial class SwipeBattle : MonoBehaviour
                 {
                     battleEndParam.helperLevel = -1;
                 }
-                battleEndParam.janken = swipeTroops[swipeTroops.Count - 1].helperParam.Janken;// じゃんけんID
+                battleEndParam.janken = swipeTroops[swipeTroops.Count - 1].i_helperData.Janken;// じゃんけんID
             }
 
             // レポートを作る
@@ -164,8 +164,8 @@ public partial class SwipeBattle : MonoBehaviour
                         if (i == swipeTroops.Count - 1)
                         {
                             // ヘルパーが使われていたらヘルパー
-                            if (swipeTroops[i].helperParam != null)
-                                id = swipeTroops[i].helperParam.HelperIndex;
+                            if (swipeTroops[i].i_helperData != null)
+                                id = swipeTroops[i].i_helperData.HelperIndex;
                             else
                                 id = 0;
                         }
@@ -255,7 +255,7 @@ public partial class SwipeBattle : MonoBehaviour
         // Time counts only while in Battle state, after start, and while not paused.
         if (gameStat == GameStat.Battle &&      // バトルか
             bStart &&                           // 開始している
-            !isPause)                           // ポーズ中でない
+            !m_isPaused)                           // ポーズ中でない
             return true;
 
         return false;
@@ -375,7 +375,7 @@ public partial class SwipeBattle : MonoBehaviour
             generalParam = generalData.GetGeneralParameter(1);
         }
 
-        GeneralLevelParameter level = param.playerGeneralLvData;
+        GeneralLevelParameter level = param.GeneralLevel;
 
         // Soldier parameters are chosen from the unit type, side, enemy flag, model type and sub
         // index of the general actually used.
@@ -407,7 +407,7 @@ public partial class SwipeBattle : MonoBehaviour
 			SwipeTeam team = go.GetComponent<SwipeTeam>();
             team.unitType = generalParam.UnitType;
 			team.PlayerNumber = playerNo;
-            team.sortieUnitInfo = param.sortieUnitInfo;
+            team.TeamTroopsData = param.sortieUnitInfo;
 
             if (playerNo == 0)
             {
@@ -424,7 +424,7 @@ public partial class SwipeBattle : MonoBehaviour
                 {
                     // RampartNo is 1-based here. PvP defenders take their info from the enemy
                     // parameter table, replacing what param supplied.
-                    team.sortieUnitInfo = PvPEnemyParameters[RampartNo - 1].Troops[enemyIndex];
+                    team.TeamTroopsData = PvPEnemyParameters[RampartNo - 1].Troops[enemyIndex];
                 }
             }
 
@@ -461,7 +461,7 @@ public partial class SwipeBattle : MonoBehaviour
                 // level steps.
                 team.AttackPower = param.playerGeneralData.Attack;
                 team.RangeAttackPower = param.playerGeneralData.RangeAttack;
-                team.MaxMoveSpeed = param.playerGeneralData.MoveSpeed;
+                team.MaxMoveSpeed = param.playerGeneralData.MaxMoveSpeed;
                 team.MoveVelocity = param.playerGeneralData.MoveVelocity;
                 team.ActionCount = param.playerGeneralData.ActionCount;
                 team.MoveInertiaDist = param.playerGeneralData.MoveInertiaDist;
@@ -472,24 +472,24 @@ public partial class SwipeBattle : MonoBehaviour
                 team.attackSqrRadius = team.AttackRadius * team.AttackRadius;
                 team.RangeAttackRadius = param.playerGeneralData.RangeAttackRadius;
                 team.rangeAttackSqrRadius = team.RangeAttackRadius * team.RangeAttackRadius;
-                team.InitVitality(param.playerGeneralData.Vitality);
+                team.InitVitality(param.playerGeneralData.maxhp);
 
                 team.AttackDuration = param.playerGeneralData.AttackDuration;
 
                 // ゲーム開始時の武将ステータス
-                team.WeaponElementRevisionGood = param.playerGeneralData.WeaponElementRevisionGood;
-                team.WeaponElementRevisionBad = param.playerGeneralData.WeaponElementRevisionBad;
-                team.WeaponDamageElementGood = param.playerGeneralData.WeaponDamageElementGood;
-                team.WeaponDamageElementBad = param.playerGeneralData.WeaponDamageElementBad;
-                team.WeaponMulLandEffectReduction = param.playerGeneralData.WeaponMulLandEffectReduction;
+                team.WeaponElementRevisionGood = param.playerGeneralData.elementRevisionGood;
+                team.WeaponElementRevisionBad = param.playerGeneralData.elementRevisionBad;
+                team.WeaponDamageElementGood = param.playerGeneralData.damageElementGood;
+                team.WeaponDamageElementBad = param.playerGeneralData.damageElementBad;
+                team.WeaponMulLandEffectReduction = param.playerGeneralData.landEffectReduction;
                 // Copies element by element into the team's existing array. The source must not be
                 // longer than team.WeaponElementParams.
-                for (int i = 0; i < param.playerGeneralData.WeaponElementParams.Length; i++)
+                for (int i = 0; i < param.playerGeneralData.elements.Length; i++)
                 {
-                    team.WeaponElementParams[i] = param.playerGeneralData.WeaponElementParams[i];
+                    team.WeaponElementParams[i] = param.playerGeneralData.elements[i];
                 }
                 // A new list is built, so changes on the team do not change the general's list.
-                team.WeaponEfficaciousPowerList = new List<SwipeTeam.EfficaciousPower>(param.playerGeneralData.WeaponEfficaciousPowerList);
+                team.WeaponEfficaciousPowerList = new List<SwipeTeam.EfficaciousPower>(param.playerGeneralData.EfficaciousPowerList);
 
                 // エフェクト
                 if (param.playerGeneralData.WeaponEffParam != null)
@@ -534,7 +534,7 @@ public partial class SwipeBattle : MonoBehaviour
 
             if (team.PlayerNumber == 0)
             {
-                List<AttackEffect> attackEffectList = param.playerGeneralData.AttackEffectList;
+                List<AttackEffect> attackEffectList = param.playerGeneralData.refAttackEffects;
                 if (attackEffectList.Count > 0)
                 {
                     foreach (AttackEffect attackEffect in attackEffectList)
@@ -553,9 +553,9 @@ public partial class SwipeBattle : MonoBehaviour
                 if (attack.IsEnd())
                     continue;
 
-                for (int ei = 0; ei < attack.specialAttackParam.EffectParameter.Length; ei++)
+                for (int ei = 0; ei < attack.parameter.EffectParameter.Length; ei++)
                 {
-                    SpecialAttackEffectParameter effectParam = attack.specialAttackParam.EffectParameter[ei];
+                    SpecialAttackEffectParameter effectParam = attack.parameter.EffectParameter[ei];
                     // Effects aimed at a king or at all enemies are skipped; they are not applied
                     // per unit.
                     if (effectParam.Target == SPECIAL_ATTACK_TARGET.PLAYER_NEAR_KING)
@@ -778,7 +778,7 @@ public partial class SwipeBattle : MonoBehaviour
             PlayerGeneralData generalData = swipeTroops[i];
 
             // ボタンが使用可能か更新
-            if (generalData.playerGeneralLvData != null &&
+            if (generalData.GeneralLevel != null &&
                 (Mathf.Ceil(nSortie) >= generalData.playerGeneralData.CoolTime) &&
                 !cantSelectTroopsList.Exists(a => a.troopsNo == i))
             {
@@ -990,7 +990,7 @@ public partial class SwipeBattle : MonoBehaviour
             }
 
             // 攻撃エフェクトのリソースを生成
-            List<AttackEffect> attackEffectList = troopData.playerGeneralData.AttackEffectList;
+            List<AttackEffect> attackEffectList = troopData.playerGeneralData.refAttackEffects;
             if (attackEffectList.Count > 0)
             {
                 foreach (AttackEffect attackEffect in attackEffectList)
@@ -1262,7 +1262,7 @@ public partial class SwipeBattle : MonoBehaviour
         }
 
         GameObject worldTime = worldTimeOB;
-        IsBattleStarted = false;
+        bStart = false;
         List<GameObject> ls = new List<GameObject>();
         ls.Add(worldTime);
         InformPauseObjects(true, ls);
@@ -1442,8 +1442,8 @@ public partial class SwipeBattle : MonoBehaviour
             worldTime.SetActive(false);
         }
 
-        // IsBattleStarted turns true just before the Battle state is set.
-        IsBattleStarted = true;
+        // bStart turns true just before the Battle state is set.
+        bStart = true;
 		GameSet( GameStat.Battle );
 
             //回復スクロールの作成
@@ -1497,7 +1497,7 @@ public partial class SwipeBattle : MonoBehaviour
                 {
                     // Slots without a general keep the default entry.
                     gui.battleServer.startSendData.generalInfos[i].generalNo = swipeTroops[i].generalParam.GeneralNo;
-                    gui.battleServer.startSendData.generalInfos[i].level = swipeTroops[i].playerGeneralLvData.Level;
+                    gui.battleServer.startSendData.generalInfos[i].level = swipeTroops[i].GeneralLevel.Level;
                 }
             }
 

@@ -1043,18 +1043,18 @@ public partial class SwipeBossBase : SwipeCharBase
 					int[] skillIds = new int[] { 70 };
 					GuardianInfo = GameDataHolder.Instance.BossData.GetGuardianAdjustmentInfoFromSkills(skillIds);
 					Share.GuardianData myGuardian = GameDataHolder.Instance.MakeGuardianData(0, BossParam.BossID, 0, 0, 0.0f, skillIds);
-					Share.GuardianParameterInformation param = myGuardian.Params;
+					Share.GuardianParameterInformation param = myGuardian.GuardianParameter;
 					// In PvP, the guardian stats replace the boss table's attack, HP and speed.
 					// The player's own side uses a fixed skill set.
-					AttackPower = (float)(param.Attack + param.WeaponP);
-					this.InitVitality(param.Hp + param.ArmorP);
+					AttackPower = (float)(param.CurrenAttack + param.WeaponP);
+					this.InitVitality(param.CurrentHp + param.ArmorP);
 					MaxMoveSpeed = (float)(param.CurrentSkillCoolTime + param.LegP);
 				}
 				else
 				{
 					GuardianInfo = SwipeBattleScript.guardianInfo.AdjustInfo;
-					AttackPower = (float)(SwipeBattleScript.guardianInfo.Attack + SwipeBattleScript.guardianInfo.WeaponP);
-					this.InitVitality(SwipeBattleScript.guardianInfo.Hp + SwipeBattleScript.guardianInfo.ArmorP);
+					AttackPower = (float)(SwipeBattleScript.guardianInfo.CurrenAttack + SwipeBattleScript.guardianInfo.WeaponP);
+					this.InitVitality(SwipeBattleScript.guardianInfo.CurrentHp + SwipeBattleScript.guardianInfo.ArmorP);
 					MaxMoveSpeed = (float)(SwipeBattleScript.guardianInfo.CurrentSkillCoolTime + SwipeBattleScript.guardianInfo.LegP);
 				}
 
@@ -3152,7 +3152,7 @@ public partial class SwipeBossBase : SwipeCharBase
             return GetVitality();
         }
 
-		if (!IsActiveRampartNo(SwipeBattleScript.CurWallIndex))
+		if (!IsActiveRampartNo(SwipeBattleScript.CurrentRampartNo))
 		{
 			return 0;
 		}
@@ -3304,7 +3304,7 @@ public partial class SwipeBossBase : SwipeCharBase
 		{
 			return GetVitality();
 		}
-		if (GetStat() == SwipeCharAnim.CharStat.Down || !IsActiveRampartNo(SwipeBattleScript.CurWallIndex) || IsDead())
+		if (GetStat() == SwipeCharAnim.CharStat.Down || !IsActiveRampartNo(SwipeBattleScript.CurrentRampartNo) || IsDead())
 		{
 			return 0;
 		}
@@ -3360,7 +3360,7 @@ public partial class SwipeBossBase : SwipeCharBase
 		{
 			return GetVitality();
 		}
-		if (GetStat() == SwipeCharAnim.CharStat.Down || !IsActiveRampartNo(SwipeBattleScript.CurWallIndex) || IsDead())
+		if (GetStat() == SwipeCharAnim.CharStat.Down || !IsActiveRampartNo(SwipeBattleScript.CurrentRampartNo) || IsDead())
 		{
 			return 0;
 		}

@@ -71,7 +71,7 @@ public class SwipeBossMinotaur : SwipeBossBase
       if (!this.ࠃ.UseFire || (double) this.ࠃ.AttackTime - (double) this.hri < (double) this.ࠃ.FireShotTime || this.hsm || !((UnityEngine.Object) this.hqz != (UnityEngine.Object) null))
         return;
       this.hsm = true;
-      (this.hqz as SwipeBossFire).ShotToTarget(this.GetTarget().qgr.position, this.ࠃ.HitStartTime - this.ࠃ.FireShotTime);
+      (this.hqz as SwipeBossFire).ShotToTarget(this.GetTarget().TransformComponent.position, this.ࠃ.HitStartTime - this.ࠃ.FireShotTime);
       this.AttackEffectSet(SwipeBossBase.EffectTimingType.ShotFire, true);
       this.AttackEffectSet(SwipeBossBase.EffectTimingType.ShotFire, false);
     }
@@ -85,7 +85,7 @@ public class SwipeBossMinotaur : SwipeBossBase
   {
     if (this.qgn.IsBattleEnded())
       return this.GetVitality();
-    if (!this.IsActiveRampartNo(this.qgn.qfj))
+    if (!this.IsActiveRampartNo(this.qgn.CurrentRampartNo))
       return 0.0f;
     UnitBase.DamageData damageData = damage;
     damageData.ikt = this.CalcGuardianSkillReducedDamage(damageData.ikt);
@@ -156,7 +156,7 @@ public class SwipeBossMinotaur : SwipeBossBase
   /// </summary>
   private float MinotaurAddDamage(UnitBase.DamageData damage)
   {
-    if (this.GetStat() == SwipeCharAnim.CharStat.Down || !this.IsActiveRampartNo(this.qgn.qfj) || this.IsDead())
+    if (this.GetStat() == SwipeCharAnim.CharStat.Down || !this.IsActiveRampartNo(this.qgn.CurrentRampartNo) || this.IsDead())
       return 0.0f;
     float vitality = this.GetVitality();
     if (this.PlayerNumber == 1 && damage.EStartImpact)

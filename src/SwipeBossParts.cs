@@ -16,7 +16,7 @@ public class SwipeBossParts : SwipeCharBase
     this.hvw = this.transform.root.gameObject.GetComponent<SwipeBossBase>();
     // Vitality is fixed at 1 so the part never tracks its own health.
     this.ike = 1f;
-    this.qgp = Share.UNIT_TYPE.DRAGON;
+    this.UnitType = Share.UNIT_TYPE.DRAGON;
     base.ChildAwake();
     this.ChildAwakeInhert();
   }

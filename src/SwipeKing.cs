@@ -292,7 +292,7 @@ public class SwipeKing : SwipeCharBase
 		if(this.GameScript.IsBattleEnded()){ return this.GetVitality(); }
 
 		// 出現状態が変われない場合
-		if(!this.IsActiveRampartNo(this.GameScript.SelectedRampartNo) || this.IsDead()) { return 0.0f; }
+		if(!this.IsActiveRampartNo(this.GameScript.CurrentRampartNo) || this.IsDead()) { return 0.0f; }
 
 		// Matching reductions are added together: an entry applies when its unit type is NONE or
 		// equals the attacker's type, and its element is NONE or equals the hit's element.
@@ -546,6 +546,7 @@ public class SwipeKing : SwipeCharBase
 			// 目標地点が現在位置よりも前にいるなら
 			// 移動開始
 			KingTargetPos = pos;
+			_TargetPosition = pos;	// where SwipeCharBase.MoveProc walks to
 			Stat = KingState.Walk;
 		}
 	}

@@ -67,7 +67,7 @@ public partial class SwipeObstacle : SwipeCharBase
         mObstacleCrashObject.transform.rotation = transform.rotation;
 
         // 配置
-        BattleParameter.mForbiddenField.ChangeForbiddenPosition(BattleParameter.mForbiddenField.myTransform.position, this, true);
+        BattleParameter.forbiddenArea.ChangeForbiddenPosition(BattleParameter.forbiddenArea.myTransform.position, this, true);
         // ターゲットから外す
         BattleParameter.CheckRemoveAllTarget(this);
 

@@ -25,8 +25,6 @@ public partial class SwipeRampart : SwipeCharBase
 
     private GameObject mRampartHPGaugeObject = null;
     public SwipeBattle.BATTLE_TYPE mBattleType;
-    public SwipeBattle.BATTLE_TYPE BattleType { get { return mBattleType; } }
-    public SwipeBattle.BATTLE_TYPE invasionBattleType { get { return mBattleType; } }
 
     private List<StationUnitData> mDefenseUnitList = new List<StationUnitData>();
 
@@ -56,7 +54,7 @@ public partial class SwipeRampart : SwipeCharBase
     {
         CharUpdate();
 
-        if (BattleParameter.mIsBattleStart)
+        if (BattleParameter.bStart)
         {
             DefenseSkillUpdate();
         }
@@ -77,7 +75,7 @@ public partial class SwipeRampart : SwipeCharBase
         float restVit = 0f;
         List<UnitBase> list = null;
         
-        if (BattleParameter.mForbiddenField.isCheckObstacle)
+        if (BattleParameter.forbiddenArea.isCheckObstacle)
         {
             // Lists living enemy-side units still standing in this rampart section; when obstacle
             // checking is off, obstacles and walls do not count.
@@ -303,7 +301,7 @@ public partial class SwipeRampart : SwipeCharBase
     {
         if (DefenseSkillID > 0)
         {
-            var defense_skill_parameter = BattleParameter.mGameData.GetDefenseSkillParameter(DefenseSkillID);
+            var defense_skill_parameter = BattleParameter.GameDataTable.GetDefenseSkillParameter(DefenseSkillID);
             foreach (var effectParam in defense_skill_parameter.EffectParameter)
             {
                 if (effectParam.EffectType != GameData.DEFENSE_SKILL_EFFECT_TYPE.STATION_UNIT) continue;
@@ -391,8 +389,8 @@ public partial class SwipeRampart : SwipeCharBase
                 // Struct copy; the soldiers are added to its shared list and the copy is written
                 // back below.
                 var defUnit = mDefenseUnitList[UseData[ui]];
-                var param = BattleParameter.mGameData.GetGeneralParameter(defUnit.ParameterNo);
-                var soldier = BattleParameter.mGameData.GetSoldierParameter(param.UnitType, PlayerNumber, false, param.ModelType, param.SoldierParamSubIndex);
+                var param = BattleParameter.GameDataTable.GetGeneralParameter(defUnit.ParameterNo);
+                var soldier = BattleParameter.GameDataTable.GetSoldierParameter(param.UnitType, PlayerNumber, false, param.ModelType, param.SoldierParamSubIndex);
                 
                 foreach (var currentSPObj in information[ui])
                 {

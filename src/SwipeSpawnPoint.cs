@@ -109,8 +109,6 @@ public partial class SwipeSpawnPoint : MonoBehaviour {
 		/// 敵ユニットグループ番号 or 攻撃兵種
 		/// </summary>
 		public	int												GroupNo;
-		public	int												GeneralNo { get { return GroupNo; } }		// 伏兵の武将番号(GroupNo)
-		public	int												ambushGeneralNo { get { return GroupNo; } }
 
 		/// <summary>
 		/// 敵兵の部隊mapデータ

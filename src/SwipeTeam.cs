@@ -85,7 +85,6 @@ public abstract class SwipeTeam : SwipeCharBase {
 	public float _hPGaugeHeight;		// HPゲージの高さ(飛行兵).
 	public SprAnimControl myAppearFlying;		// 飛行兵の登場アニメ.
 	public Share.TroopsData TeamTroopsData;		// 部隊データ.
-	public Share.TroopsData sortieUnitInfo { get { return TeamTroopsData; } set { TeamTroopsData = value; } }		// 出撃した部隊.
 	public GameData.GeneralParameter generalParam;		// 武将パラメータ.
 	public GameData.GeneralParameter mGeneralParameter;		// 防衛武将パラメータ.
 	public int GeneralLevel;		// 武将レベル.

@@ -435,7 +435,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				SharePlayerData playerData = SharePlayerDB.Instance.GetPlayerData();
 				// Only gold bonuses change client state here, adding the bonus value to the
 				// current gold. Other bonus types rely on data the server sends later.
-				if (bonusNpc.bonusType == BONUS_TYPE.GOLD)
+				if (bonusNpc.type == BONUS_TYPE.GOLD)
 				{
 					playerData.SetGold(playerData.gold + bonusNpc.value);
 				}

@@ -222,7 +222,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 
             // The running charge total adds this item's price, for example 1200 + 480 = 1680. It
             // is stored together with the new jewel count.
-            charge_total = player_data.ChargeTotal + shop_item_data.buyValue;
+            charge_total = player_data.PurchasedAmount + shop_item_data.buyValue;
             player_data.SetJewel(SELDANOR.Generic.jewel.leftOverJewel, charge_total);
 
             {   // 1度のみしか御購入できないタイプのアイテム
@@ -427,9 +427,9 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
                 // If medals are below the maximum, auto recovery is on, and the due time has
                 // passed, the next recovery moves forward by one interval. For example, a due time
                 // of 10:00 with a 30-minute interval becomes 10:30.
-                if (!player_data.IsVsMedalMax && player_data.VsMedalAutoRecoveryTime > System.TimeSpan.Zero && player_data.VsMedalRecoveryTime <= ShareTime.Now)
+                if (!player_data.IsMaxVsMedal && player_data.VsMedalRecoverInterval > System.TimeSpan.Zero && player_data.LastVsMedalRecoverDate <= ShareTime.Now)
                 {
-                    player_data.VsMedalRecoveryTime += player_data.VsMedalAutoRecoveryTime;
+                    player_data.LastVsMedalRecoverDate += player_data.VsMedalRecoverInterval;
                 }
             }
             break;
@@ -612,7 +612,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
             {
                 // Guardians are added with the GUARDIANS index type. Sending them as troops would
                 // give the wrong index.
-                SELDANOR.Sell.AddSellListGuardians(GetuIdx(_guardians[i].uIdx, uIdxType.GUARDIAN));
+                SELDANOR.Sell.AddSellListGuardian(GetuIdx(_guardians[i].UID, uIdxType.GUARDIAN));
             }
 
             while (isConnecting)
@@ -665,7 +665,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
                     ShareFlagDB share_flag_db = ShareFlagDB.Instance;
                     // Guardian flags are looked up by both index and type, so the type must be
                     // passed along with the index.
-                    share_flag_db.RemoveGuardianDataNewFlag(_guardians[i].uId);
+                    share_flag_db.RemoveGuardianDataNewFlag(_guardians[i].UID);
                 }
             }
             break;

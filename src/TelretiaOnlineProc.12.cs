@@ -22,7 +22,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			Sell.ClearSellList();
 			for ( int i=0; i < arrGuardian.Length; i++ )
 			{
-				Sell.AddSellListGuardian( GetuIdx(arrGuardian[i].uId, uIdxType.GUARDIAN));
+				Sell.AddSellListGuardian( GetuIdx(arrGuardian[i].UID, uIdxType.GUARDIAN));
 			}
 
 			// Only one request may be in flight: Sell, Message and the other calls share one busy
@@ -99,13 +99,13 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 		playerData.SetGold( Sell.getGoldResult() );
 		// Guardians are deleted locally before the guardian refresh below, and their new flags are
 		// removed afterwards, so no flag is left for a guardian that no longer exists.
-		ShareDefenseDB.mInstance.DeleteGuardianData( arrGuardian );
+		ShareDefenseDB.Instance.DeleteGuardianData( arrGuardian );
 
 		yield return TelretiaOnlineProc.Instance.StartCoroutine (UpdateGuardians() );
 
 		for ( int i=0; i < arrGuardian.Length; i++ )
 		{
-			ShareFlagDB.mInstance.RemoveGuardianDataNewFlag( arrGuardian[i].uId );
+			ShareFlagDB.Instance.RemoveGuardianDataNewFlag( arrGuardian[i].UID );
 		}
 		UpdateTownCountProperties();
 
@@ -128,7 +128,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 
 			// 送信パラメータ設定
 			Sell.ClearSellList();
-			Sell.AddSellListWeapon( prmWeapon.nId, Num );
+			Sell.AddSellListWeapon( prmWeapon.WeaponId, Num );
 
 			while ( isConnecting == true )
 				yield return null;
@@ -188,7 +188,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 		// The Pre and Post flag calls must wrap the stock decrement so that new flags are worked
 		// out against the stock before and after the sale.
 		PreUpdateNewFlags((int)updateFlag.WEAPON);
-		ShareItemDB.mInstance.DecrementWeaponStore( prmWeapon, Num );
+		ShareItemDB.Instance.DecrementWeaponStore( prmWeapon, Num );
 		PostUpdateNewFlags((int)updateFlag.WEAPON);
 
 		UpdateTownCountProperties();
@@ -268,8 +268,8 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 
 
 		playerData.SetGold( Sell.getGoldResult() );
-		ShareItemDB.mInstance.DeleteCrystal( prmCrystal );
-		ShareFlagDB.mInstance.GetNewCrystalUidList().Remove( prmCrystal.NoCrystal );
+		ShareItemDB.Instance.DeleteCrystal( prmCrystal );
+		ShareFlagDB.Instance.GetNewCrystalUidList().Remove( prmCrystal.NoCrystal );
 
 		UpdateTownCountProperties();
 
@@ -292,11 +292,11 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			Sell.ClearSellList();
 			if( prmItemMaterial.type == Share.ITEM_TYPE.WEAPON_MATERIAL )
 			{
-				Sell.AddSellListWeaponMaterial( prmItemMaterial.nItemSID, Num );
+				Sell.AddSellListWeaponMaterial( prmItemMaterial.MaterialNo, Num );
 			}
 			else
 			{
-				Sell.AddSellListEvolutionMaterial( prmItemMaterial.nItemSID, Num );
+				Sell.AddSellListEvolutionMaterial( prmItemMaterial.MaterialNo, Num );
 			}
 
 			while ( isConnecting == true )
@@ -364,7 +364,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 		{
 			PreUpdateNewFlags((int)updateFlag.EVOLUTION_MATERIAL);
 		}
-		ShareItemDB.mInstance.DecrementItemMaterialStore( prmItemMaterial, Num );
+		ShareItemDB.Instance.DecrementItemMaterialStore( prmItemMaterial, Num );
 		if( prmItemMaterial.type == Share.ITEM_TYPE.WEAPON_MATERIAL )
 		{
 			PostUpdateNewFlags((int)updateFlag.WEAPON_MATERIAL);
@@ -492,7 +492,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			}
 		}
 
-		ShareMessageBox.msgBox.Messages = messages;
+		ShareMessageBox.Instance.Messages = messages;
 
 		if( callback != null ) {
 			callback( messages.ToArray(), serveCode);
@@ -656,15 +656,15 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 		}
 		else if ( m_data.pItem == Share.RECEIVED_ITEM_TYPE.JEWEL )// 魔石
 		{
-			playerData.SetJewel( playerData.GetJewel() + m_data.pItemAdd );
+			playerData.SetJewel( playerData.GetJewel() + m_data.ItemNum );
 		}
 		else if ( m_data.pItem == Share.RECEIVED_ITEM_TYPE.GOLD )// 金
 		{
-			playerData.SetGold( playerData.GetGold() + m_data.pItemAdd );
+			playerData.SetGold( playerData.GetGold() + m_data.ItemNum );
 		}
 		else if ( m_data.pItem == Share.RECEIVED_ITEM_TYPE.FRIEND_POINT )// 友情ポイント
 		{
-			playerData.SetFriendPoint( playerData.GetFriendPoint() + m_data.pItemAdd );
+			playerData.SetFriendPoint( playerData.GetFriendPoint() + m_data.ItemNum );
 		}
 		
 		// コールバック

@@ -79,7 +79,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				Share.BarracksData		barracksData	= ShareFactoryDB.Instance.GetBarracksData();
 
 				//	ジュエルを使用
-				int	jewelCountForRemainingTime	= ShareShop.Instance.GetFactoryLevelUpRequireJewel( barracksData.LevelUpEndTime - ShareTime.clt_now );
+				int	jewelCountForRemainingTime	= ShareShop.Instance.GetFactoryLevelUpRequireJewel( barracksData.LevelUpEndTime - ShareTime.Now );
 				// The jewel cost is taken from the remaining time measured on the client clock
 				// just now, not from a value the server returns, so the local balance can drift
 				// from the server if the clocks disagree.
@@ -260,7 +260,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				Share.DefenseData		defenseData	= ShareFactoryDB.Instance.GetDefenseData();
 
 				//	ジュエルを使用
-				int	jewelCountForRemainingTime	= ShareShop.Instance.GetFactoryLevelUpRequireJewel( defenseData.LevelUpEndTime - ShareTime.clt_now );
+				int	jewelCountForRemainingTime	= ShareShop.Instance.GetFactoryLevelUpRequireJewel( defenseData.LevelUpEndTime - ShareTime.Now );
 				// Jewels are computed from laastLvlUpTime minus the client time now, the same rule
 				// the barracks skip uses.
 				playerData.SetJewel( playerData.jewel - jewelCountForRemainingTime );
@@ -428,7 +428,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				Share.PlantData			plantData	= ShareFactoryDB.Instance.GetPlantData();
 				
 				//	ジュエルを使用
-				int	jewelCountForRemainingTime	= ShareShop.Instance.GetFactoryLevelUpRequireJewel( plantData.LevelUpEndTime - ShareTime.clt_now );
+				int	jewelCountForRemainingTime	= ShareShop.Instance.GetFactoryLevelUpRequireJewel( plantData.LevelUpEndTime - ShareTime.Now );
 				playerData.SetJewel( playerData.jewel - jewelCountForRemainingTime );
 
 				//	研究のアクティブ化
@@ -512,12 +512,12 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				Share.PlantData	plantData	= ShareFactoryDB.Instance.GetPlantData();
 				// The client start time is saved as DateTime.ToBinary text, so it has to be read
 				// back with DateTime.FromBinary.
-				SELDANOR.Save.setKV("PlanProductGdnStartTime", ShareTime.clt_now.ToBinary().ToString());
+				SELDANOR.Save.setKV("PlanProductGdnStartTime", ShareTime.Now.ToBinary().ToString());
 				//	プロダクトの開始
 				plantData.GetProductInfo(true).Set(
 					requireCrystalPower:discardedCrystal.NoCrystal,
 					requireCrystalValue:discardedCrystal.WeaponMaterialCount,
-					productionTime:UnixTimeToSystemDate(SELDANOR.Plant.getProductTime(true)) - ShareTime.clt_now,
+					productionTime:UnixTimeToSystemDate(SELDANOR.Plant.getProductTime(true)) - ShareTime.Now,
 					productionEndTime:UnixTimeToSystemDate(SELDANOR.Plant.getProductTime(true)),
 					productionState:Share.PlantData.ProductionState.PRODUCING
 				);
@@ -527,7 +527,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				// and it is also dropped from the new-crystal list so that no stale uid stays
 				// flagged; town counts are refreshed afterwards.
 				ShareItemDB.instance.DeleteCrystal(discardedCrystal);
-				ShareFlagDB.instance.GetNewCrystalUidList().Remove(discardedCrystal.uid);
+				ShareFlagDB.instance.GetNewCrystalUidList().Remove(discardedCrystal.crystalUid);
 				UpdateTownCountProperties();
 				//	研究の完了通知
 				if( SELDANOR.Notification.getEnabled() ) {
@@ -609,19 +609,19 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				// The key is PlanProductMtrlStartTime; the save store is matched by exact key
 				// text, so both this key and PlanProductGdnStartTime must keep their current
 				// spelling.
-				SELDANOR.Save.setKV("PlanProductMtrlStartTime", ShareTime.clt_now.ToBinary().ToString());
+				SELDANOR.Save.setKV("PlanProductMtrlStartTime", ShareTime.Now.ToBinary().ToString());
 				//	プロダクトの開始
 				plantData.GetProductInfo(false).Set(
 					requireCrystalPower:discardedCrystal.NoCrystal,
 					requireCrystalValue:discardedCrystal.WeaponMaterialCount,
-					productionTime:UnixTimeToSystemDate(SELDANOR.Plant.getProductTime(false)) - ShareTime.clt_now,
+					productionTime:UnixTimeToSystemDate(SELDANOR.Plant.getProductTime(false)) - ShareTime.Now,
 					productionEndTime:UnixTimeToSystemDate(SELDANOR.Plant.getProductTime(false)),
 					productionState:Share.PlantData.ProductionState.PRODUCING
 				);
 				//	プラントのアクティブ化
 				ShareFactoryDB.Instance.NotifyStartPlantResearch(false);
 				ShareItemDB.instance.DeleteCrystal(discardedCrystal);
-				ShareFlagDB.instance.GetNewCrystalUidList().Remove(discardedCrystal.uid);
+				ShareFlagDB.instance.GetNewCrystalUidList().Remove(discardedCrystal.crystalUid);
 				UpdateTownCountProperties();
 				//	研究の完了通知
 				if (SELDANOR.Notification.getEnabled())

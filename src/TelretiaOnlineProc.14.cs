@@ -134,7 +134,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
     // lookup.
     Share.WeaponRecipeParameterInformation recipeInfo = itemDB.GetWeaponRecipeInfoByNo(recipeNo);
     itemDB.useWeaponMaterialOfRecipe(recipeNo);
-    playerData.SetGold(playerData.gold - recipeInfo.needGold);
+    playerData.SetGold(playerData.gold - recipeInfo.Gold);
     weaponInfo = ShareItemDB.Instance.GetWeaponParamInfoByNo(SELDANOR.Barracks.getGenWeaponResult().weaponNo);
     successGrade = (Share.SUCCESS_GRADE)SELDANOR.Barracks.getGenWeaponResult().successGrade;
     // The two refreshes finish before the callback, so the caller sees the updated weapon and

@@ -418,7 +418,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				// When the key goes from true to false with time left, fix the end time. Example:
 				// server time 12:00 plus 30 minutes left gives 12:30.
 				if (bCrowdBeforeCupKey && !data.CrowdCupKey && data.CupRemainingTime > System.TimeSpan.Zero) {
-					data.CupRemainingTimeEndOfNowTime = Share.ShareTime.serverTime + data.CupRemainingTime;
+					data.CupRemainingTimeEndOfNowTime = Share.ShareTime.Now + data.CupRemainingTime;
 				}
 
 				state = (Share.PVP_EXEC_STATE) pvPPlayerListResult.state;

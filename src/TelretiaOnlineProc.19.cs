@@ -75,7 +75,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 
 		// The server is sent the stored battle number plus one; the held pvpBattleNo itself is not
 		// advanced here.
-		EndPvPBattleParam endParam = new EndPvPBattleParam(defenseTeam.eventNo, defenseTeam.battleId, GameDataHolder.Instance.pvpBattleNo + 1, param.isWin, param.clearTime, param.totalDamage, param.totalKill, param.score, param.destroyCount, waveList, troopsList);
+		EndPvPBattleParam endParam = new EndPvPBattleParam(defenseTeam.eventNo, defenseTeam.battleId, GameDataHolder.Instance.pvpBattleNo + 1, param.isWin, param.clearTime, param.totalDamage, param.totalKill, param.score, param.battleCount, waveList, troopsList);
 
 		SERVER_BATTLE_CODE battleCode;
 		SERVER_CODE serverCode;
@@ -186,7 +186,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			}
 		}
 
-		EndPvPBattleParam endParam = new EndPvPBattleParam(defenseTeam.eventNo, defenseTeam.battleId, GameDataHolder.Instance.pvpBattleNo + 1, param.isWin, param.clearTime, param.totalDamage, param.totalKill, param.score, param.destroyCount, waveList, troopsList);
+		EndPvPBattleParam endParam = new EndPvPBattleParam(defenseTeam.eventNo, defenseTeam.battleId, GameDataHolder.Instance.pvpBattleNo + 1, param.isWin, param.clearTime, param.totalDamage, param.totalKill, param.score, param.battleCount, waveList, troopsList);
 
 		SERVER_BATTLE_CODE battleCode;
 		SERVER_CODE serverCode;

@@ -334,35 +334,6 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 	}
 
 	/// <summary>
-	/// メッセージのHTMLファイル名を作成する
-	/// </summary>
-	/// <param name="name"></param>
-	public static string MakeMessageBoxHtmlFileName( string name )
-	{
-		// For example, a name of "12" becomes "mbox_12.html".
-		return "mbox_" + name + ".html";
-	}
-
-	public static void CreateMessageBoxHtmlFile( string filename, string body )
-	{
-		// The body is inserted without escaping, between a fixed header and the closing tags.
-		var header = "<html><body style=\"background-color: rgb( 227, 195, 124 ); font-family: 'Josefin Slab','ヒラギノ角ゴ Pro W3','Hiragino Kaku Gothic Pro','メイリオ',Meiryo,'ＭＳ Ｐゴシック',sans-serif;\">";
-		header += "<style type=\"text/css\">";
-		// The font size switches at a device width of 700px: 16px from 700 upward, and 12px at 699
-		// and below.
-		header += @"@media screen and (min-device-width: 700px){body{ font-size: 16px }}";
-		header += @"@media screen and (max-device-width: 699px){body{ font-size: 12px }}";
-		header += "</style>";
-		header += body + "</body></html>";
-
-		var filePath = System.IO.Path.Combine( SharePathManager.pvd.GetMBoxPath(), filename );
-		// With append set to false, an existing file with the same name is overwritten.
-		var sw = new System.IO.StreamWriter( filePath, false, System.Text.Encoding.UTF8 );
-		sw.Write( header );
-		sw.Close();
-	}
-
-	/// <summary>
 	/// メール:既読設定取得
 	/// </summary>
 	/// <param name="action"></param>
@@ -561,15 +532,6 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 	}
 
 	/// <summary>
-	/// メール:未読数
-	/// </summary>
-	/// <returns></returns>
-	public static int GetUnReadMessages()
-	{
-		return eet;
-	}
-
-	/// <summary>
 	/// メール:未読数取得
 	/// </summary>
 	/// <returns></returns>
@@ -609,32 +571,6 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 		} );
 
 		yield break;
-	}
-
-	// 日時を戻す
-	public static System.DateTime UnixTimeToSystemDate( long unixTime )
-	{
-		// The seconds count from the UTC epoch and are then converted to local time. For example,
-		// 86400 is exactly one day after the epoch, shifted by the local offset.
-		return
-				( new System.DateTime( 1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc ) )
-						.AddSeconds( unixTime )
-						.ToLocalTime();
-	}
-
-	public static System.DateTime GetLastTime( System.DateTime nextTime )
-	{
-		System.DateTime lastNowTimeInt = ShareTime.qbn;
-		// Returns the earlier of ShareTime.qbn and nextTime. When the two are equal, nextTime is
-		// returned.
-		if ( lastNowTimeInt.CompareTo( nextTime ) < 0 )
-		{
-			return lastNowTimeInt;
-		}
-		else
-		{
-			return nextTime;
-		}
 	}
 
 	/// <summary>
@@ -1032,17 +968,6 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 
 		yield break;
 	}
-
-	/// <summary>
-	/// Friend:そのIDのフレンドが登録済みか
-	/// </summary>
-	/// <returns></returns>
-	public static bool IsFriend( int targetUserId )
-	{
-		var target = targetUserId;
-		return eej.Exists( b => b == target );
-	}
-
 
 	/// <summary>
 	/// Friend:フレンド解除
@@ -1561,23 +1486,6 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			action.Call( attack, defense, ret.code );
 		} );
 		yield break;
-	}
-
-	static TroopsData SafeGetTroopsData( int troopsNo )
-	{
-		// サーバが勝手に入れた戦士かどうか判定
-		if ( troopsNo <= 0 )
-		{
-			return null;
-		}
-
-		var troopsInfo = ShareTroopsDB.ࡉ.GetTroopsInfoByNo( troopsNo );
-		if ( troopsInfo != null )
-		{
-			return new TroopsData( troopsNo );
-		}
-
-		return null;
 	}
 
 	/// <summary>

@@ -499,7 +499,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				{
 					// During plh the jewel cost is deducted locally; otherwise the balance
 					// returned by the server replaces the local one.
-					playerData.SetJewel(playerData.ࡼ - CommonData.GACHA_USE_JEWEL);
+					playerData.SetJewel(playerData.Jewel - CommonData.GACHA_USE_JEWEL);
 				}
 				else
 				{
@@ -510,18 +510,18 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			{
 				int ptg;
 
-				ptg = ShareItemDB.ࡍ.GetTicketStoreByGachaNo(gachaData.gachaImageId).ptg;
+				ptg = ShareItemDB.Instance.GetTicketStoreByGachaNo(gachaData.gachaImageId).Count;
 
 				// The ticket store drops by the gap between the stored count and the server's
 				// remaining count; for example, 5 stored and 3 remaining decrements it by 2.
-				ShareItemDB.ࡍ.DecrementTicketStore(ShareItemDB.ࡍ.GetTicketInfoByGachaNo(gachaData.gachaImageId), ptg - gachaResult.ࡐ);
+				ShareItemDB.Instance.DecrementTicketStore(ShareItemDB.Instance.GetTicketInfoByGachaNo(gachaData.gachaImageId), ptg - gachaResult.ࡐ);
 			}
 			else
 			{
 				// Friend points use psg on tutorial draws and psh otherwise, and are clamped to 0
 				// if the result would go negative.
-				playerData.SetFriendPoint(playerData.pvm - ((1 == tutorial) ? gachaData.oneExecConsumeNum : gachaData.tenExecConsumeNum));
-				if (playerData.pvm < 0)
+				playerData.SetFriendPoint(playerData.FriendPoint - ((1 == tutorial) ? gachaData.oneExecConsumeNum : gachaData.tenExecConsumeNum));
+				if (playerData.FriendPoint < 0)
 				{
 					playerData.SetFriendPoint(0);
 				}

@@ -147,7 +147,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 	{
 		// A limit of zero or less means no limit, so it never counts as expired.
 		if (limitUnixTime > 0 &&
-			UnixTimeToSystemDate(limitUnixTime) < ShareTime.CurrentTime)
+			UnixTimeToSystemDate(limitUnixTime) < ShareTime.Now)
 		{
 			return (true);
 		}
@@ -1212,7 +1212,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 		// A server error text is looked up only for server errors; otherwise id 0 is used.
 		if (TelretiaOnlineProc.IsServerError() == true)
 		{
-			repId = Share.PlayerDB.Instance.serverErrorId;
+			repId = SELDANOR.SelvaTec.WebAPI.ErrorResult;
 		}
 		Share.PlayerStoreData serverData = GameDataHolder.GetPlayerStoreDB().Find(repId);
 		if (serverData != null && !string.IsNullOrEmpty(serverData.text))
@@ -1307,8 +1307,6 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 	public class cesaLimitList {
 		public int code;	// Code
 		public int errorValue;	// Error Value
-		public int townlevel { get { return code; } }	// read as the town level limit by GetCesaLimit
-		public int limitrate { get { return errorValue; } }	// read as the rate limit by GetCesaLimit
 
 		public cesaLimitList(int cCode, int cErr)
 		{

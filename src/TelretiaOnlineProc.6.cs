@@ -201,7 +201,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			// The start result carries the new friend point total, so it replaces the local value
 			// rather than adding to it.
 			if(isfriendHelpUse){
-				SharePlayerData playerData = SharePlayerDB.pos.GetPlayerData();
+				SharePlayerData playerData = SharePlayerDB.Instance.GetPlayerData();
 				playerData.SetFriendPoint(SELDANOR.Explore.getStartResult().friendPoint);
 			}
 			yield return instance.StartCoroutine(Explore_getList());
@@ -312,7 +312,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				(expRet.isFirstClear == 1)?true:false,
 				(expRet.isGreatSuccess == 1)?true:false,
 				expRet.bonusJewel);
-			SharePlayerData myPlayerData = SharePlayerDB.pos.GetPlayerData();
+			SharePlayerData myPlayerData = SharePlayerDB.Instance.GetPlayerData();
 
 			// ゴールド所持数を更新
 			if(expRet.getGold > 0){
@@ -360,7 +360,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 		isConnecting = true;
 
 		// サポートパーティ設定
-		SELDANOR.Explore.setExploreSupport(instance, exploreData.userCode, exploreData.partyIdx, exploreData.recruitIdx, exploreData.consumeTp, (int)exploreData.explorerType);
+		SELDANOR.Explore.setExploreSupport(instance, exploreData.userCode, exploreData.consumeTp, exploreData.recruitIdx, exploreData.partyIdx, (int)exploreData.explorerType);
 
 
 		// 設定完了待ち
@@ -451,7 +451,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 		}else{
 
 			// オーブ更新
-			SharePlayerData playerData = SharePlayerDB.pos.GetPlayerData();
+			SharePlayerData playerData = SharePlayerDB.Instance.GetPlayerData();
 			// The skip result carries the jewel total after the skip, and it overwrites the local
 			// value.
 			playerData.SetJewel(SELDANOR.Explore.getSkipResult().reqeustResultJewel);

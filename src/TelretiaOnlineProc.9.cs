@@ -390,7 +390,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 
         // Built after the loop, so it is also built and passed to the callback when a non-fatal
         // error occurred.
-        Share.TroopsData resultTroopsData   = retval.EvolveTroops.GetTroopsLevel1Data();
+        Share.TroopsData resultTroopsData   = retval.GetTroopsLevel1Data();
 
 
         // 結果を返す
@@ -636,11 +636,11 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
                     guardianData.Uid             = GetRefIndex(set_guardian, uIdxType.GUARDIAN);
                 }
                 else{
-                    if(guardianData.RefIndex == 0){
+                    if(guardianData.UID == 0){
                         waveList.waveList(i).slot0   = -1;
                     }
                     else{
-                        waveList.waveList(i).slot0   = GetuIdx(guardianData.RefIndex, uIdxType.GUARDIAN);
+                        waveList.waveList(i).slot0   = GetuIdx(guardianData.UID, uIdxType.GUARDIAN);
                     }
 
                     if(waveList.waveList(i).slot0 == -1){

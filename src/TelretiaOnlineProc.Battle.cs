@@ -353,7 +353,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 		{
 			Share.TroopsData[] troopsDatas;
 			Share.GuardianData guardianData;
-			var index = ShareDefenseDB.DefenseGetPvp.GetDefenseDataInWall(i, out troopsDatas, out guardianData);
+			var index = ShareDefenseDB.Instance.GetDefenseDataInWall(i, out troopsDatas, out guardianData);
 			int partyType;
 			if (troopsDatas != null)
 			{

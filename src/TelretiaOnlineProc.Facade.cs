@@ -10,7 +10,7 @@ using Share;
 /// ShareData...); the other TelretiaOnlineProc files do the same jobs through SELDANOR's managers
 /// and WebAPI, and the callers call those. TelretiaOnlineProc.2.cs is left out of the build as a
 /// repeat: its helpers (UnixTimeToSystemDate, GetLastTime, IsFriend, the message box's HTML file,
-/// GetUnReadMessages, SafeGetTroopsData) are copied here, and the four jobs that no other file does
+/// GetUnReadMessages, SafeGetTroopsData) are moved here, and the four jobs that no other file does
 /// (barracks level-up start, take all attachments, delete messages, jewel detail) are written here
 /// in the style of the other files.
 /// </summary>
@@ -159,29 +159,37 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 	/// <summary>
 	/// メッセージのHTMLファイル名を作成する
 	/// </summary>
+	/// <param name="name"></param>
 	public static string MakeMessageBoxHtmlFileName( string name )
 	{
+		// For example, a name of "12" becomes "mbox_12.html".
 		return "mbox_" + name + ".html";
 	}
 
 	public static void CreateMessageBoxHtmlFile( string filename, string body )
 	{
+		// The body is inserted without escaping, between a fixed header and the closing tags.
 		var header = "<html><body style=\"background-color: rgb( 227, 195, 124 ); font-family: 'Josefin Slab','ヒラギノ角ゴ Pro W3','Hiragino Kaku Gothic Pro','メイリオ',Meiryo,'ＭＳ Ｐゴシック',sans-serif;\">";
 		header += "<style type=\"text/css\">";
+		// The font size switches at a device width of 700px: 16px from 700 upward, and 12px at 699
+		// and below.
 		header += @"@media screen and (min-device-width: 700px){body{ font-size: 16px }}";
 		header += @"@media screen and (max-device-width: 699px){body{ font-size: 12px }}";
 		header += "</style>";
 		header += body + "</body></html>";
 
-		var filePath = System.IO.Path.Combine( SharePathManager.pvd.GetMBoxPath(), filename );
+		var filePath = System.IO.Path.Combine( SharePathManager.Instance.GetMBoxPath(), filename );
+		// With append set to false, an existing file with the same name is overwritten.
 		var sw = new System.IO.StreamWriter( filePath, false, System.Text.Encoding.UTF8 );
 		sw.Write( header );
 		sw.Close();
 	}
 
 	/// <summary>
-	/// メール:未読数 (as the last message list counted them)
+	/// メール:未読数
+	/// (as the last message list counted them)
 	/// </summary>
+	/// <returns></returns>
 	public static int GetUnReadMessages()
 	{
 		return _unread_message_count;
@@ -194,6 +202,8 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 	// 日時を戻す
 	public static System.DateTime UnixTimeToSystemDate( long unixTime )
 	{
+		// The seconds count from the UTC epoch and are then converted to local time. For example,
+		// 86400 is exactly one day after the epoch, shifted by the local offset.
 		return
 				( new System.DateTime( 1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc ) )
 						.AddSeconds( unixTime )
@@ -203,6 +213,8 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 	public static System.DateTime GetLastTime( System.DateTime nextTime )
 	{
 		System.DateTime lastNowTimeInt = ShareTime.qbn;
+		// Returns the earlier of ShareTime.qbn and nextTime. When the two are equal, nextTime is
+		// returned.
 		if ( lastNowTimeInt.CompareTo( nextTime ) < 0 )
 		{
 			return lastNowTimeInt;
@@ -278,8 +290,10 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 	//------------------------------------------------------------------
 
 	/// <summary>
-	/// Friend:そのIDのフレンドが登録済みか (from the last friend list)
+	/// Friend:そのIDのフレンドが登録済みか
+	/// (from the last friend list)
 	/// </summary>
+	/// <returns></returns>
 	public static bool IsFriend( int targetUserId )
 	{
 		var target = targetUserId;

@@ -96,18 +96,6 @@ public partial class TelretiaOnlineProc
 		isRatingInfoSet = false;
 	}
 
-	/// <summary>Sends the Lobi recording setting; cb gets the result when the answer is in.</summary>
-	static void _NotifyLobby(bool enable, Action<Share.SERVER_CODE> cb)
-	{
-		Instance.StartCoroutine(UserRequest(() => SELDANOR.User.setLobiRec(Instance, enable ? 0 : 1), cb));
-	}
-
-	/// <summary>Sends the Lobi recording status.</summary>
-	static IEnumerator _StatusLobby(int status, Action<Share.SERVER_CODE> cb)
-	{
-		yield return Instance.StartCoroutine(UserRequest(() => SELDANOR.User.setLobirecStatus(Instance, status), cb));
-	}
-
 	/// <summary>Logs in again (after a maintenance message on the title).</summary>
 	public static IEnumerator Title_WriteUserAuthentication(Action<Share.SERVER_CODE> onFinish, Action<Share.SERVER_CODE> onError)
 	{

@@ -456,9 +456,9 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
     {
         for( int i=0 ; i < ratingCesaLimitList.Length ; ++i )
         {
-            if( limittown < ratingCesaLimitList[i].townlevel )
+            if( limittown < ratingCesaLimitList[i].code )
             {
-                return ratingCesaLimitList[i].limitrate;
+                return ratingCesaLimitList[i].errorValue;
             }
         }
         return -1;
@@ -549,7 +549,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
         ///------------------------------------------------------------------------------
         /// ロビーレックオプション設定
         ///------------------------------------------------------------------------------
-        _NotifyLobby(enable, cb);
+        Instance.StartCoroutine(WebapiRecordToLobi(enable, cb));
 
         yield return 0;
     }
@@ -564,7 +564,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
         ///------------------------------------------------------------------------------
         yield return OnlineUtilty.StartCoroutineMultipul
             (new IEnumerator[] {
-				_StatusLobby(status, cb),
+				WebapiRecordStatusToLobi(status, cb),
 			});
 
         yield return 0;

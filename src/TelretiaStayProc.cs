@@ -375,7 +375,7 @@ public partial class TelretiaStayProc : SingletonMonoBehaviour<TelretiaStayProc>
 			if (gg != null) {
 				SwipeBattle sb = gg.GetComponent<SwipeBattle>();
 				if (sb != null) {
-					if (sb.isInitialized) {
+					if (sb.IsInitialized) {
 						PopStat();
 						EndLoadingProgress();
 					}
@@ -657,6 +657,7 @@ public partial class TelretiaStayProc : SingletonMonoBehaviour<TelretiaStayProc>
 			serverCommDone = true;
 			loadStarted = false;
 
+			GameDataHolder.Instance.SetupSharePlayerDataFromServer();
 			GameDataHolder.Instance.SetupTutorialStatus();
 
 		}
@@ -908,7 +909,7 @@ public partial class TelretiaStayProc : SingletonMonoBehaviour<TelretiaStayProc>
 			if (gg != null) {
 				SwipeBattle sb = gg.GetComponent<SwipeBattle>();
 				if (sb != null) {
-					if (sb.isInitialized && sb.isBattleStarted && sb.GetGameStat() == SwipeBattle.GameStat.Battle) {
+					if (sb.IsInitialized && sb.bStart && sb.GetGameStat() == SwipeBattle.GameStat.Battle) {
 						sb.SetApplicationPaused(pauseStatus);
 					}
 				}

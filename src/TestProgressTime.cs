@@ -16,11 +16,11 @@ public class TestProgressTime : MonoBehaviour {
     /// </summary>
     private void OnValidate() {
         if( editorOnly.start ) {
-            ShareTutorial.inst.GetNewGameTutorialData().oldTutorial = true;
+            ShareTutorial.Instance.GetNewGameTutorialData().oldTutorial = true;
             editorOnly.start = false;
         }
         if( editorOnly.stop ) {
-            ShareTutorial.inst.GetNewGameTutorialData().oldTutorial = false;
+            ShareTutorial.Instance.GetNewGameTutorialData().oldTutorial = false;
             editorOnly.stop = false;
         }
     }

@@ -7,14 +7,9 @@ using System.Collections.Generic;
 /// for its transform, vitality and damage data (each the same value as the member it forwards to).
 /// </summary>
 public partial class UnitBase : MonoBehaviour {
-	public Transform _transform { get { return TransformComponent; } }
 
-	public Transform qgr { get { return TransformComponent; } }
-	public Transform effectPoint { get { return TransformComponent; } }
 	/// <summary>バトルシーンのスクリプト(SwipeBattleScript).</summary>
 	public SwipeBattle qgn { get { return SwipeBattleScript; } }
-	/// <summary>ユニットタイプ(UnitType).</summary>
-	public Share.UNIT_TYPE qgp { get { return UnitType; } set { UnitType = value; } }
 	/// <summary>体力(vitality).</summary>
 	public float ike { get { return vitality; } set { vitality = value; } }
 

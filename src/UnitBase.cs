@@ -743,7 +743,7 @@ public partial class UnitBase : MonoBehaviour {
 		// first, before the target side is checked.
 		if(IsDead() ||
 			IsEffectUnit() ||
-			IsActiveRampartNo(SwipeBattleScript.InvasionPartNo) == false) {
+			IsActiveRampartNo(SwipeBattleScript.CurrentRampartNo) == false) {
 			return false;
 		}
 		// A decoy already under this effect is skipped, so the same effect does not apply twice.

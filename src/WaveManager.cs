@@ -538,8 +538,8 @@ public partial class WaveManager : MonoBehaviour
     IEnumerator SpawnNextWaveStart()
     {
         IsStartingNextWave = true;
-        if (battle.NextWaveDirector != null)
-            battle.NextWaveDirector.InitNextWave();
+        if (battle.forbiddenArea != null)
+            battle.forbiddenArea.InitNextWave();
 
         //スポーンからユニットが出撃するまで待機したいので
         //整列したスポーンポイントリスト

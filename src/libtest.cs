@@ -582,7 +582,7 @@ public class libtest : MonoBehaviour
         {
             yield return 0;
         }
-		if(SELDANOR.Shop.isError())
+		if(SELDANOR.Gacha.isError())
 		{
 			txt += "getGachaList error\n";
 		}
@@ -624,7 +624,7 @@ public class libtest : MonoBehaviour
         {
             yield return 0;
         }
-		if(SELDANOR.Shop.isError())
+		if(SELDANOR.BonusNpc.isError())
 		{
 			txt = "CheckBonus error\n";
 		}

@@ -35,7 +35,7 @@ namespace Gui
                 // both levels show "--".
                 Share.SpecialAttackParameterInfomation Sai = value != null ? value.SpecialAttackParam : null;
                 bool spExists = Sai != null;
-                mSpecialAttackName.text = spExists ? Sai.Name : "なし";
+                mSpecialAttackName.text = spExists ? Sai.name : "なし";
                 mSpecialAttackText.mText = spExists ? Sai.ExplainText : string.Empty;
                 string NotOpenedStr = string.Format("{0}--[-]", evrovel.unity.Utils.UILabelColorText(Pallet.NotOpenedSkillBackground));
                 // Level text is greyed until the unit is awake.

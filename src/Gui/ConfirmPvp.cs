@@ -231,7 +231,7 @@ namespace Gui
 			CastleData castle = ShareFactoryDB.Instance.GetCastleData();
 			// 変更直後はパーティからの上書きを行わせない
 			this.pageUpdated_ = false;
-			this.pageIndicator.setup(castle.partyNum, castle.currentParty + 1);
+			this.pageIndicator.setup(castle.partyNum, castle.campPartyIndex + 1);
 			this.ChangeParty.setRanking(this.Rank);
 			this.BasicParty.setRanking(this.Rank);
 		}

@@ -172,7 +172,7 @@ namespace Gui
 
 			// Pages are 1-based while party indices are 0-based. Stored party index 0 opens on
 			// page 1.
-			pageIndicator.setup((int)castle.partyNum, castle.partyIndex +1);
+			pageIndicator.setup((int)castle.partyNum, castle.campPartyIndex +1);
 				
 			_currentViewRaidParty.setPartyIndex(pageIndicator.currentIndex - 1);
 		}

@@ -161,7 +161,7 @@ namespace Gui {
 			// here.
 			requireFriendPoint = ShareExploreDB.pos.GetRequireFriendPointByDifficulty(exploreListData.resistDifficulty);
 
-			var have = SharePlayerDB.Instance.GetPlayerData().fp;
+			var have = SharePlayerDB.Instance.GetPlayerData().FriendPoint;
 			bool possessFp = have >= requireFriendPoint;
 			var title = "フレンドポイント消費確認";
 			

@@ -156,7 +156,7 @@ namespace Gui
         {
             this.factoryBaseData = f;
             this.updateLvInfo();
-            this.CanLvUp = f.CanLvUp;
+            this.CanLvUp = f.CanLevelUp;
             this.updateMaxLvState();
             this.updateCondition();
             this.updateLvUpState();
@@ -210,7 +210,7 @@ namespace Gui
             GUI_TownB_AlertBasic alert = GUI_TownB_AlertWindowEx.Instance.realContents.alertBasicC;
 
             int castleRank = ShareFactoryDB.Instance.GetCastleData().rank;
-            if (castleRank < this.factoryBaseData.requireCastleRank)
+            if (castleRank < this.factoryBaseData.RequiredFame)
             {
                 string timeHeader = "国家ランクが足りません";
 
@@ -323,12 +323,12 @@ namespace Gui
             int castleLevel = ShareFactoryDB.Instance.GetCastleData().rank;
             int gold = SharePlayerDB.Instance.GetPlayerData().gold;
 
-            this.labelCastleRank.text = string.Format(format, ((castleLevel < this.factoryBaseData.requireCastleRank) ? requireColor : levelColor), this.factoryBaseData.requireCastleRank);
+            this.labelCastleRank.text = string.Format(format, ((castleLevel < this.factoryBaseData.RequiredFame) ? requireColor : levelColor), this.factoryBaseData.RequiredFame);
 
             this.LvUpCostText.text = string.Format(format, ((gold < this.factoryBaseData.NeedGold) ? requireColor : levelColor), this.factoryBaseData.NeedGold);
 
             // null is passed through to ShareUtils.ToTimeString as its second argument.
-            this.labelRequireTime.text = ShareUtils.ToTimeString(this.factoryBaseData.timeForLvup, null);
+            this.labelRequireTime.text = ShareUtils.ToTimeString(this.factoryBaseData.DefaultTime, null);
         }
 
         private void updateLvUpState()
@@ -336,7 +336,7 @@ namespace Gui
             foreach (UISprite mog in this.mogList)
             {
                 // The sprites show when the facility can level up or is already at maximum level.
-                mog.gameObject.SetActive(this.factoryBaseData.IsLvUpable || this.factoryBaseData.IsMaximumLevel);
+                mog.gameObject.SetActive(this.factoryBaseData.CanLevelUp || this.factoryBaseData.IsMaximumLevel);
             }
         }
     }

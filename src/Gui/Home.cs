@@ -93,7 +93,7 @@ namespace Gui
 			// The communication indicator stays on until the helper list arrives, and every path
 			// through the callback switches it off again before anything else happens.
 			SingletonBase<GUI_ServerCommunicate>.Instance.show = true;
-			ShareQuestDB.Inst.GetHelperAsync((Share.HelperTroopsData[] result, SERVER_CODE code) => {
+			ShareQuestDB.Instance.GetHelperAsync((Share.HelperTroopsData[] result, SERVER_CODE code) => {
 				SingletonBase<GUI_ServerCommunicate>.Instance.show = false;
 				if (code != SERVER_CODE.SUCCESS)
 				{
@@ -515,7 +515,7 @@ namespace Gui
 
 		public bool checkStoreOver()
 		{
-			if( ShareTroopsDB.Inst.IsStoreOverTroopsData() ){
+			if( ShareTroopsDB.Instance.IsStoreOverTroopsData() ){
 				invisibleSubMenuEmptyArea();
 
 				GUI_TownB_AlertTroopsDataOver troopsOverAlert = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertTroopsDataOver;
@@ -540,7 +540,7 @@ namespace Gui
 				// is shown, even if items are over too.
 				return false;
 			}
-			if( ShareItemDB.Inst.IsStoreOverItemData() ){
+			if( ShareItemDB.Instance.IsStoreOverItemData() ){
 				invisibleSubMenuEmptyArea();
 
 				GUI_TownB_AlertItemDataOver itemOverAlert = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertItemDataOver;
@@ -571,7 +571,7 @@ namespace Gui
 
 		public void showPvp( bool afterWhiteout = false )
 		{
-			PvpTutorialData data = ShareTutorial.Inst.GetPvpTutorialData();
+			PvpTutorialData data = ShareTutorial.Instance.GetPvpTutorialData();
 			// When the tutorial is fully cleared but the started flag is unset, the proxy is told
 			// false and no PvP screen opens. Every other state opens it.
 			if(data.isAllClear && !data.isStarted)

@@ -222,12 +222,12 @@ public class HomeBonus : MonoBehaviour {
 
 		while ( true ) {
 
-			if ( bonus.stopTime < ShareTime.Now ) {
+			if ( bonus.endTime < ShareTime.Now ) {
 				timeOut ();
 				break;
 			}
 
-			var left = bonus.stopTime - ShareTime.Now;
+			var left = bonus.endTime - ShareTime.Now;
 			// Days are not counted, so a remainder of a day or more shows only its hours part.
 			var min = left.Hours * 60 + left.Minutes;
 			var sec = left.Seconds;

@@ -81,8 +81,8 @@ public class HomeButtonAttribute : Attribute
 	}
 
 	/// <summary>
-	/// Reads the HomeButtonAttribute on the enum field; returns null when the field carries none,
-	/// as every member shown here does.
+	/// Reads the HomeButtonAttribute on the enum field. The members' display names are not in the
+	/// first commit (no member carries one): the member's own name stands in for it.
 	/// </summary>
 	public static HomeButtonAttribute GetAttr ( HomeButtonType type ) {
 		var t = typeof ( HomeButtonType );
@@ -90,7 +90,7 @@ public class HomeButtonAttribute : Attribute
 
 		return Attribute.GetCustomAttribute (
 			t.GetField ( name ),
-			typeof ( HomeButtonAttribute ) ) as HomeButtonAttribute;
+			typeof ( HomeButtonAttribute ) ) as HomeButtonAttribute ?? new HomeButtonAttribute ( name );
 	}
 }
 }

@@ -106,12 +106,12 @@ namespace Gui
 
             // The format groups thousands and still prints "0" for zero, e.g. 1234567 becomes
             // "1,234,567".
-            labelZeny.text   = player.zeny.ToString( "#,###0" );
+            labelZeny.text   = player.Gold.ToString( "#,###0" );
             // Turns red from 999999999 upward as a sign that the stored amount is at its cap;
             // medals do the same at 999999.
-            labelZeny.color  = player.zeny < 999999999 ? Color.white : Color.red;
-            labelMedal.text  = player.medal.ToString( "#,###0" );
-            labelMedal.color = player.medal < 999999 ? Color.white : Color.red;
+            labelZeny.color  = player.Gold < 999999999 ? Color.white : Color.red;
+            labelMedal.text  = player.VsMedal.ToString( "#,###0" );
+            labelMedal.color = player.VsMedal < 999999 ? Color.white : Color.red;
 
             // Points above the castle maximum are allowed and shown in cyan instead of white.
             Color colorPoint = player.Stamina <= castle.MaxWspirit ? Color.white : Color.cyan;

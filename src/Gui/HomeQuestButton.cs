@@ -105,12 +105,12 @@ namespace Gui
 		private void updateStaminaInfo()
 		{
 			SharePlayerData player = SharePlayerDB.Instance.GetPlayerData();
-			int staminaMax = ShareFactoryDB.Instance.GetCastleData().stamina;
+			int staminaMax = ShareFactoryDB.Instance.GetCastleData().MaxStamina;
 			// Stamina above the maximum, for example from items, is drawn in cyan.
-			Color col = (player.wSp <= staminaMax) ? Color.white : Color.cyan;
-			staminaText.text = string.Format("{0}{1}[-]/{2}", evrovel.unity.Utils.UILabelColorText(col), player.wSp, staminaMax);
+			Color col = (player.Stamina <= staminaMax) ? Color.white : Color.cyan;
+			staminaText.text = string.Format("{0}{1}[-]/{2}", evrovel.unity.Utils.UILabelColorText(col), player.Stamina, staminaMax);
 			
-			IsRemaining24 = (player.wSp < staminaMax);
+			IsRemaining24 = (player.Stamina < staminaMax);
 			
 			// Starts the countdown when stamina drops below max and stops it at max. At most one
 			// counter runs at a time.
@@ -128,7 +128,7 @@ namespace Gui
 			SharePlayerData data = SharePlayerDB.Instance.GetPlayerData();
 			wait = new WaitForSeconds(detailWaitTime);
 			do {
-				TimeSpan ts = data.recoverTime - ShareTime.systemTime;
+				TimeSpan ts = data.LastStaminaRecoverDate - ShareTime.Now;
 
 				// Days are dropped. The value is capped at 99:59, so 1h45m10s shows as 99:59 and
 				// 0h5m3s shows as 05:03.

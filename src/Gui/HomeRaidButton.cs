@@ -78,7 +78,7 @@ namespace Gui
 		{
 			RaidHomeInformation ri = ShareRaid.Instance.GetHomeInfo();
 			WaitForSeconds wait = new WaitForSeconds(1.0f);
-			while (ShareTime.systemTime < ri.AvailableTime) {
+			while (ShareTime.Now < ri.AvailableTime) {
 				yield return wait;
 			}
 			show(true);

@@ -70,17 +70,17 @@ namespace Gui {
 			ShareExploreDB.pos.GetParties();
 			// Every shared proxy has to point at the same dummy data before setupHome runs, or the
 			// screen is built from empty stores.
-			ShareDefenseDB.current.DummyData = dummyData;
-			ShareItemDB.current.dummyData = dummyData;
-			ShareSkillDB.current.dummyData = dummyData;
-			ShareTroopsDB.current.dummyData = dummyData;
+			ShareDefenseDB.Instance.DummyData = dummyData;
+			ShareItemDB.Instance.dummyData = dummyData;
+			ShareSkillDB.Instance.dummyData = dummyData;
+			ShareTroopsDB.Instance.dummyData = dummyData;
 			ShareFactoryDB.current.shareDummyData = dummyData;
 			SharePlayerDB.current.DummyData = dummyData;
 			ShareGacha.instance.dummyData = dummyData;
-			ShareFlagDB.current.dummyData = dummyData;
-			ShareMessageBox.current.DummyData = dummyData;
-			ShareTutorial.current.dummyData = dummyData;
-			SharePvp.current.DummyData = dummyData;
+			ShareFlagDB.Instance.dummyData = dummyData;
+			ShareMessageBox.Instance.DummyData = dummyData;
+			ShareTutorial.Instance.dummyData = dummyData;
+			SharePvp.Instance.DummyData = dummyData;
 			ShareHome.instance.dummyData = dummyData;
 			ShareShop.Instance.dummyData = dummyData;
 			ShareRaid.Instance.DummyData = dummyData;
@@ -89,14 +89,14 @@ namespace Gui {
 			GameDataHolder.Instance.Init();
 
 			// アイテム・素材在庫情報を初期化
-			ShareItemDB sharedItem = ShareItemDB.current;
-			var itemStore = dummyData.itemStore;
+			ShareItemDB sharedItem = ShareItemDB.Instance;
+			var itemStore = dummyData.StoreInfo;
 			sharedItem.weaponStoreList = itemStore.WeaponStoreList;
 			sharedItem.ticketStoreList = itemStore.TicketStoreList;
 			sharedItem.crystalList = itemStore.CrystalStoreList;
 			sharedItem.weaponMaterialStoreList = itemStore.WeaponMaterialStoreList;
 			sharedItem.evolutionMaterialStoreList = itemStore.EvolutionMaterialStoreList;
-			sharedItem.evolutionMaterialStoreList = dummyData.itemStore.EvolutionMaterialStoreList;
+			sharedItem.evolutionMaterialStoreList = dummyData.StoreInfo.EvolutionMaterialStoreList;
 
 			// ダミーデータで初期化
 			// 城レベスで上限に達しないように、上限値を決めうち
@@ -273,7 +273,7 @@ namespace Gui {
 				var fade = SingletonBase<GUI_TownB_Fade>.Instance;
 				fade.fadeout( 0.5f, () => {
 					Debug.Log( string.Format("Pvp Start : party index is {0}, opponent public user id is {1} ",
-					                         party_index , _opponent.puid ) );
+					                         party_index , _opponent.uuid ) );
 					fade.fadeIn( 0.5f , null );
 				});
 			};
@@ -300,14 +300,14 @@ namespace Gui {
 				var now = ShareTime.current;
 
 				// 自然回復
-				if (playerData.playerStamina < castleData.staminarMax && playerData.nextStaminaTime <= now) {
-					playerData.SetStamina(playerData.playerStamina + 1);
-					playerData.nextStaminaTime = now.AddSeconds(staminaHealIntervalSecDef);
+				if (playerData.Stamina < castleData.MaxStamina && playerData.LastStaminaRecoverDate <= now) {
+					playerData.SetStamina(playerData.Stamina + 1);
+					playerData.LastStaminaRecoverDate = now.AddSeconds(staminaHealIntervalSecDef);
 				}
 				// 自然回復
-				if (playerData.VsMedals < 3 && playerData.nextVsMedalTime <= now) {
-					playerData.SetVsMedal(playerData.VsMedals + 1);
-					playerData.nextVsMedalTime = now.AddSeconds(vsMedalHealIntervalSecDef);
+				if (playerData.VsMedal < 3 && playerData.LastVsMedalRecoverDate <= now) {
+					playerData.SetVsMedal(playerData.VsMedal + 1);
+					playerData.LastVsMedalRecoverDate = now.AddSeconds(vsMedalHealIntervalSecDef);
 				}
 
 				var sharedFactory = ShareFactoryDB.current;
@@ -325,14 +325,14 @@ namespace Gui {
 				}
 
 				// 生産室 ウェポン製造完了テスト
-				if (plantData.weaponState.state == PlantData.ProductionState.PRODUCING
-				    && plantData.weaponState.endTime < now) {
+				if (plantData.WeaponMaterial.State == PlantData.ProductionState.PRODUCING
+				    && plantData.WeaponMaterial.endTime < now) {
 					// false marks the weapon slot here. The gadget slot below passes true.
 					sharedFactory.NotifyCompletePlantResearch(false);
 				}
 
 				// 生産室 ガジェット製造完了テスト
-				if (plantData.NormalProductInfo.state == PlantData.ProductionState.PRODUCING
+				if (plantData.NormalProductInfo.State == PlantData.ProductionState.PRODUCING
 				    && plantData.NormalProductInfo.endTime < now) {
 					sharedFactory.NotifyCompletePlantResearch(true);
 				}

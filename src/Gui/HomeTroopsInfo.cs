@@ -68,7 +68,7 @@ namespace Gui
 				}
 				else if (info.troops.ࡔ)
 				{
-					color = Pallet.ARMY_LEVEL_COLOR_CAN_LVUP;
+					color = Pallet.greenL55;
 				}
 
 				levelText.text = string.Format(
@@ -390,7 +390,7 @@ namespace Gui
 
 			var sInfo = qzn.SpecialAttackParam;
 			// A special attack with a zero field or no info is shown as "--".
-			if (sInfo == null || sInfo.qbd == 0)
+			if (sInfo == null || sInfo.no == 0)
 			{
 				speAttackParam.text = "--";
 			}

@@ -66,7 +66,7 @@ namespace Gui
 
 		private void Start()
 		{
-			bool isFirstBattleEnded = ShareTutorial.pvp.GetPvpTutorialData().endTutorialFirstBattle;
+			bool isFirstBattleEnded = ShareTutorial.Instance.GetPvpTutorialData().endTutorialFirstBattle;
 
 			// Scaling happens only on collider clicks after the first battle has ended.
 			gameObject.GetComponent<GUI_BasicButtonAnimation>().scaleJustOnColliderClick = isFirstBattleEnded;

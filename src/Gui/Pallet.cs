@@ -69,9 +69,7 @@ namespace Gui
 		
 		// Colours the town's troop screens ask for by name (the names give the hue; the shades are plain picks).
 		public static Color ARMY_VALUE_COLOR { get { return Color.white; } }
-		public static Color ARMY_VALUE_COLOR_WITH_DELTA { get { return greenL55; } }
 		public static Color ARMY_LEVEL_COLOR_MAX { get { return Color.yellow; } }
-		public static Color ARMY_LEVEL_COLOR_CAN_LVUP { get { return greenL55; } }
 		public static Color FontColor { get { return Color.white; } }
 		public static Color NGFontColor { get { return Color.red; } }
 		public static Color LabelRed { get { return Color.red; } }
@@ -82,13 +80,9 @@ namespace Gui
 		public static Color normal { get { return Color.white; } }
 		public static Color rare { get { return Color.cyan; } }
 		public static Color max { get { return Color.yellow; } }
-		public static Color bonus { get { return greenL55; } }
-		public static Color up { get { return greenL55; } }
 		public static Color down { get { return Color.red; } }
 		public static Color lc { get { return Color.white; } }
 		public static Color sc { get { return Color.white; } }
-		public static Color mc { get { return greenL55; } }
-		public static Color le { get { return greenL55; } }
 		public static Color gold { get { return new Color32(255, 215, 0, 255); } }
 		public static Color orange { get { return new Color32(255, 165, 0, 255); } }
 

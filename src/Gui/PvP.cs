@@ -209,7 +209,7 @@ namespace Gui
 					}
 					else
 					{
-						var ticketInfo = ShareItemDB.Instance.GetTicketInfoByNo(vsTicket.ticketNo);
+						var ticketInfo = ShareItemDB.Instance.GetTicketInfoByNo(vsTicket.ItemNo);
 						var alert = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertConfirmBuy;
 						alert.showRecoverVsMedal(ticketInfo, () => {
 							root.getContents<SelectPvpPlayer>().showPvpPlayer();

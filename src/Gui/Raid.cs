@@ -335,7 +335,7 @@ namespace Gui
             // The back key records a return-to-town action, then closes the screen.
             _backNotifier = new BackNotifier(() =>
             {
-                ShareAction._Sgl.GameAction(Share.ACTION.BACK_TOWN);
+                ShareAction.Instance.GameAction(Share.ACTION.BACK_TOWN);
                 hide();
             }, false);
 
@@ -506,10 +506,10 @@ namespace Gui
         //--------------------------------------------------------
         bool checkVsMedalStore()
         {
-            var playerInfo = SharePlayerDB._Sgl.GetPlayerData();
+            var playerInfo = SharePlayerDB.Instance.GetPlayerData();
 
             // VSメダルが足りていれば問題なし
-            if (playerInfo.vsMedalNum > 0)
+            if (playerInfo.VsMedal > 0)
             {
                 return true;
             }
@@ -517,10 +517,10 @@ namespace Gui
             // VSメダルが足りない
             do
             {
-                var vsMedalStore = ShareItemDB._Sgl.GetVsMedalTicketStore();
+                var vsMedalStore = ShareItemDB.Instance.GetVsMedalTicketStore();
                 // With no stock (zero) in the store, the player is offered the shop. The dialog
                 // stays open (autoClose false) until the shop fades in or the player cancels.
-                if (vsMedalStore.storeNum == 0)
+                if (vsMedalStore.Count == 0)
                 {
                     // ストアに在庫なし
                     var confirm = GUI_TownB_AlertWindowEx.Instance.realContents.alertConfirmBasic;
@@ -541,7 +541,7 @@ namespace Gui
                     break;
                 }
 
-                var retire = ShareItemDB._Sgl.GetTicketInfoByNo(vsMedalStore.ticketNo);
+                var retire = ShareItemDB.Instance.GetTicketInfoByNo(vsMedalStore.ItemNo);
                 var buyConfirm = GUI_TownB_AlertWindowEx.Instance.realContents.alertConfirmBuy;
                 // Once medals are recovered with a ticket, the sortie confirmation opens directly.
                 buyConfirm.showRecoverVsMedal(retire, () =>

@@ -119,7 +119,7 @@ namespace Gui
 		{
 			// メダル情報取得
 			Share.SharePlayerData data = SharePlayerDB.Instance.GetPlayerData();
-			int medalCost = data.vsMedalNum;
+			int medalCost = data.VsMedal;
 
 			//色変更
 			Color medalNumColor;
@@ -171,7 +171,7 @@ namespace Gui
 			while (true)
 			{
 				// 回復までの残り時間
-				TimeSpan delta = data.vsRecoveryTime - ShareTime.Now;
+				TimeSpan delta = data.LastVsMedalRecoverDate - ShareTime.Now;
 
 				// Days are ignored and 100 minutes or more is capped, so the label stays within
 				// 99:59.

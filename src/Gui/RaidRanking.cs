@@ -220,12 +220,12 @@ namespace Gui
 				SingletonBase<GUI_ServerCommunicate>.Instance.show = false;
 
 				if (raid_code != Share.SERVER_RAID_CODE.OK || code != Share.SERVER_CODE.OK) {
-					ShareAction.API.GameAction (Share.ACTION.TAP);
+					ShareAction.Instance.GameAction (Share.ACTION.TAP);
 					SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC.showServerCommonError ((int)raid_code, code);
 					return;
 				}
 
-				ShareAction.API.GameAction (Share.ACTION.SELECT);
+				ShareAction.Instance.GameAction (Share.ACTION.SELECT);
 
 				this._rankingData = ranking;
 

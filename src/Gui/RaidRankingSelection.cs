@@ -97,7 +97,7 @@ namespace Gui
 
 		private void observeEvt () {
 			UIEventListener.Get (this._boxCollider.gameObject).onClick += (go) => {
-				ShareAction.API.GameAction (Share.ACTION.CLOSE);
+				ShareAction.Instance.GameAction (Share.ACTION.CLOSE);
 
 				this.hide();
 			};

@@ -346,8 +346,8 @@ namespace Gui
 		{
 			// The main content controller is created before Home, so Home can find it while it
 			// initialises.
-			setupPrefab<GUI_TownB_CreateAnimation> ();
 			setupPrefab<GUI_TownB_MainContentController> ();
+			setupPrefab<GUI_TownB_CreateAnimation> ();
 			Home home = setupPrefab<Home> ();
 			setupPrefab<HomeBackContents> ();
 			return home;

@@ -17,7 +17,7 @@ namespace Gui
 		{
 			// Only troops that cannot be powered up are stored; every other troop passes the first
 			// check.
-			limitTroopsUids = destTroops.Where(t => !t.CanPowerUp()).Select(a => a.qbs).ToArray();
+			limitTroopsUids = destTroops.Where(t => !t.CanPowerUp()).Select(a => a.UID).ToArray();
 		}
 
 		public override void updateUi(int page, TroopsData[] resource, GUI_TownB_UnitSimpleView[] display) 

@@ -52,7 +52,7 @@ namespace Gui
 			SingletonBase<GUI_TownB_SearchWaitWindow>.Instance.Show( true );
 			// The wait window stays up until either an error alert takes over or the fade-out
 			// after opening the contents hides it.
-			SharePvp.PvpInstance.GetPvpPlayersAsync(
+			SharePvp.Instance.GetPvpPlayersAsync(
 				( castleLevel, players, exec, battleCode, serverCode ) => {
 					_CastleLevel = castleLevel;
 					_ExecType = exec;
@@ -109,7 +109,7 @@ namespace Gui
 					// The communicating flag is held for the length of the cancel request and
 					// cleared before handling the result.
 					SingletonBase<GUI_ServerCommunicate>.Instance.show = true;
-					SharePvp.PvpInstance.CancelPvpBattleAsync(
+					SharePvp.Instance.CancelPvpBattleAsync(
 						( battleCode, serverCode ) => {
 							SingletonBase<GUI_ServerCommunicate>.Instance.show = false;
 							if ( battleCode != Share.SERVER_BATTLE_CODE.OK ||	serverCode != Share.SERVER_CODE.OK ) {
@@ -201,7 +201,7 @@ namespace Gui
 				func = (p) => { return p.reward ; };
 				break;
 			case Share.SORT_TYPE.RANK:
-				func = (p) => { return p.pvpAtackPoint; };
+				func = (p) => { return p.power; };
 				break;
 			case Share.SORT_TYPE.PVP_USER_ID:
 				func = (p) => { return p.userId; };

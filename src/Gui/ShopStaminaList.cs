@@ -47,7 +47,7 @@ namespace Gui
 			// スタミナ数
 			SharePlayerData playerData = SharePlayerDB.Instance.GetPlayerData();
 			// The cap of 999 is the same as the pre check in selectedItem.
-			m_Stamina		= playerData.ࡴ;
+			m_Stamina		= playerData.Stamina;
 			m_StaminaMax	= 999;
 		}
 
@@ -72,7 +72,7 @@ namespace Gui
 			// Checked on the client before confirming, for example 990 owned plus a 20 stamina
 			// item gives 1010, over 999, so the over limit alert is shown without asking the
 			// server.
-			if (999 < (playerData.ࡴ + rateStamina)) {
+			if (999 < (playerData.Stamina + rateStamina)) {
 				// スタミナ最大値を超えた場合
 				GUI_TownB_AlertBasic alert = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC;
 				alert.showShopError(Share.SERVER_SHOP_CODE.BUY_STAMINA_OVER);

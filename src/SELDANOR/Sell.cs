@@ -32,11 +32,6 @@ public class Sell : ManagerBase<Sell>
         mSellList.Add(WebAPI.makeSellItem(uIdx, 0, 0, 1));
     }
 
-    public static void AddSellListGuardians(long uIdx)
-    {
-        AddSellListGuardian(uIdx);
-    }
-
     public static void AddSellListWeapon(long weaponNo, int num)
     {
         mSellType = Share.SELL_TYPE.ITEM;

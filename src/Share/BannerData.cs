@@ -25,7 +25,6 @@ namespace Share
 			m_onSelect = onSelect;
 		}
 
-		public int index { get { return m_index; } }
 
 		/// <summary>the banner's picture: the bundle's main asset</summary>
 		public Texture2D texture { get { return (m_bundle != null) ? m_bundle.mainAsset as Texture2D : null; } }

@@ -34,15 +34,8 @@ namespace Share
 			this.endTime = endTime;
 		}
 
-		public BONUS_TYPE bonusType { get { return type; } set { type = value; } }
-		public BONUS_STATUS Status { get { return status; } set { status = value; } }
-		public BONUS_STATUS npcStatus { get { return status; } set { status = value; } }
 
 		/// <summary>when the NPC leaves</summary>
 		public DateTime endTime { get { return new DateTime(m_endTimeTicks); } set { m_endTimeTicks = value.Ticks; } }
-		public DateTime EndTime { get { return endTime; } set { endTime = value; } }
-		public DateTime endsDate { get { return endTime; } set { endTime = value; } }
-		public DateTime limitTime { get { return endTime; } }
-		public DateTime stopTime { get { return endTime; } }
 	}
 }

@@ -88,32 +88,16 @@ namespace Share
 		public int rank { get { return m_Rank; } }
 		public string playerName { get { return PlayerName; } set { m_PlayerName = value; } }
 		// more names of the values below (the max W spirit is the max stamina)
-		public int ࣉ { get { return m_Rank; } }
 		public int CastleLevel { get { return m_Level; } }
 		public int level { get { return m_Level; } }
-		public int BuildingLv { get { return m_Level; } }
-		public int castleLevel { get { return m_Level; } }
 		public string Name { get { return PlayerName; } set { m_PlayerName = value; } }
-		public string name { get { return PlayerName; } }
-		public string CastleName { get { return PlayerName; } }
-		public string NameOfCastle { get { return PlayerName; } }
-		public string str_CastleName { get { return PlayerName; } }
-		public int MaxStamina { get { return m_MaxWspirit; } }
-		public int maxStamina { get { return m_MaxWspirit; } }
-		public int baseStamina { get { return m_MaxWspirit; } }
-		public int stamina { get { return m_MaxWspirit; } }
-		public int staminaMax { get { return m_MaxWspirit; } }
-		public int staminarMax { get { return m_MaxWspirit; } }
 		public int stminaLimit { get { return m_MaxWspirit; } }
-		public int pqh { get { return m_MaxWspirit; } }
+		public int MaxStamina { get { return m_MaxWspirit; } }
 
 		/// <summary>the party chosen to go out (the edit screen sets it) and the number of parties</summary>
 		[SerializeField]
 		private int		m_CampPartyIndex	= 0;
 		public int campPartyIndex { get { return m_CampPartyIndex; } set { m_CampPartyIndex = value; } }
-		public int currentParty { get { return m_CampPartyIndex; } }
-		public int partyIndex { get { return m_CampPartyIndex; } }
-		public int troopsIndex { get { return m_CampPartyIndex; } }
 		public int partyNum { get { return ShareTroopsDB.PARTY_NUM; } }
 		public int maxPartyNum { get { return ShareTroopsDB.PARTY_NUM; } }
 		public int troopsCount { get { return ShareTroopsDB.PARTY_NUM; } }
@@ -322,7 +306,7 @@ namespace Share
 				{
 					// The player's recovery interval follows the rank's IntervalMinutes, for
 					// example 5 gives a five-minute interval.
-					playerData.RecoveryInterval = TimeSpan.FromMinutes(IntervalMinutes);
+					playerData.StaminaRecoverInterval = TimeSpan.FromMinutes(IntervalMinutes);
 				}
 			}
 
@@ -438,11 +422,8 @@ namespace Share
 		public int needFame { get { return m_Fame; } }
 		// the values under the names GameDataHolder copies a rank's information with (in the
 		// constructor's order), and the max W spirit as the max stamina
-		public int ࠍ { get { return m_Rank; } }
 		public int pqr { get { return m_CastleLevel; } }
-		public int ࢌ { get { return m_MaxWspirit; } }
 		public int ࡊ { get { return m_Wspirit; } }
-		public int ࠐ { get { return m_Fame; } }
 		public int ࢴ { get { return m_NumberOfDojo; } }
 		public int pqt { get { return m_MaxPlantCount; } }
 		public int ࢲ { get { return m_IntervalMinutes; } }

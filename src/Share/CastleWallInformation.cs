@@ -74,7 +74,6 @@ namespace Share
 				m_slotLeaderIndex = value;
 			}
 		}
-		public int	LeaderIndex		{ get { return SlotLeaderIndex; } set { SlotLeaderIndex = value; } }
 		public int	leader			{ get { return SlotLeaderIndex; } set { SlotLeaderIndex = value; } }
 		public int GetLeaderPos() { return SlotLeaderIndex; }
 		[System.Obsolete( "Use DefenseInformation.GetCastleWallAdditionHp instead." )]

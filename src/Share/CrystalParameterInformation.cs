@@ -56,17 +56,11 @@ namespace Share
 		public int NoPlant { get { return this.noPlant; } }
 		public int DefenseGuardianNo { get { return this._defenseGuardianNo; } }
 		// more names of the values in this class
-		public int No { get { return this._noCrystal; } }
-		public int ID { get { return this._noCrystal; } }
 		public int crystalUid { get { return this._noCrystal; } }
-		public int uid { get { return this._noCrystal; } }
 		public int guardianId { get { return this._defenseGuardianNo; } }
-		public GuardianInformation status { get { return this.DefenseGuardianInfo; } }
-		public ItemMaterialParameterInformation[] freezeMaterialInfo { get { return this.MaterialInfos; } }
-		public int LV { get { return this.UnlockLevel; } }
 		public GuardianInformation DefenseGuardianInfo
 		{
-			get { return ShareDefenseDB.DefenseDB.GetGuardianInfoByNo(_defenseGuardianNo); }
+			get { return ShareDefenseDB.Instance.GetGuardianInfoByNo(_defenseGuardianNo); }
 		}
 
 		/// <summary>稀少価値</summary>
@@ -115,7 +109,7 @@ namespace Share
 		public int UnlockLevel
 		{
 			// This is a lookup made on every read and is not cached.
-			get { return ShareFactoryDB.FactoryDB.GetEnablePlantLevel(NoPlant); }
+			get { return ShareFactoryDB.INSTANCE.GetEnablePlantLevel(NoPlant); }
 		}
 
 

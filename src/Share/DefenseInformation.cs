@@ -184,14 +184,14 @@ namespace Share
 			wallIndex = -1;
 			troopsIndex = -1;
 
-			var wallInfo = this.FirstOrDefault(w => (w.LeaderIndex != -1));
+			var wallInfo = this.FirstOrDefault(w => (w.SlotLeaderIndex != -1));
 			if (wallInfo == null)
 			{
 				return false;
 			}
 
 			wallIndex = wallInfo.WallIndex;
-			troopsIndex = wallInfo.LeaderIndex;
+			troopsIndex = wallInfo.SlotLeaderIndex;
 			return true;
 		}
 
@@ -204,7 +204,7 @@ namespace Share
 				CastleWallInformation wallInfo = mWallInfoSet[wall];
 				// Only one wall can hold the leader; every other wall is reset to -1, which means
 				// no leader.
-				wallInfo.LeaderIndex = (wall == wallIndex) ? troopsIndex : -1;
+				wallInfo.SlotLeaderIndex = (wall == wallIndex) ? troopsIndex : -1;
 			}
 		}
 

@@ -58,7 +58,7 @@ namespace Share
 				case DROP_TYPE.TROOPS				: SetTroops(dropId);												break;
 				case DROP_TYPE.WEAPON				: if(ShareItemDB.ItemDB.GetWeaponParamInfoByNo(dropId) != null) SetWeapon(dropId); break;
 				// Crystals are checked against the guardian table, not against a crystal table.
-				case DROP_TYPE.CRYSTAL				: if(ShareDefenseDB.DefenseDB.GetGuardianInfoByNo(dropId) != null) SetCrystal(dropId, dropLevel);									break;
+				case DROP_TYPE.CRYSTAL				: if(ShareDefenseDB.Instance.GetGuardianInfoByNo(dropId) != null) SetCrystal(dropId, dropLevel);									break;
 				case DROP_TYPE.WEAPON_MATERIAL		: if(ShareItemDB.ItemDB.GetWeaponMaterialInfoByNo(dropId) != null) SetWeaponMaterial(dropId);			break;
 				case DROP_TYPE.TICKET				: if(ShareItemDB.ItemDB.GetTicketInfoByNo(dropId) != null) SetTicket(dropId);			break;
 			}
@@ -145,13 +145,13 @@ namespace Share
 				//ドロップしている項目が兵士ならば兵士テーブルからレアリティを検索する
 				if(ExistDropTroops)
 				{
-					var troops = ShareTroopsDB.TroopsDB.GetTroopsInfoByNo(DropTroopsNo);
+					var troops = ShareTroopsDB.Instance.GetTroopsInfoByNo(DropTroopsNo);
 					return (troops != null) ? troops.PLVMaster.Rarity : RARITY.N;
 				}
 				//ドロップしている項目がガーディアンならばガーディアンテーブルからレアリティを検索する
 				if(ExistDropCrystal)
 				{
-					var guardian = ShareDefenseDB.DefenseDB.GetGuardianInfoByNo(DropCrystalNo);
+					var guardian = ShareDefenseDB.Instance.GetGuardianInfoByNo(DropCrystalNo);
 					return (guardian != null) ? guardian.Rarity : RARITY.UR;
 				}
 				var itemDB = ShareItemDB.ItemDB;
@@ -261,7 +261,7 @@ namespace Share
 			int checkNo = troopsNo;
 
 			this._dropType = DROP_TYPE.TROOPS;
-			var noList = ShareTroopsDB.TroopsDB.GetExistTroopsNos(null);
+			var noList = ShareTroopsDB.Instance.GetExistTroopsNos(null);
 			int max = 1;
 			// An unknown troop number becomes 0 with a max level of 1. For a known troop, num is
 			// treated as a level and clamped to 0 through the troop's max level with no limit
@@ -272,7 +272,7 @@ namespace Share
 			}
 			else
 			{
-				var troopsData = ShareTroopsDB.TroopsDB.GetTroopsInfoByNo(checkNo);
+				var troopsData = ShareTroopsDB.Instance.GetTroopsInfoByNo(checkNo);
 				max = troopsData.PLVMaster.GetMaxLevelByLimitExceedCount(0);
 			}
 			this._itemId = checkNo;

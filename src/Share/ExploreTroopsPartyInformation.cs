@@ -34,7 +34,6 @@ namespace Share
 		public string strSpName;
 		public int spIcon;
 		public string strSpInfo;
-		public EXPLORE_STATUS ࡉ { get { return status; } set { status = value; } }
 		
 		public EXPLORE_STATUS status {
 			get {

@@ -83,12 +83,7 @@ namespace Share
 		}
 		public int level { get { return m_CurrentLevel; } }
 		// more names of the values below
-		public bool CanLvUp { get { return CanLevelUp; } }
-		public bool IsLvUpable { get { return CanLevelUp; } }
 		public bool IsMaximumLevel { get { return IsNextLevelNone; } }
-		public int requireCastleRank { get { return RequiredFame; } }
-		public TimeSpan timeForLvup { get { return DefaultTime; } }
-		public TimeSpan requireTime { get { return DefaultTime; } }
 		public DateTime endTime { get { return LevelUpEndTime; } set { LevelUpEndTime = value; } }
 		public bool isProducting { get { return IsLevelUp; } }
 
@@ -141,7 +136,7 @@ namespace Share
 			{
 				DateTime endTime = LevelUpEndTime;
 				TimeSpan defaultTime = DefaultTime;
-				DateTime currentTime = ShareTime.DateTimeFromUtc;
+				DateTime currentTime = ShareTime.Now;
 
 				// Until the tutorial flag is set, the full base time is shown instead of a live
 				// countdown.

@@ -35,12 +35,7 @@ namespace Share
 		public string Name { get { return m_name; } }
 		public int Level { get { return m_level; } }
 		public DateTime LogInTime { get { return new DateTime(m_loginTimeTicks); } }
-		public int TroopsId { get { return m_troopsId; } }
-		public int TroopsLevel { get { return m_troopsLevel; } }
-		public int SkillLevel { get { return m_skillLevel; } }
-		public int CostumeId { get { return m_costumeId; } }
 		public bool IsNew { get { return m_isNew; } set { m_isNew = value; } }
-		public int WeaponId { get { return m_weaponId; } }
 		// The friend screens' values (GUI_TownB_Friend, FriendInfoViewBase): the title, the
 		// leader's kind, evolved or not.
 		/// <summary>A title a player may wear (its name and first text line).</summary>

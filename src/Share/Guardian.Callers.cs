@@ -64,7 +64,7 @@ namespace Share
 		/// <summary>the skill's text with its value put in</summary>
 		public string FormattedText(int value)
 		{
-			return string.Format(Format ?? string.Empty, value);
+			return string.Format(m_format ?? string.Empty, value);
 		}
 	}
 }

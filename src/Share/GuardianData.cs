@@ -32,24 +32,11 @@ namespace Share
 		public int						No		{ get { return m_no; } }
 		public GuardianParameterInformation	Param	{ get { return m_params; } }
 		// The callers read the uid, number and parameters under these names too.
-		public int						UID		{ get { return m_uid; } }
-		public int						uid		{ get { return m_uid; } }
-		public int						uId		{ get { return m_uid; } }
-		public int						uIdx	{ get { return m_uid; } }
 		public int						dataNo	{ get { return m_uid; } }
-		public int						RefIndex	{ get { return m_uid; } }
-		public int						GuardianNo	{ get { return m_no; } }
-		public int						guardianNo	{ get { return m_no; } }
+		public int						UID		{ get { return m_uid; } }
 		public GuardianParameterInformation	GuardianParameter	{ get { return m_params; } }
-		public int						UniqueId	{ get { return m_uid; } }
-		public int						userGuardianID	{ get { return m_uid; } }
 		public int						id		{ get { return m_no; } }
-		public int						guardianId	{ get { return m_no; } }
-		public int						guardianTypeID	{ get { return m_no; } }
-		/// <summary>the guardian's number: 0 for the blank guardian a wave without one holds</summary>
-		public int						MemberLevel	{ get { return m_no; } }
-		public GuardianParameterInformation	Params	{ get { return m_params; } }
-		public GuardianParameterInformation	GuardianPara	{ get { return m_params; } }
+		public int						GuardianNo	{ get { return m_no; } }
 
 		/// <summary>守護神データ情報の守護神番号のから守護神db上のデータの取得</summary>
 		public GuardianInformation GuardianDBData{
@@ -70,7 +57,6 @@ namespace Share
 			get { return m_expireTime;		}
 			set { m_expireTime = value;	}
 		}
-		public System.DateTime AvailabilityTime { get { return UpdateExpireTime; } set { UpdateExpireTime = value; } }
 	}
 
     /// <summary>アプリ内で使用する守護神編成情報を示すクラス</summary>
@@ -134,8 +120,6 @@ namespace Share
         public int AdjustedBaseAttack { get { return (int)(m_baseAttack * (m_adjustInfo.AtkPercentage / 100f)); } }
         public int CurrentHp { get { return BaseHp + AdjustedBaseHp; } }
         public int CurrenAttack { get { return BaseAttack + AdjustedBaseAttack; } }
-        public int Hp { get { return CurrentHp; } }
-        public int Attack { get { return CurrenAttack; } }
         public float AdjustedBaseSkillCoolTime
         {
             get

@@ -58,14 +58,9 @@ namespace Share
 		public PERSONALITY			Personality			{ get { return m_personality; } }
 		// more names of the values above
 		public int					id					{ get { return m_no; } }
-		public int					no					{ get { return m_no; } }
-		public int					dataNo				{ get { return m_no; } }
 		public string				guardianName		{ get { return m_name; } }
-		public string				displayName			{ get { return m_name; } }
 		public int					baseHp				{ get { return m_baseHp; } }
 		public int					baseAttackNum		{ get { return m_baseAttack; } }
-		public int					Hp					{ get { return m_baseHp; } }
-		public int					Attack				{ get { return m_baseAttack; } }
 		public PERSONALITY			personality			{ get { return m_personality; } }
 
 		public GuardianData			GuardianData {

@@ -34,7 +34,6 @@ namespace Share
 		public int No { get { return m_no; } }
 		public GUARDIAN_SKILL_TYPE SkillType { get { return m_skillType; } }
 		public string Name { get { return m_name; } }
-		public string Format { get { return m_format; } }
 		/// <summary>a skill of rarity 0 or below is not given to guardians</summary>
 		public int Rarity { get { return m_rarity; } set { m_rarity = value; } }
 	}

@@ -42,10 +42,8 @@ namespace Share
 		}
 
 		public int HelperIndex { get { return m_helperIndex; } }
-		public int friendCode { get { return m_helperIndex; } }
 		public int RefIndex { get { return m_refIndex; } }
 		public int TroopsId { get { return m_troopsId; } }
-		public int GeneralNo { get { return m_troopsId; } }
 		public int Level { get { return m_level; } }
 		public int SkillLevel { get { return m_skillLevel; } }
 		public int OutfitId { get { return m_outfitId; } }

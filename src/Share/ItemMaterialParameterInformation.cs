@@ -79,18 +79,11 @@ namespace Share
 		public int materialNo { get { return this._noMaterial; } }
 		public int MaterialNo { get { return this._noMaterial; } }
 		public int MaterialID { get { return this._noMaterial; } }
-		public int No { get { return this._noMaterial; } }
 		public int no { get { return this._noMaterial; } }
 		public RARITY rarity { get { return this._rarity; } }
 		public string name { get { return this._name; } }
-		public string itemName { get { return this._name; } }
 		public ITEM_TYPE itemType { get { return this._itemType; } }
 		public ITEM_TYPE type { get { return this._itemType; } }
-		public int dataNo { get { return this._noMaterial; } }
-		public int itemId { get { return this._noMaterial; } }
-		public int nItemSID { get { return this._noMaterial; } }
-		public string materialName { get { return this._name; } }
-		public string str_Name { get { return this._name; } }
 		public int rank { get { return (int)this._rarity; } }
 		public string BonusDesc { get { return this._BonusDesc; } }
 	}

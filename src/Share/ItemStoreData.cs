@@ -20,6 +20,7 @@ namespace Share
 		[SerializeField]
 		private ITEM_TYPE itemType;
 		public int itemNo { get { return this.noItemStore; } }
+		public int ItemNo { get { return this.noItemStore; } }
 		[SerializeField]
 		private int crystalNo;
 
@@ -54,18 +55,11 @@ namespace Share
 		public int Amount { get { return this.amount; } }
 		public ITEM_TYPE ItemType { get { return this.itemType; } }
 		// The callers read the item's number and amount under these names too.
-		public int ItemNo { get { return this.noItemStore; } }
 		public int num { get { return this.amount; } }
-		public int count { get { return this.amount; } }
 		public int Count { get { return this.amount; } }
-		public int no { get { return this.noItemStore; } }
+		public int count { get { return this.amount; } }
 		public int dataNo { get { return this.noItemStore; } }
-		public int ticketNo { get { return this.noItemStore; } }
 		public int _itemHaveNum { get { return this.amount; } }
-		public int store { get { return this.amount; } }
-		public int storeNum { get { return this.amount; } }
-		public int ptg { get { return this.amount; } }
-		public SUCCESS_GRADE _itemGrade { get { return this.Grade; } }
 
 		public SUCCESS_GRADE Grade
 		{

@@ -183,7 +183,7 @@ namespace Share
             {
                 DateTime endTime = ProductionEndTime;
                 TimeSpan currentTime = ProductionTime;
-                DateTime defaultTime = ShareTime.DateTimeFromUtc;
+                DateTime defaultTime = ShareTime.Now;
 
                 if (!ShareTutorial.Instance.GetNewGameTutorialData().isCompleted)
                 {
@@ -225,7 +225,6 @@ namespace Share
 		// normal slot weapon materials)
 		public ProductionInformation Guardian { get { return m_RailwayProduct; } }
 		public ProductionInformation WeaponMaterial { get { return m_NormalProduct; } }
-		public ProductionInformation weaponState { get { return m_NormalProduct; } }
 
 		/// <summary>
 		/// 研究所工場の施設データ情報を更新して設定する
@@ -412,7 +411,7 @@ namespace Share
 						return RequireTime;
 					}
 				
-					TimeSpan remainTime = EndDate - ShareTime.DateTimeFromUtc;
+					TimeSpan remainTime = EndDate - ShareTime.Now;
 					if(remainTime < TimeSpan.Zero) { remainTime = TimeSpan.Zero; }
 	
 					return remainTime;
@@ -422,9 +421,7 @@ namespace Share
 			/// <summary>
 			/// 生産状態
 			/// </summary>
-			public ProductionState state { get { return State; } }
 			public DateTime endTime { get { return EndDate; } }
-			public DateTime EndTime { get { return EndDate; } }
 
 			public ProductionState State
 			{

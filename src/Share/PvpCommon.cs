@@ -533,7 +533,7 @@ namespace Share
 			{
 				get
 				{
-					return this.m_Guardian != null && this.m_Guardian.MemberLevel != 0;
+					return this.m_Guardian != null && this.m_Guardian.GuardianNo != 0;
 				}
 			}
 

@@ -31,14 +31,10 @@ namespace Share
 
 		public int userId { get { return m_userId; } }
 		public int uuid { get { return m_uuid; } }
-		public int puid { get { return m_uuid; } }
 		public string name { get { return m_name; } }
 		public int lv { get { return m_level; } }
 		public int leaderTroopsId { get { return m_leaderTroopsId; } }
 		public int power { get { return m_power; } }
-		public int pvpAtackPoint { get { return m_power; } }
-		/// <summary>the clan's uid (-1: no clan)</summary>
-		public int clanUid { get { return m_clanUid; } }
 		public bool isMyRoom { get { return m_isMyRoom; } }
 		public bool isNgUnit { get { return m_isNgUnit; } }
 		public int ranking { get; set; }

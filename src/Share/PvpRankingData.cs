@@ -39,14 +39,12 @@ namespace Share
 			m_isOwn = isOwn;
 		}
 
-		public int deckNo { get { return m_deckNo; } }
 		public int ranking { get { return m_rank; } }
 		public int score { get { return m_score; } }
 		public string battleRating1 { get { return m_score.ToString("#,##0"); } }
 		public int userId { get { return m_userId; } }
 		public string name { get { return m_name; } }
 		public int level { get { return m_level; } }
-		public int troopsId { get { return m_troopsId; } }
 		public bool IsOwn { get { return m_isOwn; } }
 		/// <summary>The player's shown troop (GUI_TownB_PvpRankingData), looked up by its number.</summary>
 		public TroopsInformation pvp { get { return ShareTroopsDB.ࡉ.GetTroopsInfoByNo(m_troopsId); } }

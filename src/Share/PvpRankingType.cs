@@ -37,8 +37,6 @@ namespace Share
 
 		public int InitType { get { return m_id; } }
 		public string text { get { return m_name; } }
-		public int icon { get { return m_icon; } }
-		public int pointType { get { return m_pointType; } }
 		public PvpRankingFilter[] rankingFilters { get { return m_rankingFilters; } }
 
 		/// <summary>the chosen page choice</summary>

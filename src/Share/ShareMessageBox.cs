@@ -8,9 +8,7 @@ using System.Linq;
 public class ShareMessageBox
 {
 	// The callers reach the one instance under these names too.
-	public static ShareMessageBox current { get { return Instance; } }
 	public static ShareMessageBox getInstance { get { return Instance; } }
-	public static ShareMessageBox msgBox { get { return Instance; } }
 
     #region インスタンス化
 
@@ -324,15 +322,9 @@ public class MessageData
     public bool IsOpen { get { return isRead; } set { isRead = value; } }
     public bool showNewIcon_flag { get { return !isRead; } }
     public int messageId { get { return Id; } }
-    public string messageText { get { return Body; } }
-    public System.DateTime writingTime { get { return Date; } }
     public RECEIVED_ITEM_TYPE pItem { get { return ItemType; } }
-    public RECEIVED_ITEM_TYPE puz { get { return ItemType; } }
     public int itemData1 { get { return ItemId; } }
-    public int pva { get { return ItemId; } }
     public int itemData2 { get { return ItemNum; } }
-    public int pvb { get { return ItemNum; } }
-    public int pItemAdd { get { return ItemNum; } }
 
     /// <summary>削除できるかどうか</summary>
     public bool IsDeletable

@@ -8,11 +8,8 @@ public class SharePlayerDB
 {
 	// The callers reach the one instance under these names too.
 	public static SharePlayerDB INSTANCE { get { return Instance; } }
-	public static SharePlayerDB ShareUserDB { get { return Instance; } }
-	public static SharePlayerDB _Sgl { get { return Instance; } }
 	public static SharePlayerDB current { get { return Instance; } }
 	public static SharePlayerDB mInstance { get { return Instance; } }
-	public static SharePlayerDB pos { get { return Instance; } }
 
     #region インスタンス化
 
@@ -285,7 +282,7 @@ public partial class SharePlayerData
     {
         // The stamina cap comes from the castle data, not from MaxCount. SetStamina clamps to 999,
         // so a castle cap above 999 can never be reached.
-        get { return stamina >= ShareFactoryDB.Instance.GetCastleData().pqh; }
+        get { return stamina >= ShareFactoryDB.Instance.GetCastleData().MaxStamina; }
     }
 
     /// <summary>ゴールドの所持量</summary>
@@ -348,55 +345,12 @@ public partial class SharePlayerData
         get { return staminaRecoverInterval.ToTimeSpan(); }
         set { staminaRecoverInterval.setTimeSpan( value ); }
     }
-    public System.TimeSpan RecoveryInterval { get { return StaminaRecoverInterval; } set { StaminaRecoverInterval = value; } }
 
     // The callers read the values above under these names too. The stored recovery dates are the
     // next recovery times (UpdateRecover*Date moves them one interval on).
-    public int zeny { get { return Gold; } }
-    public int _mGold { get { return Gold; } }
-    public int rGOLD { get { return Gold; } }
-    public int ࢱ { get { return Gold; } }
     public int GetGold() { return Gold; }
-    public int ability { get { return Jewel; } }
-    public int ࡼ { get { return Jewel; } }
-    public int spiritStone { get { return Jewel; } }
     public int GetJewel() { return Jewel; }
-    public int fp { get { return FriendPoint; } }
-    public int pvm { get { return FriendPoint; } }
     public int GetFriendPoint() { return FriendPoint; }
-    public int medal { get { return VsMedal; } }
-    public int Medal { get { return VsMedal; } }
-    public int VsMedals { get { return VsMedal; } }
-    public int vsMedalNum { get { return VsMedal; } }
-    public bool IsVsMedalMax { get { return IsMaxVsMedal; } }
-    public int CurrentStamina { get { return Stamina; } }
-    public int playerStamina { get { return Stamina; } }
-    public int wSp { get { return Stamina; } }
-    public int ࡴ { get { return Stamina; } }
-    public bool IsStaminaFull { get { return IsMaxStamina; } }
-    public int GuardianStoreNum { get { return MaxGuardianStoreNum; } }
-    public int guardianMaxNum { get { return MaxGuardianStoreNum; } }
-    public int itemMaxNum { get { return MaxItemStoreNum; } }
-    public int maxitemNum { get { return MaxItemStoreNum; } }
-    public int troopsMaxNum { get { return MaxTroopsStoreNum; } }
-    public bool isRegistBirth { get { return IsRegistedBirth; } }
-    public int _fid { get { return PlayerId; } }
-    public int user_code { get { return PlayerId; } }
-    public int rank { get { return Age; } }
-    public int rankLevel { get { return Age; } }
-    public int ChargeTotal { get { return PurchasedAmount; } }
-    public System.DateTime staminaRecoverTime { get { return LastStaminaRecoverDate; } }
-    public System.DateTime nextRecoveryTime { get { return LastStaminaRecoverDate; } }
-    public System.DateTime recoverTime { get { return LastStaminaRecoverDate; } }
-    public System.DateTime nextStaminaTime { get { return LastStaminaRecoverDate; } set { LastStaminaRecoverDate = value; } }
-    public System.DateTime vsMedalRecoverTime { get { return LastVsMedalRecoverDate; } }
-    public System.DateTime vsRecoveryTime { get { return LastVsMedalRecoverDate; } }
-    public System.DateTime NextMedalRecoveryTime { get { return LastVsMedalRecoverDate; } }
-    public System.DateTime nextVsMedalTime { get { return LastVsMedalRecoverDate; } set { LastVsMedalRecoverDate = value; } }
-    public System.DateTime VsMedalRecoveryTime { get { return LastVsMedalRecoverDate; } set { LastVsMedalRecoverDate = value; } }
-    public System.TimeSpan VsMedalAutoRecoveryTime { get { return VsMedalRecoverInterval; } }
-    public System.DateTime pvj { get { return LastVsMedalRecoverDate; } set { LastVsMedalRecoverDate = value; } }
-    public System.DateTime ࡓ { get { return LastStaminaRecoverDate; } set { LastStaminaRecoverDate = value; } }
 
     /// <summary>スタミナ回復時刻</summary>
     /// <value>スタミナ回復時刻</value>

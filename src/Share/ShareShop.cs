@@ -120,14 +120,14 @@ public class ShareShop
 		SharePlayerData player = SharePlayerDB.Instance.GetPlayerData();
 
 		// 誕生日未登録の場合は上限なし
-		if( player.isRegistBirth == false )
+		if( player.IsRegistedBirth == false )
 		{
 			// -1 means no cap, and callers filter only when the value is 0 or more.
 			// GetJewelItemListAsync stops unregistered players before it asks for this.
 			return -1;
 		}
 
-		return GetLimitPurchasedAmount(player.rankLevel);
+		return GetLimitPurchasedAmount(player.Age);
 	}
 	#endregion
 
@@ -342,7 +342,7 @@ public class ShareShop
 
 		// The birth check comes before the online switch, so unregistered players get
 		// UNREGIST_BIRTH with a null list in both modes.
-		if( !player.isRegistBirth ) 
+		if( !player.IsRegistedBirth ) 
 		{															
 			callback(null, SERVER_CHARGE_CODE.UNREGIST_BIRTH, SERVER_CODE.OK);
 			return;
@@ -636,9 +636,9 @@ public class ShareShop
 			//拡張枠を増やす
 			switch( data.frameType )
 			{
-			case ShopStoreFrameData.FRAME_TYPE.TROOPS	: player.SetMaxTroopsStoreNum(player.troopsMaxNum+data.v);		break;
-			case ShopStoreFrameData.FRAME_TYPE.ITEM		: player.SetMaxItemStoreNum(player.itemMaxNum+data.v);			break;
-			case ShopStoreFrameData.FRAME_TYPE.GUARDIAN	: player.SetMaxGuardianStoreNum(player.guardianMaxNum+data.v);	break;
+			case ShopStoreFrameData.FRAME_TYPE.TROOPS	: player.SetMaxTroopsStoreNum(player.MaxTroopsStoreNum+data.v);		break;
+			case ShopStoreFrameData.FRAME_TYPE.ITEM		: player.SetMaxItemStoreNum(player.MaxItemStoreNum+data.v);			break;
+			case ShopStoreFrameData.FRAME_TYPE.GUARDIAN	: player.SetMaxGuardianStoreNum(player.MaxGuardianStoreNum+data.v);	break;
 			}
 
 			action( SERVER_SHOP_CODE.OK, SERVER_CODE.OK );
@@ -681,7 +681,7 @@ public class ShareShop
 
 			}
 			// Stamina is set to maxStamina, not added to, whichever way it was paid for.
-			player.SetStamina(ShareFactoryDB.Instance.GetCastleData().maxStamina);
+			player.SetStamina(ShareFactoryDB.Instance.GetCastleData().MaxStamina);
 			
 			action( SERVER_SHOP_CODE.OK, SERVER_CODE.OK );
 		}
@@ -698,7 +698,7 @@ public class ShareShop
 		var castleData = ShareFactoryDB.Instance.GetCastleData();
 		// Floating division, then the cast truncates. With maxStamina 75 and rate 30, 22.5 becomes
 		// 22.
-		return (int)(castleData.maxStamina * ( rate / 100.0 ));
+		return (int)(castleData.MaxStamina * ( rate / 100.0 ));
 	}
 
 

@@ -94,19 +94,9 @@ namespace Share
 		public static DateTime NowTime { get { return Now; } }
 		public static DateTime qbn { get { return Now; } }
 		public static DateTime current { get { return Now; } }
-		public static DateTime CurrentTime { get { return Now; } }
-		public static DateTime CurrentUtcTime { get { return Now; } }
-		public static DateTime DateTimeFromUtc { get { return Now; } }
-		public static DateTime UTCNow { get { return Now; } }
-		public static DateTime Server { get { return Now; } }
-		public static DateTime serverTime { get { return Now; } }
-		public static DateTime dateTime { get { return Now; } }
-		public static DateTime systemTime { get { return Now; } }
 		public static DateTime instance { get { return Now; } }
-		public static DateTime clt_now { get { return Now; } }
 		public static DateTime minimumTime { get { return Now; } }
 		public static DateTime DAYTIME00 { get { return Now; } }
-		public static DateTime EndTime { get { return Now; } }
 
 		/// <summary>The server's current date at midnight.</summary>
 		public static DateTime Today { get { return Now.Date; } }

@@ -37,13 +37,5 @@ namespace Share
 			this.levelUpID = levelUpID;
 		}
 
-		public int SpecialAttackNo { get { return no; } }
-		public int SpecialAttackID { get { return no; } }
-		public int SpecialAttackParamID { get { return no; } }
-		public int specialAttackParameterId { get { return no; } }
-		public int qbd { get { return no; } }
-		public int qbh { get { return SkillMaxLevel; } }
-		public string Name { get { return name; } }
-		public string effectText { get { return ExplainText; } }
 	}
 }

@@ -25,9 +25,6 @@ namespace Share
 			m_shortenMinutes = shortenMinutes;
 		}
 
-		public int MinMinutes { get { return m_minMinutes; } }
-		public int MaxMinutes { get { return m_maxMinutes; } }
-		public int ShortenMinutes { get { return m_shortenMinutes; } }
 
 		/// <summary>
 		/// Jewels needed to finish a wait of ts at once: the remaining minutes (a started minute

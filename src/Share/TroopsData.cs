@@ -58,18 +58,15 @@ namespace Share
 
 		// uid
 		public int UID { get { return m_uid; } set { m_uid = value; } }
-		public int qbs { get { return m_uid; } set { m_uid = value; } }
 
 		// lock
 		public bool IsLock { get { return m_isLock; } set { m_isLock = value; } }
 
 		// date the troop was received
 		public DateTime ReceiveDate { get { return new DateTime(m_receiveDateTicks); } set { m_receiveDateTicks = value.Ticks; } }
-		public DateTime ࠚ { get { return ReceiveDate; } set { ReceiveDate = value; } }
 
 		// limit exceeds done
 		public int LimitExceedCount { get { return m_limitExceedCount; } set { m_limitExceedCount = value; } }
-		public int limitExceedCount { get { return m_limitExceedCount; } set { m_limitExceedCount = value; } }
 
 		// level
 		public int Level { get { return m_level; } set { m_level = value; } }
@@ -144,7 +141,6 @@ namespace Share
 		[UnityEngine.SerializeField]
 		int m_hp;
 
-		public int attack { get { return m_attack; } set { m_attack = value; } }
 		public int _atk { get { return m_attack; } set { m_attack = value; } }
 		public int Attack { get { return m_attack; } set { m_attack = value; } }
 		public int _def { get { return m_defence; } set { m_defence = value; } }
@@ -153,13 +149,8 @@ namespace Share
 		public int Hp { get { return m_hp; } set { m_hp = value; } }
 
 		// more names of the values above
-		public int _mTroopsUniqId { get { return m_uid; } }
-		public int deckNo { get { return m_uid; } set { m_uid = value; } }
-		public DateTime availablityTime { get { return ReceiveDate; } set { ReceiveDate = value; } }
 		public TroopsInformation troopsInformation { get { return this; } }
 		public TroopsInformation defaultTroopsData { get { return this; } }
-		public int baseId { get { return TroopsNo; } }
-		public int GeneralNo { get { return TroopsNo; } }
 		public ELEMENT_TYPE Element { get { return PLVMaster.ElementType; } }
 		public int ConsumeDP { get { return PLVMaster.Cost; } }
 

@@ -26,9 +26,6 @@ namespace Share
 
 		string[] m_vsMessages = new string[0];
 
-		/// <summary>the lines the troop says in PvP</summary>
-		public string[] VSMessages { get { return m_vsMessages; } }
-
 		public void SetVSMessages(string[] messages)
 		{
 			m_vsMessages = messages ?? new string[0];

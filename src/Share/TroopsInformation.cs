@@ -39,7 +39,6 @@ namespace Share
 		public TroopsInformation troopsLevelData { get { return this; } }
 
 		public TroopsDetailParameterInformation ࢢ { get { return m_detail; } set { m_detail = value; } }
-		public TroopsDetailParameterInformation TroopsData { get { return m_detail; } }
 
 		/// <summary>the troop's special attack, when it has one</summary>
 		public SpecialAttackParameterInfomation SpecialAttackParam { get { return m_specialAttack; } set { m_specialAttack = value; } }

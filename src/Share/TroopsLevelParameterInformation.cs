@@ -21,9 +21,6 @@ namespace Share
 		public int MaxVitalityAdd;
 		public int BasePopulationAdd;
 
-		public LEVEL_TYPE qdb { get { return LevelType; } set { LevelType = value; } }
-		public int ࡳ { get { return LvTypeSubIndex; } set { LvTypeSubIndex = value; } }
-		public int qdc { get { return Level; } set { Level = value; } }
 		/// <summary>The experience the level needs (the level-up detail shows it).</summary>
 	}
 }

@@ -50,9 +50,6 @@ namespace Share
 			return MaxLevel + count * LEVEL_UP_PER_LIMIT_EXCEED;
 		}
 
-		public RARITY qcm { get { return Rarity; } set { Rarity = value; } }
-		public int qcs { get { return maxCornerCount; } set { maxCornerCount = value; } }
-		public ELEMENT_TYPE Element { get { return ElementType; } }
 
 		/// <summary>a troop kind is never a boss (bosses are guardians, which have their own master data)</summary>
 		public bool isBossType { get { return false; } }

@@ -146,7 +146,7 @@ public class VersusDefenseTeamData
 		// 遠征中の防衛出撃など敵部隊生成時defInfo = null
 		if(defInfo == null){
 			defInfo = db.GetDefenseInfo();
-			if(mArmyLv == 0)mArmyLv = ShareFactoryDB.GetDB().GetCastleData().BuildingLv;
+			if(mArmyLv == 0)mArmyLv = ShareFactoryDB.GetDB().GetCastleData().CastleLevel;
 			if(mDefLv == 0)mDefLv = ShareFactoryDB.GetDB().GetDefenseData().level;
 		}
 		// Levels are floored at 1 whether or not defInfo was given.

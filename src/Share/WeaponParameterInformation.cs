@@ -105,15 +105,9 @@ namespace Share
 		public int WeaponNo { get { return this._noWeapon; } }
 		public int weaponNo { get { return this._noWeapon; } }
 		public int WeaponId { get { return this._noWeapon; } }
-		public int no { get { return this._noWeapon; } }
-		public int dataNo { get { return this._noWeapon; } }
-		public int m_ID { get { return this._noWeapon; } }
-		public int nId { get { return this._noWeapon; } }
 		public string weaponName { get { return this.name; } }
-		public string str_Name { get { return this.name; } }
 		public string sentence { get { return this.description; } }
 		public WEAPON_TYPE SlotType { get { return this._type; } }
-		public WEAPON_TYPE weaponType { get { return this._type; } }
 		public ELEMENT_TYPE weaponElement { get { return this.element; } }
 		public ELEMENT_TYPE mainElementType { get { return this.element; } }
 		public SUCCESS_GRADE weaponGrade { get { return this._grade; } }

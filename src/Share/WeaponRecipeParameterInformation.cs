@@ -55,18 +55,8 @@ namespace Share
 		// other names the callers read these values under: GameDataHolder builds a recipe from
 		// (weapon no, materials, production gold, barracks level), one recipe per weapon no
 		public int ID { get { return this._noWeapon; } }
-		public int recipeNo { get { return this._noWeapon; } }
-		public int weaponRecipeId { get { return this._noWeapon; } }
-		public int weapon { get { return this._noWeapon; } }
-		public WeaponParameterInformation Weapon { get { return WeaponInfo; } }
-		public int[] WeaponMaterialNos { get { return NoItemMaterials; } }
-		public int[] useMaterialNos { get { return NoItemMaterials; } }
 		public int Gold { get { return this.crystalNo; } }
-		public int needGold { get { return this.crystalNo; } }
-		public int price { get { return this.crystalNo; } }
-		public int Price { get { return this.crystalNo; } }
 		public int barracksLevel { get { return this.wood; } }
-		public int NeedLevel { get { return this.wood; } }
 		/// <summary>武器情報(遅延読み込み)</summary>
 		public WeaponParameterInformation WeaponInfo
 		{

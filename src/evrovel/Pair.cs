@@ -14,8 +14,6 @@ namespace evrovel
 			this.second = second;
 		}
 
-		public T1 _1 { get { return first; } set { first = value; } }
-		public T2 _2 { get { return second; } set { second = value; } }
 	}
 
 	public static class Pair

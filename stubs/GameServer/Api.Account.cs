@@ -9,36 +9,16 @@ namespace GameServer
 {
 	public sealed partial class Server
 	{
-		private void RegisterAccount()
-		{
-			m_Api["getUUID"] = GetUuid;
-			m_Api["getNativeToken"] = GetNativeToken;
-			m_Api["gateway.native.session.create"] = CreateNativeSession;
-			m_Api["makeUserAcnt"] = MakeUserAcnt;
-			m_Api["getAccessToken"] = GetAccessToken;
-			m_Api["chkGeneric"] = ChkGeneric;
-			m_Api["getResListFileURL"] = GetResListFileUrl;
-			m_Api["setUserProfile"] = SetUserProfile;
-			m_Api["chkNGWord"] = ChkNgWord;
-			m_Api["makeUserInit"] = MakeUserInit;
-			m_Api["setTutorialStep"] = SetTutorialStep;
-			m_Api["getTransferInfo"] = c => Url(c, "transfer");
-			m_Api["getBridgeRegInfo"] = c => Url(c, "bridge/" + c.NeedPlayer().PublicUserId);
-			m_Api["getSupportInfo"] = c => new Dictionary<string, object> { { "supportUrl", c.ApiBase + "support/" + c.NeedPlayer().PublicUserId } };
-			m_Api["setLobirecStatus"] = SetLobirecStatus;
-			RegisterFriend();
-			RegisterMessage();
-			RegisterGacha();
-			RegisterFacility();
-			RegisterQuest();
-			RegisterTroops();
-			RegisterExplore();
-			RegisterProduct();
-			RegisterShop();
-			RegisterPvp();
-			RegisterRaid();
-		}
+		[Api("getTransferInfo")]
+		private Dictionary<string, object> GetTransferInfo(Call c) => Url(c, "transfer");
 
+		[Api("getBridgeRegInfo")]
+		private Dictionary<string, object> GetBridgeRegInfo(Call c) => Url(c, "bridge/" + c.NeedPlayer().PublicUserId);
+
+		[Api("getSupportInfo")]
+		private Dictionary<string, object> GetSupportInfo(Call c) => new Dictionary<string, object> { { "supportUrl", c.ApiBase + "support/" + c.NeedPlayer().PublicUserId } };
+
+		[Api("getUUID")]
 		private Dictionary<string, object> GetUuid(Call c)
 		{
 			string uuid = Guid.NewGuid().ToString();
@@ -46,60 +26,46 @@ namespace GameServer
 			return new Dictionary<string, object> { { "UUID", uuid } };
 		}
 
+		[Api("getNativeToken")]
 		private Dictionary<string, object> GetNativeToken(Call c)
 		{
 			string psession = c.Header("X-MUGENAI-psession");
-			if (psession.Length == 0)
-			{
-				throw new ApiError(990102, "no psession");
-			}
+			Refuse(psession.Length == 0, 990102, "no psession");
 			string token = Guid.NewGuid().ToString("N");
 			World.NativeTokens[token] = psession;
 			return new Dictionary<string, object> { { "nativeToken", token } };
 		}
 
+		[Api("gateway.native.session.create")]
 		private Dictionary<string, object> CreateNativeSession(Call c)
 		{
 			string uuid = c.Str("UUID");
 			string token = c.Str("nativeToken");
-			if (!World.Uuids.Contains(uuid) || !World.NativeTokens.ContainsKey(token))
-			{
-				throw new ApiError(990102, "unknown UUID or native token");
-			}
+			Refuse(!World.Uuids.Contains(uuid) || !World.NativeTokens.ContainsKey(token), 990102, "unknown UUID or native token");
 			string id = Guid.NewGuid().ToString("N");
 			World.Sessions[id] = new NativeSession { Uuid = uuid, NativeToken = token };
 			return new Dictionary<string, object> { { "nativeSessionId", id } };
 		}
 
+		[Api("makeUserAcnt")]
 		private Dictionary<string, object> MakeUserAcnt(Call c)
 		{
 			NativeSession session;
-			if (!World.Sessions.TryGetValue(c.Str("nativeSessionId"), out session))
-			{
-				throw new ApiError(110401, "unknown native session");
-			}
-			if (World.PlayersByUuid.ContainsKey(session.Uuid))
-			{
-				throw new ApiError(110403, "a user exists for this UUID");
-			}
+			Refuse(!World.Sessions.TryGetValue(c.Str("nativeSessionId"), out session), 110401, "unknown native session");
+			Refuse(World.PlayersByUuid.ContainsKey(session.Uuid), 110403, "a user exists for this UUID");
 			PlayerData p = new PlayerData { PublicUserId = World.NextPublicUserId++, Uuid = session.Uuid, PushToken = c.Str("pushToken") };
 			World.PlayersByUuid[p.Uuid] = p;
 			World.PlayersById[p.PublicUserId] = p;
 			return new Dictionary<string, object> { { "publicUserId", p.PublicUserId } };
 		}
 
+		[Api("getAccessToken")]
 		private Dictionary<string, object> GetAccessToken(Call c)
 		{
 			NativeSession session;
-			if (!World.Sessions.TryGetValue(c.Str("nativeSessionId"), out session))
-			{
-				throw new ApiError(110501, "unknown native session");
-			}
+			Refuse(!World.Sessions.TryGetValue(c.Str("nativeSessionId"), out session), 110501, "unknown native session");
 			PlayerData p;
-			if (!World.PlayersByUuid.TryGetValue(session.Uuid, out p))
-			{
-				throw new ApiError(110502, "no user for this UUID");
-			}
+			Refuse(!World.PlayersByUuid.TryGetValue(session.Uuid, out p), 110502, "no user for this UUID");
 			World.PlayersByToken.Remove(p.AccessToken);
 			p.AccessToken = Guid.NewGuid().ToString("N");
 			p.NativeToken = session.NativeToken;
@@ -109,6 +75,7 @@ namespace GameServer
 		}
 
 		/// <summary>The generic sections (SELDANOR.Generic): "all" or the sections named, comma separated.</summary>
+		[Api("chkGeneric")]
 		private Dictionary<string, object> ChkGeneric(Call c)
 		{
 			PlayerData p = c.NeedPlayer();
@@ -120,6 +87,11 @@ namespace GameServer
 				{ "friend", q => new Dictionary<string, object> { { "requestCnt", q.Applying.Count }, { "acceptCnt", q.Requests.Count } } },
 				{ "troops", TroopsSection },
 				{ "offenseParty", OffensePartySection },
+				{ "defenseParty", DefensePartySection },
+				{ "guardian", GuardianSection },
+				{ "weapon", q => ItemSection(q.Weapons) },
+				{ "weaponMaterial", q => ItemSection(q.WeaponMaterials) },
+				{ "evolutionMaterial", q => ItemSection(q.EvolutionMaterials) },
 				{ "slot", q => new Dictionary<string, object> { { "itemMax", q.ItemMax }, { "troopsMax", q.TroopsMax }, { "guardianMax", q.GuardianMax }, { "offensePartyMax", World.PartyLimit } } }
 			};
 			Dictionary<string, object> answer = new Dictionary<string, object>();
@@ -184,12 +156,14 @@ namespace GameServer
 			};
 		}
 
+		[Api("getResListFileURL")]
 		private Dictionary<string, object> GetResListFileUrl(Call c)
 		{
 			return new Dictionary<string, object> { { "resListFileURL", c.ApiBase + "resList/" + World.ResVersion + "/bundle.lst" } };
 		}
 
 		/// <summary>registType 1: the user name; 2: home town and living area; 3: the whole profile.</summary>
+		[Api("setUserProfile")]
 		private Dictionary<string, object> SetUserProfile(Call c)
 		{
 			PlayerData p = c.NeedPlayer();
@@ -199,42 +173,18 @@ namespace GameServer
 			int living = c.Int("livingAreaNo");
 			if (registType == 1 || registType == 3)
 			{
-				if (userName.Length == 0)
-				{
-					throw new ApiError(110701, "user name not entered");
-				}
-				if (World.HasNgLetter(userName))
-				{
-					throw new ApiError(110704, "user name holds a forbidden letter");
-				}
-				if (World.HasNgWord(userName))
-				{
-					throw new ApiError(110705, "user name holds an NG word");
-				}
+				Refuse(userName.Length == 0, 110701, "user name not entered");
+				Refuse(World.HasNgLetter(userName), 110704, "user name holds a forbidden letter");
+				Refuse(World.HasNgWord(userName), 110705, "user name holds an NG word");
 			}
 			if (registType == 2 || registType == 3)
 			{
-				if (homeTown == 0)
-				{
-					throw new ApiError(110702, "home town not entered");
-				}
-				if (living == 0)
-				{
-					throw new ApiError(110703, "living area not entered");
-				}
-				if (homeTown < 0 || homeTown > World.AreaCount)
-				{
-					throw new ApiError(110706, "no such home town");
-				}
-				if (living < 0 || living > World.AreaCount)
-				{
-					throw new ApiError(110707, "no such living area");
-				}
+				Refuse(homeTown == 0, 110702, "home town not entered");
+				Refuse(living == 0, 110703, "living area not entered");
+				Refuse(homeTown < 0 || homeTown > World.AreaCount, 110706, "no such home town");
+				Refuse(living < 0 || living > World.AreaCount, 110707, "no such living area");
 			}
-			if (registType < 1 || registType > 3)
-			{
-				throw new ApiError(990102, "registType");
-			}
+			Refuse(registType < 1 || registType > 3, 990102, "registType");
 			if (registType != 2)
 			{
 				p.UserName = userName;
@@ -248,29 +198,22 @@ namespace GameServer
 			return new Dictionary<string, object> { { "user", p.UserJson() } };
 		}
 
+		[Api("chkNGWord")]
 		private Dictionary<string, object> ChkNgWord(Call c)
 		{
 			c.NeedPlayer();
 			string word = c.Str("chkWord");
-			if (World.HasNgWord(word))
-			{
-				throw new ApiError(111001, "NG word");
-			}
-			if (World.HasNgLetter(word))
-			{
-				throw new ApiError(111002, "forbidden letter");
-			}
+			Refuse(World.HasNgWord(word), 111001, "NG word");
+			Refuse(World.HasNgLetter(word), 111002, "forbidden letter");
 			return new Dictionary<string, object>();
 		}
 
 		/// <summary>The first setup of a user once the profile is in: refused (110901) before it is.</summary>
+		[Api("makeUserInit")]
 		private Dictionary<string, object> MakeUserInit(Call c)
 		{
 			PlayerData p = c.NeedPlayer();
-			if (p.UserName.Length == 0 || p.HomeTownAreaNo == 0 || p.LivingAreaNo == 0)
-			{
-				throw new ApiError(110901, "profile not set");
-			}
+			Refuse(p.UserName.Length == 0 || p.HomeTownAreaNo == 0 || p.LivingAreaNo == 0, 110901, "profile not set");
 			p.IsMakeUserInit = 1;
 			p.Messages.Add(new MessageData
 			{
@@ -285,6 +228,7 @@ namespace GameServer
 			return new Dictionary<string, object> { { "user", p.UserJson() } };
 		}
 
+		[Api("setTutorialStep")]
 		private Dictionary<string, object> SetTutorialStep(Call c)
 		{
 			PlayerData p = c.NeedPlayer();
@@ -292,6 +236,7 @@ namespace GameServer
 			return new Dictionary<string, object> { { "user", p.UserJson() } };
 		}
 
+		[Api("setLobirecStatus")]
 		private Dictionary<string, object> SetLobirecStatus(Call c)
 		{
 			c.NeedPlayer().LobirecStatus = c.Int("recType");

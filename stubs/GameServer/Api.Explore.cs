@@ -1,5 +1,5 @@
 // Stand-in for the game server: the explorations (getExploreList, getExploreHelperList, setExploreParty,
-// setExploreTutorialDone, startExplore, skipExplore, endExplore, cancelExplore) of the normal type, timed by the
+// setExploreTutorialDone, startExplore, skipExplore, endExplore, cancelExplore, setExploreSupport) of the normal type, timed by the
 // World's clock and refused with the client's 2302xx, 2303xx, 2305xx and 2308xx codes. exploreStatus: 0 free,
 // 1 under way, 2 finished.
 using System;
@@ -9,17 +9,11 @@ namespace GameServer
 {
 	public sealed partial class Server
 	{
-		private void RegisterExplore()
-		{
-			m_Api["getExploreList"] = GetExploreList;
-			m_Api["getExploreHelperList"] = GetExploreHelperList;
-			m_Api["setExploreParty"] = c => SetExploreParty(c, false);
-			m_Api["setExploreTutorialDone"] = c => SetExploreParty(c, true);
-			m_Api["startExplore"] = StartExplore;
-			m_Api["skipExplore"] = SkipExplore;
-			m_Api["endExplore"] = EndExplore;
-			m_Api["cancelExplore"] = CancelExplore;
-		}
+		[Api("setExploreParty")]
+		private Dictionary<string, object> SetExploreParty(Call c) => SetExploreParty(c, false);
+
+		[Api("setExploreTutorialDone")]
+		private Dictionary<string, object> SetExploreTutorialDone(Call c) => SetExploreParty(c, true);
 
 		private static ExploreData ExploreAt(PlayerData p, int exploreId, int spotId)
 		{
@@ -33,6 +27,7 @@ namespace GameServer
 			return null;
 		}
 
+		[Api("getExploreList")]
 		private Dictionary<string, object> GetExploreList(Call c)
 		{
 			PlayerData p = c.NeedPlayer();
@@ -70,6 +65,7 @@ namespace GameServer
 			};
 		}
 
+		[Api("getExploreHelperList")]
 		private Dictionary<string, object> GetExploreHelperList(Call c)
 		{
 			Dictionary<string, object> answer = GetHelperList(c);
@@ -89,33 +85,21 @@ namespace GameServer
 		{
 			PlayerData p = c.NeedPlayer();
 			int code = tutorial ? 230800 : 230600;
-			if (tutorial && p.ExploreTutorialStatus != 0)
-			{
-				throw new ApiError(230805, "tutorial already done");
-			}
+			Refuse(tutorial && p.ExploreTutorialStatus != 0, 230805, "tutorial already done");
 			Dictionary<int, long[]> parties = new Dictionary<int, long[]>();
 			foreach (object o in List(c, "partyList"))
 			{
 				Dictionary<string, object> item = o as Dictionary<string, object>;
-				if (item == null)
-				{
-					throw new ApiError(code + 2, "partyList");
-				}
+				Refuse(item == null, code + 2, "partyList");
 				long[] members = { Idx(item, "leaderUTroopsIdx"), Idx(item, "subUTroopsIdx1"), Idx(item, "subUTroopsIdx2"), Idx(item, "subUTroopsIdx3"), Idx(item, "subUTroopsIdx4") };
 				foreach (long m in members)
 				{
-					if (m != 0 && !p.Troops.Exists(t => t.UTroopsIdx == m))
-					{
-						throw new ApiError(code + 2, "troops not held");
-					}
+					Refuse(m != 0 && !p.Troops.Exists(t => t.UTroopsIdx == m), code + 2, "troops not held");
 				}
 				int id = (int)Idx(item, "partyId");
 				foreach (ExploreData e in p.Explores.Values)
 				{
-					if (e.PartyNo == id)
-					{
-						throw new ApiError(tutorial ? code + 3 : code + 5, "party exploring");
-					}
+					Refuse(e.PartyNo == id, tutorial ? code + 3 : code + 5, "party exploring");
 				}
 				parties[id] = members;
 			}
@@ -131,36 +115,22 @@ namespace GameServer
 			return new Dictionary<string, object>();
 		}
 
+		[Api("startExplore")]
 		private Dictionary<string, object> StartExplore(Call c)
 		{
 			PlayerData p = c.NeedPlayer();
 			int exploreId = c.Int("exploreId");
 			int spot = c.Int("exploreSpotId");
 			int partyNo = c.Int("partyNo");
-			if (exploreId != 1 || spot < 1 || spot > World.ExploreSpots)
-			{
-				throw new ApiError(230201, "no such exploration");
-			}
-			if (ExploreAt(p, exploreId, spot) != null)
-			{
-				throw new ApiError(230202, "exploring this spot");
-			}
+			Refuse(exploreId != 1 || spot < 1 || spot > World.ExploreSpots, 230201, "no such exploration");
+			Refuse(ExploreAt(p, exploreId, spot) != null, 230202, "exploring this spot");
 			foreach (ExploreData e in p.Explores.Values)
 			{
-				if (e.PartyNo == partyNo)
-				{
-					throw new ApiError(230204, "party exploring");
-				}
+				Refuse(e.PartyNo == partyNo, 230204, "party exploring");
 			}
-			if (!p.ExploreParties.ContainsKey(partyNo))
-			{
-				throw new ApiError(230210, "no such party");
-			}
+			Refuse(!p.ExploreParties.ContainsKey(partyNo), 230210, "no such party");
 			int spent = c.Int("isSuccessRateUp") != 0 ? World.ExploreRateUpFriendPt : 0;
-			if (p.FriendPt < spent)
-			{
-				throw new ApiError(230208, "friend points short");
-			}
+			Refuse(p.FriendPt < spent, 230208, "friend points short");
 			p.FriendPt -= spent;
 			ExploreData started = new ExploreData { ExploreIdx = World.NextExploreIdx++, ExploreId = exploreId, ExploreSpotId = spot, PartyNo = partyNo, FinishTime = Now() + spot * World.ExploreSeconds };
 			p.Explores[started.ExploreIdx] = started;
@@ -170,47 +140,39 @@ namespace GameServer
 		private ExploreData Sent(Call c, PlayerData p, int code)
 		{
 			ExploreData e;
-			if (!p.Explores.TryGetValue(c.Long("exploreIdx"), out e))
-			{
-				throw new ApiError(code + 1, "no such exploration");
-			}
+			Refuse(!p.Explores.TryGetValue(c.Long("exploreIdx"), out e), code + 1, "no such exploration");
 			return e;
 		}
 
+		[Api("skipExplore")]
 		private Dictionary<string, object> SkipExplore(Call c)
 		{
 			PlayerData p = c.NeedPlayer();
 			ExploreData e = Sent(c, p, 230500);
-			if (Now() >= e.FinishTime)
-			{
-				throw new ApiError(230502, "already finished");
-			}
+			Refuse(Now() >= e.FinishTime, 230502, "already finished");
 			int jewel = (int)((e.FinishTime - Now() + 59) / 60);
-			if (p.Jewel < jewel)
-			{
-				throw new ApiError(230503, "jewel short");
-			}
+			Refuse(p.Jewel < jewel, 230503, "jewel short");
 			p.Jewel -= jewel;
 			e.FinishTime = Now();
 			return new Dictionary<string, object> { { "jewel", jewel }, { "jewelTotal", p.Jewel } };
 		}
 
 		/// <summary>The end of a finished exploration, as SELDANOR.EndExploreResult reads it.</summary>
+		[Api("endExplore")]
 		private Dictionary<string, object> EndExplore(Call c)
 		{
 			PlayerData p = c.NeedPlayer();
 			ExploreData e = Sent(c, p, 230300);
-			if (Now() < e.FinishTime)
-			{
-				throw new ApiError(230302, "not finished");
-			}
+			Refuse(Now() < e.FinishTime, 230302, "not finished");
 			p.Explores.Remove(e.ExploreIdx);
 			int key = e.ExploreId * 1000 + e.ExploreSpotId;
 			int cleared;
 			p.ExploreClearCnt.TryGetValue(key, out cleared);
 			p.ExploreClearCnt[key] = cleared + 1;
 			int gold = World.ExploreGold * e.ExploreSpotId;
+			int supportJewel = World.ExploreSupportJewel * e.Supporters.Count;
 			p.Gold += gold;
+			p.Jewel += supportJewel;
 			List<object> troops = new List<object>();
 			long[] party;
 			if (p.ExploreParties.TryGetValue(e.PartyNo, out party))
@@ -222,8 +184,7 @@ namespace GameServer
 					{
 						continue;
 					}
-					t.Exp += World.WinTroopsExp;
-					t.Lvl = 1 + t.Exp / World.TroopsExpPerLvl;
+					World.GainExp(t, World.WinTroopsExp);
 					troops.Add(new Dictionary<string, object> { { "uTroopsIdx", t.UTroopsIdx }, { "troopsNo", t.TroopsNo }, { "exp", World.WinTroopsExp }, { "expTotal", t.Exp }, { "lvl", t.Lvl } });
 				}
 			}
@@ -239,12 +200,30 @@ namespace GameServer
 				{ "itemList", new List<object>() },
 				{ "jewel", 0 },
 				{ "jewelTotal", p.Jewel },
-				{ "isSnsBonus", 0 },
-				{ "jewelSns", 0 },
+				{ "isSnsBonus", e.Supporters.Count > 0 ? 1 : 0 },
+				{ "jewelSns", supportJewel },
 				{ "isDifficultyBonus", 0 }
 			};
 		}
 
+		/// <summary>Supports (as the SNS link asks) the exploration exploreIdx of the player publicUserId: refused when
+		/// that player is unknown (230401) or oneself (230402), when the exploration is not under way there (230403) or
+		/// this player supported it already (230404). Each support adds ExploreSupportJewel to the exploration's end.</summary>
+		[Api("setExploreSupport")]
+		private Dictionary<string, object> SetExploreSupport(Call c)
+		{
+			PlayerData me = c.NeedPlayer();
+			PlayerData p;
+			Refuse(!World.PlayersById.TryGetValue(c.Int("publicUserId"), out p), 230401, "no such user");
+			Refuse(p == me, 230402, "oneself");
+			ExploreData e;
+			Refuse(!p.Explores.TryGetValue(c.Long("exploreIdx"), out e) || e.ExploreId != c.Int("exploreId") || e.ExploreSpotId != c.Int("exploreSpotId") || Now() >= e.FinishTime,
+				230403, "no such exploration under way");
+			Refuse(!e.Supporters.Add(me.PublicUserId), 230404, "supported already");
+			return new Dictionary<string, object>();
+		}
+
+		[Api("cancelExplore")]
 		private Dictionary<string, object> CancelExplore(Call c)
 		{
 			PlayerData p = c.NeedPlayer();

@@ -8,6 +8,7 @@ namespace GameServer
 {
 	public sealed partial class Server
 	{
+		/// <summary>The level-up calls of each facility (startLvlUpBarracks ...), with its errno base.</summary>
 		private void RegisterFacility()
 		{
 			foreach (string[] f in new[] { new[] { "Barracks", "barracks", "130000" }, new[] { "Plant", "plant", "140000" }, new[] { "Defense", "defense", "150000" } })
@@ -65,23 +66,11 @@ namespace GameServer
 		private Dictionary<string, object> StartLvlUp(Call c, string facility, int code)
 		{
 			PlayerData p = c.NeedPlayer();
-			if (LvlUpUnderWay(p, facility))
-			{
-				throw new ApiError(facility == "barracks" ? code + 104 : 990102, "a level-up is under way");
-			}
+			Refuse(LvlUpUnderWay(p, facility), facility == "barracks" ? code + 104 : 990102, "a level-up is under way");
 			int lvl = Lvl(p, facility);
-			if (lvl >= World.FacilityMaxLvl)
-			{
-				throw new ApiError(code + 103, "highest level");
-			}
-			if (p.Rank < lvl)
-			{
-				throw new ApiError(code + 101, "rank too low");
-			}
-			if (p.Gold < lvl * World.LvlUpGold)
-			{
-				throw new ApiError(code + 102, "gold short");
-			}
+			Refuse(lvl >= World.FacilityMaxLvl, code + 103, "highest level");
+			Refuse(p.Rank < lvl, code + 101, "rank too low");
+			Refuse(p.Gold < lvl * World.LvlUpGold, code + 102, "gold short");
 			p.Gold -= lvl * World.LvlUpGold;
 			long comp = Now() + lvl * World.LvlUpSeconds;
 			p.LvlUpCompTime[facility] = comp;
@@ -91,15 +80,9 @@ namespace GameServer
 		private Dictionary<string, object> SkipLvlUp(Call c, string facility, int code)
 		{
 			PlayerData p = c.NeedPlayer();
-			if (!LvlUpUnderWay(p, facility))
-			{
-				throw new ApiError(code + 201, "no level-up under way");
-			}
+			Refuse(!LvlUpUnderWay(p, facility), code + 201, "no level-up under way");
 			int jewel = (int)((p.LvlUpCompTime[facility] - Now() + 59) / 60);
-			if (p.Jewel < jewel)
-			{
-				throw new ApiError(code + 202, "jewel short");
-			}
+			Refuse(p.Jewel < jewel, code + 202, "jewel short");
 			p.Jewel -= jewel;
 			p.LvlUpCompTime.Remove(facility);
 			SetLvl(p, facility, Lvl(p, facility) + 1);

@@ -7,19 +7,11 @@ namespace GameServer
 {
 	public sealed partial class Server
 	{
-		private void RegisterFriend()
+		[Api("setStatusFriend")]
+		private Dictionary<string, object> SetStatusFriend(Call c)
 		{
-			m_Api["getFriendList"] = GetFriendList;
-			m_Api["searchFriend"] = SearchFriend;
-			m_Api["applyFriend"] = ApplyFriend;
-			m_Api["acceptFriend"] = AcceptFriend;
-			m_Api["rejectFriend"] = RejectFriend;
-			m_Api["deleteFriend"] = DeleteFriend;
-			m_Api["setStatusFriend"] = c =>
-			{
-				c.NeedPlayer().FriendStatus = c.Int("type");
-				return new Dictionary<string, object>();
-			};
+			c.NeedPlayer().FriendStatus = c.Int("type");
+			return new Dictionary<string, object>();
 		}
 
 		/// <summary>A player as SELDANOR.FriendListItem reads it.</summary>
@@ -40,6 +32,7 @@ namespace GameServer
 			};
 		}
 
+		[Api("getFriendList")]
 		private Dictionary<string, object> GetFriendList(Call c)
 		{
 			PlayerData me = c.NeedPlayer();
@@ -71,17 +64,19 @@ namespace GameServer
 		private PlayerData Other(Call c, PlayerData me, int code)
 		{
 			PlayerData other;
-			if (!World.PlayersById.TryGetValue(c.Int("publicUserId"), out other))
-			{
-				throw new ApiError(code + 1, "no such user");
-			}
-			if (other == me)
-			{
-				throw new ApiError(code + 2, "oneself");
-			}
+			Refuse(!World.PlayersById.TryGetValue(c.Int("publicUserId"), out other), code + 1, "no such user");
+			Refuse(other == me, code + 2, "oneself");
 			return other;
 		}
 
+		/// <summary>Refuses a friendship that takes one's own friends (ownCode) or the other's (ownCode + 1) over the limit.</summary>
+		private void RefuseOverLimit(PlayerData me, PlayerData other, int ownCode)
+		{
+			Refuse(me.Friends.Count >= World.FriendLimit, ownCode, "own friend limit");
+			Refuse(other.Friends.Count >= World.FriendLimit, ownCode + 1, "the other's friend limit");
+		}
+
+		[Api("searchFriend")]
 		private Dictionary<string, object> SearchFriend(Call c)
 		{
 			PlayerData me = c.NeedPlayer();
@@ -89,59 +84,29 @@ namespace GameServer
 			return FriendItem(other, false);
 		}
 
+		[Api("applyFriend")]
 		private Dictionary<string, object> ApplyFriend(Call c)
 		{
 			PlayerData me = c.NeedPlayer();
 			PlayerData other = Other(c, me, 190600);
-			if (me.Applying.Contains(other.PublicUserId))
-			{
-				throw new ApiError(190603, "already applying");
-			}
-			if (me.Requests.ContainsKey(other.PublicUserId))
-			{
-				throw new ApiError(190604, "the other has applied");
-			}
-			if (me.Friends.Contains(other.PublicUserId))
-			{
-				throw new ApiError(190607, "already friends");
-			}
-			if (me.Friends.Count >= World.FriendLimit)
-			{
-				throw new ApiError(190605, "own friend limit");
-			}
-			if (other.Friends.Count >= World.FriendLimit)
-			{
-				throw new ApiError(190606, "the other's friend limit");
-			}
+			Refuse(me.Applying.Contains(other.PublicUserId), 190603, "already applying");
+			Refuse(me.Requests.ContainsKey(other.PublicUserId), 190604, "the other has applied");
+			Refuse(me.Friends.Contains(other.PublicUserId), 190607, "already friends");
+			RefuseOverLimit(me, other, 190605);
 			me.Applying.Add(other.PublicUserId);
 			other.Requests[me.PublicUserId] = true;
 			return new Dictionary<string, object>();
 		}
 
+		[Api("acceptFriend")]
 		private Dictionary<string, object> AcceptFriend(Call c)
 		{
 			PlayerData me = c.NeedPlayer();
 			PlayerData other = Other(c, me, 190300);
-			if (me.Applying.Contains(other.PublicUserId))
-			{
-				throw new ApiError(190303, "applying");
-			}
-			if (me.Friends.Contains(other.PublicUserId))
-			{
-				throw new ApiError(190306, "already friends");
-			}
-			if (!me.Requests.ContainsKey(other.PublicUserId))
-			{
-				throw new ApiError(190307, "not awaiting approval");
-			}
-			if (me.Friends.Count >= World.FriendLimit)
-			{
-				throw new ApiError(190304, "own friend limit");
-			}
-			if (other.Friends.Count >= World.FriendLimit)
-			{
-				throw new ApiError(190305, "the other's friend limit");
-			}
+			Refuse(me.Applying.Contains(other.PublicUserId), 190303, "applying");
+			Refuse(me.Friends.Contains(other.PublicUserId), 190306, "already friends");
+			Refuse(!me.Requests.ContainsKey(other.PublicUserId), 190307, "not awaiting approval");
+			RefuseOverLimit(me, other, 190304);
 			me.Requests.Remove(other.PublicUserId);
 			other.Applying.Remove(me.PublicUserId);
 			me.Friends.Add(other.PublicUserId);
@@ -149,26 +114,18 @@ namespace GameServer
 			return new Dictionary<string, object>();
 		}
 
+		[Api("rejectFriend")]
 		private Dictionary<string, object> RejectFriend(Call c)
 		{
 			PlayerData me = c.NeedPlayer();
 			List<object> ids = c.Data.ContainsKey("publicUserIdList") ? c.Data["publicUserIdList"] as List<object> : null;
-			if (ids == null)
-			{
-				throw new ApiError(990102, "publicUserIdList");
-			}
+			Refuse(ids == null, 990102, "publicUserIdList");
 			List<PlayerData> others = new List<PlayerData>();
 			foreach (object id in ids)
 			{
 				PlayerData other;
-				if (!World.PlayersById.TryGetValue(System.Convert.ToInt32(id), out other))
-				{
-					throw new ApiError(190401, "no such user");
-				}
-				if (other == me)
-				{
-					throw new ApiError(190402, "oneself");
-				}
+				Refuse(!World.PlayersById.TryGetValue(System.Convert.ToInt32(id), out other), 190401, "no such user");
+				Refuse(other == me, 190402, "oneself");
 				others.Add(other);
 			}
 			int rejected = 0;
@@ -180,29 +137,18 @@ namespace GameServer
 					rejected++;
 				}
 			}
-			if (rejected == 0)
-			{
-				throw new ApiError(190403, "nothing rejected");
-			}
+			Refuse(rejected == 0, 190403, "nothing rejected");
 			return new Dictionary<string, object>();
 		}
 
+		[Api("deleteFriend")]
 		private Dictionary<string, object> DeleteFriend(Call c)
 		{
 			PlayerData me = c.NeedPlayer();
 			PlayerData other = Other(c, me, 190200);
-			if (me.Applying.Contains(other.PublicUserId))
-			{
-				throw new ApiError(190203, "applying");
-			}
-			if (me.Requests.ContainsKey(other.PublicUserId))
-			{
-				throw new ApiError(190204, "the other has applied");
-			}
-			if (!me.Friends.Remove(other.PublicUserId))
-			{
-				throw new ApiError(190205, "not a friend");
-			}
+			Refuse(me.Applying.Contains(other.PublicUserId), 190203, "applying");
+			Refuse(me.Requests.ContainsKey(other.PublicUserId), 190204, "the other has applied");
+			Refuse(!me.Friends.Remove(other.PublicUserId), 190205, "not a friend");
 			other.Friends.Remove(me.PublicUserId);
 			return new Dictionary<string, object>();
 		}

@@ -8,12 +8,7 @@ namespace GameServer
 {
 	public sealed partial class Server
 	{
-		private void RegisterGacha()
-		{
-			m_Api["getGachaList"] = GetGachaList;
-			m_Api["turnGacha"] = TurnGacha;
-		}
-
+		[Api("getGachaList")]
 		private Dictionary<string, object> GetGachaList(Call c)
 		{
 			c.NeedPlayer();
@@ -36,37 +31,26 @@ namespace GameServer
 			return new Dictionary<string, object> { { "gachaListCnt", list.Count }, { "gachaList", list } };
 		}
 
+		[Api("turnGacha")]
 		private Dictionary<string, object> TurnGacha(Call c)
 		{
 			PlayerData p = c.NeedPlayer();
 			GachaMaster g = World.Gachas.Find(x => x.GachaNo == c.Int("gachaNo"));
-			if (g == null)
-			{
-				throw new ApiError(121103, "no such gacha");
-			}
+			Refuse(g == null, 121103, "no such gacha");
 			bool tutorial = c.Int("turnType") == 0;
 			int count = c.Int("turnCnt") >= 11 ? 11 : 1;
-			if (tutorial && (g.GachaType != 1 || p.IsMakeUserInit != 0))
-			{
-				throw new ApiError(121105, "not the tutorial's gacha");
-			}
+			Refuse(tutorial && (g.GachaType != 1 || p.IsMakeUserInit != 0), 121105, "not the tutorial's gacha");
 			if (tutorial)
 			{
 				count = 1;
 				p.Troops.RemoveAll(t => t.Tutorial);
 			}
-			if (p.Troops.Count + count > World.TroopsLimit)
-			{
-				throw new ApiError(121102, "troops limit");
-			}
+			Refuse(p.Troops.Count + count > World.TroopsLimit, 121102, "troops limit");
 			if (!tutorial)
 			{
 				int cost = count == 11 ? g.Turn11Cost : g.Turn1Cost;
 				int have = g.ConsumePtType == 0 ? p.FriendPt : g.ConsumePtType == 1 ? p.Jewel : p.Ticket;
-				if (have < cost)
-				{
-					throw new ApiError(121101, "points short");
-				}
+				Refuse(have < cost, 121101, "points short");
 				if (g.ConsumePtType == 0)
 				{
 					p.FriendPt -= cost;

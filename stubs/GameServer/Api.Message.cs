@@ -7,14 +7,11 @@ namespace GameServer
 {
 	public sealed partial class Server
 	{
-		private void RegisterMessage()
-		{
-			m_Api["getMessage"] = GetMessage;
-			m_Api["setMessageRead"] = SetMessageRead;
-			m_Api["getMessageAppendData"] = c => TakeAppendData(c, new List<object> { c.Long("messageNo") });
-			m_Api["getAllMessageAppendData"] = c => TakeAppendData(c, List(c, "messageNoList"));
-			m_Api["deleteMessage"] = DeleteMessage;
-		}
+		[Api("getMessageAppendData")]
+		private Dictionary<string, object> GetMessageAppendData(Call c) => TakeAppendData(c, new List<object> { c.Long("messageNo") });
+
+		[Api("getAllMessageAppendData")]
+		private Dictionary<string, object> GetAllMessageAppendData(Call c) => TakeAppendData(c, List(c, "messageNoList"));
 
 		private static List<object> List(Call c, string key)
 		{
@@ -34,6 +31,7 @@ namespace GameServer
 
 		/// <summary>The inbox as SELDANOR.MessageList reads it (receive_flg: an attachment not yet taken; item_num,
 		/// item_sid, item_add: its count and values, as TelretiaOnlineProc's MessageListGet reads them).</summary>
+		[Api("getMessage")]
 		private Dictionary<string, object> GetMessage(Call c)
 		{
 			PlayerData p = c.NeedPlayer();
@@ -63,6 +61,7 @@ namespace GameServer
 			return new Dictionary<string, object> { { "messageListCnt", list.Count }, { "messageList", list } };
 		}
 
+		[Api("setMessageRead")]
 		private Dictionary<string, object> SetMessageRead(Call c)
 		{
 			PlayerData p = c.NeedPlayer();
@@ -94,18 +93,9 @@ namespace GameServer
 			foreach (object no in numbers)
 			{
 				MessageData m = Find(p, Convert.ToInt64(no));
-				if (m == null)
-				{
-					throw new ApiError(120501, "no such message");
-				}
-				if (m.AppendDataType == 0)
-				{
-					throw new ApiError(120502, "no attachment");
-				}
-				if (m.Received)
-				{
-					throw new ApiError(120506, "already received");
-				}
+				Refuse(m == null, 120501, "no such message");
+				Refuse(m.AppendDataType == 0, 120502, "no attachment");
+				Refuse(m.Received, 120506, "already received");
 				messages.Add(m);
 			}
 			List<object> list = new List<object>();
@@ -129,6 +119,7 @@ namespace GameServer
 			return new Dictionary<string, object> { { "appendDataListCnt", list.Count }, { "appendDataList", list }, { "getStatus", 1 } };
 		}
 
+		[Api("deleteMessage")]
 		private Dictionary<string, object> DeleteMessage(Call c)
 		{
 			PlayerData p = c.NeedPlayer();
@@ -136,10 +127,7 @@ namespace GameServer
 			foreach (object no in List(c, "messageNoList"))
 			{
 				MessageData m = Find(p, Convert.ToInt64(no));
-				if (m == null)
-				{
-					throw new ApiError(120501, "no such message");
-				}
+				Refuse(m == null, 120501, "no such message");
 				messages.Add(m);
 			}
 			foreach (MessageData m in messages)

@@ -7,33 +7,26 @@ namespace GameServer
 {
 	public sealed partial class Server
 	{
-		private void RegisterProduct()
-		{
-			m_Api["startProduct"] = StartProduct;
-			m_Api["skipProduct"] = SkipProduct;
-			m_Api["getGuardianInfo"] = c => TakeProduct(c, 2, 140500);
-			m_Api["getWeaponMaterialInfo"] = c => TakeProduct(c, 1, 140600);
-		}
+		[Api("getGuardianInfo")]
+		private Dictionary<string, object> GetGuardianInfo(Call c) => TakeProduct(c, 2, 140500);
+
+		[Api("getWeaponMaterialInfo")]
+		private Dictionary<string, object> GetWeaponMaterialInfo(Call c) => TakeProduct(c, 1, 140600);
 
 		private static int ProductType(Call c)
 		{
 			return c.Int("productType") == 1 ? 1 : 2;
 		}
 
+		[Api("startProduct")]
 		private Dictionary<string, object> StartProduct(Call c)
 		{
 			PlayerData p = c.NeedPlayer();
 			int crystalNo = c.Int("crystalNo");
 			int crystalLvl = c.Int("crystalLvl");
 			int type = ProductType(c);
-			if (crystalNo < 1 || crystalNo > World.CrystalCount || crystalLvl < 1)
-			{
-				throw new ApiError(140301, "no such crystal");
-			}
-			if (p.PlantLvl < crystalNo)
-			{
-				throw new ApiError(140302, "plant level too low");
-			}
+			Refuse(crystalNo < 1 || crystalNo > World.CrystalCount || crystalLvl < 1, 140301, "no such crystal");
+			Refuse(p.PlantLvl < crystalNo, 140302, "plant level too low");
 			ProductData running;
 			if (p.Products.TryGetValue(type, out running))
 			{
@@ -44,19 +37,14 @@ namespace GameServer
 			return new Dictionary<string, object> { { "compTime", started.CompTime }, { "uCrystalIdx", started.UCrystalIdx } };
 		}
 
+		[Api("skipProduct")]
 		private Dictionary<string, object> SkipProduct(Call c)
 		{
 			PlayerData p = c.NeedPlayer();
 			ProductData running;
-			if (!p.Products.TryGetValue(ProductType(c), out running) || Now() >= running.CompTime)
-			{
-				throw new ApiError(140401, "not producing");
-			}
+			Refuse(!p.Products.TryGetValue(ProductType(c), out running) || Now() >= running.CompTime, 140401, "not producing");
 			int jewel = (int)((running.CompTime - Now() + 59) / 60);
-			if (p.Jewel < jewel)
-			{
-				throw new ApiError(140402, "jewel short");
-			}
+			Refuse(p.Jewel < jewel, 140402, "jewel short");
 			p.Jewel -= jewel;
 			running.CompTime = Now();
 			return new Dictionary<string, object> { { "uCrystalIdx", running.UCrystalIdx }, { "jewel", p.Jewel } };
@@ -67,32 +55,25 @@ namespace GameServer
 		{
 			PlayerData p = c.NeedPlayer();
 			ProductData product;
-			if (!p.Products.TryGetValue(type, out product) || product.UCrystalIdx != c.Long("uCrystalIdx"))
-			{
-				throw new ApiError(code + 1, "not the crystal produced from");
-			}
-			if (Now() < product.CompTime)
-			{
-				throw new ApiError(code + 2, "not finished");
-			}
+			Refuse(!p.Products.TryGetValue(type, out product) || product.UCrystalIdx != c.Long("uCrystalIdx"), code + 1, "not the crystal produced from");
+			Refuse(Now() < product.CompTime, code + 2, "not finished");
 			p.Products.Remove(type);
 			if (type == 2)
 			{
-				int bossNo = product.CrystalNo * 10 + product.CrystalLvl;
-				p.Guardians.Add(bossNo);
+				GuardianData g = World.AddGuardian(p, product.CrystalNo, product.CrystalLvl);
 				return new Dictionary<string, object>
 				{
-					{ "bossNo", bossNo },
-					{ "attack", 100 * product.CrystalLvl },
-					{ "hp", 1000 * product.CrystalLvl },
-					{ "speed", 1.0 },
+					{ "bossNo", g.No },
+					{ "guardianNo", g.No },
+					{ "level", product.CrystalLvl },
+					{ "attack", g.Attack },
+					{ "hp", g.Hp },
+					{ "speed", g.Speed },
 					{ "skillListCnt", 1 },
-					{ "skillList", new List<object> { new Dictionary<string, object> { { "skillNo", product.CrystalNo } } } }
+					{ "skillList", new List<object> { new Dictionary<string, object> { { "skillNo", g.SkillNo } } } }
 				};
 			}
-			int have;
-			p.WeaponMaterials.TryGetValue(product.CrystalNo, out have);
-			p.WeaponMaterials[product.CrystalNo] = have + product.CrystalLvl;
+			AddItem(p.WeaponMaterials, product.CrystalNo, product.CrystalLvl);
 			return new Dictionary<string, object>
 			{
 				{ "listCnt", 1 },

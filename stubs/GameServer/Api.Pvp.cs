@@ -1,25 +1,18 @@
 // Stand-in for the game server: PvP (getPvpPlayerList, matchPvpPlayer, startPvpBattle, endPvpBattle,
-// cancelPvpBattle, getPvpHist) between the World's players, as SELDANOR.PvPPlayerList / StartPvpBattleResult /
-// PvPBattleResult / PvPHistory read them, refused with the client's 1701xx-1703xx and 1711xx codes. The defender
-// fights with its main offense party; a battle costs the attacker one VS medal; a win gives PvpWinGold gold and
-// PvpWinPoint ranking points, a loss takes PvpLosePoint; both sides see the battle in their history.
+// cancelPvpBattle, getPvpHist, getPvpRanking, getPvpRankingDetail) between the World's players, as
+// SELDANOR.PvPPlayerList / StartPvpBattleResult / PvPBattleResult / PvPHistory / PvPRanking / PvPRankingDetail read
+// them, refused with the client's 1701xx-1703xx, 1708xx and 1711xx codes. The defender fights with the walls its
+// setDefenseParty set (else its offense parties); a battle costs the attacker one VS medal; a win gives PvpWinGold
+// gold and PvpWinPoint ranking points, a loss takes PvpLosePoint; both sides see the battle in their history; the
+// ranking holds the players who fought, most points first.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace GameServer
 {
 	public sealed partial class Server
 	{
-		private void RegisterPvp()
-		{
-			m_Api["getPvpPlayerList"] = PvpPlayerList;
-			m_Api["matchPvpPlayer"] = PvpPlayerList;
-			m_Api["startPvpBattle"] = StartPvpBattle;
-			m_Api["endPvpBattle"] = EndPvpBattle;
-			m_Api["cancelPvpBattle"] = CancelPvpBattle;
-			m_Api["getPvpHist"] = GetPvpHist;
-		}
-
 		/// <summary>The troops of a player's main party (leader first), as held.</summary>
 		private static List<TroopsData> MainParty(PlayerData p)
 		{
@@ -44,20 +37,25 @@ namespace GameServer
 			return party;
 		}
 
-		/// <summary>The three walls a defender holds: its main party, then its other parties, empty when it has no more.</summary>
-		private static List<List<TroopsData>> DefenseWalls(PlayerData p)
+		/// <summary>The three walls a defender holds: those setDefenseParty set, else its main party, then its other
+		/// parties, empty when it has no more.</summary>
+		private static List<DefenseWall> DefenseWalls(PlayerData p)
 		{
-			List<List<TroopsData>> walls = new List<List<TroopsData>> { MainParty(p) };
+			if (p.DefenseWalls.Exists(w => w.Type != 0))
+			{
+				return p.DefenseWalls;
+			}
+			List<DefenseWall> walls = new List<DefenseWall> { new DefenseWall { Type = 2, Idx = MainParty(p).Select(t => t.UTroopsIdx).ToArray() } };
 			foreach (KeyValuePair<int, long[]> party in p.Parties)
 			{
 				if (walls.Count < 3 && party.Key != p.MainPartyNo)
 				{
-					walls.Add(p.Troops.FindAll(t => Array.IndexOf(party.Value, t.UTroopsIdx) >= 0));
+					walls.Add(new DefenseWall { Type = 2, Idx = party.Value });
 				}
 			}
 			while (walls.Count < 3)
 			{
-				walls.Add(new List<TroopsData>());
+				walls.Add(new DefenseWall());
 			}
 			return walls;
 		}
@@ -68,6 +66,8 @@ namespace GameServer
 		}
 
 		/// <summary>The opponents a player may attack: every other player with a party.</summary>
+		[Api("getPvpPlayerList")]
+		[Api("matchPvpPlayer")]
 		private Dictionary<string, object> PvpPlayerList(Call c)
 		{
 			PlayerData p = c.NeedPlayer();
@@ -92,40 +92,31 @@ namespace GameServer
 				{ "state", (int)1 }, { "wait_sec", 0 }, { "bonusTotalNum", 0 }, { "playerListNum", list.Count }, { "playerListCnt", list.Count },
 				{ "playerList", list }, { "vsMedalTotalNum", p.VsMedal }, { "vsMedal", p.VsMedal }, { "pvpId", 0 }, { "execSts", 0 }, { "peg", 0 }, { "pvpCost", 1 }
 			};
-			if (list.Count == 0)
-			{
-				throw new ApiError(171101, "no opponent");
-			}
+			Refuse(list.Count == 0, 171101, "no opponent");
 			return answer;
 		}
 
 		/// <summary>Starts a battle on the player publicUserId; the answer holds its main party as the one wave.</summary>
+		[Api("startPvpBattle")]
 		private Dictionary<string, object> StartPvpBattle(Call c)
 		{
 			PlayerData p = c.NeedPlayer();
 			PlayerData enemy;
-			if (!World.PlayersById.TryGetValue(c.Int("publicUserId"), out enemy) || enemy == p || MainParty(enemy).Count == 0)
-			{
-				throw new ApiError(170101, "no such opponent");
-			}
-			if (p.Pvp != null)
-			{
-				throw new ApiError(170103, "a PvP battle is under way");
-			}
-			if (p.VsMedal < 1)
-			{
-				throw new ApiError(170102, "no VS medal");
-			}
+			Refuse(!World.PlayersById.TryGetValue(c.Int("publicUserId"), out enemy) || enemy == p || MainParty(enemy).Count == 0, 170101, "no such opponent");
+			Refuse(p.Pvp != null, 170103, "a PvP battle is under way");
+			Refuse(p.VsMedal < 1, 170102, "no VS medal");
 			p.VsMedal--;
 			p.Pvp = new PvpBattle { PvpId = World.NextPvpId++, AttackerId = p.PublicUserId, DefenderId = enemy.PublicUserId, StartTime = Now() };
 			List<TroopsData> party = MainParty(enemy);
 			List<object> waves = new List<object>();
-			foreach (List<TroopsData> wall in DefenseWalls(enemy))
+			foreach (DefenseWall defense in DefenseWalls(enemy))
 			{
+				List<TroopsData> wall = defense.Type == 2 ? defense.Idx.Select(idx => Troop(enemy, idx)).Where(t => t != null).ToList() : new List<TroopsData>();
+				GuardianData guardian = defense.Type == 1 ? enemy.Guardians.Find(g => g.UGuardianIdx == defense.Idx[0]) : null;
 				// As TelretiaOnlineProc._StartPvpBattle hands a wave to PvpMatchingData.WallData: wallNo is the wall
 				// type (2 troops, 1 guardian, 0 empty), spAttackLvl the booster used (-1 none), weaponNo its level,
-				// guardianNo -1 none.
-				Dictionary<string, object> wave = new Dictionary<string, object> { { "wallNo", wall.Count > 0 ? 2 : 0 }, { "guardianNo", -1 } };
+				// guardianNo the guardian's kind (-1 none).
+				Dictionary<string, object> wave = new Dictionary<string, object> { { "wallNo", wall.Count > 0 ? 2 : guardian != null ? 1 : 0 }, { "guardianNo", guardian != null ? guardian.No : -1 } };
 				for (int i = 0; i < 5; i++)
 				{
 					wave["troopsNo" + (i + 1)] = Slot(wall, i, t => t.TroopsNo);
@@ -153,14 +144,12 @@ namespace GameServer
 
 		/// <summary>Ends the battle under way: pvpResult 1 is a win (TelretiaOnlineProc._EndPvpBattle sends the battle's
 		/// isWin there); the troops sent gain exp.</summary>
+		[Api("endPvpBattle")]
 		private Dictionary<string, object> EndPvpBattle(Call c)
 		{
 			PlayerData p = c.NeedPlayer();
 			PvpBattle b = p.Pvp;
-			if (b == null)
-			{
-				throw new ApiError(170302, "no PvP battle under way");
-			}
+			Refuse(b == null, 170302, "no PvP battle under way");
 			p.Pvp = null;
 			bool won = c.Int("pvpResult") == 1;
 			b.AttackResult = won ? 1 : 4;
@@ -178,25 +167,14 @@ namespace GameServer
 			}
 			World.PvpBattles.Add(b);
 			List<object> troops = new List<object>();
-			object value;
-			List<object> sent = c.Data.TryGetValue("troopsList", out value) ? value as List<object> : null;
-			foreach (object o in sent ?? new List<object>())
+			foreach (TroopsData t in SentTroops(c, p, 0))
 			{
-				Dictionary<string, object> item = o as Dictionary<string, object>;
-				object idx;
-				TroopsData t = item != null && item.TryGetValue("uTroopsIdx", out idx) ? p.Troops.Find(x => x.UTroopsIdx == Convert.ToInt64(idx)) : null;
-				if (t == null)
-				{
-					continue;
-				}
-				int lvl = t.Lvl;
 				int exp = won ? World.WinTroopsExp : 0;
-				t.Exp += exp;
-				t.Lvl = 1 + t.Exp / World.TroopsExpPerLvl;
+				int rose = World.GainExp(t, exp);
 				troops.Add(new Dictionary<string, object>
 				{
 					{ "uIdx", t.UTroopsIdx }, { "uTroopsIdx", t.UTroopsIdx }, { "exp", exp }, { "expTotal", t.Exp }, { "lvl", t.Lvl },
-					{ "level", t.Lvl }, { "isLevelUp", t.Lvl > lvl }
+					{ "level", t.Lvl }, { "isLevelUp", rose > 0 }
 				});
 			}
 			return new Dictionary<string, object>
@@ -211,13 +189,11 @@ namespace GameServer
 		}
 
 		/// <summary>Gives up the battle under way before it is fought (the VS medal stays spent).</summary>
+		[Api("cancelPvpBattle")]
 		private Dictionary<string, object> CancelPvpBattle(Call c)
 		{
 			PlayerData p = c.NeedPlayer();
-			if (p.Pvp == null)
-			{
-				throw new ApiError(170302, "no PvP battle under way");
-			}
+			Refuse(p.Pvp == null, 170302, "no PvP battle under way");
 			p.Pvp = null;
 			return new Dictionary<string, object> { { "vsMedal", p.VsMedal } };
 		}
@@ -225,6 +201,7 @@ namespace GameServer
 		/// <summary>The battles the player fought (offense) and was attacked in (defense), newest first, as
 		/// TelretiaOnlineProc.GetPvpHistory reads PvPHistListItem (attackResult 1 solid victory .. 4 losing; the
 		/// defender's defenseResult 1 impregnable when the attack failed, 6 when it fell).</summary>
+		[Api("getPvpHist")]
 		private Dictionary<string, object> GetPvpHist(Call c)
 		{
 			PlayerData p = c.NeedPlayer();
@@ -277,6 +254,60 @@ namespace GameServer
 				entry["lv" + (i + 1) + "Wn"] = Slot(party, i, t => t.WeaponNo);
 			}
 			return entry;
+		}
+
+		/// <summary>The players ranked: those who fought a VS battle, most ranking points first.</summary>
+		private List<PlayerData> PvpRanked()
+		{
+			return World.PlayersById.Values.Where(x => x.PvpWin + x.PvpLose > 0).OrderByDescending(x => x.PvpPoint).ThenBy(x => x.PublicUserId).ToList();
+		}
+
+		/// <summary>The ranking's overview, as TelretiaOnlineProc.Proc_GetPvpRankingInfo reads SELDANOR.PvPRanking: the
+		/// season runs (result_ 0, PVP_EXEC_STATE.NORMAL) until World.PvpEndDate, one ranking type (rankingGid_ 1, by
+		/// ranking points) with one filter, the top (rankType_ 2, RANKING_FETCH_TYPE.RANK_TOP).</summary>
+		[Api("getPvpRanking")]
+		private Dictionary<string, object> GetPvpRanking(Call c)
+		{
+			c.NeedPlayer();
+			List<object> filters = new List<object> { new Dictionary<string, object> { { "rankType_", 2 }, { "filterGid_", 1 }, { "filterDispName_", "Top" } } };
+			List<object> types = new List<object>
+			{
+				new Dictionary<string, object>
+				{
+					{ "rankingGid_", 1 }, { "rankingName_", "Ranking points" }, { "iconImage_", 0 }, { "pointTypeDispName_", 0 }, { "defaultRankPageNo_", 1 },
+					{ "rankFilterList_num", filters.Count }, { "rankFilterList", filters }, { "popFilterList_num", 0 }, { "skillFilterList_num", 0 }, { "levelFilterList_num_", 0 }
+				}
+			};
+			return new Dictionary<string, object>
+			{
+				{ "result_", 0 }, { "pvpCtrlGid_", World.PvpRankingId }, { "selectRankGid_", 1 }, { "status_", 0 }, { "pvpEndDatetime_", World.PvpEndDate },
+				{ "rankingCacheExpireDatetime_", Now() + 60 }, { "pointRewardEndDatetime_", World.PvpEndDate.ToString() }, { "entryItemGid_", 0 }, { "entryItemNum_", "0" },
+				{ "pointRewardList_num", 0 }, { "pointRewardList", new List<object>() }, { "rankingTypeList_num", types.Count }, { "rankingTypeList", types }
+			};
+		}
+
+		/// <summary>A page of the ranking (SELDANOR.PvPRankingDetail), as SELDANOR.Battle.getPvpRankingDetail sends it:
+		/// rankingId the ranking, rankingType its type, rankFilterId the page (from 1), fetchType 0 the page that holds
+		/// the player. A player not ranked yet is refused with 170806 (PVP_NOT_USER).</summary>
+		[Api("getPvpRankingDetail")]
+		private Dictionary<string, object> GetPvpRankingDetail(Call c)
+		{
+			PlayerData p = c.NeedPlayer();
+			Refuse(c.Int("rankingId") != World.PvpRankingId, 170801, "no such ranking");
+			Refuse(c.Int("rankingType") != 1, 170802, "no such ranking type");
+			List<PlayerData> ranked = PvpRanked();
+			Refuse(!ranked.Contains(p), 170806, "not ranked");
+			int page = c.Int("fetchType") == 0 ? ranked.IndexOf(p) / World.PvpRankingPage : System.Math.Max(1, c.Int("rankFilterId")) - 1;
+			List<object> list = new List<object>();
+			foreach (PlayerData x in ranked.Skip(page * World.PvpRankingPage).Take(World.PvpRankingPage))
+			{
+				list.Add(new Dictionary<string, object>
+				{
+					{ "deck_no_", Slot(MainParty(x), 0, t => t.TroopsNo) }, { "rank_", 1 + ranked.Count(y => y.PvpPoint > x.PvpPoint) }, { "score_", x.PvpPoint },
+					{ "user_id_", x.PublicUserId }, { "user_name_", x.UserName }, { "level_", x.Rank }, { "my_flg_", x == p ? 1 : 0 }
+				});
+			}
+			return new Dictionary<string, object> { { "rankingList_num", list.Count }, { "rankingList", list }, { "score_", p.PvpPoint } };
 		}
 	}
 }

@@ -8,15 +8,6 @@ namespace GameServer
 {
 	public sealed partial class Server
 	{
-		private void RegisterQuest()
-		{
-			m_Api["getQuestList"] = GetQuestList;
-			m_Api["getHelperList"] = GetHelperList;
-			m_Api["startBattle"] = StartBattle;
-			m_Api["endBattle"] = EndBattle;
-			m_Api["continueBattle"] = ContinueBattle;
-		}
-
 		private bool QuestOpen(PlayerData p, QuestMaster q)
 		{
 			if (q.AfterQuestNo == 0)
@@ -33,6 +24,7 @@ namespace GameServer
 		}
 
 		/// <summary>The quests open to the player, as SELDANOR.QuestList reads them.</summary>
+		[Api("getQuestList")]
 		private Dictionary<string, object> GetQuestList(Call c)
 		{
 			PlayerData p = c.NeedPlayer();
@@ -88,6 +80,7 @@ namespace GameServer
 		}
 
 		/// <summary>The other players with troops, friends first, as SELDANOR.HelperList reads them.</summary>
+		[Api("getHelperList")]
 		private Dictionary<string, object> GetHelperList(Call c)
 		{
 			PlayerData me = c.NeedPlayer();
@@ -124,46 +117,30 @@ namespace GameServer
 			return new Dictionary<string, object> { { "helperListCnt", list.Count }, { "helperList", list } };
 		}
 
+		[Api("startBattle")]
 		private Dictionary<string, object> StartBattle(Call c)
 		{
 			PlayerData p = c.NeedPlayer();
 			QuestMaster q = World.Quests.Find(x => x.QuestNo == c.Int("questNo"));
 			int stageNo = c.Int("stageNo");
-			if (q == null || stageNo < 1 || stageNo > q.StageCnt)
-			{
-				throw new ApiError(160403, "no such quest stage");
-			}
-			if (!QuestOpen(p, q))
-			{
-				throw new ApiError(160405, "quest not open");
-			}
-			if (!StageOpen(p, q, stageNo))
-			{
-				throw new ApiError(160404, "stage not open");
-			}
+			Refuse(q == null || stageNo < 1 || stageNo > q.StageCnt, 160403, "no such quest stage");
+			Refuse(!QuestOpen(p, q), 160405, "quest not open");
+			Refuse(!StageOpen(p, q, stageNo), 160404, "stage not open");
 			int helper = c.Int("helperPublicUserId");
-			if (helper != 0 && !World.PlayersById.ContainsKey(helper))
-			{
-				throw new ApiError(160409, "no such helper");
-			}
-			if (p.Stamina < World.StageStamina)
-			{
-				throw new ApiError(160411, "stamina short");
-			}
+			Refuse(helper != 0 && !World.PlayersById.ContainsKey(helper), 160409, "no such helper");
+			Refuse(p.Stamina < World.StageStamina, 160411, "stamina short");
 			p.Stamina -= World.StageStamina;
 			p.Battle = new QuestBattle { QuestNo = q.QuestNo, StageNo = stageNo, HelperPublicUserId = helper };
 			return new Dictionary<string, object> { { "stamina", p.Stamina } };
 		}
 
 		/// <summary>The end of the battle under way, as SELDANOR.BattleResult reads it.</summary>
+		[Api("endBattle")]
 		private Dictionary<string, object> EndBattle(Call c)
 		{
 			PlayerData p = c.NeedPlayer();
 			QuestBattle b = p.Battle;
-			if (b == null)
-			{
-				throw new ApiError(160502, "no battle under way");
-			}
+			Refuse(b == null, 160502, "no battle under way");
 			p.Battle = null;
 			bool won = c.Int("endType") == 1;
 			int gold = won ? World.WinGold : 0;
@@ -177,24 +154,10 @@ namespace GameServer
 				p.ClearedStages.Add(b.QuestNo * 1000 + b.StageNo);
 			}
 			List<object> troops = new List<object>();
-			object value;
-			List<object> sent = c.Data.TryGetValue("troopsList", out value) ? value as List<object> : null;
-			foreach (object o in sent ?? new List<object>())
+			foreach (TroopsData t in SentTroops(c, p, 160501))
 			{
-				Dictionary<string, object> item = o as Dictionary<string, object>;
-				object idx;
-				if (item == null || !item.TryGetValue("uTroopsIdx", out idx))
-				{
-					continue;
-				}
-				TroopsData t = p.Troops.Find(x => x.UTroopsIdx == Convert.ToInt64(idx));
-				if (t == null)
-				{
-					throw new ApiError(160501, "troops not held");
-				}
 				int exp = won ? World.WinTroopsExp : 0;
-				t.Exp += exp;
-				t.Lvl = 1 + t.Exp / World.TroopsExpPerLvl;
+				World.GainExp(t, exp);
 				troops.Add(new Dictionary<string, object>
 				{
 					{ "uTroopsIdx", t.UTroopsIdx },
@@ -217,21 +180,13 @@ namespace GameServer
 			};
 		}
 
+		[Api("continueBattle")]
 		private Dictionary<string, object> ContinueBattle(Call c)
 		{
 			PlayerData p = c.NeedPlayer();
-			if (p.Battle == null)
-			{
-				throw new ApiError(160702, "no battle under way");
-			}
-			if (c.Int("continueNum") <= p.Battle.Continued)
-			{
-				throw new ApiError(160704, "already continued");
-			}
-			if (p.Jewel < World.ContinueJewel)
-			{
-				throw new ApiError(160701, "jewel short");
-			}
+			Refuse(p.Battle == null, 160702, "no battle under way");
+			Refuse(c.Int("continueNum") <= p.Battle.Continued, 160704, "already continued");
+			Refuse(p.Jewel < World.ContinueJewel, 160701, "jewel short");
 			p.Jewel -= World.ContinueJewel;
 			p.Battle.Continued = c.Int("continueNum");
 			return new Dictionary<string, object> { { "jewel", p.Jewel } };

@@ -9,22 +9,10 @@ namespace GameServer
 {
 	public sealed partial class Server
 	{
-		private void RegisterRaid()
-		{
-			m_Api["getBossInfo"] = GetBossInfo;
-			m_Api["startBossBattle"] = StartBossBattle;
-			m_Api["endBossBattle"] = EndBossBattle;
-			m_Api["getBossRewardList"] = GetBossRewardList;
-			m_Api["getBossRanking"] = GetBossRanking;
-		}
-
 		private RaidMaster NeedBoss(int errno)
 		{
 			RaidMaster boss = World.RaidBoss;
-			if (boss == null || Now() < boss.OpenDate || Now() >= boss.ExpiredDate)
-			{
-				throw new ApiError(errno, "no raid boss");
-			}
+			Refuse(boss == null || Now() < boss.OpenDate || Now() >= boss.ExpiredDate, errno, "no raid boss");
 			return boss;
 		}
 
@@ -36,6 +24,7 @@ namespace GameServer
 		/// magic, rankingStatus hit, rankingPeriod gauge, dailyResetStatus high rank, resetDate name, attackCount
 		/// exp, retryCount special effect, resetAttackCount/resetRetryCount the tweets, isPendingBossAppeal
 		/// conserve time).</summary>
+		[Api("getBossInfo")]
 		private Dictionary<string, object> GetBossInfo(Call c)
 		{
 			PlayerData p = c.NeedPlayer();
@@ -102,29 +91,18 @@ namespace GameServer
 
 		/// <summary>Starts a battle on the boss with a party (bossEventId and uBossId as getBossInfo gave them): one VS
 		/// medal a battle.</summary>
+		[Api("startBossBattle")]
 		private Dictionary<string, object> StartBossBattle(Call c)
 		{
 			PlayerData p = c.NeedPlayer();
 			RaidMaster b = NeedBoss(240201);
-			if (c.Int("bossEventId") != b.BossEventId || c.Long("uBossId") != b.UBossId)
-			{
-				throw new ApiError(240201, "no such boss");
-			}
+			Refuse(c.Int("bossEventId") != b.BossEventId || c.Long("uBossId") != b.UBossId, 240201, "no such boss");
 			long hp = b.MaxHp - World.RaidDamageTotal;
-			if (hp <= 0)
-			{
-				throw new ApiError(240202, "boss defeated");
-			}
+			Refuse(hp <= 0, 240202, "boss defeated");
 			if (p.Raid == null)
 			{
-				if (p.VsMedal < 1)
-				{
-					throw new ApiError(240203, "no VS medal");
-				}
-				if (!p.Parties.ContainsKey(c.Int("partyNo")) && p.Parties.Count > 0)
-				{
-					throw new ApiError(240207, "no such party");
-				}
+				Refuse(p.VsMedal < 1, 240203, "no VS medal");
+				Refuse(!p.Parties.ContainsKey(c.Int("partyNo")) && p.Parties.Count > 0, 240207, "no such party");
 				p.VsMedal--;
 				p.RaidAttackCount++;
 				p.Raid = new RaidBattle { BossEventId = b.BossEventId, UBossId = b.UBossId, PartyNo = c.Int("partyNo") };
@@ -139,14 +117,12 @@ namespace GameServer
 
 		/// <summary>Ends the battle: the damage dealt is the value TelretiaOnlineProc.Raid_End puts in "clearTime"
 		/// (EndRaidParam's 6th argument, the battle's MaxDamage); the party's troops gain exp.</summary>
+		[Api("endBossBattle")]
 		private Dictionary<string, object> EndBossBattle(Call c)
 		{
 			PlayerData p = c.NeedPlayer();
 			RaidBattle battle = p.Raid;
-			if (battle == null || c.Int("bossEventId") != battle.BossEventId || c.Long("uBossId") != battle.UBossId)
-			{
-				throw new ApiError(240302, "no raid battle under way");
-			}
+			Refuse(battle == null || c.Int("bossEventId") != battle.BossEventId || c.Long("uBossId") != battle.UBossId, 240302, "no raid battle under way");
 			p.Raid = null;
 			RaidMaster b = World.RaidBoss;
 			long before = Math.Max(0, b.MaxHp - World.RaidDamageTotal);
@@ -165,28 +141,13 @@ namespace GameServer
 				}
 			}
 			List<object> troops = new List<object>();
-			object value;
-			List<object> sent = c.Data.TryGetValue("troopsList", out value) ? value as List<object> : null;
-			foreach (object o in sent ?? new List<object>())
+			foreach (TroopsData t in SentTroops(c, p, 240302))
 			{
-				Dictionary<string, object> item = o as Dictionary<string, object>;
-				object idx;
-				if (item == null || !item.TryGetValue("uTroopsIdx", out idx))
-				{
-					continue;
-				}
-				TroopsData t = p.Troops.Find(x => x.UTroopsIdx == Convert.ToInt64(idx));
-				if (t == null)
-				{
-					throw new ApiError(240302, "troops not held");
-				}
-				int lvl = t.Lvl;
-				t.Exp += World.WinTroopsExp;
-				t.Lvl = 1 + t.Exp / World.TroopsExpPerLvl;
+				int rose = World.GainExp(t, World.WinTroopsExp);
 				troops.Add(new Dictionary<string, object>
 				{
 					{ "troopsId", t.UTroopsIdx }, { "troopsName", string.Empty }, { "troopsLv", t.Lvl }, { "playerLv", p.Rank },
-					{ "isLevelup", t.Lvl > lvl }, { "uTroopsIdx", t.UTroopsIdx }, { "troopsNo", t.TroopsNo }, { "exp", World.WinTroopsExp },
+					{ "isLevelup", rose > 0 }, { "uTroopsIdx", t.UTroopsIdx }, { "troopsNo", t.TroopsNo }, { "exp", World.WinTroopsExp },
 					{ "expTotal", t.Exp }, { "lvl", t.Lvl }
 				});
 			}
@@ -211,13 +172,11 @@ namespace GameServer
 
 		/// <summary>Hands the rewards of the defeated boss over (each one RewardGold gold), as SELDANOR.RaidReward
 		/// reads them: one user reward with its rewards (rewardType 1: gold).</summary>
+		[Api("getBossRewardList")]
 		private Dictionary<string, object> GetBossRewardList(Call c)
 		{
 			PlayerData p = c.NeedPlayer();
-			if (p.RaidRewards.Count == 0)
-			{
-				throw new ApiError(240401, "no reward");
-			}
+			Refuse(p.RaidRewards.Count == 0, 240401, "no reward");
 			List<object> rewards = new List<object>();
 			foreach (int gold in p.RaidRewards)
 			{
@@ -239,6 +198,7 @@ namespace GameServer
 		}
 
 		/// <summary>The players who hit the boss, most damage first (SELDANOR.RaidRankingResult).</summary>
+		[Api("getBossRanking")]
 		private Dictionary<string, object> GetBossRanking(Call c)
 		{
 			PlayerData p = c.NeedPlayer();

@@ -9,18 +9,17 @@ namespace GameServer
 {
 	public sealed partial class Server
 	{
-		private void RegisterShop()
-		{
-			m_Api["getProductList"] = c => ProductListOf(c, World.JewelProducts);
-			m_Api["getStaminaProductList"] = c => ProductListOf(c, World.StaminaProducts);
-			m_Api["getVsMedalProductList"] = c => ProductListOf(c, World.VsMedalProducts);
-			m_Api["getBoxProductList"] = c => ProductListOf(c, World.BoxProducts);
-			m_Api["buyStamina"] = BuyStamina;
-			m_Api["buyVsMedal"] = BuyVsMedal;
-			m_Api["buyBox"] = BuyBox;
-			m_Api["checkBonusNpc"] = CheckBonusNpc;
-			m_Api["getBonusNpc"] = GetBonusNpc;
-		}
+		[Api("getProductList")]
+		private Dictionary<string, object> GetProductList(Call c) => ProductListOf(c, World.JewelProducts);
+
+		[Api("getStaminaProductList")]
+		private Dictionary<string, object> GetStaminaProductList(Call c) => ProductListOf(c, World.StaminaProducts);
+
+		[Api("getVsMedalProductList")]
+		private Dictionary<string, object> GetVsMedalProductList(Call c) => ProductListOf(c, World.VsMedalProducts);
+
+		[Api("getBoxProductList")]
+		private Dictionary<string, object> GetBoxProductList(Call c) => ProductListOf(c, World.BoxProducts);
 
 		private Dictionary<string, object> ProductListOf(Call c, List<ShopProduct> products)
 		{
@@ -68,23 +67,18 @@ namespace GameServer
 		{
 			if (buyType == 0)
 			{
-				if (p.Jewel < jewel)
-				{
-					throw new ApiError(lackJewel, "jewel short");
-				}
+				Refuse(p.Jewel < jewel, lackJewel, "jewel short");
 				p.Jewel -= jewel;
 			}
 			else
 			{
-				if (p.Ticket < 1)
-				{
-					throw new ApiError(lackTicket, "ticket short");
-				}
+				Refuse(p.Ticket < 1, lackTicket, "ticket short");
 				p.Ticket--;
 			}
 		}
 
 		/// <summary>Refills the stamina to its maximum (isMax 1: with a ticket, the buyType being its number).</summary>
+		[Api("buyStamina")]
 		private Dictionary<string, object> BuyStamina(Call c)
 		{
 			PlayerData p = c.NeedPlayer();
@@ -93,16 +87,10 @@ namespace GameServer
 			if (!ticket)
 			{
 				ShopProduct product = FindProduct(World.StaminaProducts, c.Long("productId"));
-				if (product == null)
-				{
-					throw new ApiError(990102, "no such product");
-				}
+				Refuse(product == null, 990102, "no such product");
 				jewel = product.Jewel;
 			}
-			if (p.Stamina >= World.StaminaMax)
-			{
-				throw new ApiError(181501, "stamina full");
-			}
+			Refuse(p.Stamina >= World.StaminaMax, 181501, "stamina full");
 			Pay(p, ticket ? 1 : 0, jewel, 181502, 181506);
 			p.Stamina = World.StaminaMax;
 			return new Dictionary<string, object>
@@ -112,19 +100,14 @@ namespace GameServer
 			};
 		}
 
+		[Api("buyVsMedal")]
 		private Dictionary<string, object> BuyVsMedal(Call c)
 		{
 			PlayerData p = c.NeedPlayer();
 			int buyType = c.Int("buyType");
 			ShopProduct product = FindProduct(World.VsMedalProducts, c.Long("productId"));
-			if (product == null)
-			{
-				throw new ApiError(990102, "no such product");
-			}
-			if (p.VsMedal >= World.VsMedalMax)
-			{
-				throw new ApiError(180601, "VS medals full");
-			}
+			Refuse(product == null, 990102, "no such product");
+			Refuse(p.VsMedal >= World.VsMedalMax, 180601, "VS medals full");
 			Pay(p, buyType, product.Jewel, 180602, 180606);
 			p.VsMedal = System.Math.Min(World.VsMedalMax, p.VsMedal + product.Value);
 			return new Dictionary<string, object>
@@ -135,19 +118,14 @@ namespace GameServer
 		}
 
 		/// <summary>Widens one store (pfType 1 troops, 2 guardians, 3 items) by the product's value.</summary>
+		[Api("buyBox")]
 		private Dictionary<string, object> BuyBox(Call c)
 		{
 			PlayerData p = c.NeedPlayer();
 			ShopProduct product = FindProduct(World.BoxProducts, c.Long("productId"));
-			if (product == null)
-			{
-				throw new ApiError(990102, "no such product");
-			}
+			Refuse(product == null, 990102, "no such product");
 			int now = product.FrameType == 1 ? p.TroopsMax : product.FrameType == 2 ? p.GuardianMax : p.ItemMax;
-			if (now + product.Value > World.StoreFrameLimit)
-			{
-				throw new ApiError(180801, "store at its limit");
-			}
+			Refuse(now + product.Value > World.StoreFrameLimit, 180801, "store at its limit");
 			Pay(p, 0, product.Jewel, 180802, 180802);
 			now += product.Value;
 			if (product.FrameType == 1)
@@ -167,6 +145,7 @@ namespace GameServer
 
 		/// <summary>The player's bonus NPCs as SELDANOR.BonusNpcList reads them (npcId carries the bonus value, level
 		/// its upper rate, status 1 while it can be taken).</summary>
+		[Api("checkBonusNpc")]
 		private Dictionary<string, object> CheckBonusNpc(Call c)
 		{
 			PlayerData p = c.NeedPlayer();
@@ -185,15 +164,13 @@ namespace GameServer
 		}
 
 		/// <summary>Takes the first bonus of bonusNpcType that can be taken (type 0: its value in gold).</summary>
+		[Api("getBonusNpc")]
 		private Dictionary<string, object> GetBonusNpc(Call c)
 		{
 			PlayerData p = c.NeedPlayer();
 			int type = c.Int("bonusNpcType");
 			BonusNpc b = p.BonusNpcs.Find(x => x.BonusType == type && !x.Taken && Now() < x.EndTime);
-			if (b == null)
-			{
-				throw new ApiError(990102, "no bonus to take");
-			}
+			Refuse(b == null, 990102, "no bonus to take");
 			b.Taken = true;
 			if (type == 0)
 			{

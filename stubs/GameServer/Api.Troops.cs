@@ -7,11 +7,6 @@ namespace GameServer
 {
 	public sealed partial class Server
 	{
-		private void RegisterTroops()
-		{
-			m_Api["setOffenseParty"] = SetOffenseParty;
-		}
-
 		/// <summary>As SELDANOR.GenericTroops reads it.</summary>
 		private static Dictionary<string, object> TroopsSection(PlayerData p)
 		{
@@ -54,38 +49,51 @@ namespace GameServer
 			return new Dictionary<string, object> { { "mainPartyNo", p.MainPartyNo }, { "listCnt", list.Count }, { "list", list } };
 		}
 
+		/// <summary>The player's troops the call's troopsList names (uTroopsIdx of each item), in its order: one not
+		/// held is refused with errno (0: left out).</summary>
+		private static List<TroopsData> SentTroops(Call c, PlayerData p, int errno)
+		{
+			List<TroopsData> troops = new List<TroopsData>();
+			object value;
+			List<object> sent = c.Data.TryGetValue("troopsList", out value) ? value as List<object> : null;
+			foreach (object o in sent ?? new List<object>())
+			{
+				Dictionary<string, object> item = o as Dictionary<string, object>;
+				long idx = item != null ? Idx(item, "uTroopsIdx") : 0;
+				TroopsData t = p.Troops.Find(x => x.UTroopsIdx == idx);
+				if (t != null)
+				{
+					troops.Add(t);
+				}
+				else if (idx != 0 && errno != 0)
+				{
+					throw new ApiError(errno, "troops not held");
+				}
+			}
+			return troops;
+		}
+
 		private static long Idx(Dictionary<string, object> item, string key)
 		{
 			object v;
 			return item.TryGetValue(key, out v) && v != null ? Convert.ToInt64(v) : 0;
 		}
 
+		[Api("setOffenseParty")]
 		private Dictionary<string, object> SetOffenseParty(Call c)
 		{
 			PlayerData p = c.NeedPlayer();
 			List<object> sent = List(c, "partyList");
-			if (sent.Count > World.PartyLimit)
-			{
-				throw new ApiError(130304, "too many parties");
-			}
+			Refuse(sent.Count > World.PartyLimit, 130304, "too many parties");
 			Dictionary<int, long[]> parties = new Dictionary<int, long[]>();
 			foreach (object o in sent)
 			{
 				Dictionary<string, object> item = o as Dictionary<string, object>;
-				if (item == null)
-				{
-					throw new ApiError(990102, "partyList");
-				}
+				Refuse(item == null, 990102, "partyList");
 				int id = (int)Idx(item, "partyId");
-				if (id < 1 || id > World.PartyLimit || parties.ContainsKey(id))
-				{
-					throw new ApiError(130306, "party id");
-				}
+				Refuse(id < 1 || id > World.PartyLimit || parties.ContainsKey(id), 130306, "party id");
 				long[] members = { Idx(item, "leaderUTroopsIdx"), Idx(item, "subUTroopsIdx1"), Idx(item, "subUTroopsIdx2"), Idx(item, "subUTroopsIdx3"), Idx(item, "subUTroopsIdx4") };
-				if (members[0] == 0)
-				{
-					throw new ApiError(130303, "no leader");
-				}
+				Refuse(members[0] == 0, 130303, "no leader");
 				HashSet<long> seen = new HashSet<long>();
 				foreach (long m in members)
 				{
@@ -93,22 +101,13 @@ namespace GameServer
 					{
 						continue;
 					}
-					if (!p.Troops.Exists(t => t.UTroopsIdx == m))
-					{
-						throw new ApiError(130305, "troops not held");
-					}
-					if (!seen.Add(m))
-					{
-						throw new ApiError(130302, "troops twice in a party");
-					}
+					Refuse(!p.Troops.Exists(t => t.UTroopsIdx == m), 130305, "troops not held");
+					Refuse(!seen.Add(m), 130302, "troops twice in a party");
 				}
 				parties[id] = members;
 			}
 			int main = c.Int("mainPartyNo");
-			if (!parties.ContainsKey(main))
-			{
-				throw new ApiError(130306, "main party");
-			}
+			Refuse(!parties.ContainsKey(main), 130306, "main party");
 			p.Parties.Clear();
 			foreach (KeyValuePair<int, long[]> party in parties)
 			{

@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 
@@ -62,6 +63,18 @@ namespace GameServer
 		}
 	}
 
+	/// <summary>Marks a handler of the Server as the answer to the API calls named (one attribute a name).</summary>
+	[AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
+	public sealed class ApiAttribute : Attribute
+	{
+		public readonly string Name;
+
+		public ApiAttribute(string name)
+		{
+			Name = name;
+		}
+	}
+
 	public sealed partial class Server : IDisposable
 	{
 		private readonly HttpListener m_Listener = new HttpListener();
@@ -82,7 +95,14 @@ namespace GameServer
 			BaseUrl = "http://127.0.0.1:" + port;
 			m_Listener.Prefixes.Add(BaseUrl + "/");
 			m_Listener.Start();
-			RegisterAccount();
+			foreach (MethodInfo method in typeof(Server).GetMethods(BindingFlags.Instance | BindingFlags.NonPublic))
+			{
+				foreach (ApiAttribute api in method.GetCustomAttributes<ApiAttribute>())
+				{
+					m_Api[api.Name] = (Func<Call, Dictionary<string, object>>)method.CreateDelegate(typeof(Func<Call, Dictionary<string, object>>), this);
+				}
+			}
+			RegisterFacility();
 			m_Running = true;
 			m_Thread = new Thread(Loop) { IsBackground = true, Name = "GameServer" };
 			m_Thread.Start();
@@ -308,6 +328,15 @@ namespace GameServer
 			if (expected != call.Header("X-MUGENAI-oth"))
 			{
 				throw new ApiError(990105, "hash");
+			}
+		}
+
+		/// <summary>Refuses the call with errno when refused is true.</summary>
+		private static void Refuse(bool refused, int errno, string detail)
+		{
+			if (refused)
+			{
+				throw new ApiError(errno, detail);
 			}
 		}
 

@@ -70,8 +70,13 @@ namespace GameServer
 		public readonly SortedDictionary<int, long[]> ExploreParties = new SortedDictionary<int, long[]>();
 		/// <summary>The plant's production by productType (1 weapon material, 2 guardian).</summary>
 		public readonly Dictionary<int, ProductData> Products = new Dictionary<int, ProductData>();
+		/// <summary>The items held, by number: weapons, weapon materials, evolution materials.</summary>
+		public readonly Dictionary<int, int> Weapons = new Dictionary<int, int>();
 		public readonly Dictionary<int, int> WeaponMaterials = new Dictionary<int, int>();
-		public readonly List<int> Guardians = new List<int>();
+		public readonly Dictionary<int, int> EvolutionMaterials = new Dictionary<int, int>();
+		public readonly List<GuardianData> Guardians = new List<GuardianData>();
+		/// <summary>The castle's three defense walls as setDefenseParty set them (empty at the start).</summary>
+		public readonly List<DefenseWall> DefenseWalls = new List<DefenseWall> { new DefenseWall(), new DefenseWall(), new DefenseWall() };
 		public int Ticket;
 		/// <summary>Store sizes (widened by buyBox) and the jewels paid for so far (none: the store stays unpaid).</summary>
 		public int TroopsMax = 100;
@@ -140,6 +145,46 @@ namespace GameServer
 		public bool Tutorial;
 	}
 
+	/// <summary>A guardian a player holds (No: the guardian kind, bossNo of the plant's production).</summary>
+	public sealed class GuardianData
+	{
+		public long UGuardianIdx;
+		public int No;
+		public int Attack;
+		public int Hp;
+		public double Speed = 1.0;
+		public int SkillNo;
+		public int IsProtect;
+		public long Date;
+	}
+
+	/// <summary>A defense wall: Type 0 empty, 1 a guardian (Idx[0]), 2 troops (Idx, 0 for an empty slot).</summary>
+	public sealed class DefenseWall
+	{
+		public int Type;
+		public long[] Idx = new long[5];
+	}
+
+	/// <summary>Master data: what a troop kind evolves into, at the highest level, for gold and evolution materials.</summary>
+	public sealed class EvolutionMaster
+	{
+		public int TroopsNo;
+		public int EvolvedNo;
+		public int Gold;
+		public int MaterialNo;
+		public int MaterialCnt;
+	}
+
+	/// <summary>Master data: a weapon's recipe (its gold and weapon materials, the barracks level it needs); as the client's
+	/// recipes (GameDataHolder.ConvertRecipeParameterInfos) it goes by the weapon's number.</summary>
+	public sealed class RecipeMaster
+	{
+		public int WeaponNo;
+		public int Gold;
+		public int BarracksLvl = 1;
+		public Dictionary<int, int> Materials = new Dictionary<int, int>();
+	}
+
 	/// <summary>A quest battle under way.</summary>
 	public sealed class QuestBattle
 	{
@@ -158,6 +203,8 @@ namespace GameServer
 		public int PartyNo;
 		/// <summary>Unix seconds.</summary>
 		public long FinishTime;
+		/// <summary>The players who supported it (setExploreSupport); each adds ExploreSupportJewel at its end.</summary>
+		public readonly HashSet<int> Supporters = new HashSet<int>();
 	}
 
 	/// <summary>A production of the plant from a crystal.</summary>
@@ -318,13 +365,49 @@ namespace GameServer
 		public long NextExploreIdx = 1;
 
 		/// <summary>Master data of the plant's production: crystals 1..CrystalCount, crystal n needs plant level n,
-		/// level L takes L * ProductSeconds; it gives the guardian (bossNo n * 10 + L) or weapon material n (L of it).</summary>
+		/// level L takes L * ProductSeconds; it gives the guardian n at level L or weapon material n (L of it).</summary>
 		public int CrystalCount = 3;
 		public int ProductSeconds = 120;
 		public long NextUCrystalIdx = 1;
 
 		/// <summary>Master data: how many offense parties a player may set (partyId 1..this).</summary>
 		public int PartyLimit = 5;
+
+		/// <summary>Master data of the troops: the highest level; a synth material gives SynthExp exp times its rarity
+		/// plus one and costs SynthGoldPerLvl gold a level of the target (as ShareCombine's COMBINE_GOLD_PER_LEVEL);
+		/// a troop's cost in a defense wall is its rarity plus one, a wall holds DefenseCostPerLvl a defense level.</summary>
+		public int TroopsMaxLvl = 10;
+		public int SynthExp = 100;
+		public int SynthGoldPerLvl = 100;
+		public int DefenseCostPerLvl = 5;
+		public readonly List<EvolutionMaster> Evolutions = new List<EvolutionMaster>
+		{
+			new EvolutionMaster { TroopsNo = 1, EvolvedNo = 5, Gold = 1000, MaterialNo = 201, MaterialCnt = 2 }
+		};
+
+		/// <summary>Master data of the weapons: the recipes (weapons 101.., from the plant's weapon materials 1..).</summary>
+		public readonly List<RecipeMaster> Recipes = new List<RecipeMaster>
+		{
+			new RecipeMaster { WeaponNo = 101, Gold = 300, Materials = { { 1, 2 } } },
+			new RecipeMaster { WeaponNo = 102, Gold = 600, BarracksLvl = 2, Materials = { { 1, 2 }, { 2, 1 } } }
+		};
+
+		/// <summary>Master data of the sale (gold a piece): troops TroopsSellGold times rarity plus one, a guardian,
+		/// a weapon, a material. Item numbers are unique over weapons, weapon and evolution materials, as the sale
+		/// names an item by its number alone.</summary>
+		public int TroopsSellGold = 100;
+		public int GuardianSellGold = 500;
+		public int WeaponSellGold = 200;
+		public int MaterialSellGold = 20;
+
+		/// <summary>Master data: the crystal a player's first guardian (makeInitGuardian) comes from, at level 1.</summary>
+		public int InitGuardianCrystal = 1;
+		public long NextUGuardianIdx = 1;
+
+		/// <summary>Master data: the PvP ranking (its id, the page size) and the jewels an exploration's support gives.</summary>
+		public int PvpRankingId = 1;
+		public int PvpRankingPage = 20;
+		public int ExploreSupportJewel = 1;
 
 		/// <summary>Master data: how many troops a player may hold.</summary>
 		public int TroopsLimit = 100;
@@ -373,6 +456,7 @@ namespace GameServer
 		public int PvpWinPoint = 10;
 		public int PvpLosePoint = 5;
 		public long NextPvpId = 1;
+		public long PvpEndDate = DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 7 * 86400;
 		public readonly List<PvpBattle> PvpBattles = new List<PvpBattle>();
 
 		/// <summary>Master data: attachment type 1 is gold (AppendDataCnt of it).</summary>
@@ -386,6 +470,28 @@ namespace GameServer
 
 		/// <summary>Master data: letters a user name may not hold (110704, 111002).</summary>
 		public string NgLetters = "<>&\"'\\/%";
+
+		/// <summary>Adds exp to a troop, up to the highest level (TroopsExpPerLvl exp a level); the levels it rose.</summary>
+		public int GainExp(TroopsData t, int exp)
+		{
+			int before = t.Lvl;
+			t.Exp = Math.Min(t.Exp + exp, (TroopsMaxLvl - 1) * TroopsExpPerLvl);
+			t.Lvl = 1 + t.Exp / TroopsExpPerLvl;
+			return t.Lvl - before;
+		}
+
+		/// <summary>Gives the player the guardian of the crystal crystalNo at level lvl: the crystal's kind (as the
+		/// client's guardian table, numbered by crystal), 100 attack and 1000 HP a level, the crystal's skill.</summary>
+		public GuardianData AddGuardian(PlayerData p, int crystalNo, int lvl)
+		{
+			GuardianData g = new GuardianData
+			{
+				UGuardianIdx = NextUGuardianIdx++, No = crystalNo, Attack = 100 * lvl, Hp = 1000 * lvl, SkillNo = crystalNo,
+				Date = DateTimeOffset.UtcNow.ToUnixTimeSeconds()
+			};
+			p.Guardians.Add(g);
+			return g;
+		}
 
 		public bool HasNgWord(string text)
 		{

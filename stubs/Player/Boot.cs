@@ -9,11 +9,12 @@ using UnityEngine;
 
 namespace Player
 {
-	public sealed class Boot
+	public sealed partial class Boot
 	{
 		public const int DefaultFrames = 3000;
 
-		/// <summary>Frames with no log line and no request in flight after which the game is taken to wait for a person.</summary>
+		/// <summary>Frames with no log line, no request in flight and no load under way (StandIn.Loading, the game's scene
+		/// loader: TelretiaStayProc.IsLoading) after which the game is taken to wait for a person.</summary>
 		public const int IdleFrames = 300;
 
 		/// <summary>Scene names by build index: the boot scene first, then the title; the rest are the names the code loads.</summary>
@@ -66,6 +67,8 @@ namespace Player
 			StandIn.SceneBuilders["DummyScene"] = BuildDummyScene;
 			StandIn.SceneBuilders["DataDownload"] = BuildDataDownload;
 			StandIn.SceneBuilders["Prologue"] = BuildPrologue;
+			StandIn.SceneBuilders["BattleBase"] = BuildBattle;
+			StandIn.SceneBuilders["City_RS"] = BuildCity;
 			Prefabs.Register(m_Game);
 			MasterData.Register(m_Game);
 			// a part added while a part is filled in is one level deeper: the parts a prefab's parts ask for stop there
@@ -107,6 +110,10 @@ namespace Player
 			for (m_Frame++; m_Frame <= last; m_Frame++)
 			{
 				StandIn.Frame();
+				if (StandIn.Loading || GameIsLoading())
+				{
+					m_LastActivity = m_Frame;
+				}
 				if (until != null && until())
 				{
 					StopReason = "the awaited state was reached at frame " + m_Frame + ", scene " + Application.loadedLevelName;
@@ -149,6 +156,13 @@ namespace Player
 			return StopReason;
 		}
 
+		/// <summary>The game's scene loader is loading the next scene (the loading screen is up).</summary>
+		private static bool GameIsLoading()
+		{
+			TelretiaStayProc stay = SingletonMonoBehaviour<TelretiaStayProc>.Instance;
+			return stay != null && stay.IsLoading();
+		}
+
 		/// <summary>The errors logged so far.</summary>
 		public int Errors { get { return m_Errors; } }
 
@@ -186,14 +200,15 @@ namespace Player
 		/// under, TelretiaStayProc with TelretiaDataHolder (its GetComponent), and DummyScene, which loads scene 1.</summary>
 		private void BuildDefault()
 		{
-			Say("building scene Default: Main Camera (Camera, Fade), TelretiaStayProc (TelretiaStayProc, TelretiaDataHolder), Root (Gui.Root, GUI_TroopsIconAtlasMgr, GUI_Wait, SharedTexture, TroopsImageLoader; Camera with UICamera), DummyScene");
+			Say("building scene Default: Main Camera (Camera, Fade), StayProc (TelretiaStayProc, TelretiaDataHolder), Root (Gui.Root, GUI_TroopsIconAtlasMgr, GUI_Wait, SharedTexture, TroopsImageLoader, GUI_ErrorDialog, GUI_ErrorDialogT, GUI_TownB_Proxy; Camera with UICamera), DummyScene");
 			GameObject camera = new GameObject("Main Camera");
 			camera.tag = "MainCamera";
 			camera.AddComponent<Camera>();
 			Add(camera, "Fade");
 
 			// TelretiaStayProc wakes first: it adds the BackObserver that the root's alert window joins when enabled.
-			Make("TelretiaStayProc", "TelretiaStayProc", "TelretiaDataHolder");
+			// The town and the battle find it by name (GameObject.Find("StayProc")).
+			Make("StayProc", "TelretiaStayProc", "TelretiaDataHolder");
 
 			GameObject root = new GameObject("Root");
 			root.SetActive(false);
@@ -210,7 +225,7 @@ namespace Player
 				Wire(atlas, root.transform);
 			}
 			// the GUI's own singletons that no prefab names (found under the root: SingletonBase.Instance)
-			foreach (string type in new[] { "GUI_Wait", "Gui.SharedTexture", "Gui.TroopsImageLoader" })
+			foreach (string type in new[] { "GUI_Wait", "Gui.SharedTexture", "Gui.TroopsImageLoader", "GUI_ErrorDialog", "GUI_ErrorDialogT", "GUI_TownB_Proxy" })
 			{
 				Component single = Add(root, type);
 				if (single != null)
@@ -262,6 +277,64 @@ namespace Player
 			camera.tag = "MainCamera";
 			camera.AddComponent<Camera>();
 			Make("TelretiaStory_Prologue", "TelretiaStory_Prologue");
+		}
+
+		/// <summary>The battle scene (TelretiaStayProc.ChangeScene(Battle) loads it): what the battle code finds in it by
+		/// name — "Main Camera" (SwipeCamera: SwipeBattle's mainCameraObj/CameraScript; its child "Camera Component" the
+		/// Camera, and that one's "Foreground Render Camera"), "Managers" with "Place" (the pooled units),
+		/// "SwipeBattle" (SwipeBattle: the units, waves and Forbidden find it; its terrainCollider on "Terrain") and
+		/// "Forbidden" (Forbidden with its BoxCollider and its first child, the normal zone); SwipeBattle's six general
+		/// buttons (ButtonParameters: the party's five and the helper's) are set as in the scene. The stage, the king and the
+		/// waves come from the stage's data and assets; the battle screen from Gui.Root (prefab GUI/Battle/Battle).</summary>
+		private void BuildBattle()
+		{
+			Say("building scene BattleBase: Main Camera (SwipeCamera; Camera Component (Camera; Foreground Render Camera (Camera))), Managers (Place), Terrain (BoxCollider), SwipeBattle (SwipeBattle), Forbidden (Forbidden, BoxCollider; ForbiddenNormal)");
+			GameObject camera = new GameObject("Main Camera");
+			camera.SetActive(false);
+			GameObject lens = new GameObject("Camera Component");
+			lens.tag = "MainCamera";
+			lens.transform.parent = camera.transform;
+			Camera view = lens.AddComponent<Camera>();
+			GameObject foreground = new GameObject("Foreground Render Camera");
+			foreground.transform.parent = lens.transform;
+			Camera front = foreground.AddComponent<Camera>();
+			Component swipeCamera = Add(camera, "SwipeCamera");
+			if (swipeCamera != null)
+			{
+				swipeCamera.GetType().GetField("ForegroundRenderCamera").SetValue(swipeCamera, front);
+			}
+			// the pooled units are kept under Managers/Place (SwipeBattle.CreatePreInstancedGenerals)
+			GameObject managers = new GameObject("Managers");
+			new GameObject("Place").transform.parent = managers.transform;
+			GameObject terrain = new GameObject("Terrain");
+			Collider ground = terrain.AddComponent<BoxCollider>();
+			GameObject battle = new GameObject("SwipeBattle");
+			battle.SetActive(false);
+			Component swipe = Add(battle, "SwipeBattle");
+			if (swipe != null)
+			{
+				Type type = swipe.GetType();
+				type.GetField("mainCameraObj").SetValue(swipe, camera);
+				type.GetField("cameraComponent").SetValue(swipe, view);
+				type.GetField("CameraScript").SetValue(swipe, swipeCamera);
+				type.GetField("terrainCollider").SetValue(swipe, ground);
+				// the general buttons: five of the party and the helper's (the battle screen's six unit slots)
+				FieldInfo buttons = type.GetField("ButtonParameters");
+				Array slots = Array.CreateInstance(buttons.FieldType.GetElementType(), 6);
+				for (int i = 0; i < slots.Length; i++)
+				{
+					slots.SetValue(Activator.CreateInstance(buttons.FieldType.GetElementType()), i);
+				}
+				buttons.SetValue(swipe, slots);
+			}
+			GameObject forbidden = new GameObject("Forbidden");
+			forbidden.SetActive(false);
+			forbidden.AddComponent<BoxCollider>();
+			new GameObject("ForbiddenNormal").transform.parent = forbidden.transform;
+			Add(forbidden, "Forbidden");
+			camera.SetActive(true);
+			battle.SetActive(true);
+			forbidden.SetActive(true);
 		}
 
 		private void Make(string name, params string[] components)

@@ -4,7 +4,9 @@
 // ShareDummyData, which calls Init again); TownParameterData the first levels of the castle rank (with the party
 // cost it allows), barracks, plant and defense; CommonData's first user a party of three of those troops;
 // GameData/BossDataPrefab and GameData/CrystalDataAsset one guardian (1) with its crystal and level-1 parameters;
-// GameData/StoryTextDataAsset story 1 of each kind, one line; GameData/TutorialData the tutorial's party, reward troops and guardian.
+// GameData/StoryTextDataAsset story 1 of each kind, one line; GameData/TutorialData the tutorial's party, reward troops and guardian;
+// the quest tables (QuestParameterData) the normal quests 1 and 2 (the server stand-in's too) with three stages each, and quest 3's first;
+// StageData/Stage_nnnn each stage's file: one wave with one soldier.
 using System;
 using System.Linq;
 using System.Reflection;
@@ -20,9 +22,40 @@ namespace Player
 		public const int Levels = 20;
 		public const int TownLevels = 3;
 		public const int Guardian = 1;
+		public const string SoldierModel = "Soldier";
+		public const int Quests = 3;
+		public const int StagesPerQuest = 3;
 
 		public static void Register(Assembly game)
 		{
+			// the first normal quests and their stages (the first battle is stage 1), as the server stand-in's: replaced, not
+			// added twice; every stage of quests 1 and 2 leads to a stage (the offline set-up looks each next stage up)
+			QuestParameterData.QuestInfos.RemoveAll(q => q.Type == QUEST_TYPE.NORMAL && q.No <= Quests);
+			QuestParameterData.StageInfos.RemoveAll(st => st.QuestType == QUEST_TYPE.NORMAL && st.QuestNo <= Quests);
+			for (int quest = 1; quest <= Quests; quest++)
+			{
+				int first = (quest - 1) * StagesPerQuest + 1;
+				int[] stages = Enumerable.Range(first, quest < Quests ? StagesPerQuest : 1).ToArray();
+				QuestParameterData.QuestInfos.Add(new QuestInformation("Quest " + quest, QUEST_TYPE.NORMAL, quest, quest, stages, CLEAR_BONUS_TYPE.GENERAL, 0, WORLD_TYPE.JAPAN, first));
+				QuestParameterData.StageInfos.AddRange(stages.Select(no => new StageInformation(no, QUEST_TYPE.NORMAL, quest, no == 1 ? 1 : 0, false, ELEMENT_TYPE.NONE,
+					"Stage " + no, quest < Quests ? no + 1 : 0, no, 1, 1000, 180, 0, 60, new StageClearReward(100, 0, 0, 0, 0, 0), 0, 0, false, false)));
+			}
+			ShareQuestDB.RemoveInstance();
+			// each stage's file (StageManager.Load reads "StageData/Stage_nnnn" as lines): one wave that starts with the
+			// battle and ends when its enemies are gone, one spawn point before the gate sending one soldier
+			for (int no = 1; no <= (Quests - 1) * StagesPerQuest + 1; no++)
+			{
+				string[] lines =
+				{
+					no.ToString(), "0", "180", "1", "0",
+					"1", "1", "1", ((int)WaveManager.START_CONDITION.BATTLE_START).ToString(), "0", ((int)WaveManager.END_CONDITION.ALL_ENEMY_DESTRUCTION).ToString(), "0",
+					"1", "1", "0", "0", "-50", "0",
+					"1", "1", ((int)SwipeSpawnPoint.SPAWN_UNIT_TYPE.SOLDIER).ToString(), FirstTroop.ToString(), "1", "1", "1",
+				};
+				string text = string.Join(Environment.NewLine, lines);
+				StandIn.ResourceBuilders[string.Format("StageData/Stage_{0:0000}", no)] = () => new TextAsset(text);
+			}
+
 			StandIn.ResourceBuilders["GameData/GameDataPrefab"] = () =>
 			{
 				GameObject prefab = new GameObject("GameDataPrefab");
@@ -37,8 +70,20 @@ namespace Player
 				{
 					LevelType = LEVEL_TYPE.N_KNIGHT, Level = level, Exp = 100 * (level - 1), SoldierCount = 10,
 				}).ToArray();
+				// the soldiers of those troops (their unit and model type: the first of each), on either side
+				data.SoldierParameters = new[] { 0, 1 }.Select(player => new GameData.SoldierParameter
+				{
+					PlayerNumber = player, ModelName = SoldierModel, MaxMoveSpeed = 5f, MoveVelocity = 5f, AttackDuration = 1f, AttackRadius = 2f,
+					ActionCount = 1, DefenseMaxMoveSpeed = 5f, DefenseMoveVelocity = 5f, PreInstanceTeamCount = 1,
+				}).ToArray();
 				return prefab;
 			};
+			// the soldiers' models (Models/2D/<ModelName>_<element>): no art, a blank object each
+			foreach (string element in new[] { "Mu", "Re", "Gr", "Bl", "Ye", "Pu" })
+			{
+				string model = SoldierModel + "_" + element;
+				StandIn.ResourceBuilders["Models/2D/" + model] = () => new GameObject(model);
+			}
 			StandIn.ResourceBuilders[TownParameterData.RESOURCE_PATH] = () =>
 			{
 				TownParameterData town = ScriptableObject.CreateInstance<TownParameterData>();

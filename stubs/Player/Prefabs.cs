@@ -4,7 +4,8 @@
 // fields get the child objects they point at (Boot.Wire). A few prefabs that the code loads by path alone are
 // listed with the class their callers take from them, and so are the master-data assets (GameData/...): a blank
 // instance of the data class each is read as, its tables empty (the loading screen's general lists: one entry); the music played by name is a blank AudioClip each.
-// A prefab whose callers take a second class from it (the novel's screen, the battle's) holds that class too.
+// A prefab whose callers take a second class from it (the novel's screen, the battle's) holds that class too, and the
+// battle screen's pools' item prefabs hold the class their items are taken as.
 // The master data with rows is MasterData.cs. No art: every widget is blank and every clip silent.
 using System;
 using System.Reflection;
@@ -34,6 +35,15 @@ namespace Player
 			{ "GameData/ResultTextDataAsset", "ResultTextData" },
 			{ "GameData/NpcMessageDataAsset", "NpcMessageData" },
 			{ "GameData/ExploreDataAsset", "ExploreData" },
+			{ "Models/2D/0102_King_Mu", "SwipeKing" },
+			{ "GamePrefab/System/WaveManager_Obj", "WaveManager" },
+			{ "GamePrefab/SpawnPoint/SpawnPoint_Obj", "SwipeSpawnPoint" },
+		};
+
+		/// <summary>Art loaded by path whose callers take nothing from it (the battle's map pieces): a blank object each.</summary>
+		private static readonly string[] Blank =
+		{
+			"Maps/PM/BG_PM_001_01", "Maps/PM/BG_PM_002_01", "Maps/TM/BG_TM_001_01", "Maps/TM/BG_TM_Dfns_001_01", "Maps/TM/BG_TM_Fctr_001_01",
 		};
 
 		/// <summary>Prefabs whose callers take a second class from them besides the one the path names: path, then that class.</summary>
@@ -41,6 +51,20 @@ namespace Player
 		{
 			{ "GUI/Novel/Novel", "GUI_Novel_Properties" },
 			{ "GUI/Battle/Battle", "GUI_BattleB_Properties" },
+		};
+
+		/// <summary>The battle screen's object pools (GUI_BattleB_Properties' prefab settings): pool field, then the class its
+		/// items are taken as (GetInstance(true).GetComponent). A real item prefab carries it, so each copy wakes with it.</summary>
+		private static readonly string[,] BattlePoolItems =
+		{
+			{ "damagePopPool", "GUI_BattleB_DamagePop" },
+			{ "hpGaugePool", "GUI_BattleB_HPGauge" },
+			{ "bulletIconPool", "GUI_BattleB_BulletIcon" },
+			{ "chargePopupPool", "GUI_BattleB_ChargePopup" },
+			{ "dropItemPool", "GUI_BattleB_DropItem" },
+			{ "scoutParamViewPool", "GUI_BattleB_ScoutParamView" },
+			{ "previewUnitSlotPool", "GUI_BattleB_PreviewProtectionInfo" },
+			{ "previewWallInfoPool", "GUI_BattleB_PreviewWallInfo" },
 		};
 
 		/// <summary>The music the code plays by name (SoundPlayer.PlayBGM loads "Sound/BGM/" + name): a blank clip each.</summary>
@@ -52,6 +76,10 @@ namespace Player
 
 		public static void Register(Assembly game)
 		{
+			foreach (string art in Blank)
+			{
+				StandIn.ResourceBuilders[art] = () => new GameObject(art.Substring(art.LastIndexOf('/') + 1));
+			}
 			foreach (string name in Music)
 			{
 				StandIn.ResourceBuilders["Sound/BGM/" + name] = () => new AudioClip { name = name };
@@ -87,6 +115,21 @@ namespace Player
 			}
 		}
 
+		private static void GivePoolItems(GUI_BattleB_Properties battle)
+		{
+			const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+			object settings = typeof(GUI_BattleB_Properties).GetField("prefabSetting", flags).GetValue(battle);
+			for (int i = 0; i < BattlePoolItems.GetLength(0); i++)
+			{
+				GUI_BattleB_ObjectPoolManager pool = settings.GetType().GetField(BattlePoolItems[i, 0], flags).GetValue(settings) as GUI_BattleB_ObjectPoolManager;
+				Type item = typeof(GUI_BattleB_Properties).Assembly.GetType(BattlePoolItems[i, 1]);
+				if (pool != null && pool.prefab != null && item != null)
+				{
+					Boot.Wire(pool.prefab.AddComponent(item), pool.prefab.transform);
+				}
+			}
+		}
+
 		private static void Add(string path, Type type)
 		{
 			if (typeof(ScriptableObject).IsAssignableFrom(type))
@@ -111,6 +154,11 @@ namespace Player
 					{
 						Boot.Wire(prefab.AddComponent(also), prefab.transform);
 					}
+				}
+				GUI_BattleB_Properties battle = prefab.GetComponent<GUI_BattleB_Properties>();
+				if (battle != null)
+				{
+					GivePoolItems(battle);
 				}
 				return prefab;
 			};

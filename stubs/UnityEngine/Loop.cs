@@ -67,6 +67,10 @@ namespace UnityEngine
 		/// <summary>Set by Application.Quit.</summary>
 		public static bool QuitRequested;
 
+		/// <summary>True while something the game asked for is still on its way: a WWW request in flight or a scene load
+		/// queued (the Player counts such frames as activity, not as waiting for a person).</summary>
+		public static bool Loading { get { return WWW.AnyPending || Scene.IsLoading; } }
+
 		/// <summary>Steps one frame.</summary>
 		public static void Frame(float deltaTime = 1f / 60f) { Scene.Frame(deltaTime); }
 

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine.Object): names, the implicit bool and == null of a destroyed object,
 // Instantiate (copies a GameObject tree with its components and their fields), Destroy (at the end of the frame),
-// DontDestroyOnLoad and FindObject(s)OfType over the live scene. A new component or ScriptableObject gets what Unity's
+// DontDestroyOnLoad and FindObject(s)OfType over the live scene (an array of the type asked for). A new component or ScriptableObject gets what Unity's
 // serializer gives its serialized fields: empty arrays and lists, new [Serializable] objects (FillSerialized).
 using System;
 using System.Collections;
@@ -96,7 +96,11 @@ namespace UnityEngine
 					if (!IsNull(c) && type.IsInstanceOfType(c)) list.Add(c);
 				}
 			}
-			return list.ToArray();
+			// as in Unity, the array is of the type asked for (callers cast it: "as WaveManager[]")
+			if (!typeof(Object).IsAssignableFrom(type)) return list.ToArray();
+			Object[] result = (Object[])Array.CreateInstance(type, list.Count);
+			list.CopyTo(result);
+			return result;
 		}
 		public static T[] FindObjectsOfType<T>() where T : Object
 		{

@@ -1,5 +1,8 @@
 // Stand-in for the Unity engine (UnityEngine.Resources, AssetBundle and their requests): the game's assets are not here.
 // Every load logs the path and answers as for a missing asset: null, an empty array, or an empty bundle.
+// A bundle that WWW fetched (AssetBundle.Blank: the art is not here) is blank: its loads of an art type (texture,
+// sprite, text, clip, material) give a blank placeholder of that type, its main asset a blank texture; a load of
+// another type (Object, a prefab) gives null, so callers take their own fallback.
 using System;
 using System.Collections.Generic;
 
@@ -60,7 +63,8 @@ namespace UnityEngine
 
 	public class AssetBundleRequest : AsyncOperation
 	{
-		public Object asset { get { return null; } }
+		internal Object m_Asset;
+		public Object asset { get { return m_Asset; } }
 		public string error { get { return null; } }
 	}
 
@@ -75,6 +79,25 @@ namespace UnityEngine
 	public sealed class AssetBundle : Object
 	{
 		private AssetBundle() { }
+
+		/// <summary>A blank bundle (art that is not here): see the top of this file.</summary>
+		internal static AssetBundle Blank(string url) { Log("WWW", url + " (a blank bundle)"); return new AssetBundle { name = url, m_Blank = true }; }
+
+		private bool m_Blank;
+
+		/// <summary>The blank placeholder of an art type that a blank bundle answers with (null for other types or a bundle that is not blank).</summary>
+		private Object Placeholder(string name, Type type)
+		{
+			if (!m_Blank || type == null) return null;
+			Object blank = null;
+			if (type == typeof(Texture2D) || type == typeof(Texture)) blank = new Texture2D(2, 2);
+			else if (type == typeof(Sprite)) blank = Sprite.Create(new Texture2D(2, 2), new Rect(0, 0, 2, 2), Vector2.zero, 100f);
+			else if (type == typeof(TextAsset)) blank = new TextAsset();
+			else if (type == typeof(AudioClip)) blank = new AudioClip();
+			else if (type == typeof(Material)) blank = new Material((Shader)null);
+			if (blank != null) blank.name = name;
+			return blank;
+		}
 
 		private static void Log(string what, string path) { Debug.Log("AssetBundle." + what + ": not in the stand-in: " + path); }
 
@@ -91,17 +114,17 @@ namespace UnityEngine
 		}
 		public static AssetBundle LoadFromMemory(byte[] binary) { return CreateFromMemoryImmediate(binary); }
 
-		public Object mainAsset { get { return null; } }
+		public Object mainAsset { get { return Placeholder(name, typeof(Texture2D)); } }
 		public bool isStreamedSceneAssetBundle { get { return false; } }
 		public bool Contains(string name) { return false; }
 		public Object Load(string name) { Log("Load", name); return null; }
-		public Object Load(string name, Type type) { Log("Load", name); return null; }
+		public Object Load(string name, Type type) { Log("Load", name); return Placeholder(name, type); }
 		public Object LoadAsset(string name) { Log("LoadAsset", name); return null; }
-		public Object LoadAsset(string name, Type type) { Log("LoadAsset", name); return null; }
-		public T LoadAsset<T>(string name) where T : Object { Log("LoadAsset", name); return null; }
-		public AssetBundleRequest LoadAsync(string name, Type type) { Log("LoadAsync", name); return new AssetBundleRequest { m_IsDone = true }; }
+		public Object LoadAsset(string name, Type type) { Log("LoadAsset", name); return Placeholder(name, type); }
+		public T LoadAsset<T>(string name) where T : Object { Log("LoadAsset", name); return Placeholder(name, typeof(T)) as T; }
+		public AssetBundleRequest LoadAsync(string name, Type type) { Log("LoadAsync", name); return new AssetBundleRequest { m_IsDone = true, m_Asset = Placeholder(name, type) }; }
 		public AssetBundleRequest LoadAssetAsync(string name) { Log("LoadAssetAsync", name); return new AssetBundleRequest { m_IsDone = true }; }
-		public AssetBundleRequest LoadAssetAsync(string name, Type type) { Log("LoadAssetAsync", name); return new AssetBundleRequest { m_IsDone = true }; }
+		public AssetBundleRequest LoadAssetAsync(string name, Type type) { Log("LoadAssetAsync", name); return new AssetBundleRequest { m_IsDone = true, m_Asset = Placeholder(name, type) }; }
 		public Object[] LoadAll() { return new Object[0]; }
 		public Object[] LoadAll(Type type) { return new Object[0]; }
 		public void Unload(bool unloadAllLoadedObjects) { m_Destroyed = true; }

@@ -1,6 +1,8 @@
 // Stand-in for the Unity engine (UnityEngine.WWW, WWWForm): real HTTP through HttpClient on a background task.
 // When StandIn.ServerUrl is set, http/https requests go there instead (path and query kept, the original URL in the
-// header X-Original-URL), so the game's URLs stay as written. file:// URLs read the file.
+// header X-Original-URL), so the game's URLs stay as written. file:// URLs read the file; a file:// asset bundle
+// (*.unity3d) that is not there is art that is not here: it answers without an error, with no bytes, a blank
+// texture and a blank bundle (logged). assetBundle is always a blank bundle (AssetBundle.Blank): no bundle is read.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -45,6 +47,7 @@ namespace UnityEngine
 		private string m_Error;
 		private Dictionary<string, string> m_ResponseHeaders = new Dictionary<string, string>();
 		private Texture2D m_Texture;
+		private AssetBundle m_Bundle;
 
 		public WWW(string url) : this(url, null, null) { }
 		public WWW(string url, WWWForm form) : this(url, form.data, form.headers) { }
@@ -52,6 +55,13 @@ namespace UnityEngine
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
 			m_Url = url;
+			if (IsMissingArt(url))
+			{
+				Debug.Log("WWW: not in the stand-in: " + url + " (art that is not here: a blank answer)");
+				m_IsDone = true;
+				m_Task = Task.CompletedTask;
+				return;
+			}
 			lock (s_Pending) s_Pending.Add(this);
 			m_Task = Task.Run(() => Run(url, postData, headers));
 		}
@@ -82,17 +92,31 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>Asset bundles cannot be read by the stand-in: logs the URL and answers null.</summary>
+		/// <summary>Asset bundles cannot be read by the stand-in: a blank bundle (logged once), null while loading or after an error.</summary>
 		public AssetBundle assetBundle
 		{
 			get
 			{
-				Debug.Log("WWW.assetBundle: no asset bundles in the stand-in: " + m_Url);
-				return null;
+				if (!m_IsDone || m_Error != null) return null;
+				if ((object)m_Bundle == null) m_Bundle = AssetBundle.Blank(m_Url);
+				return m_Bundle;
 			}
 		}
 
+		private static bool IsMissingArt(string url)
+		{
+			Uri uri;
+			return url != null && url.EndsWith(".unity3d", StringComparison.OrdinalIgnoreCase) && Uri.TryCreate(url, UriKind.Absolute, out uri)
+				&& uri.IsFile && !File.Exists(uri.LocalPath);
+		}
+
 		public void Dispose() { }
+
+		/// <summary>A request is still in flight.</summary>
+		internal static bool AnyPending
+		{
+			get { lock (s_Pending) return s_Pending.Exists(w => !w.m_IsDone); }
+		}
 
 		internal static void WaitForPending(int milliseconds)
 		{

@@ -72,7 +72,7 @@ namespace Gui.alert
         // The skill looked up depends on whether this entry is the selected one.
         skill = troops.GetDefenseSkill(this.isSelected);
         // A skill with parameter id 0 counts as no skill and is displayed as "なし".
-        if (skill != null && skill.defenseSkillParameterId == 0) {
+        if (skill != null && skill.SkillNo == 0) {
           skill = null;
         }
       } else {

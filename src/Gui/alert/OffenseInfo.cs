@@ -71,7 +71,7 @@ namespace Gui.alert
         // sets.
         skill = troops.GetOffenseSkill(this.isSelected);
         // A parameter id of 0 means no offense skill, shown as "なし".
-        if (skill != null && skill.offenseSkillParameterId == 0) {
+        if (skill != null && skill.SkillNo == 0) {
           skill = null;
         }
       } else {

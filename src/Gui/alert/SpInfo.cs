@@ -65,7 +65,7 @@ namespace Gui.alert
         element_.spriteName = num_converter.GetElementType(troops.PLVMaster.ElementType);
         skill = troops.SpecialAttackParam;
         // A parameter id of 0 means no SP skill; the cost labels then show dashes.
-        if (skill != null && skill.specialAttackParameterId == 0) {
+        if (skill != null && skill.no == 0) {
           skill = null;
         }
       } else {

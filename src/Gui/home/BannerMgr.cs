@@ -257,7 +257,7 @@ namespace Gui.home
 
 			// Loads the banner texture bundle. On error it is only logged, and the infos are never
 			// set.
-			wwwObj = new WWW(SharePathManager.home.GetHomeBannerAssetBundlePath());
+			wwwObj = new WWW(SharePathManager.Instance.GetHomeBannerAssetBundlePath());
 
 			yield return wwwObj;
 

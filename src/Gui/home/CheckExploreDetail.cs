@@ -59,7 +59,7 @@ namespace Gui.home
 					case EXPLORE_STATUS.EXPLORING:
 						// Only the Hours component is used, so days are dropped. 1 day 2:03:04
 						// shows 02:03:04.
-						TimeSpan delta = info.compTime - ShareTime.CurrentUtcTime;
+						TimeSpan delta = info.compTime - ShareTime.Now;
 						detailWindow.setValue (i, string.Format (COUNT_FORMAT, delta.Hours, delta.Minutes, delta.Seconds));
 						break;
 					case EXPLORE_STATUS.FINISHED:

@@ -66,7 +66,7 @@ namespace Gui.home
 			}
 			if (!isVisible) {
 				WaitForSeconds waitLong = new WaitForSeconds (1f);
-				while (ShareTime.CurrentUtcTime < this.info.startDate) {
+				while (ShareTime.Now < this.info.startDate) {
 					yield return waitLong;
 				}
 			}
@@ -76,7 +76,7 @@ namespace Gui.home
 			var waitShort = new WaitForSeconds (this.component.isShowTimeLeft ? 0.3f : 1f);
 			while (!this.info.isExpired) {
 				if (this.component.isShowTimeLeft) {
-					this.component.setTimeLeft (this.info.endDate - ShareTime.CurrentUtcTime);
+					this.component.setTimeLeft (this.info.endDate - ShareTime.Now);
 				}
 				yield return waitShort;
 			}

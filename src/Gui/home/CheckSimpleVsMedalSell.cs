@@ -42,7 +42,7 @@ namespace Gui.home
 			bool isComeOut = this.info.isStarted;
 			var waitLong = new WaitForSeconds (1f);
 			if (!isComeOut) {
-				while (ShareTime.CurrentUtcTime < this.info.startDate) {
+				while (ShareTime.Now < this.info.startDate) {
 					yield return waitLong;
 				}
 			}

@@ -39,7 +39,7 @@ namespace Gui.home
 		{
 			// The interval is read only on enable. Only its Minutes part is used, falling back to
 			// Seconds when that is zero: 5 minutes shows "5分", 30 seconds shows "30秒".
-			TimeSpan plusTimeSpan = this.sharePlayerData.RecoveryInterval;
+			TimeSpan plusTimeSpan = this.sharePlayerData.StaminaRecoverInterval;
 			int staminaRecoveryTime = plusTimeSpan.Minutes;
 			string staminaRecoveryTimeunit = "分";
 			if (staminaRecoveryTime == 0) {
@@ -57,7 +57,7 @@ namespace Gui.home
 				detailWindow.setValue (1, "--");
 			} else {
 				// Only the Hours component is used, so days are dropped from both countdowns.
-				TimeSpan delta = sharePlayerData.nextRecoveryTime - ShareTime.CurrentUtcTime;
+				TimeSpan delta = sharePlayerData.LastStaminaRecoverDate - ShareTime.Now;
 				detailWindow.setValue (0, string.Format (COUNT_FORMAT, delta.Hours, delta.Minutes, delta.Seconds));
 
 				// The full-recovery time comes from GameDataHolder, not from nextRecoveryTime.

@@ -64,7 +64,7 @@ namespace Gui.home
 				return;
 			}
 
-			var timeSpan = this.m_playerInfo.NextMedalRecoveryTime - ShareTime.Now;
+			var timeSpan = this.m_playerInfo.LastVsMedalRecoverDate - ShareTime.Now;
 			this.myWindow.setValue(
 				0,
 				string.Format(TIME_FORMAT, timeSpan.Hours, timeSpan.Minutes, timeSpan.Seconds));

@@ -42,11 +42,11 @@ namespace Gui.home
     private void OnEnable()
     {
       this.mBt.showIcon(HomeMainRightButton.IconType.notify,
-        this.plantData.Guardian.state == PlantData.ProductionState.COMPLETE ||
-        this.plantData.WeaponMaterial.state == PlantData.ProductionState.COMPLETE);
+        this.plantData.Guardian.State == PlantData.ProductionState.COMPLETE ||
+        this.plantData.WeaponMaterial.State == PlantData.ProductionState.COMPLETE);
 
-      var flag = this.plantData.Guardian.state == PlantData.ProductionState.PRODUCING ||
-                 this.plantData.WeaponMaterial.state == PlantData.ProductionState.PRODUCING;
+      var flag = this.plantData.Guardian.State == PlantData.ProductionState.PRODUCING ||
+                 this.plantData.WeaponMaterial.State == PlantData.ProductionState.PRODUCING;
       this.mBt.baloon.text = !flag ? string.Empty : "[FFFF00]錬成中[-]";
       // Only one countdown coroutine exists at a time; check clears the field when both jobs stop
       // producing.
@@ -77,7 +77,7 @@ namespace Gui.home
       var wait = new WaitForSeconds(0.3f);
       // Loops while either job is producing; 0.3 s ticks keep the shown remaining time close to
       // real time.
-      while (!(this.plantData.Guardian.state != PlantData.ProductionState.PRODUCING && this.plantData.WeaponMaterial.state != PlantData.ProductionState.PRODUCING))
+      while (!(this.plantData.Guardian.State != PlantData.ProductionState.PRODUCING && this.plantData.WeaponMaterial.State != PlantData.ProductionState.PRODUCING))
       {
         this.mBt.setTimeLeft(this.minLeftTimeInfo().RemainTime);
         yield return wait;
@@ -91,9 +91,9 @@ namespace Gui.home
     {
       // Falls back to the other job when one is idle; check only calls this while at least one is
       // producing.
-      if (this.plantData.Guardian.state != PlantData.ProductionState.PRODUCING)
+      if (this.plantData.Guardian.State != PlantData.ProductionState.PRODUCING)
         return this.plantData.WeaponMaterial;
-      if (this.plantData.WeaponMaterial.state != PlantData.ProductionState.PRODUCING)
+      if (this.plantData.WeaponMaterial.State != PlantData.ProductionState.PRODUCING)
         return this.plantData.Guardian;
       if (this.plantData.Guardian.endTime < this.plantData.WeaponMaterial.endTime)
         return this.plantData.Guardian;

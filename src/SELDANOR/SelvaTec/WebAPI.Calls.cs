@@ -32,10 +32,10 @@ namespace SELDANOR.SelvaTec
 			callWithCode(() => getSupportInfo(owner()), () => isDone(), cb);
 		}
 
-		/// <summary>The player's settings: the setting section, into SELDANOR.Generic.</summary>
+		/// <summary>The player's information (SetupPlayerProperties: "the player's information, at login"): every section, into SELDANOR.Generic.</summary>
 		public static void GenericPlayerGetSetting(Action<Share.SERVER_CODE> cb)
 		{
-			callWithCode(() => SELDANOR.Generic.check(owner(), "setting", 0), () => SELDANOR.ManagerBase<SELDANOR.Generic>.isDone(), cb);
+			callWithCode(() => SELDANOR.Generic.check(owner(), "all", 0), () => SELDANOR.ManagerBase<SELDANOR.Generic>.isDone(), cb);
 		}
 
 		/// <summary>The banners: the banner section, then the home's banner list from it.</summary>

@@ -1,5 +1,6 @@
 // Stand-in for NGUI's UIProgressBar (the NGUI plug-in): a control holding a value from 0 to 1; setting it changes
-// the foreground widget's fill and executes onChange.
+// the foreground widget's fill and executes onChange. The prefabs are not here: a bar of a blank prefab
+// (StandIn.IsFromBlankPrefab) with no foreground or background widget is given a blank sprite child for it when asked.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -17,19 +18,30 @@ public class UIProgressBar : UIWidgetContainer
 
 	public UIWidget backgroundWidget
 	{
-		get { return mBG; }
+		get { return Blank(ref mBG, "Background"); }
 		set { mBG = value; }
 	}
 
-	public UIWidget foreground { get { return mFG; } }
-	public UIWidget background { get { return mBG; } }
+	public UIWidget foreground { get { return Blank(ref mFG, "Foreground"); } }
+	public UIWidget background { get { return Blank(ref mBG, "Background"); } }
+
+	private UIWidget Blank(ref UIWidget widget, string name)
+	{
+		if (widget == null && StandIn.IsFromBlankPrefab(gameObject))
+		{
+			GameObject child = new GameObject(name);
+			child.transform.parent = transform;
+			widget = child.AddComponent<UISprite>();
+		}
+		return widget;
+	}
 	[SerializeField] protected float mValue = 1f;
 
 	public int numberOfSteps = 0;
 
 	public UIWidget foregroundWidget
 	{
-		get { return mFG; }
+		get { return Blank(ref mFG, "Foreground"); }
 		set { mFG = value; }
 	}
 

@@ -9,11 +9,6 @@ namespace Battle
 	// continue after a loss.
 	public class BattleEndTests
 	{
-		static void SetField(object target, string name, object value)
-		{
-			target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
-		}
-
 		static object GetField(object target, string name)
 		{
 			return target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
@@ -48,24 +43,24 @@ namespace Battle
 			var stay = Inactive<TelretiaStayProc>("StayProc");
 			stay.SetBattleMode(TelretiaStayProc.TelretiaBattleMode.PvP);
 			var battle = Inactive<SwipeBattle>("Battle");
-			SetField(battle, "m_StayProc", stay);
+			Wire.Field(battle, "m_StayProc", stay);
 			var king = Inactive<SwipeKing>("King");
 			king.InitVitality(1000f);
-			SetField(battle, "m_King", king);
+			Wire.Field(battle, "m_King", king);
 			var wall = Inactive<SwipeRampart>("Wall");
 			wall.RampartNo = 1;
 			wall.InitVitality(400f);
 			((System.Collections.Generic.List<SwipeRampart>)GetField(battle, "hgh")).Add(wall);
 			var report = new SwipeBattle.PvPEndParam();
-			SetField(battle, "m_EndTimeWork", report);
+			Wire.Field(battle, "m_EndTimeWork", report);
 			battle.deathPoint = 1000;
 			battle.TimeLimit = 180;
 			Assert.True(battle.IsPvP());
 
 			// Round 1 is won after 40 s with the king down to 750.
-			SetField(battle, "elapsedTime", 40f);
+			Wire.Field(battle, "elapsedTime", 40f);
 			king.InitVitality(1000f);
-			SetField(king, "vitality", 750f);
+			Wire.Field(king, "vitality", 750f);
 			battle.BattleEndSetEndParam(1);
 			SwipeBattle.WallParam round1 = report.wallParams[0];
 			Assert.Equal(250, round1.castleDamage);
@@ -83,8 +78,8 @@ namespace Battle
 			// Round 2 is lost 25 s later with the king at 600: only this round's damage and time count,
 			// and a loss adds no won round.
 			battle.PvP_battleIndex = 2;
-			SetField(battle, "elapsedTime", 65f);
-			SetField(king, "vitality", 600f);
+			Wire.Field(battle, "elapsedTime", 65f);
+			Wire.Field(king, "vitality", 600f);
 			battle.BattleEndSetEndParam(2);
 			SwipeBattle.WallParam round2 = report.wallParams[1];
 			Assert.Equal(150, round2.castleDamage);
@@ -99,7 +94,7 @@ namespace Battle
 			Assert.Equal(75, report.waveDatas[0].troopsResults[2].damage);
 			Assert.Equal(65000, report.clearTime);
 			Assert.Equal(75, report.totalDamage);
-			Assert.Equal(1, report.destroyCount);
+			Assert.Equal(1, report.battleCount);
 			Assert.Equal(0, report.isWin);
 			holder.SetValue(null, before);
 		}

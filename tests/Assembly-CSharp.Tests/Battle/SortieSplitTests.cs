@@ -1,4 +1,3 @@
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -8,11 +7,6 @@ namespace Battle
 	// sortie cost, as many as fit in the gauge's width.
 	public class SortieSplitTests
 	{
-		static void SetField(object target, string name, object value)
-		{
-			target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
-		}
-
 		[Fact]
 		public void MarksArePlacedEveryCostStepAndThoseBeyondTheGaugeAreHidden()
 		{
@@ -28,9 +22,9 @@ namespace Battle
 				objects[i] = new GameObject("Split" + i);
 				transforms[i] = objects[i].transform;
 			}
-			SetField(split, "m_side", side);
-			SetField(split, "m_splitTransforms", transforms);
-			SetField(split, "m_splitObjects", objects);
+			Wire.Field(split, "m_side", side);
+			Wire.Field(split, "m_splitTransforms", transforms);
+			Wire.Field(split, "m_splitObjects", objects);
 
 			// A cost of 0.3 of a 200 wide gauge: marks at 60, 120 and 180; a fourth would pass the end.
 			split.SetSplit(0.3f);

@@ -50,7 +50,7 @@ namespace Core
 			info.PLVMaster.TroopsID = troopsNo;
 			info.PLVMaster.Cost = cost;
 			TroopsData troop = new TroopsData(info);
-			troop.qbs = uid;
+			troop.UID = uid;
 			return troop;
 		}
 

@@ -1,6 +1,3 @@
-using System;
-using System.IO;
-using GameServer;
 using SELDANOR;
 using SELDANOR.SelvaTec;
 using UnityEngine;
@@ -17,52 +14,13 @@ namespace Data
 	/// TelretiaOnlineProc's explore party fetch reads): the parties come from the server's offense
 	/// party section.
 	/// </summary>
-	public sealed class ModeJobTests : IDisposable
+	public sealed class ModeJobTests : LoggedInTest
 	{
-		private sealed class Host : MonoBehaviour
-		{
-		}
-
-		private readonly Server m_Server = Server.Start();
-		private readonly string m_Folder = Path.Combine(Path.GetTempPath(), "mode-jobs-" + Guid.NewGuid().ToString("N"));
-		private readonly string m_PrefsFolder = StandIn.PlayerPrefsFolder;
-		private readonly string m_DataFolder = StandIn.DataFolder;
-		private readonly MonoBehaviour m_Host;
-
-		public ModeJobTests()
-		{
-			StandIn.Reset();
-			StandIn.ServerUrl = m_Server.BaseUrl;
-			StandIn.PlayerPrefsFolder = m_Folder;
-			StandIn.DataFolder = m_Folder;
-			PlayerPrefs.DeleteAll();
-			WebAPI.Initialize();
-			m_Host = new GameObject("Host").AddComponent<Host>();
-		}
-
-		public void Dispose()
-		{
-			StandIn.Reset();
-			StandIn.ServerUrl = null;
-			StandIn.PlayerPrefsFolder = m_PrefsFolder;
-			StandIn.DataFolder = m_DataFolder;
-			m_Server.Dispose();
-			if (Directory.Exists(m_Folder))
-			{
-				Directory.Delete(m_Folder, true);
-			}
-		}
-
 		[Fact]
 		public void ListThenPaidDrawThenRefusedDraw()
 		{
-			User.Login(m_Host);
-			Assert.True(StandIn.RunUntil(User.isDone, 120));
-			Assert.False(User.isError());
-			GameServer.PlayerData player = m_Server.World.PlayersByUuid[Save.getUUID()];
-
-			Gacha.getGachaData(m_Host);
-			Assert.True(StandIn.RunUntil(Gacha.isDone, 120));
+			Gacha.getGachaData(m_Online);
+			WaitFor(Gacha.isDone);
 			Assert.False(Gacha.isError());
 			Assert.Equal(2, Gacha.data.gachaList.count);
 			Share.GachaData rare = Gacha.data.gachaList.gachas[1];
@@ -72,37 +30,34 @@ namespace Data
 			Assert.Equal(50, rare.oneExecConsumeNum);
 			Assert.Equal(500, rare.tenExecConsumeNum);
 
-			player.Jewel = 60;
-			Gacha.execGacha(m_Host, rare.gachaImageId, 1);
-			Assert.True(StandIn.RunUntil(Gacha.isDone, 120));
+			m_Me.Jewel = 60;
+			Gacha.execGacha(m_Online, rare.gachaImageId, 1);
+			WaitFor(Gacha.isDone);
 			Assert.False(Gacha.isError());
 			Share.TurnGachaData drawn = Assert.Single(Gacha.data.execResult.turnGachas);
 			Assert.InRange(drawn.troopsNo, 11, 14);
-			Assert.Equal(player.Troops.Find(t => t.TroopsNo == drawn.troopsNo).Rarity, (int)drawn.rarity);
-			Assert.Equal(10, player.Jewel);
+			Assert.Equal(m_Me.Troops.Find(t => t.TroopsNo == drawn.troopsNo).Rarity, (int)drawn.rarity);
+			Assert.Equal(10, m_Me.Jewel);
 
 			// Eleven draws cost 500: refused, nothing drawn, the refusal's code kept.
-			Gacha.execGacha(m_Host, rare.gachaImageId, 11);
-			Assert.True(StandIn.RunUntil(Gacha.isDone, 120));
+			Gacha.execGacha(m_Online, rare.gachaImageId, 11);
+			WaitFor(Gacha.isDone);
 			Assert.True(Gacha.isError());
 			Assert.Equal(121101, (int)Gacha.data.execResult.castle.code);
 			Assert.Empty(Gacha.data.execResult.turnGachas);
-			Assert.Equal(10, player.Jewel);
+			Assert.Equal(10, m_Me.Jewel);
 		}
 
 		[Fact]
 		public void ExplorePartyListIsTheServersOffensePartySection()
 		{
-			User.Login(m_Host);
-			Assert.True(StandIn.RunUntil(User.isDone, 120));
-			GameServer.PlayerData player = m_Server.World.PlayersByUuid[Save.getUUID()];
-			player.Parties.Clear();
-			player.Parties[1] = new long[] { 11, 12, 0, 0, 0 };
-			player.Parties[2] = new long[] { 21, 0, 0, 0, 0 };
-			player.MainPartyNo = 2;
+			m_Me.Parties.Clear();
+			m_Me.Parties[1] = new long[] { 11, 12, 0, 0, 0 };
+			m_Me.Parties[2] = new long[] { 21, 0, 0, 0, 0 };
+			m_Me.MainPartyNo = 2;
 
-			Explore.getPartyList(m_Host);
-			Assert.True(StandIn.RunUntil(Explore.isDone, 120));
+			Explore.getPartyList(m_Online);
+			WaitFor(Explore.isDone);
 			Assert.False(Explore.isError());
 			PartyList parties = Explore.getPartyListResult();
 			Assert.Equal(2, parties.count);

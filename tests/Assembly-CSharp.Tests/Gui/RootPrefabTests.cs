@@ -1,21 +1,8 @@
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
 public class RootPrefabTests
 {
-	static void SetField(object target, string name, object value)
-	{
-		target.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
-	}
-
-	static Transform Child(GameObject parent, string name)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent.transform;
-		return go.transform;
-	}
-
 	[Fact]
 	public void SetupPrefabLoadsByPrefabPathUnderTheTaggedRootOnceAndDestroyRemovesIt()
 	{
@@ -31,11 +18,7 @@ public class RootPrefabTests
 		GameObject go = new GameObject("GuiRoot");
 		go.SetActive(false);
 		Gui.Root root = go.AddComponent<Gui.Root>();
-		Gui.Root.Reference2D refs = new Gui.Root.Reference2D();
-		foreach (string name in new[] { "_battleRoot", "_homeRoot", "_titleRoot", "_novelRoot", "_commonRoot" })
-			SetField(refs, name, Child(go, name));
-		SetField(root, "_2DReference", refs);
-		SetField(root, "_3DReference", new Gui.Root.Reference3D());
+		Gui.Root.Reference2D refs = Wire.GuiRoot(root);
 		go.SetActive(true);
 
 		Gui.Title title = root.setupPrefab<Gui.Title>();

@@ -1,9 +1,5 @@
 using System;
 using System.Collections;
-using System.IO;
-using GameServer;
-using SELDANOR;
-using SELDANOR.SelvaTec;
 using Share;
 using UnityEngine;
 using Xunit;
@@ -13,68 +9,8 @@ using Xunit;
 /// WebAPI to the game-server stand-in: what a call changes on the server is seen by the next one, and the refusals
 /// the jobs branch on come back as the client's codes.
 /// </summary>
-public sealed class ModeCallsTests : IDisposable
+public sealed class ModeCallsTests : LoggedInTest
 {
-	private readonly Server m_Server = Server.Start();
-	private readonly string m_Folder = Path.Combine(Path.GetTempPath(), "mode-calls-" + Guid.NewGuid().ToString("N"));
-	private readonly string m_PrefsFolder = StandIn.PlayerPrefsFolder;
-	private readonly string m_DataFolder = StandIn.DataFolder;
-	private readonly TelretiaOnlineProc m_Online;
-	private readonly GameServer.PlayerData m_Me;
-
-	public ModeCallsTests()
-	{
-		StandIn.Reset();
-		StandIn.ServerUrl = m_Server.BaseUrl;
-		StandIn.PlayerPrefsFolder = m_Folder;
-		StandIn.DataFolder = m_Folder;
-		PlayerPrefs.DeleteAll();
-		SharePlayerDB.RemoveInstance();
-		m_Online = new GameObject("Online").AddComponent<TelretiaOnlineProc>();
-		TelretiaOnlineProc.EnableOnlineProc();
-		TelretiaOnlineProc.isConnecting = false;
-		User.Login(m_Online);
-		Assert.True(StandIn.RunUntil(User.isDone, 120));
-		Assert.False(User.isError());
-		m_Me = m_Server.World.PlayersByUuid[Save.getUUID()];
-	}
-
-	public void Dispose()
-	{
-		SharePlayerDB.RemoveInstance();
-		ShareTroopsDB.RemoveInstance();
-		ShareDefenseDB.RemoveInstance();
-		StandIn.Reset();
-		StandIn.ServerUrl = null;
-		StandIn.PlayerPrefsFolder = m_PrefsFolder;
-		StandIn.DataFolder = m_DataFolder;
-		m_Server.Dispose();
-		if (Directory.Exists(m_Folder))
-		{
-			Directory.Delete(m_Folder, true);
-		}
-	}
-
-	private void Run(IEnumerator job)
-	{
-		bool done = false;
-		// What the engine and the server log shows in the failure message.
-		System.Collections.Concurrent.ConcurrentQueue<string> log = new System.Collections.Concurrent.ConcurrentQueue<string>();
-		Action<string> engineLog = StandIn.Log;
-		StandIn.Log = log.Enqueue;
-		m_Server.Log = log.Enqueue;
-		m_Online.StartCoroutine(Then(job, () => done = true));
-		bool finished = StandIn.RunUntil(() => done, 3000);
-		StandIn.Log = engineLog;
-		Assert.True(finished, string.Join("\n", log));
-	}
-
-	private static IEnumerator Then(IEnumerator job, Action after)
-	{
-		yield return job;
-		after();
-	}
-
 	[Fact]
 	public void StaminaIsListedBoughtWithJewelsAndRefusedOnceFull()
 	{

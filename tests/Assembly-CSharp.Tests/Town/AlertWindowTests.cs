@@ -1,5 +1,3 @@
-using System;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -9,27 +7,6 @@ namespace Town
 	// error of the town screens is shown through it.
 	public class AlertWindowTests
 	{
-		static void SetField(object target, string name, object value)
-		{
-			for (var type = target.GetType(); type != null; type = type.BaseType)
-			{
-				var field = type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
-				if (field != null)
-				{
-					field.SetValue(target, value);
-					return;
-				}
-			}
-			throw new MissingFieldException(target.GetType().Name, name);
-		}
-
-		static T Child<T>(GameObject parent, string name) where T : Component
-		{
-			var go = new GameObject(name);
-			go.transform.parent = parent.transform;
-			return go.AddComponent<T>();
-		}
-
 		static void Click(Component target)
 		{
 			UIEventListener.Get(target.gameObject).onClick(target.gameObject);
@@ -46,25 +23,25 @@ namespace Town
 			go.AddComponent<UIPanel>();
 			go.AddComponent<GUI_TownB_ShowBounding>();
 			var window = go.AddComponent<GUI_TownB_AlertWindowEx>();
-			var mask = Child<UISprite>(go, "Mask");
-			var back = Child<UIButton>(go, "Back");
-			var title = Child<UILabel>(go, "Title");
-			SetField(window, "alertMask", mask);
-			SetField(window, "btnBack", back);
-			SetField(window, "bgSprite", Child<UISprite>(go, "Background"));
-			SetField(window, "titleLabel", title);
+			var mask = Wire.Child<UISprite>(go, "Mask");
+			var back = Wire.Child<UIButton>(go, "Back");
+			var title = Wire.Child<UILabel>(go, "Title");
+			Wire.Field(window, "alertMask", mask);
+			Wire.Field(window, "btnBack", back);
+			Wire.Field(window, "bgSprite", Wire.Child<UISprite>(go, "Background"));
+			Wire.Field(window, "titleLabel", title);
 
 			var basicGo = new GameObject("AlertBasic");
 			basicGo.transform.parent = go.transform;
-			var ok = Child<UISprite>(basicGo, "Ok").gameObject.AddComponent<UIButton>();
-			var body = Child<UILabel>(basicGo, "Body");
+			var ok = Wire.Child<UISprite>(basicGo, "Ok").gameObject.AddComponent<UIButton>();
+			var body = Wire.Child<UILabel>(basicGo, "Body");
 			var basic = basicGo.AddComponent<GUI_TownB_AlertBasic>();
-			SetField(basic, "_bt", ok);
-			SetField(basic, "_body", body);
+			Wire.Field(basic, "_bt", ok);
+			Wire.Field(basic, "_body", body);
 			basic.setup(window);
 			var contents = new GUI_TownB_AlertWindowEx.Contents();
-			SetField(contents, "alertBasic", basic);
-			SetField(window, "contents", contents);
+			Wire.Field(contents, "alertBasic", basic);
+			Wire.Field(window, "contents", contents);
 
 			go.SetActive(true);
 			window.init();

@@ -1,5 +1,3 @@
-using System;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -8,27 +6,6 @@ namespace Town
 	// The title trail over every town content screen (GUI_TownB_Navigate with its GUI_TownB_NaviLabel items).
 	public class NavigateTests
 	{
-		static void SetField(object target, string name, object value)
-		{
-			for (var type = target.GetType(); type != null; type = type.BaseType)
-			{
-				var field = type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
-				if (field != null)
-				{
-					field.SetValue(target, value);
-					return;
-				}
-			}
-			throw new MissingFieldException(target.GetType().Name, name);
-		}
-
-		static T Child<T>(GameObject parent, string name) where T : Component
-		{
-			var go = new GameObject(name);
-			go.transform.parent = parent.transform;
-			return go.AddComponent<T>();
-		}
-
 		static float X(GUI_TownB_NaviLabel label)
 		{
 			return label.transform.localPosition.x;
@@ -40,18 +17,18 @@ namespace Town
 			StandIn.Reset();
 			var item = new GameObject("NaviLabel");
 			item.SetActive(false);
-			var back = Child<UISprite>(item, "Back");
+			var back = Wire.Child<UISprite>(item, "Back");
 			back.width = 200;
 			var label = item.AddComponent<GUI_TownB_NaviLabel>();
-			SetField(label, "mBackSprite", back);
-			SetField(label, "mDownBackSprite", Child<UISprite>(item, "DownBack"));
-			SetField(label, "mLabel", Child<UILabel>(item, "Label"));
+			Wire.Field(label, "mBackSprite", back);
+			Wire.Field(label, "mDownBackSprite", Wire.Child<UISprite>(item, "DownBack"));
+			Wire.Field(label, "mLabel", Wire.Child<UILabel>(item, "Label"));
 			item.SetActive(true);
 
 			var go = new GameObject("Navigate");
 			var navigate = go.AddComponent<GUI_TownB_Navigate>();
-			SetField(navigate, "mGridViewPanel", new GameObject("Grid"));
-			SetField(navigate, "mItemPrefab", item);
+			Wire.Field(navigate, "mGridViewPanel", new GameObject("Grid"));
+			Wire.Field(navigate, "mItemPrefab", item);
 			StandIn.Frame();
 
 			navigate.Push("兵士");

@@ -9,11 +9,6 @@ namespace Town
 	// The page dots under the town's lists (GUI_TownB_PageIndicator).
 	public class PageIndicatorTests
 	{
-		static void SetField(object target, string name, object value)
-		{
-			target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
-		}
-
 		[Fact]
 		public void SetupBuildsOneDotPerPageAndThePageIsClampedIntoRange()
 		{
@@ -25,7 +20,7 @@ namespace Town
 			var go = new GameObject("PageIndicator");
 			go.AddComponent<UIGrid>();
 			var indicator = go.AddComponent<GUI_TownB_PageIndicator>();
-			SetField(indicator, "dotPrefab", dot.GetComponent<UIButton>());
+			Wire.Field(indicator, "dotPrefab", dot.GetComponent<UIButton>());
 			var indicatorField = typeof(GUI_TownB_PageIndicator).GetField("mIndicator", BindingFlags.Instance | BindingFlags.NonPublic);
 			indicatorField.SetValue(indicator, Array.CreateInstance(indicatorField.FieldType.GetElementType(), 0));
 			var changes = new List<string>();

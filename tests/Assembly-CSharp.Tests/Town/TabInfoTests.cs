@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -8,18 +7,6 @@ namespace Town
 	// The filter tabs at the side of the town's lists (GUI_TownB_TabInfo).
 	public class TabInfoTests
 	{
-		static void SetField(object target, string name, object value)
-		{
-			target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
-		}
-
-		static GameObject Child(GameObject parent, string name)
-		{
-			var child = new GameObject(name);
-			child.transform.parent = parent.transform;
-			return child;
-		}
-
 		static GameObject Marker(Transform tab)
 		{
 			return tab.GetChild(0).gameObject;
@@ -33,9 +20,9 @@ namespace Town
 			source.AddComponent<UISprite>();
 			source.AddComponent<BoxCollider>();
 			var button = source.AddComponent<UIButton>();
-			Child(source, "Mark").AddComponent<UISprite>();
-			Child(source, "LeftAlignLabel").AddComponent<UILabel>();
-			Child(source, "RightAlignLabel").AddComponent<UILabel>();
+			Wire.Child(source, "Mark").AddComponent<UISprite>();
+			Wire.Child(source, "LeftAlignLabel").AddComponent<UILabel>();
+			Wire.Child(source, "RightAlignLabel").AddComponent<UILabel>();
 
 			var go = new GameObject("TabInfo");
 			go.SetActive(false);
@@ -43,8 +30,8 @@ namespace Town
 			var grid = NGUITools.AddChild(go, new GameObject("Grid")).AddComponent<UIGrid>();
 			grid.cellHeight = 60;
 			var tabs = go.AddComponent<GUI_TownB_TabInfo>();
-			SetField(tabs, "tabButtonSource", button);
-			SetField(tabs, "tabLayoutGrid", grid);
+			Wire.Field(tabs, "tabButtonSource", button);
+			Wire.Field(tabs, "tabLayoutGrid", grid);
 			go.SetActive(true);
 			var selected = new List<int>();
 			tabs.onSelected += i => selected.Add(i);

@@ -97,7 +97,7 @@ namespace Gui.pvp.detail
 
             //名前を設定
             if (isYou)
-            { mName.text = ShareFactoryDB.Instance.GetCastleData().CastleName; }
+            { mName.text = ShareFactoryDB.Instance.GetCastleData().PlayerName; }
             else
             { mName.text = data.RoomName; }    
         }

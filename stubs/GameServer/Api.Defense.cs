@@ -1,0 +1,96 @@
+// Stand-in for the game server: the castle's defense (setDefenseParty, as TelretiaOnlineProc's
+// SetDefenseParty_GuardianMode fills SELDANOR.WaveList: status 0 empty, 1 guardian in slot0, 2 troops in slot0-4, -1
+// an empty slot), refused with the client's 1503xx codes; the player's first guardian (makeInitGuardian); the
+// "guardian" and "defenseParty" sections of chkGeneric.
+using System.Collections.Generic;
+using System.Linq;
+
+namespace GameServer
+{
+	public sealed partial class Server
+	{
+		/// <summary>Stores the three walls: a guardian or troops the player holds, each in one wall only, the troops of a
+		/// wall within its cost (rarity plus one a troop, DefenseCostPerLvl a defense level), none out exploring.</summary>
+		[Api("setDefenseParty")]
+		private Dictionary<string, object> SetDefenseParty(Call c)
+		{
+			PlayerData p = c.NeedPlayer();
+			List<object> waves = List(c, "waveList");
+			Refuse(waves.Count != 3 || waves.Any(w => !(w is Dictionary<string, object>)), 150308, "waveList");
+			List<DefenseWall> walls = new List<DefenseWall>();
+			HashSet<long> troops = new HashSet<long>();
+			HashSet<long> guardians = new HashSet<long>();
+			foreach (Dictionary<string, object> wave in waves)
+			{
+				DefenseWall wall = new DefenseWall { Type = (int)Idx(wave, "status") };
+				for (int i = 0; i < 5; i++)
+				{
+					wall.Idx[i] = wall.Type == 0 || (wall.Type == 1 && i > 0) ? 0 : System.Math.Max(0, Idx(wave, "slot" + i));
+				}
+				if (wall.Type == 1)
+				{
+					Refuse(!p.Guardians.Exists(g => g.UGuardianIdx == wall.Idx[0]), 150302, "guardian not held");
+					Refuse(!guardians.Add(wall.Idx[0]), 150304, "guardian on two walls");
+				}
+				else if (wall.Type == 2)
+				{
+					int cost = 0;
+					foreach (long idx in wall.Idx.Where(idx => idx != 0))
+					{
+						TroopsData t = Troop(p, idx);
+						Refuse(t == null, 150303, "troops not held");
+						Refuse(!troops.Add(idx), 150306, "troops twice");
+						Refuse(InParty(p.ExploreParties.Values, idx), 150309, "troops in an exploration party");
+						cost += t.Rarity + 1;
+					}
+					Refuse(cost > World.DefenseCostPerLvl * p.DefenseLvl, 150301, "cost over");
+				}
+				walls.Add(wall);
+			}
+			p.DefenseWalls.Clear();
+			p.DefenseWalls.AddRange(walls);
+			return new Dictionary<string, object> { { "lvl", p.DefenseLvl } };
+		}
+
+		/// <summary>The first guardian of a player who holds none: the World's InitGuardianCrystal at level 1.</summary>
+		[Api("makeInitGuardian")]
+		private Dictionary<string, object> MakeInitGuardian(Call c)
+		{
+			PlayerData p = c.NeedPlayer();
+			Refuse(p.Guardians.Count > 0, 990102, "a guardian is held");
+			return new Dictionary<string, object> { { "uGuardianIdx", World.AddGuardian(p, World.InitGuardianCrystal, 1).UGuardianIdx } };
+		}
+
+		/// <summary>As SELDANOR.GenericGuardian reads it.</summary>
+		private static Dictionary<string, object> GuardianSection(PlayerData p)
+		{
+			List<object> list = new List<object>();
+			foreach (GuardianData g in p.Guardians)
+			{
+				list.Add(new Dictionary<string, object>
+				{
+					{ "uIdx", g.UGuardianIdx }, { "no", g.No }, { "attack", g.Attack }, { "hp", g.Hp }, { "speed", g.Speed },
+					{ "skillListCnt", 1 }, { "skillList", new List<object> { new Dictionary<string, object> { { "skillNo", g.SkillNo } } } },
+					{ "isProtect", g.IsProtect }, { "date", g.Date }, { "speedUpStatus", 0 }
+				});
+			}
+			return new Dictionary<string, object> { { "listCnt", list.Count }, { "list", list } };
+		}
+
+		/// <summary>As SELDANOR.GenericDefenseParty reads it: type, uIdx1-5 of each wall.</summary>
+		private static Dictionary<string, object> DefensePartySection(PlayerData p)
+		{
+			List<object> list = new List<object>();
+			foreach (DefenseWall wall in p.DefenseWalls)
+			{
+				Dictionary<string, object> item = new Dictionary<string, object> { { "type", wall.Type }, { "leaderPos", 1 }, { "leaderGauge", 0 } };
+				for (int i = 0; i < 5; i++)
+				{
+					item["uIdx" + (i + 1)] = wall.Idx[i];
+				}
+				list.Add(item);
+			}
+			return new Dictionary<string, object> { { "listCnt", list.Count }, { "list", list } };
+		}
+	}
+}

@@ -1,0 +1,103 @@
+using System.Reflection;
+using SELDANOR;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The title's agreement, login bridge and new version screens as the program runs them (Player.Boot on the engine
+/// stand-in's loop, against the game-server stand-in): a person's taps on GUI_TitleB_ConfirmAgree,
+/// GUI_TitleB_ConfirmLoginBridge and GUI_TitleB_NewVersion, handled by GameTitle.
+/// </summary>
+public sealed class TitleTests : BootTest
+{
+	private readonly Gui.Title m_Title;
+
+	public TitleTests()
+	{
+		m_Boot.Load();
+		StepUntilAPersonIsAwaited();
+		m_Title = SingletonMonoBehaviour<Gui.Title>.instance;
+	}
+
+	/// <summary>A person's tap on the object (which must show), as NGUI's camera sends it; then the game runs on.</summary>
+	private void Tap(GameObject go)
+	{
+		Assert.True(go.activeInHierarchy, go.name + " does not show");
+		UIEventListener.Get(go).onClick(go);
+		StepUntilAPersonIsAwaited();
+	}
+
+	private static GameObject Part(object owner, string field)
+	{
+		object part = owner.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(owner);
+		return part as GameObject ?? ((Component)part).gameObject;
+	}
+
+	// Past the terms (agreed) to the title, and a tap on it: a device with no account is asked new game or continue.
+	private void ToNewGameOrContinue()
+	{
+		Tap(Part(m_Title.confirmAgree, "_btAgree"));
+		Tap(m_Title.title.gameObject);
+		Assert.True(m_Title.selectPlay.gameObject.activeInHierarchy);
+	}
+
+	[Fact]
+	public void TheTermsLinkAndTheParentsNoticeAskFirstAndCloseWithoutAgreeing()
+	{
+		GUI_TitleB_ConfirmAgree agree = m_Title.confirmAgree;
+		object confirm = agree.GetType().GetField("_confirm", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(agree);
+		GameObject confirmRoot = Part(confirm, "_root");
+
+		Tap(Part(agree, "_btAgreement"));
+		Assert.True(confirmRoot.activeSelf);
+		Tap(Part(confirm, "_btCancel"));
+		Assert.False(confirmRoot.activeSelf);
+
+		GameObject parents = Part(agree, "_confirmAgreeAlert");
+		Tap(Part(agree, "_btAgreeUnderForParent"));
+		Assert.True(parents.activeSelf);
+		Tap(Part(parents.GetComponent<GUI_TitleB_ConfirmAgreeAlert>(), "_btOK"));
+		Assert.False(parents.activeSelf);
+
+		Assert.True(agree.gameObject.activeInHierarchy);
+		Assert.Equal(0, PlayerPrefs.GetInt("Terms"));
+	}
+
+	[Fact]
+	public void ContinueAsksForTheLoginBridgeWhoseBackReturnsAndWhoseLoginOpensTheServersTransferPage()
+	{
+		ToNewGameOrContinue();
+		GUI_TitleB_ConfirmLoginBridge bridge = m_Title.widget;
+
+		Tap(Part(m_Title.selectPlay, "_btContinue"));
+		Assert.True(bridge.gameObject.activeInHierarchy);
+		Tap(Part(bridge, "_btBack"));
+		Assert.False(bridge.gameObject.activeInHierarchy);
+		Assert.True(m_Title.selectPlay.gameObject.activeInHierarchy);
+
+		// Login: getTransferInfo's page opens in the browser and the title shows again.
+		Tap(Part(m_Title.selectPlay, "_btContinue"));
+		Tap(Part(bridge, "_btLogin"));
+		Assert.Matches("Application.OpenURL: https?://[^ ]+/transfer\\?psession=", m_Out.ToString());
+		Assert.True(Save.chkKV("UserTransfer"));
+		Assert.True(m_Title.title.gameObject.activeInHierarchy);
+		Assert.False(m_Server.World.PlayersByUuid.ContainsKey(Save.getUUID()));
+	}
+
+	[Fact]
+	public void AServerThatAsksForANewerAppShowsTheUpdateWhoseTapOpensTheStoreAndReloadsTheTitle()
+	{
+		m_Server.World.AppVersion = "99.0.0";
+		ToNewGameOrContinue();
+
+		Tap(Part(m_Title.selectPlay, "_btNewGame"));
+		GUI_TitleB_NewVersion update = m_Title.newVersion;
+		Assert.True(update.gameObject.activeInHierarchy);
+		Assert.Empty(m_Server.World.PlayersByUuid);
+
+		UIEventListener.Get(Part(update, "_btUpdate")).onClick(null);
+		Assert.Contains("Application.OpenURL: " + TelretiaOnlineProc.storeUrl, m_Out.ToString());
+		m_Boot.Step(Player.Boot.DefaultFrames, () => Application.loadedLevelName == "DummyScene");
+		Assert.Equal("DummyScene", Application.loadedLevelName);
+	}
+}

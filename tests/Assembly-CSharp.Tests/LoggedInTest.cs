@@ -1,0 +1,170 @@
+using System;
+using System.Collections;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using GameServer;
+using SELDANOR;
+using SELDANOR.SelvaTec;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The set-up of the tests that talk to the game-server stand-in: a server of their own, the prefs and data files in a
+/// temporary folder, a fresh scene and no player data left by an earlier test. Dispose puts back what it changed and
+/// leaves the game offline, as a new process starts. Tests that make their own login or boot derive from it directly.
+/// </summary>
+public abstract class ServerTest : IDisposable
+{
+	protected readonly Server m_Server = Server.Start();
+	private readonly string m_Folder = Path.Combine(Path.GetTempPath(), "server-test-" + Guid.NewGuid().ToString("N"));
+	private readonly string m_PrefsFolder = StandIn.PlayerPrefsFolder;
+	private readonly string m_DataFolder = StandIn.DataFolder;
+
+	protected ServerTest()
+	{
+		StandIn.Reset();
+		StandIn.ServerUrl = m_Server.BaseUrl;
+		StandIn.PlayerPrefsFolder = m_Folder;
+		StandIn.DataFolder = m_Folder;
+		PlayerPrefs.DeleteAll();
+		ForgetPlayerData();
+	}
+
+	// What the calls keep of the player between screens, and what a process loads once: the asset loader's data
+	// folder and the common master data (a test's blank one must not stand in for the next test's).
+	private static void ForgetPlayerData()
+	{
+		typeof(TelretiaAssetBundle).GetField("isInit", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+		typeof(CommonData).GetField("OBJ_STATIC_INSTANCE", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		SharePlayerDB.RemoveInstance();
+		ShareTroopsDB.RemoveInstance();
+		ShareDefenseDB.RemoveInstance();
+		ShareFriendDB.RemoveInstance();
+		ShareFactoryDB.RemoveInstance();
+		ShareFlagDB.RemoveInstance();
+	}
+
+	public virtual void Dispose()
+	{
+		TelretiaOnlineProc.isConnecting = false;
+		typeof(TelretiaOnlineProc).GetField("m_isOnline", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+		ForgetPlayerData();
+		StandIn.Reset();
+		StandIn.ServerUrl = null;
+		StandIn.PlayerPrefsFolder = m_PrefsFolder;
+		StandIn.DataFolder = m_DataFolder;
+		m_Server.Dispose();
+		if (Directory.Exists(m_Folder))
+		{
+			Directory.Delete(m_Folder, true);
+		}
+	}
+
+	/// <summary>Runs frames until the call that was made has answered.</summary>
+	protected static void WaitFor(Func<bool> answered)
+	{
+		Assert.True(StandIn.RunUntil(answered, 3000));
+	}
+}
+
+/// <summary>
+/// A server test with the online host (TelretiaOnlineProc, switched on) and a new device logged in through User.Login:
+/// the set-up of the tests of the calls a logged-in player makes.
+/// </summary>
+public abstract class LoggedInTest : ServerTest
+{
+	/// <summary>The online host that the calls run on (and User.Login's host).</summary>
+	protected readonly TelretiaOnlineProc m_Online;
+
+	/// <summary>The server's record of the logged-in player.</summary>
+	protected readonly GameServer.PlayerData m_Me;
+
+	protected LoggedInTest()
+	{
+		m_Online = new GameObject("TelretiaOnlineProc").AddComponent<TelretiaOnlineProc>();
+		TelretiaOnlineProc.EnableOnlineProc();
+		TelretiaOnlineProc.isConnecting = false;
+		User.Login(m_Online);
+		WaitFor(User.isDone);
+		Assert.False(User.isError());
+		m_Me = m_Server.World.PlayersByUuid[Save.getUUID()];
+	}
+
+	/// <summary>Runs the call on the online host until it ends without an error; what the engine and the server log
+	/// shows if it does not.</summary>
+	protected void Run(IEnumerator job)
+	{
+		bool done = false;
+		ConcurrentQueue<string> log = new ConcurrentQueue<string>();
+		Action<string> engineLog = StandIn.Log;
+		StandIn.Log = log.Enqueue;
+		m_Server.Log = log.Enqueue;
+		m_Online.StartCoroutine(Then(job, () => done = true));
+		bool finished = StandIn.RunUntil(() => done, 3000);
+		StandIn.Log = engineLog;
+		Assert.True(finished && !log.Any(line => line.StartsWith("Exception:")), string.Join("\n", log));
+	}
+
+	private static IEnumerator Then(IEnumerator job, Action after)
+	{
+		yield return job;
+		after();
+	}
+}
+
+/// <summary>
+/// A server test that runs the program as the Player does (Player.Boot on the engine stand-in's loop, from a fresh
+/// start as a new process makes it): the Player's scenes, prefabs and log are put back as they were in Dispose.
+/// </summary>
+public abstract class BootTest : ServerTest
+{
+	private readonly Action<string> m_Log = StandIn.Log;
+	private readonly List<string> m_SceneNames = new List<string>(StandIn.SceneNames);
+	private readonly Dictionary<string, Action> m_Scenes = new Dictionary<string, Action>(StandIn.SceneBuilders);
+	private readonly Dictionary<string, Func<UnityEngine.Object>> m_Resources = new Dictionary<string, Func<UnityEngine.Object>>(StandIn.ResourceBuilders);
+
+	/// <summary>What the run writes (Debug.Log and the Player's own lines).</summary>
+	protected readonly StringWriter m_Out = new StringWriter();
+	protected readonly Player.Boot m_Boot;
+
+	protected BootTest()
+	{
+		// no title has been left yet
+		TelretiaStayProc.needSceneInit = false;
+		m_Boot = new Player.Boot(m_Out);
+	}
+
+	public override void Dispose()
+	{
+		StandIn.Reset();
+		TelretiaStayProc.needSceneInit = false;
+		StandIn.Log = m_Log;
+		StandIn.BlankPartWirer = null;
+		StandIn.FoundOnlyWherePut = null;
+		Restore(StandIn.SceneBuilders, m_Scenes);
+		Restore(StandIn.ResourceBuilders, m_Resources);
+		StandIn.SceneNames.Clear();
+		StandIn.SceneNames.AddRange(m_SceneNames);
+		base.Dispose();
+	}
+
+	private static void Restore<T>(Dictionary<string, T> now, Dictionary<string, T> before)
+	{
+		now.Clear();
+		foreach (KeyValuePair<string, T> entry in before)
+		{
+			now[entry.Key] = entry.Value;
+		}
+	}
+
+	/// <summary>Runs frames until the game waits for a person, with no error on the way.</summary>
+	protected void StepUntilAPersonIsAwaited()
+	{
+		string why = m_Boot.Step(Player.Boot.DefaultFrames);
+		Assert.True(m_Boot.FirstError == null, m_Out.ToString());
+		Assert.StartsWith("the game waits for a person", why);
+	}
+}

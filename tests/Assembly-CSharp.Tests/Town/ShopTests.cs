@@ -1,0 +1,79 @@
+using System;
+using System.Linq;
+using Share;
+using Xunit;
+
+namespace Town
+{
+	// The shop's calls as its screens make them (GUI_TownB_ShopList / ShopJewelList / ShopExpansionFrameStoreList over
+	// ShareShop, the home's bonus NPC over TelretiaOnlineProc), for a logged-in player against the game-server stand-in,
+	// with the store plug-in's stand-in: a jewel buy with real money is refused there (unpaid) and grants nothing.
+	public sealed class ShopTests : LoggedInTest
+	{
+		public ShopTests()
+		{
+			ShareShop.RemoveInstance();
+			// The store lists the server's jewel products at its own prices.
+			foreach (GameServer.ShopProduct product in m_Server.World.JewelProducts)
+			{
+				GoogleIAB.StandInSkus.Add(new GoogleSkuInfo { productId = product.ProductId.ToString(), price = "￥" + (product.Value * 12).ToString("#,0") });
+			}
+		}
+
+		public override void Dispose()
+		{
+			GoogleIAB.StandInSkus.Clear();
+			ShareShop.RemoveInstance();
+			base.Dispose();
+		}
+
+		[Fact]
+		public void AStoreFrameIsBoughtWithJewelsAndWidensItsStoreOrIsRefusedWhenTheyAreLacking()
+		{
+			ShopItemData[] frames = null;
+			ShareShop.Instance.GetShopItemListAsync(SHOP_TYPE.EXPANSION_STORE_FRAME, (list, shop, code) => frames = list);
+			WaitFor(() => frames != null);
+			ShopStoreFrameData troops = frames.OfType<ShopStoreFrameData>().Single(f => f.frameType == ShopStoreFrameData.FRAME_TYPE.TROOPS);
+			GameServer.ShopProduct product = m_Server.World.BoxProducts.Single(p => p.FrameType == 1);
+			m_Me.Jewel = product.Jewel;
+			int before = m_Me.TroopsMax;
+
+			SERVER_SHOP_CODE bought = SERVER_SHOP_CODE.BUY_STAMINA_OVER;
+			ShareShop.Instance.BuyExpansionStoreAsync(troops, (shop, code) => bought = shop);
+			WaitFor(() => bought != SERVER_SHOP_CODE.BUY_STAMINA_OVER);
+			Assert.Equal(SERVER_SHOP_CODE.OK, bought);
+			Assert.Equal(before + product.Value, m_Me.TroopsMax);
+			Assert.Equal(m_Me.TroopsMax, SharePlayerDB.Instance.GetPlayerData().MaxTroopsStoreNum);
+			Assert.Equal(0, SharePlayerDB.Instance.GetPlayerData().Jewel);
+
+			bought = SERVER_SHOP_CODE.BUY_STAMINA_OVER;
+			ShareShop.Instance.BuyExpansionStoreAsync(troops, (shop, code) => bought = shop);
+			WaitFor(() => bought != SERVER_SHOP_CODE.BUY_STAMINA_OVER);
+			Assert.Equal(SERVER_SHOP_CODE.BUY_BOX_LACK_JEWEL, bought);
+			Assert.Equal(before + product.Value, m_Me.TroopsMax);
+		}
+
+		[Fact]
+		public void AGoldBonusNpcIsListedAndTakingItAddsItsGoldAndSpendsIt()
+		{
+			m_Me.BonusNpcs.Add(new GameServer.BonusNpc { BonusType = 0, Value = 300, EndTime = DateTimeOffset.UtcNow.AddHours(1).ToUnixTimeSeconds() });
+			Run(TelretiaOnlineProc.Bonus_UpdateBonusNPC(null));
+			BonusNpcData bonus = Assert.Single(ShareHome.instance.GetBonusNpcInfos());
+			Assert.Equal(BONUS_TYPE.GOLD, bonus.type);
+			Assert.Equal(BONUS_STATUS.ACTIVE, bonus.status);
+			Assert.Equal(300, bonus.value);
+			int gold = m_Me.Gold;
+			int clientGold = SharePlayerDB.Instance.GetPlayerData().gold;
+
+			SERVER_CASTLE_CODE taken = SERVER_CASTLE_CODE.CANT_CONNECTION;
+			Run(TelretiaOnlineProc.Bonus_CompleteBonusNPC(bonus, (castle, code, then) => taken = castle, null));
+			Assert.Equal(SERVER_CASTLE_CODE.OK, taken);
+			Assert.Equal(gold + 300, m_Me.Gold);
+			Assert.Equal(clientGold + 300, SharePlayerDB.Instance.GetPlayerData().gold);
+
+			// Listed again, it is spent.
+			Run(TelretiaOnlineProc.Bonus_UpdateBonusNPC(null));
+			Assert.Equal(BONUS_STATUS.STOP, Assert.Single(ShareHome.instance.GetBonusNpcInfos()).status);
+		}
+	}
+}
