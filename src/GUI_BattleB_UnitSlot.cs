@@ -148,7 +148,7 @@ public partial class GUI_BattleB_UnitSlot : MonoBehaviour
 			}
 			else
 			{
-				Share.TroopsInformation troopsInfo = value.defaultTroopsData;
+				Share.TroopsInformation troopsInfo = value;
 				// 部隊スプライト設定
 				unitImage.setTroopsIcon( value.TroopsNo );
 				elementTypeSprite.spriteName = GUI_SpriteName.Instance.GetElementType( troopsInfo.PLVMaster.ElementType );

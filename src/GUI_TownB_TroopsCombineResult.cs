@@ -121,7 +121,7 @@ public class GUI_TownB_TroopsCombineResult : MonoBehaviour
 	public void Init(Share.TroopsData troopsdata, TroopsLevelUpData[] dat, int skillLevelUpCount, SUCCESS_GRADE successGrade, Action callback = null)
 	{
 		TroopsData =  troopsdata;
-		Cost = TroopsData.info.PLVMaster.Cost;
+		Cost = TroopsData.PLVMaster.Cost;
 		UnitView.setDataFromTroopsInfo(TroopsData, false);
 		LevelUpCount = 0;
 		SkillLevelUpIndex = 0;
@@ -569,7 +569,7 @@ public class GUI_TownB_TroopsCombineResult : MonoBehaviour
 
 	string GetCurrentSkillLevelText()
 	{
-		if (TroopsData.info.SpecialAttackParam == null)
+		if (TroopsData.SpecialAttackParam == null)
 			return "[" + "504020" + "]" + "--" + "[-]";
 
 		// LevelUpCount reaches Data.Length once the level steps end, so it is clamped to the last

@@ -53,7 +53,7 @@ public class
         /// </summary>
         public void setEvolutionTroopsInfo(Share.TroopsInformation info, int SSSpAtt, Share.WeaponParameterInformation weapon)
         {
-                var level1data = info.cachedFirst.GetTroopsLevel1Data();
+                var level1data = info.GetTroopsLevel1Data();
                 isNewTroopsInfo = ShareFlagDB.Instance.IsNewTroopsInfo(level1data.UID);
                 unitView.setTroopsData(level1data, isNewTroopsInfo);
                 setTroopsParameter (level1data, SSSpAtt, false, weapon);

@@ -173,7 +173,7 @@ public class GUI_TownB_TroopsStatus : GUI_TownB_Contents {
 		UILabel _timeValue;
 
 		public void setData(Share.TroopsData data) {
-			var sp = data.info.SpecialAttackParam;
+			var sp = data.SpecialAttackParam;
 			// A missing special attack or No <= 0 is treated as having none, so every field is
 			// reset; otherwise values from the previously shown unit would remain.
 			if(sp == null || sp.no <= 0) {
@@ -456,7 +456,7 @@ public class GUI_TownB_TroopsStatus : GUI_TownB_Contents {
 		if (ShareFlagDB.Instance.IsNewTroopsData (target.UID)) {
 			ShareFlagDB.Instance.RemoveTroosDataNewFlag (target.UID);
 		}
-        this.info = target.info;
+        this.info = target;
         this.controller.Open<GUI_TownB_TroopsStatus>();
     }
 
@@ -472,7 +472,7 @@ public class GUI_TownB_TroopsStatus : GUI_TownB_Contents {
         }
 
 
-        this.info = act.info;
+        this.info = act;
         // Here the display type is reset only after info has been assigned, so the skill panels
         // use the value left over from the previous Show call.
         this.currentTadisplayType = LeaderEffect.none;
@@ -480,7 +480,7 @@ public class GUI_TownB_TroopsStatus : GUI_TownB_Contents {
     }
 	
     public bool ShowTroopsDataOutsideTown(Share.TroopsData target) {
-        var info = target.info;
+        var info = target;
         if(info == null) {
             return false;
         }

@@ -221,7 +221,7 @@ public partial class GameDataHolder
 			// The stored value is the experience still needed for the next level: the total
 			// required up to level plus one minus the server's current experience, floored at 0.
 			// Example: 1200 required and 1350 held gives 0.
-			TroopsDataFromServer.Exp = (int)CommonData_Troops.SumTotalExpRequireLevelUp(TroopsDataFromServer.qbt, TroopsDataFromServer.LimitExceedCount, TroopsDataFromServer.Level + 1, 1) - SELDANOR.Generic.troops.list(i).exp;
+			TroopsDataFromServer.Exp = (int)CommonData_Troops.SumTotalExpRequireLevelUp(TroopsDataFromServer, TroopsDataFromServer.LimitExceedCount, TroopsDataFromServer.Level + 1, 1) - SELDANOR.Generic.troops.list(i).exp;
 			if (TroopsDataFromServer.Exp < 0)
 				TroopsDataFromServer.Exp = 0;
 			res.Add(TroopsDataFromServer);

@@ -712,7 +712,7 @@ public partial class GameDataHolder
 	// 武器の情報を取得
 	private WeaponParameterInformation[] GetWeaponInfos()
 	{
-		var weaponParams = ItemDataLoader.GetWeaponParams();
+		var weaponParams = ItemData.GetWeaponParams();
 		return ConvertWeaponParameterInfos(weaponParams);
 	}
 
@@ -823,7 +823,7 @@ public partial class GameDataHolder
 	// 武器レシピの情報を取得
 	private WeaponRecipeParameterInformation[] GetRecipeInfos()
 	{
-		var addWeaponParams = ItemDataLoader.GetWeaponParams();
+		var addWeaponParams = ItemData.GetWeaponParams();
 		return ConvertRecipeParameterInfos(addWeaponParams);
 	}
 

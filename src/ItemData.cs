@@ -145,11 +145,6 @@ public class ItemData : ScriptableObject
 /// </summary>
 public static class ItemDataLoader
 {
-	public static ItemData.WeaponParam[] GetWeaponParams()
-	{
-		return ItemData.GetWeaponParams();
-	}
-
 	public static Share.ItemMaterialParameterInformation[] LoadWeaponMaterialInfos()
 	{
 		var data = ItemData.LoadAsset();

@@ -195,7 +195,7 @@ public partial class PlayerData : MonoBehaviour {
 				return null;
 			}
 
-			var troopsPara = member.TroopsPara;
+			var troopsPara = member;
 			int weaponNo = 0;
 			var weapon = member.WeaponPara;
 			if(weapon != null && weapon.WeaponNo > 0)

@@ -600,7 +600,7 @@ public class ShareFactoryDB
     {
         int inLevel = level;
         // Returns null when the level is not in the table.
-        return this.GetBarracksLevelInfos().FirstOrDefault((Share.BarracksLevelInformation x) => x.level == inLevel);
+        return this.GetBarracksLevelInfos().FirstOrDefault((Share.BarracksLevelInformation x) => x.Level == inLevel);
     }
 
     //-----------------------------
@@ -760,7 +760,7 @@ public class ShareFactoryDB
     {
         int inLevel = level;
         // Returns null when the level is not in the table.
-        return this.GetPlantLevelInfos().FirstOrDefault((Share.PlantLevelInformation x) => x.level == inLevel);
+        return this.GetPlantLevelInfos().FirstOrDefault((Share.PlantLevelInformation x) => x.Level == inLevel);
     }
 
     /// <summary>
@@ -963,7 +963,7 @@ public class ShareFactoryDB
     {
         int inLevel = level;
         // Returns null when the level is not in the table.
-        return this.GetDefenseLevelInfos().FirstOrDefault((Share.DefenseLevelInformation x) => x.level == inLevel);
+        return this.GetDefenseLevelInfos().FirstOrDefault((Share.DefenseLevelInformation x) => x.Level == inLevel);
     }
 
     //---------------------------------

@@ -158,7 +158,7 @@ public class ShareGacha
                 {
                     TroopsInformation troopsInfo = ShareTroopsDB.instance.GetAnyRareTroopsInfo(minRarity, maxRarity);
                     bool isNew = false;
-                    return new TurnGachaData(troopsNo: troopsInfo.troopsLevelData.TroopsNo, rarity: troopsInfo.troopsLevelData.rarity, isNew: isNew, evoLv: 0);
+                    return new TurnGachaData(troopsNo: troopsInfo.TroopsNo, rarity: troopsInfo.rarity, isNew: isNew, evoLv: 0);
     
                 }).ToArray();
 

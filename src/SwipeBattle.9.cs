@@ -858,7 +858,7 @@ public partial class SwipeBattle : MonoBehaviour
 				weaponCalcedParameter.BossDamageRatio = 1f;
 				weaponCalcedParameter.StaminaRecoverPlusValue = 0f;
 				weaponCalcedParameter.EfficaciousPowerList = new List<SwipeTeam.EfficaciousPower>();
-				weaponCalcedParameter.HealArea = new List<AttackEffect>();
+				weaponCalcedParameter.refAttackEffects = new List<AttackEffect>();
 				this.CalcWeaponParam(i, ref weaponCalcedParameter, playerGeneralData.enchantWeaponParam);
 				// Attack values are rounded up after the weapon bonuses, so 12.1 becomes 13.
 				weaponCalcedParameter.Attack = Mathf.Ceil(weaponCalcedParameter.Attack);

@@ -88,7 +88,6 @@ public partial class SwipeBattle : MonoBehaviour
 		public float spGaugeRate;		// 必殺ゲージ倍率.
 		public int expAdd;		// 経験値加算.
 		public float ReuseSkillTime;		// 開始時の必殺ゲージ.
-		public List<AttackEffect> HealArea;		// 回復範囲の効果.
 
 		public WeaponElementParameter[] elementParams { get { return elements; } set { elements = value; } }
 		public float moveVelocity { get { return MoveVelocity; } set { MoveVelocity = value; } }

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 /// <summary>
 /// The battle's records that the SwipeBattle partial files, the tutorial and the end-battle
@@ -275,6 +276,18 @@ public partial class SwipeBattle : MonoBehaviour
 	/// <summary>部隊の経験値の獲得.</summary>
 	public class ExpGet {
 		public int add_exp;
+
+		/// <summary>各部隊の獲得経験値(答えに部隊がなければ0を1つ).</summary>
+		public static List<ExpGet> Of(IEnumerable<int> troopsExp) {
+			List<ExpGet> expGet = new List<ExpGet>();
+			foreach (int exp in troopsExp) {
+				expGet.Add(new ExpGet { add_exp = exp });
+			}
+			if (expGet.Count == 0) {
+				expGet.Add(new ExpGet());
+			}
+			return expGet;
+		}
 	}
 
 	/// <summary>クエスト・レイドの報酬(サーバーの答え m_BattleEndResult).</summary>
@@ -287,13 +300,8 @@ public partial class SwipeBattle : MonoBehaviour
 			if (result != null) {
 				playerExp = result.Exp;
 				add_power = result.Gold;
-				foreach (BattleEndResult.TroopsResult troops in result.Troops) {
-					expGet.Add(new ExpGet { add_exp = troops.Exp });
-				}
 			}
-			if (expGet.Count == 0) {
-				expGet.Add(new ExpGet());
-			}
+			expGet = ExpGet.Of(result == null ? new int[0] : result.Troops.Select(troops => troops.Exp));
 		}
 	}
 
@@ -318,13 +326,8 @@ public partial class SwipeBattle : MonoBehaviour
 				coin_amount = result.AddCoin;
 				add_count_win = result.WinCount;
 				add_count_lose = result.LoseCount;
-				foreach (PvpEndResult.TroopsResult troops in result.Troops) {
-					expGet.Add(new ExpGet { add_exp = troops.Exp });
-				}
 			}
-			if (expGet.Count == 0) {
-				expGet.Add(new ExpGet());
-			}
+			expGet = ExpGet.Of(result == null ? new int[0] : result.Troops.Select(troops => troops.Exp));
 		}
 	}
 

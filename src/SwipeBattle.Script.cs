@@ -116,10 +116,10 @@ public partial class SwipeBattle : MonoBehaviour
 		return (index < PlayerGeneralDataList.Count) ? PlayerGeneralDataList[index] : default(PlayerGeneralData);
 	}
 
-	/// <summary>イベントのジュエルエフェクトに使う武将No.</summary>
+	/// <summary>イベントのジュエルエフェクトに使う武将No.(0は空きの出撃枠の番号なので使わない: マスターデータの武将).</summary>
 	public static class EventData {
-		public const int jewel3_effect_baseid = 0;
-		public const int jewel4_effect_baseid = 0;
+		public const int jewel3_effect_baseid = 9003;
+		public const int jewel4_effect_baseid = 9004;
 	}
 	/// <summary>事前に作るエフェクト.</summary>
 	public class EffectParameter {

@@ -342,16 +342,10 @@ public abstract class SwipeCharBase : UnitBase {
 	}
 
 	public override void StartStun(float time) {
-		if(IsDead()) {
-			return;
-		}
-		stunTime = Mathf.Max(stunTime, time);
-		MoveSpeed = 0f;
-		ChangeStat(SwipeCharAnim.CharStat.Stun, 0, 0f);
+		StartHold(ref stunTime, time, SwipeCharAnim.CharStat.Stun);
 	}
 	protected override void EndStun(bool syncClear = true) {
-		stunTime = 0f;
-		ChangeStat(SwipeCharAnim.CharStat.Standby, 0, 0f);
+		EndHold(ref stunTime, SwipeCharAnim.CharStat.Standby);
 	}
 	public override bool IsStun() {
 		return stunTime > 0f;
@@ -361,19 +355,27 @@ public abstract class SwipeCharBase : UnitBase {
 	}
 
 	public override void StartSleep(float time) {
-		if(IsDead()) {
-			return;
-		}
-		sleepTime = Mathf.Max(sleepTime, time);
-		MoveSpeed = 0f;
-		ChangeStat(SwipeCharAnim.CharStat.Liedown, 0, 0f);
+		StartHold(ref sleepTime, time, SwipeCharAnim.CharStat.Liedown);
 	}
 	protected override void EndSleep(bool syncClear = true) {
-		sleepTime = 0f;
-		ChangeStat(SwipeCharAnim.CharStat.Wakeup, 0, 0f);
+		EndHold(ref sleepTime, SwipeCharAnim.CharStat.Wakeup);
 	}
 	public override bool IsSleeping() {
 		return sleepTime > 0f;
+	}
+
+	/// <summary>スタン・睡眠: 動けない時間(長い方を残す)を始め、その姿にする(倒れていれば何もしない).</summary>
+	private void StartHold(ref float holdTime, float time, SwipeCharAnim.CharStat stat) {
+		if(IsDead()) {
+			return;
+		}
+		holdTime = Mathf.Max(holdTime, time);
+		MoveSpeed = 0f;
+		ChangeStat(stat, 0, 0f);
+	}
+	private void EndHold(ref float holdTime, SwipeCharAnim.CharStat stat) {
+		holdTime = 0f;
+		ChangeStat(stat, 0, 0f);
 	}
 
 	/// <summary>混乱: 時間中は味方を狙い、動きが鈍る.</summary>

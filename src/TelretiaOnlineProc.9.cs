@@ -155,7 +155,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
                 int nNewExp     = result.exp;
                 // When ExpRate is 0, the stored exp is forced to 0 whatever the server returned.
                 // nGetExp can then come out negative or zero.
-                if(hmainTroops.Info.ExpRate == 0){
+                if(hmainTroops.ExpRate == 0){
                     // 空の兵隊は経験値が獲得できない
                     nNewExp     = 0;
                 }

@@ -60,7 +60,6 @@ namespace Share
 		{
 			get { return m_CurrentLevel; }
 		}
-		public int level { get { return m_CurrentLevel; } }
 
 		/// <summary>
 		/// 次の工房レベルに必要な工房名声値を取得する

@@ -29,14 +29,9 @@ namespace Share
 
 		/// <summary>a row with the player's leader troop (the offline data's form)</summary>
 		public PvpRankingData(int rank, int score, int userId, string name, int level, int troopsId, bool isOwn)
+			: this(0, rank, score, userId, name, level, isOwn)
 		{
-			m_rank = rank;
-			m_score = score;
-			m_userId = userId;
-			m_name = name;
-			m_level = level;
 			m_troopsId = troopsId;
-			m_isOwn = isOwn;
 		}
 
 		public int ranking { get { return m_rank; } }

@@ -340,7 +340,7 @@ namespace Share
                 TroopsInformation info = troopsInfo;
                 // Level-1 data with this result's evolution level written into it each time the
                 // property is read.
-                TroopsData data = info.troopsLevelData.GetTroopsLevel1Data();
+                TroopsData data = info.GetTroopsLevel1Data();
                 data.evoLv = evoLv;
                 return data;
             }

@@ -82,10 +82,6 @@ namespace Share
 		public bool IsEvolution { get { return m_isEvolution; } set { m_isEvolution = value; } }
 
 		// master data read through the troop
-		public TroopsInformation qbt { get { return this; } }
-		public TroopsInformation Info { get { return this; } }
-		public TroopsInformation info { get { return this; } }
-		public TroopsInformation TroopsPara { get { return this; } }
 
 		/// <summary>the max level for the limit exceeds done</summary>
 		public int MaxLevel { get { return PLVMaster.GetMaxLevelByLimitExceedCount(m_limitExceedCount); } }
@@ -150,7 +146,6 @@ namespace Share
 
 		// more names of the values above
 		public TroopsInformation troopsInformation { get { return this; } }
-		public TroopsInformation defaultTroopsData { get { return this; } }
 		public ELEMENT_TYPE Element { get { return PLVMaster.ElementType; } }
 		public int ConsumeDP { get { return PLVMaster.Cost; } }
 

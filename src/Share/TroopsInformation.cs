@@ -35,8 +35,6 @@ namespace Share
 		}
 
 		public TroopsParameterInformation PLVMaster { get { return m_parameter; } set { m_parameter = value; } }
-		public TroopsInformation cachedFirst { get { return this; } }
-		public TroopsInformation troopsLevelData { get { return this; } }
 
 		public TroopsDetailParameterInformation ࢢ { get { return m_detail; } set { m_detail = value; } }
 

@@ -88,6 +88,7 @@ namespace GameServer
 				{ "troops", TroopsSection },
 				{ "offenseParty", OffensePartySection },
 				{ "defenseParty", DefensePartySection },
+				{ "pvp", q => new Dictionary<string, object> { { "isTutorialDone", q.PvpTutorialDone } } },
 				{ "guardian", GuardianSection },
 				{ "weapon", q => ItemSection(q.Weapons) },
 				{ "weaponMaterial", q => ItemSection(q.WeaponMaterials) },

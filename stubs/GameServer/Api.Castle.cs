@@ -18,13 +18,14 @@ namespace GameServer
 			List<Dictionary<string, object>> sold = List(c, "sellList").Select(o => o as Dictionary<string, object>).ToList();
 			Refuse(sold.Contains(null) || (type != 0 && type != 1 && type != 2), 990102, "sellList");
 			int gold = 0;
+			Dictionary<int, int> counted = new Dictionary<int, int>();
 			foreach (Dictionary<string, object> item in sold)
 			{
 				long no = Idx(item, "sellNo");
 				if (type == 0)
 				{
 					TroopsData t = Troop(p, no);
-					Refuse(t == null, 120102, "troops not held");
+					Refuse(t == null || sold.Count(x => Idx(x, "sellNo") == no) > 1, 120102, "troops not held");
 					Refuse(t.IsProtect != 0, 120105, "troops protected");
 					Refuse(InParty(p.Parties.Values, no), 120108, "troops in an offense party");
 					Refuse(InParty(DefenseTroops(p), no), 120109, "troops in a defense wall");
@@ -34,7 +35,7 @@ namespace GameServer
 				else if (type == 2)
 				{
 					GuardianData g = p.Guardians.Find(x => x.UGuardianIdx == no);
-					Refuse(g == null, 120103, "guardian not held");
+					Refuse(g == null || sold.Count(x => Idx(x, "sellNo") == no) > 1, 120103, "guardian not held");
 					Refuse(g.IsProtect != 0, 120107, "guardian protected");
 					gold += World.GuardianSellGold;
 				}
@@ -43,7 +44,8 @@ namespace GameServer
 					Dictionary<int, int> items = ItemsHolding(p, (int)no);
 					int cnt = (int)Idx(item, "sellCnt");
 					Refuse(items == null || Idx(item, "crystalLvl") != 0, 120101, "item not held");
-					Refuse(cnt < 1 || Held(items, (int)no) < cnt, 120104, "more than held");
+					AddItem(counted, (int)no, cnt);
+					Refuse(cnt < 1 || Held(items, (int)no) < Held(counted, (int)no), 120104, "more than held");
 					gold += (items == p.Weapons ? World.WeaponSellGold : World.MaterialSellGold) * cnt;
 				}
 			}

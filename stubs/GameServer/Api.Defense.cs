@@ -1,7 +1,7 @@
 // Stand-in for the game server: the castle's defense (setDefenseParty, as TelretiaOnlineProc's
 // SetDefenseParty_GuardianMode fills SELDANOR.WaveList: status 0 empty, 1 guardian in slot0, 2 troops in slot0-4, -1
-// an empty slot), refused with the client's 1503xx codes; the player's first guardian (makeInitGuardian); the
-// "guardian" and "defenseParty" sections of chkGeneric.
+// an empty slot) and the PvP tutorial's end (setPvpTutorialDone), refused with the client's 1503xx codes; the
+// player's first guardian (makeInitGuardian); the "guardian" and "defenseParty" sections of chkGeneric.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -15,6 +15,26 @@ namespace GameServer
 		private Dictionary<string, object> SetDefenseParty(Call c)
 		{
 			PlayerData p = c.NeedPlayer();
+			StoreWalls(c, p, "status", "slot", 0, true);
+			return new Dictionary<string, object> { { "lvl", p.DefenseLvl } };
+		}
+
+		/// <summary>The end of the PvP tutorial: the walls it set (SELDANOR.PvPTutorialDoneWaveListParam: type, uIdx1-5;
+		/// TelretiaOnlineProc.Proc_SetPvpTutorialResult names no guardian for a guardian's wall) are stored as
+		/// setDefenseParty stores them, and the PvP tutorial is done (chkGeneric "pvp").</summary>
+		[Api("setPvpTutorialDone")]
+		private Dictionary<string, object> SetPvpTutorialDone(Call c)
+		{
+			PlayerData p = c.NeedPlayer();
+			StoreWalls(c, p, "type", "uIdx", 1, false);
+			p.PvpTutorialDone = 1;
+			return new Dictionary<string, object>();
+		}
+
+		/// <summary>Stores the three walls of the waveList: each wall's type under typeKey, its slots under slotKey
+		/// numbered from firstSlot; a guardian's wall names its guardian when guardianNamed (150305 otherwise).</summary>
+		private void StoreWalls(Call c, PlayerData p, string typeKey, string slotKey, int firstSlot, bool guardianNamed)
+		{
 			List<object> waves = List(c, "waveList");
 			Refuse(waves.Count != 3 || waves.Any(w => !(w is Dictionary<string, object>)), 150308, "waveList");
 			List<DefenseWall> walls = new List<DefenseWall>();
@@ -22,13 +42,14 @@ namespace GameServer
 			HashSet<long> guardians = new HashSet<long>();
 			foreach (Dictionary<string, object> wave in waves)
 			{
-				DefenseWall wall = new DefenseWall { Type = (int)Idx(wave, "status") };
+				DefenseWall wall = new DefenseWall { Type = (int)Idx(wave, typeKey) };
 				for (int i = 0; i < 5; i++)
 				{
-					wall.Idx[i] = wall.Type == 0 || (wall.Type == 1 && i > 0) ? 0 : System.Math.Max(0, Idx(wave, "slot" + i));
+					wall.Idx[i] = wall.Type == 0 || (wall.Type == 1 && i > 0) ? 0 : System.Math.Max(0, Idx(wave, slotKey + (firstSlot + i)));
 				}
-				if (wall.Type == 1)
+				if (wall.Type == 1 && (guardianNamed || wall.Idx[0] != 0))
 				{
+					Refuse(wall.Idx[0] == 0, 150305, "no guardian set");
 					Refuse(!p.Guardians.Exists(g => g.UGuardianIdx == wall.Idx[0]), 150302, "guardian not held");
 					Refuse(!guardians.Add(wall.Idx[0]), 150304, "guardian on two walls");
 				}
@@ -49,7 +70,6 @@ namespace GameServer
 			}
 			p.DefenseWalls.Clear();
 			p.DefenseWalls.AddRange(walls);
-			return new Dictionary<string, object> { { "lvl", p.DefenseLvl } };
 		}
 
 		/// <summary>The first guardian of a player who holds none: the World's InitGuardianCrystal at level 1.</summary>

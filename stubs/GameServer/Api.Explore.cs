@@ -48,7 +48,16 @@ namespace GameServer
 					{ "remainingTime", e != null ? Math.Max(0, e.FinishTime - Now()) : 0 },
 					{ "baseSuccessRate", 1.0 - spot * 0.1 },
 					{ "isNew", cleared == 0 && e == null ? 1 : 0 },
-					{ "clearCnt", cleared }
+					{ "clearCnt", cleared },
+					// the same, as Share.ExploreListData's spot constructor takes them in order (TelretiaOnlineProc.GetExploreList):
+					// spot, area (the exploreId sent back), the run's idx, its party, status, return time, name
+					{ "exploreDataId", spot },
+					{ "exploreExtraId", 1 },
+					{ "exploreCategory", e != null ? e.ExploreIdx : 0 },
+					{ "exploreKumiai", e != null ? e.PartyNo : 0 },
+					{ "exploreHelpStatus", e == null ? 0 : Now() < e.FinishTime ? 1 : 2 },
+					{ "exploreCreatedDate", e != null ? e.FinishTime : 0 },
+					{ "resultTitle", "Spot " + spot }
 				});
 			}
 			return new Dictionary<string, object>
@@ -184,14 +193,22 @@ namespace GameServer
 					{
 						continue;
 					}
-					World.GainExp(t, World.WinTroopsExp);
-					troops.Add(new Dictionary<string, object> { { "uTroopsIdx", t.UTroopsIdx }, { "troopsNo", t.TroopsNo }, { "exp", World.WinTroopsExp }, { "expTotal", t.Exp }, { "lvl", t.Lvl } });
+					int rose = World.GainExp(t, World.WinTroopsExp);
+					troops.Add(new Dictionary<string, object>
+					{
+						{ "uTroopsIdx", t.UTroopsIdx }, { "uid", t.UTroopsIdx }, { "troopsNo", t.TroopsNo }, { "getExp", World.WinTroopsExp }, { "exp", t.Exp },
+						{ "expTotal", t.Exp }, { "lvl", t.Lvl }, { "level", t.Lvl }, { "isLevelUp", rose > 0 }
+					});
 				}
 			}
 			return new Dictionary<string, object>
 			{
 				{ "isExploreSp", 0 },
 				{ "exploreResult", 1 },
+				// the same, as SELDANOR.EndExploreResult reads them (TelretiaOnlineProc.Explore_EndExplore)
+				{ "troopsCount", troops.Count }, { "itemCount", 0 }, { "isSuccess", 1 }, { "grade", 1 }, { "isGreatSuccess", 0 },
+				{ "getGold", gold }, { "resultGold", p.Gold }, { "getJewel", 0 }, { "reqeustResultJewel", p.Jewel }, { "bonusJewel", supportJewel },
+				{ "isFirstClear", cleared == 0 ? 1 : 0 },
 				{ "gold", gold },
 				{ "goldTotal", p.Gold },
 				{ "troopsListCnt", troops.Count },

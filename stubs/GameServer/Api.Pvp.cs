@@ -1,10 +1,10 @@
-// Stand-in for the game server: PvP (getPvpPlayerList, matchPvpPlayer, startPvpBattle, endPvpBattle,
-// cancelPvpBattle, getPvpHist, getPvpRanking, getPvpRankingDetail) between the World's players, as
-// SELDANOR.PvPPlayerList / StartPvpBattleResult / PvPBattleResult / PvPHistory / PvPRanking / PvPRankingDetail read
-// them, refused with the client's 1701xx-1703xx, 1708xx and 1711xx codes. The defender fights with the walls its
-// setDefenseParty set (else its offense parties); a battle costs the attacker one VS medal; a win gives PvpWinGold
-// gold and PvpWinPoint ranking points, a loss takes PvpLosePoint; both sides see the battle in their history; the
-// ranking holds the players who fought, most points first.
+// Stand-in for the game server: PvP (getPvpPlayerList, matchPvpPlayer(Next), startPvpBattle, endPvpBattle,
+// cancelPvpBattle, getPvpHist, getPvpRanking, getPvpRankingDetail, setPvpStatus, ntcStrategy) between the World's
+// players, as SELDANOR.PvPPlayerList / StartPvpBattleResult / PvPBattleResult / PvPHistory / PvPRanking /
+// PvPRankingDetail read them, refused with the client's 1701xx-1703xx, 1708xx, 1711xx and 1713xx codes. The defender
+// fights with the walls its setDefenseParty set (else its offense parties); a battle costs the attacker one VS medal;
+// a win gives PvpWinGold gold and PvpWinPoint ranking points, a loss takes PvpLosePoint; both sides see the battle in
+// their history; the ranking holds the players who fought, most points first.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -68,6 +68,7 @@ namespace GameServer
 		/// <summary>The opponents a player may attack: every other player with a party.</summary>
 		[Api("getPvpPlayerList")]
 		[Api("matchPvpPlayer")]
+		[Api("matchPvpPlayerNext")]
 		private Dictionary<string, object> PvpPlayerList(Call c)
 		{
 			PlayerData p = c.NeedPlayer();
@@ -186,6 +187,26 @@ namespace GameServer
 				{ "rankingPt", point }, { "rankingPtTotal", p.PvpPoint }, { "rankingFlg", 0 }, { "rankingGid", 0 }, { "rankingDispPage", 0 }, { "selectDeckGid", 0 },
 				{ "troopsCount", troops.Count }, { "troopsListCnt", troops.Count }, { "troopsList", troops }
 			};
+		}
+
+		/// <summary>The player's PvP status (pvpType, as the PvP screen's appeal sets it).</summary>
+		[Api("setPvpStatus")]
+		private Dictionary<string, object> SetPvpStatus(Call c)
+		{
+			c.NeedPlayer().PvpStatus = c.Int("pvpType");
+			return new Dictionary<string, object>();
+		}
+
+		/// <summary>A strategy (strategyType, one the player bought with buyStrategy) used in the battle under way on the
+		/// player publicUserId (171301 not that battle, 171302 not that opponent); the answer holds the player's jewels.</summary>
+		[Api("ntcStrategy")]
+		private Dictionary<string, object> NtcStrategy(Call c)
+		{
+			PlayerData p = c.NeedPlayer();
+			Refuse(p.Pvp == null || p.Pvp.PvpId != c.Long("pvpId"), 171301, "not the battle under way");
+			Refuse(p.Pvp.DefenderId != c.Int("publicUserId"), 171302, "not the opponent");
+			Refuse(!p.Strategies.Remove(c.Int("strategyType")), 181303, "strategy not bought");
+			return new Dictionary<string, object> { { "jewel", p.Jewel } };
 		}
 
 		/// <summary>Gives up the battle under way before it is fought (the VS medal stays spent).</summary>

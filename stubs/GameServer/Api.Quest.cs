@@ -3,6 +3,7 @@
 // 1604xx, 1605xx and 1607xx codes. endType 1 is a won battle: the stage is cleared and the rewards given.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace GameServer
 {
@@ -117,12 +118,23 @@ namespace GameServer
 			return new Dictionary<string, object> { { "helperListCnt", list.Count }, { "helperList", list } };
 		}
 
+		/// <summary>Starts a battle on the stage stageNo of quest questNo. As TelretiaOnlineProc's battle start sends it,
+		/// questNo (GameDataHolder.QuestGroupNo, which nothing sets) is 0 and stageNo holds the selected stage's quest
+		/// (GameDataHolder.QuestNo): then the stage is that quest's first one not cleared yet (its last once all are).</summary>
 		[Api("startBattle")]
 		private Dictionary<string, object> StartBattle(Call c)
 		{
 			PlayerData p = c.NeedPlayer();
-			QuestMaster q = World.Quests.Find(x => x.QuestNo == c.Int("questNo"));
+			int questNo = c.Int("questNo");
 			int stageNo = c.Int("stageNo");
+			if (questNo == 0)
+			{
+				questNo = stageNo;
+				QuestMaster sent = World.Quests.Find(x => x.QuestNo == questNo);
+				stageNo = sent == null ? 0 : Enumerable.Range(1, sent.StageCnt).FirstOrDefault(s => !p.ClearedStages.Contains(questNo * 1000 + s));
+				stageNo = sent != null && stageNo == 0 ? sent.StageCnt : stageNo;
+			}
+			QuestMaster q = World.Quests.Find(x => x.QuestNo == questNo);
 			Refuse(q == null || stageNo < 1 || stageNo > q.StageCnt, 160403, "no such quest stage");
 			Refuse(!QuestOpen(p, q), 160405, "quest not open");
 			Refuse(!StageOpen(p, q, stageNo), 160404, "stage not open");

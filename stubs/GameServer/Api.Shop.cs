@@ -2,7 +2,9 @@
 // getBoxProductList, buyStamina, buyVsMedal, buyBox) and the bonus NPCs (checkBonusNpc, getBonusNpc), answered as
 // SELDANOR.ProductList, SELDANOR.BuyResult and SELDANOR.BonusNpcList read them and refused with the client's
 // SERVER_SHOP_CODE numbers (1815xx stamina, 1806xx VS medals, 1808xx store frames). Only jewels the player holds
-// and tickets buy here: the jewel products (real money) are listed but never sold by this server.
+// and tickets buy here: the jewel products (real money) are listed, a paid buy may begin (chargeBegin) but is never
+// completed (chargeEnd refused, 2003xx) by this server; setChargeRatingInfo keeps the birth date; buyStrategy sells
+// a PvP strategy for jewels (1813xx).
 using System.Collections.Generic;
 
 namespace GameServer
@@ -55,6 +57,61 @@ namespace GameServer
 				{ "cesaLimitListSize", 0 },
 				{ "cesaLimitList", new List<object>() }
 			};
+		}
+
+		/// <summary>The start of a paid jewel buy (SELDANOR.Shop.buyJewel): a transaction for a listed jewel product
+		/// (200203 otherwise), which grants nothing.</summary>
+		[Api("chargeBegin")]
+		private Dictionary<string, object> ChargeBegin(Call c)
+		{
+			PlayerData p = c.NeedPlayer();
+			long productId;
+			Refuse(!long.TryParse(c.Str("productId"), out productId) || FindProduct(World.JewelProducts, productId) == null, 200203, "no such product");
+			int tranId = World.NextTranId++;
+			p.ChargeTrans.Add(tranId);
+			return new Dictionary<string, object> { { "tranId", tranId } };
+		}
+
+		/// <summary>The end of a paid buy: no store purchase is verified here (the store stays unpaid), so it is refused
+		/// (200302 for a transaction never begun, 200303 the store's refusal) and no jewels are added.</summary>
+		[Api("chargeEnd")]
+		private Dictionary<string, object> ChargeEnd(Call c)
+		{
+			PlayerData p = c.NeedPlayer();
+			Refuse(!p.ChargeTrans.Remove(c.Int("tranId")), 200302, "no such transaction");
+			throw new ApiError(200303, "purchase not verified");
+		}
+
+		[Api("getChargeRatingInfo")]
+		private Dictionary<string, object> GetChargeRatingInfo(Call c) => new Dictionary<string, object> { { "birthYear", c.NeedPlayer().BirthYear }, { "birthMonth", c.NeedPlayer().BirthMonth } };
+
+		[Api("getChargeInfo")]
+		private Dictionary<string, object> GetChargeInfo(Call c) => new Dictionary<string, object> { { "purchasedAmount", c.NeedPlayer().PurchasedAmount } };
+
+		/// <summary>A PvP strategy (productId, the strategyType ntcStrategy uses) for StrategyJewel jewels, one at a time
+		/// (181305 while one is unused; 181301 jewels short).</summary>
+		[Api("buyStrategy")]
+		private Dictionary<string, object> BuyStrategy(Call c)
+		{
+			PlayerData p = c.NeedPlayer();
+			int strategy = c.Int("productId");
+			Refuse(p.Strategies.Contains(strategy), 181305, "strategy bought already");
+			Refuse(p.Jewel < World.StrategyJewel, 181301, "jewel short");
+			p.Jewel -= World.StrategyJewel;
+			p.Strategies.Add(strategy);
+			return new Dictionary<string, object> { { "jewel", p.Jewel } };
+		}
+
+		/// <summary>The player's birth year and month (the age rating of paid buys).</summary>
+		[Api("setChargeRatingInfo")]
+		private Dictionary<string, object> SetChargeRatingInfo(Call c)
+		{
+			PlayerData p = c.NeedPlayer();
+			int month = c.Int("birthMonth");
+			Refuse(month < 1 || month > 12, 990102, "birthMonth");
+			p.BirthYear = c.Int("birthYear");
+			p.BirthMonth = month;
+			return new Dictionary<string, object>();
 		}
 
 		private static ShopProduct FindProduct(List<ShopProduct> products, long productId)

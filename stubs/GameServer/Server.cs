@@ -1,7 +1,8 @@
 // Stand-in for the game server: HTTP on 127.0.0.1 (HttpListener). Each POST is decoded as the client's WebAPI
 // encodes it, checked (OS type, nonce, access token, hash, versions) and answered from the in-memory World in the
 // shape the client's parsers read: {"result", "appVerStatus", "resVerStatus", "errno", "errorDetail", "message",
-// and the call's own keys}. GET serves the resource list.
+// and the call's own keys}: the handler of each call is the Server method marked [Api("name")] (Api.*.cs, one file
+// an area). GET serves the resource list.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -83,6 +83,14 @@ namespace GameServer
 		public int GuardianMax = 50;
 		public int ItemMax = 100;
 		public int PurchasedAmount;
+		/// <summary>The paid buys begun (chargeBegin's tranIds) and the birth year and month given for their rating.</summary>
+		public readonly HashSet<int> ChargeTrans = new HashSet<int>();
+		public int BirthYear;
+		public int BirthMonth;
+		/// <summary>PvP: the status the PvP screen set and the strategies bought, not used yet.</summary>
+		public int PvpStatus;
+		public int PvpTutorialDone;
+		public readonly HashSet<int> Strategies = new HashSet<int>();
 		public readonly List<BonusNpc> BonusNpcs = new List<BonusNpc>();
 		/// <summary>PvP: the VS battle under way (null when none), the ranking points and the wins and losses.</summary>
 		public PvpBattle Pvp;
@@ -425,6 +433,8 @@ namespace GameServer
 		public int VsMedalMax = 5;
 		public int TicketNo = 1;
 		public int StoreFrameLimit = 300;
+		public int NextTranId = 1;
+		public int StrategyJewel = 5;
 		public readonly List<ShopProduct> JewelProducts = new List<ShopProduct>
 		{
 			new ShopProduct { ProductId = 1, Name = "Jewel x10", Value = 10 },

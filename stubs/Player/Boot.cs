@@ -280,17 +280,16 @@ namespace Player
 		}
 
 		/// <summary>The battle scene (TelretiaStayProc.ChangeScene(Battle) loads it): what the battle code finds in it by
-		/// name — "Main Camera" (SwipeCamera: SwipeBattle's mainCameraObj/CameraScript; its child "Camera Component" the
-		/// Camera, and that one's "Foreground Render Camera"), "Managers" with "Place" (the pooled units),
+		/// name — "Main Camera" under the battle (SwipeCamera: SwipeBattle's mainCameraObj/CameraScript; its child
+		/// "Camera Component" the Camera, and that one's "Foreground Render Camera"), "Managers" with "Place" (the pooled units),
 		/// "SwipeBattle" (SwipeBattle: the units, waves and Forbidden find it; its terrainCollider on "Terrain") and
 		/// "Forbidden" (Forbidden with its BoxCollider and its first child, the normal zone); SwipeBattle's six general
-		/// buttons (ButtonParameters: the party's five and the helper's) are set as in the scene. The stage, the king and the
+		/// buttons (ButtonParameters: the party's five and the helper's) and its WorldTime object are set as in the scene. The stage, the king and the
 		/// waves come from the stage's data and assets; the battle screen from Gui.Root (prefab GUI/Battle/Battle).</summary>
 		private void BuildBattle()
 		{
-			Say("building scene BattleBase: Main Camera (SwipeCamera; Camera Component (Camera; Foreground Render Camera (Camera))), Managers (Place), Terrain (BoxCollider), SwipeBattle (SwipeBattle), Forbidden (Forbidden, BoxCollider; ForbiddenNormal)");
+			Say("building scene BattleBase: SwipeBattle (SwipeBattle; WorldTime; Main Camera (SwipeCamera; Camera Component (Camera; Foreground Render Camera (Camera)))), Managers (Place), Terrain (BoxCollider), Forbidden (Forbidden, BoxCollider; ForbiddenNormal)");
 			GameObject camera = new GameObject("Main Camera");
-			camera.SetActive(false);
 			GameObject lens = new GameObject("Camera Component");
 			lens.tag = "MainCamera";
 			lens.transform.parent = camera.transform;
@@ -310,6 +309,8 @@ namespace Player
 			Collider ground = terrain.AddComponent<BoxCollider>();
 			GameObject battle = new GameObject("SwipeBattle");
 			battle.SetActive(false);
+			// the camera is the battle's child (SwipeBattle's GetComponentInChildren<SwipeCamera>)
+			camera.transform.parent = battle.transform;
 			Component swipe = Add(battle, "SwipeBattle");
 			if (swipe != null)
 			{
@@ -326,13 +327,16 @@ namespace Player
 					slots.SetValue(Activator.CreateInstance(buttons.FieldType.GetElementType()), i);
 				}
 				buttons.SetValue(swipe, slots);
+				// the object that stays running while the battle pauses (InformPauseObjects)
+				GameObject worldTime = new GameObject("WorldTime");
+				worldTime.transform.parent = battle.transform;
+				type.GetField("worldTimeOB").SetValue(swipe, worldTime);
 			}
 			GameObject forbidden = new GameObject("Forbidden");
 			forbidden.SetActive(false);
 			forbidden.AddComponent<BoxCollider>();
 			new GameObject("ForbiddenNormal").transform.parent = forbidden.transform;
 			Add(forbidden, "Forbidden");
-			camera.SetActive(true);
 			battle.SetActive(true);
 			forbidden.SetActive(true);
 		}
@@ -381,6 +385,20 @@ namespace Player
 			return null;
 		}
 
+		/// <summary>The class names the path of its own prefab ([Gui.PrefabPath], [GUI_TownB_Contents], [GUI_TownB_SideContens]).</summary>
+		private static bool HasOwnPrefab(Type type)
+		{
+			foreach (object a in type.GetCustomAttributes(true))
+			{
+				string name = a.GetType().Name;
+				if (name == "PrefabPathAttribute" || name == "GUI_TownB_ContentsAttribute" || name == "GUI_TownB_SideContensAttribute")
+				{
+					return true;
+				}
+			}
+			return false;
+		}
+
 		/// <summary>How deep the objects a prefab's fields point at are filled in turn.</summary>
 		private const int WireDepth = 3;
 
@@ -411,6 +429,12 @@ namespace Player
 						{
 							Wire(current, parent, depth + 1);
 						}
+						continue;
+					}
+					// a screen with a prefab of its own is loaded by the code when first used (getContents, Instance): it stays
+					// empty, unless it is the screen the part stands under (an alert's window)
+					if (HasOwnPrefab(ft) && !(typeof(Component).IsAssignableFrom(ft) && Above(parent, ft) != null))
+					{
 						continue;
 					}
 					string name = field.Name.TrimStart('_');

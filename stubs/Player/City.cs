@@ -1,24 +1,114 @@
 // Stand-in for the Unity player's town scene "City_RS" (TelretiaStayProc.citySceneNames[0], loaded by
 // ChangeScene(SceneType.City)): the scene file is not written; it holds what the town code finds in it by name.
 // The town's screens are not scene objects: CityMain.Start has the GUI root (kept from the boot scene) make them
-// from their prefabs (Root.setupHome), and it builds the facilities itself under "DynamicObjects".
+// from their prefabs (Root.setupHome), and it builds the facilities itself under "DynamicObjects". What the
+// town's screens read of the boot scene's root and of their blank prefabs at wake is filled in here (TownParts).
+using System;
+using System.Reflection;
 using UnityEngine;
 
 namespace Player
 {
 	public sealed partial class Boot
 	{
+		/// <summary>The arrays of the town's blank prefabs that their screens index at wake: the prefab's path, the
+		/// class holding the array, the field (a dot for one in a serialized class of it), its entries.</summary>
+		private static readonly string[][] TownArrays =
+		{
+			// HomeRotTroops.angleToDiv: "With 5 images each sector is 36 degrees" (divToIndex divides by the count)
+			new[] { "GUI/Home/HomeBackContents", "Gui.HomeRotTroops", "troopsImg", "5" },
+			// GUI_TownB_Info: "Only two labels exist" (indexCurrent/indexNext 0 and 1)
+			new[] { "GUI/Contents/Common/Info", "GUI_TownB_Info", "labels", "2" },
+			// GUI_TownB_SidePlayerDataInfo.updatePlayerData: "Three medal slots"
+			new[] { "GUI/SideContents/PlayerDataInfo", "GUI_TownB_SidePlayerDataInfo", "m_val.vsMedals", "3" },
+		};
+
+		private bool m_TownArraysFilled;
+
 		/// <summary>The town scene: the town's camera (Camera.main: the taps' rays, the balloons' screen points),
 		/// "DynamicObjects" (CityMain.DynamicObjectsParent: GameObject.Find; the ground, facilities and NPCs are made
 		/// under it), and "CityMain" (CityMain; TelretiaStayProc waits for GameObject.Find("CityMain") to be initialized).</summary>
 		private void BuildCity()
 		{
 			Say("building scene City_RS: Main Camera (Camera), DynamicObjects, CityMain (CityMain)");
+			TownParts();
 			GameObject camera = new GameObject("Main Camera");
 			camera.tag = "MainCamera";
 			camera.AddComponent<Camera>();
 			new GameObject("DynamicObjects");
 			Make("CityMain", "CityMain");
+		}
+
+		/// <summary>What the town's screens take from the GUI root and from their prefabs: a Camera with the root's UI
+		/// camera (HomeRotTroops.isTouchGui casts its rays from it every frame), and the arrays of TownArrays.</summary>
+		private void TownParts()
+		{
+			Gui.Root root = Gui.Root.Instance;
+			if (root != null && root.cameraForUi.GetComponent<Camera>() == null)
+			{
+				root.cameraForUi.gameObject.AddComponent<Camera>();
+			}
+			if (m_TownArraysFilled)
+			{
+				return;
+			}
+			m_TownArraysFilled = true;
+			// the content screens and the side panels, loaded when first shown by the path their class names
+			// (GUI_TownB_MainContentController.Content.getContents, GUI_TownB_MainContentSide.getContents)
+			foreach (string[] loaded in new[] { new[] { "GUI_TownB_ContentsAttribute", "typeName" }, new[] { "GUI_TownB_SideContensAttribute", "MenuType" } })
+			{
+				Type attribute = m_Game.GetType(loaded[0]);
+				foreach (Type type in m_Game.GetTypes())
+				{
+					foreach (object a in type.GetCustomAttributes(attribute, false))
+					{
+						string path = (string)attribute.GetProperty(loaded[1]).GetValue(a);
+						StandIn.ResourceBuilders[path] = () =>
+						{
+							GameObject prefab = new GameObject(path.Substring(path.LastIndexOf('/') + 1));
+							Wire(prefab.AddComponent(type), prefab.transform);
+							return prefab;
+						};
+					}
+				}
+			}
+			foreach (string[] array in TownArrays)
+			{
+				FillArray(array[0], m_Game.GetType(array[1]), array[2].Split('.'), int.Parse(array[3]));
+			}
+		}
+
+		/// <summary>Has the prefab's builder fill the array with that many entries, each on a child of its own, wired.</summary>
+		private static void FillArray(string path, Type holder, string[] field, int count)
+		{
+			const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+			Func<UnityEngine.Object> build = StandIn.ResourceBuilders[path];
+			StandIn.ResourceBuilders[path] = () =>
+			{
+				GameObject prefab = (GameObject)build();
+				Component component = prefab.GetComponentInChildren(holder);
+				object target = component;
+				for (int i = 0; i < field.Length - 1; i++)
+				{
+					target = target.GetType().GetField(field[i], flags).GetValue(target);
+				}
+				FieldInfo info = target.GetType().GetField(field[field.Length - 1], flags);
+				Type type = info.FieldType.GetElementType();
+				Array entries = Array.CreateInstance(type, count);
+				for (int i = 0; i < count; i++)
+				{
+					GameObject child = new GameObject(info.Name + i);
+					child.transform.parent = component.transform;
+					Component entry = child.AddComponent(type);
+					if (type.Assembly == holder.Assembly)
+					{
+						Wire(entry, child.transform);
+					}
+					entries.SetValue(entry, i);
+				}
+				info.SetValue(target, entries);
+				return prefab;
+			};
 		}
 	}
 }

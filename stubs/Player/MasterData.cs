@@ -23,6 +23,10 @@ namespace Player
 		public const int TownLevels = 3;
 		public const int Guardian = 1;
 		public const string SoldierModel = "Soldier";
+
+		/// <summary>The troops are gunners: the battle's pre-made troops of the kinds KNIGHT to BOMBER stop the battle's
+		/// start (SwipeBattle.CreatePreInstancedGenerals reads the new copy's parent, which it has none of yet).</summary>
+		public const UNIT_TYPE TroopUnit = UNIT_TYPE.GUNNER;
 		public const int Quests = 3;
 		public const int StagesPerQuest = 3;
 
@@ -64,18 +68,14 @@ namespace Player
 				data.GeneralParameters = Enumerable.Range(FirstTroop, TroopKinds).Select(no => new GameData.GeneralParameter
 				{
 					GeneralNo = no, GeneralName = "General " + no, Rarity = RARITY.N, Cost = 3 + no % 4, BasePopulation = 100,
-					MaxVitality = 100, Attack = 10, LevelType = LEVEL_TYPE.N_KNIGHT,
-				}).ToArray();
+					MaxVitality = 100, Attack = 10, LevelType = LEVEL_TYPE.N_KNIGHT, UnitType = TroopUnit,
+				}).Concat(new[] { JewelEffectGeneral(SwipeBattle.EventData.jewel3_effect_baseid), JewelEffectGeneral(SwipeBattle.EventData.jewel4_effect_baseid) }).ToArray();
 				data.GeneralLevelParameters = Enumerable.Range(1, Levels).Select(level => new GameData.GeneralLevelParameter
 				{
 					LevelType = LEVEL_TYPE.N_KNIGHT, Level = level, Exp = 100 * (level - 1), SoldierCount = 10,
 				}).ToArray();
 				// the soldiers of those troops (their unit and model type: the first of each), on either side
-				data.SoldierParameters = new[] { 0, 1 }.Select(player => new GameData.SoldierParameter
-				{
-					PlayerNumber = player, ModelName = SoldierModel, MaxMoveSpeed = 5f, MoveVelocity = 5f, AttackDuration = 1f, AttackRadius = 2f,
-					ActionCount = 1, DefenseMaxMoveSpeed = 5f, DefenseMoveVelocity = 5f, PreInstanceTeamCount = 1,
-				}).ToArray();
+				data.SoldierParameters = new[] { 0, 1 }.Select(player => Soldier(TroopUnit, player)).ToArray();
 				return prefab;
 			};
 			// the soldiers' models (Models/2D/<ModelName>_<element>): no art, a blank object each
@@ -84,6 +84,8 @@ namespace Player
 				string model = SoldierModel + "_" + element;
 				StandIn.ResourceBuilders["Models/2D/" + model] = () => new GameObject(model);
 			}
+			// the town table loaded before is dropped: the next use loads this one
+			TownParameterData.Current = null;
 			StandIn.ResourceBuilders[TownParameterData.RESOURCE_PATH] = () =>
 			{
 				TownParameterData town = ScriptableObject.CreateInstance<TownParameterData>();
@@ -150,6 +152,25 @@ namespace Player
 				tutorial.gxq = Guardian;
 				tutorial.TutorialCrystalNo = Guardian;
 				return tutorial;
+			};
+		}
+
+		private static GameData.SoldierParameter Soldier(UNIT_TYPE type, int player)
+		{
+			return new GameData.SoldierParameter
+			{
+				UnitType = type, PlayerNumber = player, ModelName = SoldierModel, MaxMoveSpeed = 5f, MoveVelocity = 5f, AttackDuration = 1f,
+				AttackRadius = 2f, ActionCount = 1, DefenseMaxMoveSpeed = 5f, DefenseMoveVelocity = 5f,
+			};
+		}
+
+		/// <summary>A general whose gunners show an event jewel's effect in battle (SwipeBattle.EventData).</summary>
+		private static GameData.GeneralParameter JewelEffectGeneral(int no)
+		{
+			return new GameData.GeneralParameter
+			{
+				GeneralNo = no, GeneralName = "Jewel effect", Rarity = RARITY.N, UnitType = UNIT_TYPE.GUNNER,
+				LevelType = LEVEL_TYPE.N_KNIGHT,
 			};
 		}
 

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine.Resources, AssetBundle and their requests): the game's assets are not here.
-// Every load logs the path and answers as for a missing asset: null, an empty array, or an empty bundle.
+// Every load logs the path and answers as for a missing asset: null, an empty array, or an empty bundle. A load of an
+// asset from its own making (a ScriptableObject constructor that loads itself) answers null, as Unity refuses it.
 // A bundle that WWW fetched (AssetBundle.Blank: the art is not here) is blank: its loads of an art type (texture,
 // sprite, text, clip, material) give a blank placeholder of that type, its main asset a blank texture; a load of
 // another type (Object, a prefab) gives null, so callers take their own fallback.
@@ -26,21 +27,32 @@ namespace UnityEngine
 
 		private static readonly Dictionary<string, Object> s_Built = new Dictionary<string, Object>();
 
-		internal static void Forget() { s_Built.Clear(); }
+		/// <summary>The paths whose builders are running: a load of one of them from its own building (a ScriptableObject
+		/// constructor that loads its asset) answers null, as Unity refuses a load from such a constructor.</summary>
+		private static readonly HashSet<string> s_Building = new HashSet<string>();
 
-		/// <summary>The asset a builder in StandIn.ResourceBuilders makes for the path (built once; GameObjects
+		private static readonly Dictionary<string, Func<Object>> s_BuiltBy = new Dictionary<string, Func<Object>>();
+
+		internal static void Forget() { s_Built.Clear(); s_BuiltBy.Clear(); s_Building.Clear(); }
+
+		/// <summary>The asset a builder in StandIn.ResourceBuilders makes for the path (built once per builder; GameObjects
 		/// built there are prefabs, outside the scene), or null (logged) when nothing is written for it.</summary>
 		private static Object Find(string path, Type type, string what)
 		{
 			Object asset;
-			if (!s_Built.TryGetValue(path, out asset) || asset == null)
+			Func<Object> builder;
+			StandIn.ResourceBuilders.TryGetValue(path, out builder);
+			Func<Object> madeBy;
+			// an asset is made again when its builder was replaced (a test's own master data) or it was destroyed
+			if (!s_Built.TryGetValue(path, out asset) || asset == null || !s_BuiltBy.TryGetValue(path, out madeBy) || madeBy != builder)
 			{
-				Func<Object> builder;
-				if (!StandIn.ResourceBuilders.TryGetValue(path, out builder)) { Missing(what, path); return null; }
+				if (builder == null) { Missing(what, path); return null; }
+				if (!s_Building.Add(path)) { Debug.LogError("Resources." + what + " is not allowed while its asset is made (from its constructor): " + path); return null; }
 				Scene.s_BuildingAssets++;
 				try { asset = builder(); }
-				finally { Scene.s_BuildingAssets--; }
+				finally { Scene.s_BuildingAssets--; s_Building.Remove(path); }
 				s_Built[path] = asset;
+				s_BuiltBy[path] = builder;
 			}
 			if (type == null || type.IsInstanceOfType(asset)) return asset;
 			GameObject go = asset as GameObject;

@@ -12,33 +12,67 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The set-up of the tests that talk to the game-server stand-in: a server of their own, the prefs and data files in a
-/// temporary folder, a fresh scene and no player data left by an earlier test. Dispose puts back what it changed and
-/// leaves the game offline, as a new process starts. Tests that make their own login or boot derive from it directly.
+/// A fresh scene, and the prefs and data files in a temporary folder of the test's own, as a new device starts; Dispose
+/// puts the folders back, removes the temporary one and gives back the game data holder that was there before.
 /// </summary>
-public abstract class ServerTest : IDisposable
+public abstract class FreshStartTest : IDisposable
 {
-	protected readonly Server m_Server = Server.Start();
-	private readonly string m_Folder = Path.Combine(Path.GetTempPath(), "server-test-" + Guid.NewGuid().ToString("N"));
+	private static readonly FieldInfo s_Holder = typeof(GameDataHolder).GetField("__GDH", BindingFlags.Static | BindingFlags.NonPublic);
+	private readonly object m_Holder = s_Holder.GetValue(null);
+	private readonly string m_Folder = Path.Combine(Path.GetTempPath(), "fresh-start-" + Guid.NewGuid().ToString("N"));
 	private readonly string m_PrefsFolder = StandIn.PlayerPrefsFolder;
 	private readonly string m_DataFolder = StandIn.DataFolder;
 
-	protected ServerTest()
+	protected FreshStartTest()
 	{
 		StandIn.Reset();
-		StandIn.ServerUrl = m_Server.BaseUrl;
 		StandIn.PlayerPrefsFolder = m_Folder;
 		StandIn.DataFolder = m_Folder;
 		PlayerPrefs.DeleteAll();
+	}
+
+	public virtual void Dispose()
+	{
+		StandIn.Reset();
+		StandIn.PlayerPrefsFolder = m_PrefsFolder;
+		StandIn.DataFolder = m_DataFolder;
+		s_Holder.SetValue(null, m_Holder);
+		if (Directory.Exists(m_Folder))
+		{
+			Directory.Delete(m_Folder, true);
+		}
+	}
+
+	/// <summary>Puts an empty game data holder (no master data loaded) in place, for the code that only asks it for lists.</summary>
+	protected static void EmptyGameDataHolder()
+	{
+		s_Holder.SetValue(null, System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(typeof(GameDataHolder)));
+	}
+}
+
+/// <summary>
+/// The set-up of the tests that talk to the game-server stand-in: a fresh start with a server of its own and no player
+/// data left by an earlier test. Dispose puts back what it changed (the prefabs and master data a test registers too)
+/// and leaves the game offline, as a new process starts. Tests that make their own login or boot derive from it directly.
+/// </summary>
+public abstract class ServerTest : FreshStartTest
+{
+	protected readonly Server m_Server = Server.Start();
+	private readonly Dictionary<string, Func<UnityEngine.Object>> m_Resources = new Dictionary<string, Func<UnityEngine.Object>>(StandIn.ResourceBuilders);
+
+	protected ServerTest()
+	{
+		StandIn.ServerUrl = m_Server.BaseUrl;
 		ForgetPlayerData();
 	}
 
 	// What the calls keep of the player between screens, and what a process loads once: the asset loader's data
-	// folder and the common master data (a test's blank one must not stand in for the next test's).
+	// folder and the common and town master data (a test's blank or own tables must not stand in for the next test's).
 	private static void ForgetPlayerData()
 	{
 		typeof(TelretiaAssetBundle).GetField("isInit", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 		typeof(CommonData).GetField("OBJ_STATIC_INSTANCE", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		TownParameterData.Current = null;
 		SharePlayerDB.RemoveInstance();
 		ShareTroopsDB.RemoveInstance();
 		ShareDefenseDB.RemoveInstance();
@@ -47,19 +81,25 @@ public abstract class ServerTest : IDisposable
 		ShareFlagDB.RemoveInstance();
 	}
 
-	public virtual void Dispose()
+	public override void Dispose()
 	{
 		TelretiaOnlineProc.isConnecting = false;
 		typeof(TelretiaOnlineProc).GetField("m_isOnline", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 		ForgetPlayerData();
 		StandIn.Reset();
 		StandIn.ServerUrl = null;
-		StandIn.PlayerPrefsFolder = m_PrefsFolder;
-		StandIn.DataFolder = m_DataFolder;
+		Restore(StandIn.ResourceBuilders, m_Resources);
 		m_Server.Dispose();
-		if (Directory.Exists(m_Folder))
+		base.Dispose();
+	}
+
+	/// <summary>Puts a registry of the engine stand-in back as it was.</summary>
+	protected static void Restore<T>(Dictionary<string, T> now, Dictionary<string, T> before)
+	{
+		now.Clear();
+		foreach (KeyValuePair<string, T> entry in before)
 		{
-			Directory.Delete(m_Folder, true);
+			now[entry.Key] = entry.Value;
 		}
 	}
 
@@ -67,6 +107,20 @@ public abstract class ServerTest : IDisposable
 	protected static void WaitFor(Func<bool> answered)
 	{
 		Assert.True(StandIn.RunUntil(answered, 3000));
+	}
+
+	/// <summary>Makes a call that answers through its callback (handed on as done), and runs frames until it has.</summary>
+	protected static T Answer<T>(Action<Action<T>> call)
+	{
+		T result = default(T);
+		bool done = false;
+		call(r =>
+		{
+			result = r;
+			done = true;
+		});
+		WaitFor(() => done);
+		return result;
 	}
 }
 
@@ -87,10 +141,19 @@ public abstract class LoggedInTest : ServerTest
 		m_Online = new GameObject("TelretiaOnlineProc").AddComponent<TelretiaOnlineProc>();
 		TelretiaOnlineProc.EnableOnlineProc();
 		TelretiaOnlineProc.isConnecting = false;
-		User.Login(m_Online);
-		WaitFor(User.isDone);
-		Assert.False(User.isError());
-		m_Me = m_Server.World.PlayersByUuid[Save.getUUID()];
+		try
+		{
+			User.Login(m_Online);
+			WaitFor(User.isDone);
+			Assert.False(User.isError());
+			m_Me = m_Server.World.PlayersByUuid[Save.getUUID()];
+		}
+		catch
+		{
+			// xunit does not dispose a test that failed to start
+			base.Dispose();
+			throw;
+		}
 	}
 
 	/// <summary>Runs the call on the online host until it ends without an error; what the engine and the server log
@@ -117,14 +180,13 @@ public abstract class LoggedInTest : ServerTest
 
 /// <summary>
 /// A server test that runs the program as the Player does (Player.Boot on the engine stand-in's loop, from a fresh
-/// start as a new process makes it): the Player's scenes, prefabs and log are put back as they were in Dispose.
+/// start as a new process makes it): the Player's scenes and log are put back as they were in Dispose.
 /// </summary>
 public abstract class BootTest : ServerTest
 {
 	private readonly Action<string> m_Log = StandIn.Log;
 	private readonly List<string> m_SceneNames = new List<string>(StandIn.SceneNames);
 	private readonly Dictionary<string, Action> m_Scenes = new Dictionary<string, Action>(StandIn.SceneBuilders);
-	private readonly Dictionary<string, Func<UnityEngine.Object>> m_Resources = new Dictionary<string, Func<UnityEngine.Object>>(StandIn.ResourceBuilders);
 
 	/// <summary>What the run writes (Debug.Log and the Player's own lines).</summary>
 	protected readonly StringWriter m_Out = new StringWriter();
@@ -145,19 +207,9 @@ public abstract class BootTest : ServerTest
 		StandIn.BlankPartWirer = null;
 		StandIn.FoundOnlyWherePut = null;
 		Restore(StandIn.SceneBuilders, m_Scenes);
-		Restore(StandIn.ResourceBuilders, m_Resources);
 		StandIn.SceneNames.Clear();
 		StandIn.SceneNames.AddRange(m_SceneNames);
 		base.Dispose();
-	}
-
-	private static void Restore<T>(Dictionary<string, T> now, Dictionary<string, T> before)
-	{
-		now.Clear();
-		foreach (KeyValuePair<string, T> entry in before)
-		{
-			now[entry.Key] = entry.Value;
-		}
 	}
 
 	/// <summary>Runs frames until the game waits for a person, with no error on the way.</summary>

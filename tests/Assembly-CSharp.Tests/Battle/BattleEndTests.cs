@@ -1,23 +1,16 @@
 using System.Reflection;
-using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
 
 namespace Battle
 {
-	// The end of a battle (SwipeBattleScript): the PvP report written at the end of each round and the
+	// The end of a battle (SwipeBattleScript), offline: the PvP report written at the end of each round and the
 	// continue after a loss.
-	public class BattleEndTests
+	public class BattleEndTests : BareBattleTest
 	{
 		static object GetField(object target, string name)
 		{
 			return target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
-		}
-
-		// These are offline battles: a test before may have left the online switch on.
-		static void Offline()
-		{
-			typeof(TelretiaOnlineProc).GetField("m_isOnline", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 		}
 
 		static T Inactive<T>(string name) where T : Component
@@ -34,12 +27,8 @@ namespace Battle
 		[Fact]
 		public void EachRoundReportsItsOwnDamageAndTimeAndCountsOnlyWins()
 		{
-			StandIn.Reset();
-			Offline();
 			// The report reads the arena helper from GameDataHolder; an empty holder (no master data) will do.
-			FieldInfo holder = typeof(GameDataHolder).GetField("__GDH", BindingFlags.Static | BindingFlags.NonPublic);
-			object before = holder.GetValue(null);
-			holder.SetValue(null, RuntimeHelpers.GetUninitializedObject(typeof(GameDataHolder)));
+			EmptyGameDataHolder();
 			var stay = Inactive<TelretiaStayProc>("StayProc");
 			stay.SetBattleMode(TelretiaStayProc.TelretiaBattleMode.PvP);
 			var battle = Inactive<SwipeBattle>("Battle");
@@ -56,12 +45,16 @@ namespace Battle
 			battle.deathPoint = 1000;
 			battle.TimeLimit = 180;
 			Assert.True(battle.IsPvP());
+			// A round ends (1 won, 2 lost) when the battle has run so long in all, with the king's vitality at that.
+			void EndRound(int outcome, float elapsed, float vitality)
+			{
+				Wire.Field(battle, "elapsedTime", elapsed);
+				Wire.Field(king, "vitality", vitality);
+				battle.BattleEndSetEndParam(outcome);
+			}
 
 			// Round 1 is won after 40 s with the king down to 750.
-			Wire.Field(battle, "elapsedTime", 40f);
-			king.InitVitality(1000f);
-			Wire.Field(king, "vitality", 750f);
-			battle.BattleEndSetEndParam(1);
+			EndRound(1, 40f, 750f);
 			SwipeBattle.WallParam round1 = report.wallParams[0];
 			Assert.Equal(250, round1.castleDamage);
 			Assert.Equal(1, round1.wallStatus);
@@ -78,9 +71,7 @@ namespace Battle
 			// Round 2 is lost 25 s later with the king at 600: only this round's damage and time count,
 			// and a loss adds no won round.
 			battle.PvP_battleIndex = 2;
-			Wire.Field(battle, "elapsedTime", 65f);
-			Wire.Field(king, "vitality", 600f);
-			battle.BattleEndSetEndParam(2);
+			EndRound(2, 65f, 600f);
 			SwipeBattle.WallParam round2 = report.wallParams[1];
 			Assert.Equal(150, round2.castleDamage);
 			Assert.Equal(2, round2.wallStatus);
@@ -96,7 +87,6 @@ namespace Battle
 			Assert.Equal(75, report.totalDamage);
 			Assert.Equal(1, report.battleCount);
 			Assert.Equal(0, report.isWin);
-			holder.SetValue(null, before);
 		}
 
 		// Continuing a lost battle offline (SwipeBattle.ContinueAsync): the jewels are paid on the spot and the
@@ -104,8 +94,6 @@ namespace Battle
 		[Fact]
 		public void OfflineContinuePaysTheJewelsOrIsRefusedWhenTheyAreLacking()
 		{
-			StandIn.Reset();
-			Offline();
 			SharePlayerDB.RemoveInstance();
 			var player = new Share.SharePlayerData(1, 0, 25, 0, 0, 0, 0, 0, false, 0, 0, 0, 0);
 			SharePlayerDB.Instance.PlayerData = player;

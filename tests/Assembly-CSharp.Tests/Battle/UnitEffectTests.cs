@@ -4,7 +4,7 @@ using Xunit;
 namespace Battle
 {
 	// What an attack or a trap does to a troop on the field (AttackEffect*, SwipePoisonMarshy).
-	public class UnitEffectTests
+	public class UnitEffectTests : BareBattleTest
 	{
 		static SwipeTeam Team(int playerNumber)
 		{
@@ -17,7 +17,6 @@ namespace Battle
 		[Fact]
 		public void AStatusEffectTakesHoldOnlyWhenLongerThanTheOneRunning()
 		{
-			StandIn.Reset();
 			var team = Team(1);
 
 			Assert.False(new AttackEffectStun(0, 2f).Check(team));
@@ -34,27 +33,17 @@ namespace Battle
 		[Fact]
 		public void AKnockBackPushesATroopTowardsItsOwnSide()
 		{
-			StandIn.Reset();
 			// The player's camp lies towards +z and the enemy comes from -z (a boss is knocked towards
 			// -z too); with no battle scene the units' Start only logs.
-			var log = StandIn.Log;
-			StandIn.Log = s => { };
 			var enemy = Team(1);
 			var own = Team(0);
-			try
-			{
-				StandIn.Frame();
-				enemy.ChangeStat(SwipeTeam.TeamStat.Walk, true);
-				own.ChangeStat(SwipeTeam.TeamStat.Walk, true);
+			StandIn.Frame();
+			enemy.ChangeStat(SwipeTeam.TeamStat.Walk, true);
+			own.ChangeStat(SwipeTeam.TeamStat.Walk, true);
 
-				new AttackEffectBlow(0.5f, 10f).Check(enemy);
-				new AttackEffectBlow(0.5f, 10f).Check(own);
-				StandIn.Frames(40);
-			}
-			finally
-			{
-				StandIn.Log = log;
-			}
+			new AttackEffectBlow(0.5f, 10f).Check(enemy);
+			new AttackEffectBlow(0.5f, 10f).Check(own);
+			StandIn.Frames(40);
 
 			Assert.True(enemy.transform.position.z < -1f);
 			Assert.True(own.transform.position.z > 1f);
@@ -64,7 +53,6 @@ namespace Battle
 		[Fact]
 		public void APoisonMarshPoisonsEnemyTroopsWhileTheyStandInIt()
 		{
-			StandIn.Reset();
 			var marsh = new GameObject("Marsh").AddComponent<SwipePoisonMarshy>();
 			marsh.PlayerNumber = 1;
 			var own = Team(1);

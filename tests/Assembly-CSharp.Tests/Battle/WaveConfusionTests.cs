@@ -1,5 +1,4 @@
 using System.Reflection;
-using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
 
@@ -8,33 +7,22 @@ namespace Battle
 	// Confusion (AttackEffectConfusion on a troop, the SwipeConfusion trap), the order in which a wave's
 	// spawn timings start and end (WaveManager over its SwipeSpawnPoint children) and a quest battle's
 	// defeat (SwipeBattle.BattleEndCheck), on a bare battle object.
-	public class WaveConfusionTests : System.IDisposable
+	public class WaveConfusionTests : BareBattleTest
 	{
-		readonly System.Action<string> m_Log;
-		readonly FieldInfo m_Holder = typeof(GameDataHolder).GetField("__GDH", BindingFlags.Static | BindingFlags.NonPublic);
 		readonly FieldInfo m_Online = typeof(TelretiaOnlineProc).GetField("m_isOnline", BindingFlags.NonPublic | BindingFlags.Static);
-		readonly object m_HolderBefore;
-		readonly object m_OnlineBefore;
 
 		public WaveConfusionTests()
 		{
-			StandIn.Reset();
-			// The bare battle has no GUI or sound: those steps only log.
-			m_Log = StandIn.Log;
-			StandIn.Log = s => { };
 			// The drop draw asks GameDataHolder for the wave's drops: online with no server drop list
 			// (an empty holder) it gets none.
-			m_HolderBefore = m_Holder.GetValue(null);
-			m_OnlineBefore = m_Online.GetValue(null);
-			m_Holder.SetValue(null, RuntimeHelpers.GetUninitializedObject(typeof(GameDataHolder)));
+			EmptyGameDataHolder();
 			m_Online.SetValue(null, true);
 		}
 
-		public void Dispose()
+		public override void Dispose()
 		{
-			m_Holder.SetValue(null, m_HolderBefore);
-			m_Online.SetValue(null, m_OnlineBefore);
-			StandIn.Log = m_Log;
+			m_Online.SetValue(null, false);
+			base.Dispose();
 		}
 
 		static SwipeSpawnPoint Point(GameObject wave, int timing, SwipeSpawnPoint.SPAWN_UNIT_TYPE type, int count, float z)

@@ -4,6 +4,7 @@ using System.Reflection;
 using Share;
 using UnityEngine;
 using Xunit;
+using static Data.TroopsDataBaseTests;
 
 namespace Core
 {
@@ -11,25 +12,22 @@ namespace Core
 	/// GameDataHolder's rules, on a holder of their own: the one other tests made is put aside and given back, and
 	/// the share DBs these tests fill are dropped afterwards.
 	/// </summary>
-	public class GameDataHolderTests : IDisposable
+	public class GameDataHolderTests : FreshStartTest
 	{
 		internal static readonly FieldInfo HolderField = typeof(GameDataHolder).GetField("__GDH", BindingFlags.Static | BindingFlags.NonPublic);
-		private readonly object m_Before = HolderField.GetValue(null);
 		private readonly GameDataHolder m_Holder;
 
 		public GameDataHolderTests()
 		{
-			StandIn.Reset();
 			m_Holder = NewHolder();
 		}
 
-		public void Dispose()
+		public override void Dispose()
 		{
-			HolderField.SetValue(null, m_Before);
 			ShareTroopsDB.RemoveInstance();
 			SharePlayerDB.RemoveInstance();
 			ShareFactoryDB.RemoveInstance();
-			StandIn.Reset();
+			base.Dispose();
 		}
 
 		// A new holder takes the data prefabs it finds in the scene. The game data holds one troop kind: with none,
@@ -44,23 +42,13 @@ namespace Core
 			return GameDataHolder.Instance;
 		}
 
-		static TroopsData Troop(int uid, int troopsNo, int cost)
-		{
-			TroopsInformation info = new TroopsInformation();
-			info.PLVMaster.TroopsID = troopsNo;
-			info.PLVMaster.Cost = cost;
-			TroopsData troop = new TroopsData(info);
-			troop.UID = uid;
-			return troop;
-		}
-
 		// A party takes its troops in slot order while their costs stay within the barracks space: one that would go
 		// over is left out (a cheaper one after it still goes in), a troop named twice takes one slot, an unknown uid
 		// none, and an empty leader slot gets the first held troop within the limit.
 		[Fact]
 		public void PartyTakesTroopsInSlotOrderWithinTheBarracksCostAndAlwaysHasALeader()
 		{
-			ShareTroopsDB.Instance.ࠅ = new[] { Troop(1, 101, 6), Troop(2, 102, 5), Troop(3, 103, 3) };
+			ShareTroopsDB.Instance.ࠅ = new[] { Troop(1, 101, RARITY.N, 6), Troop(2, 102, RARITY.N, 5), Troop(3, 103, RARITY.N, 3) };
 			m_Holder.BarracksMaxSpace = 10;
 
 			TroopsPartyInformation party = new TroopsPartyInformation(1);

@@ -12,20 +12,6 @@ using Xunit;
 /// </summary>
 public sealed class OnlineStateTests : LoggedInTest
 {
-	private readonly Dictionary<string, Func<UnityEngine.Object>> m_Resources = new Dictionary<string, Func<UnityEngine.Object>>(StandIn.ResourceBuilders);
-	private readonly object m_Holder = Core.GameDataHolderTests.HolderField.GetValue(null);
-
-	public override void Dispose()
-	{
-		base.Dispose();
-		Core.GameDataHolderTests.HolderField.SetValue(null, m_Holder);
-		StandIn.ResourceBuilders.Clear();
-		foreach (KeyValuePair<string, Func<UnityEngine.Object>> resource in m_Resources)
-		{
-			StandIn.ResourceBuilders[resource.Key] = resource.Value;
-		}
-	}
-
 	/// <summary>What the error dialog's path reads of the boot scene, made as the Player makes it (blank prefabs): the
 	/// camera's Fade, TelretiaStayProc (the scene type, the title's SoundPlayer) and the GUI root with the dialog.
 	/// The stay proc starts its own online host, offline and logged out: the title logs in again.</summary>
@@ -123,15 +109,15 @@ public sealed class OnlineStateTests : LoggedInTest
 	[Fact]
 	public void ARefetchedTroopsListMarksTheTroopsThatCameAsNewAndUnmarksThoseThatWent()
 	{
+		// Master data: one troop kind with its first level.
 		Core.GameDataHolderTests.NewHolder();
 		UnityEngine.Object.FindObjectOfType<GameData>().GeneralLevelParameters = new[] { new GameData.GeneralLevelParameter { Level = 1 } };
-		TroopsInformation kind = new TroopsInformation();
-		kind.PLVMaster.TroopsID = 2001;
-		ShareTroopsDB.Instance.ࢎ = new[] { kind };
+		ShareTroopsDB.Instance.ࢎ = new TroopsInformation[] { Data.TroopsDataBaseTests.Troop(0, 2001, RARITY.N, 1) };
 		m_Me.Troops.Clear();
 		m_Me.Troops.Add(new GameServer.TroopsData { UTroopsIdx = 8001, TroopsNo = 2001 });
 		Run(TelretiaOnlineProc.GetFromServerTroopsPlantDataList(null));
 		int first = Assert.Single(ShareTroopsDB.Instance.GetDataSet()).UID;
+		// (as a battle start does: the marks seen so far are dropped)
 		ShareFlagDB.Instance.AllRemoveTroopsDataNewFlag();
 
 		m_Me.Troops.Add(new GameServer.TroopsData { UTroopsIdx = 8002, TroopsNo = 2001 });

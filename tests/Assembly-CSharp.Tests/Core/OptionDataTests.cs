@@ -1,32 +1,10 @@
-using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
 namespace Core
 {
-	public class OptionDataTests : IDisposable
+	public class OptionDataTests : FreshStartTest
 	{
-		private readonly string m_Folder = Path.Combine(Path.GetTempPath(), "option-data-" + Guid.NewGuid().ToString("N"));
-		private readonly string m_PrefsFolder = StandIn.PlayerPrefsFolder;
-
-		public OptionDataTests()
-		{
-			StandIn.Reset();
-			StandIn.PlayerPrefsFolder = m_Folder;
-			PlayerPrefs.DeleteAll();
-		}
-
-		public void Dispose()
-		{
-			StandIn.Reset();
-			StandIn.PlayerPrefsFolder = m_PrefsFolder;
-			if (Directory.Exists(m_Folder))
-			{
-				Directory.Delete(m_Folder, true);
-			}
-		}
-
 		// The option screen's volumes: a volume set is saved and handed to the sound player; a first read saves the
 		// default 0.5, and a saved volume outside 0..1 reads as the default, which is saved again.
 		[Fact]

@@ -11,7 +11,8 @@ using Xunit;
 /// <summary>
 /// The start job as the program runs it (Player.Boot on the engine stand-in's loop, against the game-server stand-in):
 /// from the boot scene to the title, where the game waits for a person; then that person's taps (agree, the title,
-/// new game) carry a new device through the login chain, the download scene and on to the prologue's story.
+/// new game) carry a new device through the login chain, the download scene and on to the prologue's story, whose
+/// lines that person taps through to the first battle.
 /// </summary>
 public sealed class StartTests : IDisposable
 {
@@ -23,6 +24,8 @@ public sealed class StartTests : IDisposable
 	private readonly List<string> m_SceneNames = new List<string>(StandIn.SceneNames);
 	private readonly Dictionary<string, Action> m_Scenes = new Dictionary<string, Action>(StandIn.SceneBuilders);
 	private readonly Dictionary<string, Func<UnityEngine.Object>> m_Resources = new Dictionary<string, Func<UnityEngine.Object>>(StandIn.ResourceBuilders);
+	private readonly List<Share.QuestInformation> m_Quests = new List<Share.QuestInformation>(QuestParameterData.QuestInfos);
+	private readonly List<Share.StageInformation> m_Stages = new List<Share.StageInformation>(QuestParameterData.StageInfos);
 	private readonly StringWriter m_Out = new StringWriter();
 	private readonly Player.Boot m_Boot;
 
@@ -47,6 +50,7 @@ public sealed class StartTests : IDisposable
 		ShareFactoryDB.RemoveInstance();
 		ShareTroopsDB.RemoveInstance();
 		SharePlayerDB.RemoveInstance();
+		ShareQuestDB.RemoveInstance();
 		StoryTextData.DampScenarioText(1);
 		StoryTextData.DampStageText(1);
 		// the loaded assets that the asset loader keeps by path
@@ -77,6 +81,10 @@ public sealed class StartTests : IDisposable
 		}
 		StandIn.SceneNames.Clear();
 		StandIn.SceneNames.AddRange(m_SceneNames);
+		QuestParameterData.QuestInfos.Clear();
+		QuestParameterData.QuestInfos.AddRange(m_Quests);
+		QuestParameterData.StageInfos.Clear();
+		QuestParameterData.StageInfos.AddRange(m_Stages);
 		ForgetMasterData();
 		StandIn.ServerUrl = null;
 		StandIn.PlayerPrefsFolder = m_PrefsFolder;
@@ -101,7 +109,23 @@ public sealed class StartTests : IDisposable
 		GameObject go = button == null ? screen.gameObject
 			: ((Component)screen.GetType().GetField(button, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(screen)).gameObject;
 		Assert.True(go.activeInHierarchy);
-		UIEventListener.Get(go).onClick(go);
+		go.SendMessage("OnClick");
+	}
+
+	/// <summary>Agree, the title, new game: the new device's login chain and download, on to the prologue's first line.</summary>
+	private Gui.Title NewGameToThePrologue()
+	{
+		m_Boot.Load();
+		StepUntilAPersonIsAwaited();
+		Gui.Title title = SingletonMonoBehaviour<Gui.Title>.instance;
+		Tap(title.confirmAgree, "_btAgree");
+		StepUntilAPersonIsAwaited();
+		Tap(title.title, null);
+		StepUntilAPersonIsAwaited();
+		Tap(title.selectPlay, "_btNewGame");
+		StepUntilAPersonIsAwaited();
+		Assert.Equal("Prologue", Application.loadedLevelName);
+		return title;
 	}
 
 	[Fact]
@@ -142,14 +166,41 @@ public sealed class StartTests : IDisposable
 		Assert.False(User.isError());
 		Assert.True(m_Server.World.PlayersByUuid.ContainsKey(Save.getUUID()));
 
-		// Then the download scene sets up the new game's data and sends the new player to the prologue's story,
-		// which waits for a tap on its first line (the loading screen's quiet frames are stepped through).
-		for (int i = 0; i < 5 && Application.loadedLevelName != "Prologue"; i++)
-		{
-			m_Boot.Step(Player.Boot.DefaultFrames, () => Application.loadedLevelName == "Prologue");
-		}
+		// Then (the loading screen's loads count as activity) the download scene sets up the new game's data and
+		// sends the new player to the prologue's story, which waits for a tap on its first line.
 		StepUntilAPersonIsAwaited();
 		Assert.Equal("Prologue", Application.loadedLevelName);
 		Assert.True(SingletonMonoBehaviour<GUI_Novel_Properties>.Instance.gameObject.activeInHierarchy);
+	}
+
+	[Fact]
+	public void TheProloguesTwoStoriesAreTappedThroughToTheFirstBattle()
+	{
+		NewGameToThePrologue();
+		GUI_Novel_Properties novel = SingletonMonoBehaviour<GUI_Novel_Properties>.Instance;
+
+		// The story's background art is not here: a blank one, and the story plays on to its line. A tap on the
+		// line ends the first story; the stage's story follows and waits for its own tap.
+		Tap(novel, "blackImageTrigger");
+		StepUntilAPersonIsAwaited();
+		Assert.Equal("Prologue", Application.loadedLevelName);
+		Assert.True(novel.gameObject.activeInHierarchy);
+
+		// Its end sends the new player to the first quest's first stage (startBattle); the battle scene sets up that
+		// stage (its waves, the party's generals) with the stage's time to play.
+		Tap(novel, "blackImageTrigger");
+		SwipeBattle battle = null;
+		string why = m_Boot.Step(Player.Boot.DefaultFrames, () =>
+		{
+			GameObject go = GameObject.Find("SwipeBattle");
+			battle = go == null ? null : go.GetComponent<SwipeBattle>();
+			return battle != null && battle.IsInitialized;
+		});
+		Assert.True(m_Boot.FirstError == null, m_Out.ToString());
+		Assert.StartsWith("the awaited state was reached", why);
+		Assert.Equal("BattleBase", Application.loadedLevelName);
+		Assert.Equal(1, GameDataHolder.Instance.QuestNo);
+		Assert.Single(battle.waveManagers);
+		Assert.Equal(180.0, battle.TimeLimit);
 	}
 }

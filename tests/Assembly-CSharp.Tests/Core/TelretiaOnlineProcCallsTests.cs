@@ -18,19 +18,14 @@ public sealed class TelretiaOnlineProcCallsTests : LoggedInTest
 		m_Me.Messages.Add(new GameServer.MessageData { MessageNo = 9101, Title = "Read", TextBody = "a", IsRead = 1, ReceiveDate = 1700000000 });
 		m_Me.Messages.Add(new GameServer.MessageData { MessageNo = 9102, Title = "New", TextBody = "b", IsRead = 0, ReceiveDate = 1700000100 });
 
-		Share.MessageData[] shown = null;
-		ShareMessageBox.Instance.GetMessageAsync((m, c) => shown = m);
-		WaitFor(() => shown != null);
+		Share.MessageData[] shown = Answer<Share.MessageData[]>(done => ShareMessageBox.Instance.GetMessageAsync((m, c) => done(m)));
 		Assert.Equal(2, shown.Length);
 		Share.MessageData read = Array.Find(shown, m => m.Title == "Read");
 		Assert.True(read.IsDeletable);
 		Assert.False(Array.Find(shown, m => m.Title == "New").IsDeletable);
 
 		// Only the read message may go; the server is asked to delete it under its own number.
-		SERVER_CODE? deleted = null;
-		ShareMessageBox.Instance.DeleteMessageAsync(new[] { read.Id, Array.Find(shown, m => m.Title == "New").Id }, c => deleted = c);
-		WaitFor(() => deleted != null);
-		Assert.Equal(SERVER_CODE.OK, deleted);
+		Assert.Equal(SERVER_CODE.OK, Answer<SERVER_CODE>(done => ShareMessageBox.Instance.DeleteMessageAsync(new[] { read.Id, Array.Find(shown, m => m.Title == "New").Id }, done)));
 		Assert.Equal(9102, Assert.Single(m_Me.Messages).MessageNo);
 	}
 

@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using System.Linq;
 using Share;
 using UnityEngine;
@@ -7,32 +5,19 @@ using Xunit;
 
 namespace Core
 {
-	public class TelretiaStayProcTests : IDisposable
+	public class TelretiaStayProcTests : FreshStartTest
 	{
-		private readonly string m_Folder = Path.Combine(Path.GetTempPath(), "stay-proc-" + Guid.NewGuid().ToString("N"));
-		private readonly string m_PrefsFolder = StandIn.PlayerPrefsFolder;
-		private readonly object m_Holder = GameDataHolderTests.HolderField.GetValue(null);
-
 		public TelretiaStayProcTests()
 		{
-			StandIn.Reset();
-			StandIn.PlayerPrefsFolder = m_Folder;
-			PlayerPrefs.DeleteAll();
 			UnityNotificationPlugin.Scheduled.Clear();
 			GameDataHolderTests.NewHolder();
 		}
 
-		public void Dispose()
+		public override void Dispose()
 		{
-			GameDataHolderTests.HolderField.SetValue(null, m_Holder);
 			SharePlayerDB.RemoveInstance();
-			StandIn.Reset();
 			UnityNotificationPlugin.Scheduled.Clear();
-			StandIn.PlayerPrefsFolder = m_PrefsFolder;
-			if (Directory.Exists(m_Folder))
-			{
-				Directory.Delete(m_Folder, true);
-			}
+			base.Dispose();
 		}
 
 		// When the app goes to the background after the tutorial, the game schedules a come-back reminder four days

@@ -33,37 +33,28 @@ namespace Data
 		}
 
 		[Fact]
-		public void DefensePartyFromTheDataBaseBecomesThreeEmptyWavesUnlessItHasThree()
+		public void DefensePartyFromTheDataBaseKeepsThreeWavesAndOtherwiseBecomesThreeEmptyOnes()
 		{
-			GenericDefenseParty party = new GenericDefenseParty(Answer(
-				"{\"listCnt\":1,\"list\":[{\"type\":2,\"uIdx1\":5,\"uIdx2\":6,\"leaderPos\":1}]}"));
+			WaveList three = new WaveList(new GenericDefenseParty(Answer(
+				"{\"listCnt\":3,\"list\":[{\"type\":1,\"uIdx1\":5},{\"type\":2},{\"type\":3}]}")));
+			Assert.Equal(3, three.waveListCnt);
+			Assert.Equal(1, three.waveList(0).type);
+			Assert.Equal(5L, three.waveList(0).uIdx1);
+			Assert.Equal(3, three.waveList(2).type);
 
-			WaveList waves = new WaveList(party);
-
+			WaveList waves = new WaveList(new GenericDefenseParty(Answer(
+				"{\"listCnt\":1,\"list\":[{\"type\":2,\"uIdx1\":5,\"uIdx2\":6,\"leaderPos\":1}]}")));
 			Assert.Equal(3, waves.waveListCnt);
 			Assert.Equal(3, waves.getList().Count);
 			Assert.Equal(0, waves.waveList(2).type);
 			Assert.Equal(0L, waves.waveList(2).uIdx1);
 
+			// A slot set to 0 is sent as empty.
 			WaveListItem wave = waves.waveList(0);
 			wave.uIdx1 = 7;
 			wave.uIdx2 = 0;
 			Assert.Equal(7L, wave.uIdx1);
 			Assert.Null(wave.getDictionary()["uIdx2"]);
-		}
-
-		[Fact]
-		public void ThreeWavePartyKeepsItsWaves()
-		{
-			GenericDefenseParty party = new GenericDefenseParty(Answer(
-				"{\"listCnt\":3,\"list\":[{\"type\":1,\"uIdx1\":5},{\"type\":2},{\"type\":3}]}"));
-
-			WaveList waves = new WaveList(party);
-
-			Assert.Equal(3, waves.waveListCnt);
-			Assert.Equal(1, waves.waveList(0).type);
-			Assert.Equal(5L, waves.waveList(0).uIdx1);
-			Assert.Equal(3, waves.waveList(2).type);
 		}
 
 		[Fact]

@@ -7,7 +7,8 @@ namespace Data
 {
 	public class TroopsDataBaseTests
 	{
-		static TroopsData Troop(int uid, int troopsNo, RARITY rarity, int cost, int maxLevel = 10, int maxExceeds = 0)
+		/// <summary>A held troop of a kind of its own (N_KNIGHT levels).</summary>
+		internal static TroopsData Troop(int uid, int troopsNo, RARITY rarity, int cost, int maxLevel = 10, int maxExceeds = 0)
 		{
 			TroopsInformation info = new TroopsInformation();
 			info.PLVMaster.TroopsID = troopsNo;

@@ -81,7 +81,7 @@ public sealed class TitleTests : BootTest
 		Assert.Matches("Application.OpenURL: https?://[^ ]+/transfer\\?psession=", m_Out.ToString());
 		Assert.True(Save.chkKV("UserTransfer"));
 		Assert.True(m_Title.title.gameObject.activeInHierarchy);
-		Assert.False(m_Server.World.PlayersByUuid.ContainsKey(Save.getUUID()));
+		Assert.Empty(m_Server.World.PlayersByUuid);
 	}
 
 	[Fact]
@@ -97,6 +97,7 @@ public sealed class TitleTests : BootTest
 
 		UIEventListener.Get(Part(update, "_btUpdate")).onClick(null);
 		Assert.Contains("Application.OpenURL: " + TelretiaOnlineProc.storeUrl, m_Out.ToString());
+		// The title is loaded again (through the loading scene).
 		m_Boot.Step(Player.Boot.DefaultFrames, () => Application.loadedLevelName == "DummyScene");
 		Assert.Equal("DummyScene", Application.loadedLevelName);
 	}

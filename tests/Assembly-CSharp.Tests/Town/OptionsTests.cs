@@ -11,12 +11,10 @@ namespace Town
 	public sealed class OptionsTests : LoggedInTest
 	{
 		private const string Letters = "Information/AvailableLetters";
-		private readonly System.Func<Object> m_LettersBefore;
 
 		public OptionsTests()
 		{
-			// Master data: the letters a name may hold.
-			StandIn.ResourceBuilders.TryGetValue(Letters, out m_LettersBefore);
+			// Master data: the letters a name may hold (ServerTest puts the builders back).
 			StandIn.ResourceBuilders[Letters] = () => new TextAsset("ABCDEFGHIJKLMNOPQRSTUVWXYZabcdefghijklmnopqrstuvwxyz");
 			ForgetLoadedLetters();
 		}
@@ -34,20 +32,12 @@ namespace Town
 		public override void Dispose()
 		{
 			ForgetLoadedLetters();
-			StandIn.ResourceBuilders.Remove(Letters);
-			if (m_LettersBefore != null)
-			{
-				StandIn.ResourceBuilders[Letters] = m_LettersBefore;
-			}
 			base.Dispose();
 		}
 
-		private SERVER_TITLE_CODE SetProfile(string name, int living, int home)
+		private static SERVER_TITLE_CODE SetProfile(string name, int living, int home)
 		{
-			SERVER_TITLE_CODE? answer = null;
-			ShareFactoryDB.Instance.UpdateCastleDataAsync(name, (AREA)living, (AREA)home, (title, code) => answer = title);
-			WaitFor(() => answer != null);
-			return answer.Value;
+			return Answer<SERVER_TITLE_CODE>(done => ShareFactoryDB.Instance.UpdateCastleDataAsync(name, (AREA)living, (AREA)home, (title, code) => done(title)));
 		}
 
 		[Fact]
@@ -70,17 +60,11 @@ namespace Town
 			// A player in the town has a name (the setting sends the whole profile).
 			SetProfile("Aldric", 13, 27);
 			OptionData.SetLobiPlayerNameShow(true);
-			SERVER_CODE? answer = null;
-			ShareFactoryDB.Instance.UpdateLobiRecPlayerNameSettingAsync(false, code => answer = code);
-			WaitFor(() => answer != null);
-			Assert.Equal(SERVER_CODE.OK, answer);
+			Assert.Equal(SERVER_CODE.OK, Answer<SERVER_CODE>(done => ShareFactoryDB.Instance.UpdateLobiRecPlayerNameSettingAsync(false, done)));
 			Assert.Equal(1, m_Me.IsNgRecUserName);
 			Assert.False(OptionData.IsLobiPlayerNameShow());
 
-			answer = null;
-			Run(TelretiaOnlineProc.LobiRec_Status(3, code => answer = code));
-			WaitFor(() => answer != null);
-			Assert.Equal(SERVER_CODE.OK, answer);
+			Assert.Equal(SERVER_CODE.OK, Answer<SERVER_CODE>(done => m_Online.StartCoroutine(TelretiaOnlineProc.LobiRec_Status(3, done))));
 			Assert.Equal(3, m_Me.LobirecStatus);
 		}
 	}

@@ -28,6 +28,33 @@ namespace Town
 		}
 
 		[Fact]
+		public void JewelPacksAreListedAtTheStoresPricesAndAnUnpaidBuyGrantsNothing()
+		{
+			m_Me.Jewel = 7;
+			// A player with no birth date registered is asked for it first.
+			ShopItemData[] items = null;
+			SERVER_CHARGE_CODE listed = SERVER_CHARGE_CODE.OK;
+			ShareShop.Instance.GetJewelItemListAsync((list, charge, code) => listed = charge);
+			Assert.Equal(SERVER_CHARGE_CODE.UNREGIST_BIRTH, listed);
+			ShareShop.Instance.RegistBirthAsync(1990, 4, (list, charge, code) => { items = list; listed = charge; });
+			WaitFor(() => items != null);
+			Assert.Equal(SERVER_CHARGE_CODE.OK, listed);
+			Assert.True(SharePlayerDB.Instance.GetPlayerData().IsRegistedBirth);
+			Assert.Equal(new[] { 120, 720 }, items.Select(i => i.buyValue).ToArray());
+
+			int clientJewel = SharePlayerDB.Instance.GetPlayerData().Jewel;
+			bool answered = false;
+			ReceivedItemInformation[] received = new ReceivedItemInformation[1];
+			ShareShop.Instance.BuyJewelAsync(items[1], (got, charge, code) => { received = got; answered = true; });
+			WaitFor(() => answered);
+			Assert.True(received == null || received.Length == 0);
+			Assert.Equal((int)SELDANOR.Billing.ErrorState.PURCHASE_ERROR, SELDANOR.ManagerBase<SELDANOR.Billing>.getErrorCode());
+			Assert.Equal(7, m_Me.Jewel);
+			Assert.Equal(0, m_Me.PurchasedAmount);
+			Assert.Equal(clientJewel, SharePlayerDB.Instance.GetPlayerData().Jewel);
+		}
+
+		[Fact]
 		public void AStoreFrameIsBoughtWithJewelsAndWidensItsStoreOrIsRefusedWhenTheyAreLacking()
 		{
 			ShopItemData[] frames = null;

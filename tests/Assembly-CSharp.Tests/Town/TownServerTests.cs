@@ -9,12 +9,6 @@ namespace Town
 	// (ShareFriendDB over TelretiaOnlineProc's friend calls) and the facility level-up (ShareFactoryDB).
 	public sealed class TownServerTests : LoggedInTest
 	{
-		public override void Dispose()
-		{
-			TownParameterData.Current = null;
-			base.Dispose();
-		}
-
 		private GameServer.PlayerData OtherPlayer(string name)
 		{
 			var other = new GameServer.PlayerData { PublicUserId = m_Server.World.NextPublicUserId++, UserName = name };
@@ -22,18 +16,23 @@ namespace Town
 			return other;
 		}
 
-		private void List(out FriendData[] friends, out FriendData[] requests)
+		private static (FriendData[] friends, FriendData[] requests) Lists()
 		{
-			FriendData[] f = null, r = null;
-			ShareFriendDB.Instance.GetFriendInfoAsync((a, b, code) =>
+			return Answer<(FriendData[], FriendData[])>(done => ShareFriendDB.Instance.GetFriendInfoAsync((f, r, code) =>
 			{
 				Assert.Equal(SERVER_CODE.OK, code);
-				f = a;
-				r = b;
-			});
-			WaitFor(() => f != null);
-			friends = f;
-			requests = r;
+				done((f, r));
+			}));
+		}
+
+		/// <summary>A call the server takes (OK), and the code of its own that it answers.</summary>
+		private static T Taken<T>(Action<Action<T, SERVER_CODE>> call)
+		{
+			return Answer<T>(done => call((answer, code) =>
+			{
+				Assert.Equal(SERVER_CODE.OK, code);
+				done(answer);
+			}));
 		}
 
 		[Fact]
@@ -42,24 +41,16 @@ namespace Town
 			GameServer.PlayerData squire = OtherPlayer("Squire");
 			m_Me.Requests[squire.PublicUserId] = true;
 
-			FriendData[] friends, requests;
-			List(out friends, out requests);
+			var (friends, requests) = Lists();
 			Assert.Empty(friends);
 			Assert.Single(requests);
 			Assert.Equal(squire.PublicUserId, requests[0].userId);
 			Assert.False(ShareFriendDB.Instance.IsFriend(squire.PublicUserId));
 
-			SERVER_FRIEND_CODE? friendCode = null;
-			ShareFriendDB.Instance.AcceptFriendAsync(requests[0], (fc, code) =>
-			{
-				Assert.Equal(SERVER_CODE.OK, code);
-				friendCode = fc;
-			});
-			WaitFor(() => friendCode != null);
-			Assert.Equal(SERVER_FRIEND_CODE.OK, friendCode);
+			Assert.Equal(SERVER_FRIEND_CODE.OK, Taken<SERVER_FRIEND_CODE>(done => ShareFriendDB.Instance.AcceptFriendAsync(requests[0], done)));
 			Assert.Contains(m_Me.PublicUserId, squire.Friends);
 
-			List(out friends, out requests);
+			(friends, requests) = Lists();
 			Assert.Empty(requests);
 			Assert.Single(friends);
 			Assert.True(ShareFriendDB.Instance.IsFriend(squire.PublicUserId));
@@ -70,14 +61,7 @@ namespace Town
 		{
 			foreach (var target in new[] { m_Me.PublicUserId, 999999 })
 			{
-				SERVER_FRIEND_CODE friendCode = SERVER_FRIEND_CODE.OK;
-				SERVER_CODE? serverCode = null;
-				ShareFriendDB.Instance.ApplyFriendAsync(target, (fc, code) =>
-				{
-					friendCode = fc;
-					serverCode = code;
-				});
-				WaitFor(() => serverCode != null);
+				(SERVER_FRIEND_CODE friendCode, SERVER_CODE serverCode) = Answer<(SERVER_FRIEND_CODE, SERVER_CODE)>(done => ShareFriendDB.Instance.ApplyFriendAsync(target, (fc, code) => done((fc, code))));
 				Assert.Equal(SERVER_CODE.PROC_ERROR, serverCode);
 				Assert.Equal(target == m_Me.PublicUserId ? SERVER_FRIEND_CODE.APPLY_SELF : SERVER_FRIEND_CODE.APPLY_NOT_EXIST_ID, friendCode);
 			}
@@ -102,27 +86,13 @@ namespace Town
 			int started = 0;
 			factory.StartLevelUpBarracksEvt += () => started++;
 
-			SERVER_BARRACKS_CODE? barracksCode = null;
-			factory.StartLevelUpBarracksAsync((bc, code) =>
-			{
-				Assert.Equal(SERVER_CODE.OK, code);
-				barracksCode = bc;
-			});
-			WaitFor(() => barracksCode != null);
-			Assert.Equal(SERVER_BARRACKS_CODE.OK, barracksCode);
+			Assert.Equal(SERVER_BARRACKS_CODE.OK, Taken<SERVER_BARRACKS_CODE>(factory.StartLevelUpBarracksAsync));
 			Assert.Equal(1, started);
 			Assert.Equal(500, m_Me.Gold);
 			Assert.True(m_Me.LvlUpCompTime.ContainsKey("barracks"));
 			Assert.True(factory.GetBarracksData().IsLevelUp);
 
-			barracksCode = null;
-			factory.LevelUpBaracksUsingJewelAsync((bc, code) =>
-			{
-				Assert.Equal(SERVER_CODE.OK, code);
-				barracksCode = bc;
-			});
-			WaitFor(() => barracksCode != null);
-			Assert.Equal(SERVER_BARRACKS_CODE.OK, barracksCode);
+			Assert.Equal(SERVER_BARRACKS_CODE.OK, Taken<SERVER_BARRACKS_CODE>(factory.LevelUpBaracksUsingJewelAsync));
 			Assert.Equal(2, m_Me.BarracksLvl);
 			Assert.Equal(9, m_Me.Jewel);
 			Assert.Equal(2, factory.GetBarracksData().CurrentLevel);
