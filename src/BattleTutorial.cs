@@ -193,7 +193,7 @@ public partial class BattleTutorial : MonoBehaviour
 				if (!m_bm.mSpecialAttackGauge[i].enable) {
 					continue;
 				}
-				GameObject ff = m_bm.battleUI.troopsSlots[i].GetComponent<GUI_BattleB_UnitSlot>().currentToggle.gameObject;
+				GameObject ff = m_bm.m_battle_properties.troopsSlots[i].GetComponent<GUI_BattleB_UnitSlot>().currentToggle.gameObject;
 				Vector2 pos = m_uiCamera.WorldToScreenPoint(ff.transform.position + new Vector3(-ff.collider.bounds.size.x * 0.5f, 0.0f, 0.0f));
 				m_iconList.Add(m_tutorialProp.AddSPSwipe(pos, false));
 			}
@@ -727,8 +727,8 @@ public partial class BattleTutorial : MonoBehaviour
 					m_iconList.Add(m_tutorialProp.AddLook(boss.TransformComponent.position + new Vector3(-12.0f, 0, 0), GUI_Tutorial_Properties.DIRECTION.TOP));
 				} else if (m_textCountNum == 3) {
 					// Slot 2 is flagged, then every slot is set inactive.
-					m_bm.battleUI.troopsSlots[2].isUsableSkill = true;
-					foreach (GUI_BattleB_UnitSlot _cc in m_bm.battleUI.troopsSlots) {
+					m_bm.m_battle_properties.troopsSlots[2].isUsableSkill = true;
+					foreach (GUI_BattleB_UnitSlot _cc in m_bm.m_battle_properties.troopsSlots) {
 						_cc.isEnabled = false;
 					}
 				}
@@ -753,8 +753,8 @@ public partial class BattleTutorial : MonoBehaviour
 			case 3:
 				if (m_textCountNum == 0) {
 					//戦術説明
-					for (int i = 0; i < m_bm.battleUI.troopsSlots.Length; ++i) {
-						GameObject ff = m_bm.battleUI.troopsSlots[i].GetComponent<GUI_BattleB_UnitSlot>().currentToggle.gameObject;
+					for (int i = 0; i < m_bm.m_battle_properties.troopsSlots.Length; ++i) {
+						GameObject ff = m_bm.m_battle_properties.troopsSlots[i].GetComponent<GUI_BattleB_UnitSlot>().currentToggle.gameObject;
 						Vector2 pos = m_uiCamera.WorldToScreenPoint(ff.transform.position + new Vector3(-ff.collider.bounds.size.x * 0.5f, 0.0f, 0.0f));
 						m_iconList.Add(m_tutorialProp.AddLook(pos, false, GUI_Tutorial_Properties.DIRECTION.LEFT));
 					}

@@ -714,7 +714,7 @@ public class CityFactoryBase : CityCharButton
 		// own status field; a failure leaves the factory waiting.
 		if(errorCode == Share.SERVER_CODE.SUCCESS && SELDANOR.Generic.basic.isBarracksLvlUp == 0)
 		{
-			ShareFactoryDB.Instance.NotifyCompleteBarracksLevelUp(SELDANOR.Generic.basic.barracksLvl);
+			ShareFactoryDB.INSTANCE.NotifyCompleteBarracksLevelUp(SELDANOR.Generic.basic.barracksLvl);
 		}
 	}
 
@@ -723,7 +723,7 @@ public class CityFactoryBase : CityCharButton
 	{
 		if(errorCode == Share.SERVER_CODE.SUCCESS && SELDANOR.Generic.basic.isPlantLvlUp == 0)
 		{
-			ShareFactoryDB.Instance.NotifyCompletePlantLevelUp(SELDANOR.Generic.basic.plantLvl);
+			ShareFactoryDB.INSTANCE.NotifyCompletePlantLevelUp(SELDANOR.Generic.basic.plantLvl);
 		}
 	}
 
@@ -731,7 +731,7 @@ public class CityFactoryBase : CityCharButton
 	{
 		if(errorCode == Share.SERVER_CODE.SUCCESS && SELDANOR.Generic.basic.isDefenseLvlUp == 0)
 		{
-			ShareFactoryDB.Instance.NotifyCompleteDefenseLevelUp(SELDANOR.Generic.basic.defenseLvl);
+			ShareFactoryDB.INSTANCE.NotifyCompleteDefenseLevelUp(SELDANOR.Generic.basic.defenseLvl);
 		}
 	}
 	private bool CheckLevelUpEndTime()

@@ -82,7 +82,6 @@ public partial class GUI_BattleB_Properties
 	public int continueScore;
 	public float chargeGaugeRate;
 	public bool isHitStop;
-	public bool isOpenContinue;
 	public float leftTimeLimit;
 	public Color leftTimeColor;
 	public bool isVisibleReady;

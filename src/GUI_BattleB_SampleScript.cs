@@ -114,7 +114,7 @@ public class GUI_BattleB_SampleScript : MonoBehaviour
 
         // The sample data serves as both the troop and skill database so the slots can find their
         // entries.
-        ShareTroopsDB.instance.dummyData = _myData;
+        ShareTroopsDB.Instance.dummyData = _myData;
         ShareSkillDB.Instance.skillData = _myData;
 
         // Range with int arguments excludes the maximum, so each pick is one of entries 11 to 19,

@@ -399,7 +399,7 @@ public class GUI_TownB_AlertConfirmBuy : GUI_TownB_AlertContentBase
 
         var iData        = ShareItemDB.Instance.GetStaminaTicketStore( );
         // Tickets are used whenever at least one is owned; stones only when none are left.
-        var paychargeMode  = ( 0 == iData.num ) ? BUY_TYPE.JEWEL : BUY_TYPE.TICKET;
+        var paychargeMode  = ( 0 == iData.Count ) ? BUY_TYPE.JEWEL : BUY_TYPE.TICKET;
 
         //? コストチケットのアイテム
         var itemInfo = default( TicketInformation );
@@ -412,7 +412,7 @@ public class GUI_TownB_AlertConfirmBuy : GUI_TownB_AlertContentBase
         //? 回復に必要な聖霊石
         var jewelCost   = ShareShop.Instance.GetMaxStaminaPrice();
         // The recovered amount shown is the castle's maximum stamina.
-        var subTitle  = ShareFactoryDB.Instance.GetCastleData().MaxStamina;
+        var subTitle  = ShareFactoryDB.INSTANCE.GetCastleData().MaxStamina;
 
         var strBuilder = new System.Text.StringBuilder();
         strBuilder.Append(colorWord);
@@ -630,7 +630,7 @@ public class GUI_TownB_AlertConfirmBuy : GUI_TownB_AlertContentBase
         var iData = ShareItemDB.Instance.GetTicketStoreByTicketNo( itemInfo.NoTicket );
 
         return string.Format( "{0}{1}を{2}{3}[-]枚所持しています。[-]", 
-            this.colorWord, itemInfo.Name, this.colorJeweWord, iData.num
+            this.colorWord, itemInfo.Name, this.colorJeweWord, iData.Count
         );
     }
 

@@ -124,9 +124,9 @@ public class GUI_TownB_AlertConfirmGacha : GUI_TownB_AlertContentBase
             var item = ShareItemDB  .Instance.GetTicketInfoByGachaNo( data.ticketNum );
             var iData  = ShareItemDB.Instance.GetTicketStoreByGachaNo(data.ticketNum);
             messageBuilder.AppendFormat ( "１回：{0}{1} {2:#,###0}枚[-]", colorGemWord, item.Name, cost );
-            lackMsgBuilder.AppendFormat( "{0}所持{1} {2}{3:#,###0}[-]枚\n", colorWord, item.Name, colorGemWord, iData.num);
+            lackMsgBuilder.AppendFormat( "{0}所持{1} {2}{3:#,###0}[-]枚\n", colorWord, item.Name, colorGemWord, iData.Count);
 
-            if( cost <= iData.num )
+            if( cost <= iData.Count )
             {
                 yesButton    .gameObject.SetActive(true);
                 noButtonLabel.              text = "いいえ";

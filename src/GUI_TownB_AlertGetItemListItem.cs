@@ -272,7 +272,7 @@ public class GUI_TownB_AlertGetItemListItem : MonoBehaviour {
     private void setWeaponMaterial( ItemMaterialParameterInformation materiInfo ) {
         troops.hide();
         sprIcon.gameObject.SetActive( true );
-        sprIcon.spriteName = GUI_SpriteName.Instance.GetWeaponMaterialIcon( materiInfo.materialNo );
+        sprIcon.spriteName = GUI_SpriteName.Instance.GetWeaponMaterialIcon( materiInfo.MaterialNo );
         lbLevel.gameObject.SetActive( false );
 
         setRarity( materiInfo.rarity );
@@ -284,7 +284,7 @@ public class GUI_TownB_AlertGetItemListItem : MonoBehaviour {
     private void setEvolutionMaterial( ItemMaterialParameterInformation materiInfo ) {
         troops.hide();
         sprIcon.gameObject.SetActive( true );
-        sprIcon.spriteName = GUI_SpriteName.Instance.GetEvolutionMaterialIcon( materiInfo.materialNo );
+        sprIcon.spriteName = GUI_SpriteName.Instance.GetEvolutionMaterialIcon( materiInfo.MaterialNo );
         lbLevel.gameObject.SetActive( false );
 
         setRarity( materiInfo.rarity );

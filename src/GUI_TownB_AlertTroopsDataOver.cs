@@ -128,7 +128,7 @@ public class GUI_TownB_AlertTroopsDataOver : GUI_TownB_AlertContentBase
 		var playerData = SharePlayerDB.Instance.GetPlayerData();
 		// True once the capacity reaches or passes maxTroopsFrame; OnEnable then disables the
 		// expansion button. Example: a max of 300 with a capacity of 300 disables it.
-		return ShareTroopsDB.instance.maxTroopsFrame <= playerData.MaxTroopsStoreNum;
+		return ShareTroopsDB.Instance.maxTroopsFrame <= playerData.MaxTroopsStoreNum;
 	}
 
 	/// <summary>

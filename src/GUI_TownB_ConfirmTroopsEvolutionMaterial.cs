@@ -124,7 +124,7 @@ public class GUI_TownB_ConfirmTroopsEvolutionMaterial : GUI_TownB_Contents
             .Select(no => itemDB.GetEvolutionMaterialStoreByNo(no));
 
         // 所持数のDictionary
-        var haveNums = materialDatas.ToDictionary(v => v.ItemNo, v => v.count);
+        var haveNums = materialDatas.ToDictionary(v => v.ItemNo, v => v.Count);
 
         // コピー作成
         var instantiateHaveNums = new Dictionary<int, int>(haveNums);

@@ -185,7 +185,7 @@ public class GUI_TownB_DetailTroopsView : MonoBehaviour
 		if(data.IsMaxLevel == false)
 		{
 			m_magicLabel.text = data.Exp.ToString ();
-			var request = ShareTroopsDB.instance.GetTotalExpRequireNextLevelUp (data.PLVMaster.Rarity, data.TroopsNo, data.Level);
+			var request = ShareTroopsDB.Instance.GetTotalExpRequireNextLevelUp (data.PLVMaster.Rarity, data.TroopsNo, data.Level);
 			// A zero requirement is replaced by 10000 only so the division below cannot divide by
 			// zero.
 			if(request == 0){

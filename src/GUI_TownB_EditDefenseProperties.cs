@@ -239,7 +239,7 @@ public class GUI_TownB_EditDefenseProperties : MonoBehaviour
 				ShareAction.instance.GameAction( ACTION.LONG_PRESS );
 
 				// Only the leader slot's status screen shows the leader effect.
-				GUI_TownB_TroopsStatus.LeaderEffect effect = (this.wallinfo.leader == locIndex) ?GUI_TownB_TroopsStatus.LeaderEffect.defense :GUI_TownB_TroopsStatus.LeaderEffect.none;
+				GUI_TownB_TroopsStatus.LeaderEffect effect = (this.wallinfo.SlotLeaderIndex == locIndex) ?GUI_TownB_TroopsStatus.LeaderEffect.defense :GUI_TownB_TroopsStatus.LeaderEffect.none;
 				this.editDefense.controller.getContents<GUI_TownB_TroopsStatus>().Show( view_.userdata as Share.TroopsData ,true, effect );
 			};
 		}
@@ -274,7 +274,7 @@ public class GUI_TownB_EditDefenseProperties : MonoBehaviour
 			for (int i = 0 ; i < this._unitSimpleViews.Length ; ++i)
 			{
 				//leader
-				if ( i == this.wallinfo.leader && null != this._unitSimpleViews[ i ].userdata )
+				if ( i == this.wallinfo.SlotLeaderIndex && null != this._unitSimpleViews[ i ].userdata )
 				{
 					this._unitSimpleViews[ i ]._Selected = true;
 					this._unitSimpleViews[ i ].AddDispOfficerIcon = Share.UNIT_SLOT_TYPE.LEADER;

@@ -101,7 +101,7 @@ public class GUI_TownB_FactorySubMenu : GUI_TownB_SubMenu {
     protected override void Awake() {
         base.Awake();
 
-        var db = ShareFactoryDB.Instance;
+        var db = ShareFactoryDB.INSTANCE;
 
         // Each progress button is bound to the data object for its facility. The plant data is
         // used twice: once for the plant level-up button and once for the research button.
@@ -215,7 +215,7 @@ public class GUI_TownB_FactorySubMenu : GUI_TownB_SubMenu {
         // icon lookup for level 0.
         string name = string.Empty;
         int level = 0;
-        var db = ShareFactoryDB.Instance;
+        var db = ShareFactoryDB.INSTANCE;
         switch (factoryType) {
             case FACTORY_TYPE.KING_CASTLE: {
                     var d = db.GetCastleData();
@@ -258,7 +258,7 @@ public class GUI_TownB_FactorySubMenu : GUI_TownB_SubMenu {
     }
 
     private void AddEvt() {
-        var db = ShareFactoryDB.Instance;
+        var db = ShareFactoryDB.INSTANCE;
 
         db.StartLevelUpBarracksEvt += ShowBarracksLevelUpProgress;
         db.StartLevelUpPlantEvt += ShowPlantLevelUpProgress;
@@ -273,7 +273,7 @@ public class GUI_TownB_FactorySubMenu : GUI_TownB_SubMenu {
     /// would keep calling into this destroyed menu.
     /// </summary>
     private void RemoveEvt() {
-        var db = ShareFactoryDB.Instance;
+        var db = ShareFactoryDB.INSTANCE;
 
         db.StartLevelUpBarracksEvt -= ShowBarracksLevelUpProgress;
         db.StartLevelUpPlantEvt -= ShowPlantLevelUpProgress;
@@ -285,7 +285,7 @@ public class GUI_TownB_FactorySubMenu : GUI_TownB_SubMenu {
     }
 
     private void ShowBarracksLevelUpProgress() {
-        var barracksData = ShareFactoryDB.Instance.GetBarracksData();
+        var barracksData = ShareFactoryDB.INSTANCE.GetBarracksData();
 
         // Progress and the level-up button are mutually exclusive. While an upgrade runs, the
         // progress button takes the level-up button's place.
@@ -298,7 +298,7 @@ public class GUI_TownB_FactorySubMenu : GUI_TownB_SubMenu {
     }
 
     private void ShowPlantLevelUpProgress() {
-        var plantData = ShareFactoryDB.Instance.GetPlantData();
+        var plantData = ShareFactoryDB.INSTANCE.GetPlantData();
 
         if (plantData.IsLevelUp) {
             ShowProgressButton(_plantLevelUpButton, _manufactureProgressButton);
@@ -309,7 +309,7 @@ public class GUI_TownB_FactorySubMenu : GUI_TownB_SubMenu {
     }
 
     private void ShowDefenseLevelUpProgress() {
-        var defenseData = ShareFactoryDB.Instance.GetDefenseData();
+        var defenseData = ShareFactoryDB.INSTANCE.GetDefenseData();
 
         if (defenseData.IsLevelUp) {
             ShowProgressButton(_defenseLevelUpButton, _defenseProgressButton);
@@ -373,7 +373,7 @@ public class GUI_TownB_FactorySubMenu : GUI_TownB_SubMenu {
         _plantExploreResearchButton.gameObject.SetActive(false);
 
         _researchCompletion.show(() => {
-            var shareDB = ShareFactoryDB.Instance;
+            var shareDB = ShareFactoryDB.INSTANCE;
             shareDB.NotifyClosePlantResearchFindings(true);
 
             _plantExploreResearchButton.gameObject.SetActive(true);
@@ -386,7 +386,7 @@ public class GUI_TownB_FactorySubMenu : GUI_TownB_SubMenu {
     /// 兵舎の最大レベルラベルを表示
     /// </summary>
     private void ShowBarracksMaxLevelLabel() {
-        var data = ShareFactoryDB.Instance.GetBarracksData();
+        var data = ShareFactoryDB.INSTANCE.GetBarracksData();
 
         // At max level, the label is shown and the level-up button's finish tween is turned off.
         // The two settings are always opposite to each other.
@@ -398,7 +398,7 @@ public class GUI_TownB_FactorySubMenu : GUI_TownB_SubMenu {
     /// 研究所の最大レベルラベルを表示
     /// </summary>
     private void ShowPlantMaxLevelLabel() {
-        var data = ShareFactoryDB.Instance.GetPlantData();
+        var data = ShareFactoryDB.INSTANCE.GetPlantData();
 
         _plantMaxLevelLabel.gameObject.SetActive(data.IsNextLevelNone);
         _plantLevelUpButton.GetComponent<GUI_BasicButtonAnimation>().isEnabled = !data.IsNextLevelNone;
@@ -408,7 +408,7 @@ public class GUI_TownB_FactorySubMenu : GUI_TownB_SubMenu {
     /// 防衛設備の最大レベルラベルを表示
     /// </summary>
     private void ShowDefenceMaxLevelLabel() {
-        var data = ShareFactoryDB.Instance.GetDefenseData();
+        var data = ShareFactoryDB.INSTANCE.GetDefenseData();
 
         _defenseMaxLevelLabel.gameObject.SetActive(data.IsNextLevelNone);
         _defenseLevelUpButton.GetComponent<GUI_BasicButtonAnimation>().isEnabled = !data.IsNextLevelNone;

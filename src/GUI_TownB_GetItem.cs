@@ -276,17 +276,17 @@ public class GUI_TownB_GetItem : GUI_TownB_AlertContentBase {
 			var item = receivedItems[0];
 			switch (item.Kind) {
 			case RECEIVED_ITEM_TYPE.TROOPS:
-				var troops = ShareTroopsDB.instance.GetTroopsInfoByNo(item.ItemNo);
+				var troops = ShareTroopsDB.Instance.GetTroopsInfoByNo(item.ItemNo);
 				show(_text , troops, item.ItemCnt, _onCloseEvt);
 				break;
 
 			case RECEIVED_ITEM_TYPE.TICKET:
-				var ticket = ShareItemDB.instance.GetTicketInfoByNo(item.ItemNo);
+				var ticket = ShareItemDB.Instance.GetTicketInfoByNo(item.ItemNo);
 				show(_text , ticket, item.ItemCnt, _onCloseEvt);
 				break;
 
 			case RECEIVED_ITEM_TYPE.WEAPON:
-				var weaponParam = ShareItemDB.instance.GetWeaponParamInfoByNo(item.ItemNo);
+				var weaponParam = ShareItemDB.Instance.GetWeaponParamInfoByNo(item.ItemNo);
 				show(_text , weaponParam, item.ItemCnt , _onCloseEvt);
 				break;
 
@@ -295,12 +295,12 @@ public class GUI_TownB_GetItem : GUI_TownB_AlertContentBase {
 				break;
 
 			case RECEIVED_ITEM_TYPE.WEAPON_MATERIAL:
-				var materials = ShareItemDB.instance.GetWeaponMaterialInfoByNo(item.ItemNo);
+				var materials = ShareItemDB.Instance.GetWeaponMaterialInfoByNo(item.ItemNo);
 				show(_text, materials , item.ItemCnt, _onCloseEvt);
 				break;
 
 			case RECEIVED_ITEM_TYPE.EVOLUTION_MATERIAL:
-				var evoMaterials = ShareItemDB.instance.GetEvolutionMaterialInfoByNo(item.ItemNo);
+				var evoMaterials = ShareItemDB.Instance.GetEvolutionMaterialInfoByNo(item.ItemNo);
 				show(_text, evoMaterials , item.ItemCnt, _onCloseEvt);
 				break;
 			case RECEIVED_ITEM_TYPE.JEWEL:

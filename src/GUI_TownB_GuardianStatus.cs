@@ -76,7 +76,7 @@ public class GUI_TownB_GuardianStatus
 		m_Lock.gameObject.SetActive( showLock );
 		guardianInfo = _guardianData.GuardianDBData;
 
-		ShareFlagDB.instance.RemoveGuardianDataNewFlag( _guardianData.UID );
+		ShareFlagDB.Instance.RemoveGuardianDataNewFlag( _guardianData.UID );
 		
 		controller.Open<GUI_TownB_GuardianStatus>();
 	}

@@ -84,7 +84,7 @@ public class GUI_TownB_Header : MonoBehaviour
 	
 	private void UpdateFame()
 	{
-		CastleData castle = ShareFactoryDB.Instance.GetCastleData();
+		CastleData castle = ShareFactoryDB.INSTANCE.GetCastleData();
 		// Current and maximum fame with digit grouping, e.g. 12,345/50,000.
 		m_RankInfo.text = string.Format("{0:#,###0}", castle.Fame) + "/" + string.Format("{0:#,###0}", castle.m_FameMax);
 		// Resizes the label to its new text.

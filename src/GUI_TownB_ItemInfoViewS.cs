@@ -384,7 +384,7 @@ public class GUI_TownB_ItemListView : IGUI_TownB_ItemListView {
         {
             // 武具のリストのデータを設定→更新
             this.___m_dataToMsgShow = this.___m_WeaponStorePairs;
-            this.setData( offsetIndex, viewArr, this.___m_WeaponStorePairs, ( z, data, inf ) => { z.setWeapon( data, inf.Grade, inf._itemHaveNum ); } );
+            this.setData( offsetIndex, viewArr, this.___m_WeaponStorePairs, ( z, data, inf ) => { z.setWeapon( data, inf.Grade, inf.Count ); } );
         }
         else if( funcType == 1 )
         {

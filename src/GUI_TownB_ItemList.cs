@@ -599,7 +599,7 @@ public class GUI_TownB_ItemList : GUI_TownB_Contents
 		}
 
         SharePlayerData playerData = SharePlayerDB.Instance.GetPlayerData();
-        _side.storeInfo.set("所持数", ShareItemDB.instance.GetAllStoresFrameNum(), playerData.MaxItemStoreNum);
+        _side.storeInfo.set("所持数", ShareItemDB.Instance.GetAllStoresFrameNum(), playerData.MaxItemStoreNum);
         
         // タブとスクロールビューの復元
         onSelectedTab(_selectedTabIndex);

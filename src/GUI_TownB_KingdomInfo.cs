@@ -48,7 +48,7 @@ public class GUI_TownB_KingdomInfo : GUI_TownB_Contents {
 	// 表示時処理
 	void Start()
 	{
-		m_CastleData = ShareFactoryDB.Instance.GetCastleData();
+		m_CastleData = ShareFactoryDB.INSTANCE.GetCastleData();
 		
 		// Local copies that edits change; they are only written to the server when the screen
 		// closes.
@@ -94,7 +94,7 @@ public class GUI_TownB_KingdomInfo : GUI_TownB_Contents {
 
 		// Name and regions are sent together in one request on close, so an area change is not
 		// saved until then.
-		ShareFactoryDB.Instance.UpdateCastleDataAsync(
+		ShareFactoryDB.INSTANCE.UpdateCastleDataAsync(
 			input_playerName.text,livingArea,homeTownArea,
 			(code,error) =>{
 

@@ -330,7 +330,7 @@ public class GUI_TownB_MsgBody : MonoBehaviour
 			break;
 		
 		case RECEIVED_ITEM_TYPE.JEWEL:
-			if (ShareShop.Instance.IsOverJewel (item.itemData2) == false)
+			if (ShareShop.Instance.IsOverJewel (item.ItemNum) == false)
 				return true;
 			
 			strTypeName = "聖霊石";
@@ -338,7 +338,7 @@ public class GUI_TownB_MsgBody : MonoBehaviour
 			break;
 		
 		case RECEIVED_ITEM_TYPE.GOLD:
-			if (ShareShop.Instance.IsOverGold (item.itemData2) == false)
+			if (ShareShop.Instance.IsOverGold (item.ItemNum) == false)
 				return true;
 			
 			strTypeName = "ゴールド";
@@ -346,7 +346,7 @@ public class GUI_TownB_MsgBody : MonoBehaviour
 			break;
 		
 		case RECEIVED_ITEM_TYPE.FRIEND_POINT:
-			if (ShareFriendDB.Instance.IsOverFriendPoint (item.itemData2) == false)
+			if (ShareFriendDB.Instance.IsOverFriendPoint (item.ItemNum) == false)
 				return true;
 			
 			strTypeName = "フレンドポイント";

@@ -216,7 +216,7 @@ public class GUI_TownB_Option : GUI_TownB_Contents
 			{
 				// Marks a player-data request as in flight until the reply arrives.
 				Gui.SingletonBase<GUI_ServerCommunicate>.Instance.show = true;
-				ShareFactoryDB.Instance.UpdateLobiRecPlayerNameSettingAsync(flg, delegate(Share.SERVER_CODE code)
+				ShareFactoryDB.INSTANCE.UpdateLobiRecPlayerNameSettingAsync(flg, delegate(Share.SERVER_CODE code)
 				{
 					Gui.SingletonBase<GUI_ServerCommunicate>.Instance.show = false;
 					if (code != 0)

@@ -150,7 +150,7 @@ public class GUI_TownB_Peddler : MonoBehaviour
 		m_evolutionInfo = ShareItemDB.instance.GetEvolutionMaterialInfoByNo(data.itemMaterialID);
 		m_buyingNum = data.itemMaterialNum;
 		m_buyLimitLabel.text = string.Format(m_timeLimitTextFormat, m_buyingNum);
-		m_itemIcon.spriteName = GUI_SpriteName.Instance.GetEvolutionMaterialIcon(m_evolutionInfo.materialNo);
+		m_itemIcon.spriteName = GUI_SpriteName.Instance.GetEvolutionMaterialIcon(m_evolutionInfo.MaterialNo);
 		m_crystlaNameLabel.text = string.Format(m_sellingTextFormat, m_evolutionInfo.name, m_buyingNum);
 		m_priceValue = data.costJewel;
 		m_priceLebel.text = string.Format(m_priceTextFormat, m_priceValue);
@@ -194,7 +194,7 @@ public class GUI_TownB_Peddler : MonoBehaviour
 			};
 			// Checks the stock limit before asking to confirm, so an over-limit buy never reaches
 			// the price check.
-			bool isStoreOver = ShareItemDB.instance.IsStoreOverItemData(Share.ITEM_TYPE.EVOLUTION_MATERIAL, m_evolutionInfo.materialNo, m_buyingNum);
+			bool isStoreOver = ShareItemDB.Instance.IsStoreOverItemData(Share.ITEM_TYPE.EVOLUTION_MATERIAL, m_evolutionInfo.MaterialNo, m_buyingNum);
 			if (isStoreOver)
 			{
 				GUI_TownB_AlertBasic alert = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC;

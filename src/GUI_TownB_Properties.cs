@@ -519,7 +519,7 @@ public class GUI_TownB_Properties : SingletonMonoBehaviour<GUI_TownB_Properties>
         ShareTroopsDB.Instance.dummyData = m_shareCache;
 
         // 工場SDB
-        ShareFactoryDB.Instance.shareDummyData = m_shareCache;
+        ShareFactoryDB.INSTANCE.shareDummyData = m_shareCache;
 
         // プレイヤーSDB
         SharePlayerDB.Instance.DummyData = m_shareCache;

@@ -264,7 +264,7 @@ public class GUI_TownB_ShopItemData : MonoBehaviour
 
 			updateCanSelect(isMax, (_spd.jewel < jewel));
 		} else {
-			Share.ItemStoreData item = ShareItemDB.instance.GetTicketStoreByTicketNo (shopItemData.itemId);
+			Share.ItemStoreData item = ShareItemDB.Instance.GetTicketStoreByTicketNo (shopItemData.itemId);
 			updateCanSelect(isMax, false, (item.Count < shopItemData.num));
 		}
 		mLabelUpperLeft1.text = sid.cost + "%";
@@ -299,7 +299,7 @@ public class GUI_TownB_ShopItemData : MonoBehaviour
 		if (shopItemData.itemId == 0) {
 			updateCanSelect(isMax, (_spd.jewel < sid.buyValue));
 		} else {
-			Share.ItemStoreData item = ShareItemDB.instance.GetTicketStoreByTicketNo (shopItemData.itemId);
+			Share.ItemStoreData item = ShareItemDB.Instance.GetTicketStoreByTicketNo (shopItemData.itemId);
 			updateCanSelect(isMax, false, (item.Count < shopItemData.num));
 		}
 		mLabelUpperLeft1.text = "×" + sid.cost;
@@ -340,12 +340,12 @@ public class GUI_TownB_ShopItemData : MonoBehaviour
             case Share.ShopStoreFrameData.FRAME_TYPE.TROOPS:
                 // The purchase is over the cap when the current frame count plus the added slots
                 // exceeds the frame limit of that storage.
-                isOver = ShareTroopsDB.instance.maxTroopsFrame < (max + ssfd.v);
+                isOver = ShareTroopsDB.Instance.maxTroopsFrame < (max + ssfd.v);
                 frameType = "武将";
                 break;
 
             case Share.ShopStoreFrameData.FRAME_TYPE.ITEM:
-                isOver = ShareItemDB.instance.itemBoxFrameNum < (max + ssfd.v);
+                isOver = ShareItemDB.Instance.itemBoxFrameNum < (max + ssfd.v);
                 frameType = "アイテム";
                 break;
 
@@ -432,7 +432,7 @@ public class GUI_TownB_ShopItemData : MonoBehaviour
 		if (mShopItemData != null && mShopItemData.itemId == 0) {
 			mSpriteLowerRightPrice.spriteName = "Jewel_01";
 		} else {
-			Share.TicketInformation info = ShareItemDB.instance.GetTicketInfoByNo(mShopItemData.itemId);
+			Share.TicketInformation info = ShareItemDB.Instance.GetTicketInfoByNo(mShopItemData.itemId);
 			mSpriteLowerRightPrice.spriteName = GUI_SpriteName.Instance.GetTicketIcon(info.IconNo);
 		}
 		UISpriteData atlasInfo = mSpriteLowerRightPrice.GetAtlasSprite();

@@ -8,13 +8,13 @@ public class GUI_TownB_SideKingdomInfo : GUI_TownB_SideContents
 
 	private void OnEnable()
 	{
-		Share.CastleData castleData = ShareFactoryDB.Instance.GetCastleData();
+		Share.CastleData castleData = ShareFactoryDB.INSTANCE.GetCastleData();
 		int rank = castleData.rank;
 		this.rankLabel.text = rank.ToString();
 		UILabel label = this.rankLabel;
 		Color color;
 		// Rank turns red once it reaches the max castle rank, and stays white below it.
-		if (rank < ShareFactoryDB.Instance.GetMaxCastleRank())
+		if (rank < ShareFactoryDB.INSTANCE.GetMaxCastleRank())
 		{
 			color = Color.white;
 		}

@@ -130,7 +130,7 @@ public class GUI_TownB_SidePlayerDataInfo : GUI_TownB_SideContents
 	public void updatePlayerData()
 	{
 		SharePlayerData data = SharePlayerDB.Instance.GetPlayerData();
-		CastleData castleData = ShareFactoryDB.Instance.GetCastleData ();
+		CastleData castleData = ShareFactoryDB.INSTANCE.GetCastleData ();
 
 		string colorBorder = "#,###0";				//< ボーダー
 

@@ -188,7 +188,7 @@ public class GUI_TownB_SortieConfirm : MonoBehaviour
     this._parties = ShareTroopsDB.instance.GetParties();
     this._partyCount = this._parties.Length;
 
-    this.showPartyIndex = ShareFactoryDB.Instance.GetCastleData().campPartyIndex;
+    this.showPartyIndex = ShareFactoryDB.INSTANCE.GetCastleData().campPartyIndex;
 
     _viewParty.SetHelperData (_worldMapData.helperTroopsData.HelperTroops);
     _subParty.SetHelperData (_worldMapData.helperTroopsData.HelperTroops);
@@ -262,7 +262,7 @@ public class GUI_TownB_SortieConfirm : MonoBehaviour
         }
         if (direction == kgGesture.Direction.left)
         {
-          var castle = ShareFactoryDB.Instance.GetCastleData ();
+          var castle = ShareFactoryDB.INSTANCE.GetCastleData ();
           // The tap sound plays only when a further party exists; the index change itself is
           // clamped by the setter.
           if( _showPartyIndex + 1 < castle.troopsCount )

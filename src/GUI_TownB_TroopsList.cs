@@ -1189,7 +1189,7 @@ public class GUI_TownB_TroopsList
 				_mSellViewers[i].setData ( target );
 
 				// confirmのデータ取りまとめ
-				if( target.weaponData != null ) {
+				if( target.WeaponPara != null ) {
 					_mHaveEquipment_TroopsIsIncluded = true;
 				}
 				// A rarity value of 2 or more on the unit or on its weapon sets the matching flag

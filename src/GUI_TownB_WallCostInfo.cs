@@ -83,7 +83,7 @@ public class GUI_TownB_WallCostInfo : GUI_TownB_SideContents
 		var cost = def.GetCost(currentLvSlot, modifyingLv);
 
 
-		var playerCastle = ShareFactoryDB.Instance.GetCastleData();
+		var playerCastle = ShareFactoryDB.INSTANCE.GetCastleData();
 		var hold = playerCastle.DefenseMaxSpace;
 
 		isOver = hold < cost;

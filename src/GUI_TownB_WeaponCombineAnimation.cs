@@ -115,7 +115,7 @@ public class GUI_TownB_WeaponCombineAnimation : MonoBehaviour
 			for (int i = 0; i < mItemMaterialParams.Length; i++)
 			{
 				mMaterialIcon[i].gameObject.SetActive(true);
-				mMaterialIcon[i].spriteName = GUI_SpriteName.Instance.GetWeaponMaterialIcon(mItemMaterialParams[i].MaterialID);
+				mMaterialIcon[i].spriteName = GUI_SpriteName.Instance.GetWeaponMaterialIcon(mItemMaterialParams[i].MaterialNo);
 				mMaterialIcon[i].MakePixelPerfect();
 				mIconArray[i] = mMaterialIcon[i].transform;
 			}

@@ -37,7 +37,7 @@ public class GUI_WORK : SingletonMonoBehaviour<GUI_WORK>
 		ShareItemDB.Instance.dummyData = dummyData;
 		ShareSkillDB.Instance.dummyData = dummyData;
 		ShareTroopsDB.Instance.dummyData = dummyData;
-		ShareFactoryDB.Instance.shareDummyData = dummyData;
+		ShareFactoryDB.INSTANCE.shareDummyData = dummyData;
 		SharePlayerDB.Instance.DummyData = dummyData;
 		ShareGacha.instance.dummyData = dummyData;
 		ShareFlagDB.Instance.dummyData = dummyData;

@@ -511,8 +511,8 @@ public partial class GameDataHolder
 		bonusValue = (isFriend == true) ? CommonData.GET_FRIENDPOINT_FROM_FRIEND : CommonData.GET_FRIENDPOINT_FROM_HELPER;
 
 		// Both timestamps sit five minutes before the current share time.
-		DateTime	lࢲ = Share.ShareTime.qbn.AddMinutes(-5);	//	５分前
-		DateTime	lࠍ = Share.ShareTime.qbn.AddMinutes(-5);	//	５分前
+		DateTime	lࢲ = Share.ShareTime.Now.AddMinutes(-5);	//	５分前
+		DateTime	lࠍ = Share.ShareTime.Now.AddMinutes(-5);	//	５分前
 		return new Share.HelperTroopsData(0, 0, troopsNo, troopsLevel, plusValue, skillType, 0, isFriend, lfName, lࢧ, bonusValue, lࢲ) {
 			ࡓ = lࠍ
 		};

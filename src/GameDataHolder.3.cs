@@ -63,7 +63,7 @@ public partial class GameDataHolder
 			// the client agrees with a backend that already finished the job.
 			bdat.GetProductInfo(true).Set(	SELDANOR.Generic.basic.productGdnCrystalNo,
 											SELDANOR.Generic.basic.productGdnCrystalLvl,
-											TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.basic.productGdnCrystalCompTime) - ShareTime.qbn,		//	開始から終了までの経過時間
+											TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.basic.productGdnCrystalCompTime) - ShareTime.Now,		//	開始から終了までの経過時間
 											TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.basic.productGdnCrystalCompTime),						//	バックエンドから受け取った終了時刻
 											(Share.PlantData.ProductionState)SELDANOR.Generic.basic.productGdnStatus);							//	プラントの研究状態(進行中の完了状態とか)
 			// Complete must come after Set, or the freshly set info would overwrite the completed
@@ -90,7 +90,7 @@ public partial class GameDataHolder
 			Share.PlantData bdat = ShareFactoryDB.ࡨ.GetPlantData();
 			bdat.GetProductInfo(false).Set(	SELDANOR.Generic.basic.productMtrlCrystalNo,
 											SELDANOR.Generic.basic.productMtrlCrystalLvl,
-											TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.basic.productMtrlCrystalCompTime) - ShareTime.qbn,		//	開始から終了までの経過時間
+											TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.basic.productMtrlCrystalCompTime) - ShareTime.Now,		//	開始から終了までの経過時間
 											TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.basic.productMtrlCrystalCompTime),						//	バックエンドから受け取った終了時刻
 											(Share.PlantData.ProductionState)SELDANOR.Generic.basic.productMtrlStatus);							//	プラントの研究状態(進行中の完了状態とか)
 			bdat.GetProductInfo(false).Complete();

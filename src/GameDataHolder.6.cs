@@ -169,7 +169,7 @@ public partial class GameDataHolder
 		}
 		if (num2 == 0)
 		{
-			GuardianData guardianData = CommonData_Defense.FirstGuardianData((GuardianData data) => data != null && data.id != 0);
+			GuardianData guardianData = CommonData_Defense.FirstGuardianData((GuardianData data) => data != null && data.GuardianNo != 0);
 			num2 = ((guardianData != null) ? guardianData.id : 0);
 		}
 		CastleWallInformation[] wallInfos = Enumerable.ToArray(Enumerable.Select(Enumerable.Range(0, 3), (int index) => new CastleWallInformation(index, (index == num) ? num2 : 0, new int[5], -1)));

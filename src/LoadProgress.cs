@@ -25,7 +25,7 @@ public class LoadProgress : MonoBehaviour
 		// -1 is passed to show when no unit is picked: during the tutorial, with no troop infos,
 		// or when the picked number has no troop entry.
 		int num = -1;
-		if (!SingletonMonoBehaviour<TelretiaStayProc>.Instance.IsPlayingTutorial && ShareTroopsDB.instance.GetInfos() != null)
+		if (!SingletonMonoBehaviour<TelretiaStayProc>.Instance.IsPlayingTutorial && ShareTroopsDB.Instance.GetInfos() != null)
 		{
 			// From tutorial step 9 on the regular list is used; earlier steps use the tutorial
 			// list.

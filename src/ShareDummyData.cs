@@ -126,7 +126,7 @@ public partial class ShareDummyData : ScriptableObject {
         {
             // An expired bonus reads as null while the stored value stays in place, so a later
             // valid value can still be set through the setter.
-            if (this.bonusNpcData == null || this.bonusNpcData.endTime < ShareTime.NowTime) return null;
+            if (this.bonusNpcData == null || this.bonusNpcData.endTime < ShareTime.Now) return null;
             return this.bonusNpcData;
         }
         set

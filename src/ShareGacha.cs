@@ -118,7 +118,7 @@ public class ShareGacha
                 // Fallbacks used when the tutorial unit id is not found: troops number 0 at rarity
                 // R.
                 RARITY rarity = Share.RARITY.R;
-                var troopsData = ShareTroopsDB.instance.GetTroopsDataByUid(tutorialData.Uid);
+                var troopsData = ShareTroopsDB.Instance.GetTroopsDataByUid(tutorialData.Uid);
                 if (troopsData != null)
                 {
                     troopsNo = troopsData.TroopsNo;
@@ -156,7 +156,7 @@ public class ShareGacha
                 // negative value makes Enumerable.Range throw.
                 TurnGachaData[] turnGachaDataArray = Enumerable.Range(0, gachaExecNum).Select(i =>
                 {
-                    TroopsInformation troopsInfo = ShareTroopsDB.instance.GetAnyRareTroopsInfo(minRarity, maxRarity);
+                    TroopsInformation troopsInfo = ShareTroopsDB.Instance.GetAnyRareTroopsInfo(minRarity, maxRarity);
                     bool isNew = false;
                     return new TurnGachaData(troopsNo: troopsInfo.TroopsNo, rarity: troopsInfo.rarity, isNew: isNew, evoLv: 0);
     
@@ -166,7 +166,7 @@ public class ShareGacha
                 // generated per draw.
                 ReceivedItemInformation[] receivedItemArray = Enumerable.Range(0, UnityEngine.Random.Range(1,6)).Select(i =>
                 {
-                    return ShareDummyData.GenDummyReceivedItemInfo(ShareTroopsDB.instance.GetInfos(), ShareDefenseDB.Instance.GetGuardianInfos(), ShareItemDB.instance.GetWeaponParamInfos(), ShareItemDB.instance.GetWeaponMaterialParamInfos(), ShareItemDB.instance.GetEvolutionMaterialParamInfos(), ShareItemDB.instance.GetTicketInfos());
+                    return ShareDummyData.GenDummyReceivedItemInfo(ShareTroopsDB.Instance.GetInfos(), ShareDefenseDB.Instance.GetGuardianInfos(), ShareItemDB.Instance.GetWeaponParamInfos(), ShareItemDB.Instance.GetWeaponMaterialParamInfos(), ShareItemDB.Instance.GetEvolutionMaterialParamInfos(), ShareItemDB.Instance.GetTicketInfos());
                 }).ToArray();
 
                 // Offline results are added to the local roster before the callback so the caller

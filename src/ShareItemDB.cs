@@ -322,7 +322,7 @@ public class ShareItemDB
 		}
 		// If no ticket matches the gacha number, a zero-count TICKET entry with item number 0 is
 		// returned. Callers always get a non-null value.
-		ItemStoreData store = GetTicketStoreList().FirstOrDefault(a => a.itemNo == ticketInfo.NoTicket);
+		ItemStoreData store = GetTicketStoreList().FirstOrDefault(a => a.ItemNo == ticketInfo.NoTicket);
 		return store ??
 			new ItemStoreData(
 				ticketInfo.NoTicket,
@@ -349,7 +349,7 @@ public class ShareItemDB
 		if( ticketInfo == null ) {
 			return new ItemStoreData(0, 0, ITEM_TYPE.TICKET);
 		}
-		ItemStoreData store = GetTicketStoreList().FirstOrDefault(a => a.itemNo == ticketInfo.NoTicket);
+		ItemStoreData store = GetTicketStoreList().FirstOrDefault(a => a.ItemNo == ticketInfo.NoTicket);
 		return store ??
 			new ItemStoreData(
 				ticketInfo.NoTicket,
@@ -366,7 +366,7 @@ public class ShareItemDB
 		if( ticketInfo == null ) {
 			return new ItemStoreData(0, 0, ITEM_TYPE.TICKET);
 		}
-		ItemStoreData store = GetTicketStoreList().FirstOrDefault(a => a.itemNo == ticketInfo.NoTicket);
+		ItemStoreData store = GetTicketStoreList().FirstOrDefault(a => a.ItemNo == ticketInfo.NoTicket);
 		return store ??
 			new ItemStoreData(
 				ticketInfo.NoTicket,
@@ -381,7 +381,7 @@ public class ShareItemDB
 		if( ticketInfo == null ) {
 			return new ItemStoreData(0, 0, ITEM_TYPE.TICKET);
 		}
-		ItemStoreData store = GetTicketStoreList().FirstOrDefault(a => a.itemNo == ticketInfo.NoTicket);
+		ItemStoreData store = GetTicketStoreList().FirstOrDefault(a => a.ItemNo == ticketInfo.NoTicket);
 		return store ??
 			new ItemStoreData(
 				ticketInfo.NoTicket,
@@ -638,7 +638,7 @@ public class ShareItemDB
 	public void DecrementTicketStore(TicketInformation ticketParam, int num = 1) {
 		TicketInformation _ticketParam = ticketParam;
 		List<ItemStoreData> ticketStoreList = GetTicketStoreList();
-		ItemStoreData ticketStore = ticketStoreList.FirstOrDefault(a => a.itemNo == _ticketParam.NoTicket);
+		ItemStoreData ticketStore = ticketStoreList.FirstOrDefault(a => a.ItemNo == _ticketParam.NoTicket);
 		// An unknown ticket or too small a count returns before the event, so listeners only hear
 		// about real changes.
 		if (ticketStore == null || ticketStore.num < num) {
@@ -656,7 +656,7 @@ public class ShareItemDB
 	public void IncrementTicketStore(TicketInformation ticketParam, int num = 1) {
 		TicketInformation _ticketParam = ticketParam;
 		List<ItemStoreData> ticketStoreList = GetTicketStoreList();
-		ItemStoreData ticketStore = ticketStoreList.FirstOrDefault(a => a.itemNo == _ticketParam.NoTicket);
+		ItemStoreData ticketStore = ticketStoreList.FirstOrDefault(a => a.ItemNo == _ticketParam.NoTicket);
 		if( ticketStore == null ) {
 			ticketStore = new ItemStoreData(_ticketParam.NoTicket, num, ITEM_TYPE.TICKET);
 			ticketStoreList.Add (ticketStore);

@@ -84,7 +84,7 @@ public partial class ShareTroopsDB
 		}
 		List<int> unSelect = m_parties.Where(other => other != party).SelectMany(other => other.GetTroopsUids()).Where(uid => uid != 0).ToList();
 		int cost = 0;
-		int totalCost = ShareFactoryDB.Instance.GetCastleData().BarracksMaxSpace;
+		int totalCost = ShareFactoryDB.INSTANCE.GetCastleData().BarracksMaxSpace;
 		TroopsData[] picked = SelectRandomEditTroopsDataSet(GetDataSet(), TroopsPartyInformation.MAX_TROOPS_NUM, totalCost, ref cost, unSelect);
 		picked = ShareUtils.OrdersBy(picked, GetTroopsSetectOrderInfo()).ToArray();
 		for (int slot = 0; slot < TroopsPartyInformation.MAX_TROOPS_NUM; slot++)

@@ -71,7 +71,7 @@ public partial class SwipeBarbedObstacle : SwipeCharBase
 
         // Returns zero without applying damage when already dead or not on the player's active
         // main rampart, so Crash cannot run twice from here.
-        if (!IsActiveRampartNo(SwipeBattleScript.mRampartNo) || IsDead())
+        if (!IsActiveRampartNo(SwipeBattleScript.CurrentRampartNo) || IsDead())
             return 0.0f;
 
         float ret_hp = base.AddDamage(_damage_data);

@@ -573,7 +573,7 @@ public partial class SwipeBattle : MonoBehaviour
 						limitExceedCount = troopsData.LimitExceedCount;
 						if (troopsData.WeaponPara != null)
 						{
-							weaponNo = troopsData.WeaponPara.weaponNo;
+							weaponNo = troopsData.WeaponPara.WeaponId;
 						}
 					}
 					PvPEnemyParameters[l].RampartGenerals[num3].GeneralNo = generalNo;
@@ -598,7 +598,7 @@ public partial class SwipeBattle : MonoBehaviour
 						}
 						else
 						{
-							endWeaponNo = troopsData.WeaponPara.weaponNo;
+							endWeaponNo = troopsData.WeaponPara.WeaponId;
 						}
 						endTroops.weaponNo = endWeaponNo;
 						if (m_EndTimeWork.rampartResults[l].troops[num3].weaponNo == 0)
@@ -660,7 +660,7 @@ public partial class SwipeBattle : MonoBehaviour
 		{
 			ParticleSystem healEffect = HealEffect;
 			// A single heal burst is emitted no matter how many entries fired this frame.
-			healEffect.Emit(king.TransformComponent.position, king.TransformComponent.forward, healEffect.startSize, healEffect.startLifetime, healEffect.startColor);
+			healEffect.Emit(m_King.TransformComponent.position, m_King.TransformComponent.forward, healEffect.startSize, healEffect.startLifetime, healEffect.startColor);
 		}
 	}
 

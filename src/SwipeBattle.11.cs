@@ -275,7 +275,7 @@ public partial class SwipeBattle : MonoBehaviour
 		this.battleBase.comboCount = 0;
 		this.battleBase.isComboVisible = false;
 		// partyIndex starts at zero; the display number starts at one.
-		this.battleBase.partyNo = GameDataHolder.Instance.PartyNo + 1;
+		this.m_battle_properties.partyNo = GameDataHolder.Instance.PartyNo + 1;
 		if (this.StayProc != null && this.StayProc.isPreviewMode)
 		{
 			this.battleBase.layoutMode = GUI_BattleB_Properties.LAYOUT_MODE.PREVIEW_READY;
@@ -286,12 +286,12 @@ public partial class SwipeBattle : MonoBehaviour
 			this.battleBase.isPlayerRankUp = false;
 			this.battleBase.isEnemyRankUp = false;
 			this.battleBase.isRankMatch = false;
-			this.battleBase.playerRank = GameDataHolder.Instance.CastleRank;
+			this.m_battle_properties.playerRank = GameDataHolder.Instance.CastleRank;
 			this.battleBase.playerRanking = this.PvpRanking;
 			if (this.tutorial != null)
 			{
 				this.battleBase.enemyUserName = "ムゲンナイツ";
-				this.battleBase.enemyRank = GameDataHolder.Instance.CastleRank;
+				this.m_battle_properties.enemyRank = GameDataHolder.Instance.CastleRank;
 				// The tutorial opponent is shown ten ranking places after the player.
 				this.battleBase.enemyRanking = this.PvpRanking + 10;
 			}

@@ -8,7 +8,7 @@ SwipeBattle : MonoBehaviour
 	void 
 	SetupPartyPopulation()
 	{
-		Share.TroopsPartyInformation party = ShareTroopsDB.instance.GetPartyByIndex( GameDataHolder.Instance.PartyNo );
+		Share.TroopsPartyInformation party = ShareTroopsDB.Instance.GetPartyByIndex( GameDataHolder.Instance.PartyNo );
 		int population = 0;
 		bool isLimit = false;
 		GameDataHolder.Instance.GetBasePopulationInParty( party, out population, out isLimit );
@@ -102,8 +102,8 @@ SwipeBattle : MonoBehaviour
 				}
 				UpdateScout();
 			}
-			battleGui.remainTime = (float)remainTime;
-			battleGui.timeColor = GetTimeLimitColor( (float)remainTime );
+			m_battle_properties.remainTime = (float)remainTime;
+			m_battle_properties.timeColor = GetTimeLimitColor( (float)remainTime );
 			UpdateRaidTime();
 		}
 		break;
@@ -131,7 +131,7 @@ SwipeBattle : MonoBehaviour
 							battleGui.countdown = (int)(Math.Ceiling( (double)GetTimeRemain() ));
 						}
 					}
-					battleGui.timeColor = GetTimeLimitColor( (float)remainTime );
+					m_battle_properties.timeColor = GetTimeLimitColor( (float)remainTime );
 				}
 				
 				/// 現在のコンボの時間
@@ -204,7 +204,7 @@ SwipeBattle : MonoBehaviour
 				remainTime =  0;
 				if( IsBattleEnded() == false ){
 					GameSet( GameStat.TimeOver );
-					battleGui.remainTime = (float)remainTime;
+					m_battle_properties.remainTime = (float)remainTime;
 					UpdateRaidTime();
 					if( IsPvP() ){
 						BattleEndSetEndParam( 2 );
@@ -220,7 +220,7 @@ SwipeBattle : MonoBehaviour
 				}
 				return;
 			}
-			battleGui.remainTime = (float)remainTime;
+			m_battle_properties.remainTime = (float)remainTime;
 			UpdateRaidTime();
 			
 			UpdateHitEffectOrder();
@@ -575,7 +575,7 @@ SwipeBattle : MonoBehaviour
 		// comboHit is applied after the state switch, so a hit in any stage refreshes the gauge.
 		// The combo colour follows the boss stun percent in quarter steps.
 		if( comboHit != 0 && isComboLocked == false ){
-			battleGui.comboCount = m_comboCount;
+			m_battle_properties.comboCount = m_comboCount;
 			battleGui.comboGauge = 1f;
 			comboRemainTime = ComboTime;
 			comboHit = 0;
@@ -825,10 +825,10 @@ SwipeBattle : MonoBehaviour
 		}
 		else{
 			if( ( touchState == 1 || touchState == 2 || touchState == 3 ) &&
-			    !isInputLocked && isPlacementting && mGeneralDataList.Count > battleGui.BattleStartSlotIndex && !isMapDrag && !isTouchCanceled ){
+			    !isInputLocked && isPlacementting && PlayerGeneralDataList.Count > m_battle_properties.BattleStartSlotIndex && !isMapDrag && !isTouchCanceled ){
 				bool isHideEffect = false;
 				bool isSpawn = false;
-				PlayerGeneralData pgd = mGeneralDataList[ battleGui.BattleStartSlotIndex ];
+				PlayerGeneralData pgd = PlayerGeneralDataList[ m_battle_properties.BattleStartSlotIndex ];
 				spawnCost = pgd.i_troopsData.PLVMaster.Cost;
 				Vector3 mousePos = Input.mousePosition;	// マウス場所
 				Ray ray = BattleCamera.ScreenPointToRay( mousePos );
@@ -836,7 +836,7 @@ SwipeBattle : MonoBehaviour
 				Vector3 spawnPos = Vector3.zero;
 				Vector3 targetPos = Vector3.zero;
 				bool isForbidden = calcSpawnPos( ray, out hit, out targetPos );
-				if( !isForbidden && !IsSortieLimit() && !IsCantSelectTroops( battleGui.BattleStartSlotIndex ) ){
+				if( !isForbidden && !IsSortieLimit() && !IsCantSelectTroops( m_battle_properties.BattleStartSlotIndex ) ){
 					if( !RampartPassedCheck( hit.point ) ){
 						spawnPos = hit.point;
 						// Sortie points are rounded up before the cost check, so a fractional
@@ -914,7 +914,7 @@ SwipeBattle : MonoBehaviour
 							battleGui.satisfactionRate = 0;
 						}
 						else{
-							battleGui.satisfactionRate = (float)(SumSatisfaction / (float)m_StageInformation.Population);
+							m_battle_properties.satisfactionRate = (float)(SumSatisfaction / (float)m_StageInformation.Population);
 						}
 
 						if( IsPvP() ){	
@@ -922,7 +922,7 @@ SwipeBattle : MonoBehaviour
 							// turn is 1-based, and the selected troop index also indexes the
 							// turn's troop records, so both must stay in range for the current
 							// party.
-							pvpData.turns[ PvP_battleIndex - 1 ].troops[ battleGui.BattleStartSlotIndex ].usedPopulation += (long)spawnCost;
+							pvpData.turns[ PvP_battleIndex - 1 ].troops[ m_battle_properties.BattleStartSlotIndex ].usedPopulation += (long)spawnCost;
 						}
 						else{
 						    raidData.usedPopulation += (long)spawnCost;
@@ -931,7 +931,7 @@ SwipeBattle : MonoBehaviour
 							if( stageNum > 0){
 								raidData.stageUsedPopulation += (long)spawnCost;
 							}
-							raidData.turns[ PvP_battleIndex - 1 ].troops[ battleGui.BattleStartSlotIndex ].usedPopulation += (long)spawnCost;
+							raidData.turns[ PvP_battleIndex - 1 ].troops[ m_battle_properties.BattleStartSlotIndex ].usedPopulation += (long)spawnCost;
 						}
 					}
 					

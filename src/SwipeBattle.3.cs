@@ -27,7 +27,7 @@ public partial class SwipeBattle : MonoBehaviour
 		// its standby units twice. EndScout clears the whole mask, so a later scout spawns them
 		// again.
 		standbySpawnedFlag |= b;
-		foreach (WaveManager wv in waveManagers)
+		foreach (WaveManager wv in m_WaveManagers)
 		{
 			if (wv.WaveNo != a) continue;
 			// The wave manager is turned on only for the duration of the spawn call and then
@@ -125,10 +125,10 @@ public partial class SwipeBattle : MonoBehaviour
 	{
 		// Layout priority is preview first, then PvP, then big-boss raid, then quest as the
 		// fallback.
-		if (this.pvpController != null && this.pvpController.preview) this.guiBattle.layoutMode = GUI_BattleB_Properties.LAYOUT_MODE.PREVIEW_BATTLE;
-		else if (IsPvP()) this.guiBattle.layoutMode = GUI_BattleB_Properties.LAYOUT_MODE.PvP_BATTLE;
-		else if (IsRaid() && isBigBossMode) this.guiBattle.layoutMode = GUI_BattleB_Properties.LAYOUT_MODE.RAID_B_BATTLE;
-		else this.guiBattle.layoutMode = GUI_BattleB_Properties.LAYOUT_MODE.QUEST_BATTLE;
+		if (this.pvpController != null && this.pvpController.preview) this.m_battle_properties.layoutMode = GUI_BattleB_Properties.LAYOUT_MODE.PREVIEW_BATTLE;
+		else if (IsPvP()) this.m_battle_properties.layoutMode = GUI_BattleB_Properties.LAYOUT_MODE.PvP_BATTLE;
+		else if (IsRaid() && isBigBossMode) this.m_battle_properties.layoutMode = GUI_BattleB_Properties.LAYOUT_MODE.RAID_B_BATTLE;
+		else this.m_battle_properties.layoutMode = GUI_BattleB_Properties.LAYOUT_MODE.QUEST_BATTLE;
 
 		// The shield effect is only started when the shield is not already in use mode and the
 		// stage allows a shield.
@@ -286,7 +286,7 @@ public partial class SwipeBattle : MonoBehaviour
 		// The GUI shows the rounded value, while the running totals below add the truncated
 		// change. For example, 10.4 becomes 11.1, which shows 11, and the totals grow by (long)0.7
 		// = 0.
-		guiBattle.Population = (long)Math.Round(nPopulation);
+		m_battle_properties.Population = (long)Math.Round(nPopulation);
 
 		// The gain is credited to exactly one tally: the PvP statistics, the sub-stage total, or
 		// the main stage total.
@@ -530,14 +530,14 @@ public partial class SwipeBattle : MonoBehaviour
 			// The party index wraps back to 0 after the last party.
 			if(GameDataHolder.Instance.PartyNo >= ShareTroopsDB.Instance.GetParties().Length ) GameDataHolder.Instance.PartyNo = 0;
 
-			guiBattle.partyNo = GameDataHolder.Instance.PartyNo+1;
+			m_battle_properties.partyNo = GameDataHolder.Instance.PartyNo+1;
 
 			InitParty();
 			//隊登録分人口を再設定
 			SetupPartyPopulation();
 			// After the party changes, population resets to the new party's initial value.
 			nPopulation = nPopulationDefault;
-			guiBattle.Population = (long)nPopulation;
+			m_battle_properties.Population = (long)nPopulation;
 			//派遣不可エフェクトリセット
 			this.cantDepart = false;
 			SetSortie(0);
@@ -573,9 +573,9 @@ public partial class SwipeBattle : MonoBehaviour
 	private void StartScout()
 	{
 		if (this.pvpController != null && this.pvpController.preview)
-			this.guiBattle.layoutMode = GUI_BattleB_Properties.LAYOUT_MODE.PREVIEW_SCOUT;
+			this.m_battle_properties.layoutMode = GUI_BattleB_Properties.LAYOUT_MODE.PREVIEW_SCOUT;
 		else
-			this.guiBattle.layoutMode = GUI_BattleB_Properties.LAYOUT_MODE.PvP_SCOUT;
+			this.m_battle_properties.layoutMode = GUI_BattleB_Properties.LAYOUT_MODE.PvP_SCOUT;
 
 		this.guiBattle.touchPartsEnable = true;
 
@@ -623,9 +623,9 @@ public partial class SwipeBattle : MonoBehaviour
 	private void EndScout()
 	{
 		if (this.pvpController != null && this.pvpController.preview)
-			this.guiBattle.layoutMode = GUI_BattleB_Properties.LAYOUT_MODE.PREVIEW_READY;
+			this.m_battle_properties.layoutMode = GUI_BattleB_Properties.LAYOUT_MODE.PREVIEW_READY;
 		else
-			this.guiBattle.layoutMode = GUI_BattleB_Properties.LAYOUT_MODE.PvP_READY;
+			this.m_battle_properties.layoutMode = GUI_BattleB_Properties.LAYOUT_MODE.PvP_READY;
 		this.guiBattle.touchPartsEnable = true;
 
 		CameraScript.SetEnabled( false );
@@ -942,7 +942,7 @@ public partial class SwipeBattle : MonoBehaviour
     {
         GameSet(GameStat.WaitCallBack);
     	// 戦術権使用宣言
-    	BuyTacticsAsync(1, this.guiBattle.allTacticsCost, BuyTacticsAllCallBack);
+    	BuyTacticsAsync(1, this.m_battle_properties.allTacticsCost, BuyTacticsAllCallBack);
     }
 
     public void BuyTacticsAllCallBack(bool is_success)
@@ -981,7 +981,7 @@ public partial class SwipeBattle : MonoBehaviour
 		{
             GameSet(GameStat.WaitCallBack);
 			// 戦術権使用宣言
-			BuyTacticsAsync(2, this.guiBattle.scoutCost, BuyTacticsScoutCallBack);
+			BuyTacticsAsync(2, this.m_battle_properties.scoutCost, BuyTacticsScoutCallBack);
 		}
 	}
 
@@ -1012,7 +1012,7 @@ public partial class SwipeBattle : MonoBehaviour
     {
         GameSet(GameStat.WaitCallBack);
     	// 戦術権使用宣言
-    	BuyTacticsAsync(3, this.guiBattle.powerUpCost, BuyTacticsPowerUpCallBack);
+    	BuyTacticsAsync(3, this.m_battle_properties.powerUpCost, BuyTacticsPowerUpCallBack);
     }
     public void BuyTacticsPowerUpCallBack(bool is_success)
     {
@@ -1037,7 +1037,7 @@ public partial class SwipeBattle : MonoBehaviour
     {
         GameSet(GameStat.WaitCallBack);
     	// 戦術権使用宣言
-    	BuyTacticsAsync(4, this.guiBattle.spChargeCost, BuyTacticsSPChargeCallBack);
+    	BuyTacticsAsync(4, this.m_battle_properties.spChargeCost, BuyTacticsSPChargeCallBack);
     }
     public void BuyTacticsSPChargeCallBack(bool is_success)
     {

@@ -44,7 +44,7 @@ public partial class SwipeBattle : MonoBehaviour
 			{
 				for (int i = 0; i < mSpecialAttackGauge.Length; i++)
 				{
-					if (mGeneralDataList[i].backPortraitObj != null)
+					if (PlayerGeneralDataList[i].backPortraitObj != null)
 					{
 						// The duration 1000 keeps the UP icon in place for the rest of the battle.
 						// Portraits without a back object get no icon.
@@ -68,16 +68,16 @@ public partial class SwipeBattle : MonoBehaviour
 	private void SetEnableSPCharge(bool sp)
 	{
 		GameDataHolder.Instance.enableTacticsSPCharge = sp;
-		for (int i = 0; i < mGeneralDataList.Count; i++)
+		for (int i = 0; i < PlayerGeneralDataList.Count; i++)
 		{
 			// Turning the charge off only records the flag. Turning it on fills the hitpoint
 			// charge to 1 and restarts the recast counter for each general that has an SP
 			// portrait.
-			if (!(mGeneralDataList[i].spPortraitObj != null) || !sp)
+			if (!(PlayerGeneralDataList[i].spPortraitObj != null) || !sp)
 			{
 				continue;
 			}
-			int special_attack_recast = mGeneralDataList[i].SpecialAttack.Info.consumeCount;
+			int special_attack_recast = PlayerGeneralDataList[i].SpecialAttack.Info.consumeCount;
 			mSpecialAttackGauge[i].rate = 1f;
 			mSpecialAttackGauge[i].enable = true;
 			SetSpecialAttackRecastCount(i, special_attack_recast);
@@ -483,7 +483,7 @@ public partial class SwipeBattle : MonoBehaviour
 			Share.TroopsData troopsData = PvPEnemyParameters[_totalWave - 1].Troops[i];
 			if (troopsData != null && OptionData.GetBattleStaging(OptionData.STAGING_TYPE.LINE))
 			{
-				swipeUI.SetLineVisible(i, true);
+				m_battle_properties.SetLineVisible(i, true);
 				swipeUI.SetLineTroopsData(i, ChangeTutorialGUITroops(troopsData));
 				if (_TutorialIsForceScout)
 				{
@@ -496,7 +496,7 @@ public partial class SwipeBattle : MonoBehaviour
 			}
 			else
 			{
-				swipeUI.SetLineVisible(i, false);
+				m_battle_properties.SetLineVisible(i, false);
 			}
 		}
 	}
@@ -668,7 +668,7 @@ public partial class SwipeBattle : MonoBehaviour
 		else if (data.ExistDropTicket)
 		{
 			dROP_ITEM = Share.DROP_ITEM.TICKET;
-			Share.TicketInformation ticketInfoByNo = ShareItemDB.instance.GetTicketInfoByNo(data.DropTicketNo);
+			Share.TicketInformation ticketInfoByNo = ShareItemDB.Instance.GetTicketInfoByNo(data.DropTicketNo);
 			if (ticketInfoByNo != null)
 			{
 				grow_image_resource_no = ticketInfoByNo.IconNo;
@@ -697,11 +697,11 @@ public partial class SwipeBattle : MonoBehaviour
 			{
 				num *= GameDataHolder.Instance.QuestBonusDataCache.Value;
 			}
-			swipeUI.questRewardGold += (int)num;
+			m_battle_properties.questRewardGold += (int)num;
 		}
 		else
 		{
-			swipeUI.questRewardItem++;
+			m_battle_properties.questRewardItem++;
 		}
 		GameDataHolder.Instance.AddDropItemDataList(_dropItemData[0]);
 		_dropItemData.RemoveAt(0);
@@ -753,7 +753,7 @@ public partial class SwipeBattle : MonoBehaviour
 		}
 		// In PvP outside debug and tutorial, pause opens the escape dialog instead of stopping
 		// time.
-		if (IsPvP() && !_reservedMenuTransition && !stayProc.isDebug && (UnityEngine.Object)tutorial == (UnityEngine.Object)null)
+		if (IsPvP() && !_reservedMenuTransition && !m_StayProc.isDebug && (UnityEngine.Object)tutorial == (UnityEngine.Object)null)
 		{
 			if (!swipeUI.IsEscapePvPWindowVisible())
 			{
@@ -765,7 +765,7 @@ public partial class SwipeBattle : MonoBehaviour
 			GameSet(GameStat.Pause);
 			// A pause raised by the application opens the window without its sound. The flag is then
 			// cleared, so only one pause is silent.
-			swipeUI.ShowPauseWindow(true, !_isApplicationPaused);
+			m_battle_properties.ShowPauseWindow(true, !_isApplicationPaused);
 			_isApplicationPaused = false;
 			GUIPause();
 			SingletonMonoBehaviour<SoundPlayer>.instance.Pause();
@@ -960,7 +960,7 @@ public partial class SwipeBattle : MonoBehaviour
 
 	public GameObject SpawnStripTeam(Vector3 pos, int playerNo = 0)
 	{
-		return CreateTeam(0, false, mGeneralDataList[playerNo], pos);
+		return CreateTeam(0, false, PlayerGeneralDataList[playerNo], pos);
 	}
 
 	public void SetLockTeamControl(bool is_lock)

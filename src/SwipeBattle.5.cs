@@ -309,7 +309,7 @@ public partial class SwipeBattle : MonoBehaviour
 				if (mUseSpecialAttackList.Exists(delegate(UseSpecialAttack sp) { return sp.general == iGeneral; })) {
 					continue;
 				}
-				GameData.SpecialAttackParameter sap = mGeneralDataList[iGeneral].SpecialAttack;
+				GameData.SpecialAttackParameter sap = PlayerGeneralDataList[iGeneral].SpecialAttack;
 				int nRecastCount = sap == null ? 0 : sap.Info.consumeCount;
 				if (sap == null) {
 					continue;
@@ -524,10 +524,10 @@ public partial class SwipeBattle : MonoBehaviour
 	/// ユーザー操作の要素が強いので切り分ける
 	/// </summary>
 	private void ChangeSortieSplit() {
-		PlayerGeneralData data = mGeneralDataList[mBattleUI.BattleStartSlotIndex];
+		PlayerGeneralData data = PlayerGeneralDataList[m_battle_properties.BattleStartSlotIndex];
 		// This is the selected general's sortie cost as a fraction of the maximum gauge, used to
 		// draw the split mark on the gauge bar.
-		mBattleUI.fSortieSplit = data.calbedWeaponPram.cost / MaxSortie;
+		m_battle_properties.fSortieSplit = data.calbedWeaponPram.cost / MaxSortie;
 	}
 
 	/// <summary>
@@ -580,16 +580,16 @@ public partial class SwipeBattle : MonoBehaviour
 			PlayerGeneralData data = mGeneralDataList[mBattleUI.selectedSkillIndex];
 
 			//スキルカットインの再生
-			mBattleUI.StartSkillAnimation(mBattleUI.selectedSkillIndex, data.SpecialAttack.Info.name);
+			m_battle_properties.StartSkillAnimation(m_battle_properties.selectedSkillIndex, data.SpecialAttack.Info.name);
 			
 			//SP攻撃ボタンを消す
 			SetButtonActive(false);
 			
 			//SP攻撃の効果時間計算
-			float Time = CalcSPSkillEffectTime(mBattleUI.selectedSkillIndex, data.SpecialAttack.EffectTime);
+			float Time = CalcSPSkillEffectTime(m_battle_properties.selectedSkillIndex, data.SpecialAttack.EffectTime);
 			
 			//実行するターンにスキルを記憶する
-			UseSpecialAttack useData = new UseSpecialAttack(mBattleUI.selectedSkillIndex, data.SpecialAttack, Time);
+			UseSpecialAttack useData = new UseSpecialAttack(m_battle_properties.selectedSkillIndex, data.SpecialAttack, Time);
 			// The skill is queued here, but its effect only runs from StartSpecialAttackEffect
 			// after the cut-in completes. While it is queued, the recast counters of its pool are
 			// frozen.
@@ -631,10 +631,10 @@ public partial class SwipeBattle : MonoBehaviour
 					mResult.Boss[CurrentWaveNo - 1].nUseMysteryCount++;
 				}
 				if (IsPvP()) {
-					mPvPResult.waveResults[CurrentWaveNo - 1].arrSkillResult[mBattleUI.selectedSkillIndex].nUseCount++;
+					mPvPResult.waveResults[CurrentWaveNo - 1].arrSkillResult[m_battle_properties.selectedSkillIndex].nUseCount++;
 					mPvPResult.waveResults[CurrentWaveNo - 1].nUseCount++;
 				} else {
-					mResult.Boss[CurrentWaveNo - 1].skillResult[mBattleUI.selectedSkillIndex].nUseCount++;
+					mResult.Boss[CurrentWaveNo - 1].skillResult[m_battle_properties.selectedSkillIndex].nUseCount++;
 					mResult.Boss[CurrentWaveNo - 1].nUseCount++;
 				}
 			}

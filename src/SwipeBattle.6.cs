@@ -104,7 +104,7 @@ public partial class SwipeBattle : MonoBehaviour
 			}
 			// The recast gauge shows the elapsed fraction of the running attack before its own end
 			// handling overwrites it below.
-			qfh[useSpecialAttack.qfl].rate = 1f - useSpecialAttack.elapsedTime / useSpecialAttack.spEffectTime;
+			mSpecialAttackGauge[useSpecialAttack.general].rate = 1f - useSpecialAttack.elapsedTime / useSpecialAttack.spEffectTime;
 			if (useSpecialAttack.IsEnd())
 			{
 				foreach (GameData.SpecialAttackEffectParameter effectParam2 in useSpecialAttack.parameter.EffectParameter)
@@ -140,7 +140,7 @@ public partial class SwipeBattle : MonoBehaviour
 						}
 						if (nSortieRepairAdd == 0f && nSortieRepairMul == 1f)
 						{
-							mBattleUI.bSortieRecoveryEffect = false;
+							m_battle_properties.bSortieRecoveryEffect = false;
 						}
 						CalcSortieRepair();
 						break;
@@ -167,18 +167,18 @@ public partial class SwipeBattle : MonoBehaviour
 					}
 					}
 				}
-				int recastGaugeMax = hfa[useSpecialAttack.qfl].SpecialAttack.Info.consumeCount;
-				qfh[useSpecialAttack.qfl].rate = (float)GetSpecialAttackRecastCount(useSpecialAttack.qfl) / (float)recastGaugeMax;
+				int recastGaugeMax = PlayerGeneralDataList[useSpecialAttack.general].SpecialAttack.Info.consumeCount;
+				mSpecialAttackGauge[useSpecialAttack.general].rate = (float)GetSpecialAttackRecastCount(useSpecialAttack.general) / (float)recastGaugeMax;
 				// Gauge is capped at 1 and marked ready when the recast count reaches the
 				// general's maximum.
-				if (qfh[useSpecialAttack.qfl].rate >= 1f)
+				if (mSpecialAttackGauge[useSpecialAttack.general].rate >= 1f)
 				{
-					qfh[useSpecialAttack.qfl].rate = 1f;
-					qfh[useSpecialAttack.qfl].enable = true;
+					mSpecialAttackGauge[useSpecialAttack.general].rate = 1f;
+					mSpecialAttackGauge[useSpecialAttack.general].enable = true;
 				}
 				else
 				{
-					qfh[useSpecialAttack.qfl].enable = false;
+					mSpecialAttackGauge[useSpecialAttack.general].enable = false;
 				}
 				if (ࡗ != null && ࡗ.fhq != null && ࡗ.fhq.ࢋ)
 				{
@@ -476,7 +476,7 @@ public partial class SwipeBattle : MonoBehaviour
 			// Charge speed is the inverse of 1 plus the general's bonus, clamped so it never
 			// divides by zero: bonus 0.25 gives 0.8 per second.
 			hfh = 1f / Mathf.Clamp(1f + pGeneralParameter.calbedWeaponPram.chargeTime, 0.0001f, ࣇ);
-			hfg = gui.BattleStartSlotIndex;
+			hfg = m_battle_properties.BattleStartSlotIndex;
 			int index = m_ChargeSkillParameter.TimeToIndex(ࡽ);
 			m_ChargeColorType = m_ChargeSkillParameter.GetEffectColor(index);
 			ࡅ = index;
@@ -565,7 +565,7 @@ public partial class SwipeBattle : MonoBehaviour
 		RaycastHit hitInfo;
 		Vector3 spawnPos = Vector3.zero;
 		calcSpawnPos(ray, out hitInfo, out spawnPos);
-		return gui.AddChargePopup(m_ChargeSkillParameter.GetPopupIconType(index), hitInfo.point);
+		return m_battle_properties.AddChargePopup(m_ChargeSkillParameter.GetPopupIconType(index), hitInfo.point);
 	}
 
 	private string GetChargeShoutSEName(int index)
@@ -643,7 +643,7 @@ public partial class SwipeBattle : MonoBehaviour
 				for (int i = 0; i < ࢳ.Count; i++)
 				{
 					PassiveSkillEffect passiveSkillEffect = ࢳ[i];
-					if (passiveSkillEffect.Target != effectParameter.Target || passiveSkillEffect.ࢲ != effectParameter.TargetValue)
+					if (passiveSkillEffect.Target != effectParameter.Target || passiveSkillEffect.EffectTargetValue != effectParameter.TargetValue)
 					{
 						continue;
 					}
@@ -654,7 +654,7 @@ public partial class SwipeBattle : MonoBehaviour
 					// Effects merge only when target, target value, effect type and value all
 					// match; MYSELF effects also need the same general, so two generals'
 					// self-buffs stay separate.
-					if (passiveSkillEffect.hke == effectParameter.EffectType && passiveSkillEffect.Value != effectParameter.Value)
+					if (passiveSkillEffect.EffectType == effectParameter.EffectType && passiveSkillEffect.Value != effectParameter.Value)
 					{
 						continue;
 					}
@@ -726,9 +726,9 @@ public partial class SwipeBattle : MonoBehaviour
 			}
 			if (item.hke == GameData.OFFENSE_SKILL_EFFECT_TYPE.CHARGE_SKILL_CHANGE)
 			{
-				PlayerGeneralData value = hfa[item.SkillParamIndex];
+				PlayerGeneralData value = PlayerGeneralDataList[item.SkillParamIndex];
 				value.chargeSkill = GameDataTable.GetChargeSkillParameter((int)item.Value);
-				hfa[item.SkillParamIndex] = value;
+				PlayerGeneralDataList[item.SkillParamIndex] = value;
 				continue;
 			}
 			if (item.hke == GameData.OFFENSE_SKILL_EFFECT_TYPE.SPGAUGE)
@@ -738,7 +738,7 @@ public partial class SwipeBattle : MonoBehaviour
 				{
 					// A multiplier converts to whole recast points against that general's gauge
 					// maximum: max 200 and ×1.25 adds 50, truncated toward zero.
-					num += (int)((float)hfa[item.SkillParamIndex].SpecialAttack.Info.consumeCount * (item.hkf - 1f));
+					num += (int)((float)PlayerGeneralDataList[item.SkillParamIndex].SpecialAttack.Info.consumeCount * (item.SkillMultipleValue - 1f));
 				}
 				UpdateSpecialAttackRecast(num, num);
 				continue;
@@ -747,23 +747,23 @@ public partial class SwipeBattle : MonoBehaviour
 			{
 				// Only the part of the multiplier above 1 is passed on, never below zero, so ×0.8
 				// contributes nothing.
-				AddKingRepairList(ref KingRepairDataA, new KingRepairData(item.Value, item.ࠚ, Mathf.Max(0f, item.hkf - 1f)));
+				AddKingRepairList(ref KingRepairDataA, new KingRepairData(item.Value, item.SkillAddValue, Mathf.Max(0f, item.SkillMultipleValue - 1f)));
 				continue;
 			}
 			if (item.hke == GameData.OFFENSE_SKILL_EFFECT_TYPE.SPSKILL_EFFECT_TIME)
 			{
 				for (int j = 0; j < hfa.Count; j++)
 				{
-					GameData.GeneralParameter generalParameter = hfa[j].General;
+					GameData.GeneralParameter generalParameter = PlayerGeneralDataList[j].General;
 					if (generalParameter != null)
 					{
 						GameData.SoldierParameter pSoldier = GameDataTable.GetSoldierParameter(generalParameter.UnitType, 0, false, generalParameter.ModelType, generalParameter.SoldierParamSubIndex);
 						if (IsPassiveSkillTarget(generalParameter, pSoldier, item, j))
 						{
-							m_SPSkillEffectTimesA[j].seconds += item.ࠚ;
+							m_SPSkillEffectTimesA[j].seconds += item.SkillAddValue;
 							if (item.hkf != 0f)
 							{
-								m_SPSkillEffectTimesA[j].ࡰ += item.hkf - 1f;
+								m_SPSkillEffectTimesA[j].timeRange += item.SkillMultipleValue - 1f;
 							}
 						}
 					}
@@ -778,7 +778,7 @@ public partial class SwipeBattle : MonoBehaviour
 				}
 				for (int k = 0; k < hfa.Count; k++)
 				{
-					GameData.GeneralParameter generalParameter2 = hfa[k].General;
+					GameData.GeneralParameter generalParameter2 = PlayerGeneralDataList[k].General;
 					if (generalParameter2 != null)
 					{
 						GameData.SoldierParameter pSoldier2 = GameDataTable.GetSoldierParameter(generalParameter2.UnitType, 0, false, generalParameter2.ModelType, generalParameter2.SoldierParamSubIndex);

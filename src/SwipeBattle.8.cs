@@ -22,8 +22,8 @@ public partial class SwipeBattle : MonoBehaviour
 		GC.WaitForPendingFinalizers();
 		GC.Collect();
 
-		if (gui.interfaceMode != GUI_BattleB_Properties.INTERFACE_MODE.RESULT)
-			gui.interfaceMode = GUI_BattleB_Properties.INTERFACE_MODE.RESULT;
+		if (m_battle_properties.interfaceMode != GUI_BattleB_Properties.INTERFACE_MODE.RESULT)
+			m_battle_properties.interfaceMode = GUI_BattleB_Properties.INTERFACE_MODE.RESULT;
 
 		// リザルト表示用に情報を収集
 		int getFame;
@@ -112,8 +112,8 @@ public partial class SwipeBattle : MonoBehaviour
 				||	( getVersusPoint_PrevPoint != 0 ) 
 				||	( getVersusPoint_NowPoint != 0 ) )
 			{
-				battleResult.getVersusPoint = new ShareBattleResult.GetVersusPoint( ShareFactoryDB.Instance.GetCastleData().PlayerName,
-				                                                                   playerGeneralDatas[ 0 ].i_troopsData,
+				battleResult.getVersusPoint = new ShareBattleResult.GetVersusPoint( ShareFactoryDB.INSTANCE.GetCastleData().PlayerName,
+				                                                                   PlayerGeneralDataList[ 0 ].i_troopsData,
                                                                                    getVersusPoint_AddPoint,
                                                                                    getVersusPoint_PrevPoint,
                                                                                    getVersusPoint_WinCount,
@@ -129,7 +129,7 @@ public partial class SwipeBattle : MonoBehaviour
 		}
 
 		// 次の城ランクの情報取得
-		Share.CastleRankInformation nowRank = ShareFactoryDB.Instance.GetCastleRankInfoByRank( playerRank );
+		Share.CastleRankInformation nowRank = ShareFactoryDB.INSTANCE.GetCastleRankInfoByRank( playerRank );
 		Share.CastleRankInformation nextRank = null;
 
 		// 次の城ランクまで
@@ -174,7 +174,7 @@ public partial class SwipeBattle : MonoBehaviour
 
 			totalNextExp = GameDataHolder.Instance.CalcTotalNextExp( playerLevel, 1 );
 
-			nextRank = ShareFactoryDB.Instance.GetCastleRankInfoByRank( playerRank );
+			nextRank = ShareFactoryDB.INSTANCE.GetCastleRankInfoByRank( playerRank );
 
 			// At the maximum rank there is no next threshold, so the remaining fame is pinned to 0
 			// and the loop stops.
@@ -446,7 +446,7 @@ public partial class SwipeBattle : MonoBehaviour
 		// 呼び出し
 		string[] text = { text1, text2 };
 
-		gui.ShowResult( battleResult, text );
+		m_battle_properties.ShowResult( battleResult, text );
 
 		// 次シーン参照用に格納
 		if( eventBattle != null )
@@ -461,7 +461,7 @@ public partial class SwipeBattle : MonoBehaviour
 	{
 		if( m_stateGame == GameStat.FriendPoint )
 		{
-			gui.HideRegisteredFriendWindow();
+			m_battle_properties.HideRegisteredFriendWindow();
 			// The scene change is started by method name so it runs as a coroutine with the 0.3
 			// second fade.
 			StartCoroutine( "ChangeSceneToCity", 0.3f );
@@ -473,7 +473,7 @@ public partial class SwipeBattle : MonoBehaviour
 		// 戻るボタンになったので必要ないはずだが一応残しておく
 		if( m_stateGame == GameStat.FriendPoint )
 		{
-			gui.blockBackButton = false;
+			m_battle_properties.blockBackButton = false;
 
 			Share.HelperTroopsData helperTroopsData = GameDataHolder.Instance.GetSelectedHelper();
 
@@ -567,14 +567,14 @@ public partial class SwipeBattle : MonoBehaviour
 		
 		// The back button is blocked while the alert is open; the alert's OK button leads to the
 		// city scene.
-		gui.blockBackButton = true;
-		gui.HideRegisterFriendWindow();
-		gui.ShowAlertWindow( errorMessage[ 0 ], errorMessage[ 1 ], OnPushRegisterFriendAcceptOKButton );
+		m_battle_properties.blockBackButton = true;
+		m_battle_properties.HideRegisterFriendWindow();
+		m_battle_properties.ShowAlertWindow( errorMessage[ 0 ], errorMessage[ 1 ], OnPushRegisterFriendAcceptOKButton );
 	}
 	
 	void OnPushRegisterFriendAcceptOKButton()
 	{
-		gui.HideAlertWindow();
+		m_battle_properties.HideAlertWindow();
 		StartCoroutine( "ChangeSceneToCity", 0.3f );
 	}
 	
@@ -583,7 +583,7 @@ public partial class SwipeBattle : MonoBehaviour
 		// 戻るボタンになったので必要ないはずだが一応残しておく
 		if( m_stateGame == GameStat.FriendPoint )
 		{
-			gui.HideRegisterFriendWindow();
+			m_battle_properties.HideRegisterFriendWindow();
 			StartCoroutine( "ChangeSceneToCity", 0.3f );
 		}
 	}
@@ -602,7 +602,7 @@ public partial class SwipeBattle : MonoBehaviour
 			}
 
 			// The helper, if any, is expected in the last slot of playerGeneralDatas.
-			Share.HelperTroopsData hdd = playerGeneralDatas[ playerGeneralDatas.Count - 1 ].i_helperData;
+			Share.HelperTroopsData hdd = PlayerGeneralDataList[ PlayerGeneralDataList.Count - 1 ].i_helperData;
 
 			// With a helper that has a positive friend code, the friend window is shown and the
 			// state moves to FriendPoint so the friend buttons respond; otherwise the game returns
@@ -613,11 +613,11 @@ public partial class SwipeBattle : MonoBehaviour
 
 				if( hdd.isFriend )
 				{
-					gui.ShowRegisteredFriendWindow( hdd, GameDataHolder.Instance.GetFriendshipPoint );
+					m_battle_properties.ShowRegisteredFriendWindow( hdd, GameDataHolder.Instance.GetFriendshipPoint );
 				}
 				else
 				{
-					gui.ShowRegisterFriendWindow( hdd, GameDataHolder.Instance.GetFriendshipPoint );
+					m_battle_properties.ShowRegisterFriendWindow( hdd, GameDataHolder.Instance.GetFriendshipPoint );
 				}
 				GameSet( GameStat.FriendPoint );
 			}

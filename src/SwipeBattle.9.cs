@@ -223,7 +223,7 @@ public partial class SwipeBattle : MonoBehaviour
 					{
 						// remainF stores the group ID of the general in each slot, or 0 for an
 						// empty slot.
-						this.ࠌ.waveData[this.skipWaveResultCount - 1].playerData[i].remainF = this.hfa[i].Id.TroopsNo;
+						this.ࠌ.waveData[this.skipWaveResultCount - 1].playerData[i].remainF = this.PlayerGeneralDataList[i].i_troopsData.TroopsNo;
 					}
 					else
 					{
@@ -264,9 +264,9 @@ public partial class SwipeBattle : MonoBehaviour
 						// stored in place of a group ID, or 0 when there is no helper.
 						if (j == this.hfa.Count - 1)
 						{
-							if (this.hfa[j].i_helperData != null)
+							if (this.PlayerGeneralDataList[j].i_helperData != null)
 							{
-								num = this.hfa[j].i_helperData.CombatPower;
+								num = this.PlayerGeneralDataList[j].i_helperData.CombatPower;
 							}
 							else
 							{
@@ -275,7 +275,7 @@ public partial class SwipeBattle : MonoBehaviour
 						}
 						else
 						{
-							num = this.hfa[j].Id.TroopsNo;
+							num = this.PlayerGeneralDataList[j].i_troopsData.TroopsNo;
 						}
 					}
 					else
@@ -627,7 +627,7 @@ public partial class SwipeBattle : MonoBehaviour
 	string GetStageFilePath()
 	{
 		string text = string.Empty;
-		int stageNo = this.stayProc.stageIndex;
+		int stageNo = this.m_StayProc.stageIndex;
 		// A positive stage number takes priority over the PvP and raid stage files; if none match,
 		// an empty path is returned.
 		if (stageNo > 0)
@@ -680,7 +680,7 @@ public partial class SwipeBattle : MonoBehaviour
 			this.ButtonParameters[0].LimitExceedCount = partyCenter.LimitExceedCount;
 			if (partyCenter.WeaponPara != null)
 			{
-				this.ButtonParameters[0].WeaponNo = partyCenter.WeaponPara.WeaponNo;
+				this.ButtonParameters[0].WeaponNo = partyCenter.WeaponPara.WeaponId;
 			}
 			else
 			{
@@ -700,7 +700,7 @@ public partial class SwipeBattle : MonoBehaviour
 					this.ButtonParameters[num].LimitExceedCount = troopsData.LimitExceedCount;
 					if (troopsData.WeaponPara != null)
 					{
-						this.ButtonParameters[num].WeaponNo = troopsData.WeaponPara.WeaponNo;
+						this.ButtonParameters[num].WeaponNo = troopsData.WeaponPara.WeaponId;
 					}
 					else
 					{
@@ -741,7 +741,7 @@ public partial class SwipeBattle : MonoBehaviour
 					this.ButtonParameters[num].LimitExceedCount = selectHelperData.LimitExceed;
 					if (helperTroops.WeaponPara != null)
 					{
-						this.ButtonParameters[num].WeaponNo = helperTroops.WeaponPara.WeaponNo;
+						this.ButtonParameters[num].WeaponNo = helperTroops.WeaponPara.WeaponId;
 					}
 					else
 					{
@@ -822,9 +822,9 @@ public partial class SwipeBattle : MonoBehaviour
 				playerGeneralData.General = generalParameter;
 				playerGeneralData.GeneralLevel = parameter2;
 				playerGeneralData.Soldier = soldierParameter;
-				playerGeneralData.chargeSkill = this.gameData.GetChargeSkillParameter(soldierParameter.ChargeSkillNo);
-				playerGeneralData.OffenseSkill = this.gameData.GetOffenseSkillParameter(generalParameter.OffenseSkillNo, flag);
-				playerGeneralData.DefenseSkill = this.gameData.GetDefenseSkillParameter(generalParameter.DefenseSkillNo, flag);
+				playerGeneralData.chargeSkill = this.GameDataTable.GetChargeSkillParameter(soldierParameter.ChargeSkillNo);
+				playerGeneralData.OffenseSkill = this.GameDataTable.GetOffenseSkillParameter(generalParameter.OffenseSkillNo, flag);
+				playerGeneralData.DefenseSkill = this.GameDataTable.GetDefenseSkillParameter(generalParameter.DefenseSkillNo, flag);
 				playerGeneralData.enchantWeaponParam = ItemData.GetWeaponParam(this.ButtonParameters[i].WeaponNo);
 				playerGeneralData.Id = array[i];
 				if (i == helperAfterNo && !this.IsPvP() && !this.IsRaid())
@@ -875,7 +875,7 @@ public partial class SwipeBattle : MonoBehaviour
 				playerGeneralData.SpecialAttackParameter = this.gameData.GetSpecialAttackParameter(generalParameter.SpecialAttackNo);
 				if (playerGeneralData.Id != null)
 				{
-					playerGeneralData.UseSPSkillLv = playerGeneralData.Id.SkillLevel;
+					playerGeneralData.UseSPSkillLv = playerGeneralData.i_troopsData.SkillLevel;
 					if (i != 5 && this.hfc < playerGeneralData.UseSPSkillLv)
 					{
 						this.hfc = playerGeneralData.UseSPSkillLv;
@@ -887,8 +887,8 @@ public partial class SwipeBattle : MonoBehaviour
 				}
 				if (playerGeneralData.SpecialAttackParameter != null)
 				{
-					playerGeneralData.chargeSkillList = new GameObject[playerGeneralData.SpecialAttackParameter.EffectParameter.Length];
-					playerGeneralData.strikeEffectList = new GameObject[playerGeneralData.SpecialAttackParameter.EffectParameter.Length];
+					playerGeneralData.chargeSkillList = new GameObject[playerGeneralData.SpecialAttack.EffectParameter.Length];
+					playerGeneralData.strikeEffectList = new GameObject[playerGeneralData.SpecialAttack.EffectParameter.Length];
 					for (int num3 = 0; num3 < playerGeneralData.SpecialAttackParameter.EffectParameter.Length; num3++)
 					{
 						GameData.SpecialAttackEffectParameter specialAttackEffectParameter = playerGeneralData.SpecialAttackParameter.EffectParameter[num3];
@@ -921,7 +921,7 @@ public partial class SwipeBattle : MonoBehaviour
 			}
 		}
 		// If the selected character slot is empty, the selection falls back to slot 0.
-		if (this.hfa[this.gScreen.targetCharacterIndex].General == null)
+		if (this.PlayerGeneralDataList[this.m_battle_properties.targetCharacterIndex].General == null)
 		{
 			this.gScreen.targetCharacterIndex = 0;
 		}
@@ -943,7 +943,7 @@ public partial class SwipeBattle : MonoBehaviour
 		for (int l = 0; l < this.generalSlots.Length; l++)
 		{
 			this.ࡳ[l] = new SwipeBattle.ShowSkillStatusIcon();
-			if (GameDataHolder.Instance.isBuffAllUp && this.hfa[l].General != null)
+			if (GameDataHolder.Instance.isBuffAllUp && this.PlayerGeneralDataList[l].General != null)
 			{
 				this.AddSkillStatusIcon(l, Share.SKILL_STATUS_ICON_TYPE.UP, 1000f);
 			}

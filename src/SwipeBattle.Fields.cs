@@ -211,7 +211,7 @@ public partial class SwipeBattle : MonoBehaviour
 	public float UpdateGameOverTime;
 	public int Combo { get { return m_comboCount; } set { m_comboCount = value; } }
 	public bool isSuccess;
-	public bool isSequenceReady;
+	public bool isSequenceReady = true;		// nothing in the tree lowers it: the end states wait on it before a tap
 	public int _slowTime;
 	public int PartyTargetTime;
 	public int mLastRampartNo;

@@ -61,7 +61,7 @@ public partial class SwipeBattle : MonoBehaviour
 		foreach (ButtonParameter buttonParameter in ButtonParameters) {
 			generalNoList.Add(buttonParameter.GeneralNo);
 		}
-		foreach (WaveManager waveManager in waveManagers) {
+		foreach (WaveManager waveManager in m_WaveManagers) {
 			for (int i = 0; i < waveManager.WaveParameters.Length; i++) {
 				foreach (SwipeSpawnPoint spawnPoint in waveManager.GetSpawnPointList(i + 1)) {
 					foreach (SwipeSpawnPoint.SpawnParameter spawnParam in spawnPoint.SpawnParameters) {
@@ -73,11 +73,11 @@ public partial class SwipeBattle : MonoBehaviour
 			}
 		}
 		foreach (int generalNo in generalNoList) {
-			GameData.GeneralParameter generalParameter = gameData.GetGeneralParameter(generalNo);
+			GameData.GeneralParameter generalParameter = GameDataTable.GetGeneralParameter(generalNo);
 			if (generalParameter == null) {
 				continue;
 			}
-			GameData.SoldierParameter soldierParameter = gameData.GetSoldierParameter(generalParameter.UnitType, 0, false, generalParameter.ModelType, generalParameter.SoldierParamSubIndex);
+			GameData.SoldierParameter soldierParameter = GameDataTable.GetSoldierParameter(generalParameter.UnitType, 0, false, generalParameter.ModelType, generalParameter.SoldierParamSubIndex);
 			if (soldierParameter == null) {
 				continue;
 			}

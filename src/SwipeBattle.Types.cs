@@ -442,7 +442,7 @@ public partial class SwipeBattle : MonoBehaviour
 		public int count;		// 作る数.
 		public int playerNo;		// プレイヤー番号.
 		public int useCount;		// 使った数.
-		public bool bUse;		// 使われたか.
+		public bool bUse { get { return count > 0; } }		// 使われるか(作る数があるか).
 		public List<GameObject> preTroopList = new List<GameObject>();		// 作った物.
 		public List<PreInstancedObject> objectList = new List<PreInstancedObject>();		// 再利用できる部隊(使用中の印つき).
 	}

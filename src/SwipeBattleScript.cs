@@ -28,12 +28,12 @@ public partial class SwipeBattle : MonoBehaviour
                     {
                         pvPEndParam.SetTroops(
                             i,
-                            swipeTroops[i].sortieUnitInfo.TroopsNo,
+                            PlayerGeneralDataList[i].i_troopsData.TroopsNo,
                             swipeTroops[i].sortieUnitInfo.ConsumeDP,
                             swipeTroops[i].sortieUnitInfo.Element,
                             swipeTroops[i].sortieUnitInfo.ExpAddition,
                             (swipeTroops[i].sortieUnitInfo.LevelData != null) ? swipeTroops[i].sortieUnitInfo.LevelData.Level : 0,
-                            swipeTroops[i].sortieUnitInfo.SpecialAttackParam
+                            PlayerGeneralDataList[i].i_troopsData.SpecialAttackParam
                         );
                     }
                     else
@@ -41,12 +41,12 @@ public partial class SwipeBattle : MonoBehaviour
                         // BattleEndParamに設定
                         battleEndParam.SetTroops(
                             i, 
-                            swipeTroops[i].sortieUnitInfo.TroopsNo,
+                            PlayerGeneralDataList[i].i_troopsData.TroopsNo,
                             swipeTroops[i].sortieUnitInfo.ConsumeDP,
                             swipeTroops[i].sortieUnitInfo.Element,
                             swipeTroops[i].sortieUnitInfo.ExpAddition,
                             (swipeTroops[i].sortieUnitInfo.LevelData != null) ? swipeTroops[i].sortieUnitInfo.LevelData.Level : 0,
-                            swipeTroops[i].sortieUnitInfo.SpecialAttackParam
+                            PlayerGeneralDataList[i].i_troopsData.SpecialAttackParam
                         );
                     }
                 }
@@ -60,21 +60,21 @@ public partial class SwipeBattle : MonoBehaviour
                 // outside the arena PvP mode.
                 if (TelretiaOnlineProc.IsEnabled() && !battle.isReplay && !battle.isArenaPvPEnable)
                 {
-                    pvPEndParam.member = onlineDefenseTeamData;
+                    m_EndTimeWork.member = onlineDefenseTeamData;
                 }
-                pvPEndParam.memberHelper = GameDataHolder.Instance.arenaMemberHelper;    // ヘルパー情報
+                m_EndTimeWork.memberHelper = GameDataHolder.Instance.arenaMemberHelper;    // ヘルパー情報
             }
-            else if (swipeTroops[swipeTroops.Count - 1].i_helperData != null)
+            else if (PlayerGeneralDataList[PlayerGeneralDataList.Count - 1].i_helperData != null)
             {
                 selectedHelper = GameDataHolder.Instance.GetSelectedHelper();
 
                 battleEndParam.generalTagCategoryID = selectedHelper.generalTagCategoryID;  // タグカテゴリ
-                battleEndParam.m_nHelperIndex = swipeTroops[swipeTroops.Count - 1].i_helperData.HelperIndex;
+                m_BattleEndParam.m_nHelperIndex = PlayerGeneralDataList[PlayerGeneralDataList.Count - 1].i_helperData.HelperIndex;
                 // Cost, element and level come from the helper slot's sortieUnitInfo, so that slot
                 // must have one whenever helperParam is set.
-                battleEndParam.cost = swipeTroops[swipeTroops.Count - 1].sortieUnitInfo.PLVMaster.Cost;    // 消費DP
-                battleEndParam.element = swipeTroops[swipeTroops.Count - 1].sortieUnitInfo.PLVMaster.ElementType;    // 属性
-                battleEndParam.aidSkill = swipeTroops[swipeTroops.Count - 1].i_helperData.LeaderSkillId; // 補助スキル=助力
+                m_BattleEndParam.cost = PlayerGeneralDataList[PlayerGeneralDataList.Count - 1].i_troopsData.PLVMaster.Cost;    // 消費DP
+                m_BattleEndParam.element = PlayerGeneralDataList[PlayerGeneralDataList.Count - 1].i_troopsData.PLVMaster.ElementType;    // 属性
+                m_BattleEndParam.aidSkill = PlayerGeneralDataList[PlayerGeneralDataList.Count - 1].i_helperData.LeaderSkillId; // 補助スキル=助力
                 battleEndParam.helperLevel = (swipeTroops[swipeTroops.Count - 1].sortieUnitInfo.LevelData != null) ? swipeTroops[swipeTroops.Count - 1].sortieUnitInfo.LevelData.Level : 0;
                 // A helper without LevelData would read as level 0; the report sends -1 in that
                 // case instead.
@@ -82,7 +82,7 @@ public partial class SwipeBattle : MonoBehaviour
                 {
                     battleEndParam.helperLevel = -1;
                 }
-                battleEndParam.janken = swipeTroops[swipeTroops.Count - 1].i_helperData.Janken;// じゃんけんID
+                m_BattleEndParam.janken = PlayerGeneralDataList[PlayerGeneralDataList.Count - 1].i_helperData.Janken;// じゃんけんID
             }
 
             // レポートを作る
@@ -93,7 +93,7 @@ public partial class SwipeBattle : MonoBehaviour
                     if (swipeTroops[i].sortieUnitInfo != null)
                     {
                         // PvP_battleIndex is 1-based, so round N is written to wallParams[N - 1].
-                        pvPEndParam.wallParams[PvP_battleIndex - 1].troops[i].generalNo = swipeTroops[i].sortieUnitInfo.TroopsNo;
+                        m_EndTimeWork.wallParams[PvP_battleIndex - 1].troops[i].generalNo = PlayerGeneralDataList[i].i_troopsData.TroopsNo;
                     }
                     else
                     {
@@ -136,11 +136,11 @@ public partial class SwipeBattle : MonoBehaviour
                     {
                         // A retire is reported with endType 4 and a battle count of 0.
                         pvPEndParam.battleCount = 0;
-                        TelretiaOnlineProc.instance.StartCoroutine(TelretiaOnlineProc._RetirePvpBattle(pvPEndParam, onlineDefenseTeamData, PvpEndResultCallback));
+                        TelretiaOnlineProc.instance.StartCoroutine(TelretiaOnlineProc._RetirePvpBattle(m_EndTimeWork, onlineDefenseTeamData, PvpEndResultCallback));
                     }
                     else
                     {
-                        TelretiaOnlineProc.instance.StartCoroutine(TelretiaOnlineProc._EndPvpBattle(pvPEndParam, onlineDefenseTeamData, PvpEndResultCallback));
+                        TelretiaOnlineProc.instance.StartCoroutine(TelretiaOnlineProc._EndPvpBattle(m_EndTimeWork, onlineDefenseTeamData, PvpEndResultCallback));
                     }
                 }
                 else
@@ -164,15 +164,15 @@ public partial class SwipeBattle : MonoBehaviour
                         if (i == swipeTroops.Count - 1)
                         {
                             // ヘルパーが使われていたらヘルパー
-                            if (swipeTroops[i].i_helperData != null)
-                                id = swipeTroops[i].i_helperData.HelperIndex;
+                            if (PlayerGeneralDataList[i].i_helperData != null)
+                                id = PlayerGeneralDataList[i].i_helperData.HelperIndex;
                             else
                                 id = 0;
                         }
                         else
                         {
                             // 兵が使われていたら兵
-                            id = swipeTroops[i].sortieUnitInfo.TroopsNo;
+                            id = PlayerGeneralDataList[i].i_troopsData.TroopsNo;
                         }
                     }
                     else
@@ -191,7 +191,7 @@ public partial class SwipeBattle : MonoBehaviour
                 // Remaining milliseconds plus battleAddTime, which is added only on this non-PvP
                 // path.
                 battleEndParam.battleTime = (int)(TimeLimit * 1000d) - (int)(elapsedTime * 1000d) + battleAddTime;
-                battleEndParam.m_nWinOrLose = endType;
+                m_BattleEndParam.m_nWinOrLose = endType;
 
                 // In normal raid mode, the bonus point and battle time are taken from TimeLimit
                 // minus debugTimeLimit instead of elapsed time, overriding the values set just
@@ -216,7 +216,7 @@ public partial class SwipeBattle : MonoBehaviour
                     }
                     else
                     {
-                        TelretiaOnlineProc.instance.StartCoroutine(TelretiaOnlineProc.EndBattle(battleEndParam, BattleEndResultCallback));
+                        TelretiaOnlineProc.instance.StartCoroutine(TelretiaOnlineProc.EndBattle(m_BattleEndParam, BattleEndResultCallback));
                     }
                 }
                 else
@@ -407,12 +407,12 @@ public partial class SwipeBattle : MonoBehaviour
 			SwipeTeam team = go.GetComponent<SwipeTeam>();
             team.unitType = generalParam.UnitType;
 			team.PlayerNumber = playerNo;
-            team.TeamTroopsData = param.sortieUnitInfo;
+            team.TeamTroopsData = param.i_troopsData;
 
             if (playerNo == 0)
             {
                 // A player unit takes the GUI's current troop index as its spawn number.
-                team.spawnNum = gui.BattleStartSlotIndex;
+                team.spawnNum = m_battle_properties.BattleStartSlotIndex;
             }
             else
             {
@@ -460,8 +460,8 @@ public partial class SwipeBattle : MonoBehaviour
                 // For the player's own units, these values replace the ones from the soldier and
                 // level steps.
                 team.AttackPower = param.playerGeneralData.Attack;
-                team.RangeAttackPower = param.playerGeneralData.RangeAttack;
-                team.MaxMoveSpeed = param.playerGeneralData.MaxMoveSpeed;
+                team.RangeAttackPower = param.calbedWeaponPram.RangeAttack;
+                team.MaxMoveSpeed = param.calbedWeaponPram.MaxMoveSpeed;
                 team.MoveVelocity = param.playerGeneralData.MoveVelocity;
                 team.ActionCount = param.playerGeneralData.ActionCount;
                 team.MoveInertiaDist = param.playerGeneralData.MoveInertiaDist;
@@ -472,24 +472,24 @@ public partial class SwipeBattle : MonoBehaviour
                 team.attackSqrRadius = team.AttackRadius * team.AttackRadius;
                 team.RangeAttackRadius = param.playerGeneralData.RangeAttackRadius;
                 team.rangeAttackSqrRadius = team.RangeAttackRadius * team.RangeAttackRadius;
-                team.InitVitality(param.playerGeneralData.maxhp);
+                team.InitVitality(param.calbedWeaponPram.maxhp);
 
                 team.AttackDuration = param.playerGeneralData.AttackDuration;
 
                 // ゲーム開始時の武将ステータス
-                team.WeaponElementRevisionGood = param.playerGeneralData.elementRevisionGood;
-                team.WeaponElementRevisionBad = param.playerGeneralData.elementRevisionBad;
-                team.WeaponDamageElementGood = param.playerGeneralData.damageElementGood;
-                team.WeaponDamageElementBad = param.playerGeneralData.damageElementBad;
-                team.WeaponMulLandEffectReduction = param.playerGeneralData.landEffectReduction;
+                team.WeaponElementRevisionGood = param.calbedWeaponPram.elementRevisionGood;
+                team.WeaponElementRevisionBad = param.calbedWeaponPram.elementRevisionBad;
+                team.WeaponDamageElementGood = param.calbedWeaponPram.damageElementGood;
+                team.WeaponDamageElementBad = param.calbedWeaponPram.damageElementBad;
+                team.WeaponMulLandEffectReduction = param.calbedWeaponPram.landEffectReduction;
                 // Copies element by element into the team's existing array. The source must not be
                 // longer than team.WeaponElementParams.
-                for (int i = 0; i < param.playerGeneralData.elements.Length; i++)
+                for (int i = 0; i < param.calbedWeaponPram.elements.Length; i++)
                 {
-                    team.WeaponElementParams[i] = param.playerGeneralData.elements[i];
+                    team.WeaponElementParams[i] = param.calbedWeaponPram.elements[i];
                 }
                 // A new list is built, so changes on the team do not change the general's list.
-                team.WeaponEfficaciousPowerList = new List<SwipeTeam.EfficaciousPower>(param.playerGeneralData.EfficaciousPowerList);
+                team.WeaponEfficaciousPowerList = new List<SwipeTeam.EfficaciousPower>(param.calbedWeaponPram.EfficaciousPowerList);
 
                 // エフェクト
                 if (param.playerGeneralData.WeaponEffParam != null)
@@ -534,7 +534,7 @@ public partial class SwipeBattle : MonoBehaviour
 
             if (team.PlayerNumber == 0)
             {
-                List<AttackEffect> attackEffectList = param.playerGeneralData.refAttackEffects;
+                List<AttackEffect> attackEffectList = param.calbedWeaponPram.refAttackEffects;
                 if (attackEffectList.Count > 0)
                 {
                     foreach (AttackEffect attackEffect in attackEffectList)
@@ -779,7 +779,7 @@ public partial class SwipeBattle : MonoBehaviour
 
             // ボタンが使用可能か更新
             if (generalData.GeneralLevel != null &&
-                (Mathf.Ceil(nSortie) >= generalData.playerGeneralData.CoolTime) &&
+                (Mathf.Ceil(nSortie) >= generalData.calbedWeaponPram.CoolTime) &&
                 !cantSelectTroopsList.Exists(a => a.troopsNo == i))
             {
                 m_battle_properties.troopsSlots[i].isEnabled = true;
@@ -990,7 +990,7 @@ public partial class SwipeBattle : MonoBehaviour
             }
 
             // 攻撃エフェクトのリソースを生成
-            List<AttackEffect> attackEffectList = troopData.playerGeneralData.refAttackEffects;
+            List<AttackEffect> attackEffectList = troopData.calbedWeaponPram.refAttackEffects;
             if (attackEffectList.Count > 0)
             {
                 foreach (AttackEffect attackEffect in attackEffectList)
@@ -1433,7 +1433,7 @@ public partial class SwipeBattle : MonoBehaviour
 
         if (TelretiaOnlineProc.IsEnabled() && !battle.isReplay)
         {
-            gui.LoadBattleBGM(GetBattleBGMName().ToString());
+            m_battle_properties.LoadBattleBGM(GetBattleBGMName().ToString());
             gui.StartBattleBGM();
         }
 
@@ -1497,7 +1497,7 @@ public partial class SwipeBattle : MonoBehaviour
                 {
                     // Slots without a general keep the default entry.
                     gui.battleServer.startSendData.generalInfos[i].generalNo = swipeTroops[i].generalParam.GeneralNo;
-                    gui.battleServer.startSendData.generalInfos[i].level = swipeTroops[i].GeneralLevel.Level;
+                    m_battle_properties.battleServer.startSendData.generalInfos[i].level = PlayerGeneralDataList[i].GeneralLevel.Level;
                 }
             }
 
@@ -1506,7 +1506,7 @@ public partial class SwipeBattle : MonoBehaviour
 
             for (int i = 0; i < gui.battleServer.startSendData.helperInfos.Length; i++)
             {
-                gui.battleServer.startSendData.helperInfos[i].generalNo = gameData.GetHelperTroopsList()[i].TroopsNo;
+                m_battle_properties.battleServer.startSendData.helperInfos[i].generalNo = gameData.GetHelperTroopsList()[i].TroopsNo;
             }
             gui.battleServer.startSendData.instanceID = gui.battleServer.instanceId;   // TelretiaOnlineProcでスレッドで設定する
 
@@ -1521,19 +1521,19 @@ public partial class SwipeBattle : MonoBehaviour
 
             if (IsRaid())
             {
-                gui.battleServer.startSendData.festivalInfo.raidId = ShareRaid.Instance.GetRaidInfo().BossGuardianNo;
-                gui.battleServer.startSendData.festivalInfo.participantCount = ShareRaid.Instance.GetRaidInfo().ParticipantCount;
-                gui.battleServer.startSendData.festivalInfo.raidType = ShareRaid.Instance.GetRaidInfo().RaidMode;
+                m_battle_properties.battleServer.startSendData.festivalInfo.raidId = ShareRaid.Instance.GetRaidInfo().BossGuardianNo;
+                m_battle_properties.battleServer.startSendData.festivalInfo.participantCount = ShareRaid.Instance.GetRaidInfo().ParticipantCount;
+                m_battle_properties.battleServer.startSendData.festivalInfo.raidType = ShareRaid.Instance.GetRaidInfo().RaidMode;
                 // The raid HP, gauge and boss HP values are halved before sending.
-                gui.battleServer.startSendData.festivalInfo.raidHp = ShareRaid.Instance.GetRaidInfo().Hp / 2;
-                gui.battleServer.startSendData.festivalInfo.powerLevel = ShareRaid.Instance.GetRaidInfo().Level;
+                m_battle_properties.battleServer.startSendData.festivalInfo.raidHp = ShareRaid.Instance.GetRaidInfo().Hp / 2;
+                m_battle_properties.battleServer.startSendData.festivalInfo.powerLevel = ShareRaid.Instance.GetRaidInfo().Level;
                 if (ShareRaid.Instance.GetRaidInfo().IsBoss())
                 {
-                    gui.battleServer.startSendData.festivalInfo.spGaugeMax = ShareRaid.Instance.GetRaidInfo().BossPhaseDefineData.ChargeMax;
-                    gui.battleServer.startSendData.festivalInfo.spGaugeCurrent = ShareRaid.Instance.GetRaidInfo().BossPhaseDefineData.ChargeCurrent / 2;
-                    gui.battleServer.startSendData.festivalInfo.spPhaseCurrent = ShareRaid.Instance.GetRaidInfo().BossPhaseDefineData.Phase;
-                    gui.battleServer.startSendData.festivalInfo.spPhaseMax = ShareRaid.Instance.GetRaidInfo().BossPhaseDefineData.PhaseMax;
-                    gui.battleServer.startSendData.festivalInfo.bossCurrentHp = ShareRaid.Instance.GetRaidInfo().BossPhaseDefineData.BossCurrentHp / 2;
+                    m_battle_properties.battleServer.startSendData.festivalInfo.spGaugeMax = ShareRaid.Instance.GetRaidInfo().BossPhaseDefineData.ChargeMax;
+                    m_battle_properties.battleServer.startSendData.festivalInfo.spGaugeCurrent = ShareRaid.Instance.GetRaidInfo().BossPhaseDefineData.ChargeCurrent / 2;
+                    m_battle_properties.battleServer.startSendData.festivalInfo.spPhaseCurrent = ShareRaid.Instance.GetRaidInfo().BossPhaseDefineData.Phase;
+                    m_battle_properties.battleServer.startSendData.festivalInfo.spPhaseMax = ShareRaid.Instance.GetRaidInfo().BossPhaseDefineData.PhaseMax;
+                    m_battle_properties.battleServer.startSendData.festivalInfo.bossCurrentHp = ShareRaid.Instance.GetRaidInfo().BossPhaseDefineData.BossCurrentHp / 2;
                 }
             }
 
@@ -1753,7 +1753,7 @@ public partial class SwipeBattle : MonoBehaviour
             // Offline continues cost a fixed 10.
             gui.coninueJewelCost = 10;
         }
-        gui.isOpenContinue = true;
+        gui.isVisibleContinueWindow = true;
 		gui.HideLoseAnim();
     }
 
@@ -1790,7 +1790,7 @@ public partial class SwipeBattle : MonoBehaviour
                 }
 
                 // サーバーに問い合わせ
-                TelretiaOnlineProc.instance.StartCoroutine(TelretiaOnlineProc.ReqContinue(needJewelCnt, callback));
+                TelretiaOnlineProc.instance.StartCoroutine(TelretiaOnlineProc.ReqContinue(continueCount, callback));
             }
             // オフラインの場合はすぐにコンティニューできる
             else

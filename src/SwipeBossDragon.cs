@@ -24,7 +24,7 @@ public class SwipeBossDragon : SwipeBossBase
 	{
 		// Time left counts down from AttackTime, so later phases are tested first: hit end, then
 		// hit start, then the fire shot.
-		if (BossParameter.AttackTime - AttackTimer >= BossParameter.HitEndTime)
+		if (BossAttackParam.AttackTime - AttackTimer >= BossAttackParam.HitEndTime)
 		{
 			//攻撃判定を停止
 			if (IsHitEnabled)
@@ -54,7 +54,7 @@ public class SwipeBossDragon : SwipeBossBase
 				TargetMovingTime -= Time.deltaTime;
 			}
 		}
-		else if (BossParameter.AttackTime - AttackTimer >= BossParameter.HitStartTime)
+		else if (BossAttackParam.AttackTime - AttackTimer >= BossAttackParam.HitStartTime)
 		{
 			//攻撃判定を有効化
 			if (!IsHitEnabled)
@@ -68,13 +68,13 @@ public class SwipeBossDragon : SwipeBossBase
 				IsHitEnabled = true;
 			}
 		}
-		else if (BossParameter.UseFire && BossParameter.AttackTime - AttackTimer >= BossParameter.FireShotTime)
+		else if (BossAttackParam.UseFire && BossAttackParam.AttackTime - AttackTimer >= BossAttackParam.FireShotTime)
 		{
 			//攻撃判定出現前に火球を飛ばす
 			if (!IsFireOn && AttackCollisionHit)
 			{
 				IsFireOn = true;
-				((SwipeBossFire)AttackCollisionHit).ShotToTarget(AttackPos, BossParameter.HitStartTime - BossParameter.FireShotTime);
+				((SwipeBossFire)AttackCollisionHit).ShotToTarget(AttackPos, BossAttackParam.HitStartTime - BossAttackParam.FireShotTime);
 				AttackEffectSet(EffectTimingType.ShotFire, true);
 				AttackEffectSet(EffectTimingType.ShotFire, false);
 			}
@@ -119,7 +119,7 @@ public class SwipeBossDragon : SwipeBossBase
 					if (CurrentAttackSeqIndex > 0)
 					{
 						//攻撃終了シーケンスへ移行
-						AttackTimer = BossParameter.AttackTime - BossParameter.HitEndTime;
+						AttackTimer = BossAttackParam.AttackTime - BossAttackParam.HitEndTime;
 						AttackStep = EAttackStat.WaitAttack;
 						IsHitEnabled = true;
 						CurrentAttackSeqIndex = CurrentAttackParam.AttackBaseParam.Length - 1;

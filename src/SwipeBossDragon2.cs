@@ -80,7 +80,7 @@ public class SwipeBossDragon2 : SwipeBossBase
 	/// </summary>
 	protected override void CheckHitEnabled()
 	{
-		if (BossParameter.AttackTime - AttackTimer >= BossParameter.HitEndTime)
+		if (BossAttackParam.AttackTime - AttackTimer >= BossAttackParam.HitEndTime)
 		{
 			//攻撃判定を停止
 			if (IsHitEnabled)
@@ -107,7 +107,7 @@ public class SwipeBossDragon2 : SwipeBossBase
 				IsFireOn = false;
 			}
 		}
-		else if (BossParameter.AttackTime - AttackTimer >= BossParameter.HitStartTime)
+		else if (BossAttackParam.AttackTime - AttackTimer >= BossAttackParam.HitStartTime)
 		{
 			if (!IsHitEnabled)
 			{
@@ -140,13 +140,13 @@ public class SwipeBossDragon2 : SwipeBossBase
 				IsHitEnabled = true;
 			}
 		}
-		else if (BossParameter.UseFire && BossParameter.AttackTime - AttackTimer >= BossParameter.FireShotTime)
+		else if (BossAttackParam.UseFire && BossAttackParam.AttackTime - AttackTimer >= BossAttackParam.FireShotTime)
 		{
 			//攻撃判定出現前に火球を飛ばす
 			if (!IsFireOn && AttackCollisionHit)
 			{
 				IsFireOn = true;
-				((SwipeBossFire)AttackCollisionHit).ShotToTarget(GetTarget().TransformComponent.position, BossParameter.HitStartTime - BossParameter.FireShotTime);
+				((SwipeBossFire)AttackCollisionHit).ShotToTarget(GetTarget().TransformComponent.position, BossAttackParam.HitStartTime - BossAttackParam.FireShotTime);
 				AttackEffectSet(EffectTimingType.ShotFire, true);
 				AttackEffectSet(EffectTimingType.ShotFire, false);
 			}
@@ -237,7 +237,7 @@ public class SwipeBossDragon2 : SwipeBossBase
 			// Markers appear staggered by WaitIntroTime / CurrentTargetNum. Each lifetime is
 			// shortened by its own delay, so every marker ends at the same moment. Example: intro
 			// 2, hit 1, 4 targets: 3, 2.5, 2, 1.5.
-			part.startLifetime = CurrentAttackParam.WaitIntroTime + BossParameter.HitStartTime - (CurrentAttackParam.WaitIntroTime / CurrentTargetNum) * i;	
+			part.startLifetime = CurrentAttackParam.WaitIntroTime + BossAttackParam.HitStartTime - (CurrentAttackParam.WaitIntroTime / CurrentTargetNum) * i;	
 			
 			yield return new WaitForSeconds(CurrentAttackParam.WaitIntroTime / CurrentTargetNum);
 		}

@@ -109,7 +109,7 @@ public class SwipeBossKraken : SwipeBossBase
         }
         // Strike spots are armed only in phase 2 of attack 13, the same phase in which
         // AttackCoreProc picked attackPositions.
-        if (this.hre == 13 && this.BossAttackIndex == 2)
+        if (this.BossAttackID == 13 && this.BossAttackIndex == 2)
         {
           for (int index = 0; index < this.attackCount; ++index)
           {
@@ -180,7 +180,7 @@ public class SwipeBossKraken : SwipeBossBase
         this.turnTime -= Time.deltaTime;
       }
     }
-    else if (this.hre == 13 && this.BossAttackIndex == 2 && this.AttackStep == SwipeBossBase.EAttackStat.AttackSeqLoop)
+    else if (this.BossAttackID == 13 && this.BossAttackIndex == 2 && this.AttackStep == SwipeBossBase.EAttackStat.AttackSeqLoop)
     {
       this.attackCount = 0;
       // Half of the time random enemies are used as spots; when the random pick is skipped, or

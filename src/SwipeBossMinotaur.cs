@@ -71,7 +71,7 @@ public class SwipeBossMinotaur : SwipeBossBase
       if (!this.ࠃ.UseFire || (double) this.ࠃ.AttackTime - (double) this.hri < (double) this.ࠃ.FireShotTime || this.hsm || !((UnityEngine.Object) this.hqz != (UnityEngine.Object) null))
         return;
       this.hsm = true;
-      (this.hqz as SwipeBossFire).ShotToTarget(this.GetTarget().TransformComponent.position, this.ࠃ.HitStartTime - this.ࠃ.FireShotTime);
+      (this.AttackCollisionHit as SwipeBossFire).ShotToTarget(this.GetTarget().TransformComponent.position, this.ࠃ.HitStartTime - this.ࠃ.FireShotTime);
       this.AttackEffectSet(SwipeBossBase.EffectTimingType.ShotFire, true);
       this.AttackEffectSet(SwipeBossBase.EffectTimingType.ShotFire, false);
     }
@@ -85,7 +85,7 @@ public class SwipeBossMinotaur : SwipeBossBase
   {
     if (this.qgn.IsBattleEnded())
       return this.GetVitality();
-    if (!this.IsActiveRampartNo(this.qgn.CurrentRampartNo))
+    if (!this.IsActiveRampartNo(this.SwipeBattleScript.CurrentRampartNo))
       return 0.0f;
     UnitBase.DamageData damageData = damage;
     damageData.ikt = this.CalcGuardianSkillReducedDamage(damageData.ikt);
@@ -93,8 +93,8 @@ public class SwipeBossMinotaur : SwipeBossBase
     {
       // Subtracting before multiplying: 20 damage with qfv 5 and qfw 0.8 gives 12, and the buff
       // makes it 6.
-      damageData.ikt -= this.WeaknessPowerDamageReduct;
-      damageData.ikt *= this.WeaknessPowerReductRate;
+      damageData.EDamage -= this.WeaknessPowerDamageReduct;
+      damageData.EDamage *= this.WeaknessPowerReductRate;
     }
     if (this.damageReduced)
       damageData.ikt *= 0.5f;
@@ -105,7 +105,7 @@ public class SwipeBossMinotaur : SwipeBossBase
         this.JumpBackCounter = 0.0f;
         this.ࢯ = 0;
       }
-      this.JumpBackCounter += damageData.ikt;
+      this.JumpBackCounter += damageData.EDamage;
     }
     // Damage is rounded up only after every modifier, so any fraction left still costs at least 1.
     damageData.ikt = Mathf.Ceil(damageData.ikt);
@@ -156,7 +156,7 @@ public class SwipeBossMinotaur : SwipeBossBase
   /// </summary>
   private float MinotaurAddDamage(UnitBase.DamageData damage)
   {
-    if (this.GetStat() == SwipeCharAnim.CharStat.Down || !this.IsActiveRampartNo(this.qgn.CurrentRampartNo) || this.IsDead())
+    if (this.GetStat() == SwipeCharAnim.CharStat.Down || !this.IsActiveRampartNo(this.SwipeBattleScript.CurrentRampartNo) || this.IsDead())
       return 0.0f;
     float vitality = this.GetVitality();
     if (this.PlayerNumber == 1 && damage.EStartImpact)

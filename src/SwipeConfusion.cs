@@ -40,7 +40,7 @@ public class SwipeConfusion : SwipeCharBase
 
 	private void UpdateExplosion()
 	{
-		if(explosionTimer <= 0f || BattleParameter.IsTimeProgress() == false) {
+		if(explosionTimer <= 0f || SwipeBattleScript.IsTimeProgress() == false) {
 			return;
 		}
 		explosionTimer -= Time.deltaTime;
@@ -49,8 +49,8 @@ public class SwipeConfusion : SwipeCharBase
 		}
 		explosionTimer = 0f;
 		float range2 = ExplosionRange * ExplosionRange;
-		List<UnitBase> enemies = BattleParameter.GetUnitList(delegate(UnitBase unit) {
-			return unit.IsAliveEnemy(PlayerNumber) && (BattleParameter.isFlyingBombedTrap || unit.IsIgnoreBombTrap() == false);
+		List<UnitBase> enemies = SwipeBattleScript.GetUnitList(delegate(UnitBase unit) {
+			return unit.IsAliveEnemy(PlayerNumber) && (SwipeBattleScript.isFlyingBombedTrap || unit.IsIgnoreBombTrap() == false);
 		});
 		foreach(UnitBase enemy in enemies) {
 			bool isHit = enemy.IsBoxCollider() ? enemy.BoxHitCheck(TransformComponent.position, range2) : enemy.CheckRangeAttackArea(TransformComponent.position, range2, enemy);

@@ -133,7 +133,7 @@ public partial class SwipeDecoy : SwipeCharBase
 		if(this.GameScript.IsBattleEnded()){ return this.GetVitality(); }
 
 		// 出現状態が変われない場合
-		if(!this.IsActiveRampartNo(this.GameScript.CurrentRampartNo) || this.IsDead()) { return 0.0f; }
+		if(!this.IsActiveRampartNo(this.SwipeBattleScript.CurrentRampartNo) || this.IsDead()) { return 0.0f; }
 
 		// ベース
 		var hp = base.AddDamage(damagedata);

@@ -167,7 +167,7 @@ public class SwipeKing : SwipeCharBase
 				// plays in place.
 				TransformComponent.position = KingTargetPos;
 			}
-			if(this.GameScript.IsRaid() && ShareRaid.Instance.GetRaidInfo().RaidMode == Share.RAID_MODE.RAID) {
+			if(this.SwipeBattleScript.IsRaid() && ShareRaid.Instance.GetRaidInfo().RaidMode == Share.RAID_MODE.RAID) {
 				this.StartRaidWinLoseAnim();
 			}else{
 				// 決着アニメーション再生
@@ -185,7 +185,7 @@ public class SwipeKing : SwipeCharBase
 			|| this.GameScript.GetGameStat() == SwipeBattle.GameStat.TimeOver
 			) {
 			// 決着アニメーション再生
-			if(this.GameScript.IsRaid() && ShareRaid.Instance.GetRaidInfo().RaidMode == Share.RAID_MODE.RAID) {
+			if(this.SwipeBattleScript.IsRaid() && ShareRaid.Instance.GetRaidInfo().RaidMode == Share.RAID_MODE.RAID) {
 				this.StartRaidWinLoseAnim();
 			} else if(this.GetVitality() > 0.0f) {
 				// 一応0の時は発動はなし
@@ -292,7 +292,7 @@ public class SwipeKing : SwipeCharBase
 		if(this.GameScript.IsBattleEnded()){ return this.GetVitality(); }
 
 		// 出現状態が変われない場合
-		if(!this.IsActiveRampartNo(this.GameScript.CurrentRampartNo) || this.IsDead()) { return 0.0f; }
+		if(!this.IsActiveRampartNo(this.SwipeBattleScript.CurrentRampartNo) || this.IsDead()) { return 0.0f; }
 
 		// Matching reductions are added together: an entry applies when its unit type is NONE or
 		// equals the attacker's type, and its element is NONE or equals the hit's element.
@@ -327,8 +327,8 @@ public class SwipeKing : SwipeCharBase
 		}
 		// With invincibility on, a lethal hit leaves the king at 1 HP. Because of the round-up
 		// below, this applies only when vitality is a whole number.
-		if(	this.GameScript.tutorial != null
-			&&	this.GameScript.tutorial.IsKingInvincible()
+		if(	this.SwipeBattleScript.tutorial != null
+			&&	this.SwipeBattleScript.tutorial.IsKingInvincible()
 			&& damagedata.EDamage >= this.GetVitality()
 			)
 		{
@@ -437,7 +437,7 @@ public class SwipeKing : SwipeCharBase
     public override void SetHPGauge()
     {
         if (HPGauge == null) {
-            this.HPGauge = this.GameScript.m_battle_properties.AddHPGaugeKing(
+            this.HPGauge = this.SwipeBattleScript.m_battle_properties.AddHPGaugeKing(
 				this.GetVitality() / this.GetMaxVitality(),
 			this.TransformComponent.position,
 			this.GameScript.GetHPGaugeColor(this.PlayerNumber,this.ElementType)
@@ -562,7 +562,7 @@ public class SwipeKing : SwipeCharBase
 			// During the win sequence the goal is 18 units past the camera's z.
 			pos.z = this.GameScript.GetCameraPos().z + 18.0f;
 		}else if(this.GameScript.IsTeamBattle()) {
-			pos.z = this.GameScript.forbiddenArea.GetBorderline() + this.DetectTeamLengthMiddle;
+			pos.z = this.SwipeBattleScript.forbiddenArea.GetBorderline() + this.DetectTeamLengthMiddle;
 		}else if(this.GameScript.IsInvasionBattle()) {
 			SwipeCharBase boss = this.GameScript.GetBoss(1, false);
 			if(boss != null){
@@ -769,7 +769,7 @@ public class SwipeKing : SwipeCharBase
 
 	// キング負けアニメーション
 	public void StartLoseAnim() {
-		if(this.GameScript.IsRaid() && ShareRaid.Instance.GetRaidInfo().RaidMode == Share.RAID_MODE.RAID) {
+		if(this.SwipeBattleScript.IsRaid() && ShareRaid.Instance.GetRaidInfo().RaidMode == Share.RAID_MODE.RAID) {
 			this.StartRaidWinLoseAnim();
 		}else if(this.GetVitality() > 0.0f){
 			this.ChangeAnimation(KingAnimNum.Lose);

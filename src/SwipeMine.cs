@@ -137,9 +137,9 @@ public partial class SwipeMine : SwipeCharBase
                 // SE
                 SoundPlayer.Instance.PlaySE("SE_156", false, true);
 
-                if (BattleParameter.tutorial != null)
+                if (SwipeBattleScript.tutorial != null)
                 {
-                    BattleParameter.tutorial.StartCheck_ExplosionMine();
+                    SwipeBattleScript.tutorial.StartCheck_ExplosionMine();
                 }
 
                 // 再起動までの時間

@@ -67,7 +67,7 @@ public partial class SwipeObstacle : SwipeCharBase
         mObstacleCrashObject.transform.rotation = transform.rotation;
 
         // 配置
-        BattleParameter.forbiddenArea.ChangeForbiddenPosition(BattleParameter.forbiddenArea.myTransform.position, this, true);
+        SwipeBattleScript.forbiddenArea.ChangeForbiddenPosition(SwipeBattleScript.forbiddenArea.myTransform.position, this, true);
         // ターゲットから外す
         BattleParameter.CheckRemoveAllTarget(this);
 
@@ -76,7 +76,7 @@ public partial class SwipeObstacle : SwipeCharBase
 
         // The drop is shown last, after the fence is released from the forbidden field and units
         // are pushed out.
-        BattleParameter.ShowDropItem(DropItemData, Position, this);
+        SwipeBattleScript.ShowDropItem(DropItemData, Position, this);
     }
 
     public override Vector3 GetHPGaugeOffset()

@@ -54,7 +54,7 @@ public partial class SwipeRampart : SwipeCharBase
     {
         CharUpdate();
 
-        if (BattleParameter.bStart)
+        if (SwipeBattleScript.bStart)
         {
             DefenseSkillUpdate();
         }
@@ -75,7 +75,7 @@ public partial class SwipeRampart : SwipeCharBase
         float restVit = 0f;
         List<UnitBase> list = null;
         
-        if (BattleParameter.forbiddenArea.isCheckObstacle)
+        if (SwipeBattleScript.forbiddenArea.isCheckObstacle)
         {
             // Lists living enemy-side units still standing in this rampart section; when obstacle
             // checking is off, obstacles and walls do not count.
@@ -100,7 +100,7 @@ public partial class SwipeRampart : SwipeCharBase
 
             // On a story stage where the last gate must not fall, crash damage is capped so
             // vitality ends at one.
-            if (BattleParameter.tutorial != null && BattleParameter.mLastRampartNo == RampartNo && BattleParameter.tutorial.IsLastRampartNotDie() && atk.EDamage >= GetVitality())
+            if (SwipeBattleScript.tutorial != null && SwipeBattleScript.mLastRampartNo == RampartNo && SwipeBattleScript.tutorial.IsLastRampartNotDie() && atk.EDamage >= GetVitality())
             {
                 atk.EDamage = GetVitality() - 1;
             }
@@ -176,20 +176,20 @@ public partial class SwipeRampart : SwipeCharBase
     void HPGaugeCallBack()
     {
         // Both divisions are floats, so a gate at 30 of 120 shows 0.25.
-        BattleParameter.gui.bossGaugeLerp   = GetVitality() / MaxVitality;
-        BattleParameter.gui.bossGaugeType = GUI_BattleB_Properties.LifeGaugeType.NORMAL;
-        BattleParameter.gui.bossElement     = ElementType;
+        SwipeBattleScript.m_battle_properties.bossGaugeLerp   = GetVitality() / MaxVitality;
+        SwipeBattleScript.m_battle_properties.bossGaugeType = GUI_BattleB_Properties.LifeGaugeType.NORMAL;
+        SwipeBattleScript.m_battle_properties.bossElement     = ElementType;
 
         if (BattleParameter.mLastRampartNo == RampartNo)
         {
-            BattleParameter.gui.bossName = "最終城壁";
+            SwipeBattleScript.m_battle_properties.bossName = "最終城壁";
         }
         else
         {
-            BattleParameter.gui.bossName = "第" + RampartNo + "城壁";
+            SwipeBattleScript.m_battle_properties.bossName = "第" + RampartNo + "城壁";
         }
 
-        BattleParameter.gui.ShowLifeGauge(true, () => { });
+        SwipeBattleScript.m_battle_properties.ShowLifeGauge(true, () => { });
     }
 
     public override void UpdateHPGauge()
@@ -198,7 +198,7 @@ public partial class SwipeRampart : SwipeCharBase
         // The gate writes the shared bar rate only when no live boss owns it, or in team battles.
         if (BattleParameter.IsTeamBattle() || boss == null || boss.IsDead())
         {
-            BattleParameter.gui.bossGaugeLerp = GetVitality() / MaxVitality;
+            SwipeBattleScript.m_battle_properties.bossGaugeLerp = GetVitality() / MaxVitality;
         }
     }
 
@@ -301,7 +301,7 @@ public partial class SwipeRampart : SwipeCharBase
     {
         if (DefenseSkillID > 0)
         {
-            var defense_skill_parameter = BattleParameter.GameDataTable.GetDefenseSkillParameter(DefenseSkillID);
+            var defense_skill_parameter = SwipeBattleScript.GameDataTable.GetDefenseSkillParameter(DefenseSkillID);
             foreach (var effectParam in defense_skill_parameter.EffectParameter)
             {
                 if (effectParam.EffectType != GameData.DEFENSE_SKILL_EFFECT_TYPE.STATION_UNIT) continue;
@@ -389,8 +389,8 @@ public partial class SwipeRampart : SwipeCharBase
                 // Struct copy; the soldiers are added to its shared list and the copy is written
                 // back below.
                 var defUnit = mDefenseUnitList[UseData[ui]];
-                var param = BattleParameter.GameDataTable.GetGeneralParameter(defUnit.ParameterNo);
-                var soldier = BattleParameter.GameDataTable.GetSoldierParameter(param.UnitType, PlayerNumber, false, param.ModelType, param.SoldierParamSubIndex);
+                var param = SwipeBattleScript.GameDataTable.GetGeneralParameter(defUnit.ParameterNo);
+                var soldier = SwipeBattleScript.GameDataTable.GetSoldierParameter(param.UnitType, PlayerNumber, false, param.ModelType, param.SoldierParamSubIndex);
                 
                 foreach (var currentSPObj in information[ui])
                 {

@@ -76,7 +76,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				//	ローカルのプレイヤデータを変更
 				Share.SharePlayerData	playerData	= SharePlayerDB.Instance.GetPlayerData();
 				//	ローカルのバラックデータを変更
-				Share.BarracksData		barracksData	= ShareFactoryDB.Instance.GetBarracksData();
+				Share.BarracksData		barracksData	= ShareFactoryDB.INSTANCE.GetBarracksData();
 
 				//	ジュエルを使用
 				int	jewelCountForRemainingTime	= ShareShop.Instance.GetFactoryLevelUpRequireJewel( barracksData.LevelUpEndTime - ShareTime.Now );
@@ -86,7 +86,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				playerData.SetJewel( playerData.jewel - jewelCountForRemainingTime );
 
 				//	バラックのアクティブ化
-				ShareFactoryDB.Instance.NotifyCompleteBarracksLevelUp( SELDANOR.Barracks.getLevel() );
+				ShareFactoryDB.INSTANCE.NotifyCompleteBarracksLevelUp( SELDANOR.Barracks.getLevel() );
 				//	バラックのレベルアップ通知を削除
 				if( SELDANOR.Save.chkKV( "BarrackLevelup" ) ) {
 					// A skip finishes the upgrade at once, so the completion notification
@@ -166,7 +166,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				//	ローカルのプレイヤデータを変更
 				Share.SharePlayerData	playerData	= SharePlayerDB.Instance.GetPlayerData();
 				//	ローカルの防衛データを変更
-				Share.DefenseData		defenseData	= ShareFactoryDB.Instance.GetDefenseData();
+				Share.DefenseData		defenseData	= ShareFactoryDB.INSTANCE.GetDefenseData();
 				//	コストを使用
 				playerData.SetGold( playerData.gold - defenseData.NeedGold );
 
@@ -175,7 +175,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				//	ディフェンスの残り時間を開始
 				defenseData.StartLevelUp( endTime );
 				//	防衛のアクティブ化
-				ShareFactoryDB.Instance.NotifyStartDefenseLevelUp();
+				ShareFactoryDB.INSTANCE.NotifyStartDefenseLevelUp();
 				//	防衛のレベルアップ通知
 				if( SELDANOR.Notification.getEnabled() ) {
 					// getLevelUpTime is in server Unix seconds; adding the server time span shifts
@@ -257,7 +257,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				//	ローカルのプレイヤデータを変更
 				Share.SharePlayerData	playerData	= SharePlayerDB.Instance.GetPlayerData();
 				//	ローカルの防衛データを変更
-				Share.DefenseData		defenseData	= ShareFactoryDB.Instance.GetDefenseData();
+				Share.DefenseData		defenseData	= ShareFactoryDB.INSTANCE.GetDefenseData();
 
 				//	ジュエルを使用
 				int	jewelCountForRemainingTime	= ShareShop.Instance.GetFactoryLevelUpRequireJewel( defenseData.LevelUpEndTime - ShareTime.Now );
@@ -266,7 +266,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				playerData.SetJewel( playerData.jewel - jewelCountForRemainingTime );
 
 				//	防御のアクティブ化
-				ShareFactoryDB.Instance.NotifyCompleteDefenseLevelUp( SELDANOR.Defense.getLevel() );
+				ShareFactoryDB.INSTANCE.NotifyCompleteDefenseLevelUp( SELDANOR.Defense.getLevel() );
 				//	防衛のレベルアップ通知を削除
 				if( SELDANOR.Save.chkKV( "DefenseLevelup" ) ) {
 					var id = SELDANOR.Save.getKV( "DefenseLevelup" );
@@ -342,7 +342,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				//	ローカルのデータを変更
 				Share.SharePlayerData	playerData	= SharePlayerDB.Instance.GetPlayerData();
 				//	ローカルの研究データを変更
-				Share.PlantData			plantData	= ShareFactoryDB.Instance.GetPlantData();
+				Share.PlantData			plantData	= ShareFactoryDB.INSTANCE.GetPlantData();
 				//	サーバから受信した時刻データをクライアント時刻に合わせる
 				System.DateTime	endTime = UnixTimeToSystemDate( SELDANOR.Plant.getLevelUpTime() );
 				//	コストを使用
@@ -350,7 +350,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				//	プラントの残り時間を開始
 				plantData.StartLevelUp( endTime );
 				//	研究のアクティブ化
-				ShareFactoryDB.Instance.NotifyStartPlantLevelUp();
+				ShareFactoryDB.INSTANCE.NotifyStartPlantLevelUp();
 				//	研究のレベルアップ通知
 				if( SELDANOR.Notification.getEnabled() ) {
 					var time = SELDANOR.Plant.getLevelUpTime() + (long)ShareTime.GetSvTimeSpan().TotalSeconds;
@@ -425,14 +425,14 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				//	ローカルのデータを変更
 				Share.SharePlayerData	playerData	= SharePlayerDB.Instance.GetPlayerData();
 				//	ローカルの研究データを変更
-				Share.PlantData			plantData	= ShareFactoryDB.Instance.GetPlantData();
+				Share.PlantData			plantData	= ShareFactoryDB.INSTANCE.GetPlantData();
 				
 				//	ジュエルを使用
 				int	jewelCountForRemainingTime	= ShareShop.Instance.GetFactoryLevelUpRequireJewel( plantData.LevelUpEndTime - ShareTime.Now );
 				playerData.SetJewel( playerData.jewel - jewelCountForRemainingTime );
 
 				//	研究のアクティブ化
-				ShareFactoryDB.Instance.NotifyCompletePlantLevelUp( SELDANOR.Plant.getLevel() );
+				ShareFactoryDB.INSTANCE.NotifyCompletePlantLevelUp( SELDANOR.Plant.getLevel() );
 				//	研究のレベルアップ通知を削除
 				if( SELDANOR.Save.chkKV( "PlantLevelup" ) ) {
 					var id = SELDANOR.Save.getKV( "PlantLevelup" );
@@ -509,7 +509,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			}
 			else {
 				//	ローカルの研究データを変更
-				Share.PlantData	plantData	= ShareFactoryDB.Instance.GetPlantData();
+				Share.PlantData	plantData	= ShareFactoryDB.INSTANCE.GetPlantData();
 				// The client start time is saved as DateTime.ToBinary text, so it has to be read
 				// back with DateTime.FromBinary.
 				SELDANOR.Save.setKV("PlanProductGdnStartTime", ShareTime.Now.ToBinary().ToString());
@@ -522,12 +522,12 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 					productionState:Share.PlantData.ProductionState.PRODUCING
 				);
 				//	プラントのアクティブ化
-				ShareFactoryDB.Instance.NotifyStartPlantResearch(true);
+				ShareFactoryDB.INSTANCE.NotifyStartPlantResearch(true);
 				// The crystal is deleted locally only after the server has accepted the request,
 				// and it is also dropped from the new-crystal list so that no stale uid stays
 				// flagged; town counts are refreshed afterwards.
 				ShareItemDB.instance.DeleteCrystal(discardedCrystal);
-				ShareFlagDB.instance.GetNewCrystalUidList().Remove(discardedCrystal.crystalUid);
+				ShareFlagDB.Instance.GetNewCrystalUidList().Remove(discardedCrystal.crystalUid);
 				UpdateTownCountProperties();
 				//	研究の完了通知
 				if( SELDANOR.Notification.getEnabled() ) {
@@ -605,7 +605,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			}
 			else {
 				//	ローカルの研究データを変更
-				Share.PlantData	plantData	= ShareFactoryDB.Instance.GetPlantData();
+				Share.PlantData	plantData	= ShareFactoryDB.INSTANCE.GetPlantData();
 				// The key is PlanProductMtrlStartTime; the save store is matched by exact key
 				// text, so both this key and PlanProductGdnStartTime must keep their current
 				// spelling.
@@ -619,9 +619,9 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 					productionState:Share.PlantData.ProductionState.PRODUCING
 				);
 				//	プラントのアクティブ化
-				ShareFactoryDB.Instance.NotifyStartPlantResearch(false);
+				ShareFactoryDB.INSTANCE.NotifyStartPlantResearch(false);
 				ShareItemDB.instance.DeleteCrystal(discardedCrystal);
-				ShareFlagDB.instance.GetNewCrystalUidList().Remove(discardedCrystal.crystalUid);
+				ShareFlagDB.Instance.GetNewCrystalUidList().Remove(discardedCrystal.crystalUid);
 				UpdateTownCountProperties();
 				//	研究の完了通知
 				if (SELDANOR.Notification.getEnabled())

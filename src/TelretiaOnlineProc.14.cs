@@ -62,7 +62,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
     // The jewel cost comes from the time still left, so it is read before Complete is called on
     // the same production info. For example, with 120 seconds left, the jewels charged are
     // whatever the shop returns for 120.
-    int requireJewel = ShareShop.Instance.GetProductCompleteRequireJewel(plantData.GetProductInfo(isGuardian).EndDate - ShareTime.NowTime);
+    int requireJewel = ShareShop.Instance.GetProductCompleteRequireJewel(plantData.GetProductInfo(isGuardian).EndDate - ShareTime.Now);
     playerData.SetJewel(playerData.jewel - requireJewel);
     plantData.GetProductInfo(isGuardian).Complete();
     ShareFactoryDB.Instance.NotifyCompletePlantResearch(isGuardian);

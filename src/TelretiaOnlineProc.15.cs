@@ -74,7 +74,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
         else
         {
             // 保持
-            var castleData = ShareFactoryDB.Instance.GetCastleData();
+            var castleData = ShareFactoryDB.INSTANCE.GetCastleData();
             // Local castle data is updated only after the server accepted the change, so a failed
             // call leaves the old region in place.
             castleData.CastleSize = (Share.AREA)homeTown;

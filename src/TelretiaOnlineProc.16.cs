@@ -594,7 +594,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 
 			Share.SharePlayerData player = SharePlayerDB.Instance.GetPlayerData();
 			// The jewel count comes from the server's value, replacing any local deduction.
-			player.SetJewel( result2.nJewel );
+			player.SetJewel( result2.jewel );
 		}
 
 		_funcDone(result);

@@ -447,7 +447,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 
 					uid = new int[1] { ngtd.Uid };
 
-					ShareTroopsDB.ࡉ.DeleteTroopsData(uid[0]);
+					ShareTroopsDB.Instance.DeleteTroopsData(uid[0]);
 				}
 			}
 

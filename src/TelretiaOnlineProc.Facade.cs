@@ -212,7 +212,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 
 	public static System.DateTime GetLastTime( System.DateTime nextTime )
 	{
-		System.DateTime lastNowTimeInt = ShareTime.qbn;
+		System.DateTime lastNowTimeInt = ShareTime.Now;
 		// Returns the earlier of ShareTime.qbn and nextTime. When the two are equal, nextTime is
 		// returned.
 		if ( lastNowTimeInt.CompareTo( nextTime ) < 0 )
@@ -276,10 +276,10 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			else
 			{
 				SharePlayerData playerData = SharePlayerDB.Instance.GetPlayerData();
-				BarracksData barracksData = ShareFactoryDB.Instance.GetBarracksData();
+				BarracksData barracksData = ShareFactoryDB.INSTANCE.GetBarracksData();
 				playerData.SetGold( playerData.gold - barracksData.NeedGold );
 				barracksData.StartLevelUp( UnixTimeToSystemDate( SELDANOR.Barracks.getLevelUpTime() ) );
-				ShareFactoryDB.Instance.NotifyStartBarracksLevelUp();
+				ShareFactoryDB.INSTANCE.NotifyStartBarracksLevelUp();
 			}
 			break;
 		}
@@ -314,7 +314,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			return null;
 		}
 
-		var troopsInfo = ShareTroopsDB.ࡉ.GetTroopsInfoByNo( troopsNo );
+		var troopsInfo = ShareTroopsDB.Instance.GetTroopsInfoByNo( troopsNo );
 		if ( troopsInfo != null )
 		{
 			return new TroopsData( troopsNo );

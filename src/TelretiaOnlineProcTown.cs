@@ -21,7 +21,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour< TelretiaOnline
 		// Party numbers are 1-based, so index 0 is sent as party 1.
 		for ( int i = 0; i < ShareTroopsDB.instance.GetParties().Length; i++ )
 		{
-			long troopsUid = GetuIdx( ShareTroopsDB.instance.GetParties()[ i ].LeaderTroopsUid, uIdxType.TROOPS ); //TroopsMasterUid
+			long troopsUid = GetuIdx( ShareTroopsDB.Instance.GetParties()[ i ].LeaderTroopsUid, uIdxType.TROOPS ); //TroopsMasterUid
 			long hostUid = GetuIdx( ShareTroopsDB.instance.GetParties()[ i ].GetSubTroopsUid( 0 ), uIdxType.TROOPS ); //  host
 			long support1Uid = GetuIdx( ShareTroopsDB.instance.GetParties()[ i ].GetSubTroopsUid( 1 ), uIdxType.TROOPS );	//	객원1
 			long support2Uid = GetuIdx( ShareTroopsDB.instance.GetParties()[ i ].GetSubTroopsUid( 2 ), uIdxType.TROOPS );	//	객원2
@@ -56,7 +56,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour< TelretiaOnline
 		}
 
 		// The main party index is 0-based locally and 1-based on the server, so index 0 becomes 1.
-		partyList.setMainPartyNo( ShareFactoryDB.Instance.GetCastleData().campPartyIndex + 1 );		//	대표 공격 편성 인덱스
+		partyList.setMainPartyNo( ShareFactoryDB.INSTANCE.GetCastleData().campPartyIndex + 1 );		//	대표 공격 편성 인덱스
 
 		while ( true )
 		{

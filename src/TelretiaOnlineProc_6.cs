@@ -14,7 +14,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
         Share.SERVER_CODE resultCode = Share.SERVER_CODE.OK;
         Share.SERVER_TITLE_CODE serverCode = Share.SERVER_TITLE_CODE.OK;
 
-        var castleData = ShareFactoryDB.Instance.GetCastleData();
+        var castleData = ShareFactoryDB.INSTANCE.GetCastleData();
         // The NG-letter check runs before the empty check. An empty name therefore reports
         // NOT_INPUT only when IsNG accepts the empty string.
         if (LetterCheck.IsNG(userName))
@@ -219,7 +219,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
             else
             {
                 // 保持
-                var castleData = ShareFactoryDB.Instance.GetCastleData();
+                var castleData = ShareFactoryDB.INSTANCE.GetCastleData();
                 castleData.CF_NAME = userName;
 
                 isProfileSetted = true;

@@ -83,7 +83,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
             else
             {
                 // 保持
-                var castleData = ShareFactoryDB.Instance.GetCastleData();
+                var castleData = ShareFactoryDB.INSTANCE.GetCastleData();
                 // isSelectedAreaBattleModel is set only after the server confirms the change.
                 castleData.CastleSize = (Share.AREA)_homeTown;
                 isSelectedAreaBattleModel = true;

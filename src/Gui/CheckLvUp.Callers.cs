@@ -8,19 +8,19 @@ namespace Gui
 		/// <summary>the barracks' next level row</summary>
 		BarracksLevelInformation NextBarracksLevelInfo
 		{
-			get { return ShareFactoryDB.Instance.GetBarracksLevelInfoByLevel(ShareFactoryDB.Instance.GetBarracksData().CurrentLevel + 1); }
+			get { return ShareFactoryDB.INSTANCE.GetBarracksLevelInfoByLevel(ShareFactoryDB.INSTANCE.GetBarracksData().CurrentLevel + 1); }
 		}
 	}
 
 	public partial class CheckDefenseLvUp
 	{
 		/// <summary>the defense facility (its durability now and at the next level)</summary>
-		DefenseData BarrierLevelInfo { get { return ShareFactoryDB.Instance.GetDefenseData(); } }
+		DefenseData BarrierLevelInfo { get { return ShareFactoryDB.INSTANCE.GetDefenseData(); } }
 	}
 
 	public partial class CheckPlantLvUp
 	{
 		/// <summary>the plant (the crystal level it refines now and at the next level)</summary>
-		PlantData PlantLevelInfo { get { return ShareFactoryDB.Instance.GetPlantData(); } }
+		PlantData PlantLevelInfo { get { return ShareFactoryDB.INSTANCE.GetPlantData(); } }
 	}
 }

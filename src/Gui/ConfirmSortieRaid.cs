@@ -164,7 +164,7 @@ namespace Gui
 			gameObject.SetActive(true);
 
 			// 城情報.
-			Share.CastleData castle = ShareFactoryDB.Instance.GetCastleData();
+			Share.CastleData castle = ShareFactoryDB.INSTANCE.GetCastleData();
 
 			// Cleared so the next page-change event is treated as the first one and is not
 			// animated.
@@ -249,7 +249,7 @@ namespace Gui
 				//カレントビューにスワイプ方向に描画すべきパーティが存在しない場合はタップSE鳴らさない.
 				if (dir == kgGesture.Direction.left){
 					pageop = 1;
-					Share.CastleData castle = ShareFactoryDB.Instance.GetCastleData();
+					Share.CastleData castle = ShareFactoryDB.INSTANCE.GetCastleData();
 					// A left swipe moves forward. On the last page, no tap sound plays.
 					if (castle.partyNum <= pageIndicator.currentIndex){
 						bTap = false;

@@ -165,7 +165,7 @@ namespace Gui
 
 				if (this.sortTypes[this.currentSortType] == Share.SORT_TYPE.TROOPS_TYPE)
 				{
-					exploreHelperInfo.unitSimpleView.showParameter(ShareTroopsDB.instance.TroopsTypeStr(hirEvt.unitInfo.troopsUnitInfo.cost_up_cat));
+					exploreHelperInfo.unitSimpleView.showParameter(ShareTroopsDB.Instance.TroopsTypeStr(hirEvt.unitInfo.troopsUnitInfo.cost_up_cat));
 				}
 				else if (this.sortTypes[this.currentSortType] == Share.SORT_TYPE.ATTACK)
 				{

@@ -336,7 +336,7 @@ namespace Gui
             foreach (UISprite mog in this.mogList)
             {
                 // The sprites show when the facility can level up or is already at maximum level.
-                mog.gameObject.SetActive(this.factoryBaseData.CanLevelUp || this.factoryBaseData.IsMaximumLevel);
+                mog.gameObject.SetActive(this.factoryBaseData.CanLevelUp || this.factoryBaseData.IsNextLevelNone);
             }
         }
     }

@@ -191,7 +191,7 @@ namespace Gui
                     }
                 }
             }
-            else if (this.ProductInfo.State == Share.PlantData.ProductionState.COMPLETE)
+            else if (this.ProductInfo.State == Share.PlantData.ProductionState.NONE)
             {
                 this.Button.state = HomeBtSubWithTimeProc.State.none;
             }

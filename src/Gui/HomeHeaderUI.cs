@@ -163,7 +163,7 @@ namespace Gui
                 CastleData castle = ShareFactoryDB.Instance.GetCastleData();
                 // Once the castle reaches the top rank, the fill is forced full and the label
                 // turns red, because there is no next threshold left to show.
-                bool isMaxLevel = ShareFactoryDB.Instance.GetMaxCastleRank() <= castle.Rank;
+                bool isMaxLevel = ShareFactoryDB.INSTANCE.GetMaxCastleRank() <= castle.Rank;
 
                 label.text  = castle.Rank.ToString();
                 label.color = isMaxLevel ? Color.red : Color.white;

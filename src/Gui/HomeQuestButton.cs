@@ -105,7 +105,7 @@ namespace Gui
 		private void updateStaminaInfo()
 		{
 			SharePlayerData player = SharePlayerDB.Instance.GetPlayerData();
-			int staminaMax = ShareFactoryDB.Instance.GetCastleData().MaxStamina;
+			int staminaMax = ShareFactoryDB.INSTANCE.GetCastleData().MaxStamina;
 			// Stamina above the maximum, for example from items, is drawn in cyan.
 			Color col = (player.Stamina <= staminaMax) ? Color.white : Color.cyan;
 			staminaText.text = string.Format("{0}{1}[-]/{2}", evrovel.unity.Utils.UILabelColorText(col), player.Stamina, staminaMax);

@@ -74,8 +74,8 @@ namespace Gui {
 			ShareItemDB.Instance.dummyData = dummyData;
 			ShareSkillDB.Instance.dummyData = dummyData;
 			ShareTroopsDB.Instance.dummyData = dummyData;
-			ShareFactoryDB.current.shareDummyData = dummyData;
-			SharePlayerDB.current.DummyData = dummyData;
+			ShareFactoryDB.INSTANCE.shareDummyData = dummyData;
+			SharePlayerDB.Instance.DummyData = dummyData;
 			ShareGacha.instance.dummyData = dummyData;
 			ShareFlagDB.Instance.dummyData = dummyData;
 			ShareMessageBox.Instance.DummyData = dummyData;

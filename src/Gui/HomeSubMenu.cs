@@ -182,7 +182,7 @@ namespace Gui
 				case HomeButtonType.editParty:
 					{
 						var editParty = mainCtrl.getContents<GUI_TownB_EditParty>();
-						editParty.show(ShareFactoryDB.Instance.GetCastleData().campPartyIndex, false);
+						editParty.show(ShareFactoryDB.INSTANCE.GetCastleData().campPartyIndex, false);
 					}
 					break;
 

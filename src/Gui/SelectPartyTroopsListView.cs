@@ -40,7 +40,7 @@ namespace Gui
 			selectInfo = info;
 			_partyTroopsUids = info._mTroopParty2.GetTroopsUids();
 			_placedViews = new GUI_TownB_UnitSimpleView[_partyTroopsUids.Length];
-			CastleData castleData = ShareFactoryDB.Instance.GetCastleData();
+			CastleData castleData = ShareFactoryDB.INSTANCE.GetCastleData();
 			MaxCost = castleData.BarracksMaxSpace;
 			UsedCost = info._mTroopParty2.GetCost(info._mSlot2);
 			// A leader uid of 0 means the party has no leader yet, which makes slot 0 unremovable

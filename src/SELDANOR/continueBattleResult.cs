@@ -27,8 +27,5 @@ namespace SELDANOR
 				return this.getInt("continueNum");
 			}
 		}
-
-		// keys of this answer that the callers read (see /work/requests/server-notes.md)
-		public int nJewel { get { return getInt("nJewel"); } }
 	}
 }

@@ -24,7 +24,7 @@ namespace Share
 	public partial class DefenseInformation
 	{
 		/// <summary>the walls' base durability: the defense facility's at its level</summary>
-		public int hp { get { return ShareFactoryDB.Instance.GetDefenseData().DefenseGrade; } }
+		public int hp { get { return ShareFactoryDB.INSTANCE.GetDefenseData().DefenseGrade; } }
 	}
 
 	public partial class BarracksLevelInformation

@@ -223,7 +223,7 @@ namespace Share
 				up1
 			};
 			this.m_resultComment = comments;
-			GameDataHolder.Instance.SetBattleResult (true, this.m_battleResult, ShareFactoryDB.Instance.GetCastleData ().Rank);
+			GameDataHolder.Instance.SetBattleResult (true, this.m_battleResult, ShareFactoryDB.INSTANCE.GetCastleData ().Rank);
 		}
 		
 		

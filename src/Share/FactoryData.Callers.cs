@@ -24,7 +24,7 @@ namespace Share
 		/// <summary>the facility's level table</summary>
 		FactoryLevelInformation[] GetLevelInfos()
 		{
-			ShareFactoryDB db = ShareFactoryDB.Instance;
+			ShareFactoryDB db = ShareFactoryDB.INSTANCE;
 			switch (FactoryType)
 			{
 				case FACTORY_TYPE.BARRACKS: return db.GetBarracksLevelInfos();

@@ -42,6 +42,6 @@ namespace Share
 		public int level { get { return m_level; } }
 		public bool IsOwn { get { return m_isOwn; } }
 		/// <summary>The player's shown troop (GUI_TownB_PvpRankingData), looked up by its number.</summary>
-		public TroopsInformation pvp { get { return ShareTroopsDB.ࡉ.GetTroopsInfoByNo(m_troopsId); } }
+		public TroopsInformation pvp { get { return ShareTroopsDB.Instance.GetTroopsInfoByNo(m_troopsId); } }
 	}
 }

@@ -262,7 +262,7 @@ namespace Share
             }
             else
             {
-                return ShareItemDB.instance.GetTicketInfoByGachaNo(m_gachaImageId).IconNo;
+                return ShareItemDB.Instance.GetTicketInfoByGachaNo(m_gachaImageId).IconNo;
             }
         }
     }

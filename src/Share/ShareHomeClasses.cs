@@ -271,7 +271,7 @@ namespace Share
         /// </summary>
         public bool isStarted
         {
-            get { return startDate <= ShareTime.instance; }
+            get { return startDate <= ShareTime.Now; }
         }
     }
 }

@@ -128,7 +128,7 @@ public class SharePlayerDB
     [Obsolete( "Don't Use." )]
     public TimeSpan GetMaxPoputaionRemainingTime()
     {
-        CastleData t_c = ShareFactoryDB.Instance.GetCastleData();
+        CastleData t_c = ShareFactoryDB.INSTANCE.GetCastleData();
         SharePlayerData t_p = SharePlayerDB.Instance.GetPlayerData();
 
         TimeSpan ts = System.TimeSpan.Zero;
@@ -282,7 +282,7 @@ public partial class SharePlayerData
     {
         // The stamina cap comes from the castle data, not from MaxCount. SetStamina clamps to 999,
         // so a castle cap above 999 can never be reached.
-        get { return stamina >= ShareFactoryDB.Instance.GetCastleData().MaxStamina; }
+        get { return stamina >= ShareFactoryDB.INSTANCE.GetCastleData().MaxStamina; }
     }
 
     /// <summary>ゴールドの所持量</summary>

@@ -681,7 +681,7 @@ public class ShareShop
 
 			}
 			// Stamina is set to maxStamina, not added to, whichever way it was paid for.
-			player.SetStamina(ShareFactoryDB.Instance.GetCastleData().MaxStamina);
+			player.SetStamina(ShareFactoryDB.INSTANCE.GetCastleData().MaxStamina);
 			
 			action( SERVER_SHOP_CODE.OK, SERVER_CODE.OK );
 		}

@@ -118,7 +118,7 @@ namespace GameServer
 		private Dictionary<string, object> Basic(PlayerData p)
 		{
 			long now = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
-			return new Dictionary<string, object>
+			Dictionary<string, object> basic = new Dictionary<string, object>
 			{
 				{ "isBarracksLvlUp", LvlUpUnderWay(p, "barracks") ? 1 : 0 },
 				{ "barracksCompTime", CompTime(p, "barracks") },
@@ -138,6 +138,18 @@ namespace GameServer
 				{ "stamina", p.Stamina },
 				{ "svTime", now }
 			};
+			// the plant's two lines (SELDANOR.Plant.InitProduct): status 0 idle, 1 producing, 2 finished; all 0 when idle
+			foreach (KeyValuePair<int, string> line in new Dictionary<int, string> { { 2, "productGdn" }, { 1, "productMtrl" } })
+			{
+				ProductData product;
+				p.Products.TryGetValue(line.Key, out product);
+				basic[line.Value + "Status"] = product == null ? 0 : Now() < product.CompTime ? 1 : 2;
+				basic[line.Value + "CrystalCompTime"] = product != null ? product.CompTime : 0;
+				basic[line.Value + "UCrystalIdx"] = product != null ? product.UCrystalIdx : 0;
+				basic[line.Value + "CrystalNo"] = product != null ? product.CrystalNo : 0;
+				basic[line.Value + "CrystalLvl"] = product != null ? product.CrystalLvl : 0;
+			}
+			return basic;
 		}
 
 		private static long CompTime(PlayerData p, string facility)

@@ -87,7 +87,7 @@ namespace GameServer
 		public readonly HashSet<int> ChargeTrans = new HashSet<int>();
 		public int BirthYear;
 		public int BirthMonth;
-		/// <summary>PvP: the status the PvP screen set and the strategies bought, not used yet.</summary>
+		/// <summary>PvP: the status the PvP screen set, whether its tutorial is done, the strategies bought and not used yet.</summary>
 		public int PvpStatus;
 		public int PvpTutorialDone;
 		public readonly HashSet<int> Strategies = new HashSet<int>();

@@ -2,7 +2,9 @@
 // ChangeScene(SceneType.City)): the scene file is not written; it holds what the town code finds in it by name.
 // The town's screens are not scene objects: CityMain.Start has the GUI root (kept from the boot scene) make them
 // from their prefabs (Root.setupHome), and it builds the facilities itself under "DynamicObjects". What the
-// town's screens read of the boot scene's root and of their blank prefabs at wake is filled in here (TownParts).
+// town's screens read of the boot scene's root and of their blank prefabs is filled in here (TownParts): the
+// blank prefabs of the content screens and side panels (loaded by the path their class names), the arrays the
+// screens index at wake, and the buttons of the home's crystal sub-menu, which no field names.
 using System;
 using System.Reflection;
 using UnityEngine;
@@ -23,7 +25,18 @@ namespace Player
 			new[] { "GUI/SideContents/PlayerDataInfo", "GUI_TownB_SidePlayerDataInfo", "m_val.vsMedals", "3" },
 		};
 
-		private bool m_TownArraysFilled;
+		/// <summary>The buttons of the home's crystal sub-menu, which HomeSubMenu takes from its grid (no field names them):
+		/// the plant's level-up (plantInfo: CityMain's tutorial takes getButtons(plantInfo)[0] as a HomeBtSubWithTimeProc)
+		/// and the plant's two production lines (HomeBtSubWithTimeProc.OnEnable tells productGuardian apart): the button's
+		/// type, the class that drives it, its production line.</summary>
+		private static readonly string[][] CrystalButtons =
+		{
+			new[] { "plantInfo", "Gui.HomeCheckPlantLvUp", "NONE" },
+			new[] { "productGuardian", "Gui.HomeCheckProduct", "GURDIAN" },
+			new[] { "productWeaponMaterial", "Gui.HomeCheckProduct", "WEAPON_MATERIAL" },
+		};
+
+		private bool m_TownPrefabsFilled;
 
 		/// <summary>The town scene: the town's camera (Camera.main: the taps' rays, the balloons' screen points),
 		/// "DynamicObjects" (CityMain.DynamicObjectsParent: GameObject.Find; the ground, facilities and NPCs are made
@@ -40,7 +53,8 @@ namespace Player
 		}
 
 		/// <summary>What the town's screens take from the GUI root and from their prefabs: a Camera with the root's UI
-		/// camera (HomeRotTroops.isTouchGui casts its rays from it every frame), and the arrays of TownArrays.</summary>
+		/// camera (HomeRotTroops.isTouchGui casts its rays from it every frame); the content screens' and side panels'
+		/// blank prefabs, the arrays of TownArrays and the crystal sub-menu's buttons (once: the builders are wrapped).</summary>
 		private void TownParts()
 		{
 			Gui.Root root = Gui.Root.Instance;
@@ -48,13 +62,23 @@ namespace Player
 			{
 				root.cameraForUi.gameObject.AddComponent<Camera>();
 			}
-			if (m_TownArraysFilled)
+			if (m_TownPrefabsFilled)
 			{
 				return;
 			}
-			m_TownArraysFilled = true;
-			// the content screens and the side panels, loaded when first shown by the path their class names
-			// (GUI_TownB_MainContentController.Content.getContents, GUI_TownB_MainContentSide.getContents)
+			m_TownPrefabsFilled = true;
+			AddLoadedPrefabs();
+			foreach (string[] array in TownArrays)
+			{
+				FillArray(array[0], m_Game.GetType(array[1]), array[2].Split('.'), int.Parse(array[3]));
+			}
+			AddCrystalButtons();
+		}
+
+		/// <summary>The content screens and the side panels, loaded when first shown by the path their class names
+		/// (GUI_TownB_MainContentController.Content.getContents, GUI_TownB_MainContentSide.getContents): a blank prefab each.</summary>
+		private void AddLoadedPrefabs()
+		{
 			foreach (string[] loaded in new[] { new[] { "GUI_TownB_ContentsAttribute", "typeName" }, new[] { "GUI_TownB_SideContensAttribute", "MenuType" } })
 			{
 				Type attribute = m_Game.GetType(loaded[0]);
@@ -72,10 +96,32 @@ namespace Player
 					}
 				}
 			}
-			foreach (string[] array in TownArrays)
+		}
+
+		/// <summary>Has the home's builder put the CrystalButtons in its crystal sub-menu's grid.</summary>
+		private void AddCrystalButtons()
+		{
+			Func<UnityEngine.Object> home = StandIn.ResourceBuilders["GUI/Home/Home"];
+			StandIn.ResourceBuilders["GUI/Home/Home"] = () =>
 			{
-				FillArray(array[0], m_Game.GetType(array[1]), array[2].Split('.'), int.Parse(array[3]));
-			}
+				GameObject prefab = (GameObject)home();
+				Gui.HomeSubMenu menu = prefab.GetComponentInChildren<Gui.HomeSubMenu>(true);
+				Transform grid = ((UIGrid)typeof(Gui.HomeSubMenu).GetField("CrystalGrid", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(menu)).transform;
+				foreach (string[] button in CrystalButtons)
+				{
+					GameObject child = new GameObject(button[0]);
+					child.transform.parent = grid;
+					Gui.HomeBtSubWithTimeProc sub = child.AddComponent<Gui.HomeBtSubWithTimeProc>();
+					sub.HomeButtonType = (HomeButtonType)Enum.Parse(typeof(HomeButtonType), button[0]);
+					Wire(sub, child.transform);
+					Gui.HomeCheckProduct line = child.AddComponent(m_Game.GetType(button[1])) as Gui.HomeCheckProduct;
+					if (line != null)
+					{
+						line.ProductType = (Share.ProductType)Enum.Parse(typeof(Share.ProductType), button[2]);
+					}
+				}
+				return prefab;
+			};
 		}
 
 		/// <summary>Has the prefab's builder fill the array with that many entries, each on a child of its own, wired.</summary>

@@ -21,6 +21,9 @@ namespace Player
 		public const int TroopKinds = 10;
 		public const int Levels = 20;
 		public const int TownLevels = 3;
+
+		/// <summary>The gold a facility level-up costs a level (the server stand-in's World.LvlUpGold).</summary>
+		public const int LevelUpGold = 500;
 		public const int Guardian = 1;
 		public const string SoldierModel = "Soldier";
 
@@ -93,9 +96,11 @@ namespace Player
 				{
 					costUnitHold = 20 + 5 * rank, costUnitHoldDef = 20 + 5 * rank, friendMax = 10 + 5 * rank, castlePeopleMax = 1000 * rank, staminaRecover = 1,
 				}).ToArray();
-				town.barracksLevelInfos = Enumerable.Range(1, TownLevels).Select(level => new BarracksLevelInformation(level, 100 * level, level + 1, TimeSpan.FromMinutes(level), level)).ToArray();
-				town.plantLevelInfos = Enumerable.Range(1, TownLevels).Select(level => new PlantLevelInformation(level, 100 * level, level + 1, TimeSpan.FromMinutes(level), level, 1 + level)).ToArray();
-				town.defenseLevelInfos = Enumerable.Range(1, TownLevels).Select(level => new DefenseLevelInformation(level, 100 * level, level + 1, TimeSpan.FromMinutes(level), level, 100 * level)).ToArray();
+				// a facility's level L row, as the server stand-in levels it up (World: from L-1 it needs castle rank L-1,
+				// costs (L-1) x LevelUpGold and takes L-1 minutes; no player level is asked)
+				town.barracksLevelInfos = Enumerable.Range(1, TownLevels).Select(level => new BarracksLevelInformation(level, level - 1, 0, TimeSpan.FromMinutes(level - 1), level) { NeedGold = (level - 1) * LevelUpGold }).ToArray();
+				town.plantLevelInfos = Enumerable.Range(1, TownLevels).Select(level => new PlantLevelInformation(level, level - 1, 0, TimeSpan.FromMinutes(level - 1), level, 1 + level) { NeedGold = (level - 1) * LevelUpGold }).ToArray();
+				town.defenseLevelInfos = Enumerable.Range(1, TownLevels).Select(level => new DefenseLevelInformation(level, level - 1, 0, TimeSpan.FromMinutes(level - 1), level, 100 * level) { NeedGold = (level - 1) * LevelUpGold }).ToArray();
 				return town;
 			};
 			// one guardian (boss 1) and its crystal, with a level-1 parameter row

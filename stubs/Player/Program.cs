@@ -1,6 +1,6 @@
 // Stand-in for the Unity player: the program's start (Unity starts the game by loading its first scene; the scene
 // files are not here). Registers builders for the scenes whose objects the code names (the boot scene "Default",
-// "Title", "DummyScene", "DataDownload", "Prologue"), starts the game-server stand-in when none runs, loads scene 0 and steps frames on the
+// "Title", "DummyScene", "DataDownload", "Prologue", "BattleBase", "City_RS"), starts the game-server stand-in when none runs, loads scene 0 and steps frames on the
 // engine stand-in's loop until the game waits for a person, stops on an error, or the frame limit passes.
 // Usage: dotnet run --project stubs/Player [-- FRAMES]   (Debug.Log goes to stdout)
 using System;

@@ -126,17 +126,23 @@ namespace UnityEngine
 	}
 
 	/// <summary>No person touches the stand-in: no touches, no buttons; the mouse rests at the origin. A key is down
-	/// (pressed and released) only in the frame after StandIn.PressKey.</summary>
+	/// (pressed and released) only in the frame after StandIn.PressKey; a mouse button (a tap on the screen; button 0
+	/// is the "Fire1" button) only in the frame after StandIn.PressMouseButton.</summary>
 	public static class Input
 	{
 		internal static readonly HashSet<KeyCode> s_Pressed = new HashSet<KeyCode>();
 		internal static readonly HashSet<KeyCode> s_ThisFrame = new HashSet<KeyCode>();
+		internal static readonly HashSet<int> s_MousePressed = new HashSet<int>();
+		internal static readonly HashSet<int> s_MouseThisFrame = new HashSet<int>();
 
 		internal static void BeginFrame()
 		{
 			s_ThisFrame.Clear();
 			s_ThisFrame.UnionWith(s_Pressed);
 			s_Pressed.Clear();
+			s_MouseThisFrame.Clear();
+			s_MouseThisFrame.UnionWith(s_MousePressed);
+			s_MousePressed.Clear();
 		}
 
 		public static Vector3 mousePosition { get { return Vector3.zero; } }
@@ -145,11 +151,11 @@ namespace UnityEngine
 		public static Touch GetTouch(int index) { throw new ArgumentException("Index out of bounds."); }
 		public static bool multiTouchEnabled { get; set; } = true;
 		public static Vector3 acceleration { get { return Vector3.zero; } }
-		public static bool GetMouseButton(int button) { return false; }
-		public static bool GetMouseButtonDown(int button) { return false; }
-		public static bool GetMouseButtonUp(int button) { return false; }
-		public static bool GetButton(string buttonName) { return false; }
-		public static bool GetButtonDown(string buttonName) { return false; }
+		public static bool GetMouseButton(int button) { return s_MouseThisFrame.Contains(button); }
+		public static bool GetMouseButtonDown(int button) { return s_MouseThisFrame.Contains(button); }
+		public static bool GetMouseButtonUp(int button) { return s_MouseThisFrame.Contains(button); }
+		public static bool GetButton(string buttonName) { return buttonName == "Fire1" && GetMouseButton(0); }
+		public static bool GetButtonDown(string buttonName) { return buttonName == "Fire1" && GetMouseButtonDown(0); }
 		public static bool GetKeyDown(KeyCode key) { return s_ThisFrame.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return s_ThisFrame.Contains(key); }
 		public static bool GetKeyDown(string name) { return false; }

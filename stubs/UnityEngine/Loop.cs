@@ -95,6 +95,10 @@ namespace UnityEngine
 		/// report it during the next frame only.</summary>
 		public static void PressKey(KeyCode key) { Input.s_Pressed.Add(key); }
 
+		/// <summary>Presses and releases a mouse button (0: a tap on the screen, the "Fire1" button): Input.GetMouseButton(Down/Up)
+		/// and GetButton(Down)("Fire1") report it during the next frame only.</summary>
+		public static void PressMouseButton(int button) { Input.s_MousePressed.Add(button); }
+
 		/// <summary>Sends OnApplicationPause(paused) to every live script, as the device does when the app goes to the background.</summary>
 		public static void ApplicationPause(bool paused) { Scene.SendToAll("OnApplicationPause", paused); }
 	}
@@ -564,7 +568,7 @@ namespace UnityEngine
 				RunCoroutines(c => c.m_Kind == Coroutine.Kind.EndOfFrame);
 				RunDestroys();
 			}
-			finally { s_InFrame = false; Input.s_ThisFrame.Clear(); }
+			finally { s_InFrame = false; Input.s_ThisFrame.Clear(); Input.s_MouseThisFrame.Clear(); }
 		}
 
 		private static bool Updatable(MonoBehaviour mb)
@@ -617,6 +621,8 @@ namespace UnityEngine
 			Time.timeScale = 1f;
 			Input.s_Pressed.Clear();
 			Input.s_ThisFrame.Clear();
+			Input.s_MousePressed.Clear();
+			Input.s_MouseThisFrame.Clear();
 			StandIn.QuitRequested = false;
 			PlayerPrefs.Forget();
 			Resources.Forget();

@@ -185,7 +185,7 @@ namespace Gui.home
 			}
 
 			// Only entries whose startTime is still after the current time are kept.
-			infos = info.Where(a => ShareTime.current < a.startDate).ToArray();
+			infos = info.Where(a => ShareTime.Now < a.startDate).ToArray();
 			if (infos.Length == 0) {
 				if (mLoadTexCoroutine != null) {
 					StopCoroutine(mLoadTexCoroutine);

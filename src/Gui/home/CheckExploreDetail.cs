@@ -40,7 +40,7 @@ namespace Gui.home
 		{
 			// The rank is read only on enable, so a slot stays locked until the window is
 			// reopened.
-			currentRank = ShareFactoryDB.Instance.GetCastleData ().rank;
+			currentRank = ShareFactoryDB.INSTANCE.GetCastleData ().rank;
 			ShareExploreDB.pos.GetAvailablePartySlot (out availablePartySlots);
 			Update ();
 		}

@@ -20,7 +20,7 @@ namespace Gui.home
       get
       {
         if (this.mPlantData == null)
-          this.mPlantData = ShareFactoryDB.Instance.GetPlantData();
+          this.mPlantData = ShareFactoryDB.INSTANCE.GetPlantData();
         return this.mPlantData;
       }
     }
@@ -28,7 +28,7 @@ namespace Gui.home
     private void Awake()
     {
       this.mBt = this.GetComponent<HomeMainRightButton>();
-      var instance = ShareFactoryDB.Instance;
+      var instance = ShareFactoryDB.INSTANCE;
       // OnEnable doubles as the refresh handler, so any start, completion or close of either job
       // redraws the button.
       instance.StartResearchGuardianEvt += new Action(this.OnEnable);
@@ -61,7 +61,7 @@ namespace Gui.home
 
     private void OnDestroy()
     {
-      var instance = ShareFactoryDB.Instance;
+      var instance = ShareFactoryDB.INSTANCE;
       // Removal matches the Awake subscriptions because delegates to the same instance method
       // compare equal.
       instance.StartResearchGuardianEvt -= new Action(this.OnEnable);

@@ -187,20 +187,31 @@ public sealed class StartTests : IDisposable
 		Assert.True(novel.gameObject.activeInHierarchy);
 
 		// Its end sends the new player to the first quest's first stage (startBattle); the battle scene sets up that
-		// stage (its waves, the party's generals) with the stage's time to play.
+		// stage (its wave, the party's generals), plays its opening and starts: the stage's time runs down while the
+		// battle waits for the player to send troops.
 		Tap(novel, "blackImageTrigger");
-		SwipeBattle battle = null;
-		string why = m_Boot.Step(Player.Boot.DefaultFrames, () =>
-		{
-			GameObject go = GameObject.Find("SwipeBattle");
-			battle = go == null ? null : go.GetComponent<SwipeBattle>();
-			return battle != null && battle.IsInitialized;
-		});
-		Assert.True(m_Boot.FirstError == null, m_Out.ToString());
-		Assert.StartsWith("the awaited state was reached", why);
+		StepUntilAPersonIsAwaited();
 		Assert.Equal("BattleBase", Application.loadedLevelName);
 		Assert.Equal(1, GameDataHolder.Instance.QuestNo);
+		SwipeBattle battle = GameObject.Find("SwipeBattle").GetComponent<SwipeBattle>();
 		Assert.Single(battle.waveManagers);
-		Assert.Equal(180.0, battle.TimeLimit);
+		Assert.True(battle.bStart);
+		Assert.Equal(SwipeBattle.GameStat.Battle, battle.GetGameStat());
+		Assert.InRange(battle.GetTimeRemain(), 1f, (float)battle.TimeLimit - 1f);
+
+		// Left alone, the time runs out and the battle is lost; taps on the screen pass the lost result on to
+		// the offer to continue.
+		for (int i = 0; i < 60 && battle.GetGameStat() != SwipeBattle.GameStat.GameOver; i++)
+		{
+			StepUntilAPersonIsAwaited();
+		}
+		Assert.Equal(SwipeBattle.GameStat.GameOver, battle.GetGameStat());
+		foreach (SwipeBattle.GameStat next in new[] { SwipeBattle.GameStat.GameOverShowed, SwipeBattle.GameStat.QuestClear })
+		{
+			StandIn.PressMouseButton(0);
+			StepUntilAPersonIsAwaited();
+			Assert.Equal(next, battle.GetGameStat());
+		}
+		Assert.True(SingletonMonoBehaviour<GUI_BattleB_Properties>.Instance.isVisibleContinueWindow);
 	}
 }

@@ -23,10 +23,7 @@ public sealed class ExploreSupportJobTests : LoggedInTest
 		explorer.Explores[e.ExploreIdx] = e;
 
 		ShareExploreDB.pos.SetExploreURLSchemeData(e.ExploreId, e.ExploreSpotId, e.ExploreIdx, explorer.PublicUserId, EXPLORE_SUPPORT_TYPE.TWITTER);
-		SERVER_EXPLORE_CODE result = SERVER_EXPLORE_CODE.TIMEOUT;
-		bool done = false;
-		ShareExploreDB.pos.SetExploreSupportAsync(ShareExploreDB.pos.GetExploreURLSchemeData(), (code, server) => { result = code; done = true; });
-		WaitFor(() => done);
+		SERVER_EXPLORE_CODE result = Answer<SERVER_EXPLORE_CODE>(done => ShareExploreDB.pos.SetExploreSupportAsync(ShareExploreDB.pos.GetExploreURLSchemeData(), (code, server) => done(code)));
 		Assert.Equal(SERVER_EXPLORE_CODE.OK, result);
 		Assert.Equal(new[] { m_Me.PublicUserId }, e.Supporters);
 	}

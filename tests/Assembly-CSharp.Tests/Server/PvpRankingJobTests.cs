@@ -10,26 +10,18 @@ using Xunit;
 /// </summary>
 public sealed class PvpRankingJobTests : LoggedInTest
 {
-	private GameServer.PlayerData Fighter(string name, int points)
+	// Another player who fought a VS battle.
+	private void Fighter(string name, int points)
 	{
 		GameServer.PlayerData p = new GameServer.PlayerData { PublicUserId = m_Server.World.NextPublicUserId++, UserName = name, PvpPoint = points, PvpWin = 1 };
 		m_Server.World.PlayersById[p.PublicUserId] = p;
-		return p;
 	}
 
-	private PvpRankingData[] Page(PvpRankingInformation info, out int own, out SERVER_PVP_CODE pvp, out SERVER_CODE server)
+	// The first page of the ranking's top, as the ranking screen asks it: the rows, the own row's index and the codes.
+	private static (PvpRankingData[] rows, int own, SERVER_PVP_CODE pvp, SERVER_CODE server) Page(PvpRankingInformation info)
 	{
 		PvpGetRankingPostData post = new PvpGetRankingPostData { pvpCtrlGid_ = info.RankNumber, selectRankGid_ = 1, pageNo_ = 1, fetchType_ = RANKING_FETCH_TYPE.RANK_TOP };
-		PvpRankingData[] page = null;
-		int ownIndex = -1;
-		SERVER_PVP_CODE pvpCode = SERVER_PVP_CODE.CAN_RETRY;
-		SERVER_CODE serverCode = SERVER_CODE.OTHER;
-		SharePvp.Instance.GetPvpRankingDataAsync(post, (list, score, index, p, s) => { ownIndex = index; pvpCode = p; serverCode = s; page = list; });
-		WaitFor(() => page != null);
-		own = ownIndex;
-		pvp = pvpCode;
-		server = serverCode;
-		return page;
+		return Answer<(PvpRankingData[], int, SERVER_PVP_CODE, SERVER_CODE)>(done => SharePvp.Instance.GetPvpRankingDataAsync(post, (rows, score, own, pvp, server) => done((rows, own, pvp, server))));
 	}
 
 	[Fact]
@@ -37,29 +29,25 @@ public sealed class PvpRankingJobTests : LoggedInTest
 	{
 		Fighter("Top", 50);
 		Fighter("Low", 5);
-		PvpRankingInformation info = null;
-		SharePvp.Instance.GetPvpRankingInfoAsync((i, list, own, pvp, server) => info = i);
-		WaitFor(() => info != null);
+		PvpRankingInformation info = Answer<PvpRankingInformation>(done => SharePvp.Instance.GetPvpRankingInfoAsync((i, list, own, pvp, server) => done(i)));
 		Assert.Equal(m_Server.World.PvpRankingId, info.RankNumber);
 		Assert.Equal(PVP_EXEC_STATE.NORMAL, info.TelretiaPvpExecState);
 		Assert.Single(info.RankingTypes);
 
-		int own;
-		SERVER_PVP_CODE pvp;
-		SERVER_CODE server;
-		Assert.Empty(Page(info, out own, out pvp, out server));
-		Assert.Equal(SERVER_PVP_CODE.PVP_NOT_USER, pvp);
-		Assert.Equal(SERVER_CODE.OK, server);
+		var unranked = Page(info);
+		Assert.Empty(unranked.rows);
+		Assert.Equal(SERVER_PVP_CODE.PVP_NOT_USER, unranked.pvp);
+		Assert.Equal(SERVER_CODE.OK, unranked.server);
 
 		m_Me.UserName = "Me";
 		m_Me.PvpWin = 1;
 		m_Me.PvpPoint = 20;
-		PvpRankingData[] page = Page(info, out own, out pvp, out server);
-		Assert.Equal(SERVER_CODE.OK, server);
-		Assert.Equal(new[] { "Top", "Me", "Low" }, page.Select(r => r.name));
-		Assert.Equal(new[] { 1, 2, 3 }, page.Select(r => r.ranking));
-		Assert.Equal(1, own);
-		Assert.True(page[1].IsOwn);
-		Assert.Equal(20, page[1].score);
+		var page = Page(info);
+		Assert.Equal(SERVER_CODE.OK, page.server);
+		Assert.Equal(new[] { "Top", "Me", "Low" }, page.rows.Select(r => r.name));
+		Assert.Equal(new[] { 1, 2, 3 }, page.rows.Select(r => r.ranking));
+		Assert.Equal(1, page.own);
+		Assert.True(page.rows[1].IsOwn);
+		Assert.Equal(20, page.rows[1].score);
 	}
 }

@@ -32,21 +32,14 @@ namespace Town
 		{
 			m_Me.Jewel = 7;
 			// A player with no birth date registered is asked for it first.
-			ShopItemData[] items = null;
-			SERVER_CHARGE_CODE listed = SERVER_CHARGE_CODE.OK;
-			ShareShop.Instance.GetJewelItemListAsync((list, charge, code) => listed = charge);
-			Assert.Equal(SERVER_CHARGE_CODE.UNREGIST_BIRTH, listed);
-			ShareShop.Instance.RegistBirthAsync(1990, 4, (list, charge, code) => { items = list; listed = charge; });
-			WaitFor(() => items != null);
+			Assert.Equal(SERVER_CHARGE_CODE.UNREGIST_BIRTH, Answer<SERVER_CHARGE_CODE>(done => ShareShop.Instance.GetJewelItemListAsync((list, charge, code) => done(charge))));
+			var (items, listed) = Answer<(ShopItemData[], SERVER_CHARGE_CODE)>(done => ShareShop.Instance.RegistBirthAsync(1990, 4, (list, charge, code) => done((list, charge))));
 			Assert.Equal(SERVER_CHARGE_CODE.OK, listed);
 			Assert.True(SharePlayerDB.Instance.GetPlayerData().IsRegistedBirth);
 			Assert.Equal(new[] { 120, 720 }, items.Select(i => i.buyValue).ToArray());
 
 			int clientJewel = SharePlayerDB.Instance.GetPlayerData().Jewel;
-			bool answered = false;
-			ReceivedItemInformation[] received = new ReceivedItemInformation[1];
-			ShareShop.Instance.BuyJewelAsync(items[1], (got, charge, code) => { received = got; answered = true; });
-			WaitFor(() => answered);
+			ReceivedItemInformation[] received = Answer<ReceivedItemInformation[]>(done => ShareShop.Instance.BuyJewelAsync(items[1], (got, charge, code) => done(got)));
 			Assert.True(received == null || received.Length == 0);
 			Assert.Equal((int)SELDANOR.Billing.ErrorState.PURCHASE_ERROR, SELDANOR.ManagerBase<SELDANOR.Billing>.getErrorCode());
 			Assert.Equal(7, m_Me.Jewel);
@@ -57,26 +50,18 @@ namespace Town
 		[Fact]
 		public void AStoreFrameIsBoughtWithJewelsAndWidensItsStoreOrIsRefusedWhenTheyAreLacking()
 		{
-			ShopItemData[] frames = null;
-			ShareShop.Instance.GetShopItemListAsync(SHOP_TYPE.EXPANSION_STORE_FRAME, (list, shop, code) => frames = list);
-			WaitFor(() => frames != null);
+			ShopItemData[] frames = Answer<ShopItemData[]>(done => ShareShop.Instance.GetShopItemListAsync(SHOP_TYPE.EXPANSION_STORE_FRAME, (list, shop, code) => done(list)));
 			ShopStoreFrameData troops = frames.OfType<ShopStoreFrameData>().Single(f => f.frameType == ShopStoreFrameData.FRAME_TYPE.TROOPS);
 			GameServer.ShopProduct product = m_Server.World.BoxProducts.Single(p => p.FrameType == 1);
 			m_Me.Jewel = product.Jewel;
 			int before = m_Me.TroopsMax;
 
-			SERVER_SHOP_CODE bought = SERVER_SHOP_CODE.BUY_STAMINA_OVER;
-			ShareShop.Instance.BuyExpansionStoreAsync(troops, (shop, code) => bought = shop);
-			WaitFor(() => bought != SERVER_SHOP_CODE.BUY_STAMINA_OVER);
-			Assert.Equal(SERVER_SHOP_CODE.OK, bought);
+			Assert.Equal(SERVER_SHOP_CODE.OK, Answer<SERVER_SHOP_CODE>(done => ShareShop.Instance.BuyExpansionStoreAsync(troops, (shop, code) => done(shop))));
 			Assert.Equal(before + product.Value, m_Me.TroopsMax);
 			Assert.Equal(m_Me.TroopsMax, SharePlayerDB.Instance.GetPlayerData().MaxTroopsStoreNum);
 			Assert.Equal(0, SharePlayerDB.Instance.GetPlayerData().Jewel);
 
-			bought = SERVER_SHOP_CODE.BUY_STAMINA_OVER;
-			ShareShop.Instance.BuyExpansionStoreAsync(troops, (shop, code) => bought = shop);
-			WaitFor(() => bought != SERVER_SHOP_CODE.BUY_STAMINA_OVER);
-			Assert.Equal(SERVER_SHOP_CODE.BUY_BOX_LACK_JEWEL, bought);
+			Assert.Equal(SERVER_SHOP_CODE.BUY_BOX_LACK_JEWEL, Answer<SERVER_SHOP_CODE>(done => ShareShop.Instance.BuyExpansionStoreAsync(troops, (shop, code) => done(shop))));
 			Assert.Equal(before + product.Value, m_Me.TroopsMax);
 		}
 

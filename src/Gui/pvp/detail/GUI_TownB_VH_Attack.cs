@@ -97,7 +97,7 @@ namespace Gui.pvp.detail
 
             //名前を設定
             if (isYou)
-            { mName.text = ShareFactoryDB.Instance.GetCastleData().PlayerName; }
+            { mName.text = ShareFactoryDB.INSTANCE.GetCastleData().PlayerName; }
             else
             { mName.text = data.RoomName; }    
         }
