@@ -337,7 +337,7 @@ public class libtest : MonoBehaviour
         {
             yield return 0;
         }
-		if(SELDANOR.Sell.isError())
+		if(SELDANOR.Protect.isError())
 		{
 			txt += "ProtectToggle error\n";
 		}
@@ -604,7 +604,7 @@ public class libtest : MonoBehaviour
         {
             yield return 0;
         }
-		if(SELDANOR.Shop.isError())
+		if(SELDANOR.Gacha.isError())
 		{
 			txt += "TurnGacha error\n";
 		}
@@ -644,7 +644,7 @@ public class libtest : MonoBehaviour
         {
             yield return 0;
         }
-		if(SELDANOR.Shop.isError())
+		if(SELDANOR.BonusNpc.isError())
 		{
 			txt += "GetBonus error\n";
 		}

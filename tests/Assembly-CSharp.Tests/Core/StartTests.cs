@@ -1,10 +1,6 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Reflection;
-using GameServer;
 using SELDANOR;
-using SELDANOR.SelvaTec;
 using UnityEngine;
 using Xunit;
 
@@ -14,93 +10,33 @@ using Xunit;
 /// new game) carry a new device through the login chain, the download scene and on to the prologue's story, whose
 /// lines that person taps through to the first battle.
 /// </summary>
-public sealed class StartTests : IDisposable
+public sealed class StartTests : BootTest
 {
-	private readonly Server m_Server = Server.Start();
-	private readonly string m_Folder = Path.Combine(Path.GetTempPath(), "start-" + Guid.NewGuid().ToString("N"));
-	private readonly string m_PrefsFolder = StandIn.PlayerPrefsFolder;
-	private readonly string m_DataFolder = StandIn.DataFolder;
-	private readonly Action<string> m_Log = StandIn.Log;
-	private readonly List<string> m_SceneNames = new List<string>(StandIn.SceneNames);
-	private readonly Dictionary<string, Action> m_Scenes = new Dictionary<string, Action>(StandIn.SceneBuilders);
-	private readonly Dictionary<string, Func<UnityEngine.Object>> m_Resources = new Dictionary<string, Func<UnityEngine.Object>>(StandIn.ResourceBuilders);
 	private readonly List<Share.QuestInformation> m_Quests = new List<Share.QuestInformation>(QuestParameterData.QuestInfos);
 	private readonly List<Share.StageInformation> m_Stages = new List<Share.StageInformation>(QuestParameterData.StageInfos);
-	private readonly StringWriter m_Out = new StringWriter();
-	private readonly Player.Boot m_Boot;
 
 	public StartTests()
 	{
-		StandIn.Reset();
-		StandIn.ServerUrl = m_Server.BaseUrl;
-		StandIn.PlayerPrefsFolder = m_Folder;
-		StandIn.DataFolder = m_Folder;
-		PlayerPrefs.DeleteAll();
-		// a fresh start, as a new process is: no title has been left yet
-		TelretiaStayProc.needSceneInit = false;
 		ForgetMasterData();
-		m_Boot = new Player.Boot(m_Out);
 	}
 
-	// The master data and the player's data that earlier tests loaded or set: the run loads the Player's own.
+	// The master data that earlier tests loaded or set (ServerTest forgets the rest): the run loads the Player's own.
 	private static void ForgetMasterData()
 	{
 		typeof(GameDataHolder).GetField("__GDH", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
-		TownParameterData.Current = null;
-		ShareFactoryDB.RemoveInstance();
-		ShareTroopsDB.RemoveInstance();
-		SharePlayerDB.RemoveInstance();
 		ShareQuestDB.RemoveInstance();
 		StoryTextData.DampScenarioText(1);
 		StoryTextData.DampStageText(1);
-		// the loaded assets that the asset loader keeps by path
-		foreach (string table in new[] { "m_kObjectTable", "m_kObjectStayTable" })
-		{
-			((Dictionary<string, UnityEngine.Object>)typeof(TelretiaAssetBundle).GetField(table, BindingFlags.Static | BindingFlags.NonPublic).GetValue(null))?.Clear();
-		}
 	}
 
-	public void Dispose()
+	public override void Dispose()
 	{
-		StandIn.Reset();
-		// the title's tap put the game online: the next tests start offline, as a new process does
-		typeof(TelretiaOnlineProc).GetField("m_isOnline", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-		TelretiaStayProc.needSceneInit = false;
-		StandIn.Log = m_Log;
-		StandIn.BlankPartWirer = null;
-		StandIn.FoundOnlyWherePut = null;
-		StandIn.SceneBuilders.Clear();
-		foreach (KeyValuePair<string, Action> scene in m_Scenes)
-		{
-			StandIn.SceneBuilders[scene.Key] = scene.Value;
-		}
-		StandIn.ResourceBuilders.Clear();
-		foreach (KeyValuePair<string, Func<UnityEngine.Object>> resource in m_Resources)
-		{
-			StandIn.ResourceBuilders[resource.Key] = resource.Value;
-		}
-		StandIn.SceneNames.Clear();
-		StandIn.SceneNames.AddRange(m_SceneNames);
 		QuestParameterData.QuestInfos.Clear();
 		QuestParameterData.QuestInfos.AddRange(m_Quests);
 		QuestParameterData.StageInfos.Clear();
 		QuestParameterData.StageInfos.AddRange(m_Stages);
 		ForgetMasterData();
-		StandIn.ServerUrl = null;
-		StandIn.PlayerPrefsFolder = m_PrefsFolder;
-		StandIn.DataFolder = m_DataFolder;
-		m_Server.Dispose();
-		if (Directory.Exists(m_Folder))
-		{
-			Directory.Delete(m_Folder, true);
-		}
-	}
-
-	private void StepUntilAPersonIsAwaited()
-	{
-		string why = m_Boot.Step(Player.Boot.DefaultFrames);
-		Assert.True(m_Boot.FirstError == null, m_Out.ToString());
-		Assert.StartsWith("the game waits for a person", why);
+		base.Dispose();
 	}
 
 	/// <summary>A tap on the button in the screen's serialized field (or on the screen itself), as NGUI's camera sends it.</summary>

@@ -15,18 +15,6 @@ namespace Town
 	/// </summary>
 	public sealed class CitySceneTests : BootTest
 	{
-		public CitySceneTests()
-		{
-			// the town's master data is this run's (an earlier test's table would stay current), and is not left for the next
-			TownParameterData.Current = null;
-		}
-
-		public override void Dispose()
-		{
-			base.Dispose();
-			TownParameterData.Current = null;
-		}
-
 		/// <summary>A player past the tutorial as the server holds him; his device keeps his UUID.</summary>
 		private GameServer.PlayerData NewPlayer()
 		{
