@@ -24,9 +24,6 @@ namespace Share
 			get { return ShareTroopsDB.Instance.FirstTroopsData(data => data.TroopsNo == TroopsNo); }
 		}
 
-		/// <summary>the kind this kind evolves into (null when it does not evolve)</summary>
-		public TroopsInformation EvolveTroops { get { return ShareTroopsDB.Instance.GetEvolutionTroopsInfo(TroopsNo); } }
-
 		/// <summary>a training (empty) troop gains no exp: 0, else 1</summary>
 		public int ExpRate { get { return (m_parameter.Training == 1) ? 0 : 1; } }
 

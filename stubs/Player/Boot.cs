@@ -201,10 +201,7 @@ namespace Player
 		private void BuildDefault()
 		{
 			Say("building scene Default: Main Camera (Camera, Fade), StayProc (TelretiaStayProc, TelretiaDataHolder), Root (Gui.Root, GUI_TroopsIconAtlasMgr, GUI_Wait, SharedTexture, TroopsImageLoader, GUI_ErrorDialog, GUI_ErrorDialogT, GUI_TownB_Proxy; Camera with UICamera), DummyScene");
-			GameObject camera = new GameObject("Main Camera");
-			camera.tag = "MainCamera";
-			camera.AddComponent<Camera>();
-			Add(camera, "Fade");
+			Add(MainCamera(), "Fade");
 
 			// TelretiaStayProc wakes first: it adds the BackObserver that the root's alert window joins when enabled.
 			// The town and the battle find it by name (GameObject.Find("StayProc")).
@@ -245,9 +242,7 @@ namespace Player
 		private void BuildTitle()
 		{
 			Say("building scene Title: Main Camera (Camera), GameTitle");
-			GameObject camera = new GameObject("Main Camera");
-			camera.tag = "MainCamera";
-			camera.AddComponent<Camera>();
+			MainCamera();
 			Make("GameTitle", "GameTitle");
 		}
 
@@ -262,9 +257,7 @@ namespace Player
 		private void BuildDataDownload()
 		{
 			Say("building scene DataDownload: Main Camera (Camera), DataDownload");
-			GameObject camera = new GameObject("Main Camera");
-			camera.tag = "MainCamera";
-			camera.AddComponent<Camera>();
+			MainCamera();
 			Make("DataDownload", "DataDownload");
 		}
 
@@ -273,9 +266,7 @@ namespace Player
 		private void BuildPrologue()
 		{
 			Say("building scene Prologue: Main Camera (Camera), TelretiaStory_Prologue");
-			GameObject camera = new GameObject("Main Camera");
-			camera.tag = "MainCamera";
-			camera.AddComponent<Camera>();
+			MainCamera();
 			Make("TelretiaStory_Prologue", "TelretiaStory_Prologue");
 		}
 
@@ -339,6 +330,15 @@ namespace Player
 			Add(forbidden, "Forbidden");
 			battle.SetActive(true);
 			forbidden.SetActive(true);
+		}
+
+		/// <summary>The scene's main camera (Camera.main): each scene has its own, as the boot scene's is not kept.</summary>
+		private static GameObject MainCamera()
+		{
+			GameObject camera = new GameObject("Main Camera");
+			camera.tag = "MainCamera";
+			camera.AddComponent<Camera>();
+			return camera;
 		}
 
 		private void Make(string name, params string[] components)

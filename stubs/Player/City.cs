@@ -45,9 +45,7 @@ namespace Player
 		{
 			Say("building scene City_RS: Main Camera (Camera), DynamicObjects, CityMain (CityMain)");
 			TownParts();
-			GameObject camera = new GameObject("Main Camera");
-			camera.tag = "MainCamera";
-			camera.AddComponent<Camera>();
+			MainCamera();
 			new GameObject("DynamicObjects");
 			Make("CityMain", "CityMain");
 		}
