@@ -275,25 +275,9 @@ public partial class SwipeBattle : MonoBehaviour
 		/// <summary>1: 最後に報告した城壁を破った(勝ち).</summary>
 		public int isWin { get { return (takeVitality == 1) ? 1 : 0; } }
 		/// <summary>戦闘時間(ミリ秒): 城壁ごとの時間の合計.</summary>
-		public int clearTime {
-			get {
-				int time = 0;
-				foreach (WaveData wave in waveDatas) {
-					time += wave.playTime;
-				}
-				return time;
-			}
-		}
+		public int clearTime { get { return System.Linq.Enumerable.Sum(waveDatas, wave => wave.playTime); } }
 		/// <summary>与えたダメージの合計.</summary>
-		public int totalDamage {
-			get {
-				int damage = 0;
-				foreach (WaveData wave in waveDatas) {
-					damage += wave.totalDamage;
-				}
-				return damage;
-			}
-		}
+		public int totalDamage { get { return System.Linq.Enumerable.Sum(waveDatas, wave => wave.totalDamage); } }
 		/// <summary>報告した城壁ごとの結果(番号は1から).</summary>
 		public WaveData[] waveDatas {
 			get {
