@@ -1,8 +1,7 @@
 /// <summary>
 /// The battle scene's process object that TelretiaOnlineProc.ShareErrorDialog asks whether the
 /// battle's end performance has begun (isEndPerf): then the full error dialog shows, otherwise
-/// the plain one. Written from that caller; while no battle scene holds one, Instance is null and
-/// the plain dialog shows, as the caller's null check provides.
+/// the plain one. While no battle scene holds one, Instance is null and the plain dialog shows.
 /// </summary>
 public class BattleProcBattle : SingletonMonoBehaviour<BattleProcBattle>
 {

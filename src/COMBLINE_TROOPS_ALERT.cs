@@ -3,7 +3,7 @@ namespace Share
 	/// <summary>
 	/// 合成確認の警告種別: what the troops-combine confirm warns about before the materials are
 	/// used up (ShareCombine.CheckCombine gives it, GUI_TownB_ConfirmTroopsCombine.show shows it).
-	/// Written from its callers; NONE is no warning.
+	/// NONE is no warning.
 	/// </summary>
 	public enum COMBLINE_TROOPS_ALERT
 	{

@@ -2,8 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// 街のキャラクタ(施設・水晶など)の基底クラス。
-/// Written from its callers (CityCharGroup, CityCrystal, CityFactoryBase, CityMain): it makes the
-/// empty objects that town parts are hung on and spawns the loaded prefabs of the "Maps" bundle.
+/// It makes the empty objects that town parts are hung on and spawns the loaded prefabs of the
+/// "Maps" bundle.
 /// </summary>
 public class CityCharBase : MonoBehaviour
 {

@@ -1,7 +1,7 @@
 /// <summary>
-/// The CommonData values the other scripts read that CommonData.cs does not declare: the first-user
-/// defaults with a default set while the asset has none, the recovery intervals, the battle's start
-/// counts, the Lobi recording settings and the platform name, which no asset field holds.
+/// More CommonData values: the first-user defaults with a default set while the asset has none,
+/// the recovery intervals, the battle's start counts, the Lobi recording settings and the
+/// platform name.
 /// </summary>
 public partial class CommonData
 {

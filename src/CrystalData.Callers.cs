@@ -1,5 +1,5 @@
 /// <summary>
-/// More of the crystal master data, as its callers read it: the drop grade of a rarity letter
+/// More of the crystal master data: the drop grade of a rarity letter
 /// and the drop rarity of a guardian row.
 /// </summary>
 public partial class CrystalData

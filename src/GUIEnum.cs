@@ -1,6 +1,4 @@
 // Enumerations shared by the GUI scripts (button look, main contents, unit cell layout).
-// Written from their callers: GUI_SpriteName.GetButtonIcon, GUI_TownB_AlertConfirmBasic,
-// GUI_TownB_Properties / GUI_TownB_OtherMenuInfo and GUI_TownB_UnitSimpleView.
 namespace GUIEnum
 {
 	/// <summary>ボタンの色.</summary>

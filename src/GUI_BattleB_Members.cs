@@ -1,9 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The battle GUI's values and actions that the battle sets and reads but that GUI_BattleB_Properties
-/// does not declare (flags the screen keeps so what it shows can be read, the server link at battle
-/// start, the BGM, notices), and the few other names some first-commit callers still use.
+/// More of the battle GUI's values and actions: flags the screen keeps so what it shows can be read,
+/// the server link at battle start, the BGM, notices, and a few other names of the same values.
 /// </summary>
 public partial class GUI_BattleB_Properties
 {

@@ -47,7 +47,7 @@ public class GUI_SpriteName
 		// all fall back to "Dummy_0001".
 		Share.GuardianInformation info = ( 0 < number ) ? db.GetGuardianInfoByNo( number ) : null;
 		if ( info != null && info.No != 0 ) {
-			string name = GetGuardianSlotImage( info.GuardianType , info.ElementType , 0 );
+			string name = GetGuardianSlotImage( info.GuardianType , info.ElementType , info.LV );
 			if ( !String.IsNullOrEmpty( name ) )
 			{
 				return name;

@@ -93,10 +93,13 @@ public class GUI_TownB_AlertConfirmBasic : GUI_TownB_AlertContentBase
         set { btnRight.defaultColor = value; }
     }
 
-    // Flags the callers set before show (Inbox/MsgBody, Friend, EquipmentWeapon, Properties); nothing reads them.
-    public bool cancelButtonFlag { get; set; }
+    // Set before show, back to their defaults when the dialog closes: with the back key doing
+    // nothing, the close button hidden, or no cancel (close) button, the window's back button is
+    // hidden, and the back key with it.
+    public bool cancelButtonFlag { get; set; } = true;
     public bool IsHideCloseButton { get; set; }
     public bool IsNoActionAtBack { get; set; }
+    // Set by the properties screen's HTML alert; nothing reads it.
     public bool isSimplifyHideAawayOnTouched { get; set; }
 
     protected override void show()
@@ -123,6 +126,7 @@ public class GUI_TownB_AlertConfirmBasic : GUI_TownB_AlertContentBase
         setSpacingX(labelRight);
         mDoOk = ok;
         mDoNg = ng;
+        basicWindow.isActiveBackButton = !( IsNoActionAtBack || IsHideCloseButton || !cancelButtonFlag );
 
         // Calling this while the dialog is open only swaps text and callbacks without reopening
         // it.
@@ -187,6 +191,9 @@ public class GUI_TownB_AlertConfirmBasic : GUI_TownB_AlertContentBase
 
         IS_CANCELBTN_POSCHANGE = false;
         IS_CANCELBTN_POSCHANGE_CROSS = false;
+        cancelButtonFlag = true;
+        IsHideCloseButton = false;
+        IsNoActionAtBack = false;
 
         // Closing by any other path still counts as "no": a pending ng callback runs here, once.
         if (mDoNg != null)

@@ -1,6 +1,5 @@
 /// <summary>
-/// The window members that GUI_TownB_AlertContentBase reads and the first commit does not declare:
-/// whether the mask behind the alert and the alert's own background are drawn.
+/// Whether the mask behind the alert and the alert's own background are drawn.
 /// </summary>
 public partial class GUI_TownB_AlertWindowEx
 {

@@ -1,8 +1,7 @@
 using System.Collections;
 
 /// <summary>
-/// The home button's confirmation (its caller is observeEvt). Written from that caller and from
-/// checkCloseCoroutine beside it: each registered check is asked in turn and answers through its
+/// The home button's confirmation: each registered check is asked in turn and answers through its
 /// callback, at once or later; the first refusal stops here, and when all agree the screens close
 /// and the player goes back home.
 /// </summary>

@@ -308,7 +308,7 @@ public class GUI_TownB_Ranking : GUI_TownB_Contents, Gui.IRequirePrepared
                     var postData = new Share.PvpGetRankingPostData();
                     postData.pvpCtrlGid_ = _info.pvpCtrlGid_;
                     postData.selectRankGid_ = type.InitType;
-                    postData.statusSelectType_ = 0;
+                    postData.statusSelectType_ = type.statusSelectType;
                     postData.rankingSelectValue0_ = type.popFilterId;
                     this._postDatas[type.InitType] = postData;
                 }

@@ -3,9 +3,9 @@ using UnityEngine;
 
 /// <summary>
 /// 武将合成演出 (GUI_TownB_CreateAnimation.PlayTroopsCombine が呼びます)。
-/// Written from its caller and from GUI_TownB_WeaponCombineAnimation beside it: the screen fades
-/// out, the start action runs, then the combine result (GUI_TownB_TroopsCombineResult) is set up
-/// and played; when the player closes it the completion action runs.
+/// The screen fades out, the start action runs, then the combine result
+/// (GUI_TownB_TroopsCombineResult) is set up and played; when the player closes it the completion
+/// action runs.
 /// </summary>
 public class GUI_TownB_TroopsCombineAnimation : MonoBehaviour
 {

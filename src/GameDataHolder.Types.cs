@@ -5,8 +5,8 @@ using System.Linq;
 using Share;
 
 /// <summary>
-/// The small holders that GameDataHolder.cs keeps in its fields and that no file declares, and the state
-/// the other GameDataHolder files, the battle and the town keep here, written from how they use them.
+/// The small holders that GameDataHolder keeps in its fields, and the state the GameDataHolder
+/// files, the battle and the town keep here.
 /// </summary>
 public partial class GameDataHolder
 {

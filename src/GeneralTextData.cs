@@ -4,7 +4,6 @@ using UnityEngine;
 /// The commanders' description texts, by the troop master data's GeneralTextNo: the description shown on the
 /// troop's detail and the lines it says in PvP. An asset in the GameData bundle, like TipsTextData, loaded again
 /// on each call; no text when it cannot be loaded.
-/// Written from its caller (GameDataHolder.3.cs); no file declared it.
 /// </summary>
 public class GeneralTextData : ScriptableObject
 {

@@ -5,7 +5,7 @@ using UnityEngine;
 /// アイテムデータ
 /// The item master: weapons, weapon and evolution materials, tickets and the gold an item sells
 /// for. Like CrystalData it is an asset in the GameData bundle, loaded again on each call; a
-/// missing asset gives empty tables and 0 gold. Written from its callers.
+/// missing asset gives empty tables and 0 gold.
 /// </summary>
 public class ItemData : ScriptableObject
 {

@@ -1,6 +1,5 @@
 /// <summary>
-/// Settings of the out-of-battle screens. Written from its one caller (CityFactoryLevelUpEffect):
-/// the UI sound numbers that SoundPlayer.PlaySE_UI plays as "SE_" + three digits.
+/// Settings of the out-of-battle screens: the UI sound numbers that SoundPlayer.PlaySE_UI plays as "SE_" + three digits.
 /// </summary>
 public static class OutGameSettingsManager
 {

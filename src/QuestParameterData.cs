@@ -6,9 +6,8 @@ using Share;
 /// <summary>
 /// The quest master tables that the game reads: quests, stages, quest parameters, each raid
 /// event's staging values, the stage message timing, the drop tables and the quest bonus texts.
-/// The tables' contents are not in this tree: they start empty and whoever needs entries (the
-/// server stand-in, a test) adds them to the lists below. A lookup that finds nothing gives
-/// what its callers expect for "not set": null, or for a raid event a blank entry (0 and "").
+/// The tables start empty; entries are added to the lists below. A lookup that finds nothing
+/// gives null, or for a raid event a blank entry (0 and "").
 /// </summary>
 public static class QuestParameterData
 {

@@ -1,7 +1,6 @@
 /// <summary>
 /// The quest list's top menu, as TelretiaOnlineProc.Proc_SetPvpResult uses it: IsCheckPvP asks
-/// the menu to move its cursor to PvP when the player comes back to the quest list. Written from
-/// that caller.
+/// the menu to move its cursor to PvP when the player comes back to the quest list.
 /// </summary>
 public class QuestTopMenuUI
 {

@@ -2,8 +2,7 @@ using Share;
 
 /// <summary>
 /// Where the screens report what the player did (a tap, a close, a purchase...), with the
-/// name of what it was done on. It keeps the last report; what a report plays or triggers is
-/// not in the files.
+/// name of what it was done on. It keeps the last report.
 /// </summary>
 public class ShareAction
 {

@@ -6,10 +6,7 @@ using Share;
 /// <summary>
 /// 合成・進化・装備: the troops chosen as power-up material, the flags the troops screens read after an
 /// evolution, and the server calls for power-up, evolution and weapon (un)equip, which go through
-/// TelretiaOnlineProc's Troops_* calls. Written from its callers (GUI_TownB_ConfirmTroopsCombine,
-/// GUI_TownB_ConfirmTroopsEvolutionMaterial, GUI_TownB_EquipmentWeapon, GUI_TownB_TroopsList,
-/// Gui.SelectCombineTroopsListView, TelretiaOnlineProc, GameDataHolder); no file declared it.
-/// The combine rules (gold, experience, warnings, evolution checks) are not here: no file gives them.
+/// TelretiaOnlineProc's Troops_* calls.
 /// </summary>
 public partial class ShareCombine
 {

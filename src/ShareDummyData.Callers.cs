@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// More of the test scenes' dummy data, as its callers read it: the item store frames added
+/// More of the test scenes' dummy data: the item store frames added
 /// and the bridge registration flag.
 /// </summary>
 public partial class ShareDummyData

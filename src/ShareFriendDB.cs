@@ -4,9 +4,7 @@ using UnityEngine;
 using Share;
 
 /// <summary>
-/// フレンド情報: the friend list, requests and friend points. Written from its callers
-/// (GUI_TownB_Friend, GUI_TownB_MsgBody, GUI_TownB_PvpRankingData, Gui.ConfirmPvp, Gui.PvpPlayerView,
-/// TelretiaOnlineProc, GameDataHolder). Each call goes to the server through TelretiaOnlineProc's
+/// フレンド情報: the friend list, requests and friend points. Each call goes to the server through TelretiaOnlineProc's
 /// Friend_* calls when online play is enabled; offline there are no friends and every request
 /// answers OK, as ShareQuestDB does for helpers.
 /// </summary>

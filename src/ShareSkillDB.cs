@@ -5,7 +5,7 @@ using Share;
 /// The skill tables of the game (special attacks, offense and defense skills, guardian skills),
 /// which GameDataHolder fills from the master data, and the dummy data a test scene points it
 /// at. One instance; Instance, instance, current, ShareSkillDb and GetDB() are the names the
-/// callers use for it. Written from its callers.
+/// callers use for it.
 /// </summary>
 public class ShareSkillDB
 {

@@ -4,7 +4,7 @@ using System.Linq;
 using Share;
 
 /// <summary>
-/// More of the troops data base, as its callers use it: the exp table reads, the home screen's
+/// More of the troops data base: the exp table reads, the home screen's
 /// troops and the random line-up picks (the requests and the rest: ShareTroopsDB.Requests.cs).
 /// </summary>
 public partial class ShareTroopsDB

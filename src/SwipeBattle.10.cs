@@ -566,7 +566,7 @@ public partial class SwipeBattle : MonoBehaviour
 					int weaponNo = 0;
 					// An empty team slot, or one without a general, stays as general 0 with level
 					// 0.
-					if (troopsData != null)
+					if (troopsData != null && troopsData.PLVMaster != null)
 					{
 						generalNo = troopsData.TroopsNo;
 						level = troopsData.Level;

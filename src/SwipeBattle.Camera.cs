@@ -4,6 +4,8 @@ using UnityEngine;
 
 public partial class SwipeBattle : MonoBehaviour
 {
+	float AUTO_CAMERA_STANDBY_Time;
+
 	public void WinSeqKingMove()
 	{
 		SwipeKing _king = GetKing();
@@ -55,9 +57,9 @@ public partial class SwipeBattle : MonoBehaviour
 		else if( m_autoCameraPhase == AUTO_CAMERA_PHASE.STANDBY )
 		{
 			// 待ち時間消化後、移動へ
-			AutoCameraStandbyTime += Time.deltaTime;
+			AUTO_CAMERA_STANDBY_Time += Time.deltaTime;
 			// Standby counts up to AutoCameraStandbyTime before the camera starts moving.
-			if( AutoCameraStandbyTime >= AutoCameraStandbyTime )
+			if( AUTO_CAMERA_STANDBY_Time >= AutoCameraStandbyTime )
 			{
 				m_autoCameraPhase = AUTO_CAMERA_PHASE.MOVE;
 			}
@@ -115,11 +117,11 @@ public partial class SwipeBattle : MonoBehaviour
 			{
 				// Terrain type 1 starts with the standby already used up, so the camera moves on
 				// the next update.
-				AutoCameraStandbyTime = AutoCameraStandbyTime;
+				AUTO_CAMERA_STANDBY_Time = AutoCameraStandbyTime;
 			}
 			else
 			{
-				AutoCameraStandbyTime = 0;
+				AUTO_CAMERA_STANDBY_Time = 0;
 			}
 
 			m_autoCameraPhase = AUTO_CAMERA_PHASE.STANDBY;

@@ -3,8 +3,7 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// Battle state that the SwipeBattle partial files set and read under these names but that no
-/// file declared (timers, flags, counters of the battle flow, the camera and the GUI links).
+/// Battle state: timers, flags, counters of the battle flow, the camera and the GUI links.
 /// </summary>
 public partial class SwipeBattle : MonoBehaviour
 {

@@ -4,9 +4,8 @@ using System.Collections;
 using System.Collections.Generic;
 
 /// <summary>
-/// The battle's state, scene links and records that the tutorial, the units and the SwipeBattle
-/// partial files read and that no other file declared: the values they keep, the pooled-asset
-/// load, the escape and party-change coroutines and the screen fade.
+/// The battle's state, scene links and records that the tutorial and the units read: the values
+/// they keep, the pooled-asset load, the escape and party-change coroutines and the screen fade.
 /// </summary>
 public partial class SwipeBattle : MonoBehaviour
 {

@@ -4,9 +4,7 @@ using System.Collections.Generic;
 
 /// <summary>
 /// The other names under which the units and the SwipeBattle partial files read the battle's GUI,
-/// game data and current rampart; each one is the same value as the member it forwards to. The
-/// ones left here are read by so many first-commit lines that pointing those lines at the declared
-/// member would change more than a tenth of their files.
+/// game data and current rampart; each one is the same value as the member it forwards to.
 /// </summary>
 public partial class SwipeBattle : MonoBehaviour
 {

@@ -3,8 +3,8 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// State that the boss classes set and read under these names but that no file declared (attack
-/// pattern, attack index, hit and fire flags, timers); each comment names the bosses that use it.
+/// State of the boss classes (attack pattern, attack index, hit and fire flags, timers); each
+/// comment names the bosses that use it.
 /// </summary>
 public partial class SwipeBossBase : SwipeCharBase
 {

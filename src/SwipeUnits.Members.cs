@@ -2,8 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// Values of the field objects (walls, traps, waves) that the battle reads but their classes do not
-/// declare.
+/// More values of the field objects (walls, traps, waves) that the battle reads.
 /// </summary>
 public partial class SwipeRampart : SwipeCharBase
 {

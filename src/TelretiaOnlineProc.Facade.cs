@@ -5,14 +5,8 @@ using evrovel;
 using Share;
 
 /// <summary>
-/// What TelretiaOnlineProc.2.cs holds that no other TelretiaOnlineProc file does. TelretiaOnlineProc.2.cs
-/// does its jobs through a request client that the project does not hold (API, SaveDataManager,
-/// ShareData...); the other TelretiaOnlineProc files do the same jobs through SELDANOR's managers
-/// and WebAPI, and the callers call those. TelretiaOnlineProc.2.cs is left out of the build as a
-/// repeat: its helpers (UnixTimeToSystemDate, GetLastTime, IsFriend, the message box's HTML file,
-/// GetUnReadMessages, SafeGetTroopsData) are moved here, and the four jobs that no other file does
-/// (barracks level-up start, take all attachments, delete messages, jewel detail) are written here
-/// in the style of the other files.
+/// The time and friend helpers, the message box's HTML file and unread messages, and the jobs
+/// jewel detail, take all attachments, delete messages and barracks level-up start.
 /// </summary>
 public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineProc>
 {
@@ -21,8 +15,8 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 	//------------------------------------------------------------------
 
 	/// <summary>
-	/// Others:ジュエル内訳取得. The jewel section names only the jewels left; none of them
-	/// counts as paid here.
+	/// Others:ジュエル内訳取得. The jewel section names the jewels left and how many of them were
+	/// paid for; the rest are free.
 	/// </summary>
 	public static IEnumerator Others_JewelDetail( System.Action<int, int, SERVER_CHARGE_CODE, SERVER_CODE> action )
 	{
@@ -61,7 +55,8 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			}
 			break;
 		}
-		action( 0, SELDANOR.Generic.jewel.leftOverJewel, chargeCode, serverCode );
+		SELDANOR.GenericJewel jewel = SELDANOR.Generic.jewel;
+		action( jewel.paidJewel, jewel.leftOverJewel - jewel.paidJewel, chargeCode, serverCode );
 	}
 	//------------------------------------------------------------------
 	// Message box
@@ -299,9 +294,6 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 		var target = targetUserId;
 		return friendIdList.Exists( b => b == target );
 	}
-	//------------------------------------------------------------------
-	// Tutorial
-	//------------------------------------------------------------------
 	//------------------------------------------------------------------
 	// Quest battle
 	//------------------------------------------------------------------

@@ -4,8 +4,8 @@ using System.Collections.Generic;
 using SELDANOR.SelvaTec;
 
 /// <summary>
-/// The TelretiaOnlineProc members that the files call under names no file declares and that stand
-/// for, or work through, members declared in TelretiaOnlineProc.cs and TelretiaOnlineProc.3.cs.
+/// TelretiaOnlineProc members that stand for, or work through, members of TelretiaOnlineProc.cs
+/// and TelretiaOnlineProc.3.cs.
 /// </summary>
 public partial class TelretiaOnlineProc
 {

@@ -2,9 +2,8 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// The state that the TelretiaOnlineProc files share and that none of them declares: the
-/// one-request-at-a-time flag, the error-dialog state, the new-item and friend counters, and the
-/// login flags that the title reads. Written from the callers.
+/// The state that the TelretiaOnlineProc files share: the one-request-at-a-time flag, the
+/// error-dialog state, the new-item and friend counters, and the login flags that the title reads.
 /// </summary>
 public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineProc>
 {

@@ -2,9 +2,8 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// The state that the other scripts read from TelretiaStayProc and that TelretiaStayProc.cs does
-/// not declare: the title and download flow numbers, the tutorial state and the mode flags.
-/// Written from the callers.
+/// More of TelretiaStayProc's state: the title and download flow numbers, the tutorial state and
+/// the mode flags.
 /// </summary>
 public partial class TelretiaStayProc
 {

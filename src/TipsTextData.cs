@@ -3,7 +3,6 @@ using UnityEngine;
 /// <summary>
 /// The tips shown on the loading and download screens: an asset in the GameData bundle, like
 /// ResultTextData, loaded again on each call; an empty list when it cannot be loaded.
-/// Written from its callers (LoadProgress, DataDownload).
 /// </summary>
 public class TipsTextData : ScriptableObject
 {

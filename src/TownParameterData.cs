@@ -4,7 +4,7 @@ using UnityEngine;
 /// The town's master tables: castle ranks, barracks, plant and defense levels, and the
 /// "finish now for jewels" tables of level-ups and products. The game keeps them in the
 /// "TownParameterData" resource; Current is that asset, or an empty table set when it is not
-/// there (a test or the server stand-in may set its own).
+/// there.
 /// </summary>
 public class TownParameterData : ScriptableObject
 {

@@ -3,7 +3,6 @@ using UnityEngine;
 /// <summary>
 /// The tutorial's set-up asset (GameData/TutorialData): the first party, guardian, troops, weapon and crystal
 /// that the new-game tutorial hands out, the step a test start skips to, and the town's headlines.
-/// Written from its callers (GameDataHolder.2.cs, CityMain.cs, ShareProduction.cs); no file declared it.
 /// </summary>
 public class TutorialData : ScriptableObject
 {

@@ -3,7 +3,6 @@ using UnityEngine;
 /// <summary>
 /// The tutorial's speech texts, numbered per tutorial step from 1: an asset in the GameData bundle, like
 /// TipsTextData, loaded again on each call; no text when it cannot be loaded.
-/// Written from its callers (TownTutorial, BattleTutorial); no file declared it.
 /// </summary>
 public class TutorialTextData : ScriptableObject
 {

@@ -2,9 +2,9 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// What the unit files read on UnitBase but UnitBase.cs does not declare (wave, spawn and sortie
-/// numbers, side checks, sortie area), and the other names the decompiled boss files still use
-/// for its transform, vitality and damage data (each the same value as the member it forwards to).
+/// More of UnitBase: wave, spawn and sortie numbers, side checks, sortie area, and the other names
+/// the boss files use for its transform, vitality and damage data (each the same value as the
+/// member it forwards to).
 /// </summary>
 public partial class UnitBase : MonoBehaviour {
 

@@ -1,6 +1,6 @@
 /// <summary>
 /// The player's PvP state that the UI shows the PvP icon from, as TelretiaOnlineProc.Proc_SetPvpResult
-/// sets it after a PvP battle (the latest battle result's values). Written from that caller.
+/// sets it after a PvP battle (the latest battle result's values).
 /// </summary>
 public class UserData
 {

@@ -2,10 +2,9 @@ using UnityEngine;
 
 /// <summary>
 /// UILabel に文章を流し込む部品 (説明文・コメント・アイテム名など)。
-/// Written from its callers (GUI_TownB_TroopsStatus, GUI_TownB_SortieParty, GUI_TownB_ItemSimpleView,
-/// GUI_TownB_FriendInfoViewBase, Gui.BattleSPInfo, Gui alert infos): the text set under any of its
-/// names (text, txt, originalText, mText) is kept as the original and shown on the label of the
-/// same object, which does the wrapping; colour and depth go to that label.
+/// The text set under any of its names (text, txt, originalText, mText) is kept as the original
+/// and shown on the label of the same object, which does the wrapping; colour and depth go to
+/// that label.
 /// </summary>
 public class kgConvertWordWrap : MonoBehaviour
 {

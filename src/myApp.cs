@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// The message side of the error handling in TelretiaOnlineProc.ShareErrorDialog: the text for an
 /// error code, the names shown with it, and the maintenance message that is "talked" in
-/// GUI_AlertMaintenance until the player closes it. Written from its callers.
+/// GUI_AlertMaintenance until the player closes it.
 /// </summary>
 public static class myApp
 {

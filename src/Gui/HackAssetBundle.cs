@@ -6,7 +6,6 @@ namespace Gui
 	/// <summary>
 	/// Asset bundles already loaded, kept by the address they stand for: RaidA_Info loads the
 	/// background bundle and registers it under the raid's address before asking for that address.
-	/// (The engine stand-in reads no asset bundles, so nothing is served back from here.)
 	/// </summary>
 	public class HackAssetBundle
 	{

@@ -81,8 +81,8 @@ public class HomeButtonAttribute : Attribute
 	}
 
 	/// <summary>
-	/// Reads the HomeButtonAttribute on the enum field. The members' display names are not in the
-	/// first commit (no member carries one): the member's own name stands in for it.
+	/// Reads the HomeButtonAttribute on the enum field. No member carries a display name: the
+	/// member's own name stands in for it.
 	/// </summary>
 	public static HomeButtonAttribute GetAttr ( HomeButtonType type ) {
 		var t = typeof ( HomeButtonType );

@@ -96,7 +96,7 @@ namespace Gui {
 			sharedItem.crystalList = itemStore.CrystalStoreList;
 			sharedItem.weaponMaterialStoreList = itemStore.WeaponMaterialStoreList;
 			sharedItem.evolutionMaterialStoreList = itemStore.EvolutionMaterialStoreList;
-			sharedItem.evolutionMaterialStoreList = dummyData.StoreInfo.EvolutionMaterialStoreList;
+			sharedItem.evolutionMaterialParamInfos = dummyData.DB.EvolutionMaterialParamInfos;
 
 			// ダミーデータで初期化
 			// 城レベスで上限に達しないように、上限値を決めうち

@@ -38,7 +38,6 @@ namespace SELDANOR
 			return new BonusNpcListItem (this.getListItem ("bonusNpcList", idx));
 		}
 
-		// keys of this answer that the callers read (see /work/requests/server-notes.md)
 		public int bonusNpcListNum { get { return getInt("bonusNpcListNum"); } }
 	}
 
@@ -138,7 +137,6 @@ namespace SELDANOR
 			get { return (long)this.getLong ("nextLotteryDate"); }
 		}
 
-		// keys of this answer that the callers read (see /work/requests/server-notes.md)
 		public long endTime { get { return getLong("endTime"); } }
 		public int npcId { get { return getInt("npcId"); } }
 		public int level { get { return getInt("level"); } }

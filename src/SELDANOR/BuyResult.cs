@@ -32,7 +32,6 @@ namespace SELDANOR
 			get { return getInt("storeUseNum"); }
 		}
 
-		// keys of this answer that the callers read (see /work/requests/server-notes.md)
 		public int jewel { get { return getInt("jewel"); } }
 		public int stamina { get { return getInt("stamina"); } }
 		public int ticketNum { get { return getInt("ticketNum"); } }

@@ -42,7 +42,6 @@ namespace SELDANOR {
         /* 연전 보너스 적용 여부 (0:미획득/1:획득) */
         public int    isDifficultyBonus { get { return getInt("isDifficultyBonus"); } }
 
-        // keys of this answer that the callers read (see /work/requests/server-notes.md)
         public int troopsCount { get { return getInt("troopsCount"); } }
         public int itemCount { get { return getInt("itemCount"); } }
         public int isSuccess { get { return getInt("isSuccess"); } }
@@ -74,7 +73,6 @@ namespace SELDANOR {
         /* 군단의 레벨 */
         public int    lvl { get { return getInt("lvl"); } }
 
-        // keys of this answer that the callers read (see /work/requests/server-notes.md)
         public long uid { get { return getLong("uid"); } }
         public int getExp { get { return getInt("getExp"); } }
         public int level { get { return getInt("level"); } }
@@ -95,7 +93,6 @@ namespace SELDANOR {
         /* 장비의 경우: 장비번호, 군단의 경우 군단번호 */
         public int    dropValue2 { get { return getInt("dropValue2"); } }
 
-        // keys of this answer that the callers read (see /work/requests/server-notes.md)
         public int category { get { return getInt("category"); } }
         public int favorite { get { return getInt("favorite"); } }
         public int num { get { return getInt("num"); } }

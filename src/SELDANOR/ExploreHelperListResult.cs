@@ -19,7 +19,6 @@ namespace SELDANOR {
             return new ExploreHelperListResultItem(getListItem("helperList", index));
         }
 
-        // keys of this answer that the callers read (see /work/requests/server-notes.md)
         public int helperListLength { get { return getInt("helperListLength"); } }
     }
 
@@ -61,7 +60,6 @@ namespace SELDANOR {
         /* 로그인 시간 */
         public long    lastPlayDate { get { return getLong("lastPlayDate"); } }
 
-        // keys of this answer that the callers read (see /work/requests/server-notes.md)
         public long troopsIdx { get { return getLong("troopsIdx"); } }
         public int troopsMid { get { return getInt("troopsMid"); } }
         public int level { get { return getInt("level"); } }

@@ -41,7 +41,6 @@ namespace SELDANOR
 			return new FriendListItem(getListItem("reqFriendList", idx));
 		}
 
-		// keys of this answer that the callers read (see /work/requests/server-notes.md)
 		public int friendCount { get { return getInt("friendCount"); } }
 		public int reqFriendCount { get { return getInt("reqFriendCount"); } }
 	}
@@ -119,7 +118,6 @@ namespace SELDANOR
 			}
 		}
 
-		// keys of this answer that the callers read (see /work/requests/server-notes.md)
 		public long lastLoginTime { get { return getLong("lastLoginTime"); } }
 		public int leaderNo { get { return getInt("leaderNo"); } }
 		public int leaderLevel { get { return getInt("leaderLevel"); } }

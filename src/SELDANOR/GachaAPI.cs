@@ -19,7 +19,6 @@ public class GachaList : JSONSupport {
         return new GachaListItem(getListItem("gachaList", i));
     }
 
-    // keys of this answer that the callers read (see /work/requests/server-notes.md)
     public int ࡲ { get { return getInt("ࡲ"); } }
 }
 
@@ -109,7 +108,6 @@ public class GachaListItem : JSONSupport {
         get {return getLong("turn11ResetTime");}
     }
 
-    // keys of this answer that the callers read (see /work/requests/server-notes.md)
     public int ozn { get { return getInt("ozn"); } }
     public int ozo { get { return getInt("ozo"); } }
     public int ࠕ { get { return getInt("ࠕ"); } }
@@ -170,7 +168,6 @@ public class GachaResult : JSONSupport {
     }
 
 
-    // keys of this answer that the callers read (see /work/requests/server-notes.md)
     public int ࢋ { get { return getInt("ࢋ"); } }
     public int ࡢ { get { return getInt("ࡢ"); } }
     public int ࡐ { get { return getInt("ࡐ"); } }
@@ -196,7 +193,6 @@ public class GachaTroopsListItem : JSONSupport {
         get {return getLong("uTroopsIdx");}
     }
 
-    // keys of this answer that the callers read (see /work/requests/server-notes.md)
     public long ࡧ { get { return getLong("ࡧ"); } }
     public int ozy { get { return getInt("ozy"); } }
     public int ࡂ { get { return getInt("ࡂ"); } }
@@ -219,7 +215,6 @@ public class GachaRewardListItem : JSONSupport {
         get {return getInt("rewardDataCnt");}
     }
 
-    // keys of this answer that the callers read (see /work/requests/server-notes.md)
     public int ࠄ { get { return getInt("ࠄ"); } }
     public int ࢉ { get { return getInt("ࢉ"); } }
     public int ࠈ { get { return getInt("ࠈ"); } }

@@ -85,7 +85,6 @@ namespace SELDANOR
 			return str;
 		}
 
-		// keys of this answer that the callers read (see /work/requests/server-notes.md)
 		public int eventType { get { return getInt("eventType"); } }
 		public long gachaOpenDate { get { return getLong("gachaOpenDate"); } }
 		public long eOpenDate { get { return getLong("eOpenDate"); } }
@@ -230,7 +229,6 @@ namespace SELDANOR
 			return str;
 		}
 
-		// keys of this answer that the callers read (see /work/requests/server-notes.md)
 		public int infoType { get { return getInt("infoType"); } }
 		public long openDate { get { return getLong("openDate"); } }
 		public long closeDate { get { return getLong("closeDate"); } }

@@ -20,6 +20,11 @@ namespace SELDANOR
 
         }
 
+        public int paidJewel
+        {
+            get { return getInt("paidJewel"); }
+        }
+
 
         public override string ToString()
         {

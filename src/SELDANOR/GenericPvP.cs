@@ -299,7 +299,6 @@ namespace SELDANOR {
 			get { return getInt("lvl"); }
 		}
 		
-		// Keys GameDataHolder.5.cs reads (see /work/requests/server-notes.md).
 		public int availableGrade { get { return getInt("availableGrade"); } }
 		
 		public override string ToString() {
@@ -595,7 +594,6 @@ namespace SELDANOR {
 			return str;
 		}	
 
-		// keys of this answer that the callers read (see /work/requests/server-notes.md)
 		public int continuousType { get { return getInt("continuousType"); } }
 		public int itemCount { get { return getInt("itemCount"); } }
 		public int frameType { get { return getInt("frameType"); } }
@@ -657,7 +655,6 @@ namespace SELDANOR {
 			return str;
 		}
 
-		// keys of this answer that the callers read (see /work/requests/server-notes.md)
 		public int itemLevel { get { return getInt("itemLevel"); } }
 		public int count { get { return getInt("count"); } }
 		public int remarks { get { return getInt("remarks"); } }
@@ -963,7 +960,6 @@ namespace SELDANOR {
 			get { return getInt("leaderPos"); }
 		}
 		
-		// Keys GameDataHolder.5.cs reads (see /work/requests/server-notes.md).
 		public int leaderGauge { get { return getInt("leaderGauge"); } }
 		
 		public override string ToString() {
@@ -1076,7 +1072,6 @@ namespace SELDANOR {
 			return str;
 		}
 
-		// keys of this answer that the callers read (see /work/requests/server-notes.md)
 		public int isMonthly { get { return getInt("isMonthly"); } }
 	}
 	

@@ -52,7 +52,6 @@ public class GuardianInfo : JSONSupport
 		return new GuardianSkill(getListItem("skillList", index));
 	}
 
-    // keys of this answer that the callers read (see /work/requests/server-notes.md)
     public int skillCount { get { return getInt("skillCount"); } }
     public int level { get { return getInt("level"); } }
     public int type { get { return getInt("type"); } }

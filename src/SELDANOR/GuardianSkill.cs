@@ -20,7 +20,6 @@ public class GuardianSkill : JSONSupport
 		}
 	}
 
-    // keys of this answer that the callers read (see /work/requests/server-notes.md)
     public int skillId { get { return getInt("skillId"); } }
 }
 

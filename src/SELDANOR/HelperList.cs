@@ -32,7 +32,6 @@ namespace SELDANOR
 			return new HelperListItem(getListItem("helperList", idx));
 		}
 
-		// keys of this answer that the callers read (see /work/requests/server-notes.md)
 		public int ret { get { return getInt("ret"); } }
 		public int Count { get { return getInt("Count"); } }
 	}
@@ -155,7 +154,6 @@ namespace SELDANOR
 
 
 
-		// keys of this answer that the callers read (see /work/requests/server-notes.md)
 		public long troopsRefIdx { get { return getLong("troopsRefIdx"); } }
 		public int capacity { get { return getInt("capacity"); } }
 		public int guild { get { return getInt("guild"); } }

@@ -81,7 +81,6 @@ namespace SELDANOR
 			get { return getInt("appendDataCnt"); }
 		}
 
-		// keys of this answer the callers read (see /work/requests/server-notes.md)
 		public int isReceive_flg() { return getInt("receive_flg"); }
 		public int getItem_num() { return getInt("item_num"); }
 		public int getItem_sid() { return getInt("item_sid"); }

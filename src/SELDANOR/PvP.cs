@@ -117,7 +117,6 @@ public class MachtPvPPlayer : JSONSupport
         return new PvPPlanProductListItem (getListItem ("planProductList", index));
     }
 
-    // keys of this answer that the callers read (see /work/requests/server-notes.md)
     public int peg { get { return getInt("peg"); } }
     public int pvpCost { get { return getInt("pvpCost"); } }
 }
@@ -351,7 +350,7 @@ public class PvPWaveListItem : JSONSupport
     // The history's wave (getPvpHist, TelretiaOnlineProc.18): the enemy's troops of slots 1 to 5
     // (troop no, attack, defense, hp, weapon no), whether the wave was won (enmGrn 1) or was the
     // guardian (guard 1), the resources earned, the battle's hp and losses, the skill counts and
-    // the experience rate (see /work/requests/server-notes.md).
+    // the experience rate.
     public int enmGrn { get { return getInt("enmGrn"); } }
     public int guard { get { return getInt("guard"); } }
     public int enm1Unit { get { return getInt("enm1Unit"); } }
@@ -483,7 +482,6 @@ public class PvPPlanProductListItem : JSONSupport
         get {return getInt ("jewel");}
     }
 
-    // keys of this answer that the callers read (see /work/requests/server-notes.md)
     public int productNo { get { return getInt("productNo"); } }
     public int level { get { return getInt("level"); } }
     public int count { get { return getInt("count"); } }
@@ -549,7 +547,6 @@ public class PvPPlayerList : JSONSupport
         get {return getInt ("execSts");}
     }
 
-    // keys of this answer that the callers read (see /work/requests/server-notes.md)
     public int state { get { return getInt("state"); } }
     public int wait_sec { get { return getInt("wait_sec"); } }
     public int bonusTotalNum { get { return getInt("bonusTotalNum"); } }
@@ -609,7 +606,6 @@ public class PvPPlayerListItem : JSONSupport
         get {return getInt ("isNgRecUserName");}
     }
 
-    // keys of this answer that the callers read (see /work/requests/server-notes.md)
     public int level { get { return getInt("level"); } }
     public int rank { get { return getInt("rank"); } }
     public int cardBase { get { return getInt("cardBase"); } }
@@ -754,7 +750,6 @@ public class StartPvpBattleResult : JSONSupport
         get {return getInt ("leaderTroopsWeaponNo");}
     }
 
-    // keys of this answer that the callers read (see /work/requests/server-notes.md)
     public string opponentName { get { return getString("opponentName"); } }
     public int opponentLevel { get { return getInt("opponentLevel"); } }
     public long endTime { get { return getLong("endTime"); } }

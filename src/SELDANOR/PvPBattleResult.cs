@@ -90,7 +90,6 @@ namespace SELDANOR
 		// コンストラクタ
 		public PvPBattleResult(Dictionary<string, object> dic) { node = dic; }
 
-		// keys of this answer that the callers read (see /work/requests/server-notes.md)
 		public int coin { get { return getInt("coin"); } }
 		public int addCoin { get { return getInt("addCoin"); } }
 		public int exp { get { return getInt("exp"); } }

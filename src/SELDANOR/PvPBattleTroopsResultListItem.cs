@@ -36,7 +36,6 @@ namespace SELDANOR
 		// コンストラクタ
 		public PvPBattleTroopsResultListItem(Dictionary<string, object> dic) { node = dic; }
 
-		// keys of this answer that the callers read (see /work/requests/server-notes.md)
 		public int level { get { return getInt("level"); } }
 		public bool isLevelUp { get { return getBool("isLevelUp"); } }
 		public long uIdx { get { return getLong("uIdx"); } }

@@ -28,7 +28,6 @@ namespace SELDANOR
 			get { return getString("dispName"); }
 		}
 
-		// keys of this answer that the callers read (see /work/requests/server-notes.md)
 		public int rankType_ { get { return getInt("rankType_"); } }
 		public int filterGid_ { get { return getInt("filterGid_"); } }
 		public string filterDispName_ { get { return getString("filterDispName_"); } }

@@ -25,7 +25,6 @@ namespace SELDANOR
 		public PvPRewardListItem rewardList(int index) { return new PvPRewardListItem(getListItem("rewardList", index)); }
 
 
-		// keys of this answer that the callers read (see /work/requests/server-notes.md)
 		public int rewardList_num_ { get { return getInt("rewardList_num_"); } }
 		public int rewardPoint_ { get { return getInt("rewardPoint_"); } }
 	}

@@ -81,7 +81,6 @@ namespace SELDANOR
 			get { return getInt("rank"); }
 		}
 
-		// keys of this answer that the callers read (see /work/requests/server-notes.md)
 		public string pointRewardEndDatetime_ { get { return getString("pointRewardEndDatetime_"); } }
 		public long rankingCacheExpireDatetime_ { get { return getLong("rankingCacheExpireDatetime_"); } }
 		public long pvpEndDatetime_ { get { return getLong("pvpEndDatetime_"); } }

@@ -37,7 +37,6 @@ namespace SELDANOR
 			get { return getInt("startIdx"); }
 		}
 
-		// keys of this answer that the callers read (see /work/requests/server-notes.md)
 		public int rankingList_num { get { return getInt("rankingList_num"); } }
 		public int score_ { get { return getInt("score_"); } }
 	}

@@ -50,7 +50,6 @@ namespace SELDANOR
 		}
 		
 
-		// keys of this answer that the callers read (see /work/requests/server-notes.md)
 		public int deck_no_ { get { return getInt("deck_no_"); } }
 		public int rank_ { get { return getInt("rank_"); } }
 		public int score_ { get { return getInt("score_"); } }

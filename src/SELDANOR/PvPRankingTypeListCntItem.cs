@@ -73,7 +73,6 @@ namespace SELDANOR
 		public PvPFilterListItem rankFilterList3(int index) { return new PvPFilterListItem(getListItem("filterList3", index)); }
 
 
-		// keys of this answer that the callers read (see /work/requests/server-notes.md)
 		public int rankFilterList_num { get { return getInt("rankFilterList_num"); } }
 		public int popFilterList_num { get { return getInt("popFilterList_num"); } }
 		public int skillFilterList_num { get { return getInt("skillFilterList_num"); } }

@@ -33,7 +33,6 @@ namespace SELDANOR
 			get { return getInt("cnt"); }
 		}
 
-		// keys of this answer that the callers read (see /work/requests/server-notes.md)
 		public int rewardParam_ { get { return getInt("rewardParam_"); } }
 		public int rewardCount_ { get { return getInt("rewardCount_"); } }
 		public int rewardCountAll_ { get { return getInt("rewardCountAll_"); } }

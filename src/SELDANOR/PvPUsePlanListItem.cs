@@ -14,7 +14,6 @@ namespace SELDANOR
 		}
 		
 
-		// keys of this answer that the callers read (see /work/requests/server-notes.md)
 		public int useType { get { return getInt("useType"); } }
 	}
 }

@@ -47,7 +47,6 @@ namespace SELDANOR
 			get{ return getInt("continueJewel"); }
 		}
 
-		// keys of this answer that the callers read (see /work/requests/server-notes.md)
 		public int nDropItemCount { get { return getInt("nDropItemCount"); } }
 		public int nRing { get { return getInt("nRing"); } }
 	}
@@ -115,7 +114,6 @@ namespace SELDANOR
 			get{ return getInt("dropValue2"); }
 		}
 
-		// keys of this answer that the callers read (see /work/requests/server-notes.md)
 		public int nNum { get { return getInt("nNum"); } }
 		public int nNumType { get { return getInt("nNumType"); } }
 		public string strName { get { return getString("strName"); } }

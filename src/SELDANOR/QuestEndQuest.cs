@@ -82,7 +82,6 @@ namespace SELDANOR
 			return new BattleTroopsResultListItem(getListItem("troopsList", idx));
 		}
 
-		// keys of this answer that the callers read (see /work/requests/server-notes.md)
 		public int nExp { get { return getInt("nExp"); } }
 		public int nGold { get { return getInt("nGold"); } }
 		public int nJewel { get { return getInt("nJewel"); } }
@@ -144,7 +143,6 @@ namespace SELDANOR
 			get{ return getInt("lvl"); }
 		}
 
-		// keys of this answer that the callers read (see /work/requests/server-notes.md)
 		public int nLevel { get { return getInt("nLevel"); } }
 		public int nExp { get { return getInt("nExp"); } }
 		public int nNextExp { get { return getInt("nNextExp"); } }

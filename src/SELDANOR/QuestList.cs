@@ -62,7 +62,6 @@ namespace SELDANOR
 			return new QuestListItem(getListItem("technicalQuestList", idx));
 		}
 
-		// keys of this answer that the callers read (see /work/requests/server-notes.md)
 		public int normalQuestListNum { get { return getInt("normalQuestListNum"); } }
 		public int specialQuestListNum { get { return getInt("specialQuestListNum"); } }
 		public int technicalQuestListNum { get { return getInt("technicalQuestListNum"); } }
@@ -168,7 +167,6 @@ namespace SELDANOR
 			get{ return getInt("chapter"); }
 		}
 
-		// keys of this answer that the callers read (see /work/requests/server-notes.md)
 		public int isOpenStar { get { return getInt("isOpenStar"); } }
 		public int questId { get { return getInt("questId"); } }
 		public int clearBonusType { get { return getInt("clearBonusType"); } }
@@ -263,7 +261,6 @@ namespace SELDANOR
 		}
 
 
-		// keys of this answer that the callers read (see /work/requests/server-notes.md)
 		public int firstKillExist { get { return getInt("firstKillExist"); } }
 		public int killCount { get { return getInt("killCount"); } }
 		public int stageId { get { return getInt("stageId"); } }

@@ -167,7 +167,6 @@ namespace SELDANOR
 		// コンストラクタ
 		public RaidInfo(Dictionary<string, object> dic) { node = dic; }
 
-		// keys of this answer that the callers read (see /work/requests/server-notes.md)
 		public int raidStatus { get { return getInt("raidStatus"); } }
 		public int raidMode { get { return getInt("raidMode"); } }
 		public int raidReset { get { return getInt("raidReset"); } }

@@ -31,7 +31,6 @@ namespace SELDANOR
 		// コンストラクタ
 		public RaidRankFilterListItem(Dictionary<string, object> dic) { node = dic; }
 
-		// keys of this answer that the callers read (see /work/requests/server-notes.md)
 		public int rankType { get { return getInt("rankType"); } }
 		public int rankFilterId { get { return getInt("rankFilterId"); } }
 		public string rankFilterName { get { return getString("rankFilterName"); } }

@@ -23,7 +23,6 @@ namespace SELDANOR
 		/// </summary>
 		public	int		isSelf			{ get{ return getInt("isSelf") ; } }	///自分かどうか
 
-		// keys of this answer that the callers read (see /work/requests/server-notes.md)
 		public int currentRank { get { return getInt("currentRank"); } }
 		public int uid { get { return getInt("uid"); } }
 		public int nickname { get { return getInt("nickname"); } }

@@ -99,7 +99,6 @@ namespace SELDANOR
 		// コンストラクタ
 		public RaidRankingResult(Dictionary<string, object> dic) { node = dic; }
 
-		// keys of this answer that the callers read (see /work/requests/server-notes.md)
 		public int rankFilterListNum { get { return getInt("rankFilterListNum"); } }
 		public int rankingListNum { get { return getInt("rankingListNum"); } }
 		public int myRank { get { return getInt("myRank"); } }

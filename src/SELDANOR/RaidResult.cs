@@ -54,7 +54,6 @@ namespace SELDANOR
 		// コンストラクタ
 		public RaidResult(Dictionary<string, object> dic) { node = dic; }
 
-		// keys of this answer that the callers read (see /work/requests/server-notes.md)
 		public int status { get { return getInt("status"); } }
 		public int score { get { return getInt("score"); } }
 		public int category { get { return getInt("category"); } }

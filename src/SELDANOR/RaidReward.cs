@@ -86,7 +86,6 @@ namespace SELDANOR
 		// コンストラクタ
 		public RaidReward(Dictionary<string, object> dic) { node = dic; }
 
-		// keys of this answer that the callers read (see /work/requests/server-notes.md)
 		public int userRewardListNum { get { return getInt("userRewardListNum"); } }
 		public int status { get { return getInt("status"); } }
 		public int raidMode { get { return getInt("raidMode"); } }

@@ -33,7 +33,6 @@ namespace SELDANOR
 			get { return getInt("cnt"); }
 		}
 
-		// keys of this answer that the callers read (see /work/requests/server-notes.md)
 		public int rewardCount { get { return getInt("rewardCount"); } }
 		public int rewardLv { get { return getInt("rewardLv"); } }
 		public int rewardType { get { return getInt("rewardType"); } }

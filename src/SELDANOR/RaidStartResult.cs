@@ -39,7 +39,6 @@ namespace SELDANOR
 		// コンストラクタ
 		public RaidStartResult(Dictionary<string, object> dic) { node = dic; }
 
-		// keys of this answer that the callers read (see /work/requests/server-notes.md)
 		public int dropItemListLength { get { return getInt("dropItemListLength"); } }
 		public int bossHp { get { return getInt("bossHp"); } }
 		public int ExpectedDamageCount { get { return getInt("ExpectedDamageCount"); } }

@@ -29,7 +29,6 @@ namespace SELDANOR
 		// コンストラクタ
 		public RaidUserRewardListItem(Dictionary<string, object> dic) { node = dic; }
 
-		// keys of this answer that the callers read (see /work/requests/server-notes.md)
 		public int rewardListNum { get { return getInt("rewardListNum"); } }
 		public int uid { get { return getInt("uid"); } }
 	}

@@ -11,7 +11,6 @@ namespace SELDANOR {
         /* 유신석 총합 */
         public int    jewelTotal { get { return getInt("jewelTotal"); } }
 
-        // keys of this answer that the callers read (see /work/requests/server-notes.md)
         public int reqeustResultJewel { get { return getInt("reqeustResultJewel"); } }
     }
 }

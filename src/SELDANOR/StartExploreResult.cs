@@ -16,7 +16,6 @@ namespace SELDANOR {
         /* 친구 포인트 총합 */
         public int    friendPtTotal { get { return getInt("friendPtTotal"); } }
 
-        // keys of this answer that the callers read (see /work/requests/server-notes.md)
         public int friendPoint { get { return getInt("friendPoint"); } }
     }
 }

@@ -180,7 +180,6 @@ namespace SELDANOR
 			set { this.setZeroToNull("leaderPos",value);}
 		}
 
-		// keys of this answer that the callers read (see /work/requests/server-notes.md)
 		public int status { get { return getInt("status"); } set { getDictionary()["status"] = value; } }
 		public long slot0 { get { return getLong("slot0"); } set { getDictionary()["slot0"] = value; } }
 		public long slot1 { get { return getLong("slot1"); } set { getDictionary()["slot1"] = value; } }

@@ -26,7 +26,6 @@ public class WeaponMaterialInfo : JSONSupport
 		return new WeaponMaterialItem(getListItem("list", index));
 	}
 
-    // keys of this answer that the callers read (see /work/requests/server-notes.md)
     public int count { get { return getInt("count"); } }
 }
 

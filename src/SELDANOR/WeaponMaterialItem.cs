@@ -29,7 +29,6 @@ public class WeaponMaterialItem : JSONSupport
 	}
 	
 
-    // keys of this answer that the callers read (see /work/requests/server-notes.md)
     public int num { get { return getInt("num"); } }
     public int materialNo { get { return getInt("materialNo"); } }
 }

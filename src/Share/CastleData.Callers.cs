@@ -4,7 +4,7 @@ using UnityEngine;
 namespace Share
 {
 	/// <summary>
-	/// More of the player's castle, as its callers read it: the party cost limits (a develop
+	/// More of the player's castle: the party cost limits (a develop
 	/// value, else the rank's), the population, the strength and the values test scenes set.
 	/// </summary>
 	public partial class CastleData

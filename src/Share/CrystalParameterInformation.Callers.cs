@@ -3,7 +3,7 @@ using System;
 namespace Share
 {
 	/// <summary>
-	/// More of a held crystal, as its callers read it: its level (the plant/dungeon number it
+	/// More of a held crystal: its level (the plant/dungeon number it
 	/// was made with), its rarity, the weapon materials it gives and its production times under
 	/// the names of the plant screens.
 	/// </summary>

@@ -3,8 +3,8 @@ using System.Linq;
 namespace Share
 {
 	/// <summary>
-	/// More of the defense walls, the defense and the barracks level rows, as their callers read
-	/// them: the values the screens set on a wall and the ones they compute.
+	/// More of the defense walls, the defense and the barracks level rows: the values the screens
+	/// set on a wall and the ones they compute.
 	/// </summary>
 	public partial class CastleWallInformation
 	{

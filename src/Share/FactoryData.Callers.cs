@@ -5,7 +5,7 @@ using UnityEngine;
 namespace Share
 {
 	/// <summary>
-	/// More of a facility's data, as its callers read it: its type, the gold its next level
+	/// More of a facility's data: its type, the gold its next level
 	/// costs, its top level and the end of its level up under more names.
 	/// </summary>
 	public abstract partial class FactoryBaseData

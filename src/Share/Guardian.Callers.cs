@@ -5,7 +5,7 @@ using UnityEngine;
 namespace Share
 {
 	/// <summary>
-	/// More of an owned guardian, as its callers read it: its parameters under the names of the
+	/// More of an owned guardian: its parameters under the names of the
 	/// list, status, battle and report screens, and the lock it is kept under.
 	/// </summary>
 

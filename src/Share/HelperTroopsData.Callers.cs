@@ -3,7 +3,7 @@ using System;
 namespace Share
 {
 	/// <summary>
-	/// More of a helper, as its callers read it: the friend points it gives, the texts the
+	/// More of a helper: the friend points it gives, the texts the
 	/// helper lists show, the battle report values and the further names of its values.
 	/// </summary>
 	public partial class HelperTroopsData

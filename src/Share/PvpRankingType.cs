@@ -49,6 +49,19 @@ namespace Share
 		/// <summary>the chosen population narrowing</summary>
 		public int popFilterId { get; set; }
 
+		/// <summary>the narrowing kind chosen: the first depth (1 to 3) with a choice; -1 for none</summary>
+		public int statusSelectType
+		{
+			get
+			{
+				for (int depth = 1; depth <= FILTER_DEPTH; depth++)
+				{
+					if (GetSelectedFilterIndex(depth) >= 0) return depth;
+				}
+				return -1;
+			}
+		}
+
 		/// <summary>the narrowing choices of level depth (1 to 3); none for another depth</summary>
 		public PvpFilter[] GetFilters(int depth)
 		{

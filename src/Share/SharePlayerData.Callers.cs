@@ -4,7 +4,7 @@ using UnityEngine;
 namespace Share
 {
     /// <summary>
-    /// More of the player's data, as its callers read it: the exp, the PvP and raid medal bonus
+    /// More of the player's data: the exp, the PvP and raid medal bonus
     /// state, the cup state and the further names of its values.
     /// </summary>
     public partial class SharePlayerData

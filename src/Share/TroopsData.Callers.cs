@@ -4,9 +4,9 @@ using System.Linq;
 namespace Share
 {
 	/// <summary>
-	/// More of an owned troop, as its callers read it: the weapon-adjusted stats, the special
-	/// attack gauge, the combine checks, the battle and PvP values set on it, and the further
-	/// names under which the callers read the values of TroopsData.cs.
+	/// More of an owned troop: the weapon-adjusted stats, the special
+	/// attack gauge, the combine checks, the battle and PvP values set on it, and further names of
+	/// the values of TroopsData.cs.
 	/// </summary>
 	public partial class TroopsData
 	{

@@ -6,8 +6,7 @@ namespace Share
 	/// One owned troop: its kind's master data (the TroopsInformation it extends) and what the
 	/// player's copy has: uid, lock, receive date, limit exceeds, level, exp to the next level,
 	/// special attack level and equipped weapon.
-	/// A few values still have a second name that callers in code nobody could point at the
-	/// declared one read (duplicated blocks); each group below is one value.
+	/// A few values have a second name; each group below is one value.
 	/// </summary>
 	[Serializable]
 	public partial class TroopsData : TroopsInformation

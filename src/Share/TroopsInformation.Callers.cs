@@ -1,7 +1,7 @@
 namespace Share
 {
 	/// <summary>
-	/// More of a troop kind's master data, as its callers read it: its skills, its evolution,
+	/// More of a troop kind's master data: its skills, its evolution,
 	/// the owned troop a screen shows with it, and the further names of its parts.
 	/// </summary>
 	public partial class TroopsInformation

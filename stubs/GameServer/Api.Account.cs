@@ -83,7 +83,7 @@ namespace GameServer
 			{
 				{ "basic", Basic },
 				{ "profile", Profile },
-				{ "jewel", q => new Dictionary<string, object> { { "leftOverJewel", q.Jewel } } },
+				{ "jewel", q => new Dictionary<string, object> { { "leftOverJewel", q.Jewel }, { "paidJewel", q.PaidJewel } } },
 				{ "friend", q => new Dictionary<string, object> { { "requestCnt", q.Applying.Count }, { "acceptCnt", q.Requests.Count } } },
 				{ "troops", TroopsSection },
 				{ "offenseParty", OffensePartySection },

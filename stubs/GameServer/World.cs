@@ -46,6 +46,8 @@ namespace GameServer
 		public readonly Dictionary<string, long> LvlUpCompTime = new Dictionary<string, long>();
 		public int Stamina = 10;
 		public int Jewel;
+		/// <summary>Of Jewel, those bought with money.</summary>
+		public int PaidJewel;
 		public long LastPlayDate;
 		public int FriendStatus;
 		public readonly HashSet<int> Friends = new HashSet<int>();

@@ -1,12 +1,11 @@
 /*
  * Stand-in for the native HossoEncryption library that SELDANOR.Encryption calls by DllImport
  * (hosso_encrypt, hosso_decrypt, hosso_free). It is the traffic encoding of the client and of the
- * game-server stand-in (stubs/GameServer): a reversible, seeded encoding written for this project.
+ * game-server stand-in (stubs/GameServer): a reversible, seeded encoding.
  *
- * Encoded form: seed (4 bytes, little endian), checksum of the plain bytes (4 bytes, FNV-1a,
- * little endian), then each plain byte XORed with a keystream drawn from the seed (xorshift32)
- * and with the encoded byte before it. hosso_decrypt gives size 0 and a null pointer when the
- * input is too short or its checksum does not match.
+ * Encoded form: seed (4 bytes, little endian), then each plain byte XORed with a keystream drawn
+ * from the seed (xorshift32) and with the encoded byte before it. hosso_decrypt gives size 0 and a
+ * null pointer when the input is too short.
  */
 #include <stdint.h>
 #include <stdlib.h>
@@ -24,7 +23,7 @@ typedef struct {
 	int size;
 } HossoResult;
 
-#define HOSSO_HEADER 8
+#define HOSSO_HEADER 4
 
 static uint32_t next_key(uint32_t *state)
 {
@@ -34,17 +33,6 @@ static uint32_t next_key(uint32_t *state)
 	x ^= x << 5;
 	*state = x;
 	return x;
-}
-
-static uint32_t checksum(const unsigned char *p, int n)
-{
-	uint32_t h = 2166136261u;
-	int i;
-	for (i = 0; i < n; i++) {
-		h ^= p[i];
-		h *= 16777619u;
-	}
-	return h;
 }
 
 static void put32(unsigned char *p, uint32_t v)
@@ -83,7 +71,6 @@ HOSSO_EXPORT void hosso_encrypt(const unsigned char *input, int inputSize, int s
 		return;
 	}
 	put32(out, (uint32_t)seed);
-	put32(out + 4, checksum(input, inputSize));
 	state = first_state((uint32_t)seed);
 	for (i = 0; i < inputSize; i++) {
 		unsigned char c = (unsigned char)(input[i] ^ (unsigned char)next_key(&state) ^ prev);
@@ -116,10 +103,6 @@ HOSSO_EXPORT void hosso_decrypt(const unsigned char *input, int inputSize, Hosso
 		unsigned char c = input[HOSSO_HEADER + i];
 		out[i] = (unsigned char)(c ^ (unsigned char)next_key(&state) ^ prev);
 		prev = c;
-	}
-	if (checksum(out, n) != get32(input + 4)) {
-		free(out);
-		return;
 	}
 	result->data = out;
 	result->size = n;

@@ -1,8 +1,8 @@
 namespace Gui.home
 {
 	/// <summary>
-	/// A home button that carries a level-up badge (written from MainBtLvUpCheck, which shows it
-	/// when the facility can level up, and from the buttons that implement it).
+	/// A home button that carries a level-up badge (MainBtLvUpCheck shows it when the facility can
+	/// level up).
 	/// </summary>
 	public interface IHasLvUpIcon
 	{

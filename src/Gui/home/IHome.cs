@@ -5,7 +5,6 @@ namespace Gui
 	/// <summary>
 	/// The home screen that the town, world map and battle screens talk to. Gui.Root.home hands
 	/// out Gui.Home, or GUI_TownB_Properties when no Home is present; both implement it.
-	/// Written from its callers, with the members both implementers hold.
 	/// </summary>
 	public interface IHome
 	{

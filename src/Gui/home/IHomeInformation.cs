@@ -3,8 +3,8 @@ using System;
 namespace Gui.home
 {
 	/// <summary>
-	/// A home button that shows event information (written from CheckHomeInfo, which feeds it the
-	/// info text and, when isShowTimeLeft, the remaining time).
+	/// A home button that shows event information (CheckHomeInfo feeds it the info text and, when
+	/// isShowTimeLeft, the remaining time).
 	/// </summary>
 	public interface IHomeInformation
 	{

@@ -8,15 +8,13 @@ namespace SELDANOR.SelvaTec
 	/// The callback-form calls that TelretiaOnlineProc.cs makes for the title's checks, the player's
 	/// settings and the banners: each sends one request on TelretiaOnlineProc's object, waits for
 	/// the answer and hands the caller a SERVER_CODE (OK, or what the answer or the connection
-	/// reported). Written from the callers; the calls that another TelretiaOnlineProc file already
-	/// makes are called there.
+	/// reported).
 	/// </summary>
 	public partial class WebAPI
 	{
 		/// <summary>The game's version check: the answer of every call says whether this version is current.</summary>
 		public static void GenericCheckVersion(string version, string platform, Action<Share.SERVER_CODE> cb)
 		{
-			Debug.Log("WebAPI.GenericCheckVersion " + version + " " + platform);
 			callWithCode(() => SELDANOR.Generic.check(owner(), "basic", 0), () => SELDANOR.ManagerBase<SELDANOR.Generic>.isDone(), cb);
 		}
 

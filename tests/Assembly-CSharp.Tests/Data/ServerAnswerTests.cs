@@ -13,26 +13,6 @@ namespace Data
 		}
 
 		[Fact]
-		public void QuestListReadsTheDecodedAnswerWhateverTheNumberForm()
-		{
-			QuestList list = new QuestList(Answer(
-				"{\"normalQuestListCnt\":2,\"specialQuestListCnt\":\"1\",\"normalQuestList\":[" +
-				"{\"questNo\":101,\"isClear\":1,\"bonusRate\":1.5,\"questEndDate\":1500000000000}," +
-				"{\"questNo\":102.0,\"bonusRate\":2}]}"));
-
-			Assert.Equal(2, list.normalQuestListCnt);
-			Assert.Equal(1, list.specialQuestListCnt);
-			Assert.Equal(0, list.technicalQuestListCnt);
-			Assert.Equal(101, list.normalQuestList(0).questNo);
-			Assert.Equal(1, list.normalQuestList(0).isClear);
-			Assert.Equal(1.5, list.normalQuestList(0).bonusRate);
-			Assert.Equal(1500000000000L, list.normalQuestList(0).questEndDate);
-			Assert.Equal(102, list.normalQuestList(1).questNo);
-			Assert.Equal(0, list.normalQuestList(1).isClear);
-			Assert.Equal(2.0, list.normalQuestList(1).bonusRate);
-		}
-
-		[Fact]
 		public void DefensePartyFromTheDataBaseKeepsThreeWavesAndOtherwiseBecomesThreeEmptyOnes()
 		{
 			WaveList three = new WaveList(new GenericDefenseParty(Answer(

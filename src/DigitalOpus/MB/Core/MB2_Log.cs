@@ -3,7 +3,7 @@ using UnityEngine;
 namespace DigitalOpus.MB.Core
 {
 	/// <summary>
-	/// Stand-in for Mesh Baker's logger (a plug-in not in the files): a message goes to the
+	/// Stand-in for Mesh Baker's logger: a message goes to the
 	/// engine's log when its level is within the asked level; the formatted text is returned so
 	/// that ObjectLog can keep it.
 	/// </summary>

@@ -3,9 +3,8 @@ using UnityEngine;
 namespace DigitalOpus.MB.Core
 {
 	/// <summary>
-	/// Stand-in for Mesh Baker's version bridge for the running engine (a plug-in not in the
-	/// files), answering from the engine stand-in: the version is 5.0, meshes are always
-	/// readable, the second UV set is the mesh's uv2, lightmaps are untiled.
+	/// Stand-in for Mesh Baker's version bridge for the running engine: the version is 5.0,
+	/// meshes are always readable, the second UV set is the mesh's uv2, lightmaps are untiled.
 	/// </summary>
 	public class MBVersionConcrete : MBVersionInterface
 	{

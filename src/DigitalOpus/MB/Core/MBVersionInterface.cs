@@ -3,7 +3,7 @@ using UnityEngine;
 namespace DigitalOpus.MB.Core
 {
 	/// <summary>
-	/// Stand-in for Mesh Baker's version bridge (a plug-in not in the files): what MBVersion
+	/// Stand-in for Mesh Baker's version bridge: what MBVersion
 	/// forwards to. MBVersionConcrete answers for the engine stand-in.
 	/// </summary>
 	public interface MBVersionInterface
