@@ -293,9 +293,9 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
    // The counts are built in work fields and copied at the end. The visible counts therefore
    // change only once the whole list has been read.
    TelretiaOnlineProc.newFriendCountWork = 0;
-   for (int i = 0; i < SELDANOR.Friend.getFriendListResult().friendCnt; i++) {
+   for (int i = 0; i < SELDANOR.Friend.getFriendListResult().friendCount; i++) {
     SELDANOR.FriendListItem item = SELDANOR.Friend.getFriendListResult().friendList(i);
-    Share.FriendData friend = new Share.FriendData(item.publicUserId, item.userName, item.rank, TelretiaOnlineProc.GetLastTime(TelretiaOnlineProc.UnixTimeToSystemDate(item.lastPlayDate)), item.troopsNo, item.troopsLvl, item.troopsSpSkillLvl, item.limitBreakCnt, item.isNew != 0, item.troopsWeaponNo);
+    Share.FriendData friend = new Share.FriendData(item.userId, item.userName, item.level, TelretiaOnlineProc.GetLastTime(TelretiaOnlineProc.UnixTimeToSystemDate(item.lastLoginTime)), item.leaderNo, item.leaderLevel, item.comment, item.rank, item.isNew != 0, item.isFavorite);
     friends.Add(friend);
     if (item.isNew != 0) {
      TelretiaOnlineProc.newFriendCountWork++;
@@ -303,9 +303,9 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
    }
    // Every pending request counts toward the badge, while a friend counts only when marked new.
    TelretiaOnlineProc.friendRequestCountWork = 0;
-   for (int i = 0; i < SELDANOR.Friend.getFriendListResult().reqFriendCnt; i++) {
+   for (int i = 0; i < SELDANOR.Friend.getFriendListResult().reqFriendCount; i++) {
     SELDANOR.FriendListItem item = SELDANOR.Friend.getFriendListResult().reqFriendList(i);
-    Share.FriendData request = new Share.FriendData(item.publicUserId, item.userName, item.rank, TelretiaOnlineProc.GetLastTime(TelretiaOnlineProc.UnixTimeToSystemDate(item.lastPlayDate)), item.troopsNo, item.troopsLvl, item.troopsSpSkillLvl, item.limitBreakCnt, item.isNew != 0, item.troopsWeaponNo);
+    Share.FriendData request = new Share.FriendData(item.userId, item.userName, item.level, TelretiaOnlineProc.GetLastTime(TelretiaOnlineProc.UnixTimeToSystemDate(item.lastLoginTime)), item.leaderNo, item.leaderLevel, item.comment, item.rank, item.isNew != 0, item.isFavorite);
     requests.Add(request);
     TelretiaOnlineProc.friendRequestCountWork++;
    }

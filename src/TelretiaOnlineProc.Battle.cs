@@ -79,7 +79,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			// During PERIOD no rankings, rewards or dates are parsed; the else branch builds an
 			// info with default times and null lists, so consumers must handle null reward and
 			// ranking-type arrays.
-			if( pvpExecState_ != Share.PVP_EXEC_STATE.RANKING ) {
+			if( pvpExecState_ != Share.PVP_EXEC_STATE.PERIOD ) {
 				pvpEndDate_ = UnixTimeToSystemDate( r.pvpEndDatetime_ );
 				for( int i = 0; i < r.pointRewardList_num; i++ ) {
 					var itemList = new List<PvpRewardItem>();
@@ -559,7 +559,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 		var r = SELDANOR.Battle.getPvPBattleResult();
 		result = new SwipeBattle.PvpEndResult( r.rankingPtTotal, r.before_point_, r.rankingPt );
 
-		if( PvPEndParam.playOutData.pvp_exec_state_ != PVP_EXEC_STATE.RANKING ) {
+		if( PvPEndParam.playOutData.pvp_exec_state_ != PVP_EXEC_STATE.PERIOD ) {
 			var pvpController = PVPController.Instance;
 			// Any non-zero ranking_flg_ turns the ranking switch on and preloads the ranking page
 			// the server names, with default filters, before control returns.

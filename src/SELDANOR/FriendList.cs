@@ -41,8 +41,8 @@ namespace SELDANOR
 			return new FriendListItem(getListItem("reqFriendList", idx));
 		}
 
-		public int friendCount { get { return getInt("friendCount"); } }
-		public int reqFriendCount { get { return getInt("reqFriendCount"); } }
+		public int friendCount { get { return friendCnt; } }
+		public int reqFriendCount { get { return reqFriendCnt; } }
 	}
 	
 	/// <summary>
@@ -118,12 +118,12 @@ namespace SELDANOR
 			}
 		}
 
-		public long lastLoginTime { get { return getLong("lastLoginTime"); } }
-		public int leaderNo { get { return getInt("leaderNo"); } }
-		public int leaderLevel { get { return getInt("leaderLevel"); } }
+		public long lastLoginTime { get { return lastPlayDate; } }
+		public int leaderNo { get { return troopsNo; } }
+		public int leaderLevel { get { return troopsLvl; } }
 		public string comment { get { return getString("comment"); } }
 		public int isFavorite { get { return getInt("isFavorite"); } }
-		public int userId { get { return getInt("userId"); } }
-		public int level { get { return getInt("level"); } }
+		public int userId { get { return publicUserId; } }
+		public int level { get { return rank; } }
 	}
 }

@@ -31,6 +31,15 @@ namespace Share
 			m_weaponId = weaponId;
 		}
 
+		/// <summary>
+		/// A friend as the server's friend list sends it: the player's level, the leader troop's
+		/// kind and level (the screens show no comment, ranking or favourite mark).
+		/// </summary>
+		public FriendData(int userId, string name, int level, DateTime loginTime, int leaderNo, int leaderLevel, string comment, int rank, bool isNew, int isFavorite)
+			: this(userId, name, level, loginTime, leaderNo, leaderLevel, 0, 0, isNew, 0)
+		{
+		}
+
 		public int userId { get { return m_userId; } }
 		public string Name { get { return m_name; } }
 		public int Level { get { return m_level; } }

@@ -41,6 +41,15 @@ namespace Share
 			m_logoutTimeTicks = logoutTime.Ticks;
 		}
 
+		/// <summary>
+		/// A helper as the server's helper list sends it: no weapon; the rarity is the one the
+		/// troop's kind holds (HelperTroops.PLVMaster.Rarity).
+		/// </summary>
+		public HelperTroopsData(int helperIndex, int refIndex, int troopsId, string playerName, int level, int rarity, int skillLevel, bool isFriend, int outfitId, int playerRank, int leaderSkillId, DateTime logoutTime)
+			: this(helperIndex, refIndex, troopsId, level, skillLevel, outfitId, 0, isFriend, playerName, playerRank, leaderSkillId, logoutTime)
+		{
+		}
+
 		public int HelperIndex { get { return m_helperIndex; } }
 		public int RefIndex { get { return m_refIndex; } }
 		public int TroopsId { get { return m_troopsId; } }

@@ -385,7 +385,9 @@ namespace Share
 		RANKING,
 		REWARD,
 		// set when the ranking is no longer held (PvpRankingInformation's isRanking false)
-		DEADLINE
+		DEADLINE,
+		// between seasons: the ranking answer holds no rankings, rewards or dates
+		PERIOD
 	}
 	public enum PVP_REWARD_TYPE
 	{

@@ -39,12 +39,14 @@ namespace Town
 		public void ARequestIsListedAcceptedAndTheSenderBecomesAFriend()
 		{
 			GameServer.PlayerData squire = OtherPlayer("Squire");
+			squire.Rank = 12;
 			m_Me.Requests[squire.PublicUserId] = true;
 
 			var (friends, requests) = Lists();
 			Assert.Empty(friends);
 			Assert.Single(requests);
 			Assert.Equal(squire.PublicUserId, requests[0].userId);
+			Assert.Equal(12, requests[0].Level);
 			Assert.False(ShareFriendDB.Instance.IsFriend(squire.PublicUserId));
 
 			Assert.Equal(SERVER_FRIEND_CODE.OK, Taken<SERVER_FRIEND_CODE>(done => ShareFriendDB.Instance.AcceptFriendAsync(requests[0], done)));
