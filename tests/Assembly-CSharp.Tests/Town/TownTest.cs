@@ -1,0 +1,77 @@
+using System;
+using System.IO;
+using System.Net.Http;
+using SELDANOR;
+using UnityEngine;
+using Xunit;
+
+namespace Town
+{
+	/// <summary>
+	/// The town as the program runs it (Player.Boot against the game-server stand-in): a returning player, held by the
+	/// server with what a test gives him, whose device keeps his UUID, his agreement to the terms and the server's
+	/// resource list from its earlier download; the boot reaches the title, one tap on it logs him in and the title
+	/// changes scene to the town.
+	/// </summary>
+	public abstract class TownTest : BootTest
+	{
+		/// <summary>A player past the tutorial as the server holds him (gold, jewels, rank); his device keeps his UUID
+		/// and the resource list of its download, and has agreed to the terms. Give him troops with AddTroops, a party
+		/// through Parties.</summary>
+		protected GameServer.PlayerData NewPlayer(int gold = 4321, int jewel = 50, int rank = 2)
+		{
+			string uuid = Guid.NewGuid().ToString();
+			m_Server.World.Uuids.Add(uuid);
+			var me = new GameServer.PlayerData
+			{
+				PublicUserId = m_Server.World.NextPublicUserId++, Uuid = uuid, UserName = "Aldric", GachaTroopsNo = Player.MasterData.FirstTroop,
+				IsMakeUserInit = 1, Gold = gold, Jewel = jewel, Rank = rank
+			};
+			m_Server.World.PlayersByUuid[uuid] = me;
+			m_Server.World.PlayersById[me.PublicUserId] = me;
+			Save.setUUID(uuid);
+			PlayerPrefs.SetInt("Terms", 1);
+			using (var http = new HttpClient())
+			{
+				string list = http.GetStringAsync(m_Server.BaseUrl + "/game-api/resList/" + m_Server.World.ResVersion + "/bundle.lst").Result;
+				Directory.CreateDirectory(Application.persistentDataPath);
+				File.WriteAllText(Path.Combine(Application.persistentDataPath, "bundle.lst"), list);
+			}
+			Save.setResVer(m_Server.World.ResVersion);
+			return me;
+		}
+
+		/// <summary>Gives the player a troop of the kind troopsNo, as the server holds it.</summary>
+		protected GameServer.TroopsData AddTroops(GameServer.PlayerData me, int troopsNo, int rarity = 0, int lvl = 1, bool locked = false)
+		{
+			var t = new GameServer.TroopsData
+			{
+				UTroopsIdx = m_Server.World.NextUTroopsIdx++, TroopsNo = troopsNo, Rarity = rarity, Lvl = lvl,
+				Exp = (lvl - 1) * m_Server.World.TroopsExpPerLvl, IsProtect = locked ? 1 : 0, Date = DateTimeOffset.UtcNow.ToUnixTimeSeconds()
+			};
+			me.Troops.Add(t);
+			return t;
+		}
+
+		/// <summary>Boots to the title, where the game waits for a person; taps the title, which logs the device's
+		/// account in and changes scene to the town; the town comes up with no error. Its home.</summary>
+		protected Gui.Home EnterTown()
+		{
+			m_Boot.Load();
+			StepUntilAPersonIsAwaited();
+			Gui.Title title = SingletonMonoBehaviour<Gui.Title>.instance;
+			Tap(title.title);
+			StepUntilAPersonIsAwaited();
+			Assert.True("City_RS" == Application.loadedLevelName, m_Out.ToString());
+			Assert.True(GameObject.Find("CityMain").GetComponent<CityMain>().isInitialized);
+			return Gui.SingletonBase<Gui.Home>.Instance;
+		}
+
+		/// <summary>A tap on the object, as NGUI's camera sends it.</summary>
+		protected static void Tap(Component button)
+		{
+			Assert.True(button.gameObject.activeInHierarchy, button.name + " is not shown");
+			button.gameObject.SendMessage("OnClick");
+		}
+	}
+}
