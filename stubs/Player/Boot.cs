@@ -74,10 +74,9 @@ namespace Player
 			// a part added while a part is filled in is one level deeper: the parts a prefab's parts ask for stop there
 			StandIn.BlankPartWirer = c => Wire(c, c.transform, s_Waking + 1);
 			// a screen is made from its own prefab: a blank part's lookup never adds one (it is found only where it was put)
-			Type prefabPath = m_Game.GetType("Gui.PrefabPathAttribute");
 			// nor a GUI singleton (SingletonBase: one under the root)
 			Type singleton = m_Game.GetType("Gui.SingletonBase`1");
-			StandIn.FoundOnlyWherePut = t => t.IsDefined(prefabPath, true) || IsSingleton(t, singleton);
+			StandIn.FoundOnlyWherePut = t => HasOwnPrefab(t) || IsSingleton(t, singleton);
 			Say("loading scene 0 (" + Scenes[0] + ")");
 			Application.LoadLevel(0);
 		}

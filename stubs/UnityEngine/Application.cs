@@ -125,35 +125,66 @@ namespace UnityEngine
 		Space = 32
 	}
 
-	/// <summary>No person touches the stand-in: no touches, no buttons; the mouse rests at the origin. A key is down
-	/// (pressed and released) only in the frame after StandIn.PressKey; a mouse button (a tap on the screen; button 0
-	/// is the "Fire1" button) only in the frame after StandIn.PressMouseButton.</summary>
+	/// <summary>No touches (the stand-in's screen is a mouse's): the mouse rests where StandIn.MoveMouse put it
+	/// (the origin at first). A key is down (pressed and released) only in the frame after StandIn.PressKey. A mouse button
+	/// (button 0 is the "Fire1" button) goes down in the frame after StandIn.HoldMouseButton and is held until the frame
+	/// after StandIn.ReleaseMouseButton, where it goes up; StandIn.PressMouseButton (a tap) does both in one frame.</summary>
 	public static class Input
 	{
 		internal static readonly HashSet<KeyCode> s_Pressed = new HashSet<KeyCode>();
 		internal static readonly HashSet<KeyCode> s_ThisFrame = new HashSet<KeyCode>();
-		internal static readonly HashSet<int> s_MousePressed = new HashSet<int>();
-		internal static readonly HashSet<int> s_MouseThisFrame = new HashSet<int>();
+		// buttons to go down and up at the next frame, held now, and gone down, held and gone up in this frame
+		internal static readonly HashSet<int> s_MouseDownNext = new HashSet<int>();
+		internal static readonly HashSet<int> s_MouseUpNext = new HashSet<int>();
+		internal static readonly HashSet<int> s_MouseHeld = new HashSet<int>();
+		internal static readonly HashSet<int> s_MouseDown = new HashSet<int>();
+		internal static readonly HashSet<int> s_MouseHeldThisFrame = new HashSet<int>();
+		internal static readonly HashSet<int> s_MouseUp = new HashSet<int>();
 
 		internal static void BeginFrame()
 		{
 			s_ThisFrame.Clear();
 			s_ThisFrame.UnionWith(s_Pressed);
 			s_Pressed.Clear();
-			s_MouseThisFrame.Clear();
-			s_MouseThisFrame.UnionWith(s_MousePressed);
-			s_MousePressed.Clear();
+			s_MouseDown.Clear();
+			s_MouseDown.UnionWith(s_MouseDownNext);
+			s_MouseDownNext.Clear();
+			s_MouseUp.Clear();
+			s_MouseUp.UnionWith(s_MouseUpNext);
+			s_MouseUpNext.Clear();
+			s_MouseHeld.UnionWith(s_MouseDown);
+			s_MouseHeldThisFrame.Clear();
+			s_MouseHeldThisFrame.UnionWith(s_MouseHeld);
+			s_MouseHeld.ExceptWith(s_MouseUp);
 		}
 
-		public static Vector3 mousePosition { get { return Vector3.zero; } }
+		internal static void EndFrame()
+		{
+			s_ThisFrame.Clear();
+			s_MouseDown.Clear();
+			s_MouseHeldThisFrame.Clear();
+			s_MouseUp.Clear();
+		}
+
+		internal static void Reset()
+		{
+			s_Pressed.Clear();
+			s_MouseDownNext.Clear();
+			s_MouseUpNext.Clear();
+			s_MouseHeld.Clear();
+			EndFrame();
+			mousePosition = Vector3.zero;
+		}
+
+		public static Vector3 mousePosition { get; internal set; }
 		public static int touchCount { get { return 0; } }
 		public static Touch[] touches { get { return new Touch[0]; } }
 		public static Touch GetTouch(int index) { throw new ArgumentException("Index out of bounds."); }
 		public static bool multiTouchEnabled { get; set; } = true;
 		public static Vector3 acceleration { get { return Vector3.zero; } }
-		public static bool GetMouseButton(int button) { return s_MouseThisFrame.Contains(button); }
-		public static bool GetMouseButtonDown(int button) { return s_MouseThisFrame.Contains(button); }
-		public static bool GetMouseButtonUp(int button) { return s_MouseThisFrame.Contains(button); }
+		public static bool GetMouseButton(int button) { return s_MouseHeldThisFrame.Contains(button); }
+		public static bool GetMouseButtonDown(int button) { return s_MouseDown.Contains(button); }
+		public static bool GetMouseButtonUp(int button) { return s_MouseUp.Contains(button); }
 		public static bool GetButton(string buttonName) { return buttonName == "Fire1" && GetMouseButton(0); }
 		public static bool GetButtonDown(string buttonName) { return buttonName == "Fire1" && GetMouseButtonDown(0); }
 		public static bool GetKeyDown(KeyCode key) { return s_ThisFrame.Contains(key); }

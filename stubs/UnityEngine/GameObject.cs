@@ -7,9 +7,10 @@
 //   as a real prefab would carry it; so does GetComponentInChildren that finds none;
 // - the game's own classes are found only where they were put, so searches for a screen stay exact, except on
 //   the copy (Instantiate, NGUITools.AddChild) of a blank part that holds no game class (a prefab field's blank
-//   object), and where one of the part's own components asks for its sibling: there the game class is added too,
+//   object), and where a component of the part or of one above it in the prefab asks: there the game class is added too,
 //   handed first to StandIn.BlankPartWirer (the Player fills its serialized fields), then woken; a game class for
-//   which StandIn.FoundOnlyWherePut answers true (the screens) is never added so.
+//   which StandIn.FoundOnlyWherePut answers true (the screens) is never added so, and GetComponentInParent looks
+//   above for what is there before it asks so.
 // Scene objects (not from a prefab) answer exactly.
 using System;
 using System.Collections.Generic;
@@ -237,8 +238,8 @@ namespace UnityEngine
 			return asm == "UnityEngine" || asm == "Assembly-CSharp-firstpass";
 		}
 
-		/// <summary>The lookup comes from the code of a component on this object (a prefab's part asking for its
-		/// own sibling), not from a search over other objects.</summary>
+		/// <summary>The lookup comes from the code of a component on this object or one above it in the prefab (a
+		/// prefab's part asking for its own sibling, a screen for its part's), not from a search over other objects.</summary>
 		private bool AskedByOwnComponent()
 		{
 			System.Diagnostics.StackTrace trace = new System.Diagnostics.StackTrace(2, false);
@@ -249,7 +250,10 @@ namespace UnityEngine
 				if (caller == null || caller.Assembly == typeof(GameObject).Assembly) continue;
 				// lambdas and iterators stand in compiler-made classes nested in the caller's class
 				while (caller.IsNested && caller.IsDefined(typeof(System.Runtime.CompilerServices.CompilerGeneratedAttribute), false)) caller = caller.DeclaringType;
-				foreach (Component c in m_Components) if (!c.m_Destroyed && caller.IsInstanceOfType(c)) return true;
+				for (Transform t = m_Transform; (object)t != null && t.gameObject.InBlankPrefab; t = t.m_Parent)
+				{
+					foreach (Component c in t.gameObject.m_Components) if (!c.m_Destroyed && caller.IsInstanceOfType(c)) return true;
+				}
 				return false;
 			}
 			return false;
@@ -369,10 +373,10 @@ namespace UnityEngine
 			for (Transform t = m_Transform; (object)t != null; t = t.m_Parent)
 			{
 				if (!t.gameObject.ActiveInTree) continue;
-				Component c = t.gameObject.GetComponent(type);
-				if ((object)c != null) return c;
+				foreach (Component c in t.gameObject.m_Components) if (!c.m_Destroyed && type.IsInstanceOfType(c)) return c;
 			}
-			return null;
+			// none above: a blank prefab part answers as GetComponent does
+			return ActiveInTree ? GetComponent(type) : null;
 		}
 		public T GetComponentInParent<T>()
 		{

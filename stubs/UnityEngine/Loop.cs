@@ -97,7 +97,16 @@ namespace UnityEngine
 
 		/// <summary>Presses and releases a mouse button (0: a tap on the screen, the "Fire1" button): Input.GetMouseButton(Down/Up)
 		/// and GetButton(Down)("Fire1") report it during the next frame only.</summary>
-		public static void PressMouseButton(int button) { Input.s_MousePressed.Add(button); }
+		public static void PressMouseButton(int button) { Input.s_MouseDownNext.Add(button); Input.s_MouseUpNext.Add(button); }
+
+		/// <summary>Presses a mouse button and holds it: down in the next frame, held (GetMouseButton) until released.</summary>
+		public static void HoldMouseButton(int button) { Input.s_MouseDownNext.Add(button); }
+
+		/// <summary>Lets a held mouse button go: up (GetMouseButtonUp) in the next frame.</summary>
+		public static void ReleaseMouseButton(int button) { Input.s_MouseUpNext.Add(button); }
+
+		/// <summary>Moves the mouse (Input.mousePosition, in screen pixels) to the point.</summary>
+		public static void MoveMouse(Vector3 position) { Input.mousePosition = position; }
 
 		/// <summary>Sends OnApplicationPause(paused) to every live script, as the device does when the app goes to the background.</summary>
 		public static void ApplicationPause(bool paused) { Scene.SendToAll("OnApplicationPause", paused); }
@@ -568,7 +577,7 @@ namespace UnityEngine
 				RunCoroutines(c => c.m_Kind == Coroutine.Kind.EndOfFrame);
 				RunDestroys();
 			}
-			finally { s_InFrame = false; Input.s_ThisFrame.Clear(); Input.s_MouseThisFrame.Clear(); }
+			finally { s_InFrame = false; Input.EndFrame(); }
 		}
 
 		private static bool Updatable(MonoBehaviour mb)
@@ -619,10 +628,7 @@ namespace UnityEngine
 			Time.realtimeSinceStartup = 0f;
 			Time.frameCount = 0;
 			Time.timeScale = 1f;
-			Input.s_Pressed.Clear();
-			Input.s_ThisFrame.Clear();
-			Input.s_MousePressed.Clear();
-			Input.s_MouseThisFrame.Clear();
+			Input.Reset();
 			StandIn.QuitRequested = false;
 			PlayerPrefs.Forget();
 			Resources.Forget();

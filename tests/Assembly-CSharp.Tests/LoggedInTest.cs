@@ -212,6 +212,37 @@ public abstract class BootTest : ServerTest
 		base.Dispose();
 	}
 
+	/// <summary>A person's tap on a button, as NGUI's camera sends it to the object under the finger: OnPress(true),
+	/// OnPress(false), OnClick. The button must be showing.</summary>
+	protected static void Tap(GameObject button)
+	{
+		Assert.True(button != null && button.activeInHierarchy, (button != null ? button.name : "the button") + " is not showing");
+		button.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+		button.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+		button.SendMessage("OnClick");
+	}
+
+	protected static void Tap(Component button)
+	{
+		Tap(button != null ? button.gameObject : null);
+	}
+
+	/// <summary>A person's swipe on the screen (screen pixels): the mouse button pressed at from, moved to to over the
+	/// frames, and let go there, one frame more.</summary>
+	protected static void Swipe(Vector3 from, Vector3 to, int frames = 6)
+	{
+		StandIn.MoveMouse(from);
+		StandIn.HoldMouseButton(0);
+		StandIn.Frame();
+		for (int i = 1; i <= frames; i++)
+		{
+			StandIn.MoveMouse(Vector3.Lerp(from, to, (float)i / frames));
+			StandIn.Frame();
+		}
+		StandIn.ReleaseMouseButton(0);
+		StandIn.Frame();
+	}
+
 	/// <summary>Runs frames until the game waits for a person, with no error on the way.</summary>
 	protected void StepUntilAPersonIsAwaited()
 	{
