@@ -66,12 +66,5 @@ namespace Town
 			Assert.True(GameObject.Find("CityMain").GetComponent<CityMain>().isInitialized);
 			return Gui.SingletonBase<Gui.Home>.Instance;
 		}
-
-		/// <summary>A tap on the object, as NGUI's camera sends it.</summary>
-		protected static void Tap(Component button)
-		{
-			Assert.True(button.gameObject.activeInHierarchy, button.name + " is not shown");
-			button.gameObject.SendMessage("OnClick");
-		}
 	}
 }
