@@ -97,7 +97,7 @@ namespace GameServer
 				HashSet<long> seen = new HashSet<long>();
 				foreach (long m in members)
 				{
-					if (m == 0)
+					if (m == 0 || m == -1)
 					{
 						continue;
 					}

@@ -59,7 +59,7 @@ namespace GameServer
 		public readonly HashSet<int> ClearedStages = new HashSet<int>();
 		/// <summary>The quest battle under way (null when none).</summary>
 		public QuestBattle Battle;
-		/// <summary>The offense parties by partyId: leader, then the four subs (0: empty).</summary>
+		/// <summary>The offense parties by partyId: leader, then the four subs (0, or -1 as the client sends it: empty).</summary>
 		public readonly SortedDictionary<int, long[]> Parties = new SortedDictionary<int, long[]>();
 		public int MainPartyNo = 1;
 		/// <summary>The explorations under way or finished and not yet ended, by exploreIdx.</summary>
