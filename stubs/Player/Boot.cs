@@ -399,7 +399,7 @@ namespace Player
 		}
 
 		/// <summary>How deep the objects a prefab's fields point at are filled in turn.</summary>
-		private const int WireDepth = 3;
+		private const int WireDepth = 7;
 
 		/// <summary>The depth of the part whose objects are waking (0: none).</summary>
 		private static int s_Waking;

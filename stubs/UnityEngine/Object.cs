@@ -264,7 +264,7 @@ namespace UnityEngine
 		}
 
 		// A new component or asset (AddComponent, ScriptableObject.CreateInstance) gets what Unity's serializer gives
-		// its serialized fields (public or [SerializeField]): an array left null becomes an empty array, a List a new
+		// its serialized fields (public or [SerializeField]): a string left null becomes "", an array left null an empty array, a List a new
 		// list, a [Serializable] object of the game's own types a new one, filled in turn.
 		internal static void FillSerialized(object target, int depth)
 		{
@@ -280,7 +280,9 @@ namespace UnityEngine
 						if (depth < 7 && !ft.IsValueType && IsGameSerializable(v.GetType())) FillSerialized(v, depth + 1);
 						continue;
 					}
-					if (ft.IsArray && ft.GetArrayRank() == 1 && IsSerializedType(ft.GetElementType()))
+					if (ft == typeof(string))
+						f.SetValue(target, string.Empty);
+					else if (ft.IsArray && ft.GetArrayRank() == 1 && IsSerializedType(ft.GetElementType()))
 						f.SetValue(target, Array.CreateInstance(ft.GetElementType(), 0));
 					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && IsSerializedType(ft.GetGenericArguments()[0]))
 						f.SetValue(target, Activator.CreateInstance(ft));

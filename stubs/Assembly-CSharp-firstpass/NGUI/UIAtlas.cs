@@ -1,4 +1,5 @@
-// Stand-in for NGUI's UIAtlas (the NGUI plug-in): a named list of sprites (UISpriteData).
+// Stand-in for NGUI's UIAtlas (the NGUI plug-in): a named list of sprites (UISpriteData). The atlases' art is not
+// here: a sprite the list lacks is answered as a blank one of that name, kept in the list.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -23,6 +24,8 @@ public class UIAtlas : MonoBehaviour
 		{
 			if (sd.name == name) return sd;
 		}
-		return null;
+		UISpriteData blank = new UISpriteData { name = name };
+		mSprites.Add(blank);
+		return blank;
 	}
 }
