@@ -1,31 +1,81 @@
-using System;
+using System.Reflection;
+using System.Threading;
 using Gui;
 using Share;
-using UnityEngine;
 using Xunit;
 
 namespace Town
 {
+	/// <summary>
+	/// The facilities' level-up by taps: the home's crystal plant button, its sub-menu's plant button and the level-up
+	/// window, which shows the rank, gold and time the next level needs; the button counts the level-up down and its
+	/// speed-up ends it for jewels; too little gold is refused by the server, nothing spent.
+	/// </summary>
 	public sealed class FacilityTests : TownTest
 	{
-		[Fact]
-		public void Explore()
+		private static string TimeLeft(HomeBtSubWithTimeProc button)
 		{
-			GameServer.PlayerData me = NewPlayer(gold: 2000, jewel: 50, rank: 3);
-			Home home = EnterTown();
+			return ((UILabel)typeof(HomeBtSubWithTimeProc).GetField("m_TimeLeftLabel", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(button)).text;
+		}
+
+		private FactoryLvInfo OpenPlantLvInfo(Home home, HomeBtSubWithTimeProc plant)
+		{
 			Tap(home.homeMainUI.baMainButtons.initedButtons[HomeButtonType.crystalPlant]);
-			Tap(home.homeSubMenu.getButtons(HomeButtonType.plantInfo)[0]);
+			Tap(plant);
 			StepUntilAPersonIsAwaited();
 			FactoryLvInfo info = SingletonBase<GUI_TownB_MainContentController>.Instance.getContents<FactoryLvInfo>();
-			Console.WriteLine("rank " + info.requiredAcademyLvSprite.text + " gold " + info.requiredGoldLabel.text + " time " + info.requiredTimeLabel.text);
-			Tap(home.homeMainUI.baMainButtons.initedButtons[HomeButtonType.troops]);
-			foreach (HomeButtonType t in Enum.GetValues(typeof(HomeButtonType)))
-			{
-				if (home.homeSubMenu.getButtons(t).Length > 0) Console.WriteLine("sub " + t);
-			}
-			Tap(home.homeMainUI.baMainButtons.initedButtons[HomeButtonType.versus]);
+			Assert.True(info.gameObject.activeInHierarchy);
+			return info;
+		}
+
+		[Fact]
+		public void ThePlantIsLevelledCountedDownAndEndedWithJewelsThenTooLittleGoldIsRefused()
+		{
+			GameServer.PlayerData me = NewPlayer(gold: 800, jewel: 50, rank: 3);
+			Home home = EnterTown();
+			HomeBtSubWithTimeProc plant = (HomeBtSubWithTimeProc)home.homeSubMenu.getButtons(HomeButtonType.plantInfo)[0];
+
+			// Level 1 to 2 needs rank 1, 500 gold and a minute (the master data's first row).
+			FactoryLvInfo info = OpenPlantLvInfo(home, plant);
+			Assert.Contains("]1[-]", info.requiredAcademyLvSprite.text);
+			Assert.Contains("]500[-]", info.requiredGoldLabel.text);
+			Assert.Equal("0:00:01:00", info.requiredTimeLabel.text);
+			Tap(info.BtLvUp);
 			StepUntilAPersonIsAwaited();
-			Console.WriteLine(m_Out.ToString());
+			Assert.Equal(300, me.Gold);
+			Assert.Equal("300", home.homeHeaderUI.mGold.text);
+			Assert.Equal(HomeBtSubWithTimeProc.State.processing, plant.state);
+
+			// The button counts the minute down.
+			int before = int.Parse(TimeLeft(plant).Split(' ')[0]);
+			Thread.Sleep(1100);
+			StepUntilAPersonIsAwaited();
+			Assert.InRange(int.Parse(TimeLeft(plant).Split(' ')[0]), 0, before - 1);
+
+			// Its speed-up asks for a jewel and ends the level-up on the server and the client.
+			Tap(home.homeMainUI.baMainButtons.initedButtons[HomeButtonType.crystalPlant]);
+			Tap(plant.shopBtn);
+			StepUntilAPersonIsAwaited();
+			GUI_TownB_AlertConfirmBuy confirm = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertConfirmBuy;
+			Tap((UIButton)typeof(GUI_TownB_AlertConfirmBuy).GetField("YesButton", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(confirm));
+			StepUntilAPersonIsAwaited();
+			Assert.Equal(2, me.PlantLvl);
+			Assert.Equal(49, me.Jewel);
+			Assert.False(me.LvlUpCompTime.ContainsKey("plant"));
+			Assert.Equal(2, ShareFactoryDB.Instance.GetPlantData().level);
+			Assert.Equal(HomeBtSubWithTimeProc.State.none, plant.state);
+
+			// Level 2 to 3 needs 1,000 gold: shown in red; the window checks only the rank, so the level-up is sent and
+			// the server refuses it (140102), which the window shows with its code, nothing spent.
+			info = OpenPlantLvInfo(home, plant);
+			Assert.StartsWith("[ff0000]", info.requiredGoldLabel.text);
+			Tap(info.BtLvUp);
+			StepUntilAPersonIsAwaited();
+			GUI_TownB_AlertBasic alert = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC;
+			Assert.True(alert.gameObject.activeInHierarchy);
+			Assert.Contains("140102", ((UILabel)typeof(GUI_TownB_AlertBasic).GetField("_body", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(alert)).text);
+			Assert.Equal(300, me.Gold);
+			Assert.False(me.LvlUpCompTime.ContainsKey("plant"));
 		}
 	}
 }

@@ -16,7 +16,7 @@ namespace Town
 	public abstract class TownTest : BootTest
 	{
 		/// <summary>A player past the tutorial as the server holds him (gold, jewels, rank); his device keeps his UUID
-		/// and the resource list of its download, and has agreed to the terms. Give him troops with AddTroops, a party
+		/// and the resource list of its download, has agreed to the terms and gone through the town's tutorials. Give him troops with AddTroops, a party
 		/// through Parties.</summary>
 		protected GameServer.PlayerData NewPlayer(int gold = 4321, int jewel = 50, int rank = 2)
 		{
@@ -25,12 +25,13 @@ namespace Town
 			var me = new GameServer.PlayerData
 			{
 				PublicUserId = m_Server.World.NextPublicUserId++, Uuid = uuid, UserName = "Aldric", GachaTroopsNo = Player.MasterData.FirstTroop,
-				IsMakeUserInit = 1, Gold = gold, Jewel = jewel, Rank = rank
+				IsMakeUserInit = 1, HomeTownAreaNo = 13, LivingAreaNo = 13, Gold = gold, Jewel = jewel, Rank = rank
 			};
 			m_Server.World.PlayersByUuid[uuid] = me;
 			m_Server.World.PlayersById[me.PublicUserId] = me;
 			Save.setUUID(uuid);
 			PlayerPrefs.SetInt("Terms", 1);
+			PlayerPrefs.SetInt("TutorialStep", 11);
 			using (var http = new HttpClient())
 			{
 				string list = http.GetStringAsync(m_Server.BaseUrl + "/game-api/resList/" + m_Server.World.ResVersion + "/bundle.lst").Result;
