@@ -14,8 +14,9 @@ namespace Player
 		public const int DefaultFrames = 3000;
 
 		/// <summary>Frames with no log line, no request in flight and no load under way (StandIn.Loading, the game's scene
-		/// loader: TelretiaStayProc.IsLoading) after which the game is taken to wait for a person.</summary>
-		public const int IdleFrames = 300;
+		/// loader: TelretiaStayProc.IsLoading) after which the game is taken to wait for a person: six seconds, past the
+		/// five that the title's caution notice waits before it goes on by itself.</summary>
+		public const int IdleFrames = 360;
 
 		/// <summary>Scene names by build index: the boot scene first, then the title; the rest are the names the code loads.</summary>
 		public static readonly string[] Scenes = { "Default", "Title", "DummyScene", "DataDownload", "Prologue", "City_RS", "BattleBase" };
@@ -72,7 +73,14 @@ namespace Player
 			Prefabs.Register(m_Game);
 			MasterData.Register(m_Game);
 			// a part added while a part is filled in is one level deeper: the parts a prefab's parts ask for stop there
-			StandIn.BlankPartWirer = c => Wire(c, c.transform, s_Waking + 1);
+			StandIn.BlankPartWirer = c =>
+			{
+				Wire(c, c.transform, s_Waking + 1);
+				if (Shown.Itself(c.GetType()))
+				{
+					c.gameObject.SetActive(false);
+				}
+			};
 			// a screen is made from its own prefab: a blank part's lookup never adds one (it is found only where it was put)
 			// nor a GUI singleton (SingletonBase: one under the root)
 			Type singleton = m_Game.GetType("Gui.SingletonBase`1");
@@ -364,7 +372,8 @@ namespace Player
 		}
 
 		/// <summary>What a scene file fills in before Awake: each serialized plain-class field gets an instance, and
-		/// each serialized Transform or component field in it a child object of that name.</summary>
+		/// each serialized Transform or component field in it a child object of that name, hidden if the code shows it
+		/// itself (Shown).</summary>
 		internal static void Wire(object target, Transform parent)
 		{
 			Wire(target, parent, 0);
@@ -441,12 +450,14 @@ namespace Player
 					{
 						GameObject child = new GameObject(name);
 						child.transform.parent = parent;
+						child.SetActive(!Shown.Part(target.GetType(), field));
 						field.SetValue(target, child);
 					}
 					else if (ft == typeof(Transform))
 					{
 						GameObject child = new GameObject(name);
 						child.transform.parent = parent;
+						child.SetActive(!Shown.Part(target.GetType(), field));
 						field.SetValue(target, child.transform);
 					}
 					else if (typeof(Component).IsAssignableFrom(ft) && ft.Assembly == target.GetType().Assembly && Above(parent, ft) != null)
@@ -472,6 +483,10 @@ namespace Player
 						if (depth < WireDepth && ft.Assembly == target.GetType().Assembly)
 						{
 							Wire(component, child.transform, depth + 1);
+						}
+						if (Shown.Itself(ft) || Shown.Part(target.GetType(), field))
+						{
+							continue;
 						}
 						int waking = s_Waking;
 						s_Waking = depth + 1;

@@ -89,6 +89,7 @@ namespace Player
 						{
 							GameObject prefab = new GameObject(path.Substring(path.LastIndexOf('/') + 1));
 							Wire(prefab.AddComponent(type), prefab.transform);
+							prefab.SetActive(!Shown.Itself(type));
 							return prefab;
 						};
 					}
@@ -130,7 +131,7 @@ namespace Player
 			StandIn.ResourceBuilders[path] = () =>
 			{
 				GameObject prefab = (GameObject)build();
-				Component component = prefab.GetComponentInChildren(holder);
+				Component component = prefab.GetComponentInChildren(holder, true);
 				object target = component;
 				for (int i = 0; i < field.Length - 1; i++)
 				{

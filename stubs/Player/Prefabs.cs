@@ -160,6 +160,7 @@ namespace Player
 				{
 					GivePoolItems(battle);
 				}
+				prefab.SetActive(!Shown.Itself(type));
 				return prefab;
 			};
 		}

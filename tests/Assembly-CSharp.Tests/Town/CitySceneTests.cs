@@ -89,6 +89,8 @@ namespace Town
 			Home home = EnterTown();
 
 			Tap(home.homeMainUI.baMainButtons.initedButtons[HomeButtonType.crystalPlant]);
+			// the sub-menu's buttons start on the frame after it first shows
+			m_Boot.Step(1);
 			HomeBtSubWithTimeProc guardian = (HomeBtSubWithTimeProc)home.homeSubMenu.getButtons(HomeButtonType.productGuardian)[0];
 			Assert.Equal(HomeBtSubWithTimeProc.State.complete, guardian.state);
 			Tap(guardian);
