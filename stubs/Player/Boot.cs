@@ -76,7 +76,7 @@ namespace Player
 			StandIn.BlankPartWirer = c =>
 			{
 				Wire(c, c.transform, s_Waking + 1);
-				if (Shown.Itself(c.GetType()))
+				if (Parts.ShowsItself(c.GetType()))
 				{
 					c.gameObject.SetActive(false);
 				}
@@ -373,7 +373,7 @@ namespace Player
 
 		/// <summary>What a scene file fills in before Awake: each serialized plain-class field gets an instance, and
 		/// each serialized Transform or component field in it a child object of that name, hidden if the code shows it
-		/// itself (Shown).</summary>
+		/// itself (Parts).</summary>
 		internal static void Wire(object target, Transform parent)
 		{
 			Wire(target, parent, 0);
@@ -446,18 +446,26 @@ namespace Player
 						continue;
 					}
 					string name = field.Name.TrimStart('_');
+					Transform under = parent;
+					if (Parts.ParentRead(target.GetType(), field))
+					{
+						// a part whose parent the code reads (and hides) stands under a group of its own
+						GameObject group = new GameObject(name + "Group");
+						group.transform.parent = parent;
+						under = group.transform;
+					}
 					if (ft == typeof(GameObject))
 					{
 						GameObject child = new GameObject(name);
-						child.transform.parent = parent;
-						child.SetActive(!Shown.Part(target.GetType(), field));
+						child.transform.parent = under;
+						child.SetActive(!Parts.Shown(target.GetType(), field));
 						field.SetValue(target, child);
 					}
 					else if (ft == typeof(Transform))
 					{
 						GameObject child = new GameObject(name);
-						child.transform.parent = parent;
-						child.SetActive(!Shown.Part(target.GetType(), field));
+						child.transform.parent = under;
+						child.SetActive(!Parts.Shown(target.GetType(), field));
 						field.SetValue(target, child.transform);
 					}
 					else if (typeof(Component).IsAssignableFrom(ft) && ft.Assembly == target.GetType().Assembly && Above(parent, ft) != null)
@@ -470,7 +478,7 @@ namespace Player
 						// filled in before it wakes, as a scene file's objects are
 						GameObject child = new GameObject(name);
 						child.SetActive(false);
-						child.transform.parent = parent;
+						child.transform.parent = under;
 						Component component = child.AddComponent(ft);
 						field.SetValue(target, component);
 						UISprite sprite = component as UISprite;
@@ -484,7 +492,7 @@ namespace Player
 						{
 							Wire(component, child.transform, depth + 1);
 						}
-						if (Shown.Itself(ft) || Shown.Part(target.GetType(), field))
+						if (Parts.ShowsItself(ft) || Parts.Shown(target.GetType(), field))
 						{
 							continue;
 						}

@@ -89,7 +89,7 @@ namespace Player
 						{
 							GameObject prefab = new GameObject(path.Substring(path.LastIndexOf('/') + 1));
 							Wire(prefab.AddComponent(type), prefab.transform);
-							prefab.SetActive(!Shown.Itself(type));
+							prefab.SetActive(!Parts.ShowsItself(type));
 							return prefab;
 						};
 					}

@@ -160,7 +160,7 @@ namespace Player
 				{
 					GivePoolItems(battle);
 				}
-				prefab.SetActive(!Shown.Itself(type));
+				prefab.SetActive(!Parts.ShowsItself(type));
 				return prefab;
 			};
 		}

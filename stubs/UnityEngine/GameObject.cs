@@ -7,9 +7,9 @@
 //   as a real prefab would carry it; so does GetComponentInChildren that finds none;
 // - the game's own classes are found only where they were put, so searches for a screen stay exact, except on
 //   the copy (Instantiate, NGUITools.AddChild) of a blank part that holds no game class (a prefab field's blank
-//   object), and where a component of the part or of one above it in the prefab asks: there the game class is added too,
+//   object: it held the prefab of the class asked for, a screen too), and where a component of the part or of one above it in the prefab asks: there the game class is added too,
 //   handed first to StandIn.BlankPartWirer (the Player fills its serialized fields), then woken; a game class for
-//   which StandIn.FoundOnlyWherePut answers true (the screens) is never added so, and GetComponentInParent looks
+//   which StandIn.FoundOnlyWherePut answers true (the screens) is never added so elsewhere, and GetComponentInParent looks
 //   above for what is there before it asks so.
 // Scene objects (not from a prefab) answer exactly.
 using System;
@@ -34,6 +34,8 @@ namespace UnityEngine
 		internal bool m_FromPrefab;
 		// the root of a copy of a blank prefab part that held no game class
 		internal bool m_BlankCopy;
+		// the game's method that made that copy
+		internal System.Reflection.MethodBase m_Maker;
 		private int m_Layer;
 		private string m_Tag = "Untagged";
 
@@ -226,6 +228,9 @@ namespace UnityEngine
 			if (InBlankPrefab && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.IsInterface && !m_Destroyed)
 			{
 				if (IsEngineOrPlugin(type)) return AddComponent(type, null);
+				// the copy of a prefab field's blank object, asked by the code that made it: the field held the prefab of
+				// the class asked for, a screen too
+				if (m_BlankCopy && (object)m_Maker != null && m_Maker == GameCaller()) return AddComponent(type, StandIn.BlankPartWirer);
 				if (StandIn.FoundOnlyWherePut != null && StandIn.FoundOnlyWherePut(type)) return null;
 				if (m_BlankCopy || AskedByOwnComponent()) return AddComponent(type, StandIn.BlankPartWirer);
 			}
@@ -236,6 +241,19 @@ namespace UnityEngine
 		{
 			string asm = type.Assembly.GetName().Name;
 			return asm == "UnityEngine" || asm == "Assembly-CSharp-firstpass";
+		}
+
+		/// <summary>The first method on the stack outside the engine and plug-in stand-ins (for a lambda or an iterator,
+		/// the class's method that holds it is not told apart: the compiler-made method is answered).</summary>
+		internal static System.Reflection.MethodBase GameCaller()
+		{
+			System.Diagnostics.StackTrace trace = new System.Diagnostics.StackTrace(1, false);
+			for (int i = 0; i < trace.FrameCount; i++)
+			{
+				System.Reflection.MethodBase method = trace.GetFrame(i).GetMethod();
+				if (method != null && method.DeclaringType != null && !IsEngineOrPlugin(method.DeclaringType)) return method;
+			}
+			return null;
 		}
 
 		/// <summary>The lookup comes from the code of a component on this object or one above it in the prefab (a

@@ -137,6 +137,7 @@ namespace UnityEngine
 			GameObject clone = go.CloneTree(map);
 			clone.name = go.name + "(Clone)";
 			clone.m_BlankCopy = blankPart;
+			if (blankPart) clone.m_Maker = GameObject.GameCaller();
 			Transform t = clone.transform;
 			if ((object)parent != null) t.SetParent(parent, false);
 			if (place) { t.position = position; t.rotation = rotation; }

@@ -1,7 +1,8 @@
-// Stand-in for the Unity player's prefabs: which parts a blank prefab holds hidden. An object that the code shows
-// itself starts hidden, as its prefab holds it: the object of a class whose own code (its methods, its base
-// classes') sets its gameObject active (SetActive(true), or SetActive of a show method's bool), and the part in a
-// field that the class's show method sets active so.
+// Stand-in for the Unity player's prefabs: how a blank prefab holds the parts its code reads, read from that code.
+// An object that the code shows itself starts hidden, as its prefab holds it: the object of a class whose own code
+// (its methods, its base classes') sets its gameObject active (SetActive(true), or SetActive of a show method's
+// bool), and the part in a field that the class's show method sets active so. A part whose parent the class's
+// code reads (field.transform.parent) stands under a group of its own.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -10,14 +11,16 @@ using UnityEngine;
 
 namespace Player
 {
-	internal static class Shown
+	internal static class Parts
 	{
 		private static readonly Dictionary<short, OpCode> s_OpCodes = new Dictionary<short, OpCode>();
-		private static readonly Dictionary<Type, KeyValuePair<bool, HashSet<string>>> s_Known = new Dictionary<Type, KeyValuePair<bool, HashSet<string>>>();
+		private static readonly Dictionary<Type, Read> s_Known = new Dictionary<Type, Read>();
+		private static readonly MethodInfo s_Transform = typeof(Component).GetProperty("transform").GetGetMethod();
+		private static readonly MethodInfo s_Parent = typeof(Transform).GetProperty("parent").GetGetMethod();
 		private static readonly MethodInfo s_GameObject = typeof(Component).GetProperty("gameObject").GetGetMethod();
 		private static readonly MethodInfo s_SetActive = typeof(GameObject).GetMethod("SetActive");
 
-		static Shown()
+		static Parts()
 		{
 			foreach (FieldInfo f in typeof(OpCodes).GetFields(BindingFlags.Public | BindingFlags.Static))
 			{
@@ -26,27 +29,40 @@ namespace Player
 			}
 		}
 
-		/// <summary>The class shows its own object.</summary>
-		public static bool Itself(Type type)
+		/// <summary>What a class's code does with its object and parts.</summary>
+		private sealed class Read
 		{
-			return Scan(type).Key;
+			public bool ShowsItself;
+			public readonly HashSet<string> Shown = new HashSet<string>();
+			public readonly HashSet<string> ParentRead = new HashSet<string>();
+		}
+
+		/// <summary>The class shows its own object.</summary>
+		public static bool ShowsItself(Type type)
+		{
+			return Scan(type).ShowsItself;
 		}
 
 		/// <summary>The class's show method shows the part in this field.</summary>
-		public static bool Part(Type type, FieldInfo field)
+		public static bool Shown(Type type, FieldInfo field)
 		{
-			return Scan(type).Value.Contains(field.Name);
+			return Scan(type).Shown.Contains(field.Name);
 		}
 
-		private static KeyValuePair<bool, HashSet<string>> Scan(Type type)
+		/// <summary>The class's code reads the parent of the part in this field.</summary>
+		public static bool ParentRead(Type type, FieldInfo field)
 		{
-			KeyValuePair<bool, HashSet<string>> known;
+			return Scan(type).ParentRead.Contains(field.Name);
+		}
+
+		private static Read Scan(Type type)
+		{
+			Read known;
 			if (s_Known.TryGetValue(type, out known))
 			{
 				return known;
 			}
-			bool itself = false;
-			HashSet<string> parts = new HashSet<string>();
+			known = new Read();
 			const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 			for (Type t = type; t != null && t.Assembly == type.Assembly; t = t.BaseType)
 			{
@@ -55,17 +71,17 @@ namespace Player
 					bool show = method.Name.Equals("show", StringComparison.OrdinalIgnoreCase);
 					ParameterInfo[] ps = method.GetParameters();
 					bool flag = show && ps.Length > 0 && ps[0].ParameterType == typeof(bool);
-					itself |= Read(method, flag, show ? parts : null);
+					ReadCode(method, flag, show, known);
 				}
 			}
-			known = new KeyValuePair<bool, HashSet<string>>(itself, parts);
 			s_Known[type] = known;
 			return known;
 		}
 
-		/// <summary>Reads the method's code for "this.gameObject.SetActive(true)" (true: also the method's bool
-		/// argument), and, given parts, adds the fields F of "this.F(.gameObject).SetActive(true)" to them.</summary>
-		private static bool Read(MethodInfo method, bool flag, HashSet<string> parts)
+		/// <summary>Reads the method's code for "this.gameObject.SetActive(true)" (flag: also the method's bool
+		/// argument), for a show method the fields F of "this.F(.gameObject).SetActive(true)", and the fields F of
+		/// "this.F.transform.parent".</summary>
+		private static void ReadCode(MethodInfo method, bool flag, bool show, Read read)
 		{
 			MethodBody body;
 			try
@@ -74,11 +90,11 @@ namespace Player
 			}
 			catch (Exception)
 			{
-				return false;
+				return;
 			}
 			if (body == null)
 			{
-				return false;
+				return;
 			}
 			byte[] il = body.GetILAsByteArray();
 			Module module = method.Module;
@@ -90,7 +106,7 @@ namespace Player
 				OpCode op;
 				if (!s_OpCodes.TryGetValue(value, out op))
 				{
-					return false;
+					return;
 				}
 				int token = 0;
 				switch (op.OperandType)
@@ -107,7 +123,14 @@ namespace Player
 				}
 				code.Add(new KeyValuePair<OpCode, int>(op, token));
 			}
-			bool itself = false;
+			for (int i = 0; i + 2 < code.Count; i++)
+			{
+				if (code[i].Key == OpCodes.Ldarg_0 && code[i + 1].Key == OpCodes.Ldfld && IsCall(code[i + 2].Key) && Is(module, code[i + 2].Value, s_Transform)
+					&& i + 3 < code.Count && IsCall(code[i + 3].Key) && Is(module, code[i + 3].Value, s_Parent))
+				{
+					Add(read.ParentRead, module, code[i + 1].Value);
+				}
+			}
 			for (int i = 0; i + 1 < code.Count; i++)
 			{
 				if (!IsCall(code[i + 1].Key) || !Is(module, code[i + 1].Value, s_SetActive))
@@ -131,20 +154,24 @@ namespace Player
 				}
 				if (viaGameObject && code[at].Key == OpCodes.Ldarg_0)
 				{
-					itself = true;
+					read.ShowsItself = true;
 				}
-				else if (parts != null && code[at].Key == OpCodes.Ldfld && at >= 1 && code[at - 1].Key == OpCodes.Ldarg_0)
+				else if (show && code[at].Key == OpCodes.Ldfld && at >= 1 && code[at - 1].Key == OpCodes.Ldarg_0)
 				{
-					try
-					{
-						parts.Add(module.ResolveField(code[at].Value).Name);
-					}
-					catch (Exception)
-					{
-					}
+					Add(read.Shown, module, code[at].Value);
 				}
 			}
-			return itself;
+		}
+
+		private static void Add(HashSet<string> fields, Module module, int token)
+		{
+			try
+			{
+				fields.Add(module.ResolveField(token).Name);
+			}
+			catch (Exception)
+			{
+			}
 		}
 
 		private static bool IsCall(OpCode op)
