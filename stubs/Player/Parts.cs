@@ -1,0 +1,195 @@
+// Stand-in for the Unity player's prefabs: how a blank prefab holds the parts its code reads, read from that code.
+// An object that the code shows itself starts hidden, as its prefab holds it: the object of a class whose own code
+// (its methods, its base classes') sets its gameObject active (SetActive(true), or SetActive of a show method's
+// bool), and the part in a field that the class's show method sets active so. A part whose parent the class's
+// code reads (field.transform.parent) stands under a group of its own.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Reflection.Emit;
+using UnityEngine;
+
+namespace Player
+{
+	internal static class Parts
+	{
+		private static readonly Dictionary<short, OpCode> s_OpCodes = new Dictionary<short, OpCode>();
+		private static readonly Dictionary<Type, Read> s_Known = new Dictionary<Type, Read>();
+		private static readonly MethodInfo s_Transform = typeof(Component).GetProperty("transform").GetGetMethod();
+		private static readonly MethodInfo s_Parent = typeof(Transform).GetProperty("parent").GetGetMethod();
+		private static readonly MethodInfo s_GameObject = typeof(Component).GetProperty("gameObject").GetGetMethod();
+		private static readonly MethodInfo s_SetActive = typeof(GameObject).GetMethod("SetActive");
+
+		static Parts()
+		{
+			foreach (FieldInfo f in typeof(OpCodes).GetFields(BindingFlags.Public | BindingFlags.Static))
+			{
+				OpCode op = (OpCode)f.GetValue(null);
+				s_OpCodes[op.Value] = op;
+			}
+		}
+
+		/// <summary>What a class's code does with its object and parts.</summary>
+		private sealed class Read
+		{
+			public bool ShowsItself;
+			public readonly HashSet<string> Shown = new HashSet<string>();
+			public readonly HashSet<string> ParentRead = new HashSet<string>();
+		}
+
+		/// <summary>The class shows its own object.</summary>
+		public static bool ShowsItself(Type type)
+		{
+			return Scan(type).ShowsItself;
+		}
+
+		/// <summary>The class's show method shows the part in this field.</summary>
+		public static bool Shown(Type type, FieldInfo field)
+		{
+			return Scan(type).Shown.Contains(field.Name);
+		}
+
+		/// <summary>The class's code reads the parent of the part in this field.</summary>
+		public static bool ParentRead(Type type, FieldInfo field)
+		{
+			return Scan(type).ParentRead.Contains(field.Name);
+		}
+
+		private static Read Scan(Type type)
+		{
+			Read known;
+			if (s_Known.TryGetValue(type, out known))
+			{
+				return known;
+			}
+			known = new Read();
+			const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+			for (Type t = type; t != null && t.Assembly == type.Assembly; t = t.BaseType)
+			{
+				foreach (MethodInfo method in t.GetMethods(flags))
+				{
+					bool show = method.Name.Equals("show", StringComparison.OrdinalIgnoreCase);
+					ParameterInfo[] ps = method.GetParameters();
+					bool flag = show && ps.Length > 0 && ps[0].ParameterType == typeof(bool);
+					ReadCode(method, flag, show, known);
+				}
+			}
+			s_Known[type] = known;
+			return known;
+		}
+
+		/// <summary>Reads the method's code for "this.gameObject.SetActive(true)" (flag: also the method's bool
+		/// argument), for a show method the fields F of "this.F(.gameObject).SetActive(true)", and the fields F of
+		/// "this.F.transform.parent".</summary>
+		private static void ReadCode(MethodInfo method, bool flag, bool show, Read read)
+		{
+			MethodBody body;
+			try
+			{
+				body = method.GetMethodBody();
+			}
+			catch (Exception)
+			{
+				return;
+			}
+			if (body == null)
+			{
+				return;
+			}
+			byte[] il = body.GetILAsByteArray();
+			Module module = method.Module;
+			List<KeyValuePair<OpCode, int>> code = new List<KeyValuePair<OpCode, int>>();
+			for (int i = 0; i < il.Length;)
+			{
+				short value = il[i] == 0xFE ? (short)(0xFE00 | il[i + 1]) : il[i];
+				i += il[i] == 0xFE ? 2 : 1;
+				OpCode op;
+				if (!s_OpCodes.TryGetValue(value, out op))
+				{
+					return;
+				}
+				int token = 0;
+				switch (op.OperandType)
+				{
+					case OperandType.InlineNone: break;
+					case OperandType.ShortInlineBrTarget:
+					case OperandType.ShortInlineI:
+					case OperandType.ShortInlineVar: i += 1; break;
+					case OperandType.InlineVar: i += 2; break;
+					case OperandType.InlineI8:
+					case OperandType.InlineR: i += 8; break;
+					case OperandType.InlineSwitch: i += 4 + 4 * BitConverter.ToInt32(il, i); break;
+					default: token = BitConverter.ToInt32(il, i); i += 4; break;
+				}
+				code.Add(new KeyValuePair<OpCode, int>(op, token));
+			}
+			for (int i = 0; i + 2 < code.Count; i++)
+			{
+				if (code[i].Key == OpCodes.Ldarg_0 && code[i + 1].Key == OpCodes.Ldfld && IsCall(code[i + 2].Key) && Is(module, code[i + 2].Value, s_Transform)
+					&& i + 3 < code.Count && IsCall(code[i + 3].Key) && Is(module, code[i + 3].Value, s_Parent))
+				{
+					Add(read.ParentRead, module, code[i + 1].Value);
+				}
+			}
+			for (int i = 0; i + 1 < code.Count; i++)
+			{
+				if (!IsCall(code[i + 1].Key) || !Is(module, code[i + 1].Value, s_SetActive))
+				{
+					continue;
+				}
+				OpCode arg = code[i].Key;
+				if (arg != OpCodes.Ldc_I4_1 && !(flag && arg == OpCodes.Ldarg_1))
+				{
+					continue;
+				}
+				int at = i - 1;
+				bool viaGameObject = at >= 0 && IsCall(code[at].Key) && Is(module, code[at].Value, s_GameObject);
+				if (viaGameObject)
+				{
+					at--;
+				}
+				if (at < 0)
+				{
+					continue;
+				}
+				if (viaGameObject && code[at].Key == OpCodes.Ldarg_0)
+				{
+					read.ShowsItself = true;
+				}
+				else if (show && code[at].Key == OpCodes.Ldfld && at >= 1 && code[at - 1].Key == OpCodes.Ldarg_0)
+				{
+					Add(read.Shown, module, code[at].Value);
+				}
+			}
+		}
+
+		private static void Add(HashSet<string> fields, Module module, int token)
+		{
+			try
+			{
+				fields.Add(module.ResolveField(token).Name);
+			}
+			catch (Exception)
+			{
+			}
+		}
+
+		private static bool IsCall(OpCode op)
+		{
+			return op == OpCodes.Call || op == OpCodes.Callvirt;
+		}
+
+		private static bool Is(Module module, int token, MethodInfo method)
+		{
+			try
+			{
+				MethodBase m = module.ResolveMethod(token);
+				return m.Name == method.Name && m.DeclaringType == method.DeclaringType;
+			}
+			catch (Exception)
+			{
+				return false;
+			}
+		}
+	}
+}
