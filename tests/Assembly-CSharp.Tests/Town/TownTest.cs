@@ -54,13 +54,18 @@ namespace Town
 			return t;
 		}
 
-		/// <summary>Boots to the title, where the game waits for a person; taps the title, which logs the device's
+		/// <summary>Boots to the title screen, where the game waits for a person; taps the title, which logs the device's
 		/// account in and changes scene to the town; the town comes up with no error. Its home.</summary>
 		protected Gui.Home EnterTown()
 		{
 			m_Boot.Load();
 			StepUntilAPersonIsAwaited();
+			// The caution notice passes on its own after its seconds.
 			Gui.Title title = SingletonMonoBehaviour<Gui.Title>.instance;
+			for (int i = 0; i < 3 && !title.title.gameObject.activeInHierarchy; i++)
+			{
+				StepUntilAPersonIsAwaited();
+			}
 			Tap(title.title);
 			StepUntilAPersonIsAwaited();
 			Assert.True("City_RS" == Application.loadedLevelName, m_Out.ToString());
