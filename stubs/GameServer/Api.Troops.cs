@@ -93,7 +93,6 @@ namespace GameServer
 				int id = (int)Idx(item, "partyId");
 				Refuse(id < 1 || id > World.PartyLimit || parties.ContainsKey(id), 130306, "party id");
 				long[] members = { Idx(item, "leaderUTroopsIdx"), Idx(item, "subUTroopsIdx1"), Idx(item, "subUTroopsIdx2"), Idx(item, "subUTroopsIdx3"), Idx(item, "subUTroopsIdx4") };
-				Refuse(members[0] == 0, 130303, "no leader");
 				HashSet<long> seen = new HashSet<long>();
 				foreach (long m in members)
 				{
