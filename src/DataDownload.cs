@@ -358,6 +358,7 @@ public class DataDownload : MonoBehaviour
 				TelretiaStayProc.Singleton.isNewGame = true;
 				GameDataHolder.Instance.SetupStandaloneShareData();
 				yield return( StartCoroutine( TelretiaStayProc.Singleton.SoundPlayerChangeCo( true, false ) ));
+				GameDataHolder.Instance.SetupTutorialStatus();
 				TelretiaStayProc.Singleton.ChangeScene( TelretiaStayProc.SceneType.Prologue , 0 );
 				yield break;
 			}

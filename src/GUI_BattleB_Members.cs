@@ -19,7 +19,7 @@ public partial class GUI_BattleB_Properties
 	public bool isVisibleBattleUI;
 	public float remainTime;
 	public bool isGameOverCount;
-	public bool TouchEnabled;
+	public bool TouchEnabled = true;
 	public bool bSortieRecoveryEffect;
 	public bool isLastAnimation;
 	public bool continueWindowOpen;

@@ -8,10 +8,11 @@ public class GUI_Tutorial_SelectPlaceWindow : GUI_Tutorial_BaseWindow
 {
 	public System.Action<Share.AREA> callback;
 
+	[SerializeField] GUI_TownB_AreaSelection m_selection;	// エリア選択
+
 	public void OnClickAccept()
 	{
-		var selection = Gui.Root.FindComponentInChildren<GUI_TownB_AreaSelection>(transform);
 		if (callback != null)
-			callback(selection.CurrentArea);
+			callback(m_selection.CurrentArea);
 	}
 }

@@ -1019,7 +1019,7 @@ public partial class GameDataHolder
 		{
 			//	ニューゲームチュートリアル自体は終了した
 			ShareTutorial.ࠅ.GetNewGameTutorialData().qdy = true;
-			SingletonMonoBehaviour<TelretiaStayProc>.ࠍ.plh = false;
+			SingletonMonoBehaviour<TelretiaStayProc>.ࠍ.IsPlayingTutorial = false;
 			//	PvPのチュートリアルのスキップ系を設定
 			SetupPvPTutorialStatus();
 		}
@@ -1027,7 +1027,7 @@ public partial class GameDataHolder
 		{
 			//	ニューゲームチュートリアル自体を更に表示する必要がある
 			ShareTutorial.ࠅ.GetNewGameTutorialData().qdy = false;
-			SingletonMonoBehaviour<TelretiaStayProc>.ࠍ.plh = true;
+			SingletonMonoBehaviour<TelretiaStayProc>.ࠍ.IsPlayingTutorial = true;
 
 			if(TelretiaOnlineProc.eem) {
 				userName = TelretiaOnlineProc.myName;
@@ -1040,15 +1040,15 @@ public partial class GameDataHolder
 
 	public void SetupPvPTutorialStatus ()
 	{
-		// A nonzero server value marks PvP as finished: the flags are set, and pli is raised to at
+		// A nonzero server value marks PvP as finished: the flags are set, and the tutorial step is raised to at
 		// least 11.
 		if(SELDANOR.Generic.pvp.isTutorialDone != 0)
 		{
 			ShareTutorial.ࠅ.GetPvpTutorialData().qeb = true;
 			ShareTutorial.ࠅ.GetPvpTutorialData().qec = true;
 			ShareTutorial.ࠅ.GetPvpTutorialData().qed = false;
-			if(SingletonMonoBehaviour<TelretiaStayProc>.ࠍ.pli < 11) {
-				SingletonMonoBehaviour<TelretiaStayProc>.ࠍ.pli = 11;
+			if(SingletonMonoBehaviour<TelretiaStayProc>.ࠍ.TutorialStep < 11) {
+				SingletonMonoBehaviour<TelretiaStayProc>.ࠍ.TutorialStep = 11;
 			}
 		}
 		else if(CastleRank >= SharePvp.GetAvailablePvpRank())

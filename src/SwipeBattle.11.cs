@@ -31,6 +31,7 @@ public partial class SwipeBattle : MonoBehaviour
 		GameDataHolder.Instance.Init();
 		this.CurrentGameData = GameDataHolder.Instance.GameData;
 		this.CurrentBossData = GameDataHolder.Instance.BossData;
+		this.m_UICamera = UICamera.mainCamera;
 		GameDataHolder.Instance.ClearBattleResult();
 		this.questType = GameDataHolder.Instance.QuestType;
 		this.questPartyNo = GameDataHolder.Instance.PartyNo;

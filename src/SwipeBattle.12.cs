@@ -152,7 +152,7 @@ public partial class SwipeBattle : MonoBehaviour
 
 
 		//////// 復活前に使った出撃回数を戻す処理
-		double preCost = cost + sortieCount;
+		double preCost = cost + nSortie;
 
 		//////// 次回用コストのバックアップを移動する
 		cost = backupCost;
@@ -256,9 +256,9 @@ public partial class SwipeBattle : MonoBehaviour
 		/////// 再戦回数を加算しておく
 		++continueCount;
 
-		// sortieCount was just reset to 0 by SetSortie, so this normally clears the limit flag
+		// nSortie was just reset to 0 by SetSortie, so this normally clears the limit flag
 		// again.
-		if (sortieCount < MaxSortie)
+		if (nSortie < MaxSortie)
 		{
 			// 出撃回数のオーバーチェック
 			isSortieLimit = false;

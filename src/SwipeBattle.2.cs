@@ -14,6 +14,7 @@ SwipeBattle : MonoBehaviour
 		GameDataHolder.Instance.GetBasePopulationInParty( party, out population, out isLimit );
 		human = population;
 		LimitPopulationMax = human;
+		nPopulation = human;
 
 		SetLimitPopulation();
 
@@ -825,7 +826,7 @@ SwipeBattle : MonoBehaviour
 		}
 		else{
 			if( ( touchState == 1 || touchState == 2 || touchState == 3 ) &&
-			    !isInputLocked && isPlacementting && PlayerGeneralDataList.Count > m_battle_properties.BattleStartSlotIndex && !isMapDrag && !isTouchCanceled ){
+			    !isInputLocked && bStart && PlayerGeneralDataList.Count > m_battle_properties.BattleStartSlotIndex && !isMapDrag && !isTouchCanceled ){
 				bool isHideEffect = false;
 				bool isSpawn = false;
 				PlayerGeneralData pgd = PlayerGeneralDataList[ m_battle_properties.BattleStartSlotIndex ];
@@ -842,7 +843,7 @@ SwipeBattle : MonoBehaviour
 						// Sortie points are rounded up before the cost check, so a fractional
 						// remainder still pays for a troop. For example, with 2.3 points left,
 						// Ceil gives 3, which covers a cost of 3.
-						if( Mathf.Ceil( SortieNum ) - spawnCost >= 0f && CheckFreeTeamInstance( pgd.General, 0 ) && !IsMapOut( spawnPos ) ){
+						if( Mathf.Ceil( nSortie ) - spawnCost >= 0f && CheckFreeTeamInstance( pgd.General, 0 ) && !IsMapOut( spawnPos ) ){
 							/// チャージ開始
 							StartCharge( pgd );
 
@@ -1011,10 +1012,10 @@ SwipeBattle : MonoBehaviour
 
 		// Sortie points refill only while no charge is running. Outside placement mode they refill
 		// at 1.5 times the maximum per second, so they fill in under a second.
-		if( !charge && SortieNum < MaxSortie ) {
+		if( !charge && nSortie < MaxSortie ) {
 			float repair;
 
-			if( isPlacementting ){
+			if( bStart ){
 				repair = SortieRepair;
 			}
 			else{

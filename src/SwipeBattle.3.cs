@@ -536,7 +536,7 @@ public partial class SwipeBattle : MonoBehaviour
 			//隊登録分人口を再設定
 			SetupPartyPopulation();
 			// After the party changes, population resets to the new party's initial value.
-			nPopulation = nPopulationDefault;
+			nPopulation = human;
 			m_battle_properties.Population = (long)nPopulation;
 			//派遣不可エフェクトリセット
 			this.cantDepart = false;

@@ -481,7 +481,7 @@ public partial class SwipeBattle : MonoBehaviour
 		// This is true once population plus the rounded-up gauge falls below the starting
 		// population. For example, a default of 100 with 60 population and 39.2 gauge gives 60 +
 		// 40 = 100, which is not below 100, so it returns false.
-		return ((nPopulation + Mathf.Ceil(nSortie)) < nPopulationDefault);
+		return ((nPopulation + Mathf.Ceil(nSortie)) < human);
 	}
 
 	/// <summary>

@@ -217,13 +217,10 @@ public partial class SwipeBattle : MonoBehaviour
 	public int mLastRampartNo;
 	public bool isBigBossNormalMode;
 	public bool isPossibleBossStart;
-	public float sortieCount;
 	/// <summary>必殺技の出撃ゲージ回復量の加算と倍率(nSortieRepairAdd, nSortieRepairMul).</summary>
 	public long m_EnemyPopulationNum;
 	public bool isMapDrag;
 	public bool isInputLocked;
-	public bool isPlacementting;
-	public float SortieNum;
 	public bool IsConstructEnd;
 	public bool SoundEnable;
 	public float fRatioMax;
@@ -273,7 +270,6 @@ public partial class SwipeBattle : MonoBehaviour
 	public float orginal_fielfOfView;
 	public Vector3 trans;
 	public Quaternion orginalRot;
-	public float nPopulationDefault;
 	/// <summary>ボスデータ(m_BossData).</summary>
 	public BossData bossData { get { return m_BossData; } set { m_BossData = value; } }
 	/// <summary>防衛スキルの効果(防衛隊ごと).</summary>

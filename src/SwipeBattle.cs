@@ -595,7 +595,6 @@ public partial class SwipeBattle : MonoBehaviour
     private GUI_BattleB_UnitSlot[] m_UnitSlots;
     private Forbidden m_ForbiddenArea;
     private TelretiaStayProc m_StayProc;
-    private Camera m_BattleCamera;
     private GameData m_GameData;
     private BossData m_BossData;
     private int m_bossIndex;
@@ -1015,8 +1014,8 @@ public partial class SwipeBattle : MonoBehaviour
 
     public Camera BattleCamera
     {
-        get { return m_BattleCamera; }
-        private set { m_BattleCamera = value; }
+        get { return cameraComponent; }
+        private set { cameraComponent = value; }
     }
 
     public GameData CurrentGameData

@@ -1545,8 +1545,8 @@ public partial class SwipeBattle : MonoBehaviour
             // The first encoded entry must parse as an int, or int.Parse throws.
             gui.battleServer.startSendData.encodedCommander = int.Parse(gui.battleServer.EncodeGeneralInfo(gui.battleServer.startSendData.generalInfos)[0]); //司令官の番号を暗号化してサーバーに送る
 
-            StartCoroutine(TelretiaOnlineProc.BattleStart(
-                (SERVER_BATTLE_CODE resultCode, Share.SERVER_CODE code, Action<SERVER_BATTLE_CODE, Share.SERVER_CODE> next) => {
+            Action<SERVER_BATTLE_CODE, Share.SERVER_CODE> started =
+                (SERVER_BATTLE_CODE resultCode, Share.SERVER_CODE code) => {
                     // Any result other than a start failure counts as verified and adopts the
                     // instance ID; a start failure goes back to the boot scene whichever button is
                     // pressed.
@@ -1631,7 +1631,10 @@ public partial class SwipeBattle : MonoBehaviour
                                 break;
                         }
                     }
-                }, null));
+                };
+            // The start was sent with the scene change (TelretiaStayProc.ServerCommProc): the battle scene loads only
+            // after it succeeded.
+            started(SERVER_BATTLE_CODE.OK, Share.SERVER_CODE.OK);
         }
         else
         {

@@ -118,9 +118,9 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 		Share.SERVER_CODE error;
 		TownTutorial townTutorial;
 
-		// While TelretiaStayProc.plh is set, a list cached by an earlier call can be replayed without a
+		// While the tutorial is played, a list cached by an earlier call can be replayed without a
 		// request at one tutorial step.
-		if (true == SingletonMonoBehaviour<TelretiaStayProc>.ࠍ.plh)
+		if (true == SingletonMonoBehaviour<TelretiaStayProc>.ࠍ.IsPlayingTutorial)
 		{
 			GameObject townTutorialObject;
 
@@ -181,7 +181,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 
 				// While plh is set, only fatal errors show a dialog (with mode 1) and stop; other
 				// errors fall through with no dialog and no retry.
-				if (true == SingletonMonoBehaviour<TelretiaStayProc>.ࠍ.plh)
+				if (true == SingletonMonoBehaviour<TelretiaStayProc>.ࠍ.IsPlayingTutorial)
 				{
 					if (true == TelretiaOnlineProc.IsFatalError((int)result))
 					{
@@ -249,7 +249,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 
 					// During plh, or for items with ozn 3, the entry becomes a rare jewel draw:
 					// unit price CommonData.ࠂ and a batch price of ࠂ times ࡿ.
-					if (true == SingletonMonoBehaviour<TelretiaStayProc>.ࠍ.plh || item.ozn == 3)
+					if (true == SingletonMonoBehaviour<TelretiaStayProc>.ࠍ.IsPlayingTutorial || item.ozn == 3)
 					{
 						gachaType = Share.GACHA_TYPE.RARE;
 						consumePtType = Share.GACHA_CONSUME_PT_TYPE.JEWEL;
@@ -312,7 +312,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				}
 
 				// The parsed list is cached only while plh is set, for the tutorial replay above.
-				if (true == SingletonMonoBehaviour<TelretiaStayProc>.ࠍ.plh)
+				if (true == SingletonMonoBehaviour<TelretiaStayProc>.ࠍ.IsPlayingTutorial)
 				{
 					TelretiaOnlineProc.eey = gachaInfo;
 				}
@@ -382,7 +382,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 					result = (Share.SERVER_CASTLE_CODE)SELDANOR.Gacha.getErrorCode();
 				}
 
-				if (true == SingletonMonoBehaviour<TelretiaStayProc>.ࠍ.plh)
+				if (true == SingletonMonoBehaviour<TelretiaStayProc>.ࠍ.IsPlayingTutorial)
 				{
 					if (true == TelretiaOnlineProc.IsFatalError((int)result))
 					{
@@ -435,7 +435,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 
 			// During plh, any unit already held under the tutorial uid is deleted first, so the
 			// drawn unit can take that uid below.
-			if (true == SingletonMonoBehaviour<TelretiaStayProc>.ࠍ.plh)
+			if (true == SingletonMonoBehaviour<TelretiaStayProc>.ࠍ.IsPlayingTutorial)
 			{
 				Share.NewGameTutorialData ngtd;
 
@@ -462,7 +462,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 
 				turnGachaInfo.Add(new Share.TurnGachaData(item.ozy, (Share.RARITY)item.ࡂ, (item.ࡼ != 0) ? true : false, refIndex));
 
-				if (true == SingletonMonoBehaviour<TelretiaStayProc>.ࠍ.plh)
+				if (true == SingletonMonoBehaviour<TelretiaStayProc>.ࠍ.IsPlayingTutorial)
 				{
 					Share.NewGameTutorialData ngtd;
 
@@ -495,7 +495,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 
 			if (Share.GACHA_CONSUME_PT_TYPE.JEWEL == gachaData.consumePointType)
 			{
-				if (true == SingletonMonoBehaviour<TelretiaStayProc>.ࠍ.plh)
+				if (true == SingletonMonoBehaviour<TelretiaStayProc>.ࠍ.IsPlayingTutorial)
 				{
 					// During plh the jewel cost is deducted locally; otherwise the balance
 					// returned by the server replaces the local one.
@@ -527,8 +527,8 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				}
 			}
 
-			// Rewards and the inventory refresh are skipped during plh.
-			if (false == SingletonMonoBehaviour<TelretiaStayProc>.ࠍ.plh)
+			// Rewards and the inventory refresh are skipped during the tutorial.
+			if (false == SingletonMonoBehaviour<TelretiaStayProc>.ࠍ.IsPlayingTutorial)
 			{
 				for (i = 0; i < gachaResult.ࢦ; ++i)
 				{

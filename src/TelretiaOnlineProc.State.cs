@@ -128,9 +128,9 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 	static int birthDay = 0;
 	static int charge_total = 0;
 
-	/// <summary>On when the terms are new to the player: the title shows the agree screen with it when the player
-	/// has not agreed yet (PlayerPrefs "Terms" 0). No answer turns it off.</summary>
-	public static bool bTermsUpdated = true;
+	/// <summary>The terms page that the title's agree screen links to: the legal page, as the error dialogs'
+	/// terms page (CreateUrlForTerms).</summary>
+	public static string bTermsUpdated { get { return legalUrl; } }
 	/// <summary>Login state that GameDataHolder reads: the new-game tutorial is over (ࡧ), a
 	/// first-purchase date and amount are known (eeb, ࡼ year, eec month, ࠆ amount), and eem.</summary>
 	public static bool ࡧ = false;

@@ -62,9 +62,6 @@ public partial class TelretiaStayProc
 	}
 	public DebugData debugData = new DebugData();
 
-	/// <summary>On while a list cached by an earlier call may be shown again.</summary>
-	public bool plh = false;
-	public int pli = 0;
 	public bool plk = false;
 	/// <summary>An object hidden while an error dialog is up.</summary>
 	public GameObject fhh = null;

@@ -2,7 +2,7 @@
 // encodes it, checked (OS type, nonce, access token, hash, versions) and answered from the in-memory World in the
 // shape the client's parsers read: {"result", "appVerStatus", "resVerStatus", "errno", "errorDetail", "message",
 // and the call's own keys}: the handler of each call is the Server method marked [Api("name")] (Api.*.cs, one file
-// an area). GET serves the resource list.
+// an area). GET serves the resource list and its files.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -362,12 +362,19 @@ namespace GameServer
 		private void ServeFile(HttpListenerContext ctx, string path)
 		{
 			int at = path.IndexOf("/resList/", StringComparison.Ordinal);
+			int file = path.IndexOf("/resFile/", StringComparison.Ordinal);
 			byte[] output;
 			if (at >= 0 && path.EndsWith("/bundle.lst", StringComparison.Ordinal))
 			{
 				output = Encoding.UTF8.GetBytes(ResourceList());
 				ctx.Response.StatusCode = 200;
 				ctx.Response.ContentType = "text/xml; charset=utf-8";
+			}
+			else if (file >= 0 && ResourceFiles.ContainsKey(path.Substring(file + "/resFile/".Length)))
+			{
+				output = ResourceFiles[path.Substring(file + "/resFile/".Length)];
+				ctx.Response.StatusCode = 200;
+				ctx.Response.ContentType = "application/octet-stream";
 			}
 			else
 			{
@@ -379,11 +386,28 @@ namespace GameServer
 			ctx.Response.OutputStream.Write(output, 0, output.Length);
 		}
 
-		/// <summary>The resource list (SELDANOR.Resource's bundle.lst): versions and no files, as the asset bundles
-		/// are not here.</summary>
+		/// <summary>The resource files, by the name the list gives them: GROUP.FOLDER.FILE (group A: the start's).</summary>
+		private static readonly Dictionary<string, byte[]> ResourceFiles = new Dictionary<string, byte[]>
+		{
+			{ "A.data.notice.txt", Encoding.UTF8.GetBytes("notice\n") },
+			{ "A.data.version.txt", Encoding.UTF8.GetBytes("1\n") }
+		};
+
+		/// <summary>The resource list (SELDANOR.Resource's bundle.lst): versions and the resource files, each with
+		/// its length, time and MD5.</summary>
 		private string ResourceList()
 		{
-			return "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<resList appversion=\"" + World.AppVersion + "\" resversion=\"" + World.ResVersion + "\" ostype=\"2\">\n<files>\n</files>\n</resList>\n";
+			StringBuilder files = new StringBuilder();
+			foreach (KeyValuePair<string, byte[]> f in ResourceFiles)
+			{
+				string hash;
+				using (System.Security.Cryptography.MD5 md5 = System.Security.Cryptography.MD5.Create())
+				{
+					hash = BitConverter.ToString(md5.ComputeHash(f.Value)).Replace("-", "").ToLowerInvariant();
+				}
+				files.Append("<file><url>/" + f.Key + "</url><length>" + f.Value.Length + "</length><time>0</time><hash>" + hash + "</hash></file>\n");
+			}
+			return "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<resList appversion=\"" + World.AppVersion + "\" resversion=\"" + World.ResVersion + "\" ostype=\"2\">\n<files>\n" + files + "</files>\n</resList>\n";
 		}
 	}
 }

@@ -158,6 +158,31 @@ namespace Player
 				tutorial.TutorialCrystalNo = Guardian;
 				return tutorial;
 			};
+			FirstBattle();
+		}
+
+		/// <summary>The first battle's own entries: each troop kind's sortie gauge, the first quests' clear bonus (the
+		/// first troop kind).</summary>
+		private static void FirstBattle()
+		{
+			Func<UnityEngine.Object> troops = StandIn.ResourceBuilders["GameData/GameDataPrefab"];
+			StandIn.ResourceBuilders["GameData/GameDataPrefab"] = () =>
+			{
+				UnityEngine.Object prefab = troops();
+				foreach (GameData.GeneralParameter general in ((GameObject)prefab).GetComponent<GameData>().GeneralParameters.Where(g => g.GeneralNo >= FirstTroop && g.GeneralNo < FirstTroop + TroopKinds))
+				{
+					general.SortieGauge = 10;
+				}
+				return prefab;
+			};
+			for (int i = 0; i < QuestParameterData.QuestInfos.Count; i++)
+			{
+				QuestInformation q = QuestParameterData.QuestInfos[i];
+				if (q.Type == QUEST_TYPE.NORMAL && q.No <= Quests)
+				{
+					QuestParameterData.QuestInfos[i] = new QuestInformation(q.Name, q.Type, q.No, q.ImageNo, q.StageNoArray, q.ClearBonus, FirstTroop, q.WorldType, q.StartStageNo);
+				}
+			}
 		}
 
 		private static GameData.SoldierParameter Soldier(UNIT_TYPE type, int player)

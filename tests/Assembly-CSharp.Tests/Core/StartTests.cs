@@ -102,18 +102,24 @@ public sealed class StartTests : BootTest
 		Assert.False(User.isError());
 		Assert.True(m_Server.World.PlayersByUuid.ContainsKey(Save.getUUID()));
 
-		// Then (the loading screen's loads count as activity) the download scene sets up the new game's data and
-		// sends the new player to the prologue's story, which waits for a tap on its first line.
+		// Then (the loading screen's loads count as activity) the download scene fetches the server's two resource
+		// files into the data folder, counted as they come, sets up the new game's data and sends the new player to
+		// the prologue's story, which waits for a tap on its first line.
 		StepUntilAPersonIsAwaited();
+		Assert.Equal(2, Resource.ResNowFileCount);
+		Assert.Equal("notice\n", System.IO.File.ReadAllText(Common.DocumentsPath + "/data/notice.txt"));
+		Assert.Equal("1\n", System.IO.File.ReadAllText(Common.DocumentsPath + "/data/version.txt"));
 		Assert.Equal("Prologue", Application.loadedLevelName);
 		Assert.True(SingletonMonoBehaviour<GUI_Novel_Properties>.Instance.gameObject.activeInHierarchy);
 	}
 
 	[Fact]
-	public void TheProloguesTwoStoriesAreTappedThroughToTheFirstBattle()
+	public void TheProloguesTwoStoriesLeadToTheFirstBattlePlayedAsTheTutorialBattle()
 	{
 		NewGameToThePrologue();
 		GUI_Novel_Properties novel = SingletonMonoBehaviour<GUI_Novel_Properties>.Instance;
+		GameServer.PlayerData me = m_Server.World.PlayersByUuid[Save.getUUID()];
+		int stamina = me.Stamina;
 
 		// The story's background art is not here: a blank one, and the story plays on to its line. A tap on the
 		// line ends the first story; the stage's story follows and waits for its own tap.
@@ -122,32 +128,27 @@ public sealed class StartTests : BootTest
 		Assert.Equal("Prologue", Application.loadedLevelName);
 		Assert.True(novel.gameObject.activeInHierarchy);
 
-		// Its end sends the new player to the first quest's first stage (startBattle); the battle scene sets up that
-		// stage (its wave, the party's generals), plays its opening and starts: the stage's time runs down while the
-		// battle waits for the player to send troops.
+		// Its end sends the new player to the first quest's first stage: the scene change starts the battle on the
+		// server (once: the stamina is taken once, the battle is under way), and the battle scene sets up that
+		// stage as the tutorial battle and waits for the player's first troops before its clock runs.
 		Tap(novel, "blackImageTrigger");
 		StepUntilAPersonIsAwaited();
 		Assert.Equal("BattleBase", Application.loadedLevelName);
 		Assert.Equal(1, GameDataHolder.Instance.QuestNo);
+		Assert.Equal(stamina - m_Server.World.StageStamina, me.Stamina);
+		Assert.NotNull(me.Battle);
 		SwipeBattle battle = GameObject.Find("SwipeBattle").GetComponent<SwipeBattle>();
-		Assert.Single(battle.waveManagers);
+		Assert.True(TelretiaStayProc.Singleton.IsPlayingTutorial);
+		Assert.NotNull(battle.tutorial);
 		Assert.True(battle.bStart);
 		Assert.Equal(SwipeBattle.GameStat.Battle, battle.GetGameStat());
-		Assert.InRange(battle.GetTimeRemain(), 1f, (float)battle.TimeLimit - 1f);
+		Assert.Equal((float)battle.TimeLimit, battle.GetTimeRemain());
 
-		// Left alone, the time runs out and the battle is lost; taps on the screen pass the lost result on to
-		// the offer to continue.
-		for (int i = 0; i < 60 && battle.GetGameStat() != SwipeBattle.GameStat.GameOver; i++)
-		{
-			StepUntilAPersonIsAwaited();
-		}
-		Assert.Equal(SwipeBattle.GameStat.GameOver, battle.GetGameStat());
-		foreach (SwipeBattle.GameStat next in new[] { SwipeBattle.GameStat.GameOverShowed, SwipeBattle.GameStat.QuestClear })
-		{
-			StandIn.PressMouseButton(0);
-			StepUntilAPersonIsAwaited();
-			Assert.Equal(next, battle.GetGameStat());
-		}
-		Assert.True(SingletonMonoBehaviour<GUI_BattleB_Properties>.Instance.isVisibleContinueWindow);
+		// The sortie gauge holds the three troops' gauges (10 each) and is filled from the party's population
+		// (100 a troop): what fills it is gone from the population.
+		Assert.Equal(30f, battle.MaxSortie);
+		Assert.Equal(30f, battle.nSortie);
+		Assert.Equal(300, battle.human);
+		Assert.Equal(270.0, battle.nPopulation, 3);
 	}
 }
