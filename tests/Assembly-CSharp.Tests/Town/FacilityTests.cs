@@ -65,9 +65,10 @@ namespace Town
 			Assert.Equal(2, ShareFactoryDB.Instance.GetPlantData().level);
 			Assert.Equal(HomeBtSubWithTimeProc.State.none, plant.state);
 
-			// Level 2 to 3 needs 1,000 gold: shown in red; the window checks only the rank, so the level-up is sent and
+			// The window shows the new level. Level 2 to 3 needs 1,000 gold: shown in red; the window checks only the rank, so the level-up is sent and
 			// the server refuses it (140102), which the window shows with its code, nothing spent.
 			info = OpenPlantLvInfo(home, plant);
+			Assert.Equal("レベル:2", ((UILabel)typeof(FactoryLvInfo).GetField("labelLevel", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(info)).text);
 			Assert.StartsWith("[ff0000]", info.requiredGoldLabel.text);
 			Tap(info.BtLvUp);
 			StepUntilAPersonIsAwaited();
