@@ -153,7 +153,7 @@ public class GUI_TownB_HelperSelect : MonoBehaviour {
 	public void OnSelectHelper (int index) {
         // Index comes from the widget and refers to the current sorted list, so a re-sort between
         // display and tap would change which helper is picked.
-        Gui.Root.Instance.selectTroops = list[index];
+        Gui.Root.home.helperTroopsData = list[index];
         worldHelperObj.StartSortieConfirm(() =>
         {
             gameObject.SetActive(false);

@@ -405,7 +405,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 
 				x = pvPPlayerListResult.wait_sec;
 				for (int i = 0; i < pvPPlayerListResult.playerListNum; i++) {
-					Share.PvpPlayer player = new Share.PvpPlayer(pvPPlayerListResult.playerList(i).userId, pvPPlayerListResult.playerList(i).level, pvPPlayerListResult .playerList(i).userName, pvPPlayerListResult.playerList(i).cardBase, pvPPlayerListResult.playerList(i).cardSP1, pvPPlayerListResult.playerList(i).cardSP2, pvPPlayerListResult.playerList(i).rank, pvPPlayerListResult.playerList(i).cpuUseFlag > 0, pvPPlayerListResult.playerList(i).questClearFlag == 1);
+					Share.PvpPlayer player = new Share.PvpPlayer(pvPPlayerListResult.playerList(i).userId, pvPPlayerListResult.playerList(i).level, pvPPlayerListResult .playerList(i).rank, pvPPlayerListResult.playerList(i).cardBase, pvPPlayerListResult.playerList(i).cardSP1, pvPPlayerListResult.playerList(i).cardSP2, pvPPlayerListResult.playerList(i).userName, pvPPlayerListResult.playerList(i).cpuUseFlag > 0, pvPPlayerListResult.playerList(i).questClearFlag == 1);
 					TelretiaOnlineProc.pvpPlayerList.Add(player);
 				}
 

@@ -75,9 +75,6 @@ namespace Gui
 		public static TouchController ScreenTouchController = new TouchController();
 		public static TextureData textureData = new TextureData();
 
-		/// <summary>The helper troops chosen on the helper select screen.</summary>
-		public Share.HelperTroopsData selectTroops { get; set; }
-
 		/// <summary>The panel of a full screen window shown over the town, or null when none is shown.</summary>
 		public static UIPanel fullscreenPanel
 		{

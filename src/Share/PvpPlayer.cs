@@ -29,6 +29,14 @@ namespace Share
 			m_isNgUnit = isNgUnit;
 		}
 
+		/// <summary>An opponent as the matching answer holds it: its public id, level, league ranking, leader troop,
+		/// power, clan, name, whether the server fights it (CPU) and whether its troops may not be recorded.</summary>
+		public PvpPlayer(int userId, int level, int ranking, int leaderTroopsId, int power, int clanUid, string name, bool isMyRoom, bool isNgUnit)
+			: this(userId, userId, name, level, leaderTroopsId, power, clanUid, isMyRoom, isNgUnit)
+		{
+			this.ranking = ranking;
+		}
+
 		public int userId { get { return m_userId; } }
 		public int uuid { get { return m_uuid; } }
 		public string name { get { return m_name; } }

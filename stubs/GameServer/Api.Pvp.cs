@@ -80,12 +80,16 @@ namespace GameServer
 				{
 					continue;
 				}
+				// As TelretiaOnlineProc.GetPvpPlayerList hands an item to Share.PvpPlayer: rank the league ranking (0 not
+				// ranked), cardBase the leader troop, cardSP1 the power (0 not shown), cardSP2 the clan (-1 none),
+				// cpuUseFlag 1 an opponent the server fights, questClearFlag 1 one that may not be recorded.
+				int ranking = PvpRanked().IndexOf(other) + 1;
 				list.Add(new Dictionary<string, object>
 				{
 					{ "userId", other.PublicUserId }, { "publicUserId", other.PublicUserId }, { "userName", other.UserName },
-					{ "level", other.Rank }, { "rank", other.Rank }, { "nationRank", 0 }, { "rankingOrder", 0 },
+					{ "level", other.Rank }, { "rank", ranking }, { "nationRank", 0 }, { "rankingOrder", ranking },
 					{ "expectRankingPt", World.PvpWinPoint }, { "leaderTroopsNo", party[0].TroopsNo }, { "cardBase", party[0].TroopsNo },
-					{ "cardSP1", 0 }, { "cardSP2", 0 }, { "cpuUseFlag", 0 }, { "questClearFlag", 1 }, { "ngRecTroopsCnt", 0 }, { "isNgRecUserName", other.IsNgRecUserName }
+					{ "cardSP1", 0 }, { "cardSP2", -1 }, { "cpuUseFlag", 0 }, { "questClearFlag", other.IsNgRecUserName }, { "ngRecTroopsCnt", 0 }, { "isNgRecUserName", other.IsNgRecUserName }
 				});
 			}
 			Dictionary<string, object> answer = new Dictionary<string, object>
@@ -128,6 +132,14 @@ namespace GameServer
 				}
 				waves.Add(wave);
 			}
+			// The strategies (buyStrategy's productId 1..4), as PvpMatchingData.PlanProduct takes them: productNo the id,
+			// level its status (1 bought, 0 not), count how many are held, time its price in jewels.
+			List<object> plans = new List<object>();
+			for (int no = 1; no <= 4; no++)
+			{
+				int held = p.Strategies.Contains(no) ? 1 : 0;
+				plans.Add(new Dictionary<string, object> { { "productNo", no }, { "level", held }, { "count", held }, { "time", World.StrategyJewel } });
+			}
 			return new Dictionary<string, object>
 			{
 				{ "battleId", (int)p.Pvp.PvpId }, { "pvpId", p.Pvp.PvpId }, { "publicUserId", enemy.PublicUserId }, { "userName", enemy.UserName },
@@ -137,7 +149,7 @@ namespace GameServer
 				{ "winCoin", World.PvpWinGold }, { "loseCoin", 0 }, { "bonusRate", 1.0 },
 				{ "waveCount", waves.Count }, { "waveListCnt", waves.Count }, { "waveList", waves },
 				{ "guardianSkillCount", 0 }, { "guardianSkillListCnt", 0 }, { "guardianSkillList", new List<object>() },
-				{ "planProductCount", 0 }, { "planProductListCnt", 0 }, { "planProductList", new List<object>() },
+				{ "planProductCount", plans.Count }, { "planProductListCnt", plans.Count }, { "planProductList", plans },
 				{ "leaderTroopsNo", party[0].TroopsNo }, { "leaderLevel", party[0].Lvl }, { "leaderTroopsLvl", party[0].Lvl },
 				{ "leaderPlus", 0 }, { "leaderSkillLevel", 1 }, { "leaderWeaponNo", party[0].WeaponNo }, { "vsMedal", p.VsMedal }
 			};
@@ -247,6 +259,10 @@ namespace GameServer
 			};
 		}
 
+		/// <summary>An entry as TelretiaOnlineProc.GetPvpHistory hands it to Share.PvpHistoryData: yrSab the opponent's
+		/// name, oppName its id, oppLead its level, oppExp its power (0 not shown), oppCmt the defender's id, oppId and
+		/// prsId the opponent's and the defender's leader troops, batHPper 100 less the opponent's ranking (100 not
+		/// ranked).</summary>
 		private Dictionary<string, object> HistEntry(PvpBattle b, PlayerData me, PlayerData opponent)
 		{
 			PlayerData defender = World.PlayersById[b.DefenderId];
@@ -263,9 +279,10 @@ namespace GameServer
 			{
 				{ "pvpId", b.PvpId }, { "publicUserId", opponent.PublicUserId }, { "userName", opponent.UserName },
 				{ "attackResult", b.AttackResult }, { "defenseResult", won ? 6 : 1 }, { "occTime", b.StartTime },
-				{ "oppName", opponent.UserName }, { "oppId", opponent.PublicUserId }, { "oppExp", opponent.Rank }, { "oppCmt", string.Empty },
-				{ "oppLead", Slot(MainParty(opponent), 0, t => t.TroopsNo) }, { "yourGrn", won ? 1 : 0 }, { "myGrn", won ? 0 : 1 },
-				{ "yrSab", string.Empty }, { "uPType", 0 }, { "prsId", 0 }, { "batHPper", 0 }, { "grdId", 0 }, { "batHp", 0 }, { "batMax", 0 }, { "batRatio", 0.0 },
+				{ "oppName", opponent.PublicUserId }, { "oppLead", opponent.Rank }, { "oppExp", 0 }, { "oppCmt", defender.PublicUserId },
+				{ "oppId", Slot(MainParty(opponent), 0, t => t.TroopsNo) }, { "prsId", Slot(enemy, 0, t => t.TroopsNo) },
+				{ "yourGrn", won ? 1 : 0 }, { "myGrn", won ? 0 : 1 }, { "yrSab", opponent.UserName }, { "uPType", 0 },
+				{ "batHPper", 100 - (PvpRanked().IndexOf(opponent) + 1) }, { "grdId", 0 }, { "batHp", 0 }, { "batMax", 0 }, { "batRatio", 0.0 },
 				{ "waveListCnt", 1 }, { "waveList", new List<object> { wave } }, { "usePlanListCnt", 0 }, { "usePlanList", new List<object>() },
 				{ "guardianSkillListCnt", 0 }, { "guardianSkillList", new List<object>() }, { "isNew", 1 }, { "date", b.StartTime }
 			};

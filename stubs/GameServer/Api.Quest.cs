@@ -80,7 +80,7 @@ namespace GameServer
 			};
 		}
 
-		/// <summary>The other players with troops, friends first, as SELDANOR.HelperList reads them.</summary>
+		/// <summary>The other players with troops, friends first, as TelretiaOnlineProc.Battle_GetHelperInfo reads SELDANOR.HelperList.</summary>
 		[Api("getHelperList")]
 		private Dictionary<string, object> GetHelperList(Call c)
 		{
@@ -98,24 +98,25 @@ namespace GameServer
 			foreach (PlayerData p in helpers)
 			{
 				TroopsData t = p.Troops[0];
+				// As TelretiaOnlineProc.Battle_GetHelperInfo hands an item to Share.HelperTroopsData: nRarity is the
+				// troop's weapon, nOutfit its outfit (0 none), nFriend 1 a friend.
 				list.Add(new Dictionary<string, object>
 				{
-					{ "publicUserId", p.PublicUserId },
+					{ "nHelperIndex", p.PublicUserId },
 					{ "uTroopsIdx", t.UTroopsIdx },
-					{ "troopsNo", t.TroopsNo },
-					{ "troopsLvl", t.Lvl },
-					{ "troopsSpSkillLvl", 1 },
-					{ "troopsWeaponNo", 0 },
-					{ "limitBreakCnt", 0 },
-					{ "isFriend", me.Friends.Contains(p.PublicUserId) ? 1 : 0 },
-					{ "userName", p.UserName },
-					{ "nationRank", p.Rank },
-					{ "friendPt", me.Friends.Contains(p.PublicUserId) ? 10 : 5 },
-					{ "isUsedHelper", 0 },
-					{ "lastPlayDate", p.LastPlayDate }
+					{ "nTroopsId", t.TroopsNo },
+					{ "nLevel", t.Lvl },
+					{ "nSkillLevel", 1 },
+					{ "nOutfit", 0 },
+					{ "nRarity", t.WeaponNo },
+					{ "nFriend", me.Friends.Contains(p.PublicUserId) ? 1 : 0 },
+					{ "strName", p.UserName },
+					{ "nRank", p.Rank },
+					{ "nLeaderSkill", 0 },
+					{ "nLastLogin", p.LastPlayDate / 1000 }
 				});
 			}
-			return new Dictionary<string, object> { { "helperListCnt", list.Count }, { "helperList", list } };
+			return new Dictionary<string, object> { { "Count", list.Count }, { "helperList", list } };
 		}
 
 		/// <summary>Starts a battle on the stage stageNo of quest questNo. As TelretiaOnlineProc's battle start sends it,

@@ -9,6 +9,9 @@ namespace GameServer
 {
 	public sealed partial class Server
 	{
+		/// <summary>Share.RAID_MODE.RAID: the World's boss, fought by every player until its HP is gone.</summary>
+		private const int RaidModeBoss = 2;
+
 		private RaidMaster NeedBoss(int errno)
 		{
 			RaidMaster boss = World.RaidBoss;
@@ -33,7 +36,7 @@ namespace GameServer
 			return new Dictionary<string, object>
 			{
 				{ "raidStatus", hp > 0 ? 1 : 2 },
-				{ "raidMode", 0 },
+				{ "raidMode", RaidModeBoss },
 				{ "raidReset", 1 },
 				{ "bossInfoId", b.BossEventId },
 				{ "bossId", b.UBossId },
@@ -190,7 +193,7 @@ namespace GameServer
 			};
 			return new Dictionary<string, object>
 			{
-				{ "userRewardListNum", users.Count }, { "userRewardList", users }, { "status", 2 }, { "raidMode", 0 },
+				{ "userRewardListNum", users.Count }, { "userRewardList", users }, { "status", 2 }, { "raidMode", RaidModeBoss },
 				{ "maxScore", p.RaidDamage }, { "createdUid", p.PublicUserId }, { "createdAt", World.RaidBoss != null ? World.RaidBoss.OpenDate : 0 },
 				{ "expiredAt", World.RaidBoss != null ? World.RaidBoss.ExpiredDate : 0 }, { "bonusScore", 0 }, { "totalDamage", p.RaidDamage },
 				{ "prizeList", 0 }, { "itemUid", "0" }, { "kirariItemPoint", "0" }, { "gold", p.Gold }
@@ -224,7 +227,7 @@ namespace GameServer
 			return new Dictionary<string, object>
 			{
 				{ "rankFilterListNum", 0 }, { "rankFilterList", new List<object>() }, { "rankingListNum", list.Count }, { "rankingList", list },
-				{ "myRank", p.RaidDamage > 0 ? RaidRank(p) : 0 }, { "status", 1 }, { "raidMode", 0 }, { "score", p.RaidDamage },
+				{ "myRank", p.RaidDamage > 0 ? RaidRank(p) : 0 }, { "status", 1 }, { "raidMode", RaidModeBoss }, { "score", p.RaidDamage },
 				{ "maxScore", p.RaidDamage }, { "bonusScore", 0 }, { "createdAt", 0 }, { "expiredAt", 0 },
 				{ "totalDamage", World.RaidDamageTotal.ToString() }, { "isEnd", 1 }, { "myDamageScore", p.RaidDamage.ToString() }, { "nextRankPage", 0 }
 			};

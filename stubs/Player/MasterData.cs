@@ -62,6 +62,7 @@ namespace Player
 				string text = string.Join(Environment.NewLine, lines);
 				StandIn.ResourceBuilders[string.Format("StageData/Stage_{0:0000}", no)] = () => new TextAsset(text);
 			}
+			RegisterVersusStage();
 
 			StandIn.ResourceBuilders["GameData/GameDataPrefab"] = () =>
 			{
@@ -158,6 +159,20 @@ namespace Player
 				tutorial.TutorialCrystalNo = Guardian;
 				return tutorial;
 			};
+		}
+
+		/// <summary>The PvP stage's file (StageData/Stage_PvP, battle type 0: no gates of its own): three waves, one
+		/// before each of the defender's walls, that start with the battle; the defender's troops are placed on them
+		/// by the battle (SwipeBattle.PvpDefenseSetting).</summary>
+		private static void RegisterVersusStage()
+		{
+			var lines = new System.Collections.Generic.List<string> { "0", "0", "180", "3", "0" };
+			for (int wall = 1; wall <= 3; wall++)
+			{
+				lines.AddRange(new[] { wall.ToString(), "1", "1", ((int)WaveManager.START_CONDITION.BATTLE_START).ToString(), "0", ((int)WaveManager.END_CONDITION.ALL_ENEMY_DESTRUCTION).ToString(), "0", "0" });
+			}
+			string text = string.Join(Environment.NewLine, lines);
+			StandIn.ResourceBuilders["StageData/Stage_PvP"] = () => new TextAsset(text);
 		}
 
 		private static GameData.SoldierParameter Soldier(UNIT_TYPE type, int player)
