@@ -5,11 +5,12 @@ using Xunit;
 namespace Battle
 {
 	/// <summary>
-	/// The players a battle is fought with or against, as the quest and PvP calls of TelretiaOnlineProc take them from
-	/// the game-server stand-in over WebAPI: the helper list's helpers, the PvP opponents and the PvP history each show
-	/// the other player's name, level and leader troop as the server holds them.
+	/// What a battle is fought with or against, as the quest, PvP and raid calls of TelretiaOnlineProc take it from the
+	/// game-server stand-in over WebAPI: the helper list's helpers, the PvP opponents and the PvP history each show the
+	/// other player's name, level and leader troop as the server holds them; the raid boss is a raid in progress,
+	/// fought with the party the confirm's page shows.
 	/// </summary>
-	public sealed class OpponentAnswerTests : LoggedInTest
+	public sealed class BattleAnswerTests : LoggedInTest
 	{
 		private readonly FieldInfo m_HelperCached = typeof(TelretiaOnlineProc).GetField("isHelperCached", BindingFlags.Static | BindingFlags.NonPublic);
 
@@ -72,6 +73,34 @@ namespace Battle
 			Assert.Equal(rival.PublicUserId, fought.AttackUserId);
 			Assert.Equal(9, fought.AttackMemberLevel);
 			Assert.Equal(1, fought.Rank);
+		}
+
+		[Fact]
+		public void TheRaidBossIsARaidInProgressFoughtWithThePartyOfTheConfirmsPage()
+		{
+			// The battle start clears GameDataHolder's drop list: its data prefabs, with one troop kind.
+			if (!GameDataHolder.IsInstanced())
+			{
+				UnityEngine.GameObject data = new UnityEngine.GameObject("GameDataPrefabs");
+				data.AddComponent<PlayerData>();
+				data.AddComponent<GameData>().GeneralParameters = new[] { new GameData.GeneralParameter { GeneralNo = 2001 } };
+				data.AddComponent<BossData>();
+			}
+			ShareTroopsDB.Instance.ࠅ = new Share.TroopsData[0];
+			ShareDefenseDB.Instance.ࣁ = new GuardianData[0];
+			m_Me.VsMedal = 1;
+			m_Me.Parties[1] = new long[5];
+			m_Me.Parties[2] = new long[5];
+			RaidInfoData info = null;
+			Run(TelretiaOnlineProc.Raid_GetInfo((i, raid, code) => info = i));
+			Assert.Equal(RAID_MODE.RAID, info.RaidMode);
+			Assert.True(info.IsBoss());
+
+			// the second page of the confirm: party index 1
+			SERVER_RAID_CODE started = SERVER_RAID_CODE.START_NOT_FOUND;
+			Run(TelretiaOnlineProc.Raid_StartBattle(info.Level, info.BossGuardianNo, 1, (i, raid, code) => started = raid, null));
+			Assert.Equal(SERVER_RAID_CODE.OK, started);
+			Assert.Equal(2, m_Me.Raid.PartyNo);
 		}
 	}
 }
