@@ -27,6 +27,7 @@ namespace Battle
 		public override void Dispose()
 		{
 			m_HelperCached.SetValue(null, false);
+			TelretiaOnlineProc.pvpMatchingData = null;
 			base.Dispose();
 		}
 
@@ -48,7 +49,7 @@ namespace Battle
 		}
 
 		[Fact]
-		public void AnOpponentShowsItsNameLevelAndLeaderAndTheHistoryNamesIt()
+		public void AnOpponentShowsItsNameLevelAndLeaderItsBattleHoldsTheStrategiesAndTheHistoryNamesIt()
 		{
 			// a rival who won a battle before: first in the ranking
 			GameServer.PlayerData rival = Other("Rival", 9);
@@ -63,6 +64,14 @@ namespace Battle
 			Assert.Equal(2003, op.leaderTroopsId);
 			Assert.Equal(rival.PublicUserId, op.userId);
 			Assert.Equal(1, op.ranking);
+
+			// the battle on him holds the four strategies the battle reads, none bought
+			m_Me.VsMedal = 1;
+			Run(TelretiaOnlineProc._StartPvpBattle(op.userId, (team, battle, code) => { }));
+			for (int no = 1; no <= 4; no++)
+			{
+				Assert.Equal(0, TelretiaOnlineProc.getPvPPlanProduct(no).PlanStatus);
+			}
 
 			// the player attacked him and lost
 			m_Server.World.PvpBattles.Add(new GameServer.PvpBattle { PvpId = 1, AttackerId = m_Me.PublicUserId, DefenderId = rival.PublicUserId, AttackResult = 4 });
