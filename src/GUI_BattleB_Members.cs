@@ -65,7 +65,12 @@ public partial class GUI_BattleB_Properties
 	public bool _isTacticsScoutSample;
 	public bool _isTacticsPowerUpSample;
 	public bool _isTacticsSPChargeSample;
-	public bool isBattleGiveUp;
+	/// <summary>The continue window's No: the battle is given up (onClickGiveupButton).</summary>
+	public bool isBattleGiveUp {
+		get { return m_isBattleGiveUp; }
+		set { m_isBattleGiveUp = value; if (value) EventDelegate.Execute(onClickGiveupButton); }
+	}
+	private bool m_isBattleGiveUp;
 	public bool bAlertShown;
 	public bool isActiveScouting;
 	public bool isActiveMapScouting;

@@ -38,7 +38,10 @@ public partial class SwipeBattle : MonoBehaviour
 	/// </summary>
 	/// <returns>待ち.</returns>
 	private IEnumerator BattleGiveupCo() {
-		yield break;
+		while (!isSendServerReportFinish) {
+			yield return null;
+		}
+		yield return StartCoroutine(ChangeSceneToCity(0.3f));
 	}
 
 	/// <summary>

@@ -78,7 +78,7 @@ namespace Battle
 		}
 	}
 
-	// A quest battle online, against the game-server stand-in: a won battle's end request (TelretiaOnlineProc.EndBattle),
+	// A quest battle online, against the game-server stand-in: a won battle's end request (TelretiaOnlineProc.EndBattle), a given-up one's,
 	// whose report counts as finished once the answer is in, and the continues after a loss (TelretiaOnlineProc.ReqContinue).
 	public sealed class QuestBattleOnlineTests : LoggedInTest
 	{
@@ -101,6 +101,42 @@ namespace Battle
 			Assert.False(battle.isSendServerReportFinish);
 			WaitFor(() => m_Me.Battle == null);
 			WaitFor(() => battle.isSendServerReportFinish);
+		}
+
+		// The continue window's No (isBattleGiveUp) gives the lost battle up (SwipeBattle.BattleGiveup through
+		// onClickGiveupButton): the battle waits for loading, its end is sent as a loss, and once the server has
+		// answered the battle hands on to the town.
+		[Fact]
+		public void NoToTheContinueGivesTheBattleUpSendsItsEndAndGoesToTheTown()
+		{
+			m_Me.Battle = new GameServer.QuestBattle { QuestNo = 1, StageNo = 1 };
+			WaveManager.WaveParameter lastTiming;
+			SwipeKing king;
+			SwipeBattle battle = QuestBattleTests.BattleInItsLastWave(out lastTiming, out king);
+			TelretiaStayProc stay = new GameObject("StayProc").AddComponent<TelretiaStayProc>();
+			Wire.Field(battle, "m_StayProc", stay);
+			// the stay process wakes offline with a fresh online host, as the title has it before the login: logged in again
+			StandIn.Frame();
+			TelretiaOnlineProc.EnableOnlineProc();
+			TelretiaOnlineProc.isConnecting = false;
+			SELDANOR.User.Login(TelretiaOnlineProc.instance);
+			WaitFor(SELDANOR.User.isDone);
+			GUI_BattleB_Properties gui = new GameObject("BattleGui").AddComponent<GUI_BattleB_Properties>();
+			gui.onClickGiveupButton = new System.Collections.Generic.List<EventDelegate>();
+			EventDelegate.Set(gui.onClickGiveupButton, battle.OnClickGiveupButton);
+			try
+			{
+				gui.isBattleGiveUp = true;
+				Assert.Equal(SwipeBattle.GameStat.WaitLoading, battle.GetGameStat());
+				Assert.Equal(2, battle.battleEndParam.m_nWinOrLose);
+				WaitFor(() => m_Me.Battle == null);
+				WaitFor(() => stay.sceneType == TelretiaStayProc.SceneType.City);
+			}
+			finally
+			{
+				Object.Destroy(stay.gameObject);
+				Object.Destroy(gui.gameObject);
+			}
 		}
 
 		[Fact]
