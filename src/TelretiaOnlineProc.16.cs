@@ -342,6 +342,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			GameDataHolder.Instance.SetServerDropList(backList.ToArray());
 
 			stageRing = SELDANOR.Battle.getStartBattleResult().nRing;
+			ContinueJewelCost = SELDANOR.Battle.getStartBattleResult().continueJewel;
 
 			// The new-item flags are cleared only once the battle has actually started.
 			ShareFlagDB.Instance.AllRemoveTroopsDataNewFlag();

@@ -25,7 +25,7 @@ public partial class TelretiaOnlineProc
 	public static DateTime lastShowMessageTimestamp;
 	/// <summary>The image name that the home banners carry (GameDataHolder's banner list); no answer names one.</summary>
 	public static string plg = string.Empty;
-	/// <summary>The jewels a battle continue costs; no answer names it, so it is the cost the offline battle shows.</summary>
+	/// <summary>The jewels a battle continue costs, as the battle's start answers it (continueJewel).</summary>
 	public static int ContinueJewelCost = 10;
 
 	//------------------------------------------------------------------

@@ -144,7 +144,7 @@ namespace GameServer
 			Refuse(p.Stamina < World.StageStamina, 160411, "stamina short");
 			p.Stamina -= World.StageStamina;
 			p.Battle = new QuestBattle { QuestNo = q.QuestNo, StageNo = stageNo, HelperPublicUserId = helper };
-			return new Dictionary<string, object> { { "stamina", p.Stamina } };
+			return new Dictionary<string, object> { { "stamina", p.Stamina }, { "continueJewel", World.ContinueJewel } };
 		}
 
 		/// <summary>The end of the battle under way, as SELDANOR.BattleResult reads it.</summary>

@@ -14,6 +14,7 @@ public sealed class StartTests : BootTest
 {
 	private readonly List<Share.QuestInformation> m_Quests = new List<Share.QuestInformation>(QuestParameterData.QuestInfos);
 	private readonly List<Share.StageInformation> m_Stages = new List<Share.StageInformation>(QuestParameterData.StageInfos);
+	private readonly int m_ContinueJewelCost = TelretiaOnlineProc.ContinueJewelCost;
 
 	public StartTests()
 	{
@@ -35,6 +36,7 @@ public sealed class StartTests : BootTest
 		QuestParameterData.QuestInfos.AddRange(m_Quests);
 		QuestParameterData.StageInfos.Clear();
 		QuestParameterData.StageInfos.AddRange(m_Stages);
+		TelretiaOnlineProc.ContinueJewelCost = m_ContinueJewelCost;
 		ForgetMasterData();
 		base.Dispose();
 	}
@@ -129,7 +131,7 @@ public sealed class StartTests : BootTest
 		Assert.True(novel.gameObject.activeInHierarchy);
 
 		// Its end sends the new player to the first quest's first stage: the scene change starts the battle on the
-		// server (once: the stamina is taken once, the battle is under way), and the battle scene sets up that
+		// server (once: the stamina is taken once, the battle is under way, its continue price is known), and the battle scene sets up that
 		// stage as the tutorial battle and waits for the player's first troops before its clock runs.
 		Tap(novel, "blackImageTrigger");
 		StepUntilAPersonIsAwaited();
@@ -137,6 +139,7 @@ public sealed class StartTests : BootTest
 		Assert.Equal(1, GameDataHolder.Instance.QuestNo);
 		Assert.Equal(stamina - m_Server.World.StageStamina, me.Stamina);
 		Assert.NotNull(me.Battle);
+		Assert.Equal(m_Server.World.ContinueJewel, TelretiaOnlineProc.ContinueJewelCost);
 		SwipeBattle battle = GameObject.Find("SwipeBattle").GetComponent<SwipeBattle>();
 		Assert.True(TelretiaStayProc.Singleton.IsPlayingTutorial);
 		Assert.NotNull(battle.tutorial);
