@@ -1015,7 +1015,7 @@ public partial class GameDataHolder
 	//--------------------------------------------------------------------------------
 	public void SetupTutorialStatus()
 	{
-		if(TelretiaOnlineProc.ࡧ)
+		if(TelretiaOnlineProc.bMakeUserInit)
 		{
 			//	ニューゲームチュートリアル自体は終了した
 			ShareTutorial.ࠅ.GetNewGameTutorialData().qdy = true;
@@ -1029,11 +1029,11 @@ public partial class GameDataHolder
 			ShareTutorial.ࠅ.GetNewGameTutorialData().qdy = false;
 			SingletonMonoBehaviour<TelretiaStayProc>.ࠍ.IsPlayingTutorial = true;
 
-			if(TelretiaOnlineProc.eem) {
+			if(TelretiaOnlineProc.bSetUserName) {
 				userName = TelretiaOnlineProc.myName;
 			}
-			if(TelretiaOnlineProc.een) {
-				ShareTutorial.ࠅ.GetNewGameTutorialData().SetGachaTroopsNo(TelretiaOnlineProc.eeq);
+			if(TelretiaOnlineProc.bTurnGacha) {
+				ShareTutorial.ࠅ.GetNewGameTutorialData().SetGachaTroopsNo(TelretiaOnlineProc.Gacha_SelectNo);
 			}
 		}
 	}

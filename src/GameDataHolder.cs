@@ -932,7 +932,7 @@ public partial class GameDataHolder
 				step = 1;
 			}
 
-			if(!TelretiaOnlineProc.eem)
+			if(!TelretiaOnlineProc.bSetUserName)
 			{
 				this.CommonData_Factory.GetCastleData().Name = string.Empty;
 			}

@@ -483,8 +483,8 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 						// appended to in place.
 						ShareTroopsDB.ࡉ.ࠅ = troopsDatas.ToArray();
 						ShareTutorial.ࠅ.GetNewGameTutorialData().SetGachaTroopsNo(item.ozy);
-						TelretiaOnlineProc.een = true;
-						TelretiaOnlineProc.eeq = item.ozy;
+						TelretiaOnlineProc.bTurnGacha = true;
+						TelretiaOnlineProc.Gacha_SelectNo = item.ozy;
 					}
 				}
 			}

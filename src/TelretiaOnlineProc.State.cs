@@ -106,6 +106,9 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 	//------------------------------------------------------------------
 
 	public static bool bLoginBridge = false;
+	/// <summary>The server's user as the login reads it (GameTitle.nextScene): the name set, the tutorial gacha
+	/// turned (the tutorial gacha sets them too) and its troop, home town and living area set, the user made (the
+	/// new-game tutorial over: GameDataHolder.SetupTutorialStatus).</summary>
 	public static bool bSetUserName = false;
 	public static bool bTurnGacha = false;
 	public static int Gacha_SelectNo = 0;
@@ -131,17 +134,12 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 	/// <summary>The terms page that the title's agree screen links to: the legal page, as the error dialogs'
 	/// terms page (CreateUrlForTerms).</summary>
 	public static string bTermsUpdated { get { return legalUrl; } }
-	/// <summary>Login state that GameDataHolder reads: the new-game tutorial is over (ࡧ), a
-	/// first-purchase date and amount are known (eeb, ࡼ year, eec month, ࠆ amount), and eem.</summary>
-	public static bool ࡧ = false;
-	public static bool eem = false;
+	/// <summary>Login state that GameDataHolder reads: a first-purchase date and amount are known (eeb, ࡼ year,
+	/// eec month, ࠆ amount).</summary>
 	public static bool eeb = false;
 	public static int ࡼ = -1;
 	public static int eec = -1;
 	public static int ࠆ = 0;
-	/// <summary>Set by the tutorial gacha: whether it was turned and the troop it gave.</summary>
-	public static bool een = false;
-	public static int eeq = 0;
 
 	//------------------------------------------------------------------
 	// Battle, PvP, raid

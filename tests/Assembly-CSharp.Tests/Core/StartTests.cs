@@ -7,8 +7,9 @@ using Xunit;
 /// <summary>
 /// The start job as the program runs it (Player.Boot on the engine stand-in's loop, against the game-server stand-in):
 /// from the boot scene to the title, where the game waits for a person; then that person's taps (agree, the title,
-/// new game) carry a new device through the login chain, the download scene and on to the prologue's story, whose
-/// lines that person taps through to the first battle.
+/// new game) carry a new device through the login chain, the download of the server's resource files and on to the
+/// prologue's story, whose lines that person taps through to the first battle, played as the tutorial battle; and a
+/// returning player's one tap on the title, which logs him in to the town.
 /// </summary>
 public sealed class StartTests : BootTest
 {
@@ -153,5 +154,35 @@ public sealed class StartTests : BootTest
 		Assert.Equal(30f, battle.nSortie);
 		Assert.Equal(300, battle.human);
 		Assert.Equal(270.0, battle.nPopulation, 3);
+	}
+
+	[Fact]
+	public void AReturningPlayerIsLoggedInToTheTownByOneTapOnTheTitleOutOfTheTutorial()
+	{
+		// The device has agreed to the terms and holds its UUID; the server holds its made user.
+		string uuid = System.Guid.NewGuid().ToString();
+		m_Server.World.Uuids.Add(uuid);
+		GameServer.PlayerData me = new GameServer.PlayerData { PublicUserId = m_Server.World.NextPublicUserId++, Uuid = uuid, UserName = "Aldric", HomeTownAreaNo = 1, LivingAreaNo = 1, GachaTroopsNo = Player.MasterData.FirstTroop, IsMakeUserInit = 1 };
+		m_Server.World.PlayersByUuid[uuid] = me;
+		m_Server.World.PlayersById[me.PublicUserId] = me;
+		Save.setUUID(uuid);
+		PlayerPrefs.SetInt("Terms", 1);
+
+		m_Boot.Load();
+		StepUntilAPersonIsAwaited();
+		Gui.Title title = SingletonMonoBehaviour<Gui.Title>.instance;
+		// The caution notice passes on its own to the title screen.
+		for (int i = 0; i < 3 && !title.title.gameObject.activeInHierarchy; i++)
+		{
+			StepUntilAPersonIsAwaited();
+		}
+		// One tap on the title logs the player in; the new device lacks the resource files, so the download scene
+		// fetches them and, the server's user being made, hands on to the town (not the new game's prologue),
+		// where the new-game tutorial counts as over.
+		Tap(title.title, null);
+		StepUntilAPersonIsAwaited();
+		Assert.Equal("City_RS", Application.loadedLevelName);
+		Assert.True(System.IO.File.Exists(Common.DocumentsPath + "/data/notice.txt"));
+		Assert.False(TelretiaStayProc.Singleton.IsPlayingTutorial);
 	}
 }
