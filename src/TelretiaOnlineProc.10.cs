@@ -369,8 +369,8 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				// endTime is a Unix timestamp in seconds and is turned into a local date for
 				// display and expiry.
 				BonusNpcData bonusNpcData = new BonusNpcData(bonusType, item.npcId, item.level, UnixTimeToSystemDate(item.endTime));
-				// Any non-zero status counts as active; only 0 means stopped.
-				bonusNpcData.status = ((item.status != 0) ? BONUS_STATUS.ACTIVE : BONUS_STATUS.STOP);
+				// Any non-zero status counts as not yet taken; only 0 means stopped.
+				bonusNpcData.status = ((item.status != 0) ? BONUS_STATUS.UNTAKEN : BONUS_STATUS.STOP);
 				bonusNpcs.Add(bonusNpcData);
 				index++;
 			}

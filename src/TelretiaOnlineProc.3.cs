@@ -192,8 +192,19 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 
 			turnGachaData = SELDANOR.Gacha.data.execResult.turnGachas;
 
-			// Shared data is refreshed only after a successful draw.
+			// Shared data is refreshed only after a successful draw: the points spent (the jewels the
+			// server has left, the friend points less the cost) and the troops the server now holds.
 			GameDataHolder.Instance.UpdataShareData(true);
+			SharePlayerData playerData = SharePlayerDB.Instance.GetPlayerData();
+			if (gachaData.consumePointType == GACHA_CONSUME_PT_TYPE.JEWEL)
+			{
+				playerData.SetJewel(SELDANOR.Gacha.getTurnGachaResult().jewel);
+			}
+			else if (gachaData.consumePointType == GACHA_CONSUME_PT_TYPE.FRIEND_POINT)
+			{
+				playerData.SetFriendPoint(playerData.FriendPoint - (type == 1 ? gachaData.oneExecConsumeNum : gachaData.tenExecConsumeNum));
+			}
+			yield return instance.StartCoroutine(UpdateTroops());
 		}
 
 		if (onFinished != null)

@@ -88,7 +88,7 @@ namespace GameServer
 			return answer;
 		}
 
-		/// <summary>The exploration parties (as setOffenseParty sends its parties); the tutorial's call also marks
+		/// <summary>The exploration parties (as setOffenseParty sends its parties, an empty slot -1 or 0); the tutorial's call also marks
 		/// the exploration tutorial done (refused with 230805 when it already is).</summary>
 		private Dictionary<string, object> SetExploreParty(Call c, bool tutorial)
 		{
@@ -103,7 +103,7 @@ namespace GameServer
 				long[] members = { Idx(item, "leaderUTroopsIdx"), Idx(item, "subUTroopsIdx1"), Idx(item, "subUTroopsIdx2"), Idx(item, "subUTroopsIdx3"), Idx(item, "subUTroopsIdx4") };
 				foreach (long m in members)
 				{
-					Refuse(m != 0 && !p.Troops.Exists(t => t.UTroopsIdx == m), code + 2, "troops not held");
+					Refuse(m > 0 && !p.Troops.Exists(t => t.UTroopsIdx == m), code + 2, "troops not held");
 				}
 				int id = (int)Idx(item, "partyId");
 				foreach (ExploreData e in p.Explores.Values)
@@ -163,7 +163,7 @@ namespace GameServer
 			Refuse(p.Jewel < jewel, 230503, "jewel short");
 			p.Jewel -= jewel;
 			e.FinishTime = Now();
-			return new Dictionary<string, object> { { "jewel", jewel }, { "jewelTotal", p.Jewel } };
+			return new Dictionary<string, object> { { "jewel", jewel }, { "jewelTotal", p.Jewel }, { "reqeustResultJewel", p.Jewel } };
 		}
 
 		/// <summary>The end of a finished exploration, as SELDANOR.EndExploreResult reads it.</summary>

@@ -69,7 +69,7 @@ namespace GameServer
 			{
 				int[] drawn = g.Troops[World.Random.Next(g.Troops.Length)];
 				bool isNew = !p.Troops.Exists(t => t.TroopsNo == drawn[0]);
-				TroopsData t2 = new TroopsData { UTroopsIdx = World.NextUTroopsIdx++, TroopsNo = drawn[0], Rarity = drawn[1], Tutorial = tutorial, Date = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() };
+				TroopsData t2 = new TroopsData { UTroopsIdx = World.NextUTroopsIdx++, TroopsNo = drawn[0], Rarity = drawn[1], Tutorial = tutorial, Date = DateTimeOffset.UtcNow.ToUnixTimeSeconds() };
 				p.Troops.Add(t2);
 				if (tutorial)
 				{

@@ -36,12 +36,13 @@ namespace GameServer
 					{ "productDetail", product.Name },
 					{ "googlePlayProductId", "jewel" + product.ProductId },
 					{ "dispOrder", product.ProductId },
-					{ "isNew", 0 },
+					// the price where the list's readers take it (TelretiaOnlineProc.Shop_Update*Infos), the size in value
+					{ "isNew", product.Jewel },
 					{ "isCampaign", 0 },
 					{ "pieces", product.Value },
 					{ "battlePoint", 0 },
 					{ "vilLvup", 0 },
-					{ "value", product.Jewel },
+					{ "value", product.Value },
 					{ "jewel", product.Jewel },
 					{ "pfType", product.FrameType }
 				});

@@ -158,6 +158,38 @@ namespace Player
 				tutorial.TutorialCrystalNo = Guardian;
 				return tutorial;
 			};
+			RegisterExplore();
+		}
+
+		/// <summary>The spots of exploration 1 (the server stand-in's World.ExploreSpots).</summary>
+		public const int ExploreSpots = 3;
+
+		/// <summary>GameData/ExploreDataAsset as the server stand-in explores: exploration 1 of difficulty 1 with spots 1 to
+		/// ExploreSpots, spot n taking n x 10 minutes (World.ExploreSeconds) with no requirement; its success rate raised
+		/// for 10 friend points (World.ExploreRateUpFriendPt); a skip one jewel a minute left.</summary>
+		private static void RegisterExplore()
+		{
+			StandIn.ResourceBuilders[ExploreData.AssetPath] = () =>
+			{
+				ExploreData explore = ScriptableObject.CreateInstance<ExploreData>();
+				Boot.Wire(explore, null);
+				ExploreData.ExploreList list = new ExploreData.ExploreList { ExploreId = 1, Difficulty = 1 };
+				for (int spot = 1; spot <= ExploreSpots; spot++)
+				{
+					list.Places[spot - 1] = spot;
+				}
+				explore.ExploreLists = new[] { list };
+				explore.ExploreSpots = Enumerable.Range(1, ExploreSpots).Select(spot => new ExploreData.ExploreSpot
+				{
+					ExploreSpotId = spot, Type = EXPLORE_TYPE.NORMAL, Name = "Spot " + spot, Element = ELEMENT_TYPE.NONE, WindowId = 1, Minutes = 10 * spot,
+				}).ToArray();
+				explore.ExploreTexts = new ExploreData.ExploreText[0];
+				explore.ExploreBaseParams = new ExploreData.ExploreBaseParam[0];
+				explore.ExploreRateParams = new ExploreData.ExploreRateParam[0];
+				explore.ExploreRateUpParams = Enumerable.Range(1, ExploreSpots).Select(difficulty => new ExploreData.ExploreRateUpParam { Difficulty = difficulty, FriendPoint = 10 }).ToArray();
+				explore.ExploreReduceTimes = new[] { new ExploreData.ExploreReduceTime { MinMinutes = 0, MaxMinutes = 24 * 60, ShortenMinutes = 1 } };
+				return explore;
+			};
 		}
 
 		private static GameData.SoldierParameter Soldier(UNIT_TYPE type, int player)

@@ -35,7 +35,7 @@ namespace Data
 			WaitFor(Gacha.isDone);
 			Assert.False(Gacha.isError());
 			Share.TurnGachaData drawn = Assert.Single(Gacha.data.execResult.turnGachas);
-			Assert.InRange(drawn.troopsNo, 11, 14);
+			Assert.InRange(drawn.troopsNo, 2007, 2010);
 			Assert.Equal(m_Me.Troops.Find(t => t.TroopsNo == drawn.troopsNo).Rarity, (int)drawn.rarity);
 			Assert.Equal(10, m_Me.Jewel);
 

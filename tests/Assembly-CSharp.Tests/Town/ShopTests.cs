@@ -72,14 +72,13 @@ namespace Town
 			Run(TelretiaOnlineProc.Bonus_UpdateBonusNPC(null));
 			BonusNpcData bonus = Assert.Single(ShareHome.instance.GetBonusNpcInfos());
 			Assert.Equal(BONUS_TYPE.GOLD, bonus.type);
-			Assert.Equal(BONUS_STATUS.ACTIVE, bonus.status);
+			Assert.Equal(BONUS_STATUS.UNTAKEN, bonus.status);
 			Assert.Equal(300, bonus.value);
 			int gold = m_Me.Gold;
 			int clientGold = SharePlayerDB.Instance.GetPlayerData().gold;
 
-			SERVER_CASTLE_CODE taken = SERVER_CASTLE_CODE.CANT_CONNECTION;
-			Run(TelretiaOnlineProc.Bonus_CompleteBonusNPC(bonus, (castle, code, then) => taken = castle, null));
-			Assert.Equal(SERVER_CASTLE_CODE.OK, taken);
+			// The one the home shows (not yet taken) is the one taken.
+			Assert.Same(bonus, Answer<BonusNpcData>(done => ShareHome.instance.ExecBonusAsync(done)));
 			Assert.Equal(gold + 300, m_Me.Gold);
 			Assert.Equal(clientGold + 300, SharePlayerDB.Instance.GetPlayerData().gold);
 
