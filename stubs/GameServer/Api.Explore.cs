@@ -1,9 +1,10 @@
 // Stand-in for the game server: the explorations (getExploreList, getExploreHelperList, setExploreParty,
 // setExploreTutorialDone, startExplore, skipExplore, endExplore, cancelExplore, setExploreSupport) of the normal type, timed by the
-// World's clock and refused with the client's 2302xx, 2303xx, 2305xx and 2308xx codes. exploreStatus: 0 free,
+// World's clock and refused with the client's 2302xx, 2303xx, 2305xx, 2306xx and 2308xx codes. exploreStatus: 0 free,
 // 1 under way, 2 finished.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace GameServer
 {
@@ -88,7 +89,8 @@ namespace GameServer
 			return answer;
 		}
 
-		/// <summary>The exploration parties (as setOffenseParty sends its parties, an empty slot -1 or 0); the tutorial's call also marks
+		/// <summary>The exploration parties (as setOffenseParty sends its parties, an empty slot -1 or 0; every party each time,
+		/// a party under way refused, 230603 / 230803, only when its line-up changes); the tutorial's call also marks
 		/// the exploration tutorial done (refused with 230805 when it already is).</summary>
 		private Dictionary<string, object> SetExploreParty(Call c, bool tutorial)
 		{
@@ -106,9 +108,10 @@ namespace GameServer
 					Refuse(m > 0 && !p.Troops.Exists(t => t.UTroopsIdx == m), code + 2, "troops not held");
 				}
 				int id = (int)Idx(item, "partyId");
+				long[] before;
 				foreach (ExploreData e in p.Explores.Values)
 				{
-					Refuse(e.PartyNo == id, tutorial ? code + 3 : code + 5, "party exploring");
+					Refuse(e.PartyNo == id && (!p.ExploreParties.TryGetValue(id, out before) || !before.SequenceEqual(members)), code + 3, "party exploring changed");
 				}
 				parties[id] = members;
 			}
