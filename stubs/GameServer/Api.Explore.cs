@@ -127,6 +127,31 @@ namespace GameServer
 			return new Dictionary<string, object>();
 		}
 
+		/// <summary>The "explore" section of chkGeneric, as SELDANOR.GenericExplore reads it: the exploration parties in the
+		/// order of their number, as the client sent them, with their exploration's status and end.</summary>
+		private static Dictionary<string, object> ExploreSection(PlayerData p)
+		{
+			List<object> list = new List<object>();
+			foreach (KeyValuePair<int, long[]> party in p.ExploreParties)
+			{
+				ExploreData e = p.Explores.Values.FirstOrDefault(x => x.PartyNo == party.Key);
+				list.Add(new Dictionary<string, object>
+				{
+					{ "partyId", party.Key },
+					{ "isMain", 0 },
+					{ "exploreStatus", e == null ? 0 : Now() < e.FinishTime ? 1 : 2 },
+					{ "leaderUTroopsIdx", party.Value[0] },
+					{ "subUTroopsIdx1", party.Value[1] },
+					{ "subUTroopsIdx2", party.Value[2] },
+					{ "subUTroopsIdx3", party.Value[3] },
+					{ "subUTroopsIdx4", party.Value[4] },
+					{ "isCostOver", 0 },
+					{ "exploreCompTime", e != null ? e.FinishTime : 0 }
+				});
+			}
+			return new Dictionary<string, object> { { "listCnt", list.Count }, { "list", list } };
+		}
+
 		[Api("startExplore")]
 		private Dictionary<string, object> StartExplore(Call c)
 		{
