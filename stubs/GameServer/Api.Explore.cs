@@ -1,9 +1,10 @@
 // Stand-in for the game server: the explorations (getExploreList, getExploreHelperList, setExploreParty,
 // setExploreTutorialDone, startExplore, skipExplore, endExplore, cancelExplore, setExploreSupport) of the normal type, timed by the
-// World's clock and refused with the client's 2302xx, 2303xx, 2305xx and 2308xx codes. exploreStatus: 0 free,
+// World's clock and refused with the client's 2302xx, 2303xx, 2305xx, 2306xx and 2308xx codes. exploreStatus: 0 free,
 // 1 under way, 2 finished.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace GameServer
 {
@@ -88,7 +89,8 @@ namespace GameServer
 			return answer;
 		}
 
-		/// <summary>The exploration parties (as setOffenseParty sends its parties); the tutorial's call also marks
+		/// <summary>The exploration parties (as setOffenseParty sends its parties, an empty slot -1 or 0; every party each time,
+		/// a party under way refused, 230603 / 230803, only when its line-up changes); the tutorial's call also marks
 		/// the exploration tutorial done (refused with 230805 when it already is).</summary>
 		private Dictionary<string, object> SetExploreParty(Call c, bool tutorial)
 		{
@@ -103,12 +105,13 @@ namespace GameServer
 				long[] members = { Idx(item, "leaderUTroopsIdx"), Idx(item, "subUTroopsIdx1"), Idx(item, "subUTroopsIdx2"), Idx(item, "subUTroopsIdx3"), Idx(item, "subUTroopsIdx4") };
 				foreach (long m in members)
 				{
-					Refuse(m != 0 && !p.Troops.Exists(t => t.UTroopsIdx == m), code + 2, "troops not held");
+					Refuse(m > 0 && !p.Troops.Exists(t => t.UTroopsIdx == m), code + 2, "troops not held");
 				}
 				int id = (int)Idx(item, "partyId");
+				long[] before;
 				foreach (ExploreData e in p.Explores.Values)
 				{
-					Refuse(e.PartyNo == id, tutorial ? code + 3 : code + 5, "party exploring");
+					Refuse(e.PartyNo == id && (!p.ExploreParties.TryGetValue(id, out before) || !before.SequenceEqual(members)), code + 3, "party exploring changed");
 				}
 				parties[id] = members;
 			}
@@ -122,6 +125,31 @@ namespace GameServer
 				p.ExploreTutorialStatus = 1;
 			}
 			return new Dictionary<string, object>();
+		}
+
+		/// <summary>The "explore" section of chkGeneric, as SELDANOR.GenericExplore reads it: the exploration parties in the
+		/// order of their number, as the client sent them, with their exploration's status and end.</summary>
+		private static Dictionary<string, object> ExploreSection(PlayerData p)
+		{
+			List<object> list = new List<object>();
+			foreach (KeyValuePair<int, long[]> party in p.ExploreParties)
+			{
+				ExploreData e = p.Explores.Values.FirstOrDefault(x => x.PartyNo == party.Key);
+				list.Add(new Dictionary<string, object>
+				{
+					{ "partyId", party.Key },
+					{ "isMain", 0 },
+					{ "exploreStatus", e == null ? 0 : Now() < e.FinishTime ? 1 : 2 },
+					{ "leaderUTroopsIdx", party.Value[0] },
+					{ "subUTroopsIdx1", party.Value[1] },
+					{ "subUTroopsIdx2", party.Value[2] },
+					{ "subUTroopsIdx3", party.Value[3] },
+					{ "subUTroopsIdx4", party.Value[4] },
+					{ "isCostOver", 0 },
+					{ "exploreCompTime", e != null ? e.FinishTime : 0 }
+				});
+			}
+			return new Dictionary<string, object> { { "listCnt", list.Count }, { "list", list } };
 		}
 
 		[Api("startExplore")]
@@ -163,7 +191,7 @@ namespace GameServer
 			Refuse(p.Jewel < jewel, 230503, "jewel short");
 			p.Jewel -= jewel;
 			e.FinishTime = Now();
-			return new Dictionary<string, object> { { "jewel", jewel }, { "jewelTotal", p.Jewel } };
+			return new Dictionary<string, object> { { "jewel", jewel }, { "jewelTotal", p.Jewel }, { "reqeustResultJewel", p.Jewel } };
 		}
 
 		/// <summary>The end of a finished exploration, as SELDANOR.EndExploreResult reads it.</summary>
