@@ -199,6 +199,7 @@ public class GUI_TownB_MsgBody : MonoBehaviour
 					// GOT_ATTACHMENT makes refresh switch the button to delete and show the
 					// ribbon, so the same gift cannot be claimed twice.
 					messageData.Type = MESSAGE_DATA_TYPE.GOT_ATTACHMENT;
+					messageData.IsDeletable = true;
 					// 見た目情報更新//
 					this.refresh();
 

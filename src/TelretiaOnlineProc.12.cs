@@ -483,7 +483,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
             int item_sid = item.getItem_sid();
             int item_add = item.getItem_add();
 
-			Share.MessageData data = new Share.MessageData(id, msg, url, isGetItem, isRead, receiveDate, data_type, item_type, item_num, item_sid, item_add);
+			Share.MessageData data = new Share.MessageData(id, msg, url, isRead, !isGetItem, receiveDate, data_type, item_type, item_num, item_sid, item_add);
 			messages.Add(data);
 
 			//未読数

@@ -68,19 +68,18 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 	//------------------------------------------------------------------
 
 	/// <summary>
-	/// メール:添付アイテムを一括で受け取る. All attachments of the messages are taken in one call; on
-	/// success the caller gets them all (ALL) and the stores are read again.
+	/// メール:添付アイテムを一括で受け取る. The attachments not yet taken are asked for in one call; on
+	/// success the caller gets what the server handed over with its status, and the message list and
+	/// the stores as they are read again.
 	/// </summary>
 	public static IEnumerator MessageBox_GetAllAppendData( MessageData[] dataList, System.Action<AllMessageAppendDataInformation, MessageData[], SERVER_CASTLE_CODE, SERVER_CODE> action )
 	{
 		SERVER_CASTLE_CODE castleCode;
 		SERVER_CODE serverCode;
 		List<long> idList = new List<long>();
-		List<ReceivedItemInformation> items = new List<ReceivedItemInformation>();
 		foreach ( MessageData data in dataList )
 		{
-			idList.Add( GetuIdx( data.Id, uIdxType.MESSAGE ) );
-			items.Add( data.ItemInfo );
+			if ( data.Type == MESSAGE_DATA_TYPE.ATTACHMENT ) idList.Add( GetuIdx( data.Id, uIdxType.MESSAGE ) );
 		}
 		while ( true )
 		{
@@ -116,9 +115,19 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			}
 			break;
 		}
+		SELDANOR.AppendDataList answer = SELDANOR.Message.appendList;
+		List<ReceivedItemInformation> items = new List<ReceivedItemInformation>();
+		for ( int i = 0; i < answer.appendDataListCnt; i++ )
+		{
+			SELDANOR.AppendDataListItem item = answer.appendDataList( i );
+			items.Add( new ReceivedItemInformation( (RECEIVED_ITEM_TYPE)item.appendDataType, item.appendDataValue1, item.appendDataCnt, item.appendDataValue2 ) );
+		}
+		AllMessageAppendDataInformation information = new AllMessageAppendDataInformation( items.ToArray(), (GET_ALL_MESSAGE_APPEND_DATA_STATUS)answer.getStatus );
+		MessageData[] messages = dataList;
+		yield return Instance.StartCoroutine( MessageListGet( ( m, code ) => { if ( code == SERVER_CODE.OK ) messages = m; } ) );
 		yield return Instance.StartCoroutine( UpdateInventories() );
 		yield return Instance.StartCoroutine( loadingCheck( null ) );
-		action( new AllMessageAppendDataInformation( items.ToArray(), GET_ALL_MESSAGE_APPEND_DATA_STATUS.ALL ), dataList, castleCode, serverCode );
+		action( information, messages, castleCode, serverCode );
 	}
 
 	/// <summary>

@@ -175,7 +175,9 @@ namespace GameServer
 			return new Dictionary<string, object> { { "resListFileURL", c.ApiBase + "resList/" + World.ResVersion + "/bundle.lst" } };
 		}
 
-		/// <summary>registType 1: the user name; 2: home town and living area; 3: the whole profile.</summary>
+		/// <summary>registType 1: the user name; 2: home town and living area; 3: the whole profile. isNgRecUserName is 1
+		/// when the name is hidden in Lobi recordings, as the client sends it, except from the profile's save (a whole
+		/// profile with a changed name or area, TelretiaOnlineProc.SetProfile), which sends 1 when the name is shown.</summary>
 		[Api("setUserProfile")]
 		private Dictionary<string, object> SetUserProfile(Call c)
 		{
@@ -198,11 +200,12 @@ namespace GameServer
 				Refuse(living < 0 || living > World.AreaCount, 110707, "no such living area");
 			}
 			Refuse(registType < 1 || registType > 3, 990102, "registType");
+			bool profileSave = registType == 3 && (userName != p.UserName || homeTown != p.HomeTownAreaNo || living != p.LivingAreaNo);
 			if (registType != 2)
 			{
 				p.UserName = userName;
-				p.IsNgRecUserName = c.Int("isNgRecUserName");
 			}
+			p.IsNgRecUserName = profileSave ? 1 - c.Int("isNgRecUserName") : c.Int("isNgRecUserName");
 			if (registType != 1)
 			{
 				p.HomeTownAreaNo = homeTown;

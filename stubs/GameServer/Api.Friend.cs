@@ -14,19 +14,29 @@ namespace GameServer
 			return new Dictionary<string, object>();
 		}
 
-		/// <summary>A player as SELDANOR.FriendListItem reads it.</summary>
+		/// <summary>A player's leader: the first troop of the main party, else the first troop held (null: none).</summary>
+		private static TroopsData Leader(PlayerData p)
+		{
+			long[] party;
+			long idx = p.Parties.TryGetValue(p.MainPartyNo, out party) ? party[0] : 0;
+			TroopsData leader = p.Troops.Find(t => t.UTroopsIdx == idx);
+			return leader ?? (p.Troops.Count > 0 ? p.Troops[0] : null);
+		}
+
+		/// <summary>A player and his leader as SELDANOR.FriendListItem reads them.</summary>
 		private static Dictionary<string, object> FriendItem(PlayerData p, bool isNew)
 		{
+			TroopsData leader = Leader(p);
 			return new Dictionary<string, object>
 			{
 				{ "publicUserId", p.PublicUserId },
 				{ "userName", p.UserName },
 				{ "rank", p.Rank },
 				{ "lastPlayDate", p.LastPlayDate },
-				{ "troopsNo", 0 },
-				{ "troopsLvl", 0 },
-				{ "troopsSpSkillLvl", 0 },
-				{ "troopsWeaponNo", 0 },
+				{ "troopsNo", leader != null ? leader.TroopsNo : 0 },
+				{ "troopsLvl", leader != null ? leader.Lvl : 0 },
+				{ "troopsSpSkillLvl", 1 },
+				{ "troopsWeaponNo", leader != null ? leader.WeaponNo : 0 },
 				{ "limitBreakCnt", 0 },
 				{ "isNew", isNew ? 1 : 0 }
 			};

@@ -29,8 +29,9 @@ namespace GameServer
 			return p.Messages.Find(m => m.MessageNo == no);
 		}
 
-		/// <summary>The inbox as SELDANOR.MessageList reads it (receive_flg: an attachment not yet taken; item_num,
-		/// item_sid, item_add: its count and values, as TelretiaOnlineProc's MessageListGet reads them).</summary>
+		/// <summary>The inbox as SELDANOR.MessageList reads it: messageType as the client's MESSAGE_DATA_TYPE (0 text only,
+		/// 1 an attachment, 2 an attachment taken); receive_flg: an attachment not yet taken; item_num, item_sid, item_add:
+		/// its number, count and second value, in the order TelretiaOnlineProc's MessageListGet hands them to MessageData.</summary>
 		[Api("getMessage")]
 		private Dictionary<string, object> GetMessage(Call c)
 		{
@@ -46,14 +47,14 @@ namespace GameServer
 					{ "isNew", m.IsNew },
 					{ "isRead", m.IsRead },
 					{ "receiveDate", m.ReceiveDate },
-					{ "messageType", m.MessageType },
+					{ "messageType", m.Received ? 2 : m.MessageType },
 					{ "appendDataType", m.Received ? 0 : m.AppendDataType },
 					{ "appendDataValue1", m.AppendDataValue1 },
 					{ "appendDataValue2", m.AppendDataValue2 },
 					{ "appendDataCnt", m.Received ? 0 : m.AppendDataCnt },
 					{ "receive_flg", m.AppendDataType != 0 && !m.Received ? 1 : 0 },
-					{ "item_num", m.Received ? 0 : m.AppendDataCnt },
-					{ "item_sid", m.AppendDataValue1 },
+					{ "item_num", m.AppendDataValue1 },
+					{ "item_sid", m.Received ? 0 : m.AppendDataCnt },
 					{ "item_add", m.AppendDataValue2 },
 					{ "kind", m.MessageType }
 				});
@@ -85,7 +86,8 @@ namespace GameServer
 			return new Dictionary<string, object>();
 		}
 
-		/// <summary>Hands the attachments of the messages over (as SELDANOR.AppendDataList reads them).</summary>
+		/// <summary>Hands the attachments of the messages over (as SELDANOR.AppendDataList reads them; getStatus as the
+		/// client's GET_ALL_MESSAGE_APPEND_DATA_STATUS, 0: all taken).</summary>
 		private Dictionary<string, object> TakeAppendData(Call c, List<object> numbers)
 		{
 			PlayerData p = c.NeedPlayer();
@@ -105,6 +107,14 @@ namespace GameServer
 				{
 					p.Gold += m.AppendDataCnt;
 				}
+				else if (m.AppendDataType == World.AppendJewel)
+				{
+					p.Jewel += m.AppendDataCnt;
+				}
+				else if (m.AppendDataType == World.AppendFriendPt)
+				{
+					p.FriendPt += m.AppendDataCnt;
+				}
 				m.Received = true;
 				m.IsRead = 1;
 				m.IsNew = 0;
@@ -116,7 +126,7 @@ namespace GameServer
 					{ "appendDataCnt", m.AppendDataCnt }
 				});
 			}
-			return new Dictionary<string, object> { { "appendDataListCnt", list.Count }, { "appendDataList", list }, { "getStatus", 1 } };
+			return new Dictionary<string, object> { { "appendDataListCnt", list.Count }, { "appendDataList", list }, { "getStatus", 0 } };
 		}
 
 		[Api("deleteMessage")]

@@ -469,8 +469,11 @@ namespace GameServer
 		public long PvpEndDate = DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 7 * 86400;
 		public readonly List<PvpBattle> PvpBattles = new List<PvpBattle>();
 
-		/// <summary>Master data: attachment type 1 is gold (AppendDataCnt of it).</summary>
-		public const int AppendGold = 1;
+		/// <summary>Master data: the attachment types of currencies, as the client's RECEIVED_ITEM_TYPE numbers them
+		/// (AppendDataCnt of it).</summary>
+		public const int AppendJewel = 7;
+		public const int AppendGold = 8;
+		public const int AppendFriendPt = 9;
 
 		/// <summary>Master data: the area numbers that exist (home town and living area).</summary>
 		public int AreaCount = 47;

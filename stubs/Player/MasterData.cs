@@ -6,7 +6,7 @@
 // GameData/BossDataPrefab and GameData/CrystalDataAsset one guardian (1) with its crystal and level-1 parameters;
 // GameData/StoryTextDataAsset story 1 of each kind, one line; GameData/TutorialData the tutorial's party, reward troops and guardian;
 // the quest tables (QuestParameterData) the normal quests 1 and 2 (the server stand-in's too) with three stages each, and quest 3's first;
-// StageData/Stage_nnnn each stage's file: one wave with one soldier.
+// StageData/Stage_nnnn each stage's file: one wave with one soldier; Information/AvailableLetters the letters a name may hold.
 using System;
 using System.Linq;
 using System.Reflection;
@@ -158,6 +158,13 @@ namespace Player
 				tutorial.TutorialCrystalNo = Guardian;
 				return tutorial;
 			};
+			Letters();
+		}
+
+		/// <summary>Information/AvailableLetters: the letters a user name may hold (LetterCheck), Latin letters and digits.</summary>
+		private static void Letters()
+		{
+			StandIn.ResourceBuilders["Information/AvailableLetters"] = () => new TextAsset("ABCDEFGHIJKLMNOPQRSTUVWXYZabcdefghijklmnopqrstuvwxyz0123456789");
 		}
 
 		private static GameData.SoldierParameter Soldier(UNIT_TYPE type, int player)

@@ -16,7 +16,7 @@ public sealed class TelretiaOnlineProcCallsTests : LoggedInTest
 	public void InboxShowsTheServersMessagesAndDeletingAReadOneRemovesItThere()
 	{
 		m_Me.Messages.Add(new GameServer.MessageData { MessageNo = 9101, Title = "Read", TextBody = "a", IsRead = 1, ReceiveDate = 1700000000 });
-		m_Me.Messages.Add(new GameServer.MessageData { MessageNo = 9102, Title = "New", TextBody = "b", IsRead = 0, ReceiveDate = 1700000100 });
+		m_Me.Messages.Add(new GameServer.MessageData { MessageNo = 9102, Title = "New", TextBody = "b", IsRead = 0, ReceiveDate = 1700000100, MessageType = 1, AppendDataType = 8, AppendDataCnt = 5 });
 
 		Share.MessageData[] shown = Answer<Share.MessageData[]>(done => ShareMessageBox.Instance.GetMessageAsync((m, c) => done(m)));
 		Assert.Equal(2, shown.Length);
@@ -24,7 +24,7 @@ public sealed class TelretiaOnlineProcCallsTests : LoggedInTest
 		Assert.True(read.IsDeletable);
 		Assert.False(Array.Find(shown, m => m.Title == "New").IsDeletable);
 
-		// Only the read message may go; the server is asked to delete it under its own number.
+		// A message whose present waits may not go; the server is asked to delete the other under its own number.
 		Assert.Equal(SERVER_CODE.OK, Answer<SERVER_CODE>(done => ShareMessageBox.Instance.DeleteMessageAsync(new[] { read.Id, Array.Find(shown, m => m.Title == "New").Id }, done)));
 		Assert.Equal(9102, Assert.Single(m_Me.Messages).MessageNo);
 	}
