@@ -161,10 +161,13 @@ namespace Player
 			Letters();
 		}
 
-		/// <summary>Information/AvailableLetters: the letters a user name may hold (LetterCheck), Latin letters and digits.</summary>
+		/// <summary>Information/AvailableLetters: the letters a user name may hold (LetterCheck): Latin letters, digits,
+		/// hiragana and katakana (the name a profile gets when its field is left empty is katakana).</summary>
 		private static void Letters()
 		{
-			StandIn.ResourceBuilders["Information/AvailableLetters"] = () => new TextAsset("ABCDEFGHIJKLMNOPQRSTUVWXYZabcdefghijklmnopqrstuvwxyz0123456789");
+			string kana = new string(Enumerable.Range('ぁ', 'ん' - 'ぁ' + 1).Concat(Enumerable.Range('ァ', 'ヶ' - 'ァ' + 1)).Select(c => (char)c).ToArray());
+			string letters = "ABCDEFGHIJKLMNOPQRSTUVWXYZabcdefghijklmnopqrstuvwxyz0123456789ー" + kana;
+			StandIn.ResourceBuilders["Information/AvailableLetters"] = () => new TextAsset(letters);
 		}
 
 		private static GameData.SoldierParameter Soldier(UNIT_TYPE type, int player)
