@@ -115,12 +115,20 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			}
 			break;
 		}
+		// The currencies are added here, as ReceiveItemProc adds them; the stores are read again below.
 		SELDANOR.AppendDataList answer = SELDANOR.Message.appendList;
+		SharePlayerData player = SharePlayerDB.Instance.GetPlayerData();
 		List<ReceivedItemInformation> items = new List<ReceivedItemInformation>();
 		for ( int i = 0; i < answer.appendDataListCnt; i++ )
 		{
 			SELDANOR.AppendDataListItem item = answer.appendDataList( i );
 			items.Add( new ReceivedItemInformation( (RECEIVED_ITEM_TYPE)item.appendDataType, item.appendDataValue1, item.appendDataCnt, item.appendDataValue2 ) );
+			switch ( (RECEIVED_ITEM_TYPE)item.appendDataType )
+			{
+				case RECEIVED_ITEM_TYPE.JEWEL: player.SetJewel( player.GetJewel() + item.appendDataCnt ); break;
+				case RECEIVED_ITEM_TYPE.GOLD: player.SetGold( player.GetGold() + item.appendDataCnt ); break;
+				case RECEIVED_ITEM_TYPE.FRIEND_POINT: player.SetFriendPoint( player.GetFriendPoint() + item.appendDataCnt ); break;
+			}
 		}
 		AllMessageAppendDataInformation information = new AllMessageAppendDataInformation( items.ToArray(), (GET_ALL_MESSAGE_APPEND_DATA_STATUS)answer.getStatus );
 		MessageData[] messages = dataList;

@@ -55,7 +55,7 @@ namespace Town
 		}
 
 		[Fact]
-		public void HidingTheNameInLobiRecordingsIsKeptByTheServerAndTheOptionsAndTheRecordingStatusIsSent()
+		public void HidingTheNameInLobiRecordingsIsKeptByTheServerAndTheOptionsThroughAProfileSaveAndTheRecordingStatusIsSent()
 		{
 			// A player in the town has a name (the setting sends the whole profile).
 			SetProfile("Aldric", 13, 27);
@@ -63,6 +63,14 @@ namespace Town
 			Assert.Equal(SERVER_CODE.OK, Answer<SERVER_CODE>(done => ShareFactoryDB.Instance.UpdateLobiRecPlayerNameSettingAsync(false, done)));
 			Assert.Equal(1, m_Me.IsNgRecUserName);
 			Assert.False(OptionData.IsLobiPlayerNameShow());
+
+			// Saving a new name sends the setting the other way round (1: shown): the server keeps it as it is.
+			Assert.Equal(SERVER_TITLE_CODE.OK, SetProfile("Brand", 13, 27));
+			Assert.Equal(1, m_Me.IsNgRecUserName);
+			Assert.Equal(SERVER_CODE.OK, Answer<SERVER_CODE>(done => ShareFactoryDB.Instance.UpdateLobiRecPlayerNameSettingAsync(true, done)));
+			Assert.Equal(SERVER_TITLE_CODE.OK, SetProfile("Aldric", 13, 27));
+			Assert.Equal(0, m_Me.IsNgRecUserName);
+			Assert.True(OptionData.IsLobiPlayerNameShow());
 
 			Assert.Equal(SERVER_CODE.OK, Answer<SERVER_CODE>(done => m_Online.StartCoroutine(TelretiaOnlineProc.LobiRec_Status(3, done))));
 			Assert.Equal(3, m_Me.LobirecStatus);
