@@ -16,7 +16,7 @@ namespace Town
 	public abstract class TownTest : BootTest
 	{
 		/// <summary>A player past the tutorial as the server holds him (gold, jewels, rank); his device keeps his UUID
-		/// and the resource list of its download, and has agreed to the terms. Give him troops with AddTroops, a party
+		/// and the resource list of its download, has agreed to the terms and gone through the town's tutorials. Give him troops with AddTroops, a party
 		/// through Parties.</summary>
 		protected GameServer.PlayerData NewPlayer(int gold = 4321, int jewel = 50, int rank = 2)
 		{
@@ -25,12 +25,13 @@ namespace Town
 			var me = new GameServer.PlayerData
 			{
 				PublicUserId = m_Server.World.NextPublicUserId++, Uuid = uuid, UserName = "Aldric", GachaTroopsNo = Player.MasterData.FirstTroop,
-				IsMakeUserInit = 1, Gold = gold, Jewel = jewel, Rank = rank
+				IsMakeUserInit = 1, HomeTownAreaNo = 13, LivingAreaNo = 13, Gold = gold, Jewel = jewel, Rank = rank
 			};
 			m_Server.World.PlayersByUuid[uuid] = me;
 			m_Server.World.PlayersById[me.PublicUserId] = me;
 			Save.setUUID(uuid);
 			PlayerPrefs.SetInt("Terms", 1);
+			PlayerPrefs.SetInt("TutorialStep", 11);
 			using (var http = new HttpClient())
 			{
 				string list = http.GetStringAsync(m_Server.BaseUrl + "/game-api/resList/" + m_Server.World.ResVersion + "/bundle.lst").Result;
@@ -53,25 +54,23 @@ namespace Town
 			return t;
 		}
 
-		/// <summary>Boots to the title, where the game waits for a person; taps the title, which logs the device's
+		/// <summary>Boots to the title screen, where the game waits for a person; taps the title, which logs the device's
 		/// account in and changes scene to the town; the town comes up with no error. Its home.</summary>
 		protected Gui.Home EnterTown()
 		{
 			m_Boot.Load();
 			StepUntilAPersonIsAwaited();
+			// The caution notice passes on its own after its seconds.
 			Gui.Title title = SingletonMonoBehaviour<Gui.Title>.instance;
+			for (int i = 0; i < 3 && !title.title.gameObject.activeInHierarchy; i++)
+			{
+				StepUntilAPersonIsAwaited();
+			}
 			Tap(title.title);
 			StepUntilAPersonIsAwaited();
 			Assert.True("City_RS" == Application.loadedLevelName, m_Out.ToString());
 			Assert.True(GameObject.Find("CityMain").GetComponent<CityMain>().isInitialized);
 			return Gui.SingletonBase<Gui.Home>.Instance;
-		}
-
-		/// <summary>A tap on the object, as NGUI's camera sends it.</summary>
-		protected static void Tap(Component button)
-		{
-			Assert.True(button.gameObject.activeInHierarchy, button.name + " is not shown");
-			button.gameObject.SendMessage("OnClick");
 		}
 	}
 }
