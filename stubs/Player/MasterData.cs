@@ -6,7 +6,7 @@
 // GameData/BossDataPrefab and GameData/CrystalDataAsset one guardian (1) with its crystal and level-1 parameters;
 // GameData/StoryTextDataAsset story 1 of each kind, one line; GameData/TutorialData the tutorial's party, reward troops and guardian;
 // the quest tables (QuestParameterData) the normal quests 1 and 2 (the server stand-in's too) with three stages each, and quest 3's first;
-// StageData/Stage_nnnn each stage's file: one wave with one soldier.
+// StageData/Stage_nnnn each stage's file: one wave with one soldier; Information/AvailableLetters the letters a name may hold.
 using System;
 using System.Linq;
 using System.Reflection;
@@ -161,6 +161,7 @@ namespace Player
 			};
 			FirstBattle();
 			RegisterExplore();
+			Letters();
 		}
 
 		/// <summary>The first battle's own entries: each troop kind's sortie gauge, the first quests' clear bonus (the
@@ -231,6 +232,15 @@ namespace Player
 				explore.ExploreReduceTimes = new[] { new ExploreData.ExploreReduceTime { MinMinutes = 0, MaxMinutes = 24 * 60, ShortenMinutes = 1 } };
 				return explore;
 			};
+		}
+
+		/// <summary>Information/AvailableLetters: the letters a user name may hold (LetterCheck): Latin letters, digits,
+		/// hiragana and katakana (the name a profile gets when its field is left empty is katakana).</summary>
+		private static void Letters()
+		{
+			string kana = new string(Enumerable.Range('ぁ', 'ん' - 'ぁ' + 1).Concat(Enumerable.Range('ァ', 'ヶ' - 'ァ' + 1)).Select(c => (char)c).ToArray());
+			string letters = "ABCDEFGHIJKLMNOPQRSTUVWXYZabcdefghijklmnopqrstuvwxyz0123456789ー" + kana;
+			StandIn.ResourceBuilders["Information/AvailableLetters"] = () => new TextAsset(letters);
 		}
 
 		private static GameData.SoldierParameter Soldier(UNIT_TYPE type, int player)
