@@ -79,7 +79,7 @@ public class DataDownload : MonoBehaviour
 		SetNovelActive( false );
 
 		//チュートリアル開始前のチケット取得
-		if( ( !TelretiaStayProc.Singleton.isNewVersion ) && ( TelretiaStayProc.Singleton.iNextPhase == 8 ) && ( !m_bGameStart ) )
+		if( ( !TelretiaStayProc.Singleton.isNewVersion ) && ( TelretiaStayProc.Singleton.TutorialStep == 8 ) && ( !m_bGameStart ) )
 		{
 			m_tutorialProps = Gui.Root.Instance.setupTutorial();
 			m_tutorialProps.gameObject.SetActive(false);
@@ -112,16 +112,16 @@ public class DataDownload : MonoBehaviour
 			m_tutorialProps.HideConfirmDownloadWindow();
 			m_tutorialProps.gameObject.SetActive(false);
 		}
-		else if( ( TelretiaStayProc.Singleton.iNextPhase == 0 ) || ( TelretiaStayProc.Singleton.isNewVersion ) )
+		else if( ( TelretiaStayProc.Singleton.TutorialStep == 0 ) || ( TelretiaStayProc.Singleton.isNewVersion ) )
 		{
 			yield return( new WaitForSeconds( 0.5f ) );
 		}
 
 		// Phases 1 to 7 on the same version skip all downloading and go straight to the scene
 		// change below.
-		if( ( TelretiaStayProc.Singleton.isNewVersion ) || ( TelretiaStayProc.Singleton.iNextPhase == 0 ) || ( TelretiaStayProc.Singleton.iNextPhase >= 8 ) )
+		if( ( TelretiaStayProc.Singleton.isNewVersion ) || ( TelretiaStayProc.Singleton.TutorialStep == 0 ) || ( TelretiaStayProc.Singleton.TutorialStep >= 8 ) )
 		{
-			if(( TelretiaStayProc.Singleton.iNextPhase == 8 ) && (!TelretiaStayProc.Singleton.isNewVersion ) && (!m_bGameStart))
+			if(( TelretiaStayProc.Singleton.TutorialStep == 8 ) && (!TelretiaStayProc.Singleton.isNewVersion ) && (!m_bGameStart))
 			{
 				m_uiLoad.show( Gui.LOAD_TYPE.DOWNLOAD, null, -1, m_nDlSize );
 			}
@@ -143,13 +143,13 @@ public class DataDownload : MonoBehaviour
 
 			List<string>	passList = new List<string>();
 			//ゲームセットアップから始まる場合
-			if(m_bGameStart || (TelretiaStayProc.Singleton.isNewVersion && TelretiaStayProc.Singleton.iNextPhase > 8))
+			if(m_bGameStart || (TelretiaStayProc.Singleton.isNewVersion && TelretiaStayProc.Singleton.TutorialStep > 8))
 			{
 				passList.Add("A");
 				passList.Add("B");
 			//ゲームセットアップ後に始まる場合
 			}else
-			if(TelretiaStayProc.Singleton.iNextPhase == 8)
+			if(TelretiaStayProc.Singleton.TutorialStep == 8)
 			{
 				passList.Add("A");
 				passList.Add("B");
@@ -182,7 +182,7 @@ public class DataDownload : MonoBehaviour
 
 			// Integer division: 5,242,880 bytes gives 5 and warns, 5,242,879 gives 4 and does not.
 			if( ((totalSize / 1024 / 1024 >= DLRETRY) || TelretiaStayProc.Singleton.isNewGame)
-			   && ( TelretiaStayProc.Singleton.iNextPhase == 0 || TelretiaStayProc.Singleton.isNewVersion ) )
+			   && ( TelretiaStayProc.Singleton.TutorialStep == 0 || TelretiaStayProc.Singleton.isNewVersion ) )
 			{
 				m_bWait = false;
 
@@ -255,7 +255,7 @@ public class DataDownload : MonoBehaviour
 
 			// Phases 8 and 3 on the same version ask home area and living area in turn, each
 			// registered only when online.
-			if ( (!TelretiaStayProc.Singleton.isNewVersion) && ( (TelretiaStayProc.Singleton.iNextPhase == 8) || (TelretiaStayProc.Singleton.iNextPhase == 3) ) )
+			if ( (!TelretiaStayProc.Singleton.isNewVersion) && ( (TelretiaStayProc.Singleton.TutorialStep == 8) || (TelretiaStayProc.Singleton.TutorialStep == 3) ) )
 			{
 
 				bHideEnd = false;
@@ -353,7 +353,7 @@ public class DataDownload : MonoBehaviour
 			if( !TelretiaOnlineProc.isUserExist && !TelretiaOnlineProc.isUserTransfer )
 			{
 				//プロローグへ
-				TelretiaStayProc.Singleton.iNextPhase = 0;
+				TelretiaStayProc.Singleton.TutorialStep = 0;
 				yield return( StartCoroutine( TelretiaStayProc.Singleton.LoadGameDataAsset() ));
 				TelretiaStayProc.Singleton.isNewGame = true;
 				GameDataHolder.Instance.SetupStandaloneShareData();
@@ -362,22 +362,22 @@ public class DataDownload : MonoBehaviour
 				yield break;
 			}
 
-			if( TelretiaStayProc.Singleton.iNextPhase < 8 )
+			if( TelretiaStayProc.Singleton.TutorialStep < 8 )
 			{
 				yield return( StartCoroutine( TelretiaStayProc.Singleton.LoadGameDataAsset() ));
 				TelretiaStayProc.Singleton.isNewGame = true;
 				GameDataHolder.Instance.SetupStandaloneShareData();
 				yield return( StartCoroutine( TelretiaStayProc.Singleton.SoundPlayerChangeCo( true, false ) ));
 				GameDataHolder.Instance.SetupTutorialStatus();
-				GameDataHolder.Instance.SetupNewGameData( false, TelretiaStayProc.Singleton.iNextPhase );
+				GameDataHolder.Instance.SetupNewGameData( false, TelretiaStayProc.Singleton.TutorialStep );
 				TelretiaStayProc.Singleton.ChangeScene( TelretiaStayProc.SceneType.City , 0 );
 				yield break;
 			}
 
 			// Advances phase 8 to 9; phase 9 and above stay unchanged.
-			if( TelretiaStayProc.Singleton.iNextPhase < 9 )
+			if( TelretiaStayProc.Singleton.TutorialStep < 9 )
 			{
-				TelretiaStayProc.Singleton.iNextPhase++;
+				TelretiaStayProc.Singleton.TutorialStep++;
 			}
 			TelretiaStayProc.Singleton.isNewGame = false;
 			if( m_bNewUpdate )

@@ -17,8 +17,6 @@ public partial class TelretiaStayProc
 	// Title and download flow
 	/// <summary>The title's game state, handed to the download scene (0 first start, 8 and up after the tutorial).</summary>
 	public int nGameStateTemp = 0;
-	/// <summary>The phase the download scene goes on to (0 first start, 8 download then town).</summary>
-	public int iNextPhase = 0;
 	public bool isNewVersion = false;
 	public bool isNewGame = false;
 	public bool bStartDownload = false;

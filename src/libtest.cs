@@ -65,6 +65,126 @@ public class libtest : MonoBehaviour
     // Update is called once per frame
     void Update () {
 	}
+
+    void OnGUI () {
+        GUILayout.BeginHorizontal();
+        for(int i = 0; i < menuStr.Length; i++)
+        {
+            if(GUILayout.Button(menuStr[i]))
+            {
+                menu = (MENU)i;
+            }
+        }
+        GUILayout.EndHorizontal();
+        if(menu == MENU.TITLE)
+        {
+            Entry("UserLogin", () => UserLogin());
+        }
+        if(btn)
+        {
+            Entries();
+        }
+        GUILayout.Label(txt);
+    }
+
+    void Entry(string label, System.Func<IEnumerator> entry)
+    {
+        if(GUILayout.Button(label))
+        {
+            StartCoroutine(entry());
+        }
+    }
+
+    void Entries()
+    {
+        switch(menu)
+        {
+        case MENU.TITLE:
+            Entry("ChkGeneric", () => ChkGeneric("all", 1));
+            break;
+        case MENU.HOME:
+            Entry("GetGuardianInfo", () => GetGuardianInfo());
+            Entry("GetWeaponMaterialInfo", () => GetWeaponMaterialInfo());
+            break;
+        case MENU.BARRACKS:
+            Entry("StartBarracksLvLUp", () => StartBarracksLvLUp());
+            Entry("SkipBarracksLvLUp", () => SkipBarracksLvLUp());
+            Entry("SetOffenseParty", () => SetOffenseParty());
+            Entry("SynthTroops", () => SynthTroops(1, new List<long>(){2}));
+            Entry("EvoTroops", () => EvoTroops(1));
+            Entry("GenWeapon", () => GenWeapon(1));
+            Entry("SetWeapon", () => SetWeapon(1, 1));
+            Entry("UnsetWeapon", () => UnsetWeapon(1));
+            break;
+        case MENU.PLANT:
+            Entry("StartPlantLvLUp", () => StartPlantLvLUp());
+            Entry("SkipPlantLvLUp", () => SkipPlantLvLUp());
+            Entry("SkipItemProduct", () => SkipItemProduct());
+            break;
+        case MENU.DEFENSE:
+            Entry("StartDefenseLvLUp", () => StartDefenseLvLUp());
+            Entry("SkipDefenseLvLUp", () => SkipDefenseLvLUp());
+            Entry("SetDefenseParty", () => SetDefenseParty());
+            break;
+        case MENU.MESSAGE:
+            Entry("ChkMessage", () => ChkMessage());
+            Entry("ReadMessage", () => ReadMessage(SELDANOR.Message.messageList.messageList(0)));
+            Entry("DeleteMessage", () => DeleteMessage());
+            break;
+        case MENU.SHOP:
+            Entry("GetProductList", () => GetProductList());
+            Entry("BuyVsMedal", () => BuyItem(2, long.Parse(vs.productList(0).productId)));
+            Entry("BuyBox", () => BuyItem(3, long.Parse(box.productList(0).productId)));
+            Entry("BuyStrategy", () => BuyItem(4, 0));
+            break;
+        case MENU.GACHA:
+            Entry("GetGachaList", () => GetGachaList());
+            Entry("TurnGacha", () => TurnGacha(gacha.gachaList(0).gachaNo, 1, 0));
+            break;
+        case MENU.BONUS:
+            Entry("CheckBonus", () => CheckBonus());
+            Entry("GetBonus", () => GetBonus(1));
+            break;
+        case MENU.SELL:
+            Entry("SellExec", () => SellExec());
+            break;
+        case MENU.PROTECT:
+            Entry("ProtectToggle", () => ProtectToggle(1, 1));
+            break;
+        case MENU.FRIEND:
+            Entry("GetFriendList", () => GetFriendList());
+            Entry("SearchFriend", () => SearchFriend(1));
+            Entry("ApplyFriend", () => ApplyFriend(1));
+            Entry("AcceptFriend", () => AcceptFriend(1));
+            Entry("RejectFriend", () => RejectFriend(new List<int>(){1}));
+            Entry("DeleteFriend", () => DeleteFriend(1));
+            Entry("SetStatusFriend", () => SetStatusFriend(1));
+            break;
+        case MENU.BATTLE:
+            Entry("GetQuestList", () => GetQuestList());
+            Entry("GetHelperList", () => GetHelperList());
+            Entry("StartBattle", () => StartBattle(questList.normalQuestList(0).questNo, helperList.helperList(0).publicUserId, 0, 0, 0, 0, 0, 0, 0, 0, 0));
+            Entry("EndBattle", () => EndBattle(new SELDANOR.EndBattleParam(new Dictionary<string, object>())));
+            Entry("ContinueBattle", () => ContinueBattle());
+            Entry("MatchPvPPlayer", () => MatchPvPPlayer());
+            Entry("MatchPvPPlayerNext", () => MatchPvPPlayerNext());
+            Entry("endPvpBattle", () => endPvpBattle(new SELDANOR.EndPvPBattleParam(new Dictionary<string, object>())));
+            Entry("ntcStrategy", () => ntcStrategy(0, 1, 1));
+            Entry("PvPHistory", () => PvPHistory());
+            Entry("PvPRanking", () => PvPRanking());
+            Entry("PvPRankingDetail", () => PvPRankingDetail(0, 0, 0, 10, 0, 0, 0, 0));
+            Entry("PvPStatus", () => PvPStatus(1));
+            break;
+        case MENU.RESOURCE:
+            Entry("GetResList", () => GetResList());
+            Entry("DownloadResource", () => DownloadResource(null));
+            break;
+        case MENU.BRIDGE:
+            Entry("BridgeReg", () => BridgeReg());
+            Entry("UserTransfer", () => UserTransfer());
+            break;
+        }
+    }
 	
     IEnumerator GetResList()
     {
@@ -1127,7 +1247,7 @@ public class libtest : MonoBehaviour
         {
             yield return 0;
         }
-		if(SELDANOR.Friend.isError())
+		if(SELDANOR.Battle.isError())
 		{
 			txt += "GetHelperList error\n";
 		}
@@ -1148,7 +1268,7 @@ public class libtest : MonoBehaviour
         {
             yield return 0;
         }
-		if(SELDANOR.Friend.isError())
+		if(SELDANOR.Battle.isError())
 		{
 			txt += "GetQuestList error\n";
 		}
@@ -1170,7 +1290,7 @@ public class libtest : MonoBehaviour
         {
             yield return 0;
         }
-		if(SELDANOR.Friend.isError())
+		if(SELDANOR.Battle.isError())
 		{
 			txt += "StartBattle error\n";
 		}
@@ -1190,7 +1310,7 @@ public class libtest : MonoBehaviour
         {
             yield return 0;
         }
-		if(SELDANOR.Friend.isError())
+		if(SELDANOR.Battle.isError())
 		{
 			txt += "EndBattle error\n";
             txt += param.ToString() + "\n";
@@ -1212,7 +1332,7 @@ public class libtest : MonoBehaviour
         {
             yield return 0;
         }
-		if(SELDANOR.Friend.isError())
+		if(SELDANOR.Battle.isError())
 		{
 			txt += "ContinueBattle error\n";
 		}
@@ -1233,7 +1353,7 @@ public class libtest : MonoBehaviour
         {
             yield return 0;
         }
-		if(SELDANOR.Friend.isError())
+		if(SELDANOR.Battle.isError())
 		{
 			txt += "MatchPvPPlayer error\n";
 		}
@@ -1254,7 +1374,7 @@ public class libtest : MonoBehaviour
         {
             yield return 0;
         }
-		if(SELDANOR.Friend.isError())
+		if(SELDANOR.Battle.isError())
 		{
 			txt += "MatchPvPPlayerNext error\n";
 		}
@@ -1276,7 +1396,7 @@ public class libtest : MonoBehaviour
         {
             yield return 0;
         }
-		if(SELDANOR.Friend.isError())
+		if(SELDANOR.Battle.isError())
 		{
 			txt += "endPvpBattle error\n";
 		}
@@ -1296,7 +1416,7 @@ public class libtest : MonoBehaviour
         {
             yield return 0;
         }
-		if(SELDANOR.Friend.isError())
+		if(SELDANOR.Battle.isError())
 		{
 			txt += "ntcStrategye error\n";
 		}
@@ -1317,7 +1437,7 @@ public class libtest : MonoBehaviour
         {
             yield return 0;
         }
-		if(SELDANOR.Friend.isError())
+		if(SELDANOR.Battle.isError())
 		{
 			txt += "PvPHistory error\n";
 		}
@@ -1338,7 +1458,7 @@ public class libtest : MonoBehaviour
         {
             yield return 0;
         }
-		if(SELDANOR.Friend.isError())
+		if(SELDANOR.Battle.isError())
 		{
 			txt += "PvPRanking error\n";
 		}
@@ -1358,7 +1478,7 @@ public class libtest : MonoBehaviour
         {
             yield return 0;
         }
-		if(SELDANOR.Friend.isError())
+		if(SELDANOR.Battle.isError())
 		{
 			txt += "PvPRankingDetail error\n";
 		}
@@ -1379,7 +1499,7 @@ public class libtest : MonoBehaviour
         {
             yield return 0;
         }
-		if(SELDANOR.Friend.isError())
+		if(SELDANOR.Battle.isError())
 		{
 			txt += "PvPStatus error\n";
 		}

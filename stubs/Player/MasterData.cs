@@ -4,7 +4,7 @@
 // ShareDummyData, which calls Init again); TownParameterData the first levels of the castle rank (with the party
 // cost it allows), barracks, plant and defense; CommonData's first user a party of three of those troops;
 // GameData/BossDataPrefab and GameData/CrystalDataAsset one guardian (1) with its crystal and level-1 parameters;
-// GameData/StoryTextDataAsset story 1 of each kind, one line; GameData/TutorialData the tutorial's party, reward troops and guardian;
+// GameData/StoryTextDataAsset story 1 of each kind and stage story 2, one line each; GameData/TutorialData the tutorial's party, reward troops and guardian;
 // the quest tables (QuestParameterData) the normal quests 1 and 2 (the server stand-in's too) with three stages each, and quest 3's first;
 // StageData/Stage_nnnn each stage's file: one wave with one soldier.
 using System;
@@ -48,6 +48,7 @@ namespace Player
 					"Stage " + no, quest < Quests ? no + 1 : 0, no, 1, 1000, 180, 0, 60, new StageClearReward(100, 0, 0, 0, 0, 0), 0, 0, false, false)));
 			}
 			ShareQuestDB.RemoveInstance();
+			StageStories();
 			// each stage's file (StageManager.Load reads "StageData/Stage_nnnn" as lines): one wave that starts with the
 			// battle and ends when its enemies are gone, one spawn point before the gate sending one soldier
 			for (int no = 1; no <= (Quests - 1) * StagesPerQuest + 1; no++)
@@ -136,7 +137,7 @@ namespace Player
 				StoryTextData story = ScriptableObject.CreateInstance<StoryTextData>();
 				Boot.Wire(story, null);
 				story.scenarioTexts = new[] { Story(1, "The story begins.") };
-				story.stageTexts = new[] { Story(1, "The first battle.") };
+				story.stageTexts = new[] { Story(1, "The first battle."), Story(2, "The stage is cleared.") };
 				story.downloadTexts = new[] { Story(1, "The download begins.") };
 				story.charecters = new[] { new StoryTextData.CharecterBasicInfo { CharecterNo = 1, CharecterName = "Guide", ImageNo = 1 } };
 				return story;
@@ -158,6 +159,17 @@ namespace Player
 				tutorial.TutorialCrystalNo = Guardian;
 				return tutorial;
 			};
+		}
+
+		/// <summary>Each stage's stories (QuestParameterData.MessegeTimingParams): stage text 1 before it, stage text 2 once it
+		/// is first cleared, no scenario.</summary>
+		private static void StageStories()
+		{
+			QuestParameterData.MessegeTimingParams.Clear();
+			QuestParameterData.MessegeTimingParams.AddRange(Enumerable.Range(1, (Quests - 1) * StagesPerQuest + 1).Select(no => new QuestParameterData.MessegeTimingParam
+			{
+				StageNo = no, StageTextNo = 1, ClearTextNo = 2,
+			}));
 		}
 
 		private static GameData.SoldierParameter Soldier(UNIT_TYPE type, int player)
