@@ -160,6 +160,7 @@ namespace Player
 				{
 					GivePoolItems(battle);
 				}
+				prefab.SetActive(!Parts.ShowsItself(type));
 				return prefab;
 			};
 		}
