@@ -58,6 +58,9 @@ public sealed class ApiTestMenuTests : ServerTest
 			Assert.DoesNotContain("error", RunEntry(entry));
 		}
 		Assert.True(me.LvlUpCompTime.ContainsKey("barracks"));
+		// refused: no battle under way to continue, no opponent to match
+		Assert.Equal("ContinueBattle error\n", RunEntry("ContinueBattle"));
+		Assert.Equal("MatchPvPPlayer error\n", RunEntry("MatchPvPPlayer"));
 		Assert.Contains("URL=", RunEntry("BridgeReg"));
 	}
 }
