@@ -214,7 +214,6 @@ namespace Player
 			StandIn.ResourceBuilders["StageData/Stage_PvP"] = () => new TextAsset(text);
 		}
 
-
 		/// <summary>The spots of exploration 1 (the server stand-in's World.ExploreSpots).</summary>
 		public const int ExploreSpots = 3;
 
