@@ -53,7 +53,8 @@ namespace GameServer
 			NativeSession session;
 			Refuse(!World.Sessions.TryGetValue(c.Str("nativeSessionId"), out session), 110401, "unknown native session");
 			Refuse(World.PlayersByUuid.ContainsKey(session.Uuid), 110403, "a user exists for this UUID");
-			PlayerData p = new PlayerData { PublicUserId = World.NextPublicUserId++, Uuid = session.Uuid, PushToken = c.Str("pushToken") };
+			// a new account holds the jewels the client's new game starts with (CommonData's first user: 100)
+			PlayerData p = new PlayerData { PublicUserId = World.NextPublicUserId++, Uuid = session.Uuid, PushToken = c.Str("pushToken"), Jewel = 100 };
 			World.PlayersByUuid[p.Uuid] = p;
 			World.PlayersById[p.PublicUserId] = p;
 			return new Dictionary<string, object> { { "publicUserId", p.PublicUserId } };

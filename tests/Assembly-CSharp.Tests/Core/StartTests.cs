@@ -132,7 +132,7 @@ public sealed class StartTests : BootTest
 		Assert.True(novel.gameObject.activeInHierarchy);
 
 		// Its end sends the new player to the first quest's first stage: the scene change starts the battle on the
-		// server (once: the stamina is taken once, the battle is under way, its continue price is known), and the battle scene sets up that
+		// server (once: the stamina is taken once, the battle is under way, its continue price is known, the jewels are the ones the game shows), and the battle scene sets up that
 		// stage as the tutorial battle and waits for the player's first troops before its clock runs.
 		Tap(novel, "blackImageTrigger");
 		StepUntilAPersonIsAwaited();
@@ -141,6 +141,7 @@ public sealed class StartTests : BootTest
 		Assert.Equal(stamina - m_Server.World.StageStamina, me.Stamina);
 		Assert.NotNull(me.Battle);
 		Assert.Equal(m_Server.World.ContinueJewel, TelretiaOnlineProc.ContinueJewelCost);
+		Assert.Equal(me.Jewel, SharePlayerDB.Instance.GetPlayerData().Jewel);
 		SwipeBattle battle = GameObject.Find("SwipeBattle").GetComponent<SwipeBattle>();
 		Assert.True(TelretiaStayProc.Singleton.IsPlayingTutorial);
 		Assert.NotNull(battle.tutorial);
