@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 
@@ -407,6 +408,34 @@ namespace Player
 			return false;
 		}
 
+		private static T Wire<T>(Transform parent, string name) where T : Component
+		{
+			GameObject child = new GameObject(name);
+			child.transform.parent = parent;
+			return child.AddComponent<T>();
+		}
+
+		/// <summary>The class a field's part holds: the field's own, or for a field of an abstract component class the one
+		/// class of the game that derives from it, that no other field of the holder names (the most general one).</summary>
+		private static Type Concrete(FieldInfo field, Type holder)
+		{
+			Type ft = field.FieldType;
+			if (!ft.IsAbstract || !typeof(Component).IsAssignableFrom(ft))
+			{
+				return ft;
+			}
+			List<Type> found = new List<Type>();
+			foreach (Type type in ft.Assembly.GetTypes())
+			{
+				if (!type.IsAbstract && ft.IsAssignableFrom(type) && holder.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).All(f => f.FieldType != type))
+				{
+					found.Add(type);
+				}
+			}
+			found.RemoveAll(type => found.Any(other => other != type && other.IsAssignableFrom(type)));
+			return found.Count == 1 ? found[0] : ft;
+		}
+
 		/// <summary>How deep the objects a prefab's fields point at are filled in turn.</summary>
 		private const int WireDepth = 7;
 
@@ -428,7 +457,7 @@ namespace Player
 					{
 						continue;
 					}
-					Type ft = field.FieldType;
+					Type ft = Concrete(field, t);
 					object current = field.GetValue(target);
 					if (current != null)
 					{
@@ -487,6 +516,13 @@ namespace Player
 							// a sprite in a scene file holds its atlas, and the atlas its material
 							sprite.atlas = child.AddComponent<UIAtlas>();
 							sprite.atlas.spriteMaterial = new Material((Shader)null);
+						}
+						UIScrollView scrollView = component as UIScrollView;
+						if (scrollView != null)
+						{
+							// a scroll view in a scene file holds its two scroll bars
+							scrollView.horizontalScrollBar = Wire<UIScrollBar>(child.transform, "Horizontal Scroll Bar");
+							scrollView.verticalScrollBar = Wire<UIScrollBar>(child.transform, "Vertical Scroll Bar");
 						}
 						if (depth < WireDepth && ft.Assembly == target.GetType().Assembly)
 						{

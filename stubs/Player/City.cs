@@ -4,9 +4,11 @@
 // from their prefabs (Root.setupHome), and it builds the facilities itself under "DynamicObjects". What the
 // town's screens read of the boot scene's root and of their blank prefabs is filled in here (TownParts): the
 // blank prefabs of the content screens and side panels (loaded by the path their class names), the arrays the
-// screens index at wake, and the buttons of the home's crystal sub-menu, which no field names.
+// screens index (a fixed count, or the world map's points and routes as the quest data asks), the buttons of the
+// home's crystal sub-menu, which no field names, and the gacha's banner pool on the home.
 using System;
 using System.Reflection;
+using Share;
 using UnityEngine;
 
 namespace Player
@@ -68,9 +70,12 @@ namespace Player
 			AddLoadedPrefabs();
 			foreach (string[] array in TownArrays)
 			{
-				FillArray(array[0], m_Game.GetType(array[1]), array[2].Split('.'), int.Parse(array[3]));
+				int count = int.Parse(array[3]);
+				FillArray(array[0], m_Game.GetType(array[1]), array[2].Split('.'), () => count);
 			}
+			AddMapPoints();
 			AddCrystalButtons();
+			AddToHome();
 		}
 
 		/// <summary>The content screens and the side panels, loaded when first shown by the path their class names
@@ -123,8 +128,48 @@ namespace Player
 			};
 		}
 
+		/// <summary>The world map's points (GUI_TownB_WorldMap.CreateQuestList shows the point of each quest by its
+		/// map point index, the quest's number) and the normal map's routes between them (route i-1 leads to point i):
+		/// as many as the quest master data (QuestParameterData) asks when the map is made.</summary>
+		private static void AddMapPoints()
+		{
+			string[] maps = { "normalMapPoints", "technicalMapPoints", "specialMapPoints" };
+			foreach (QUEST_TYPE type in new[] { QUEST_TYPE.NORMAL, QUEST_TYPE.TECHNICAL, QUEST_TYPE.SPECIAL })
+			{
+				QUEST_TYPE quests = type;
+				FillArray("GUI/WorldMap/WorldMap", typeof(GUI_TownB_WorldMap), new[] { maps[(int)type] }, () => MapPoints(quests));
+			}
+			FillArray("GUI/WorldMap/WorldMap", typeof(GUI_TownB_WorldMap), new[] { "pointRoutes" }, () => Math.Max(0, MapPoints(QUEST_TYPE.NORMAL) - 1));
+		}
+
+		private static int MapPoints(QUEST_TYPE type)
+		{
+			int points = 0;
+			foreach (Share.QuestInformation quest in QuestParameterData.QuestInfos)
+			{
+				if (quest.Type == type)
+				{
+					points = Math.Max(points, quest.No + 1);
+				}
+			}
+			return points;
+		}
+
+		/// <summary>Has the home's builder put on the home what the home's screens find under the GUI root and no
+		/// prefab of theirs holds: the gacha's banner pool (SingletonBase&lt;GUI_TownB_GachaBannerPool&gt;).</summary>
+		private void AddToHome()
+		{
+			Func<UnityEngine.Object> home = StandIn.ResourceBuilders["GUI/Home/Home"];
+			StandIn.ResourceBuilders["GUI/Home/Home"] = () =>
+			{
+				GameObject prefab = (GameObject)home();
+				prefab.AddComponent<GUI_TownB_GachaBannerPool>();
+				return prefab;
+			};
+		}
+
 		/// <summary>Has the prefab's builder fill the array with that many entries, each on a child of its own, wired.</summary>
-		private static void FillArray(string path, Type holder, string[] field, int count)
+		private static void FillArray(string path, Type holder, string[] field, Func<int> count)
 		{
 			const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 			Func<UnityEngine.Object> build = StandIn.ResourceBuilders[path];
@@ -139,11 +184,16 @@ namespace Player
 				}
 				FieldInfo info = target.GetType().GetField(field[field.Length - 1], flags);
 				Type type = info.FieldType.GetElementType();
-				Array entries = Array.CreateInstance(type, count);
-				for (int i = 0; i < count; i++)
+				Array entries = Array.CreateInstance(type, count());
+				for (int i = 0; i < entries.Length; i++)
 				{
 					GameObject child = new GameObject(info.Name + i);
 					child.transform.parent = component.transform;
+					if (type == typeof(GameObject))
+					{
+						entries.SetValue(child, i);
+						continue;
+					}
 					Component entry = child.AddComponent(type);
 					if (type.Assembly == holder.Assembly)
 					{

@@ -10,13 +10,13 @@ public class UISprite : UIWidget
 
 	public override Material material
 	{
-		get { return BlankMaterialIfPrefab(mMaterial != null ? mMaterial : (mAtlas != null ? mAtlas.spriteMaterial : null)); }
+		get { return BlankMaterialIfPrefab(mMaterial != null ? mMaterial : (atlas != null ? atlas.spriteMaterial : null)); }
 		set { mMaterial = value; MarkAsChanged(); }
 	}
 
 	public UISpriteData GetAtlasSprite()
 	{
-		return mAtlas != null ? mAtlas.GetSprite(mSpriteName) : null;
+		return atlas != null ? atlas.GetSprite(mSpriteName) : null;
 	}
 
 	public override void MakePixelPerfect()
@@ -37,10 +37,22 @@ public class UISprite : UIWidget
 		box.size = new Vector3(mWidth, mHeight, box.size.z);
 	}
 
+	// The prefabs are not here: a sprite of a blank prefab that was never given an atlas answers a blank one of its
+	// own (with its material), as the prefab would have set it.
+	private bool mAtlasSet;
+
 	public UIAtlas atlas
 	{
-		get { return mAtlas; }
-		set { mAtlas = value; }
+		get
+		{
+			if (mAtlas == null && !mAtlasSet && StandIn.IsFromBlankPrefab(gameObject))
+			{
+				mAtlas = gameObject.AddComponent<UIAtlas>();
+				mAtlas.spriteMaterial = new Material((Shader)null);
+			}
+			return mAtlas;
+		}
+		set { mAtlas = value; mAtlasSet = true; }
 	}
 
 	public float fillAmount { get { return mFillAmount; } set { mFillAmount = Mathf.Clamp01(value); } }
