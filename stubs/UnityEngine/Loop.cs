@@ -57,8 +57,8 @@ namespace UnityEngine
 		/// <summary>The platform Application.platform reports (the game is built for Android).</summary>
 		public static RuntimePlatform Platform = RuntimePlatform.Android;
 
-		/// <summary>Application.version (env UNITY_STANDIN_VERSION, else 1.0.0).</summary>
-		public static string Version = Environment.GetEnvironmentVariable("UNITY_STANDIN_VERSION") ?? "1.0.0";
+		/// <summary>Application.version.</summary>
+		public static string Version = "1.0.0";
 
 		/// <summary>Screen.width and Screen.height (Screen.SetResolution changes them).</summary>
 		public static int ScreenWidth = 640;
