@@ -52,14 +52,29 @@ namespace Player
 			m_Game = Assembly.Load("Assembly-CSharp");
 		}
 
+		/// <summary>The scene of the API test menu (libtest), which no build index names: the Player starts it by name.</summary>
+		public const string MenuScene = "libtest";
+
 		public void Run(int maxFrames)
 		{
-			Load();
+			Run(maxFrames, null);
+		}
+
+		/// <summary>Loads the scene named (null: scene 0) and steps frames as Step does.</summary>
+		public void Run(int maxFrames, string scene)
+		{
+			Load(scene);
 			Step(maxFrames);
 		}
 
 		/// <summary>Registers the scenes and prefabs and loads scene 0 (its objects wake in the first frame).</summary>
 		public void Load()
+		{
+			Load(null);
+		}
+
+		/// <summary>Registers the scenes and prefabs and loads the scene named (null: scene 0).</summary>
+		public void Load(string scene)
 		{
 			StandIn.Log = OnLog;
 			StandIn.SceneNames.Clear();
@@ -71,6 +86,7 @@ namespace Player
 			StandIn.SceneBuilders["Prologue"] = BuildPrologue;
 			StandIn.SceneBuilders["BattleBase"] = BuildBattle;
 			StandIn.SceneBuilders["City_RS"] = BuildCity;
+			StandIn.SceneBuilders[MenuScene] = BuildMenu;
 			Prefabs.Register(m_Game);
 			MasterData.Register(m_Game);
 			// a part added while a part is filled in is one level deeper: the parts a prefab's parts ask for stop there
@@ -86,6 +102,12 @@ namespace Player
 			// nor a GUI singleton (SingletonBase: one under the root)
 			Type singleton = m_Game.GetType("Gui.SingletonBase`1");
 			StandIn.FoundOnlyWherePut = t => HasOwnPrefab(t) || IsSingleton(t, singleton);
+			if (scene != null)
+			{
+				Say("loading scene " + scene);
+				Application.LoadLevel(scene);
+				return;
+			}
 			Say("loading scene 0 (" + Scenes[0] + ")");
 			Application.LoadLevel(0);
 		}
@@ -338,6 +360,14 @@ namespace Player
 			Add(forbidden, "Forbidden");
 			battle.SetActive(true);
 			forbidden.SetActive(true);
+		}
+
+		/// <summary>The API test menu's scene: its main camera and libtest, whose OnGUI buttons run its calls.</summary>
+		private void BuildMenu()
+		{
+			Say("building scene " + MenuScene + ": Main Camera (Camera), libtest");
+			MainCamera();
+			Make("libtest", "libtest");
 		}
 
 		/// <summary>The scene's main camera (Camera.main): each scene has its own, as the boot scene's is not kept.</summary>

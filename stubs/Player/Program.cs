@@ -1,8 +1,9 @@
 // Stand-in for the Unity player: the program's start (Unity starts the game by loading its first scene; the scene
 // files are not here). Registers builders for the scenes whose objects the code names (the boot scene "Default",
-// "Title", "DummyScene", "DataDownload", "Prologue", "BattleBase", "City_RS"), starts the game-server stand-in when none runs, loads scene 0 and steps frames on the
+// "Title", "DummyScene", "DataDownload", "Prologue", "BattleBase", "City_RS", and the API test menu's "libtest"), starts the game-server stand-in when none runs, loads scene 0 and steps frames on the
 // engine stand-in's loop until the game waits for a person, stops on an error, or the frame limit passes.
-// Usage: dotnet run --project stubs/Player [-- FRAMES]   (Debug.Log goes to stdout)
+// Usage: dotnet run --project stubs/Player [-- [SCENE] [FRAMES]]   (Debug.Log goes to stdout; SCENE libtest: the API
+// test menu)
 using System;
 using System.IO;
 using System.Net.Sockets;
@@ -14,7 +15,16 @@ namespace Player
 	{
 		public static int Main(string[] args)
 		{
-			int frames = args.Length > 0 ? int.Parse(args[0]) : Boot.DefaultFrames;
+			// [SCENE] [FRAMES]: a scene's name (the API test menu's, Boot.MenuScene) starts that scene in place of scene 0
+			int at = 0;
+			string scene = null;
+			int number;
+			if (args.Length > 0 && !int.TryParse(args[0], out number))
+			{
+				scene = args[0];
+				at = 1;
+			}
+			int frames = args.Length > at ? int.Parse(args[at]) : Boot.DefaultFrames;
 			GameServer.Server server = null;
 			string folder = null;
 			string url = Environment.GetEnvironmentVariable("UNITY_STANDIN_SERVER");
@@ -40,7 +50,7 @@ namespace Player
 			try
 			{
 				Boot boot = new Boot(Console.Out);
-				boot.Run(frames);
+				boot.Run(frames, scene);
 				return 0;
 			}
 			finally

@@ -1,5 +1,7 @@
 // Stand-in for the Unity engine: the immediate-mode GUI (GUI, GUILayout, GUIStyle, GUIContent) and the old screen
-// elements (GUIElement, GUITexture). Nothing is drawn and no button is ever pressed.
+// elements (GUIElement, GUITexture). Nothing is drawn; the loop calls OnGUI once a frame, and a click that
+// StandIn.ClickGui (at a place) or StandIn.ClickGuiButton (by label, as GUILayout places the buttons where the
+// stand-in draws nothing) set presses the first button of that frame's OnGUI that it falls on.
 namespace UnityEngine
 {
 	public class GUIStyle
@@ -44,21 +46,40 @@ namespace UnityEngine
 
 	public static class GUI
 	{
+		// the click waiting for this frame's OnGUI: by a button's label, or at a point
+		internal static string s_ClickLabel;
+		internal static Vector2? s_ClickPoint;
+
 		public static Color color { get; set; } = Color.white;
 		public static int depth { get; set; }
 		public static bool enabled { get; set; } = true;
 		public static void Label(Rect position, string text) { }
 		public static void Label(Rect position, string text, GUIStyle style) { }
-		public static bool Button(Rect position, string text) { return false; }
-		public static bool Button(Rect position, string text, GUIStyle style) { return false; }
+		public static bool Button(Rect position, string text) { return Pressed(position, text); }
+		public static bool Button(Rect position, string text, GUIStyle style) { return Pressed(position, text); }
+
+		internal static bool Pressed(Rect? position, string text)
+		{
+			if (!enabled) return false;
+			if (s_ClickLabel != null && s_ClickLabel == text) { s_ClickLabel = null; return true; }
+			if (s_ClickPoint.HasValue && position.HasValue && position.Value.Contains(s_ClickPoint.Value)) { s_ClickPoint = null; return true; }
+			return false;
+		}
+
+		// a click that fell on no button of the frame's OnGUI presses nothing
+		internal static void EndFrame()
+		{
+			s_ClickLabel = null;
+			s_ClickPoint = null;
+		}
 	}
 
 	public static class GUILayout
 	{
 		public static void Label(string text, params GUILayoutOption[] options) { }
 		public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) { }
-		public static bool Button(string text, params GUILayoutOption[] options) { return false; }
-		public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) { return false; }
+		public static bool Button(string text, params GUILayoutOption[] options) { return GUI.Pressed(null, text); }
+		public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) { return GUI.Pressed(null, text); }
 		public static void BeginHorizontal(params GUILayoutOption[] options) { }
 		public static void EndHorizontal() { }
 		public static void Space(float pixels) { }

@@ -105,6 +105,14 @@ namespace UnityEngine
 		/// <summary>Lets a held mouse button go: up (GetMouseButtonUp) in the next frame.</summary>
 		public static void ReleaseMouseButton(int button) { Input.s_MouseUpNext.Add(button); }
 
+		/// <summary>Clicks the immediate-mode GUI button (GUI.Button, GUILayout.Button) with this label: in the next
+		/// frame's OnGUI the first such button answers true.</summary>
+		public static void ClickGuiButton(string label) { GUI.s_ClickLabel = label; }
+
+		/// <summary>Clicks the immediate-mode GUI at a point (GUI coordinates: from the top left): in the next frame's
+		/// OnGUI the first GUI.Button whose place holds it answers true.</summary>
+		public static void ClickGui(Vector2 point) { GUI.s_ClickPoint = point; }
+
 		/// <summary>Moves the mouse (Input.mousePosition, in screen pixels) to the point.</summary>
 		public static void MoveMouse(Vector3 position) { Input.mousePosition = position; }
 
@@ -256,7 +264,7 @@ namespace UnityEngine
 	internal sealed class Messages
 	{
 		private static readonly Dictionary<Type, Messages> s_Cache = new Dictionary<Type, Messages>();
-		public MethodInfo Awake, OnEnable, Start, Update, LateUpdate, FixedUpdate, OnDisable, OnDestroy;
+		public MethodInfo Awake, OnEnable, Start, Update, LateUpdate, FixedUpdate, OnDisable, OnDestroy, OnGUI;
 
 		public static Messages For(Type t)
 		{
@@ -271,6 +279,7 @@ namespace UnityEngine
 			m.FixedUpdate = Find(t, "FixedUpdate");
 			m.OnDisable = Find(t, "OnDisable");
 			m.OnDestroy = Find(t, "OnDestroy");
+			m.OnGUI = Find(t, "OnGUI");
 			s_Cache[t] = m;
 			return m;
 		}
@@ -574,6 +583,8 @@ namespace UnityEngine
 				RunCoroutines(c => c.Ready());
 				RunStarts();
 				foreach (MonoBehaviour mb in s_Behaviours.ToArray()) if (Updatable(mb)) Call(mb, Messages.For(mb.GetType()).LateUpdate);
+				foreach (MonoBehaviour mb in s_Behaviours.ToArray()) if (Updatable(mb) && mb.enabled) Call(mb, Messages.For(mb.GetType()).OnGUI);
+				GUI.EndFrame();
 				RunCoroutines(c => c.m_Kind == Coroutine.Kind.EndOfFrame);
 				RunDestroys();
 			}
@@ -629,6 +640,8 @@ namespace UnityEngine
 			Time.frameCount = 0;
 			Time.timeScale = 1f;
 			Input.Reset();
+			GUI.s_ClickLabel = null;
+			GUI.s_ClickPoint = null;
 			StandIn.QuitRequested = false;
 			PlayerPrefs.Forget();
 			Resources.Forget();
