@@ -5,8 +5,9 @@
 // town's screens read of the boot scene's root and of their blank prefabs is filled in here (TownParts): the
 // blank prefabs of the content screens and side panels (loaded by the path their class names), the arrays the
 // screens index (a fixed count, or the world map's points and routes as the quest data asks), the buttons of the
-// home's crystal sub-menu, which no field names, and the gacha's banner pool on the home.
+// home's menus and the PvP screen, which no field names one by one, and the gacha's banner pool on the home.
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using Share;
 using UnityEngine;
@@ -27,15 +28,18 @@ namespace Player
 			new[] { "GUI/SideContents/PlayerDataInfo", "GUI_TownB_SidePlayerDataInfo", "m_val.vsMedals", "3" },
 		};
 
-		/// <summary>The buttons of the home's crystal sub-menu, which HomeSubMenu takes from its grid (no field names them):
-		/// the plant's level-up (plantInfo: CityMain's tutorial takes getButtons(plantInfo)[0] as a HomeBtSubWithTimeProc)
-		/// and the plant's two production lines (HomeBtSubWithTimeProc.OnEnable tells productGuardian apart): the button's
-		/// type, the class that drives it, its production line.</summary>
-		private static readonly string[][] CrystalButtons =
+		/// <summary>The buttons of the home's menus, which their menus take from a grid or an array (no field names them
+		/// one by one): the prefab's path, the class holding the grid or array, its field, then each button's type, the
+		/// class that drives it and its production line. The types are those the menu's code switches over; the crystal
+		/// sub-menu holds the plant's level-up (CityMain's tutorial takes getButtons(plantInfo)[0] as a
+		/// HomeBtSubWithTimeProc) and its two production lines (HomeBtSubWithTimeProc.OnEnable tells productGuardian
+		/// apart), the troops sub-menu the barracks' level-up.</summary>
+		private static readonly string[][] MenuButtons =
 		{
-			new[] { "plantInfo", "Gui.HomeCheckPlantLvUp", "NONE" },
-			new[] { "productGuardian", "Gui.HomeCheckProduct", "GURDIAN" },
-			new[] { "productWeaponMaterial", "Gui.HomeCheckProduct", "WEAPON_MATERIAL" },
+			new[] { "GUI/Home/Home", "Gui.HomeSubMenu", "CrystalGrid", "plantInfo", "Gui.HomeCheckPlantLvUp", "NONE", "productGuardian", "Gui.HomeCheckProduct", "GURDIAN", "productWeaponMaterial", "Gui.HomeCheckProduct", "WEAPON_MATERIAL" },
+			new[] { "GUI/Home/Home", "Gui.HomeSubMenu", "TroopsGrid", "training", "Gui.HomeCheckBarrackLvUp", "NONE", "editParty", "", "", "troopsCombine", "", "", "weaponCombine", "", "", "troopsView", "", "", "sell", "", "", "itemView", "", "", "guardianView", "", "" },
+			new[] { "GUI/Home/Home", "Gui.HomeOtherMenu", "grid", "option", "", "", "confirmJewel", "", "", "castleInfo", "", "", "friend", "", "", "copyright", "", "", "credit", "", "", "help", "", "", "terms", "", "", "contact", "", "", "recommend", "", "", "achievement", "", "", "backup", "", "" },
+			new[] { "GUI/PvP/Pvp", "Gui.PvP", "homeBtSubs", "pvpHistory", "", "", "pvpRanking", "", "", "pvpReward", "", "", "editParty", "", "", "defenseEdit", "", "" },
 		};
 
 		private bool m_TownPrefabsFilled;
@@ -54,7 +58,7 @@ namespace Player
 
 		/// <summary>What the town's screens take from the GUI root and from their prefabs: a Camera with the root's UI
 		/// camera (HomeRotTroops.isTouchGui casts its rays from it every frame); the content screens' and side panels'
-		/// blank prefabs, the arrays of TownArrays and the crystal sub-menu's buttons (once: the builders are wrapped).</summary>
+		/// blank prefabs, the arrays of TownArrays, the world map's and the menus' buttons (once: the builders are wrapped).</summary>
 		private void TownParts()
 		{
 			Gui.Root root = Gui.Root.Instance;
@@ -74,7 +78,7 @@ namespace Player
 				FillArray(array[0], m_Game.GetType(array[1]), array[2].Split('.'), () => count);
 			}
 			AddMapPoints();
-			AddCrystalButtons();
+			AddMenuButtons();
 			AddToHome();
 		}
 
@@ -102,30 +106,47 @@ namespace Player
 			}
 		}
 
-		/// <summary>Has the home's builder put the CrystalButtons in its crystal sub-menu's grid.</summary>
-		private void AddCrystalButtons()
+		/// <summary>Has the builders put the MenuButtons in their grids and arrays, each on a child of its own, wired: a
+		/// HomeBtSubWithTimeProc where a class drives it, else a HomeBtSub.</summary>
+		private void AddMenuButtons()
 		{
-			Func<UnityEngine.Object> home = StandIn.ResourceBuilders["GUI/Home/Home"];
-			StandIn.ResourceBuilders["GUI/Home/Home"] = () =>
+			const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+			foreach (string[] menu in MenuButtons)
 			{
-				GameObject prefab = (GameObject)home();
-				Gui.HomeSubMenu menu = prefab.GetComponentInChildren<Gui.HomeSubMenu>(true);
-				Transform grid = ((UIGrid)typeof(Gui.HomeSubMenu).GetField("CrystalGrid", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(menu)).transform;
-				foreach (string[] button in CrystalButtons)
+				string[] buttons = menu;
+				Func<UnityEngine.Object> build = StandIn.ResourceBuilders[buttons[0]];
+				StandIn.ResourceBuilders[buttons[0]] = () =>
 				{
-					GameObject child = new GameObject(button[0]);
-					child.transform.parent = grid;
-					Gui.HomeBtSubWithTimeProc sub = child.AddComponent<Gui.HomeBtSubWithTimeProc>();
-					sub.HomeButtonType = (HomeButtonType)Enum.Parse(typeof(HomeButtonType), button[0]);
-					Wire(sub, child.transform);
-					Gui.HomeCheckProduct line = child.AddComponent(m_Game.GetType(button[1])) as Gui.HomeCheckProduct;
-					if (line != null)
+					GameObject prefab = (GameObject)build();
+					Component holder = prefab.GetComponentInChildren(m_Game.GetType(buttons[1]), true);
+					FieldInfo field = holder.GetType().GetField(buttons[2], flags);
+					UIGrid grid = field.GetValue(holder) as UIGrid;
+					Transform under = grid != null ? grid.transform : holder.transform;
+					List<Gui.HomeBtSub> made = new List<Gui.HomeBtSub>();
+					for (int i = 3; i + 2 < buttons.Length; i += 3)
 					{
-						line.ProductType = (Share.ProductType)Enum.Parse(typeof(Share.ProductType), button[2]);
+						GameObject child = new GameObject(buttons[i]);
+						child.transform.parent = under;
+						Gui.HomeBtSub sub = buttons[i + 1].Length > 0 ? child.AddComponent<Gui.HomeBtSubWithTimeProc>() : child.AddComponent<Gui.HomeBtSub>();
+						sub.HomeButtonType = (HomeButtonType)Enum.Parse(typeof(HomeButtonType), buttons[i]);
+						Wire(sub, child.transform);
+						if (buttons[i + 1].Length > 0)
+						{
+							Gui.HomeCheckProduct line = child.AddComponent(m_Game.GetType(buttons[i + 1])) as Gui.HomeCheckProduct;
+							if (line != null)
+							{
+								line.ProductType = (Share.ProductType)Enum.Parse(typeof(Share.ProductType), buttons[i + 2]);
+							}
+						}
+						made.Add(sub);
 					}
-				}
-				return prefab;
-			};
+					if (grid == null)
+					{
+						field.SetValue(holder, made.ToArray());
+					}
+					return prefab;
+				};
+			}
 		}
 
 		/// <summary>The world map's points (GUI_TownB_WorldMap.CreateQuestList shows the point of each quest by its
