@@ -257,7 +257,8 @@ namespace UnityEngine
 		}
 
 		/// <summary>The lookup comes from the code of a component on this object or one above it in the prefab (a
-		/// prefab's part asking for its own sibling, a screen for its part's), not from a search over other objects.</summary>
+		/// prefab's part asking for its own sibling, a screen or its nested part class for its part's), not from a search
+		/// over other objects.</summary>
 		private bool AskedByOwnComponent()
 		{
 			System.Diagnostics.StackTrace trace = new System.Diagnostics.StackTrace(2, false);
@@ -266,8 +267,9 @@ namespace UnityEngine
 				System.Reflection.MethodBase method = trace.GetFrame(i).GetMethod();
 				Type caller = method != null ? method.DeclaringType : null;
 				if (caller == null || caller.Assembly == typeof(GameObject).Assembly) continue;
-				// lambdas and iterators stand in compiler-made classes nested in the caller's class
-				while (caller.IsNested && caller.IsDefined(typeof(System.Runtime.CompilerServices.CompilerGeneratedAttribute), false)) caller = caller.DeclaringType;
+				// lambdas and iterators stand in compiler-made classes nested in the caller's class, and a component's
+				// parts (its nested plain classes) ask on its behalf
+				while (caller.IsNested && !typeof(Component).IsAssignableFrom(caller)) caller = caller.DeclaringType;
 				for (Transform t = m_Transform; (object)t != null && t.gameObject.InBlankPrefab; t = t.m_Parent)
 				{
 					foreach (Component c in t.gameObject.m_Components) if (!c.m_Destroyed && caller.IsInstanceOfType(c)) return true;

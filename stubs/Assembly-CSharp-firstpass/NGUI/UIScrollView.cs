@@ -39,5 +39,21 @@ public class UIScrollView : MonoBehaviour
 	public UIScrollBar horizontalScrollBar;
 	public UIScrollBar verticalScrollBar;
 
+	// The prefabs are not here: a scroll view that a blank prefab's part answers a lookup with has its two scroll
+	// bars, as the prefab would set them.
+	void Awake()
+	{
+		if (!StandIn.IsFromBlankPrefab(gameObject)) return;
+		if (horizontalScrollBar == null) horizontalScrollBar = ScrollBar("Horizontal Scroll Bar");
+		if (verticalScrollBar == null) verticalScrollBar = ScrollBar("Vertical Scroll Bar");
+	}
+
+	private UIScrollBar ScrollBar(string name)
+	{
+		GameObject bar = new GameObject(name);
+		bar.transform.parent = transform;
+		return bar.AddComponent<UIScrollBar>();
+	}
+
 	public void ResetPosition() { transform.localPosition = Vector3.zero; }
 }
