@@ -438,6 +438,40 @@ namespace Player
 			return false;
 		}
 
+		/// <summary>What the prefab's UIButtons join and no code does: each public OnClickX() of the part's class that
+		/// the game's code never names is called by a click on its child X (the child of that name, or the part of the
+		/// field so named), a button.</summary>
+		private static void JoinClicks(Component part)
+		{
+			for (Type t = part.GetType(); t != null && t != typeof(MonoBehaviour) && t.Assembly == part.GetType().Assembly; t = t.BaseType)
+			{
+				foreach (MethodInfo method in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
+				{
+					if (!method.Name.StartsWith("OnClick", StringComparison.Ordinal) || method.Name.Length == "OnClick".Length
+						|| method.GetParameters().Length > 0 || method.IsAbstract || Parts.Joined(method))
+					{
+						continue;
+					}
+					string name = method.Name.Substring("OnClick".Length);
+					Transform child = null;
+					foreach (Transform c in part.transform)
+					{
+						if (string.Equals(c.name.TrimStart('_').Replace("m_", string.Empty), name, StringComparison.OrdinalIgnoreCase))
+						{
+							child = c;
+						}
+					}
+					if (child == null)
+					{
+						child = new GameObject(name).transform;
+						child.parent = part.transform;
+					}
+					UIButton button = child.GetComponent<UIButton>() ?? child.gameObject.AddComponent<UIButton>();
+					button.onClick.Add(new EventDelegate((EventDelegate.Callback)Delegate.CreateDelegate(typeof(EventDelegate.Callback), part, method)));
+				}
+			}
+		}
+
 		private static T Wire<T>(Transform parent, string name) where T : Component
 		{
 			GameObject child = new GameObject(name);
@@ -477,6 +511,11 @@ namespace Player
 			if (depth > WireDepth)
 			{
 				return;
+			}
+			Component owner = target as Component;
+			if (owner != null && parent == owner.transform)
+			{
+				JoinClicks(owner);
 			}
 			const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 			for (Type t = target.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(ScriptableObject) && t != typeof(object); t = t.BaseType)

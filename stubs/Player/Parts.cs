@@ -29,6 +29,51 @@ namespace Player
 			}
 		}
 
+		private static HashSet<MethodBase> s_Joined;
+
+		/// <summary>The game's code names the method (calls it or makes a delegate of it) somewhere.</summary>
+		public static bool Joined(MethodInfo method)
+		{
+			if (s_Joined == null)
+			{
+				s_Joined = new HashSet<MethodBase>();
+				const BindingFlags all = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+				Type[] types;
+				try
+				{
+					types = method.Module.Assembly.GetTypes();
+				}
+				catch (ReflectionTypeLoadException e)
+				{
+					types = e.Types;
+				}
+				foreach (Type type in types)
+				{
+					if (type == null)
+					{
+						continue;
+					}
+					foreach (MethodBase m in type.GetMethods(all))
+					{
+						foreach (KeyValuePair<OpCode, int> op in Code(m))
+						{
+							if (op.Key == OpCodes.Ldftn || op.Key == OpCodes.Ldvirtftn || op.Key == OpCodes.Call || op.Key == OpCodes.Callvirt)
+							{
+								try
+								{
+									s_Joined.Add(m.Module.ResolveMethod(op.Value));
+								}
+								catch (Exception)
+								{
+								}
+							}
+						}
+					}
+				}
+			}
+			return s_Joined.Contains(method);
+		}
+
 		/// <summary>What a class's code does with its object and parts.</summary>
 		private sealed class Read
 		{
@@ -83,46 +128,8 @@ namespace Player
 		/// "this.F.transform.parent".</summary>
 		private static void ReadCode(MethodInfo method, bool flag, bool show, Read read)
 		{
-			MethodBody body;
-			try
-			{
-				body = method.GetMethodBody();
-			}
-			catch (Exception)
-			{
-				return;
-			}
-			if (body == null)
-			{
-				return;
-			}
-			byte[] il = body.GetILAsByteArray();
+			List<KeyValuePair<OpCode, int>> code = Code(method);
 			Module module = method.Module;
-			List<KeyValuePair<OpCode, int>> code = new List<KeyValuePair<OpCode, int>>();
-			for (int i = 0; i < il.Length;)
-			{
-				short value = il[i] == 0xFE ? (short)(0xFE00 | il[i + 1]) : il[i];
-				i += il[i] == 0xFE ? 2 : 1;
-				OpCode op;
-				if (!s_OpCodes.TryGetValue(value, out op))
-				{
-					return;
-				}
-				int token = 0;
-				switch (op.OperandType)
-				{
-					case OperandType.InlineNone: break;
-					case OperandType.ShortInlineBrTarget:
-					case OperandType.ShortInlineI:
-					case OperandType.ShortInlineVar: i += 1; break;
-					case OperandType.InlineVar: i += 2; break;
-					case OperandType.InlineI8:
-					case OperandType.InlineR: i += 8; break;
-					case OperandType.InlineSwitch: i += 4 + 4 * BitConverter.ToInt32(il, i); break;
-					default: token = BitConverter.ToInt32(il, i); i += 4; break;
-				}
-				code.Add(new KeyValuePair<OpCode, int>(op, token));
-			}
 			for (int i = 0; i + 2 < code.Count; i++)
 			{
 				if (code[i].Key == OpCodes.Ldarg_0 && code[i + 1].Key == OpCodes.Ldfld && IsCall(code[i + 2].Key) && Is(module, code[i + 2].Value, s_Transform)
@@ -172,6 +179,51 @@ namespace Player
 			catch (Exception)
 			{
 			}
+		}
+
+		/// <summary>The method's code: each instruction and its token (0 when it has none); empty when it cannot be read.</summary>
+		private static List<KeyValuePair<OpCode, int>> Code(MethodBase method)
+		{
+			List<KeyValuePair<OpCode, int>> code = new List<KeyValuePair<OpCode, int>>();
+			MethodBody body;
+			try
+			{
+				body = method.GetMethodBody();
+			}
+			catch (Exception)
+			{
+				return code;
+			}
+			if (body == null)
+			{
+				return code;
+			}
+			byte[] il = body.GetILAsByteArray();
+			for (int i = 0; i < il.Length;)
+			{
+				short value = il[i] == 0xFE ? (short)(0xFE00 | il[i + 1]) : il[i];
+				i += il[i] == 0xFE ? 2 : 1;
+				OpCode op;
+				if (!s_OpCodes.TryGetValue(value, out op))
+				{
+					return code;
+				}
+				int token = 0;
+				switch (op.OperandType)
+				{
+					case OperandType.InlineNone: break;
+					case OperandType.ShortInlineBrTarget:
+					case OperandType.ShortInlineI:
+					case OperandType.ShortInlineVar: i += 1; break;
+					case OperandType.InlineVar: i += 2; break;
+					case OperandType.InlineI8:
+					case OperandType.InlineR: i += 8; break;
+					case OperandType.InlineSwitch: i += 4 + 4 * BitConverter.ToInt32(il, i); break;
+					default: token = BitConverter.ToInt32(il, i); i += 4; break;
+				}
+				code.Add(new KeyValuePair<OpCode, int>(op, token));
+			}
+			return code;
 		}
 
 		private static bool IsCall(OpCode op)
