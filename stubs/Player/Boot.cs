@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 
@@ -51,14 +52,29 @@ namespace Player
 			m_Game = Assembly.Load("Assembly-CSharp");
 		}
 
+		/// <summary>The scene of the API test menu (libtest), which no build index names: the Player starts it by name.</summary>
+		public const string MenuScene = "libtest";
+
 		public void Run(int maxFrames)
 		{
-			Load();
+			Run(maxFrames, null);
+		}
+
+		/// <summary>Loads the scene named (null: scene 0) and steps frames as Step does.</summary>
+		public void Run(int maxFrames, string scene)
+		{
+			Load(scene);
 			Step(maxFrames);
 		}
 
 		/// <summary>Registers the scenes and prefabs and loads scene 0 (its objects wake in the first frame).</summary>
 		public void Load()
+		{
+			Load(null);
+		}
+
+		/// <summary>Registers the scenes and prefabs and loads the scene named (null: scene 0).</summary>
+		public void Load(string scene)
 		{
 			StandIn.Log = OnLog;
 			StandIn.SceneNames.Clear();
@@ -70,6 +86,7 @@ namespace Player
 			StandIn.SceneBuilders["Prologue"] = BuildPrologue;
 			StandIn.SceneBuilders["BattleBase"] = BuildBattle;
 			StandIn.SceneBuilders["City_RS"] = BuildCity;
+			StandIn.SceneBuilders[MenuScene] = BuildMenu;
 			Prefabs.Register(m_Game);
 			MasterData.Register(m_Game);
 			// a part added while a part is filled in is one level deeper: the parts a prefab's parts ask for stop there
@@ -85,6 +102,12 @@ namespace Player
 			// nor a GUI singleton (SingletonBase: one under the root)
 			Type singleton = m_Game.GetType("Gui.SingletonBase`1");
 			StandIn.FoundOnlyWherePut = t => HasOwnPrefab(t) || IsSingleton(t, singleton);
+			if (scene != null)
+			{
+				Say("loading scene " + scene);
+				Application.LoadLevel(scene);
+				return;
+			}
 			Say("loading scene 0 (" + Scenes[0] + ")");
 			Application.LoadLevel(0);
 		}
@@ -339,6 +362,14 @@ namespace Player
 			forbidden.SetActive(true);
 		}
 
+		/// <summary>The API test menu's scene: its main camera and libtest, whose OnGUI buttons run its calls.</summary>
+		private void BuildMenu()
+		{
+			Say("building scene " + MenuScene + ": Main Camera (Camera), libtest");
+			MainCamera();
+			Make("libtest", "libtest");
+		}
+
 		/// <summary>The scene's main camera (Camera.main): each scene has its own, as the boot scene's is not kept.</summary>
 		private static GameObject MainCamera()
 		{
@@ -407,6 +438,68 @@ namespace Player
 			return false;
 		}
 
+		/// <summary>What the prefab's UIButtons join and no code does: each public OnClickX() of the part's class that
+		/// the game's code never names is called by a click on its child X (the child of that name, or the part of the
+		/// field so named), a button.</summary>
+		private static void JoinClicks(Component part)
+		{
+			for (Type t = part.GetType(); t != null && t != typeof(MonoBehaviour) && t.Assembly == part.GetType().Assembly; t = t.BaseType)
+			{
+				foreach (MethodInfo method in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
+				{
+					if (!method.Name.StartsWith("OnClick", StringComparison.Ordinal) || method.Name.Length == "OnClick".Length
+						|| method.GetParameters().Length > 0 || method.IsAbstract || Parts.Joined(method))
+					{
+						continue;
+					}
+					string name = method.Name.Substring("OnClick".Length);
+					Transform child = null;
+					foreach (Transform c in part.transform)
+					{
+						if (string.Equals(c.name.TrimStart('_').Replace("m_", string.Empty), name, StringComparison.OrdinalIgnoreCase))
+						{
+							child = c;
+						}
+					}
+					if (child == null)
+					{
+						child = new GameObject(name).transform;
+						child.parent = part.transform;
+					}
+					UIButton button = child.GetComponent<UIButton>() ?? child.gameObject.AddComponent<UIButton>();
+					button.onClick.Add(new EventDelegate((EventDelegate.Callback)Delegate.CreateDelegate(typeof(EventDelegate.Callback), part, method)));
+				}
+			}
+		}
+
+		private static T Wire<T>(Transform parent, string name) where T : Component
+		{
+			GameObject child = new GameObject(name);
+			child.transform.parent = parent;
+			return child.AddComponent<T>();
+		}
+
+		/// <summary>The class a field's part holds: the field's own, or for a field of an abstract component class the one
+		/// class of the game that derives from it, that no other field of the holder names (the most general one).</summary>
+		private static Type Concrete(FieldInfo field, Type holder)
+		{
+			Type ft = field.FieldType;
+			if (!ft.IsAbstract || !typeof(Component).IsAssignableFrom(ft))
+			{
+				return ft;
+			}
+			List<Type> found = new List<Type>();
+			foreach (Type type in ft.Assembly.GetTypes())
+			{
+				if (!type.IsAbstract && ft.IsAssignableFrom(type) && holder.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).All(f => f.FieldType != type))
+				{
+					found.Add(type);
+				}
+			}
+			found.RemoveAll(type => found.Any(other => other != type && other.IsAssignableFrom(type)));
+			return found.Count == 1 ? found[0] : ft;
+		}
+
 		/// <summary>How deep the objects a prefab's fields point at are filled in turn.</summary>
 		private const int WireDepth = 7;
 
@@ -419,6 +512,11 @@ namespace Player
 			{
 				return;
 			}
+			Component owner = target as Component;
+			if (owner != null && parent == owner.transform)
+			{
+				JoinClicks(owner);
+			}
 			const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 			for (Type t = target.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(ScriptableObject) && t != typeof(object); t = t.BaseType)
 			{
@@ -428,7 +526,7 @@ namespace Player
 					{
 						continue;
 					}
-					Type ft = field.FieldType;
+					Type ft = Concrete(field, t);
 					object current = field.GetValue(target);
 					if (current != null)
 					{
@@ -487,6 +585,13 @@ namespace Player
 							// a sprite in a scene file holds its atlas, and the atlas its material
 							sprite.atlas = child.AddComponent<UIAtlas>();
 							sprite.atlas.spriteMaterial = new Material((Shader)null);
+						}
+						UIScrollView scrollView = component as UIScrollView;
+						if (scrollView != null)
+						{
+							// a scroll view in a scene file holds its two scroll bars
+							scrollView.horizontalScrollBar = Wire<UIScrollBar>(child.transform, "Horizontal Scroll Bar");
+							scrollView.verticalScrollBar = Wire<UIScrollBar>(child.transform, "Vertical Scroll Bar");
 						}
 						if (depth < WireDepth && ft.Assembly == target.GetType().Assembly)
 						{

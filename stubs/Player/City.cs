@@ -4,9 +4,12 @@
 // from their prefabs (Root.setupHome), and it builds the facilities itself under "DynamicObjects". What the
 // town's screens read of the boot scene's root and of their blank prefabs is filled in here (TownParts): the
 // blank prefabs of the content screens and side panels (loaded by the path their class names), the arrays the
-// screens index at wake, and the buttons of the home's crystal sub-menu, which no field names.
+// screens index (a fixed count, or the world map's points and routes as the quest data asks), the buttons of the
+// home's menus and the PvP screen, which no field names one by one, and the gacha's banner pool on the home.
 using System;
+using System.Collections.Generic;
 using System.Reflection;
+using Share;
 using UnityEngine;
 
 namespace Player
@@ -25,15 +28,18 @@ namespace Player
 			new[] { "GUI/SideContents/PlayerDataInfo", "GUI_TownB_SidePlayerDataInfo", "m_val.vsMedals", "3" },
 		};
 
-		/// <summary>The buttons of the home's crystal sub-menu, which HomeSubMenu takes from its grid (no field names them):
-		/// the plant's level-up (plantInfo: CityMain's tutorial takes getButtons(plantInfo)[0] as a HomeBtSubWithTimeProc)
-		/// and the plant's two production lines (HomeBtSubWithTimeProc.OnEnable tells productGuardian apart): the button's
-		/// type, the class that drives it, its production line.</summary>
-		private static readonly string[][] CrystalButtons =
+		/// <summary>The buttons of the home's menus, which their menus take from a grid or an array (no field names them
+		/// one by one): the prefab's path, the class holding the grid or array, its field, then each button's type, the
+		/// class that drives it and its production line. The types are those the menu's code switches over; the crystal
+		/// sub-menu holds the plant's level-up (CityMain's tutorial takes getButtons(plantInfo)[0] as a
+		/// HomeBtSubWithTimeProc) and its two production lines (HomeBtSubWithTimeProc.OnEnable tells productGuardian
+		/// apart), the troops sub-menu the barracks' level-up.</summary>
+		private static readonly string[][] MenuButtons =
 		{
-			new[] { "plantInfo", "Gui.HomeCheckPlantLvUp", "NONE" },
-			new[] { "productGuardian", "Gui.HomeCheckProduct", "GURDIAN" },
-			new[] { "productWeaponMaterial", "Gui.HomeCheckProduct", "WEAPON_MATERIAL" },
+			new[] { "GUI/Home/Home", "Gui.HomeSubMenu", "CrystalGrid", "plantInfo", "Gui.HomeCheckPlantLvUp", "NONE", "productGuardian", "Gui.HomeCheckProduct", "GURDIAN", "productWeaponMaterial", "Gui.HomeCheckProduct", "WEAPON_MATERIAL" },
+			new[] { "GUI/Home/Home", "Gui.HomeSubMenu", "TroopsGrid", "training", "Gui.HomeCheckBarrackLvUp", "NONE", "editParty", "", "", "troopsCombine", "", "", "weaponCombine", "", "", "troopsView", "", "", "sell", "", "", "itemView", "", "", "guardianView", "", "" },
+			new[] { "GUI/Home/Home", "Gui.HomeOtherMenu", "grid", "option", "", "", "confirmJewel", "", "", "castleInfo", "", "", "friend", "", "", "copyright", "", "", "credit", "", "", "help", "", "", "terms", "", "", "contact", "", "", "recommend", "", "", "achievement", "", "", "backup", "", "" },
+			new[] { "GUI/PvP/Pvp", "Gui.PvP", "homeBtSubs", "pvpHistory", "", "", "pvpRanking", "", "", "pvpReward", "", "", "editParty", "", "", "defenseEdit", "", "" },
 		};
 
 		private bool m_TownPrefabsFilled;
@@ -52,7 +58,7 @@ namespace Player
 
 		/// <summary>What the town's screens take from the GUI root and from their prefabs: a Camera with the root's UI
 		/// camera (HomeRotTroops.isTouchGui casts its rays from it every frame); the content screens' and side panels'
-		/// blank prefabs, the arrays of TownArrays and the crystal sub-menu's buttons (once: the builders are wrapped).</summary>
+		/// blank prefabs, the arrays of TownArrays, the world map's and the menus' buttons (once: the builders are wrapped).</summary>
 		private void TownParts()
 		{
 			Gui.Root root = Gui.Root.Instance;
@@ -68,9 +74,12 @@ namespace Player
 			AddLoadedPrefabs();
 			foreach (string[] array in TownArrays)
 			{
-				FillArray(array[0], m_Game.GetType(array[1]), array[2].Split('.'), int.Parse(array[3]));
+				int count = int.Parse(array[3]);
+				FillArray(array[0], m_Game.GetType(array[1]), array[2].Split('.'), () => count);
 			}
-			AddCrystalButtons();
+			AddMapPoints();
+			AddMenuButtons();
+			AddToHome();
 		}
 
 		/// <summary>The content screens and the side panels, loaded when first shown by the path their class names
@@ -97,34 +106,91 @@ namespace Player
 			}
 		}
 
-		/// <summary>Has the home's builder put the CrystalButtons in its crystal sub-menu's grid.</summary>
-		private void AddCrystalButtons()
+		/// <summary>Has the builders put the MenuButtons in their grids and arrays, each on a child of its own, wired: a
+		/// HomeBtSubWithTimeProc where a class drives it, else a HomeBtSub.</summary>
+		private void AddMenuButtons()
+		{
+			const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+			foreach (string[] menu in MenuButtons)
+			{
+				string[] buttons = menu;
+				Func<UnityEngine.Object> build = StandIn.ResourceBuilders[buttons[0]];
+				StandIn.ResourceBuilders[buttons[0]] = () =>
+				{
+					GameObject prefab = (GameObject)build();
+					Component holder = prefab.GetComponentInChildren(m_Game.GetType(buttons[1]), true);
+					FieldInfo field = holder.GetType().GetField(buttons[2], flags);
+					UIGrid grid = field.GetValue(holder) as UIGrid;
+					Transform under = grid != null ? grid.transform : holder.transform;
+					List<Gui.HomeBtSub> made = new List<Gui.HomeBtSub>();
+					for (int i = 3; i + 2 < buttons.Length; i += 3)
+					{
+						GameObject child = new GameObject(buttons[i]);
+						child.transform.parent = under;
+						Gui.HomeBtSub sub = buttons[i + 1].Length > 0 ? child.AddComponent<Gui.HomeBtSubWithTimeProc>() : child.AddComponent<Gui.HomeBtSub>();
+						sub.HomeButtonType = (HomeButtonType)Enum.Parse(typeof(HomeButtonType), buttons[i]);
+						Wire(sub, child.transform);
+						if (buttons[i + 1].Length > 0)
+						{
+							Gui.HomeCheckProduct line = child.AddComponent(m_Game.GetType(buttons[i + 1])) as Gui.HomeCheckProduct;
+							if (line != null)
+							{
+								line.ProductType = (Share.ProductType)Enum.Parse(typeof(Share.ProductType), buttons[i + 2]);
+							}
+						}
+						made.Add(sub);
+					}
+					if (grid == null)
+					{
+						field.SetValue(holder, made.ToArray());
+					}
+					return prefab;
+				};
+			}
+		}
+
+		/// <summary>The world map's points (GUI_TownB_WorldMap.CreateQuestList shows the point of each quest by its
+		/// map point index, the quest's number) and the normal map's routes between them (route i-1 leads to point i):
+		/// as many as the quest master data (QuestParameterData) asks when the map is made.</summary>
+		private static void AddMapPoints()
+		{
+			string[] maps = { "normalMapPoints", "technicalMapPoints", "specialMapPoints" };
+			foreach (QUEST_TYPE type in new[] { QUEST_TYPE.NORMAL, QUEST_TYPE.TECHNICAL, QUEST_TYPE.SPECIAL })
+			{
+				QUEST_TYPE quests = type;
+				FillArray("GUI/WorldMap/WorldMap", typeof(GUI_TownB_WorldMap), new[] { maps[(int)type] }, () => MapPoints(quests));
+			}
+			FillArray("GUI/WorldMap/WorldMap", typeof(GUI_TownB_WorldMap), new[] { "pointRoutes" }, () => Math.Max(0, MapPoints(QUEST_TYPE.NORMAL) - 1));
+		}
+
+		private static int MapPoints(QUEST_TYPE type)
+		{
+			int points = 0;
+			foreach (Share.QuestInformation quest in QuestParameterData.QuestInfos)
+			{
+				if (quest.Type == type)
+				{
+					points = Math.Max(points, quest.No + 1);
+				}
+			}
+			return points;
+		}
+
+		/// <summary>Has the home's builder put on the home what the home's screens find under the GUI root and no
+		/// prefab of theirs holds: the gacha's banner pool (SingletonBase&lt;GUI_TownB_GachaBannerPool&gt;).</summary>
+		private void AddToHome()
 		{
 			Func<UnityEngine.Object> home = StandIn.ResourceBuilders["GUI/Home/Home"];
 			StandIn.ResourceBuilders["GUI/Home/Home"] = () =>
 			{
 				GameObject prefab = (GameObject)home();
-				Gui.HomeSubMenu menu = prefab.GetComponentInChildren<Gui.HomeSubMenu>(true);
-				Transform grid = ((UIGrid)typeof(Gui.HomeSubMenu).GetField("CrystalGrid", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(menu)).transform;
-				foreach (string[] button in CrystalButtons)
-				{
-					GameObject child = new GameObject(button[0]);
-					child.transform.parent = grid;
-					Gui.HomeBtSubWithTimeProc sub = child.AddComponent<Gui.HomeBtSubWithTimeProc>();
-					sub.HomeButtonType = (HomeButtonType)Enum.Parse(typeof(HomeButtonType), button[0]);
-					Wire(sub, child.transform);
-					Gui.HomeCheckProduct line = child.AddComponent(m_Game.GetType(button[1])) as Gui.HomeCheckProduct;
-					if (line != null)
-					{
-						line.ProductType = (Share.ProductType)Enum.Parse(typeof(Share.ProductType), button[2]);
-					}
-				}
+				prefab.AddComponent<GUI_TownB_GachaBannerPool>();
 				return prefab;
 			};
 		}
 
 		/// <summary>Has the prefab's builder fill the array with that many entries, each on a child of its own, wired.</summary>
-		private static void FillArray(string path, Type holder, string[] field, int count)
+		private static void FillArray(string path, Type holder, string[] field, Func<int> count)
 		{
 			const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 			Func<UnityEngine.Object> build = StandIn.ResourceBuilders[path];
@@ -139,11 +205,16 @@ namespace Player
 				}
 				FieldInfo info = target.GetType().GetField(field[field.Length - 1], flags);
 				Type type = info.FieldType.GetElementType();
-				Array entries = Array.CreateInstance(type, count);
-				for (int i = 0; i < count; i++)
+				Array entries = Array.CreateInstance(type, count());
+				for (int i = 0; i < entries.Length; i++)
 				{
 					GameObject child = new GameObject(info.Name + i);
 					child.transform.parent = component.transform;
+					if (type == typeof(GameObject))
+					{
+						entries.SetValue(child, i);
+						continue;
+					}
 					Component entry = child.AddComponent(type);
 					if (type.Assembly == holder.Assembly)
 					{
