@@ -159,6 +159,7 @@ namespace Player
 				return tutorial;
 			};
 			RegisterExplore();
+			FirstBattle();
 		}
 
 		/// <summary>The spots of exploration 1 (the server stand-in's World.ExploreSpots).</summary>
@@ -190,6 +191,30 @@ namespace Player
 				explore.ExploreReduceTimes = new[] { new ExploreData.ExploreReduceTime { MinMinutes = 0, MaxMinutes = 24 * 60, ShortenMinutes = 1 } };
 				return explore;
 			};
+		}
+
+		/// <summary>The first battle's own entries: each troop kind's sortie gauge, the first quests' clear bonus (the
+		/// first troop kind).</summary>
+		private static void FirstBattle()
+		{
+			Func<UnityEngine.Object> troops = StandIn.ResourceBuilders["GameData/GameDataPrefab"];
+			StandIn.ResourceBuilders["GameData/GameDataPrefab"] = () =>
+			{
+				UnityEngine.Object prefab = troops();
+				foreach (GameData.GeneralParameter general in ((GameObject)prefab).GetComponent<GameData>().GeneralParameters.Where(g => g.GeneralNo >= FirstTroop && g.GeneralNo < FirstTroop + TroopKinds))
+				{
+					general.SortieGauge = 10;
+				}
+				return prefab;
+			};
+			for (int i = 0; i < QuestParameterData.QuestInfos.Count; i++)
+			{
+				QuestInformation q = QuestParameterData.QuestInfos[i];
+				if (q.Type == QUEST_TYPE.NORMAL && q.No <= Quests)
+				{
+					QuestParameterData.QuestInfos[i] = new QuestInformation(q.Name, q.Type, q.No, q.ImageNo, q.StageNoArray, q.ClearBonus, FirstTroop, q.WorldType, q.StartStageNo);
+				}
+			}
 		}
 
 		private static GameData.SoldierParameter Soldier(UNIT_TYPE type, int player)
