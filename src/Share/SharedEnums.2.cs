@@ -11,10 +11,10 @@ namespace Share
 		EVENT,
 		TUTORIAL,
 		TICKET,
-		// the beginners' draw (rolls N to R)
-		NEW_DANMACH,
 		// the count of the kinds above (banner loops end here)
 		MAX,
+		// the beginners' draw (rolls N to R)
+		NEW_DANMACH,
 		// a single draw, as the draw animation is told (its ten-draw is any other kind)
 		ONE
 	}
