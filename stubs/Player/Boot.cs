@@ -52,14 +52,29 @@ namespace Player
 			m_Game = Assembly.Load("Assembly-CSharp");
 		}
 
+		/// <summary>The scene of the API test menu (libtest), which no build index names: the Player starts it by name.</summary>
+		public const string MenuScene = "libtest";
+
 		public void Run(int maxFrames)
 		{
-			Load();
+			Run(maxFrames, null);
+		}
+
+		/// <summary>Loads the scene named (null: scene 0) and steps frames as Step does.</summary>
+		public void Run(int maxFrames, string scene)
+		{
+			Load(scene);
 			Step(maxFrames);
 		}
 
 		/// <summary>Registers the scenes and prefabs and loads scene 0 (its objects wake in the first frame).</summary>
 		public void Load()
+		{
+			Load(null);
+		}
+
+		/// <summary>Registers the scenes and prefabs and loads the scene named (null: scene 0).</summary>
+		public void Load(string scene)
 		{
 			StandIn.Log = OnLog;
 			StandIn.SceneNames.Clear();
@@ -71,6 +86,7 @@ namespace Player
 			StandIn.SceneBuilders["Prologue"] = BuildPrologue;
 			StandIn.SceneBuilders["BattleBase"] = BuildBattle;
 			StandIn.SceneBuilders["City_RS"] = BuildCity;
+			StandIn.SceneBuilders[MenuScene] = BuildMenu;
 			Prefabs.Register(m_Game);
 			MasterData.Register(m_Game);
 			// a part added while a part is filled in is one level deeper: the parts a prefab's parts ask for stop there
@@ -86,6 +102,12 @@ namespace Player
 			// nor a GUI singleton (SingletonBase: one under the root)
 			Type singleton = m_Game.GetType("Gui.SingletonBase`1");
 			StandIn.FoundOnlyWherePut = t => HasOwnPrefab(t) || IsSingleton(t, singleton);
+			if (scene != null)
+			{
+				Say("loading scene " + scene);
+				Application.LoadLevel(scene);
+				return;
+			}
 			Say("loading scene 0 (" + Scenes[0] + ")");
 			Application.LoadLevel(0);
 		}
@@ -340,6 +362,14 @@ namespace Player
 			forbidden.SetActive(true);
 		}
 
+		/// <summary>The API test menu's scene: its main camera and libtest, whose OnGUI buttons run its calls.</summary>
+		private void BuildMenu()
+		{
+			Say("building scene " + MenuScene + ": Main Camera (Camera), libtest");
+			MainCamera();
+			Make("libtest", "libtest");
+		}
+
 		/// <summary>The scene's main camera (Camera.main): each scene has its own, as the boot scene's is not kept.</summary>
 		private static GameObject MainCamera()
 		{
@@ -408,6 +438,40 @@ namespace Player
 			return false;
 		}
 
+		/// <summary>What the prefab's UIButtons join and no code does: each public OnClickX() of the part's class that
+		/// the game's code never names is called by a click on its child X (the child of that name, or the part of the
+		/// field so named), a button.</summary>
+		private static void JoinClicks(Component part)
+		{
+			for (Type t = part.GetType(); t != null && t != typeof(MonoBehaviour) && t.Assembly == part.GetType().Assembly; t = t.BaseType)
+			{
+				foreach (MethodInfo method in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
+				{
+					if (!method.Name.StartsWith("OnClick", StringComparison.Ordinal) || method.Name.Length == "OnClick".Length
+						|| method.GetParameters().Length > 0 || method.IsAbstract || Parts.Joined(method))
+					{
+						continue;
+					}
+					string name = method.Name.Substring("OnClick".Length);
+					Transform child = null;
+					foreach (Transform c in part.transform)
+					{
+						if (string.Equals(c.name.TrimStart('_').Replace("m_", string.Empty), name, StringComparison.OrdinalIgnoreCase))
+						{
+							child = c;
+						}
+					}
+					if (child == null)
+					{
+						child = new GameObject(name).transform;
+						child.parent = part.transform;
+					}
+					UIButton button = child.GetComponent<UIButton>() ?? child.gameObject.AddComponent<UIButton>();
+					button.onClick.Add(new EventDelegate((EventDelegate.Callback)Delegate.CreateDelegate(typeof(EventDelegate.Callback), part, method)));
+				}
+			}
+		}
+
 		private static T Wire<T>(Transform parent, string name) where T : Component
 		{
 			GameObject child = new GameObject(name);
@@ -447,6 +511,11 @@ namespace Player
 			if (depth > WireDepth)
 			{
 				return;
+			}
+			Component owner = target as Component;
+			if (owner != null && parent == owner.transform)
+			{
+				JoinClicks(owner);
 			}
 			const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 			for (Type t = target.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(ScriptableObject) && t != typeof(object); t = t.BaseType)
