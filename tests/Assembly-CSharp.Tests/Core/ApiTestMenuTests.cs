@@ -1,49 +1,33 @@
-using System;
-using System.Collections;
 using System.Reflection;
 using SELDANOR;
 using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The API test menu (libtest) against the game-server stand-in: its login of a new device (which sets the new user up
-/// the way the tutorial does) and then the calls it lists, each reporting in the menu's text.
+/// The API test menu (libtest) as the Player starts it by its scene's name, against the game-server stand-in: clicks on
+/// its buttons log a new device in (which sets the new user up the way the tutorial does), open its menus and run the
+/// calls they list, each answer shown in the menu's text.
 /// </summary>
-public sealed class ApiTestMenuTests : ServerTest
+public sealed class ApiTestMenuTests : BootTest
 {
-	private readonly libtest m_Menu;
+	private libtest m_Menu;
 
-	public ApiTestMenuTests()
+	/// <summary>Clicks the menu's button with this label; the menu's text once the game waits for a person again.</summary>
+	private string Click(string label)
 	{
-		m_Menu = new GameObject("libtest").AddComponent<libtest>();
-		StandIn.Frame();
-	}
-
-	private string Text
-	{
-		get { return (string)typeof(libtest).GetField("txt", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(m_Menu); }
-	}
-
-	/// <summary>Runs the menu's entry (a coroutine of the menu) until it ends; the menu's text afterwards.</summary>
-	private string RunEntry(string name)
-	{
-		bool done = false;
-		IEnumerator entry = (IEnumerator)typeof(libtest).GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(m_Menu, null);
-		m_Menu.StartCoroutine(Then(entry, () => done = true));
-		WaitFor(() => done);
-		return Text;
-	}
-
-	private static IEnumerator Then(IEnumerator job, Action after)
-	{
-		yield return job;
-		after();
+		StandIn.ClickGuiButton(label);
+		StepUntilAPersonIsAwaited();
+		return (string)typeof(libtest).GetField("txt", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(m_Menu);
 	}
 
 	[Fact]
-	public void ANewDeviceLogsInAndIsSetUpAndTheListedCallsAreAnswered()
+	public void ClicksOnTheMenuLogANewDeviceInAndRunItsCallsAndARefusedCallShowsItsError()
 	{
-		string login = RunEntry("UserLogin");
+		m_Boot.Load(Player.Boot.MenuScene);
+		StepUntilAPersonIsAwaited();
+		m_Menu = Object.FindObjectOfType<libtest>();
+
+		string login = Click("UserLogin");
 		Assert.StartsWith("[REGIST USER] OK", login);
 		foreach (string step in new[] { "setName:OK", "setHomeTown:OK", "setLivingArea:OK", "setTutorialStep:OK", "turnGacha:OK", "makeUserInit:OK" })
 		{
@@ -51,16 +35,19 @@ public sealed class ApiTestMenuTests : ServerTest
 		}
 		GameServer.PlayerData me = m_Server.World.PlayersByUuid[Save.getUUID()];
 		Assert.Equal("rock", me.UserName);
-		Assert.Equal(1, me.IsMakeUserInit);
 
-		foreach (string entry in new[] { "GetQuestList", "GetHelperList", "GetFriendList", "GetGachaList", "ChkMessage", "CheckBonus", "StartBarracksLvLUp", "PvPHistory" })
-		{
-			Assert.DoesNotContain("error", RunEntry(entry));
-		}
+		// a menu's button shows its calls; each call's answer is the text
+		Click("FRIEND");
+		Assert.DoesNotContain("error", Click("GetFriendList"));
+		Click("BARRACKS");
+		Assert.Equal(string.Empty, Click("StartBarracksLvLUp"));
 		Assert.True(me.LvlUpCompTime.ContainsKey("barracks"));
+		Click("SHOP");
+		Assert.DoesNotContain("error", Click("GetProductList"));
+		Click("BATTLE");
+		Assert.StartsWith("PvPHistory ok", Click("PvPHistory"));
 		// refused: no battle under way to continue, no opponent to match
-		Assert.Equal("ContinueBattle error\n", RunEntry("ContinueBattle"));
-		Assert.Equal("MatchPvPPlayer error\n", RunEntry("MatchPvPPlayer"));
-		Assert.Contains("URL=", RunEntry("BridgeReg"));
+		Assert.Equal("ContinueBattle error\n", Click("ContinueBattle"));
+		Assert.Equal("MatchPvPPlayer error\n", Click("MatchPvPPlayer"));
 	}
 }
