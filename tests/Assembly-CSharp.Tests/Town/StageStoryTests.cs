@@ -26,8 +26,8 @@ namespace Town
 			NewPlayer();
 			EnterTown();
 
-			// The sortie confirm's start button (the home's quest button, which leads there, hides itself: its
-			// stamina label's parent is the button's own object in the blank prefab).
+			// The sortie confirm's start button (the world map's taps reach the helper list, whose row's select part
+			// calls nothing in the blank prefab, so the sortie confirm is not reached by taps).
 			SingletonBase<GUI_TownB_Proxy>.Instance.notifyQuestStart();
 			StepUntilAPersonIsAwaited();
 			GUI_Novel_Properties novel = SingletonMonoBehaviour<GUI_Novel_Properties>.Instance;
