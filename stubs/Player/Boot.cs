@@ -571,6 +571,11 @@ namespace Player
 						// a field of a class that the object already holds points at it (an alert's window, its owner)
 						field.SetValue(target, Above(parent, ft));
 					}
+					else if (typeof(Component).IsAssignableFrom(ft) && Template(t, field, ft) != null)
+					{
+						// a template that the code copies is a prefab of its own, outside the screen
+						field.SetValue(target, Template(t, field, ft));
+					}
 					else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract)
 					{
 						// filled in before it wakes, as a scene file's objects are
@@ -582,9 +587,10 @@ namespace Player
 						UISprite sprite = component as UISprite;
 						if (sprite != null)
 						{
-							// a sprite in a scene file holds its atlas, and the atlas its material
+							// a sprite in a scene file holds its atlas, and the atlas its material and a sprite
 							sprite.atlas = child.AddComponent<UIAtlas>();
 							sprite.atlas.spriteMaterial = new Material((Shader)null);
+							sprite.atlas.spriteList.Add(new UISpriteData { name = name });
 						}
 						UIScrollView scrollView = component as UIScrollView;
 						if (scrollView != null)

@@ -26,6 +26,10 @@ namespace Player
 			new[] { "GUI/Contents/Common/Info", "GUI_TownB_Info", "labels", "2" },
 			// GUI_TownB_SidePlayerDataInfo.updatePlayerData: "Three medal slots"
 			new[] { "GUI/SideContents/PlayerDataInfo", "GUI_TownB_SidePlayerDataInfo", "m_val.vsMedals", "3" },
+			// GUI_TownB_EditParty.setupPartyInfoPairList: a party view for each of its two edit views
+			new[] { "GUI/Contents/EditParty", "GUI_TownB_EditParty", "_partyEditPropertiesArr", "2" },
+			// GUI_TownB_SortieConfirm: a page toggle for each party (ShareTroopsDB.PARTY_NUM), those past the player's hidden
+			new[] { "GUI/WorldMap/SortieConfirm+5", "GUI_TownB_SortieConfirm", "_pageToggle", "5" },
 		};
 
 		/// <summary>The buttons of the home's menus, which their menus take from a grid or an array (no field names them
@@ -33,14 +37,68 @@ namespace Player
 		/// class that drives it and its production line. The types are those the menu's code switches over; the crystal
 		/// sub-menu holds the plant's level-up (CityMain's tutorial takes getButtons(plantInfo)[0] as a
 		/// HomeBtSubWithTimeProc) and its two production lines (HomeBtSubWithTimeProc.OnEnable tells productGuardian
-		/// apart), the troops sub-menu the barracks' level-up.</summary>
+		/// apart), the troops sub-menu the barracks' level-up, the PvP screen the defense's (no code names the types of
+		/// these two: the barracks' is its training, the defense's its growth).</summary>
 		private static readonly string[][] MenuButtons =
 		{
 			new[] { "GUI/Home/Home", "Gui.HomeSubMenu", "CrystalGrid", "plantInfo", "Gui.HomeCheckPlantLvUp", "NONE", "productGuardian", "Gui.HomeCheckProduct", "GURDIAN", "productWeaponMaterial", "Gui.HomeCheckProduct", "WEAPON_MATERIAL" },
 			new[] { "GUI/Home/Home", "Gui.HomeSubMenu", "TroopsGrid", "training", "Gui.HomeCheckBarrackLvUp", "NONE", "editParty", "", "", "troopsCombine", "", "", "weaponCombine", "", "", "troopsView", "", "", "sell", "", "", "itemView", "", "", "guardianView", "", "" },
 			new[] { "GUI/Home/Home", "Gui.HomeOtherMenu", "grid", "option", "", "", "confirmJewel", "", "", "castleInfo", "", "", "friend", "", "", "copyright", "", "", "credit", "", "", "help", "", "", "terms", "", "", "contact", "", "", "recommend", "", "", "achievement", "", "", "backup", "", "" },
-			new[] { "GUI/PvP/Pvp", "Gui.PvP", "homeBtSubs", "pvpHistory", "", "", "pvpRanking", "", "", "pvpReward", "", "", "editParty", "", "", "defenseEdit", "", "" },
+			new[] { "GUI/PvP/Pvp", "Gui.PvP", "homeBtSubs", "pvpHistory", "", "", "pvpRanking", "", "", "pvpReward", "", "", "editParty", "", "", "defenseEdit", "", "", "grow", "Gui.HomeCheckDefenseLvUp", "NONE" },
 		};
+
+		/// <summary>The templates that the code copies (each a prefab of its own, outside the screen) and the parts it then
+		/// looks up in the copy, by class or by name: the class holding the template's field (a nested one after '+'), the
+		/// field, then each part's name ("" for the template's own object) and class, in order (the first child of a class
+		/// is the one found by that class).</summary>
+		private static readonly string[][] Templates =
+		{
+			new[] { "GUI_TownB_TabInfo", "tabButtonSource", "", "UISprite", "Mark", "UISprite", "LeftAlignLabel", "UILabel", "RightAlignLabel", "UILabel" },
+			new[] { "GUI_TownB_TabInfoSingleLabel", "tabButtonSource", "", "UISprite", "Label", "UILabel" },
+			new[] { "GUI_TownB_PageIndicator", "dotPrefab", "Mark", "UISprite" },
+			new[] { "GUI_TownB_ItemList+SelectSellNum", "_to", "ItemInfoViewS", "GUI_TownB_ItemInfoViewS" },
+			new[] { "GUI_TownB_ItemList+ConfirmSell", "_to", "ItemInfoViewS", "GUI_TownB_ItemInfoViewS" },
+		};
+
+		/// <summary>The template prefab for the holder's field (its builder registered under "holder.field" when first
+		/// asked), or null when the field holds no template.</summary>
+		private static Component Template(Type holder, FieldInfo field, Type type)
+		{
+			foreach (string[] parts in Templates)
+			{
+				if (parts[0] != holder.FullName || parts[1] != field.Name)
+				{
+					continue;
+				}
+				string path = parts[0] + "." + parts[1];
+				if (!StandIn.ResourceBuilders.ContainsKey(path))
+				{
+					StandIn.ResourceBuilders[path] = () =>
+					{
+						GameObject template = new GameObject(field.Name.TrimStart('_'));
+						template.AddComponent(type);
+						for (int i = 2; i + 1 < parts.Length; i += 2)
+						{
+							GameObject go = template;
+							if (parts[i].Length > 0)
+							{
+								go = new GameObject(parts[i]);
+								go.transform.parent = template.transform;
+							}
+							Type partType = holder.Assembly.GetType(parts[i + 1]) ?? typeof(UIWidget).Assembly.GetType(parts[i + 1]);
+							Component part = go.GetComponent(partType) ?? go.AddComponent(partType);
+							if (partType.Assembly == holder.Assembly)
+							{
+								Wire(part, go.transform);
+							}
+						}
+						return template;
+					};
+				}
+				return (Component)Resources.Load(path, type);
+			}
+			return null;
+		}
 
 		private bool m_TownPrefabsFilled;
 
@@ -80,6 +138,26 @@ namespace Player
 			AddMapPoints();
 			AddMenuButtons();
 			AddToHome();
+			AddNavigate();
+		}
+
+		/// <summary>Has the content controller's builder put its navigation bar under it (setupMinPrefab finds it there),
+		/// the controller's back and home buttons being the bar's.</summary>
+		private static void AddNavigate()
+		{
+			const BindingFlags flags = BindingFlags.Instance | BindingFlags.NonPublic;
+			Func<UnityEngine.Object> build = StandIn.ResourceBuilders["GUI/Contents/MainContentsController"];
+			StandIn.ResourceBuilders["GUI/Contents/MainContentsController"] = () =>
+			{
+				GameObject prefab = (GameObject)build();
+				GameObject bar = (GameObject)StandIn.ResourceBuilders["GUI/Contents/Common/Navigate"]();
+				bar.transform.parent = prefab.transform;
+				GUI_TownB_Navigate navigate = bar.GetComponent<GUI_TownB_Navigate>();
+				object buttons = typeof(GUI_TownB_MainContentController).GetField("_buttons", flags).GetValue(prefab.GetComponent<GUI_TownB_MainContentController>());
+				buttons.GetType().GetField("back").SetValue(buttons, navigate.backButton);
+				buttons.GetType().GetField("town").SetValue(buttons, navigate.topMenuButton);
+				return prefab;
+			};
 		}
 
 		/// <summary>The content screens and the side panels, loaded when first shown by the path their class names

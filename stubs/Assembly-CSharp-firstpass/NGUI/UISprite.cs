@@ -14,9 +14,12 @@ public class UISprite : UIWidget
 		set { mMaterial = value; MarkAsChanged(); }
 	}
 
+	// With no sprite name, the atlas's first sprite is taken and named (as NGUI does).
 	public UISpriteData GetAtlasSprite()
 	{
-		return atlas != null ? atlas.GetSprite(mSpriteName) : null;
+		if (atlas == null) return null;
+		if (string.IsNullOrEmpty(mSpriteName) && atlas.spriteList.Count > 0) mSpriteName = atlas.spriteList[0].name;
+		return atlas.GetSprite(mSpriteName);
 	}
 
 	public override void MakePixelPerfect()
