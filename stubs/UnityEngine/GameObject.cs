@@ -7,7 +7,7 @@
 //   as a real prefab would carry it; so does GetComponentInChildren that finds none;
 // - the game's own classes are found only where they were put, so searches for a screen stay exact, except on
 //   the copy (Instantiate, NGUITools.AddChild) of a blank part that holds no game class (a prefab field's blank
-//   object: it held the prefab of the class asked for, a screen too), and where a component of the part or of one above it in the prefab asks: there the game class is added too,
+//   object: it held the prefab of the class asked for, a screen too; a list's row, by GetComponentInChildren too), and where a component of the part or of one above it in the prefab asks: there the game class is added too,
 //   handed first to StandIn.BlankPartWirer (the Player fills its serialized fields), then woken; a game class for
 //   which StandIn.FoundOnlyWherePut answers true (the screens) is never added so elsewhere, and GetComponentInParent looks
 //   above for what is there before it asks so.
@@ -357,6 +357,8 @@ namespace UnityEngine
 			// a blank prefab part answers with a blank engine or plug-in component of its own (see GetComponent)
 			if (InBlankPrefab && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.IsInterface && !m_Destroyed && IsEngineOrPlugin(type))
 				return AddComponent(type, null);
+			// the copy of a blank part answers as GetComponent does (a list's row holds the row class asked for)
+			if (m_BlankCopy) return GetComponent(type);
 			return null;
 		}
 		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }

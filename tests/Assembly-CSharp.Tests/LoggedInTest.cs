@@ -217,9 +217,31 @@ public abstract class BootTest : ServerTest
 	protected static void Tap(GameObject button)
 	{
 		Assert.True(button != null && button.activeInHierarchy, (button != null ? button.name : "the button") + " is not showing");
-		button.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
-		button.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
-		button.SendMessage("OnClick");
+		GameObject touched = Touched(button);
+		Collider[] colliders = touched.GetComponents<Collider>();
+		UICamera.lastHit = new RaycastHit { point = button.transform.position, collider = colliders.Length > 0 ? colliders[0] : null };
+		touched.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+		touched.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+		touched.SendMessage("OnClick");
+	}
+
+	/// <summary>The object that NGUI's camera sends a touch on the part to: the part, or for one that takes no touch
+	/// itself (a list's row: no collider, button, listener or OnClick) the first above it with a collider (the list's cover).</summary>
+	private static GameObject Touched(GameObject part)
+	{
+		if (part.GetComponents<Collider>().Length > 0 || part.GetComponents<UIWidgetContainer>().Length > 0 || part.GetComponents<UIEventListener>().Length > 0
+			|| part.GetComponents<MonoBehaviour>().Any(c => c.GetType().GetMethod("OnClick", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) != null))
+		{
+			return part;
+		}
+		for (Transform t = part.transform.parent; t != null; t = t.parent)
+		{
+			if (t.GetComponents<Collider>().Length > 0)
+			{
+				return t.gameObject;
+			}
+		}
+		return part;
 	}
 
 	protected static void Tap(Component button)
