@@ -1,3 +1,4 @@
+using System;
 using System.Reflection;
 using System.Threading;
 using Gui;
@@ -9,13 +10,19 @@ namespace Town
 	/// <summary>
 	/// The facilities' level-up by taps: the home's crystal plant button, its sub-menu's plant button and the level-up
 	/// window, which shows the rank, gold and time the next level needs; the button counts the level-up down and its
-	/// speed-up ends it for jewels; too little gold is refused by the server, nothing spent.
+	/// speed-up ends it for jewels; too little gold is refused by the server, nothing spent. The troops menu's training
+	/// button levels the barracks; a level-up the server ends is shown on the client.
 	/// </summary>
 	public sealed class FacilityTests : TownTest
 	{
 		private static string TimeLeft(HomeBtSubWithTimeProc button)
 		{
 			return ((UILabel)typeof(HomeBtSubWithTimeProc).GetField("m_TimeLeftLabel", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(button)).text;
+		}
+
+		private static string Level(FactoryLvInfo info)
+		{
+			return ((UILabel)typeof(FactoryLvInfo).GetField("labelLevel", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(info)).text;
 		}
 
 		private FactoryLvInfo OpenPlantLvInfo(Home home, HomeBtSubWithTimeProc plant)
@@ -68,7 +75,7 @@ namespace Town
 			// The window shows the new level. Level 2 to 3 needs 1,000 gold: shown in red; the window checks only the rank, so the level-up is sent and
 			// the server refuses it (140102), which the window shows with its code, nothing spent.
 			info = OpenPlantLvInfo(home, plant);
-			Assert.Equal("レベル:2", ((UILabel)typeof(FactoryLvInfo).GetField("labelLevel", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(info)).text);
+			Assert.Equal("レベル:2", Level(info));
 			Assert.StartsWith("[ff0000]", info.requiredGoldLabel.text);
 			Tap(info.BtLvUp);
 			StepUntilAPersonIsAwaited();
@@ -77,6 +84,40 @@ namespace Town
 			Assert.Contains("140102", ((UILabel)typeof(GUI_TownB_AlertBasic).GetField("_body", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(alert)).text);
 			Assert.Equal(300, me.Gold);
 			Assert.False(me.LvlUpCompTime.ContainsKey("plant"));
+		}
+
+		[Fact(Skip = "the server stand-in's svTime must be in seconds, as the client reads it (stubs/GameServer/Api.Account.cs Basic)")]
+		public void TheBarracksLevelUpTheServerEndsIsShownAndTheTroopsMenuStartsTheNext()
+		{
+			// The player logs in with the barracks' level-up a few seconds from its end.
+			GameServer.PlayerData me = NewPlayer(gold: 5000, rank: 3);
+			long end = DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 8;
+			me.LvlUpCompTime["barracks"] = end;
+			Home home = EnterTown();
+			Tap(home.homeMainUI.baMainButtons.initedButtons[HomeButtonType.troops]);
+			m_Boot.Step(1);
+			HomeBtSubWithTimeProc training = (HomeBtSubWithTimeProc)home.homeSubMenu.getButtons(HomeButtonType.training)[0];
+			Assert.Equal(HomeBtSubWithTimeProc.State.processing, training.state);
+
+			// At its end the town asks the server, which answers the new level.
+			Thread.Sleep((int)(end * 1000 - DateTimeOffset.UtcNow.ToUnixTimeMilliseconds()) + 500);
+			StepUntilAPersonIsAwaited();
+			Assert.Equal(2, me.BarracksLvl);
+			Assert.Equal(2, ShareFactoryDB.Instance.GetBarracksData().level);
+			Assert.Equal(HomeBtSubWithTimeProc.State.none, training.state);
+
+			// The training button's window shows it and starts the level-up to 3 (1,000 gold, two minutes).
+			Tap(training);
+			StepUntilAPersonIsAwaited();
+			FactoryLvInfo info = SingletonBase<GUI_TownB_MainContentController>.Instance.getContents<FactoryLvInfo>();
+			Assert.Equal("レベル:2", Level(info));
+			Assert.Equal("0:00:02:00", info.requiredTimeLabel.text);
+			Tap(info.BtLvUp);
+			StepUntilAPersonIsAwaited();
+			Assert.Equal(4000, me.Gold);
+			Assert.True(me.LvlUpCompTime.ContainsKey("barracks"));
+			Assert.Equal("4,000", home.homeHeaderUI.mGold.text);
+			Assert.Equal(HomeBtSubWithTimeProc.State.processing, training.state);
 		}
 	}
 }
