@@ -81,6 +81,7 @@ namespace Player
 				}).ToArray();
 				// the soldiers of those troops (their unit and model type: the first of each), on either side
 				data.SoldierParameters = new[] { 0, 1 }.Select(player => Soldier(TroopUnit, player)).ToArray();
+				TroopSkills(data);
 				return prefab;
 			};
 			// the soldiers' models (Models/2D/<ModelName>_<element>): no art, a blank object each
@@ -261,6 +262,19 @@ namespace Player
 				UnitType = type, PlayerNumber = player, ModelName = SoldierModel, MaxMoveSpeed = 5f, MoveVelocity = 5f, AttackDuration = 1f,
 				AttackRadius = 2f, ActionCount = 1, DefenseMaxMoveSpeed = 5f, DefenseMoveVelocity = 5f,
 			};
+		}
+
+		/// <summary>The troops' offense skill (one, with no effect), which the party screens show for each troop.</summary>
+		private static void TroopSkills(GameData data)
+		{
+			data.OffenseSkillParameters = new[]
+			{
+				new GameData.OffenseSkillParameter { Info = new OffenseSkillParameterInfomation { SkillNo = 1, name = "Rally" }, EffectParameter = new GameData.OffenseSkillEffectParameter[0] }
+			};
+			foreach (GameData.GeneralParameter general in data.GeneralParameters.Where(g => g.GeneralNo >= FirstTroop && g.GeneralNo < FirstTroop + TroopKinds))
+			{
+				general.OffenseSkillNo = 1;
+			}
 		}
 
 		/// <summary>A general whose gunners show an event jewel's effect in battle (SwipeBattle.EventData).</summary>
