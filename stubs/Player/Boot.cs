@@ -571,10 +571,10 @@ namespace Player
 						// a field of a class that the object already holds points at it (an alert's window, its owner)
 						field.SetValue(target, Above(parent, ft));
 					}
-					else if (typeof(Component).IsAssignableFrom(ft) && Template(t, field, ft) != null)
+					else if (typeof(Component).IsAssignableFrom(ft) && Template(t, field, ft, parent) != null)
 					{
 						// a template that the code copies is a prefab of its own, outside the screen
-						field.SetValue(target, Template(t, field, ft));
+						field.SetValue(target, Template(t, field, ft, parent));
 					}
 					else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract)
 					{
@@ -591,6 +591,12 @@ namespace Player
 							sprite.atlas = child.AddComponent<UIAtlas>();
 							sprite.atlas.spriteMaterial = new Material((Shader)null);
 							sprite.atlas.spriteList.Add(new UISpriteData { name = name });
+						}
+						if (component is UIWidget && Anchored(t, field))
+						{
+							// a widget that the code reads the anchor of holds it
+							((UIWidget)component).dependentAnchor = new GameObject(name + "Anchor");
+							((UIWidget)component).dependentAnchor.transform.parent = child.transform;
 						}
 						UIScrollView scrollView = component as UIScrollView;
 						if (scrollView != null)

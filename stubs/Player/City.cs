@@ -32,6 +32,17 @@ namespace Player
 			new[] { "GUI/WorldMap/SortieConfirm+5", "GUI_TownB_SortieConfirm", "_pageToggle", "5" },
 		};
 
+		/// <summary>The numbers that the town's blank prefabs hold as set in the editor: the prefab's path, the class, the
+		/// field (dots for one in a serialized class of it), its value.</summary>
+		private static readonly string[][] TownValues =
+		{
+			// the birthday's pickers: the years from 1900 to the current one (a negative maximum), the months 1 to 12
+			new[] { "GUI/Contents/ShopList", "GUI_TownB_SelectBirthday", "yearInput._dateSelection.minValue", "1900" },
+			new[] { "GUI/Contents/ShopList", "GUI_TownB_SelectBirthday", "yearInput._dateSelection.maxValue", "-1" },
+			new[] { "GUI/Contents/ShopList", "GUI_TownB_SelectBirthday", "monthInput._dateSelection.minValue", "1" },
+			new[] { "GUI/Contents/ShopList", "GUI_TownB_SelectBirthday", "monthInput._dateSelection.maxValue", "12" },
+		};
+
 		/// <summary>The buttons of the home's menus, which their menus take from a grid or an array (no field names them
 		/// one by one): the prefab's path, the class holding the grid or array, its field, then each button's type, the
 		/// class that drives it and its production line. The types are those the menu's code switches over; the crystal
@@ -48,8 +59,8 @@ namespace Player
 		};
 
 		/// <summary>The templates that the code copies (each a prefab of its own, outside the screen) and the parts it then
-		/// looks up in the copy, by class or by name: the class holding the template's field (a nested one after '+'), the
-		/// field, then each part's name ("" for the template's own object) and class, in order (the first child of a class
+		/// looks up in the copy, by class or by name: the class holding the template's field (a nested one after '+'; after
+		/// a class and '/', one standing under that class), the field, then each part's name ("" for the template's own object) and class, in order (the first child of a class
 		/// is the one found by that class).</summary>
 		private static readonly string[][] Templates =
 		{
@@ -58,15 +69,38 @@ namespace Player
 			new[] { "GUI_TownB_PageIndicator", "dotPrefab", "Mark", "UISprite" },
 			new[] { "GUI_TownB_ItemList+SelectSellNum", "_to", "ItemInfoViewS", "GUI_TownB_ItemInfoViewS" },
 			new[] { "GUI_TownB_ItemList+ConfirmSell", "_to", "ItemInfoViewS", "GUI_TownB_ItemInfoViewS" },
+			// the date picker's rows: a label and the check mark it shows on the selected one
+			new[] { "GUI_TownB_SelectDate/kgRingScrollView", "template", "", "UILabel", "Check", "UISprite" },
 		};
+
+		/// <summary>The widgets whose anchor (UIWidget.dependentAnchor) the code reads: the class, then its field.</summary>
+		private static readonly string[,] AnchoredWidgets =
+		{
+			{ "GUI_TownB_ShopItemData", "mLabelUpperLeft2" },
+			{ "GUI_TownB_ShopItemData", "mSpriteLowerRightPrice" },
+		};
+
+		private static bool Anchored(Type holder, FieldInfo field)
+		{
+			for (int i = 0; i < AnchoredWidgets.GetLength(0); i++)
+			{
+				if (AnchoredWidgets[i, 0] == holder.FullName && AnchoredWidgets[i, 1] == field.Name)
+				{
+					return true;
+				}
+			}
+			return false;
+		}
 
 		/// <summary>The template prefab for the holder's field (its builder registered under "holder.field" when first
 		/// asked), or null when the field holds no template.</summary>
-		private static Component Template(Type holder, FieldInfo field, Type type)
+		private static Component Template(Type holder, FieldInfo field, Type type, Transform parent)
 		{
 			foreach (string[] parts in Templates)
 			{
-				if (parts[0] != holder.FullName || parts[1] != field.Name)
+				string[] within = parts[0].Split('/');
+				if (within[within.Length - 1] != holder.FullName || parts[1] != field.Name
+					|| (within.Length > 1 && Above(parent, holder.Assembly.GetType(within[0])) == null))
 				{
 					continue;
 				}
@@ -76,7 +110,6 @@ namespace Player
 					StandIn.ResourceBuilders[path] = () =>
 					{
 						GameObject template = new GameObject(field.Name.TrimStart('_'));
-						template.AddComponent(type);
 						for (int i = 2; i + 1 < parts.Length; i += 2)
 						{
 							GameObject go = template;
@@ -91,6 +124,10 @@ namespace Player
 							{
 								Wire(part, go.transform);
 							}
+						}
+						if (template.GetComponent(type) == null)
+						{
+							template.AddComponent(type);
 						}
 						return template;
 					};
@@ -134,6 +171,10 @@ namespace Player
 			{
 				int count = int.Parse(array[3]);
 				FillArray(array[0], m_Game.GetType(array[1]), array[2].Split('.'), () => count);
+			}
+			foreach (string[] value in TownValues)
+			{
+				SetValue(value[0], m_Game.GetType(value[1]), value[2].Split('.'), int.Parse(value[3]));
 			}
 			AddMapPoints();
 			AddMenuButtons();
@@ -263,6 +304,24 @@ namespace Player
 			{
 				GameObject prefab = (GameObject)home();
 				prefab.AddComponent<GUI_TownB_GachaBannerPool>();
+				return prefab;
+			};
+		}
+
+		/// <summary>Has the prefab's builder set the number.</summary>
+		private static void SetValue(string path, Type holder, string[] field, int value)
+		{
+			const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+			Func<UnityEngine.Object> build = StandIn.ResourceBuilders[path];
+			StandIn.ResourceBuilders[path] = () =>
+			{
+				GameObject prefab = (GameObject)build();
+				object target = prefab.GetComponentInChildren(holder, true);
+				for (int i = 0; i < field.Length - 1; i++)
+				{
+					target = target.GetType().GetField(field[i], flags).GetValue(target);
+				}
+				target.GetType().GetField(field[field.Length - 1], flags).SetValue(target, value);
 				return prefab;
 			};
 		}

@@ -226,7 +226,8 @@ public abstract class BootTest : ServerTest
 	}
 
 	/// <summary>The object that NGUI's camera sends a touch on the part to: the part, or for one that takes no touch
-	/// itself (a list's row: no collider, button, listener or OnClick) the first above it with a collider (the list's cover).</summary>
+	/// itself (a list's row: no collider, button, listener or OnClick) the first above it with a collider or a listener
+	/// (which NGUI reaches only through its collider: the list's cover).</summary>
 	private static GameObject Touched(GameObject part)
 	{
 		if (part.GetComponents<Collider>().Length > 0 || part.GetComponents<UIWidgetContainer>().Length > 0 || part.GetComponents<UIEventListener>().Length > 0
@@ -236,7 +237,7 @@ public abstract class BootTest : ServerTest
 		}
 		for (Transform t = part.transform.parent; t != null; t = t.parent)
 		{
-			if (t.GetComponents<Collider>().Length > 0)
+			if (t.GetComponents<Collider>().Length > 0 || t.GetComponents<UIEventListener>().Length > 0)
 			{
 				return t.gameObject;
 			}
