@@ -336,7 +336,7 @@ public partial class GameDataHolder
 		}
 		// The default party has to be built before GetTroopsDataInParty reads party 0.
 		SetDefaultTroopsParty(true);
-		mSelectedHelper = GetToturialHelper();
+		_ChangedHelperTroopsData = GetToturialHelper();
 
 		var troopsList = new List<Share.TroopsData>();
 

@@ -497,18 +497,18 @@ public partial class GameDataHolder
     /// </summary>
     public HelperTroopsData GetSelectedHelper()
     {
-        if(mSelectedHelper == null)
+        if(_ChangedHelperTroopsData == null)
         {
             HelperTroopsData[] helpers = CommonData_Troops.Helpers;
             // When no current helpers are stored, ten are requested; the first entry is cached and
-            // reused until mSelectedHelper is cleared.
+            // reused until _ChangedHelperTroopsData is cleared.
             if (helpers == null) helpers = CommonData_Troops.GetAnyHelpers(10);
             if (helpers != null && helpers.Length > 0)
             {
-                mSelectedHelper = helpers[0];
+                _ChangedHelperTroopsData = helpers[0];
             }
         }
-        return mSelectedHelper;
+        return _ChangedHelperTroopsData;
     }
 
     public void UpdateSelectedHelperLasetHelpTime()

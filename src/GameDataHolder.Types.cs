@@ -33,11 +33,10 @@ public partial class GameDataHolder
 	/// <summary>The selected quest as the battle requests name it (TelretiaOnlineProc.16.cs).</summary>
 	public int QuestIndex { get { return quest; } }
 
-	/// <summary>The quest ids the server listed, the stages to open in the next pass, the helper picked for
-	/// the sortie, and the PvP shield that a preset defense sets for a debug battle.</summary>
+	/// <summary>The quest ids the server listed, the stages to open in the next pass and the PvP shield
+	/// that a preset defense sets for a debug battle.</summary>
 	List<int> serverQuestList;
 	List<int> openStageNos = new List<int>();
-	HelperTroopsData mSelectedHelper;
 	/// <summary>The troop numbers of the first party (GameDataHolder.2.cs fills it on first read).</summary>
 	int[] ࠓ;
 
@@ -153,7 +152,7 @@ public partial class GameDataHolder
 	public int DefenseHelperNum;
 	/// <summary>The player's icon in the battle (nothing sets one: 0, the default).</summary>
 	public int iconID;
-	public HelperTroopsData arenaMemberHelper { get { return mSelectedHelper; } }
+	public HelperTroopsData arenaMemberHelper { get { return _ChangedHelperTroopsData; } }
 	public bool IsAutoRestart;
 	public bool IsForcibleToWin;
 	public Queue<Action> mQueue = new Queue<Action>();
