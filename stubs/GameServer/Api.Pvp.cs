@@ -301,7 +301,7 @@ namespace GameServer
 		}
 
 		/// <summary>The ranking's overview, as TelretiaOnlineProc.Proc_GetPvpRankingInfo reads SELDANOR.PvPRanking: the
-		/// season runs (result_ 0, PVP_EXEC_STATE.NORMAL) until World.PvpEndDate, one ranking type (rankingGid_ 1, by
+		/// season's ranking runs (result_ 1, PVP_EXEC_STATE.RANKING) until World.PvpEndDate, one ranking type (rankingGid_ 1, by
 		/// ranking points) with one filter, the top (rankType_ 2, RANKING_FETCH_TYPE.RANK_TOP).</summary>
 		[Api("getPvpRanking")]
 		private Dictionary<string, object> GetPvpRanking(Call c)
@@ -318,7 +318,7 @@ namespace GameServer
 			};
 			return new Dictionary<string, object>
 			{
-				{ "result_", 0 }, { "pvpCtrlGid_", World.PvpRankingId }, { "selectRankGid_", 1 }, { "status_", 0 }, { "pvpEndDatetime_", World.PvpEndDate },
+				{ "result_", 1 }, { "pvpCtrlGid_", World.PvpRankingId }, { "selectRankGid_", 1 }, { "status_", 0 }, { "pvpEndDatetime_", World.PvpEndDate },
 				{ "rankingCacheExpireDatetime_", Now() + 60 }, { "pointRewardEndDatetime_", World.PvpEndDate.ToString() }, { "entryItemGid_", 0 }, { "entryItemNum_", "0" },
 				{ "pointRewardList_num", 0 }, { "pointRewardList", new List<object>() }, { "rankingTypeList_num", types.Count }, { "rankingTypeList", types }
 			};

@@ -7,7 +7,8 @@ namespace Battle
 	/// <summary>
 	/// What a battle is fought with or against, as the quest, PvP and raid calls of TelretiaOnlineProc take it from the
 	/// game-server stand-in over WebAPI: the helper list's helpers, the PvP opponents and the PvP history each show the
-	/// other player's name, level and leader troop as the server holds them; the raid boss is a raid in progress,
+	/// other player's name, level and leader troop as the server holds them, and while the season runs the ranking lists
+	/// the players by their points with the player's own row; the raid boss is a raid in progress,
 	/// fought with the party the confirm's page shows.
 	/// </summary>
 	public sealed class BattleAnswerTests : LoggedInTest
@@ -82,6 +83,28 @@ namespace Battle
 			Assert.Equal(rival.PublicUserId, fought.AttackUserId);
 			Assert.Equal(9, fought.AttackMemberLevel);
 			Assert.Equal(1, fought.Rank);
+		}
+
+		[Fact]
+		public void WhileTheSeasonRunsTheRankingListsThePlayersWithTheOwnRow()
+		{
+			GameServer.PlayerData rival = Other("Rival", 9);
+			rival.PvpWin = 2;
+			rival.PvpPoint = 60;
+			m_Me.PvpWin = 1;
+			m_Me.PvpPoint = 30;
+
+			PvpRankingInformation info = null;
+			PvpRankingData[] list = null;
+			int mine = -1;
+			Run(TelretiaOnlineProc.Proc_GetPvpRankingInfo((i, l, own, pvpCode, code) => { info = i; list = l; mine = own; }));
+			Assert.Equal(PVP_EXEC_STATE.RANKING, info.TelretiaPvpExecState);
+			Assert.Equal(2, list.Length);
+			Assert.Equal(new[] { "Rival", m_Me.UserName }, new[] { list[0].name, list[1].name });
+			Assert.Equal(new[] { 1, 2 }, new[] { list[0].ranking, list[1].ranking });
+			Assert.Equal(9, list[0].level);
+			Assert.Equal(1, mine);
+			Assert.True(list[1].IsOwn);
 		}
 
 		[Fact]
