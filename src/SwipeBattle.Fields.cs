@@ -130,7 +130,7 @@ public partial class SwipeBattle : MonoBehaviour
 	public int FrameTime;
 	public int BattleScore;
 	public int DefeatCharacterID;
-	public System.Collections.Generic.List<SwipeBossBase> FallDownObjectList;
+	public System.Collections.Generic.List<SwipeBossBase> FallDownObjectList { get { return m_BossList; } set { m_BossList = value; } }
 	public int CheckGroundLayer;
 	public int CheckGUILayer;
 	public int CheckForbiddenLayer;

@@ -38,7 +38,7 @@ namespace GameServer
 		}
 
 		/// <summary>The three walls a defender holds: those setDefenseParty set, else its main party, then its other
-		/// parties, empty when it has no more.</summary>
+		/// parties, the main party again when it has no more (the battle reads every wall as troops or a guardian).</summary>
 		private static List<DefenseWall> DefenseWalls(PlayerData p)
 		{
 			if (p.DefenseWalls.Exists(w => w.Type != 0))
@@ -55,7 +55,7 @@ namespace GameServer
 			}
 			while (walls.Count < 3)
 			{
-				walls.Add(new DefenseWall());
+				walls.Add(new DefenseWall { Type = 2, Idx = walls[0].Idx });
 			}
 			return walls;
 		}

@@ -200,12 +200,12 @@ namespace Player
 			}));
 		}
 
-		/// <summary>The PvP stage's file (StageData/Stage_PvP, battle type 0: no gates of its own): three waves, one
-		/// before each of the defender's walls, that start with the battle; the defender's troops are placed on them
+		/// <summary>The PvP stage's file (StageData/Stage_PvP, battle type 1, an invasion: its three gates are the defender's
+		/// walls): three waves, one before each wall, that start with the battle; the defender's troops are placed on them
 		/// by the battle (SwipeBattle.PvpDefenseSetting).</summary>
 		private static void RegisterVersusStage()
 		{
-			var lines = new System.Collections.Generic.List<string> { "0", "0", "180", "3", "0" };
+			var lines = new System.Collections.Generic.List<string> { "0", "1", "180", "3", "0" };
 			for (int wall = 1; wall <= 3; wall++)
 			{
 				lines.AddRange(new[] { wall.ToString(), "1", "1", ((int)WaveManager.START_CONDITION.BATTLE_START).ToString(), "0", ((int)WaveManager.END_CONDITION.ALL_ENEMY_DESTRUCTION).ToString(), "0", "0" });
