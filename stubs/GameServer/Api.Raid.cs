@@ -4,6 +4,7 @@
 // player: each battle's damage takes its HP down, a boss at 0 HP is defeated and gives its fighters a reward.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace GameServer
 {
@@ -200,11 +201,16 @@ namespace GameServer
 			};
 		}
 
-		/// <summary>The players who hit the boss, most damage first (SELDANOR.RaidRankingResult).</summary>
+		/// <summary>The players who hit the boss, most damage first (SELDANOR.RaidRankingResult), as
+		/// TelretiaOnlineProc.getRaidRanking hands the keys on: each row's nickname the level, mostDamageScore the name,
+		/// bonusScore the damage, damageValue the leader troop, damageValueRate 1 the player's own; score the raid,
+		/// maxScore the boss, bonusScore its level, totalDamage its name, isEnd the player's rank, myDamageScore his name,
+		/// myRank how many are ranked, nextRankPage his damage.</summary>
 		[Api("getBossRanking")]
 		private Dictionary<string, object> GetBossRanking(Call c)
 		{
 			PlayerData p = c.NeedPlayer();
+			RaidMaster b = World.RaidBoss;
 			List<PlayerData> fighters = new List<PlayerData>();
 			foreach (PlayerData other in World.PlayersById.Values)
 			{
@@ -219,17 +225,17 @@ namespace GameServer
 			{
 				list.Add(new Dictionary<string, object>
 				{
-					{ "currentRank", i + 1 }, { "uid", fighters[i].PublicUserId }, { "nickname", fighters[i].PublicUserId },
-					{ "mostDamageScore", fighters[i].RaidDamage.ToString() }, { "bonusScore", 0 }, { "damageValue", fighters[i].RaidDamage },
-					{ "damageValueRate", World.RaidDamageTotal > 0 ? (double)fighters[i].RaidDamage / World.RaidDamageTotal : 0.0 }
+					{ "currentRank", i + 1 }, { "uid", fighters[i].PublicUserId }, { "nickname", fighters[i].Rank },
+					{ "mostDamageScore", fighters[i].UserName }, { "bonusScore", fighters[i].RaidDamage },
+					{ "damageValue", MainParty(fighters[i]).Select(t => t.TroopsNo).FirstOrDefault() }, { "damageValueRate", fighters[i] == p ? 1 : 0 }
 				});
 			}
 			return new Dictionary<string, object>
 			{
 				{ "rankFilterListNum", 0 }, { "rankFilterList", new List<object>() }, { "rankingListNum", list.Count }, { "rankingList", list },
-				{ "myRank", p.RaidDamage > 0 ? RaidRank(p) : 0 }, { "status", 1 }, { "raidMode", RaidModeBoss }, { "score", p.RaidDamage },
-				{ "maxScore", p.RaidDamage }, { "bonusScore", 0 }, { "createdAt", 0 }, { "expiredAt", 0 },
-				{ "totalDamage", World.RaidDamageTotal.ToString() }, { "isEnd", 1 }, { "myDamageScore", p.RaidDamage.ToString() }, { "nextRankPage", 0 }
+				{ "status", 1 }, { "raidMode", RaidModeBoss }, { "score", b.BossEventId }, { "maxScore", b.UBossId }, { "bonusScore", b.BossEventId },
+				{ "createdAt", b.OpenDate }, { "expiredAt", b.ExpiredDate }, { "totalDamage", b.Name }, { "isEnd", p.RaidDamage > 0 ? RaidRank(p) : 0 },
+				{ "myDamageScore", p.UserName }, { "myRank", fighters.Count }, { "nextRankPage", p.RaidDamage }
 			};
 		}
 	}

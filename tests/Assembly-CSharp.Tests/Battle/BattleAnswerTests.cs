@@ -9,7 +9,7 @@ namespace Battle
 	/// game-server stand-in over WebAPI: the helper list's helpers, the PvP opponents and the PvP history each show the
 	/// other player's name, level and leader troop as the server holds them, and while the season runs the ranking lists
 	/// the players by their points with the player's own row; the raid boss is a raid in progress,
-	/// fought with the party the confirm's page shows.
+	/// fought with the party the confirm's page shows; his defeat gives its reward and the ranking names the player.
 	/// </summary>
 	public sealed class BattleAnswerTests : LoggedInTest
 	{
@@ -108,7 +108,7 @@ namespace Battle
 		}
 
 		[Fact]
-		public void TheRaidBossIsARaidInProgressFoughtWithThePartyOfTheConfirmsPage()
+		public void TheRaidBossIsARaidInProgressFoughtWithThePartyOfTheConfirmsPageWhoseDefeatIsRewardedAndRanked()
 		{
 			// The battle start clears GameDataHolder's drop list: its data prefabs, with one troop kind.
 			if (!GameDataHolder.IsInstanced())
@@ -133,6 +133,23 @@ namespace Battle
 			Run(TelretiaOnlineProc.Raid_StartBattle(info.Level, info.BossGuardianNo, 1, (i, raid, code) => started = raid, null));
 			Assert.Equal(SERVER_RAID_CODE.OK, started);
 			Assert.Equal(2, m_Me.Raid.PartyNo);
+
+			// the battle ends with a blow that defeats the boss: his reward, then the ranking with his row
+			long hp = m_Server.World.RaidBoss.MaxHp;
+			SERVER_RAID_CODE ended = SERVER_RAID_CODE.START_NOT_FOUND;
+			Run(TelretiaOnlineProc.Raid_EndBattle(new SwipeBattle.BattleEndParam { MaxDamage = hp }, (r, raid, code) => ended = raid));
+			Assert.Equal(SERVER_RAID_CODE.OK, ended);
+			int gold = m_Me.Gold;
+			SERVER_RAID_CODE rewarded = SERVER_RAID_CODE.START_NOT_FOUND;
+			Run(TelretiaOnlineProc.Raid_GetRewardInfo(0, 0, (r, raid, code) => rewarded = raid));
+			Assert.Equal(SERVER_RAID_CODE.OK, rewarded);
+			Assert.Equal(gold + m_Server.World.RaidBoss.RewardGold, m_Me.Gold);
+			RaidRankingData ranking = null;
+			Run(TelretiaOnlineProc.Raid_GetRankingInfo(new RaidGetRankingPostData { RaidNo = info.Level, BossNo = info.BossGuardianNo }, (r, raid, code) => ranking = r));
+			Assert.Equal(1, ranking.MyRank);
+			Assert.Equal(m_Me.UserName, ranking.MyName);
+			Assert.Equal(m_Server.World.RaidBoss.Name, ranking.BossName);
+			Assert.Equal(hp, ranking.MyScore);
 		}
 	}
 }
