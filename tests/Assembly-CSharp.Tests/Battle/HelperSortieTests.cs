@@ -6,8 +6,9 @@ using Xunit;
 namespace Battle
 {
 	/// <summary>
-	/// The helper picked in the town goes with the sortie: the sortie confirm's start (CityMain) hands the helper the
-	/// helper select put on the home to GameDataHolder, and the battle start sends that one to the server.
+	/// The helper picked in the town goes with the sortie: the world map's quest and stage taps open the helper select,
+	/// the sortie confirm's start (CityMain) hands the helper picked there to GameDataHolder, and the battle start sends
+	/// that one to the server.
 	/// </summary>
 	public sealed class HelperSortieTests : Town.TownTest
 	{
@@ -24,17 +25,20 @@ namespace Battle
 				me.Friends.Add(h.PublicUserId);
 			}
 			Home home = EnterTown();
-			HelperTroopsData[] helpers = null;
-			SingletonMonoBehaviour<TelretiaStayProc>.Instance.StartCoroutine(TelretiaOnlineProc.GetHelpers((list, code) => helpers = list));
-			m_Boot.Step(Player.Boot.DefaultFrames, () => helpers != null);
-			Assert.Equal(2, helpers.Length);
 
-			// What the world map's first stage and the helper select's second row set on the home (the world map's blank
-			// prefab has no map points), then the sortie confirm's start and the stage story's skip.
-			home.challengeQuestType = QUEST_TYPE.NORMAL;
-			home.categoryIndex = 0;
-			home.selectedIndex = 0;
-			home.helperTroopsData = helpers[1];
+			// the home's quest button, the first quest on the world map, its first stage: the helper select lists both
+			Tap(home.homeMainUI.baMainButtons.initedButtons[HomeButtonType.quest]);
+			StepUntilAPersonIsAwaited();
+			Tap(Shown<GUI_TownB_QuestButton>(q => q.questData != null));
+			StepUntilAPersonIsAwaited();
+			Tap(Shown<GUI_TownB_StageButton>(b => b.stageIndex == 0));
+			StepUntilAPersonIsAwaited();
+			GUI_TownB_HelperInfo second = Shown<GUI_TownB_HelperInfo>(h => h.HumanNumber == 1);
+			GUI_TownB_HelperInfo first = Shown<GUI_TownB_HelperInfo>(h => h.HumanNumber == 0);
+
+			// What the second row's select sets on the home (its select button reaches no handler in the blank prefab,
+			// and the sortie confirm it opens has no page toggles), then the confirm's start and the stage story's skip.
+			home.helperTroopsData = second.userData;
 			SingletonBase<GUI_TownB_Proxy>.Instance.notifyQuestStart();
 			StepUntilAPersonIsAwaited();
 			GUI_Novel_Properties novel = SingletonMonoBehaviour<GUI_Novel_Properties>.Instance;
@@ -42,7 +46,13 @@ namespace Battle
 			m_Boot.Step(Player.Boot.DefaultFrames, () => me.Battle != null);
 
 			Assert.NotNull(me.Battle);
-			Assert.Equal(helpers[1].HelperIndex, me.Battle.HelperPublicUserId);
+			Assert.Equal(second.userData.HelperIndex, me.Battle.HelperPublicUserId);
+			Assert.NotEqual(first.userData.HelperIndex, me.Battle.HelperPublicUserId);
+		}
+
+		private static T Shown<T>(System.Func<T, bool> which) where T : UnityEngine.Component
+		{
+			return System.Linq.Enumerable.FirstOrDefault(UnityEngine.Object.FindObjectsOfType<T>(), c => c.gameObject.activeInHierarchy && which(c));
 		}
 	}
 }
