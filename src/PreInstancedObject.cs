@@ -7,4 +7,10 @@ public struct PreInstancedObject
 {
 	public bool isUsed;
 	public GameObject obj;
+
+	/// <summary>A made team's object enters the pool unused.</summary>
+	public static implicit operator PreInstancedObject(GameObject go)
+	{
+		return new PreInstancedObject { obj = go };
+	}
 }

@@ -427,8 +427,8 @@ public partial class SwipeBattle : MonoBehaviour
 		public int playerNo;		// プレイヤー番号.
 		public int useCount;		// 使った数.
 		public bool bUse { get { return count > 0; } }		// 使われるか(作る数があるか).
-		public List<GameObject> preTroopList = new List<GameObject>();		// 作った物.
-		public List<PreInstancedObject> objectList = new List<PreInstancedObject>();		// 再利用できる部隊(使用中の印つき).
+		public List<PreInstancedObject> objectList = new List<PreInstancedObject>();		// 作った部隊(使用中の印つき).
+		public List<PreInstancedObject> preTroopList { get { return objectList; } }
 	}
 
 	/// <summary>強化武器の属性ごとの補正: 攻撃力の加算と倍率、被ダメージの軽減の加算と倍率.</summary>

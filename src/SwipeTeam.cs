@@ -118,6 +118,7 @@ public abstract class SwipeTeam : SwipeCharBase {
 	public WeaponEffectData.WEParam WeaponEffParam;		// 武器のエフェクト(武将から写す、無ければnull).
 	private List<AttackEffect> attackEffectDataList = new List<AttackEffect>();
 	private int memberCount = 1;
+	private Transform member;
 	private bool isMemberEnabled = true;
 	private bool isCharge;
 	private float knockBackTime;
@@ -131,7 +132,9 @@ public abstract class SwipeTeam : SwipeCharBase {
 	/// <summary>弾の命中までの時間.</summary>
 	public float hitTime { get { return hitTimeValue; } set { hitTimeValue = value; BulletFlightTime = value; } }
 	public Share.UNIT_TYPE unitType { get { return UnitType; } set { UnitType = value; } }
-	public Transform transform_ { get { return transform; } }
+	/// <summary>兵士(チームのオブジェクトの下のモデル、SetMemberCountで入る). チーム自身はtransform_.</summary>
+	public new Transform transform { get { return member; } }
+	public Transform transform_ { get { return base.transform; } }
 
 	protected override void ChildAwake() {
 		base.ChildAwake();
@@ -497,6 +500,7 @@ public abstract class SwipeTeam : SwipeCharBase {
 	/// <summary>兵士数の設定.</summary>
 	public void SetMemberCount(int count) {
 		memberCount = Mathf.Max(count, 0);
+		member = base.transform.GetChild(0);
 	}
 
 	/// <summary>兵士の位置の設定.</summary>

@@ -27,9 +27,8 @@ namespace Player
 		public const int Guardian = 1;
 		public const string SoldierModel = "Soldier";
 
-		/// <summary>The troops are gunners: the battle's pre-made troops of the kinds KNIGHT to BOMBER stop the battle's
-		/// start (SwipeBattle.CreatePreInstancedGenerals reads the new copy's parent, which it has none of yet).</summary>
-		public const UNIT_TYPE TroopUnit = UNIT_TYPE.GUNNER;
+		/// <summary>The troops are knights (the battle makes its pooled teams of the kinds KNIGHT to BOMBER).</summary>
+		public const UNIT_TYPE TroopUnit = UNIT_TYPE.KNIGHT;
 		public const int Quests = 3;
 		public const int StagesPerQuest = 3;
 
@@ -165,8 +164,8 @@ namespace Player
 			Letters();
 		}
 
-		/// <summary>The first battle's own entries: each troop kind's sortie gauge, the first quests' clear bonus (the
-		/// first troop kind).</summary>
+		/// <summary>The first battle's own entries: each troop kind's sortie gauge, the teams the battle makes of each
+		/// soldier kind before it starts, the gunners of the event jewels' effect (SwipeBattle.EventData), the first quests' clear bonus (the first troop kind).</summary>
 		private static void FirstBattle()
 		{
 			Func<UnityEngine.Object> troops = StandIn.ResourceBuilders["GameData/GameDataPrefab"];
@@ -176,6 +175,12 @@ namespace Player
 				foreach (GameData.GeneralParameter general in ((GameObject)prefab).GetComponent<GameData>().GeneralParameters.Where(g => g.GeneralNo >= FirstTroop && g.GeneralNo < FirstTroop + TroopKinds))
 				{
 					general.SortieGauge = 10;
+				}
+				GameData data = ((GameObject)prefab).GetComponent<GameData>();
+				data.SoldierParameters = data.SoldierParameters.Concat(new[] { Soldier(UNIT_TYPE.GUNNER, 0) }).ToArray();
+				foreach (GameData.SoldierParameter soldier in data.SoldierParameters)
+				{
+					soldier.PreInstanceTeamCount = 3;
 				}
 				return prefab;
 			};

@@ -32,7 +32,7 @@ namespace Battle
 			team.PlayerNumber = player;
 			team.UnitRadius = 1f;
 			team.InitVitality(100f);
-			team.transform.position = new Vector3(0f, 0f, z);
+			team.transform_.position = new Vector3(0f, 0f, z);
 			battle.AddUnit(team);
 			return team;
 		}

@@ -24,7 +24,7 @@ namespace Battle
 
 			// Pulled out of reach in mid-cycle, the knight walks back and strikes again as soon
 			// as the cycle is over.
-			knight.transform.position = new Vector3(0f, 0f, 3f);
+			knight.transform_.position = new Vector3(0f, 0f, 3f);
 			StandIn.Frames(60);
 			Assert.Equal(80f, enemy.GetVitality());
 		}

@@ -45,8 +45,8 @@ namespace Battle
 			new AttackEffectBlow(0.5f, 10f).Check(own);
 			StandIn.Frames(40);
 
-			Assert.True(enemy.transform.position.z < -1f);
-			Assert.True(own.transform.position.z > 1f);
+			Assert.True(enemy.transform_.position.z < -1f);
+			Assert.True(own.transform_.position.z > 1f);
 			Assert.Equal(0f, enemy.GetBlowEffectTime());
 		}
 

@@ -174,7 +174,7 @@ namespace Battle
 			near.PlayerNumber = 0;
 			far.PlayerNumber = 0;
 			own.PlayerNumber = 1;
-			far.transform.position = new Vector3(0f, 0f, 30f);
+			far.transform_.position = new Vector3(0f, 0f, 30f);
 			foreach (SwipeTeam team in new[] { near, far, own })
 			{
 				team.InitVitality(100f);
