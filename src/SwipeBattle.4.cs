@@ -348,7 +348,7 @@ public partial class SwipeBattle : MonoBehaviour
 			{
 				aliveAllyUnitCount--;
 			}
-			List<PreInstancedObject> preInstanedObjectList = TroopsPool.Single.getPreObjList(swipeTeam.originalId, swipeTeam.PlayerNumber);
+			List<PreInstancedObject> preInstanedObjectList = GetPreInstanedObjectList(swipeTeam.originalId, swipeTeam.PlayerNumber);
 			if (preInstanedObjectList != null)
 			{
 				for (int i = 0; i < preInstanedObjectList.Count; i++)

@@ -285,7 +285,7 @@ public partial class SwipeBattle : MonoBehaviour
 	/// <summary>開放したステージ.</summary>
 	public List<int> m_OpenList = new List<int>();
 	/// <summary>PvPの敵の部隊ごとのユニット.</summary>
-	public List<UnitBase>[] mEnemyTroops = new List<UnitBase>[DEFENSE_MAX_NUM];
+	public List<UnitBase>[] mEnemyTroops = Array.ConvertAll(new int[DEFENSE_MAX_NUM], i => new List<UnitBase>());
 	/// <summary>コスト(コンティニュー用の控えつき).</summary>
 	public double cost;
 	public double backupCost;

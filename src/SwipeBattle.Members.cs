@@ -69,7 +69,7 @@ public partial class SwipeBattle : MonoBehaviour
 		public float UsePopulation;		// 消費人口.
 		public float BasePopulation;		// 基本人口.
 		public float SortieGauge;		// 出撃ゲージ.
-		public float MaxStamina;
+		public float MaxStamina { get { return maxhp; } set { maxhp = value; } }		// 体力(maxhp).
 		public float StaminaRecoverPlusValue;
 		public float BossDamageRatio;		// ボスへのダメージ倍率.
 		public float CoolTime;		// 再出撃までの時間.

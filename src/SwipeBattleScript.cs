@@ -1657,6 +1657,12 @@ public partial class SwipeBattle : MonoBehaviour
         return null;
     }
 
+    private List<PreInstancedObject> GetPreInstanedObjectList(int generalNo, int playerNo)
+    {
+        PreInstancedObjectList found = preInstancedObjectList.Find(l => (l.param.GeneralNo == generalNo && l.playerNo == playerNo));
+        return found != null ? found.objectList : null;
+    }
+
     // 戦闘シーケンスが終了した時に勝敗を状態遷移する
     public void BattleEndCheck()
     {

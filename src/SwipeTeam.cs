@@ -90,7 +90,7 @@ public abstract class SwipeTeam : SwipeCharBase {
 	public int GeneralLevel;		// 武将レベル.
 	public int SoldierCount = 1;		// 兵士数.
 	public int spawnNum;		// スポーン番号.
-	public int originalId;		// 事前生成の元ID.
+	public int originalId { get { return generalParam != null ? generalParam.GeneralNo : 0; } }		// 事前生成の元ID(武将番号).
 	public bool isBoss;		// ボスとして出ているか.
 	public bool hasMiner;		// 工兵を持つか.
 	public bool isAmbushUnit;		// 伏兵か.

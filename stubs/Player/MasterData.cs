@@ -165,7 +165,7 @@ namespace Player
 		}
 
 		/// <summary>The first battle's own entries: each troop kind's sortie gauge, the teams the battle makes of each
-		/// soldier kind before it starts, the gunners of the event jewels' effect (SwipeBattle.EventData), the first quests' clear bonus (the first troop kind).</summary>
+		/// soldier kind before it starts and the attacks a soldier makes before it is spent, the gunners of the event jewels' effect (SwipeBattle.EventData), the first quests' clear bonus (the first troop kind).</summary>
 		private static void FirstBattle()
 		{
 			Func<UnityEngine.Object> troops = StandIn.ResourceBuilders["GameData/GameDataPrefab"];
@@ -181,6 +181,7 @@ namespace Player
 				foreach (GameData.SoldierParameter soldier in data.SoldierParameters)
 				{
 					soldier.PreInstanceTeamCount = 3;
+					soldier.ActionCount = 10;
 				}
 				return prefab;
 			};
