@@ -155,6 +155,13 @@ public sealed class StartTests : BootTest
 		Assert.Equal(30f, battle.nSortie);
 		Assert.Equal(300, battle.human);
 		Assert.Equal(270.0, battle.nPopulation, 3);
+
+		// The stage's wave sends its soldier at the start: one of the teams the battle made ahead (its pool), the
+		// soldier (the team's member) under the team's own object.
+		SwipeTeam enemy = Assert.IsAssignableFrom<SwipeTeam>(Assert.Single(battle.GetUnitList(u => u.PlayerNumber == 1 && u.IsSoldier())));
+		Assert.Equal("Managers", enemy.transform_.parent.parent.name);
+		Assert.Same(enemy.transform_, enemy.transform.parent);
+		Assert.Equal(100f, enemy.GetVitality());
 	}
 
 	[Fact]
