@@ -231,9 +231,9 @@ public partial class SwipeBattle : MonoBehaviour
 	public bool IsLostPopulationEnd;
 	public float SEQ_START_Time;
 	public float SEQ_END_Time;
-	public float m_mapRight;
-	public float m_mapLeft;
-	public float m_mapBack;
+	public float m_mapRight = 20f;		// マップの右端(x).
+	public float m_mapLeft = -20f;		// マップの左端(x).
+	public float m_mapBack = 50f;		// マップの奥(z、手前はm_mapNearSide).
 	public bool IsHighDifficulty;
 	public int planTroopsRemain;
 	public Vector3 cameraDefaultLocalPosition;
