@@ -231,9 +231,9 @@ public partial class SwipeBattle : MonoBehaviour
 	public bool IsLostPopulationEnd;
 	public float SEQ_START_Time;
 	public float SEQ_END_Time;
-	public float m_mapRight;
-	public float m_mapLeft;
-	public float m_mapBack;
+	public float m_mapRight = 20f;		// マップの右端(x).
+	public float m_mapLeft = -20f;		// マップの左端(x).
+	public float m_mapBack = 50f;		// マップの奥(z、手前はm_mapNearSide).
 	public bool IsHighDifficulty;
 	public int planTroopsRemain;
 	public Vector3 cameraDefaultLocalPosition;
@@ -285,7 +285,7 @@ public partial class SwipeBattle : MonoBehaviour
 	/// <summary>開放したステージ.</summary>
 	public List<int> m_OpenList = new List<int>();
 	/// <summary>PvPの敵の部隊ごとのユニット.</summary>
-	public List<UnitBase>[] mEnemyTroops = new List<UnitBase>[DEFENSE_MAX_NUM];
+	public List<UnitBase>[] mEnemyTroops = Array.ConvertAll(new int[DEFENSE_MAX_NUM], i => new List<UnitBase>());
 	/// <summary>コスト(コンティニュー用の控えつき).</summary>
 	public double cost;
 	public double backupCost;
