@@ -467,7 +467,7 @@ namespace Player
 						child.parent = part.transform;
 					}
 					UIButton button = child.GetComponent<UIButton>() ?? child.gameObject.AddComponent<UIButton>();
-					button.onClick.Add(new EventDelegate((EventDelegate.Callback)Delegate.CreateDelegate(typeof(EventDelegate.Callback), part, method)));
+					button.onClick.Add(new EventDelegate((MonoBehaviour)part, method.Name));
 				}
 			}
 		}
@@ -511,11 +511,6 @@ namespace Player
 			if (depth > WireDepth)
 			{
 				return;
-			}
-			Component owner = target as Component;
-			if (owner != null && parent == owner.transform)
-			{
-				JoinClicks(owner);
 			}
 			const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 			for (Type t = target.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(ScriptableObject) && t != typeof(object); t = t.BaseType)
@@ -627,6 +622,11 @@ namespace Player
 						field.SetValue(target, value);
 					}
 				}
+			}
+			Component owner = target as Component;
+			if (owner != null && parent == owner.transform)
+			{
+				JoinClicks(owner);
 			}
 		}
 	}

@@ -7,8 +7,8 @@ namespace Battle
 {
 	/// <summary>
 	/// The helper picked in the town goes with the sortie: the world map's quest and stage taps open the helper select,
-	/// the sortie confirm's start (CityMain) hands the helper picked there to GameDataHolder, and the battle start sends
-	/// that one to the server.
+	/// a row's select opens the sortie confirm, whose start (CityMain) hands the helper picked there to GameDataHolder,
+	/// and the battle start sends that one to the server.
 	/// </summary>
 	public sealed class HelperSortieTests : Town.TownTest
 	{
@@ -36,10 +36,10 @@ namespace Battle
 			GUI_TownB_HelperInfo second = Shown<GUI_TownB_HelperInfo>(h => h.HumanNumber == 1);
 			GUI_TownB_HelperInfo first = Shown<GUI_TownB_HelperInfo>(h => h.HumanNumber == 0);
 
-			// What the second row's select sets on the home (its select button reaches no handler in the blank prefab,
-			// and the sortie confirm it opens has no page toggles), then the confirm's start and the stage story's skip.
-			home.helperTroopsData = second.userData;
-			SingletonBase<GUI_TownB_Proxy>.Instance.notifyQuestStart();
+			// The second row's select opens the sortie confirm; its start plays the stage's story, whose skip goes on to the battle.
+			Tap((UISprite)typeof(GUI_TownB_HelperInfo).GetField("m_SelectButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(second));
+			StepUntilAPersonIsAwaited();
+			Tap(Shown<GUI_TownB_SortieConfirm>(c => true).buttonSortie);
 			StepUntilAPersonIsAwaited();
 			GUI_Novel_Properties novel = SingletonMonoBehaviour<GUI_Novel_Properties>.Instance;
 			Tap((UIButton)typeof(GUI_Novel_Properties).GetField("skipButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(novel));
