@@ -6,10 +6,9 @@ using Xunit;
 namespace Town
 {
 	/// <summary>
-	/// A stage's sortie in the town, the way to its story (each stage's row in QuestParameterData): the home's quest
-	/// button, the world map's quest and stage and a helper row's select open the sortie confirm on that stage with that
-	/// helper. Its start button's click reaches the confirm prefab's own object, not the copy shown, so the start and the
-	/// stage's story are not reached by taps.
+	/// A stage's story in the town, from the Player's master data (each stage's row in QuestParameterData): the home's
+	/// quest button, the world map's quest and stage, a helper row's select and the sortie confirm's start play the
+	/// stage's story before its battle, and its skip button ends it and sends the town on to the battle.
 	/// </summary>
 	public sealed class StageStoryTests : TownTest
 	{
@@ -22,7 +21,7 @@ namespace Town
 		}
 
 		[Fact]
-		public void TheSortieConfirmReachedByTapsHoldsTheStageAndTheHelperPicked()
+		public void TheSortiesStartPlaysTheStagesStoryWhoseSkipGoesOnToTheBattle()
 		{
 			m_HelperCached.SetValue(null, false);
 			GameServer.PlayerData me = NewPlayer();
@@ -37,35 +36,27 @@ namespace Town
 			StepUntilAPersonIsAwaited();
 			Tap(Shown<GUI_TownB_QuestButton>(q => q.questData != null));
 			StepUntilAPersonIsAwaited();
-			GUI_TownB_StageButton stage = Shown<GUI_TownB_StageButton>(b => b.stageIndex == 0);
-			Tap(stage);
+			Tap(Shown<GUI_TownB_StageButton>(b => b.stageIndex == 0));
 			StepUntilAPersonIsAwaited();
-			GUI_TownB_HelperInfo row = Shown<GUI_TownB_HelperInfo>(h => h.HumanNumber == 0);
-			Tap(Button(row, "SelectButton"));
+			Tap(Part<UISprite>(Shown<GUI_TownB_HelperInfo>(h => h.HumanNumber == 0), "m_SelectButton"));
 			StepUntilAPersonIsAwaited();
-			GUI_TownB_SortieConfirm confirm = Shown<GUI_TownB_SortieConfirm>(c => true);
-			Assert.NotNull(confirm);
-			Assert.Same(stage.stageData, Part<GUI_TownB_StageButton>(confirm, "_stageButton").stageData);
-			Assert.Same(row.userData, home.helperTroopsData);
+			Tap(Shown<GUI_TownB_SortieConfirm>(c => true).buttonSortie);
+			StepUntilAPersonIsAwaited();
+
+			GUI_Novel_Properties novel = SingletonMonoBehaviour<GUI_Novel_Properties>.Instance;
+			Assert.True(novel.gameObject.activeInHierarchy);
+			Assert.Equal("The first battle.", Part<UILabel>(novel, "messageLabel").text);
+			Assert.Null(me.Battle);
+			Tap(Part<UIButton>(novel, "skipButton"));
+			string why = m_Boot.Step(Player.Boot.DefaultFrames, () => me.Battle != null);
+			Assert.StartsWith("the awaited state was reached", why);
+			Assert.Null(Object.FindObjectOfType<ScenarioScene>());
+			Assert.Equal(TelretiaStayProc.SceneType.Battle, SingletonMonoBehaviour<TelretiaStayProc>.Instance.sceneType);
 		}
 
 		private static T Shown<T>(System.Func<T, bool> which) where T : Component
 		{
 			return System.Linq.Enumerable.FirstOrDefault(Object.FindObjectsOfType<T>(), c => c.gameObject.activeInHierarchy && which(c));
-		}
-
-		/// <summary>The part's button of that name (m_X, _x or X) that a click reaches the part's OnClickX by.</summary>
-		private static UIButton Button(Component part, string name)
-		{
-			foreach (Transform c in part.transform)
-			{
-				UIButton button = c.GetComponent<UIButton>();
-				if (button != null && button.onClick.Count > 0 && string.Equals(c.name.TrimStart('_').Replace("m_", string.Empty), name, System.StringComparison.OrdinalIgnoreCase))
-				{
-					return button;
-				}
-			}
-			return null;
 		}
 
 		private static T Part<T>(object holder, string name)
