@@ -467,7 +467,7 @@ namespace Player
 						child.parent = part.transform;
 					}
 					UIButton button = child.GetComponent<UIButton>() ?? child.gameObject.AddComponent<UIButton>();
-					button.onClick.Add(new EventDelegate((EventDelegate.Callback)Delegate.CreateDelegate(typeof(EventDelegate.Callback), part, method)));
+					button.onClick.Add(new EventDelegate((MonoBehaviour)part, method.Name));
 				}
 			}
 		}
@@ -511,11 +511,6 @@ namespace Player
 			if (depth > WireDepth)
 			{
 				return;
-			}
-			Component owner = target as Component;
-			if (owner != null && parent == owner.transform)
-			{
-				JoinClicks(owner);
 			}
 			const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 			for (Type t = target.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(ScriptableObject) && t != typeof(object); t = t.BaseType)
@@ -571,6 +566,11 @@ namespace Player
 						// a field of a class that the object already holds points at it (an alert's window, its owner)
 						field.SetValue(target, Above(parent, ft));
 					}
+					else if (typeof(Component).IsAssignableFrom(ft) && Template(t, field, ft) != null)
+					{
+						// a template that the code copies is a prefab of its own, outside the screen
+						field.SetValue(target, Template(t, field, ft));
+					}
 					else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract)
 					{
 						// filled in before it wakes, as a scene file's objects are
@@ -582,9 +582,10 @@ namespace Player
 						UISprite sprite = component as UISprite;
 						if (sprite != null)
 						{
-							// a sprite in a scene file holds its atlas, and the atlas its material
+							// a sprite in a scene file holds its atlas, and the atlas its material and a sprite
 							sprite.atlas = child.AddComponent<UIAtlas>();
 							sprite.atlas.spriteMaterial = new Material((Shader)null);
+							sprite.atlas.spriteList.Add(new UISpriteData { name = name });
 						}
 						UIScrollView scrollView = component as UIScrollView;
 						if (scrollView != null)
@@ -621,6 +622,11 @@ namespace Player
 						field.SetValue(target, value);
 					}
 				}
+			}
+			Component owner = target as Component;
+			if (owner != null && parent == owner.transform)
+			{
+				JoinClicks(owner);
 			}
 		}
 	}
