@@ -27,9 +27,8 @@ namespace Player
 		public const int Guardian = 1;
 		public const string SoldierModel = "Soldier";
 
-		/// <summary>The troops are gunners: the battle's pre-made troops of the kinds KNIGHT to BOMBER stop the battle's
-		/// start (SwipeBattle.CreatePreInstancedGenerals reads the new copy's parent, which it has none of yet).</summary>
-		public const UNIT_TYPE TroopUnit = UNIT_TYPE.GUNNER;
+		/// <summary>The troops are knights (the battle makes its pooled teams of the kinds KNIGHT to BOMBER).</summary>
+		public const UNIT_TYPE TroopUnit = UNIT_TYPE.KNIGHT;
 		public const int Quests = 3;
 		public const int StagesPerQuest = 3;
 
@@ -64,6 +63,7 @@ namespace Player
 				StandIn.ResourceBuilders[string.Format("StageData/Stage_{0:0000}", no)] = () => new TextAsset(text);
 			}
 			RegisterVersusStage();
+			RegisterRaid();
 
 			StandIn.ResourceBuilders["GameData/GameDataPrefab"] = () =>
 			{
@@ -166,8 +166,8 @@ namespace Player
 			Letters();
 		}
 
-		/// <summary>The first battle's own entries: each troop kind's sortie gauge, the first quests' clear bonus (the
-		/// first troop kind).</summary>
+		/// <summary>The first battle's own entries: each troop kind's sortie gauge, the teams the battle makes of each
+		/// soldier kind before it starts and the attacks a soldier makes before it is spent, the gunners of the event jewels' effect (SwipeBattle.EventData), the first quests' clear bonus (the first troop kind).</summary>
 		private static void FirstBattle()
 		{
 			Func<UnityEngine.Object> troops = StandIn.ResourceBuilders["GameData/GameDataPrefab"];
@@ -177,6 +177,13 @@ namespace Player
 				foreach (GameData.GeneralParameter general in ((GameObject)prefab).GetComponent<GameData>().GeneralParameters.Where(g => g.GeneralNo >= FirstTroop && g.GeneralNo < FirstTroop + TroopKinds))
 				{
 					general.SortieGauge = 10;
+				}
+				GameData data = ((GameObject)prefab).GetComponent<GameData>();
+				data.SoldierParameters = data.SoldierParameters.Concat(new[] { Soldier(UNIT_TYPE.GUNNER, 0) }).ToArray();
+				foreach (GameData.SoldierParameter soldier in data.SoldierParameters)
+				{
+					soldier.PreInstanceTeamCount = 3;
+					soldier.ActionCount = 10;
 				}
 				return prefab;
 			};
@@ -201,18 +208,34 @@ namespace Player
 			}));
 		}
 
-		/// <summary>The PvP stage's file (StageData/Stage_PvP, battle type 0: no gates of its own): three waves, one
-		/// before each of the defender's walls, that start with the battle; the defender's troops are placed on them
+		/// <summary>The PvP stage's file (StageData/Stage_PvP, battle type 1, an invasion: its three gates are the defender's
+		/// walls): three waves, one before each wall, that start with the battle; the defender's troops are placed on them
 		/// by the battle (SwipeBattle.PvpDefenseSetting).</summary>
 		private static void RegisterVersusStage()
 		{
-			var lines = new System.Collections.Generic.List<string> { "0", "0", "180", "3", "0" };
+			var lines = new System.Collections.Generic.List<string> { "0", "1", "180", "3", "0" };
 			for (int wall = 1; wall <= 3; wall++)
 			{
 				lines.AddRange(new[] { wall.ToString(), "1", "1", ((int)WaveManager.START_CONDITION.BATTLE_START).ToString(), "0", ((int)WaveManager.END_CONDITION.ALL_ENEMY_DESTRUCTION).ToString(), "0", "0" });
 			}
 			string text = string.Join(Environment.NewLine, lines);
 			StandIn.ResourceBuilders["StageData/Stage_PvP"] = () => new TextAsset(text);
+		}
+
+		/// <summary>The raid boss the server stand-in holds (World.RaidBoss: boss 1 of event level 1): its event entry
+		/// (QuestParameterData.RaidEventInfos, the battle's time limit in seconds, the default raid map) and the raid's
+		/// stage file (StageData/Stage_Raid, battle type 3: the boss alone, no gates), one wave that starts with the battle.</summary>
+		private static void RegisterRaid()
+		{
+			QuestParameterData.RaidEventInfos.RemoveAll(e => e.EventID == 1);
+			QuestParameterData.RaidEventInfos.Add(new QuestParameterData.RaidEventInfo { EventID = 1, IsHigh = false, TimeLimit = 180 });
+			string[] lines =
+			{
+				"0", "3", "180", "1", "0",
+				"1", "1", "1", ((int)WaveManager.START_CONDITION.BATTLE_START).ToString(), "0", ((int)WaveManager.END_CONDITION.ALL_ENEMY_DESTRUCTION).ToString(), "0", "0",
+			};
+			string text = string.Join(Environment.NewLine, lines);
+			StandIn.ResourceBuilders["StageData/Stage_Raid"] = () => new TextAsset(text);
 		}
 
 		/// <summary>The spots of exploration 1 (the server stand-in's World.ExploreSpots).</summary>
