@@ -118,7 +118,7 @@ namespace GameServer
 
 		private Dictionary<string, object> Basic(PlayerData p)
 		{
-			long now = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+			long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 			Dictionary<string, object> basic = new Dictionary<string, object>
 			{
 				{ "isBarracksLvlUp", LvlUpUnderWay(p, "barracks") ? 1 : 0 },

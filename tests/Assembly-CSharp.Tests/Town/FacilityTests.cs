@@ -86,7 +86,7 @@ namespace Town
 			Assert.False(me.LvlUpCompTime.ContainsKey("plant"));
 		}
 
-		[Fact(Skip = "the server stand-in's svTime must be in seconds, as the client reads it (stubs/GameServer/Api.Account.cs Basic)")]
+		[Fact]
 		public void TheBarracksLevelUpTheServerEndsIsShownAndTheTroopsMenuStartsTheNext()
 		{
 			// The player logs in with the barracks' level-up a few seconds from its end.
