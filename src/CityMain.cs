@@ -2012,7 +2012,7 @@ public class CityMain : MonoBehaviour
             // and scenario are suppressed.
             if (mTutorial != null && mTutorial.IsTutorial) return false;
             return GameDataHolder.Instance.IsClearStage(SelectStageNo) &&
-                   !GameDataHolder.Instance.isAlreadyCleared;
+                   !GameDataHolder.Instance.IsQuestCleared;
         }
     }
 

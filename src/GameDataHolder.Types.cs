@@ -65,12 +65,11 @@ public partial class GameDataHolder
 
 	/// <summary>On while the town resets the player's data (CityMain).</summary>
 	public bool IsResetting;
-	/// <summary>Flags the battle and the town set and read: a continued battle, a story win, a wiped-out party, a stage
-	/// cleared before, the all-clear notice shown, the first level-up, recovery paused, and the battle's stage index.</summary>
+	/// <summary>Flags the battle and the town set and read: a continued battle, a story win, a wiped-out party, the
+	/// all-clear notice shown, the first level-up, recovery paused, and the battle's stage index.</summary>
 	public bool isBattleContinue;
 	public bool isWinFromStoryQuest;
 	public bool isQuestWipeout;
-	public bool isAlreadyCleared;
 	public bool isAllStageClearShown;
 	public bool isFirstLevelUpFlag;
 	public bool isStopVsMedalRecover;
