@@ -136,7 +136,7 @@ public class GameTitle : MonoBehaviour
             yield return Resources.UnloadUnusedAssets();
 
             // サウンド管理破棄
-            if (0 == SingletonMonoBehaviour<TelretiaStayProc>.instance.nGameStateTemp)
+            if (0 == SingletonMonoBehaviour<TelretiaStayProc>.instance.TutorialStep)
             {
                 // first boot
                 GameObject.Instantiate(TelretiaAssetBundle.Load("Sound/SoundPlayerPrefabTitle"));
@@ -232,7 +232,7 @@ public class GameTitle : MonoBehaviour
             title.caution.hide();
 
             // The data repair button is hidden when the state is 0.
-            if (0 == SingletonMonoBehaviour<TelretiaStayProc>.instance.nGameStateTemp)
+            if (0 == SingletonMonoBehaviour<TelretiaStayProc>.instance.TutorialStep)
             {
                 title.title.hideDataRepairButton();
             }
@@ -506,9 +506,9 @@ public class GameTitle : MonoBehaviour
                     if (Save.chkKV("UserTransfer"))
                     {
                         Save.clrKV("UserTransfer");
-                        if (SingletonMonoBehaviour<TelretiaStayProc>.instance.nGameStateTemp < 9)
+                        if (SingletonMonoBehaviour<TelretiaStayProc>.instance.TutorialStep < 9)
                         {
-                            SingletonMonoBehaviour<TelretiaStayProc>.instance.nGameStateTemp = 9;
+                            SingletonMonoBehaviour<TelretiaStayProc>.instance.TutorialStep = 9;
                         }
                     }
 
@@ -660,7 +660,7 @@ public class GameTitle : MonoBehaviour
     {
         // 仮ユーザー名開始
 
-        SingletonMonoBehaviour<TelretiaStayProc>.instance.nGameStateTemp = 0;    // 初回はダウンロードを挟まない
+        SingletonMonoBehaviour<TelretiaStayProc>.instance.TutorialStep = 0;    // 初回はダウンロードを挟まない
         yield return StartCoroutine(SingletonMonoBehaviour<TelretiaStayProc>.instance.LoadGameDataAsset());
 
         SingletonMonoBehaviour<TelretiaStayProc>.instance.bDlLv2 = true;
@@ -802,17 +802,17 @@ public class GameTitle : MonoBehaviour
         TelretiaOnlineProc.isUserExist = TelretiaOnlineProc.bMakeUserInit;
         // Forcing state 9 here means the check below sends a player with user setup active into
         // the re-download whenever files differ.
-        if (TelretiaOnlineProc.bMakeUserInit && SingletonMonoBehaviour<TelretiaStayProc>.instance.nGameStateTemp < 9)
+        if (TelretiaOnlineProc.bMakeUserInit && SingletonMonoBehaviour<TelretiaStayProc>.instance.TutorialStep < 9)
         {
             // ギミック開放中ならセカンドロード強制
-            SingletonMonoBehaviour<TelretiaStayProc>.instance.nGameStateTemp = 9;
+            SingletonMonoBehaviour<TelretiaStayProc>.instance.TutorialStep = 9;
         }
 
         // A file mismatch redownloads only when the state is above 8 or user setup is active. For
         // example, a mismatch at state 3 keeps going down to the routing below.
         if (TelretiaOnlineProc.Download_CheckFile() != 0)
         {
-            if (SingletonMonoBehaviour<TelretiaStayProc>.instance.nGameStateTemp > 8 || TelretiaOnlineProc.bMakeUserInit)   // ステート１はありえない:故郷選択中はあり得る
+            if (SingletonMonoBehaviour<TelretiaStayProc>.instance.TutorialStep > 8 || TelretiaOnlineProc.bMakeUserInit)   // ステート１はありえない:故郷選択中はあり得る
             {
                 // ファイル再ダウンロード
                 StartDownloadScene(true);
@@ -824,13 +824,13 @@ public class GameTitle : MonoBehaviour
         {
             // The state is raised to at least 3 and never lowered. It is still 8 only when it was
             // already 8, and only 8 leads into the second download.
-            if (SingletonMonoBehaviour<TelretiaStayProc>.instance.nGameStateTemp < 3)
+            if (SingletonMonoBehaviour<TelretiaStayProc>.instance.TutorialStep < 3)
             {
-                SingletonMonoBehaviour<TelretiaStayProc>.instance.nGameStateTemp = 3;
+                SingletonMonoBehaviour<TelretiaStayProc>.instance.TutorialStep = 3;
                 SingletonMonoBehaviour<TelretiaStayProc>.instance.bDlLv2 = true;
             }
 
-            if (SingletonMonoBehaviour<TelretiaStayProc>.instance.nGameStateTemp == 8)
+            if (SingletonMonoBehaviour<TelretiaStayProc>.instance.TutorialStep == 8)
             {
                 StartCoroutine(Continue2ndDownload());  // ２回目ダウンロード処理を行う
             }
@@ -841,9 +841,9 @@ public class GameTitle : MonoBehaviour
         }
         else if (User.isMakeUserInit())	// ユーザー名、故郷の設定済み、登場キャラ選択中
         {
-            if (SingletonMonoBehaviour<TelretiaStayProc>.instance.nGameStateTemp < 9)
+            if (SingletonMonoBehaviour<TelretiaStayProc>.instance.TutorialStep < 9)
             {
-                SingletonMonoBehaviour<TelretiaStayProc>.instance.nGameStateTemp = 9;
+                SingletonMonoBehaviour<TelretiaStayProc>.instance.TutorialStep = 9;
             }
 
             SingletonMonoBehaviour<TelretiaStayProc>.instance.bDlLv2 = false;
@@ -862,7 +862,7 @@ public class GameTitle : MonoBehaviour
         {
             // プロローグ内臨時ユーザー名なのでここでフォーカスが当たっても気にしない
 
-            if (SingletonMonoBehaviour<TelretiaStayProc>.instance.nGameStateTemp > 0)
+            if (SingletonMonoBehaviour<TelretiaStayProc>.instance.TutorialStep > 0)
             {
                 StartCoroutine(PrologueStart());
             }

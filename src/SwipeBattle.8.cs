@@ -715,6 +715,6 @@ public partial class SwipeBattle : MonoBehaviour
 
 	public Vector3 GetCameraPos()
 	{
-		return m_CameraRoot.transform.position;
+		return mainCameraObj.transform.position;
 	}
 }

@@ -148,7 +148,7 @@ public partial class SwipeBattle : MonoBehaviour
 		{
 			UnitBase boss = GetBoss( 1, false );
 
-			if( ( boss != null ) && ( !boss.IsDead() ) && ( boss.RampartNo == m_battleFrontNo ) )
+			if( ( boss != null ) && ( !boss.IsDead() ) && ( boss.RampartNo == m_rampartIndex ) )
 			{
 				// The target is stored relative to home and offset, because the MOVE phase adds
 				// m_posHome.z and AutoCameraOffset back.
@@ -359,7 +359,7 @@ public partial class SwipeBattle : MonoBehaviour
 	{
 		if( m_sequencePrefab )
 		{
-			mh_Camera.parent = m_CameraRoot.transform;
+			mh_Camera.parent = mainCameraObj.transform;
 			// Destroy is deferred to the end of the frame, so indexing the children while
 			// destroying them is not disturbed.
 			for( int i = 0; i < mh_Camera.childCount; i ++ )
@@ -446,12 +446,12 @@ public partial class SwipeBattle : MonoBehaviour
 		} );
 
 		// Needs at least one rampart in the scene.
-		m_battleFrontNo = hgh[ 0 ].RampartNo;
+		m_rampartIndex = hgh[ 0 ].RampartNo;
 		m_warnningStateCounter = hgh.Count;
 		m_CurrentBoss = null;
 
 		// 襲名戦の場合、先頭城にボスを配置（先頭からオブジェクトが存在する位置を検索）
-		InitBoss( m_BossList.FirstOrDefault( a => a.RampartNo == m_battleFrontNo ), 0 );
+		InitBoss( m_BossList.FirstOrDefault( a => a.RampartNo == m_rampartIndex ), 0 );
 	}
 
 	void InitInvasion()

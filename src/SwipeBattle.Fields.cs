@@ -201,7 +201,6 @@ public partial class SwipeBattle : MonoBehaviour
 	/// <summary>残っている防壁(今の防壁が先頭).</summary>
 	private List<SwipeRampart> hgh = new List<SwipeRampart>();
 	public GUI_BattleB_UnitSlot[] generalSlots;
-	public int m_battleFrontNo;
 	public int m_warnningStateCounter;
 	public Transform mh_Camera;
 	public double nPopulation;

@@ -72,7 +72,7 @@ public abstract class SwipeCharBase : UnitBase {
 	/// <summary>出撃開始時の処理(Startから呼ぶ).</summary>
 	protected void CharStart() {
 		isCharStarted = true;
-		if(MaxVitality > 0f && vitality <= 0f && ActionCount > 0) {
+		if(MaxVitality > 0f && vitality <= 0f) {
 			vitality = MaxVitality;
 		}
 		AttackRadiusSqr = AttackRadius * AttackRadius;
@@ -154,7 +154,7 @@ public abstract class SwipeCharBase : UnitBase {
 		if(TargetScript != null) {
 			_TargetPosition = TargetScript.TransformComponent.position;
 		}
-		if(IsFixPosition() || _TargetPosition == Vector3.zero) {
+		if(IsFixPosition() || (TargetScript == null && _TargetPosition == Vector3.zero)) {
 			return;
 		}
 		CalcMoveSpeed();

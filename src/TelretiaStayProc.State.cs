@@ -14,8 +14,6 @@ public partial class TelretiaStayProc
 	public static bool needSceneInit = false;
 
 	// Title and download flow
-	/// <summary>The title's game state, handed to the download scene (0 first start, 8 and up after the tutorial).</summary>
-	public int nGameStateTemp = 0;
 	public bool isNewVersion = false;
 	public bool isNewGame = false;
 	public bool bStartDownload = false;

@@ -31,10 +31,9 @@ namespace Battle
 			var battle = new GameObject("SwipeBattle").AddComponent<SwipeBattle>();
 			battle.BattleType = SwipeBattle.BATTLE_TYPE.TEAM;
 			battle.terrainCollider = new GameObject("Terrain").AddComponent<BoxCollider>();
-			// Nothing in the battle sets its camera root (the scene's part): set here.
-			var cameraRoot = new GameObject("CameraRoot");
-			cameraRoot.transform.position = new Vector3(0f, 0f, -40f);
-			Wire.Field(battle, "m_CameraRoot", cameraRoot.transform);
+			// The battle's camera (its Start finds the scene's "Main Camera"): set here.
+			battle.mainCameraObj = new GameObject("Main Camera");
+			battle.mainCameraObj.transform.position = new Vector3(0f, 0f, -40f);
 			var wave = new GameObject("Wave").AddComponent<WaveManager>();
 			lastTiming = new WaveManager.WaveParameter();
 			wave.WaveParameters = new[] { lastTiming };
