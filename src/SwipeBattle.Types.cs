@@ -185,7 +185,7 @@ public partial class SwipeBattle : MonoBehaviour
 		}
 
 		public int questID;		// クエストID.
-		public int m_nWinOrLose;		// 勝敗(1:勝ち).
+		public int m_nWinOrLose;		// 勝敗(0:勝ち、2:ギブアップ).
 		public int m_nSecond;		// 戦闘時間.
 		public int m_nAddJewel;		// 追加の聖霊石.
 		public int m_nHelperIndex;		// 助っ人の番号.
