@@ -243,8 +243,13 @@ namespace Player
 			GameObject uiCamera = new GameObject("Camera");
 			uiCamera.transform.parent = root.transform;
 			uiCamera.AddComponent<Camera>();
-			uiCamera.AddComponent<UICamera>();
+			UICamera ngui = uiCamera.AddComponent<UICamera>();
 			Component gui = Add(root, "Gui.Root");
+			if (gui != null)
+			{
+				// the root's UI camera is this one (HomeRotTroops casts its rays from its Camera)
+				gui.GetType().GetField("_cameraForUi", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(gui, ngui);
+			}
 			// TelretiaStayProc.Awake takes the troops' icon atlas from the root
 			Component atlas = Add(root, "GUI_TroopsIconAtlasMgr");
 			if (atlas != null)
@@ -263,6 +268,8 @@ namespace Player
 			if (gui != null)
 			{
 				Wire(gui, root.transform);
+				// NGUI's root holds the panel the screens anchor to (PvP's Awake)
+				((Gui.Root)gui).uiRoot.gameObject.AddComponent<UIPanel>();
 			}
 			root.SetActive(true);
 			Make("DummyScene", "DummyScene");
@@ -309,7 +316,7 @@ namespace Player
 		/// waves come from the stage's data and assets; the battle screen from Gui.Root (prefab GUI/Battle/Battle).</summary>
 		private void BuildBattle()
 		{
-			Say("building scene BattleBase: SwipeBattle (SwipeBattle; WorldTime; Main Camera (SwipeCamera; Camera Component (Camera; Foreground Render Camera (Camera)))), Managers (Place), Terrain (BoxCollider), Forbidden (Forbidden, BoxCollider; ForbiddenNormal)");
+			Say("building scene BattleBase: SwipeBattle (SwipeBattle; WorldTime; ContinueFade (Fade); Main Camera (SwipeCamera; Camera Component (Camera; Foreground Render Camera (Camera)))), Managers (Place), Terrain (BoxCollider), Forbidden (Forbidden, BoxCollider; ForbiddenNormal)");
 			GameObject camera = new GameObject("Main Camera");
 			GameObject lens = new GameObject("Camera Component");
 			lens.tag = "MainCamera";
@@ -352,6 +359,11 @@ namespace Player
 				GameObject worldTime = new GameObject("WorldTime");
 				worldTime.transform.parent = battle.transform;
 				type.GetField("worldTimeOB").SetValue(swipe, worldTime);
+				// the black that covers the field while the battle is continued (StartContinue)
+				GameObject continueFade = new GameObject("ContinueFade");
+				continueFade.transform.parent = battle.transform;
+				Add(continueFade, "Fade");
+				type.GetField("continueFadeObject").SetValue(swipe, continueFade);
 			}
 			GameObject forbidden = new GameObject("Forbidden");
 			forbidden.SetActive(false);

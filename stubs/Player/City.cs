@@ -151,16 +151,10 @@ namespace Player
 			Make("CityMain", "CityMain");
 		}
 
-		/// <summary>What the town's screens take from the GUI root and from their prefabs: a Camera with the root's UI
-		/// camera (HomeRotTroops.isTouchGui casts its rays from it every frame); the content screens' and side panels'
+		/// <summary>What the town's screens take from their prefabs: the content screens' and side panels'
 		/// blank prefabs, the arrays of TownArrays, the world map's and the menus' buttons (once: the builders are wrapped).</summary>
 		private void TownParts()
 		{
-			Gui.Root root = Gui.Root.Instance;
-			if (root != null && root.cameraForUi.GetComponent<Camera>() == null)
-			{
-				root.cameraForUi.gameObject.AddComponent<Camera>();
-			}
 			if (m_TownPrefabsFilled)
 			{
 				return;

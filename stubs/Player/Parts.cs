@@ -1,7 +1,7 @@
 // Stand-in for the Unity player's prefabs: how a blank prefab holds the parts its code reads, read from that code.
 // An object that the code shows itself starts hidden, as its prefab holds it: the object of a class whose own code
-// (its methods, its base classes') sets its gameObject active (SetActive(true), or SetActive of a show method's
-// bool), and the part in a field that the class's show method sets active so. A part whose parent the class's
+// (its methods, its base classes') sets its gameObject active (SetActive(true), or SetActive of the bool of a
+// show method that another class's code calls), and the part in a field that the class's show method sets active so. A part whose parent the class's
 // code reads (field.transform.parent) stands under a group of its own.
 using System;
 using System.Collections.Generic;
@@ -30,6 +30,17 @@ namespace Player
 		}
 
 		private static HashSet<MethodBase> s_Joined;
+
+		/// <summary>The methods that the code of another class than their own names.</summary>
+		private static readonly HashSet<MethodBase> s_JoinedFromOutside = new HashSet<MethodBase>();
+
+		/// <summary>The code of another class than the method's own names it (a call of a class's own hide does not
+		/// count for the show it calls).</summary>
+		private static bool JoinedFromOutside(MethodInfo method)
+		{
+			Joined(method);
+			return s_JoinedFromOutside.Contains(method);
+		}
 
 		/// <summary>The game's code names the method (calls it or makes a delegate of it) somewhere.</summary>
 		public static bool Joined(MethodInfo method)
@@ -61,7 +72,17 @@ namespace Player
 							{
 								try
 								{
-									s_Joined.Add(m.Module.ResolveMethod(op.Value));
+									MethodBase called = m.Module.ResolveMethod(op.Value);
+									s_Joined.Add(called);
+									Type caller = type;
+									while (caller.IsNested && caller.DeclaringType != null && caller.Name.StartsWith("<", StringComparison.Ordinal))
+									{
+										caller = caller.DeclaringType;
+									}
+									if (!caller.IsSubclassOf(called.DeclaringType) && caller != called.DeclaringType)
+									{
+										s_JoinedFromOutside.Add(called);
+									}
 								}
 								catch (Exception)
 								{
@@ -161,7 +182,8 @@ namespace Player
 				}
 				if (viaGameObject && code[at].Key == OpCodes.Ldarg_0)
 				{
-					read.ShowsItself = true;
+					// a show method that only its own class's code calls (its hide) never shows it
+					read.ShowsItself |= arg == OpCodes.Ldc_I4_1 || JoinedFromOutside(method) || JoinedFromOutside(method.GetBaseDefinition());
 				}
 				else if (show && code[at].Key == OpCodes.Ldfld && at >= 1 && code[at - 1].Key == OpCodes.Ldarg_0)
 				{
