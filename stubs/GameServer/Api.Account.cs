@@ -237,7 +237,7 @@ namespace GameServer
 				MessageNo = World.NextMessageNo++,
 				Title = "Welcome",
 				TextBody = "A gift for the start of your reign.",
-				ReceiveDate = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(),
+				ReceiveDate = DateTimeOffset.UtcNow.ToUnixTimeSeconds(),
 				MessageType = 1,
 				AppendDataType = World.AppendGold,
 				AppendDataCnt = 1000

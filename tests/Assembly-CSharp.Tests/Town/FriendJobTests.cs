@@ -1,0 +1,137 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using Gui;
+using SELDANOR;
+using UnityEngine;
+using Xunit;
+
+namespace Town
+{
+	/// <summary>The friend screen's jobs by taps (the home's other menu, its friend button) for a player in the town with
+	/// other players in the server's world.</summary>
+	public sealed class FriendJobTests : TownTest
+	{
+		private const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic;
+
+		private static T Field<T>(object owner, string name)
+		{
+			for (System.Type t = owner.GetType(); t != null; t = t.BaseType)
+			{
+				FieldInfo field = t.GetField(name, Private | BindingFlags.Public | BindingFlags.DeclaredOnly);
+				if (field != null)
+				{
+					return (T)field.GetValue(owner);
+				}
+			}
+			throw new MissingFieldException(owner.GetType().Name, name);
+		}
+
+		private GameServer.PlayerData Other(string name, int troopsNo)
+		{
+			GameServer.PlayerData p = NewPlayer();
+			p.UserName = name;
+			AddTroops(p, troopsNo);
+			return p;
+		}
+
+		/// <summary>The names of the rows the list shows.</summary>
+		private static string[] Rows(GUI_TownB_Friend friend)
+		{
+			return friend.GetComponentsInChildren<GUI_TownB_FriendInfoView>(false).Select(v => v.DataFriend.Name).OrderBy(n => n).ToArray();
+		}
+
+		private static GUI_TownB_FriendInfoView Row(GUI_TownB_Friend friend, string name)
+		{
+			return friend.GetComponentsInChildren<GUI_TownB_FriendInfoView>(false).First(v => v.DataFriend.Name == name);
+		}
+
+		/// <summary>The friend alert's accept button, tapped, and the frames run.</summary>
+		private void Accept()
+		{
+			Tap(Field<Component>(GUI_TownB_AlertWindowEx.Instance.realContents.alertFriendEdit, "m_acceptButton"));
+			StepUntilAPersonIsAwaited();
+		}
+
+		/// <summary>The basic alert's text, closed by its button.</summary>
+		private string AlertText()
+		{
+			GUI_TownB_AlertBasic alert = GUI_TownB_AlertWindowEx.Instance.realContents.alertBasicC;
+			string text = Field<UILabel>(alert, "_body").text;
+			Tap(alert.OkButton);
+			StepUntilAPersonIsAwaited();
+			return text;
+		}
+
+		[Fact(Skip = "the blank prefabs: the friend alert's accept button joins no OnClickAcceptButton, and the friend screen's search button calls the prefab's screen, not the shown one")]
+		public void RequestsAcceptedAndRejectedAFriendDeletedAndAnIdSearchedAndAppliedTo()
+		{
+			GameServer.PlayerData me = NewPlayer();
+			GameServer.PlayerData bea = Other("Bea", Player.MasterData.FirstTroop);
+			GameServer.PlayerData cid = Other("Cid", Player.MasterData.FirstTroop + 1);
+			GameServer.PlayerData dan = Other("Dan", Player.MasterData.FirstTroop + 2);
+			GameServer.PlayerData eve = Other("Eve", Player.MasterData.FirstTroop + 3);
+			me.Friends.Add(bea.PublicUserId);
+			bea.Friends.Add(me.PublicUserId);
+			foreach (GameServer.PlayerData p in new[] { cid, dan })
+			{
+				me.Requests[p.PublicUserId] = true;
+				p.Applying.Add(me.PublicUserId);
+			}
+			Save.setUUID(me.Uuid);
+			Home home = EnterTown();
+			Tap(home.homeMainUI.baMainButtons.initedButtons[HomeButtonType.other]);
+			StepUntilAPersonIsAwaited();
+			Tap(home.homeOtherMenu.getButton(HomeButtonType.friend));
+			StepUntilAPersonIsAwaited();
+			GUI_TownB_Friend friend = SingletonBase<GUI_TownB_MainContentController>.Instance.getContents<GUI_TownB_Friend>();
+			Assert.Equal(new[] { "Cid", "Dan" }, Rows(friend));
+
+			// Cid's request accepted, Dan's rejected.
+			Tap(Field<UIButton>(Row(friend, "Cid"), "btApprovalCommand"));
+			StepUntilAPersonIsAwaited();
+			Accept();
+			Assert.Contains(cid.PublicUserId, me.Friends);
+			Assert.Contains(me.PublicUserId, cid.Friends);
+			Assert.Equal(new[] { "Dan" }, Rows(friend));
+			Tap(Field<UIButton>(Row(friend, "Dan"), "btRejectCommand"));
+			StepUntilAPersonIsAwaited();
+			Accept();
+			Assert.False(me.Requests.ContainsKey(dan.PublicUserId));
+			Assert.DoesNotContain(me.PublicUserId, dan.Friends);
+			Assert.Empty(Rows(friend));
+
+			// The friend list: the player's status set on the server; Bea deleted.
+			object tabs = Field<object>(friend, "_leftMenuButtons");
+			Tap(Field<object>(tabs, "_view").GetType().GetProperty("button").GetValue(Field<object>(tabs, "_view")) as Component);
+			StepUntilAPersonIsAwaited();
+			Assert.Equal(1, me.FriendStatus);
+			Assert.Equal(new[] { "Bea", "Cid" }, Rows(friend));
+			Tap(Field<UIButton>(Row(friend, "Bea"), "btRejectCommand"));
+			StepUntilAPersonIsAwaited();
+			Accept();
+			Assert.DoesNotContain(bea.PublicUserId, me.Friends);
+			Assert.DoesNotContain(me.PublicUserId, bea.Friends);
+			Assert.Equal(new[] { "Cid" }, Rows(friend));
+
+			// The search: an empty field, an unknown id, then Eve's id applied to.
+			Tap(Field<object>(tabs, "_search").GetType().GetProperty("button").GetValue(Field<object>(tabs, "_search")) as Component);
+			StepUntilAPersonIsAwaited();
+			Component search = friend.transform.Find("SearchButton");
+			UIInput id = Field<UIInput>(friend, "_searchFriendIDBox");
+			Tap(search);
+			StepUntilAPersonIsAwaited();
+			Assert.Equal("ユーザーIDが入力されていません。\nユーザーIDを入力してください。", AlertText());
+			id.value = "999,999,999";
+			Tap(search);
+			StepUntilAPersonIsAwaited();
+			Assert.Equal("有効なユーザーIDではありません。\n再度確認して入力してください。", AlertText());
+			id.value = eve.PublicUserId.ToString();
+			Tap(search);
+			StepUntilAPersonIsAwaited();
+			Accept();
+			Assert.True(eve.Requests.ContainsKey(me.PublicUserId));
+			Assert.Contains(eve.PublicUserId, me.Applying);
+		}
+	}
+}

@@ -1,0 +1,136 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Gui;
+using Share;
+using UnityEngine;
+using Xunit;
+
+namespace Town
+{
+	/// <summary>The inbox reached by taps (the home's inbox button) for a player in the town, its messages as the server
+	/// holds them.</summary>
+	public sealed class InboxTests : TownTest
+	{
+		private const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic;
+
+		private GameServer.PlayerData m_Me;
+
+		private GameServer.MessageData Message(string title, int gold)
+		{
+			var m = new GameServer.MessageData
+			{
+				MessageNo = m_Server.World.NextMessageNo++, Title = title, TextBody = title, ReceiveDate = DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 60,
+				MessageType = gold > 0 ? 1 : 0, AppendDataType = gold > 0 ? GameServer.World.AppendGold : 0, AppendDataCnt = gold
+			};
+			m_Me.Messages.Add(m);
+			return m;
+		}
+
+		private static T Field<T>(object owner, string name)
+		{
+			return (T)owner.GetType().GetField(name, Private).GetValue(owner);
+		}
+
+		/// <summary>The message titled so, as the inbox shows it.</summary>
+		private static MessageData Shown(GUI_TownB_Inbox inbox, string title)
+		{
+			return Field<List<MessageData>>(inbox, "messageList").FirstOrDefault(m => m.Title == title);
+		}
+
+		/// <summary>A tap on the list's row showing the message titled so: NGUI's camera hits the list's cover at the row's
+		/// middle.</summary>
+		private static void TapRow(GUI_TownB_Inbox inbox, string title)
+		{
+			kgRingScrollView list = Field<kgRingScrollView>(inbox, "ringScroll");
+			int index = Field<List<MessageData>>(inbox, "messageList").FindIndex(m => m.Title == title);
+			UIWidget row = list.getWidgetByItemIndex(index);
+			Assert.True(row != null && row.gameObject.activeInHierarchy, title + " has no row showing");
+			RaycastHit hit = UICamera.lastHit;
+			UICamera.lastHit.point = row.transform.position;
+			try
+			{
+				Tap(list.Camouflage);
+			}
+			finally
+			{
+				UICamera.lastHit = hit;
+			}
+		}
+
+		[Fact(Skip = "the blank InBox prefab: its list's template holds no GUI_TownB_MsgItem, the message body's action button no label, the item alert's icon object no icon; the server stand-in's svTime is in ms")]
+		public void MessagesReadTakenAllTakenAndDeletedByTapsAsTheServerHoldsThem()
+		{
+			m_Me = NewPlayer();
+			GameServer.MessageData one = Message("One", 100);
+			GameServer.MessageData two = Message("Two", 300);
+			GameServer.MessageData note = Message("Note", 0);
+			Home home = EnterTown();
+
+			Tap(home.homeMainUI.baMainButtons.initedButtons[HomeButtonType.inbox]);
+			StepUntilAPersonIsAwaited();
+			GUI_TownB_Inbox inbox = SingletonBase<GUI_TownB_MainContentController>.Instance.getContents<GUI_TownB_Inbox>();
+			Assert.True(inbox.gameObject.activeInHierarchy, m_Out.ToString());
+			GUI_TownB_MsgBody body = Field<GUI_TownB_MsgBody>(inbox, "messageBody");
+			UIButton action = Field<UIButton>(body, "actionBtn");
+			GUI_TownB_AlertWindowEx.Contents alerts = GUI_TownB_AlertWindowEx.Instance.realContents;
+
+			// The text-only message read: the server hears of it when the inbox closes.
+			TapRow(inbox, "Note");
+			StepUntilAPersonIsAwaited();
+			Assert.True(Shown(inbox, "Note").IsOpen);
+			Tap(Field<UIButton>(body, "closeBtn"));
+			StepUntilAPersonIsAwaited();
+			Tap(SingletonBase<GUI_TownB_MainContentController>.Instance.GetComponentInChildren<GUI_TownB_Navigate>().backButton);
+			StepUntilAPersonIsAwaited();
+			Assert.Equal(1, note.IsRead);
+			Tap(home.homeMainUI.baMainButtons.initedButtons[HomeButtonType.inbox]);
+			StepUntilAPersonIsAwaited();
+			Assert.True(Shown(inbox, "Note").IsOpen);
+
+			// One present taken: the client's gold follows the server's.
+			TapRow(inbox, "One");
+			StepUntilAPersonIsAwaited();
+			Tap(action);
+			StepUntilAPersonIsAwaited();
+			Tap(alerts.alertGatItem.okBtn);
+			StepUntilAPersonIsAwaited();
+			Assert.True(one.Received);
+			Assert.Equal(4321 + 100, m_Me.Gold);
+			Assert.Equal(m_Me.Gold, SharePlayerDB.Instance.GetPlayerData().Gold);
+			Assert.Equal(MESSAGE_DATA_TYPE.GOT_ATTACHMENT, Shown(inbox, "One").Type);
+			Tap(Field<UIButton>(body, "closeBtn"));
+			StepUntilAPersonIsAwaited();
+
+			// Take all: the one left.
+			Tap(Field<UIButton>(inbox, "getAllItemBtn"));
+			StepUntilAPersonIsAwaited();
+			Tap(alerts.alertGatItem.okBtn);
+			StepUntilAPersonIsAwaited();
+			Assert.True(two.Received);
+			Assert.Equal(4321 + 400, m_Me.Gold);
+			Assert.Equal(m_Me.Gold, SharePlayerDB.Instance.GetPlayerData().Gold);
+			Assert.Equal(MESSAGE_DATA_TYPE.GOT_ATTACHMENT, Shown(inbox, "Two").Type);
+
+			// The taken one deleted from its body.
+			TapRow(inbox, "Two");
+			StepUntilAPersonIsAwaited();
+			Tap(action);
+			StepUntilAPersonIsAwaited();
+			Tap(alerts.alertConfirmBasic.execButton);
+			StepUntilAPersonIsAwaited();
+			Assert.DoesNotContain(two, m_Me.Messages);
+			Assert.Null(Shown(inbox, "Two"));
+
+			// The read ones deleted together.
+			Tap(Field<UIButton>(inbox, "deleteMessageBtn"));
+			StepUntilAPersonIsAwaited();
+			Tap(alerts.alertConfirmBasic.execButton);
+			StepUntilAPersonIsAwaited();
+			Assert.Empty(m_Me.Messages);
+			Assert.Empty(Field<List<MessageData>>(inbox, "messageList"));
+			Assert.DoesNotContain(note, m_Me.Messages);
+		}
+	}
+}
