@@ -47,11 +47,15 @@ namespace Town
 			int index = Field<List<MessageData>>(inbox, "messageList").FindIndex(m => m.Title == title);
 			UIWidget row = list.getWidgetByItemIndex(index);
 			Assert.True(row != null && row.gameObject.activeInHierarchy, title + " has no row showing");
+			GameObject cover = list.Camouflage.gameObject;
+			Assert.True(cover.activeInHierarchy, "the list's cover is not showing");
 			RaycastHit hit = UICamera.lastHit;
-			UICamera.lastHit.point = row.transform.position;
+			UICamera.lastHit = new RaycastHit { point = row.transform.position, collider = list.Camouflage };
 			try
 			{
-				Tap(list.Camouflage);
+				cover.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+				cover.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+				cover.SendMessage("OnClick");
 			}
 			finally
 			{
@@ -59,7 +63,7 @@ namespace Town
 			}
 		}
 
-		[Fact(Skip = "the blank InBox prefab: its list's template holds no GUI_TownB_MsgItem, the message body's action button no label, the item alert's icon object no icon; the server stand-in's svTime is in ms")]
+		[Fact(Skip = "the blank prefabs: the message body's action button holds no label, the item alert's icon object no icon; the server stand-in's svTime is in ms")]
 		public void MessagesReadTakenAllTakenAndDeletedByTapsAsTheServerHoldsThem()
 		{
 			m_Me = NewPlayer();
