@@ -71,8 +71,8 @@ namespace Town
 			GameServer.MessageData two = Message("Two", 300);
 			GameServer.MessageData note = Message("Note", 0);
 			Home home = EnterTown();
-
-			Tap(home.homeMainUI.baMainButtons.initedButtons[HomeButtonType.inbox]);
+			UIButton inboxButton = home.homeMainUI.baMainButtons.initedButtons[HomeButtonType.inbox];
+			Tap(inboxButton);
 			StepUntilAPersonIsAwaited();
 			GUI_TownB_Inbox inbox = SingletonBase<GUI_TownB_MainContentController>.Instance.getContents<GUI_TownB_Inbox>();
 			Assert.True(inbox.gameObject.activeInHierarchy, m_Out.ToString());
@@ -89,7 +89,7 @@ namespace Town
 			Tap(SingletonBase<GUI_TownB_MainContentController>.Instance.GetComponentInChildren<GUI_TownB_Navigate>().backButton);
 			StepUntilAPersonIsAwaited();
 			Assert.Equal(1, note.IsRead);
-			Tap(home.homeMainUI.baMainButtons.initedButtons[HomeButtonType.inbox]);
+			Tap(inboxButton);
 			StepUntilAPersonIsAwaited();
 			Assert.True(Shown(inbox, "Note").IsOpen);
 
