@@ -106,8 +106,11 @@ namespace Player
 		/// <summary>The class shows its own object.</summary>
 		public static bool ShowsItself(Type type)
 		{
-			return Scan(type).ShowsItself;
+			return Scan(type).ShowsItself || Array.IndexOf(ShownByOthers, type.FullName) >= 0;
 		}
+
+		/// <summary>The classes whose object another class's code shows (GameTitle: title.newVersion.gameObject.SetActive(true)).</summary>
+		private static readonly string[] ShownByOthers = { "GUI_TitleB_NewVersion" };
 
 		/// <summary>The class's show method shows the part in this field.</summary>
 		public static bool Shown(Type type, FieldInfo field)
