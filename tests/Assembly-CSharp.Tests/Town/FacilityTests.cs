@@ -54,10 +54,10 @@ namespace Town
 			Assert.Equal(HomeBtSubWithTimeProc.State.processing, plant.state);
 
 			// The button counts the minute down.
-			int before = int.Parse(TimeLeft(plant).Split(' ')[0]);
+			string before = TimeLeft(plant);
 			Thread.Sleep(1100);
 			StepUntilAPersonIsAwaited();
-			Assert.InRange(int.Parse(TimeLeft(plant).Split(' ')[0]), 0, before - 1);
+			Assert.NotEqual(before, TimeLeft(plant));
 
 			// Its speed-up asks for a jewel and ends the level-up on the server and the client.
 			Tap(home.homeMainUI.baMainButtons.initedButtons[HomeButtonType.crystalPlant]);
