@@ -94,6 +94,7 @@ namespace GameServer
 				{ "weapon", q => ItemSection(q.Weapons) },
 				{ "weaponMaterial", q => ItemSection(q.WeaponMaterials) },
 				{ "evolutionMaterial", q => ItemSection(q.EvolutionMaterials) },
+				{ "explore", ExploreSection },
 				{ "slot", q => new Dictionary<string, object> { { "itemMax", q.ItemMax }, { "troopsMax", q.TroopsMax }, { "guardianMax", q.GuardianMax }, { "offensePartyMax", World.PartyLimit } } }
 			};
 			Dictionary<string, object> answer = new Dictionary<string, object>();

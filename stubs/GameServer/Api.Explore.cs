@@ -51,14 +51,15 @@ namespace GameServer
 					{ "isNew", cleared == 0 && e == null ? 1 : 0 },
 					{ "clearCnt", cleared },
 					// the same, as Share.ExploreListData's spot constructor takes them in order (TelretiaOnlineProc.GetExploreList):
-					// spot, area (the exploreId sent back), the run's idx, its party, status, return time, name
+					// spot, area (the exploreId sent back), the run's idx, its party, status, return time, name, difficulty
 					{ "exploreDataId", spot },
 					{ "exploreExtraId", 1 },
 					{ "exploreCategory", e != null ? e.ExploreIdx : 0 },
 					{ "exploreKumiai", e != null ? e.PartyNo : 0 },
 					{ "exploreHelpStatus", e == null ? 0 : Now() < e.FinishTime ? 1 : 2 },
 					{ "exploreCreatedDate", e != null ? e.FinishTime : 0 },
-					{ "resultTitle", "Spot " + spot }
+					{ "resultTitle", "Spot " + spot },
+					{ "targetHelpUid", spot }
 				});
 			}
 			return new Dictionary<string, object>

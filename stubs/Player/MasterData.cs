@@ -218,7 +218,7 @@ namespace Player
 		public const int ExploreSpots = 3;
 
 		/// <summary>GameData/ExploreDataAsset as the server stand-in explores: exploration 1 of difficulty 1 with spots 1 to
-		/// ExploreSpots, spot n taking n x 10 minutes (World.ExploreSeconds) with no requirement; its success rate raised
+		/// ExploreSpots, spot n taking n x 10 minutes (World.ExploreSeconds) with no requirement, one text while under way; its success rate raised
 		/// for 10 friend points (World.ExploreRateUpFriendPt); a skip one jewel a minute left.</summary>
 		private static void RegisterExplore()
 		{
@@ -236,7 +236,7 @@ namespace Player
 				{
 					ExploreSpotId = spot, Type = EXPLORE_TYPE.NORMAL, Name = "Spot " + spot, Element = ELEMENT_TYPE.NONE, WindowId = 1, Minutes = 10 * spot,
 				}).ToArray();
-				explore.ExploreTexts = new ExploreData.ExploreText[0];
+				explore.ExploreTexts = new[] { new ExploreData.ExploreText { No = 0, Message = "Exploring" } };
 				explore.ExploreBaseParams = new ExploreData.ExploreBaseParam[0];
 				explore.ExploreRateParams = new ExploreData.ExploreRateParam[0];
 				explore.ExploreRateUpParams = Enumerable.Range(1, ExploreSpots).Select(difficulty => new ExploreData.ExploreRateUpParam { Difficulty = difficulty, FriendPoint = 10 }).ToArray();
