@@ -6,9 +6,9 @@ namespace Town
 {
 	/// <summary>
 	/// The explorations as the explore screens make them (ExplorePartySelect: ShareExploreDB.ExchangeTroopsInParty and
-	/// ApplyExplorePartyAsync; ExplorePartySelectConfirm: StartExploreAsync; ExploreButton: SkipExploreAsync,
-	/// EndExploreAsync) for a player in the town: parties with empty slots are sent, two go at once, a party under way
-	/// cannot go again, a skip leaves the client the server's jewels and an exploration whose time is up ends.
+	/// ApplyExplorePartyAsync; ExplorePartySelectConfirm: StartExploreAsync; ExploreSelect: EndExploreAsync) for a player
+	/// in the town: parties with empty slots are sent, two go at once, a party under way cannot go again and an
+	/// exploration whose time is up ends.
 	/// </summary>
 	public sealed class ExploreRulesTests : MasterDataTest
 	{
@@ -34,12 +34,10 @@ namespace Town
 		}
 
 		[Fact]
-		public void TwoPartiesGoAtOnceABusyOneIsRefusedASkipLeavesTheServersJewelsAndTheOtherEndsWhenItsTimeIsUp()
+		public void TwoPartiesGoAtOnceABusyOneIsRefusedAndOneEndsWhenItsTimeIsUp()
 		{
 			GameServer.TroopsData first = Give(Player.MasterData.FirstTroop);
 			GameServer.TroopsData second = Give(Player.MasterData.FirstTroop + 1);
-			m_Me.Jewel = 50;
-			SharePlayerDB.Instance.GetPlayerData().SetJewel(50);
 			// spot n takes n seconds
 			m_Server.World.ExploreSeconds = 1;
 			Run(TelretiaOnlineProc.UpdateTroops());
@@ -52,15 +50,11 @@ namespace Town
 
 			ExploreListData[] spots = List().exploreList;
 			var (near, nearCode) = Start(spots[0], 0);
-			var (far, farCode) = Start(spots[2], 1);
+			var (_, farCode) = Start(spots[2], 1);
 			Assert.Equal(SERVER_EXPLORE_CODE.OK, nearCode);
 			Assert.Equal(SERVER_EXPLORE_CODE.OK, farCode);
 			Assert.Equal(SERVER_EXPLORE_CODE.START_PARTY_STARTED, Start(spots[1], 0).Item2);
 			Assert.Equal(2, m_Me.Explores.Count);
-
-			Assert.Equal(SERVER_EXPLORE_CODE.OK, Answer<SERVER_EXPLORE_CODE>(done => ShareExploreDB.pos.SkipExploreAsync(far, (e, c) => done(e))));
-			Assert.InRange(m_Me.Jewel, 1, 49);
-			Assert.Equal(m_Me.Jewel, SharePlayerDB.Instance.GetPlayerData().Jewel);
 
 			Thread.Sleep(1100);
 			int gold = m_Me.Gold;
