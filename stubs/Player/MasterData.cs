@@ -217,21 +217,22 @@ namespace Player
 		/// <summary>The spots of exploration 1 (the server stand-in's World.ExploreSpots).</summary>
 		public const int ExploreSpots = 3;
 
-		/// <summary>GameData/ExploreDataAsset as the server stand-in explores: exploration 1 of difficulty 1 with spots 1 to
-		/// ExploreSpots, spot n taking n x 10 minutes (World.ExploreSeconds) with no requirement, one text while under way; its success rate raised
-		/// for 10 friend points (World.ExploreRateUpFriendPt); a skip one jewel a minute left.</summary>
+		/// <summary>GameData/ExploreDataAsset as the server stand-in explores: spots 1 to ExploreSpots, spot n of difficulty n
+		/// (the list of the select screen's n-th category) taking n x 10 minutes (World.ExploreSeconds) with no requirement,
+		/// one text while under way; its success rate raised for 10 friend points (World.ExploreRateUpFriendPt); a skip one
+		/// jewel a minute left.</summary>
 		private static void RegisterExplore()
 		{
 			StandIn.ResourceBuilders[ExploreData.AssetPath] = () =>
 			{
 				ExploreData explore = ScriptableObject.CreateInstance<ExploreData>();
 				Boot.Wire(explore, null);
-				ExploreData.ExploreList list = new ExploreData.ExploreList { ExploreId = 1, Difficulty = 1 };
-				for (int spot = 1; spot <= ExploreSpots; spot++)
+				explore.ExploreLists = Enumerable.Range(1, ExploreSpots).Select(spot =>
 				{
-					list.Places[spot - 1] = spot;
-				}
-				explore.ExploreLists = new[] { list };
+					ExploreData.ExploreList list = new ExploreData.ExploreList { ExploreId = spot, Difficulty = spot };
+					list.Places[0] = spot;
+					return list;
+				}).ToArray();
 				explore.ExploreSpots = Enumerable.Range(1, ExploreSpots).Select(spot => new ExploreData.ExploreSpot
 				{
 					ExploreSpotId = spot, Type = EXPLORE_TYPE.NORMAL, Name = "Spot " + spot, Element = ELEMENT_TYPE.NONE, WindowId = 1, Minutes = 10 * spot,

@@ -9,35 +9,61 @@ using Xunit;
 namespace Town
 {
 	/// <summary>
-	/// The explorations by taps in the town: the home's explore button opens the spot list, where the spot a party of the
-	/// player explores (as the server holds it, half an hour left) is skipped with its button and the buy confirm's yes,
-	/// its jewels (one a minute left) spent on the server and the client, and the spot shown as finished.
+	/// The explorations by taps in the town: the home's explore button opens the spot list, one category a difficulty. Of
+	/// the two explorations the server holds for the player's parties, the one whose time is up is ended with a tap on its
+	/// row, its gold reaching the server and the client; the other, half an hour left, is found under its category's button
+	/// and skipped with its button and the buy confirm's yes, its jewels (one a minute left) spent on the server and the client.
 	/// </summary>
 	public sealed class ExploreJobTests : TownTest
 	{
+		private static T Field<T>(object o, string name)
+		{
+			return (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
+		}
+
+		private GameServer.ExploreData Exploring(GameServer.PlayerData me, int spot, int party, int secondsLeft)
+		{
+			long idx = m_Server.World.NextExploreIdx++;
+			me.ExploreParties[party] = new long[] { AddTroops(me, Player.MasterData.FirstTroop + party).UTroopsIdx, -1, -1, -1, -1 };
+			return me.Explores[idx] = new GameServer.ExploreData { ExploreIdx = idx, ExploreId = 1, ExploreSpotId = spot, PartyNo = party, FinishTime = DateTimeOffset.UtcNow.ToUnixTimeSeconds() + secondsLeft };
+		}
+
+		private static ExploreButton ShownSpot()
+		{
+			return UnityEngine.Object.FindObjectsOfType<ExploreButton>().Single(b => b.gameObject.activeInHierarchy);
+		}
+
 		[Fact]
-		public void AnExplorationUnderWayIsSkippedWithJewelsByTaps()
+		public void AnExplorationWhoseTimeIsUpIsEndedAndOneUnderWayIsSkippedWithJewelsByTaps()
 		{
 			GameServer.PlayerData me = NewPlayer(jewel: 50);
 			me.ExploreTutorialStatus = 1;
-			me.ExploreParties[1] = new long[] { AddTroops(me, Player.MasterData.FirstTroop).UTroopsIdx, -1, -1, -1, -1 };
-			me.ExploreParties[2] = new long[] { AddTroops(me, Player.MasterData.FirstTroop + 1).UTroopsIdx, -1, -1, -1, -1 };
-			long idx = m_Server.World.NextExploreIdx++;
-			me.Explores[idx] = new GameServer.ExploreData { ExploreIdx = idx, ExploreId = 1, ExploreSpotId = 1, PartyNo = 1, FinishTime = DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 30 * 60 - 5 };
+			GameServer.ExploreData done = Exploring(me, 1, 1, -60);
+			GameServer.ExploreData under = Exploring(me, 2, 2, 30 * 60 - 5);
 			Home home = EnterTown();
 			Tap(home.homeMainUI.baMainButtons.initedButtons[HomeButtonType.explore]);
 			StepUntilAPersonIsAwaited();
-			ExploreButton spot = UnityEngine.Object.FindObjectsOfType<ExploreButton>().Single(b => b.gameObject.activeInHierarchy);
-			Assert.Equal(EXPLORE_STATUS.EXPLORING, spot.exploreData.status);
+			ExploreSelect select = UnityEngine.Object.FindObjectOfType<ExploreSelect>();
+			Assert.Equal(EXPLORE_STATUS.FINISHED, ShownSpot().exploreData.status);
 
+			// The spot list's one row, where the list's cover is touched.
+			Tap(Field<kgRingScrollView>(select, "scrollView").Camouflage);
+			StepUntilAPersonIsAwaited();
+			Assert.False(me.Explores.ContainsKey(done.ExploreIdx));
+			Assert.Equal(4321 + m_Server.World.ExploreGold, me.Gold);
+			Assert.Equal(me.Gold, SharePlayerDB.Instance.GetPlayerData().Gold);
+
+			Tap(Field<ExploreCategoryButton[]>(select, "exploreCategoryButtonList")[1].transform.Find("ExploreCategoryButton"));
+			StepUntilAPersonIsAwaited();
+			ExploreButton spot = ShownSpot();
+			Assert.Equal(EXPLORE_STATUS.EXPLORING, spot.exploreData.status);
 			Tap(spot.transform.Find("ForceCompleteButton"));
 			StepUntilAPersonIsAwaited();
-			GUI_TownB_AlertConfirmBuy confirm = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertConfirmBuy;
-			Tap((UIButton)typeof(GUI_TownB_AlertConfirmBuy).GetField("YesButton", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(confirm));
+			Tap(Field<UIButton>(SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertConfirmBuy, "YesButton"));
 			StepUntilAPersonIsAwaited();
 			Assert.Equal(20, me.Jewel);
 			Assert.Equal(20, SharePlayerDB.Instance.GetPlayerData().Jewel);
-			Assert.True(me.Explores[idx].FinishTime <= DateTimeOffset.UtcNow.ToUnixTimeSeconds());
+			Assert.True(under.FinishTime <= DateTimeOffset.UtcNow.ToUnixTimeSeconds());
 			Assert.Equal(EXPLORE_STATUS.FINISHED, spot.exploreData.status);
 		}
 	}

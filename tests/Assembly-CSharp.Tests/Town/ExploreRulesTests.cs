@@ -1,4 +1,3 @@
-using System.Threading;
 using Share;
 using Xunit;
 
@@ -6,9 +5,8 @@ namespace Town
 {
 	/// <summary>
 	/// The explorations as the explore screens make them (ExplorePartySelect: ShareExploreDB.ExchangeTroopsInParty and
-	/// ApplyExplorePartyAsync; ExplorePartySelectConfirm: StartExploreAsync; ExploreSelect: EndExploreAsync) for a player
-	/// in the town: parties with empty slots are sent, two go at once, a party under way cannot go again and an
-	/// exploration whose time is up ends.
+	/// ApplyExplorePartyAsync; ExplorePartySelectConfirm: StartExploreAsync) for a player in the town: parties with empty
+	/// slots are sent, two go at once and a party under way cannot go again.
 	/// </summary>
 	public sealed class ExploreRulesTests : MasterDataTest
 	{
@@ -34,12 +32,10 @@ namespace Town
 		}
 
 		[Fact]
-		public void TwoPartiesGoAtOnceABusyOneIsRefusedAndOneEndsWhenItsTimeIsUp()
+		public void PartiesWithEmptySlotsGoTwoAtOnceAndABusyOneIsRefused()
 		{
 			GameServer.TroopsData first = Give(Player.MasterData.FirstTroop);
 			GameServer.TroopsData second = Give(Player.MasterData.FirstTroop + 1);
-			// spot n takes n seconds
-			m_Server.World.ExploreSeconds = 1;
 			Run(TelretiaOnlineProc.UpdateTroops());
 
 			// Each party led by one troop, its other slots empty (sent as -1).
@@ -49,19 +45,10 @@ namespace Town
 			Assert.Equal(new long[] { first.UTroopsIdx, -1, -1, -1, -1 }, m_Me.ExploreParties[1]);
 
 			ExploreListData[] spots = List().exploreList;
-			var (near, nearCode) = Start(spots[0], 0);
-			var (_, farCode) = Start(spots[2], 1);
-			Assert.Equal(SERVER_EXPLORE_CODE.OK, nearCode);
-			Assert.Equal(SERVER_EXPLORE_CODE.OK, farCode);
+			Assert.Equal(SERVER_EXPLORE_CODE.OK, Start(spots[0], 0).Item2);
+			Assert.Equal(SERVER_EXPLORE_CODE.OK, Start(spots[2], 1).Item2);
 			Assert.Equal(SERVER_EXPLORE_CODE.START_PARTY_STARTED, Start(spots[1], 0).Item2);
 			Assert.Equal(2, m_Me.Explores.Count);
-
-			Thread.Sleep(1100);
-			int gold = m_Me.Gold;
-			Assert.Equal(SERVER_EXPLORE_CODE.OK, Answer<SERVER_EXPLORE_CODE>(done => ShareExploreDB.pos.EndExploreAsync(near, (r, e, c) => done(e))));
-			Assert.True(m_Me.Gold > gold);
-			Assert.Equal(m_Me.Gold, SharePlayerDB.Instance.GetPlayerData().Gold);
-			Assert.False(m_Me.Explores.ContainsKey(near));
 		}
 	}
 }
