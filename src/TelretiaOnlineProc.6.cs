@@ -202,7 +202,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			// rather than adding to it.
 			if(isfriendHelpUse){
 				SharePlayerData playerData = SharePlayerDB.Instance.GetPlayerData();
-				playerData.SetFriendPoint(SELDANOR.Explore.getStartResult().friendPoint);
+				playerData.SetFriendPoint(SELDANOR.Explore.getStartResult().friendPtTotal);
 			}
 			yield return instance.StartCoroutine(Explore_getList());
 			yield return instance.StartCoroutine(Explore_UpdateExplore());

@@ -15,7 +15,5 @@ namespace SELDANOR {
         public int    friendPt { get { return getInt("friendPt"); } }
         /* 친구 포인트 총합 */
         public int    friendPtTotal { get { return getInt("friendPtTotal"); } }
-
-        public int friendPoint { get { return getInt("friendPoint"); } }
     }
 }

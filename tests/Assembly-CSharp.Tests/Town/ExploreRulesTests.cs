@@ -6,7 +6,8 @@ namespace Town
 	/// <summary>
 	/// The explorations as the explore screens make them (ExplorePartySelect: ShareExploreDB.ExchangeTroopsInParty and
 	/// ApplyExplorePartyAsync; ExplorePartySelectConfirm: StartExploreAsync) for a player in the town: parties with empty
-	/// slots are sent, two go at once and a party under way cannot go again.
+	/// slots are sent, two go at once (the friend points of a raised success rate spent on both sides) and a party under way
+	/// cannot go again.
 	/// </summary>
 	public sealed class ExploreRulesTests : MasterDataTest
 	{
@@ -26,9 +27,9 @@ namespace Town
 			return Answer<ExploreInfoData>(done => ShareExploreDB.pos.GetExloreListAsync((info, e, c) => done(info)));
 		}
 
-		private (long, SERVER_EXPLORE_CODE) Start(ExploreListData spot, int party)
+		private (long, SERVER_EXPLORE_CODE) Start(ExploreListData spot, int party, bool friendPoints = false)
 		{
-			return Answer<(long, SERVER_EXPLORE_CODE)>(done => ShareExploreDB.pos.StartExploreAsync(spot, spot.spotId, party, false, null, (idx, e, c) => done((idx, e))));
+			return Answer<(long, SERVER_EXPLORE_CODE)>(done => ShareExploreDB.pos.StartExploreAsync(spot, spot.spotId, party, friendPoints, null, (idx, e, c) => done((idx, e))));
 		}
 
 		[Fact]
@@ -36,6 +37,8 @@ namespace Town
 		{
 			GameServer.TroopsData first = Give(Player.MasterData.FirstTroop);
 			GameServer.TroopsData second = Give(Player.MasterData.FirstTroop + 1);
+			m_Me.FriendPt = 100;
+			SharePlayerDB.Instance.GetPlayerData().SetFriendPoint(100);
 			Run(TelretiaOnlineProc.UpdateTroops());
 
 			// Each party led by one troop, its other slots empty (sent as -1).
@@ -46,7 +49,10 @@ namespace Town
 
 			ExploreListData[] spots = List().exploreList;
 			Assert.Equal(SERVER_EXPLORE_CODE.OK, Start(spots[0], 0).Item2);
-			Assert.Equal(SERVER_EXPLORE_CODE.OK, Start(spots[2], 1).Item2);
+			// the second with its success rate raised for friend points: the client keeps the server's total
+			Assert.Equal(SERVER_EXPLORE_CODE.OK, Start(spots[2], 1, true).Item2);
+			Assert.Equal(100 - m_Server.World.ExploreRateUpFriendPt, m_Me.FriendPt);
+			Assert.Equal(m_Me.FriendPt, SharePlayerDB.Instance.GetPlayerData().FriendPoint);
 			Assert.Equal(SERVER_EXPLORE_CODE.START_PARTY_STARTED, Start(spots[1], 0).Item2);
 			Assert.Equal(2, m_Me.Explores.Count);
 		}
