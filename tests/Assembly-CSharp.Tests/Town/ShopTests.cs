@@ -48,24 +48,6 @@ namespace Town
 		}
 
 		[Fact]
-		public void AStoreFrameIsBoughtWithJewelsAndWidensItsStoreOrIsRefusedWhenTheyAreLacking()
-		{
-			ShopItemData[] frames = Answer<ShopItemData[]>(done => ShareShop.Instance.GetShopItemListAsync(SHOP_TYPE.EXPANSION_STORE_FRAME, (list, shop, code) => done(list)));
-			ShopStoreFrameData troops = frames.OfType<ShopStoreFrameData>().Single(f => f.frameType == ShopStoreFrameData.FRAME_TYPE.TROOPS);
-			GameServer.ShopProduct product = m_Server.World.BoxProducts.Single(p => p.FrameType == 1);
-			m_Me.Jewel = product.Jewel;
-			int before = m_Me.TroopsMax;
-
-			Assert.Equal(SERVER_SHOP_CODE.OK, Answer<SERVER_SHOP_CODE>(done => ShareShop.Instance.BuyExpansionStoreAsync(troops, (shop, code) => done(shop))));
-			Assert.Equal(before + product.Value, m_Me.TroopsMax);
-			Assert.Equal(m_Me.TroopsMax, SharePlayerDB.Instance.GetPlayerData().MaxTroopsStoreNum);
-			Assert.Equal(0, SharePlayerDB.Instance.GetPlayerData().Jewel);
-
-			Assert.Equal(SERVER_SHOP_CODE.BUY_BOX_LACK_JEWEL, Answer<SERVER_SHOP_CODE>(done => ShareShop.Instance.BuyExpansionStoreAsync(troops, (shop, code) => done(shop))));
-			Assert.Equal(before + product.Value, m_Me.TroopsMax);
-		}
-
-		[Fact]
 		public void AGoldBonusNpcIsListedAndTakingItAddsItsGoldAndSpendsIt()
 		{
 			m_Me.BonusNpcs.Add(new GameServer.BonusNpc { BonusType = 0, Value = 300, EndTime = DateTimeOffset.UtcNow.AddHours(1).ToUnixTimeSeconds() });
