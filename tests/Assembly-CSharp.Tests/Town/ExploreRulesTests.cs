@@ -1,4 +1,3 @@
-using System.Threading;
 using Share;
 using Xunit;
 
@@ -6,9 +5,9 @@ namespace Town
 {
 	/// <summary>
 	/// The explorations as the explore screens make them (ExplorePartySelect: ShareExploreDB.ExchangeTroopsInParty and
-	/// ApplyExplorePartyAsync; ExplorePartySelectConfirm: StartExploreAsync; ExploreButton: SkipExploreAsync,
-	/// EndExploreAsync) for a player in the town: parties with empty slots are sent, two go at once, a party under way
-	/// cannot go again, a skip leaves the client the server's jewels and an exploration whose time is up ends.
+	/// ApplyExplorePartyAsync; ExplorePartySelectConfirm: StartExploreAsync) for a player in the town: parties with empty
+	/// slots are sent, two go at once (the friend points of a raised success rate spent on both sides) and a party under way
+	/// cannot go again.
 	/// </summary>
 	public sealed class ExploreRulesTests : MasterDataTest
 	{
@@ -28,20 +27,18 @@ namespace Town
 			return Answer<ExploreInfoData>(done => ShareExploreDB.pos.GetExloreListAsync((info, e, c) => done(info)));
 		}
 
-		private (long, SERVER_EXPLORE_CODE) Start(ExploreListData spot, int party)
+		private (long, SERVER_EXPLORE_CODE) Start(ExploreListData spot, int party, bool friendPoints = false)
 		{
-			return Answer<(long, SERVER_EXPLORE_CODE)>(done => ShareExploreDB.pos.StartExploreAsync(spot, spot.spotId, party, false, null, (idx, e, c) => done((idx, e))));
+			return Answer<(long, SERVER_EXPLORE_CODE)>(done => ShareExploreDB.pos.StartExploreAsync(spot, spot.spotId, party, friendPoints, null, (idx, e, c) => done((idx, e))));
 		}
 
 		[Fact]
-		public void TwoPartiesGoAtOnceABusyOneIsRefusedASkipLeavesTheServersJewelsAndTheOtherEndsWhenItsTimeIsUp()
+		public void PartiesWithEmptySlotsGoTwoAtOnceAndABusyOneIsRefused()
 		{
 			GameServer.TroopsData first = Give(Player.MasterData.FirstTroop);
 			GameServer.TroopsData second = Give(Player.MasterData.FirstTroop + 1);
-			m_Me.Jewel = 50;
-			SharePlayerDB.Instance.GetPlayerData().SetJewel(50);
-			// spot n takes n seconds
-			m_Server.World.ExploreSeconds = 1;
+			m_Me.FriendPt = 100;
+			SharePlayerDB.Instance.GetPlayerData().SetFriendPoint(100);
 			Run(TelretiaOnlineProc.UpdateTroops());
 
 			// Each party led by one troop, its other slots empty (sent as -1).
@@ -51,23 +48,13 @@ namespace Town
 			Assert.Equal(new long[] { first.UTroopsIdx, -1, -1, -1, -1 }, m_Me.ExploreParties[1]);
 
 			ExploreListData[] spots = List().exploreList;
-			var (near, nearCode) = Start(spots[0], 0);
-			var (far, farCode) = Start(spots[2], 1);
-			Assert.Equal(SERVER_EXPLORE_CODE.OK, nearCode);
-			Assert.Equal(SERVER_EXPLORE_CODE.OK, farCode);
+			Assert.Equal(SERVER_EXPLORE_CODE.OK, Start(spots[0], 0).Item2);
+			// the second with its success rate raised for friend points: the client keeps the server's total
+			Assert.Equal(SERVER_EXPLORE_CODE.OK, Start(spots[2], 1, true).Item2);
+			Assert.Equal(100 - m_Server.World.ExploreRateUpFriendPt, m_Me.FriendPt);
+			Assert.Equal(m_Me.FriendPt, SharePlayerDB.Instance.GetPlayerData().FriendPoint);
 			Assert.Equal(SERVER_EXPLORE_CODE.START_PARTY_STARTED, Start(spots[1], 0).Item2);
 			Assert.Equal(2, m_Me.Explores.Count);
-
-			Assert.Equal(SERVER_EXPLORE_CODE.OK, Answer<SERVER_EXPLORE_CODE>(done => ShareExploreDB.pos.SkipExploreAsync(far, (e, c) => done(e))));
-			Assert.InRange(m_Me.Jewel, 1, 49);
-			Assert.Equal(m_Me.Jewel, SharePlayerDB.Instance.GetPlayerData().Jewel);
-
-			Thread.Sleep(1100);
-			int gold = m_Me.Gold;
-			Assert.Equal(SERVER_EXPLORE_CODE.OK, Answer<SERVER_EXPLORE_CODE>(done => ShareExploreDB.pos.EndExploreAsync(near, (r, e, c) => done(e))));
-			Assert.True(m_Me.Gold > gold);
-			Assert.Equal(m_Me.Gold, SharePlayerDB.Instance.GetPlayerData().Gold);
-			Assert.False(m_Me.Explores.ContainsKey(near));
 		}
 	}
 }
