@@ -452,7 +452,7 @@ namespace Player
 
 		/// <summary>What the prefab's UIButtons join and no code does: each public OnClickX() of the part's class that
 		/// the game's code never names is called by a click on its child X (the child of that name, or the part of the
-		/// field so named), a button.</summary>
+		/// field so named; OnClickScreen by one on the part's collider), a button.</summary>
 		private static void JoinClicks(Component part)
 		{
 			for (Type t = part.GetType(); t != null && t != typeof(MonoBehaviour) && t.Assembly == part.GetType().Assembly; t = t.BaseType)
@@ -472,6 +472,13 @@ namespace Player
 						{
 							child = c;
 						}
+					}
+					if (child == null)
+					{
+						// no child of that name: a tap on the screen is one on the part's collider
+						Collider[] colliders = part.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+							.Where(f => typeof(Collider).IsAssignableFrom(f.FieldType)).Select(f => f.GetValue(part) as Collider).Where(c => c != null).ToArray();
+						child = name == "Screen" && colliders.Length == 1 ? colliders[0].transform : null;
 					}
 					if (child == null)
 					{
@@ -523,11 +530,6 @@ namespace Player
 			if (depth > WireDepth)
 			{
 				return;
-			}
-			Component owner = target as Component;
-			if (owner != null && parent == owner.transform)
-			{
-				JoinClicks(owner);
 			}
 			const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 			for (Type t = target.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(ScriptableObject) && t != typeof(object); t = t.BaseType)
@@ -645,6 +647,11 @@ namespace Player
 						field.SetValue(target, value);
 					}
 				}
+			}
+			Component owner = target as Component;
+			if (owner != null && parent == owner.transform)
+			{
+				JoinClicks(owner);
 			}
 		}
 	}
