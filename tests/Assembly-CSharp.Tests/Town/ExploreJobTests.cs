@@ -57,7 +57,7 @@ namespace Town
 			StepUntilAPersonIsAwaited();
 			ExploreButton spot = ShownSpot();
 			Assert.Equal(EXPLORE_STATUS.EXPLORING, spot.exploreData.status);
-			Tap(spot.transform.Find("ForceCompleteButton"));
+			Tap(Field<UIButton>(spot, "forceCompleteButton"));
 			StepUntilAPersonIsAwaited();
 			Tap(Field<UIButton>(SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertConfirmBuy, "YesButton"));
 			StepUntilAPersonIsAwaited();
