@@ -305,7 +305,7 @@ namespace Player
 		/// "Camera Component" the Camera, and that one's "Foreground Render Camera"), "Managers" with "Place" (the pooled units),
 		/// "SwipeBattle" (SwipeBattle: the units, waves and Forbidden find it; its terrainCollider on "Terrain") and
 		/// "Forbidden" (Forbidden with its BoxCollider and its first child, the normal zone); SwipeBattle's six general
-		/// buttons (ButtonParameters: the party's five and the helper's) and its WorldTime object are set as in the scene. The stage, the king and the
+		/// buttons (ButtonParameters: the party's five and the helper's), its WorldTime object and its continue curtain (Fade) are set as in the scene. The stage, the king and the
 		/// waves come from the stage's data and assets; the battle screen from Gui.Root (prefab GUI/Battle/Battle).</summary>
 		private void BuildBattle()
 		{
@@ -352,6 +352,11 @@ namespace Player
 				GameObject worldTime = new GameObject("WorldTime");
 				worldTime.transform.parent = battle.transform;
 				type.GetField("worldTimeOB").SetValue(swipe, worldTime);
+				// the curtain a continue draws (Fade)
+				GameObject curtain = new GameObject("ContinueFade");
+				curtain.transform.parent = battle.transform;
+				Add(curtain, "Fade");
+				type.GetField("continueFadeObject").SetValue(swipe, curtain);
 			}
 			GameObject forbidden = new GameObject("Forbidden");
 			forbidden.SetActive(false);

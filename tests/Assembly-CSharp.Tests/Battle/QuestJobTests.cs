@@ -1,0 +1,87 @@
+using System.Reflection;
+using Gui;
+using UnityEngine;
+using Xunit;
+
+namespace Battle
+{
+	/// <summary>
+	/// The quest battle from the town by taps: the home's quest button, the world map's quest and stage, a helper's
+	/// select, the sortie confirm's start and the stage story's skip take a player with a party to the battle, where the
+	/// clock runs out and taps on the field bring the continue window.
+	/// </summary>
+	public sealed class QuestJobTests : Town.TownTest
+	{
+		// A player with two troops in his party and a friend as helper, tapped from the town into the stage's battle.
+		private GameServer.PlayerData ToTheBattle(int jewel)
+		{
+			GameServer.PlayerData me = NewPlayer(jewel: jewel);
+			me.Parties[me.MainPartyNo] = new long[] { AddTroops(me, Player.MasterData.FirstTroop).UTroopsIdx, AddTroops(me, Player.MasterData.FirstTroop + 1).UTroopsIdx, 0, 0, 0 };
+			var h = new GameServer.PlayerData { PublicUserId = m_Server.World.NextPublicUserId++, UserName = "Helper", Rank = 3 };
+			h.Troops.Add(new GameServer.TroopsData { UTroopsIdx = m_Server.World.NextUTroopsIdx++, TroopsNo = 2003, Lvl = 7 });
+			h.Parties[1] = new[] { h.Troops[0].UTroopsIdx, 0L, 0L, 0L, 0L };
+			m_Server.World.PlayersById[h.PublicUserId] = h;
+			me.Friends.Add(h.PublicUserId);
+			Home home = EnterTown();
+			Tap(home.homeMainUI.baMainButtons.initedButtons[HomeButtonType.quest]);
+			StepUntilAPersonIsAwaited();
+			Tap(Shown<GUI_TownB_QuestButton>(q => q.questData != null));
+			StepUntilAPersonIsAwaited();
+			Tap(Shown<GUI_TownB_StageButton>(b => b.stageIndex == 0));
+			StepUntilAPersonIsAwaited();
+			Tap((UISprite)typeof(GUI_TownB_HelperInfo).GetField("m_SelectButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Shown<GUI_TownB_HelperInfo>(i => i.HumanNumber == 0)));
+			StepUntilAPersonIsAwaited();
+			Tap(Shown<GUI_TownB_SortieConfirm>(c => true).buttonSortie);
+			StepUntilAPersonIsAwaited();
+			GUI_Novel_Properties novel = SingletonMonoBehaviour<GUI_Novel_Properties>.Instance;
+			Tap((UIButton)typeof(GUI_Novel_Properties).GetField("skipButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(novel));
+			return me;
+		}
+
+		[Fact]
+		public void ALostQuestBattleIsNotContinuedWithTooFewJewelsAndIsGivenUpBackToTheTown()
+		{
+			// Three jewels, the continue costs five.
+			GameServer.PlayerData me = ToTheBattle(3);
+			StepUntilAPersonIsAwaited();
+			Assert.Equal("BattleBase", Application.loadedLevelName);
+			SwipeBattle battle = GameObject.Find("SwipeBattle").GetComponent<SwipeBattle>();
+			Lose(battle);
+
+			// The continue window asks the server's price; Yes is stopped by the client's own count of the jewels.
+			GUI_BattleB_ContinueWindow window = Shown<GUI_BattleB_ContinueWindow>(w => true);
+			Assert.NotNull(window);
+			Assert.Equal(m_Server.World.ContinueJewel, SingletonMonoBehaviour<GUI_BattleB_Properties>.Instance.coninueJewelCost);
+			Tap(window.transform.FindChild("YesButton"));
+			StepUntilAPersonIsAwaited();
+			Assert.Equal(0, me.Battle.Continued);
+			Assert.Equal(3, me.Jewel);
+			GUI_BattleB_AlertWindow alert = Shown<GUI_BattleB_AlertWindow>(w => true);
+			Assert.NotNull(alert);
+
+			// Its OK shows the continue window again; No gives the battle up: its end goes to the server and the game to the town.
+			Tap(alert.transform.FindChild("OKButton"));
+			StepUntilAPersonIsAwaited();
+			Assert.True(window.gameObject.activeInHierarchy);
+			Tap(window.transform.FindChild("NoButton"));
+			StepUntilAPersonIsAwaited();
+			Assert.Null(me.Battle);
+			Assert.Equal("City_RS", Application.loadedLevelName);
+		}
+
+		// The clock runs out with no troop sent; a tap on the field passes the lose animation and one more shows what follows.
+		private void Lose(SwipeBattle battle)
+		{
+			Assert.True(StandIn.RunUntil(() => battle.GetGameStat() == SwipeBattle.GameStat.GameOver, 12000), battle.GetGameStat().ToString());
+			StandIn.PressMouseButton(0);
+			StepUntilAPersonIsAwaited();
+			StandIn.PressMouseButton(0);
+			StepUntilAPersonIsAwaited();
+		}
+
+		private static T Shown<T>(System.Func<T, bool> which) where T : Component
+		{
+			return System.Linq.Enumerable.FirstOrDefault(Object.FindObjectsOfType<T>(), c => c.gameObject.activeInHierarchy && which(c));
+		}
+	}
+}
