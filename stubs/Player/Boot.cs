@@ -243,8 +243,13 @@ namespace Player
 			GameObject uiCamera = new GameObject("Camera");
 			uiCamera.transform.parent = root.transform;
 			uiCamera.AddComponent<Camera>();
-			uiCamera.AddComponent<UICamera>();
+			UICamera ngui = uiCamera.AddComponent<UICamera>();
 			Component gui = Add(root, "Gui.Root");
+			if (gui != null)
+			{
+				// the root's UI camera is this one (HomeRotTroops casts its rays from its Camera)
+				gui.GetType().GetField("_cameraForUi", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(gui, ngui);
+			}
 			// TelretiaStayProc.Awake takes the troops' icon atlas from the root
 			Component atlas = Add(root, "GUI_TroopsIconAtlasMgr");
 			if (atlas != null)
@@ -263,6 +268,8 @@ namespace Player
 			if (gui != null)
 			{
 				Wire(gui, root.transform);
+				// NGUI's root holds the panel the screens anchor to (PvP's Awake)
+				((Gui.Root)gui).uiRoot.gameObject.AddComponent<UIPanel>();
 			}
 			root.SetActive(true);
 			Make("DummyScene", "DummyScene");
@@ -305,11 +312,11 @@ namespace Player
 		/// "Camera Component" the Camera, and that one's "Foreground Render Camera"), "Managers" with "Place" (the pooled units),
 		/// "SwipeBattle" (SwipeBattle: the units, waves and Forbidden find it; its terrainCollider on "Terrain") and
 		/// "Forbidden" (Forbidden with its BoxCollider and its first child, the normal zone); SwipeBattle's six general
-		/// buttons (ButtonParameters: the party's five and the helper's), its WorldTime object and its continue curtain (Fade) are set as in the scene. The stage, the king and the
+		/// buttons (ButtonParameters: the party's five and the helper's) and its WorldTime object are set as in the scene. The stage, the king and the
 		/// waves come from the stage's data and assets; the battle screen from Gui.Root (prefab GUI/Battle/Battle).</summary>
 		private void BuildBattle()
 		{
-			Say("building scene BattleBase: SwipeBattle (SwipeBattle; WorldTime; Main Camera (SwipeCamera; Camera Component (Camera; Foreground Render Camera (Camera)))), Managers (Place), Terrain (BoxCollider), Forbidden (Forbidden, BoxCollider; ForbiddenNormal)");
+			Say("building scene BattleBase: SwipeBattle (SwipeBattle; WorldTime; ContinueFade (Fade); Main Camera (SwipeCamera; Camera Component (Camera; Foreground Render Camera (Camera)))), Managers (Place), Terrain (BoxCollider), Forbidden (Forbidden, BoxCollider; ForbiddenNormal)");
 			GameObject camera = new GameObject("Main Camera");
 			GameObject lens = new GameObject("Camera Component");
 			lens.tag = "MainCamera";
@@ -352,11 +359,11 @@ namespace Player
 				GameObject worldTime = new GameObject("WorldTime");
 				worldTime.transform.parent = battle.transform;
 				type.GetField("worldTimeOB").SetValue(swipe, worldTime);
-				// the curtain a continue draws (Fade)
-				GameObject curtain = new GameObject("ContinueFade");
-				curtain.transform.parent = battle.transform;
-				Add(curtain, "Fade");
-				type.GetField("continueFadeObject").SetValue(swipe, curtain);
+				// the black that covers the field while the battle is continued (StartContinue)
+				GameObject continueFade = new GameObject("ContinueFade");
+				continueFade.transform.parent = battle.transform;
+				Add(continueFade, "Fade");
+				type.GetField("continueFadeObject").SetValue(swipe, continueFade);
 			}
 			GameObject forbidden = new GameObject("Forbidden");
 			forbidden.SetActive(false);
@@ -445,7 +452,7 @@ namespace Player
 
 		/// <summary>What the prefab's UIButtons join and no code does: each public OnClickX() of the part's class that
 		/// the game's code never names is called by a click on its child X (the child of that name, or the part of the
-		/// field so named), a button.</summary>
+		/// field so named; OnClickScreen by one on the part's collider), a button.</summary>
 		private static void JoinClicks(Component part)
 		{
 			for (Type t = part.GetType(); t != null && t != typeof(MonoBehaviour) && t.Assembly == part.GetType().Assembly; t = t.BaseType)
@@ -468,11 +475,18 @@ namespace Player
 					}
 					if (child == null)
 					{
+						// no child of that name: a tap on the screen is one on the part's collider
+						Collider[] colliders = part.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+							.Where(f => typeof(Collider).IsAssignableFrom(f.FieldType)).Select(f => f.GetValue(part) as Collider).Where(c => c != null).ToArray();
+						child = name == "Screen" && colliders.Length == 1 ? colliders[0].transform : null;
+					}
+					if (child == null)
+					{
 						child = new GameObject(name).transform;
 						child.parent = part.transform;
 					}
 					UIButton button = child.GetComponent<UIButton>() ?? child.gameObject.AddComponent<UIButton>();
-					button.onClick.Add(new EventDelegate((MonoBehaviour)part, method.Name));
+					button.onClick.Add(new EventDelegate((EventDelegate.Callback)Delegate.CreateDelegate(typeof(EventDelegate.Callback), part, method)));
 				}
 			}
 		}
