@@ -486,7 +486,7 @@ namespace Player
 						child.parent = part.transform;
 					}
 					UIButton button = child.GetComponent<UIButton>() ?? child.gameObject.AddComponent<UIButton>();
-					button.onClick.Add(new EventDelegate((EventDelegate.Callback)Delegate.CreateDelegate(typeof(EventDelegate.Callback), part, method)));
+					button.onClick.Add(new EventDelegate((MonoBehaviour)part, method.Name));
 				}
 			}
 		}
