@@ -321,6 +321,9 @@ namespace Player
 			GameObject lens = new GameObject("Camera Component");
 			lens.tag = "MainCamera";
 			lens.transform.parent = camera.transform;
+			// the lens stands behind and above the camera's target (the king), looking down on the field toward the enemy
+			lens.transform.localPosition = new Vector3(0f, 12f, 55f);
+			lens.transform.localEulerAngles = new Vector3(30f, 180f, 0f);
 			Camera view = lens.AddComponent<Camera>();
 			GameObject foreground = new GameObject("Foreground Render Camera");
 			foreground.transform.parent = lens.transform;
@@ -359,6 +362,22 @@ namespace Player
 				GameObject worldTime = new GameObject("WorldTime");
 				worldTime.transform.parent = battle.transform;
 				type.GetField("worldTimeOB").SetValue(swipe, worldTime);
+				// the swipe's effect prefabs (copied where the finger is) and the touch's burst, kept under a hidden holder
+				GameObject effects = new GameObject("Effects");
+				effects.SetActive(false);
+				foreach (string field in new[] { "SwipeEffect", "impossibleSpawnSwipeEffect", "SwipeCharge01_01Effect", "SwipeCharge01_02Effect" })
+				{
+					GameObject effect = new GameObject(field);
+					effect.transform.parent = effects.transform;
+					effect.AddComponent<ParticleSystem>();
+					Add(effect, "SwipeEffect");
+					type.GetField(field).SetValue(swipe, effect);
+				}
+				type.GetField("TouchEffect").SetValue(swipe, Wire<ParticleSystem>(battle.transform, "TouchEffect"));
+				// the win's scene, copied at the king when the battle is won
+				GameObject winSeq = new GameObject("BattleWinSeq");
+				winSeq.transform.parent = effects.transform;
+				type.GetField("BattleWinSeq").SetValue(swipe, winSeq);
 				// the black that covers the field while the battle is continued (StartContinue)
 				GameObject continueFade = new GameObject("ContinueFade");
 				continueFade.transform.parent = battle.transform;
@@ -648,6 +667,7 @@ namespace Player
 					}
 				}
 			}
+			// the clicks join the buttons the fields hold (a button field's child is the one its OnClick method is joined to)
 			Component owner = target as Component;
 			if (owner != null && parent == owner.transform)
 			{

@@ -48,15 +48,17 @@ namespace Player
 			}
 			ShareQuestDB.RemoveInstance();
 			StageStories();
-			// each stage's file (StageManager.Load reads "StageData/Stage_nnnn" as lines): one wave that starts with the
-			// battle and ends when its enemies are gone, one spawn point before the gate sending one soldier
+			// each stage's file (StageManager.Load reads "StageData/Stage_nnnn" as lines): an invasion (battle type 1) of one
+			// gate (vitality 100, a team battle), won when the gate falls; one wave that starts with the battle and ends when
+			// its enemies are gone, one spawn point before the gate sending one soldier
 			for (int no = 1; no <= (Quests - 1) * StagesPerQuest + 1; no++)
 			{
 				string[] lines =
 				{
-					no.ToString(), "0", "180", "1", "0",
+					no.ToString(), "1", "180", "1", "1",
+					"1", "100", ((int)SwipeBattle.BATTLE_TYPE.TEAM).ToString(), "0",
 					"1", "1", "1", ((int)WaveManager.START_CONDITION.BATTLE_START).ToString(), "0", ((int)WaveManager.END_CONDITION.ALL_ENEMY_DESTRUCTION).ToString(), "0",
-					"1", "1", "0", "0", "-50", "0",
+					"1", "1", "0", "0", "20", "0",
 					"1", "1", ((int)SwipeSpawnPoint.SPAWN_UNIT_TYPE.SOLDIER).ToString(), FirstTroop.ToString(), "1", "1", "1",
 				};
 				string text = string.Join(Environment.NewLine, lines);

@@ -36,6 +36,8 @@ namespace Player
 			{ "GameData/NpcMessageDataAsset", "NpcMessageData" },
 			{ "GameData/ExploreDataAsset", "ExploreData" },
 			{ "Models/2D/0102_King_Mu", "SwipeKing" },
+			{ "GamePrefab/BG_PvP_Gate_0001_01_Obj", "SwipeRampart" },
+			{ "GamePrefab/BG_PvP_Gate_0002_01_Obj", "SwipeRampart" },
 			{ "GamePrefab/System/WaveManager_Obj", "WaveManager" },
 			{ "GamePrefab/SpawnPoint/SpawnPoint_Obj", "SwipeSpawnPoint" },
 		};
@@ -113,6 +115,10 @@ namespace Player
 					Add(ByPath[i, 0], type);
 				}
 			}
+			// what the battle's unit prefabs hold: the king's vitality, the gates stand on the enemy's side
+			Holding("Models/2D/0102_King_Mu", unit => unit.MaxVitality = 1000f);
+			Holding("GamePrefab/BG_PvP_Gate_0001_01_Obj", unit => unit.PlayerNumber = 1);
+			Holding("GamePrefab/BG_PvP_Gate_0002_01_Obj", unit => unit.PlayerNumber = 1);
 		}
 
 		private static void GivePoolItems(GUI_BattleB_Properties battle)
@@ -128,6 +134,17 @@ namespace Player
 					Boot.Wire(pool.prefab.AddComponent(item), pool.prefab.transform);
 				}
 			}
+		}
+
+		private static void Holding(string path, Action<UnitBase> set)
+		{
+			Func<UnityEngine.Object> build = StandIn.ResourceBuilders[path];
+			StandIn.ResourceBuilders[path] = () =>
+			{
+				GameObject prefab = (GameObject)build();
+				set(prefab.GetComponent<UnitBase>());
+				return prefab;
+			};
 		}
 
 		private static void Add(string path, Type type)

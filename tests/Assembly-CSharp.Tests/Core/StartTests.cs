@@ -165,6 +165,55 @@ public sealed class StartTests : BootTest
 	}
 
 	[Fact]
+	public void ASwipeWinsTheFirstBattleWhenItsGateFallsAndTheWinIsSent()
+	{
+		NewGameToThePrologue();
+		GUI_Novel_Properties novel = SingletonMonoBehaviour<GUI_Novel_Properties>.Instance;
+		Tap(novel, "blackImageTrigger");
+		StepUntilAPersonIsAwaited();
+		Tap(novel, "blackImageTrigger");
+		StepUntilAPersonIsAwaited();
+		GameServer.PlayerData me = m_Server.World.PlayersByUuid[Save.getUUID()];
+		SwipeBattle battle = GameObject.Find("SwipeBattle").GetComponent<SwipeBattle>();
+		// The first stage is an invasion of one gate; the king stands behind the field with his full vitality.
+		Assert.True(battle.IsInvasionBattle());
+		SwipeRampart gate = Assert.Single(battle.GetRampartList());
+		Assert.Equal(battle.GetKing().GetMaxVitality(), battle.GetKing().GetVitality());
+
+		// The person holds a finger on the field, then swipes toward the gate: teams are sent along the swipe, out
+		// of the sortie gauge; they beat the wave's soldier and break the gate, and the battle is won.
+		Vector3 from = new Vector3(Screen.width * 0.5f, Screen.height * 0.3f, 0f);
+		StandIn.MoveMouse(from);
+		StandIn.HoldMouseButton(0);
+		for (int i = 0; i < 20; i++)
+		{
+			StandIn.Frame();
+		}
+		Swipe(from, new Vector3(Screen.width * 0.5f, Screen.height * 0.6f, 0f), 20);
+		Assert.True(battle.nSortie < battle.MaxSortie);
+		Assert.NotEmpty(battle.GetUnitList(u => u.PlayerNumber == 0 && u.IsSoldier()));
+		for (int i = 0; i < 10 && battle.GetGameStat() == SwipeBattle.GameStat.Battle; i++)
+		{
+			m_Boot.Step(Player.Boot.DefaultFrames, () => battle.GetGameStat() != SwipeBattle.GameStat.Battle);
+		}
+		Assert.True(gate.IsDead());
+		Assert.Empty(battle.GetUnitList(u => u.PlayerNumber == 1 && u.IsSoldier() && !u.IsDead()));
+
+		// The win is sent (endBattle: the server's battle is over, the stage cleared) and its scene plays; a tap
+		// skips it and the next shows the clear-time bonus.
+		StepUntilAPersonIsAwaited();
+		Assert.Null(me.Battle);
+		Assert.Contains(1001, me.ClearedStages);
+		Assert.Equal(SwipeBattle.GameStat.GameOver, battle.GetGameStat());
+		StandIn.PressMouseButton(0);
+		StepUntilAPersonIsAwaited();
+		StandIn.PressMouseButton(0);
+		StepUntilAPersonIsAwaited();
+		Assert.Equal(SwipeBattle.GameStat.ClearTimeBonus, battle.GetGameStat());
+		Assert.NotNull(System.Array.Find(Object.FindObjectsOfType<GUI_BattleB_AlertWindow>(), a => a.gameObject.activeInHierarchy));
+	}
+
+	[Fact]
 	public void AReturningPlayerIsLoggedInToTheTownByOneTapOnTheTitleOutOfTheTutorial()
 	{
 		// The device has agreed to the terms and holds its UUID; the server holds its made user.
