@@ -614,9 +614,17 @@ namespace Player
 						// filled in before it wakes, as a scene file's objects are
 						GameObject child = new GameObject(name);
 						child.SetActive(false);
-						child.transform.parent = under;
+						string[] within = Within(t, field);
+						object holder = within != null && within[2] != "+" ? t.GetField(within[2], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(target) : null;
+						child.transform.parent = holder is GameObject ? ((GameObject)holder).transform : holder is Component ? ((Component)holder).transform : under;
 						Component component = child.AddComponent(ft);
 						field.SetValue(target, component);
+						if (within != null && within[2] == "+")
+						{
+							GameObject inner = new GameObject(within[3]);
+							inner.transform.parent = child.transform;
+							inner.AddComponent(typeof(UIWidget).Assembly.GetType(within[4]));
+						}
 						UISprite sprite = component as UISprite;
 						if (sprite != null)
 						{

@@ -73,6 +73,28 @@ namespace Player
 			new[] { "GUI_TownB_SelectDate/kgRingScrollView", "template", "", "UILabel", "Check", "UISprite" },
 		};
 
+		/// <summary>The parts that stand in another part of their screen, as the code looks them up there: the class, the
+		/// field, then the field it stands under, or "+" and the name and class of a child the code finds in it.</summary>
+		private static readonly string[][] PartsWithin =
+		{
+			// GUI_TownB_GetItem.updateView measures the icon object's widget, its icon sprite
+			new[] { "GUI_TownB_GetItem", "_IconSpr", "_IconObj" },
+			// GUI_TownB_MsgBody.refresh writes the action button's label
+			new[] { "GUI_TownB_MsgBody", "actionBtn", "+", "Label", "UILabel" },
+		};
+
+		private static string[] Within(Type holder, FieldInfo field)
+		{
+			foreach (string[] entry in PartsWithin)
+			{
+				if (entry[0] == holder.FullName && entry[1] == field.Name)
+				{
+					return entry;
+				}
+			}
+			return null;
+		}
+
 		/// <summary>The widgets whose anchor (UIWidget.dependentAnchor) the code reads: the class, then its field.</summary>
 		private static readonly string[,] AnchoredWidgets =
 		{

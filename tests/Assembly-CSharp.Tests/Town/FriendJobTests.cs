@@ -63,7 +63,7 @@ namespace Town
 			return text;
 		}
 
-		[Fact(Skip = "the blank prefabs: the friend alert's accept button joins no OnClickAcceptButton, and the friend screen's search button calls the prefab's screen, not the shown one")]
+		[Fact]
 		public void RequestsAcceptedAndRejectedAFriendDeletedAndAnIdSearchedAndAppliedTo()
 		{
 			GameServer.PlayerData me = NewPlayer();

@@ -63,7 +63,7 @@ namespace Town
 			}
 		}
 
-		[Fact(Skip = "the blank prefabs: the message body's action button holds no label, the item alert's icon object no icon; the server stand-in's svTime is in ms")]
+		[Fact]
 		public void MessagesReadTakenAllTakenAndDeletedByTapsAsTheServerHoldsThem()
 		{
 			m_Me = NewPlayer();
