@@ -32,7 +32,7 @@ namespace GameServer
 				{ "publicUserId", p.PublicUserId },
 				{ "userName", p.UserName },
 				{ "rank", p.Rank },
-				{ "lastPlayDate", p.LastPlayDate },
+				{ "lastPlayDate", p.LastPlayDate / 1000 },
 				{ "troopsNo", leader != null ? leader.TroopsNo : 0 },
 				{ "troopsLvl", leader != null ? leader.Lvl : 0 },
 				{ "troopsSpSkillLvl", 1 },
