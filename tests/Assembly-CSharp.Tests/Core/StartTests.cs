@@ -165,7 +165,7 @@ public sealed class StartTests : BootTest
 	}
 
 	[Fact]
-	public void ASwipeWinsTheFirstBattleWhenItsGateFallsAndTheWinIsSent()
+	public void ASwipeWinsTheFirstBattleAndTapsCarryItsBonusesAndResultOnToTheTownTutorial()
 	{
 		NewGameToThePrologue();
 		GUI_Novel_Properties novel = SingletonMonoBehaviour<GUI_Novel_Properties>.Instance;
@@ -210,7 +210,28 @@ public sealed class StartTests : BootTest
 		StandIn.PressMouseButton(0);
 		StepUntilAPersonIsAwaited();
 		Assert.Equal(SwipeBattle.GameStat.ClearTimeBonus, battle.GetGameStat());
-		Assert.NotNull(System.Array.Find(Object.FindObjectsOfType<GUI_BattleB_AlertWindow>(), a => a.gameObject.activeInHierarchy));
+		GUI_BattleB_AlertWindow bonus = System.Array.Find(Object.FindObjectsOfType<GUI_BattleB_AlertWindow>(), a => a.gameObject.activeInHierarchy);
+		Assert.NotNull(bonus);
+
+		// The bonus windows' OK (the clear time, then the whole quest cleared) go on to the result screen.
+		for (int i = 0; i < 4 && bonus != null; i++)
+		{
+			Tap(bonus, "OKButton");
+			StepUntilAPersonIsAwaited();
+			bonus = System.Array.Find(Object.FindObjectsOfType<GUI_BattleB_AlertWindow>(), a => a.gameObject.activeInHierarchy);
+		}
+		Assert.Equal(SwipeBattle.GameStat.QuestClear, battle.GetGameStat());
+		Assert.True(Gui.Result.instance.gameObject.activeInHierarchy);
+
+		// A tap on the result goes on to the town, where the new player's tutorial begins.
+		for (int i = 0; i < 8 && Application.loadedLevelName == "BattleBase"; i++)
+		{
+			Tap(Gui.Result.instance.transform.Find("TapToNext"));
+			StepUntilAPersonIsAwaited();
+		}
+		Assert.Equal("City_RS", Application.loadedLevelName);
+		Assert.True(TelretiaStayProc.Singleton.IsPlayingTutorial);
+		Assert.True(Object.FindObjectOfType<TownTutorial>().gameObject.activeInHierarchy);
 	}
 
 	[Fact]
