@@ -7,8 +7,8 @@ namespace Battle
 {
 	/// <summary>
 	/// The quest battle from the town by taps: the home's quest button, the world map's quest and stage, a helper's
-	/// select, the sortie confirm's start and the stage story's skip take a player with a party to the battle, where the
-	/// clock runs out and taps on the field bring the continue window.
+	/// select, the sortie confirm's start and the stage story's skip take a player with a party to the battle, won by a
+	/// swipe that breaks the gate, or lost when the clock runs out and taps on the field bring the continue window.
 	/// </summary>
 	public sealed class QuestJobTests : Town.TownTest
 	{
@@ -79,6 +79,57 @@ namespace Battle
 			Tap(window.transform.FindChild("NoButton"));
 			StepUntilAPersonIsAwaited();
 			Assert.Null(me.Battle);
+			Assert.Equal("City_RS", Application.loadedLevelName);
+		}
+
+		[Fact]
+		public void AQuestBattleIsWonByASwipeTheWinIsSentAndItsTapsGoBackToTheTown()
+		{
+			GameServer.PlayerData me = ToTheBattle(3);
+			StepUntilAPersonIsAwaited();
+			Assert.Equal("BattleBase", Application.loadedLevelName);
+			SwipeBattle battle = GameObject.Find("SwipeBattle").GetComponent<SwipeBattle>();
+			SwipeRampart gate = Assert.Single(battle.GetRampartList());
+
+			// A finger held on the field, then a swipe toward the gate: the teams sent beat the soldier and break the gate.
+			Vector3 from = new Vector3(Screen.width * 0.5f, Screen.height * 0.3f, 0f);
+			StandIn.MoveMouse(from);
+			StandIn.HoldMouseButton(0);
+			for (int i = 0; i < 15; i++)
+			{
+				StandIn.Frame();
+			}
+			Swipe(from, new Vector3(Screen.width * 0.5f, Screen.height * 0.6f, 0f), 20);
+			for (int i = 0; i < 10 && battle.GetGameStat() == SwipeBattle.GameStat.Battle; i++)
+			{
+				m_Boot.Step(Player.Boot.DefaultFrames, () => battle.GetGameStat() != SwipeBattle.GameStat.Battle);
+			}
+			Assert.True(gate.IsDead());
+
+			// The win is sent: the server's battle is over and the stage cleared. Taps pass the win's scene; the clear-time
+			// and all-clear bonuses are passed by their OK, the result screen by its taps, the helper's window by its OK
+			// back to the town.
+			StepUntilAPersonIsAwaited();
+			Assert.Null(me.Battle);
+			Assert.Contains(1001, me.ClearedStages);
+			StandIn.PressMouseButton(0);
+			StepUntilAPersonIsAwaited();
+			StandIn.PressMouseButton(0);
+			StepUntilAPersonIsAwaited();
+			for (GUI_BattleB_AlertWindow alert; (alert = Shown<GUI_BattleB_AlertWindow>(w => true)) != null; StepUntilAPersonIsAwaited())
+			{
+				Tap(alert.transform.FindChild("OKButton"));
+			}
+			Assert.Equal(SwipeBattle.GameStat.QuestClear, battle.GetGameStat());
+			UIButton next = System.Array.Find(Gui.Result.instance.GetComponentsInChildren<UIButton>(), x => x.name == "TapToNext");
+			Tap(next);
+			StepUntilAPersonIsAwaited();
+			Tap(next);
+			StepUntilAPersonIsAwaited();
+			GUI_BattleB_RegisterFriendWindow friend = Shown<GUI_BattleB_RegisterFriendWindow>(w => true);
+			Assert.Equal(GUI_BattleB_RegisterFriendWindow.FRIEDN_POINT_WINDOW_TYPE.REGISTERED, friend.eFriendPointWindowType);
+			Tap((UIButton)typeof(GUI_BattleB_RegisterFriendWindow).GetField("m_selectedFriendOKButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(friend));
+			StepUntilAPersonIsAwaited();
 			Assert.Equal("City_RS", Application.loadedLevelName);
 		}
 
