@@ -133,6 +133,22 @@ namespace Battle
 			Assert.Equal("City_RS", Application.loadedLevelName);
 		}
 
+		[Fact]
+		public void APaidContinueResumesTheLostQuestBattleWithTheKingsVitalityBack()
+		{
+			// Ten jewels pay the continue of five: the server counts it and takes them, and the battle goes on.
+			GameServer.PlayerData me = ToTheBattle(10);
+			StepUntilAPersonIsAwaited();
+			SwipeBattle battle = GameObject.Find("SwipeBattle").GetComponent<SwipeBattle>();
+			Lose(battle);
+			Tap(Shown<GUI_BattleB_ContinueWindow>(w => true).transform.FindChild("YesButton"));
+			StepUntilAPersonIsAwaited();
+			Assert.Equal(1, me.Battle.Continued);
+			Assert.Equal(5, me.Jewel);
+			Assert.Equal(SwipeBattle.GameStat.Battle, battle.GetGameStat());
+			Assert.Equal(battle.GetKing().GetMaxVitality(), battle.GetKing().GetVitality());
+		}
+
 		// The clock runs out with no troop sent; a tap on the field passes the lose animation and one more shows what follows.
 		private void Lose(SwipeBattle battle)
 		{
