@@ -73,6 +73,9 @@ public abstract class ServerTest : FreshStartTest
 		typeof(TelretiaAssetBundle).GetField("isInit", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 		typeof(CommonData).GetField("OBJ_STATIC_INSTANCE", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		TownParameterData.Current = null;
+		// the helper list the game keeps once fetched, and the handler a town leaves on the town's exit
+		typeof(TelretiaOnlineProc).GetField("isHelperCached", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
+		typeof(CityMain).GetField("_ExiEvent", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
 		SharePlayerDB.RemoveInstance();
 		ShareTroopsDB.RemoveInstance();
 		ShareDefenseDB.RemoveInstance();

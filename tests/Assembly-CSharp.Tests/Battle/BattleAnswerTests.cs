@@ -13,8 +13,6 @@ namespace Battle
 	/// </summary>
 	public sealed class BattleAnswerTests : LoggedInTest
 	{
-		private readonly FieldInfo m_HelperCached = typeof(TelretiaOnlineProc).GetField("isHelperCached", BindingFlags.Static | BindingFlags.NonPublic);
-
 		// Another player with a party of one troop of kind 2003 at level 7.
 		private GameServer.PlayerData Other(string name, int rank)
 		{
@@ -27,7 +25,6 @@ namespace Battle
 
 		public override void Dispose()
 		{
-			m_HelperCached.SetValue(null, false);
 			TelretiaOnlineProc.pvpMatchingData = null;
 			base.Dispose();
 		}
@@ -35,7 +32,6 @@ namespace Battle
 		[Fact]
 		public void TheHelperListHoldsTheOtherPlayersLeadersWithTheirNames()
 		{
-			m_HelperCached.SetValue(null, false);
 			GameServer.PlayerData helper = Other("Helper", 12);
 			m_Me.Friends.Add(helper.PublicUserId);
 

@@ -12,19 +12,6 @@ namespace Battle
 	/// </summary>
 	public sealed class HelperSortieTests : Town.TownTest
 	{
-		// A town left by an earlier test leaves no handler of its own to the town's exit (CityMain's static exit event)
-		public HelperSortieTests()
-		{
-			typeof(CityMain).GetField("_ExiEvent", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
-		}
-
-		// The helper list that the game keeps once fetched
-		public override void Dispose()
-		{
-			typeof(TelretiaOnlineProc).GetField("isHelperCached", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
-			base.Dispose();
-		}
-
 		[Fact]
 		public void TheBattleStartSendsTheHelperPickedNotTheFirst()
 		{

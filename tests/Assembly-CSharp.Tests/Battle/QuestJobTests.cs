@@ -12,19 +12,6 @@ namespace Battle
 	/// </summary>
 	public sealed class QuestJobTests : Town.TownTest
 	{
-		// A town left by an earlier test leaves no handler of its own to the town's exit (CityMain's static exit event)
-		public QuestJobTests()
-		{
-			typeof(CityMain).GetField("_ExiEvent", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
-		}
-
-		// The helper list that the game keeps once fetched
-		public override void Dispose()
-		{
-			typeof(TelretiaOnlineProc).GetField("isHelperCached", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
-			base.Dispose();
-		}
-
 		// A player with two troops in his party and a friend as helper, tapped from the town into the stage's battle.
 		private GameServer.PlayerData ToTheBattle(int jewel)
 		{

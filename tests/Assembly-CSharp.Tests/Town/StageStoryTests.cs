@@ -12,18 +12,9 @@ namespace Town
 	/// </summary>
 	public sealed class StageStoryTests : TownTest
 	{
-		private readonly FieldInfo m_HelperCached = typeof(TelretiaOnlineProc).GetField("isHelperCached", BindingFlags.Static | BindingFlags.NonPublic);
-
-		public override void Dispose()
-		{
-			m_HelperCached.SetValue(null, false);
-			base.Dispose();
-		}
-
 		[Fact]
 		public void TheSortiesStartPlaysTheStagesStoryWhoseSkipGoesOnToTheBattle()
 		{
-			m_HelperCached.SetValue(null, false);
 			GameServer.PlayerData me = NewPlayer();
 			var helper = new GameServer.PlayerData { PublicUserId = m_Server.World.NextPublicUserId++, UserName = "Helper", Rank = 3 };
 			helper.Troops.Add(new GameServer.TroopsData { UTroopsIdx = m_Server.World.NextUTroopsIdx++, TroopsNo = 2003, Lvl = 7 });
