@@ -16,23 +16,12 @@ namespace Battle
 		public void TheBattleStartSendsTheHelperPickedNotTheFirst()
 		{
 			GameServer.PlayerData me = NewPlayer();
-			for (int i = 0; i < 2; i++)
-			{
-				var h = new GameServer.PlayerData { PublicUserId = m_Server.World.NextPublicUserId++, UserName = "Helper" + i, Rank = 3 };
-				h.Troops.Add(new GameServer.TroopsData { UTroopsIdx = m_Server.World.NextUTroopsIdx++, TroopsNo = 2003, Lvl = 7 });
-				h.Parties[1] = new[] { h.Troops[0].UTroopsIdx, 0L, 0L, 0L, 0L };
-				m_Server.World.PlayersById[h.PublicUserId] = h;
-				me.Friends.Add(h.PublicUserId);
-			}
+			AddHelper(me, "Helper0");
+			AddHelper(me, "Helper1");
 			Home home = EnterTown();
 
 			// the home's quest button, the first quest on the world map, its first stage: the helper select lists both
-			Tap(home.homeMainUI.baMainButtons.initedButtons[HomeButtonType.quest]);
-			StepUntilAPersonIsAwaited();
-			Tap(Shown<GUI_TownB_QuestButton>(q => q.questData != null));
-			StepUntilAPersonIsAwaited();
-			Tap(Shown<GUI_TownB_StageButton>(b => b.stageIndex == 0));
-			StepUntilAPersonIsAwaited();
+			TapToTheFirstStage(home);
 			GUI_TownB_HelperInfo second = Shown<GUI_TownB_HelperInfo>(h => h.HumanNumber == 1);
 			GUI_TownB_HelperInfo first = Shown<GUI_TownB_HelperInfo>(h => h.HumanNumber == 0);
 
@@ -48,11 +37,6 @@ namespace Battle
 			Assert.NotNull(me.Battle);
 			Assert.Equal(second.userData.HelperIndex, me.Battle.HelperPublicUserId);
 			Assert.NotEqual(first.userData.HelperIndex, me.Battle.HelperPublicUserId);
-		}
-
-		private static T Shown<T>(System.Func<T, bool> which) where T : UnityEngine.Component
-		{
-			return System.Linq.Enumerable.FirstOrDefault(UnityEngine.Object.FindObjectsOfType<T>(), c => c.gameObject.activeInHierarchy && which(c));
 		}
 	}
 }

@@ -17,18 +17,9 @@ namespace Battle
 		{
 			GameServer.PlayerData me = NewPlayer(jewel: jewel);
 			me.Parties[me.MainPartyNo] = new long[] { AddTroops(me, Player.MasterData.FirstTroop).UTroopsIdx, AddTroops(me, Player.MasterData.FirstTroop + 1).UTroopsIdx, 0, 0, 0 };
-			var h = new GameServer.PlayerData { PublicUserId = m_Server.World.NextPublicUserId++, UserName = "Helper", Rank = 3 };
-			h.Troops.Add(new GameServer.TroopsData { UTroopsIdx = m_Server.World.NextUTroopsIdx++, TroopsNo = 2003, Lvl = 7 });
-			h.Parties[1] = new[] { h.Troops[0].UTroopsIdx, 0L, 0L, 0L, 0L };
-			m_Server.World.PlayersById[h.PublicUserId] = h;
-			me.Friends.Add(h.PublicUserId);
+			AddHelper(me, "Helper");
 			Home home = EnterTown();
-			Tap(home.homeMainUI.baMainButtons.initedButtons[HomeButtonType.quest]);
-			StepUntilAPersonIsAwaited();
-			Tap(Shown<GUI_TownB_QuestButton>(q => q.questData != null));
-			StepUntilAPersonIsAwaited();
-			Tap(Shown<GUI_TownB_StageButton>(b => b.stageIndex == 0));
-			StepUntilAPersonIsAwaited();
+			TapToTheFirstStage(home);
 			Tap((UISprite)typeof(GUI_TownB_HelperInfo).GetField("m_SelectButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Shown<GUI_TownB_HelperInfo>(i => i.HumanNumber == 0)));
 			StepUntilAPersonIsAwaited();
 			Tap(Shown<GUI_TownB_SortieConfirm>(c => true).buttonSortie);
@@ -144,11 +135,6 @@ namespace Battle
 			StepUntilAPersonIsAwaited();
 			StandIn.PressMouseButton(0);
 			StepUntilAPersonIsAwaited();
-		}
-
-		private static T Shown<T>(System.Func<T, bool> which) where T : Component
-		{
-			return System.Linq.Enumerable.FirstOrDefault(Object.FindObjectsOfType<T>(), c => c.gameObject.activeInHierarchy && which(c));
 		}
 	}
 }

@@ -16,19 +16,10 @@ namespace Town
 		public void TheSortiesStartPlaysTheStagesStoryWhoseSkipGoesOnToTheBattle()
 		{
 			GameServer.PlayerData me = NewPlayer();
-			var helper = new GameServer.PlayerData { PublicUserId = m_Server.World.NextPublicUserId++, UserName = "Helper", Rank = 3 };
-			helper.Troops.Add(new GameServer.TroopsData { UTroopsIdx = m_Server.World.NextUTroopsIdx++, TroopsNo = 2003, Lvl = 7 });
-			helper.Parties[1] = new[] { helper.Troops[0].UTroopsIdx, 0L, 0L, 0L, 0L };
-			m_Server.World.PlayersById[helper.PublicUserId] = helper;
-			me.Friends.Add(helper.PublicUserId);
+			AddHelper(me, "Helper");
 			Home home = EnterTown();
 
-			Tap(home.homeMainUI.baMainButtons.initedButtons[HomeButtonType.quest]);
-			StepUntilAPersonIsAwaited();
-			Tap(Shown<GUI_TownB_QuestButton>(q => q.questData != null));
-			StepUntilAPersonIsAwaited();
-			Tap(Shown<GUI_TownB_StageButton>(b => b.stageIndex == 0));
-			StepUntilAPersonIsAwaited();
+			TapToTheFirstStage(home);
 			Tap(Part<UISprite>(Shown<GUI_TownB_HelperInfo>(h => h.HumanNumber == 0), "m_SelectButton"));
 			StepUntilAPersonIsAwaited();
 			Tap(Shown<GUI_TownB_SortieConfirm>(c => true).buttonSortie);
@@ -43,11 +34,6 @@ namespace Town
 			Assert.StartsWith("the awaited state was reached", why);
 			Assert.Null(Object.FindObjectOfType<ScenarioScene>());
 			Assert.Equal(TelretiaStayProc.SceneType.Battle, SingletonMonoBehaviour<TelretiaStayProc>.Instance.sceneType);
-		}
-
-		private static T Shown<T>(System.Func<T, bool> which) where T : Component
-		{
-			return System.Linq.Enumerable.FirstOrDefault(Object.FindObjectsOfType<T>(), c => c.gameObject.activeInHierarchy && which(c));
 		}
 
 		private static T Part<T>(object holder, string name)

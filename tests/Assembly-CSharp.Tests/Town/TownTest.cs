@@ -72,5 +72,33 @@ namespace Town
 			Assert.True(GameObject.Find("CityMain").GetComponent<CityMain>().isInitialized);
 			return Gui.SingletonBase<Gui.Home>.Instance;
 		}
+
+		/// <summary>A friend of the player's whose party (one troop of kind 2003 at level 7) the helper select lists.</summary>
+		protected void AddHelper(GameServer.PlayerData me, string name)
+		{
+			var h = new GameServer.PlayerData { PublicUserId = m_Server.World.NextPublicUserId++, UserName = name, Rank = 3 };
+			h.Troops.Add(new GameServer.TroopsData { UTroopsIdx = m_Server.World.NextUTroopsIdx++, TroopsNo = 2003, Lvl = 7 });
+			h.Parties[1] = new[] { h.Troops[0].UTroopsIdx, 0L, 0L, 0L, 0L };
+			m_Server.World.PlayersById[h.PublicUserId] = h;
+			me.Friends.Add(h.PublicUserId);
+		}
+
+		/// <summary>Taps the home's quest button, the first quest on the world map and its first stage (the helper select
+		/// comes up).</summary>
+		protected void TapToTheFirstStage(Gui.Home home)
+		{
+			Tap(home.homeMainUI.baMainButtons.initedButtons[HomeButtonType.quest]);
+			StepUntilAPersonIsAwaited();
+			Tap(Shown<GUI_TownB_QuestButton>(q => q.questData != null));
+			StepUntilAPersonIsAwaited();
+			Tap(Shown<GUI_TownB_StageButton>(b => b.stageIndex == 0));
+			StepUntilAPersonIsAwaited();
+		}
+
+		/// <summary>The first showing object of the class that answers the condition.</summary>
+		protected static T Shown<T>(Func<T, bool> which) where T : Component
+		{
+			return System.Linq.Enumerable.FirstOrDefault(UnityEngine.Object.FindObjectsOfType<T>(), c => c.gameObject.activeInHierarchy && which(c));
+		}
 	}
 }
