@@ -11,7 +11,8 @@ namespace Town
 	/// The facilities' level-up by taps: the home's crystal plant button, its sub-menu's plant button and the level-up
 	/// window, which shows the rank, gold and time the next level needs; the button counts the level-up down and its
 	/// speed-up ends it for jewels; too little gold is refused by the server, nothing spent. The troops menu's training
-	/// button levels the barracks; a level-up the server ends is shown on the client.
+	/// button levels the barracks; a level-up the server ends is shown on the client. The PvP screen's grow button levels
+	/// the defense.
 	/// </summary>
 	public sealed class FacilityTests : TownTest
 	{
@@ -118,6 +119,30 @@ namespace Town
 			Assert.True(me.LvlUpCompTime.ContainsKey("barracks"));
 			Assert.Equal("4,000", home.homeHeaderUI.mGold.text);
 			Assert.Equal(HomeBtSubWithTimeProc.State.processing, training.state);
+		}
+
+		[Fact]
+		public void ThePvpScreensGrowButtonLevelsTheDefense()
+		{
+			GameServer.PlayerData me = NewPlayer(gold: 2000, rank: 3);
+			Home home = EnterTown();
+			Tap(home.homeMainUI.baMainButtons.initedButtons[HomeButtonType.versus]);
+			StepUntilAPersonIsAwaited();
+			HomeBtSubWithTimeProc grow = (HomeBtSubWithTimeProc)SingletonBase<PvP>.Instance.getButton(HomeButtonType.grow);
+			Assert.True(grow.gameObject.activeInHierarchy);
+
+			Tap(grow);
+			StepUntilAPersonIsAwaited();
+			FactoryLvInfo info = SingletonBase<GUI_TownB_MainContentController>.Instance.getContents<FactoryLvInfo>();
+			Assert.True(info.gameObject.activeInHierarchy);
+			Assert.Equal("レベル:1", Level(info));
+			Assert.Contains("]500[-]", info.requiredGoldLabel.text);
+			Tap(info.BtLvUp);
+			StepUntilAPersonIsAwaited();
+			Assert.Equal(1500, me.Gold);
+			Assert.True(me.LvlUpCompTime.ContainsKey("defense"));
+			Assert.Equal("1,500", home.homeHeaderUI.mGold.text);
+			Assert.Equal(HomeBtSubWithTimeProc.State.processing, grow.state);
 		}
 	}
 }
