@@ -171,16 +171,24 @@ namespace GameServer
 			foreach (TroopsData t in SentTroops(c, p, 160501))
 			{
 				int exp = won ? World.WinTroopsExp : 0;
-				World.GainExp(t, exp);
+				int rose = World.GainExp(t, exp);
+				// TelretiaOnlineProc.EndBattle reads a troop as uIdx, nLevel, nExp (the exp got), nNextExp and bLevelUp.
 				troops.Add(new Dictionary<string, object>
 				{
 					{ "uTroopsIdx", t.UTroopsIdx },
 					{ "troopsNo", t.TroopsNo },
 					{ "exp", exp },
 					{ "expTotal", t.Exp },
-					{ "lvl", t.Lvl }
+					{ "lvl", t.Lvl },
+					{ "uIdx", t.UTroopsIdx },
+					{ "nLevel", t.Lvl },
+					{ "nExp", exp },
+					{ "nNextExp", t.Lvl * World.TroopsExpPerLvl - t.Exp },
+					{ "bLevelUp", rose > 0 }
 				});
 			}
+			// TelretiaOnlineProc.EndBattle reads the rewards as nExp (the fame got), nGold, nJewel, nRank, nScore, nBonus
+			// and nTroopsCount.
 			return new Dictionary<string, object>
 			{
 				{ "friendPt", friendPt },
@@ -190,7 +198,14 @@ namespace GameServer
 				{ "gold", gold },
 				{ "goldTotal", p.Gold },
 				{ "troopsListCnt", troops.Count },
-				{ "troopsList", troops }
+				{ "troopsList", troops },
+				{ "nExp", fame },
+				{ "nGold", gold },
+				{ "nJewel", 0 },
+				{ "nRank", p.Rank },
+				{ "nScore", 0 },
+				{ "nBonus", 0 },
+				{ "nTroopsCount", troops.Count }
 			};
 		}
 

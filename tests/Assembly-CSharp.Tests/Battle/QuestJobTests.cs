@@ -8,7 +8,8 @@ namespace Battle
 	/// <summary>
 	/// The quest battle from the town by taps: the home's quest button, the world map's quest and stage, a helper's
 	/// select, the sortie confirm's start and the stage story's skip take a player with a party to the battle, won by a
-	/// swipe that breaks the gate, or lost when the clock runs out and taps on the field bring the continue window.
+	/// swipe that breaks the gate (the server's rewards shown and held by the client), or lost when the clock runs out and
+	/// taps on the field bring the continue window.
 	/// </summary>
 	public sealed class QuestJobTests : Town.TownTest
 	{
@@ -99,7 +100,12 @@ namespace Battle
 				Tap(alert.transform.FindChild("OKButton"));
 			}
 			Assert.Equal(SwipeBattle.GameStat.QuestClear, battle.GetGameStat());
-			UIButton next = System.Array.Find(Gui.Result.instance.GetComponentsInChildren<UIButton>(), x => x.name == "TapToNext");
+
+			// The result shows the rewards the server gave: its gold and fame.
+			Gui.Result result = Gui.Result.instance;
+			Assert.Equal(m_Server.World.WinGold.ToString(), Field<UILabel>(Field<ResultGold>(result, "_Gold"), "_There").text);
+			Assert.Equal(m_Server.World.WinFame.ToString(), Field<UILabel>(Field<ResultRankOrExploreSuccess>(result, "_RankOrExploreSuccess"), "_get").text);
+			UIButton next = System.Array.Find(result.GetComponentsInChildren<UIButton>(), x => x.name == "TapToNext");
 			Tap(next);
 			StepUntilAPersonIsAwaited();
 			Tap(next);
@@ -109,6 +115,15 @@ namespace Battle
 			Tap((UIButton)typeof(GUI_BattleB_RegisterFriendWindow).GetField("m_selectedFriendOKButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(friend));
 			StepUntilAPersonIsAwaited();
 			Assert.Equal("City_RS", Application.loadedLevelName);
+
+			// The client holds the gold as the server does.
+			Assert.Equal(4321 + m_Server.World.WinGold, me.Gold);
+			Assert.Equal(me.Gold, SharePlayerDB.Instance.GetPlayerData().Gold);
+		}
+
+		private static T Field<T>(object o, string name)
+		{
+			return (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
 		}
 
 		[Fact]
