@@ -18,7 +18,12 @@ namespace Town
 	{
 		private static T Field<T>(object o, string name)
 		{
-			return (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
+			Type t = o.GetType();
+			while (t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic) == null)
+			{
+				t = t.BaseType;
+			}
+			return (T)t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
 		}
 
 		private GameServer.ExploreData Exploring(GameServer.PlayerData me, int spot, int party, int secondsLeft)
@@ -31,6 +36,79 @@ namespace Town
 		private static ExploreButton ShownSpot()
 		{
 			return UnityEngine.Object.FindObjectsOfType<ExploreButton>().Single(b => b.gameObject.activeInHierarchy);
+		}
+
+		[Fact(Skip = "the party confirm's page toggles and the start animation's particles are blank (requests/h20.md)")]
+		public void TwoExplorationsStartedByTapsOneOnABusyPartyRefusedOneSkippedWithJewelsAndEndedWithItsGold()
+		{
+			GameServer.PlayerData me = NewPlayer(jewel: 50);
+			me.ExploreTutorialStatus = 1;
+			me.FriendPt = 15;
+			me.ExploreParties[1] = new long[] { AddTroops(me, Player.MasterData.FirstTroop).UTroopsIdx, -1, -1, -1, -1 };
+			me.ExploreParties[2] = new long[] { AddTroops(me, Player.MasterData.FirstTroop + 1).UTroopsIdx, -1, -1, -1, -1 };
+			Home home = EnterTown();
+			Tap(home.homeMainUI.baMainButtons.initedButtons[HomeButtonType.explore]);
+			StepUntilAPersonIsAwaited();
+			ExploreSelect select = UnityEngine.Object.FindObjectOfType<ExploreSelect>();
+			var alerts = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents;
+			ExplorePartySelectConfirm confirm = OpenSpot(select, 0);
+			Tap(Field<UIButton>(ShownSpot(), "acceptButton"));
+			StepUntilAPersonIsAwaited();
+
+			// Spot 1 on the first party, its success rate raised for 10 of the 15 friend points (yes, then the final yes).
+			Assert.Equal(0, confirm.currentIndex);
+			Tap(Field<ExploreParty>(confirm, "partySlotFront").transform.Find("AcceptButton"));
+			StepUntilAPersonIsAwaited();
+			Tap(alerts.alertConfirmBasic.execButton);
+			StepUntilAPersonIsAwaited();
+			Tap(alerts.alertConfirmBasic.execButton);
+			StepUntilAPersonIsAwaited();
+			GameServer.ExploreData first = Assert.Single(me.Explores.Values);
+			Assert.Equal(1, first.PartyNo);
+			Assert.Equal(5, me.FriendPt);
+
+			// Spot 2: the confirm offers the first party again (the client keeps no party's status); its start, with
+			// too few friend points to raise the rate, is refused by the server, the party being under way.
+			OpenSpot(select, 1);
+			Tap(Field<UIButton>(ShownSpot(), "acceptButton"));
+			StepUntilAPersonIsAwaited();
+			Assert.Equal(0, confirm.currentIndex);
+			Tap(Field<ExploreParty>(confirm, "partySlotFront").transform.Find("AcceptButton"));
+			StepUntilAPersonIsAwaited();
+			Tap(alerts.alertConfirmBasic.execButton);
+			StepUntilAPersonIsAwaited();
+			Assert.Equal(230204, SingletonBase<GUI_ErrorDialogT>.Instance.errorCode);
+			Assert.Single(me.Explores);
+			Tap(alerts.alertBasicC.OkButton);
+			StepUntilAPersonIsAwaited();
+			// the next party starts it
+			Tap(Field<UIButton>(confirm, "nextButton"));
+			StepUntilAPersonIsAwaited();
+			Tap(Field<ExploreParty>(confirm, "partySlotFront").transform.Find("AcceptButton"));
+			StepUntilAPersonIsAwaited();
+			Tap(alerts.alertConfirmBasic.execButton);
+			StepUntilAPersonIsAwaited();
+			GameServer.ExploreData second = me.Explores.Values.Single(e => e != first);
+			Assert.Equal(2, second.PartyNo);
+			Assert.Equal(5, me.FriendPt);
+
+			// Spot 2 skipped with its button and the buy confirm's yes: 20 minutes left, 20 jewels.
+			ExploreButton spot = ShownSpot();
+			Assert.Equal(EXPLORE_STATUS.EXPLORING, spot.exploreData.status);
+			Tap(Field<UIButton>(spot, "forceCompleteButton"));
+			StepUntilAPersonIsAwaited();
+			Tap(Field<UIButton>(alerts.alertConfirmBuy, "YesButton"));
+			StepUntilAPersonIsAwaited();
+			Assert.Equal(30, me.Jewel);
+			Assert.Equal(30, SharePlayerDB.Instance.GetPlayerData().Jewel);
+			Assert.Equal(EXPLORE_STATUS.FINISHED, spot.exploreData.status);
+
+			// Its time up, a tap on its row ends it: the spot's gold on the server and the client.
+			Tap(Field<kgRingScrollView>(select, "scrollView").Camouflage);
+			StepUntilAPersonIsAwaited();
+			Assert.Equal(new[] { first }, me.Explores.Values);
+			Assert.Equal(4321 + 2 * m_Server.World.ExploreGold, me.Gold);
+			Assert.Equal(me.Gold, SharePlayerDB.Instance.GetPlayerData().Gold);
 		}
 
 		[Fact]
@@ -65,6 +143,17 @@ namespace Town
 			Assert.Equal(20, SharePlayerDB.Instance.GetPlayerData().Jewel);
 			Assert.True(under.FinishTime <= DateTimeOffset.UtcNow.ToUnixTimeSeconds());
 			Assert.Equal(EXPLORE_STATUS.FINISHED, spot.exploreData.status);
+		}
+
+		/// <summary>Shows the spots of the select screen's category (one a difficulty) and opens its one spot with a tap on
+		/// the list's row, where the list's cover is touched; the party confirm that its accept button shows.</summary>
+		private ExplorePartySelectConfirm OpenSpot(ExploreSelect select, int category)
+		{
+			Tap(Field<ExploreCategoryButton[]>(select, "exploreCategoryButtonList")[category].transform.Find("ExploreCategoryButton"));
+			StepUntilAPersonIsAwaited();
+			Tap(Field<kgRingScrollView>(select, "scrollView").Camouflage);
+			StepUntilAPersonIsAwaited();
+			return SingletonMonoBehaviour<Explore>.Instance.GetComponentInChildren<ExplorePartySelectConfirm>(true);
 		}
 	}
 }
