@@ -19,14 +19,6 @@ public sealed class TitleTests : BootTest
 		m_Title = SingletonMonoBehaviour<Gui.Title>.instance;
 	}
 
-	/// <summary>A person's tap on the object (which must show), as NGUI's camera sends it; then the game runs on.</summary>
-	private void Tap(GameObject go)
-	{
-		Assert.True(go.activeInHierarchy, go.name + " does not show");
-		UIEventListener.Get(go).onClick(go);
-		StepUntilAPersonIsAwaited();
-	}
-
 	private static GameObject Part(object owner, string field)
 	{
 		object part = owner.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(owner);
@@ -37,7 +29,9 @@ public sealed class TitleTests : BootTest
 	private void ToNewGameOrContinue()
 	{
 		Tap(Part(m_Title.confirmAgree, "_btAgree"));
+		StepUntilAPersonIsAwaited();
 		Tap(m_Title.title.gameObject);
+		StepUntilAPersonIsAwaited();
 		Assert.True(m_Title.selectPlay.gameObject.activeInHierarchy);
 	}
 
@@ -49,14 +43,18 @@ public sealed class TitleTests : BootTest
 		GameObject confirmRoot = Part(confirm, "_root");
 
 		Tap(Part(agree, "_btAgreement"));
+		StepUntilAPersonIsAwaited();
 		Assert.True(confirmRoot.activeSelf);
 		Tap(Part(confirm, "_btCancel"));
+		StepUntilAPersonIsAwaited();
 		Assert.False(confirmRoot.activeSelf);
 
 		GameObject parents = Part(agree, "_confirmAgreeAlert");
 		Tap(Part(agree, "_btAgreeUnderForParent"));
+		StepUntilAPersonIsAwaited();
 		Assert.True(parents.activeSelf);
 		Tap(Part(parents.GetComponent<GUI_TitleB_ConfirmAgreeAlert>(), "_btOK"));
+		StepUntilAPersonIsAwaited();
 		Assert.False(parents.activeSelf);
 
 		Assert.True(agree.gameObject.activeInHierarchy);
@@ -70,14 +68,18 @@ public sealed class TitleTests : BootTest
 		GUI_TitleB_ConfirmLoginBridge bridge = m_Title.widget;
 
 		Tap(Part(m_Title.selectPlay, "_btContinue"));
+		StepUntilAPersonIsAwaited();
 		Assert.True(bridge.gameObject.activeInHierarchy);
 		Tap(Part(bridge, "_btBack"));
+		StepUntilAPersonIsAwaited();
 		Assert.False(bridge.gameObject.activeInHierarchy);
 		Assert.True(m_Title.selectPlay.gameObject.activeInHierarchy);
 
 		// Login: getTransferInfo's page opens in the browser and the title shows again.
 		Tap(Part(m_Title.selectPlay, "_btContinue"));
+		StepUntilAPersonIsAwaited();
 		Tap(Part(bridge, "_btLogin"));
+		StepUntilAPersonIsAwaited();
 		Assert.Matches("Application.OpenURL: https?://[^ ]+/transfer\\?psession=", m_Out.ToString());
 		Assert.True(Save.chkKV("UserTransfer"));
 		Assert.True(m_Title.title.gameObject.activeInHierarchy);
@@ -91,6 +93,7 @@ public sealed class TitleTests : BootTest
 		ToNewGameOrContinue();
 
 		Tap(Part(m_Title.selectPlay, "_btNewGame"));
+		StepUntilAPersonIsAwaited();
 		GUI_TitleB_NewVersion update = m_Title.newVersion;
 		Assert.True(update.gameObject.activeInHierarchy);
 		Assert.Empty(m_Server.World.PlayersByUuid);
