@@ -246,7 +246,7 @@ public class TownTutorial : MonoBehaviour
 					{
 						m_bNewbieGift = true;
 					}
-					else if( TelretiaOnlineProc.IsEnabled() == true)
+					else if( TelretiaOnlineProc.bSetUserName == true)
 					{
 						m_bOnlineTutorial = true;
 					}
@@ -271,7 +271,7 @@ public class TownTutorial : MonoBehaviour
 		m_tutorial_properties.SetTextActive = false;
 		m_tutorial_properties.gameObject.SetActive( false );
 
-		m_camera = Gui.Root.Instance.uiRoot.GetComponent<Camera>();
+		m_camera = Gui.Root.Instance.cameraForUi.GetComponent<Camera>();
 
 		IsShowTextWindow = false;
 		isAutoTapNext = false;
@@ -1197,8 +1197,8 @@ public class TownTutorial : MonoBehaviour
 				else
 				if( m_bOnlineTutorial == true)
 				{
-					// Online play skips entry 0, the opening line before the logo, and starts the
-					// explanation at entry 1.
+					// A player whose name the server already holds skips entry 0, the opening line
+					// before the logo and the name input, and starts the explanation at entry 1.
 					m_iExplainStartNo = 1;
 				}
 			}

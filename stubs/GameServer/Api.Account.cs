@@ -177,7 +177,9 @@ namespace GameServer
 			return new Dictionary<string, object> { { "resListFileURL", c.ApiBase + "resList/" + World.ResVersion + "/bundle.lst" } };
 		}
 
-		/// <summary>registType 1: the user name; 2: home town and living area; 3: the whole profile. isNgRecUserName is 1
+		/// <summary>registType 1: the user name; 2: home town and living area; 3: the whole profile, whose name and areas are
+		/// checked where they change what the server holds (the Lobi setting sends back the held profile, in the
+		/// tutorial before a name or area is set: SELDANOR.User.setLobiRec). isNgRecUserName is 1
 		/// when the name is hidden in Lobi recordings, as the client sends it, except from the profile's save (a whole
 		/// profile with a changed name or area, TelretiaOnlineProc.SetProfile), which sends 1 when the name is shown.</summary>
 		[Api("setUserProfile")]
@@ -188,13 +190,15 @@ namespace GameServer
 			string userName = c.Str("userName");
 			int homeTown = c.Int("homeTownAreaNo");
 			int living = c.Int("livingAreaNo");
-			if (registType == 1 || registType == 3)
+			bool nameChanged = registType == 3 && userName != p.UserName;
+			bool areaChanged = registType == 3 && (homeTown != p.HomeTownAreaNo || living != p.LivingAreaNo);
+			if (registType == 1 || nameChanged)
 			{
 				Refuse(userName.Length == 0, 110701, "user name not entered");
 				Refuse(World.HasNgLetter(userName), 110704, "user name holds a forbidden letter");
 				Refuse(World.HasNgWord(userName), 110705, "user name holds an NG word");
 			}
-			if (registType == 2 || registType == 3)
+			if (registType == 2 || areaChanged)
 			{
 				Refuse(homeTown == 0, 110702, "home town not entered");
 				Refuse(living == 0, 110703, "living area not entered");
@@ -202,7 +206,7 @@ namespace GameServer
 				Refuse(living < 0 || living > World.AreaCount, 110707, "no such living area");
 			}
 			Refuse(registType < 1 || registType > 3, 990102, "registType");
-			bool profileSave = registType == 3 && (userName != p.UserName || homeTown != p.HomeTownAreaNo || living != p.LivingAreaNo);
+			bool profileSave = nameChanged || areaChanged;
 			if (registType != 2)
 			{
 				p.UserName = userName;

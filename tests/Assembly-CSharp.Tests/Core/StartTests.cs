@@ -165,7 +165,7 @@ public sealed class StartTests : BootTest
 	}
 
 	[Fact]
-	public void ASwipeWinsTheFirstBattleAndTapsCarryItsBonusesAndResultOnToTheTownTutorial()
+	public void ASwipeWinsTheFirstBattleAndTapsCarryItsBonusesAndResultOnToTheTownTutorialWhereTheNewPlayerIsNamed()
 	{
 		NewGameToThePrologue();
 		GUI_Novel_Properties novel = SingletonMonoBehaviour<GUI_Novel_Properties>.Instance;
@@ -232,6 +232,36 @@ public sealed class StartTests : BootTest
 		Assert.Equal("City_RS", Application.loadedLevelName);
 		Assert.True(TelretiaStayProc.Singleton.IsPlayingTutorial);
 		Assert.True(Object.FindObjectOfType<TownTutorial>().gameObject.activeInHierarchy);
+
+		// The stage's clear story plays first; a tap on its line ends it and the tutorial's first line shows. A tap on
+		// the line (the tutorial's screen-wide collider) ends it and the name window opens.
+		Tap(SingletonMonoBehaviour<GUI_Novel_Properties>.Instance, "blackImageTrigger");
+		StepUntilAPersonIsAwaited();
+		GUI_Tutorial_Properties tutorial = SingletonMonoBehaviour<GUI_Tutorial_Properties>.Instance;
+		Tap(tutorial, "m_boxCollider");
+		StepUntilAPersonIsAwaited();
+		GUI_Tutorial_UserNameInputWindow window = Field<GUI_Tutorial_UserNameInputWindow>(tutorial, "m_userNameInputWindow");
+		Assert.True(window.gameObject.activeInHierarchy);
+		Assert.Equal(string.Empty, me.UserName);
+
+		// The name typed and OK: the server holds it (setUserProfile), and the tutorial's lines go on, tap by tap, to
+		// its first task, the gacha: the server holds that step of the tutorial.
+		Field<UIInput>(window, "m_input").value = "Aldric";
+		Tap(window.transform.Find("Accept"));
+		StepUntilAPersonIsAwaited();
+		Assert.Equal("Aldric", me.UserName);
+		Assert.False(window.gameObject.activeInHierarchy);
+		for (int i = 0; i < 10 && Field<BoxCollider>(tutorial, "m_boxCollider").enabled; i++)
+		{
+			Tap(tutorial, "m_boxCollider");
+			StepUntilAPersonIsAwaited();
+		}
+		Assert.Equal(301, me.TutorialStepNo);
+	}
+
+	private static T Field<T>(Component owner, string name)
+	{
+		return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
 	}
 
 	[Fact]
