@@ -60,15 +60,15 @@ public class GUI_TownB_WallCostInfo : GUI_TownB_SideContents
 
 		foreach (CastleWallInformation wall in def)
 		{
-			// slotIndex indexes lvLabel directly, so every wall slot needs a matching label.
-			UILabel label = lvLabel[wall.SlotLeaderIndex];
+			// The wall's index indexes lvLabel directly, so every wall needs a matching label.
+			UILabel label = lvLabel[wall.WallIndex];
 			if (wall.IsGuardian)
 			{
 				label.text = "ガーディアン";
 			}
 			else
 			{
-				if (wall.SlotLeaderIndex == currentLvSlot)
+				if (wall.WallIndex == currentLvSlot)
 				{
 					label.text = wall.GetCost(modifyingLv).ToString();
 				}

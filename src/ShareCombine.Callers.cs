@@ -107,12 +107,13 @@ public partial class ShareCombine
 	}
 
 	/// <summary>
-	/// Whether troops can evolve now: a kind it evolves into, the max level, the evolution
-	/// materials held and the evolution gold.
+	/// Whether troops can evolve now: a kind it evolves into, the max level, and the evolution
+	/// materials and gold, which stand on the kind it evolves into.
 	/// </summary>
 	public EVOLUTION_TROOPS_STATE CheckCanEvolutionTroops(TroopsData troops)
 	{
-		if (troops == null || ShareTroopsDB.Instance.GetEvolutionTroopsInfo(troops.TroopsNo) == null)
+		TroopsInformation evolved = troops == null ? null : ShareTroopsDB.Instance.GetEvolutionTroopsInfo(troops.TroopsNo);
+		if (evolved == null)
 		{
 			return EVOLUTION_TROOPS_STATE.NO_EVOLUTION;
 		}
@@ -120,14 +121,14 @@ public partial class ShareCombine
 		{
 			return EVOLUTION_TROOPS_STATE.LACK_LEVEL;
 		}
-		foreach (IGrouping<int, int> need in troops.ࢢ.EvolutionMaterials.GroupBy(no => no))
+		foreach (IGrouping<int, int> need in evolved.ࢢ.EvolutionMaterials.GroupBy(no => no))
 		{
 			if (ShareItemDB.Instance.GetEvolutionMaterialStoreByNo(need.Key).Amount < need.Count())
 			{
 				return EVOLUTION_TROOPS_STATE.LACK_MATERIAL;
 			}
 		}
-		if (SharePlayerDB.Instance.GetPlayerData().Gold < troops.ࢢ.EvolutionCost)
+		if (SharePlayerDB.Instance.GetPlayerData().Gold < evolved.ࢢ.EvolutionCost)
 		{
 			return EVOLUTION_TROOPS_STATE.LACK_GOLD;
 		}

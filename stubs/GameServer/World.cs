@@ -386,13 +386,13 @@ namespace GameServer
 		/// <summary>Master data of the troops: the highest level; a synth material gives SynthExp exp times its rarity
 		/// plus one and costs SynthGoldPerLvl gold a level of the target (as ShareCombine's COMBINE_GOLD_PER_LEVEL);
 		/// a troop's cost in a defense wall is its rarity plus one, a wall holds DefenseCostPerLvl a defense level.</summary>
-		public int TroopsMaxLvl = 10;
+		public int TroopsMaxLvl = 20;
 		public int SynthExp = 100;
 		public int SynthGoldPerLvl = 100;
 		public int DefenseCostPerLvl = 5;
 		public readonly List<EvolutionMaster> Evolutions = new List<EvolutionMaster>
 		{
-			new EvolutionMaster { TroopsNo = 1, EvolvedNo = 5, Gold = 1000, MaterialNo = 201, MaterialCnt = 2 }
+			new EvolutionMaster { TroopsNo = 2009, EvolvedNo = 2010, Gold = 1000, MaterialNo = 201, MaterialCnt = 2 }
 		};
 
 		/// <summary>Master data of the weapons: the recipes (weapons 101.., from the plant's weapon materials 1..).</summary>

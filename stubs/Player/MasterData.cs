@@ -166,6 +166,47 @@ namespace Player
 			FirstBattle();
 			RegisterExplore();
 			Letters();
+			Items();
+		}
+
+		/// <summary>The kind that evolves into the next kind, whose row holds what the evolution takes: two of evolution
+		/// material 201 and 1,000 gold.</summary>
+		public const int EvolvingTroop = FirstTroop + 8;
+
+		/// <summary>GameData/ItemDataAsset and the evolution as the server stand-in has them (World.Recipes, World.Evolutions,
+		/// the sale's prices): weapon 101 made of two of weapon material 1 for 300 gold, weapon 102 (barracks level 2) of two
+		/// of material 1 and one of 2 for 600; evolution material 201; a weapon of any rank sells for 200 gold, a material for 20.</summary>
+		private static void Items()
+		{
+			StandIn.ResourceBuilders[ItemData.ASSET_BUNDLE_LOAD_NAME] = () =>
+			{
+				ItemData items = ScriptableObject.CreateInstance<ItemData>();
+				Boot.Wire(items, null);
+				items.WeaponParams = new[]
+				{
+					new ItemData.WeaponParam { WeaponNo = 101, WeaponName = "Sword", IsRecipe = true, MaterialNos = new[] { 1, 1 }, ProductGold = 300, BarrackLevel = 1 },
+					new ItemData.WeaponParam { WeaponNo = 102, WeaponName = "Spear", IsRecipe = true, MaterialNos = new[] { 1, 1, 2 }, ProductGold = 600, BarrackLevel = 2 },
+				};
+				items.WeaponMaterialParams = new[] { new ItemData.MaterialParam { No = 1, Name = "Iron" }, new ItemData.MaterialParam { No = 2, Name = "Silver" } };
+				items.EvolutionMaterialParams = new[] { new ItemData.MaterialParam { No = 201, Name = "Spirit" } };
+				items.SellPriceParams = Enumerable.Range((int)RARITY.N, (int)RARITY.UR + 1).Select(rank => new ItemData.SellPriceParam
+				{
+					Rank = rank, WeaponSellingPrice = 200, WeaponMaterialSellingPrice = 20, EvolutionMaterialSellingPrice = 20,
+				}).ToArray();
+				return items;
+			};
+			Func<UnityEngine.Object> troops = StandIn.ResourceBuilders["GameData/GameDataPrefab"];
+			StandIn.ResourceBuilders["GameData/GameDataPrefab"] = () =>
+			{
+				UnityEngine.Object prefab = troops();
+				GameData.GeneralParameter[] generals = ((GameObject)prefab).GetComponent<GameData>().GeneralParameters;
+				generals.First(g => g.GeneralNo == EvolvingTroop).EvolutionGeneralNo = EvolvingTroop + 1;
+				GameData.GeneralParameter evolved = generals.First(g => g.GeneralNo == EvolvingTroop + 1);
+				evolved.EvolutionMaterial1 = 201;
+				evolved.EvolutionMaterial2 = 201;
+				evolved.EvolutionCost = 1000;
+				return prefab;
+			};
 		}
 
 		/// <summary>The first battle's own entries: each troop kind's sortie gauge, the teams the battle makes of each

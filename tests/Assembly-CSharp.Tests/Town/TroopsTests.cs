@@ -1,18 +1,93 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using Gui;
+using Share;
+using UnityEngine;
 using Xunit;
 
 namespace Town
 {
 	/// <summary>
 	/// The troops by taps: the troops menu's party button opens the party editor on the server's first party, each
-	/// slot showing its troop's level, cost and offense skill (the leader's lit).
+	/// slot showing its troop's level, cost and offense skill (the leader's lit). Then the party, the lock, the combine,
+	/// the evolution and the sale, each through its screen's taps, the server's world and the client's troops agreeing
+	/// after each; the combine with no troop chosen and the sale of a locked troop are stopped by the client.
 	/// </summary>
 	public sealed class TroopsTests : TownTest
 	{
 		private static T Field<T>(object o, string name)
 		{
-			return (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
+			for (Type t = o.GetType(); t != null; t = t.BaseType)
+			{
+				FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+				if (f != null)
+				{
+					return (T)f.GetValue(o);
+				}
+			}
+			throw new MissingFieldException(o.GetType().Name, name);
+		}
+
+		private static GUI_TownB_MainContentController Contents
+		{
+			get { return SingletonBase<GUI_TownB_MainContentController>.Instance; }
+		}
+
+		/// <summary>A tap on the troops list's row of the troop: the finger on the list's cover (its one collider) over
+		/// the row, which the list reads from UICamera.lastHit.</summary>
+		private void TapRow(GameServer.TroopsData troop)
+		{
+			GUI_TownB_TroopsList list = Contents.getContents<GUI_TownB_TroopsList>();
+			Assert.True(list.gameObject.activeInHierarchy, "the troops list is not showing");
+			kgRingScrollView ring = Field<kgRingScrollView>(list, "_mScroll");
+			int index = Array.FindIndex(Field<TroopsData[]>(list, "_mTroops"), t => t.UID == troop.UTroopsIdx);
+			GUI_TownB_UnitSimpleView row = ring.getComponentByItemIndex<GUI_TownB_UnitSimpleView>(index);
+			Assert.True(row != null && row.gameObject.activeInHierarchy, "the troop's row is not showing");
+			UICamera.lastHit = new RaycastHit { point = row.transform.position, collider = ring.Camouflage };
+			ring.Camouflage.gameObject.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+			ring.Camouflage.gameObject.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+			ring.Camouflage.gameObject.SendMessage("OnClick");
+			StepUntilAPersonIsAwaited();
+		}
+
+		/// <summary>A finger held on the part for half a second, then let go.</summary>
+		private void Hold(Component part)
+		{
+			Assert.True(part.gameObject.activeInHierarchy, part.name + " is not showing");
+			part.gameObject.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+			m_Boot.Step(30);
+			part.gameObject.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+			part.gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+			StepUntilAPersonIsAwaited();
+		}
+
+		private void TapAndWait(Component part)
+		{
+			Tap(part);
+			StepUntilAPersonIsAwaited();
+		}
+
+		private void OpenTroopsMenu(Home home, HomeButtonType sub)
+		{
+			Tap(home.homeMainUI.baMainButtons.initedButtons[HomeButtonType.troops]);
+			m_Boot.Step(1);
+			TapAndWait(home.homeSubMenu.getButtons(sub)[0]);
+		}
+
+		/// <summary>The client holds the server's troops: kind, level and lock of each, and the server's gold.</summary>
+		private static void ClientAgrees(GameServer.PlayerData me)
+		{
+			Assert.Equal(me.Troops.Select(t => t.TroopsNo + "/" + t.Lvl + "/" + t.IsProtect),
+				ShareTroopsDB.Instance.GetDataSet().Where(t => t != null).OrderBy(t => t.UID).Select(t => t.TroopsNo + "/" + t.Level + "/" + (t.IsLock ? 1 : 0)));
+			Assert.Equal(me.Gold, SharePlayerDB.Instance.GetPlayerData().Gold);
+		}
+
+		private static string AlertBody()
+		{
+			GUI_TownB_AlertBasic alert = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC;
+			return alert.gameObject.activeInHierarchy ? Field<UILabel>(alert, "_body").text : null;
 		}
 
 		[Fact]
@@ -26,16 +101,89 @@ namespace Town
 			me.Parties[0] = new long[] { leader.UTroopsIdx, sub.UTroopsIdx, -1, -1, -1 };
 			Home home = EnterTown();
 
-			Tap(home.homeMainUI.baMainButtons.initedButtons[HomeButtonType.troops]);
-			m_Boot.Step(1);
-			Tap(home.homeSubMenu.getButtons(HomeButtonType.editParty)[0]);
-			StepUntilAPersonIsAwaited();
-			GUI_TownB_EditParty edit = SingletonBase<GUI_TownB_MainContentController>.Instance.getContents<GUI_TownB_EditParty>();
+			OpenTroopsMenu(home, HomeButtonType.editParty);
+			GUI_TownB_EditParty edit = Contents.getContents<GUI_TownB_EditParty>();
 			Assert.True(edit.gameObject.activeInHierarchy);
 			GUI_TownB_EditPartyProperties party = edit.GetComponentInChildren<GUI_TownB_EditPartyProperties>();
 			// the master data's costs: 4 for the first kind, 5 for the next
 			Assert.Equal("レベル：[ffffff]1[-]\nコスト：4\n[1aff1a]Rally[-]", Field<UILabel>(Field<GUI_TownB_UnitSimpleView>(party, "main"), "cost").text.Replace("\r", ""));
 			Assert.Equal("レベル：[ffffff]1[-]\nコスト：5\n[ffffff]Rally[-]", Field<UILabel>(Field<GUI_TownB_UnitSimpleView[]>(party, "subs")[0], "cost").text.Replace("\r", ""));
+		}
+
+		[Fact(Skip = "the troops lists' rows and the party editor's slots come hidden from their blank prefabs (requests/h18.md)")]
+		public void TheTroopsArePartiedLockedCombinedEvolvedAndSoldByTaps()
+		{
+			GameServer.PlayerData me = NewPlayer(gold: 4321);
+			int first = Player.MasterData.FirstTroop;
+			GameServer.TroopsData leader = AddTroops(me, first);
+			GameServer.TroopsData sub = AddTroops(me, first + 1);
+			GameServer.TroopsData newSub = AddTroops(me, first + 2);
+			GameServer.TroopsData[] sold = { AddTroops(me, first + 3), AddTroops(me, first + 4) };
+			GameServer.TroopsData[] materials = { AddTroops(me, first + 5), AddTroops(me, first + 6) };
+			GameServer.TroopsData evolving = AddTroops(me, Player.MasterData.EvolvingTroop, lvl: Player.MasterData.Levels);
+			me.Parties[1] = new long[] { leader.UTroopsIdx, sub.UTroopsIdx, -1, -1, -1 };
+			me.EvolutionMaterials[201] = 2;
+			Home home = EnterTown();
+
+			// The party editor: the sub held shows its status, whose lock locks it; a tap on its slot and on the third
+			// troop's row puts that one in its place; the editor's back sends the party.
+			OpenTroopsMenu(home, HomeButtonType.editParty);
+			GUI_TownB_UnitSimpleView subSlot = Field<GUI_TownB_UnitSimpleView[]>(Contents.getContents<GUI_TownB_EditParty>().current, "subs")[0];
+			Hold(subSlot);
+			GUI_TownB_TroopsStatus status = Contents.getContents<GUI_TownB_TroopsStatus>();
+			TapAndWait(Field<UISprite>(Field<GUI_TownB_Lock>(status, "_lock"), "spriterenderer_Lock"));
+			Assert.Equal(1, sub.IsProtect);
+			TapAndWait(Field<BoxCollider>(status, "_closeButton"));
+			TapAndWait(subSlot);
+			TapRow(newSub);
+			TapAndWait(Contents.GetComponentInChildren<GUI_TownB_Navigate>().backButton);
+			Assert.Equal(new[] { leader.UTroopsIdx, newSub.UTroopsIdx, -1, -1, -1 }, me.Parties[1]);
+			ClientAgrees(me);
+
+			// The combine: the leader chosen, its start with no material chosen is stopped by the client; two materials
+			// chosen on the list, the start combines them into the leader (100 gold a material a level).
+			OpenTroopsMenu(home, HomeButtonType.troopsCombine);
+			TapAndWait(Field<UIButton>(Contents.getContents<GUI_TownB_TroopsCombine>(), "powerUpButton"));
+			TapRow(leader);
+			GUI_TownB_ConfirmTroopsCombine combine = Contents.getContents<GUI_TownB_ConfirmTroopsCombine>();
+			TapAndWait(combine.tabWeapon);
+			Assert.StartsWith("合成する武将を選択してから", AlertBody());
+			TapAndWait(Field<UIButton>(SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC, "_bt"));
+			TapAndWait(Field<GUI_TownB_UnitSimpleView[]>(combine, "_views")[0]);
+			TapRow(materials[0]);
+			TapRow(materials[1]);
+			TapAndWait(Contents.mainContentSide.combineInfo.backButtonScale);
+			TapAndWait(combine.tabWeapon);
+			Assert.DoesNotContain(materials[0], me.Troops);
+			Assert.DoesNotContain(materials[1], me.Troops);
+			Assert.Equal(3, leader.Lvl);
+			Assert.Equal(4121, me.Gold);
+			ClientAgrees(me);
+
+			// The evolution: the troop at the top level, its material confirm's button turns it into the next kind.
+			OpenTroopsMenu(home, HomeButtonType.troopsCombine);
+			TapAndWait(Field<UIButton>(Contents.getContents<GUI_TownB_TroopsCombine>(), "evolutionButton"));
+			TapRow(evolving);
+			TapAndWait(Field<UIButton>(Contents.getContents<GUI_TownB_ConfirmTroopsEvolutionMaterial>(), "_motteYukuBtn"));
+			Assert.Equal(Player.MasterData.EvolvingTroop + 1, evolving.TroopsNo);
+			Assert.Equal(1, evolving.Lvl);
+			Assert.Empty(me.EvolutionMaterials);
+			Assert.Equal(3121, me.Gold);
+			ClientAgrees(me);
+
+			// The sale: the locked troop's row is not chosen; the two others are, and sold for 100 gold each.
+			OpenTroopsMenu(home, HomeButtonType.sell);
+			TapAndWait(Field<UIButton>(Contents.getContents<GUI_TownB_CashOut>(), "m_UnitCashOutButton"));
+			GUI_TownB_TroopsList list = Contents.getContents<GUI_TownB_TroopsList>();
+			TapRow(sub);
+			Assert.Empty(Field<List<TroopsData>>(list, "_mSellTroops"));
+			TapRow(sold[0]);
+			TapRow(sold[1]);
+			TapAndWait(Contents.mainContentSide.sellInfo.sellButton);
+			TapAndWait(Field<UIButton>(Field<object>(list, "_mConfirmSell"), "_mOK"));
+			Assert.Equal(new[] { leader, sub, newSub, evolving }, me.Troops);
+			Assert.Equal(3321, me.Gold);
+			ClientAgrees(me);
 		}
 	}
 }
