@@ -469,6 +469,22 @@ namespace Player
 			return false;
 		}
 
+		/// <summary>The path of the class's own prefab (its PrefabPath, GUI_TownB_Contents or GUI_TownB_SideContens
+		/// attribute's), or null.</summary>
+		private static string OwnPrefabPath(Type type)
+		{
+			foreach (object a in type.GetCustomAttributes(true))
+			{
+				string name = a.GetType().Name;
+				string path = name == "PrefabPathAttribute" ? "Path" : name == "GUI_TownB_ContentsAttribute" ? "typeName" : name == "GUI_TownB_SideContensAttribute" ? "MenuType" : null;
+				if (path != null)
+				{
+					return (string)a.GetType().GetProperty(path).GetValue(a);
+				}
+			}
+			return null;
+		}
+
 		/// <summary>What the prefab's UIButtons join and no code does: each public OnClickX() of the part's class that
 		/// the game's code never names is called by a click on its child X (the child of that name, or the part of the
 		/// field so named; OnClickScreen by one on the part's collider), a button.</summary>
@@ -581,6 +597,12 @@ namespace Player
 					// empty, unless it is the screen the part stands under (an alert's window)
 					if (HasOwnPrefab(ft) && !(typeof(Component).IsAssignableFrom(ft) && Above(parent, ft) != null))
 					{
+						// one that the code copies holds that prefab, as a prefab reference does
+						string own = Parts.Copied(field) ? OwnPrefabPath(ft) : null;
+						if (own != null && StandIn.ResourceBuilders.ContainsKey(own))
+						{
+							field.SetValue(target, Resources.Load(own, ft));
+						}
 						continue;
 					}
 					string name = field.Name.TrimStart('_');

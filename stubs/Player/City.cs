@@ -115,7 +115,7 @@ namespace Player
 		}
 
 		/// <summary>The template prefab for the holder's field (its builder registered under "holder.field" when first
-		/// asked), or null when the field holds no template.</summary>
+		/// asked): one of Templates, or a copied part of a class that shows itself; null when the field holds no template.</summary>
 		private static Component Template(Type holder, FieldInfo field, Type type, Transform parent)
 		{
 			foreach (string[] parts in Templates)
@@ -151,6 +151,21 @@ namespace Player
 						{
 							template.AddComponent(type);
 						}
+						return template;
+					};
+				}
+				return (Component)Resources.Load(path, type);
+			}
+			if (type.Assembly == holder.Assembly && Parts.Copied(field) && Parts.ShowsItself(type))
+			{
+				// a part of a class that shows itself, which the code copies (a list's row): a prefab of its own, shown
+				string path = holder.FullName + "." + field.Name;
+				if (!StandIn.ResourceBuilders.ContainsKey(path))
+				{
+					StandIn.ResourceBuilders[path] = () =>
+					{
+						GameObject template = new GameObject(field.Name.TrimStart('_'));
+						Wire(template.AddComponent(type), template.transform);
 						return template;
 					};
 				}

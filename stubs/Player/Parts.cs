@@ -45,6 +45,13 @@ namespace Player
 		/// <summary>The game's code names the method (calls it or makes a delegate of it) somewhere.</summary>
 		public static bool Joined(MethodInfo method)
 		{
+			Joined(method.Module);
+			return s_Joined.Contains(method);
+		}
+
+		/// <summary>Reads, once, the code of the module's assembly for the methods it names and the fields it copies.</summary>
+		private static void Joined(Module module)
+		{
 			if (s_Joined == null)
 			{
 				s_Joined = new HashSet<MethodBase>();
@@ -52,7 +59,7 @@ namespace Player
 				Type[] types;
 				try
 				{
-					types = method.Module.Assembly.GetTypes();
+					types = module.Assembly.GetTypes();
 				}
 				catch (ReflectionTypeLoadException e)
 				{
@@ -66,14 +73,20 @@ namespace Player
 					}
 					foreach (MethodBase m in type.GetMethods(all))
 					{
-						foreach (KeyValuePair<OpCode, int> op in Code(m))
+						List<KeyValuePair<OpCode, int>> code = Code(m);
+						for (int index = 0; index < code.Count; index++)
 						{
+							KeyValuePair<OpCode, int> op = code[index];
 							if (op.Key == OpCodes.Ldftn || op.Key == OpCodes.Ldvirtftn || op.Key == OpCodes.Call || op.Key == OpCodes.Callvirt)
 							{
 								try
 								{
 									MethodBase called = m.Module.ResolveMethod(op.Value);
 									s_Joined.Add(called);
+									if (IsCall(op.Key))
+									{
+										ReadCopies(code, m.Module, index, called);
+									}
 									Type caller = type;
 									while (caller.IsNested && caller.DeclaringType != null && caller.Name.StartsWith("<", StringComparison.Ordinal))
 									{
@@ -92,7 +105,94 @@ namespace Player
 					}
 				}
 			}
-			return s_Joined.Contains(method);
+		}
+
+		private static readonly HashSet<FieldInfo> s_Copied = new HashSet<FieldInfo>();
+
+		/// <summary>The game's code copies the part in this field: passes it (or its gameObject or transform) as the
+		/// original of a copy, a called method's parameter named original or prefab (Object.Instantiate, NGUITools.AddChild).</summary>
+		public static bool Copied(FieldInfo field)
+		{
+			Joined(field.Module);
+			return s_Copied.Contains(field);
+		}
+
+		/// <summary>Reads the fields that the call at i copies (its original or prefab argument) into s_Copied.</summary>
+		private static void ReadCopies(List<KeyValuePair<OpCode, int>> code, Module module, int i, MethodBase called)
+		{
+			ParameterInfo[] ps = called.GetParameters();
+			for (int k = 0; k < ps.Length; k++)
+			{
+				if (ps[k].Name != "original" && ps[k].Name != "prefab")
+				{
+					continue;
+				}
+				int at = Producer(code, module, i - 1, ps.Length - k);
+				if (at > 0 && IsCall(code[at].Key) && (Is(module, code[at].Value, s_GameObject) || Is(module, code[at].Value, s_Transform)))
+				{
+					at = Producer(code, module, at - 1, 1);
+				}
+				if (at >= 0 && code[at].Key == OpCodes.Ldfld)
+				{
+					try
+					{
+						s_Copied.Add(module.ResolveField(code[at].Value));
+					}
+					catch (Exception)
+					{
+					}
+				}
+			}
+		}
+
+		private static MethodBase Resolve(Module module, int token)
+		{
+			try
+			{
+				return module.ResolveMethod(token);
+			}
+			catch (Exception)
+			{
+				return null;
+			}
+		}
+
+		/// <summary>The instruction that pushed the value standing depth places from the top of the stack after the
+		/// instruction at, read back over straight loads, field reads, casts and calls; -1 where it cannot be told.</summary>
+		private static int Producer(List<KeyValuePair<OpCode, int>> code, Module module, int at, int depth)
+		{
+			for (int i = at; i >= 0; i--)
+			{
+				OpCode op = code[i].Key;
+				int pops = 0;
+				int pushes = 1;
+				if (op == OpCodes.Ldfld || op == OpCodes.Ldflda || op == OpCodes.Castclass || op == OpCodes.Isinst || op == OpCodes.Box || op == OpCodes.Unbox_Any)
+				{
+					pops = 1;
+				}
+				else if (IsCall(op) || op == OpCodes.Newobj)
+				{
+					MethodBase called = Resolve(module, code[i].Value);
+					if (called == null)
+					{
+						return -1;
+					}
+					pops = called.GetParameters().Length + (called.IsStatic || op == OpCodes.Newobj ? 0 : 1);
+					MethodInfo method = called as MethodInfo;
+					pushes = method != null && method.ReturnType == typeof(void) ? 0 : 1;
+				}
+				else if (!(op.Name.StartsWith("ldarg", StringComparison.Ordinal) || op.Name.StartsWith("ldloc", StringComparison.Ordinal) || op.Name.StartsWith("ldc.", StringComparison.Ordinal)
+					|| op == OpCodes.Ldnull || op == OpCodes.Ldstr || op == OpCodes.Ldsfld || op == OpCodes.Ldtoken))
+				{
+					return -1;
+				}
+				if (depth <= pushes)
+				{
+					return i;
+				}
+				depth += pops - pushes;
+			}
+			return -1;
 		}
 
 		/// <summary>What a class's code does with its object and parts.</summary>

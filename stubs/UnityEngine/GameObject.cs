@@ -232,7 +232,15 @@ namespace UnityEngine
 				// the class asked for, a screen too
 				if (m_BlankCopy && (object)m_Maker != null && m_Maker == GameCaller()) return AddComponent(type, StandIn.BlankPartWirer);
 				if (StandIn.FoundOnlyWherePut != null && StandIn.FoundOnlyWherePut(type)) return null;
-				if (m_BlankCopy || AskedByOwnComponent()) return AddComponent(type, StandIn.BlankPartWirer);
+				if (m_BlankCopy)
+				{
+					// a list's row that its list has placed and shown stays shown with its row class
+					bool shown = m_ActiveSelf;
+					Component row = AddComponent(type, StandIn.BlankPartWirer);
+					if (shown && !m_ActiveSelf) SetActive(true);
+					return row;
+				}
+				if (AskedByOwnComponent()) return AddComponent(type, StandIn.BlankPartWirer);
 			}
 			return null;
 		}

@@ -228,11 +228,20 @@ public abstract class BootTest : ServerTest
 		touched.SendMessage("OnClick");
 	}
 
-	/// <summary>The object that NGUI's camera sends a touch on the part to: the part, or for one that takes no touch
-	/// itself (a list's row: no collider, button, listener or OnClick) the first above it with a collider or a listener
-	/// (which NGUI reaches only through its collider: the list's cover).</summary>
+	/// <summary>The object that NGUI's camera sends a touch on the part to: a ring list's cover for its rows that are no buttons; the part,
+	/// or for one that takes no touch itself (a list's row: no collider, button, listener or OnClick) the first above it
+	/// with a collider or a listener (which NGUI reaches only through its collider: the list's cover).</summary>
 	private static GameObject Touched(GameObject part)
 	{
+		for (Transform t = part.transform.parent; t != null; t = t.parent)
+		{
+			kgRingScrollView[] list = t.GetComponents<kgRingScrollView>();
+			if (list.Length > 0 && list[0].Camouflage != null && list[0].Targets == part.transform.parent.gameObject && part.GetComponents<UIButton>().Length == 0)
+			{
+				// a ring list's row that is no button: the list takes its touches on one cover over it
+				return list[0].Camouflage.gameObject;
+			}
+		}
 		if (part.GetComponents<Collider>().Length > 0 || part.GetComponents<UIWidgetContainer>().Length > 0 || part.GetComponents<UIEventListener>().Length > 0
 			|| part.GetComponents<MonoBehaviour>().Any(c => c.GetType().GetMethod("OnClick", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) != null))
 		{
