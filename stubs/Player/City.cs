@@ -49,13 +49,13 @@ namespace Player
 		/// sub-menu holds the plant's level-up (CityMain's tutorial takes getButtons(plantInfo)[0] as a
 		/// HomeBtSubWithTimeProc) and its two production lines (HomeBtSubWithTimeProc.OnEnable tells productGuardian
 		/// apart), the troops sub-menu the barracks' level-up, the PvP screen the defense's (no code names the types of
-		/// these two: the barracks' is its training, the defense's its growth).</summary>
+		/// these two: the barracks' is its training, the defense's its growth) and the search that the town's tutorial points at.</summary>
 		private static readonly string[][] MenuButtons =
 		{
 			new[] { "GUI/Home/Home", "Gui.HomeSubMenu", "CrystalGrid", "plantInfo", "Gui.HomeCheckPlantLvUp", "NONE", "productGuardian", "Gui.HomeCheckProduct", "GURDIAN", "productWeaponMaterial", "Gui.HomeCheckProduct", "WEAPON_MATERIAL" },
 			new[] { "GUI/Home/Home", "Gui.HomeSubMenu", "TroopsGrid", "training", "Gui.HomeCheckBarrackLvUp", "NONE", "editParty", "", "", "troopsCombine", "", "", "weaponCombine", "", "", "troopsView", "", "", "sell", "", "", "itemView", "", "", "guardianView", "", "" },
 			new[] { "GUI/Home/Home", "Gui.HomeOtherMenu", "grid", "option", "", "", "confirmJewel", "", "", "castleInfo", "", "", "friend", "", "", "copyright", "", "", "credit", "", "", "help", "", "", "terms", "", "", "contact", "", "", "recommend", "", "", "achievement", "", "", "backup", "", "" },
-			new[] { "GUI/PvP/Pvp", "Gui.PvP", "homeBtSubs", "pvpHistory", "", "", "pvpRanking", "", "", "pvpReward", "", "", "editParty", "", "", "defenseEdit", "", "", "grow", "Gui.HomeCheckDefenseLvUp", "NONE" },
+			new[] { "GUI/PvP/Pvp", "Gui.PvP", "homeBtSubs", "versus", "", "", "pvpHistory", "", "", "pvpRanking", "", "", "pvpReward", "", "", "editParty", "", "", "defenseEdit", "", "", "grow", "Gui.HomeCheckDefenseLvUp", "NONE" },
 		};
 
 		/// <summary>The templates that the code copies (each a prefab of its own, outside the screen) and the parts it then
