@@ -582,6 +582,10 @@ namespace Player
 					{
 						continue;
 					}
+					if (Hold(target, t, field, parent, depth))
+					{
+						continue;
+					}
 					Type ft = Concrete(field, t);
 					object current = field.GetValue(target);
 					if (current != null)
@@ -614,7 +618,12 @@ namespace Player
 						group.transform.parent = parent;
 						under = group.transform;
 					}
-					if (ft == typeof(GameObject))
+					if (ft == typeof(GameObject) && Template(t, field, ft, parent) != null)
+					{
+						// a template that the code copies is a prefab of its own, outside the screen
+						field.SetValue(target, Template(t, field, ft, parent));
+					}
+					else if (ft == typeof(GameObject))
 					{
 						GameObject child = new GameObject(name);
 						child.transform.parent = under;

@@ -58,6 +58,84 @@ namespace Player
 			new[] { "GUI/PvP/Pvp", "Gui.PvP", "homeBtSubs", "versus", "", "", "pvpHistory", "", "", "pvpRanking", "", "", "pvpReward", "", "", "editParty", "", "", "defenseEdit", "", "", "grow", "Gui.HomeCheckDefenseLvUp", "NONE" },
 		};
 
+		/// <summary>What every blank part of a class holds as set in the editor, wherever it stands (a prefab, a part of
+		/// one, a row's copy): the class, the field, then a number's value or an array's count (each entry on a child of
+		/// its own; then "+": each under a parent of its own, or the entry's field that holds its index).</summary>
+		private static readonly string[][] ClassValues =
+		{
+			// GUI_TownB_ItemSimpleView.setCondition: its two condition labels
+			new[] { "GUI_TownB_ItemSimpleView", "label_Condition", "2" },
+			// GUI_TownB_WeaponCombineAnimation.setup: an icon, a back and a particle for each material of a recipe
+			new[] { "GUI_TownB_WeaponCombineAnimation", "mMaterialIcon", "5" },
+			new[] { "GUI_TownB_WeaponCombineAnimation", "mMaterialBg", "5" },
+			new[] { "GUI_TownB_WeaponCombineAnimation", "mMeteriaParticles", "5" },
+			// the defense editor: a minimap and a level label for each of the three walls (ShareDefenseDB)
+			new[] { "GUI_TownB_EditDefense", "_minimapViews", "3", "_wallIndex" },
+			new[] { "GUI_TownB_WallCostInfo", "lvLabel", "3" },
+			// the explore party select: a toggle for each party (ShareExploreDB.INIT_MAX_PARTY); the start's four particles
+			new[] { "Gui.ExplorePartySelect", "partyIconToggles", "3" },
+			new[] { "Gui.ExploreStartAnimation", "particles", "4" },
+			// the raid counters' reels (the denominator shows the trillions)
+			new[] { "Gui.RaidCounterB", "numberOfLength", "13" },
+			new[] { "Gui.RaidCounter", "numberOfLength", "13" },
+			// GachaAnimation: the card animations for one troop and for many, each shown through its parent
+			new[] { "GachaAnimation", "cardAnimation", "2", "+" },
+		};
+
+		/// <summary>Sets the class's field as ClassValues says, where the blank part holds nothing there yet; false when
+		/// it says nothing of the field.</summary>
+		private static bool Hold(object target, Type holder, FieldInfo field, Transform parent, int depth)
+		{
+			foreach (string[] entry in ClassValues)
+			{
+				if (entry[0] != holder.FullName || entry[1] != field.Name)
+				{
+					continue;
+				}
+				object current = field.GetValue(target);
+				if (field.FieldType == typeof(int))
+				{
+					if ((int)current == 0)
+					{
+						field.SetValue(target, int.Parse(entry[2]));
+					}
+					return true;
+				}
+				if (current != null && ((Array)current).Length > 0)
+				{
+					return true;
+				}
+				Type type = field.FieldType.GetElementType();
+				Array entries = Array.CreateInstance(type, int.Parse(entry[2]));
+				for (int i = 0; i < entries.Length; i++)
+				{
+					GameObject child = new GameObject(field.Name.TrimStart('_') + i);
+					child.SetActive(false);
+					child.transform.parent = parent;
+					if (entry.Length > 3 && entry[3] == "+")
+					{
+						GameObject group = new GameObject(child.name + "Group");
+						group.transform.parent = parent;
+						child.transform.parent = group.transform;
+					}
+					Component part = child.AddComponent(type);
+					if (entry.Length > 3 && entry[3] != "+")
+					{
+						type.GetField(entry[3], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(part, i);
+					}
+					if (type.Assembly == holder.Assembly)
+					{
+						Wire(part, child.transform, depth + 1);
+					}
+					entries.SetValue(part, i);
+					child.SetActive(true);
+				}
+				field.SetValue(target, entries);
+				return true;
+			}
+			return false;
+		}
+
 		/// <summary>The templates that the code copies (each a prefab of its own, outside the screen) and the parts it then
 		/// looks up in the copy, by class or by name: the class holding the template's field (a nested one after '+'; after
 		/// a class and '/', one standing under that class), the field, then each part's name ("" for the template's own object) and class, in order (the first child of a class
@@ -71,6 +149,9 @@ namespace Player
 			new[] { "GUI_TownB_ItemList+ConfirmSell", "_to", "ItemInfoViewS", "GUI_TownB_ItemInfoViewS" },
 			// the date picker's rows: a label and the check mark it shows on the selected one
 			new[] { "GUI_TownB_SelectDate/kgRingScrollView", "template", "", "UILabel", "Check", "UISprite" },
+			// the raid views' counters, taken as an IRaidCounter from the copy: the B view's (RaidB_Info casts it), the A view's
+			new[] { "Gui.RaidB_Info/Gui.RaidInfo", "m_counterPrefab", "", "Gui.RaidCounterB" },
+			new[] { "Gui.RaidA_Info/Gui.RaidInfo", "m_counterPrefab", "", "Gui.RaidCounter" },
 		};
 
 		/// <summary>The parts that stand in another part of their screen, as the code looks them up there: the class, the
@@ -116,7 +197,7 @@ namespace Player
 
 		/// <summary>The template prefab for the holder's field (its builder registered under "holder.field" when first
 		/// asked): one of Templates, or a copied part of a class that shows itself; null when the field holds no template.</summary>
-		private static Component Template(Type holder, FieldInfo field, Type type, Transform parent)
+		private static UnityEngine.Object Template(Type holder, FieldInfo field, Type type, Transform parent)
 		{
 			foreach (string[] parts in Templates)
 			{
@@ -147,14 +228,14 @@ namespace Player
 								Wire(part, go.transform);
 							}
 						}
-						if (template.GetComponent(type) == null)
+						if (type != typeof(GameObject) && template.GetComponent(type) == null)
 						{
 							template.AddComponent(type);
 						}
 						return template;
 					};
 				}
-				return (Component)Resources.Load(path, type);
+				return Resources.Load(path, type);
 			}
 			if (type.Assembly == holder.Assembly && Parts.Copied(field) && Parts.ShowsItself(type))
 			{
@@ -169,7 +250,7 @@ namespace Player
 						return template;
 					};
 				}
-				return (Component)Resources.Load(path, type);
+				return Resources.Load(path, type);
 			}
 			return null;
 		}
