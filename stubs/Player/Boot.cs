@@ -642,6 +642,12 @@ namespace Player
 						// a field of a class that the object already holds points at it (an alert's window, its owner)
 						field.SetValue(target, Above(parent, ft));
 					}
+					else if (typeof(Component).IsAssignableFrom(ft) && target is Component && Within(t, field) != null && Within(t, field)[2] == "")
+					{
+						// a part on the class's own object
+						GameObject own = ((Component)target).gameObject;
+						field.SetValue(target, own.GetComponent(ft) ?? own.AddComponent(ft));
+					}
 					else if (typeof(Component).IsAssignableFrom(ft) && Template(t, field, ft, parent) != null)
 					{
 						// a template that the code copies is a prefab of its own, outside the screen
@@ -670,6 +676,11 @@ namespace Player
 							sprite.atlas = child.AddComponent<UIAtlas>();
 							sprite.atlas.spriteMaterial = new Material((Shader)null);
 							sprite.atlas.spriteList.Add(new UISpriteData { name = name });
+						}
+						if (component is UIAtlas)
+						{
+							// an atlas holds its material
+							((UIAtlas)component).spriteMaterial = new Material((Shader)null);
 						}
 						if (component is UIWidget && Anchored(t, field))
 						{

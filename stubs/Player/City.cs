@@ -60,7 +60,8 @@ namespace Player
 
 		/// <summary>What every blank part of a class holds as set in the editor, wherever it stands (a prefab, a part of
 		/// one, a row's copy): the class, the field, then a number's value or an array's count (each entry on a child of
-		/// its own; then "+": each under a parent of its own, or the entry's field that holds its index).</summary>
+		/// its own; then "+": each under a parent of its own, the entry's field that holds its index, or an animation's
+		/// clips as name:seconds).</summary>
 		private static readonly string[][] ClassValues =
 		{
 			// GUI_TownB_ItemSimpleView.setCondition: its two condition labels
@@ -80,6 +81,8 @@ namespace Player
 			new[] { "Gui.RaidCounter", "numberOfLength", "13" },
 			// GachaAnimation: the card animations for one troop and for many, each shown through its parent
 			new[] { "GachaAnimation", "cardAnimation", "2", "+" },
+			// GachaAnimation: the draw's animation, standing by, pulled up (dragging: 0.8333 s) and thrown
+			new[] { "GachaAnimation", "anims", "1", "Standby01:1", "PullUp01:0.8333333", "PullUp02:1" },
 		};
 
 		/// <summary>Sets the class's field as ClassValues says, where the blank part holds nothing there yet; false when
@@ -119,9 +122,17 @@ namespace Player
 						child.transform.parent = group.transform;
 					}
 					Component part = child.AddComponent(type);
-					if (entry.Length > 3 && entry[3] != "+")
+					for (int k = 3; k < entry.Length; k++)
 					{
-						type.GetField(entry[3], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(part, i);
+						string[] clip = entry[k].Split(':');
+						if (clip.Length == 2)
+						{
+							((Animation)part).AddClip(new AnimationClip { name = clip[0], length = float.Parse(clip[1], System.Globalization.CultureInfo.InvariantCulture) }, clip[0]);
+						}
+						else if (entry[k] != "+")
+						{
+							type.GetField(entry[k], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(part, i);
+						}
 					}
 					if (type.Assembly == holder.Assembly)
 					{
@@ -155,13 +166,16 @@ namespace Player
 		};
 
 		/// <summary>The parts that stand in another part of their screen, as the code looks them up there: the class, the
-		/// field, then the field it stands under, or "+" and the name and class of a child the code finds in it.</summary>
+		/// field, then the field it stands under ("": the class's own object), or "+" and the name and class of a child the
+		/// code finds in it.</summary>
 		private static readonly string[][] PartsWithin =
 		{
 			// GUI_TownB_GetItem.updateView measures the icon object's widget, its icon sprite
 			new[] { "GUI_TownB_GetItem", "_IconSpr", "_IconObj" },
 			// GUI_TownB_MsgBody.refresh writes the action button's label
 			new[] { "GUI_TownB_MsgBody", "actionBtn", "+", "Label", "UILabel" },
+			// GUI_TownB_GachaResult hides the CreateAnimation's own panel (GetComponent) at its close, and the next shows _panel
+			new[] { "GUI_TownB_CreateAnimation", "_panel", "" },
 		};
 
 		private static string[] Within(Type holder, FieldInfo field)
@@ -292,6 +306,33 @@ namespace Player
 			AddMenuButtons();
 			AddToHome();
 			AddNavigate();
+			AddGachaStage();
+		}
+
+		/// <summary>Has the gacha's builder stand its scene apart from the town's, its camera looking at its touch area (a
+		/// box over the camera's view, ahead of it), so that a touch's ray meets that area first (GachaAnimation.Update).</summary>
+		private static void AddGachaStage()
+		{
+			const BindingFlags flags = BindingFlags.Instance | BindingFlags.NonPublic;
+			Func<UnityEngine.Object> build = StandIn.ResourceBuilders["Gacha/GachaAnimation"];
+			StandIn.ResourceBuilders["Gacha/GachaAnimation"] = () =>
+			{
+				GameObject prefab = (GameObject)build();
+				prefab.transform.position = new Vector3(10000f, 0f, 0f);
+				GachaAnimation gacha = prefab.GetComponent<GachaAnimation>();
+				Camera camera = (Camera)typeof(GachaAnimation).GetField("camera", flags).GetValue(gacha);
+				FieldInfo touch = typeof(GachaAnimation).GetField("touchArea", flags);
+				BoxCollider area = touch.GetValue(gacha) as BoxCollider;
+				if (area == null)
+				{
+					area = new GameObject("touchArea").AddComponent<BoxCollider>();
+					area.transform.parent = prefab.transform;
+					touch.SetValue(gacha, area);
+				}
+				area.size = new Vector3(1000f, 1000f, 1f);
+				area.transform.position = camera.transform.position + camera.transform.forward * 10f;
+				return prefab;
+			};
 		}
 
 		/// <summary>Has the content controller's builder put its navigation bar under it (setupMinPrefab finds it there),

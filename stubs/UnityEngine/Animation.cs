@@ -32,6 +32,8 @@ namespace UnityEngine
 	public sealed class AnimationState
 	{
 		internal float m_Start = -1f;
+		// the time the state stood at when it was last set (Play: 0), from which it runs on at its speed
+		internal float m_Base;
 		public string name { get; set; }
 		public AnimationClip clip { get; internal set; }
 		public bool enabled { get; set; }
@@ -41,8 +43,8 @@ namespace UnityEngine
 		public float length { get { return (object)clip == null ? 0f : clip.length; } }
 		public float time
 		{
-			get { return m_Start < 0f ? 0f : (Time.time - m_Start) * speed; }
-			set { m_Start = Time.time - (speed == 0f ? 0f : value / speed); }
+			get { return m_Start < 0f ? 0f : m_Base + (Time.time - m_Start) * speed; }
+			set { m_Base = value; m_Start = Time.time; }
 		}
 		internal bool Playing
 		{
@@ -62,7 +64,7 @@ namespace UnityEngine
 		internal override void AfterClone()
 		{
 			List<AnimationState> states = new List<AnimationState>();
-			foreach (AnimationState s in m_States) states.Add(new AnimationState { name = s.name, clip = s.clip, enabled = s.enabled, weight = s.weight, speed = s.speed, wrapMode = s.wrapMode, m_Start = s.m_Start });
+			foreach (AnimationState s in m_States) states.Add(new AnimationState { name = s.name, clip = s.clip, enabled = s.enabled, weight = s.weight, speed = s.speed, wrapMode = s.wrapMode, m_Start = s.m_Start, m_Base = s.m_Base });
 			m_States = states;
 		}
 		public AnimationClip clip { get; set; }
@@ -79,6 +81,7 @@ namespace UnityEngine
 			return s;
 		}
 		public AnimationClip GetClip(string name) { AnimationState s = this[name]; return s == null ? null : s.clip; }
+		public void AddClip(AnimationClip clip, string newName) { State(newName).clip = clip; }
 
 		public bool isPlaying { get { foreach (AnimationState s in m_States) if (s.Playing) return true; return false; } }
 		public bool IsPlaying(string name) { AnimationState s = this[name]; return s != null && s.Playing; }
@@ -93,6 +96,7 @@ namespace UnityEngine
 			foreach (AnimationState other in m_States) if (other != s) other.enabled = false;
 			s.enabled = true;
 			s.m_Start = Time.time;
+			s.m_Base = 0f;
 			return true;
 		}
 		public void CrossFade(string animation) { Play(animation); }
@@ -100,8 +104,8 @@ namespace UnityEngine
 		public void CrossFade(string animation, float fadeLength, PlayMode mode) { Play(animation); }
 		public AnimationState PlayQueued(string animation) { Play(animation); return this[animation]; }
 		public AnimationState CrossFadeQueued(string animation) { Play(animation); return this[animation]; }
-		public void Stop() { foreach (AnimationState s in m_States) { s.enabled = false; s.m_Start = -1f; } }
-		public void Stop(string name) { AnimationState s = this[name]; if (s != null) { s.enabled = false; s.m_Start = -1f; } }
+		public void Stop() { foreach (AnimationState s in m_States) { s.enabled = false; s.m_Start = -1f; s.m_Base = 0f; } }
+		public void Stop(string name) { AnimationState s = this[name]; if (s != null) { s.enabled = false; s.m_Start = -1f; s.m_Base = 0f; } }
 		public void Sample() { }
 		public IEnumerator GetEnumerator() { return m_States.ToArray().GetEnumerator(); }
 	}

@@ -318,7 +318,12 @@ namespace UnityEngine
 		public bool isVisible { get { return m_Enabled && gameObject.activeInHierarchy; } }
 		public Material sharedMaterial
 		{
-			get { return m_Materials.Length > 0 ? m_Materials[0] : null; }
+			get
+			{
+				// a renderer of a prefab holds its material
+				if (m_Materials.Length == 0 && (object)m_GameObject != null && m_GameObject.InBlankPrefab) m_Materials = new[] { new Material((Shader)null) };
+				return m_Materials.Length > 0 ? m_Materials[0] : null;
+			}
 			set { if (m_Materials.Length == 0) m_Materials = new Material[1]; m_Materials[0] = value; m_Instanced = false; }
 		}
 		public Material[] sharedMaterials { get { return (Material[])m_Materials.Clone(); } set { m_Materials = value == null ? new Material[0] : (Material[])value.Clone(); m_Instanced = false; } }

@@ -1,8 +1,8 @@
 // Stand-in for the Unity engine (UnityEngine.WWW, WWWForm): real HTTP through HttpClient on a background task.
 // When StandIn.ServerUrl is set, http/https requests go there instead (path and query kept, the original URL in the
 // header X-Original-URL), so the game's URLs stay as written. file:// URLs read the file; a file:// asset bundle
-// (*.unity3d) that is not there is art that is not here: it answers without an error, with no bytes, a blank
-// texture and a blank bundle (logged). assetBundle is always a blank bundle (AssetBundle.Blank): no bundle is read.
+// (*.unity3d) that is not there, or one the server answers as not found, is art that is not here: it answers without
+// an error, with no bytes, a blank texture and a blank bundle (logged). assetBundle is always a blank bundle (AssetBundle.Blank): no bundle is read.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -166,7 +166,9 @@ namespace UnityEngine
 					foreach (KeyValuePair<string, IEnumerable<string>> kv in response.Headers) h[kv.Key.ToUpperInvariant()] = string.Join(", ", kv.Value);
 					foreach (KeyValuePair<string, IEnumerable<string>> kv in response.Content.Headers) h[kv.Key.ToUpperInvariant()] = string.Join(", ", kv.Value);
 					m_ResponseHeaders = h;
-					if (!response.IsSuccessStatusCode) m_Error = (int)response.StatusCode + " " + response.ReasonPhrase;
+					// an asset bundle that the server does not hold is art that is not here, as a missing file is
+					if (response.StatusCode == System.Net.HttpStatusCode.NotFound && uri.AbsolutePath.EndsWith(".unity3d", StringComparison.OrdinalIgnoreCase)) m_Bytes = new byte[0];
+					else if (!response.IsSuccessStatusCode) m_Error = (int)response.StatusCode + " " + response.ReasonPhrase;
 				}
 			}
 			catch (Exception e)
