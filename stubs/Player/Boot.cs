@@ -582,6 +582,10 @@ namespace Player
 					{
 						continue;
 					}
+					if (Hold(target, t, field, parent, depth))
+					{
+						continue;
+					}
 					Type ft = Concrete(field, t);
 					object current = field.GetValue(target);
 					if (current != null)
@@ -614,7 +618,12 @@ namespace Player
 						group.transform.parent = parent;
 						under = group.transform;
 					}
-					if (ft == typeof(GameObject))
+					if (ft == typeof(GameObject) && Template(t, field, ft, parent) != null)
+					{
+						// a template that the code copies is a prefab of its own, outside the screen
+						field.SetValue(target, Template(t, field, ft, parent));
+					}
+					else if (ft == typeof(GameObject))
 					{
 						GameObject child = new GameObject(name);
 						child.transform.parent = under;
@@ -632,6 +641,12 @@ namespace Player
 					{
 						// a field of a class that the object already holds points at it (an alert's window, its owner)
 						field.SetValue(target, Above(parent, ft));
+					}
+					else if (typeof(Component).IsAssignableFrom(ft) && target is Component && Within(t, field) != null && Within(t, field)[2] == "")
+					{
+						// a part on the class's own object
+						GameObject own = ((Component)target).gameObject;
+						field.SetValue(target, own.GetComponent(ft) ?? own.AddComponent(ft));
 					}
 					else if (typeof(Component).IsAssignableFrom(ft) && Template(t, field, ft, parent) != null)
 					{
@@ -661,6 +676,11 @@ namespace Player
 							sprite.atlas = child.AddComponent<UIAtlas>();
 							sprite.atlas.spriteMaterial = new Material((Shader)null);
 							sprite.atlas.spriteList.Add(new UISpriteData { name = name });
+						}
+						if (component is UIAtlas)
+						{
+							// an atlas holds its material
+							((UIAtlas)component).spriteMaterial = new Material((Shader)null);
 						}
 						if (component is UIWidget && Anchored(t, field))
 						{
