@@ -3642,7 +3642,7 @@ public class CityMain : MonoBehaviour
     public bool CheckTouchToutorialContents(bool isAuto)
     {
         // Tap checks apply only while the tutorial is active and waiting for a tap.
-        if (!isDoingTutorial || mTutorial == null || !mTutorial.IsShowTextWindow)
+        if (!isDoingTutorial || mTutorial == null || !mTutorial.isAutoTapNext)
         {
             return false;
         }

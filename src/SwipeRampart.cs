@@ -511,7 +511,7 @@ public partial class SwipeRampart : SwipeCharBase
             foreach (var soldier in unit.Soldier)
             {
                 // Detached so the soldiers are not removed along with the gate object.
-                soldier.transform.parent = null;
+                soldier.transform_.parent = null;
                 soldier.ChangeStat( SwipeTeam.TeamStat.Vanish );
             }
         }

@@ -245,7 +245,7 @@ public sealed class StartTests : BootTest
 		Assert.Equal(string.Empty, me.UserName);
 
 		// The name typed and OK: the server holds it (setUserProfile), and the tutorial's lines go on, tap by tap, to
-		// its first task, the gacha: the server holds that step of the tutorial.
+		// its first task, a tap on the home's gacha button: the server holds that step of the tutorial.
 		Field<UIInput>(window, "m_input").value = "Aldric";
 		Tap(window.transform.Find("Accept"));
 		StepUntilAPersonIsAwaited();
@@ -257,6 +257,9 @@ public sealed class StartTests : BootTest
 			StepUntilAPersonIsAwaited();
 		}
 		Assert.Equal(301, me.TutorialStepNo);
+		TownTutorial town = Object.FindObjectOfType<TownTutorial>();
+		Assert.True(town.isAutoTapNext);
+		Assert.Equal(TownTutorial.TARGET_LIST.GACHA_MENU, town.currentTap.TapTarget);
 	}
 
 	private static T Field<T>(Component owner, string name)
