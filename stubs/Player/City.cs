@@ -49,13 +49,13 @@ namespace Player
 		/// sub-menu holds the plant's level-up (CityMain's tutorial takes getButtons(plantInfo)[0] as a
 		/// HomeBtSubWithTimeProc) and its two production lines (HomeBtSubWithTimeProc.OnEnable tells productGuardian
 		/// apart), the troops sub-menu the barracks' level-up, the PvP screen the defense's (no code names the types of
-		/// these two: the barracks' is its training, the defense's its growth).</summary>
+		/// these two: the barracks' is its training, the defense's its growth) and the search that the town's tutorial points at.</summary>
 		private static readonly string[][] MenuButtons =
 		{
 			new[] { "GUI/Home/Home", "Gui.HomeSubMenu", "CrystalGrid", "plantInfo", "Gui.HomeCheckPlantLvUp", "NONE", "productGuardian", "Gui.HomeCheckProduct", "GURDIAN", "productWeaponMaterial", "Gui.HomeCheckProduct", "WEAPON_MATERIAL" },
 			new[] { "GUI/Home/Home", "Gui.HomeSubMenu", "TroopsGrid", "training", "Gui.HomeCheckBarrackLvUp", "NONE", "editParty", "", "", "troopsCombine", "", "", "weaponCombine", "", "", "troopsView", "", "", "sell", "", "", "itemView", "", "", "guardianView", "", "" },
 			new[] { "GUI/Home/Home", "Gui.HomeOtherMenu", "grid", "option", "", "", "confirmJewel", "", "", "castleInfo", "", "", "friend", "", "", "copyright", "", "", "credit", "", "", "help", "", "", "terms", "", "", "contact", "", "", "recommend", "", "", "achievement", "", "", "backup", "", "" },
-			new[] { "GUI/PvP/Pvp", "Gui.PvP", "homeBtSubs", "pvpHistory", "", "", "pvpRanking", "", "", "pvpReward", "", "", "editParty", "", "", "defenseEdit", "", "", "grow", "Gui.HomeCheckDefenseLvUp", "NONE" },
+			new[] { "GUI/PvP/Pvp", "Gui.PvP", "homeBtSubs", "versus", "", "", "pvpHistory", "", "", "pvpRanking", "", "", "pvpReward", "", "", "editParty", "", "", "defenseEdit", "", "", "grow", "Gui.HomeCheckDefenseLvUp", "NONE" },
 		};
 
 		/// <summary>The templates that the code copies (each a prefab of its own, outside the screen) and the parts it then
@@ -115,7 +115,7 @@ namespace Player
 		}
 
 		/// <summary>The template prefab for the holder's field (its builder registered under "holder.field" when first
-		/// asked), or null when the field holds no template.</summary>
+		/// asked): one of Templates, or a copied part of a class that shows itself; null when the field holds no template.</summary>
 		private static Component Template(Type holder, FieldInfo field, Type type, Transform parent)
 		{
 			foreach (string[] parts in Templates)
@@ -151,6 +151,21 @@ namespace Player
 						{
 							template.AddComponent(type);
 						}
+						return template;
+					};
+				}
+				return (Component)Resources.Load(path, type);
+			}
+			if (type.Assembly == holder.Assembly && Parts.Copied(field) && Parts.ShowsItself(type))
+			{
+				// a part of a class that shows itself, which the code copies (a list's row): a prefab of its own, shown
+				string path = holder.FullName + "." + field.Name;
+				if (!StandIn.ResourceBuilders.ContainsKey(path))
+				{
+					StandIn.ResourceBuilders[path] = () =>
+					{
+						GameObject template = new GameObject(field.Name.TrimStart('_'));
+						Wire(template.AddComponent(type), template.transform);
 						return template;
 					};
 				}
