@@ -799,7 +799,7 @@ public class GameTitle : MonoBehaviour
 
         // ホーム壁紙ギミック開放フラグ条件
         TelretiaOnlineProc.bMakeUserInit = User.isMakeUserInit();
-        TelretiaOnlineProc.isUserExist = TelretiaOnlineProc.bMakeUserInit;
+        TelretiaOnlineProc.isUserExist = TelretiaOnlineProc.bSetUserName;
         // Forcing state 9 here means the check below sends a player with user setup active into
         // the re-download whenever files differ.
         if (TelretiaOnlineProc.bMakeUserInit && SingletonMonoBehaviour<TelretiaStayProc>.instance.TutorialStep < 9)

@@ -8,8 +8,9 @@ using Xunit;
 /// The start job as the program runs it (Player.Boot on the engine stand-in's loop, against the game-server stand-in):
 /// from the boot scene to the title, where the game waits for a person; then that person's taps (agree, the title,
 /// new game) carry a new device through the login chain, the download of the server's resource files and on to the
-/// prologue's story, whose lines that person taps through to the first battle, played as the tutorial battle; and a
-/// returning player's one tap on the title, which logs him in to the town.
+/// prologue's story, whose lines that person taps through to the first battle, played as the tutorial battle, won by a
+/// swipe, on to the town's tutorial, where the player is named; a second start resumes that tutorial by one tap on the
+/// title; and a returning player's one tap on the title, which logs him in to the town.
 /// </summary>
 public sealed class StartTests : BootTest
 {
@@ -165,7 +166,7 @@ public sealed class StartTests : BootTest
 	}
 
 	[Fact]
-	public void ASwipeWinsTheFirstBattleAndTapsCarryItsBonusesAndResultOnToTheTownTutorialWhereTheNewPlayerIsNamed()
+	public void ASwipeWinsTheFirstBattleAndTapsCarryTheNewPlayerIntoTheTownTutorialWhereHeIsNamedAndASecondStartResumesIt()
 	{
 		NewGameToThePrologue();
 		GUI_Novel_Properties novel = SingletonMonoBehaviour<GUI_Novel_Properties>.Instance;
@@ -260,6 +261,29 @@ public sealed class StartTests : BootTest
 		TownTutorial town = Object.FindObjectOfType<TownTutorial>();
 		Assert.True(town.isAutoTapNext);
 		Assert.Equal(TownTutorial.TARGET_LIST.GACHA_MENU, town.currentTap.TapTarget);
+
+		// A second start on the same device: one tap on the title logs the player in to the town, where the tutorial
+		// goes on from where it was, his name held (the name window is not shown again).
+		StandIn.Reset();
+		TelretiaStayProc.needSceneInit = false;
+		Player.Boot again = new Player.Boot(m_Out);
+		again.Load();
+		Gui.Title title = null;
+		for (int i = 0; i < 4 && (title == null || !title.title.gameObject.activeInHierarchy); i++)
+		{
+			Assert.StartsWith("the game waits for a person", again.Step(Player.Boot.DefaultFrames));
+			title = SingletonMonoBehaviour<Gui.Title>.instance;
+		}
+		Tap(title.title);
+		Assert.StartsWith("the game waits for a person", again.Step(Player.Boot.DefaultFrames));
+		Assert.True(again.FirstError == null, m_Out.ToString());
+		Assert.Equal("City_RS", Application.loadedLevelName);
+		Assert.True(TelretiaStayProc.Singleton.IsPlayingTutorial);
+		Assert.Equal("Aldric", GameDataHolder.Instance.userName);
+		tutorial = SingletonMonoBehaviour<GUI_Tutorial_Properties>.Instance;
+		Assert.True(Object.FindObjectOfType<TownTutorial>().IsShowTextWindow);
+		Assert.False(Field<GUI_Tutorial_UserNameInputWindow>(tutorial, "m_userNameInputWindow").gameObject.activeInHierarchy);
+		Assert.Equal("Aldric", me.UserName);
 	}
 
 	private static T Field<T>(Component owner, string name)
