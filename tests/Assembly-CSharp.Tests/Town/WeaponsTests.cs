@@ -1,0 +1,130 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using Gui;
+using Share;
+using UnityEngine;
+using Xunit;
+
+namespace Town
+{
+	/// <summary>
+	/// The weapons by taps: the troops menu's weapon button, its recipe list's row and the production screen's button
+	/// make two weapons of the recipe's materials and gold; its development button, a troop's row, the weapon's row and the
+	/// equip button equip one, the unequip button and its confirm take it off; the sale's item list, the weapon's row and
+	/// the two confirms sell one. The server's world and the client's item list agree after each.
+	/// </summary>
+	public sealed class WeaponsTests : TownTest
+	{
+		private static T Field<T>(object o, string name)
+		{
+			for (Type t = o.GetType(); t != null; t = t.BaseType)
+			{
+				FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+				if (f != null)
+				{
+					return (T)f.GetValue(o);
+				}
+			}
+			throw new MissingFieldException(o.GetType().Name, name);
+		}
+
+		private static GUI_TownB_MainContentController Contents
+		{
+			get { return SingletonBase<GUI_TownB_MainContentController>.Instance; }
+		}
+
+		private void TapAndWait(Component part)
+		{
+			Tap(part);
+			StepUntilAPersonIsAwaited();
+		}
+
+		/// <summary>A tap on a list's row: the finger on the list's cover (its one collider) over the row, which the list
+		/// reads from UICamera.lastHit.</summary>
+		private void TapRow(kgRingScrollView ring, Component row)
+		{
+			Assert.True(row != null && row.gameObject.activeInHierarchy, "the row is not showing");
+			UICamera.lastHit = new RaycastHit { point = row.transform.position, collider = ring.Camouflage };
+			ring.Camouflage.gameObject.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+			ring.Camouflage.gameObject.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+			ring.Camouflage.gameObject.SendMessage("OnClick");
+			StepUntilAPersonIsAwaited();
+		}
+
+		/// <summary>Taps the item list's row whose item is of the type T.</summary>
+		private void TapItemRow<T>()
+		{
+			kgRingScrollView ring = Contents.getContents<GUI_TownB_ItemList>().ringScrollView;
+			TapRow(ring, ring.getWigets().Select(w => w.GetComponent<GUI_TownB_ItemSimpleView>()).First(v => v != null && v.gameObject.activeInHierarchy && v.userdata is T));
+		}
+
+		private void OpenTroopsMenu(Home home, HomeButtonType sub)
+		{
+			Tap(home.homeMainUI.baMainButtons.initedButtons[HomeButtonType.troops]);
+			m_Boot.Step(1);
+			TapAndWait(home.homeSubMenu.getButtons(sub)[0]);
+		}
+
+		/// <summary>The client holds the server's weapons (stored and on the troop) and gold.</summary>
+		private static void ClientAgrees(GameServer.PlayerData me, GameServer.TroopsData troop)
+		{
+			Assert.Equal(me.Weapons.Select(w => w.Key + ":" + w.Value), ShareItemDB.Instance.GetWeaponStoreList().Where(w => w.Amount > 0).Select(w => w.ItemNo + ":" + w.Amount));
+			Assert.Equal(troop.WeaponNo, ShareTroopsDB.Instance.GetDataSet().Single(t => t != null).WeaponNo);
+			Assert.Equal(me.Gold, SharePlayerDB.Instance.GetPlayerData().Gold);
+		}
+
+		[Fact(Skip = "the item list's rows and the weapon screens' arrays come empty or hidden from their blank prefabs (requests/h18.md)")]
+		public void TwoWeaponsAreMadeOneEquippedTakenOffAndSoldByTaps()
+		{
+			GameServer.PlayerData me = NewPlayer(gold: 1000);
+			GameServer.TroopsData troop = AddTroops(me, Player.MasterData.FirstTroop);
+			me.Parties[1] = new long[] { troop.UTroopsIdx, -1, -1, -1, -1 };
+			me.WeaponMaterials[1] = 4;
+			Home home = EnterTown();
+
+			// Weapon 101's recipe: two of material 1 and 300 gold a weapon.
+			OpenTroopsMenu(home, HomeButtonType.weaponCombine);
+			GUI_TownB_WeaponCombine weapons = Contents.getContents<GUI_TownB_WeaponCombine>();
+			TapAndWait(weapons.ListButton);
+			TapItemRow<WeaponRecipeParameterInformation>();
+			GUI_TownB_ProductWeapon product = Contents.getContents<GUI_TownB_ProductWeapon>();
+			TapAndWait(product.button_produce);
+			TapAndWait(product.button_produce);
+			Assert.Equal(2, me.Weapons[101]);
+			Assert.Empty(me.WeaponMaterials);
+			Assert.Equal(400, me.Gold);
+			ClientAgrees(me, troop);
+
+			// The development: the troop's row, its weapon slot, the weapon's row and the equip button; then the unequip.
+			OpenTroopsMenu(home, HomeButtonType.weaponCombine);
+			TapAndWait(weapons.DevelopmentButton);
+			GUI_TownB_TroopsList troops = Contents.getContents<GUI_TownB_TroopsList>();
+			kgRingScrollView troopRows = Field<kgRingScrollView>(troops, "_mScroll");
+			TapRow(troopRows, troopRows.getComponentByItemIndex<GUI_TownB_UnitSimpleView>(0));
+			GUI_TownB_EquipmentWeapon equip = Contents.getContents<GUI_TownB_EquipmentWeapon>();
+			TapAndWait(equip.EquipWeaponRoot);
+			TapItemRow<WeaponParameterInformation>();
+			TapAndWait(equip.EquipWeaponButton);
+			Assert.Equal(101, troop.WeaponNo);
+			Assert.Equal(1, me.Weapons[101]);
+			ClientAgrees(me, troop);
+			TapAndWait(Field<UIButton>(equip, "UnEquipButton"));
+			TapAndWait(SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertConfirmBasic.execButton);
+			Assert.Equal(0, troop.WeaponNo);
+			Assert.Equal(2, me.Weapons[101]);
+			ClientAgrees(me, troop);
+
+			// The sale: the item list's weapon row, the count's yes and the confirm's yes sell one for 200 gold.
+			OpenTroopsMenu(home, HomeButtonType.sell);
+			TapAndWait(Field<UIButton>(Contents.getContents<GUI_TownB_CashOut>(), "m_ItemCashOutButton"));
+			TapItemRow<WeaponParameterInformation>();
+			GUI_TownB_ItemList items = Contents.getContents<GUI_TownB_ItemList>();
+			TapAndWait(Field<UIButton>(Field<object>(items, "_selectSellNum"), "_yesButton"));
+			TapAndWait(Field<UIButton>(Field<object>(items, "_confirmSell"), "_yesButton"));
+			Assert.Equal(1, me.Weapons[101]);
+			Assert.Equal(600, me.Gold);
+			ClientAgrees(me, troop);
+		}
+	}
+}
