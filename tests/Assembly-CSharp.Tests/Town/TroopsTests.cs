@@ -35,21 +35,13 @@ namespace Town
 			get { return SingletonBase<GUI_TownB_MainContentController>.Instance; }
 		}
 
-		/// <summary>A tap on the troops list's row of the troop: the finger on the list's cover (its one collider) over
-		/// the row, which the list reads from UICamera.lastHit.</summary>
+		/// <summary>A tap on the troops list's row of the troop.</summary>
 		private void TapRow(GameServer.TroopsData troop)
 		{
 			GUI_TownB_TroopsList list = Contents.getContents<GUI_TownB_TroopsList>();
-			Assert.True(list.gameObject.activeInHierarchy, "the troops list is not showing");
-			kgRingScrollView ring = Field<kgRingScrollView>(list, "_mScroll");
-			int index = Array.FindIndex(Field<TroopsData[]>(list, "_mTroops"), t => t.UID == troop.UTroopsIdx);
-			GUI_TownB_UnitSimpleView row = ring.getComponentByItemIndex<GUI_TownB_UnitSimpleView>(index);
-			Assert.True(row != null && row.gameObject.activeInHierarchy, "the troop's row is not showing");
-			UICamera.lastHit = new RaycastHit { point = row.transform.position, collider = ring.Camouflage };
-			ring.Camouflage.gameObject.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
-			ring.Camouflage.gameObject.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
-			ring.Camouflage.gameObject.SendMessage("OnClick");
-			StepUntilAPersonIsAwaited();
+			int uid = TelretiaOnlineProc.GetRefIndex(troop.UTroopsIdx, TelretiaOnlineProc.uIdxType.TROOPS);
+			int index = Array.FindIndex(Field<TroopsData[]>(list, "_mTroops"), t => t.UID == uid);
+			TapAndWait(Field<kgRingScrollView>(list, "_mScroll").getComponentByItemIndex<GUI_TownB_UnitSimpleView>(index));
 		}
 
 		/// <summary>A finger held on the part for half a second, then let go.</summary>
@@ -110,7 +102,7 @@ namespace Town
 			Assert.Equal("レベル：[ffffff]1[-]\nコスト：5\n[ffffff]Rally[-]", Field<UILabel>(Field<GUI_TownB_UnitSimpleView[]>(party, "subs")[0], "cost").text.Replace("\r", ""));
 		}
 
-		[Fact(Skip = "the troops lists' rows and the party editor's slots come hidden from their blank prefabs (requests/h18.md)")]
+		[Fact]
 		public void TheTroopsArePartiedLockedCombinedEvolvedAndSoldByTaps()
 		{
 			GameServer.PlayerData me = NewPlayer(gold: 4321);

@@ -40,23 +40,10 @@ namespace Town
 			StepUntilAPersonIsAwaited();
 		}
 
-		/// <summary>A tap on a list's row: the finger on the list's cover (its one collider) over the row, which the list
-		/// reads from UICamera.lastHit.</summary>
-		private void TapRow(kgRingScrollView ring, Component row)
-		{
-			Assert.True(row != null && row.gameObject.activeInHierarchy, "the row is not showing");
-			UICamera.lastHit = new RaycastHit { point = row.transform.position, collider = ring.Camouflage };
-			ring.Camouflage.gameObject.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
-			ring.Camouflage.gameObject.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
-			ring.Camouflage.gameObject.SendMessage("OnClick");
-			StepUntilAPersonIsAwaited();
-		}
-
 		/// <summary>Taps the item list's row whose item is of the type T.</summary>
 		private void TapItemRow<T>()
 		{
-			kgRingScrollView ring = Contents.getContents<GUI_TownB_ItemList>().ringScrollView;
-			TapRow(ring, ring.getWigets().Select(w => w.GetComponent<GUI_TownB_ItemSimpleView>()).First(v => v != null && v.gameObject.activeInHierarchy && v.userdata is T));
+			TapAndWait(Contents.getContents<GUI_TownB_ItemList>().ringScrollView.getWigets().Select(w => w.GetComponent<GUI_TownB_ItemSimpleView>()).First(v => v != null && v.gameObject.activeInHierarchy && v.userdata is T));
 		}
 
 		private void OpenTroopsMenu(Home home, HomeButtonType sub)
@@ -100,8 +87,7 @@ namespace Town
 			OpenTroopsMenu(home, HomeButtonType.weaponCombine);
 			TapAndWait(weapons.DevelopmentButton);
 			GUI_TownB_TroopsList troops = Contents.getContents<GUI_TownB_TroopsList>();
-			kgRingScrollView troopRows = Field<kgRingScrollView>(troops, "_mScroll");
-			TapRow(troopRows, troopRows.getComponentByItemIndex<GUI_TownB_UnitSimpleView>(0));
+			TapAndWait(Field<kgRingScrollView>(troops, "_mScroll").getComponentByItemIndex<GUI_TownB_UnitSimpleView>(0));
 			GUI_TownB_EquipmentWeapon equip = Contents.getContents<GUI_TownB_EquipmentWeapon>();
 			TapAndWait(equip.EquipWeaponRoot);
 			TapItemRow<WeaponParameterInformation>();
