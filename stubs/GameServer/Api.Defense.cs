@@ -1,7 +1,7 @@
 // Stand-in for the game server: the castle's defense (setDefenseParty, as TelretiaOnlineProc's
 // SetDefenseParty_GuardianMode fills SELDANOR.WaveList: status 0 empty, 1 guardian in slot0, 2 troops in slot0-4, -1
 // an empty slot) and the PvP tutorial's end (setPvpTutorialDone), refused with the client's 1503xx codes; the
-// player's first guardian (makeInitGuardian); the "guardian" and "defenseParty" sections of chkGeneric.
+// "guardian" and "defenseParty" sections of chkGeneric.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -70,15 +70,6 @@ namespace GameServer
 			}
 			p.DefenseWalls.Clear();
 			p.DefenseWalls.AddRange(walls);
-		}
-
-		/// <summary>The first guardian of a player who holds none: the World's InitGuardianCrystal at level 1.</summary>
-		[Api("makeInitGuardian")]
-		private Dictionary<string, object> MakeInitGuardian(Call c)
-		{
-			PlayerData p = c.NeedPlayer();
-			Refuse(p.Guardians.Count > 0, 990102, "a guardian is held");
-			return new Dictionary<string, object> { { "uGuardianIdx", World.AddGuardian(p, World.InitGuardianCrystal, 1).UGuardianIdx } };
 		}
 
 		/// <summary>As SELDANOR.GenericGuardian reads it.</summary>

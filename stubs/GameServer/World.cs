@@ -410,8 +410,6 @@ namespace GameServer
 		public int WeaponSellGold = 200;
 		public int MaterialSellGold = 20;
 
-		/// <summary>Master data: the crystal a player's first guardian (makeInitGuardian) comes from, at level 1.</summary>
-		public int InitGuardianCrystal = 1;
 		public long NextUGuardianIdx = 1;
 
 		/// <summary>Master data: the PvP ranking (its id, the page size) and the jewels an exploration's support gives.</summary>
