@@ -233,8 +233,8 @@ public partial class SwipeBattle : MonoBehaviour
 				// Boss damage for the wave is the vitality at the last wave change (ࡑ) minus the
 				// current vitality. ࡑ is then reset so the next wave measures from here, e.g. 5000
 				// then 3200 records 1800.
-				this.ࠌ.waveData[this.skipWaveResultCount - 1].bossDamage = this.ࡑ - (int)this.m_CurrentBoss.GetVitality();
-				this.ࡑ = (int)this.m_CurrentBoss.GetVitality();
+				this.ࠌ.waveData[this.skipWaveResultCount - 1].bossDamage = this.ࡑ - (int)this.m_King.GetVitality();
+				this.ࡑ = (int)this.m_King.GetVitality();
 				// Times are kept in milliseconds. hgs is the remaining time at the last wave
 				// change, so the stored value is the time used in this wave: 90.0 s down to 72.5 s
 				// gives 90000 - 72500 = 17500.
@@ -284,8 +284,8 @@ public partial class SwipeBattle : MonoBehaviour
 					}
 					this.hgt.WaveData[this.skipWaveResultCount - 1].playerData[j].remainF = num;
 				}
-				this.hgt.WaveData[this.skipWaveResultCount - 1].bossTotalDamage = this.ࡑ - (int)this.m_CurrentBoss.GetVitality();
-				this.ࡑ = (int)this.m_CurrentBoss.GetVitality();
+				this.hgt.WaveData[this.skipWaveResultCount - 1].bossTotalDamage = this.ࡑ - (int)this.m_King.GetVitality();
+				this.ࡑ = (int)this.m_King.GetVitality();
 				this.hgt.WaveData[this.skipWaveResultCount - 1].remainTime = this.hgs - (int)(this.remainingTime * 1000.0);
 				this.hgs = (int)(this.remainingTime * 1000.0);
 			}

@@ -1,0 +1,111 @@
+using System.Linq;
+using System.Reflection;
+using Gui;
+using UnityEngine;
+using Xunit;
+
+namespace Battle
+{
+	/// <summary>
+	/// PvP from the town by taps: the home's versus button, the PvP screen's search, an opponent's row and the confirm's
+	/// start take a player with a party to the battle on another player's defense; the battle is lost when its clock runs
+	/// out and given up by the escape, each end sent; the history lists both battles on the opponent, the ranking the
+	/// players who fought.
+	/// </summary>
+	public sealed class PvpJobTests : Town.TownTest
+	{
+		[Fact(Skip = "blank prefabs (requested of h16, /work/wt/requests/h19.md): SelectPvpPlayer._Sort, the ranking's type template, ring scroll bars and filter slots")]
+		public void AnOpponentIsFoundFoughtAndEscapedAndTheHistoryAndRankingListTheBattles()
+		{
+			GameServer.PlayerData me = NewPlayer();
+			me.Parties[me.MainPartyNo] = new long[] { AddTroops(me, Player.MasterData.FirstTroop).UTroopsIdx, AddTroops(me, Player.MasterData.FirstTroop + 1).UTroopsIdx, 0, 0, 0 };
+			// Another player with a party (his defense) who has won battles before: ranked first.
+			var rival = new GameServer.PlayerData { PublicUserId = m_Server.World.NextPublicUserId++, UserName = "Borin", Rank = 4, PvpWin = 2, PvpPoint = 60 };
+			m_Server.World.PlayersById[rival.PublicUserId] = rival;
+			rival.Parties[rival.MainPartyNo] = new long[] { AddTroops(rival, Player.MasterData.FirstTroop + 2, lvl: 3).UTroopsIdx, AddTroops(rival, Player.MasterData.FirstTroop + 3).UTroopsIdx, 0, 0, 0 };
+			Home home = EnterTown();
+			Tap(home.homeMainUI.baMainButtons.initedButtons[HomeButtonType.versus]);
+			StepUntilAPersonIsAwaited();
+
+			// The search lists him, the confirm shows his name and level; the clock runs out with no troop sent: the loss
+			// is sent (the VS medal spent) and the result's taps go back to the town's PvP screen.
+			SwipeBattle battle = ToTheBattle(rival);
+			Assert.True(StandIn.RunUntil(() => battle.GetGameStat() != SwipeBattle.GameStat.Battle, 14000), battle.GetGameStat().ToString());
+			Assert.Null(me.Pvp);
+			Assert.Equal(4, me.VsMedal);
+			Assert.Equal(1, me.PvpLose);
+			for (int i = 0; i < 5 && Application.loadedLevelName == "BattleBase"; i++)
+			{
+				StepUntilAPersonIsAwaited();
+				UIButton next = Shown<UIButton>(b => b.name == "TapToNext");
+				if (next != null)
+				{
+					Tap(next);
+				}
+				else
+				{
+					StandIn.PressMouseButton(0);
+				}
+			}
+			StepUntilAPersonIsAwaited();
+			Assert.Equal("City_RS", Application.loadedLevelName);
+
+			// The next battle on him is given up by the battle's cancel and the escape window's accept: its end is sent.
+			battle = ToTheBattle(rival);
+			Tap(Shown<UIButton>(b => b.name == "BattleCancelButton"));
+			StepUntilAPersonIsAwaited();
+			Tap(Shown<GUI_BattleB_EscapePvPWindow>(w => true).transform.FindChild("Accept"));
+			StepUntilAPersonIsAwaited();
+			Assert.Equal("City_RS", Application.loadedLevelName);
+			Assert.Null(me.Pvp);
+			Assert.Equal(2, me.PvpLose);
+			Assert.Equal(2, m_Server.World.PvpBattles.Count(b => b.AttackerId == me.PublicUserId && b.DefenderId == rival.PublicUserId));
+
+			// The history's attack tab lists both battles by his name.
+			PvP pvp = Shown<PvP>(p => true);
+			Tap(pvp.getButton(HomeButtonType.pvpHistory));
+			StepUntilAPersonIsAwaited();
+			GUI_TownB_Versus_History history = Shown<GUI_TownB_Versus_History>(h => true);
+			object tab = Field<object>(history, "mTab");
+			Tap(tab.GetType().GetField("_attack").FieldType.GetProperty("Button").GetValue(tab.GetType().GetField("_attack").GetValue(tab)) as Component);
+			StepUntilAPersonIsAwaited();
+			string[] fought = Object.FindObjectsOfType<GUI_TownB_PvpHistorySimpleView>().Where(v => v.gameObject.activeInHierarchy).Select(v => Field<UILabel>(v, "_rankLabel").text).ToArray();
+			Assert.Equal(new[] { "Borin", "Borin" }, fought);
+
+			// The ranking lists him first and the player after him.
+			Tap(SingletonBase<GUI_TownB_MainContentController>.Instance.navigatContents.topMenuButton);
+			StepUntilAPersonIsAwaited();
+			Tap(Shown<PvP>(p => true).getButton(HomeButtonType.pvpRanking));
+			StepUntilAPersonIsAwaited();
+			string[] ranked = Object.FindObjectsOfType<GUI_TownB_PvpRankingData>().Where(r => r.gameObject.activeInHierarchy)
+				.Select(r => Field<UILabel>(Field<object>(r, "_ranking"), "_rankingLabel").text + " " + Field<UILabel>(r, "_nameLabel").text).OrderBy(s => s).ToArray();
+			Assert.Equal(new[] { "1位 Borin", "2位 " + me.UserName }, ranked);
+		}
+
+		// From the PvP screen: its search, the opponent's row (his name and level) and the confirm's start.
+		private SwipeBattle ToTheBattle(GameServer.PlayerData rival)
+		{
+			Tap(Shown<PvP>(p => true).DefenseButton);
+			StepUntilAPersonIsAwaited();
+			PvpPlayerView row = Shown<PvpPlayerView>(v => true);
+			Assert.Equal(rival.UserName, Field<UILabel>(row, "labelName").text);
+			Assert.Equal(rival.Rank.ToString(), Field<UILabel>(row, "labelLevel").text);
+			Tap(row.goToBattleBt);
+			StepUntilAPersonIsAwaited();
+			ConfirmPvp confirm = Shown<ConfirmPvp>(c => true);
+			object opponent = Field<object>(confirm, "opponent");
+			Assert.Equal(rival.UserName, Field<UILabel>(opponent, "labelName").text);
+			Assert.Equal(rival.Rank.ToString(), Field<UILabel>(opponent, "labelLevel").text);
+			Tap(confirm.BtSortie);
+			StepUntilAPersonIsAwaited();
+			Assert.Equal("BattleBase", Application.loadedLevelName);
+			Assert.Equal(rival.PublicUserId, m_Server.World.PlayersById.Values.Single(p => p.Pvp != null).Pvp.DefenderId);
+			return GameObject.Find("SwipeBattle").GetComponent<SwipeBattle>();
+		}
+
+		private static T Field<T>(object o, string name)
+		{
+			return (T)o.GetType().GetField(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
+		}
+	}
+}
