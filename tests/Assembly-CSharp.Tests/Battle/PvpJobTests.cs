@@ -9,13 +9,13 @@ namespace Battle
 	/// <summary>
 	/// PvP from the town by taps: the home's versus button, the PvP screen's search, an opponent's row and the confirm's
 	/// start take a player with a party to the battle on another player's defense; the battle is lost when its clock runs
-	/// out and given up by the escape, each end sent; the history lists both battles on the opponent, the ranking the
-	/// players who fought.
+	/// out and given up by the escape, each end sent; the history lists both battles on the opponent. The PvP screen's
+	/// ranking lists the players who fought.
 	/// </summary>
 	public sealed class PvpJobTests : Town.TownTest
 	{
-		[Fact(Skip = "blank prefabs (requested of h16, /work/wt/requests/h19.md): SelectPvpPlayer._Sort, the ranking's type template, ring scroll bars and filter slots")]
-		public void AnOpponentIsFoundFoughtAndEscapedAndTheHistoryAndRankingListTheBattles()
+		[Fact]
+		public void AnOpponentIsFoundFoughtAndEscapedAndTheHistoryListsBothBattles()
 		{
 			GameServer.PlayerData me = NewPlayer();
 			me.Parties[me.MainPartyNo] = new long[] { AddTroops(me, Player.MasterData.FirstTroop).UTroopsIdx, AddTroops(me, Player.MasterData.FirstTroop + 1).UTroopsIdx, 0, 0, 0 };
@@ -66,15 +66,25 @@ namespace Battle
 			Tap(pvp.getButton(HomeButtonType.pvpHistory));
 			StepUntilAPersonIsAwaited();
 			GUI_TownB_Versus_History history = Shown<GUI_TownB_Versus_History>(h => true);
-			object tab = Field<object>(history, "mTab");
-			Tap(tab.GetType().GetField("_attack").FieldType.GetProperty("Button").GetValue(tab.GetType().GetField("_attack").GetValue(tab)) as Component);
+			object attack = Field<object>(Field<object>(history, "mTab"), "_attack");
+			Tap((Component)attack.GetType().GetProperty("Button").GetValue(attack));
 			StepUntilAPersonIsAwaited();
 			string[] fought = Object.FindObjectsOfType<GUI_TownB_PvpHistorySimpleView>().Where(v => v.gameObject.activeInHierarchy).Select(v => Field<UILabel>(v, "_rankLabel").text).ToArray();
 			Assert.Equal(new[] { "Borin", "Borin" }, fought);
+		}
 
-			// The ranking lists him first and the player after him.
-			Tap(SingletonBase<GUI_TownB_MainContentController>.Instance.navigatContents.topMenuButton);
+		[Fact(Skip = "blank prefabs (requested of h16, /work/wt/requests/h19.md): the ranking's type button, filter slots and scroll bars")]
+		public void TheRankingListsThePlayersWhoFought()
+		{
+			GameServer.PlayerData me = NewPlayer();
+			me.PvpLose = 1;
+			var rival = new GameServer.PlayerData { PublicUserId = m_Server.World.NextPublicUserId++, UserName = "Borin", Rank = 4, PvpWin = 2, PvpPoint = 60 };
+			m_Server.World.PlayersById[rival.PublicUserId] = rival;
+			Home home = EnterTown();
+			Tap(home.homeMainUI.baMainButtons.initedButtons[HomeButtonType.versus]);
 			StepUntilAPersonIsAwaited();
+
+			// The PvP screen's ranking button: he is first, the player after him.
 			Tap(Shown<PvP>(p => true).getButton(HomeButtonType.pvpRanking));
 			StepUntilAPersonIsAwaited();
 			string[] ranked = Object.FindObjectsOfType<GUI_TownB_PvpRankingData>().Where(r => r.gameObject.activeInHierarchy)
