@@ -175,7 +175,7 @@ namespace GameServer
 		}
 
 		/// <summary>Hands the rewards of the defeated boss over (each one RewardGold gold), as SELDANOR.RaidReward
-		/// reads them: one user reward with its rewards (rewardType 1: gold).</summary>
+		/// reads them: one user reward with its rewards (rewardType 4: Share.PVP_REWARD_TYPE.GOLD).</summary>
 		[Api("getBossRewardList")]
 		private Dictionary<string, object> GetBossRewardList(Call c)
 		{
@@ -185,7 +185,7 @@ namespace GameServer
 			foreach (int gold in p.RaidRewards)
 			{
 				p.Gold += gold;
-				rewards.Add(new Dictionary<string, object> { { "rewardCount", gold }, { "rewardLv", 1 }, { "rewardType", 1 }, { "rewardId", 0 } });
+				rewards.Add(new Dictionary<string, object> { { "rewardCount", gold }, { "rewardLv", 1 }, { "rewardType", 4 }, { "rewardId", 0 } });
 			}
 			p.RaidRewards.Clear();
 			List<object> users = new List<object>
@@ -205,7 +205,7 @@ namespace GameServer
 		/// TelretiaOnlineProc.getRaidRanking hands the keys on: each row's nickname the level, mostDamageScore the name,
 		/// bonusScore the damage, damageValue the leader troop, damageValueRate 1 the player's own; score the raid,
 		/// maxScore the boss, bonusScore its level, totalDamage its name, isEnd the player's rank, myDamageScore his name,
-		/// myRank how many are ranked, nextRankPage his damage.</summary>
+		/// myRank how many are ranked, nextRankPage his damage; one filter, the top (rankType 2, RANKING_FETCH_TYPE.RANK_TOP).</summary>
 		[Api("getBossRanking")]
 		private Dictionary<string, object> GetBossRanking(Call c)
 		{
@@ -230,9 +230,10 @@ namespace GameServer
 					{ "damageValue", MainParty(fighters[i]).Select(t => t.TroopsNo).FirstOrDefault() }, { "damageValueRate", fighters[i] == p ? 1 : 0 }
 				});
 			}
+			List<object> filters = new List<object> { new Dictionary<string, object> { { "rankType", 2 }, { "rankFilterId", 1 }, { "rankFilterName", "Top" } } };
 			return new Dictionary<string, object>
 			{
-				{ "rankFilterListNum", 0 }, { "rankFilterList", new List<object>() }, { "rankingListNum", list.Count }, { "rankingList", list },
+				{ "rankFilterListNum", filters.Count }, { "rankFilterList", filters }, { "rankingListNum", list.Count }, { "rankingList", list },
 				{ "status", 1 }, { "raidMode", RaidModeBoss }, { "score", b.BossEventId }, { "maxScore", b.UBossId }, { "bonusScore", b.BossEventId },
 				{ "createdAt", b.OpenDate }, { "expiredAt", b.ExpiredDate }, { "totalDamage", b.Name }, { "isEnd", p.RaidDamage > 0 ? RaidRank(p) : 0 },
 				{ "myDamageScore", p.UserName }, { "myRank", fighters.Count }, { "nextRankPage", p.RaidDamage }

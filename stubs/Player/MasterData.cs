@@ -226,18 +226,22 @@ namespace Player
 
 		/// <summary>The raid boss the server stand-in holds (World.RaidBoss: boss 1 of event level 1): its event entry
 		/// (QuestParameterData.RaidEventInfos, the battle's time limit in seconds, the default raid map) and the raid's
-		/// stage file (StageData/Stage_Raid, battle type 3: the boss alone, no gates), one wave that starts with the battle.</summary>
+		/// stage file: a boss below XL is fought on stage data 3 (CityMain.StartBattle), which the first quest's third stage
+		/// shares. Battle type 3 (the raid map), no gates, one wave that starts with the battle and ends when the boss is
+		/// gone, its spawn point sending the boss (its guardian number).</summary>
 		private static void RegisterRaid()
 		{
 			QuestParameterData.RaidEventInfos.RemoveAll(e => e.EventID == 1);
 			QuestParameterData.RaidEventInfos.Add(new QuestParameterData.RaidEventInfo { EventID = 1, IsHigh = false, TimeLimit = 180 });
 			string[] lines =
 			{
-				"0", "3", "180", "1", "0",
-				"1", "1", "1", ((int)WaveManager.START_CONDITION.BATTLE_START).ToString(), "0", ((int)WaveManager.END_CONDITION.ALL_ENEMY_DESTRUCTION).ToString(), "0", "0",
+				"3", "3", "180", "1", "0",
+				"1", "1", "1", ((int)WaveManager.START_CONDITION.BATTLE_START).ToString(), "0", ((int)WaveManager.END_CONDITION.ALL_ENEMY_DESTRUCTION).ToString(), "0",
+				"1", "1", "0", "0", "20", "0",
+				"1", "1", ((int)SwipeSpawnPoint.SPAWN_UNIT_TYPE.BOSS).ToString(), Guardian.ToString(), "1", "1", "1",
 			};
 			string text = string.Join(Environment.NewLine, lines);
-			StandIn.ResourceBuilders["StageData/Stage_Raid"] = () => new TextAsset(text);
+			StandIn.ResourceBuilders["StageData/Stage_0003"] = () => new TextAsset(text);
 		}
 
 		/// <summary>The spots of exploration 1 (the server stand-in's World.ExploreSpots).</summary>
