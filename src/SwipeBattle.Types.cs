@@ -204,7 +204,7 @@ public partial class SwipeBattle : MonoBehaviour
 		public int Category;		// レイド: カテゴリ.
 		public int Difficulty;		// レイド: 難易度.
 		public int NextStageNo;		// レイド: 次のステージ.
-		public long MaxDamage;		// レイド: 最大ダメージ.
+		public int MaxDamage { get { return totalDamage; } }		// レイド: 最大ダメージ(与えたダメージの合計).
 		public int TotalTurnCount;		// レイド: 総ターン数.
 		public List<RaidWave> WaveList = new List<RaidWave>();
 		public MemberInfo[] MyMemberList = new MemberInfo[0];

@@ -21,7 +21,7 @@ namespace SELDANOR
 													long				consumePopulation,			// 総消費人口
 													long				damageValue,				// 与ダメージ
 													long				totalPopulation,			// 使用可能人口
-													long				clearTime,					// クリアタイム
+													int				clearTime,					// クリアタイム
 													int				endType,					// 終了条件
 													List<WavePlayDataListItem>				wavePlayDataList,					// ウェーブ戦闘結果一覧
 													List<TroopsListItem>				troopsList					// 控え兵情報一覧

@@ -115,6 +115,7 @@ namespace Player
 				BossData data = prefab.AddComponent<BossData>();
 				Boot.Wire(data, prefab.transform);
 				data.BossParamData = new[] { new BossData.BossParam { BossID = Guardian, Model = "0500_Dragon_Mu", MaxVitality = 1000 } };
+				data.RoutineParams = BossRoutines();
 				return prefab;
 			};
 			StandIn.ResourceBuilders["GameData/CrystalDataAsset"] = () =>
@@ -242,6 +243,18 @@ namespace Player
 			};
 			string text = string.Join(Environment.NewLine, lines);
 			StandIn.ResourceBuilders["StageData/Stage_0003"] = () => new TextAsset(text);
+		}
+
+		/// <summary>The boss's routine (BossData.GetRoutine of its RoutineID 0, which SwipeBossBase reads as it wakes): one
+		/// step of five seconds with no action.</summary>
+		private static BossData.RoutineList[] BossRoutines()
+		{
+			BossData.BossParam.BossRoutineStruct step = new BossData.BossParam.BossRoutineStruct
+			{
+				RoutineType = new BossData.BossParam.BossRoutineTypeParam[0], CycleTime = 5f,
+				ActionList = new BossData.BossParam.BossActionStruct[0], JumpbackDamageList = new BossData.BossParam.BossJumpbackDamage[0]
+			};
+			return new[] { new BossData.RoutineList { RoutineID = 0, Routine = new[] { step } } };
 		}
 
 		/// <summary>The spots of exploration 1 (the server stand-in's World.ExploreSpots).</summary>

@@ -133,7 +133,7 @@ namespace Battle
 			// the battle ends with a blow that defeats the boss: his reward, then the ranking with his row
 			long hp = m_Server.World.RaidBoss.MaxHp;
 			SERVER_RAID_CODE ended = SERVER_RAID_CODE.START_NOT_FOUND;
-			Run(TelretiaOnlineProc.Raid_EndBattle(new SwipeBattle.BattleEndParam { MaxDamage = hp }, (r, raid, code) => ended = raid));
+			Run(TelretiaOnlineProc.Raid_EndBattle(new SwipeBattle.BattleEndParam { totalDamage = (int)hp }, (r, raid, code) => ended = raid));
 			Assert.Equal(SERVER_RAID_CODE.OK, ended);
 			int gold = m_Me.Gold;
 			SERVER_RAID_CODE rewarded = SERVER_RAID_CODE.START_NOT_FOUND;

@@ -7,24 +7,23 @@ using Xunit;
 namespace Battle
 {
 	/// <summary>
-	/// The raid from the town by taps: the home's raid button shows the boss the server holds, the sortie and its confirm
-	/// start a battle on it with the party of the confirm's page; the raid screen's reward button takes the reward of the
-	/// defeated boss and its ranking button lists the players who hit it.
+	/// The raid from the town by taps and swipes: the home's raid button shows the boss the server holds; the sortie and
+	/// its confirm start a battle on it with the party of the confirm's page, where troops sent by a swipe beat the boss
+	/// and the battle's end reports their damage; back in the town the raid screen's reward button takes the reward of
+	/// the defeated boss and its ranking button lists the players who hit it.
 	/// </summary>
 	public sealed class RaidJobTests : Town.TownTest
 	{
-		private const string Blocked = "the raid screen's counter: its blank prefab holds no IRaidCounter (RaidInfo.cs:544), so the tap recurses without end";
+		private const string Blocked = "the blank prefabs: the raid counter (an IRaidCounter, RaidInfo.cs:544) and its reels, the raid's cdn bundles, the boss's model and the raid map";
 
 		private static T Field<T>(object o, string name)
 		{
 			return (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
 		}
 
-		// A player with two troops in his main party, tapped from the town to the raid screen.
-		private Raid ToTheRaid(GameServer.PlayerData me)
+		// Taps the home's raid button: the raid screen comes up.
+		private Raid ToTheRaid(Home home)
 		{
-			me.Parties[me.MainPartyNo] = new long[] { AddTroops(me, Player.MasterData.FirstTroop).UTroopsIdx, AddTroops(me, Player.MasterData.FirstTroop + 1).UTroopsIdx, 0, 0, 0 };
-			Home home = EnterTown();
 			Tap(home.homeMainUI.baMainButtons.initedButtons[HomeButtonType.raid]);
 			StepUntilAPersonIsAwaited();
 			Raid raid = SingletonBase<Raid>.Instance;
@@ -33,13 +32,17 @@ namespace Battle
 		}
 
 		[Fact(Skip = Blocked)]
-		public void TheRaidScreenShowsTheServersBossAndItsSortieStartsABattleWithTheConfirmsParty()
+		public void ARaidBattleStartedFromTheRaidScreenBeatsTheBossAndItsRewardAndRankingAreTapped()
 		{
-			GameServer.PlayerData me = NewPlayer();
+			// The boss has 100 of its HP left; the player has two troops in his main party.
+			GameServer.PlayerData me = NewPlayer(gold: 4321);
+			me.Parties[me.MainPartyNo] = new long[] { AddTroops(me, Player.MasterData.FirstTroop).UTroopsIdx, AddTroops(me, Player.MasterData.FirstTroop + 1).UTroopsIdx, 0, 0, 0 };
+			GameServer.RaidMaster boss = m_Server.World.RaidBoss;
+			m_Server.World.RaidDamageTotal = boss.MaxHp - 100;
 			int medals = me.VsMedal;
-			Raid raid = ToTheRaid(me);
+			Raid raid = ToTheRaid(EnterTown());
 			Assert.Equal(Share.RAID_MODE.RAID, raid.raidInfoData.RaidMode);
-			Assert.Equal(m_Server.World.RaidBoss.Name, raid.raidInfoData.Name);
+			Assert.Equal(boss.Name, raid.raidInfoData.Name);
 
 			// The sortie opens the confirm on the page of the main party; its sortie sends that party's number.
 			Tap(Field<UIButton>(raid, "_sortieButton"));
@@ -47,33 +50,56 @@ namespace Battle
 			ConfirmSortieRaid confirm = Shown<ConfirmSortieRaid>(c => true);
 			Assert.Equal(me.MainPartyNo - 1, confirm.partyIndex);
 			Tap(Field<UIButton>(confirm, "btnSorite"));
-			m_Boot.Step(Player.Boot.DefaultFrames, () => Application.loadedLevelName == "BattleBase");
+			m_Boot.Step(Player.Boot.DefaultFrames);
+			Assert.Equal("BattleBase", Application.loadedLevelName);
 			Assert.Equal(me.MainPartyNo, me.Raid.PartyNo);
 			Assert.Equal(medals - 1, me.VsMedal);
-		}
 
-		[Fact(Skip = Blocked)]
-		public void TheRaidScreenTakesTheRewardOfTheDefeatedBossAndListsItsRanking()
-		{
-			// The boss fell to the player's 600 damage; its reward of 1000 gold waits for him.
-			GameServer.PlayerData me = NewPlayer(gold: 4321);
-			me.RaidDamage = 600;
-			m_Server.World.RaidDamageTotal = m_Server.World.RaidBoss.MaxHp;
-			me.RaidRewards.Add(1000);
-			Raid raid = ToTheRaid(me);
+			// A finger held on the field, then a swipe up it: the troops sent march on the boss and beat it.
+			SwipeBattle battle = GameObject.Find("SwipeBattle").GetComponent<SwipeBattle>();
+			Vector3 from = new Vector3(Screen.width * 0.5f, Screen.height * 0.3f, 0f);
+			StandIn.MoveMouse(from);
+			StandIn.HoldMouseButton(0);
+			for (int i = 0; i < 15; i++)
+			{
+				StandIn.Frame();
+			}
+			Swipe(from, new Vector3(Screen.width * 0.5f, Screen.height * 0.6f, 0f), 20);
+			Assert.True(StandIn.RunUntil(() => battle.GetGameStat() != SwipeBattle.GameStat.Battle, 12000), battle.GetGameStat().ToString());
+			Assert.True(battle.GetBoss(1, true).IsDead());
 
+			// The end reports the battle's damage: the boss's last 100 HP, so the server holds it defeated and the
+			// reward waiting. Taps on the field pass the win to the result screen, whose tap goes back to the town's raid.
+			m_Boot.Step(Player.Boot.DefaultFrames);
+			Assert.Null(me.Raid);
+			Assert.Equal(100, me.RaidDamage);
+			Assert.Equal(boss.MaxHp, m_Server.World.RaidDamageTotal);
+			StandIn.PressMouseButton(0);
+			m_Boot.Step(Player.Boot.DefaultFrames);
+			StandIn.PressMouseButton(0);
+			m_Boot.Step(Player.Boot.DefaultFrames);
+			Assert.Equal(SwipeBattle.GameStat.QuestClear, battle.GetGameStat());
+			Tap(System.Array.Find(Gui.Result.instance.GetComponentsInChildren<UIButton>(), x => x.name == "TapToNext"));
+			m_Boot.Step(Player.Boot.DefaultFrames);
+			Assert.Equal("City_RS", Application.loadedLevelName);
+			raid = SingletonBase<Raid>.Instance;
+			Assert.True(raid.gameObject.activeInHierarchy);
+
+			// The reward button takes the reward (the gold on the server) and shows the damage and the reward's gold.
 			Tap(Field<UIButton>(raid, "_raidRewordButton"));
-			StepUntilAPersonIsAwaited();
-			Assert.Equal(5321, me.Gold);
+			m_Boot.Step(Player.Boot.DefaultFrames);
+			Assert.Equal(4321 + boss.RewardGold, me.Gold);
 			Assert.Empty(me.RaidRewards);
 			UILabel[] reward = Shown<RaidReward>(r => true).GetComponentsInChildren<UILabel>();
-			Assert.Contains(reward, l => l.name == "lbl_mydata" && l.text == "600");
-			Assert.Contains(reward, l => l.name == "number" && l.text == "×1,000");
+			Assert.Contains(reward, l => l.name == "lbl_mydata" && l.text == "100");
+			Assert.Contains(reward, l => l.name == "number" && l.text == "×" + boss.RewardGold.ToString("#,0"));
 
+			// The ranking button lists the player: his rank, name, level and damage.
 			Tap(Field<UIButton>(raid, "_raidRankingButton"));
-			StepUntilAPersonIsAwaited();
+			m_Boot.Step(Player.Boot.DefaultFrames);
 			UILabel[] row = Shown<RaidRanking>(r => true).GetComponentsInChildren<UILabel>();
-			Assert.Equal(new[] { "1位", "Aldric", "Lv.2", "600" }, row.Where(l => new[] { "rankingLabel", "nameLabel", "ratingLabel", "damageLabel" }.Contains(l.name)).Select(l => l.text));
+			string[] shown = { "rankingLabel", "nameLabel", "ratingLabel", "damageLabel" };
+			Assert.Equal(new[] { "1位", "Aldric", "Lv.2", "100" }, row.Where(l => shown.Contains(l.name)).Select(l => l.text));
 		}
 	}
 }

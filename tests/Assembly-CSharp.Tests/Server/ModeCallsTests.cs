@@ -62,7 +62,7 @@ public sealed class ModeCallsTests : LoggedInTest
 		Assert.NotNull(m_Me.Raid);
 
 		SwipeBattle.BattleEndResult end = null;
-		Run(TelretiaOnlineProc.endRaidBattle(new SwipeBattle.BattleEndParam { MaxDamage = 5000 }, (r, raid, code) => end = r));
+		Run(TelretiaOnlineProc.endRaidBattle(new SwipeBattle.BattleEndParam { totalDamage = 5000 }, (r, raid, code) => end = r));
 		Assert.NotNull(end);
 		Assert.Null(m_Me.Raid);
 		Assert.Equal(5000, m_Server.World.RaidDamageTotal);
