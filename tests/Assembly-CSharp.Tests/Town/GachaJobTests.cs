@@ -52,5 +52,60 @@ namespace Town
 			Assert.Equal(20, me.Jewel);
 			Assert.Equal(2, me.Troops.Count);
 		}
+
+		[Fact(Skip = "the draw's animation has no clips or touch area to pull (requests/h20.md)")]
+		public void TwoTurnsByTapsArePulledAndTheirTroopsShownAndAddedAndATurnWithTooFewJewelsIsStopped()
+		{
+			GameServer.PlayerData me = NewPlayer(jewel: 120);
+			// the player holds every kind the rare gacha gives, so no draw is a new kind's own reveal
+			foreach (int[] kind in m_Server.World.Gachas.Single(g => g.ConsumePtType == 1).Troops)
+			{
+				AddTroops(me, kind[0]);
+			}
+			Home home = EnterTown();
+			Tap(home.homeMainUI.baMainButtons.initedButtons[HomeButtonType.gacha]);
+			StepUntilAPersonIsAwaited();
+			GUI_TownB_Gacha gacha = SingletonBase<GUI_TownB_MainContentController>.Instance.getContents<GUI_TownB_Gacha>();
+			GUI_TownB_AlertConfirmGacha confirm = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertConfirmGacha;
+			UIButton yes = Field<UIButton>(confirm, "yesButton");
+
+			for (int turn = 1; turn <= 2; turn++)
+			{
+				Tap(Field<GUI_TownB_GachaButton>(gacha.ListWidgets.First(), "m_leftBt"));
+				StepUntilAPersonIsAwaited();
+				Tap(yes);
+				StepUntilAPersonIsAwaited();
+				Assert.Equal(120 - 50 * turn, me.Jewel);
+				Assert.Equal(me.Jewel, SharePlayerDB.Instance.GetPlayerData().Jewel);
+				Assert.Equal(me.Troops.Select(t => t.TroopsNo).OrderBy(n => n), ShareTroopsDB.Instance.GetDataSet().Select(t => t.TroopsNo).OrderBy(n => n));
+
+				// The draw waits for the pull: a finger down on its touch area, drawn down the screen.
+				GachaAnimation draw = SingletonMonoBehaviour<GachaAnimation>.Instance;
+				Vector3 touch = Field<Camera>(draw, "camera").WorldToScreenPoint(Field<Collider>(draw, "touchArea").transform.position);
+				Swipe(touch, touch - new Vector3(0f, Screen.height / 2, 0f));
+				StepUntilAPersonIsAwaited();
+				// the result screen opens its troop, then offers its accept button
+				GUI_TownB_GachaResult result = SingletonBase<GUI_TownB_MainContentController>.Instance.createAnimation.gachaResult;
+				UIButton accept = Field<UIButton>(result, "acceptButton");
+				for (int i = 0; i < 3 && !accept.gameObject.activeInHierarchy; i++)
+				{
+					StepUntilAPersonIsAwaited();
+				}
+				GUI_TownB_GachaResultTroops shown = Assert.Single(Field<GUI_TownB_GachaResultTroops[]>(result, "gachaResultTroops"), t => t.gameObject.activeInHierarchy);
+				Assert.Equal(me.Troops.Last().TroopsNo, Field<TurnGachaData>(shown, "turnGacha").troopsNo);
+				Tap(accept);
+				StepUntilAPersonIsAwaited();
+				Assert.False(result.gameObject.activeInHierarchy);
+				Assert.True(gacha.gameObject.activeInHierarchy);
+			}
+
+			// 20 jewels left: the confirm offers no yes, nothing is turned.
+			Tap(Field<GUI_TownB_GachaButton>(gacha.ListWidgets.First(), "m_leftBt"));
+			StepUntilAPersonIsAwaited();
+			Assert.True(confirm.gameObject.activeInHierarchy);
+			Assert.False(yes.gameObject.activeInHierarchy);
+			Assert.Equal(20, me.Jewel);
+			Assert.Equal(6, me.Troops.Count);
+		}
 	}
 }
