@@ -10,7 +10,9 @@ namespace Town
 	/// <summary>
 	/// The shop's jobs by taps in the town: the store boxes' list, opened from the home's shop button, sells the troops
 	/// store's box for its jewels with a tap on its row and the buy confirm's yes, twice, the jewels and the store's size
-	/// following on the server and the client; with too few jewels left the client tells so and sends nothing. The home's
+	/// following on the server and the client; with too few jewels left the client tells so and sends nothing. The jewel
+	/// packs' list asks a player with no birth date for it (the year and month pickers' rows tapped), then a pack's row begins
+	/// the purchase on the server, and the store, never paid, ends it with its error: no jewels on either side. The home's
 	/// bonus NPC, shown for a bonus the server holds for the player, is taken with its button; its gold reaches the
 	/// server's player, the client's and the home's header.
 	/// </summary>
@@ -19,6 +21,13 @@ namespace Town
 		private static T Field<T>(object o, string name)
 		{
 			return (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
+		}
+
+		public override void Dispose()
+		{
+			// what the shop keeps of the player (his birth date, the lists)
+			ShareShop.RemoveInstance();
+			base.Dispose();
 		}
 
 		[Fact]
@@ -76,6 +85,53 @@ namespace Town
 			Assert.Equal(1300, me.Gold);
 			Assert.Equal(1300, SharePlayerDB.Instance.GetPlayerData().gold);
 			Assert.Equal("1,300", home.homeHeaderUI.mGold.text);
+		}
+
+		[Fact]
+		public void AJewelPackTappedAfterTheBirthDateIsBegunAndTheStoreAnswersUnpaidSoNothingIsGranted()
+		{
+			GameServer.PlayerData me = NewPlayer(jewel: 25);
+			Home home = EnterTown();
+			Tap(home.homeMainUI.baMainButtons.initedButtons[HomeButtonType.shop]);
+			StepUntilAPersonIsAwaited();
+			Tap(Field<ShopCategory>(UnityEngine.Object.FindObjectsOfType<GUI_TownB_Shop>().Single(), "_jewel"));
+			StepUntilAPersonIsAwaited();
+			// With no birth date held the jewel list asks for it first: its notice, the year and month pickers, the confirm.
+			GUI_TownB_RegistBirthday birthday = UnityEngine.Object.FindObjectOfType<GUI_TownB_RegistBirthday>();
+			Tap(Field<UIButton>(birthday, "firstAlertOkButton"));
+			StepUntilAPersonIsAwaited();
+			int year = DateTime.Now.Year - 21;
+			PickDate(birthday._selectBirthday, "yearInput", year);
+			PickDate(birthday._selectBirthday, "monthInput", 4);
+			Tap(Field<UIButton>(birthday._selectBirthday, "registButton"));
+			StepUntilAPersonIsAwaited();
+			Tap(birthday._birthdayConfirm._btRegist);
+			StepUntilAPersonIsAwaited();
+			Assert.Equal(year, me.BirthYear);
+			Assert.Equal(4, me.BirthMonth);
+
+			// The first pack, where the list's cover is touched: the purchase begun on the server, the store answers unpaid.
+			GUI_TownB_ShopList list = UnityEngine.Object.FindObjectsOfType<GUI_TownB_ShopList>().Single(l => l.gameObject.activeInHierarchy);
+			Tap(Field<kgRingScrollView>(list, "_scrollView").Camouflage);
+			StepUntilAPersonIsAwaited();
+			Assert.Single(me.ChargeTrans);
+			Assert.Equal((int)SERVER_CHARGE_CODE.PURCHASE_ERROR, SingletonBase<GUI_ErrorDialogT>.Instance.errorCode);
+			Tap(SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC.OkButton);
+			StepUntilAPersonIsAwaited();
+			Assert.Equal(25, me.Jewel);
+			Assert.Equal(25, SharePlayerDB.Instance.GetPlayerData().Jewel);
+		}
+
+		/// <summary>Opens the picker of the birthday window's input and taps its row of the value.</summary>
+		private void PickDate(GUI_TownB_SelectBirthday select, string input, int value)
+		{
+			object picker = Field<object>(select, input);
+			Tap((UIButton)picker.GetType().GetField("_btInput").GetValue(picker));
+			StepUntilAPersonIsAwaited();
+			GUI_TownB_SelectDate dates = (GUI_TownB_SelectDate)picker.GetType().GetField("_dateSelection").GetValue(picker);
+			Tap(Field<kgRingScrollView>(dates, "scrollView").GetComponentsInChildren<UILabel>().Single(l => l.gameObject.activeInHierarchy && l.text == value.ToString()));
+			StepUntilAPersonIsAwaited();
+			Assert.Equal(value, dates.selectedValue);
 		}
 	}
 }

@@ -5,48 +5,10 @@ using Xunit;
 
 namespace Town
 {
-	// The shop's calls as its screens make them (GUI_TownB_ShopList / ShopJewelList / ShopExpansionFrameStoreList over
-	// ShareShop, the home's bonus NPC over TelretiaOnlineProc), for a logged-in player against the game-server stand-in,
-	// with the store plug-in's stand-in: a jewel buy with real money is refused there (unpaid) and grants nothing.
+	// The home's bonus NPC as its button takes it (ShareHome over TelretiaOnlineProc), for a logged-in player against the
+	// game-server stand-in.
 	public sealed class ShopTests : LoggedInTest
 	{
-		public ShopTests()
-		{
-			ShareShop.RemoveInstance();
-			// The store lists the server's jewel products at its own prices.
-			foreach (GameServer.ShopProduct product in m_Server.World.JewelProducts)
-			{
-				GoogleIAB.StandInSkus.Add(new GoogleSkuInfo { productId = product.ProductId.ToString(), price = "￥" + (product.Value * 12).ToString("#,0") });
-			}
-		}
-
-		public override void Dispose()
-		{
-			GoogleIAB.StandInSkus.Clear();
-			ShareShop.RemoveInstance();
-			base.Dispose();
-		}
-
-		[Fact]
-		public void JewelPacksAreListedAtTheStoresPricesAndAnUnpaidBuyGrantsNothing()
-		{
-			m_Me.Jewel = 7;
-			// A player with no birth date registered is asked for it first.
-			Assert.Equal(SERVER_CHARGE_CODE.UNREGIST_BIRTH, Answer<SERVER_CHARGE_CODE>(done => ShareShop.Instance.GetJewelItemListAsync((list, charge, code) => done(charge))));
-			var (items, listed) = Answer<(ShopItemData[], SERVER_CHARGE_CODE)>(done => ShareShop.Instance.RegistBirthAsync(1990, 4, (list, charge, code) => done((list, charge))));
-			Assert.Equal(SERVER_CHARGE_CODE.OK, listed);
-			Assert.True(SharePlayerDB.Instance.GetPlayerData().IsRegistedBirth);
-			Assert.Equal(new[] { 120, 720 }, items.Select(i => i.buyValue).ToArray());
-
-			int clientJewel = SharePlayerDB.Instance.GetPlayerData().Jewel;
-			ReceivedItemInformation[] received = Answer<ReceivedItemInformation[]>(done => ShareShop.Instance.BuyJewelAsync(items[1], (got, charge, code) => done(got)));
-			Assert.True(received == null || received.Length == 0);
-			Assert.Equal((int)SELDANOR.Billing.ErrorState.PURCHASE_ERROR, SELDANOR.ManagerBase<SELDANOR.Billing>.getErrorCode());
-			Assert.Equal(7, m_Me.Jewel);
-			Assert.Equal(0, m_Me.PurchasedAmount);
-			Assert.Equal(clientJewel, SharePlayerDB.Instance.GetPlayerData().Jewel);
-		}
-
 		[Fact]
 		public void AGoldBonusNpcIsListedAndTakingItAddsItsGoldAndSpendsIt()
 		{
