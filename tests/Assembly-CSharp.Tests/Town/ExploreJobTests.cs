@@ -8,15 +8,11 @@ using Xunit;
 
 namespace Town
 {
-	/// <summary>
-	/// The explorations by taps in the town: the home's explore button opens the spot list, one category a difficulty. Of
-	/// the two explorations the server holds for the player's parties, the one whose time is up is ended with a tap on its
-	/// row, its gold reaching the server and the client; the other, half an hour left, is found under its category's button
-	/// and skipped with its button and the buy confirm's yes, its jewels (one a minute left) spent on the server and the client.
-	/// </summary>
-	public sealed class ExploreJobTests : TownTest
+	/// <summary>A job of the town by taps: the TownTest with a look at what a screen's parts hold.</summary>
+	public abstract class TownJobTest : TownTest
 	{
-		private static T Field<T>(object o, string name)
+		/// <summary>The part's own field of that name (declared on its class or a class it derives from).</summary>
+		protected static T Field<T>(object o, string name)
 		{
 			Type t = o.GetType();
 			while (t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic) == null)
@@ -25,20 +21,24 @@ namespace Town
 			}
 			return (T)t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
 		}
+	}
 
-		private GameServer.ExploreData Exploring(GameServer.PlayerData me, int spot, int party, int secondsLeft)
-		{
-			long idx = m_Server.World.NextExploreIdx++;
-			me.ExploreParties[party] = new long[] { AddTroops(me, Player.MasterData.FirstTroop + party).UTroopsIdx, -1, -1, -1, -1 };
-			return me.Explores[idx] = new GameServer.ExploreData { ExploreIdx = idx, ExploreId = 1, ExploreSpotId = spot, PartyNo = party, FinishTime = DateTimeOffset.UtcNow.ToUnixTimeSeconds() + secondsLeft };
-		}
-
+	/// <summary>
+	/// The explorations by taps in the town: the home's explore button opens the spot list, one category a difficulty. A
+	/// spot's row opens it and its accept button shows the party confirm, whose accept, the friend-point confirm and the
+	/// final confirm start it on the party shown. The first spot is started on the first party with friend points; the
+	/// second is offered the first party again and refused by the server, that party being under way, then started on the
+	/// next one. That one is skipped with its button and the buy confirm's yes (one jewel a minute left), and its row,
+	/// its time up, ends it: its gold on the server and the client.
+	/// </summary>
+	public sealed class ExploreJobTests : TownJobTest
+	{
 		private static ExploreButton ShownSpot()
 		{
 			return UnityEngine.Object.FindObjectsOfType<ExploreButton>().Single(b => b.gameObject.activeInHierarchy);
 		}
 
-		[Fact(Skip = "the party confirm's page toggles and the start animation's particles are blank (requests/h20.md)")]
+		[Fact]
 		public void TwoExplorationsStartedByTapsOneOnABusyPartyRefusedOneSkippedWithJewelsAndEndedWithItsGold()
 		{
 			GameServer.PlayerData me = NewPlayer(jewel: 50);
@@ -109,40 +109,6 @@ namespace Town
 			Assert.Equal(new[] { first }, me.Explores.Values);
 			Assert.Equal(4321 + 2 * m_Server.World.ExploreGold, me.Gold);
 			Assert.Equal(me.Gold, SharePlayerDB.Instance.GetPlayerData().Gold);
-		}
-
-		[Fact]
-		public void AnExplorationWhoseTimeIsUpIsEndedAndOneUnderWayIsSkippedWithJewelsByTaps()
-		{
-			GameServer.PlayerData me = NewPlayer(jewel: 50);
-			me.ExploreTutorialStatus = 1;
-			GameServer.ExploreData done = Exploring(me, 1, 1, -60);
-			GameServer.ExploreData under = Exploring(me, 2, 2, 30 * 60 - 5);
-			Home home = EnterTown();
-			Tap(home.homeMainUI.baMainButtons.initedButtons[HomeButtonType.explore]);
-			StepUntilAPersonIsAwaited();
-			ExploreSelect select = UnityEngine.Object.FindObjectOfType<ExploreSelect>();
-			Assert.Equal(EXPLORE_STATUS.FINISHED, ShownSpot().exploreData.status);
-
-			// The spot list's one row, where the list's cover is touched.
-			Tap(Field<kgRingScrollView>(select, "scrollView").Camouflage);
-			StepUntilAPersonIsAwaited();
-			Assert.False(me.Explores.ContainsKey(done.ExploreIdx));
-			Assert.Equal(4321 + m_Server.World.ExploreGold, me.Gold);
-			Assert.Equal(me.Gold, SharePlayerDB.Instance.GetPlayerData().Gold);
-
-			Tap(Field<ExploreCategoryButton[]>(select, "exploreCategoryButtonList")[1].transform.Find("ExploreCategoryButton"));
-			StepUntilAPersonIsAwaited();
-			ExploreButton spot = ShownSpot();
-			Assert.Equal(EXPLORE_STATUS.EXPLORING, spot.exploreData.status);
-			Tap(Field<UIButton>(spot, "forceCompleteButton"));
-			StepUntilAPersonIsAwaited();
-			Tap(Field<UIButton>(SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertConfirmBuy, "YesButton"));
-			StepUntilAPersonIsAwaited();
-			Assert.Equal(20, me.Jewel);
-			Assert.Equal(20, SharePlayerDB.Instance.GetPlayerData().Jewel);
-			Assert.True(under.FinishTime <= DateTimeOffset.UtcNow.ToUnixTimeSeconds());
-			Assert.Equal(EXPLORE_STATUS.FINISHED, spot.exploreData.status);
 		}
 
 		/// <summary>Shows the spots of the select screen's category (one a difficulty) and opens its one spot with a tap on

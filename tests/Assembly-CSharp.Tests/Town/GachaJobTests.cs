@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using Gui;
 using Share;
 using UnityEngine;
@@ -12,13 +11,8 @@ namespace Town
 	/// confirm's yes turn it twice, each turn's troop handed to the draw's animation and added to the client's troops, its jewels
 	/// spent on the server and the client; a third turn, with too few jewels left, is stopped at the confirm.
 	/// </summary>
-	public sealed class GachaJobTests : TownTest
+	public sealed class GachaJobTests : TownJobTest
 	{
-		private static T Field<T>(object o, string name)
-		{
-			return (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
-		}
-
 		[Fact]
 		public void TwoTurnsByTapsShowAndAddTheirTroopsAndATurnWithTooFewJewelsIsStopped()
 		{

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using Gui;
 using Share;
 using UnityEngine;
@@ -11,10 +10,8 @@ namespace Town
 {
 	/// <summary>The inbox reached by taps (the home's inbox button) for a player in the town, its messages as the server
 	/// holds them.</summary>
-	public sealed class InboxTests : TownTest
+	public sealed class InboxTests : TownJobTest
 	{
-		private const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic;
-
 		private GameServer.PlayerData m_Me;
 
 		private GameServer.MessageData Message(string title, int gold)
@@ -28,39 +25,16 @@ namespace Town
 			return m;
 		}
 
-		private static T Field<T>(object owner, string name)
-		{
-			return (T)owner.GetType().GetField(name, Private).GetValue(owner);
-		}
-
 		/// <summary>The message titled so, as the inbox shows it.</summary>
 		private static MessageData Shown(GUI_TownB_Inbox inbox, string title)
 		{
 			return Field<List<MessageData>>(inbox, "messageList").FirstOrDefault(m => m.Title == title);
 		}
 
-		/// <summary>A tap on the list's row showing the message titled so: NGUI's camera hits the list's cover at the row's
-		/// middle.</summary>
-		private static void TapRow(GUI_TownB_Inbox inbox, string title)
+		/// <summary>The list's row showing the message titled so.</summary>
+		private static UIWidget Row(GUI_TownB_Inbox inbox, string title)
 		{
-			kgRingScrollView list = Field<kgRingScrollView>(inbox, "ringScroll");
-			int index = Field<List<MessageData>>(inbox, "messageList").FindIndex(m => m.Title == title);
-			UIWidget row = list.getWidgetByItemIndex(index);
-			Assert.True(row != null && row.gameObject.activeInHierarchy, title + " has no row showing");
-			GameObject cover = list.Camouflage.gameObject;
-			Assert.True(cover.activeInHierarchy, "the list's cover is not showing");
-			RaycastHit hit = UICamera.lastHit;
-			UICamera.lastHit = new RaycastHit { point = row.transform.position, collider = list.Camouflage };
-			try
-			{
-				cover.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
-				cover.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
-				cover.SendMessage("OnClick");
-			}
-			finally
-			{
-				UICamera.lastHit = hit;
-			}
+			return Field<kgRingScrollView>(inbox, "ringScroll").getWidgetByItemIndex(Field<List<MessageData>>(inbox, "messageList").FindIndex(m => m.Title == title));
 		}
 
 		[Fact]
@@ -81,7 +55,7 @@ namespace Town
 			GUI_TownB_AlertWindowEx.Contents alerts = GUI_TownB_AlertWindowEx.Instance.realContents;
 
 			// The text-only message read: the server hears of it when the inbox closes.
-			TapRow(inbox, "Note");
+			Tap(Row(inbox, "Note"));
 			StepUntilAPersonIsAwaited();
 			Assert.True(Shown(inbox, "Note").IsOpen);
 			Tap(Field<UIButton>(body, "closeBtn"));
@@ -94,7 +68,7 @@ namespace Town
 			Assert.True(Shown(inbox, "Note").IsOpen);
 
 			// One present taken: the client's gold follows the server's.
-			TapRow(inbox, "One");
+			Tap(Row(inbox, "One"));
 			StepUntilAPersonIsAwaited();
 			Tap(action);
 			StepUntilAPersonIsAwaited();
@@ -118,7 +92,7 @@ namespace Town
 			Assert.Equal(MESSAGE_DATA_TYPE.GOT_ATTACHMENT, Shown(inbox, "Two").Type);
 
 			// The taken one deleted from its body.
-			TapRow(inbox, "Two");
+			Tap(Row(inbox, "Two"));
 			StepUntilAPersonIsAwaited();
 			Tap(action);
 			StepUntilAPersonIsAwaited();
