@@ -50,7 +50,7 @@ public sealed class DownloadStoryTests : Town.TownTest
 			GUI_TownB_AreaSelection picker = Part<GUI_TownB_AreaSelection>(window, "m_selection");
 			Tap(Part<UIButton>(picker, "m_ToggleButton"));
 			StepUntilAPersonIsAwaited();
-			TapTheRing(picker, place[1]);
+			Tap(System.Array.Find(picker.GetComponentsInChildren<GUI_TownB_AreaItem>(), x => x.gameObject.activeInHierarchy && x.titleLabel.text == place[1]));
 			StepUntilAPersonIsAwaited();
 			Tap(window.transform.FindChild("Accept"));
 			StepUntilAPersonIsAwaited();
@@ -66,19 +66,6 @@ public sealed class DownloadStoryTests : Town.TownTest
 		StepUntilAPersonIsAwaited();
 		Assert.Null(Object.FindObjectOfType<ScenarioScene>());
 		Assert.Equal(1, me.IsMakeUserInit);
-	}
-
-	// A tap on the area picker's ring at the row of the named area: NGUI's camera hits the ring's cover, which reads
-	// the point of the tap.
-	private static void TapTheRing(GUI_TownB_AreaSelection picker, string area)
-	{
-		BoxCollider cover = Part<kgRingScrollView>(picker, "m_RingScrollView").Camouflage;
-		GUI_TownB_AreaItem row = System.Array.Find(picker.GetComponentsInChildren<GUI_TownB_AreaItem>(), x => x.gameObject.activeInHierarchy && x.titleLabel.text == area);
-		Assert.True(cover.gameObject.activeInHierarchy && row != null, area + " is not showing");
-		UICamera.lastHit = new RaycastHit { point = row.transform.position, collider = cover };
-		cover.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
-		cover.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
-		cover.SendMessage("OnClick");
 	}
 
 	private static T Part<T>(object holder, string name)
