@@ -239,74 +239,73 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			List<Share.QuestBonusData> list2  = new List<Share.QuestBonusData>();
 
 
-			for (int i = 0; i < SELDANOR.Battle.getQuestListResult().normalQuestListNum; i++) {
+			for (int i = 0; i < SELDANOR.Battle.getQuestListResult().normalQuestListCnt; i++) {
 				SELDANOR.QuestListItem questListItem = SELDANOR.Battle.getQuestListResult().normalQuestList(i);
-				// A starred quest adds a bonus entry that ends at clearBonusEndDate.
-				if (questListItem.isOpenStar == 1) {
-					Share.QuestBonusData questBonusData = new Share.QuestBonusData(Share.QUEST_TYPE.NORMAL, questListItem.questId, (Share.QUEST_BONUS_TYPE) questListItem.clearBonusType, (float) questListItem.clearBonusValue, TelretiaOnlineProc.UnixTimeToSystemDate(questListItem.clearBonusEndDate));
+				// A quest with a bonus adds a bonus entry that ends at bonusEndDate.
+				if (questListItem.isBonus == 1) {
+					Share.QuestBonusData questBonusData = new Share.QuestBonusData(Share.QUEST_TYPE.NORMAL, questListItem.questNo, (Share.QUEST_BONUS_TYPE) questListItem.bonusType, (float) questListItem.bonusRate, TelretiaOnlineProc.UnixTimeToSystemDate(questListItem.bonusEndDate));
 					list2.Add(questBonusData);
 				}
-				for (int j = 0; j < questListItem.stageTotalNum; j++) {
+				for (int j = 0; j < questListItem.stageListCnt; j++) {
 					SELDANOR.QuestStageListItem questStageListItem = questListItem.stageList(j);
-					// Clear state: 0 not cleared, 1 killCount of 1, 2 first kill recorded. First
-					// kill wins when both hold.
+					// Clear state: 0 open, 1 new, 2 cleared. Cleared wins when both hold.
 					int iIsClear = 0;
-					if (questStageListItem.firstKillExist == 1) {
+					if (questStageListItem.isClear == 1) {
 						iIsClear = 2;
-					} else if (questStageListItem.killCount == 1) {
+					} else if (questStageListItem.isNew == 1) {
 						iIsClear = 1;
 					}
-					// Keyed by stageId, so a stage that appears again in a later list overwrites
+					// Keyed by stageNo, so a stage that appears again in a later list overwrites
 					// the earlier state.
-					dictionary2[questStageListItem.stageId] = iIsClear;
+					dictionary2[questStageListItem.stageNo] = iIsClear;
 				}
 			}
 
-			for (int k = 0; k < SELDANOR.Battle.getQuestListResult().specialQuestListNum; k++) {
+			for (int k = 0; k < SELDANOR.Battle.getQuestListResult().specialQuestListCnt; k++) {
 				SELDANOR.QuestListItem questListItem2 = SELDANOR.Battle.getQuestListResult().specialQuestList(k);
-				// Every special quest adds a NONE-type entry dated by its start date, whether
-				// starred or not.
-				Share.QuestBonusData questBonusData2 = new Share.QuestBonusData(Share.QUEST_TYPE.SPECIAL, questListItem2.questId, Share.QUEST_BONUS_TYPE.NONE, (float) questListItem2.clearBonusValue, TelretiaOnlineProc.UnixTimeToSystemDate(questListItem2.clearBonusStartDate));
+				// Every special quest adds a NONE-type entry dated by its end date, whether
+				// it has a bonus or not.
+				Share.QuestBonusData questBonusData2 = new Share.QuestBonusData(Share.QUEST_TYPE.SPECIAL, questListItem2.questNo, Share.QUEST_BONUS_TYPE.NONE, (float) questListItem2.bonusRate, TelretiaOnlineProc.UnixTimeToSystemDate(questListItem2.questEndDate));
 				list.Add(questBonusData2);
-				if (questListItem2.isOpenStar == 1) {
-					Share.QuestBonusData questBonusData3 = new Share.QuestBonusData(Share.QUEST_TYPE.SPECIAL, questListItem2.questId, (Share.QUEST_BONUS_TYPE) questListItem2.clearBonusType, (float) questListItem2.clearBonusValue, TelretiaOnlineProc.UnixTimeToSystemDate(questListItem2.clearBonusEndDate));
+				if (questListItem2.isBonus == 1) {
+					Share.QuestBonusData questBonusData3 = new Share.QuestBonusData(Share.QUEST_TYPE.SPECIAL, questListItem2.questNo, (Share.QUEST_BONUS_TYPE) questListItem2.bonusType, (float) questListItem2.bonusRate, TelretiaOnlineProc.UnixTimeToSystemDate(questListItem2.bonusEndDate));
 					list2.Add(questBonusData3);
 				}
-				for (int l = 0; l < questListItem2.stageTotalNum; l++) {
+				for (int l = 0; l < questListItem2.stageListCnt; l++) {
 					SELDANOR.QuestStageListItem questStageListItem2 = questListItem2.stageList(l);
 					int iIsClear = 0;
-					if (questStageListItem2.firstKillExist == 1) {
+					if (questStageListItem2.isClear == 1) {
 						iIsClear = 2;
-					} else if (questStageListItem2.killCount == 1) {
+					} else if (questStageListItem2.isNew == 1) {
 						iIsClear = 1;
 					}
-					dictionary2[questStageListItem2.stageId] = iIsClear;
+					dictionary2[questStageListItem2.stageNo] = iIsClear;
 				}
 			}
 
-			for (int m = 0; m < SELDANOR.Battle.getQuestListResult().technicalQuestListNum; m++) {
+			for (int m = 0; m < SELDANOR.Battle.getQuestListResult().technicalQuestListCnt; m++) {
 				SELDANOR.QuestListItem questListItem3 = SELDANOR.Battle.getQuestListResult().technicalQuestList(m);
-				if (questListItem3.isOpenStar == 1) {
-					Share.QuestBonusData questBonusData4 = new Share.QuestBonusData(Share.QUEST_TYPE.TECHNICAL, questListItem3.questId, (Share.QUEST_BONUS_TYPE) questListItem3.clearBonusType, (float) questListItem3.clearBonusValue, TelretiaOnlineProc.UnixTimeToSystemDate(questListItem3.clearBonusEndDate));
+				if (questListItem3.isBonus == 1) {
+					Share.QuestBonusData questBonusData4 = new Share.QuestBonusData(Share.QUEST_TYPE.TECHNICAL, questListItem3.questNo, (Share.QUEST_BONUS_TYPE) questListItem3.bonusType, (float) questListItem3.bonusRate, TelretiaOnlineProc.UnixTimeToSystemDate(questListItem3.bonusEndDate));
 					list2.Add(questBonusData4);
 				}
-				for (int n = 0; n < questListItem3.stageTotalNum; n++) {
+				for (int n = 0; n < questListItem3.stageListCnt; n++) {
 					SELDANOR.QuestStageListItem questStageListItem3 = questListItem3.stageList(n);
 					int iIsClear = 0;
-					if (questStageListItem3.firstKillExist == 1) {
+					if (questStageListItem3.isClear == 1) {
 						iIsClear = 2;
-					} else if (questStageListItem3.killCount == 1) {
+					} else if (questStageListItem3.isNew == 1) {
 						iIsClear = 1;
 					}
-					// In technical quests, isFreeBlock 0 forces state 3 over any kill state.
-					if (questStageListItem3.isFreeBlock == 0) {
+					// In technical quests, a locked stage (isOpen 0) is state 3 over any other state.
+					if (questStageListItem3.isOpen == 0) {
 						iIsClear = 3;
 					}
-					dictionary2[questStageListItem3.stageId] = iIsClear;
+					dictionary2[questStageListItem3.stageNo] = iIsClear;
 				}
 			}
 
-			// Special start entries go first, then all starred bonus entries in list order.
+			// Special quest entries go first, then all bonus entries in list order.
 			List<Share.QuestBonusData> list3 = new List<Share.QuestBonusData>();
 			if (list.Count > 0) {
 				list3.AddRange(list);

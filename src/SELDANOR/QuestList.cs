@@ -61,10 +61,6 @@ namespace SELDANOR
 		{
 			return new QuestListItem(getListItem("technicalQuestList", idx));
 		}
-
-		public int normalQuestListNum { get { return getInt("normalQuestListNum"); } }
-		public int specialQuestListNum { get { return getInt("specialQuestListNum"); } }
-		public int technicalQuestListNum { get { return getInt("technicalQuestListNum"); } }
 	}
 
 	public class QuestListItem : JSONSupport
@@ -166,14 +162,6 @@ namespace SELDANOR
 		{
 			get{ return getInt("chapter"); }
 		}
-
-		public int isOpenStar { get { return getInt("isOpenStar"); } }
-		public int questId { get { return getInt("questId"); } }
-		public int clearBonusType { get { return getInt("clearBonusType"); } }
-		public int clearBonusValue { get { return getInt("clearBonusValue"); } }
-		public long clearBonusEndDate { get { return getLong("clearBonusEndDate"); } }
-		public int stageTotalNum { get { return getInt("stageTotalNum"); } }
-		public long clearBonusStartDate { get { return getLong("clearBonusStartDate"); } }
 	}
 
 	public class QuestStageListItem : JSONSupport
@@ -260,10 +248,5 @@ namespace SELDANOR
 			get{ return getInt("stamina"); }
 		}
 
-
-		public int firstKillExist { get { return getInt("firstKillExist"); } }
-		public int killCount { get { return getInt("killCount"); } }
-		public int stageId { get { return getInt("stageId"); } }
-		public int isFreeBlock { get { return getInt("isFreeBlock"); } }
 	}
 }

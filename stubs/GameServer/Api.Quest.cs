@@ -43,7 +43,7 @@ namespace GameServer
 					stages.Add(new Dictionary<string, object>
 					{
 						{ "chapter", q.QuestNo },
-						{ "stageNo", s },
+						{ "stageNo", (q.QuestNo - 1) * 3 + s }, // as the client numbers its stages (StageInformation.StageNo): three a quest
 						{ "isClear", clear ? 1 : 0 },
 						{ "isNew", !clear && StageOpen(p, q, s) ? 1 : 0 },
 						{ "waveCnt", World.StageWaves },

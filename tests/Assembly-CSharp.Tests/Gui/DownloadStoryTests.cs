@@ -10,7 +10,7 @@ using Xunit;
 public sealed class DownloadStoryTests : Town.TownTest
 {
 	[Fact]
-	public void AtStepEightTheDownloadPlaysItsStoriesAroundThePlaceQuestionsAndMakesTheUser()
+	public void AtStepEightTheDownloadPlaysItsStoriesAroundThePlaceQuestionsAndMakesTheUserAndGoesOnToTheTown()
 	{
 		// The server holds him as the title's gacha left him: no places, his user not made yet.
 		GameServer.PlayerData me = NewPlayer();
@@ -58,7 +58,7 @@ public sealed class DownloadStoryTests : Town.TownTest
 		Assert.Equal(13, me.HomeTownAreaNo);
 		Assert.Equal(27, me.LivingAreaNo);
 
-		// The second story; its skip ends it and the user is made on the server.
+		// The second story; its skip ends it, the user is made on the server and the game goes on to the town.
 		Assert.True(novel.gameObject.activeInHierarchy);
 		Assert.Equal("The places are set.", Part<UILabel>(novel, "messageLabel").text);
 		Assert.Equal(0, me.IsMakeUserInit);
@@ -66,6 +66,8 @@ public sealed class DownloadStoryTests : Town.TownTest
 		StepUntilAPersonIsAwaited();
 		Assert.Null(Object.FindObjectOfType<ScenarioScene>());
 		Assert.Equal(1, me.IsMakeUserInit);
+		Assert.Equal(9, PlayerPrefs.GetInt("TutorialStep"));
+		Assert.Equal("City_RS", Application.loadedLevelName);
 	}
 
 	private static T Part<T>(object holder, string name)

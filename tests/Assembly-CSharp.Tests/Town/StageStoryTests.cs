@@ -6,20 +6,20 @@ using Xunit;
 namespace Town
 {
 	/// <summary>
-	/// A stage's story in the town, from the Player's master data (each stage's row in QuestParameterData): the home's
+	/// A stage's stories in the town, from the Player's master data (each stage's row in QuestParameterData): the home's
 	/// quest button, the world map's quest and stage, a helper row's select and the sortie confirm's start play the
-	/// stage's story before its battle, and its skip button ends it and sends the town on to the battle.
+	/// stage's story before its battle, whose skip sends the town on to the battle; back in the town after the stage's
+	/// first win (the quest list's answer marks it cleared) its clear story plays, and its skip leaves the town to the person.
 	/// </summary>
 	public sealed class StageStoryTests : TownTest
 	{
 		[Fact]
-		public void TheSortiesStartPlaysTheStagesStoryWhoseSkipGoesOnToTheBattle()
+		public void AStagesStoryPlaysBeforeItsBattleAndItsClearStoryBackInTheTownAfterItsFirstWin()
 		{
 			GameServer.PlayerData me = NewPlayer();
+			me.Parties[me.MainPartyNo] = new long[] { AddTroops(me, Player.MasterData.FirstTroop).UTroopsIdx, AddTroops(me, Player.MasterData.FirstTroop + 1).UTroopsIdx, 0, 0, 0 };
 			AddHelper(me, "Helper");
-			Home home = EnterTown();
-
-			TapToTheFirstStage(home);
+			TapToTheFirstStage(EnterTown());
 			Tap(Part<UISprite>(Shown<GUI_TownB_HelperInfo>(h => h.HumanNumber == 0), "m_SelectButton"));
 			StepUntilAPersonIsAwaited();
 			Tap(Shown<GUI_TownB_SortieConfirm>(c => true).buttonSortie);
@@ -30,10 +30,55 @@ namespace Town
 			Assert.Equal("The first battle.", Part<UILabel>(novel, "messageLabel").text);
 			Assert.Null(me.Battle);
 			Tap(Part<UIButton>(novel, "skipButton"));
-			string why = m_Boot.Step(Player.Boot.DefaultFrames, () => me.Battle != null);
-			Assert.StartsWith("the awaited state was reached", why);
+			StepUntilAPersonIsAwaited();
 			Assert.Null(Object.FindObjectOfType<ScenarioScene>());
-			Assert.Equal(TelretiaStayProc.SceneType.Battle, SingletonMonoBehaviour<TelretiaStayProc>.Instance.sceneType);
+			Assert.Equal("BattleBase", Application.loadedLevelName);
+
+			// A finger held on the field and a swipe toward the gate win the stage; taps pass the win, its bonuses, the
+			// result and the helper window back to the town.
+			SwipeBattle battle = GameObject.Find("SwipeBattle").GetComponent<SwipeBattle>();
+			Vector3 from = new Vector3(Screen.width * 0.5f, Screen.height * 0.3f, 0f);
+			StandIn.MoveMouse(from);
+			StandIn.HoldMouseButton(0);
+			for (int i = 0; i < 15; i++)
+			{
+				StandIn.Frame();
+			}
+			Swipe(from, new Vector3(Screen.width * 0.5f, Screen.height * 0.6f, 0f), 20);
+			for (int i = 0; i < 10 && battle.GetGameStat() == SwipeBattle.GameStat.Battle; i++)
+			{
+				m_Boot.Step(Player.Boot.DefaultFrames, () => battle.GetGameStat() != SwipeBattle.GameStat.Battle);
+			}
+			StepUntilAPersonIsAwaited();
+			Assert.Contains(1001, me.ClearedStages);
+			for (int i = 0; i < 2; i++)
+			{
+				StandIn.PressMouseButton(0);
+				StepUntilAPersonIsAwaited();
+			}
+			for (GUI_BattleB_AlertWindow alert; (alert = Shown<GUI_BattleB_AlertWindow>(w => true)) != null; StepUntilAPersonIsAwaited())
+			{
+				Tap(alert.transform.FindChild("OKButton"));
+			}
+			UIButton next = System.Array.Find(Result.instance.GetComponentsInChildren<UIButton>(), x => x.name == "TapToNext");
+			for (int i = 0; i < 2; i++)
+			{
+				Tap(next);
+				StepUntilAPersonIsAwaited();
+			}
+			Tap(Part<UIButton>(Shown<GUI_BattleB_RegisterFriendWindow>(w => true), "m_selectedFriendOKButton"));
+			StepUntilAPersonIsAwaited();
+
+			Assert.Equal("City_RS", Application.loadedLevelName);
+			CityMain city = GameObject.Find("CityMain").GetComponent<CityMain>();
+			novel = SingletonMonoBehaviour<GUI_Novel_Properties>.Instance;
+			Assert.True(novel != null && novel.gameObject.activeInHierarchy, m_Out.ToString());
+			Assert.Equal("The stage is cleared.", Part<UILabel>(novel, "messageLabel").text);
+			Assert.Equal(CityMain.CityStat.PlayingStory, city.GetStat());
+			Tap(Part<UIButton>(novel, "skipButton"));
+			StepUntilAPersonIsAwaited();
+			Assert.Null(Object.FindObjectOfType<ScenarioScene>());
+			Assert.Equal(CityMain.CityStat.Start, city.GetStat());
 		}
 
 		private static T Part<T>(object holder, string name)
