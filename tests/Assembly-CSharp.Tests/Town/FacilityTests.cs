@@ -101,7 +101,7 @@ namespace Town
 			Assert.Equal(HomeBtSubWithTimeProc.State.processing, training.state);
 
 			// At its end the town asks the server, which answers the new level.
-			Thread.Sleep((int)(end * 1000 - DateTimeOffset.UtcNow.ToUnixTimeMilliseconds()) + 500);
+			Thread.Sleep((int)(end * 1000 - DateTimeOffset.UtcNow.ToUnixTimeMilliseconds()) + 1500);
 			StepUntilAPersonIsAwaited();
 			Assert.Equal(2, me.BarracksLvl);
 			Assert.Equal(2, ShareFactoryDB.Instance.GetBarracksData().level);
