@@ -2,7 +2,7 @@
 // cancelPvpBattle, getPvpHist, getPvpRanking, getPvpRankingDetail, setPvpStatus, ntcStrategy) between the World's
 // players, as SELDANOR.PvPPlayerList / StartPvpBattleResult / PvPBattleResult / PvPHistory / PvPRanking /
 // PvPRankingDetail read them, refused with the client's 1701xx-1703xx, 1708xx, 1711xx and 1713xx codes. The defender
-// fights with the walls its setDefenseParty set (else its offense parties); a battle costs the attacker one VS medal;
+// fights with the walls its setDefenseParty set (else its offense parties); a search costs the attacker one VS medal;
 // a win gives PvpWinGold gold and PvpWinPoint ranking points, a loss takes PvpLosePoint; both sides see the battle in
 // their history; the ranking holds the players who fought, most points first.
 using System;
@@ -65,13 +65,16 @@ namespace GameServer
 			return i < party.Count ? value(party[i]) : 0;
 		}
 
-		/// <summary>The opponents a player may attack: every other player with a party.</summary>
+		/// <summary>The opponents a player may attack: every other player with a party. A search costs a VS medal (the
+		/// PvP screen asks for one before it, the opponents' list warns that it stays spent) and opens the player's VS
+		/// battle, with no opponent until startPvpBattle.</summary>
 		[Api("getPvpPlayerList")]
 		[Api("matchPvpPlayer")]
 		[Api("matchPvpPlayerNext")]
 		private Dictionary<string, object> PvpPlayerList(Call c)
 		{
 			PlayerData p = c.NeedPlayer();
+			Refuse(p.VsMedal < 1, 170102, "no VS medal");
 			List<object> list = new List<object>();
 			foreach (PlayerData other in World.PlayersById.Values)
 			{
@@ -92,26 +95,27 @@ namespace GameServer
 					{ "cardSP1", 0 }, { "cardSP2", -1 }, { "cpuUseFlag", 0 }, { "questClearFlag", other.IsNgRecUserName }, { "ngRecTroopsCnt", 0 }, { "isNgRecUserName", other.IsNgRecUserName }
 				});
 			}
-			Dictionary<string, object> answer = new Dictionary<string, object>
+			Refuse(list.Count == 0, 171101, "no opponent");
+			p.VsMedal--;
+			p.Pvp = new PvpBattle { PvpId = World.NextPvpId++, AttackerId = p.PublicUserId };
+			return new Dictionary<string, object>
 			{
 				{ "state", (int)1 }, { "wait_sec", 0 }, { "bonusTotalNum", 0 }, { "playerListNum", list.Count }, { "playerListCnt", list.Count },
-				{ "playerList", list }, { "vsMedalTotalNum", p.VsMedal }, { "vsMedal", p.VsMedal }, { "pvpId", 0 }, { "execSts", 0 }, { "peg", 0 }, { "pvpCost", 1 }
+				{ "playerList", list }, { "vsMedalTotalNum", p.VsMedal }, { "vsMedal", p.VsMedal }, { "pvpId", p.Pvp.PvpId }, { "execSts", 0 }, { "peg", 0 }, { "pvpCost", 1 }
 			};
-			Refuse(list.Count == 0, 171101, "no opponent");
-			return answer;
 		}
 
-		/// <summary>Starts a battle on the player publicUserId; the answer holds its main party as the one wave.</summary>
+		/// <summary>Starts the searched battle on the player publicUserId; the answer holds his defense walls as the waves.</summary>
 		[Api("startPvpBattle")]
 		private Dictionary<string, object> StartPvpBattle(Call c)
 		{
 			PlayerData p = c.NeedPlayer();
 			PlayerData enemy;
 			Refuse(!World.PlayersById.TryGetValue(c.Int("publicUserId"), out enemy) || enemy == p || MainParty(enemy).Count == 0, 170101, "no such opponent");
-			Refuse(p.Pvp != null, 170103, "a PvP battle is under way");
-			Refuse(p.VsMedal < 1, 170102, "no VS medal");
-			p.VsMedal--;
-			p.Pvp = new PvpBattle { PvpId = World.NextPvpId++, AttackerId = p.PublicUserId, DefenderId = enemy.PublicUserId, StartTime = Now() };
+			Refuse(p.Pvp == null, 170102, "no search");
+			Refuse(p.Pvp.DefenderId != 0, 170103, "a PvP battle is under way");
+			p.Pvp.DefenderId = enemy.PublicUserId;
+			p.Pvp.StartTime = Now();
 			List<TroopsData> party = MainParty(enemy);
 			List<object> waves = new List<object>();
 			foreach (DefenseWall defense in DefenseWalls(enemy))
@@ -162,7 +166,7 @@ namespace GameServer
 		{
 			PlayerData p = c.NeedPlayer();
 			PvpBattle b = p.Pvp;
-			Refuse(b == null, 170302, "no PvP battle under way");
+			Refuse(b == null || b.DefenderId == 0, 170302, "no PvP battle under way");
 			p.Pvp = null;
 			bool won = c.Int("pvpResult") == 1;
 			b.AttackResult = won ? 1 : 4;
@@ -221,7 +225,7 @@ namespace GameServer
 			return new Dictionary<string, object> { { "jewel", p.Jewel } };
 		}
 
-		/// <summary>Gives up the battle under way before it is fought (the VS medal stays spent).</summary>
+		/// <summary>Gives up the search or the battle under way before it is fought (the VS medal stays spent).</summary>
 		[Api("cancelPvpBattle")]
 		private Dictionary<string, object> CancelPvpBattle(Call c)
 		{

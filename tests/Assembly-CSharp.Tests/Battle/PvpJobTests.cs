@@ -9,30 +9,43 @@ namespace Battle
 	/// <summary>
 	/// PvP from the town by taps: the home's versus button, the PvP screen's search, an opponent's row and the confirm's
 	/// start take a player with a party to the battle on another player's defense; the battle is lost when its clock runs
-	/// out and given up by the escape, each end sent; the history lists both battles on the opponent. The PvP screen's
-	/// ranking lists the players who fought.
+	/// out and given up by the escape, each end sent; a search is cancelled from the opponents' list; the history lists
+	/// both battles on the opponent. The PvP screen's ranking lists the players who fought.
 	/// </summary>
 	public sealed class PvpJobTests : Town.TownTest
 	{
 		[Fact]
-		public void AnOpponentIsFoundFoughtAndEscapedAndTheHistoryListsBothBattles()
+		public void AnOpponentIsFoundFoughtEscapedAndCancelledAndTheHistoryListsBothBattles()
 		{
 			GameServer.PlayerData me = NewPlayer();
 			me.Parties[me.MainPartyNo] = new long[] { AddTroops(me, Player.MasterData.FirstTroop).UTroopsIdx, AddTroops(me, Player.MasterData.FirstTroop + 1).UTroopsIdx, 0, 0, 0 };
-			// Another player with a party (his defense) who has won battles before: ranked first.
-			var rival = new GameServer.PlayerData { PublicUserId = m_Server.World.NextPublicUserId++, UserName = "Borin", Rank = 4, PvpWin = 2, PvpPoint = 60 };
+			// Another player with a party (his defense).
+			var rival = new GameServer.PlayerData { PublicUserId = m_Server.World.NextPublicUserId++, UserName = "Borin", Rank = 4 };
 			m_Server.World.PlayersById[rival.PublicUserId] = rival;
 			rival.Parties[rival.MainPartyNo] = new long[] { AddTroops(rival, Player.MasterData.FirstTroop + 2, lvl: 3).UTroopsIdx, AddTroops(rival, Player.MasterData.FirstTroop + 3).UTroopsIdx, 0, 0, 0 };
 			Home home = EnterTown();
 			Tap(home.homeMainUI.baMainButtons.initedButtons[HomeButtonType.versus]);
 			StepUntilAPersonIsAwaited();
 
+			// A search left from the opponents' list by its back and the warning's "stop" is cancelled (cancelPvpBattle),
+			// its VS medal spent.
+			Tap(Shown<PvP>(p => true).DefenseButton);
+			StepUntilAPersonIsAwaited();
+			Assert.NotNull(me.Pvp);
+			Tap(SingletonBase<GUI_TownB_MainContentController>.Instance.navigatContents.backButton);
+			StepUntilAPersonIsAwaited();
+			Tap(SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertConfirmBasic.execButton);
+			StepUntilAPersonIsAwaited();
+			Assert.Null(me.Pvp);
+			Assert.Equal(4, me.VsMedal);
+			Assert.Null(Shown<SelectPvpPlayer>(l => true));
+
 			// The search lists him, the confirm shows his name and level; the clock runs out with no troop sent: the loss
 			// is sent (the VS medal spent) and the result's taps go back to the town's PvP screen.
 			SwipeBattle battle = ToTheBattle(rival);
 			Assert.True(StandIn.RunUntil(() => battle.GetGameStat() != SwipeBattle.GameStat.Battle, 14000), battle.GetGameStat().ToString());
 			Assert.Null(me.Pvp);
-			Assert.Equal(4, me.VsMedal);
+			Assert.Equal(3, me.VsMedal);
 			Assert.Equal(1, me.PvpLose);
 			for (int i = 0; i < 5 && Application.loadedLevelName == "BattleBase"; i++)
 			{
@@ -62,8 +75,7 @@ namespace Battle
 			Assert.Equal(2, m_Server.World.PvpBattles.Count(b => b.AttackerId == me.PublicUserId && b.DefenderId == rival.PublicUserId));
 
 			// The history's attack tab lists both battles by his name.
-			PvP pvp = Shown<PvP>(p => true);
-			Tap(pvp.getButton(HomeButtonType.pvpHistory));
+			Tap(Shown<PvP>(p => true).getButton(HomeButtonType.pvpHistory));
 			StepUntilAPersonIsAwaited();
 			GUI_TownB_Versus_History history = Shown<GUI_TownB_Versus_History>(h => true);
 			object attack = Field<object>(Field<object>(history, "mTab"), "_attack");
@@ -77,6 +89,7 @@ namespace Battle
 		public void TheRankingListsThePlayersWhoFought()
 		{
 			GameServer.PlayerData me = NewPlayer();
+			// The player lost a battle; another player won two before.
 			me.PvpLose = 1;
 			var rival = new GameServer.PlayerData { PublicUserId = m_Server.World.NextPublicUserId++, UserName = "Borin", Rank = 4, PvpWin = 2, PvpPoint = 60 };
 			m_Server.World.PlayersById[rival.PublicUserId] = rival;
