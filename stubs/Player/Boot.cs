@@ -230,7 +230,7 @@ namespace Player
 		/// under, TelretiaStayProc with TelretiaDataHolder (its GetComponent), and DummyScene, which loads scene 1.</summary>
 		private void BuildDefault()
 		{
-			Say("building scene Default: Main Camera (Camera, Fade), StayProc (TelretiaStayProc, TelretiaDataHolder), Root (Gui.Root, GUI_TroopsIconAtlasMgr, GUI_Wait, SharedTexture, TroopsImageLoader, GUI_ErrorDialog, GUI_ErrorDialogT, GUI_TownB_Proxy; Camera with UICamera), DummyScene");
+			Say("building scene Default: Main Camera (Camera, Fade), StayProc (TelretiaStayProc, TelretiaDataHolder), Root (Gui.Root, GUI_TroopsIconAtlasMgr, GUI_Wait, SharedTexture, TroopsImageLoader, GUI_ErrorDialog, GUI_ErrorDialogT, GUI_TownB_Proxy; Camera with UICamera; the maintenance alert), DummyScene");
 			Add(MainCamera(), "Fade");
 
 			// TelretiaStayProc wakes first: it adds the BackObserver that the root's alert window joins when enabled.
@@ -242,7 +242,12 @@ namespace Player
 			// NGUI's UI camera under the root: it turns touches into the widgets' events (UICamera.mainCamera)
 			GameObject uiCamera = new GameObject("Camera");
 			uiCamera.transform.parent = root.transform;
-			uiCamera.AddComponent<Camera>();
+			// as NGUI sets it up for its root: orthographic, its near plane in front of the widgets' plane
+			Camera lens = uiCamera.AddComponent<Camera>();
+			lens.orthographic = true;
+			lens.orthographicSize = 1f;
+			lens.nearClipPlane = -10f;
+			lens.farClipPlane = 10f;
 			UICamera ngui = uiCamera.AddComponent<UICamera>();
 			Component gui = Add(root, "Gui.Root");
 			if (gui != null)
@@ -272,6 +277,11 @@ namespace Player
 				((Gui.Root)gui).uiRoot.gameObject.AddComponent<UIPanel>();
 			}
 			root.SetActive(true);
+			if (gui != null)
+			{
+				// the maintenance alert stands under the common root, hidden until shown (the server's errors show it)
+				((Gui.Root)gui).setupPrefab<GUI_AlertMaintenance>();
+			}
 			Make("DummyScene", "DummyScene");
 		}
 

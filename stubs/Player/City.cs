@@ -83,6 +83,8 @@ namespace Player
 			new[] { "GachaAnimation", "cardAnimation", "2", "+" },
 			// GachaAnimation: the draw's animation, standing by, pulled up (dragging: 0.8333 s) and thrown
 			new[] { "GachaAnimation", "anims", "1", "Standby01:1", "PullUp01:0.8333333", "PullUp02:1" },
+			// the PvP ranking's filter: its three filter slots (GUI_TownB_PvpSelectionFilter.setup)
+			new[] { "GUI_TownB_PvpSelectionFilter", "_filterUIs", "3" },
 		};
 
 		/// <summary>Sets the class's field as ClassValues says, where the blank part holds nothing there yet; false when
@@ -121,7 +123,7 @@ namespace Player
 						group.transform.parent = parent;
 						child.transform.parent = group.transform;
 					}
-					Component part = child.AddComponent(type);
+					object part = typeof(Component).IsAssignableFrom(type) ? child.AddComponent(type) : Activator.CreateInstance(type, true);
 					for (int k = 3; k < entry.Length; k++)
 					{
 						string[] clip = entry[k].Split(':');
@@ -160,6 +162,8 @@ namespace Player
 			new[] { "GUI_TownB_ItemList+ConfirmSell", "_to", "ItemInfoViewS", "GUI_TownB_ItemInfoViewS" },
 			// the date picker's rows: a label and the check mark it shows on the selected one
 			new[] { "GUI_TownB_SelectDate/kgRingScrollView", "template", "", "UILabel", "Check", "UISprite" },
+			// the PvP ranking's type buttons: a button and its sprite, and the label the code writes
+			new[] { "GUI_TownB_PvpSelectionType", "_btRankingSelect", "", "UIButton", "", "UISprite", "Label", "UILabel" },
 			// the raid views' counters, taken as an IRaidCounter from the copy: the B view's (RaidB_Info casts it), the A view's
 			new[] { "Gui.RaidB_Info/Gui.RaidInfo", "m_counterPrefab", "", "Gui.RaidCounterB" },
 			new[] { "Gui.RaidA_Info/Gui.RaidInfo", "m_counterPrefab", "", "Gui.RaidCounter" },

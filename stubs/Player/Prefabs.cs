@@ -40,12 +40,13 @@ namespace Player
 			{ "GamePrefab/BG_PvP_Gate_0002_01_Obj", "SwipeRampart" },
 			{ "GamePrefab/System/WaveManager_Obj", "WaveManager" },
 			{ "GamePrefab/SpawnPoint/SpawnPoint_Obj", "SwipeSpawnPoint" },
+			{ "0500_Dragon_Mu", "SwipeBossDragon" },
 		};
 
 		/// <summary>Art loaded by path whose callers take nothing from it (the battle's map pieces): a blank object each.</summary>
 		private static readonly string[] Blank =
 		{
-			"Maps/PM/BG_PM_001_01", "Maps/PM/BG_PM_002_01", "Maps/TM/BG_TM_001_01", "Maps/TM/BG_TM_Dfns_001_01", "Maps/TM/BG_TM_Fctr_001_01",
+			"Maps/PM/BG_PM_001_01", "Maps/PM/BG_PM_002_01", "Maps/TM/BG_TM_001_01", "Maps/TM/BG_TM_Dfns_001_01", "Maps/TM/BG_TM_Fctr_001_01", "Maps/BM/BG_BM_002_01",
 		};
 
 		/// <summary>Prefabs whose callers take a second class from them besides the one the path names: path, then that class.</summary>

@@ -36,16 +36,28 @@ public class UIScrollView : MonoBehaviour
 
 	// Puts the scroll bars where the content is.
 	public void UpdateScrollbars(bool recalculateBounds) { }
-	public UIScrollBar horizontalScrollBar;
-	public UIScrollBar verticalScrollBar;
+	private UIScrollBar m_HorizontalScrollBar;
+	private UIScrollBar m_VerticalScrollBar;
 
 	// The prefabs are not here: a scroll view that a blank prefab's part answers a lookup with has its two scroll
-	// bars, as the prefab would set them.
-	void Awake()
+	// bars, as the prefab would set them, from the start (before it wakes).
+	public UIScrollBar horizontalScrollBar
 	{
-		if (!StandIn.IsFromBlankPrefab(gameObject)) return;
-		if (horizontalScrollBar == null) horizontalScrollBar = ScrollBar("Horizontal Scroll Bar");
-		if (verticalScrollBar == null) verticalScrollBar = ScrollBar("Vertical Scroll Bar");
+		get
+		{
+			if (m_HorizontalScrollBar == null && StandIn.IsFromBlankPrefab(gameObject)) m_HorizontalScrollBar = ScrollBar("Horizontal Scroll Bar");
+			return m_HorizontalScrollBar;
+		}
+		set { m_HorizontalScrollBar = value; }
+	}
+	public UIScrollBar verticalScrollBar
+	{
+		get
+		{
+			if (m_VerticalScrollBar == null && StandIn.IsFromBlankPrefab(gameObject)) m_VerticalScrollBar = ScrollBar("Vertical Scroll Bar");
+			return m_VerticalScrollBar;
+		}
+		set { m_VerticalScrollBar = value; }
 	}
 
 	private UIScrollBar ScrollBar(string name)
