@@ -10,17 +10,17 @@ namespace Battle
 	/// PvP from the town by taps: the home's versus button, the PvP screen's search, an opponent's row and the confirm's
 	/// start take a player with a party to the battle on another player's defense; the battle is lost when its clock runs
 	/// out and given up by the escape, each end sent; a search is cancelled from the opponents' list; the history lists
-	/// both battles on the opponent. The PvP screen's ranking lists the players who fought.
+	/// both battles on the opponent, the ranking the players who fought.
 	/// </summary>
 	public sealed class PvpJobTests : Town.TownTest
 	{
 		[Fact]
-		public void AnOpponentIsFoundFoughtEscapedAndCancelledAndTheHistoryListsBothBattles()
+		public void AnOpponentIsFoundFoughtEscapedAndCancelledTheHistoryListsBothBattlesAndTheRankingThePlayers()
 		{
 			GameServer.PlayerData me = NewPlayer();
 			me.Parties[me.MainPartyNo] = new long[] { AddTroops(me, Player.MasterData.FirstTroop).UTroopsIdx, AddTroops(me, Player.MasterData.FirstTroop + 1).UTroopsIdx, 0, 0, 0 };
-			// Another player with a party (his defense).
-			var rival = new GameServer.PlayerData { PublicUserId = m_Server.World.NextPublicUserId++, UserName = "Borin", Rank = 4 };
+			// Another player with a party (his defense) who won battles before.
+			var rival = new GameServer.PlayerData { PublicUserId = m_Server.World.NextPublicUserId++, UserName = "Borin", Rank = 4, PvpWin = 2, PvpPoint = 60 };
 			m_Server.World.PlayersById[rival.PublicUserId] = rival;
 			rival.Parties[rival.MainPartyNo] = new long[] { AddTroops(rival, Player.MasterData.FirstTroop + 2, lvl: 3).UTroopsIdx, AddTroops(rival, Player.MasterData.FirstTroop + 3).UTroopsIdx, 0, 0, 0 };
 			Home home = EnterTown();
@@ -83,21 +83,10 @@ namespace Battle
 			StepUntilAPersonIsAwaited();
 			string[] fought = Object.FindObjectsOfType<GUI_TownB_PvpHistorySimpleView>().Where(v => v.gameObject.activeInHierarchy).Select(v => Field<UILabel>(v, "_rankLabel").text).ToArray();
 			Assert.Equal(new[] { "Borin", "Borin" }, fought);
-		}
 
-		[Fact(Skip = "blank prefabs (requested of h16, /work/wt/requests/h19.md): the ranking's type button, filter slots and scroll bars")]
-		public void TheRankingListsThePlayersWhoFought()
-		{
-			GameServer.PlayerData me = NewPlayer();
-			// The player lost a battle; another player won two before.
-			me.PvpLose = 1;
-			var rival = new GameServer.PlayerData { PublicUserId = m_Server.World.NextPublicUserId++, UserName = "Borin", Rank = 4, PvpWin = 2, PvpPoint = 60 };
-			m_Server.World.PlayersById[rival.PublicUserId] = rival;
-			Home home = EnterTown();
-			Tap(home.homeMainUI.baMainButtons.initedButtons[HomeButtonType.versus]);
+			// The ranking lists him first (his wins before) and the player after him.
+			Tap(SingletonBase<GUI_TownB_MainContentController>.Instance.navigatContents.topMenuButton);
 			StepUntilAPersonIsAwaited();
-
-			// The PvP screen's ranking button: he is first, the player after him.
 			Tap(Shown<PvP>(p => true).getButton(HomeButtonType.pvpRanking));
 			StepUntilAPersonIsAwaited();
 			string[] ranked = Object.FindObjectsOfType<GUI_TownB_PvpRankingData>().Where(r => r.gameObject.activeInHierarchy)
