@@ -227,7 +227,8 @@ namespace UnityEngine
 			// a blank prefab's part answers with a blank component of the class asked for
 			if (InBlankPrefab && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.IsInterface && !m_Destroyed)
 			{
-				if (IsEngineOrPlugin(type)) return AddComponent(type, null);
+				// a part's collider is a box (what NGUI's widgets and buttons carry)
+				if (IsEngineOrPlugin(type)) return AddComponent(type == typeof(Collider) ? typeof(BoxCollider) : type, null);
 				// the copy of a prefab field's blank object, asked by the code that made it: the field held the prefab of
 				// the class asked for, a screen too
 				if (m_BlankCopy && (object)m_Maker != null && m_Maker == GameCaller()) return AddComponent(type, StandIn.BlankPartWirer);
