@@ -42,7 +42,7 @@ namespace Battle
 
 			// The search lists him, the confirm shows his name and level; the clock runs out with no troop sent: the loss
 			// is sent (the VS medal spent) and the result's taps go back to the town's PvP screen.
-			SwipeBattle battle = ToTheBattle(rival);
+			SwipeBattle battle = ToTheBattle(me, rival);
 			Assert.True(StandIn.RunUntil(() => battle.GetGameStat() != SwipeBattle.GameStat.Battle, 14000), battle.GetGameStat().ToString());
 			Assert.Null(me.Pvp);
 			Assert.Equal(3, me.VsMedal);
@@ -64,7 +64,7 @@ namespace Battle
 			Assert.Equal("City_RS", Application.loadedLevelName);
 
 			// The next battle on him is given up by the battle's cancel and the escape window's accept: its end is sent.
-			battle = ToTheBattle(rival);
+			battle = ToTheBattle(me, rival);
 			Tap(Shown<UIButton>(b => b.name == "BattleCancelButton"));
 			StepUntilAPersonIsAwaited();
 			Tap(Shown<GUI_BattleB_EscapePvPWindow>(w => true).transform.FindChild("Accept"));
@@ -95,7 +95,7 @@ namespace Battle
 		}
 
 		// From the PvP screen: its search, the opponent's row (his name and level) and the confirm's start.
-		private SwipeBattle ToTheBattle(GameServer.PlayerData rival)
+		private SwipeBattle ToTheBattle(GameServer.PlayerData me, GameServer.PlayerData rival)
 		{
 			Tap(Shown<PvP>(p => true).DefenseButton);
 			StepUntilAPersonIsAwaited();
@@ -111,7 +111,7 @@ namespace Battle
 			Tap(confirm.BtSortie);
 			StepUntilAPersonIsAwaited();
 			Assert.Equal("BattleBase", Application.loadedLevelName);
-			Assert.Equal(rival.PublicUserId, m_Server.World.PlayersById.Values.Single(p => p.Pvp != null).Pvp.DefenderId);
+			Assert.Equal(rival.PublicUserId, me.Pvp.DefenderId);
 			return GameObject.Find("SwipeBattle").GetComponent<SwipeBattle>();
 		}
 
