@@ -9,17 +9,17 @@ namespace Battle
 	/// <summary>
 	/// PvP from the town by taps: the home's versus button, the PvP screen's search, an opponent's row and the confirm's
 	/// start take a player with a party to the battle on another player's defense; the battle is lost when its clock runs
-	/// out and given up by the escape, each end sent; the history lists both battles on the opponent. The PvP screen's
-	/// ranking lists the players who fought.
+	/// out and given up by the escape, each end sent; a search is cancelled from the opponents' list; the history lists
+	/// both battles on the opponent, the ranking the players who fought.
 	/// </summary>
 	public sealed class PvpJobTests : Town.TownTest
 	{
 		[Fact]
-		public void AnOpponentIsFoundFoughtAndEscapedAndTheHistoryListsBothBattles()
+		public void AnOpponentIsFoundFoughtEscapedAndCancelledTheHistoryListsBothBattlesAndTheRankingThePlayers()
 		{
 			GameServer.PlayerData me = NewPlayer();
 			me.Parties[me.MainPartyNo] = new long[] { AddTroops(me, Player.MasterData.FirstTroop).UTroopsIdx, AddTroops(me, Player.MasterData.FirstTroop + 1).UTroopsIdx, 0, 0, 0 };
-			// Another player with a party (his defense) who has won battles before: ranked first.
+			// Another player with a party (his defense) who won battles before.
 			var rival = new GameServer.PlayerData { PublicUserId = m_Server.World.NextPublicUserId++, UserName = "Borin", Rank = 4, PvpWin = 2, PvpPoint = 60 };
 			m_Server.World.PlayersById[rival.PublicUserId] = rival;
 			rival.Parties[rival.MainPartyNo] = new long[] { AddTroops(rival, Player.MasterData.FirstTroop + 2, lvl: 3).UTroopsIdx, AddTroops(rival, Player.MasterData.FirstTroop + 3).UTroopsIdx, 0, 0, 0 };
@@ -27,12 +27,25 @@ namespace Battle
 			Tap(home.homeMainUI.baMainButtons.initedButtons[HomeButtonType.versus]);
 			StepUntilAPersonIsAwaited();
 
-			// The search lists him, the confirm shows his name and level; the clock runs out with no troop sent: the loss
-			// is sent (the VS medal spent) and the result's taps go back to the town's PvP screen.
-			SwipeBattle battle = ToTheBattle(rival);
-			Assert.True(StandIn.RunUntil(() => battle.GetGameStat() != SwipeBattle.GameStat.Battle, 14000), battle.GetGameStat().ToString());
+			// A search left from the opponents' list by its back and the warning's "stop" is cancelled (cancelPvpBattle),
+			// its VS medal spent.
+			Tap(Shown<PvP>(p => true).DefenseButton);
+			StepUntilAPersonIsAwaited();
+			Assert.NotNull(me.Pvp);
+			Tap(SingletonBase<GUI_TownB_MainContentController>.Instance.navigatContents.backButton);
+			StepUntilAPersonIsAwaited();
+			Tap(SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertConfirmBasic.execButton);
+			StepUntilAPersonIsAwaited();
 			Assert.Null(me.Pvp);
 			Assert.Equal(4, me.VsMedal);
+			Assert.Null(Shown<SelectPvpPlayer>(l => true));
+
+			// The search lists him, the confirm shows his name and level; the clock runs out with no troop sent: the loss
+			// is sent (the VS medal spent) and the result's taps go back to the town's PvP screen.
+			SwipeBattle battle = ToTheBattle(me, rival);
+			Assert.True(StandIn.RunUntil(() => battle.GetGameStat() != SwipeBattle.GameStat.Battle, 14000), battle.GetGameStat().ToString());
+			Assert.Null(me.Pvp);
+			Assert.Equal(3, me.VsMedal);
 			Assert.Equal(1, me.PvpLose);
 			for (int i = 0; i < 5 && Application.loadedLevelName == "BattleBase"; i++)
 			{
@@ -51,7 +64,7 @@ namespace Battle
 			Assert.Equal("City_RS", Application.loadedLevelName);
 
 			// The next battle on him is given up by the battle's cancel and the escape window's accept: its end is sent.
-			battle = ToTheBattle(rival);
+			battle = ToTheBattle(me, rival);
 			Tap(Shown<UIButton>(b => b.name == "BattleCancelButton"));
 			StepUntilAPersonIsAwaited();
 			Tap(Shown<GUI_BattleB_EscapePvPWindow>(w => true).transform.FindChild("Accept"));
@@ -62,8 +75,7 @@ namespace Battle
 			Assert.Equal(2, m_Server.World.PvpBattles.Count(b => b.AttackerId == me.PublicUserId && b.DefenderId == rival.PublicUserId));
 
 			// The history's attack tab lists both battles by his name.
-			PvP pvp = Shown<PvP>(p => true);
-			Tap(pvp.getButton(HomeButtonType.pvpHistory));
+			Tap(Shown<PvP>(p => true).getButton(HomeButtonType.pvpHistory));
 			StepUntilAPersonIsAwaited();
 			GUI_TownB_Versus_History history = Shown<GUI_TownB_Versus_History>(h => true);
 			object attack = Field<object>(Field<object>(history, "mTab"), "_attack");
@@ -71,20 +83,10 @@ namespace Battle
 			StepUntilAPersonIsAwaited();
 			string[] fought = Object.FindObjectsOfType<GUI_TownB_PvpHistorySimpleView>().Where(v => v.gameObject.activeInHierarchy).Select(v => Field<UILabel>(v, "_rankLabel").text).ToArray();
 			Assert.Equal(new[] { "Borin", "Borin" }, fought);
-		}
 
-		[Fact(Skip = "blank prefabs (requested of h16, /work/wt/requests/h19.md): the ranking's type button, filter slots and scroll bars")]
-		public void TheRankingListsThePlayersWhoFought()
-		{
-			GameServer.PlayerData me = NewPlayer();
-			me.PvpLose = 1;
-			var rival = new GameServer.PlayerData { PublicUserId = m_Server.World.NextPublicUserId++, UserName = "Borin", Rank = 4, PvpWin = 2, PvpPoint = 60 };
-			m_Server.World.PlayersById[rival.PublicUserId] = rival;
-			Home home = EnterTown();
-			Tap(home.homeMainUI.baMainButtons.initedButtons[HomeButtonType.versus]);
+			// The ranking lists him first (his wins before) and the player after him.
+			Tap(SingletonBase<GUI_TownB_MainContentController>.Instance.navigatContents.topMenuButton);
 			StepUntilAPersonIsAwaited();
-
-			// The PvP screen's ranking button: he is first, the player after him.
 			Tap(Shown<PvP>(p => true).getButton(HomeButtonType.pvpRanking));
 			StepUntilAPersonIsAwaited();
 			string[] ranked = Object.FindObjectsOfType<GUI_TownB_PvpRankingData>().Where(r => r.gameObject.activeInHierarchy)
@@ -93,7 +95,7 @@ namespace Battle
 		}
 
 		// From the PvP screen: its search, the opponent's row (his name and level) and the confirm's start.
-		private SwipeBattle ToTheBattle(GameServer.PlayerData rival)
+		private SwipeBattle ToTheBattle(GameServer.PlayerData me, GameServer.PlayerData rival)
 		{
 			Tap(Shown<PvP>(p => true).DefenseButton);
 			StepUntilAPersonIsAwaited();
@@ -109,7 +111,7 @@ namespace Battle
 			Tap(confirm.BtSortie);
 			StepUntilAPersonIsAwaited();
 			Assert.Equal("BattleBase", Application.loadedLevelName);
-			Assert.Equal(rival.PublicUserId, m_Server.World.PlayersById.Values.Single(p => p.Pvp != null).Pvp.DefenderId);
+			Assert.Equal(rival.PublicUserId, me.Pvp.DefenderId);
 			return GameObject.Find("SwipeBattle").GetComponent<SwipeBattle>();
 		}
 
