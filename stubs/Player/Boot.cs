@@ -652,11 +652,15 @@ namespace Player
 						// a field of a class that the object already holds points at it (an alert's window, its owner)
 						field.SetValue(target, Above(parent, ft));
 					}
-					else if (typeof(Component).IsAssignableFrom(ft) && target is Component && Within(t, field) != null && Within(t, field)[2] == "")
+					else if (typeof(Component).IsAssignableFrom(ft) && target is Component && Within(t, field, parent) != null && (Within(t, field, parent)[2] == "" || Within(t, field, parent)[2] == ".."))
 					{
-						// a part on the class's own object
-						GameObject own = ((Component)target).gameObject;
-						field.SetValue(target, own.GetComponent(ft) ?? own.AddComponent(ft));
+						// a part on the class's own object, or on the one above it
+						Transform own = ((Component)target).transform;
+						if (Within(t, field, parent)[2] == "..")
+						{
+							own = own.parent;
+						}
+						field.SetValue(target, own.GetComponent(ft) ?? own.gameObject.AddComponent(ft));
 					}
 					else if (typeof(Component).IsAssignableFrom(ft) && Template(t, field, ft, parent) != null)
 					{
@@ -668,7 +672,7 @@ namespace Player
 						// filled in before it wakes, as a scene file's objects are
 						GameObject child = new GameObject(name);
 						child.SetActive(false);
-						string[] within = Within(t, field);
+						string[] within = Within(t, field, parent);
 						object holder = within != null && within[2] != "+" ? t.GetField(within[2], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(target) : null;
 						child.transform.parent = holder is GameObject ? ((GameObject)holder).transform : holder is Component ? ((Component)holder).transform : under;
 						Component component = child.AddComponent(ft);

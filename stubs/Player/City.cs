@@ -73,6 +73,9 @@ namespace Player
 			// the defense editor: a minimap and a level label for each of the three walls (ShareDefenseDB)
 			new[] { "GUI_TownB_EditDefense", "_minimapViews", "3", "_wallIndex" },
 			new[] { "GUI_TownB_WallCostInfo", "lvLabel", "3" },
+			new[] { "GUI_TownB_WallCostInfo", "underLine", "3" },
+			// a wall's minimap: a unit for each troop of the wall (CastleWallInformation.MAX_TROOPS_NUM)
+			new[] { "GUI_TownB_WallMiniMapView", "_unit", "5" },
 			// the explore party select: a toggle for each party (ShareExploreDB.INIT_MAX_PARTY); the start's four particles
 			new[] { "Gui.ExplorePartySelect", "partyIconToggles", "3" },
 			new[] { "Gui.ExploreStartAnimation", "particles", "4" },
@@ -123,7 +126,8 @@ namespace Player
 						group.transform.parent = parent;
 						child.transform.parent = group.transform;
 					}
-					object part = typeof(Component).IsAssignableFrom(type) ? child.AddComponent(type) : Activator.CreateInstance(type, true);
+					// a plain class is made as Unity's serializer makes it, with no constructor run
+					object part = typeof(Component).IsAssignableFrom(type) ? child.AddComponent(type) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
 					for (int k = 3; k < entry.Length; k++)
 					{
 						string[] clip = entry[k].Split(':');
@@ -162,6 +166,8 @@ namespace Player
 			new[] { "GUI_TownB_ItemList+ConfirmSell", "_to", "ItemInfoViewS", "GUI_TownB_ItemInfoViewS" },
 			// the date picker's rows: a label and the check mark it shows on the selected one
 			new[] { "GUI_TownB_SelectDate/kgRingScrollView", "template", "", "UILabel", "Check", "UISprite" },
+			// the defense editor's slot numbers: a sprite and the label the code writes
+			new[] { "GUI_TownB_EditDefenseProperties+Setup", "indexSpritePrefab", "", "UISprite", "Label", "UILabel" },
 			// the PvP ranking's type buttons: a button and its sprite, and the label the code writes
 			new[] { "GUI_TownB_PvpSelectionType", "_btRankingSelect", "", "UIButton", "", "UISprite", "Label", "UILabel" },
 			// the raid views' counters, taken as an IRaidCounter from the copy: the B view's (RaidB_Info casts it), the A view's
@@ -170,23 +176,27 @@ namespace Player
 		};
 
 		/// <summary>The parts that stand in another part of their screen, as the code looks them up there: the class, the
-		/// field, then the field it stands under ("": the class's own object), or "+" and the name and class of a child the
-		/// code finds in it.</summary>
+		/// field (after a class and '/', one standing under that class), then the field it stands under ("": the class's
+		/// own object, "..": the object above it), or "+" and the name and class of a child the code finds in it.</summary>
 		private static readonly string[][] PartsWithin =
 		{
 			// GUI_TownB_GetItem.updateView measures the icon object's widget, its icon sprite
 			new[] { "GUI_TownB_GetItem", "_IconSpr", "_IconObj" },
 			// GUI_TownB_MsgBody.refresh writes the action button's label
 			new[] { "GUI_TownB_MsgBody", "actionBtn", "+", "Label", "UILabel" },
+			// the date pickers take their ring's touches on their own object (kgRingScrollView.observeEvt: its parent's collider)
+			new[] { "GUI_TownB_SelectDate/kgRingScrollView", "bxcCamouflage", ".." },
 			// GUI_TownB_GachaResult hides the CreateAnimation's own panel (GetComponent) at its close, and the next shows _panel
 			new[] { "GUI_TownB_CreateAnimation", "_panel", "" },
 		};
 
-		private static string[] Within(Type holder, FieldInfo field)
+		private static string[] Within(Type holder, FieldInfo field, Transform parent)
 		{
 			foreach (string[] entry in PartsWithin)
 			{
-				if (entry[0] == holder.FullName && entry[1] == field.Name)
+				string[] within = entry[0].Split('/');
+				if (within[within.Length - 1] == holder.FullName && entry[1] == field.Name
+					&& (within.Length == 1 || Above(parent, holder.Assembly.GetType(within[0])) != null))
 				{
 					return entry;
 				}

@@ -120,6 +120,16 @@ namespace Player
 			Holding("Models/2D/0102_King_Mu", unit => unit.MaxVitality = 1000f);
 			Holding("GamePrefab/BG_PvP_Gate_0001_01_Obj", unit => unit.PlayerNumber = 1);
 			Holding("GamePrefab/BG_PvP_Gate_0002_01_Obj", unit => unit.PlayerNumber = 1);
+			// the raid boss's model holds its animation driver under it (SwipeCharBase's AnimScript)
+			Func<UnityEngine.Object> boss = StandIn.ResourceBuilders["0500_Dragon_Mu"];
+			StandIn.ResourceBuilders["0500_Dragon_Mu"] = () =>
+			{
+				GameObject prefab = (GameObject)boss();
+				GameObject model = new GameObject("Model");
+				model.transform.parent = prefab.transform;
+				Boot.Wire(model.AddComponent<SwipeCharAnim>(), model.transform);
+				return prefab;
+			};
 		}
 
 		private static void GivePoolItems(GUI_BattleB_Properties battle)

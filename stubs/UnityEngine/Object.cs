@@ -244,6 +244,13 @@ namespace UnityEngine
 					return copy;
 				}
 				if (def == typeof(Dictionary<,>) || def == typeof(HashSet<>) || def == typeof(Queue<>)) return Activator.CreateInstance(vt, v);
+				if (def == typeof(Stack<>))
+				{
+					// a stack built from its items bottom first keeps their order
+					Array items = (Array)vt.GetMethod("ToArray").Invoke(v, null);
+					Array.Reverse(items);
+					return Activator.CreateInstance(vt, items);
+				}
 				return v;
 			}
 			if (depth < 7 && IsGameSerializable(vt))
