@@ -323,7 +323,7 @@ public class DataDownload : MonoBehaviour
 					yield return( StartCoroutine( TelretiaOnlineProc.Title_MakeUserInit( null ) ) );
 					// Stops here if user creation failed, so checkpoint 802 is sent only after
 					// success.
-					if( !TelretiaOnlineProc.isMakeUserSuccess )
+					if( !TelretiaOnlineProc.isUserExist )
 					{
 						yield break;
 					}

@@ -116,7 +116,6 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 	public static bool bMakeUserInit = false;
 	public static bool isUserExist = false;
 	public static bool isUserTransfer = false;
-	public static bool isMakeUserSuccess = false;
 	public static int firstCheckGeneric = 0;
 	/// <summary>Set when the user has been made; the download scene reads it as isUserExist.</summary>
 	static bool isSelectedArea = false;

@@ -4,7 +4,7 @@
 // ShareDummyData, which calls Init again); TownParameterData the first levels of the castle rank (with the party
 // cost it allows), barracks, plant and defense; CommonData's first user a party of three of those troops;
 // GameData/BossDataPrefab and GameData/CrystalDataAsset one guardian (1) with its crystal and level-1 parameters;
-// GameData/StoryTextDataAsset story 1 of each kind and stage story 2, one line each; GameData/TutorialData the tutorial's party, reward troops and guardian;
+// GameData/StoryTextDataAsset story 1 of each kind and stage and download story 2, one line each; GameData/TutorialData the tutorial's party, reward troops and guardian;
 // the quest tables (QuestParameterData) the normal quests 1 and 2 (the server stand-in's too) with three stages each, and quest 3's first;
 // StageData/Stage_nnnn each stage's file: one wave with one soldier; Information/AvailableLetters the letters a name may hold.
 using System;
@@ -135,14 +135,14 @@ namespace Player
 				};
 				return crystal;
 			};
-			// the stories played by number (scenario, stage and download text 1): one line each, by character 1
+			// the stories played by number (scenario, stage and download texts 1 and 2): one line each, by character 1
 			StandIn.ResourceBuilders[StoryTextData.AssetPath] = () =>
 			{
 				StoryTextData story = ScriptableObject.CreateInstance<StoryTextData>();
 				Boot.Wire(story, null);
 				story.scenarioTexts = new[] { Story(1, "The story begins.") };
 				story.stageTexts = new[] { Story(1, "The first battle."), Story(2, "The stage is cleared.") };
-				story.downloadTexts = new[] { Story(1, "The download begins.") };
+				story.downloadTexts = new[] { Story(1, "The download begins."), Story(2, "The town awaits.") };
 				story.charecters = new[] { new StoryTextData.CharecterBasicInfo { CharecterNo = 1, CharecterName = "Guide", ImageNo = 1 } };
 				return story;
 			};

@@ -10,7 +10,8 @@ using Xunit;
 /// new game) carry a new device through the login chain, the download of the server's resource files and on to the
 /// prologue's story, whose lines that person taps through to the first battle, played as the tutorial battle, won by a
 /// swipe, on to the town's tutorial, where the player is named; a second start resumes that tutorial by one tap on the
-/// title; and a returning player's one tap on the title, which logs him in to the town.
+/// title; the second download after the tutorial's battles, which takes the home town and living area and makes the
+/// user; and a returning player's one tap on the title, which logs him in to the town.
 /// </summary>
 public sealed class StartTests : BootTest
 {
@@ -266,17 +267,7 @@ public sealed class StartTests : BootTest
 		// goes on from where it was, his name held (the name window is not shown again).
 		StandIn.Reset();
 		TelretiaStayProc.needSceneInit = false;
-		Player.Boot again = new Player.Boot(m_Out);
-		again.Load();
-		Gui.Title title = null;
-		for (int i = 0; i < 4 && (title == null || !title.title.gameObject.activeInHierarchy); i++)
-		{
-			Assert.StartsWith("the game waits for a person", again.Step(Player.Boot.DefaultFrames));
-			title = SingletonMonoBehaviour<Gui.Title>.instance;
-		}
-		Tap(title.title);
-		Assert.StartsWith("the game waits for a person", again.Step(Player.Boot.DefaultFrames));
-		Assert.True(again.FirstError == null, m_Out.ToString());
+		TapTheTitle(new Player.Boot(m_Out));
 		Assert.Equal("City_RS", Application.loadedLevelName);
 		Assert.True(TelretiaStayProc.Singleton.IsPlayingTutorial);
 		Assert.Equal("Aldric", GameDataHolder.Instance.userName);
@@ -284,6 +275,78 @@ public sealed class StartTests : BootTest
 		Assert.True(Object.FindObjectOfType<TownTutorial>().IsShowTextWindow);
 		Assert.False(Field<GUI_Tutorial_UserNameInputWindow>(tutorial, "m_userNameInputWindow").gameObject.activeInHierarchy);
 		Assert.Equal("Aldric", me.UserName);
+	}
+
+	[Fact]
+	public void TheSecondDownloadTakesTheHomeTownAndLivingAreaByTapsAndMakesTheUserWhomTheNextStartLogsInToTheTown()
+	{
+		// The device is at the tutorial's step 8 (its battles fought); the server holds the named player, his
+		// tutorial gacha turned, his user not made yet.
+		string uuid = System.Guid.NewGuid().ToString();
+		m_Server.World.Uuids.Add(uuid);
+		GameServer.PlayerData me = new GameServer.PlayerData { PublicUserId = m_Server.World.NextPublicUserId++, Uuid = uuid, UserName = "Aldric", GachaTroopsNo = Player.MasterData.FirstTroop };
+		m_Server.World.PlayersByUuid[uuid] = me;
+		m_Server.World.PlayersById[me.PublicUserId] = me;
+		Save.setUUID(uuid);
+		PlayerPrefs.SetInt("Terms", 1);
+		PlayerPrefs.SetInt("TutorialStep", 8);
+		TapTheTitle(m_Boot);
+
+		// One tap on the title: the second download's story (a tap on its line) and its confirm (OK) fetch the
+		// resource files.
+		Tap(SingletonMonoBehaviour<GUI_Novel_Properties>.Instance, "blackImageTrigger");
+		StepUntilAPersonIsAwaited();
+		Assert.Equal(801, me.TutorialStepNo);
+		GUI_Tutorial_Properties tutorial = SingletonMonoBehaviour<GUI_Tutorial_Properties>.Instance;
+		Tap(Field<Component>(tutorial, "m_confirmDownloadWindow").transform.Find("Accept"));
+		StepUntilAPersonIsAwaited();
+		Assert.True(System.IO.File.Exists(Common.DocumentsPath + "/data/notice.txt"));
+
+		// The home town, then the living area: the picker opened, an area tapped, OK; each is sent to the server.
+		foreach (string window in new[] { "m_birthplaceWindow", "m_currentplaceWindow" })
+		{
+			GUI_TownB_AreaSelection selection = Field<GUI_TownB_AreaSelection>(Field<Component>(tutorial, window), "m_selection");
+			Tap(Field<UIButton>(selection, "m_ToggleButton"));
+			StepUntilAPersonIsAwaited();
+			Tap(selection.GetComponentsInChildren<GUI_TownB_AreaItem>()[1]);
+			StepUntilAPersonIsAwaited();
+			Tap(Field<Component>(tutorial, window).transform.Find("Accept"));
+			StepUntilAPersonIsAwaited();
+		}
+		Assert.Equal(5, me.HomeTownAreaNo);
+		Assert.Equal(5, me.LivingAreaNo);
+
+		// The story's last line tapped: the user is made (makeUserInit), the server holds the step, and the player is
+		// in the town, the new-game tutorial over.
+		Tap(SingletonMonoBehaviour<GUI_Novel_Properties>.Instance, "blackImageTrigger");
+		StepUntilAPersonIsAwaited();
+		Assert.Equal(1, me.IsMakeUserInit);
+		Assert.Equal(802, me.TutorialStepNo);
+		Assert.Equal("City_RS", Application.loadedLevelName);
+		Assert.False(TelretiaStayProc.Singleton.IsPlayingTutorial);
+
+		// The next start on the device: one tap on the title logs him in to the town.
+		StandIn.Reset();
+		TelretiaStayProc.needSceneInit = false;
+		TapTheTitle(new Player.Boot(m_Out));
+		Assert.Equal("City_RS", Application.loadedLevelName);
+		Assert.False(TelretiaStayProc.Singleton.IsPlayingTutorial);
+		Assert.Equal("Aldric", GameDataHolder.Instance.userName);
+	}
+
+	/// <summary>The boot, the caution passed, one tap on the title.</summary>
+	private void TapTheTitle(Player.Boot boot)
+	{
+		boot.Load();
+		Gui.Title title = null;
+		for (int i = 0; i < 4 && (title == null || !title.title.gameObject.activeInHierarchy); i++)
+		{
+			Assert.StartsWith("the game waits for a person", boot.Step(Player.Boot.DefaultFrames));
+			title = SingletonMonoBehaviour<Gui.Title>.instance;
+		}
+		Tap(title.title, null);
+		Assert.StartsWith("the game waits for a person", boot.Step(Player.Boot.DefaultFrames));
+		Assert.True(boot.FirstError == null, m_Out.ToString());
 	}
 
 	private static T Field<T>(Component owner, string name)
@@ -303,19 +366,10 @@ public sealed class StartTests : BootTest
 		Save.setUUID(uuid);
 		PlayerPrefs.SetInt("Terms", 1);
 
-		m_Boot.Load();
-		StepUntilAPersonIsAwaited();
-		Gui.Title title = SingletonMonoBehaviour<Gui.Title>.instance;
-		// The caution notice passes on its own to the title screen.
-		for (int i = 0; i < 3 && !title.title.gameObject.activeInHierarchy; i++)
-		{
-			StepUntilAPersonIsAwaited();
-		}
 		// One tap on the title logs the player in; the new device lacks the resource files, so the download scene
 		// fetches them and, the server's user being made, hands on to the town (not the new game's prologue),
 		// where the new-game tutorial counts as over.
-		Tap(title.title, null);
-		StepUntilAPersonIsAwaited();
+		TapTheTitle(m_Boot);
 		Assert.Equal("City_RS", Application.loadedLevelName);
 		Assert.True(System.IO.File.Exists(Common.DocumentsPath + "/data/notice.txt"));
 		Assert.False(TelretiaStayProc.Singleton.IsPlayingTutorial);
