@@ -246,6 +246,18 @@ public sealed class StartTests : BootTest
 		Assert.True(window.gameObject.activeInHierarchy);
 		Assert.Equal(string.Empty, me.UserName);
 
+		// A name with a letter a name may not hold is refused by the client with its alert (nothing is sent); the
+		// alert's OK shows the name window again.
+		Field<UIInput>(window, "m_input").value = "Aldric!";
+		Tap(window.transform.Find("Accept"));
+		StepUntilAPersonIsAwaited();
+		GUI_AlertMaintenance alert = Gui.SingletonBase<GUI_AlertMaintenance>.Instance;
+		Assert.True(alert.gameObject.activeInHierarchy);
+		Assert.Equal(string.Empty, me.UserName);
+		Tap(Field<UIButton>(alert, "_okButton"));
+		StepUntilAPersonIsAwaited();
+		Assert.True(window.gameObject.activeInHierarchy);
+
 		// The name typed and OK: the server holds it (setUserProfile), and the tutorial's lines go on, tap by tap, to
 		// its first task, a tap on the home's gacha button: the server holds that step of the tutorial.
 		Field<UIInput>(window, "m_input").value = "Aldric";
