@@ -320,7 +320,7 @@ public class DataDownload : MonoBehaviour
 				
 
 				if( TelretiaOnlineProc.IsEnabled() ){
-					yield return( StartCoroutine( TelretiaOnlineProc.Title_MakeUserInit( null ) ) );
+					yield return( StartCoroutine( TelretiaOnlineProc._m_create( null ) ) );
 					// Stops here if user creation failed, so checkpoint 802 is sent only after
 					// success.
 					if( !TelretiaOnlineProc.isUserExist )

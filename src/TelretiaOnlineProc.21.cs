@@ -53,7 +53,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
         }
     }
 
-	protected static IEnumerator _m_create(System.Action<Share.SERVER_CODE> onCompleted = null)
+	public static IEnumerator _m_create(System.Action<Share.SERVER_CODE> onCompleted = null)
 	{
 		var result_m = Share.SERVER_CODE.OK;
 
