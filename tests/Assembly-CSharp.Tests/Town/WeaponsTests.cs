@@ -12,8 +12,8 @@ namespace Town
 	/// The weapons by taps: the troops menu's weapon button, its recipe list's row and the production screen's button
 	/// make two weapons of the recipe's materials and gold; its development button, a troop's row, the weapon's row and the
 	/// equip button equip one, the unequip button and its confirm take it off; the sale's item list, the weapon's row and
-	/// the two confirms sell one. The server's world and the client's item list agree after each. The sale's guardian list
-	/// sells a guardian.
+	/// the two confirms sell one; the sale's guardian list sells a guardian. The server's world and the client's items and
+	/// guardians agree after each.
 	/// </summary>
 	public sealed class WeaponsTests : TownTest
 	{
@@ -62,13 +62,15 @@ namespace Town
 			Assert.Equal(me.Gold, SharePlayerDB.Instance.GetPlayerData().Gold);
 		}
 
-		[Fact(Skip = "the item list's rows and the weapon screens' arrays come empty or hidden from their blank prefabs (requests/h18.md)")]
+		[Fact]
 		public void TwoWeaponsAreMadeOneEquippedTakenOffAndSoldByTaps()
 		{
 			GameServer.PlayerData me = NewPlayer(gold: 1000);
 			GameServer.TroopsData troop = AddTroops(me, Player.MasterData.FirstTroop);
 			me.Parties[1] = new long[] { troop.UTroopsIdx, -1, -1, -1, -1 };
 			me.WeaponMaterials[1] = 4;
+			m_Server.World.AddGuardian(me, Player.MasterData.Guardian, 1);
+			GameServer.GuardianData kept = m_Server.World.AddGuardian(me, Player.MasterData.Guardian, 1);
 			Home home = EnterTown();
 
 			// Weapon 101's recipe: two of material 1 and 300 gold a weapon.
@@ -112,18 +114,8 @@ namespace Town
 			Assert.Equal(1, me.Weapons[101]);
 			Assert.Equal(600, me.Gold);
 			ClientAgrees(me, troop);
-		}
 
-		[Fact]
-		public void AGuardianIsSoldFromTheSalesGuardianList()
-		{
-			GameServer.PlayerData me = NewPlayer(gold: 1000);
-			GameServer.TroopsData troop = AddTroops(me, Player.MasterData.FirstTroop);
-			me.Parties[1] = new long[] { troop.UTroopsIdx, -1, -1, -1, -1 };
-			m_Server.World.AddGuardian(me, Player.MasterData.Guardian, 1);
-			GameServer.GuardianData kept = m_Server.World.AddGuardian(me, Player.MasterData.Guardian, 1);
-			Home home = EnterTown();
-
+			// The sale's guardian list: a guardian's row, the sale's button and the confirm's sell (500 gold).
 			OpenTroopsMenu(home, HomeButtonType.sell);
 			TapAndWait(Field<UIButton>(Contents.getContents<GUI_TownB_CashOut>(), "m_GuardianCashOutButton"));
 			GUI_TownB_GuardianList guardians = Contents.getContents<GUI_TownB_GuardianList>();
@@ -131,9 +123,9 @@ namespace Town
 			TapAndWait(Contents.mainContentSide.sellInfo.sellButton);
 			TapAndWait(Field<UIButton>(Field<object>(guardians, "confirmSell"), "sellButton"));
 			Assert.Equal(new[] { kept }, me.Guardians);
-			Assert.Equal(1000 + m_Server.World.GuardianSellGold, me.Gold);
 			Assert.Single(ShareDefenseDB.Instance.GetGuardianDataSet());
-			Assert.Equal(me.Gold, SharePlayerDB.Instance.GetPlayerData().Gold);
+			Assert.Equal(1100, me.Gold);
+			ClientAgrees(me, troop);
 		}
 	}
 }
