@@ -9,8 +9,8 @@ namespace GameServer
 {
 	public sealed partial class Server
 	{
-		/// <summary>Stores the three walls: a guardian or troops the player holds, each in one wall only, the troops of a
-		/// wall within its cost (rarity plus one a troop, DefenseCostPerLvl a defense level), none out exploring.</summary>
+		/// <summary>Stores the three walls: a guardian or troops the player holds, each in one wall only, none out exploring,
+		/// the troops of all walls within the cost the castle's rank holds (as the client's DefenseInformation.GetCost).</summary>
 		[Api("setDefenseParty")]
 		private Dictionary<string, object> SetDefenseParty(Call c)
 		{
@@ -40,6 +40,7 @@ namespace GameServer
 			List<DefenseWall> walls = new List<DefenseWall>();
 			HashSet<long> troops = new HashSet<long>();
 			HashSet<long> guardians = new HashSet<long>();
+			int cost = 0;
 			foreach (Dictionary<string, object> wave in waves)
 			{
 				DefenseWall wall = new DefenseWall { Type = (int)Idx(wave, typeKey) };
@@ -55,19 +56,18 @@ namespace GameServer
 				}
 				else if (wall.Type == 2)
 				{
-					int cost = 0;
 					foreach (long idx in wall.Idx.Where(idx => idx != 0))
 					{
 						TroopsData t = Troop(p, idx);
 						Refuse(t == null, 150303, "troops not held");
 						Refuse(!troops.Add(idx), 150306, "troops twice");
 						Refuse(InParty(p.ExploreParties.Values, idx), 150309, "troops in an exploration party");
-						cost += t.Rarity + 1;
+						cost += World.TroopsCost(t.TroopsNo);
 					}
-					Refuse(cost > World.DefenseCostPerLvl * p.DefenseLvl, 150301, "cost over");
 				}
 				walls.Add(wall);
 			}
+			Refuse(cost > World.DefenseCostBase + World.DefenseCostPerRank * p.Rank, 150301, "cost over");
 			p.DefenseWalls.Clear();
 			p.DefenseWalls.AddRange(walls);
 		}

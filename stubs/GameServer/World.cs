@@ -385,11 +385,18 @@ namespace GameServer
 
 		/// <summary>Master data of the troops: the highest level; a synth material gives SynthExp exp times its rarity
 		/// plus one and costs SynthGoldPerLvl gold a level of the target (as ShareCombine's COMBINE_GOLD_PER_LEVEL);
-		/// a troop's cost in a defense wall is its rarity plus one, a wall holds DefenseCostPerLvl a defense level.</summary>
+		/// the defense walls hold together a troop kind's cost (the client's master data: 3 plus its number mod 4) for each of
+		/// their troops, up to DefenseCostBase plus DefenseCostPerRank a castle rank (the rank's costUnitHoldDef).</summary>
 		public int TroopsMaxLvl = 20;
 		public int SynthExp = 100;
 		public int SynthGoldPerLvl = 100;
-		public int DefenseCostPerLvl = 5;
+		public int DefenseCostBase = 20;
+		public int DefenseCostPerRank = 5;
+
+		public int TroopsCost(int troopsNo)
+		{
+			return 3 + troopsNo % 4;
+		}
 		public readonly List<EvolutionMaster> Evolutions = new List<EvolutionMaster>
 		{
 			new EvolutionMaster { TroopsNo = 2009, EvolvedNo = 2010, Gold = 1000, MaterialNo = 201, MaterialCnt = 2 }

@@ -69,8 +69,10 @@ public sealed class TroopsJobTests : MasterDataTest
 		Assert.Equal(new long[] { a.UTroopsIdx, b.UTroopsIdx, 0, 0, 0 }, m_Me.DefenseWalls[0].Idx);
 		Assert.All(m_Me.DefenseWalls.Skip(1), w => Assert.Equal(0, w.Type));
 
-		// A wall of two troops where one fits: refused, the client's own result, the walls kept.
-		m_Server.World.DefenseCostPerLvl = 1;
+		// The walls held at the two troops' cost (4 and 5): a third troop on the next wall is refused, the client's own
+		// result, the walls kept.
+		m_Server.World.DefenseCostBase = 9;
+		m_Server.World.DefenseCostPerRank = 0;
 		GameServer.TroopsData c = Give(2003);
 		Run(TelretiaOnlineProc.UpdateTroops());
 		ShareDefenseDB.Instance.GetDefenseInfo().GetCastelWallInfo(1).SetTroopsUid(0, Held(c).UID);
