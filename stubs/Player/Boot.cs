@@ -230,7 +230,7 @@ namespace Player
 		/// under, TelretiaStayProc with TelretiaDataHolder (its GetComponent), and DummyScene, which loads scene 1.</summary>
 		private void BuildDefault()
 		{
-			Say("building scene Default: Main Camera (Camera, Fade), StayProc (TelretiaStayProc, TelretiaDataHolder), Root (Gui.Root, GUI_TroopsIconAtlasMgr, GUI_Wait, SharedTexture, TroopsImageLoader, GUI_ErrorDialog, GUI_ErrorDialogT, GUI_TownB_Proxy; Camera with UICamera), DummyScene");
+			Say("building scene Default: Main Camera (Camera, Fade), StayProc (TelretiaStayProc, TelretiaDataHolder), Root (Gui.Root, GUI_TroopsIconAtlasMgr, GUI_Wait, SharedTexture, TroopsImageLoader, GUI_ErrorDialog, GUI_ErrorDialogT, GUI_TownB_Proxy; Camera with UICamera; the maintenance alert), DummyScene");
 			Add(MainCamera(), "Fade");
 
 			// TelretiaStayProc wakes first: it adds the BackObserver that the root's alert window joins when enabled.
@@ -242,7 +242,12 @@ namespace Player
 			// NGUI's UI camera under the root: it turns touches into the widgets' events (UICamera.mainCamera)
 			GameObject uiCamera = new GameObject("Camera");
 			uiCamera.transform.parent = root.transform;
-			uiCamera.AddComponent<Camera>();
+			// as NGUI sets it up for its root: orthographic, its near plane in front of the widgets' plane
+			Camera lens = uiCamera.AddComponent<Camera>();
+			lens.orthographic = true;
+			lens.orthographicSize = 1f;
+			lens.nearClipPlane = -10f;
+			lens.farClipPlane = 10f;
 			UICamera ngui = uiCamera.AddComponent<UICamera>();
 			Component gui = Add(root, "Gui.Root");
 			if (gui != null)
@@ -272,6 +277,11 @@ namespace Player
 				((Gui.Root)gui).uiRoot.gameObject.AddComponent<UIPanel>();
 			}
 			root.SetActive(true);
+			if (gui != null)
+			{
+				// the maintenance alert stands under the common root, hidden until shown (the server's errors show it)
+				((Gui.Root)gui).setupPrefab<GUI_AlertMaintenance>();
+			}
 			Make("DummyScene", "DummyScene");
 		}
 
@@ -469,6 +479,22 @@ namespace Player
 			return false;
 		}
 
+		/// <summary>The path of the class's own prefab (its PrefabPath, GUI_TownB_Contents or GUI_TownB_SideContens
+		/// attribute's), or null.</summary>
+		private static string OwnPrefabPath(Type type)
+		{
+			foreach (object a in type.GetCustomAttributes(true))
+			{
+				string name = a.GetType().Name;
+				string path = name == "PrefabPathAttribute" ? "Path" : name == "GUI_TownB_ContentsAttribute" ? "typeName" : name == "GUI_TownB_SideContensAttribute" ? "MenuType" : null;
+				if (path != null)
+				{
+					return (string)a.GetType().GetProperty(path).GetValue(a);
+				}
+			}
+			return null;
+		}
+
 		/// <summary>What the prefab's UIButtons join and no code does: each public OnClickX() of the part's class that
 		/// the game's code never names is called by a click on its child X (the child of that name, or the part of the
 		/// field so named; OnClickScreen by one on the part's collider), a button.</summary>
@@ -566,6 +592,10 @@ namespace Player
 					{
 						continue;
 					}
+					if (Hold(target, t, field, parent, depth))
+					{
+						continue;
+					}
 					Type ft = Concrete(field, t);
 					object current = field.GetValue(target);
 					if (current != null)
@@ -581,6 +611,12 @@ namespace Player
 					// empty, unless it is the screen the part stands under (an alert's window)
 					if (HasOwnPrefab(ft) && !(typeof(Component).IsAssignableFrom(ft) && Above(parent, ft) != null))
 					{
+						// one that the code copies holds that prefab, as a prefab reference does
+						string own = Parts.Copied(field) ? OwnPrefabPath(ft) : null;
+						if (own != null && StandIn.ResourceBuilders.ContainsKey(own))
+						{
+							field.SetValue(target, Resources.Load(own, ft));
+						}
 						continue;
 					}
 					string name = field.Name.TrimStart('_');
@@ -592,7 +628,12 @@ namespace Player
 						group.transform.parent = parent;
 						under = group.transform;
 					}
-					if (ft == typeof(GameObject))
+					if (ft == typeof(GameObject) && Template(t, field, ft, parent) != null)
+					{
+						// a template that the code copies is a prefab of its own, outside the screen
+						field.SetValue(target, Template(t, field, ft, parent));
+					}
+					else if (ft == typeof(GameObject))
 					{
 						GameObject child = new GameObject(name);
 						child.transform.parent = under;
@@ -610,6 +651,12 @@ namespace Player
 					{
 						// a field of a class that the object already holds points at it (an alert's window, its owner)
 						field.SetValue(target, Above(parent, ft));
+					}
+					else if (typeof(Component).IsAssignableFrom(ft) && target is Component && Within(t, field) != null && Within(t, field)[2] == "")
+					{
+						// a part on the class's own object
+						GameObject own = ((Component)target).gameObject;
+						field.SetValue(target, own.GetComponent(ft) ?? own.AddComponent(ft));
 					}
 					else if (typeof(Component).IsAssignableFrom(ft) && Template(t, field, ft, parent) != null)
 					{
@@ -639,6 +686,11 @@ namespace Player
 							sprite.atlas = child.AddComponent<UIAtlas>();
 							sprite.atlas.spriteMaterial = new Material((Shader)null);
 							sprite.atlas.spriteList.Add(new UISpriteData { name = name });
+						}
+						if (component is UIAtlas)
+						{
+							// an atlas holds its material
+							((UIAtlas)component).spriteMaterial = new Material((Shader)null);
 						}
 						if (component is UIWidget && Anchored(t, field))
 						{
