@@ -94,7 +94,8 @@ namespace GameServer
 		}
 
 		/// <summary>Starts a battle on the boss with a party (bossEventId and uBossId as getBossInfo gave them): one VS
-		/// medal a battle.</summary>
+		/// medal a battle. The boss's HP as Share.RaidBattleStartInfo takes it: bossHp its whole HP, ExpectedDamageCount
+		/// the damage all players dealt it (SwipeBossBase starts it at the difference).</summary>
 		[Api("startBossBattle")]
 		private Dictionary<string, object> StartBossBattle(Call c)
 		{
@@ -114,7 +115,7 @@ namespace GameServer
 			return new Dictionary<string, object>
 			{
 				{ "dropItemListCnt", 0 }, { "dropItemListLength", 0 }, { "dropItemList", new List<object>() },
-				{ "bossHp", hp }, { "ExpectedDamageCount", 0 }, { "IsEvent", 0 },
+				{ "bossHp", b.MaxHp }, { "ExpectedDamageCount", World.RaidDamageTotal }, { "IsEvent", 0 },
 				{ "clearValue", 0 }, { "totalValue", World.RaidDamageTotal }, { "userFirstValue", p.RaidDamage }
 			};
 		}

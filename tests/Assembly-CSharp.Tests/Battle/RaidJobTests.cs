@@ -14,7 +14,7 @@ namespace Battle
 	/// </summary>
 	public sealed class RaidJobTests : Town.TownTest
 	{
-		private const string Blocked = "the blank prefabs: the raid counter (an IRaidCounter, RaidInfo.cs:544) and its reels, the raid's cdn bundles, the boss's model and the raid map";
+		private const string Blocked = "the raid boss's blank prefab holds no SwipeCharAnim (SwipeBossBase.cs:1189)";
 
 		private static T Field<T>(object o, string name)
 		{
