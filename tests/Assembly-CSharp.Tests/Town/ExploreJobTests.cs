@@ -33,6 +33,13 @@ namespace Town
 	/// </summary>
 	public sealed class ExploreJobTests : TownJobTest
 	{
+		public override void Dispose()
+		{
+			// what the explorations keep of the player (his parties, the spots)
+			ShareExploreDB.RemoveInstance();
+			base.Dispose();
+		}
+
 		private static ExploreButton ShownSpot()
 		{
 			return UnityEngine.Object.FindObjectsOfType<ExploreButton>().Single(b => b.gameObject.activeInHierarchy);
