@@ -8,46 +8,13 @@ namespace Town
 {
 	/// <summary>
 	/// The gacha by taps in the town: the home's gacha button opens the rare gacha's list; its single-turn button and the
-	/// confirm's yes turn it twice, each turn's troop handed to the draw's animation and added to the client's troops, its jewels
-	/// spent on the server and the client; a third turn, with too few jewels left, is stopped at the confirm.
+	/// confirm's yes turn it, its jewels spent and its troop added on the server and the client; the draw waits for the
+	/// pull (a finger drawn down its touch area), then the result screen opens the turn's troop and its accept button goes
+	/// back to the list. Twice; a third turn, with too few jewels left, is stopped at the confirm.
 	/// </summary>
 	public sealed class GachaJobTests : TownJobTest
 	{
 		[Fact]
-		public void TwoTurnsByTapsShowAndAddTheirTroopsAndATurnWithTooFewJewelsIsStopped()
-		{
-			GameServer.PlayerData me = NewPlayer(jewel: 120);
-			Home home = EnterTown();
-			Tap(home.homeMainUI.baMainButtons.initedButtons[HomeButtonType.gacha]);
-			StepUntilAPersonIsAwaited();
-			GUI_TownB_Gacha gacha = SingletonBase<GUI_TownB_MainContentController>.Instance.getContents<GUI_TownB_Gacha>();
-			Assert.True(gacha.gameObject.activeInHierarchy);
-			GUI_TownB_AlertConfirmGacha confirm = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertConfirmGacha;
-			UIButton yes = Field<UIButton>(confirm, "yesButton");
-
-			for (int turn = 1; turn <= 2; turn++)
-			{
-				Tap(Field<GUI_TownB_GachaButton>(gacha.ListWidgets.First(), "m_leftBt"));
-				StepUntilAPersonIsAwaited();
-				Tap(yes);
-				StepUntilAPersonIsAwaited();
-				Assert.Equal(120 - 50 * turn, me.Jewel);
-				Assert.Equal(me.Jewel, SharePlayerDB.Instance.GetPlayerData().Jewel);
-				Assert.Equal(me.Troops.Select(t => t.TroopsNo).OrderBy(n => n), ShareTroopsDB.Instance.GetDataSet().Select(t => t.TroopsNo).OrderBy(n => n));
-				// the turn's troop handed to the draw's animation and result
-				Assert.Equal(me.Troops.Last().TroopsNo, Assert.Single(Field<TurnGachaData[]>(gacha, "turnGachaDataSet")).troopsNo);
-			}
-
-			// 20 jewels left: the confirm offers no yes, nothing is turned.
-			Tap(Field<GUI_TownB_GachaButton>(gacha.ListWidgets.First(), "m_leftBt"));
-			StepUntilAPersonIsAwaited();
-			Assert.True(confirm.gameObject.activeInHierarchy);
-			Assert.False(yes.gameObject.activeInHierarchy);
-			Assert.Equal(20, me.Jewel);
-			Assert.Equal(2, me.Troops.Count);
-		}
-
-		[Fact(Skip = "the draw's animation has no clips or touch area to pull (requests/h20.md)")]
 		public void TwoTurnsByTapsArePulledAndTheirTroopsShownAndAddedAndATurnWithTooFewJewelsIsStopped()
 		{
 			GameServer.PlayerData me = NewPlayer(jewel: 120);
