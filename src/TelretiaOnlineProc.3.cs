@@ -582,7 +582,6 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			yield break;
 		}
 
-		isUserExist = true;
 		if (onFinish != null)
 		{
 			onFinish(Share.SERVER_CODE.OK);

@@ -165,7 +165,6 @@ namespace Player
 				return tutorial;
 			};
 			FirstBattle();
-			DownloadStories();
 			RegisterExplore();
 			Letters();
 			Items();
@@ -251,18 +250,6 @@ namespace Player
 			{
 				StageNo = no, StageTextNo = 1, ClearTextNo = 2,
 			}));
-		}
-
-		/// <summary>The download's second story (download text 2, after the birthplace and living place), one line.</summary>
-		private static void DownloadStories()
-		{
-			Func<UnityEngine.Object> stories = StandIn.ResourceBuilders[StoryTextData.AssetPath];
-			StandIn.ResourceBuilders[StoryTextData.AssetPath] = () =>
-			{
-				StoryTextData story = (StoryTextData)stories();
-				story.downloadTexts = story.downloadTexts.Concat(new[] { Story(2, "The places are set.") }).ToArray();
-				return story;
-			};
 		}
 
 		/// <summary>The PvP stage's file (StageData/Stage_PvP, battle type 1, an invasion: its three gates are the defender's

@@ -85,7 +85,7 @@ namespace Battle
 			Assert.Equal(new[] { "Borin", "Borin" }, fought);
 
 			// The ranking lists him first (his wins before) and the player after him.
-			Tap(SingletonBase<GUI_TownB_MainContentController>.Instance.navigatContents.topMenuButton);
+			Tap(SingletonBase<GUI_TownB_MainContentController>.Instance.navigatContents.backButton);
 			StepUntilAPersonIsAwaited();
 			Tap(Shown<PvP>(p => true).getButton(HomeButtonType.pvpRanking));
 			StepUntilAPersonIsAwaited();
