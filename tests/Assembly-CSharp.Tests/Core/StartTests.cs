@@ -259,7 +259,7 @@ public sealed class StartTests : BootTest
 		Assert.True(window.gameObject.activeInHierarchy);
 
 		// The name typed and OK: the server holds it (setUserProfile), and the tutorial's lines go on, tap by tap, to
-		// its first task, a tap on the home's gacha button: the server holds that step of the tutorial.
+		// its first task, a touch on the home's gacha button: the server holds that step of the tutorial.
 		Field<UIInput>(window, "m_input").value = "Aldric";
 		Tap(window.transform.Find("Accept"));
 		StepUntilAPersonIsAwaited();
@@ -274,6 +274,16 @@ public sealed class StartTests : BootTest
 		TownTutorial town = Object.FindObjectOfType<TownTutorial>();
 		Assert.True(town.isAutoTapNext);
 		Assert.Equal(TownTutorial.TARGET_LIST.GACHA_MENU, town.currentTap.TapTarget);
+
+		// The touch on the button (where the UI camera shows it) opens the gacha; the tutorial's line on it tapped,
+		// the tutorial waits for a touch on the single turn.
+		Touch(town.currentTap.Obj);
+		StepUntilAPersonIsAwaited();
+		Assert.True(Gui.SingletonBase<GUI_TownB_MainContentController>.Instance.getContents<GUI_TownB_Gacha>().gameObject.activeInHierarchy);
+		Tap(tutorial, "m_boxCollider");
+		StepUntilAPersonIsAwaited();
+		Assert.True(town.isAutoTapNext);
+		Assert.Equal(TownTutorial.TARGET_LIST.SINGLE_GAHA_BUTTON, town.currentTap.TapTarget);
 
 		// A second start on the same device: one tap on the title logs the player in to the town, where the tutorial
 		// goes on from where it was, his name held (the name window is not shown again).
@@ -344,6 +354,13 @@ public sealed class StartTests : BootTest
 		Assert.Equal("City_RS", Application.loadedLevelName);
 		Assert.False(TelretiaStayProc.Singleton.IsPlayingTutorial);
 		Assert.Equal("Aldric", GameDataHolder.Instance.userName);
+	}
+
+	/// <summary>A person's touch on the screen where the GUI root's UI camera shows the part (pressed and let go).</summary>
+	private static void Touch(GameObject part)
+	{
+		StandIn.MoveMouse(Gui.Root.Instance.cameraForUi.GetComponent<Camera>().WorldToScreenPoint(part.transform.position));
+		StandIn.PressMouseButton(0);
 	}
 
 	/// <summary>The boot, the caution passed, one tap on the title.</summary>
