@@ -497,7 +497,7 @@ namespace Player
 
 		/// <summary>What the prefab's UIButtons join and no code does: each public OnClickX() of the part's class that
 		/// the game's code never names is called by a click on its child X (the child of that name, or the part of the
-		/// field so named; OnClickScreen by one on the part's collider), a button.</summary>
+		/// field so named; OnClickScreen by one on the part's collider, another by one on its click collider), a button.</summary>
 		private static void JoinClicks(Component part)
 		{
 			for (Type t = part.GetType(); t != null && t != typeof(MonoBehaviour) && t.Assembly == part.GetType().Assembly; t = t.BaseType)
@@ -520,10 +520,12 @@ namespace Player
 					}
 					if (child == null)
 					{
-						// no child of that name: a tap on the screen is one on the part's collider
-						Collider[] colliders = part.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-							.Where(f => typeof(Collider).IsAssignableFrom(f.FieldType)).Select(f => f.GetValue(part) as Collider).Where(c => c != null).ToArray();
-						child = name == "Screen" && colliders.Length == 1 ? colliders[0].transform : null;
+						// no child of that name: a tap on the screen is one on the part's collider, another click one on its click collider
+						FieldInfo[] fields = part.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+							.Where(f => typeof(Collider).IsAssignableFrom(f.FieldType) && f.GetValue(part) as Collider != null).ToArray();
+						FieldInfo[] clicks = fields.Where(f => f.Name.IndexOf("click", StringComparison.OrdinalIgnoreCase) >= 0).ToArray();
+						child = name == "Screen" && fields.Length == 1 ? ((Collider)fields[0].GetValue(part)).transform
+							: clicks.Length == 1 ? ((Collider)clicks[0].GetValue(part)).transform : null;
 					}
 					if (child == null)
 					{

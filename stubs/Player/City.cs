@@ -321,6 +321,28 @@ namespace Player
 			AddToHome();
 			AddNavigate();
 			AddGachaStage();
+			AddGachaReveal();
+		}
+
+		/// <summary>Has the builder of a new kind's reveal (GachaOpen) put on its animator's object the receiver of its
+		/// "Summon" clip's events (GachaOpenEvent: the rarity's text, then the message, which ends the reveal).</summary>
+		private static void AddGachaReveal()
+		{
+			Func<UnityEngine.Object> build = StandIn.ResourceBuilders["Gacha/GachaOpen"];
+			StandIn.ResourceBuilders["Gacha/GachaOpen"] = () =>
+			{
+				GameObject prefab = (GameObject)build();
+				Animator animator = (Animator)typeof(GachaOpen).GetField("_animator", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(prefab.GetComponent<GachaOpen>());
+				bool active = animator.gameObject.activeSelf;
+				animator.gameObject.SetActive(false);
+				Wire(animator.gameObject.AddComponent<GachaOpenEvent>(), animator.transform);
+				AnimationClip summon = new AnimationClip { name = "Summon", length = 2f };
+				summon.AddEvent(new AnimationEvent { functionName = "PlayRarityTextAnimation", time = 0.5f });
+				summon.AddEvent(new AnimationEvent { functionName = "PlayMessageAnimation", time = 1f });
+				animator.runtimeAnimatorController = new RuntimeAnimatorController { animationClips = new[] { summon } };
+				animator.gameObject.SetActive(active);
+				return prefab;
+			};
 		}
 
 		/// <summary>Has the gacha's builder stand its scene apart from the town's, its camera looking at its touch area (a

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine: Animator, the legacy Animation with its states and clips, and ParticleSystem.
 // Nothing moves; each member holds its value, and a playing clip or particle system counts as playing for its
-// length in game time (a clip that is not here has length 0).
+// length in game time (a clip that is not here has length 0). An animator's clip sends its events at their time.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -23,10 +23,20 @@ namespace UnityEngine
 		StopAll = 4
 	}
 
+	/// <summary>A call that a clip makes at its time: the method named, sent to the animated object.</summary>
+	public sealed class AnimationEvent
+	{
+		public string functionName { get; set; }
+		public float time { get; set; }
+	}
+
 	public sealed class AnimationClip : Object
 	{
+		private readonly List<AnimationEvent> m_Events = new List<AnimationEvent>();
 		public float length { get; set; }
 		public WrapMode wrapMode { get; set; }
+		public AnimationEvent[] events { get { return m_Events.ToArray(); } }
+		public void AddEvent(AnimationEvent evt) { m_Events.Add(evt); m_Events.Sort((a, b) => a.time.CompareTo(b.time)); }
 	}
 
 	public sealed class AnimationState
@@ -110,7 +120,10 @@ namespace UnityEngine
 		public IEnumerator GetEnumerator() { return m_States.ToArray().GetEnumerator(); }
 	}
 
-	public class RuntimeAnimatorController : Object { }
+	public class RuntimeAnimatorController : Object
+	{
+		public AnimationClip[] animationClips { get; set; } = new AnimationClip[0];
+	}
 
 	public struct AnimatorStateInfo
 	{
@@ -141,7 +154,44 @@ namespace UnityEngine
 			}
 		}
 
-		public void Play(string stateName) { m_State = StringToHash(stateName); }
+		public RuntimeAnimatorController runtimeAnimatorController { get; set; }
+
+		// the clip of the state played (its controller's clip of that name) and its events not yet sent
+		private AnimationClip m_Clip;
+		private float m_ClipStart;
+		private int m_Sent;
+		private static readonly List<Animator> s_Playing = new List<Animator>();
+
+		public void Play(string stateName)
+		{
+			m_State = StringToHash(stateName);
+			m_Clip = null;
+			if (runtimeAnimatorController != null)
+			{
+				foreach (AnimationClip c in runtimeAnimatorController.animationClips) if (c.name == stateName) m_Clip = c;
+			}
+			m_ClipStart = Time.time;
+			m_Sent = 0;
+			if ((object)m_Clip != null && !s_Playing.Contains(this)) s_Playing.Add(this);
+		}
+
+		/// <summary>Sends each playing clip's events whose time has come to the animated object (after the frame's Update).</summary>
+		internal static void SendEvents()
+		{
+			foreach (Animator a in s_Playing.ToArray())
+			{
+				if (a.m_Destroyed || (object)a.m_Clip == null) continue;
+				if (!a.enabled || !a.gameObject.activeInHierarchy) continue;
+				AnimationEvent[] events = a.m_Clip.events;
+				float elapsed = (Time.time - a.m_ClipStart) * a.speed;
+				while (a.m_Sent < events.Length && events[a.m_Sent].time <= elapsed && (object)a.m_Clip != null)
+				{
+					a.gameObject.SendMessage(events[a.m_Sent++].functionName, SendMessageOptions.DontRequireReceiver);
+				}
+				if ((object)a.m_Clip != null && a.m_Sent >= events.Length) a.m_Clip = null;
+			}
+			s_Playing.RemoveAll(a => a.m_Destroyed || (object)a.m_Clip == null);
+		}
 		public void Play(string stateName, int layer) { Play(stateName); }
 		public void Play(string stateName, int layer, float normalizedTime) { Play(stateName); }
 		public void Play(int stateNameHash) { m_State = stateNameHash; }

@@ -578,6 +578,7 @@ namespace UnityEngine
 				foreach (MonoBehaviour mb in all) if (Updatable(mb)) Call(mb, Messages.For(mb.GetType()).FixedUpdate);
 				RunCoroutines(c => c.m_Kind == Coroutine.Kind.Fixed && Time.frameCount > c.m_YieldFrame);
 				foreach (MonoBehaviour mb in all) if (Updatable(mb)) Call(mb, Messages.For(mb.GetType()).Update);
+				Animator.SendEvents();
 				RunInvokes();
 				WWW.WaitForPending(StandIn.HttpWaitMilliseconds);
 				RunCoroutines(c => c.Ready());
