@@ -128,6 +128,16 @@ namespace Player
 					continue;
 				}
 				int at = Producer(code, module, i - 1, ps.Length - k);
+				// a local holding it: the value last stored there
+				int local = Local(code, at, "ldloc");
+				for (int j = at - 1; local >= 0 && j >= 0; j--)
+				{
+					if (Local(code, j, "stloc") == local)
+					{
+						at = Producer(code, module, j - 1, 1);
+						break;
+					}
+				}
 				if (at > 0 && IsCall(code[at].Key) && (Is(module, code[at].Value, s_GameObject) || Is(module, code[at].Value, s_Transform)))
 				{
 					at = Producer(code, module, at - 1, 1);
@@ -143,6 +153,17 @@ namespace Player
 					}
 				}
 			}
+		}
+
+		/// <summary>The index of the local variable that the instruction at loads or stores (kind "ldloc" or "stloc"), or -1.</summary>
+		private static int Local(List<KeyValuePair<OpCode, int>> code, int at, string kind)
+		{
+			if (at < 0 || !code[at].Key.Name.StartsWith(kind, StringComparison.Ordinal) || code[at].Key.Name.StartsWith("ldloca", StringComparison.Ordinal))
+			{
+				return -1;
+			}
+			string name = code[at].Key.Name;
+			return name.Length == kind.Length + 2 && char.IsDigit(name[name.Length - 1]) ? name[name.Length - 1] - '0' : code[at].Value;
 		}
 
 		private static MethodBase Resolve(Module module, int token)
@@ -306,7 +327,8 @@ namespace Player
 			}
 		}
 
-		/// <summary>The method's code: each instruction and its token (0 when it has none); empty when it cannot be read.</summary>
+		/// <summary>The method's code: each instruction and its token or variable index (0 when it has none); empty when it
+		/// cannot be read.</summary>
 		private static List<KeyValuePair<OpCode, int>> Code(MethodBase method)
 		{
 			List<KeyValuePair<OpCode, int>> code = new List<KeyValuePair<OpCode, int>>();
@@ -338,9 +360,9 @@ namespace Player
 				{
 					case OperandType.InlineNone: break;
 					case OperandType.ShortInlineBrTarget:
-					case OperandType.ShortInlineI:
-					case OperandType.ShortInlineVar: i += 1; break;
-					case OperandType.InlineVar: i += 2; break;
+					case OperandType.ShortInlineI: i += 1; break;
+					case OperandType.ShortInlineVar: token = il[i]; i += 1; break;
+					case OperandType.InlineVar: token = BitConverter.ToUInt16(il, i); i += 2; break;
 					case OperandType.InlineI8:
 					case OperandType.InlineR: i += 8; break;
 					case OperandType.InlineSwitch: i += 4 + 4 * BitConverter.ToInt32(il, i); break;
