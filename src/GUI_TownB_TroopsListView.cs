@@ -37,10 +37,9 @@ GUI_TownB_TroopsListView : System.IDisposable ,IGUI_TownB_TroopsListView
                                select g).Distinct().Where(g => g != 0).ToArray();
 
                 var defenseInfo = ShareDefenseDB.Instance.GetDefenseInfo();
-                // Defense entries with isNowDefenseData set are left out, and null entries are
-                // skipped.
+                // Guardian walls (no troops) are left out, and null entries are skipped.
                 usedWallUids = (from e in defenseInfo
-                                where e != null && e.isNowDefenseData == false
+                                where e != null && e.IsGuardian == false
                                 from g in e.GetTroopsUids()
                                 select g).Distinct().Where(g => g != 0).ToArray();
 

@@ -8,9 +8,6 @@ namespace Share
 	/// </summary>
 	public partial class CastleWallInformation
 	{
-		/// <summary>set while the wall is the one being edited (the lists leave its troops usable)</summary>
-		public bool isNowDefenseData;
-
 		/// <summary>the leader's special attack gauge the server sent for the wall</summary>
 		public int LeaderGauge;
 

@@ -115,6 +115,9 @@ namespace Town
 			GameServer.TroopsData evolving = AddTroops(me, Player.MasterData.EvolvingTroop, lvl: Player.MasterData.Levels);
 			me.Parties[1] = new long[] { leader.UTroopsIdx, sub.UTroopsIdx, -1, -1, -1 };
 			me.EvolutionMaterials[201] = 2;
+			// the first wall holds his guardian (the PvP tutorial sets it)
+			me.DefenseWalls[0].Type = 1;
+			me.DefenseWalls[0].Idx[0] = m_Server.World.AddGuardian(me, Player.MasterData.Guardian, 1).UGuardianIdx;
 			Home home = EnterTown();
 
 			// The party editor: the sub held shows its status, whose lock locks it; a tap on its slot and on the third
