@@ -102,5 +102,16 @@ namespace Battle
 			string[] shown = { "rankingLabel", "nameLabel", "ratingLabel", "damageLabel" };
 			Assert.Equal(new[] { "1位", "Bea", "Lv.5", "9,900", "2位", "Aldric", "Lv.2", "100" }, row.Where(l => shown.Contains(l.name)).Select(l => l.text));
 		}
+
+		[Fact]
+		public void TheRaidScreenOfADefeatedBossTakesNoSortie()
+		{
+			GameServer.PlayerData me = NewPlayer();
+			m_Server.World.RaidDamageTotal = m_Server.World.RaidBoss.MaxHp;
+			Raid raid = ToTheRaid(EnterTown());
+			Assert.Equal(Share.RAID_STATUS.DEFEATED, raid.raidInfoData.Status);
+			Assert.False(Field<UIButton>(raid, "_sortieButton").isEnabled);
+			Assert.False(Field<UIButton>(raid, "_challengeButton").isEnabled);
+		}
 	}
 }
