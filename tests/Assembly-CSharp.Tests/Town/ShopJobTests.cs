@@ -81,7 +81,7 @@ namespace Town
 			Assert.Equal("1,300", home.homeHeaderUI.mGold.text);
 		}
 
-		[Fact(Skip = "a tap on the date picker's row goes to a cover of its own, not to the picker (requests/h20.md)")]
+		[Fact]
 		public void AJewelPackTappedAfterTheBirthDateIsBegunAndTheStoreAnswersUnpaidSoNothingIsGranted()
 		{
 			GameServer.PlayerData me = NewPlayer(jewel: 25);
