@@ -9,8 +9,9 @@ namespace Town
 	/// <summary>
 	/// The gacha by taps in the town: the home's gacha button opens the rare gacha's list; its single-turn button and the
 	/// confirm's yes turn it, its jewels spent and its troop added on the server and the client; the draw waits for the
-	/// pull (a finger drawn down its touch area), then the result screen opens the turn's troop and its accept button goes
-	/// back to the list. Twice; a third turn, with too few jewels left, is stopped at the confirm.
+	/// pull (a finger drawn down its touch area); a kind new to the player has its own reveal and the troop's screen; the
+	/// result screen opens the turn's troop and its accept goes back to the list. Twice; a third turn, with too few jewels
+	/// left, is stopped at the confirm.
 	/// </summary>
 	public sealed class GachaJobTests : TownJobTest
 	{
@@ -18,11 +19,6 @@ namespace Town
 		public void TwoTurnsByTapsArePulledAndTheirTroopsShownAndAddedAndATurnWithTooFewJewelsIsStopped()
 		{
 			GameServer.PlayerData me = NewPlayer(jewel: 120);
-			// the player holds every kind the rare gacha gives, so no draw is a new kind's own reveal
-			foreach (int[] kind in m_Server.World.Gachas.Single(g => g.ConsumePtType == 1).Troops)
-			{
-				AddTroops(me, kind[0]);
-			}
 			Home home = EnterTown();
 			Tap(home.homeMainUI.baMainButtons.initedButtons[HomeButtonType.gacha]);
 			StepUntilAPersonIsAwaited();
@@ -45,6 +41,27 @@ namespace Town
 				Vector3 touch = Field<Camera>(draw, "camera").WorldToScreenPoint(Field<Collider>(draw, "touchArea").transform.position);
 				Swipe(touch, touch - new Vector3(0f, Screen.height / 2, 0f));
 				StepUntilAPersonIsAwaited();
+				// A kind new to the player (the first turn's: he holds none) has its own reveal, tapped away when it has
+				// told of the troop, and the troop's own screen, closed with its close button.
+				if (me.Troops.Count(t => t.TroopsNo == me.Troops.Last().TroopsNo) == 1)
+				{
+					GachaOpen reveal = SingletonMonoBehaviour<GachaOpen>.Instance;
+					BoxCollider end = Field<BoxCollider>(reveal, "_clickCollider");
+					for (int i = 0; i < 3 && !end.enabled; i++)
+					{
+						StepUntilAPersonIsAwaited();
+					}
+					Tap(end);
+					StepUntilAPersonIsAwaited();
+					GUI_TownB_TroopsStatus status = SingletonBase<GUI_TownB_MainContentController>.Instance.getContents<GUI_TownB_TroopsStatus>();
+					Assert.Equal(me.Troops.Last().TroopsNo, Field<TroopsInformation>(status, "_info").PLVMaster.TroopsID);
+					Tap(Field<BoxCollider>(status, "_closeButton"));
+					StepUntilAPersonIsAwaited();
+				}
+				else
+				{
+					Assert.NotEqual(1, turn);
+				}
 				// the result screen opens its troop, then offers its accept button
 				GUI_TownB_GachaResult result = SingletonBase<GUI_TownB_MainContentController>.Instance.createAnimation.gachaResult;
 				UIButton accept = Field<UIButton>(result, "acceptButton");
@@ -66,7 +83,7 @@ namespace Town
 			Assert.True(confirm.gameObject.activeInHierarchy);
 			Assert.False(yes.gameObject.activeInHierarchy);
 			Assert.Equal(20, me.Jewel);
-			Assert.Equal(6, me.Troops.Count);
+			Assert.Equal(2, me.Troops.Count);
 		}
 	}
 }
