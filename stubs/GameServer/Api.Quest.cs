@@ -1,6 +1,6 @@
 // Stand-in for the game server: the quest calls (getQuestList, getHelperList, startBattle, endBattle,
 // continueBattle) from the World's quest master and the player's cleared stages, refused with the client's
-// 1604xx, 1605xx and 1607xx codes. endType 0 is a won battle (2 a given-up one, as the battle sends them): the stage is cleared and the rewards given.
+// 1604xx, 1605xx and 1607xx codes. The battle's outcome 0 is a won battle (2 a given-up one, as the battle sends them): the stage is cleared and the rewards given.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -156,7 +156,8 @@ namespace GameServer
 			QuestBattle b = p.Battle;
 			Refuse(b == null, 160502, "no battle under way");
 			p.Battle = null;
-			bool won = c.Int("endType") == 0;
+			// TelretiaOnlineProc.EndBattle sends the battle's outcome (0 a win, 2 a give-up) as its second value.
+			bool won = c.Int("consumePopulationContinued") == 0;
 			int gold = won ? World.WinGold : 0;
 			int fame = won ? World.WinFame : 0;
 			int friendPt = won && b.HelperPublicUserId != 0 ? World.WinFriendPt : 0;

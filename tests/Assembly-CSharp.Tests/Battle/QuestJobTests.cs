@@ -51,13 +51,16 @@ namespace Battle
 			GUI_BattleB_AlertWindow alert = Shown<GUI_BattleB_AlertWindow>(w => true);
 			Assert.NotNull(alert);
 
-			// Its OK shows the continue window again; No gives the battle up: its end goes to the server and the game to the town.
+			// Its OK shows the continue window again; No gives the battle up: its end goes to the server (no reward, the
+			// stage not cleared) and the game to the town.
 			Tap(alert.transform.FindChild("OKButton"));
 			StepUntilAPersonIsAwaited();
 			Assert.True(window.gameObject.activeInHierarchy);
 			Tap(window.transform.FindChild("NoButton"));
 			StepUntilAPersonIsAwaited();
 			Assert.Null(me.Battle);
+			Assert.Equal(4321, me.Gold);
+			Assert.DoesNotContain(1001, me.ClearedStages);
 			Assert.Equal("City_RS", Application.loadedLevelName);
 		}
 
