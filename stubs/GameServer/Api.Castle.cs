@@ -37,6 +37,7 @@ namespace GameServer
 					GuardianData g = p.Guardians.Find(x => x.UGuardianIdx == no);
 					Refuse(g == null || sold.Count(x => Idx(x, "sellNo") == no) > 1, 120103, "guardian not held");
 					Refuse(g.IsProtect != 0, 120107, "guardian protected");
+					Refuse(p.DefenseWalls.Exists(w => w.Type == 1 && w.Idx[0] == no), 120109, "guardian in a defense wall");
 					gold += World.GuardianSellGold;
 				}
 				else

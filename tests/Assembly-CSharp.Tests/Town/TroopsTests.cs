@@ -12,8 +12,8 @@ namespace Town
 	/// <summary>
 	/// The troops by taps: the troops menu's party button opens the party editor on the server's first party, each
 	/// slot showing its troop's level, cost and offense skill (the leader's lit). Then the party, the lock, the combine,
-	/// the evolution and the sale, each through its screen's taps, the server's world and the client's troops agreeing
-	/// after each; the combine with no troop chosen and the sale of a locked troop are stopped by the client.
+	/// the evolution, the sale and the defense walls, each through its screen's taps, the server's world and the client's
+	/// troops agreeing after each; the combine with no troop chosen and the sale of a locked troop are stopped by the client.
 	/// </summary>
 	public sealed class TroopsTests : TownTest
 	{
@@ -35,12 +35,17 @@ namespace Town
 			get { return SingletonBase<GUI_TownB_MainContentController>.Instance; }
 		}
 
+		/// <summary>The client's uid of the server's troop.</summary>
+		private static int Uid(GameServer.TroopsData troop)
+		{
+			return TelretiaOnlineProc.GetRefIndex(troop.UTroopsIdx, TelretiaOnlineProc.uIdxType.TROOPS);
+		}
+
 		/// <summary>A tap on the troops list's row of the troop.</summary>
 		private void TapRow(GameServer.TroopsData troop)
 		{
 			GUI_TownB_TroopsList list = Contents.getContents<GUI_TownB_TroopsList>();
-			int uid = TelretiaOnlineProc.GetRefIndex(troop.UTroopsIdx, TelretiaOnlineProc.uIdxType.TROOPS);
-			int index = Array.FindIndex(Field<TroopsData[]>(list, "_mTroops"), t => t.UID == uid);
+			int index = Array.FindIndex(Field<TroopsData[]>(list, "_mTroops"), t => t.UID == Uid(troop));
 			TapAndWait(Field<kgRingScrollView>(list, "_mScroll").getComponentByItemIndex<GUI_TownB_UnitSimpleView>(index));
 		}
 
@@ -103,7 +108,7 @@ namespace Town
 		}
 
 		[Fact]
-		public void TheTroopsArePartiedLockedCombinedEvolvedAndSoldByTaps()
+		public void TheTroopsArePartiedLockedCombinedEvolvedSoldAndSetOnTheDefenseByTaps()
 		{
 			GameServer.PlayerData me = NewPlayer(gold: 4321);
 			int first = Player.MasterData.FirstTroop;
@@ -179,6 +184,25 @@ namespace Town
 			Assert.Equal(new[] { leader, sub, newSub, evolving }, me.Troops);
 			Assert.Equal(3321, me.Gold);
 			ClientAgrees(me);
+
+			// The defense: the PvP screen's defense button, the next wall, its first two slots and two troops' rows; the
+			// editor's back sends the walls.
+			Tap(home.homeMainUI.baMainButtons.initedButtons[HomeButtonType.versus]);
+			StepUntilAPersonIsAwaited();
+			TapAndWait(SingletonBase<PvP>.Instance.getButton(HomeButtonType.defenseEdit));
+			GUI_TownB_EditDefense defense = Contents.getContents<GUI_TownB_EditDefense>();
+			TapAndWait(defense.buttons.btNext);
+			GUI_TownB_UnitSimpleView[] wall = Field<GUI_TownB_UnitSimpleView[]>(defense.property, "_unitSimpleViews");
+			TapAndWait(wall[0]);
+			TapRow(sub);
+			TapAndWait(wall[1]);
+			TapRow(evolving);
+			TapAndWait(Contents.GetComponentInChildren<GUI_TownB_Navigate>().backButton);
+			Assert.Equal(2, me.DefenseWalls[1].Type);
+			Assert.Equal(new[] { sub.UTroopsIdx, evolving.UTroopsIdx, 0, 0, 0 }, me.DefenseWalls[1].Idx);
+			Assert.Equal(1, me.DefenseWalls[0].Type);
+			CastleWallInformation held = ShareDefenseDB.Instance.GetDefenseInfo().GetCastelWallInfo(1);
+			Assert.Equal(new[] { Uid(sub), Uid(evolving), 0, 0, 0 }, Enumerable.Range(0, 5).Select(i => held.GetTroops(i) != null ? held.GetTroops(i).UID : 0));
 		}
 	}
 }

@@ -69,8 +69,8 @@ namespace Town
 			GameServer.TroopsData troop = AddTroops(me, Player.MasterData.FirstTroop);
 			me.Parties[1] = new long[] { troop.UTroopsIdx, -1, -1, -1, -1 };
 			me.WeaponMaterials[1] = 4;
-			m_Server.World.AddGuardian(me, Player.MasterData.Guardian, 1);
 			GameServer.GuardianData kept = m_Server.World.AddGuardian(me, Player.MasterData.Guardian, 1);
+			GameServer.GuardianData sold = m_Server.World.AddGuardian(me, Player.MasterData.Guardian, 1);
 			Home home = EnterTown();
 
 			// Weapon 101's recipe: two of material 1 and 300 gold a weapon.
@@ -119,7 +119,9 @@ namespace Town
 			OpenTroopsMenu(home, HomeButtonType.sell);
 			TapAndWait(Field<UIButton>(Contents.getContents<GUI_TownB_CashOut>(), "m_GuardianCashOutButton"));
 			GUI_TownB_GuardianList guardians = Contents.getContents<GUI_TownB_GuardianList>();
-			TapAndWait(Field<kgRingScrollView>(guardians, "scrollView").getComponentByItemIndex<GUI_TownB_GuardianSimpleView>(0));
+			int uid = TelretiaOnlineProc.GetRefIndex(sold.UGuardianIdx, TelretiaOnlineProc.uIdxType.GUARDIAN);
+			TapAndWait(Field<kgRingScrollView>(guardians, "scrollView").getWigets().Select(w => w.GetComponent<GUI_TownB_GuardianSimpleView>())
+				.First(v => v.gameObject.activeInHierarchy && ((GuardianData)v.userdata).UID == uid));
 			TapAndWait(Contents.mainContentSide.sellInfo.sellButton);
 			TapAndWait(Field<UIButton>(Field<object>(guardians, "confirmSell"), "sellButton"));
 			Assert.Equal(new[] { kept }, me.Guardians);
