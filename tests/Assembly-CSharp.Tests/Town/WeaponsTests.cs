@@ -63,7 +63,7 @@ namespace Town
 		}
 
 		[Fact]
-		public void TwoWeaponsAreMadeOneEquippedTakenOffAndSoldByTaps()
+		public void TwoWeaponsAreMadeOneEquippedTakenOffAndSoldAndAGuardianSoldByTaps()
 		{
 			GameServer.PlayerData me = NewPlayer(gold: 1000);
 			GameServer.TroopsData troop = AddTroops(me, Player.MasterData.FirstTroop);
