@@ -320,10 +320,10 @@ public class DataDownload : MonoBehaviour
 				
 
 				if( TelretiaOnlineProc.IsEnabled() ){
-					yield return( StartCoroutine( TelretiaOnlineProc.Title_MakeUserInit( null ) ) );
+					yield return( StartCoroutine( TelretiaOnlineProc._m_create( null ) ) );
 					// Stops here if user creation failed, so checkpoint 802 is sent only after
 					// success.
-					if( !TelretiaOnlineProc.isMakeUserSuccess )
+					if( !TelretiaOnlineProc.isUserExist )
 					{
 						yield break;
 					}

@@ -385,14 +385,21 @@ namespace GameServer
 
 		/// <summary>Master data of the troops: the highest level; a synth material gives SynthExp exp times its rarity
 		/// plus one and costs SynthGoldPerLvl gold a level of the target (as ShareCombine's COMBINE_GOLD_PER_LEVEL);
-		/// a troop's cost in a defense wall is its rarity plus one, a wall holds DefenseCostPerLvl a defense level.</summary>
-		public int TroopsMaxLvl = 10;
+		/// the defense walls hold together a troop kind's cost (the client's master data: 3 plus its number mod 4) for each of
+		/// their troops, up to DefenseCostBase plus DefenseCostPerRank a castle rank (the rank's costUnitHoldDef).</summary>
+		public int TroopsMaxLvl = 20;
 		public int SynthExp = 100;
 		public int SynthGoldPerLvl = 100;
-		public int DefenseCostPerLvl = 5;
+		public int DefenseCostBase = 20;
+		public int DefenseCostPerRank = 5;
+
+		public int TroopsCost(int troopsNo)
+		{
+			return 3 + troopsNo % 4;
+		}
 		public readonly List<EvolutionMaster> Evolutions = new List<EvolutionMaster>
 		{
-			new EvolutionMaster { TroopsNo = 1, EvolvedNo = 5, Gold = 1000, MaterialNo = 201, MaterialCnt = 2 }
+			new EvolutionMaster { TroopsNo = 2009, EvolvedNo = 2010, Gold = 1000, MaterialNo = 201, MaterialCnt = 2 }
 		};
 
 		/// <summary>Master data of the weapons: the recipes (weapons 101.., from the plant's weapon materials 1..).</summary>
@@ -410,8 +417,6 @@ namespace GameServer
 		public int WeaponSellGold = 200;
 		public int MaterialSellGold = 20;
 
-		/// <summary>Master data: the crystal a player's first guardian (makeInitGuardian) comes from, at level 1.</summary>
-		public int InitGuardianCrystal = 1;
 		public long NextUGuardianIdx = 1;
 
 		/// <summary>Master data: the PvP ranking (its id, the page size) and the jewels an exploration's support gives.</summary>

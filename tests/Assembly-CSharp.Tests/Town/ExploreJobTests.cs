@@ -8,24 +8,36 @@ using Xunit;
 
 namespace Town
 {
-	/// <summary>
-	/// The explorations by taps in the town: the home's explore button opens the spot list, one category a difficulty. Of
-	/// the two explorations the server holds for the player's parties, the one whose time is up is ended with a tap on its
-	/// row, its gold reaching the server and the client; the other, half an hour left, is found under its category's button
-	/// and skipped with its button and the buy confirm's yes, its jewels (one a minute left) spent on the server and the client.
-	/// </summary>
-	public sealed class ExploreJobTests : TownTest
+	/// <summary>A job of the town by taps: the TownTest with a look at what a screen's parts hold.</summary>
+	public abstract class TownJobTest : TownTest
 	{
-		private static T Field<T>(object o, string name)
+		/// <summary>The part's own field of that name (declared on its class or a class it derives from).</summary>
+		protected static T Field<T>(object o, string name)
 		{
-			return (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
+			Type t = o.GetType();
+			while (t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic) == null)
+			{
+				t = t.BaseType;
+			}
+			return (T)t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
 		}
+	}
 
-		private GameServer.ExploreData Exploring(GameServer.PlayerData me, int spot, int party, int secondsLeft)
+	/// <summary>
+	/// The explorations by taps in the town: the home's explore button opens the spot list, one category a difficulty. A
+	/// spot's row opens it and its accept button shows the party confirm, whose accept, the friend-point confirm and the
+	/// final confirm start it on the party shown. The first spot is started on the first party with friend points; the
+	/// second is offered the first party again and refused by the server, that party being under way, then started on the
+	/// next one. That one is skipped with its button and the buy confirm's yes (one jewel a minute left), and its row,
+	/// its time up, ends it: its gold on the server and the client.
+	/// </summary>
+	public sealed class ExploreJobTests : TownJobTest
+	{
+		public override void Dispose()
 		{
-			long idx = m_Server.World.NextExploreIdx++;
-			me.ExploreParties[party] = new long[] { AddTroops(me, Player.MasterData.FirstTroop + party).UTroopsIdx, -1, -1, -1, -1 };
-			return me.Explores[idx] = new GameServer.ExploreData { ExploreIdx = idx, ExploreId = 1, ExploreSpotId = spot, PartyNo = party, FinishTime = DateTimeOffset.UtcNow.ToUnixTimeSeconds() + secondsLeft };
+			// what the explorations keep of the player (his parties, the spots)
+			ShareExploreDB.RemoveInstance();
+			base.Dispose();
 		}
 
 		private static ExploreButton ShownSpot()
@@ -34,37 +46,87 @@ namespace Town
 		}
 
 		[Fact]
-		public void AnExplorationWhoseTimeIsUpIsEndedAndOneUnderWayIsSkippedWithJewelsByTaps()
+		public void TwoExplorationsStartedByTapsOneOnABusyPartyRefusedOneSkippedWithJewelsAndEndedWithItsGold()
 		{
 			GameServer.PlayerData me = NewPlayer(jewel: 50);
 			me.ExploreTutorialStatus = 1;
-			GameServer.ExploreData done = Exploring(me, 1, 1, -60);
-			GameServer.ExploreData under = Exploring(me, 2, 2, 30 * 60 - 5);
+			me.FriendPt = 15;
+			me.ExploreParties[1] = new long[] { AddTroops(me, Player.MasterData.FirstTroop).UTroopsIdx, -1, -1, -1, -1 };
+			me.ExploreParties[2] = new long[] { AddTroops(me, Player.MasterData.FirstTroop + 1).UTroopsIdx, -1, -1, -1, -1 };
 			Home home = EnterTown();
 			Tap(home.homeMainUI.baMainButtons.initedButtons[HomeButtonType.explore]);
 			StepUntilAPersonIsAwaited();
 			ExploreSelect select = UnityEngine.Object.FindObjectOfType<ExploreSelect>();
-			Assert.Equal(EXPLORE_STATUS.FINISHED, ShownSpot().exploreData.status);
-
-			// The spot list's one row, where the list's cover is touched.
-			Tap(Field<kgRingScrollView>(select, "scrollView").Camouflage);
+			var alerts = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents;
+			ExplorePartySelectConfirm confirm = OpenSpot(select, 0);
+			Tap(Field<UIButton>(ShownSpot(), "acceptButton"));
 			StepUntilAPersonIsAwaited();
-			Assert.False(me.Explores.ContainsKey(done.ExploreIdx));
-			Assert.Equal(4321 + m_Server.World.ExploreGold, me.Gold);
-			Assert.Equal(me.Gold, SharePlayerDB.Instance.GetPlayerData().Gold);
 
-			Tap(Field<ExploreCategoryButton[]>(select, "exploreCategoryButtonList")[1].transform.Find("ExploreCategoryButton"));
+			// Spot 1 on the first party, its success rate raised for 10 of the 15 friend points (yes, then the final yes).
+			Assert.Equal(0, confirm.currentIndex);
+			Tap(Field<ExploreParty>(confirm, "partySlotFront").transform.Find("AcceptButton"));
 			StepUntilAPersonIsAwaited();
+			Tap(alerts.alertConfirmBasic.execButton);
+			StepUntilAPersonIsAwaited();
+			Tap(alerts.alertConfirmBasic.execButton);
+			StepUntilAPersonIsAwaited();
+			GameServer.ExploreData first = Assert.Single(me.Explores.Values);
+			Assert.Equal(1, first.PartyNo);
+			Assert.Equal(5, me.FriendPt);
+
+			// Spot 2: the confirm offers the first party again (the client keeps no party's status); its start, with
+			// too few friend points to raise the rate, is refused by the server, the party being under way.
+			OpenSpot(select, 1);
+			Tap(Field<UIButton>(ShownSpot(), "acceptButton"));
+			StepUntilAPersonIsAwaited();
+			Assert.Equal(0, confirm.currentIndex);
+			Tap(Field<ExploreParty>(confirm, "partySlotFront").transform.Find("AcceptButton"));
+			StepUntilAPersonIsAwaited();
+			Tap(alerts.alertConfirmBasic.execButton);
+			StepUntilAPersonIsAwaited();
+			Assert.Equal(230204, SingletonBase<GUI_ErrorDialogT>.Instance.errorCode);
+			Assert.Single(me.Explores);
+			Tap(alerts.alertBasicC.OkButton);
+			StepUntilAPersonIsAwaited();
+			// the next party starts it
+			Tap(Field<UIButton>(confirm, "nextButton"));
+			StepUntilAPersonIsAwaited();
+			Tap(Field<ExploreParty>(confirm, "partySlotFront").transform.Find("AcceptButton"));
+			StepUntilAPersonIsAwaited();
+			Tap(alerts.alertConfirmBasic.execButton);
+			StepUntilAPersonIsAwaited();
+			GameServer.ExploreData second = me.Explores.Values.Single(e => e != first);
+			Assert.Equal(2, second.PartyNo);
+			Assert.Equal(5, me.FriendPt);
+
+			// Spot 2 skipped with its button and the buy confirm's yes: 20 minutes left, 20 jewels.
 			ExploreButton spot = ShownSpot();
 			Assert.Equal(EXPLORE_STATUS.EXPLORING, spot.exploreData.status);
 			Tap(Field<UIButton>(spot, "forceCompleteButton"));
 			StepUntilAPersonIsAwaited();
-			Tap(Field<UIButton>(SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertConfirmBuy, "YesButton"));
+			Tap(Field<UIButton>(alerts.alertConfirmBuy, "YesButton"));
 			StepUntilAPersonIsAwaited();
-			Assert.Equal(20, me.Jewel);
-			Assert.Equal(20, SharePlayerDB.Instance.GetPlayerData().Jewel);
-			Assert.True(under.FinishTime <= DateTimeOffset.UtcNow.ToUnixTimeSeconds());
+			Assert.Equal(30, me.Jewel);
+			Assert.Equal(30, SharePlayerDB.Instance.GetPlayerData().Jewel);
 			Assert.Equal(EXPLORE_STATUS.FINISHED, spot.exploreData.status);
+
+			// Its time up, a tap on its row ends it: the spot's gold on the server and the client.
+			Tap(Field<kgRingScrollView>(select, "scrollView").Camouflage);
+			StepUntilAPersonIsAwaited();
+			Assert.Equal(new[] { first }, me.Explores.Values);
+			Assert.Equal(4321 + 2 * m_Server.World.ExploreGold, me.Gold);
+			Assert.Equal(me.Gold, SharePlayerDB.Instance.GetPlayerData().Gold);
+		}
+
+		/// <summary>Shows the spots of the select screen's category (one a difficulty) and opens its one spot with a tap on
+		/// the list's row, where the list's cover is touched; the party confirm that its accept button shows.</summary>
+		private ExplorePartySelectConfirm OpenSpot(ExploreSelect select, int category)
+		{
+			Tap(Field<ExploreCategoryButton[]>(select, "exploreCategoryButtonList")[category].transform.Find("ExploreCategoryButton"));
+			StepUntilAPersonIsAwaited();
+			Tap(Field<kgRingScrollView>(select, "scrollView").Camouflage);
+			StepUntilAPersonIsAwaited();
+			return SingletonMonoBehaviour<Explore>.Instance.GetComponentInChildren<ExplorePartySelectConfirm>(true);
 		}
 	}
 }
