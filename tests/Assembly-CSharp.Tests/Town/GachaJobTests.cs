@@ -15,6 +15,13 @@ namespace Town
 	/// </summary>
 	public sealed class GachaJobTests : TownJobTest
 	{
+		public override void Dispose()
+		{
+			// what the gacha keeps of the player (the list, the turns)
+			ShareGacha.RemoveInstance();
+			base.Dispose();
+		}
+
 		[Fact]
 		public void TwoTurnsByTapsArePulledAndTheirTroopsShownAndAddedAndATurnWithTooFewJewelsIsStopped()
 		{
