@@ -101,8 +101,12 @@ namespace Town
 			Assert.Equal(HomeBtSubWithTimeProc.State.processing, training.state);
 
 			// At its end the town asks the server, which answers the new level.
-			Thread.Sleep((int)(end * 1000 - DateTimeOffset.UtcNow.ToUnixTimeMilliseconds()) + 1500);
-			StepUntilAPersonIsAwaited();
+			Thread.Sleep((int)(end * 1000 - DateTimeOffset.UtcNow.ToUnixTimeMilliseconds()) + 500);
+			for (int i = 0; i < 10 && training.state != HomeBtSubWithTimeProc.State.none; i++)
+			{
+				StepUntilAPersonIsAwaited();
+				Thread.Sleep(500);
+			}
 			Assert.Equal(2, me.BarracksLvl);
 			Assert.Equal(2, ShareFactoryDB.Instance.GetBarracksData().level);
 			Assert.Equal(HomeBtSubWithTimeProc.State.none, training.state);
