@@ -120,7 +120,8 @@ namespace Player
 			Holding("Models/2D/0102_King_Mu", unit => unit.MaxVitality = 1000f);
 			Holding("GamePrefab/BG_PvP_Gate_0001_01_Obj", unit => unit.PlayerNumber = 1);
 			Holding("GamePrefab/BG_PvP_Gate_0002_01_Obj", unit => unit.PlayerNumber = 1);
-			// the raid boss's model holds its animation driver under it (SwipeCharBase's AnimScript)
+			// the boss's model (the raid boss, the guardian) holds its animation driver under it (SwipeCharBase's AnimScript)
+			// and its "Pos01" animation with the guardian's appearing and standing clips (ShareDefenseDB.GuardianAnimCo)
 			Func<UnityEngine.Object> boss = StandIn.ResourceBuilders["0500_Dragon_Mu"];
 			StandIn.ResourceBuilders["0500_Dragon_Mu"] = () =>
 			{
@@ -128,6 +129,11 @@ namespace Player
 				GameObject model = new GameObject("Model");
 				model.transform.parent = prefab.transform;
 				Boot.Wire(model.AddComponent<SwipeCharAnim>(), model.transform);
+				GameObject pos = new GameObject("Pos01");
+				pos.transform.parent = prefab.transform;
+				Animation motion = pos.AddComponent<Animation>();
+				motion.AddClip(new AnimationClip { name = "Appear01", length = 1f }, "Appear01");
+				motion.AddClip(new AnimationClip { name = "Standby01", length = 1f, wrapMode = WrapMode.Loop }, "Standby01");
 				return prefab;
 			};
 		}
