@@ -267,13 +267,14 @@ namespace Player
 			}
 			if (type.Assembly == holder.Assembly && Parts.Copied(field) && Parts.ShowsItself(type))
 			{
-				// a part of a class that shows itself, which the code copies (a list's row): a prefab of its own, shown
+				// a part of a class that shows itself, which the code copies (a list's row): a prefab of its own, shown, named
+				// as the town's prefabs are, after its class (the tutorial finds the party editor's "UnitSimpleView 3")
 				string path = holder.FullName + "." + field.Name;
 				if (!StandIn.ResourceBuilders.ContainsKey(path))
 				{
 					StandIn.ResourceBuilders[path] = () =>
 					{
-						GameObject template = new GameObject(field.Name.TrimStart('_'));
+						GameObject template = new GameObject(type.Name.StartsWith("GUI_TownB_", StringComparison.Ordinal) ? type.Name.Substring("GUI_TownB_".Length) : field.Name.TrimStart('_'));
 						Wire(template.AddComponent(type), template.transform);
 						return template;
 					};
