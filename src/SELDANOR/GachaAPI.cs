@@ -339,8 +339,8 @@ public class Gacha : ManagerBase<Gacha> {
         PreCoroutine();
         mData.execResult = new GachaInfo.ExecResultData();
 
-        // turnType 1: a paid draw (0 is the tutorial's free one).
-        WebAPI.turnGacha(mono, gachaNo, 1, turnCnt);
+        // turnType 0: the town tutorial's free draw, 1 a paid one.
+        WebAPI.turnGacha(mono, gachaNo, ShareTutorial.Instance.GetNewGameTutorialData()._townTutorialMode ? 0 : 1, turnCnt);
 
         while (!WebAPI.isDone()) {
             yield return null;

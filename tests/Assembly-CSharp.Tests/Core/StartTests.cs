@@ -35,6 +35,7 @@ public sealed class StartTests : BootTest
 
 	public override void Dispose()
 	{
+		ShareTutorial.RemoveInstance();
 		QuestParameterData.QuestInfos.Clear();
 		QuestParameterData.QuestInfos.AddRange(m_Quests);
 		QuestParameterData.StageInfos.Clear();
@@ -274,17 +275,6 @@ public sealed class StartTests : BootTest
 		TownTutorial town = Object.FindObjectOfType<TownTutorial>();
 		Assert.True(town.isAutoTapNext);
 		Assert.Equal(TownTutorial.TARGET_LIST.GACHA_MENU, town.currentTap.TapTarget);
-
-		// The touch on the button (where the UI camera shows it) opens the gacha; the tutorial's line on it tapped,
-		// the tutorial waits for a touch on the single turn.
-		Touch(town.currentTap.Obj);
-		StepUntilAPersonIsAwaited();
-		Assert.True(Gui.SingletonBase<GUI_TownB_MainContentController>.Instance.getContents<GUI_TownB_Gacha>().gameObject.activeInHierarchy);
-		Tap(tutorial, "m_boxCollider");
-		StepUntilAPersonIsAwaited();
-		Assert.True(town.isAutoTapNext);
-		Assert.Equal(TownTutorial.TARGET_LIST.SINGLE_GAHA_BUTTON, town.currentTap.TapTarget);
-
 		// A second start on the same device: one tap on the title logs the player in to the town, where the tutorial
 		// goes on from where it was, his name held (the name window is not shown again).
 		StandIn.Reset();
@@ -297,6 +287,82 @@ public sealed class StartTests : BootTest
 		Assert.True(Object.FindObjectOfType<TownTutorial>().IsShowTextWindow);
 		Assert.False(Field<GUI_Tutorial_UserNameInputWindow>(tutorial, "m_userNameInputWindow").gameObject.activeInHierarchy);
 		Assert.Equal("Aldric", me.UserName);
+	}
+
+	[Fact]
+	public void TheTownTutorialsGachaTurnIsFreeAndItsTroopGoesToThePartyEditorByTouches()
+	{
+		// The device has named its player and the tutorial waits on its first task; the server holds him named, the
+		// first stage cleared, the tutorial at its checkpoint 301.
+		string uuid = System.Guid.NewGuid().ToString();
+		m_Server.World.Uuids.Add(uuid);
+		GameServer.PlayerData me = new GameServer.PlayerData { PublicUserId = m_Server.World.NextPublicUserId++, Uuid = uuid, UserName = "Aldric", Jewel = 100, TutorialStepNo = 301 };
+		me.ClearedStages.Add(1001);
+		m_Server.World.PlayersByUuid[uuid] = me;
+		m_Server.World.PlayersById[me.PublicUserId] = me;
+		Save.setUUID(uuid);
+		PlayerPrefs.SetInt("Terms", 1);
+		PlayerPrefs.SetInt("TutorialStep", TownTutorial.ADVANCE_COMBINE);
+		TapTheTitle(m_Boot);
+		Assert.Equal("City_RS", Application.loadedLevelName);
+		Tap(SingletonMonoBehaviour<GUI_Novel_Properties>.Instance, "blackImageTrigger");
+		StepUntilAPersonIsAwaited();
+		TownTutorial town = Object.FindObjectOfType<TownTutorial>();
+
+		// The home's gacha button, the single turn and the confirm's yes, each touched where the tutorial asks: the
+		// turn is the tutorial's free one (no jewel spent on either side), its troop the server's tutorial troop.
+		TouchWhenTheTutorialAsks(town, TownTutorial.TARGET_LIST.GACHA_MENU);
+		TouchWhenTheTutorialAsks(town, TownTutorial.TARGET_LIST.SINGLE_GAHA_BUTTON);
+		TouchWhenTheTutorialAsks(town, TownTutorial.TARGET_LIST.GACHA_OK_BUTTON);
+		GameServer.TroopsData drawn = Assert.Single(me.Troops);
+		Assert.True(drawn.Tutorial);
+		Assert.Equal(drawn.TroopsNo, me.GachaTroopsNo);
+		Assert.Equal(100, me.Jewel);
+		Assert.Equal(100, SharePlayerDB.Instance.GetPlayerData().Jewel);
+
+		// The draw pulled by a swipe down its touch area; the new kind's reveal, its status and the result's accept
+		// tapped; the tutorial then leaves the gacha by its back button (the server holds the next checkpoint).
+		GachaAnimation draw = SingletonMonoBehaviour<GachaAnimation>.Instance;
+		Vector3 touch = Field<Camera>(draw, "camera").WorldToScreenPoint(Field<Collider>(draw, "touchArea").transform.position);
+		Swipe(touch, touch - new Vector3(0f, Screen.height / 2, 0f));
+		StepUntilAPersonIsAwaited();
+		Tap(Field<Collider>(SingletonMonoBehaviour<GachaOpen>.Instance, "_clickCollider").gameObject);
+		StepUntilAPersonIsAwaited();
+		GUI_TownB_MainContentController contents = Gui.SingletonBase<GUI_TownB_MainContentController>.Instance;
+		Assert.True(contents.getContents<GUI_TownB_TroopsStatus>().gameObject.activeInHierarchy);
+		Tap(Field<BoxCollider>(contents.getContents<GUI_TownB_TroopsStatus>(), "_closeButton").gameObject);
+		StepUntilAPersonIsAwaited();
+		Tap(Field<UIButton>(contents.createAnimation.gachaResult, "acceptButton"));
+		StepUntilAPersonIsAwaited();
+		TouchWhenTheTutorialAsks(town, TownTutorial.TARGET_LIST.BACK_BUTTON);
+		Assert.Equal(302, me.TutorialStepNo);
+
+		// The troops menu and its party button open the party editor, where the tutorial asks for the fourth sub's slot.
+		TouchWhenTheTutorialAsks(town, TownTutorial.TARGET_LIST.BARRACKS);
+		TouchWhenTheTutorialAsks(town, TownTutorial.TARGET_LIST.EDIT_PARTY_BUTTON);
+		Assert.True(contents.getContents<GUI_TownB_EditParty>().gameObject.activeInHierarchy);
+		TapTheTutorialsLinesUntilItAsks(town, TownTutorial.TARGET_LIST.SUB4_SLOT);
+	}
+
+	/// <summary>Taps the tutorial's lines (its screen-wide collider) until it waits for a touch on the target.</summary>
+	private void TapTheTutorialsLinesUntilItAsks(TownTutorial town, TownTutorial.TARGET_LIST target)
+	{
+		GUI_Tutorial_Properties tutorial = SingletonMonoBehaviour<GUI_Tutorial_Properties>.Instance;
+		for (int i = 0; i < 12 && !(town.isAutoTapNext && town.currentTap != null && town.currentTap.TapTarget == target); i++)
+		{
+			Tap(tutorial, "m_boxCollider");
+			StepUntilAPersonIsAwaited();
+		}
+		Assert.True(town.isAutoTapNext);
+		Assert.Equal(target, town.currentTap.TapTarget);
+	}
+
+	/// <summary>Taps the tutorial's lines until it asks for the target, then touches the target where the UI camera shows it.</summary>
+	private void TouchWhenTheTutorialAsks(TownTutorial town, TownTutorial.TARGET_LIST target)
+	{
+		TapTheTutorialsLinesUntilItAsks(town, target);
+		Touch(town.currentTap.Obj);
+		StepUntilAPersonIsAwaited();
 	}
 
 	[Fact]
