@@ -290,14 +290,17 @@ public sealed class StartTests : BootTest
 	}
 
 	[Fact]
-	public void TheTownTutorialsGachaTurnIsFreeAndItsTroopGoesToThePartyEditorByTouches()
+	public void TheTownTutorialsGachaTurnIsFreeAndTouchesCarryItThroughThePartyToTheQuestsSortie()
 	{
 		// The device has named its player and the tutorial waits on its first task; the server holds him named, the
-		// first stage cleared, the tutorial at its checkpoint 301.
+		// first stage cleared, the tutorial at its checkpoint 301; another player of the server can be his helper.
 		string uuid = System.Guid.NewGuid().ToString();
 		m_Server.World.Uuids.Add(uuid);
 		GameServer.PlayerData me = new GameServer.PlayerData { PublicUserId = m_Server.World.NextPublicUserId++, Uuid = uuid, UserName = "Aldric", Jewel = 100, TutorialStepNo = 301 };
 		me.ClearedStages.Add(1001);
+		GameServer.PlayerData helper = new GameServer.PlayerData { PublicUserId = m_Server.World.NextPublicUserId++, UserName = "Brann", Rank = 3 };
+		helper.Troops.Add(new GameServer.TroopsData { UTroopsIdx = m_Server.World.NextUTroopsIdx++, TroopsNo = 2003, Lvl = 7 });
+		m_Server.World.PlayersById[helper.PublicUserId] = helper;
 		m_Server.World.PlayersByUuid[uuid] = me;
 		m_Server.World.PlayersById[me.PublicUserId] = me;
 		Save.setUUID(uuid);
@@ -341,7 +344,17 @@ public sealed class StartTests : BootTest
 		TouchWhenTheTutorialAsks(town, TownTutorial.TARGET_LIST.BARRACKS);
 		TouchWhenTheTutorialAsks(town, TownTutorial.TARGET_LIST.EDIT_PARTY_BUTTON);
 		Assert.True(contents.getContents<GUI_TownB_EditParty>().gameObject.activeInHierarchy);
-		TapTheTutorialsLinesUntilItAsks(town, TownTutorial.TARGET_LIST.SUB4_SLOT);
+
+		// The fourth sub's slot and the troop the tutorial offers for it, the town button; the quest menu, the world
+		// map's quest, its stage and a helper's row (a player the server holds) lead to the sortie.
+		TouchWhenTheTutorialAsks(town, TownTutorial.TARGET_LIST.SUB4_SLOT);
+		TouchWhenTheTutorialAsks(town, TownTutorial.TARGET_LIST.DEFAULT_TROOPS4);
+		TouchWhenTheTutorialAsks(town, TownTutorial.TARGET_LIST.TOWN_BUTTON);
+		foreach (TownTutorial.TARGET_LIST target in new[] { TownTutorial.TARGET_LIST.QUEST_MENU, TownTutorial.TARGET_LIST.QUEST_LIST_TOP, TownTutorial.TARGET_LIST.STAGE_LIST_TOP, TownTutorial.TARGET_LIST.HELPER_LIST_TOP })
+		{
+			TouchWhenTheTutorialAsks(town, target);
+		}
+		TapTheTutorialsLinesUntilItAsks(town, TownTutorial.TARGET_LIST.SORTIE_MENU);
 	}
 
 	/// <summary>Taps the tutorial's lines (its screen-wide collider) until it waits for a touch on the target.</summary>
@@ -361,7 +374,8 @@ public sealed class StartTests : BootTest
 	private void TouchWhenTheTutorialAsks(TownTutorial town, TownTutorial.TARGET_LIST target)
 	{
 		TapTheTutorialsLinesUntilItAsks(town, target);
-		Touch(town.currentTap.Obj);
+		// A part the tutorial finds only when touched (a slot, a list's row) is where its own lookup finds it.
+		Touch(town.currentTap.Obj ?? Object.FindObjectOfType<CityMain>().GetTutorialIconPositionObject(target, true));
 		StepUntilAPersonIsAwaited();
 	}
 
