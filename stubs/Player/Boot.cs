@@ -230,7 +230,7 @@ namespace Player
 		/// under, TelretiaStayProc with TelretiaDataHolder (its GetComponent), and DummyScene, which loads scene 1.</summary>
 		private void BuildDefault()
 		{
-			Say("building scene Default: Main Camera (Camera, Fade), StayProc (TelretiaStayProc, TelretiaDataHolder), Root (Gui.Root, GUI_TroopsIconAtlasMgr, GUI_Wait, SharedTexture, TroopsImageLoader, GUI_ErrorDialog, GUI_ErrorDialogT, GUI_TownB_Proxy; Camera with UICamera; the maintenance alert), DummyScene");
+			Say("building scene Default: Main Camera (Camera, Fade), StayProc (TelretiaStayProc, TelretiaDataHolder), Root (Gui.Root, GUI_TroopsIconAtlasMgr, GUI_Wait, SharedTexture, TroopsImageLoader, GUI_ErrorDialog, GUI_ErrorDialogT, GUI_TownB_Proxy, GUI_TownB_GachaBannerPool; Camera with UICamera; the maintenance alert), DummyScene");
 			Add(MainCamera(), "Fade");
 
 			// TelretiaStayProc wakes first: it adds the BackObserver that the root's alert window joins when enabled.
@@ -262,7 +262,7 @@ namespace Player
 				Wire(atlas, root.transform);
 			}
 			// the GUI's own singletons that no prefab names (found under the root: SingletonBase.Instance)
-			foreach (string type in new[] { "GUI_Wait", "Gui.SharedTexture", "Gui.TroopsImageLoader", "GUI_ErrorDialog", "GUI_ErrorDialogT", "GUI_TownB_Proxy" })
+			foreach (string type in new[] { "GUI_Wait", "Gui.SharedTexture", "Gui.TroopsImageLoader", "GUI_ErrorDialog", "GUI_ErrorDialogT", "GUI_TownB_Proxy", "GUI_TownB_GachaBannerPool" })
 			{
 				Component single = Add(root, type);
 				if (single != null)

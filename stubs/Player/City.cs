@@ -5,7 +5,7 @@
 // town's screens read of the boot scene's root and of their blank prefabs is filled in here (TownParts): the
 // blank prefabs of the content screens and side panels (loaded by the path their class names), the arrays the
 // screens index (a fixed count, or the world map's points and routes as the quest data asks), the buttons of the
-// home's menus and the PvP screen, which no field names one by one, and the gacha's banner pool on the home.
+// home's menus and the PvP screen, which no field names one by one.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -319,7 +319,6 @@ namespace Player
 			}
 			AddMapPoints();
 			AddMenuButtons();
-			AddToHome();
 			AddNavigate();
 			AddGachaStage();
 			AddGachaReveal();
@@ -483,19 +482,6 @@ namespace Player
 				}
 			}
 			return points;
-		}
-
-		/// <summary>Has the home's builder put on the home what the home's screens find under the GUI root and no
-		/// prefab of theirs holds: the gacha's banner pool (SingletonBase&lt;GUI_TownB_GachaBannerPool&gt;).</summary>
-		private void AddToHome()
-		{
-			Func<UnityEngine.Object> home = StandIn.ResourceBuilders["GUI/Home/Home"];
-			StandIn.ResourceBuilders["GUI/Home/Home"] = () =>
-			{
-				GameObject prefab = (GameObject)home();
-				prefab.AddComponent<GUI_TownB_GachaBannerPool>();
-				return prefab;
-			};
 		}
 
 		/// <summary>Has the prefab's builder set the number.</summary>
