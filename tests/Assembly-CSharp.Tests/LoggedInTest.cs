@@ -215,6 +215,20 @@ public abstract class BootTest : ServerTest
 		base.Dispose();
 	}
 
+	/// <summary>The part's own field of that name (declared on its class or a class it derives from).</summary>
+	protected static T Field<T>(object owner, string name)
+	{
+		for (Type t = owner.GetType(); t != null; t = t.BaseType)
+		{
+			FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+			if (f != null)
+			{
+				return (T)f.GetValue(owner);
+			}
+		}
+		throw new MissingFieldException(owner.GetType().Name, name);
+	}
+
 	/// <summary>A person's tap on a button, as NGUI's camera sends it to the object under the finger: OnPress(true),
 	/// OnPress(false), OnClick. The button must be showing.</summary>
 	protected static void Tap(GameObject button)
@@ -276,6 +290,20 @@ public abstract class BootTest : ServerTest
 		}
 		StandIn.ReleaseMouseButton(0);
 		StandIn.Frame();
+	}
+
+	/// <summary>A finger held on the battle's field for the frames, then swiped up it (from 30% to 60% of the screen's
+	/// height): the teams go out along the swipe.</summary>
+	protected static void HoldAndSwipeUpTheField(int holdFrames)
+	{
+		Vector3 from = new Vector3(Screen.width * 0.5f, Screen.height * 0.3f, 0f);
+		StandIn.MoveMouse(from);
+		StandIn.HoldMouseButton(0);
+		for (int i = 0; i < holdFrames; i++)
+		{
+			StandIn.Frame();
+		}
+		Swipe(from, new Vector3(Screen.width * 0.5f, Screen.height * 0.6f, 0f), 20);
 	}
 
 	/// <summary>Runs frames until the game waits for a person, with no error on the way.</summary>

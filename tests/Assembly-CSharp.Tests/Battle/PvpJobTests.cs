@@ -114,10 +114,5 @@ namespace Battle
 			Assert.Equal(rival.PublicUserId, me.Pvp.DefenderId);
 			return GameObject.Find("SwipeBattle").GetComponent<SwipeBattle>();
 		}
-
-		private static T Field<T>(object o, string name)
-		{
-			return (T)o.GetType().GetField(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
-		}
 	}
 }

@@ -74,14 +74,7 @@ namespace Battle
 			SwipeRampart gate = Assert.Single(battle.GetRampartList());
 
 			// A finger held on the field, then a swipe toward the gate: the teams sent beat the soldier and break the gate.
-			Vector3 from = new Vector3(Screen.width * 0.5f, Screen.height * 0.3f, 0f);
-			StandIn.MoveMouse(from);
-			StandIn.HoldMouseButton(0);
-			for (int i = 0; i < 15; i++)
-			{
-				StandIn.Frame();
-			}
-			Swipe(from, new Vector3(Screen.width * 0.5f, Screen.height * 0.6f, 0f), 20);
+			HoldAndSwipeUpTheField(15);
 			for (int i = 0; i < 10 && battle.GetGameStat() == SwipeBattle.GameStat.Battle; i++)
 			{
 				m_Boot.Step(Player.Boot.DefaultFrames, () => battle.GetGameStat() != SwipeBattle.GameStat.Battle);
@@ -122,11 +115,6 @@ namespace Battle
 			// The client holds the gold as the server does.
 			Assert.Equal(4321 + m_Server.World.WinGold, me.Gold);
 			Assert.Equal(me.Gold, SharePlayerDB.Instance.GetPlayerData().Gold);
-		}
-
-		private static T Field<T>(object o, string name)
-		{
-			return (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
 		}
 
 		[Fact]

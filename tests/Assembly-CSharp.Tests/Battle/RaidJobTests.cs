@@ -14,11 +14,6 @@ namespace Battle
 	/// </summary>
 	public sealed class RaidJobTests : Town.TownTest
 	{
-		private static T Field<T>(object o, string name)
-		{
-			return (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
-		}
-
 		// Taps the home's raid button: the raid screen comes up.
 		private Raid ToTheRaid(Home home)
 		{
@@ -59,14 +54,7 @@ namespace Battle
 
 			// A finger held on the field, then a swipe up it: the troops sent march on the boss and beat it.
 			SwipeBattle battle = GameObject.Find("SwipeBattle").GetComponent<SwipeBattle>();
-			Vector3 from = new Vector3(Screen.width * 0.5f, Screen.height * 0.3f, 0f);
-			StandIn.MoveMouse(from);
-			StandIn.HoldMouseButton(0);
-			for (int i = 0; i < 15; i++)
-			{
-				StandIn.Frame();
-			}
-			Swipe(from, new Vector3(Screen.width * 0.5f, Screen.height * 0.6f, 0f), 20);
+			HoldAndSwipeUpTheField(15);
 			Assert.True(StandIn.RunUntil(() => battle.GetGameStat() != SwipeBattle.GameStat.Battle, 12000), battle.GetGameStat().ToString());
 			Assert.True(battle.GetBoss(1, true).IsDead());
 

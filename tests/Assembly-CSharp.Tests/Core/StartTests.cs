@@ -185,14 +185,7 @@ public sealed class StartTests : BootTest
 
 		// The person holds a finger on the field, then swipes toward the gate: teams are sent along the swipe, out
 		// of the sortie gauge; they beat the wave's soldier and break the gate, and the battle is won.
-		Vector3 from = new Vector3(Screen.width * 0.5f, Screen.height * 0.3f, 0f);
-		StandIn.MoveMouse(from);
-		StandIn.HoldMouseButton(0);
-		for (int i = 0; i < 20; i++)
-		{
-			StandIn.Frame();
-		}
-		Swipe(from, new Vector3(Screen.width * 0.5f, Screen.height * 0.6f, 0f), 20);
+		HoldAndSwipeUpTheField(20);
 		Assert.True(battle.nSortie < battle.MaxSortie);
 		Assert.NotEmpty(battle.GetUnitList(u => u.PlayerNumber == 0 && u.IsSoldier()));
 		for (int i = 0; i < 10 && battle.GetGameStat() == SwipeBattle.GameStat.Battle; i++)
@@ -456,11 +449,6 @@ public sealed class StartTests : BootTest
 		Tap(title.title, null);
 		Assert.StartsWith("the game waits for a person", boot.Step(Player.Boot.DefaultFrames));
 		Assert.True(boot.FirstError == null, m_Out.ToString());
-	}
-
-	private static T Field<T>(Component owner, string name)
-	{
-		return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
 	}
 
 	[Fact]

@@ -8,21 +8,6 @@ using Xunit;
 
 namespace Town
 {
-	/// <summary>A job of the town by taps: the TownTest with a look at what a screen's parts hold.</summary>
-	public abstract class TownJobTest : TownTest
-	{
-		/// <summary>The part's own field of that name (declared on its class or a class it derives from).</summary>
-		protected static T Field<T>(object o, string name)
-		{
-			Type t = o.GetType();
-			while (t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic) == null)
-			{
-				t = t.BaseType;
-			}
-			return (T)t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
-		}
-	}
-
 	/// <summary>
 	/// The explorations by taps in the town: the home's explore button opens the spot list, one category a difficulty. A
 	/// spot's row opens it and its accept button shows the party confirm, whose accept, the friend-point confirm and the
@@ -31,7 +16,7 @@ namespace Town
 	/// next one. That one is skipped with its button and the buy confirm's yes (one jewel a minute left), and its row,
 	/// its time up, ends it: its gold on the server and the client.
 	/// </summary>
-	public sealed class ExploreJobTests : TownJobTest
+	public sealed class ExploreJobTests : TownTest
 	{
 		public override void Dispose()
 		{

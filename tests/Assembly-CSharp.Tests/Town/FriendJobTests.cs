@@ -12,21 +12,6 @@ namespace Town
 	/// other players in the server's world.</summary>
 	public sealed class FriendJobTests : TownTest
 	{
-		private const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic;
-
-		private static T Field<T>(object owner, string name)
-		{
-			for (System.Type t = owner.GetType(); t != null; t = t.BaseType)
-			{
-				FieldInfo field = t.GetField(name, Private | BindingFlags.Public | BindingFlags.DeclaredOnly);
-				if (field != null)
-				{
-					return (T)field.GetValue(owner);
-				}
-			}
-			throw new MissingFieldException(owner.GetType().Name, name);
-		}
-
 		private GameServer.PlayerData Other(string name, int troopsNo)
 		{
 			GameServer.PlayerData p = NewPlayer();

@@ -13,7 +13,7 @@ namespace Town
 	/// result screen opens the turn's troop and its accept goes back to the list. Twice; a third turn, with too few jewels
 	/// left, is stopped at the confirm.
 	/// </summary>
-	public sealed class GachaJobTests : TownJobTest
+	public sealed class GachaJobTests : TownTest
 	{
 		public override void Dispose()
 		{

@@ -10,7 +10,7 @@ namespace Town
 {
 	/// <summary>The inbox reached by taps (the home's inbox button) for a player in the town, its messages as the server
 	/// holds them.</summary>
-	public sealed class InboxTests : TownJobTest
+	public sealed class InboxTests : TownTest
 	{
 		private GameServer.PlayerData m_Me;
 

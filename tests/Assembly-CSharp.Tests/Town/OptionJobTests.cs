@@ -9,13 +9,6 @@ namespace Town
 	/// options keep on the device and what the profile keeps on the server.</summary>
 	public sealed class OptionJobTests : TownTest
 	{
-		private const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic;
-
-		private static T Field<T>(object owner, string name)
-		{
-			return (T)owner.GetType().GetField(name, Private).GetValue(owner);
-		}
-
 		private static UIButton OnOff(GUI_TownB_Option option, string field, bool on)
 		{
 			return Field<UIButton>(Field<object>(option, field), on ? "m_onButton" : "m_offButton");

@@ -15,7 +15,7 @@ namespace Town
 	/// bonus NPC, shown for a bonus the server holds for the player, is taken with its button; its gold reaches the
 	/// server's player, the client's and the home's header.
 	/// </summary>
-	public sealed class ShopJobTests : TownJobTest
+	public sealed class ShopJobTests : TownTest
 	{
 		public override void Dispose()
 		{

@@ -20,16 +20,16 @@ namespace Town
 			me.Parties[me.MainPartyNo] = new long[] { AddTroops(me, Player.MasterData.FirstTroop).UTroopsIdx, AddTroops(me, Player.MasterData.FirstTroop + 1).UTroopsIdx, 0, 0, 0 };
 			AddHelper(me, "Helper");
 			TapToTheFirstStage(EnterTown());
-			Tap(Part<UISprite>(Shown<GUI_TownB_HelperInfo>(h => h.HumanNumber == 0), "m_SelectButton"));
+			Tap(Field<UISprite>(Shown<GUI_TownB_HelperInfo>(h => h.HumanNumber == 0), "m_SelectButton"));
 			StepUntilAPersonIsAwaited();
 			Tap(Shown<GUI_TownB_SortieConfirm>(c => true).buttonSortie);
 			StepUntilAPersonIsAwaited();
 
 			GUI_Novel_Properties novel = SingletonMonoBehaviour<GUI_Novel_Properties>.Instance;
 			Assert.True(novel.gameObject.activeInHierarchy);
-			Assert.Equal("The first battle.", Part<UILabel>(novel, "messageLabel").text);
+			Assert.Equal("The first battle.", Field<UILabel>(novel, "messageLabel").text);
 			Assert.Null(me.Battle);
-			Tap(Part<UIButton>(novel, "skipButton"));
+			Tap(Field<UIButton>(novel, "skipButton"));
 			StepUntilAPersonIsAwaited();
 			Assert.Null(Object.FindObjectOfType<ScenarioScene>());
 			Assert.Equal("BattleBase", Application.loadedLevelName);
@@ -37,14 +37,7 @@ namespace Town
 			// A finger held on the field and a swipe toward the gate win the stage; taps pass the win, its bonuses, the
 			// result and the helper window back to the town.
 			SwipeBattle battle = GameObject.Find("SwipeBattle").GetComponent<SwipeBattle>();
-			Vector3 from = new Vector3(Screen.width * 0.5f, Screen.height * 0.3f, 0f);
-			StandIn.MoveMouse(from);
-			StandIn.HoldMouseButton(0);
-			for (int i = 0; i < 15; i++)
-			{
-				StandIn.Frame();
-			}
-			Swipe(from, new Vector3(Screen.width * 0.5f, Screen.height * 0.6f, 0f), 20);
+			HoldAndSwipeUpTheField(15);
 			for (int i = 0; i < 10 && battle.GetGameStat() == SwipeBattle.GameStat.Battle; i++)
 			{
 				m_Boot.Step(Player.Boot.DefaultFrames, () => battle.GetGameStat() != SwipeBattle.GameStat.Battle);
@@ -66,24 +59,19 @@ namespace Town
 				Tap(next);
 				StepUntilAPersonIsAwaited();
 			}
-			Tap(Part<UIButton>(Shown<GUI_BattleB_RegisterFriendWindow>(w => true), "m_selectedFriendOKButton"));
+			Tap(Field<UIButton>(Shown<GUI_BattleB_RegisterFriendWindow>(w => true), "m_selectedFriendOKButton"));
 			StepUntilAPersonIsAwaited();
 
 			Assert.Equal("City_RS", Application.loadedLevelName);
 			CityMain city = GameObject.Find("CityMain").GetComponent<CityMain>();
 			novel = SingletonMonoBehaviour<GUI_Novel_Properties>.Instance;
 			Assert.True(novel != null && novel.gameObject.activeInHierarchy, m_Out.ToString());
-			Assert.Equal("The stage is cleared.", Part<UILabel>(novel, "messageLabel").text);
+			Assert.Equal("The stage is cleared.", Field<UILabel>(novel, "messageLabel").text);
 			Assert.Equal(CityMain.CityStat.PlayingStory, city.GetStat());
-			Tap(Part<UIButton>(novel, "skipButton"));
+			Tap(Field<UIButton>(novel, "skipButton"));
 			StepUntilAPersonIsAwaited();
 			Assert.Null(Object.FindObjectOfType<ScenarioScene>());
 			Assert.Equal(CityMain.CityStat.Start, city.GetStat());
-		}
-
-		private static T Part<T>(object holder, string name)
-		{
-			return (T)holder.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(holder);
 		}
 	}
 }

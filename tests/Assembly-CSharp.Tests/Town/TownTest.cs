@@ -95,6 +95,19 @@ namespace Town
 			StepUntilAPersonIsAwaited();
 		}
 
+		/// <summary>The town's content screens.</summary>
+		protected static GUI_TownB_MainContentController Contents
+		{
+			get { return Gui.SingletonBase<GUI_TownB_MainContentController>.Instance; }
+		}
+
+		/// <summary>A tap, then the game's run to the next wait for a person.</summary>
+		protected void TapAndWait(Component part)
+		{
+			Tap(part);
+			StepUntilAPersonIsAwaited();
+		}
+
 		/// <summary>The first showing object of the class that answers the condition.</summary>
 		protected static T Shown<T>(Func<T, bool> which) where T : Component
 		{

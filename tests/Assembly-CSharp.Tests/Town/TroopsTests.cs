@@ -17,24 +17,6 @@ namespace Town
 	/// </summary>
 	public sealed class TroopsTests : TownTest
 	{
-		private static T Field<T>(object o, string name)
-		{
-			for (Type t = o.GetType(); t != null; t = t.BaseType)
-			{
-				FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
-				if (f != null)
-				{
-					return (T)f.GetValue(o);
-				}
-			}
-			throw new MissingFieldException(o.GetType().Name, name);
-		}
-
-		private static GUI_TownB_MainContentController Contents
-		{
-			get { return SingletonBase<GUI_TownB_MainContentController>.Instance; }
-		}
-
 		/// <summary>The client's uid of the server's troop.</summary>
 		private static int Uid(GameServer.TroopsData troop)
 		{
@@ -57,12 +39,6 @@ namespace Town
 			m_Boot.Step(30);
 			part.gameObject.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 			part.gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
-			StepUntilAPersonIsAwaited();
-		}
-
-		private void TapAndWait(Component part)
-		{
-			Tap(part);
 			StepUntilAPersonIsAwaited();
 		}
 

@@ -17,30 +17,6 @@ namespace Town
 	/// </summary>
 	public sealed class WeaponsTests : TownTest
 	{
-		private static T Field<T>(object o, string name)
-		{
-			for (Type t = o.GetType(); t != null; t = t.BaseType)
-			{
-				FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
-				if (f != null)
-				{
-					return (T)f.GetValue(o);
-				}
-			}
-			throw new MissingFieldException(o.GetType().Name, name);
-		}
-
-		private static GUI_TownB_MainContentController Contents
-		{
-			get { return SingletonBase<GUI_TownB_MainContentController>.Instance; }
-		}
-
-		private void TapAndWait(Component part)
-		{
-			Tap(part);
-			StepUntilAPersonIsAwaited();
-		}
-
 		/// <summary>Taps the item list's row whose item is of the type T.</summary>
 		private void TapItemRow<T>()
 		{
