@@ -11,9 +11,6 @@ namespace Gui
 	{
 		private static readonly Info _instance = new Info();
 
-		/// <summary>The game API's folder (SELDANOR.SelvaTec.WebAPI's APIBase).</summary>
-		private const string ApiFolder = "http://api-host.example/game-api/";
-
 		public static Info _Sgl { get { return _instance; } }
 
 		public string GetStringValue(string name)
@@ -21,7 +18,7 @@ namespace Gui
 			switch (name)
 			{
 			case "cdn_url":
-				string list = string.IsNullOrEmpty(SELDANOR.Resource.ResList2File) ? ApiFolder + "resList" : SELDANOR.Resource.ResList2File;
+				string list = string.IsNullOrEmpty(SELDANOR.Resource.ResList2File) ? SELDANOR.SelvaTec.WebAPI.ApiFolder + "resList" : SELDANOR.Resource.ResList2File;
 				// The list lives at <cdn>/resList...; everything up to its folder's '/' is the cdn.
 				return list.Substring(0, list.IndexOf("/resList") + 1);
 			default:

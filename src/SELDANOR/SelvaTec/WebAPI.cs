@@ -19,6 +19,9 @@ namespace SELDANOR.SelvaTec
 
 		private static string APIBase = "http://api-host.example/game-api/";
 
+		/// <summary>The game API's folder, where the server also keeps the resource list.</summary>
+		public static string ApiFolder { get { return APIBase; } }
+
 		private static string APISSLBase = "https://api-host.example/game-api/";
 
 		private static string NativeSessionBase = "https://session-host.example/native/session/";
