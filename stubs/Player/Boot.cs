@@ -388,6 +388,10 @@ namespace Player
 				GameObject winSeq = new GameObject("BattleWinSeq");
 				winSeq.transform.parent = effects.transform;
 				type.GetField("BattleWinSeq").SetValue(swipe, winSeq);
+				// the burst copied where a broken gate's forbidden area gives way (Forbidden.Update)
+				GameObject rangeBreak = new GameObject("RangeBreak02Effect");
+				rangeBreak.transform.parent = effects.transform;
+				type.GetField("RangeBreak02Effect").SetValue(swipe, rangeBreak);
 				// the black that covers the field while the battle is continued (StartContinue)
 				GameObject continueFade = new GameObject("ContinueFade");
 				continueFade.transform.parent = battle.transform;
