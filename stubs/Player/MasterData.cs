@@ -300,11 +300,12 @@ namespace Player
 
 		/// <summary>The spots of exploration 1 (the server stand-in's World.ExploreSpots).</summary>
 		public const int ExploreSpots = 3;
+		public const int ExploreFriendPointRate = 20;
 
 		/// <summary>GameData/ExploreDataAsset as the server stand-in explores: spots 1 to ExploreSpots, spot n of difficulty n
 		/// (the list of the select screen's n-th category) taking n x 10 minutes (World.ExploreSeconds) with no requirement,
-		/// one text while under way; its success rate raised for 10 friend points (World.ExploreRateUpFriendPt); a skip one
-		/// jewel a minute left.</summary>
+		/// one text while under way; its success rate raised by ExploreFriendPointRate percent for 10 friend points
+		/// (World.ExploreRateUpFriendPt); a skip one jewel a minute left.</summary>
 		private static void RegisterExplore()
 		{
 			StandIn.ResourceBuilders[ExploreData.AssetPath] = () =>
@@ -322,7 +323,7 @@ namespace Player
 					ExploreSpotId = spot, Type = EXPLORE_TYPE.NORMAL, Name = "Spot " + spot, Element = ELEMENT_TYPE.NONE, WindowId = 1, Minutes = 10 * spot,
 				}).ToArray();
 				explore.ExploreTexts = new[] { new ExploreData.ExploreText { No = 0, Message = "Exploring" } };
-				explore.ExploreBaseParams = new ExploreData.ExploreBaseParam[0];
+				explore.ExploreBaseParams = new[] { new ExploreData.ExploreBaseParam { Type = EXPLORE_TYPE.NORMAL, BaseType = ExploreData.EXPLORE_BASE.FRIEND_POINT, Base = ExploreFriendPointRate } };
 				explore.ExploreRateParams = new ExploreData.ExploreRateParam[0];
 				explore.ExploreRateUpParams = Enumerable.Range(1, ExploreSpots).Select(difficulty => new ExploreData.ExploreRateUpParam { Difficulty = difficulty, FriendPoint = 10 }).ToArray();
 				explore.ExploreReduceTimes = new[] { new ExploreData.ExploreReduceTime { MinMinutes = 0, MaxMinutes = 24 * 60, ShortenMinutes = 1 } };

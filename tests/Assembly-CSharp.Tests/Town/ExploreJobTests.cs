@@ -10,11 +10,11 @@ namespace Town
 {
 	/// <summary>
 	/// The explorations by taps in the town: the home's explore button opens the spot list, one category a difficulty. A
-	/// spot's row opens it and its accept button shows the party confirm, whose accept, the friend-point confirm and the
-	/// final confirm start it on the party shown. The first spot is started on the first party with friend points; the
-	/// second is offered the first party again and refused by the server, that party being under way, then started on the
-	/// next one. That one is skipped with its button and the buy confirm's yes (one jewel a minute left), and its row,
-	/// its time up, ends it: its gold on the server and the client.
+	/// spot's row opens it and its accept button shows the party confirm, whose accept, the friend-point confirm (naming the
+	/// rate the master data gives) and the final confirm start it on the party shown. The first spot is started on the
+	/// first party with friend points; the second is offered the first party again and refused by the server, that party
+	/// being under way, then started on the next one. That one is skipped with its button and the buy confirm's yes (one
+	/// jewel a minute left), and its row, its time up, ends it: its gold on the server and the client.
 	/// </summary>
 	public sealed class ExploreJobTests : TownTest
 	{
@@ -47,10 +47,12 @@ namespace Town
 			Tap(Field<UIButton>(ShownSpot(), "acceptButton"));
 			StepUntilAPersonIsAwaited();
 
-			// Spot 1 on the first party, its success rate raised for 10 of the 15 friend points (yes, then the final yes).
+			// Spot 1 on the first party, its success rate raised by the master data's rate for 10 of the 15 friend points
+			// (yes, then the final yes).
 			Assert.Equal(0, confirm.currentIndex);
 			Tap(Field<ExploreParty>(confirm, "partySlotFront").transform.Find("AcceptButton"));
 			StepUntilAPersonIsAwaited();
+			Assert.Contains("成功率を[1077C6]" + Player.MasterData.ExploreFriendPointRate + "％", Field<UILabel>(alerts.alertConfirmBasic, "labelMessage").text);
 			Tap(alerts.alertConfirmBasic.execButton);
 			StepUntilAPersonIsAwaited();
 			Tap(alerts.alertConfirmBasic.execButton);
