@@ -128,11 +128,11 @@ public class GUI_TownB_AlertConfirmBuy : GUI_TownB_AlertContentBase
         if( BUY_TYPE.JEWEL == data.buyType ) strBuilder.AppendLine( getRequireJwewlMsg( jewelCost ) );
         else                                   strBuilder.AppendLine( getRequireTicketMsg( ticketInfo, data.buyValue ) );
 
-        object itemNum = data.num;
+        var itemNum = data.itemNum;
         // Stamina replaces the item count with the amount for data.iNum and drops the unit, e.g.
         // "%" would otherwise follow a number that already carries its own meaning.
         if (type == SHOP_TYPE.STAMINA) {
-            itemNum = ShareShop.Instance.GetStaminaNumByRate(data.num).ToString("#,###0");
+            itemNum = ShareShop.Instance.GetStaminaNumByRate(data.iNum).ToString("#,###0");
             unit = string.Empty;
         }
 
@@ -180,7 +180,7 @@ public class GUI_TownB_AlertConfirmBuy : GUI_TownB_AlertContentBase
         //? 拡張に必要な聖霊石数
         strBuilder.AppendLine( getRequireJwewlMsg( data.buyValue ) );
         //? メッセージ
-        strBuilder.AppendFormat( "{0}の所持枠を{1}{2}[-]個拡張しますか？", getWord( data ), colorJeweWord, data.num );
+        strBuilder.AppendFormat( "{0}の所持枠を{1}{2}[-]個拡張しますか？", getWord( data ), colorJeweWord, data.getNum );
         strBuilder.Append("[-]");
         
 

@@ -1068,6 +1068,10 @@ namespace Share
 		public string cost					{ get { return this.v.ToString(); } }
 		public long PurchaseIndex			{ get { long n; return long.TryParse( this._key, out n ) ? n : 0L; } }
 		public ShopPurchaseType purchaseType { get { return this.buyType == BUY_TYPE.JEWEL ? ShopPurchaseType.JEWEL : ShopPurchaseType.TICKET; } }
+		// What the buy confirm names (GUI_TownB_AlertConfirmBuy): the product's value, as its row shows it.
+		public string itemNum				{ get { return this.vString; } }
+		public int iNum						{ get { return this.v; } }
+		public int getNum					{ get { return this.v; } }
 
 		public ShopItemData clone(BUY_TYPE type = BUY_TYPE.JEWEL) 
 		{

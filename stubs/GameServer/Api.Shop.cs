@@ -35,8 +35,9 @@ namespace GameServer
 					{ "productName", product.Name },
 					{ "productDetail", product.Name },
 					{ "googlePlayProductId", "jewel" + product.ProductId },
-					{ "dispOrder", product.ProductId },
-					// the price where the list's readers take it (TelretiaOnlineProc.Shop_Update*Infos), the size in value
+					// where the list's readers take them (TelretiaOnlineProc.Shop_Update*Infos): the price in isNew, the
+					// ticket that pays instead of jewels in dispOrder and how many in isCampaign (none here), the size in value
+					{ "dispOrder", 0 },
 					{ "isNew", product.Jewel },
 					{ "isCampaign", 0 },
 					{ "pieces", product.Value },
@@ -165,7 +166,7 @@ namespace GameServer
 			int buyType = c.Int("buyType");
 			ShopProduct product = FindProduct(World.VsMedalProducts, c.Long("productId"));
 			Refuse(product == null, 990102, "no such product");
-			Refuse(p.VsMedal >= World.VsMedalMax, 180601, "VS medals full");
+			Refuse(p.VsMedal + product.Value > World.VsMedalMax, 180601, "VS medals full");
 			Pay(p, buyType, product.Jewel, 180602, 180606);
 			p.VsMedal = System.Math.Min(World.VsMedalMax, p.VsMedal + product.Value);
 			return new Dictionary<string, object>

@@ -248,7 +248,8 @@ namespace GameServer
 		public int[][] Troops;
 	}
 
-	/// <summary>Master data: a shop product (its value: stamina, VS medals or store slots; FrameType for store frames).</summary>
+	/// <summary>Master data: a shop product (its value: stamina, VS medals or store slots; FrameType for store frames; a
+	/// jewel pack's price in yen, at which the store lists it).</summary>
 	public sealed class ShopProduct
 	{
 		public long ProductId;
@@ -256,6 +257,7 @@ namespace GameServer
 		public int Jewel;
 		public int Value;
 		public int FrameType;
+		public int Price;
 	}
 
 	/// <summary>A bonus NPC in a player's town: BonusType 0 gives Value gold once, until EndTime (unix seconds).</summary>
@@ -434,20 +436,22 @@ namespace GameServer
 			new GachaMaster { GachaNo = 1003, GachaType = 1, ConsumePtType = 1, Turn1Cost = 50, Turn11Cost = 500, Troops = new[] { new[] { 2007, 2 }, new[] { 2008, 2 }, new[] { 2009, 3 }, new[] { 2010, 4 } } }
 		};
 
-		/// <summary>Master data of the shop: stamina and VS medal limits, the products (jewel products are listed but
-		/// never sold here), the ticket a ticket buy uses and how large a store may grow.</summary>
-		public int StaminaMax = 20;
-		public int VsMedalMax = 5;
+		/// <summary>Master data of the shop: stamina and VS medal limits (the castle's stamina of the client's town master
+		/// data; the client's 999 medals a buy may reach), the products (jewel products are listed but never sold here; a
+		/// stamina product's value its rate of the stamina, in percent), the ticket a ticket buy uses and how large a store
+		/// may grow.</summary>
+		public int StaminaMax = 100;
+		public int VsMedalMax = 999;
 		public int TicketNo = 1;
 		public int StoreFrameLimit = 300;
 		public int NextTranId = 1;
 		public int StrategyJewel = 5;
 		public readonly List<ShopProduct> JewelProducts = new List<ShopProduct>
 		{
-			new ShopProduct { ProductId = 1, Name = "Jewel x10", Value = 10 },
-			new ShopProduct { ProductId = 2, Name = "Jewel x60", Value = 60 }
+			new ShopProduct { ProductId = 1, Name = "Jewel x10", Value = 10, Price = 120 },
+			new ShopProduct { ProductId = 2, Name = "Jewel x60", Value = 60, Price = 600 }
 		};
-		public readonly List<ShopProduct> StaminaProducts = new List<ShopProduct> { new ShopProduct { ProductId = 11, Name = "Stamina refill", Jewel = 5 } };
+		public readonly List<ShopProduct> StaminaProducts = new List<ShopProduct> { new ShopProduct { ProductId = 11, Name = "Stamina refill", Jewel = 5, Value = 100 } };
 		public readonly List<ShopProduct> VsMedalProducts = new List<ShopProduct> { new ShopProduct { ProductId = 21, Name = "VS medal x5", Jewel = 5, Value = 5 } };
 		public readonly List<ShopProduct> BoxProducts = new List<ShopProduct>
 		{

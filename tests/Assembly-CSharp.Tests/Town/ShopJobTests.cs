@@ -7,11 +7,12 @@ using Xunit;
 namespace Town
 {
 	/// <summary>
-	/// The shop's jobs by taps in the town: the store boxes' list, opened from the home's shop button, sells the troops
-	/// store's box for its jewels with a tap on its row and the buy confirm's yes, twice, the jewels and the store's size
-	/// following on the server and the client; with too few jewels left the client tells so and sends nothing. The jewel
-	/// packs' list asks a player with no birth date for it (the year and month pickers' rows tapped), then a pack's row begins
-	/// the purchase on the server, and the store, never paid, ends it with its error: no jewels on either side. The home's
+	/// The shop's jobs by taps in the town: from the home's shop button, each tab's list (store boxes, VS medals, stamina)
+	/// sells its first row for jewels with a tap on the row and the buy confirm's yes, the confirm naming the amount the row
+	/// shows, the jewels and what was bought following on the server, the client and the header; with too few jewels left
+	/// the client tells so and sends nothing. The jewel packs' list, its rows priced as the store lists the server's packs,
+	/// asks a player with no birth date for it (the year and month pickers' rows tapped), then a pack's row begins the
+	/// purchase on the server, and the store, never paid, ends it with its error: no jewels on either side. The home's
 	/// bonus NPC, shown for a bonus the server holds for the player, is taken with its button; its gold reaches the
 	/// server's player, the client's and the home's header.
 	/// </summary>
@@ -19,45 +20,82 @@ namespace Town
 	{
 		public override void Dispose()
 		{
-			// what the shop keeps of the player (his birth date, the lists)
+			// what the shop keeps of the player (his birth date, the lists), and the store's prices
 			ShareShop.RemoveInstance();
+			GoogleIAB.StandInSkus.Clear();
 			base.Dispose();
 		}
 
 		[Fact]
-		public void TwoBoxesAreBoughtWithJewelsByTapsAndAThirdWithTooFewIsStoppedByTheClient()
+		public void EachTabSellsItsFirstRowForJewelsByTapsAndABuyWithTooFewIsStoppedByTheClient()
 		{
 			GameServer.PlayerData me = NewPlayer(jewel: 25);
 			int troopsMax = me.TroopsMax;
+			int medals = me.VsMedal;
 			Home home = EnterTown();
 			Tap(home.homeMainUI.baMainButtons.initedButtons[HomeButtonType.shop]);
 			StepUntilAPersonIsAwaited();
-			Tap(Field<ShopCategory>(UnityEngine.Object.FindObjectsOfType<GUI_TownB_Shop>().Single(), "_frame"));
-			StepUntilAPersonIsAwaited();
-			GUI_TownB_ShopList list = UnityEngine.Object.FindObjectsOfType<GUI_TownB_ShopList>().Single(l => l.gameObject.activeInHierarchy);
-			// the troops store's box, the list's first row, where the list's cover is touched
-			kgRingScrollView rows = Field<kgRingScrollView>(list, "_scrollView");
-			GUI_TownB_AlertConfirmBuy confirm = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertConfirmBuy;
-			UIButton yes = Field<UIButton>(confirm, "YesButton");
+			UIButton yes = Field<UIButton>(SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertConfirmBuy, "YesButton");
 
-			for (int box = 1; box <= 2; box++)
-			{
-				Tap(rows.Camouflage);
-				StepUntilAPersonIsAwaited();
-				Tap(yes);
-				StepUntilAPersonIsAwaited();
-				Assert.Equal(25 - 10 * box, me.Jewel);
-				Assert.Equal(me.Jewel, SharePlayerDB.Instance.GetPlayerData().Jewel);
-				Assert.Equal(troopsMax + 10 * box, me.TroopsMax);
-				Assert.Equal(me.TroopsMax, SharePlayerDB.Instance.GetPlayerData().MaxTroopsStoreNum);
-			}
+			// The troops store's box: its row shows +10, the confirm widens the store by 10.
+			Assert.Equal("＋10", TapFirstRow("_frame"));
+			Assert.Contains("武将の所持枠を", ConfirmMessage());
+			Assert.Contains("]10[-]個拡張", ConfirmMessage());
+			TapAndWait(yes);
+			Assert.Equal(troopsMax + 10, me.TroopsMax);
+			Assert.Equal(me.TroopsMax, SharePlayerDB.Instance.GetPlayerData().MaxTroopsStoreNum);
+			Assert.Equal(15, me.Jewel);
+			Assert.Equal("15", ShownJewels());
 
-			// 5 jewels left: the client tells of too few and sends nothing.
-			Tap(rows.Camouflage);
-			StepUntilAPersonIsAwaited();
+			// 5 VS medals, the header's count following the server's.
+			TapAndWait(Contents.GetComponentInChildren<GUI_TownB_Navigate>().backButton);
+			Assert.Equal("×5", TapFirstRow("_vs"));
+			Assert.Contains("]5[-]枚購入", ConfirmMessage());
+			TapAndWait(yes);
+			Assert.Equal(medals + 5, me.VsMedal);
+			Assert.Equal(me.VsMedal.ToString(), home.homeHeaderUI.labelMedalState.text);
+			Assert.Equal(10, me.Jewel);
+			Assert.Equal("10", ShownJewels());
+
+			// A refill of 100% of the castle's stamina: the confirm names that stamina, the header the server's.
+			TapAndWait(Contents.GetComponentInChildren<GUI_TownB_Navigate>().backButton);
+			Assert.Equal("100%", TapFirstRow("_stamina"));
+			int castleStamina = ShareFactoryDB.Instance.GetCastleData().MaxStamina;
+			Assert.Contains("]" + castleStamina + "[-]購入", ConfirmMessage());
+			TapAndWait(yes);
+			Assert.Equal(castleStamina, me.Stamina);
+			Assert.Contains("]" + me.Stamina + "[-]/", home.homeHeaderUI.labelCastleState.text);
+			Assert.Equal(5, me.Jewel);
+			Assert.Equal("5", ShownJewels());
+
+			// 5 jewels left: another box is stopped by the client, which tells of too few and sends nothing.
+			TapAndWait(Contents.GetComponentInChildren<GUI_TownB_Navigate>().backButton);
+			TapFirstRow("_frame");
 			Assert.True(SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC.gameObject.activeInHierarchy);
 			Assert.Equal(5, me.Jewel);
-			Assert.Equal(troopsMax + 20, me.TroopsMax);
+			Assert.Equal(troopsMax + 10, me.TroopsMax);
+		}
+
+		/// <summary>Opens the shop's tab (its category on the shop screen) and taps its list's first row, where the list's
+		/// cover is touched; what that row shows as its amount.</summary>
+		private string TapFirstRow(string tab)
+		{
+			TapAndWait(Field<ShopCategory>(UnityEngine.Object.FindObjectsOfType<GUI_TownB_Shop>().Single(), tab));
+			GUI_TownB_ShopList list = Shown<GUI_TownB_ShopList>(l => true);
+			kgRingScrollView rows = Field<kgRingScrollView>(list, "_scrollView");
+			TapAndWait(rows.Camouflage);
+			return Field<UILabel>(rows.getWidgetOnLastHit().GetComponent<GUI_TownB_ShopItemData>(), "mLabelUpperLeft1").text;
+		}
+
+		private static string ConfirmMessage()
+		{
+			return Field<UILabel>(SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertConfirmBuy, "MessageLabel").text;
+		}
+
+		/// <summary>The jewels the shop's side shows.</summary>
+		private static string ShownJewels()
+		{
+			return Field<UILabel>(Field<object>(Contents.mainContentSide.playerDataInfo, "m_val"), "_jewelLabel").text;
 		}
 
 		[Fact]
@@ -85,6 +123,8 @@ namespace Town
 		public void AJewelPackTappedAfterTheBirthDateIsBegunAndTheStoreAnswersUnpaidSoNothingIsGranted()
 		{
 			GameServer.PlayerData me = NewPlayer(jewel: 25);
+			// the store lists the server's jewel packs at their prices
+			GoogleIAB.StandInSkus.AddRange(m_Server.World.JewelProducts.Select(p => new GoogleSkuInfo { productId = p.ProductId.ToString(), price = "￥" + p.Price.ToString("#,0") }));
 			Home home = EnterTown();
 			Tap(home.homeMainUI.baMainButtons.initedButtons[HomeButtonType.shop]);
 			StepUntilAPersonIsAwaited();
@@ -104,10 +144,13 @@ namespace Town
 			Assert.Equal(year, me.BirthYear);
 			Assert.Equal(4, me.BirthMonth);
 
-			// The first pack, where the list's cover is touched: the purchase begun on the server, the store answers unpaid.
+			// The first pack, where the list's cover is touched, shown at its price: the purchase begun on the server, the
+			// store answers unpaid.
 			GUI_TownB_ShopList list = UnityEngine.Object.FindObjectsOfType<GUI_TownB_ShopList>().Single(l => l.gameObject.activeInHierarchy);
-			Tap(Field<kgRingScrollView>(list, "_scrollView").Camouflage);
+			kgRingScrollView rows = Field<kgRingScrollView>(list, "_scrollView");
+			Tap(rows.Camouflage);
 			StepUntilAPersonIsAwaited();
+			Assert.Equal("￥120", Field<UILabel>(rows.getWidgetOnLastHit().GetComponent<GUI_TownB_ShopItemData>(), "mLabelLowerRight").text);
 			Assert.Single(me.ChargeTrans);
 			Assert.Equal((int)SERVER_CHARGE_CODE.PURCHASE_ERROR, SingletonBase<GUI_ErrorDialogT>.Instance.errorCode);
 			Tap(SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC.OkButton);
