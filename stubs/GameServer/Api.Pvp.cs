@@ -116,6 +116,7 @@ namespace GameServer
 			Refuse(p.Pvp.DefenderId != 0, 170103, "a PvP battle is under way");
 			p.Pvp.DefenderId = enemy.PublicUserId;
 			p.Pvp.StartTime = Now();
+			p.Pvp.Party = MainParty(p);
 			List<TroopsData> party = MainParty(enemy);
 			List<object> waves = new List<object>();
 			foreach (DefenseWall defense in DefenseWalls(enemy))
@@ -174,6 +175,7 @@ namespace GameServer
 			int point = won ? World.PvpWinPoint : -Math.Min(p.PvpPoint, World.PvpLosePoint);
 			p.Gold += gold;
 			p.PvpPoint += point;
+			b.PointChange = point;
 			if (won)
 			{
 				p.PvpWin++;
@@ -184,7 +186,7 @@ namespace GameServer
 			}
 			World.PvpBattles.Add(b);
 			List<object> troops = new List<object>();
-			foreach (TroopsData t in SentTroops(c, p, 0))
+			foreach (TroopsData t in b.Party)
 			{
 				int exp = won ? World.WinTroopsExp : 0;
 				int rose = World.GainExp(t, exp);
@@ -263,8 +265,8 @@ namespace GameServer
 			};
 		}
 
-		/// <summary>An entry as TelretiaOnlineProc.GetPvpHistory hands it to Share.PvpHistoryData: yrSab the opponent's
-		/// name, oppName its id, oppLead its level, oppExp its power (0 not shown), oppCmt the defender's id, oppId and
+		/// <summary>An entry as TelretiaOnlineProc.GetPvpHistory hands it to Share.PvpHistoryData: uPType the player's
+		/// ranking points the battle moved (the attacker's; a defender's stay), yrSab the opponent's name, oppName its id, oppLead its level, oppExp its power (0 not shown), oppCmt the defender's id, oppId and
 		/// prsId the opponent's and the defender's leader troops, batHPper 100 less the opponent's ranking (100 not
 		/// ranked).</summary>
 		private Dictionary<string, object> HistEntry(PvpBattle b, PlayerData me, PlayerData opponent)
@@ -285,7 +287,7 @@ namespace GameServer
 				{ "attackResult", b.AttackResult }, { "defenseResult", won ? 6 : 1 }, { "occTime", b.StartTime },
 				{ "oppName", opponent.PublicUserId }, { "oppLead", opponent.Rank }, { "oppExp", 0 }, { "oppCmt", defender.PublicUserId },
 				{ "oppId", Slot(MainParty(opponent), 0, t => t.TroopsNo) }, { "prsId", Slot(enemy, 0, t => t.TroopsNo) },
-				{ "yourGrn", won ? 1 : 0 }, { "myGrn", won ? 0 : 1 }, { "yrSab", opponent.UserName }, { "uPType", 0 },
+				{ "yourGrn", won ? 1 : 0 }, { "myGrn", won ? 0 : 1 }, { "yrSab", opponent.UserName }, { "uPType", b.AttackerId == me.PublicUserId ? b.PointChange : 0 },
 				{ "batHPper", 100 - (PvpRanked().IndexOf(opponent) + 1) }, { "grdId", 0 }, { "batHp", 0 }, { "batMax", 0 }, { "batRatio", 0.0 },
 				{ "waveListCnt", 1 }, { "waveList", new List<object> { wave } }, { "usePlanListCnt", 0 }, { "usePlanList", new List<object>() },
 				{ "guardianSkillListCnt", 0 }, { "guardianSkillList", new List<object>() }, { "isNew", 1 }, { "date", b.StartTime }

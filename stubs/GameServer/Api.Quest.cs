@@ -144,7 +144,7 @@ namespace GameServer
 			Refuse(p.Battle != null, 160410, "a battle is under way");
 			Refuse(p.Stamina < World.StageStamina, 160411, "stamina short");
 			p.Stamina -= World.StageStamina;
-			p.Battle = new QuestBattle { QuestNo = q.QuestNo, StageNo = stageNo, HelperPublicUserId = helper };
+			p.Battle = new QuestBattle { QuestNo = q.QuestNo, StageNo = stageNo, HelperPublicUserId = helper, Party = MainParty(p) };
 			return new Dictionary<string, object> { { "stamina", p.Stamina }, { "continueJewel", World.ContinueJewel } };
 		}
 
@@ -169,7 +169,7 @@ namespace GameServer
 				p.ClearedStages.Add(b.QuestNo * 1000 + b.StageNo);
 			}
 			List<object> troops = new List<object>();
-			foreach (TroopsData t in SentTroops(c, p, 160501))
+			foreach (TroopsData t in b.Party)
 			{
 				int exp = won ? World.WinTroopsExp : 0;
 				int rose = World.GainExp(t, exp);

@@ -202,6 +202,8 @@ namespace GameServer
 		public int StageNo;
 		public int HelperPublicUserId;
 		public int Continued;
+		/// <summary>The troops sent: the main party as the battle started.</summary>
+		public List<TroopsData> Party = new List<TroopsData>();
 	}
 
 	/// <summary>An exploration a player sent a party on.</summary>
@@ -277,6 +279,9 @@ namespace GameServer
 		public long StartTime;
 		public int AttackResult;
 		public int MedalGot;
+		/// <summary>The attacker's troops sent (his main party as the battle started) and the ranking points the battle moved.</summary>
+		public List<TroopsData> Party = new List<TroopsData>();
+		public int PointChange;
 	}
 
 	/// <summary>A raid boss battle under way.</summary>

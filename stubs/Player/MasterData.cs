@@ -254,7 +254,7 @@ namespace Player
 
 		/// <summary>The PvP stage's file (StageData/Stage_PvP, battle type 1, an invasion: its three gates are the defender's
 		/// walls): three waves, one before each wall, that start with the battle; the defender's troops are placed on them
-		/// by the battle (SwipeBattle.PvpDefenseSetting).</summary>
+		/// by the battle (SwipeBattle.PvpDefenseSetting); the history's result texts.</summary>
 		private static void RegisterVersusStage()
 		{
 			var lines = new System.Collections.Generic.List<string> { "0", "1", "180", "3", "0" };
@@ -264,6 +264,20 @@ namespace Player
 			}
 			string text = string.Join(Environment.NewLine, lines);
 			StandIn.ResourceBuilders["StageData/Stage_PvP"] = () => new TextAsset(text);
+			// the history's result texts (GameData/ResultTextDataAsset): those of the results the server stand-in's battles end in
+			StandIn.ResourceBuilders["GameData/ResultTextDataAsset"] = () =>
+			{
+				ResultTextData texts = ScriptableObject.CreateInstance<ResultTextData>();
+				texts.param = new ResultTextData.ResultTextParam[0];
+				texts.pvpHistoryParam = new[]
+				{
+					new ResultTextData.PvpResultHistoryParam { Type = PVP_TYPE.ATTACK, ResultValue = (int)PVP_ATTACK_RESULT.SOLID_VICTORY, Text = "Victory" },
+					new ResultTextData.PvpResultHistoryParam { Type = PVP_TYPE.ATTACK, ResultValue = (int)PVP_ATTACK_RESULT.LOSING, Text = "Defeat" },
+					new ResultTextData.PvpResultHistoryParam { Type = PVP_TYPE.DEFENSE, ResultValue = (int)PVP_DEFENSE_RESULT.IMPREGNABLE, Text = "Held" },
+					new ResultTextData.PvpResultHistoryParam { Type = PVP_TYPE.DEFENSE, ResultValue = (int)PVP_DEFENSE_RESULT.BAD_BETTER, Text = "Fallen" },
+				};
+				return texts;
+			};
 		}
 
 		/// <summary>The raid boss the server stand-in holds (World.RaidBoss: boss 1 of event level 1): its event entry

@@ -8,16 +8,18 @@ namespace Battle
 {
 	/// <summary>
 	/// PvP from the town by taps: the home's versus button, the PvP screen's search, an opponent's row and the confirm's
-	/// start take a player with a party to the battle on another player's defense; the battle is lost when its clock runs
-	/// out and given up by the escape, each end sent; a search is cancelled from the opponents' list; the history lists
-	/// both battles on the opponent, the ranking the players who fought.
+	/// start take a player with a party to the battle on another player's defense; the battle is won by swipes through
+	/// his walls and given up by the escape, each end sent; a search is cancelled from the opponents' list; the history lists
+	/// both battles on the opponent with their points and results, the ranking the players who fought.
 	/// </summary>
 	public sealed class PvpJobTests : Town.TownTest
 	{
 		[Fact]
 		public void AnOpponentIsFoundFoughtEscapedAndCancelledTheHistoryListsBothBattlesAndTheRankingThePlayers()
 		{
+			// A player with 20 ranking points and two troops in his party.
 			GameServer.PlayerData me = NewPlayer();
+			me.PvpPoint = 20;
 			me.Parties[me.MainPartyNo] = new long[] { AddTroops(me, Player.MasterData.FirstTroop).UTroopsIdx, AddTroops(me, Player.MasterData.FirstTroop + 1).UTroopsIdx, 0, 0, 0 };
 			// Another player with a party (his defense) who won battles before.
 			var rival = new GameServer.PlayerData { PublicUserId = m_Server.World.NextPublicUserId++, UserName = "Borin", Rank = 4, PvpWin = 2, PvpPoint = 60 };
@@ -40,16 +42,29 @@ namespace Battle
 			Assert.Equal(4, me.VsMedal);
 			Assert.Null(Shown<SelectPvpPlayer>(l => true));
 
-			// The search lists him, the confirm shows his name and level; the clock runs out with no troop sent: the loss
-			// is sent (the VS medal spent) and the result's taps go back to the town's PvP screen.
+			// The search lists him, the confirm shows his name and level; swipes up the field send the troops through his
+			// three walls with no engine error: the win is sent (the VS medal spent), the troops sent gain their exp, shown
+			// on the result and held by the client back in the town's PvP screen.
 			SwipeBattle battle = ToTheBattle(me, rival);
-			Assert.True(StandIn.RunUntil(() => battle.GetGameStat() != SwipeBattle.GameStat.Battle, 14000), battle.GetGameStat().ToString());
+			for (int i = 0; i < 30 && battle.GetGameStat() < SwipeBattle.GameStat.Win; i++)
+			{
+				HoldAndSwipeUpTheField(15);
+				m_Boot.Step(300, () => battle.GetGameStat() >= SwipeBattle.GameStat.Win);
+			}
+			StepUntilAPersonIsAwaited();
 			Assert.Null(me.Pvp);
 			Assert.Equal(3, me.VsMedal);
-			Assert.Equal(1, me.PvpLose);
+			Assert.Equal(1, me.PvpWin);
+			Assert.All(me.Troops, t => Assert.Equal(m_Server.World.WinTroopsExp, t.Exp));
+			for (int i = 0; i < 3 && battle.GetGameStat() != SwipeBattle.GameStat.QuestClear; i++)
+			{
+				StandIn.PressMouseButton(0);
+				StepUntilAPersonIsAwaited();
+			}
+			string[] exp = Object.FindObjectsOfType<GUI_BattleB_TroopsExpSlot>().Where(s => s.gameObject.activeInHierarchy).Select(s => Field<UILabel>(s, "m_troopsExpLabel").text).Where(t => t != "").ToArray();
+			Assert.Equal(new[] { "経験値:" + m_Server.World.WinTroopsExp, "経験値:" + m_Server.World.WinTroopsExp }, exp);
 			for (int i = 0; i < 5 && Application.loadedLevelName == "BattleBase"; i++)
 			{
-				StepUntilAPersonIsAwaited();
 				UIButton next = Shown<UIButton>(b => b.name == "TapToNext");
 				if (next != null)
 				{
@@ -59,9 +74,10 @@ namespace Battle
 				{
 					StandIn.PressMouseButton(0);
 				}
+				StepUntilAPersonIsAwaited();
 			}
-			StepUntilAPersonIsAwaited();
 			Assert.Equal("City_RS", Application.loadedLevelName);
+			Assert.Equal(me.Troops.Select(t => t.Exp), ShareTroopsDB.Instance.GetDataSet().Select(t => t.Exp));
 
 			// The next battle on him is given up by the battle's cancel and the escape window's accept: its end is sent.
 			battle = ToTheBattle(me, rival);
@@ -71,18 +87,18 @@ namespace Battle
 			StepUntilAPersonIsAwaited();
 			Assert.Equal("City_RS", Application.loadedLevelName);
 			Assert.Null(me.Pvp);
-			Assert.Equal(2, me.PvpLose);
+			Assert.Equal(1, me.PvpLose);
 			Assert.Equal(2, m_Server.World.PvpBattles.Count(b => b.AttackerId == me.PublicUserId && b.DefenderId == rival.PublicUserId));
 
-			// The history's attack tab lists both battles by his name.
+			// The history's attack tab lists both battles by his name, with the ranking points each moved and its result.
 			Tap(Shown<PvP>(p => true).getButton(HomeButtonType.pvpHistory));
 			StepUntilAPersonIsAwaited();
 			GUI_TownB_Versus_History history = Shown<GUI_TownB_Versus_History>(h => true);
 			object attack = Field<object>(Field<object>(history, "mTab"), "_attack");
 			Tap((Component)attack.GetType().GetProperty("Button").GetValue(attack));
 			StepUntilAPersonIsAwaited();
-			string[] fought = Object.FindObjectsOfType<GUI_TownB_PvpHistorySimpleView>().Where(v => v.gameObject.activeInHierarchy).Select(v => Field<UILabel>(v, "_rankLabel").text).ToArray();
-			Assert.Equal(new[] { "Borin", "Borin" }, fought);
+			string[] fought = Object.FindObjectsOfType<GUI_TownB_PvpHistorySimpleView>().Where(v => v.gameObject.activeInHierarchy).Select(v => Field<UILabel>(v, "_rankLabel").text + " " + Field<UILabel>(v, "_ratingLabel").text + " " + Field<UILabel>(v, "_resultLabel").text).ToArray();
+			Assert.Equal(new[] { "Borin -" + m_Server.World.PvpLosePoint + " [ff0000]Defeat[-]", "Borin +" + m_Server.World.PvpWinPoint + " [ff0000]Victory[-]" }, fought);
 
 			// The ranking lists him first (his wins before) and the player after him.
 			Tap(SingletonBase<GUI_TownB_MainContentController>.Instance.navigatContents.backButton);

@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Reflection;
 using Gui;
 using UnityEngine;
@@ -97,10 +98,13 @@ namespace Battle
 			}
 			Assert.Equal(SwipeBattle.GameStat.QuestClear, battle.GetGameStat());
 
-			// The result shows the rewards the server gave: its gold and fame.
+			// The result shows the rewards the server gave: its gold and fame, and the exp of the two troops sent.
 			Gui.Result result = Gui.Result.instance;
 			Assert.Equal(m_Server.World.WinGold.ToString(), Field<UILabel>(Field<ResultGold>(result, "_Gold"), "_There").text);
 			Assert.Equal(m_Server.World.WinFame.ToString(), Field<UILabel>(Field<ResultRankOrExploreSuccess>(result, "_RankOrExploreSuccess"), "_get").text);
+			Assert.All(me.Troops, t => Assert.Equal(m_Server.World.WinTroopsExp, t.Exp));
+			string[] exp = result.GetComponentsInChildren<GUI_BattleB_TroopsExpSlot>().Select(s => Field<UILabel>(s, "m_troopsExpLabel").text).ToArray();
+			Assert.Equal(new[] { "経験値:" + m_Server.World.WinTroopsExp, "経験値:" + m_Server.World.WinTroopsExp }, exp.Take(2));
 			UIButton next = System.Array.Find(result.GetComponentsInChildren<UIButton>(), x => x.name == "TapToNext");
 			Tap(next);
 			StepUntilAPersonIsAwaited();
@@ -112,9 +116,10 @@ namespace Battle
 			StepUntilAPersonIsAwaited();
 			Assert.Equal("City_RS", Application.loadedLevelName);
 
-			// The client holds the gold as the server does.
+			// The client holds the gold and the troops' exp as the server does.
 			Assert.Equal(4321 + m_Server.World.WinGold, me.Gold);
 			Assert.Equal(me.Gold, SharePlayerDB.Instance.GetPlayerData().Gold);
+			Assert.Equal(me.Troops.Select(t => t.Exp), ShareTroopsDB.Instance.GetDataSet().Select(t => t.Exp));
 		}
 
 		[Fact]
