@@ -34,6 +34,8 @@ namespace Gui
 		public HomeMainUI homeMainUI { get { return _homeMainUI; } }
 		public HomeSubMenu homeSubMenu { get { return _homeSubMenu; } }
 		public HomeOtherMenu homeOtherMenu{ get { return _homeOtherMenu; } }
+		/// <summary>The bar whose jewel and charge buttons a screen takes over (Raid), with the main menu it hides.</summary>
+		public HomeHeaderUI footerView { get { return _homeHeaderUI; } }
 
 		public Dictionary<HomeButtonType, string> urlDict {
 			get {

@@ -51,6 +51,8 @@ namespace Gui
         // PvP.show swaps these two.
         public GameObject headerBg { get { return headerBackground; } }
         public GameObject menuButtonObj { get { return menuButton; } }
+        // The home's main menu, hidden while the raid screen shows.
+        public HomeMainUI menuView { get { return SingletonBase<Home>._Sgl.homeMainUI; } }
 
         #region interfaces
         /// <summary>

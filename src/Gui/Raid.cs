@@ -173,7 +173,7 @@ namespace Gui
         public void show( bool flag = true)
         {
             // ロビー退避
-            SingletonBase<Home>.Instance.homeMainUI.gameObject.SetActive( !flag);
+            SingletonBase<Home>._Sgl.footerView.menuView.gameObject.SetActive( !flag);
             SingletonBase<Home>.Instance.homeSubMenu.gameObject.SetActive( !flag);
 
             // 表示
@@ -368,7 +368,7 @@ namespace Gui
                                     });
 
             // ホームを退避
-            SingletonBase<Home>.Instance.homeHeaderUI.interruptEvt((g) =>
+            SingletonBase<Home>._Sgl.footerView.interruptEvt((g) =>
             {
                 checkTermEvent(() =>
                 {
@@ -401,7 +401,7 @@ namespace Gui
             BackObserver.config.Pop();
 
             // ホーム情報を復帰
-            SingletonBase<Home>.Instance.homeHeaderUI.restoreEvt();
+            SingletonBase<Home>._Sgl.footerView.restoreEvt();
         }
         //--------------------------------------------------------
         void OnDestroy()

@@ -36,6 +36,13 @@ namespace Gui
 			}
 		}
 
+		/// <summary>
+		/// The instance as held: one destroyed with its scene is still answered (its fields stay readable).
+		/// </summary>
+		public static T _Sgl {
+			get { return (object)_Instance != null ? _Instance : Instance; }
+		}
+
 
 		#endregion
 
