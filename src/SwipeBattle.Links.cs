@@ -160,7 +160,7 @@ public partial class SwipeBattle : MonoBehaviour
 	/// <summary>イベントバトルの状態とサーバーの報酬.</summary>
 	public EventBattleData eventBattle = new EventBattleData();
 	private RewardPvP reward_PvP { get { return new RewardPvP(m_PvpEndResult); } }
-	private RewardRegist reward_Regist { get { return new RewardRegist(m_BattleEndResult); } }
+	private RewardRegist reward_Regist { get { return new RewardRegist(m_BattleEndResult, IsRaid()); } }
 	/// <summary>城の基本収入と収入の倍率(オフライン).</summary>
 	public int castle_income_basic;
 	public double rate_income = 1.0;

@@ -290,14 +290,14 @@ public partial class SwipeBattle : MonoBehaviour
 		}
 	}
 
-	/// <summary>クエスト・レイドの報酬(サーバーの答え m_BattleEndResult).</summary>
+	/// <summary>クエスト・レイドの報酬(サーバーの答え m_BattleEndResult). レイドの答えはNo.・状態・スコアの順で、名声とゴールドはない.</summary>
 	public class RewardRegist {
 		public int playerExp;		// プレイヤーの経験値(名声).
 		public int add_power;		// 獲得ゴールド.
 		public bool is_achievement_kill;		// アチーブメント達成(答えにないので達成なし).
 		public List<ExpGet> expGet = new List<ExpGet>();
-		public RewardRegist(BattleEndResult result) {
-			if (result != null) {
+		public RewardRegist(BattleEndResult result, bool raid) {
+			if (result != null && !raid) {
 				playerExp = result.Exp;
 				add_power = result.Gold;
 			}

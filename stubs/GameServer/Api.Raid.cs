@@ -176,7 +176,8 @@ namespace GameServer
 		}
 
 		/// <summary>Hands the rewards of the defeated boss over (each one RewardGold gold), as SELDANOR.RaidReward
-		/// reads them: one user reward with its rewards (rewardType 4: Share.PVP_REWARD_TYPE.GOLD).</summary>
+		/// reads them: one user reward with its rewards (rewardType 4: Share.PVP_REWARD_TYPE.GOLD). The client only shows
+		/// them: each gold goes to the inbox as a gift, added to the player's gold when taken there.</summary>
 		[Api("getBossRewardList")]
 		private Dictionary<string, object> GetBossRewardList(Call c)
 		{
@@ -185,7 +186,11 @@ namespace GameServer
 			List<object> rewards = new List<object>();
 			foreach (int gold in p.RaidRewards)
 			{
-				p.Gold += gold;
+				p.Messages.Add(new MessageData
+				{
+					MessageNo = World.NextMessageNo++, Title = "Raid reward", TextBody = World.RaidBoss.Name, ReceiveDate = Now(),
+					MessageType = 1, AppendDataType = World.AppendGold, AppendDataCnt = gold
+				});
 				rewards.Add(new Dictionary<string, object> { { "rewardCount", gold }, { "rewardLv", 1 }, { "rewardType", 4 }, { "rewardId", 0 } });
 			}
 			p.RaidRewards.Clear();
@@ -198,7 +203,7 @@ namespace GameServer
 				{ "userRewardListNum", users.Count }, { "userRewardList", users }, { "status", 2 }, { "raidMode", RaidModeBoss },
 				{ "maxScore", p.RaidDamage }, { "createdUid", p.PublicUserId }, { "createdAt", World.RaidBoss != null ? World.RaidBoss.OpenDate : 0 },
 				{ "expiredAt", World.RaidBoss != null ? World.RaidBoss.ExpiredDate : 0 }, { "bonusScore", 0 }, { "totalDamage", p.RaidDamage },
-				{ "prizeList", 0 }, { "itemUid", "0" }, { "kirariItemPoint", "0" }, { "gold", p.Gold }
+				{ "prizeList", 0 }, { "itemUid", "0" }, { "kirariItemPoint", "0" }
 			};
 		}
 

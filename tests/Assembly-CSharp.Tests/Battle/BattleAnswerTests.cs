@@ -139,7 +139,8 @@ namespace Battle
 			SERVER_RAID_CODE rewarded = SERVER_RAID_CODE.START_NOT_FOUND;
 			Run(TelretiaOnlineProc.Raid_GetRewardInfo(0, 0, (r, raid, code) => rewarded = raid));
 			Assert.Equal(SERVER_RAID_CODE.OK, rewarded);
-			Assert.Equal(gold + m_Server.World.RaidBoss.RewardGold, m_Me.Gold);
+			Assert.Equal(gold, m_Me.Gold);
+			Assert.Contains(m_Me.Messages, m => m.AppendDataType == GameServer.World.AppendGold && m.AppendDataCnt == m_Server.World.RaidBoss.RewardGold);
 			RaidRankingData ranking = null;
 			Run(TelretiaOnlineProc.Raid_GetRankingInfo(new RaidGetRankingPostData { RaidNo = info.Level, BossNo = info.BossGuardianNo }, (r, raid, code) => ranking = r));
 			Assert.Equal(1, ranking.MyRank);

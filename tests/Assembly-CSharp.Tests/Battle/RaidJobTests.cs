@@ -44,10 +44,8 @@ namespace Battle
 			StepUntilAPersonIsAwaited();
 			ConfirmSortieRaid confirm = Shown<ConfirmSortieRaid>(c => true);
 			Assert.Equal(me.MainPartyNo - 1, confirm.partyIndex);
-			// Leaving the town, Gui.Raid.OnDisable throws (it reads the home, which the scene change destroys first, as Unity
-			// would too), so from here on the steps do not ask for a run free of errors.
 			Tap(Field<UIButton>(confirm, "btnSorite"));
-			m_Boot.Step(Player.Boot.DefaultFrames);
+			StepUntilAPersonIsAwaited();
 			Assert.Equal("BattleBase", Application.loadedLevelName);
 			Assert.Equal(me.MainPartyNo, me.Raid.PartyNo);
 			Assert.Equal(medals - 1, me.VsMedal);
@@ -59,33 +57,38 @@ namespace Battle
 			Assert.True(battle.GetBoss(1, true).IsDead());
 
 			// The end reports the battle's damage: the boss's last 100 HP, so the server holds it defeated and the
-			// reward waiting. Taps on the field pass the win to the result screen, whose tap goes back to the town's raid.
-			m_Boot.Step(Player.Boot.DefaultFrames);
+			// reward waiting. Taps on the field pass the win to the result screen (no gold: the raid's end gives none), whose
+			// tap goes back to the town's raid.
+			StepUntilAPersonIsAwaited();
 			Assert.Null(me.Raid);
 			Assert.Equal(100, me.RaidDamage);
 			Assert.Equal(boss.MaxHp, m_Server.World.RaidDamageTotal);
 			StandIn.PressMouseButton(0);
-			m_Boot.Step(Player.Boot.DefaultFrames);
+			StepUntilAPersonIsAwaited();
 			StandIn.PressMouseButton(0);
-			m_Boot.Step(Player.Boot.DefaultFrames);
+			StepUntilAPersonIsAwaited();
 			Assert.Equal(SwipeBattle.GameStat.QuestClear, battle.GetGameStat());
+			Assert.Equal("0", Field<UILabel>(Field<ResultGold>(Gui.Result.instance, "_Gold"), "_There").text);
 			Tap(System.Array.Find(Gui.Result.instance.GetComponentsInChildren<UIButton>(), x => x.name == "TapToNext"));
-			m_Boot.Step(Player.Boot.DefaultFrames);
+			StepUntilAPersonIsAwaited();
 			Assert.Equal("City_RS", Application.loadedLevelName);
 			raid = SingletonBase<Raid>.Instance;
 			Assert.True(raid.gameObject.activeInHierarchy);
 
-			// The reward button takes the reward (the gold on the server) and shows the player's damage.
+			// The reward button takes the reward (its gold a gift in the inbox, the player's gold as it was on the server and
+			// the client) and shows the player's damage.
 			Tap(Field<UIButton>(raid, "_raidRewordButton"));
-			m_Boot.Step(Player.Boot.DefaultFrames);
-			Assert.Equal(4321 + boss.RewardGold, me.Gold);
+			StepUntilAPersonIsAwaited();
 			Assert.Empty(me.RaidRewards);
+			Assert.Contains(me.Messages, m => m.AppendDataType == GameServer.World.AppendGold && m.AppendDataCnt == boss.RewardGold);
+			Assert.Equal(4321, me.Gold);
+			Assert.Equal(me.Gold, SharePlayerDB.Instance.GetPlayerData().Gold);
 			UILabel[] reward = Shown<RaidReward>(r => true).GetComponentsInChildren<UILabel>();
 			Assert.Contains(reward, l => l.name == "lbl_mydata" && l.text == "100");
 
 			// The ranking button lists the players who hit the boss, most damage first: rank, name, level and damage.
 			Tap(Field<UIButton>(raid, "_raidRankingButton"));
-			m_Boot.Step(Player.Boot.DefaultFrames);
+			StepUntilAPersonIsAwaited();
 			UILabel[] row = Shown<RaidRanking>(r => true).GetComponentsInChildren<UILabel>();
 			string[] shown = { "rankingLabel", "nameLabel", "ratingLabel", "damageLabel" };
 			Assert.Equal(new[] { "1位", "Bea", "Lv.5", "9,900", "2位", "Aldric", "Lv.2", "100" }, row.Where(l => shown.Contains(l.name)).Select(l => l.text));

@@ -73,7 +73,8 @@ public sealed class ModeCallsTests : LoggedInTest
 		RaidRewardData reward = null;
 		Run(TelretiaOnlineProc.getRaidReward(info.Level, info.BossGuardianNo, (r, raid, code) => reward = r));
 		Assert.NotNull(reward);
-		Assert.Equal(gold + m_Server.World.RaidBoss.RewardGold, m_Me.Gold);
+		Assert.Equal(gold, m_Me.Gold);
+		Assert.Contains(m_Me.Messages, m => m.AppendDataType == GameServer.World.AppendGold && m.AppendDataCnt == m_Server.World.RaidBoss.RewardGold);
 		Assert.Empty(m_Me.RaidRewards);
 	}
 
