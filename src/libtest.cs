@@ -163,7 +163,7 @@ public class libtest : MonoBehaviour
         case MENU.BATTLE:
             Entry("GetQuestList", () => GetQuestList());
             Entry("GetHelperList", () => GetHelperList());
-            Entry("StartBattle", () => StartBattle(questList.normalQuestList(0).questNo, helperList.helperList(0).publicUserId, 0, 0, 0, 0, 0, 0, 0, 0, 0));
+            Entry("StartBattle", () => StartBattle(0, questList.normalQuestList(0).questNo, 1, 1, helperList.helperList(0).nHelperIndex, 0, 0, 0, 0, 0, 0));
             Entry("EndBattle", () => EndBattle(new SELDANOR.EndBattleParam(new Dictionary<string, object>())));
             Entry("ContinueBattle", () => ContinueBattle());
             Entry("MatchPvPPlayer", () => MatchPvPPlayer());

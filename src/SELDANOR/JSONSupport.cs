@@ -39,6 +39,12 @@ namespace SELDANOR
 			return m_dictionary;
 		}
 
+		/// <summary>The held object as JSON text.</summary>
+		public override string ToString()
+		{
+			return MiniJSON.Json.Serialize(m_dictionary);
+		}
+
 		public int getInt(string name)
 		{
 			return getInt(m_dictionary, name);

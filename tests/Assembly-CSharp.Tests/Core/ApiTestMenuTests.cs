@@ -35,19 +35,31 @@ public sealed class ApiTestMenuTests : BootTest
 		}
 		GameServer.PlayerData me = m_Server.World.PlayersByUuid[Save.getUUID()];
 		Assert.Equal("rock", me.UserName);
+		// a friend of his, with a troop to help in battle
+		var bea = new GameServer.PlayerData { PublicUserId = m_Server.World.NextPublicUserId++, UserName = "Bea", Rank = 3 };
+		bea.Troops.Add(new GameServer.TroopsData { UTroopsIdx = m_Server.World.NextUTroopsIdx++, TroopsNo = 2003, Lvl = 7 });
+		m_Server.World.PlayersById[bea.PublicUserId] = bea;
+		me.Friends.Add(bea.PublicUserId);
 
 		// a menu's button shows its calls; each call's answer is the text
 		Click("FRIEND");
-		Assert.DoesNotContain("error", Click("GetFriendList"));
+		Assert.Contains("\"Bea\"", Click("GetFriendList"));
 		Click("BARRACKS");
 		Assert.Equal(string.Empty, Click("StartBarracksLvLUp"));
 		Assert.True(me.LvlUpCompTime.ContainsKey("barracks"));
 		Click("SHOP");
-		Assert.DoesNotContain("error", Click("GetProductList"));
+		Assert.DoesNotContain(" error", Click("GetProductList"));
 		Click("BATTLE");
 		Assert.StartsWith("PvPHistory ok", Click("PvPHistory"));
 		// refused: no battle under way to continue, no opponent to match
 		Assert.Equal("ContinueBattle error\n", Click("ContinueBattle"));
 		Assert.Equal("MatchPvPPlayer error\n", Click("MatchPvPPlayer"));
+		// a battle on the first quest's first stage with the first helper listed, then continued
+		Assert.Contains("\"questNo\":1", Click("GetQuestList"));
+		Assert.Contains("\"Bea\"", Click("GetHelperList"));
+		string started = Click("StartBattle");
+		Assert.StartsWith("StartBattle ok\n{\"stamina\":" + me.Stamina + ",", started);
+		Assert.Equal(bea.PublicUserId, me.Battle.HelperPublicUserId);
+		Assert.StartsWith("ContinueBattle ok", Click("ContinueBattle"));
 	}
 }
