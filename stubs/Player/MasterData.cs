@@ -32,6 +32,9 @@ namespace Player
 		public const int Quests = 3;
 		public const int StagesPerQuest = 3;
 
+		/// <summary>The stamina a stage's sortie takes (the server stand-in's World.StageStamina).</summary>
+		public const int StageStamina = 2;
+
 		public static void Register(Assembly game)
 		{
 			// the first normal quests and their stages (the first battle is stage 1), as the server stand-in's: replaced, not
@@ -44,7 +47,7 @@ namespace Player
 				int[] stages = Enumerable.Range(first, quest < Quests ? StagesPerQuest : 1).ToArray();
 				QuestParameterData.QuestInfos.Add(new QuestInformation("Quest " + quest, QUEST_TYPE.NORMAL, quest, quest, stages, CLEAR_BONUS_TYPE.GENERAL, 0, WORLD_TYPE.JAPAN, first));
 				QuestParameterData.StageInfos.AddRange(stages.Select(no => new StageInformation(no, QUEST_TYPE.NORMAL, quest, no == 1 ? 1 : 0, false, ELEMENT_TYPE.NONE,
-					"Stage " + no, quest < Quests ? no + 1 : 0, no, 1, 1000, 180, 0, 60, new StageClearReward(100, 0, 0, 0, 0, 0), 0, 0, false, false)));
+					"Stage " + no, quest < Quests ? no + 1 : 0, no, 1, 1000, 180, 0, 60, new StageClearReward(100, 0, 0, 0, 0, 0), StageStamina, 0, false, false)));
 			}
 			ShareQuestDB.RemoveInstance();
 			StageStories();
@@ -106,6 +109,8 @@ namespace Player
 				town.barracksLevelInfos = Enumerable.Range(1, TownLevels).Select(level => new BarracksLevelInformation(level, level - 1, 0, TimeSpan.FromMinutes(level - 1), level) { NeedGold = (level - 1) * LevelUpGold }).ToArray();
 				town.plantLevelInfos = Enumerable.Range(1, TownLevels).Select(level => new PlantLevelInformation(level, level - 1, 0, TimeSpan.FromMinutes(level - 1), level, 1 + level) { NeedGold = (level - 1) * LevelUpGold }).ToArray();
 				town.defenseLevelInfos = Enumerable.Range(1, TownLevels).Select(level => new DefenseLevelInformation(level, level - 1, 0, TimeSpan.FromMinutes(level - 1), level, 100 * level) { NeedGold = (level - 1) * LevelUpGold }).ToArray();
+				// a level-up ended at once takes a jewel a started minute left (as the server stand-in's skip charges)
+				town.factoryLevelUpRequireJewelInfos = new[] { new TimeToRequireJewelInformation(0, 24 * 60, 1) };
 				return town;
 			};
 			// one guardian (boss 1) and its crystal, with a level-1 parameter row

@@ -60,15 +60,18 @@ namespace Town
 			StepUntilAPersonIsAwaited();
 			Assert.NotEqual(before, TimeLeft(plant));
 
-			// Its speed-up asks for a jewel and ends the level-up on the server and the client.
+			// Its speed-up asks for the jewel the server takes (a started minute left) and ends the level-up on the server and
+			// the client, whose jewels follow.
 			Tap(home.homeMainUI.baMainButtons.initedButtons[HomeButtonType.crystalPlant]);
 			Tap(plant.shopBtn);
 			StepUntilAPersonIsAwaited();
 			GUI_TownB_AlertConfirmBuy confirm = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertConfirmBuy;
+			Assert.Equal("×1", Field<UILabel>(confirm, "BuyCountLabel").text);
 			Tap((UIButton)typeof(GUI_TownB_AlertConfirmBuy).GetField("YesButton", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(confirm));
 			StepUntilAPersonIsAwaited();
 			Assert.Equal(2, me.PlantLvl);
 			Assert.Equal(49, me.Jewel);
+			Assert.Equal(49, SharePlayerDB.Instance.GetPlayerData().Jewel);
 			Assert.False(me.LvlUpCompTime.ContainsKey("plant"));
 			Assert.Equal(2, ShareFactoryDB.Instance.GetPlantData().level);
 			Assert.Equal(HomeBtSubWithTimeProc.State.none, plant.state);
