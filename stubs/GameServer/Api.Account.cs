@@ -120,6 +120,7 @@ namespace GameServer
 		private Dictionary<string, object> Basic(PlayerData p)
 		{
 			long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+			RecoverStamina(p);
 			Dictionary<string, object> basic = new Dictionary<string, object>
 			{
 				{ "isBarracksLvlUp", LvlUpUnderWay(p, "barracks") ? 1 : 0 },
@@ -138,6 +139,7 @@ namespace GameServer
 				{ "plantLvl", p.PlantLvl },
 				{ "defenseLvl", p.DefenseLvl },
 				{ "stamina", p.Stamina },
+				{ "staminaRecoverDate", p.StaminaRecoverDate },
 				{ "svTime", now }
 			};
 			// the plant's two lines (SELDANOR.Plant.InitProduct): status 0 idle, 1 producing, 2 finished; all 0 when idle
@@ -152,6 +154,21 @@ namespace GameServer
 				basic[line.Value + "CrystalLvl"] = product != null ? product.CrystalLvl : 0;
 			}
 			return basic;
+		}
+
+		/// <summary>Gives back the stamina points whose time has come; while the stamina is full the next point's time
+		/// waits an interval from now.</summary>
+		private void RecoverStamina(PlayerData p)
+		{
+			long now = Now();
+			if (p.Stamina >= World.StaminaMax || p.StaminaRecoverDate == 0)
+			{
+				p.StaminaRecoverDate = now + World.StaminaRecoverSeconds;
+			}
+			for (; p.Stamina < World.StaminaMax && p.StaminaRecoverDate <= now; p.StaminaRecoverDate += World.StaminaRecoverSeconds)
+			{
+				p.Stamina++;
+			}
 		}
 
 		private static long CompTime(PlayerData p, string facility)

@@ -142,6 +142,7 @@ namespace GameServer
 			int helper = c.Int("helperPublicUserId");
 			Refuse(helper != 0 && !World.PlayersById.ContainsKey(helper), 160409, "no such helper");
 			Refuse(p.Battle != null, 160410, "a battle is under way");
+			RecoverStamina(p);
 			Refuse(p.Stamina < World.StageStamina, 160411, "stamina short");
 			p.Stamina -= World.StageStamina;
 			p.Battle = new QuestBattle { QuestNo = q.QuestNo, StageNo = stageNo, HelperPublicUserId = helper };

@@ -45,6 +45,8 @@ namespace GameServer
 		/// <summary>When the level-up under way ends (unix seconds), by facility ("barracks", "plant", "defense"); absent when none is.</summary>
 		public readonly Dictionary<string, long> LvlUpCompTime = new Dictionary<string, long>();
 		public int Stamina = 10;
+		/// <summary>When the next stamina point comes back (unix seconds); 0 until the player is first looked at.</summary>
+		public long StaminaRecoverDate;
 		public int Jewel;
 		/// <summary>Of Jewel, those bought with money.</summary>
 		public int PaidJewel;
@@ -357,6 +359,8 @@ namespace GameServer
 			new QuestMaster { QuestType = 1, QuestNo = 101, StageCnt = 1, AfterQuestNo = 1 }
 		};
 		public int StageStamina = 2;
+		/// <summary>A stamina point comes back every StaminaRecoverSeconds, up to StaminaMax (as the client's player data counts it).</summary>
+		public int StaminaRecoverSeconds = 180;
 		public int StageWaves = 3;
 		public long StagePopulation = 100;
 		public int WinGold = 200;

@@ -100,7 +100,8 @@ namespace Player
 			StandIn.ResourceBuilders[TownParameterData.RESOURCE_PATH] = () =>
 			{
 				TownParameterData town = ScriptableObject.CreateInstance<TownParameterData>();
-				town.castleRankInfos = Enumerable.Range(1, TownLevels).Select(rank => new CastleRankInformation(rank, rank, 100, 10, 100 * rank, 1, 1 + rank, 1, rank)
+				// a rank's stamina: up to 20, a point every three minutes (the server stand-in's World.StaminaMax and StaminaRecoverSeconds)
+				town.castleRankInfos = Enumerable.Range(1, TownLevels).Select(rank => new CastleRankInformation(rank, rank, 20, 10, 100 * rank, 1, 1 + rank, 3, rank)
 				{
 					costUnitHold = 20 + 5 * rank, costUnitHoldDef = 20 + 5 * rank, friendMax = 10 + 5 * rank, castlePeopleMax = 1000 * rank, staminaRecover = 1,
 				}).ToArray();
