@@ -445,11 +445,11 @@ namespace GameServer
 			new GachaMaster { GachaNo = 1003, GachaType = 1, ConsumePtType = 1, Turn1Cost = 50, Turn11Cost = 500, Troops = new[] { new[] { 2007, 2 }, new[] { 2008, 2 }, new[] { 2009, 3 }, new[] { 2010, 4 } } }
 		};
 
-		/// <summary>Master data of the shop: stamina and VS medal limits (the castle's stamina of the client's town master
+		/// <summary>Master data of the shop: stamina and VS medal limits (the castle's stamina of the Player's town master
 		/// data; the client's 999 medals a buy may reach), the products (jewel products are listed but never sold here; a
 		/// stamina product's value its rate of the stamina, in percent), the ticket a ticket buy uses and how large a store
 		/// may grow.</summary>
-		public int StaminaMax = 100;
+		public int StaminaMax = 20;
 		public int VsMedalMax = 999;
 		public int TicketNo = 1;
 		public int StoreFrameLimit = 300;
