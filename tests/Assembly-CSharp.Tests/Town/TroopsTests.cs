@@ -49,11 +49,13 @@ namespace Town
 			TapAndWait(home.homeSubMenu.getButtons(sub)[0]);
 		}
 
-		/// <summary>The client holds the server's troops: kind, level and lock of each, and the server's gold.</summary>
+		/// <summary>The client holds the server's troops: kind, level and lock of each, the client's troop found by its
+		/// server uIdx (its uid is only the order the client first met the uIdx in), and the server's gold.</summary>
 		private static void ClientAgrees(GameServer.PlayerData me)
 		{
-			Assert.Equal(me.Troops.Select(t => t.TroopsNo + "/" + t.Lvl + "/" + t.IsProtect),
-				ShareTroopsDB.Instance.GetDataSet().Where(t => t != null).OrderBy(t => t.UID).Select(t => t.TroopsNo + "/" + t.Level + "/" + (t.IsLock ? 1 : 0)));
+			Assert.Equal(me.Troops.OrderBy(t => t.UTroopsIdx).Select(t => t.UTroopsIdx + "/" + t.TroopsNo + "/" + t.Lvl + "/" + t.IsProtect),
+				ShareTroopsDB.Instance.GetDataSet().Where(t => t != null).Select(t => new { Idx = TelretiaOnlineProc.GetuIdx(t.UID, TelretiaOnlineProc.uIdxType.TROOPS), Troop = t })
+					.OrderBy(t => t.Idx).Select(t => t.Idx + "/" + t.Troop.TroopsNo + "/" + t.Troop.Level + "/" + (t.Troop.IsLock ? 1 : 0)));
 			Assert.Equal(me.Gold, SharePlayerDB.Instance.GetPlayerData().Gold);
 		}
 
