@@ -107,7 +107,7 @@ public partial class BattleTutorial : MonoBehaviour
 		}
 		// In tutorial 2, event 4 the window sits high on screen; every other event uses the lower
 		// position.
-		if ((m_bm.StayProc.TutorialStep == 2) && (m_eventNo == 4)) {
+		if ((m_bm.tutorialBS.tutorialID == 2) && (m_eventNo == 4)) {
 			m_tutorialProp.ShowTextWindow(new Vector2(0.67f, 0.8f), true, CompleteShowTextWindow);
 		} else {
 			m_tutorialProp.ShowTextWindow(new Vector2(0.67f, 0.25f), true, CompleteShowTextWindow);
@@ -148,7 +148,7 @@ public partial class BattleTutorial : MonoBehaviour
 		//接続していれば
 		if (TelretiaOnlineProc.IsEnabled()) {
 			//デバッグ・バトルならば
-			if ((m_bm.StayProc.TutorialStep == 4) && (m_eventNo == 1)) {
+			if ((m_bm.tutorialBS.tutorialID == 4) && (m_eventNo == 1)) {
 				TelretiaOnlineProc.SendTutorialCheckPoint(401);
 			}
 		}
@@ -166,12 +166,12 @@ public partial class BattleTutorial : MonoBehaviour
 			m_dropItem = null;
 		}
 		
-		if ((m_bm.StayProc.TutorialStep == 2) && (m_eventNo == 2)) {
+		if ((m_bm.tutorialBS.tutorialID == 2) && (m_eventNo == 2)) {
 			// Stops the endless icon loop started for tutorial 2, event 2; it never ends by
 			// itself.
 			StopCoroutine("ShowGeneralIconTapGUI");
 		}
-		if ((m_bm.StayProc.TutorialStep == 4) || (m_bm.StayProc.TutorialStep == 6)) {
+		if ((m_bm.tutorialBS.tutorialID == 4) || (m_bm.tutorialBS.tutorialID == 6)) {
 			if (m_eventNo == 0) {
 				m_bm.battleUI.isDragged = true;
 			}
@@ -179,10 +179,10 @@ public partial class BattleTutorial : MonoBehaviour
 		
 		// These two cases keep the panel active with isHideEnd off so their swipe icons stay
 		// visible after the text closes.
-		if ((m_bm.StayProc.TutorialStep == 2) && (m_eventNo == 0)) {
+		if ((m_bm.tutorialBS.tutorialID == 2) && (m_eventNo == 0)) {
 			m_tutorialProp.isHideEnd = false;
 			m_iconList.Add(m_tutorialProp.AddTapSwipe(m_bm.CameraScript.GetBasePos() + (new Vector3(10.0f, 0, 5.0f))));
-		} else if ((m_bm.StayProc.TutorialStep == 6) && (m_eventNo == 3)) {
+		} else if ((m_bm.tutorialBS.tutorialID == 6) && (m_eventNo == 3)) {
 			ClearIconList();
 			m_bm.battleUI.isLastAnimation = false;
 			BackObserver.config.enabled = true;
@@ -204,11 +204,11 @@ public partial class BattleTutorial : MonoBehaviour
 		
 		SoundPlayer.I.Resume();
 		// Tutorial 4, event 0 restores the saved state half a second later instead of at once.
-		if ((m_bm.StayProc.TutorialStep == 4) && (m_eventNo == 0)) {
+		if ((m_bm.tutorialBS.tutorialID == 4) && (m_eventNo == 0)) {
 			StartCoroutine("ChangeBeforeStatDelay", 0.5f);
 		} else {
 			m_bm.TutorialFinished(m_beforeStat);
-			if ((m_bm.StayProc.TutorialStep == 10) && (m_eventNo == 0)) {
+			if ((m_bm.tutorialBS.tutorialID == 10) && (m_eventNo == 0)) {
 				// After tutorial 10, event 0 the pause button is left disabled.
 				m_bm.pauseButtonCollider.enabled = false;
 			}
@@ -234,13 +234,13 @@ public partial class BattleTutorial : MonoBehaviour
 		//接続していれば
 		if (TelretiaOnlineProc.IsEnabled()) {
 			//総当たりバトルならば
-			if (m_bm.StayProc.TutorialStep == 2) {
+			if (m_bm.tutorialBS.tutorialID == 2) {
 				TelretiaOnlineProc.SendTutorialCheckPoint(201);
 			//デバッグ・バトルならば
-			} else if (m_bm.StayProc.TutorialStep == 4) {
+			} else if (m_bm.tutorialBS.tutorialID == 4) {
 				TelretiaOnlineProc.SendTutorialCheckPoint(402);
 			//作戦・バトルならば
-			} else if (m_bm.StayProc.TutorialStep == 6) {
+			} else if (m_bm.tutorialBS.tutorialID == 6) {
 				TelretiaOnlineProc.SendTutorialCheckPoint(601);
 			}
 		}
@@ -254,7 +254,7 @@ public partial class BattleTutorial : MonoBehaviour
 	public void StartCheck_BattleStart() {
 		//現在ポーズ中ではないかをチェック
 		if ((m_bm.GetGameStat() != SwipeBattle.GameStat.TutorialExplain) && (m_eventNo == 0)) {
-			switch (m_bm.StayProc.TutorialStep) {
+			switch (m_bm.tutorialBS.tutorialID) {
 			case 2: case 4:
 				StartExplain(0);
 				break;
@@ -266,7 +266,7 @@ public partial class BattleTutorial : MonoBehaviour
 	}
 	//味方スポーン時
 	public void StartCheck_FirstSoldier() {
-		if ((m_bm.GetGameStat() != SwipeBattle.GameStat.TutorialExplain) && (m_bm.StayProc.TutorialStep == 2)) {
+		if ((m_bm.GetGameStat() != SwipeBattle.GameStat.TutorialExplain) && (m_bm.tutorialBS.tutorialID == 2)) {
 			if (IsExplain(0)) {
 				StartExplain(1);
 			}
@@ -274,7 +274,7 @@ public partial class BattleTutorial : MonoBehaviour
 	}
 	//対戦バトル開始時
 	public void StartCheck_FinishedPvPBattleStart() {
-		if ((m_bm.GetGameStat() != SwipeBattle.GameStat.TutorialExplain) && (m_bm.StayProc.TutorialStep == 10)) {
+		if ((m_bm.GetGameStat() != SwipeBattle.GameStat.TutorialExplain) && (m_bm.tutorialBS.tutorialID == 10)) {
 			if (IsExplain(1)) {
 				StartExplain(2);
 			}
@@ -282,7 +282,7 @@ public partial class BattleTutorial : MonoBehaviour
 	}
 	//総当たり攻撃時
 	public void StartCheck_SoldierAttack() {
-		if ((m_bm.GetGameStat() != SwipeBattle.GameStat.TutorialExplain) && (m_bm.StayProc.TutorialStep == 2)) {
+		if ((m_bm.GetGameStat() != SwipeBattle.GameStat.TutorialExplain) && (m_bm.tutorialBS.tutorialID == 2)) {
 			if (IsExplain(1)) {
 				StartExplain(2);
 			}
@@ -290,7 +290,7 @@ public partial class BattleTutorial : MonoBehaviour
 	}
 	//進攻禁止の位置が変わったらチェック
 	public void StartCheck_ChangeForbiddenPosition() {
-		if ((m_bm.GetGameStat() != SwipeBattle.GameStat.TutorialExplain) && (m_bm.StayProc.TutorialStep == 2)) {
+		if ((m_bm.GetGameStat() != SwipeBattle.GameStat.TutorialExplain) && (m_bm.tutorialBS.tutorialID == 2)) {
 			if (IsExplain(2)) {
 				StartExplain(3);
 			}
@@ -300,12 +300,12 @@ public partial class BattleTutorial : MonoBehaviour
 	public void StartCheck_WaveEnd(int wave) {
 		if ((m_bm.GetGameStat() != SwipeBattle.GameStat.TutorialExplain) && (wave == 1)) {
 			//総当たりチュートリアルのとき
-			if (m_bm.StayProc.TutorialStep == 2) {
+			if (m_bm.tutorialBS.tutorialID == 2) {
 				if (IsExplain(3)) {
 					StartExplain(4);
 				}
 			//対戦チュートリアルのとき
-			} else if (m_bm.StayProc.TutorialStep == 10) {
+			} else if (m_bm.tutorialBS.tutorialID == 10) {
 				StartExplain(4);
 			}
 		}
@@ -315,17 +315,17 @@ public partial class BattleTutorial : MonoBehaviour
 		if (m_bm.GetGameStat() != SwipeBattle.GameStat.TutorialExplain) {
 			if (wavemove == 2) {
 				//デバッグバトルチュートリアルのとき
-				if (m_bm.StayProc.TutorialStep == 4) {
+				if (m_bm.tutorialBS.tutorialID == 4) {
 					if (IsExplain(0)) {
 						StartExplain(1);
 					}
 				//対戦チュートリアルのとき
-				} else if (m_bm.StayProc.TutorialStep == 10) {
+				} else if (m_bm.tutorialBS.tutorialID == 10) {
 					StartExplain(5);
 				}
 			} else if (wavemove == 3) {
 				//デバッグバトルチュートリアルのとき
-				if ((m_bm.StayProc.TutorialStep == 4) && (IsExplain(1))) {
+				if ((m_bm.tutorialBS.tutorialID == 4) && (IsExplain(1))) {
 					StartExplain(2);
 				}
 			}
@@ -337,13 +337,13 @@ public partial class BattleTutorial : MonoBehaviour
 		// explanation.
 		if (m_bm.GetGameStat() != SwipeBattle.GameStat.TutorialExplain) {
 			//デバッグバトルチュートリアルのとき
-			if ((m_bm.StayProc.TutorialStep == 4) && (IsExplain(2)) && (!IsExplain(3))) {
+			if ((m_bm.tutorialBS.tutorialID == 4) && (IsExplain(2)) && (!IsExplain(3))) {
 				if (unit.IsMiddleBoss()) {
 					m_dropItem = ditem;
 					m_dropItem.isPause = true;
 					StartExplain(3);
 				}
-			} else if ((m_bm.StayProc.TutorialStep == 6) && (IsExplain(3)) && (!IsExplain(4))) {
+			} else if ((m_bm.tutorialBS.tutorialID == 6) && (IsExplain(3)) && (!IsExplain(4))) {
 				//作戦チュートリアルのとき
 				m_dropItem = ditem;
 				m_dropItem.isPause = true;
@@ -354,26 +354,26 @@ public partial class BattleTutorial : MonoBehaviour
 	//Bossが出現した後でチェック
 	public void StartCheck_BossAppearEnd(float delay) {
 		//作戦チュートリアルのとき
-		if ((m_bm.GetGameStat() != SwipeBattle.GameStat.TutorialExplain) && (m_bm.StayProc.TutorialStep == 6)) {
+		if ((m_bm.GetGameStat() != SwipeBattle.GameStat.TutorialExplain) && (m_bm.tutorialBS.tutorialID == 6)) {
 			StartExplain(0, delay);
 		}
 	}
 	//コンボパネルが出現したのでチェック
 	public void StartCheck_300Combo() {
 		//作戦チュートリアルのとき
-		if ((m_bm.GetGameStat() != SwipeBattle.GameStat.TutorialExplain) && (m_bm.StayProc.TutorialStep == 6)) {
+		if ((m_bm.GetGameStat() != SwipeBattle.GameStat.TutorialExplain) && (m_bm.tutorialBS.tutorialID == 6)) {
 			StartExplain(1);
 		}
 	}
 	//Bossがスタンし始めたらチェック
 	public void StartCheck_StunCombo() {
-		if ((m_bm.GetGameStat() != SwipeBattle.GameStat.TutorialExplain) && (m_bm.StayProc.TutorialStep == 6)) {
+		if ((m_bm.GetGameStat() != SwipeBattle.GameStat.TutorialExplain) && (m_bm.tutorialBS.tutorialID == 6)) {
 			StartExplain(2);
 		}
 	}
 	//スキル使用可能するとチェック
 	public void StartCheck_SkillEnabled(int skillID) {
-		if ((m_bm.GetGameStat() != SwipeBattle.GameStat.TutorialExplain) && (m_bm.StayProc.TutorialStep == 6)) {
+		if ((m_bm.GetGameStat() != SwipeBattle.GameStat.TutorialExplain) && (m_bm.tutorialBS.tutorialID == 6)) {
 			if (skillID == 2) {
 				StartExplain(3);
 			}
@@ -381,14 +381,14 @@ public partial class BattleTutorial : MonoBehaviour
 	}
 	//偵察し終わったらチェック
 	public void StartCheck_ScoutEnd() {
-		if ((m_bm.GetGameStat() != SwipeBattle.GameStat.TutorialExplain) && (m_bm.StayProc.TutorialStep == 10)) {
+		if ((m_bm.GetGameStat() != SwipeBattle.GameStat.TutorialExplain) && (m_bm.tutorialBS.tutorialID == 10)) {
 			StartExplain(1);
 		}
 	}
 	//相手の胸壁の体力が••に下がったらチェック
 	public void StartCheck_BossVitality(float hp) {
 		if (m_bm.GetGameStat() != SwipeBattle.GameStat.TutorialExplain) {
-			if (m_bm.StayProc.TutorialStep == 6) {
+			if (m_bm.tutorialBS.tutorialID == 6) {
 				// The else-if chain starts at most one event per call; each threshold fires only
 				// once its earlier events have played, checked from the highest HP down.
 				if (!IsExplain(1) && (hp <= 0.75f)) {
@@ -398,7 +398,7 @@ public partial class BattleTutorial : MonoBehaviour
 				} else if (!IsExplain(3) && (hp <= 0.2f)) {
 					StartExplain(3);
 				}
-			} else if ((m_bm.StayProc.TutorialStep == 10) && (hp <= 0.0f)) {
+			} else if ((m_bm.tutorialBS.tutorialID == 10) && (hp <= 0.0f)) {
 				StartExplain(6, 1.0f);
 			}
 		}
@@ -408,18 +408,18 @@ public partial class BattleTutorial : MonoBehaviour
 		// The deeper threshold is tested first, because a position past -185 also satisfies the 33
 		// check.
 		if (campos.z <= -185.0f) {
-			if (m_bm.StayProc.TutorialStep == 10) {
+			if (m_bm.tutorialBS.tutorialID == 10) {
 				StartExplain(8);
 			}
 		} else if (campos.z <= 33) {
-			if (m_bm.StayProc.TutorialStep == 10) {
+			if (m_bm.tutorialBS.tutorialID == 10) {
 				StartExplain(3);
 			}
 		}
 	}
 	//地雷が味方の集団に引っかかったらチェック
 	public void StartCheck_ExplosionMine() {
-		if (m_bm.StayProc.TutorialStep == 10) {
+		if (m_bm.tutorialBS.tutorialID == 10) {
 			StartExplain(7);
 		}
 	}
@@ -432,7 +432,7 @@ public partial class BattleTutorial : MonoBehaviour
 	public bool IsInvalidTimeCount() {
 		// Returns false only while tutorial 10 is on its very first line of event 0; at every
 		// other point it returns true.
-		if ((m_bm.StayProc.TutorialStep == 10) && (m_eventNo == 0) && (m_textCountNum == 0)) {
+		if ((m_bm.tutorialBS.tutorialID == 10) && (m_eventNo == 0) && (m_textCountNum == 0)) {
 			return false;
 		}
 		return true;
@@ -447,7 +447,7 @@ public partial class BattleTutorial : MonoBehaviour
 	/// スペシャルアタックを使えない条件を返す
 	/// </summary>
 	public bool IsInvalidSpecialAttack() {
-		switch (m_bm.StayProc.TutorialStep) {
+		switch (m_bm.tutorialBS.tutorialID) {
 		case 2:
 			return true;
 		case 4:
@@ -460,7 +460,7 @@ public partial class BattleTutorial : MonoBehaviour
 	/// アイテム・ドロップをしない条件を返す
 	/// </summary>
 	public bool IsInvalidItemDrop() {
-		switch (m_bm.StayProc.TutorialStep) {
+		switch (m_bm.tutorialBS.tutorialID) {
 		case 2:
 			return true;
 		}
@@ -470,7 +470,7 @@ public partial class BattleTutorial : MonoBehaviour
 	/// チャージ・スキルを発動しない条件を返す
 	/// </summary>
 	public bool IsInvalidChargeSkill() {
-		switch (m_bm.StayProc.TutorialStep) {
+		switch (m_bm.tutorialBS.tutorialID) {
 		case 2:
 			return true;
 		case 4:
@@ -486,7 +486,7 @@ public partial class BattleTutorial : MonoBehaviour
 	/// 敵が動かない条件を返す
 	/// </summary>
 	public bool IsInvalidEnemyMove() {
-		switch (m_bm.StayProc.TutorialStep) {
+		switch (m_bm.tutorialBS.tutorialID) {
 		case 2:
 			return true;
 		case 4:
@@ -501,7 +501,7 @@ public partial class BattleTutorial : MonoBehaviour
 	/// Bossを死ねないようにする条件を返す
 	/// </summary>
 	public bool IsBossNotDie() {
-		if (m_bm.StayProc.TutorialStep == 6) {
+		if (m_bm.tutorialBS.tutorialID == 6) {
 			//完全に終わっていない場合
 			if ((m_played != 15) || (isPause)) {
 				return true;
@@ -513,7 +513,7 @@ public partial class BattleTutorial : MonoBehaviour
 	/// 味方城壁のLastを死ねないようにする条件を返す
 	/// </summary>
 	public bool IsLastRampartNotDie() {
-		if (m_bm.StayProc.TutorialStep == 10) {
+		if (m_bm.tutorialBS.tutorialID == 10) {
 			//完全に終わっていない場合
 			if ((!IsExplain(8)) || (isPause)) {
 				return true;
@@ -525,7 +525,7 @@ public partial class BattleTutorial : MonoBehaviour
 	/// コンボを止めるかどうかの条件を返す
 	/// </summary>
 	public bool IsComboPause() {
-		if (m_bm.StayProc.TutorialStep == 6) {
+		if (m_bm.tutorialBS.tutorialID == 6) {
 			return true;
 		}
 		return false;
@@ -569,7 +569,7 @@ public partial class BattleTutorial : MonoBehaviour
 		// Returns a new list each call; it is empty for tutorials with no rows.
 		List<TutorialDropItem> list = new List<TutorialDropItem>();
 		for (int i = 0; i < TutorialDropItemList.Length; ++i) {
-			if (m_bm.StayProc.TutorialStep == TutorialDropItemList[i].evtNo) {
+			if (m_bm.tutorialBS.tutorialID == TutorialDropItemList[i].evtNo) {
 				list.Add(TutorialDropItemList[i]);
 			}
 		}
@@ -578,7 +578,7 @@ public partial class BattleTutorial : MonoBehaviour
 	
 	//リザルトに出すセリフ
 	public int GetResultTextID() {
-		if (m_bm.StayProc.TutorialStep == 2) {
+		if (m_bm.tutorialBS.tutorialID == 2) {
 			return 4;
 		}
 		return 0;
@@ -590,7 +590,7 @@ public partial class BattleTutorial : MonoBehaviour
 	/// </summary>
 	private void ShowExplain() {
 		bool isShow = true;
-		switch (m_bm.StayProc.TutorialStep) {
+		switch (m_bm.tutorialBS.tutorialID) {
 		case 2: //初級・総当たりの時
 			switch(m_eventNo) {
 			case 0:
@@ -971,13 +971,13 @@ public partial class BattleTutorial : MonoBehaviour
 		string str = string.Empty;
 		// Text numbers start at 1, hence the + 1 over the global offset plus the line count.
 		int no = m_textNumStart + m_textCountNum + 1;
-		str = TutorialTextData.GetTutorialText(m_bm.StayProc.TutorialStep, no);
+		str = TutorialTextData.GetTutorialText(m_bm.tutorialBS.tutorialID, no);
 		return str;
 	}
 
 	//テキストの進行数の最大値を取得
 	private int GetTextMax(int _num) {
-		switch (m_bm.StayProc.TutorialStep) {
+		switch (m_bm.tutorialBS.tutorialID) {
 		case 2: //初級・総当たり
 			switch (_num) {
 			case 0: return 2;

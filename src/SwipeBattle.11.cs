@@ -65,6 +65,7 @@ public partial class SwipeBattle : MonoBehaviour
 				if (this.StayProc.IsPlayingTutorial)
 				{
 					GameObject gameObject = new GameObject();
+					this.tutorialBS.tutorialID = this.StayProc.TutorialStep;
 					this.tutorial = gameObject.AddComponent<BattleTutorial>();
 					// In tutorial mode the digit jump-up effect stops triggering garbage
 					// collection.
@@ -540,6 +541,12 @@ public partial class SwipeBattle : MonoBehaviour
 		// Started by name, so it can be stopped by name. The 0 is passed as the delay argument.
 		base.StartCoroutine("ChangeSceneToCity", 0f);
 		yield break;
+	}
+
+	/// <summary>The result's jingle played out (its length in seconds), the result's loop follows.</summary>
+	private IEnumerator PlayResultBGM(float waitSecond)
+	{
+		return this.PauseSkipTimer(waitSecond);
 	}
 
 	private IEnumerator PauseSkipTimer(float waitSecond)

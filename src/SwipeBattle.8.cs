@@ -600,6 +600,11 @@ public partial class SwipeBattle : MonoBehaviour
 				tutorial.BattleFinishSendCheck();
 				eventBattle.callBattleApiCount++;
 			}
+			// A tutorial battle won: the tutorial goes on to the lesson after it.
+			if( tutorial != null )
+			{
+				StayProc.TutorialStep = tutorialBS.tutorialID + 1;
+			}
 
 			// The helper, if any, is expected in the last slot of playerGeneralDatas.
 			Share.HelperTroopsData hdd = PlayerGeneralDataList[ PlayerGeneralDataList.Count - 1 ].i_helperData;

@@ -164,6 +164,8 @@ public partial class SwipeBattle : MonoBehaviour
 	public PVPController pvpController { get { return IsPvP() ? PVPController.Instance : null; } }
 	/// <summary>チュートリアル(m_Tutorial).</summary>
 	public BattleTutorial tutorial { get { return m_Tutorial; } set { m_Tutorial = value; } }
+	/// <summary>チュートリアルバトルの設定(チュートリアルの番号).</summary>
+	public TutorialBattleSetting tutorialBS = new TutorialBattleSetting();
 	/// <summary>王(m_King).</summary>
 	public SwipeKing king { get { return m_King; } set { m_King = value; } }
 

@@ -273,6 +273,11 @@ public partial class SwipeBattle : MonoBehaviour
 		public int callBattleApiCount;		// バトルAPIを呼んだ回数.
 	}
 
+	/// <summary>チュートリアルバトルの設定.</summary>
+	public class TutorialBattleSetting {
+		public int tutorialID;		// チュートリアルの番号(始めたときのチュートリアルの進行度: 2, 4, 6, 10).
+	}
+
 	/// <summary>部隊の経験値の獲得.</summary>
 	public class ExpGet {
 		public int add_exp;

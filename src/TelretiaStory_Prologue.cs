@@ -62,6 +62,8 @@ public class TelretiaStory_Prologue : MonoBehaviour
 		SingletonMonoBehaviour<TelretiaStayProc>.Instance.SetBattleMode(TelretiaStayProc.TelretiaBattleMode.Quest);
 		// Advancing the index makes a later run of Start skip the story scenes.
 		SingletonMonoBehaviour<TelretiaStayProc>.Instance.m_nTlNextIndex++;
+		// The first battle is the tutorial's battle 2 (the prologue is 1).
+		SingletonMonoBehaviour<TelretiaStayProc>.Instance.TutorialStep++;
 		SingletonMonoBehaviour<TelretiaStayProc>.Instance.ChangeScene(TelretiaStayProc.SceneType.Battle, 1, null);
 		TelretiaOnlineProc.SendTutorialCheckPoint(101);	// end of the prologue (tutorial 1)
 	}
