@@ -120,6 +120,8 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 	static bool isSelectedArea = false;
 	static bool isSelectedAreaBattleModel = false;
 	static bool isProfileSetted = false;
+	/// <summary>The player is known to the server by his name: named at the login, or by the tutorial in this run.</summary>
+	public static bool isOnline { get { return bSetUserName || isProfileSetted; } }
 	static bool isLivingAreaSet = false;
 	static string globalizedGameCode = string.Empty;
 	public static string supportUrl = string.Empty;

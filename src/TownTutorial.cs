@@ -246,7 +246,7 @@ public class TownTutorial : MonoBehaviour
 					{
 						m_bNewbieGift = true;
 					}
-					else if( TelretiaOnlineProc.bSetUserName == true)
+					else if( TelretiaOnlineProc.isOnline == true)
 					{
 						m_bOnlineTutorial = true;
 					}
