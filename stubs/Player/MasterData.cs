@@ -151,7 +151,7 @@ namespace Player
 			{
 				CommonData common = ScriptableObject.CreateInstance<CommonData>();
 				Boot.Wire(common, null);
-				common.FIRST_USER_DATA.TroopsParty.TroopsNos = new[] { FirstTroop, FirstTroop + 1, FirstTroop + 2 };
+				common.FIRST_USER_DATA.TroopsParty.TroopsNos = new[] { FirstTroop, FirstTroop + 1, FirstTroop + 2, FirstTroop + 3 };
 				return common;
 			};
 			StandIn.ResourceBuilders["GameData/TutorialData"] = () =>
