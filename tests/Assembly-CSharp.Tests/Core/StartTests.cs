@@ -184,47 +184,15 @@ public sealed class StartTests : BootTest
 		Assert.Equal(battle.GetKing().GetMaxVitality(), battle.GetKing().GetVitality());
 
 		// The person holds a finger on the field, then swipes toward the gate: teams are sent along the swipe, out
-		// of the sortie gauge; they beat the wave's soldier and break the gate, and the battle is won.
-		HoldAndSwipeUpTheField(20);
-		Assert.True(battle.nSortie < battle.MaxSortie);
-		Assert.NotEmpty(battle.GetUnitList(u => u.PlayerNumber == 0 && u.IsSoldier()));
-		for (int i = 0; i < 10 && battle.GetGameStat() == SwipeBattle.GameStat.Battle; i++)
-		{
-			m_Boot.Step(Player.Boot.DefaultFrames, () => battle.GetGameStat() != SwipeBattle.GameStat.Battle);
-		}
+		// of the sortie gauge; they beat the wave's soldier and break the gate, and the battle is won. The win is sent
+		// (endBattle: the server's battle is over, the stage cleared); taps carry it through its scenes and bonus
+		// windows to the result, and a tap on the result goes on to the town, where the new player's tutorial begins
+		// (its lesson 3: the first battle was the tutorial's battle 2).
+		WinTheBattle(battle);
 		Assert.True(gate.IsDead());
-		Assert.Empty(battle.GetUnitList(u => u.PlayerNumber == 1 && u.IsSoldier() && !u.IsDead()));
-
-		// The win is sent (endBattle: the server's battle is over, the stage cleared) and its scene plays; a tap
-		// skips it and the next shows the clear-time bonus.
-		StepUntilAPersonIsAwaited();
 		Assert.Null(me.Battle);
 		Assert.Contains(1001, me.ClearedStages);
-		Assert.Equal(SwipeBattle.GameStat.GameOver, battle.GetGameStat());
-		StandIn.PressMouseButton(0);
-		StepUntilAPersonIsAwaited();
-		StandIn.PressMouseButton(0);
-		StepUntilAPersonIsAwaited();
-		Assert.Equal(SwipeBattle.GameStat.ClearTimeBonus, battle.GetGameStat());
-		GUI_BattleB_AlertWindow bonus = System.Array.Find(Object.FindObjectsOfType<GUI_BattleB_AlertWindow>(), a => a.gameObject.activeInHierarchy);
-		Assert.NotNull(bonus);
-
-		// The bonus windows' OK (the clear time, then the whole quest cleared) go on to the result screen.
-		for (int i = 0; i < 4 && bonus != null; i++)
-		{
-			Tap(bonus, "OKButton");
-			StepUntilAPersonIsAwaited();
-			bonus = System.Array.Find(Object.FindObjectsOfType<GUI_BattleB_AlertWindow>(), a => a.gameObject.activeInHierarchy);
-		}
-		Assert.Equal(SwipeBattle.GameStat.QuestClear, battle.GetGameStat());
-		Assert.True(Gui.Result.instance.gameObject.activeInHierarchy);
-
-		// A tap on the result goes on to the town, where the new player's tutorial begins.
-		for (int i = 0; i < 8 && Application.loadedLevelName == "BattleBase"; i++)
-		{
-			Tap(Gui.Result.instance.transform.Find("TapToNext"));
-			StepUntilAPersonIsAwaited();
-		}
+		Assert.Equal(TownTutorial.ADVANCE_COMBINE, TelretiaStayProc.Singleton.TutorialStep);
 		Assert.Equal("City_RS", Application.loadedLevelName);
 		Assert.True(TelretiaStayProc.Singleton.IsPlayingTutorial);
 		Assert.True(Object.FindObjectOfType<TownTutorial>().gameObject.activeInHierarchy);
@@ -347,7 +315,58 @@ public sealed class StartTests : BootTest
 		{
 			TouchWhenTheTutorialAsks(town, target);
 		}
-		TapTheTutorialsLinesUntilItAsks(town, TownTutorial.TARGET_LIST.SORTIE_MENU);
+		TouchWhenTheTutorialAsks(town, TownTutorial.TARGET_LIST.SORTIE_MENU);
+		Assert.Equal(304, me.TutorialStepNo);
+
+		// The sortie's stage story tapped, the quest's battle is the tutorial's battle 4; won, the town goes on to the
+		// lesson after it (5), its clear story first, then the lesson's first task, the barracks.
+		Tap(SingletonMonoBehaviour<GUI_Novel_Properties>.Instance, "blackImageTrigger");
+		StepUntilAPersonIsAwaited();
+		SwipeBattle battle = GameObject.Find("SwipeBattle").GetComponent<SwipeBattle>();
+		Assert.Equal(4, battle.tutorialBS.tutorialID);
+		WinTheBattle(battle);
+		Assert.Equal(TownTutorial.ADVANCE_BATTLE, TelretiaStayProc.Singleton.TutorialStep);
+		Tap(SingletonMonoBehaviour<GUI_Novel_Properties>.Instance, "blackImageTrigger");
+		StepUntilAPersonIsAwaited();
+		town = Object.FindObjectOfType<TownTutorial>();
+		Assert.Equal(TownTutorial.ADVANCE_BATTLE, town.iAdvecnceStep);
+		TapTheTutorialsLinesUntilItAsks(town, TownTutorial.TARGET_LIST.BARRACKS);
+	}
+
+	/// <summary>A held finger and a swipe up the field win the battle; taps carry its end (its scenes, the bonus windows'
+	/// OK, the result) on to the town.</summary>
+	private void WinTheBattle(SwipeBattle battle)
+	{
+		HoldAndSwipeUpTheField(20);
+		Assert.True(battle.nSortie < battle.MaxSortie);
+		Assert.NotEmpty(battle.GetUnitList(u => u.PlayerNumber == 0 && u.IsSoldier()));
+		for (int i = 0; i < 10 && battle.GetGameStat() == SwipeBattle.GameStat.Battle; i++)
+		{
+			m_Boot.Step(Player.Boot.DefaultFrames, () => battle.GetGameStat() != SwipeBattle.GameStat.Battle);
+		}
+		Assert.Empty(battle.GetUnitList(u => u.PlayerNumber == 1 && u.IsSoldier() && !u.IsDead()));
+		StepUntilAPersonIsAwaited();
+		Assert.Equal(SwipeBattle.GameStat.GameOver, battle.GetGameStat());
+		StandIn.PressMouseButton(0);
+		StepUntilAPersonIsAwaited();
+		StandIn.PressMouseButton(0);
+		StepUntilAPersonIsAwaited();
+		Assert.Equal(SwipeBattle.GameStat.ClearTimeBonus, battle.GetGameStat());
+		GUI_BattleB_AlertWindow bonus = System.Array.Find(Object.FindObjectsOfType<GUI_BattleB_AlertWindow>(), a => a.gameObject.activeInHierarchy);
+		Assert.NotNull(bonus);
+		for (int i = 0; i < 4 && bonus != null; i++)
+		{
+			Tap(bonus, "OKButton");
+			StepUntilAPersonIsAwaited();
+			bonus = System.Array.Find(Object.FindObjectsOfType<GUI_BattleB_AlertWindow>(), a => a.gameObject.activeInHierarchy);
+		}
+		Assert.Equal(SwipeBattle.GameStat.QuestClear, battle.GetGameStat());
+		for (int i = 0; i < 8 && Application.loadedLevelName == "BattleBase"; i++)
+		{
+			Tap(Gui.Result.instance.transform.Find("TapToNext"));
+			StepUntilAPersonIsAwaited();
+		}
+		Assert.Equal("City_RS", Application.loadedLevelName);
 	}
 
 	/// <summary>Taps the tutorial's lines (its screen-wide collider) until it waits for a touch on the target.</summary>
