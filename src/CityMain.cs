@@ -3430,7 +3430,7 @@ public class CityMain : MonoBehaviour
 
             // 兵士強化説明の「次へ」ボタン
             case TownTutorial.TARGET_LIST.COMBLINE_INFO_OK_BUTTON:
-                return Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertConfirmBasic.execButton.gameObject;
+                return mTownGui.mainContentController.mainContentSide.combineInfo.backButtonScale.gameObject;
 
             // 「合成 次へ」ボタン
             case TownTutorial.TARGET_LIST.START_COMBLINE_BUTTON:
