@@ -159,7 +159,7 @@ namespace Player
 				TutorialData tutorial = ScriptableObject.CreateInstance<TutorialData>();
 				Boot.Wire(tutorial, null);
 				tutorial.ࢫ.TroopsNos = new[] { FirstTroop + 3, FirstTroop + 4, FirstTroop + 5 };
-				tutorial.gxp = new[] { FirstTroop + 6, FirstTroop + 7 };
+				tutorial.gxp = new[] { FirstTroop + 4, FirstTroop + 5, FirstTroop + 6, FirstTroop + 7, FirstTroop + 8 };
 				tutorial.gxq = Guardian;
 				tutorial.TutorialCrystalNo = Guardian;
 				return tutorial;
