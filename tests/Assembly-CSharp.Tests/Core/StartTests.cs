@@ -330,7 +330,20 @@ public sealed class StartTests : BootTest
 		StepUntilAPersonIsAwaited();
 		town = Object.FindObjectOfType<TownTutorial>();
 		Assert.Equal(TownTutorial.ADVANCE_BATTLE, town.iAdvecnceStep);
-		TapTheTutorialsLinesUntilItAsks(town, TownTutorial.TARGET_LIST.BARRACKS);
+
+		// The lesson's tasks touched where it asks: the barracks, the combine menu and its power-up, the gacha's troop
+		// to power up, the material button and the five troops the quest gave, the count's OK, the start and the
+		// confirm's OK: the server combines them into the gacha's troop (synthTroops; the quest's troops, which the
+		// client alone holds in the tutorial, as its materials).
+		foreach (TownTutorial.TARGET_LIST target in new[] { TownTutorial.TARGET_LIST.BARRACKS, TownTutorial.TARGET_LIST.TROOPS_COMBLINE_MENU, TownTutorial.TARGET_LIST.TROOPS_COMBLINE_POWERUP_BUTTON,
+			TownTutorial.TARGET_LIST.GACHA_GET_TROOPS, TownTutorial.TARGET_LIST.COMBLINE_TROOPS_SELECT_BUTTON, TownTutorial.TARGET_LIST.QUEST_GET_TROOPS_1, TownTutorial.TARGET_LIST.QUEST_GET_TROOPS_2,
+			TownTutorial.TARGET_LIST.QUEST_GET_TROOPS_3, TownTutorial.TARGET_LIST.QUEST_GET_TROOPS_4, TownTutorial.TARGET_LIST.QUEST_GET_TROOPS_5, TownTutorial.TARGET_LIST.COMBLINE_INFO_OK_BUTTON,
+			TownTutorial.TARGET_LIST.START_COMBLINE_BUTTON, TownTutorial.TARGET_LIST.COMBLINE_CONFIRM_OK_BUTTON })
+		{
+			TouchWhenTheTutorialAsks(town, target);
+		}
+		Assert.True(drawn.Lvl > 1);
+		Assert.Single(me.Troops);
 	}
 
 	/// <summary>A held finger and a swipe up the field win the battle; taps carry its end (its scenes, the bonus windows'
@@ -386,8 +399,11 @@ public sealed class StartTests : BootTest
 	private void TouchWhenTheTutorialAsks(TownTutorial town, TownTutorial.TARGET_LIST target)
 	{
 		TapTheTutorialsLinesUntilItAsks(town, target);
-		// A part the tutorial finds only when touched (a slot, a list's row) is where its own lookup finds it.
-		Touch(town.currentTap.Obj ?? Object.FindObjectOfType<CityMain>().GetTutorialIconPositionObject(target, true));
+		// A part the tutorial finds only when touched (a slot, a list's row) is where its own lookup finds it; a troop
+		// it asks for by its uid, the troops list's row that shows it.
+		GUI_TownB_UnitSimpleView row = System.Array.Find(Object.FindObjectsOfType<GUI_TownB_UnitSimpleView>(),
+			v => town.currentTap.TargetValue != 0 && v.userdata is Share.TroopsData t && t.UID == town.currentTap.TargetValue && v.GetComponentInParent<GUI_TownB_TroopsList>() != null);
+		Touch(town.currentTap.Obj ?? (row != null ? row.gameObject : Object.FindObjectOfType<CityMain>().GetTutorialIconPositionObject(target, true)));
 		StepUntilAPersonIsAwaited();
 	}
 
