@@ -86,6 +86,9 @@ namespace Player
 			new[] { "GachaAnimation", "cardAnimation", "2", "+" },
 			// GachaAnimation: the draw's animation, standing by, pulled up (dragging: 0.8333 s) and thrown
 			new[] { "GachaAnimation", "anims", "1", "Standby01:1", "PullUp01:0.8333333", "PullUp02:1" },
+			// the troops combine's result: the level-up and skill level-up banners' parts (their last one's scale ends the banner)
+			new[] { "GUI_TownB_TroopsCombineResult", "levelUpAnimObjs", "1" },
+			new[] { "GUI_TownB_TroopsCombineResult", "skillLevelUpAnimObjs", "1" },
 			// the PvP ranking's filter: its three filter slots (GUI_TownB_PvpSelectionFilter.setup)
 			new[] { "GUI_TownB_PvpSelectionFilter", "_filterUIs", "3" },
 		};
