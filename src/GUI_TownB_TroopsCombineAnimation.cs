@@ -36,7 +36,8 @@ public class GUI_TownB_TroopsCombineAnimation : MonoBehaviour
 			if(startAct != null) startAct();
 			gameObject.SetActive(true);
 			var result = mainUI.combineResult;
-			result.Init(after, levelUpData, powerAdd, grade, complete);
+			// the combine's answer tells of no skill level-up (powerAdd is the experience it added)
+			result.Init(after, levelUpData, 0, grade, complete);
 			this.transitionFade.fadeIn(0.2f);
 			result.Play();
 		});
