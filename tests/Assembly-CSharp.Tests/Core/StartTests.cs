@@ -344,6 +344,21 @@ public sealed class StartTests : BootTest
 		}
 		Assert.True(drawn.Lvl > 1);
 		Assert.Single(me.Troops);
+
+		// The combine's result (each level's banner, then its close) tapped away; the lesson goes on to the quest: the
+		// town button, the quest menu, the world map's quest, its stage, a helper's row and the sortie.
+		GUI_TownB_TroopsCombineResult result = Object.FindObjectOfType<GUI_TownB_TroopsCombineResult>();
+		for (int i = 0; i < 12 && result.gameObject.activeInHierarchy; i++)
+		{
+			Tap(result.TouchEventTrigger);
+			StepUntilAPersonIsAwaited();
+		}
+		Assert.False(result.gameObject.activeInHierarchy);
+		foreach (TownTutorial.TARGET_LIST target in new[] { TownTutorial.TARGET_LIST.TOWN_BUTTON, TownTutorial.TARGET_LIST.QUEST_MENU, TownTutorial.TARGET_LIST.QUEST_LIST_TOP, TownTutorial.TARGET_LIST.STAGE_LIST_TOP, TownTutorial.TARGET_LIST.HELPER_LIST_TOP, TownTutorial.TARGET_LIST.SORTIE_MENU })
+		{
+			TouchWhenTheTutorialAsks(town, target);
+		}
+		Assert.Equal(502, me.TutorialStepNo);
 	}
 
 	/// <summary>A held finger and a swipe up the field win the battle; taps carry its end (its scenes, the bonus windows'
