@@ -8,10 +8,11 @@ using Xunit;
 /// The start job as the program runs it (Player.Boot on the engine stand-in's loop, against the game-server stand-in):
 /// from the boot scene to the title, where the game waits for a person; then that person's taps (agree, the title,
 /// new game) carry a new device through the login chain, the download of the server's resource files and on to the
-/// prologue's story, whose lines that person taps through to the first battle, played as the tutorial battle, won by a
-/// swipe, on to the town's tutorial, where the player is named; a second start resumes that tutorial by one tap on the
-/// title; the second download after the tutorial's battles, which takes the home town and living area and makes the
-/// user; and a returning player's one tap on the title, which logs him in to the town.
+/// prologue's story, whose lines that person taps through to the first battle, the tutorial's battle 2, won by a
+/// swipe, on to the town's tutorial, where the player is named; a second start goes on with that tutorial by one tap
+/// on the title, through its gacha, party and quest to its battle 4, won, and on through its lesson 5's combine to
+/// the next quest's sortie. The second download after the tutorial's battles, which takes the home town and living
+/// area and makes the user; and a returning player's one tap on the title, which logs him in to the town.
 /// </summary>
 public sealed class StartTests : BootTest
 {
@@ -120,8 +121,12 @@ public sealed class StartTests : BootTest
 	}
 
 	[Fact]
-	public void TheProloguesTwoStoriesLeadToTheFirstBattlePlayedAsTheTutorialBattle()
+	public void ANewPlayersTutorialIsPlayedByTapsAndSwipesFromTheStartThroughItsLessonsAndASecondStartGoesOnWhereItStopped()
 	{
+		// another player of the server, who can be the new player's helper
+		GameServer.PlayerData helper = new GameServer.PlayerData { PublicUserId = m_Server.World.NextPublicUserId++, UserName = "Brann", Rank = 3 };
+		helper.Troops.Add(new GameServer.TroopsData { UTroopsIdx = m_Server.World.NextUTroopsIdx++, TroopsNo = 2003, Lvl = 7 });
+		m_Server.World.PlayersById[helper.PublicUserId] = helper;
 		NewGameToThePrologue();
 		GUI_Novel_Properties novel = SingletonMonoBehaviour<GUI_Novel_Properties>.Instance;
 		GameServer.PlayerData me = m_Server.World.PlayersByUuid[Save.getUUID()];
@@ -135,19 +140,21 @@ public sealed class StartTests : BootTest
 		Assert.True(novel.gameObject.activeInHierarchy);
 
 		// Its end sends the new player to the first quest's first stage: the scene change starts the battle on the
-		// server (once: the stamina is taken once, the battle is under way, its continue price is known, the jewels are the ones the game shows), and the battle scene sets up that
-		// stage as the tutorial battle and waits for the player's first troops before its clock runs.
+		// server (once: the stamina is taken once, the battle is under way, its continue price is known, the jewels are
+		// the ones the game shows), and the battle scene sets up that stage as the tutorial's battle 2 and waits for the
+		// player's first troops before its clock runs.
 		Tap(novel, "blackImageTrigger");
 		StepUntilAPersonIsAwaited();
+		SwipeBattle battle = GameObject.Find("SwipeBattle").GetComponent<SwipeBattle>();
 		Assert.Equal("BattleBase", Application.loadedLevelName);
 		Assert.Equal(1, GameDataHolder.Instance.QuestNo);
 		Assert.Equal(stamina - m_Server.World.StageStamina, me.Stamina);
 		Assert.NotNull(me.Battle);
 		Assert.Equal(m_Server.World.ContinueJewel, TelretiaOnlineProc.ContinueJewelCost);
 		Assert.Equal(me.Jewel, SharePlayerDB.Instance.GetPlayerData().Jewel);
-		SwipeBattle battle = GameObject.Find("SwipeBattle").GetComponent<SwipeBattle>();
 		Assert.True(TelretiaStayProc.Singleton.IsPlayingTutorial);
 		Assert.NotNull(battle.tutorial);
+		Assert.Equal(2, battle.tutorialBS.tutorialID);
 		Assert.True(battle.bStart);
 		Assert.Equal(SwipeBattle.GameStat.Battle, battle.GetGameStat());
 		Assert.Equal((float)battle.TimeLimit, battle.GetTimeRemain());
@@ -165,19 +172,7 @@ public sealed class StartTests : BootTest
 		Assert.Equal("Managers", enemy.transform_.parent.parent.name);
 		Assert.Same(enemy.transform_, enemy.transform.parent);
 		Assert.Equal(100f, enemy.GetVitality());
-	}
 
-	[Fact]
-	public void ASwipeWinsTheFirstBattleAndTapsCarryTheNewPlayerIntoTheTownTutorialWhereHeIsNamedAndASecondStartResumesIt()
-	{
-		NewGameToThePrologue();
-		GUI_Novel_Properties novel = SingletonMonoBehaviour<GUI_Novel_Properties>.Instance;
-		Tap(novel, "blackImageTrigger");
-		StepUntilAPersonIsAwaited();
-		Tap(novel, "blackImageTrigger");
-		StepUntilAPersonIsAwaited();
-		GameServer.PlayerData me = m_Server.World.PlayersByUuid[Save.getUUID()];
-		SwipeBattle battle = GameObject.Find("SwipeBattle").GetComponent<SwipeBattle>();
 		// The first stage is an invasion of one gate; the king stands behind the field with his full vitality.
 		Assert.True(battle.IsInvasionBattle());
 		SwipeRampart gate = Assert.Single(battle.GetRampartList());
@@ -248,30 +243,8 @@ public sealed class StartTests : BootTest
 		Assert.True(Object.FindObjectOfType<TownTutorial>().IsShowTextWindow);
 		Assert.False(Field<GUI_Tutorial_UserNameInputWindow>(tutorial, "m_userNameInputWindow").gameObject.activeInHierarchy);
 		Assert.Equal("Aldric", me.UserName);
-	}
-
-	[Fact]
-	public void TheTownTutorialsGachaTurnIsFreeAndTouchesCarryItThroughThePartyToTheQuestsSortie()
-	{
-		// The device has named its player and the tutorial waits on its first task; the server holds him named, the
-		// first stage cleared, the tutorial at its checkpoint 301; another player of the server can be his helper.
-		string uuid = System.Guid.NewGuid().ToString();
-		m_Server.World.Uuids.Add(uuid);
-		GameServer.PlayerData me = new GameServer.PlayerData { PublicUserId = m_Server.World.NextPublicUserId++, Uuid = uuid, UserName = "Aldric", Jewel = 100, TutorialStepNo = 301 };
-		me.ClearedStages.Add(1001);
-		GameServer.PlayerData helper = new GameServer.PlayerData { PublicUserId = m_Server.World.NextPublicUserId++, UserName = "Brann", Rank = 3 };
-		helper.Troops.Add(new GameServer.TroopsData { UTroopsIdx = m_Server.World.NextUTroopsIdx++, TroopsNo = 2003, Lvl = 7 });
-		m_Server.World.PlayersById[helper.PublicUserId] = helper;
-		m_Server.World.PlayersByUuid[uuid] = me;
-		m_Server.World.PlayersById[me.PublicUserId] = me;
-		Save.setUUID(uuid);
-		PlayerPrefs.SetInt("Terms", 1);
-		PlayerPrefs.SetInt("TutorialStep", TownTutorial.ADVANCE_COMBINE);
-		TapTheTitle(m_Boot);
-		Assert.Equal("City_RS", Application.loadedLevelName);
-		Tap(SingletonMonoBehaviour<GUI_Novel_Properties>.Instance, "blackImageTrigger");
-		StepUntilAPersonIsAwaited();
-		TownTutorial town = Object.FindObjectOfType<TownTutorial>();
+		town = Object.FindObjectOfType<TownTutorial>();
+		int jewel = me.Jewel;
 
 		// The home's gacha button, the single turn and the confirm's yes, each touched where the tutorial asks: the
 		// turn is the tutorial's free one (no jewel spent on either side), its troop the server's tutorial troop.
@@ -281,8 +254,8 @@ public sealed class StartTests : BootTest
 		GameServer.TroopsData drawn = Assert.Single(me.Troops);
 		Assert.True(drawn.Tutorial);
 		Assert.Equal(drawn.TroopsNo, me.GachaTroopsNo);
-		Assert.Equal(100, me.Jewel);
-		Assert.Equal(100, SharePlayerDB.Instance.GetPlayerData().Jewel);
+		Assert.Equal(jewel, me.Jewel);
+		Assert.Equal(jewel, SharePlayerDB.Instance.GetPlayerData().Jewel);
 
 		// The draw pulled by a swipe down its touch area; the new kind's reveal, its status and the result's accept
 		// tapped; the tutorial then leaves the gacha by its back button (the server holds the next checkpoint).
@@ -290,7 +263,9 @@ public sealed class StartTests : BootTest
 		Vector3 touch = Field<Camera>(draw, "camera").WorldToScreenPoint(Field<Collider>(draw, "touchArea").transform.position);
 		Swipe(touch, touch - new Vector3(0f, Screen.height / 2, 0f));
 		StepUntilAPersonIsAwaited();
-		Tap(Field<Collider>(SingletonMonoBehaviour<GachaOpen>.Instance, "_clickCollider").gameObject);
+		Collider reveal = Field<Collider>(SingletonMonoBehaviour<GachaOpen>.Instance, "_clickCollider");
+		m_Boot.Step(Player.Boot.DefaultFrames, () => reveal.enabled);
+		Tap(reveal.gameObject);
 		StepUntilAPersonIsAwaited();
 		GUI_TownB_MainContentController contents = Gui.SingletonBase<GUI_TownB_MainContentController>.Instance;
 		Assert.True(contents.getContents<GUI_TownB_TroopsStatus>().gameObject.activeInHierarchy);
@@ -309,7 +284,11 @@ public sealed class StartTests : BootTest
 		// The fourth sub's slot and the troop the tutorial offers for it, the town button; the quest menu, the world
 		// map's quest, its stage and a helper's row (a player the server holds) lead to the sortie.
 		TouchWhenTheTutorialAsks(town, TownTutorial.TARGET_LIST.SUB4_SLOT);
+		TapTheTutorialsLinesUntilItAsks(town, TownTutorial.TARGET_LIST.DEFAULT_TROOPS4);
+		Share.TroopsData fourth = ShareTroopsDB.Instance.GetTroopsDataByUid(town.currentTap.TargetValue);
+		Assert.Equal(Player.MasterData.FirstTroop + 3, fourth.TroopsNo);
 		TouchWhenTheTutorialAsks(town, TownTutorial.TARGET_LIST.DEFAULT_TROOPS4);
+		Assert.Equal(fourth.UID, ShareTroopsDB.Instance.GetPartyByIndex(0).GetTroopsUids()[4]);
 		TouchWhenTheTutorialAsks(town, TownTutorial.TARGET_LIST.TOWN_BUTTON);
 		foreach (TownTutorial.TARGET_LIST target in new[] { TownTutorial.TARGET_LIST.QUEST_MENU, TownTutorial.TARGET_LIST.QUEST_LIST_TOP, TownTutorial.TARGET_LIST.STAGE_LIST_TOP, TownTutorial.TARGET_LIST.HELPER_LIST_TOP })
 		{
@@ -322,7 +301,7 @@ public sealed class StartTests : BootTest
 		// lesson after it (5), its clear story first, then the lesson's first task, the barracks.
 		Tap(SingletonMonoBehaviour<GUI_Novel_Properties>.Instance, "blackImageTrigger");
 		StepUntilAPersonIsAwaited();
-		SwipeBattle battle = GameObject.Find("SwipeBattle").GetComponent<SwipeBattle>();
+		battle = GameObject.Find("SwipeBattle").GetComponent<SwipeBattle>();
 		Assert.Equal(4, battle.tutorialBS.tutorialID);
 		WinTheBattle(battle);
 		Assert.Equal(TownTutorial.ADVANCE_BATTLE, TelretiaStayProc.Singleton.TutorialStep);
