@@ -24,7 +24,6 @@ namespace Share
 		public bool IsTakeGetFirstWeapon;
 		public int isGetPresetTroops;
 		public bool isInProgress;
-		public int tutCode;
 		public bool _townTutorialMode;
 		public int _adward_unit_index;
 		public bool m_isNewGameEndMessageRead;
@@ -33,8 +32,11 @@ namespace Share
 
 		public bool isCompleted { get { return m_isFinished; } set { m_isFinished = value; } }
 
-		/// <summary>the tutorial step reached</summary>
+		/// <summary>the tutorial step the new game's data was set up at (3, 5, 7; 0 for the others)</summary>
 		public int StepFirstNo { get { return m_step; } set { m_step = value; } }
+
+		/// <summary>the step the town's tutorial was set up at (StepFirstNo): the town entered at another one comes from a tutorial battle</summary>
+		public int tutCode { get { return m_step; } }
 
 		/// <summary>the troop number the tutorial gacha gives</summary>
 		public int qea { get { return m_gachaTroopsNo; } set { m_gachaTroopsNo = value; } }
