@@ -23,6 +23,12 @@ public sealed class StartTests : BootTest
 	public StartTests()
 	{
 		ForgetMasterData();
+		// the device's program starts afresh: the local indexes it gave the server's troops, items... (TelretiaOnlineProc)
+		foreach (string table in new[] { "troopsTable", "guardianTable", "itemTable", "messageTable" })
+		{
+			((System.Collections.IDictionary)typeof(TelretiaOnlineProc).GetField(table, BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
+		}
+		typeof(TelretiaOnlineProc).GetField("tableRefIndex", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, 0);
 	}
 
 	// The master data that earlier tests loaded or set (ServerTest forgets the rest): the run loads the Player's own.
