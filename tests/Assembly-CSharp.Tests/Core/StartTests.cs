@@ -246,10 +246,10 @@ public sealed class StartTests : BootTest
 		Assert.True(TelretiaStayProc.Singleton.IsPlayingTutorial);
 		Assert.Equal("Aldric", GameDataHolder.Instance.userName);
 		tutorial = SingletonMonoBehaviour<GUI_Tutorial_Properties>.Instance;
-		Assert.True(Object.FindObjectOfType<TownTutorial>().IsShowTextWindow);
+		town = Object.FindObjectOfType<TownTutorial>();
+		Assert.True(town.IsShowTextWindow);
 		Assert.False(Field<GUI_Tutorial_UserNameInputWindow>(tutorial, "m_userNameInputWindow").gameObject.activeInHierarchy);
 		Assert.Equal("Aldric", me.UserName);
-		town = Object.FindObjectOfType<TownTutorial>();
 		int jewel = me.Jewel;
 
 		// The home's gacha button, the single turn and the confirm's yes, each touched where the tutorial asks: the
@@ -287,8 +287,8 @@ public sealed class StartTests : BootTest
 		TouchWhenTheTutorialAsks(town, TownTutorial.TARGET_LIST.EDIT_PARTY_BUTTON);
 		Assert.True(contents.getContents<GUI_TownB_EditParty>().gameObject.activeInHierarchy);
 
-		// The fourth sub's slot and the troop the tutorial offers for it, the town button; the quest menu, the world
-		// map's quest, its stage and a helper's row (a player the server holds) lead to the sortie.
+		// The fourth sub's slot and the troop the tutorial offers for it (the first party's fourth), the town button;
+		// the quest menu, the world map's quest, its stage and a helper's row (a player the server holds) lead to the sortie.
 		TouchWhenTheTutorialAsks(town, TownTutorial.TARGET_LIST.SUB4_SLOT);
 		TapTheTutorialsLinesUntilItAsks(town, TownTutorial.TARGET_LIST.DEFAULT_TROOPS4);
 		Share.TroopsData fourth = ShareTroopsDB.Instance.GetTroopsDataByUid(town.currentTap.TargetValue);
