@@ -157,7 +157,7 @@ namespace Player
 			{
 				CommonData common = ScriptableObject.CreateInstance<CommonData>();
 				Boot.Wire(common, null);
-				common.FIRST_USER_DATA.TroopsParty.TroopsNos = new[] { FirstTroop, FirstTroop + 1, FirstTroop + 2 };
+				common.FIRST_USER_DATA.TroopsParty.TroopsNos = new[] { FirstTroop, FirstTroop + 1, FirstTroop + 2, FirstTroop + 3 };
 				return common;
 			};
 			StandIn.ResourceBuilders["GameData/TutorialData"] = () =>
@@ -165,7 +165,7 @@ namespace Player
 				TutorialData tutorial = ScriptableObject.CreateInstance<TutorialData>();
 				Boot.Wire(tutorial, null);
 				tutorial.ࢫ.TroopsNos = new[] { FirstTroop + 3, FirstTroop + 4, FirstTroop + 5 };
-				tutorial.gxp = new[] { FirstTroop + 6, FirstTroop + 7 };
+				tutorial.gxp = new[] { FirstTroop + 4, FirstTroop + 5, FirstTroop + 6, FirstTroop + 7, FirstTroop + 8 };
 				tutorial.gxq = Guardian;
 				tutorial.TutorialCrystalNo = Guardian;
 				return tutorial;

@@ -8,10 +8,11 @@ using Xunit;
 /// The start job as the program runs it (Player.Boot on the engine stand-in's loop, against the game-server stand-in):
 /// from the boot scene to the title, where the game waits for a person; then that person's taps (agree, the title,
 /// new game) carry a new device through the login chain, the download of the server's resource files and on to the
-/// prologue's story, whose lines that person taps through to the first battle, played as the tutorial battle, won by a
-/// swipe, on to the town's tutorial, where the player is named; a second start resumes that tutorial by one tap on the
-/// title; the second download after the tutorial's battles, which takes the home town and living area and makes the
-/// user; and a returning player's one tap on the title, which logs him in to the town.
+/// prologue's story, whose lines that person taps through to the first battle, the tutorial's battle 2, won by a
+/// swipe, on to the town's tutorial, where the player is named; a second start goes on with that tutorial by one tap
+/// on the title, through its gacha, party and quest to its battle 4, won, and on through its lesson 5's combine to
+/// the next quest's sortie. The second download after the tutorial's battles, which takes the home town and living
+/// area and makes the user; and a returning player's one tap on the title, which logs him in to the town.
 /// </summary>
 public sealed class StartTests : BootTest
 {
@@ -22,6 +23,12 @@ public sealed class StartTests : BootTest
 	public StartTests()
 	{
 		ForgetMasterData();
+		// the device's program starts afresh: the local indexes it gave the server's troops, items... (TelretiaOnlineProc)
+		foreach (string table in new[] { "troopsTable", "guardianTable", "itemTable", "messageTable" })
+		{
+			((System.Collections.IDictionary)typeof(TelretiaOnlineProc).GetField(table, BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
+		}
+		typeof(TelretiaOnlineProc).GetField("tableRefIndex", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, 0);
 	}
 
 	// The master data that earlier tests loaded or set (ServerTest forgets the rest): the run loads the Player's own.
@@ -120,8 +127,12 @@ public sealed class StartTests : BootTest
 	}
 
 	[Fact]
-	public void TheProloguesTwoStoriesLeadToTheFirstBattlePlayedAsTheTutorialBattle()
+	public void ANewPlayersTutorialIsPlayedByTapsAndSwipesFromTheStartThroughItsLessonsAndASecondStartGoesOnWhereItStopped()
 	{
+		// another player of the server, who can be the new player's helper
+		GameServer.PlayerData helper = new GameServer.PlayerData { PublicUserId = m_Server.World.NextPublicUserId++, UserName = "Brann", Rank = 3 };
+		helper.Troops.Add(new GameServer.TroopsData { UTroopsIdx = m_Server.World.NextUTroopsIdx++, TroopsNo = 2003, Lvl = 7 });
+		m_Server.World.PlayersById[helper.PublicUserId] = helper;
 		NewGameToThePrologue();
 		GUI_Novel_Properties novel = SingletonMonoBehaviour<GUI_Novel_Properties>.Instance;
 		GameServer.PlayerData me = m_Server.World.PlayersByUuid[Save.getUUID()];
@@ -135,19 +146,21 @@ public sealed class StartTests : BootTest
 		Assert.True(novel.gameObject.activeInHierarchy);
 
 		// Its end sends the new player to the first quest's first stage: the scene change starts the battle on the
-		// server (once: the stamina is taken once, the battle is under way, its continue price is known, the jewels are the ones the game shows), and the battle scene sets up that
-		// stage as the tutorial battle and waits for the player's first troops before its clock runs.
+		// server (once: the stamina is taken once, the battle is under way, its continue price is known, the jewels are
+		// the ones the game shows), and the battle scene sets up that stage as the tutorial's battle 2 and waits for the
+		// player's first troops before its clock runs.
 		Tap(novel, "blackImageTrigger");
 		StepUntilAPersonIsAwaited();
+		SwipeBattle battle = GameObject.Find("SwipeBattle").GetComponent<SwipeBattle>();
 		Assert.Equal("BattleBase", Application.loadedLevelName);
 		Assert.Equal(1, GameDataHolder.Instance.QuestNo);
 		Assert.Equal(stamina - m_Server.World.StageStamina, me.Stamina);
 		Assert.NotNull(me.Battle);
 		Assert.Equal(m_Server.World.ContinueJewel, TelretiaOnlineProc.ContinueJewelCost);
 		Assert.Equal(me.Jewel, SharePlayerDB.Instance.GetPlayerData().Jewel);
-		SwipeBattle battle = GameObject.Find("SwipeBattle").GetComponent<SwipeBattle>();
 		Assert.True(TelretiaStayProc.Singleton.IsPlayingTutorial);
 		Assert.NotNull(battle.tutorial);
+		Assert.Equal(2, battle.tutorialBS.tutorialID);
 		Assert.True(battle.bStart);
 		Assert.Equal(SwipeBattle.GameStat.Battle, battle.GetGameStat());
 		Assert.Equal((float)battle.TimeLimit, battle.GetTimeRemain());
@@ -165,66 +178,22 @@ public sealed class StartTests : BootTest
 		Assert.Equal("Managers", enemy.transform_.parent.parent.name);
 		Assert.Same(enemy.transform_, enemy.transform.parent);
 		Assert.Equal(100f, enemy.GetVitality());
-	}
 
-	[Fact]
-	public void ASwipeWinsTheFirstBattleAndTapsCarryTheNewPlayerIntoTheTownTutorialWhereHeIsNamedAndASecondStartResumesIt()
-	{
-		NewGameToThePrologue();
-		GUI_Novel_Properties novel = SingletonMonoBehaviour<GUI_Novel_Properties>.Instance;
-		Tap(novel, "blackImageTrigger");
-		StepUntilAPersonIsAwaited();
-		Tap(novel, "blackImageTrigger");
-		StepUntilAPersonIsAwaited();
-		GameServer.PlayerData me = m_Server.World.PlayersByUuid[Save.getUUID()];
-		SwipeBattle battle = GameObject.Find("SwipeBattle").GetComponent<SwipeBattle>();
 		// The first stage is an invasion of one gate; the king stands behind the field with his full vitality.
 		Assert.True(battle.IsInvasionBattle());
 		SwipeRampart gate = Assert.Single(battle.GetRampartList());
 		Assert.Equal(battle.GetKing().GetMaxVitality(), battle.GetKing().GetVitality());
 
 		// The person holds a finger on the field, then swipes toward the gate: teams are sent along the swipe, out
-		// of the sortie gauge; they beat the wave's soldier and break the gate, and the battle is won.
-		HoldAndSwipeUpTheField(20);
-		Assert.True(battle.nSortie < battle.MaxSortie);
-		Assert.NotEmpty(battle.GetUnitList(u => u.PlayerNumber == 0 && u.IsSoldier()));
-		for (int i = 0; i < 10 && battle.GetGameStat() == SwipeBattle.GameStat.Battle; i++)
-		{
-			m_Boot.Step(Player.Boot.DefaultFrames, () => battle.GetGameStat() != SwipeBattle.GameStat.Battle);
-		}
+		// of the sortie gauge; they beat the wave's soldier and break the gate, and the battle is won. The win is sent
+		// (endBattle: the server's battle is over, the stage cleared); taps carry it through its scenes and bonus
+		// windows to the result, and a tap on the result goes on to the town, where the new player's tutorial begins
+		// (its lesson 3: the first battle was the tutorial's battle 2).
+		WinTheBattle(battle);
 		Assert.True(gate.IsDead());
-		Assert.Empty(battle.GetUnitList(u => u.PlayerNumber == 1 && u.IsSoldier() && !u.IsDead()));
-
-		// The win is sent (endBattle: the server's battle is over, the stage cleared) and its scene plays; a tap
-		// skips it and the next shows the clear-time bonus.
-		StepUntilAPersonIsAwaited();
 		Assert.Null(me.Battle);
 		Assert.Contains(1001, me.ClearedStages);
-		Assert.Equal(SwipeBattle.GameStat.GameOver, battle.GetGameStat());
-		StandIn.PressMouseButton(0);
-		StepUntilAPersonIsAwaited();
-		StandIn.PressMouseButton(0);
-		StepUntilAPersonIsAwaited();
-		Assert.Equal(SwipeBattle.GameStat.ClearTimeBonus, battle.GetGameStat());
-		GUI_BattleB_AlertWindow bonus = System.Array.Find(Object.FindObjectsOfType<GUI_BattleB_AlertWindow>(), a => a.gameObject.activeInHierarchy);
-		Assert.NotNull(bonus);
-
-		// The bonus windows' OK (the clear time, then the whole quest cleared) go on to the result screen.
-		for (int i = 0; i < 4 && bonus != null; i++)
-		{
-			Tap(bonus, "OKButton");
-			StepUntilAPersonIsAwaited();
-			bonus = System.Array.Find(Object.FindObjectsOfType<GUI_BattleB_AlertWindow>(), a => a.gameObject.activeInHierarchy);
-		}
-		Assert.Equal(SwipeBattle.GameStat.QuestClear, battle.GetGameStat());
-		Assert.True(Gui.Result.instance.gameObject.activeInHierarchy);
-
-		// A tap on the result goes on to the town, where the new player's tutorial begins.
-		for (int i = 0; i < 8 && Application.loadedLevelName == "BattleBase"; i++)
-		{
-			Tap(Gui.Result.instance.transform.Find("TapToNext"));
-			StepUntilAPersonIsAwaited();
-		}
+		Assert.Equal(TownTutorial.ADVANCE_COMBINE, TelretiaStayProc.Singleton.TutorialStep);
 		Assert.Equal("City_RS", Application.loadedLevelName);
 		Assert.True(TelretiaStayProc.Singleton.IsPlayingTutorial);
 		Assert.True(Object.FindObjectOfType<TownTutorial>().gameObject.activeInHierarchy);
@@ -277,33 +246,11 @@ public sealed class StartTests : BootTest
 		Assert.True(TelretiaStayProc.Singleton.IsPlayingTutorial);
 		Assert.Equal("Aldric", GameDataHolder.Instance.userName);
 		tutorial = SingletonMonoBehaviour<GUI_Tutorial_Properties>.Instance;
-		Assert.True(Object.FindObjectOfType<TownTutorial>().IsShowTextWindow);
+		town = Object.FindObjectOfType<TownTutorial>();
+		Assert.True(town.IsShowTextWindow);
 		Assert.False(Field<GUI_Tutorial_UserNameInputWindow>(tutorial, "m_userNameInputWindow").gameObject.activeInHierarchy);
 		Assert.Equal("Aldric", me.UserName);
-	}
-
-	[Fact]
-	public void TheTownTutorialsGachaTurnIsFreeAndTouchesCarryItThroughThePartyToTheQuestsSortie()
-	{
-		// The device has named its player and the tutorial waits on its first task; the server holds him named, the
-		// first stage cleared, the tutorial at its checkpoint 301; another player of the server can be his helper.
-		string uuid = System.Guid.NewGuid().ToString();
-		m_Server.World.Uuids.Add(uuid);
-		GameServer.PlayerData me = new GameServer.PlayerData { PublicUserId = m_Server.World.NextPublicUserId++, Uuid = uuid, UserName = "Aldric", Jewel = 100, TutorialStepNo = 301 };
-		me.ClearedStages.Add(1001);
-		GameServer.PlayerData helper = new GameServer.PlayerData { PublicUserId = m_Server.World.NextPublicUserId++, UserName = "Brann", Rank = 3 };
-		helper.Troops.Add(new GameServer.TroopsData { UTroopsIdx = m_Server.World.NextUTroopsIdx++, TroopsNo = 2003, Lvl = 7 });
-		m_Server.World.PlayersById[helper.PublicUserId] = helper;
-		m_Server.World.PlayersByUuid[uuid] = me;
-		m_Server.World.PlayersById[me.PublicUserId] = me;
-		Save.setUUID(uuid);
-		PlayerPrefs.SetInt("Terms", 1);
-		PlayerPrefs.SetInt("TutorialStep", TownTutorial.ADVANCE_COMBINE);
-		TapTheTitle(m_Boot);
-		Assert.Equal("City_RS", Application.loadedLevelName);
-		Tap(SingletonMonoBehaviour<GUI_Novel_Properties>.Instance, "blackImageTrigger");
-		StepUntilAPersonIsAwaited();
-		TownTutorial town = Object.FindObjectOfType<TownTutorial>();
+		int jewel = me.Jewel;
 
 		// The home's gacha button, the single turn and the confirm's yes, each touched where the tutorial asks: the
 		// turn is the tutorial's free one (no jewel spent on either side), its troop the server's tutorial troop.
@@ -313,8 +260,8 @@ public sealed class StartTests : BootTest
 		GameServer.TroopsData drawn = Assert.Single(me.Troops);
 		Assert.True(drawn.Tutorial);
 		Assert.Equal(drawn.TroopsNo, me.GachaTroopsNo);
-		Assert.Equal(100, me.Jewel);
-		Assert.Equal(100, SharePlayerDB.Instance.GetPlayerData().Jewel);
+		Assert.Equal(jewel, me.Jewel);
+		Assert.Equal(jewel, SharePlayerDB.Instance.GetPlayerData().Jewel);
 
 		// The draw pulled by a swipe down its touch area; the new kind's reveal, its status and the result's accept
 		// tapped; the tutorial then leaves the gacha by its back button (the server holds the next checkpoint).
@@ -322,7 +269,9 @@ public sealed class StartTests : BootTest
 		Vector3 touch = Field<Camera>(draw, "camera").WorldToScreenPoint(Field<Collider>(draw, "touchArea").transform.position);
 		Swipe(touch, touch - new Vector3(0f, Screen.height / 2, 0f));
 		StepUntilAPersonIsAwaited();
-		Tap(Field<Collider>(SingletonMonoBehaviour<GachaOpen>.Instance, "_clickCollider").gameObject);
+		Collider reveal = Field<Collider>(SingletonMonoBehaviour<GachaOpen>.Instance, "_clickCollider");
+		m_Boot.Step(Player.Boot.DefaultFrames, () => reveal.enabled);
+		Tap(reveal.gameObject);
 		StepUntilAPersonIsAwaited();
 		GUI_TownB_MainContentController contents = Gui.SingletonBase<GUI_TownB_MainContentController>.Instance;
 		Assert.True(contents.getContents<GUI_TownB_TroopsStatus>().gameObject.activeInHierarchy);
@@ -338,16 +287,99 @@ public sealed class StartTests : BootTest
 		TouchWhenTheTutorialAsks(town, TownTutorial.TARGET_LIST.EDIT_PARTY_BUTTON);
 		Assert.True(contents.getContents<GUI_TownB_EditParty>().gameObject.activeInHierarchy);
 
-		// The fourth sub's slot and the troop the tutorial offers for it, the town button; the quest menu, the world
-		// map's quest, its stage and a helper's row (a player the server holds) lead to the sortie.
+		// The fourth sub's slot and the troop the tutorial offers for it (the first party's fourth), the town button;
+		// the quest menu, the world map's quest, its stage and a helper's row (a player the server holds) lead to the sortie.
 		TouchWhenTheTutorialAsks(town, TownTutorial.TARGET_LIST.SUB4_SLOT);
+		TapTheTutorialsLinesUntilItAsks(town, TownTutorial.TARGET_LIST.DEFAULT_TROOPS4);
+		Share.TroopsData fourth = ShareTroopsDB.Instance.GetTroopsDataByUid(town.currentTap.TargetValue);
+		Assert.Equal(Player.MasterData.FirstTroop + 3, fourth.TroopsNo);
 		TouchWhenTheTutorialAsks(town, TownTutorial.TARGET_LIST.DEFAULT_TROOPS4);
+		Assert.Equal(fourth.UID, ShareTroopsDB.Instance.GetPartyByIndex(0).GetTroopsUids()[4]);
 		TouchWhenTheTutorialAsks(town, TownTutorial.TARGET_LIST.TOWN_BUTTON);
 		foreach (TownTutorial.TARGET_LIST target in new[] { TownTutorial.TARGET_LIST.QUEST_MENU, TownTutorial.TARGET_LIST.QUEST_LIST_TOP, TownTutorial.TARGET_LIST.STAGE_LIST_TOP, TownTutorial.TARGET_LIST.HELPER_LIST_TOP })
 		{
 			TouchWhenTheTutorialAsks(town, target);
 		}
-		TapTheTutorialsLinesUntilItAsks(town, TownTutorial.TARGET_LIST.SORTIE_MENU);
+		TouchWhenTheTutorialAsks(town, TownTutorial.TARGET_LIST.SORTIE_MENU);
+		Assert.Equal(304, me.TutorialStepNo);
+
+		// The sortie's stage story tapped, the quest's battle is the tutorial's battle 4; won, the town goes on to the
+		// lesson after it (5), its clear story first, then the lesson's first task, the barracks.
+		Tap(SingletonMonoBehaviour<GUI_Novel_Properties>.Instance, "blackImageTrigger");
+		StepUntilAPersonIsAwaited();
+		battle = GameObject.Find("SwipeBattle").GetComponent<SwipeBattle>();
+		Assert.Equal(4, battle.tutorialBS.tutorialID);
+		WinTheBattle(battle);
+		Assert.Equal(TownTutorial.ADVANCE_BATTLE, TelretiaStayProc.Singleton.TutorialStep);
+		Tap(SingletonMonoBehaviour<GUI_Novel_Properties>.Instance, "blackImageTrigger");
+		StepUntilAPersonIsAwaited();
+		town = Object.FindObjectOfType<TownTutorial>();
+		Assert.Equal(TownTutorial.ADVANCE_BATTLE, town.iAdvecnceStep);
+
+		// The lesson's tasks touched where it asks: the barracks, the combine menu and its power-up, the gacha's troop
+		// to power up, the material button and the five troops the quest gave, the count's OK, the start and the
+		// confirm's OK: the server combines them into the gacha's troop (synthTroops; the quest's troops, which the
+		// client alone holds in the tutorial, as its materials).
+		foreach (TownTutorial.TARGET_LIST target in new[] { TownTutorial.TARGET_LIST.BARRACKS, TownTutorial.TARGET_LIST.TROOPS_COMBLINE_MENU, TownTutorial.TARGET_LIST.TROOPS_COMBLINE_POWERUP_BUTTON,
+			TownTutorial.TARGET_LIST.GACHA_GET_TROOPS, TownTutorial.TARGET_LIST.COMBLINE_TROOPS_SELECT_BUTTON, TownTutorial.TARGET_LIST.QUEST_GET_TROOPS_1, TownTutorial.TARGET_LIST.QUEST_GET_TROOPS_2,
+			TownTutorial.TARGET_LIST.QUEST_GET_TROOPS_3, TownTutorial.TARGET_LIST.QUEST_GET_TROOPS_4, TownTutorial.TARGET_LIST.QUEST_GET_TROOPS_5, TownTutorial.TARGET_LIST.COMBLINE_INFO_OK_BUTTON,
+			TownTutorial.TARGET_LIST.START_COMBLINE_BUTTON, TownTutorial.TARGET_LIST.COMBLINE_CONFIRM_OK_BUTTON })
+		{
+			TouchWhenTheTutorialAsks(town, target);
+		}
+		Assert.True(drawn.Lvl > 1);
+		Assert.Single(me.Troops);
+
+		// The combine's result (each level's banner, then its close) tapped away; the lesson goes on to the quest: the
+		// town button, the quest menu, the world map's quest, its stage, a helper's row and the sortie.
+		GUI_TownB_TroopsCombineResult result = Object.FindObjectOfType<GUI_TownB_TroopsCombineResult>();
+		for (int i = 0; i < 12 && result.gameObject.activeInHierarchy; i++)
+		{
+			Tap(result.TouchEventTrigger);
+			StepUntilAPersonIsAwaited();
+		}
+		Assert.False(result.gameObject.activeInHierarchy);
+		foreach (TownTutorial.TARGET_LIST target in new[] { TownTutorial.TARGET_LIST.TOWN_BUTTON, TownTutorial.TARGET_LIST.QUEST_MENU, TownTutorial.TARGET_LIST.QUEST_LIST_TOP, TownTutorial.TARGET_LIST.STAGE_LIST_TOP, TownTutorial.TARGET_LIST.HELPER_LIST_TOP, TownTutorial.TARGET_LIST.SORTIE_MENU })
+		{
+			TouchWhenTheTutorialAsks(town, target);
+		}
+		Assert.Equal(502, me.TutorialStepNo);
+	}
+
+	/// <summary>A held finger and a swipe up the field win the battle; taps carry its end (its scenes, the bonus windows'
+	/// OK, the result) on to the town.</summary>
+	private void WinTheBattle(SwipeBattle battle)
+	{
+		HoldAndSwipeUpTheField(20);
+		Assert.True(battle.nSortie < battle.MaxSortie);
+		Assert.NotEmpty(battle.GetUnitList(u => u.PlayerNumber == 0 && u.IsSoldier()));
+		for (int i = 0; i < 10 && battle.GetGameStat() == SwipeBattle.GameStat.Battle; i++)
+		{
+			m_Boot.Step(Player.Boot.DefaultFrames, () => battle.GetGameStat() != SwipeBattle.GameStat.Battle);
+		}
+		Assert.Empty(battle.GetUnitList(u => u.PlayerNumber == 1 && u.IsSoldier() && !u.IsDead()));
+		StepUntilAPersonIsAwaited();
+		Assert.Equal(SwipeBattle.GameStat.GameOver, battle.GetGameStat());
+		StandIn.PressMouseButton(0);
+		StepUntilAPersonIsAwaited();
+		StandIn.PressMouseButton(0);
+		StepUntilAPersonIsAwaited();
+		Assert.Equal(SwipeBattle.GameStat.ClearTimeBonus, battle.GetGameStat());
+		GUI_BattleB_AlertWindow bonus = System.Array.Find(Object.FindObjectsOfType<GUI_BattleB_AlertWindow>(), a => a.gameObject.activeInHierarchy);
+		Assert.NotNull(bonus);
+		for (int i = 0; i < 4 && bonus != null; i++)
+		{
+			Tap(bonus, "OKButton");
+			StepUntilAPersonIsAwaited();
+			bonus = System.Array.Find(Object.FindObjectsOfType<GUI_BattleB_AlertWindow>(), a => a.gameObject.activeInHierarchy);
+		}
+		Assert.Equal(SwipeBattle.GameStat.QuestClear, battle.GetGameStat());
+		for (int i = 0; i < 8 && Application.loadedLevelName == "BattleBase"; i++)
+		{
+			Tap(Gui.Result.instance.transform.Find("TapToNext"));
+			StepUntilAPersonIsAwaited();
+		}
+		Assert.Equal("City_RS", Application.loadedLevelName);
 	}
 
 	/// <summary>Taps the tutorial's lines (its screen-wide collider) until it waits for a touch on the target.</summary>
@@ -367,8 +399,11 @@ public sealed class StartTests : BootTest
 	private void TouchWhenTheTutorialAsks(TownTutorial town, TownTutorial.TARGET_LIST target)
 	{
 		TapTheTutorialsLinesUntilItAsks(town, target);
-		// A part the tutorial finds only when touched (a slot, a list's row) is where its own lookup finds it.
-		Touch(town.currentTap.Obj ?? Object.FindObjectOfType<CityMain>().GetTutorialIconPositionObject(target, true));
+		// A part the tutorial finds only when touched (a slot, a list's row) is where its own lookup finds it; a troop
+		// it asks for by its uid, the troops list's row that shows it.
+		GUI_TownB_UnitSimpleView row = System.Array.Find(Object.FindObjectsOfType<GUI_TownB_UnitSimpleView>(),
+			v => town.currentTap.TargetValue != 0 && v.userdata is Share.TroopsData t && t.UID == town.currentTap.TargetValue && v.GetComponentInParent<GUI_TownB_TroopsList>() != null);
+		Touch(town.currentTap.Obj ?? (row != null ? row.gameObject : Object.FindObjectOfType<CityMain>().GetTutorialIconPositionObject(target, true)));
 		StepUntilAPersonIsAwaited();
 	}
 
