@@ -126,7 +126,7 @@ public class GUI_TownB_AlertConfirmBuy : GUI_TownB_AlertContentBase
         strBuilder.Append(colorWord);
 
         if( BUY_TYPE.JEWEL == data.buyType ) strBuilder.AppendLine( getRequireJwewlMsg( jewelCost ) );
-        else                                   strBuilder.AppendLine( getRequireTicketMsg( ticketInfo, data.buyValue ) );
+        else                                   strBuilder.AppendLine( getRequireTicketMsg( ticketInfo, data.ticketCost ) );
 
         var itemNum = data.itemNum;
         // Stamina replaces the item count with the amount for data.iNum and drops the unit, e.g.
@@ -148,7 +148,7 @@ public class GUI_TownB_AlertConfirmBuy : GUI_TownB_AlertContentBase
             updateBuyIcon();
         } else {
             JewelMessageLabel.text  = getHasTicketMsg( ticketInfo );
-            BuyCountLabel.text      = "×" + data.buyValue;
+            BuyCountLabel.text      = "×" + data.ticketCost;
 
             updateBuyIcon(ticketInfo);
         }

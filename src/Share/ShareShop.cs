@@ -1072,6 +1072,8 @@ namespace Share
 		public string itemNum				{ get { return this.vString; } }
 		public int iNum						{ get { return this.v; } }
 		public int getNum					{ get { return this.v; } }
+		// The tickets a ticket buy takes, as its row shows them.
+		public int ticketCost				{ get { return this._num; } }
 
 		public ShopItemData clone(BUY_TYPE type = BUY_TYPE.JEWEL) 
 		{
