@@ -36,6 +36,8 @@ namespace Gui
 		public HomeOtherMenu homeOtherMenu{ get { return _homeOtherMenu; } }
 		/// <summary>The bar whose jewel and charge buttons a screen takes over (Raid), with the main menu it hides.</summary>
 		public HomeHeaderUI footerView { get { return _homeHeaderUI; } }
+		/// <summary>The header bar at the top; through it the raid screen hides the main menu's pop-up.</summary>
+		public HomeHeaderUI topBarView { get { return _homeHeaderUI; } }
 
 		public Dictionary<HomeButtonType, string> urlDict {
 			get {

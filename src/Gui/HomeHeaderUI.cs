@@ -53,6 +53,8 @@ namespace Gui
         public GameObject menuButtonObj { get { return menuButton; } }
         // The home's main menu, hidden while the raid screen shows.
         public HomeMainUI menuView { get { return SingletonBase<Home>._Sgl.homeMainUI; } }
+        // The main menu's pop-up of troops or crystal plant buttons, hidden while the raid screen shows.
+        public HomeSubMenu ctaView { get { return SingletonBase<Home>._Sgl.homeSubMenu; } }
 
         #region interfaces
         /// <summary>

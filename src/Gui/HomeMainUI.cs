@@ -113,6 +113,9 @@ namespace Gui
         [SerializeField] HomeBonus bonus;
         public HomeBonus baBonus { get { return bonus; } }
 
+        // The pop-up the troops and crystal plant buttons open (Home.homeSubMenu).
+        public HomeSubMenu iconMenu { get { return SingletonBase<Home>._Sgl.homeSubMenu; } }
+
         /// <summary>
         /// The bottom-right challenge buttons (quest, versus, explore, raid), which share the quest
         /// button's parent; Home hides them while the world map, explore or PvP covers the screen.

@@ -174,7 +174,7 @@ namespace Gui
         {
             // ロビー退避
             SingletonBase<Home>._Sgl.footerView.menuView.gameObject.SetActive( !flag);
-            SingletonBase<Home>.Instance.homeSubMenu.gameObject.SetActive( !flag);
+            SingletonBase<Home>._Sgl.topBarView.ctaView.gameObject.SetActive( !flag);
 
             // 表示
             gameObject.SetActive( flag);
@@ -199,7 +199,7 @@ namespace Gui
 
             var sb = new StringBuilder();
 
-            SingletonBase<Home>.Instance.homeSubMenu.hide();
+            SingletonBase<Home>._Sgl.topBarView.menuView.iconMenu.hide();
 
             sb.AppendLine("討伐イベントは終了しました。");
             sb.AppendLine("たくさんのご参加ありがとうございました！");
