@@ -8,26 +8,36 @@ namespace Battle
 {
 	/// <summary>
 	/// The quest battle from the town by taps: the home's quest button, the world map's quest and stage, a helper's
-	/// select, the sortie confirm's start and the stage story's skip take a player with a party to the battle, won by a
+	/// select, the sortie confirm's start and the stage story's skip take a player with a party to the battle (the stamina
+	/// the stage's row shows taken by the server and shown by the home), won by a
 	/// swipe that breaks the gate (the server's rewards shown and held by the client), or lost when the clock runs out and
 	/// taps on the field bring the continue window.
 	/// </summary>
 	public sealed class QuestJobTests : Town.TownTest
 	{
-		// A player with two troops in his party and a friend as helper, tapped from the town into the stage's battle.
+		// A player with two troops in his party, 8 stamina and a friend as helper, tapped from the town into the stage's
+		// battle.
 		private GameServer.PlayerData ToTheBattle(int jewel)
 		{
 			GameServer.PlayerData me = NewPlayer(jewel: jewel);
+			me.Stamina = 8;
 			me.Parties[me.MainPartyNo] = new long[] { AddTroops(me, Player.MasterData.FirstTroop).UTroopsIdx, AddTroops(me, Player.MasterData.FirstTroop + 1).UTroopsIdx, 0, 0, 0 };
 			AddHelper(me, "Helper");
 			Home home = EnterTown();
+			Assert.Contains("]8[-]/", home.homeHeaderUI.labelCastleState.text);
 			TapToTheFirstStage(home);
+			GUI_TownB_StageButton stage = System.Array.Find(Object.FindObjectsOfType<GUI_TownB_StageButton>(), b => b.stageIndex == 0);
+			Assert.Equal("[3c2b07]" + m_Server.World.StageStamina + "[-]", Field<UILabel>(stage, "takePowerLabel").text);
 			Tap((UISprite)typeof(GUI_TownB_HelperInfo).GetField("m_SelectButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Shown<GUI_TownB_HelperInfo>(i => i.HumanNumber == 0)));
 			StepUntilAPersonIsAwaited();
 			Tap(Shown<GUI_TownB_SortieConfirm>(c => true).buttonSortie);
 			StepUntilAPersonIsAwaited();
 			GUI_Novel_Properties novel = SingletonMonoBehaviour<GUI_Novel_Properties>.Instance;
 			Tap((UIButton)typeof(GUI_Novel_Properties).GetField("skipButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(novel));
+			// The server takes the stage's stamina, and the home shows what it holds.
+			m_Boot.Step(Player.Boot.DefaultFrames, () => me.Battle != null);
+			Assert.Equal(8 - m_Server.World.StageStamina, me.Stamina);
+			Assert.Contains("]" + me.Stamina + "[-]/", home.homeHeaderUI.labelCastleState.text);
 			return me;
 		}
 

@@ -8,9 +8,8 @@ using Xunit;
 namespace Town
 {
 	/// <summary>
-	/// The town reached by the title's tap: its home shows the server's player, and his stamina before and after a
-	/// sortie; the home's crystal plant buttons then start the plant's level-up on the server and collect a finished
-	/// production from it.
+	/// The town reached by the title's tap: its home shows the server's player; the home's crystal
+	/// plant buttons then start the plant's level-up on the server and collect a finished production from it.
 	/// </summary>
 	public sealed class CitySceneTests : TownTest
 	{
@@ -34,28 +33,6 @@ namespace Town
 			Assert.True(ShareFactoryDB.Instance.GetPlantData().IsLevelUp);
 			Assert.False(info.gameObject.activeInHierarchy);
 			Assert.Equal(me.Gold.ToString("#,###0"), home.homeHeaderUI.mGold.text);
-		}
-
-		[Fact]
-		public void TheHomeShowsTheServersStaminaBeforeAndAfterASortie()
-		{
-			GameServer.PlayerData me = NewPlayer();
-			me.Stamina = 8;
-			AddHelper(me, "Helper");
-			Home home = EnterTown();
-			Assert.Contains("]8[-]/", home.homeHeaderUI.labelCastleState.text);
-
-			// The world map's stage row shows the stamina the sortie takes; the helper's select, the sortie and the story's
-			// skip start the battle: the server takes that stamina, and the home shows what it holds.
-			TapToTheFirstStage(home);
-			GUI_TownB_StageButton stage = Array.Find(UnityEngine.Object.FindObjectsOfType<GUI_TownB_StageButton>(), b => b.stageIndex == 0);
-			Assert.Equal("[3c2b07]" + m_Server.World.StageStamina + "[-]", Field<UILabel>(stage, "takePowerLabel").text);
-			TapAndWait(Field<UISprite>(Shown<GUI_TownB_HelperInfo>(h => true), "m_SelectButton"));
-			TapAndWait(Shown<GUI_TownB_SortieConfirm>(c => true).buttonSortie);
-			Tap(Field<UIButton>(SingletonMonoBehaviour<GUI_Novel_Properties>.Instance, "skipButton"));
-			m_Boot.Step(Player.Boot.DefaultFrames, () => me.Battle != null);
-			Assert.Equal(8 - m_Server.World.StageStamina, me.Stamina);
-			Assert.Contains("]" + me.Stamina + "[-]/", home.homeHeaderUI.labelCastleState.text);
 		}
 
 		[Fact]
