@@ -117,15 +117,15 @@ public class GUI_TownB_AlertConfirmBuy : GUI_TownB_AlertContentBase
 
         // ticketInfo stays null for stone purchases; the ticket branches below dereference it, so
         // a TICKET item must have a resolvable ticketNo.
-        if (data.buyType == BUY_TYPE.TICKET) ticketInfo = ShareItemDB.Instance.GetTicketInfoByNo(data.itemId);
+        if (data.costSatus == BUY_TYPE.TICKET) ticketInfo = ShareItemDB.Instance.GetTicketInfoByNo(data.ticketNo);
 
         string word, unit;
         getWords( type,out word, out unit);
-        var jewelCost     = data.buyValue;
+        var jewelCost     = data.Cost;
 
         strBuilder.Append(colorWord);
 
-        if( BUY_TYPE.JEWEL == data.buyType ) strBuilder.AppendLine( getRequireJwewlMsg( jewelCost ) );
+        if( BUY_TYPE.JEWEL == data.costSatus ) strBuilder.AppendLine( getRequireJwewlMsg( jewelCost ) );
         else                                   strBuilder.AppendLine( getRequireTicketMsg( ticketInfo, data.ticketCost ) );
 
         var itemNum = data.itemNum;
@@ -140,7 +140,7 @@ public class GUI_TownB_AlertConfirmBuy : GUI_TownB_AlertContentBase
         strBuilder.Append("[-]");
         MessageLabel.text = strBuilder.ToString();
 
-        if (data.buyType == BUY_TYPE.JEWEL) {
+        if (data.costSatus == BUY_TYPE.JEWEL) {
             var plData = SharePlayerDB.Instance.GetPlayerData();
             JewelMessageLabel.text  = getHasJewelMsg( plData.Jewel );
             BuyCountLabel.text      = "×" + jewelCost.ToString("#,###0");
@@ -178,7 +178,7 @@ public class GUI_TownB_AlertConfirmBuy : GUI_TownB_AlertContentBase
         strBuilder.Append(colorWord);
 
         //? 拡張に必要な聖霊石数
-        strBuilder.AppendLine( getRequireJwewlMsg( data.buyValue ) );
+        strBuilder.AppendLine( getRequireJwewlMsg( data.Cost ) );
         //? メッセージ
         strBuilder.AppendFormat( "{0}の所持枠を{1}{2}[-]個拡張しますか？", getWord( data ), colorJeweWord, data.getNum );
         strBuilder.Append("[-]");
@@ -189,7 +189,7 @@ public class GUI_TownB_AlertConfirmBuy : GUI_TownB_AlertContentBase
         JewelMessageLabel.       text = getHasJewelMsg( plData.Jewel );
         MessageLabel.            text = strBuilder.ToString();
         // Uses data.jewelCost, while the message above uses data.Cost.
-        BuyCountLabel.           text = "×" + data.buyValue;
+        BuyCountLabel.           text = "×" + data.jewelCost;
         showLackJewelMsg(false);
 
         HidedCallback = callback;
@@ -500,7 +500,7 @@ public class GUI_TownB_AlertConfirmBuy : GUI_TownB_AlertContentBase
                 // Count 3 and ticket count 1 match the three medals and one ticket shown in the
                 // message.
                 var itemSD = new ShopItemData("0", string.Empty, 3, 0, item.NoTicket, 1);
-                itemSD.buyType = BUY_TYPE.TICKET;
+                itemSD.costSatus = BUY_TYPE.TICKET;
                 GUI_ServerCommunicate.Instance.show = true;
                 ShareShop.Instance.BuyVsMedalAsync(itemSD, delegate (SERVER_SHOP_CODE shopCode, SERVER_CODE serverCode) {
                     GUI_ServerCommunicate.Instance.show = false;

@@ -1074,6 +1074,10 @@ namespace Share
 		public int getNum					{ get { return this.v; } }
 		// The tickets a ticket buy takes, as its row shows them.
 		public int ticketCost				{ get { return this._num; } }
+		// The price, the ticket that pays it and how it is paid, as the confirm names them.
+		public int Cost						{ get { return this._buyValue; } }
+		public int ticketNo					{ get { return this._itemId; } }
+		public BUY_TYPE costSatus			{ get { return this.buyType; } set { this.buyType = value; } }
 
 		public ShopItemData clone(BUY_TYPE type = BUY_TYPE.JEWEL) 
 		{
@@ -1185,5 +1189,7 @@ namespace Share
 		}
 
 		public ShopStoreFrameData.FRAME_TYPE frameType { get { return this._type; } }
+		// The jewels the widening costs, as the confirm's count names them.
+		public int jewelCost { get { return this.buyValue; } }
 	}
 }
