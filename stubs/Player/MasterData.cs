@@ -168,6 +168,8 @@ namespace Player
 				tutorial.gxp = new[] { FirstTroop + 4, FirstTroop + 5, FirstTroop + 6, FirstTroop + 7, FirstTroop + 8 };
 				tutorial.gxq = Guardian;
 				tutorial.TutorialCrystalNo = Guardian;
+				tutorial.TutorialWeaponNo = 101;
+				tutorial.TutorialRecipeNo = 101;
 				return tutorial;
 			};
 			FirstBattle();

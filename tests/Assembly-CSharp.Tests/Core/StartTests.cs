@@ -410,17 +410,39 @@ public sealed class StartTests : BootTest
 	[Fact]
 	public void TheSecondDownloadTakesTheHomeTownAndLivingAreaByTapsAndMakesTheUserWhomTheNextStartLogsInToTheTown()
 	{
-		// The device is at the tutorial's step 8 (its battles fought); the server holds the named player, his
-		// tutorial gacha turned, his user not made yet.
+		// The device is at the tutorial's step 7 (its battle 6 won); the server holds the named player, his
+		// tutorial gacha turned and its troop combined, the tutorial quest's stages cleared, his user not made yet.
 		string uuid = System.Guid.NewGuid().ToString();
 		m_Server.World.Uuids.Add(uuid);
-		GameServer.PlayerData me = new GameServer.PlayerData { PublicUserId = m_Server.World.NextPublicUserId++, Uuid = uuid, UserName = "Aldric", GachaTroopsNo = Player.MasterData.FirstTroop };
+		GameServer.PlayerData me = new GameServer.PlayerData { PublicUserId = m_Server.World.NextPublicUserId++, Uuid = uuid, UserName = "Aldric", GachaTroopsNo = Player.MasterData.FirstTroop, TutorialStepNo = 601 };
+		me.Troops.Add(new GameServer.TroopsData { UTroopsIdx = m_Server.World.NextUTroopsIdx++, TroopsNo = Player.MasterData.FirstTroop, Lvl = 5, Tutorial = true });
+		me.ClearedStages.UnionWith(new[] { 1001, 1002, 1003 });
 		m_Server.World.PlayersByUuid[uuid] = me;
 		m_Server.World.PlayersById[me.PublicUserId] = me;
 		Save.setUUID(uuid);
 		PlayerPrefs.SetInt("Terms", 1);
-		PlayerPrefs.SetInt("TutorialStep", 8);
+		PlayerPrefs.SetInt("TutorialStep", 7);
 		TapTheTitle(m_Boot);
+
+		// One tap on the title: the town, where the tutorial's lesson 7 (the plant and the weapons) goes on: the plant,
+		// its level-up menu and the level-up's button touched where it asks; the server's plant level-up is under way,
+		// and the lesson asks for its skip by jewels.
+		Assert.Equal("City_RS", Application.loadedLevelName);
+		TownTutorial town = Object.FindObjectOfType<TownTutorial>();
+		Assert.Equal(TownTutorial.ADVANCE_PRODUCT, town.iAdvecnceStep);
+		foreach (TownTutorial.TARGET_LIST target in new[] { TownTutorial.TARGET_LIST.PLANT, TownTutorial.TARGET_LIST.PLANT_LEVEL_UP_MENU, TownTutorial.TARGET_LIST.LEVEL_UP_WINDOW_LEVEL_UP_BUTTON })
+		{
+			TouchWhenTheTutorialAsks(town, target);
+		}
+		Assert.True(me.LvlUpCompTime.ContainsKey("plant"));
+		TapTheTutorialsLinesUntilItAsks(town, TownTutorial.TARGET_LIST.PLANT_LEVEL_UPPING_BUY_BUTTON);
+
+		// The lesson goes no further by taps yet (its skip's confirm is not the part it asks for): the device is put
+		// where the lesson's end leaves it, at step 8, and starts again.
+		StandIn.Reset();
+		TelretiaStayProc.needSceneInit = false;
+		PlayerPrefs.SetInt("TutorialStep", 8);
+		TapTheTitle(new Player.Boot(m_Out));
 
 		// One tap on the title: the second download's story (a tap on its line) and its confirm (OK) fetch the
 		// resource files.
