@@ -3467,7 +3467,7 @@ public class CityMain : MonoBehaviour
 
             // 加速の確認ダイアログの「加速」ボタン
             case TownTutorial.TARGET_LIST.BUY_WINDOW_BUY_BUTTON:
-                return Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertConfirmBasic.execButton.gameObject;
+                return Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertConfirmBuy.CancelButton.gameObject;
 
             // 武器製造タブを開く
             case TownTutorial.TARGET_LIST.DISMANTLE_MENU:

@@ -129,6 +129,8 @@ namespace Player
 				CrystalData crystal = ScriptableObject.CreateInstance<CrystalData>();
 				Boot.Wire(crystal, null);
 				crystal.CrystalParams = new[] { new CrystalData.CrystalParam { No = Guardian, Rarity = RARITY.N, GuardianParameterId = 1 } };
+				crystal.WeaponMaterialSelectRateParams = new[] { new CrystalData.WeaponMaterialSelectRateParam { WeaponMaterialNo = 1, Rate = 100, SelectCountLimt = 2 } };
+				crystal.WeaponMaterialSelectCountParams = new[] { new CrystalData.WeaponMaterialSelectCountParam { Level = 1, Count = 2 } };
 				crystal.GuadianParams = new[]
 				{
 					new CrystalData.GuadianParam

@@ -425,19 +425,25 @@ public sealed class StartTests : BootTest
 		TapTheTitle(m_Boot);
 
 		// One tap on the title: the town, where the tutorial's lesson 7 (the plant and the weapons) goes on: the plant,
-		// its level-up menu and the level-up's button touched where it asks; the server's plant level-up is under way,
-		// and the lesson asks for its skip by jewels.
+		// its level-up menu and button, the level-up's skip and the skip confirm's yes (the server levels the plant up),
+		// the plant's material button, the first crystal and the product button, each touched where the lesson asks:
+		// the server makes the crystal's materials.
 		Assert.Equal("City_RS", Application.loadedLevelName);
 		TownTutorial town = Object.FindObjectOfType<TownTutorial>();
 		Assert.Equal(TownTutorial.ADVANCE_PRODUCT, town.iAdvecnceStep);
-		foreach (TownTutorial.TARGET_LIST target in new[] { TownTutorial.TARGET_LIST.PLANT, TownTutorial.TARGET_LIST.PLANT_LEVEL_UP_MENU, TownTutorial.TARGET_LIST.LEVEL_UP_WINDOW_LEVEL_UP_BUTTON })
+		foreach (TownTutorial.TARGET_LIST target in new[] { TownTutorial.TARGET_LIST.PLANT, TownTutorial.TARGET_LIST.PLANT_LEVEL_UP_MENU, TownTutorial.TARGET_LIST.LEVEL_UP_WINDOW_LEVEL_UP_BUTTON,
+			TownTutorial.TARGET_LIST.PLANT_LEVEL_UPPING_BUY_BUTTON, TownTutorial.TARGET_LIST.BUY_WINDOW_BUY_BUTTON, TownTutorial.TARGET_LIST.DISMANTLE_PRODUCT_MATERIALS_BUTTON,
+			TownTutorial.TARGET_LIST.CRYSTAL_LIST_TOP, TownTutorial.TARGET_LIST.PRODUCT_MATERIALS_PRODUCT_BUTTON })
 		{
 			TouchWhenTheTutorialAsks(town, target);
 		}
-		Assert.True(me.LvlUpCompTime.ContainsKey("plant"));
-		TapTheTutorialsLinesUntilItAsks(town, TownTutorial.TARGET_LIST.PLANT_LEVEL_UPPING_BUY_BUTTON);
+		Assert.Equal(2, me.PlantLvl);
+		Assert.Equal(2, ShareFactoryDB.Instance.GetPlantData().CurrentLevel);
+		Assert.NotEmpty(me.Products);
+		TapTheTutorialsLinesUntilItAsks(town, TownTutorial.TARGET_LIST.DISMANTLING_BUY_BUTTON);
 
-		// The lesson goes no further by taps yet (its skip's confirm is not the part it asks for): the device is put
+		// The lesson goes no further by taps yet (the product's start has closed the plant's menu, which holds the
+		// skip button the lesson asks for): the device is put
 		// where the lesson's end leaves it, at step 8, and starts again.
 		StandIn.Reset();
 		TelretiaStayProc.needSceneInit = false;
