@@ -82,7 +82,7 @@ namespace GameServer
 			PlayerData p = c.NeedPlayer();
 			Refuse(!LvlUpUnderWay(p, facility), code + 201, "no level-up under way");
 			// in the new-game tutorial the skip is free (the client hands the player the jewels it costs)
-			int jewel = p.IsMakeUserInit == 0 ? 0 : (int)((p.LvlUpCompTime[facility] - Now() + 59) / 60);
+			int jewel = p.IsMakeUserInit == 0 && p.TutorialStepNo > 0 ? 0 : (int)((p.LvlUpCompTime[facility] - Now() + 59) / 60);
 			Refuse(p.Jewel < jewel, code + 202, "jewel short");
 			p.Jewel -= jewel;
 			p.LvlUpCompTime.Remove(facility);
