@@ -253,6 +253,18 @@ namespace GameServer
 		{
 			PlayerData p = c.NeedPlayer();
 			Refuse(p.UserName.Length == 0 || p.HomeTownAreaNo == 0 || p.LivingAreaNo == 0, 110901, "profile not set");
+			// the user's first party, made once: the tutorial gacha's troop leads the first troops
+			if (p.IsMakeUserInit == 0)
+			{
+				List<long> party = new List<long> { p.Troops.Exists(t => t.Tutorial) ? p.Troops.Find(t => t.Tutorial).UTroopsIdx : -1 };
+				foreach (int no in World.FirstTroopsNos)
+				{
+					TroopsData t = new TroopsData { UTroopsIdx = World.NextUTroopsIdx++, TroopsNo = no, Date = DateTimeOffset.UtcNow.ToUnixTimeSeconds() };
+					p.Troops.Add(t);
+					party.Add(t.UTroopsIdx);
+				}
+				p.Parties[1] = party.ToArray();
+			}
 			p.IsMakeUserInit = 1;
 			p.Messages.Add(new MessageData
 			{

@@ -438,6 +438,9 @@ namespace GameServer
 		/// <summary>Master data: how many troops a player may hold.</summary>
 		public int TroopsLimit = 100;
 
+		/// <summary>Master data: the first troops a new user is handed (the client's first party's subs).</summary>
+		public int[] FirstTroopsNos = { 2001, 2002, 2003, 2004 };
+
 		/// <summary>Master data: the gachas (troops as {troopsNo, rarity}); 1003 is the rare gacha the tutorial turns.</summary>
 		public readonly List<GachaMaster> Gachas = new List<GachaMaster>
 		{

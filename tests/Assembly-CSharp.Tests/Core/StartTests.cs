@@ -411,11 +411,13 @@ public sealed class StartTests : BootTest
 	public void TheSecondDownloadTakesTheHomeTownAndLivingAreaByTapsAndMakesTheUserWhomTheNextStartLogsInToTheTown()
 	{
 		// The device is at the tutorial's step 7 (its battle 6 won); the server holds the named player, his
-		// tutorial gacha turned and its troop combined, the tutorial quest's stages cleared, his user not made yet.
+		// tutorial gacha turned and its troop combined (the party lesson's party as the client sent it: the client's
+		// own first troops are not the server's yet), the tutorial quest's stages cleared, his user not made yet.
 		string uuid = System.Guid.NewGuid().ToString();
 		m_Server.World.Uuids.Add(uuid);
 		GameServer.PlayerData me = new GameServer.PlayerData { PublicUserId = m_Server.World.NextPublicUserId++, Uuid = uuid, UserName = "Aldric", GachaTroopsNo = Player.MasterData.FirstTroop, TutorialStepNo = 601 };
 		me.Troops.Add(new GameServer.TroopsData { UTroopsIdx = m_Server.World.NextUTroopsIdx++, TroopsNo = Player.MasterData.FirstTroop, Lvl = 5, Tutorial = true });
+		me.Parties[1] = new long[] { me.Troops[0].UTroopsIdx, -1, -1, -1, -1 };
 		me.ClearedStages.UnionWith(new[] { 1001, 1002, 1003 });
 		m_Server.World.PlayersByUuid[uuid] = me;
 		m_Server.World.PlayersById[me.PublicUserId] = me;
@@ -474,12 +476,15 @@ public sealed class StartTests : BootTest
 		Assert.Equal(5, me.HomeTownAreaNo);
 		Assert.Equal(5, me.LivingAreaNo);
 
-		// The story's last line tapped: the user is made (makeUserInit), the server holds the step, and the player is
-		// in the town, the new-game tutorial over.
+		// The story's last line tapped: the user is made (makeUserInit: the server hands out the first troops, the
+		// party the lesson made), the server holds the step, and the player is in the town, the new-game tutorial over.
 		Tap(SingletonMonoBehaviour<GUI_Novel_Properties>.Instance, "blackImageTrigger");
 		StepUntilAPersonIsAwaited();
 		Assert.Equal(1, me.IsMakeUserInit);
 		Assert.Equal(802, me.TutorialStepNo);
+		long[] party = me.Parties[1];
+		Assert.Equal(me.Troops.Find(t => t.Tutorial).UTroopsIdx, party[0]);
+		Assert.Equal(Player.MasterData.FirstTroop + 3, me.Troops.Find(t => t.UTroopsIdx == party[4]).TroopsNo);
 		Assert.Equal("City_RS", Application.loadedLevelName);
 		Assert.False(TelretiaStayProc.Singleton.IsPlayingTutorial);
 
@@ -490,6 +495,7 @@ public sealed class StartTests : BootTest
 		Assert.Equal("City_RS", Application.loadedLevelName);
 		Assert.False(TelretiaStayProc.Singleton.IsPlayingTutorial);
 		Assert.Equal("Aldric", GameDataHolder.Instance.userName);
+		Assert.Equal(Player.MasterData.FirstTroop + 3, ShareTroopsDB.Instance.GetTroopsDataByUid(ShareTroopsDB.Instance.GetPartyByIndex(0).GetTroopsUids()[4]).TroopsNo);
 	}
 
 	/// <summary>A person's touch on the screen where the GUI root's UI camera shows the part (pressed and let go).</summary>
