@@ -445,8 +445,7 @@ public sealed class StartTests : BootTest
 		TapTheTutorialsLinesUntilItAsks(town, TownTutorial.TARGET_LIST.DISMANTLING_BUY_BUTTON);
 
 		// The lesson goes no further by taps yet (the product's start has closed the plant's menu, which holds the
-		// skip button the lesson asks for): the device is put
-		// where the lesson's end leaves it, at step 8, and starts again.
+		// skip button the lesson asks for): the device is put where the lesson's end leaves it, at step 8, and starts again.
 		StandIn.Reset();
 		TelretiaStayProc.needSceneInit = false;
 		PlayerPrefs.SetInt("TutorialStep", 8);
