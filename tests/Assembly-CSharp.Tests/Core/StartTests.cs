@@ -410,17 +410,46 @@ public sealed class StartTests : BootTest
 	[Fact]
 	public void TheSecondDownloadTakesTheHomeTownAndLivingAreaByTapsAndMakesTheUserWhomTheNextStartLogsInToTheTown()
 	{
-		// The device is at the tutorial's step 8 (its battles fought); the server holds the named player, his
-		// tutorial gacha turned, his user not made yet.
+		// The device is at the tutorial's step 7 (its battle 6 won); the server holds the named player, his
+		// tutorial gacha turned and its troop combined (the party lesson's party as the client sent it: the client's
+		// own first troops are not the server's yet), the tutorial quest's stages cleared, his user not made yet.
 		string uuid = System.Guid.NewGuid().ToString();
 		m_Server.World.Uuids.Add(uuid);
-		GameServer.PlayerData me = new GameServer.PlayerData { PublicUserId = m_Server.World.NextPublicUserId++, Uuid = uuid, UserName = "Aldric", GachaTroopsNo = Player.MasterData.FirstTroop };
+		GameServer.PlayerData me = new GameServer.PlayerData { PublicUserId = m_Server.World.NextPublicUserId++, Uuid = uuid, UserName = "Aldric", GachaTroopsNo = Player.MasterData.FirstTroop, TutorialStepNo = 601 };
+		me.Troops.Add(new GameServer.TroopsData { UTroopsIdx = m_Server.World.NextUTroopsIdx++, TroopsNo = Player.MasterData.FirstTroop, Lvl = 5, Tutorial = true });
+		me.Parties[1] = new long[] { me.Troops[0].UTroopsIdx, -1, -1, -1, -1 };
+		me.ClearedStages.UnionWith(new[] { 1001, 1002, 1003 });
 		m_Server.World.PlayersByUuid[uuid] = me;
 		m_Server.World.PlayersById[me.PublicUserId] = me;
 		Save.setUUID(uuid);
 		PlayerPrefs.SetInt("Terms", 1);
-		PlayerPrefs.SetInt("TutorialStep", 8);
+		PlayerPrefs.SetInt("TutorialStep", 7);
 		TapTheTitle(m_Boot);
+
+		// One tap on the title: the town, where the tutorial's lesson 7 (the plant and the weapons) goes on: the plant,
+		// its level-up menu and button, the level-up's skip and the skip confirm's yes (the server levels the plant up),
+		// the plant's material button, the first crystal and the product button, each touched where the lesson asks:
+		// the server makes the crystal's materials.
+		Assert.Equal("City_RS", Application.loadedLevelName);
+		TownTutorial town = Object.FindObjectOfType<TownTutorial>();
+		Assert.Equal(TownTutorial.ADVANCE_PRODUCT, town.iAdvecnceStep);
+		foreach (TownTutorial.TARGET_LIST target in new[] { TownTutorial.TARGET_LIST.PLANT, TownTutorial.TARGET_LIST.PLANT_LEVEL_UP_MENU, TownTutorial.TARGET_LIST.LEVEL_UP_WINDOW_LEVEL_UP_BUTTON,
+			TownTutorial.TARGET_LIST.PLANT_LEVEL_UPPING_BUY_BUTTON, TownTutorial.TARGET_LIST.BUY_WINDOW_BUY_BUTTON, TownTutorial.TARGET_LIST.DISMANTLE_PRODUCT_MATERIALS_BUTTON,
+			TownTutorial.TARGET_LIST.CRYSTAL_LIST_TOP, TownTutorial.TARGET_LIST.PRODUCT_MATERIALS_PRODUCT_BUTTON })
+		{
+			TouchWhenTheTutorialAsks(town, target);
+		}
+		Assert.Equal(2, me.PlantLvl);
+		Assert.Equal(2, ShareFactoryDB.Instance.GetPlantData().CurrentLevel);
+		Assert.NotEmpty(me.Products);
+		TapTheTutorialsLinesUntilItAsks(town, TownTutorial.TARGET_LIST.DISMANTLING_BUY_BUTTON);
+
+		// The lesson goes no further by taps yet (the product's start has closed the plant's menu, which holds the
+		// skip button the lesson asks for): the device is put where the lesson's end leaves it, at step 8, and starts again.
+		StandIn.Reset();
+		TelretiaStayProc.needSceneInit = false;
+		PlayerPrefs.SetInt("TutorialStep", 8);
+		TapTheTitle(new Player.Boot(m_Out));
 
 		// One tap on the title: the second download's story (a tap on its line) and its confirm (OK) fetch the
 		// resource files.
@@ -446,12 +475,15 @@ public sealed class StartTests : BootTest
 		Assert.Equal(5, me.HomeTownAreaNo);
 		Assert.Equal(5, me.LivingAreaNo);
 
-		// The story's last line tapped: the user is made (makeUserInit), the server holds the step, and the player is
-		// in the town, the new-game tutorial over.
+		// The story's last line tapped: the user is made (makeUserInit: the server hands out the first troops, the
+		// party the lesson made), the server holds the step, and the player is in the town, the new-game tutorial over.
 		Tap(SingletonMonoBehaviour<GUI_Novel_Properties>.Instance, "blackImageTrigger");
 		StepUntilAPersonIsAwaited();
 		Assert.Equal(1, me.IsMakeUserInit);
 		Assert.Equal(802, me.TutorialStepNo);
+		long[] party = me.Parties[1];
+		Assert.Equal(me.Troops.Find(t => t.Tutorial).UTroopsIdx, party[0]);
+		Assert.Equal(Player.MasterData.FirstTroop + 3, me.Troops.Find(t => t.UTroopsIdx == party[4]).TroopsNo);
 		Assert.Equal("City_RS", Application.loadedLevelName);
 		Assert.False(TelretiaStayProc.Singleton.IsPlayingTutorial);
 
@@ -462,6 +494,7 @@ public sealed class StartTests : BootTest
 		Assert.Equal("City_RS", Application.loadedLevelName);
 		Assert.False(TelretiaStayProc.Singleton.IsPlayingTutorial);
 		Assert.Equal("Aldric", GameDataHolder.Instance.userName);
+		Assert.Equal(Player.MasterData.FirstTroop + 3, ShareTroopsDB.Instance.GetTroopsDataByUid(ShareTroopsDB.Instance.GetPartyByIndex(0).GetTroopsUids()[4]).TroopsNo);
 	}
 
 	/// <summary>A person's touch on the screen where the GUI root's UI camera shows the part (pressed and let go).</summary>
