@@ -425,6 +425,16 @@ public partial class SwipeBattle : MonoBehaviour
 	{
 	}
 
+	//ゲーム状態設定(開始演出中のバトル状態は演出の終わりに設定される)
+	public void SetGameStat(GameStat state)
+	{
+		if( state == GameStat.Battle && ( this.m_GameStat == GameStat.Start || this.m_GameStat == GameStat.StartProduction ) )
+		{
+			return;
+		}
+		GameSet( state );
+	}
+
 	//ゲーム状態設定値(変化時のみ)
 	public void GameSet(GameStat state)
 	{

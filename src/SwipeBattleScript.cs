@@ -1305,7 +1305,7 @@ public partial class SwipeBattle : MonoBehaviour
             battle_Start();
             if (GetGameStat() == GameStat.Battle)
             {
-                GameSet(GameStat.BattleWait);
+                SetGameStat(GameStat.BattleWait);
             }
 
             if (GetInvasionGameInfo() != null && GetInvasionGameInfo().InvasionMode == INVASION_MODE.DEFENSE_BATTLE)
@@ -1444,7 +1444,7 @@ public partial class SwipeBattle : MonoBehaviour
 
         // bStart turns true just before the Battle state is set.
         bStart = true;
-		GameSet( GameStat.Battle );
+		SetGameStat( GameStat.Battle );
 
             //回復スクロールの作成
             scroolData.CreateHealScroolObject();

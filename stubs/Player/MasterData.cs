@@ -171,6 +171,7 @@ namespace Player
 				return tutorial;
 			};
 			FirstBattle();
+			BattleTutorialTexts();
 			RegisterExplore();
 			Letters();
 			Items();
@@ -304,6 +305,20 @@ namespace Player
 			};
 			string text = string.Join(Environment.NewLine, lines);
 			StandIn.ResourceBuilders["StageData/Stage_0003"] = () => new TextAsset(text);
+		}
+
+		/// <summary>GameData/TutorialTextDataAsset: the lines of the battle tutorial's events (BattleTutorial.GetTextMax, numbered
+		/// on through a battle's events) in the tutorial battles 2, 4 and 6, one plain line each.</summary>
+		private static void BattleTutorialTexts()
+		{
+			int[,] lines = { { 2, 19 }, { 4, 15 }, { 6, 25 } };
+			StandIn.ResourceBuilders[TutorialTextData.AssetPath] = () =>
+			{
+				TutorialTextData texts = ScriptableObject.CreateInstance<TutorialTextData>();
+				texts.param = Enumerable.Range(0, lines.GetLength(0)).SelectMany(i => Enumerable.Range(1, lines[i, 1]).Select(no =>
+					new TutorialTextData.TutorialTextParam { step = lines[i, 0], no = no, text = "Battle " + lines[i, 0] + ", line " + no })).ToArray();
+				return texts;
+			};
 		}
 
 		/// <summary>The boss's routine (BossData.GetRoutine of its RoutineID 0, which SwipeBossBase reads as it wakes): one

@@ -162,15 +162,8 @@ public sealed class StartTests : BootTest
 		Assert.NotNull(battle.tutorial);
 		Assert.Equal(2, battle.tutorialBS.tutorialID);
 		Assert.True(battle.bStart);
-		Assert.Equal(SwipeBattle.GameStat.Battle, battle.GetGameStat());
-		Assert.Equal((float)battle.TimeLimit, battle.GetTimeRemain());
-
-		// The sortie gauge holds the three troops' gauges (10 each) and is filled from the party's population
-		// (100 a troop): what fills it is gone from the population.
-		Assert.Equal(30f, battle.MaxSortie);
-		Assert.Equal(30f, battle.nSortie);
-		Assert.Equal(300, battle.human);
-		Assert.Equal(270.0, battle.nPopulation, 3);
+		// The battle tutorial's first event holds the battle (its lines shown) as its start production ends.
+		Assert.Equal(SwipeBattle.GameStat.TutorialExplain, battle.GetGameStat());
 
 		// The stage's wave sends its soldier at the start: one of the teams the battle made ahead (its pool), the
 		// soldier (the team's member) under the team's own object.
@@ -183,6 +176,18 @@ public sealed class StartTests : BootTest
 		Assert.True(battle.IsInvasionBattle());
 		SwipeRampart gate = Assert.Single(battle.GetRampartList());
 		Assert.Equal(battle.GetKing().GetMaxVitality(), battle.GetKing().GetVitality());
+
+		// Its lines tapped, the battle goes on.
+		TapTheBattleTutorialsLines(battle);
+		Assert.Equal(SwipeBattle.GameStat.Battle, battle.GetGameStat());
+		Assert.Equal((float)battle.TimeLimit, battle.GetTimeRemain());
+
+		// The sortie gauge holds the three troops' gauges (10 each) and is filled from the party's population
+		// (100 a troop): what fills it is gone from the population.
+		Assert.Equal(30f, battle.MaxSortie);
+		Assert.Equal(30f, battle.nSortie);
+		Assert.Equal(300, battle.human);
+		Assert.Equal(270.0, battle.nPopulation, 3);
 
 		// The person holds a finger on the field, then swipes toward the gate: teams are sent along the swipe, out
 		// of the sortie gauge; they beat the wave's soldier and break the gate, and the battle is won. The win is sent
@@ -350,12 +355,21 @@ public sealed class StartTests : BootTest
 	/// OK, the result) on to the town.</summary>
 	private void WinTheBattle(SwipeBattle battle)
 	{
+		TapTheBattleTutorialsLines(battle);
 		HoldAndSwipeUpTheField(20);
 		Assert.True(battle.nSortie < battle.MaxSortie);
 		Assert.NotEmpty(battle.GetUnitList(u => u.PlayerNumber == 0 && u.IsSoldier()));
-		for (int i = 0; i < 10 && battle.GetGameStat() == SwipeBattle.GameStat.Battle; i++)
+		for (int i = 0; i < 10 && (battle.GetGameStat() == SwipeBattle.GameStat.Battle || battle.GetGameStat() == SwipeBattle.GameStat.TutorialExplain); i++)
 		{
 			m_Boot.Step(Player.Boot.DefaultFrames, () => battle.GetGameStat() != SwipeBattle.GameStat.Battle);
+			if (battle.GetGameStat() == SwipeBattle.GameStat.TutorialExplain)
+			{
+				TapTheBattleTutorialsLines(battle);
+				if (battle.GetGameStat() == SwipeBattle.GameStat.Battle)
+				{
+					HoldAndSwipeUpTheField(20);
+				}
+			}
 		}
 		Assert.Empty(battle.GetUnitList(u => u.PlayerNumber == 1 && u.IsSoldier() && !u.IsDead()));
 		StepUntilAPersonIsAwaited();
@@ -380,6 +394,17 @@ public sealed class StartTests : BootTest
 			StepUntilAPersonIsAwaited();
 		}
 		Assert.Equal("City_RS", Application.loadedLevelName);
+	}
+
+	/// <summary>Taps the battle tutorial's lines (its screen-wide collider) while one of its events holds the battle.</summary>
+	private void TapTheBattleTutorialsLines(SwipeBattle battle)
+	{
+		for (int i = 0; i < 40 && battle.GetGameStat() == SwipeBattle.GameStat.TutorialExplain; i++)
+		{
+			Tap(SingletonMonoBehaviour<GUI_Tutorial_Properties>.Instance, "m_boxCollider");
+			StepUntilAPersonIsAwaited();
+		}
+		Assert.NotEqual(SwipeBattle.GameStat.TutorialExplain, battle.GetGameStat());
 	}
 
 	/// <summary>Taps the tutorial's lines (its screen-wide collider) until it waits for a touch on the target.</summary>
