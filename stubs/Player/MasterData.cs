@@ -32,6 +32,10 @@ namespace Player
 		public const int Quests = 3;
 		public const int StagesPerQuest = 3;
 
+		/// <summary>The first quest's third stage, the tutorial's boss battle, and its stage data number.</summary>
+		public const int BossStage = 3;
+		public const int BossStageData = 8;
+
 		/// <summary>The stamina a stage's sortie takes (the server stand-in's World.StageStamina).</summary>
 		public const int StageStamina = 2;
 
@@ -47,7 +51,7 @@ namespace Player
 				int[] stages = Enumerable.Range(first, quest < Quests ? StagesPerQuest : 1).ToArray();
 				QuestParameterData.QuestInfos.Add(new QuestInformation("Quest " + quest, QUEST_TYPE.NORMAL, quest, quest, stages, CLEAR_BONUS_TYPE.GENERAL, 0, WORLD_TYPE.JAPAN, first));
 				QuestParameterData.StageInfos.AddRange(stages.Select(no => new StageInformation(no, QUEST_TYPE.NORMAL, quest, no == 1 ? 1 : 0, false, ELEMENT_TYPE.NONE,
-					"Stage " + no, quest < Quests ? no + 1 : 0, no, 1, 1000, 180, 0, 60, new StageClearReward(100, 0, 0, 0, 0, 0), StageStamina, 0, false, false)));
+					"Stage " + no, quest < Quests ? no + 1 : 0, no == BossStage ? BossStageData : no, 1, 1000, 180, 0, 60, new StageClearReward(100, 0, 0, 0, 0, 0), StageStamina, 0, false, false)));
 			}
 			ShareQuestDB.RemoveInstance();
 			StageStories();
@@ -67,6 +71,17 @@ namespace Player
 				string text = string.Join(Environment.NewLine, lines);
 				StandIn.ResourceBuilders[string.Format("StageData/Stage_{0:0000}", no)] = () => new TextAsset(text);
 			}
+			// the first quest's third stage (the tutorial's battle 6): a boss battle (battle type 2) of no gates, its one wave
+			// sending the boss (the guardian) at the start and ending when he is gone; its own file, stage data 3 being the raid's
+			string[] boss =
+			{
+				BossStage.ToString(), "2", "180", "1", "0",
+				"1", "1", "1", ((int)WaveManager.START_CONDITION.BATTLE_START).ToString(), "0", ((int)WaveManager.END_CONDITION.ALL_ENEMY_DESTRUCTION).ToString(), "0",
+				"1", "1", "0", "0", "20", "0",
+				"1", "1", ((int)SwipeSpawnPoint.SPAWN_UNIT_TYPE.BOSS).ToString(), Guardian.ToString(), "1", "1", "1",
+			};
+			string bossText = string.Join(Environment.NewLine, boss);
+			StandIn.ResourceBuilders[string.Format("StageData/Stage_{0:0000}", BossStageData)] = () => new TextAsset(bossText);
 			RegisterVersusStage();
 			RegisterRaid();
 
@@ -289,8 +304,7 @@ namespace Player
 
 		/// <summary>The raid boss the server stand-in holds (World.RaidBoss: boss 1 of event level 1): its event entry
 		/// (QuestParameterData.RaidEventInfos, the battle's time limit in seconds, the default raid map) and the raid's
-		/// stage file: a boss below XL is fought on stage data 3 (CityMain.StartBattle), which the first quest's third stage
-		/// shares. Battle type 3 (the raid map), no gates, one wave that starts with the battle and ends when the boss is
+		/// stage file: a boss below XL is fought on stage data 3 (CityMain.StartBattle). Battle type 3 (the raid map), no gates, one wave that starts with the battle and ends when the boss is
 		/// gone, its spawn point sending the boss (its guardian number).</summary>
 		private static void RegisterRaid()
 		{

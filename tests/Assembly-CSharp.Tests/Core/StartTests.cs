@@ -349,6 +349,14 @@ public sealed class StartTests : BootTest
 			TouchWhenTheTutorialAsks(town, target);
 		}
 		Assert.Equal(502, me.TutorialStepNo);
+
+		// The sortie's stage story tapped, the quest's third stage is the tutorial's battle 6, a boss battle.
+		Tap(SingletonMonoBehaviour<GUI_Novel_Properties>.Instance, "blackImageTrigger");
+		StepUntilAPersonIsAwaited();
+		battle = GameObject.Find("SwipeBattle").GetComponent<SwipeBattle>();
+		Assert.Equal(6, battle.tutorialBS.tutorialID);
+		Assert.Equal(SwipeBattle.BATTLE_TYPE.DRAGON, battle.BattleType);
+		Assert.NotNull(battle.GetBoss(1, true));
 	}
 
 	/// <summary>A held finger and a swipe up the field win the battle; taps carry its end (its scenes, the bonus windows'
