@@ -71,11 +71,12 @@ namespace Player
 				string text = string.Join(Environment.NewLine, lines);
 				StandIn.ResourceBuilders[string.Format("StageData/Stage_{0:0000}", no)] = () => new TextAsset(text);
 			}
-			// the first quest's third stage (the tutorial's battle 6): a boss battle (battle type 2) of no gates, its one wave
+			// the first quest's third stage (the tutorial's battle 6): an invasion (battle type 1) of one boss's wall (a boss battle), its one wave
 			// sending the boss (the guardian) at the start and ending when he is gone; its own file, stage data 3 being the raid's
 			string[] boss =
 			{
-				BossStage.ToString(), "2", "180", "1", "0",
+				BossStage.ToString(), "1", "180", "1", "1",
+				"1", "100", ((int)SwipeBattle.BATTLE_TYPE.BOSS).ToString(), "0",
 				"1", "1", "1", ((int)WaveManager.START_CONDITION.BATTLE_START).ToString(), "0", ((int)WaveManager.END_CONDITION.ALL_ENEMY_DESTRUCTION).ToString(), "0",
 				"1", "1", "0", "0", "20", "0",
 				"1", "1", ((int)SwipeSpawnPoint.SPAWN_UNIT_TYPE.BOSS).ToString(), Guardian.ToString(), "1", "1", "1",

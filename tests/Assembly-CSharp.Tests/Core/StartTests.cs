@@ -11,8 +11,8 @@ using Xunit;
 /// prologue's story, whose lines that person taps through to the first battle, the tutorial's battle 2, won by a
 /// swipe, on to the town's tutorial, where the player is named; a second start goes on with that tutorial by one tap
 /// on the title, through its gacha, party and quest to its battle 4, won, and on through its lesson 5's combine to
-/// the next quest's sortie. The second download after the tutorial's battles, which takes the home town and living
-/// area and makes the user; and a returning player's one tap on the title, which logs him in to the town.
+/// the next quest's sortie, whose stage is the tutorial's battle 6, a boss battle. The second download after the
+/// tutorial's battles, which takes the home town and living area and makes the user; and a returning player's one tap on the title, which logs him in to the town.
 /// </summary>
 public sealed class StartTests : BootTest
 {
@@ -308,12 +308,14 @@ public sealed class StartTests : BootTest
 		TouchWhenTheTutorialAsks(town, TownTutorial.TARGET_LIST.SORTIE_MENU);
 		Assert.Equal(304, me.TutorialStepNo);
 
-		// The sortie's stage story tapped, the quest's battle is the tutorial's battle 4; won, the town goes on to the
+		// The sortie's stage story tapped, the quest's battle is the tutorial's battle 4, its first event's lines shown as it
+		// starts; its lines tapped and the battle won, the town goes on to the
 		// lesson after it (5), its clear story first, then the lesson's first task, the barracks.
 		Tap(SingletonMonoBehaviour<GUI_Novel_Properties>.Instance, "blackImageTrigger");
 		StepUntilAPersonIsAwaited();
 		battle = GameObject.Find("SwipeBattle").GetComponent<SwipeBattle>();
 		Assert.Equal(4, battle.tutorialBS.tutorialID);
+		Assert.Equal(SwipeBattle.GameStat.TutorialExplain, battle.GetGameStat());
 		WinTheBattle(battle);
 		Assert.Equal(TownTutorial.ADVANCE_BATTLE, TelretiaStayProc.Singleton.TutorialStep);
 		Tap(SingletonMonoBehaviour<GUI_Novel_Properties>.Instance, "blackImageTrigger");
@@ -355,7 +357,7 @@ public sealed class StartTests : BootTest
 		StepUntilAPersonIsAwaited();
 		battle = GameObject.Find("SwipeBattle").GetComponent<SwipeBattle>();
 		Assert.Equal(6, battle.tutorialBS.tutorialID);
-		Assert.Equal(SwipeBattle.BATTLE_TYPE.DRAGON, battle.BattleType);
+		Assert.True(battle.IsBossBattle());
 		Assert.NotNull(battle.GetBoss(1, true));
 	}
 
