@@ -71,8 +71,9 @@ namespace Player
 				string text = string.Join(Environment.NewLine, lines);
 				StandIn.ResourceBuilders[string.Format("StageData/Stage_{0:0000}", no)] = () => new TextAsset(text);
 			}
-			// the first quest's third stage (the tutorial's battle 6): an invasion (battle type 1) of one boss's wall (a boss battle), its one wave
-			// sending the boss (the guardian) at the start and ending when he is gone; its own file, stage data 3 being the raid's
+			// the first quest's third stage (the tutorial's battle 6): an invasion (battle type 1) of one boss's wall (a boss
+			// battle), its one wave sending the boss (the guardian) at the start and ending when he is gone; its own file,
+			// stage data 3 being the raid's
 			string[] boss =
 			{
 				BossStage.ToString(), "1", "180", "1", "1",
@@ -305,8 +306,9 @@ namespace Player
 
 		/// <summary>The raid boss the server stand-in holds (World.RaidBoss: boss 1 of event level 1): its event entry
 		/// (QuestParameterData.RaidEventInfos, the battle's time limit in seconds, the default raid map) and the raid's
-		/// stage file: a boss below XL is fought on stage data 3 (CityMain.StartBattle). Battle type 3 (the raid map), no gates, one wave that starts with the battle and ends when the boss is
-		/// gone, its spawn point sending the boss (its guardian number).</summary>
+		/// stage file: a boss below XL is fought on stage data 3 (CityMain.StartBattle). Battle type 3 (the raid map), no
+		/// gates, one wave that starts with the battle and ends when the boss is gone, its spawn point sending the boss (its
+		/// guardian number).</summary>
 		private static void RegisterRaid()
 		{
 			QuestParameterData.RaidEventInfos.RemoveAll(e => e.EventID == 1);
