@@ -11,8 +11,8 @@ using Xunit;
 /// prologue's story, whose lines that person taps through to the first battle, the tutorial's battle 2, won by a
 /// swipe, on to the town's tutorial, where the player is named; a second start goes on with that tutorial by one tap
 /// on the title, through its gacha, party and quest to its battle 4, won, and on through its lesson 5's combine to
-/// the next quest's sortie. The second download after the tutorial's battles, which takes the home town and living
-/// area and makes the user; and a returning player's one tap on the title, which logs him in to the town.
+/// the next quest's sortie, whose stage is the tutorial's battle 6, a boss battle. The second download after the
+/// tutorial's battles, which takes the home town and living area and makes the user; and a returning player's one tap on the title, which logs him in to the town.
 /// </summary>
 public sealed class StartTests : BootTest
 {
@@ -162,15 +162,8 @@ public sealed class StartTests : BootTest
 		Assert.NotNull(battle.tutorial);
 		Assert.Equal(2, battle.tutorialBS.tutorialID);
 		Assert.True(battle.bStart);
-		Assert.Equal(SwipeBattle.GameStat.Battle, battle.GetGameStat());
-		Assert.Equal((float)battle.TimeLimit, battle.GetTimeRemain());
-
-		// The sortie gauge holds the three troops' gauges (10 each) and is filled from the party's population
-		// (100 a troop): what fills it is gone from the population.
-		Assert.Equal(30f, battle.MaxSortie);
-		Assert.Equal(30f, battle.nSortie);
-		Assert.Equal(300, battle.human);
-		Assert.Equal(270.0, battle.nPopulation, 3);
+		// The battle tutorial's first event holds the battle (its lines shown) as its start production ends.
+		Assert.Equal(SwipeBattle.GameStat.TutorialExplain, battle.GetGameStat());
 
 		// The stage's wave sends its soldier at the start: one of the teams the battle made ahead (its pool), the
 		// soldier (the team's member) under the team's own object.
@@ -183,6 +176,18 @@ public sealed class StartTests : BootTest
 		Assert.True(battle.IsInvasionBattle());
 		SwipeRampart gate = Assert.Single(battle.GetRampartList());
 		Assert.Equal(battle.GetKing().GetMaxVitality(), battle.GetKing().GetVitality());
+
+		// Its lines tapped, the battle goes on.
+		TapTheBattleTutorialsLines(battle);
+		Assert.Equal(SwipeBattle.GameStat.Battle, battle.GetGameStat());
+		Assert.Equal((float)battle.TimeLimit, battle.GetTimeRemain());
+
+		// The sortie gauge holds the three troops' gauges (10 each) and is filled from the party's population
+		// (100 a troop): what fills it is gone from the population.
+		Assert.Equal(30f, battle.MaxSortie);
+		Assert.Equal(30f, battle.nSortie);
+		Assert.Equal(300, battle.human);
+		Assert.Equal(270.0, battle.nPopulation, 3);
 
 		// The person holds a finger on the field, then swipes toward the gate: teams are sent along the swipe, out
 		// of the sortie gauge; they beat the wave's soldier and break the gate, and the battle is won. The win is sent
@@ -303,12 +308,14 @@ public sealed class StartTests : BootTest
 		TouchWhenTheTutorialAsks(town, TownTutorial.TARGET_LIST.SORTIE_MENU);
 		Assert.Equal(304, me.TutorialStepNo);
 
-		// The sortie's stage story tapped, the quest's battle is the tutorial's battle 4; won, the town goes on to the
+		// The sortie's stage story tapped, the quest's battle is the tutorial's battle 4, its first event's lines shown as it
+		// starts; its lines tapped and the battle won, the town goes on to the
 		// lesson after it (5), its clear story first, then the lesson's first task, the barracks.
 		Tap(SingletonMonoBehaviour<GUI_Novel_Properties>.Instance, "blackImageTrigger");
 		StepUntilAPersonIsAwaited();
 		battle = GameObject.Find("SwipeBattle").GetComponent<SwipeBattle>();
 		Assert.Equal(4, battle.tutorialBS.tutorialID);
+		Assert.Equal(SwipeBattle.GameStat.TutorialExplain, battle.GetGameStat());
 		WinTheBattle(battle);
 		Assert.Equal(TownTutorial.ADVANCE_BATTLE, TelretiaStayProc.Singleton.TutorialStep);
 		Tap(SingletonMonoBehaviour<GUI_Novel_Properties>.Instance, "blackImageTrigger");
@@ -344,18 +351,35 @@ public sealed class StartTests : BootTest
 			TouchWhenTheTutorialAsks(town, target);
 		}
 		Assert.Equal(502, me.TutorialStepNo);
+
+		// The sortie's stage story tapped, the quest's third stage is the tutorial's battle 6, a boss battle.
+		Tap(SingletonMonoBehaviour<GUI_Novel_Properties>.Instance, "blackImageTrigger");
+		StepUntilAPersonIsAwaited();
+		battle = GameObject.Find("SwipeBattle").GetComponent<SwipeBattle>();
+		Assert.Equal(6, battle.tutorialBS.tutorialID);
+		Assert.True(battle.IsBossBattle());
+		Assert.NotNull(battle.GetBoss(1, true));
 	}
 
 	/// <summary>A held finger and a swipe up the field win the battle; taps carry its end (its scenes, the bonus windows'
 	/// OK, the result) on to the town.</summary>
 	private void WinTheBattle(SwipeBattle battle)
 	{
+		TapTheBattleTutorialsLines(battle);
 		HoldAndSwipeUpTheField(20);
 		Assert.True(battle.nSortie < battle.MaxSortie);
 		Assert.NotEmpty(battle.GetUnitList(u => u.PlayerNumber == 0 && u.IsSoldier()));
-		for (int i = 0; i < 10 && battle.GetGameStat() == SwipeBattle.GameStat.Battle; i++)
+		for (int i = 0; i < 10 && (battle.GetGameStat() == SwipeBattle.GameStat.Battle || battle.GetGameStat() == SwipeBattle.GameStat.TutorialExplain); i++)
 		{
 			m_Boot.Step(Player.Boot.DefaultFrames, () => battle.GetGameStat() != SwipeBattle.GameStat.Battle);
+			if (battle.GetGameStat() == SwipeBattle.GameStat.TutorialExplain)
+			{
+				TapTheBattleTutorialsLines(battle);
+				if (battle.GetGameStat() == SwipeBattle.GameStat.Battle)
+				{
+					HoldAndSwipeUpTheField(20);
+				}
+			}
 		}
 		Assert.Empty(battle.GetUnitList(u => u.PlayerNumber == 1 && u.IsSoldier() && !u.IsDead()));
 		StepUntilAPersonIsAwaited();
@@ -380,6 +404,17 @@ public sealed class StartTests : BootTest
 			StepUntilAPersonIsAwaited();
 		}
 		Assert.Equal("City_RS", Application.loadedLevelName);
+	}
+
+	/// <summary>Taps the battle tutorial's lines (its screen-wide collider) while one of its events holds the battle.</summary>
+	private void TapTheBattleTutorialsLines(SwipeBattle battle)
+	{
+		for (int i = 0; i < 40 && battle.GetGameStat() == SwipeBattle.GameStat.TutorialExplain; i++)
+		{
+			Tap(SingletonMonoBehaviour<GUI_Tutorial_Properties>.Instance, "m_boxCollider");
+			StepUntilAPersonIsAwaited();
+		}
+		Assert.NotEqual(SwipeBattle.GameStat.TutorialExplain, battle.GetGameStat());
 	}
 
 	/// <summary>Taps the tutorial's lines (its screen-wide collider) until it waits for a touch on the target.</summary>
