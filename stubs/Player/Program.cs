@@ -6,6 +6,7 @@
 // test menu)
 using System;
 using System.IO;
+using System.Linq;
 using System.Net.Sockets;
 using UnityEngine;
 
@@ -33,6 +34,7 @@ namespace Player
 				server = GameServer.Server.Start();
 				server.Log = s => Console.Out.WriteLine("    " + s);
 				StandIn.ServerUrl = server.BaseUrl;
+				ListJewelPacks(server.World);
 				// A new server knows no device yet: the run starts as a new device too.
 				if (Environment.GetEnvironmentVariable("UNITY_STANDIN_PREFS") == null && Environment.GetEnvironmentVariable("UNITY_STANDIN_DATA") == null)
 				{
@@ -64,6 +66,12 @@ namespace Player
 					Directory.Delete(folder, true);
 				}
 			}
+		}
+
+		/// <summary>The store lists the server's jewel packs at their prices (the store's own listing is not here).</summary>
+		public static void ListJewelPacks(GameServer.World world)
+		{
+			GoogleIAB.StandInSkus.AddRange(world.JewelProducts.Select(p => new GoogleSkuInfo { productId = p.ProductId.ToString(), price = "￥" + p.Price.ToString("#,0") }));
 		}
 
 		private static bool Reachable(string url)

@@ -123,8 +123,7 @@ namespace Town
 		public void AJewelPackTappedAfterTheBirthDateIsBegunAndTheStoreAnswersUnpaidSoNothingIsGranted()
 		{
 			GameServer.PlayerData me = NewPlayer(jewel: 25);
-			// the store lists the server's jewel packs at their prices
-			GoogleIAB.StandInSkus.AddRange(m_Server.World.JewelProducts.Select(p => new GoogleSkuInfo { productId = p.ProductId.ToString(), price = "￥" + p.Price.ToString("#,0") }));
+			Player.Program.ListJewelPacks(m_Server.World);
 			Home home = EnterTown();
 			Tap(home.homeMainUI.baMainButtons.initedButtons[HomeButtonType.shop]);
 			StepUntilAPersonIsAwaited();
