@@ -397,12 +397,26 @@ namespace Player
 				continueFade.transform.parent = battle.transform;
 				Add(continueFade, "Fade");
 				type.GetField("continueFadeObject").SetValue(swipe, continueFade);
+				// the scene's points the battle tutorial's look icons stand by (its combo lessons, the pause button's)
+				foreach (string field in new[] { "backPointer", "pausegameobj", "pauseBackPointer" })
+				{
+					GameObject point = new GameObject(field);
+					point.transform.parent = battle.transform;
+					type.GetField(field).SetValue(swipe, point);
+				}
 			}
 			GameObject forbidden = new GameObject("Forbidden");
 			forbidden.SetActive(false);
 			forbidden.AddComponent<BoxCollider>();
 			new GameObject("ForbiddenNormal").transform.parent = forbidden.transform;
-			Add(forbidden, "Forbidden");
+			Component area = Add(forbidden, "Forbidden");
+			if (area != null)
+			{
+				// the big boss's area (a raid's), a prefab copied under the area when the boss battle asks for it
+				GameObject bigBoss = new GameObject("ForbiddenBigBoss");
+				bigBoss.SetActive(false);
+				area.GetType().GetField("ForbiddenBigBoss", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(area, bigBoss);
+			}
 			battle.SetActive(true);
 			forbidden.SetActive(true);
 		}

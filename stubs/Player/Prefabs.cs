@@ -136,6 +136,18 @@ namespace Player
 				motion.AddClip(new AnimationClip { name = "Standby01", length = 1f, wrapMode = WrapMode.Loop }, "Standby01");
 				return prefab;
 			};
+			// the sound players hold the sound effects whose clip the code reads: the boss's appearing (SwipeBossBase's
+			// AppearSE, its length the battle tutorial waits), a silent clip
+			foreach (string player in new[] { "Sound/SoundPlayerPrefabTitle", "Sound/SoundPlayerPrefab" })
+			{
+				Func<UnityEngine.Object> sound = StandIn.ResourceBuilders[player];
+				StandIn.ResourceBuilders[player] = () =>
+				{
+					GameObject prefab = (GameObject)sound();
+					prefab.GetComponent<SoundPlayer>().SEAudioClips = new[] { new SoundPlayer.AudioClipInfo { Name = "SE_209", Clip = new AudioClip { name = "SE_209", length = 1f } } };
+					return prefab;
+				};
+			}
 		}
 
 		private static void GivePoolItems(GUI_BattleB_Properties battle)
