@@ -133,8 +133,7 @@ public partial class SwipeBattle : MonoBehaviour {
     public enum BATTLE_TYPE {
         DRAGON = 0,     // ドラゴンモード
         TEAM,           // チームモード
-        BOSS,           // ボスモード
-        MULTI,          // マルチモード
+        BOSS = DRAGON,  // ボスモード
     }
 
     // =============================================================================

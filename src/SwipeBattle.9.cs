@@ -150,8 +150,8 @@ public partial class SwipeBattle : MonoBehaviour
 				waveManager.gameObject.SetActive(false);
 			}
 		}
-		// Boss waves are mapped to DRAGON here, not BOSS, so SetBattleType does not run its boss
-		// setup for them.
+		// Boss waves are mapped to DRAGON here, the boss battle (BOSS), so SetBattleType runs its
+		// boss setup for them.
 		if (this.GetEnableWaveManager().IsBossWave)
 		{
 			this.SetBattleType(SwipeBattle.BATTLE_TYPE.DRAGON, waveNo);

@@ -71,12 +71,11 @@ namespace Player
 				string text = string.Join(Environment.NewLine, lines);
 				StandIn.ResourceBuilders[string.Format("StageData/Stage_{0:0000}", no)] = () => new TextAsset(text);
 			}
-			// the first quest's third stage (the tutorial's battle 6): an invasion (battle type 1) of one boss's wall (a boss
-			// battle), its one wave sending the boss (the guardian) at the start and ending when he is gone; its own file,
-			// stage data 3 being the raid's
+			// the first quest's third stage (the tutorial's battle 6): a boss battle (battle type 2), its one wave sending
+			// the boss (the guardian) at the start and ending when he is gone; its own file, stage data 3 being the raid's
 			string[] boss =
 			{
-				BossStage.ToString(), "1", "180", "1", "1",
+				BossStage.ToString(), "2", "180", "1", "1",
 				"1", "100", ((int)SwipeBattle.BATTLE_TYPE.BOSS).ToString(), "0",
 				"1", "1", "1", ((int)WaveManager.START_CONDITION.BATTLE_START).ToString(), "0", ((int)WaveManager.END_CONDITION.ALL_ENEMY_DESTRUCTION).ToString(), "0",
 				"1", "1", "0", "0", "20", "0",
@@ -309,14 +308,14 @@ namespace Player
 		}
 
 		/// <summary>The raid boss the server stand-in holds (World.RaidBoss: boss 1 of event level 1): its event entry
-		/// (QuestParameterData.RaidEventInfos, the battle's time limit in seconds, the default raid map) and the raid's
-		/// stage file: a boss below XL is fought on stage data 3 (CityMain.StartBattle). Battle type 3 (the raid map), no
-		/// gates, one wave that starts with the battle and ends when the boss is gone, its spawn point sending the boss (its
-		/// guardian number).</summary>
+		/// (QuestParameterData.RaidEventInfos, the battle's time limit and its start camera's move in seconds, the default
+		/// raid map) and the raid's stage file: a boss below XL is fought on stage data 3 (CityMain.StartBattle). Battle type
+		/// 3 (the raid map), no gates, one wave that starts with the battle and ends when the boss is gone, its spawn point
+		/// sending the boss (its guardian number).</summary>
 		private static void RegisterRaid()
 		{
 			QuestParameterData.RaidEventInfos.RemoveAll(e => e.EventID == 1);
-			QuestParameterData.RaidEventInfos.Add(new QuestParameterData.RaidEventInfo { EventID = 1, IsHigh = false, TimeLimit = 180 });
+			QuestParameterData.RaidEventInfos.Add(new QuestParameterData.RaidEventInfo { EventID = 1, IsHigh = false, TimeLimit = 180, StartCameraTime = 2 });
 			string[] lines =
 			{
 				"3", "3", "180", "1", "0",

@@ -352,13 +352,15 @@ public sealed class StartTests : BootTest
 		}
 		Assert.Equal(502, me.TutorialStepNo);
 
-		// The sortie's stage story tapped, the quest's third stage is the tutorial's battle 6, a boss battle.
+		// The sortie's stage story tapped, the quest's third stage is the tutorial's battle 6, a boss battle, its first
+		// event's lines shown as the boss appears.
 		Tap(SingletonMonoBehaviour<GUI_Novel_Properties>.Instance, "blackImageTrigger");
 		StepUntilAPersonIsAwaited();
 		battle = GameObject.Find("SwipeBattle").GetComponent<SwipeBattle>();
 		Assert.Equal(6, battle.tutorialBS.tutorialID);
 		Assert.True(battle.IsBossBattle());
 		Assert.NotNull(battle.GetBoss(1, true));
+		Assert.Equal(SwipeBattle.GameStat.TutorialExplain, battle.GetGameStat());
 	}
 
 	/// <summary>A held finger and a swipe up the field win the battle; taps carry its end (its scenes, the bonus windows'
