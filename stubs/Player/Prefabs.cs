@@ -163,6 +163,12 @@ namespace Player
 					Boot.Wire(pool.prefab.AddComponent(item), pool.prefab.transform);
 				}
 			}
+			// the SP info window's prefab holds its window (GUI_BattleB_Properties.spInfoWindow copies it)
+			GameObject info = settings.GetType().GetField("spInfoWindowPrefab", flags).GetValue(settings) as GameObject;
+			if (info != null)
+			{
+				Boot.Wire(info.AddComponent(typeof(GUI_BattleB_Properties).Assembly.GetType("Gui.SPInfoWindow")), info.transform);
+			}
 		}
 
 		private static void Holding(string path, Action<UnitBase> set)

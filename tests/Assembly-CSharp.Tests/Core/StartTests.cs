@@ -361,6 +361,16 @@ public sealed class StartTests : BootTest
 		Assert.True(battle.IsBossBattle());
 		Assert.NotNull(battle.GetBoss(1, true));
 		Assert.Equal(SwipeBattle.GameStat.TutorialExplain, battle.GetGameStat());
+
+		// Its events' lines tapped (the combo's, the stun's, the skills' with the SP info) and swipes up the field as it
+		// asks: the boss falls once its four events have played.
+		for (int i = 0; i < 6 && battle.GetBoss(1, true).GetVitality() > 0; i++)
+		{
+			TapTheBattleTutorialsLines(battle);
+			HoldAndSwipeUpTheField(20);
+			m_Boot.Step(Player.Boot.DefaultFrames, () => battle.GetGameStat() == SwipeBattle.GameStat.TutorialExplain);
+		}
+		Assert.Equal(0f, battle.GetBoss(1, true).GetVitality());
 	}
 
 	/// <summary>A held finger and a swipe up the field win the battle; taps carry its end (its scenes, the bonus windows'
