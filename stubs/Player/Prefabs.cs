@@ -136,6 +136,18 @@ namespace Player
 				motion.AddClip(new AnimationClip { name = "Standby01", length = 1f, wrapMode = WrapMode.Loop }, "Standby01");
 				return prefab;
 			};
+			// the sound players hold the sound effects whose clip the code reads: the boss's appearing (SwipeBossBase's
+			// AppearSE, its length the battle tutorial waits), a silent clip
+			foreach (string player in new[] { "Sound/SoundPlayerPrefabTitle", "Sound/SoundPlayerPrefab" })
+			{
+				Func<UnityEngine.Object> sound = StandIn.ResourceBuilders[player];
+				StandIn.ResourceBuilders[player] = () =>
+				{
+					GameObject prefab = (GameObject)sound();
+					prefab.GetComponent<SoundPlayer>().SEAudioClips = new[] { new SoundPlayer.AudioClipInfo { Name = "SE_209", Clip = new AudioClip { name = "SE_209", length = 1f } } };
+					return prefab;
+				};
+			}
 		}
 
 		private static void GivePoolItems(GUI_BattleB_Properties battle)
@@ -150,6 +162,12 @@ namespace Player
 				{
 					Boot.Wire(pool.prefab.AddComponent(item), pool.prefab.transform);
 				}
+			}
+			// the SP info window's prefab holds its window (GUI_BattleB_Properties.spInfoWindow copies it)
+			GameObject info = settings.GetType().GetField("spInfoWindowPrefab", flags).GetValue(settings) as GameObject;
+			if (info != null)
+			{
+				Boot.Wire(info.AddComponent(typeof(GUI_BattleB_Properties).Assembly.GetType("Gui.SPInfoWindow")), info.transform);
 			}
 		}
 

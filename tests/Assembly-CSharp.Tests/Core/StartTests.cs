@@ -352,13 +352,25 @@ public sealed class StartTests : BootTest
 		}
 		Assert.Equal(502, me.TutorialStepNo);
 
-		// The sortie's stage story tapped, the quest's third stage is the tutorial's battle 6, a boss battle.
+		// The sortie's stage story tapped, the quest's third stage is the tutorial's battle 6, a boss battle, its first
+		// event's lines shown as the boss appears.
 		Tap(SingletonMonoBehaviour<GUI_Novel_Properties>.Instance, "blackImageTrigger");
 		StepUntilAPersonIsAwaited();
 		battle = GameObject.Find("SwipeBattle").GetComponent<SwipeBattle>();
 		Assert.Equal(6, battle.tutorialBS.tutorialID);
 		Assert.True(battle.IsBossBattle());
 		Assert.NotNull(battle.GetBoss(1, true));
+		Assert.Equal(SwipeBattle.GameStat.TutorialExplain, battle.GetGameStat());
+
+		// Its events' lines tapped (the combo's, the stun's, the skills' with the SP info) and swipes up the field as it
+		// asks: the boss falls once its four events have played.
+		for (int i = 0; i < 6 && battle.GetBoss(1, true).GetVitality() > 0; i++)
+		{
+			TapTheBattleTutorialsLines(battle);
+			HoldAndSwipeUpTheField(20);
+			m_Boot.Step(Player.Boot.DefaultFrames, () => battle.GetGameStat() == SwipeBattle.GameStat.TutorialExplain);
+		}
+		Assert.Equal(0f, battle.GetBoss(1, true).GetVitality());
 	}
 
 	/// <summary>A held finger and a swipe up the field win the battle; taps carry its end (its scenes, the bonus windows'
