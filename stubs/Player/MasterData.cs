@@ -60,29 +60,11 @@ namespace Player
 			// its enemies are gone, one spawn point before the gate sending one soldier
 			for (int no = 1; no <= (Quests - 1) * StagesPerQuest + 1; no++)
 			{
-				string[] lines =
-				{
-					no.ToString(), "1", "180", "1", "1",
-					"1", "100", ((int)SwipeBattle.BATTLE_TYPE.TEAM).ToString(), "0",
-					"1", "1", "1", ((int)WaveManager.START_CONDITION.BATTLE_START).ToString(), "0", ((int)WaveManager.END_CONDITION.ALL_ENEMY_DESTRUCTION).ToString(), "0",
-					"1", "1", "0", "0", "20", "0",
-					"1", "1", ((int)SwipeSpawnPoint.SPAWN_UNIT_TYPE.SOLDIER).ToString(), FirstTroop.ToString(), "1", "1", "1",
-				};
-				string text = string.Join(Environment.NewLine, lines);
-				StandIn.ResourceBuilders[string.Format("StageData/Stage_{0:0000}", no)] = () => new TextAsset(text);
+				RegisterStage(no, no, 1, SwipeBattle.BATTLE_TYPE.TEAM, SwipeSpawnPoint.SPAWN_UNIT_TYPE.SOLDIER, FirstTroop);
 			}
 			// the first quest's third stage (the tutorial's battle 6): a boss battle (battle type 2), its one wave sending
 			// the boss (the guardian) at the start and ending when he is gone; its own file, stage data 3 being the raid's
-			string[] boss =
-			{
-				BossStage.ToString(), "2", "180", "1", "1",
-				"1", "100", ((int)SwipeBattle.BATTLE_TYPE.BOSS).ToString(), "0",
-				"1", "1", "1", ((int)WaveManager.START_CONDITION.BATTLE_START).ToString(), "0", ((int)WaveManager.END_CONDITION.ALL_ENEMY_DESTRUCTION).ToString(), "0",
-				"1", "1", "0", "0", "20", "0",
-				"1", "1", ((int)SwipeSpawnPoint.SPAWN_UNIT_TYPE.BOSS).ToString(), Guardian.ToString(), "1", "1", "1",
-			};
-			string bossText = string.Join(Environment.NewLine, boss);
-			StandIn.ResourceBuilders[string.Format("StageData/Stage_{0:0000}", BossStageData)] = () => new TextAsset(bossText);
+			RegisterStage(BossStageData, BossStage, 2, SwipeBattle.BATTLE_TYPE.BOSS, SwipeSpawnPoint.SPAWN_UNIT_TYPE.BOSS, Guardian);
 			RegisterVersusStage();
 			RegisterRaid();
 
@@ -277,6 +259,23 @@ namespace Player
 			{
 				StageNo = no, StageTextNo = 1, ClearTextNo = 2,
 			}));
+		}
+
+		/// <summary>Stage data file dataNo (StageManager.Load reads "StageData/Stage_nnnn" as lines): stage no of the battle
+		/// type, one wall (vitality 100) of the wall type, one wave from the battle's start to its enemies' end, its one spawn
+		/// point sending one unit of the kind.</summary>
+		private static void RegisterStage(int dataNo, int no, int battleType, SwipeBattle.BATTLE_TYPE wallType, SwipeSpawnPoint.SPAWN_UNIT_TYPE unitType, int unit)
+		{
+			string[] lines =
+			{
+				no.ToString(), battleType.ToString(), "180", "1", "1",
+				"1", "100", ((int)wallType).ToString(), "0",
+				"1", "1", "1", ((int)WaveManager.START_CONDITION.BATTLE_START).ToString(), "0", ((int)WaveManager.END_CONDITION.ALL_ENEMY_DESTRUCTION).ToString(), "0",
+				"1", "1", "0", "0", "20", "0",
+				"1", "1", ((int)unitType).ToString(), unit.ToString(), "1", "1", "1",
+			};
+			string text = string.Join(Environment.NewLine, lines);
+			StandIn.ResourceBuilders[string.Format("StageData/Stage_{0:0000}", dataNo)] = () => new TextAsset(text);
 		}
 
 		/// <summary>The PvP stage's file (StageData/Stage_PvP, battle type 1, an invasion: its three gates are the defender's
