@@ -13,8 +13,8 @@ public partial class UnitBase : MonoBehaviour {
 	/// <summary>体力(vitality).</summary>
 	public float ike { get { return vitality; } set { vitality = value; } }
 
-	/// <summary>出現したウェーブの番号.</summary>
-	public int WaveNo;
+	/// <summary>出現したウェーブの番号(ウェーブはその防壁の番号: RampartNo).</summary>
+	public int WaveNo { get { return RampartNo; } }
 	/// <summary>出現タイミング(ウェーブの中の出現の順番).</summary>
 	public int spawnTiming;
 	/// <summary>出撃した部隊の番号(PvPの敵は部隊ごとに数える).</summary>
