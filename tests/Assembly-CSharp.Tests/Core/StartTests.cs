@@ -11,7 +11,8 @@ using Xunit;
 /// prologue's story, whose lines that person taps through to the first battle, the tutorial's battle 2, won by a
 /// swipe, on to the town's tutorial, where the player is named; a second start goes on with that tutorial by one tap
 /// on the title, through its gacha, party and quest to its battle 4, won, and on through its lesson 5's combine to
-/// the next quest's sortie, whose stage is the tutorial's battle 6, a boss battle. The second download after the
+/// the next quest's sortie, whose stage is the tutorial's battle 6, a boss battle, won by swipes as its events ask,
+/// on to the town's lesson 7. The second download after the
 /// tutorial's battles, which takes the home town and living area and makes the user; and a returning player's one tap on the title, which logs him in to the town.
 /// </summary>
 public sealed class StartTests : BootTest
@@ -371,10 +372,19 @@ public sealed class StartTests : BootTest
 			m_Boot.Step(Player.Boot.DefaultFrames, () => battle.GetGameStat() == SwipeBattle.GameStat.TutorialExplain);
 		}
 		Assert.Equal(0f, battle.GetBoss(1, true).GetVitality());
+
+		// The boss, the last wave's, falls and the battle is won; taps carry its end on to the town, where the tutorial
+		// goes on to its lesson 7 (the plant and the weapons): its clear story first, then the lesson's first task, the plant.
+		TapTheWonBattlesEndToTheTown(battle);
+		Assert.Equal(TownTutorial.ADVANCE_PRODUCT, TelretiaStayProc.Singleton.TutorialStep);
+		Tap(SingletonMonoBehaviour<GUI_Novel_Properties>.Instance, "blackImageTrigger");
+		StepUntilAPersonIsAwaited();
+		town = Object.FindObjectOfType<TownTutorial>();
+		Assert.Equal(TownTutorial.ADVANCE_PRODUCT, town.iAdvecnceStep);
+		TapTheTutorialsLinesUntilItAsks(town, TownTutorial.TARGET_LIST.PLANT);
 	}
 
-	/// <summary>A held finger and a swipe up the field win the battle; taps carry its end (its scenes, the bonus windows'
-	/// OK, the result) on to the town.</summary>
+	/// <summary>A held finger and a swipe up the field win the battle; taps carry its end on to the town.</summary>
 	private void WinTheBattle(SwipeBattle battle)
 	{
 		TapTheBattleTutorialsLines(battle);
@@ -394,15 +404,22 @@ public sealed class StartTests : BootTest
 			}
 		}
 		Assert.Empty(battle.GetUnitList(u => u.PlayerNumber == 1 && u.IsSoldier() && !u.IsDead()));
+		TapTheWonBattlesEndToTheTown(battle);
+	}
+
+	/// <summary>Taps carry a won battle's end (its scenes, the bonus windows' OK if any, the result) on to the town.</summary>
+	private void TapTheWonBattlesEndToTheTown(SwipeBattle battle)
+	{
 		StepUntilAPersonIsAwaited();
 		Assert.Equal(SwipeBattle.GameStat.GameOver, battle.GetGameStat());
 		StandIn.PressMouseButton(0);
 		StepUntilAPersonIsAwaited();
 		StandIn.PressMouseButton(0);
 		StepUntilAPersonIsAwaited();
-		Assert.Equal(SwipeBattle.GameStat.ClearTimeBonus, battle.GetGameStat());
+		// a boss battle gives no clear bonus
+		Assert.Equal(battle.IsBossBattle() ? SwipeBattle.GameStat.QuestClear : SwipeBattle.GameStat.ClearTimeBonus, battle.GetGameStat());
 		GUI_BattleB_AlertWindow bonus = System.Array.Find(Object.FindObjectsOfType<GUI_BattleB_AlertWindow>(), a => a.gameObject.activeInHierarchy);
-		Assert.NotNull(bonus);
+		Assert.Equal(battle.IsBossBattle(), bonus == null);
 		for (int i = 0; i < 4 && bonus != null; i++)
 		{
 			Tap(bonus, "OKButton");
