@@ -56,8 +56,8 @@ public class GUI_TownB_ProductGuardian : GUI_TownB_PlantProductBase
 			else
 			{
 				ShareAction.none.GameAction(Share.ACTION.START, "Crystal");
-				// On success goes back to the town home and closes this screen.
-				Gui.Root.home.BackHome();
+				// On success goes back to the town home, the plant's sub menu kept, and closes this screen.
+				Gui.Root.home.BackHome(false);
 				controller.Close();
 			}
 		});

@@ -106,7 +106,8 @@ public class GUI_TownB_ProductWeaponMaterial : GUI_TownB_PlantProductBase
 			else
 			{
 				ShareAction.none.GameAction(Share.ACTION.START, "Crystal");
-				Gui.Root.home.BackHome();
+				// the plant's sub menu stays, its product button counting down
+				Gui.Root.home.BackHome(false);
 				controller.Close();
 			}
 		});
