@@ -1,6 +1,7 @@
 // Stand-in for the game server: the plant's production from crystals (startProduct, skipProduct, getGuardianInfo,
 // getWeaponMaterialInfo), timed by the World's clock and refused with the client's 1403xx-1406xx codes.
-// productType 1 is a weapon material, any other a guardian (as SELDANOR.Plant reads it).
+// productType 1 is a guardian, any other a weapon material (as SELDANOR.Plant reads it); a player's Products holds
+// a guardian's under 2, a weapon material's under 1.
 using System.Collections.Generic;
 
 namespace GameServer
@@ -15,7 +16,7 @@ namespace GameServer
 
 		private static int ProductType(Call c)
 		{
-			return c.Int("productType") == 1 ? 1 : 2;
+			return c.Int("productType") == 1 ? 2 : 1;
 		}
 
 		[Api("startProduct")]
@@ -43,7 +44,8 @@ namespace GameServer
 			PlayerData p = c.NeedPlayer();
 			ProductData running;
 			Refuse(!p.Products.TryGetValue(ProductType(c), out running) || Now() >= running.CompTime, 140401, "not producing");
-			int jewel = (int)((running.CompTime - Now() + 59) / 60);
+			// in the new-game tutorial the skip is free, as the level-up's
+			int jewel = p.IsMakeUserInit == 0 && p.TutorialStepNo > 0 ? 0 : (int)((running.CompTime - Now() + 59) / 60);
 			Refuse(p.Jewel < jewel, 140402, "jewel short");
 			p.Jewel -= jewel;
 			running.CompTime = Now();
