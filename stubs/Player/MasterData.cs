@@ -110,6 +110,8 @@ namespace Player
 				town.defenseLevelInfos = Enumerable.Range(1, TownLevels).Select(level => new DefenseLevelInformation(level, level - 1, 0, TimeSpan.FromMinutes(level - 1), level, 100 * level) { NeedGold = (level - 1) * LevelUpGold }).ToArray();
 				// a level-up ended at once takes a jewel a started minute left (as the server stand-in's skip charges)
 				town.factoryLevelUpRequireJewelInfos = new[] { new TimeToRequireJewelInformation(0, 24 * 60, 1) };
+				// a product ended at once the same (as the server stand-in's product skip charges)
+				town.productCompleteRequireJewelInfos = town.factoryLevelUpRequireJewelInfos;
 				return town;
 			};
 			// one guardian (boss 1) and its crystal, with a level-1 parameter row
@@ -129,6 +131,8 @@ namespace Player
 				crystal.CrystalParams = new[] { new CrystalData.CrystalParam { No = Guardian, Rarity = RARITY.N, GuardianParameterId = 1 } };
 				crystal.WeaponMaterialSelectRateParams = new[] { new CrystalData.WeaponMaterialSelectRateParam { WeaponMaterialNo = 1, Rate = 100, SelectCountLimt = 2 } };
 				crystal.WeaponMaterialSelectCountParams = new[] { new CrystalData.WeaponMaterialSelectCountParam { Level = 1, Count = 2 } };
+				// a material of rarity N takes two minutes, as the server stand-in's product (World.ProductSeconds a crystal level)
+				crystal.RarityProductTimeParams = new[] { new CrystalData.RarityToProductTimeParam { Key = RARITY.N, Value = 2 } };
 				crystal.GuadianParams = new[]
 				{
 					new CrystalData.GuadianParam
