@@ -473,33 +473,49 @@ public sealed class StartTests : BootTest
 		PlayerPrefs.SetInt("TutorialStep", 7);
 		TapTheTitle(m_Boot);
 
-		// One tap on the title: the town, where the tutorial's lesson 7 (the plant and the weapons) goes on: the plant,
-		// its level-up menu and button, the level-up's skip and the skip confirm's yes (the server levels the plant up),
-		// the plant's material button, the first crystal and the product button, each touched where the lesson asks:
-		// the server makes the crystal's materials.
+		// One tap on the title: the town, where the tutorial's lesson 7 (the plant and the weapons) goes on, each part
+		// touched where the lesson asks: the plant, its level-up menu and button, the level-up's skip and the skip
+		// confirm's yes (the server levels the plant up), the plant's material button, the first crystal and the product
+		// button, the product's skip and its yes, the finished product and the got items' OK (the server hands the
+		// materials over), the sub menu's close; the barracks, its weapon menu, the production list, the first recipe and
+		// its production button: the server makes the weapon.
 		Assert.Equal("City_RS", Application.loadedLevelName);
 		TownTutorial town = Object.FindObjectOfType<TownTutorial>();
 		Assert.Equal(TownTutorial.ADVANCE_PRODUCT, town.iAdvecnceStep);
 		foreach (TownTutorial.TARGET_LIST target in new[] { TownTutorial.TARGET_LIST.PLANT, TownTutorial.TARGET_LIST.PLANT_LEVEL_UP_MENU, TownTutorial.TARGET_LIST.LEVEL_UP_WINDOW_LEVEL_UP_BUTTON,
 			TownTutorial.TARGET_LIST.PLANT_LEVEL_UPPING_BUY_BUTTON, TownTutorial.TARGET_LIST.BUY_WINDOW_BUY_BUTTON, TownTutorial.TARGET_LIST.DISMANTLE_PRODUCT_MATERIALS_BUTTON,
-			TownTutorial.TARGET_LIST.CRYSTAL_LIST_TOP, TownTutorial.TARGET_LIST.PRODUCT_MATERIALS_PRODUCT_BUTTON })
+			TownTutorial.TARGET_LIST.CRYSTAL_LIST_TOP, TownTutorial.TARGET_LIST.PRODUCT_MATERIALS_PRODUCT_BUTTON, TownTutorial.TARGET_LIST.DISMANTLING_BUY_BUTTON,
+			TownTutorial.TARGET_LIST.BUY_WINDOW_BUY_BUTTON, TownTutorial.TARGET_LIST.DISMANTLE_COMPLETION_MENU, TownTutorial.TARGET_LIST.GET_ITEM_WINDOW_OK_BUTTON,
+			TownTutorial.TARGET_LIST.FACTORY_SUB_MENU_CLOSE_BUTTON, TownTutorial.TARGET_LIST.BARRACKS, TownTutorial.TARGET_LIST.WEAPON_COMBLINE_MENU,
+			TownTutorial.TARGET_LIST.WEAPON_COMBLINE_PRODUCTION_BUTTON, TownTutorial.TARGET_LIST.WEAPON_RECIPE_TOP, TownTutorial.TARGET_LIST.PRODUCT_WEAPON_PRODUCTION_BUTTON })
 		{
 			TouchWhenTheTutorialAsks(town, target);
 		}
 		Assert.Equal(2, me.PlantLvl);
-		Assert.Equal(2, ShareFactoryDB.Instance.GetPlantData().CurrentLevel);
-		Assert.NotEmpty(me.Products);
-		TapTheTutorialsLinesUntilItAsks(town, TownTutorial.TARGET_LIST.DISMANTLING_BUY_BUTTON);
+		Assert.Empty(me.Products);
+		Assert.NotEmpty(me.Weapons);
+		Assert.Equal(701, me.TutorialStepNo);
 
-		// The lesson goes no further by taps yet (the product's start has closed the plant's menu, which holds the
-		// skip button the lesson asks for): the device is put where the lesson's end leaves it, at step 8, and starts again.
-		StandIn.Reset();
-		TelretiaStayProc.needSceneInit = false;
-		PlayerPrefs.SetInt("TutorialStep", 8);
-		TapTheTitle(new Player.Boot(m_Out));
+		// A tap ends the weapon's showing; two backs, the equip menu, the gacha's troop, its weapon slot, the first weapon
+		// and the equip button (the server equips it), the town button; the lesson's last lines tapped, its end takes the
+		// device on to the second download.
+		Tap(Object.FindObjectOfType<GUI_TownB_CreateAnimation>().weaponCreateAnimation.overlayButton, null);
+		StepUntilAPersonIsAwaited();
+		foreach (TownTutorial.TARGET_LIST target in new[] { TownTutorial.TARGET_LIST.BACK_BUTTON, TownTutorial.TARGET_LIST.BACK_BUTTON, TownTutorial.TARGET_LIST.WEAPON_COMBLINE_EQUIPMENT_BUTTON,
+			TownTutorial.TARGET_LIST.GACHA_GET_TROOPS, TownTutorial.TARGET_LIST.EQUIPMENT_WEAPON_PANEL, TownTutorial.TARGET_LIST.WEAPON_LIST_TOP, TownTutorial.TARGET_LIST.EQUIPMENT_WEAPON_EQUIPMENT_BUTTON,
+			TownTutorial.TARGET_LIST.TOWN_BUTTON })
+		{
+			TouchWhenTheTutorialAsks(town, target);
+		}
+		Assert.NotEqual(0, me.Troops[0].WeaponNo);
+		for (int i = 0; i < 12 && Application.loadedLevelName == "City_RS"; i++)
+		{
+			Tap(SingletonMonoBehaviour<GUI_Tutorial_Properties>.Instance, "m_boxCollider");
+			StepUntilAPersonIsAwaited();
+		}
+		Assert.Equal(8, PlayerPrefs.GetInt("TutorialStep"));
 
-		// One tap on the title: the second download's story (a tap on its line) and its confirm (OK) fetch the
-		// resource files.
+		// The second download's story (a tap on its line) and its confirm (OK) fetch the resource files.
 		Tap(SingletonMonoBehaviour<GUI_Novel_Properties>.Instance, "blackImageTrigger");
 		StepUntilAPersonIsAwaited();
 		Assert.Equal(801, me.TutorialStepNo);
