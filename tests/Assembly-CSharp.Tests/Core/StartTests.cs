@@ -12,8 +12,9 @@ using Xunit;
 /// swipe, on to the town's tutorial, where the player is named; a second start goes on with that tutorial by one tap
 /// on the title, through its gacha, party and quest to its battle 4, won, and on through its lesson 5's combine to
 /// the next quest's sortie, whose stage is the tutorial's battle 6, a boss battle, won by swipes as its events ask,
-/// on to the town's lesson 7. The second download after the
-/// tutorial's battles, which takes the home town and living area and makes the user; and a returning player's one tap on the title, which logs him in to the town.
+/// on to the town's lesson 7, the plant and the weapons, touched where it asks, whose end takes the device on to the
+/// second download, which takes the home town and living area and makes the user, the tutorial's end; the next start
+/// logs him in to the town. And a returning player's one tap on the title, which logs him in to the town.
 /// </summary>
 public sealed class StartTests : BootTest
 {
@@ -381,7 +382,88 @@ public sealed class StartTests : BootTest
 		StepUntilAPersonIsAwaited();
 		town = Object.FindObjectOfType<TownTutorial>();
 		Assert.Equal(TownTutorial.ADVANCE_PRODUCT, town.iAdvecnceStep);
-		TapTheTutorialsLinesUntilItAsks(town, TownTutorial.TARGET_LIST.PLANT);
+
+		// Each part of the lesson touched where it asks: the plant, its level-up menu and button, the level-up's skip and
+		// the skip confirm's yes (the server levels the plant up), the plant's material button, the first crystal and the
+		// product button, the product's skip and its yes, the finished product and the got items' OK (the server hands the
+		// materials over), the sub menu's close; the barracks, its weapon menu, the production list, the first recipe and
+		// its production button: the server makes the weapon.
+		foreach (TownTutorial.TARGET_LIST target in new[] { TownTutorial.TARGET_LIST.PLANT, TownTutorial.TARGET_LIST.PLANT_LEVEL_UP_MENU, TownTutorial.TARGET_LIST.LEVEL_UP_WINDOW_LEVEL_UP_BUTTON,
+			TownTutorial.TARGET_LIST.PLANT_LEVEL_UPPING_BUY_BUTTON, TownTutorial.TARGET_LIST.BUY_WINDOW_BUY_BUTTON, TownTutorial.TARGET_LIST.DISMANTLE_PRODUCT_MATERIALS_BUTTON,
+			TownTutorial.TARGET_LIST.CRYSTAL_LIST_TOP, TownTutorial.TARGET_LIST.PRODUCT_MATERIALS_PRODUCT_BUTTON, TownTutorial.TARGET_LIST.DISMANTLING_BUY_BUTTON,
+			TownTutorial.TARGET_LIST.BUY_WINDOW_BUY_BUTTON, TownTutorial.TARGET_LIST.DISMANTLE_COMPLETION_MENU, TownTutorial.TARGET_LIST.GET_ITEM_WINDOW_OK_BUTTON,
+			TownTutorial.TARGET_LIST.FACTORY_SUB_MENU_CLOSE_BUTTON, TownTutorial.TARGET_LIST.BARRACKS, TownTutorial.TARGET_LIST.WEAPON_COMBLINE_MENU,
+			TownTutorial.TARGET_LIST.WEAPON_COMBLINE_PRODUCTION_BUTTON, TownTutorial.TARGET_LIST.WEAPON_RECIPE_TOP, TownTutorial.TARGET_LIST.PRODUCT_WEAPON_PRODUCTION_BUTTON })
+		{
+			TouchWhenTheTutorialAsks(town, target);
+		}
+		Assert.Equal(2, me.PlantLvl);
+		Assert.Empty(me.Products);
+		Assert.NotEmpty(me.Weapons);
+		Assert.Equal(701, me.TutorialStepNo);
+
+		// A tap ends the weapon's showing; two backs, the equip menu, the gacha's troop, its weapon slot, the first weapon
+		// and the equip button (the server equips it), the town button; the lesson's last lines tapped, its end takes the
+		// device on to the second download.
+		Tap(Object.FindObjectOfType<GUI_TownB_CreateAnimation>().weaponCreateAnimation.overlayButton, null);
+		StepUntilAPersonIsAwaited();
+		foreach (TownTutorial.TARGET_LIST target in new[] { TownTutorial.TARGET_LIST.BACK_BUTTON, TownTutorial.TARGET_LIST.BACK_BUTTON, TownTutorial.TARGET_LIST.WEAPON_COMBLINE_EQUIPMENT_BUTTON,
+			TownTutorial.TARGET_LIST.GACHA_GET_TROOPS, TownTutorial.TARGET_LIST.EQUIPMENT_WEAPON_PANEL, TownTutorial.TARGET_LIST.WEAPON_LIST_TOP, TownTutorial.TARGET_LIST.EQUIPMENT_WEAPON_EQUIPMENT_BUTTON,
+			TownTutorial.TARGET_LIST.TOWN_BUTTON })
+		{
+			TouchWhenTheTutorialAsks(town, target);
+		}
+		Assert.NotEqual(0, me.Troops.Find(t => t.Tutorial).WeaponNo);
+		for (int i = 0; i < 12 && Application.loadedLevelName == "City_RS"; i++)
+		{
+			Tap(SingletonMonoBehaviour<GUI_Tutorial_Properties>.Instance, "m_boxCollider");
+			StepUntilAPersonIsAwaited();
+		}
+		Assert.Equal(8, PlayerPrefs.GetInt("TutorialStep"));
+
+		// The second download's story (a tap on its line) and its confirm (OK) fetch the resource files.
+		Tap(SingletonMonoBehaviour<GUI_Novel_Properties>.Instance, "blackImageTrigger");
+		StepUntilAPersonIsAwaited();
+		Assert.Equal(801, me.TutorialStepNo);
+		tutorial = SingletonMonoBehaviour<GUI_Tutorial_Properties>.Instance;
+		Tap(Field<Component>(tutorial, "m_confirmDownloadWindow").transform.Find("Accept"));
+		StepUntilAPersonIsAwaited();
+		Assert.True(System.IO.File.Exists(Common.DocumentsPath + "/data/notice.txt"));
+
+		// The home town, then the living area: the picker opened, an area tapped, OK; each is sent to the server.
+		foreach (string areaWindow in new[] { "m_birthplaceWindow", "m_currentplaceWindow" })
+		{
+			GUI_TownB_AreaSelection selection = Field<GUI_TownB_AreaSelection>(Field<Component>(tutorial, areaWindow), "m_selection");
+			Tap(Field<UIButton>(selection, "m_ToggleButton"));
+			StepUntilAPersonIsAwaited();
+			Tap(selection.GetComponentsInChildren<GUI_TownB_AreaItem>()[1]);
+			StepUntilAPersonIsAwaited();
+			Tap(Field<Component>(tutorial, areaWindow).transform.Find("Accept"));
+			StepUntilAPersonIsAwaited();
+		}
+		Assert.Equal(5, me.HomeTownAreaNo);
+		Assert.Equal(5, me.LivingAreaNo);
+
+		// The story's last line tapped: the user is made (makeUserInit: the server hands out the first troops, the
+		// party the lesson made), the server holds the step, and the player is in the town, the new-game tutorial over.
+		Tap(SingletonMonoBehaviour<GUI_Novel_Properties>.Instance, "blackImageTrigger");
+		StepUntilAPersonIsAwaited();
+		Assert.Equal(1, me.IsMakeUserInit);
+		Assert.Equal(802, me.TutorialStepNo);
+		long[] party = me.Parties[1];
+		Assert.Equal(me.Troops.Find(t => t.Tutorial).UTroopsIdx, party[0]);
+		Assert.Equal(Player.MasterData.FirstTroop + 3, me.Troops.Find(t => t.UTroopsIdx == party[4]).TroopsNo);
+		Assert.Equal("City_RS", Application.loadedLevelName);
+		Assert.False(TelretiaStayProc.Singleton.IsPlayingTutorial);
+
+		// The next start on the device: one tap on the title logs him in to the town.
+		StandIn.Reset();
+		TelretiaStayProc.needSceneInit = false;
+		TapTheTitle(new Player.Boot(m_Out));
+		Assert.Equal("City_RS", Application.loadedLevelName);
+		Assert.False(TelretiaStayProc.Singleton.IsPlayingTutorial);
+		Assert.Equal("Aldric", GameDataHolder.Instance.userName);
+		Assert.Equal(Player.MasterData.FirstTroop + 3, ShareTroopsDB.Instance.GetTroopsDataByUid(ShareTroopsDB.Instance.GetPartyByIndex(0).GetTroopsUids()[4]).TroopsNo);
 	}
 
 	/// <summary>A held finger and a swipe up the field win the battle; taps carry its end on to the town.</summary>
@@ -469,112 +551,6 @@ public sealed class StartTests : BootTest
 			v => town.currentTap.TargetValue != 0 && v.userdata is Share.TroopsData t && t.UID == town.currentTap.TargetValue && v.GetComponentInParent<GUI_TownB_TroopsList>() != null);
 		Touch(town.currentTap.Obj ?? (row != null ? row.gameObject : Object.FindObjectOfType<CityMain>().GetTutorialIconPositionObject(target, true)));
 		StepUntilAPersonIsAwaited();
-	}
-
-	[Fact]
-	public void TheSecondDownloadTakesTheHomeTownAndLivingAreaByTapsAndMakesTheUserWhomTheNextStartLogsInToTheTown()
-	{
-		// The device is at the tutorial's step 7 (its battle 6 won); the server holds the named player, his
-		// tutorial gacha turned and its troop combined (the party lesson's party as the client sent it: the client's
-		// own first troops are not the server's yet), the tutorial quest's stages cleared, his user not made yet.
-		string uuid = System.Guid.NewGuid().ToString();
-		m_Server.World.Uuids.Add(uuid);
-		GameServer.PlayerData me = new GameServer.PlayerData { PublicUserId = m_Server.World.NextPublicUserId++, Uuid = uuid, UserName = "Aldric", GachaTroopsNo = Player.MasterData.FirstTroop, TutorialStepNo = 601 };
-		me.Troops.Add(new GameServer.TroopsData { UTroopsIdx = m_Server.World.NextUTroopsIdx++, TroopsNo = Player.MasterData.FirstTroop, Lvl = 5, Tutorial = true });
-		me.Parties[1] = new long[] { me.Troops[0].UTroopsIdx, -1, -1, -1, -1 };
-		me.ClearedStages.UnionWith(new[] { 1001, 1002, 1003 });
-		m_Server.World.PlayersByUuid[uuid] = me;
-		m_Server.World.PlayersById[me.PublicUserId] = me;
-		Save.setUUID(uuid);
-		PlayerPrefs.SetInt("Terms", 1);
-		PlayerPrefs.SetInt("TutorialStep", 7);
-		TapTheTitle(m_Boot);
-
-		// One tap on the title: the town, where the tutorial's lesson 7 (the plant and the weapons) goes on, each part
-		// touched where the lesson asks: the plant, its level-up menu and button, the level-up's skip and the skip
-		// confirm's yes (the server levels the plant up), the plant's material button, the first crystal and the product
-		// button, the product's skip and its yes, the finished product and the got items' OK (the server hands the
-		// materials over), the sub menu's close; the barracks, its weapon menu, the production list, the first recipe and
-		// its production button: the server makes the weapon.
-		Assert.Equal("City_RS", Application.loadedLevelName);
-		TownTutorial town = Object.FindObjectOfType<TownTutorial>();
-		Assert.Equal(TownTutorial.ADVANCE_PRODUCT, town.iAdvecnceStep);
-		foreach (TownTutorial.TARGET_LIST target in new[] { TownTutorial.TARGET_LIST.PLANT, TownTutorial.TARGET_LIST.PLANT_LEVEL_UP_MENU, TownTutorial.TARGET_LIST.LEVEL_UP_WINDOW_LEVEL_UP_BUTTON,
-			TownTutorial.TARGET_LIST.PLANT_LEVEL_UPPING_BUY_BUTTON, TownTutorial.TARGET_LIST.BUY_WINDOW_BUY_BUTTON, TownTutorial.TARGET_LIST.DISMANTLE_PRODUCT_MATERIALS_BUTTON,
-			TownTutorial.TARGET_LIST.CRYSTAL_LIST_TOP, TownTutorial.TARGET_LIST.PRODUCT_MATERIALS_PRODUCT_BUTTON, TownTutorial.TARGET_LIST.DISMANTLING_BUY_BUTTON,
-			TownTutorial.TARGET_LIST.BUY_WINDOW_BUY_BUTTON, TownTutorial.TARGET_LIST.DISMANTLE_COMPLETION_MENU, TownTutorial.TARGET_LIST.GET_ITEM_WINDOW_OK_BUTTON,
-			TownTutorial.TARGET_LIST.FACTORY_SUB_MENU_CLOSE_BUTTON, TownTutorial.TARGET_LIST.BARRACKS, TownTutorial.TARGET_LIST.WEAPON_COMBLINE_MENU,
-			TownTutorial.TARGET_LIST.WEAPON_COMBLINE_PRODUCTION_BUTTON, TownTutorial.TARGET_LIST.WEAPON_RECIPE_TOP, TownTutorial.TARGET_LIST.PRODUCT_WEAPON_PRODUCTION_BUTTON })
-		{
-			TouchWhenTheTutorialAsks(town, target);
-		}
-		Assert.Equal(2, me.PlantLvl);
-		Assert.Empty(me.Products);
-		Assert.NotEmpty(me.Weapons);
-		Assert.Equal(701, me.TutorialStepNo);
-
-		// A tap ends the weapon's showing; two backs, the equip menu, the gacha's troop, its weapon slot, the first weapon
-		// and the equip button (the server equips it), the town button; the lesson's last lines tapped, its end takes the
-		// device on to the second download.
-		Tap(Object.FindObjectOfType<GUI_TownB_CreateAnimation>().weaponCreateAnimation.overlayButton, null);
-		StepUntilAPersonIsAwaited();
-		foreach (TownTutorial.TARGET_LIST target in new[] { TownTutorial.TARGET_LIST.BACK_BUTTON, TownTutorial.TARGET_LIST.BACK_BUTTON, TownTutorial.TARGET_LIST.WEAPON_COMBLINE_EQUIPMENT_BUTTON,
-			TownTutorial.TARGET_LIST.GACHA_GET_TROOPS, TownTutorial.TARGET_LIST.EQUIPMENT_WEAPON_PANEL, TownTutorial.TARGET_LIST.WEAPON_LIST_TOP, TownTutorial.TARGET_LIST.EQUIPMENT_WEAPON_EQUIPMENT_BUTTON,
-			TownTutorial.TARGET_LIST.TOWN_BUTTON })
-		{
-			TouchWhenTheTutorialAsks(town, target);
-		}
-		Assert.NotEqual(0, me.Troops[0].WeaponNo);
-		for (int i = 0; i < 12 && Application.loadedLevelName == "City_RS"; i++)
-		{
-			Tap(SingletonMonoBehaviour<GUI_Tutorial_Properties>.Instance, "m_boxCollider");
-			StepUntilAPersonIsAwaited();
-		}
-		Assert.Equal(8, PlayerPrefs.GetInt("TutorialStep"));
-
-		// The second download's story (a tap on its line) and its confirm (OK) fetch the resource files.
-		Tap(SingletonMonoBehaviour<GUI_Novel_Properties>.Instance, "blackImageTrigger");
-		StepUntilAPersonIsAwaited();
-		Assert.Equal(801, me.TutorialStepNo);
-		GUI_Tutorial_Properties tutorial = SingletonMonoBehaviour<GUI_Tutorial_Properties>.Instance;
-		Tap(Field<Component>(tutorial, "m_confirmDownloadWindow").transform.Find("Accept"));
-		StepUntilAPersonIsAwaited();
-		Assert.True(System.IO.File.Exists(Common.DocumentsPath + "/data/notice.txt"));
-
-		// The home town, then the living area: the picker opened, an area tapped, OK; each is sent to the server.
-		foreach (string window in new[] { "m_birthplaceWindow", "m_currentplaceWindow" })
-		{
-			GUI_TownB_AreaSelection selection = Field<GUI_TownB_AreaSelection>(Field<Component>(tutorial, window), "m_selection");
-			Tap(Field<UIButton>(selection, "m_ToggleButton"));
-			StepUntilAPersonIsAwaited();
-			Tap(selection.GetComponentsInChildren<GUI_TownB_AreaItem>()[1]);
-			StepUntilAPersonIsAwaited();
-			Tap(Field<Component>(tutorial, window).transform.Find("Accept"));
-			StepUntilAPersonIsAwaited();
-		}
-		Assert.Equal(5, me.HomeTownAreaNo);
-		Assert.Equal(5, me.LivingAreaNo);
-
-		// The story's last line tapped: the user is made (makeUserInit: the server hands out the first troops, the
-		// party the lesson made), the server holds the step, and the player is in the town, the new-game tutorial over.
-		Tap(SingletonMonoBehaviour<GUI_Novel_Properties>.Instance, "blackImageTrigger");
-		StepUntilAPersonIsAwaited();
-		Assert.Equal(1, me.IsMakeUserInit);
-		Assert.Equal(802, me.TutorialStepNo);
-		long[] party = me.Parties[1];
-		Assert.Equal(me.Troops.Find(t => t.Tutorial).UTroopsIdx, party[0]);
-		Assert.Equal(Player.MasterData.FirstTroop + 3, me.Troops.Find(t => t.UTroopsIdx == party[4]).TroopsNo);
-		Assert.Equal("City_RS", Application.loadedLevelName);
-		Assert.False(TelretiaStayProc.Singleton.IsPlayingTutorial);
-
-		// The next start on the device: one tap on the title logs him in to the town.
-		StandIn.Reset();
-		TelretiaStayProc.needSceneInit = false;
-		TapTheTitle(new Player.Boot(m_Out));
-		Assert.Equal("City_RS", Application.loadedLevelName);
-		Assert.False(TelretiaStayProc.Singleton.IsPlayingTutorial);
-		Assert.Equal("Aldric", GameDataHolder.Instance.userName);
-		Assert.Equal(Player.MasterData.FirstTroop + 3, ShareTroopsDB.Instance.GetTroopsDataByUid(ShareTroopsDB.Instance.GetPartyByIndex(0).GetTroopsUids()[4]).TroopsNo);
 	}
 
 	/// <summary>A person's touch on the screen where the GUI root's UI camera shows the part (pressed and let go).</summary>
