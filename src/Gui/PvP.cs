@@ -23,8 +23,8 @@ namespace Gui
 		private UIButton backBt;
 
 		public UIButton DefenseButton{ get { return defenseBt;}}
-		/// <summary>The player search (versus) button, that CityMain's tutorial points at.</summary>
-		public HomeBtSub mBtnSearchPlayer { get { return getButton(HomeButtonType.versus); } }
+		/// <summary>The player search button (its click searches the opponents), that CityMain's tutorial points at.</summary>
+		public UIButton mBtnSearchPlayer { get { return defenseBt; } }
 		/// <summary>show() sets the screen up at once, so Home's wait after it ends at once.</summary>
 		public bool _isFinishInitialize { get { return true; } }
 
