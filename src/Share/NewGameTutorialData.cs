@@ -4,7 +4,7 @@ namespace Share
 {
 	/// <summary>
 	/// Where the player stands in the new-game tutorial. Its end is read under several names
-	/// (IsFinished, IsCompleted, isCleared, COMPLETE_LESSON_STAY_FINISH...): one flag. The
+	/// (IsFinished, IsCompleted, isCleared, COMPLETE_LESSON_STAY_FINISH...) and set at the login as qdy: one flag. The
 	/// uids of the troops the tutorial quest gives are reset as ࠏ, filled as ࡢ and read with
 	/// QuestGetTroopsUid: one array.
 	/// </summary>
@@ -19,7 +19,7 @@ namespace Share
 		[UnityEngine.SerializeField] int m_leaderUid;
 		[UnityEngine.SerializeField] int[] m_questGetTroopsUids = new int[QUEST_GET_TROOPS_NUM];
 
-		public bool qdy;
+		public bool qdy { get { return m_isFinished; } set { m_isFinished = value; } }
 		public bool battleTutorialComplete;
 		public bool IsTakeGetFirstWeapon;
 		public int isGetPresetTroops;
