@@ -549,6 +549,40 @@ public partial class SwipeBattle : MonoBehaviour
 		return this.PauseSkipTimer(waitSecond);
 	}
 
+	/// <summary>The tactics' animation played out (its seconds), every troop's power up and SP charge take effect; a battle
+	/// held for the purchase goes on.</summary>
+	private IEnumerator AllTacticsAnimProc(float waitSecond)
+	{
+		yield return new WaitForSeconds(waitSecond);
+		this.SetEnableTacticsPowerUp(true);
+		this.SetEnableSPCharge(true);
+		this.EndTacticsWait();
+	}
+
+	/// <summary>The power up's animation played out, every troop's power up takes effect.</summary>
+	private IEnumerator PowerUpTacticsAnimProc(float waitSecond)
+	{
+		yield return new WaitForSeconds(waitSecond);
+		this.SetEnableTacticsPowerUp(true);
+		this.EndTacticsWait();
+	}
+
+	/// <summary>The SP charge's animation played out, every troop's SP gauge is charged.</summary>
+	private IEnumerator SPChargeTacticsAnimProc(float waitSecond)
+	{
+		yield return new WaitForSeconds(waitSecond);
+		this.SetEnableSPCharge(true);
+		this.EndTacticsWait();
+	}
+
+	private void EndTacticsWait()
+	{
+		if (this.GetGameStat() == SwipeBattle.GameStat.WaitCallBack)
+		{
+			this.GameSet(SwipeBattle.GameStat.Battle);
+		}
+	}
+
 	private IEnumerator PauseSkipTimer(float waitSecond)
 	{
 		yield return new WaitForSeconds(waitSecond);
