@@ -404,6 +404,38 @@ namespace Player
 					point.transform.parent = battle.transform;
 					type.GetField(field).SetValue(swipe, point);
 				}
+				// the PvP tutorial's enemy (the tutorial's battle 10 fights it): three walls of one troop each
+				FieldInfo enemy = type.GetField("TutorialEnemyParameters");
+				Type general = buttons.FieldType.GetElementType();
+				Array walls = Array.CreateInstance(enemy.FieldType.GetElementType(), 3);
+				for (int i = 0; i < walls.Length; i++)
+				{
+					Array generals = Array.CreateInstance(general, 5);
+					for (int g = 0; g < generals.Length; g++)
+					{
+						generals.SetValue(Activator.CreateInstance(general), g);
+					}
+					general.GetField("GeneralNo").SetValue(generals.GetValue(0), MasterData.FirstTroop);
+					general.GetField("Level").SetValue(generals.GetValue(0), 1);
+					object wall = Activator.CreateInstance(walls.GetType().GetElementType());
+					wall.GetType().GetField("RampartGenerals").SetValue(wall, generals);
+					walls.SetValue(wall, i);
+				}
+				enemy.SetValue(swipe, walls);
+				// the battle screen's parts the PvP tutorial's lines point at (the back button with its Normal look, the status
+				// bar, the card button, hand, deck and buy, the success point, the place and its button, the trap)
+				foreach (string field in new[] { "backreturn", "statusBarObj", "CardButton", "successpoint", "handcardobj", "cardHandManager", "cardDeck", "tsBuyCard", "placeObj", "placeButton", "suTrap" })
+				{
+					GameObject part = new GameObject(field);
+					part.transform.parent = battle.transform;
+					part.AddComponent<BoxCollider>();
+					new GameObject("Normal").transform.parent = part.transform;
+					type.GetField(field).SetValue(swipe, part);
+				}
+				if (type.GetField("pauseButtonCollider").GetValue(swipe) == null)
+				{
+					type.GetField("pauseButtonCollider").SetValue(swipe, ((GameObject)type.GetField("pausegameobj").GetValue(swipe)).AddComponent<BoxCollider>());
+				}
 			}
 			GameObject forbidden = new GameObject("Forbidden");
 			forbidden.SetActive(false);
