@@ -20,7 +20,7 @@ namespace Player
 		public const int FirstTroop = 2001;
 		public const int TroopKinds = 10;
 		public const int Levels = 20;
-		public const int TownLevels = 3;
+		public const int TownLevels = 10;
 
 		/// <summary>The gold a facility level-up costs a level (the server stand-in's World.LvlUpGold).</summary>
 		public const int LevelUpGold = 500;
@@ -78,9 +78,10 @@ namespace Player
 					GeneralNo = no, GeneralName = "General " + no, Rarity = RARITY.N, Cost = 3 + no % 4, BasePopulation = 100,
 					MaxVitality = 100, Attack = 10, LevelType = LEVEL_TYPE.N_KNIGHT, UnitType = TroopUnit,
 				}).Concat(new[] { JewelEffectGeneral(SwipeBattle.EventData.jewel3_effect_baseid), JewelEffectGeneral(SwipeBattle.EventData.jewel4_effect_baseid) }).ToArray();
+				// a level past the first adds 10 to a troop's attack (the PvP tutorial's walls hold 15000 each)
 				data.GeneralLevelParameters = Enumerable.Range(1, Levels).Select(level => new GameData.GeneralLevelParameter
 				{
-					LevelType = LEVEL_TYPE.N_KNIGHT, Level = level, Exp = 100 * (level - 1), SoldierCount = 10,
+					LevelType = LEVEL_TYPE.N_KNIGHT, Level = level, Exp = 100 * (level - 1), SoldierCount = 10, AttackAdd = 10 * (level - 1),
 				}).ToArray();
 				// the soldiers of those troops (their unit and model type: the first of each), on either side
 				data.SoldierParameters = new[] { 0, 1 }.Select(player => Soldier(TroopUnit, player)).ToArray();
@@ -331,10 +332,10 @@ namespace Player
 		}
 
 		/// <summary>GameData/TutorialTextDataAsset: the lines of the battle tutorial's events (BattleTutorial.GetTextMax, numbered
-		/// on through a battle's events) in the tutorial battles 2, 4 and 6, one plain line each.</summary>
+		/// on through a battle's events) in the tutorial battles 2, 4, 6 and 10, one plain line each.</summary>
 		private static void BattleTutorialTexts()
 		{
-			int[,] lines = { { 2, 19 }, { 4, 15 }, { 6, 25 } };
+			int[,] lines = { { 2, 19 }, { 4, 15 }, { 6, 25 }, { 10, 47 } };
 			StandIn.ResourceBuilders[TutorialTextData.AssetPath] = () =>
 			{
 				TutorialTextData texts = ScriptableObject.CreateInstance<TutorialTextData>();
