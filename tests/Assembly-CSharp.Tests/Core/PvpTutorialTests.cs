@@ -7,20 +7,22 @@ using Xunit;
 /// The PvP tutorial (the town tutorial's steps 9 to 11) as the program runs it: a returning player past the new-game
 /// tutorial whose buildings stand at the level that opens PvP; one tap on the title takes him to the town, where the
 /// versus lesson's lines, its start confirm and the touches it asks for (the home's versus button, the PvP screen's
-/// search, the opponent's row) lead him to the confirm of the lesson's battle on the opponent; back in the town at step
-/// 11 the defense lesson's touches lead to the tutorial's end, which the server holds.
+/// search, the opponent's row) lead him to the lesson's battle, the battle tutorial's 10, won by swipes as its events'
+/// lines are tapped; its end's taps take him back to the town at step 11, where the defense lesson's touches lead to the
+/// tutorial's end, which the server holds; the next start logs him in to the town out of the tutorial.
 /// </summary>
 public sealed class PvpTutorialTests : Town.TownTest
 {
 	[Fact]
-	public void TheVersusLessonLeadsByTapsToItsOpponentAndTheDefenseLessonEndsTheTutorial()
+	public void TheVersusLessonsBattleIsWonBySwipesAndTheDefenseLessonEndsTheTutorialInOneRun()
 	{
 		// The server holds the player as the new-game tutorial's end left him (his user made, its last checkpoint), his
-		// barracks, plant and defense at level 10 and a party; another player with a party is there to be found.
+		// barracks, plant and defense at level 10 and a party of two troops grown to level 20; another player with a party
+		// is there to be found.
 		GameServer.PlayerData me = NewPlayer();
 		me.TutorialStepNo = 802;
 		me.BarracksLvl = me.PlantLvl = me.DefenseLvl = OpeningLevel;
-		me.Parties[me.MainPartyNo] = new long[] { AddTroops(me, Player.MasterData.FirstTroop).UTroopsIdx, AddTroops(me, Player.MasterData.FirstTroop + 1).UTroopsIdx, -1, -1, -1 };
+		me.Parties[me.MainPartyNo] = new long[] { AddTroops(me, Player.MasterData.FirstTroop, lvl: 20).UTroopsIdx, AddTroops(me, Player.MasterData.FirstTroop + 1, lvl: 20).UTroopsIdx, -1, -1, -1 };
 		GameServer.PlayerData rival = new GameServer.PlayerData { PublicUserId = m_Server.World.NextPublicUserId++, UserName = "Borin", Rank = 4 };
 		rival.Parties[rival.MainPartyNo] = new long[] { AddTroops(rival, Player.MasterData.FirstTroop + 2).UTroopsIdx, -1, -1, -1, -1 };
 		m_Server.World.PlayersById[rival.PublicUserId] = rival;
@@ -50,12 +52,40 @@ public sealed class PvpTutorialTests : Town.TownTest
 		TapTheTutorialsLinesUntilItAsks(town, TownTutorial.TARGET_LIST.VS_START_BUTTON);
 		Assert.Equal(rival.UserName, Field<UILabel>(Field<object>(Shown<Gui.ConfirmPvp>(c => true), "opponent"), "labelName").text);
 
-		// The lesson's battle (the battle tutorial's 10) goes no further by taps yet (the battle scene holds no tutorial
-		// enemy's walls): the device is put where the battle's end leaves it, at step 11, and starts again.
-		StandIn.Reset();
-		TelretiaStayProc.needSceneInit = false;
-		PlayerPrefs.SetInt("TutorialStep", TownTutorial.ADVANCE_DEFENSE);
-		TapTheTitle(new Player.Boot(m_Out));
+		// The confirm's start: the lesson's battle, the battle tutorial's 10, on the tutorial's enemy. Its events' lines
+		// tapped (the tactics bought with its first) and swipes up the field break its three walls: the battle is won.
+		TouchWhenTheTutorialAsks(town, TownTutorial.TARGET_LIST.VS_START_BUTTON);
+		SwipeBattle battle = GameObject.Find("SwipeBattle").GetComponent<SwipeBattle>();
+		Assert.Equal(10, battle.tutorialBS.tutorialID);
+		for (int i = 0; i < 12 && battle.GetRampartList().Count > 0; i++)
+		{
+			for (int line = 0; line < 30 && battle.GetGameStat() == SwipeBattle.GameStat.TutorialExplain; line++)
+			{
+				Tap(Field<BoxCollider>(SingletonMonoBehaviour<GUI_Tutorial_Properties>.Instance, "m_boxCollider"));
+				StepUntilAPersonIsAwaited();
+			}
+			HoldAndSwipeUpTheField(20);
+			m_Boot.Step(Player.Boot.DefaultFrames, () => battle.GetGameStat() == SwipeBattle.GameStat.TutorialExplain || battle.GetRampartList().Count == 0);
+		}
+		Assert.Empty(battle.GetRampartList());
+		Assert.True(GameDataHolder.Instance.enableTacticsPowerUp);
+
+		// Taps carry the battle's end on to the town, at step 11: the defense lesson.
+		for (int i = 0; i < 10 && Application.loadedLevelName == "BattleBase"; i++)
+		{
+			UIButton next = Shown<UIButton>(b => b.name == "TapToNext");
+			if (next != null)
+			{
+				Tap(next);
+			}
+			else
+			{
+				StandIn.PressMouseButton(0);
+			}
+			StepUntilAPersonIsAwaited();
+		}
+		Assert.Equal("City_RS", Application.loadedLevelName);
+		Assert.Equal(TownTutorial.ADVANCE_DEFENSE, TelretiaStayProc.Singleton.TutorialStep);
 
 		// The defense lesson's touches: the defense editor, the next wall, a wall's troop slot and the list's first troop,
 		// the auto setting and the town button; its last lines tapped, the tutorial ends: the server holds the PvP
@@ -76,24 +106,30 @@ public sealed class PvpTutorialTests : Town.TownTest
 		Assert.Equal(1, me.PvpTutorialDone);
 		Assert.Equal(802, me.TutorialStepNo);
 		Assert.False(TelretiaStayProc.Singleton.IsPlayingTutorial);
+
+		// The next start on the device (the program's tutorial state afresh): one tap on the title logs him in to the
+		// town, out of the tutorial.
+		StandIn.Reset();
+		TelretiaStayProc.needSceneInit = false;
+		ShareTutorial.RemoveInstance();
+		TapTheTitle(new Player.Boot(m_Out));
+		Assert.False(TelretiaStayProc.Singleton.IsPlayingTutorial);
+		Assert.Null(UnityEngine.Object.FindObjectOfType<TownTutorial>());
+	}
+
+	public override void Dispose()
+	{
+		ShareTutorial.RemoveInstance();
+		base.Dispose();
 	}
 
 	/// <summary>The building level that opens PvP (CityMain.CheckTutorialMode).</summary>
 	private const int OpeningLevel = 10;
 
-	/// <summary>The boot, with the town table's facility levels up to the one that opens PvP; one tap on the title.</summary>
+	/// <summary>The boot, the caution passed, one tap on the title: the town.</summary>
 	private void TapTheTitle(Player.Boot boot)
 	{
 		boot.Load();
-		Func<UnityEngine.Object> table = StandIn.ResourceBuilders[TownParameterData.RESOURCE_PATH];
-		StandIn.ResourceBuilders[TownParameterData.RESOURCE_PATH] = () =>
-		{
-			TownParameterData town = (TownParameterData)table();
-			town.barracksLevelInfos = Enumerable.Range(1, OpeningLevel).Select(level => new Share.BarracksLevelInformation(level, level - 1, 0, TimeSpan.FromMinutes(level - 1), level)).ToArray();
-			town.plantLevelInfos = Enumerable.Range(1, OpeningLevel).Select(level => new Share.PlantLevelInformation(level, level - 1, 0, TimeSpan.FromMinutes(level - 1), level, 1 + level)).ToArray();
-			town.defenseLevelInfos = Enumerable.Range(1, OpeningLevel).Select(level => new Share.DefenseLevelInformation(level, level - 1, 0, TimeSpan.FromMinutes(level - 1), level, 100 * level)).ToArray();
-			return town;
-		};
 		Gui.Title title = null;
 		for (int i = 0; i < 4 && (title == null || !title.title.gameObject.activeInHierarchy); i++)
 		{
