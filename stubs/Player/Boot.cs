@@ -546,8 +546,9 @@ namespace Player
 		}
 
 		/// <summary>What the prefab's UIButtons join and no code does: each public OnClickX() of the part's class that
-		/// the game's code never names is called by a click on its child X (the child of that name, or the part of the
-		/// field so named; OnClickScreen by one on the part's collider, another by one on its click collider), a button.</summary>
+		/// the game's code does not join itself (no delegate of it, no call from another class) is called by a click on
+		/// its child X (the child of that name, or the part of the field so named; OnClickScreen by one on the part's
+		/// collider, another by one on its click collider), a button.</summary>
 		private static void JoinClicks(Component part)
 		{
 			for (Type t = part.GetType(); t != null && t != typeof(MonoBehaviour) && t.Assembly == part.GetType().Assembly; t = t.BaseType)

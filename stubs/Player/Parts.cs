@@ -29,7 +29,8 @@ namespace Player
 			}
 		}
 
-		private static HashSet<MethodBase> s_Joined;
+		/// <summary>The methods that the game's code makes a delegate of.</summary>
+		private static HashSet<MethodBase> s_Delegated;
 
 		/// <summary>The methods that the code of another class than their own names.</summary>
 		private static readonly HashSet<MethodBase> s_JoinedFromOutside = new HashSet<MethodBase>();
@@ -38,23 +39,25 @@ namespace Player
 		/// count for the show it calls).</summary>
 		private static bool JoinedFromOutside(MethodInfo method)
 		{
-			Joined(method);
+			Joined(method.Module);
 			return s_JoinedFromOutside.Contains(method);
 		}
 
-		/// <summary>The game's code names the method (calls it or makes a delegate of it) somewhere.</summary>
+		/// <summary>The game's code joins the method itself: makes a delegate of it (a button's onClick, an
+		/// EventDelegate) or calls it from another class; a plain call of its own class's (a swipe paging as its arrow
+		/// does) leaves it to the prefab's button.</summary>
 		public static bool Joined(MethodInfo method)
 		{
 			Joined(method.Module);
-			return s_Joined.Contains(method);
+			return s_Delegated.Contains(method) || s_JoinedFromOutside.Contains(method);
 		}
 
 		/// <summary>Reads, once, the code of the module's assembly for the methods it names and the fields it copies.</summary>
 		private static void Joined(Module module)
 		{
-			if (s_Joined == null)
+			if (s_Delegated == null)
 			{
-				s_Joined = new HashSet<MethodBase>();
+				s_Delegated = new HashSet<MethodBase>();
 				const BindingFlags all = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 				Type[] types;
 				try
@@ -82,10 +85,13 @@ namespace Player
 								try
 								{
 									MethodBase called = m.Module.ResolveMethod(op.Value);
-									s_Joined.Add(called);
 									if (IsCall(op.Key))
 									{
 										ReadCopies(code, m.Module, index, called);
+									}
+									else
+									{
+										s_Delegated.Add(called);
 									}
 									Type caller = type;
 									while (caller.IsNested && caller.DeclaringType != null && caller.Name.StartsWith("<", StringComparison.Ordinal))

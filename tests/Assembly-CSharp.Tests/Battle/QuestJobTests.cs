@@ -8,7 +8,7 @@ namespace Battle
 {
 	/// <summary>
 	/// The quest battle from the town by taps: the home's quest button, the world map's quest and stage, a helper's
-	/// select, the sortie confirm's start and the stage story's skip take a player with a party to the battle (the stamina
+	/// select, the sortie confirm's arrows and start and the stage story's skip take a player with a party to the battle (the stamina
 	/// the stage's row shows taken by the server and shown by the home), won by a
 	/// swipe that breaks the gate (the server's rewards shown and held by the client), or lost when the clock runs out and
 	/// taps on the field bring the continue window.
@@ -30,7 +30,14 @@ namespace Battle
 			Assert.Equal("[3c2b07]" + m_Server.World.StageStamina + "[-]", Field<UILabel>(stage, "takePowerLabel").text);
 			Tap((UISprite)typeof(GUI_TownB_HelperInfo).GetField("m_SelectButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Shown<GUI_TownB_HelperInfo>(i => i.HumanNumber == 0)));
 			StepUntilAPersonIsAwaited();
-			Tap(Shown<GUI_TownB_SortieConfirm>(c => true).buttonSortie);
+			// The confirm's arrows page the parties: the next shows the second, the previous the first again.
+			GUI_TownB_SortieConfirm confirm = Shown<GUI_TownB_SortieConfirm>(c => true);
+			Tap(Field<UIButton>(confirm, "_nextButton"));
+			Assert.Equal("パーティー2", Field<UILabel>(Field<GUI_TownB_SortieParty>(confirm, "_viewParty"), "_heartTitle").text);
+			Tap(Field<UIButton>(confirm, "_prevButton"));
+			Assert.Equal(0, confirm.showPartyIndex);
+			StepUntilAPersonIsAwaited();
+			Tap(confirm.buttonSortie);
 			StepUntilAPersonIsAwaited();
 			GUI_Novel_Properties novel = SingletonMonoBehaviour<GUI_Novel_Properties>.Instance;
 			Tap((UIButton)typeof(GUI_Novel_Properties).GetField("skipButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(novel));
