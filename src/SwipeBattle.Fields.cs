@@ -244,7 +244,6 @@ public partial class SwipeBattle : MonoBehaviour
 	public bool isReturnToCityDecided;
 	public bool bStart;
 	public bool isVictory;
-	public bool m_autoCamera;
 	public bool m_waveStarted;
 	public bool hgq;
 	public float PartyTargetTime_Decimal_SE_Timing;

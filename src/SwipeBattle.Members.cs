@@ -31,6 +31,8 @@ public partial class SwipeBattle : MonoBehaviour
 	/// <summary>今戦っている防壁の番号(m_rampartIndex).</summary>
 	public int mRampartNo { get { return m_rampartIndex; } }
 	public int CurrentRampartNo { get { return m_rampartIndex; } }
+	/// <summary>自動カメラか(isAutoCamera).</summary>
+	public bool m_autoCamera { get { return isAutoCamera; } }
 
 	public partial struct PlayerGeneralData {
 		/// <summary>この武将だけの属性補正(0は未設定で全体の値を使う).</summary>
