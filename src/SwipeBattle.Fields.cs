@@ -212,7 +212,6 @@ public partial class SwipeBattle : MonoBehaviour
 	public bool isSequenceReady = true;		// nothing in the tree lowers it: the end states wait on it before a tap
 	public int _slowTime;
 	public int PartyTargetTime;
-	public int mLastRampartNo;
 	public bool isBigBossNormalMode;
 	public bool isPossibleBossStart;
 	/// <summary>必殺技の出撃ゲージ回復量の加算と倍率(nSortieRepairAdd, nSortieRepairMul).</summary>
@@ -224,7 +223,6 @@ public partial class SwipeBattle : MonoBehaviour
 	public float fRatioMax;
 	public GameObject pauseBackPointer;
 	public GameObject CardButton;
-	public int lastRampID;
 	public bool isEnemySkillExplaining;
 	public int SwipeCount;
 	public bool IsLostPopulationEnd;

@@ -33,6 +33,9 @@ public partial class SwipeBattle : MonoBehaviour
 	public int CurrentRampartNo { get { return m_rampartIndex; } }
 	/// <summary>自動カメラか(isAutoCamera).</summary>
 	public bool m_autoCamera { get { return isAutoCamera; } }
+	/// <summary>最後の防壁の番号(InitRampartListのm_warnningStateCounter、防壁の数: 防壁は先頭から1、2…).</summary>
+	public int mLastRampartNo { get { return m_warnningStateCounter; } }
+	public int lastRampID { get { return m_warnningStateCounter; } }
 
 	public partial struct PlayerGeneralData {
 		/// <summary>この武将だけの属性補正(0は未設定で全体の値を使う).</summary>

@@ -360,6 +360,8 @@ namespace Player
 				type.GetField("cameraComponent").SetValue(swipe, view);
 				type.GetField("CameraScript").SetValue(swipe, swipeCamera);
 				type.GetField("terrainCollider").SetValue(swipe, ground);
+				// the camera moves on from wall to wall by itself (UpdateAutoCamera), as the battle scene sets it
+				type.GetField("isAutoCamera").SetValue(swipe, true);
 				// the general buttons: five of the party and the helper's (the battle screen's six unit slots)
 				FieldInfo buttons = type.GetField("ButtonParameters");
 				Array slots = Array.CreateInstance(buttons.FieldType.GetElementType(), 6);
