@@ -192,7 +192,7 @@ namespace Gui
 			{
 				// Shows the current count over the castle unit limit from master settings, e.g.
 				// "3/5".
-				this.uxNumberOfMISearch.text = value.ToString() + "/" + ShareExploreDB.pos.GetParties().Length;
+				this.uxNumberOfMISearch.text = value.ToString() + "/" + ShareFactoryDB.Instance.GetCastleData().BarracksMaxSpace;
 			}
 		}
 

@@ -51,7 +51,8 @@ namespace GameServer
 					{ "isNew", cleared == 0 && e == null ? 1 : 0 },
 					{ "clearCnt", cleared },
 					// the same, as Share.ExploreListData's spot constructor takes them in order (TelretiaOnlineProc.GetExploreList):
-					// spot, area (the exploreId sent back), the run's idx, its party, status, return time, name, difficulty
+					// spot, area (the exploreId sent back), the run's idx, its party, status, return time, name, base success
+					// rate (in percent, as ShareExploreDB.CalcSuccessRate adds the master data's rates to it), difficulty
 					{ "exploreDataId", spot },
 					{ "exploreExtraId", 1 },
 					{ "exploreCategory", e != null ? e.ExploreIdx : 0 },
@@ -59,6 +60,7 @@ namespace GameServer
 					{ "exploreHelpStatus", e == null ? 0 : Now() < e.FinishTime ? 1 : 2 },
 					{ "exploreCreatedDate", e != null ? e.FinishTime : 0 },
 					{ "resultTitle", "Spot " + spot },
+					{ "requestUid", 100 - spot * 10 },
 					{ "targetHelpUid", spot }
 				});
 			}

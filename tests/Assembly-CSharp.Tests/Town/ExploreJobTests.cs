@@ -10,11 +10,12 @@ namespace Town
 {
 	/// <summary>
 	/// The explorations by taps in the town: the home's explore button opens the spot list, one category a difficulty. A
-	/// spot's row opens it and its accept button shows the party confirm, whose accept, the friend-point confirm (naming the
-	/// rate the master data gives) and the final confirm start it on the party shown. The first spot is started on the
-	/// first party with friend points; the second is offered the first party again and refused by the server, that party
-	/// being under way, then started on the next one. That one is skipped with its button and the buy confirm's yes (one
-	/// jewel a minute left), and its row, its time up, ends it: its gold on the server and the client.
+	/// spot's row opens it and its accept button shows the party confirm (the party's cost, the spot's success rate), whose
+	/// accept, the friend-point confirm (naming the rate the master data gives) and the final confirm start it on the
+	/// party shown. The first spot is started on the first party with friend points; the second is offered the first
+	/// party again and refused by the server, that party being under way, then started on the next one. That one is
+	/// skipped with its button and the buy confirm's yes (one jewel a minute left), and its row, its time up, ends it: its
+	/// gold on the server and the client.
 	/// </summary>
 	public sealed class ExploreJobTests : TownTest
 	{
@@ -47,10 +48,14 @@ namespace Town
 			Tap(Field<UIButton>(ShownSpot(), "acceptButton"));
 			StepUntilAPersonIsAwaited();
 
-			// Spot 1 on the first party, its success rate raised by the master data's rate for 10 of the 15 friend points
-			// (yes, then the final yes).
+			// Spot 1 on the first party, shown with its cost against the castle's and the spot's success rate (the server's
+			// 90%, the master data adding none for the troop), that rate raised by the master data's rate for 10 of the
+			// 15 friend points (yes, then the final yes).
 			Assert.Equal(0, confirm.currentIndex);
-			Tap(Field<ExploreParty>(confirm, "partySlotFront").transform.Find("AcceptButton"));
+			ExploreParty party = Field<ExploreParty>(confirm, "partySlotFront");
+			Assert.EndsWith("/" + ShareFactoryDB.Instance.GetCastleData().BarracksMaxSpace, Field<UILabel>(party, "uxNumberOfMISearch").text);
+			Assert.Equal("90%", Field<UILabel>(party.GetComponent<ExplorePartyConfirm>(), "uxSustenance").text);
+			Tap(party.transform.Find("AcceptButton"));
 			StepUntilAPersonIsAwaited();
 			Assert.Contains("成功率を[1077C6]" + Player.MasterData.ExploreFriendPointRate + "％", Field<UILabel>(alerts.alertConfirmBasic, "labelMessage").text);
 			Tap(alerts.alertConfirmBasic.execButton);
