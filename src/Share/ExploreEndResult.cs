@@ -282,9 +282,10 @@ namespace Share
 		}
 		
 		
-		/// <summary>The clear bonus (jewels) and the jewels held after it; the answer sets them (0: none).</summary>
-		public int bonusJewel { get; set; }
-		public int totalHas { get; set; }
+		/// <summary>The clear bonus (jewels) and the jewels held after it, as the answer hands them to the constructor
+		/// (uCapacity, fame; 0: none).</summary>
+		public int bonusJewel { get { return this.m_uCapacity; } }
+		public int totalHas { get { return this.m_fame; } }
 		
 		public int uCapacity {
 			get { return this.m_uCapacity; }
