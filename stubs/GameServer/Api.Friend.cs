@@ -79,11 +79,17 @@ namespace GameServer
 			return other;
 		}
 
+		/// <summary>How many friends a player may have: his castle rank's friendMax in the client's master data (10, and 5 a rank).</summary>
+		private static int FriendLimit(PlayerData p)
+		{
+			return 10 + 5 * p.Rank;
+		}
+
 		/// <summary>Refuses a friendship that takes one's own friends (ownCode) or the other's (ownCode + 1) over the limit.</summary>
 		private void RefuseOverLimit(PlayerData me, PlayerData other, int ownCode)
 		{
-			Refuse(me.Friends.Count >= World.FriendLimit, ownCode, "own friend limit");
-			Refuse(other.Friends.Count >= World.FriendLimit, ownCode + 1, "the other's friend limit");
+			Refuse(me.Friends.Count >= FriendLimit(me), ownCode, "own friend limit");
+			Refuse(other.Friends.Count >= FriendLimit(other), ownCode + 1, "the other's friend limit");
 		}
 
 		[Api("searchFriend")]

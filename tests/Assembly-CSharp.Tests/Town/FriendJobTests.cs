@@ -56,9 +56,12 @@ namespace Town
 			GameServer.PlayerData cid = Other("Cid", Player.MasterData.FirstTroop + 1);
 			GameServer.PlayerData dan = Other("Dan", Player.MasterData.FirstTroop + 2);
 			GameServer.PlayerData eve = Other("Eve", Player.MasterData.FirstTroop + 3);
+			GameServer.PlayerData gus = Other("Gus", Player.MasterData.FirstTroop);
+			// as many friends as Gus's rank holds (the client's master data: 10 and 5 a rank)
+			gus.Friends.UnionWith(Enumerable.Range(1, 10 + 5 * gus.Rank));
 			me.Friends.Add(bea.PublicUserId);
 			bea.Friends.Add(me.PublicUserId);
-			foreach (GameServer.PlayerData p in new[] { cid, dan })
+			foreach (GameServer.PlayerData p in new[] { cid, dan, gus })
 			{
 				me.Requests[p.PublicUserId] = true;
 				p.Applying.Add(me.PublicUserId);
@@ -70,7 +73,14 @@ namespace Town
 			Tap(home.homeOtherMenu.getButton(HomeButtonType.friend));
 			StepUntilAPersonIsAwaited();
 			GUI_TownB_Friend friend = SingletonBase<GUI_TownB_MainContentController>.Instance.getContents<GUI_TownB_Friend>();
-			Assert.Equal(new[] { "Cid", "Dan" }, Rows(friend));
+			Assert.Equal(new[] { "Cid", "Dan", "Gus" }, Rows(friend));
+
+			// Gus's request stays: his friends are full.
+			Tap(Field<UIButton>(Row(friend, "Gus"), "btApprovalCommand"));
+			StepUntilAPersonIsAwaited();
+			Accept();
+			Assert.Equal("相手のフレンド人数が上限に達しているため\nフレンド登録できませんでした。", AlertText());
+			Assert.DoesNotContain(gus.PublicUserId, me.Friends);
 
 			// Cid's request accepted, Dan's rejected.
 			Tap(Field<UIButton>(Row(friend, "Cid"), "btApprovalCommand"));
@@ -78,13 +88,13 @@ namespace Town
 			Accept();
 			Assert.Contains(cid.PublicUserId, me.Friends);
 			Assert.Contains(me.PublicUserId, cid.Friends);
-			Assert.Equal(new[] { "Dan" }, Rows(friend));
+			Assert.Equal(new[] { "Dan", "Gus" }, Rows(friend));
 			Tap(Field<UIButton>(Row(friend, "Dan"), "btRejectCommand"));
 			StepUntilAPersonIsAwaited();
 			Accept();
 			Assert.False(me.Requests.ContainsKey(dan.PublicUserId));
 			Assert.DoesNotContain(me.PublicUserId, dan.Friends);
-			Assert.Empty(Rows(friend));
+			Assert.Equal(new[] { "Gus" }, Rows(friend));
 
 			// The friend list: the player's status set on the server; Bea deleted.
 			object tabs = Field<object>(friend, "_leftMenuButtons");
