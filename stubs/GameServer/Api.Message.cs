@@ -86,8 +86,16 @@ namespace GameServer
 			return new Dictionary<string, object>();
 		}
 
-		/// <summary>Hands the attachments of the messages over (as SELDANOR.AppendDataList reads them; getStatus as the
-		/// client's GET_ALL_MESSAGE_APPEND_DATA_STATUS, 0: all taken).</summary>
+		/// <summary>Whether the attachment fits what the player holds: a currency up to the client's most (ShareShop's
+		/// MAX_JEWEL, MAX_GOLD; friend points as ShareFriendDB.IsOverFriendPoint).</summary>
+		private static bool Fits(PlayerData p, MessageData m)
+		{
+			long held = m.AppendDataType == World.AppendGold ? p.Gold : m.AppendDataType == World.AppendJewel ? p.Jewel : m.AppendDataType == World.AppendFriendPt ? p.FriendPt : 0;
+			return held + m.AppendDataCnt <= (m.AppendDataType == World.AppendJewel ? 999999 : 999999999);
+		}
+
+		/// <summary>Hands the attachments of the messages over, those that fit (as SELDANOR.AppendDataList reads them;
+		/// getStatus as the client's GET_ALL_MESSAGE_APPEND_DATA_STATUS: 0 all taken, 1 some left, 2 none taken).</summary>
 		private Dictionary<string, object> TakeAppendData(Call c, List<object> numbers)
 		{
 			PlayerData p = c.NeedPlayer();
@@ -101,8 +109,14 @@ namespace GameServer
 				messages.Add(m);
 			}
 			List<object> list = new List<object>();
+			int left = 0;
 			foreach (MessageData m in messages)
 			{
+				if (!Fits(p, m))
+				{
+					left++;
+					continue;
+				}
 				if (m.AppendDataType == World.AppendGold)
 				{
 					p.Gold += m.AppendDataCnt;
@@ -126,7 +140,7 @@ namespace GameServer
 					{ "appendDataCnt", m.AppendDataCnt }
 				});
 			}
-			return new Dictionary<string, object> { { "appendDataListCnt", list.Count }, { "appendDataList", list }, { "getStatus", 0 } };
+			return new Dictionary<string, object> { { "appendDataListCnt", list.Count }, { "appendDataList", list }, { "getStatus", left == 0 ? 0 : list.Count > 0 ? 1 : 2 } };
 		}
 
 		[Api("deleteMessage")]

@@ -14,12 +14,12 @@ namespace Town
 	{
 		private GameServer.PlayerData m_Me;
 
-		private GameServer.MessageData Message(string title, int gold)
+		private GameServer.MessageData Message(string title, int count, int type = GameServer.World.AppendGold)
 		{
 			var m = new GameServer.MessageData
 			{
 				MessageNo = m_Server.World.NextMessageNo++, Title = title, TextBody = title, ReceiveDate = DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 60,
-				MessageType = gold > 0 ? 1 : 0, AppendDataType = gold > 0 ? GameServer.World.AppendGold : 0, AppendDataCnt = gold
+				MessageType = count > 0 ? 1 : 0, AppendDataType = count > 0 ? type : 0, AppendDataCnt = count
 			};
 			m_Me.Messages.Add(m);
 			return m;
@@ -40,10 +40,12 @@ namespace Town
 		[Fact]
 		public void MessagesReadTakenAllTakenAndDeletedByTapsAsTheServerHoldsThem()
 		{
-			m_Me = NewPlayer();
+			// five jewels short of the most a player may hold (ShareShop.MAX_JEWEL)
+			m_Me = NewPlayer(jewel: ShareShop.MAX_JEWEL - 5);
 			GameServer.MessageData one = Message("One", 100);
 			GameServer.MessageData two = Message("Two", 300);
 			GameServer.MessageData note = Message("Note", 0);
+			GameServer.MessageData gem = Message("Gem", 10, GameServer.World.AppendJewel);
 			Home home = EnterTown();
 			UIButton inboxButton = home.homeMainUI.baMainButtons.initedButtons[HomeButtonType.inbox];
 			Tap(inboxButton);
@@ -81,11 +83,16 @@ namespace Town
 			Tap(Field<UIButton>(body, "closeBtn"));
 			StepUntilAPersonIsAwaited();
 
-			// Take all: the one left.
+			// Take all: the gold left; the jewels would pass the most and stay.
 			Tap(Field<UIButton>(inbox, "getAllItemBtn"));
 			StepUntilAPersonIsAwaited();
 			Tap(alerts.alertGatItem.okBtn);
 			StepUntilAPersonIsAwaited();
+			Assert.Equal("最大所持数に達しているため\n受け取れないプレゼントがありました。", Field<UILabel>(alerts.alertBasicC, "_body").text);
+			Tap(alerts.alertBasicC.OkButton);
+			StepUntilAPersonIsAwaited();
+			Assert.False(gem.Received);
+			Assert.Equal(ShareShop.MAX_JEWEL - 5, m_Me.Jewel);
 			Assert.True(two.Received);
 			Assert.Equal(4321 + 400, m_Me.Gold);
 			Assert.Equal(m_Me.Gold, SharePlayerDB.Instance.GetPlayerData().Gold);
@@ -106,8 +113,8 @@ namespace Town
 			StepUntilAPersonIsAwaited();
 			Tap(alerts.alertConfirmBasic.execButton);
 			StepUntilAPersonIsAwaited();
-			Assert.Empty(m_Me.Messages);
-			Assert.Empty(Field<List<MessageData>>(inbox, "messageList"));
+			Assert.Equal(new[] { gem }, m_Me.Messages);
+			Assert.Equal(new[] { "Gem" }, Field<List<MessageData>>(inbox, "messageList").Select(m => m.Title));
 			Assert.DoesNotContain(note, m_Me.Messages);
 		}
 	}
