@@ -438,8 +438,9 @@ public class GUI_TownB_TroopsStatus : GUI_TownB_Contents {
             }
 
             if( this._lock != null ) {
-                // The lock is bound to abstractNo here, but clicking it locks by troopsDataNo.
+                // The lock is bound to the troop's uid, the one clicking it locks by, and shows its lock.
                 this._lock.targetNo = this.info.troops.UID;
+                this._lock.state = this.info.troops.IsLock;
             }
         }
     }

@@ -103,15 +103,20 @@ namespace Town
 			me.DefenseWalls[0].Idx[0] = m_Server.World.AddGuardian(me, Player.MasterData.Guardian, 1).UGuardianIdx;
 			Home home = EnterTown();
 
-			// The party editor: the sub held shows its status, whose lock locks it; a tap on its slot and on the third
-			// troop's row puts that one in its place; the editor's back sends the party.
+			// The party editor: the sub held shows its status, whose lock locks it (the leader's, held next, shows its
+			// own open); a tap on its slot and on the third troop's row puts that one in its place; the editor's back
+			// sends the party.
 			OpenTroopsMenu(home, HomeButtonType.editParty);
 			GUI_TownB_UnitSimpleView subSlot = Field<GUI_TownB_UnitSimpleView[]>(Contents.getContents<GUI_TownB_EditParty>().current, "subs")[0];
 			Hold(subSlot);
 			GUI_TownB_TroopsStatus status = Contents.getContents<GUI_TownB_TroopsStatus>();
-			TapAndWait(Field<UISprite>(Field<GUI_TownB_Lock>(status, "_lock"), "spriterenderer_Lock"));
+			UISprite lockSprite = Field<UISprite>(Field<GUI_TownB_Lock>(status, "_lock"), "spriterenderer_Lock");
+			TapAndWait(lockSprite);
 			Assert.Equal(1, sub.IsProtect);
 			TapAndWait(Field<BoxCollider>(status, "_closeButton"));
+			Hold(Field<GUI_TownB_UnitSimpleView>(Contents.getContents<GUI_TownB_EditParty>().current, "main"));
+			Assert.Equal("Lock_02", lockSprite.spriteName);
+			TapAndWait(Contents.GetComponentInChildren<GUI_TownB_Navigate>().backButton);
 			TapAndWait(subSlot);
 			TapRow(newSub);
 			TapAndWait(Contents.GetComponentInChildren<GUI_TownB_Navigate>().backButton);
