@@ -105,7 +105,7 @@ namespace Share
 
 		/// <summary>
 		/// Equips the weapon numbered weaponNo (0 or less: none). The weapon's data is
-		/// kept when it is the one already held, else cleared until set through WeaponPara.
+		/// kept when it is the one already held, else looked up in the item master.
 		/// </summary>
 		public void EquipWeapon(WeaponParameterInformation weapon)
 		{
@@ -122,7 +122,7 @@ namespace Share
 			}
 			if (m_weapon == null || m_weapon.NoWeapon != weaponNo)
 			{
-				m_weapon = null;
+				m_weapon = ShareItemDB.Instance.GetWeaponParamInfoByNo(weaponNo);
 			}
 			m_weaponNo = weaponNo;
 		}
