@@ -25,6 +25,14 @@ namespace Player
 		/// <summary>The gold a facility level-up costs a level (the server stand-in's World.LvlUpGold).</summary>
 		public const int LevelUpGold = 500;
 		public const int Guardian = 1;
+
+		/// <summary>The exp a troop's level takes (the server stand-in's World.TroopsExpPerLvl).</summary>
+		public const int ExpPerLevel = 100;
+
+		/// <summary>The gold a troop sells for, times its rarity plus one, and a guardian (the server stand-in's
+		/// World.TroopsSellGold and GuardianSellGold).</summary>
+		public const int TroopsSellGold = 100;
+		public const int GuardianSellGold = 500;
 		public const string SoldierModel = "Soldier";
 
 		/// <summary>The troops are knights (the battle makes its pooled teams of the kinds KNIGHT to BOMBER).</summary>
@@ -76,12 +84,13 @@ namespace Player
 				data.GeneralParameters = Enumerable.Range(FirstTroop, TroopKinds).Select(no => new GameData.GeneralParameter
 				{
 					GeneralNo = no, GeneralName = "General " + no, Rarity = RARITY.N, Cost = 3 + no % 4, BasePopulation = 100,
-					MaxVitality = 100, Attack = 10, LevelType = LEVEL_TYPE.N_KNIGHT, UnitType = TroopUnit,
+					MaxVitality = 100, Attack = 10, LevelType = LEVEL_TYPE.N_KNIGHT, UnitType = TroopUnit, Sell = TroopsSellGold * ((int)RARITY.N + 1),
 				}).Concat(new[] { JewelEffectGeneral(SwipeBattle.EventData.jewel3_effect_baseid), JewelEffectGeneral(SwipeBattle.EventData.jewel4_effect_baseid) }).ToArray();
-				// a level past the first adds 10 to a troop's attack (the PvP tutorial's walls hold 15000 each)
+				// a level past the first adds 10 to a troop's attack (the PvP tutorial's walls hold 15000 each); a level's row
+				// holds the exp from the level before it
 				data.GeneralLevelParameters = Enumerable.Range(1, Levels).Select(level => new GameData.GeneralLevelParameter
 				{
-					LevelType = LEVEL_TYPE.N_KNIGHT, Level = level, Exp = 100 * (level - 1), SoldierCount = 10, AttackAdd = 10 * (level - 1),
+					LevelType = LEVEL_TYPE.N_KNIGHT, Level = level, Exp = level > 1 ? ExpPerLevel : 0, SoldierCount = 10, AttackAdd = 10 * (level - 1),
 				}).ToArray();
 				// the soldiers of those troops (their unit and model type: the first of each), on either side
 				data.SoldierParameters = new[] { 0, 1 }.Select(player => Soldier(TroopUnit, player)).ToArray();
@@ -130,6 +139,7 @@ namespace Player
 				CrystalData crystal = ScriptableObject.CreateInstance<CrystalData>();
 				Boot.Wire(crystal, null);
 				crystal.CrystalParams = new[] { new CrystalData.CrystalParam { No = Guardian, Rarity = RARITY.N, GuardianParameterId = 1 } };
+				crystal.CrystalPriceParams = new[] { new CrystalData.CrystalPriceParam { Rarity = RARITY.N, GuardianSellingPrice = GuardianSellGold } };
 				crystal.WeaponMaterialSelectRateParams = new[] { new CrystalData.WeaponMaterialSelectRateParam { WeaponMaterialNo = 1, Rate = 100, SelectCountLimt = 2 } };
 				crystal.WeaponMaterialSelectCountParams = new[] { new CrystalData.WeaponMaterialSelectCountParam { Level = 1, Count = 2 } };
 				// a material of rarity N takes two minutes, as the server stand-in's product (World.ProductSeconds a crystal level)

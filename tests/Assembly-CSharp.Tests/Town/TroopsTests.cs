@@ -94,6 +94,7 @@ namespace Town
 			GameServer.TroopsData sub = AddTroops(me, first + 1);
 			GameServer.TroopsData newSub = AddTroops(me, first + 2);
 			GameServer.TroopsData[] sold = { AddTroops(me, first + 3), AddTroops(me, first + 4) };
+			sold[0].WeaponNo = 101;
 			GameServer.TroopsData[] materials = { AddTroops(me, first + 5), AddTroops(me, first + 6) };
 			GameServer.TroopsData evolving = AddTroops(me, Player.MasterData.EvolvingTroop, lvl: Player.MasterData.Levels);
 			me.Parties[1] = new long[] { leader.UTroopsIdx, sub.UTroopsIdx, -1, -1, -1 };
@@ -140,6 +141,8 @@ namespace Town
 			Assert.DoesNotContain(materials[0], me.Troops);
 			Assert.DoesNotContain(materials[1], me.Troops);
 			Assert.Equal(3, leader.Lvl);
+			// the exp to the next level the client holds is the server's
+			Assert.Equal(leader.Lvl * m_Server.World.TroopsExpPerLvl - leader.Exp, ShareTroopsDB.Instance.GetTroopsDataByUid(Uid(leader)).Exp);
 			Assert.Equal(4121, me.Gold);
 			ClientAgrees(me);
 
@@ -154,7 +157,8 @@ namespace Town
 			Assert.Equal(3121, me.Gold);
 			ClientAgrees(me);
 
-			// The sale: the locked troop's row is not chosen; the two others are, and sold for 100 gold each.
+			// The sale: the locked troop's row is not chosen; the two others are, the confirm naming the gold and the
+			// weapon the first holds, and sold for 100 gold each.
 			OpenTroopsMenu(home, HomeButtonType.sell);
 			TapAndWait(Field<UIButton>(Contents.getContents<GUI_TownB_CashOut>(), "m_UnitCashOutButton"));
 			GUI_TownB_TroopsList list = Contents.getContents<GUI_TownB_TroopsList>();
@@ -163,6 +167,7 @@ namespace Town
 			TapRow(sold[0]);
 			TapRow(sold[1]);
 			TapAndWait(Contents.mainContentSide.sellInfo.sellButton);
+			Assert.Equal("200ゴールドで\n武将を売却します。\n武具が含まれていますが\n本当によろしいですか？", Field<UILabel>(Field<object>(list, "_mConfirmSell"), "_mMessageLabel").text.Replace("\r", ""));
 			TapAndWait(Field<UIButton>(Field<object>(list, "_mConfirmSell"), "_mOK"));
 			Assert.Equal(new[] { leader, sub, newSub, evolving }, me.Troops);
 			Assert.Equal(3321, me.Gold);

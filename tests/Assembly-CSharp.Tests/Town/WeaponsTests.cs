@@ -99,6 +99,7 @@ namespace Town
 			TapAndWait(Field<kgRingScrollView>(guardians, "scrollView").getWigets().Select(w => w.GetComponent<GUI_TownB_GuardianSimpleView>())
 				.First(v => v.gameObject.activeInHierarchy && ((GuardianData)v.userdata).UID == uid));
 			TapAndWait(Contents.mainContentSide.sellInfo.sellButton);
+			Assert.StartsWith("500ゴールドで", Field<UILabel>(Field<object>(guardians, "confirmSell"), "message").text);
 			TapAndWait(Field<UIButton>(Field<object>(guardians, "confirmSell"), "sellButton"));
 			Assert.Equal(new[] { kept }, me.Guardians);
 			Assert.Single(ShareDefenseDB.Instance.GetGuardianDataSet());
