@@ -229,6 +229,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			yield return 0;
 		}
 		isConnecting = true;
+		SELDANOR.Resource.Initialize();
 		SELDANOR.Resource.getResList(SingletonMonoBehaviour<TelretiaOnlineProc>.Instance);
 		while (SELDANOR.ManagerBase<SELDANOR.Resource>.isDone() == false)
 		{

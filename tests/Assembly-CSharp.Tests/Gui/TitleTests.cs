@@ -4,15 +4,16 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The title's agreement, login bridge and new version screens as the program runs them (Player.Boot on the engine
+/// The title's agreement, login bridge, new version and data repair screens as the program runs them (Player.Boot on the engine
 /// stand-in's loop, against the game-server stand-in): a person's taps on GUI_TitleB_ConfirmAgree,
-/// GUI_TitleB_ConfirmLoginBridge and GUI_TitleB_NewVersion, handled by GameTitle.
+/// GUI_TitleB_ConfirmLoginBridge, GUI_TitleB_NewVersion and GUI_TitleB_Title, handled by GameTitle.
 /// </summary>
 public sealed class TitleTests : BootTest
 {
-	private readonly Gui.Title m_Title;
+	private Gui.Title m_Title;
 
-	public TitleTests()
+	// The boot to the title, where the game waits for a person.
+	private void Start()
 	{
 		m_Boot.Load();
 		StepUntilAPersonIsAwaited();
@@ -28,6 +29,7 @@ public sealed class TitleTests : BootTest
 	// Past the terms (agreed) to the title, and a tap on it: a device with no account is asked new game or continue.
 	private void ToNewGameOrContinue()
 	{
+		Start();
 		Tap(Part(m_Title.confirmAgree, "_btAgree"));
 		StepUntilAPersonIsAwaited();
 		Tap(m_Title.title.gameObject);
@@ -38,6 +40,7 @@ public sealed class TitleTests : BootTest
 	[Fact]
 	public void TheTermsLinkAndTheParentsNoticeAskFirstAndCloseWithoutAgreeing()
 	{
+		Start();
 		GUI_TitleB_ConfirmAgree agree = m_Title.confirmAgree;
 		object confirm = agree.GetType().GetField("_confirm", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(agree);
 		GameObject confirmRoot = Part(confirm, "_root");
@@ -103,5 +106,24 @@ public sealed class TitleTests : BootTest
 		// The title is loaded again (through the loading scene).
 		m_Boot.Step(Player.Boot.DefaultFrames, () => Application.loadedLevelName == "DummyScene");
 		Assert.Equal("DummyScene", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void DataRepairDownloadsTheResourceFilesAndGoesOnToThePrologueWithoutALogin()
+	{
+		// A device past the tutorial, the terms agreed: its title shows the data repair button (hidden at step 0).
+		PlayerPrefs.SetInt("Terms", 1);
+		PlayerPrefs.SetInt("TutorialStep", 11);
+		// a new process: no login has made the user known yet
+		TelretiaOnlineProc.isUserExist = false;
+		Start();
+		Tap(Part(m_Title.caution, "_btNextWindow"));
+		StepUntilAPersonIsAwaited();
+
+		Tap(Part(m_Title.title, "_btDataRepair"));
+		Tap(Part(Field<object>(m_Title.title, "_dataRepairConfirmWindow"), "_btRepair"));
+		StepUntilAPersonIsAwaited();
+		Assert.True(System.IO.File.Exists(Common.DocumentsPath + "/data/notice.txt"));
+		Assert.Equal("Prologue", Application.loadedLevelName);
 	}
 }
