@@ -739,6 +739,11 @@ namespace Player
 							inner.AddComponent(typeof(UIWidget).Assembly.GetType(within[4]));
 						}
 						UISprite sprite = component as UISprite;
+						if (component is UISpriteAnimation)
+						{
+							// a sprite animation steps the sprite on its object (NGUI's RequireComponent), whose atlas holds its frames
+							sprite = child.GetComponent<UISprite>() ?? child.AddComponent<UISprite>();
+						}
 						if (sprite != null)
 						{
 							// a sprite in a scene file holds its atlas, and the atlas its material and a sprite

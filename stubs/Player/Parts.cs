@@ -233,8 +233,12 @@ namespace Player
 		/// <summary>The class shows its own object.</summary>
 		public static bool ShowsItself(Type type)
 		{
-			return Scan(type).ShowsItself || Array.IndexOf(ShownByOthers, type.FullName) >= 0;
+			return (Scan(type).ShowsItself && Array.IndexOf(ShownInTheirPrefab, type.FullName) < 0) || Array.IndexOf(ShownByOthers, type.FullName) >= 0;
 		}
+
+		/// <summary>The classes that show their object themselves and yet stand shown in their prefab (the treasure box: its
+		/// first Play reads the frames its sprite animation counted at its start, OpenTreasureBox.PlayCoroutine's delayTime).</summary>
+		private static readonly string[] ShownInTheirPrefab = { "Gui.OpenTreasureBox" };
 
 		/// <summary>The classes whose object another class's code shows (GameTitle: title.newVersion.gameObject.SetActive(true)).</summary>
 		private static readonly string[] ShownByOthers = { "GUI_TitleB_NewVersion" };

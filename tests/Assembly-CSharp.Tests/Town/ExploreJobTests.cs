@@ -102,12 +102,18 @@ namespace Town
 			Assert.Equal(30, SharePlayerDB.Instance.GetPlayerData().Jewel);
 			Assert.Equal(EXPLORE_STATUS.FINISHED, spot.exploreData.status);
 
-			// Its time up, a tap on its row ends it: the spot's gold on the server and the client.
+			// Its time up, a tap on its row ends it: the spot's gold on the server and the client; past the treasure box,
+			// the result's tap shows the bonus window with the jewel of the friend who supported it and the jewels held.
+			second.Supporters.Add(m_Server.World.NextPublicUserId++);
 			Tap(Field<kgRingScrollView>(select, "scrollView").Camouflage);
 			StepUntilAPersonIsAwaited();
 			Assert.Equal(new[] { first }, me.Explores.Values);
 			Assert.Equal(4321 + 2 * m_Server.World.ExploreGold, me.Gold);
 			Assert.Equal(me.Gold, SharePlayerDB.Instance.GetPlayerData().Gold);
+			ExploreClearBonusWindow bonus = SingletonMonoBehaviour<Explore>.Instance.GetComponentInChildren<ExploreClearBonusWindow>(true);
+			Tap(Array.Find(Result.instance.GetComponentsInChildren<UIButton>(), x => x.name == "TapToNext"));
+			StepUntilAPersonIsAwaited();
+			Assert.Equal("[50401F]聖霊石[1077C6]1[-]個を獲得しました。\n\n現在の聖霊石[1077C6]31[-]個[-]", Field<UILabel>(bonus, "getPointLabel").text);
 		}
 
 		/// <summary>Shows the spots of the select screen's category (one a difficulty) and opens its one spot with a tap on
