@@ -582,10 +582,13 @@ namespace Player
 					}
 					if (child == null)
 					{
-						// the one button of the part's fields whose name ends in it
-						UIButton[] buttons = part.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-							.Where(f => f.FieldType == typeof(UIButton) && f.Name.EndsWith(name, StringComparison.OrdinalIgnoreCase)).Select(f => f.GetValue(part) as UIButton).Where(b => b != null).ToArray();
-						child = buttons.Length == 1 ? buttons[0].transform : null;
+						// the one button of the part's fields whose name ends in it (or in it less its "Button": backHome for BackHomeButton)
+						foreach (string end in name.EndsWith("Button", StringComparison.Ordinal) ? new[] { name, name.Substring(0, name.Length - "Button".Length) } : new[] { name })
+						{
+							UIButton[] buttons = part.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+								.Where(f => f.FieldType == typeof(UIButton) && f.Name.EndsWith(end, StringComparison.OrdinalIgnoreCase)).Select(f => f.GetValue(part) as UIButton).Where(b => b != null).ToArray();
+							child = child ?? (buttons.Length == 1 ? buttons[0].transform : null);
+						}
 					}
 					if (child == null)
 					{

@@ -176,6 +176,10 @@ namespace Player
 			// the raid views' counters, taken as an IRaidCounter from the copy: the B view's (RaidB_Info casts it), the A view's
 			new[] { "Gui.RaidB_Info/Gui.RaidInfo", "m_counterPrefab", "", "Gui.RaidCounterB" },
 			new[] { "Gui.RaidA_Info/Gui.RaidInfo", "m_counterPrefab", "", "Gui.RaidCounter" },
+			// the explore party's unit views (shown as the prefab holds them: the party never calls their show), and the party
+			// confirm's party, one ExplorePartyConfirm (the confirm takes it as its ExploreParty too)
+			new[] { "Gui.ExploreParty", "prefab", "", "GUI_TownB_UnitSimpleView" },
+			new[] { "Gui.ExplorePartySelectConfirm", "m_goDummy", "", "Gui.ExplorePartyConfirm" },
 		};
 
 		/// <summary>The parts that stand in another part of their screen, as the code looks them up there: the class, the

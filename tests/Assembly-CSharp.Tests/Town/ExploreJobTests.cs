@@ -15,7 +15,8 @@ namespace Town
 	/// party shown. The first spot is started on the first party with friend points; the second is offered the first
 	/// party again and refused by the server, that party being under way, then started on the next one. That one is
 	/// skipped with its button and the buy confirm's yes (one jewel a minute left), and its row, its time up, ends it: its
-	/// gold on the server and the client.
+	/// gold on the server and the client, then past the treasure box its result and the bonus window of a friend's support.
+	/// The select's back-home button closes it; a party select's slot opens the troops list.
 	/// </summary>
 	public sealed class ExploreJobTests : TownTest
 	{
@@ -43,6 +44,12 @@ namespace Town
 			Tap(home.homeMainUI.baMainButtons.initedButtons[HomeButtonType.explore]);
 			StepUntilAPersonIsAwaited();
 			ExploreSelect select = UnityEngine.Object.FindObjectOfType<ExploreSelect>();
+			// its back-home button closes it; the home's explore button opens it again
+			Tap(Field<UIButton>(select, "backHome"));
+			StepUntilAPersonIsAwaited();
+			Assert.False(select.gameObject.activeInHierarchy);
+			Tap(home.homeMainUI.baMainButtons.initedButtons[HomeButtonType.explore]);
+			StepUntilAPersonIsAwaited();
 			var alerts = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents;
 			ExplorePartySelectConfirm confirm = OpenSpot(select, 0);
 			Tap(Field<UIButton>(ShownSpot(), "acceptButton"));
@@ -54,7 +61,7 @@ namespace Town
 			Assert.Equal(0, confirm.currentIndex);
 			ExploreParty party = Field<ExploreParty>(confirm, "partySlotFront");
 			Assert.EndsWith("/" + ShareFactoryDB.Instance.GetCastleData().BarracksMaxSpace, Field<UILabel>(party, "uxNumberOfMISearch").text);
-			Assert.Equal("90%", Field<UILabel>(party.GetComponent<ExplorePartyConfirm>(), "uxSustenance").text);
+			Assert.Equal("90%", Field<UILabel>((ExplorePartyConfirm)party, "uxSustenance").text);
 			Tap(party.transform.Find("AcceptButton"));
 			StepUntilAPersonIsAwaited();
 			Assert.Contains("成功率を[1077C6]" + Player.MasterData.ExploreFriendPointRate + "％", Field<UILabel>(alerts.alertConfirmBasic, "labelMessage").text);
@@ -114,6 +121,20 @@ namespace Town
 			Tap(Array.Find(Result.instance.GetComponentsInChildren<UIButton>(), x => x.name == "TapToNext"));
 			StepUntilAPersonIsAwaited();
 			Assert.Equal("[50401F]聖霊石[1077C6]1[-]個を獲得しました。\n\n現在の聖霊石[1077C6]31[-]個[-]", Field<UILabel>(bonus, "getPointLabel").text);
+
+			// Spot 3's party confirm: its edit button shows the party select, where a tap on the leader's slot opens the
+			// troops list to choose him.
+			Tap(Field<UIButton>(bonus, "acceptButton"));
+			StepUntilAPersonIsAwaited();
+			OpenSpot(select, 2);
+			Tap(Field<UIButton>(ShownSpot(), "acceptButton"));
+			StepUntilAPersonIsAwaited();
+			Tap(Field<ExploreParty>(confirm, "partySlotFront").transform.Find("EditButton"));
+			StepUntilAPersonIsAwaited();
+			ExplorePartySelect edit = Shown<ExplorePartySelect>(p => !(p is ExplorePartySelectConfirm));
+			Tap(Field<GUI_TownB_UnitSimpleView[]>(Field<ExploreParty>(edit, "partySlotFront"), "unitViews")[0]);
+			StepUntilAPersonIsAwaited();
+			Assert.True(Contents.getContents<GUI_TownB_TroopsList>().gameObject.activeInHierarchy);
 		}
 
 		/// <summary>Shows the spots of the select screen's category (one a difficulty) and opens its one spot with a tap on
