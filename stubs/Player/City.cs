@@ -91,6 +91,11 @@ namespace Player
 			new[] { "GUI_TownB_TroopsCombineResult", "skillLevelUpAnimObjs", "1" },
 			// the PvP ranking's filter: its three filter slots (GUI_TownB_PvpSelectionFilter.setup)
 			new[] { "GUI_TownB_PvpSelectionFilter", "_filterUIs", "3" },
+			// a ring list's long press (a row's status in the troops and guardian lists): the long press of GUI_TownB_SimpleView
+			new[] { "kgRingScrollView", "longPressTime", "0.3" },
+			// a troop's status: the weapon's two condition rows (WeaponInfo.setCondition)
+			new[] { "GUI_TownB_TroopsStatus+WeaponInfo", "_conditionTags", "2" },
+			new[] { "GUI_TownB_TroopsStatus+WeaponInfo", "_conditions", "2" },
 		};
 
 		/// <summary>Sets the class's field as ClassValues says, where the blank part holds nothing there yet; false when
@@ -109,6 +114,14 @@ namespace Player
 					if ((int)current == 0)
 					{
 						field.SetValue(target, int.Parse(entry[2]));
+					}
+					return true;
+				}
+				if (field.FieldType == typeof(float))
+				{
+					if ((float)current == 0f)
+					{
+						field.SetValue(target, float.Parse(entry[2], System.Globalization.CultureInfo.InvariantCulture));
 					}
 					return true;
 				}

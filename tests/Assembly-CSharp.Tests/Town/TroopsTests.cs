@@ -31,14 +31,16 @@ namespace Town
 			TapAndWait(Field<kgRingScrollView>(list, "_mScroll").getComponentByItemIndex<GUI_TownB_UnitSimpleView>(index));
 		}
 
-		/// <summary>A finger held on the part for half a second, then let go.</summary>
-		private void Hold(Component part)
+		/// <summary>A finger held on the part for half a second, then let go (a list's row: on the list's cover, over the row).</summary>
+		private void Hold(Component part, Collider cover = null)
 		{
 			Assert.True(part.gameObject.activeInHierarchy, part.name + " is not showing");
-			part.gameObject.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+			GameObject touched = cover != null ? cover.gameObject : part.gameObject;
+			UICamera.lastHit = new RaycastHit { point = part.transform.position, collider = cover };
+			touched.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
 			m_Boot.Step(30);
-			part.gameObject.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
-			part.gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+			touched.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+			touched.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 			StepUntilAPersonIsAwaited();
 		}
 
@@ -72,6 +74,7 @@ namespace Town
 			int first = Player.MasterData.FirstTroop;
 			GameServer.TroopsData leader = AddTroops(me, first);
 			GameServer.TroopsData sub = AddTroops(me, first + 1);
+			sub.WeaponNo = 101;
 			AddTroops(me, first + 2, locked: true);
 			me.Parties[0] = new long[] { leader.UTroopsIdx, sub.UTroopsIdx, -1, -1, -1 };
 			Home home = EnterTown();
@@ -83,6 +86,13 @@ namespace Town
 			// the master data's costs: 4 for the first kind, 5 for the next
 			Assert.Equal("レベル：[ffffff]1[-]\nコスト：4\n[1aff1a]Rally[-]", Field<UILabel>(Field<GUI_TownB_UnitSimpleView>(party, "main"), "cost").text.Replace("\r", ""));
 			Assert.Equal("レベル：[ffffff]1[-]\nコスト：5\n[ffffff]Rally[-]", Field<UILabel>(Field<GUI_TownB_UnitSimpleView[]>(party, "subs")[0], "cost").text.Replace("\r", ""));
+
+			// The troops view: the sub's row held opens its status, showing the weapon it holds.
+			OpenTroopsMenu(home, HomeButtonType.troopsView);
+			kgRingScrollView rows = Field<kgRingScrollView>(Contents.getContents<GUI_TownB_TroopsList>(), "_mScroll");
+			int index = Array.FindIndex(Field<TroopsData[]>(Contents.getContents<GUI_TownB_TroopsList>(), "_mTroops"), t => t.UID == Uid(sub));
+			Hold(rows.getComponentByItemIndex<GUI_TownB_UnitSimpleView>(index), rows.Camouflage);
+			Assert.Equal("Sword", Field<UILabel>(Field<object>(Contents.getContents<GUI_TownB_TroopsStatus>(), "_weaponInfo"), "_name").text);
 		}
 
 		[Fact]
