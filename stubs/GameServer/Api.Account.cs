@@ -75,7 +75,8 @@ namespace GameServer
 			return new Dictionary<string, object> { { "accessToken", p.AccessToken }, { "user", p.UserJson() } };
 		}
 
-		/// <summary>The generic sections (SELDANOR.Generic): "all" or the sections named, comma separated.</summary>
+		/// <summary>The generic sections (SELDANOR.Generic): "all" or the sections named, comma separated. "msg" counts the
+		/// messages still new (until setMessageRead names them or their attachment is taken) and those not yet read.</summary>
 		[Api("chkGeneric")]
 		private Dictionary<string, object> ChkGeneric(Call c)
 		{
@@ -86,6 +87,7 @@ namespace GameServer
 				{ "profile", Profile },
 				{ "jewel", q => new Dictionary<string, object> { { "leftOverJewel", q.Jewel }, { "paidJewel", q.PaidJewel } } },
 				{ "friend", q => new Dictionary<string, object> { { "requestCnt", q.Applying.Count }, { "acceptCnt", q.Requests.Count } } },
+				{ "msg", q => new Dictionary<string, object> { { "newMessageCnt", q.Messages.FindAll(m => m.IsNew != 0).Count }, { "notReadMessageCnt", q.Messages.FindAll(m => m.IsRead == 0).Count } } },
 				{ "troops", TroopsSection },
 				{ "offenseParty", OffensePartySection },
 				{ "defenseParty", DefensePartySection },

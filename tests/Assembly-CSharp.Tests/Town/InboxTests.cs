@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Town
 {
-	/// <summary>The inbox reached by taps (the home's inbox button) for a player in the town, its messages as the server
+	/// <summary>The inbox reached by taps (the town start's message popup, the home's inbox button) for a player in the town, its messages as the server
 	/// holds them.</summary>
 	public sealed class InboxTests : TownTest
 	{
@@ -46,15 +46,22 @@ namespace Town
 			GameServer.MessageData two = Message("Two", 300);
 			GameServer.MessageData note = Message("Note", 0);
 			GameServer.MessageData gem = Message("Gem", 10, GameServer.World.AppendJewel);
+			// the program's first town start (the start's notices show once a run)
+			TelretiaOnlineProc.forceShowMessageThisVersion = false;
 			Home home = EnterTown();
 			UIButton inboxButton = home.homeMainUI.baMainButtons.initedButtons[HomeButtonType.inbox];
-			Tap(inboxButton);
+			GUI_TownB_AlertWindowEx.Contents alerts = GUI_TownB_AlertWindowEx.Instance.realContents;
+
+			// After the town's notice, the town start tells of the four new messages the server holds; its tap opens the inbox.
+			Tap(Field<UIButton>(SingletonBase<GUI_TownB_FullHtmlWindow>.Instance, "m_closeButton"));
+			StepUntilAPersonIsAwaited();
+			Assert.Equal("4件のメッセージを受信しました。", Field<UILabel>(alerts.alertBasicC, "_body").text);
+			Tap(alerts.alertBasicC.OkButton);
 			StepUntilAPersonIsAwaited();
 			GUI_TownB_Inbox inbox = SingletonBase<GUI_TownB_MainContentController>.Instance.getContents<GUI_TownB_Inbox>();
 			Assert.True(inbox.gameObject.activeInHierarchy, m_Out.ToString());
 			GUI_TownB_MsgBody body = Field<GUI_TownB_MsgBody>(inbox, "messageBody");
 			UIButton action = Field<UIButton>(body, "actionBtn");
-			GUI_TownB_AlertWindowEx.Contents alerts = GUI_TownB_AlertWindowEx.Instance.realContents;
 
 			// The text-only message read: the server hears of it when the inbox closes.
 			Tap(Row(inbox, "Note"));
