@@ -63,20 +63,7 @@ namespace Battle
 			}
 			string[] exp = Object.FindObjectsOfType<GUI_BattleB_TroopsExpSlot>().Where(s => s.gameObject.activeInHierarchy).Select(s => Field<UILabel>(s, "m_troopsExpLabel").text).Where(t => t != "").ToArray();
 			Assert.Equal(new[] { "経験値:" + m_Server.World.WinTroopsExp, "経験値:" + m_Server.World.WinTroopsExp }, exp);
-			for (int i = 0; i < 5 && Application.loadedLevelName == "BattleBase"; i++)
-			{
-				UIButton next = Shown<UIButton>(b => b.name == "TapToNext");
-				if (next != null)
-				{
-					Tap(next);
-				}
-				else
-				{
-					StandIn.PressMouseButton(0);
-				}
-				StepUntilAPersonIsAwaited();
-			}
-			Assert.Equal("City_RS", Application.loadedLevelName);
+			TapTheResultToTheTown(5);
 			Assert.Equal(me.Troops.Select(t => t.Exp), ShareTroopsDB.Instance.GetDataSet().Select(t => t.Exp));
 
 			// The next battle on him is given up by the battle's cancel and the escape window's accept: its end is sent.

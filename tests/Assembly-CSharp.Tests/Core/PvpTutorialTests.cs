@@ -71,20 +71,7 @@ public sealed class PvpTutorialTests : Town.TownTest
 		Assert.True(GameDataHolder.Instance.enableTacticsPowerUp);
 
 		// Taps carry the battle's end on to the town, at step 11: the defense lesson.
-		for (int i = 0; i < 10 && Application.loadedLevelName == "BattleBase"; i++)
-		{
-			UIButton next = Shown<UIButton>(b => b.name == "TapToNext");
-			if (next != null)
-			{
-				Tap(next);
-			}
-			else
-			{
-				StandIn.PressMouseButton(0);
-			}
-			StepUntilAPersonIsAwaited();
-		}
-		Assert.Equal("City_RS", Application.loadedLevelName);
+		TapTheResultToTheTown(10);
 		Assert.Equal(TownTutorial.ADVANCE_DEFENSE, TelretiaStayProc.Singleton.TutorialStep);
 
 		// The defense lesson's touches: the defense editor, the next wall, a wall's troop slot and the list's first troop,

@@ -319,11 +319,7 @@ public sealed class StartTests : BootTest
 		Assert.Equal(4, battle.tutorialBS.tutorialID);
 		Assert.Equal(SwipeBattle.GameStat.TutorialExplain, battle.GetGameStat());
 		WinTheBattle(battle);
-		Assert.Equal(TownTutorial.ADVANCE_BATTLE, TelretiaStayProc.Singleton.TutorialStep);
-		Tap(SingletonMonoBehaviour<GUI_Novel_Properties>.Instance, "blackImageTrigger");
-		StepUntilAPersonIsAwaited();
-		town = Object.FindObjectOfType<TownTutorial>();
-		Assert.Equal(TownTutorial.ADVANCE_BATTLE, town.iAdvecnceStep);
+		town = TapTheClearStoryIntoTheLesson(TownTutorial.ADVANCE_BATTLE);
 
 		// The lesson's tasks touched where it asks: the barracks, the combine menu and its power-up, the gacha's troop
 		// to power up, the material button and the five troops the quest gave, the count's OK, the start and the
@@ -377,11 +373,7 @@ public sealed class StartTests : BootTest
 		// The boss, the last wave's, falls and the battle is won; taps carry its end on to the town, where the tutorial
 		// goes on to its lesson 7 (the plant and the weapons): its clear story first, then the lesson's first task, the plant.
 		TapTheWonBattlesEndToTheTown(battle);
-		Assert.Equal(TownTutorial.ADVANCE_PRODUCT, TelretiaStayProc.Singleton.TutorialStep);
-		Tap(SingletonMonoBehaviour<GUI_Novel_Properties>.Instance, "blackImageTrigger");
-		StepUntilAPersonIsAwaited();
-		town = Object.FindObjectOfType<TownTutorial>();
-		Assert.Equal(TownTutorial.ADVANCE_PRODUCT, town.iAdvecnceStep);
+		town = TapTheClearStoryIntoTheLesson(TownTutorial.ADVANCE_PRODUCT);
 
 		// Each part of the lesson touched where it asks: the plant, its level-up menu and button, the level-up's skip and
 		// the skip confirm's yes (the server levels the plant up), the plant's material button, the first crystal and the
@@ -515,6 +507,17 @@ public sealed class StartTests : BootTest
 			StepUntilAPersonIsAwaited();
 		}
 		Assert.Equal("City_RS", Application.loadedLevelName);
+	}
+
+	/// <summary>Back in the town at the lesson's step, a tap on the clear story's line starts the lesson.</summary>
+	private TownTutorial TapTheClearStoryIntoTheLesson(int lesson)
+	{
+		Assert.Equal(lesson, TelretiaStayProc.Singleton.TutorialStep);
+		Tap(SingletonMonoBehaviour<GUI_Novel_Properties>.Instance, "blackImageTrigger");
+		StepUntilAPersonIsAwaited();
+		TownTutorial town = Object.FindObjectOfType<TownTutorial>();
+		Assert.Equal(lesson, town.iAdvecnceStep);
+		return town;
 	}
 
 	/// <summary>Taps the battle tutorial's lines (its screen-wide collider) while one of its events holds the battle.</summary>

@@ -108,6 +108,25 @@ namespace Town
 			StepUntilAPersonIsAwaited();
 		}
 
+		/// <summary>Taps carry a battle's result on to the town: its TapToNext while it shows, a press on the screen before.</summary>
+		protected void TapTheResultToTheTown(int taps)
+		{
+			for (int i = 0; i < taps && Application.loadedLevelName == "BattleBase"; i++)
+			{
+				UIButton next = Shown<UIButton>(b => b.name == "TapToNext");
+				if (next != null)
+				{
+					Tap(next);
+				}
+				else
+				{
+					StandIn.PressMouseButton(0);
+				}
+				StepUntilAPersonIsAwaited();
+			}
+			Assert.Equal("City_RS", Application.loadedLevelName);
+		}
+
 		/// <summary>The first showing object of the class that answers the condition.</summary>
 		protected static T Shown<T>(Func<T, bool> which) where T : Component
 		{
