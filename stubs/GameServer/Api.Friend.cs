@@ -79,10 +79,10 @@ namespace GameServer
 			return other;
 		}
 
-		/// <summary>How many friends a player may have: his castle rank's friendMax in the client's master data (10, and 5 a rank).</summary>
-		private static int FriendLimit(PlayerData p)
+		/// <summary>How many friends a player may have: his castle rank's friendMax in the client's master data.</summary>
+		private int FriendLimit(PlayerData p)
 		{
-			return 10 + 5 * p.Rank;
+			return World.FriendLimitBase + World.FriendLimitPerRank * p.Rank;
 		}
 
 		/// <summary>Refuses a friendship that takes one's own friends (ownCode) or the other's (ownCode + 1) over the limit.</summary>

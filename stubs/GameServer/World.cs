@@ -337,8 +337,10 @@ namespace GameServer
 		public readonly Dictionary<string, PlayerData> PlayersByToken = new Dictionary<string, PlayerData>();
 		public readonly Dictionary<int, PlayerData> PlayersById = new Dictionary<int, PlayerData>();
 
-		/// <summary>Master data: how many friends a player may have.</summary>
-		public int FriendLimit = 30;
+		/// <summary>Master data: how many friends a player may have, FriendLimitBase and FriendLimitPerRank a castle rank
+		/// (the rank's friendMax in the client's master data).</summary>
+		public int FriendLimitBase = 10;
+		public int FriendLimitPerRank = 5;
 
 		/// <summary>The appVerStatus and resVerStatus last answered to a device (by its psession), which its next
 		/// TYPE1 hash carries.</summary>
