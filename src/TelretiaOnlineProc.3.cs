@@ -205,6 +205,13 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				playerData.SetFriendPoint(playerData.FriendPoint - (type == 1 ? gachaData.oneExecConsumeNum : gachaData.tenExecConsumeNum));
 			}
 			yield return instance.StartCoroutine(UpdateTroops());
+			// The town tutorial's draw (SELDANOR.Gacha.execGacha's turnType 0) is the commander its party is built from
+			// (the new game's qea).
+			if (ShareTutorial.Instance.GetNewGameTutorialData()._townTutorialMode && turnGachaData.Length > 0)
+			{
+				ShareTutorial.Instance.GetNewGameTutorialData().SetGachaTroopsNo(Gacha_SelectNo = turnGachaData[0].troopsNo);
+				bTurnGacha = true;
+			}
 		}
 
 		if (onFinished != null)

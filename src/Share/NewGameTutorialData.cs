@@ -45,11 +45,12 @@ namespace Share
 		/// <summary>the uid of the party leader the tutorial uses</summary>
 		public int Uid { get { return m_leaderUid; } set { m_leaderUid = value; } }
 
-		/// <summary>the uid of the index-th troop the player started with (the first held; 0: none)</summary>
+		/// <summary>the uid of the troop the first party the tutorial builds holds in its index-th sub slot (0: none): that
+		/// party takes the held troops in order, its leader first (GameDataHolder.SetupDefaultParty)</summary>
 		public int DefaultTroopsUid(int index)
 		{
 			TroopsData[] set = ShareTroopsDB.Instance.GetDataSet();
-			return (set != null && 0 <= index && index < set.Length && set[index] != null) ? set[index].UID : 0;
+			return (set != null && 0 <= index && index + 1 < set.Length && set[index + 1] != null) ? set[index + 1].UID : 0;
 		}
 
 		public int[] ࡢ { get { return m_questGetTroopsUids; } set { m_questGetTroopsUids = value ?? new int[0]; } }

@@ -2,7 +2,8 @@
 // plainest tables with which a new game runs, a few rows each. GameData/GameDataPrefab holds ten troop kinds
 // (2001-2010) and their level table (an empty kind table would make GameDataHolder.Init fill it from
 // ShareDummyData, which calls Init again); TownParameterData the first levels of the castle rank (with the party
-// cost it allows), barracks, plant and defense; CommonData's first user a party of four of those troops;
+// cost it allows), barracks, plant and defense; CommonData's first user a party of five of those troops (its leader
+// the one the tutorial gacha's commander takes the place of, its subs the first troops the server stand-in hands out);
 // GameData/BossDataPrefab and GameData/CrystalDataAsset one guardian (1) with its crystal and level-1 parameters;
 // GameData/StoryTextDataAsset story 1 of each kind and stage and download story 2, one line each; GameData/TutorialData the tutorial's party, reward troops and guardian;
 // the quest tables (QuestParameterData) the normal quests 1 and 2 (the server stand-in's too) with three stages each, and quest 3's first;
@@ -172,7 +173,7 @@ namespace Player
 			{
 				CommonData common = ScriptableObject.CreateInstance<CommonData>();
 				Boot.Wire(common, null);
-				common.FIRST_USER_DATA.TroopsParty.TroopsNos = new[] { FirstTroop, FirstTroop + 1, FirstTroop + 2, FirstTroop + 3 };
+				common.FIRST_USER_DATA.TroopsParty.TroopsNos = new[] { FirstTroop + 6, FirstTroop, FirstTroop + 1, FirstTroop + 2, FirstTroop + 3 };
 				return common;
 			};
 			StandIn.ResourceBuilders["GameData/TutorialData"] = () =>

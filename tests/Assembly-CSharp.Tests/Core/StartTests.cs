@@ -294,14 +294,19 @@ public sealed class StartTests : BootTest
 		TouchWhenTheTutorialAsks(town, TownTutorial.TARGET_LIST.EDIT_PARTY_BUTTON);
 		Assert.True(contents.getContents<GUI_TownB_EditParty>().gameObject.activeInHierarchy);
 
-		// The fourth sub's slot and the troop the tutorial offers for it (the first party's fourth), the town button;
+		// The fourth sub's slot and the troop the tutorial offers for it (the one the lesson took out of it), the town button;
 		// the quest menu, the world map's quest, its stage and a helper's row (a player the server holds) lead to the sortie.
+		// The troops list shows the gacha's commander, who leads the lesson's party.
 		TouchWhenTheTutorialAsks(town, TownTutorial.TARGET_LIST.SUB4_SLOT);
 		TapTheTutorialsLinesUntilItAsks(town, TownTutorial.TARGET_LIST.DEFAULT_TROOPS4);
+		Assert.Contains(Object.FindObjectsOfType<GUI_TownB_UnitSimpleView>(), v => v.userdata is Share.TroopsData t && t.TroopsNo == drawn.TroopsNo && v.GetComponentInParent<GUI_TownB_TroopsList>() != null);
+		Assert.Equal(drawn.TroopsNo, ShareTroopsDB.Instance.GetTroopsDataByUid(ShareTroopsDB.Instance.GetPartyByIndex(0).LeaderTroopsUid).TroopsNo);
 		Share.TroopsData fourth = ShareTroopsDB.Instance.GetTroopsDataByUid(town.currentTap.TargetValue);
 		Assert.Equal(Player.MasterData.FirstTroop + 3, fourth.TroopsNo);
+		Assert.DoesNotContain(fourth.UID, ShareTroopsDB.Instance.GetPartyByIndex(0).GetTroopsUids());
 		TouchWhenTheTutorialAsks(town, TownTutorial.TARGET_LIST.DEFAULT_TROOPS4);
 		Assert.Equal(fourth.UID, ShareTroopsDB.Instance.GetPartyByIndex(0).GetTroopsUids()[4]);
+		Assert.DoesNotContain(0, ShareTroopsDB.Instance.GetPartyByIndex(0).GetTroopsUids());
 		TouchWhenTheTutorialAsks(town, TownTutorial.TARGET_LIST.TOWN_BUTTON);
 		foreach (TownTutorial.TARGET_LIST target in new[] { TownTutorial.TARGET_LIST.QUEST_MENU, TownTutorial.TARGET_LIST.QUEST_LIST_TOP, TownTutorial.TARGET_LIST.STAGE_LIST_TOP, TownTutorial.TARGET_LIST.HELPER_LIST_TOP })
 		{
@@ -317,6 +322,7 @@ public sealed class StartTests : BootTest
 		StepUntilAPersonIsAwaited();
 		battle = GameObject.Find("SwipeBattle").GetComponent<SwipeBattle>();
 		Assert.Equal(4, battle.tutorialBS.tutorialID);
+		Assert.Contains(Field<List<SwipeBattle.PlayerGeneralData>>(battle, "PlayerGeneralDataList"), g => g.i_troopsData != null && g.i_troopsData.TroopsNo == drawn.TroopsNo);
 		Assert.Equal(SwipeBattle.GameStat.TutorialExplain, battle.GetGameStat());
 		WinTheBattle(battle);
 		town = TapTheClearStoryIntoTheLesson(TownTutorial.ADVANCE_BATTLE);
