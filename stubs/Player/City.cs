@@ -208,6 +208,11 @@ namespace Player
 			new[] { "GUI_TownB_SelectDate/kgRingScrollView", "bxcCamouflage", ".." },
 			// GUI_TownB_GachaResult hides the CreateAnimation's own panel (GetComponent) at its close, and the next shows _panel
 			new[] { "GUI_TownB_CreateAnimation", "_panel", "" },
+			// the troops combine's confirm: the parts that take its touches stand in its window (_root, which its show shows)
+			new[] { "GUI_TownB_ConfirmTroopsCombine+Confirm", "_emptyArea", "_root" },
+			new[] { "GUI_TownB_ConfirmTroopsCombine+Confirm", "_btClose", "_root" },
+			new[] { "GUI_TownB_ConfirmTroopsCombine+Confirm", "_btCancel", "_root" },
+			new[] { "GUI_TownB_ConfirmTroopsCombine+Confirm", "_btCombine", "_root" },
 		};
 
 		private static string[] Within(Type holder, FieldInfo field, Transform parent)

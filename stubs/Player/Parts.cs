@@ -18,6 +18,7 @@ namespace Player
 		private static readonly MethodInfo s_Transform = typeof(Component).GetProperty("transform").GetGetMethod();
 		private static readonly MethodInfo s_Parent = typeof(Transform).GetProperty("parent").GetGetMethod();
 		private static readonly MethodInfo s_GameObject = typeof(Component).GetProperty("gameObject").GetGetMethod();
+		private static readonly MethodInfo s_OwnGameObject = typeof(GameObject).GetProperty("gameObject").GetGetMethod();
 		private static readonly MethodInfo s_SetActive = typeof(GameObject).GetMethod("SetActive");
 
 		static Parts()
@@ -305,7 +306,7 @@ namespace Player
 					continue;
 				}
 				int at = i - 1;
-				bool viaGameObject = at >= 0 && IsCall(code[at].Key) && Is(module, code[at].Value, s_GameObject);
+				bool viaGameObject = at >= 0 && IsCall(code[at].Key) && (Is(module, code[at].Value, s_GameObject) || Is(module, code[at].Value, s_OwnGameObject));
 				if (viaGameObject)
 				{
 					at--;
