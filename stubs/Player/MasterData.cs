@@ -83,8 +83,8 @@ namespace Player
 				Boot.Wire(data, prefab.transform);
 				data.GeneralParameters = Enumerable.Range(FirstTroop, TroopKinds).Select(no => new GameData.GeneralParameter
 				{
-					GeneralNo = no, GeneralName = "General " + no, Rarity = RARITY.N, Cost = 3 + no % 4, BasePopulation = 100,
-					MaxVitality = 100, Attack = 10, LevelType = LEVEL_TYPE.N_KNIGHT, UnitType = TroopUnit, Sell = TroopsSellGold * ((int)RARITY.N + 1),
+					GeneralNo = no, GeneralName = "General " + no, Rarity = Rarity(no), Cost = 3 + no % 4, BasePopulation = 100,
+					MaxVitality = 100, Attack = 10, LevelType = LEVEL_TYPE.N_KNIGHT, UnitType = TroopUnit, Sell = TroopsSellGold * ((int)Rarity(no) + 1),
 				}).Concat(new[] { JewelEffectGeneral(SwipeBattle.EventData.jewel3_effect_baseid), JewelEffectGeneral(SwipeBattle.EventData.jewel4_effect_baseid) }).ToArray();
 				// a level past the first adds 10 to a troop's attack (the PvP tutorial's walls hold 15000 each); a level's row
 				// holds the exp from the level before it
@@ -192,6 +192,13 @@ namespace Player
 			RegisterExplore();
 			Letters();
 			Items();
+		}
+
+		/// <summary>A troop kind's rarity: 2008-2010 are rare (R, SR, UR), as the server stand-in's tutorial gacha draws them
+		/// (World.Gachas), so the tutorial's combine of its quest's troops (2005-2009) asks first; the others N.</summary>
+		private static RARITY Rarity(int troopsNo)
+		{
+			return troopsNo >= FirstTroop + 7 ? RARITY.R + (troopsNo - (FirstTroop + 7)) : RARITY.N;
 		}
 
 		/// <summary>The kind that evolves into the next kind, whose row holds what the evolution takes: two of evolution

@@ -324,14 +324,20 @@ public sealed class StartTests : BootTest
 		// The lesson's tasks touched where it asks: the barracks, the combine menu and its power-up, the gacha's troop
 		// to power up, the material button and the five troops the quest gave, the count's OK, the start and the
 		// confirm's OK: the server combines them into the gacha's troop (synthTroops; the quest's troops, which the
-		// client alone holds in the tutorial, as its materials).
+		// client alone holds in the tutorial, as its materials). The start shows the confirm (the materials hold rare
+		// troops), whose OK the lesson asks for: one combine is sent, and taken.
+		System.Collections.Concurrent.ConcurrentQueue<string> calls = new System.Collections.Concurrent.ConcurrentQueue<string>();
+		m_Server.Log = calls.Enqueue;
 		foreach (TownTutorial.TARGET_LIST target in new[] { TownTutorial.TARGET_LIST.BARRACKS, TownTutorial.TARGET_LIST.TROOPS_COMBLINE_MENU, TownTutorial.TARGET_LIST.TROOPS_COMBLINE_POWERUP_BUTTON,
 			TownTutorial.TARGET_LIST.GACHA_GET_TROOPS, TownTutorial.TARGET_LIST.COMBLINE_TROOPS_SELECT_BUTTON, TownTutorial.TARGET_LIST.QUEST_GET_TROOPS_1, TownTutorial.TARGET_LIST.QUEST_GET_TROOPS_2,
 			TownTutorial.TARGET_LIST.QUEST_GET_TROOPS_3, TownTutorial.TARGET_LIST.QUEST_GET_TROOPS_4, TownTutorial.TARGET_LIST.QUEST_GET_TROOPS_5, TownTutorial.TARGET_LIST.COMBLINE_INFO_OK_BUTTON,
 			TownTutorial.TARGET_LIST.START_COMBLINE_BUTTON, TownTutorial.TARGET_LIST.COMBLINE_CONFIRM_OK_BUTTON })
 		{
+			Assert.True(target != TownTutorial.TARGET_LIST.COMBLINE_CONFIRM_OK_BUTTON
+				|| Gui.SingletonBase<GUI_TownB_MainContentController>.Instance.getContents<GUI_TownB_ConfirmTroopsCombine>().kReinforcement.gameObject.activeInHierarchy);
 			TouchWhenTheTutorialAsks(town, target);
 		}
+		Assert.Equal("GameServer: synthTroops -> result 0 errno 0", Assert.Single(calls, line => line.StartsWith("GameServer: synthTroops")));
 		Assert.True(drawn.Lvl > 1);
 		Assert.Single(me.Troops);
 
