@@ -161,13 +161,17 @@ namespace GameServer
 		}
 
 		/// <summary>Ends the battle under way: pvpResult 1 is a win (TelretiaOnlineProc._EndPvpBattle sends the battle's
-		/// isWin there); the troops sent gain exp.</summary>
+		/// isWin there); the troops sent gain exp. While the player's PvP tutorial is not done, the lesson's battle (which
+		/// CityMain starts on the tutorial's own enemy and troops, with no startPvpBattle) ends as a battle on no player:
+		/// its points and gold as any, none of his troops sent, no history; the lesson's search is closed.</summary>
 		[Api("endPvpBattle")]
 		private Dictionary<string, object> EndPvpBattle(Call c)
 		{
 			PlayerData p = c.NeedPlayer();
 			PvpBattle b = p.Pvp;
-			Refuse(b == null || b.DefenderId == 0, 170302, "no PvP battle under way");
+			bool lesson = b == null || b.DefenderId == 0;
+			Refuse(lesson && p.PvpTutorialDone != 0, 170302, "no PvP battle under way");
+			b = lesson ? new PvpBattle() : b;
 			p.Pvp = null;
 			bool won = c.Int("pvpResult") == 1;
 			b.AttackResult = won ? 1 : 4;
@@ -184,7 +188,10 @@ namespace GameServer
 			{
 				p.PvpLose++;
 			}
-			World.PvpBattles.Add(b);
+			if (!lesson)
+			{
+				World.PvpBattles.Add(b);
+			}
 			List<object> troops = new List<object>();
 			foreach (TroopsData t in b.Party)
 			{

@@ -70,6 +70,17 @@ public sealed class PvpTutorialTests : Town.TownTest
 		Assert.Empty(battle.GetRampartList());
 		Assert.True(GameDataHolder.Instance.enableTacticsPowerUp);
 
+		// Its end is taken by the server (the win and its points, the lesson's search closed), and the result shows the
+		// gold the server gave.
+		for (int i = 0; i < 6 && battle.GetGameStat() != SwipeBattle.GameStat.QuestClear; i++)
+		{
+			StandIn.PressMouseButton(0);
+			StepUntilAPersonIsAwaited();
+		}
+		Assert.Equal(new[] { 1, m_Server.World.PvpWinPoint }, new[] { me.PvpWin, me.PvpPoint });
+		Assert.Null(me.Pvp);
+		Assert.Equal(m_Server.World.PvpWinGold.ToString("#,###0"), Field<UILabel>(Shown<Gui.ResultGold>(g => true), "_There").text);
+
 		// Taps carry the battle's end on to the town, at step 11: the defense lesson.
 		TapTheResultToTheTown(10);
 		Assert.Equal(TownTutorial.ADVANCE_DEFENSE, TelretiaStayProc.Singleton.TutorialStep);
