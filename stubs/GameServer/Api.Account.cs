@@ -255,9 +255,10 @@ namespace GameServer
 		{
 			PlayerData p = c.NeedPlayer();
 			Refuse(p.UserName.Length == 0 || p.HomeTownAreaNo == 0 || p.LivingAreaNo == 0, 110901, "profile not set");
-			// the user's first party, made once: the tutorial gacha's troop leads the first troops
+			// the user's first party, made once: the tutorial gacha's troop leads the first troops; and his first guardian
 			if (p.IsMakeUserInit == 0)
 			{
+				World.InitGuardian(p);
 				List<long> party = new List<long> { p.Troops.Exists(t => t.Tutorial) ? p.Troops.Find(t => t.Tutorial).UTroopsIdx : -1 };
 				foreach (int no in World.FirstTroopsNos)
 				{

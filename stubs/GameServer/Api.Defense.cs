@@ -1,7 +1,7 @@
 // Stand-in for the game server: the castle's defense (setDefenseParty, as TelretiaOnlineProc's
 // SetDefenseParty_GuardianMode fills SELDANOR.WaveList: status 0 empty, 1 guardian in slot0, 2 troops in slot0-4, -1
-// an empty slot) and the PvP tutorial's end (setPvpTutorialDone), refused with the client's 1503xx codes; the
-// "guardian" and "defenseParty" sections of chkGeneric.
+// an empty slot) and the PvP tutorial's end (setPvpTutorialDone), refused with the client's 1503xx codes; the first
+// guardian (makeInitGuardian); the "guardian" and "defenseParty" sections of chkGeneric.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -17,6 +17,13 @@ namespace GameServer
 			PlayerData p = c.NeedPlayer();
 			StoreWalls(c, p, "status", "slot", 0, true);
 			return new Dictionary<string, object> { { "lvl", p.DefenseLvl } };
+		}
+
+		/// <summary>The player's first guardian, as SELDANOR.makeInitGuardianResult reads it.</summary>
+		[Api("makeInitGuardian")]
+		private Dictionary<string, object> MakeInitGuardian(Call c)
+		{
+			return new Dictionary<string, object> { { "uGuardianIdx", World.InitGuardian(c.NeedPlayer()).UGuardianIdx } };
 		}
 
 		/// <summary>The end of the PvP tutorial: the walls it set (SELDANOR.PvPTutorialDoneWaveListParam: type, uIdx1-5;

@@ -443,6 +443,9 @@ namespace GameServer
 		/// <summary>Master data: the first troops a new user is handed (the client's first party's subs).</summary>
 		public int[] FirstTroopsNos = { 2001, 2002, 2003, 2004 };
 
+		/// <summary>Master data: the crystal whose guardian a new user is handed first (the client's tutorial guardian).</summary>
+		public int FirstGuardianNo = 1;
+
 		/// <summary>Master data: the gachas (troops as {troopsNo, rarity}); 1003 is the rare gacha the tutorial turns.</summary>
 		public readonly List<GachaMaster> Gachas = new List<GachaMaster>
 		{
@@ -529,6 +532,21 @@ namespace GameServer
 			};
 			p.Guardians.Add(g);
 			return g;
+		}
+
+		/// <summary>The player's first guardian (makeUserInit, makeInitGuardian): FirstGuardianNo's at level 1, stood on the
+		/// first wall as the client's default defense holds it (GameDataHolder.GetDefaultDefenseInformation), made once:
+		/// a player whose walls hold a guardian has his.</summary>
+		public GuardianData InitGuardian(PlayerData p)
+		{
+			DefenseWall wall = p.DefenseWalls.Find(w => w.Type == 1 && w.Idx[0] != 0);
+			if (wall != null)
+			{
+				return p.Guardians.Find(g => g.UGuardianIdx == wall.Idx[0]);
+			}
+			GuardianData first = AddGuardian(p, FirstGuardianNo, 1);
+			p.DefenseWalls[0] = new DefenseWall { Type = 1, Idx = { [0] = first.UGuardianIdx } };
+			return first;
 		}
 
 		public bool HasNgWord(string text)

@@ -437,7 +437,8 @@ public sealed class StartTests : BootTest
 		Assert.Equal(5, me.LivingAreaNo);
 
 		// The story's last line tapped: the user is made (makeUserInit: the server hands out the first troops, the
-		// party the lesson made), the server holds the step, and the player is in the town, the new-game tutorial over.
+		// party the lesson made, and the first guardian on a wall), the server holds the step, and the player is in the
+		// town, the new-game tutorial over.
 		Tap(SingletonMonoBehaviour<GUI_Novel_Properties>.Instance, "blackImageTrigger");
 		StepUntilAPersonIsAwaited();
 		Assert.Equal(1, me.IsMakeUserInit);
@@ -445,6 +446,7 @@ public sealed class StartTests : BootTest
 		long[] party = me.Parties[1];
 		Assert.Equal(me.Troops.Find(t => t.Tutorial).UTroopsIdx, party[0]);
 		Assert.Equal(Player.MasterData.FirstTroop + 3, me.Troops.Find(t => t.UTroopsIdx == party[4]).TroopsNo);
+		Assert.Equal(Assert.Single(me.Guardians).UGuardianIdx, TelretiaOnlineProc.GetuIdx(ShareDefenseDB.Instance.GetDefenseInfo().GetGuardianUid(), TelretiaOnlineProc.uIdxType.GUARDIAN));
 		Assert.Equal("City_RS", Application.loadedLevelName);
 		Assert.False(TelretiaStayProc.Singleton.IsPlayingTutorial);
 
