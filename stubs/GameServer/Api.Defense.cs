@@ -27,8 +27,9 @@ namespace GameServer
 		}
 
 		/// <summary>The end of the PvP tutorial: the walls it set (SELDANOR.PvPTutorialDoneWaveListParam: type, uIdx1-5;
-		/// TelretiaOnlineProc.Proc_SetPvpTutorialResult names no guardian for a guardian's wall) are stored as
-		/// setDefenseParty stores them, and the PvP tutorial is done (chkGeneric "pvp").</summary>
+		/// TelretiaOnlineProc.Proc_SetPvpTutorialResult names no guardian for a guardian's wall, which keeps the guardian
+		/// that stands on the walls) are stored as setDefenseParty stores them, and the PvP tutorial is done (chkGeneric
+		/// "pvp").</summary>
 		[Api("setPvpTutorialDone")]
 		private Dictionary<string, object> SetPvpTutorialDone(Call c)
 		{
@@ -39,7 +40,8 @@ namespace GameServer
 		}
 
 		/// <summary>Stores the three walls of the waveList: each wall's type under typeKey, its slots under slotKey
-		/// numbered from firstSlot; a guardian's wall names its guardian when guardianNamed (150305 otherwise).</summary>
+		/// numbered from firstSlot; a guardian's wall names its guardian when guardianNamed (150305 otherwise), and keeps the
+		/// guardian that stands on the walls when it names none and guardianNamed is not set.</summary>
 		private void StoreWalls(Call c, PlayerData p, string typeKey, string slotKey, int firstSlot, bool guardianNamed)
 		{
 			List<object> waves = List(c, "waveList");
@@ -54,6 +56,10 @@ namespace GameServer
 				for (int i = 0; i < 5; i++)
 				{
 					wall.Idx[i] = wall.Type == 0 || (wall.Type == 1 && i > 0) ? 0 : System.Math.Max(0, Idx(wave, slotKey + (firstSlot + i)));
+				}
+				if (wall.Type == 1 && !guardianNamed && wall.Idx[0] == 0)
+				{
+					wall.Idx[0] = p.DefenseWalls.Where(w => w.Type == 1).Select(w => w.Idx[0]).FirstOrDefault();
 				}
 				if (wall.Type == 1 && (guardianNamed || wall.Idx[0] != 0))
 				{

@@ -16,11 +16,12 @@ public sealed class PvpTutorialTests : Town.TownTest
 	[Fact]
 	public void TheVersusLessonsBattleIsWonBySwipesAndTheDefenseLessonEndsTheTutorialInOneRun()
 	{
-		// The server holds the player as the new-game tutorial's end left him (his user made, its last checkpoint), his
-		// barracks, plant and defense at level 10 and a party of two troops grown to level 20; another player with a party
-		// is there to be found.
+		// The server holds the player as the new-game tutorial's end left him (his user made, its last checkpoint, the
+		// first guardian it made), his barracks, plant and defense at level 10 and a party of two troops grown to level 20;
+		// another player with a party is there to be found.
 		GameServer.PlayerData me = NewPlayer();
 		me.TutorialStepNo = 802;
+		GameServer.GuardianData guardian = m_Server.World.InitGuardian(me);
 		me.BarracksLvl = me.PlantLvl = me.DefenseLvl = OpeningLevel;
 		me.Parties[me.MainPartyNo] = new long[] { AddTroops(me, Player.MasterData.FirstTroop, lvl: 20).UTroopsIdx, AddTroops(me, Player.MasterData.FirstTroop + 1, lvl: 20).UTroopsIdx, -1, -1, -1 };
 		GameServer.PlayerData rival = new GameServer.PlayerData { PublicUserId = m_Server.World.NextPublicUserId++, UserName = "Borin", Rank = 4 };
@@ -74,16 +75,24 @@ public sealed class PvpTutorialTests : Town.TownTest
 		TapTheResultToTheTown(10);
 		Assert.Equal(TownTutorial.ADVANCE_DEFENSE, TelretiaStayProc.Singleton.TutorialStep);
 
-		// The defense lesson's touches: the defense editor, the next wall, a wall's troop slot and the list's first troop,
-		// the auto setting and the town button; its last lines tapped, the tutorial ends: the server holds the PvP
-		// tutorial done, and the player is out of the tutorial.
+		// The defense lesson's touches: the defense editor, whose guardian slot the lesson shows holding the first
+		// guardian; the next wall, a wall's troop slot and the list's first troop, the auto setting and the town button,
+		// whose save the server takes: the guardian on the first wall, the troops on the next. Its last lines tapped, the
+		// tutorial ends: the server holds the PvP tutorial done, the guardian still on its wall, and the player is out of
+		// the tutorial.
 		town = UnityEngine.Object.FindObjectOfType<TownTutorial>();
 		Assert.Equal(TownTutorial.ADVANCE_DEFENSE, town.iAdvecnceStep);
-		foreach (TownTutorial.TARGET_LIST target in new[] { TownTutorial.TARGET_LIST.EDIT_DEFENSE, TownTutorial.TARGET_LIST.NEXT_WALL_NAVI, TownTutorial.TARGET_LIST.TROOPS1_SLOT_IN_WALL,
+		TouchWhenTheTutorialAsks(town, TownTutorial.TARGET_LIST.EDIT_DEFENSE);
+		TapTheTutorialsLinesUntilItAsks(town, TownTutorial.TARGET_LIST.NEXT_WALL_NAVI);
+		Share.GuardianData slot = (Share.GuardianData)Shown<GUI_TownB_GuardianSimpleView>(v => v.GetComponentInParent<GUI_TownB_EditDefenseProperties>() != null).userdata;
+		Assert.Equal(guardian.UGuardianIdx, TelretiaOnlineProc.GetuIdx(slot.Uid, TelretiaOnlineProc.uIdxType.GUARDIAN));
+		foreach (TownTutorial.TARGET_LIST target in new[] { TownTutorial.TARGET_LIST.NEXT_WALL_NAVI, TownTutorial.TARGET_LIST.TROOPS1_SLOT_IN_WALL,
 			TownTutorial.TARGET_LIST.TROOPS_LIST_TOP, TownTutorial.TARGET_LIST.EDIT_DEFENSE_AUTOSETTING_BUTTON, TownTutorial.TARGET_LIST.TOWN_BUTTON })
 		{
 			TouchWhenTheTutorialAsks(town, target);
 		}
+		Assert.Equal(new long[] { guardian.UGuardianIdx, 0, 0, 0, 0 }, me.DefenseWalls[0].Idx);
+		Assert.Equal(2, me.DefenseWalls[1].Type);
 		tutorial = SingletonMonoBehaviour<GUI_Tutorial_Properties>.Instance;
 		for (int i = 0; i < 6 && tutorial.gameObject.activeInHierarchy; i++)
 		{
@@ -91,6 +100,8 @@ public sealed class PvpTutorialTests : Town.TownTest
 			StepUntilAPersonIsAwaited();
 		}
 		Assert.Equal(1, me.PvpTutorialDone);
+		Assert.Equal(guardian.UGuardianIdx, me.DefenseWalls[0].Idx[0]);
+		Assert.Equal(guardian.UGuardianIdx, TelretiaOnlineProc.GetuIdx(ShareDefenseDB.Instance.GetDefenseInfo().GetGuardianUid(), TelretiaOnlineProc.uIdxType.GUARDIAN));
 		Assert.Equal(802, me.TutorialStepNo);
 		Assert.False(TelretiaStayProc.Singleton.IsPlayingTutorial);
 
