@@ -313,6 +313,9 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
     public static int GetRefIndex(long uId, uIdxType type)
     {
         int localIndex = 0;
+        // An id of 0 or less (a party's empty slot, -1) names nothing on the server and gets no local id: 0, empty.
+        if (uId <= 0)
+            return localIndex;
         if (GetLocalIndex(uId, out localIndex, type))
             return localIndex;
 

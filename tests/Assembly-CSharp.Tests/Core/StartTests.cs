@@ -303,6 +303,9 @@ public sealed class StartTests : BootTest
 		TouchWhenTheTutorialAsks(town, TownTutorial.TARGET_LIST.DEFAULT_TROOPS4);
 		Assert.Equal(fourth.UID, ShareTroopsDB.Instance.GetPartyByIndex(0).GetTroopsUids()[4]);
 		TouchWhenTheTutorialAsks(town, TownTutorial.TARGET_LIST.TOWN_BUTTON);
+		// The save's answer is the client's first party: the server's troops in their slots, its empty slots (-1) empty.
+		Assert.Equal(System.Array.ConvertAll(me.Parties[1], idx => idx > 0 && TelretiaOnlineProc.GetLocalIndex(idx, out int uid, TelretiaOnlineProc.uIdxType.TROOPS) ? uid : 0),
+			ShareTroopsDB.Instance.GetPartyByIndex(0).GetTroopsUids());
 		foreach (TownTutorial.TARGET_LIST target in new[] { TownTutorial.TARGET_LIST.QUEST_MENU, TownTutorial.TARGET_LIST.QUEST_LIST_TOP, TownTutorial.TARGET_LIST.STAGE_LIST_TOP, TownTutorial.TARGET_LIST.HELPER_LIST_TOP })
 		{
 			TouchWhenTheTutorialAsks(town, target);
