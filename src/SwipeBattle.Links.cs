@@ -133,8 +133,8 @@ public partial class SwipeBattle : MonoBehaviour
 	public float kingRepairInterval = 1f;
 	/// <summary>PvP: 防衛側の城壁に置くスポーン地点の奥行きのずれ.</summary>
 	public float spawnPointOffsetZ;
-	/// <summary>PvP: 最後に置いた守護獣.</summary>
-	private Share.GuardianParameterInformation guardianData;
+	/// <summary>PvP: 最後に置いた守護獣 (the guardianInfo its boss reads).</summary>
+	private Share.GuardianParameterInformation guardianData { get { return guardianInfo; } set { guardianInfo = value; } }
 
 	/// <summary>出撃を待つ部隊.</summary>
 	private List<TroopsCreateData> troopsCreateList = new List<TroopsCreateData>();

@@ -119,14 +119,16 @@ namespace GameServer
 			p.Pvp.Party = MainParty(p);
 			List<TroopsData> party = MainParty(enemy);
 			List<object> waves = new List<object>();
+			GuardianData wallGuardian = null;
 			foreach (DefenseWall defense in DefenseWalls(enemy))
 			{
 				List<TroopsData> wall = defense.Type == 2 ? defense.Idx.Select(idx => Troop(enemy, idx)).Where(t => t != null).ToList() : new List<TroopsData>();
 				GuardianData guardian = defense.Type == 1 ? enemy.Guardians.Find(g => g.UGuardianIdx == defense.Idx[0]) : null;
+				wallGuardian = wallGuardian ?? guardian;
 				// As TelretiaOnlineProc._StartPvpBattle hands a wave to PvpMatchingData.WallData: wallNo is the wall
-				// type (2 troops, 1 guardian, 0 empty), spAttackLvl the booster used (-1 none), weaponNo its level,
+				// type (1 guardian, else 2 troops: a wall with none holds empty slots, as the battle reads it), spAttackLvl the booster used (-1 none), weaponNo its level,
 				// guardianNo the guardian's kind (-1 none).
-				Dictionary<string, object> wave = new Dictionary<string, object> { { "wallNo", wall.Count > 0 ? 2 : guardian != null ? 1 : 0 }, { "guardianNo", guardian != null ? guardian.No : -1 } };
+				Dictionary<string, object> wave = new Dictionary<string, object> { { "wallNo", guardian != null ? 1 : 2 }, { "guardianNo", guardian != null ? guardian.No : -1 } };
 				for (int i = 0; i < 5; i++)
 				{
 					wave["troopsNo" + (i + 1)] = Slot(wall, i, t => t.TroopsNo);
@@ -145,13 +147,15 @@ namespace GameServer
 				int held = p.Strategies.Contains(no) ? 1 : 0;
 				plans.Add(new Dictionary<string, object> { { "productNo", no }, { "level", held }, { "count", held }, { "time", World.StrategyJewel } });
 			}
+			// The wall's guardian as TelretiaOnlineProc._StartPvpBattle hands these on to PvpMatchingData (read for a
+			// guardian's wall only): losePoint its kind, winCoin its attack, loseCoin its HP, bonusRate its skill cool time.
 			return new Dictionary<string, object>
 			{
 				{ "battleId", (int)p.Pvp.PvpId }, { "pvpId", p.Pvp.PvpId }, { "publicUserId", enemy.PublicUserId }, { "userName", enemy.UserName },
 				{ "opponentName", enemy.UserName }, { "opponentLevel", enemy.Rank }, { "rank", enemy.Rank }, { "lastPlayDate", enemy.LastPlayDate / 1000 },
 				{ "defenseLvl", enemy.DefenseLvl }, { "limitTime", World.PvpSeconds }, { "endTime", Now() + World.PvpSeconds },
-				{ "rankPoint", p.PvpPoint }, { "winPoint", World.PvpWinPoint }, { "losePoint", World.PvpLosePoint },
-				{ "winCoin", World.PvpWinGold }, { "loseCoin", 0 }, { "bonusRate", 1.0 },
+				{ "rankPoint", p.PvpPoint }, { "winPoint", World.PvpWinPoint }, { "losePoint", wallGuardian != null ? wallGuardian.No : 0 },
+				{ "winCoin", wallGuardian != null ? wallGuardian.Attack : 0 }, { "loseCoin", wallGuardian != null ? wallGuardian.Hp : 0 }, { "bonusRate", wallGuardian != null ? wallGuardian.Speed : 1.0 },
 				{ "waveCount", waves.Count }, { "waveListCnt", waves.Count }, { "waveList", waves },
 				{ "guardianSkillCount", 0 }, { "guardianSkillListCnt", 0 }, { "guardianSkillList", new List<object>() },
 				{ "planProductCount", plans.Count }, { "planProductListCnt", plans.Count }, { "planProductList", plans },

@@ -21,10 +21,14 @@ namespace Battle
 			GameServer.PlayerData me = NewPlayer();
 			me.PvpPoint = 20;
 			me.Parties[me.MainPartyNo] = new long[] { AddTroops(me, Player.MasterData.FirstTroop).UTroopsIdx, AddTroops(me, Player.MasterData.FirstTroop + 1).UTroopsIdx, 0, 0, 0 };
-			// Another player with a party (his defense) who won battles before.
+			// Another player with a party who won battles before; his defense: the party, his guardian (300 HP), an empty wall.
 			var rival = new GameServer.PlayerData { PublicUserId = m_Server.World.NextPublicUserId++, UserName = "Borin", Rank = 4, PvpWin = 2, PvpPoint = 60 };
 			m_Server.World.PlayersById[rival.PublicUserId] = rival;
 			rival.Parties[rival.MainPartyNo] = new long[] { AddTroops(rival, Player.MasterData.FirstTroop + 2, lvl: 3).UTroopsIdx, AddTroops(rival, Player.MasterData.FirstTroop + 3).UTroopsIdx, 0, 0, 0 };
+			rival.DefenseWalls[0] = new GameServer.DefenseWall { Type = 2, Idx = rival.Parties[rival.MainPartyNo] };
+			GameServer.GuardianData guardian = m_Server.World.AddGuardian(rival, m_Server.World.FirstGuardianNo, 1);
+			guardian.Hp = 300;
+			rival.DefenseWalls[1] = new GameServer.DefenseWall { Type = 1, Idx = { [0] = guardian.UGuardianIdx } };
 			Home home = EnterTown();
 			Tap(home.homeMainUI.baMainButtons.initedButtons[HomeButtonType.versus]);
 			StepUntilAPersonIsAwaited();
@@ -43,7 +47,7 @@ namespace Battle
 			Assert.Null(Shown<SelectPvpPlayer>(l => true));
 
 			// The search lists him, the confirm shows his name and level; swipes up the field send the troops through his
-			// three walls with no engine error: the win is sent (the VS medal spent), the troops sent gain their exp, shown
+			// three walls (his guardian's too) with no engine error: the win is sent (the VS medal spent), the troops sent gain their exp, shown
 			// on the result and held by the client back in the town's PvP screen.
 			SwipeBattle battle = ToTheBattle(me, rival);
 			for (int i = 0; i < 30 && battle.GetGameStat() < SwipeBattle.GameStat.Win; i++)
