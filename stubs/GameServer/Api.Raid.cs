@@ -121,7 +121,8 @@ namespace GameServer
 		}
 
 		/// <summary>Ends the battle: the damage dealt is the value TelretiaOnlineProc.Raid_End puts in "clearTime"
-		/// (EndRaidParam's 6th argument, the battle's MaxDamage); the party's troops gain exp.</summary>
+		/// (EndRaidParam's 6th argument, the battle's MaxDamage); the troops of the party the battle started with (startBossBattle's
+		/// partyNo; the end's troopsList, from the battle's MyMemberList, names none) gain exp.</summary>
 		[Api("endBossBattle")]
 		private Dictionary<string, object> EndBossBattle(Call c)
 		{
@@ -146,7 +147,9 @@ namespace GameServer
 				}
 			}
 			List<object> troops = new List<object>();
-			foreach (TroopsData t in SentTroops(c, p, 240302))
+			long[] party;
+			p.Parties.TryGetValue(battle.PartyNo, out party);
+			foreach (TroopsData t in (party ?? new long[0]).Select(idx => Troop(p, idx)).Where(t => t != null))
 			{
 				int rose = World.GainExp(t, World.WinTroopsExp);
 				troops.Add(new Dictionary<string, object>

@@ -57,12 +57,13 @@ namespace Battle
 			Assert.True(battle.GetBoss(1, true).IsDead());
 
 			// The end reports the battle's damage: the boss's last 100 HP, so the server holds it defeated and the
-			// reward waiting. Taps on the field pass the win to the result screen (no gold: the raid's end gives none), whose
+			// reward waiting; the party's troops gain their exp. Taps on the field pass the win to the result screen (no gold: the raid's end gives none), whose
 			// tap goes back to the town's raid.
 			StepUntilAPersonIsAwaited();
 			Assert.Null(me.Raid);
 			Assert.Equal(100, me.RaidDamage);
 			Assert.Equal(boss.MaxHp, m_Server.World.RaidDamageTotal);
+			Assert.All(me.Troops, t => Assert.Equal(m_Server.World.WinTroopsExp, t.Exp));
 			StandIn.PressMouseButton(0);
 			StepUntilAPersonIsAwaited();
 			StandIn.PressMouseButton(0);
