@@ -277,7 +277,7 @@ namespace GameServer
 		}
 
 		/// <summary>An entry as TelretiaOnlineProc.GetPvpHistory hands it to Share.PvpHistoryData: uPType the player's
-		/// ranking points the battle moved (the attacker's; a defender's stay), yrSab the opponent's name, oppName its id, oppLead its level, oppExp its power (0 not shown), oppCmt the defender's id, oppId and
+		/// ranking points the battle moved (the attacker's; a defender's stay), yrSab the opponent's name, oppName its id, oppLead its level, oppExp its power (0 not shown), oppCmt the defender's id, myGrn 1 a PvP entry (the history's view shows it white), oppId and
 		/// prsId the opponent's and the defender's leader troops, batHPper 100 less the opponent's ranking (100 not
 		/// ranked).</summary>
 		private Dictionary<string, object> HistEntry(PvpBattle b, PlayerData me, PlayerData opponent)
@@ -298,7 +298,7 @@ namespace GameServer
 				{ "attackResult", b.AttackResult }, { "defenseResult", won ? 6 : 1 }, { "occTime", b.StartTime },
 				{ "oppName", opponent.PublicUserId }, { "oppLead", opponent.Rank }, { "oppExp", 0 }, { "oppCmt", defender.PublicUserId },
 				{ "oppId", Slot(MainParty(opponent), 0, t => t.TroopsNo) }, { "prsId", Slot(enemy, 0, t => t.TroopsNo) },
-				{ "yourGrn", won ? 1 : 0 }, { "myGrn", won ? 0 : 1 }, { "yrSab", opponent.UserName }, { "uPType", b.AttackerId == me.PublicUserId ? b.PointChange : 0 },
+				{ "yourGrn", won ? 1 : 0 }, { "myGrn", 1 }, { "yrSab", opponent.UserName }, { "uPType", b.AttackerId == me.PublicUserId ? b.PointChange : 0 },
 				{ "batHPper", 100 - (PvpRanked().IndexOf(opponent) + 1) }, { "grdId", 0 }, { "batHp", 0 }, { "batMax", 0 }, { "batRatio", 0.0 },
 				{ "waveListCnt", 1 }, { "waveList", new List<object> { wave } }, { "usePlanListCnt", 0 }, { "usePlanList", new List<object>() },
 				{ "guardianSkillListCnt", 0 }, { "guardianSkillList", new List<object>() }, { "isNew", 1 }, { "date", b.StartTime }

@@ -81,7 +81,8 @@ namespace Battle
 			Assert.Equal(1, me.PvpLose);
 			Assert.Equal(2, m_Server.World.PvpBattles.Count(b => b.AttackerId == me.PublicUserId && b.DefenderId == rival.PublicUserId));
 
-			// The history's attack tab lists both battles by his name, with the ranking points each moved and its result.
+			// The history's attack tab lists both battles by his name, with the ranking points each moved and its result,
+			// white as PvP entries.
 			Tap(Shown<PvP>(p => true).getButton(HomeButtonType.pvpHistory));
 			StepUntilAPersonIsAwaited();
 			GUI_TownB_Versus_History history = Shown<GUI_TownB_Versus_History>(h => true);
@@ -90,6 +91,7 @@ namespace Battle
 			StepUntilAPersonIsAwaited();
 			string[] fought = Object.FindObjectsOfType<GUI_TownB_PvpHistorySimpleView>().Where(v => v.gameObject.activeInHierarchy).Select(v => Field<UILabel>(v, "_rankLabel").text + " " + Field<UILabel>(v, "_ratingLabel").text + " " + Field<UILabel>(v, "_resultLabel").text).ToArray();
 			Assert.Equal(new[] { "Borin -" + m_Server.World.PvpLosePoint + " [ff0000]Defeat[-]", "Borin +" + m_Server.World.PvpWinPoint + " [ff0000]Victory[-]" }, fought);
+			Assert.All(Object.FindObjectsOfType<GUI_TownB_PvpHistorySimpleView>().Where(v => v.gameObject.activeInHierarchy), v => Assert.Equal(Color.white, Field<UILabel>(v, "_resultLabel").color));
 
 			// The ranking lists him first (his wins before) and the player after him.
 			Tap(SingletonBase<GUI_TownB_MainContentController>.Instance.navigatContents.backButton);
