@@ -7,7 +7,7 @@ namespace Town
 	/// <summary>
 	/// A gacha turn as the gacha screen makes it (GUI_TownB_Gacha: ShareGacha.ExecGachaAsync, TelretiaOnlineProc.Gacha_ExecGacha)
 	/// for a player in the town: the points it costs and the troops it draws reach the client's player and troops as the
-	/// server holds them.
+	/// server holds them, each of the rarity the client's master data gives its kind.
 	/// </summary>
 	public sealed class GachaTurnTests : MasterDataTest
 	{
@@ -34,6 +34,7 @@ namespace Town
 				TroopsData got = ShareTroopsDB.Instance.GetDataSet().Last();
 				Assert.Equal(before + 1, ShareTroopsDB.Instance.GetDataSet().Length);
 				Assert.Equal(Assert.Single(drawn).troopsNo, got.TroopsNo);
+				Assert.Equal(got.PLVMaster.Rarity, drawn[0].rarity);
 			}
 			Assert.Equal(m_Me.Jewel, player.Jewel);
 			Assert.Equal(70, player.Jewel);
