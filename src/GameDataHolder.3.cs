@@ -855,8 +855,29 @@ public partial class GameDataHolder
 	/// <returns>ダミーのUID</returns>
 	private int GEN_DUMMY_TROOPS_UID (ref List<int> current_dummy_uids)
 	{
-		// デフォルト実装
-		return GEN_DUMMY_GURDIAN_UID (ref current_dummy_uids);
+		// デフォルト実装: a uid the local id table gives another player's troop (a helper's) is in use too, so a troop
+		// the client alone holds names none of them
+		int uid;
+		while (IsOthersTroopsUid(uid = GEN_DUMMY_GURDIAN_UID (ref current_dummy_uids)))
+		{
+			current_dummy_uids.Add(uid);
+		}
+		return uid;
+	}
+
+	/// <summary>Whether the local id names a server troop the player's troops (chkGeneric's) do not hold.</summary>
+	private static bool IsOthersTroopsUid(int uid)
+	{
+		long idx = TelretiaOnlineProc.GetuIdx(uid, TelretiaOnlineProc.uIdxType.TROOPS);
+		SELDANOR.GenericTroops held = SELDANOR.Generic.troops;
+		for (int i = 0; idx != 0 && held != null && i < held.listCnt; i++)
+		{
+			if (held.list(i).uIdx == idx)
+			{
+				return false;
+			}
+		}
+		return idx != 0;
 	}
 	
 	/// <summary>

@@ -57,7 +57,7 @@ namespace GameServer
 			return p.DefenseWalls.Where(w => w.Type == 2).Select(w => w.Idx);
 		}
 
-		/// <summary>強化合成: the materials (useUTroopsIdx1-5, null for none; in the new-game tutorial one the server does not hold is the client's own) are used up; the target gains SynthExp times
+		/// <summary>強化合成: the materials (useUTroopsIdx1-5, null for none; in the new-game tutorial -1 is one the client alone holds) are used up; the target gains SynthExp times
 		/// the material's rarity plus one from each and pays SynthGoldPerLvl a material and a level of its own.</summary>
 		[Api("synthTroops")]
 		private Dictionary<string, object> SynthTroops(Call c)
@@ -74,9 +74,9 @@ namespace GameServer
 					continue;
 				}
 				TroopsData m = Troop(p, idx);
-				if (m == null && p.IsMakeUserInit == 0)
+				if (idx == -1 && p.IsMakeUserInit == 0)
 				{
-					// in the new-game tutorial, a troop the client alone holds (the tutorial quest's)
+					// in the new-game tutorial, a troop the client alone holds (the tutorial quest's), sent as having no server index (-1)
 					used.Add(new TroopsData());
 					continue;
 				}

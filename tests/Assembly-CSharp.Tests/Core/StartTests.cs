@@ -333,7 +333,8 @@ public sealed class StartTests : BootTest
 		// The lesson's tasks touched where it asks: the barracks, the combine menu and its power-up, the gacha's troop
 		// to power up, the material button and the five troops the quest gave, the count's OK, the start and the
 		// confirm's OK: the server combines them into the gacha's troop (synthTroops; the quest's troops, which the
-		// client alone holds in the tutorial, as its materials). The start shows the confirm (the materials hold rare
+		// client alone holds in the tutorial, as its materials, each sent as naming no server troop, not the helper's troop
+		// the helper list gave a local id). The start shows the confirm (the materials hold rare
 		// troops), whose OK the lesson asks for: one combine is sent, and taken.
 		System.Collections.Concurrent.ConcurrentQueue<string> calls = new System.Collections.Concurrent.ConcurrentQueue<string>();
 		m_Server.Log = calls.Enqueue;
