@@ -446,11 +446,12 @@ namespace GameServer
 		/// <summary>Master data: the crystal whose guardian a new user is handed first (the client's tutorial guardian).</summary>
 		public int FirstGuardianNo = 1;
 
-		/// <summary>Master data: the gachas (troops as {troopsNo, rarity}); 1003 is the rare gacha the tutorial turns.</summary>
+		/// <summary>Master data: the gachas (troops as {troopsNo, rarity}, the kind's rarity as the client's master data holds it:
+		/// 2001-2007 N, 2008 R, 2009 SR, 2010 UR); 1003 is the rare gacha the tutorial turns.</summary>
 		public readonly List<GachaMaster> Gachas = new List<GachaMaster>
 		{
-			new GachaMaster { GachaNo = 1001, GachaType = 0, ConsumePtType = 0, Turn1Cost = 200, Turn11Cost = 2000, Troops = new[] { new[] { 2001, 0 }, new[] { 2002, 0 }, new[] { 2003, 1 }, new[] { 2004, 2 } } },
-			new GachaMaster { GachaNo = 1003, GachaType = 1, ConsumePtType = 1, Turn1Cost = 50, Turn11Cost = 500, Troops = new[] { new[] { 2007, 2 }, new[] { 2008, 2 }, new[] { 2009, 3 }, new[] { 2010, 4 } } }
+			new GachaMaster { GachaNo = 1001, GachaType = 0, ConsumePtType = 0, Turn1Cost = 200, Turn11Cost = 2000, Troops = new[] { new[] { 2001, 0 }, new[] { 2002, 0 }, new[] { 2003, 0 }, new[] { 2004, 0 } } },
+			new GachaMaster { GachaNo = 1003, GachaType = 1, ConsumePtType = 1, Turn1Cost = 50, Turn11Cost = 500, Troops = new[] { new[] { 2007, 0 }, new[] { 2008, 2 }, new[] { 2009, 3 }, new[] { 2010, 4 } } }
 		};
 
 		/// <summary>Master data of the shop: stamina and VS medal limits (the castle's stamina of the Player's town master

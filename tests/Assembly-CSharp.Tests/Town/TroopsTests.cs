@@ -103,7 +103,8 @@ namespace Town
 			GameServer.TroopsData leader = AddTroops(me, first);
 			GameServer.TroopsData sub = AddTroops(me, first + 1);
 			GameServer.TroopsData newSub = AddTroops(me, first + 2);
-			GameServer.TroopsData[] sold = { AddTroops(me, first + 3), AddTroops(me, first + 4) };
+			// the first sold as the normal gacha draws it
+			GameServer.TroopsData[] sold = { AddTroops(me, first + 3, m_Server.World.Gachas[0].Troops.First(t => t[0] == first + 3)[1]), AddTroops(me, first + 4) };
 			sold[0].WeaponNo = 101;
 			GameServer.TroopsData[] materials = { AddTroops(me, first + 5), AddTroops(me, first + 6) };
 			GameServer.TroopsData evolving = AddTroops(me, Player.MasterData.EvolvingTroop, lvl: Player.MasterData.Levels);
