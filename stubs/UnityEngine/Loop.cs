@@ -195,41 +195,48 @@ namespace UnityEngine
 
 		internal Coroutine() { }
 
+		/// <summary>Runs the routine to its next wait; a yielded coroutine that has already finished is no wait, as in
+		/// Unity: the routine goes on at once.</summary>
 		internal void Resume()
 		{
-			if (m_Done) return;
-			bool more;
-			try { more = m_Routine.MoveNext(); }
-			catch (Exception e) { Debug.LogException(e); more = false; }
-			if (m_Done) return;
-			if (!more) { Finish(); return; }
-			SetWait(m_Routine.Current);
+			do
+			{
+				if (m_Done) return;
+				bool more;
+				try { more = m_Routine.MoveNext(); }
+				catch (Exception e) { Debug.LogException(e); more = false; }
+				if (m_Done) return;
+				if (!more) { Finish(); return; }
+			}
+			while (SetWait(m_Routine.Current));
 		}
 
-		private void SetWait(object y)
+		/// <summary>Sets what the routine waits for; true when it waits for nothing (a coroutine already finished).</summary>
+		private bool SetWait(object y)
 		{
 			m_YieldFrame = Time.frameCount;
 			m_Wait = y;
 			m_Kind = Kind.NextFrame;
-			if (y == null) return;
-			if (y is WaitForSeconds) { m_Kind = Kind.Seconds; m_WaitUntil = Time.time + ((WaitForSeconds)y).m_Seconds; return; }
-			if (y is WaitForEndOfFrame) { m_Kind = Kind.EndOfFrame; return; }
-			if (y is WaitForFixedUpdate) { m_Kind = Kind.Fixed; return; }
+			if (y == null) return false;
+			if (y is WaitForSeconds) { m_Kind = Kind.Seconds; m_WaitUntil = Time.time + ((WaitForSeconds)y).m_Seconds; return false; }
+			if (y is WaitForEndOfFrame) { m_Kind = Kind.EndOfFrame; return false; }
+			if (y is WaitForFixedUpdate) { m_Kind = Kind.Fixed; return false; }
 			Coroutine c = y as Coroutine;
 			if (c == null && y is IEnumerator && !(y is CustomYieldInstruction))
 			{
 				c = Scene.StartCoroutine(m_Owner, (IEnumerator)y, null);
-				if (m_Done) return;
+				if (m_Done) return false;
 			}
 			if (c != null)
 			{
-				if (c.m_Done) return;
+				if (c.m_Done) return true;
 				if (c.m_Waiters == null) c.m_Waiters = new List<Coroutine>();
 				c.m_Waiters.Add(this);
 				m_Kind = Kind.Child;
-				return;
+				return false;
 			}
-			if (y is AsyncOperation || y is WWW || y is CustomYieldInstruction) { m_Kind = Kind.Poll; return; }
+			if (y is AsyncOperation || y is WWW || y is CustomYieldInstruction) { m_Kind = Kind.Poll; }
+			return false;
 		}
 
 		internal bool Ready()
