@@ -230,7 +230,7 @@ public partial class SwipeBattle : MonoBehaviour
 	public float SEQ_END_Time;
 	public float m_mapRight = 20f;		// マップの右端(x).
 	public float m_mapLeft = -20f;		// マップの左端(x).
-	public float m_mapBack = 50f;		// マップの奥(z、手前はm_mapNearSide).
+	public float m_mapBack = 100f;		// マップの奥(z、手前はm_mapNearSide): ボス戦で王の立つ所(SwipeKing.KingZPosition)より奥.
 	public bool IsHighDifficulty;
 	public int planTroopsRemain;
 	public Vector3 cameraDefaultLocalPosition;

@@ -17,18 +17,21 @@ namespace Battle
 		[Fact]
 		public void AnOpponentIsFoundFoughtEscapedAndCancelledTheHistoryListsBothBattlesAndTheRankingThePlayers()
 		{
-			// A player with 20 ranking points and two troops in his party.
+			// A player as the tutorials leave him (their last step, his first guardian on his first wall) with 20 ranking
+			// points and two troops in his party.
 			GameServer.PlayerData me = NewPlayer();
 			me.PvpPoint = 20;
+			me.TutorialStepNo = 802;
+			me.PvpTutorialDone = 1;
+			m_Server.World.InitGuardian(me);
 			me.Parties[me.MainPartyNo] = new long[] { AddTroops(me, Player.MasterData.FirstTroop).UTroopsIdx, AddTroops(me, Player.MasterData.FirstTroop + 1).UTroopsIdx, 0, 0, 0 };
-			// Another player with a party who won battles before; his defense: the party, his guardian (300 HP), an empty wall.
+			// Another player with a party who won battles before; his defense: his first guardian on the first wall, as the
+			// server makes it, the party on the next, an empty wall.
 			var rival = new GameServer.PlayerData { PublicUserId = m_Server.World.NextPublicUserId++, UserName = "Borin", Rank = 4, PvpWin = 2, PvpPoint = 60 };
 			m_Server.World.PlayersById[rival.PublicUserId] = rival;
 			rival.Parties[rival.MainPartyNo] = new long[] { AddTroops(rival, Player.MasterData.FirstTroop + 2, lvl: 3).UTroopsIdx, AddTroops(rival, Player.MasterData.FirstTroop + 3).UTroopsIdx, 0, 0, 0 };
-			rival.DefenseWalls[0] = new GameServer.DefenseWall { Type = 2, Idx = rival.Parties[rival.MainPartyNo] };
-			GameServer.GuardianData guardian = m_Server.World.AddGuardian(rival, m_Server.World.FirstGuardianNo, 1);
-			guardian.Hp = 300;
-			rival.DefenseWalls[1] = new GameServer.DefenseWall { Type = 1, Idx = { [0] = guardian.UGuardianIdx } };
+			m_Server.World.InitGuardian(rival);
+			rival.DefenseWalls[1] = new GameServer.DefenseWall { Type = 2, Idx = rival.Parties[rival.MainPartyNo] };
 			Home home = EnterTown();
 			Tap(home.homeMainUI.baMainButtons.initedButtons[HomeButtonType.versus]);
 			StepUntilAPersonIsAwaited();

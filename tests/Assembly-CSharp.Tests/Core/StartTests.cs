@@ -377,7 +377,7 @@ public sealed class StartTests : BootTest
 
 		// Its events' lines tapped (the combo's, the stun's, the skills' with the SP info) and swipes up the field as it
 		// asks: the boss falls once its four events have played.
-		for (int i = 0; i < 6 && battle.GetBoss(1, true).GetVitality() > 0; i++)
+		for (int i = 0; i < 10 && battle.GetBoss(1, true).GetVitality() > 0; i++)
 		{
 			TapTheBattleTutorialsLines(battle);
 			HoldAndSwipeUpTheField(20);
