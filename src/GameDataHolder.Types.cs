@@ -26,7 +26,7 @@ public partial class GameDataHolder
 	int oul;
 	DateTime ࡓ;
 	/// <summary>The stage selection of GameDataHolder.6.cs (InitSelectStage/SetSelectStage): the quest and select
-	/// indices on the world map and whether every quest is cleared.</summary>
+	/// indices on the world map and whether the quest was all cleared as its stage was chosen (its clear bonus shown).</summary>
 	int quest;
 	int select;
 	bool isAllClearQuest;
@@ -70,7 +70,7 @@ public partial class GameDataHolder
 	public bool isBattleContinue;
 	public bool isWinFromStoryQuest;
 	public bool isQuestWipeout;
-	public bool isAllStageClearShown;
+	public bool isAllStageClearShown { get { return isAllClearQuest; } }
 	public bool isFirstLevelUpFlag;
 	public bool isStopVsMedalRecover;
 	public bool isStopStaminaRecover;

@@ -37,7 +37,9 @@ namespace GameServer
 					continue;
 				}
 				List<object> stages = new List<object>();
-				for (int s = 1; s <= q.StageCnt; s++)
+				// a stage not open yet is left out of a normal or special quest's list (the client takes each stage listed
+				// there as open, reading isOpen in a technical quest's only)
+				for (int s = 1; s <= q.StageCnt && (q.QuestType == 2 || StageOpen(p, q, s)); s++)
 				{
 					bool clear = p.ClearedStages.Contains(q.QuestNo * 1000 + s);
 					stages.Add(new Dictionary<string, object>

@@ -507,10 +507,10 @@ public sealed class StartTests : BootTest
 		StepUntilAPersonIsAwaited();
 		StandIn.PressMouseButton(0);
 		StepUntilAPersonIsAwaited();
-		// a boss battle gives no clear bonus
-		Assert.Equal(battle.IsBossBattle() ? SwipeBattle.GameStat.QuestClear : SwipeBattle.GameStat.ClearTimeBonus, battle.GetGameStat());
+		// a boss battle gives no clear-time bonus; the quest's last one (the tutorial's boss) its quest clear bonus
+		Assert.Equal(battle.IsBossBattle() ? SwipeBattle.GameStat.AllStageClearBonus : SwipeBattle.GameStat.ClearTimeBonus, battle.GetGameStat());
 		GUI_BattleB_AlertWindow bonus = System.Array.Find(Object.FindObjectsOfType<GUI_BattleB_AlertWindow>(), a => a.gameObject.activeInHierarchy);
-		Assert.Equal(battle.IsBossBattle(), bonus == null);
+		Assert.NotNull(bonus);
 		for (int i = 0; i < 4 && bonus != null; i++)
 		{
 			Tap(bonus, "OKButton");
