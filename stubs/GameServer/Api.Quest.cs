@@ -166,6 +166,12 @@ namespace GameServer
 			int friendPt = won && b.HelperPublicUserId != 0 ? World.WinFriendPt : 0;
 			p.Gold += gold;
 			p.FameExp += fame;
+			// the castle rank the fame reaches (ranks 2..r take RankFame * (2 + .. + r)); a rank-up fills the stamina up, as the
+			// client's battle result does
+			for (; p.Rank < World.MaxRank && p.FameExp >= World.RankFame * ((p.Rank + 1) * (p.Rank + 2) / 2 - 1); p.Rank++)
+			{
+				p.Stamina = World.StaminaMax;
+			}
 			p.FriendPt += friendPt;
 			if (won)
 			{

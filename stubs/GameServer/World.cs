@@ -378,6 +378,10 @@ namespace GameServer
 		public int WinTroopsExp = 50;
 		public int TroopsExpPerLvl = 100;
 		public int ContinueJewel = 5;
+		/// <summary>Master data of the castle ranks (the client's castle rank table): rank r needs RankFame * r fame more than
+		/// rank r - 1, up to MaxRank.</summary>
+		public int RankFame = 100;
+		public int MaxRank = 10;
 
 		/// <summary>Master data of the explorations: exploreId 1 has spots 1..ExploreSpots, spot n of difficulty n takes
 		/// n * ExploreSeconds; success rate up costs ExploreRateUpFriendPt; a skip one jewel a started minute left.</summary>
