@@ -21,7 +21,8 @@ public partial class GUI_BattleB_Properties
 	public bool TouchEnabled = true;
 	public bool bSortieRecoveryEffect;
 	public bool isLastAnimation;
-	public bool continueWindowOpen;
+	/// <summary>Whether the continue window shows: its Yes and No close it.</summary>
+	public bool continueWindowOpen { get { return isVisibleContinueWindow; } set { isVisibleContinueWindow = value; } }
 	public bool is_preview_run;
 	public bool is_preview_run_pause;
 	public bool showTacticsButton;
