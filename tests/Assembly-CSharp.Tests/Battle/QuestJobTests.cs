@@ -15,19 +15,31 @@ namespace Battle
 	/// </summary>
 	public sealed class QuestJobTests : Town.TownTest
 	{
-		// A player with two troops in his party, 8 stamina and a friend as helper, tapped from the town into the stage's
-		// battle.
-		private GameServer.PlayerData ToTheBattle(int jewel)
+		// A player as the new-game tutorial leaves him (its quest cleared, the drawn commander leading the first troops), 8
+		// stamina, the fame and a friend as helper, tapped from the town into the first stage of the quest's battle.
+		private GameServer.PlayerData ToTheBattle(int jewel, int fame = 0, int questNo = 2)
 		{
 			GameServer.PlayerData me = NewPlayer(jewel: jewel);
 			me.Stamina = 8;
-			me.Parties[me.MainPartyNo] = new long[] { AddTroops(me, Player.MasterData.FirstTroop).UTroopsIdx, AddTroops(me, Player.MasterData.FirstTroop + 1).UTroopsIdx, 0, 0, 0 };
+			me.FameExp = fame;
+			me.ClearedStages.UnionWith(new[] { 1001, 1002, 1003 });
+			me.Parties[me.MainPartyNo] = new[] { 2010, 2001, 2002, 2003, 2004 }.Select(no => AddTroops(me, no).UTroopsIdx).ToArray();
 			AddHelper(me, "Helper");
 			Home home = EnterTown();
 			Assert.Contains("]8[-]/", home.homeHeaderUI.labelCastleState.text);
-			TapToTheFirstStage(home);
-			GUI_TownB_StageButton stage = System.Array.Find(Object.FindObjectsOfType<GUI_TownB_StageButton>(), b => b.stageIndex == 0);
+			// The world map shows the tutorial's quest cleared and the next new, its one open stage listed (new).
+			Tap(home.homeMainUI.baMainButtons.initedButtons[HomeButtonType.quest]);
+			StepUntilAPersonIsAwaited();
+			GUI_TownB_QuestButton[] quests = Object.FindObjectsOfType<GUI_TownB_QuestButton>().Where(q => q.questData != null).OrderBy(q => q.questData.QuestNo).ToArray();
+			Assert.Equal(new[] { "QuestClear_01", "QuestNew_01" }, quests.Select(q => Field<UISprite>(q, "statusSprite").spriteName));
+			Tap(quests[questNo - 1]);
+			StepUntilAPersonIsAwaited();
+			GUI_TownB_StageButton[] stages = Object.FindObjectsOfType<GUI_TownB_StageButton>().Where(b => b.gameObject.activeInHierarchy).ToArray();
+			Assert.Equal(questNo == 2 ? new[] { 1 } : new[] { 2, 2, 2 }, stages.Select(b => b.questState));
+			GUI_TownB_StageButton stage = System.Array.Find(stages, b => b.stageIndex == 0);
 			Assert.Equal("[3c2b07]" + m_Server.World.StageStamina + "[-]", Field<UILabel>(stage, "takePowerLabel").text);
+			Tap(stage);
+			StepUntilAPersonIsAwaited();
 			Tap((UISprite)typeof(GUI_TownB_HelperInfo).GetField("m_SelectButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Shown<GUI_TownB_HelperInfo>(i => i.HumanNumber == 0)));
 			StepUntilAPersonIsAwaited();
 			// The confirm's arrows page the parties: the next shows the second, the previous the first again.
@@ -39,8 +51,13 @@ namespace Battle
 			StepUntilAPersonIsAwaited();
 			Tap(confirm.buttonSortie);
 			StepUntilAPersonIsAwaited();
+			// The story of a stage not cleared yet is skipped.
 			GUI_Novel_Properties novel = SingletonMonoBehaviour<GUI_Novel_Properties>.Instance;
-			Tap((UIButton)typeof(GUI_Novel_Properties).GetField("skipButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(novel));
+			Assert.Equal(questNo == 2, novel != null);
+			if (novel != null)
+			{
+				Tap((UIButton)typeof(GUI_Novel_Properties).GetField("skipButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(novel));
+			}
 			// The server takes the stage's stamina, and the home shows what it holds.
 			m_Boot.Step(Player.Boot.DefaultFrames, () => me.Battle != null);
 			Assert.Equal(8 - m_Server.World.StageStamina, me.Stamina);
@@ -78,50 +95,35 @@ namespace Battle
 			StepUntilAPersonIsAwaited();
 			Assert.Null(me.Battle);
 			Assert.Equal(4321, me.Gold);
-			Assert.DoesNotContain(1001, me.ClearedStages);
+			Assert.DoesNotContain(2001, me.ClearedStages);
 			Assert.Equal("City_RS", Application.loadedLevelName);
 		}
 
 		[Fact]
 		public void AQuestBattleIsWonByASwipeTheWinIsSentAndItsTapsGoBackToTheTown()
 		{
-			GameServer.PlayerData me = ToTheBattle(3);
+			// The win's fame reaches the next castle rank.
+			GameServer.PlayerData me = ToTheBattle(3, 500 - m_Server.World.WinFame);
 			StepUntilAPersonIsAwaited();
 			Assert.Equal("BattleBase", Application.loadedLevelName);
 			SwipeBattle battle = GameObject.Find("SwipeBattle").GetComponent<SwipeBattle>();
-			SwipeRampart gate = Assert.Single(battle.GetRampartList());
 
-			// A finger held on the field, then a swipe toward the gate: the teams sent beat the soldier and break the gate.
-			HoldAndSwipeUpTheField(15);
-			for (int i = 0; i < 10 && battle.GetGameStat() == SwipeBattle.GameStat.Battle; i++)
-			{
-				m_Boot.Step(Player.Boot.DefaultFrames, () => battle.GetGameStat() != SwipeBattle.GameStat.Battle);
-			}
-			Assert.True(gate.IsDead());
-
-			// The win is sent: the server's battle is over and the stage cleared. Taps pass the win's scene; the clear-time
-			// and all-clear bonuses are passed by their OK, the result screen by its taps, the helper's window by its OK
-			// back to the town.
-			StepUntilAPersonIsAwaited();
+			// The win is sent: the server's battle is over and the stage cleared, his castle rank up and stamina full. Of
+			// the bonuses the clear-time one alone shows (the quest's other stages are to clear); the result screen is
+			// passed by its taps, the helper's window by its OK back to the town.
+			Assert.Equal(1, WinByASwipe(battle));
 			Assert.Null(me.Battle);
-			Assert.Contains(1001, me.ClearedStages);
-			StandIn.PressMouseButton(0);
-			StepUntilAPersonIsAwaited();
-			StandIn.PressMouseButton(0);
-			StepUntilAPersonIsAwaited();
-			for (GUI_BattleB_AlertWindow alert; (alert = Shown<GUI_BattleB_AlertWindow>(w => true)) != null; StepUntilAPersonIsAwaited())
-			{
-				Tap(alert.transform.FindChild("OKButton"));
-			}
-			Assert.Equal(SwipeBattle.GameStat.QuestClear, battle.GetGameStat());
+			Assert.Contains(2001, me.ClearedStages);
+			Assert.Equal(new[] { 3, m_Server.World.StaminaMax }, new[] { me.Rank, me.Stamina });
 
-			// The result shows the rewards the server gave: its gold and fame, and the exp of the two troops sent.
+			// The result shows the rewards the server gave: its gold, fame and rank, and the exp of the troops sent.
 			Gui.Result result = Gui.Result.instance;
 			Assert.Equal(m_Server.World.WinGold.ToString(), Field<UILabel>(Field<ResultGold>(result, "_Gold"), "_There").text);
 			Assert.Equal(m_Server.World.WinFame.ToString(), Field<UILabel>(Field<ResultRankOrExploreSuccess>(result, "_RankOrExploreSuccess"), "_get").text);
+			Assert.Equal("3", Field<UILabel>(Field<ResultRankOrExploreSuccess>(result, "_RankOrExploreSuccess"), "_rank").text);
 			Assert.All(me.Troops, t => Assert.Equal(m_Server.World.WinTroopsExp, t.Exp));
 			string[] exp = result.GetComponentsInChildren<GUI_BattleB_TroopsExpSlot>().Select(s => Field<UILabel>(s, "m_troopsExpLabel").text).ToArray();
-			Assert.Equal(new[] { "経験値:" + m_Server.World.WinTroopsExp, "経験値:" + m_Server.World.WinTroopsExp }, exp.Take(2));
+			Assert.Equal(Enumerable.Repeat("経験値:" + m_Server.World.WinTroopsExp, 5), exp.Take(5));
 			UIButton next = System.Array.Find(result.GetComponentsInChildren<UIButton>(), x => x.name == "TapToNext");
 			Tap(next);
 			StepUntilAPersonIsAwaited();
@@ -133,8 +135,9 @@ namespace Battle
 			StepUntilAPersonIsAwaited();
 			Assert.Equal("City_RS", Application.loadedLevelName);
 
-			// The client holds the gold and the troops' exp as the server does.
+			// The client holds the gold, the castle rank and the troops' exp as the server does.
 			Assert.Equal(4321 + m_Server.World.WinGold, me.Gold);
+			Assert.Equal(me.Rank, GameDataHolder.Instance.CastleRank);
 			Assert.Equal(me.Gold, SharePlayerDB.Instance.GetPlayerData().Gold);
 			Assert.Equal(me.Troops.Select(t => t.Exp), ShareTroopsDB.Instance.GetDataSet().Select(t => t.Exp));
 		}
@@ -147,12 +150,47 @@ namespace Battle
 			StepUntilAPersonIsAwaited();
 			SwipeBattle battle = GameObject.Find("SwipeBattle").GetComponent<SwipeBattle>();
 			Lose(battle);
-			Tap(Shown<GUI_BattleB_ContinueWindow>(w => true).transform.FindChild("YesButton"));
+			GUI_BattleB_ContinueWindow window = Shown<GUI_BattleB_ContinueWindow>(w => true);
+			Tap(window.transform.FindChild("YesButton"));
 			StepUntilAPersonIsAwaited();
+			Assert.False(window.gameObject.activeInHierarchy);
 			Assert.Equal(1, me.Battle.Continued);
 			Assert.Equal(5, me.Jewel);
 			Assert.Equal(SwipeBattle.GameStat.Battle, battle.GetGameStat());
 			Assert.Equal(battle.GetKing().GetMaxVitality(), battle.GetKing().GetVitality());
+		}
+
+		[Fact]
+		public void AStageOfTheClearedQuestWonAgainGivesNoQuestClearBonus()
+		{
+			ToTheBattle(3, questNo: 1);
+			StepUntilAPersonIsAwaited();
+			Assert.Equal(1, WinByASwipe(GameObject.Find("SwipeBattle").GetComponent<SwipeBattle>()));
+		}
+
+		// A finger held on the field, then a swipe toward the gate: the teams sent beat the soldier and break the gate. Taps
+		// pass the win's scene and the bonus windows by their OK, on to the result: the bonuses shown.
+		private int WinByASwipe(SwipeBattle battle)
+		{
+			SwipeRampart gate = Assert.Single(battle.GetRampartList());
+			HoldAndSwipeUpTheField(15);
+			for (int i = 0; i < 10 && battle.GetGameStat() == SwipeBattle.GameStat.Battle; i++)
+			{
+				m_Boot.Step(Player.Boot.DefaultFrames, () => battle.GetGameStat() != SwipeBattle.GameStat.Battle);
+			}
+			Assert.True(gate.IsDead());
+			StepUntilAPersonIsAwaited();
+			StandIn.PressMouseButton(0);
+			StepUntilAPersonIsAwaited();
+			StandIn.PressMouseButton(0);
+			StepUntilAPersonIsAwaited();
+			int bonuses = 0;
+			for (GUI_BattleB_AlertWindow alert; (alert = Shown<GUI_BattleB_AlertWindow>(w => true)) != null; StepUntilAPersonIsAwaited(), bonuses++)
+			{
+				Tap(alert.transform.FindChild("OKButton"));
+			}
+			Assert.Equal(SwipeBattle.GameStat.QuestClear, battle.GetGameStat());
+			return bonuses;
 		}
 
 		// The clock runs out with no troop sent; a tap on the field passes the lose animation and one more shows what follows.
