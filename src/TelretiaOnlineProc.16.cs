@@ -258,8 +258,8 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			SELDANOR.Battle.startBattle(
 				Instance,
 				battleMode,
-				GameDataHolder.Instance.QuestGroupNo,
 				GameDataHolder.Instance.QuestNo,
+				GameDataHolder.Instance.StageNo,
 				GameDataHolder.Instance.QuestIndex + 1,	// 次のクエスト
 				helper.HelperIndex,
 				GetuIdx(helper.RefIndex, uIdxType.TROOPS),

@@ -121,22 +121,14 @@ namespace GameServer
 			return new Dictionary<string, object> { { "Count", list.Count }, { "helperList", list } };
 		}
 
-		/// <summary>Starts a battle on the stage stageNo of quest questNo. As TelretiaOnlineProc's battle start sends it,
-		/// questNo (GameDataHolder.QuestGroupNo, which nothing sets) is 0 and stageNo holds the selected stage's quest
-		/// (GameDataHolder.QuestNo): then the stage is that quest's first one not cleared yet (its last once all are).</summary>
+		/// <summary>Starts a battle on the stage stageNo of quest questNo (the stage numbered as the client numbers it, as
+		/// getQuestList lists it: three a quest).</summary>
 		[Api("startBattle")]
 		private Dictionary<string, object> StartBattle(Call c)
 		{
 			PlayerData p = c.NeedPlayer();
 			int questNo = c.Int("questNo");
-			int stageNo = c.Int("stageNo");
-			if (questNo == 0)
-			{
-				questNo = stageNo;
-				QuestMaster sent = World.Quests.Find(x => x.QuestNo == questNo);
-				stageNo = sent == null ? 0 : Enumerable.Range(1, sent.StageCnt).FirstOrDefault(s => !p.ClearedStages.Contains(questNo * 1000 + s));
-				stageNo = sent != null && stageNo == 0 ? sent.StageCnt : stageNo;
-			}
+			int stageNo = c.Int("stageNo") - (questNo - 1) * 3;
 			QuestMaster q = World.Quests.Find(x => x.QuestNo == questNo);
 			Refuse(q == null || stageNo < 1 || stageNo > q.StageCnt, 160403, "no such quest stage");
 			Refuse(!QuestOpen(p, q), 160405, "quest not open");

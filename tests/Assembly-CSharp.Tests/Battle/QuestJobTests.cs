@@ -161,9 +161,11 @@ namespace Battle
 		}
 
 		[Fact]
-		public void AStageOfTheClearedQuestWonAgainGivesNoQuestClearBonus()
+		public void AStageOfTheClearedQuestIsPlayedAgainOnTheServerAndItsWinGivesNoQuestClearBonus()
 		{
-			ToTheBattle(3, questNo: 1);
+			// The server's battle is on the stage tapped, the quest's first.
+			GameServer.PlayerData me = ToTheBattle(3, questNo: 1);
+			Assert.Equal(new[] { 1, 1 }, new[] { me.Battle.QuestNo, me.Battle.StageNo });
 			StepUntilAPersonIsAwaited();
 			Assert.Equal(1, WinByASwipe(GameObject.Find("SwipeBattle").GetComponent<SwipeBattle>()));
 		}
