@@ -135,11 +135,11 @@ namespace Battle
 			StepUntilAPersonIsAwaited();
 			Assert.Equal("City_RS", Application.loadedLevelName);
 
-			// The client holds the gold, the castle rank and the troops' exp as the server does.
+			// The client holds the gold, the castle rank and the troops' exp (what each lacks to its next level) as the server does.
 			Assert.Equal(4321 + m_Server.World.WinGold, me.Gold);
 			Assert.Equal(me.Rank, GameDataHolder.Instance.CastleRank);
 			Assert.Equal(me.Gold, SharePlayerDB.Instance.GetPlayerData().Gold);
-			Assert.Equal(me.Troops.Select(t => t.Exp), ShareTroopsDB.Instance.GetDataSet().Select(t => t.Exp));
+			Assert.Equal(me.Troops.Select(t => t.Lvl * m_Server.World.TroopsExpPerLvl - t.Exp), ShareTroopsDB.Instance.GetDataSet().Select(t => t.Exp));
 		}
 
 		[Fact]
