@@ -3,7 +3,6 @@
 // 1604xx, 1605xx and 1607xx codes. The battle's outcome 0 is a won battle (2 a given-up one, as the battle sends them): the stage is cleared and the rewards given.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace GameServer
 {
