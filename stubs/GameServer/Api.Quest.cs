@@ -3,7 +3,6 @@
 // 1604xx, 1605xx and 1607xx codes. The battle's outcome 0 is a won battle (2 a given-up one, as the battle sends them): the stage is cleared and the rewards given.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace GameServer
 {
@@ -37,7 +36,9 @@ namespace GameServer
 					continue;
 				}
 				List<object> stages = new List<object>();
-				for (int s = 1; s <= q.StageCnt; s++)
+				// a stage not open yet is left out of a normal or special quest's list (the client takes each stage listed
+				// there as open, reading isOpen in a technical quest's only)
+				for (int s = 1; s <= q.StageCnt && (q.QuestType == 2 || StageOpen(p, q, s)); s++)
 				{
 					bool clear = p.ClearedStages.Contains(q.QuestNo * 1000 + s);
 					stages.Add(new Dictionary<string, object>
@@ -119,22 +120,14 @@ namespace GameServer
 			return new Dictionary<string, object> { { "Count", list.Count }, { "helperList", list } };
 		}
 
-		/// <summary>Starts a battle on the stage stageNo of quest questNo. As TelretiaOnlineProc's battle start sends it,
-		/// questNo (GameDataHolder.QuestGroupNo, which nothing sets) is 0 and stageNo holds the selected stage's quest
-		/// (GameDataHolder.QuestNo): then the stage is that quest's first one not cleared yet (its last once all are).</summary>
+		/// <summary>Starts a battle on the stage stageNo of quest questNo (the stage numbered as the client numbers it, as
+		/// getQuestList lists it: three a quest).</summary>
 		[Api("startBattle")]
 		private Dictionary<string, object> StartBattle(Call c)
 		{
 			PlayerData p = c.NeedPlayer();
 			int questNo = c.Int("questNo");
-			int stageNo = c.Int("stageNo");
-			if (questNo == 0)
-			{
-				questNo = stageNo;
-				QuestMaster sent = World.Quests.Find(x => x.QuestNo == questNo);
-				stageNo = sent == null ? 0 : Enumerable.Range(1, sent.StageCnt).FirstOrDefault(s => !p.ClearedStages.Contains(questNo * 1000 + s));
-				stageNo = sent != null && stageNo == 0 ? sent.StageCnt : stageNo;
-			}
+			int stageNo = c.Int("stageNo") - (questNo - 1) * 3;
 			QuestMaster q = World.Quests.Find(x => x.QuestNo == questNo);
 			Refuse(q == null || stageNo < 1 || stageNo > q.StageCnt, 160403, "no such quest stage");
 			Refuse(!QuestOpen(p, q), 160405, "quest not open");
@@ -164,6 +157,12 @@ namespace GameServer
 			int friendPt = won && b.HelperPublicUserId != 0 ? World.WinFriendPt : 0;
 			p.Gold += gold;
 			p.FameExp += fame;
+			// the castle rank the fame reaches (ranks 2..r take RankFame * (2 + .. + r)); a rank-up fills the stamina up, as the
+			// client's battle result does
+			for (; p.Rank < World.MaxRank && p.FameExp >= World.RankFame * ((p.Rank + 1) * (p.Rank + 2) / 2 - 1); p.Rank++)
+			{
+				p.Stamina = World.StaminaMax;
+			}
 			p.FriendPt += friendPt;
 			if (won)
 			{
