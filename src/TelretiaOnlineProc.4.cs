@@ -295,6 +295,16 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 					result.resetRetryCount,
 					result.isPendingBossAppeal == 1
 				);
+				// The player's own records in this raid: his total (damage, or clears) and best battle, the boss's
+				// value at its first clear, his rank and whether it is in the rewarded ranks; the stage's recording
+				// block and the page of the ended event.
+				_raidInfo.userTotal = _raidInfo.totalCount = result.userTotalValue;
+				_raidInfo.firstTotal = _raidInfo.bestRecord = result.userFirstValue;
+				_raidInfo.fastTime = result.clearValue;
+				_raidInfo.userRank = result.userRank;
+				_raidInfo.ranking_reward_flg = result.isGetRankRewards == 1;
+				_raidInfo.pause_recorded_quest = result.isLobiRecNg == 1;
+				_raidInfo.endHtml = result.viewEndInfoUrl;
 
 				var player = SharePlayerDB.Instance.GetPlayerData();
 				// Medals are restored from the server's boss kill count only when the local count

@@ -65,8 +65,9 @@ namespace Share
 		public bool isRecovered { get { return this.status == RAID_STATUS.COMBACK; } }
 		public string raidTimeText { get { return this.holdTime.ToDateTime().ToString("M/d HH:mm") + "まで"; } }
 		/// <summary>
-		/// The player's own records in this raid and the screen's switches; the server answer sets
-		/// them after construction (0, false or null until then).
+		/// The player's own records in this raid and the screen's switches; Raid_GetInfo sets them
+		/// from the server answer after construction, but for totalDefeatCount, which no answer
+		/// gives (0).
 		/// </summary>
 		public long userTotal { get; set; }
 		public long firstTotal { get; set; }

@@ -27,7 +27,9 @@ namespace GameServer
 		/// disappear fever, raidLocationName HP left, locationExpireDate attack, prizeDataId defence, prizeDataName
 		/// magic, rankingStatus hit, rankingPeriod gauge, dailyResetStatus high rank, resetDate name, attackCount
 		/// exp, retryCount special effect, resetAttackCount/resetRetryCount the tweets, isPendingBossAppeal
-		/// conserve time).</summary>
+		/// conserve time); the player's own records: userTotalValue his damage total, userFirstValue his best battle's
+		/// damage, clearValue the HP beaten once the boss is defeated, userRank his rank among the players who hit it
+		/// (0 before he has), isGetRankRewards 1 when that rank is rewarded (every fighter's is).</summary>
 		[Api("getBossInfo")]
 		private Dictionary<string, object> GetBossInfo(Call c)
 		{
@@ -70,13 +72,13 @@ namespace GameServer
 				{ "startDate", b.OpenDate },
 				{ "endDate", b.ExpiredDate },
 				{ "battleCnt", p.RaidAttackCount },
-				{ "isGetRankRewards", p.RaidRewards.Count > 0 ? 1 : 0 },
-				{ "clearValue", hp > 0 ? 0 : 1 },
+				{ "isGetRankRewards", p.RaidDamage > 0 ? 1 : 0 },
+				{ "clearValue", hp > 0 ? 0 : b.MaxHp },
 				{ "totalValue", World.RaidDamageTotal },
 				{ "userTotalValue", p.RaidDamage },
 				{ "remainingValue", hp },
-				{ "userFirstValue", p.RaidDamage },
-				{ "userRank", RaidRank(p) }
+				{ "userFirstValue", p.RaidBestDamage },
+				{ "userRank", p.RaidDamage > 0 ? RaidRank(p) : 0 }
 			};
 		}
 
@@ -135,6 +137,7 @@ namespace GameServer
 			long damage = Math.Min(before, Math.Max(0, c.Long("clearTime")));
 			World.RaidDamageTotal += damage;
 			p.RaidDamage += damage;
+			p.RaidBestDamage = Math.Max(p.RaidBestDamage, damage);
 			bool defeated = before > 0 && before - damage <= 0;
 			if (defeated)
 			{

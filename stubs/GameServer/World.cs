@@ -98,9 +98,10 @@ namespace GameServer
 		public readonly List<BonusNpc> BonusNpcs = new List<BonusNpc>();
 		/// <summary>PvP: the VS battle under way (null when none), the ranking points and the wins and losses.</summary>
 		public PvpBattle Pvp;
-		/// <summary>Raid: the boss battle under way (null when none), the damage dealt and the rewards not yet taken.</summary>
+		/// <summary>Raid: the boss battle under way (null when none), the damage dealt (in all, in the best battle) and the rewards not yet taken.</summary>
 		public RaidBattle Raid;
 		public long RaidDamage;
+		public long RaidBestDamage;
 		public int RaidAttackCount;
 		public int PvpPoint;
 		public int PvpWin;

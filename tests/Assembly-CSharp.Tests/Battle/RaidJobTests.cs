@@ -75,6 +75,9 @@ namespace Battle
 			Assert.Equal("City_RS", Application.loadedLevelName);
 			raid = SingletonBase<Raid>.Instance;
 			Assert.True(raid.gameObject.activeInHierarchy);
+			// Its view shows the player's damage (in all, in his best battle) and rank behind Bea, in the rewarded ranks.
+			string[] mine = { "m_userTotalValueLabel", "m_userInfo_RankValue", "m_userRankValue", "m_isRankInArea", "m_missionLabel" };
+			Assert.Equal(new[] { "100", "100", "2", "圏内！", boss.MaxHp.ToString("#,###0") }, mine.Select(f => Field<UILabel>(raid.raidInfo, f).text));
 
 			// The reward button takes the reward (its gold a gift in the inbox, the player's gold as it was on the server and
 			// the client) and shows the player's damage.
