@@ -29,8 +29,8 @@ public partial class GameDataHolder
 		for(int i=0; i<SELDANOR.Generic.crystal.listCnt; i++) {
 			retStoreInfoList.Add(CreateCrystalStoreInfo(
 				TelretiaOnlineProc.GetRefIndex(SELDANOR.Generic.crystal.list(i).uIdx, TelretiaOnlineProc.uIdxType.ITEM),
-				SELDANOR.Generic.crystal.list(i).lvl,
-				SELDANOR.Generic.crystal.list(i).availableGrade)
+				SELDANOR.Generic.crystal.list(i).no,
+				SELDANOR.Generic.crystal.list(i).lvl)
 			);
 		}	
 		CommonData_Item.crystalList = retStoreInfoList;

@@ -472,7 +472,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			isConnecting = true;
 
 			//	サーバ通信開始
-			SELDANOR.Plant.startProduct(instance, discardedCrystal.NoCrystal, discardedCrystal.WeaponMaterialCount, 1);
+			SELDANOR.Plant.startProduct(instance, discardedCrystal.DefenseGuardianNo, discardedCrystal.NoPlant, 1);
 			//	サーバ通信終了待ち
 			while( !SELDANOR.Plant.isDone() ) { yield return null; }
 
@@ -568,7 +568,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			isConnecting = true;
 			
 			//	サーバ通信開始
-			SELDANOR.Plant.startProduct(instance, discardedCrystal.NoCrystal, discardedCrystal.WeaponMaterialCount, 2);
+			SELDANOR.Plant.startProduct(instance, discardedCrystal.DefenseGuardianNo, discardedCrystal.NoPlant, 2);
 			//	サーバ通信終了待ち
 			while( !SELDANOR.Plant.isDone() ) { yield return null; }
 			

@@ -93,6 +93,7 @@ namespace GameServer
 				{ "defenseParty", DefensePartySection },
 				{ "pvp", q => new Dictionary<string, object> { { "isTutorialDone", q.PvpTutorialDone } } },
 				{ "guardian", GuardianSection },
+				{ "crystal", q => new Dictionary<string, object> { { "listCnt", q.Crystals.Count }, { "list", q.Crystals.ConvertAll<object>(x => new Dictionary<string, object> { { "uIdx", x.UCrystalIdx }, { "no", x.CrystalNo }, { "lvl", x.CrystalLvl } }) } } },
 				{ "weapon", q => ItemSection(q.Weapons) },
 				{ "weaponMaterial", q => ItemSection(q.WeaponMaterials) },
 				{ "evolutionMaterial", q => ItemSection(q.EvolutionMaterials) },

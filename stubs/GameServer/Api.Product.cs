@@ -1,5 +1,6 @@
-// Stand-in for the game server: the plant's production from crystals (startProduct, skipProduct, getGuardianInfo,
-// getWeaponMaterialInfo), timed by the World's clock and refused with the client's 1403xx-1406xx codes.
+// Stand-in for the game server: the plant's production from the crystals held (startProduct, skipProduct, getGuardianInfo,
+// getWeaponMaterialInfo), timed by the World's clock and refused with the client's 1403xx-1406xx codes. A crystal is
+// named by its number and level and needs the plant at its level; the production uses it up.
 // productType 1 is a guardian, any other a weapon material (as SELDANOR.Plant reads it); a player's Products holds
 // a guardian's under 2, a weapon material's under 1.
 using System.Collections.Generic;
@@ -26,14 +27,18 @@ namespace GameServer
 			int crystalNo = c.Int("crystalNo");
 			int crystalLvl = c.Int("crystalLvl");
 			int type = ProductType(c);
-			Refuse(crystalNo < 1 || crystalNo > World.CrystalCount || crystalLvl < 1, 140301, "no such crystal");
-			Refuse(p.PlantLvl < crystalNo, 140302, "plant level too low");
+			ProductData started = p.Crystals.Find(x => x.CrystalNo == crystalNo && x.CrystalLvl == crystalLvl);
+			// the new-game tutorial's lesson produces from the client's own crystal, which the server does not hold
+			Refuse(crystalNo < 1 || crystalNo > World.CrystalCount || crystalLvl < 1 || started == null && p.IsMakeUserInit != 0, 140301, "no such crystal");
+			Refuse(p.PlantLvl < crystalLvl, 140302, "plant level too low");
 			ProductData running;
 			if (p.Products.TryGetValue(type, out running))
 			{
 				throw new ApiError(Now() < running.CompTime ? 140305 : 140306, Now() < running.CompTime ? "producing" : "the last product is not taken");
 			}
-			ProductData started = new ProductData { UCrystalIdx = World.NextUCrystalIdx++, CrystalNo = crystalNo, CrystalLvl = crystalLvl, CompTime = Now() + crystalLvl * World.ProductSeconds };
+			p.Crystals.Remove(started);
+			started = started ?? new ProductData { UCrystalIdx = World.NextUCrystalIdx++, CrystalNo = crystalNo, CrystalLvl = crystalLvl };
+			started.CompTime = Now() + crystalLvl * World.ProductSeconds;
 			p.Products[type] = started;
 			return new Dictionary<string, object> { { "compTime", started.CompTime }, { "uCrystalIdx", started.UCrystalIdx } };
 		}

@@ -74,6 +74,8 @@ namespace GameServer
 		public readonly SortedDictionary<int, long[]> ExploreParties = new SortedDictionary<int, long[]>();
 		/// <summary>The plant's production by productType (1 weapon material, 2 guardian).</summary>
 		public readonly Dictionary<int, ProductData> Products = new Dictionary<int, ProductData>();
+		/// <summary>The crystals held (a quest's drop, an attachment), each of them until the plant produces from it.</summary>
+		public readonly List<ProductData> Crystals = new List<ProductData>();
 		/// <summary>The items held, by number: weapons, weapon materials, evolution materials.</summary>
 		public readonly Dictionary<int, int> Weapons = new Dictionary<int, int>();
 		public readonly Dictionary<int, int> WeaponMaterials = new Dictionary<int, int>();
@@ -221,7 +223,7 @@ namespace GameServer
 		public readonly HashSet<int> Supporters = new HashSet<int>();
 	}
 
-	/// <summary>A production of the plant from a crystal.</summary>
+	/// <summary>A crystal (its number and level), and the production of the plant from it.</summary>
 	public sealed class ProductData
 	{
 		public long UCrystalIdx;
@@ -387,8 +389,8 @@ namespace GameServer
 		public int ExploreGold = 300;
 		public long NextExploreIdx = 1;
 
-		/// <summary>Master data of the plant's production: crystals 1..CrystalCount, crystal n needs plant level n,
-		/// level L takes L * ProductSeconds; it gives the guardian n at level L or weapon material n (L of it).</summary>
+		/// <summary>Master data of the plant's production: crystals 1..CrystalCount, a crystal n of level L needs
+		/// plant level L and takes L * ProductSeconds; it gives the guardian n at level L or weapon material n (L of it).</summary>
 		public int CrystalCount = 3;
 		public int ProductSeconds = 120;
 		public long NextUCrystalIdx = 1;

@@ -142,7 +142,8 @@ namespace Player
 				crystal.CrystalParams = new[] { new CrystalData.CrystalParam { No = Guardian, Rarity = RARITY.N, GuardianParameterId = 1 } };
 				crystal.CrystalPriceParams = new[] { new CrystalData.CrystalPriceParam { Rarity = RARITY.N, GuardianSellingPrice = GuardianSellGold } };
 				crystal.WeaponMaterialSelectRateParams = new[] { new CrystalData.WeaponMaterialSelectRateParam { WeaponMaterialNo = 1, Rate = 100, SelectCountLimt = 2 } };
-				crystal.WeaponMaterialSelectCountParams = new[] { new CrystalData.WeaponMaterialSelectCountParam { Level = 1, Count = 2 } };
+				// a crystal of level L gives L materials, as the server stand-in's product
+				crystal.WeaponMaterialSelectCountParams = Enumerable.Range(1, TownLevels).Select(level => new CrystalData.WeaponMaterialSelectCountParam { Level = level, Count = level }).ToArray();
 				// a material of rarity N takes two minutes, as the server stand-in's product (World.ProductSeconds a crystal level)
 				crystal.RarityProductTimeParams = new[] { new CrystalData.RarityToProductTimeParam { Key = RARITY.N, Value = 2 } };
 				crystal.GuadianParams = new[]

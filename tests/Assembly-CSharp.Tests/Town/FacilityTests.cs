@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using Gui;
@@ -12,7 +13,7 @@ namespace Town
 	/// window, which shows the rank, gold and time the next level needs; the button counts the level-up down and its
 	/// speed-up ends it for jewels; too little gold is refused by the server, nothing spent. The troops menu's training
 	/// button levels the barracks; a level-up the server ends is shown on the client. The PvP screen's grow button levels
-	/// the defense.
+	/// the defense. The plant's material button lists a crystal the server holds and makes it into weapon materials.
 	/// </summary>
 	public sealed class FacilityTests : TownTest
 	{
@@ -88,6 +89,43 @@ namespace Town
 			Assert.Contains("140102", ((UILabel)typeof(GUI_TownB_AlertBasic).GetField("_body", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(alert)).text);
 			Assert.Equal(300, me.Gold);
 			Assert.False(me.LvlUpCompTime.ContainsKey("plant"));
+		}
+
+		[Fact]
+		public void ACrystalTheServerHoldsIsListedByThePlantAndMadeIntoWeaponMaterialsSkippedWithJewels()
+		{
+			// A player as the tutorials leave him (the plant at level 2), holding a crystal of the guardian at level 1.
+			GameServer.PlayerData me = NewPlayer(jewel: 50);
+			m_Server.World.InitGuardian(me);
+			me.PlantLvl = 2;
+			me.Crystals.Add(new GameServer.ProductData { UCrystalIdx = m_Server.World.NextUCrystalIdx++, CrystalNo = Player.MasterData.Guardian, CrystalLvl = 1 });
+			Home home = EnterTown();
+
+			// The plant's material button lists the crystal; its row and the product button start the product on the server.
+			Tap(home.homeMainUI.baMainButtons.initedButtons[HomeButtonType.crystalPlant]);
+			m_Boot.Step(1);
+			HomeBtSubWithTimeProc material = (HomeBtSubWithTimeProc)home.homeSubMenu.getButtons(HomeButtonType.productWeaponMaterial)[0];
+			TapAndWait(material);
+			GUI_TownB_ItemSimpleView row = Shown<GUI_TownB_ItemSimpleView>(v => v.userdata is CrystalParameterInformation);
+			Assert.Equal(Player.MasterData.Guardian, ((CrystalParameterInformation)row.userdata).DefenseGuardianNo);
+			TapAndWait(row);
+			GUI_TownB_ProductWeaponMaterial product = Contents.getContents<GUI_TownB_ProductWeaponMaterial>();
+			Assert.Equal("2分 ~ 2分", product.mTimer.text);
+			TapAndWait(product.productButton);
+			Assert.Empty(me.Crystals);
+			Assert.Empty(ShareItemDB.Instance.GetCrystalList());
+			Assert.Equal(HomeBtSubWithTimeProc.State.processing, material.state);
+
+			// Its speed-up ends it for the jewels of the started minutes left; the finished product's button takes the materials.
+			Tap(home.homeMainUI.baMainButtons.initedButtons[HomeButtonType.crystalPlant]);
+			TapAndWait(material.shopBtn);
+			TapAndWait(Field<UIButton>(SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertConfirmBuy, "YesButton"));
+			Assert.Equal(48, me.Jewel);
+			Assert.Equal(48, SharePlayerDB.Instance.GetPlayerData().Jewel);
+			TapAndWait(material);
+			Assert.Empty(me.Products);
+			Assert.Equal(1, me.WeaponMaterials[1]);
+			Assert.Equal(1, ShareItemDB.Instance.GetWeaponMaterialStoreList().Single(m => m.ItemNo == 1).Amount);
 		}
 
 		[Fact]
