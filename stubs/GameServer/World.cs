@@ -365,6 +365,7 @@ namespace GameServer
 		{
 			new QuestMaster { QuestType = 0, QuestNo = 1, StageCnt = 3 },
 			new QuestMaster { QuestType = 0, QuestNo = 2, StageCnt = 3, AfterQuestNo = 1 },
+			new QuestMaster { QuestType = 0, QuestNo = 3, StageCnt = 1, AfterQuestNo = 2 },
 			new QuestMaster { QuestType = 1, QuestNo = 101, StageCnt = 1, AfterQuestNo = 1 }
 		};
 		public int StageStamina = 2;

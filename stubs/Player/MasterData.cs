@@ -6,7 +6,7 @@
 // the one the tutorial gacha's commander takes the place of, its subs the first troops the server stand-in hands out);
 // GameData/BossDataPrefab and GameData/CrystalDataAsset one guardian (1) with its crystal and level-1 parameters;
 // GameData/StoryTextDataAsset story 1 of each kind and stage and download story 2, one line each; GameData/TutorialData the tutorial's party, reward troops and guardian;
-// the quest tables (QuestParameterData) the normal quests 1 and 2 (the server stand-in's too) with three stages each, and quest 3's first;
+// the quest tables (QuestParameterData) the normal quests 1 and 2 with three stages each and quest 3 of one (the server stand-in's too);
 // StageData/Stage_nnnn each stage's file: one wave with one soldier; Information/AvailableLetters the letters a name may hold.
 using System;
 using System.Linq;
