@@ -86,10 +86,14 @@ namespace GameServer
 			return new Dictionary<string, object>();
 		}
 
-		/// <summary>Whether the attachment fits what the player holds: a currency up to the client's most (ShareShop's
-		/// MAX_JEWEL, MAX_GOLD; friend points as ShareFriendDB.IsOverFriendPoint).</summary>
-		private static bool Fits(PlayerData p, MessageData m)
+		/// <summary>Whether the attachment fits what the player holds: troops up to World.TroopsLimit, a currency up to the
+		/// client's most (ShareShop's MAX_JEWEL, MAX_GOLD; friend points as ShareFriendDB.IsOverFriendPoint).</summary>
+		private bool Fits(PlayerData p, MessageData m)
 		{
+			if (m.AppendDataType == World.AppendTroops)
+			{
+				return p.Troops.Count + m.AppendDataCnt <= World.TroopsLimit;
+			}
 			long held = m.AppendDataType == World.AppendGold ? p.Gold : m.AppendDataType == World.AppendJewel ? p.Jewel : m.AppendDataType == World.AppendFriendPt ? p.FriendPt : 0;
 			return held + m.AppendDataCnt <= (m.AppendDataType == World.AppendJewel ? 999999 : 999999999);
 		}
@@ -128,6 +132,10 @@ namespace GameServer
 				else if (m.AppendDataType == World.AppendFriendPt)
 				{
 					p.FriendPt += m.AppendDataCnt;
+				}
+				for (int i = 0; m.AppendDataType == World.AppendTroops && i < m.AppendDataCnt; i++)
+				{
+					p.Troops.Add(new TroopsData { UTroopsIdx = World.NextUTroopsIdx++, TroopsNo = m.AppendDataValue1, Date = Now() });
 				}
 				m.Received = true;
 				m.IsRead = 1;

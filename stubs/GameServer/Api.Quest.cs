@@ -164,9 +164,16 @@ namespace GameServer
 				p.Stamina = World.StaminaMax;
 			}
 			p.FriendPt += friendPt;
-			if (won)
+			// the win that first clears the quest's last stage puts its clear bonus troop in the inbox (the client's quest clear
+			// bonus tells him to take it there)
+			QuestMaster q = World.Quests.Find(x => x.QuestNo == b.QuestNo);
+			if (won && p.ClearedStages.Add(b.QuestNo * 1000 + b.StageNo) && b.StageNo == q.StageCnt && q.ClearTroopsNo != 0)
 			{
-				p.ClearedStages.Add(b.QuestNo * 1000 + b.StageNo);
+				p.Messages.Add(new MessageData
+				{
+					MessageNo = World.NextMessageNo++, Title = "Quest clear bonus", TextBody = "Quest " + q.QuestNo, ReceiveDate = Now(),
+					MessageType = 1, AppendDataType = World.AppendTroops, AppendDataValue1 = q.ClearTroopsNo, AppendDataCnt = 1
+				});
 			}
 			List<object> troops = new List<object>();
 			foreach (TroopsData t in b.Party)

@@ -239,6 +239,9 @@ namespace GameServer
 		public int StageCnt;
 		/// <summary>The quest that must be cleared first (0: none).</summary>
 		public int AfterQuestNo;
+		/// <summary>The quest's clear bonus: the troop kind its clearing win puts in the inbox (the client's quest
+		/// clear bonus CLEAR_BONUS_TYPE.GENERAL of this number; 0: none).</summary>
+		public int ClearTroopsNo;
 	}
 
 	/// <summary>Master data: a gacha (GACHA_TYPE, GACHA_CONSUME_PT_TYPE) and the troops it gives.</summary>
@@ -363,9 +366,9 @@ namespace GameServer
 		/// (gold, fame, friend points, troops exp), jewels a continue costs.</summary>
 		public readonly List<QuestMaster> Quests = new List<QuestMaster>
 		{
-			new QuestMaster { QuestType = 0, QuestNo = 1, StageCnt = 3 },
-			new QuestMaster { QuestType = 0, QuestNo = 2, StageCnt = 3, AfterQuestNo = 1 },
-			new QuestMaster { QuestType = 0, QuestNo = 3, StageCnt = 1, AfterQuestNo = 2 },
+			new QuestMaster { QuestType = 0, QuestNo = 1, StageCnt = 3, ClearTroopsNo = 2001 },
+			new QuestMaster { QuestType = 0, QuestNo = 2, StageCnt = 3, AfterQuestNo = 1, ClearTroopsNo = 2001 },
+			new QuestMaster { QuestType = 0, QuestNo = 3, StageCnt = 1, AfterQuestNo = 2, ClearTroopsNo = 2001 },
 			new QuestMaster { QuestType = 1, QuestNo = 101, StageCnt = 1, AfterQuestNo = 1 }
 		};
 		public int StageStamina = 2;
@@ -503,8 +506,9 @@ namespace GameServer
 		public long PvpEndDate = DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 7 * 86400;
 		public readonly List<PvpBattle> PvpBattles = new List<PvpBattle>();
 
-		/// <summary>Master data: the attachment types of currencies, as the client's RECEIVED_ITEM_TYPE numbers them
-		/// (AppendDataCnt of it).</summary>
+		/// <summary>Master data: the attachment types of troops (AppendDataCnt of the kind AppendDataValue1) and of
+		/// currencies (AppendDataCnt of it), as the client's RECEIVED_ITEM_TYPE numbers them.</summary>
+		public const int AppendTroops = 1;
 		public const int AppendJewel = 7;
 		public const int AppendGold = 8;
 		public const int AppendFriendPt = 9;

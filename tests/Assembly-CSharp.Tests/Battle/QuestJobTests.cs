@@ -16,13 +16,14 @@ namespace Battle
 	public sealed class QuestJobTests : Town.TownTest
 	{
 		// A player as the new-game tutorial leaves him (its quest cleared, the drawn commander leading the first troops), 8
-		// stamina, the fame and a friend as helper, tapped from the town into the first stage of the quest's battle.
-		private GameServer.PlayerData ToTheBattle(int jewel, int fame = 0, int questNo = 2)
+		// stamina, the fame and a friend as helper, tapped from the town into the stage stageNo of the quest's battle (the
+		// second quest's stages before it cleared).
+		private GameServer.PlayerData ToTheBattle(int jewel, int fame = 0, int questNo = 2, int stageNo = 1)
 		{
 			GameServer.PlayerData me = NewPlayer(jewel: jewel);
 			me.Stamina = 8;
 			me.FameExp = fame;
-			me.ClearedStages.UnionWith(new[] { 1001, 1002, 1003 });
+			me.ClearedStages.UnionWith(new[] { 1001, 1002, 1003 }.Concat(Enumerable.Range(2001, stageNo - 1)));
 			me.Parties[me.MainPartyNo] = new[] { 2010, 2001, 2002, 2003, 2004 }.Select(no => AddTroops(me, no).UTroopsIdx).ToArray();
 			AddHelper(me, "Helper");
 			Home home = EnterTown();
@@ -34,9 +35,9 @@ namespace Battle
 			Assert.Equal(new[] { "QuestClear_01", "QuestNew_01" }, quests.Select(q => Field<UISprite>(q, "statusSprite").spriteName));
 			Tap(quests[questNo - 1]);
 			StepUntilAPersonIsAwaited();
-			GUI_TownB_StageButton[] stages = Object.FindObjectsOfType<GUI_TownB_StageButton>().Where(b => b.gameObject.activeInHierarchy).ToArray();
-			Assert.Equal(questNo == 2 ? new[] { 1 } : new[] { 2, 2, 2 }, stages.Select(b => b.questState));
-			GUI_TownB_StageButton stage = System.Array.Find(stages, b => b.stageIndex == 0);
+			GUI_TownB_StageButton[] stages = Object.FindObjectsOfType<GUI_TownB_StageButton>().Where(b => b.gameObject.activeInHierarchy).OrderBy(b => b.stageIndex).ToArray();
+			Assert.Equal(questNo == 2 ? Enumerable.Repeat(2, stageNo - 1).Concat(new[] { 1 }) : new[] { 2, 2, 2 }, stages.Select(b => b.questState));
+			GUI_TownB_StageButton stage = System.Array.Find(stages, b => b.stageIndex == stageNo - 1);
 			Assert.Equal("[3c2b07]" + m_Server.World.StageStamina + "[-]", Field<UILabel>(stage, "takePowerLabel").text);
 			Tap(stage);
 			StepUntilAPersonIsAwaited();
@@ -168,6 +169,43 @@ namespace Battle
 			Assert.Equal(new[] { 1, 1 }, new[] { me.Battle.QuestNo, me.Battle.StageNo });
 			StepUntilAPersonIsAwaited();
 			Assert.Equal(1, WinByASwipe(GameObject.Find("SwipeBattle").GetComponent<SwipeBattle>()));
+		}
+
+		[Fact]
+		public void TheQuestsLastStageWonPutsItsClearBonusTroopInTheInboxTakenByTapsAndOpensTheNextQuest()
+		{
+			// The quest clear bonus shows with the clear-time one; the server puts the troop it names in the inbox.
+			GameServer.PlayerData me = ToTheBattle(3, stageNo: 3);
+			StepUntilAPersonIsAwaited();
+			Assert.Equal(2, WinByASwipe(GameObject.Find("SwipeBattle").GetComponent<SwipeBattle>()));
+			int bonus = ShareQuestDB.Instance.GetQuestInfo(Share.QUEST_TYPE.NORMAL, 2).ClearBonusValue;
+			GameServer.MessageData gift = Assert.Single(me.Messages);
+			Assert.Equal(new[] { GameServer.World.AppendTroops, bonus, 1 }, new[] { gift.AppendDataType, gift.AppendDataValue1, gift.AppendDataCnt });
+			UIButton next = Shown<UIButton>(x => x.name == "TapToNext");
+			TapAndWait(next);
+			TapAndWait(next);
+			Tap((UIButton)typeof(GUI_BattleB_RegisterFriendWindow).GetField("m_selectedFriendOKButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Shown<GUI_BattleB_RegisterFriendWindow>(w => true)));
+			StepUntilAPersonIsAwaited();
+
+			// The inbox's present taken by taps: the server holds the troop, and the client's troops list shows it.
+			Home home = Gui.SingletonBase<Home>.Instance;
+			Tap(home.homeMainUI.baMainButtons.initedButtons[HomeButtonType.inbox]);
+			StepUntilAPersonIsAwaited();
+			GUI_TownB_Inbox inbox = Contents.getContents<GUI_TownB_Inbox>();
+			Tap(Field<kgRingScrollView>(inbox, "ringScroll").getWidgetByItemIndex(0));
+			StepUntilAPersonIsAwaited();
+			Tap(Field<UIButton>(Field<GUI_TownB_MsgBody>(inbox, "messageBody"), "actionBtn"));
+			StepUntilAPersonIsAwaited();
+			Tap(GUI_TownB_AlertWindowEx.Instance.realContents.alertGatItem.okBtn);
+			StepUntilAPersonIsAwaited();
+			Assert.True(gift.Received);
+			Assert.Equal(new[] { 6, bonus }, new[] { me.Troops.Count, me.Troops[5].TroopsNo });
+			Assert.Equal(me.Troops.Select(t => t.UTroopsIdx).OrderBy(i => i), ShareTroopsDB.Instance.GetDataSet().Select(t => TelretiaOnlineProc.GetuIdx(t.UID, TelretiaOnlineProc.uIdxType.TROOPS)).OrderBy(i => i));
+
+			// The world map shows the next quest new.
+			Tap(home.homeMainUI.baMainButtons.initedButtons[HomeButtonType.quest]);
+			StepUntilAPersonIsAwaited();
+			Assert.Equal(new[] { "QuestClear_01", "QuestClear_01", "QuestNew_01" }, Object.FindObjectsOfType<GUI_TownB_QuestButton>().Where(q => q.questData != null).OrderBy(q => q.questData.QuestNo).Select(q => Field<UISprite>(q, "statusSprite").spriteName));
 		}
 
 		// A finger held on the field, then a swipe toward the gate: the teams sent beat the soldier and break the gate. Taps
