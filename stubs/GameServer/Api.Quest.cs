@@ -100,7 +100,7 @@ namespace GameServer
 			{
 				TroopsData t = p.Troops[0];
 				// As TelretiaOnlineProc.Battle_GetHelperInfo hands an item to Share.HelperTroopsData: nRarity is the
-				// troop's weapon, nOutfit its outfit (0 none), nFriend 1 a friend.
+				// troop's weapon, nOutfit its outfit (0 none), nFriend 1 a friend, friendPt the friend points a win with him gives.
 				list.Add(new Dictionary<string, object>
 				{
 					{ "nHelperIndex", p.PublicUserId },
@@ -114,7 +114,8 @@ namespace GameServer
 					{ "strName", p.UserName },
 					{ "nRank", p.Rank },
 					{ "nLeaderSkill", 0 },
-					{ "nLastLogin", p.LastPlayDate / 1000 }
+					{ "nLastLogin", p.LastPlayDate / 1000 },
+					{ "friendPt", World.WinFriendPt }
 				});
 			}
 			return new Dictionary<string, object> { { "Count", list.Count }, { "helperList", list } };
