@@ -164,6 +164,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 						item.nLeaderSkill,
 						GetLastTime(UnixTimeToSystemDate(item.nLastLogin))
 					);
+					helperData.fphelp = item.friendPt;
 					data.Add( helperData );
 				}
 

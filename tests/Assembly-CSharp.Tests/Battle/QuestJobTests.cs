@@ -131,6 +131,8 @@ namespace Battle
 			StepUntilAPersonIsAwaited();
 			GUI_BattleB_RegisterFriendWindow friend = Shown<GUI_BattleB_RegisterFriendWindow>(w => true);
 			Assert.Equal(GUI_BattleB_RegisterFriendWindow.FRIEDN_POINT_WINDOW_TYPE.REGISTERED, friend.eFriendPointWindowType);
+			// It shows the friend points the server gave for the helper.
+			Assert.StartsWith("[504020]フレンドポイント [0066FF]" + m_Server.World.WinFriendPt + "[-]", Field<UILabel>(friend, "m_selectedFriendPointLabel").text);
 			Tap((UIButton)typeof(GUI_BattleB_RegisterFriendWindow).GetField("m_selectedFriendOKButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(friend));
 			StepUntilAPersonIsAwaited();
 			Assert.Equal("City_RS", Application.loadedLevelName);
