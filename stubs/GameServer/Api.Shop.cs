@@ -136,16 +136,17 @@ namespace GameServer
 			}
 		}
 
-		/// <summary>Refills the stamina to its maximum (isMax 1: with a ticket, the buyType being its number).</summary>
+		/// <summary>Refills the stamina to its maximum: the product productId, or with isMax 1 (no product) the full refill
+		/// at the price of the product of value 100; paid with jewels, or a ticket for buyType 1.</summary>
 		[Api("buyStamina")]
 		private Dictionary<string, object> BuyStamina(Call c)
 		{
 			PlayerData p = c.NeedPlayer();
-			bool ticket = c.Int("isMax") != 0 || c.Int("buyType") != 0;
+			bool ticket = c.Int("buyType") != 0;
 			int jewel = 0;
 			if (!ticket)
 			{
-				ShopProduct product = FindProduct(World.StaminaProducts, c.Long("productId"));
+				ShopProduct product = c.Int("isMax") != 0 ? World.StaminaProducts.Find(x => x.Value == 100) : FindProduct(World.StaminaProducts, c.Long("productId"));
 				Refuse(product == null, 990102, "no such product");
 				jewel = product.Jewel;
 			}

@@ -38,5 +38,20 @@ namespace Battle
 			Assert.Equal(second.userData.HelperIndex, me.Battle.HelperPublicUserId);
 			Assert.NotEqual(first.userData.HelperIndex, me.Battle.HelperPublicUserId);
 		}
+
+		[Fact]
+		public void AStageShortOfStaminaIsRefilledForTheServersPriceAndGoesOnToTheHelperSelect()
+		{
+			// No stamina: the stage's tap shows the refill window, whose yes pays jewels for a full gauge.
+			GameServer.PlayerData me = NewPlayer(jewel: 100);
+			me.Stamina = 0;
+			AddHelper(me, "Helper0");
+			TapToTheFirstStage(EnterTown());
+			Tap(Field<UIButton>(SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertConfirmBuy, "YesButton"));
+			StepUntilAPersonIsAwaited();
+			Assert.Equal(new[] { m_Server.World.StaminaMax, 100 - m_Server.World.StaminaProducts[0].Jewel }, new[] { me.Stamina, me.Jewel });
+			Assert.Equal(new[] { me.Stamina, me.Jewel }, new[] { SharePlayerDB.Instance.GetPlayerData().Stamina, SharePlayerDB.Instance.GetPlayerData().Jewel });
+			Assert.NotNull(Shown<GUI_TownB_HelperInfo>(h => true));
+		}
 	}
 }
