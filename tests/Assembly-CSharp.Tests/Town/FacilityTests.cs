@@ -116,7 +116,9 @@ namespace Town
 			Assert.Empty(ShareItemDB.Instance.GetCrystalList());
 			Assert.Equal(HomeBtSubWithTimeProc.State.processing, material.state);
 
-			// Its speed-up ends it for the jewels of the started minutes left; the finished product's button takes the materials.
+			// Its speed-up ends it for the jewels of the started minutes left (a second on, so the client's clock, synced to the
+			// server's whole seconds, sees under two minutes left as the server does); the finished product's button takes the materials.
+			System.Threading.Thread.Sleep(1100);
 			Tap(home.homeMainUI.baMainButtons.initedButtons[HomeButtonType.crystalPlant]);
 			TapAndWait(material.shopBtn);
 			TapAndWait(Field<UIButton>(SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertConfirmBuy, "YesButton"));
