@@ -618,11 +618,11 @@ public partial class SwipeBattle : MonoBehaviour
 
 				if( hdd.isFriend )
 				{
-					m_battle_properties.ShowRegisteredFriendWindow( hdd, GameDataHolder.Instance.GetFriendshipPoint );
+					m_battle_properties.ShowRegisteredFriendWindow( hdd, GameDataHolder.Instance.FriendPoint );
 				}
 				else
 				{
-					m_battle_properties.ShowRegisterFriendWindow( hdd, GameDataHolder.Instance.GetFriendshipPoint );
+					m_battle_properties.ShowRegisterFriendWindow( hdd, GameDataHolder.Instance.FriendPoint );
 				}
 				GameSet( GameStat.FriendPoint );
 			}

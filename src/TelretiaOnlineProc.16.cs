@@ -507,6 +507,8 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				for (int i = 0; i < result.nTroopsCount; i++) {
 					backData.SetTroops(i, GetRefIndex(result.troopsList(i).uIdx, TelretiaOnlineProc.uIdxType.TROOPS), result.troopsList(i).nLevel, result.troopsList(i).nExp, result.troopsList(i).nNextExp, result.troopsList(i).bLevelUp);
 				}
+				// The user's friend points after the battle, as the answer holds them.
+				SharePlayerDB.Instance.GetPlayerData().SetFriendPoint(result.friendPt);
 			}
 			break;
 		}

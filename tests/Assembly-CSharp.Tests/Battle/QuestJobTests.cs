@@ -134,6 +134,8 @@ namespace Battle
 			Assert.Equal(GUI_BattleB_RegisterFriendWindow.FRIEDN_POINT_WINDOW_TYPE.REGISTERED, friend.eFriendPointWindowType);
 			// It shows the friend points the server gave for the helper.
 			Assert.StartsWith("[504020]フレンドポイント [0066FF]" + m_Server.World.WinFriendPt + "[-]", Field<UILabel>(friend, "m_selectedFriendPointLabel").text);
+			// And the player's friend points the server holds after it.
+			Assert.EndsWith("現在のフレンドポイント [0066FF]" + me.FriendPt + "[-][-]", Field<UILabel>(friend, "m_selectedFriendPointLabel").text);
 			Tap((UIButton)typeof(GUI_BattleB_RegisterFriendWindow).GetField("m_selectedFriendOKButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(friend));
 			StepUntilAPersonIsAwaited();
 			Assert.Equal("City_RS", Application.loadedLevelName);
