@@ -489,6 +489,8 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 					rankingList.ToArray(),
 					result.nextRankPage
 					);
+				raidRankingData.type_name = result.rankingTypeName;
+				raidRankingData.param = result.startIdx;
 			}
 
 			break;

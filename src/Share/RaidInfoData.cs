@@ -80,7 +80,8 @@ namespace Share
 		public bool IsPlayed { get { return 0L < this.totalCount; } }
 		public bool pause_recorded_quest { get; set; }
 		public string endHtml { get; set; }
-		// What a raid battle's start request sends (SwipeBattleScript).
+		// The participants a raid battle's start data carries (SwipeBattleScript); no answer gives it (0), and
+		// that data goes unsent (the start is sent with the scene change).
 		public int ParticipantCount { get; set; }
 		/// <summary>A raid boss battle (RAID mode) rather than the normal raid.</summary>
 		public bool IsBoss() { return this.raidMode == RAID_MODE.RAID; }

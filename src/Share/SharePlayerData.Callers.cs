@@ -4,14 +4,13 @@ using UnityEngine;
 namespace Share
 {
     /// <summary>
-    /// More of the player's data: the exp, the PvP and raid medal bonus
+    /// More of the player's data: the exp, the VS medals, the PvP medal bonus
     /// state, the cup state and the further names of its values.
     /// </summary>
     public partial class SharePlayerData
     {
         [SerializeField] private int exp;
         [SerializeField] private int vsWinCount;
-        [SerializeField] private int raidMedalNum;
 
         /// <summary>the player's exp (the facilities' level ups need an amount of it)</summary>
         public int Exp { get { return exp; } set { exp = value; } }
@@ -19,8 +18,8 @@ namespace Share
         /// <summary>how many PvP battles the player has won</summary>
         public int VsWinCount { get { return vsWinCount; } set { vsWinCount = value; } }
 
-        /// <summary>the raid medals the player holds</summary>
-        public int MedalNum { get { return raidMedalNum; } set { raidMedalNum = value; } }
+        /// <summary>the VS medals the player holds (a raid's info restores them from the server's count while this is 0)</summary>
+        public int MedalNum { get { return VsMedal; } }
 
         /// <summary>a returning player's countdown runs / the marathon reward is due</summary>
         public bool IsReturnCountdown;

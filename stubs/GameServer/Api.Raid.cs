@@ -27,7 +27,7 @@ namespace GameServer
 		/// disappear fever, raidLocationName HP left, locationExpireDate attack, prizeDataId defence, prizeDataName
 		/// magic, rankingStatus hit, rankingPeriod gauge, dailyResetStatus high rank, resetDate name, attackCount
 		/// exp, retryCount special effect, resetAttackCount/resetRetryCount the tweets, isPendingBossAppeal
-		/// conserve time); the player's own records: userTotalValue his damage total, userFirstValue his best battle's
+		/// conserve time); raidBossKillCount the VS medals he holds (a client whose count is 0 takes them); the player's own records: userTotalValue his damage total, userFirstValue his best battle's
 		/// damage, clearValue the HP beaten once the boss is defeated, userRank his rank among the players who hit it
 		/// (0 before he has), isGetRankRewards 1 when that rank is rewarded (every fighter's is).</summary>
 		[Api("getBossInfo")]
@@ -65,7 +65,7 @@ namespace GameServer
 				{ "resetAttackCount", string.Empty },
 				{ "resetRetryCount", string.Empty },
 				{ "isPendingBossAppeal", 0 },
-				{ "raidBossKillCount", 0 },
+				{ "raidBossKillCount", p.VsMedal },
 				{ "bossEventId", b.BossEventId },
 				{ "uBossId", b.UBossId },
 				{ "vsMedal", p.VsMedal },
@@ -217,7 +217,8 @@ namespace GameServer
 		/// TelretiaOnlineProc.getRaidRanking hands the keys on: each row's nickname the level, mostDamageScore the name,
 		/// bonusScore the damage, damageValue the leader troop, damageValueRate 1 the player's own; score the raid,
 		/// maxScore the boss, bonusScore its level, totalDamage its name, isEnd the player's rank, myDamageScore his name,
-		/// myRank how many are ranked, nextRankPage his damage; one filter, the top (rankType 2, RANKING_FETCH_TYPE.RANK_TOP).</summary>
+		/// myRank how many are ranked, nextRankPage his damage; one filter, the top (rankType 2, RANKING_FETCH_TYPE.RANK_TOP),
+		/// whose name is the ranking's (rankingTypeName) and whose list starts at rank 1 (startIdx).</summary>
 		[Api("getBossRanking")]
 		private Dictionary<string, object> GetBossRanking(Call c)
 		{
@@ -242,13 +243,15 @@ namespace GameServer
 					{ "damageValue", MainParty(fighters[i]).Select(t => t.TroopsNo).FirstOrDefault() }, { "damageValueRate", fighters[i] == p ? 1 : 0 }
 				});
 			}
-			List<object> filters = new List<object> { new Dictionary<string, object> { { "rankType", 2 }, { "rankFilterId", 1 }, { "rankFilterName", "Top" } } };
+			string top = "Top";
+			List<object> filters = new List<object> { new Dictionary<string, object> { { "rankType", 2 }, { "rankFilterId", 1 }, { "rankFilterName", top } } };
 			return new Dictionary<string, object>
 			{
 				{ "rankFilterListNum", filters.Count }, { "rankFilterList", filters }, { "rankingListNum", list.Count }, { "rankingList", list },
 				{ "status", 1 }, { "raidMode", RaidModeBoss }, { "score", b.BossEventId }, { "maxScore", b.UBossId }, { "bonusScore", b.BossEventId },
 				{ "createdAt", b.OpenDate }, { "expiredAt", b.ExpiredDate }, { "totalDamage", b.Name }, { "isEnd", p.RaidDamage > 0 ? RaidRank(p) : 0 },
-				{ "myDamageScore", p.UserName }, { "myRank", fighters.Count }, { "nextRankPage", p.RaidDamage }
+				{ "myDamageScore", p.UserName }, { "myRank", fighters.Count }, { "nextRankPage", p.RaidDamage },
+				{ "rankingTypeName", top }, { "startIdx", 1 }
 			};
 		}
 	}

@@ -90,10 +90,12 @@ namespace Battle
 			UILabel[] reward = Shown<RaidReward>(r => true).GetComponentsInChildren<UILabel>();
 			Assert.Contains(reward, l => l.name == "lbl_mydata" && l.text == "100");
 
-			// The ranking button lists the players who hit the boss, most damage first: rank, name, level and damage.
+			// The ranking button names the ranking and lists the players who hit the boss, most damage first: rank, name, level and damage.
 			Tap(Field<UIButton>(raid, "_raidRankingButton"));
 			StepUntilAPersonIsAwaited();
-			UILabel[] row = Shown<RaidRanking>(r => true).GetComponentsInChildren<UILabel>();
+			RaidRanking ranking = Shown<RaidRanking>(r => true);
+			Assert.Equal("Top", Field<UILabel>(Field<object>(ranking, "_side"), "_typeLabel").text);
+			UILabel[] row = ranking.GetComponentsInChildren<UILabel>();
 			string[] shown = { "rankingLabel", "nameLabel", "ratingLabel", "damageLabel" };
 			Assert.Equal(new[] { "1位", "Bea", "Lv.5", "9,900", "2位", "Aldric", "Lv.2", "100" }, row.Where(l => shown.Contains(l.name)).Select(l => l.text));
 		}
