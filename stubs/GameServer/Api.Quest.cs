@@ -140,7 +140,18 @@ namespace GameServer
 			Refuse(p.Stamina < World.StageStamina, 160411, "stamina short");
 			p.Stamina -= World.StageStamina;
 			p.Battle = new QuestBattle { QuestNo = q.QuestNo, StageNo = stageNo, HelperPublicUserId = helper, Party = MainParty(p) };
-			return new Dictionary<string, object> { { "stamina", p.Stamina }, { "continueJewel", World.ContinueJewel } };
+			// the stage's drops as TelretiaOnlineProc.BattleStart reads them: fieldId the wave (0 the first), nItemCode the
+			// spawn unit type plus one (1 a soldier), nNumType the crystal's number, nNum its level
+			List<object> drops = new List<object>();
+			int[] crystal;
+			if (q.DropCrystals.TryGetValue(stageNo, out crystal))
+			{
+				drops.Add(new Dictionary<string, object> { { "fieldId", 0 }, { "nItemCode", 1 }, { "dropType", World.DropCrystal }, { "nNumType", crystal[0] }, { "nNum", crystal[1] } });
+			}
+			return new Dictionary<string, object>
+			{
+				{ "stamina", p.Stamina }, { "continueJewel", World.ContinueJewel }, { "nDropItemCount", drops.Count }, { "dropItemList", drops }
+			};
 		}
 
 		/// <summary>The end of the battle under way, as SELDANOR.BattleResult reads it.</summary>
@@ -175,6 +186,12 @@ namespace GameServer
 					MessageNo = World.NextMessageNo++, Title = "Quest clear bonus", TextBody = "Quest " + q.QuestNo, ReceiveDate = Now(),
 					MessageType = 1, AppendDataType = World.AppendTroops, AppendDataValue1 = q.ClearTroopsNo, AppendDataCnt = 1
 				});
+			}
+			// the win holds the stage's crystal drop
+			int[] crystal;
+			if (won && q.DropCrystals.TryGetValue(b.StageNo, out crystal))
+			{
+				p.Crystals.Add(new ProductData { UCrystalIdx = World.NextUCrystalIdx++, CrystalNo = crystal[0], CrystalLvl = crystal[1] });
 			}
 			List<object> troops = new List<object>();
 			foreach (TroopsData t in b.Party)

@@ -245,6 +245,9 @@ namespace GameServer
 		/// <summary>The quest's clear bonus: the troop kind its clearing win puts in the inbox (the client's quest
 		/// clear bonus CLEAR_BONUS_TYPE.GENERAL of this number; 0: none).</summary>
 		public int ClearTroopsNo;
+		/// <summary>The stages' crystal drops by stageNo: {crystalNo, crystalLvl}, dropped by a soldier of the stage's first
+		/// wave (the client's DROP_TYPE.CRYSTAL) and held by the player on the win.</summary>
+		public readonly Dictionary<int, int[]> DropCrystals = new Dictionary<int, int[]>();
 	}
 
 	/// <summary>Master data: a gacha (GACHA_TYPE, GACHA_CONSUME_PT_TYPE) and the troops it gives.</summary>
@@ -370,7 +373,7 @@ namespace GameServer
 		public readonly List<QuestMaster> Quests = new List<QuestMaster>
 		{
 			new QuestMaster { QuestType = 0, QuestNo = 1, StageCnt = 3, ClearTroopsNo = 2001 },
-			new QuestMaster { QuestType = 0, QuestNo = 2, StageCnt = 3, AfterQuestNo = 1, ClearTroopsNo = 2001 },
+			new QuestMaster { QuestType = 0, QuestNo = 2, StageCnt = 3, AfterQuestNo = 1, ClearTroopsNo = 2001, DropCrystals = { { 1, new[] { 1, 1 } } } },
 			new QuestMaster { QuestType = 0, QuestNo = 3, StageCnt = 1, AfterQuestNo = 2, ClearTroopsNo = 2001 },
 			new QuestMaster { QuestType = 1, QuestNo = 101, StageCnt = 1, AfterQuestNo = 1 }
 		};
@@ -508,6 +511,9 @@ namespace GameServer
 		public long NextPvpId = 1;
 		public long PvpEndDate = DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 7 * 86400;
 		public readonly List<PvpBattle> PvpBattles = new List<PvpBattle>();
+
+		/// <summary>Master data: a crystal's drop type, as the client's Share.DropItemData.DROP_TYPE numbers it.</summary>
+		public const int DropCrystal = 5;
 
 		/// <summary>Master data: the attachment types of troops (AppendDataCnt of the kind AppendDataValue1) and of
 		/// currencies (AppendDataCnt of it), as the client's RECEIVED_ITEM_TYPE numbers them.</summary>

@@ -143,6 +143,14 @@ namespace Battle
 			Assert.Equal(me.Rank, GameDataHolder.Instance.CastleRank);
 			Assert.Equal(me.Gold, SharePlayerDB.Instance.GetPlayerData().Gold);
 			Assert.Equal(me.Troops.Select(t => t.Lvl * m_Server.World.TroopsExpPerLvl - t.Exp), ShareTroopsDB.Instance.GetDataSet().Select(t => t.Exp));
+
+			// The stage's crystal drop is held by the server and listed by the plant's material button.
+			Assert.Equal(Player.MasterData.Guardian, Assert.Single(me.Crystals).CrystalNo);
+			Home home = Gui.SingletonBase<Home>.Instance;
+			Tap(home.homeMainUI.baMainButtons.initedButtons[HomeButtonType.crystalPlant]);
+			m_Boot.Step(1);
+			TapAndWait(home.homeSubMenu.getButtons(HomeButtonType.productWeaponMaterial)[0]);
+			Assert.Equal(Player.MasterData.Guardian, ((Share.CrystalParameterInformation)Shown<GUI_TownB_ItemSimpleView>(v => v.userdata is Share.CrystalParameterInformation).userdata).DefenseGuardianNo);
 		}
 
 		[Fact]
