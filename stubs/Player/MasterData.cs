@@ -146,17 +146,19 @@ namespace Player
 				crystal.WeaponMaterialSelectCountParams = Enumerable.Range(1, TownLevels).Select(level => new CrystalData.WeaponMaterialSelectCountParam { Level = level, Count = level }).ToArray();
 				// a material of rarity N takes two minutes, as the server stand-in's product (World.ProductSeconds a crystal level)
 				crystal.RarityProductTimeParams = new[] { new CrystalData.RarityToProductTimeParam { Key = RARITY.N, Value = 2 } };
-				crystal.GuadianParams = new[]
+				// a guardian of level L has 1000 HP and 100 attack a level, as the server stand-in's (World.AddGuardian)
+				crystal.GuadianParams = Enumerable.Range(1, TownLevels).Select(level => new CrystalData.GuadianParam
 				{
-					new CrystalData.GuadianParam
-					{
-						ParameterId = 1, Level = 1,
-						VitarityParams = new[] { new CrystalData.GuadianParam.VitarityParam { MinValue = 1000, MaxValue = 1000 } },
-						AttackParams = new[] { new CrystalData.GuadianParam.AttackParam { MinValue = 100, MaxValue = 100, SelectRate = 100 } },
-						MoveSpeedParams = new[] { new CrystalData.GuadianParam.MoveSpeedParam { MinValue = 1, MaxValue = 1, SelectRate = 100 } },
-						SkillParams = new CrystalData.GuadianParam.SkillParam[0],
-					},
-				};
+					ParameterId = 1, Level = level,
+					VitarityParams = new[] { new CrystalData.GuadianParam.VitarityParam { MinValue = 1000 * level, MaxValue = 1000 * level } },
+					AttackParams = new[] { new CrystalData.GuadianParam.AttackParam { MinValue = 100 * level, MaxValue = 100 * level, SelectRate = 100 } },
+					MoveSpeedParams = new[] { new CrystalData.GuadianParam.MoveSpeedParam { MinValue = 1, MaxValue = 1, SelectRate = 100 } },
+					SkillParams = new CrystalData.GuadianParam.SkillParam[0],
+				}).ToArray();
+				// and takes two minutes a level, as the server stand-in's product: its HP and its attack read one table, HP 1000 L
+				// the row 1000 L; the attack reads none below level 10, and at level 10 the row 1000 (two minutes), which the
+				// row of that level's HP leaves out
+				crystal.GuardianProductTimeParams = Enumerable.Range(1, TownLevels).Select(level => new CrystalData.IntParameterToProductTimeParam { Key = 1000 * level, Value = 2 * level - (level == TownLevels ? 2 : 0) }).ToArray();
 				return crystal;
 			};
 			// the stories played by number (scenario, stage and download texts 1 and 2): one line each, by character 1

@@ -131,6 +131,23 @@ namespace Town
 		}
 
 		[Fact]
+		public void TheGuardianProductOfALevel2CrystalShowsTheFourMinutesTheServerTakes()
+		{
+			GameServer.PlayerData me = NewPlayer();
+			me.PlantLvl = 2;
+			me.Crystals.Add(new GameServer.ProductData { UCrystalIdx = m_Server.World.NextUCrystalIdx++, CrystalNo = Player.MasterData.Guardian, CrystalLvl = 2 });
+			Home home = EnterTown();
+			Tap(home.homeMainUI.baMainButtons.initedButtons[HomeButtonType.crystalPlant]);
+			m_Boot.Step(1);
+			TapAndWait(home.homeSubMenu.getButtons(HomeButtonType.productGuardian)[0]);
+			TapAndWait(Shown<GUI_TownB_ItemSimpleView>(v => v.userdata is CrystalParameterInformation));
+			GUI_TownB_ProductGuardian product = Contents.getContents<GUI_TownB_ProductGuardian>();
+			Assert.Equal("4分 ~ 4分", product.mTimer.text);
+			TapAndWait(product.productButton);
+			Assert.InRange(me.Products[2].CompTime - DateTimeOffset.UtcNow.ToUnixTimeSeconds(), 4 * 60 - 1, 4 * 60);
+		}
+
+		[Fact]
 		public void TheBarracksLevelUpTheServerEndsIsShownAndTheTroopsMenuStartsTheNext()
 		{
 			// The player logs in with the barracks' level-up a few seconds from its end.
