@@ -210,7 +210,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 
 			// 送信パラメータ設定
 			Sell.ClearSellList();
-			Sell.AddSellListCrystal( prmCrystal.NoCrystal, prmCrystal.NoPlant );
+			Sell.AddSellListCrystal( prmCrystal.nServerUId, prmCrystal.nCrystalSID );
 
 			while ( isConnecting == true )
 				yield return null;

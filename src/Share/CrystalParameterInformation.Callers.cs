@@ -22,6 +22,10 @@ namespace Share
 
 		public ITEM_TYPE itemType { get { return ITEM_TYPE.CRYSTAL; } }
 
+		/// <summary>the crystal as the sale names it: its server uIdx (NoCrystal is the local id GetRefIndex gave it) and its level</summary>
+		public long nServerUId { get { return TelretiaOnlineProc.GetuIdx(this._noCrystal, TelretiaOnlineProc.uIdxType.ITEM); } }
+		public int nCrystalSID { get { return this.noPlant; } }
+
 		/// <summary>the crystal's rarity (its guardian's crystal master row; N when none)</summary>
 		public RARITY Rarity
 		{

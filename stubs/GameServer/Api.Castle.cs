@@ -9,7 +9,7 @@ namespace GameServer
 	public sealed partial class Server
 	{
 		/// <summary>Sells every entry of sellList (sellNo: the troops' or guardian's uIdx, or the item's number, sellCnt of
-		/// it; crystalLvl set for a crystal): all or nothing. The answer holds the gold after the sale.</summary>
+		/// it; a crystal's uCrystalIdx, crystalLvl its level): all or nothing. The answer holds the gold after the sale.</summary>
 		[Api("sell")]
 		private Dictionary<string, object> Sell(Call c)
 		{
@@ -40,11 +40,16 @@ namespace GameServer
 					Refuse(p.DefenseWalls.Exists(w => w.Type == 1 && w.Idx[0] == no), 120109, "guardian in a defense wall");
 					gold += World.GuardianSellGold;
 				}
+				else if (Idx(item, "crystalLvl") != 0)
+				{
+					Refuse(!p.Crystals.Exists(x => x.UCrystalIdx == no && x.CrystalLvl == Idx(item, "crystalLvl")) || sold.Count(x => Idx(x, "sellNo") == no) > 1, 120101, "crystal not held");
+					gold += World.CrystalSellGold;
+				}
 				else
 				{
 					Dictionary<int, int> items = ItemsHolding(p, (int)no);
 					int cnt = (int)Idx(item, "sellCnt");
-					Refuse(items == null || Idx(item, "crystalLvl") != 0, 120101, "item not held");
+					Refuse(items == null, 120101, "item not held");
 					AddItem(counted, (int)no, cnt);
 					Refuse(cnt < 1 || Held(items, (int)no) < Held(counted, (int)no), 120104, "more than held");
 					gold += (items == p.Weapons ? World.WeaponSellGold : World.MaterialSellGold) * cnt;
@@ -60,6 +65,10 @@ namespace GameServer
 				else if (type == 2)
 				{
 					p.Guardians.RemoveAll(g => g.UGuardianIdx == no);
+				}
+				else if (Idx(item, "crystalLvl") != 0)
+				{
+					p.Crystals.RemoveAll(x => x.UCrystalIdx == no);
 				}
 				else
 				{

@@ -437,12 +437,13 @@ namespace GameServer
 		};
 
 		/// <summary>Master data of the sale (gold a piece): troops TroopsSellGold times rarity plus one, a guardian,
-		/// a weapon, a material. Item numbers are unique over weapons, weapon and evolution materials, as the sale
+		/// a weapon, a material, a crystal. Item numbers are unique over weapons, weapon and evolution materials, as the sale
 		/// names an item by its number alone.</summary>
 		public int TroopsSellGold = 100;
 		public int GuardianSellGold = 500;
 		public int WeaponSellGold = 200;
 		public int MaterialSellGold = 20;
+		public int CrystalSellGold = 100;
 
 		public long NextUGuardianIdx = 1;
 

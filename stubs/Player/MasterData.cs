@@ -30,10 +30,11 @@ namespace Player
 		/// <summary>The exp a troop's level takes (the server stand-in's World.TroopsExpPerLvl).</summary>
 		public const int ExpPerLevel = 100;
 
-		/// <summary>The gold a troop sells for, times its rarity plus one, and a guardian (the server stand-in's
-		/// World.TroopsSellGold and GuardianSellGold).</summary>
+		/// <summary>The gold a troop sells for, times its rarity plus one, a guardian and a crystal (the server stand-in's
+		/// World.TroopsSellGold, GuardianSellGold and CrystalSellGold).</summary>
 		public const int TroopsSellGold = 100;
 		public const int GuardianSellGold = 500;
+		public const int CrystalSellGold = 100;
 		public const string SoldierModel = "Soldier";
 
 		/// <summary>The troops are knights (the battle makes its pooled teams of the kinds KNIGHT to BOMBER).</summary>
@@ -140,7 +141,7 @@ namespace Player
 				CrystalData crystal = ScriptableObject.CreateInstance<CrystalData>();
 				Boot.Wire(crystal, null);
 				crystal.CrystalParams = new[] { new CrystalData.CrystalParam { No = Guardian, Rarity = RARITY.N, GuardianParameterId = 1 } };
-				crystal.CrystalPriceParams = new[] { new CrystalData.CrystalPriceParam { Rarity = RARITY.N, GuardianSellingPrice = GuardianSellGold } };
+				crystal.CrystalPriceParams = new[] { new CrystalData.CrystalPriceParam { Rarity = RARITY.N, CrystalSellingPrice = CrystalSellGold, GuardianSellingPrice = GuardianSellGold } };
 				crystal.WeaponMaterialSelectRateParams = new[] { new CrystalData.WeaponMaterialSelectRateParam { WeaponMaterialNo = 1, Rate = 100, SelectCountLimt = 2 } };
 				// a crystal of level L gives L materials, as the server stand-in's product
 				crystal.WeaponMaterialSelectCountParams = Enumerable.Range(1, TownLevels).Select(level => new CrystalData.WeaponMaterialSelectCountParam { Level = level, Count = level }).ToArray();

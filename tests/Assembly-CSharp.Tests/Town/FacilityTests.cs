@@ -130,6 +130,7 @@ namespace Town
 			Assert.Equal(1, ShareItemDB.Instance.GetWeaponMaterialStoreList().Single(m => m.ItemNo == 1).Amount);
 		}
 
+		// The plant's guardian button, a level-2 crystal's row: the product screen shows the time the server takes.
 		[Fact]
 		public void TheGuardianProductOfALevel2CrystalShowsTheFourMinutesTheServerTakes()
 		{
@@ -145,6 +146,30 @@ namespace Town
 			Assert.Equal("4分 ~ 4分", product.mTimer.text);
 			TapAndWait(product.productButton);
 			Assert.InRange(me.Products[2].CompTime - DateTimeOffset.UtcNow.ToUnixTimeSeconds(), 4 * 60 - 1, 4 * 60);
+		}
+
+		// The troops menu's sale: the item list's crystals' tab, a crystal's row and the confirm's yes sell it for its price.
+		[Fact]
+		public void ACrystalTheServerHoldsIsSoldFromTheSalesItemListForItsPrice()
+		{
+			// a crystal whose server uIdx is not the client's local id for it
+			GameServer.PlayerData me = NewPlayer(gold: 1000);
+			me.Crystals.Add(new GameServer.ProductData { UCrystalIdx = 1001, CrystalNo = Player.MasterData.Guardian, CrystalLvl = 1 });
+			Home home = EnterTown();
+			Tap(home.homeMainUI.baMainButtons.initedButtons[HomeButtonType.troops]);
+			m_Boot.Step(1);
+			TapAndWait(home.homeSubMenu.getButtons(HomeButtonType.sell)[0]);
+			TapAndWait(Field<UIButton>(Contents.getContents<GUI_TownB_CashOut>(), "m_ItemCashOutButton"));
+			GUI_TownB_ItemList items = Contents.getContents<GUI_TownB_ItemList>();
+			// the crystals' tab (the second), its crystal's row and the confirm's yes
+			TapAndWait(Field<UIGrid>(Contents.mainContentSide.tabInfo, "tabLayoutGrid").transform.GetChild(1));
+			TapAndWait(items.ringScrollView.getWigets().Select(w => w.GetComponent<GUI_TownB_ItemSimpleView>()).First(v => v != null && v.gameObject.activeInHierarchy && v.userdata is CrystalParameterInformation));
+			Assert.StartsWith(Player.MasterData.CrystalSellGold + "ゴールドで", Field<UILabel>(Field<object>(items, "_confirmSell"), "_messageLabel").text);
+			TapAndWait(Field<UIButton>(Field<object>(items, "_confirmSell"), "_yesButton"));
+			Assert.Empty(me.Crystals);
+			Assert.Equal(1000 + Player.MasterData.CrystalSellGold, me.Gold);
+			Assert.Equal(me.Gold, SharePlayerDB.Instance.GetPlayerData().Gold);
+			Assert.Empty(ShareItemDB.Instance.GetCrystalList());
 		}
 
 		[Fact]
