@@ -4,7 +4,7 @@
 // ShareDummyData, which calls Init again); TownParameterData the first levels of the castle rank (with the party
 // cost it allows), barracks, plant and defense; CommonData's first user a party of five of those troops (its leader
 // the one the tutorial gacha's commander takes the place of, its subs the first troops the server stand-in hands out);
-// GameData/BossDataPrefab and GameData/CrystalDataAsset one guardian (1) with its crystal and level-1 parameters;
+// GameData/BossDataPrefab and GameData/CrystalDataAsset one guardian (1) with its crystal and parameters a level;
 // GameData/StoryTextDataAsset story 1 of each kind and stage and download story 2, one line each; GameData/TutorialData the tutorial's party, reward troops and guardian;
 // the quest tables (QuestParameterData) the normal quests 1 and 2 with three stages each and quest 3 of one (the server stand-in's too);
 // StageData/Stage_nnnn each stage's file: one wave with one soldier; Information/AvailableLetters the letters a name may hold.
@@ -126,7 +126,7 @@ namespace Player
 				town.productCompleteRequireJewelInfos = town.factoryLevelUpRequireJewelInfos;
 				return town;
 			};
-			// one guardian (boss 1) and its crystal, with a level-1 parameter row
+			// one guardian (boss 1) and its crystal, with a parameter row a level
 			StandIn.ResourceBuilders["GameData/BossDataPrefab"] = () =>
 			{
 				GameObject prefab = new GameObject("BossDataPrefab");
