@@ -4,7 +4,7 @@
 // ShareDummyData, which calls Init again); TownParameterData the first levels of the castle rank (with the party
 // cost it allows), barracks, plant and defense; CommonData's first user a party of five of those troops (its leader
 // the one the tutorial gacha's commander takes the place of, its subs the first troops the server stand-in hands out);
-// GameData/BossDataPrefab and GameData/CrystalDataAsset one guardian (1) with its crystal and level-1 parameters;
+// GameData/BossDataPrefab and GameData/CrystalDataAsset one guardian (1) with its crystal and parameters a level;
 // GameData/StoryTextDataAsset story 1 of each kind and stage and download story 2, one line each; GameData/TutorialData the tutorial's party, reward troops and guardian;
 // the quest tables (QuestParameterData) the normal quests 1 and 2 with three stages each and quest 3 of one (the server stand-in's too);
 // StageData/Stage_nnnn each stage's file: one wave with one soldier; Information/AvailableLetters the letters a name may hold.
@@ -30,10 +30,11 @@ namespace Player
 		/// <summary>The exp a troop's level takes (the server stand-in's World.TroopsExpPerLvl).</summary>
 		public const int ExpPerLevel = 100;
 
-		/// <summary>The gold a troop sells for, times its rarity plus one, and a guardian (the server stand-in's
-		/// World.TroopsSellGold and GuardianSellGold).</summary>
+		/// <summary>The gold a troop sells for, times its rarity plus one, a guardian and a crystal (the server stand-in's
+		/// World.TroopsSellGold, GuardianSellGold and CrystalSellGold).</summary>
 		public const int TroopsSellGold = 100;
 		public const int GuardianSellGold = 500;
+		public const int CrystalSellGold = 100;
 		public const string SoldierModel = "Soldier";
 
 		/// <summary>The troops are knights (the battle makes its pooled teams of the kinds KNIGHT to BOMBER).</summary>
@@ -125,7 +126,7 @@ namespace Player
 				town.productCompleteRequireJewelInfos = town.factoryLevelUpRequireJewelInfos;
 				return town;
 			};
-			// one guardian (boss 1) and its crystal, with a level-1 parameter row
+			// one guardian (boss 1) and its crystal, with a parameter row a level
 			StandIn.ResourceBuilders["GameData/BossDataPrefab"] = () =>
 			{
 				GameObject prefab = new GameObject("BossDataPrefab");
@@ -140,23 +141,25 @@ namespace Player
 				CrystalData crystal = ScriptableObject.CreateInstance<CrystalData>();
 				Boot.Wire(crystal, null);
 				crystal.CrystalParams = new[] { new CrystalData.CrystalParam { No = Guardian, Rarity = RARITY.N, GuardianParameterId = 1 } };
-				crystal.CrystalPriceParams = new[] { new CrystalData.CrystalPriceParam { Rarity = RARITY.N, GuardianSellingPrice = GuardianSellGold } };
+				crystal.CrystalPriceParams = new[] { new CrystalData.CrystalPriceParam { Rarity = RARITY.N, CrystalSellingPrice = CrystalSellGold, GuardianSellingPrice = GuardianSellGold } };
 				crystal.WeaponMaterialSelectRateParams = new[] { new CrystalData.WeaponMaterialSelectRateParam { WeaponMaterialNo = 1, Rate = 100, SelectCountLimt = 2 } };
 				// a crystal of level L gives L materials, as the server stand-in's product
 				crystal.WeaponMaterialSelectCountParams = Enumerable.Range(1, TownLevels).Select(level => new CrystalData.WeaponMaterialSelectCountParam { Level = level, Count = level }).ToArray();
 				// a material of rarity N takes two minutes, as the server stand-in's product (World.ProductSeconds a crystal level)
 				crystal.RarityProductTimeParams = new[] { new CrystalData.RarityToProductTimeParam { Key = RARITY.N, Value = 2 } };
-				crystal.GuadianParams = new[]
+				// a guardian of level L has 1000 HP and 100 attack a level, as the server stand-in's (World.AddGuardian)
+				crystal.GuadianParams = Enumerable.Range(1, TownLevels).Select(level => new CrystalData.GuadianParam
 				{
-					new CrystalData.GuadianParam
-					{
-						ParameterId = 1, Level = 1,
-						VitarityParams = new[] { new CrystalData.GuadianParam.VitarityParam { MinValue = 1000, MaxValue = 1000 } },
-						AttackParams = new[] { new CrystalData.GuadianParam.AttackParam { MinValue = 100, MaxValue = 100, SelectRate = 100 } },
-						MoveSpeedParams = new[] { new CrystalData.GuadianParam.MoveSpeedParam { MinValue = 1, MaxValue = 1, SelectRate = 100 } },
-						SkillParams = new CrystalData.GuadianParam.SkillParam[0],
-					},
-				};
+					ParameterId = 1, Level = level,
+					VitarityParams = new[] { new CrystalData.GuadianParam.VitarityParam { MinValue = 1000 * level, MaxValue = 1000 * level } },
+					AttackParams = new[] { new CrystalData.GuadianParam.AttackParam { MinValue = 100 * level, MaxValue = 100 * level, SelectRate = 100 } },
+					MoveSpeedParams = new[] { new CrystalData.GuadianParam.MoveSpeedParam { MinValue = 1, MaxValue = 1, SelectRate = 100 } },
+					SkillParams = new CrystalData.GuadianParam.SkillParam[0],
+				}).ToArray();
+				// and takes two minutes a level, as the server stand-in's product: its HP and its attack read one table, HP 1000 L
+				// the row 1000 L; the attack reads none below level 10, and at level 10 the row 1000 (two minutes), which the
+				// row of that level's HP leaves out
+				crystal.GuardianProductTimeParams = Enumerable.Range(1, TownLevels).Select(level => new CrystalData.IntParameterToProductTimeParam { Key = 1000 * level, Value = 2 * level - (level == TownLevels ? 2 : 0) }).ToArray();
 				return crystal;
 			};
 			// the stories played by number (scenario, stage and download texts 1 and 2): one line each, by character 1
