@@ -214,10 +214,10 @@ namespace GameServer
 				});
 			}
 			// TelretiaOnlineProc.EndBattle reads the rewards as nExp (the fame got), nGold, nJewel, nRank, nScore, nBonus
-			// and nTroopsCount.
+			// and nTroopsCount; friendPt is the player's friend points after it (the client sets his total from it).
 			return new Dictionary<string, object>
 			{
-				{ "friendPt", friendPt },
+				{ "friendPt", p.FriendPt },
 				{ "fameExp", fame },
 				{ "fameExpTotal", p.FameExp },
 				{ "rank", p.Rank },
