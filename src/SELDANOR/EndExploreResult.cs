@@ -75,7 +75,8 @@ namespace SELDANOR {
 
         public long uid { get { return getLong("uid"); } }
         public int getExp { get { return getInt("getExp"); } }
-        public int level { get { return getInt("level"); } }
+        /* the exp got (exp), which TelretiaOnlineProc.Explore_EndExplore hands on as ExploreTroopsData's gainExp */
+        public int level { get { return getInt("exp"); } }
         public int isLevelUp { get { return getInt("isLevelUp"); } }
     }
 

@@ -227,7 +227,7 @@ namespace GameServer
 					int rose = World.GainExp(t, World.WinTroopsExp);
 					troops.Add(new Dictionary<string, object>
 					{
-						{ "uTroopsIdx", t.UTroopsIdx }, { "uid", t.UTroopsIdx }, { "troopsNo", t.TroopsNo }, { "getExp", World.WinTroopsExp }, { "exp", t.Exp },
+						{ "uTroopsIdx", t.UTroopsIdx }, { "uid", t.UTroopsIdx }, { "troopsNo", t.TroopsNo }, { "getExp", World.WinTroopsExp }, { "exp", World.WinTroopsExp },
 						{ "expTotal", t.Exp }, { "lvl", t.Lvl }, { "level", t.Lvl }, { "isLevelUp", rose > 0 }
 					});
 				}

@@ -109,7 +109,7 @@ namespace Town
 			Assert.Equal(30, SharePlayerDB.Instance.GetPlayerData().Jewel);
 			Assert.Equal(EXPLORE_STATUS.FINISHED, spot.exploreData.status);
 
-			// Its time up, a tap on its row ends it: the spot's gold on the server and the client; past the treasure box,
+			// Its time up, a tap on its row ends it: the spot's gold on the server and the client, the exp the server gave on the result; past the box,
 			// the result's tap shows the bonus window with the jewel of the friend who supported it and the jewels held.
 			second.Supporters.Add(m_Server.World.NextPublicUserId++);
 			Tap(Field<kgRingScrollView>(select, "scrollView").Camouflage);
@@ -117,6 +117,7 @@ namespace Town
 			Assert.Equal(new[] { first }, me.Explores.Values);
 			Assert.Equal(4321 + 2 * m_Server.World.ExploreGold, me.Gold);
 			Assert.Equal(me.Gold, SharePlayerDB.Instance.GetPlayerData().Gold);
+			Assert.Equal("経験値:" + m_Server.World.WinTroopsExp, Field<UILabel>(Result.instance.GetComponentInChildren<GUI_BattleB_TroopsExpSlot>(), "m_troopsExpLabel").text);
 			ExploreClearBonusWindow bonus = SingletonMonoBehaviour<Explore>.Instance.GetComponentInChildren<ExploreClearBonusWindow>(true);
 			Tap(Array.Find(Result.instance.GetComponentsInChildren<UIButton>(), x => x.name == "TapToNext"));
 			StepUntilAPersonIsAwaited();
