@@ -124,6 +124,7 @@ namespace GameServer
 		{
 			long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 			RecoverStamina(p);
+			RecoverVsMedal(p);
 			Dictionary<string, object> basic = new Dictionary<string, object>
 			{
 				{ "isBarracksLvlUp", LvlUpUnderWay(p, "barracks") ? 1 : 0 },
@@ -135,6 +136,7 @@ namespace GameServer
 				{ "rank", p.Rank },
 				{ "population", p.Population },
 				{ "vsMedal", p.VsMedal },
+				{ "vsMedalRecoverDate", p.VsMedalRecoverDate },
 				{ "gold", p.Gold },
 				{ "fameExp", p.FameExp },
 				{ "friendPt", p.FriendPt },
@@ -171,6 +173,21 @@ namespace GameServer
 			for (; p.Stamina < World.StaminaMax && p.StaminaRecoverDate <= now; p.StaminaRecoverDate += World.StaminaRecoverSeconds)
 			{
 				p.Stamina++;
+			}
+		}
+
+		/// <summary>Gives back the VS medals whose time has come, up to World.VsMedalRecoverMax; while they are full the
+		/// next medal's time waits an interval from now.</summary>
+		private void RecoverVsMedal(PlayerData p)
+		{
+			long now = Now();
+			if (p.VsMedal >= World.VsMedalRecoverMax || p.VsMedalRecoverDate == 0)
+			{
+				p.VsMedalRecoverDate = now + World.VsMedalRecoverSeconds;
+			}
+			for (; p.VsMedal < World.VsMedalRecoverMax && p.VsMedalRecoverDate <= now; p.VsMedalRecoverDate += World.VsMedalRecoverSeconds)
+			{
+				p.VsMedal++;
 			}
 		}
 

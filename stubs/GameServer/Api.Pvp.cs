@@ -74,6 +74,7 @@ namespace GameServer
 		private Dictionary<string, object> PvpPlayerList(Call c)
 		{
 			PlayerData p = c.NeedPlayer();
+			RecoverVsMedal(p);
 			Refuse(p.VsMedal < 1, 170102, "no VS medal");
 			List<object> list = new List<object>();
 			foreach (PlayerData other in World.PlayersById.Values)

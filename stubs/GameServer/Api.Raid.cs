@@ -35,6 +35,7 @@ namespace GameServer
 		{
 			PlayerData p = c.NeedPlayer();
 			RaidMaster b = NeedBoss(240101);
+			RecoverVsMedal(p);
 			long hp = Math.Max(0, b.MaxHp - World.RaidDamageTotal);
 			return new Dictionary<string, object>
 			{
@@ -108,6 +109,7 @@ namespace GameServer
 			Refuse(hp <= 0, 240202, "boss defeated");
 			if (p.Raid == null)
 			{
+				RecoverVsMedal(p);
 				Refuse(p.VsMedal < 1, 240203, "no VS medal");
 				Refuse(!p.Parties.ContainsKey(c.Int("partyNo")) && p.Parties.Count > 0, 240207, "no such party");
 				p.VsMedal--;

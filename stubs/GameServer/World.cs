@@ -36,6 +36,8 @@ namespace GameServer
 		public int Rank = 1;
 		public long Population = 100;
 		public int VsMedal = 5;
+		/// <summary>When the next VS medal comes back (unix seconds); 0 until the player is first looked at.</summary>
+		public long VsMedalRecoverDate;
 		public int Gold = 1000;
 		public int FameExp;
 		public int FriendPt;
@@ -475,6 +477,10 @@ namespace GameServer
 		/// may grow.</summary>
 		public int StaminaMax = 20;
 		public int VsMedalMax = 999;
+		/// <summary>A VS medal comes back every VsMedalRecoverSeconds, up to VsMedalRecoverMax (the client's 30 minutes of
+		/// CommonData.playerParameterRecoveryJewelInterval, its 3 of isMaxMedalNum).</summary>
+		public int VsMedalRecoverSeconds = 1800;
+		public int VsMedalRecoverMax = 3;
 		public int TicketNo = 1;
 		public int StoreFrameLimit = 300;
 		public int NextTranId = 1;

@@ -17,10 +17,11 @@ namespace Battle
 		[Fact]
 		public void AnOpponentIsFoundFoughtEscapedAndCancelledTheHistoryListsBothBattlesAndTheRankingThePlayers()
 		{
-			// A player as the tutorials leave him (their last step, his first guardian on his first wall) with 20 ranking
+			// A player as the tutorials leave him (their last step, his first guardian on his first wall) with 3 VS medals, 20 ranking
 			// points and two troops in his party.
 			GameServer.PlayerData me = NewPlayer();
 			me.PvpPoint = 20;
+			me.VsMedal = 3;
 			me.TutorialStepNo = 802;
 			me.PvpTutorialDone = 1;
 			m_Server.World.InitGuardian(me);
@@ -46,7 +47,7 @@ namespace Battle
 			Tap(SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertConfirmBasic.execButton);
 			StepUntilAPersonIsAwaited();
 			Assert.Null(me.Pvp);
-			Assert.Equal(4, me.VsMedal);
+			Assert.Equal(2, me.VsMedal);
 			Assert.Null(Shown<SelectPvpPlayer>(l => true));
 
 			// The search lists him, the confirm shows his name and level; swipes up the field send the troops through his
@@ -60,7 +61,7 @@ namespace Battle
 			}
 			StepUntilAPersonIsAwaited();
 			Assert.Null(me.Pvp);
-			Assert.Equal(3, me.VsMedal);
+			Assert.Equal(1, me.VsMedal);
 			Assert.Equal(1, me.PvpWin);
 			Assert.All(me.Troops, t => Assert.Equal(m_Server.World.WinTroopsExp, t.Exp));
 			for (int i = 0; i < 3 && battle.GetGameStat() != SwipeBattle.GameStat.QuestClear; i++)
@@ -82,6 +83,8 @@ namespace Battle
 			Assert.Equal("City_RS", Application.loadedLevelName);
 			Assert.Null(me.Pvp);
 			Assert.Equal(1, me.PvpLose);
+			// His last VS medal spent, the town shows none, as the server holds (none came back).
+			Assert.Equal(0, SharePlayerDB.Instance.GetPlayerData().VsMedal);
 			Assert.Equal(2, m_Server.World.PvpBattles.Count(b => b.AttackerId == me.PublicUserId && b.DefenderId == rival.PublicUserId));
 
 			// The history's attack tab lists both battles by his name, with the ranking points each moved and its result,
@@ -104,6 +107,14 @@ namespace Battle
 			string[] ranked = Object.FindObjectsOfType<GUI_TownB_PvpRankingData>().Where(r => r.gameObject.activeInHierarchy)
 				.Select(r => Field<UILabel>(Field<object>(r, "_ranking"), "_rankingLabel").text + " " + Field<UILabel>(r, "_nameLabel").text).OrderBy(s => s).ToArray();
 			Assert.Equal(new[] { "1位 Borin", "2位 " + me.UserName }, ranked);
+
+			// With no VS medal left, the search is refused on the client (it offers the shop) and sends none.
+			Tap(SingletonBase<GUI_TownB_MainContentController>.Instance.navigatContents.backButton);
+			StepUntilAPersonIsAwaited();
+			Tap(Shown<PvP>(p => true).DefenseButton);
+			StepUntilAPersonIsAwaited();
+			Assert.Null(me.Pvp);
+			Assert.Contains("VSメダルが必要", Field<UILabel>(SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertConfirmBasic, "labelMessage").text);
 		}
 
 		// From the PvP screen: its search, the opponent's row (his name and level) and the confirm's start.

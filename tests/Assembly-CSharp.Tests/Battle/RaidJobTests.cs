@@ -34,7 +34,7 @@ namespace Battle
 			var bea = new GameServer.PlayerData { PublicUserId = m_Server.World.NextPublicUserId++, UserName = "Bea", Rank = 5, RaidDamage = boss.MaxHp - 100 };
 			m_Server.World.PlayersById[bea.PublicUserId] = bea;
 			m_Server.World.RaidDamageTotal = bea.RaidDamage;
-			int medals = me.VsMedal;
+			int medals = me.VsMedal = 1;
 			Raid raid = ToTheRaid(EnterTown());
 			Assert.Equal(Share.RAID_MODE.RAID, raid.raidInfoData.RaidMode);
 			Assert.Equal(boss.Name, raid.raidInfoData.Name);
@@ -75,6 +75,8 @@ namespace Battle
 			Assert.Equal("City_RS", Application.loadedLevelName);
 			raid = SingletonBase<Raid>.Instance;
 			Assert.True(raid.gameObject.activeInHierarchy);
+			// The town shows the VS medals the server holds (none came back).
+			Assert.Equal(0, SharePlayerDB.Instance.GetPlayerData().VsMedal);
 			// Its view shows the player's damage (in all, in his best battle) and rank behind Bea, in the rewarded ranks.
 			string[] mine = { "m_userTotalValueLabel", "m_userInfo_RankValue", "m_userRankValue", "m_isRankInArea", "m_missionLabel" };
 			Assert.Equal(new[] { "100", "100", "2", "圏内！", boss.MaxHp.ToString("#,###0") }, mine.Select(f => Field<UILabel>(raid.raidInfo, f).text));
