@@ -359,13 +359,15 @@ namespace Share
 		ONE_STEP,
 		SOME_MORE,
 		BAD_BETTER,
-		// the results PvpHistoryData.GetResultColor gives a colour of its own; no server code
-		// above maps to them, so those results take its default colour
-		PEACE,
-		LOSE_GUARDIAN,
-		LOSE,
-		WIN_GUARDIAN,
-		WIN
+		// the results PvpHistoryData.GetResultColor gives a colour of its own, on the codes above as
+		// the row's own side sees them (an attack code read as the same number): 1 a win, 6 a loss
+		// (the other side's code is 7 less), 2 and 5 the same by the guardian, 3 a draw; 4 is left
+		// to its default colour
+		PEACE = 3,
+		LOSE_GUARDIAN = 5,
+		LOSE = 6,
+		WIN_GUARDIAN = 2,
+		WIN = 1
 	}
 	public enum PVP_ATTACK_RESULT
 	{

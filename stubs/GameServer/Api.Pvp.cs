@@ -178,7 +178,7 @@ namespace GameServer
 			b = lesson ? new PvpBattle() : b;
 			p.Pvp = null;
 			bool won = c.Int("pvpResult") == 1;
-			b.AttackResult = won ? 1 : 4;
+			b.AttackResult = won ? 1 : 6;
 			int gold = won ? World.PvpWinGold : 0;
 			int point = won ? World.PvpWinPoint : -Math.Min(p.PvpPoint, World.PvpLosePoint);
 			p.Gold += gold;
@@ -249,7 +249,7 @@ namespace GameServer
 		}
 
 		/// <summary>The battles the player fought (offense) and was attacked in (defense), newest first, as
-		/// TelretiaOnlineProc.GetPvpHistory reads PvPHistListItem (attackResult 1 solid victory .. 4 losing; the
+		/// TelretiaOnlineProc.GetPvpHistory reads PvPHistListItem (attackResult 1 solid victory, 6 drubbing; the
 		/// defender's defenseResult 1 impregnable when the attack failed, 6 when it fell).</summary>
 		[Api("getPvpHist")]
 		private Dictionary<string, object> GetPvpHist(Call c)

@@ -325,7 +325,7 @@ namespace Player
 				texts.pvpHistoryParam = new[]
 				{
 					new ResultTextData.PvpResultHistoryParam { Type = PVP_TYPE.ATTACK, ResultValue = (int)PVP_ATTACK_RESULT.SOLID_VICTORY, Text = "Victory" },
-					new ResultTextData.PvpResultHistoryParam { Type = PVP_TYPE.ATTACK, ResultValue = (int)PVP_ATTACK_RESULT.LOSING, Text = "Defeat" },
+					new ResultTextData.PvpResultHistoryParam { Type = PVP_TYPE.ATTACK, ResultValue = (int)PVP_ATTACK_RESULT.DRUBBING, Text = "Defeat" },
 					new ResultTextData.PvpResultHistoryParam { Type = PVP_TYPE.DEFENSE, ResultValue = (int)PVP_DEFENSE_RESULT.IMPREGNABLE, Text = "Held" },
 					new ResultTextData.PvpResultHistoryParam { Type = PVP_TYPE.DEFENSE, ResultValue = (int)PVP_DEFENSE_RESULT.BAD_BETTER, Text = "Fallen" },
 				};

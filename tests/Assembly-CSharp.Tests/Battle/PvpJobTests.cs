@@ -84,16 +84,19 @@ namespace Battle
 			Assert.Equal(1, me.PvpLose);
 			Assert.Equal(2, m_Server.World.PvpBattles.Count(b => b.AttackerId == me.PublicUserId && b.DefenderId == rival.PublicUserId));
 
-			// The history's attack tab lists both battles by his name, with the ranking points each moved and its result,
-			// white as PvP entries.
+			// The history's defense tab shows his won attack on the player (held by the server) in the loss's colour; its
+			// attack tab lists both battles by his name, with the ranking points each moved and its result (the win in the
+			// win's colour), white as PvP entries.
+			m_Server.World.PvpBattles.Add(new GameServer.PvpBattle { AttackerId = rival.PublicUserId, DefenderId = me.PublicUserId, AttackResult = 1 });
 			Tap(Shown<PvP>(p => true).getButton(HomeButtonType.pvpHistory));
 			StepUntilAPersonIsAwaited();
+			Assert.Equal("[80ff00]Fallen[-]", Field<UILabel>(Shown<GUI_TownB_PvpHistorySimpleView>(v => true), "_resultLabel").text);
 			GUI_TownB_Versus_History history = Shown<GUI_TownB_Versus_History>(h => true);
 			object attack = Field<object>(Field<object>(history, "mTab"), "_attack");
 			Tap((Component)attack.GetType().GetProperty("Button").GetValue(attack));
 			StepUntilAPersonIsAwaited();
 			string[] fought = Object.FindObjectsOfType<GUI_TownB_PvpHistorySimpleView>().Where(v => v.gameObject.activeInHierarchy).Select(v => Field<UILabel>(v, "_rankLabel").text + " " + Field<UILabel>(v, "_ratingLabel").text + " " + Field<UILabel>(v, "_resultLabel").text).ToArray();
-			Assert.Equal(new[] { "Borin -" + m_Server.World.PvpLosePoint + " [ff0000]Defeat[-]", "Borin +" + m_Server.World.PvpWinPoint + " [ff0000]Victory[-]" }, fought);
+			Assert.Equal(new[] { "Borin -" + m_Server.World.PvpLosePoint + " [80ff00]Defeat[-]", "Borin +" + m_Server.World.PvpWinPoint + " [ff80ff]Victory[-]" }, fought);
 			Assert.All(Object.FindObjectsOfType<GUI_TownB_PvpHistorySimpleView>().Where(v => v.gameObject.activeInHierarchy), v => Assert.Equal(Color.white, Field<UILabel>(v, "_resultLabel").color));
 
 			// The ranking lists him first (his wins before) and the player after him.
