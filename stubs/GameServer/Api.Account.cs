@@ -165,29 +165,26 @@ namespace GameServer
 		/// waits an interval from now.</summary>
 		private void RecoverStamina(PlayerData p)
 		{
-			long now = Now();
-			if (p.Stamina >= World.StaminaMax || p.StaminaRecoverDate == 0)
-			{
-				p.StaminaRecoverDate = now + World.StaminaRecoverSeconds;
-			}
-			for (; p.Stamina < World.StaminaMax && p.StaminaRecoverDate <= now; p.StaminaRecoverDate += World.StaminaRecoverSeconds)
-			{
-				p.Stamina++;
-			}
+			Recover(ref p.Stamina, ref p.StaminaRecoverDate, World.StaminaMax, World.StaminaRecoverSeconds);
 		}
 
 		/// <summary>Gives back the VS medals whose time has come, up to World.VsMedalRecoverMax; while they are full the
 		/// next medal's time waits an interval from now.</summary>
 		private void RecoverVsMedal(PlayerData p)
 		{
+			Recover(ref p.VsMedal, ref p.VsMedalRecoverDate, World.VsMedalRecoverMax, World.VsMedalRecoverSeconds);
+		}
+
+		private static void Recover(ref int value, ref long recoverDate, int max, long seconds)
+		{
 			long now = Now();
-			if (p.VsMedal >= World.VsMedalRecoverMax || p.VsMedalRecoverDate == 0)
+			if (value >= max || recoverDate == 0)
 			{
-				p.VsMedalRecoverDate = now + World.VsMedalRecoverSeconds;
+				recoverDate = now + seconds;
 			}
-			for (; p.VsMedal < World.VsMedalRecoverMax && p.VsMedalRecoverDate <= now; p.VsMedalRecoverDate += World.VsMedalRecoverSeconds)
+			for (; value < max && recoverDate <= now; recoverDate += seconds)
 			{
-				p.VsMedal++;
+				value++;
 			}
 		}
 
