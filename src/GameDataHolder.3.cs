@@ -855,8 +855,9 @@ public partial class GameDataHolder
 	/// <returns>ダミーのUID</returns>
 	private int GEN_DUMMY_TROOPS_UID (ref List<int> current_dummy_uids)
 	{
-		// デフォルト実装: a uid the local id table gives another player's troop (a helper's) is in use too, so a troop
-		// the client alone holds names none of them
+		// デフォルト実装
+		// A uid the local id table gives another player's troop (a helper's) is in use too, so a troop the client alone
+		// holds names none of them.
 		int uid;
 		while (IsOthersTroopsUid(uid = GEN_DUMMY_GURDIAN_UID (ref current_dummy_uids)))
 		{

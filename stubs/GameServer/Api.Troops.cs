@@ -49,30 +49,6 @@ namespace GameServer
 			return new Dictionary<string, object> { { "mainPartyNo", p.MainPartyNo }, { "listCnt", list.Count }, { "list", list } };
 		}
 
-		/// <summary>The player's troops the call's troopsList names (uTroopsIdx of each item), in its order: one not
-		/// held is refused with errno (0: left out).</summary>
-		private static List<TroopsData> SentTroops(Call c, PlayerData p, int errno)
-		{
-			List<TroopsData> troops = new List<TroopsData>();
-			object value;
-			List<object> sent = c.Data.TryGetValue("troopsList", out value) ? value as List<object> : null;
-			foreach (object o in sent ?? new List<object>())
-			{
-				Dictionary<string, object> item = o as Dictionary<string, object>;
-				long idx = item != null ? Idx(item, "uTroopsIdx") : 0;
-				TroopsData t = p.Troops.Find(x => x.UTroopsIdx == idx);
-				if (t != null)
-				{
-					troops.Add(t);
-				}
-				else if (idx != 0 && errno != 0)
-				{
-					throw new ApiError(errno, "troops not held");
-				}
-			}
-			return troops;
-		}
-
 		private static long Idx(Dictionary<string, object> item, string key)
 		{
 			object v;
