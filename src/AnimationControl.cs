@@ -64,11 +64,14 @@ public class AnimationControl : MonoBehaviour {
 		for(int i = 0; i < bbds.Count; i++) {
 			for(int j = 0; j < SKMeshRenderer.Length; j++) {
 				// Two private copies are made so UV edits in UpdateBillboard never touch the
-				// shared asset; only the copies from the last renderer stay in oldMesh and
+				// shared asset; only the copies from renderer 0 stay in oldMesh and
 				// newMesh.
-				oldMesh = Instantiate(SKMeshRenderer[j].sharedMesh) as Mesh;
-				newMesh = Instantiate(SKMeshRenderer[j].sharedMesh) as Mesh;
-				SKMeshRenderer[j].sharedMesh = oldMesh;
+				Mesh copyMesh = Instantiate(SKMeshRenderer[j].sharedMesh) as Mesh;
+				if(j == 0) {
+					oldMesh = copyMesh;
+					newMesh = Instantiate(SKMeshRenderer[j].sharedMesh) as Mesh;
+				}
+				SKMeshRenderer[j].sharedMesh = copyMesh;
 				bbds[i].SetBillboardMesh(j, SKMeshRenderer[j]);
 			}
 		}
@@ -133,7 +136,7 @@ public class AnimationControl : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Assumes bbds[i] exists, which holds only if every bone had a billboard child.
+	/// Bones without a billboard child have no pattern controller and skip the pattern change.
 	/// </summary>
 	void StartAnimCore(int i, bool fade) {
 		if(fade) {
@@ -145,7 +148,10 @@ public class AnimationControl : MonoBehaviour {
 		for(int j = 0; j < SKMeshRenderer.Length; j++) {
 			// Substring match, so the first renderer whose name contains partsName wins.
 			if(SKMeshRenderer[j].name.IndexOf(partsName) != -1) {
-				bbds[i].ChangeBillboardPattern(j);
+				AnimationControlBill bill = ControlBones[i].GetComponent<AnimationControlBill>();
+				if(bill != null) {
+					bill.ChangeBillboardPattern(j);
+				}
 				break;
 			}
 		}
