@@ -517,7 +517,7 @@ public class CityFactoryBase : CityCharButton
 		MaxGrade = CheckMaxLevel();
 		if(grade < 1)
 		{
-			FacGrade = GetStartLevel();
+			FacGrade = grade = GetStartLevel();
 			if(DevelopTutorial) {
 				grade = 1;
 			}
