@@ -57,8 +57,10 @@ public class CityFactoryLevelUpEffect : MonoBehaviour
 					string path = EffectSettings[i].Path;
 					// Effects are created lazily each frame while Playing; a failed load leaves
 					// the slot empty so it is tried again on the next frame.
+					var original = TelretiaAssetBundle.Load(path);
+					if(original == null) { continue; }
 					effs[i] = Instantiate(
-						TelretiaAssetBundle.Load(path),
+						original,
 						transform.position , transform.rotation) as GameObject;
 
 					if(effs[i] != null)
