@@ -371,9 +371,10 @@ public partial class CommonData : ScriptableObject
                     if (OBJ_DUMMY_INSTANCE == null)
                     {
                         // This dummy is built with new on a ScriptableObject rather than
-                        // ScriptableObject.CreateInstance, and holds only the field initializers
-                        // declared here.
+                        // ScriptableObject.CreateInstance, and holds the field initializers
+                        // declared here plus a default user-data object.
                         OBJ_DUMMY_INSTANCE = new CommonData();
+                        OBJ_DUMMY_INSTANCE.FIRST_USER_DATA = new DefaultProperties();
                     }
 
                     // Values read from the dummy are the code defaults, so they can differ from
@@ -452,7 +453,7 @@ public partial class CommonData : ScriptableObject
         get
         {
             // Like all FIRST_USER_DATA reads, this depends on the serialized object being present.
-            // The dummy instance's field initializer does not create it.
+            // The dummy instance is given a default one when it is built.
             return OBJ_INSTANCE.FIRST_USER_DATA.UserName;
         }
     }
