@@ -64,7 +64,7 @@ namespace DigitalOpus.MB.Core{
 			// A filled last slot means the buffer has wrapped, so the oldest entry sits at
 			// nextFreeSlot. Otherwise it starts at 0. With length 3 and messages a,b,c,d, log is
 			// [d,b,c] and nextFreeSlot is 1, so the output is b,c,d.
-			if (log[log.Length-1] != null){
+			if (log.Length > 0 && log[log.Length-1] != null){
 				iter = nextFreeSlot;
 			}
 			for (int i=0; i < log.Length; i++){
