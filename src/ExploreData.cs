@@ -130,18 +130,18 @@ public class ExploreData : ScriptableObject{
 	public ExploreBaseParam[] exploreBaseParam { get { return ExploreBaseParams; } }
 
 	/// <summary>
-	/// Each getter reloads the asset, so constructing issues seven loads. When Unity deserializes
+	/// Starts with empty arrays. When Unity deserializes
 	/// the asset, the stored values replace these.
 	/// </summary>
 	public ExploreData()
 	{
-		ExploreLists = GetExploreLists();
-		ExploreSpots = GetExploreSpots();
-		ExploreTexts = GetExploreTexts();
-		ExploreBaseParams = GetExploreBaseParams();
-        ExploreRateParams = GetExploreRateParams();
-		ExploreRateUpParams = GetExploreRateUpParams();
-		ExploreReduceTimes = GetExploreReduceTimes();
+		ExploreLists = new ExploreList[0];
+		ExploreSpots = new ExploreSpot[0];
+		ExploreTexts = new ExploreText[0];
+		ExploreBaseParams = new ExploreBaseParam[0];
+        ExploreRateParams = new ExploreRateParam[0];
+		ExploreRateUpParams = new ExploreRateUpParam[0];
+		ExploreReduceTimes = new ExploreReduceTime[0];
 	}
 
 	// アセットのパス

@@ -220,7 +220,11 @@ public class ShareExploreDB
             return exploreDB;
         }
 
-        exploreDB = new ExploreData();
+        exploreDB = ExploreData.LoadAsset();
+        if (exploreDB == null)
+        {
+            exploreDB = ScriptableObject.CreateInstance<ExploreData>();
+        }
         return exploreDB;
     }
 
