@@ -326,21 +326,25 @@ public class Forbidden : MonoBehaviour {
             if (Type == 2 && Stages.Length > 0)
             {
                 bool isCheck = false;
-                // Type 2 snaps front to the first entry in array order that is greater than or
-                // equal to it. If no entry qualifies, the last entry is used.
+                float snapped = front;
+                // Type 2 snaps front to the smallest entry that is greater than or equal to it.
+                // If no entry qualifies, the largest entry is used.
                 for (int i = 0; i < Stages.Length; i++)
                 {
-                    if (front <= Stages[i])
+                    if (front <= Stages[i] && (!isCheck || Stages[i] < snapped))
                     {
-                        front = Stages[i];
+                        snapped = Stages[i];
                         isCheck = true;
-                        break;
                     }
                 }
 
                 if (!isCheck)
                 {
-                    front = Stages[Stages.Length - 1];
+                    front = Mathf.Max(Stages);
+                }
+                else
+                {
+                    front = snapped;
                 }
             }
 
