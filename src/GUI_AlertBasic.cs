@@ -171,9 +171,10 @@ public class GUI_AlertBasic : MonoBehaviour {
         panel.gameObject.SetActive(false);
         if (onClicked != null)
         {
-            onClicked();
-            // Cleared after it runs, so one show fires its callback at most once.
+            System.Action callback = onClicked;
+            // Cleared before it runs, so one show fires its callback at most once.
             onClicked = null;
+            callback();
         }
     }
 
