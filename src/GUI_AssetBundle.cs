@@ -145,6 +145,8 @@ public class GUI_AssetBundle {
 			Texture2D alpha = (Texture2D)bundle.Load("TroopsIconAlpha", typeof(Texture2D));
 			
 			onUpdateComplete( main, alpha );
+			bundle.Unload(false);
 		}
+		www.Dispose();
 	}
 }
