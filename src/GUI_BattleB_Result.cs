@@ -432,11 +432,11 @@ public class GUI_BattleB_Result : MonoBehaviour
 
 	/// <summary>
 	/// Called after contents[3] slides in and again after every card, so the cards open one at a
-	/// time until openTroopsIndex reaches getTroops.Length.
+	/// time until openTroopsIndex reaches getTroops.Length or troopsGetSlots.Length.
 	/// </summary>
 	private void OnCompleteTweenToTroops()
 	{
-		if (openTroopsIndex < battleResult.getTroops.Length)
+		if (openTroopsIndex < battleResult.getTroops.Length && openTroopsIndex < troopsGetSlots.Length)
 		{
 			isOpeningTroops = true;
 
@@ -521,8 +521,8 @@ public class GUI_BattleB_Result : MonoBehaviour
 	}
 
 	/// <summary>
-	/// At most troopsGetSlots.Length (14) units are shown; extra entries get no slot, while
-	/// OnCompleteTweenToTroops still counts up to getTroops.Length.
+	/// At most troopsGetSlots.Length (14) units are shown; extra entries get no slot and are not
+	/// revealed by OnCompleteTweenToTroops.
 	/// </summary>
 	private bool SetGetTroopsField()
 	{
