@@ -32,6 +32,7 @@ public class GUI_BattleB_ResultMessage : MonoBehaviour
     {
         if (_index < stringArray.Length)
         {
+            StopAllCoroutines();
             StartCoroutine(NextCoroutine());
         }
     }
