@@ -157,7 +157,7 @@ public class GUI_BattleB_SearchButtons : MonoBehaviour
 		UIWidget[] widgets = button.GetComponentsInChildren<UIWidget>();
 		foreach( UIWidget widget in widgets )
 		{
-			widget.color = button.defaultColor;
+			widget.color = button.disabledColor;
 		}
 
 		// ラベルが設定されていれば、アクティブ化する
