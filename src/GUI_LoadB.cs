@@ -57,6 +57,10 @@ public class GUI_LoadB : MonoBehaviour
 
 	private bool isUserActionDisabled;
 
+	private Vector3 defaultContentPosition;
+
+	private Vector3 defaultBasicTextPosition;
+
 	public int Depth
 	{
 		get
@@ -86,6 +90,11 @@ public class GUI_LoadB : MonoBehaviour
 	{
 		this.progressTransform = this.progressSprite.transform;
 		this.defaultProgressPosition = this.progressTransform.localPosition;
+		if (this.contentRoot != null)
+		{
+			this.defaultContentPosition = this.contentRoot.transform.localPosition;
+		}
+		this.defaultBasicTextPosition = this.basicText.transform.localPosition;
 		this.observeEvt();
 	}
 
@@ -223,14 +232,14 @@ public class GUI_LoadB : MonoBehaviour
 		if (this.noteObject != null)
 		{
 			this.noteObject.SetActive(this.isVisibleNote);
-			// Hiding the note shifts the content and basic text down 50 units on each show;
-			// nothing here moves them back, so repeated shows keep moving them down.
+			// Hiding the note shifts the content and basic text 50 units below their Awake
+			// positions; reset puts them back.
 			if (!this.isVisibleNote)
 			{
-				Vector3 localPosition = this.contentRoot.transform.localPosition;
+				Vector3 localPosition = this.defaultContentPosition;
 				localPosition.y -= 50f;
 				this.contentRoot.transform.localPosition = localPosition;
-				localPosition = this.basicText.transform.localPosition;
+				localPosition = this.defaultBasicTextPosition;
 				localPosition.y -= 50f;
 				this.basicText.transform.localPosition = localPosition;
 			}
@@ -300,6 +309,11 @@ public class GUI_LoadB : MonoBehaviour
 		// defaultDepth is never assigned here, so this sets the field's default value.
 		this.Depth = this.defaultDepth;
 		this.progressTransform.localPosition = this.defaultProgressPosition;
+		if (this.contentRoot != null)
+		{
+			this.contentRoot.transform.localPosition = this.defaultContentPosition;
+		}
+		this.basicText.transform.localPosition = this.defaultBasicTextPosition;
 	}
 
 	private void showTips(string[] tips)
