@@ -33,6 +33,7 @@ public class GUI_LoadB_ChangeText : MonoBehaviour
 	public void show(string title, string[] texts, bool random = true)
 	{
 		this.texts = texts;
+		this.index = 0;
 		this.isRandom = random;
 		if (this.titleLabel != null)
 		{
