@@ -55,9 +55,9 @@ public class GUI_TownB_AlertWindow : GUI_TownB_BaseWindow
 
     protected override void Closing()
     {
-        // The depth is restored only if a value above 0 was saved, so a saved depth of 0 or less
+        // The depth is restored only if a value of 0 or above was saved, so a negative saved depth
         // is never put back.
-        if (this.oldDepth > 0)
+        if (this.oldDepth >= 0)
         {
             var parentPanel = transform.parent.GetComponent<UIPanel>();
             parentPanel.depth = this.oldDepth;
