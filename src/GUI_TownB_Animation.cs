@@ -23,8 +23,8 @@ public class GUI_TownB_Animation : MonoBehaviour
 	// Use this for initialization
 	void Awake ()
 	{
-        // ManualHeight is used directly as the position multiplier.
-        this.heightToPosMultiply = viewRoot.ManualHeight;
+        // The ratio of ManualHeight to the base height is used as the position multiplier.
+        this.heightToPosMultiply = viewRoot.ManualHeight / this.ANIMATION_BASE_HEIGHT;
     }
 
     private void PlayWeaponCreate()
