@@ -30,7 +30,7 @@ public class GUI_TownB_BaseWindow : MonoBehaviour {
 	void OnEnable() {
 		// The window starts at 90 % and grows to full size over 0.2 s.
 		m_WindowTransform.localScale = Vector3.one * 0.9f;
-		iTween.ScaleTo (gameObject, iTween.Hash(
+		iTween.ScaleTo (m_WindowTransform.gameObject, iTween.Hash(
 			"scale"		, Vector3.one
 			,"islocal"	, true
 			,"time"		, 0.2f
