@@ -22,6 +22,7 @@ public class GUI_TownB_Fade : SingletonBase<GUI_TownB_Fade> {
     private UISprite _spriteCache;
 
     private System.Action _fadeoutEvtAtOnce;
+    private Coroutine _fadeinRoutine;
 	private bool _busy;
 
     public UIPanel panel {
@@ -81,6 +82,10 @@ public class GUI_TownB_Fade : SingletonBase<GUI_TownB_Fade> {
 
         // Player input is blocked from the start of the fade-out. Only fadeIn turns it back on.
         GUI_UserActionEventSetting.SetUseAction(false, null);
+        if (_fadeinRoutine != null) {
+            StopCoroutine(_fadeinRoutine);
+            _fadeinRoutine = null;
+        }
         // Alpha is reset to 0 before activation, so the panel never flashes opaque for one frame.
         panel.alpha = 0f;
         gameObject.SetActive(true);
@@ -104,7 +109,7 @@ public class GUI_TownB_Fade : SingletonBase<GUI_TownB_Fade> {
             return;
         }
 
-        StartCoroutine(fadeinCoroutine(time,
+        _fadeinRoutine = StartCoroutine(fadeinCoroutine(time,
             () => {
                 GUI_UserActionEventSetting.SetUseAction(true, null);
                 // This drops any touch captured while input was blocked, so a stale press does not
