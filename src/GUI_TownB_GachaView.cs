@@ -414,6 +414,7 @@ public class GUI_TownB_GachaView : MonoBehaviour
             // The texture goes on the cloned material, not the shared atlas.
             bannerSprite.atlas.spriteMaterial.mainTexture = pTex;
             m_noImageLb.gameObject.SetActive(false);
+            m_loadingLb.gameObject.SetActive(false);
         }
     }
 
