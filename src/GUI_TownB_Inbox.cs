@@ -275,7 +275,7 @@ public class GUI_TownB_Inbox : GUI_TownB_Contents
 		var isNothing = (messageList.Count <= 0);
 		
 		// 0件だったら、リストの無いNoText画像を貼る //
-		this.noneSprite.gameObject.SetActive ((isNothing == false));
+		this.noneSprite.gameObject.SetActive ((isNothing == true));
 		this.noneLabel.gameObject.SetActive ((isNothing == true));
 		
 		var messageCnt = messageList.Count;
