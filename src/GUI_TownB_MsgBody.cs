@@ -267,8 +267,8 @@ public class GUI_TownB_MsgBody : MonoBehaviour
 			
 			var label = this.actionBtn.findComponentInChildren<UILabel>(false);
 			label.text = (hasAttachment) ? "受け取る" : "削除する";
-			// A two-character label gets font size 15; any other length gets 0.
-			label.fontSize = (label.text.Length == 2) ? 15 : 0;
+			// A two-character label gets font size 15; any other length keeps its current size.
+			label.fontSize = (label.text.Length == 2) ? 15 : label.fontSize;
 		}
 	}
 
