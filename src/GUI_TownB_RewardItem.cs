@@ -120,6 +120,7 @@ public class GUI_TownB_RewardItem : MonoBehaviour {
 		this._troops.show();
 		// A troops reward replaces the item icon with the troops panel.
 		this._itemIcon.gameObject.SetActive(false);
+		this._level.gameObject.SetActive(false);
 		
 		this._troops.set(troopsInfo);
 		
