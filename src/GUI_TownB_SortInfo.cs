@@ -96,7 +96,7 @@ public class GUI_TownB_SortInfo : GUI_TownB_SideContents
         {
           setOpenLabel(arg);
           this.onSelected(arg);
-          panel.gameObject.SetActive(false);
+          this.showSelectPanel(false);
         };
       }
     }
