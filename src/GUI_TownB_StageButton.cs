@@ -81,7 +81,6 @@ public class GUI_TownB_StageButton : MonoBehaviour
 		{
 			_stageData = value;
 			
-			questState = value.status; //クエスト状態SPRITE
 			stageName = value.name; //ステージ名(LABEL)
 			stageIndex = value.stageIndex;
 			waveNumber = value.battle; //ウェーブ数(LABEL)
@@ -94,6 +93,7 @@ public class GUI_TownB_StageButton : MonoBehaviour
 			
 			stageIndex = value.stageIndex;
 			isBoss = value.isBoss;
+			questState = value.status; //クエスト状態SPRITE
 
 			// The playable check only runs while the button is enabled, so a disabled button keeps
 			// its current colours.
@@ -197,10 +197,14 @@ public class GUI_TownB_StageButton : MonoBehaviour
 		elementTypeSprite.gameObject.SetActive(!isLock);
 		waveCountLabel.gameObject.SetActive(!isLock);
 		takePowerLabel.gameObject.SetActive(!isLock);
-		staminaClear.gameObject.SetActive(!isLock);
-		populationClear.gameObject.SetActive(!isLock);
-		bossSprite.gameObject.SetActive(!isLock);
-		lockIcon.SetActive(!isLock);
+		// The stamina, population and boss sprites follow the stage data; a locked row hides them.
+		if(isLock)
+		{
+			staminaClear.gameObject.SetActive(false);
+			populationClear.gameObject.SetActive(false);
+			bossSprite.gameObject.SetActive(false);
+		}
+		lockIcon.SetActive(isLock);
 
 		if(uiButton != null)
 		{
