@@ -36,7 +36,7 @@ public class GUI_TownB_WeaponCombineAnimation : MonoBehaviour
 
 	private float customRadiusRate{
 		get{
-			return this.uiRoot.manualWidth;
+			return this.uiRoot.manualWidth / RADIUS;
 		}
 	}
 
@@ -160,8 +160,8 @@ public class GUI_TownB_WeaponCombineAnimation : MonoBehaviour
 		for (int i = 0; i < mIconArray.Length; i++)
 		{
 			var icon = mIconArray[i];
-			// customRadiusRate is the UIRoot manual width, so the spin radius scales with it; at v
-			// = 0.5 the radius is 320 times that width.
+			// customRadiusRate is the UIRoot manual width relative to RADIUS, so the spin radius scales
+			// with it; at v = 0.5 the radius is 320 times that rate.
 			var r = radius * customRadiusRate;
 			// Icons are spaced evenly by index and all rotate together; with 4 icons at v = 0.5
 			// the angles are 360, 450, 540 and 630 degrees.
