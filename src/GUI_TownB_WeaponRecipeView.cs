@@ -137,10 +137,11 @@ public class GUI_TownB_WeaponRecipeView : IGUI_TownB_ItemListView
         for (int i = 0; i < widgets.Length; i++)
         {
             int index = start + i;
-            // This only logs; the access below still throws on a bad index.
+            // A bad index is logged and its row is skipped.
             if (index < 0 || recipes.Length <= index)
             {
                 Debug.LogError("index is out of range." + index + ":" + recipes.Length);
+                continue;
             }
             var info = recipes[index];
             var widget = widgets[i];
