@@ -406,7 +406,7 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
 		// Drives ZoomMap with t going from 0 to 1 over the animation time.
 		iTween.ValueTo(base.gameObject, iTween.Hash(
 			"from", 0f
-			, "to", 1d
+			, "to", 1f
 			, "time", mapAnimationTime
 			, "easetype", iTween.EaseType.easeInOutCubic
 			, "onupdate", "ZoomMap"
@@ -836,7 +836,7 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
 	}
 
 	public void ShowHelperSelect() {
-        helperSelectInst.StartHelperSelect(null);
+        ࡲ.StartHelperSelect(null);
 	}
 
 	public void OnClickCloseBox() {
