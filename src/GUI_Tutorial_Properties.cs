@@ -199,6 +199,15 @@ public class GUI_Tutorial_Properties : SingletonMonoBehaviour<GUI_Tutorial_Prope
 		Vector3 v3 = pos * root.pixelSizeAdjustment;
 		m_ht["position"] = v3;
 		iTween.MoveTo(m_clipSprite.gameObject, m_ht);
+
+		if (cb != null)
+			StartCoroutine(InvokeAfterCoroutine((float)m_ht["time"], cb));
+	}
+
+	System.Collections.IEnumerator InvokeAfterCoroutine(float delay, System.Action cb)
+	{
+		yield return new WaitForSeconds(delay);
+		cb();
 	}
 
 	public void
