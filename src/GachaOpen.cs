@@ -158,8 +158,13 @@ public class GachaOpen : SingletonMonoBehaviour<GachaOpen>
 					_troopsImageId = troopsImageId;
 				}, (ErrorMash) => {
 					
-					// On a load error it is only logged, and nothing after it runs.
+					// On a load error it is logged, the screen and frame rate are restored and the
+					// completion action runs.
 					Debug.LogError(ErrorMash);
+					FrameRate.Set(FPS.BASIC);
+					_whiteBoardForMask.FadeIn(0.2f);
+					if (action != null)
+						action();
 					
 				});
 			});
