@@ -359,7 +359,7 @@ public partial class GameDataHolder
 
 
 		//友達を設定
-		count = otherHelperCount;
+		count = friendHelperCount;
 		if (count > 0) this.SetupQuestHelperList(ref questHelpers, friends, count, HELPER_TYPE.FRINED);
 
 		//知らない奴を派遣
