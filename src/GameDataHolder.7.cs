@@ -69,8 +69,8 @@ public partial class GameDataHolder
 			if(cnt<=0) {
 				List<DropItemData> dropItemList = new List<DropItemData>();
 
-				// Generated entries use comNo + 1 as the host id. The stage's quest table is keyed
-				// by this number, not by comNo.
+				// The stage's quest table is keyed by comNo + 1, not by comNo. Generated entries
+				// use comNo as the host id.
 				int battleNo = liNo+1;
 				Share.StageInformation stg = CommonData_Quest.GetStageInfoByNo(StageNo);
 				Share.StageClearReward reward = (stg!=null)?stg.ClearReward:null;
@@ -92,7 +92,7 @@ public partial class GameDataHolder
 
 						dropItemList.Add(
 							new DropItemData(
-								battleNo,
+								liNo,
 								(int)sType,
 								(int)rt.DropType,
 								rt.DropValue1,
@@ -107,7 +107,7 @@ public partial class GameDataHolder
 				// empty result therefore adds nothing to the stored list.
 				if(dropItemList.Count>0) {
 					dropItemList.Add(
-						new DropItemData(battleNo, (int)sType, (int)DropItemData.DROP_TYPE.NOTHING, 0,0, false)
+						new DropItemData(liNo, (int)sType, (int)DropItemData.DROP_TYPE.NOTHING, 0,0, false)
 						);
 				}
 
