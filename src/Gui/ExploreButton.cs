@@ -150,8 +150,8 @@ namespace Gui {
 		private IEnumerator exploreRemainTimeCorotine;
 		
 		private void Awake() {
-			// A single coroutine instance is kept so Set can stop it and restart it without ever
-			// running two tick loops at once.
+			// The current coroutine instance is kept so Set can stop it and start a fresh one without
+			// ever running two tick loops at once.
 			this.exploreRemainTimeCorotine = this.UpdateExploringRemainingTimeCoroutine();
 		}
 		
@@ -182,6 +182,7 @@ namespace Gui {
 				if(isEvent)
 					this.SetEventUI();
 				
+				this.exploreRemainTimeCorotine = this.UpdateExploringRemainingTimeCoroutine();
 				StartCoroutine(this.exploreRemainTimeCorotine);
 			}
 			
