@@ -145,15 +145,15 @@ namespace Gui
 		IEnumerator initBg()
 		{
 			var url = "GUI/Pvp/img_bg";
-			using(var www = new WWW(url))
+			var req = Resources.LoadAsync(url, typeof(Texture));
 			{
-				yield return www;
+				yield return req;
 
 				// The background is sized to the current screen size when it loads and is not
 				// resized afterwards.
 				bgTex.width = Screen.width;
 				bgTex.height = Screen.height;
-				bgTex.mainTexture = www.texture;
+				bgTex.mainTexture = req.asset as Texture;
 			}
 		}
 		
