@@ -56,6 +56,8 @@ namespace Gui
                 _assetData = new AssetData();
                 _assetData.mainTexture = bossNameRequest.asset as Sprite;
                 _assetData.altTexture = bossRequest.asset as Sprite;
+
+                asset1.Unload(false);
             }
         }
         protected override void setupCounter()
