@@ -347,9 +347,10 @@ namespace Gui
 			
 			_backColorJump.delay = 0.3f;
 
-			// The reset runs on every open. Achievement flags are not reset here, so kill and
-			// damage notices are shown only for the first result this instance displays.
+			// The reset runs on every open, including the kill and damage achievement flags.
 			_step = 0;
+			_IsLookAtAchievementKill = false;
+			_IsLookAtAchievementDamage = false;
 			_wasKingdomLevelUp = false;
 			_LookAtTroopsLevelUpInfo = 0;
 
