@@ -28,8 +28,8 @@ namespace Gui
 
 		void Awake()
 		{
-			// Ten views are built once up front; Set writes one per item without bounds checks, so
-			// more than ten items in total throws IndexOutOfRangeException.
+			// Ten views are built once up front; Set fills at most that many rows, so items beyond
+			// the tenth are not shown.
 			_itemsView = new GUI_TownB_ItemInfoViewS[10]; //上限人数分生成しておく
 
 			for (int i = 0; i < _itemsView.Length; i++) {
@@ -70,25 +70,25 @@ namespace Gui
 			// idx runs on across the four lists, so rows fill in the order materials, weapons,
 			// crystals, tickets; e.g. 2 materials and 1 ticket fill rows 0, 1 and 2.
 			int idx = 0;
-			for (int cur = 0; cur < getMaterials.Length; cur++) {
+			for (int cur = 0; cur < getMaterials.Length && idx < _itemsView.Length; cur++) {
 				var item = _itemsView[idx];
 				item.setItemMaterial(getMaterials[cur].itemMaterialParameterInformation, getMaterials[cur].length, true);
 				idx++;
 			}
 
-			for( int cur = 0; cur < getWeapons.Length; cur++ ) {
+			for( int cur = 0; cur < getWeapons.Length && idx < _itemsView.Length; cur++ ) {
 				var item = _itemsView[idx];
 				item.setWeapon(getWeapons[cur].weaponParameterInformation, getWeapons[cur].successGrade, getWeapons[cur].length, true);
 				idx++;
 			}
 
-			for(int cur = 0;  cur < getCrystals.Length; cur++ ) {
+			for(int cur = 0;  cur < getCrystals.Length && idx < _itemsView.Length; cur++ ) {
 				var item = _itemsView[idx];
 				item.setCrystal(getCrystals[cur]);
 				idx++;
 			}
 
-			for(int cur = 0;  cur < getTickets.Length; cur++ ) {
+			for(int cur = 0;  cur < getTickets.Length && idx < _itemsView.Length; cur++ ) {
 				var item = _itemsView[idx];
 				item.setItemTicket(getTickets[cur].ticketInformation, getTickets[cur].length, true);
 				idx++;
