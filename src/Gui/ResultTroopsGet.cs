@@ -150,7 +150,7 @@ namespace Gui
 		{
 			// Walks the shown entries in order; once the index passes the last one, the callback
 			// runs exactly once.
-			if (_openTroopsIndex < _battleResult.getTroops.Length) {
+			if (_openTroopsIndex < _battleResult.getTroops.Length && _openTroopsIndex < _troopsSlots.Length) {
 				StartCoroutine (OpenTroops ());
 			} else {
 				if (_callback != null)
