@@ -21,14 +21,14 @@ namespace Gui
 
 		private void Start ()
 		{
-			_uiScale = Root.Instance.uiRoot.manualWidth;
+			_uiScale = Root.Instance.uiRoot.pixelSizeAdjustment;
 		}
 
 		private void Update ()
 		{
 			if (Input.GetMouseButtonDown (0)) {
-				// Screen pixels are multiplied by the UIRoot manual width taken in Start, e.g. a
-				// tap at (100, 50) with width 2 lands at (200, 100).
+				// Screen pixels are multiplied by the UIRoot pixel size adjustment taken in Start, e.g. a
+				// tap at (100, 50) with an adjustment of 2 lands at (200, 100).
 				_transform.localPosition = Input.mousePosition * _uiScale;
 				_animation.ResetToBeginning ();
 			}
