@@ -300,7 +300,8 @@ namespace Gui
                 _lruList.Add(imageId);
 
                 // 레퍼런스 카운트 추가
-                _refCountDict[imageId] = 1;
+                Action<TroopsImageTextures> pendingCallbacks;
+                _refCountDict[imageId] = _onCompleteHashTable.TryGetValue(imageId, out pendingCallbacks) && pendingCallbacks != null ? pendingCallbacks.GetInvocationList().Length : 1;
 
                 // onComplete 호출
                 Action<TroopsImageTextures> onCompleteAction;
