@@ -23,8 +23,8 @@ namespace Gui.alert
       Title = "攻撃特性の確認";
 
       for (int i = 0; i < this.infomations_.Length; i++) {
-        // Unlike the defense dialog, selectedIndex is not applied here, so each entry keeps the
-        // isSelected value it was serialized with.
+        // As in the defense dialog, selectedIndex is applied to each entry's isSelected value.
+        this.infomations_[i].isSelected = (i == selectedIndex);
         var troops = (troopses.Length <= i) ? null : troopses[i];
         this.infomations_[i].set(troops);
       }
