@@ -40,7 +40,7 @@ namespace Gui.pvp.detail {
 
         public int defenseNum {
             get {
-                return _base.height;
+                return _defenseNum;
             }
         }
 
