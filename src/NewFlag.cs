@@ -128,6 +128,13 @@ public class NewFlag
 				catch (XmlException)
 				{
 				}
+				catch (InvalidOperationException ex)
+				{
+					if (!(ex.InnerException is XmlException))
+					{
+						throw;
+					}
+				}
 				finally
 				{
 					streamReader.Close();
