@@ -172,7 +172,7 @@ namespace SELDANOR
 				{ "guardianHp",							(long)guardianHp								},
 				
 				// 召喚守護獣移動速度
-				{ "guardianSpeed",							guardianSpeed.ToString()								},
+				{ "guardianSpeed",							guardianSpeed.ToString(System.Globalization.CultureInfo.InvariantCulture)								},
 				
 				// 城壁HP
 				{ "wallHp",							(long)wallHp								},
