@@ -271,7 +271,7 @@ namespace SELDANOR
 						exError ();
 					}
 					
-					break;
+					yield break;
 				}
 				else
 				{
