@@ -339,6 +339,7 @@ public class ScenarioScene : MonoBehaviour
 					m_uty.ShowMessageWindow (false);
 				}
                 yield return StartCoroutine(ExecCommand());
+                if (m_bCanceled) { yield break; }
             }
 
 			if (m_stParam[m_nCnt].CharecterNo != -1)
