@@ -161,8 +161,8 @@ namespace Share
 		public int GetGuardianWallIndex()
 		{
 			var wallInfo = this.FirstOrDefault(w => w.IsGuardian);	//「守護者」が設定されている場所を検索
-			// Throws if no wall holds a guardian, because FirstOrDefault then returns null.
-			return wallInfo.WallIndex;
+			// Returns -1 if no wall holds a guardian.
+			return (wallInfo != null) ? wallInfo.WallIndex : -1;
 		}
 
 		/// <summary>
