@@ -70,6 +70,7 @@ namespace Share
 			_grade = grade;
 			_modelNo = modelNo;
 			_noMap = noMap;
+			this.groupNo = groupNo;
 			// The conditions array is always padded to exactly CONDITIONS_MAX_SIZE entries.
 			// Missing slots get a NONE condition, and extra input entries beyond the limit are
 			// dropped.
