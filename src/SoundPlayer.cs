@@ -166,6 +166,7 @@ public class SoundPlayer : SingletonMonoBehaviour<SoundPlayer>
         // added before stay on the object, and SEInfo lists grow by MAX_SE_NUM_PER_CLIP each time.
         if (!_bInit || reset)
         {
+            if (_audioBGM) { _audioBGM.Stop(); }
             _audioBGM = gameObject.AddComponent<AudioSource>();
             _audioBGM.loop = true;
 
@@ -410,6 +411,7 @@ public class SoundPlayer : SingletonMonoBehaviour<SoundPlayer>
         }
 
         // PlayBGMCore needs Init to have run first, since _audioBGM is only made there.
+        _doFadeOutBGM = false;
         _audioBGM.Stop();
         _audioBGM.clip = clipInfo.Clip;
         // For example, with the battle preset 0.65 and a master volume of 0.5, the BGM plays at
