@@ -602,7 +602,7 @@ public class StageManager
 					//リフレッシュのための非表示
 					gobj.SetActive( false );
 				}
-				else
+				else if( gobj.activeSelf )
 				{
 					++destroyIdx;
 				}
@@ -682,7 +682,7 @@ public class StageManager
 					//リフレッシュのための非表示
 					gobj.SetActive( false );
 				}
-				else
+				else if( gobj.activeSelf )
 				{
 					++destroyIdx;
 				}
