@@ -81,6 +81,12 @@ public partial class SwipeBarbedObstacle : SwipeCharBase
         {
             DestroyHPGauge();
             Crash();
+
+            foreach (var item in EnterList)
+            {
+                SwipeTeam target = (SwipeTeam)item;
+                target.SetBarbedDamage(0, 0);
+            }
         }
 
         return ret_hp;
