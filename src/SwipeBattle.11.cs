@@ -193,9 +193,10 @@ public partial class SwipeBattle : MonoBehaviour
 			UnitBase unitBase = array4[i];
 			if (unitBase.isEditorOnly)
 			{
-				// Destroy is deferred to the end of the frame, so the same unit is still checked
-				// below and may still be added.
+				// Destroy is deferred to the end of the frame, so the same unit is skipped here
+				// and not added.
 				UnityEngine.Object.Destroy(unitBase.gameObject);
+				continue;
 			}
 			SwipeKing component = unitBase.GetComponent<SwipeKing>();
 			if (component)
