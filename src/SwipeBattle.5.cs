@@ -578,8 +578,8 @@ public partial class SwipeBattle : MonoBehaviour
 	/// スキルボタンをクリックした時
 	/// </summary>
 	public void OnClickSkillButton() {
-		// The click is ignored unless the battle state is Battle and SoundEnable is true.
-		if (mGameStat == GameStat.Battle && SoundEnable) {
+		// The click is ignored unless the battle state is Battle.
+		if (mGameStat == GameStat.Battle) {
 			PlayerGeneralData data = mGeneralDataList[mBattleUI.selectedSkillIndex];
 
 			//スキルカットインの再生
@@ -602,7 +602,9 @@ public partial class SwipeBattle : MonoBehaviour
 			GameSet(GameStat.SpecialAttack);
 			mIsAttackControl = false;
 
-			SoundPlayer.Instance.PlaySE("SE_109");
+			if (SoundEnable) {
+				SoundPlayer.Instance.PlaySE("SE_109");
+			}
 
 			if(m_Tutorial != null) {
 				m_Tutorial.ClearIconList();
