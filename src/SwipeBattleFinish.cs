@@ -137,25 +137,25 @@ public class SwipeBattleFinish : MonoBehaviour {
       // value for each position table.
       for (int i = 0; i < team1_Pos.Length; i++) {
         Strip_Obj = BattleScript.SpawnStripTeam(team1_Pos[i], 0);
-        Strip_Obj.transform.rotation.eulerAngles.Set(0, 180, 0);
+        Strip_Obj.transform.rotation = Quaternion.Euler(0, 180, 0);
         Strip_Obj.GetComponent<SwipeTeam>().bPartsCollecting = true;
         Strip_Obj.GetComponent<SwipeTeam>().DestroyBulletIcon();
       }
       for (int i = 0; i < team2_Pos.Length; i++) {
         Strip_Obj = BattleScript.SpawnStripTeam(team2_Pos[i], 1);
-        Strip_Obj.transform.rotation.eulerAngles.Set(0, 180, 0);
+        Strip_Obj.transform.rotation = Quaternion.Euler(0, 180, 0);
         Strip_Obj.GetComponent<SwipeTeam>().bPartsCollecting = true;
         Strip_Obj.GetComponent<SwipeTeam>().DestroyBulletIcon();
       }
       for (int i = 0; i < team3_Pos.Length; i++) {
         Strip_Obj = BattleScript.SpawnStripTeam(team3_Pos[i], 2);
-        Strip_Obj.transform.rotation.eulerAngles.Set(0, 180, 0);
+        Strip_Obj.transform.rotation = Quaternion.Euler(0, 180, 0);
         Strip_Obj.GetComponent<SwipeTeam>().bPartsCollecting = true;
         Strip_Obj.GetComponent<SwipeTeam>().DestroyBulletIcon();
       }
       for (int i = 0; i < team4_Pos.Length; i++) {
         Strip_Obj = BattleScript.SpawnStripTeam(team4_Pos[i], 3);
-        Strip_Obj.transform.rotation.eulerAngles.Set(0, 180, 0);
+        Strip_Obj.transform.rotation = Quaternion.Euler(0, 180, 0);
         Strip_Obj.GetComponent<SwipeTeam>().bPartsCollecting = true;
         Strip_Obj.GetComponent<SwipeTeam>().DestroyBulletIcon();
       }
