@@ -38,6 +38,7 @@ public class SwipeBossEffect : MonoBehaviour
 
 	public EffectSet[] Effects;
 	private GameObject[] CreateEffect;
+	private bool[] SlotStarted;
 
 	private float TimeCount;
 	private int nCreatedEffects;
@@ -51,6 +52,7 @@ public class SwipeBossEffect : MonoBehaviour
 	{
 		// Effects must be set before Awake, because the array length is fixed here.
 		CreateEffect = new GameObject[Effects.Length];
+		SlotStarted = new bool[Effects.Length];
 		
 		EffectState = EffectStat.None;
 
@@ -70,8 +72,9 @@ public class SwipeBossEffect : MonoBehaviour
 			{
 				// Each slot spawns once, when its StartDelay is reached. The sound plays in that
 				// frame even if the prefab is null.
-				if (!CreateEffect[i] && Effects[i].StartDelay <= TimeCount)
+				if (!CreateEffect[i] && !SlotStarted[i] && Effects[i].StartDelay <= TimeCount)
 				{
+					SlotStarted[i] = true;
 					if (Effects[i].Effect != null)
 					{
 						CreateEffect[i] = (GameObject)Instantiate(Effects[i].Effect, transform.position, transform.rotation);
@@ -127,6 +130,7 @@ public class SwipeBossEffect : MonoBehaviour
 		for (int i = 0; i < CreateEffect.Length; i++)
 		{
 			CreateEffect[i] = null;
+			SlotStarted[i] = false;
 		}
 	}
 
