@@ -194,6 +194,7 @@ public class SwipeBossKraken : SwipeBossBase
           this.attackPositions[index] = SwipeBossKraken.defaultAttackOffsets[index] + this.transform.position;
       }
       this.SetBossSubAttack();
+      this.StartCoroutine("StartTargetEffect");
     }
         base.AttackCoreProc();
     }
