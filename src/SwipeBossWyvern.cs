@@ -230,8 +230,6 @@ public class SwipeBossWyvern : SwipeBossBase
 		if(m_IsAtkEnable) {
 			if(AttackCollisionHit) {
 				AttackCollisionHit.SetAttackEnabled(false);
-				// Reset here too, so an interrupted attack can shoot again next time.
-				m_bIsFireInit = false;
 				
 				//火炎
 				if(m_boss_action_no == 6) {
@@ -250,6 +248,10 @@ public class SwipeBossWyvern : SwipeBossBase
 			}
 			m_IsAtkEnable = false;
 		}
+
+		// Reset even when the hit never started, so an attack interrupted after its shot can
+		// shoot again next time.
+		m_bIsFireInit = false;
 
 		//エフェクトも終了
 		AttackEffectSet(EffectTimingType.Force, false);
