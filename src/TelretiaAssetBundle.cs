@@ -388,6 +388,10 @@ public partial class TelretiaAssetBundle : SingletonMonoBehaviour<TelretiaAssetB
 			{
 				Debug.Log( "uncompressed asset ERR " + string_name );
 				cAssetBundle = null;
+				if( a_failedCallback != null )
+				{
+					a_failedCallback( "uncompressed asset ERR " + string_name );
+				}
 			}
 			else
 			{
@@ -570,6 +574,13 @@ public partial class TelretiaAssetBundle : SingletonMonoBehaviour<TelretiaAssetB
 			if( cAssetBundle == null )
 			{
 				Debug.Log( "uncompressed asset ERR " + string_name );
+				for( int i = 0; i < a_cName.Length; i++ )
+				{
+					if( a_failedCallback != null && GetObj( a_cName[ i ], a_bStayCache ) == null )
+					{
+						a_failedCallback( "uncompressed asset ERR " + string_name );
+					}
+				}
 			}
 			else
 			{
