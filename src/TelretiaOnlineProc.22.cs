@@ -585,7 +585,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 						}
 						else if (errCode == ERR_LOGIN_BROKEN_A || errCode == ERR_LOGIN_BROKEN_B)
 						{
-							battleProp.ShowAlertWindow("ログインエラー", errStr.ToString(), OnPushErrDialog);
+							battleProp.ShowAlertWindow("ログインエラー", errStr.ToString(), OnPushErrDialogB);
 						}
 						else if (errCode == ERR_ACCOUNT_STOP)
 						{
