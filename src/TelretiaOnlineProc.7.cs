@@ -208,7 +208,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
                 // since there is no separate explore code.
                 yield return SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine(ShareErrorDialog((int)code, code, 2, false, false, false, false, 0f, false));
                 if (code == SERVER_CODE.CANT_CONNECTION || code == SERVER_CODE.TIME_OUT) continue;
-                if (IsFatalError((int)code)) yield break;
+                if (IsFatalError((int)code)) { isLoadingCheck = false; yield break; }
             } else {
                 // The server time offset is set before the basic data is loaded.
                 SetTimeDifference(SELDANOR.Generic.basic.svTime);
