@@ -144,6 +144,7 @@ public class TelretiaSceneLoader : MonoBehaviour
 				{
 					m_Phase = LoaderPhase.None;
 					m_Loading = false;
+					m_LoadSceneNames.Clear();
 				}
 				break;
 		}
