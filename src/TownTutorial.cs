@@ -966,12 +966,13 @@ public class TownTutorial : MonoBehaviour
 	{
 		HideUserNameInputWindow();
 
-		// An empty name closes the window but leaves the tutorial where it is: the window is not
-		// reopened and nothing moves on.
+		// An empty name opens the window again, so the player stays on this step until a name is
+		// given.
 		if (TelretiaOnlineProc.IsEnabled() == true)
 		{
 			if( string.IsNullOrEmpty( text ) )
 			{
+				ShowUserNameInputWindow();
 				return;
 			}
 
@@ -986,6 +987,7 @@ public class TownTutorial : MonoBehaviour
 		{
 			if( string.IsNullOrEmpty( text ) )
 			{
+				ShowUserNameInputWindow();
 				return;
 			}
 
