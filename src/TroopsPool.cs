@@ -224,6 +224,13 @@ public class TroopsPool : MonoBehaviour
                 StopCoroutine(createTroopsCo);
                 createTroopsCo = null;
                 ValidCreateAll = true;
+                foreach (InstantiateInfo info in instantiateInfoList) {
+                    Dictionary<int, List<PreInstancedObject>> pendingDic = info.TroopType == 0 ? playerPreObjList : enemyPreObjList;
+                    List<PreInstancedObject> pendingList;
+                    if (pendingDic.TryGetValue(info.GeneralParam.GeneralNo, out pendingList) && pendingList.Count < info.NumInstances) {
+                        destroyTroops(info.GeneralParam.GeneralNo, info.TroopType);
+                    }
+                }
                 instantiateInfoList.Clear();
             }
         }
