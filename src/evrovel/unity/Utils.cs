@@ -121,7 +121,6 @@ namespace evrovel.unity
 		{
 			var parentTrans = widget.panel.transform; // Parent panel.
 			var bounds = NGUIMath.CalculateRelativeWidgetBounds(parentTrans, widget.transform); // Bounds
-			var correction = parentTrans.localPosition;
 
 			Vector3 center = bounds.center;
 			// extents are half sizes, so center ± extents gives the edges.
@@ -132,17 +131,10 @@ namespace evrovel.unity
 			float right = center.x + size.x;
 			float bottom = center.y - size.y;
 
-			// Bounds are relative to the panel, so the panel's local position is added back.
-			left += correction.x;
-			right += correction.x;
-			top += correction.y;
-			bottom += correction.y;
-
-			// Dividing by scale is the same as multiplying by lossyScale.x.
-			var scale = 1f/widget.transform.lossyScale.x;
-
-			Vector3 upperLeft = UICamera.mainCamera.WorldToScreenPoint(new Vector3(left, top, 0)) / scale;
-			Vector3 lowerRight = UICamera.mainCamera.WorldToScreenPoint(new Vector3(right, bottom, 0)) / scale;
+			// Bounds are relative to the panel, so the panel transform maps the corners to world
+			// space, scale included, before they are projected.
+			Vector3 upperLeft = UICamera.mainCamera.WorldToScreenPoint(parentTrans.TransformPoint(new Vector3(left, top, 0)));
+			Vector3 lowerRight = UICamera.mainCamera.WorldToScreenPoint(parentTrans.TransformPoint(new Vector3(right, bottom, 0)));
 
 			// Screen y grows upward, so the height is upper y minus lower y.
 			return new Rect(upperLeft.x, upperLeft.y, lowerRight.x - upperLeft.x, upperLeft.y - lowerRight.y);
