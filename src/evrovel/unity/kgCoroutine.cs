@@ -133,8 +133,8 @@ namespace evrovel.unity
 		/// </summary>
 		protected override bool condition() {
 			if (coroutine.Current == null) {
-				coroutine.MoveNext();
-				return false;
+				// Once the enumerator is finished, let next() step it again to see the end.
+				return !coroutine.MoveNext();
 			}
 			var current = (float) coroutine.Current;
 			// Time builds up one frame at a time, so the wait can run up to one frame longer. It
