@@ -119,10 +119,10 @@ public class kgSpriteInfoBase : ScriptableObject
         var ipoint = inputInfo.pivot;
         // Moves the trimmed rect's pivot point to the untrimmed frame's pivot, in units. For
         // example, spr.x 10, width 60, sourceSize 100, pivot 0.5, padding 0 and unitSize 1 give
-        // (10+30-50)/100 = -0.1, so localPosition.x is 0.1 plus offset.x.
-        var iArea = (spr.x + spr.width * ipoint.x - orgSizX * ipoint.x) / plSizX * unitNorm - suryo.x;
+        // (10+30-50)/100 = -0.1, so localPosition.x is -0.1 plus offset.x.
+        var iArea = (spr.x + spr.width * ipoint.x - orgSizX * ipoint.x) / plSizX * unitNorm + suryo.x;
         var iBtmHgt = (spr.y + spr.height * ipoint.y - orgSizY * ipoint.y) / plSizY * unitNorm - suryo.y;
-        si.localPosition = new Vector3(-iArea, -iBtmHgt, 0);
+        si.localPosition = new Vector3(iArea, -iBtmHgt, 0);
 
         // The scale is the share of the padded frame the trimmed image covers. For example, width
         // 60 over 80 gives 0.75.
