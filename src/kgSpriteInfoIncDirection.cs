@@ -186,15 +186,14 @@ public class kgSpriteInfoIncDirection : kgSpriteInfoBase
 
     
     /// <summary>
-    /// Mirrors only left and right, keeping the vertical part. TopRight going to BottomLeft breaks
-    /// that pattern, as the code stands.
+    /// Mirrors only left and right, keeping the vertical part.
     /// </summary>
     private Direction_e toReverseDirection(Direction_e inputDir)
     {
         switch (inputDir) {
-            case Direction_e.TopRight: return Direction_e.BottomLeft;
+            case Direction_e.TopRight: return Direction_e.TopLeft;
             case Direction_e.Right:    return Direction_e.Left;
-            case Direction_e.BottomRight: return Direction_e.TopLeft;
+            case Direction_e.BottomRight: return Direction_e.BottomLeft;
 
             case Direction_e.TopLeft: return Direction_e.TopRight;
             case Direction_e.Left: return Direction_e.Right;
