@@ -282,10 +282,10 @@ public class SwipeBossKraken : SwipeBossBase
       if ((UnityEngine.Object) this.hqz != (UnityEngine.Object) null)
       {
         this.hqz.SetAttackEnabled(false);
-        this.hsm = false;
       }
       this.ࡢ = false;
     }
+    this.hsm = false;
     if (this.hre == 13)
     {
       // Stopping by name only affects a coroutine that was started with its string name.
