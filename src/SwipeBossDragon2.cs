@@ -255,10 +255,10 @@ public class SwipeBossDragon2 : SwipeBossBase
 			if (AttackCollisionHit)
 			{
 				AttackCollisionHit.SetAttackEnabled(false);
-				IsFireOn = false;
 			}
 			IsHitEnabled = false;
 		}
+		IsFireOn = false;
 
 		//ターゲット演出を解除
 		if (BossAttackID == 4 || BossAttackID == 8 || BossAttackID == 9 || BossAttackID == 10)
