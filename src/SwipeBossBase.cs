@@ -3057,6 +3057,7 @@ public partial class SwipeBossBase : SwipeCharBase
 			}
 			bHitEnabled = false;
 		}
+		IsFireOn = false;
 
 		AttackEffectSet(EffectTimingType.Force, false);
 
