@@ -46,14 +46,14 @@ public class GUI_BattleB_PreviewButtons : MonoBehaviour
 
 	private void DisableButton(UIButton button, UILabel label = null)
 	{
-		// After disabling, every child widget is recoloured to the button's defaultColor. The
+		// After disabling, every child widget is recoloured to the button's disabledColor. The
 		// label, if given, is shown to mark the button as used.
 		button.isEnabled = false;
 		UIWidget[] componentsInChildren = button.GetComponentsInChildren<UIWidget>();
 		UIWidget[] array = componentsInChildren;
 		foreach (UIWidget uIWidget in array)
 		{
-			uIWidget.color = button.defaultColor;
+			uIWidget.color = button.disabledColor;
 		}
 		if (label != null)
 		{
