@@ -216,6 +216,13 @@ public sealed class StartTests : BootTest
 		Assert.True(window.gameObject.activeInHierarchy);
 		Assert.Equal(string.Empty, me.UserName);
 
+		// OK with no name typed sends nothing and shows the name window again.
+		Field<UIInput>(window, "m_input").value = string.Empty;
+		Tap(window.transform.Find("Accept"));
+		StepUntilAPersonIsAwaited();
+		Assert.True(window.gameObject.activeInHierarchy);
+		Assert.Equal(string.Empty, me.UserName);
+
 		// A name with a letter a name may not hold is refused by the client with its alert (nothing is sent); the
 		// alert's OK shows the name window again.
 		Field<UIInput>(window, "m_input").value = "Aldric!";
