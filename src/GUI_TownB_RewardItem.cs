@@ -86,13 +86,11 @@ public class GUI_TownB_RewardItem : MonoBehaviour {
 		this._itemIcon.MakePixelPerfect();
 	}
 
-	/// <summary>
-	/// Leaves _level as it was.
-	/// </summary>
 	public void setEmpty()
 	{
 		this._troops.hide();
 		this._itemIcon.gameObject.SetActive(false);
+		this._level.gameObject.SetActive(false);
 		this._rarity.gameObject.SetActive(false);
 		this._number.gameObject.SetActive(false);
 	}
