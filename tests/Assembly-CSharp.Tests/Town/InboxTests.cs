@@ -62,6 +62,8 @@ namespace Town
 			Assert.True(inbox.gameObject.activeInHierarchy, m_Out.ToString());
 			GUI_TownB_MsgBody body = Field<GUI_TownB_MsgBody>(inbox, "messageBody");
 			UIButton action = Field<UIButton>(body, "actionBtn");
+			// With messages listed the empty list's picture stays hidden.
+			Assert.False(Field<UISprite>(inbox, "noneSprite").gameObject.activeSelf);
 
 			// The text-only message read: the server hears of it when the inbox closes.
 			Tap(Row(inbox, "Note"));
@@ -79,6 +81,8 @@ namespace Town
 			// One present taken: the client's gold follows the server's.
 			Tap(Row(inbox, "One"));
 			StepUntilAPersonIsAwaited();
+			// The take button's caption keeps a readable size.
+			Assert.NotEqual(0, action.GetComponentInChildren<UILabel>().fontSize);
 			Tap(action);
 			StepUntilAPersonIsAwaited();
 			Tap(alerts.alertGatItem.okBtn);
