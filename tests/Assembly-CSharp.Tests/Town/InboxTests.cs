@@ -128,5 +128,29 @@ namespace Town
 			Assert.Equal(new[] { "Gem" }, Field<List<MessageData>>(inbox, "messageList").Select(m => m.Title));
 			Assert.DoesNotContain(note, m_Me.Messages);
 		}
+
+		[Fact]
+		public void ABackTappedWhileTheInboxFadesInClosesIt()
+		{
+			m_Me = NewPlayer();
+			TelretiaOnlineProc.forceShowMessageThisVersion = false;
+			Home home = EnterTown();
+			Tap(Field<UIButton>(SingletonBase<GUI_TownB_FullHtmlWindow>.Instance, "m_closeButton"));
+			StepUntilAPersonIsAwaited();
+			GUI_TownB_Inbox inbox = Contents.getContents<GUI_TownB_Inbox>();
+			GUI_TownB_Fade fade = Contents.fade;
+
+			// The inbox opened, and its back tapped once it shows through the fade clearing off it.
+			Tap(home.homeMainUI.baMainButtons.initedButtons[HomeButtonType.inbox]);
+			for (int i = 0; i < 120 && !(inbox.gameObject.activeInHierarchy && fade.gameObject.activeSelf && fade.panel.alpha < 1f); i++)
+			{
+				StandIn.Frame();
+			}
+			Assert.True(fade.busy && fade.panel.alpha < 1f);
+			Tap(Contents.GetComponentInChildren<GUI_TownB_Navigate>().backButton);
+			StepUntilAPersonIsAwaited();
+			Assert.False(inbox.gameObject.activeInHierarchy);
+			Assert.False(fade.gameObject.activeSelf);
+		}
 	}
 }
