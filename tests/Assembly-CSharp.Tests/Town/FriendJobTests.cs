@@ -127,6 +127,20 @@ namespace Town
 			Accept();
 			Assert.True(eve.Requests.ContainsKey(me.PublicUserId));
 			Assert.Contains(eve.PublicUserId, me.Applying);
+			Assert.Equal("フレンド申請が完了しました。", AlertText());
+
+			// The friend list sorted by a tap on its sort panel's second entry; the back key then leaves the friend screen.
+			Tap(Field<object>(tabs, "_view").GetType().GetProperty("button").GetValue(Field<object>(tabs, "_view")) as Component);
+			StepUntilAPersonIsAwaited();
+			GUI_TownB_SortInfo sort = Contents.mainContentSide.sortInfo;
+			Tap(sort.sortButton);
+			StepUntilAPersonIsAwaited();
+			Tap(Field<UIGrid>(sort, "_sortLabelGrid").transform.GetChild(1));
+			StepUntilAPersonIsAwaited();
+			Assert.False(sort.panel.gameObject.activeSelf);
+			StandIn.PressKey(KeyCode.Escape);
+			StepUntilAPersonIsAwaited();
+			Assert.False(friend.gameObject.activeInHierarchy);
 		}
 	}
 }
