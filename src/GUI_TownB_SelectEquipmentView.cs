@@ -123,10 +123,11 @@ public class GUI_TownB_SelectEquipmentView : IGUI_TownB_ItemListView
         for (int i = 0; i < widgets.Length; i++)
         {
             int index = start + i;
-            // This only logs; the access below still throws on a bad index.
+            // A bad index is logged and its row is skipped.
             if(index < 0 || items.Length <= index)
             {
                 Debug.LogError("index is out of range." + index + ":" + items.Length);
+                continue;
             }
             var info = items[index];
             var widget = widgets[i];
