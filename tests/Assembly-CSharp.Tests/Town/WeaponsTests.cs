@@ -55,7 +55,17 @@ namespace Town
 			TapAndWait(weapons.ListButton);
 			TapItemRow<WeaponRecipeParameterInformation>();
 			GUI_TownB_ProductWeapon product = Contents.getContents<GUI_TownB_ProductWeapon>();
-			TapAndWait(product.button_produce);
+			// The production's animation spins the materials in from the screen's width to its middle.
+			Tap(product.button_produce);
+			UISprite material = null;
+			m_Boot.Step(Player.Boot.DefaultFrames, () =>
+			{
+				GUI_TownB_WeaponCombineAnimation craft = UnityEngine.Object.FindObjectOfType<GUI_TownB_WeaponCombineAnimation>();
+				material = craft != null ? Field<UISprite[]>(craft, "mMaterialIcon")[0] : null;
+				return material != null && material.gameObject.activeInHierarchy && material.transform.localPosition != Vector3.zero;
+			});
+			Assert.InRange(material.transform.localPosition.magnitude, 1f, Gui.Root.Instance.uiRoot.manualWidth);
+			StepUntilAPersonIsAwaited();
 			TapAndWait(product.button_produce);
 			Assert.Equal(2, me.Weapons[101]);
 			Assert.Empty(me.WeaponMaterials);
