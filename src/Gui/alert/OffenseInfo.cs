@@ -67,8 +67,8 @@ namespace Gui.alert
         rarity_.spriteName = num_converter.GetUnitRarityNumber(troops.PLVMaster.Rarity);
         attack_.spriteName = num_converter.GetAttackType(troops.PLVMaster.AttackType);
         element_.spriteName = num_converter.GetElementType(troops.PLVMaster.ElementType);
-        // The skill looked up depends on the entry's current isSelected, which this dialog never
-        // sets.
+        // The skill looked up depends on the entry's current isSelected, which the confirm
+        // dialog sets before calling set.
         skill = troops.GetOffenseSkill(this.isSelected);
         // A parameter id of 0 means no offense skill, shown as "なし".
         if (skill != null && skill.SkillNo == 0) {
