@@ -75,6 +75,8 @@ public abstract class ServerTest : FreshStartTest
 		TownParameterData.Current = null;
 		// the helper list the game keeps once fetched, and the handler a town leaves on the town's exit
 		typeof(TelretiaOnlineProc).GetField("isHelperCached", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
+		// the game over a fatal error leaves (no error dialog shows after it)
+		typeof(TelretiaOnlineProc).GetField("isGameOver", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
 		typeof(CityMain).GetField("_ExiEvent", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
 		SharePlayerDB.RemoveInstance();
 		ShareTroopsDB.RemoveInstance();

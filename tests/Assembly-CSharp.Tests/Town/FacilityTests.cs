@@ -211,6 +211,54 @@ namespace Town
 		}
 
 		[Fact]
+		public void AMaintenanceMetAtALevelUpsEndSendsToTheTitleAndTheNextLevelUpsEndIsShownAfterIt()
+		{
+			// The player logs in with the barracks' level-up a few seconds from its end; the server goes into maintenance.
+			GameServer.PlayerData me = NewPlayer(gold: 5000, rank: 3);
+			long end = DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 8;
+			me.LvlUpCompTime["barracks"] = end;
+			Home home = EnterTown();
+			m_Server.World.Maintenance = "maintenance";
+
+			// At its end the town asks the server, which answers the maintenance: the game goes back to the title.
+			Thread.Sleep((int)(end * 1000 - DateTimeOffset.UtcNow.ToUnixTimeMilliseconds()) + 500);
+			for (int i = 0; i < 10 && UnityEngine.Application.loadedLevelName != "Title"; i++)
+			{
+				StepUntilAPersonIsAwaited();
+				Thread.Sleep(500);
+			}
+			Assert.Equal("Title", UnityEngine.Application.loadedLevelName);
+
+			// The maintenance over, with the plant's level-up a few seconds from its end, a tap on the title logs him in to
+			// the town; at that end the town asks the server, which answers the new level.
+			m_Server.World.Maintenance = null;
+			end = DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 8;
+			me.LvlUpCompTime["plant"] = end;
+			Gui.Title title = UnityEngine.Object.FindObjectOfType<Gui.Title>();
+			for (int i = 0; i < 3 && !title.title.gameObject.activeInHierarchy; i++)
+			{
+				StepUntilAPersonIsAwaited();
+			}
+			Tap(title.title);
+			StepUntilAPersonIsAwaited();
+			Assert.Equal("City_RS", UnityEngine.Application.loadedLevelName);
+			home = SingletonBase<Home>.Instance;
+			Tap(home.homeMainUI.baMainButtons.initedButtons[HomeButtonType.crystalPlant]);
+			m_Boot.Step(1);
+			HomeBtSubWithTimeProc plant = (HomeBtSubWithTimeProc)home.homeSubMenu.getButtons(HomeButtonType.plantInfo)[0];
+			Assert.Equal(HomeBtSubWithTimeProc.State.processing, plant.state);
+			Thread.Sleep((int)(end * 1000 - DateTimeOffset.UtcNow.ToUnixTimeMilliseconds()) + 500);
+			for (int i = 0; i < 10 && plant.state != HomeBtSubWithTimeProc.State.none; i++)
+			{
+				StepUntilAPersonIsAwaited();
+				Thread.Sleep(500);
+			}
+			Assert.Equal(2, me.PlantLvl);
+			Assert.Equal(2, ShareFactoryDB.Instance.GetPlantData().level);
+			Assert.Equal(HomeBtSubWithTimeProc.State.none, plant.state);
+		}
+
+		[Fact]
 		public void ThePvpScreensGrowButtonLevelsTheDefense()
 		{
 			GameServer.PlayerData me = NewPlayer(gold: 2000, rank: 3);
