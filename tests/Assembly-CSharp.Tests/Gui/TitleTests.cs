@@ -65,6 +65,17 @@ public sealed class TitleTests : BootTest
 	}
 
 	[Fact]
+	public void ATouchOnTheTermsScreenShowsTheTapEffectUnderTheFinger()
+	{
+		Start();
+		StandIn.MoveMouse(new Vector3(100f, 200f, 0f));
+		StandIn.PressMouseButton(0);
+		StepUntilAPersonIsAwaited();
+		// The UI root fills the screen's height with its 720 units: a touch at (100, 200) px is there in UI units.
+		Assert.Equal(new Vector3(100f, 200f, 0f) * 720f / Screen.height, Gui.TapEffect.Instance.transform.localPosition);
+	}
+
+	[Fact]
 	public void ContinueAsksForTheLoginBridgeWhoseBackReturnsAndWhoseLoginOpensTheServersTransferPage()
 	{
 		ToNewGameOrContinue();
