@@ -22,11 +22,11 @@ public partial class CommonData
 
 	/// <summary>The castle's default name is the first user's name.</summary>
 	public static string DEFALUT_CASTLE_NAME { get { return FirstUserData.UserName; } }
-	/// <summary>The stamina recovery interval in minutes; 0 or less: the castle's (GameDataHolder.7.cs).</summary>
+	/// <summary>The stamina recovery interval in minutes; 0 or less: the castle's (GameDataHolder.BattleResult.cs).</summary>
 	public static int playerParameterRecoveryStaminaInterval = 0;
 	public static System.TimeSpan playerParameterRecoveryStaminaIntervalTimeSpan { get { return System.TimeSpan.FromMinutes(playerParameterRecoveryStaminaInterval); } }
 
-	/// <summary>The VS medal recovery interval in minutes (GameDataHolder.7.cs); a new player's data starts at 30.</summary>
+	/// <summary>The VS medal recovery interval in minutes (GameDataHolder.BattleResult.cs); a new player's data starts at 30.</summary>
 	public static int playerParameterRecoveryJewelInterval = 30;
 	public static System.TimeSpan playerParameterRecoveryJewelIntervalTimeSpan { get { return System.TimeSpan.FromMinutes(playerParameterRecoveryJewelInterval); } }
 

@@ -14,18 +14,18 @@ public partial class GameDataHolder
 	/// GetMaxMedalNumRemainingTime counts them.</summary>
 	public bool isMaxMedalNum { get { return VsMedal >= 3; } }
 
-	/// <summary>The once-only flags of GameDataHolder.2.cs: the share data set up from the master data, the
+	/// <summary>The once-only flags of GameDataHolder.Setup.cs: the share data set up from the master data, the
 	/// standalone set-up and the quest progress set-up.</summary>
 	bool ࡕ;
 	bool ࣂ;
 	bool cks;
 	/// <summary>The player's name (the battle and the town show it), free jewels, VS medals and last-login time
-	/// as GameDataHolder.2.cs sets them up before it builds the SharePlayerData.</summary>
+	/// as GameDataHolder.Setup.cs sets them up before it builds the SharePlayerData.</summary>
 	public string userName;
 	int ouo;
 	int oul;
 	DateTime ࡓ;
-	/// <summary>The stage selection of GameDataHolder.6.cs (InitSelectStage/SetSelectStage): the quest and select
+	/// <summary>The stage selection of GameDataHolder.DefenseAndStages.cs (InitSelectStage/SetSelectStage): the quest and select
 	/// indices on the world map and whether the quest was all cleared as its stage was chosen (its clear bonus shown).</summary>
 	int quest;
 	int select;
@@ -37,17 +37,17 @@ public partial class GameDataHolder
 	/// that a preset defense sets for a debug battle.</summary>
 	List<int> serverQuestList;
 	List<int> openStageNos = new List<int>();
-	/// <summary>The troop numbers of the first party (GameDataHolder.2.cs fills it on first read).</summary>
+	/// <summary>The troop numbers of the first party (GameDataHolder.Setup.cs fills it on first read).</summary>
 	int[] ࠓ;
 
-	/// <summary>The battle result's rank-up state (GameDataHolder.7.cs) and the PvP battle count.</summary>
+	/// <summary>The battle result's rank-up state (GameDataHolder.BattleResult.cs) and the PvP battle count.</summary>
 	bool isRankUp;
 	bool dontSaveRankUpFlag;
 	bool dummyPlayerRankAdditionalFlag;
 	int dummyPlayerRankAdditionalValue;
 	public int pvpBattleNo;
 
-	/// <summary>The PvP debug settings of GameDataHolder.6.cs: the preset teams and the round-robin over them
+	/// <summary>The PvP debug settings of GameDataHolder.DefenseAndStages.cs: the preset teams and the round-robin over them
 	/// (GameDataHolder.cs's DebugPvPEnemyTeam*), the VIP protection, the shield, the enemy's rank and level and the wall.</summary>
 	bool debugVersusVIPProtect;
 	int debugVersusBattleShieldTimeVitalityUpValue;
@@ -56,7 +56,7 @@ public partial class GameDataHolder
 	int debugVersusEnemyLevel = 1;
 	int debugVersusCastleWallIndex;
 
-	/// <summary>The drop lists of GameDataHolder.7.cs: the battle's drops, the server's, the dummy ones,
+	/// <summary>The drop lists of GameDataHolder.BattleResult.cs: the battle's drops, the server's, the dummy ones,
 	/// and the troop uIds left out of the result.</summary>
 	List<DropItemData> ࠀ;
 	List<DropItemData> ckt;
@@ -96,11 +96,11 @@ public partial class GameDataHolder
 	bool IsEnabledHelper { get { return true; } }
 	bool isItemStoreEnabled { get { return true; } }
 	bool isEnablePassiveSkill { get { return true; } }
-	/// <summary>The stamina the server sent, kept until the SharePlayerData is built from it (GameDataHolder.2.cs).</summary>
+	/// <summary>The stamina the server sent, kept until the SharePlayerData is built from it (GameDataHolder.Setup.cs).</summary>
 	int ࢂ;
-	/// <summary>The population a party gets for defeats on top of its troops' (GameDataHolder.6.cs); nothing adds any.</summary>
+	/// <summary>The population a party gets for defeats on top of its troops' (GameDataHolder.DefenseAndStages.cs); nothing adds any.</summary>
 	int DefeatBonusPopulation;
-	/// <summary>The player's troops, which a debug PvP enemy team takes its wall troops from in turn (GameDataHolder.6.cs).</summary>
+	/// <summary>The player's troops, which a debug PvP enemy team takes its wall troops from in turn (GameDataHolder.DefenseAndStages.cs).</summary>
 	List<TroopsData> troopsData { get { return new List<TroopsData>(CommonData_Troops.GetDataSet()); } }
 
 	/// <summary>Makes the dummy helpers of one kind (friends, others, NPCs) for GEN_DUMMY_HELPER_DATA: each of a troop
@@ -193,7 +193,7 @@ public partial class GameDataHolder
 	{
 		public int BarracksMaxSpace;
 		public int DefenseMaxSpace;
-		/// <summary>GameDataHolder.3.cs's ChangeRank: on, the rank takes the develop values; a castle rank
+		/// <summary>GameDataHolder.Troops.cs's ChangeRank: on, the rank takes the develop values; a castle rank
 		/// value to use.</summary>
 		public bool ovi;
 		public int ࡵ;
@@ -211,7 +211,7 @@ public partial class GameDataHolder
 			m_Parties = parties;
 		}
 	}
-	/// <summary>The rest of GameDataHolder.7.cs's HelperSelectData, as GameDataHolder.4.cs's SetupQuestHelperList
+	/// <summary>The rest of GameDataHolder.BattleResult.cs's HelperSelectData, as GameDataHolder.HelpersAndItems.cs's SetupQuestHelperList
 	/// uses it: one entry per helper the server sent, ranked by requestType (1 first), then picked.</summary>
 	public partial class HelperSelectData
 	{

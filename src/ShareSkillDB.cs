@@ -47,7 +47,7 @@ public class ShareSkillDB
 		return guardianSkillParamInfos.FirstOrDefault(p => p != null && p.No == no);
 	}
 
-	/// <summary>The special attack, offense skill or defense skill of that number, or null (GameDataHolder.3.cs).</summary>
+	/// <summary>The special attack, offense skill or defense skill of that number, or null (GameDataHolder.Troops.cs).</summary>
 	public SpecialAttackParameterInfomation GetSpecialParamInfoByNo(int no)
 	{
 		return specialAttackParamInfos.FirstOrDefault(p => p != null && p.no == no);

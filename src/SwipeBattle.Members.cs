@@ -105,7 +105,7 @@ public partial class SwipeBattle : MonoBehaviour
 		public float EffectTargetValue;		// 対象の値(属性・兵種などの番号+1).
 		public float SkillAddValue;		// 効果の加算値.
 		public float SkillMultipleValue;		// 効果の倍率.
-		/// <summary>GameDataHolder.5の呼び名(書き換えるとその最初の行の1割を超える).</summary>
+		/// <summary>SwipeBattle.6の呼び名(書き換えるとその最初の行の1割を超える).</summary>
 		public float ࢲ { get { return EffectTargetValue; } set { EffectTargetValue = value; } }
 		public GameData.OFFENSE_SKILL_EFFECT_TYPE hke { get { return EffectType; } set { EffectType = value; } }
 		public float ࠚ { get { return SkillAddValue; } set { SkillAddValue = value; } }

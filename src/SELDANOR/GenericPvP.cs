@@ -212,7 +212,7 @@ namespace SELDANOR {
 			get { return getLong("date"); }
 		}
 
-		// The speed as a float, and the keys GameDataHolder.5.cs reads beside it.
+		// The speed as a float, and the keys GameDataHolder.StoresAndGuardians.cs reads beside it.
 		public float speedRatio { get { return (float)speed; } }
 		public int speedUpStatus { get { return getInt("speedUpStatus"); } }
 		
