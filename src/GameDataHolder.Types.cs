@@ -158,7 +158,7 @@ public partial class GameDataHolder
 	public System.Collections.BitArray statusUpdateFlags = new System.Collections.BitArray(8);
 	/// <summary>The lowest level of the town's buildings (barracks, defense, plant).</summary>
 	public int BuildingLevelLow { get { return Mathf.Min(BarrackLevel, Mathf.Min(DefenseLevel, PlantLevel)); } }
-	/// <summary>The battle's item buffs (SwipeBattle.9): the ramparts' vitality up in percent, the seconds taken off
+	/// <summary>The battle's item buffs (SwipeBattle.WavesAndParty): the ramparts' vitality up in percent, the seconds taken off
 	/// the time limit, the shield, all-up and SP-charge buffs; nothing in the files sets them.</summary>
 	public int buffResistor;
 	public int buffRecover;

@@ -56,7 +56,7 @@ public partial class SwipeBattle : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The general's battle values after level and weapon (filled in SwipeBattle.9 when the party is
+	/// The general's battle values after level and weapon (filled in SwipeBattle.WavesAndParty when the party is
 	/// set up, read when a team is created): the fields are the ones the set-up writes, the
 	/// properties the names the team creation reads them under.
 	/// </summary>
@@ -105,7 +105,7 @@ public partial class SwipeBattle : MonoBehaviour
 		public float EffectTargetValue;		// 対象の値(属性・兵種などの番号+1).
 		public float SkillAddValue;		// 効果の加算値.
 		public float SkillMultipleValue;		// 効果の倍率.
-		/// <summary>SwipeBattle.6の呼び名(書き換えるとその最初の行の1割を超える).</summary>
+		/// <summary>SwipeBattle.Skillsの呼び名(書き換えるとその最初の行の1割を超える).</summary>
 		public float ࢲ { get { return EffectTargetValue; } set { EffectTargetValue = value; } }
 		public GameData.OFFENSE_SKILL_EFFECT_TYPE hke { get { return EffectType; } set { EffectType = value; } }
 		public float ࠚ { get { return SkillAddValue; } set { SkillAddValue = value; } }
@@ -113,7 +113,7 @@ public partial class SwipeBattle : MonoBehaviour
 	}
 
 	public partial struct DefenseSkillEffect {
-		/// <summary>合計の加算値と乗算値(0は乗算なし). SwipeBattle.7が防御スキルから集計し、城壁が読む.</summary>
+		/// <summary>合計の加算値と乗算値(0は乗算なし). SwipeBattle.DefenseAndBonusesが防御スキルから集計し、城壁が読む.</summary>
 		public float AddValue;
 		public float MulValue;
 	}

@@ -88,7 +88,7 @@ public partial class SwipeBattle : MonoBehaviour
 			}
 		}
 	}
-	/// <summary>バトルの準備の段階: 初期化はStart(SwipeBattle.11)が済ませているので、検証モードの開始だけが戦闘に入る.</summary>
+	/// <summary>バトルの準備の段階: 初期化はStart(SwipeBattle.Start)が済ませているので、検証モードの開始だけが戦闘に入る.</summary>
 	private void battle_Init() { }
 	private void battle_Awake() { }
 	private void battle_Start() { GameSet(GameStat.Battle); }
