@@ -30,7 +30,7 @@ public partial class GameDataHolder
 	int quest;
 	int select;
 	bool isAllClearQuest;
-	/// <summary>The selected quest as the battle requests name it (TelretiaOnlineProc.16.cs).</summary>
+	/// <summary>The selected quest as the battle requests name it (TelretiaOnlineProc.QuestBattle.cs).</summary>
 	public int QuestIndex { get { return quest; } }
 
 	/// <summary>The quest ids the server listed, the stages to open in the next pass and the PvP shield

@@ -5,7 +5,7 @@ using SELDANOR.SelvaTec;
 
 /// <summary>
 /// TelretiaOnlineProc members that stand for, or work through, members of TelretiaOnlineProc.cs
-/// and TelretiaOnlineProc.3.cs.
+/// and TelretiaOnlineProc.NewFlagsAndErrors.cs.
 /// </summary>
 public partial class TelretiaOnlineProc
 {

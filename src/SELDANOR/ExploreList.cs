@@ -38,7 +38,7 @@ namespace SELDANOR {
         {
             return new ExploreListItem(getListItem("exploreHelpList", index));
         }
-        /* other names TelretiaOnlineProc.5.cs reads the counts under, and the share state flags */
+        /* other names TelretiaOnlineProc.RaidEndAndExplore.cs reads the counts under, and the share state flags */
         public int isExploring { get { return getInt("isExploring"); } }
         public int isHelpReceive { get { return getInt("isHelpReceive"); } }
         public int isHelpNotFound { get { return getInt("isHelpNotFound"); } }

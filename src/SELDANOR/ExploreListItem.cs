@@ -59,7 +59,7 @@ namespace SELDANOR {
         /* 호스트 국가 랭크 */
         public int hostNationRank { get { return getInt("hostNationRank"); } }
 
-        /* keys of the share entries (exploreList / exploreSpList / exploreHelpList) read by TelretiaOnlineProc.5.cs */
+        /* keys of the share entries (exploreList / exploreSpList / exploreHelpList) read by TelretiaOnlineProc.RaidEndAndExplore.cs */
         public int exploreDataId { get { return getInt("exploreDataId"); } }
         public int exploreExtraId { get { return getInt("exploreExtraId"); } }
         public int exploreCategory { get { return getInt("exploreCategory"); } }

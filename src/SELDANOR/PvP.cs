@@ -133,7 +133,7 @@ public class PvPWaveListItem : JSONSupport
     }
 
     // 攻撃タイプ
-    // The wall and guardian of the wave (TelretiaOnlineProc.19.cs).
+    // The wall and guardian of the wave (TelretiaOnlineProc.PvpBattle.cs).
     public int wallNo { get { return getInt ("wallNo"); } }
     public int guardianNo { get { return getInt ("guardianNo"); } }
 
@@ -347,7 +347,7 @@ public class PvPWaveListItem : JSONSupport
     }
 
     // ユニット攻撃率リスト
-    // The history's wave (getPvpHist, TelretiaOnlineProc.18): the enemy's troops of slots 1 to 5
+    // The history's wave (getPvpHist, TelretiaOnlineProc.PvpHistory): the enemy's troops of slots 1 to 5
     // (troop no, attack, defense, hp, weapon no), whether the wave was won (enmGrn 1) or was the
     // guardian (guard 1), the resources earned, the battle's hp and losses, the skill counts and
     // the experience rate.

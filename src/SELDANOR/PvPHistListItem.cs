@@ -243,7 +243,7 @@ namespace SELDANOR
 		public PvPUsePlanListItem usePlanLis(int index) { return new PvPUsePlanListItem(getListItem("usePlanList", index)); }
 
 
-		// Keys of the history entry that TelretiaOnlineProc.18.cs reads (attack and defence logs).
+		// Keys of the history entry that TelretiaOnlineProc.PvpHistory.cs reads (attack and defence logs).
 		public string yrSab { get { return getString("yrSab"); } }
 		public long occTime { get { return getLong("occTime"); } }
 		public double batRatio { get { return getDouble("batRatio"); } }
