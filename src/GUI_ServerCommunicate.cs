@@ -62,7 +62,7 @@ public class GUI_ServerCommunicate : Gui.SingletonBase<GUI_ServerCommunicate> {
 			}
 		}
 	}
-	/// <summary>The names the server calls switch the indicator by, on for a request and off after (TelretiaOnlineProc.HomeTown/.QuestBattle/.BasicErrorProc/_6/_7, SwipeBattleScript).</summary>
+	/// <summary>The names the server calls switch the indicator by, on for a request and off after (TelretiaOnlineProc.HomeTown/.QuestBattle/.BasicErrorProc/.Profile/.BattleModelArea, SwipeBattleScript).</summary>
 	// Flags the battle and boot code set; nothing here reads them yet.
 	public bool InhibitUpdate { get; set; }
 	public bool bNoSkip { get; set; }
