@@ -1019,7 +1019,7 @@ public partial class GameDataHolder
 		{
 			//	ニューゲームチュートリアル自体は終了した
 			ShareTutorial.ࠅ.GetNewGameTutorialData().qdy = true;
-			SingletonMonoBehaviour<TelretiaStayProc>.ࠍ.IsPlayingTutorial = false;
+			SingletonMonoBehaviour<TelretiaStayProc>.Instance.IsPlayingTutorial = false;
 			//	PvPのチュートリアルのスキップ系を設定
 			SetupPvPTutorialStatus();
 		}
@@ -1027,7 +1027,7 @@ public partial class GameDataHolder
 		{
 			//	ニューゲームチュートリアル自体を更に表示する必要がある
 			ShareTutorial.ࠅ.GetNewGameTutorialData().qdy = false;
-			SingletonMonoBehaviour<TelretiaStayProc>.ࠍ.IsPlayingTutorial = true;
+			SingletonMonoBehaviour<TelretiaStayProc>.Instance.IsPlayingTutorial = true;
 
 			if(TelretiaOnlineProc.bSetUserName) {
 				userName = TelretiaOnlineProc.myName;
@@ -1047,8 +1047,8 @@ public partial class GameDataHolder
 			ShareTutorial.ࠅ.GetPvpTutorialData().qeb = true;
 			ShareTutorial.ࠅ.GetPvpTutorialData().qec = true;
 			ShareTutorial.ࠅ.GetPvpTutorialData().qed = false;
-			if(SingletonMonoBehaviour<TelretiaStayProc>.ࠍ.TutorialStep < 11) {
-				SingletonMonoBehaviour<TelretiaStayProc>.ࠍ.TutorialStep = 11;
+			if(SingletonMonoBehaviour<TelretiaStayProc>.Instance.TutorialStep < 11) {
+				SingletonMonoBehaviour<TelretiaStayProc>.Instance.TutorialStep = 11;
 			}
 		}
 		else if(CastleRank >= SharePvp.GetAvailablePvpRank())

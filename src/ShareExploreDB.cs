@@ -905,7 +905,7 @@ public class ShareExploreDB
         // does not resend by itself.
         if (IsDirty && TelretiaOnlineProc.IsEnabled())
         {
-            SingletonMonoBehaviour<TelretiaOnlineProc>.pos.StartCoroutine(TelretiaOnlineProc.Explore_ApplyParty(OnFinished));
+            SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine(TelretiaOnlineProc.Explore_ApplyParty(OnFinished));
         }
         else
         {
@@ -923,7 +923,7 @@ public class ShareExploreDB
     {
         if (TelretiaOnlineProc.IsEnabled())
         {
-            SingletonMonoBehaviour<TelretiaOnlineProc>.pos.StartCoroutine(TelretiaOnlineProc.Explore_getList(OnFinished));
+            SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine(TelretiaOnlineProc.Explore_getList(OnFinished));
         }
         else
         {
@@ -937,7 +937,7 @@ public class ShareExploreDB
     {
         if (TelretiaOnlineProc.IsEnabled())
         {
-            SingletonMonoBehaviour<TelretiaOnlineProc>.pos.StartCoroutine(TelretiaOnlineProc.Explore_Start(exploreData, exploreListIndex, helperUnitId, isHelperSp2Evolution, helperTroopsDatas, OnFinished));
+            SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine(TelretiaOnlineProc.Explore_Start(exploreData, exploreListIndex, helperUnitId, isHelperSp2Evolution, helperTroopsDatas, OnFinished));
         }
         else
         {
@@ -958,7 +958,7 @@ public class ShareExploreDB
     {
         if (TelretiaOnlineProc.IsEnabled())
         {
-            SingletonMonoBehaviour<TelretiaOnlineProc>.pos.StartCoroutine(TelretiaOnlineProc.Explore_End(idxExplore, OnFinished));
+            SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine(TelretiaOnlineProc.Explore_End(idxExplore, OnFinished));
         }
         else
         {
@@ -973,7 +973,7 @@ public class ShareExploreDB
     {
         if (TelretiaOnlineProc.IsEnabled())
         {
-            SingletonMonoBehaviour<TelretiaOnlineProc>.pos.StartCoroutine(TelretiaOnlineProc.Explore_SetSupport(data, OnFinished));
+            SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine(TelretiaOnlineProc.Explore_SetSupport(data, OnFinished));
         }
         else
         {
@@ -986,7 +986,7 @@ public class ShareExploreDB
     {
         if (TelretiaOnlineProc.IsEnabled())
         {
-            SingletonMonoBehaviour<TelretiaOnlineProc>.pos.StartCoroutine(TelretiaOnlineProc.Explore_Skip(idxExplore, OnFinished));
+            SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine(TelretiaOnlineProc.Explore_Skip(idxExplore, OnFinished));
         }
         else
         {
@@ -1001,7 +1001,7 @@ public class ShareExploreDB
     {
         if (TelretiaOnlineProc.IsEnabled())
         {
-            SingletonMonoBehaviour<TelretiaOnlineProc>.pos.StartCoroutine(TelretiaOnlineProc.Explore_Cancel(idxExplore, OnFinished));
+            SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine(TelretiaOnlineProc.Explore_Cancel(idxExplore, OnFinished));
         }
         else
         {
@@ -1015,7 +1015,7 @@ public class ShareExploreDB
     {
         if (TelretiaOnlineProc.IsEnabled())
         {
-            SingletonMonoBehaviour<TelretiaOnlineProc>.pos.StartCoroutine(TelretiaOnlineProc.Explore_GetHelperList(OnFinished));
+            SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine(TelretiaOnlineProc.Explore_GetHelperList(OnFinished));
         }
         else
         {
@@ -1035,7 +1035,7 @@ public class ShareExploreDB
     {
         if (TelretiaOnlineProc.IsEnabled())
         {
-            SingletonMonoBehaviour<TelretiaOnlineProc>.pos.StartCoroutine(TelretiaOnlineProc.Explore_SetTutorialDone(exType, OnFinished));
+            SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine(TelretiaOnlineProc.Explore_SetTutorialDone(exType, OnFinished));
         }
         else
         {

@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Base of the game's single-instance components. The first component of T to wake up becomes the
 /// instance; later copies keep running their ChildAwake, which decides whether they go away
-/// (they read the first one through instance). Instance, instance, I, Singleton, pos and ࠍ are the
+/// (they read the first one through instance). Instance, instance, I and Singleton are the
 /// names the callers use for the same lookup; until a T has woken it finds one in the scene.
 /// </summary>
 public abstract class SingletonMonoBehaviour<T> : MonoBehaviour where T : MonoBehaviour
@@ -28,14 +28,6 @@ public abstract class SingletonMonoBehaviour<T> : MonoBehaviour where T : MonoBe
 	}
 
 	public static T Singleton {
-		get { return Instance; }
-	}
-
-	public static T pos {
-		get { return Instance; }
-	}
-
-	public static T ࠍ {
 		get { return Instance; }
 	}
 

@@ -490,7 +490,7 @@ public partial class SwipeBattle : MonoBehaviour
 				}
 				GameObject gameObject3 = ShowChargePopup(index);
 				m_ChargePopup = gameObject3.GetComponent<GUI_BattleB_ChargePopup>();
-				SingletonMonoBehaviour<SoundPlayer>.ࠍ.PlaySE("SE_107", false, true, false);
+				SingletonMonoBehaviour<SoundPlayer>.Instance.PlaySE("SE_107", false, true, false);
 			}
 		}
 		else
@@ -518,11 +518,11 @@ public partial class SwipeBattle : MonoBehaviour
 				// The last stage plays the max sound; earlier stages play the step sound.
 				if (index + 1 == m_ChargeSkillParameter.EffectParameter[0].EffectStageParameter.Length)
 				{
-					SingletonMonoBehaviour<SoundPlayer>.ࠍ.PlaySE("SE_107", false, true, false);
+					SingletonMonoBehaviour<SoundPlayer>.Instance.PlaySE("SE_107", false, true, false);
 				}
 				else
 				{
-					SingletonMonoBehaviour<SoundPlayer>.ࠍ.PlaySE("SE_106", false, true, false);
+					SingletonMonoBehaviour<SoundPlayer>.Instance.PlaySE("SE_106", false, true, false);
 				}
 			}
 		}
@@ -539,10 +539,10 @@ public partial class SwipeBattle : MonoBehaviour
 				string chargeShoutSEName = GetChargeShoutSEName(num);
 				if (chargeShoutSEName != string.Empty)
 				{
-					SingletonMonoBehaviour<SoundPlayer>.ࠍ.PlaySE(chargeShoutSEName, false, true, false);
+					SingletonMonoBehaviour<SoundPlayer>.Instance.PlaySE(chargeShoutSEName, false, true, false);
 				}
 			}
-			SingletonMonoBehaviour<SoundPlayer>.ࠍ.StopSE("unit_charge", true);
+			SingletonMonoBehaviour<SoundPlayer>.Instance.StopSE("unit_charge", true);
 			ࡽ = 0f;
 			m_ChargeSkillParameter = null;
 		}

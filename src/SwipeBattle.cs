@@ -89,7 +89,7 @@ public partial class SwipeBattle : MonoBehaviour
     /// Resolved through the singleton each time it is read, so this gives null before the battle
     /// GUI is set up.
     /// </summary>
-    public GUI_BattleB_Properties m_battle_properties { get { return SingletonMonoBehaviour<GUI_BattleB_Properties>.ࠍ; } }
+    public GUI_BattleB_Properties m_battle_properties { get { return SingletonMonoBehaviour<GUI_BattleB_Properties>.Instance; } }
 
     public UnityEngine.BoxCollider DragonButtonCollider
     {
@@ -1106,7 +1106,7 @@ public partial class SwipeBattle : MonoBehaviour
         // The battle GUI properties singleton must exist before SetGUIEvent and the
         // directRef-based properties are used, so the battle GUI is set up here when it is
         // missing.
-        if (null == SingletonMonoBehaviour<GUI_BattleB_Properties>.ࠍ)
+        if (null == SingletonMonoBehaviour<GUI_BattleB_Properties>.Instance)
         {
             Gui.Root.Instance.setupBattle();
         }

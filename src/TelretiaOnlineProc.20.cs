@@ -32,7 +32,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			TelretiaOnlineProc.isConnecting = true;
 
 			SELDANOR.Protect.toggle(
-				SingletonMonoBehaviour<TelretiaOnlineProc>.ࠍ,
+				SingletonMonoBehaviour<TelretiaOnlineProc>.Instance,
 				0,
 				TelretiaOnlineProc.GetuIdx(targetUid, TelretiaOnlineProc.uIdxType.TROOPS)
 			);
@@ -65,7 +65,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 					serverBatleResult = (Share.SERVER_BATTLE_CODE)SELDANOR.Protect.getErrorCode();
 				}
 
-				yield return SingletonMonoBehaviour<TelretiaOnlineProc>.ࠍ.StartCoroutine(TelretiaOnlineProc.ShareErrorDialog(
+				yield return SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine(TelretiaOnlineProc.ShareErrorDialog(
 						(int)serverBatleResult,
 						result, 2, false, false, false, false, 0.0f, false
 					)
@@ -120,7 +120,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 
 		// While the tutorial is played, a list cached by an earlier call can be replayed without a
 		// request at one tutorial step.
-		if (true == SingletonMonoBehaviour<TelretiaStayProc>.ࠍ.IsPlayingTutorial)
+		if (true == SingletonMonoBehaviour<TelretiaStayProc>.Instance.IsPlayingTutorial)
 		{
 			GameObject townTutorialObject;
 
@@ -150,7 +150,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			}
 			TelretiaOnlineProc.isConnecting = true;
 
-			SELDANOR.Gacha.getGachaList(SingletonMonoBehaviour<TelretiaOnlineProc>.ࠍ);
+			SELDANOR.Gacha.getGachaList(SingletonMonoBehaviour<TelretiaOnlineProc>.Instance);
 
 			while (false == SELDANOR.Gacha.isDone())
 			{
@@ -181,11 +181,11 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 
 				// While plh is set, only fatal errors show a dialog (with mode 1) and stop; other
 				// errors fall through with no dialog and no retry.
-				if (true == SingletonMonoBehaviour<TelretiaStayProc>.ࠍ.IsPlayingTutorial)
+				if (true == SingletonMonoBehaviour<TelretiaStayProc>.Instance.IsPlayingTutorial)
 				{
 					if (true == TelretiaOnlineProc.IsFatalError((int)result))
 					{
-						yield return SingletonMonoBehaviour<TelretiaOnlineProc>.ࠍ.StartCoroutine(TelretiaOnlineProc.ShareErrorDialog(
+						yield return SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine(TelretiaOnlineProc.ShareErrorDialog(
 								(int)result,
 								error, 1, false, false, false, false, 0.0f, false
 							)
@@ -196,7 +196,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				}
 				else
 				{
-					yield return SingletonMonoBehaviour<TelretiaOnlineProc>.ࠍ.StartCoroutine(TelretiaOnlineProc.ShareErrorDialog(
+					yield return SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine(TelretiaOnlineProc.ShareErrorDialog(
 							(int)result,
 							error, 2, false, false, false, false, 0.0f, false
 						)
@@ -249,7 +249,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 
 					// During plh, or for items with ozn 3, the entry becomes a rare jewel draw:
 					// unit price CommonData.ࠂ and a batch price of ࠂ times ࡿ.
-					if (true == SingletonMonoBehaviour<TelretiaStayProc>.ࠍ.IsPlayingTutorial || item.ozn == 3)
+					if (true == SingletonMonoBehaviour<TelretiaStayProc>.Instance.IsPlayingTutorial || item.ozn == 3)
 					{
 						gachaType = Share.GACHA_TYPE.RARE;
 						consumePtType = Share.GACHA_CONSUME_PT_TYPE.JEWEL;
@@ -312,7 +312,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				}
 
 				// The parsed list is cached only while plh is set, for the tutorial replay above.
-				if (true == SingletonMonoBehaviour<TelretiaStayProc>.ࠍ.IsPlayingTutorial)
+				if (true == SingletonMonoBehaviour<TelretiaStayProc>.Instance.IsPlayingTutorial)
 				{
 					TelretiaOnlineProc.eey = gachaInfo;
 				}
@@ -355,7 +355,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 
 			// The server flag is 0 when tutorial is 1 and 1 otherwise; the final argument is
 			// always 1.
-			SELDANOR.Gacha.turnGacha(SingletonMonoBehaviour<TelretiaOnlineProc>.ࠍ, gachaData.gachaImageId, (1 == tutorial) ? 0 : 1, 1);
+			SELDANOR.Gacha.turnGacha(SingletonMonoBehaviour<TelretiaOnlineProc>.Instance, gachaData.gachaImageId, (1 == tutorial) ? 0 : 1, 1);
 
 			while (false == SELDANOR.Gacha.isDone())
 			{
@@ -382,11 +382,11 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 					result = (Share.SERVER_CASTLE_CODE)SELDANOR.Gacha.getErrorCode();
 				}
 
-				if (true == SingletonMonoBehaviour<TelretiaStayProc>.ࠍ.IsPlayingTutorial)
+				if (true == SingletonMonoBehaviour<TelretiaStayProc>.Instance.IsPlayingTutorial)
 				{
 					if (true == TelretiaOnlineProc.IsFatalError((int)result))
 					{
-						yield return SingletonMonoBehaviour<TelretiaOnlineProc>.ࠍ.StartCoroutine(TelretiaOnlineProc.ShareErrorDialog(
+						yield return SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine(TelretiaOnlineProc.ShareErrorDialog(
 								(int)result,
 								error, 1, false, false, false, false, 0.0f, false
 							)
@@ -401,7 +401,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 					// with error set, so no results are parsed.
 					if (Share.SERVER_CASTLE_CODE.GACHA_STEPUP_RESET != result)
 					{
-						yield return SingletonMonoBehaviour<TelretiaOnlineProc>.ࠍ.StartCoroutine(TelretiaOnlineProc.ShareErrorDialog(
+						yield return SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine(TelretiaOnlineProc.ShareErrorDialog(
 								(int)result,
 								error, 2, false, false, false, (Share.GACHA_CONSUME_PT_TYPE.TICKET == gachaData.consumePointType), 0.0f, false
 							)
@@ -435,7 +435,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 
 			// During plh, any unit already held under the tutorial uid is deleted first, so the
 			// drawn unit can take that uid below.
-			if (true == SingletonMonoBehaviour<TelretiaStayProc>.ࠍ.IsPlayingTutorial)
+			if (true == SingletonMonoBehaviour<TelretiaStayProc>.Instance.IsPlayingTutorial)
 			{
 				Share.NewGameTutorialData ngtd;
 
@@ -462,7 +462,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 
 				turnGachaInfo.Add(new Share.TurnGachaData(item.ozy, (Share.RARITY)item.ࡂ, (item.ࡼ != 0) ? true : false, refIndex));
 
-				if (true == SingletonMonoBehaviour<TelretiaStayProc>.ࠍ.IsPlayingTutorial)
+				if (true == SingletonMonoBehaviour<TelretiaStayProc>.Instance.IsPlayingTutorial)
 				{
 					Share.NewGameTutorialData ngtd;
 
@@ -495,7 +495,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 
 			if (Share.GACHA_CONSUME_PT_TYPE.JEWEL == gachaData.consumePointType)
 			{
-				if (true == SingletonMonoBehaviour<TelretiaStayProc>.ࠍ.IsPlayingTutorial)
+				if (true == SingletonMonoBehaviour<TelretiaStayProc>.Instance.IsPlayingTutorial)
 				{
 					// During plh the jewel cost is deducted locally; otherwise the balance
 					// returned by the server replaces the local one.
@@ -528,7 +528,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			}
 
 			// Rewards and the inventory refresh are skipped during the tutorial.
-			if (false == SingletonMonoBehaviour<TelretiaStayProc>.ࠍ.IsPlayingTutorial)
+			if (false == SingletonMonoBehaviour<TelretiaStayProc>.Instance.IsPlayingTutorial)
 			{
 				for (i = 0; i < gachaResult.ࢦ; ++i)
 				{
@@ -547,7 +547,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 					receivedItemInformation.Add(receivedItem);
 				}
 
-				yield return SingletonMonoBehaviour<TelretiaOnlineProc>.ࠍ.StartCoroutine(TelretiaOnlineProc.UpdateInventories(null));
+				yield return SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine(TelretiaOnlineProc.UpdateInventories(null));
 			}
 		}
 
@@ -581,7 +581,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				yield return null;
 			}
 			TelretiaOnlineProc.isConnecting = true;
-			SELDANOR.Resource.getResList(SingletonMonoBehaviour<TelretiaOnlineProc>.ࠍ);
+			SELDANOR.Resource.getResList(SingletonMonoBehaviour<TelretiaOnlineProc>.Instance);
 
 			while (false == SELDANOR.Resource.isDone())
 			{
@@ -605,7 +605,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 					result = (Share.SERVER_CODE)SELDANOR.Resource.getErrorCode();
 				}
 
-				yield return SingletonMonoBehaviour<TelretiaOnlineProc>.ࠍ.StartCoroutine(TelretiaOnlineProc.ShareErrorDialog(
+				yield return SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine(TelretiaOnlineProc.ShareErrorDialog(
 						(int)result,
 						result, 0, false, false, false, false, 0.0f, false
 					)
@@ -622,7 +622,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 					{
 						// On a fatal error the load progress is hidden and the callback is
 						// skipped.
-						yield return SingletonMonoBehaviour<TelretiaOnlineProc>.ࠍ.StartCoroutine(TelretiaOnlineProc.WaitHideLoadProgress());
+						yield return SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine(TelretiaOnlineProc.WaitHideLoadProgress());
 						yield break;
 					}
 				}
@@ -664,7 +664,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				yield return null;
 			}
 			TelretiaOnlineProc.isConnecting = true;
-			SELDANOR.Resource.getResourceDownload(SingletonMonoBehaviour<TelretiaOnlineProc>.ࠍ, data);
+			SELDANOR.Resource.getResourceDownload(SingletonMonoBehaviour<TelretiaOnlineProc>.Instance, data);
 
 			while (false == SELDANOR.Resource.isDone())
 			{
@@ -694,7 +694,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 					milliSeconds = SELDANOR.Resource.getErrorCode();
 				}
 
-				yield return SingletonMonoBehaviour<TelretiaOnlineProc>.ࠍ.StartCoroutine(TelretiaOnlineProc.ShareErrorDialog(
+				yield return SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine(TelretiaOnlineProc.ShareErrorDialog(
 						milliSeconds,
 						result, 0, false, false, false, false, 0.0f, false
 					)
@@ -709,7 +709,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				{
 					if (true == TelretiaOnlineProc.IsFatalError((int)result))
 					{
-						yield return SingletonMonoBehaviour<TelretiaOnlineProc>.ࠍ.StartCoroutine(TelretiaOnlineProc.WaitHideLoadProgress());
+						yield return SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine(TelretiaOnlineProc.WaitHideLoadProgress());
 						yield break;
 					}
 				}
@@ -724,7 +724,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 
 				if (expandCount > 0)
 				{
-					yield return SingletonMonoBehaviour<TelretiaOnlineProc>.ࠍ.StartCoroutine(TelretiaOnlineProc.ExpandFiles(expandCount));
+					yield return SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine(TelretiaOnlineProc.ExpandFiles(expandCount));
 				}
 			}
 

@@ -73,7 +73,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 		bool isOldNovelActive = false;
 		// The novel overlay stays hidden for the whole handling and is re-shown at the end only if
 		// it was active on entry.
-		GUI_Novel_Properties novelProp = SingletonMonoBehaviour<GUI_Novel_Properties>.ࠍ;
+		GUI_Novel_Properties novelProp = SingletonMonoBehaviour<GUI_Novel_Properties>.Instance;
 		if (novelProp != null)
 		{
 			isOldNovelActive = novelProp.gameObject.activeSelf;
@@ -246,9 +246,9 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 
 				// wasSTAYactive records that this code hid the object, so only an object hidden
 				// here is shown again.
-				if (TelretiaStayProc.ࠍ.fhh != null)
+				if (TelretiaStayProc.Instance.fhh != null)
 				{
-					TelretiaStayProc.ࠍ.fhh.SetActive(false);
+					TelretiaStayProc.Instance.fhh.SetActive(false);
 					wasSTAYactive = true;
 				}
 
@@ -405,9 +405,9 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 
 				// fhh is checked again because it may have been destroyed while the dialog was
 				// open.
-				if (wasSTAYactive && TelretiaStayProc.ࠍ.fhh != null)
+				if (wasSTAYactive && TelretiaStayProc.Instance.fhh != null)
 				{
-					TelretiaStayProc.ࠍ.fhh.SetActive(true);
+					TelretiaStayProc.Instance.fhh.SetActive(true);
 					wasSTAYactive = false;
 				}
 
@@ -437,15 +437,15 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 					}
 
 					home.isMainScreenInputable = true;
-					SingletonMonoBehaviour<SoundPlayer>.ࠍ.StopAllSE(false);
-					SingletonMonoBehaviour<SoundPlayer>.ࠍ.StopBGM();
+					SingletonMonoBehaviour<SoundPlayer>.Instance.StopAllSE(false);
+					SingletonMonoBehaviour<SoundPlayer>.Instance.StopBGM();
 
 					if (returnType == RETURN_DOWNLOAD)
 					{
 						// plk is set before ChangeScene. The download scene uses argument 1, while
 						// title and city use 0.
-						TelretiaStayProc.ࠍ.plk = true;
-						TelretiaStayProc.ࠍ.ChangeScene(TelretiaStayProc.SceneType.Download, 1, null);
+						TelretiaStayProc.Instance.plk = true;
+						TelretiaStayProc.Instance.ChangeScene(TelretiaStayProc.SceneType.Download, 1, null);
 					}
 					else
 					{
@@ -457,7 +457,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 
 						// For a version-up, the update URL is opened first, and then the game
 						// returns to title.
-						TelretiaStayProc.ࠍ.ChangeScene(TelretiaStayProc.SceneType.Title, 0, null);
+						TelretiaStayProc.Instance.ChangeScene(TelretiaStayProc.SceneType.Title, 0, null);
 					}
 					ࢩ = true;
 				}
@@ -469,7 +469,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 					}
 
 					home.isMainScreenInputable = true;
-					TelretiaStayProc.ࠍ.ChangeScene(TelretiaStayProc.SceneType.City, 0, null);
+					TelretiaStayProc.Instance.ChangeScene(TelretiaStayProc.SceneType.City, 0, null);
 					ࢩ = true;
 				}
 				else
@@ -501,9 +501,9 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 					bool battleLock = battleProp.isDialogLock;
 					battleProp.isDialogLock = true;
 
-					if (TelretiaStayProc.ࠍ.fhh != null)
+					if (TelretiaStayProc.Instance.fhh != null)
 					{
-						TelretiaStayProc.ࠍ.fhh.SetActive(false);
+						TelretiaStayProc.Instance.fhh.SetActive(false);
 						wasSTAYactive = true;
 					}
 
@@ -620,9 +620,9 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 						serverComminicate.show = wasUserEvent;
 					}
 
-					if (wasSTAYactive && TelretiaStayProc.ࠍ.fhh != null)
+					if (wasSTAYactive && TelretiaStayProc.Instance.fhh != null)
 					{
-						TelretiaStayProc.ࠍ.fhh.SetActive(true);
+						TelretiaStayProc.Instance.fhh.SetActive(true);
 						wasSTAYactive = false;
 					}
 
@@ -639,13 +639,13 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 						}
 
 						battleProp.isDialogLock = false;
-						SingletonMonoBehaviour<SoundPlayer>.ࠍ.StopAllSE(false);
-						SingletonMonoBehaviour<SoundPlayer>.ࠍ.StopBGM();
+						SingletonMonoBehaviour<SoundPlayer>.Instance.StopAllSE(false);
+						SingletonMonoBehaviour<SoundPlayer>.Instance.StopBGM();
 						
 						if (returnType == RETURN_DOWNLOAD)
 						{
-							TelretiaStayProc.ࠍ.plk = true;
-							TelretiaStayProc.ࠍ.ChangeScene(TelretiaStayProc.SceneType.Download, 1, null);
+							TelretiaStayProc.Instance.plk = true;
+							TelretiaStayProc.Instance.ChangeScene(TelretiaStayProc.SceneType.Download, 1, null);
 						}
 						else
 						{
@@ -655,7 +655,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 								Application.OpenURL(ࢦ);
 							}
 							
-							TelretiaStayProc.ࠍ.ChangeScene(TelretiaStayProc.SceneType.Title, 0, null);
+							TelretiaStayProc.Instance.ChangeScene(TelretiaStayProc.SceneType.Title, 0, null);
 						}
 						ࢩ = true;
 					}
@@ -667,7 +667,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 						}
 
 						battleProp.isDialogLock = false;
-						TelretiaStayProc.ࠍ.ChangeScene(TelretiaStayProc.SceneType.City, 0, null);
+						TelretiaStayProc.Instance.ChangeScene(TelretiaStayProc.SceneType.City, 0, null);
 						ࢩ = true;
 					}
 					else
@@ -817,13 +817,13 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 								serverComminicate.show = false;
 							}
 							
-							SingletonMonoBehaviour<SoundPlayer>.ࠍ.StopAllSE(false);
-							SingletonMonoBehaviour<SoundPlayer>.ࠍ.StopBGM();
+							SingletonMonoBehaviour<SoundPlayer>.Instance.StopAllSE(false);
+							SingletonMonoBehaviour<SoundPlayer>.Instance.StopBGM();
 							
 							if (webResult == WEB_RESULT_DOWNLOAD)
 							{
-								TelretiaStayProc.ࠍ.plk = true;
-								TelretiaStayProc.ࠍ.ChangeScene(TelretiaStayProc.SceneType.Download, 1, null);
+								TelretiaStayProc.Instance.plk = true;
+								TelretiaStayProc.Instance.ChangeScene(TelretiaStayProc.SceneType.Download, 1, null);
 							}
 							else
 							{
@@ -833,7 +833,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 									Application.OpenURL(ࢦ);
 								}
 
-								TelretiaStayProc.ࠍ.ChangeScene(TelretiaStayProc.SceneType.Title, 0, null);
+								TelretiaStayProc.Instance.ChangeScene(TelretiaStayProc.SceneType.Title, 0, null);
 							}
 							ࢩ = true;
 						}

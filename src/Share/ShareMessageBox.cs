@@ -98,7 +98,7 @@ public class ShareMessageBox
         if( TelretiaOnlineProc.IsEnabled() )
         {
             // Online, the list comes from TelretiaOnlineProc and is not stored here by this call.
-            SingletonMonoBehaviour<TelretiaOnlineProc>.ࠍ.StartCoroutine( TelretiaOnlineProc.MessageListGet( callback, null ) );
+            SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine( TelretiaOnlineProc.MessageListGet( callback, null ) );
         }
         else
         {
@@ -120,7 +120,7 @@ public class ShareMessageBox
     {
         if( TelretiaOnlineProc.IsEnabled() )
         {
-            SingletonMonoBehaviour<TelretiaOnlineProc>.ࠍ.StartCoroutine( TelretiaOnlineProc.MessageRead( ids, callback ) );
+            SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine( TelretiaOnlineProc.MessageRead( ids, callback ) );
             // The list is cleared straight after the coroutine starts, and the coroutine receives
             // the same list object. The caller's list is empty when this method returns.
             ids.Clear();
@@ -147,7 +147,7 @@ public class ShareMessageBox
 
         if( TelretiaOnlineProc.IsEnabled() )
         {
-            SingletonMonoBehaviour<TelretiaOnlineProc>.ࠍ.StartCoroutine( TelretiaOnlineProc.MessageBox_GetAllAppendData( messages, callback ) );
+            SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine( TelretiaOnlineProc.MessageBox_GetAllAppendData( messages, callback ) );
         }
         else
         {
@@ -178,7 +178,7 @@ public class ShareMessageBox
 
         if( TelretiaOnlineProc.IsEnabled() )
         {
-            SingletonMonoBehaviour<TelretiaOnlineProc>.ࠍ.StartCoroutine( TelretiaOnlineProc.MessageBox_Delete( Messages, t_deleteIds, DeleteMessageListCallback, callback ) );
+            SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine( TelretiaOnlineProc.MessageBox_Delete( Messages, t_deleteIds, DeleteMessageListCallback, callback ) );
         }
         else
         {
@@ -217,7 +217,7 @@ public class ShareMessageBox
     {
         if( TelretiaOnlineProc.IsEnabled() )
         {
-            SingletonMonoBehaviour<TelretiaOnlineProc>.ࠍ.StartCoroutine( TelretiaOnlineProc.ReceiveItemProc( messageId, GetItemType( messageId ), callback ) );
+            SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine( TelretiaOnlineProc.ReceiveItemProc( messageId, GetItemType( messageId ), callback ) );
         }
         else
         {
