@@ -54,7 +54,7 @@ public class GUI_TownB_ConfirmParentalAgree : MonoBehaviour
         // The back key counts as a decline, same as cancel, close or tapping the overlay.
         this.backNotifier = new BackNotifier(delegate
         {
-            ShareAction.ࡅ.GameAction(Share.ACTION.CANCEL, null);
+            ShareAction.Instance.GameAction(Share.ACTION.CANCEL, null);
             this.onClickedBt(false);
         }, false, 0.5f);
         UIEventListener.Get(this.cancelButton.gameObject).onClick += delegate(GameObject go)

@@ -173,7 +173,7 @@ public class GUI_TownB_Peddler : MonoBehaviour
 
 	private void observeEvt()
 	{
-		ShareAction shareAction = ShareAction.none;
+		ShareAction shareAction = ShareAction.Instance;
 		UIEventListener.Get(m_sellingSprite.gameObject).onClick += delegate
 		{
 			hide();

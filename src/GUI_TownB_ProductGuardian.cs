@@ -49,13 +49,13 @@ public class GUI_TownB_ProductGuardian : GUI_TownB_PlantProductBase
 			// stays open so the player can retry.
 			if (castle != 0 || server != 0)
 			{
-				ShareAction.none.GameAction(Share.ACTION.TAP);
+				ShareAction.Instance.GameAction(Share.ACTION.TAP);
 				GUI_TownB_AlertBasic alert = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC;
 				alert.showServerCommonError((int)castle, server, null);
 			}
 			else
 			{
-				ShareAction.none.GameAction(Share.ACTION.START, "Crystal");
+				ShareAction.Instance.GameAction(Share.ACTION.START, "Crystal");
 				// On success goes back to the town home, the plant's sub menu kept, and closes this screen.
 				Gui.Root.home.BackHome(false);
 				controller.Close();

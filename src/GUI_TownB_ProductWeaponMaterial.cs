@@ -99,13 +99,13 @@ public class GUI_TownB_ProductWeaponMaterial : GUI_TownB_PlantProductBase
 			// Any code other than zero is a failure and keeps the screen open.
 			if (castle != 0 || server != 0)
 			{
-				ShareAction.none.GameAction(Share.ACTION.TAP);
+				ShareAction.Instance.GameAction(Share.ACTION.TAP);
 				GUI_TownB_AlertBasic alert = Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC;
 				alert.showServerCommonError((int)castle, server, null);
 			}
 			else
 			{
-				ShareAction.none.GameAction(Share.ACTION.START, "Crystal");
+				ShareAction.Instance.GameAction(Share.ACTION.START, "Crystal");
 				// the plant's sub menu stays, its product button counting down
 				Gui.Root.home.BackHome(false);
 				controller.Close();

@@ -466,13 +466,13 @@ public class GUI_TownB_Ranking : GUI_TownB_Contents, Gui.IRequirePrepared
             GUI_ServerCommunicate.Instance.show = false;
             if ( Share.SERVER_PVP_CODE.SUCCESS != pvpCode || Share.SERVER_CODE.SUCCESS != serverCode )
             {
-                ShareAction.ࡅ.GameAction( Share.ACTION.TAP );
+                ShareAction.Instance.GameAction( Share.ACTION.TAP );
                 GUI_TownB_AlertBasic alert = GUI_TownB_AlertWindowEx.Instance.realContents.alertBasicC;
                 alert.showServerCommonError( (int)pvpCode, serverCode, null );
                 return;
             }
 
-            ShareAction.ࡅ.GameAction( Share.ACTION.SELECT );
+            ShareAction.Instance.GameAction( Share.ACTION.SELECT );
 
             this._rankingId = rankingId;
             this._focusIndex = focusIndex;

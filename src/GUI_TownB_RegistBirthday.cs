@@ -173,7 +173,7 @@ public class GUI_TownB_RegistBirthday : MonoBehaviour
 			// failure, and dismissing the error cancels the whole flow.
 			if (chargeCode != Share.SERVER_CHARGE_CODE.UNDEFINE || serverCode != Share.SERVER_CODE.NONE)
 			{
-				ShareAction.ࡅ.GameAction(Share.ACTION.TAP, null);
+				ShareAction.Instance.GameAction(Share.ACTION.TAP, null);
 				GUI_TownB_AlertBasic alert = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC;
 				alert.showServerCommonError((int)chargeCode, serverCode, delegate
 				{
@@ -181,7 +181,7 @@ public class GUI_TownB_RegistBirthday : MonoBehaviour
 				});
 				return;
 			}
-			ShareAction.ࡅ.GameAction(Share.ACTION.OK, null);
+			ShareAction.Instance.GameAction(Share.ACTION.OK, null);
 			// Hide before notifying, so listeners see the dialog already closed.
 			this.hide();
 			this.onRegistComplete(items);

@@ -101,7 +101,7 @@ public class GUI_TownB_SelectBirthday : MonoBehaviour
 	{
 		this.backNotifier = new BackNotifier(delegate
 		{
-			ShareAction.ࡅ.GameAction(Share.ACTION.CANCEL, null);
+			ShareAction.Instance.GameAction(Share.ACTION.CANCEL, null);
 			this.onCancel();
 		}, false, 0.5f);
 		BackObserver.config.Push(this.backNotifier);
@@ -142,7 +142,7 @@ public class GUI_TownB_SelectBirthday : MonoBehaviour
 	/// </summary>
 	private void observeSelection(InputSelect input)
 	{
-		ShareAction action = ShareAction.ࡅ;
+		ShareAction action = ShareAction.Instance;
 		BackNotifier notifier = null;
 		UIEventListener.Get(input._btInput.gameObject).onClick += delegate(GameObject go)
 		{

@@ -312,7 +312,7 @@ public class GUI_TownB_ShopList : GUI_TownB_Contents
 				_shopList.updateUi(startIndex, widgets.Select(w => w.GetComponent<GUI_TownB_ShopItemData>()).ToArray());
 		};
 
-		var action = ShareAction.ࡅ;
+		var action = ShareAction.Instance;
 		_scrollView.onClickEvt += (index, widget) =>
 		{
 			if (_shopList == null) return;

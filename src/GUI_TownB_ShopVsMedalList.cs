@@ -64,7 +64,7 @@ public class GUI_TownB_ShopVsMedalList : IGUI_TownB_ShopList
 
 				// エラーがあったら表示
 				if (shopCode != Share.SERVER_SHOP_CODE.NONE || serverCode != Share.SERVER_CODE.NONE) {
-					ShareAction.ࡅ.GameAction(Share.ACTION.TAP);
+					ShareAction.Instance.GameAction(Share.ACTION.TAP);
 
 					GUI_TownB_AlertBasic alert = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC;
 					// The over limit error calls back at once; other errors call back only after
@@ -81,7 +81,7 @@ public class GUI_TownB_ShopVsMedalList : IGUI_TownB_ShopList
 					}
 					return;
 				}
-				ShareAction.ࡅ.GameAction(Share.ACTION.BUY);
+				ShareAction.Instance.GameAction(Share.ACTION.BUY);
 
 				// アイテム購入後、サーバとのやり取りで、リストの表示更新
 				callback.Invoke();

@@ -72,7 +72,7 @@ public class GUI_TownB_SideCombineInfo : GUI_TownB_SideContents
 		UIEventListener listener = UIEventListener.Get(this.backButton.gameObject);
 		listener.onClick = (UIEventListener.VoidDelegate)Delegate.Combine(listener.onClick, new UIEventListener.VoidDelegate(delegate(GameObject go)
 		{
-			ShareAction.ࡅ.GameAction(Share.ACTION.BACK, null);
+			ShareAction.Instance.GameAction(Share.ACTION.BACK, null);
 			SingletonBase<GUI_TownB_MainContentController>.Instance.Back(true);
 		}));
 	}

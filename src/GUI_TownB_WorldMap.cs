@@ -924,7 +924,7 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
 
     private void OnTapBackKey()
     {
-        ShareAction.ࡅ.GameAction( Share.ACTION.BACK, null );
+        ShareAction.Instance.GameAction( Share.ACTION.BACK, null );
         if ( helperSelectInst != null && helperSelectInst.gameObject.activeSelf )
         {
             helperSelectInst.OnClickCancelButton();

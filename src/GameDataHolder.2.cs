@@ -240,7 +240,7 @@ public partial class GameDataHolder
 		Share.TroopsData[]	troopsDataSet;
 		int		gachaTroopsNo = 0;
 		if(useGachaTroops) {
-			Share.NewGameTutorialData	tutorialData = ShareTutorial.ࠅ.GetNewGameTutorialData();
+			Share.NewGameTutorialData	tutorialData = ShareTutorial.Instance.GetNewGameTutorialData();
 			gachaTroopsNo = tutorialData.qea;
 		}
 
@@ -320,7 +320,7 @@ public partial class GameDataHolder
 	/// <param name="step">ニューゲームのステップ</param>
 	//--------------------------------------------------------------------------------
 	private void SetupTroopsAndDefenseByStep(int step, bool isSkipped, long baseTotalExp = 0) {
-		Share.NewGameTutorialData	tutorialData = ShareTutorial.ࠅ.GetNewGameTutorialData();
+		Share.NewGameTutorialData	tutorialData = ShareTutorial.Instance.GetNewGameTutorialData();
 
 		// A negative (PvP) step is handled like step 11, so the tutorial guardian is granted
 		// below.
@@ -529,7 +529,7 @@ public partial class GameDataHolder
 
 		TutorialData	tutorialData = TutorialData.LoadAsset();
 		if(tutorialData != null && tutorialData.ࡲ > 0) {
-			ShareTutorial	shareTutorial = ShareTutorial.ࠅ;
+			ShareTutorial	shareTutorial = ShareTutorial.Instance;
 			Share.NewGameTutorialData	newGameData = shareTutorial.GetNewGameTutorialData();
 			Share.PvpTutorialData		pvpData = shareTutorial.GetPvpTutorialData();
 
@@ -624,7 +624,7 @@ public partial class GameDataHolder
 	//--------------------------------------------------------------------------------
 	public void CheckTutorialQuestGetTroopUids() {
 		int[]	troopsNos = ovf;
-		Share.NewGameTutorialData	tutorialData = ShareTutorial.ࠅ.GetNewGameTutorialData();
+		Share.NewGameTutorialData	tutorialData = ShareTutorial.Instance.GetNewGameTutorialData();
 
 		if(tutorialData.QuestGetTroopsUid(0) == 0) {
 			{
@@ -1018,7 +1018,7 @@ public partial class GameDataHolder
 		if(TelretiaOnlineProc.bMakeUserInit)
 		{
 			//	ニューゲームチュートリアル自体は終了した
-			ShareTutorial.ࠅ.GetNewGameTutorialData().qdy = true;
+			ShareTutorial.Instance.GetNewGameTutorialData().qdy = true;
 			SingletonMonoBehaviour<TelretiaStayProc>.Instance.IsPlayingTutorial = false;
 			//	PvPのチュートリアルのスキップ系を設定
 			SetupPvPTutorialStatus();
@@ -1026,14 +1026,14 @@ public partial class GameDataHolder
 		else
 		{
 			//	ニューゲームチュートリアル自体を更に表示する必要がある
-			ShareTutorial.ࠅ.GetNewGameTutorialData().qdy = false;
+			ShareTutorial.Instance.GetNewGameTutorialData().qdy = false;
 			SingletonMonoBehaviour<TelretiaStayProc>.Instance.IsPlayingTutorial = true;
 
 			if(TelretiaOnlineProc.bSetUserName) {
 				userName = TelretiaOnlineProc.myName;
 			}
 			if(TelretiaOnlineProc.bTurnGacha) {
-				ShareTutorial.ࠅ.GetNewGameTutorialData().SetGachaTroopsNo(TelretiaOnlineProc.Gacha_SelectNo);
+				ShareTutorial.Instance.GetNewGameTutorialData().SetGachaTroopsNo(TelretiaOnlineProc.Gacha_SelectNo);
 			}
 		}
 	}
@@ -1044,24 +1044,24 @@ public partial class GameDataHolder
 		// least 11.
 		if(SELDANOR.Generic.pvp.isTutorialDone != 0)
 		{
-			ShareTutorial.ࠅ.GetPvpTutorialData().qeb = true;
-			ShareTutorial.ࠅ.GetPvpTutorialData().qec = true;
-			ShareTutorial.ࠅ.GetPvpTutorialData().qed = false;
+			ShareTutorial.Instance.GetPvpTutorialData().qeb = true;
+			ShareTutorial.Instance.GetPvpTutorialData().qec = true;
+			ShareTutorial.Instance.GetPvpTutorialData().qed = false;
 			if(SingletonMonoBehaviour<TelretiaStayProc>.Instance.TutorialStep < 11) {
 				SingletonMonoBehaviour<TelretiaStayProc>.Instance.TutorialStep = 11;
 			}
 		}
 		else if(CastleRank >= SharePvp.GetAvailablePvpRank())
 		{
-			ShareTutorial.ࠅ.GetPvpTutorialData().qeb = true;
-			ShareTutorial.ࠅ.GetPvpTutorialData().qec = false;
-			ShareTutorial.ࠅ.GetPvpTutorialData().qed = PlayerPrefs.HasKey("PvPTutorialCanceled");
+			ShareTutorial.Instance.GetPvpTutorialData().qeb = true;
+			ShareTutorial.Instance.GetPvpTutorialData().qec = false;
+			ShareTutorial.Instance.GetPvpTutorialData().qed = PlayerPrefs.HasKey("PvPTutorialCanceled");
 		}
 		else
 		{
-			ShareTutorial.ࠅ.GetPvpTutorialData().qeb = false;
-			ShareTutorial.ࠅ.GetPvpTutorialData().qec = false;
-			ShareTutorial.ࠅ.GetPvpTutorialData().qed = false;
+			ShareTutorial.Instance.GetPvpTutorialData().qeb = false;
+			ShareTutorial.Instance.GetPvpTutorialData().qec = false;
+			ShareTutorial.Instance.GetPvpTutorialData().qed = false;
 			//	キャンセル済みの記録を消す
 			if(PlayerPrefs.HasKey("PvPTutorialCanceled")){
 				PlayerPrefs.DeleteKey("PvPTutorialCanceled");
@@ -1078,7 +1078,7 @@ public partial class GameDataHolder
 	//--------------------------------------------------------------------------------
 	public void PvpTutorialCanceled()
 	{
-		ShareTutorial.ࠅ.GetPvpTutorialData().qed = true;
+		ShareTutorial.Instance.GetPvpTutorialData().qed = true;
 		// Stored in PlayerPrefs so SetupPvPTutorialStatus can restore the cancel flag after a
 		// restart.
 		PlayerPrefs.SetInt("PvPTutorialCanceled", 1);

@@ -20,28 +20,28 @@ public partial class GameDataHolder
 		// from Unix time.
 		if (SELDANOR.Generic.basic.isBarracksLvlUp == 1) {
 				//開始
-			Share.BarracksData bdat = ShareFactoryDB.ࡨ.GetBarracksData();
+			Share.BarracksData bdat = ShareFactoryDB.Instance.GetBarracksData();
 			DateTime levelup_starttime = TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.basic.barracksCompTime);
 			bdat.StartLevelUp(levelup_starttime);
-			ShareFactoryDB.ࡨ.NotifyStartBarracksLevelUp();
+			ShareFactoryDB.Instance.NotifyStartBarracksLevelUp();
 		}
 		if (SELDANOR.Generic.basic.isPlantLvlUp == 1) {
 				//開始
-			Share.PlantData bdat = ShareFactoryDB.ࡨ.GetPlantData();
+			Share.PlantData bdat = ShareFactoryDB.Instance.GetPlantData();
 			DateTime levelup_starttime = TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.basic.plantCompTime);
 			bdat.StartLevelUp(levelup_starttime);
-			ShareFactoryDB.ࡨ.NotifyStartPlantLevelUp();
+			ShareFactoryDB.Instance.NotifyStartPlantLevelUp();
 		}
 		if (SELDANOR.Generic.basic.isDefenseLvlUp == 1) {
 				//開始
-			Share.DefenseData bdat = ShareFactoryDB.ࡨ.GetDefenseData();
+			Share.DefenseData bdat = ShareFactoryDB.Instance.GetDefenseData();
 			DateTime levelup_starttime = TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.basic.defenseCompTime);
 			bdat.StartLevelUp(levelup_starttime);
-			ShareFactoryDB.ࡨ.NotifyStartDefenseLevelUp();
+			ShareFactoryDB.Instance.NotifyStartDefenseLevelUp();
 		}
 		if (SELDANOR.Generic.basic.productGdnStatus == 1) {
 			// 開始
-			Share.PlantData bdat = ShareFactoryDB.ࡨ.GetPlantData();
+			Share.PlantData bdat = ShareFactoryDB.Instance.GetPlantData();
 			DateTime bd_start_time;
 			// The start time saved on this device is used if present; otherwise the shared base
 			// time is used, so the duration is measured from that base time.
@@ -54,11 +54,11 @@ public partial class GameDataHolder
 											TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.basic.productGdnCrystalCompTime) - bd_start_time,		//	開始から終了までの経過時間
 											TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.basic.productGdnCrystalCompTime),						//	バックエンドから受け取った終了時刻
 											(Share.PlantData.ProductionState)SELDANOR.Generic.basic.productGdnStatus);							//	プラントの研究状態(進行中の完了状態とか)
-			ShareFactoryDB.ࡨ.NotifyStartPlantResearch(true);
+			ShareFactoryDB.Instance.NotifyStartPlantResearch(true);
 		}
 		else if (SELDANOR.Generic.basic.productGdnStatus == 2) {
 			// バックエンドでは完了してるものを、フロントエンドでも完了扱い(終了にしておく)
-			Share.PlantData bdat = ShareFactoryDB.ࡨ.GetPlantData();
+			Share.PlantData bdat = ShareFactoryDB.Instance.GetPlantData();
 			// A state of 2 is recorded with the server end time and then completed immediately, so
 			// the client agrees with a backend that already finished the job.
 			bdat.GetProductInfo(true).Set(	SELDANOR.Generic.basic.productGdnCrystalNo,
@@ -72,7 +72,7 @@ public partial class GameDataHolder
 		}
 		if (SELDANOR.Generic.basic.productMtrlStatus == 1) {
 			// 開始
-			Share.PlantData bdat = ShareFactoryDB.ࡨ.GetPlantData();
+			Share.PlantData bdat = ShareFactoryDB.Instance.GetPlantData();
 			DateTime bd_start_time;
 			if (SELDANOR.Save.chkKV("PlanProductMtrlStartTime"))
 				bd_start_time = DateTime.FromBinary(Convert.ToInt64(SELDANOR.Save.getKV("PlanProductMtrlStartTime")));
@@ -83,11 +83,11 @@ public partial class GameDataHolder
 											TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.basic.productMtrlCrystalCompTime) - bd_start_time,		//	開始から終了までの経過時間
 											TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.basic.productMtrlCrystalCompTime),						//	バックエンドから受け取った終了時刻
 											(Share.PlantData.ProductionState)SELDANOR.Generic.basic.productMtrlStatus);							//	プラントの研究状態(進行中の完了状態とか)
-			ShareFactoryDB.ࡨ.NotifyStartPlantResearch(false);
+			ShareFactoryDB.Instance.NotifyStartPlantResearch(false);
 		}
 		else if (SELDANOR.Generic.basic.productMtrlStatus == 2) {
 			// バックエンドでは完了してるものを、フロントエンドでも完了扱い(終了にしておく)
-			Share.PlantData bdat = ShareFactoryDB.ࡨ.GetPlantData();
+			Share.PlantData bdat = ShareFactoryDB.Instance.GetPlantData();
 			bdat.GetProductInfo(false).Set(	SELDANOR.Generic.basic.productMtrlCrystalNo,
 											SELDANOR.Generic.basic.productMtrlCrystalLvl,
 											TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.basic.productMtrlCrystalCompTime) - ShareTime.Now,		//	開始から終了までの経過時間

@@ -12,8 +12,6 @@ public class ShareAction
 	public static ShareAction instance { get { return Instance; } }
 	public static ShareAction getInstance { get { return Instance; } }
 	public static ShareAction Action { get { return Instance; } }
-	public static ShareAction none { get { return Instance; } }
-	public static ShareAction ࡅ { get { return Instance; } }
 
 	public ACTION LastAction { get; private set; }
 	public string LastName { get; private set; }

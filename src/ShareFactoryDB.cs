@@ -11,7 +11,6 @@ public class ShareFactoryDB
 	public static ShareFactoryDB GetDB() { return INSTANCE; }
 	public static ShareFactoryDB GetInstance() { return INSTANCE; }
 	public static ShareFactoryDB Instance { get { return INSTANCE; } }
-	public static ShareFactoryDB ࡨ { get { return INSTANCE; } }
 	public static ShareFactoryDB ShareFactoryDb { get { return INSTANCE; } }
 	public static ShareFactoryDB current { get { return INSTANCE; } }
 

@@ -17,7 +17,6 @@ public partial class ShareTroopsDB
 
 	public static ShareTroopsDB Instance { get { if (s_instance == null) { s_instance = new ShareTroopsDB(); } return s_instance; } }
 	public static ShareTroopsDB instance { get { return Instance; } }
-	public static ShareTroopsDB ࡉ { get { return Instance; } }
 	public static ShareTroopsDB GetDB() { return Instance; }
 	public static ShareTroopsDB GetInstance() { return Instance; }
 

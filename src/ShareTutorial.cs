@@ -8,7 +8,6 @@ public partial class ShareTutorial
 	static ShareTutorial s_instance;
 
 	public static ShareTutorial Instance { get { if (s_instance == null) { s_instance = new ShareTutorial(); } return s_instance; } }
-	public static ShareTutorial ࠅ { get { return Instance; } }
 	public static ShareTutorial getInstance() { return Instance; }
 
 	/// <summary>Drops the data base; the next Instance starts with no tutorial done.</summary>

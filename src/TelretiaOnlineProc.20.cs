@@ -93,7 +93,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				Share.TroopsData troopsData;
 
 				// The VIP flag is written locally only after the server call succeeds.
-				troopsData = ShareTroopsDB.ࡉ.GetTroopsDataByUid(targetUid);
+				troopsData = ShareTroopsDB.Instance.GetTroopsDataByUid(targetUid);
 
 				troopsData.IsLock = isVip;
 			}
@@ -439,7 +439,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			{
 				Share.NewGameTutorialData ngtd;
 
-				ngtd = ShareTutorial.ࠅ.GetNewGameTutorialData();
+				ngtd = ShareTutorial.Instance.GetNewGameTutorialData();
 
 				if (0 != ngtd.Uid)
 				{
@@ -466,13 +466,13 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				{
 					Share.NewGameTutorialData ngtd;
 
-					ngtd = ShareTutorial.ࠅ.GetNewGameTutorialData();
+					ngtd = ShareTutorial.Instance.GetNewGameTutorialData();
 					if (0 != ngtd.Uid)
 					{
 						List<Share.TroopsData> troopsDatas;
 
-						troopsData = ShareTroopsDB.ࡉ.GetTroopsLevel1DataByNo(item.ozy);
-						troopsDatas = System.Linq.Enumerable.ToList(ShareTroopsDB.ࡉ.ࠅ);
+						troopsData = ShareTroopsDB.Instance.GetTroopsLevel1DataByNo(item.ozy);
+						troopsDatas = System.Linq.Enumerable.ToList(ShareTroopsDB.Instance.ࠅ);
 
 						// The drawn level-1 unit is given the tutorial uid, and the chained
 						// assignment also sets refIndex; since TurnGachaData was built earlier
@@ -481,8 +481,8 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 						troopsDatas.Add(troopsData);
 						// The DB array is rebuilt through a list, because an array cannot be
 						// appended to in place.
-						ShareTroopsDB.ࡉ.ࠅ = troopsDatas.ToArray();
-						ShareTutorial.ࠅ.GetNewGameTutorialData().SetGachaTroopsNo(item.ozy);
+						ShareTroopsDB.Instance.ࠅ = troopsDatas.ToArray();
+						ShareTutorial.Instance.GetNewGameTutorialData().SetGachaTroopsNo(item.ozy);
 						TelretiaOnlineProc.bTurnGacha = true;
 						TelretiaOnlineProc.Gacha_SelectNo = item.ozy;
 					}

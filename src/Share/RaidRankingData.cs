@@ -141,7 +141,7 @@ namespace Share
                 // Looked up once from ShareTroopsDB by troop number and cached; a null result is
                 // not cached, so the lookup runs again on the next read.
                 if (troopsInfo == null)
-                    troopsInfo = ShareTroopsDB.ࡉ.GetTroopsInfoByNo(TroopsNo);
+                    troopsInfo = ShareTroopsDB.Instance.GetTroopsInfoByNo(TroopsNo);
                 return troopsInfo;
             }
         }
