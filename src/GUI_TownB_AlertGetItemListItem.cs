@@ -134,7 +134,7 @@ public class GUI_TownB_AlertGetItemListItem : MonoBehaviour {
         switch( itemInfo.Kind ) {
             case RECEIVED_ITEM_TYPE.TROOPS :
                 TroopsInformation troopsInfo = ShareTroopsDB.Instance.GetTroopsInfoByNo( itemInfo.ItemNo );
-                itemName = troopsInfo.ࢢ.Name;
+                itemName = troopsInfo.Detail.Name;
                 setTroops( troopsInfo );
                 break;
 

@@ -158,7 +158,7 @@ public class GUI_TownB_AlertLoginBonus : GUI_TownB_AlertContentBase {
         switch( item.Kind ) {
             case RECEIVED_ITEM_TYPE.TROOPS:
                 var troopsInfo = ShareTroopsDB.Instance.GetTroopsInfoByNo( item.ItemNo );
-                return string.Format( "{0} {1:#,###0}体", troopsInfo.ࢢ.Name, item.ItemCnt );
+                return string.Format( "{0} {1:#,###0}体", troopsInfo.Detail.Name, item.ItemCnt );
 
             case RECEIVED_ITEM_TYPE.TICKET:
                 var ticketInfo = ShareItemDB.Instance.GetTicketInfoByNo( item.ItemNo );

@@ -147,7 +147,7 @@ public class GUI_TownB_ConfirmTroopsEvolutionMaterial : GUI_TownB_Contents
 
         // The format "#,###0" puts in group separators and still prints a zero, for example
         // 1234567 becomes "1,234,567" and 0 becomes "0".
-        int gold = _evoTroopsInfo.ࢢ.EvolutionCost;
+        int gold = _evoTroopsInfo.Detail.EvolutionCost;
 
         _price.text = gold.ToString("#,###0");
 

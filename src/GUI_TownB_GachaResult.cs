@@ -190,7 +190,7 @@ public class GUI_TownB_GachaResult : MonoBehaviour
 
             Share.RARITY rarity = gachaTurnDatas [openIndex].troopsData.PLVMaster.Rarity;
 
-            string gachaCardType = gachaTurnDatas [openIndex].troopsData.ࢢ.NickName;
+            string gachaCardType = gachaTurnDatas [openIndex].troopsData.Detail.NickName;
 
             SingletonMonoBehaviour<GachaOpen>.instance.Play (
                 unitId,

@@ -364,7 +364,7 @@ public class GUI_TownB_GetItem : GUI_TownB_AlertContentBase {
 		UIWidget widget = _GUI_TownB_SmallUnitFormation.GetComponent<UIWidget>();
 
 		int windowH = _troops.windowH;
-		updateView(_text, _troopsInfo.ࢢ.Name, num, "体", _troops, _selectedObj, widget.width, ref windowH);
+		updateView(_text, _troopsInfo.Detail.Name, num, "体", _troops, _selectedObj, widget.width, ref windowH);
 
 		show(720, windowH);
 	}

@@ -98,7 +98,7 @@ public class GUI_TownB_HelperSelect : MonoBehaviour {
                 // for those sorts, rarity for every other sort.
                 if (sortTypes[sortIndex] == SORT_TYPE.TROOPS_TYPE)
                 {
-                    infoObj.UnitSimpleView.showParameter(ShareTroopsDB.Instance.TroopsTypeStr(troopsData.HelperTroops.ࢢ.TroopsType));
+                    infoObj.UnitSimpleView.showParameter(ShareTroopsDB.Instance.TroopsTypeStr(troopsData.HelperTroops.Detail.TroopsType));
                 }
                 else if (sortTypes[sortIndex] == SORT_TYPE.ATTACK)
                 {
@@ -231,7 +231,7 @@ public class GUI_TownB_HelperSelect : MonoBehaviour {
                 break;
 
             case SORT_TYPE.TROOPS_TYPE:
-                expr = a => a.HelperTroops.ࢢ.TroopsType;
+                expr = a => a.HelperTroops.Detail.TroopsType;
                 query = false;
                 break;
         }

@@ -483,7 +483,7 @@ public class GUI_TownB_SortieConfirm : MonoBehaviour
   private bool CheckRecNgInTroops(){
 
     if(ShareTroopsDB.instance.CheckNoRecordingTroopsInParty(showPartyIndex)
-    || (_worldMapData.helperTroopsData != null && _worldMapData.helperTroopsData.HelperTroops.ࢢ.NoRecording) )
+    || (_worldMapData.helperTroopsData != null && _worldMapData.helperTroopsData.HelperTroops.Detail.NoRecording) )
     {
       ConfirmBattleStartWithoutRec(true);
       return false;

@@ -498,15 +498,15 @@ public class GUI_TownB_TroopsList
 			selector = (it)=>{ return it.ReceiveDate.Ticks; };
 			break;
 		case Share.SORT_TYPE.OFFENSE_SKILL:
-			selector = (it)=>{ var baseD=it.ࢢ; return baseD.OffenseSkillNo;};
+			selector = (it)=>{ var baseD=it.Detail; return baseD.OffenseSkillNo;};
 			ascending = false;
 			break;
 		case Share.SORT_TYPE.DEFENSE_SKILL:
-			selector = (it)=>{ var baseD=it.ࢢ; return baseD.DefenseSkillNo;};
+			selector = (it)=>{ var baseD=it.Detail; return baseD.DefenseSkillNo;};
 			ascending = false;
 			break;
 		case Share.SORT_TYPE.TROOPS_TYPE:
-			selector = (it)=>{return it.ࢢ.TroopsType;};
+			selector = (it)=>{return it.Detail.TroopsType;};
 			ascending = false;
 			break;
 		case Share.SORT_TYPE.BASE_POPULATION:

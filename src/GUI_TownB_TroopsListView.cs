@@ -107,7 +107,7 @@ GUI_TownB_TroopsListView : System.IDisposable ,IGUI_TownB_TroopsListView
                                         item.showParameter(troops.PLVMaster.SortieGauge);
                                         break;
                                 case Share.SORT_TYPE.TROOPS_TYPE:
-                                        item.showParameter(ShareTroopsDB.Instance.TroopsTypeStr(troops.troopsInformation.ࢢ.TroopsType));
+                                        item.showParameter(ShareTroopsDB.Instance.TroopsTypeStr(troops.troopsInformation.Detail.TroopsType));
                                         break;
                                 case Share.SORT_TYPE.BASE_POPULATION:
                                         item.showParameter(troops.PLVMaster.BasePopulation);

@@ -46,8 +46,8 @@ public class GUI_TownB_TroopsStatus : GUI_TownB_Contents {
 				.GetElementType(info.PLVMaster.ElementType);
 			this._no.text = string.Format("No.{0:D4}",info.PLVMaster.TroopsID);
 			this._model.text = string.Format("タイプ：{0}",
-				ShareTroopsDB.Instance.TroopsTypeStr(info.ࢢ.TroopsType));
-			this._source.text = info.ࢢ.possessionWay;
+				ShareTroopsDB.Instance.TroopsTypeStr(info.Detail.TroopsType));
+			this._source.text = info.Detail.possessionWay;
 			var atlas = this._rarity.GetAtlasSprite();
 			// Width of one star slot in the rarity atlas sprite; every star strip on this screen
 			// is sized as a multiple of this value.

@@ -255,7 +255,7 @@ public partial class GameDataHolder
 			troopsNos.AddRange(ࢴ.Skip(1).ToArray());
 			troopsDataSet = GenTroopsDataSetByNos(troopsNos.ToArray(), 1);
 		}
-		CommonData_Troops.ࠅ = troopsDataSet;
+		CommonData_Troops.TroopsDataSet = troopsDataSet;
 		SetupDefaultParty(false);
 	}
 
@@ -273,7 +273,7 @@ public partial class GameDataHolder
 		if(partyParam != null) {
 			troopsNos = partyParam.TroopsNos;
 		}
-		CommonData_Troops.ࠅ = GenTroopsDataSetByNos(troopsNos, level);
+		CommonData_Troops.TroopsDataSet = GenTroopsDataSetByNos(troopsNos, level);
 		SetupDefaultParty(setupAllParties);
 	}
 
@@ -407,10 +407,10 @@ public partial class GameDataHolder
 
 		// Guardians are cleared before the default defense is built; for step 11 and later,
 		// AddTutorialGetGaurdian then finds the list empty and fills it.
-		CommonData_Defense.ࣁ = guardians.ToArray();
+		CommonData_Defense.GuardianDataSet = guardians.ToArray();
 
 		//	防衛設定のセットアップ
-		CommonData_Defense.ࡃ = GetDefaultDefenseInformation();
+		CommonData_Defense.DefenseInfo = GetDefaultDefenseInformation();
 
 		//	11以上の場合、チュートリアルガーディアン取得クエストをクリアしたことにする
 		if (step >= 11) {
@@ -425,8 +425,8 @@ public partial class GameDataHolder
 		var	guardians = new List<Share.GuardianData>(CommonData_Defense.GetGuardianDataSet());
 		// Returns true only when a guardian set was added; an existing set is left untouched.
 		if(guardians.Count == 0) {
-			CommonData_Defense.ࣁ = GetDefaultGuardianDataSet(true);
-			CommonData_Defense.ࡃ = GetDefaultDefenseInformation();
+			CommonData_Defense.GuardianDataSet = GetDefaultGuardianDataSet(true);
+			CommonData_Defense.DefenseInfo = GetDefaultDefenseInformation();
 			return true;
 		}
 		return false;
@@ -500,7 +500,7 @@ public partial class GameDataHolder
 		if(useTutorialData && troopsInfo != null) {
 			troopsLevel = troopsInfo.PLVMaster.MaxLevel;
 		}
-		Share.SpecialAttackParameterInfomation	specialAttack = (troopsInfo != null && 0 < troopsInfo.qch) ? troopsInfo.SpecialAttackParam : null;
+		Share.SpecialAttackParameterInfomation	specialAttack = (troopsInfo != null && 0 < troopsInfo.SpecialAttackNo) ? troopsInfo.SpecialAttackParam : null;
 		if(specialAttack != null && 0 < specialAttack.SkillMaxLevel) {
 			skillType = 1;	//	スキル2
 		}
@@ -616,7 +616,7 @@ public partial class GameDataHolder
 		Share.TroopsInformation[]	troopsInfos = troopsNos.Select(no => CommonData_Troops.GetTroopsInfoByNo(no)).ToArray();
 		Share.TroopsData[]			newTroops = GenTroopsDataSetByLevel(troopsInfos, new int[]{1}, usedUids, true);
 		troopsList.AddRange(newTroops);
-		CommonData_Troops.ࠅ = troopsList.ToArray();
+		CommonData_Troops.TroopsDataSet = troopsList.ToArray();
 	}
 
 	//--------------------------------------------------------------------------------
@@ -641,7 +641,7 @@ public partial class GameDataHolder
 
 				// Uids are taken from each table number's troop info, not from questTroops; a
 				// number with no troop info throws.
-				IEnumerable<Share.TroopsData>	getTroops = troopsNos.Select(no => CommonData_Troops.GetTroopsInfoByNo(no).ࠉ);
+				IEnumerable<Share.TroopsData>	getTroops = troopsNos.Select(no => CommonData_Troops.GetTroopsInfoByNo(no).FirstOwnedTroops);
 				tutorialData.ࡢ = getTroops.Select(_ => _.UID).ToArray();
 			}
 		}

@@ -130,7 +130,7 @@ public partial class GameDataHolder
 		if( _DevelopValuesStatus.ࡵ > 0)
 		{
 			Share.CastleRankInformation info = CommonData_Factory.GetCastleRankInfoByRank(rank);
-			Share.CastleRankInformation new_info = new Share.CastleRankInformation(info.rank, info.pqr, info.staminaMax, info.ࡊ, info.needFame, info.ࢴ, info.pqt, info.ࢲ, info.pqu);
+			Share.CastleRankInformation new_info = new Share.CastleRankInformation(info.rank, info.MstLevel, info.staminaMax, info.Wspirit, info.needFame, info.NumberOfDojo, info.MaxPlantCount, info.IntervalMinutes, info.MaxGuardianCount);
 			castle_data.ChangeRank(rank, new_info);
 		}
 		else
@@ -173,13 +173,13 @@ public partial class GameDataHolder
 
 	private void UpdateShareTroopsDBFromMasterData()
 	{
-		CommonData_Troops.ࢎ = GetTroopsInfosFromMasterData();
-		CommonData_Troops.ࠄ = GetTroopsLevelInfosMasterData();
+		CommonData_Troops.TroopsInfos = GetTroopsInfosFromMasterData();
+		CommonData_Troops.LevelInfos = GetTroopsLevelInfosMasterData();
 		CommonData_Troops.ࢁ = GenTroopsDataSetByLevel(CommonData_Troops.GetInfos(), null, null, false);
 	}
 	private void SetupShareTroopsDBFromSaveData()
 	{
-		CommonData_Troops.ࠅ = GetTroopsDataSet();
+		CommonData_Troops.TroopsDataSet = GetTroopsDataSet();
 		ResetTroopsPartyInfos();
 		
 		// Saved parties are applied only when save data is present; otherwise the reset defaults
@@ -228,7 +228,7 @@ public partial class GameDataHolder
 		}
 
 		// This replaces the whole owned list, so party line-ups should be rebuilt afterwards.
-		CommonData_Troops.ࠅ = res.ToArray();
+		CommonData_Troops.TroopsDataSet = res.ToArray();
 	}
 
 	/// <summary>
@@ -411,7 +411,7 @@ public partial class GameDataHolder
 					 param.BasePopulation;
 
 				// TroopsDetailParameterInformation 静的パラメータ(詳細)
-				Share.TroopsDetailParameterInformation static_info_detail = troops_info.ࢢ;
+				Share.TroopsDetailParameterInformation static_info_detail = troops_info.Detail;
 				static_info_detail.Name = param.GeneralName;
 				static_info_detail.NickName  = param.NickName;
 				static_info_detail.TroopsType      = param.Type;
@@ -654,7 +654,7 @@ public partial class GameDataHolder
 				int exp = 0;
 				mini.Exp = exp;
 
-				Share.SpecialAttackParameterInfomation special_info = ps.qch > 0 ? ps.SpecialAttackParam : null;
+				Share.SpecialAttackParameterInfomation special_info = ps.SpecialAttackNo > 0 ? ps.SpecialAttackParam : null;
 				if (special_info != null && special_info.SkillMaxLevel > 0)
 				{
 					mini.SpecialAttackLevel = 1;

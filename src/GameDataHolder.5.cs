@@ -568,7 +568,7 @@ public partial class GameDataHolder
 			float tmpMulRate = 1f;
 
 			foreach (Share.TroopsData skillMainMember in skillMainTeams) {
-				Share.DefenseSkillParameterInfomation defenseParam = CommonData_Skill.GetDefenseParamInfoByNo(skillMainMember.ࢢ.DefenseSkillNo);
+				Share.DefenseSkillParameterInfomation defenseParam = CommonData_Skill.GetDefenseParamInfoByNo(skillMainMember.Detail.DefenseSkillNo);
 				GameData.DefenseSkillParameter defenseSkillParam = (defenseParam != null ? GameData.GetDefenseSkillParameter(defenseParam.SkillNo, castleWall.IsLeader(skillMainMember)) : null);
 				if (defenseSkillParam == null) { continue;}
 				foreach (var skillAction in defenseSkillParam.EffectParameter) {

@@ -141,7 +141,7 @@ public partial class GameDataHolder
 		// array stays the same length as the troop set. The leader flag is set only for the
 		// party's leader player.
 		return (from x in troopsDataSet
-			select (x == null || x.ࢢ == null) ? GameData.GetOffenseSkillParameter(0, false) : GameData.GetOffenseSkillParameter(x.ࢢ.OffenseSkillNo, x.UID == partyData.LeaderTroopsUid)).ToArray();
+			select (x == null || x.Detail == null) ? GameData.GetOffenseSkillParameter(0, false) : GameData.GetOffenseSkillParameter(x.Detail.OffenseSkillNo, x.UID == partyData.LeaderTroopsUid)).ToArray();
 	}
 
 	public void ResetDefenseInfo()

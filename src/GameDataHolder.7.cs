@@ -369,7 +369,7 @@ public partial class GameDataHolder
 
 				// The data set is replaced after each troop. The next iteration's id check
 				// therefore also sees the troops added earlier in this loop.
-				CommonData_Troops.ࠅ = listTrs.ToArray();
+				CommonData_Troops.TroopsDataSet = listTrs.ToArray();
 			}
 		}
 

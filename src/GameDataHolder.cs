@@ -1047,7 +1047,7 @@ public partial class GameDataHolder
 			// Order matters here. The saved properties go back first, then the parties are emptied
 			// before the saved parties are swapped back in. The cache is then dropped so a second
 			// call cannot restore the same backup again.
-			troopsDB_.ࠅ = this._CacheOfPlayerTroopsInfos.m_Propeties;
+			troopsDB_.TroopsDataSet = this._CacheOfPlayerTroopsInfos.m_Propeties;
 			this.ResetTroopsPartyInfos();
 			this.ExchangeTroopsPartyInfos(this._CacheOfPlayerTroopsInfos.m_Parties);
 		

@@ -121,14 +121,14 @@ public partial class ShareCombine
 		{
 			return EVOLUTION_TROOPS_STATE.LACK_LEVEL;
 		}
-		foreach (IGrouping<int, int> need in evolved.ࢢ.EvolutionMaterials.GroupBy(no => no))
+		foreach (IGrouping<int, int> need in evolved.Detail.EvolutionMaterials.GroupBy(no => no))
 		{
 			if (ShareItemDB.Instance.GetEvolutionMaterialStoreByNo(need.Key).Amount < need.Count())
 			{
 				return EVOLUTION_TROOPS_STATE.LACK_MATERIAL;
 			}
 		}
-		if (SharePlayerDB.Instance.GetPlayerData().Gold < evolved.ࢢ.EvolutionCost)
+		if (SharePlayerDB.Instance.GetPlayerData().Gold < evolved.Detail.EvolutionCost)
 		{
 			return EVOLUTION_TROOPS_STATE.LACK_GOLD;
 		}

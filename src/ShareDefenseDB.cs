@@ -128,8 +128,6 @@ public class ShareDefenseDB
 			__guardianDataSet = value;
 		}
 	}
-	public Share.GuardianData[] ࣁ { set { GuardianDataSet = value; } }
-	public Share.DefenseInformation ࡃ { set { DefenseInfo = value; } }
 
 	/// <summary>
 	/// 防衛情報を取得

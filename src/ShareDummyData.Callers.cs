@@ -12,5 +12,5 @@ public partial class ShareDummyData
     /// <summary>the account is registered for the bridge (transfer)</summary>
     [SerializeField]
     private bool isBridgeRegisted;
-    public bool ࢍ { get { return this.isBridgeRegisted; } }
+    public bool IsBridgeRegisted { get { return this.isBridgeRegisted; } }
 }

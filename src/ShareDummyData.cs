@@ -153,8 +153,6 @@ public partial class ShareDummyData : ScriptableObject {
     public ItemStoreInfo StoreInfo { get { return this.itemStoreInfo; } }
     public ItemInfo DB { get { return this.itemInfo; } }
     public Factory serverDummyData { get { return this.factory; } }
-    public Share.SharePlayerData ࠃ { get { return this.playerData; } }
-    public Share.MessageData[] poc { get { return this.messageDataSet; } }
     public Share.PvpRankingData[] DbRankingDatas { get { return this.pvpRankingDataSet; } }
     public Share.PvpRankingInformation RankingInformation { get { return this.pvpRankingInfo; } }
     public Share.HomeBannerInformation[] homeBannerInfoArray { get { return this.homeBannerInfos; } }

@@ -454,7 +454,7 @@ public class ShareExploreDB
             }
         }
         if (req.troopsType != Share.TROOPS_TYPE.NONE &&
-            req.troopsType != troopsData.ࢢ.TroopsType)
+            req.troopsType != troopsData.Detail.TroopsType)
         {
             return false;
         }

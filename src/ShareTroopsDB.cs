@@ -4,8 +4,8 @@ using System.Linq;
 using Share;
 
 /// <summary>
-/// The troops data base: the master data of every troop kind (ࢎ) and of the level table (ࠄ),
-/// the player's troops (ࠅ), the offense parties and the helpers offered for a quest.
+/// The troops data base: the master data of every troop kind (TroopsInfos) and of the level table (LevelInfos),
+/// the player's troops (TroopsDataSet), the offense parties and the helpers offered for a quest.
 /// GameDataHolder fills it from the master data and the server's answers.
 /// </summary>
 public partial class ShareTroopsDB
@@ -37,13 +37,13 @@ public partial class ShareTroopsDB
 	}
 
 	/// <summary>every troop kind's master data</summary>
-	public TroopsInformation[] ࢎ { get { return m_infos; } set { m_infos = value ?? new TroopsInformation[0]; m_infoHash.Clear(); } }
+	public TroopsInformation[] TroopsInfos { get { return m_infos; } set { m_infos = value ?? new TroopsInformation[0]; m_infoHash.Clear(); } }
 
 	/// <summary>the level table</summary>
-	public TroopsLevelParameterInformation[] ࠄ { get { return m_levelInfos; } set { m_levelInfos = value ?? new TroopsLevelParameterInformation[0]; } }
+	public TroopsLevelParameterInformation[] LevelInfos { get { return m_levelInfos; } set { m_levelInfos = value ?? new TroopsLevelParameterInformation[0]; } }
 
 	/// <summary>the player's troops</summary>
-	public TroopsData[] ࠅ { get { return m_dataSet; } set { m_dataSet = value ?? new TroopsData[0]; } }
+	public TroopsData[] TroopsDataSet { get { return m_dataSet; } set { m_dataSet = value ?? new TroopsData[0]; } }
 
 	/// <summary>Rebuilds the lookup of the kinds by troop number (after the master data is set).</summary>
 	public void UpdateInfoHash()
@@ -104,7 +104,7 @@ public partial class ShareTroopsDB
 	public TroopsInformation GetEvolutionTroopsInfo(int troopsNo)
 	{
 		TroopsInformation info = GetTroopsInfoByNo(troopsNo);
-		return (info != null && info.ࢢ.EvolutionTroopsNo > 0) ? GetTroopsInfoByNo(info.ࢢ.EvolutionTroopsNo) : null;
+		return (info != null && info.Detail.EvolutionTroopsNo > 0) ? GetTroopsInfoByNo(info.Detail.EvolutionTroopsNo) : null;
 	}
 
 	/// <summary>the rarity of the last kind in the evolution line of the kind troopsNo</summary>
@@ -230,7 +230,7 @@ public partial class ShareTroopsDB
 	public bool CheckNoRecordingTroopsInParty(int partyIndex)
 	{
 		TroopsPartyInformation party = GetPartyByIndex(partyIndex);
-		return party != null && party.GetTroopsDataSet().Any(data => data != null && data.ࢢ.NoRecording);
+		return party != null && party.GetTroopsDataSet().Any(data => data != null && data.Detail.NoRecording);
 	}
 
 	// helpers

@@ -334,7 +334,7 @@ public partial class SwipeBattle : MonoBehaviour
 					
 					// 再レベルアップに必要な経験値
 					if (levelUpData.nextLevelData != null)
-						str = troopsData.ࢢ.Name + " / " + levelUpData.nextLevelData.Exp;
+						str = troopsData.Detail.Name + " / " + levelUpData.nextLevelData.Exp;
 					else
 						str = "0 / 0";
 					

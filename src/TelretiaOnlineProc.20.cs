@@ -472,7 +472,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 						List<Share.TroopsData> troopsDatas;
 
 						troopsData = ShareTroopsDB.Instance.GetTroopsLevel1DataByNo(item.ozy);
-						troopsDatas = System.Linq.Enumerable.ToList(ShareTroopsDB.Instance.ࠅ);
+						troopsDatas = System.Linq.Enumerable.ToList(ShareTroopsDB.Instance.TroopsDataSet);
 
 						// The drawn level-1 unit is given the tutorial uid, and the chained
 						// assignment also sets refIndex; since TurnGachaData was built earlier
@@ -481,7 +481,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 						troopsDatas.Add(troopsData);
 						// The DB array is rebuilt through a list, because an array cannot be
 						// appended to in place.
-						ShareTroopsDB.Instance.ࠅ = troopsDatas.ToArray();
+						ShareTroopsDB.Instance.TroopsDataSet = troopsDatas.ToArray();
 						ShareTutorial.Instance.GetNewGameTutorialData().SetGachaTroopsNo(item.ozy);
 						TelretiaOnlineProc.bTurnGacha = true;
 						TelretiaOnlineProc.Gacha_SelectNo = item.ozy;

@@ -298,7 +298,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
     {
         // The evolve cost is read from retval before the request, then subtracted locally after
         // success.
-        int needGold = retval.ࢢ.EvolutionCost;
+        int needGold = retval.Detail.EvolutionCost;
 
         SERVER_BARRACKS_CODE  errCode = SERVER_BARRACKS_CODE.OK;
         SERVER_CODE errCode2 = SERVER_CODE.OK;

@@ -1127,7 +1127,7 @@ public partial class UnitBase : MonoBehaviour {
 		if(teamScript) {
 			SwipeBattleScript.m_battle_properties.bossGaugeLerp = (GetVitality() / MaxVitality);
 			SwipeBattleScript.m_battle_properties.bossGaugeType = GUI_BattleB_Properties.LifeGaugeType.BOSS;
-			SwipeBattleScript.m_battle_properties.bossName = teamScript.TeamTroopsData.ࢢ.Name;
+			SwipeBattleScript.m_battle_properties.bossName = teamScript.TeamTroopsData.Detail.Name;
 			SwipeBattleScript.m_battle_properties.bossElement = ElementType;
 			SwipeBattleScript.m_battle_properties.ShowLifeGauge(true, () => {
 				;

@@ -81,8 +81,8 @@ namespace Gui
 				attributeIcon.spriteName = GUI_SpriteName.Instance.GetAttackType(info.PLVMaster.AttackType);
 				elementIcon.spriteName = GUI_SpriteName.Instance.GetElementType(info.PLVMaster.ElementType);
 
-				nameText.text = info.ࢢ.Name;
-				costText.text = info.ࢢ.NickName;
+				nameText.text = info.Detail.Name;
+				costText.text = info.Detail.NickName;
 
 				nameText.UpdateAnchors();
 

@@ -36,8 +36,8 @@ namespace Gui
 
 				TroopsInformation info = ShareTroopsDB.instance.GetTroopsInfoByNo(id);
 
-				m_name.text = info.ࢢ.Name;
-				m_skillTitle.text = info.ࢢ.NickName;
+				m_name.text = info.Detail.Name;
+				m_skillTitle.text = info.Detail.NickName;
 
                 m_element.spriteName      = GUI_SpriteName.Instance.GetElementType(info.PLVMaster.ElementType);
                 m_attackType.spriteName   = GUI_SpriteName.Instance.GetAttackType(info.PLVMaster.AttackType);

@@ -48,8 +48,8 @@ namespace Share
 		public int ForceValue { get { return m_ForceValue; } set { m_ForceValue = value; } }
 
 		/// <summary>the population the castle holds at most, and how much comes back a second</summary>
-		public long ࢠ { get { return m_PopulationMax; } set { m_PopulationMax = value; } }
-		public int ࢫ { get { return m_PopulationRecoverPerSecond; } set { m_PopulationRecoverPerSecond = value; } }
+		public long PopulationMax { get { return m_PopulationMax; } set { m_PopulationMax = value; } }
+		public int PopulationRecoverPerSecond { get { return m_PopulationRecoverPerSecond; } set { m_PopulationRecoverPerSecond = value; } }
 		public int RecoverPopulationMax { get { return (int)m_PopulationMax; } }
 		public int DefensePopulationMax { get { return (int)m_PopulationMax; } }
 

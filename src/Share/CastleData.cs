@@ -420,14 +420,7 @@ namespace Share
 			get { return m_Fame;  }
 		}
 		public int needFame { get { return m_Fame; } }
-		// the values under the names GameDataHolder copies a rank's information with (in the
-		// constructor's order), and the max W spirit as the max stamina
-		public int pqr { get { return m_CastleLevel; } }
-		public int ࡊ { get { return m_Wspirit; } }
-		public int ࢴ { get { return m_NumberOfDojo; } }
-		public int pqt { get { return m_MaxPlantCount; } }
-		public int ࢲ { get { return m_IntervalMinutes; } }
-		public int pqu { get { return m_MaxGuardianCount; } }
+		// the max W spirit as the max stamina
 		public int staminaMax { get { return m_MaxWspirit; } }
 
 		public int NumberOfDojo

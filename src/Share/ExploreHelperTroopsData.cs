@@ -42,7 +42,7 @@ namespace Share
 				TroopsInformation info = ShareTroopsDB.Instance.GetTroopsInfoByNo(TroopsId);
 				if (info != null)
 				{
-					unit.troopsUnitInfo.cost_up_cat = info.ࢢ.TroopsType;
+					unit.troopsUnitInfo.cost_up_cat = info.Detail.TroopsType;
 					unit.unitBaseInfoClient.rarity = info.rarity;
 					unit.unitBaseInfoClient.element = info.PLVMaster.ElementType;
 				}

@@ -104,9 +104,9 @@ public class ShareMessageBox
         {
             if( Messages == null )
             {
-                // A new list is made so that deletions here do not change DummyData.poc. The list
+                // A new list is made so that deletions here do not change DummyData.MessageDataSet. The list
                 // is only built once; later calls return the same list.
-                if( DummyData != null ) Messages = new List<MessageData>( DummyData.poc );
+                if( DummyData != null ) Messages = new List<MessageData>( DummyData.MessageDataSet );
                 else Messages = new List<MessageData>();
             }
 

@@ -112,7 +112,7 @@ public class SharePlayerDB
         // PlayerData is set to null.
         if( this.DummyData != null )
         {
-            PlayerData = this.DummyData.ࠃ;
+            PlayerData = this.DummyData.PlayerData;
         }
         else
         {
@@ -132,16 +132,16 @@ public class SharePlayerDB
         SharePlayerData t_p = SharePlayerDB.Instance.GetPlayerData();
 
         TimeSpan ts = System.TimeSpan.Zero;
-        // Remaining capacity: for example ࢠ = 100 and Population = 40 gives 60. Population always
-        // returns 0, so this is just ࢠ.
-        long t_pop = t_c.ࢠ - t_p.Population;
+        // Remaining capacity: for example PopulationMax = 100 and Population = 40 gives 60. Population always
+        // returns 0, so this is just PopulationMax.
+        long t_pop = t_c.PopulationMax - t_p.Population;
 
         if( 0 < t_pop )
         {
             // Rounds up so that a partial step still counts as a whole second. For example 60 / 7
-            // = 8.57, which gives 9 seconds. If ࢫ is 0 the double division yields infinity and
+            // = 8.57, which gives 9 seconds. If PopulationRecoverPerSecond is 0 the double division yields infinity and
             // FromSeconds throws.
-            ts = TimeSpan.FromSeconds( System.Math.Ceiling( (double)t_pop / (double)t_c.ࢫ ) );
+            ts = TimeSpan.FromSeconds( System.Math.Ceiling( (double)t_pop / (double)t_c.PopulationRecoverPerSecond ) );
         }
 
         return ts;
@@ -165,7 +165,7 @@ public class SharePlayerDB
         // data, and with neither it reports not registered.
         if( TelretiaOnlineProc.IsEnabled() ) return TelretiaOnlineProc.bLoginBridge;
 
-        if( this.DummyData != null ) return this.DummyData.ࢍ;
+        if( this.DummyData != null ) return this.DummyData.IsBridgeRegisted;
 
         return false;
     }

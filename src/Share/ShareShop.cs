@@ -889,7 +889,7 @@ public class ShareShop
 
 	public int GetGoldSellTroops(TroopsData data)
 	{
-		var tempResult = data.ࢢ.SellPrice;
+		var tempResult = data.Detail.SellPrice;
 		return tempResult;
 	}
 

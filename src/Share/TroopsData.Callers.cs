@@ -81,7 +81,7 @@ namespace Share
 		public bool isDecideRarity { get { return PLVMaster.Rarity >= maxTroopRarity; } }
 		public bool isRareRarity { get { return PLVMaster.Rarity >= RARITY.SR; } }
 		/// <summary>an evolved troop at the end of its line</summary>
-		public bool isGenerationAlphabet { get { return IsEvolution && ࢢ.EvolutionTroopsNo <= 0; } }
+		public bool isGenerationAlphabet { get { return IsEvolution && Detail.EvolutionTroopsNo <= 0; } }
 
 		// the stats with a weapon: the weapon master data holds no stat values, so a weapon adds
 		// nothing to them (the offsets are 0)

@@ -19,7 +19,7 @@ namespace Share
 		}
 
 		/// <summary>the player's first owned troop of this kind (null when none)</summary>
-		public TroopsData ࠉ
+		public TroopsData FirstOwnedTroops
 		{
 			get { return ShareTroopsDB.Instance.FirstTroopsData(data => data.TroopsNo == TroopsNo); }
 		}

@@ -3,8 +3,8 @@ using System;
 namespace Share
 {
 	/// <summary>
-	/// A troop kind's master data: its fixed parameters (qcg, also PLVMaster / Status), its
-	/// descriptive data (ࢢ, also TroopsData) and its special attack (ࡓ). One per troop number,
+	/// A troop kind's master data: its fixed parameters (PLVMaster), its
+	/// descriptive data (Detail) and its special attack (SpecialAttackParam). One per troop number,
 	/// built by GameDataHolder.CreateTroopsInfos; TroopsData extends it with one owned troop.
 	/// </summary>
 	[Serializable]
@@ -36,13 +36,13 @@ namespace Share
 
 		public TroopsParameterInformation PLVMaster { get { return m_parameter; } set { m_parameter = value; } }
 
-		public TroopsDetailParameterInformation ࢢ { get { return m_detail; } set { m_detail = value; } }
+		public TroopsDetailParameterInformation Detail { get { return m_detail; } set { m_detail = value; } }
 
 		/// <summary>the troop's special attack, when it has one</summary>
 		public SpecialAttackParameterInfomation SpecialAttackParam { get { return m_specialAttack; } set { m_specialAttack = value; } }
 
 		/// <summary>the special attack's number (0: none)</summary>
-		public int qch { get { return m_detail.SpecialAttackNo; } }
+		public int SpecialAttackNo { get { return m_detail.SpecialAttackNo; } }
 
 		public int TroopsNo { get { return m_parameter.TroopsID; } }
 		public RARITY rarity { get { return m_parameter.Rarity; } }

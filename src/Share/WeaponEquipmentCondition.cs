@@ -91,7 +91,7 @@ namespace Share
 				case WEAPON_CONDITION_TYPE.ATTACK_TYPE:
 					return this.Condition == (int)troopsInfo.PLVMaster.AttackType;
 				case WEAPON_CONDITION_TYPE.TROOPS_TYPE:
-					return this.Condition == (int)troopsInfo.ࢢ.TroopsType;
+					return this.Condition == (int)troopsInfo.Detail.TroopsType;
 			}
 
 			return true;

@@ -114,8 +114,8 @@ namespace Battle
 				data.AddComponent<GameData>().GeneralParameters = new[] { new GameData.GeneralParameter { GeneralNo = 2001 } };
 				data.AddComponent<BossData>();
 			}
-			ShareTroopsDB.Instance.ࠅ = new Share.TroopsData[0];
-			ShareDefenseDB.Instance.ࣁ = new GuardianData[0];
+			ShareTroopsDB.Instance.TroopsDataSet = new Share.TroopsData[0];
+			ShareDefenseDB.Instance.GuardianDataSet = new GuardianData[0];
 			m_Me.VsMedal = 1;
 			m_Me.Parties[1] = new long[5];
 			m_Me.Parties[2] = new long[5];

@@ -48,7 +48,7 @@ namespace Core
 		[Fact]
 		public void PartyTakesTroopsInSlotOrderWithinTheBarracksCostAndAlwaysHasALeader()
 		{
-			ShareTroopsDB.Instance.ࠅ = new[] { Troop(1, 101, RARITY.N, 6), Troop(2, 102, RARITY.N, 5), Troop(3, 103, RARITY.N, 3) };
+			ShareTroopsDB.Instance.TroopsDataSet = new[] { Troop(1, 101, RARITY.N, 6), Troop(2, 102, RARITY.N, 5), Troop(3, 103, RARITY.N, 3) };
 			m_Holder.BarracksMaxSpace = 10;
 
 			TroopsPartyInformation party = new TroopsPartyInformation(1);

@@ -112,7 +112,7 @@ public sealed class OnlineStateTests : LoggedInTest
 		// Master data: one troop kind with its first level.
 		Core.GameDataHolderTests.NewHolder();
 		UnityEngine.Object.FindObjectOfType<GameData>().GeneralLevelParameters = new[] { new GameData.GeneralLevelParameter { Level = 1 } };
-		ShareTroopsDB.Instance.ࢎ = new TroopsInformation[] { Data.TroopsDataBaseTests.Troop(0, 2001, RARITY.N, 1) };
+		ShareTroopsDB.Instance.TroopsInfos = new TroopsInformation[] { Data.TroopsDataBaseTests.Troop(0, 2001, RARITY.N, 1) };
 		m_Me.Troops.Clear();
 		m_Me.Troops.Add(new GameServer.TroopsData { UTroopsIdx = 8001, TroopsNo = 2001 });
 		Run(TelretiaOnlineProc.GetFromServerTroopsPlantDataList(null));

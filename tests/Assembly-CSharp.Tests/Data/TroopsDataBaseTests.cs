@@ -37,8 +37,8 @@ namespace Data
 			ShareTroopsDB.RemoveInstance();
 			ShareTroopsDB db = ShareTroopsDB.Instance;
 			TroopsData troop = Troop(1, 7, RARITY.N, 1, maxLevel: 4);
-			db.ࢎ = new TroopsInformation[] { troop };
-			db.ࠄ = new[] { Row(2, 100), Row(3, 200), Row(4, 400), Row(5, 800) };
+			db.TroopsInfos = new TroopsInformation[] { troop };
+			db.LevelInfos = new[] { Row(2, 100), Row(3, 200), Row(4, 400), Row(5, 800) };
 			int keepExp;
 
 			// What a battle result does to a troop's level (GameDataHolder.ChangeTroopsLevelByTotalExp).
@@ -108,8 +108,8 @@ namespace Data
 			ShareTroopsDB.RemoveInstance();
 			ShareTroopsDB db = ShareTroopsDB.Instance;
 			TroopsData owned = Troop(4, 7, RARITY.N, 1);
-			db.ࢎ = new TroopsInformation[] { owned, Troop(0, 8, RARITY.R, 2) };
-			db.ࠅ = new[] { owned };
+			db.TroopsInfos = new TroopsInformation[] { owned, Troop(0, 8, RARITY.R, 2) };
+			db.TroopsDataSet = new[] { owned };
 			bool? lockState = null;
 
 			// The troop status screen's lock button, with no server (TelretiaOnlineProc not enabled).

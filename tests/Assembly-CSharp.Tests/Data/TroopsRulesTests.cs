@@ -11,7 +11,7 @@ namespace Data
 			TroopsInformation info = new TroopsInformation();
 			info.PLVMaster.ElementType = element;
 			info.PLVMaster.AttackType = attack;
-			info.ࢢ.TroopsType = troopsType;
+			info.Detail.TroopsType = troopsType;
 			return info;
 		}
 
@@ -84,8 +84,8 @@ namespace Data
 			info.PLVMaster.TroopsID = 7;
 			info.PLVMaster.LevelType = LEVEL_TYPE.N_KNIGHT;
 			info.PLVMaster.LvTypeSubIndex = 1;
-			db.ࢎ = new[] { info };
-			db.ࠄ = new[]
+			db.TroopsInfos = new[] { info };
+			db.LevelInfos = new[]
 			{
 				Row(LEVEL_TYPE.N_KNIGHT, 1, 2, 100), Row(LEVEL_TYPE.N_KNIGHT, 1, 3, 200), Row(LEVEL_TYPE.N_KNIGHT, 1, 4, 400),
 				Row(LEVEL_TYPE.N_KNIGHT, 0, 3, 9999), Row(LEVEL_TYPE.HN_KNIGHT, 1, 3, 9999),

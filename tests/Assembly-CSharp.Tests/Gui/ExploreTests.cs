@@ -13,8 +13,8 @@ public sealed class ExploreTests : LoggedInTest
 		// No return reminder is set (the player turned notifications off).
 		OptionData.SetPushNotification(false);
 		// A player with no troops nor guardians yet (the end refreshes them and marks what is new).
-		ShareTroopsDB.Instance.ࠅ = new TroopsData[0];
-		ShareDefenseDB.Instance.ࣁ = new GuardianData[0];
+		ShareTroopsDB.Instance.TroopsDataSet = new TroopsData[0];
+		ShareDefenseDB.Instance.GuardianDataSet = new GuardianData[0];
 	}
 
 	public override void Dispose()

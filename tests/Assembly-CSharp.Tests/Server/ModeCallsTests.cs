@@ -46,8 +46,8 @@ public sealed class ModeCallsTests : LoggedInTest
 			data.AddComponent<BossData>();
 		}
 		// A player with no troops nor guardians yet (the start marks what the battle adds as new).
-		ShareTroopsDB.Instance.ࠅ = new Share.TroopsData[0];
-		ShareDefenseDB.Instance.ࣁ = new GuardianData[0];
+		ShareTroopsDB.Instance.TroopsDataSet = new Share.TroopsData[0];
+		ShareDefenseDB.Instance.GuardianDataSet = new GuardianData[0];
 		m_Me.VsMedal = 2;
 		m_Server.World.RaidBoss.MaxHp = 5000;
 		RaidInfoData info = null;
