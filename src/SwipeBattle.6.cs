@@ -40,11 +40,11 @@ public partial class SwipeBattle : MonoBehaviour
 		{
 			// For area targets, far-range generals reach every matching unit; other range types
 			// only reach units inside their sortie area. Kings are never targeted.
-			list = GetUnitList((UnitBase p) => p.IsActive() && p.IsKind((effectParam.Target != GameData.SPECIAL_ATTACK_TARGET.ALL) ? ((effectParam.Target == GameData.SPECIAL_ATTACK_TARGET.PLAYER_ALL) ? Share.TARGET_TYPE.PLAYER : Share.TARGET_TYPE.ENEMY) : Share.TARGET_TYPE.ALL) && !p.IsKing() && (p.IsInSortieArea(hfa[pIndex].ࢿ.RangeType) || hfa[pIndex].ࢿ.RangeType == UnitBase.RANGE_TYPE.FAR));
+			list = GetUnitList((UnitBase p) => p.IsActive() && p.IsKind((effectParam.Target != GameData.SPECIAL_ATTACK_TARGET.ALL) ? ((effectParam.Target == GameData.SPECIAL_ATTACK_TARGET.PLAYER_ALL) ? Share.TARGET_TYPE.PLAYER : Share.TARGET_TYPE.ENEMY) : Share.TARGET_TYPE.ALL) && !p.IsKing() && (p.IsInSortieArea(GeneralDataList[pIndex].Soldier.RangeType) || GeneralDataList[pIndex].Soldier.RangeType == UnitBase.RANGE_TYPE.FAR));
 		}
 		else if (effectParam.Target == GameData.SPECIAL_ATTACK_TARGET.PLAYER_NEAR_KING)
 		{
-			list = GetUnitList((UnitBase p) => p.IsActive() && p.IsPlayer() && !p.IsKing() && p.IsInSortieArea(hfa[pIndex].ࢿ.RangeType));
+			list = GetUnitList((UnitBase p) => p.IsActive() && p.IsPlayer() && !p.IsKing() && p.IsInSortieArea(GeneralDataList[pIndex].Soldier.RangeType));
 			SwipeKing king = GetKing();
 			UnitBase unitBase = null;
 			// Start value larger than any expected distance, so the first unit always becomes the
@@ -67,7 +67,7 @@ public partial class SwipeBattle : MonoBehaviour
 		}
 		else if (effectParam.Target == GameData.SPECIAL_ATTACK_TARGET.ENEMY_NEAR_KING)
 		{
-			list = GetUnitList((UnitBase p) => p.IsActive() && p.IsEnemy() && !p.IsKing() && p.IsInSortieArea(hfa[pIndex].ࢿ.RangeType));
+			list = GetUnitList((UnitBase p) => p.IsActive() && p.IsEnemy() && !p.IsKing() && p.IsInSortieArea(GeneralDataList[pIndex].Soldier.RangeType));
 			SwipeKing king2 = GetKing();
 			UnitBase unitBase2 = null;
 			float num3 = 1000000f;
@@ -199,7 +199,7 @@ public partial class SwipeBattle : MonoBehaviour
 
 	public void AddSpecialAttackParticle(UnitBase targetUnit, UseSpecialAttack pUseSpecialAttack, GameData.SpecialAttackEffectParameter pEffectParameter, float pDuration, int pIndex)
 	{
-		PlayerGeneralData playerGeneralData = hfa[pUseSpecialAttack.qfl];
+		PlayerGeneralData playerGeneralData = GeneralDataList[pUseSpecialAttack.qfl];
 		if (targetUnit.IsBoss())
 		{
 			GameObject gameObject = null;
@@ -331,25 +331,25 @@ public partial class SwipeBattle : MonoBehaviour
 
 	private void AddSkillStatusIcon(int pIndex, Share.SKILL_STATUS_ICON_TYPE type, float viewTime)
 	{
-		for (int i = 0; i < ࡳ[pIndex].ࣂ.Count; i++)
+		for (int i = 0; i < ShowSkillStatusIcons[pIndex].ࣂ.Count; i++)
 		{
-			SkillStatusIconData skillStatusIconData = ࡳ[pIndex].ࣂ[i];
-			if (skillStatusIconData.ࡡ == type)
+			SkillStatusIconData skillStatusIconData = ShowSkillStatusIcons[pIndex].ࣂ[i];
+			if (skillStatusIconData.status == type)
 			{
 				// A repeated icon type only extends its time, never shortens it, and never adds a
 				// duplicate entry.
-				if (skillStatusIconData.ࡄ < viewTime)
+				if (skillStatusIconData.time < viewTime)
 				{
-					skillStatusIconData.ࡄ = viewTime;
-					ࡳ[pIndex].ࣂ[i] = skillStatusIconData;
+					skillStatusIconData.time = viewTime;
+					ShowSkillStatusIcons[pIndex].ࣂ[i] = skillStatusIconData;
 				}
 				return;
 			}
 		}
 		SkillStatusIconData skillStatusIconData2 = new SkillStatusIconData();
-		skillStatusIconData2.ࡡ = type;
-		skillStatusIconData2.ࡄ = viewTime;
-		ࡳ[pIndex].ࣂ.Add(skillStatusIconData2);
+		skillStatusIconData2.status = type;
+		skillStatusIconData2.time = viewTime;
+		ShowSkillStatusIcons[pIndex].ࣂ.Add(skillStatusIconData2);
 		if (qfh[pIndex].qle == Share.SKILL_STATUS_ICON_TYPE.NONE)
 		{
 			qfh[pIndex].qle = type;
@@ -358,21 +358,21 @@ public partial class SwipeBattle : MonoBehaviour
 
 	private void UpdateSkillStatusIcon()
 	{
-		for (int i = 0; i < ࡳ.Length; i++)
+		for (int i = 0; i < ShowSkillStatusIcons.Length; i++)
 		{
-			ShowSkillStatusIcon showSkillStatusIcon = ࡳ[i];
+			ShowSkillStatusIcon showSkillStatusIcon = ShowSkillStatusIcons[i];
 			if (IsTimeProgress())
 			{
 				showSkillStatusIcon.timer += Time.deltaTime;
 				for (int j = 0; j < showSkillStatusIcon.ࣂ.Count; j++)
 				{
 					SkillStatusIconData skillStatusIconData = showSkillStatusIcon.ࣂ[j];
-					skillStatusIconData.ࡄ -= Time.deltaTime;
+					skillStatusIconData.time -= Time.deltaTime;
 					// Expired icons are removed inside the counting loop, so the entry after a
 					// removed one is skipped until the next frame.
-					if (skillStatusIconData.ࡄ <= 0f)
+					if (skillStatusIconData.time <= 0f)
 					{
-						RemoveSkillStatusIcon(i, skillStatusIconData.ࡡ);
+						RemoveSkillStatusIcon(i, skillStatusIconData.status);
 					}
 					else
 					{
@@ -393,7 +393,7 @@ public partial class SwipeBattle : MonoBehaviour
 				{
 					showSkillStatusIcon.ࣁ = 0;
 				}
-				qfh[i].qle = showSkillStatusIcon.ࣂ[showSkillStatusIcon.ࣁ].ࡡ;
+				qfh[i].qle = showSkillStatusIcon.ࣂ[showSkillStatusIcon.ࣁ].status;
 			}
 			showSkillStatusIcon.timer -= 1f;
 		}
@@ -401,11 +401,11 @@ public partial class SwipeBattle : MonoBehaviour
 
 	private void RemoveSkillStatusIcon(int pIndex, Share.SKILL_STATUS_ICON_TYPE type)
 	{
-		ShowSkillStatusIcon showSkillStatusIcon = ࡳ[pIndex];
+		ShowSkillStatusIcon showSkillStatusIcon = ShowSkillStatusIcons[pIndex];
 		int index = 0;
 		for (int i = 0; i < showSkillStatusIcon.ࣂ.Count; i++)
 		{
-			if (showSkillStatusIcon.ࣂ[i].ࡡ == type)
+			if (showSkillStatusIcon.ࣂ[i].status == type)
 			{
 				index = i;
 				break;
@@ -420,7 +420,7 @@ public partial class SwipeBattle : MonoBehaviour
 			{
 				showSkillStatusIcon.ࣁ = 0;
 			}
-			qfh[pIndex].qle = showSkillStatusIcon.ࣂ[showSkillStatusIcon.ࣁ].ࡡ;
+			qfh[pIndex].qle = showSkillStatusIcon.ࣂ[showSkillStatusIcon.ࣁ].status;
 		}
 		else
 		{
@@ -441,9 +441,9 @@ public partial class SwipeBattle : MonoBehaviour
 		{
 			SPSkillEffectTimeData sPSkillEffectTimeData = m_SPSkillEffectTimesD[index];
 			baseEffectTime += sPSkillEffectTimeData.seconds;
-			if (sPSkillEffectTimeData.ࡰ != 0f)
+			if (sPSkillEffectTimeData.timeRange != 0f)
 			{
-				baseEffectTime *= sPSkillEffectTimeData.ࡰ;
+				baseEffectTime *= sPSkillEffectTimeData.timeRange;
 			}
 			sPSkillEffectTimeData = m_SPSkillEffectTimesA[index];
 			// The second table is applied after the first, so both additions and multipliers stack
@@ -451,9 +451,9 @@ public partial class SwipeBattle : MonoBehaviour
 			// leaves the multiplier unused, giving 18. A multiplier of zero means "no multiplier",
 			// not "zero duration".
 			baseEffectTime += sPSkillEffectTimeData.seconds;
-			if (sPSkillEffectTimeData.ࡰ != 0f)
+			if (sPSkillEffectTimeData.timeRange != 0f)
 			{
-				baseEffectTime *= sPSkillEffectTimeData.ࡰ;
+				baseEffectTime *= sPSkillEffectTimeData.timeRange;
 			}
 		}
 		return baseEffectTime;
@@ -570,7 +570,7 @@ public partial class SwipeBattle : MonoBehaviour
 
 	private string GetChargeShoutSEName(int index)
 	{
-		GameData.SoldierParameter soldierParameter = hfa[hfg].ࢿ;
+		GameData.SoldierParameter soldierParameter = GeneralDataList[hfg].Soldier;
 		return soldierParameter.ShoutSEName;
 	}
 
@@ -594,7 +594,7 @@ public partial class SwipeBattle : MonoBehaviour
 		case GameData.OFFENSE_SKILL_TARGET.TYPE:
 			// The target value is stored one above the enum index, so a value of 3 matches the
 			// enum member with integer value 2. A target value of 0 therefore matches no member.
-			if ((int)pGeneral.Type == effect.ࢲ - 1f)
+			if ((int)pGeneral.Type == effect.EffectTargetValue - 1f)
 			{
 				result = true;
 			}
@@ -603,13 +603,13 @@ public partial class SwipeBattle : MonoBehaviour
 			result = true;
 			break;
 		case GameData.OFFENSE_SKILL_TARGET.ELEMENT:
-			if ((int)pGeneral.ElementType == effect.ࢲ - 1f)
+			if ((int)pGeneral.ElementType == effect.EffectTargetValue - 1f)
 			{
 				result = true;
 			}
 			break;
 		case GameData.OFFENSE_SKILL_TARGET.UNIT_TYPE:
-			if ((int)pGeneral.UnitType == effect.ࢲ - 1f)
+			if ((int)pGeneral.UnitType == effect.EffectTargetValue - 1f)
 			{
 				result = true;
 			}
@@ -629,7 +629,7 @@ public partial class SwipeBattle : MonoBehaviour
 		// The merged list is rebuilt from scratch each call, but the totals below are added to,
 		// not reset, so calling this twice stacks the bonuses twice.
 		ࢳ.Clear();
-		foreach (PlayerGeneralData generalData in hfa)
+		foreach (PlayerGeneralData generalData in GeneralDataList)
 		{
 			// Only skill type 0 is handled here; generals without a skill or with any other type
 			// contribute nothing.
@@ -647,7 +647,7 @@ public partial class SwipeBattle : MonoBehaviour
 					{
 						continue;
 					}
-					if (passiveSkillEffect.hke != effectParameter.EffectType)
+					if (passiveSkillEffect.EffectType != effectParameter.EffectType)
 					{
 						continue;
 					}
@@ -662,17 +662,17 @@ public partial class SwipeBattle : MonoBehaviour
 					{
 						continue;
 					}
-					passiveSkillEffect.ࠚ += effectParameter.AddValue;
+					passiveSkillEffect.SkillAddValue += effectParameter.AddValue;
 					if (effectParameter.MulValue != 0f)
 					{
 						// A stored multiplier of zero is read as "none", so it is first lifted to
 						// 1 before adding the extra: two ×1.2 entries merge to 1 + 0.2 + 0.2 =
 						// 1.4, additive rather than compounded.
-						if (passiveSkillEffect.hkf == 0f)
+						if (passiveSkillEffect.SkillMultipleValue == 0f)
 						{
-							passiveSkillEffect.hkf = 1f;
+							passiveSkillEffect.SkillMultipleValue = 1f;
 						}
-						passiveSkillEffect.hkf += effectParameter.MulValue - 1f;
+						passiveSkillEffect.SkillMultipleValue += effectParameter.MulValue - 1f;
 					}
 					ࢳ[i] = passiveSkillEffect;
 					flag = true;
@@ -683,10 +683,10 @@ public partial class SwipeBattle : MonoBehaviour
 					PassiveSkillEffect passiveSkillEffect2 = new PassiveSkillEffect();
 					passiveSkillEffect2.SkillParamIndex = generalData.order;
 					passiveSkillEffect2.Target = effectParameter.Target;
-					passiveSkillEffect2.ࢲ = effectParameter.TargetValue;
-					passiveSkillEffect2.hke = effectParameter.EffectType;
-					passiveSkillEffect2.ࠚ = effectParameter.AddValue;
-					passiveSkillEffect2.hkf = effectParameter.MulValue;
+					passiveSkillEffect2.EffectTargetValue = effectParameter.TargetValue;
+					passiveSkillEffect2.EffectType = effectParameter.EffectType;
+					passiveSkillEffect2.SkillAddValue = effectParameter.AddValue;
+					passiveSkillEffect2.SkillMultipleValue = effectParameter.MulValue;
 					passiveSkillEffect2.Value = effectParameter.Value;
 					ࢳ.Add(passiveSkillEffect2);
 				}
@@ -694,47 +694,47 @@ public partial class SwipeBattle : MonoBehaviour
 		}
 		foreach (PassiveSkillEffect item in ࢳ)
 		{
-			if (item.hke == GameData.OFFENSE_SKILL_EFFECT_TYPE.SORTIE_GAUGE_MAX)
+			if (item.EffectType == GameData.OFFENSE_SKILL_EFFECT_TYPE.SORTIE_GAUGE_MAX)
 			{
-				hdz += item.ࠚ;
-				if (item.hkf != 0f)
+				hdz += item.SkillAddValue;
+				if (item.SkillMultipleValue != 0f)
 				{
-					hea += item.hkf - 1f;
+					hea += item.SkillMultipleValue - 1f;
 				}
 				CalcMaxSortie();
 				CalcSortieRepair();
 				continue;
 			}
-			if (item.hke == GameData.OFFENSE_SKILL_EFFECT_TYPE.SORTIE_GAUGE_REPAIRSPEED)
+			if (item.EffectType == GameData.OFFENSE_SKILL_EFFECT_TYPE.SORTIE_GAUGE_REPAIRSPEED)
 			{
-				hee += item.ࠚ;
-				if (item.hkf != 0f)
+				hee += item.SkillAddValue;
+				if (item.SkillMultipleValue != 0f)
 				{
-					hef += item.hkf - 1f;
+					hef += item.SkillMultipleValue - 1f;
 				}
 				CalcSortieRepair();
 				continue;
 			}
-			if (item.hke == GameData.OFFENSE_SKILL_EFFECT_TYPE.BASE_POPULATION)
+			if (item.EffectType == GameData.OFFENSE_SKILL_EFFECT_TYPE.BASE_POPULATION)
 			{
-				heg += item.ࠚ;
-				if (item.hkf != 0f)
+				heg += item.SkillAddValue;
+				if (item.SkillMultipleValue != 0f)
 				{
-					ࢡ += item.hkf - 1f;
+					ࢡ += item.SkillMultipleValue - 1f;
 				}
 				continue;
 			}
-			if (item.hke == GameData.OFFENSE_SKILL_EFFECT_TYPE.CHARGE_SKILL_CHANGE)
+			if (item.EffectType == GameData.OFFENSE_SKILL_EFFECT_TYPE.CHARGE_SKILL_CHANGE)
 			{
 				PlayerGeneralData value = PlayerGeneralDataList[item.SkillParamIndex];
 				value.chargeSkill = GameDataTable.GetChargeSkillParameter((int)item.Value);
 				PlayerGeneralDataList[item.SkillParamIndex] = value;
 				continue;
 			}
-			if (item.hke == GameData.OFFENSE_SKILL_EFFECT_TYPE.SPGAUGE)
+			if (item.EffectType == GameData.OFFENSE_SKILL_EFFECT_TYPE.SPGAUGE)
 			{
-				int num = (int)item.ࠚ;
-				if (item.hkf != 0f)
+				int num = (int)item.SkillAddValue;
+				if (item.SkillMultipleValue != 0f)
 				{
 					// A multiplier converts to whole recast points against that general's gauge
 					// maximum: max 200 and ×1.25 adds 50, truncated toward zero.
@@ -743,16 +743,16 @@ public partial class SwipeBattle : MonoBehaviour
 				UpdateSpecialAttackRecast(num, num);
 				continue;
 			}
-			if (item.hke == GameData.OFFENSE_SKILL_EFFECT_TYPE.KING_REPAIR)
+			if (item.EffectType == GameData.OFFENSE_SKILL_EFFECT_TYPE.KING_REPAIR)
 			{
 				// Only the part of the multiplier above 1 is passed on, never below zero, so ×0.8
 				// contributes nothing.
 				AddKingRepairList(ref KingRepairDataA, new KingRepairData(item.Value, item.SkillAddValue, Mathf.Max(0f, item.SkillMultipleValue - 1f)));
 				continue;
 			}
-			if (item.hke == GameData.OFFENSE_SKILL_EFFECT_TYPE.SPSKILL_EFFECT_TIME)
+			if (item.EffectType == GameData.OFFENSE_SKILL_EFFECT_TYPE.SPSKILL_EFFECT_TIME)
 			{
-				for (int j = 0; j < hfa.Count; j++)
+				for (int j = 0; j < GeneralDataList.Count; j++)
 				{
 					GameData.GeneralParameter generalParameter = PlayerGeneralDataList[j].General;
 					if (generalParameter != null)
@@ -761,7 +761,7 @@ public partial class SwipeBattle : MonoBehaviour
 						if (IsPassiveSkillTarget(generalParameter, pSoldier, item, j))
 						{
 							m_SPSkillEffectTimesA[j].seconds += item.SkillAddValue;
-							if (item.hkf != 0f)
+							if (item.SkillMultipleValue != 0f)
 							{
 								m_SPSkillEffectTimesA[j].timeRange += item.SkillMultipleValue - 1f;
 							}
@@ -772,11 +772,11 @@ public partial class SwipeBattle : MonoBehaviour
 			else
 			{
 				// Effect types not listed in this chain are ignored.
-				if (item.hke != GameData.OFFENSE_SKILL_EFFECT_TYPE.CHARGE_MAX)
+				if (item.EffectType != GameData.OFFENSE_SKILL_EFFECT_TYPE.CHARGE_MAX)
 				{
 					continue;
 				}
-				for (int k = 0; k < hfa.Count; k++)
+				for (int k = 0; k < GeneralDataList.Count; k++)
 				{
 					GameData.GeneralParameter generalParameter2 = PlayerGeneralDataList[k].General;
 					if (generalParameter2 != null)

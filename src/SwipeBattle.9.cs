@@ -98,13 +98,13 @@ public partial class SwipeBattle : MonoBehaviour
 	public bool IsLastWave()
 	{
 		// skipWaveResultCount holds the wave number last passed to ChangeWave, so this is true
-		// once the last wave (equal to hev.Length) has started.
-		return this.skipWaveResultCount == this.hev.Length;
+		// once the last wave (equal to WaveManagers.Length) has started.
+		return this.skipWaveResultCount == this.WaveManagers.Length;
 	}
 
 	public bool IsLastWave(int count)
 	{
-		return count == this.hev.Length;
+		return count == this.WaveManagers.Length;
 	}
 
 	/// <summary>
@@ -112,7 +112,7 @@ public partial class SwipeBattle : MonoBehaviour
 	/// </summary>
 	public bool IsWaveBossBattle(int wave)
 	{
-		WaveManager[] wmList = this.hev;
+		WaveManager[] wmList = this.WaveManagers;
 		for (int i = 0; i < wmList.Length; i++)
 		{
 			WaveManager waveManager = wmList[i];
@@ -126,15 +126,15 @@ public partial class SwipeBattle : MonoBehaviour
 
 	/// <summary>
 	/// Activates the WaveManager whose WaveNo matches and deactivates all others, so only one wave
-	/// runs at a time. A waveNo above hev.Length is ignored and changes nothing.
+	/// runs at a time. A waveNo above WaveManagers.Length is ignored and changes nothing.
 	/// </summary>
 	public void ChangeWave(int waveNo, bool skipStart = false)
 	{
-		if (waveNo > this.hev.Length)
+		if (waveNo > this.WaveManagers.Length)
 		{
 			return;
 		}
-		WaveManager[] wmList = this.hev;
+		WaveManager[] wmList = this.WaveManagers;
 		for (int i = 0; i < wmList.Length; i++)
 		{
 			WaveManager waveManager = wmList[i];
@@ -187,7 +187,7 @@ public partial class SwipeBattle : MonoBehaviour
 					this.StartAutoCamera(0);
 				}
 			}
-			else if (waveNo == this.hev.Length && this.IsInvasionBattle())
+			else if (waveNo == this.WaveManagers.Length && this.IsInvasionBattle())
 			{
 				this.gScreen.StartFinalBattle();
 			}
@@ -200,7 +200,7 @@ public partial class SwipeBattle : MonoBehaviour
 					// line 2.
 					text = "第" + (waveNo - 1) + "防衛ライン突破！";
 				}
-				this.gScreen.StartNextBattle(waveNo, this.hev.Length, text);
+				this.gScreen.StartNextBattle(waveNo, this.WaveManagers.Length, text);
 			}
 			if (this.m_Tutorial != null)
 			{
@@ -217,9 +217,9 @@ public partial class SwipeBattle : MonoBehaviour
 			// still 0.
 			if (this.skipWaveResultCount > 0)
 			{
-				for (int i = 0; i < this.hfa.Count; i++)
+				for (int i = 0; i < this.GeneralDataList.Count; i++)
 				{
-					if (this.hfa[i].Id != null)
+					if (this.GeneralDataList[i].Id != null)
 					{
 						// remainF stores the group ID of the general in each slot, or 0 for an
 						// empty slot.
@@ -255,14 +255,14 @@ public partial class SwipeBattle : MonoBehaviour
 			this.hgt.AddWave(this.skipWaveResultCount + 1);
 			if (this.skipWaveResultCount > 0)
 			{
-				for (int j = 0; j < this.hfa.Count; j++)
+				for (int j = 0; j < this.GeneralDataList.Count; j++)
 				{
 					int num = 0;
-					if (this.hfa[j].Id != null)
+					if (this.GeneralDataList[j].Id != null)
 					{
 						// The last slot is the helper slot; for it the helper's combat power is
 						// stored in place of a group ID, or 0 when there is no helper.
-						if (j == this.hfa.Count - 1)
+						if (j == this.GeneralDataList.Count - 1)
 						{
 							if (this.PlayerGeneralDataList[j].i_helperData != null)
 							{
@@ -591,8 +591,8 @@ public partial class SwipeBattle : MonoBehaviour
 			BoxCollider boxCollider = (gameObject.AddComponent("BoxCollider") as BoxCollider);
 			// Ground spans (waves + 2) * 100 + 100 on z. With 3 waves that is 600 long, centred at
 			// -(4 * 100) / 2 + 100 = -100, so it runs from -400 to 200.
-			boxCollider.size = new Vector3(170f, 0f, (float)((this.hev.Length + 2) * 100) + 100f);
-			gameObject.transform.position = new Vector3(0f, 0f, (float)(-(float)(this.hev.Length + 1) * 100) * 0.5f + 100f);
+			boxCollider.size = new Vector3(170f, 0f, (float)((this.WaveManagers.Length + 2) * 100) + 100f);
+			gameObject.transform.position = new Vector3(0f, 0f, (float)(-(float)(this.WaveManagers.Length + 1) * 100) * 0.5f + 100f);
 		}
 	}
 
@@ -784,7 +784,7 @@ public partial class SwipeBattle : MonoBehaviour
 		this.SetupGeneralButtons(out array, out helperAfterNo);
 		bool isSelectHelper = false;
 		int num = this.ButtonParameters.Length;
-		// An empty last slot (no helper) is left out of the GUI slot array, but hfa still gets an
+		// An empty last slot (no helper) is left out of the GUI slot array, but GeneralDataList still gets an
 		// entry for every button so indices match ButtonParameters.
 		if (this.ButtonParameters[this.ButtonParameters.Length - 1].GeneralNo == 0)
 		{
@@ -793,7 +793,7 @@ public partial class SwipeBattle : MonoBehaviour
 		GUI_BattleB_Properties.TroopsSetData[] array2 = new GUI_BattleB_Properties.TroopsSetData[num];
 		// hdw starts high and ends as the smallest UsePopulation among the generals.
 		this.hdw = 100000f;
-		this.hfa.Clear();
+		this.GeneralDataList.Clear();
 		for (int i = 0; i < this.ButtonParameters.Length; i++)
 		{
 			// Slots 0 and 5 are treated as special in the skill lookups; index 5 also feeds hfd
@@ -812,7 +812,7 @@ public partial class SwipeBattle : MonoBehaviour
 			{
 				// A slot with no general gets a bare entry with a null Parameter; later loops skip
 				// entries with a null Parameter.
-				this.hfa.Add(playerGeneralData);
+				this.GeneralDataList.Add(playerGeneralData);
 			}
 			else
 			{
@@ -917,7 +917,7 @@ public partial class SwipeBattle : MonoBehaviour
 					array2[i].skillStatusIconType = Share.SKILL_STATUS_ICON_TYPE.NONE;
 					array2[i].nextAttackType = soldierParameter.GetAttackIconType();
 				}
-				this.hfa.Add(playerGeneralData);
+				this.GeneralDataList.Add(playerGeneralData);
 			}
 		}
 		// If the selected character slot is empty, the selection falls back to slot 0.
@@ -936,20 +936,20 @@ public partial class SwipeBattle : MonoBehaviour
 		}
 		this.SetSpecialAttackRecastCount(0, 0);
 		this.SetSpecialAttackRecastCount(5, 0);
-		if (this.ࡳ == null)
+		if (this.ShowSkillStatusIcons == null)
 		{
-			this.ࡳ = new SwipeBattle.ShowSkillStatusIcon[this.generalSlots.Length];
+			this.ShowSkillStatusIcons = new SwipeBattle.ShowSkillStatusIcon[this.generalSlots.Length];
 		}
 		for (int l = 0; l < this.generalSlots.Length; l++)
 		{
-			this.ࡳ[l] = new SwipeBattle.ShowSkillStatusIcon();
+			this.ShowSkillStatusIcons[l] = new SwipeBattle.ShowSkillStatusIcon();
 			if (GameDataHolder.Instance.isBuffAllUp && this.PlayerGeneralDataList[l].General != null)
 			{
 				this.AddSkillStatusIcon(l, Share.SKILL_STATUS_ICON_TYPE.UP, 1000f);
 			}
 		}
 		this.MaxSortie = 0f;
-		using (List<SwipeBattle.PlayerGeneralData>.Enumerator enumerator = this.hfa.GetEnumerator())
+		using (List<SwipeBattle.PlayerGeneralData>.Enumerator enumerator = this.GeneralDataList.GetEnumerator())
 		{
 			while (enumerator.MoveNext())
 			{
@@ -973,7 +973,7 @@ public partial class SwipeBattle : MonoBehaviour
 		this.hee = 0f;
 		this.hef = 1f;
 		this.CalcSortieRepair();
-		using (List<SwipeBattle.PlayerGeneralData>.Enumerator enumerator2 = this.hfa.GetEnumerator())
+		using (List<SwipeBattle.PlayerGeneralData>.Enumerator enumerator2 = this.GeneralDataList.GetEnumerator())
 		{
 			while (enumerator2.MoveNext())
 			{

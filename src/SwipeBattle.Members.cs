@@ -26,8 +26,6 @@ public partial class SwipeBattle : MonoBehaviour
 	/// <summary>一撃バトルか(敵のHPゲージを出さない).</summary>
 	public bool IsOneHitBattle;
 
-	/// <summary>コンボ数(Combo).</summary>
-	public int qex { get { return Combo; } }
 	/// <summary>今戦っている防壁の番号(m_rampartIndex).</summary>
 	public int mRampartNo { get { return m_rampartIndex; } }
 	public int CurrentRampartNo { get { return m_rampartIndex; } }
@@ -52,7 +50,6 @@ public partial class SwipeBattle : MonoBehaviour
 		public Share.TroopsData sortieUnitInfo { get { return i_troopsData; } set { i_troopsData = value; } }
 		/// <summary>使う必殺技のレベル.</summary>
 		public int UseSPSkillLv;
-		public GameData.SoldierParameter ࢿ { get { return Soldier; } set { Soldier = value; } }
 	}
 
 	/// <summary>
@@ -105,24 +102,12 @@ public partial class SwipeBattle : MonoBehaviour
 		public float EffectTargetValue;		// 対象の値(属性・兵種などの番号+1).
 		public float SkillAddValue;		// 効果の加算値.
 		public float SkillMultipleValue;		// 効果の倍率.
-		/// <summary>GameDataHolder.5の呼び名(書き換えるとその最初の行の1割を超える).</summary>
-		public float ࢲ { get { return EffectTargetValue; } set { EffectTargetValue = value; } }
-		public GameData.OFFENSE_SKILL_EFFECT_TYPE hke { get { return EffectType; } set { EffectType = value; } }
-		public float ࠚ { get { return SkillAddValue; } set { SkillAddValue = value; } }
-		public float hkf { get { return SkillMultipleValue; } set { SkillMultipleValue = value; } }
 	}
 
 	public partial struct DefenseSkillEffect {
 		/// <summary>合計の加算値と乗算値(0は乗算なし). SwipeBattle.7が防御スキルから集計し、城壁が読む.</summary>
 		public float AddValue;
 		public float MulValue;
-	}
-
-	public partial struct SkillStatusIconData {
-		/// <summary>スキルエフェクト状態(status).</summary>
-		public Share.SKILL_STATUS_ICON_TYPE ࡡ { get { return status; } set { status = value; } }
-		/// <summary>表示時間(time).</summary>
-		public float ࡄ { get { return time; } set { time = value; } }
 	}
 
 	/// <summary>武将ごとの属性補正.</summary>
@@ -136,7 +121,7 @@ public partial class SwipeBattle : MonoBehaviour
 
 	/// <summary>出撃する武将の一覧(スロット順).</summary>
 	private List<PlayerGeneralData> mGeneralDataList { get { return PlayerGeneralDataList; } }
-	public List<PlayerGeneralData> hfa { get { return mGeneralDataList; } }
+	public List<PlayerGeneralData> GeneralDataList { get { return mGeneralDataList; } }
 	public List<PlayerGeneralData> swipeTroops { get { return mGeneralDataList; } }
 	public List<PlayerGeneralData> playerGeneralDatas { get { return mGeneralDataList; } }
 
@@ -155,7 +140,7 @@ public partial class SwipeBattle : MonoBehaviour
 	public GameData GameDataTable { get { return m_GameData; } }
 
 	/// <summary>ウェーブ(m_WaveManagers, m_CurrentWaveManager).</summary>
-	public WaveManager[] hev { get { return m_WaveManagers; } set { m_WaveManagers = value; } }
+	public WaveManager[] WaveManagers { get { return m_WaveManagers; } set { m_WaveManagers = value; } }
 	public WaveManager[] waveManagers { get { return m_WaveManagers; } set { m_WaveManagers = value; } }
 	/// <summary>今のウェーブ番号(有効なウェーブが無ければ0).</summary>
 	public int CurrentWaveNo { get { return (m_CurrentWaveManager != null) ? m_CurrentWaveManager.WaveNo : 0; } }
@@ -192,7 +177,7 @@ public partial class SwipeBattle : MonoBehaviour
 	public bool InTimeProgress;
 
 	/// <summary>武将ごとのスキル状態アイコン(m_ShowSkillStatusIcons).</summary>
-	public ShowSkillStatusIcon[] ࡳ { get { return m_ShowSkillStatusIcons; } set { m_ShowSkillStatusIcons = value; } }
+	public ShowSkillStatusIcon[] ShowSkillStatusIcons { get { return m_ShowSkillStatusIcons; } set { m_ShowSkillStatusIcons = value; } }
 
 	/// <summary>使用中の必殺技.</summary>
 	private List<UseSpecialAttack> mUseSpecialAttackList = new List<UseSpecialAttack>();
@@ -206,11 +191,6 @@ public partial class SwipeBattle : MonoBehaviour
 	/// <summary>進入禁止エリアのオブジェクト.</summary>
 	private GameObject forbiddenObject;
 	private GameObject forbiddenObjectPrev;
-
-	partial struct SPSkillEffectTimeData {
-		/// <summary>加算秒(seconds)と倍率(timeRange, 0は倍率なし).</summary>
-		public float ࡰ { get { return timeRange; } set { timeRange = value; } }
-	}
 
 	/// <summary>残り時間(remainTime)と、経過時間に足す一時停止の時間(ミリ秒): 経過時間 = 制限時間 - 残り時間 + 一時停止.</summary>
 	private int mPauseTime;

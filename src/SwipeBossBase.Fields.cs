@@ -50,17 +50,6 @@ public partial class SwipeBossBase : SwipeCharBase
 	protected int fireAttackEndTime;		// SwipeBossWyvern.cs
 	/// <summary>今の攻撃の基本パラメータ(BossAttackParam).</summary>
 	protected BossData.BossParam.AttackBaseParamStruct BossParameter { get { return BossAttackParam; } set { BossAttackParam = value; } }
-	protected BossData.BossParam.AttackBaseParamStruct ࠃ { get { return BossAttackParam; } set { BossAttackParam = value; } }
-	/// <summary>攻撃の当たり判定(AttackCollisionHit).</summary>
-	protected SwipeBossHit hqz { get { return AttackCollisionHit; } set { AttackCollisionHit = value; } }
-	/// <summary>攻撃の残り時間(AttackTimer).</summary>
-	protected float hri { get { return AttackTimer; } set { AttackTimer = value; } }
-	/// <summary>今の攻撃の種類(BossAttackID).</summary>
-	protected int hre { get { return BossAttackID; } set { BossAttackID = value; } }
-	/// <summary>当たり判定が有効か(IsHitEnabled).</summary>
-	protected bool ࡢ { get { return IsHitEnabled; } set { IsHitEnabled = value; } }
-	/// <summary>火を撃ったか(IsFireOn).</summary>
-	protected bool hsm { get { return IsFireOn; } set { IsFireOn = value; } }
 
 	/// <summary>ボスの攻撃(SwipeBossHit)に掛かる補正: 加算値と倍率、クエストの加算値、バフの倍率、
 	/// クリティカル時の属性補正の加算値と倍率(0は掛けない). 補正が無い時は攻撃力そのまま.</summary>
@@ -70,5 +59,4 @@ public partial class SwipeBossBase : SwipeCharBase
 	public float AttackRateFromBuff = 1f;
 	public float CriticalSPElement;
 	public float CriticalSPFactor;
-	protected int ࢯ { get { return ComboJumpbackCount; } set { ComboJumpbackCount = value; } }
 }

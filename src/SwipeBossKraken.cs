@@ -53,23 +53,23 @@ public class SwipeBossKraken : SwipeBossBase
 
   protected override void CheckHitEnabled()
   {
-    // Elapsed attack time is AttackTime minus the remaining time hri; the branches below run hit
+    // Elapsed attack time is AttackTime minus the remaining time AttackTimer; the branches below run hit
     // end, then hit start, then the shot window.
-    if ((double) this.ࠃ.AttackTime - (double) this.hri >= (double) this.ࠃ.HitEndTime)
+    if ((double) this.BossAttackParam.AttackTime - (double) this.AttackTimer >= (double) this.BossAttackParam.HitEndTime)
     {
-      if (this.ࡢ)
+      if (this.IsHitEnabled)
       {
-        if ((UnityEngine.Object) this.hqz != (UnityEngine.Object) null)
+        if ((UnityEngine.Object) this.AttackCollisionHit != (UnityEngine.Object) null)
         {
-          this.hqz.SetAttackEnabled(false);
+          this.AttackCollisionHit.SetAttackEnabled(false);
           this.AttackEffectSet(SwipeBossBase.EffectTimingType.HitEnd, true);
           this.AttackEffectSet(SwipeBossBase.EffectTimingType.HitEnd, false);
         }
-        this.ࡢ = false;
-        this.hsm = false;
+        this.IsHitEnabled = false;
+        this.IsFireOn = false;
         // Only attackCount slots were armed, so only those are disarmed; slots past it keep
         // whatever state they had.
-        if (this.hre == 13)
+        if (this.BossAttackID == 13)
         {
           for (int index = 0; index < this.attackCount; ++index)
           {
@@ -85,7 +85,7 @@ public class SwipeBossKraken : SwipeBossBase
         this.targetRotation = Quaternion.LookRotation(this._TargetPosition - this.transform.position);
         // The turn-back takes the time left after the hit ends, e.g. AttackTime 3 and HitEndTime 2
         // give 1 second.
-        this.turnTime = this.ࠃ.AttackTime - this.ࠃ.HitEndTime;
+        this.turnTime = this.BossAttackParam.AttackTime - this.BossAttackParam.HitEndTime;
       }
       else
       {
@@ -93,17 +93,17 @@ public class SwipeBossKraken : SwipeBossBase
           return;
         // The lerp runs from target back to start as turnTime falls, so the fraction goes from 1
         // to 0 and the boss ends up facing the target.
-        this.transform.rotation = Quaternion.Lerp(this.targetRotation, this.startRotation, this.turnTime / (this.ࠃ.AttackTime - this.ࠃ.HitEndTime));
+        this.transform.rotation = Quaternion.Lerp(this.targetRotation, this.startRotation, this.turnTime / (this.BossAttackParam.AttackTime - this.BossAttackParam.HitEndTime));
         this.turnTime -= Time.deltaTime;
       }
     }
-    else if ((double) this.ࠃ.AttackTime - (double) this.hri >= (double) this.ࠃ.HitStartTime)
+    else if ((double) this.BossAttackParam.AttackTime - (double) this.AttackTimer >= (double) this.BossAttackParam.HitStartTime)
     {
-      if (!this.ࡢ)
+      if (!this.IsHitEnabled)
       {
-        if ((UnityEngine.Object) this.hqz != (UnityEngine.Object) null)
+        if ((UnityEngine.Object) this.AttackCollisionHit != (UnityEngine.Object) null)
         {
-          this.hqz.SetAttackEnabled(true);
+          this.AttackCollisionHit.SetAttackEnabled(true);
           this.AttackEffectSet(SwipeBossBase.EffectTimingType.HitStart, true);
           this.AttackEffectSet(SwipeBossBase.EffectTimingType.HitStart, false);
         }
@@ -113,7 +113,7 @@ public class SwipeBossKraken : SwipeBossBase
         {
           for (int index = 0; index < this.attackCount; ++index)
           {
-            this.attackHits[index].SetAttackParam(this.ࠃ);
+            this.attackHits[index].SetAttackParam(this.BossAttackParam);
             this.attackHits[index].transform.position = this.attackPositions[index];
             this.attackEffects[index].transform.position = this.attackPositions[index];
             this.attackHits[index].SetAttackEnabled(true);
@@ -125,17 +125,17 @@ public class SwipeBossKraken : SwipeBossBase
             this.warningEffects[index] = (GameObject) null;
           }
         }
-        this.ࡢ = true;
+        this.IsHitEnabled = true;
       }
     }
     else
     {
-      // The shot fires once per attack: hsm latches it until the hit ends, and it needs UseFire, a
+      // The shot fires once per attack: IsFireOn latches it until the hit ends, and it needs UseFire, a
       // launcher, and the FireShotTime point to have passed.
-      if (!this.ࠃ.UseFire || (double) this.ࠃ.AttackTime - (double) this.hri < (double) this.ࠃ.FireShotTime || this.hsm || !((UnityEngine.Object) this.hqz != (UnityEngine.Object) null))
+      if (!this.BossAttackParam.UseFire || (double) this.BossAttackParam.AttackTime - (double) this.AttackTimer < (double) this.BossAttackParam.FireShotTime || this.IsFireOn || !((UnityEngine.Object) this.AttackCollisionHit != (UnityEngine.Object) null))
         return;
-      this.hsm = true;
-      (this.hqz as SwipeBossFire).ShotToTarget(this.farTargetPosition, this.ࠃ.HitStartTime - this.ࠃ.FireShotTime);
+      this.IsFireOn = true;
+      (this.AttackCollisionHit as SwipeBossFire).ShotToTarget(this.farTargetPosition, this.BossAttackParam.HitStartTime - this.BossAttackParam.FireShotTime);
       this.AttackEffectSet(SwipeBossBase.EffectTimingType.ShotFire, true);
       this.AttackEffectSet(SwipeBossBase.EffectTimingType.ShotFire, false);
     }
@@ -143,13 +143,13 @@ public class SwipeBossKraken : SwipeBossBase
 
     protected override void AttackCoreProc()
     {
-    if (this.hre == 10)
+    if (this.BossAttackID == 10)
     {
       if (this.AttackStep == SwipeBossBase.EAttackStat.AttackSeqLoop)
       {
         this.hasTarget = false;
-        // This repeats the outer hre == 10 check and is always true here.
-        if (this.hre == 10)
+        // This repeats the outer BossAttackID == 10 check and is always true here.
+        if (this.BossAttackID == 10)
           this.hasTarget = this.GetFarTarget(false, false);
         if (!this.hasTarget)
         {
@@ -157,9 +157,9 @@ public class SwipeBossKraken : SwipeBossBase
           // the hit already counted as ended, so the turn-back and reset follow.
           if (this.BossAttackIndex > 0)
           {
-            this.hri = this.ࠃ.AttackTime - this.ࠃ.HitEndTime;
+            this.AttackTimer = this.BossAttackParam.AttackTime - this.BossAttackParam.HitEndTime;
             this.AttackStep = SwipeBossBase.EAttackStat.WaitAttack;
-            this.ࡢ = true;
+            this.IsHitEnabled = true;
             this.BossAttackIndex = this.CurrentAttackParam.AttackBaseParam.Length - 1;
             this.hasTarget = true;
             return;
@@ -172,11 +172,11 @@ public class SwipeBossKraken : SwipeBossBase
         this.targetRotation = Quaternion.LookRotation(this.farTargetPosition - this.transform.position);
         this.SetBossSubAttack();
         // The turn toward the target lasts until the hit starts.
-        this.turnTime = this.ࠃ.HitStartTime;
+        this.turnTime = this.BossAttackParam.HitStartTime;
       }
       else if (this.AttackStep == SwipeBossBase.EAttackStat.WaitAttack && this.hasTarget && (double) this.turnTime > 0.0)
       {
-        this.transform.rotation = Quaternion.Lerp(this.targetRotation, this.startRotation, this.turnTime / this.ࠃ.HitStartTime);
+        this.transform.rotation = Quaternion.Lerp(this.targetRotation, this.startRotation, this.turnTime / this.BossAttackParam.HitStartTime);
         this.turnTime -= Time.deltaTime;
       }
     }
@@ -269,23 +269,23 @@ public class SwipeBossKraken : SwipeBossBase
       ParticleSystem particle = this.warningEffects[index].transform.FindChild("ES_01").GetComponent<ParticleSystem>();
       // Later warnings start later, so they live shorter, e.g. intro 4, HitStartTime 1, 4 spots:
       // lifetimes 5, 4, 3 and 2.
-      particle.startLifetime = this.CurrentAttackParam.WaitIntroTime + this.ࠃ.HitStartTime - this.CurrentAttackParam.WaitIntroTime / (float) this.attackCount * (float) index;
+      particle.startLifetime = this.CurrentAttackParam.WaitIntroTime + this.BossAttackParam.HitStartTime - this.CurrentAttackParam.WaitIntroTime / (float) this.attackCount * (float) index;
       yield return (object) new WaitForSeconds(this.CurrentAttackParam.WaitIntroTime / (float) this.attackCount);
     }
   }
 
   protected override void EndAttackHitAndEffects()
   {
-    if (this.ࡢ)
+    if (this.IsHitEnabled)
     {
-      if ((UnityEngine.Object) this.hqz != (UnityEngine.Object) null)
+      if ((UnityEngine.Object) this.AttackCollisionHit != (UnityEngine.Object) null)
       {
-        this.hqz.SetAttackEnabled(false);
-        this.hsm = false;
+        this.AttackCollisionHit.SetAttackEnabled(false);
+        this.IsFireOn = false;
       }
-      this.ࡢ = false;
+      this.IsHitEnabled = false;
     }
-    if (this.hre == 13)
+    if (this.BossAttackID == 13)
     {
       // Stopping by name only affects a coroutine that was started with its string name.
       this.StopCoroutine("StartTargetEffect");
@@ -314,12 +314,12 @@ public class SwipeBossKraken : SwipeBossBase
   {
     foreach (Component componentsInChild in this.GetComponentsInChildren<Component>())
       componentsInChild.SendMessage("SetPauseParticle", (object) pause, SendMessageOptions.DontRequireReceiver);
-    if ((UnityEngine.Object) this.hqz != (UnityEngine.Object) null)
+    if ((UnityEngine.Object) this.AttackCollisionHit != (UnityEngine.Object) null)
     {
-      foreach (Component componentsInChild in this.hqz.GetComponentsInChildren<Component>())
+      foreach (Component componentsInChild in this.AttackCollisionHit.GetComponentsInChildren<Component>())
         componentsInChild.SendMessage("SetPauseParticle", (object) pause, SendMessageOptions.DontRequireReceiver);
     }
-    if (this.hre != 13)
+    if (this.BossAttackID != 13)
       return;
     for (int index = 0; index < this.attackCount; ++index)
       this.attackHits[index].SendMessage("SetPauseParticle", (object) pause, SendMessageOptions.DontRequireReceiver);
@@ -329,12 +329,12 @@ public class SwipeBossKraken : SwipeBossBase
   {
     foreach (Component componentsInChild in this.GetComponentsInChildren<Component>())
       this.HideParticle(componentsInChild);
-    if ((UnityEngine.Object) this.hqz != (UnityEngine.Object) null)
+    if ((UnityEngine.Object) this.AttackCollisionHit != (UnityEngine.Object) null)
     {
-      foreach (Component componentsInChild in this.hqz.GetComponentsInChildren<Component>())
+      foreach (Component componentsInChild in this.AttackCollisionHit.GetComponentsInChildren<Component>())
         this.HideParticle(componentsInChild);
     }
-    if (this.hre != 13)
+    if (this.BossAttackID != 13)
       return;
     for (int index = 0; index < this.attackCount; ++index)
       this.HideParticle((Component) this.attackHits[index]);

@@ -29,35 +29,35 @@ public class SwipeBossMinotaur : SwipeBossBase
 
   protected override void CheckHitEnabled()
   {
-    if ((double) this.ࠃ.AttackTime - (double) this.hri >= (double) this.ࠃ.HitEndTime)
+    if ((double) this.BossAttackParam.AttackTime - (double) this.AttackTimer >= (double) this.BossAttackParam.HitEndTime)
     {
-      if (!this.ࡢ)
+      if (!this.IsHitEnabled)
         return;
-      if ((UnityEngine.Object) this.hqz != (UnityEngine.Object) null)
+      if ((UnityEngine.Object) this.AttackCollisionHit != (UnityEngine.Object) null)
       {
-        this.hqz.SetAttackEnabled(false);
+        this.AttackCollisionHit.SetAttackEnabled(false);
         this.AttackEffectSet(SwipeBossBase.EffectTimingType.HitEnd, true);
         this.AttackEffectSet(SwipeBossBase.EffectTimingType.HitEnd, false);
       }
-      this.ࡢ = false;
-      this.hsm = false;
+      this.IsHitEnabled = false;
+      this.IsFireOn = false;
     }
-    else if ((double) this.ࠃ.AttackTime - (double) this.hri >= (double) this.ࠃ.HitStartTime)
+    else if ((double) this.BossAttackParam.AttackTime - (double) this.AttackTimer >= (double) this.BossAttackParam.HitStartTime)
     {
-      if (this.ࡢ)
+      if (this.IsHitEnabled)
         return;
-      if ((UnityEngine.Object) this.hqz != (UnityEngine.Object) null)
+      if ((UnityEngine.Object) this.AttackCollisionHit != (UnityEngine.Object) null)
       {
-        this.hqz.SetAttackEnabled(true);
+        this.AttackCollisionHit.SetAttackEnabled(true);
         this.AttackEffectSet(SwipeBossBase.EffectTimingType.HitStart, true);
         this.AttackEffectSet(SwipeBossBase.EffectTimingType.HitStart, false);
       }
-      this.ࡢ = true;
-      if (this.hre != 4 && this.hre != 11 && this.hre != 12)
+      this.IsHitEnabled = true;
+      if (this.BossAttackID != 4 && this.BossAttackID != 11 && this.BossAttackID != 12)
         return;
-      if (this.hre == 4 || this.hre == 12)
+      if (this.BossAttackID == 4 || this.BossAttackID == 12)
         this.damageReduced = true;
-      if (this.hre == 11 || this.hre == 12)
+      if (this.BossAttackID == 11 || this.BossAttackID == 12)
       {
         this.speedUp = true;
         this.CalcMaxMoveSpeed();
@@ -68,10 +68,10 @@ public class SwipeBossMinotaur : SwipeBossBase
     }
     else
     {
-      if (!this.ࠃ.UseFire || (double) this.ࠃ.AttackTime - (double) this.hri < (double) this.ࠃ.FireShotTime || this.hsm || !((UnityEngine.Object) this.hqz != (UnityEngine.Object) null))
+      if (!this.BossAttackParam.UseFire || (double) this.BossAttackParam.AttackTime - (double) this.AttackTimer < (double) this.BossAttackParam.FireShotTime || this.IsFireOn || !((UnityEngine.Object) this.AttackCollisionHit != (UnityEngine.Object) null))
         return;
-      this.hsm = true;
-      (this.AttackCollisionHit as SwipeBossFire).ShotToTarget(this.GetTarget().TransformComponent.position, this.ࠃ.HitStartTime - this.ࠃ.FireShotTime);
+      this.IsFireOn = true;
+      (this.AttackCollisionHit as SwipeBossFire).ShotToTarget(this.GetTarget().TransformComponent.position, this.BossAttackParam.HitStartTime - this.BossAttackParam.FireShotTime);
       this.AttackEffectSet(SwipeBossBase.EffectTimingType.ShotFire, true);
       this.AttackEffectSet(SwipeBossBase.EffectTimingType.ShotFire, false);
     }
@@ -88,7 +88,7 @@ public class SwipeBossMinotaur : SwipeBossBase
     if (!this.IsActiveRampartNo(this.SwipeBattleScript.CurrentRampartNo))
       return 0.0f;
     UnitBase.DamageData damageData = damage;
-    damageData.ikt = this.CalcGuardianSkillReducedDamage(damageData.ikt);
+    damageData.EDamage = this.CalcGuardianSkillReducedDamage(damageData.EDamage);
     if (!this.IsChanceTime())
     {
       // Subtracting before multiplying: 20 damage with qfv 5 and qfw 0.8 gives 12, and the buff
@@ -97,21 +97,21 @@ public class SwipeBossMinotaur : SwipeBossBase
       damageData.EDamage *= this.WeaknessPowerReductRate;
     }
     if (this.damageReduced)
-      damageData.ikt *= 0.5f;
+      damageData.EDamage *= 0.5f;
     if (damageData.EStartImpact && !this.bWeakCharging)
     {
-      if (this.qgn.qex == 0)
+      if (this.qgn.Combo == 0)
       {
         this.JumpBackCounter = 0.0f;
-        this.ࢯ = 0;
+        this.ComboJumpbackCount = 0;
       }
       this.JumpBackCounter += damageData.EDamage;
     }
     // Damage is rounded up only after every modifier, so any fraction left still costs at least 1.
-    damageData.ikt = Mathf.Ceil(damageData.ikt);
+    damageData.EDamage = Mathf.Ceil(damageData.EDamage);
     if (this.bWeakCharging)
       return this.WeakAddDamage(damageData);
-    int comboBefore = this.qgn.qex;
+    int comboBefore = this.qgn.Combo;
     float vitality = this.GetVitality();
     float remaining = this.MinotaurAddDamage(damageData);
     if (this.qgn.IsRaid())
@@ -123,12 +123,12 @@ public class SwipeBossMinotaur : SwipeBossBase
       {
         // The stun counter grows by the combo gained from this hit, and a stun starts once it
         // reaches StunComboCount.
-        this.ࢯ += this.qgn.qex - comboBefore;
-        if (this.ࢯ >= this.StunComboCount)
+        this.ComboJumpbackCount += this.qgn.Combo - comboBefore;
+        if (this.ComboJumpbackCount >= this.StunComboCount)
           this.StartStun(BossParam.ChanceTime);
       }
       else
-        this.ࢯ = 0;
+        this.ComboJumpbackCount = 0;
     }
     if (this.DStat != SwipeBossBase.BossStat.Down)
     {
@@ -136,8 +136,8 @@ public class SwipeBossMinotaur : SwipeBossBase
         this.EndSleep(true);
       if ((double) remaining > 0.0)
       {
-        if ((UnityEngine.Object) damageData.ࣃ != (UnityEngine.Object) null)
-          damageData.ࣃ.ClrHate();
+        if ((UnityEngine.Object) damageData.EAttacker != (UnityEngine.Object) null)
+          damageData.EAttacker.ClrHate();
         if (damageData.EAttackEffectList != null)
         {
           foreach (AttackEffect attackEffect in damageData.EAttackEffectList)
@@ -160,20 +160,20 @@ public class SwipeBossMinotaur : SwipeBossBase
       return 0.0f;
     float vitality = this.GetVitality();
     if (this.PlayerNumber == 1 && damage.EStartImpact)
-      this.qgn.AddCombo((UnitBase) this, vitality, (double) this.ike <= 0.0, damage.ࣃ);
+      this.qgn.AddCombo((UnitBase) this, vitality, (double) this.ike <= 0.0, damage.EAttacker);
     if ((double) this.ike > 0.0)
     {
       if (damage.EShowDamagePop)
         this.AddDamagePop(damage, false);
-      this.ike -= damage.ikt;
+      this.ike -= damage.EDamage;
       if ((double) this.ike <= 0.0)
       {
         this.ike = 0.0f;
         this.ChangeStat(SwipeCharAnim.CharStat.Down, 0, 0.0f);
         this.EndStun(true);
       }
-      else if (this.IsDragon() && (UnityEngine.Object) damage.ࣃ != (UnityEngine.Object) null)
-        this.CalcMoveSpeedPenalty(damage.ࣃ.MoveSpeedPenalty);
+      else if (this.IsDragon() && (UnityEngine.Object) damage.EAttacker != (UnityEngine.Object) null)
+        this.CalcMoveSpeedPenalty(damage.EAttacker.MoveSpeedPenalty);
     }
     return this.ike;
   }

@@ -18,24 +18,24 @@ public class SwipeBossOctpus : SwipeBossBase
 
   protected override void CheckHitEnabled()
   {
-    if ((double) this.ࠃ.AttackTime - (double) this.hri >= (double) this.ࠃ.HitEndTime)
+    if ((double) this.BossAttackParam.AttackTime - (double) this.AttackTimer >= (double) this.BossAttackParam.HitEndTime)
     {
-      if (this.ࡢ)
+      if (this.IsHitEnabled)
       {
-        if ((UnityEngine.Object) this.hqz != (UnityEngine.Object) null)
+        if ((UnityEngine.Object) this.AttackCollisionHit != (UnityEngine.Object) null)
         {
-          this.hqz.SetAttackEnabled(false);
+          this.AttackCollisionHit.SetAttackEnabled(false);
           this.AttackEffectSet(SwipeBossBase.EffectTimingType.HitEnd, true);
           this.AttackEffectSet(SwipeBossBase.EffectTimingType.HitEnd, false);
         }
-        this.ࡢ = false;
-        this.hsm = false;
+        this.IsHitEnabled = false;
+        this.IsFireOn = false;
         // The turn-back is set up only once the last sub-attack's hit ends.
         if (!this.hasTarget || this.BossAttackIndex + 1 < this.CurrentAttackParam.AttackBaseParam.Length)
           return;
         this.startRotation = this.transform.rotation;
         this.targetRotation = Quaternion.LookRotation(this._TargetPosition - this.transform.position);
-        this.turnTime = this.ࠃ.AttackTime - this.ࠃ.HitEndTime;
+        this.turnTime = this.BossAttackParam.AttackTime - this.BossAttackParam.HitEndTime;
       }
       else
       {
@@ -43,28 +43,28 @@ public class SwipeBossOctpus : SwipeBossBase
           return;
         // The fraction runs from 1 down to 0 as turnTime drains, so the boss ends up facing
         // targetRotation.
-        this.transform.rotation = Quaternion.Lerp(this.targetRotation, this.startRotation, this.turnTime / (this.ࠃ.AttackTime - this.ࠃ.HitEndTime));
+        this.transform.rotation = Quaternion.Lerp(this.targetRotation, this.startRotation, this.turnTime / (this.BossAttackParam.AttackTime - this.BossAttackParam.HitEndTime));
         this.turnTime -= Time.deltaTime;
       }
     }
-    else if ((double) this.ࠃ.AttackTime - (double) this.hri >= (double) this.ࠃ.HitStartTime)
+    else if ((double) this.BossAttackParam.AttackTime - (double) this.AttackTimer >= (double) this.BossAttackParam.HitStartTime)
     {
-      if (this.ࡢ)
+      if (this.IsHitEnabled)
         return;
-      if ((UnityEngine.Object) this.hqz != (UnityEngine.Object) null)
+      if ((UnityEngine.Object) this.AttackCollisionHit != (UnityEngine.Object) null)
       {
-        this.hqz.SetAttackEnabled(true);
+        this.AttackCollisionHit.SetAttackEnabled(true);
         this.AttackEffectSet(SwipeBossBase.EffectTimingType.HitStart, true);
         this.AttackEffectSet(SwipeBossBase.EffectTimingType.HitStart, false);
       }
-      this.ࡢ = true;
+      this.IsHitEnabled = true;
     }
     else
     {
-      if (!this.ࠃ.UseFire || (double) this.ࠃ.AttackTime - (double) this.hri < (double) this.ࠃ.FireShotTime || this.hsm || !((UnityEngine.Object) this.hqz != (UnityEngine.Object) null))
+      if (!this.BossAttackParam.UseFire || (double) this.BossAttackParam.AttackTime - (double) this.AttackTimer < (double) this.BossAttackParam.FireShotTime || this.IsFireOn || !((UnityEngine.Object) this.AttackCollisionHit != (UnityEngine.Object) null))
         return;
-      this.hsm = true;
-      (this.hqz as SwipeBossFire).ShotToTarget(this.farTargetPosition, this.ࠃ.HitStartTime - this.ࠃ.FireShotTime);
+      this.IsFireOn = true;
+      (this.AttackCollisionHit as SwipeBossFire).ShotToTarget(this.farTargetPosition, this.BossAttackParam.HitStartTime - this.BossAttackParam.FireShotTime);
       this.AttackEffectSet(SwipeBossBase.EffectTimingType.ShotFire, true);
       this.AttackEffectSet(SwipeBossBase.EffectTimingType.ShotFire, false);
     }
@@ -72,12 +72,12 @@ public class SwipeBossOctpus : SwipeBossBase
 
   protected override void AttackCoreProc()
   {
-    if (this.hre == 10)
+    if (this.BossAttackID == 10)
     {
       if (this.AttackStep == SwipeBossBase.EAttackStat.AttackSeqLoop)
       {
         this.hasTarget = false;
-        if (this.hre == 10)
+        if (this.BossAttackID == 10)
           this.hasTarget = this.GetFarTarget(false, false);
         if (!this.hasTarget)
         {
@@ -85,9 +85,9 @@ public class SwipeBossOctpus : SwipeBossBase
           // the hit counted as ended, so it ends cleanly.
           if (this.BossAttackIndex > 0)
           {
-            this.hri = this.ࠃ.AttackTime - this.ࠃ.HitEndTime;
+            this.AttackTimer = this.BossAttackParam.AttackTime - this.BossAttackParam.HitEndTime;
             this.AttackStep = SwipeBossBase.EAttackStat.WaitAttack;
-            this.ࡢ = true;
+            this.IsHitEnabled = true;
             this.BossAttackIndex = this.CurrentAttackParam.AttackBaseParam.Length - 1;
             this.hasTarget = true;
             return;
@@ -99,11 +99,11 @@ public class SwipeBossOctpus : SwipeBossBase
         this.startRotation = this.transform.rotation;
         this.targetRotation = Quaternion.LookRotation(this.farTargetPosition - this.transform.position);
         this.SetBossSubAttack();
-        this.turnTime = this.ࠃ.HitStartTime;
+        this.turnTime = this.BossAttackParam.HitStartTime;
       }
       else if (this.AttackStep == SwipeBossBase.EAttackStat.WaitAttack && this.hasTarget && (double) this.turnTime > 0.0)
       {
-        this.transform.rotation = Quaternion.Lerp(this.targetRotation, this.startRotation, this.turnTime / this.ࠃ.HitStartTime);
+        this.transform.rotation = Quaternion.Lerp(this.targetRotation, this.startRotation, this.turnTime / this.BossAttackParam.HitStartTime);
         this.turnTime -= Time.deltaTime;
       }
     }

@@ -60,8 +60,6 @@ public partial class UnitBase : MonoBehaviour {
 	public Vector3 Position { get { return TransformComponent.position; } }
 
 	public partial struct DamageData {
-		public float ikt { get { return EDamage; } set { EDamage = value; } }
-		public UnitBase ࣃ { get { return EAttacker; } set { EAttacker = value; } }
 	}
 
 	public partial struct PoisonData {

@@ -75,7 +75,7 @@ namespace Battle
 		public void TimingsStartAtBattleStartAfterTimeOrWhenAnotherEndsAndTheWaveEndsWhenAllHave()
 		{
 			var battle = new GameObject("SwipeBattle").AddComponent<SwipeBattle>();
-			battle.hev = new WaveManager[0];
+			battle.WaveManagers = new WaveManager[0];
 			var waveObject = new GameObject("Wave");
 			waveObject.SetActive(false);
 			var wave = waveObject.AddComponent<WaveManager>();
