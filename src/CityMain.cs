@@ -3400,7 +3400,7 @@ public class CityMain : MonoBehaviour
 
             case TownTutorial.TARGET_LIST.SORTIE_MENU:
                 // 出撃ボタン
-                return mTownGui.worldMap.ࢃ.buttonSortie.gameObject;
+                return mTownGui.worldMap.SortieConfirm.buttonSortie.gameObject;
 
             // 兵士強化のタブを開く
             case TownTutorial.TARGET_LIST.TROOPS_COMBLINE_MENU:
@@ -3510,7 +3510,7 @@ public class CityMain : MonoBehaviour
 
             // 施設系の状態表示ダイアログの閉じるボタン
             case TownTutorial.TARGET_LIST.FACTORY_SUB_MENU_CLOSE_BUTTON:
-                return mCasted_TownGui.homeSubMenu.qzi.gameObject;
+                return mCasted_TownGui.homeSubMenu.CloseButton.gameObject;
 
             // 武器合成を開く
             case TownTutorial.TARGET_LIST.WEAPON_COMBLINE_MENU:

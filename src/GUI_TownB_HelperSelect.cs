@@ -32,7 +32,7 @@ public class GUI_TownB_HelperSelect : MonoBehaviour {
     Transform townHeaderBg => worldMapContent.townHeaderBg;
     Transform headerBase => worldMapContent.headerBase;
     Transform exploreTitleBg => worldMapContent.exploreTitleBg;
-    GUI_TownB_SortieConfirm worldHelperObj => worldMapContent.ࢃ;
+    GUI_TownB_SortieConfirm worldHelperObj => worldMapContent.SortieConfirm;
     UIButton heroesLevelButton => worldMapContent.heroesLevelButton;
 
 	void Awake () {
@@ -40,8 +40,8 @@ public class GUI_TownB_HelperSelect : MonoBehaviour {
         {
             // The panel and its scroll view sit just above the world map content's base depth,
             // with the scroll view one higher so the list draws over the frame.
-            GetComponent<UIPanel>().depth = worldMapContent.qtl + 3;
-            scrollview.GetComponent<UIPanel>().depth = worldMapContent.qtl + 4;
+            GetComponent<UIPanel>().depth = worldMapContent.PanelDepth + 3;
+            scrollview.GetComponent<UIPanel>().depth = worldMapContent.PanelDepth + 4;
         }
 
         this_Transform = transform;

@@ -263,13 +263,13 @@ public class GUI_TownB_Properties : SingletonMonoBehaviour<GUI_TownB_Properties>
     /// <summary>援軍選択.</summary>
     public GUI_TownB_HelperSelect helperSelect
     {
-        get { return worldMap.ࡲ; }
+        get { return worldMap.HelperSelect; }
     }
 
     /// <summary>出撃確認.</summary>
     public GUI_TownB_SortieConfirm sortieConfirm
     {
-        get { return worldMap.ࢃ; }
+        get { return worldMap.SortieConfirm; }
     }
 
     /// <summary>ヘッダー.</summary>
@@ -601,7 +601,7 @@ public class GUI_TownB_Properties : SingletonMonoBehaviour<GUI_TownB_Properties>
         }
 
         // （援軍）選択で代入
-        worldMap.ࡲ.list = helpers;
+        worldMap.HelperSelect.list = helpers;
 
         // callOnComplete is accepted but not passed on to the coroutine.
         StartCoroutine( OpenWorldMap( isOpenQuest ) );
@@ -1060,7 +1060,7 @@ public class GUI_TownB_Properties : SingletonMonoBehaviour<GUI_TownB_Properties>
         }
 
         // ワールドマップの入力操作初期化.
-        worldMap.qtm = isOpenQuest;
+        worldMap.IsMapZoomed = isOpenQuest;
         mapBaseTrans.gameObject.SetActive( true );
 
         if ( isOpenQuest )

@@ -141,7 +141,7 @@ public class GUI_TownB_SortieConfirm : MonoBehaviour
   {
     get
     {
-      return this.worldMap.ࡲ;
+      return this.worldMap.HelperSelect;
     }
   }
 
@@ -151,7 +151,7 @@ public class GUI_TownB_SortieConfirm : MonoBehaviour
     if( Gui.Root.Instance.uiRoot != null )
     {
       UIPanel panel = this.GetComponent<UIPanel> ();
-      panel.depth = this.worldMap.qtl + 5;
+      panel.depth = this.worldMap.PanelDepth + 5;
     }
 
     this._trans = this.transform;

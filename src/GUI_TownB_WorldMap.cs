@@ -112,14 +112,14 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
 	private bool isLoadTextureEnd;
 
 	/// <summary>
-	/// The selected quest type (ࡐ), quest index (QuestIndex) and stage index are stored on this
+	/// The selected quest type (ChallengeQuestType), quest index (QuestIndex) and stage index are stored on this
 	/// home object, not on this component, so they outlive disabling this screen.
 	/// </summary>
 	private Gui.IHome CurrentHome {
 		get { return Gui.Root.home; }
 	}
 	/// <summary>
-	/// Cached after the first lookup. It comes from Gui.Root.rbj when that is set, otherwise from
+	/// Cached after the first lookup. It comes from Gui.Root.Instance when that is set, otherwise from
 	/// the UIRoot on the current home.
 	/// </summary>
 	private UIRoot RootUI {
@@ -135,24 +135,24 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
 			return uiRoot;
 		}
 	}
-    public Transform qti {
+    public Transform Arrow {
         get { return arrow; }
     }
-    public UIButton qtj {
+    public UIButton CloseButton {
         get { return closeButton; }
     }
     public Transform townHeaderBg { get { return _townHeaderBg; } }
     public Transform headerBase { get { return _headerBase; } }
     public Transform exploreTitleBg { get { return _exploreTitleBg; } }
     public UIButton heroesLevelButton { get { return _heroesLevelButton; } }
-    public Transform qtk {
+    public Transform StageScrollView {
         get { return stageScrollView; }
     }
     /// <summary>
     /// Lazily instantiated from Resources under this object's parent on first access. Later calls
     /// return the same instance.
     /// </summary>
-    public GUI_TownB_HelperSelect ࡲ {
+    public GUI_TownB_HelperSelect HelperSelect {
 		get {
 			if(helperSelectInst != null) {
 				return helperSelectInst;
@@ -166,9 +166,9 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
 		}
 	}
     /// <summary>
-    /// Lazily instantiated in the same way as ࡲ, under this object's parent.
+    /// Lazily instantiated in the same way as HelperSelect, under this object's parent.
     /// </summary>
-    public GUI_TownB_SortieConfirm ࢃ {
+    public GUI_TownB_SortieConfirm SortieConfirm {
 		get {
 			if(sortieConfirmInst != null) {
 				return sortieConfirmInst;
@@ -185,7 +185,7 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
     /// Looked up once by the child name "BlackScreen" under the parent. The result stays null when
     /// no such child exists.
     /// </summary>
-    public Transform ࡰ {
+    public Transform BlackScreen {
 		get {
 			if(blackScreenInst != null) {
 				return blackScreenInst;
@@ -194,11 +194,11 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
 			return blackScreenInst;
 		}
 	}
-    public int qtl {
-        get { return qtn.depth; }
-        set { qtn.depth = value; }
+    public int PanelDepth {
+        get { return Panel.depth; }
+        set { Panel.depth = value; }
     }
-    public Share.QUEST_TYPE ࡐ {
+    public Share.QUEST_TYPE ChallengeQuestType {
 		get {
 			return CurrentHome.challengeQuestType;
 		}
@@ -214,7 +214,7 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
     /// Setting this to true snaps the map straight to full zoom. Setting it to false leaves the
     /// current scale as it is.
     /// </summary>
-    public bool qtm {
+    public bool IsMapZoomed {
         get {
             return isMapZoomed;
         }
@@ -227,10 +227,10 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
         }
     }
     /// <summary>
-    /// When Gui.Root.rbj is null, this object's own UIPanel is destroyed and the parent panel is
+    /// When Gui.Root.Instance is null, this object's own UIPanel is destroyed and the parent panel is
     /// used instead. The choice is made once and then cached.
     /// </summary>
-    public UIPanel qtn {
+    public UIPanel Panel {
         get {
             if (cachedPanel == null) {
                 var panel = base.gameObject.GetComponent<UIPanel>();
@@ -250,10 +250,10 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
 	/// </summary>
 	private bool IsChapterAdvanced {
 		get {
-			return ShareQuestDB.pyc.GetChapterNumberOpened() > 1;
+			return ShareQuestDB.Instance.GetChapterNumberOpened() > 1;
 		}
 	}
-    public bool ࠕ {
+    public bool IsLoadTextureEnd {
         get {
             return isLoadTextureEnd;
         }
@@ -269,15 +269,15 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
 		// The back key handler is pushed in OnEnable and popped in OnDisable, so it only acts
 		// while the screen is visible.
 		bn = new BackNotifier(OnTapBackKey, false, 0.5f);
-		var uiPanel = qtn;
+		var uiPanel = Panel;
 		if (Gui.Root.Instance != null)
 		{
 			// Fixed depths keep the close button (+6) above the quest list (+1) and the stage list
-			// (+2). Changing qtl moves all three together.
-			qtl = 4001;
-			closeButton.GetComponentInParent<UIPanel>().depth = qtl + 6;
-			questScrollViewBase.GetComponent<UIPanel>().depth = qtl + 1;
-			stageScrollViewInter.GetComponent<UIPanel>().depth = qtl + 2;
+			// (+2). Changing PanelDepth moves all three together.
+			PanelDepth = 4001;
+			closeButton.GetComponentInParent<UIPanel>().depth = PanelDepth + 6;
+			questScrollViewBase.GetComponent<UIPanel>().depth = PanelDepth + 1;
+			stageScrollViewInter.GetComponent<UIPanel>().depth = PanelDepth + 2;
 		}
 		// The authored map position is the on-screen ("in") position. The "out" position is
 		// derived from it in OnEnable.
@@ -317,7 +317,7 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
 				// quests, index 0 shows Quests[4].
 				var quest = Quests[Quests.Length - 1 - index];
 				questButton.questData = quest;
-				questButton.typeQuest = ࡐ;
+				questButton.typeQuest = ChallengeQuestType;
 				var questButtonButton = questButtonWidget.GetComponent<UIButton>();
 				EventDelegate.Set(questButtonButton.onClick, OnClickQuestButton);
 				questButtons[j] = questButton;
@@ -346,7 +346,7 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
 		// When the current type has no quests, the screen falls back to the normal list.
 		if (Quests == null || Quests.Length <= 0)
 		{
-			ࡐ = Share.QUEST_TYPE.NORMAL;
+			ChallengeQuestType = Share.QUEST_TYPE.NORMAL;
 			QuestIndex = 0;
 		}
 		// Opening the screen always selects the last, newest quest.
@@ -357,7 +357,7 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
 		// For example, a width of 1080 at scale 1 gives x = -1040.
 		stageSelectOutPos.x = -Screen.width / 2 * RootUI.pixelSizeAdjustment - 500;
 		mapImageRoot.localPosition = stageSelectOutPos;
-		qti.gameObject.SetActive(true);
+		Arrow.gameObject.SetActive(true);
 		arrow.localPosition = new Vector3(Screen.width * 0.25f, -Screen.height, 0f);
 		stageScrollView.gameObject.SetActive(true);
 		stageScrollView.localPosition = stageSelectOutPos;
@@ -394,7 +394,7 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
 	/// </summary>
 	public void StartSelect() {
 		isStageSelecting = false;
-		float startDelay = qtm ? 0f : 1f;
+		float startDelay = IsMapZoomed ? 0f : 1f;
 		iTween.MoveTo(mapImageRoot.gameObject, iTween.Hash(
 			"position", stageSelectInPos
 			, "islocal", true
@@ -402,7 +402,7 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
 			, "easetype", iTween.EaseType.easeOutCubic
 			, "delay", startDelay
 			));
-		float mapAnimationTime = qtm ? 0f : 1.5f;
+		float mapAnimationTime = IsMapZoomed ? 0f : 1.5f;
 		// Drives ZoomMap with t going from 0 to 1 over the animation time.
 		iTween.ValueTo(base.gameObject, iTween.Hash(
 			"from", 0f
@@ -436,7 +436,7 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
 		// Before the second chapter opens, the normal backgrounds are used; after that, the
 		// collapse ones.
 		bool quest_hit = !IsChapterAdvanced;
-		// Three loads are started and each callback adds one. ࠕ turns true only when the third
+		// Three loads are started and each callback adds one. IsLoadTextureEnd turns true only when the third
 		// finishes, in whatever order they finish.
 		int count = 0;
 		isLoadTextureEnd = false;
@@ -548,7 +548,7 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
 			MapPoints[i].gameObject.SetActive(isActive);
 			// On the normal map, route i-1 links point i-1 to point i and is shown only with point
 			// i. Routes beyond the pointRoutes array are skipped.
-			if(i > 0 && ࡐ == Share.QUEST_TYPE.NORMAL && i - 1 < pointRoutes.Length) {
+			if(i > 0 && ChallengeQuestType == Share.QUEST_TYPE.NORMAL && i - 1 < pointRoutes.Length) {
 				pointRoutes[i - 1].SetActive(isActive);
 			}
 		}
@@ -595,7 +595,7 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
 		stageListFrame.spriteName = FrameSpriteName;
 		var stages = Quests[questIndex].stages;
 		allQuestTitle.questData = Quests[questIndex];
-		allQuestTitle.typeQuest = ࡐ;
+		allQuestTitle.typeQuest = ChallengeQuestType;
 		// The item count must be set before notifyUpdate so the ring view binds the right number
 		// of stage widgets.
 		stageScrollViewBase.ItemCount = stages.Length;
@@ -657,7 +657,7 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
 
 		// The previous image is hidden only when the type actually changed. Otherwise the same
 		// image stays active.
-		if(preQuestsType != ࡐ) {
+		if(preQuestsType != ChallengeQuestType) {
 			PreMapImage.SetActive(false);
 		}
 		MapImage.SetActive(true);
@@ -692,9 +692,9 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
 	}
 
 	private void ToggleQuestTypeChangeButtons() {
-		normalQuestButton.gameObject.SetActive(ࡐ == Share.QUEST_TYPE.NORMAL);
-		technicalQuestButton.gameObject.SetActive(ࡐ == Share.QUEST_TYPE.TECHNICAL);
-		specialQuestButton.gameObject.SetActive(ࡐ == Share.QUEST_TYPE.SPECIAL);
+		normalQuestButton.gameObject.SetActive(ChallengeQuestType == Share.QUEST_TYPE.NORMAL);
+		technicalQuestButton.gameObject.SetActive(ChallengeQuestType == Share.QUEST_TYPE.TECHNICAL);
+		specialQuestButton.gameObject.SetActive(ChallengeQuestType == Share.QUEST_TYPE.SPECIAL);
 	}
 
 	private void UpdateButtonChildrenColor(UIButton button) {
@@ -708,12 +708,12 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
 	private void UpdateMapViewing(bool isAnimation = true) {
 		var activePoint = WordMapPoints[PointIndex];
 		var quest =  Quests[QuestIndex];
-		if (ࡐ == Share.QUEST_TYPE.SPECIAL)
+		if (ChallengeQuestType == Share.QUEST_TYPE.SPECIAL)
 		{
 			activePoint.Set(quest, isAnimation);
 			return;
 		}
-		if (ࡐ == Share.QUEST_TYPE.NORMAL)
+		if (ChallengeQuestType == Share.QUEST_TYPE.NORMAL)
 		{
 			// The next point guide appears only on the normal map, for a non-extra point, while
 			// only the first chapter is open.
@@ -737,22 +737,22 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
 	public void OnClickNormalQuestChangeButton() {
         // The previous type is recorded before switching so ChangeMap can hide the old map image.
         // The newest quest of the new type becomes selected.
-        preQuestsType = ࡐ;
-		ࡐ = Share.QUEST_TYPE.NORMAL;
+        preQuestsType = ChallengeQuestType;
+		ChallengeQuestType = Share.QUEST_TYPE.NORMAL;
 		QuestIndex = Quests.Length - 1;
 		ChangeQuestType();
 	}
 	
 	public void OnClickTechnicalQuestChangeButton() {
-        preQuestsType = ࡐ;
-		ࡐ = Share.QUEST_TYPE.TECHNICAL;
+        preQuestsType = ChallengeQuestType;
+		ChallengeQuestType = Share.QUEST_TYPE.TECHNICAL;
 		QuestIndex = Quests.Length - 1;
 		ChangeQuestType();
 	}
 
 	public void OnClickSpecialQuestChangeButton() {
-        preQuestsType = ࡐ;
-		ࡐ = Share.QUEST_TYPE.SPECIAL;
+        preQuestsType = ChallengeQuestType;
+		ChallengeQuestType = Share.QUEST_TYPE.SPECIAL;
 		QuestIndex = Quests.Length - 1;
 		ChangeQuestType();
 	}
@@ -896,7 +896,7 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
 			overAlert.show("開催期間外です", sb.ToString(),
 				delegate {
 					Gui.SingletonBase<GUI_ServerCommunicate>.Instance.show = true;
-					ShareQuestDB.pyc.GetWorldMapDataAsync((data, scode) => {
+					ShareQuestDB.Instance.GetWorldMapDataAsync((data, scode) => {
 						Gui.SingletonBase<GUI_ServerCommunicate>.Instance.show = false;
 						if(scode != Share.SERVER_CODE.SUCCESS) {
 							overAlert.showServerCommonError(0, scode, OnClickCloseBox);
@@ -948,13 +948,13 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
 
 	private Share.WorldMapData MapData {
 		get {
-			return ShareQuestDB.pyc.GetWorldMapData();
+			return ShareQuestDB.Instance.GetWorldMapData();
 		}
 	}
 	private Share.QuestData[] Quests {
 		get {
 			Share.QuestData[] quests = null;
-			switch(ࡐ) {
+			switch(ChallengeQuestType) {
 			case Share.QUEST_TYPE.NORMAL:
 				quests = MapData.normalQuests;
 				break;
@@ -981,7 +981,7 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
     private Transform[] MapPoints {
 		get {
 			Transform[] mapPoints = null;
-			switch(ࡐ) {
+			switch(ChallengeQuestType) {
 			case Share.QUEST_TYPE.NORMAL:
 				mapPoints = normalMapPoints;
 				break;
@@ -997,7 +997,7 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
 	}
 	private GUI_TownB_WordMapPoint[] WordMapPoints {
 		get {
-			switch(ࡐ) {
+			switch(ChallengeQuestType) {
 			case Share.QUEST_TYPE.NORMAL:
 				return normalPoints;
 			case Share.QUEST_TYPE.TECHNICAL:
@@ -1011,7 +1011,7 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
     private GameObject MapImage {
 		get {
 			GameObject mapImage = null;
-			switch(ࡐ) {
+			switch(ChallengeQuestType) {
 			case Share.QUEST_TYPE.NORMAL:
 				mapImage = normalMapImage;
 				break;
@@ -1045,14 +1045,14 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
     private string QuestIconSpriteName {
 		get {
             var value = string.Empty;
-            value = GUI_SpriteName.Instance.GetQuestIconType(ࡐ);
+            value = GUI_SpriteName.Instance.GetQuestIconType(ChallengeQuestType);
             return value;
 		}
 	}
 
 	private string QuestTypeTitle {
 		get {
-			switch(ࡐ) {
+			switch(ChallengeQuestType) {
 			case Share.QUEST_TYPE.NORMAL:
 				return "ノーマルクエスト";
 			case Share.QUEST_TYPE.TECHNICAL:
@@ -1088,7 +1088,7 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
 	private Share.QUEST_TYPE NextQuestType {
 		get {
 			System.Array quest_types = System.Enum.GetValues(typeof(Share.QUEST_TYPE));
-			int current_st = (int)ࡐ;
+			int current_st = (int)ChallengeQuestType;
 			int next_st = (current_st + 1) % quest_types.Length;
 			return (Share.QUEST_TYPE)quest_types.GetValue(next_st);
 		}
@@ -1097,7 +1097,7 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
 	private Share.QUEST_TYPE PreviousQuestType {
 		get {
 			System.Array quest_types = System.Enum.GetValues(typeof(Share.QUEST_TYPE));
-			int current_st = (int)ࡐ;
+			int current_st = (int)ChallengeQuestType;
 			// From the first value this wraps to the last one.
 			int previous_st = current_st > 0 ? (current_st - 1) % quest_types.Length : quest_types.Length - 1;
 			return (Share.QUEST_TYPE)quest_types.GetValue(previous_st);
@@ -1106,7 +1106,7 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
 
 	private string FrameSpriteName {
 		get {
-			switch(ࡐ) {
+			switch(ChallengeQuestType) {
 			case Share.QUEST_TYPE.NORMAL:
 				return "SliceWindow_24";
 			case Share.QUEST_TYPE.TECHNICAL:

@@ -73,7 +73,7 @@ public partial class GameDataHolder
 			// A value of 2 means cleared and 1 means only reached (see GetStageListResultByStep).
 			// Only cleared stages add fame, gold and free jewels.
 			if(stageResult.Value == 2) {	//	クリア済み
-				Share.StageInformation	stageInfo = ShareQuestDB.pyc.GetStageInfoByNo(stageResult.Key);
+				Share.StageInformation	stageInfo = ShareQuestDB.Instance.GetStageInfoByNo(stageResult.Key);
 
 				if(stageInfo == null) {
 					continue;

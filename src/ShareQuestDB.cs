@@ -8,7 +8,6 @@ using Share;
 public class ShareQuestDB
 {
 	// The callers reach the one instance under these names too.
-	public static ShareQuestDB pyc { get { return Instance; } }
 
 	private static ShareQuestDB instance = null;
     // クライアント側で使用するステージデータ配列

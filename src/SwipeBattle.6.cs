@@ -109,7 +109,7 @@ public partial class SwipeBattle : MonoBehaviour
 			{
 				foreach (GameData.SpecialAttackEffectParameter effectParam2 in useSpecialAttack.parameter.EffectParameter)
 				{
-					List<UnitBase> specialAttackTargetList = GetSpecialAttackTargetList(useSpecialAttack.qfl, effectParam2);
+					List<UnitBase> specialAttackTargetList = GetSpecialAttackTargetList(useSpecialAttack.general, effectParam2);
 					switch (effectParam2.Type)
 					{
 					case GameData.SPECIAL_ATTACK_TYPE.POWER:
@@ -152,7 +152,7 @@ public partial class SwipeBattle : MonoBehaviour
 						List<UseSpecialAttack> useSpecialAttackList = GetUseSpecialAttackList();
 						foreach (UseSpecialAttack item2 in useSpecialAttackList)
 						{
-							if (!item2.IsEnd() && item2.qfl != useSpecialAttack.qfl)
+							if (!item2.IsEnd() && item2.general != useSpecialAttack.general)
 							{
 								foreach (GameData.SpecialAttackEffectParameter item3 in item2.parameter.EffectParameter)
 								{
@@ -199,7 +199,7 @@ public partial class SwipeBattle : MonoBehaviour
 
 	public void AddSpecialAttackParticle(UnitBase targetUnit, UseSpecialAttack pUseSpecialAttack, GameData.SpecialAttackEffectParameter pEffectParameter, float pDuration, int pIndex)
 	{
-		PlayerGeneralData playerGeneralData = GeneralDataList[pUseSpecialAttack.qfl];
+		PlayerGeneralData playerGeneralData = GeneralDataList[pUseSpecialAttack.general];
 		if (targetUnit.IsBoss())
 		{
 			GameObject gameObject = null;
@@ -331,9 +331,9 @@ public partial class SwipeBattle : MonoBehaviour
 
 	private void AddSkillStatusIcon(int pIndex, Share.SKILL_STATUS_ICON_TYPE type, float viewTime)
 	{
-		for (int i = 0; i < ShowSkillStatusIcons[pIndex].ࣂ.Count; i++)
+		for (int i = 0; i < ShowSkillStatusIcons[pIndex].iconList.Count; i++)
 		{
-			SkillStatusIconData skillStatusIconData = ShowSkillStatusIcons[pIndex].ࣂ[i];
+			SkillStatusIconData skillStatusIconData = ShowSkillStatusIcons[pIndex].iconList[i];
 			if (skillStatusIconData.status == type)
 			{
 				// A repeated icon type only extends its time, never shortens it, and never adds a
@@ -341,7 +341,7 @@ public partial class SwipeBattle : MonoBehaviour
 				if (skillStatusIconData.time < viewTime)
 				{
 					skillStatusIconData.time = viewTime;
-					ShowSkillStatusIcons[pIndex].ࣂ[i] = skillStatusIconData;
+					ShowSkillStatusIcons[pIndex].iconList[i] = skillStatusIconData;
 				}
 				return;
 			}
@@ -349,7 +349,7 @@ public partial class SwipeBattle : MonoBehaviour
 		SkillStatusIconData skillStatusIconData2 = new SkillStatusIconData();
 		skillStatusIconData2.status = type;
 		skillStatusIconData2.time = viewTime;
-		ShowSkillStatusIcons[pIndex].ࣂ.Add(skillStatusIconData2);
+		ShowSkillStatusIcons[pIndex].iconList.Add(skillStatusIconData2);
 		if (qfh[pIndex].qle == Share.SKILL_STATUS_ICON_TYPE.NONE)
 		{
 			qfh[pIndex].qle = type;
@@ -364,9 +364,9 @@ public partial class SwipeBattle : MonoBehaviour
 			if (IsTimeProgress())
 			{
 				showSkillStatusIcon.timer += Time.deltaTime;
-				for (int j = 0; j < showSkillStatusIcon.ࣂ.Count; j++)
+				for (int j = 0; j < showSkillStatusIcon.iconList.Count; j++)
 				{
-					SkillStatusIconData skillStatusIconData = showSkillStatusIcon.ࣂ[j];
+					SkillStatusIconData skillStatusIconData = showSkillStatusIcon.iconList[j];
 					skillStatusIconData.time -= Time.deltaTime;
 					// Expired icons are removed inside the counting loop, so the entry after a
 					// removed one is skipped until the next frame.
@@ -376,7 +376,7 @@ public partial class SwipeBattle : MonoBehaviour
 					}
 					else
 					{
-						showSkillStatusIcon.ࣂ[j] = skillStatusIconData;
+						showSkillStatusIcon.iconList[j] = skillStatusIconData;
 					}
 				}
 			}
@@ -386,14 +386,14 @@ public partial class SwipeBattle : MonoBehaviour
 			{
 				continue;
 			}
-			if (showSkillStatusIcon.ࣂ.Count >= 2)
+			if (showSkillStatusIcon.iconList.Count >= 2)
 			{
-				showSkillStatusIcon.ࣁ++;
-				if (showSkillStatusIcon.ࣁ >= showSkillStatusIcon.ࣂ.Count)
+				showSkillStatusIcon.index++;
+				if (showSkillStatusIcon.index >= showSkillStatusIcon.iconList.Count)
 				{
-					showSkillStatusIcon.ࣁ = 0;
+					showSkillStatusIcon.index = 0;
 				}
-				qfh[i].qle = showSkillStatusIcon.ࣂ[showSkillStatusIcon.ࣁ].status;
+				qfh[i].qle = showSkillStatusIcon.iconList[showSkillStatusIcon.index].status;
 			}
 			showSkillStatusIcon.timer -= 1f;
 		}
@@ -403,9 +403,9 @@ public partial class SwipeBattle : MonoBehaviour
 	{
 		ShowSkillStatusIcon showSkillStatusIcon = ShowSkillStatusIcons[pIndex];
 		int index = 0;
-		for (int i = 0; i < showSkillStatusIcon.ࣂ.Count; i++)
+		for (int i = 0; i < showSkillStatusIcon.iconList.Count; i++)
 		{
-			if (showSkillStatusIcon.ࣂ[i].status == type)
+			if (showSkillStatusIcon.iconList[i].status == type)
 			{
 				index = i;
 				break;
@@ -413,14 +413,14 @@ public partial class SwipeBattle : MonoBehaviour
 		}
 		// If the type is not found, index stays 0 and the first entry is removed; callers pass
 		// only types present in the list.
-		showSkillStatusIcon.ࣂ.RemoveAt(index);
-		if (showSkillStatusIcon.ࣂ.Count > 0)
+		showSkillStatusIcon.iconList.RemoveAt(index);
+		if (showSkillStatusIcon.iconList.Count > 0)
 		{
-			if (showSkillStatusIcon.ࣁ >= showSkillStatusIcon.ࣂ.Count)
+			if (showSkillStatusIcon.index >= showSkillStatusIcon.iconList.Count)
 			{
-				showSkillStatusIcon.ࣁ = 0;
+				showSkillStatusIcon.index = 0;
 			}
-			qfh[pIndex].qle = showSkillStatusIcon.ࣂ[showSkillStatusIcon.ࣁ].status;
+			qfh[pIndex].qle = showSkillStatusIcon.iconList[showSkillStatusIcon.index].status;
 		}
 		else
 		{

@@ -29,8 +29,6 @@ public partial class SwipeBattle : MonoBehaviour
 		public float spEffectTime;		// 効果時間.
 		public float elapsedTime;		// 経過時間.
 
-		public int qfl { get { return general; } }
-
 		public UseSpecialAttack(int general, GameData.SpecialAttackParameter parameter, float effectTime) {
 			this.general = general;
 			this.parameter = parameter;
@@ -382,8 +380,6 @@ public partial class SwipeBattle : MonoBehaviour
 		public List<SkillStatusIconData> iconList = new List<SkillStatusIconData>();		// 表示するアイコン.
 		public float timer;		// 切り替えの経過時間.
 		public int index;		// 表示中のアイコン.
-		public List<SkillStatusIconData> ࣂ { get { return iconList; } }
-		public int ࣁ { get { return index; } set { index = value; } }
 	}
 
 	/// <summary>一定時間選べない部隊.</summary>

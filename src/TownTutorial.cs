@@ -755,9 +755,9 @@ public class TownTutorial : MonoBehaviour
 			// For the quest list the wait is measured from when the quest info panel opens, not
 			// from now. The coroutine polls each frame until the panel is open, then waits a fixed
 			// 2.2 seconds.
-			if( tap != null && tap.TapTarget == TARGET_LIST.QUEST_LIST_TOP && Gui.SingletonBase<Gui.Home>.Instance.worldMap.ࠕ == false)
+			if( tap != null && tap.TapTarget == TARGET_LIST.QUEST_LIST_TOP && Gui.SingletonBase<Gui.Home>.Instance.worldMap.IsLoadTextureEnd == false)
 			{
-				while( Gui.SingletonBase<Gui.Home>.Instance.worldMap.ࠕ == false)
+				while( Gui.SingletonBase<Gui.Home>.Instance.worldMap.IsLoadTextureEnd == false)
 				{
 					yield return null;
 				}

@@ -310,7 +310,7 @@ namespace Gui
 
 			// The helper data must be stored before the coroutine starts, because the map's
 			// initialisation may read it.
-			worldMap.ࡲ.list = _HelperTroopsData;
+			worldMap.HelperSelect.list = _HelperTroopsData;
 			StartCoroutine( openWorldMap( _isShowMap, callback ) );
 		}
 
@@ -491,7 +491,7 @@ namespace Gui
 			homeHeaderUI.rankLevel.frameTarget.gameObject.SetActive (false);
 			SingletonBase<Home>.Instance.homeMainUI.challengeCommand.gameObject.SetActive (false);
 			// The map runs its own opening animation only when no white fade covers the change.
-			worldMap.qtm = _isShowMap;
+			worldMap.IsMapZoomed = _isShowMap;
 
 			_trfmContent.gameObject.SetActive (true);
 			// フェード後、ブロック解除
@@ -501,7 +501,7 @@ namespace Gui
 				yield return StartCoroutine( GUI_Wait.WaitForFramerateStable() );
 			}
 			// 遷移先の画像初期化完了時
-			while( worldMap.ࠕ == false ) yield return null;
+			while( worldMap.IsLoadTextureEnd == false ) yield return null;
 
 			// The callback fires once initialisation has finished but before the fade-in, so the
 			// caller can adjust the map while it is still covered.

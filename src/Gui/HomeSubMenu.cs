@@ -10,7 +10,7 @@ namespace Gui
 	/// </summary>
 	public class HomeSubMenu : MonoBehaviour
 	{
-		public UIButton qzi { get { return closeButton; } }
+		public UIButton CloseButton { get { return closeButton; } }
 
 		[SerializeField, Space(10)]
 		private UISprite bgButton;

@@ -32,7 +32,7 @@ namespace Gui
 		private ColorInfo colorInfo;
 
 		private int _connectType;
-		public int ࢮ
+		public int ConnectType
 		{
 			get { return _connectType; }
 			private set
@@ -99,7 +99,7 @@ namespace Gui
 				var now = DateTime.Now;
 				timeText.text = string.Format("{0:D2}:{1:D2}", now.Hour, now.Minute);
 
-				ࢮ = SELDANOR.Common.GetNetworkType();
+				ConnectType = SELDANOR.Common.GetNetworkType();
 
 				qzj = SELDANOR.Common.GetBatteryLevel();
 

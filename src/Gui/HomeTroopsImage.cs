@@ -7,7 +7,7 @@ namespace Gui
 	/// </summary>
 	public class HomeTroopsImage : MonoBehaviour
 	{
-		public int ࠑ { get { return _troopsId; } set { _troopsId = value; } }
+		public int TroopsId { get { return _troopsId; } set { _troopsId = value; } }
 
 		[SerializeField]
 		private int _troopsId;
@@ -152,7 +152,7 @@ namespace Gui
 		public void showEffect(bool play = true)
 		{
 			// IDが未設定の間は出さない
-			if (ࠑ == 0)
+			if (TroopsId == 0)
 			{
 				// 停止処理
 				foreach (var item in particles)
