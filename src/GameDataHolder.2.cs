@@ -8,17 +8,17 @@ using UnityEngine;
 public partial class GameDataHolder
 {
 	/// <summary>
-	/// Built lazily from CommonData.otk and cached; a missing param caches an empty array, so the
+	/// Built lazily from CommonData.TROOPS_PARTY and cached; a missing param caches an empty array, so the
 	/// value is never null after the first read.
 	/// </summary>
-	public int[] ࢴ {
+	public int[] DefaultPartyTroopsNos {
 		get {
-			if (ࠓ == null) {
+			if (defaultPartyTroopsNos == null) {
 				CommonData.TroopsPartyParam	partyParam = CommonData.TROOPS_PARTY;
 	
-				this.ࠓ = (partyParam != null) ? partyParam.TroopsNos : new int[0];
+				this.defaultPartyTroopsNos = (partyParam != null) ? partyParam.TroopsNos : new int[0];
 			}
-			return ࠓ;
+			return defaultPartyTroopsNos;
 		}
 	}
 
@@ -26,7 +26,7 @@ public partial class GameDataHolder
 	/// Loads the tutorial asset on every read and returns an empty array when it is missing, so
 	/// callers can enumerate the result without a null check.
 	/// </summary>
-	public int[] ovf {
+	public int[] TutorialTroopsNos {
 		get {
 			TutorialData	tutorialData = TutorialData.LoadAsset();
 			return (tutorialData != null)
@@ -114,7 +114,7 @@ public partial class GameDataHolder
 
 			totalFame = CalcTotalNextExp(rank);
 			gold = Gold;
-			freeJewel = ouo;
+			freeJewel = storedFreeJewel;
 		}
 		else
 		{	//	フリーモードステップ
@@ -138,7 +138,7 @@ public partial class GameDataHolder
 		ChangeRank(rank);
 		Exp = totalFame;
 		Gold = gold;
-		ouo = freeJewel;
+		storedFreeJewel = freeJewel;
 
 		bool	isPlantUpgraded = false;
 		bool	isCrystalObtained = false;
@@ -245,14 +245,14 @@ public partial class GameDataHolder
 		}
 
 		// A gacha troop number of 0 means no gacha pick, so the default set is used. Otherwise the
-		// gacha troop replaces the first entry of ࢴ and the rest follow in order, all at level 1.
+		// gacha troop replaces the first entry of DefaultPartyTroopsNos and the rest follow in order, all at level 1.
 		if(gachaTroopsNo == 0) {
 			troopsDataSet = GetDefaultTroopsDataSet();
 		}
 		else {
 			var	troopsNos = new List<int>();
 			troopsNos.Add(gachaTroopsNo);
-			troopsNos.AddRange(ࢴ.Skip(1).ToArray());
+			troopsNos.AddRange(DefaultPartyTroopsNos.Skip(1).ToArray());
 			troopsDataSet = GenTroopsDataSetByNos(troopsNos.ToArray(), 1);
 		}
 		CommonData_Troops.TroopsDataSet = troopsDataSet;
@@ -369,7 +369,7 @@ public partial class GameDataHolder
 				// passed.
 				if(step == 5 && isSkipped || step > 5) {
 					//	ステップ5をスキップ済み、もしくはそれ以降
-					int[]	materialNos = ovf;
+					int[]	materialNos = TutorialTroopsNos;
 					var		usedUids = new List<int>();
 					Share.TroopsInformation[]	materialInfos = materialNos.Select(no => CommonData_Troops.GetTroopsInfoByNo(no)).ToArray();
 					Share.TroopsData[]			materials = GenTroopsDataSetByLevel(materialInfos, new int[]{1}, usedUids, true);
@@ -522,8 +522,8 @@ public partial class GameDataHolder
 	//	タイトル画面で読み込んだTutorialDataのパラメータに依存する方式を作った（強制進化を併用）
 	//--------------------------------------------------
 	public bool CheckTutorialDebugSetting(ref int step) {
-		// Runs at most once, because cks is set on success.
-		if(cks) {
+		// Runs at most once, because isTutorialDebugSettingChecked is set on success.
+		if(isTutorialDebugSettingChecked) {
 			return false;
 		}
 
@@ -597,7 +597,7 @@ public partial class GameDataHolder
 				ChangeWorldMap();
 			}
 
-			cks = true;
+			isTutorialDebugSettingChecked = true;
 			return true;
 		}
 		return false;
@@ -609,7 +609,7 @@ public partial class GameDataHolder
 	public void AddTutorialQuestGetTroops() {
 		var	troopsDataSet = CommonData_Troops.GetDataSet();
 		var	troopsList = new List<Share.TroopsData>(troopsDataSet);
-		int[]	troopsNos = ovf;
+		int[]	troopsNos = TutorialTroopsNos;
 		// Uids already in use are passed so the new troops get different uids.
 		var			usedUids = troopsDataSet.Select(_ => _.UID).ToList();
 		//	演習キャラクターを上記テーブルから取得する
@@ -623,7 +623,7 @@ public partial class GameDataHolder
 	//	クエストクリア報酬で貰ったキャラの識別番号を教えます。
 	//--------------------------------------------------------------------------------
 	public void CheckTutorialQuestGetTroopUids() {
-		int[]	troopsNos = ovf;
+		int[]	troopsNos = TutorialTroopsNos;
 		Share.NewGameTutorialData	tutorialData = ShareTutorial.Instance.GetNewGameTutorialData();
 
 		if(tutorialData.QuestGetTroopsUid(0) == 0) {
@@ -738,7 +738,7 @@ public partial class GameDataHolder
 	/// 各ShareDataのアップデート
 	/// </summary>
 	private void InitShareData() {
-		if(ࡕ)
+		if(isShareDataUpdated)
 		{
 			return ;		
 		}
@@ -753,9 +753,9 @@ public partial class GameDataHolder
 		{
 			return ;		
 		}
-		// Master data is applied either on a non-load call or on the first call; once ࡕ is set, a
+		// Master data is applied either on a non-load call or on the first call; once isShareDataUpdated is set, a
 		// load call skips it.
-		if(isLoad==false||ࡕ==false)
+		if(isLoad==false||isShareDataUpdated==false)
 		{
 			UpdateShareShopData();
 			UpdateShareSkillDB();
@@ -767,9 +767,9 @@ public partial class GameDataHolder
 
 		}
 
-		if(ࡕ==false)
+		if(isShareDataUpdated==false)
 		{
-			ࡕ=true;		
+			isShareDataUpdated=true;		
 		}
 	}
 
@@ -783,8 +783,8 @@ public partial class GameDataHolder
 	/// </summary>
 	public void SetupStandaloneShareData()
 	{
-		// Runs only once, guarded by ࣂ; a new game is set up at step 1 only when otz is false.
-		if(ࣂ==false)
+		// Runs only once, guarded by isStandaloneSetUp; a new game is set up at step 1 only when TryPlayerData is false.
+		if(isStandaloneSetUp==false)
 		{
 			SetupSharePlayerData();
 
@@ -793,7 +793,7 @@ public partial class GameDataHolder
 				SetupNewGameData(true, 1);
 			}
 
-			ࣂ = true;
+			isStandaloneSetUp = true;
 		}
 	}
 
@@ -821,7 +821,7 @@ public partial class GameDataHolder
 			playerProperties = PlayerData.DefaultSetting.PlayerBasic;
 		}
 		
-		// When otz is false, the capacity and friend-point fields are taken from the default
+		// When TryPlayerData is false, the capacity and friend-point fields are taken from the default
 		// settings, which overwrite the saved values.
 		if(TryPlayerData == false)
 		{
@@ -892,7 +892,7 @@ public partial class GameDataHolder
 
 		Gold = playerProperties.Gold;
 		
-		oul=playerProperties.VsMedalNum;
+		storedVsMedal=playerProperties.VsMedalNum;
 
 		CommonData_Player.GetPlayerData().VsMedalRecoverInterval = playerMedalNumRecoverInterval;
 
@@ -974,16 +974,16 @@ public partial class GameDataHolder
 		}
 
 		Gold=SELDANOR.Generic.basic.gold;
-		oul=SELDANOR.Generic.basic.vsMedal;
-		ࢂ = SELDANOR.Generic.basic.stamina;
-		Share.SharePlayerData	sharePlayerData = new Share.SharePlayerData(SELDANOR.Generic.profile.publicUserId, Gold, jewel, oul, SELDANOR.Generic.slot.troopsMax, SELDANOR.Generic.slot.itemMax, SELDANOR.Generic.slot.guardianMax, friendPoint, TelretiaOnlineProc.eeb, year, month, purchasedAmount, ࢂ);
+		storedVsMedal=SELDANOR.Generic.basic.vsMedal;
+		storedStamina = SELDANOR.Generic.basic.stamina;
+		Share.SharePlayerData	sharePlayerData = new Share.SharePlayerData(SELDANOR.Generic.profile.publicUserId, Gold, jewel, storedVsMedal, SELDANOR.Generic.slot.troopsMax, SELDANOR.Generic.slot.itemMax, SELDANOR.Generic.slot.guardianMax, friendPoint, TelretiaOnlineProc.eeb, year, month, purchasedAmount, storedStamina);
 		CommonData_Player.pvg=sharePlayerData;
 
 		CommonData_Player.GetPlayerData().VsMedalRecoverInterval = playerMedalNumRecoverInterval;
 
 		CommonData_Player.GetPlayerData().LastVsMedalRecoverDate = TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.basic.vsMedalRecoverDate);
 
-		CommonData_Player.GetPlayerData().ࢬ = ࡓ;
+		CommonData_Player.GetPlayerData().ࢬ = lastLoginTime;
 
 		CommonData_Player.GetPlayerData().LastStaminaRecoverDate = TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.basic.staminaRecoverDate);
 	}

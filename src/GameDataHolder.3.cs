@@ -550,7 +550,7 @@ public partial class GameDataHolder
 	/// <returns>デフォルト兵士DB情報（配列）</returns>
 	private Share.TroopsData[] GetDefaultTroopsDataSet()
 	{
-		return GenTroopsDataSetByNos(ࢴ);
+		return GenTroopsDataSetByNos(DefaultPartyTroopsNos);
 	}
 
 	/// <summary>

@@ -13,31 +13,31 @@ public partial class GameDataHolder
 	/// </summary>
 	public void SetServerDropList(DropItemData[] lstDropItemData)
 	{
-		if (this.ckt == null)
-			this.ckt = new List<DropItemData>();
+		if (this.serverDropList == null)
+			this.serverDropList = new List<DropItemData>();
 
-		this.ckt.AddRange (lstDropItemData);
+		this.serverDropList.AddRange (lstDropItemData);
 	}
 
 	public void ClearServerDropList()
 	{
-		if (this.ckt != null) {
-			this.ckt.Clear ();
-			this.ckt = null;
+		if (this.serverDropList != null) {
+			this.serverDropList.Clear ();
+			this.serverDropList = null;
 		}
 	}
 
 	private List<DropItemData> DummyDropItemDataList {
 		get {
-			if(cku==null) {
-				cku = new List<DropItemData>();
+			if(dummyDropItemDataList==null) {
+				dummyDropItemDataList = new List<DropItemData>();
 			}
 
-			return cku;
+			return dummyDropItemDataList;
 		}
 
 		set {
-			cku = value;
+			dummyDropItemDataList = value;
 		}
 	}
 
@@ -52,9 +52,9 @@ public partial class GameDataHolder
 		SwipeSpawnPoint.SPAWN_UNIT_TYPE sType = spawnType;
 		// When online but no server drop list has been set, neither branch runs and an empty list
 		// is returned at the end.
-		if (TelretiaOnlineProc.IsEnabled () && this.ckt!=null) {
+		if (TelretiaOnlineProc.IsEnabled () && this.serverDropList!=null) {
 			return GameDataHolder.CheckDropList(
-				this.ckt,
+				this.serverDropList,
 				liNo, sType);
 		} else if (TelretiaOnlineProc.IsEnabled()==false) {
 			// A drop list is generated offline only when no stored entry matches this host and
@@ -139,15 +139,15 @@ public partial class GameDataHolder
 
 	private List<int> ExcludeTroopsUniqueIDList {
 		get {
-			if( this.ckv == null ) {
-				this.ckv = new List<int>();
+			if( this.excludeTroopsUniqueIDList == null ) {
+				this.excludeTroopsUniqueIDList = new List<int>();
 			}
 
-			return this.ckv;
+			return this.excludeTroopsUniqueIDList;
 		}
 
 		set {
-			this.ckv = value;
+			this.excludeTroopsUniqueIDList = value;
 		}
 	}
 
@@ -168,7 +168,7 @@ public partial class GameDataHolder
 		this._ShareBattleResult.levelUpKingdomRank = null;
 		this._ShareBattleResult.troopsResult = new ShareBattleResult.TroopsResult[0];
 
-		this.CheckDropResult (ref this._ShareBattleResult, this.ࠀ);
+		this.CheckDropResult (ref this._ShareBattleResult, this.dropItemList);
 		this._ShareBattleResult.goldNow = this.Gold;
 		// Progress stays 0 when the gold limit is 0 or negative, which avoids a division by zero.
 		// For example, 500 gold with a limit of 2000 gives 0.25.
@@ -626,16 +626,16 @@ public partial class GameDataHolder
 
 	public List<DropItemData> GetDropItemList()
 	{
-		if (this.ࠀ == null) {
+		if (this.dropItemList == null) {
 			this.InitDropItemList ();
 		}
-		return this.ࠀ;
+		return this.dropItemList;
 	}
 
 
 	public void InitDropItemList()
 	{
-		this.ࠀ = new List<DropItemData>();
+		this.dropItemList = new List<DropItemData>();
 	}
 
 	public void AddDropItemDataList(DropItemData info)

@@ -16,15 +16,15 @@ public partial class GameDataHolder
 
 	/// <summary>The once-only flags of GameDataHolder.2.cs: the share data set up from the master data, the
 	/// standalone set-up and the quest progress set-up.</summary>
-	bool ࡕ;
-	bool ࣂ;
-	bool cks;
+	bool isShareDataUpdated;
+	bool isStandaloneSetUp;
+	bool isTutorialDebugSettingChecked;
 	/// <summary>The player's name (the battle and the town show it), free jewels, VS medals and last-login time
 	/// as GameDataHolder.2.cs sets them up before it builds the SharePlayerData.</summary>
 	public string userName;
-	int ouo;
-	int oul;
-	DateTime ࡓ;
+	int storedFreeJewel;
+	int storedVsMedal;
+	DateTime lastLoginTime;
 	/// <summary>The stage selection of GameDataHolder.6.cs (InitSelectStage/SetSelectStage): the quest and select
 	/// indices on the world map and whether the quest was all cleared as its stage was chosen (its clear bonus shown).</summary>
 	int quest;
@@ -38,7 +38,7 @@ public partial class GameDataHolder
 	List<int> serverQuestList;
 	List<int> openStageNos = new List<int>();
 	/// <summary>The troop numbers of the first party (GameDataHolder.2.cs fills it on first read).</summary>
-	int[] ࠓ;
+	int[] defaultPartyTroopsNos;
 
 	/// <summary>The battle result's rank-up state (GameDataHolder.7.cs) and the PvP battle count.</summary>
 	bool isRankUp;
@@ -58,10 +58,10 @@ public partial class GameDataHolder
 
 	/// <summary>The drop lists of GameDataHolder.7.cs: the battle's drops, the server's, the dummy ones,
 	/// and the troop uIds left out of the result.</summary>
-	List<DropItemData> ࠀ;
-	List<DropItemData> ckt;
-	List<DropItemData> cku;
-	List<int> ckv;
+	List<DropItemData> dropItemList;
+	List<DropItemData> serverDropList;
+	List<DropItemData> dummyDropItemDataList;
+	List<int> excludeTroopsUniqueIDList;
 
 	/// <summary>On while the town resets the player's data (CityMain).</summary>
 	public bool IsResetting;
@@ -97,7 +97,7 @@ public partial class GameDataHolder
 	bool isItemStoreEnabled { get { return true; } }
 	bool isEnablePassiveSkill { get { return true; } }
 	/// <summary>The stamina the server sent, kept until the SharePlayerData is built from it (GameDataHolder.2.cs).</summary>
-	int ࢂ;
+	int storedStamina;
 	/// <summary>The population a party gets for defeats on top of its troops' (GameDataHolder.6.cs); nothing adds any.</summary>
 	int DefeatBonusPopulation;
 	/// <summary>The player's troops, which a debug PvP enemy team takes its wall troops from in turn (GameDataHolder.6.cs).</summary>
