@@ -400,7 +400,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			} else {
 
 				SELDANOR.PvPPlayerList pvPPlayerListResult = SELDANOR.Battle.getPvpPlayerListResult();
-				eeg = pvPPlayerListResult.bonusTotalNum;
+				pvpBonusTotalNum = pvPPlayerListResult.bonusTotalNum;
 
 				x = pvPPlayerListResult.wait_sec;
 				for (int i = 0; i < pvPPlayerListResult.playerListNum; i++) {

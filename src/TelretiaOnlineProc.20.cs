@@ -157,9 +157,9 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				yield return null;
 			}
 			TelretiaOnlineProc.isConnecting = false;
-			// Unlike the other routines, the gacha calls also clear TelretiaOnlineProc.ࢩ once the
+			// Unlike the other routines, the gacha calls also clear TelretiaOnlineProc.isBackToTitle once the
 			// request completes.
-			TelretiaOnlineProc.ࢩ = false;
+			TelretiaOnlineProc.isBackToTitle = false;
 
 			if ((true == TelretiaOnlineProc.IsServerError()) || (true == SELDANOR.Gacha.isError()))
 			{
@@ -247,14 +247,14 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 
 					item = gachaResult.gachaList(i);
 
-					// During plh, or for items with ozn 3, the entry becomes a rare jewel draw:
-					// unit price CommonData.ࠂ and a batch price of ࠂ times ࡿ.
+					// During the tutorial, or for items with ozn 3, the entry becomes a rare jewel draw:
+					// unit price CommonData.GACHA_USE_JEWEL and a batch price of GACHA_USE_JEWEL times ticketGachaBatchCount.
 					if (true == SingletonMonoBehaviour<TelretiaStayProc>.Instance.IsPlayingTutorial || item.ozn == 3)
 					{
 						gachaType = Share.GACHA_TYPE.RARE;
 						consumePtType = Share.GACHA_CONSUME_PT_TYPE.JEWEL;
 						consumePt = CommonData.GACHA_USE_JEWEL;
-						originConsumePt = CommonData.GACHA_USE_JEWEL * ࡿ;
+						originConsumePt = CommonData.GACHA_USE_JEWEL * ticketGachaBatchCount;
 					}
 					else
 					{
@@ -283,7 +283,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 									item.ࡌ
 								),
 								new Share.GachaExecInformation(
-									(Share.GACHA_CONSUME_PT_TYPE.TICKET == consumePtType) ? ࡿ : 11,
+									(Share.GACHA_CONSUME_PT_TYPE.TICKET == consumePtType) ? ticketGachaBatchCount : 11,
 									originConsumePt,
 									item.ࡱ,
 									item.ozt,
@@ -301,7 +301,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 								gachaType,
 								item.ࢂ,
 								consumePtType,
-								(Share.GACHA_CONSUME_PT_TYPE.TICKET == consumePtType) ? ࡿ : 11,
+								(Share.GACHA_CONSUME_PT_TYPE.TICKET == consumePtType) ? ticketGachaBatchCount : 11,
 								consumePt,
 								originConsumePt,
 								item.ozq,
@@ -362,7 +362,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				yield return null;
 			}
 			TelretiaOnlineProc.isConnecting = false;
-			TelretiaOnlineProc.ࢩ = false;
+			TelretiaOnlineProc.isBackToTitle = false;
 
 			if ((true == TelretiaOnlineProc.IsServerError()) || (true == SELDANOR.Gacha.isError()))
 			{

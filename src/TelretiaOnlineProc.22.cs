@@ -61,12 +61,12 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 	private IEnumerator IEBasicErrorProc(int errCode, Share.SERVER_CODE addErrCode, int returnType, bool isFirstSetup, bool isMyPage,
 		float alertPosZ, bool isSearchWait, bool isTicketUse, bool isUnlockHome)
 	{
-		// efd is raised before anything else, and every wait loop below spins until it turns false
+		// isErrorDialogOpen is raised before anything else, and every wait loop below spins until it turns false
 		// again, so the dialog callbacks must clear it or this coroutine never ends.
-		efd = true;
-		ࢩ = false;
-		ࢽ = errCode;
-		ࠑ = (int)addErrCode;
+		isErrorDialogOpen = true;
+		isBackToTitle = false;
+		errorCode = errCode;
+		addErrorCode = (int)addErrCode;
 		IHome home = Root.home;
 
 		bool wasSTAYactive = false;
@@ -151,7 +151,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			Gui.SingletonBase<GUI_AlertMaintenance>.Instance.show("mainte_info.html");
 			Gui.SingletonBase<GUI_AlertMaintenance>.Instance.okEvt += MaintAlertOK;
 
-			ࢩ = true;
+			isBackToTitle = true;
 
 			// ユーザーアクションを無効に
 			GUI_ServerCommunicate serverCommunicate =
@@ -186,7 +186,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			}
 
 			// メンテナンスダイアログが閉じられるまで待つ
-			while (efd == true)
+			while (isErrorDialogOpen == true)
 			{
 				// The battle properties are looked up every frame, so a battle screen that appears
 				// after the dialog opened, or a lock that gets cleared, is locked again.
@@ -198,7 +198,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				yield return null;
 			}
 
-			ࢩ = true;
+			isBackToTitle = true;
 			// This path returns before the novel overlay restore at the end, so the overlay stays
 			// hidden after a maintenance error.
 			yield break;
@@ -398,7 +398,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				}
 
 				// ダイアログが閉じられるまで待つ
-				while( efd == true )
+				while( isErrorDialogOpen == true )
 				{
 					yield return null;
 				}
@@ -452,14 +452,14 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 						if (webResult == WEB_RESULT_VERSION_UP)
 						{
 							// バージョンアップなので強制更新用のURLを開く
-							Application.OpenURL(ࢦ);
+							Application.OpenURL(termsUrl);
 						}
 
 						// For a version-up, the update URL is opened first, and then the game
 						// returns to title.
 						TelretiaStayProc.Instance.ChangeScene(TelretiaStayProc.SceneType.Title, 0, null);
 					}
-					ࢩ = true;
+					isBackToTitle = true;
 				}
 				else if (returnType == RETURN_HOME)
 				{
@@ -470,7 +470,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 
 					home.isMainScreenInputable = true;
 					TelretiaStayProc.Instance.ChangeScene(TelretiaStayProc.SceneType.City, 0, null);
-					ࢩ = true;
+					isBackToTitle = true;
 				}
 				else
 				{
@@ -599,7 +599,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 					}
 
 					// ダイアログが閉じられるまで待つ
-					while( efd == true )
+					while( isErrorDialogOpen == true )
 					{
 						// The flag is cleared again every frame while the dialog is open. If
 						// something re-enables it, true becomes the value restored afterwards.
@@ -652,12 +652,12 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 							if (webResult == WEB_RESULT_VERSION_UP)
 							{
 								// バージョンアップなので強制更新用のURLを開く
-								Application.OpenURL(ࢦ);
+								Application.OpenURL(termsUrl);
 							}
 							
 							TelretiaStayProc.Instance.ChangeScene(TelretiaStayProc.SceneType.Title, 0, null);
 						}
-						ࢩ = true;
+						isBackToTitle = true;
 					}
 					else if (returnType == RETURN_HOME)
 					{
@@ -668,7 +668,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 
 						battleProp.isDialogLock = false;
 						TelretiaStayProc.Instance.ChangeScene(TelretiaStayProc.SceneType.City, 0, null);
-						ࢩ = true;
+						isBackToTitle = true;
 					}
 					else
 					{
@@ -795,7 +795,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 						}
 
 						eventConfirmDialog.show(titles, descs, OnPushErrDialog);
-						while( efd == true )
+						while( isErrorDialogOpen == true )
 						{
 							yield return null;
 						}
@@ -830,12 +830,12 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 								if (webResult == WEB_RESULT_VERSION_UP)
 								{
 									// バージョンアップなので強制更新用のURLを開く
-									Application.OpenURL(ࢦ);
+									Application.OpenURL(termsUrl);
 								}
 
 								TelretiaStayProc.Instance.ChangeScene(TelretiaStayProc.SceneType.Title, 0, null);
 							}
-							ࢩ = true;
+							isBackToTitle = true;
 						}
 						else
 						{
@@ -851,7 +851,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 
 						if( gameTitle != null )
 						{
-							// The title screen dialog is waited on through its own flag, not efd.
+							// The title screen dialog is waited on through its own flag, not isErrorDialogOpen.
 							gameTitle.ShowServerErrWindow((int)addErrCode, Share.SERVER_CODE.FATAL, gameTitle.ServerErrCallback);
 							while( gameTitle.bShowServerErr == true )
 							{
@@ -860,12 +860,12 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 						}
 						else
 						{
-							// efe is raised when no dialog could be shown, and the wait still
-							// depends on efd being cleared elsewhere.
-							efe = true;
+							// isGoneToStore is raised when no dialog could be shown, and the wait still
+							// depends on isErrorDialogOpen being cleared elsewhere.
+							isGoneToStore = true;
 
 							Debug.Log("ERR NO DIALOG");
-							while( efd == true )
+							while( isErrorDialogOpen == true )
 							{
 								yield return null;
 							}

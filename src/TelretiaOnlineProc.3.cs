@@ -105,16 +105,16 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 		{
 			gachaDataArray = SELDANOR.Gacha.data.gachaList.gachas;
 
-			ࡍ = SELDANOR.Gacha.data.gachaList.count;
-			ࡌ.Clear();
+			gachaCount = SELDANOR.Gacha.data.gachaList.count;
+			gachaNewMarks.Clear();
 			for (int i = 0; i < SELDANOR.Gacha.data.gachaList.count; ++i)
 			{
 				int uniqueCount = 0;
 				int cardCount = 0;
 
-				ࡌ.Add(SELDANOR.Gacha.data.gachaList.gachas[i].gachaImageId, SELDANOR.Gacha.data.gachaList.gachas[i].bNew ? 1 : 0);
+				gachaNewMarks.Add(SELDANOR.Gacha.data.gachaList.gachas[i].gachaImageId, SELDANOR.Gacha.data.gachaList.gachas[i].bNew ? 1 : 0);
 
-				// The new mark is recorded in ࡌ first, then cleared on the data, so later reads of
+				// The new mark is recorded in gachaNewMarks first, then cleared on the data, so later reads of
 				// bNew see false.
 				SELDANOR.Gacha.data.gachaList.gachas[i].bNew = false;
 
@@ -341,8 +341,8 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			// The asset name is the text before the first dot, so "img_a.lst" gives "img_a".
 			string assetName = resInfoFileName.Substring(0, resInfoFileName.IndexOf("."));
 
-			// Only assets listed in eez whose names contain both "img_" and ".lst" are checked.
-			if (0 <= Array.IndexOf(eez, assetName)) {
+			// Only assets listed in imageListAssetNames whose names contain both "img_" and ".lst" are checked.
+			if (0 <= Array.IndexOf(imageListAssetNames, assetName)) {
 				if (resInfoFileName.IndexOf("img_") != -1 && resInfoFileName.IndexOf(".lst") != -1)
 				{
 					// Drops everything before "img_" so the path is relative to the troops image
@@ -426,7 +426,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			if (resInfoFileName.IndexOf(".gz") > 0) resInfoFileName = resInfoFileName.Remove(resInfoFileName.IndexOf(".gz", 3));
 			string assetName = resInfoFileName.Substring(0, resInfoFileName.IndexOf("."));
 
-			if (0 <= Array.IndexOf<string>(eez, assetName))
+			if (0 <= Array.IndexOf<string>(imageListAssetNames, assetName))
 			{
 				if (resInfoFileName.IndexOf("img_") != -1 && resInfoFileName.IndexOf(".lst") != -1)
 				{
@@ -602,7 +602,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 	{
 		// This flag makes PostUpdateNewAll act only after a matching PreUpdateNewAll. Otherwise
 		// the snapshot lists it reads would still be null.
-		ࠓ = true;
+		isUpdatingNew = true;
 
 		PreUpdateNewFlags((int)TelretiaOnlineProc.updateFlag.TROOPS);
 		PreUpdateNewFlags((int)TelretiaOnlineProc.updateFlag.GUARDIAN);
@@ -615,7 +615,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 
 	public static void PostUpdateNewAll()
 	{
-		if (ࠓ == true)
+		if (isUpdatingNew == true)
 		{
 			PostUpdateNewFlags((int)TelretiaOnlineProc.updateFlag.TROOPS);
 			PostUpdateNewFlags((int)TelretiaOnlineProc.updateFlag.GUARDIAN);
@@ -626,7 +626,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			PostUpdateNewFlags((int)TelretiaOnlineProc.updateFlag.TICKET);
 		}
 		// The flag is cleared even when nothing ran, so each Pre call pairs with at most one Post.
-		ࠓ = false;
+		isUpdatingNew = false;
 	}
 
 	static void PreUpdateNewFlags(int flag)
@@ -634,46 +634,46 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 		switch (flag)
 		{
 			case (int)TelretiaOnlineProc.updateFlag.TROOPS:
-				ࢷ = new List<long>();
+				oldTroopsUIdxList = new List<long>();
 				Share.TroopsData[] m_troopsDatas = ShareTroopsDB.Instance.GetDataSet();
 				for (int i = 0; i < m_troopsDatas.Length; i++)
 				{
 					// Snapshot of unit IDs before the update, compared against the current set in
 					// PostUpdateNewFlags.
-					ࢷ.Add(GetuIdx(m_troopsDatas[i].UID, uIdxType.TROOPS));
+					oldTroopsUIdxList.Add(GetuIdx(m_troopsDatas[i].UID, uIdxType.TROOPS));
 				}
 				break;
 
 			case (int)TelretiaOnlineProc.updateFlag.GUARDIAN:
-				ࢵ = new List<long>();
+				oldGuardianUIdxList = new List<long>();
 				Share.GuardianData[] m_guardianDatas = ShareDefenseDB.Instance.GetGuardianDataSet();
 				for (int i = 0; i < m_guardianDatas.Length; i++)
 				{
-					ࢵ.Add(GetuIdx(m_guardianDatas[i].dataNo, uIdxType.GUARDIAN));
+					oldGuardianUIdxList.Add(GetuIdx(m_guardianDatas[i].dataNo, uIdxType.GUARDIAN));
 				}
 				break;
 
 			case (int)TelretiaOnlineProc.updateFlag.CRYSTAL:
-				ࡰ = new List<long>(ࡌ.Keys);
+				oldGachaIdList = new List<long>(gachaNewMarks.Keys);
 				break;
 
 			case (int)TelretiaOnlineProc.updateFlag.WEAPON:
-				efa = new List<Share.ItemStoreData>();
-				efa.AddRange(ShareItemDB.Instance.GetWeaponStoreList());
+				oldWeaponList = new List<Share.ItemStoreData>();
+				oldWeaponList.AddRange(ShareItemDB.Instance.GetWeaponStoreList());
 
 				break;
 
 			case (int)TelretiaOnlineProc.updateFlag.WEAPON_MATERIAL:
-				efb = new List<Share.ItemStoreData>();
-				efb.AddRange(ShareItemDB.Instance.GetWeaponMaterialStoreList());
+				oldWeaponMaterialList = new List<Share.ItemStoreData>();
+				oldWeaponMaterialList.AddRange(ShareItemDB.Instance.GetWeaponMaterialStoreList());
 				break;
 			case (int)TelretiaOnlineProc.updateFlag.EVOLUTION_MATERIAL:
-				ࢲ = new List<Share.ItemStoreData>();
-				ࢲ.AddRange(ShareItemDB.Instance.GetEvolutionMaterialStoreList());
+				oldEvolutionMaterialList = new List<Share.ItemStoreData>();
+				oldEvolutionMaterialList.AddRange(ShareItemDB.Instance.GetEvolutionMaterialStoreList());
 				break;
 			case (int)TelretiaOnlineProc.updateFlag.TICKET:
-				efc = new List<Share.ItemStoreData>();
-				efc.AddRange(ShareItemDB.Instance.GetTicketStoreList());
+				oldTicketList = new List<Share.ItemStoreData>();
+				oldTicketList.AddRange(ShareItemDB.Instance.GetTicketStoreList());
 				break;
 		}
 	}
@@ -693,19 +693,19 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 
 					// Every current unit missing from the snapshot gets a new flag. An empty
 					// snapshot marks every unit as new.
-					if (ࢷ.Count == 0 || !ࢷ.Contains(uIdx))
+					if (oldTroopsUIdxList.Count == 0 || !oldTroopsUIdxList.Contains(uIdx))
 					{
 						ShareFlagDB.Instance.AddNewTroopsData(m_TroopsDatas[i].UID);
 					}
 				}
 
-				for (int i = 0; i < ࢷ.Count; i++)
+				for (int i = 0; i < oldTroopsUIdxList.Count; i++)
 				{
 					// Units in the snapshot that are no longer held lose their new flag. Only
 					// reference indices above zero are cleared.
-					if (m_getIdxeList0.Count == 0 || !m_getIdxeList0.Contains(ࢷ[i]))
+					if (m_getIdxeList0.Count == 0 || !m_getIdxeList0.Contains(oldTroopsUIdxList[i]))
 					{
-						int troopsDataNo = GetRefIndex(ࢷ[i], uIdxType.TROOPS);
+						int troopsDataNo = GetRefIndex(oldTroopsUIdxList[i], uIdxType.TROOPS);
 						if (troopsDataNo > 0)
 						{
 							ShareFlagDB.Instance.RemoveTroosDataNewFlag(troopsDataNo);
@@ -715,7 +715,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 
 				// The snapshot is dropped, so another Post for this flag without a new Pre would
 				// fail.
-				ࢷ = null;
+				oldTroopsUIdxList = null;
 
 				break;
 
@@ -726,17 +726,17 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				{
 					long uIdx = GetuIdx(m_GuardianDatas[i].dataNo, uIdxType.GUARDIAN);
 					m_getIdxeList1.Add(uIdx);
-					if (ࢵ.Count == 0 || !ࢵ.Contains(uIdx))
+					if (oldGuardianUIdxList.Count == 0 || !oldGuardianUIdxList.Contains(uIdx))
 					{
 						ShareFlagDB.Instance.AddNewGuardianData(m_GuardianDatas[i].dataNo);
 					}
 				}
 
-				for (int i = 0; i < ࢵ.Count; i++)
+				for (int i = 0; i < oldGuardianUIdxList.Count; i++)
 				{
-					if (m_getIdxeList1.Count == 0 || !m_getIdxeList1.Contains(ࢵ[i]))
+					if (m_getIdxeList1.Count == 0 || !m_getIdxeList1.Contains(oldGuardianUIdxList[i]))
 					{
-						int datano = GetRefIndex(ࢵ[i], uIdxType.GUARDIAN); ;
+						int datano = GetRefIndex(oldGuardianUIdxList[i], uIdxType.GUARDIAN); ;
 						if (datano > 0)
 						{
 							ShareFlagDB.Instance.RemoveGuardianDataNewFlag(datano);
@@ -744,16 +744,16 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 					}
 				}
 
-				ࢵ = null;
+				oldGuardianUIdxList = null;
 
 				break;
 
 			case (int)TelretiaOnlineProc.updateFlag.CRYSTAL:
-				List<long> m_getIdxeList2 = new List<long>(ࡌ.Keys);
+				List<long> m_getIdxeList2 = new List<long>(gachaNewMarks.Keys);
 				List<long> m_CommpareList2 = new List<long>();
 				for (int i = 0; i < m_getIdxeList2.Count; i++)
 				{
-					if (ࡰ.Contains(m_getIdxeList2[i]) == false)
+					if (oldGachaIdList.Contains(m_getIdxeList2[i]) == false)
 					{
 						m_CommpareList2.Add(m_getIdxeList2[i]);
 					}
@@ -770,13 +770,13 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 						ShareFlagDB.Instance.AddNewCrystalUid(GetRefIndex(m_CommpareList2[i], uIdxType.ITEM));
 					}
 				}
-				else if (ࡰ.Count > m_getIdxeList2.Count)
+				else if (oldGachaIdList.Count > m_getIdxeList2.Count)
 				{
 
 					ShareFlagDB.Instance.AllRemoveCrystalNewFlag();
 				}
 
-				ࡰ = null;
+				oldGachaIdList = null;
 
 				break;
 
@@ -790,15 +790,15 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				for (int i = 0; i < m_currentWeaponList.Count; i++)
 				{
 					bool isFound = false;
-					for (int k = 0; k < efa.Count; k++)
+					for (int k = 0; k < oldWeaponList.Count; k++)
 					{
 						// 既に所持している
-						if (m_currentWeaponList[i].itemNo == efa[k].itemNo)
+						if (m_currentWeaponList[i].itemNo == oldWeaponList[k].itemNo)
 						{
 							isFound = true;
 
 							// 所持数が増加した
-							if (m_currentWeaponList[i].count > efa[k].count)
+							if (m_currentWeaponList[i].count > oldWeaponList[k].count)
 							{
 								m_WeaponList.Add(m_currentWeaponList[i].itemNo);
 							}
@@ -845,7 +845,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 					}
 				}
 
-				efa = null;
+				oldWeaponList = null;
 
 				break;
 			case (int)TelretiaOnlineProc.updateFlag.WEAPON_MATERIAL:
@@ -856,15 +856,15 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				for (int i = 0; i < m_currentWeaponMaterialList.Count; i++)
 				{
 					bool isFound = false;
-					for (int k = 0; k < efb.Count; k++)
+					for (int k = 0; k < oldWeaponMaterialList.Count; k++)
 					{
 						// 既に所持している
-						if (m_currentWeaponMaterialList[i].itemNo == efb[k].itemNo)
+						if (m_currentWeaponMaterialList[i].itemNo == oldWeaponMaterialList[k].itemNo)
 						{
 							isFound = true;
 
 							// 所持数が増加した
-							if (m_currentWeaponMaterialList[i].count > efb[k].count)
+							if (m_currentWeaponMaterialList[i].count > oldWeaponMaterialList[k].count)
 							{
 								m_WeaponMaterialList.Add(m_currentWeaponMaterialList[i].itemNo);
 							}
@@ -908,7 +908,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 					}
 				}
 
-				efb = null;
+				oldWeaponMaterialList = null;
 
 				break;
 			case (int)TelretiaOnlineProc.updateFlag.EVOLUTION_MATERIAL:
@@ -919,15 +919,15 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				for (int i = 0; i < m_currentEvolutionMaterialList.Count; i++)
 				{
 					bool isFound = false;
-					for (int k = 0; k < ࢲ.Count; k++)
+					for (int k = 0; k < oldEvolutionMaterialList.Count; k++)
 					{
 						// 既に所持している
-						if (m_currentEvolutionMaterialList[i].itemNo == ࢲ[k].itemNo)
+						if (m_currentEvolutionMaterialList[i].itemNo == oldEvolutionMaterialList[k].itemNo)
 						{
 							isFound = true;
 
 							// 所持数が増加した
-							if (m_currentEvolutionMaterialList[i].count > ࢲ[k].count)
+							if (m_currentEvolutionMaterialList[i].count > oldEvolutionMaterialList[k].count)
 							{
 								m_EvolutionMaterialList.Add(m_currentEvolutionMaterialList[i].itemNo);
 							}
@@ -971,7 +971,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 					}
 				}
 
-				ࢲ = null;
+				oldEvolutionMaterialList = null;
 
 				break;
 			case (int)TelretiaOnlineProc.updateFlag.TICKET:
@@ -982,15 +982,15 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				for (int i = 0; i < m_currentTicketList.Count; i++)
 				{
 					bool isFound = false;
-					for (int k = 0; k < efc.Count; k++)
+					for (int k = 0; k < oldTicketList.Count; k++)
 					{
 						// 既に所持している
-						if (m_currentTicketList[i].itemNo == efc[k].itemNo)
+						if (m_currentTicketList[i].itemNo == oldTicketList[k].itemNo)
 						{
 							isFound = true;
 
 							// 所持数が増加した
-							if (m_currentTicketList[i].count > efc[k].count)
+							if (m_currentTicketList[i].count > oldTicketList[k].count)
 							{
 								m_TicketList.Add(m_currentTicketList[i].itemNo);
 							}
@@ -1034,7 +1034,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 					}
 				}
 
-				efc = null;
+				oldTicketList = null;
 
 				break;
 		}
@@ -1063,7 +1063,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 	static bool IsFatalError(int errcode)
 	{
 		// 致命的なエラー、もしくは日付切り替わり時刻チェックで異常が見つかった
-		if (errcode >= 990000 || ࢩ || errcode == 5 || errcode == 6)
+		if (errcode >= 990000 || isBackToTitle || errcode == 5 || errcode == 6)
 		{
 			return (true);
 		}
@@ -1092,7 +1092,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			}
 		}
 
-		if (ࢩ == true)
+		if (isBackToTitle == true)
 		{
 			SELDANOR.Generic.resetStatus();
 		}
@@ -1129,8 +1129,8 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			if (errcode == WebServerConstants.ERROR_CODE_NEW_CLIENT_REQUEST_ERROR)
 			{
 				// This code goes back to the title. The new-client information callback is passed
-				// only when ࢩ is not set.
-				SingletonMonoBehaviour<TelretiaStayProc>.Instance.ChangeScene(TelretiaStayProc.SceneType.Title, 0, ࢩ ? null : (Action<Share.SERVER_BATTLE_CODE, Share.SERVER_CODE>)InformationForNewClient);
+				// only when isBackToTitle is not set.
+				SingletonMonoBehaviour<TelretiaStayProc>.Instance.ChangeScene(TelretiaStayProc.SceneType.Title, 0, isBackToTitle ? null : (Action<Share.SERVER_BATTLE_CODE, Share.SERVER_CODE>)InformationForNewClient);
 			}
 			else
 			{
@@ -1221,9 +1221,9 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			retry = TelretiaOnline.RETRY_USER;
 		}
 
-		// The current page name is kept in ࡇ as well as passed to the dialog.
-		ࡇ = myApp.GetCurrentPageName();
-		string canvasName = ࡇ;
+		// The current page name is kept in errorPageName as well as passed to the dialog.
+		errorPageName = myApp.GetCurrentPageName();
+		string canvasName = errorPageName;
 		string sceneName = myApp.GetSceneName(SingletonMonoBehaviour<TelretiaStayProc>.Instance.sceneType);
 		string message = myApp.err(ref server, errcode);
 		int repId = 0;
@@ -1282,8 +1282,8 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 	static void MaintAlertOK()
 	{
 		Gui.SingletonBase<GUI_AlertMaintenance>.Instance.hide();
-		// efd is cleared before leaving for the title scene.
-		efd = false;
+		// isErrorDialogOpen is cleared before leaving for the title scene.
+		isErrorDialogOpen = false;
 
 		SingletonMonoBehaviour<SoundPlayer>.Instance.StopAllSE(false);
 		SingletonMonoBehaviour<SoundPlayer>.Instance.StopBGM();
@@ -1292,12 +1292,12 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 
 	static void OnPushErrDialog()
 	{
-		efd = false;
+		isErrorDialogOpen = false;
 	}
 
 	static void OnPushErrDialogB()
 	{
-		efd = false;
+		isErrorDialogOpen = false;
 		GUI_BattleB_Properties battleB = GameObject.FindObjectOfType<GUI_BattleB_Properties>();
 		// This requires a GUI_BattleB_Properties object to exist in the scene.
 		battleB.HideAlertWindow();

@@ -7,10 +7,10 @@ using System.Collections.Generic;
 public partial class TelretiaOnlineProc
 {
 	/// <summary>The items held before a new-mark update, per kind.</summary>
-	static List<Share.ItemStoreData> efa;
-	static List<Share.ItemStoreData> efb;
-	static List<Share.ItemStoreData> ࢲ;
-	static List<Share.ItemStoreData> efc;
+	static List<Share.ItemStoreData> oldWeaponList;
+	static List<Share.ItemStoreData> oldWeaponMaterialList;
+	static List<Share.ItemStoreData> oldEvolutionMaterialList;
+	static List<Share.ItemStoreData> oldTicketList;
 
 	static Share.PVP_EXEC_STATE pvpExecState_;
 	static Share.PvpRankingInformation pvpRankingInformation_;

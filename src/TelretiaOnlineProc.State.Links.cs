@@ -65,7 +65,7 @@ public partial class TelretiaOnlineProc
 	/// <summary>The terms page that the error dialogs open is the legal page.</summary>
 	static void CreateUrlForTerms()
 	{
-		ࢦ = legalUrl;
+		termsUrl = legalUrl;
 	}
 
 	/// <summary>Sent to the title because the client is too old: open the store page for the new one.</summary>
@@ -79,7 +79,7 @@ public partial class TelretiaOnlineProc
 
 
 	/// <summary>Number of gachas in the last gacha list.</summary>
-	static int ࡍ = 0;
+	static int gachaCount = 0;
 
 	/// <summary>On while the new store service answered; any failure of the store list clears it.</summary>
 	static bool ISNEWSERVICE = false;

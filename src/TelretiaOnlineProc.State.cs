@@ -48,18 +48,18 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 	}
 
 	/// <summary>Set when a fatal error (or the day change check) sends the game back to the title.</summary>
-	static bool ࢩ = false;
+	static bool isBackToTitle = false;
 	/// <summary>On while an error dialog is up; the dialog's buttons clear it.</summary>
-	static bool efd = false;
+	static bool isErrorDialogOpen = false;
 	/// <summary>Set when the player is sent to the store from an error dialog.</summary>
-	static bool efe = false;
+	static bool isGoneToStore = false;
 	/// <summary>Error code and server code of the error being handled.</summary>
-	static int ࢽ = 0;
-	static int ࠑ = 0;
+	static int errorCode = 0;
+	static int addErrorCode = 0;
 	/// <summary>The page that was open when the error dialog came up.</summary>
-	static string ࡇ = string.Empty;
+	static string errorPageName = string.Empty;
 	/// <summary>The terms page that an error dialog can open; CreateUrlForTerms sets it.</summary>
-	static string ࢦ = string.Empty;
+	static string termsUrl = string.Empty;
 	/// <summary>Stage shown in the error dialog.</summary>
 	static int stageID = 0;
 
@@ -79,13 +79,13 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 	}
 
 	/// <summary>On between PreUpdateNewAll and PostUpdateNewAll.</summary>
-	static bool ࠓ = false;
+	static bool isUpdatingNew = false;
 	/// <summary>What was held before the update, per kind, to find what is new after it (the item lists are in TelretiaOnlineProc.State.Data.cs).</summary>
-	static List<long> ࢷ;
-	static List<long> ࢵ;
-	static List<long> ࡰ;
+	static List<long> oldTroopsUIdxList;
+	static List<long> oldGuardianUIdxList;
+	static List<long> oldGachaIdList;
 	/// <summary>Gacha id to its new mark (1 new, 0 not).</summary>
-	static Dictionary<long, int> ࡌ = new Dictionary<long, int>();
+	static Dictionary<long, int> gachaNewMarks = new Dictionary<long, int>();
 
 	//------------------------------------------------------------------
 	// Friends and messages
@@ -150,13 +150,13 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 	static DateTime helperCacheExpire = DateTime.MinValue;
 	static DateTime pvpEndDate_;
 	static int pvp_event_no = 0;
-	static int eeg = 0;
+	static int pvpBonusTotalNum = 0;
 	static bool __retired = false;
 
 	/// <summary>How many turns the ticket gacha's batch makes (the jewel batch makes 11).</summary>
-	static int ࡿ = 10;
+	static int ticketGachaBatchCount = 10;
 	/// <summary>Names of the image list assets that Download_Data expands; none is named here.</summary>
-	static string[] eez = new string[0];
+	static string[] imageListAssetNames = new string[0];
 }
 
 /// <summary>The retry modes of TelretiaOnlineProc.ShareErrorDialog.</summary>
