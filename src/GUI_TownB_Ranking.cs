@@ -276,7 +276,7 @@ public class GUI_TownB_Ranking : GUI_TownB_Contents, Gui.IRequirePrepared
             case Share.PVP_EXEC_STATE.REWARD:
                 mgi.setExecuteState( _info.TelretiaPvpExecState );
                 ࢋ.setExecute( false );
-                this.mgi._btPrevResult.gameObject.SetActive( !string.IsNullOrEmpty( _info.ࢥ ) );
+                this.mgi._btPrevResult.gameObject.SetActive( !string.IsNullOrEmpty( _info.PrevResultPage ) );
                 break;
 
             default:
@@ -286,7 +286,7 @@ public class GUI_TownB_Ranking : GUI_TownB_Contents, Gui.IRequirePrepared
                 {
                     mgi.setMakeUpState( true );
                     ࢋ.setMakeUpState( true );
-                    this.mgi._btPrevResult.gameObject.SetActive( !string.IsNullOrEmpty( _info.ࢥ ) );
+                    this.mgi._btPrevResult.gameObject.SetActive( !string.IsNullOrEmpty( _info.PrevResultPage ) );
                     break;
                 }
 
@@ -317,7 +317,7 @@ public class GUI_TownB_Ranking : GUI_TownB_Contents, Gui.IRequirePrepared
                 // Uses the focus index from the server, not the own-rank lookup done in prepare().
                 this.updateData( this._focusIndex );
 
-                this.mgi._btPrevResult.gameObject.SetActive( !string.IsNullOrEmpty( _info.ࢥ ) );
+                this.mgi._btPrevResult.gameObject.SetActive( !string.IsNullOrEmpty( _info.PrevResultPage ) );
                 break;
         }
     }
@@ -443,7 +443,7 @@ public class GUI_TownB_Ranking : GUI_TownB_Contents, Gui.IRequirePrepared
         UIEventListener.Get( mgi._btPrevResult.gameObject ).onClick +=
             ( GameObject go ) =>
             {
-                Gui.Root.home.showFullHtmlWindow( "前回のランキング結果", this._info.ࢥ, null );
+                Gui.Root.home.showFullHtmlWindow( "前回のランキング結果", this._info.PrevResultPage, null );
             };
 
         UIEventListener.Get( mgi._btReward.gameObject ).onClick +=

@@ -37,7 +37,7 @@ public class GUI_TownB_ShopList : GUI_TownB_Contents
 	private bool _isBirthdayRegistered;
 	private Share.ShopItemData[] _itemDataSet;
 	private int _selectedIndex = -1;
-	private bool ࡥ;	// resize() has run (初回のみ)
+	private bool isResized;	// resize() has run (初回のみ)
 	[Serializable]	private class LawButtons
 	{
 		public UIWidget _root;
@@ -467,12 +467,12 @@ public class GUI_TownB_ShopList : GUI_TownB_Contents
 		}
 
 		// 初回のみ必要
-		if (!ࡥ) {
+		if (!isResized) {
 			// サイズ調整の前に何かオブジェクトを参照すると、対応していないサイズのまま、
 			// 親１ピクセル固定となり、調整されない
 			// なので、コルーチンで調整を行い、次のフレームで別のオブジェクトを弄る
 			StartCoroutine(resize());
-			ࡥ = true;
+			isResized = true;
 		}
 
 		// サイズ更新

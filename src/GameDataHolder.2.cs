@@ -348,7 +348,7 @@ public partial class GameDataHolder
 		tutorialData.Uid = leader.UID;
 		// Resets the four quest-get uids to 0; CheckTutorialQuestGetTroopUids later treats a 0 in
 		// slot 0 as not yet recorded.
-		tutorialData.ࡢ = Enumerable.Range(0, 4).Select(_ => 0).ToArray();
+		tutorialData.QuestGetTroopsUids = Enumerable.Range(0, 4).Select(_ => 0).ToArray();
 
 		if(isSubTroopsEnabled == false && subTroops != null && 3 < subTroops.Length) {
 			CommonData_Troops.GetPartyByIndex(partyIndex).SetSubTroopsUid(3, 0);
@@ -514,7 +514,7 @@ public partial class GameDataHolder
 		DateTime	lࢲ = Share.ShareTime.Now.AddMinutes(-5);	//	５分前
 		DateTime	lࠍ = Share.ShareTime.Now.AddMinutes(-5);	//	５分前
 		return new Share.HelperTroopsData(0, 0, troopsNo, troopsLevel, plusValue, skillType, 0, isFriend, lfName, lࢧ, bonusValue, lࢲ) {
-			ࡓ = lࠍ
+			lastDay = lࠍ
 		};
 	}
 
@@ -642,7 +642,7 @@ public partial class GameDataHolder
 				// Uids are taken from each table number's troop info, not from questTroops; a
 				// number with no troop info throws.
 				IEnumerable<Share.TroopsData>	getTroops = troopsNos.Select(no => CommonData_Troops.GetTroopsInfoByNo(no).FirstOwnedTroops);
-				tutorialData.ࡢ = getTroops.Select(_ => _.UID).ToArray();
+				tutorialData.QuestGetTroopsUids = getTroops.Select(_ => _.UID).ToArray();
 			}
 		}
 	}

@@ -109,7 +109,7 @@ public partial class GameDataHolder
 	private void ChangeRank(int rank)
 	{
 		// In develop mode, ranks take their values from the develop settings.
-		if (_DevelopValuesStatus.ovi)
+		if (_DevelopValuesStatus.isDevelopRank)
 		{
 			ChangeRankByDevelopValues(rank);
 			return;
@@ -127,7 +127,7 @@ public partial class GameDataHolder
 		
 		// Develop values are used only when they are positive; otherwise the normal rank data
 		// stays.
-		if( _DevelopValuesStatus.ࡵ > 0)
+		if( _DevelopValuesStatus.castleRank > 0)
 		{
 			Share.CastleRankInformation info = CommonData_Factory.GetCastleRankInfoByRank(rank);
 			Share.CastleRankInformation new_info = new Share.CastleRankInformation(info.rank, info.MstLevel, info.staminaMax, info.Wspirit, info.needFame, info.NumberOfDojo, info.MaxPlantCount, info.IntervalMinutes, info.MaxGuardianCount);
@@ -175,7 +175,7 @@ public partial class GameDataHolder
 	{
 		CommonData_Troops.TroopsInfos = GetTroopsInfosFromMasterData();
 		CommonData_Troops.LevelInfos = GetTroopsLevelInfosMasterData();
-		CommonData_Troops.ࢁ = GenTroopsDataSetByLevel(CommonData_Troops.GetInfos(), null, null, false);
+		CommonData_Troops.DefaultLevelTroopsDataSet = GenTroopsDataSetByLevel(CommonData_Troops.GetInfos(), null, null, false);
 	}
 	private void SetupShareTroopsDBFromSaveData()
 	{

@@ -195,8 +195,8 @@ public partial class GameDataHolder
 		public int DefenseMaxSpace;
 		/// <summary>GameDataHolder.3.cs's ChangeRank: on, the rank takes the develop values; a castle rank
 		/// value to use.</summary>
-		public bool ovi;
-		public int ࡵ;
+		public bool isDevelopRank;
+		public int castleRank;
 	}
 
 	/// <summary>The player's own troops and parties, kept while rental troops stand in for them.</summary>

@@ -10,7 +10,7 @@ using Share;
 public partial class ShareTroopsDB
 {
 	/// <summary>a troop of every kind at its default level (built from the master data)</summary>
-	public TroopsData[] ࢁ = new TroopsData[0];
+	public TroopsData[] DefaultLevelTroopsDataSet = new TroopsData[0];
 
 	/// <summary>the level row of the troop kind's level table for level (null when none)</summary>
 	public TroopsLevelParameterInformation GetLevelInfo(TroopsInformation info, int level)

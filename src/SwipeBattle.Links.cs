@@ -119,9 +119,9 @@ public partial class SwipeBattle : MonoBehaviour
 	public int battleTeamCount;
 
 	/// <summary>デバッグの設定(ないときはnull).</summary>
-	private DebugSwitch ࡗ;
+	private DebugSwitch debugSwitch;
 	/// <summary>チャージの速さの補正の上限(なし).</summary>
-	private float ࣇ = float.MaxValue;
+	private float chargeSpeedRateMax = float.MaxValue;
 	/// <summary>基本人口のパッシブスキルの倍率(heg が加算).</summary>
 	public float ࢡ = 1f;
 

@@ -66,7 +66,7 @@ namespace Gui
 					levelStr = "最大";
 					color = Pallet.ARMY_LEVEL_COLOR_MAX;
 				}
-				else if (info.troops.ࡔ)
+				else if (info.troops.canLevelup)
 				{
 					color = Pallet.greenL55;
 				}

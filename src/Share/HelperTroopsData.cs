@@ -65,8 +65,7 @@ namespace Share
 		/// <summary>limit exceeds of the lent troop</summary>
 		public int LimitExceed { get { return m_limitExceed; } set { m_limitExceed = value; } }
 		/// <summary>when the helper was last used</summary>
-		public DateTime ࡓ { get { return new DateTime(m_lastUseTimeTicks); } set { m_lastUseTimeTicks = value.Ticks; } }
-		public DateTime lastDay { get { return ࡓ; } set { ࡓ = value; } }
+		public DateTime lastDay { get { return new DateTime(m_lastUseTimeTicks); } set { m_lastUseTimeTicks = value.Ticks; } }
 
 		/// <summary>the lent troop as an owned-troop record of its kind (null for an unknown kind)</summary>
 		public TroopsData HelperTroops

@@ -5,8 +5,8 @@ namespace Share
 	/// <summary>
 	/// Where the player stands in the new-game tutorial. Its end is read under several names
 	/// (IsFinished, IsCompleted, isCleared, COMPLETE_LESSON_STAY_FINISH...) and set at the login as qdy: one flag. The
-	/// uids of the troops the tutorial quest gives are reset as ࠏ, filled as ࡢ and read with
-	/// QuestGetTroopsUid: one array.
+	/// uids of the troops the tutorial quest gives are reset and filled as QuestGetTroopsUids and read
+	/// with QuestGetTroopsUid: one array.
 	/// </summary>
 	[Serializable]
 	public class NewGameTutorialData
@@ -53,7 +53,7 @@ namespace Share
 			return (set != null && 0 <= index && index + 1 < set.Length && set[index + 1] != null) ? set[index + 1].UID : 0;
 		}
 
-		public int[] ࡢ { get { return m_questGetTroopsUids; } set { m_questGetTroopsUids = value ?? new int[0]; } }
+		public int[] QuestGetTroopsUids { get { return m_questGetTroopsUids; } set { m_questGetTroopsUids = value ?? new int[0]; } }
 
 		/// <summary>the uid of the index-th troop the tutorial quest gave (0: none yet)</summary>
 		public int QuestGetTroopsUid(int index)

@@ -830,7 +830,7 @@ namespace Share
 		/// </summary>
 		public int pvpCtrlGid_ { get; set; }
 		public DateTime start { get; set; }
-		public string ࢥ { get; set; }
+		public string PrevResultPage { get; set; }
 	}
 
 	[Serializable]

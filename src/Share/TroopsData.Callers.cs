@@ -133,7 +133,6 @@ namespace Share
 		}
 		// the status screen: level line, exp to the next level, and (value, weapon bonus) pairs
 		public bool canLevelup { get { return CanPowerUp(); } }
-		public bool ࡔ { get { return CanPowerUp(); } }
 		public int DeltaEfffect { get { return 0; } }
 		public int DeltaAttack { get { return GetAttackWeaponOffset(WeaponPara); } }
 		public int DeltaKeep { get { return GetBasePopulationWeaponOffset(WeaponPara); } }
