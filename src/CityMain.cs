@@ -608,8 +608,8 @@ public class CityMain : MonoBehaviour
         // The explore-support notice is consumed only when no cost-over alert takes priority.
         if (costOverIndex == -1)
         {
-            isExploreSupport = ShareExploreDB.pos.hasSupportList;
-            ShareExploreDB.pos.hasSupportList = false;
+            isExploreSupport = ShareExploreDB.Instance.hasSupportList;
+            ShareExploreDB.Instance.hasSupportList = false;
         }
 
         // ヘッドライン
@@ -929,9 +929,9 @@ public class CityMain : MonoBehaviour
             }
 
             // タイトルに戻るゴール通知
-            if (ShareExploreDB.pos.hasSupportList && ShareExploreDB.pos.isReturnTitle)
+            if (ShareExploreDB.Instance.hasSupportList && ShareExploreDB.Instance.isReturnTitle)
             {
-                ShareExploreDB.pos.isReturnTitle = false;
+                ShareExploreDB.Instance.isReturnTitle = false;
                 mStayProc.ChangeScene(TelretiaStayProc.SceneType.Title, 0, null);
                 return;
             }

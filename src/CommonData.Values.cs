@@ -31,7 +31,7 @@ public partial class CommonData
 	public static System.TimeSpan playerParameterRecoveryJewelIntervalTimeSpan { get { return System.TimeSpan.FromMinutes(playerParameterRecoveryJewelInterval); } }
 
 	/// <summary>Whether the CommonData asset is loaded rather than the defaults (SwipeBattle.IsCommonDataEnabled).</summary>
-	public static bool otw { get { return OBJ_INSTANCE != null && OBJ_STATIC_INSTANCE != null; } }
+	public static bool IsLoaded { get { return OBJ_INSTANCE != null && OBJ_STATIC_INSTANCE != null; } }
 
 	/// <summary>The battle's start count in seconds: a PvP battle's, the offset the first start adds once, and the
 	/// time a scout ticket adds (SwipeBattle).</summary>

@@ -43,7 +43,7 @@ GUI_TownB_TroopsListView : System.IDisposable ,IGUI_TownB_TroopsListView
                                 from g in e.GetTroopsUids()
                                 select g).Distinct().Where(g => g != 0).ToArray();
 
-                var exploreParties = ShareExploreDB.pos.GetParties();
+                var exploreParties = ShareExploreDB.Instance.GetParties();
                 // Standby explore parties (status NONE) count as busy, while parties with any
                 // other status go into exploringUids. Neither list drops 0 or duplicates.
                 standbyExploreUids = (from e in exploreParties

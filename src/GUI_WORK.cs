@@ -78,7 +78,7 @@ public class GUI_WORK : SingletonMonoBehaviour<GUI_WORK>
 			var difficulty = exploreList[i].Difficulty;
 			foreach (var placeNo in exploreList[i].Places)
 			{
-				var spot = ShareExploreDB.pos.GetSpotInfo(placeNo);
+				var spot = ShareExploreDB.Instance.GetSpotInfo(placeNo);
 				// Places with no spot info are skipped, and the id is not advanced for them, so
 				// ids stay consecutive.
 				if (spot == null)

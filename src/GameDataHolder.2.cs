@@ -241,7 +241,7 @@ public partial class GameDataHolder
 		int		gachaTroopsNo = 0;
 		if(useGachaTroops) {
 			Share.NewGameTutorialData	tutorialData = ShareTutorial.Instance.GetNewGameTutorialData();
-			gachaTroopsNo = tutorialData.qea;
+			gachaTroopsNo = tutorialData.GachaTroopsNo;
 		}
 
 		// A gacha troop number of 0 means no gacha pick, so the default set is used. Otherwise the
@@ -541,11 +541,11 @@ public partial class GameDataHolder
 			else {
 				newGameData.StepFirstNo = 0;	//	進化しない
 			}
-			newGameData.qdy = tutorialData.qel.qdy;
-			newGameData.SetGachaTroopsNo(tutorialData.qel.qea);
-			pvpData.qec = tutorialData.ࡅ.qec;
-			pvpData.qed = tutorialData.ࡅ.qed;
-			pvpData.qeb = tutorialData.ࡅ.qeb;
+			newGameData.isFinished = tutorialData.qel.isFinished;
+			newGameData.SetGachaTroopsNo(tutorialData.qel.GachaTroopsNo);
+			pvpData.isClear = tutorialData.ࡅ.isClear;
+			pvpData.isLocked = tutorialData.ࡅ.isLocked;
+			pvpData.isOpen = tutorialData.ࡅ.isOpen;
 
 			SetupNewGameDataByStep(step, false);
 
@@ -560,7 +560,7 @@ public partial class GameDataHolder
 			// When the new-game tutorial is done but PvP is not, the rank is set to 9 and fame one
 			// point below the rank-10 total (never below 0), so the player stays just short of
 			// rank 10.
-			if(step == 9 && tutorialData.qel.qdy && tutorialData.ࡅ.qec == false) {
+			if(step == 9 && tutorialData.qel.isFinished && tutorialData.ࡅ.isClear == false) {
 				//	ランクを9にしてステージのクリア状況を更新する
 				int		rank = 9;
 				long	totalFame = CalcTotalNextExp(rank + 1);
@@ -852,7 +852,7 @@ public partial class GameDataHolder
 
 		int settingIndex = ShareUtils.ClampIndex(PlayerData.MainPartyIndex, CommonData.USER_MAX_PARTY_NUM);
 		Share.CastleData castleData = new Share.CastleData((int)Share.CASTLE.NORMAL,0,CommonData.USER_MAX_PARTY_NUM,settingIndex,DefaultGameName,comment,playerProperties.HomeTownArea,playerProperties.LivingArea);
-		CommonData_Factory.pqc = castleData;
+		CommonData_Factory.castleData = castleData;
 
 		ChangeRank(playerProperties.KingdomRank);
 		// A negative saved FameExp is subtracted from the rank's total, so fame lands below the
@@ -888,7 +888,7 @@ public partial class GameDataHolder
 		}
 
 		Share.SharePlayerData shareplayerdata = new Share.SharePlayerData(playerProperties.Uid, 0, jewel, 0, playerProperties.MaxTroopsNum, playerProperties.MaxItemyStoreNum, playerProperties.MaxGuardianNum, friendpoint, registedBirth, year, month, purchasedAmount,castleData.MaxStamina);
-		CommonData_Player.pvg = shareplayerdata;
+		CommonData_Player.PlayerData = shareplayerdata;
 
 		Gold = playerProperties.Gold;
 		
@@ -949,7 +949,7 @@ public partial class GameDataHolder
 			index = 0;
 		}
 		Share.CastleData castleData = new Share.CastleData(SELDANOR.Generic.basic.rank, 0, SELDANOR.Generic.slot.offensePartyMax, index, SELDANOR.Generic.profile.userName, comment, (Share.AREA)SELDANOR.Generic.profile.homeTownArea, (Share.AREA)SELDANOR.Generic.profile.livingArea);
-		CommonData_Factory.pqc = castleData;
+		CommonData_Factory.castleData = castleData;
 
 		// Fame is reset before the server total is added, so it is not counted twice.
 		Exp = 0L;
@@ -977,7 +977,7 @@ public partial class GameDataHolder
 		storedVsMedal=SELDANOR.Generic.basic.vsMedal;
 		storedStamina = SELDANOR.Generic.basic.stamina;
 		Share.SharePlayerData	sharePlayerData = new Share.SharePlayerData(SELDANOR.Generic.profile.publicUserId, Gold, jewel, storedVsMedal, SELDANOR.Generic.slot.troopsMax, SELDANOR.Generic.slot.itemMax, SELDANOR.Generic.slot.guardianMax, friendPoint, TelretiaOnlineProc.eeb, year, month, purchasedAmount, storedStamina);
-		CommonData_Player.pvg=sharePlayerData;
+		CommonData_Player.PlayerData=sharePlayerData;
 
 		CommonData_Player.GetPlayerData().VsMedalRecoverInterval = playerMedalNumRecoverInterval;
 
@@ -1018,7 +1018,7 @@ public partial class GameDataHolder
 		if(TelretiaOnlineProc.bMakeUserInit)
 		{
 			//	ニューゲームチュートリアル自体は終了した
-			ShareTutorial.Instance.GetNewGameTutorialData().qdy = true;
+			ShareTutorial.Instance.GetNewGameTutorialData().isFinished = true;
 			SingletonMonoBehaviour<TelretiaStayProc>.Instance.IsPlayingTutorial = false;
 			//	PvPのチュートリアルのスキップ系を設定
 			SetupPvPTutorialStatus();
@@ -1026,7 +1026,7 @@ public partial class GameDataHolder
 		else
 		{
 			//	ニューゲームチュートリアル自体を更に表示する必要がある
-			ShareTutorial.Instance.GetNewGameTutorialData().qdy = false;
+			ShareTutorial.Instance.GetNewGameTutorialData().isFinished = false;
 			SingletonMonoBehaviour<TelretiaStayProc>.Instance.IsPlayingTutorial = true;
 
 			if(TelretiaOnlineProc.bSetUserName) {
@@ -1044,24 +1044,24 @@ public partial class GameDataHolder
 		// least 11.
 		if(SELDANOR.Generic.pvp.isTutorialDone != 0)
 		{
-			ShareTutorial.Instance.GetPvpTutorialData().qeb = true;
-			ShareTutorial.Instance.GetPvpTutorialData().qec = true;
-			ShareTutorial.Instance.GetPvpTutorialData().qed = false;
+			ShareTutorial.Instance.GetPvpTutorialData().isOpen = true;
+			ShareTutorial.Instance.GetPvpTutorialData().isClear = true;
+			ShareTutorial.Instance.GetPvpTutorialData().isLocked = false;
 			if(SingletonMonoBehaviour<TelretiaStayProc>.Instance.TutorialStep < 11) {
 				SingletonMonoBehaviour<TelretiaStayProc>.Instance.TutorialStep = 11;
 			}
 		}
 		else if(CastleRank >= SharePvp.GetAvailablePvpRank())
 		{
-			ShareTutorial.Instance.GetPvpTutorialData().qeb = true;
-			ShareTutorial.Instance.GetPvpTutorialData().qec = false;
-			ShareTutorial.Instance.GetPvpTutorialData().qed = PlayerPrefs.HasKey("PvPTutorialCanceled");
+			ShareTutorial.Instance.GetPvpTutorialData().isOpen = true;
+			ShareTutorial.Instance.GetPvpTutorialData().isClear = false;
+			ShareTutorial.Instance.GetPvpTutorialData().isLocked = PlayerPrefs.HasKey("PvPTutorialCanceled");
 		}
 		else
 		{
-			ShareTutorial.Instance.GetPvpTutorialData().qeb = false;
-			ShareTutorial.Instance.GetPvpTutorialData().qec = false;
-			ShareTutorial.Instance.GetPvpTutorialData().qed = false;
+			ShareTutorial.Instance.GetPvpTutorialData().isOpen = false;
+			ShareTutorial.Instance.GetPvpTutorialData().isClear = false;
+			ShareTutorial.Instance.GetPvpTutorialData().isLocked = false;
 			//	キャンセル済みの記録を消す
 			if(PlayerPrefs.HasKey("PvPTutorialCanceled")){
 				PlayerPrefs.DeleteKey("PvPTutorialCanceled");
@@ -1078,7 +1078,7 @@ public partial class GameDataHolder
 	//--------------------------------------------------------------------------------
 	public void PvpTutorialCanceled()
 	{
-		ShareTutorial.Instance.GetPvpTutorialData().qed = true;
+		ShareTutorial.Instance.GetPvpTutorialData().isLocked = true;
 		// Stored in PlayerPrefs so SetupPvPTutorialStatus can restore the cancel flag after a
 		// restart.
 		PlayerPrefs.SetInt("PvPTutorialCanceled", 1);

@@ -48,7 +48,7 @@ public partial class GameDataHolder
 			if (SELDANOR.Save.chkKV("PlanProductGdnStartTime"))
 				bd_start_time = DateTime.FromBinary(Convert.ToInt64(SELDANOR.Save.getKV("PlanProductGdnStartTime")));
 			else
-				bd_start_time = ShareTime.qbn;
+				bd_start_time = ShareTime.Now;
 			bdat.GetProductInfo(true).Set(	SELDANOR.Generic.basic.productGdnCrystalNo,
 											SELDANOR.Generic.basic.productGdnCrystalLvl,
 											TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.basic.productGdnCrystalCompTime) - bd_start_time,		//	開始から終了までの経過時間
@@ -77,7 +77,7 @@ public partial class GameDataHolder
 			if (SELDANOR.Save.chkKV("PlanProductMtrlStartTime"))
 				bd_start_time = DateTime.FromBinary(Convert.ToInt64(SELDANOR.Save.getKV("PlanProductMtrlStartTime")));
 			else
-				bd_start_time = ShareTime.qbn;
+				bd_start_time = ShareTime.Now;
 			bdat.GetProductInfo(false).Set(	SELDANOR.Generic.basic.productMtrlCrystalNo,
 											SELDANOR.Generic.basic.productMtrlCrystalLvl,
 											TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.basic.productMtrlCrystalCompTime) - bd_start_time,		//	開始から終了までの経過時間
@@ -277,12 +277,12 @@ public partial class GameDataHolder
 			party.SetSubTroopsUid(3, TelretiaOnlineProc.GetRefIndex(SELDANOR.Generic.explore.list(i).subUTroopsIdx4, TelretiaOnlineProc.uIdxType.TROOPS));
 			party.status = (Share.EXPLORE_STATUS)SELDANOR.Generic.explore.list(i).exploreStatus;
 			party.isPartyCostOver = (SELDANOR.Generic.explore.list(i).isCostOver == 1) ? true : false;
-			party.fvb = (SELDANOR.Generic.explore.list(i).isMain == 1) ? true : false;
+			party.isMain = (SELDANOR.Generic.explore.list(i).isMain == 1) ? true : false;
 			party.compTime = TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.explore.list(i).exploreCompTime);
 		
 			// If several parties are flagged, the last flagged index wins; with none flagged the
 			// index stays 0.
-			if (party.fvb)
+			if (party.isMain)
 			{
 				// 常に1つしかないはずだか、とりあえず通過した数字を利用しておく
 				ExploreID = i;
@@ -293,7 +293,7 @@ public partial class GameDataHolder
 
 		ExchangeTroopsExplorePartyInfos(temp.ToArray());
 		// The index is set after the parties are exchanged so it refers to the new list.
-		ShareExploreDB.pos.pov = ExploreID;
+		ShareExploreDB.Instance.viewExploreId = ExploreID;
 	}
 
 	/// <summary>
@@ -313,7 +313,7 @@ public partial class GameDataHolder
 			    TelretiaOnlineProc.UnixTimeToSystemDate (itm.startTime),
 			    TelretiaOnlineProc.UnixTimeToSystemDate (itm.endTime),
 			    itm.sortNo,
-			    TelretiaOnlineProc.plg,
+			    TelretiaOnlineProc.homeBannerImageName,
 			    itm.bannerPos );
 			lret.Add(shItm);
 		}
@@ -631,7 +631,7 @@ public partial class GameDataHolder
 				if (set_availability_time)
 				{
 					AvailabilityTime = current_availability_time.ToString();
-					current_availability_time = current_availability_time.Add(ovg);
+					current_availability_time = current_availability_time.Add(DummyAvailabilityTimeAddTimeSpan);
 				}
 				mini.AvailabilityTime = AvailabilityTime;
 				
@@ -687,7 +687,7 @@ public partial class GameDataHolder
 	{
 		return TimeSpan.FromMinutes(1);
 	}
-	public TimeSpan ovg { get
+	public TimeSpan DummyAvailabilityTimeAddTimeSpan { get
 	{
 		return GET_DUMMY_AVAILABLITIY_TIME_ADD_TIME_SPAN();
 	} }
@@ -751,7 +751,7 @@ public partial class GameDataHolder
                 if (e != null && string.IsNullOrEmpty(source.AvailabilityTime))
                 {
                     e.ReceiveDate = current_availability_time;
-                    current_availability_time = current_availability_time.Add(ovg);
+                    current_availability_time = current_availability_time.Add(DummyAvailabilityTimeAddTimeSpan);
                 }
                 return e;
             });

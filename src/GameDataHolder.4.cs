@@ -12,7 +12,7 @@ public partial class GameDataHolder
 {
     public void ResetTroopsExplorePartyInfos()
     {
-        ExploreTroopsPartyInformation[] parties = ShareExploreDB.pos.GetParties();
+        ExploreTroopsPartyInformation[] parties = ShareExploreDB.Instance.GetParties();
 
         foreach (ExploreTroopsPartyInformation party in parties)
         {
@@ -51,13 +51,13 @@ public partial class GameDataHolder
         if (a_iPartyNo < 0) a_iPartyNo = a_partyInfo.no;
         // Party numbers at or above exploreSortieTroopsNumMax are ignored, leaving that party
         // untouched.
-        if (a_iPartyNo >= ShareExploreDB.pos.MaxPartyCount) return;
+        if (a_iPartyNo >= ShareExploreDB.Instance.MaxPartyCount) return;
 
         int[] uids = a_partyInfo.GetTroopsUids();
 
         List<int> recordTroopsUids = new List<int>();
 
-        ExploreTroopsPartyInformation destParty = ShareExploreDB.pos.GetPartyByIndex(a_iPartyNo);
+        ExploreTroopsPartyInformation destParty = ShareExploreDB.Instance.GetPartyByIndex(a_iPartyNo);
 
         destParty.batIcon = a_partyInfo.batIcon;
         destParty.strSpName = a_partyInfo.strSpName;
@@ -101,7 +101,7 @@ public partial class GameDataHolder
                 // Taken from the looked-up data rather than the requested uid, since the leader
                 // may have been swapped for the default.
                 uid = data.UID;
-                ShareExploreDB.pos.ExchangeTroopsInParty(a_iPartyNo, i, uid , false);
+                ShareExploreDB.Instance.ExchangeTroopsInParty(a_iPartyNo, i, uid , false);
                 totalCost += data.PLVMaster.Cost;
                 recordTroopsUids.Add(uid);
             }
@@ -109,7 +109,7 @@ public partial class GameDataHolder
             {
                 // Clears the slot with uid 0 so stale members from an earlier arrangement do not
                 // remain.
-                ShareExploreDB.pos.ExchangeTroopsInParty(a_iPartyNo, i, 0, false);
+                ShareExploreDB.Instance.ExchangeTroopsInParty(a_iPartyNo, i, 0, false);
             }
         }
     }

@@ -450,7 +450,7 @@ public class ShareDefenseDB
 		List<int> unSelectUidList = new List<int>();
 
 		// 探索の編成をスタメンに選ばれないようにする
-		unSelectUidList.AddRange(ShareExploreDB.pos.GetParties()
+		unSelectUidList.AddRange(ShareExploreDB.Instance.GetParties()
 			.SelectMany(party => party.GetTroopsUids()).ToArray());
 
 		// イイ感じの編成を作る

@@ -17,7 +17,7 @@ public class ShareExploreDB
     //✩ ✩ ✩ ✩ ✩ ✩ ✩
 
     private static ShareExploreDB _instance;
-    public static ShareExploreDB pos
+    public static ShareExploreDB Instance
     {
         get
         {
@@ -88,7 +88,7 @@ public class ShareExploreDB
     public bool hasSupportList;     //!< 支援のお知らせがある.
     public bool isReturnTitle;      //!< タイトルに戻った.
     // 表示中の探索ID.
-    public int pov;
+    public int viewExploreId;
 
     // 派遣パーティの設定(サーバーの値).
     public int partyPlayerReviewPost;

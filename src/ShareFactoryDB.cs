@@ -121,7 +121,6 @@ public class ShareFactoryDB
         private get { return this.m_castleData; }
         set { this.m_castleData = value; }
     }
-    public Share.CastleData pqc { set { castleData = value; } }
 
     /// <summary>
     /// 兵舎情報データ

@@ -180,7 +180,7 @@ public partial class SwipeBattle : MonoBehaviour
 				{
 					mSpecialAttackGauge[useSpecialAttack.general].enable = false;
 				}
-				if (debugSwitch != null && debugSwitch.fhq != null && debugSwitch.fhq.ࢋ)
+				if (debugSwitch != null && debugSwitch.flags != null && debugSwitch.flags.noRecast)
 				{
 					UpdateSpecialAttackRecast(100000, 100000);
 				}
@@ -350,9 +350,9 @@ public partial class SwipeBattle : MonoBehaviour
 		skillStatusIconData2.status = type;
 		skillStatusIconData2.time = viewTime;
 		ShowSkillStatusIcons[pIndex].iconList.Add(skillStatusIconData2);
-		if (qfh[pIndex].qle == Share.SKILL_STATUS_ICON_TYPE.NONE)
+		if (mSpecialAttackGauge[pIndex].qle == Share.SKILL_STATUS_ICON_TYPE.NONE)
 		{
-			qfh[pIndex].qle = type;
+			mSpecialAttackGauge[pIndex].qle = type;
 		}
 	}
 
@@ -393,7 +393,7 @@ public partial class SwipeBattle : MonoBehaviour
 				{
 					showSkillStatusIcon.index = 0;
 				}
-				qfh[i].qle = showSkillStatusIcon.iconList[showSkillStatusIcon.index].status;
+				mSpecialAttackGauge[i].qle = showSkillStatusIcon.iconList[showSkillStatusIcon.index].status;
 			}
 			showSkillStatusIcon.timer -= 1f;
 		}
@@ -420,11 +420,11 @@ public partial class SwipeBattle : MonoBehaviour
 			{
 				showSkillStatusIcon.index = 0;
 			}
-			qfh[pIndex].qle = showSkillStatusIcon.iconList[showSkillStatusIcon.index].status;
+			mSpecialAttackGauge[pIndex].qle = showSkillStatusIcon.iconList[showSkillStatusIcon.index].status;
 		}
 		else
 		{
-			qfh[pIndex].qle = Share.SKILL_STATUS_ICON_TYPE.NONE;
+			mSpecialAttackGauge[pIndex].qle = Share.SKILL_STATUS_ICON_TYPE.NONE;
 		}
 	}
 

@@ -9,23 +9,23 @@ public partial class SwipeBattle : MonoBehaviour
 	static Predicate<UnitBase> livingPlayerSoldierFilter;
 
 	/// <summary>
-	/// Advances past the front rampart. hgh is kept in order with the current wall at index 0; hgi
+	/// Advances past the front rampart. remainRampartList is kept in order with the current wall at index 0; hgi
 	/// keeps the number of the wall just passed so EndMovingToNextRampart can destroy the units
 	/// stationed on it.
 	/// </summary>
 	void NextRampart()
 	{
-		if (this.hgh.Count > 0)
+		if (this.remainRampartList.Count > 0)
 		{
-			SwipeRampart passedRampart = this.hgh[0];
+			SwipeRampart passedRampart = this.remainRampartList[0];
 			this.hgi = passedRampart.RampartNo;
-			this.hgh.RemoveAt(0);
-			if (this.hgh.Count > 0)
+			this.remainRampartList.RemoveAt(0);
+			if (this.remainRampartList.Count > 0)
 			{
-				this.m_rampartIndex = this.hgh[0].RampartNo;
+				this.m_rampartIndex = this.remainRampartList[0].RampartNo;
 				// The battle type and boss are switched before the king starts moving, so the next
 				// wall's state is already active during the move.
-				this.ChangeInvasionBattleType(this.hgh[0].mBattleType, false);
+				this.ChangeInvasionBattleType(this.remainRampartList[0].mBattleType, false);
 				if (this.IsBossBattle())
 				{
 					// ࣈ is cleared before InitBoss so the boss for the new rampart is set up from
@@ -58,14 +58,14 @@ public partial class SwipeBattle : MonoBehaviour
 		}
 		// The wall is advanced only when the front rampart is also dead; otherwise the camera
 		// refocuses and the wall's HP gauge is shown again.
-		if (this.hgh[0].IsDead())
+		if (this.remainRampartList[0].IsDead())
 		{
 			this.NextRampart();
 		}
 		else
 		{
 			this.StartAutoCamera(0);
-			this.hgh[0].SetHPGauge();
+			this.remainRampartList[0].SetHPGauge();
 		}
 	}
 
@@ -75,9 +75,9 @@ public partial class SwipeBattle : MonoBehaviour
 	/// </summary>
 	bool RampartPassedCheck(Vector3 currentPos)
 	{
-		if (this.hgh.Count > 0)
+		if (this.remainRampartList.Count > 0)
 		{
-			if (currentPos.z <= this.hgh[0].TransformComponent.position.z)
+			if (currentPos.z <= this.remainRampartList[0].TransformComponent.position.z)
 			{
 				return true;
 			}
@@ -87,7 +87,7 @@ public partial class SwipeBattle : MonoBehaviour
 
 	public List<SwipeRampart> GetRampartList()
 	{
-		return this.hgh;
+		return this.remainRampartList;
 	}
 
 	public WaveManager GetEnableWaveManager()
@@ -369,21 +369,21 @@ public partial class SwipeBattle : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Order matters: the rampart object is enabled and the wave switched before hgh[0] is used,
+	/// Order matters: the rampart object is enabled and the wave switched before remainRampartList[0] is used,
 	/// and the battle type set here overrides the one ChangeWave set.
 	/// </summary>
 	void ChangeInvasionBattleType(SwipeBattle.BATTLE_TYPE battleTyoe, bool skipStart = false)
 	{
 		this.SetRampartObjEnable(this.m_rampartIndex, true);
 		this.ChangeWave(this.m_rampartIndex, skipStart);
-		this.hgh[0].SetStationUnitEnable(true);
+		this.remainRampartList[0].SetStationUnitEnable(true);
 		this.SetBattleType(battleTyoe, this.m_rampartIndex);
 		if (this.BattleType == SwipeBattle.BATTLE_TYPE.BOSS)
 		{
 			SwipeCharBase swipeCharBase = this.GetBoss(1, true);
 			swipeCharBase.SetEnable(true);
 			swipeCharBase.SetHPGauge();
-			swipeCharBase.TransformComponent.position = this.hgh[0].transform.position;
+			swipeCharBase.TransformComponent.position = this.remainRampartList[0].transform.position;
 			// The boss is placed 30 units past the front rampart on z, on the far side from the
 			// approaching troops.
 			swipeCharBase.TransformComponent.position += new Vector3(0f, 0f, 30f);
@@ -396,7 +396,7 @@ public partial class SwipeBattle : MonoBehaviour
 			{
 				boss.SetEnable(false);
 			}
-			this.hgh[0].SetHPGauge();
+			this.remainRampartList[0].SetHPGauge();
 		}
 	}
 

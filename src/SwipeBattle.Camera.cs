@@ -164,7 +164,7 @@ public partial class SwipeBattle : MonoBehaviour
 				{
 					// Starts below any expected z so the furthest rampart wins.
 					m_clampScrollFront = -10000;
-					foreach( SwipeRampart ra in hgh )
+					foreach( SwipeRampart ra in remainRampartList )
 					{
 						if( m_clampScrollFront < ra.TransformComponent.position.z ) m_clampScrollFront = ra.TransformComponent.position.z;
 					}
@@ -430,14 +430,14 @@ public partial class SwipeBattle : MonoBehaviour
 		// is rounded up to an int, so near-equal z values can compare as equal.
 		SwipeRampart[] list = FindObjectsOfType( typeof( SwipeRampart ) ) as SwipeRampart[];
 
-		hgh.Clear();
+		remainRampartList.Clear();
 		foreach( SwipeRampart ra in list )
 		{
-			hgh.Add( ra );
+			remainRampartList.Add( ra );
 		}
 
 		// 必要に応じてソート
-		List<SwipeRampart> sortList = hgh;
+		List<SwipeRampart> sortList = remainRampartList;
 
 		// 戦闘の配置に対応
 		sortList.Sort( ( a, b ) =>
@@ -446,8 +446,8 @@ public partial class SwipeBattle : MonoBehaviour
 		} );
 
 		// Needs at least one rampart in the scene.
-		m_rampartIndex = hgh[ 0 ].RampartNo;
-		m_warnningStateCounter = hgh.Count;
+		m_rampartIndex = remainRampartList[ 0 ].RampartNo;
+		m_warnningStateCounter = remainRampartList.Count;
 		m_CurrentBoss = null;
 
 		// 襲名戦の場合、先頭城にボスを配置（先頭からオブジェクトが存在する位置を検索）
@@ -456,7 +456,7 @@ public partial class SwipeBattle : MonoBehaviour
 
 	void InitInvasion()
 	{
-		foreach( SwipeRampart ra in hgh )
+		foreach( SwipeRampart ra in remainRampartList )
 		{
 			ra.InitDefenseSkill();
 
@@ -472,7 +472,7 @@ public partial class SwipeBattle : MonoBehaviour
 		}
 
 		// 襲名戦の最初に指定があれば地形を切り替える
-		ChangeInvasionBattleType( hgh[ 0 ].mBattleType, true );
+		ChangeInvasionBattleType( remainRampartList[ 0 ].mBattleType, true );
 	}
 
 	void SetRampartObjEnable( int rampartNo, bool flag )

@@ -199,7 +199,7 @@ public partial class SwipeBattle : MonoBehaviour
 	public float m_sequenceSetSpeed;
 	public float m_sequenceEndSpeed;
 	/// <summary>残っている防壁(今の防壁が先頭).</summary>
-	private List<SwipeRampart> hgh = new List<SwipeRampart>();
+	private List<SwipeRampart> remainRampartList = new List<SwipeRampart>();
 	public GUI_BattleB_UnitSlot[] generalSlots;
 	public int m_warnningStateCounter;
 	public Transform mh_Camera;
@@ -298,7 +298,6 @@ public partial class SwipeBattle : MonoBehaviour
 		public Share.SKILL_STATUS_ICON_TYPE qle;		// 表示中のスキル状態アイコン.
 	}
 	public SpecialAttackGauge[] mSpecialAttackGauge = new SpecialAttackGauge[0];
-	public SpecialAttackGauge[] qfh { get { return mSpecialAttackGauge; } set { mSpecialAttackGauge = value; } }
 	/// <summary>強化武器の金貨ボーナス(バトル全体で加算と倍率).</summary>
 	public int goldAddValue;
 	public float goldRate = 1f;

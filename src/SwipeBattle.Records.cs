@@ -381,9 +381,9 @@ public partial class SwipeBattle : MonoBehaviour
 	/// <summary>デバッグの設定(必殺技のリキャストなし).</summary>
 	public class DebugSwitch {
 		public class Flags {
-			public bool ࢋ;
+			public bool noRecast;
 		}
-		public Flags fhq;
+		public Flags flags;
 	}
 	/// <summary>ウェーブの番号の名前(ウェーブは1から).</summary>
 	public static class BattleStage {

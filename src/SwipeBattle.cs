@@ -69,7 +69,7 @@ public partial class SwipeBattle : MonoBehaviour
     /// </summary>
     private static string[] groupNmToStrByColor = { "Mu", "Re", "Gr", "Bl", "Ye", "Pu"};
 
-    public bool IsCommonDataEnabled { get { return CommonData.otw; } } 
+    public bool IsCommonDataEnabled { get { return CommonData.IsLoaded; } } 
 
     // バトルタイプ
     public BATTLE_TYPE BattleType;

@@ -210,7 +210,7 @@ public class SwipeBossKraken : SwipeBossBase
     int farIndex = -1;
     Vector3 position = this.transform.position;
     UnitBase king = (UnitBase) null;
-    List<UnitBase> unitList = this.qgn.GetUnitList((Predicate<UnitBase>) (unit => (unit.IsSoldier() || unit.IsKing()) && !unit.IsDead() && (unit.PlayerNumber == this.GetEnemyPlayerNumber() && (double) Vector3.Distance(unit.transform.position, position) < 35.0)));
+    List<UnitBase> unitList = this.SwipeBattleScript.GetUnitList((Predicate<UnitBase>) (unit => (unit.IsSoldier() || unit.IsKing()) && !unit.IsDead() && (unit.PlayerNumber == this.GetEnemyPlayerNumber() && (double) Vector3.Distance(unit.transform.position, position) < 35.0)));
     for (int index = 0; index < unitList.Count; ++index)
     {
       if (unitList[index].IsKing())
@@ -349,7 +349,7 @@ public class SwipeBossKraken : SwipeBossBase
   {
     int count = 0;
     UnitBase king = (UnitBase) null;
-    List<UnitBase> unitList = this.qgn.GetUnitList((Predicate<UnitBase>) (unit => (unit.IsSoldier() || unit.IsKing()) && !unit.IsDead() && (unit.PlayerNumber == this.GetEnemyPlayerNumber() && (double) Vector3.Distance(unit.transform.position, this.transform.position) < 35.0)));
+    List<UnitBase> unitList = this.SwipeBattleScript.GetUnitList((Predicate<UnitBase>) (unit => (unit.IsSoldier() || unit.IsKing()) && !unit.IsDead() && (unit.PlayerNumber == this.GetEnemyPlayerNumber() && (double) Vector3.Distance(unit.transform.position, this.transform.position) < 35.0)));
     for (int index = 0; index < unitList.Count; ++index)
     {
       if (unitList[index].IsKing())

@@ -83,7 +83,7 @@ public class SwipeBossMinotaur : SwipeBossBase
   /// </summary>
   public override float AddDamage(UnitBase.DamageData damage)
   {
-    if (this.qgn.IsBattleEnded())
+    if (this.SwipeBattleScript.IsBattleEnded())
       return this.GetVitality();
     if (!this.IsActiveRampartNo(this.SwipeBattleScript.CurrentRampartNo))
       return 0.0f;
@@ -100,7 +100,7 @@ public class SwipeBossMinotaur : SwipeBossBase
       damageData.EDamage *= 0.5f;
     if (damageData.EStartImpact && !this.bWeakCharging)
     {
-      if (this.qgn.Combo == 0)
+      if (this.SwipeBattleScript.Combo == 0)
       {
         this.JumpBackCounter = 0.0f;
         this.ComboJumpbackCount = 0;
@@ -111,11 +111,11 @@ public class SwipeBossMinotaur : SwipeBossBase
     damageData.EDamage = Mathf.Ceil(damageData.EDamage);
     if (this.bWeakCharging)
       return this.WeakAddDamage(damageData);
-    int comboBefore = this.qgn.Combo;
+    int comboBefore = this.SwipeBattleScript.Combo;
     float vitality = this.GetVitality();
     float remaining = this.MinotaurAddDamage(damageData);
-    if (this.qgn.IsRaid())
-      this.qgn.SetUnitDamage(0, (int) ((double) vitality - (double) remaining));
+    if (this.SwipeBattleScript.IsRaid())
+      this.SwipeBattleScript.SetUnitDamage(0, (int) ((double) vitality - (double) remaining));
     this.RoutineDamaged += (int) ((double) vitality - (double) remaining);
     if (damageData.EStartImpact && !this.bWeakCharging && ((double) remaining > 0.0 && this.DStat != SwipeBossBase.BossStat.Down))
     {
@@ -123,7 +123,7 @@ public class SwipeBossMinotaur : SwipeBossBase
       {
         // The stun counter grows by the combo gained from this hit, and a stun starts once it
         // reaches StunComboCount.
-        this.ComboJumpbackCount += this.qgn.Combo - comboBefore;
+        this.ComboJumpbackCount += this.SwipeBattleScript.Combo - comboBefore;
         if (this.ComboJumpbackCount >= this.StunComboCount)
           this.StartStun(BossParam.ChanceTime);
       }
@@ -160,7 +160,7 @@ public class SwipeBossMinotaur : SwipeBossBase
       return 0.0f;
     float vitality = this.GetVitality();
     if (this.PlayerNumber == 1 && damage.EStartImpact)
-      this.qgn.AddCombo((UnitBase) this, vitality, (double) this.ike <= 0.0, damage.EAttacker);
+      this.SwipeBattleScript.AddCombo((UnitBase) this, vitality, (double) this.ike <= 0.0, damage.EAttacker);
     if ((double) this.ike > 0.0)
     {
       if (damage.EShowDamagePop)

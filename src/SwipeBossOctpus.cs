@@ -120,7 +120,7 @@ public class SwipeBossOctpus : SwipeBossBase
     int farIndex = -1;
     Vector3 position = this.transform.position;
     UnitBase king = (UnitBase) null;
-    List<UnitBase> unitList = this.qgn.GetUnitList((Predicate<UnitBase>) (unit => (unit.IsSoldier() || unit.IsKing()) && !unit.IsDead() && (unit.PlayerNumber == this.GetEnemyPlayerNumber() && (double) Vector3.Distance(unit.transform.position, position) < 35.0)));
+    List<UnitBase> unitList = this.SwipeBattleScript.GetUnitList((Predicate<UnitBase>) (unit => (unit.IsSoldier() || unit.IsKing()) && !unit.IsDead() && (unit.PlayerNumber == this.GetEnemyPlayerNumber() && (double) Vector3.Distance(unit.transform.position, position) < 35.0)));
     for (int index = 0; index < unitList.Count; ++index)
     {
       if (unitList[index].IsKing())

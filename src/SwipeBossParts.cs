@@ -36,7 +36,7 @@ public class SwipeBossParts : SwipeCharBase
     // are not followed.
     this.PlayerNumber = this.hvw.PlayerNumber;
     this.ElementType = this.hvw.ElementType;
-    this.qgn.AddUnit((UnitBase) this);
+    this.SwipeBattleScript.AddUnit((UnitBase) this);
     this.RampartNo = this.hvw.RampartNo;
   }
 
@@ -55,9 +55,9 @@ public class SwipeBossParts : SwipeCharBase
 
   private void Update()
   {
-    if (this.qgn.GetGameStat() == SwipeBattle.GameStat.LoseSeq || this.qgn.GetGameStat() == SwipeBattle.GameStat.Lose)
+    if (this.SwipeBattleScript.GetGameStat() == SwipeBattle.GameStat.LoseSeq || this.SwipeBattleScript.GetGameStat() == SwipeBattle.GameStat.Lose)
       return;
-    if (this.qgn.GetGameStat() == SwipeBattle.GameStat.Pause || this.qgn.GetGameStat() == SwipeBattle.GameStat.SpecialAttack || this.qgn.GetGameStat() == SwipeBattle.GameStat.TroopsCutIn || this.qgn.GetGameStat() == SwipeBattle.GameStat.WaitLoading || this.qgn.GetGameStat() == SwipeBattle.GameStat.TutorialExplain)
+    if (this.SwipeBattleScript.GetGameStat() == SwipeBattle.GameStat.Pause || this.SwipeBattleScript.GetGameStat() == SwipeBattle.GameStat.SpecialAttack || this.SwipeBattleScript.GetGameStat() == SwipeBattle.GameStat.TroopsCutIn || this.SwipeBattleScript.GetGameStat() == SwipeBattle.GameStat.WaitLoading || this.SwipeBattleScript.GetGameStat() == SwipeBattle.GameStat.TutorialExplain)
     {
       if (this.isPaused)
         return;
@@ -94,7 +94,7 @@ public class SwipeBossParts : SwipeCharBase
 
   protected override int GetDamagePopShowMax()
   {
-    return this.qgn.DragonDamagePosShowMax;
+    return this.SwipeBattleScript.DragonDamagePosShowMax;
   }
 
   public override float GetHitEffectOffset()

@@ -206,7 +206,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			}
 			yield return instance.StartCoroutine(UpdateTroops());
 			// The town tutorial's draw (SELDANOR.Gacha.execGacha's turnType 0) is the commander its party is built from
-			// (the new game's qea).
+			// (the new game's GachaTroopsNo).
 			if (ShareTutorial.Instance.GetNewGameTutorialData()._townTutorialMode && turnGachaData.Length > 0)
 			{
 				ShareTutorial.Instance.GetNewGameTutorialData().SetGachaTroopsNo(Gacha_SelectNo = turnGachaData[0].troopsNo);

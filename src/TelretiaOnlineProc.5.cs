@@ -754,7 +754,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 					);
 
 				// シェア先遠征データベースを更新.
-				ShareExploreDB.pos.exploreList = exploreInfoData;
+				ShareExploreDB.Instance.exploreList = exploreInfoData;
 			}
 
 			break;
@@ -829,7 +829,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				// API 成功.
 				SELDANOR.PartyList partyList = SELDANOR.Explore.getPartyListResult();
 
-				ShareExploreDB shareExploreDB = ShareExploreDB.pos;
+				ShareExploreDB shareExploreDB = ShareExploreDB.Instance;
 
 				shareExploreDB.partyPlayerReviewPost = partyList.playerReviewPost;	//!< プレイヤー派遣察看申請中.
 				shareExploreDB.partyPlayerDeparture = partyList.playerDeparture;	//!< プレイヤー派遣中.

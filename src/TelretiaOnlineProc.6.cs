@@ -19,7 +19,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 
 		// 探索パーティSetアップ
 		PartyList party = new PartyList(new GenericOffenseParty(null));
-		ShareExploreDB pos = ShareExploreDB.pos;
+		ShareExploreDB pos = ShareExploreDB.Instance;
 		// Builds one PartyListItem per local party. Party numbers sent to the server are 1-based,
 		// so index 0 becomes party 1.
 		for(int i = 0; i < pos.partyCount; i++){
@@ -187,7 +187,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 
 			// 帰還通知登録
 			if(SELDANOR.Notification.getEnabled()){
-				ExploreData.ExploreSpot spot = ShareExploreDB.pos.GetSpotInfo(exploreData.spotId);
+				ExploreData.ExploreSpot spot = ShareExploreDB.Instance.GetSpotInfo(exploreData.spotId);
 				// The finish time is in seconds: local now, plus the server time offset, plus the
 				// spot duration. For example, a 30-minute spot adds 1800 seconds. The notification
 				// call then takes milliseconds, hence the multiplication by 1000.
@@ -228,7 +228,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 		while(isConnecting == true) yield return null;
 		isConnecting = true;
 
-		ShareExploreDB expDB = ShareExploreDB.pos;
+		ShareExploreDB expDB = ShareExploreDB.Instance;
 		// The run is looked up in the cached explore list by its index. It must be present there
 		// before ending.
 		ExploreListData data = expDB.GetExploreInfo().getExploreListDataByIdx(idx);
@@ -415,7 +415,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 		while(isConnecting == true) yield return null;
 		isConnecting = true;
 
-		ExploreListData data = ShareExploreDB.pos.GetExploreInfo().getExploreListDataByIdx(idx);
+		ExploreListData data = ShareExploreDB.Instance.GetExploreInfo().getExploreListDataByIdx(idx);
 
 		// 探索スキップ
 		SELDANOR.Explore.skipExplore(instance, (int)data.exploreType, data.areaId, data.spotId, idx);

@@ -27,7 +27,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
             isConnecting = true;
             // The explore entry is read again on every pass, so a retry sends the costs and uId as
             // they stand at that moment.
-            ExploreListData exploreData = ShareExploreDB.pos.GetExploreInfo().getExploreListDataByIdx(exploreIdx);
+            ExploreListData exploreData = ShareExploreDB.Instance.GetExploreInfo().getExploreListDataByIdx(exploreIdx);
             SELDANOR.Explore.cancelExplore(SingletonMonoBehaviour<TelretiaOnlineProc>.Instance, (int)exploreData.exploreType, exploreData.areaId, exploreData.spotId, exploreIdx);
             while (!(SELDANOR.ManagerBase<SELDANOR.Explore>.isDone())) { yield return null; }
             // The flag is cleared before any error dialog is shown, so other queued requests are
@@ -136,7 +136,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
             code = SERVER_CODE.OK;
             exploreCode = SERVER_EXPLORE_CODE.OK;
             SELDANOR.PartyList partyList = new SELDANOR.PartyList(new SELDANOR.GenericOffenseParty(null));
-            ShareExploreDB exploreDB = ShareExploreDB.pos;
+            ShareExploreDB exploreDB = ShareExploreDB.Instance;
             // Only the first party, index 0, is sent.
             for (int partyIndex = 0; partyIndex < 1; partyIndex++) {
                 long troopsUid0 = GetuIdx(exploreDB.GetPartyByIndex(partyIndex).GetTroopsUid(0), uIdxType.TROOPS);

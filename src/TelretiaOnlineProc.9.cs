@@ -375,7 +375,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 
             // If the refreshed explore party now exceeds its cost limit, it is re-applied.
             // IsTroopsRefreshed tells the UI the party changed.
-            if(ShareExploreDB.pos.IsPartyCostOver()){
+            if(ShareExploreDB.Instance.IsPartyCostOver()){
                 yield return Instance.StartCoroutine(Explore_ApplyParty(null));
 
                 ShareCombine.Instance.IsTroopsRefreshed   = true;

@@ -225,7 +225,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 	public static System.DateTime GetLastTime( System.DateTime nextTime )
 	{
 		System.DateTime lastNowTimeInt = ShareTime.Now;
-		// Returns the earlier of ShareTime.qbn and nextTime. When the two are equal, nextTime is
+		// Returns the earlier of ShareTime.Now and nextTime. When the two are equal, nextTime is
 		// returned.
 		if ( lastNowTimeInt.CompareTo( nextTime ) < 0 )
 		{

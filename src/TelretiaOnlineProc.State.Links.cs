@@ -24,7 +24,7 @@ public partial class TelretiaOnlineProc
 	public static bool forceShowMessageThisVersion = false;
 	public static DateTime lastShowMessageTimestamp;
 	/// <summary>The image name that the home banners carry (GameDataHolder's banner list); no answer names one.</summary>
-	public static string plg = string.Empty;
+	public static string homeBannerImageName = string.Empty;
 	/// <summary>The jewels a battle continue costs, as the battle's start answers it (continueJewel).</summary>
 	public static int ContinueJewelCost = 10;
 

@@ -9,7 +9,6 @@ using System.Collections.Generic;
 public partial class UnitBase : MonoBehaviour {
 
 	/// <summary>バトルシーンのスクリプト(SwipeBattleScript).</summary>
-	public SwipeBattle qgn { get { return SwipeBattleScript; } }
 	/// <summary>体力(vitality).</summary>
 	public float ike { get { return vitality; } set { vitality = value; } }
 

@@ -104,8 +104,8 @@ namespace Gui {
 			// be paired with exactly one Hide or the back stack goes out of step.
 			BackObserver.config.Push(this.backNotifier);
 			
-			this.exploreData = ShareExploreDB.pos.GetExploreData();
-			this.exploreInfoData = ShareExploreDB.pos.GetExploreInfo();
+			this.exploreData = ShareExploreDB.Instance.GetExploreData();
+			this.exploreInfoData = ShareExploreDB.Instance.GetExploreInfo();
 			
 			var townBFade = SingletonBase<GUI_TownB_Fade>.Instance;
 			// Home UI is hidden and the list built only after the fade-out completes, so the swap
@@ -163,7 +163,7 @@ namespace Gui {
 		private void StartSupportExplore(Share.ExploreListData exploreListData) {
 			// The spot id is passed alongside the spot data; the animation and list refresh run
 			// only when both the explore code and the server code report success.
-			ShareExploreDB.pos.StartExploreAsync(exploreListData, exploreListData.idx, (execTime, retExploreServerResultCode, retServerResultCode) => {
+			ShareExploreDB.Instance.StartExploreAsync(exploreListData, exploreListData.idx, (execTime, retExploreServerResultCode, retServerResultCode) => {
 				SingletonBase<GUI_ServerCommunicate>.Instance.show = false;
 				if(retExploreServerResultCode == Share.SERVER_EXPLORE_CODE.SUCCESS && retServerResultCode == Share.SERVER_CODE.OK) {
 					GUI_UserActionEventSetting.SetUseAction(false);
@@ -211,11 +211,11 @@ namespace Gui {
 						// only on success; on failure it remains off.
 						GUI_UserActionEventSetting.SetUseAction(false);
 						SingletonBase<GUI_ServerCommunicate>.Instance.show = true;
-						ShareExploreDB.pos.SetExploreTutorialDoneAsync(Share.EXPLORE_TYPE.NORMAL, (retServerResultCode, retServerDataCode) => {
+						ShareExploreDB.Instance.SetExploreTutorialDoneAsync(Share.EXPLORE_TYPE.NORMAL, (retServerResultCode, retServerDataCode) => {
 							SingletonBase<GUI_ServerCommunicate>.Instance.show = false;
 							if (retServerResultCode == Share.SERVER_EXPLORE_CODE.SUCCESS && retServerDataCode == Share.SERVER_CODE.OK) {
 								GUI_UserActionEventSetting.SetUseAction(true);
-								exploreInfoData = ShareExploreDB.pos.GetExploreInfo();
+								exploreInfoData = ShareExploreDB.Instance.GetExploreInfo();
 								this.exploreSelect.StartSelect(exploreInfoData, exploreData);
 							}
 						});
@@ -335,7 +335,7 @@ namespace Gui {
 			// isAutoTutorial is set around the request and cleared in its callback, the same
 			// pattern used for every server call here.
 			SingletonBase<GUI_ServerCommunicate>.Instance.show = true;
-			ShareExploreDB.pos.ApplyExplorePartyAsync((retExploreServerResultCode, retServerResultCode) => {
+			ShareExploreDB.Instance.ApplyExplorePartyAsync((retExploreServerResultCode, retServerResultCode) => {
 				SingletonBase<GUI_ServerCommunicate>.Instance.show = false;
 				if(null != onClose)
 					onClose(retExploreServerResultCode == Share.SERVER_EXPLORE_CODE.SUCCESS && retServerResultCode == Share.SERVER_CODE.OK);

@@ -190,7 +190,7 @@ namespace Gui {
 			// Early finish is offered only for normal spots that are still exploring.
 			this.forceCompleteButton.gameObject.SetActive(isExploring && data.exploreType == Share.EXPLORE_TYPE.NORMAL);
 			this.hanaMessage.gameObject.SetActive(isExploring);
-			this.hanaMessage.text = ShareExploreDB.pos.GetHanaMessage(data.idx);
+			this.hanaMessage.text = ShareExploreDB.Instance.GetHanaMessage(data.idx);
 			this.friendNum.gameObject.SetActive(false);
 			this.friendNum.text = "0人";
 			this.completeTimeLabel.isSecretArea = data.exploreType == Share.EXPLORE_TYPE.SECRET;
@@ -338,7 +338,7 @@ namespace Gui {
 				return;
 			}
 			
-			int needJewel = ShareExploreDB.pos.GetRequireJewelByReduceTime(exploreData.idx);
+			int needJewel = ShareExploreDB.Instance.GetRequireJewelByReduceTime(exploreData.idx);
 			int currentJewel = SharePlayerDB.Instance.GetPlayerData().jewel;
 			
 			// Affordability is checked once, before the popup opens; if the player's jewel count
@@ -353,7 +353,7 @@ namespace Gui {
 				isOpenForcePopup = false;
 				if(isSuccess) {
 					SingletonBase<GUI_ServerCommunicate>.Instance.show = true;
-					ShareExploreDB.pos.SkipExploreAsync(exploreData.idx, (retExploreServerResultCode, retServerResultCode) => {
+					ShareExploreDB.Instance.SkipExploreAsync(exploreData.idx, (retExploreServerResultCode, retServerResultCode) => {
 						SingletonBase<GUI_ServerCommunicate>.Instance.show = false;
 						if(retExploreServerResultCode == Share.SERVER_EXPLORE_CODE.SUCCESS && retServerResultCode == Share.SERVER_CODE.OK) {
 							forceAnim.Play();
@@ -393,7 +393,7 @@ namespace Gui {
 			var passedRate = passedTime.TotalSeconds / this.dispExploreTime.TotalSeconds;
 			this.progressBar.value = (float)passedRate;
 			
-			this.forceCompleteButtonLabel.text = "×" + ShareExploreDB.pos.GetRequireJewelByReduceTime(this.exploreData.idx);
+			this.forceCompleteButtonLabel.text = "×" + ShareExploreDB.Instance.GetRequireJewelByReduceTime(this.exploreData.idx);
 		}
 		
 		private void SetEventUI() {

@@ -107,7 +107,7 @@ namespace Gui
 
 			_SelectData = new List<Share.ExploreHelperTroopsData>();		// ← 選択バッファの確保
 
-			ShareExploreDB.pos.GetExploreHelperListAsync(
+			ShareExploreDB.Instance.GetExploreHelperListAsync(
 				(hirBefList, err, code) =>
 				{
 					// On failure the previous list and scroll count are left as they were.

@@ -215,7 +215,7 @@ namespace Gui
 		public virtual void Set(ExploreListData info)
 		{
 			this.currentInfo = info;
-			this.curSpotInfo = ShareExploreDB.pos.GetSpotInfo(info.spotId);
+			this.curSpotInfo = ShareExploreDB.Instance.GetSpotInfo(info.spotId);
 			this.setSpotName = this.CurrentSpotInfo.Name;
 			this.setStarRank = info.resistDifficulty;
 			// The name label is enabled only for SECRET spots; the text is still written for every

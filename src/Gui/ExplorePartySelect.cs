@@ -105,7 +105,7 @@ namespace Gui {
 			onClickCancelButton = cancelCallbackWhenPressed;
 			keyEventActivable = blShowup;
 
-			var pos = ShareExploreDB.pos;
+			var pos = ShareExploreDB.Instance;
 			this.parties = pos.GetParties();
 			this.partyCount = this.parties.Length;
 			int availablePartySlot = pos.GetAvailablePartySlot( out this.exploreParty_IsUnlockLv );
@@ -193,7 +193,7 @@ namespace Gui {
 					if( !this.okEvent ) { return; }
 
 					if( Direction == kgGesture.Direction.left ) {
-						if( this.currentIndex + 1 < ShareExploreDB.pos.MaxPartyCount ) {
+						if( this.currentIndex + 1 < ShareExploreDB.Instance.MaxPartyCount ) {
 							// The tap sound plays only when a move is possible. The clamped setter
 							// absorbs the call otherwise.
 							ShareAction.Instance.GameAction( Share.ACTION.TAP, null );
@@ -228,7 +228,7 @@ namespace Gui {
 		/// <param name="partyIndex">インデックス.</param>
 		protected virtual void SetPartyData( int partyIndex ) {
 			var troopsDB = ShareTroopsDB.Instance;
-			Share.ExploreTroopsPartyInformation party = ShareExploreDB.pos.GetPartyByIndex( partyIndex );
+			Share.ExploreTroopsPartyInformation party = ShareExploreDB.Instance.GetPartyByIndex( partyIndex );
 			Share.TroopsData[] troopses = new Share.TroopsData[ 5 ];
 			for( int i = 0; i < 5; i++ ) {
 				int u = party.GetTroopsUid( i );
@@ -330,7 +330,7 @@ namespace Gui {
 			// END plus SUCCESS, otherwise it stays open.
 			communicator.show = true;
 
-			ShareExploreDB.pos.ApplyExplorePartyAsync( delegate( Share.SERVER_EXPLORE_CODE code1, Share.SERVER_CODE code2 ) {
+			ShareExploreDB.Instance.ApplyExplorePartyAsync( delegate( Share.SERVER_EXPLORE_CODE code1, Share.SERVER_CODE code2 ) {
 				SingletonBase<GUI_ServerCommunicate>.Instance.show = false;
 
 				// 正常終了.
@@ -361,7 +361,7 @@ namespace Gui {
 			this.gesture.enabled = false;
 			ShareAction.Instance.GameAction( Share.ACTION.TAP, null );
 
-			Share.ExploreTroopsPartyInformation p = ShareExploreDB.pos.GetPartyByIndex( this._currentIndex );
+			Share.ExploreTroopsPartyInformation p = ShareExploreDB.Instance.GetPartyByIndex( this._currentIndex );
 
 			target.getContents<GUI_TownB_TroopsList>().showSelectExploreParty(
 				p, this.exploreData, si,
@@ -370,7 +370,7 @@ namespace Gui {
 
 					// A null selection passes uid 0 for this slot. The party is redrawn after the
 					// exchange.
-					ShareExploreDB.pos.ExchangeTroopsInParty( self._currentIndex, si, selectedTroops != null ? selectedTroops.UID : 0, true );
+					ShareExploreDB.Instance.ExchangeTroopsInParty( self._currentIndex, si, selectedTroops != null ? selectedTroops.UID : 0, true );
 
 					self.SetPartyData( self._currentIndex );
 				}

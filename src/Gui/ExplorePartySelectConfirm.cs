@@ -67,13 +67,13 @@ namespace Gui {
 
 			var exploreId = exploreSpot.spotId;
 			var serchPoint = exploreSpot.spotId;
-			partyConfirm.Sustenance = ShareExploreDB.pos.CalcSuccessRate(exploreId, serchPoint, partyNumber, 0, false, false, 0);
+			partyConfirm.Sustenance = ShareExploreDB.Instance.CalcSuccessRate(exploreId, serchPoint, partyNumber, 0, false, false, 0);
 			partyConfirm.Resileince = (int)exploreSpot.helpPoint;
 			partyConfirm.ChieftainEnable = exploreSpot.exploreType == Share.EXPLORE_TYPE.SECRET;
 		}
 
 		void OnClickAcceptButton() {
-			var party = ShareExploreDB.pos.GetPartyByIndex(currentIndex);
+			var party = ShareExploreDB.Instance.GetPartyByIndex(currentIndex);
 			// A party with no troops at slot 0 has no leader and cannot explore.
 			var troops = party.GetTroopsData(0);
 			if (troops == null) {
@@ -83,7 +83,7 @@ namespace Gui {
 				return;
 			}
 
-			var isCanExplore = ShareExploreDB.pos.CheckRequirement(exploreSpot, currentIndex);
+			var isCanExplore = ShareExploreDB.Instance.CheckRequirement(exploreSpot, currentIndex);
 			if (!isCanExplore) {
 				var title = "条件不足";
 				var text = "探索を行うための\n条件が不足しています。";
@@ -134,7 +134,7 @@ namespace Gui {
 			Action startExplore = () => {
 				// Set for the whole request and cleared only in the callback.
 				GUI_ServerCommunicate.Instance.show = true;
-				ShareExploreDB.pos.StartExploreAsync(exploreSpot, exploreSpot.spotId, currentIndex, isUseFriendPoint, helperTroopsData, (timestamp, errcode, srvcode) => {
+				ShareExploreDB.Instance.StartExploreAsync(exploreSpot, exploreSpot.spotId, currentIndex, isUseFriendPoint, helperTroopsData, (timestamp, errcode, srvcode) => {
 					GUI_ServerCommunicate.Instance.show = false;
 					// An ended event closes this screen and shows an alert whose close leads on to
 					// onClickNextPartyButton.
@@ -156,10 +156,10 @@ namespace Gui {
 		}
 
 		void ShowUseFriendPoint(Action<bool> onUse, Action<bool> onNotUse) {
-			var successRate = ShareExploreDB.pos.GetBaseRateByFriendPoint(exploreListData.exploreType == Share.EXPLORE_TYPE.SECRET);
+			var successRate = ShareExploreDB.Instance.GetBaseRateByFriendPoint(exploreListData.exploreType == Share.EXPLORE_TYPE.SECRET);
 			// Stored in the field so the final confirmation shows the same cost that was offered
 			// here.
-			requireFriendPoint = ShareExploreDB.pos.GetRequireFriendPointByDifficulty(exploreListData.resistDifficulty);
+			requireFriendPoint = ShareExploreDB.Instance.GetRequireFriendPointByDifficulty(exploreListData.resistDifficulty);
 
 			var have = SharePlayerDB.Instance.GetPlayerData().FriendPoint;
 			bool possessFp = have >= requireFriendPoint;

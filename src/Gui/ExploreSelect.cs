@@ -149,7 +149,7 @@ namespace Gui
 		/// </summary>
 		public void UpdateExploreCategoryList()
 		{
-			exploreInfo = ShareExploreDB.pos.GetExploreInfo();
+			exploreInfo = ShareExploreDB.Instance.GetExploreInfo();
 
 			exploreList = new List<Share.ExploreListData[]>();
 			
@@ -346,7 +346,7 @@ namespace Gui
 				// Blocks other requests until the end-explore reply arrives; on a failure code
 				// nothing else runs, and only the flag is reset.
 				GUI_ServerCommunicate.Instance.show = true;
-				ShareExploreDB.pos.EndExploreAsync(
+				ShareExploreDB.Instance.EndExploreAsync(
 					currentExploreData.idx,
 					(Share.ExploreEndResult result, Share.SERVER_EXPLORE_CODE exploreCode, Share.SERVER_CODE code)=>{
 						GUI_ServerCommunicate.Instance.show = false;
@@ -468,7 +468,7 @@ namespace Gui
 						()=>{
 							GUI_ServerCommunicate.Instance.show = true;
 							GUI_UserActionEventSetting.SetUseAction(false);
-							ShareExploreDB db = ShareExploreDB.pos;
+							ShareExploreDB db = ShareExploreDB.Instance;
 							int CategoryIndex = (int)Share.EXPLORE_TYPE.SECRET;
 							System.Action<Share.SERVER_EXPLORE_CODE, Share.SERVER_CODE> secretTutorialCallback = ( Share.SERVER_EXPLORE_CODE exploreCode, Share.SERVER_CODE code )=>{
 								GUI_ServerCommunicate.Instance.show = false;

@@ -118,7 +118,7 @@ namespace Gui
 		public void showExplore()
 		{
 			SingletonBase<GUI_ServerCommunicate>.Instance.show = true;
-			ShareExploreDB.pos.GetExloreListAsync((ExploreInfoData result,SERVER_EXPLORE_CODE codeExplore, SERVER_CODE code) => {
+			ShareExploreDB.Instance.GetExloreListAsync((ExploreInfoData result,SERVER_EXPLORE_CODE codeExplore, SERVER_CODE code) => {
 				SingletonBase<GUI_ServerCommunicate>.Instance.show = false;
 				// Both the explore-specific code and the general server code must report success.
 				// The explore code is passed on so the alert can show it.

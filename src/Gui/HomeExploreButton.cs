@@ -85,7 +85,7 @@ public class HomeExploreButton : HomeButtonWithRibbon {
 
 	IEnumerator homingObserve () {
 
-		ShareExploreDB db = ShareExploreDB.pos;
+		ShareExploreDB db = ShareExploreDB.Instance;
 
 		while ( true ) {
 

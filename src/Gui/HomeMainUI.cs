@@ -282,7 +282,7 @@ namespace Gui
         /// </summary>
         bool checkCanShowExplore()
         {
-            var pty = ShareExploreDB.pos.GetPartyByIndex( 0 );
+            var pty = ShareExploreDB.Instance.GetPartyByIndex( 0 );
             if ( pty.GetTroopsData( 0 ) != null )
             {
                 return true;
@@ -293,7 +293,7 @@ namespace Gui
             var troopsUIdsFromPtys = ShareTroopsDB.Instance.GetParties().SelectMany( pa => pa.GetTroopsUids() );
             // Castle-wall defense slots are ignored, so units placed there still count as free.
             var troopsUIdsFromDfns = ShareDefenseDB.Instance.GetDefenseInfo().Where( inf => inf != null && !inf.IsGuardian ).SelectMany( o => o.GetTroopsUids() );
-            var troopsUIdsFromExploreParties = ShareExploreDB.pos.GetParties().SelectMany( o => o.GetTroopsUids() );
+            var troopsUIdsFromExploreParties = ShareExploreDB.Instance.GetParties().SelectMany( o => o.GetTroopsUids() );
             // A uid of 0 marks an empty slot and is dropped before the comparison.
             var troopsUIds = troopsUIdsFromPtys.Concat( troopsUIdsFromDfns ).Concat( troopsUIdsFromExploreParties ).Distinct().Where( id => id != 0 ).ToArray();
 

@@ -67,7 +67,7 @@ namespace Gui {
 			base.Awake();
 
 			// 各プロキシの初期化で、セットできなかった種類を、ここでまとめて初期化（いったん）
-			ShareExploreDB.pos.GetParties();
+			ShareExploreDB.Instance.GetParties();
 			// Every shared proxy has to point at the same dummy data before setupHome runs, or the
 			// screen is built from empty stores.
 			ShareDefenseDB.Instance.DummyData = dummyData;

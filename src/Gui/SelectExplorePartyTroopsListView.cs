@@ -76,7 +76,7 @@ namespace Gui
 						itemView.CannotReason = Share.SELECT_ERROR.NO_LEADER;
 					} else if (exploreListData != null
 					           && m_info._mSlot2 == 0
-					           && !ShareExploreDB.pos.CheckRequirement(exploreListData, troops))
+					           && !ShareExploreDB.Instance.CheckRequirement(exploreListData, troops))
 					{//条件チェック
 						itemView.DispLayer_ = 1;
 						itemView.CannotReason = Share.SELECT_ERROR.NOT_CONFITION;
@@ -108,7 +108,7 @@ namespace Gui
 						itemView.showInfoLabel("探索中");
 					} else if (exploreListData != null
 					           && m_info._mSlot2 == 0
-					           && !ShareExploreDB.pos.CheckRequirement(exploreListData, troops))
+					           && !ShareExploreDB.Instance.CheckRequirement(exploreListData, troops))
 					{//条件チェック
 						itemView.DispLayer_ = 1;
 						itemView.CannotReason = Share.SELECT_ERROR.NOT_CONFITION;

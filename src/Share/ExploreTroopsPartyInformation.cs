@@ -23,7 +23,7 @@ namespace Share
 		public bool isPartyCostOver;
 		
 		/// <summary>the main exploring party (GameDataHolder sets it from the server's isMain)</summary>
-		public bool fvb;
+		public bool isMain;
 		
 		// other names the callers use for these values
 		public int no { get { return PartyNo; } }

@@ -3,10 +3,9 @@ using System;
 namespace Share
 {
 	/// <summary>
-	/// Where the player stands in the new-game tutorial. Its end is read under several names
-	/// (IsFinished, IsCompleted, isCleared, COMPLETE_LESSON_STAY_FINISH...) and set at the login as qdy: one flag. The
-	/// uids of the troops the tutorial quest gives are reset and filled as QuestGetTroopsUids and read
-	/// with QuestGetTroopsUid: one array.
+	/// Where the player stands in the new-game tutorial. Its end is set at the login as isFinished.
+	/// The uids of the troops the tutorial quest gives are reset and filled as QuestGetTroopsUids and
+	/// read with QuestGetTroopsUid: one array.
 	/// </summary>
 	[Serializable]
 	public class NewGameTutorialData
@@ -19,7 +18,7 @@ namespace Share
 		[UnityEngine.SerializeField] int m_leaderUid;
 		[UnityEngine.SerializeField] int[] m_questGetTroopsUids = new int[QUEST_GET_TROOPS_NUM];
 
-		public bool qdy { get { return m_isFinished; } set { m_isFinished = value; } }
+		public bool isFinished { get { return m_isFinished; } set { m_isFinished = value; } }
 		public bool battleTutorialComplete;
 		public bool IsTakeGetFirstWeapon;
 		public int isGetPresetTroops;
@@ -39,7 +38,7 @@ namespace Share
 		public int tutCode { get { return m_step; } }
 
 		/// <summary>the troop number the tutorial gacha gives</summary>
-		public int qea { get { return m_gachaTroopsNo; } set { m_gachaTroopsNo = value; } }
+		public int GachaTroopsNo { get { return m_gachaTroopsNo; } set { m_gachaTroopsNo = value; } }
 		public void SetGachaTroopsNo(int troopsNo) { m_gachaTroopsNo = troopsNo; }
 
 		/// <summary>the uid of the party leader the tutorial uses</summary>

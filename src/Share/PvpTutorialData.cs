@@ -4,7 +4,7 @@ namespace Share
 {
 	/// <summary>
 	/// Where the player stands in the PvP tutorial; the tutorial code and the home screen set
-	/// and read these flags. The login sets the open, cleared and locked flags as qeb, qec and qed.
+	/// and read these flags. The login sets the open, cleared and locked flags as isOpen, isClear and isLocked.
 	/// </summary>
 	[Serializable]
 	public class PvpTutorialData
@@ -20,9 +20,6 @@ namespace Share
 		public bool endTutorialFirstBattle;
 		public bool first_enemy_is_npc;
 		public bool _townTutorialMode;
-		public bool qeb { get { return isOpen; } set { isOpen = value; } }
-		public bool qec { get { return isClear; } set { isClear = value; } }
-		public bool qed { get { return isLocked; } set { isLocked = value; } }
 		public bool IsClear;
 		public bool IsClearFirst;
 		public bool isTutorialEnd;

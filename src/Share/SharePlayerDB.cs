@@ -57,7 +57,6 @@ public class SharePlayerDB
         private get { return playerData; }
         set { playerData = value; }
     }
-    public Share.SharePlayerData pvg { set { PlayerData = value; } }
     #endregion
     #region 独自メソッド
 
@@ -235,18 +234,18 @@ public partial class SharePlayerData
         this.purchasedAmount = purchasedAmount;
 
         // Medals recover every 30 minutes and stamina every 3 minutes. Both recovery times start
-        // from ShareTime.qbn and are pushed forward by one interval immediately below.
+        // from ShareTime.Now and are pushed forward by one interval immediately below.
         this.vsMedalRecoverInterval = new ShareTime( System.TimeSpan.FromMinutes( 30d ) );
         this.lastVsMedalRecoverDate = new ShareTime();
-        this.lastVsMedalRecoverDate.setDateTime( ShareTime.qbn );
+        this.lastVsMedalRecoverDate.setDateTime( ShareTime.Now );
 
         this.stamina = stamina;
         this.staminaRecoverInterval = new ShareTime( System.TimeSpan.FromMinutes( 3d ) );
         this.lastStaminaRecoverDate = new ShareTime();
-        this.lastStaminaRecoverDate.setDateTime( ShareTime.qbn );
+        this.lastStaminaRecoverDate.setDateTime( ShareTime.Now );
 
         // These calls run after the intervals are set. The first next recovery time is therefore
-        // qbn plus the interval, not qbn itself.
+        // Now plus the interval, not Now itself.
         this.UpdateRecoverDate();
         this.UpdateRecoverStaminaDate();
     }

@@ -6,7 +6,7 @@ namespace Share
 	/// A point in time or a length of time kept in a serializable field (its ticks), and the
 	/// game's clock: the server's current time, taken as the device clock plus the offset that
 	/// SetSvTimeSpan records from the last server timestamp.
-	/// The callers read the server's current time under many names (Now, NowTime, qbn, current, serverTime,
+	/// The callers read the server's current time under many names (Now, NowTime, current, serverTime,
 	/// CurrentTime, CurrentUtcTime, DateTimeFromUtc, UTCNow, Server, dateTime, systemTime,
 	/// instance, clt_now, minimumTime, DAYTIME00, EndTime): all are that one clock.
 	/// </summary>
@@ -92,7 +92,6 @@ namespace Share
 		public static DateTime Now { get { return DateTime.Now + s_svTimeSpan; } }
 
 		public static DateTime NowTime { get { return Now; } }
-		public static DateTime qbn { get { return Now; } }
 		public static DateTime current { get { return Now; } }
 		public static DateTime instance { get { return Now; } }
 		public static DateTime minimumTime { get { return Now; } }

@@ -41,17 +41,17 @@ namespace Gui.home
 			// The rank is read only on enable, so a slot stays locked until the window is
 			// reopened.
 			currentRank = ShareFactoryDB.INSTANCE.GetCastleData ().rank;
-			ShareExploreDB.pos.GetAvailablePartySlot (out availablePartySlots);
+			ShareExploreDB.Instance.GetAvailablePartySlot (out availablePartySlots);
 			Update ();
 		}
 
 		void Update ()
 		{
-			for (int i = 0; i < ShareExploreDB.pos.MaxPartyCount; i++) {
+			for (int i = 0; i < ShareExploreDB.Instance.MaxPartyCount; i++) {
 				if (currentRank < availablePartySlots [i]) {
 					detailWindow.setValue (i, string.Format ("国家ランク{0}で開放", availablePartySlots [i]));
 				} else {
-					Share.ExploreTroopsPartyInformation info = ShareExploreDB.pos.GetPartyByIndex (i); 
+					Share.ExploreTroopsPartyInformation info = ShareExploreDB.Instance.GetPartyByIndex (i); 
 					switch (info.status) {
 					case EXPLORE_STATUS.NONE:
 						detailWindow.setValue (i, "--");

@@ -39,7 +39,7 @@ namespace Battle
 			var wall = Inactive<SwipeRampart>("Wall");
 			wall.RampartNo = 1;
 			wall.InitVitality(400f);
-			((System.Collections.Generic.List<SwipeRampart>)GetField(battle, "hgh")).Add(wall);
+			((System.Collections.Generic.List<SwipeRampart>)GetField(battle, "remainRampartList")).Add(wall);
 			var report = new SwipeBattle.PvPEndParam();
 			Wire.Field(battle, "m_EndTimeWork", report);
 			battle.deathPoint = 1000;

@@ -91,13 +91,13 @@ namespace Core
 		[Fact]
 		public void MedalsAreFullAfterTheRunningRecoveryAndOneIntervalPerFurtherMedal()
 		{
-			SharePlayerDB.Instance.pvg = new SharePlayerData(1, 0, 0, 1, 10, 10, 3, 0, false, -1, -1, 0, 0);
+			SharePlayerDB.Instance.PlayerData = new SharePlayerData(1, 0, 0, 1, 10, 10, 3, 0, false, -1, -1, 0, 0);
 			SharePlayerDB.Instance.GetPlayerData().LastVsMedalRecoverDate = ShareTime.Now.AddMinutes(10);
 
 			TimeSpan left = m_Holder.GetMaxMedalNumRemainingTime();
 			Assert.InRange(left.TotalMinutes, 39.9, 40.0);
 
-			SharePlayerDB.Instance.pvg = new SharePlayerData(1, 0, 0, 3, 10, 10, 3, 0, false, -1, -1, 0, 0);
+			SharePlayerDB.Instance.PlayerData = new SharePlayerData(1, 0, 0, 3, 10, 10, 3, 0, false, -1, -1, 0, 0);
 			Assert.Equal(TimeSpan.Zero, m_Holder.GetMaxMedalNumRemainingTime());
 		}
 	}

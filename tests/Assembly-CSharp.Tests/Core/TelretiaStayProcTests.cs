@@ -26,7 +26,7 @@ namespace Core
 		[Fact]
 		public void PauseSchedulesTheRemindersAndResumeCancelsThem()
 		{
-			SharePlayerDB.Instance.pvg = new SharePlayerData(1, 0, 0, 1, 10, 10, 3, 0, false, -1, -1, 0, 999);
+			SharePlayerDB.Instance.PlayerData = new SharePlayerData(1, 0, 0, 1, 10, 10, 3, 0, false, -1, -1, 0, 999);
 			SharePlayerDB.Instance.GetPlayerData().LastVsMedalRecoverDate = ShareTime.Now.AddMinutes(10);
 			PlayerPrefs.SetInt("TutorialStep", 9);
 			TelretiaOnlineProc.firstCheckGeneric = 0;

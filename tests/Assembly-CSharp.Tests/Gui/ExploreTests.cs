@@ -25,7 +25,7 @@ public sealed class ExploreTests : LoggedInTest
 
 	private static ExploreInfoData List()
 	{
-		return Answer<ExploreInfoData>(done => ShareExploreDB.pos.GetExloreListAsync((info, e, c) => done(info)));
+		return Answer<ExploreInfoData>(done => ShareExploreDB.Instance.GetExloreListAsync((info, e, c) => done(info)));
 	}
 
 	[Fact]
@@ -37,16 +37,16 @@ public sealed class ExploreTests : LoggedInTest
 		Assert.Equal(1, spot.spotId);
 
 		// The first party (index 0) goes.
-		var (started, code) = Answer<(long, SERVER_EXPLORE_CODE)>(done => ShareExploreDB.pos.StartExploreAsync(spot, spot.spotId, 0, false, null, (idx, e, c) => done((idx, e))));
+		var (started, code) = Answer<(long, SERVER_EXPLORE_CODE)>(done => ShareExploreDB.Instance.StartExploreAsync(spot, spot.spotId, 0, false, null, (idx, e, c) => done((idx, e))));
 		Assert.Equal(SERVER_EXPLORE_CODE.OK, code);
 		Assert.Equal(started, Assert.Single(m_Me.Explores.Values).ExploreIdx);
 		Assert.Equal(EXPLORE_STATUS.EXPLORING, List().getExploreListDataByIdx(started).status);
 
-		Assert.Equal(SERVER_EXPLORE_CODE.OK, Answer<SERVER_EXPLORE_CODE>(done => ShareExploreDB.pos.SkipExploreAsync(started, (e, c) => done(e))));
+		Assert.Equal(SERVER_EXPLORE_CODE.OK, Answer<SERVER_EXPLORE_CODE>(done => ShareExploreDB.Instance.SkipExploreAsync(started, (e, c) => done(e))));
 		Assert.True(m_Me.Jewel < 50);
 
 		int gold = m_Me.Gold;
-		Assert.Equal(SERVER_EXPLORE_CODE.OK, Answer<SERVER_EXPLORE_CODE>(done => ShareExploreDB.pos.EndExploreAsync(started, (r, e, c) => done(e))));
+		Assert.Equal(SERVER_EXPLORE_CODE.OK, Answer<SERVER_EXPLORE_CODE>(done => ShareExploreDB.Instance.EndExploreAsync(started, (r, e, c) => done(e))));
 		Assert.Empty(m_Me.Explores);
 		Assert.True(m_Me.Gold > gold);
 		Assert.Equal(m_Me.Gold, SharePlayerDB.Instance.GetPlayerData().Gold);

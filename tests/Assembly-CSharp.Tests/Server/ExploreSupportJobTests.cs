@@ -22,8 +22,8 @@ public sealed class ExploreSupportJobTests : LoggedInTest
 		GameServer.ExploreData e = new GameServer.ExploreData { ExploreIdx = m_Server.World.NextExploreIdx++, ExploreId = 1, ExploreSpotId = 2, FinishTime = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 600 };
 		explorer.Explores[e.ExploreIdx] = e;
 
-		ShareExploreDB.pos.SetExploreURLSchemeData(e.ExploreId, e.ExploreSpotId, e.ExploreIdx, explorer.PublicUserId, EXPLORE_SUPPORT_TYPE.TWITTER);
-		SERVER_EXPLORE_CODE result = Answer<SERVER_EXPLORE_CODE>(done => ShareExploreDB.pos.SetExploreSupportAsync(ShareExploreDB.pos.GetExploreURLSchemeData(), (code, server) => done(code)));
+		ShareExploreDB.Instance.SetExploreURLSchemeData(e.ExploreId, e.ExploreSpotId, e.ExploreIdx, explorer.PublicUserId, EXPLORE_SUPPORT_TYPE.TWITTER);
+		SERVER_EXPLORE_CODE result = Answer<SERVER_EXPLORE_CODE>(done => ShareExploreDB.Instance.SetExploreSupportAsync(ShareExploreDB.Instance.GetExploreURLSchemeData(), (code, server) => done(code)));
 		Assert.Equal(SERVER_EXPLORE_CODE.OK, result);
 		Assert.Equal(new[] { m_Me.PublicUserId }, e.Supporters);
 	}

@@ -29,9 +29,9 @@ namespace Town
 			Run(TelretiaOnlineProc.UpdateTroops());
 
 			// Each party led by one troop, its other slots empty (sent as -1).
-			ShareExploreDB.pos.ExchangeTroopsInParty(0, 0, Held(first).UID);
-			ShareExploreDB.pos.ExchangeTroopsInParty(1, 0, Held(second).UID);
-			Assert.Equal(SERVER_EXPLORE_CODE.OK, Answer<SERVER_EXPLORE_CODE>(done => ShareExploreDB.pos.ApplyExplorePartyAsync((e, c) => done(e))));
+			ShareExploreDB.Instance.ExchangeTroopsInParty(0, 0, Held(first).UID);
+			ShareExploreDB.Instance.ExchangeTroopsInParty(1, 0, Held(second).UID);
+			Assert.Equal(SERVER_EXPLORE_CODE.OK, Answer<SERVER_EXPLORE_CODE>(done => ShareExploreDB.Instance.ApplyExplorePartyAsync((e, c) => done(e))));
 			Assert.Equal(new long[] { first.UTroopsIdx, -1, -1, -1, -1 }, m_Me.ExploreParties[1]);
 			Assert.Equal(new long[] { second.UTroopsIdx, -1, -1, -1, -1 }, m_Me.ExploreParties[2]);
 		}
