@@ -7,7 +7,7 @@ namespace SELDANOR
 	{
 		public EvoResult(Dictionary<string, object> dic)
 		{
-			dvd = dic;
+			dictionary = dic;
 		}
 
 		public int evoFlag { get { return getInt("evoFlag"); } }

@@ -7,7 +7,7 @@ namespace SELDANOR
 	{
 		public GenWeaponResult(Dictionary<string, object> dic)
 		{
-			dvd = dic;
+			dictionary = dic;
 		}
 
 		public int weaponNo { get { return getInt("weaponNo"); } }

@@ -16,7 +16,7 @@ namespace SELDANOR
 		/// </summary>
 		public GenericSale (Dictionary<string, object> dic)
 		{
-			dvd = dic;
+			dictionary = dic;
 		}
 		
 		/// <summary>
@@ -58,7 +58,7 @@ namespace SELDANOR
 	{
 		public GenericSaleItem (Dictionary<string, object> dic)
 		{
-			dvd = dic;
+			dictionary = dic;
 		}
 		
 		public int type {
@@ -98,7 +98,7 @@ namespace SELDANOR
 		
 		public GenericBanner (Dictionary<string, object> dic)
 		{
-			dvd = dic;
+			dictionary = dic;
 		}
 		
 		public int listCnt {
@@ -128,7 +128,7 @@ namespace SELDANOR
 	{
 		public GenericBannerItem (Dictionary<string, object> dic)
 		{
-			dvd = dic;
+			dictionary = dic;
 		}
 		
 		public int bannerId {
@@ -176,7 +176,7 @@ namespace SELDANOR
 		
 		public GenericHomeInfo (Dictionary<string, object> dic)
 		{
-			dvd = dic;
+			dictionary = dic;
 		}
 		
 		public int listCnt {
@@ -202,7 +202,7 @@ namespace SELDANOR
 	{
 		public GenericHomeInfoItem (Dictionary<string, object> dic)
 		{
-			dvd = dic;
+			dictionary = dic;
 		}
 		
 		public int type {
@@ -244,7 +244,7 @@ namespace SELDANOR
 		/// </summary>
 		public GenericExploreHelper (Dictionary<string, object> dic)
 		{
-			dvd = dic;
+			dictionary = dic;
 		}
 		
 		public int friendsUsedHelperNum {
@@ -275,7 +275,7 @@ namespace SELDANOR
 		/// </summary>
 		public GenericBossInfo (Dictionary<string, object> dic)
 		{
-			dvd = dic;
+			dictionary = dic;
 		}
 		
 		public long startTime {

@@ -4,12 +4,12 @@ namespace SELDANOR {
 
 	/// <summary>
 	/// Read-only view over the arena record. The constructor keeps the dictionary it is given in
-	/// dvd and every property reads from it on each access, so later changes to that dictionary
+	/// dictionary and every property reads from it on each access, so later changes to that dictionary
 	/// show up here.
 	/// </summary>
 	public class GenericPvP : JSONSupport {
 		public GenericPvP(Dic a) {
-            dvd	= a;
+            dictionary	= a;
 		}
 		
 		public string lastRankingURL {
@@ -42,7 +42,7 @@ namespace SELDANOR {
 	
 	public class GenericTroops : JSONSupport {
 		public GenericTroops(Dic a) {
-            dvd	= a;
+            dictionary	= a;
 		}
 		
 		public int listCnt {
@@ -76,7 +76,7 @@ namespace SELDANOR {
 	
 	public class GenericTroopsListItem : JSONSupport {
 		public GenericTroopsListItem(Dic a) {
-            dvd	= a;
+            dictionary	= a;
 		}
 		
 		/// <summary>
@@ -139,7 +139,7 @@ namespace SELDANOR {
 	
 	public class GenericGuardian : JSONSupport {
 		public GenericGuardian(Dic a) {
-            dvd	= a;
+            dictionary	= a;
 		}
 		
 		public int listCnt {
@@ -165,7 +165,7 @@ namespace SELDANOR {
 
 	public class GenericGuardianListItem : JSONSupport {
 		public GenericGuardianListItem(Dic a) {
-            dvd	= a;
+            dictionary	= a;
 		}
 		
 		public long uIdx {
@@ -240,7 +240,7 @@ namespace SELDANOR {
 	
 	public class GenericGuardianSkillListItem : JSONSupport {
 		public GenericGuardianSkillListItem(Dic a) {
-            dvd	= a;
+            dictionary	= a;
 		}
 		
 		public int skillNo {
@@ -257,7 +257,7 @@ namespace SELDANOR {
 	
 	public class GenericCrystal : JSONSupport {
 		public GenericCrystal(Dic a) {
-            dvd	= a;
+            dictionary	= a;
 		}
 		
 		public int listCnt {
@@ -284,7 +284,7 @@ namespace SELDANOR {
 	
 	public class GenericCrystalListItem : JSONSupport {
 		public GenericCrystalListItem(Dic a) {
-            dvd	= a;
+            dictionary	= a;
 		}
 		
 		public long uIdx {
@@ -314,7 +314,7 @@ namespace SELDANOR {
 	
 	public class GenericWeapon : JSONSupport {
 		public GenericWeapon(Dic a) {
-            dvd	= a;
+            dictionary	= a;
 		}
 		
 		public int listCnt {
@@ -339,7 +339,7 @@ namespace SELDANOR {
 	
 	public class GenericWeaponListItem : JSONSupport {
 		public GenericWeaponListItem(Dic a) {
-            dvd	= a;
+            dictionary	= a;
 		}
 		
 		public long uIdx {
@@ -371,7 +371,7 @@ namespace SELDANOR {
 	
 	public class GenericWeaponMaterial : JSONSupport {
 		public GenericWeaponMaterial(Dic a) {
-            dvd	= a;
+            dictionary	= a;
 		}
 		
 		public int listCnt {
@@ -396,7 +396,7 @@ namespace SELDANOR {
 	
 	public class GenericWeaponMaterialListItem : JSONSupport {
 		public GenericWeaponMaterialListItem(Dic a) {
-            dvd	= a;
+            dictionary	= a;
 		}
 		
 		public long uIdx {
@@ -423,7 +423,7 @@ namespace SELDANOR {
 	
 	public class GenericEvolutionMaterial : JSONSupport {
 		public GenericEvolutionMaterial(Dic a) {
-            dvd	= a;
+            dictionary	= a;
 		}
 		
 		public int listCnt {
@@ -448,7 +448,7 @@ namespace SELDANOR {
 	
 	public class GenericEvolutionMaterialListItem : JSONSupport {
 		public GenericEvolutionMaterialListItem(Dic a) {
-            dvd	= a;
+            dictionary	= a;
 		}
 		
 		public long uIdx {
@@ -476,7 +476,7 @@ namespace SELDANOR {
 	
 	public class GenericTicket : JSONSupport {
 		public GenericTicket(Dic a) {
-            dvd	= a;
+            dictionary	= a;
 		}
 		
 		public int listCnt {
@@ -501,7 +501,7 @@ namespace SELDANOR {
 	
 	public class GenericTicketListItem : JSONSupport {
 		public GenericTicketListItem(Dic a) {
-            dvd	= a;
+            dictionary	= a;
 		}
 		
 		public int no {
@@ -523,7 +523,7 @@ namespace SELDANOR {
 	
 	public class GenericLoginBonus : JSONSupport {
 		public GenericLoginBonus(Dic a) {
-            dvd	= a;
+            dictionary	= a;
 		}
 		
 		public int isLogin {
@@ -606,7 +606,7 @@ namespace SELDANOR {
 	/// </summary>
 	public class GenericConsecutiveListItem : JSONSupport {
 		public GenericConsecutiveListItem(Dic a) {
-            dvd	= a;
+            dictionary	= a;
 		}
 		
 		public int days {
@@ -662,7 +662,7 @@ namespace SELDANOR {
 	
 	public class GenericMessage : JSONSupport {
 		public GenericMessage(Dic a) {
-            dvd	= a;
+            dictionary	= a;
 		}
 		
 		public int newMessageCnt {
@@ -687,7 +687,7 @@ namespace SELDANOR {
 	
 	public class GenericHelper : JSONSupport {
 		public GenericHelper(Dic a) {
-            dvd	= a;
+            dictionary	= a;
 		}
 		
 		public int friendsUsedHelperNum {
@@ -714,7 +714,7 @@ namespace SELDANOR {
 	
 	public class GenericProfile : JSONSupport {
 		public GenericProfile(Dic a) {
-            dvd	= a;
+            dictionary	= a;
 		}
 
 		public int publicUserId {
@@ -746,7 +746,7 @@ namespace SELDANOR {
 	
 	public class GenericInfo : JSONSupport {
 		public GenericInfo(Dic a) {
-            dvd	= a;
+            dictionary	= a;
 		}
 		
 		public string url {
@@ -764,7 +764,7 @@ namespace SELDANOR {
 	
 	public class GenericFeed : JSONSupport {
 		public GenericFeed(Dic a) {
-            dvd	= a;
+            dictionary	= a;
 		}
 		
 		public int listCnt {
@@ -789,7 +789,7 @@ namespace SELDANOR {
 	
 	public class GenericFeedListItem : JSONSupport {
 		public GenericFeedListItem(Dic a) {
-            dvd	= a;
+            dictionary	= a;
 		}
 		
 		public int orderNo {
@@ -815,7 +815,7 @@ namespace SELDANOR {
 	/// </summary>
 	public class GenericOffenseParty : JSONSupport {
 		public GenericOffenseParty(Dic a) {
-            dvd	= a;
+            dictionary	= a;
 		}
 		
 		public int mainPartyNo {
@@ -845,7 +845,7 @@ namespace SELDANOR {
 	
 	public class GenericOffensePartyListItem : JSONSupport {
 		public GenericOffensePartyListItem(Dic a) {
-            dvd	= a;
+            dictionary	= a;
 		}
 		
 		public int partyId {
@@ -896,7 +896,7 @@ namespace SELDANOR {
 	
 	public class GenericDefenseParty : JSONSupport {
 		public GenericDefenseParty(Dic a) {
-            dvd	= a;
+            dictionary	= a;
 		}
 		
 		public int listCnt {
@@ -921,7 +921,7 @@ namespace SELDANOR {
 	
 	public class GenericDefensePartyListItem : JSONSupport {
 		public GenericDefensePartyListItem(Dic a) {
-            dvd	= a;
+            dictionary	= a;
 		}
 		
 		public int type {
@@ -978,7 +978,7 @@ namespace SELDANOR {
 	
 	public class GenericSlot : JSONSupport {
 		public GenericSlot(Dic a) {
-            dvd	= a;
+            dictionary	= a;
 		}
 		
 		public int itemMax {
@@ -1014,13 +1014,13 @@ namespace SELDANOR {
 	/// </summary>
 	public class GenericSetting : JSONSupport {
 	    public GenericSetting (Dic a) {
-            dvd = a;
+            dictionary = a;
 	    }
 	}
 	
 	public class GenericDialog : JSONSupport {
 		public GenericDialog(Dic a) {
-            dvd	= a;
+            dictionary	= a;
 		}
 		
 		public int listCnt {
@@ -1045,7 +1045,7 @@ namespace SELDANOR {
 	
 	public class GenericDialogListItem : JSONSupport {
 		public GenericDialogListItem(Dic a) {
-            dvd	= a;
+            dictionary	= a;
 		}
 		
 		/// <summary>
@@ -1077,7 +1077,7 @@ namespace SELDANOR {
 	
 	public class GenericAchievement : JSONSupport {
 		public GenericAchievement(Dic a) {
-            dvd	= a;
+            dictionary	= a;
 		}
 		
 		public int listCnt {
@@ -1102,7 +1102,7 @@ namespace SELDANOR {
 	
 	public class GenericAchievementListItem : JSONSupport {
 		public GenericAchievementListItem(Dic a) {
-            dvd	= a;
+            dictionary	= a;
 		}
 		
 		/// <summary>
@@ -1123,7 +1123,7 @@ namespace SELDANOR {
 	
 	public class GenericExplore : JSONSupport {
 		public GenericExplore(Dic a) {
-            dvd	= a;
+            dictionary	= a;
 		}
 		
 		public int listCnt {
@@ -1148,7 +1148,7 @@ namespace SELDANOR {
 	
 	public class GenericExploreListItem : JSONSupport {
 		public GenericExploreListItem(Dic a) {
-            dvd	= a;
+            dictionary	= a;
 		}
 		
 		public int exploreStatus {

@@ -9,7 +9,7 @@ namespace SELDANOR
 		/// </summary>
 		public HelperList(Dictionary<string, object> jsonData){
 			// Wraps the parsed response dictionary directly; all getters read from it by key.
-			dvd = jsonData;
+			dictionary = jsonData;
 		}
 
 		/// <summary>
@@ -42,7 +42,7 @@ namespace SELDANOR
 		/// コンストラクタ
 		/// </summary>
 		public HelperListItem(Dictionary<string, object> jsonData){
-			dvd = jsonData;
+			dictionary = jsonData;
 		}
 
 		/// <summary>

@@ -7,7 +7,7 @@ namespace SELDANOR
 	/// <summary>
 	/// Base of the server-answer wrappers: holds one decoded JSON object (a Dictionary of
 	/// string to object, numbers as long or double, arrays as List of object) and reads typed
-	/// values from it. The subclasses name the held dictionary dvd, dictionary, _dictionary,
+	/// values from it. The subclasses name the held dictionary so, or _dictionary,
 	/// hash, dic, node or plainDictionary: all of them are this one object.
 	/// A missing key or a null value reads as 0, false, null or an empty string's null.
 	/// The static readers take a path: keys joined by '/' walk into nested objects.
@@ -25,7 +25,6 @@ namespace SELDANOR
 			m_dictionary = dic;
 		}
 
-		protected Dictionary<string, object> dvd { get { return m_dictionary; } set { m_dictionary = value; } }
 		protected Dictionary<string, object> dictionary { get { return m_dictionary; } set { m_dictionary = value; } }
 		protected Dictionary<string, object> _dictionary { get { return m_dictionary; } set { m_dictionary = value; } }
 		protected Dictionary<string, object> hash { get { return m_dictionary; } set { m_dictionary = value; } }

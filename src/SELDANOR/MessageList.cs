@@ -16,7 +16,7 @@ namespace SELDANOR
 	{
 		public MessageList (Dictionary<string, object> dic)
 		{
-			dvd = dic;
+			dictionary = dic;
 		}
 		
 		public int messageListCnt {
@@ -40,7 +40,7 @@ namespace SELDANOR
 	{
 		public MessageListItem (Dictionary<string, object> dic)
 		{
-			dvd = dic;
+			dictionary = dic;
 		}
 		
 		public long messageNo {
@@ -95,7 +95,7 @@ namespace SELDANOR
 	{
 		public AppendDataList (Dictionary<string, object> dic)
 		{
-			dvd = dic;
+			dictionary = dic;
 		}
 		
 		public int appendDataListCnt {
@@ -119,7 +119,7 @@ namespace SELDANOR
 	{
 		public AppendDataListItem (Dictionary<string, object> dic)
 		{
-			dvd = dic;
+			dictionary = dic;
 		}
 		
 		public int appendDataType {

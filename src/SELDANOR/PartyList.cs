@@ -15,7 +15,7 @@ namespace SELDANOR
 		public PartyList(GenericOffenseParty party)
 		{
 			Dictionary<string, object> source = (party != null) ? party.getDictionary() : null;
-			dvd = (source != null) ? source : new Dictionary<string, object>();
+			dictionary = (source != null) ? source : new Dictionary<string, object>();
 			for (int i = 0; party != null && i < party.listCnt; i++)
 			{
 				Dictionary<string, object> item = party.list(i).getDictionary();
@@ -49,7 +49,7 @@ namespace SELDANOR
 
 		public void setMainPartyNo(int partyNo)
 		{
-			dvd["mainPartyNo"] = (long)partyNo;
+			dictionary["mainPartyNo"] = (long)partyNo;
 		}
 
 		public int exploreFlag { get { return getInt("exploreFlag"); } }
@@ -81,12 +81,12 @@ namespace SELDANOR
 	{
 		public PartyListItem(Dictionary<string, object> dic)
 		{
-			dvd = dic;
+			dictionary = dic;
 		}
 
 		public PartyListItem(int partyNo, long troopsId, long host, long support1, long support2, long support3)
 		{
-			dvd = new Dictionary<string, object>();
+			dictionary = new Dictionary<string, object>();
 			this.partyNo = partyNo;
 			this.troopsId = troopsId;
 			this.host = host;
@@ -95,11 +95,11 @@ namespace SELDANOR
 			this.support3 = support3;
 		}
 
-		public int partyNo { get { return getInt("partyId"); } set { dvd["partyId"] = (long)value; } }
-		public long troopsId { get { return getLong("leaderUTroopsIdx"); } set { dvd["leaderUTroopsIdx"] = value; } }
-		public long host { get { return getLong("subUTroopsIdx1"); } set { dvd["subUTroopsIdx1"] = value; } }
-		public long support1 { get { return getLong("subUTroopsIdx2"); } set { dvd["subUTroopsIdx2"] = value; } }
-		public long support2 { get { return getLong("subUTroopsIdx3"); } set { dvd["subUTroopsIdx3"] = value; } }
-		public long support3 { get { return getLong("subUTroopsIdx4"); } set { dvd["subUTroopsIdx4"] = value; } }
+		public int partyNo { get { return getInt("partyId"); } set { dictionary["partyId"] = (long)value; } }
+		public long troopsId { get { return getLong("leaderUTroopsIdx"); } set { dictionary["leaderUTroopsIdx"] = value; } }
+		public long host { get { return getLong("subUTroopsIdx1"); } set { dictionary["subUTroopsIdx1"] = value; } }
+		public long support1 { get { return getLong("subUTroopsIdx2"); } set { dictionary["subUTroopsIdx2"] = value; } }
+		public long support2 { get { return getLong("subUTroopsIdx3"); } set { dictionary["subUTroopsIdx3"] = value; } }
+		public long support3 { get { return getLong("subUTroopsIdx4"); } set { dictionary["subUTroopsIdx4"] = value; } }
 	}
 }

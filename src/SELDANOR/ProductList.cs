@@ -11,7 +11,7 @@ namespace SELDANOR
 	{
 		public ProductList(Dictionary<string, object> dic)
 		{
-			dvd = dic;
+			dictionary = dic;
 		}
 
 		public int productListCnt { get { return getInt("productListCnt"); } }
@@ -38,7 +38,7 @@ namespace SELDANOR
 	{
 		public ProductListItem(Dictionary<string, object> dic)
 		{
-			dvd = dic;
+			dictionary = dic;
 		}
 
 		public string productId { get { return getString("productId"); } }
@@ -61,7 +61,7 @@ namespace SELDANOR
 	{
 		public CesaLimitListItem(Dictionary<string, object> dic)
 		{
-			dvd = dic;
+			dictionary = dic;
 		}
 
 		public int itemid { get { return getInt("itemid"); } }

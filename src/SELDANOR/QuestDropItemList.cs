@@ -11,7 +11,7 @@ namespace SELDANOR
 		/// コンストラクタ
 		/// </summary>
 		public DropItemList(Dictionary<string, object> jsonData){
-			dvd = jsonData;
+			dictionary = jsonData;
 		}
 
 		/// <summary>
@@ -60,7 +60,7 @@ namespace SELDANOR
 		/// コンストラクタ
 		/// </summary>
 		public DropItemListItem(Dictionary<string, object> jsonData){
-			dvd = jsonData;
+			dictionary = jsonData;
 		}
 
 		/// <summary>

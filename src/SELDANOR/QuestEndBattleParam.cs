@@ -11,7 +11,7 @@ namespace SELDANOR
 		/// コンストラクタ
 		/// </summary>
 		public EndBattleParam(Dictionary<string, object> jsonData){
-			dvd = jsonData;
+			dictionary = jsonData;
 		}
 
 		/// <summary>
@@ -60,7 +60,7 @@ namespace SELDANOR
 
 			// All integers are widened to long so every number in the dictionary has one type,
 			// matching what getLong expects when read back.
-			dvd = new Dictionary<string, object>{
+			dictionary = new Dictionary<string, object>{
 				{"consumePopulation", consumePopulation},
 				{"consumePopulationContinued", consumePopulationContinued},
 				{"clearTime", (long)clearTime},
@@ -90,7 +90,7 @@ namespace SELDANOR
 		/// コンストラクタ
 		/// </summary>
 		public WavePlayDataListItem(Dictionary<string, object> jsonData){
-			dvd = jsonData;
+			dictionary = jsonData;
 		}
 
 		/// <summary>
@@ -113,7 +113,7 @@ namespace SELDANOR
 			}
 
 			// Built this way so EndBattleParam can embed it with getDictionary.
-			dvd = new Dictionary<string, object>{
+			dictionary = new Dictionary<string, object>{
 				{"wave", (long)wave},
 				{"waveTime", (long)waveTime},
 				{"spSkillCnt", (long)spSkillCnt},
@@ -131,7 +131,7 @@ namespace SELDANOR
 		/// コンストラクタ
 		/// </summary>
 		public TroopsConsumePopulationListItem(Dictionary<string, object> jsonData){
-			dvd = jsonData;
+			dictionary = jsonData;
 		}
 
 		/// <summary>
@@ -144,7 +144,7 @@ namespace SELDANOR
 		)
 		{
 			// Built this way so WavePlayDataListItem can embed it with getDictionary.
-			dvd = new Dictionary<string, object>{
+			dictionary = new Dictionary<string, object>{
 				{"uTroopsIdx", uTroopsIdx},
 				{"troopsConsumePopulation", troopsConsumePopulation},
 				{"troopsSpSkillCnt", (long)troopsSpSkillCnt}
@@ -159,7 +159,7 @@ namespace SELDANOR
 		/// コンストラクタ
 		/// </summary>
 		public TroopsListItem(Dictionary<string, object> jsonData){
-			dvd = jsonData;
+			dictionary = jsonData;
 		}
 
 		/// <summary>
@@ -175,7 +175,7 @@ namespace SELDANOR
 		)
 		{
 			// Built this way so EndBattleParam can embed it with getDictionary.
-			dvd = new Dictionary<string, object>{
+			dictionary = new Dictionary<string, object>{
 				{"uTroopsIdx", uTroopsIdx},
 				{"troopsNo", (long)troopsNo},
 				{"troopsLvl", (long)troopsLvl},

@@ -12,7 +12,7 @@ namespace SELDANOR
 		/// コンストラクタ
 		/// </summary>
 		public BattleResult(Dictionary<string, object> jsonData){
-			dvd = jsonData;
+			dictionary = jsonData;
 		}
 
 		/// <summary>
@@ -100,7 +100,7 @@ namespace SELDANOR
 		/// コンストラクタ
 		/// </summary>
 		public BattleTroopsResultListItem(Dictionary<string, object> jsonData){
-			dvd = jsonData;
+			dictionary = jsonData;
 		}
 
 		/// <summary>

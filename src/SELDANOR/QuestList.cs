@@ -9,7 +9,7 @@ namespace SELDANOR
 		/// </summary>
 		public QuestList(Dictionary<string, object> jsonData){
 			// Holds three separate quest lists, each with its own count key.
-			dvd = jsonData;
+			dictionary = jsonData;
 		}
 
 		/// <summary>
@@ -69,7 +69,7 @@ namespace SELDANOR
 		/// コンストラクタ
 		/// </summary>
 		public QuestListItem(Dictionary<string, object> jsonData){
-			dvd = jsonData;
+			dictionary = jsonData;
 		}
 
 		/// <summary>
@@ -170,7 +170,7 @@ namespace SELDANOR
 		/// コンストラクタ
 		/// </summary>
 		public QuestStageListItem(Dictionary<string, object> jsonData){
-			dvd = jsonData;
+			dictionary = jsonData;
 		}
 
 		/// <summary>

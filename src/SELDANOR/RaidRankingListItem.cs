@@ -9,7 +9,7 @@ namespace SELDANOR
 		/// access, and the key names differ from the property names.
 		/// </summary>
 		public	RaidRankingListItem(System.Collections.Generic.Dictionary<string, object> json) {
-			dvd = json;
+			dictionary = json;
 		}
 
 		public	int		rank			{ get{ return getInt("ranking") ; } }			///順位

@@ -7,7 +7,7 @@ namespace SELDANOR
 	{
 		public SetWeaponResult(Dictionary<string, object> dic)
 		{
-			dvd = dic;
+			dictionary = dic;
 		}
 
 		public int refundWeaponNo { get { return getInt("refundWeaponNo"); } }

@@ -7,7 +7,7 @@ namespace SELDANOR
 	{
 		public SynthResult(Dictionary<string, object> dic)
 		{
-			dvd = dic;
+			dictionary = dic;
 		}
 
 		public int level { get { return getInt("level"); } }

@@ -7,7 +7,7 @@ namespace SELDANOR
 	{
 		public UnsetWeaponResult(Dictionary<string, object> dic)
 		{
-			dvd = dic;
+			dictionary = dic;
 		}
 	}
 }

@@ -6,7 +6,7 @@ namespace SELDANOR
 	{
 		public breakDropItemListItem(Dictionary<string, object> dic)
 		{
-			this.dvd = dic;
+			this.dictionary = dic;
 		}
 
 		/// <summary>
@@ -15,7 +15,7 @@ namespace SELDANOR
 		/// </summary>
 		public breakDropItemListItem(int wave, int unitType, int unitNo)
 		{
-			this.dvd = new Dictionary<string, object>
+			this.dictionary = new Dictionary<string, object>
 			{
 				{
 					"wave",

@@ -9,7 +9,7 @@ namespace SELDANOR
 		/// </summary>
 		public continueBattleResult(Dictionary<string, object> dic)
 		{
-			this.dvd = dic;
+			this.dictionary = dic;
 		}
 
 		public int jewel
