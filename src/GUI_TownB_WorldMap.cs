@@ -493,7 +493,7 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
 	}
 
     /// <summary>
-    /// ࢳ on the home is cleared for the 0.6 s that both 0.3 s tweens run, then set again.
+    /// isMainScreenInputable on the home is cleared for the 0.6 s that both 0.3 s tweens run, then set again.
     /// </summary>
     private IEnumerator ShowStageSelectCoroutine() {
         CurrentHome.isMainScreenInputable = false;
@@ -533,7 +533,7 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
 		allQuestTitleText.text = QuestTypeTitle;
 		questScrollViewInter.ResetPosition();
 		questScrollViewBase.ItemCount = Quests.Length;
-		// Each quest's ࡊ is its map point index. Points that no quest uses are hidden below.
+		// Each quest's MapPointIndex is its map point index. Points that no quest uses are hidden below.
 		int[] pointIndexes = new int[Quests.Length];
 		for (int i = 0; i < Quests.Length; i++)
 		{

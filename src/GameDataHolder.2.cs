@@ -671,7 +671,7 @@ public partial class GameDataHolder
 	//--------------------------------------------------------------------------------
 	private T LoadDataPrefab<T>(T prefabData, string resourseName, string parameter = "") where T : MonoBehaviour {
 		// Reuses a given or existing instance before loading the bundle, so repeated calls do not
-		// create duplicates. The loaded object is parented under ࠨ and kept across scene loads.
+		// create duplicates. The loaded object is parented under DataRoot and kept across scene loads.
 		if(prefabData == null) {
 			prefabData = Component.FindObjectOfType(typeof(T)) as T;
 			if(prefabData == null) {

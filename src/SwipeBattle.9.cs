@@ -28,7 +28,7 @@ public partial class SwipeBattle : MonoBehaviour
 				this.ChangeInvasionBattleType(this.remainRampartList[0].mBattleType, false);
 				if (this.IsBossBattle())
 				{
-					// ࣈ is cleared before InitBoss so the boss for the new rampart is set up from
+					// m_CurrentBoss is cleared before InitBoss so the boss for the new rampart is set up from
 					// scratch and not from the previous one.
 					this.m_CurrentBoss = null;
 					this.InitBoss(this.m_BossList.FirstOrDefault((SwipeBossBase item) => item.RampartNo == this.m_rampartIndex), 0);
@@ -346,7 +346,7 @@ public partial class SwipeBattle : MonoBehaviour
 	{
 		if (this.ࢁ)
 		{
-			// Move speed is a third of the camera speed scaled by (ࡹ - AutoCameraAddMoveSpeed);
+			// Move speed is a third of the camera speed scaled by (m_rampartRate - AutoCameraAddMoveSpeed);
 			// for example 30 * (2 - 0.5) * 0.33 gives about 14.85.
 			this.waveChangeMoveSpeed = this.AutoCameraMoveSpeed * (this.m_rampartRate - this.AutoCameraAddMoveSpeed) * 0.33f;
 			List<UnitBase> unitList = this.GetUnitList((UnitBase ban) => ban.PlayerNumber == 0 && ban.IsSoldier());

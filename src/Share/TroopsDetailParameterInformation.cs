@@ -4,7 +4,7 @@ namespace Share
 {
 	/// <summary>
 	/// A troop's fixed descriptive master data: names, evolution, price, skills, texts; filled
-	/// by GameDataHolder.CreateTroopsInfos under short names (qcv, ࣃ...).
+	/// by GameDataHolder.CreateTroopsInfos.
 	/// </summary>
 	[Serializable]
 	public class TroopsDetailParameterInformation
