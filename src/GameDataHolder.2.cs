@@ -474,7 +474,7 @@ public partial class GameDataHolder
 		int		skillType = 0;
 		bool	isFriend = true;
 		string	lfName = CommonData.ANONYMOUS_NAME;
-		int		lࢧ = 1;
+		int		lRank = 1;
 
 		int		bonusValue = 0;
 		CommonData.TroopsPartyParam	lPP = CommonData.TROOPS_PARTY;
@@ -489,10 +489,10 @@ public partial class GameDataHolder
 			if(!string.IsNullOrEmpty(lPP.FriendName)) {
 				lfName = lPP.FriendName;
 			}
-			lࢧ = lPP.FriendRank;
+			lRank = lPP.FriendRank;
 			// A friend rank below 1 falls back to the player's current rank.
-			if(lࢧ < 1) {
-				lࢧ = CastleRank;
+			if(lRank < 1) {
+				lRank = CastleRank;
 			}
 		}
 		//	部隊から取得する
@@ -507,14 +507,14 @@ public partial class GameDataHolder
 		else {
 			skillType = 0;	//	スキル1
 		}
-		// isFriend is always true here, so the bonus is always CommonData.otn.
+		// isFriend is always true here, so the bonus is always CommonData.GET_FRIENDPOINT_FROM_FRIEND.
 		bonusValue = (isFriend == true) ? CommonData.GET_FRIENDPOINT_FROM_FRIEND : CommonData.GET_FRIENDPOINT_FROM_HELPER;
 
 		// Both timestamps sit five minutes before the current share time.
-		DateTime	lࢲ = Share.ShareTime.Now.AddMinutes(-5);	//	５分前
-		DateTime	lࠍ = Share.ShareTime.Now.AddMinutes(-5);	//	５分前
-		return new Share.HelperTroopsData(0, 0, troopsNo, troopsLevel, plusValue, skillType, 0, isFriend, lfName, lࢧ, bonusValue, lࢲ) {
-			lastDay = lࠍ
+		DateTime	lLogoutTime = Share.ShareTime.Now.AddMinutes(-5);	//	５分前
+		DateTime	lLastDay = Share.ShareTime.Now.AddMinutes(-5);	//	５分前
+		return new Share.HelperTroopsData(0, 0, troopsNo, troopsLevel, plusValue, skillType, 0, isFriend, lfName, lRank, bonusValue, lLogoutTime) {
+			lastDay = lLastDay
 		};
 	}
 
