@@ -255,7 +255,7 @@ public class GUI_TownB_Ranking : GUI_TownB_Contents, Gui.IRequirePrepared
 
     void Awake()
     {
-        // The ring view and the selector layers get depths one, two and three above qot, so each
+        // The ring view and the selector layers get depths one, two and three above sortingOrder, so each
         // popup draws over the one before it.
         ࢋ.RingView.Panel.depth = sortingOrder + 1;
         mgi.Selection.mainPanel.depth = sortingOrder + 2;
@@ -360,7 +360,7 @@ public class GUI_TownB_Ranking : GUI_TownB_Contents, Gui.IRequirePrepared
                 }
 
                 var postData = this._postDatas[type.InitType];
-                // pxq is reset to 0 on every type, ranking or filter change, so an earlier top or
+                // pageNo_ is reset to 0 on every type, ranking or filter change, so an earlier top or
                 // bottom jump does not carry over into the new query.
                 postData.pageNo_ = 0;
                 this.onSearch( postData, true, () =>
@@ -421,7 +421,7 @@ public class GUI_TownB_Ranking : GUI_TownB_Contents, Gui.IRequirePrepared
         UIEventListener.Get( ࢋ._btHighOrder.gameObject ).onClick +=
             ( GameObject go ) =>
             {
-                // Top and bottom jumps switch the fetch type to FREE with pxq 1 or 2. The FREE
+                // Top and bottom jumps switch the fetch type to FREE with pageNo_ 1 or 2. The FREE
                 // type stays in the shared post data for later filter searches of this type.
                 var postData = this._postDatas[this._currentType.InitType];
                 postData.fetchType_ = Share.RANKING_FETCH_TYPE.FREE;

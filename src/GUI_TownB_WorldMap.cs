@@ -808,7 +808,7 @@ public class GUI_TownB_WorldMap : MonoBehaviour {
 		UIButton btn = UIButton.current;
 		GUI_TownB_StageButton stageBtn = btn.GetComponent<GUI_TownB_StageButton>();
 
-		// A button whose qsi equals 3 only shows the locked alert and never starts the stage.
+		// A button whose questState equals 3 only shows the locked alert and never starts the stage.
 		if(stageBtn.questState == 3) {
 			StringBuilder sb = new StringBuilder();
 			sb.AppendLine("ノーマルクエストで");

@@ -401,7 +401,7 @@ public partial class SwipeBattle : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Picks the forbidden area object hgo: the shared hgp area for non-boss battles and big-boss
+	/// Picks the forbidden area object forbiddenObjectPrev: the shared forbiddenObject area for non-boss battles and big-boss
 	/// mode, or the boss's own area otherwise.
 	/// </summary>
 	void SetBattleType(SwipeBattle.BATTLE_TYPE battleType, int wave = 0)

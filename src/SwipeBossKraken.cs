@@ -77,7 +77,7 @@ public class SwipeBossKraken : SwipeBossBase
             this.attackEffects[index].EndEffect(0);
           }
         }
-        // The turn back toward ikg runs only after the last sub-attack, when hrg + 1 reaches the
+        // The turn back toward _TargetPosition runs only after the last sub-attack, when BossAttackIndex + 1 reaches the
         // AttackBaseParam length.
         if (!this.hasTarget || this.BossAttackIndex + 1 < this.CurrentAttackParam.AttackBaseParam.Length)
           return;

@@ -91,7 +91,7 @@ public class SwipeBossMinotaur : SwipeBossBase
     damageData.EDamage = this.CalcGuardianSkillReducedDamage(damageData.EDamage);
     if (!this.IsChanceTime())
     {
-      // Subtracting before multiplying: 20 damage with qfv 5 and qfw 0.8 gives 12, and the buff
+      // Subtracting before multiplying: 20 damage with WeaknessPowerDamageReduct 5 and WeaknessPowerReductRate 0.8 gives 12, and the buff
       // makes it 6.
       damageData.EDamage -= this.WeaknessPowerDamageReduct;
       damageData.EDamage *= this.WeaknessPowerReductRate;

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Boss that turns toward the farthest enemy within 35 units before each attack of type 10, and
-/// turns back toward ikg after the last sub-attack.
+/// turns back toward _TargetPosition after the last sub-attack.
 /// </summary>
 public class SwipeBossOctpus : SwipeBossBase
 {

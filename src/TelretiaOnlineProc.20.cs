@@ -179,7 +179,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 					result = (Share.SERVER_CASTLE_CODE)SELDANOR.Gacha.getErrorCode();
 				}
 
-				// While plh is set, only fatal errors show a dialog (with mode 1) and stop; other
+				// While IsPlayingTutorial is set, only fatal errors show a dialog (with mode 1) and stop; other
 				// errors fall through with no dialog and no retry.
 				if (true == SingletonMonoBehaviour<TelretiaStayProc>.Instance.IsPlayingTutorial)
 				{
@@ -311,7 +311,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 					}
 				}
 
-				// The parsed list is cached only while plh is set, for the tutorial replay above.
+				// The parsed list is cached only while IsPlayingTutorial is set, for the tutorial replay above.
 				if (true == SingletonMonoBehaviour<TelretiaStayProc>.Instance.IsPlayingTutorial)
 				{
 					TelretiaOnlineProc.eey = gachaInfo;
@@ -518,7 +518,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			}
 			else
 			{
-				// Friend points use psg on tutorial draws and psh otherwise, and are clamped to 0
+				// Friend points use oneExecConsumeNum on tutorial draws and tenExecConsumeNum otherwise, and are clamped to 0
 				// if the result would go negative.
 				playerData.SetFriendPoint(playerData.FriendPoint - ((1 == tutorial) ? gachaData.oneExecConsumeNum : gachaData.tenExecConsumeNum));
 				if (playerData.FriendPoint < 0)

@@ -102,7 +102,7 @@ namespace Gui
 				GUI_TownB_UnitSimpleView simpleView = display[i];
 				TroopsData troopsData = resource[i];
 
-				// A troop already on this wall keeps qsc NONE even though qsx is 1, so it can
+				// A troop already on this wall keeps CannotReason NONE even though DispLayer_ is 1, so it can
 				// still be tapped to swap or remove.
 				int index = wallTroopsUids.kgIndexOf(uid => uid == troopsData.UID);
 				if (0 <= index)

@@ -55,7 +55,7 @@ namespace Gui
 					simpleView.hideInfoLabel();
 					simpleView.CannotReason = SELECT_ERROR.NONE;
 
-					// Lacking material dims the view with qsx 1 but leaves qsc NONE, so it can
+					// Lacking material dims the view with DispLayer_ 1 but leaves CannotReason NONE, so it can
 					// still be selected.
 					if (isLockCanTrained == EVOLUTION_TROOPS_STATE.LACK_MATERIAL)
 					{

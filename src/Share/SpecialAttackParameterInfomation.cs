@@ -4,8 +4,8 @@ namespace Share
 {
 	/// <summary>
 	/// What the screens show of a special attack (master data; GameData.SpecialAttackParameter.Info).
-	/// Its number is read as no, SpecialAttackNo, SpecialAttackID, specialAttackParameterId
-	/// and qbd; its max skill level as SkillMaxLevel and qbh.
+	/// Its number is read as no, SpecialAttackNo, SpecialAttackID, specialAttackParameterId;
+	/// its max skill level as SkillMaxLevel.
 	/// </summary>
 	[Serializable]
 	public class SpecialAttackParameterInfomation

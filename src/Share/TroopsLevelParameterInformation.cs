@@ -4,8 +4,8 @@ namespace Share
 {
 	/// <summary>
 	/// One level row of a level type: the exp that level needs and what the level adds to the
-	/// troop's parameters; filled by GameDataHolder from GeneralLevelParameter (short names
-	/// qdb..qdj) or by ShareDummyData.
+	/// troop's parameters; filled by GameDataHolder from GeneralLevelParameter or by
+	/// ShareDummyData.
 	/// </summary>
 	[Serializable]
 	public class TroopsLevelParameterInformation

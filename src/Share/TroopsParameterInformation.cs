@@ -4,8 +4,7 @@ namespace Share
 {
 	/// <summary>
 	/// A troop's fixed master parameters (one per troop number), filled from GameData's
-	/// GeneralParameter by GameDataHolder.CreateTroopsInfos. The loaders set them under short
-	/// names (qcl, qcm...); the readable names are the same values.
+	/// GeneralParameter by GameDataHolder.CreateTroopsInfos.
 	/// </summary>
 	[Serializable]
 	public class TroopsParameterInformation
