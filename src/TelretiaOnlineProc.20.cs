@@ -132,8 +132,8 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				{
 					// The cache is consumed once and then cleared; calling this again at the same
 					// step with no cached list would fail on the null reference.
-					callback(TelretiaOnlineProc.eey.ToArray(), Share.SERVER_CODE.OK);
-					TelretiaOnlineProc.eey = null;
+					callback(TelretiaOnlineProc.tutorialGachaList.ToArray(), Share.SERVER_CODE.OK);
+					TelretiaOnlineProc.tutorialGachaList = null;
 					yield break;
 				}
 			}
@@ -314,7 +314,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				// The parsed list is cached only while IsPlayingTutorial is set, for the tutorial replay above.
 				if (true == SingletonMonoBehaviour<TelretiaStayProc>.Instance.IsPlayingTutorial)
 				{
-					TelretiaOnlineProc.eey = gachaInfo;
+					TelretiaOnlineProc.tutorialGachaList = gachaInfo;
 				}
 			}
 		}

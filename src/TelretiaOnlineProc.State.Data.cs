@@ -18,5 +18,5 @@ public partial class TelretiaOnlineProc
 	static Share.SERVER_RAID_CODE __error_code = Share.SERVER_RAID_CODE.OK;
 
 	/// <summary>The gacha list kept for the tutorial replay (see Get_TurnGachaList).</summary>
-	public static List<Share.GachaData> eey;
+	public static List<Share.GachaData> tutorialGachaList;
 }
