@@ -151,7 +151,7 @@ public class SwipeBossMinotaur : SwipeBossBase
   }
 
   /// <summary>
-  /// Subtracts damage from ike, floors it at 0 and knocks the boss down at 0. Returns 0 without
+  /// Subtracts damage from vitality, floors it at 0 and knocks the boss down at 0. Returns 0 without
   /// applying damage when the boss is already down, dead, or on an inactive rampart.
   /// </summary>
   private float MinotaurAddDamage(UnitBase.DamageData damage)
@@ -160,22 +160,22 @@ public class SwipeBossMinotaur : SwipeBossBase
       return 0.0f;
     float vitality = this.GetVitality();
     if (this.PlayerNumber == 1 && damage.EStartImpact)
-      this.SwipeBattleScript.AddCombo((UnitBase) this, vitality, (double) this.ike <= 0.0, damage.EAttacker);
-    if ((double) this.ike > 0.0)
+      this.SwipeBattleScript.AddCombo((UnitBase) this, vitality, (double) this.vitality <= 0.0, damage.EAttacker);
+    if ((double) this.vitality > 0.0)
     {
       if (damage.EShowDamagePop)
         this.AddDamagePop(damage, false);
-      this.ike -= damage.EDamage;
-      if ((double) this.ike <= 0.0)
+      this.vitality -= damage.EDamage;
+      if ((double) this.vitality <= 0.0)
       {
-        this.ike = 0.0f;
+        this.vitality = 0.0f;
         this.ChangeStat(SwipeCharAnim.CharStat.Down, 0, 0.0f);
         this.EndStun(true);
       }
       else if (this.IsDragon() && (UnityEngine.Object) damage.EAttacker != (UnityEngine.Object) null)
         this.CalcMoveSpeedPenalty(damage.EAttacker.MoveSpeedPenalty);
     }
-    return this.ike;
+    return this.vitality;
   }
 
   protected override void CalcMaxMoveSpeed()

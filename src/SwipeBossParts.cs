@@ -15,7 +15,7 @@ public class SwipeBossParts : SwipeCharBase
     // Needs the SwipeBossBase on the root object; SetBossBase can replace it later.
     this.hvw = this.transform.root.gameObject.GetComponent<SwipeBossBase>();
     // Vitality is fixed at 1 so the part never tracks its own health.
-    this.ike = 1f;
+    this.vitality = 1f;
     this.UnitType = Share.UNIT_TYPE.DRAGON;
     base.ChildAwake();
     this.ChildAwakeInhert();

@@ -8,10 +8,6 @@ using System.Collections.Generic;
 /// </summary>
 public partial class UnitBase : MonoBehaviour {
 
-	/// <summary>バトルシーンのスクリプト(SwipeBattleScript).</summary>
-	/// <summary>体力(vitality).</summary>
-	public float ike { get { return vitality; } set { vitality = value; } }
-
 	/// <summary>出現したウェーブの番号(ウェーブはその防壁の番号: RampartNo).</summary>
 	public int WaveNo { get { return RampartNo; } }
 	/// <summary>出現タイミング(ウェーブの中の出現の順番).</summary>
