@@ -348,7 +348,7 @@ public partial class GameDataHolder
 		tutorialData.Uid = leader.UID;
 		// Resets the four quest-get uids to 0; CheckTutorialQuestGetTroopUids later treats a 0 in
 		// slot 0 as not yet recorded.
-		tutorialData.QuestGetTroopsUids = Enumerable.Range(0, 4).Select(_ => 0).ToArray();
+		tutorialData.QuestGetTroopsUids = Enumerable.Range(0, Share.NewGameTutorialData.QUEST_GET_TROOPS_NUM).Select(_ => 0).ToArray();
 
 		if(isSubTroopsEnabled == false && subTroops != null && 3 < subTroops.Length) {
 			CommonData_Troops.GetPartyByIndex(partyIndex).SetSubTroopsUid(3, 0);
