@@ -560,14 +560,14 @@ public partial class GameDataHolder
 		// Chara.
 		List<int> excludeDicList = new List<int> ();
 		foreach (var ltd in ShareTroopsDB.Instance.GetDataSet()) {
-			var dni = ltd.UID;
-			if (dni == 0 || excludeDicList.Any (a => {
-				return a == dni;
+			var troopsUid = ltd.UID;
+			if (troopsUid == 0 || excludeDicList.Any (a => {
+				return a == troopsUid;
 			}) == true) {
 				continue;
 			}
 
-			excludeDicList.Add (dni);
+			excludeDicList.Add (troopsUid);
 		}
 
 		int this_dummy_troopsdeckno_offset = 0;

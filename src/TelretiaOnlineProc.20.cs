@@ -508,13 +508,13 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			}
 			else if (Share.GACHA_CONSUME_PT_TYPE.TICKET == gachaData.consumePointType)
 			{
-				int ptg;
+				int ticketCount;
 
-				ptg = ShareItemDB.Instance.GetTicketStoreByGachaNo(gachaData.gachaImageId).Count;
+				ticketCount = ShareItemDB.Instance.GetTicketStoreByGachaNo(gachaData.gachaImageId).Count;
 
 				// The ticket store drops by the gap between the stored count and the server's
 				// remaining count; for example, 5 stored and 3 remaining decrements it by 2.
-				ShareItemDB.Instance.DecrementTicketStore(ShareItemDB.Instance.GetTicketInfoByGachaNo(gachaData.gachaImageId), ptg - gachaResult.ࡐ);
+				ShareItemDB.Instance.DecrementTicketStore(ShareItemDB.Instance.GetTicketInfoByGachaNo(gachaData.gachaImageId), ticketCount - gachaResult.ࡐ);
 			}
 			else
 			{

@@ -7,13 +7,13 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 	public static IEnumerator hide()
 	{
 		// Set by the hide callback; polled once per frame until the loading screen is gone.
-		bool feq = false;
+		bool isHidden = false;
 		var r = global::Gui.SingletonBase<global::Gui.Load>.Instance;
 		r.hide(()=>{
-			feq = true;
+			isHidden = true;
 		});
 		
-		while (!feq)
+		while (!isHidden)
 		{
 		    yield return null;
 		}
