@@ -169,7 +169,7 @@ namespace Gui
 				}
 				else if (this.sortTypes[this.currentSortType] == Share.SORT_TYPE.ATTACK)
 				{
-					exploreHelperInfo.unitSimpleView.showParameter(hirEvt.unitBtlPrmInfo.ativ);
+					exploreHelperInfo.unitSimpleView.showParameter(hirEvt.unitBtlPrmInfo.attack);
 				}
 				else
 				{
@@ -284,7 +284,7 @@ namespace Gui
 				keySelector = (hirEvt) => hirEvt.unitBtlPrmInfo.lv;
 				break;
 			case Share.SORT_TYPE.ATTACK:
-				keySelector = (hirEvt) => hirEvt.unitBtlPrmInfo.ativ;
+				keySelector = (hirEvt) => hirEvt.unitBtlPrmInfo.attack;
 				break;
 			case Share.SORT_TYPE.TROOPS_TYPE:
 				keySelector = (hirEvt) => hirEvt.unitInfo.troopsUnitInfo.cost_up_cat;

@@ -30,7 +30,7 @@ namespace Share
 		public class HelperBattleParam
 		{
 			public class BaseInfo { public UNIT_TYPE unit_type; }
-			public int ativ;
+			public int attack;
 			public int lv;
 			public BaseInfo baseInfo = new BaseInfo();
 		}
@@ -57,7 +57,7 @@ namespace Share
 				TroopsData data = HelperTroops;
 				if (data != null)
 				{
-					param.ativ = data.Attack;
+					param.attack = data.Attack;
 					param.lv = data.Level;
 				}
 				TroopsInformation info = ShareTroopsDB.Instance.GetTroopsInfoByNo(TroopsId);
