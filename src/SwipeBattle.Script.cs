@@ -11,7 +11,7 @@ using System.Collections.Generic;
 /// </summary>
 public partial class SwipeBattle : MonoBehaviour
 {
-	/// <summary>このバトル(SwipeBattleScriptはバトル自身をbattleと呼ぶ; 呼ぶ行を書き換えると最初の行の1割を超える).</summary>
+	/// <summary>このバトル(SwipeBattleScriptはバトル自身をbattleと呼ぶ).</summary>
 	private SwipeBattle battle { get { return this; } }
 
 	/// <summary>リプレイ(再生)中か(StayProcのisPlayback).</summary>
