@@ -40,7 +40,7 @@ namespace Gui
 		/// <summary>
 		/// Always false for shop tiles.
 		/// </summary>
-		public bool ࢧ{ get { return false; }}
+		public bool isShowTimeLeft{ get { return false; }}
 
 		#endregion
 
@@ -56,8 +56,6 @@ namespace Gui
 		/// Shop tiles show no countdown, so this does nothing.
 		/// </summary>
 		public void setTimeLeft(System.TimeSpan timeLeft){}
-
-		public bool isShowTimeLeft { get { return false; } }
 
 		#endregion
 	}
