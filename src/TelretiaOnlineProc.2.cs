@@ -480,7 +480,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 		switch ( data.puz )
 		{
 			case RECEIVED_ITEM_TYPE.TROOPS:
-				return ShareTroopsDB.ࡉ.IsStoreOverTroopsData( 1 );
+				return ShareTroopsDB.Instance.IsStoreOverTroopsData( 1 );
 			case RECEIVED_ITEM_TYPE.TICKET:
 				// Tickets are never reported as overflowing.
 				return false;
@@ -1266,7 +1266,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 					CoroutineManager.Instance.WaitForEndOfFrameCall( () =>
 					{
 						// 助っ人情報を上書き
-						ShareTroopsDB.ࡉ.HelperTroopsData = helper_troops;
+						ShareTroopsDB.Instance.HelperTroopsData = helper_troops;
 
 						TroopsData.RefreshHelperState( scene.CallListForTransition.ShortageHelperIdList );
 
@@ -1308,7 +1308,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			{
 				// 助っ人情報を上書きしておく
 				var helper_troops = r.DeserializeObject<HelperTroopsData[]>( "helper_troops" );
-				ShareTroopsDB.ࡉ.HelperTroopsData = helper_troops;
+				ShareTroopsDB.Instance.HelperTroopsData = helper_troops;
 
 				var received_data = r.DeserializeObject<SwipeBattleResult.ResultData>();
 				// The result is stored only when the reply carries one, so an earlier BeResult is
