@@ -101,7 +101,7 @@ namespace GameServer
 			p.Pvp = new PvpBattle { PvpId = World.NextPvpId++, AttackerId = p.PublicUserId };
 			return new Dictionary<string, object>
 			{
-				{ "state", (int)1 }, { "wait_sec", 0 }, { "bonusTotalNum", 0 }, { "playerListNum", list.Count }, { "playerListCnt", list.Count },
+				{ "state", 1 }, { "wait_sec", 0 }, { "bonusTotalNum", 0 }, { "playerListNum", list.Count }, { "playerListCnt", list.Count },
 				{ "playerList", list }, { "vsMedalTotalNum", p.VsMedal }, { "vsMedal", p.VsMedal }, { "pvpId", p.Pvp.PvpId }, { "execSts", 0 }, { "peg", 0 }, { "pvpCost", 1 }
 			};
 		}
