@@ -16,7 +16,7 @@ public sealed class TelretiaOnlineProcCallsTests : LoggedInTest
 	public void InboxShowsTheServersMessagesAndDeletingAReadOneRemovesItThere()
 	{
 		m_Me.Messages.Add(new GameServer.MessageData { MessageNo = 9101, Title = "Read", TextBody = "a", IsRead = 1, ReceiveDate = 1700000000 });
-		m_Me.Messages.Add(new GameServer.MessageData { MessageNo = 9102, Title = "New", TextBody = "b", IsRead = 0, ReceiveDate = 1700000100, MessageType = 1, AppendDataType = 8, AppendDataCnt = 5 });
+		m_Me.Messages.Add(new GameServer.MessageData { MessageNo = 9102, Title = "New", TextBody = "b", IsRead = 0, ReceiveDate = 1700000100, MessageType = 1, AppendDataType = GameServer.World.AppendGold, AppendDataCnt = 5 });
 
 		Share.MessageData[] shown = Answer<Share.MessageData[]>(done => ShareMessageBox.Instance.GetMessageAsync((m, c) => done(m)));
 		Assert.Equal(2, shown.Length);
