@@ -474,14 +474,14 @@ public partial class SwipeBattle : MonoBehaviour
 				}
 			}
 			this.ࢩ = false;
-			if (SwipeBattle.ࠇࡁ == null)
+			if (SwipeBattle.aliveAllySoldierMatch == null)
 			{
-				SwipeBattle.ࠇࡁ = new Predicate<UnitBase>(delegate(UnitBase bye)
+				SwipeBattle.aliveAllySoldierMatch = new Predicate<UnitBase>(delegate(UnitBase bye)
 				{
 					return bye.PlayerNumber == 0 && bye.IsSoldier() && !bye.IsDead() && !bye.IsEffectUnit();
 				});
 			}
-			List<UnitBase> unitList2 = this.GetUnitList(SwipeBattle.ࠇࡁ);
+			List<UnitBase> unitList2 = this.GetUnitList(SwipeBattle.aliveAllySoldierMatch);
 			using (List<UnitBase>.Enumerator enumerator2 = unitList2.GetEnumerator())
 			{
 				while (enumerator2.MoveNext())

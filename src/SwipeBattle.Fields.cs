@@ -313,7 +313,7 @@ public partial class SwipeBattle : MonoBehaviour
 	/// <summary>出撃する武将の必殺技レベルの最大(助っ人以外)と助っ人の必殺技レベル.</summary>
 	public int hfc;
 	public int hfd;
-	private static Predicate<UnitBase> ࠇࡁ;
+	private static Predicate<UnitBase> aliveAllySoldierMatch;
 	/// <summary>出撃させた人口の合計(満足度)とスワイプで動いた距離の合計.</summary>
 	public double SumSatisfaction;
 	public float addistance;
