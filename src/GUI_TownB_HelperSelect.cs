@@ -32,7 +32,7 @@ public class GUI_TownB_HelperSelect : MonoBehaviour {
     Transform townHeaderBg => worldMapContent.townHeaderBg;
     Transform headerBase => worldMapContent.headerBase;
     Transform exploreTitleBg => worldMapContent.exploreTitleBg;
-    GUI_TownB_SortieConfirm worldHelperObj => worldMapContent.ࢃ;
+    GUI_TownB_SortieConfirm worldHelperObj => worldMapContent.SortieConfirm;
     UIButton heroesLevelButton => worldMapContent.heroesLevelButton;
 
 	void Awake () {
@@ -40,8 +40,8 @@ public class GUI_TownB_HelperSelect : MonoBehaviour {
         {
             // The panel and its scroll view sit just above the world map content's base depth,
             // with the scroll view one higher so the list draws over the frame.
-            GetComponent<UIPanel>().depth = worldMapContent.qtl + 3;
-            scrollview.GetComponent<UIPanel>().depth = worldMapContent.qtl + 4;
+            GetComponent<UIPanel>().depth = worldMapContent.PanelDepth + 3;
+            scrollview.GetComponent<UIPanel>().depth = worldMapContent.PanelDepth + 4;
         }
 
         this_Transform = transform;
@@ -98,7 +98,7 @@ public class GUI_TownB_HelperSelect : MonoBehaviour {
                 // for those sorts, rarity for every other sort.
                 if (sortTypes[sortIndex] == SORT_TYPE.TROOPS_TYPE)
                 {
-                    infoObj.UnitSimpleView.showParameter(ShareTroopsDB.Instance.TroopsTypeStr(troopsData.HelperTroops.ࢢ.TroopsType));
+                    infoObj.UnitSimpleView.showParameter(ShareTroopsDB.Instance.TroopsTypeStr(troopsData.HelperTroops.Detail.TroopsType));
                 }
                 else if (sortTypes[sortIndex] == SORT_TYPE.ATTACK)
                 {
@@ -231,7 +231,7 @@ public class GUI_TownB_HelperSelect : MonoBehaviour {
                 break;
 
             case SORT_TYPE.TROOPS_TYPE:
-                expr = a => a.HelperTroops.ࢢ.TroopsType;
+                expr = a => a.HelperTroops.Detail.TroopsType;
                 query = false;
                 break;
         }

@@ -255,7 +255,7 @@ public class GUI_TownB_Ranking : GUI_TownB_Contents, Gui.IRequirePrepared
 
     void Awake()
     {
-        // The ring view and the selector layers get depths one, two and three above qot, so each
+        // The ring view and the selector layers get depths one, two and three above sortingOrder, so each
         // popup draws over the one before it.
         ࢋ.RingView.Panel.depth = sortingOrder + 1;
         mgi.Selection.mainPanel.depth = sortingOrder + 2;
@@ -276,7 +276,7 @@ public class GUI_TownB_Ranking : GUI_TownB_Contents, Gui.IRequirePrepared
             case Share.PVP_EXEC_STATE.REWARD:
                 mgi.setExecuteState( _info.TelretiaPvpExecState );
                 ࢋ.setExecute( false );
-                this.mgi._btPrevResult.gameObject.SetActive( !string.IsNullOrEmpty( _info.ࢥ ) );
+                this.mgi._btPrevResult.gameObject.SetActive( !string.IsNullOrEmpty( _info.PrevResultPage ) );
                 break;
 
             default:
@@ -286,7 +286,7 @@ public class GUI_TownB_Ranking : GUI_TownB_Contents, Gui.IRequirePrepared
                 {
                     mgi.setMakeUpState( true );
                     ࢋ.setMakeUpState( true );
-                    this.mgi._btPrevResult.gameObject.SetActive( !string.IsNullOrEmpty( _info.ࢥ ) );
+                    this.mgi._btPrevResult.gameObject.SetActive( !string.IsNullOrEmpty( _info.PrevResultPage ) );
                     break;
                 }
 
@@ -317,7 +317,7 @@ public class GUI_TownB_Ranking : GUI_TownB_Contents, Gui.IRequirePrepared
                 // Uses the focus index from the server, not the own-rank lookup done in prepare().
                 this.updateData( this._focusIndex );
 
-                this.mgi._btPrevResult.gameObject.SetActive( !string.IsNullOrEmpty( _info.ࢥ ) );
+                this.mgi._btPrevResult.gameObject.SetActive( !string.IsNullOrEmpty( _info.PrevResultPage ) );
                 break;
         }
     }
@@ -360,7 +360,7 @@ public class GUI_TownB_Ranking : GUI_TownB_Contents, Gui.IRequirePrepared
                 }
 
                 var postData = this._postDatas[type.InitType];
-                // pxq is reset to 0 on every type, ranking or filter change, so an earlier top or
+                // pageNo_ is reset to 0 on every type, ranking or filter change, so an earlier top or
                 // bottom jump does not carry over into the new query.
                 postData.pageNo_ = 0;
                 this.onSearch( postData, true, () =>
@@ -421,7 +421,7 @@ public class GUI_TownB_Ranking : GUI_TownB_Contents, Gui.IRequirePrepared
         UIEventListener.Get( ࢋ._btHighOrder.gameObject ).onClick +=
             ( GameObject go ) =>
             {
-                // Top and bottom jumps switch the fetch type to FREE with pxq 1 or 2. The FREE
+                // Top and bottom jumps switch the fetch type to FREE with pageNo_ 1 or 2. The FREE
                 // type stays in the shared post data for later filter searches of this type.
                 var postData = this._postDatas[this._currentType.InitType];
                 postData.fetchType_ = Share.RANKING_FETCH_TYPE.FREE;
@@ -443,7 +443,7 @@ public class GUI_TownB_Ranking : GUI_TownB_Contents, Gui.IRequirePrepared
         UIEventListener.Get( mgi._btPrevResult.gameObject ).onClick +=
             ( GameObject go ) =>
             {
-                Gui.Root.home.showFullHtmlWindow( "前回のランキング結果", this._info.ࢥ, null );
+                Gui.Root.home.showFullHtmlWindow( "前回のランキング結果", this._info.PrevResultPage, null );
             };
 
         UIEventListener.Get( mgi._btReward.gameObject ).onClick +=
@@ -466,13 +466,13 @@ public class GUI_TownB_Ranking : GUI_TownB_Contents, Gui.IRequirePrepared
             GUI_ServerCommunicate.Instance.show = false;
             if ( Share.SERVER_PVP_CODE.SUCCESS != pvpCode || Share.SERVER_CODE.SUCCESS != serverCode )
             {
-                ShareAction.ࡅ.GameAction( Share.ACTION.TAP );
+                ShareAction.Instance.GameAction( Share.ACTION.TAP );
                 GUI_TownB_AlertBasic alert = GUI_TownB_AlertWindowEx.Instance.realContents.alertBasicC;
                 alert.showServerCommonError( (int)pvpCode, serverCode, null );
                 return;
             }
 
-            ShareAction.ࡅ.GameAction( Share.ACTION.SELECT );
+            ShareAction.Instance.GameAction( Share.ACTION.SELECT );
 
             this._rankingId = rankingId;
             this._focusIndex = focusIndex;

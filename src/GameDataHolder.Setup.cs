@@ -8,17 +8,17 @@ using UnityEngine;
 public partial class GameDataHolder
 {
 	/// <summary>
-	/// Built lazily from CommonData.otk and cached; a missing param caches an empty array, so the
+	/// Built lazily from CommonData.TROOPS_PARTY and cached; a missing param caches an empty array, so the
 	/// value is never null after the first read.
 	/// </summary>
-	public int[] ࢴ {
+	public int[] DefaultPartyTroopsNos {
 		get {
-			if (ࠓ == null) {
+			if (defaultPartyTroopsNos == null) {
 				CommonData.TroopsPartyParam	partyParam = CommonData.TROOPS_PARTY;
 	
-				this.ࠓ = (partyParam != null) ? partyParam.TroopsNos : new int[0];
+				this.defaultPartyTroopsNos = (partyParam != null) ? partyParam.TroopsNos : new int[0];
 			}
-			return ࠓ;
+			return defaultPartyTroopsNos;
 		}
 	}
 
@@ -26,7 +26,7 @@ public partial class GameDataHolder
 	/// Loads the tutorial asset on every read and returns an empty array when it is missing, so
 	/// callers can enumerate the result without a null check.
 	/// </summary>
-	public int[] ovf {
+	public int[] TutorialTroopsNos {
 		get {
 			TutorialData	tutorialData = TutorialData.LoadAsset();
 			return (tutorialData != null)
@@ -73,7 +73,7 @@ public partial class GameDataHolder
 			// A value of 2 means cleared and 1 means only reached (see GetStageListResultByStep).
 			// Only cleared stages add fame, gold and free jewels.
 			if(stageResult.Value == 2) {	//	クリア済み
-				Share.StageInformation	stageInfo = ShareQuestDB.pyc.GetStageInfoByNo(stageResult.Key);
+				Share.StageInformation	stageInfo = ShareQuestDB.Instance.GetStageInfoByNo(stageResult.Key);
 
 				if(stageInfo == null) {
 					continue;
@@ -114,7 +114,7 @@ public partial class GameDataHolder
 
 			totalFame = CalcTotalNextExp(rank);
 			gold = Gold;
-			freeJewel = ouo;
+			freeJewel = storedFreeJewel;
 		}
 		else
 		{	//	フリーモードステップ
@@ -138,7 +138,7 @@ public partial class GameDataHolder
 		ChangeRank(rank);
 		Exp = totalFame;
 		Gold = gold;
-		ouo = freeJewel;
+		storedFreeJewel = freeJewel;
 
 		bool	isPlantUpgraded = false;
 		bool	isCrystalObtained = false;
@@ -240,22 +240,22 @@ public partial class GameDataHolder
 		Share.TroopsData[]	troopsDataSet;
 		int		gachaTroopsNo = 0;
 		if(useGachaTroops) {
-			Share.NewGameTutorialData	tutorialData = ShareTutorial.ࠅ.GetNewGameTutorialData();
-			gachaTroopsNo = tutorialData.qea;
+			Share.NewGameTutorialData	tutorialData = ShareTutorial.Instance.GetNewGameTutorialData();
+			gachaTroopsNo = tutorialData.GachaTroopsNo;
 		}
 
 		// A gacha troop number of 0 means no gacha pick, so the default set is used. Otherwise the
-		// gacha troop replaces the first entry of ࢴ and the rest follow in order, all at level 1.
+		// gacha troop replaces the first entry of DefaultPartyTroopsNos and the rest follow in order, all at level 1.
 		if(gachaTroopsNo == 0) {
 			troopsDataSet = GetDefaultTroopsDataSet();
 		}
 		else {
 			var	troopsNos = new List<int>();
 			troopsNos.Add(gachaTroopsNo);
-			troopsNos.AddRange(ࢴ.Skip(1).ToArray());
+			troopsNos.AddRange(DefaultPartyTroopsNos.Skip(1).ToArray());
 			troopsDataSet = GenTroopsDataSetByNos(troopsNos.ToArray(), 1);
 		}
-		CommonData_Troops.ࠅ = troopsDataSet;
+		CommonData_Troops.TroopsDataSet = troopsDataSet;
 		SetupDefaultParty(false);
 	}
 
@@ -273,7 +273,7 @@ public partial class GameDataHolder
 		if(partyParam != null) {
 			troopsNos = partyParam.TroopsNos;
 		}
-		CommonData_Troops.ࠅ = GenTroopsDataSetByNos(troopsNos, level);
+		CommonData_Troops.TroopsDataSet = GenTroopsDataSetByNos(troopsNos, level);
 		SetupDefaultParty(setupAllParties);
 	}
 
@@ -320,7 +320,7 @@ public partial class GameDataHolder
 	/// <param name="step">ニューゲームのステップ</param>
 	//--------------------------------------------------------------------------------
 	private void SetupTroopsAndDefenseByStep(int step, bool isSkipped, long baseTotalExp = 0) {
-		Share.NewGameTutorialData	tutorialData = ShareTutorial.ࠅ.GetNewGameTutorialData();
+		Share.NewGameTutorialData	tutorialData = ShareTutorial.Instance.GetNewGameTutorialData();
 
 		// A negative (PvP) step is handled like step 11, so the tutorial guardian is granted
 		// below.
@@ -348,7 +348,7 @@ public partial class GameDataHolder
 		tutorialData.Uid = leader.UID;
 		// Resets the four quest-get uids to 0; CheckTutorialQuestGetTroopUids later treats a 0 in
 		// slot 0 as not yet recorded.
-		tutorialData.ࡢ = Enumerable.Range(0, 4).Select(_ => 0).ToArray();
+		tutorialData.QuestGetTroopsUids = Enumerable.Range(0, Share.NewGameTutorialData.QUEST_GET_TROOPS_NUM).Select(_ => 0).ToArray();
 
 		if(isSubTroopsEnabled == false && subTroops != null && 3 < subTroops.Length) {
 			CommonData_Troops.GetPartyByIndex(partyIndex).SetSubTroopsUid(3, 0);
@@ -369,7 +369,7 @@ public partial class GameDataHolder
 				// passed.
 				if(step == 5 && isSkipped || step > 5) {
 					//	ステップ5をスキップ済み、もしくはそれ以降
-					int[]	materialNos = ovf;
+					int[]	materialNos = TutorialTroopsNos;
 					var		usedUids = new List<int>();
 					Share.TroopsInformation[]	materialInfos = materialNos.Select(no => CommonData_Troops.GetTroopsInfoByNo(no)).ToArray();
 					Share.TroopsData[]			materials = GenTroopsDataSetByLevel(materialInfos, new int[]{1}, usedUids, true);
@@ -407,10 +407,10 @@ public partial class GameDataHolder
 
 		// Guardians are cleared before the default defense is built; for step 11 and later,
 		// AddTutorialGetGaurdian then finds the list empty and fills it.
-		CommonData_Defense.ࣁ = guardians.ToArray();
+		CommonData_Defense.GuardianDataSet = guardians.ToArray();
 
 		//	防衛設定のセットアップ
-		CommonData_Defense.ࡃ = GetDefaultDefenseInformation();
+		CommonData_Defense.DefenseInfo = GetDefaultDefenseInformation();
 
 		//	11以上の場合、チュートリアルガーディアン取得クエストをクリアしたことにする
 		if (step >= 11) {
@@ -425,8 +425,8 @@ public partial class GameDataHolder
 		var	guardians = new List<Share.GuardianData>(CommonData_Defense.GetGuardianDataSet());
 		// Returns true only when a guardian set was added; an existing set is left untouched.
 		if(guardians.Count == 0) {
-			CommonData_Defense.ࣁ = GetDefaultGuardianDataSet(true);
-			CommonData_Defense.ࡃ = GetDefaultDefenseInformation();
+			CommonData_Defense.GuardianDataSet = GetDefaultGuardianDataSet(true);
+			CommonData_Defense.DefenseInfo = GetDefaultDefenseInformation();
 			return true;
 		}
 		return false;
@@ -474,7 +474,7 @@ public partial class GameDataHolder
 		int		skillType = 0;
 		bool	isFriend = true;
 		string	lfName = CommonData.ANONYMOUS_NAME;
-		int		lࢧ = 1;
+		int		lRank = 1;
 
 		int		bonusValue = 0;
 		CommonData.TroopsPartyParam	lPP = CommonData.TROOPS_PARTY;
@@ -489,10 +489,10 @@ public partial class GameDataHolder
 			if(!string.IsNullOrEmpty(lPP.FriendName)) {
 				lfName = lPP.FriendName;
 			}
-			lࢧ = lPP.FriendRank;
+			lRank = lPP.FriendRank;
 			// A friend rank below 1 falls back to the player's current rank.
-			if(lࢧ < 1) {
-				lࢧ = CastleRank;
+			if(lRank < 1) {
+				lRank = CastleRank;
 			}
 		}
 		//	部隊から取得する
@@ -500,21 +500,21 @@ public partial class GameDataHolder
 		if(useTutorialData && troopsInfo != null) {
 			troopsLevel = troopsInfo.PLVMaster.MaxLevel;
 		}
-		Share.SpecialAttackParameterInfomation	specialAttack = (troopsInfo != null && 0 < troopsInfo.qch) ? troopsInfo.SpecialAttackParam : null;
+		Share.SpecialAttackParameterInfomation	specialAttack = (troopsInfo != null && 0 < troopsInfo.SpecialAttackNo) ? troopsInfo.SpecialAttackParam : null;
 		if(specialAttack != null && 0 < specialAttack.SkillMaxLevel) {
 			skillType = 1;	//	スキル2
 		}
 		else {
 			skillType = 0;	//	スキル1
 		}
-		// isFriend is always true here, so the bonus is always CommonData.otn.
+		// isFriend is always true here, so the bonus is always CommonData.GET_FRIENDPOINT_FROM_FRIEND.
 		bonusValue = (isFriend == true) ? CommonData.GET_FRIENDPOINT_FROM_FRIEND : CommonData.GET_FRIENDPOINT_FROM_HELPER;
 
 		// Both timestamps sit five minutes before the current share time.
-		DateTime	lࢲ = Share.ShareTime.Now.AddMinutes(-5);	//	５分前
-		DateTime	lࠍ = Share.ShareTime.Now.AddMinutes(-5);	//	５分前
-		return new Share.HelperTroopsData(0, 0, troopsNo, troopsLevel, plusValue, skillType, 0, isFriend, lfName, lࢧ, bonusValue, lࢲ) {
-			ࡓ = lࠍ
+		DateTime	lLogoutTime = Share.ShareTime.Now.AddMinutes(-5);	//	５分前
+		DateTime	lLastDay = Share.ShareTime.Now.AddMinutes(-5);	//	５分前
+		return new Share.HelperTroopsData(0, 0, troopsNo, troopsLevel, plusValue, skillType, 0, isFriend, lfName, lRank, bonusValue, lLogoutTime) {
+			lastDay = lLastDay
 		};
 	}
 
@@ -522,14 +522,14 @@ public partial class GameDataHolder
 	//	タイトル画面で読み込んだTutorialDataのパラメータに依存する方式を作った（強制進化を併用）
 	//--------------------------------------------------
 	public bool CheckTutorialDebugSetting(ref int step) {
-		// Runs at most once, because cks is set on success.
-		if(cks) {
+		// Runs at most once, because isTutorialDebugSettingChecked is set on success.
+		if(isTutorialDebugSettingChecked) {
 			return false;
 		}
 
 		TutorialData	tutorialData = TutorialData.LoadAsset();
 		if(tutorialData != null && tutorialData.ࡲ > 0) {
-			ShareTutorial	shareTutorial = ShareTutorial.ࠅ;
+			ShareTutorial	shareTutorial = ShareTutorial.Instance;
 			Share.NewGameTutorialData	newGameData = shareTutorial.GetNewGameTutorialData();
 			Share.PvpTutorialData		pvpData = shareTutorial.GetPvpTutorialData();
 
@@ -541,11 +541,11 @@ public partial class GameDataHolder
 			else {
 				newGameData.StepFirstNo = 0;	//	進化しない
 			}
-			newGameData.qdy = tutorialData.qel.qdy;
-			newGameData.SetGachaTroopsNo(tutorialData.qel.qea);
-			pvpData.qec = tutorialData.ࡅ.qec;
-			pvpData.qed = tutorialData.ࡅ.qed;
-			pvpData.qeb = tutorialData.ࡅ.qeb;
+			newGameData.isFinished = tutorialData.qel.isFinished;
+			newGameData.SetGachaTroopsNo(tutorialData.qel.GachaTroopsNo);
+			pvpData.isClear = tutorialData.ࡅ.isClear;
+			pvpData.isLocked = tutorialData.ࡅ.isLocked;
+			pvpData.isOpen = tutorialData.ࡅ.isOpen;
 
 			SetupNewGameDataByStep(step, false);
 
@@ -560,7 +560,7 @@ public partial class GameDataHolder
 			// When the new-game tutorial is done but PvP is not, the rank is set to 9 and fame one
 			// point below the rank-10 total (never below 0), so the player stays just short of
 			// rank 10.
-			if(step == 9 && tutorialData.qel.qdy && tutorialData.ࡅ.qec == false) {
+			if(step == 9 && tutorialData.qel.isFinished && tutorialData.ࡅ.isClear == false) {
 				//	ランクを9にしてステージのクリア状況を更新する
 				int		rank = 9;
 				long	totalFame = CalcTotalNextExp(rank + 1);
@@ -597,7 +597,7 @@ public partial class GameDataHolder
 				ChangeWorldMap();
 			}
 
-			cks = true;
+			isTutorialDebugSettingChecked = true;
 			return true;
 		}
 		return false;
@@ -609,22 +609,22 @@ public partial class GameDataHolder
 	public void AddTutorialQuestGetTroops() {
 		var	troopsDataSet = CommonData_Troops.GetDataSet();
 		var	troopsList = new List<Share.TroopsData>(troopsDataSet);
-		int[]	troopsNos = ovf;
+		int[]	troopsNos = TutorialTroopsNos;
 		// Uids already in use are passed so the new troops get different uids.
 		var			usedUids = troopsDataSet.Select(_ => _.UID).ToList();
 		//	演習キャラクターを上記テーブルから取得する
 		Share.TroopsInformation[]	troopsInfos = troopsNos.Select(no => CommonData_Troops.GetTroopsInfoByNo(no)).ToArray();
 		Share.TroopsData[]			newTroops = GenTroopsDataSetByLevel(troopsInfos, new int[]{1}, usedUids, true);
 		troopsList.AddRange(newTroops);
-		CommonData_Troops.ࠅ = troopsList.ToArray();
+		CommonData_Troops.TroopsDataSet = troopsList.ToArray();
 	}
 
 	//--------------------------------------------------------------------------------
 	//	クエストクリア報酬で貰ったキャラの識別番号を教えます。
 	//--------------------------------------------------------------------------------
 	public void CheckTutorialQuestGetTroopUids() {
-		int[]	troopsNos = ovf;
-		Share.NewGameTutorialData	tutorialData = ShareTutorial.ࠅ.GetNewGameTutorialData();
+		int[]	troopsNos = TutorialTroopsNos;
+		Share.NewGameTutorialData	tutorialData = ShareTutorial.Instance.GetNewGameTutorialData();
 
 		if(tutorialData.QuestGetTroopsUid(0) == 0) {
 			{
@@ -641,8 +641,8 @@ public partial class GameDataHolder
 
 				// Uids are taken from each table number's troop info, not from questTroops; a
 				// number with no troop info throws.
-				IEnumerable<Share.TroopsData>	getTroops = troopsNos.Select(no => CommonData_Troops.GetTroopsInfoByNo(no).ࠉ);
-				tutorialData.ࡢ = getTroops.Select(_ => _.UID).ToArray();
+				IEnumerable<Share.TroopsData>	getTroops = troopsNos.Select(no => CommonData_Troops.GetTroopsInfoByNo(no).FirstOwnedTroops);
+				tutorialData.QuestGetTroopsUids = getTroops.Select(_ => _.UID).ToArray();
 			}
 		}
 	}
@@ -671,7 +671,7 @@ public partial class GameDataHolder
 	//--------------------------------------------------------------------------------
 	private T LoadDataPrefab<T>(T prefabData, string resourseName, string parameter = "") where T : MonoBehaviour {
 		// Reuses a given or existing instance before loading the bundle, so repeated calls do not
-		// create duplicates. The loaded object is parented under ࠨ and kept across scene loads.
+		// create duplicates. The loaded object is parented under DataRoot and kept across scene loads.
 		if(prefabData == null) {
 			prefabData = Component.FindObjectOfType(typeof(T)) as T;
 			if(prefabData == null) {
@@ -738,7 +738,7 @@ public partial class GameDataHolder
 	/// 各ShareDataのアップデート
 	/// </summary>
 	private void InitShareData() {
-		if(ࡕ)
+		if(isShareDataUpdated)
 		{
 			return ;		
 		}
@@ -753,9 +753,9 @@ public partial class GameDataHolder
 		{
 			return ;		
 		}
-		// Master data is applied either on a non-load call or on the first call; once ࡕ is set, a
+		// Master data is applied either on a non-load call or on the first call; once isShareDataUpdated is set, a
 		// load call skips it.
-		if(isLoad==false||ࡕ==false)
+		if(isLoad==false||isShareDataUpdated==false)
 		{
 			UpdateShareShopData();
 			UpdateShareSkillDB();
@@ -767,9 +767,9 @@ public partial class GameDataHolder
 
 		}
 
-		if(ࡕ==false)
+		if(isShareDataUpdated==false)
 		{
-			ࡕ=true;		
+			isShareDataUpdated=true;		
 		}
 	}
 
@@ -783,8 +783,8 @@ public partial class GameDataHolder
 	/// </summary>
 	public void SetupStandaloneShareData()
 	{
-		// Runs only once, guarded by ࣂ; a new game is set up at step 1 only when otz is false.
-		if(ࣂ==false)
+		// Runs only once, guarded by isStandaloneSetUp; a new game is set up at step 1 only when TryPlayerData is false.
+		if(isStandaloneSetUp==false)
 		{
 			SetupSharePlayerData();
 
@@ -793,7 +793,7 @@ public partial class GameDataHolder
 				SetupNewGameData(true, 1);
 			}
 
-			ࣂ = true;
+			isStandaloneSetUp = true;
 		}
 	}
 
@@ -821,7 +821,7 @@ public partial class GameDataHolder
 			playerProperties = PlayerData.DefaultSetting.PlayerBasic;
 		}
 		
-		// When otz is false, the capacity and friend-point fields are taken from the default
+		// When TryPlayerData is false, the capacity and friend-point fields are taken from the default
 		// settings, which overwrite the saved values.
 		if(TryPlayerData == false)
 		{
@@ -852,7 +852,7 @@ public partial class GameDataHolder
 
 		int settingIndex = ShareUtils.ClampIndex(PlayerData.MainPartyIndex, CommonData.USER_MAX_PARTY_NUM);
 		Share.CastleData castleData = new Share.CastleData((int)Share.CASTLE.NORMAL,0,CommonData.USER_MAX_PARTY_NUM,settingIndex,DefaultGameName,comment,playerProperties.HomeTownArea,playerProperties.LivingArea);
-		CommonData_Factory.pqc = castleData;
+		CommonData_Factory.castleData = castleData;
 
 		ChangeRank(playerProperties.KingdomRank);
 		// A negative saved FameExp is subtracted from the rank's total, so fame lands below the
@@ -888,11 +888,11 @@ public partial class GameDataHolder
 		}
 
 		Share.SharePlayerData shareplayerdata = new Share.SharePlayerData(playerProperties.Uid, 0, jewel, 0, playerProperties.MaxTroopsNum, playerProperties.MaxItemyStoreNum, playerProperties.MaxGuardianNum, friendpoint, registedBirth, year, month, purchasedAmount,castleData.MaxStamina);
-		CommonData_Player.pvg = shareplayerdata;
+		CommonData_Player.PlayerData = shareplayerdata;
 
 		Gold = playerProperties.Gold;
 		
-		oul=playerProperties.VsMedalNum;
+		storedVsMedal=playerProperties.VsMedalNum;
 
 		CommonData_Player.GetPlayerData().VsMedalRecoverInterval = playerMedalNumRecoverInterval;
 
@@ -949,7 +949,7 @@ public partial class GameDataHolder
 			index = 0;
 		}
 		Share.CastleData castleData = new Share.CastleData(SELDANOR.Generic.basic.rank, 0, SELDANOR.Generic.slot.offensePartyMax, index, SELDANOR.Generic.profile.userName, comment, (Share.AREA)SELDANOR.Generic.profile.homeTownArea, (Share.AREA)SELDANOR.Generic.profile.livingArea);
-		CommonData_Factory.pqc = castleData;
+		CommonData_Factory.castleData = castleData;
 
 		// Fame is reset before the server total is added, so it is not counted twice.
 		Exp = 0L;
@@ -974,16 +974,16 @@ public partial class GameDataHolder
 		}
 
 		Gold=SELDANOR.Generic.basic.gold;
-		oul=SELDANOR.Generic.basic.vsMedal;
-		ࢂ = SELDANOR.Generic.basic.stamina;
-		Share.SharePlayerData	sharePlayerData = new Share.SharePlayerData(SELDANOR.Generic.profile.publicUserId, Gold, jewel, oul, SELDANOR.Generic.slot.troopsMax, SELDANOR.Generic.slot.itemMax, SELDANOR.Generic.slot.guardianMax, friendPoint, TelretiaOnlineProc.eeb, year, month, purchasedAmount, ࢂ);
-		CommonData_Player.pvg=sharePlayerData;
+		storedVsMedal=SELDANOR.Generic.basic.vsMedal;
+		storedStamina = SELDANOR.Generic.basic.stamina;
+		Share.SharePlayerData	sharePlayerData = new Share.SharePlayerData(SELDANOR.Generic.profile.publicUserId, Gold, jewel, storedVsMedal, SELDANOR.Generic.slot.troopsMax, SELDANOR.Generic.slot.itemMax, SELDANOR.Generic.slot.guardianMax, friendPoint, TelretiaOnlineProc.eeb, year, month, purchasedAmount, storedStamina);
+		CommonData_Player.PlayerData=sharePlayerData;
 
 		CommonData_Player.GetPlayerData().VsMedalRecoverInterval = playerMedalNumRecoverInterval;
 
 		CommonData_Player.GetPlayerData().LastVsMedalRecoverDate = TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.basic.vsMedalRecoverDate);
 
-		CommonData_Player.GetPlayerData().ࢬ = ࡓ;
+		CommonData_Player.GetPlayerData().ࢬ = lastLoginTime;
 
 		CommonData_Player.GetPlayerData().LastStaminaRecoverDate = TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.basic.staminaRecoverDate);
 	}
@@ -1018,22 +1018,22 @@ public partial class GameDataHolder
 		if(TelretiaOnlineProc.bMakeUserInit)
 		{
 			//	ニューゲームチュートリアル自体は終了した
-			ShareTutorial.ࠅ.GetNewGameTutorialData().qdy = true;
-			SingletonMonoBehaviour<TelretiaStayProc>.ࠍ.IsPlayingTutorial = false;
+			ShareTutorial.Instance.GetNewGameTutorialData().isFinished = true;
+			SingletonMonoBehaviour<TelretiaStayProc>.Instance.IsPlayingTutorial = false;
 			//	PvPのチュートリアルのスキップ系を設定
 			SetupPvPTutorialStatus();
 		}
 		else
 		{
 			//	ニューゲームチュートリアル自体を更に表示する必要がある
-			ShareTutorial.ࠅ.GetNewGameTutorialData().qdy = false;
-			SingletonMonoBehaviour<TelretiaStayProc>.ࠍ.IsPlayingTutorial = true;
+			ShareTutorial.Instance.GetNewGameTutorialData().isFinished = false;
+			SingletonMonoBehaviour<TelretiaStayProc>.Instance.IsPlayingTutorial = true;
 
 			if(TelretiaOnlineProc.bSetUserName) {
 				userName = TelretiaOnlineProc.myName;
 			}
 			if(TelretiaOnlineProc.bTurnGacha) {
-				ShareTutorial.ࠅ.GetNewGameTutorialData().SetGachaTroopsNo(TelretiaOnlineProc.Gacha_SelectNo);
+				ShareTutorial.Instance.GetNewGameTutorialData().SetGachaTroopsNo(TelretiaOnlineProc.Gacha_SelectNo);
 			}
 		}
 	}
@@ -1044,24 +1044,24 @@ public partial class GameDataHolder
 		// least 11.
 		if(SELDANOR.Generic.pvp.isTutorialDone != 0)
 		{
-			ShareTutorial.ࠅ.GetPvpTutorialData().qeb = true;
-			ShareTutorial.ࠅ.GetPvpTutorialData().qec = true;
-			ShareTutorial.ࠅ.GetPvpTutorialData().qed = false;
-			if(SingletonMonoBehaviour<TelretiaStayProc>.ࠍ.TutorialStep < 11) {
-				SingletonMonoBehaviour<TelretiaStayProc>.ࠍ.TutorialStep = 11;
+			ShareTutorial.Instance.GetPvpTutorialData().isOpen = true;
+			ShareTutorial.Instance.GetPvpTutorialData().isClear = true;
+			ShareTutorial.Instance.GetPvpTutorialData().isLocked = false;
+			if(SingletonMonoBehaviour<TelretiaStayProc>.Instance.TutorialStep < 11) {
+				SingletonMonoBehaviour<TelretiaStayProc>.Instance.TutorialStep = 11;
 			}
 		}
 		else if(CastleRank >= SharePvp.GetAvailablePvpRank())
 		{
-			ShareTutorial.ࠅ.GetPvpTutorialData().qeb = true;
-			ShareTutorial.ࠅ.GetPvpTutorialData().qec = false;
-			ShareTutorial.ࠅ.GetPvpTutorialData().qed = PlayerPrefs.HasKey("PvPTutorialCanceled");
+			ShareTutorial.Instance.GetPvpTutorialData().isOpen = true;
+			ShareTutorial.Instance.GetPvpTutorialData().isClear = false;
+			ShareTutorial.Instance.GetPvpTutorialData().isLocked = PlayerPrefs.HasKey("PvPTutorialCanceled");
 		}
 		else
 		{
-			ShareTutorial.ࠅ.GetPvpTutorialData().qeb = false;
-			ShareTutorial.ࠅ.GetPvpTutorialData().qec = false;
-			ShareTutorial.ࠅ.GetPvpTutorialData().qed = false;
+			ShareTutorial.Instance.GetPvpTutorialData().isOpen = false;
+			ShareTutorial.Instance.GetPvpTutorialData().isClear = false;
+			ShareTutorial.Instance.GetPvpTutorialData().isLocked = false;
 			//	キャンセル済みの記録を消す
 			if(PlayerPrefs.HasKey("PvPTutorialCanceled")){
 				PlayerPrefs.DeleteKey("PvPTutorialCanceled");
@@ -1078,7 +1078,7 @@ public partial class GameDataHolder
 	//--------------------------------------------------------------------------------
 	public void PvpTutorialCanceled()
 	{
-		ShareTutorial.ࠅ.GetPvpTutorialData().qed = true;
+		ShareTutorial.Instance.GetPvpTutorialData().isLocked = true;
 		// Stored in PlayerPrefs so SetupPvPTutorialStatus can restore the cancel flag after a
 		// restart.
 		PlayerPrefs.SetInt("PvPTutorialCanceled", 1);

@@ -20,45 +20,45 @@ public partial class GameDataHolder
 		// from Unix time.
 		if (SELDANOR.Generic.basic.isBarracksLvlUp == 1) {
 				//開始
-			Share.BarracksData bdat = ShareFactoryDB.ࡨ.GetBarracksData();
+			Share.BarracksData bdat = ShareFactoryDB.Instance.GetBarracksData();
 			DateTime levelup_starttime = TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.basic.barracksCompTime);
 			bdat.StartLevelUp(levelup_starttime);
-			ShareFactoryDB.ࡨ.NotifyStartBarracksLevelUp();
+			ShareFactoryDB.Instance.NotifyStartBarracksLevelUp();
 		}
 		if (SELDANOR.Generic.basic.isPlantLvlUp == 1) {
 				//開始
-			Share.PlantData bdat = ShareFactoryDB.ࡨ.GetPlantData();
+			Share.PlantData bdat = ShareFactoryDB.Instance.GetPlantData();
 			DateTime levelup_starttime = TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.basic.plantCompTime);
 			bdat.StartLevelUp(levelup_starttime);
-			ShareFactoryDB.ࡨ.NotifyStartPlantLevelUp();
+			ShareFactoryDB.Instance.NotifyStartPlantLevelUp();
 		}
 		if (SELDANOR.Generic.basic.isDefenseLvlUp == 1) {
 				//開始
-			Share.DefenseData bdat = ShareFactoryDB.ࡨ.GetDefenseData();
+			Share.DefenseData bdat = ShareFactoryDB.Instance.GetDefenseData();
 			DateTime levelup_starttime = TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.basic.defenseCompTime);
 			bdat.StartLevelUp(levelup_starttime);
-			ShareFactoryDB.ࡨ.NotifyStartDefenseLevelUp();
+			ShareFactoryDB.Instance.NotifyStartDefenseLevelUp();
 		}
 		if (SELDANOR.Generic.basic.productGdnStatus == 1) {
 			// 開始
-			Share.PlantData bdat = ShareFactoryDB.ࡨ.GetPlantData();
+			Share.PlantData bdat = ShareFactoryDB.Instance.GetPlantData();
 			DateTime bd_start_time;
 			// The start time saved on this device is used if present; otherwise the shared base
 			// time is used, so the duration is measured from that base time.
 			if (SELDANOR.Save.chkKV("PlanProductGdnStartTime"))
 				bd_start_time = DateTime.FromBinary(Convert.ToInt64(SELDANOR.Save.getKV("PlanProductGdnStartTime")));
 			else
-				bd_start_time = ShareTime.qbn;
+				bd_start_time = ShareTime.Now;
 			bdat.GetProductInfo(true).Set(	SELDANOR.Generic.basic.productGdnCrystalNo,
 											SELDANOR.Generic.basic.productGdnCrystalLvl,
 											TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.basic.productGdnCrystalCompTime) - bd_start_time,		//	開始から終了までの経過時間
 											TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.basic.productGdnCrystalCompTime),						//	バックエンドから受け取った終了時刻
 											(Share.PlantData.ProductionState)SELDANOR.Generic.basic.productGdnStatus);							//	プラントの研究状態(進行中の完了状態とか)
-			ShareFactoryDB.ࡨ.NotifyStartPlantResearch(true);
+			ShareFactoryDB.Instance.NotifyStartPlantResearch(true);
 		}
 		else if (SELDANOR.Generic.basic.productGdnStatus == 2) {
 			// バックエンドでは完了してるものを、フロントエンドでも完了扱い(終了にしておく)
-			Share.PlantData bdat = ShareFactoryDB.ࡨ.GetPlantData();
+			Share.PlantData bdat = ShareFactoryDB.Instance.GetPlantData();
 			// A state of 2 is recorded with the server end time and then completed immediately, so
 			// the client agrees with a backend that already finished the job.
 			bdat.GetProductInfo(true).Set(	SELDANOR.Generic.basic.productGdnCrystalNo,
@@ -72,22 +72,22 @@ public partial class GameDataHolder
 		}
 		if (SELDANOR.Generic.basic.productMtrlStatus == 1) {
 			// 開始
-			Share.PlantData bdat = ShareFactoryDB.ࡨ.GetPlantData();
+			Share.PlantData bdat = ShareFactoryDB.Instance.GetPlantData();
 			DateTime bd_start_time;
 			if (SELDANOR.Save.chkKV("PlanProductMtrlStartTime"))
 				bd_start_time = DateTime.FromBinary(Convert.ToInt64(SELDANOR.Save.getKV("PlanProductMtrlStartTime")));
 			else
-				bd_start_time = ShareTime.qbn;
+				bd_start_time = ShareTime.Now;
 			bdat.GetProductInfo(false).Set(	SELDANOR.Generic.basic.productMtrlCrystalNo,
 											SELDANOR.Generic.basic.productMtrlCrystalLvl,
 											TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.basic.productMtrlCrystalCompTime) - bd_start_time,		//	開始から終了までの経過時間
 											TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.basic.productMtrlCrystalCompTime),						//	バックエンドから受け取った終了時刻
 											(Share.PlantData.ProductionState)SELDANOR.Generic.basic.productMtrlStatus);							//	プラントの研究状態(進行中の完了状態とか)
-			ShareFactoryDB.ࡨ.NotifyStartPlantResearch(false);
+			ShareFactoryDB.Instance.NotifyStartPlantResearch(false);
 		}
 		else if (SELDANOR.Generic.basic.productMtrlStatus == 2) {
 			// バックエンドでは完了してるものを、フロントエンドでも完了扱い(終了にしておく)
-			Share.PlantData bdat = ShareFactoryDB.ࡨ.GetPlantData();
+			Share.PlantData bdat = ShareFactoryDB.Instance.GetPlantData();
 			bdat.GetProductInfo(false).Set(	SELDANOR.Generic.basic.productMtrlCrystalNo,
 											SELDANOR.Generic.basic.productMtrlCrystalLvl,
 											TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.basic.productMtrlCrystalCompTime) - ShareTime.Now,		//	開始から終了までの経過時間
@@ -109,7 +109,7 @@ public partial class GameDataHolder
 	private void ChangeRank(int rank)
 	{
 		// In develop mode, ranks take their values from the develop settings.
-		if (_DevelopValuesStatus.ovi)
+		if (_DevelopValuesStatus.isDevelopRank)
 		{
 			ChangeRankByDevelopValues(rank);
 			return;
@@ -127,10 +127,10 @@ public partial class GameDataHolder
 		
 		// Develop values are used only when they are positive; otherwise the normal rank data
 		// stays.
-		if( _DevelopValuesStatus.ࡵ > 0)
+		if( _DevelopValuesStatus.castleRank > 0)
 		{
 			Share.CastleRankInformation info = CommonData_Factory.GetCastleRankInfoByRank(rank);
-			Share.CastleRankInformation new_info = new Share.CastleRankInformation(info.rank, info.pqr, info.staminaMax, info.ࡊ, info.needFame, info.ࢴ, info.pqt, info.ࢲ, info.pqu);
+			Share.CastleRankInformation new_info = new Share.CastleRankInformation(info.rank, info.MstLevel, info.staminaMax, info.Wspirit, info.needFame, info.NumberOfDojo, info.MaxPlantCount, info.IntervalMinutes, info.MaxGuardianCount);
 			castle_data.ChangeRank(rank, new_info);
 		}
 		else
@@ -173,13 +173,13 @@ public partial class GameDataHolder
 
 	private void UpdateShareTroopsDBFromMasterData()
 	{
-		CommonData_Troops.ࢎ = GetTroopsInfosFromMasterData();
-		CommonData_Troops.ࠄ = GetTroopsLevelInfosMasterData();
-		CommonData_Troops.ࢁ = GenTroopsDataSetByLevel(CommonData_Troops.GetInfos(), null, null, false);
+		CommonData_Troops.TroopsInfos = GetTroopsInfosFromMasterData();
+		CommonData_Troops.LevelInfos = GetTroopsLevelInfosMasterData();
+		CommonData_Troops.DefaultLevelTroopsDataSet = GenTroopsDataSetByLevel(CommonData_Troops.GetInfos(), null, null, false);
 	}
 	private void SetupShareTroopsDBFromSaveData()
 	{
-		CommonData_Troops.ࠅ = GetTroopsDataSet();
+		CommonData_Troops.TroopsDataSet = GetTroopsDataSet();
 		ResetTroopsPartyInfos();
 		
 		// Saved parties are applied only when save data is present; otherwise the reset defaults
@@ -228,7 +228,7 @@ public partial class GameDataHolder
 		}
 
 		// This replaces the whole owned list, so party line-ups should be rebuilt afterwards.
-		CommonData_Troops.ࠅ = res.ToArray();
+		CommonData_Troops.TroopsDataSet = res.ToArray();
 	}
 
 	/// <summary>
@@ -277,12 +277,12 @@ public partial class GameDataHolder
 			party.SetSubTroopsUid(3, TelretiaOnlineProc.GetRefIndex(SELDANOR.Generic.explore.list(i).subUTroopsIdx4, TelretiaOnlineProc.uIdxType.TROOPS));
 			party.status = (Share.EXPLORE_STATUS)SELDANOR.Generic.explore.list(i).exploreStatus;
 			party.isPartyCostOver = (SELDANOR.Generic.explore.list(i).isCostOver == 1) ? true : false;
-			party.fvb = (SELDANOR.Generic.explore.list(i).isMain == 1) ? true : false;
+			party.isMain = (SELDANOR.Generic.explore.list(i).isMain == 1) ? true : false;
 			party.compTime = TelretiaOnlineProc.UnixTimeToSystemDate(SELDANOR.Generic.explore.list(i).exploreCompTime);
 		
 			// If several parties are flagged, the last flagged index wins; with none flagged the
 			// index stays 0.
-			if (party.fvb)
+			if (party.isMain)
 			{
 				// 常に1つしかないはずだか、とりあえず通過した数字を利用しておく
 				ExploreID = i;
@@ -293,7 +293,7 @@ public partial class GameDataHolder
 
 		ExchangeTroopsExplorePartyInfos(temp.ToArray());
 		// The index is set after the parties are exchanged so it refers to the new list.
-		ShareExploreDB.pos.pov = ExploreID;
+		ShareExploreDB.Instance.viewExploreId = ExploreID;
 	}
 
 	/// <summary>
@@ -313,7 +313,7 @@ public partial class GameDataHolder
 			    TelretiaOnlineProc.UnixTimeToSystemDate (itm.startTime),
 			    TelretiaOnlineProc.UnixTimeToSystemDate (itm.endTime),
 			    itm.sortNo,
-			    TelretiaOnlineProc.plg,
+			    TelretiaOnlineProc.homeBannerImageName,
 			    itm.bannerPos );
 			lret.Add(shItm);
 		}
@@ -411,7 +411,7 @@ public partial class GameDataHolder
 					 param.BasePopulation;
 
 				// TroopsDetailParameterInformation 静的パラメータ(詳細)
-				Share.TroopsDetailParameterInformation static_info_detail = troops_info.ࢢ;
+				Share.TroopsDetailParameterInformation static_info_detail = troops_info.Detail;
 				static_info_detail.Name = param.GeneralName;
 				static_info_detail.NickName  = param.NickName;
 				static_info_detail.TroopsType      = param.Type;
@@ -550,7 +550,7 @@ public partial class GameDataHolder
 	/// <returns>デフォルト兵士DB情報（配列）</returns>
 	private Share.TroopsData[] GetDefaultTroopsDataSet()
 	{
-		return GenTroopsDataSetByNos(ࢴ);
+		return GenTroopsDataSetByNos(DefaultPartyTroopsNos);
 	}
 
 	/// <summary>
@@ -631,7 +631,7 @@ public partial class GameDataHolder
 				if (set_availability_time)
 				{
 					AvailabilityTime = current_availability_time.ToString();
-					current_availability_time = current_availability_time.Add(ovg);
+					current_availability_time = current_availability_time.Add(DummyAvailabilityTimeAddTimeSpan);
 				}
 				mini.AvailabilityTime = AvailabilityTime;
 				
@@ -654,7 +654,7 @@ public partial class GameDataHolder
 				int exp = 0;
 				mini.Exp = exp;
 
-				Share.SpecialAttackParameterInfomation special_info = ps.qch > 0 ? ps.SpecialAttackParam : null;
+				Share.SpecialAttackParameterInfomation special_info = ps.SpecialAttackNo > 0 ? ps.SpecialAttackParam : null;
 				if (special_info != null && special_info.SkillMaxLevel > 0)
 				{
 					mini.SpecialAttackLevel = 1;
@@ -687,7 +687,7 @@ public partial class GameDataHolder
 	{
 		return TimeSpan.FromMinutes(1);
 	}
-	public TimeSpan ovg { get
+	public TimeSpan DummyAvailabilityTimeAddTimeSpan { get
 	{
 		return GET_DUMMY_AVAILABLITIY_TIME_ADD_TIME_SPAN();
 	} }
@@ -751,7 +751,7 @@ public partial class GameDataHolder
                 if (e != null && string.IsNullOrEmpty(source.AvailabilityTime))
                 {
                     e.ReceiveDate = current_availability_time;
-                    current_availability_time = current_availability_time.Add(ovg);
+                    current_availability_time = current_availability_time.Add(DummyAvailabilityTimeAddTimeSpan);
                 }
                 return e;
             });

@@ -128,8 +128,6 @@ public class ShareDefenseDB
 			__guardianDataSet = value;
 		}
 	}
-	public Share.GuardianData[] ࣁ { set { GuardianDataSet = value; } }
-	public Share.DefenseInformation ࡃ { set { DefenseInfo = value; } }
 
 	/// <summary>
 	/// 防衛情報を取得
@@ -452,7 +450,7 @@ public class ShareDefenseDB
 		List<int> unSelectUidList = new List<int>();
 
 		// 探索の編成をスタメンに選ばれないようにする
-		unSelectUidList.AddRange(ShareExploreDB.pos.GetParties()
+		unSelectUidList.AddRange(ShareExploreDB.Instance.GetParties()
 			.SelectMany(party => party.GetTroopsUids()).ToArray());
 
 		// イイ感じの編成を作る

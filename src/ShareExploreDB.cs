@@ -17,7 +17,7 @@ public class ShareExploreDB
     //✩ ✩ ✩ ✩ ✩ ✩ ✩
 
     private static ShareExploreDB _instance;
-    public static ShareExploreDB pos
+    public static ShareExploreDB Instance
     {
         get
         {
@@ -88,7 +88,7 @@ public class ShareExploreDB
     public bool hasSupportList;     //!< 支援のお知らせがある.
     public bool isReturnTitle;      //!< タイトルに戻った.
     // 表示中の探索ID.
-    public int pov;
+    public int viewExploreId;
 
     // 派遣パーティの設定(サーバーの値).
     public int partyPlayerReviewPost;
@@ -458,7 +458,7 @@ public class ShareExploreDB
             }
         }
         if (req.troopsType != Share.TROOPS_TYPE.NONE &&
-            req.troopsType != troopsData.ࢢ.TroopsType)
+            req.troopsType != troopsData.Detail.TroopsType)
         {
             return false;
         }
@@ -909,7 +909,7 @@ public class ShareExploreDB
         // does not resend by itself.
         if (IsDirty && TelretiaOnlineProc.IsEnabled())
         {
-            SingletonMonoBehaviour<TelretiaOnlineProc>.pos.StartCoroutine(TelretiaOnlineProc.Explore_ApplyParty(OnFinished));
+            SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine(TelretiaOnlineProc.Explore_ApplyParty(OnFinished));
         }
         else
         {
@@ -927,7 +927,7 @@ public class ShareExploreDB
     {
         if (TelretiaOnlineProc.IsEnabled())
         {
-            SingletonMonoBehaviour<TelretiaOnlineProc>.pos.StartCoroutine(TelretiaOnlineProc.Explore_getList(OnFinished));
+            SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine(TelretiaOnlineProc.Explore_getList(OnFinished));
         }
         else
         {
@@ -941,7 +941,7 @@ public class ShareExploreDB
     {
         if (TelretiaOnlineProc.IsEnabled())
         {
-            SingletonMonoBehaviour<TelretiaOnlineProc>.pos.StartCoroutine(TelretiaOnlineProc.Explore_Start(exploreData, exploreListIndex, helperUnitId, isHelperSp2Evolution, helperTroopsDatas, OnFinished));
+            SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine(TelretiaOnlineProc.Explore_Start(exploreData, exploreListIndex, helperUnitId, isHelperSp2Evolution, helperTroopsDatas, OnFinished));
         }
         else
         {
@@ -962,7 +962,7 @@ public class ShareExploreDB
     {
         if (TelretiaOnlineProc.IsEnabled())
         {
-            SingletonMonoBehaviour<TelretiaOnlineProc>.pos.StartCoroutine(TelretiaOnlineProc.Explore_End(idxExplore, OnFinished));
+            SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine(TelretiaOnlineProc.Explore_End(idxExplore, OnFinished));
         }
         else
         {
@@ -977,7 +977,7 @@ public class ShareExploreDB
     {
         if (TelretiaOnlineProc.IsEnabled())
         {
-            SingletonMonoBehaviour<TelretiaOnlineProc>.pos.StartCoroutine(TelretiaOnlineProc.Explore_SetSupport(data, OnFinished));
+            SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine(TelretiaOnlineProc.Explore_SetSupport(data, OnFinished));
         }
         else
         {
@@ -990,7 +990,7 @@ public class ShareExploreDB
     {
         if (TelretiaOnlineProc.IsEnabled())
         {
-            SingletonMonoBehaviour<TelretiaOnlineProc>.pos.StartCoroutine(TelretiaOnlineProc.Explore_Skip(idxExplore, OnFinished));
+            SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine(TelretiaOnlineProc.Explore_Skip(idxExplore, OnFinished));
         }
         else
         {
@@ -1005,7 +1005,7 @@ public class ShareExploreDB
     {
         if (TelretiaOnlineProc.IsEnabled())
         {
-            SingletonMonoBehaviour<TelretiaOnlineProc>.pos.StartCoroutine(TelretiaOnlineProc.Explore_Cancel(idxExplore, OnFinished));
+            SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine(TelretiaOnlineProc.Explore_Cancel(idxExplore, OnFinished));
         }
         else
         {
@@ -1019,7 +1019,7 @@ public class ShareExploreDB
     {
         if (TelretiaOnlineProc.IsEnabled())
         {
-            SingletonMonoBehaviour<TelretiaOnlineProc>.pos.StartCoroutine(TelretiaOnlineProc.Explore_GetHelperList(OnFinished));
+            SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine(TelretiaOnlineProc.Explore_GetHelperList(OnFinished));
         }
         else
         {
@@ -1039,7 +1039,7 @@ public class ShareExploreDB
     {
         if (TelretiaOnlineProc.IsEnabled())
         {
-            SingletonMonoBehaviour<TelretiaOnlineProc>.pos.StartCoroutine(TelretiaOnlineProc.Explore_SetTutorialDone(exType, OnFinished));
+            SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine(TelretiaOnlineProc.Explore_SetTutorialDone(exType, OnFinished));
         }
         else
         {

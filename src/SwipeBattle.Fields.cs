@@ -199,7 +199,7 @@ public partial class SwipeBattle : MonoBehaviour
 	public float m_sequenceSetSpeed;
 	public float m_sequenceEndSpeed;
 	/// <summary>残っている防壁(今の防壁が先頭).</summary>
-	private List<SwipeRampart> hgh = new List<SwipeRampart>();
+	private List<SwipeRampart> remainRampartList = new List<SwipeRampart>();
 	public GUI_BattleB_UnitSlot[] generalSlots;
 	public int m_warnningStateCounter;
 	public Transform mh_Camera;
@@ -298,7 +298,6 @@ public partial class SwipeBattle : MonoBehaviour
 		public Share.SKILL_STATUS_ICON_TYPE qle;		// 表示中のスキル状態アイコン.
 	}
 	public SpecialAttackGauge[] mSpecialAttackGauge = new SpecialAttackGauge[0];
-	public SpecialAttackGauge[] qfh { get { return mSpecialAttackGauge; } set { mSpecialAttackGauge = value; } }
 	/// <summary>強化武器の金貨ボーナス(バトル全体で加算と倍率).</summary>
 	public int goldAddValue;
 	public float goldRate = 1f;
@@ -314,7 +313,7 @@ public partial class SwipeBattle : MonoBehaviour
 	/// <summary>出撃する武将の必殺技レベルの最大(助っ人以外)と助っ人の必殺技レベル.</summary>
 	public int hfc;
 	public int hfd;
-	private static Predicate<UnitBase> ࠇࡁ;
+	private static Predicate<UnitBase> aliveAllySoldierMatch;
 	/// <summary>出撃させた人口の合計(満足度)とスワイプで動いた距離の合計.</summary>
 	public double SumSatisfaction;
 	public float addistance;

@@ -61,19 +61,19 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 	private IEnumerator IEBasicErrorProc(int errCode, Share.SERVER_CODE addErrCode, int returnType, bool isFirstSetup, bool isMyPage,
 		float alertPosZ, bool isSearchWait, bool isTicketUse, bool isUnlockHome)
 	{
-		// efd is raised before anything else, and every wait loop below spins until it turns false
+		// isErrorDialogOpen is raised before anything else, and every wait loop below spins until it turns false
 		// again, so the dialog callbacks must clear it or this coroutine never ends.
-		efd = true;
-		ࢩ = false;
-		ࢽ = errCode;
-		ࠑ = (int)addErrCode;
+		isErrorDialogOpen = true;
+		isBackToTitle = false;
+		errorCode = errCode;
+		addErrorCode = (int)addErrCode;
 		IHome home = Root.home;
 
 		bool wasSTAYactive = false;
 		bool isOldNovelActive = false;
 		// The novel overlay stays hidden for the whole handling and is re-shown at the end only if
 		// it was active on entry.
-		GUI_Novel_Properties novelProp = SingletonMonoBehaviour<GUI_Novel_Properties>.ࠍ;
+		GUI_Novel_Properties novelProp = SingletonMonoBehaviour<GUI_Novel_Properties>.Instance;
 		if (novelProp != null)
 		{
 			isOldNovelActive = novelProp.gameObject.activeSelf;
@@ -151,7 +151,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			Gui.SingletonBase<GUI_AlertMaintenance>.Instance.show("mainte_info.html");
 			Gui.SingletonBase<GUI_AlertMaintenance>.Instance.okEvt += MaintAlertOK;
 
-			ࢩ = true;
+			isBackToTitle = true;
 
 			// ユーザーアクションを無効に
 			GUI_ServerCommunicate serverCommunicate =
@@ -186,7 +186,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			}
 
 			// メンテナンスダイアログが閉じられるまで待つ
-			while (efd == true)
+			while (isErrorDialogOpen == true)
 			{
 				// The battle properties are looked up every frame, so a battle screen that appears
 				// after the dialog opened, or a lock that gets cleared, is locked again.
@@ -198,7 +198,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				yield return null;
 			}
 
-			ࢩ = true;
+			isBackToTitle = true;
 			// This path returns before the novel overlay restore at the end, so the overlay stays
 			// hidden after a maintenance error.
 			yield break;
@@ -246,9 +246,9 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 
 				// wasSTAYactive records that this code hid the object, so only an object hidden
 				// here is shown again.
-				if (TelretiaStayProc.ࠍ.fhh != null)
+				if (TelretiaStayProc.Instance.fhh != null)
 				{
-					TelretiaStayProc.ࠍ.fhh.SetActive(false);
+					TelretiaStayProc.Instance.fhh.SetActive(false);
 					wasSTAYactive = true;
 				}
 
@@ -398,16 +398,16 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				}
 
 				// ダイアログが閉じられるまで待つ
-				while( efd == true )
+				while( isErrorDialogOpen == true )
 				{
 					yield return null;
 				}
 
 				// fhh is checked again because it may have been destroyed while the dialog was
 				// open.
-				if (wasSTAYactive && TelretiaStayProc.ࠍ.fhh != null)
+				if (wasSTAYactive && TelretiaStayProc.Instance.fhh != null)
 				{
-					TelretiaStayProc.ࠍ.fhh.SetActive(true);
+					TelretiaStayProc.Instance.fhh.SetActive(true);
 					wasSTAYactive = false;
 				}
 
@@ -437,29 +437,29 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 					}
 
 					home.isMainScreenInputable = true;
-					SingletonMonoBehaviour<SoundPlayer>.ࠍ.StopAllSE(false);
-					SingletonMonoBehaviour<SoundPlayer>.ࠍ.StopBGM();
+					SingletonMonoBehaviour<SoundPlayer>.Instance.StopAllSE(false);
+					SingletonMonoBehaviour<SoundPlayer>.Instance.StopBGM();
 
 					if (returnType == RETURN_DOWNLOAD)
 					{
 						// plk is set before ChangeScene. The download scene uses argument 1, while
 						// title and city use 0.
-						TelretiaStayProc.ࠍ.plk = true;
-						TelretiaStayProc.ࠍ.ChangeScene(TelretiaStayProc.SceneType.Download, 1, null);
+						TelretiaStayProc.Instance.plk = true;
+						TelretiaStayProc.Instance.ChangeScene(TelretiaStayProc.SceneType.Download, 1, null);
 					}
 					else
 					{
 						if (webResult == WEB_RESULT_VERSION_UP)
 						{
 							// バージョンアップなので強制更新用のURLを開く
-							Application.OpenURL(ࢦ);
+							Application.OpenURL(termsUrl);
 						}
 
 						// For a version-up, the update URL is opened first, and then the game
 						// returns to title.
-						TelretiaStayProc.ࠍ.ChangeScene(TelretiaStayProc.SceneType.Title, 0, null);
+						TelretiaStayProc.Instance.ChangeScene(TelretiaStayProc.SceneType.Title, 0, null);
 					}
-					ࢩ = true;
+					isBackToTitle = true;
 				}
 				else if (returnType == RETURN_HOME)
 				{
@@ -469,8 +469,8 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 					}
 
 					home.isMainScreenInputable = true;
-					TelretiaStayProc.ࠍ.ChangeScene(TelretiaStayProc.SceneType.City, 0, null);
-					ࢩ = true;
+					TelretiaStayProc.Instance.ChangeScene(TelretiaStayProc.SceneType.City, 0, null);
+					isBackToTitle = true;
 				}
 				else
 				{
@@ -501,9 +501,9 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 					bool battleLock = battleProp.isDialogLock;
 					battleProp.isDialogLock = true;
 
-					if (TelretiaStayProc.ࠍ.fhh != null)
+					if (TelretiaStayProc.Instance.fhh != null)
 					{
-						TelretiaStayProc.ࠍ.fhh.SetActive(false);
+						TelretiaStayProc.Instance.fhh.SetActive(false);
 						wasSTAYactive = true;
 					}
 
@@ -599,7 +599,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 					}
 
 					// ダイアログが閉じられるまで待つ
-					while( efd == true )
+					while( isErrorDialogOpen == true )
 					{
 						// The flag is cleared again every frame while the dialog is open. If
 						// something re-enables it, true becomes the value restored afterwards.
@@ -620,9 +620,9 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 						serverComminicate.show = wasUserEvent;
 					}
 
-					if (wasSTAYactive && TelretiaStayProc.ࠍ.fhh != null)
+					if (wasSTAYactive && TelretiaStayProc.Instance.fhh != null)
 					{
-						TelretiaStayProc.ࠍ.fhh.SetActive(true);
+						TelretiaStayProc.Instance.fhh.SetActive(true);
 						wasSTAYactive = false;
 					}
 
@@ -639,25 +639,25 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 						}
 
 						battleProp.isDialogLock = false;
-						SingletonMonoBehaviour<SoundPlayer>.ࠍ.StopAllSE(false);
-						SingletonMonoBehaviour<SoundPlayer>.ࠍ.StopBGM();
+						SingletonMonoBehaviour<SoundPlayer>.Instance.StopAllSE(false);
+						SingletonMonoBehaviour<SoundPlayer>.Instance.StopBGM();
 						
 						if (returnType == RETURN_DOWNLOAD)
 						{
-							TelretiaStayProc.ࠍ.plk = true;
-							TelretiaStayProc.ࠍ.ChangeScene(TelretiaStayProc.SceneType.Download, 1, null);
+							TelretiaStayProc.Instance.plk = true;
+							TelretiaStayProc.Instance.ChangeScene(TelretiaStayProc.SceneType.Download, 1, null);
 						}
 						else
 						{
 							if (webResult == WEB_RESULT_VERSION_UP)
 							{
 								// バージョンアップなので強制更新用のURLを開く
-								Application.OpenURL(ࢦ);
+								Application.OpenURL(termsUrl);
 							}
 							
-							TelretiaStayProc.ࠍ.ChangeScene(TelretiaStayProc.SceneType.Title, 0, null);
+							TelretiaStayProc.Instance.ChangeScene(TelretiaStayProc.SceneType.Title, 0, null);
 						}
-						ࢩ = true;
+						isBackToTitle = true;
 					}
 					else if (returnType == RETURN_HOME)
 					{
@@ -667,8 +667,8 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 						}
 
 						battleProp.isDialogLock = false;
-						TelretiaStayProc.ࠍ.ChangeScene(TelretiaStayProc.SceneType.City, 0, null);
-						ࢩ = true;
+						TelretiaStayProc.Instance.ChangeScene(TelretiaStayProc.SceneType.City, 0, null);
+						isBackToTitle = true;
 					}
 					else
 					{
@@ -795,7 +795,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 						}
 
 						eventConfirmDialog.show(titles, descs, OnPushErrDialog);
-						while( efd == true )
+						while( isErrorDialogOpen == true )
 						{
 							yield return null;
 						}
@@ -817,25 +817,25 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 								serverComminicate.show = false;
 							}
 							
-							SingletonMonoBehaviour<SoundPlayer>.ࠍ.StopAllSE(false);
-							SingletonMonoBehaviour<SoundPlayer>.ࠍ.StopBGM();
+							SingletonMonoBehaviour<SoundPlayer>.Instance.StopAllSE(false);
+							SingletonMonoBehaviour<SoundPlayer>.Instance.StopBGM();
 							
 							if (webResult == WEB_RESULT_DOWNLOAD)
 							{
-								TelretiaStayProc.ࠍ.plk = true;
-								TelretiaStayProc.ࠍ.ChangeScene(TelretiaStayProc.SceneType.Download, 1, null);
+								TelretiaStayProc.Instance.plk = true;
+								TelretiaStayProc.Instance.ChangeScene(TelretiaStayProc.SceneType.Download, 1, null);
 							}
 							else
 							{
 								if (webResult == WEB_RESULT_VERSION_UP)
 								{
 									// バージョンアップなので強制更新用のURLを開く
-									Application.OpenURL(ࢦ);
+									Application.OpenURL(termsUrl);
 								}
 
-								TelretiaStayProc.ࠍ.ChangeScene(TelretiaStayProc.SceneType.Title, 0, null);
+								TelretiaStayProc.Instance.ChangeScene(TelretiaStayProc.SceneType.Title, 0, null);
 							}
-							ࢩ = true;
+							isBackToTitle = true;
 						}
 						else
 						{
@@ -851,7 +851,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 
 						if( gameTitle != null )
 						{
-							// The title screen dialog is waited on through its own flag, not efd.
+							// The title screen dialog is waited on through its own flag, not isErrorDialogOpen.
 							gameTitle.ShowServerErrWindow((int)addErrCode, Share.SERVER_CODE.FATAL, gameTitle.ServerErrCallback);
 							while( gameTitle.bShowServerErr == true )
 							{
@@ -860,12 +860,12 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 						}
 						else
 						{
-							// efe is raised when no dialog could be shown, and the wait still
-							// depends on efd being cleared elsewhere.
-							efe = true;
+							// isGoneToStore is raised when no dialog could be shown, and the wait still
+							// depends on isErrorDialogOpen being cleared elsewhere.
+							isGoneToStore = true;
 
 							Debug.Log("ERR NO DIALOG");
-							while( efd == true )
+							while( isErrorDialogOpen == true )
 							{
 								yield return null;
 							}

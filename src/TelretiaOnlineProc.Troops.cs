@@ -298,7 +298,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
     {
         // The evolve cost is read from retval before the request, then subtracted locally after
         // success.
-        int needGold = retval.ࢢ.EvolutionCost;
+        int needGold = retval.Detail.EvolutionCost;
 
         SERVER_BARRACKS_CODE  errCode = SERVER_BARRACKS_CODE.OK;
         SERVER_CODE errCode2 = SERVER_CODE.OK;
@@ -375,7 +375,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 
             // If the refreshed explore party now exceeds its cost limit, it is re-applied.
             // IsTroopsRefreshed tells the UI the party changed.
-            if(ShareExploreDB.pos.IsPartyCostOver()){
+            if(ShareExploreDB.Instance.IsPartyCostOver()){
                 yield return Instance.StartCoroutine(Explore_ApplyParty(null));
 
                 ShareCombine.Instance.IsTroopsRefreshed   = true;

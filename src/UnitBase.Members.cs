@@ -8,11 +8,6 @@ using System.Collections.Generic;
 /// </summary>
 public partial class UnitBase : MonoBehaviour {
 
-	/// <summary>バトルシーンのスクリプト(SwipeBattleScript).</summary>
-	public SwipeBattle qgn { get { return SwipeBattleScript; } }
-	/// <summary>体力(vitality).</summary>
-	public float ike { get { return vitality; } set { vitality = value; } }
-
 	/// <summary>出現したウェーブの番号(ウェーブはその防壁の番号: RampartNo).</summary>
 	public int WaveNo { get { return RampartNo; } }
 	/// <summary>出現タイミング(ウェーブの中の出現の順番).</summary>
@@ -60,8 +55,6 @@ public partial class UnitBase : MonoBehaviour {
 	public Vector3 Position { get { return TransformComponent.position; } }
 
 	public partial struct DamageData {
-		public float ikt { get { return EDamage; } set { EDamage = value; } }
-		public UnitBase ࣃ { get { return EAttacker; } set { EAttacker = value; } }
 	}
 
 	public partial struct PoisonData {

@@ -107,7 +107,7 @@ namespace Gui
 
 			_SelectData = new List<Share.ExploreHelperTroopsData>();		// ← 選択バッファの確保
 
-			ShareExploreDB.pos.GetExploreHelperListAsync(
+			ShareExploreDB.Instance.GetExploreHelperListAsync(
 				(hirBefList, err, code) =>
 				{
 					// On failure the previous list and scroll count are left as they were.
@@ -169,7 +169,7 @@ namespace Gui
 				}
 				else if (this.sortTypes[this.currentSortType] == Share.SORT_TYPE.ATTACK)
 				{
-					exploreHelperInfo.unitSimpleView.showParameter(hirEvt.unitBtlPrmInfo.ativ);
+					exploreHelperInfo.unitSimpleView.showParameter(hirEvt.unitBtlPrmInfo.attack);
 				}
 				else
 				{
@@ -284,7 +284,7 @@ namespace Gui
 				keySelector = (hirEvt) => hirEvt.unitBtlPrmInfo.lv;
 				break;
 			case Share.SORT_TYPE.ATTACK:
-				keySelector = (hirEvt) => hirEvt.unitBtlPrmInfo.ativ;
+				keySelector = (hirEvt) => hirEvt.unitBtlPrmInfo.attack;
 				break;
 			case Share.SORT_TYPE.TROOPS_TYPE:
 				keySelector = (hirEvt) => hirEvt.unitInfo.troopsUnitInfo.cost_up_cat;

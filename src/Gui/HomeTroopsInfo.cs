@@ -66,7 +66,7 @@ namespace Gui
 					levelStr = "最大";
 					color = Pallet.ARMY_LEVEL_COLOR_MAX;
 				}
-				else if (info.troops.ࡔ)
+				else if (info.troops.canLevelup)
 				{
 					color = Pallet.greenL55;
 				}
@@ -81,8 +81,8 @@ namespace Gui
 				attributeIcon.spriteName = GUI_SpriteName.Instance.GetAttackType(info.PLVMaster.AttackType);
 				elementIcon.spriteName = GUI_SpriteName.Instance.GetElementType(info.PLVMaster.ElementType);
 
-				nameText.text = info.ࢢ.Name;
-				costText.text = info.ࢢ.NickName;
+				nameText.text = info.Detail.Name;
+				costText.text = info.Detail.NickName;
 
 				nameText.UpdateAnchors();
 

@@ -48,7 +48,7 @@ namespace Core
 		[Fact]
 		public void PartyTakesTroopsInSlotOrderWithinTheBarracksCostAndAlwaysHasALeader()
 		{
-			ShareTroopsDB.Instance.ࠅ = new[] { Troop(1, 101, RARITY.N, 6), Troop(2, 102, RARITY.N, 5), Troop(3, 103, RARITY.N, 3) };
+			ShareTroopsDB.Instance.TroopsDataSet = new[] { Troop(1, 101, RARITY.N, 6), Troop(2, 102, RARITY.N, 5), Troop(3, 103, RARITY.N, 3) };
 			m_Holder.BarracksMaxSpace = 10;
 
 			TroopsPartyInformation party = new TroopsPartyInformation(1);
@@ -91,13 +91,13 @@ namespace Core
 		[Fact]
 		public void MedalsAreFullAfterTheRunningRecoveryAndOneIntervalPerFurtherMedal()
 		{
-			SharePlayerDB.Instance.pvg = new SharePlayerData(1, 0, 0, 1, 10, 10, 3, 0, false, -1, -1, 0, 0);
+			SharePlayerDB.Instance.PlayerData = new SharePlayerData(1, 0, 0, 1, 10, 10, 3, 0, false, -1, -1, 0, 0);
 			SharePlayerDB.Instance.GetPlayerData().LastVsMedalRecoverDate = ShareTime.Now.AddMinutes(10);
 
 			TimeSpan left = m_Holder.GetMaxMedalNumRemainingTime();
 			Assert.InRange(left.TotalMinutes, 39.9, 40.0);
 
-			SharePlayerDB.Instance.pvg = new SharePlayerData(1, 0, 0, 3, 10, 10, 3, 0, false, -1, -1, 0, 0);
+			SharePlayerDB.Instance.PlayerData = new SharePlayerData(1, 0, 0, 3, 10, 10, 3, 0, false, -1, -1, 0, 0);
 			Assert.Equal(TimeSpan.Zero, m_Holder.GetMaxMedalNumRemainingTime());
 		}
 	}
