@@ -3349,7 +3349,7 @@ public class CityMain : MonoBehaviour
             // ガチャを開くボタン
             case TownTutorial.TARGET_LIST.GACHA_OK_BUTTON:
                 // ガチャ開く前の確認ダイアログのOKボタン
-                return Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertConfirmGacha.CancelButton.gameObject;
+                return Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertConfirmGacha.ConfirmButton.gameObject;
 
             // パーティ編成画面を開く
             case TownTutorial.TARGET_LIST.EDIT_PARTY_BUTTON:
@@ -3467,7 +3467,7 @@ public class CityMain : MonoBehaviour
 
             // 加速の確認ダイアログの「加速」ボタン
             case TownTutorial.TARGET_LIST.BUY_WINDOW_BUY_BUTTON:
-                return Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertConfirmBuy.CancelButton.gameObject;
+                return Gui.SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertConfirmBuy.ConfirmButton.gameObject;
 
             // 武器製造タブを開く
             case TownTutorial.TARGET_LIST.DISMANTLE_MENU:

@@ -46,10 +46,9 @@ public class GUI_TownB_AlertConfirmBuy : GUI_TownB_AlertContentBase
     int ConfirmHeight = StandardHeight;
 
     /// <summary>
-    /// Returns YesButton, not NoButton, so a caller treating this as cancel gets the confirm
-    /// button.
+    /// The confirm (Yes) button, which the town tutorial points at.
     /// </summary>
-    public UIButton CancelButton
+    public UIButton ConfirmButton
     {
         get
         {

@@ -32,9 +32,9 @@ public class GUI_TownB_AlertConfirmGacha : GUI_TownB_AlertContentBase
     string colorGemWord = Utils.UILabelColorText(new Color32(0, 102, 255, 255));
 
     /// <summary>
-    /// Returns yesButton, as in the buy alert.
+    /// The confirm (Yes) button, as in the buy alert.
     /// </summary>
-    public UIButton CancelButton {
+    public UIButton ConfirmButton {
         get {
             return yesButton;
         }
