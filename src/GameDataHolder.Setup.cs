@@ -177,11 +177,11 @@ public partial class GameDataHolder
 				}
 			}
 
-			int		weaponNo;
-			TutorialData.GetTutorialWeaponNo(out weaponNo);
+			int		recipeNo;
+			TutorialData.GetTutorialWeaponNo(out recipeNo);
 			// Runs after the materials are added, so the recipe consumes the items granted just
 			// above.
-			CommonData_Item.useWeaponMaterialOfRecipe(weaponNo);
+			CommonData_Item.useWeaponMaterialOfRecipe(recipeNo);
 		}
 	}
 
@@ -390,8 +390,8 @@ public partial class GameDataHolder
 				// has been granted.
 				if(step == 7 && isSkipped || step > 7) {
 					//	ステップ7をスキップ済み、もしくはそれ以降
-					int		weaponIndex;
-					int		weaponNo = TutorialData.GetTutorialWeaponNo(out weaponIndex);
+					int		recipeNo;
+					int		weaponNo = TutorialData.GetTutorialWeaponNo(out recipeNo);
 
 					troops.EquipWeapon(weaponNo);
 				}
