@@ -178,15 +178,15 @@ public partial class kgHtmlView : MonoBehaviour
 		// Screen y is flipped so the rectangle's origin is at the top-left.
 		float y = Screen.height - topScreenPoint.y;
 		
-		// ↘座標
-		Vector3 bottomPosition = new Vector3(widget.width, widget.height, 0);
-		Vector3 bottomScreenPoint = daddyCamera.WorldToScreenPoint(widgetTransform.TransformPoint(bottomPosition));
+		// ↗座標
+		Vector3 upperRightPosition = new Vector3(widget.width, widget.height, 0);
+		Vector3 upperRightScreenPoint = daddyCamera.WorldToScreenPoint(widgetTransform.TransformPoint(upperRightPosition));
 		
 		// 可変で高さと横幅を出す
-		float width = bottomScreenPoint.x - x;
-		// Both y values are flipped; a top of 100 and a bottom of 400 from the top give a height
-		// of 300.
-		float height = y - (Screen.height - bottomScreenPoint.y);
+		float width = upperRightScreenPoint.x - x;
+		// Both y values are flipped; local +y is up, so the upper-right point lies above the widget's
+		// position: a position 400 and an upper-right point 100 from the top give a height of 300.
+		float height = y - (Screen.height - upperRightScreenPoint.y);
 
 		return new Rect(x, y, width, height);
 	}
