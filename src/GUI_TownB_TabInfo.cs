@@ -129,8 +129,8 @@ public class GUI_TownB_TabInfo : GUI_TownB_SideContents
 			get{ return _isActive; }
 			set{
 				_isActive = value;
-				// The active marker is the first active UISprite under the button, so it has to be
-				// active when the tab is built to be found.
+				// The active marker is the UISprite of the button's first direct child that has one;
+				// hidden children count too, and deeper children are not searched.
 				button.findComponentInChildren<UISprite>(false).gameObject.SetActive(_isActive);
 			}
 		}
