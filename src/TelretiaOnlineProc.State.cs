@@ -18,7 +18,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 	/// </summary>
 	public static bool isConnecting = false;
 
-	/// <summary>On while the explore list reload runs; a second reload meanwhile is dropped.</summary>
+	/// <summary>On while loadingCheck's basic check runs; a second check meanwhile is dropped.</summary>
 	static bool isLoadingCheck = false;
 
 	/// <summary>Cleared after each friend request.</summary>
