@@ -5,7 +5,7 @@ using SELDANOR.SelvaTec;
 
 /// <summary>
 /// TelretiaOnlineProc members that stand for, or work through, members of TelretiaOnlineProc.cs
-/// and TelretiaOnlineProc.NewFlagsAndErrors.cs.
+/// and TelretiaOnlineProc.DownloadsNewFlagsAndErrors.cs.
 /// </summary>
 public partial class TelretiaOnlineProc
 {
