@@ -433,7 +433,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 
 			gachaResult = SELDANOR.Gacha.getTurnGachaResult();
 
-			// During plh, any unit already held under the tutorial uid is deleted first, so the
+			// During the tutorial, any unit already held under the tutorial uid is deleted first, so the
 			// drawn unit can take that uid below.
 			if (true == SingletonMonoBehaviour<TelretiaStayProc>.Instance.IsPlayingTutorial)
 			{
@@ -497,7 +497,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			{
 				if (true == SingletonMonoBehaviour<TelretiaStayProc>.Instance.IsPlayingTutorial)
 				{
-					// During plh the jewel cost is deducted locally; otherwise the balance
+					// During the tutorial the jewel cost is deducted locally; otherwise the balance
 					// returned by the server replaces the local one.
 					playerData.SetJewel(playerData.Jewel - CommonData.GACHA_USE_JEWEL);
 				}
