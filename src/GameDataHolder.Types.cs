@@ -15,7 +15,7 @@ public partial class GameDataHolder
 	public bool isMaxMedalNum { get { return VsMedal >= 3; } }
 
 	/// <summary>The once-only flags of GameDataHolder.Setup.cs: the share data set up from the master data, the
-	/// standalone set-up and the quest progress set-up.</summary>
+	/// standalone set-up and the tutorial data's debug step (CheckTutorialDebugSetting).</summary>
 	bool isShareDataUpdated;
 	bool isStandaloneSetUp;
 	bool isTutorialDebugSettingChecked;
