@@ -140,7 +140,6 @@ public partial class SwipeBattle : MonoBehaviour
 	public GameData GameDataTable { get { return m_GameData; } }
 
 	/// <summary>ウェーブ(m_WaveManagers, m_CurrentWaveManager).</summary>
-	public WaveManager[] WaveManagers { get { return m_WaveManagers; } set { m_WaveManagers = value; } }
 	public WaveManager[] waveManagers { get { return m_WaveManagers; } set { m_WaveManagers = value; } }
 	/// <summary>今のウェーブ番号(有効なウェーブが無ければ0).</summary>
 	public int CurrentWaveNo { get { return (m_CurrentWaveManager != null) ? m_CurrentWaveManager.WaveNo : 0; } }

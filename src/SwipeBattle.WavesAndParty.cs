@@ -98,13 +98,13 @@ public partial class SwipeBattle : MonoBehaviour
 	public bool IsLastWave()
 	{
 		// skipWaveResultCount holds the wave number last passed to ChangeWave, so this is true
-		// once the last wave (equal to WaveManagers.Length) has started.
-		return this.skipWaveResultCount == this.WaveManagers.Length;
+		// once the last wave (equal to m_WaveManagers.Length) has started.
+		return this.skipWaveResultCount == this.m_WaveManagers.Length;
 	}
 
 	public bool IsLastWave(int count)
 	{
-		return count == this.WaveManagers.Length;
+		return count == this.m_WaveManagers.Length;
 	}
 
 	/// <summary>
@@ -112,7 +112,7 @@ public partial class SwipeBattle : MonoBehaviour
 	/// </summary>
 	public bool IsWaveBossBattle(int wave)
 	{
-		WaveManager[] wmList = this.WaveManagers;
+		WaveManager[] wmList = this.m_WaveManagers;
 		for (int i = 0; i < wmList.Length; i++)
 		{
 			WaveManager waveManager = wmList[i];
@@ -126,15 +126,15 @@ public partial class SwipeBattle : MonoBehaviour
 
 	/// <summary>
 	/// Activates the WaveManager whose WaveNo matches and deactivates all others, so only one wave
-	/// runs at a time. A waveNo above WaveManagers.Length is ignored and changes nothing.
+	/// runs at a time. A waveNo above m_WaveManagers.Length is ignored and changes nothing.
 	/// </summary>
 	public void ChangeWave(int waveNo, bool skipStart = false)
 	{
-		if (waveNo > this.WaveManagers.Length)
+		if (waveNo > this.m_WaveManagers.Length)
 		{
 			return;
 		}
-		WaveManager[] wmList = this.WaveManagers;
+		WaveManager[] wmList = this.m_WaveManagers;
 		for (int i = 0; i < wmList.Length; i++)
 		{
 			WaveManager waveManager = wmList[i];
@@ -187,7 +187,7 @@ public partial class SwipeBattle : MonoBehaviour
 					this.StartAutoCamera(0);
 				}
 			}
-			else if (waveNo == this.WaveManagers.Length && this.IsInvasionBattle())
+			else if (waveNo == this.m_WaveManagers.Length && this.IsInvasionBattle())
 			{
 				this.gScreen.StartFinalBattle();
 			}
@@ -200,7 +200,7 @@ public partial class SwipeBattle : MonoBehaviour
 					// line 2.
 					text = "第" + (waveNo - 1) + "防衛ライン突破！";
 				}
-				this.gScreen.StartNextBattle(waveNo, this.WaveManagers.Length, text);
+				this.gScreen.StartNextBattle(waveNo, this.m_WaveManagers.Length, text);
 			}
 			if (this.m_Tutorial != null)
 			{
@@ -591,8 +591,8 @@ public partial class SwipeBattle : MonoBehaviour
 			BoxCollider boxCollider = (gameObject.AddComponent("BoxCollider") as BoxCollider);
 			// Ground spans (waves + 2) * 100 + 100 on z. With 3 waves that is 600 long, centred at
 			// -(4 * 100) / 2 + 100 = -100, so it runs from -400 to 200.
-			boxCollider.size = new Vector3(170f, 0f, (float)((this.WaveManagers.Length + 2) * 100) + 100f);
-			gameObject.transform.position = new Vector3(0f, 0f, (float)(-(float)(this.WaveManagers.Length + 1) * 100) * 0.5f + 100f);
+			boxCollider.size = new Vector3(170f, 0f, (float)((this.m_WaveManagers.Length + 2) * 100) + 100f);
+			gameObject.transform.position = new Vector3(0f, 0f, (float)(-(float)(this.m_WaveManagers.Length + 1) * 100) * 0.5f + 100f);
 		}
 	}
 

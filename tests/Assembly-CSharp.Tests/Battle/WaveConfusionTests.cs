@@ -75,7 +75,7 @@ namespace Battle
 		public void TimingsStartAtBattleStartAfterTimeOrWhenAnotherEndsAndTheWaveEndsWhenAllHave()
 		{
 			var battle = new GameObject("SwipeBattle").AddComponent<SwipeBattle>();
-			battle.WaveManagers = new WaveManager[0];
+			battle.waveManagers = new WaveManager[0];
 			var waveObject = new GameObject("Wave");
 			waveObject.SetActive(false);
 			var wave = waveObject.AddComponent<WaveManager>();
