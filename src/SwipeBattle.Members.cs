@@ -121,7 +121,6 @@ public partial class SwipeBattle : MonoBehaviour
 
 	/// <summary>出撃する武将の一覧(スロット順).</summary>
 	private List<PlayerGeneralData> mGeneralDataList { get { return PlayerGeneralDataList; } }
-	public List<PlayerGeneralData> GeneralDataList { get { return mGeneralDataList; } }
 	public List<PlayerGeneralData> swipeTroops { get { return mGeneralDataList; } }
 	public List<PlayerGeneralData> playerGeneralDatas { get { return mGeneralDataList; } }
 

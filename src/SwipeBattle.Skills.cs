@@ -40,11 +40,11 @@ public partial class SwipeBattle : MonoBehaviour
 		{
 			// For area targets, far-range generals reach every matching unit; other range types
 			// only reach units inside their sortie area. Kings are never targeted.
-			list = GetUnitList((UnitBase p) => p.IsActive() && p.IsKind((effectParam.Target != GameData.SPECIAL_ATTACK_TARGET.ALL) ? ((effectParam.Target == GameData.SPECIAL_ATTACK_TARGET.PLAYER_ALL) ? Share.TARGET_TYPE.PLAYER : Share.TARGET_TYPE.ENEMY) : Share.TARGET_TYPE.ALL) && !p.IsKing() && (p.IsInSortieArea(GeneralDataList[pIndex].Soldier.RangeType) || GeneralDataList[pIndex].Soldier.RangeType == UnitBase.RANGE_TYPE.FAR));
+			list = GetUnitList((UnitBase p) => p.IsActive() && p.IsKind((effectParam.Target != GameData.SPECIAL_ATTACK_TARGET.ALL) ? ((effectParam.Target == GameData.SPECIAL_ATTACK_TARGET.PLAYER_ALL) ? Share.TARGET_TYPE.PLAYER : Share.TARGET_TYPE.ENEMY) : Share.TARGET_TYPE.ALL) && !p.IsKing() && (p.IsInSortieArea(PlayerGeneralDataList[pIndex].Soldier.RangeType) || PlayerGeneralDataList[pIndex].Soldier.RangeType == UnitBase.RANGE_TYPE.FAR));
 		}
 		else if (effectParam.Target == GameData.SPECIAL_ATTACK_TARGET.PLAYER_NEAR_KING)
 		{
-			list = GetUnitList((UnitBase p) => p.IsActive() && p.IsPlayer() && !p.IsKing() && p.IsInSortieArea(GeneralDataList[pIndex].Soldier.RangeType));
+			list = GetUnitList((UnitBase p) => p.IsActive() && p.IsPlayer() && !p.IsKing() && p.IsInSortieArea(PlayerGeneralDataList[pIndex].Soldier.RangeType));
 			SwipeKing king = GetKing();
 			UnitBase unitBase = null;
 			// Start value larger than any expected distance, so the first unit always becomes the
@@ -67,7 +67,7 @@ public partial class SwipeBattle : MonoBehaviour
 		}
 		else if (effectParam.Target == GameData.SPECIAL_ATTACK_TARGET.ENEMY_NEAR_KING)
 		{
-			list = GetUnitList((UnitBase p) => p.IsActive() && p.IsEnemy() && !p.IsKing() && p.IsInSortieArea(GeneralDataList[pIndex].Soldier.RangeType));
+			list = GetUnitList((UnitBase p) => p.IsActive() && p.IsEnemy() && !p.IsKing() && p.IsInSortieArea(PlayerGeneralDataList[pIndex].Soldier.RangeType));
 			SwipeKing king2 = GetKing();
 			UnitBase unitBase2 = null;
 			float num3 = 1000000f;
@@ -199,7 +199,7 @@ public partial class SwipeBattle : MonoBehaviour
 
 	public void AddSpecialAttackParticle(UnitBase targetUnit, UseSpecialAttack pUseSpecialAttack, GameData.SpecialAttackEffectParameter pEffectParameter, float pDuration, int pIndex)
 	{
-		PlayerGeneralData playerGeneralData = GeneralDataList[pUseSpecialAttack.general];
+		PlayerGeneralData playerGeneralData = PlayerGeneralDataList[pUseSpecialAttack.general];
 		if (targetUnit.IsBoss())
 		{
 			GameObject gameObject = null;
@@ -570,7 +570,7 @@ public partial class SwipeBattle : MonoBehaviour
 
 	private string GetChargeShoutSEName(int index)
 	{
-		GameData.SoldierParameter soldierParameter = GeneralDataList[hfg].Soldier;
+		GameData.SoldierParameter soldierParameter = PlayerGeneralDataList[hfg].Soldier;
 		return soldierParameter.ShoutSEName;
 	}
 
@@ -629,7 +629,7 @@ public partial class SwipeBattle : MonoBehaviour
 		// The merged list is rebuilt from scratch each call, but the totals below are added to,
 		// not reset, so calling this twice stacks the bonuses twice.
 		ࢳ.Clear();
-		foreach (PlayerGeneralData generalData in GeneralDataList)
+		foreach (PlayerGeneralData generalData in PlayerGeneralDataList)
 		{
 			// Only skill type 0 is handled here; generals without a skill or with any other type
 			// contribute nothing.
@@ -752,7 +752,7 @@ public partial class SwipeBattle : MonoBehaviour
 			}
 			if (item.EffectType == GameData.OFFENSE_SKILL_EFFECT_TYPE.SPSKILL_EFFECT_TIME)
 			{
-				for (int j = 0; j < GeneralDataList.Count; j++)
+				for (int j = 0; j < PlayerGeneralDataList.Count; j++)
 				{
 					GameData.GeneralParameter generalParameter = PlayerGeneralDataList[j].General;
 					if (generalParameter != null)
@@ -776,7 +776,7 @@ public partial class SwipeBattle : MonoBehaviour
 				{
 					continue;
 				}
-				for (int k = 0; k < GeneralDataList.Count; k++)
+				for (int k = 0; k < PlayerGeneralDataList.Count; k++)
 				{
 					GameData.GeneralParameter generalParameter2 = PlayerGeneralDataList[k].General;
 					if (generalParameter2 != null)

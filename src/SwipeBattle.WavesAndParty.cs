@@ -217,9 +217,9 @@ public partial class SwipeBattle : MonoBehaviour
 			// still 0.
 			if (this.skipWaveResultCount > 0)
 			{
-				for (int i = 0; i < this.GeneralDataList.Count; i++)
+				for (int i = 0; i < this.PlayerGeneralDataList.Count; i++)
 				{
-					if (this.GeneralDataList[i].Id != null)
+					if (this.PlayerGeneralDataList[i].Id != null)
 					{
 						// remainF stores the group ID of the general in each slot, or 0 for an
 						// empty slot.
@@ -255,14 +255,14 @@ public partial class SwipeBattle : MonoBehaviour
 			this.hgt.AddWave(this.skipWaveResultCount + 1);
 			if (this.skipWaveResultCount > 0)
 			{
-				for (int j = 0; j < this.GeneralDataList.Count; j++)
+				for (int j = 0; j < this.PlayerGeneralDataList.Count; j++)
 				{
 					int num = 0;
-					if (this.GeneralDataList[j].Id != null)
+					if (this.PlayerGeneralDataList[j].Id != null)
 					{
 						// The last slot is the helper slot; for it the helper's combat power is
 						// stored in place of a group ID, or 0 when there is no helper.
-						if (j == this.GeneralDataList.Count - 1)
+						if (j == this.PlayerGeneralDataList.Count - 1)
 						{
 							if (this.PlayerGeneralDataList[j].i_helperData != null)
 							{
@@ -784,7 +784,7 @@ public partial class SwipeBattle : MonoBehaviour
 		this.SetupGeneralButtons(out array, out helperAfterNo);
 		bool isSelectHelper = false;
 		int num = this.ButtonParameters.Length;
-		// An empty last slot (no helper) is left out of the GUI slot array, but GeneralDataList still gets an
+		// An empty last slot (no helper) is left out of the GUI slot array, but PlayerGeneralDataList still gets an
 		// entry for every button so indices match ButtonParameters.
 		if (this.ButtonParameters[this.ButtonParameters.Length - 1].GeneralNo == 0)
 		{
@@ -793,7 +793,7 @@ public partial class SwipeBattle : MonoBehaviour
 		GUI_BattleB_Properties.TroopsSetData[] array2 = new GUI_BattleB_Properties.TroopsSetData[num];
 		// hdw starts high and ends as the smallest UsePopulation among the generals.
 		this.hdw = 100000f;
-		this.GeneralDataList.Clear();
+		this.PlayerGeneralDataList.Clear();
 		for (int i = 0; i < this.ButtonParameters.Length; i++)
 		{
 			// Slots 0 and 5 are treated as special in the skill lookups; index 5 also feeds hfd
@@ -812,7 +812,7 @@ public partial class SwipeBattle : MonoBehaviour
 			{
 				// A slot with no general gets a bare entry with a null Parameter; later loops skip
 				// entries with a null Parameter.
-				this.GeneralDataList.Add(playerGeneralData);
+				this.PlayerGeneralDataList.Add(playerGeneralData);
 			}
 			else
 			{
@@ -917,7 +917,7 @@ public partial class SwipeBattle : MonoBehaviour
 					array2[i].skillStatusIconType = Share.SKILL_STATUS_ICON_TYPE.NONE;
 					array2[i].nextAttackType = soldierParameter.GetAttackIconType();
 				}
-				this.GeneralDataList.Add(playerGeneralData);
+				this.PlayerGeneralDataList.Add(playerGeneralData);
 			}
 		}
 		// If the selected character slot is empty, the selection falls back to slot 0.
@@ -949,7 +949,7 @@ public partial class SwipeBattle : MonoBehaviour
 			}
 		}
 		this.MaxSortie = 0f;
-		using (List<SwipeBattle.PlayerGeneralData>.Enumerator enumerator = this.GeneralDataList.GetEnumerator())
+		using (List<SwipeBattle.PlayerGeneralData>.Enumerator enumerator = this.PlayerGeneralDataList.GetEnumerator())
 		{
 			while (enumerator.MoveNext())
 			{
@@ -973,7 +973,7 @@ public partial class SwipeBattle : MonoBehaviour
 		this.hee = 0f;
 		this.hef = 1f;
 		this.CalcSortieRepair();
-		using (List<SwipeBattle.PlayerGeneralData>.Enumerator enumerator2 = this.GeneralDataList.GetEnumerator())
+		using (List<SwipeBattle.PlayerGeneralData>.Enumerator enumerator2 = this.PlayerGeneralDataList.GetEnumerator())
 		{
 			while (enumerator2.MoveNext())
 			{
