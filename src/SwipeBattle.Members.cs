@@ -174,9 +174,6 @@ public partial class SwipeBattle : MonoBehaviour
 	/// <summary>時間が進んでいるか.</summary>
 	public bool InTimeProgress;
 
-	/// <summary>武将ごとのスキル状態アイコン(m_ShowSkillStatusIcons).</summary>
-	public ShowSkillStatusIcon[] ShowSkillStatusIcons { get { return m_ShowSkillStatusIcons; } set { m_ShowSkillStatusIcons = value; } }
-
 	/// <summary>使用中の必殺技.</summary>
 	private List<UseSpecialAttack> mUseSpecialAttackList = new List<UseSpecialAttack>();
 	/// <summary>一定時間選べない部隊.</summary>

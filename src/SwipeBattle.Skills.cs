@@ -331,9 +331,9 @@ public partial class SwipeBattle : MonoBehaviour
 
 	private void AddSkillStatusIcon(int pIndex, Share.SKILL_STATUS_ICON_TYPE type, float viewTime)
 	{
-		for (int i = 0; i < ShowSkillStatusIcons[pIndex].iconList.Count; i++)
+		for (int i = 0; i < m_ShowSkillStatusIcons[pIndex].iconList.Count; i++)
 		{
-			SkillStatusIconData skillStatusIconData = ShowSkillStatusIcons[pIndex].iconList[i];
+			SkillStatusIconData skillStatusIconData = m_ShowSkillStatusIcons[pIndex].iconList[i];
 			if (skillStatusIconData.status == type)
 			{
 				// A repeated icon type only extends its time, never shortens it, and never adds a
@@ -341,7 +341,7 @@ public partial class SwipeBattle : MonoBehaviour
 				if (skillStatusIconData.time < viewTime)
 				{
 					skillStatusIconData.time = viewTime;
-					ShowSkillStatusIcons[pIndex].iconList[i] = skillStatusIconData;
+					m_ShowSkillStatusIcons[pIndex].iconList[i] = skillStatusIconData;
 				}
 				return;
 			}
@@ -349,7 +349,7 @@ public partial class SwipeBattle : MonoBehaviour
 		SkillStatusIconData skillStatusIconData2 = new SkillStatusIconData();
 		skillStatusIconData2.status = type;
 		skillStatusIconData2.time = viewTime;
-		ShowSkillStatusIcons[pIndex].iconList.Add(skillStatusIconData2);
+		m_ShowSkillStatusIcons[pIndex].iconList.Add(skillStatusIconData2);
 		if (mSpecialAttackGauge[pIndex].qle == Share.SKILL_STATUS_ICON_TYPE.NONE)
 		{
 			mSpecialAttackGauge[pIndex].qle = type;
@@ -358,9 +358,9 @@ public partial class SwipeBattle : MonoBehaviour
 
 	private void UpdateSkillStatusIcon()
 	{
-		for (int i = 0; i < ShowSkillStatusIcons.Length; i++)
+		for (int i = 0; i < m_ShowSkillStatusIcons.Length; i++)
 		{
-			ShowSkillStatusIcon showSkillStatusIcon = ShowSkillStatusIcons[i];
+			ShowSkillStatusIcon showSkillStatusIcon = m_ShowSkillStatusIcons[i];
 			if (IsTimeProgress())
 			{
 				showSkillStatusIcon.timer += Time.deltaTime;
@@ -401,7 +401,7 @@ public partial class SwipeBattle : MonoBehaviour
 
 	private void RemoveSkillStatusIcon(int pIndex, Share.SKILL_STATUS_ICON_TYPE type)
 	{
-		ShowSkillStatusIcon showSkillStatusIcon = ShowSkillStatusIcons[pIndex];
+		ShowSkillStatusIcon showSkillStatusIcon = m_ShowSkillStatusIcons[pIndex];
 		int index = 0;
 		for (int i = 0; i < showSkillStatusIcon.iconList.Count; i++)
 		{

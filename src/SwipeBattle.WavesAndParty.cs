@@ -936,13 +936,13 @@ public partial class SwipeBattle : MonoBehaviour
 		}
 		this.SetSpecialAttackRecastCount(0, 0);
 		this.SetSpecialAttackRecastCount(5, 0);
-		if (this.ShowSkillStatusIcons == null)
+		if (this.m_ShowSkillStatusIcons == null)
 		{
-			this.ShowSkillStatusIcons = new SwipeBattle.ShowSkillStatusIcon[this.generalSlots.Length];
+			this.m_ShowSkillStatusIcons = new SwipeBattle.ShowSkillStatusIcon[this.generalSlots.Length];
 		}
 		for (int l = 0; l < this.generalSlots.Length; l++)
 		{
-			this.ShowSkillStatusIcons[l] = new SwipeBattle.ShowSkillStatusIcon();
+			this.m_ShowSkillStatusIcons[l] = new SwipeBattle.ShowSkillStatusIcon();
 			if (GameDataHolder.Instance.isBuffAllUp && this.PlayerGeneralDataList[l].General != null)
 			{
 				this.AddSkillStatusIcon(l, Share.SKILL_STATUS_ICON_TYPE.UP, 1000f);
