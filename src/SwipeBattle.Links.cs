@@ -120,8 +120,8 @@ public partial class SwipeBattle : MonoBehaviour
 
 	/// <summary>デバッグの設定(ないときはnull).</summary>
 	private DebugSwitch debugSwitch;
-	/// <summary>チャージの速さの補正の上限(なし).</summary>
-	private float chargeSpeedRateMax = float.MaxValue;
+	/// <summary>チャージの速さを割る補正(1+chargeTime)の上限(なし).</summary>
+	private float chargeTimeRateMax = float.MaxValue;
 	/// <summary>基本人口のパッシブスキルの倍率(heg が加算).</summary>
 	public float ࢡ = 1f;
 

@@ -475,7 +475,7 @@ public partial class SwipeBattle : MonoBehaviour
 		{
 			// Charge speed is the inverse of 1 plus the general's bonus, clamped so it never
 			// divides by zero: bonus 0.25 gives 0.8 per second.
-			hfh = 1f / Mathf.Clamp(1f + pGeneralParameter.calbedWeaponPram.chargeTime, 0.0001f, chargeSpeedRateMax);
+			hfh = 1f / Mathf.Clamp(1f + pGeneralParameter.calbedWeaponPram.chargeTime, 0.0001f, chargeTimeRateMax);
 			hfg = m_battle_properties.BattleStartSlotIndex;
 			int index = m_ChargeSkillParameter.TimeToIndex(ࡽ);
 			m_ChargeColorType = m_ChargeSkillParameter.GetEffectColor(index);
