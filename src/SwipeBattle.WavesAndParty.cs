@@ -349,7 +349,7 @@ public partial class SwipeBattle : MonoBehaviour
 			// Move speed is a third of the camera speed scaled by (m_rampartRate - AutoCameraAddMoveSpeed);
 			// for example 30 * (2 - 0.5) * 0.33 gives about 14.85.
 			this.waveChangeMoveSpeed = this.AutoCameraMoveSpeed * (this.m_rampartRate - this.AutoCameraAddMoveSpeed) * 0.33f;
-			List<UnitBase> unitList = this.GetUnitList((UnitBase ban) => ban.PlayerNumber == 0 && ban.IsSoldier());
+			List<UnitBase> unitList = this.GetUnitList((UnitBase unit) => unit.PlayerNumber == 0 && unit.IsSoldier());
 			using (List<UnitBase>.Enumerator enumerator = unitList.GetEnumerator())
 			{
 				while (enumerator.MoveNext())
@@ -476,9 +476,9 @@ public partial class SwipeBattle : MonoBehaviour
 			this.ࢩ = false;
 			if (SwipeBattle.aliveAllySoldierMatch == null)
 			{
-				SwipeBattle.aliveAllySoldierMatch = new Predicate<UnitBase>(delegate(UnitBase bye)
+				SwipeBattle.aliveAllySoldierMatch = new Predicate<UnitBase>(delegate(UnitBase unit)
 				{
-					return bye.PlayerNumber == 0 && bye.IsSoldier() && !bye.IsDead() && !bye.IsEffectUnit();
+					return unit.PlayerNumber == 0 && unit.IsSoldier() && !unit.IsDead() && !unit.IsEffectUnit();
 				});
 			}
 			List<UnitBase> unitList2 = this.GetUnitList(SwipeBattle.aliveAllySoldierMatch);
@@ -504,7 +504,7 @@ public partial class SwipeBattle : MonoBehaviour
 	{
 		int rampartNo = no;
 		List<SwipeRampart> rampartList = this.GetRampartList();
-		SwipeRampart swipeRampart = rampartList.Find((SwipeRampart waw) => waw.RampartNo == rampartNo);
+		SwipeRampart swipeRampart = rampartList.Find((SwipeRampart rampart) => rampart.RampartNo == rampartNo);
 		if (swipeRampart)
 		{
 			return (int)swipeRampart.GetVitality();
@@ -654,7 +654,7 @@ public partial class SwipeBattle : MonoBehaviour
 	public List<UnitBase> GetTeamInBossForbiddenArea(int playerNumber)
 	{
 		int pNum = playerNumber;
-		List<UnitBase> unitList = this.GetUnitList((UnitBase wer) => wer.IsSoldier() && !wer.IsDead() && wer.PlayerNumber == pNum && this.CheckBossForbidden(wer.transform.position));
+		List<UnitBase> unitList = this.GetUnitList((UnitBase unit) => unit.IsSoldier() && !unit.IsDead() && unit.PlayerNumber == pNum && this.CheckBossForbidden(unit.transform.position));
 		return unitList;
 	}
 
