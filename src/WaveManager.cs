@@ -487,7 +487,7 @@ public partial class WaveManager : MonoBehaviour
     }
 
     //スポーンポイントをウェーブに登録し、登録したスポーンタイミングを返す
-    public int AddSpawnPointList(SwipeSpawnPoint aut)
+    public int AddSpawnPointList(SwipeSpawnPoint spawnPoint)
     {
         int returnValue = 0;
         if (battle != null && battle.IsTimeProgress())
@@ -497,7 +497,7 @@ public partial class WaveManager : MonoBehaviour
             {
                 if (parameter.State == STATE.START)
                 {
-                    spawnPointLists[parameter.SpawnTiming - 1].Add(aut);
+                    spawnPointLists[parameter.SpawnTiming - 1].Add(spawnPoint);
                     returnValue = parameter.SpawnTiming;
                     break;
                 }
@@ -509,17 +509,17 @@ public partial class WaveManager : MonoBehaviour
             foreach (WaveParameter parameter in WaveParameters)
             {
                 // Only the first parameter is used; the loop ends after one pass.
-                spawnPointLists[parameter.SpawnTiming - 1].Add(aut);
+                spawnPointLists[parameter.SpawnTiming - 1].Add(spawnPoint);
                 returnValue = parameter.SpawnTiming;
                 break;
             }
         }
         //ボスユニットならアセットの先読みを行う
-        foreach(SwipeSpawnPoint.SpawnParameter S in aut.SpawnParameters)
+        foreach(SwipeSpawnPoint.SpawnParameter S in spawnPoint.SpawnParameters)
         {
             if(S.UnitType == SwipeSpawnPoint.SPAWN_UNIT_TYPE.BOSS)
             {
-                SingletonMonoBehaviour<TelretiaAssetBundle>.instance.StartCoroutine(aut.InitBoss(S));
+                SingletonMonoBehaviour<TelretiaAssetBundle>.instance.StartCoroutine(spawnPoint.InitBoss(S));
                 break;
             }
         }
@@ -585,8 +585,8 @@ public partial class WaveManager : MonoBehaviour
         }
 
         //優先タイプを先にして、それぞれ奥から順に整列する
-        List<SwipeSpawnPoint> st = s.FindAll((SwipeSpawnPoint sut) => { return sut.IsPriorityType(); });
-        List<SwipeSpawnPoint> st2 = s.FindAll((SwipeSpawnPoint cout) => { return (cout.IsPriorityType() == false); });
+        List<SwipeSpawnPoint> st = s.FindAll((SwipeSpawnPoint point) => { return point.IsPriorityType(); });
+        List<SwipeSpawnPoint> st2 = s.FindAll((SwipeSpawnPoint point) => { return (point.IsPriorityType() == false); });
         // Deepest z first; CeilToInt maps any small positive gap to 1 and any small negative gap
         // to 0, so close depths may count as equal.
         st.Sort((SwipeSpawnPoint left, SwipeSpawnPoint right) => 
