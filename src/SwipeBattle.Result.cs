@@ -607,22 +607,22 @@ public partial class SwipeBattle : MonoBehaviour
 			}
 
 			// The helper, if any, is expected in the last slot of playerGeneralDatas.
-			Share.HelperTroopsData hdd = PlayerGeneralDataList[ PlayerGeneralDataList.Count - 1 ].i_helperData;
+			Share.HelperTroopsData helperData = PlayerGeneralDataList[ PlayerGeneralDataList.Count - 1 ].i_helperData;
 
 			// With a helper that has a positive friend code, the friend window is shown and the
 			// state moves to FriendPoint so the friend buttons respond; otherwise the game returns
 			// straight to the city.
-			if( ( hdd != null ) && ( hdd.HelperIndex > 0 ) )
+			if( ( helperData != null ) && ( helperData.HelperIndex > 0 ) )
 			{
-				GameDataHolder.Instance.lastRegistFriendCode = hdd.HelperIndex;
+				GameDataHolder.Instance.lastRegistFriendCode = helperData.HelperIndex;
 
-				if( hdd.isFriend )
+				if( helperData.isFriend )
 				{
-					m_battle_properties.ShowRegisteredFriendWindow( hdd, GameDataHolder.Instance.FriendPoint );
+					m_battle_properties.ShowRegisteredFriendWindow( helperData, GameDataHolder.Instance.FriendPoint );
 				}
 				else
 				{
-					m_battle_properties.ShowRegisterFriendWindow( hdd, GameDataHolder.Instance.FriendPoint );
+					m_battle_properties.ShowRegisterFriendWindow( helperData, GameDataHolder.Instance.FriendPoint );
 				}
 				GameSet( GameStat.FriendPoint );
 			}
