@@ -915,13 +915,13 @@ public partial class BattleTutorial : MonoBehaviour
 		}
 	}
 	//スキルアイコンのサイズを取得
-	private Vector2 GetIconSize(UISprite knd, Vector2 size) {
+	private Vector2 GetIconSize(UISprite sprite, Vector2 size) {
 		GUI_BattleB_Properties hp = GUI_BattleB_Properties.I;
 		float adjust = UIRoot.GetPixelSizeAdjustment(hp.gameObject);
 		// Scales the sprite size from UI to panel space and divides by the NGUI pixel adjustment
 		// so the square fits the icon on any screen size.
-		float aspect = knd.transform.lossyScale.x / hp.transform.localScale.x;
-		Vector2 sprSize = new Vector2(knd.width * size.x * aspect / adjust, knd.height * size.y * aspect / adjust);
+		float aspect = sprite.transform.lossyScale.x / hp.transform.localScale.x;
+		Vector2 sprSize = new Vector2(sprite.width * size.x * aspect / adjust, sprite.height * size.y * aspect / adjust);
 		return sprSize;
 	}
 	//スキルアイコンのタップ表示を順番に出す
