@@ -94,9 +94,6 @@ public partial class SwipeBattle : MonoBehaviour
 		/// <summary>体力(maxhp).</summary>
 	}
 
-	partial struct HitEffectList {
-	}
-
 	public partial struct PassiveSkillEffect {
 		public int SkillParamIndex;		// 持っている武将の番号.
 		public float EffectTargetValue;		// 対象の値(属性・兵種などの番号+1).

@@ -53,10 +53,4 @@ public partial class UnitBase : MonoBehaviour {
 
 	/// <summary>現在の位置.</summary>
 	public Vector3 Position { get { return TransformComponent.position; } }
-
-	public partial struct DamageData {
-	}
-
-	public partial struct PoisonData {
-	}
 }
