@@ -91,7 +91,6 @@ public partial class SwipeBattle : MonoBehaviour
 
 		public WeaponElementParameter[] elementParams { get { return elements; } set { elements = value; } }
 		public float moveVelocity { get { return MoveVelocity; } set { MoveVelocity = value; } }
-		/// <summary>体力(maxhp).</summary>
 	}
 
 	public partial struct PassiveSkillEffect {
