@@ -91,10 +91,6 @@ public partial class SwipeBattle : MonoBehaviour
 
 		public WeaponElementParameter[] elementParams { get { return elements; } set { elements = value; } }
 		public float moveVelocity { get { return MoveVelocity; } set { MoveVelocity = value; } }
-		/// <summary>体力(maxhp).</summary>
-	}
-
-	partial struct HitEffectList {
 	}
 
 	public partial struct PassiveSkillEffect {
@@ -121,7 +117,6 @@ public partial class SwipeBattle : MonoBehaviour
 
 	/// <summary>出撃する武将の一覧(スロット順).</summary>
 	private List<PlayerGeneralData> mGeneralDataList { get { return PlayerGeneralDataList; } }
-	public List<PlayerGeneralData> GeneralDataList { get { return mGeneralDataList; } }
 	public List<PlayerGeneralData> swipeTroops { get { return mGeneralDataList; } }
 	public List<PlayerGeneralData> playerGeneralDatas { get { return mGeneralDataList; } }
 
@@ -140,7 +135,6 @@ public partial class SwipeBattle : MonoBehaviour
 	public GameData GameDataTable { get { return m_GameData; } }
 
 	/// <summary>ウェーブ(m_WaveManagers, m_CurrentWaveManager).</summary>
-	public WaveManager[] WaveManagers { get { return m_WaveManagers; } set { m_WaveManagers = value; } }
 	public WaveManager[] waveManagers { get { return m_WaveManagers; } set { m_WaveManagers = value; } }
 	/// <summary>今のウェーブ番号(有効なウェーブが無ければ0).</summary>
 	public int CurrentWaveNo { get { return (m_CurrentWaveManager != null) ? m_CurrentWaveManager.WaveNo : 0; } }
@@ -175,9 +169,6 @@ public partial class SwipeBattle : MonoBehaviour
 	private float elapsedTime;
 	/// <summary>時間が進んでいるか.</summary>
 	public bool InTimeProgress;
-
-	/// <summary>武将ごとのスキル状態アイコン(m_ShowSkillStatusIcons).</summary>
-	public ShowSkillStatusIcon[] ShowSkillStatusIcons { get { return m_ShowSkillStatusIcons; } set { m_ShowSkillStatusIcons = value; } }
 
 	/// <summary>使用中の必殺技.</summary>
 	private List<UseSpecialAttack> mUseSpecialAttackList = new List<UseSpecialAttack>();
