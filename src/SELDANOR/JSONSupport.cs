@@ -7,7 +7,7 @@ namespace SELDANOR
 	/// <summary>
 	/// Base of the server-answer wrappers: holds one decoded JSON object (a Dictionary of
 	/// string to object, numbers as long or double, arrays as List of object) and reads typed
-	/// values from it. The subclasses name the held dictionary so, or _dictionary,
+	/// values from it. The subclasses name the held dictionary dictionary, _dictionary,
 	/// hash, dic, node or plainDictionary: all of them are this one object.
 	/// A missing key or a null value reads as 0, false, null or an empty string's null.
 	/// The static readers take a path: keys joined by '/' walk into nested objects.
