@@ -541,7 +541,7 @@ public partial class GameDataHolder
 			else {
 				newGameData.StepFirstNo = 0;	//	進化しない
 			}
-			newGameData.isFinished = tutorialData.qel.isFinished;
+			newGameData.isCompleted = tutorialData.qel.isCompleted;
 			newGameData.SetGachaTroopsNo(tutorialData.qel.GachaTroopsNo);
 			pvpData.isClear = tutorialData.ࡅ.isClear;
 			pvpData.isLocked = tutorialData.ࡅ.isLocked;
@@ -560,7 +560,7 @@ public partial class GameDataHolder
 			// When the new-game tutorial is done but PvP is not, the rank is set to 9 and fame one
 			// point below the rank-10 total (never below 0), so the player stays just short of
 			// rank 10.
-			if(step == 9 && tutorialData.qel.isFinished && tutorialData.ࡅ.isClear == false) {
+			if(step == 9 && tutorialData.qel.isCompleted && tutorialData.ࡅ.isClear == false) {
 				//	ランクを9にしてステージのクリア状況を更新する
 				int		rank = 9;
 				long	totalFame = CalcTotalNextExp(rank + 1);
@@ -1018,7 +1018,7 @@ public partial class GameDataHolder
 		if(TelretiaOnlineProc.bMakeUserInit)
 		{
 			//	ニューゲームチュートリアル自体は終了した
-			ShareTutorial.Instance.GetNewGameTutorialData().isFinished = true;
+			ShareTutorial.Instance.GetNewGameTutorialData().isCompleted = true;
 			SingletonMonoBehaviour<TelretiaStayProc>.Instance.IsPlayingTutorial = false;
 			//	PvPのチュートリアルのスキップ系を設定
 			SetupPvPTutorialStatus();
@@ -1026,7 +1026,7 @@ public partial class GameDataHolder
 		else
 		{
 			//	ニューゲームチュートリアル自体を更に表示する必要がある
-			ShareTutorial.Instance.GetNewGameTutorialData().isFinished = false;
+			ShareTutorial.Instance.GetNewGameTutorialData().isCompleted = false;
 			SingletonMonoBehaviour<TelretiaStayProc>.Instance.IsPlayingTutorial = true;
 
 			if(TelretiaOnlineProc.bSetUserName) {

@@ -3,7 +3,7 @@ using System;
 namespace Share
 {
 	/// <summary>
-	/// Where the player stands in the new-game tutorial. Its end is set at the login as isFinished.
+	/// Where the player stands in the new-game tutorial. Its end is set at the login as isCompleted.
 	/// The uids of the troops the tutorial quest gives are reset and filled as QuestGetTroopsUids and
 	/// read with QuestGetTroopsUid: one array.
 	/// </summary>
@@ -18,7 +18,6 @@ namespace Share
 		[UnityEngine.SerializeField] int m_leaderUid;
 		[UnityEngine.SerializeField] int[] m_questGetTroopsUids = new int[QUEST_GET_TROOPS_NUM];
 
-		public bool isFinished { get { return m_isFinished; } set { m_isFinished = value; } }
 		public bool battleTutorialComplete;
 		public bool IsTakeGetFirstWeapon;
 		public int isGetPresetTroops;
