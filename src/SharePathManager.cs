@@ -5,8 +5,6 @@ using UnityEngine;
 /// <summary>パス管理クラス（シングルトン）</summary>
 public partial class SharePathManager
 {
-	// The callers reach the one instance under these names too.
-
     #region インスタンス化
 
     /// <summary>インスタンス化</summary>

@@ -14,8 +14,6 @@ using Random = UnityEngine.Random;
 /// </summary>
 public class SharePvp
 {
-	// The callers reach the one instance under these names too.
-
 	private static SharePvp instance = null;
 	private ShareDummyData dummyData = null;
 

@@ -7,8 +7,6 @@ using Share;
 
 public class ShareQuestDB
 {
-	// The callers reach the one instance under these names too.
-
 	private static ShareQuestDB instance = null;
     // クライアント側で使用するステージデータ配列
     private StageInformation[] stageInfos = null;
