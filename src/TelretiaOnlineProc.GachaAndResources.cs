@@ -230,14 +230,14 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			gachaResult = SELDANOR.Gacha.getGachaListResult();
 			// An empty list counts as failure, but result is reset to OK, so the caller receives
 			// OK alongside a null array.
-			if (gachaResult.ࡲ <= 0)
+			if (gachaResult.gachaListCnt <= 0)
 			{
 				error = Share.SERVER_CODE.PROC_ERROR;
 				result = Share.SERVER_CASTLE_CODE.OK;
 			}
 			else
 			{
-				for (i = 0; i < gachaResult.ࡲ; ++i)
+				for (i = 0; i < gachaResult.gachaListCnt; ++i)
 				{
 					SELDANOR.GachaListItem item;
 					Share.GACHA_TYPE gachaType;
@@ -247,9 +247,9 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 
 					item = gachaResult.gachaList(i);
 
-					// During the tutorial, or for items with ozn 3, the entry becomes a rare jewel draw:
+					// During the tutorial, or for items with gachaType 3, the entry becomes a rare jewel draw:
 					// unit price CommonData.GACHA_USE_JEWEL and a batch price of GACHA_USE_JEWEL times ticketGachaBatchCount.
-					if (true == SingletonMonoBehaviour<TelretiaStayProc>.Instance.IsPlayingTutorial || item.ozn == 3)
+					if (true == SingletonMonoBehaviour<TelretiaStayProc>.Instance.IsPlayingTutorial || item.gachaType == 3)
 					{
 						gachaType = Share.GACHA_TYPE.RARE;
 						consumePtType = Share.GACHA_CONSUME_PT_TYPE.JEWEL;
@@ -258,39 +258,39 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 					}
 					else
 					{
-						gachaType = (Share.GACHA_TYPE)item.ozn;
-						consumePtType = (Share.GACHA_CONSUME_PT_TYPE)item.ozo;
-						consumePt = item.ࠕ;
-						originConsumePt = item.ozp;
+						gachaType = (Share.GACHA_TYPE)item.gachaType;
+						consumePtType = (Share.GACHA_CONSUME_PT_TYPE)item.consumePtType;
+						consumePt = item.turn1ConsumePtCnt;
+						originConsumePt = item.turn11ConsumePtCnt;
 					}
 
 					if (Share.GACHA_TYPE.EVENT == gachaType)
 					{
 						gachaInfo.Add(new Share.GachaData(
 								gachaType,
-								item.ࢂ,
+								item.gachaNo,
 								consumePtType,
 								item.ozq,
 								item.ࡀ,
 								new Share.GachaExecInformation(
 									1,
 									consumePt,
-									item.ozr,
-									item.ࣂ,
-									item.ozs,
-									item.ࡧ,
-									item.ࠔ,
-									item.ࡌ
+									item.turn1TurnCnt,
+									item.turn1BeforeUrRate,
+									item.turn1AfterUrRate,
+									item.turn1DiscountRate,
+									item.turn1Bonus,
+									item.turn1ResetTime
 								),
 								new Share.GachaExecInformation(
 									(Share.GACHA_CONSUME_PT_TYPE.TICKET == consumePtType) ? ticketGachaBatchCount : 11,
 									originConsumePt,
-									item.ࡱ,
-									item.ozt,
-									item.ozu,
-									item.ozv,
-									item.ozw,
-									item.ࢱ
+									item.turn11TurnCnt,
+									item.turn11BeforeUrRate,
+									item.turn11AfterUrRate,
+									item.turn11DiscountRate,
+									item.turn11Bonus,
+									item.turn11ResetTime
 								)
 							)
 						);
@@ -299,7 +299,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 					{
 						gachaInfo.Add(new Share.GachaData(
 								gachaType,
-								item.ࢂ,
+								item.gachaNo,
 								consumePtType,
 								(Share.GACHA_CONSUME_PT_TYPE.TICKET == consumePtType) ? ticketGachaBatchCount : 11,
 								consumePt,
@@ -451,16 +451,16 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				}
 			}
 
-			for (i = 0; i < gachaResult.ࢋ; ++i)
+			for (i = 0; i < gachaResult.troopsListCnt; ++i)
 			{
 				SELDANOR.GachaTroopsListItem item;
 				Share.TroopsData troopsData;
 				int refIndex;
 
 				item = gachaResult.troopsList(i);
-				refIndex = TelretiaOnlineProc.GetRefIndex(item.ࡧ, TelretiaOnlineProc.uIdxType.TROOPS);
+				refIndex = TelretiaOnlineProc.GetRefIndex(item.uTroopsIdx, TelretiaOnlineProc.uIdxType.TROOPS);
 
-				turnGachaInfo.Add(new Share.TurnGachaData(item.ozy, (Share.RARITY)item.ࡂ, (item.ࡼ != 0) ? true : false, refIndex));
+				turnGachaInfo.Add(new Share.TurnGachaData(item.troopsNo, (Share.RARITY)item.rarity, (item.isNew != 0) ? true : false, refIndex));
 
 				if (true == SingletonMonoBehaviour<TelretiaStayProc>.Instance.IsPlayingTutorial)
 				{
@@ -471,7 +471,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 					{
 						List<Share.TroopsData> troopsDatas;
 
-						troopsData = ShareTroopsDB.Instance.GetTroopsLevel1DataByNo(item.ozy);
+						troopsData = ShareTroopsDB.Instance.GetTroopsLevel1DataByNo(item.troopsNo);
 						troopsDatas = System.Linq.Enumerable.ToList(ShareTroopsDB.Instance.TroopsDataSet);
 
 						// The drawn level-1 unit is given the tutorial uid, and the chained
@@ -482,9 +482,9 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 						// The DB array is rebuilt through a list, because an array cannot be
 						// appended to in place.
 						ShareTroopsDB.Instance.TroopsDataSet = troopsDatas.ToArray();
-						ShareTutorial.Instance.GetNewGameTutorialData().SetGachaTroopsNo(item.ozy);
+						ShareTutorial.Instance.GetNewGameTutorialData().SetGachaTroopsNo(item.troopsNo);
 						TelretiaOnlineProc.bTurnGacha = true;
-						TelretiaOnlineProc.Gacha_SelectNo = item.ozy;
+						TelretiaOnlineProc.Gacha_SelectNo = item.troopsNo;
 					}
 				}
 			}
@@ -503,7 +503,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				}
 				else
 				{
-					playerData.SetJewel(gachaResult.ࡢ);
+					playerData.SetJewel(gachaResult.jewel);
 				}
 			}
 			else if (Share.GACHA_CONSUME_PT_TYPE.TICKET == gachaData.consumePointType)
@@ -514,7 +514,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 
 				// The ticket store drops by the gap between the stored count and the server's
 				// remaining count; for example, 5 stored and 3 remaining decrements it by 2.
-				ShareItemDB.Instance.DecrementTicketStore(ShareItemDB.Instance.GetTicketInfoByGachaNo(gachaData.gachaImageId), ticketCount - gachaResult.ࡐ);
+				ShareItemDB.Instance.DecrementTicketStore(ShareItemDB.Instance.GetTicketInfoByGachaNo(gachaData.gachaImageId), ticketCount - gachaResult.ticket);
 			}
 			else
 			{
@@ -530,7 +530,7 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 			// Rewards and the inventory refresh are skipped during the tutorial.
 			if (false == SingletonMonoBehaviour<TelretiaStayProc>.Instance.IsPlayingTutorial)
 			{
-				for (i = 0; i < gachaResult.ࢦ; ++i)
+				for (i = 0; i < gachaResult.getRewardCnt; ++i)
 				{
 					SELDANOR.GachaRewardListItem item;
 					Share.ReceivedItemInformation receivedItem;
@@ -538,10 +538,10 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 					item = gachaResult.getRewardList(i);
 
 					receivedItem = new Share.ReceivedItemInformation(
-						(Share.RECEIVED_ITEM_TYPE)item.ࠄ,
-						item.ࢉ,
-						item.ࠈ,
-						item.ozz
+						(Share.RECEIVED_ITEM_TYPE)item.rewardDataType,
+						item.rewardDataValue1,
+						item.rewardDataCnt,
+						item.rewardDataValue2
 					);
 
 					receivedItemInformation.Add(receivedItem);

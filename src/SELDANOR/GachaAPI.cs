@@ -18,8 +18,6 @@ public class GachaList : JSONSupport {
         // Each call makes a new wrapper for entry i.
         return new GachaListItem(getListItem("gachaList", i));
     }
-
-    public int ࡲ { get { return getInt("ࡲ"); } }
 }
 
 /// <summary>
@@ -108,25 +106,8 @@ public class GachaListItem : JSONSupport {
         get {return getLong("turn11ResetTime");}
     }
 
-    public int ozn { get { return getInt("ozn"); } }
-    public int ozo { get { return getInt("ozo"); } }
-    public int ࠕ { get { return getInt("ࠕ"); } }
-    public int ozp { get { return getInt("ozp"); } }
-    public int ࢂ { get { return getInt("ࢂ"); } }
     public string ozq { get { return getString("ozq"); } }
     public string ࡀ { get { return getString("ࡀ"); } }
-    public int ozr { get { return getInt("ozr"); } }
-    public int ࣂ { get { return getInt("ࣂ"); } }
-    public int ozs { get { return getInt("ozs"); } }
-    public int ࡧ { get { return getInt("ࡧ"); } }
-    public string ࠔ { get { return getString("ࠔ"); } }
-    public int ࡌ { get { return getInt("ࡌ"); } }
-    public int ࡱ { get { return getInt("ࡱ"); } }
-    public int ozt { get { return getInt("ozt"); } }
-    public int ozu { get { return getInt("ozu"); } }
-    public int ozv { get { return getInt("ozv"); } }
-    public string ozw { get { return getString("ozw"); } }
-    public int ࢱ { get { return getInt("ࢱ"); } }
 }
 
 
@@ -167,11 +148,6 @@ public class GachaResult : JSONSupport {
         return new GachaRewardListItem(getListItem("getRewardList", i));
     }
 
-
-    public int ࢋ { get { return getInt("ࢋ"); } }
-    public int ࡢ { get { return getInt("ࡢ"); } }
-    public int ࡐ { get { return getInt("ࡐ"); } }
-    public int ࢦ { get { return getInt("ࢦ"); } }
 }
 
 public class GachaTroopsListItem : JSONSupport {
@@ -192,11 +168,6 @@ public class GachaTroopsListItem : JSONSupport {
     public long uTroopsIdx {
         get {return getLong("uTroopsIdx");}
     }
-
-    public long ࡧ { get { return getLong("ࡧ"); } }
-    public int ozy { get { return getInt("ozy"); } }
-    public int ࡂ { get { return getInt("ࡂ"); } }
-    public int ࡼ { get { return getInt("ࡼ"); } }
 }
 
 public class GachaRewardListItem : JSONSupport {
@@ -214,11 +185,6 @@ public class GachaRewardListItem : JSONSupport {
     public int rewardDataCnt {
         get {return getInt("rewardDataCnt");}
     }
-
-    public int ࠄ { get { return getInt("ࠄ"); } }
-    public int ࢉ { get { return getInt("ࢉ"); } }
-    public int ࠈ { get { return getInt("ࠈ"); } }
-    public int ozz { get { return getInt("ozz"); } }
 }
 
 public class Gacha : ManagerBase<Gacha> {
