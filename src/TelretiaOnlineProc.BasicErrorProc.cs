@@ -860,9 +860,9 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 						}
 						else
 						{
-							// isGoneToStore is raised when no dialog could be shown, and the wait still
+							// isErrorWithoutDialog is raised when no dialog could be shown, and the wait still
 							// depends on isErrorDialogOpen being cleared elsewhere.
-							isGoneToStore = true;
+							isErrorWithoutDialog = true;
 
 							Debug.Log("ERR NO DIALOG");
 							while( isErrorDialogOpen == true )

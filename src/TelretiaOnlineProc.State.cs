@@ -47,12 +47,12 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 		public const int Battle = TelretiaOnline.RETRY_USER;
 	}
 
-	/// <summary>Set when a fatal error (or the day change check) sends the game back to the title.</summary>
+	/// <summary>Set when an error (or the day change check) sends the game back to the title or the town.</summary>
 	static bool isBackToTitle = false;
 	/// <summary>On while an error dialog is up; the dialog's buttons clear it.</summary>
 	static bool isErrorDialogOpen = false;
-	/// <summary>Set when the player is sent to the store from an error dialog.</summary>
-	static bool isGoneToStore = false;
+	/// <summary>Set when a fatal error came up with no title screen to show its dialog.</summary>
+	static bool isErrorWithoutDialog = false;
 	/// <summary>Error code and server code of the error being handled.</summary>
 	static int errorCode = 0;
 	static int addErrorCode = 0;
