@@ -27,6 +27,17 @@ namespace Town
 			return ((UILabel)typeof(FactoryLvInfo).GetField("labelLevel", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(info)).text;
 		}
 
+		/// <summary>Waits for a level-up's end (unix seconds), then runs the town until done holds, ten tries at most.</summary>
+		private void StepPastTheEnd(long end, Func<bool> done)
+		{
+			Thread.Sleep((int)(end * 1000 - DateTimeOffset.UtcNow.ToUnixTimeMilliseconds()) + 500);
+			for (int i = 0; i < 10 && !done(); i++)
+			{
+				StepUntilAPersonIsAwaited();
+				Thread.Sleep(500);
+			}
+		}
+
 		private FactoryLvInfo OpenPlantLvInfo(Home home, HomeBtSubWithTimeProc plant)
 		{
 			Tap(home.homeMainUI.baMainButtons.initedButtons[HomeButtonType.crystalPlant]);
@@ -186,12 +197,7 @@ namespace Town
 			Assert.Equal(HomeBtSubWithTimeProc.State.processing, training.state);
 
 			// At its end the town asks the server, which answers the new level.
-			Thread.Sleep((int)(end * 1000 - DateTimeOffset.UtcNow.ToUnixTimeMilliseconds()) + 500);
-			for (int i = 0; i < 10 && training.state != HomeBtSubWithTimeProc.State.none; i++)
-			{
-				StepUntilAPersonIsAwaited();
-				Thread.Sleep(500);
-			}
+			StepPastTheEnd(end, () => training.state == HomeBtSubWithTimeProc.State.none);
 			Assert.Equal(2, me.BarracksLvl);
 			Assert.Equal(2, ShareFactoryDB.Instance.GetBarracksData().level);
 			Assert.Equal(HomeBtSubWithTimeProc.State.none, training.state);
@@ -221,12 +227,7 @@ namespace Town
 			m_Server.World.Maintenance = "maintenance";
 
 			// At its end the town asks the server, which answers the maintenance: the game goes back to the title.
-			Thread.Sleep((int)(end * 1000 - DateTimeOffset.UtcNow.ToUnixTimeMilliseconds()) + 500);
-			for (int i = 0; i < 10 && UnityEngine.Application.loadedLevelName != "Title"; i++)
-			{
-				StepUntilAPersonIsAwaited();
-				Thread.Sleep(500);
-			}
+			StepPastTheEnd(end, () => UnityEngine.Application.loadedLevelName == "Title");
 			Assert.Equal("Title", UnityEngine.Application.loadedLevelName);
 
 			// The maintenance over, with the plant's level-up a few seconds from its end, a tap on the title logs him in to
@@ -247,12 +248,7 @@ namespace Town
 			m_Boot.Step(1);
 			HomeBtSubWithTimeProc plant = (HomeBtSubWithTimeProc)home.homeSubMenu.getButtons(HomeButtonType.plantInfo)[0];
 			Assert.Equal(HomeBtSubWithTimeProc.State.processing, plant.state);
-			Thread.Sleep((int)(end * 1000 - DateTimeOffset.UtcNow.ToUnixTimeMilliseconds()) + 500);
-			for (int i = 0; i < 10 && plant.state != HomeBtSubWithTimeProc.State.none; i++)
-			{
-				StepUntilAPersonIsAwaited();
-				Thread.Sleep(500);
-			}
+			StepPastTheEnd(end, () => plant.state == HomeBtSubWithTimeProc.State.none);
 			Assert.Equal(2, me.PlantLvl);
 			Assert.Equal(2, ShareFactoryDB.Instance.GetPlantData().level);
 			Assert.Equal(HomeBtSubWithTimeProc.State.none, plant.state);
