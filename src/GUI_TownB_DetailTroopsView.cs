@@ -101,8 +101,8 @@ public class GUI_TownB_DetailTroopsView : MonoBehaviour
 		}
 		else
 		{
-			setParameter (m_attackLabel, data.Attack);
-			equipmentSimulate (m_costLevelLabel, data.Level, data.GetAttackWithWeapon(parameter), true);
+			equipmentSimulate (m_attackLabel, data.Attack, data.GetAttackWithWeapon(parameter), true);
+			setParameter (m_costLevelLabel, data.Level);
             			equipmentSimulate (m_maxLabel, data.PLVMaster.BasePopulation, data.GetBasePopulationWithWeapon(parameter), true);
 			// Passing false means a drop in this stat counts as an improvement, so the colors are
 			// swapped.

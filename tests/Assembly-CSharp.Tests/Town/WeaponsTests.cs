@@ -116,5 +116,23 @@ namespace Town
 			Assert.Equal(1100, me.Gold);
 			ClientAgrees(me, troop);
 		}
+
+		[Fact]
+		public void AWeaponPickedForATroopShowsItsLevelUnchanged()
+		{
+			GameServer.PlayerData me = NewPlayer();
+			GameServer.TroopsData troop = AddTroops(me, Player.MasterData.FirstTroop, lvl: 3);
+			me.Weapons[101] = 1;
+			Home home = EnterTown();
+
+			// The development: the troop's row, its weapon slot and the weapon's row show the troop with the weapon.
+			OpenTroopsMenu(home, HomeButtonType.weaponCombine);
+			TapAndWait(Contents.getContents<GUI_TownB_WeaponCombine>().DevelopmentButton);
+			TapAndWait(Field<kgRingScrollView>(Contents.getContents<GUI_TownB_TroopsList>(), "_mScroll").getComponentByItemIndex<GUI_TownB_UnitSimpleView>(0));
+			GUI_TownB_EquipmentWeapon equip = Contents.getContents<GUI_TownB_EquipmentWeapon>();
+			TapAndWait(equip.EquipWeaponRoot);
+			TapItemRow<WeaponParameterInformation>();
+			Assert.Equal("3", Field<UILabel>(Field<GUI_TownB_DetailTroopsView>(equip, "_detailTroopsView"), "m_costLevelLabel").text);
+		}
 	}
 }
