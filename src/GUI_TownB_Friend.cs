@@ -147,9 +147,9 @@ public class GUI_TownB_Friend : GUI_TownB_Contents
 		{
 			Share.CastleRankInformation rankInfo = ShareFactoryDB.INSTANCE.GetCastleData().GetRankingInfo();
 
-			// Unlike the friendNum setter, this does not check rankInfo for null, so a missing
-			// ranking info throws here.
-			return ( rankInfo.friendMax <= friendNum );
+			// When ranking info is missing, 100 is taken as the friend limit, as in the friendNum
+			// setter.
+			return ( ( rankInfo != null ? rankInfo.friendMax : 100 ) <= friendNum );
 		}
 	}
 

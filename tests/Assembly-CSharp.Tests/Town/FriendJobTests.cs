@@ -142,5 +142,28 @@ namespace Town
 			StepUntilAPersonIsAwaited();
 			Assert.False(friend.gameObject.activeInHierarchy);
 		}
+
+		[Fact]
+		public void ARequestIsAcceptedWhileTheRankHasNoRankingInfo()
+		{
+			GameServer.PlayerData me = NewPlayer();
+			GameServer.PlayerData cid = Other("Cid", Player.MasterData.FirstTroop);
+			me.Requests[cid.PublicUserId] = true;
+			cid.Applying.Add(me.PublicUserId);
+			Save.setUUID(me.Uuid);
+			Home home = EnterTown();
+			Tap(home.homeMainUI.baMainButtons.initedButtons[HomeButtonType.other]);
+			StepUntilAPersonIsAwaited();
+			Tap(home.homeOtherMenu.getButton(HomeButtonType.friend));
+			StepUntilAPersonIsAwaited();
+			GUI_TownB_Friend friend = SingletonBase<GUI_TownB_MainContentController>.Instance.getContents<GUI_TownB_Friend>();
+
+			// No rank row in the master data: the friend limit taken is 100, so the approval's dialog opens.
+			ShareFactoryDB.Instance.castleRankInformations = new Share.CastleRankInformation[0];
+			Tap(Field<UIButton>(Row(friend, "Cid"), "btApprovalCommand"));
+			StepUntilAPersonIsAwaited();
+			Accept();
+			Assert.Contains(cid.PublicUserId, me.Friends);
+		}
 	}
 }
