@@ -593,9 +593,11 @@ public class GUI_TownB_TroopsStatus : GUI_TownB_Contents {
 
     private void disposeTroopsImageTexture() {
         Gui.TroopsImageLoader loader = Gui.TroopsImageLoader.Instance;
-        // This releases the current unit's portrait and unregisters itself, so it runs at most
-        // once per load through the exit event.
-        loader.releaseImage( this.info.PLVMaster.TroopsID );
+        // This releases the current unit's portrait (none before a unit is shown) and unregisters
+        // itself, so it runs at most once per load through the exit event.
+        if( this.info != null ) {
+            loader.releaseImage( this.info.PLVMaster.TroopsID );
+        }
         CityMain.removeExitEvent( new Action( this.disposeTroopsImageTexture ) );
     }
 

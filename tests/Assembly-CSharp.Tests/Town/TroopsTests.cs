@@ -96,6 +96,20 @@ namespace Town
 		}
 
 		[Fact]
+		public void TheTroopStatusClosedBeforeAnyTroopWasShownRestoresItsLock()
+		{
+			NewPlayer();
+			OpenTroopsMenu(EnterTown(), HomeButtonType.troopsView);
+			// Over the troops list, the status screen up and closed with no troop shown: its close puts its lock back.
+			GUI_TownB_TroopsStatus status = Contents.getContents<GUI_TownB_TroopsStatus>();
+			GameObject lockObject = Field<GUI_TownB_Lock>(status, "_lock").gameObject;
+			lockObject.SetActive(false);
+			status.gameObject.SetActive(true);
+			status.gameObject.SetActive(false);
+			Assert.True(lockObject.activeSelf);
+		}
+
+		[Fact]
 		public void TheTroopsArePartiedLockedCombinedEvolvedSoldAndSetOnTheDefenseByTaps()
 		{
 			GameServer.PlayerData me = NewPlayer(gold: 4321);
