@@ -1701,8 +1701,8 @@ public class CityMain : MonoBehaviour
             SingletonMonoBehaviour<TelretiaOnlineProc>.Instance.StartCoroutine(
                 TelretiaOnlineProc._StartPvpBattle(request_code_subnumber, PvpMatchingDataCallback));
 
-            // This waits until PvpMatchingDataCallback reports success. On the "no opponent" error
-            // the callback stops this coroutine, and on other errors the loop keeps waiting.
+            // This waits until PvpMatchingDataCallback reports success. On an error it reports,
+            // the callback stops this coroutine.
             while (isDataModified == false)
             {
                 yield return null;
@@ -1742,7 +1742,10 @@ public class CityMain : MonoBehaviour
             else
             {
                 // フェードアウトの通知
-                Gui.SingletonBase<GUI_TownB_MainContentController>.Instance.fade.fadeout(0.1f, null);
+                GUI_TownB_Fade fade = Gui.SingletonBase<GUI_TownB_MainContentController>.Instance.fade;
+                fade.fadeout(0.1f, () => fade.fadeIn(0.1f, null));
+                StopCoroutine(mPvpWaitCorutine);
+                _stat = CityStat.Start;
             }
         }
     }

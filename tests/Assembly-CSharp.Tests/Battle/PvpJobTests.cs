@@ -120,6 +120,45 @@ namespace Battle
 			Assert.Contains("VSメダルが必要", Field<UILabel>(SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertConfirmBasic, "labelMessage").text);
 		}
 
+		// The confirm's start refused by the server (the opponent's party gone: 170101) shows the error and gives the town
+		// back its input, so the start taken again once the opponent can be fought goes to the battle.
+		[Fact]
+		public void ARefusedStartLeavesTheConfirmAbleToStartTheBattleAgain()
+		{
+			GameServer.PlayerData me = NewPlayer();
+			me.VsMedal = 3;
+			me.TutorialStepNo = 802;
+			me.PvpTutorialDone = 1;
+			m_Server.World.InitGuardian(me);
+			me.Parties[me.MainPartyNo] = new long[] { AddTroops(me, Player.MasterData.FirstTroop).UTroopsIdx, 0, 0, 0, 0 };
+			var rival = new GameServer.PlayerData { PublicUserId = m_Server.World.NextPublicUserId++, UserName = "Borin", Rank = 4 };
+			m_Server.World.PlayersById[rival.PublicUserId] = rival;
+			long[] party = { AddTroops(rival, Player.MasterData.FirstTroop + 2).UTroopsIdx, 0, 0, 0, 0 };
+			rival.Parties[rival.MainPartyNo] = party;
+			Home home = EnterTown();
+			Tap(home.homeMainUI.baMainButtons.initedButtons[HomeButtonType.versus]);
+			StepUntilAPersonIsAwaited();
+			Tap(Shown<PvP>(p => true).DefenseButton);
+			StepUntilAPersonIsAwaited();
+			Tap(Shown<PvpPlayerView>(v => true).goToBattleBt);
+			StepUntilAPersonIsAwaited();
+
+			rival.Parties[rival.MainPartyNo] = new long[5];
+			Tap(Shown<ConfirmPvp>(c => true).BtSortie);
+			StepUntilAPersonIsAwaited();
+			Assert.Equal(170101, SingletonBase<GUI_ErrorDialogT>.Instance.errorCode);
+			Tap(SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC.OkButton);
+			StepUntilAPersonIsAwaited();
+
+			Assert.True(GUI_UserActionEventSetting.IsUseAction(null));
+			rival.Parties[rival.MainPartyNo] = party;
+			System.Threading.Thread.Sleep(1000);
+			Tap(Shown<ConfirmPvp>(c => true).BtSortie);
+			StepUntilAPersonIsAwaited();
+			Assert.Equal("BattleBase", Application.loadedLevelName);
+			Assert.Equal(rival.PublicUserId, me.Pvp.DefenderId);
+		}
+
 		// From the PvP screen: its search, the opponent's row (his name and level) and the confirm's start.
 		private SwipeBattle ToTheBattle(GameServer.PlayerData me, GameServer.PlayerData rival)
 		{
