@@ -132,7 +132,7 @@ namespace SELDANOR
 				// After a skip, the level comes from the server's "lvl" key instead of being
 				// incremented locally.
 				_level		= SelvaTec.WebAPI.getResponseKeyInt("lvl");
-				_start		= true;
+				_start		= false;
 			});
 		}
 

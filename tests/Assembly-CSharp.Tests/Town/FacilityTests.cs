@@ -277,5 +277,28 @@ namespace Town
 			Assert.Equal("1,500", home.homeHeaderUI.mGold.text);
 			Assert.Equal(HomeBtSubWithTimeProc.State.processing, grow.state);
 		}
+
+		[Fact]
+		public void TheDefenseLevelUpSkippedWithJewelsIsNoLongerPending()
+		{
+			NewPlayer(gold: 2000, jewel: 50, rank: 3);
+			Home home = EnterTown();
+			Tap(home.homeMainUI.baMainButtons.initedButtons[HomeButtonType.versus]);
+			StepUntilAPersonIsAwaited();
+			HomeBtSubWithTimeProc grow = (HomeBtSubWithTimeProc)SingletonBase<PvP>.Instance.getButton(HomeButtonType.grow);
+			Tap(grow);
+			StepUntilAPersonIsAwaited();
+			Tap(SingletonBase<GUI_TownB_MainContentController>.Instance.getContents<FactoryLvInfo>().BtLvUp);
+			StepUntilAPersonIsAwaited();
+			Assert.True(SELDANOR.Defense.isLevelUpWait());
+
+			// The grow button's speed-up and the confirm's yes end the level-up on the server.
+			Tap(grow.shopBtn);
+			StepUntilAPersonIsAwaited();
+			Tap(Field<UIButton>(SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertConfirmBuy, "YesButton"));
+			StepUntilAPersonIsAwaited();
+			Assert.Equal(2, SELDANOR.Defense.getLevel());
+			Assert.False(SELDANOR.Defense.isLevelUpWait());
+		}
 	}
 }
