@@ -66,7 +66,7 @@ namespace SELDANOR
 				{"clearTime", (long)clearTime},
 				{"endType", (long)endType},
 				{"helperPublicUserId", (long)helperPublicUserId},
-				{"uTroopsIdx", helperTroopsIdx},
+				{"helperTroopsIdx", helperTroopsIdx},
 				{"helperTroopsNo", (long)helperTroopsNo},
 				{"helperTroopsLvl", (long)helperTroopsLvl},
 				{"helperTroopsSpSkillLvl", (long)helperTroopsSpSkillLvl},

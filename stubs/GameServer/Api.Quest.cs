@@ -164,6 +164,7 @@ namespace GameServer
 			p.Battle = null;
 			// TelretiaOnlineProc.EndBattle sends the battle's outcome (0 a win, 2 a give-up) as its second value.
 			bool won = c.Int("consumePopulationContinued") == 0;
+			b.HelperTroopsIdx = c.Long("helperTroopsIdx");
 			int gold = won ? World.WinGold : 0;
 			int fame = won ? World.WinFame : 0;
 			int friendPt = won && b.HelperPublicUserId != 0 ? World.WinFriendPt : 0;

@@ -208,6 +208,8 @@ namespace GameServer
 		public int QuestNo;
 		public int StageNo;
 		public int HelperPublicUserId;
+		/// <summary>The helper's troop index the battle's end sent (helperTroopsIdx).</summary>
+		public long HelperTroopsIdx;
 		public int Continued;
 		/// <summary>The troops sent: the main party as the battle started.</summary>
 		public List<TroopsData> Party = new List<TroopsData>();

@@ -102,6 +102,23 @@ namespace Battle
 			WaitFor(() => battle.isSendServerReportFinish);
 		}
 
+		// The end names the helper's troop (the battle's helper troop, as the client holds it) under its own key.
+		[Fact]
+		public void AQuestBattlesEndSendsTheHelpersTroopIndex()
+		{
+			var sent = new GameServer.QuestBattle { QuestNo = 1, StageNo = 1 };
+			m_Me.Battle = sent;
+			WaveManager.WaveParameter lastTiming;
+			SwipeKing king;
+			SwipeBattle battle = QuestBattleTests.BattleInItsLastWave(out lastTiming, out king);
+			battle.battleEndParam.m_nHelperuIdx = TelretiaOnlineProc.GetRefIndex(9001L, TelretiaOnlineProc.uIdxType.TROOPS);
+			lastTiming.State = WaveManager.STATE.END;
+
+			battle.BattleEndCheck();
+			WaitFor(() => battle.isSendServerReportFinish);
+			Assert.Equal(9001L, sent.HelperTroopsIdx);
+		}
+
 		// The continue window's No (isBattleGiveUp) gives the lost battle up (SwipeBattle.BattleGiveup through
 		// onClickGiveupButton): the battle waits for loading, its end is sent as a loss, and once the server has
 		// answered the battle hands on to the town.
