@@ -107,6 +107,7 @@ namespace Gui
 		private int maxProgress_;
 		private int troopsId_;
 		private IEnumerator textAnimCoroutine_;
+		private int hideCount_;
 		private bool useActionWasDisabled_;
 
 		protected override void Awake()
@@ -177,11 +178,15 @@ namespace Gui
 				// A unit portrait shows at full size; the default image is shrunk to 80%.
 				troopsRef_.troopsImage.transform.localScale = (troopsId > -1) ? Vector3.one : Vector3.one * 0.8f;
 
+				int hideCount = hideCount_;
 				System.Action loadCallback = delegate()
 				{
-					// Waits one frame after the texture is set before showing the portrait.
+					// Waits one frame after the texture is set before showing the portrait; a hide()
+					// in the meantime cancels it.
 					SingletonBase<GUI_Wait>.Instance.WaitForFrame(() =>
 					{
+						if (hideCount != hideCount_) return;
+
 						troopsRef_.troopsImage.gameObject.SetActive(true);
 
 						if (null == textAnimCoroutine_)
@@ -228,10 +233,10 @@ namespace Gui
 		{										
 			System.Action cb = completeCallback;
 		
-			// textAnimCoroutine_ is null when show() never started the animation, so hide()
-			// expects a matching show().
-			StopCoroutine(textAnimCoroutine_);
+			// textAnimCoroutine_ is null while a non-login show() still waits for its portrait.
+			if (null != textAnimCoroutine_) StopCoroutine(textAnimCoroutine_);
 			textAnimCoroutine_ = null;
+			hideCount_++;
 
 			HideAnim(() =>
 			{
