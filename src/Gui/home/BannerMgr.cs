@@ -184,8 +184,9 @@ namespace Gui.home
 				return;
 			}
 
-			// Only entries whose startTime is still after the current time are kept.
-			infos = info.Where(a => ShareTime.Now < a.startDate).ToArray();
+			// Only entries whose end time is still after the current time are kept; the rotation
+			// skips those not started yet.
+			infos = info.Where(a => ShareTime.Now < a.endDate).ToArray();
 			if (infos.Length == 0) {
 				if (mLoadTexCoroutine != null) {
 					StopCoroutine(mLoadTexCoroutine);
