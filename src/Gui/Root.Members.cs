@@ -52,8 +52,8 @@ namespace Gui
 		/// <summary>The home screen's button lock.</summary>
 		public class HomeUI
 		{
-			// Set false while a debug action command runs and true again 0.2 s later (DebugMenu).
-			public bool isLockHomeButtons = true;
+			// Set true while a debug action command runs and false again 0.2 s later (DebugMenu).
+			public bool isLockHomeButtons = false;
 		}
 
 		/// <summary>Objects the battle takes from Root.</summary>

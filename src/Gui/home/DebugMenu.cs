@@ -174,11 +174,11 @@ namespace Gui.home
 				// delayed reset below re-enters this handler, and this early return makes that
 				// call do nothing.
 				if( !toggle.value ){ return; } // オンになった時だけ行う処理
-				// The delayed block turns the toggle off after 0.2 s. The lock flag is set false
-				// here and true after the delay, so it does not go back to any earlier value.
-				Root.Instance.homeUI.isLockHomeButtons = false;
+				// The delayed block turns the toggle off after 0.2 s. The lock flag is set true
+				// here and false after the delay, so it does not go back to any earlier value.
+				Root.Instance.homeUI.isLockHomeButtons = true;
 				SingletonBase<GUI_Wait>.Instance.WaitForSeconds( a : () => {
-					Root.Instance.homeUI.isLockHomeButtons = true;
+					Root.Instance.homeUI.isLockHomeButtons = false;
 					toggle.value = false;
 				}, t : 0.2f);
 			}
