@@ -139,6 +139,10 @@ public class GUI_TownB_QuestButton : MonoBehaviour {
 			timeLimitLabel.gameObject.SetActive(true);
 			timeLimitString = questData.freeText;
 		}
+		else {
+			timeLimitLabel.gameObject.SetActive(true);
+			timeLimitString = questData.TimeRemainingString;
+		}
 
 		//期日内かどうか
 		return (questData.timeLeft > System.TimeSpan.Zero);

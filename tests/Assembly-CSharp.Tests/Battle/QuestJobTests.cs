@@ -184,6 +184,28 @@ namespace Battle
 		}
 
 		[Fact]
+		public void ASpecialQuestsButtonShowsTheQuestsTimeLeftOnceItsBonusTimeIsUp()
+		{
+			NewPlayer();
+			Home home = EnterTown();
+			Tap(home.homeMainUI.baMainButtons.initedButtons[HomeButtonType.quest]);
+			StepUntilAPersonIsAwaited();
+			// A world map's button given a special quest open three more days, its bonus's hour counted down, then up.
+			GUI_TownB_QuestButton button = Shown<GUI_TownB_QuestButton>(q => q.questData != null);
+			var quest = new Share.QuestData(0, "Special");
+			quest.SetEndData(Share.ShareTime.Now.AddDays(3));
+			quest.bonusInfo = new Share.QuestBonusData(Share.QUEST_TYPE.SPECIAL, 0, Share.QUEST_BONUS_TYPE.NONE, 1f, Share.ShareTime.Now.AddHours(1));
+			button.typeQuest = Share.QUEST_TYPE.SPECIAL;
+			button.questData = quest;
+			button.UpdateTimeLeft();
+			Assert.Equal(quest.bonusInfo.TimeLimitStr, button.timeLimitString);
+			quest.bonusInfo = new Share.QuestBonusData(Share.QUEST_TYPE.SPECIAL, 0, Share.QUEST_BONUS_TYPE.NONE, 1f, Share.ShareTime.Now.AddMinutes(-1));
+			button.UpdateTimeLeft();
+			Assert.True(Field<UILabel>(button, "timeLimitLabel").gameObject.activeSelf);
+			Assert.Equal(quest.TimeRemainingString, button.timeLimitString);
+		}
+
+		[Fact]
 		public void TheQuestsLastStageWonPutsItsClearBonusTroopInTheInboxTakenByTapsAndOpensTheNextQuest()
 		{
 			// The quest clear bonus shows with the clear-time one; the server puts the troop it names in the inbox.
