@@ -169,16 +169,16 @@ namespace Gui
 			if( 0 < supportList.Length ){
 				exploreList.Add( supportList );
 			}
-			// Taken before the event list is added, so it points at the last entry so far (the
-			// support list when present) yet is stored as the event index.
-			eventCategoryIndex = exploreList.Count - 1;
+			// Taken before the event list is added, so it points at the last entry so far: the
+			// support list when present (else a difficulty, which stays normal).
+			supportCategoryIndex = exploreList.Count - 1;
 
 			if( 0 < eventList.Length ){
 				exploreList.Add( eventList );
 			}
-			// Taken after the event list is added, so it points at the last entry overall yet is
-			// stored as the support index.
-			supportCategoryIndex = exploreList.Count - 1;
+			// The entry after the support list: the event list when present; with none, no button
+			// takes it.
+			eventCategoryIndex = supportCategoryIndex + 1;
 
 			for( int i=0; i<exploreList.Count; ++i ){
 				bool isNormal = i < supportDivideIndex;

@@ -138,6 +138,32 @@ namespace Town
 			Assert.True(Contents.getContents<GUI_TownB_TroopsList>().gameObject.activeInHierarchy);
 		}
 
+		[Fact]
+		public void TheSupportAndEventExplorationsCategoriesAreShownAsSupportAndSecret()
+		{
+			GameServer.PlayerData me = NewPlayer();
+			me.ExploreTutorialStatus = 1;
+			me.ExploreParties[1] = new long[] { AddTroops(me, Player.MasterData.FirstTroop).UTroopsIdx, -1, -1, -1, -1 };
+			Home home = EnterTown();
+			Tap(home.homeMainUI.baMainButtons.initedButtons[HomeButtonType.explore]);
+			StepUntilAPersonIsAwaited();
+			ExploreSelect select = UnityEngine.Object.FindObjectOfType<ExploreSelect>();
+			ExploreCategoryButton[] buttons = Field<ExploreCategoryButton[]>(select, "exploreCategoryButtonList");
+			// The server's three spots (one category a difficulty), a support exploration and a secret one of an event.
+			var spots = ShareExploreDB.Instance.GetExploreInfo().exploreListAll.ToList();
+			spots.Add(new ExploreListData(4, 1, 0, 0, EXPLORE_STATUS.NONE, DateTime.Now, DateTime.Now, false, false, 0, 1, "Predator", 1));
+			var secret = new ExploreListData(5, 1, 0, 0, EXPLORE_STATUS.NONE, DateTime.Now, DateTime.Now, 0, false, DateTime.Now, DateTime.Now, "Secret", "", 0) { eventId = 1 };
+			spots.Add(secret);
+			ShareExploreDB.Instance.exploreList = new ExploreInfoData(true, true, true, spots);
+			select.UpdateExploreCategoryList();
+			Assert.Equal(new[] { "応援", "秘境" }, buttons.Skip(3).Take(2).Select(b => Field<UILabel>(b, "areaNameLabel").text));
+			// With no event, the support category stays support.
+			spots.Remove(secret);
+			ShareExploreDB.Instance.exploreList = new ExploreInfoData(true, true, true, spots);
+			select.UpdateExploreCategoryList();
+			Assert.Equal("応援", Field<UILabel>(buttons[3], "areaNameLabel").text);
+		}
+
 		/// <summary>Shows the spots of the select screen's category (one a difficulty) and opens its one spot with a tap on
 		/// the list's row, where the list's cover is touched; the party confirm that its accept button shows.</summary>
 		private ExplorePartySelectConfirm OpenSpot(ExploreSelect select, int category)
