@@ -45,7 +45,7 @@ public class GUI_TownB_AlertLackJewel : GUI_TownB_AlertContentBase
     {
         var as_ = ShareAction.Instance;
         // Hides immediately, then runs evtOnCancelCallback if one was given.
-        UIEventListener.Get(this.btnAccept.gameObject).onClick += delegate(GameObject go)
+        UIEventListener.Get(this.btnCancel.gameObject).onClick += delegate(GameObject go)
         {
             as_.GameAction(ACTION.CANCEL);
 
@@ -53,7 +53,7 @@ public class GUI_TownB_AlertLackJewel : GUI_TownB_AlertContentBase
 
             if (this.evtOnCancelCallback != null) this.evtOnCancelCallback();
         };
-        UIEventListener.Get(this.btnCancel.gameObject).onClick += delegate(GameObject go)
+        UIEventListener.Get(this.btnAccept.gameObject).onClick += delegate(GameObject go)
         {
             as_.GameAction(ACTION.OK);
             var mainContentController = GUI_TownB_MainContentController.Instance;

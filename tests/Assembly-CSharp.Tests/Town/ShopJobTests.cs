@@ -76,6 +76,22 @@ namespace Town
 			Assert.Equal(troopsMax + 10, me.TroopsMax);
 		}
 
+		[Fact]
+		public void TheLackOfJewelsAlertsAcceptOpensTheJewelShop()
+		{
+			NewPlayer(jewel: 0);
+			EnterTown();
+			GUI_TownB_AlertLackJewel lack = SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertShortage;
+			int responses = 0, cancels = 0;
+			lack.show(() => responses++, () => cancels++);
+			StepUntilAPersonIsAwaited();
+			TapAndWait(Field<UIButton>(lack, "btnAccept"));
+			Assert.Equal(1, responses);
+			Assert.Equal(0, cancels);
+			Assert.True(Contents.getContents<GUI_TownB_ShopList>().gameObject.activeInHierarchy);
+			Assert.False(lack.gameObject.activeInHierarchy);
+		}
+
 		/// <summary>Opens the shop's tab (its category on the shop screen) and taps its list's first row, where the list's
 		/// cover is touched; what that row shows as its amount.</summary>
 		private string TapFirstRow(string tab)
