@@ -586,14 +586,13 @@ public partial class GUI_TownB_MainContentController : Gui.SingletonBase<GUI_Tow
     /// <param name="type">生成するコンテンツのタイプ</param>
     public void Open(System.Type type)
     {
-        // The lock is set before the preload check, so with preload off the lock is never released
-        // and later Open calls are ignored until ShowContents clears it.
+        // The preload check comes before the lock, so an Open with preload off leaves the lock
+        // free for the next one; ShowContents clears the lock it sets.
         if (openCloseLock)
             return;
-        openCloseLock = true;
-
         if (!preload)
             return;
+        openCloseLock = true;
 
         gameObject.SetActive(true);
         ShowContents(type);

@@ -152,5 +152,22 @@ namespace Town
 			Assert.False(inbox.gameObject.activeInHierarchy);
 			Assert.False(fade.gameObject.activeSelf);
 		}
+
+		[Fact]
+		public void TheInboxOpensAfterAnOpenMadeWithoutPreload()
+		{
+			m_Me = NewPlayer();
+			TelretiaOnlineProc.forceShowMessageThisVersion = false;
+			Home home = EnterTown();
+			Tap(Field<UIButton>(SingletonBase<GUI_TownB_FullHtmlWindow>.Instance, "m_closeButton"));
+			StepUntilAPersonIsAwaited();
+			UIButton inboxButton = home.homeMainUI.baMainButtons.initedButtons[HomeButtonType.inbox];
+
+			Contents.preloadFlag = false;
+			TapAndWait(inboxButton);
+			Contents.preloadFlag = true;
+			TapAndWait(inboxButton);
+			Assert.True(Contents.getContents<GUI_TownB_Inbox>().gameObject.activeInHierarchy);
+		}
 	}
 }
