@@ -103,9 +103,12 @@ public class GUI_TownB_Fade : SingletonBase<GUI_TownB_Fade> {
     public void fadeIn(float time, System.Action cb = null) {
 
         var call = cb;
-        // An inactive fade means there is nothing to clear. In that case neither the callback nor
-        // the input re-enable runs.
+        // An inactive fade means there is nothing to clear. In that case the callback runs at once
+        // and the input re-enable does not.
         if (!gameObject.activeSelf) {
+            if (call != null) {
+                call();
+            }
             return;
         }
 
