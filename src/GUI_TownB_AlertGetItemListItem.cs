@@ -185,6 +185,7 @@ public class GUI_TownB_AlertGetItemListItem : MonoBehaviour {
         }
 
         lbItemName.text = itemName;
+        lbNum.gameObject.SetActive( true );
         // "#,###0" groups thousands and always prints at least one digit. 0 gives "× 0" and 12345
         // gives "× 12,345".
         lbNum.text = String.Format( "× {0:#,###0}", itemInfo.ItemCnt );
@@ -339,8 +340,7 @@ public class GUI_TownB_AlertGetItemListItem : MonoBehaviour {
     /// <param name="num"></param>
     /// <param name="thousandsSepFlg"></param>
     private void setNum( int num, bool thousandsSepFlg = true ) {
-        // Reactivates the count label, which setEmpty hides. setItemInfo writes the text directly
-        // without reactivating it.
+        // Reactivates the count label, which setEmpty hides.
         lbNum.gameObject.SetActive( true );
         if( thousandsSepFlg ) {
             // 1234 gives "×1,234" here and "×1234" when the flag is false.
