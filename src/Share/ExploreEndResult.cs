@@ -149,7 +149,7 @@ namespace Share
 					if (troopsData.IsMaxLevel) {
 						progress = 0f;
 						remainExp = 0;
-					} else {
+					} else if (nextLevel < troopsData.MaxLevel) {
 						progress = (float)(totalExp - currentTotalExp) / (float)(nextTotalExp - currentTotalExp);
 					}
 		

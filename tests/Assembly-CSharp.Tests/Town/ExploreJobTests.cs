@@ -138,6 +138,25 @@ namespace Town
 			Assert.True(Contents.getContents<GUI_TownB_TroopsList>().gameObject.activeInHierarchy);
 		}
 
+		[Fact]
+		public void ATroopThatReachesTheTopLevelOnAnExplorationShowsAnEmptyGauge()
+		{
+			// A finished exploration of the first spot by a troop one level below the top, which gains two levels' exp.
+			GameServer.PlayerData me = NewPlayer();
+			me.ExploreTutorialStatus = 1;
+			GameServer.TroopsData troop = AddTroops(me, Player.MasterData.FirstTroop, lvl: m_Server.World.TroopsMaxLvl - 1);
+			me.ExploreParties[1] = new long[] { troop.UTroopsIdx, -1, -1, -1, -1 };
+			me.Explores[m_Server.World.NextExploreIdx] = new GameServer.ExploreData { ExploreIdx = m_Server.World.NextExploreIdx++, ExploreId = 1, ExploreSpotId = 1, PartyNo = 1 };
+			m_Server.World.WinTroopsExp = 2 * m_Server.World.TroopsExpPerLvl;
+			Home home = EnterTown();
+			Tap(home.homeMainUI.baMainButtons.initedButtons[HomeButtonType.explore]);
+			StepUntilAPersonIsAwaited();
+
+			// Its row ends it: the result shows the troop's gauge empty.
+			OpenSpot(UnityEngine.Object.FindObjectOfType<ExploreSelect>(), 0);
+			Assert.Equal(0f, Field<UIProgressBar>(Result.instance.GetComponentInChildren<GUI_BattleB_TroopsExpSlot>(), "m_troopsExpProgressBarUI").value);
+		}
+
 		/// <summary>Shows the spots of the select screen's category (one a difficulty) and opens its one spot with a tap on
 		/// the list's row, where the list's cover is touched; the party confirm that its accept button shows.</summary>
 		private ExplorePartySelectConfirm OpenSpot(ExploreSelect select, int category)
