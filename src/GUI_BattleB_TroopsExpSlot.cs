@@ -77,7 +77,8 @@ public class GUI_BattleB_TroopsExpSlot : MonoBehaviour {
 		// left as they were.
 		set
 		{
-			Share.TroopsInformation troopsInfo = value.HelperTroops;
+			troops = value.HelperTroops;
+			Share.TroopsInformation troopsInfo = troops;
 
 			m_troopsIconSprite.setTroopsIcon( troopsInfo.PLVMaster.TroopsID );
 			m_troopsElementTypeSprite.spriteName = GUI_SpriteName.Instance.GetElementType( troopsInfo.PLVMaster.ElementType );
@@ -94,7 +95,7 @@ public class GUI_BattleB_TroopsExpSlot : MonoBehaviour {
 		set
 		{
 			// -1 means "hide". Other values read troops, so troops must be non-null here; after
-			// the helper setter it holds whatever the previous result assignment left.
+			// the helper setter it holds the helper's troop.
 			if( value == -1 )
 			{
 				m_troopsLevelLabel.enabled = false;

@@ -40,6 +40,24 @@ namespace Battle
 		}
 
 		[Fact]
+		public void AHelpersSlotShowsTheHelpersLevel()
+		{
+			NewPlayer();
+			EnterTown();
+			var slot = new UnityEngine.GameObject("TroopsExpSlot").AddComponent<GUI_BattleB_TroopsExpSlot>();
+			foreach (string name in new[] { "m_troopsIconSprite", "m_troopsStarSprite", "m_troopsAttackTypeSprite", "m_troopsElementTypeSprite" })
+			{
+				Wire.Field(slot, name, Wire.Child<UISprite>(slot.gameObject, name));
+			}
+			UILabel level = Wire.Child<UILabel>(slot.gameObject, "Level");
+			Wire.Field(slot, "m_troopsLevelLabel", level);
+
+			// a slot that was given no troop's result
+			slot.m_helperTroops = new HelperTroopsData(0, 0, Player.MasterData.FirstTroop, 7, 1, 0, 0, true, "Helper0", 3, 0, System.DateTime.Now);
+			Assert.Equal("レベル:7", level.text);
+		}
+
+		[Fact]
 		public void AStageShortOfStaminaIsRefilledForTheServersPriceAndGoesOnToTheHelperSelect()
 		{
 			// No stamina: the stage's tap shows the refill window, whose yes pays jewels for a full gauge.
