@@ -633,10 +633,11 @@ public class SwipeBattery : SwipeCharBase
         SwipeBattleScript.forbiddenArea.ChangeForbiddenPosition(SwipeBattleScript.forbiddenArea.myTransform.position, this, true);
         SwipeBattleScript.CheckRemoveAllTarget(this);
         SwipeBattleScript.CheckKillAnimation(this);
+        Vector3 position = TransformComponent.position;
         SwipeBattleScript.MoveOutsideUnit(this, 0f);
-        // Drops appear at the turret's position, which is read before MoveOutsideUnit can have
-        // changed it.
-        SwipeBattleScript.ShowDropItem(DropItemData, TransformComponent.position, this);
+        // Drops appear at the turret's position, which is read before MoveOutsideUnit moves it
+        // off the field.
+        SwipeBattleScript.ShowDropItem(DropItemData, position, this);
     }
 
     public override void 

@@ -174,6 +174,35 @@ namespace Battle
 		}
 
 		[Fact]
+		public void ATurretBrokenInTheBattleDropsItsGoldWhereItStood()
+		{
+			// A turret of the enemy's (as a stage's spawn point makes it) before the gate, holding gold.
+			ToTheBattle(3);
+			StepUntilAPersonIsAwaited();
+			SwipeBattle battle = GameObject.Find("SwipeBattle").GetComponent<SwipeBattle>();
+			battle.ArchCrashEffect = new GameObject("ArchCrash").AddComponent<ParticleSystem>();
+			GameObject turretObject = new GameObject("Turret");
+			turretObject.SetActive(false);
+			SwipeBattery turret = turretObject.AddComponent<SwipeBattery>();
+			turret.CrashedPref = new GameObject("Crashed");
+			turret.BallisticType = SwipeBattery.BALLISTIC_TYPE.ARCH;
+			turret.PlayerNumber = 1;
+			turret.InitVitality(100f);
+			turret.RampartNo = battle.CurrentRampartNo;
+			Vector3 place = Assert.Single(battle.GetRampartList()).transform.position + new Vector3(0f, 0f, -5f);
+			turretObject.transform.position = place;
+			turretObject.SetActive(true);
+			battle.AddUnit(turret);
+			turret.DropItemData = new Share.DropItemData();
+			turret.DropItemData.SetGold(10);
+
+			// Broken, it drops its gold where it stood, not where it is put away.
+			turret.AddDamage(new UnitBase.DamageData(100f, 0f, place, null, Share.ELEMENT_TYPE.NONE));
+			GUI_BattleB_DropItem drop = battle.swipeUI.GetComponentsInChildren<GUI_BattleB_DropItem>(true).Last();
+			Assert.Equal(Camera.main.WorldToScreenPoint(place).y * Root.Instance.uiRoot.pixelSizeAdjustment, drop.transform.localPosition.y, 1);
+		}
+
+		[Fact]
 		public void AStageOfTheClearedQuestIsPlayedAgainOnTheServerAndItsWinGivesNoQuestClearBonus()
 		{
 			// The server's battle is on the stage tapped, the quest's first.
