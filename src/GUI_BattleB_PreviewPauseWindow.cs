@@ -31,7 +31,7 @@ public class GUI_BattleB_PreviewPauseWindow : GUI_BattleB_BaseWindow
 	{
 		set
 		{
-			powerUpLabel.text = value;
+			SPChargeLabel.text = value;
 		}
 	}
 
@@ -39,7 +39,7 @@ public class GUI_BattleB_PreviewPauseWindow : GUI_BattleB_BaseWindow
 	{
 		set
 		{
-			SPChargeLabel.text = value;
+			powerUpLabel.text = value;
 		}
 	}
 
