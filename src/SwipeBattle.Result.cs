@@ -306,14 +306,15 @@ public partial class SwipeBattle : MonoBehaviour
 				
 				long troopsTotalExp = GameDataHolder.Instance.CalcTroopsTotalNextExp( troopsData.TroopsNo, nextLevel, troopsData.LimitExceedCount );
 				// This reads the flag on the troop data from before the battle; a troop already at
-				// max level shows an empty gauge and no gain.
+				// max level shows an empty gauge and no gain; one that reaches it in this battle keeps the
+				// empty gauge.
 				if (troopsData.IsMaxLevel)
 				{
 					//レベルがマックスなら経験値ゲージは「０」
 					troopsProgress = 0;
 					addAmount = 0;
 				}
-				else
+				else if( nextLevel < troopsData.MaxLevel )
 				{
 					troopsProgress = (float)( totalExp - troopsTotalExp ) / ( totalNextTroopsExp - troopsTotalExp );
 				}

@@ -202,6 +202,17 @@ namespace Battle
 			Assert.Equal(Camera.main.WorldToScreenPoint(place).y * Root.Instance.uiRoot.pixelSizeAdjustment, drop.transform.localPosition.y, 1);
 		}
 
+		// Troops that reach the top level with the win's exp show an empty gauge on the result.
+		[Fact]
+		public void TroopsThatReachTheTopLevelInTheBattleShowAnEmptyGauge()
+		{
+			ToTheBattle(3);
+			m_Server.World.WinTroopsExp = m_Server.World.TroopsMaxLvl * m_Server.World.TroopsExpPerLvl;
+			StepUntilAPersonIsAwaited();
+			WinByASwipe(GameObject.Find("SwipeBattle").GetComponent<SwipeBattle>());
+			Assert.All(Gui.Result.instance.GetComponentsInChildren<GUI_BattleB_TroopsExpSlot>().Take(5), s => Assert.Equal(0f, Field<UIProgressBar>(s, "m_troopsExpProgressBarUI").value));
+		}
+
 		[Fact]
 		public void AStageOfTheClearedQuestIsPlayedAgainOnTheServerAndItsWinGivesNoQuestClearBonus()
 		{
