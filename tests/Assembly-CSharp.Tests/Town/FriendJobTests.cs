@@ -20,6 +20,18 @@ namespace Town
 			return p;
 		}
 
+		/// <summary>The player's friend screen, opened by taps from the town: the home's other menu and its friend button.</summary>
+		private GUI_TownB_Friend OpenFriend(GameServer.PlayerData me)
+		{
+			Save.setUUID(me.Uuid);
+			Home home = EnterTown();
+			Tap(home.homeMainUI.baMainButtons.initedButtons[HomeButtonType.other]);
+			StepUntilAPersonIsAwaited();
+			Tap(home.homeOtherMenu.getButton(HomeButtonType.friend));
+			StepUntilAPersonIsAwaited();
+			return SingletonBase<GUI_TownB_MainContentController>.Instance.getContents<GUI_TownB_Friend>();
+		}
+
 		/// <summary>The names of the rows the list shows.</summary>
 		private static string[] Rows(GUI_TownB_Friend friend)
 		{
@@ -66,13 +78,7 @@ namespace Town
 				me.Requests[p.PublicUserId] = true;
 				p.Applying.Add(me.PublicUserId);
 			}
-			Save.setUUID(me.Uuid);
-			Home home = EnterTown();
-			Tap(home.homeMainUI.baMainButtons.initedButtons[HomeButtonType.other]);
-			StepUntilAPersonIsAwaited();
-			Tap(home.homeOtherMenu.getButton(HomeButtonType.friend));
-			StepUntilAPersonIsAwaited();
-			GUI_TownB_Friend friend = SingletonBase<GUI_TownB_MainContentController>.Instance.getContents<GUI_TownB_Friend>();
+			GUI_TownB_Friend friend = OpenFriend(me);
 			Assert.Equal(new[] { "Cid", "Dan", "Gus" }, Rows(friend));
 
 			// Gus's request stays: his friends are full.
@@ -150,13 +156,7 @@ namespace Town
 			GameServer.PlayerData cid = Other("Cid", Player.MasterData.FirstTroop);
 			me.Requests[cid.PublicUserId] = true;
 			cid.Applying.Add(me.PublicUserId);
-			Save.setUUID(me.Uuid);
-			Home home = EnterTown();
-			Tap(home.homeMainUI.baMainButtons.initedButtons[HomeButtonType.other]);
-			StepUntilAPersonIsAwaited();
-			Tap(home.homeOtherMenu.getButton(HomeButtonType.friend));
-			StepUntilAPersonIsAwaited();
-			GUI_TownB_Friend friend = SingletonBase<GUI_TownB_MainContentController>.Instance.getContents<GUI_TownB_Friend>();
+			GUI_TownB_Friend friend = OpenFriend(me);
 
 			// No rank row in the master data: the friend limit taken is 100, so the approval's dialog opens.
 			ShareFactoryDB.Instance.castleRankInformations = new Share.CastleRankInformation[0];
