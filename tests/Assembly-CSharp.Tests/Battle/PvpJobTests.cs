@@ -17,14 +17,9 @@ namespace Battle
 		[Fact]
 		public void AnOpponentIsFoundFoughtEscapedAndCancelledTheHistoryListsBothBattlesAndTheRankingThePlayers()
 		{
-			// A player as the tutorials leave him (their last step, his first guardian on his first wall) with 3 VS medals, 20 ranking
-			// points and two troops in his party.
-			GameServer.PlayerData me = NewPlayer();
+			// A player past the tutorials with 20 ranking points and two troops in his party.
+			GameServer.PlayerData me = PastTheTutorials();
 			me.PvpPoint = 20;
-			me.VsMedal = 3;
-			me.TutorialStepNo = 802;
-			me.PvpTutorialDone = 1;
-			m_Server.World.InitGuardian(me);
 			me.Parties[me.MainPartyNo] = new long[] { AddTroops(me, Player.MasterData.FirstTroop).UTroopsIdx, AddTroops(me, Player.MasterData.FirstTroop + 1).UTroopsIdx, 0, 0, 0 };
 			// Another player with a party who won battles before; his defense: his first guardian on the first wall, as the
 			// server makes it, the party on the next, an empty wall.
@@ -125,11 +120,7 @@ namespace Battle
 		[Fact]
 		public void ARefusedStartLeavesTheConfirmAbleToStartTheBattleAgain()
 		{
-			GameServer.PlayerData me = NewPlayer();
-			me.VsMedal = 3;
-			me.TutorialStepNo = 802;
-			me.PvpTutorialDone = 1;
-			m_Server.World.InitGuardian(me);
+			GameServer.PlayerData me = PastTheTutorials();
 			me.Parties[me.MainPartyNo] = new long[] { AddTroops(me, Player.MasterData.FirstTroop).UTroopsIdx, 0, 0, 0, 0 };
 			var rival = new GameServer.PlayerData { PublicUserId = m_Server.World.NextPublicUserId++, UserName = "Borin", Rank = 4 };
 			m_Server.World.PlayersById[rival.PublicUserId] = rival;
@@ -157,6 +148,17 @@ namespace Battle
 			StepUntilAPersonIsAwaited();
 			Assert.Equal("BattleBase", Application.loadedLevelName);
 			Assert.Equal(rival.PublicUserId, me.Pvp.DefenderId);
+		}
+
+		// A player as the tutorials leave him (their last step, his first guardian on his first wall) with 3 VS medals.
+		private GameServer.PlayerData PastTheTutorials()
+		{
+			GameServer.PlayerData me = NewPlayer();
+			me.VsMedal = 3;
+			me.TutorialStepNo = 802;
+			me.PvpTutorialDone = 1;
+			m_Server.World.InitGuardian(me);
+			return me;
 		}
 
 		// From the PvP screen: its search, the opponent's row (his name and level) and the confirm's start.
