@@ -53,8 +53,7 @@ SwipeBattle : MonoBehaviour
 		break;
 		case GameStat.StartProduction:
 		{
-			// With no StayProc this still runs, but the line below that checks
-			// IsShowLoadingProgress reads StayProc unguarded.
+			// With no StayProc this still runs; there is then no loading progress to wait for.
 			if( StayProc == null || !StayProc.IsLoading() ){
 				if( StayProc != null && !StayProc.isReplayMode && !StayProc.isContinue && !StayProc.IsShowLoadingProgress() ){
 					SingletonMonoBehaviour<TelretiaStayProc>.instance.StartLobiRecording();
@@ -73,7 +72,7 @@ SwipeBattle : MonoBehaviour
 				}
 				CameraScript.SetPos( Vector3.Lerp( StartProductionCameraPosition, DefaultCameraTargetPos, elapsedTime / StartProductionTime ) );
 				if( elapsedTime >= StartProductionTime &&
-				    StayProc.IsShowLoadingProgress() == false){
+				    ( StayProc == null || StayProc.IsShowLoadingProgress() == false ) ){
 					if( IsBossBattle() == true && IsInvasionBattle() == false )
 					{
 						SwipeBossBase boss = (SwipeBossBase)GetBoss( 1, true );

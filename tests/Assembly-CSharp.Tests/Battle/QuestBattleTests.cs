@@ -75,6 +75,22 @@ namespace Battle
 			StandIn.Frames(600);
 			Assert.Equal(-22f, king.transform.position.z);
 		}
+
+		// A battle started on its own, with no stay process in the scene (as its Start allows): once the start
+		// production's time is up, the battle begins.
+		[Fact]
+		public void ABattleWithNoStayProcessBeginsOnceItsStartProductionIsOver()
+		{
+			WaveManager.WaveParameter lastTiming;
+			SwipeKing king;
+			SwipeBattle battle = BattleInItsLastWave(out lastTiming, out king);
+			battle.CameraScript = battle.mainCameraObj.AddComponent<SwipeCamera>();
+			new GameObject("BattleGui").AddComponent<GUI_BattleB_Properties>();
+			battle.gameStat = SwipeBattle.GameStat.StartProduction;
+
+			StandIn.Frames(3 * 60);
+			Assert.Equal(SwipeBattle.GameStat.Battle, battle.GetGameStat());
+		}
 	}
 
 	// A quest battle online, against the game-server stand-in: a won battle's end request (TelretiaOnlineProc.EndBattle), a given-up one's,
