@@ -190,7 +190,7 @@ public partial class SwipeBattle : MonoBehaviour
 		}
 		else if( IsTeamBattle() )
 		{
-			m_clampScrollFront = forbiddenArea.GetBorderline();
+			if( forbiddenArea != null ) m_clampScrollFront = forbiddenArea.GetBorderline();
 		}
 		else if( IsBossBattle() )
 		{
@@ -226,7 +226,7 @@ public partial class SwipeBattle : MonoBehaviour
 			mt_Bone = bone.FindChild( "Main Camera" );
 			ct_Bone = bone.FindChild( "Main Camera/Camera Component" );
 
-			foreach( Transform child in ct_Bone ) 
+			foreach( Transform child in ct_Bone.Cast<Transform>().ToArray() ) 
 			{
 				Transform root	= child;
 				

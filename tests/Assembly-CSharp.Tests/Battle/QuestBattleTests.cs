@@ -91,6 +91,19 @@ namespace Battle
 			StandIn.Frames(3 * 60);
 			Assert.Equal(SwipeBattle.GameStat.Battle, battle.GetGameStat());
 		}
+
+		// The auto camera started in a team battle with no terrain (whose auto camera stays off) starts without
+		// a target from the terrain.
+		[Fact]
+		public void TheAutoCameraStartsInATeamBattleWithNoTerrain()
+		{
+			WaveManager.WaveParameter lastTiming;
+			SwipeKing king;
+			SwipeBattle battle = BattleInItsLastWave(out lastTiming, out king);
+
+			battle.StartAutoCamera(0);
+			Assert.Equal(0f, battle.m_clampScrollFront);
+		}
 	}
 
 	// A quest battle online, against the game-server stand-in: a won battle's end request (TelretiaOnlineProc.EndBattle), a given-up one's,
