@@ -45,6 +45,7 @@ public class GUI_TownB_AgreementCredit : GUI_TownB_Contents
 
     void OnDisable()
     {
+        this._side.tabInfo.onSelected -= onSelected;
         this._side.hide();
     }
 
@@ -92,8 +93,8 @@ public class GUI_TownB_AgreementCredit : GUI_TownB_Contents
 
     void refresh()
     {
-        // The handler is added again on every refresh and never removed, so each re-enable adds
-        // another subscription.
+        // This subscription is paired with the removal in OnDisable, so the shared tab calls this
+        // panel only while it is enabled, and once.
         this._side.tabInfo.onSelected += onSelected;
         var tabs = new string[]
         {
