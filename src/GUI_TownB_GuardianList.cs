@@ -255,14 +255,14 @@ public class GUI_TownB_GuardianList:GUI_TownB_Contents
 	{
 		if( listType == ListType.selectCashout )
 		{
-			// These handlers are added on every onShow in sell mode and are never removed here, so
-			// each opening adds another handler.
-			UIEventListener.Get(_side.sellInfo.closeButton.gameObject).onClick += (_)=>{
+			// These handlers are assigned, not added, since onShow runs again after each sale while
+			// the side panel stays up; the panel clears them itself when it is hidden.
+			UIEventListener.Get(_side.sellInfo.closeButton.gameObject).onClick = (_)=>{
 				_side.sellInfo.setSellGaurdians(null);
 				selectedItemDataList.Clear();
 				scrollView.notifyUpdate();
 			};
-			UIEventListener.Get(_side.sellInfo.sellButton.gameObject).onClick += (_)=>{
+			UIEventListener.Get(_side.sellInfo.sellButton.gameObject).onClick = (_)=>{
 				confirmSell.setupView(selectedItemDataList.ToArray(),_side.sellInfo.amount);
 			} ;
 		}

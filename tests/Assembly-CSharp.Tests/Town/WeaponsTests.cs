@@ -118,6 +118,30 @@ namespace Town
 		}
 
 		[Fact]
+		public void AfterAGuardianSaleTheNextSalesConfirmClosesWithOneCancelAndTheBackKeyLeavesTheList()
+		{
+			GameServer.PlayerData me = NewPlayer();
+			GameServer.GuardianData[] sold = { m_Server.World.AddGuardian(me, Player.MasterData.Guardian, 1), m_Server.World.AddGuardian(me, Player.MasterData.Guardian, 1) };
+			OpenTroopsMenu(EnterTown(), HomeButtonType.sell);
+			TapAndWait(Field<UIButton>(Contents.getContents<GUI_TownB_CashOut>(), "m_GuardianCashOutButton"));
+			GUI_TownB_GuardianList guardians = Contents.getContents<GUI_TownB_GuardianList>();
+			object confirm = Field<object>(guardians, "confirmSell");
+			TapAndWait(Field<kgRingScrollView>(guardians, "scrollView").getComponentByItemIndex<GUI_TownB_GuardianSimpleView>(0));
+			TapAndWait(Contents.mainContentSide.sellInfo.sellButton);
+			TapAndWait(Field<UIButton>(confirm, "sellButton"));
+			Assert.Single(me.Guardians);
+
+			// The list stays up after the sale: the next guardian's confirm, its cancel, then the back key leaves the list.
+			TapAndWait(Field<kgRingScrollView>(guardians, "scrollView").getComponentByItemIndex<GUI_TownB_GuardianSimpleView>(0));
+			TapAndWait(Contents.mainContentSide.sellInfo.sellButton);
+			TapAndWait(Field<UIButton>(confirm, "cancelButton"));
+			Assert.False(Field<GameObject>(confirm, "window").activeSelf);
+			StandIn.PressKey(KeyCode.Escape);
+			StepUntilAPersonIsAwaited();
+			Assert.False(guardians.gameObject.activeInHierarchy);
+		}
+
+		[Fact]
 		public void AWeaponPickedForATroopShowsItsLevelUnchanged()
 		{
 			GameServer.PlayerData me = NewPlayer();
