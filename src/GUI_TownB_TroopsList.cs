@@ -739,13 +739,13 @@ public class GUI_TownB_TroopsList
 		// 売却武将一覧表示時
 		if ( _mType2 == ListType.cashOutSelect ) {
 
-		    UIEventListener.Get( _side.sellInfo.closeButton.gameObject ).onClick += ( go ) =>
+		    UIEventListener.Get( _side.sellInfo.closeButton.gameObject ).onClick = ( go ) =>
 		    {
 				_side.sellInfo.setSellTroops(null);
 				_mSellTroops.Clear();
 				_mScroll.notifyUpdate();
 		    };
-		    UIEventListener.Get( _side.sellInfo.sellButton.gameObject ).onClick += ( go ) =>
+		    UIEventListener.Get( _side.sellInfo.sellButton.gameObject ).onClick = ( go ) =>
 		    {
 				_mConfirmSell.setupView( _mSellTroops.ToArray(), _side.sellInfo.amount );
 		    };

@@ -217,5 +217,32 @@ namespace Town
 			CastleWallInformation held = ShareDefenseDB.Instance.GetDefenseInfo().GetCastelWallInfo(1);
 			Assert.Equal(new[] { Uid(sub), Uid(evolving), 0, 0, 0 }, Enumerable.Range(0, 5).Select(i => held.GetTroops(i) != null ? held.GetTroops(i).UID : 0));
 		}
+
+		[Fact]
+		public void AfterASaleTheNextSalesConfirmClosesWithOneCancelAndTheBackKeyLeavesTheList()
+		{
+			GameServer.PlayerData me = NewPlayer();
+			int first = Player.MasterData.FirstTroop;
+			GameServer.TroopsData leader = AddTroops(me, first);
+			GameServer.TroopsData[] sold = { AddTroops(me, first + 1), AddTroops(me, first + 2) };
+			me.Parties[1] = new long[] { leader.UTroopsIdx, -1, -1, -1, -1 };
+			OpenTroopsMenu(EnterTown(), HomeButtonType.sell);
+			TapAndWait(Field<UIButton>(Contents.getContents<GUI_TownB_CashOut>(), "m_UnitCashOutButton"));
+			GUI_TownB_TroopsList list = Contents.getContents<GUI_TownB_TroopsList>();
+			object confirm = Field<object>(list, "_mConfirmSell");
+			TapRow(sold[0]);
+			TapAndWait(Contents.mainContentSide.sellInfo.sellButton);
+			TapAndWait(Field<UIButton>(confirm, "_mOK"));
+			Assert.Equal(new[] { leader, sold[1] }, me.Troops);
+
+			// The list stays up after the sale: the next troop's confirm, its cancel, then the back key leaves the list.
+			TapRow(sold[1]);
+			TapAndWait(Contents.mainContentSide.sellInfo.sellButton);
+			TapAndWait(Field<UIButton>(confirm, "_mCancel"));
+			Assert.False(Field<GameObject>(confirm, "_mWindow").activeSelf);
+			StandIn.PressKey(KeyCode.Escape);
+			StepUntilAPersonIsAwaited();
+			Assert.False(list.gameObject.activeInHierarchy);
+		}
 	}
 }
