@@ -446,21 +446,25 @@ public partial class GUI_BattleB_Properties : SingletonMonoBehaviour<GUI_BattleB
 
 	void OnDisable()
 	{
-		// Each call pops one entry from BackObserver, and that entry is the top one, not
-		// necessarily this notifier.
+		// Pops this screen's notifier when it is the top entry of BackObserver; OnDestroy, which
+		// follows, then finds another screen's entry or none there and pops nothing.
 		ClearBackObserver();
 		ReleaseIllust();
 	}
 
 	void OnDestroy()
 	{
+		SharePlayerDB.Instance.PlayerUpdateEvt -= updatePlayerInfoUI;
 		ClearBackObserver();
 		ReleaseIllust();
 	}
 
 	void ClearBackObserver()
 	{
-		BackObserver.config.Pop();
+		if (BackObserver.config.Peek() == backNotifier)
+		{
+			BackObserver.config.Pop();
+		}
 	}
 
 	public void Dispose()

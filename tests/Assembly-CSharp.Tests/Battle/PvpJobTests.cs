@@ -115,6 +115,30 @@ namespace Battle
 			Assert.Contains("VSメダルが必要", Field<UILabel>(SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertConfirmBasic, "labelMessage").text);
 		}
 
+		// A battle given up by the escape leaves its screen destroyed: the player data's updates in the town no longer
+		// call it.
+		[Fact]
+		public void TheBattleScreenLeftByTheEscapeIsNoLongerCalledOnPlayerUpdates()
+		{
+			GameServer.PlayerData me = PastTheTutorials();
+			me.Parties[me.MainPartyNo] = new long[] { AddTroops(me, Player.MasterData.FirstTroop).UTroopsIdx, 0, 0, 0, 0 };
+			var rival = new GameServer.PlayerData { PublicUserId = m_Server.World.NextPublicUserId++, UserName = "Borin", Rank = 4 };
+			m_Server.World.PlayersById[rival.PublicUserId] = rival;
+			rival.Parties[rival.MainPartyNo] = new long[] { AddTroops(rival, Player.MasterData.FirstTroop + 2).UTroopsIdx, 0, 0, 0, 0 };
+			Home home = EnterTown();
+			Tap(home.homeMainUI.baMainButtons.initedButtons[HomeButtonType.versus]);
+			StepUntilAPersonIsAwaited();
+			ToTheBattle(me, rival);
+			GUI_BattleB_Properties screen = GUI_BattleB_Properties.I;
+
+			Tap(Shown<UIButton>(b => b.name == "BattleCancelButton"));
+			StepUntilAPersonIsAwaited();
+			Tap(Shown<GUI_BattleB_EscapePvPWindow>(w => true).transform.FindChild("Accept"));
+			StepUntilAPersonIsAwaited();
+			Assert.Equal("City_RS", Application.loadedLevelName);
+			Assert.DoesNotContain(screen, Field<System.Action>(SharePlayerDB.Instance, "playerUpdated").GetInvocationList().Select(d => d.Target));
+		}
+
 		// The confirm's start refused by the server (the opponent's party gone: 170101) shows the error and gives the town
 		// back its input, so the start taken again once the opponent can be fought goes to the battle.
 		[Fact]
