@@ -527,9 +527,8 @@ public class GUI_TownB_UnitSimpleView : GUI_TownB_SimpleView
 			var sd = data.GetOffenseSkill(Handle);
 
 			Color color2;
-			// sd is read here before the null check on the next append, so this line expects a
-			// non-null skill.
-			if (Handle && sd.SkillNo != 9999)
+			// A troop with no offense skill (sd null) is never highlighted either.
+			if (Handle && sd != null && sd.SkillNo != 9999)
 			{
 				color2 = Gui.Pallet.LightSkillActiveColor;
 			}
@@ -578,7 +577,7 @@ public class GUI_TownB_UnitSimpleView : GUI_TownB_SimpleView
 			var sd = data.GetOffenseSkill(Handle);
 
 			Color color2;
-			if (Handle && sd.SkillNo != 9999)
+			if (Handle && sd != null && sd.SkillNo != 9999)
 			{
 				color2 = Gui.Pallet.LightSkillActiveColor;
 			}

@@ -115,6 +115,30 @@ namespace Battle
 			Assert.Contains("VSメダルが必要", Field<UILabel>(SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertConfirmBasic, "labelMessage").text);
 		}
 
+		// A battle's row in the history opens its detail, whose attack shows the party's leader, here of a kind with no
+		// offense skill (the master data's jewel-effect gunner), with no skill.
+		[Fact]
+		public void TheHistorysDetailShowsALeaderWithNoOffenseSkill()
+		{
+			GameServer.PlayerData me = PastTheTutorials();
+			me.Parties[me.MainPartyNo] = new long[] { AddTroops(me, SwipeBattle.EventData.jewel3_effect_baseid).UTroopsIdx, 0, 0, 0, 0 };
+			var rival = new GameServer.PlayerData { PublicUserId = m_Server.World.NextPublicUserId++, UserName = "Borin", Rank = 4 };
+			m_Server.World.PlayersById[rival.PublicUserId] = rival;
+			m_Server.World.PvpBattles.Add(new GameServer.PvpBattle { AttackerId = me.PublicUserId, DefenderId = rival.PublicUserId, AttackResult = 1 });
+			Home home = EnterTown();
+			Tap(home.homeMainUI.baMainButtons.initedButtons[HomeButtonType.versus]);
+			StepUntilAPersonIsAwaited();
+			Tap(Shown<PvP>(p => true).getButton(HomeButtonType.pvpHistory));
+			StepUntilAPersonIsAwaited();
+			object attack = Field<object>(Field<object>(Shown<GUI_TownB_Versus_History>(h => true), "mTab"), "_attack");
+			Tap((Component)attack.GetType().GetProperty("Button").GetValue(attack));
+			StepUntilAPersonIsAwaited();
+			Tap(Shown<GUI_TownB_PvpHistorySimpleView>(v => true));
+			StepUntilAPersonIsAwaited();
+			GUI_TownB_UnitSimpleView leader = Field<GUI_TownB_UnitSimpleView[]>(Shown<Gui.pvp.detail.AttackInfo>(a => true), "mSimpleViews")[0];
+			Assert.EndsWith("[-]\n[ffffff][-]", Field<UILabel>(leader, "cost").text.Replace("\r", ""));
+		}
+
 		// The confirm's start refused by the server (the opponent's party gone: 170101) shows the error and gives the town
 		// back its input, so the start taken again once the opponent can be fought goes to the battle.
 		[Fact]

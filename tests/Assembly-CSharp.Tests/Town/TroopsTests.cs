@@ -95,6 +95,18 @@ namespace Town
 			Assert.Equal("Sword", Field<UILabel>(Field<object>(Contents.getContents<GUI_TownB_TroopsStatus>(), "_weaponInfo"), "_name").text);
 		}
 
+		// A leader of a kind with no offense skill (the master data's jewel-effect gunner) shows its level and cost and
+		// no skill in the party editor.
+		[Fact]
+		public void ThePartyEditorShowsALeaderWithNoOffenseSkill()
+		{
+			GameServer.PlayerData me = NewPlayer();
+			me.Parties[0] = new long[] { AddTroops(me, SwipeBattle.EventData.jewel3_effect_baseid).UTroopsIdx, -1, -1, -1, -1 };
+			OpenTroopsMenu(EnterTown(), HomeButtonType.editParty);
+			GUI_TownB_EditPartyProperties party = Contents.getContents<GUI_TownB_EditParty>().GetComponentInChildren<GUI_TownB_EditPartyProperties>();
+			Assert.Equal("レベル：[ffffff]1[-]\nコスト：0\n[ffffff][-]", Field<UILabel>(Field<GUI_TownB_UnitSimpleView>(party, "main"), "cost").text.Replace("\r", ""));
+		}
+
 		[Fact]
 		public void TheTroopStatusClosedBeforeAnyTroopWasShownRestoresItsLock()
 		{
