@@ -473,10 +473,10 @@ public class GUI_TownB_TroopsStatus : GUI_TownB_Contents {
         }
 
 
-        this.info = act;
-        // Here the display type is reset only after info has been assigned, so the skill panels
-        // use the value left over from the previous Show call.
+        // The display type is reset before info is assigned, so the skill panels show no role
+        // left over from an earlier Show call.
         this.currentTadisplayType = LeaderEffect.none;
+        this.info = act;
         this.controller.Open<GUI_TownB_TroopsStatus>();
     }
 	
@@ -485,12 +485,12 @@ public class GUI_TownB_TroopsStatus : GUI_TownB_Contents {
         if(info == null) {
             return false;
         }
+        this.currentTadisplayType = LeaderEffect.none;
         this.info = info;
         this._basicInfo.active = false;
         // The portrait's collider is turned off so the portrait cannot be tapped in this view.
         this._troopsNormal.collider.enabled = false;
         this._lock.gameObject.SetActive(false);
-        this.currentTadisplayType = LeaderEffect.none;
         this.controller.Open<GUI_TownB_TroopsStatus>();
         return true;
     }

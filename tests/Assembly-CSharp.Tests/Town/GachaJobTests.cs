@@ -92,5 +92,42 @@ namespace Town
 			Assert.Equal(20, me.Jewel);
 			Assert.Equal(2, me.Troops.Count);
 		}
+
+		// The status screen shown for the party's leader (held in the party editor) marks its leader skill; the drawn
+		// troop's status, shown next by the reveal's tap, marks none.
+		[Fact]
+		public void TheDrawnTroopsStatusAfterTheLeadersMarksNoLeaderSkill()
+		{
+			GameServer.PlayerData me = NewPlayer(jewel: 120);
+			me.Parties[0] = new long[] { AddTroops(me, Player.MasterData.FirstTroop).UTroopsIdx, -1, -1, -1, -1 };
+			Home home = EnterTown();
+			Tap(home.homeMainUI.baMainButtons.initedButtons[HomeButtonType.troops]);
+			m_Boot.Step(1);
+			TapAndWait(home.homeSubMenu.getButtons(HomeButtonType.editParty)[0]);
+			GameObject leader = Field<GUI_TownB_UnitSimpleView>(SingletonBase<GUI_TownB_MainContentController>.Instance.getContents<GUI_TownB_EditParty>().current, "main").gameObject;
+			// the leader's slot held half a second
+			leader.SendMessage("OnPress", true);
+			m_Boot.Step(30);
+			leader.SendMessage("OnPress", false);
+			StepUntilAPersonIsAwaited();
+			GUI_TownB_TroopsStatus status = SingletonBase<GUI_TownB_MainContentController>.Instance.getContents<GUI_TownB_TroopsStatus>();
+			GameObject leaderRole = Field<GameObject>(Field<object>(status, "_leaderSkillInfo"), "_leaderRole");
+			Assert.True(leaderRole.activeSelf);
+			TapAndWait(Field<BoxCollider>(status, "_closeButton"));
+
+			Tap(home.homeMainUI.baMainButtons.initedButtons[HomeButtonType.gacha]);
+			StepUntilAPersonIsAwaited();
+			TapAndWait(Field<GUI_TownB_GachaButton>(SingletonBase<GUI_TownB_MainContentController>.Instance.getContents<GUI_TownB_Gacha>().ListWidgets.First(), "m_leftBt"));
+			TapAndWait(Field<UIButton>(SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertConfirmGacha, "yesButton"));
+			GachaAnimation draw = SingletonMonoBehaviour<GachaAnimation>.Instance;
+			Vector3 touch = Field<Camera>(draw, "camera").WorldToScreenPoint(Field<Collider>(draw, "touchArea").transform.position);
+			Swipe(touch, touch - new Vector3(0f, Screen.height / 2, 0f));
+			StepUntilAPersonIsAwaited();
+			BoxCollider end = Field<BoxCollider>(SingletonMonoBehaviour<GachaOpen>.Instance, "_clickCollider");
+			m_Boot.Step(Player.Boot.DefaultFrames, () => end.enabled);
+			TapAndWait(end);
+			Assert.Equal(me.Troops.Last().TroopsNo, Field<TroopsInformation>(status, "_info").PLVMaster.TroopsID);
+			Assert.False(leaderRole.activeSelf);
+		}
 	}
 }

@@ -121,6 +121,25 @@ namespace Town
 			Assert.True(lockObject.activeSelf);
 		}
 
+		// The status screen shown for the party's leader (held in the party editor) marks its leader skill; shown next
+		// for a troop from outside the town's screens (ShowTroopsDataOutsideTown, as a result's new troop is), it marks none.
+		[Fact]
+		public void TheStatusShownOutsideTheTownAfterTheLeadersMarksNoLeaderSkill()
+		{
+			GameServer.PlayerData me = NewPlayer();
+			GameServer.TroopsData leader = AddTroops(me, Player.MasterData.FirstTroop);
+			me.Parties[0] = new long[] { leader.UTroopsIdx, -1, -1, -1, -1 };
+			OpenTroopsMenu(EnterTown(), HomeButtonType.editParty);
+			Hold(Field<GUI_TownB_UnitSimpleView>(Contents.getContents<GUI_TownB_EditParty>().current, "main"));
+			GUI_TownB_TroopsStatus status = Contents.getContents<GUI_TownB_TroopsStatus>();
+			GameObject leaderRole = Field<GameObject>(Field<object>(status, "_leaderSkillInfo"), "_leaderRole");
+			Assert.True(leaderRole.activeSelf);
+			TapAndWait(Field<BoxCollider>(status, "_closeButton"));
+
+			Assert.True(status.ShowTroopsDataOutsideTown(ShareTroopsDB.Instance.GetTroopsDataByUid(Uid(leader))));
+			Assert.False(leaderRole.activeSelf);
+		}
+
 		[Fact]
 		public void TheTroopsArePartiedLockedCombinedEvolvedSoldAndSetOnTheDefenseByTaps()
 		{
