@@ -151,10 +151,10 @@ namespace SELDANOR
 				yield return null;
 			}
 			
+			// The level-up state is left as it is: saving the walls starts no level-up.
 			PostCoroutine( () => 
 			{
 				_level		= SelvaTec.WebAPI.getResponseKeyInt("lvl");
-				_start		= true;
 			});
 		}
 	}

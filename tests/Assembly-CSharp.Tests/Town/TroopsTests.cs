@@ -248,5 +248,33 @@ namespace Town
 			CastleWallInformation held = ShareDefenseDB.Instance.GetDefenseInfo().GetCastelWallInfo(1);
 			Assert.Equal(new[] { Uid(sub), Uid(evolving), 0, 0, 0 }, Enumerable.Range(0, 5).Select(i => held.GetTroops(i) != null ? held.GetTroops(i).UID : 0));
 		}
+
+		/// <summary>A player with his guardian on the first wall (the PvP tutorial sets it) in the defense editor (the PvP
+		/// screen's defense button), the troop put on the next wall's first slot.</summary>
+		private void OnTheDefense(GameServer.PlayerData me, GameServer.TroopsData troop)
+		{
+			me.DefenseWalls[0].Type = 1;
+			me.DefenseWalls[0].Idx[0] = m_Server.World.AddGuardian(me, Player.MasterData.Guardian, 1).UGuardianIdx;
+			Tap(EnterTown().homeMainUI.baMainButtons.initedButtons[HomeButtonType.versus]);
+			StepUntilAPersonIsAwaited();
+			TapAndWait(SingletonBase<PvP>.Instance.getButton(HomeButtonType.defenseEdit));
+			GUI_TownB_EditDefense defense = Contents.getContents<GUI_TownB_EditDefense>();
+			TapAndWait(defense.buttons.btNext);
+			TapAndWait(Field<GUI_TownB_UnitSimpleView[]>(defense.property, "_unitSimpleViews")[0]);
+			TapRow(troop);
+		}
+
+		// The walls sent by the editor's back start no level-up of the defense.
+		[Fact]
+		public void TheDefenseSentStartsNoLevelUp()
+		{
+			GameServer.PlayerData me = NewPlayer();
+			GameServer.TroopsData troop = AddTroops(me, Player.MasterData.FirstTroop);
+			OnTheDefense(me, troop);
+			TapAndWait(Contents.GetComponentInChildren<GUI_TownB_Navigate>().backButton);
+			Assert.Equal(new[] { troop.UTroopsIdx, 0, 0, 0, 0 }, me.DefenseWalls[1].Idx);
+			Assert.Equal(1, SELDANOR.Defense.getLevel());
+			Assert.False(SELDANOR.Defense.isLevelUpWait());
+		}
 	}
 }
