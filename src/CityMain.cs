@@ -1675,8 +1675,9 @@ public class CityMain : MonoBehaviour
         Gui.SingletonBase<GUI_ServerCommunicate>.Instance.show = false;
         if (server_code != Share.SERVER_CODE.OK)
         {
-            // On a server error the preview is dropped and the town becomes tappable again through
-            // the Start state.
+            // On a server error the preview is dropped: the input locked before the request is
+            // given back, and the Start state makes the town tappable again.
+            mTownGui.isMainScreenInputable = true;
             _stat = CityStat.Start;
             return;
         }

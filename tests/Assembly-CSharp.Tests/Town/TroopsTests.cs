@@ -276,5 +276,21 @@ namespace Town
 			Assert.Equal(1, SELDANOR.Defense.getLevel());
 			Assert.False(SELDANOR.Defense.isLevelUpWait());
 		}
+
+		// The editor's preview refused by the server (the troop sold meanwhile: 150303) shows the error and gives the
+		// town back its input.
+		[Fact]
+		public void ARefusedDefensePreviewGivesTheTownBackItsInput()
+		{
+			GameServer.PlayerData me = NewPlayer();
+			GameServer.TroopsData troop = AddTroops(me, Player.MasterData.FirstTroop);
+			OnTheDefense(me, troop);
+			me.Troops.Remove(troop);
+			TapAndWait(Contents.getContents<GUI_TownB_EditDefense>().buttons.btOk);
+			Assert.Equal(150303, SingletonBase<GUI_ErrorDialogT>.Instance.errorCode);
+			TapAndWait(SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC.OkButton);
+			Assert.Equal("City_RS", Application.loadedLevelName);
+			Assert.True(GUI_UserActionEventSetting.IsUseAction(null));
+		}
 	}
 }
