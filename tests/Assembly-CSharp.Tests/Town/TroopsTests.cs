@@ -95,6 +95,18 @@ namespace Town
 			Assert.Equal("Sword", Field<UILabel>(Field<object>(Contents.getContents<GUI_TownB_TroopsStatus>(), "_weaponInfo"), "_name").text);
 		}
 
+		// A leader of a kind with no offense skill (the master data's jewel-effect gunner) shows its level and cost and
+		// no skill in the party editor.
+		[Fact]
+		public void ThePartyEditorShowsALeaderWithNoOffenseSkill()
+		{
+			GameServer.PlayerData me = NewPlayer();
+			me.Parties[0] = new long[] { AddTroops(me, SwipeBattle.EventData.jewel3_effect_baseid).UTroopsIdx, -1, -1, -1, -1 };
+			OpenTroopsMenu(EnterTown(), HomeButtonType.editParty);
+			GUI_TownB_EditPartyProperties party = Contents.getContents<GUI_TownB_EditParty>().GetComponentInChildren<GUI_TownB_EditPartyProperties>();
+			Assert.Equal("レベル：[ffffff]1[-]\nコスト：0\n[ffffff][-]", Field<UILabel>(Field<GUI_TownB_UnitSimpleView>(party, "main"), "cost").text.Replace("\r", ""));
+		}
+
 		[Fact]
 		public void TheTroopStatusClosedBeforeAnyTroopWasShownRestoresItsLock()
 		{
@@ -107,6 +119,25 @@ namespace Town
 			status.gameObject.SetActive(true);
 			status.gameObject.SetActive(false);
 			Assert.True(lockObject.activeSelf);
+		}
+
+		// The status screen shown for the party's leader (held in the party editor) marks its leader skill; shown next
+		// for a troop from outside the town's screens (ShowTroopsDataOutsideTown, as a result's new troop is), it marks none.
+		[Fact]
+		public void TheStatusShownOutsideTheTownAfterTheLeadersMarksNoLeaderSkill()
+		{
+			GameServer.PlayerData me = NewPlayer();
+			GameServer.TroopsData leader = AddTroops(me, Player.MasterData.FirstTroop);
+			me.Parties[0] = new long[] { leader.UTroopsIdx, -1, -1, -1, -1 };
+			OpenTroopsMenu(EnterTown(), HomeButtonType.editParty);
+			Hold(Field<GUI_TownB_UnitSimpleView>(Contents.getContents<GUI_TownB_EditParty>().current, "main"));
+			GUI_TownB_TroopsStatus status = Contents.getContents<GUI_TownB_TroopsStatus>();
+			GameObject leaderRole = Field<GameObject>(Field<object>(status, "_leaderSkillInfo"), "_leaderRole");
+			Assert.True(leaderRole.activeSelf);
+			TapAndWait(Field<BoxCollider>(status, "_closeButton"));
+
+			Assert.True(status.ShowTroopsDataOutsideTown(ShareTroopsDB.Instance.GetTroopsDataByUid(Uid(leader))));
+			Assert.False(leaderRole.activeSelf);
 		}
 
 		[Fact]
@@ -243,6 +274,50 @@ namespace Town
 			StandIn.PressKey(KeyCode.Escape);
 			StepUntilAPersonIsAwaited();
 			Assert.False(list.gameObject.activeInHierarchy);
+		}
+
+		/// <summary>A player with his guardian on the first wall (the PvP tutorial sets it) in the defense editor (the PvP
+		/// screen's defense button), the troop put on the next wall's first slot.</summary>
+		private void OnTheDefense(GameServer.PlayerData me, GameServer.TroopsData troop)
+		{
+			me.DefenseWalls[0].Type = 1;
+			me.DefenseWalls[0].Idx[0] = m_Server.World.AddGuardian(me, Player.MasterData.Guardian, 1).UGuardianIdx;
+			Tap(EnterTown().homeMainUI.baMainButtons.initedButtons[HomeButtonType.versus]);
+			StepUntilAPersonIsAwaited();
+			TapAndWait(SingletonBase<PvP>.Instance.getButton(HomeButtonType.defenseEdit));
+			GUI_TownB_EditDefense defense = Contents.getContents<GUI_TownB_EditDefense>();
+			TapAndWait(defense.buttons.btNext);
+			TapAndWait(Field<GUI_TownB_UnitSimpleView[]>(defense.property, "_unitSimpleViews")[0]);
+			TapRow(troop);
+		}
+
+		// The walls sent by the editor's back start no level-up of the defense.
+		[Fact]
+		public void TheDefenseSentStartsNoLevelUp()
+		{
+			GameServer.PlayerData me = NewPlayer();
+			GameServer.TroopsData troop = AddTroops(me, Player.MasterData.FirstTroop);
+			OnTheDefense(me, troop);
+			TapAndWait(Contents.GetComponentInChildren<GUI_TownB_Navigate>().backButton);
+			Assert.Equal(new[] { troop.UTroopsIdx, 0, 0, 0, 0 }, me.DefenseWalls[1].Idx);
+			Assert.Equal(1, SELDANOR.Defense.getLevel());
+			Assert.False(SELDANOR.Defense.isLevelUpWait());
+		}
+
+		// The editor's preview refused by the server (the troop sold meanwhile: 150303) shows the error and gives the
+		// town back its input.
+		[Fact]
+		public void ARefusedDefensePreviewGivesTheTownBackItsInput()
+		{
+			GameServer.PlayerData me = NewPlayer();
+			GameServer.TroopsData troop = AddTroops(me, Player.MasterData.FirstTroop);
+			OnTheDefense(me, troop);
+			me.Troops.Remove(troop);
+			TapAndWait(Contents.getContents<GUI_TownB_EditDefense>().buttons.btOk);
+			Assert.Equal(150303, SingletonBase<GUI_ErrorDialogT>.Instance.errorCode);
+			TapAndWait(SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC.OkButton);
+			Assert.Equal("City_RS", Application.loadedLevelName);
+			Assert.True(GUI_UserActionEventSetting.IsUseAction(null));
 		}
 	}
 }
