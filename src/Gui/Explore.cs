@@ -208,13 +208,13 @@ namespace Gui {
 				if(!this.exploreInfoData.isReadSecretTutorial) {
 					this.ShowTutorial(EXPLORE_TUTORIAL.SPOT, () => {
 						// Input stays blocked during the tutorial-done request and is re-enabled
-						// only on success; on failure it remains off.
+						// when it answers; the list is rebuilt only on success.
 						GUI_UserActionEventSetting.SetUseAction(false);
 						SingletonBase<GUI_ServerCommunicate>.Instance.show = true;
 						ShareExploreDB.Instance.SetExploreTutorialDoneAsync(Share.EXPLORE_TYPE.NORMAL, (retServerResultCode, retServerDataCode) => {
 							SingletonBase<GUI_ServerCommunicate>.Instance.show = false;
+							GUI_UserActionEventSetting.SetUseAction(true);
 							if (retServerResultCode == Share.SERVER_EXPLORE_CODE.SUCCESS && retServerDataCode == Share.SERVER_CODE.OK) {
-								GUI_UserActionEventSetting.SetUseAction(true);
 								exploreInfoData = ShareExploreDB.Instance.GetExploreInfo();
 								this.exploreSelect.StartSelect(exploreInfoData, exploreData);
 							}

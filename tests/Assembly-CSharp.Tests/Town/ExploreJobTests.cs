@@ -139,6 +139,36 @@ namespace Town
 		}
 
 		[Fact]
+		public void TheTutorialsLastPageRefusedByTheServerLeavesTheExplorationsTappable()
+		{
+			// A player new to the explorations, offered no spot yet: the screen's tutorial page, then the party select's,
+			// whose cancel saves the party.
+			m_Server.World.ExploreSpots = 0;
+			GameServer.PlayerData me = NewPlayer();
+			me.ExploreParties[1] = new long[] { AddTroops(me, Player.MasterData.FirstTroop).UTroopsIdx, -1, -1, -1, -1 };
+			Home home = EnterTown();
+			Tap(home.homeMainUI.baMainButtons.initedButtons[HomeButtonType.explore]);
+			StepUntilAPersonIsAwaited();
+			Transform ok = SingletonMonoBehaviour<Explore>.Instance.GetComponentInChildren<ExploreTutorial>(true).transform.Find("AcceptButton");
+			Tap(ok);
+			StepUntilAPersonIsAwaited();
+			Tap(ok);
+			StepUntilAPersonIsAwaited();
+			Tap(Field<UIButton>(Shown<ExplorePartySelect>(p => !(p is ExplorePartySelectConfirm)), "cancelButton"));
+			StepUntilAPersonIsAwaited();
+
+			// The spot page's OK: the server, the tutorial done meanwhile on another device, refuses it; past its error the
+			// screen takes taps again.
+			me.ExploreTutorialStatus = 1;
+			Tap(ok);
+			StepUntilAPersonIsAwaited();
+			Assert.Equal(230805, SingletonBase<GUI_ErrorDialogT>.Instance.errorCode);
+			Tap(SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC.OkButton);
+			StepUntilAPersonIsAwaited();
+			Assert.True(GUI_UserActionEventSetting.IsUseAction(null));
+		}
+
+		[Fact]
 		public void TheSupportAndEventExplorationsCategoriesAreShownAsSupportAndSecret()
 		{
 			GameServer.PlayerData me = NewPlayer();
