@@ -472,11 +472,8 @@ namespace Gui
 							int CategoryIndex = (int)Share.EXPLORE_TYPE.SECRET;
 							System.Action<Share.SERVER_EXPLORE_CODE, Share.SERVER_CODE> secretTutorialCallback = ( Share.SERVER_EXPLORE_CODE exploreCode, Share.SERVER_CODE code )=>{
 								GUI_ServerCommunicate.Instance.show = false;
-								if( exploreCode == Share.SERVER_EXPLORE_CODE.OK && code == Share.SERVER_CODE.OK ){
-									// Input is unlocked only on success; on a failure code it
-									// stays locked.
-									GUI_UserActionEventSetting.SetUseAction(true);
-								}
+								// Input is unlocked when the request answers, whatever its code.
+								GUI_UserActionEventSetting.SetUseAction(true);
 							};
 							db.SetExploreTutorialDoneAsync(  (Share.EXPLORE_TYPE)CategoryIndex, secretTutorialCallback );
 						}

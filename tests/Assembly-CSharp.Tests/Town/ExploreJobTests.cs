@@ -195,6 +195,34 @@ namespace Town
 		}
 
 		[Fact]
+		public void TheSecretTutorialRefusedByTheServerLeavesTheExplorationsTappable()
+		{
+			GameServer.PlayerData me = NewPlayer();
+			me.ExploreTutorialStatus = 1;
+			me.ExploreParties[1] = new long[] { AddTroops(me, Player.MasterData.FirstTroop).UTroopsIdx, -1, -1, -1, -1 };
+			Home home = EnterTown();
+			Tap(home.homeMainUI.baMainButtons.initedButtons[HomeButtonType.explore]);
+			StepUntilAPersonIsAwaited();
+			ExploreSelect select = UnityEngine.Object.FindObjectOfType<ExploreSelect>();
+			// The server's three spots and a secret one of an event (at the master data's spot 1).
+			var spots = ShareExploreDB.Instance.GetExploreInfo().exploreListAll.ToList();
+			spots.Add(new ExploreListData(1, 1, 0, 0, EXPLORE_STATUS.NONE, DateTime.Now, DateTime.Now, 0, false, DateTime.Now, DateTime.Now, "Secret", "", 0) { eventId = 1 });
+			ShareExploreDB.Instance.exploreList = new ExploreInfoData(true, true, true, spots);
+			select.UpdateExploreCategoryList();
+
+			// The secret category's tap shows its tutorial; the OK's done request is refused by the server, which holds the
+			// tutorial done; past its error the screen takes taps again.
+			Tap(Field<ExploreCategoryButton[]>(select, "exploreCategoryButtonList")[3].transform.Find("ExploreCategoryButton"));
+			StepUntilAPersonIsAwaited();
+			Tap(SingletonMonoBehaviour<Explore>.Instance.GetComponentInChildren<ExploreTutorial>(true).transform.Find("AcceptButton"));
+			StepUntilAPersonIsAwaited();
+			Assert.Equal(230805, SingletonBase<GUI_ErrorDialogT>.Instance.errorCode);
+			Tap(SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC.OkButton);
+			StepUntilAPersonIsAwaited();
+			Assert.True(GUI_UserActionEventSetting.IsUseAction(null));
+		}
+
+		[Fact]
 		public void ATroopThatReachesTheTopLevelOnAnExplorationShowsAnEmptyGauge()
 		{
 			// A finished exploration of the first spot by a troop one level below the top, which gains two levels' exp.
