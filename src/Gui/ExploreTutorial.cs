@@ -92,7 +92,9 @@ namespace Gui {
 			);
 
 
-			// Uses _nowContent from the last Show, so Show must have been called first.
+			// Uses _nowContent from the last Show, so Show must have been called first. The closing
+			// page is kept, as the OK callback may show the next one.
+			Transform closingContent = _nowContent;
 			TweenPosition tp = TweenPosition.Begin (
 				_nowContent.gameObject,
 				0.5f,
@@ -108,15 +110,15 @@ namespace Gui {
 
 
 
-					// The callback runs before the page is hidden, while _nowContent still points
-					// at the closing page.
+					// The callback runs before the closing page is hidden; a page it shows stays
+					// shown.
 					if( _onClickOk != null ){
 						_onClickOk();
 					}
 					
 					
 					
-					_nowContent.gameObject.SetActive( false );
+					closingContent.gameObject.SetActive( false );
 				}
 			);
 		}

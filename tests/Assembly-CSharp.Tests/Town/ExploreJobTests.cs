@@ -223,6 +223,26 @@ namespace Town
 		}
 
 		[Fact]
+		public void ATutorialPageWhoseOkShowsTheNextPageClosesAndTheNextStaysShown()
+		{
+			GameServer.PlayerData me = NewPlayer();
+			me.ExploreTutorialStatus = 1;
+			me.ExploreParties[1] = new long[] { AddTroops(me, Player.MasterData.FirstTroop).UTroopsIdx, -1, -1, -1, -1 };
+			Home home = EnterTown();
+			Tap(home.homeMainUI.baMainButtons.initedButtons[HomeButtonType.explore]);
+			StepUntilAPersonIsAwaited();
+			// No tap shows a page from a page's OK: the explore screen's own call shows the spot page, whose OK shows the
+			// secret one.
+			Explore explore = SingletonMonoBehaviour<Explore>.Instance;
+			explore.ShowTutorial(EXPLORE_TUTORIAL.SPOT, () => explore.ShowTutorial(EXPLORE_TUTORIAL.SECRET));
+			StepUntilAPersonIsAwaited();
+			Tap(explore.tutorial.transform.Find("AcceptButton"));
+			StepUntilAPersonIsAwaited();
+			Assert.False(Field<Transform>(explore.tutorial, "_spotContent").gameObject.activeSelf);
+			Assert.True(Field<Transform>(explore.tutorial, "_secretContent").gameObject.activeSelf);
+		}
+
+		[Fact]
 		public void ATroopThatReachesTheTopLevelOnAnExplorationShowsAnEmptyGauge()
 		{
 			// A finished exploration of the first spot by a troop one level below the top, which gains two levels' exp.
