@@ -384,7 +384,9 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 
 	public static IEnumerator Bonus_CompleteBonusNPC(BonusNpcData bonusNpc, Action<SERVER_CASTLE_CODE, SERVER_CODE, Action> callback, Action action)
 	{
-		int npcIndex = 0;
+		// The server's bonus type of the NPC, as Bonus_UpdateBonusNPC reads it: 0 gold, 1 production
+		// grade rate up, 2 plant time cut.
+		int npcType = (bonusNpc.type == BONUS_TYPE.PRODUCTION_GRADE_RATE_UP) ? 1 : ((bonusNpc.type == BONUS_TYPE.CUT_PLANT_TIME) ? 2 : 0);
 		SERVER_CASTLE_CODE castleCode;
 		SERVER_CODE serverCode;
 		bool retry;
@@ -398,9 +400,9 @@ public partial class TelretiaOnlineProc : SingletonMonoBehaviour<TelretiaOnlineP
 				yield return null;
 			}
 			isConnecting = true;
-			// The same index is sent on every attempt because npcIndex never changes inside the
+			// The same type is sent on every attempt because npcType never changes inside the
 			// loop.
-			BonusNpc.getBounusNpc(SingletonMonoBehaviour<TelretiaOnlineProc>.Instance, npcIndex);
+			BonusNpc.getBounusNpc(SingletonMonoBehaviour<TelretiaOnlineProc>.Instance, npcType);
 			while (!ManagerBase<BonusNpc>.isDone())
 			{
 				yield return null;

@@ -136,6 +136,25 @@ namespace Town
 		}
 
 		[Fact]
+		public void ABonusNpcThatCutsThePlantTimeIsTakenWithItsButtonOnTheServer()
+		{
+			// The server's bonus of type 2 (the plant time cut), the one the home shows.
+			GameServer.PlayerData me = NewPlayer(gold: 1000);
+			me.BonusNpcs.Add(new GameServer.BonusNpc { BonusType = 2, Value = 30, EndTime = DateTimeOffset.UtcNow.AddHours(1).ToUnixTimeSeconds() });
+			Home home = EnterTown();
+			Tap(Field<UIButton>(SingletonBase<GUI_TownB_FullHtmlWindow>.Instance, "m_closeButton"));
+			StepUntilAPersonIsAwaited();
+			BonusNpcData shown = ShareHome.instance.GetBonusDataOfStatus(BONUS_STATUS.UNTAKEN);
+			Assert.Equal(BONUS_TYPE.CUT_PLANT_TIME, shown.type);
+
+			Tap(Field<UIButton>(home.homeMainUI.baBonus, "bttn"));
+			StepUntilAPersonIsAwaited();
+			Assert.True(me.BonusNpcs[0].Taken);
+			Assert.Equal(BONUS_STATUS.DOING, shown.status);
+			Assert.Equal(1000, SharePlayerDB.Instance.GetPlayerData().gold);
+		}
+
+		[Fact]
 		public void AJewelPackTappedAfterTheBirthDateIsBegunAndTheStoreAnswersUnpaidSoNothingIsGranted()
 		{
 			GameServer.PlayerData me = NewPlayer(jewel: 25);
