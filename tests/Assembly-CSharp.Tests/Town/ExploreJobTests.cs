@@ -139,6 +139,36 @@ namespace Town
 		}
 
 		[Fact]
+		public void TheTutorialsLastPageRefusedByTheServerLeavesTheExplorationsTappable()
+		{
+			// A player new to the explorations, offered no spot yet: the screen's tutorial page, then the party select's,
+			// whose cancel saves the party.
+			m_Server.World.ExploreSpots = 0;
+			GameServer.PlayerData me = NewPlayer();
+			me.ExploreParties[1] = new long[] { AddTroops(me, Player.MasterData.FirstTroop).UTroopsIdx, -1, -1, -1, -1 };
+			Home home = EnterTown();
+			Tap(home.homeMainUI.baMainButtons.initedButtons[HomeButtonType.explore]);
+			StepUntilAPersonIsAwaited();
+			Transform ok = SingletonMonoBehaviour<Explore>.Instance.GetComponentInChildren<ExploreTutorial>(true).transform.Find("AcceptButton");
+			Tap(ok);
+			StepUntilAPersonIsAwaited();
+			Tap(ok);
+			StepUntilAPersonIsAwaited();
+			Tap(Field<UIButton>(Shown<ExplorePartySelect>(p => !(p is ExplorePartySelectConfirm)), "cancelButton"));
+			StepUntilAPersonIsAwaited();
+
+			// The spot page's OK: the server, the tutorial done meanwhile on another device, refuses it; past its error the
+			// screen takes taps again.
+			me.ExploreTutorialStatus = 1;
+			Tap(ok);
+			StepUntilAPersonIsAwaited();
+			Assert.Equal(230805, SingletonBase<GUI_ErrorDialogT>.Instance.errorCode);
+			Tap(SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC.OkButton);
+			StepUntilAPersonIsAwaited();
+			Assert.True(GUI_UserActionEventSetting.IsUseAction(null));
+		}
+
+		[Fact]
 		public void TheSupportAndEventExplorationsCategoriesAreShownAsSupportAndSecret()
 		{
 			GameServer.PlayerData me = NewPlayer();
@@ -162,6 +192,54 @@ namespace Town
 			ShareExploreDB.Instance.exploreList = new ExploreInfoData(true, true, true, spots);
 			select.UpdateExploreCategoryList();
 			Assert.Equal("応援", Field<UILabel>(buttons[3], "areaNameLabel").text);
+		}
+
+		[Fact]
+		public void TheSecretTutorialRefusedByTheServerLeavesTheExplorationsTappable()
+		{
+			GameServer.PlayerData me = NewPlayer();
+			me.ExploreTutorialStatus = 1;
+			me.ExploreParties[1] = new long[] { AddTroops(me, Player.MasterData.FirstTroop).UTroopsIdx, -1, -1, -1, -1 };
+			Home home = EnterTown();
+			Tap(home.homeMainUI.baMainButtons.initedButtons[HomeButtonType.explore]);
+			StepUntilAPersonIsAwaited();
+			ExploreSelect select = UnityEngine.Object.FindObjectOfType<ExploreSelect>();
+			// The server's three spots and a secret one of an event (at the master data's spot 1).
+			var spots = ShareExploreDB.Instance.GetExploreInfo().exploreListAll.ToList();
+			spots.Add(new ExploreListData(1, 1, 0, 0, EXPLORE_STATUS.NONE, DateTime.Now, DateTime.Now, 0, false, DateTime.Now, DateTime.Now, "Secret", "", 0) { eventId = 1 });
+			ShareExploreDB.Instance.exploreList = new ExploreInfoData(true, true, true, spots);
+			select.UpdateExploreCategoryList();
+
+			// The secret category's tap shows its tutorial; the OK's done request is refused by the server, which holds the
+			// tutorial done; past its error the screen takes taps again.
+			Tap(Field<ExploreCategoryButton[]>(select, "exploreCategoryButtonList")[3].transform.Find("ExploreCategoryButton"));
+			StepUntilAPersonIsAwaited();
+			Tap(SingletonMonoBehaviour<Explore>.Instance.GetComponentInChildren<ExploreTutorial>(true).transform.Find("AcceptButton"));
+			StepUntilAPersonIsAwaited();
+			Assert.Equal(230805, SingletonBase<GUI_ErrorDialogT>.Instance.errorCode);
+			Tap(SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertBasicC.OkButton);
+			StepUntilAPersonIsAwaited();
+			Assert.True(GUI_UserActionEventSetting.IsUseAction(null));
+		}
+
+		[Fact]
+		public void ATutorialPageWhoseOkShowsTheNextPageClosesAndTheNextStaysShown()
+		{
+			GameServer.PlayerData me = NewPlayer();
+			me.ExploreTutorialStatus = 1;
+			me.ExploreParties[1] = new long[] { AddTroops(me, Player.MasterData.FirstTroop).UTroopsIdx, -1, -1, -1, -1 };
+			Home home = EnterTown();
+			Tap(home.homeMainUI.baMainButtons.initedButtons[HomeButtonType.explore]);
+			StepUntilAPersonIsAwaited();
+			// No tap shows a page from a page's OK: the explore screen's own call shows the spot page, whose OK shows the
+			// secret one.
+			Explore explore = SingletonMonoBehaviour<Explore>.Instance;
+			explore.ShowTutorial(EXPLORE_TUTORIAL.SPOT, () => explore.ShowTutorial(EXPLORE_TUTORIAL.SECRET));
+			StepUntilAPersonIsAwaited();
+			Tap(explore.tutorial.transform.Find("AcceptButton"));
+			StepUntilAPersonIsAwaited();
+			Assert.False(Field<Transform>(explore.tutorial, "_spotContent").gameObject.activeSelf);
+			Assert.True(Field<Transform>(explore.tutorial, "_secretContent").gameObject.activeSelf);
 		}
 
 		[Fact]
