@@ -60,6 +60,11 @@ public class SwipeTeam_Cavalry : SwipeTeam
 			AttackDuration = 0f;
 			return;
 		}
+		// A cycle with no target (on the occupation marker, hit by the rock at the cycle's start)
+		// lands no blow here.
+		if(TargetScript == null){
+			return;
+		}
 		
 		Vector3 tempVec =  TargetScript.TransformComponent.position - TransformComponent.position;
 		if(TargetHitCheck(tempVec)){

@@ -138,8 +138,9 @@ public class SwipeTeam_Gunner : SwipeTeam
 
     private void AttackDamage()
     {
-        // Damage is dropped if the target changed while the bullet was in flight.
-        if (_attackTarget != TargetScript) return;
+        // Damage is dropped if the target changed while the bullet was in flight, or when there
+        // is no target (a shot at the base).
+        if (_attackTarget != TargetScript || TargetScript == null) return;
 
         Vector3 toTarget = TargetScript.TransformComponent.position - TransformComponent.position;
         if (TargetHitCheck(toTarget))

@@ -55,6 +55,12 @@ public class SwipeTeam_Knight : SwipeTeam
             AttackWaitTime = 0f;
             return;
         }
+        // A cycle with no target (on the base, hit by the rock at the cycle's start) lands no
+        // blow here.
+        if (TargetScript == null)
+        {
+            return;
+        }
 
         Vector3 toTarget = TargetScript.TransformComponent.position - TransformComponent.position;
         if (TargetHitCheck(toTarget))

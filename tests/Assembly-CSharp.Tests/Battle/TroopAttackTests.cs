@@ -3,7 +3,8 @@ using Xunit;
 
 namespace Battle
 {
-	// Two troops meeting on the field (SwipeTeam_Knight on a bare battle object).
+	// Troops on the field (SwipeTeam_Knight, SwipeTeam_Cavalry on a bare battle object): two meeting, and a cavalry on the
+	// occupation marker.
 	public class TroopAttackTests : BareBattleTest
 	{
 		[Fact]
@@ -27,6 +28,28 @@ namespace Battle
 			knight.transform_.position = new Vector3(0f, 0f, 3f);
 			StandIn.Frames(60);
 			Assert.Equal(80f, enemy.GetVitality());
+		}
+
+		[Fact]
+		public void ACavalryCycleOnTheOccupationMarkerWithNoTargetLandsItsBlowTimeWithoutFault()
+		{
+			var battle = new GameObject("SwipeBattle").AddComponent<SwipeBattle>();
+			ParticleSystem hit = new GameObject("Hit").AddComponent<ParticleSystem>();
+			battle.HitEffect = new[] { hit, hit, hit, hit };
+			SwipeTeam cavalry = new GameObject("Cavalry").AddComponent<SwipeTeam_Cavalry>();
+			cavalry.InitVitality(100f);
+			cavalry.bOccupationMode = true;
+			battle.AddUnit(cavalry);
+			StandIn.Frames(2);
+			// A cycle on the marker (the rock thrown at its start) with no enemy to target, held in
+			// the attack by a stun past the blow's 0.4 s.
+			cavalry.AttackProc();
+			cavalry.StartStun(1f);
+			var log = new System.Collections.Generic.List<string>();
+			StandIn.Log = log.Add;
+			StandIn.Frames(30);
+			Assert.DoesNotContain(log, line => line.StartsWith("Exception:"));
+			Assert.True(cavalry.IsAttacking());
 		}
 	}
 }
