@@ -291,10 +291,13 @@ public partial class WaveManager : MonoBehaviour
                         if (randDrop < data.spawnCountSum)
                         {
                             // A point that already holds drop data is skipped, and the draw goes
-                            // to the next range, so one point gets at most one item from this
-                            // draw.
+                            // to the first unit of the next range, so one point gets at most one
+                            // item from this draw.
                             if (data.swipeSpawn.dropItem != null)
+                            {
+                                randDrop = prevSpawn = data.spawnCountSum;
                                 continue;
+                            }
                             data.swipeSpawn.SetDropItemData(I, data.parameterIndex, (randDrop - prevSpawn) + 1);
                             break;
                         }

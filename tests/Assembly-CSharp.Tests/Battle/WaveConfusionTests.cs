@@ -5,8 +5,8 @@ using Xunit;
 namespace Battle
 {
 	// Confusion (AttackEffectConfusion on a troop, the SwipeConfusion trap), the order in which a wave's
-	// spawn timings start and end (WaveManager over its SwipeSpawnPoint children) and a quest battle's
-	// defeat (SwipeBattle.BattleEndCheck), on a bare battle object.
+	// spawn timings start and end and where its drops go (WaveManager over its SwipeSpawnPoint children)
+	// and a quest battle's defeat (SwipeBattle.BattleEndCheck), on a bare battle object.
 	public class WaveConfusionTests : BareBattleTest
 	{
 		readonly FieldInfo m_Online = typeof(TelretiaOnlineProc).GetField("m_isOnline", BindingFlags.NonPublic | BindingFlags.Static);
@@ -138,6 +138,32 @@ namespace Battle
 			while (init.MoveNext()) { }
 
 			Assert.Equal(new[] { nearSoldier, farSoldier, nearMine, farMine }, wave.GetArrangeSpawnPointList());
+		}
+
+		[Fact]
+		public void ADropDrawnOnAPointThatHoldsOneGoesToTheFirstUnitOfTheNextPoint()
+		{
+			var battle = new GameObject("SwipeBattle").AddComponent<SwipeBattle>();
+			var waveObject = new GameObject("Wave");
+			waveObject.SetActive(false);
+			var wave = waveObject.AddComponent<WaveManager>();
+			wave.WaveNo = 1;
+			wave.WaveParameters = new[] { Wave(1, WaveManager.START_CONDITION.BATTLE_START, 0f, WaveManager.END_CONDITION.ALL_ENEMY_DESTRUCTION, 0f) };
+			var five = Point(waveObject, 1, SwipeSpawnPoint.SPAWN_UNIT_TYPE.SOLDIER, 5, 0f);
+			var one = Point(waveObject, 1, SwipeSpawnPoint.SPAWN_UNIT_TYPE.SOLDIER, 1, 0f);
+			// The server's two gold drops for the wave's soldiers.
+			var gold = (int)Share.DropItemData.DROP_TYPE.GOLD;
+			var soldier = (int)SwipeSpawnPoint.SPAWN_UNIT_TYPE.SOLDIER;
+			GameDataHolder.Instance.SetServerDropList(new[] { new Share.DropItemData(0, soldier, gold, 0, 10), new Share.DropItemData(0, soldier, gold, 0, 20) });
+			waveObject.SetActive(true);
+			// Draws 1 and 4 of the 6 units: both on the five's, the second going on to the one's.
+			Random.seed = 3;
+			var init = wave.Init();
+			while (init.MoveNext()) { }
+
+			Assert.Equal(2, five.invokePanelPriority);
+			Assert.NotNull(one.dropItem);
+			Assert.Equal(1, one.invokePanelPriority);
 		}
 
 		[Fact]
