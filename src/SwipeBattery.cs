@@ -472,9 +472,12 @@ public class SwipeBattery : SwipeCharBase
     public IEnumerator
     delayShowBulletHitEffect(float t, Vector3 pos) {
         yield return new WaitForSeconds(t);
-        // Direct damage is applied when the shell lands, to whatever TargetScript is at that
-        // moment. This may differ from the unit aimed at when firing.
-        TargetAddDamage(GetAttackPower(), true, false);
+        // Direct damage is applied when the shell lands, if the turret checks bullet hits, to
+        // whatever TargetScript is at that moment. This may differ from the unit aimed at when
+        // firing.
+        if(isBulletHitCheck) {
+            TargetAddDamage(GetAttackPower(), true, false);
+        }
         SwipeBattleScript.ViewHitEffect(pos, 0f, 0);
         StartExplosion(pos);
         SingletonMonoBehaviour<SoundPlayer>.Instance.PlaySE("SE_157", false, true, false);
@@ -511,7 +514,8 @@ public class SwipeBattery : SwipeCharBase
                 isRange = o.CheckRangeAttackArea(Pos, fs, o);
             }
             
-            if (isRange)
+            // Units in the blast are damaged only if the turret deals damage where its shell lands.
+            if (isRange && isGroundHitCheck)
             {
                 float rangePower = GetRangeAttackPower(o);
                 

@@ -202,6 +202,54 @@ namespace Battle
 			Assert.Equal(Camera.main.WorldToScreenPoint(place).y * Root.Instance.uiRoot.pixelSizeAdjustment, drop.transform.localPosition.y, 1);
 		}
 
+		[Fact]
+		public void ATurretWhoseShellsCheckNeitherAHitNorTheGroundHarmsNoTroop()
+		{
+			ToTheBattle(3);
+			StepUntilAPersonIsAwaited();
+			SwipeBattle battle = GameObject.Find("SwipeBattle").GetComponent<SwipeBattle>();
+			ParticleSystem effect = new GameObject("Effect").AddComponent<ParticleSystem>();
+			battle.ArchBulletEffect = battle.TankFireEffect = battle.Explosion01Effect = effect;
+			battle.HitEffect = new[] { effect };
+			// Turrets act only while the battle's IsBattle is on, which the stand-in's scene leaves off.
+			battle.IsBattle = true;
+			// An arching turret of the enemy's, set up as a stage's spawn point does, aiming at the nearest troop: a knight
+			// of the player's standing 10 ahead of it, within the reach of its blast.
+			GameObject turretObject = new GameObject("Turret");
+			turretObject.SetActive(false);
+			SwipeBattery turret = turretObject.AddComponent<SwipeBattery>();
+			turret.CrashedPref = new GameObject("Crashed");
+			var param = new GameData.BatteryParameter();
+			param.MaxVitality = 100f;
+			param.AttackRadius = 20f;
+			param.AttackDuration = 5f;
+			param.Attack = 30f;
+			param.RangeAttack = 20f;
+			param.ExplosionRadius = 15f;
+			param.TargetType = SwipeBattery.TARGET_TYPE.NEAR;
+			param.TargetAreaList = new Vector3[0];
+			param.isBulletHitCheck = false;
+			param.isGroundHitCheck = false;
+			param.BallisticType = SwipeBattery.BALLISTIC_TYPE.ARCH;
+			param.ArchArrivalTime = 0.5f;
+			param.EffectParameter = new GameData.BatteryEffectParameter[0];
+			turret.SetBatteryParameter(param);
+			turret.PlayerNumber = 1;
+			turretObject.SetActive(true);
+			battle.AddUnit(turret);
+			SwipeTeam knight = new GameObject("Knight").AddComponent<SwipeTeam_Knight>();
+			knight.UnitRadius = 1f;
+			knight.InitVitality(100f);
+			knight.SpawnStat = SwipeTeam.TeamStat.Wait;
+			knight.transform_.position = new Vector3(0f, 0f, 10f);
+			battle.AddUnit(knight);
+
+			// Its one shell of the five seconds lands within the second.
+			m_Boot.Step(60);
+			Assert.Same(knight, turret.GetTarget());
+			Assert.Equal(100f, knight.GetVitality());
+		}
+
 		// Troops that reach the top level with the win's exp show an empty gauge on the result.
 		[Fact]
 		public void TroopsThatReachTheTopLevelInTheBattleShowAnEmptyGauge()
