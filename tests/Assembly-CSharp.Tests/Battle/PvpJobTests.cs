@@ -122,8 +122,7 @@ namespace Battle
 		{
 			GameServer.PlayerData me = PastTheTutorials();
 			me.Parties[me.MainPartyNo] = new long[] { AddTroops(me, Player.MasterData.FirstTroop).UTroopsIdx, 0, 0, 0, 0 };
-			var rival = new GameServer.PlayerData { PublicUserId = m_Server.World.NextPublicUserId++, UserName = "Borin", Rank = 4 };
-			m_Server.World.PlayersById[rival.PublicUserId] = rival;
+			GameServer.PlayerData rival = ARival();
 			rival.Parties[rival.MainPartyNo] = new long[] { AddTroops(rival, Player.MasterData.FirstTroop + 2).UTroopsIdx, 0, 0, 0, 0 };
 			Home home = EnterTown();
 			Tap(home.homeMainUI.baMainButtons.initedButtons[HomeButtonType.versus]);
@@ -146,8 +145,7 @@ namespace Battle
 		{
 			GameServer.PlayerData me = PastTheTutorials();
 			me.Parties[me.MainPartyNo] = new long[] { AddTroops(me, SwipeBattle.EventData.jewel3_effect_baseid).UTroopsIdx, 0, 0, 0, 0 };
-			var rival = new GameServer.PlayerData { PublicUserId = m_Server.World.NextPublicUserId++, UserName = "Borin", Rank = 4 };
-			m_Server.World.PlayersById[rival.PublicUserId] = rival;
+			GameServer.PlayerData rival = ARival();
 			m_Server.World.PvpBattles.Add(new GameServer.PvpBattle { AttackerId = me.PublicUserId, DefenderId = rival.PublicUserId, AttackResult = 1 });
 			Home home = EnterTown();
 			Tap(home.homeMainUI.baMainButtons.initedButtons[HomeButtonType.versus]);
@@ -170,8 +168,7 @@ namespace Battle
 		{
 			GameServer.PlayerData me = PastTheTutorials();
 			me.Parties[me.MainPartyNo] = new long[] { AddTroops(me, Player.MasterData.FirstTroop).UTroopsIdx, 0, 0, 0, 0 };
-			var rival = new GameServer.PlayerData { PublicUserId = m_Server.World.NextPublicUserId++, UserName = "Borin", Rank = 4 };
-			m_Server.World.PlayersById[rival.PublicUserId] = rival;
+			GameServer.PlayerData rival = ARival();
 			long[] party = { AddTroops(rival, Player.MasterData.FirstTroop + 2).UTroopsIdx, 0, 0, 0, 0 };
 			rival.Parties[rival.MainPartyNo] = party;
 			Home home = EnterTown();
@@ -199,6 +196,14 @@ namespace Battle
 		}
 
 		// A player as the tutorials leave him (their last step, his first guardian on his first wall) with 3 VS medals.
+		/// <summary>Another player in the server's world, of rank 4.</summary>
+		private GameServer.PlayerData ARival()
+		{
+			var rival = new GameServer.PlayerData { PublicUserId = m_Server.World.NextPublicUserId++, UserName = "Borin", Rank = 4 };
+			m_Server.World.PlayersById[rival.PublicUserId] = rival;
+			return rival;
+		}
+
 		private GameServer.PlayerData PastTheTutorials()
 		{
 			GameServer.PlayerData me = NewPlayer();

@@ -168,8 +168,9 @@ namespace Town
 			Assert.True(GUI_UserActionEventSetting.IsUseAction(null));
 		}
 
-		[Fact]
-		public void TheSupportAndEventExplorationsCategoriesAreShownAsSupportAndSecret()
+		/// <summary>A player past the explorations' tutorial, with a troop in his first exploration party, on the select screen
+		/// that the home's explore button opens.</summary>
+		private ExploreSelect ExplorationsOfAPlayerWithAParty()
 		{
 			GameServer.PlayerData me = NewPlayer();
 			me.ExploreTutorialStatus = 1;
@@ -177,7 +178,13 @@ namespace Town
 			Home home = EnterTown();
 			Tap(home.homeMainUI.baMainButtons.initedButtons[HomeButtonType.explore]);
 			StepUntilAPersonIsAwaited();
-			ExploreSelect select = UnityEngine.Object.FindObjectOfType<ExploreSelect>();
+			return UnityEngine.Object.FindObjectOfType<ExploreSelect>();
+		}
+
+		[Fact]
+		public void TheSupportAndEventExplorationsCategoriesAreShownAsSupportAndSecret()
+		{
+			ExploreSelect select = ExplorationsOfAPlayerWithAParty();
 			ExploreCategoryButton[] buttons = Field<ExploreCategoryButton[]>(select, "exploreCategoryButtonList");
 			// The server's three spots (one category a difficulty), a support exploration and a secret one of an event.
 			var spots = ShareExploreDB.Instance.GetExploreInfo().exploreListAll.ToList();
@@ -197,13 +204,7 @@ namespace Town
 		[Fact]
 		public void TheSecretTutorialRefusedByTheServerLeavesTheExplorationsTappable()
 		{
-			GameServer.PlayerData me = NewPlayer();
-			me.ExploreTutorialStatus = 1;
-			me.ExploreParties[1] = new long[] { AddTroops(me, Player.MasterData.FirstTroop).UTroopsIdx, -1, -1, -1, -1 };
-			Home home = EnterTown();
-			Tap(home.homeMainUI.baMainButtons.initedButtons[HomeButtonType.explore]);
-			StepUntilAPersonIsAwaited();
-			ExploreSelect select = UnityEngine.Object.FindObjectOfType<ExploreSelect>();
+			ExploreSelect select = ExplorationsOfAPlayerWithAParty();
 			// The server's three spots and a secret one of an event (at the master data's spot 1).
 			var spots = ShareExploreDB.Instance.GetExploreInfo().exploreListAll.ToList();
 			spots.Add(new ExploreListData(1, 1, 0, 0, EXPLORE_STATUS.NONE, DateTime.Now, DateTime.Now, 0, false, DateTime.Now, DateTime.Now, "Secret", "", 0) { eventId = 1 });
@@ -225,12 +226,7 @@ namespace Town
 		[Fact]
 		public void ATutorialPageWhoseOkShowsTheNextPageClosesAndTheNextStaysShown()
 		{
-			GameServer.PlayerData me = NewPlayer();
-			me.ExploreTutorialStatus = 1;
-			me.ExploreParties[1] = new long[] { AddTroops(me, Player.MasterData.FirstTroop).UTroopsIdx, -1, -1, -1, -1 };
-			Home home = EnterTown();
-			Tap(home.homeMainUI.baMainButtons.initedButtons[HomeButtonType.explore]);
-			StepUntilAPersonIsAwaited();
+			ExplorationsOfAPlayerWithAParty();
 			// No tap shows a page from a page's OK: the explore screen's own call shows the spot page, whose OK shows the
 			// secret one.
 			Explore explore = SingletonMonoBehaviour<Explore>.Instance;

@@ -114,15 +114,22 @@ namespace Town
 			return Field<UILabel>(Field<object>(Contents.mainContentSide.playerDataInfo, "m_val"), "_jewelLabel").text;
 		}
 
+		/// <summary>The town of a player whom the server gives a bonus NPC of the type; the town's notice is closed, then the
+		/// home lists the bonus NPCs and shows the one not yet taken.</summary>
+		private Home TownWithABonusNpc(GameServer.PlayerData me, int bonusType, int value)
+		{
+			me.BonusNpcs.Add(new GameServer.BonusNpc { BonusType = bonusType, Value = value, EndTime = DateTimeOffset.UtcNow.AddHours(1).ToUnixTimeSeconds() });
+			Home home = EnterTown();
+			Tap(Field<UIButton>(SingletonBase<GUI_TownB_FullHtmlWindow>.Instance, "m_closeButton"));
+			StepUntilAPersonIsAwaited();
+			return home;
+		}
+
 		[Fact]
 		public void TheBonusNpcShownIsTakenWithItsButtonAndItsGoldFollowsTheServer()
 		{
 			GameServer.PlayerData me = NewPlayer(gold: 1000);
-			me.BonusNpcs.Add(new GameServer.BonusNpc { BonusType = 0, Value = 300, EndTime = DateTimeOffset.UtcNow.AddHours(1).ToUnixTimeSeconds() });
-			Home home = EnterTown();
-			// The town's notice is closed; then the home lists the bonus NPCs and shows the one not yet taken.
-			Tap(Field<UIButton>(SingletonBase<GUI_TownB_FullHtmlWindow>.Instance, "m_closeButton"));
-			StepUntilAPersonIsAwaited();
+			Home home = TownWithABonusNpc(me, 0, 300);
 			BonusNpcData shown = ShareHome.instance.GetBonusDataOfStatus(BONUS_STATUS.UNTAKEN);
 			Assert.Equal(300, shown.value);
 
@@ -140,10 +147,7 @@ namespace Town
 		{
 			// The server's bonus of type 2 (the plant time cut), the one the home shows.
 			GameServer.PlayerData me = NewPlayer(gold: 1000);
-			me.BonusNpcs.Add(new GameServer.BonusNpc { BonusType = 2, Value = 30, EndTime = DateTimeOffset.UtcNow.AddHours(1).ToUnixTimeSeconds() });
-			Home home = EnterTown();
-			Tap(Field<UIButton>(SingletonBase<GUI_TownB_FullHtmlWindow>.Instance, "m_closeButton"));
-			StepUntilAPersonIsAwaited();
+			Home home = TownWithABonusNpc(me, 2, 30);
 			BonusNpcData shown = ShareHome.instance.GetBonusDataOfStatus(BONUS_STATUS.UNTAKEN);
 			Assert.Equal(BONUS_TYPE.CUT_PLANT_TIME, shown.type);
 
