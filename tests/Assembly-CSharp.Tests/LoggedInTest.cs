@@ -294,6 +294,16 @@ public abstract class BootTest : ServerTest
 		StandIn.Frame();
 	}
 
+	/// <summary>The gacha's draw pulled as a person pulls it: a finger down on its touch area, drawn down half the screen;
+	/// then the frames until the game waits for a person again.</summary>
+	protected void PullTheGachaDraw()
+	{
+		GachaAnimation draw = SingletonMonoBehaviour<GachaAnimation>.Instance;
+		Vector3 touch = Field<Camera>(draw, "camera").WorldToScreenPoint(Field<Collider>(draw, "touchArea").transform.position);
+		Swipe(touch, touch - new Vector3(0f, Screen.height / 2, 0f));
+		StepUntilAPersonIsAwaited();
+	}
+
 	/// <summary>A finger held on the battle's field for the frames, then swiped up it (from 30% to 60% of the screen's
 	/// height): the teams go out along the swipe.</summary>
 	protected static void HoldAndSwipeUpTheField(int holdFrames)

@@ -279,10 +279,7 @@ public sealed class StartTests : BootTest
 
 		// The draw pulled by a swipe down its touch area; the new kind's reveal, its status and the result's accept
 		// tapped; the tutorial then leaves the gacha by its back button (the server holds the next checkpoint).
-		GachaAnimation draw = SingletonMonoBehaviour<GachaAnimation>.Instance;
-		Vector3 touch = Field<Camera>(draw, "camera").WorldToScreenPoint(Field<Collider>(draw, "touchArea").transform.position);
-		Swipe(touch, touch - new Vector3(0f, Screen.height / 2, 0f));
-		StepUntilAPersonIsAwaited();
+		PullTheGachaDraw();
 		Collider reveal = Field<Collider>(SingletonMonoBehaviour<GachaOpen>.Instance, "_clickCollider");
 		m_Boot.Step(Player.Boot.DefaultFrames, () => reveal.enabled);
 		Tap(reveal.gameObject);

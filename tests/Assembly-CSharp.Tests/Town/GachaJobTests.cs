@@ -44,10 +44,7 @@ namespace Town
 				Assert.Equal(me.Troops.Select(t => t.TroopsNo).OrderBy(n => n), ShareTroopsDB.Instance.GetDataSet().Select(t => t.TroopsNo).OrderBy(n => n));
 
 				// The draw waits for the pull: a finger down on its touch area, drawn down the screen.
-				GachaAnimation draw = SingletonMonoBehaviour<GachaAnimation>.Instance;
-				Vector3 touch = Field<Camera>(draw, "camera").WorldToScreenPoint(Field<Collider>(draw, "touchArea").transform.position);
-				Swipe(touch, touch - new Vector3(0f, Screen.height / 2, 0f));
-				StepUntilAPersonIsAwaited();
+				PullTheGachaDraw();
 				// A kind new to the player (the first turn's: he holds none) has its own reveal, tapped away when it has
 				// told of the troop, and the troop's own screen, closed with its close button.
 				if (me.Troops.Count(t => t.TroopsNo == me.Troops.Last().TroopsNo) == 1)
@@ -119,10 +116,7 @@ namespace Town
 			StepUntilAPersonIsAwaited();
 			TapAndWait(Field<GUI_TownB_GachaButton>(SingletonBase<GUI_TownB_MainContentController>.Instance.getContents<GUI_TownB_Gacha>().ListWidgets.First(), "m_leftBt"));
 			TapAndWait(Field<UIButton>(SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertConfirmGacha, "yesButton"));
-			GachaAnimation draw = SingletonMonoBehaviour<GachaAnimation>.Instance;
-			Vector3 touch = Field<Camera>(draw, "camera").WorldToScreenPoint(Field<Collider>(draw, "touchArea").transform.position);
-			Swipe(touch, touch - new Vector3(0f, Screen.height / 2, 0f));
-			StepUntilAPersonIsAwaited();
+			PullTheGachaDraw();
 			BoxCollider end = Field<BoxCollider>(SingletonMonoBehaviour<GachaOpen>.Instance, "_clickCollider");
 			m_Boot.Step(Player.Boot.DefaultFrames, () => end.enabled);
 			TapAndWait(end);
