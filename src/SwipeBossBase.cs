@@ -3162,7 +3162,7 @@ public partial class SwipeBossBase : SwipeCharBase
 		optimizedData.EDamage = CalcGuardianSkillReducedDamage(optimizedData.EDamage);
 		if (!IsChanceTime())
 		{
-			optimizedData.EDamage -= WeaknessPowerDamageReduct;
+			optimizedData.EDamage = Mathf.Max(0.0f, optimizedData.EDamage - WeaknessPowerDamageReduct);
 			optimizedData.EDamage = optimizedData.EDamage * WeaknessPowerReductRate;
 		}
 

@@ -93,7 +93,7 @@ public class SwipeBossMinotaur : SwipeBossBase
     {
       // Subtracting before multiplying: 20 damage with WeaknessPowerDamageReduct 5 and WeaknessPowerReductRate 0.8 gives 12, and the buff
       // makes it 6.
-      damageData.EDamage -= this.WeaknessPowerDamageReduct;
+      damageData.EDamage = Mathf.Max(0.0f, damageData.EDamage - this.WeaknessPowerDamageReduct);
       damageData.EDamage *= this.WeaknessPowerReductRate;
     }
     if (this.damageReduced)

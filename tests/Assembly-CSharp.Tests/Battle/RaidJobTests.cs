@@ -103,6 +103,45 @@ namespace Battle
 		}
 
 		[Fact]
+		public void TroopsHittingTheRaidBossUnderItsDamageReductionLeaveItsHpAsItWas()
+		{
+			// The player's main party has a troop; the raid's sortie and its confirm start the battle on the boss.
+			GameServer.PlayerData me = NewPlayer();
+			me.Parties[me.MainPartyNo] = new long[] { AddTroops(me, Player.MasterData.FirstTroop).UTroopsIdx, 0, 0, 0, 0 };
+			Raid raid = ToTheRaid(EnterTown());
+			Tap(Field<UIButton>(raid, "_sortieButton"));
+			StepUntilAPersonIsAwaited();
+			Tap(Field<UIButton>(Shown<ConfirmSortieRaid>(c => true), "btnSorite"));
+			StepUntilAPersonIsAwaited();
+			SwipeBattle battle = GameObject.Find("SwipeBattle").GetComponent<SwipeBattle>();
+			SwipeBossBase boss = (SwipeBossBase)battle.GetBoss(1, true);
+			float hp = boss.GetVitality();
+
+			// The boss's weak-point charge runs out unbroken with a damage reduction above any troop's hit as its power-up.
+			BossData.BossParam param = Field<BossData.BossParam>(boss, "BossParam");
+			param.PowerUpType = BossData.BossParam.BossPowerUpType.DAMAGE_REDUCTION;
+			param.PowerUpValue1 = 1000000f;
+			param.PowerUpValue2 = 1f;
+			param.PowerUpTime = 600f;
+			foreach (string effect in new[] { "E_Com_Reduction01", "E_Com_ChargeComp01" })
+			{
+				StandIn.ResourceBuilders["Effects/Guardian/" + effect] = () => new GameObject(effect);
+			}
+			BindingFlags own = BindingFlags.Instance | BindingFlags.NonPublic;
+			FieldInfo step = typeof(SwipeBossBase).GetField("AttackStep", own);
+			step.SetValue(boss, System.Enum.Parse(step.FieldType, "WaitIntroTime"));
+			typeof(SwipeBossBase).GetField("AttackIntroTime", own).SetValue(boss, 0f);
+			boss.bWeakCharging = true;
+			typeof(SwipeBossBase).GetMethod("AttackCoreProc", own).Invoke(boss, null);
+			Assert.Equal(1000000f, boss.WeaknessPowerDamageReduct);
+
+			// A finger held on the field, then a swipe up it: the troops sent hit the boss, which loses no HP and gains none.
+			HoldAndSwipeUpTheField(15);
+			Assert.True(StandIn.RunUntil(() => battle.Combo > 0, 3000));
+			Assert.Equal(hp, boss.GetVitality());
+		}
+
+		[Fact]
 		public void TheRaidScreenOfADefeatedBossTakesNoSortie()
 		{
 			GameServer.PlayerData me = NewPlayer();
