@@ -1072,8 +1072,8 @@ public class GUI_TownB_ItemList : GUI_TownB_Contents
             _manager.SetActive(b);
             if(b)
             {
-                // Each show pushes a back handler and each hide pops one, so show and hide calls
-                // must stay paired.
+                // Each show pushes a back handler and each hide of a shown dialog pops one, so a
+                // single item or a crystal, which skips the dialog, pops nothing.
                 BackObserver.config.Push(_backNotifier);
             }
             else
@@ -1084,7 +1084,8 @@ public class GUI_TownB_ItemList : GUI_TownB_Contents
 
         public void hide()
         {
-            show(false);
+            if(_manager.activeSelf)
+                show(false);
             _spBackground.color = disabledSpBackgroundColor;
         }
 

@@ -142,6 +142,24 @@ namespace Town
 		}
 
 		[Fact]
+		public void AfterASingleWeaponsSaleTheBackKeyLeavesTheItemList()
+		{
+			GameServer.PlayerData me = NewPlayer();
+			me.Weapons[101] = 1;
+			OpenTroopsMenu(EnterTown(), HomeButtonType.sell);
+			TapAndWait(Field<UIButton>(Contents.getContents<GUI_TownB_CashOut>(), "m_ItemCashOutButton"));
+			GUI_TownB_ItemList items = Contents.getContents<GUI_TownB_ItemList>();
+
+			// A single weapon's row opens the confirm with no count asked, and its yes sells it; then the back key leaves the list.
+			TapItemRow<WeaponParameterInformation>();
+			TapAndWait(Field<UIButton>(Field<object>(items, "_confirmSell"), "_yesButton"));
+			Assert.Empty(me.Weapons);
+			StandIn.PressKey(KeyCode.Escape);
+			StepUntilAPersonIsAwaited();
+			Assert.False(items.gameObject.activeInHierarchy);
+		}
+
+		[Fact]
 		public void AWeaponPickedForATroopShowsItsLevelUnchanged()
 		{
 			GameServer.PlayerData me = NewPlayer();
