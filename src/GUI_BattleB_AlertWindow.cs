@@ -30,8 +30,8 @@ public class GUI_BattleB_AlertWindow : GUI_BattleB_BaseWindow {
 	}
 
 	public void OnClickOKButton() {
-		// Show must supply a non-null onComplete.
-		onComplete();
+		// A notice shown with no onComplete stays open until its caller hides it.
+		if ( onComplete != null ) onComplete();
 		ShareAction.Instance.GameAction( Share.ACTION.OK );
 	}
 

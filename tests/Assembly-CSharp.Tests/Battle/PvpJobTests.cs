@@ -115,6 +115,46 @@ namespace Battle
 			Assert.Contains("VSメダルが必要", Field<UILabel>(SingletonBase<GUI_TownB_AlertWindowEx>.Instance.realContents.alertConfirmBasic, "labelMessage").text);
 		}
 
+		// A won battle's ranking points bring the result's notice of their reward, which has no callback: its OK tapped
+		// before the result's next tap throws nothing, and the result's taps go on to the town.
+		[Fact]
+		public void TheOkOfTheResultsPointRewardNoticeIsTappedAndTheResultGoesOnToTheTown()
+		{
+			GameServer.PlayerData me = PastTheTutorials();
+			me.Parties[me.MainPartyNo] = new long[] { AddTroops(me, Player.MasterData.FirstTroop).UTroopsIdx, AddTroops(me, Player.MasterData.FirstTroop + 1).UTroopsIdx, 0, 0, 0 };
+			GameServer.PlayerData rival = ARival();
+			rival.Parties[rival.MainPartyNo] = new long[] { AddTroops(rival, Player.MasterData.FirstTroop + 2).UTroopsIdx, 0, 0, 0, 0 };
+			Home home = EnterTown();
+			Tap(home.homeMainUI.baMainButtons.initedButtons[HomeButtonType.versus]);
+			StepUntilAPersonIsAwaited();
+			SwipeBattle battle = ToTheBattle(me, rival);
+			for (int i = 0; i < 30 && battle.GetGameStat() < SwipeBattle.GameStat.Win; i++)
+			{
+				HoldAndSwipeUpTheField(15);
+				m_Boot.Step(300, () => battle.GetGameStat() >= SwipeBattle.GameStat.Win);
+			}
+			StepUntilAPersonIsAwaited();
+			GUI_BattleB_AlertWindow notice = null;
+			for (int i = 0; i < 10 && (notice = Shown<GUI_BattleB_AlertWindow>(w => true)) == null; i++)
+			{
+				UIButton next = Shown<UIButton>(b => b.name == "TapToNext");
+				if (next != null)
+				{
+					Tap(next);
+				}
+				else
+				{
+					StandIn.PressMouseButton(0);
+				}
+				StepUntilAPersonIsAwaited();
+			}
+			Assert.Equal("対戦ポイント報酬を獲得しました", Field<UILabel>(notice, "TitleLabel").text);
+
+			Tap(notice.transform.FindChild("OKButton"));
+			StepUntilAPersonIsAwaited();
+			TapTheResultToTheTown(3);
+		}
+
 		// A battle given up by the escape leaves its screen destroyed: the player data's updates in the town no longer
 		// call it.
 		[Fact]
