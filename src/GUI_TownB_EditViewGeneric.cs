@@ -43,14 +43,14 @@ public class GUI_TownB_EditView<T> : GUI_TownB_EditView where T : MonoBehaviour
             if (onComplete != null) { onComplete(); }
         }));
 
-        // Slides out opposite to the given direction: RIGHT moves to -80, anything else to +80,
+        // Slides out opposite to the given direction: right moves to -80, anything else to +80,
         // over the 0.15 s fade.
         float x = direction == Direction.right ? -moveDistance : moveDistance;
         moveX(x, fadeTime);
     }
 
     public override void fadein(Direction direction, Action onComplete = null) {
-        // Starts on the side the panel comes from (RIGHT starts at +80) with alpha 0, then eases
+        // Starts on the side the panel comes from (right starts at +80) with alpha 0, then eases
         // back to x = 0.
         float x = direction == Direction.right ? moveDistance : -moveDistance;
         moveX(x);

@@ -26,7 +26,8 @@ namespace Gui
             get
             {
                 // The data is loaded from the DB on first access and then cached; the other time
-                // getters read the cache without this check, so Data must have been read first.
+                // getters read the cache without this check, so FactoryData must have been read
+                // first.
                 if (data == null)
                 {
                     data = ShareFactoryDB.Instance.GetDefenseData();

@@ -17,7 +17,7 @@ namespace Gui.pvp.detail {
 
         /// <summary>
         /// The success count sets the result. A line counts as a successful defence when its index
-        /// is at or past data.success. data.attack must have at least as many entries as
+        /// is at or past data.WinCount. data.DefenseDatas must have at least as many entries as
         /// _defenseItems.
         /// </summary>
         public override void set(PvpHistoryData data) {
