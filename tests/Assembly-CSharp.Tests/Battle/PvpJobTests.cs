@@ -135,19 +135,7 @@ namespace Battle
 			}
 			StepUntilAPersonIsAwaited();
 			GUI_BattleB_AlertWindow notice = null;
-			for (int i = 0; i < 10 && (notice = Shown<GUI_BattleB_AlertWindow>(w => true)) == null; i++)
-			{
-				UIButton next = Shown<UIButton>(b => b.name == "TapToNext");
-				if (next != null)
-				{
-					Tap(next);
-				}
-				else
-				{
-					StandIn.PressMouseButton(0);
-				}
-				StepUntilAPersonIsAwaited();
-			}
+			TapTheResultUntil(10, () => (notice = Shown<GUI_BattleB_AlertWindow>(w => true)) != null);
 			Assert.Equal("対戦ポイント報酬を獲得しました", Field<UILabel>(notice, "TitleLabel").text);
 
 			Tap(notice.transform.FindChild("OKButton"));

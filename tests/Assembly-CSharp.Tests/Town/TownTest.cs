@@ -111,7 +111,14 @@ namespace Town
 		/// <summary>Taps carry a battle's result on to the town: its TapToNext while it shows, a press on the screen before.</summary>
 		protected void TapTheResultToTheTown(int taps)
 		{
-			for (int i = 0; i < taps && Application.loadedLevelName == "BattleBase"; i++)
+			TapTheResultUntil(taps, () => Application.loadedLevelName != "BattleBase");
+			Assert.Equal("City_RS", Application.loadedLevelName);
+		}
+
+		/// <summary>Taps on a battle's result, as in TapTheResultToTheTown, until the condition holds.</summary>
+		protected void TapTheResultUntil(int taps, System.Func<bool> done)
+		{
+			for (int i = 0; i < taps && !done(); i++)
 			{
 				UIButton next = Shown<UIButton>(b => b.name == "TapToNext");
 				if (next != null)
@@ -124,7 +131,6 @@ namespace Town
 				}
 				StepUntilAPersonIsAwaited();
 			}
-			Assert.Equal("City_RS", Application.loadedLevelName);
 		}
 
 		/// <summary>The first showing object of the class that answers the condition.</summary>
